@@ -1,0 +1,8 @@
+namespace PRINENOR.Controls
+{
+    /// <summary>
+    /// Delegate for UpdateChartViewOnDataPointChange
+    /// </summary>
+    public delegate void UpdateChartViewOnDataPointChange();
+
+}

@@ -1,0 +1,9 @@
+namespace PRINENOR.BizComponents.Member
+{
+    public partial class member_unfreeze
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.WebControls.CheckBox ckbNotify;
+    }
+}

@@ -1,0 +1,376 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using PRINENOR.FX.Core.Config;
+
+namespace PRINENOR.FX.Core.DataAccess.UserPreference
+{
+	/// <summary>
+	/// FavMenu的数据访问(User_Custom_FavMenus)
+	/// </summary>
+	public class FavMenu : DAOBase
+	{
+		#region ---Fields---
+
+			private  const string CODE_PATH = "DAL.FavMenu.";
+			private  string SQL_INSERT ="INSERT INTO " + Tb_Prefix +
+				"User_Custom_FavMenus(UserID,MenuName,MenuFullName,MenuIcon,DefaultPageURL,SortIndex,GroupNum)" + 
+				"VALUES(@UserID,@MenuName,@MenuFullName,@MenuIcon,@DefaultPageURL,@SortIndex,@GroupNum)";
+
+			private string SQL_DELETE = "DELETE FROM " + Tb_Prefix+
+				"User_Custom_FavMenus WHERE RID=@RID";
+
+			private string SQL_UPDATE = "UPDATE " + Tb_Prefix+
+				"User_Custom_FavMenus SET UserID=@UserID,MenuName=@MenuName,MenuFullName=@MenuFullName,MenuIcon=@MenuIcon,DefaultPageURL=@DefaultPageURL,SortIndex=@SortIndex,GroupNum=@GroupNum WHERE RID=@RID";
+
+			private string SQL_UPDATE_SORTINDEX_AND_GROUPNUM= "UPDATE " + Tb_Prefix+
+				"User_Custom_FavMenus SET SortIndex=@SortIndex,GroupNum=@GroupNum WHERE RID=@RID";
+
+			private string SQL_GETENTITY = "SELECT * FROM " + Tb_Prefix+
+				"User_Custom_FavMenus WHERE RID=@RID";
+
+
+			private string SQL_EXISTS_BY_ID = "SELECT * FROM " + Tb_Prefix+
+				"User_Custom_FavMenus WHERE RID=@RID";
+
+			private string SQL_EXISTS_BY_NAME = "SELECT * FROM " + Tb_Prefix+
+				"User_Custom_FavMenus WHERE UserID=@UserID AND MenuFullName=@MenuFullName";
+
+			private string SQL_GETLIST = "SELECT * FROM " + Tb_Prefix+
+				"User_Custom_FavMenus";
+
+			private string SQL_GETLIST_CNT = "SELECT COUNT(*) FROM " + Tb_Prefix+
+				"User_Custom_FavMenus";
+
+			private string PRO_GETLIST = Tb_Prefix+
+				"Pager201301";
+
+			private SqlParameter[] parms;
+
+			private static string Tb_Prefix = DBConfig.Tb_Prefix;
+
+		#endregion
+
+
+		#region 增、删、改、查
+
+		/// <summary>
+		/// 插入
+		/// </summary>
+		/// <param name="entity"></param>
+		/// <returns></returns>
+		public bool Insert(PRINENOR.FX.Core.Model.UserPreference.FavMenuInfo entity)
+		{
+			try
+			{
+				parms = this.GetParameters(entity);
+				int chg = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_INSERT, parms);
+				return chg > 0;
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "FavMenu.Insert(...):" + ex.Message);
+			}
+		}
+
+
+		/// <summary>
+		/// 删除
+		/// </summary>
+		/// <returns></returns>
+		public bool Delete(int rID)
+		{
+			try
+			{
+				SqlParameter[] parms = this.GetKeyParameter(rID);
+				int chg = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_DELETE, parms);
+				return chg > 0;
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "FavMenu.Delete(...):" + ex.Message);
+			}
+		}
+
+
+		/// <summary>
+		/// 更新实体
+		/// </summary>
+		/// <param name="entity"></param>
+		/// <returns></returns>
+		public bool Update(PRINENOR.FX.Core.Model.UserPreference.FavMenuInfo entity)
+		{
+			try
+			{
+				parms = this.GetParameters(entity);
+				int chg = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_UPDATE, parms);
+				return chg > 0;
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "FavMenu.Update(...):" + ex.Message);
+			}
+		}
+
+		public bool UpdateSortIndexAndGroupNum(int key,int sortIndex,string groupNum)
+		{
+			try
+			{
+				parms = new SqlParameter[]{
+					SQLHelper.MakeInParam("@RID",SqlDbType.Int,key),
+					SQLHelper.MakeInParam("@SortIndex",SqlDbType.Int,sortIndex),
+					SQLHelper.MakeInParam("@GroupNum",SqlDbType.VarChar,groupNum)
+				};
+				int chg = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_UPDATE_SORTINDEX_AND_GROUPNUM, parms);
+				return chg > 0;
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "FavMenu.UpdateSortIndexAndGroupNum(...):" + ex.Message);
+			}
+		}
+
+
+
+		/// <summary>
+		/// 判定实体是否存在
+		/// </summary>
+		/// <param name="rID"></param>
+		/// <returns></returns>
+		public bool ExistsByID(int rID)
+		{
+			bool isExists = false;
+			try
+			{
+				SqlParameter[] parms = this.GetKeyParameter(rID);
+				using (SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString,CommandType.Text, SQL_EXISTS_BY_ID, parms))
+				{
+					if (dr.Read())
+					{
+						isExists = true;
+					}
+					dr.Close();
+					return isExists;
+				}
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "FavMenu.ExistsByID(...):" + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// 判定实体是否存在
+		/// </summary>
+		/// <param name="userID"></param>
+		/// <param name="menuFullName"></param>
+		/// <returns></returns>
+		public bool ExistsByName(string userID,string menuFullName)
+		{
+			bool isExists = false;
+			try
+			{
+				SqlParameter[] parms = new SqlParameter[]{
+					SQLHelper.MakeInParam("@UserID",SqlDbType.VarChar,userID),
+					SQLHelper.MakeInParam("@MenuFullName",SqlDbType.VarChar,menuFullName)
+					};
+				using (SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString,CommandType.Text, SQL_EXISTS_BY_NAME, parms))
+				{
+					if (dr.Read())
+					{
+						isExists = true;
+					}
+					dr.Close();
+					return isExists;
+				}
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "FavMenu.ExistsByName(...):" + ex.Message);
+			}
+		}
+
+
+		/// <summary>
+		/// 根据主键RID获取实体
+		/// </summary>
+		/// <param name="rID"></param>
+		/// <returns></returns>
+		public PRINENOR.FX.Core.Model.UserPreference.FavMenuInfo GetEntity(int rID)
+		{
+			PRINENOR.FX.Core.Model.UserPreference.FavMenuInfo entity =new PRINENOR.FX.Core.Model.UserPreference.FavMenuInfo();
+			try
+			{
+				SqlParameter[] parms = this.GetKeyParameter(rID);
+				using (SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString,CommandType.Text, SQL_GETENTITY, parms))
+				{
+					if (dr.Read())
+					{
+						entity.RID =Convert.ToInt32(dr["RID"]);
+						entity.UserID =dr["UserID"].ToString();
+						entity.MenuName =dr["MenuName"].ToString();
+						entity.MenuFullName =dr["MenuFullName"].ToString();
+						entity.MenuIcon =dr["MenuIcon"].ToString();
+						entity.DefaultPageURL =dr["DefaultPageURL"].ToString();
+						entity.SortIndex =Convert.ToInt32(dr["SortIndex"]);
+						entity.GroupNum =dr["GroupNum"].ToString();
+					}
+					dr.Close();
+					return entity;
+				}
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "FavMenu.GetEntity(...):" + ex.Message);
+			}
+		}
+
+
+		/// <summary>
+		/// 根据指定的SQL条件查询符合的所有记录
+		/// </summary>
+		/// <param name="sqlFilter"></param>
+		/// <returns></returns>
+		public DataTable GetDataList(string sqlFilter, string orderBy)
+		{
+		    sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
+		    string strTmp = sqlFilter.ToUpper().Trim();
+		    if (strTmp.StartsWith("WHERE"))
+		    {
+		        throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+		    }
+		    if (strTmp.StartsWith("AND"))
+		    {
+		        throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+		    }
+		    string sqlText = SQL_GETLIST;
+		    if (!string.IsNullOrEmpty(sqlFilter))
+		    {
+		        sqlText += " WHERE 1=1 AND " + sqlFilter;
+		    }
+		    if (!string.IsNullOrEmpty(orderBy))
+		    {
+		        sqlText += " ORDER BY " + orderBy;
+		    }
+			try
+			{
+				DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString,CommandType.Text, sqlText);
+				return ds.Tables[0];
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "FavMenu.GetDataList(...):" + ex.Message);
+			}
+		}
+
+
+		/// <summary>
+		/// 分页:根据指定的SQL条件查询符合的所有记录
+		/// </summary>
+		/// <param name="sqlFilter"></param>
+		/// <returns></returns>
+		public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
+		{
+			sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
+			string strTmp = sqlFilter.ToUpper().Trim();
+			if (strTmp.StartsWith("WHERE"))
+			{
+				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+			}
+			if (strTmp.StartsWith("AND"))
+			{
+				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+			}
+
+			SqlParameter[] parms = {
+					SQLHelper.MakeInParam("@TableName",	 SqlDbType.VarChar,Tb_Prefix + "User_Custom_FavMenus"),
+					SQLHelper.MakeInParam("@SqlFilter",SqlDbType.VarChar,sqlFilter),
+					SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar,"RID"),
+					SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar,orderBy),
+					SQLHelper.MakeInParam("@PageIndex",	 SqlDbType.Int,currPage),
+					SQLHelper.MakeInParam("@PageSize",	 SqlDbType.Int,pageSize)
+									   };
+			try
+			{
+				DataSet ds = SQLHelper.ExecuteDataset(ConnectionString,CommandType.StoredProcedure, PRO_GETLIST, parms);
+				return ds.Tables[0];
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "FavMenu.GetDataList(...):" + ex.Message);
+			}
+		}
+
+
+		/// <summary>
+		/// 查询：记录数
+		/// </summary>
+		/// <param name="sqlFilter"></param>
+		/// <returns></returns>
+		public int GetDataListCnt(string sqlFilter)
+		{
+			try
+			{
+				sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
+				string strTmp = sqlFilter.ToUpper().Trim();
+				if (strTmp.StartsWith("WHERE"))
+				{
+					throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+				}
+				if (strTmp.StartsWith("AND"))
+				{
+					throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+				}
+				if (!string.IsNullOrEmpty(sqlFilter))
+				{
+					sqlFilter = "WHERE " + sqlFilter;
+				}
+				string sqlText = SQL_GETLIST_CNT + " " + sqlFilter;
+				return (int)SQLHelper.ExecuteScalar(ConnectionString,CommandType.Text, sqlText);
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "FavMenu.GetDataListCnt(...):" + ex.Message);
+			}
+		}
+		#endregion
+
+
+		#region ---私有过程---
+
+		/// <summary>
+		/// 获取参数数组
+		/// </summary>
+		/// <param name="entity"></param>
+		/// <returns></returns>
+		private SqlParameter[] GetParameters(PRINENOR.FX.Core.Model.UserPreference.FavMenuInfo entity)
+		{
+			SqlParameter[] parms = new SqlParameter[]{
+													SQLHelper.MakeInParam("@RID",SqlDbType.Int,entity.RID),
+													SQLHelper.MakeInParam("@UserID",SqlDbType.VarChar,entity.UserID),
+													SQLHelper.MakeInParam("@MenuName",SqlDbType.VarChar,entity.MenuName),
+													SQLHelper.MakeInParam("@MenuFullName",SqlDbType.VarChar,entity.MenuFullName),
+													SQLHelper.MakeInParam("@MenuIcon",SqlDbType.VarChar,entity.MenuIcon),
+													SQLHelper.MakeInParam("@DefaultPageURL",SqlDbType.VarChar,entity.DefaultPageURL),
+													SQLHelper.MakeInParam("@SortIndex",SqlDbType.Int,entity.SortIndex),
+													SQLHelper.MakeInParam("@GroupNum",SqlDbType.VarChar,entity.GroupNum)
+													};
+			return parms;
+		}
+
+		/// <summary>
+		/// 获取value参数
+		/// </summary>
+		/// <param name="rID"></param>
+		/// <returns></returns>
+		private SqlParameter[] GetKeyParameter(int rID)
+		{
+			SqlParameter[] parms = new SqlParameter[]{
+													SQLHelper.MakeInParam("@RID",SqlDbType.Int,rID)
+													};
+			return parms;
+		}
+
+		#endregion
+	}
+}

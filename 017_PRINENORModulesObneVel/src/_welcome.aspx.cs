@@ -1,0 +1,26 @@
+using System;
+using System.Web;
+using System.Web.UI;
+
+using PRINENOR.Utils;
+using PRINENOR.Utils.Cookie;
+using PRINENOR.FX.Core;
+using PRINENOR.FX.WebBase;
+using PRINENOR.FX.Log;
+using PRINENOR.Modules.ObneVel.WebBase;
+using PRINENOR.Modules.ObneVel.Core;
+
+namespace PRINENOR.Modules.ObneVel
+{
+    public class _welcome : BasePage
+    {
+        protected System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        private void Page_Load(object sender, EventArgs e)
+        {
+        }
+
+
+    }
+}

@@ -1,0 +1,14 @@
+namespace PRINENOR.Modules.ObneVel.basic
+{
+    public partial class expresscompany_edit
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected global::System.Web.UI.HtmlControls.HtmlTableRow trEditResult;
+        protected global::System.Web.UI.WebControls.Literal litEditResult;
+        protected global::PRINENOR.Controls.TextBox txtName;
+        protected global::PRINENOR.Controls.TextBox txtInputCode;
+        protected global::System.Web.UI.WebControls.HiddenField hfKey;
+        protected global::PRINENOR.Controls.Hint Hint1;
+        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+    }
+}

@@ -1,0 +1,37 @@
+namespace PRINENOR.Modules.ObneVel.basic
+{
+    public partial class system_biztransaction_notify_template_edit
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::PRINENOR.Controls.TextBox txt_MEMBER_CHANGECARD_NOTIFICATION_MSG;
+
+        protected global::PRINENOR.Controls.TextBox txt_MEMBER_CHANGELEVEL_NOTIFICATION_MSG;
+
+        protected global::PRINENOR.Controls.TextBox txt_MEMBER_FREEZE_NOTIFICATION_MSG;
+
+        protected global::PRINENOR.Controls.TextBox txt_MEMBER_UNFREEZE_NOTIFICATION_MSG;
+
+        protected global::PRINENOR.Controls.TextBox txt_WALLETCHARGE_NOTIFICATION_MSG;
+
+        protected global::PRINENOR.Controls.TextBox txt_WALLETWITHDRAW_NOTIFICATION_MSG;
+
+        protected global::PRINENOR.Controls.TextBox txt_CONSUMECHARGE_NOTIFICATION_MSG;
+
+        protected global::PRINENOR.Controls.TextBox txt_CONSUME_POINTCARD_CHARGE_NOTIFICATION_MSG;
+
+        protected global::PRINENOR.Controls.TextBox txt_CONSUME_POINT_CHARGE_NOTIFICATION_MSG;
+
+        protected global::PRINENOR.Controls.TextBox txt_CONSUME_SIMPLE_CHARGE_NOTIFICATION_MSG;
+
+        protected global::PRINENOR.Controls.TextBox txt_DONATE_CHARGEITEM_NOTIFICATION_MSG;
+
+        protected global::PRINENOR.Controls.TextBox txt_DONATE_GIFT_NOTIFICATION_MSG;
+
+        protected global::PRINENOR.Controls.TextBox txt_DONATE_POINT_NOTIFICATION_MSG;
+
+        protected global::PRINENOR.Controls.TextBox txt_DONATE_VOUCHER_NOTIFICATION_MSG;
+
+        protected global::PRINENOR.Controls.TextBox txt_GIFTEXCHANGE_NOTIFICATION_MSG;
+    }
+}

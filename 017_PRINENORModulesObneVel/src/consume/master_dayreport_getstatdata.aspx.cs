@@ -1,0 +1,373 @@
+using System;
+using System.Collections.Generic;
+using PRINENOR.Modules.ObneVel.Core.Model.DayAccount;
+using PRINENOR.Modules.ObneVel.WebBase;
+using PRINENOR.Modules.ObneVel.Core;
+using PRINENOR.Modules.ObneVel.Core.Business;
+using PRINENOR.Utils;
+using PRINENOR.Modules.ObneVel.Core.Business.Charge;
+using System.Data;
+using PRINENOR.Modules.ObneVel.Core.Business.PointCard;
+using PRINENOR.Modules.ObneVel.Core.Business.Consume;
+using PRINENOR.Modules.ObneVel.Core.Business.Query;
+
+namespace PRINENOR.Modules.ObneVel.consume
+{
+    public partial class master_dayreport_getstatdata : PRINENOR.Modules.ObneVel.WebBase.BasePage_Edit
+    {
+        private string beginDate;
+        private string endDate;
+        private string shopCode;
+        /// <summary>
+        /// 账户情况表
+        /// </summary>
+        protected DayAccountInfo dayAccountInfo = new DayAccountInfo();
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (SystemInfo.SoftInfo.SoftLevel == "1")
+            {
+                throw new Exception(SystemInfo.SoftInfo.SoftLevelName + "软件不支持该功能，请升级到更高级别的版本！");
+            }
+            string retStr = string.Empty;
+            try
+            {
+                shopCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopcode"]);
+                if (string.IsNullOrEmpty(shopCode))
+                {
+                    throw new Exception("参数shopcode的值无效！");
+                }
+                shopCode = shopCode.Replace("'", "''");
+                string beginDateStr = Request.QueryString["begindate"];
+                if (!string.IsNullOrEmpty(beginDateStr) && DataValidator.IsDateTime(beginDateStr))
+                {
+                    DateTime beginTemp = DateTime.Parse(beginDateStr);
+                    beginDate = beginTemp.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                }
+                else
+                {
+                    throw new Exception("参数begindate的值无效！");
+                }
+                string endDateStr = Request.QueryString["enddate"];
+                if (!string.IsNullOrEmpty(endDateStr) && DataValidator.IsDateTime(endDateStr))
+                {
+                    DateTime timeTemp = DateTime.Parse(endDateStr);
+                    DateTime timeResult = timeTemp.AddDays(1);
+                    endDate = timeResult.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                }
+                else
+                {
+                    endDate = DateTime.Today.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                }
+                retStr = LoadData();
+            }
+            catch (Exception)
+            {
+                Response.Write("error");
+                Response.End();
+            }
+            Response.Write(retStr);
+            Response.End();
+        }
+
+        /// <summary>
+        /// 加载数据
+        /// </summary>
+        /// <returns></returns>
+        private string LoadData()
+        {
+            dayAccountInfo = new DayAccountInfo();
+            decimal TotalAccountBalanceCnt = 0.0M;
+            int newCnt = 0;
+            Member member = new Member();
+            WalletCharge walletCharge = new WalletCharge();
+            WalletWithdraw wechartWithdraw = new WalletWithdraw();
+            PointCardCharge pointCardCharge = new PointCardCharge();
+            ChargeMaster chargeMaster = new ChargeMaster();
+
+            member.GetTotalAccountBalance("Shop_Code='" + shopCode + "'", out TotalAccountBalanceCnt);
+            newCnt = member.GetMemberDataListCnt("Shop_Code='" + shopCode + "' AND Create_Date>='" + beginDate + "' AND Create_Date<'" + endDate + "'");
+            DataTable walletChargeDt = walletCharge.GetDataList("Shop_Code='" + shopCode + "' AND Charge_Date>='" + beginDate +
+                "' AND Charge_Date<'" + endDate + "' ", "RID ASC");
+            foreach (DataRow dr in walletChargeDt.Rows)
+            {
+                decimal PayAmount = Convert.ToDecimal(dr["Pay_Amount"]);
+                decimal DonateAmount = Convert.ToDecimal(dr["Donate_Amount"]);
+                string billType = dr["Bill_Type"].ToString();
+                string billStatus = dr["Bill_Status"].ToString();
+                string payTypeCode = dr["PayType_Code"].ToString();
+                string payTypeName = dr["PayType_Name"].ToString();
+                if (billType == ((int)Core.Enums.BillType.Income).ToString("d"))
+                {
+                    dayAccountInfo.Czsk_Amount += PayAmount;
+                    dayAccountInfo.Czsk_Count += 1;
+                }
+                if (billType == ((int)Core.Enums.BillType.Outgo).ToString("d"))
+                {
+                    dayAccountInfo.Cztk_Amount += PayAmount * -1;
+                    dayAccountInfo.Cztk_Count += 1;
+                }
+                var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.ChongZhi).ToString("d"));
+                if (item == null)
+                {
+                    var diai = new DayAccountItemInfo();
+                    diai.PayType_Code = payTypeCode;
+                    diai.PayType_Name = payTypeName;
+                    diai.Yj_Amount = PayAmount;
+                    diai.Biz_Type = ((int)Core.Enums.DayAccountItemBizType.ChongZhi).ToString("d");
+                    dayAccountInfo.Items.Add(diai);
+                }
+                else
+                {
+                    item.Yj_Amount += PayAmount;
+                }
+                dayAccountInfo.Donate_Amount += DonateAmount;
+            }
+            string sWhere = "Shop_Code='" + shopCode +
+                    "' AND Operate_Date>='" + beginDate +
+                    "' AND Operate_Date<'" + endDate + "'";
+            DataTable chargeMasterpaymentDt = chargeMaster.GetPaymentDataList(sWhere, "Charge_ID ASC");
+            foreach (DataRow dr in chargeMasterpaymentDt.Rows)
+            {
+                decimal PayAmount = Convert.ToDecimal(dr["PayAmount"]);
+                string billType = dr["Bill_Type"].ToString();
+                string billStatus = dr["Bill_Status"].ToString();
+                string payTypeCode = dr["PayType_Code"].ToString();
+                if (billType == ((int)Core.Enums.BillType.Income).ToString("d"))
+                {
+                    dayAccountInfo.Xfsk_Amount += PayAmount;
+                }
+                if (billType == ((int)Core.Enums.BillType.Outgo).ToString("d"))
+                {
+                    dayAccountInfo.Xftk_Amount += PayAmount * -1;
+                }
+                var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.XiaoFei).ToString("d"));
+                if (item == null)
+                {
+                    var diai = new DayAccountItemInfo();
+                    diai.PayType_Code = payTypeCode;
+                    diai.PayType_Name = "";
+                    diai.Yj_Amount = PayAmount;
+                    diai.Biz_Type = ((int)Core.Enums.DayAccountItemBizType.XiaoFei).ToString("d");
+                    dayAccountInfo.Items.Add(diai);
+                }
+                else
+                {
+                    item.Yj_Amount += PayAmount;
+                }
+            }
+            DataTable chargeMasterDt = chargeMaster.GetDataList(sWhere, "Charge_ID ASC");
+            foreach (DataRow dr in chargeMasterDt.Rows)
+            {
+                string billType = dr["Bill_Type"].ToString();
+                string billStatus = dr["Bill_Status"].ToString();
+                decimal Discounts = Convert.ToDecimal(dr["Discounts"]);
+                int CostPoints = Convert.ToInt32(dr["Cost_Points"]);
+                if (billType == ((int)Core.Enums.BillType.Income).ToString("d"))
+                {
+                    dayAccountInfo.Xfsk_Count += 1;
+                }
+                if (billType == ((int)Core.Enums.BillType.Outgo).ToString("d"))
+                {
+                    dayAccountInfo.Xftk_Count += 1;
+                }
+                dayAccountInfo.Discount_Amount += Discounts;
+                dayAccountInfo.Cost_Points += CostPoints;
+            }
+
+            DataTable pointCardDt = pointCardCharge.GetDataList("Shop_Code='" + shopCode + "' AND Charge_Date>='" + beginDate
+                + "' AND Charge_Date<'" + endDate + "' ", "RID ASC");
+            foreach (DataRow dr in pointCardDt.Rows)
+            {
+                decimal PayAmount = Convert.ToDecimal(dr["Pay_Amount"]);
+                string billType = dr["Bill_Type"].ToString();
+                string billStatus = dr["Bill_Status"].ToString();
+                string payTypeCode = dr["PayType_Code"].ToString();
+                string payTypeName = dr["PayType_Name"].ToString();
+                if (billType == ((int)Core.Enums.BillType.Income).ToString("d"))
+                {
+                    dayAccountInfo.Jckxssk_Amount += PayAmount;
+                    dayAccountInfo.Jckxssk_Count += 1;
+                }
+                if (billType == ((int)Core.Enums.BillType.Outgo).ToString("d"))
+                {
+                    dayAccountInfo.Jckxstk_Amount += PayAmount * -1;
+                    dayAccountInfo.Jckxstk_Count += 1;
+                }
+                var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.JiaChiKaXiaoShou).ToString("d"));
+                if (item == null)
+                {
+                    var diai = new DayAccountItemInfo();
+                    diai.PayType_Code = payTypeCode;
+                    diai.PayType_Name = payTypeName;
+                    diai.Yj_Amount = PayAmount;
+                    diai.Biz_Type = ((int)Core.Enums.DayAccountItemBizType.JiaChiKaXiaoShou).ToString("d");
+                    dayAccountInfo.Items.Add(diai);
+                }
+                else
+                {
+                    item.Yj_Amount += PayAmount;
+                }
+            }
+            WalletWithdraw walletWithdraw = wechartWithdraw;
+            DataTable walletWithdrawDt = walletWithdraw.GetDataList("Shop_Code='" + shopCode + "' AND Withdraw_Date>='" + beginDate +
+                "' AND Withdraw_Date<'" + endDate + "'", "RID ASC");
+            foreach (DataRow dr in walletWithdrawDt.Rows)
+            {
+                decimal Withdraw_Amount = Convert.ToDecimal(dr["Withdraw_Amount"]);
+                string payTypeCode = dr["PayType_Code"].ToString();
+                string payTypeName = dr["PayType_Name"].ToString();
+                dayAccountInfo.Tx_Amount += Withdraw_Amount;
+                dayAccountInfo.Tx_Count += 1;
+                DayAccountItemInfo item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.TuiXian).ToString("d"));
+                if (item == null)
+                {
+                    var diai = new DayAccountItemInfo();
+                    diai.PayType_Code = payTypeCode;
+                    diai.PayType_Name = payTypeName;
+                    diai.Yj_Amount = Withdraw_Amount;
+                    diai.Biz_Type = ((int)Core.Enums.DayAccountItemBizType.TuiXian).ToString("d");
+                    dayAccountInfo.Items.Add(diai);
+                }
+                else
+                {
+                    item.Yj_Amount += Withdraw_Amount;
+                }
+            }
+
+            dayAccountInfo.Charge_Amount = dayAccountInfo.Czsk_Amount + dayAccountInfo.Xfsk_Amount + dayAccountInfo.Jckxssk_Amount;
+            dayAccountInfo.Refund_Amount = dayAccountInfo.Cztk_Amount + dayAccountInfo.Xftk_Amount + dayAccountInfo.Jckxstk_Amount;
+
+            foreach (DayAccountItemInfo dm in dayAccountInfo.Items)
+            {
+                if (dm.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.TuiXian).ToString("d"))
+                {
+                    if (dm.PayType_Code == ((int)Core.Enums.PayType.XianJin).ToString("d"))
+                    {
+                        dayAccountInfo.Yj_Cash -= dm.Yj_Amount;
+                    }
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.GuoJiXinYongKa).ToString("d"))
+                    {
+                        dayAccountInfo.Yj_MasterCard -= dm.Yj_Amount;
+                    }
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.BangPelrinorYinHangKa).ToString("d"))
+                    {
+                        dayAccountInfo.Yj_DebitCard -= dm.Yj_Amount;
+                    }
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.ZhiFuBao).ToString("d"))
+                    {
+                        dayAccountInfo.Yj_Zhifubao -= dm.Yj_Amount;
+                    }
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.WeiXin).ToString("d"))
+                    {
+                        dayAccountInfo.Yj_Weixin -= dm.Yj_Amount;
+                    }
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.ZhiKa).ToString("d"))
+                    {
+                        dayAccountInfo.Yj_PointCard -= dm.Yj_Amount;
+                    }
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.DaiJinQuan).ToString("d"))
+                    {
+                        dayAccountInfo.Yj_Voucher -= dm.Yj_Amount;
+                    }
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.JiFen).ToString("d"))
+                    {
+                        dayAccountInfo.Yj_Point -= dm.Yj_Amount;
+                    }
+                }
+                else
+                {
+                    if (dm.PayType_Code == ((int)Core.Enums.PayType.XianJin).ToString("d"))
+                    {
+                        dayAccountInfo.Yj_Cash += dm.Yj_Amount;
+                    }
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.GuoJiXinYongKa).ToString("d"))
+                    {
+                        dayAccountInfo.Yj_MasterCard += dm.Yj_Amount;
+                    }
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.BangPelrinorYinHangKa).ToString("d"))
+                    {
+                        dayAccountInfo.Yj_DebitCard += dm.Yj_Amount;
+                    }
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.ZhiFuBao).ToString("d"))
+                    {
+                        dayAccountInfo.Yj_Zhifubao += dm.Yj_Amount;
+                    }
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.WeiXin).ToString("d"))
+                    {
+                        dayAccountInfo.Yj_Weixin += dm.Yj_Amount;
+                    }
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.ZhiKa).ToString("d"))
+                    {
+                        dayAccountInfo.Yj_PointCard += dm.Yj_Amount;
+                    }
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.DaiJinQuan).ToString("d"))
+                    {
+                        dayAccountInfo.Yj_Voucher += dm.Yj_Amount;
+                    }
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.JiFen).ToString("d"))
+                    {
+                        dayAccountInfo.Yj_Point += dm.Yj_Amount;
+                    }
+                }
+            }
+            PRINENOR.Modules.ObneVel.Core.Business.Query.Stat ss = new Stat();
+            DataTable ItemAnalysisDt = ss.Get_Fenleixiaoshou_DataList("Shop_Code='" + shopCode +
+                "' AND Operate_Date>='" + beginDate +
+                "' AND Operate_Date<'" + endDate
+                + "' AND (Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.BangPelrinorHuiYuanKaShouFei).ToString("d")
+                + "' OR Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.BangPelrinorTuiHuanKaShouFei).ToString("d")
+                + "' OR Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.ZhiKaChongZhiJiFuYuJin).ToString("d") + "')"
+            );
+            Dictionary<string, decimal> itemAnalysisDict = new Dictionary<string, decimal>();
+            foreach (DataRow item in ItemAnalysisDt.Rows)
+            {
+                string categoryName = item["Category_Name"].ToString();
+                decimal totalCharges = Convert.ToDecimal(item["TotalCharges"]);
+                itemAnalysisDict.Add(categoryName, totalCharges);
+            }
+            return BuildResult(dayAccountInfo, TotalAccountBalanceCnt, newCnt, itemAnalysisDict);
+        }
+
+        private string Get_Cz_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
+        {
+            var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.ChongZhi).ToString("d"));
+            if (item == null)
+            {
+                return "0.00";
+            }
+            return item.Yj_Amount.ToString("F2");
+        }
+
+        private string Get_Xf_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
+        {
+            var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.XiaoFei).ToString("d"));
+            if (item == null)
+            {
+                return "0.00";
+            }
+            return item.Yj_Amount.ToString("F2");
+        }
+
+        private string Get_Jck_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
+        {
+            var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.JiaChiKaXiaoShou).ToString("d"));
+            if (item == null)
+            {
+                return "0.00";
+            }
+            return item.Yj_Amount.ToString("F2");
+        }
+
+        private string Get_Tx_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
+        {
+            var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.TuiXian).ToString("d"));
+            if (item == null)
+            {
+                return "0.00";
+            }
+            return item.Yj_Amount.ToString("F2");
+        }
+
+    }//end
+}

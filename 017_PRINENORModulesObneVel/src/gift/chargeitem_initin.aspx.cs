@@ -1,0 +1,302 @@
+using System;
+using System.Collections.Generic;
+using PRINENOR.Modules.ObneVel.WebBase;
+using VA.Utils;
+using PRINENOR.Modules.ObneVel.Core.Business;
+using PRINENOR.Modules.ObneVel.Core.Business.Gift;
+using PRINENOR.Modules.ObneVel.Core.Model.Gift;
+using PRINENOR.Modules.ObneVel.Core.Enums;
+using PRINENOR.Modules.ObneVel.Core;
+
+
+namespace PRINENOR.Modules.ObneVel.gift
+{
+	public partial class chargeitem_initin : BasePage_Edit
+	{
+		/// <summary>
+		/// The same two-mode page as a receipt, plus a fininshinit act; that spelling must match
+		/// what the client sends.
+		/// </summary>
+		protected void Page_Load(object sender, EventArgs e)
+		{
+			string act = Request.QueryString["act"];
+			if (!string.IsNullOrEmpty(act))
+			{
+				act = act.ToLower();
+				bool blResult = false;
+                List<string> billNoList = null;
+				string result = null;
+
+				switch (act)
+				{
+					case "add":
+						blResult = Add(out billNoList, out result);
+						if (blResult)
+						{
+							var strBillNos = string.Join(",", billNoList.ToArray());
+							Response.Write("ok|" + strBillNos);
+							// Ends the response so the shared ResponseOk below is not written
+							// after the bill numbers.
+							Response.End();
+						}
+						break;
+
+					case "fininshinit":
+						blResult = FinishInit(out result);
+						break;
+
+				}
+
+				if (blResult)
+					ResponseOk();
+				else
+				{
+					if (string.IsNullOrEmpty(result))
+						result = "未知的参数值：act=" + act;
+					ResponseError(result);
+				}
+			}
+			else//没有act参数,则为页面访问处理流程
+			{
+				if (!Page.IsPostBack)
+				{
+					BillNoHelper billNoHelper = new BillNoHelper();
+					string billNo = billNoHelper.GetNewBillNo(ShopCode, "1", SystemConfig);
+					this.lblBillNo.Text = billNo;
+
+					bool isInit = false;
+					new Stock().CheckStockInitStatus(ShopCode, ref isInit);
+					// Once the count is finished, initial stock can no longer be entered on this
+					// page.
+					if (isInit)
+					{
+						this.divActBar.Visible = false;
+						this.txtItemName.Enabled = false;
+						lblNote.Text = "礼品库存初始化已完成";
+						lblNote.ForeColor = System.Drawing.Color.Red;
+					}
+
+				}
+			}
+		}
+
+
+		#region 编辑数据处理方法
+
+		/// <summary>
+		/// 新增
+		/// </summary>
+		private bool Add(out List<string> billNoList, out string errorInfo)
+		{
+            billNoList = null;
+			errorInfo = string.Empty;
+
+			//登记功能限制
+			if (SystemInfo.SoftInfo.SoftLevel == "1" || SystemInfo.SoftInfo.SoftLevel == "2")//实例版、演示版
+			{
+				errorInfo = base.GetSoftFunctionLimitNoteMsg(SystemInfo.SoftInfo.SoftLevelName);
+				return false;
+			}
+
+			InBillInfo newBill = new InBillInfo();
+
+			try
+			{
+				// The initial count always uses class "01" with the shop itself as supplier, so
+				// only the local-supplier rule in the checks below can apply.
+				string InClassName = "初始入库";
+				string InClassCode = "01";
+				string SupplierName = "本店";
+				string SupplierCode = "";
+				string Remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
+				string TotalAmount = Request.Form["hfTotalAmount"];
+				var dealingUnitType = ((int)ChargeItemSupplierType.Local).ToString("d");
+
+				#region 入库清单数据校验和赋值
+
+				//商品名称
+				String itemNames = Request.Form["hfItemName"];
+				//商品代码
+				String itemCodes = Request.Form["hfItemCode"];
+				//单位
+				String units = Request.Form["hfUnit"];
+				//入库价
+				String prices = Request.Form["txtPrice"];
+				//入库量
+				String quantitys = Request.Form["txtQuantity"];
+				//入库金额
+				String amounts = Request.Form["hfAmount"];
+
+				//入库金额合计
+				string strTotalAmount = Request.Form["hfTotalAmount"];
+
+				// Parallel comma-separated lists must have equal lengths; a short list throws and
+				// is reported as an assignment failure.
+				string[] itemNameArr = itemNames.Split(',');
+				string[] itemCodeArr = itemCodes.Split(',');
+				string[] unitArr = units.Split(',');
+				string[] priceArr = prices.Split(',');
+				string[] qtyArr = quantitys.Split(',');
+				string[] amountArr = amounts.Split(',');
+
+				List<BillItemInfo> list = new List<BillItemInfo>();
+				BillItemInfo model = null;
+
+				// Parses only to reject a non-numeric total before anything is saved.
+				decimal.Parse(strTotalAmount);
+				decimal sumAmount = 0;
+
+				for (int i = 0; i < itemNameArr.Length; i++)
+				{
+					string itemName = itemNameArr[i];
+					string itemCode = itemCodeArr[i];
+					string unit = unitArr[i];
+					string price = priceArr[i];
+					string qty = qtyArr[i];
+					string amount = amountArr[i];
+
+					model = new BillItemInfo();
+					model.Item_Name = itemName;
+					model.Item_Code = itemCode;
+					try
+					{
+						model.Input_Code = CodeChangeHelper.GetPinYinCodeUpper(itemName);
+					}
+					catch
+					{ }
+					model.Unit = unit;
+					model.Price = decimal.Parse(price);
+					model.Quantity = decimal.Parse(qty);
+					// The amount is derived as price × quantity, for example 3 × 20 = 60, and the
+					// posted amount is not used.
+					model.Amount = model.Price * model.Quantity;
+					sumAmount += model.Amount;
+
+					list.Add(model);
+				}
+
+				#endregion//入库清单数据校验和赋值
+
+				#region 入库单基本数据校验
+
+				if (string.IsNullOrEmpty(InClassCode) || InClassCode == "-9999")
+				{
+					errorInfo = "01|入库分类不能为空，并且必须从列表中选择!";
+					return false;
+				}
+				if (InClassCode == "02")
+				{
+					if (string.IsNullOrEmpty(SupplierCode) || SupplierCode == "-9999")
+					{
+						errorInfo = "01|当入库类型为‘采购入库’时，供货对象不能为空并且必须从列表中选择!";
+						return false;
+					}
+				}
+				else
+				{
+					if (string.IsNullOrEmpty(SupplierName))
+					{
+						errorInfo = "01|供货对象不能为空!";
+						return false;
+					}
+				}
+				if (list.Count == 0)
+				{
+					errorInfo = "01|入库礼品清单不能为空!";
+					return false;
+				}
+
+				#endregion//入库单基本数据校验
+
+				newBill.Out_Bill_No = "";
+				newBill.Invoice_No = "";
+				newBill.Storage_Code = "";
+				newBill.Storage_Name = "";
+				newBill.In_Class_Code = InClassCode;
+				newBill.In_Class_Name = InClassName;
+				newBill.Supplier_Code = SupplierCode;
+				newBill.Supplier_Name = SupplierName;
+				newBill.Supplier_Type = dealingUnitType;
+
+				newBill.Register_Code = EmployeeID;
+				newBill.Register_Name = EmployeeName;
+				newBill.Register_Date = DateTime.Now;
+
+				newBill.Checker_Code = EmployeeID;
+				newBill.Checker_Name = EmployeeName;
+				newBill.Check_Date = DateTime.Now;
+
+				// The stored total is the posted value, independent of the per-line sum.
+				newBill.Bill_Amount = Convert.ToDecimal(TotalAmount);
+				newBill.Print_Count = 0;
+				newBill.Last_Print_Date = DateHelper.NULL_DATE;
+				newBill.Status = ((int)ChargeItemBillStatus.Valid).ToString("d");
+				newBill.Remark = Remark;
+				newBill.Shop_Code = ShopCode;
+				newBill.Shop_Name = ShopName;
+				newBill.Items = list;
+
+			}
+			catch (Exception ex)
+			{
+				errorInfo = "数据赋值及校验失败：" + ex.Message;
+				return false;
+			}
+
+
+			try
+			{
+				string result = null;
+
+				bool blEx = true;
+				blEx = new InBill().Add_AutoSplitBill(newBill, SystemConfig, ref billNoList, ref result);
+				if (blEx)
+				{
+					return true;
+				}
+				else
+				{
+					errorInfo = result;
+					return false;
+				}
+
+			}
+			catch (Exception ex)
+			{
+				errorInfo = "执行处理时发生异常：" + ex.Message;
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// 完成库存初始化
+		/// </summary>
+		/// <param name="errorInfo"></param>
+		/// <returns></returns>
+		private bool FinishInit(out string errorInfo)
+		{
+			errorInfo = string.Empty;
+			try
+			{
+				// Marks the shop's stock count as finished; after this, receipt entry is enabled
+				// and this page locks.
+				bool blEx = new Stock().FinishStockInit(ShopCode);
+				if (!blEx)
+				{
+					errorInfo = "更新初始化完成标记失败！";
+					return false;
+				}
+				return true;
+			}
+			catch (Exception ex)
+			{
+				errorInfo = "操作失败：" + ex.Message;
+				return false;
+			}
+			
+		}
+
+
+		#endregion
+	}
+}

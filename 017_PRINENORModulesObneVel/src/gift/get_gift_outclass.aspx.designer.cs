@@ -1,0 +1,7 @@
+namespace PRINENOR.Modules.ObneVel.gift
+{
+    public partial class get_gift_outclass
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

@@ -1,0 +1,19 @@
+namespace PRINENOR.Modules.ObneVel.gift
+{
+    public partial class gift_category_edit
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.HtmlControls.HtmlTableRow trEditResult;
+
+        protected global::System.Web.UI.WebControls.Literal litEditResult;
+
+        protected global::PRINENOR.Controls.TextBox txtCategoryName;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfKey;
+
+        protected global::PRINENOR.Controls.Hint Hint1;
+
+        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+    }
+}

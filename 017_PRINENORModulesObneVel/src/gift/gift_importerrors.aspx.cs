@@ -1,0 +1,43 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls.WebParts;
+using PRINENOR.Modules.ObneVel.Core;
+using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using PRINENOR.Modules.ObneVel.Core.Model;
+using PRINENOR.Modules.ObneVel.Core.Enums;
+using PRINENOR.Modules.ObneVel.Core.Business;
+using PRINENOR.Modules.ObneVel.WebBase;
+using PRINENOR.FX.WebBase;
+using PRINENOR.Controls;
+using PRINENOR.Modules.ObneVel.WebBase.DataPrivs;
+
+namespace PRINENOR.Modules.ObneVel.gift
+{
+    public partial class gift_importerrors : BasePage
+    {
+        #region 页面基本事件、方法
+        private void Page_Load(object sender, EventArgs e)
+        {
+            if (!Page.IsPostBack)
+            {
+                // Shows the list last stored by the catalogue import page in this session; nothing
+                // stored leaves the repeater empty.
+                if (Session["GIFT_DICT_IMPORTERRORS"] != null)
+                {
+                    DataTable dtErrors = (DataTable)Session["GIFT_DICT_IMPORTERRORS"];
+
+                    // Column names are the sheet headers plus the reason column, which the
+                    // repeater markup binds to.
+                    myRepeater.DataSource = dtErrors;
+                    myRepeater.DataBind();
+                }
+            }
+        }
+        #endregion 页面基本事件、方法
+    }
+}

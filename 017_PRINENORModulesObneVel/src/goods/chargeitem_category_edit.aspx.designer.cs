@@ -1,0 +1,21 @@
+namespace PRINENOR.Modules.ObneVel.goods
+{
+    public partial class chargeitem_category_edit
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.HtmlControls.HtmlTableRow trEditResult;
+
+        protected global::System.Web.UI.WebControls.Literal litEditResult;
+
+        protected global::PRINENOR.Controls.TextBox txtCategoryCode;
+
+        protected global::PRINENOR.Controls.TextBox txtCategoryName;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfKey;
+
+        protected global::PRINENOR.Controls.Hint Hint1;
+
+        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.Security;
+using VA.Utils;
+using PRINENOR.Modules.ObneVel.WebBase;
+using PRINENOR.Modules.ObneVel.Core.Settings;
+using PRINENOR.Modules.ObneVel.Core.Business.Sale;
+using PRINENOR.Modules.ObneVel.Core.Model.Sale;
+using PRINENOR.Modules.ObneVel.Core.Enums;
+using PRINENOR.Modules.ObneVel.Core.Business.Goods;
+using PRINENOR.Modules.ObneVel.Core.Model.Goods;
+
+
+namespace PRINENOR.Modules.ObneVel.goods
+{
+    public class chargeitem_get_newbillno : BasePage
+    {
+        #region Page_Load
+
+        protected void Page_Load(object sender, System.EventArgs e)
+        {
+            string billType = Request.QueryString["billtype"];
+
+            #region 加载数据
+            string data = string.Empty;
+            try
+            {
+                data = LoadData(billType);
+            }
+            catch (Exception ex)
+            {
+                Response.Write("error");
+                Response.End();
+            }
+
+
+            Response.Write(data);
+            Response.End();
+            #endregion
+        }
+
+        #endregion
+
+        private string LoadData(string billType)
+        {
+            BillNoHelper dict = new BillNoHelper();
+            string chargeItemCode = dict.GetNewBillNo(this.ShopCode, billType, this.SystemConfig);
+            return chargeItemCode;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace PRINENOR.Modules.ObneVel.leaderquery
+{
+    public partial class memberpointcard_remaining_list
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+
+        protected global::System.Web.UI.WebControls.LinkButton lbnExportToExcel;
+
+        protected global::System.Web.UI.WebControls.Repeater myRepeater;
+    }
+}

@@ -1,0 +1,33 @@
+namespace PRINENOR.Modules.ObneVel.query
+{
+    public partial class chargeitem_salerank_list
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+
+        protected global::System.Web.UI.WebControls.LinkButton lbnExportToExcel;
+
+        protected global::PRINENOR.Controls.TextBox txtShop;
+
+        protected global::System.Web.UI.WebControls.HiddenField txtShop_hiddenValue;
+
+        protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlCategory;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlDateRule;
+
+        protected global::PRINENOR.Controls.TextBox txtBeginDate;
+
+        protected global::PRINENOR.Controls.TextBox txtEndDate;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlOrderBy;
+
+        protected global::System.Web.UI.WebControls.Button btnSearch;
+
+        protected global::System.Web.UI.WebControls.Repeater myRepeater;
+
+        protected global::PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
+    }
+}

@@ -1,0 +1,12 @@
+namespace PRINENOR.Modules.ObneVel.query
+{
+    public partial class employee_commision_detail_list
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+        protected global::System.Web.UI.WebControls.LinkButton lbnExportToExcel;
+        protected global::System.Web.UI.WebControls.Repeater myRepeater;
+        protected global::System.Web.UI.WebControls.HiddenField hfCurrPage;
+    }
+}

@@ -1,0 +1,382 @@
+using System;
+using System.Data;
+using System.Collections.Generic;
+
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+
+using System.Web.Security;
+using System.Globalization;
+
+
+
+using PRINENOR.Utils;
+using PRINENOR.Controls;
+using PRINENOR.Modules.ObneVel.Core.Enums;
+using PRINENOR.Modules.ObneVel.Core.Business.Charge;
+using PRINENOR.Modules.ObneVel.Core.Business.Basic;
+using PRINENOR.Modules.ObneVel.Core.Model.Basic;
+using PRINENOR.Modules.ObneVel.WebBase;
+using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+
+
+
+namespace PRINENOR.Modules.ObneVel.query
+{
+    /// <summary>
+    /// 充值单编辑列表
+    /// </summary>
+    public partial class walletcharge_editlist : BasePage_EditList_Pager_NoFresh
+    {
+        WalletCharge charge = new WalletCharge();
+
+        #region 属性
+        /// <summary>
+        /// 总收款金额
+        /// </summary>
+        protected decimal TotalCharges
+        {
+            get { return Convert.ToDecimal(ViewState["TotalCharges"]); }
+            set { ViewState["TotalCharges"] = value; }
+        }
+
+        /// <summary>
+        /// 总赠送金额
+        /// </summary>
+        protected decimal TotalDonates
+        {
+            get { return Convert.ToDecimal(ViewState["TotalDonates"]); }
+            set { ViewState["TotalDonates"] = value; }
+        }
+
+        
+        #endregion
+
+        #region web event handlers
+        private void Page_Load(object sender, EventArgs e)
+        {
+            if (!Page.IsPostBack)
+            {
+                if ("1" == SoftInfo.SoftType)//单门店
+                {
+                    this.txtShop.Enabled = false;
+                    this.btnViewAllShop.Enabled = false;
+                }
+
+                #region 载入下拉框数据源
+                SaveCurrentPageIndex(this.hfCurrPage);
+                #endregion
+
+                #region 数据条件初始化
+                IfSearch = false;
+                this.SqlCondition = "1>0";
+                this.OrderBy = "RID ASC";
+                //设置默认的SqlCondition，不包括pagesize
+                if (Request.QueryString["issearch"] == null)
+                {
+                    this.txtShop.Text = this.ShopName;
+                    this.txtShop_hiddenValue.Value = this.ShopCode;
+                    this.txtBeginDate.Text = DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+
+                    SqlCondition = string.Format("{0} AND Shop_Code='{1}' AND Charge_Date>='{2}'"
+                        , SqlCondition, this.txtShop_hiddenValue.Value, txtBeginDate.Text);
+
+                    IfSearch = true;
+                }
+                else
+                {
+                    string shopCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopCode"]);
+                    if (!string.IsNullOrEmpty(shopCode))//按门店过滤
+                    {
+                        SqlCondition += " AND Shop_Code='" + shopCode + "'";
+                        IfSearch = true;
+                        string shopName = "";
+                        try
+                        {
+                            shopName = new ShopDict().GetEntity(shopCode).Shop_Name;
+                            if (!string.IsNullOrEmpty(shopName))
+                            {
+                                this.txtShop.Text = shopName;
+                                this.txtShop_hiddenValue.Value = shopCode;
+                            }
+                        }
+                        catch
+                        { 
+                            
+                        }
+                    }
+
+                    string keywords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
+                    string searchField = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchfield"]);
+                    if (!string.IsNullOrEmpty(keywords) && !string.IsNullOrEmpty(searchField))
+                    {
+                        SqlCondition += " AND";
+                        this.txtKeyWords.Text = keywords;
+                        string fieldName = "";
+                        if (!string.IsNullOrEmpty(searchField))
+                        {
+                            if (searchField == "1")
+                                fieldName = "[Name]";
+                            else if (searchField == "2")
+                                fieldName = "CardNo";
+                            else if (searchField == "3")
+                                fieldName = "Operator_Name";
+                            else if (searchField == "4")
+                                fieldName = "BizNo";
+                            else if (searchField == "5")
+                                fieldName = "PayType_Name";
+                            else
+                                throw new Exception("未知的searchField:" + fieldName);
+                        }
+
+                        SqlCondition += " " + fieldName;
+
+                        string searchType = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchtype"]);
+                        if (!string.IsNullOrEmpty(searchType))
+                        {
+                            if (searchType == "1")
+                                SqlCondition += " LIKE '%" + keywords + "%'";
+                            else if (searchType == "2")
+                                SqlCondition += " ='" + keywords + "'";
+                        }
+                        else
+                            SqlCondition += " LIKE '%" + keywords + "%'";
+
+                        try
+                        {
+                            this.ddlSearchField.ClearSelection();
+                            this.ddlSearchField.Items.FindByValue(searchField).Selected = true;
+                        }
+                        catch { }
+
+                        IfSearch = true;
+                    }
+
+                    string beginDate = Request.QueryString["begindate"];
+                    if (!string.IsNullOrEmpty(beginDate) && DataValidator.IsDateTime(beginDate))
+                    {
+                        SqlCondition += " AND Charge_Date>='" + beginDate + "'";
+                        txtBeginDate.Text = beginDate;
+                        IfSearch = true;
+                    }
+
+
+                    string endDate = Request.QueryString["enddate"];
+                    if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
+                    {
+                        DateTime tmpDate = DateTime.Parse(endDate);
+                        string strEndDate = tmpDate.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        SqlCondition += " AND Charge_Date<'" + strEndDate + "'";
+                        txtEndDate.Text = endDate;
+                        IfSearch = true;
+                    }
+
+                    string dateRule = context.GetStringFromQueryString("daterule");
+                    if (!string.IsNullOrEmpty(dateRule))
+                    {
+                        try
+                        {
+                            this.ddlDateRule.ClearSelection();
+                            this.ddlDateRule.Items.FindByValue(dateRule).Selected = true;
+                        }
+                        catch { }
+                    }
+
+                    string orderby = context.GetStringFromQueryString("orderby");
+                    orderby = SecurityHelper.FiltrateSqlInjectionCharacters(orderby);
+
+                    if (!string.IsNullOrEmpty(orderby)
+                        && this.ddlOrderBy.Items.FindByValue(orderby) != null)
+                    {
+                        OrderBy = orderby.Replace("|", " ");
+                        try
+                        {
+                            this.ddlOrderBy.ClearSelection();
+                            this.ddlOrderBy.Items.FindByValue(orderby).Selected = true;
+                        }
+                        catch { }
+                    }
+
+                }
+                #endregion
+                RdCnt = this.charge.GetDataListCnt(SqlCondition);
+
+                decimal totalCharges = 0.0M, totalChanges = 0.0M;
+                this.charge.GetTotalCharges
+                    (SqlCondition, out totalCharges, out totalChanges);
+                this.TotalCharges = totalCharges;
+                this.TotalDonates = totalChanges;
+            }
+        }
+        #endregion
+
+        #region LoadMainData method
+        private bool LoadMainData(int currPage)
+        {
+            try
+            {
+                string orderBy = this.OrderBy;
+                if (orderBy == "RID ASC")
+                {
+                    orderBy = 
+PRINENOR.FX.Core.Config.DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.SQL2000 ?
+"cast(RID as int) ASC"
+:
+"RID ASC";
+                }
+                else if (orderBy == "RID DESC")
+                {
+                    orderBy = 
+PRINENOR.FX.Core.Config.DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.SQL2000 ?
+"cast(RID as int) DESC"
+:
+"RID DESC";
+                }
+
+                DataTable tb = this.charge.GetDataList(currPage,
+                    PageSize, SqlCondition, orderBy
+                    );
+                BindDataAndPager(currPage,
+                    tb);
+
+                return true;
+            }
+            catch (Exception ex)
+            {
+                result = "绑定数据时发生异常：" + ex.Message;
+                return false;
+            }
+        }
+
+        #endregion
+
+        #region Act
+        protected override void Act(
+            string actName, string customArg, string pageIndex)
+        {
+            if (actName == "PageTo")
+            {
+                bool bAct = this.LoadMainData(int.Parse(pageIndex));
+                if (!bAct)
+                    return;
+                result = new PRINENOR.Utils.Control().RenderControl(this.myRepeater);
+            }
+            else
+            {
+                string[] arg = customArg.Split('$');
+                string ids = arg[0];
+                string isNewCode = arg[1];
+                if (ids.Length == 0)
+                {
+                    Response.Write("ERROR|参数[ids]的长度为0!");
+                    Response.End();
+                    return;
+                }
+            }
+        }
+        #endregion
+
+        #region lbnExportToExcel_Click event handler
+        protected void lbnExportToExcel_Click(object sender, EventArgs e)
+        {
+            string orderBy = this.OrderBy;
+            
+            DataTable tb = this.charge.GetDataList(SqlCondition, orderBy);
+
+            DataTable reportTable = new DataTable();
+            reportTable.TableName = "充值记录";
+
+            List<DataColumn> mc = new List<DataColumn>();
+            mc.Add(new DataColumn { ColumnName = "BizNo", Caption = "充值单号" });
+            mc.Add(new DataColumn { ColumnName = "CardNo", Caption = "会员卡号" });
+            mc.Add(new DataColumn { ColumnName = "Name", Caption = "会员姓名" });
+            mc.Add(new DataColumn { ColumnName = "Pay_Amount", Caption = "充值金额" });
+            mc.Add(new DataColumn { ColumnName = "Donate_Amount", Caption = "赠送金额" });
+            mc.Add(new DataColumn { ColumnName = "Charge_Amount", Caption = "充值合计" });
+            mc.Add(new DataColumn { ColumnName = "PayType_Name", Caption = "支付方式" });
+            mc.Add(new DataColumn { ColumnName = "Charge_Date", Caption = "充值日期" });
+
+            mc.Add(new DataColumn { ColumnName = "Remark", Caption = "备注" });
+            mc.Add(new DataColumn { ColumnName = "Operator_Name", Caption = "操作员" });
+            mc.Add(new DataColumn { ColumnName = "Shop_Name", Caption = "门店" });
+                        
+            foreach (DataColumn cm in mc)
+            {
+                DataColumn col = new DataColumn();
+                col.ColumnName = cm.ColumnName;
+                col.DataType = cm.DataType;
+                col.Caption = cm.Caption;
+                reportTable.Columns.Add(col);
+            }
+
+
+            foreach (DataRow dr in tb.Rows)
+            {
+                DataRow reportRow = reportTable.NewRow();
+                foreach (DataColumn col in reportTable.Columns)
+                {
+                    reportRow[col.ColumnName] = dr[col.ColumnName];
+                }
+                reportTable.Rows.Add(reportRow);
+            }
+
+            //导出Excel
+            List<DataTable> lDt = new List<DataTable>();
+            lDt.Add(reportTable);
+            ExcelHelper.ExportToExcel_AspNet(reportTable.TableName, lDt, "");
+        }
+        #endregion
+
+        public void btnSearch_Click(object sender, System.EventArgs e)
+        {
+            string shopCode = txtShop_hiddenValue.Value;
+
+            string keyWords = (this.txtKeyWords.Text.Trim() == keywords_ToolTip) ? "" : this.txtKeyWords.Text.Trim();
+            string searchField = ddlSearchField.SelectedValue;
+            string searchType = "1";
+            string dateRule = ddlDateRule.SelectedValue;
+            string beginDate = txtBeginDate.Text.Trim();
+            string endDate = txtEndDate.Text.Trim();
+            string orderBy = this.ddlOrderBy.SelectedValue;
+
+            string arg = "shopCode=" + shopCode
+                + "&keywords=" + Server.UrlEncode(keyWords) + "&searchfield=" + searchField + "&seachtype=" + searchType
+                + "&begindate=" + beginDate + "&enddate=" + endDate
+                + "&daterule=" + dateRule
+                + "&orderby=" + orderBy
+                + "&issearch=1";
+            if (!string.IsNullOrEmpty(Request.QueryString["pagesize"]))
+            {
+                arg += "&pagesize=" + Request.QueryString["pagesize"];
+            }
+            Response.Redirect(Request.CurrentExecutionFilePath + "?" + arg, true);
+        }
+
+        protected void ddlOrderBy_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            this.btnSearch_Click(sender, e);
+        }
+
+        /// <summary>
+        /// 撤单单据或已退单不显示撤单按钮，其余显示撤单按钮
+        /// </summary>
+        protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
+        {
+            //如果是撤单单据
+            if (billType == ((int)BillType.CXD).ToString("d")
+                //如果已退单
+                || billStatus == ((int)BillStatus.BackBill).ToString("d"))
+            {
+                return "";
+            }
+            return "<a href=\"#\" onclick=\"javascript:scx('" + key + "','" + bizNo + "');\"><img src=\"/admin/icons/undo.png\" alt=\"撤单\"/></a>";
+        }
+
+        protected override Repeater RpMainData
+        {
+            get { return this.myRepeater; }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace PRINENOR.Modules.ObneVel.sale
+{
+    public partial class voucher_selectvoucher_step1
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected global::System.Web.UI.WebControls.Label lblFormTitle;
+        protected global::System.Web.UI.WebControls.Repeater myRepeater;
+        protected global::System.Web.UI.WebControls.Label lblHidden;
+    }
+}

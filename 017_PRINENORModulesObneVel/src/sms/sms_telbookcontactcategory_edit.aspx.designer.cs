@@ -1,0 +1,13 @@
+namespace PRINENOR.Modules.ObneVel.sms
+{
+    public partial class sms_telbookcontactcategory_edit
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected global::System.Web.UI.HtmlControls.HtmlTableRow trEditResult;
+        protected global::System.Web.UI.WebControls.Literal litEditResult;
+        protected global::PRINENOR.Controls.TextBox txtCategoryName;
+        protected global::System.Web.UI.WebControls.HiddenField hfKey;
+        protected global::PRINENOR.Controls.Hint Hint1;
+        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+    }
+}

@@ -1,0 +1,35 @@
+namespace PRINENOR.Modules.ObneVel.voucher
+{
+    public partial class voucher_instances
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlHead Head1;
+
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+
+        protected global::System.Web.UI.WebControls.LinkButton lbnExportToExcel;
+
+        protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlAllocateFlag;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlDistributeFlag;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlUsingFlag;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlExpiredFlag;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlCustomerType;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlSearchField;
+
+        protected global::System.Web.UI.WebControls.TextBox txtKeyWords;
+
+        protected global::System.Web.UI.WebControls.Button btnSearch;
+
+        protected global::System.Web.UI.WebControls.Repeater myRepeater;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfCurrPage;
+    }
+}

@@ -1,0 +1,385 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using PRINENOR.Modules.ObneVel.Core.Config;
+using PRINENOR.Modules.ObneVel.Core.Model.Gift;
+using PRINENOR.Utils;
+
+namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
+{
+    public class InBill : DAOBase
+    {
+        #region 字段定义 成员变量定义
+        private const string CODE_PATH = "DAL.InBill.";
+        private static string Tb_Prefix = DBConfig.Tb_Prefix;
+        private SqlParameter[] parms;
+        #endregion 成员变量定义
+
+        #region sqlString
+
+        private string SQL_INSERT = @"INSERT INTO " + Tb_Prefix + @"Gift_In_Master(Bill_No,Out_Bill_No,Invoice_No,Storage_Code,Storage_Name,In_Class_Code,In_Class_Name,Supplier_Code,Supplier_Name,Supplier_Type,Register_Code,Register_Name,Register_Date,Checker_Code,Checker_Name,Check_Date,Bill_Amount,Print_Count,Last_Print_Date,Status,Remark,Shop_Code,Shop_Name)VALUES(@Bill_No,@Out_Bill_No,@Invoice_No,@Storage_Code,@Storage_Name,@In_Class_Code,@In_Class_Name,@Supplier_Code,@Supplier_Name,@Supplier_Type,@Register_Code,@Register_Name,@Register_Date,@Checker_Code,@Checker_Name,@Check_Date,@Bill_Amount,@Print_Count,@Last_Print_Date,@Status,@Remark,@Shop_Code,@Shop_Name);SELECT SCOPE_IDENTITY() AS ID";
+
+        private string SQL_DELETE = @"DELETE FROM " + Tb_Prefix + @"Gift_In_Master WHERE RID=@RID";
+
+
+        private string SQL_UPDATE = @"UPDATE " + Tb_Prefix + @"Gift_In_Master SET RID=@RID,Bill_No=@Bill_No,Out_Bill_No=@Out_Bill_No,Invoice_No=@Invoice_No,Storage_Code=@Storage_Code,Storage_Name=@Storage_Name,In_Class_Code=@In_Class_Code,In_Class_Name=@In_Class_Name,Supplier_Code=@Supplier_Code,Supplier_Name=@Supplier_Name,Supplier_Type=@Supplier_Type,Register_Code=@Register_Code,Register_Name=@Register_Name,Register_Date=@Register_Date,Checker_Code=@Checker_Code,Checker_Name=@Checker_Name,Check_Date=@Check_Date,Bill_Amount=@Bill_Amount,Print_Count=@Print_Count,Last_Print_Date=@Last_Print_Date,Status=@Status,Remark=@Remark,Shop_Code=@Shop_Code,Shop_Name=@Shop_Name WHERE RID=@RID";
+
+
+        private string SQL_GETENTITY = @"SELECT * FROM " + Tb_Prefix + @"Gift_In_Master WHERE RID=@RID";
+
+        private string SQL_EXISTS_BY_ID = @"SELECT * FROM " + Tb_Prefix + @"Gift_In_Master WHERE RID=@RID";
+
+        private string SQL_EXISTS_BY_NAME = @"SELECT * FROM " + Tb_Prefix + @"Gift_In_Master WHERE Storage_Name=@Storage_Name";
+
+        private string SQL_GETLIST = "SELECT * FROM " + Tb_Prefix + @"Gift_In_Master";
+
+        private string SQL_GETLIST_CNT = "SELECT COUNT(*) FROM " + Tb_Prefix + @"Gift_In_Master";
+        private string PRO_GETLIST = Tb_Prefix + @"Pager201301";
+        #endregion sqlString
+
+        #region Insert
+        /// <summary>
+        ///Insert
+        /// </summary>
+        public bool Insert(InBillInfo entity, SqlTransaction trans,out int masterID)
+        {
+            masterID = 0;
+            try
+            {
+                parms = GetParameters(entity);
+                System.Object result = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+
+                if (result != null && Convert.ToInt32(result)>0)
+                {
+                    masterID = int.Parse(result.ToString());
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "InBill.Insert(...):" + ex.Message);
+            }
+        }
+        #endregion Insert
+
+        #region Delete
+        /// <summary>
+        ///Delete
+        /// </summary>
+        public bool Delete(int rID)
+        {
+            try
+            {
+                SqlParameter[] parms = GetKeyParameter(rID);
+                int result = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+
+                return (result > 0) ? true : false;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "InBill.Delete(...):" + ex.Message);
+            }
+        }
+        #endregion Delete
+
+        #region Update
+        /// <summary>
+        ///Update
+        /// </summary>
+        public bool Update(InBillInfo entity)
+        {
+            try
+            {
+                parms = GetParameters(entity);
+                int result = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+
+                return (result > 0) ? true : false;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "InBill.Update(...):" + ex.Message);
+            }
+        }
+
+        #endregion Update
+
+        #region ExistsByID
+        /// <summary>
+        ///ExistsByID
+        /// </summary>
+        public bool ExistsByID(int rID)
+        {
+            bool result = false;
+
+            try
+            {
+                SqlParameter[] parms = GetKeyParameter(rID);
+                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
+
+                if (dr.Read())
+                {
+                    result = true;
+                }
+
+                dr.Close();
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "InBill.ExistsByID(...):" + ex.Message);
+            }
+        }
+        #endregion ExistsByID
+
+        #region ExistsByName
+        /// <summary>
+        ///ExistsByName
+        /// </summary>
+        public bool ExistsByName(string storage_Name)
+        {
+            bool result = false;
+
+            try
+            {
+                SqlParameter[] parms ={
+				  SQLHelper.MakeInParam("@Storage_Name",SqlDbType.VarChar,storage_Name)    
+				};
+
+                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
+
+                if (dr.Read())
+                {
+                    result = true;
+                }
+
+                dr.Close();
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "InBill.ExistsByName(...):" + ex.Message);
+            }
+        }
+        #endregion ExistsByName
+
+        #region GetEntity
+        /// <summary>
+        /// GetEntity
+        /// </summary>
+        public InBillInfo GetEntity(int rID)
+        {
+            InBillInfo entity = new InBillInfo();
+
+            try
+            {
+                SqlParameter[] parms = GetKeyParameter(rID);
+
+                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_GETENTITY, parms);
+
+                if (dr.Read())
+                {
+                    entity.RID = Convert.ToInt32(dr["RID"]);
+                    entity.Bill_No = dr["Bill_No"].ToString();
+                    entity.Out_Bill_No = dr["Out_Bill_No"].ToString();
+                    entity.Invoice_No = dr["Invoice_No"].ToString();
+                    entity.Storage_Code = dr["Storage_Code"].ToString();
+                    entity.Storage_Name = dr["Storage_Name"].ToString();
+                    entity.In_Class_Code = dr["In_Class_Code"].ToString();
+                    entity.In_Class_Name = dr["In_Class_Name"].ToString();
+                    entity.Supplier_Code = dr["Supplier_Code"].ToString();
+                    entity.Supplier_Name = dr["Supplier_Name"].ToString();
+                    entity.Supplier_Type = dr["Supplier_Type"].ToString();
+                    entity.Register_Code = dr["Register_Code"].ToString();
+                    entity.Register_Name = dr["Register_Name"].ToString();
+                    entity.Register_Date = Convert.ToDateTime(dr["Register_Date"]);
+                    entity.Checker_Code = dr["Checker_Code"].ToString();
+                    entity.Checker_Name = dr["Checker_Name"].ToString();
+                    entity.Check_Date = Convert.ToDateTime(dr["Check_Date"]);
+                    entity.Bill_Amount = Convert.ToDecimal(dr["Bill_Amount"]);
+                    entity.Print_Count = Convert.ToInt32(dr["Print_Count"]);
+                    entity.Last_Print_Date = Convert.ToDateTime(dr["Last_Print_Date"]);
+                    entity.Status = dr["Status"].ToString();
+                    entity.Remark = dr["Remark"].ToString();
+                    entity.Shop_Code = dr["Shop_Code"].ToString();
+                    entity.Shop_Name = dr["Shop_Name"].ToString();
+                }
+
+                dr.Close();
+
+                return entity;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "InBill.GetEntity(...):" + ex.Message);
+            }
+        }
+        #endregion GetEntity
+
+        #region GetDataList
+        /// <summary>
+        /// GetDataList
+        /// </summary>
+        /// <param name="sqlFilter">注意:参数不能包含关键字"Where"和"And"</param>
+        public DataTable GetDataList(string sqlFilter, string orderBy)
+        {
+            sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
+            String sqlFltTrim = sqlFilter.ToUpper().Trim();
+
+            if (sqlFltTrim.StartsWith("WHERE"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            }
+
+            if (sqlFltTrim.StartsWith("AND"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            }
+
+            string getListSql = SQL_GETLIST;
+
+            if (!string.IsNullOrEmpty(sqlFilter))
+            {
+                getListSql = getListSql + " WHERE 1=1 AND " + sqlFilter;
+            }
+
+            if (!string.IsNullOrEmpty(orderBy))
+            {
+                getListSql = getListSql + " ORDER BY " + orderBy;
+            }
+
+            try
+            {
+                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, getListSql, parms);
+                return ds.Tables[0];
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "InBill.GetDataList(...):" + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// GetDataList 按分页取数据
+        /// </summary>
+        public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
+        {
+            sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
+            String sqlFltTrim = sqlFilter.ToUpper().Trim();
+
+            if (sqlFltTrim.StartsWith("WHERE"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            }
+
+            if (sqlFltTrim.StartsWith("AND"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            }
+            SqlParameter[] parms ={
+                   SQLHelper.MakeInParam("@TableName",SqlDbType.VarChar,Tb_Prefix+"Gift_In_Master"),
+                   SQLHelper.MakeInParam("@SqlFilter",SqlDbType.VarChar,sqlFilter),
+                   SQLHelper.MakeInParam("@KeyFieldName",SqlDbType.VarChar,"RID"),
+                   SQLHelper.MakeInParam("@OrderBy",SqlDbType.VarChar,orderBy),  
+                   SQLHelper.MakeInParam("@PageIndex",SqlDbType.Int,currPage),
+                   SQLHelper.MakeInParam("@PageSize",SqlDbType.Int,pageSize)
+                };
+            try
+            {
+                DataSet ds = SQLHelper.ExecuteDataset(this.ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
+                return ds.Tables[0];
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "InBill.GetDataList(...):" + ex.Message);
+            }
+        }
+
+
+        public int GetDataListCnt(string sqlFilter)
+        {
+            try
+            {
+                sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
+                String sqlFltTrim = sqlFilter.ToUpper().Trim();
+
+                if (sqlFltTrim.StartsWith("WHERE"))
+                {
+                    throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+                }
+
+                if (sqlFltTrim.StartsWith("AND"))
+                {
+                    throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+                }
+
+                if (!string.IsNullOrEmpty(sqlFilter))
+                {
+                    sqlFilter = "WHERE " + sqlFilter;
+                }
+
+                string sql = SQL_GETLIST_CNT + " " + sqlFilter;
+
+                return (int)SQLHelper.ExecuteScalar(this.ConnectionString, CommandType.Text, sql);
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "InBill.GetDataListCnt(...):" + ex.Message);
+            }
+        }
+
+        #endregion GetDataList
+
+        #region GetParameters 生成参数
+        /// <summary>
+        /// 生成插入命令所需要的参数 
+        /// </summary>
+        private SqlParameter[] GetParameters(InBillInfo entity)
+        {
+            SqlParameter[] parms ={
+				SQLHelper.MakeInParam("@RID",SqlDbType.Int,entity.RID),  
+				SQLHelper.MakeInParam("@Bill_No",SqlDbType.VarChar,entity.Bill_No), 
+				SQLHelper.MakeInParam("@Out_Bill_No",SqlDbType.VarChar,entity.Out_Bill_No), 
+				SQLHelper.MakeInParam("@Invoice_No",SqlDbType.VarChar,entity.Invoice_No), 
+				SQLHelper.MakeInParam("@Storage_Code",SqlDbType.VarChar,entity.Storage_Code), 
+				SQLHelper.MakeInParam("@Storage_Name",SqlDbType.VarChar,entity.Storage_Name), 
+				SQLHelper.MakeInParam("@In_Class_Code",SqlDbType.VarChar,entity.In_Class_Code), 
+				SQLHelper.MakeInParam("@In_Class_Name",SqlDbType.VarChar,entity.In_Class_Name), 
+				SQLHelper.MakeInParam("@Supplier_Code",SqlDbType.VarChar,entity.Supplier_Code), 
+				SQLHelper.MakeInParam("@Supplier_Name",SqlDbType.VarChar,entity.Supplier_Name), 
+				SQLHelper.MakeInParam("@Supplier_Type",SqlDbType.VarChar,entity.Supplier_Type), 
+				SQLHelper.MakeInParam("@Register_Code",SqlDbType.VarChar,entity.Register_Code), 
+				SQLHelper.MakeInParam("@Register_Name",SqlDbType.VarChar,entity.Register_Name), 
+				SQLHelper.MakeInParam("@Register_Date",SqlDbType.DateTime,entity.Register_Date), 
+				SQLHelper.MakeInParam("@Checker_Code",SqlDbType.VarChar,entity.Checker_Code), 
+				SQLHelper.MakeInParam("@Checker_Name",SqlDbType.VarChar,entity.Checker_Name), 
+				SQLHelper.MakeInParam("@Check_Date",SqlDbType.DateTime,entity.Check_Date), 
+				SQLHelper.MakeInParam("@Bill_Amount",SqlDbType.Decimal,entity.Bill_Amount), 
+				SQLHelper.MakeInParam("@Print_Count",SqlDbType.Int,entity.Print_Count), 
+				SQLHelper.MakeInParam("@Last_Print_Date",SqlDbType.DateTime,entity.Last_Print_Date), 
+				SQLHelper.MakeInParam("@Status",SqlDbType.VarChar,entity.Status), 
+				SQLHelper.MakeInParam("@Remark",SqlDbType.VarChar,entity.Remark), 
+				SQLHelper.MakeInParam("@Shop_Code",SqlDbType.VarChar,entity.Shop_Code), 
+				SQLHelper.MakeInParam("@Shop_Name",SqlDbType.VarChar,entity.Shop_Name)
+			};
+
+            return parms;
+        }
+        #endregion GetParameters 生成参数
+
+        #region GetKeyParameter
+        /// <summary>
+        /// 生成关键字段作为参数（非自增字段）
+        /// </summary>
+        private SqlParameter[] GetKeyParameter(int rID)
+        {
+            SqlParameter[] parms ={
+				  SQLHelper.MakeInParam("@RID",SqlDbType.Int,rID)				 
+				};
+
+            return parms;
+        }
+        #endregion GetKeyParameter
+    }
+}

@@ -1,0 +1,357 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using PRINENOR.Modules.ObneVel.Core.Config;
+using PRINENOR.Modules.ObneVel.Core.Model.Gift;
+using PRINENOR.Utils;
+
+namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
+{
+	public class OutBill : DAOBase 
+	{
+		//代码路径
+		private const string CODE_PATH = "DAL.OutBill.";
+
+		//表名|自增长列名|视图名
+		private static string Tb_Prefix = PRINENOR.Modules.ObneVel.Core.Config.DBConfig.Tb_Prefix;
+
+		//私有变量
+		private SqlParameter[] parms;
+
+		//Insert|Update base 的SQL语句
+		private string SQL_INSERT = "INSERT INTO "+ Tb_Prefix+"Gift_Out_Master(Bill_No,In_Bill_No,Storage_Code,Storage_Name,Out_Class_Code,Out_Class_Name,Receiver_Code,Receiver_Name,Receiver_Type,Register_Code,Register_Name,Register_Date,Checker_Code,Checker_Name,Check_Date,Bill_Amount,Print_Count,Last_Print_Date,Status,Remark,Shop_Code,Shop_Name)"
+					+"VALUES(@Bill_No,@In_Bill_No,@Storage_Code,@Storage_Name,@Out_Class_Code,@Out_Class_Name,@Receiver_Code,@Receiver_Name,@Receiver_Type,@Register_Code,@Register_Name,@Register_Date,@Checker_Code,@Checker_Name,@Check_Date,@Bill_Amount,@Print_Count,@Last_Print_Date,@Status,@Remark,@Shop_Code,@Shop_Name);SELECT SCOPE_IDENTITY() AS ID";
+		
+		//Delete|Query base 的SQL语句
+		private string SQL_DELETE = "DELETE FROM "+Tb_Prefix+"Gift_Out_Master WHERE RID=@RID";
+
+		private string SQL_UPDATE = "UPDATE "+Tb_Prefix+"Gift_Out_Master SET RID=@RID,Bill_No=@Bill_No,In_Bill_No=@In_Bill_No,Storage_Code=@Storage_Code,Storage_Name=@Storage_Name,Out_Class_Code=@Out_Class_Code,Out_Class_Name=@Out_Class_Name,Receiver_Code=@Receiver_Code,Receiver_Name=@Receiver_Name,Receiver_Type=@Receiver_Type,Register_Code=@Register_Code,Register_Name=@Register_Name,Register_Date=@Register_Date,Checker_Code=@Checker_Code,Checker_Name=@Checker_Name,Check_Date=@Check_Date,Bill_Amount=@Bill_Amount,Print_Count=@Print_Count,Last_Print_Date=@Last_Print_Date,Status=@Status,Remark=@Remark,Shop_Code=@Shop_Code,Shop_Name=@Shop_Name WHERE RID=@RID";
+
+		private string SQL_GETENTITY = "SELECT * FROM "+Tb_Prefix+"Gift_Out_Master WHERE RID=@RID";
+
+		private string SQL_GETENTITY_BY_BILLNO = "SELECT * FROM "+Tb_Prefix+"Gift_Out_Master WHERE Bill_No=@Bill_No";
+
+		private string SQL_EXISTS_BY_ID = "SELECT * FROM "+Tb_Prefix+"Gift_Out_Master WHERE RID=@RID";
+		private string SQL_EXISTS_BY_NAME = "SELECT * FROM "+Tb_Prefix+"Gift_Out_Master WHERE Storage_Name=@Storage_Name";
+		private string SQL_GETLIST = "SELECT * FROM "+Tb_Prefix+"Gift_Out_Master";
+
+		private string SQL_GETLIST_CNT = "SELECT COUNT(*) FROM "+Tb_Prefix+"Gift_Out_Master";
+
+		private string PRO_GETLIST = Tb_Prefix + "Pager201301";
+
+
+        /// <summary>
+		/// 新增对象
+		/// </summary>
+		public bool Insert(OutBillInfo entity,SqlTransaction trans,out int masterID)
+		{
+			masterID = 0;
+            try
+            {
+                parms = GetParameters(entity);
+                object result = SQLHelper.ExecuteScalar(trans, CommandType.Text, this.SQL_INSERT, parms);
+                if (result!=null && Convert.ToInt32(result) > 0)
+                {
+                    masterID = int.Parse(result.ToString());
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH+"OutBill.Insert(...):" + ex.Message);
+            }
+		}
+
+
+		/// <summary>
+		/// 通过编号ID删除
+		/// </summary>
+		public bool Delete(int rID)
+		{
+			try
+			{
+				SqlParameter[] parms = GetKeyParameter(rID);
+				int count = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE,parms);
+				return (count>0);
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH+"OutBill.Delete(...):" + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// 更新实体对象
+		/// </summary>
+		public bool Update(OutBillInfo entity)
+		{
+			try
+			{
+				parms = GetParameters(entity);
+				int count = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
+				return (count>0);
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH+"OutBill.Update(...):" + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// 检查编号[ID]是否存在
+		/// </summary>
+		public bool ExistsByID(int rID)
+		{
+			bool result = false;
+			try
+			{
+				SqlParameter[] parms = GetKeyParameter(rID);
+				SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_ID,parms);
+				if (dr.Read())
+				{
+					result = true;
+				}
+				dr.Close(); 
+				return result;
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH+"OutBill.ExistsByID(...):" + ex.Message);
+			}
+		}
+		/// <summary>
+		/// 检查仓库名称是否存在
+		/// </summary>
+		public bool ExistsByName(string storage_Name)
+		{
+			bool result = false;
+			try
+			{
+				SqlParameter[] parms = 
+				{ 
+					SQLHelper.MakeInParam("@Storage_Name", SqlDbType.VarChar, storage_Name)
+				};
+				SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_NAME, parms);
+				if (dr.Read())
+				{
+					result = true;
+				}
+				dr.Close(); 
+				return result;
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH+"OutBill.ExistsByName(...):" + ex.Message);
+			}
+		}
+		/// <summary>
+		/// 通过编号ID得到实体对象
+		/// </summary>
+		public OutBillInfo GetEntity(int rID)
+		{
+			OutBillInfo entity = new OutBillInfo();
+			try
+			{
+				SqlParameter[] parms = GetKeyParameter(rID);
+				SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_GETENTITY, parms);
+				if (dr.Read())
+				{
+					FillEntity(entity,dr);
+				}
+				dr.Close(); 
+				return entity;
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH+"OutBill.GetEntity(...):" + ex.Message);
+			}
+		}
+        /// <summary>
+        /// 通过编号BillNo得到实体对象
+        /// </summary>
+        public OutBillInfo GetEntityByBillNo(string billNo,SqlTransaction trans)
+        {
+            OutBillInfo entity = new OutBillInfo();
+			try
+			{
+				SqlParameter[] parms = {
+                            SQLHelper.MakeInParam("@Bill_No", SqlDbType.VarChar , billNo),
+                                 };
+				SqlDataReader dr = SQLHelper.ExecuteReader(trans, CommandType.Text, this.SQL_GETENTITY_BY_BILLNO, parms);
+				if (dr.Read())
+				{
+					FillEntity(entity,dr);
+				}
+				dr.Close(); 
+				return entity;
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH+"OutBill.GetEntityByBillNo(...):" + ex.Message);
+			}
+        }
+
+		private void FillEntity(OutBillInfo entity, SqlDataReader dr)
+		{
+			entity.RID=Convert.ToInt32(dr["RID"]);
+			entity.Bill_No=dr["Bill_No"].ToString();
+			entity.In_Bill_No=dr["In_Bill_No"].ToString();
+			entity.Storage_Code=dr["Storage_Code"].ToString();
+			entity.Storage_Name=dr["Storage_Name"].ToString();
+			entity.Out_Class_Code=dr["Out_Class_Code"].ToString();
+			entity.Out_Class_Name=dr["Out_Class_Name"].ToString();
+			entity.Receiver_Code=dr["Receiver_Code"].ToString();
+			entity.Receiver_Name=dr["Receiver_Name"].ToString();
+			entity.Receiver_Type=dr["Receiver_Type"].ToString();
+			entity.Register_Code=dr["Register_Code"].ToString();
+			entity.Register_Name=dr["Register_Name"].ToString();
+			entity.Register_Date=Convert.ToDateTime(dr["Register_Date"]);
+			entity.Checker_Code=dr["Checker_Code"].ToString();
+			entity.Checker_Name=dr["Checker_Name"].ToString();
+			entity.Check_Date=Convert.ToDateTime(dr["Check_Date"]);
+			entity.Bill_Amount=Convert.ToDecimal(dr["Bill_Amount"]);
+			entity.Print_Count=Convert.ToInt32(dr["Print_Count"]);
+			entity.Last_Print_Date=Convert.ToDateTime(dr["Last_Print_Date"]);
+			entity.Status=dr["Status"].ToString();
+			entity.Remark=dr["Remark"].ToString();
+			entity.Shop_Code=dr["Shop_Code"].ToString();
+			entity.Shop_Name=dr["Shop_Name"].ToString();
+		}
+
+		/// <summary>
+		/// 获取数据列表
+		/// </summary>
+		public DataTable GetDataList(string sqlFilter, string orderBy)
+		{
+            sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
+            string sqlFilterTemp = sqlFilter.ToUpper().Trim();
+            if (sqlFilterTemp.StartsWith("WHERE"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            }
+            if (sqlFilterTemp.StartsWith("AND"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            }
+
+			string sql = this.SQL_GETLIST;
+			if(!string.IsNullOrEmpty(sqlFilter))
+			{
+				sql += " WHERE 1=1 AND " + sqlFilter;
+			}
+			if(!string.IsNullOrEmpty(orderBy))
+			{
+				sql += " ORDER BY " + orderBy;
+			}
+			try
+			{
+				DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql, this.parms);
+				return ds.Tables[0];
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH+"OutBill.GetDataList(...):" + ex.Message);
+			}
+		}
+		public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
+		{
+			sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
+            string sqlFilterTemp = sqlFilter.ToUpper().Trim();
+            if (sqlFilterTemp.StartsWith("WHERE"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            }
+            if (sqlFilterTemp.StartsWith("AND"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            }
+			
+			SqlParameter[] parmsTemp =
+                {	
+                    SQLHelper.MakeInParam("@TableName",     SqlDbType.VarChar, Tb_Prefix+"Gift_Out_Master"),
+                    SQLHelper.MakeInParam("@SqlFilter", 	SqlDbType.VarChar, sqlFilter),
+					SQLHelper.MakeInParam("@KeyFieldName",  SqlDbType.VarChar, "RID"),
+                    SQLHelper.MakeInParam("@OrderBy",       SqlDbType.VarChar, orderBy), 
+                    SQLHelper.MakeInParam("@PageIndex",     SqlDbType.Int, currPage),
+                    SQLHelper.MakeInParam("@PageSize",      SqlDbType.Int, pageSize) 
+                };
+			try
+			{
+				DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parmsTemp);
+				return ds.Tables[0];
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH+"OutBill.GetDataList(...):" + ex.Message);
+			}
+		}
+		/// <summary>
+		/// 获取数据列表的总数
+		/// </summary>
+		public int GetDataListCnt(string sqlFilter)
+		{
+			try
+			{
+                sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
+                string sqlFilterTemp = sqlFilter.ToUpper().Trim();
+                if (sqlFilterTemp.StartsWith("WHERE"))
+                {
+                    throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+                }
+                if (sqlFilterTemp.StartsWith("AND"))
+                {
+                    throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+                }
+                if (!string.IsNullOrEmpty(sqlFilter))
+                {
+                    sqlFilter = "WHERE " + sqlFilter;
+                }
+				string sql = this.SQL_GETLIST_CNT + " " + sqlFilter;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sql);
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH+"OutBill.GetDataListCnt(...):" + ex.Message);
+			}
+		}
+
+		// 设置参数值
+		private SqlParameter[] GetParameters(OutBillInfo entity)
+		{
+			return new SqlParameter[]{ 
+									SQLHelper.MakeInParam("@RID", SqlDbType.Int, entity.RID), 
+									SQLHelper.MakeInParam("@Bill_No", SqlDbType.VarChar, entity.Bill_No), 
+									SQLHelper.MakeInParam("@In_Bill_No", SqlDbType.VarChar, entity.In_Bill_No), 
+									SQLHelper.MakeInParam("@Storage_Code", SqlDbType.VarChar, entity.Storage_Code), 
+									SQLHelper.MakeInParam("@Storage_Name", SqlDbType.VarChar, entity.Storage_Name), 
+									SQLHelper.MakeInParam("@Out_Class_Code", SqlDbType.VarChar, entity.Out_Class_Code), 
+									SQLHelper.MakeInParam("@Out_Class_Name", SqlDbType.VarChar, entity.Out_Class_Name), 
+									SQLHelper.MakeInParam("@Receiver_Code", SqlDbType.VarChar, entity.Receiver_Code), 
+									SQLHelper.MakeInParam("@Receiver_Name", SqlDbType.VarChar, entity.Receiver_Name), 
+									SQLHelper.MakeInParam("@Receiver_Type", SqlDbType.VarChar, entity.Receiver_Type), 
+									SQLHelper.MakeInParam("@Register_Code", SqlDbType.VarChar, entity.Register_Code), 
+									SQLHelper.MakeInParam("@Register_Name", SqlDbType.VarChar, entity.Register_Name), 
+									SQLHelper.MakeInParam("@Register_Date", SqlDbType.DateTime, entity.Register_Date), 
+									SQLHelper.MakeInParam("@Checker_Code", SqlDbType.VarChar, entity.Checker_Code), 
+									SQLHelper.MakeInParam("@Checker_Name", SqlDbType.VarChar, entity.Checker_Name), 
+									SQLHelper.MakeInParam("@Check_Date", SqlDbType.DateTime, entity.Check_Date), 
+									SQLHelper.MakeInParam("@Bill_Amount", SqlDbType.Decimal, entity.Bill_Amount), 
+									SQLHelper.MakeInParam("@Print_Count", SqlDbType.Int, entity.Print_Count), 
+									SQLHelper.MakeInParam("@Last_Print_Date", SqlDbType.DateTime, entity.Last_Print_Date), 
+									SQLHelper.MakeInParam("@Status", SqlDbType.VarChar, entity.Status), 
+									SQLHelper.MakeInParam("@Remark", SqlDbType.VarChar, entity.Remark), 
+									SQLHelper.MakeInParam("@Shop_Code", SqlDbType.VarChar, entity.Shop_Code), 
+									SQLHelper.MakeInParam("@Shop_Name", SqlDbType.VarChar, entity.Shop_Name), 
+									};
+		}
+
+		// 设置主键参数
+		private SqlParameter[] GetKeyParameter(int rID)
+		{
+			return new SqlParameter[]{ 
+									SQLHelper.MakeInParam("@RID", SqlDbType.Int, rID), 
+									};
+		}
+
+	}
+}

@@ -1,0 +1,344 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using PRINENOR.Utils;
+using PRINENOR.Modules.ObneVel.Core.Model.GiftShop;
+using PRINENOR.Modules.ObneVel.Core.Config;
+namespace PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop
+{
+    /// <summary>
+    /// 数据库访问类:OrderPayLogDAO
+    /// </summary>
+    public class OrderPayLog : DAOBase
+    {
+        private const string CODE_PATH = "DAL.OrderPayLog.";
+        private static string Tb_Prefix = DBConfig.Tb_Prefix;
+        /// <summary>
+        ///	初始化操作。
+        /// </summary>
+        public OrderPayLog()
+        {
+        }
+
+        #region SQL定义
+        private string SQL_INSERT = ("INSERT INTO " + Tb_Prefix + "GiftShop_Order_PayLogs(")
+            + "Order_ID,"
+            + "MemberID,"
+            + "Pay_Amount,"
+            + "Remark,"
+            + "Pay_IP,"
+            + "Pay_Date,"
+            + "PayType_Code,"
+            + "PayType_Name,"
+            + "Pay_Item" + ")VALUES("
+            + "@Order_ID,"
+            + "@MemberID,"
+            + "@Pay_Amount,"
+            + "@Remark,"
+            + "@Pay_IP,"
+            + "@Pay_Date,"
+            + "@PayType_Code,"
+            + "@PayType_Name,"
+            + "@Pay_Item" + ")";
+
+        private string SQL_DELETE = "DELETE FROM " + Tb_Prefix + "GiftShop_Order_PayLogs WHERE RID=@RID";
+
+        private string SQL_UPDATE = "UPDATE " + Tb_Prefix + "GiftShop_Order_PayLogs "
+            + " SET RID=@RID,Order_ID=@Order_ID,MemberID=@MemberID,Pay_Amount=@Pay_Amount,Remark=@Remark,Pay_IP=@Pay_IP,Pay_Date=@Pay_Date,PayType_Code=@PayType_Code,PayType_Name=@PayType_Name,Pay_Item=@Pay_Item WHERE RID=@RID";
+        private string SQL_GETENTITY = "SELECT * FROM " + Tb_Prefix + "GiftShop_Order_PayLogs WHERE RID=@RID";
+        private string SQL_EXISTS_BY_ID = "SELECT * FROM " + Tb_Prefix + "GiftShop_Order_PayLogs WHERE RID=@RID";
+        private string SQL_EXISTS_BY_NAME = "SELECT * FROM " + Tb_Prefix + "GiftShop_Order_PayLogs WHERE PayType_Name=@PayType_Name";
+        private string SQL_GETLIST = "SELECT * FROM " + Tb_Prefix + "GiftShop_Order_PayLogs";
+        private string SQL_GETLIST_CNT = "SELECT COUNT(*) FROM " + Tb_Prefix + "GiftShop_Order_PayLogs";
+        private string PRO_GETLIST = Tb_Prefix + "Pager201301";
+        #endregion SQL定义
+
+        private SqlParameter[] parms = null;
+
+        /// <summary>
+        /// 增加一条记录。
+        /// </summary>
+        public bool Insert(OrderPayLogInfo entity, SqlTransaction trans)
+        {
+            try
+            {
+                parms = GetParameters(entity);
+
+                int iResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+
+                return iResult > 0;
+
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "OrderPayLog.Insert(...):" + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 删除一条记录。
+        /// </summary>
+        public bool Delete(int rID)
+        {
+            try
+            {
+                SqlParameter[] parms = GetKeyParameter(rID);
+
+                int iResult = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+
+                return iResult > 0;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "OrderPayLog.Delete(...):" + ex.Message);
+            }
+        }
+
+
+        /// <summary>
+        /// 更新一条记录。
+        /// </summary>
+        public bool Update(OrderPayLogInfo entity)
+        {
+            try
+            {
+                parms = GetParameters(entity);
+
+                int iResult = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+
+                return iResult > 0;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "OrderPayLog.Update(...):" + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 判断一个记录是否存在。
+        /// </summary>
+        public bool ExistsByID(Int32 rID)
+        {
+            bool result = false;
+            try
+            {
+                SqlParameter[] parms = GetKeyParameter(rID);
+                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
+
+                //Note: 符合条件的记录数量只可能是0或者1
+                if (dr.Read())
+                {
+                    result = true;
+                }
+
+                dr.Close();
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "OrderPayLog.ExistsByID(...):" + ex.Message);
+            }
+        }
+        /// <summary>
+        /// 判断一个记录是否存在。
+        /// </summary>
+        public bool ExistsByName(string payType_Name)
+        {
+            bool result = false;
+            try
+            {
+                SqlParameter[] parms = new SqlParameter[] { 
+                    SQLHelper.MakeInParam("@PayType_Name", SqlDbType.VarChar, payType_Name)
+                };
+
+                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
+
+                if (dr.Read())
+                {
+                    result = true;
+                }
+
+                dr.Close();
+
+                return result;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "OrderPayLog.ExistsByName(...):" + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 实体数据读取。
+        /// </summary>
+        public OrderPayLogInfo GetEntity(int rID)
+        {
+            OrderPayLogInfo entity = new OrderPayLogInfo();
+            try
+            {
+                SqlParameter[] parms = GetKeyParameter(rID);
+
+                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_GETENTITY, parms);
+
+                if (dr.Read())
+                {
+                    entity.RID = Convert.ToInt32(dr["RID"]);
+                    entity.Order_ID = Convert.ToInt32(dr["Order_ID"]);
+                    entity.MemberID = dr["MemberID"].ToString();
+                    entity.Pay_Amount = Convert.ToDecimal(dr["Pay_Amount"]);
+                    entity.Remark = dr["Remark"].ToString();
+                    entity.Pay_IP = dr["Pay_IP"].ToString();
+                    entity.Pay_Date = Convert.ToDateTime(dr["Pay_Date"]);
+                    entity.PayType_Code = dr["PayType_Code"].ToString();
+                    entity.PayType_Name = dr["PayType_Name"].ToString();
+                    entity.Pay_Item = dr["Pay_Item"].ToString();
+                }
+                dr.Close();
+                return entity;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "OrderPayLog.GetEntity(...):" + ex.Message);
+            }
+        }
+
+        /// <param name="sqlFilter">可自由组合的SQL过滤条件，格式：Title='干净' AND Price>1000 (如果为空，则返回所有记录)</param>
+        /// <param name="orderBy">排序，格式：Key ASC</param>
+        public DataTable GetDataList(string sqlFilter, string orderBy)
+        {
+            sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
+
+            string _sqlFilter = sqlFilter.ToUpper().Trim();
+            if (_sqlFilter.StartsWith("WHERE"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            }
+            if (_sqlFilter.StartsWith("AND"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            }
+
+            string strSql = SQL_GETLIST;
+            if (!string.IsNullOrEmpty(sqlFilter))
+            {
+                strSql += " WHERE 1=1 AND " + sqlFilter;
+            }
+            if (!string.IsNullOrEmpty(orderBy))
+            {
+                strSql += " ORDER BY " + orderBy;
+            }
+            try
+            {
+                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSql, parms);
+
+                return ds.Tables[0];
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "OrderPayLog.GetDataList(...):" + ex.Message);
+            }
+        }
+
+        /// <param name="currPage">当前页码</param>
+        /// <param name="pageSize">每页记录数量</param>
+        /// <param name="sqlFilter">可自由组合的SQL过滤条件，格式：Title='干净' AND Price>1000 (如果为空，则返回所有记录)</param>
+        /// <param name="orderBy">排序，格式：Key ASC</param>
+        public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
+        {
+            sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
+
+            string _sqlFilter = sqlFilter.ToUpper().Trim();
+            if (_sqlFilter.StartsWith("WHERE"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            }
+            if (_sqlFilter.StartsWith("AND"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            }
+
+            SqlParameter[] parms = new SqlParameter[] {
+			    SQLHelper.MakeInParam("@TableName",		System.Data.SqlDbType.VarChar ,  Tb_Prefix+"GiftShop_Order_PayLogs"),
+			    SQLHelper.MakeInParam("@SqlFilter",		System.Data.SqlDbType.VarChar ,  sqlFilter),
+			    SQLHelper.MakeInParam("@KeyFieldName",	System.Data.SqlDbType.VarChar ,  "RID"),
+			    SQLHelper.MakeInParam("@OrderBy",		System.Data.SqlDbType.VarChar ,  orderBy),
+			    SQLHelper.MakeInParam("@PageIndex",		System.Data.SqlDbType.Int,		 currPage),
+                SQLHelper.MakeInParam("@PageSize",		System.Data.SqlDbType.Int,       pageSize)
+			};
+
+            try
+            {
+                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
+
+                return ds.Tables[0];
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "OrderPayLog.GetDataList(...):" + ex.Message);
+            }
+        }
+
+        /// <param name="sqlFilter">可自由组合的任意SQL过滤条件，格式：Title='干净' AND Price>1000 (如果为空，则返回所有记录)</param>
+        public int GetDataListCnt(string sqlFilter)
+        {
+            try
+            {
+                sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
+
+                string strSqlFilter = sqlFilter.ToUpper().Trim();
+                if (strSqlFilter.StartsWith("WHERE"))
+                {
+                    throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+                }
+                if (strSqlFilter.StartsWith("AND"))
+                {
+                    throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+                }
+
+                if (!string.IsNullOrEmpty(sqlFilter))
+                {
+                    sqlFilter = "WHERE " + sqlFilter;
+                }
+                string strSql = SQL_GETLIST_CNT + " " + sqlFilter;
+
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, System.Data.CommandType.Text, strSql);
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "OrderPayLog.GetDataListCnt(...):" + ex.Message);
+            }
+        }
+        #region 私有方法
+
+        /// <summary>
+        /// 参数拼接
+        /// </summary>
+        private SqlParameter[] GetParameters(OrderPayLogInfo entity)
+        {
+            return new SqlParameter[] {
+                SQLHelper.MakeInParam("@RID",	        SqlDbType.Int	                          ,entity.RID),
+                SQLHelper.MakeInParam("@Order_ID",      SqlDbType.Int                             ,entity.Order_ID),
+                SQLHelper.MakeInParam("@MemberID",      SqlDbType.VarChar	                      ,entity.MemberID),
+                SQLHelper.MakeInParam("@Pay_Amount",	SqlDbType.Decimal	                      ,entity.Pay_Amount),
+                SQLHelper.MakeInParam("@Remark",        SqlDbType.VarChar	                      ,entity.Remark),
+                SQLHelper.MakeInParam("@Pay_IP",        SqlDbType.VarChar	                      ,entity.Pay_IP),
+                SQLHelper.MakeInParam("@Pay_Date",	    SqlDbType.DateTime	                      ,entity.Pay_Date),
+                SQLHelper.MakeInParam("@PayType_Code",	SqlDbType.VarChar	                      ,entity.PayType_Code),
+                SQLHelper.MakeInParam("@PayType_Name",  SqlDbType.VarChar                         ,entity.PayType_Name),
+                SQLHelper.MakeInParam("@Pay_Item",	    SqlDbType.VarChar        	              ,entity.Pay_Item)
+            };
+        }
+
+        /// <summary>
+        /// 构建主键参数
+        /// </summary>
+        private SqlParameter[] GetKeyParameter(int rID)
+        {
+            return new SqlParameter[] {
+                SQLHelper.MakeInParam("@RID",     SqlDbType.Int	   ,rID)
+            };
+        }
+        #endregion
+    }
+}

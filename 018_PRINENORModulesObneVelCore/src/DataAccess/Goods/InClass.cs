@@ -1,0 +1,222 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using PRINENOR.Modules.ObneVel.Core.Config;
+using PRINENOR.Modules.ObneVel.Core.Model.Goods;
+using PRINENOR.Utils;
+
+namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
+{
+  public class InClass : DAOBase
+  {
+    private static string Tb_Prefix = DBConfig.Tb_Prefix;
+    private const string CODE_PATH = "DAL.InClass.";
+    private string SQL_INSERT = string.Concat("INSERT INTO ", DBConfig.Tb_Prefix, "ChargeItem_In_Class_Dict(Class_Code,Class_Name,Is_SysDefine,Is_Show,Input_Code)VALUES(@Class_Code,@Class_Name,@Is_SysDefine,@Is_Show,@Input_Code)");
+    private string SQL_DELETE = string.Concat("DELETE FROM ", DBConfig.Tb_Prefix, "ChargeItem_In_Class_Dict WHERE Class_Code=@Class_Code");
+    private string SQL_UPDATE = string.Concat("UPDATE ", DBConfig.Tb_Prefix, "ChargeItem_In_Class_Dict SET Class_Code=@Class_Code,Class_Name=@Class_Name,Is_SysDefine=@Is_SysDefine,Is_Show=@Is_Show,Input_Code=@Input_Code WHERE Class_Code=@Class_Code");
+    private string SQL_GETENTITY = string.Concat("SELECT * FROM ", DBConfig.Tb_Prefix, "ChargeItem_In_Class_Dict WHERE Class_Code=@Class_Code");
+    private string SQL_EXISTS_BY_ID = string.Concat("SELECT * FROM ", DBConfig.Tb_Prefix, "ChargeItem_In_Class_Dict WHERE Class_Code=@Class_Code");
+    private string SQL_EXISTS_BY_NAME = string.Concat("SELECT * FROM ", DBConfig.Tb_Prefix, "ChargeItem_In_Class_Dict WHERE Class_Name=@Class_Name");
+    private string SQL_GETLIST = string.Concat("SELECT * FROM ", DBConfig.Tb_Prefix, "ChargeItem_In_Class_Dict");
+    private string SQL_GETLIST_CNT = string.Concat("SELECT COUNT(*) FROM ", DBConfig.Tb_Prefix, "ChargeItem_In_Class_Dict");
+    private string PRO_GETLIST = string.Concat(DBConfig.Tb_Prefix, "Pager201301");
+    private SqlParameter[] parms;
+
+    public bool Insert(InClassInfo entity)
+    {
+      try
+      {
+        this.parms = this.GetParameters(entity);
+        return SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_INSERT, this.parms) > 0;
+      }
+      catch (Exception ex)
+      {
+        throw new Exception("DAL.InClass.InClass.Insert(...):" + ex.Message);
+      }
+    }
+
+    public bool Delete(string class_Code)
+    {
+      try
+      {
+        SqlParameter[] keyParameter = this.GetKeyParameter(class_Code);
+        return SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, keyParameter) > 0;
+      }
+      catch (Exception ex)
+      {
+        throw new Exception("DAL.InClass.InClass.Delete(...):" + ex.Message);
+      }
+    }
+
+    public bool Update(InClassInfo entity)
+    {
+      try
+      {
+        this.parms = this.GetParameters(entity);
+        return SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, this.parms) > 0;
+      }
+      catch (Exception ex)
+      {
+        throw new Exception("DAL.InClass.InClass.Update(...):" + ex.Message);
+      }
+    }
+
+    public bool ExistsByID(string class_Code)
+    {
+      bool flag = false;
+      try
+      {
+        SqlParameter[] keyParameter = this.GetKeyParameter(class_Code);
+        SqlDataReader sqlDataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_ID, keyParameter);
+        if (sqlDataReader.Read())
+          flag = true;
+        sqlDataReader.Close();
+        return flag;
+      }
+      catch (Exception ex)
+      {
+        throw new Exception("DAL.InClass.InClass.ExistsByID(...):" + ex.Message);
+      }
+    }
+
+    public bool ExistsByName(string class_Name)
+    {
+      bool flag = false;
+      try
+      {
+        SqlParameter[] sqlParameterArray = new SqlParameter[1]
+        {
+          SQLHelper.MakeInParam("@Class_Name", SqlDbType.VarChar, (object) class_Name)
+        };
+        SqlDataReader sqlDataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_NAME, sqlParameterArray);
+        if (sqlDataReader.Read())
+          flag = true;
+        sqlDataReader.Close();
+        return flag;
+      }
+      catch (Exception ex)
+      {
+        throw new Exception("DAL.InClass.InClass.ExistsByName(...):" + ex.Message);
+      }
+    }
+
+    public InClassInfo GetEntity(string class_Code)
+    {
+      InClassInfo inClassInfo = new InClassInfo();
+      try
+      {
+        SqlParameter[] keyParameter = this.GetKeyParameter(class_Code);
+        SqlDataReader sqlDataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_GETENTITY, keyParameter);
+        if (sqlDataReader.Read())
+        {
+          inClassInfo.Class_Code = sqlDataReader["Class_Code"].ToString();
+          inClassInfo.Class_Name = sqlDataReader["Class_Name"].ToString();
+          inClassInfo.Is_SysDefine = sqlDataReader["Is_SysDefine"].ToString();
+          inClassInfo.Is_Show = sqlDataReader["Is_Show"].ToString();
+          inClassInfo.Input_Code = sqlDataReader["Input_Code"].ToString();
+        }
+        sqlDataReader.Close();
+        return inClassInfo;
+      }
+      catch (Exception ex)
+      {
+        throw new Exception("DAL.InClass.InClass.GetEntity(...):" + ex.Message);
+      }
+    }
+
+    public DataTable GetDataList(string sqlFilter, string orderBy)
+    {
+      sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
+      string upper = sqlFilter.ToUpper().Trim();
+      if (upper.StartsWith("WHERE"))
+        throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+      if (upper.StartsWith("AND"))
+        throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+      string str = this.SQL_GETLIST;
+      if (!string.IsNullOrEmpty(sqlFilter))
+        str = str + " WHERE 1=1 AND " + sqlFilter;
+      if (!string.IsNullOrEmpty(orderBy))
+        str = str + " ORDER BY " + orderBy;
+      try
+      {
+        return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, str, this.parms).Tables[0];
+      }
+      catch (Exception ex)
+      {
+        throw new Exception("DAL.InClass.InClass.GetDataList(...):" + ex.Message);
+      }
+    }
+
+    public DataTable GetDataList(
+      int currPage,
+      int pageSize,
+      string sqlFilter,
+      string orderBy)
+    {
+      sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
+      string upper = sqlFilter.ToUpper().Trim();
+      if (upper.StartsWith("WHERE"))
+        throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+      if (upper.StartsWith("AND"))
+        throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+      SqlParameter[] sqlParameterArray = new SqlParameter[6]
+      {
+        SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, (object) (InClass.Tb_Prefix + "ChargeItem_In_Class_Dict")),
+        SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, (object) sqlFilter),
+        SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, (object) "Class_Code"),
+        SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, (object) orderBy),
+        SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, (object) currPage),
+        SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, (object) pageSize)
+      };
+      try
+      {
+        return SQLHelper.ExecuteDataset(this.ConnectionString, CommandType.StoredProcedure, this.PRO_GETLIST, sqlParameterArray).Tables[0];
+      }
+      catch (Exception ex)
+      {
+        throw new Exception("DAL.InClass.InClass.GetDataList(...):" + ex.Message);
+      }
+    }
+
+    public int GetDataListCnt(string sqlFilter)
+    {
+      try
+      {
+        sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
+        string upper = sqlFilter.ToUpper().Trim();
+        if (upper.StartsWith("WHERE"))
+          throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+        if (upper.StartsWith("AND"))
+          throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+        if (!string.IsNullOrEmpty(sqlFilter))
+          sqlFilter = "WHERE " + sqlFilter;
+        string commandText = this.SQL_GETLIST_CNT + " " + sqlFilter;
+        return (int) SQLHelper.ExecuteScalar(this.ConnectionString, CommandType.Text, commandText);
+      }
+      catch (Exception ex)
+      {
+        throw new Exception("DAL.InClass.InClass.GetDataListCnt(...):" + ex.Message);
+      }
+    }
+
+    private SqlParameter[] GetParameters(InClassInfo entity)
+    {
+      return new SqlParameter[5]
+      {
+        SQLHelper.MakeInParam("@Class_Code", SqlDbType.VarChar, (object) entity.Class_Code),
+        SQLHelper.MakeInParam("@Class_Name", SqlDbType.VarChar, (object) entity.Class_Name),
+        SQLHelper.MakeInParam("@Is_SysDefine", SqlDbType.VarChar, (object) entity.Is_SysDefine),
+        SQLHelper.MakeInParam("@Is_Show", SqlDbType.VarChar, (object) entity.Is_Show),
+        SQLHelper.MakeInParam("@Input_Code", SqlDbType.VarChar, (object) entity.Input_Code)
+      };
+    }
+
+    private SqlParameter[] GetKeyParameter(string class_Code)
+    {
+      return new SqlParameter[1]
+      {
+        SQLHelper.MakeInParam("@Class_Code", SqlDbType.VarChar, (object) class_Code)
+      };
+    }
+  }
+}

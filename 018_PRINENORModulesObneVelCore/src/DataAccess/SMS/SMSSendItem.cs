@@ -1,0 +1,343 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using VA.Utils;
+using PRINENOR.Modules.ObneVel.Core.Model.SMS;
+using PRINENOR.Modules.ObneVel.Core.Config;
+
+namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
+{
+    /// <summary>
+    /// 数据访问：短信_短信发送项目
+    /// </summary>
+    public class SMSSendItem : DAOBase
+    {
+        private const string CODE_PATH = "DAL.SMSSendItem.";
+        private static string Tb_Prefix =PRINENOR.Modules.ObneVel.Core.Config.DBConfig.Tb_Prefix; 
+        private string SQL_INSERT = "INSERT INTO "+Tb_Prefix+"SMS_Send_Items(MasterID,CardNo,MemberID,Name,MobileNo,Is_Suc)VALUES(@MasterID,@CardNo,@MemberID,@Name,@MobileNo,@Is_Suc)";
+        private string SQL_DELETE = "DELETE FROM " + Tb_Prefix + "SMS_Send_Items WHERE RID=@RID";
+        private string SQL_UPDATE = "UPDATE " + Tb_Prefix + "SMS_Send_Items SET RID=@RID,MasterID=@MasterID,CardNo=@CardNo,MemberID=@MemberID,Name=@Name,MobileNo=@MobileNo,Is_Suc=@Is_Suc WHERE RID=@RID";
+        private string SQL_GETENTITY = "SELECT * FROM " + Tb_Prefix + "SMS_Send_Items WHERE RID=@RID";
+
+        private string SQL_EXISTS_BY_ID = "SELECT * FROM " + Tb_Prefix + "SMS_Send_Items WHERE RID=@RID";
+        private string SQL_EXISTS_BY_NAME = "SELECT * FROM " + Tb_Prefix + "SMS_Send_Items WHERE Name=@Name";
+
+        private string SQL_GETLIST = "SELECT * FROM " + Tb_Prefix + "SMS_Send_Items";
+        private string SQL_GETLIST_CNT = "SELECT COUNT(*) FROM " + Tb_Prefix + "SMS_Send_Items";
+        private string PRO_GETLIST = Tb_Prefix + "Pager201301";
+        
+
+
+        #region Construtors
+
+        public SMSSendItem()
+        {
+        }
+
+        #endregion
+
+
+        #region Methods
+        SqlParameter[] parms;  
+        /// <summary>
+        ///  新增数据
+        /// </summary>
+        /// <param name="entity">实体对象</param>
+        /// <returns>返回是否成功{true、false}</returns>
+        public Boolean Insert(SMSSendItemInfo entity, SqlTransaction trans)
+        {
+            try
+            {
+                parms = GetParameters(entity);
+                int result = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                return result > 0 ? true : false;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(CODE_PATH + "SMSSendItem.Insert(...):" + e.Message);
+            }
+        }
+        public Boolean Insert(SMSSendItemInfo entity)
+        {
+            try
+            {
+                parms = GetParameters(entity);
+                int result = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+                return result > 0 ? true : false;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(CODE_PATH + "SMSSendItem.Insert(...):" + e.Message);
+            }
+        }
+        /// <summary>
+        ///  删除数据(物理删除)
+        /// </summary>
+        /// <param name="rID">For PK</param>
+        /// <returns>返回是否成功{true、false}</returns>
+        public Boolean Delete(Int32 rID)
+        {
+            try
+            {
+                SqlParameter[] parms = GetKeyParameter(rID);
+                int result = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return result > 0 ? true : false;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(CODE_PATH + "SMSSendItem.Delete(...):" + e.Message);
+            }
+        }
+
+        /// <summary>
+        ///  更新数据 
+        /// </summary>
+        /// <param name="entity">实体对象</param>
+        /// <returns>返回是否成功{true、false}</returns>
+        public Boolean Update(SMSSendItemInfo entity)
+        {
+            try
+            {
+                parms = GetParameters(entity);
+
+                int result = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return result > 0 ? true : false;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(CODE_PATH + "SMSSendItem.Update(...):" + e.Message);
+            }
+        }
+
+        /// <summary>
+        ///  根据PK判断数据是否存在.
+        /// </summary>
+        /// <param name="rID">For PK</param>
+        /// <returns>返回是否存在{true、false}</returns>
+        public Boolean ExistsByID(Int32 rID)
+        {
+            Boolean rs = false;
+            try
+            {
+                SqlParameter[] parms = GetKeyParameter(rID);
+                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
+                if (dr.Read())
+                {
+                    rs = true;
+                }
+                dr.Close();
+                return rs;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(CODE_PATH + "SMSSendItem.ExistsByID(...):" + e.Message);
+            }
+        }
+        /// <summary>
+        /// 根据Name判断数据是否存在.
+        /// </summary>
+        /// <param name="name">Field [Name]</param>
+        /// <returns>返回是否存在{true、false}</returns>
+        public Boolean ExistsByName(String name)
+        {
+            Boolean rs = false;
+            try
+            {
+                SqlParameter[] parms = new SqlParameter[]
+			    {
+				    SQLHelper.MakeInParam("@Name", SqlDbType.VarChar, name)
+			    };
+                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
+                if (dr.Read())
+                {
+                    rs = true;
+                }
+                dr.Close();
+                return rs;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(CODE_PATH + "SMSSendItem.ExistsByName(...):" + e.Message);
+            }
+        }
+
+        /// <summary>
+        ///  获取实体
+        /// </summary>
+        /// <param name="rID">For PK</param>
+        /// <returns>返回实体对象</returns>
+        public SMSSendItemInfo GetEntity(Int32 rID)
+        {
+            SMSSendItemInfo entity = new SMSSendItemInfo();
+            try
+            {
+                SqlParameter[] parms = GetKeyParameter(rID);
+                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_GETENTITY, parms);
+
+                if (dr.Read())
+                {
+                    entity.RID = Convert.ToInt32(dr["RID"]);
+                    entity.MasterID = Convert.ToInt32(dr["MasterID"]);
+                    entity.CardNo = dr["CardNo"].ToString();
+                    entity.MemberID = dr["MemberID"].ToString();
+                    entity.Name = dr["Name"].ToString();
+                    entity.MobileNo = dr["MobileNo"].ToString();
+                    entity.Is_Suc = dr["Is_Suc"].ToString();
+                }
+                dr.Close();
+                return entity;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(CODE_PATH + "SMSSendItem.GetEntity(...):" + e.Message);
+            }
+        }
+        /// <summary>
+        ///  根据传入的sql进行过滤以取得dataset.
+        /// </summary>
+        /// <param name="sqlFilter">sql条件(e.g. [RID]>20 AND [Name] like '%张三%')</param>
+        /// <param name="orderBy">排序方式(e.g.[RID] DESC,[LastEditDate] DESC)</param>
+        /// <returns>DataTable</returns>
+        public DataTable GetDataList(string sqlFilter, string orderBy)
+        {
+            sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
+            string trimSqlFilter = sqlFilter.ToUpper().Trim();
+            if (trimSqlFilter.StartsWith("WHERE"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            }
+            if (trimSqlFilter.StartsWith("AND"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            }
+            string sql = SQL_GETLIST;
+            if (!string.IsNullOrEmpty(sqlFilter))
+            {
+                sql += " WHERE 1=1 AND " + sqlFilter;
+            }
+            if (!string.IsNullOrEmpty(orderBy))
+            {
+                sql += " ORDER BY " + orderBy;
+            }
+            try
+            {
+                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql, parms);
+                return ds.Tables[0];
+            }
+            catch (Exception e)
+            {
+                throw new Exception(CODE_PATH + "SMSSendItem.GetDataList(...):" + e.Message);
+            }
+        }
+
+        /// <summary>
+        ///  获取数据列表(分页)
+        /// </summary>
+        /// <param name="currPage">当前页码</param>
+        /// <param name="pageSize">每页的记录数</param>
+        /// <param name="sqlFilter">sql条件(e.g. [RID]>20 AND [Name] like '%张三%')</param>
+        /// <param name="orderBy">排序(e.g.[RID] DESC,[LastEditDate] DESC)</param>
+        /// <returns>DataTable</returns>
+        public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
+        {
+            sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
+            string trimSqlFilter = sqlFilter.ToUpper().Trim();
+            if (trimSqlFilter.StartsWith("WHERE"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            }
+            if (trimSqlFilter.StartsWith("AND"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            }
+
+            SqlParameter[] parms = new SqlParameter[]
+			{
+				SQLHelper.MakeInParam("@TableName",     SqlDbType.VarChar,  Tb_Prefix+"SMS_Send_Items"),
+				SQLHelper.MakeInParam("@SqlFilter",     SqlDbType.VarChar,  sqlFilter),
+                SQLHelper.MakeInParam("@KeyFieldName",  SqlDbType.VarChar,  "RID"),
+				SQLHelper.MakeInParam("@OrderBy",       SqlDbType.VarChar,  orderBy),
+				SQLHelper.MakeInParam("@PageIndex",     SqlDbType.Int,      currPage),
+				SQLHelper.MakeInParam("@PageSize",      SqlDbType.Int,      pageSize),
+			};
+
+            try
+            {
+                DataSet ds = SQLHelper.ExecuteDataset(this.ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
+                return ds.Tables[0];
+            }
+            catch (Exception e)
+            {
+                throw new Exception(CODE_PATH + "SMSSendItem.GetDataList(...):" + e.Message);
+            }
+        }
+
+        /// <summary>
+        ///  计算数据列表总数
+        /// </summary>
+        /// <param name="sqlFilter">sql条件</param>
+        /// <returns>返回记录总数</returns>
+        public int GetDataListCnt(string sqlFilter)
+        {
+            try
+            {
+                sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
+                string trimSqlFilter = sqlFilter.ToUpper().Trim();
+                if (trimSqlFilter.StartsWith("WHERE"))
+                {
+                    throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+                }
+                if (trimSqlFilter.StartsWith("AND"))
+                {
+                    throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+                }
+                if (!string.IsNullOrEmpty(sqlFilter))
+                {
+                    sqlFilter = "WHERE " + sqlFilter;
+                }
+                string sql = SQL_GETLIST_CNT + " " + sqlFilter;
+
+                return (int)SQLHelper.ExecuteScalar(this.ConnectionString, CommandType.Text, sql);
+            }
+            catch (Exception e)
+            {
+                throw new Exception(CODE_PATH + "SMSSendItem.GetDataListCnt(...):" + e.Message);
+            }
+        }
+        #endregion Methods
+
+        #region Private Methods
+
+        /// <summary>
+        /// For Insert/Update 
+        /// </summary>
+        /// <param name="entity">实体对象</param>
+        /// <returns>返回参数</returns>
+        private SqlParameter[] GetParameters(SMSSendItemInfo entity)
+        {
+            return new SqlParameter[]
+			{
+				SQLHelper.MakeInParam("@RID",			    SqlDbType.Int,				entity.RID),
+				SQLHelper.MakeInParam("@MasterID",			SqlDbType.Int,				entity.MasterID),
+				SQLHelper.MakeInParam("@CardNo",			SqlDbType.VarChar,			entity.CardNo),
+				SQLHelper.MakeInParam("@MemberID",			SqlDbType.VarChar,			entity.MemberID),
+				SQLHelper.MakeInParam("@Name",			    SqlDbType.VarChar,			entity.Name),
+				SQLHelper.MakeInParam("@MobileNo",			SqlDbType.VarChar,			entity.MobileNo),
+				SQLHelper.MakeInParam("@Is_Suc",			SqlDbType.VarChar,			entity.Is_Suc),
+			};
+        }
+        /// <summary>
+        /// For Delete/Exists 
+        /// </summary>
+        /// <param name="rID">rID</param>
+        /// <returns>返回参数</returns>
+        private SqlParameter[] GetKeyParameter(Int32 rID)
+        {
+            return new SqlParameter[]
+			{
+				SQLHelper.MakeInParam("@RID", SqlDbType.Int, rID)
+			};
+        }
+        #endregion Private Methods
+    }
+}

@@ -1,0 +1,15 @@
+namespace PRINENOR.Modules.ObneVel.Core.Enums {
+	/// <summary>
+	/// 收费项目类别 状态
+	/// </summary>
+	public enum ChargeItemCategoryStatus {
+		/// <summary>
+		/// 启用
+		/// </summary>
+		Enabled = 1,
+		/// <summary>
+		/// 禁用
+		/// </summary>
+		Disabled = 2,
+	}
+}

@@ -1,0 +1,60 @@
+using System;
+
+namespace PRINENOR.Modules.ObneVel.Core.Enums
+{
+    /// <summary>
+    /// 会员转抵单赠送类型 枚举转换器
+    /// </summary>
+    public class PointDonateTypeConverter
+    {
+        /// <summary>
+        /// 赠送类型 -> 显示文本
+        /// </summary>
+        /// <param name="value"></param>
+        /// <returns></returns>
+        public static string Convert_Value_ToText(string value)
+        {
+            // There is no empty check. Null throws NullReferenceException, and empty or unknown
+            // names throw ArgumentException.
+            PointDonateType tp = (PointDonateType)Enum.Parse(typeof(PointDonateType), value.ToString(), true);
+            switch (tp)
+            {
+                case PointDonateType.FreeDonate:
+                    return "自由赠送";
+                case PointDonateType.ChargeDonate:
+                    return "充值赠送";
+                case PointDonateType.ConsumeDonate:
+                    return "消费赠送";
+                default:
+                    // A numeric value that is not defined is returned as given.
+                    return value.ToString();
+            }
+        }
+
+
+        /// <summary>
+        /// 枚举值 -> 显示文本
+        /// </summary>
+        /// <param name="value"></param>
+        /// <param name="showColor"></param>
+        /// <returns></returns>
+        public static string Convert_Value_ToText(string value, bool showColor)
+        {
+            // showColor is not read. Null and empty input throw, as in the plain overload.
+            PointDonateType tp = (PointDonateType)Enum.Parse(typeof(PointDonateType), value.ToString(), true);
+            switch (tp)
+            {
+                case PointDonateType.FreeDonate:
+                    // Only free donation is green. Charge and consume donations share the same
+                    // grey.
+                    return "<font color='green'>自由赠送</font>";
+                case PointDonateType.ChargeDonate:
+                    return "<font color='#aaaaaa'>充值赠送</font>";
+                case PointDonateType.ConsumeDonate:
+                    return "<font color='#aaaaaa'>消费赠送</font>";
+                default:
+                    return value.ToString();
+            }
+        }
+    }
+}

@@ -1,0 +1,41 @@
+namespace PRINENOR.Modules.ObneVel.Core.Enums {
+    /// <summary>
+    /// 短信发送原因
+    /// </summary>
+    public enum SMSSendReason {
+        /// <summary>
+        /// 活动通知
+        /// </summary>
+        ActivityNotify = 1,
+
+        /// <summary>
+        /// 产品套餐
+        /// </summary>
+        ProductCommand = 2,
+
+        /// <summary>
+        /// 生日问候
+        /// </summary>
+        BirthdayGreet = 3,
+
+        /// <summary>
+        /// 节日问候
+        /// </summary>
+        FestivalGreet = 4,
+
+        /// <summary>
+        /// 会员问候
+        /// </summary>
+        MemberGreet = 5,
+
+        /// <summary>
+        /// 业务通知
+        /// </summary>
+        BizNotify = 7,
+
+        /// <summary>
+        /// 其它原因
+        /// </summary>
+        OtherReason = 9
+    }
+}

@@ -1,0 +1,16 @@
+namespace PRINENOR.Modules.ObneVel.Core.Enums {
+	/// <summary>
+	/// 短信-联系人类别状态
+	/// </summary>
+	public enum SMSTelBookContactCategoryStatus {
+		/// <summary>
+		/// 启用
+		/// </summary>
+		Enabled = 1,
+
+		/// <summary>
+		/// 禁用
+		/// </summary>
+		Disabled = 2,
+	}
+}

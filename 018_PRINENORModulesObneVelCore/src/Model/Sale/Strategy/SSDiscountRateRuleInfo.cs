@@ -1,0 +1,90 @@
+using System;
+
+namespace PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy
+{
+    /// <summary>
+    /// 折扣规则
+    /// </summary>
+    [Serializable]
+    public class SSDiscountRateRuleInfo
+    {
+        #region RID
+        /// <summary>
+        /// Zero until a value is assigned.
+        /// </summary>
+        private int _RID;
+
+        public int RID
+        {
+            get { return _RID; }
+            set { _RID = value; }
+        }
+        #endregion
+
+        #region Strategy_Code
+        private string _Strategy_Code;
+
+        /// <summary>
+        /// 策略代码
+        /// </summary>
+        public string Strategy_Code
+        {
+            // A null value reads back as an empty string.
+            get { if (_Strategy_Code == null) { return string.Empty; } else { return _Strategy_Code; } }
+            set { _Strategy_Code = value; }
+        }
+        #endregion
+
+        #region Charges
+        /// <summary>
+        /// Zero by default, so an unset rule has a threshold of zero.
+        /// </summary>
+        private decimal _Charges;
+
+        /// <summary>
+        /// 触发条件金额
+        /// </summary>
+        public decimal Charges
+        {
+            get { return _Charges; }
+            set { _Charges = value; }
+        }
+        #endregion
+
+        #region Discount_Rate
+        /// <summary>
+        /// Stored as given, with no range or scale check here.
+        /// </summary>
+        private decimal _Discount_Rate;
+
+        /// <summary>
+        /// 折扣比率
+        /// </summary>
+        public decimal Discount_Rate
+        {
+            get { return _Discount_Rate; }
+            set { _Discount_Rate = value; }
+        }
+        #endregion
+
+        #region 业务方法
+        /// <summary>
+        /// 复制对象
+        /// </summary>
+        public SSDiscountRateRuleInfo Clone()
+        {
+            // Copies value members only. Null strings in the source come back as empty strings in
+            // the copy.
+            SSDiscountRateRuleInfo oInfo = new SSDiscountRateRuleInfo()
+            {
+                RID = this.RID,
+                Strategy_Code = this.Strategy_Code,
+                Charges = this.Charges,
+                Discount_Rate = this.Discount_Rate
+            };
+            return oInfo;
+        }
+        #endregion
+
+    }
+}

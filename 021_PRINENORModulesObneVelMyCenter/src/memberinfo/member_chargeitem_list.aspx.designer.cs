@@ -1,0 +1,13 @@
+namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
+{
+    public partial class member_chargeitem_list
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+        protected global::System.Web.UI.WebControls.LinkButton lbnExportToExcel;
+        protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+        protected global::System.Web.UI.WebControls.CheckBox ckbViewAvaiable;
+        protected global::System.Web.UI.WebControls.Repeater myRepeater;
+        protected global::System.Web.UI.WebControls.HiddenField hfCurrPage;
+    }
+}

@@ -1,0 +1,13 @@
+namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz
+{
+    public partial class change_password
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected global::PRINENOR.Controls.TextBox txtOldPassword;
+        protected global::PRINENOR.Controls.TextBox txtNewPassword;
+        protected global::PRINENOR.Controls.TextBox txtNewPasswordConfirm;
+        protected global::System.Web.UI.WebControls.HiddenField hfKey;
+        protected global::PRINENOR.Controls.Hint Hint1;
+        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+    }
+}

@@ -1,0 +1,166 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using PRINENOR.Modules.ObneVel.Core.Business.Charge;
+using PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase;
+using System.Data;
+using PRINENOR.Modules.ObneVel.Core.Enums;
+using VA.Utils;
+
+namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo
+{
+    /// <summary>
+    /// 会员余额充值记录列表（查看功能模块）
+    /// </summary>
+    public partial class wallet_charge_list : BasePage_EditList_Pager_NoFresh_Model1
+    {
+        private WalletCharge charge = new WalletCharge();//余额充值业务集合
+        private string memberID;
+
+        #region 列表页用到的页面级变量 ：
+        /// <summary>
+        /// 充值费用累计
+        /// </summary>
+        protected decimal TotalCharges
+        {
+            get { return Convert.ToDecimal(ViewState["TotalCharges"]); }
+            set { ViewState["TotalCharges"] = value; }
+        }
+
+        /// <summary>
+        /// 捐助费用累计
+        /// </summary>
+        protected decimal TotalDonates
+        {
+            get { return Convert.ToDecimal(ViewState["TotalDonates"]); }
+            set { ViewState["TotalDonates"] = value; }
+        }
+
+        #endregion
+
+
+        private void Page_Load(object sender, System.EventArgs e)
+        {
+            
+            string act = Request.QueryString["act"];
+            if (!string.IsNullOrEmpty(act))
+            {//Ajax异步数据调用
+                bool flag = false;
+                string strErrInfo = null;
+                string responseData = string.Empty;
+
+                switch (act)
+                {
+                    case "PageTo":
+                        responseData = this.PageTo();
+                        Response.Write(responseData);
+                        Response.End();
+                        return;
+                }
+
+                strErrInfo = "未知的参数值：act=" + act;
+                if (flag)
+                {
+                    ResponseOk();
+                }
+                else
+                {
+                    ResponseError(strErrInfo);
+                }
+                return;
+            }
+
+
+            memberID = this.MemberID;
+            if (string.IsNullOrEmpty(memberID))
+            {
+                Response.Write("参数[memberid]的值无效！");
+                Response.End();
+            }
+
+            //一般页面数据加载
+            if (!Page.IsPostBack)
+            {
+                this.SaveCurrentPageIndex(this.hfCurrPage);
+                IfSearch = false;
+
+                this.SqlCondition = "MemberID='" + memberID + "'";
+
+                string begindate = Request.QueryString["begindate"];
+                if (!string.IsNullOrEmpty(begindate) && PRINENOR.Utils.DataValidator.IsDateTime(begindate))
+                {
+                    this.SqlCondition += ("" + " AND Charge_Date>='" + begindate + "'");
+                    IfSearch = true;
+                }
+                string enddate = Request.QueryString["enddate"];
+                if (!string.IsNullOrEmpty(enddate) && PRINENOR.Utils.DataValidator.IsDateTime(enddate))
+                {
+                    DateTime tmpEndate = DateTime.Parse(enddate);
+                    string nextds = tmpEndate.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                    this.SqlCondition += ("" + " AND Charge_Date<'" + nextds + "'");
+                    IfSearch = true;
+                }
+
+                this.RdCnt = this.charge.GetDataListCnt(SqlCondition);
+                this.PageCnt = GetPageCount(this.RdCnt, this.PageSize);
+
+
+                hfSQLCondition.Value = this.SqlCondition;
+                hfRdCnt.Value = this.RdCnt.ToString();
+                hfPageCnt.Value = this.PageCnt.ToString();
+                hfPageSize.Value = this.PageSize.ToString();
+
+                decimal tmpTotalCharges = 0.0M, tmpTotalDonates = 0.0M;
+                this.charge.GetTotalCharges(SqlCondition, out tmpTotalCharges, out tmpTotalDonates);
+                this.TotalCharges = tmpTotalCharges;
+                this.TotalDonates = tmpTotalDonates;
+            }
+        }
+
+        #region Impliment the Abstract methords of the parent class 'BasePage_EditList_Pager_NoFresh_Model1'
+
+        /// <summary>
+        /// 加载列表信息
+        /// </summary>
+        /// <param name="currPage"></param>
+        /// <param name="pageSize"></param>
+        /// <param name="sqlCondition"></param>
+        /// <param name="result"></param>
+        /// <returns></returns>
+        protected override bool LoadMainData(int currPage, int pageSize, string sqlCondition, out string result)
+        {
+            result = null;
+            try
+            {
+                string strRIDOrder = "RID DESC";
+
+                //如果是在SQL2000，那么加 cast(RID as int)
+                if (PRINENOR.FX.Core.Config.DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.SQL2000)
+                    strRIDOrder = "cast(RID as int) DESC";
+
+                DataTable dataList = this.charge.GetDataList(currPage, this.PageSize, this.SqlCondition, strRIDOrder);
+                this.BindDataAndPager(currPage, dataList);
+
+                result = new Utils.Control().RenderControl(this.myRepeater);
+                return true;
+            }
+            catch (Exception exp)
+            {
+                result = exp.Message;
+                return false;
+            }
+        }
+        protected override Repeater RpMainData
+        {
+            get
+            {
+                return myRepeater;
+            }
+        }
+
+
+        #endregion
+    }
+}

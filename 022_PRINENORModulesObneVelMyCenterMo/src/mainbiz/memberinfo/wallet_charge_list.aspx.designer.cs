@@ -1,0 +1,21 @@
+namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo
+{
+    public partial class wallet_charge_list
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.WebControls.Repeater myRepeater;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfRdCnt;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfPageSize;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfPageCnt;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfCurrPage;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfSQLCondition;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfCustomArgs;
+    }
+}

@@ -1,0 +1,29 @@
+namespace PRINENOR.Modules.Membershop.appointment
+{
+    public partial class canceled_service_appointment_editlist
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+
+        protected global::System.Web.UI.WebControls.LinkButton lbnExportToExcel;
+
+        protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlSearchField;
+
+        protected global::System.Web.UI.WebControls.TextBox txtKeyWords;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlAppointmentDateRule;
+
+        protected global::PRINENOR.Controls.TextBox txtAppointmentDateBegin;
+
+        protected global::PRINENOR.Controls.TextBox txtAppointmentDateEnd;
+
+        protected global::System.Web.UI.WebControls.Button btnSearch;
+
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfCurrPage;
+    }
+}

@@ -1,0 +1,21 @@
+namespace PRINENOR.Modules.Membershop.basic
+{
+    public partial class chargeitem_category_edit
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlItemType;
+
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator RequiredFieldValidator2;
+
+        protected global::PRINENOR.Controls.TextBox txtCategoryCode;
+
+        protected global::PRINENOR.Controls.TextBox txtCategoryName;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfKey;
+
+        protected global::PRINENOR.Controls.Hint Hint1;
+
+        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+    }
+}

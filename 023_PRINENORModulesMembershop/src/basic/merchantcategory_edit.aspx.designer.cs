@@ -1,0 +1,19 @@
+namespace PRINENOR.Modules.Membershop.basic
+{
+    public partial class merchantcategory_edit
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlCategories;
+
+        protected global::PRINENOR.Controls.TextBox txtCategoryCode;
+
+        protected global::PRINENOR.Controls.TextBox txtCategoryName;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfKey;
+
+        protected global::PRINENOR.Controls.Hint Hint1;
+
+        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+    }
+}

@@ -1,0 +1,11 @@
+namespace PRINENOR.Modules.Membershop.basic
+{
+    public partial class payment_interface_editlist
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+    }
+}

@@ -1,0 +1,9 @@
+namespace PRINENOR.Modules.Membershop.consume
+{
+    public partial class chargebookitem_editlist
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+    }
+}

@@ -1,0 +1,7 @@
+namespace PRINENOR.Modules.Membershop.consume
+{
+    public partial class uc_chargeitem_book
+    {
+        protected global::System.Web.UI.WebControls.Repeater rpChargeItemCategory;
+    }
+}

@@ -1,0 +1,7 @@
+namespace PRINENOR.Modules.Membershop.datasrc
+{
+    public partial class get_pointcardinfo_json
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

@@ -1,0 +1,31 @@
+namespace PRINENOR.Modules.Membershop.gift
+{
+    public partial class gift_editlist
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+
+        protected global::System.Web.UI.WebControls.LinkButton lbnExportToExcel;
+
+        protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlItemType;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlCategory;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlGiftStatus;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlSearchField;
+
+        protected global::System.Web.UI.WebControls.TextBox txtKeyWords;
+
+        protected global::System.Web.UI.WebControls.Button btnSearch;
+
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfCurrPage;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfShopCode;
+    }
+}

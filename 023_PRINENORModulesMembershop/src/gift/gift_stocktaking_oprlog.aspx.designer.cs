@@ -1,0 +1,11 @@
+namespace PRINENOR.Modules.Membershop.gift
+{
+    public partial class gift_stocktaking_oprlog
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.WebControls.Label lblFormTitle;
+
+        protected global::System.Web.UI.WebControls.Repeater rpOprLogs;
+    }
+}

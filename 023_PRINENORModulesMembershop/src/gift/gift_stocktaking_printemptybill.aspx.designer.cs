@@ -1,0 +1,9 @@
+namespace PRINENOR.Modules.Membershop.gift
+{
+    public partial class gift_stocktaking_printemptybill
+    {
+        protected global::System.Web.UI.WebControls.Label lblFormTitle;
+
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+    }
+}

@@ -1,0 +1,15 @@
+namespace PRINENOR.Modules.Membershop.gift
+{
+    public partial class gift_stocktaking_result
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.WebControls.Label lblFormTitle;
+
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfStockBillID;
+
+        protected global::System.Web.UI.WebControls.RadioButtonList rblAdjustType;
+    }
+}

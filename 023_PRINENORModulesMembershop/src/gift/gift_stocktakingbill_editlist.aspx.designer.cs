@@ -1,0 +1,19 @@
+namespace PRINENOR.Modules.Membershop.gift
+{
+    public partial class gift_stocktakingbill_editlist
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+        protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+        protected global::System.Web.UI.WebControls.DropDownList ddlStocktakingStatus;
+        protected global::System.Web.UI.WebControls.DropDownList ddlStocktakingResult;
+        protected global::System.Web.UI.WebControls.DropDownList ddlSearchField;
+        protected global::System.Web.UI.WebControls.TextBox txtKeyWords;
+        protected global::System.Web.UI.WebControls.DropDownList ddlDateRule;
+        protected global::PRINENOR.Controls.TextBox txtBeginDate;
+        protected global::PRINENOR.Controls.TextBox txtEndDate;
+        protected global::System.Web.UI.WebControls.Button btnSearch;
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+        protected global::System.Web.UI.WebControls.HiddenField hfCurrPage;
+    }
+}

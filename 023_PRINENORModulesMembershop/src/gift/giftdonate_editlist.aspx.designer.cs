@@ -1,0 +1,37 @@
+namespace PRINENOR.Modules.Membershop.gift
+{
+    public partial class giftdonate_editlist
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+
+        protected global::System.Web.UI.WebControls.LinkButton lbnExportToExcel;
+
+        protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlOperators;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlDonateType;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlSearchField;
+
+        protected global::System.Web.UI.WebControls.TextBox txtKeyWords;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlDateRule;
+
+        protected global::PRINENOR.Controls.TextBox txtBeginDate;
+
+        protected global::PRINENOR.Controls.TextBox txtEndDate;
+
+        protected global::System.Web.UI.WebControls.Button btnSearch;
+
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfCurrPage;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlCXReason;
+
+        protected global::System.Web.UI.WebControls.CheckBox ckbNotify;
+    }
+}

@@ -1,0 +1,7 @@
+namespace PRINENOR.Modules.Membershop.giftshop
+{
+    public partial class get_gifts
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

@@ -1,0 +1,23 @@
+namespace PRINENOR.Modules.Membershop.goods
+{
+    public partial class chargeitem_donate
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected global::System.Web.UI.WebControls.Label lblFormTitle;
+        protected global::System.Web.UI.WebControls.DropDownList ddlDonateType;
+        protected global::PRINENOR.Controls.TextBox txtBizNo;
+        protected global::PRINENOR.Controls.TextBox txtItemName;
+        protected global::System.Web.UI.WebControls.HiddenField txtItemName_hiddenValue;
+        protected global::PRINENOR.Controls.TextBox txtExpireDate;
+        protected global::PRINENOR.Controls.TextBox txtRemark;
+        protected global::System.Web.UI.WebControls.CheckBox ckbNotify;
+        protected global::PRINENOR.Controls.Hint Hint1;
+        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected global::PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
+        protected global::System.Web.UI.WebControls.DropDownList ddlSpecs;
+        protected global::PRINENOR.Controls.TextBox txtQuantity2;
+        protected global::PRINENOR.Controls.TextBox txtPrice2;
+        protected global::PRINENOR.Controls.TextBox txtPriceEditor;
+        protected global::PRINENOR.Controls.TextBox txtQuantityEditor;
+    }
+}

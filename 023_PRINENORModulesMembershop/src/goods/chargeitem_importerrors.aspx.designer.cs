@@ -1,0 +1,8 @@
+namespace PRINENOR.Modules.Membershop.goods
+{
+    public partial class chargeitem_importerrors
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+    }
+}

@@ -1,0 +1,10 @@
+namespace PRINENOR.Modules.Membershop.goods
+{
+    public partial class chargeitem_stockdetail_list
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+        protected global::System.Web.UI.WebControls.LinkButton lbnExportToExcel;
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+    }
+}

@@ -1,0 +1,8 @@
+namespace PRINENOR.Modules.Membershop.goods
+{
+    public partial class chargeitem_stocktaking_itemlist
+    {
+        protected global::System.Web.UI.WebControls.Label lblFormTitle;
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+
+
+using PRINENOR.Modules.Membershop.WebBase;
+using PRINENOR.Modules.Membershop.Core;
+using PRINENOR.Modules.Membershop.Core.Enums;
+using PRINENOR.Modules.Membershop.Core.Models;
+using PRINENOR.Modules.Membershop.Core.Business;
+using PRINENOR.Utils;
+
+
+namespace PRINENOR.Modules.Membershop.goods
+{
+    public partial class chargeitem_stocktakingbill_view : BasePage_Edit
+    {
+        Core.Business.Goods.Stocktaking stocktaking = new Core.Business.Goods.Stocktaking();
+        public Core.Models.Goods.StocktakingBillInfo billInfo = null;
+        private int RID = 0;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            RID = context.GetIntFromQueryString("rid");
+            if (RID == -1)
+            {
+                Response.Write("参数rid的值无效！");
+                Response.End();
+            }
+
+            if (!Page.IsPostBack)
+            {
+                billInfo = stocktaking.GetStocktakingBillEntity(RID);
+                if (billInfo == null || billInfo.RID == 0)
+                {
+                    Response.Write("该记录不存在或已删除！");
+                    Response.End();
+                }
+
+                if (billInfo.Status == ((int)StockManage.StocktakingBillStatus.unCompleted).ToString())
+                {
+                    Response.Redirect("chargeitem_stocktaking_step2.aspx?rid=" + RID);
+                    return;
+                }
+                if (billInfo.Status == ((int)StockManage.StocktakingBillStatus.completed).ToString())
+                {
+                    Response.Redirect("chargeitem_stocktaking_step3.aspx?rid=" + RID);
+                    return;
+                }
+
+                int stockItemCount = stocktaking.GetStocktakingBillItemDataListCnt("MasterID=" + RID + "");
+                this.ltItemCount.Text = stockItemCount.ToString();
+
+                hfStockBillID.Value = RID.ToString();
+                hfStockBillNo.Value = billInfo.Bill_No;
+            }
+        }
+    }
+}

@@ -1,0 +1,33 @@
+namespace PRINENOR.Modules.Membershop.goods.query
+{
+    public partial class chargeitem_supplysource_analysis
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+
+        protected global::System.Web.UI.WebControls.LinkButton lbnExportToExcel;
+
+        protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+
+        protected global::PRINENOR.Controls.TextBox txtItemName;
+
+        protected global::System.Web.UI.WebControls.HiddenField txtItemName_hiddenValue;
+
+        protected global::System.Web.UI.WebControls.HiddenField txtItemName_CustomParms;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlDateRule;
+
+        protected global::PRINENOR.Controls.TextBox txtBeginDate;
+
+        protected global::PRINENOR.Controls.TextBox txtEndDate;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlOrderBy;
+
+        protected global::System.Web.UI.WebControls.Button btnSearch;
+
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+
+        protected global::PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+using PRINENOR.Utils;
+using PRINENOR.Controls;
+using PRINENOR.FX.Core;
+using PRINENOR.FX.WebBase;
+using PRINENOR.Modules.Membershop.WebBase;
+using PRINENOR.Modules.Membershop.WebBase.Control;
+using PRINENOR.Modules.Membershop.Core.Business;
+using PRINENOR.Modules.Membershop.Core.Business.CommonDataQuery;
+using PRINENOR.Modules.Membershop.Core.Business.Query;
+using PRINENOR.Modules.Membershop.Core.Entity.Member;
+using System.Data.SqlClient;
+using PRINENOR.Modules.Membershop.WebBase.LinqHelper;
+
+namespace PRINENOR.Modules.Membershop.leaderquery
+{
+    public partial class membercreate_analysis_nav : BasePage
+    {
+        #region Page_Load
+        /// <summary>
+        /// A navigation page with no server logic; everything comes from its markup.
+        /// </summary>
+        private void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+        #endregion
+
+    }
+}

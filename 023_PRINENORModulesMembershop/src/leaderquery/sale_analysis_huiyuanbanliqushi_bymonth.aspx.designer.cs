@@ -1,0 +1,16 @@
+namespace PRINENOR.Modules.Membershop.leaderquery
+{
+    public partial class sale_analysis_huiyuanbanliqushi_bymonth
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+        protected global::System.Web.UI.WebControls.RadioButtonList rblCreateType;
+        protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+        protected global::System.Web.UI.WebControls.DropDownList ddlDateRule;
+        protected global::PRINENOR.Controls.TextBox txtBeginDate;
+        protected global::PRINENOR.Controls.TextBox txtEndDate;
+        protected global::System.Web.UI.WebControls.Button btnSearch;
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+        protected global::System.Web.UI.WebControls.Label lblHidden;
+    }
+}

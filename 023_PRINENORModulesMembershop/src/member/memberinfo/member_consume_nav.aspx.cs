@@ -1,0 +1,16 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using PRINENOR.Modules.Membershop.WebBase;
+
+namespace PRINENOR.Modules.Membershop.member.memberinfo
+{
+    public partial class member_consume_nav : BasePage
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+    }
+}

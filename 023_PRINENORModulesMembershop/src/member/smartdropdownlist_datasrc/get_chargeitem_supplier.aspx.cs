@@ -1,0 +1,83 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using PRINENOR.BizComponents.CommonEntities;
+using PRINENOR.Modules.Membershop.WebBase;
+using PRINENOR.Utils;
+using PRINENOR.Modules.Membershop.Core.Business.Basic;
+using PRINENOR.Modules.Membershop.Core.Entities.Enums;
+using PRINENOR.Modules.Membershop.Core.Business.Goods;
+using PRINENOR.Modules.Membershop.Core.Enums.StockManage.Product;
+
+namespace PRINENOR.Modules.Membershop.member.smartdropdownlist_datasrc
+{
+    public partial class get_chargeitem_supplier : BasePage
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            string keywords = (Request.QueryString["keywords"] ?? "").Trim();
+            string result = string.Empty;
+
+            keywords = (keywords == null ? "" : keywords);
+            keywords = SecurityHelper.FiltrateSqlInjectionCharacters(keywords);
+
+            try
+            {
+                result = LoadData(keywords);
+            }
+            catch (System.Exception)
+            {
+                Response.Write("error");
+                Response.End();
+            }
+
+            Response.Write(result);
+            Response.End();
+        }
+
+        private string LoadData(string keywords)
+        {
+            Supplier sysBiz = new Supplier();
+            string sqlWhere = "Status='" + ((int)(PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Normal)).ToString("d") + "' AND Shop_Code='" + ShopCode + "'";
+            if (!string.IsNullOrEmpty(keywords))
+            {
+                sqlWhere += " AND (Supplier_Name LIKE '%" + keywords + "%' OR Input_Code LIKE '%" + keywords + "%')";
+            }
+            DataTable dt = sysBiz.GetDataList(sqlWhere, "Supplier_Code ASC");
+            int totalRCD = dt.Rows.Count;
+            string data = "";
+            if (dt.Rows.Count > 0)
+            {
+                data += "<table class='listTable' width='100%' border='0' cellspacing='0' celpadding='3'>";
+                data += "<thead>";
+                data += "<td width='30'>编码</td>";
+                data += "<td>往来单位名称</td>";
+                data += "</thead>";
+                for (int i = 0; i < dt.Rows.Count; i++)
+                {
+                    DataRow dr = dt.Rows[i];
+                    string code = dr["Supplier_Code"].ToString();
+                    string dtlName = dr["Supplier_Name"].ToString();
+
+                    data += "<tr onmouseover='ObvaLinSmartDropDownList_DataItem_MouseOverHandler(this);' onmouseout='ObvaLinSmartDropDownList_DataItem_MouseOutHandler(this);' onmousedown='ObvaLinSmartDropDownList_DataItem_MouseDownHandler(this);' >";
+                    data += "<td align='center'>";
+                    data += code;
+                    data += "</td>";
+                    data += "<td>";
+                    data += dtlName;
+                    data += "</td>";
+                    data += "</tr>";
+                }
+                data += "</table>";
+            }
+            data = totalRCD + "|" + data + "|";
+
+            return data;
+        }
+    }
+}

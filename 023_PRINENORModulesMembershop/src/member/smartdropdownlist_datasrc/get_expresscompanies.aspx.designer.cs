@@ -1,0 +1,7 @@
+namespace PRINENOR.Modules.Membershop.member.smartdropdownlist_datasrc
+{
+    public partial class get_expresscompanies
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

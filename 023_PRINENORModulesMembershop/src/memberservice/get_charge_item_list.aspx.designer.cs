@@ -1,0 +1,33 @@
+namespace PRINENOR.Modules.Membershop.memberservice
+{
+    public partial class get_charge_item_list
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+
+        protected global::System.Web.UI.WebControls.LinkButton lbnExportToExcel;
+
+        protected global::System.Web.UI.UpdatePanel UpdatePanel1;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlChargeBizType;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlCustomerType;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlSearchField;
+
+        protected global::System.Web.UI.WebControls.TextBox txtKeyWords;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlDateRule;
+
+        protected global::PRINENOR.Controls.TextBox txtBeginDate;
+
+        protected global::PRINENOR.Controls.TextBox txtEndDate;
+
+        protected global::System.Web.UI.WebControls.Button btnSearch;
+
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfCurrPage;
+    }
+}

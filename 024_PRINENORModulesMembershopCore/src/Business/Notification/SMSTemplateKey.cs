@@ -1,0 +1,51 @@
+namespace PRINENOR.Modules.Membershop.Core.Business.Notification
+{
+    /// <summary>
+    /// 短信模板 键配置
+    /// </summary>
+    public class SMSTemplateKey
+    {
+        //各种通知短信内容的模板Key
+        public const string MEMBER_CHANGECARD_NOTIFICATION_MSG = "MEMBER_CHANGECARD_NOTIFICATION_MSG";
+
+        public const string MEMBER_CHANGELEVEL_NOTIFICATION_MSG = "MEMBER_CHANGELEVEL_NOTIFICATION_MSG";
+
+        public const string MEMBER_LEVELUPGRADE_NOTIFICATION_MSG = "MEMBER_LEVELUPGRADE_NOTIFICATION_MSG";
+
+        public const string MEMBER_FREEZE_NOTIFICATION_MSG = "MEMBER_FREEZE_NOTIFICATION_MSG";
+
+        public const string MEMBER_UNFREEZE_NOTIFICATION_MSG = "MEMBER_UNFREEZE_NOTIFICATION_MSG";
+
+        public const string WALLETCHARGE_NOTIFICATION_MSG = "WALLETCHARGE_NOTIFICATION_MSG";
+
+        public const string WALLETWITHDRAW_NOTIFICATION_MSG = "WALLETWITHDRAW_NOTIFICATION_MSG";
+
+        public const string CONSUMECHARGE_NOTIFICATION_MSG = "CONSUMECHARGE_NOTIFICATION_MSG";
+
+        public const string CONSUME_POINTCARD_CHARGE_NOTIFICATION_MSG = "CONSUME_POINTCARD_CHARGE_NOTIFICATION_MSG";
+
+        public const string CONSUME_POINT_CHARGE_NOTIFICATION_MSG = "CONSUME_POINT_CHARGE_NOTIFICATION_MSG";
+
+        public const string CONSUME_SIMPLE_CHARGE_NOTIFICATION_MSG = "CONSUME_SIMPLE_CHARGE_NOTIFICATION_MSG";
+
+        public const string DONATE_CHARGEITEM_NOTIFICATION_MSG = "DONATE_CHARGEITEM_NOTIFICATION_MSG";
+
+        public const string DONATE_GIFT_NOTIFICATION_MSG = "DONATE_GIFT_NOTIFICATION_MSG";
+
+        public const string DONATE_POINT_NOTIFICATION_MSG = "DONATE_POINT_NOTIFICATION_MSG";
+
+        public const string DONATE_VOUCHER_NOTIFICATION_MSG = "DONATE_VOUCHER_NOTIFICATION_MSG";
+
+        public const string GIFTEXCHANGE_NOTIFICATION_MSG = "GIFTEXCHANGE_NOTIFICATION_MSG";
+
+        /// <summary>
+        /// 服务到期通知
+        /// </summary>
+        public const string SERVICEEXPIRE_NOTIFICATION_MSG = "SERVICEEXPIRE_NOTIFICATION_MSG";
+
+        /// <summary>
+        /// 会员注册验证码
+        /// </summary>
+        public const string MEMBER_REG_VERIFICATIONCODE_MSG = "MEMBER_REG_VERIFICATIONCODE_MSG";
+    }
+}

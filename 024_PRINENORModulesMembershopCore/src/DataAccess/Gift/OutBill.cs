@@ -1,0 +1,397 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using PRINENOR.Utils;
+using PRINENOR.Modules.Membershop.Core.Models.Gift;
+using PRINENOR.Modules.Membershop.Core.Config;
+
+namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
+{
+    public class OutBill:DAOBase
+    {
+        private static String Tb_Prefix = DBConfig.Tb_Prefix;
+        #region SQL语句
+        private string SQL_INSERT = "INSERT INTO " + Tb_Prefix + "Gift_Out_Master(" +
+                "Bill_No,In_Bill_No,Storage_Code,Storage_Name,Out_Class_Code,Out_Class_Name,Receiver_Code,Receiver_Name,Receiver_Type,Register_Code,Register_Name,Register_Date,Checker_Code,Checker_Name,Check_Date,Bill_Amount,Print_Count,Last_Print_Date,Last_Print_Operator,Status,Remark,Shop_Code,Shop_Name" +
+        ")VALUES(" +
+                "@Bill_No,@In_Bill_No,@Storage_Code,@Storage_Name,@Out_Class_Code,@Out_Class_Name,@Receiver_Code,@Receiver_Name,@Receiver_Type,@Register_Code,@Register_Name,@Register_Date,@Checker_Code,@Checker_Name,@Check_Date,@Bill_Amount,@Print_Count,@Last_Print_Date,@Last_Print_Operator,@Status,@Remark,@Shop_Code,@Shop_Name" +
+        ");SELECT SCOPE_IDENTITY() AS ID";
+        private string SQL_DELETE = "DELETE FROM " + Tb_Prefix + "Gift_Out_Master WHERE RID=@RID";
+        private string SQL_UPDATE = "UPDATE " + Tb_Prefix + "Gift_Out_Master SET RID=@RID,Bill_No=@Bill_No,In_Bill_No=@In_Bill_No,Storage_Code=@Storage_Code,Storage_Name=@Storage_Name,Out_Class_Code=@Out_Class_Code,Out_Class_Name=@Out_Class_Name,Receiver_Code=@Receiver_Code,Receiver_Name=@Receiver_Name,Receiver_Type=@Receiver_Type,Register_Code=@Register_Code,Register_Name=@Register_Name,Register_Date=@Register_Date,Checker_Code=@Checker_Code,Checker_Name=@Checker_Name,Check_Date=@Check_Date,Bill_Amount=@Bill_Amount,Print_Count=@Print_Count,Last_Print_Date=@Last_Print_Date,Status=@Status,Remark=@Remark,Shop_Code=@Shop_Code,Shop_Name=@Shop_Name WHERE RID=@RID";
+        private string SQL_UPDATE_PRINTINFO = "UPDATE " + Tb_Prefix + "Gift_Out_Master SET Last_Print_Date=@Last_Print_Date,Last_Print_Operator=@Last_Print_Operator,Print_Count=Print_Count+1 WHERE BILL_NO=@BILL_NO";
+        private string SQL_GETENTITY = "SELECT * FROM " + Tb_Prefix + "Gift_Out_Master WHERE RID=@RID";
+        private string SQL_GETENTITY_BY_BILLNO = "SELECT * FROM " + Tb_Prefix + "Gift_Out_Master WHERE Bill_No=@Bill_No";
+        private string SQL_EXISTS_BY_ID = "SELECT * FROM " + Tb_Prefix + "Gift_Out_Master WHERE RID=@RID";
+        private string SQL_EXISTS_BY_NAME = "SELECT * FROM " + Tb_Prefix + "Gift_Out_Master WHERE Storage_Name=@Storage_Name";
+        private string SQL_GETLIST = "SELECT * FROM " + Tb_Prefix + "Gift_Out_Master";
+        private string SQL_GETLIST_CNT = "SELECT COUNT(*) FROM " + Tb_Prefix + "Gift_Out_Master";
+        private string PRO_GETLIST = Tb_Prefix + "Pager201301";
+
+        private const String CODE_PATH = "DAL.OutBill.";
+        #endregion
+        #region 成员变量
+        private SqlParameter[] parms;
+        #endregion
+        public Boolean Insert(OutBillInfo entity,SqlTransaction trans,out int masterID)
+        {
+            masterID = 0;
+            try
+            {
+                parms = GetParameters(entity);
+                Object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if (obj != null && Convert.ToInt32(obj) > 0)
+                {
+                    masterID = int.Parse(obj.ToString());
+                }
+                return true;
+            }
+            catch (Exception err)
+            {
+                throw new Exception(CODE_PATH + "OutBill.Insert(...):" + err.Message);
+            }
+        }
+
+        /// <summary>
+        /// 删除一条记录
+        /// </summary>
+        public Boolean Delete(Int32 rID)
+        {
+            try
+            {
+                SqlParameter[] parms = GetKeyParameter(rID);
+                int ret = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return ret > 0 ? true : false;
+            }
+            catch (Exception err)
+            {
+                throw new Exception(CODE_PATH + "OutBill.Delete(...):" + err.Message);
+            }
+        }
+
+        /// <summary>
+        /// 更新一条记录
+        /// </summary>
+        public Boolean Update(OutBillInfo entity)
+        {
+            try
+            {
+                parms = GetParameters(entity);
+                int ret = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return ret > 0 ? true : false;
+            }
+            catch (Exception err)
+            {
+                throw new Exception(CODE_PATH + "OutBill.Update(...):" + err.Message);
+            }
+        }
+
+        /// <summary>
+        /// 更新打印信息[单据号，打印时间，打印人]
+        /// </summary>
+        /// <param name="billNo">单据号</param>
+        /// <param name="printDate">打印时间</param>
+        /// <param name="printOperator">打印人</param>
+        /// <returns>执行SQL是否有效</returns>
+        public Boolean UpdatePrintInfo(String billNo, DateTime printDate, String printOperator)
+        {
+            try
+            {
+                parms = new SqlParameter[]{
+                                              SQLHelper.MakeInParam("@Last_Print_Date", SqlDbType.DateTime, printDate),
+                                              SQLHelper.MakeInParam("@Last_Print_Operator", SqlDbType.VarChar, printOperator),
+                                              SQLHelper.MakeInParam("@Bill_No", SqlDbType.VarChar, billNo)
+                                          };
+                int ret = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_PRINTINFO, parms);
+                return ret > 0 ? true : false;
+            }
+            catch (Exception err)
+            {
+                throw new Exception(CODE_PATH + "UpdatePrintInfo(...):" + err.Message);
+            }
+        }
+        /// <summary>
+        /// 判断一条记录是否存在
+        /// </summary>
+        public Boolean ExistsByID(Int32 rID)
+        {
+            Boolean ret = false;
+            try
+            {
+                SqlParameter[] parms = GetKeyParameter(rID);
+                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
+                if (dr.Read())
+                {
+                    ret = true;
+                }
+                dr.Close();
+                return ret;
+            }
+            catch (Exception err)
+            {
+                throw new Exception(CODE_PATH + "OutBill.ExistsByID(...):" + err.Message);
+            }
+        }
+        /// <summary>
+        /// 判断一条记录是否存在
+        /// </summary>
+        public Boolean ExistsByName(String storage_Name)
+        {
+            bool ret = false;
+            try
+            {
+                SqlParameter[] parms = new SqlParameter[]{
+					SQLHelper.MakeInParam("@Storage_Name", SqlDbType.VarChar, storage_Name)
+				};
+                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
+                if (dr.Read())
+                {
+                    ret = true;
+                }
+                dr.Close();
+                return ret;
+            }
+            catch (Exception err)
+            {
+                throw new Exception(CODE_PATH + "OutBill.ExistsByName(...):" + err.Message);
+            }
+        }
+        /// <summary>
+        /// 获取一个OutBillInfo对象
+        /// </summary>
+        public OutBillInfo GetEntity(Int32 rID)
+        {
+            OutBillInfo entity = new OutBillInfo();
+            try
+            {
+                SqlParameter[] parms = GetKeyParameter(rID);
+                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_GETENTITY, parms);
+                if (dr.Read())
+                {
+                    FillEntity(entity, dr);
+                }
+                dr.Close();
+                return entity;
+            }
+            catch (Exception err)
+            {
+                throw new Exception(CODE_PATH + "OutBill.GetEntity(...):" + err.Message);
+            }
+        }
+        /// <summary>
+        /// 根据单据号获取对象
+        /// </summary>
+        public OutBillInfo GetEntity(String billNo)
+        {
+            OutBillInfo entity = new OutBillInfo();
+            try
+            {
+                SqlParameter[] parms = new SqlParameter[] { 
+                    SQLHelper.MakeInParam("@Bill_No",SqlDbType.VarChar,billNo)
+                };
+                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_GETENTITY_BY_BILLNO, parms);
+                if (dr.Read())
+                {
+                    FillEntity(entity, dr);
+                }
+                dr.Close();
+                return entity;
+            }
+            catch (Exception err)
+            {
+                throw new Exception(CODE_PATH + "OutBill.GetEntity(...):" + err.Message);
+            }
+        }
+        /// <summary>
+        /// 根据单据号获取对象
+        /// </summary>
+        /// <param name="billNo">单据号</param>
+        public OutBillInfo GetEntityByBillNo(String billNo,SqlTransaction trans)
+        {
+            OutBillInfo entity = new OutBillInfo();
+            try
+            {
+                SqlParameter[] parms = new SqlParameter[] { 
+                    SQLHelper.MakeInParam("@Bill_No",SqlDbType.VarChar,billNo)
+                };
+                SqlDataReader dr = SQLHelper.ExecuteReader(trans, CommandType.Text, SQL_GETENTITY_BY_BILLNO, parms);
+                if (dr.Read())
+                {
+                    FillEntity(entity, dr);
+                }
+                dr.Close();
+                return entity;
+            }
+            catch (Exception err)
+            {
+                throw new Exception(CODE_PATH + "OutBill.GetEntityByBillNo(...):" + err.Message);
+            }
+        }
+        private void FillEntity(OutBillInfo entity, SqlDataReader dr)
+        {
+            entity.RID = Convert.ToInt32(dr["RID"]);
+            entity.Bill_No = dr["Bill_No"].ToString();
+            entity.In_Bill_No = dr["In_Bill_No"].ToString();
+            entity.Storage_Code = dr["Storage_Code"].ToString();
+            entity.Storage_Name = dr["Storage_Name"].ToString();
+            entity.Out_Class_Code = dr["Out_Class_Code"].ToString();
+            entity.Out_Class_Name = dr["Out_Class_Name"].ToString();
+            entity.Receiver_Code = dr["Receiver_Code"].ToString();
+            entity.Receiver_Name = dr["Receiver_Name"].ToString();
+            entity.Receiver_Type = dr["Receiver_Type"].ToString();
+            entity.Register_Code = dr["Register_Code"].ToString();
+            entity.Register_Name = dr["Register_Name"].ToString();
+            entity.Register_Date = Convert.ToDateTime(dr["Register_Date"]);
+            entity.Checker_Code = dr["Checker_Code"].ToString();
+            entity.Checker_Name = dr["Checker_Name"].ToString();
+            entity.Check_Date = Convert.ToDateTime(dr["Check_Date"]);
+            entity.Bill_Amount = Convert.ToDecimal(dr["Bill_Amount"]);
+            entity.Print_Count = Convert.ToInt32(dr["Print_Count"]);
+            entity.Last_Print_Date = Convert.ToDateTime(dr["Last_Print_Date"]);
+            entity.Status = dr["Status"].ToString();
+            entity.Remark = dr["Remark"].ToString();
+            entity.Shop_Code = dr["Shop_Code"].ToString();
+            entity.Shop_Name = dr["Shop_Name"].ToString();
+        }
+        /// <summary>
+        /// 根据过滤条件与排序获取实体列表
+        /// </summary>
+        public DataTable GetDataList(String sqlFilter, String orderBy)
+        {
+            sqlFilter = sqlFilter == null ? "" : sqlFilter;
+            String tempSqlFilter = sqlFilter.ToUpper().Trim();
+
+            if (tempSqlFilter.StartsWith("WHERE"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            }
+            if (tempSqlFilter.StartsWith("AND"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            }
+
+            String SQLString = SQL_GETLIST;
+            if (!String.IsNullOrEmpty(sqlFilter))
+            {
+                SQLString += " WHERE 1=1 AND " + sqlFilter;
+            }
+            if (!String.IsNullOrEmpty(orderBy))
+            {
+                SQLString += " ORDER BY " + orderBy;
+            }
+            try
+            {
+                DataSet dsGetList = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, SQLString);
+                return dsGetList.Tables[0];
+            }
+            catch (Exception err)
+            {
+                throw new Exception(CODE_PATH + "OutBill.GetDataList(...):" + err.Message);
+            }
+        }
+        /// <summary>
+        /// 根据过滤条件与排序获取分页后的实体列表
+        /// </summary>
+        public DataTable GetDataList(int currPage, int pageSize, String sqlFilter, String orderBy)
+        {
+            sqlFilter = sqlFilter == null ? "" : sqlFilter;
+            String tempSqlFilter = sqlFilter.ToUpper().Trim();
+
+            if (tempSqlFilter.StartsWith("WHERE"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            }
+            if (tempSqlFilter.StartsWith("AND"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            }
+
+            SqlParameter[] parms = new SqlParameter[]{
+					SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar,Tb_Prefix + "Gift_Out_Master"),
+					SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar,sqlFilter),
+					SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar,"RID"),
+					SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar,orderBy),
+					SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int,currPage),
+					SQLHelper.MakeInParam("@PageSize", SqlDbType.Int,pageSize)
+				};
+            try
+            {
+                DataSet dsGetList = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
+                return dsGetList.Tables[0];
+            }
+            catch (Exception err)
+            {
+                throw new Exception(CODE_PATH + "OutBill.GetDataList(...):" + err.Message);
+            }
+        }
+
+        /// <summary>
+        /// 根据过滤条件获取满足条件的记录数
+        /// </summary>
+        public Int32 GetDataListCnt(String sqlFilter)
+        {
+            try
+            {
+                sqlFilter = sqlFilter == null ? "" : sqlFilter;
+                String tempSqlFilter = sqlFilter.ToUpper().Trim();
+
+                if (tempSqlFilter.StartsWith("WHERE"))
+                {
+                    throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+                }
+                if (tempSqlFilter.StartsWith("AND"))
+                {
+                    throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+                }
+
+                if (!String.IsNullOrEmpty(sqlFilter))
+                {
+                    sqlFilter = "WHERE " + sqlFilter;
+                }
+                String SQLString = SQL_GETLIST_CNT + " " + sqlFilter;
+                return (Int32)(SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, SQLString));
+            }
+            catch (Exception err)
+            {
+                throw new Exception(CODE_PATH + "OutBill.GetDataListCnt(...):" + err.Message);
+            }
+        }
+        private SqlParameter[] GetParameters(OutBillInfo entity)
+        {
+            SqlParameter[] parms = new SqlParameter[]{
+					SQLHelper.MakeInParam("@RID", SqlDbType.Int, entity.RID),
+					SQLHelper.MakeInParam("@Bill_No", SqlDbType.VarChar, entity.Bill_No),
+					SQLHelper.MakeInParam("@In_Bill_No", SqlDbType.VarChar, entity.In_Bill_No),
+					SQLHelper.MakeInParam("@Storage_Code", SqlDbType.VarChar, entity.Storage_Code),
+					SQLHelper.MakeInParam("@Storage_Name", SqlDbType.VarChar, entity.Storage_Name),
+					SQLHelper.MakeInParam("@Out_Class_Code", SqlDbType.VarChar, entity.Out_Class_Code),
+					SQLHelper.MakeInParam("@Out_Class_Name", SqlDbType.VarChar, entity.Out_Class_Name),
+					SQLHelper.MakeInParam("@Receiver_Code", SqlDbType.VarChar, entity.Receiver_Code),
+					SQLHelper.MakeInParam("@Receiver_Name", SqlDbType.VarChar, entity.Receiver_Name),
+					SQLHelper.MakeInParam("@Receiver_Type", SqlDbType.VarChar, entity.Receiver_Type),
+					SQLHelper.MakeInParam("@Register_Code", SqlDbType.VarChar, entity.Register_Code),
+					SQLHelper.MakeInParam("@Register_Name", SqlDbType.VarChar, entity.Register_Name),
+					SQLHelper.MakeInParam("@Register_Date", SqlDbType.DateTime, entity.Register_Date),
+					SQLHelper.MakeInParam("@Checker_Code", SqlDbType.VarChar, entity.Checker_Code),
+					SQLHelper.MakeInParam("@Checker_Name", SqlDbType.VarChar, entity.Checker_Name),
+					SQLHelper.MakeInParam("@Check_Date", SqlDbType.DateTime, entity.Check_Date),
+					SQLHelper.MakeInParam("@Bill_Amount", SqlDbType.Decimal, entity.Bill_Amount),
+					SQLHelper.MakeInParam("@Print_Count", SqlDbType.Int, entity.Print_Count),
+					SQLHelper.MakeInParam("@Last_Print_Date", SqlDbType.DateTime, entity.Last_Print_Date),
+					SQLHelper.MakeInParam("@Last_Print_Operator", SqlDbType.VarChar, entity.Last_Print_Operator),
+					SQLHelper.MakeInParam("@Status", SqlDbType.VarChar, entity.Status),
+					SQLHelper.MakeInParam("@Remark", SqlDbType.VarChar, entity.Remark),
+					SQLHelper.MakeInParam("@Shop_Code", SqlDbType.VarChar, entity.Shop_Code),
+					SQLHelper.MakeInParam("@Shop_Name", SqlDbType.VarChar, entity.Shop_Name)
+			};
+            return parms;
+        }
+        private SqlParameter[] GetKeyParameter(Int32 rID)
+        {
+            SqlParameter[] parms = new SqlParameter[] { 
+            SQLHelper.MakeInParam("@RID", SqlDbType.Int, rID)
+				};
+
+            return parms;
+        }
+    }
+}

@@ -1,0 +1,401 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using PRINENOR.Utils;
+using PRINENOR.Modules.Membershop.Core.Models;
+using PRINENOR.Modules.Membershop.Core.Models.Gift;
+using PRINENOR.Modules.Membershop.Core.Config;
+
+namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
+{
+	public class OutBillItem : DAOBase
+	{
+		#region 属性字段
+		
+		private static string Tb_Prefix = DBConfig.Tb_Prefix;
+					   
+		private const string CODE_PATH = "DAL.OutBillItem."; 
+		private string SQL_INSERT = string.Concat("INSERT INTO ",Tb_Prefix,"Gift_Out_Items"
+			,"(MasterID,Item_Code,Item_Name,Input_Code,Unit,Price,Quantity,Amount)"
+			,"VALUES"
+			,"(@MasterID,@Item_Code,@Item_Name,@Input_Code,@Unit,@Price,@Quantity,@Amount)");
+        private string SQL_DELETE = string.Concat("DELETE FROM ", Tb_Prefix, "Gift_Out_Items WHERE RID=@RID");
+        private string SQL_UPDATE = string.Concat("UPDATE ", Tb_Prefix, "Gift_Out_Items SET "
+            , "RID=@RID"
+            , ",MasterID=@MasterID"
+            , ",Item_Code=@Item_Code"
+            , ",Item_Name=@Item_Name"
+            , ",Input_Code=@Input_Code"
+            , ",Unit=@Unit"
+            , ",Price=@Price"
+            , ",Quantity=@Quantity"
+            , ",Amount=@Amount"
+			," WHERE RID=@RID");
+        private string SQL_GETENTITY = string.Concat("SELECT * FROM ", Tb_Prefix, "Gift_Out_Items WHERE RID=@RID");
+        private string SQL_EXISTS_BY_ID = string.Concat("SELECT * FROM ", Tb_Prefix, "Gift_Out_Items WHERE RID=@RID");
+        private string SQL_EXISTS_BY_NAME = string.Concat("SELECT * FROM ", Tb_Prefix, "Gift_Out_Items WHERE Item_Name=@Item_Name");
+
+        private string SQL_GETLIST = string.Concat(
+            "SELECT * ",
+            "FROM (SELECT m.Bill_No,m.In_Bill_No,m.Storage_Code,m.Storage_Name",
+            ",m.Out_Class_Code,m.Out_Class_Name,m.Receiver_Code,m.Receiver_Name",
+            ",m.Receiver_Type,m.Register_Code,m.Register_Name,m.Register_Date",
+            ",m.Checker_Code,m.Checker_Name,m.Check_Date,m.Bill_Amount",
+            ",m.Print_Count,m.Last_Print_Date,m.Status,m.Remark,m.Shop_Code,m.Shop_Name,i.* ",
+            "FROM ", Tb_Prefix, "Gift_Out_Master m INNER JOIN ", Tb_Prefix, "Gift_Out_Items i ON m.RID=i.MasterID) AS T"
+		);
+        private string SQL_GETLIST_CNT = "SELECT COUNT(*) FROM {0}";
+        private string SQL_GET_TOTALAMOUNT = "SELECT SUM(Amount) AS TotalAmount,SUM(Quantity) AS TotalQuantity FROM {0}";
+        private string PRO_GETLIST = string.Concat(Tb_Prefix, "Pager201301");
+
+
+		#endregion
+
+		#region 构造函数
+		
+		public OutBillItem()
+        { }
+		#endregion
+
+		#region 添加、编辑、删除，{方法}
+		
+		//参数定义
+		private SqlParameter[] parms;
+
+		/// <summary>
+		/// 添加
+		/// </summary>
+        public bool Insert(BillItemInfo entity,SqlTransaction trans)
+		{
+			try
+			{
+                parms = GetParameters(entity);
+                int effect = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+				return effect > 0;
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "OutBillItem.Insert(...):" + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// 删除
+		/// </summary>
+        public bool Delete(int rID)
+		{
+			try
+			{
+                SqlParameter[] parms_key = GetKeyParameter(rID);
+                int effect = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms_key);
+				return effect > 0;
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "OutBillItem.Delete(...):" + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// 更新
+		/// </summary>
+        public bool Update(BillItemInfo entity)
+		{
+			try
+			{
+                parms = GetParameters(entity);
+                int effect = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+				return effect > 0;
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "OutBillItem.Update(...):" + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// 判断是否存在
+		/// </summary>
+        public bool ExistsByID(int rID)
+		{
+			bool flag = false;
+			try
+			{
+                SqlParameter[] parms_key = GetKeyParameter(rID);
+                SqlDataReader reader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms_key);
+				if(reader.Read())
+				{
+					flag = true;
+				}
+				reader.Close();
+				return flag;
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "OutBillItem.ExistsByID(...):" + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// 判断是否存在
+		/// </summary>
+        public bool ExistsByName(string item_Name)
+		{
+			bool flag = false;
+			try
+			{
+                SqlParameter[] parms_key = new SqlParameter[]{        
+                    SQLHelper.MakeInParam("@Item_Name",SqlDbType.VarChar,item_Name)
+				};
+                SqlDataReader reader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms_key);
+				if(reader.Read())
+				{
+					flag = true;
+				}
+				reader.Close();
+				return flag;
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "OutBillItem.ExistsByName(...):" + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// 获取实体
+		/// </summary>
+        public BillItemInfo GetEntity(int rID)
+		{
+            BillItemInfo entity = new BillItemInfo();
+			try
+			{
+                SqlParameter[] parms_key = GetKeyParameter(rID);
+                SqlDataReader reader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_GETENTITY, parms_key);
+				if(reader.Read())
+				{
+					entity.RID = Convert.ToInt32(reader["RID"]);
+					entity.MasterID = Convert.ToInt32(reader["MasterID"]);
+					entity.Item_Code = reader["Item_Code"].ToString();
+					entity.Item_Name = reader["Item_Name"].ToString();
+					entity.Input_Code = reader["Input_Code"].ToString();
+					entity.Unit = reader["Unit"].ToString();
+					entity.Price = Convert.ToDecimal(reader["Price"]);
+					entity.Quantity = Convert.ToDecimal(reader["Quantity"]);
+					entity.Amount = Convert.ToDecimal(reader["Amount"]);
+				}
+				reader.Close();
+				return entity;
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "OutBillItem.GetEntity(...):" + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// 获取列表
+		/// </summary>
+		public DataTable GetDataList(string sqlFilter,string orderBy)
+		{
+			sqlFilter = sqlFilter == null?string.Empty:sqlFilter;
+			string flitTrim = sqlFilter.ToUpper().Trim();
+			if(flitTrim.StartsWith("WHERE"))
+			{
+				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+			}
+			if(flitTrim.StartsWith("AND"))
+			{
+				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+			}	
+			string sql_list = SQL_GETLIST;
+			if(!string.IsNullOrEmpty(sqlFilter))
+			{
+				sql_list += " WHERE 1=1 AND " + sqlFilter;
+			}
+			if(!string.IsNullOrEmpty(orderBy))
+			{
+				sql_list += " ORDER BY " + orderBy;
+			}
+			try
+			{
+                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql_list);
+				return ds.Tables[0];
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "OutBillItem.GetDataList(...):" + ex.Message);
+			}
+        }
+
+        public DataTable GetDataList(string sqlFilter, string orderBy,SqlTransaction trans)
+        {
+            sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
+            string flitTrim = sqlFilter.ToUpper().Trim();
+            if (flitTrim.StartsWith("WHERE"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            }
+            if (flitTrim.StartsWith("AND"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            }
+            string sql_list = SQL_GETLIST;
+            if (!string.IsNullOrEmpty(sqlFilter))
+            {
+                sql_list += " WHERE 1=1 AND " + sqlFilter;
+            }
+            if (!string.IsNullOrEmpty(orderBy))
+            {
+                sql_list += " ORDER BY " + orderBy;
+            }
+            try
+            {
+                DataSet ds = SQLHelper.ExecuteDataset(trans, CommandType.Text, sql_list);
+                return ds.Tables[0];
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "OutBillItem.GetDataList(...):" + ex.Message);
+            }
+        }
+
+		/// <summary>
+		/// 翻页获取列表
+		/// </summary>
+		public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
+		{
+			sqlFilter = sqlFilter == null?string.Empty:sqlFilter;
+			string flitTrim = sqlFilter.ToUpper().Trim();
+			if(flitTrim.StartsWith("WHERE"))
+			{
+				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+			}
+			if(flitTrim.StartsWith("AND"))
+			{
+				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+			}
+            string tableName = "(" + SQL_GETLIST + ")";
+            SqlParameter[] parms_list = new SqlParameter[]{
+                    SQLHelper.MakeInParam("@TableName",SqlDbType.VarChar,tableName),
+                    SQLHelper.MakeInParam("@SqlFilter",SqlDbType.VarChar,sqlFilter),
+                    SQLHelper.MakeInParam("@KeyFieldName",SqlDbType.VarChar,"RID"),
+                    SQLHelper.MakeInParam("@OrderBy",SqlDbType.VarChar,orderBy),
+                    SQLHelper.MakeInParam("@PageIndex",SqlDbType.Int,currPage),
+                    SQLHelper.MakeInParam("@PageSize",SqlDbType.Int,pageSize)};
+			try
+			{
+                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST,parms_list);
+				return ds.Tables[0];
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "OutBillItem.GetDataList(...):" + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// 获取数据条目数
+		/// </summary>
+		public int GetDataListCnt(string sqlFilter)
+		{
+			try{
+				sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
+				string flitTrim = sqlFilter.ToUpper().Trim();
+				if(flitTrim.StartsWith("WHERE"))
+				{
+					throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+				}
+				if(flitTrim.StartsWith("AND"))
+				{
+					throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+				}
+				if(!string.IsNullOrEmpty(sqlFilter))
+				{
+					sqlFilter = "WHERE " + sqlFilter;
+				}
+                string produre_sql = string.Format(SQL_GETLIST_CNT, "(" + SQL_GETLIST + ") as t") + " " + sqlFilter;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, produre_sql);
+			}
+			catch (Exception ex)
+			{
+				throw new Exception(CODE_PATH + "OutBillItem.GetDataListCnt(...):" + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// 对象参数定义
+		/// </summary>
+        private SqlParameter[] GetParameters(BillItemInfo entity)
+        {
+            SqlParameter[] parms = new SqlParameter[] { 
+                    SQLHelper.MakeInParam("@RID",SqlDbType.Int,entity.RID),
+                    SQLHelper.MakeInParam("@MasterID",SqlDbType.Int,entity.MasterID),
+                    SQLHelper.MakeInParam("@Item_Code",SqlDbType.VarChar,entity.Item_Code),
+                    SQLHelper.MakeInParam("@Item_Name",SqlDbType.VarChar,entity.Item_Name),
+                    SQLHelper.MakeInParam("@Input_Code",SqlDbType.VarChar,entity.Input_Code),
+                    SQLHelper.MakeInParam("@Unit",SqlDbType.VarChar,entity.Unit),
+                    SQLHelper.MakeInParam("@Price",SqlDbType.Decimal,entity.Price),
+                    SQLHelper.MakeInParam("@Quantity",SqlDbType.Decimal,entity.Quantity),
+                    SQLHelper.MakeInParam("@Amount",SqlDbType.Decimal,entity.Amount)
+			};
+            return parms;
+        }
+
+		/// <summary>
+		/// 字段参数定义
+		/// </summary>
+        private SqlParameter[] GetKeyParameter(int rID)
+        {
+            SqlParameter[] parms = new SqlParameter[] { 
+				  SQLHelper.MakeInParam("@RID", SqlDbType.Int,rID)};
+            return parms;
+        }
+
+        /// <summary>
+        /// 获取出库汇总数据
+        /// </summary>
+        public void GetTotalAmount(string sqlFilter,out decimal totalAmount,out int totalQuantity)
+        {
+            totalAmount = 0.0M;
+            totalQuantity = 0;
+            try
+            {
+                sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
+                string flitTrim = sqlFilter.ToUpper().Trim();
+                if (flitTrim.StartsWith("WHERE"))
+                {
+                    throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+                }
+                if (flitTrim.StartsWith("AND"))
+                {
+                    throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+                }
+                if (!string.IsNullOrEmpty(sqlFilter))
+                {
+                    sqlFilter = "WHERE " + sqlFilter;
+                }
+                SQL_GET_TOTALAMOUNT = string.Format(SQL_GET_TOTALAMOUNT, "(" + SQL_GETLIST + ") as t");
+                string produre_sql = SQL_GET_TOTALAMOUNT + " " + sqlFilter;
+
+                SqlDataReader reader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, produre_sql);
+                if (reader.Read())
+                {
+                    if (reader["TotalAmount"] != null && reader["TotalAmount"] != System.DBNull.Value)
+                    {
+                        totalAmount = Convert.ToDecimal(reader["TotalAmount"]);
+                    }
+                    if (reader["TotalQuantity"] != null && reader["TotalQuantity"] != System.DBNull.Value)
+                    {
+                        totalQuantity = Convert.ToInt32(reader["TotalQuantity"]);
+                    }
+                }
+                reader.Close();
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "OutBillItem.GetTotalAmount(...):" + ex.Message);
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,7 @@
+namespace DropDownFilter.demo.datasrc
+{
+    public partial class GetCategories_zonghe1
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+    }
+}

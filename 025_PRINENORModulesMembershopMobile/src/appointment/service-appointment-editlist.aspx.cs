@@ -1,0 +1,153 @@
+namespace PRINENOR.Modules.MembershopMobile.appointment
+{
+    using System;
+    using System.Data;
+    using System.Globalization;
+    using System.Runtime.CompilerServices;
+    using System.Web.UI;
+    using System.Web.UI.HtmlControls;
+    using System.Web.UI.WebControls;
+    using PRINENOR.Controls;
+    using PRINENOR.Modules.Membershop.Core.Business.Appointment;
+    using PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment;
+    using PRINENOR.Modules.MembershopMobile.WebBase;
+    using PRINENOR.Utils;
+
+    public class service_appointment_editlist : BasePage_EditList_Pager_NoFresh_Model1
+    {
+        protected HtmlForm Form1;
+   
+        protected Repeater myRepeater;
+ 
+        protected PRINENOR.Controls.TextBox txtKeywords;
+        private ServiceAppointment srvAppointment = new ServiceAppointment();
+
+        protected PRINENOR.Controls.TextBox txtEndDate;
+        protected HiddenField hfCurrPage;
+        protected HiddenField hfCustomArgs;
+        protected HiddenField hfPageCnt;
+        protected HiddenField hfPageSize;
+        protected HiddenField hfRdCnt;
+        protected HiddenField hfSQLCondition;
+        protected Literal ltStatDateRange;
+        protected PRINENOR.Controls.TextBox txtBeginDate;
+
+        private void Page_Load(object sender, EventArgs e)
+        {
+            string queryString = base.Request.QueryString["act"];
+            if (!string.IsNullOrEmpty(queryString))
+            {
+                bool flag = false;
+                string message = null;
+                string content = string.Empty;
+               
+                string str3 = queryString;
+                if ((str3 != null) && (str3 == "PageTo"))
+                {
+                    content = this.PageTo();
+                    base.Response.Write(content);
+                    base.Response.End();
+                    return;
+                }
+              
+                message = "未知的参数值：act=" + queryString;
+                if (flag)
+                {
+                    this.ResponseOk();
+                }
+                else
+                {
+                    this.ResponseError(message);
+                }
+                return;
+            }
+            if (!this.Page.IsPostBack)
+            {
+                base.SaveCurrentPageIndex(this.hfCurrPage);
+                this.IfSearch = false;
+                this.SqlCondition = "Shop_Code='" + base.ShopCode + "' AND Status<>'" + AppointmentStatus.Cancelled.ToString("d")  + "'";
+                if (base.Request.QueryString["issearch"] == null)
+                {
+                    DateTime today = DateTime.Today;
+                    string str = today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                    this.SqlCondition = this.SqlCondition + " AND Appointment_Date>='" + str + "'";
+                    this.IfSearch = true;
+                    this.ltStatDateRange.Text = "今天";
+                }
+                else
+                {
+                    string str2 = SecurityHelper.FiltrateSqlInjectionCharacters(base.Request.QueryString["keywords"]);
+                    string str3 = "1";
+                    if ((!string.IsNullOrEmpty(str2) && !string.IsNullOrEmpty(str3)))
+                    {
+                        this.SqlCondition = this.SqlCondition + " AND (Item_Name LIKE '%" + str2 + "%' OR Member_Name LIKE '%" + str2 + "%')";
+                        this.txtKeywords.Text = str2;
+                        this.IfSearch = true;
+                    }
+                    string str4 = base.Request.QueryString["begindate"];
+                    if ((!string.IsNullOrEmpty(str4) && DataValidator.IsDateTime(str4)))
+                    {
+                        this.SqlCondition = this.SqlCondition + " AND Appointment_Date>='" + str4 + "'";
+                        this.IfSearch = true;
+                        this.ltStatDateRange.Text=DateTime.Parse(str4).ToString("yyyy年MM月dd日", CultureInfo.InvariantCulture);
+                        this.txtBeginDate.Text = str4;
+                    }
+                    string str5 = base.Request.QueryString["enddate"];
+                    if ((!string.IsNullOrEmpty(str5) && DataValidator.IsDateTime(str5)))
+                    {
+                        DateTime time3 = DateTime.Parse(str5);
+                        time3 = time3.AddDays(1.0);
+                        string str6 = time3.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        this.SqlCondition = this.SqlCondition + " AND Appointment_Date<'" + str6 + "'";
+                        this.IfSearch = true;
+                        this.ltStatDateRange.Text = this.ltStatDateRange.Text + " ~ " + DateTime.Parse(str5).ToString("MM月dd日", CultureInfo.InvariantCulture);
+                        this.txtEndDate.Text = str5;
+                    }
+                    if ((!string.IsNullOrEmpty(str4) && str4.Equals(str5)) && DataValidator.IsDateTime(str4))
+                    {
+                        if (str4.Equals(DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)))
+                        {
+                            this.ltStatDateRange.Text = "今天";
+                        }
+                        else
+                        {
+                            this.ltStatDateRange.Text = DateTime.Parse(str4).ToString("MM月dd日", CultureInfo.InvariantCulture);
+                        }
+                    }
+                }
+                this.RdCnt = srvAppointment.GetDataListCnt(this.SqlCondition);
+                this.PageCnt = base.GetPageCount(this.RdCnt, this.PageSize);
+                this.hfSQLCondition.Value = this.SqlCondition;
+                this.hfRdCnt.Value = this.RdCnt.ToString();
+                this.hfPageCnt.Value = this.PageCnt.ToString();
+                this.hfPageSize.Value = this.PageSize.ToString();
+            }
+        }
+
+        protected override bool LoadMainData(int currPage, int pageSize, string sqlCondition, out string result)
+        {
+            result = null;
+            try
+            {
+                string leftJoinCondition = "Appointment_Date ASC";
+                DataTable dt = srvAppointment.GetDataList(currPage, PageSize, this.SqlCondition, leftJoinCondition);
+                this.BindDataAndPager(currPage, dt);
+                result = new PRINENOR.Utils.Control().RenderControl(this.myRepeater);
+                return true;
+            }
+            catch (Exception exception)
+            {
+                result = exception.Message;
+                return false;
+            }
+        }
+
+        protected override Repeater RpMainData
+        {
+            get
+            {
+                return this.myRepeater;
+            }
+        }
+    }
+}

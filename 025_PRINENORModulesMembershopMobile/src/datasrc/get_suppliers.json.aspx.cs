@@ -1,0 +1,40 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+using PRINENOR.FX.WebBase;
+using PRINENOR.BizComponents.SystemBasic.Entities.Models;
+using PRINENOR.BizComponents.SystemBasic.DataInterface;
+using PRINENOR.Modules.MembershopMobile.WebBase;
+using PRINENOR.BizComponents.CommonEntities.Enums;
+
+namespace PRINENOR.Modules.MembershopMobile.datasrc 
+{
+    /// <summary>
+    /// 供应商数据源
+    /// </summary>
+    public partial class get_suppliers_json : BasePage_Admin
+    {
+        //记录数
+        protected int totalCount = 0;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            //构造查询条件
+            string conditon = "Status='" + DictDataStatus.Normal.ToString("d") + "' AND Shop_Code='"+(ShopCode ?? string.Empty).Replace("'", "''")+"'";
+            //读取
+            var dt = Supplier.GetDataList(conditon, "Supplier_Code ASC");
+         
+            totalCount = dt.Rows.Count;
+            rpMain.DataSource = dt;
+            rpMain.DataBind();
+        }
+
+
+    }
+
+}

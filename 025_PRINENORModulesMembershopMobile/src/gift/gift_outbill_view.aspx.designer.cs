@@ -1,0 +1,11 @@
+namespace PRINENOR.Modules.MembershopMobile.gift
+{
+    public partial class gift_outbill_view
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfKey;
+    }
+}

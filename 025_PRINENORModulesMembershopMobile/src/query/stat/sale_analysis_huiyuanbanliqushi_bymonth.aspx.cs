@@ -1,0 +1,206 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using PRINENOR.FX.Core;
+using PRINENOR.FX.WebBase;
+using VA.Utils;
+using PRINENOR.Controls;
+
+using PRINENOR.Modules.MembershopMobile.WebBase;
+using PRINENOR.Modules.Membershop.Core.Business.Query;
+using PRINENOR.BizComponents.Member.Entities.Enums;
+using PRINENOR.BizComponents.Member.Entities.Enums.MemberConverter;
+
+namespace PRINENOR.Modules.MembershopMobile.query.stat
+{
+    /// <summary>
+    /// 新增会员统计-新增会员趋势分布统计(按月统计)
+    /// </summary>
+    public partial class sale_analysis_huiyuanbanliqushi_bymonth : BasePage_Admin
+    {
+        #region 声明变量
+        /// <summary>
+        /// 实例化统计业务类
+        /// </summary>
+        Stat statObj = new Stat();
+        /// <summary>
+        /// 储存绑定数据的数据表
+        /// </summary>
+        public DataTable dtbData;
+        /// <summary>
+        /// 新增会员
+        /// </summary>
+        public decimal totalCount = 0m;
+        /// <summary>
+        /// 日期总数
+        /// </summary>
+        public int RdCnt;
+        #endregion 声明变量
+
+        #region 页面载入
+        /// <summary>
+        /// 页面载入
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            // The report is built only on the first request; postbacks keep the bound data.
+            if (!Page.IsPostBack)
+            {
+                LoadMemberCreateTypeItems();
+
+                // " 1>0" is an always-true seed so every filter can start with " AND ".
+                string sqlWhere = " 1>0";
+                ///进入详细报表 
+                if (Request.QueryString["issearch"] == null)
+                {//年会员总额趋势分布表（默认显示本年度的统计数据）
+                    DateTime curDate = System.DateTime.Today;
+                    DateTime endDate = System.DateTime.Today;
+                    // The default range runs from January 1 of this year through today.
+                    DateTime beginDate = new DateTime(curDate.Year, 1, 1);
+                    this.txtBeginDate.Text = DateHelper.GetShortDateString(beginDate);
+                    this.txtEndDate.Text = DateHelper.GetShortDateString(endDate);
+                    string strBeginDate = beginDate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                    // The upper bound is the day after the end date with "<", so all of the end
+                    // day counts.
+                    string strEndDate = endDate.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                    sqlWhere += " AND Create_Date>='" + strBeginDate + "' AND Create_Date<'" + strEndDate + "'";
+                    /// 报表名显示区间
+                    this.ltStatDateRange.Text = DateHelper.GetShortDateString(beginDate, "yyyy.MM.dd") + " ~ " + DateHelper.GetShortDateString(endDate, "yyyy.MM.dd");
+                }
+                else///查询
+                {
+                    ///判断是否筛选条件SQL参数为客户端变量赋值
+                    string createType = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["createType"]);
+                    if (!string.IsNullOrEmpty(createType) )
+                    {
+                        // Doubling single quotes keeps the value inside the SQL string literal.
+                        sqlWhere += " AND Create_Type='" + createType.Replace("'", "''") + "'";
+
+                        // An unknown value makes SelectedValue throw; the catch keeps the filter
+                        // and leaves the list with nothing selected.
+                        try
+                        {
+                            this.rblCreateType.ClearSelection();
+                            this.rblCreateType.SelectedValue = createType;
+                        }
+                        catch { }
+                    }
+
+                    ///判断是否筛选条件SQL参数为客户端变量赋值
+                    string strBeginDate = Request.QueryString["begindate"];
+                    if (!string.IsNullOrEmpty(strBeginDate) && DataValidator.IsDateTime(strBeginDate))
+                    {
+                        sqlWhere += " AND Create_Date>='" + DateTime.Parse(strBeginDate).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "'";
+                        this.txtBeginDate.Text = strBeginDate;
+                        // This resets the label and the end-date block appends to it. This page
+                        // has no single-day or "今天" collapse.
+                        this.ltStatDateRange.Text = DateHelper.GetShortDateString(DateTime.Parse(strBeginDate), "yyyy.MM.dd");
+                    }
+                    ///判断是否筛选条件SQL参数为客户端变量赋值
+                    string strEndDate = Request.QueryString["enddate"];
+                    if (!string.IsNullOrEmpty(strEndDate) && DataValidator.IsDateTime(strEndDate))
+                    {
+                        DateTime dt_strEndDate = DateTime.Parse(strEndDate);
+                        string endDateStr = dt_strEndDate.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        sqlWhere += " AND Create_Date<'" + endDateStr + "'";
+                        this.txtEndDate.Text = strEndDate;
+                        this.ltStatDateRange.Text += " ~ " + DateHelper.GetShortDateString(DateTime.Parse(strEndDate), "yyyy.MM.dd");
+                    }
+
+                    ///日期查询规则
+                    string dateRule = context.GetStringFromQueryString("daterule");
+                }
+                ///绑定 所有日期下的数据源
+                DataTable currDataList = statObj.Get_Huiyuanbanliqushi_ByMonth_DataList(sqlWhere);
+                #region 虚幻数据表 用于绑定 报表的数据
+                dtbData = currDataList.Clone();
+                DateTime _BeginDate = DateTime.Parse(txtBeginDate.Text.Trim());
+                DateTime _EndDate = _BeginDate;
+                //结束日期如果有的话 则为其赋值
+                try
+                {
+                    // An end date that will not parse falls back to today.
+                    _EndDate = DateTime.Parse(txtEndDate.Text.Trim());
+                }
+                catch
+                {
+                    _EndDate = System.DateTime.Today;
+                }
+                // AddMonths keeps the begin day of month, clamped in short months, e.g. 01-31 then
+                // 02-29 then 03-29. A month is dropped when that day passes the end date.
+                for (DateTime date = _BeginDate; date <= _EndDate; date = date.AddMonths(1))
+                {
+                    // The "yyyy.MM" key matches the query's Create_Date text, and only "MM" is
+                    // shown, so a range across years repeats month labels.
+                    string _chargeDate = date.ToString("yyyy.MM", System.Globalization.CultureInfo.InvariantCulture);
+                    string showDate = date.ToString("MM", System.Globalization.CultureInfo.InvariantCulture);
+                    DataRow dataRow = dtbData.NewRow();
+
+                    bool flag = false;
+                    foreach (DataRow dr in currDataList.Rows)
+                    {
+                        string chargeDate = dr["Create_Date"].ToString();
+                        // Counts are read as Int32, so a count column that is not a whole number
+                        // throws here.
+                        string totalCharges = Convert.ToInt32(dr["TotalMemberCount"]).ToString();
+                        if (_chargeDate == chargeDate)
+                        {
+                            flag = true;
+                            dataRow["Create_Date"] = showDate;
+                            dataRow["TotalMemberCount"] = totalCharges;
+                            dtbData.Rows.Add(dataRow);
+                            break;
+                        }
+                    }
+                    // Months with no sign-ups get "0" so every month in the range appears.
+                    if (!flag)
+                    {
+                        dataRow["Create_Date"] = showDate;
+                        dataRow["TotalMemberCount"] = "0";
+                        dtbData.Rows.Add(dataRow);
+                    }
+                }
+                #endregion
+                //新增会员
+                if (dtbData != null && dtbData.Rows.Count > 0 && dtbData.Rows[0]["TotalMemberCount"] != DBNull.Value)
+                {
+                    // The total is summed from the filled rows and covers only the months shown.
+                    foreach (DataRow dr in dtbData.Rows)
+                    {
+                        int totalnum = Convert.ToInt32(dr["TotalMemberCount"]);
+                        totalCount += totalnum;
+                    }
+                }
+                ///记录数
+                RdCnt = dtbData.Rows.Count;
+                ///绑定分页数据源
+                this.rpMain.DataSource = dtbData;
+                this.rpMain.DataBind();
+            }
+        }
+        #endregion
+
+        #region 加载会员创建类型下拉列表
+        /// <summary>
+        /// 加载会员创建类型下拉列表
+        /// </summary>
+        public void LoadMemberCreateTypeItems()
+        {
+            rblCreateType.Items.Add(new ListItem("全部", ""));
+            Array arrBrandType = Enum.GetValues(typeof(PRINENOR.BizComponents.Member.Entities.Enums.Member.CreateType));
+            ListItem item;
+            foreach (int i in arrBrandType)
+            {
+                //转换显示类型名称
+                item = new ListItem(CreateTypeConverter.Convert_Value_ToText(i.ToString(), false), i.ToString());
+                this.rblCreateType.Items.Add(item);
+            }
+            rblCreateType.SelectedIndex = 0;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+namespace PRINENOR.Modules.MyCenter
+{
+    public class logout : System.Web.UI.Page
+    {
+        protected HtmlForm form1;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            this.Session["MEMBER_LOGININFO"] = null;
+            string returnURL = this.Request.QueryString["returnurl"];
+            if (!string.IsNullOrEmpty(returnURL))
+            {
+                this.Response.Redirect(returnURL, true);
+            }
+            else
+            {
+                Response.Redirect("login.aspx", true);
+            }
+        }
+    }
+}

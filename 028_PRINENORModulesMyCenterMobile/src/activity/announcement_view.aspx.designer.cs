@@ -1,0 +1,7 @@
+namespace PRINENOR.Modules.MyCenterMobile.activity
+{
+    public partial class announcement_view
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+    }
+}

@@ -1,0 +1,9 @@
+namespace PRINENOR.Modules.MyCenterMobile.giftshop
+{
+    public partial class shoppingcart
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+    }
+}

@@ -1,0 +1,23 @@
+namespace PRINENOR.Modules.MyCenterMobile
+{
+    public partial class login_by_vfycode
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+
+        protected global::System.Web.UI.WebControls.Label lblCompanyName;
+
+        protected global::System.Web.UI.WebControls.TextBox txtMobileNo;
+
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator rfvUserID;
+
+        protected global::System.Web.UI.WebControls.TextBox txtMobileVerificationCode;
+
+        protected global::System.Web.UI.WebControls.RequiredFieldValidator rfvVfyCode;
+
+        protected global::System.Web.UI.WebControls.Button btnSubmit;
+
+        protected global::System.Web.UI.WebControls.Label lblLoginInfo;
+
+        protected global::System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
+    }
+}

@@ -1,0 +1,11 @@
+namespace PRINENOR.Modules.Portal.Admin.basic
+{
+    public partial class sitetemplate_change
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+
+        protected global::System.Web.UI.WebControls.Label lblHidden;
+    }
+}

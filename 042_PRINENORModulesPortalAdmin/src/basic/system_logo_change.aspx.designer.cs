@@ -1,0 +1,11 @@
+namespace PRINENOR.Modules.Portal.Admin.basic
+{
+    public partial class system_logo_change
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected global::System.Web.UI.WebControls.Label lblFormTitle;
+        protected global::System.Web.UI.HtmlControls.HtmlInputFile upFileObj;
+        protected global::System.Web.UI.WebControls.Button Button1;
+        protected global::System.Web.UI.WebControls.Label lblUploadInfo;
+    }
+}

@@ -1,0 +1,7 @@
+namespace PRINENOR.Modules.Portal.admin.basic
+{
+    public partial class systemconfig_nav
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+    }
+}

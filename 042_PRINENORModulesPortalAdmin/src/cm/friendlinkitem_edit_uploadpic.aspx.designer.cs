@@ -1,0 +1,15 @@
+namespace PRINENOR.Modules.Portal.Admin.cm
+{
+    public partial class friendlinkitem_edit_uploadpic
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::System.Web.UI.WebControls.Label lblFormTitle;
+
+        protected global::System.Web.UI.HtmlControls.HtmlInputFile upFileObj;
+
+        protected global::System.Web.UI.WebControls.Button Button1;
+
+        protected global::System.Web.UI.WebControls.Label lblUploadInfo;
+    }
+}

@@ -1,0 +1,15 @@
+namespace PRINENOR.Modules.Portal.Admin.cm
+{
+    public partial class teachercategory_edit
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::PRINENOR.Controls.TextBox txtCategoryName;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfKey;
+
+        protected global::PRINENOR.Controls.Hint Hint1;
+
+        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+    }
+}

@@ -1,0 +1,6 @@
+namespace PRINENOR.Modules.Shop.Admin.sale
+{
+    public partial class refund_money
+    {
+    }
+}

@@ -1,0 +1,15 @@
+namespace PRINENOR.Modules.Shop.Admin.sale
+{
+    public partial class shippingway_edit
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+        protected global::System.Web.UI.WebControls.Label lblFormTitle;
+        protected global::PRINENOR.Controls.TextBox txtWayName;
+        protected global::System.Web.UI.WebControls.DropDownList ddlExpressCompanies;
+        protected global::System.Web.UI.WebControls.DropDownList ddlShippingFeeTemplates;
+        protected global::PRINENOR.Controls.TextBox txtWayRemark;
+        protected global::System.Web.UI.WebControls.HiddenField hfKey;
+        protected global::PRINENOR.Controls.Hint Hint1;
+        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+    }
+}

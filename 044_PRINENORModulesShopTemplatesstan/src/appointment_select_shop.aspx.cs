@@ -1,0 +1,24 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using PRINENOR.BizComponents.CommonEntities.Enums;
+using PRINENOR.BizComponents.SystemBasic.DataInterface;
+using PRINENOR.FX.WebBase;
+using PRINENOR.Modules.Shop.Templates.standard.ClassLibrary;
+
+namespace PRINENOR.Modules.Shop.Templates.standard
+{
+    public partial class appointment_select_shop : BasePage
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            string cityCode = context.GetStringFromQueryString("cityCode");
+            cityCode = (cityCode ?? String.Empty).Replace("'", "''");
+            System.Data.DataTable dataTable = PRINENOR.BizComponents.SystemBasic.DataInterface.Shop.GetDataList("Status='" + (int)DictDataStatus.启用 + "' AND City_Code='" + cityCode + "'", "Shop_Code ASC");
+
+            this.rpMain.DataSource = dataTable;
+            this.rpMain.DataBind();
+        }
+    }
+}

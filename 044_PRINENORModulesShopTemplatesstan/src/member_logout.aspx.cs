@@ -1,0 +1,20 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using PRINENOR.Modules.Shop.Core;
+using PRINENOR.FX.WebBase;
+
+namespace PRINENOR.Modules.Shop.Templates.standard
+{
+    public class member_logout : PRINENOR.Modules.Shop.Templates.standard.ClassLibrary.BasePage
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {          
+            Session["MEMBER_LOGININFO"] = null ;
+            Response.Redirect("member_login.aspx", true);
+        }
+    }
+}
