@@ -1,0 +1,1 @@
+namespace PRINENOR.BizComponents.CommonEntities { }
