@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Collections.Generic;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess;
 

@@ -6,7 +6,7 @@ using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Interface.MemberConsume.ClassLibrary;
 using PRINENOR.Modules.ObneVel.Interface.MemberConsume.ClassLibrary.Business;
 using PRINENOR.Modules.ObneVel.Interface.MemberConsume.ClassLibrary.Model;
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.ObneVel.Interface.MemberConsume
 {

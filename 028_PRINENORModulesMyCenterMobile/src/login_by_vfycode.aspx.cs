@@ -12,7 +12,7 @@ using PRINENOR.BizComponents.Member.Entities;
 using PRINENOR.Modules.Membershop.Core.Business.SMS;
 using PRINENOR.Modules.MobileVerify;
 using PRINENOR.Modules.MyCenter.WebBase;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 

@@ -8,7 +8,7 @@ using PRINENOR.Controls;
 using PRINENOR.BizComponents.Member.Core.Business;
 using PRINENOR.BizComponents.Member.ClassLibrary;
 using PRINENOR.FX.WebBase;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.BizComponents.Member.Entities.Models;
 
 namespace PRINENOR.BizComponents.Member.memberinfo

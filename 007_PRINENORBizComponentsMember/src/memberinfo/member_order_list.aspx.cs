@@ -7,7 +7,7 @@ using PRINENOR.Controls;
 using PRINENOR.BizComponents.Member.Core.Business;
 using PRINENOR.BizComponents.Member.ClassLibrary;
 using PRINENOR.FX.WebBase;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.Modules.Shop.Core.Business.Sale;
 

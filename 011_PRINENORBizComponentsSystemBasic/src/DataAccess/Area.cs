@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.FX.Core.Config;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 
 namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess

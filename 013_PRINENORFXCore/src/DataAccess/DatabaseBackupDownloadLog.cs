@@ -1,5 +1,6 @@
 #region System
 using System;
+using PRINENOR.Utils;
 using System.Data;
 using System.Data.SqlClient;
 #endregion

@@ -1,4 +1,5 @@
 using System;
+using PRINENOR.Utils;
 using PRINENOR.FX.Core.Config;
 using System.Data;
 using System.Data.SqlClient;

@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Xml.XPath;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.SystemMessage;
 using PRINENOR.Modules.ObneVel.Core.Business.CorporateAffairs;
 using PRINENOR.Modules.ObneVel.Core.Model.CorporateAffairs;

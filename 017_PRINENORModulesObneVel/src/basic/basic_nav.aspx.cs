@@ -1,6 +1,6 @@
 using System;
 using System.Data.SqlClient;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 using PRINENOR.Modules.ObneVel.Core.Business.Authority;

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Web.UI.WebControls;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.WebBase;
 

@@ -7,7 +7,7 @@ using PRINENOR.Modules.ObneVel.Core.SystemMessage;
 using PRINENOR.Modules.ObneVel.Core.Model.Basic;
 using System.IO;
 using System.Globalization;
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.ObneVel.basic
 {

@@ -9,7 +9,7 @@ using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Business.Charge;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.FX.Core.Config;
 
 namespace PRINENOR.Modules.ObneVel.charge

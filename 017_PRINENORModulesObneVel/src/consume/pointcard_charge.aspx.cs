@@ -1,6 +1,6 @@
 using System;
 using PRINENOR.Controls;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;

@@ -8,7 +8,7 @@ using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
 using PRINENOR.Modules.ObneVel.WebBase.Paging;
 using PRINENOR.Modules.ObneVel.WebBase;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.FX.Core.Config;
 namespace PRINENOR.Modules.ObneVel.consume
 {

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.FX.FX_AspNet;
 using PRINENOR.FX.Core;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Modify;
 using PRINENOR.FX.Log;
 using PRINENOR.FX.CoreConfig;

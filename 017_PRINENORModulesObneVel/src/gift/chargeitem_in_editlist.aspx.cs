@@ -8,7 +8,7 @@ using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.WebBase;
-using VA.Utils;
+using PRINENOR.Utils;
 using System.Collections.Generic;
 
 namespace PRINENOR.Modules.ObneVel.gift

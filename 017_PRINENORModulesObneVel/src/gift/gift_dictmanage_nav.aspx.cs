@@ -7,7 +7,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.FX.FX_AspNet;
 using PRINENOR.FX.Core;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.FX.Log;
 using PRINENOR.FX.CoreConfig;
 using PRINENOR.Modules.ObneVel.Config;

@@ -10,7 +10,7 @@ using System.Web.UI.WebControls.WebParts;
 
 using PRINENOR.FX.IView;
 using PRINENOR.Controls;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;

@@ -9,7 +9,7 @@ using System.Web.UI.HtmlControls;
 
 using PRINENOR.FX.IView;
 using PRINENOR.Controls;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;

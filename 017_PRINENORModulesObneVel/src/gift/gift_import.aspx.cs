@@ -21,7 +21,7 @@ using PRINENOR.Modules.ObneVel.WebBase.Utils;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using VA.Utils;
+using PRINENOR.Utils;
 using System.Drawing;
 using System.IO;
 

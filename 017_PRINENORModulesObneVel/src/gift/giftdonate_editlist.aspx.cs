@@ -11,7 +11,7 @@ using System.Data.SqlClient;
 using PRINENOR.FX.IView;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Controls;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;

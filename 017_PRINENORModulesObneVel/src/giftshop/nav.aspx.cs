@@ -7,7 +7,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Modules.ObneVel.WebBase;
-using VA.Utils;
+using PRINENOR.Utils;
 using VA.Utils.SQLStringManagerEx;
 #endregion
 

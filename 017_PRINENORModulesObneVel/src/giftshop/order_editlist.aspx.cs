@@ -9,7 +9,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Modules.ObneVel.WebBase;
-using VA.Utils;
+using PRINENOR.Utils;
 using VA.Utils.SQLStringManagerEx;
 using PRINENOR.Modules.ObneVel.Core.Entities.Enums;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;

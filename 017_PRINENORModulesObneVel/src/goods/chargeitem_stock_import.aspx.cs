@@ -11,7 +11,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Modules.ObneVel.WebBase;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Model.Goods;
 using PRINENOR.Modules.ObneVel.Core.Business.Goods;

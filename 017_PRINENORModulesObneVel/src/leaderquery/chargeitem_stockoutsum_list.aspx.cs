@@ -8,7 +8,7 @@ using System.Web.UI.WebControls;
 using System.Xml.Xsl;
 using System.Xml.XPath;
 using PRINENOR.FX.WebBase;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Entity;
 using PRINENOR.Modules.ObneVel.Core.Business;

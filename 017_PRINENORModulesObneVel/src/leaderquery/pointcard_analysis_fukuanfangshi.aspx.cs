@@ -6,7 +6,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.ObneVel.WebBase;
 using System.Globalization;

@@ -3,7 +3,7 @@ using System.Data;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Model;

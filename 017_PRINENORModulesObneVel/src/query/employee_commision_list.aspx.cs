@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.Core;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
 using System.Data;
 using PRINENOR.Modules.ObneVel.Core;

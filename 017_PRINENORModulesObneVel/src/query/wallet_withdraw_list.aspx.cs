@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 using Chaokers.CN.SysMembership.API;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
-using VA.Utils;
+using PRINENOR.Utils;
 
 using PRINENOR.Modules.ObneVel.WebBase;
 

@@ -1,5 +1,5 @@
 using System;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale;

@@ -3,7 +3,7 @@ using System.Data;
 using System.Collections.Generic;
 using System.Web.UI.HtmlControls;
 using System.Web.UI;
-using VA.Utils;
+using PRINENOR.Utils;
 using System.Web.UI.WebControls;
 using PRINENOR.Controls;
 using PRINENOR.Modules.ObneVel.WebBase;

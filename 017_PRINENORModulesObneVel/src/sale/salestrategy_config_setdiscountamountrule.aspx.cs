@@ -1,7 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Web;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
 using System.Collections.Generic;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy;

@@ -1,6 +1,6 @@
 using System;
 using System.Data.SqlClient;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
 using System.Collections.Generic;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy;

@@ -17,7 +17,7 @@ using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model.SMS;
 using PRINENOR.Modules.ObneVel.Core.SystemInfo;
 
-using VA.Utils;
+using PRINENOR.Utils;
 
 
 namespace PRINENOR.Modules.ObneVel.sms

@@ -1,7 +1,7 @@
 using System;
 using System.Data.SqlClient;
 using System.Data;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Config;

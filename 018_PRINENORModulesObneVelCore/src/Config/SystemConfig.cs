@@ -2,7 +2,7 @@ using System;
 using System.Data.SqlClient;
 using System.Data;
 
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.ObneVel.Core.Config
 {

@@ -1,5 +1,5 @@
 using System;
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.ObneVel.Interface.MemberConsume.ClassLibrary
 {

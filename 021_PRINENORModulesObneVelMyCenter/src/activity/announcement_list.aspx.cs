@@ -5,7 +5,7 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Business.CorporateAffairs;

@@ -12,7 +12,7 @@ using PRINENOR.Modules.ObneVel.MyCenter.WebBase;
 using System.Data.SqlClient;
 using System.Globalization;
 using PRINENOR.FX.Core.Config;
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
 {

@@ -9,7 +9,7 @@ using System.Web.UI.HtmlControls;
 using System.Collections.Generic;
 using System.Globalization;
 
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.ObneVel.Core.Business.Consume;
 

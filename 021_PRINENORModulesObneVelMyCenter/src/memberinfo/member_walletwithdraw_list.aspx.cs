@@ -10,7 +10,7 @@ using System.Web.UI.HtmlControls;
 using System.Collections.Generic;
 using System.Globalization;
 
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Menu;
 using PRINENOR.FX.Core.Config;

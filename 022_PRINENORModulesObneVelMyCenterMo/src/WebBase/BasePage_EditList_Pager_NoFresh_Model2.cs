@@ -20,7 +20,7 @@ using PRINENOR.Controls.Pager;
 using VA.Utils.Drawing;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Utility.Session;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Business.Platform;
 
 namespace PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase

@@ -8,7 +8,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Business.System;
 using PRINENOR.Modules.ObneVel.Core.Business.Platform;
 using PRINENOR.Modules.ObneVel.Core.Business.EnterpriseSite;

@@ -3,7 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Business.CorporateAffairs;
 using PRINENOR.Modules.ObneVel.Core.Model.CorporateAffairs;
 

@@ -10,7 +10,7 @@ using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.WebBase;
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.Membershop.basic
 {

@@ -8,7 +8,7 @@ using PRINENOR.BizComponents;
 using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 

@@ -10,7 +10,7 @@ using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Business.SMS;
 using PRINENOR.Modules.Membershop.Core.Models.SMS;
 using PRINENOR.Modules.Membershop.WebBase;
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.Membershop.basic
 {

@@ -6,7 +6,7 @@ using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
-using VA.Utils;
+using PRINENOR.Utils;
 
 using System;
 using System.Data;

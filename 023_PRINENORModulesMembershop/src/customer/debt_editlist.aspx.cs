@@ -14,7 +14,7 @@ using PRINENOR.FX.Core;
 using VA.Data;
 using VA.Entities;
 using VA.UPMS.API;
-using VA.Utils;
+using PRINENOR.Utils;
 using VA.Utils.AdvPager;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.FX.Core.Config;

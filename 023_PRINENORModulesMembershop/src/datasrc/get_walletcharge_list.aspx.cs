@@ -6,7 +6,7 @@ using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
 
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Models.Consume;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;

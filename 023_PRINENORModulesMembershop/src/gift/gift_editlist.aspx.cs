@@ -5,7 +5,7 @@ using System.Web;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums.Gift;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.Membershop.WebBase;

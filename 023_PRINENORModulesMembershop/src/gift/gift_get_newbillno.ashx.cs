@@ -7,7 +7,7 @@ using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Utils;
 using PRINENOR.Modules.Shop.Core;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Gift;
 

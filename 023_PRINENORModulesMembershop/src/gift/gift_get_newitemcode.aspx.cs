@@ -1,7 +1,7 @@
 using System;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core;
-using VA.Utils;
+using PRINENOR.Utils;
 
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage;

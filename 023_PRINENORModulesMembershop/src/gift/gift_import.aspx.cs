@@ -9,7 +9,7 @@ using System.IO;
 using System.Data;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Models.Gift;

@@ -10,7 +10,7 @@ using System.Data;
 using System.Linq.Expressions;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Models.Gift;

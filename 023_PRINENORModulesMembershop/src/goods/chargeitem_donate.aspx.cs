@@ -10,7 +10,7 @@ using PRINENOR.Modules.Membershop.Core.Business.Sale;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Stores.Basic;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.Shop.Core.Models.Shop;
 using PRINENOR.Modules.Shop.Core.Business.Shop;
 using PRINENOR.Modules.Membershop.Core.Enums;

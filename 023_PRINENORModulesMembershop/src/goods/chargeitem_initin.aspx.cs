@@ -12,7 +12,7 @@ using PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage.Product;
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.Membershop.goods
 {

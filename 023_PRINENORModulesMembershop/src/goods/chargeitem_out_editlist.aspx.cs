@@ -5,7 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.Modules.Membershop.Core.Business.Goods;
 using PRINENOR.Modules.Membershop.WebBase;
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.Membershop.goods
 {

@@ -9,7 +9,7 @@ using PRINENOR.Controls;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Business.Query;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Util;

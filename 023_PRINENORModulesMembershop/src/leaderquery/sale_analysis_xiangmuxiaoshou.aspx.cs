@@ -11,7 +11,7 @@ using System.Collections.Generic;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Business.Query;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Util;

@@ -17,7 +17,7 @@ using PRINENOR.Modules.Membershop.Core.Domain.PointCard;
 using PRINENOR.Modules.Membershop.Core.Domain.Promotions;
 using PRINENOR.Modules.Membershop.Core.Util.Const;
 using PRINENOR.Modules.Membershop.WebBase;
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.Membershop.leaderquery
 {

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls;
 using PRINENOR.Modules.Membershop.Core.Business.MemberService;
 using PRINENOR.Modules.Membershop.Core.Models.MemberService;
 using PRINENOR.Modules.Membershop.WebBase;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Enums.MemberService;
 using PRINENOR.Modules.Membershop.Core.Enums.MemberService.ProductService;
 using PRINENOR.Modules.Membershop.Core.Models.Member;

@@ -9,7 +9,7 @@ using PRINENOR.Modules.Payonline.Core.Business.Trans;
 using PRINENOR.Modules.Payonline.Core.Launcher.CreateLinkPagePortal.TransLink.SelectPage.Directions;
 using PRINENOR.Modules.Payonline.Core.Models.Basic;
 using PRINENOR.Modules.Payonline.Core.Models.Trans;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.Core.Utility.Constant;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment;

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.BizComponents.Member.API;

@@ -5,7 +5,7 @@ using System.Web;
 using System.Data;
 
 using Dalrora.UPMS.API;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Enums.Transaction;
 using PRINENOR.Modules.Membershop.Core.Models.Sale;
 using PRINENOR.Modules.Membershop.Core;

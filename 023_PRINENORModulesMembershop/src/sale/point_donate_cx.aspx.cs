@@ -6,7 +6,7 @@ using System.Data;
 using System.Web.UI.WebControls;
 
 using Dalrora.UPMS.API;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Enums.Transaction;
 using PRINENOR.Modules.Membershop.Core.Models.Sale;

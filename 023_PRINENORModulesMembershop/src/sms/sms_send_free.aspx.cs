@@ -5,7 +5,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Security;
 using System.Data;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Implements;
 
 using PRINENOR.Modules.Membershop.Core.Business.SMS;

@@ -1,6 +1,6 @@
 using System;
 using PRINENOR.FX;
-using VA.Utils;
+using PRINENOR.Utils;
 using System.Data.SqlClient;
 
 using PRINENOR.Modules.Membershop.WebBase;

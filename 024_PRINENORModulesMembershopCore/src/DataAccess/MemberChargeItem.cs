@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.Modules.Membershop.Core.Models;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Models.Sale;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using PRINENOR.FX.Core.DataAccess;
 using PRINENOR.FX.Core.Model;
-using PRINENOR.FX.Core.Utility;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.FX.Core.Model.UserPreference;
 

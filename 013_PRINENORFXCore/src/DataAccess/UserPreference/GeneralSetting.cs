@@ -1,4 +1,5 @@
 using System;
+using PRINENOR.Utils;
 using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.FX.Core.Config;

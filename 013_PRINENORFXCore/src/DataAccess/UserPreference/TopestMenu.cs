@@ -1,4 +1,5 @@
 using System;
+using PRINENOR.Utils;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.FX.Core.Model.UserPreference;
 using System.Data;

@@ -9,7 +9,7 @@ using System.Web.UI.HtmlControls;
 
 using PRINENOR.Modules.ObneVel.WebBase;
 
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core.Configuration;
 using PRINENOR.Modules.ObneVel.WebBase.Util;

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using PRINENOR.Modules.ObneVel.Core.DataAccess;
 using PRINENOR.Modules.ObneVel.Core.Utils;
 using PRINENOR.Modules.ObneVel.Core.Config;
-using VA.Utils;
+using PRINENOR.Utils;
 
 using Entity=PRINENOR.Modules.ObneVel.Core.Model.Gift.GiftDictInfo;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Model;

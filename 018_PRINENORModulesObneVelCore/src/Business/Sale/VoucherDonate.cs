@@ -6,7 +6,7 @@ using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale;
 using PRINENOR.Modules.ObneVel.Core.Model.Voucher;
 using PRINENOR.Modules.ObneVel.Core.DataAccess.Sale;
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
 {

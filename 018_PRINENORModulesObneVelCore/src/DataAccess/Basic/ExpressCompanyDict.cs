@@ -3,7 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Model.Basic;
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
 {

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
 using PRINENOR.Modules.ObneVel.Core.Config;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using System.Data.SqlClient;
 using PRINENOR.Modules.ObneVel.Core.Model.GiftShop;

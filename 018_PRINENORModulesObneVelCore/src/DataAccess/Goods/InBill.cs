@@ -1,5 +1,5 @@
 using PRINENOR.Modules.ObneVel.Core.Config;
-using VA.Utils;
+using PRINENOR.Utils;
 using System;
 using System.Data;
 using System.Data.SqlClient;

@@ -1,5 +1,5 @@
 using System;
-using VA.Utils;
+using PRINENOR.Utils;
 using System.Data;
 using PRINENOR.FX.Core.Data;
 using System.Data.SqlClient;

@@ -3,7 +3,7 @@ using PRINENOR.Modules.ObneVel.Core.Model.Member;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using System.Data.SqlClient;
 using System.Data;
-using VA.Utils;
+using PRINENOR.Utils;
 namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
 {
     public class SMSSendHelper:DAOBase

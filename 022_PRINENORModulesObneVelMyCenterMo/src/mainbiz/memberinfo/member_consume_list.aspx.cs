@@ -4,7 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase;
-using VA.Utils;
+using PRINENOR.Utils;
 using System.Data;
 using PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
 using PRINENOR.Modules.ObneVel.Core.Business.Consume;

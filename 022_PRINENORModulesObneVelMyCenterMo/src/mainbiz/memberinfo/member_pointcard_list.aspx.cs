@@ -8,7 +8,7 @@ using PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using System.Data;
 using PRINENOR.FX.Core.Config;
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo
 {

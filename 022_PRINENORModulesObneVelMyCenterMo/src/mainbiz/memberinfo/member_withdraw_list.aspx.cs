@@ -6,7 +6,7 @@ using System.Web.UI.HtmlControls;
 using PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Business.Charge;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using VA.Utils;
+using PRINENOR.Utils;
 using System.Data;
 
 namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo

@@ -7,7 +7,7 @@ using PRINENOR.Modules.ObneVel.Core.Business.Charge;
 using PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase;
 using System.Data;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo
 {

@@ -24,14 +24,14 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
         /// </summary>
         private const string CODE_PATH = "Core.BizEntityExtendColumn.";
 
-        private PRINENOR.Modules.Membershop.Core.DataAccess.Basic.BizEntityExtendColumn bizEntityExtendColumnObj;
+        private PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.BizEntityExtendColumn bizEntityExtendColumnObj;
 
         #endregion
         #region 构造函数
 
         public BizEntityExtendColumn()
 		{
-			bizEntityExtendColumnObj = new PRINENOR.Modules.Membershop.Core.DataAccess.Basic.BizEntityExtendColumn();
+			bizEntityExtendColumnObj = new PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.BizEntityExtendColumn();
 		}
 		#endregion
 

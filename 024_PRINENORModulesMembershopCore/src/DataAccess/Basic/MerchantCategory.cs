@@ -3,7 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using Entities = PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.FX.Core.Config;
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
 {

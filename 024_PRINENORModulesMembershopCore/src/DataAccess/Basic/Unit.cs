@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.DataInterface.Basic;
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
 {

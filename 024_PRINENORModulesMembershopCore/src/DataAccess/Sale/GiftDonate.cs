@@ -3,7 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Models.Sale;
-using VA.Utils;
+using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
 {

@@ -5,7 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.WebBase;
-using VA.Utils;
+using PRINENOR.Utils;
 using PRINENOR.Controls;
 
 using PRINENOR.Modules.MembershopMobile.WebBase;

@@ -1,4 +1,4 @@
-namespace PRINENOR.Modules.ObneVel.Core.Enums
+namespace PRINENOR.BizComponents.CommonEntities.Enums
 {
     /// <summary>
     /// 软件类型： 单店/连锁

@@ -2,10 +2,10 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
-using VA.Utils;
-using PRINENOR.Modules.Membershop.Core.Config;
+using PRINENOR.Utils;
+using PRINENOR.FX.Core.Config;
 
-namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
+namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
 {
     /// <summary>
     /// 表[Membershop_BizEntity_Extend_Columns]的数据访问层(BizEntityExtendColumn)

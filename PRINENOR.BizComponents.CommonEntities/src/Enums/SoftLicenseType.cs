@@ -1,4 +1,4 @@
-namespace PRINENOR.Modules.ObneVel.Core.Enums
+namespace PRINENOR.BizComponents.CommonEntities.Enums
 {
     public class SoftLicenseType
     {

@@ -1,1 +1,0 @@
-namespace PRINENOR.BizComponents.CommonEntities { }
