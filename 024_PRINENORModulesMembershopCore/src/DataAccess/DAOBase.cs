@@ -1,5 +1,6 @@
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Config;
+using DBConfig = PRINENOR.Modules.Membershop.Core.Config.DBConfig;
 
 namespace PRINENOR.Modules.Membershop.Core.DataAccess
 {

@@ -1,4 +1,3 @@
-using PRINENOR.BizComponents.Member.Core.Enum;
 
 namespace PRINENOR.Modules.Membershop.Core.Enums
 {

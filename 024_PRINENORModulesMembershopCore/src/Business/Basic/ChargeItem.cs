@@ -8,23 +8,17 @@ using PRINENOR.BizComponents;
 using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
-using PRINENOR.BizComponents.Member.API.Entities;
 using PRINENOR.BizComponents.Member.Entities.Models;
-using PRINENOR.BizComponents.Member.API.Services;
-using PRINENOR.BizComponents.Member.API.Services.Membership;
-using PRINENOR.BizComponents.Member.Core.Services.Membership;
 using PRINENOR.Modules.Membershop.Core.DataAccess;
 using PRINENOR.Modules.Membershop.Core.DataAccess.Consume;
 using PRINENOR.Modules.Membershop.Core.Business.Goods;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Config;
-using PRINENOR.Modules.Membershop.Core.Business.SystemBasic;
 using PRINENOR.Modules.Membershop.Core.DataAccess.Basic;
 using PRINENOR.Modules.Membershop.Core.DataAccess.PointCard;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.Modules.Membershop.Core.DataAccess.Member;
-using PRINENOR.Modules.Membershop.Core.Services;
+using DBConfig = PRINENOR.Modules.Membershop.Core.Config.DBConfig;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Basic
 {

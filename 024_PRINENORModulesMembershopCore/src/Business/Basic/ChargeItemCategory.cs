@@ -19,14 +19,14 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
         /// Prefix put on the message of every exception this class rethrows.
         /// </summary>
         private const string CODE_PATH = "Core.ChargeItemCategoryDict.";
-        private DataAccess.ChargeItemCategory chargeItemCategoryDictObj;
+        private DataAccess.Basic.ChargeItemCategory chargeItemCategoryDictObj;
 
         /// <summary>
         /// 类的构造函数
         /// </summary>
         public ChargeItemCategory()
         {
-            chargeItemCategoryDictObj = new DataAccess.ChargeItemCategory();
+            chargeItemCategoryDictObj = new DataAccess.Basic.ChargeItemCategory();
         }
 
 

@@ -4,11 +4,7 @@ using System.Collections.Generic;
 
 using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.BizComponents.CommonEntities.Enums;
-using PRINENOR.BizComponents.CommonEntities.Enums.Query;
-using PRINENOR.BizComponents.CommonEntities.Utils;
-using PRINENOR.BizComponents.CommonEntities.Utils.Language;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
-using PRINENOR.Modules.Membershop.Core.Models.Logger;
 using PRINENOR.Modules.Membershop.Core.DataAccess;
 using PRINENOR.Modules.Membershop.Core.DataAccess.Basic;
 

@@ -13,6 +13,7 @@ using PRINENOR.Modules.Membershop.Core.DataAccess;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.Modules.Membershop.Core.Business.Gift;
 using PRINENOR.Modules.Membershop.Core.Business.Sale;
+using DBConfig = PRINENOR.Modules.Membershop.Core.Config.DBConfig;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Basic
 {

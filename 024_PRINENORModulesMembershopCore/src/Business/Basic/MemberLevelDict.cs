@@ -68,7 +68,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
                 // The entity's Is_Default string is compared with the enum's numeric value written
                 // as a decimal string. A new level marked as default is made the default only
                 // after the insert has succeeded.
-                if (entity.Is_Default == ((int) MEMBERENUM.MemberLevel.IsDefault.IsDefault).ToString("d"))
+                if (entity.Is_Default == ((int) MEMBERENUM.MemberLevel.IsDefault.Yes).ToString("d"))
                 {
                     // The return value of SetDefault is ignored here. If the row is inserted but
                     // cannot be made default, Add still returns true.
@@ -151,7 +151,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
                     throw new Exception("更新失败！");
                 }
 
-                if (entity.Is_Default == ((int)MEMBERENUM.MemberLevel.IsDefault.IsDefault).ToString("d"))
+                if (entity.Is_Default == ((int)MEMBERENUM.MemberLevel.IsDefault.Yes).ToString("d"))
                 {
                     memberLevelDictObj.SetDefault(entity.Level_Code);
                 }

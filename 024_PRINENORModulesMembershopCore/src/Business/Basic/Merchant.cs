@@ -5,13 +5,10 @@ using System.Collections.Generic;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.Modules.Membershop.Core.Config;
-using PRINENOR.Modules.Membershop.Core.Common;
 using PRINENOR.Modules.Membershop.Core.DataAccess;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 
-using PRINENOR.Utils.Data;
-using PRINENOR.Utils.Str;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Basic
 {

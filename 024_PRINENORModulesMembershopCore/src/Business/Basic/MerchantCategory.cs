@@ -11,7 +11,6 @@ using PRINENOR.Modules.Membershop.Core.DataAccess.Basic;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 
 
-using PRINENOR.Utils.Str;
 
 using System.Web.UI.WebControls;
 

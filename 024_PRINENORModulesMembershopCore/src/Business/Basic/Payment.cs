@@ -9,6 +9,7 @@ using PRINENOR.Modules.Membershop.Core.DataAccess;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Models.Basic;
 using PRINENOR.Utils;
+using PaymentInfo = PRINENOR.Modules.Membershop.Core.Models.Basic.PaymentInfo;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Basic
 {

@@ -3,12 +3,9 @@ using System.Data;
 using System.Collections.Generic;
 
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
-using PRINENOR.Modules.Membershop.Core.Business.ConsumerShare;
-using PRINENOR.Modules.Membershop.Core.Business.Logistics;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Modules.Membershop.Core.DataAccess;
 using PRINENOR.Modules.Membershop.Core.DataAccess.Basic;
-using PRINENOR.Utils.Str;
 
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Basic

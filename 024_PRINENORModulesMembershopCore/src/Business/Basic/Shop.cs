@@ -18,14 +18,14 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
         /// Prefix put on the message of every exception this class rethrows.
         /// </summary>
         private const string CODE_PATH = "Core.ShopDict.";
-        private DataAccess.Shop shopDictObj;
+        private DataAccess.Basic.Shop shopDictObj;
 
         /// <summary>
         /// 类的构造函数
         /// </summary>
         public Shop()
         {
-            shopDictObj = new DataAccess.Shop();
+            shopDictObj = new DataAccess.Basic.Shop();
         }
 
 

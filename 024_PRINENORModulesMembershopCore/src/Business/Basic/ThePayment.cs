@@ -6,18 +6,9 @@ using PRINENOR.Modules.Membershop.Core.DataAccess.Basic;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.Core.DataAccess;
-using PRINENOR.Modules.Membershop.Core.Components;
 using PRINENOR.Modules.Membershop.Core.Models;
-using PRINENOR.Modules.Membershop.Core.Models.MallManage;
-using PRINENOR.Modules.Membershop.Core.Business.MallManage;
-using PRINENOR.Modules.Membershop.Core.Business.ShopManage;
-using PRINENOR.Modules.Membershop.Core.Models.ShopManage;
-using PRINENOR.Modules.Membershop.Core.Models.Products;
-using PRINENOR.Modules.Membershop.Core.Models.Promotions;
-using PRINENOR.Modules.Membershop.Core.Models.Common;
-using PRINENOR.Modules.Membershop.Core.Business.Products;
-using PRINENOR.Modules.Membershop.Core.Models.Dropshipping;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
+using ThePaymentInfo = PRINENOR.Modules.Membershop.Core.Models.Basic.ThePaymentInfo;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Basic
 {

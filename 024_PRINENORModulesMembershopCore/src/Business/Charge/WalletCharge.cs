@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Data;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.BizComponents.Member.Entities.Enums;
-using PRINENOR.BizComponents.SystemBasic.DataInterface.Account;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Enums.Transaction;
 using PRINENOR.Modules.Membershop.Core.Models.Charge;
+using Member = PRINENOR.BizComponents.Member.API.Member;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Charge
 {
@@ -65,7 +65,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Charge
                     string memberStatus = memberInfo.Status;
                     // Status is stored as the enum's integer written as a string, so it is
                     // compared in that form.
-                    if (memberStatus == ((int)MemberStatus.Lost).ToString("d"))
+                    if (memberStatus == ((int)MemberStatus.Freezed).ToString("d"))
                     {
                         errorMsg = "该会员已经挂失，不能充值！";
                         return false;

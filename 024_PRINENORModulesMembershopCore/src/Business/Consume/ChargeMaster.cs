@@ -8,8 +8,8 @@ using System.Globalization;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Models.Consume;
+using ChargeItemInfo = PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo;
 using PRINENOR.Modules.Membershop.Core.DataAccess.Consume;
-using PRINENOR.Modules.Membershop.Core.Utils;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Consume
 {

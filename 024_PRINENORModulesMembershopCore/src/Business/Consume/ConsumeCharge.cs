@@ -35,6 +35,7 @@ using BillType = PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType;
 using IsAutoStockManage = PRINENOR.Modules.Membershop.Core.Enums.StockManage.IsAutoStockManage;
 using PayType = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType;
 using ChargeItemType = PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType;
+using Member = PRINENOR.BizComponents.Member.API.Member;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Consume
 {
@@ -91,7 +92,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                     string itemName = dr["Item_Name"].ToString();
                     string status = dr["Status"].ToString();
                     // One stopped item rejects the whole checkout.
-                    if (status == DictDataStatus.Stoped.ToString("d"))
+                    if (status == DictDataStatus.Disabled.ToString("d"))
                     {
                         errorMsg = itemName + " 已停售！";
                         return false;
@@ -119,7 +120,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                     ChargePaymentInfo accountBalancePaymentInfo = chargeMasterInfo.Payments.Find(
                     delegate(ChargePaymentInfo payment)
                     {
-                        return payment.PayType_Code == PayType.Deposit.ToString("d");
+                        return payment.PayType_Code == PayType.Wallet.ToString("d");
                     });
                     // A deposit payment must not exceed the member's current balance at the time
                     // of this check.
@@ -302,7 +303,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                     if (chargeMasterInfo.Customer_Type == CustomerType.Member.ToString("d"))
                     {
                         consumeTranInfo = new MemberConsumeTransactionInfo();
-                        consumeTranInfo.Consume_Type = ((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberConsumeTransaction.ConsumeType.Consume).ToString("d");
+                        consumeTranInfo.Consume_Type = ((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberConsumeTransaction.ConsumeType.ConsumeInMemberShop).ToString("d");
                         consumeTranInfo.Settle_Type = chargeMasterInfo.Charge_Biz_Type;
                         consumeTranInfo.Biz_Type = "1";
                         consumeTranInfo.BizNo = "";
@@ -342,7 +343,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                             throw new Exception("未知的系统应用模式(System_Apply_Mode)：" + systemConfig.BizConfigInfo.System_Apply_Mode);
                         }
                         consumeTranInfo.Order_No = string.Empty;
-                        consumeTranInfo.DataFrom_Type = ((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberConsumeTransaction.DataFromType.Local).ToString("d");
+                        consumeTranInfo.DataFrom_Type = ((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberConsumeTransaction.DataFromType.InternalSystem).ToString("d");
                         consumeTranInfo.DataFrom_SystemCode = "";
                         consumeTranInfo.DataFrom_SystemName = PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftName;
                         consumeTranInfo.Upload_Date = chargeMasterInfo.Operate_Date;
@@ -421,7 +422,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                         ChargePaymentInfo debtPaymentInfo = chargeMasterInfo.Payments.Find(
                         delegate(ChargePaymentInfo payment)
                         {
-                            return payment.PayType_Code == PayType.Debt.ToString("d");
+                            return payment.PayType_Code == PayType.Qianfeijizhang.ToString("d");
                         });
                         if (debtPaymentInfo != null)
                         {
@@ -611,7 +612,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                             decimal charges = chargeMasterInfo.ChargeItems[i].Charges;
                             // Only goods flagged for automatic stock management go onto the
                             // out-bill; services and unflagged goods are skipped.
-                            if (item_Type == ((int)ChargeItemType.Goods).ToString("d") && autoStockManage == ((int)IsAutoStockManage.Yes).ToString("d"))
+                            if (item_Type == ((int)ChargeItemType.Product).ToString("d") && autoStockManage == ((int)IsAutoStockManage.Yes).ToString("d"))
                             {
                                 outItem = new BillItemInfo();
                                 outItem.Item_Type = item_Type;
@@ -1001,7 +1002,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                     ChargePaymentInfo accoutBalancePaymentInfo = chargeMasterInfo.Payments.Find(
                         delegate(ChargePaymentInfo payment)
                         {
-                            return payment.PayType_Code == PayType.Deposit.ToString("d");
+                            return payment.PayType_Code == PayType.Wallet.ToString("d");
                         });
                     if (accoutBalancePaymentInfo != null)
                     {
@@ -1114,7 +1115,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                     {
                         MemberConsumeTransactionInfo consumeTranInfo = new MemberConsumeTransactionInfo();
                         consumeTranInfo = new MemberConsumeTransactionInfo();
-                        consumeTranInfo.Consume_Type = ((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberConsumeTransaction.ConsumeType.Consume).ToString("d");
+                        consumeTranInfo.Consume_Type = ((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberConsumeTransaction.ConsumeType.ConsumeInMemberShop).ToString("d");
                         consumeTranInfo.Settle_Type = chargeMasterInfo.Charge_Biz_Type;
                         consumeTranInfo.Biz_Type = "1";
                         consumeTranInfo.BizNo = "";
@@ -1152,7 +1153,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                             throw new Exception("未知的系统应用模式(System_Apply_Mode)：" + systemConfig.BizConfigInfo.System_Apply_Mode);
                         }
                         consumeTranInfo.Order_No = string.Empty;
-                        consumeTranInfo.DataFrom_Type = ((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberConsumeTransaction.DataFromType.Local).ToString("d");
+                        consumeTranInfo.DataFrom_Type = ((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberConsumeTransaction.DataFromType.InternalSystem).ToString("d");
                         consumeTranInfo.DataFrom_SystemCode = "";
                         consumeTranInfo.DataFrom_SystemName = PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftName;
                         consumeTranInfo.Upload_Date = chargeMasterInfo.Operate_Date;
@@ -1232,7 +1233,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                         ChargePaymentInfo debtPaymentInfo = chargeMasterInfo.Payments.Find(
                         delegate(ChargePaymentInfo payment)
                         {
-                            return payment.PayType_Code == PayType.Debt.ToString("d");
+                            return payment.PayType_Code == PayType.Qianfeijizhang.ToString("d");
                         });
                         if (debtPaymentInfo != null)
                         {

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Transactions;
 using System.Collections.Generic;
-using PRINENOR.Alsavan.Utils;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage;
 using PRINENOR.Modules.Membershop.Core.Models.Gift;

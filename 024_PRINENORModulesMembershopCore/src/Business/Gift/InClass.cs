@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
-using PRINENOR.Alsavan.Utils;
 using PRINENOR.Modules.Membershop.Core.Models.Gift;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Gift

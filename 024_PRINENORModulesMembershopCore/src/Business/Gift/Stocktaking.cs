@@ -9,6 +9,7 @@ using PRINENOR.FX.Core.Config;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Business.Gift;
+using DBConfig = PRINENOR.Modules.Membershop.Core.Config.DBConfig;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Gift
 {

@@ -4,11 +4,9 @@ using System.Data;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.BizComponents.Member.Entities.Models;
-using PRINENOR.BizComponents.SystemBasic.DataInterface.API;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Enums.GiftShop;
-using PRINENOR.Modules.Membershop.Core.Enums.GiftShop.Gift;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage;
 using PRINENOR.Modules.Membershop.Core.Models.Gift;
 using PRINENOR.Modules.Membershop.Core.Models.GiftShop;
@@ -17,6 +15,7 @@ using OrderDataAccess = PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop.Ord
 using OrderItemDataAccess = PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop.OrderItem;
 using OrderOprLogDataAccess = PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop.OrderOprLog;
 using OrderPayLogDataAccess = PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop.OrderPayLog;
+using Member = PRINENOR.BizComponents.Member.API.Member;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
 {
@@ -108,7 +107,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
             }
 
             string memberStatus = member.Status;
-            string tempStatus = MemberStatus.Lost.ToString("d");
+            string tempStatus = MemberStatus.Freezed.ToString("d");
             if (memberStatus == tempStatus)
             {
                 errorMsg = "该会员已经挂失，暂时不能进行礼品兑换！";
@@ -223,8 +222,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                             Pay_Date = entity.Create_Date,
                             Pay_IP = "",
                             Pay_Item = "1",
-                            PayType_Code = PayType.Integral.ToString("d"),
-                            PayType_Name = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTypeConverter.Convert_Value_ToText(PayType.Integral.ToString("d")),
+                            PayType_Code = PayType.Point.ToString("d"),
+                            PayType_Name = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTypeConverter.Convert_Value_ToText(PayType.Point.ToString("d")),
                             Remark = "创建并支付订单"
                         });
                         foreach (OrderPayLogInfo opl in entity.PayLogs)
@@ -373,8 +372,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                             Pay_Date = currDateTime,
                             Pay_IP = "",
                             Pay_Item = "1",
-                            PayType_Code = PayType.Integral.ToString("d"),
-                            PayType_Name = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTypeConverter.Convert_Value_ToText(PayType.Integral.ToString("d")),
+                            PayType_Code = PayType.Point.ToString("d"),
+                            PayType_Name = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTypeConverter.Convert_Value_ToText(PayType.Point.ToString("d")),
                             Remark = "取消订单，返还积分"
                         });
                         foreach (OrderPayLogInfo opl in entity.PayLogs)

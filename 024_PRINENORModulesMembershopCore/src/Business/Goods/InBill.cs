@@ -13,8 +13,6 @@ using PRINENOR.Modules.Membershop.Core.Enums.StockManage;
 using PRINENOR.Modules.Membershop.Core.Models.Goods;
 using PRINENOR.Modules.Membershop.Core.DataAccess.Goods;
 
-using PRINENOR.BizComponents.Member.Entities.ConstDefine;
-using PRINENOR.Modules.Membershop.Core.Enums.GoodsManage;
 
 using InBillDAO = PRINENOR.Modules.Membershop.Core.DataAccess.Goods.InBill;
 using InBillItemDAO = PRINENOR.Modules.Membershop.Core.DataAccess.Goods.InBillItem;

@@ -13,6 +13,7 @@ using PRINENOR.Modules.Membershop.Core.Models.Goods;
 using PRINENOR.Modules.Membershop.Core.DataAccess.Goods;
 using PRINENOR.Utils;
 using System.Data.Common;
+using DBConfig = PRINENOR.Modules.Membershop.Core.Config.DBConfig;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Goods
 {

@@ -8,6 +8,7 @@ using PRINENOR.FX.Core.Config;
 
 using DbDataAccess = PRINENOR.Modules.Membershop.Core.DataAccess;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage;
+using DBConfig = PRINENOR.Modules.Membershop.Core.Config.DBConfig;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Goods
 {

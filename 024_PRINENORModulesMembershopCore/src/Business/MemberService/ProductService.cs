@@ -16,12 +16,12 @@ using PRINENOR.Modules.Membershop.Core.Business.Sale;
 using PRINENOR.Utils;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.FX.Core.SystemInfo;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment;
 using Status = PRINENOR.Modules.Membershop.Core.Enums.MemberService.ProductService.Status;
+using Member = PRINENOR.BizComponents.Member.API.Member;
 #endregion
 
 namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
@@ -410,13 +410,13 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
                 //若门店当前挂失此会员会员，不能修改会员信息
                 string status = memberInfo.Status;
                 // Lost members are refused before any money checks, whatever the pay type.
-                if (status == ((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberStatus.Lost).ToString("d"))
+                if (status == ((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberStatus.Freezed).ToString("d"))
                 {
                     errorMsg = "该会员已经挂失，不能进行服务续期！";
                     return false;
                 }
                 //2：判断，会员账户余额不足时，不能续期，提示“会员账户余额不足，不能续期！”(稽核点)
-                if (renewLogInfo.PayType_Code == ((int)PayType.AccountBalance).ToString("d"))
+                if (renewLogInfo.PayType_Code == ((int)PayType.Wallet).ToString("d"))
                 {
                     //2.0 计算会员账户余额时先进行验证，如果验证不通过，则不允许进行与账户余额有交易的业务操作
                     if (!(Member.CheckAccountBalance(serviceInfo.MemberID, memberInfo.Account_Balance, memberInfo.AccountBalance_Verification_Code, systemConfig)))
@@ -559,7 +559,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
                             MemberConsumeTransactionInfo memberMasterInfo = new MemberConsumeTransactionInfo();
                             //创建MemberConsumeTran.MasterInfo实例，添加新的会员消费处理记录：消费类型为消费，交易类型为商品销售，交易单号固定
                             MemberConsumeTransactionInfo newObj = new MemberConsumeTransactionInfo();
-                            newObj.Consume_Type = ((int)MemberConsumeTransaction.ConsumeType.Consume).ToString("d");    //消费类型: 1 消费 2 取消
+                            newObj.Consume_Type = ((int)MemberConsumeTransaction.ConsumeType.ConsumeInMemberShop).ToString("d");    //消费类型: 1 消费 2 取消
                             newObj.Settle_Type = masterInfo.Charge_Biz_Type;        //业务类型: 1 商品销售 2 服务续期 3 消费撤单 4会员注册费
                             newObj.Biz_Type = "1";      //商品服务类型: "1" 商品 "2" 项目 "3" 服务
                             // BizNo is left empty for the member API. The shop bill number goes in
@@ -588,7 +588,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
                             newObj.Shop_Code = masterInfo.Shop_Code;
                             newObj.Shop_Name = masterInfo.Shop_Name;
                             newObj.Order_No = string.Empty;
-                            newObj.DataFrom_Type = ((int)MemberConsumeTransaction.DataFromType.Manual).ToString("d");
+                            newObj.DataFrom_Type = ((int)MemberConsumeTransaction.DataFromType.InternalSystem).ToString("d");
                             newObj.DataFrom_SystemCode = "";
                             newObj.DataFrom_SystemName = PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftName;
                             newObj.Upload_Date = masterInfo.Operate_Date;
@@ -891,7 +891,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
                 // The balance check runs only when the original sale was paid, at least partly,
                 // from the account balance, because only then does the reversal move money back
                 // into that balance.
-                ChargePaymentInfo payObj = oldConsumeMasterInfo.Payments.Find(payment => (payment.PayType_Code == ((int)PayType.AccountBalance).ToString("d")));
+                ChargePaymentInfo payObj = oldConsumeMasterInfo.Payments.Find(payment => (payment.PayType_Code == ((int)PayType.Wallet).ToString("d")));
                 if (payObj != null)
                 {
                     //4) 计算会员账户余额时先进行验证，如果验证不通过，则不允许进行与账户余额有交易的业务操作
@@ -1012,7 +1012,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
                             MemberConsumeTransactionInfo memberMasterInfo = new MemberConsumeTransactionInfo();
                             memberMasterInfo = new MemberConsumeTransactionInfo();//5701 添加新主表"
                             //消费类型: 1 消费 2 取消
-                            memberMasterInfo.Consume_Type = ((int)MemberConsumeTransaction.ConsumeType.Consume).ToString("d");
+                            memberMasterInfo.Consume_Type = ((int)MemberConsumeTransaction.ConsumeType.ConsumeInMemberShop).ToString("d");
                             //业务类型: 1 商品销售 2 服务续期 3 消费撤单 4会员注册费
                             memberMasterInfo.Settle_Type = oldConsumeMasterInfo.Charge_Biz_Type;
                             memberMasterInfo.Biz_Type = "1";           //商品服务类型: "1" 商品 "2" 项目 "3" 服务
@@ -1042,7 +1042,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
                             // not from the bill, which matches what Renew writes.
                             memberMasterInfo.Shop_Name = systemConfig.BizConfigInfo.CompanyName;
                             memberMasterInfo.Order_No = string.Empty;
-                            memberMasterInfo.DataFrom_Type = ((int)MemberConsumeTransaction.DataFromType.Manual).ToString("d");
+                            memberMasterInfo.DataFrom_Type = ((int)MemberConsumeTransaction.DataFromType.InternalSystem).ToString("d");
                             memberMasterInfo.DataFrom_SystemCode = "";
                             memberMasterInfo.DataFrom_SystemName = PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftName;
                             memberMasterInfo.Upload_Date = oldConsumeMasterInfo.Operate_Date;

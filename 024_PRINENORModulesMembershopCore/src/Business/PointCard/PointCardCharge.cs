@@ -62,7 +62,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
 
             // A stopped card cannot be sold. This case returns false with a message instead of
             // throwing.
-            if (cardInfo.Status == ((int)DictDataStatus.STOP).ToString("d"))
+            if (cardInfo.Status == ((int)DictDataStatus.Disabled).ToString("d"))
             {
                 errorMsg = "该计次卡已停用！";
                 return false;
@@ -287,7 +287,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
         {
             errorMsg = null;
 
-            if (cardInfo.Status == ((int)DictDataStatus.STOP).ToString("d"))
+            if (cardInfo.Status == ((int)DictDataStatus.Disabled).ToString("d"))
             {
                 errorMsg = "该计次卡已停用！";
                 return false;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 
-using MSExchange.Config;
-using MSExchange.Utils;
 
 using PRINENOR.Modules.Membershop.Core.Models.SMS;
 using PRINENOR.Modules.Membershop.Core.DataAccess.SMS;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using PRINENOR.Modules.Membershop.Core.DataAccess.Sale;
-using PRINENOR.FX.Base;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Enums.Transaction;
 using PRINENOR.Modules.Membershop.Core.Models.Sale;
@@ -67,7 +66,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale {
                 string itemStatus = itemRow["Status"].ToString();
                 // Any catalogue row marked stopped rejects the whole gift before anything is
                 // written.
-                if (itemStatus == PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Stoped.ToString("d")) {
+                if (itemStatus == PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Disabled.ToString("d")) {
                     errorMsg = itemName + " 已停售！";
                     return false;
                 }
@@ -161,7 +160,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale {
                             // A stock-out line is made only for physical goods whose catalogue row
                             // says auto stock management is on. Items missing from itemDTB keep an
                             // empty flag and are skipped.
-                            if (commItem_Type == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.RealGoods).ToString("d")
+                            if (commItem_Type == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product).ToString("d")
                                 && isAutoStockManage == ((int)IsAutoStockManage.Yes).ToString("d")) {
                                 newItem = new BillItemInfo();
                                 newItem.Item_Type = commItem_Type;
@@ -444,7 +443,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale {
                 if (entity.Customer_Type == ((int)CustomerType.Member).ToString("d")) {
                     // Loads only the member's service-type balance rows with a positive quantity.
                     // Physical goods are not checked against the member's balance.
-                    oldDT = boMem.GetDataList("MemberID='" + EscapeSqlValue(entity.MemberID) + "' AND Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Serv).ToString("d") + "' AND Quantity>0", "RID ASC");
+                    oldDT = boMem.GetDataList("MemberID='" + EscapeSqlValue(entity.MemberID) + "' AND Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem).ToString("d") + "' AND Quantity>0", "RID ASC");
                 }
 
                 //赠送明细
@@ -501,7 +500,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale {
                     donateItems.Add(childInfo);
 
                     //会员的服务项目要求撤销时，需要首先检查会员是否还有足够的服务项目库存数量
-                    if (entity.Customer_Type == ((int)CustomerType.Member).ToString("d") && itemType == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Serv).ToString("d")) {
+                    if (entity.Customer_Type == ((int)CustomerType.Member).ToString("d") && itemType == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem).ToString("d")) {
                         bool checkAble = false;
                         // oldDT is filled only for members, and this loop runs only for members,
                         // so it is never null here.

@@ -85,7 +85,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                 // Only the Deleted status rejects the handout. The first such gift in RID order
                 // stops the call before any transaction or bill number exists. Codes with no
                 // dictionary row are not checked here.
-                if (giftStatus == ((int)DictDataStatus.Deleted).ToString("d"))
+                if (giftStatus == ((int)DictDataStatus.Disabled).ToString("d"))
                 {
                     errorMsg = giftName + " 已停用！";
                     return false;

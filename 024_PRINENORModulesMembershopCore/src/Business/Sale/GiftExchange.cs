@@ -84,7 +84,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                 }
                 //1.4.2 检查会员的状态，是否可用？
                 string memberStatus = member.Status;
-                if (memberStatus == MemberStatus.Stoped.ToString("d"))
+                if (memberStatus == MemberStatus.Freezed.ToString("d"))
                 {
                     errorMsg = "该会员已经挂失，暂时不能进行礼品兑换！";
                     return false;

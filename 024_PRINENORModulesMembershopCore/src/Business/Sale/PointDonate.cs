@@ -7,7 +7,6 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
     using System.Data.SqlClient;
     
     using PRINENOR.BizComponents.SystemBasic;
-    using PRINENOR.BizComponents.SystemBasic.Entities.Config;
     using PRINENOR.Modules.Membershop.Core.DataAccess.Sale;
     using PRINENOR.Modules.Membershop.Core.Enums;
     using PRINENOR.Modules.Membershop.Core.Enums.Transaction;
@@ -16,6 +15,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
     using PRINENOR.BizComponents.Member.API;
     using PRINENOR.BizComponents.Member.Entities.Enums;
     using PRINENOR.BizComponents.Member.Entities.Models;
+using Member = PRINENOR.BizComponents.Member.API.Member;
     #endregion
     public class PointDonate
     {
@@ -99,7 +99,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                     return false;
                 }
                 string status = mbrInfo.Status;
-                if (status == MemberStatus.Loss.ToString("d"))
+                if (status == MemberStatus.Freezed.ToString("d"))
                 {
                     errorMsg = "该会员已经挂失，暂时不能赠送积分！";
                     return false;

@@ -6,10 +6,8 @@ using PRINENOR.Modules.Membershop.Core.Business.Goods;
 using PRINENOR.Modules.Membershop.Core.Business.Voucher;
 using PRINENOR.Modules.Membershop.Core.DataAccess.Sale;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Enums.Voucher;
 using PRINENOR.Modules.Membershop.Core.Models.Sale;
 using PRINENOR.Modules.Membershop.Core.Models.Voucher;
-using PRINENOR.Utils.DbUtility;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Sale
 {

@@ -2,13 +2,10 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.FX.Core;
-using PRINENOR.FX.Core.SystemInfo;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Enums.Voucher;
 using PRINENOR.Modules.Membershop.Core.Models.Voucher;
 using PRINENOR.Utils;
-using PRINENOR.Utils.DbUtility;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Voucher
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 
 using PRINENOR.FX.Core.Config;
-using PRINENOR.BizComponents.CommonEntities.Parameter;
-using PRINENOR.Modules.Membershop.Core.DataInterface.Withdraw;
 using PRINENOR.Modules.Membershop.Core.Models.Withdraw;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Withdraw
@@ -42,7 +40,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Withdraw
 				}
 
 				string mbStatus = mbInfo.Status;
-				if (mbStatus == (((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberStatus.Lost)).ToString("d"))
+				if (mbStatus == (((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberStatus.Freezed)).ToString("d"))
 				{
 					errorMsg = "该会员已经挂失，暂时不能提现！";
 					return false;
@@ -117,7 +115,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Withdraw
 			}
 
 			string mbStatus = mbInfo.Status;
-			if (mbStatus == (((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberStatus.Lost)).ToString("d"))
+			if (mbStatus == (((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberStatus.Freezed)).ToString("d"))
 			{
 				errorMsg = "该会员已经挂失，暂时不能提现！";
 				return false;

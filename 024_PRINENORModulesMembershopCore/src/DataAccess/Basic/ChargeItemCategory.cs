@@ -2,9 +2,7 @@ using System;
 using System.Data.SqlClient;
 using System.Data;
 using PRINENOR.Utils;
-using PRINENOR.FX.Core.Cache;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.Utils.Attribute;
 using MallBasic = PRINENOR.BizComponents.SystemBasic.Entities.Models;
 
 

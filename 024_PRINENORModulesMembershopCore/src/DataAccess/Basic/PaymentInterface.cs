@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Models.Basic;
-using PRINENOR.Modules.Membershop.Core.Models.Member;
 using PRINENOR.Modules.Membershop.Core.Models;
 
 namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic

@@ -5,7 +5,6 @@ using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using DataInterface = PRINENOR.BizComponents.SystemBasic.DataInterface;
 using Utility = PRINENOR.Utils;
-using PRINENOR.DataAccess.SQLServer;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.Membershop.Core.Config;
 

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
-using PRINENOR.BizComponents.SystemBasic.DataInterface.Basic;
 using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic

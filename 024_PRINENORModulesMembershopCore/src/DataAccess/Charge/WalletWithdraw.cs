@@ -6,7 +6,6 @@ using PRINENOR.Utils;
 
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Models.Charge;
-using PRINENOR.Modules.Membershop.Core.Models.Member;
 using PRINENOR.Modules.Membershop.Core.Models;
 
 namespace PRINENOR.Modules.Membershop.Core.DataAccess.Charge

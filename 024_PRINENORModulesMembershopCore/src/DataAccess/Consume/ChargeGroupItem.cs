@@ -6,7 +6,6 @@ using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.BizComponents.Member.Entities;
 using PRINENOR.BizComponents.Member.Core;
-using PRINENOR.BizComponents.SystemBasic.DataInterface.Util;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Models;
 using PRINENOR.Modules.Membershop.Core.Models.Consume;

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Config;
-using PRINENOR.Modules.Membershop.Core.Core.Common;
 using PRINENOR.Modules.Membershop.Core.Models.Gift;
 
 namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using PRINENOR.Utils;
-using PRINENOR.Modules.Membershop.Core.Configuration;
 using System.Data.SqlClient;
 using PRINENOR.Modules.Membershop.Core.Models.GiftShop;
 using PRINENOR.Modules.Membershop.Core.Config;

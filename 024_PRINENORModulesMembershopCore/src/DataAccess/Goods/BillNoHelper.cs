@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.Utils;
-using PRINENOR.BizComponents.Common.DA;
 
 namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
 {

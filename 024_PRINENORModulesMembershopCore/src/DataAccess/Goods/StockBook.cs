@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.Utils;
-using PRINENOR.BizComponents.Common.DA;
 using PRINENOR.Modules.Membershop.Core.Models.Goods;
 
 namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods

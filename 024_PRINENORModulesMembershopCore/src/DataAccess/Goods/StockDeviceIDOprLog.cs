@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Models.Goods;
-using PRINENOR.Modules.Membershop.Core.Models.Base;
 
 namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
 {

@@ -4,8 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Models;
-using PRINENOR.Modules.Membershop.Core.Models.User;
-using PRINENOR.Modules.Membershop.Core.IDataAccess.IMessages;
 using PRINENOR.BizComponents.Member.Core;
 using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;

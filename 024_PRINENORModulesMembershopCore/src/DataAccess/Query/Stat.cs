@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using PRINENOR.Model;
 using PRINENOR.Utils;
 using System.Data.Common;
 using PRINENOR.Modules.Membershop.Core.Config;

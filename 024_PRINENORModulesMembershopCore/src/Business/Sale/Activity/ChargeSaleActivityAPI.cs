@@ -4,7 +4,6 @@ using System.Data;
 using System.Web;
 
 using PRINENOR.Modules.Membershop.Core.Models.Sale.Activity;
-using PRINENOR.Modules.Membershop.Core.Enums.SaleActivity;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Sale.Activity
 {

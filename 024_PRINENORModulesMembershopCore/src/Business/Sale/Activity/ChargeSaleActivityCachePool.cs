@@ -1,5 +1,4 @@
 using PRINENOR.Modules.Membershop.Core.Models.Sale.Activity;
-using PRINENOR.Modules.Membershop.Core.Enums.SaleActivity;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Sale.Activity
 {

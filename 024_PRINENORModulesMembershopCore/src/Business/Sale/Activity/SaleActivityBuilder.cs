@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using PRINENOR.Modules.Membershop.Core.Enums.SaleActivity;
 using PRINENOR.Modules.Membershop.Core.Models.Sale.Activity;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Sale.Activity
