@@ -160,5 +160,33 @@ namespace PRINENOR.Utils
                 return ds;
             }
         }
+
+        /// <summary>
+        /// 生成带长度的输入参数；值为 null 时传 DBNull。
+        /// </summary>
+        public static SqlParameter MakeInParam(string paramName, SqlDbType dbType, int size, object value)
+        {
+            SqlParameter param = MakeInParam(paramName, dbType, value);
+            param.Size = size;
+            return param;
+        }
+
+        /// <summary>
+        /// 在事务中给表添加一列。
+        /// </summary>
+        public static bool AddColumns(SqlTransaction transaction, string tableName, string columnName, string columnType)
+        {
+            ExecuteNonQuery(transaction, CommandType.Text, "ALTER TABLE [" + tableName + "] ADD [" + columnName + "] " + columnType);
+            return true;
+        }
+
+        /// <summary>
+        /// 在事务中删除表的一列。
+        /// </summary>
+        public static bool DropColumns(SqlTransaction transaction, string tableName, string columnName)
+        {
+            ExecuteNonQuery(transaction, CommandType.Text, "ALTER TABLE [" + tableName + "] DROP COLUMN [" + columnName + "]");
+            return true;
+        }
     }
 }

@@ -16,6 +16,7 @@ using OrderItemDataAccess = PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
 using OrderOprLogDataAccess = PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop.OrderOprLog;
 using OrderPayLogDataAccess = PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop.OrderPayLog;
 using Member = PRINENOR.BizComponents.Member.API.Member;
+using static PRINENOR.Modules.Membershop.Core.Enums.GiftShop.Gift;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
 {

@@ -150,7 +150,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             errorMsg = null;
             // Unlike the split path, the slip number here is requested before the transaction
             // begins and without a transaction argument.
-            entity.Bill_No = new PRINENOR.Modules.Membershop.Core.Business.BillNoHelper().GetNewBillNo(entity.Shop_Code, "2", systemConfig);
+            entity.Bill_No = new PRINENOR.Modules.Membershop.Core.Business.Goods.BillNoHelper().GetNewBillNo(entity.Shop_Code, "2", systemConfig);
             try
             {
                 using (TransactionWrapper tw = new TransactionWrapper())
@@ -401,7 +401,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                 }
 
                 //更新单据处理序号
-                if (!new PRINENOR.Modules.Membershop.Core.Business.BillNoHelper().UpdateSequenceNo(entity.Shop_Code, "2", trans))
+                if (!new PRINENOR.Modules.Membershop.Core.Business.Goods.BillNoHelper().UpdateSequenceNo(entity.Shop_Code, "2", trans))
                 {
                     throw new System.Exception("更新单据序号失败！");
                 }

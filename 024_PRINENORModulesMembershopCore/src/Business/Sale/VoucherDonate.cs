@@ -8,6 +8,7 @@ using PRINENOR.Modules.Membershop.Core.DataAccess.Sale;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Models.Sale;
 using PRINENOR.Modules.Membershop.Core.Models.Voucher;
+using static PRINENOR.Modules.Membershop.Core.Enums.Voucher;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Sale
 {

@@ -6,6 +6,8 @@ using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Models.Voucher;
 using PRINENOR.Utils;
+using static PRINENOR.Modules.Membershop.Core.Enums.Voucher;
+using static PRINENOR.FX.Core.SystemInfo;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Voucher
 {

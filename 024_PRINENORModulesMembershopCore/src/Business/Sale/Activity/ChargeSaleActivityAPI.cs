@@ -4,6 +4,7 @@ using System.Data;
 using System.Web;
 
 using PRINENOR.Modules.Membershop.Core.Models.Sale.Activity;
+using static PRINENOR.Modules.Membershop.Core.Enums.SaleActivity;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Sale.Activity
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using PRINENOR.Modules.Membershop.Core.Business.Sale.Activity;
 using PRINENOR.Modules.Membershop.Core.Models.Sale.Activity;
+using static PRINENOR.Modules.Membershop.Core.Enums.SaleActivity;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Sale.Activity
 {

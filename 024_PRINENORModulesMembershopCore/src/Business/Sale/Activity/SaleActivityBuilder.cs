@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using PRINENOR.Modules.Membershop.Core.Models.Sale.Activity;
+using static PRINENOR.Modules.Membershop.Core.Enums.SaleActivity;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Sale.Activity
 {

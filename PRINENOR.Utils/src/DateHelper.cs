@@ -1,0 +1,23 @@
+using System;
+
+namespace PRINENOR.Utils
+{
+    /// <summary>
+    /// 日期工具。
+    /// </summary>
+    public static class DateHelper
+    {
+        /// <summary>
+        /// 表示“无日期”的最小日期（数据库中以 1900-01-01 存放）。
+        /// </summary>
+        public static readonly DateTime NULL_DATE = new DateTime(1900, 1, 1);
+
+        /// <summary>
+        /// 短日期串 yyyy-MM-dd。
+        /// </summary>
+        public static string GetShortDateString(DateTime date)
+        {
+            return date.ToString("yyyy-MM-dd");
+        }
+    }
+}
