@@ -260,6 +260,26 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
 
 
 		/// <summary>
+		/// 按交易类型和交易单号取一条记录（在事务中）；无记录时返回 null
+		/// </summary>
+		public MemberCommissionLogInfo GetEntityByReceiptNo(string transactionType, string transactionReceiptNo, SqlTransaction trans)
+		{
+			try
+			{
+				SqlParameter[] param ={
+					SQLHelper.MakeInParam("@Transaction_Type",SqlDbType.VarChar,transactionType),
+					SQLHelper.MakeInParam("@Transaction_ReceiptNo",SqlDbType.VarChar,transactionReceiptNo)
+				};
+				DataTable dt = SQLHelper.ExecuteDataset(trans, CommandType.Text, SQL_GETENTITY_BY_RECEIPTNO, param).Tables[0];
+				return dt.Rows.Count > 0 ? ConvertDataRowToEntity(dt.Rows[0]) : null;
+			}
+			catch(Exception ex)
+			{
+				throw new Exception(CODE_PATH + "GetEntityByReceiptNo(...):" + ex.Message);
+			}
+		}
+
+		/// <summary>
 		/// 得到查询参数
 		/// </summary>
 		/// <param name="entity">会员佣金明细表实体</param>

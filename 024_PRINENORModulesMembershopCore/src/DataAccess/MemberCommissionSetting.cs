@@ -277,6 +277,46 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
 		}
 
         /// <summary>
+        /// 新增一条记录
+        /// </summary>
+        public bool Insert(MemberCommissionSettingInfo entity)
+        {
+            try
+            {
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, GetParameters(entity));
+                return rowsAffected > 0;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "Insert(...):" + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// 修改一条记录
+        /// </summary>
+        public bool Update(MemberCommissionSettingInfo entity)
+        {
+            try
+            {
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, GetParameters(entity));
+                return rowsAffected > 0;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "Update(...):" + ex.Message);
+            }
+        }
+
+        private SqlParameter[] GetParameters(MemberCommissionSettingInfo entity)
+        {
+            return new SqlParameter[] {
+                SQLHelper.MakeInParam("@Level",SqlDbType.Int,entity.Level),
+                SQLHelper.MakeInParam("@Percentage",SqlDbType.Decimal,entity.Percentage)
+            };
+        }
+
+        /// <summary>
         /// 生成由关键字构成的参数
         /// </summary>
         private SqlParameter[] GetKeyParameter(int level)

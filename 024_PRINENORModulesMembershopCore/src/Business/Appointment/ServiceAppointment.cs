@@ -10,6 +10,7 @@ using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Models.Appointment;
 using PRINENOR.Modules.Membershop.Core.DataAccess;
 using PRINENOR.Modules.Membershop.Core.DataAccess.Appointment;
+using PRINENOR.BizComponents.CommonEntities.Enums.BasicData;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Appointment {
     /// <summary>
@@ -173,7 +174,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Appointment {
             try {
                 // Status and operator type are stored as the enum's numeric value in text form, so
                 // they are compared through ToString("d").
-                if (operatorType == OperatorType.Customer.ToString("d")) {
+                if (operatorType == OperatorType.Member.ToString("d")) {
                     ServiceAppointmentInfo entity = serviceAppointmentObj.GetEntity(RID);
 
                     if (entity.Status != PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus.NewAppointment.ToString("d")) {

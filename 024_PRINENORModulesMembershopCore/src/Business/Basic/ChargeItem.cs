@@ -19,6 +19,7 @@ using PRINENOR.Modules.Membershop.Core.DataAccess.Basic;
 using PRINENOR.Modules.Membershop.Core.DataAccess.PointCard;
 using PRINENOR.FX.Core.Config;
 using DBConfig = PRINENOR.Modules.Membershop.Core.Config.DBConfig;
+using ChargeMaster = PRINENOR.Modules.Membershop.Core.Business.Consume.ChargeMaster;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Basic
 {

@@ -36,6 +36,8 @@ using IsAutoStockManage = PRINENOR.Modules.Membershop.Core.Enums.StockManage.IsA
 using PayType = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType;
 using ChargeItemType = PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType;
 using Member = PRINENOR.BizComponents.Member.API.Member;
+using ChargeItemInfo = PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo;
+using BizEntityExtendColumn = PRINENOR.Modules.Membershop.Core.Business.Basic.BizEntityExtendColumn;
 
 namespace PRINENOR.Modules.Membershop.Core.Business.Consume
 {
@@ -137,8 +139,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                     ChargePaymentInfo paymentInfo = chargeMasterInfo.Payments.Find(
                     delegate(ChargePaymentInfo payment)
                     {
-                        // WXPay_Batch payment is refused for walk-in customers.
-                        return payment.PayType_Code == PayType.WXPay_Batch.ToString("d");
+                        // Wallet (balance) payment is refused for walk-in customers.
+                        return payment.PayType_Code == PayType.Wallet.ToString("d");
                     });
                     if (paymentInfo != null)
                     {

@@ -264,8 +264,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                 //用于:
                 //1，减库存账；
                 //2，记流水帐
-                Stock stockObj = new Stock();
-                StockBook stockBookObj = new StockBook();
+                DataAccess.Gift.Stock stockObj = new DataAccess.Gift.Stock();
+                DataAccess.Gift.StockBook stockBookObj = new DataAccess.Gift.StockBook();
 
                 //遍历依次完成账务处理（减库存账，记流水账）
                 foreach (BillItemInfo item in entity.Items)

@@ -62,6 +62,28 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
         }
 
         /// <summary>
+        /// 添加盘点操作日志（自开事务）
+        /// </summary>
+        public bool Add(StocktakingOprLogInfo entity, out string errorMsg, params object[] args)
+        {
+            errorMsg = null;
+            try
+            {
+                using (TransactionWrapper tw = new TransactionWrapper())
+                {
+                    tw.BeginTrans();
+                    bool result = stocktakingOprLogObj.Insert(entity, tw.Transaction);
+                    tw.Complete();
+                    return result;
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "Add(...):" + ex.Message);
+            }
+        }
+
+        /// <summary>
         /// 删除盘点操作日志
         /// </summary>
         /// <param name="rID">主键ID</param>

@@ -22,6 +22,7 @@ using PRINENOR.BizComponents.Member.API;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment;
 using Status = PRINENOR.Modules.Membershop.Core.Enums.MemberService.ProductService.Status;
 using Member = PRINENOR.BizComponents.Member.API.Member;
+using ConsumeCharge = PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
 #endregion
 
 namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
@@ -1601,7 +1602,23 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
 
             #region 公共方法
             /// <summary>
-            /// 删除 商品服务操作日志实体
+            /// 删除 商品服务操作日志实体            #region 公共方法
+            /// <summary>
+            /// 添加 商品服务操作日志（使用调用方事务）
+            /// </summary>
+            public bool Add(ProductServiceOprLogInfo entity, SqlTransaction trans)
+            {
+                try
+                {
+                    return productServiceOprLogObj.Insert(entity, trans);
+                }
+                catch (Exception ex)
+                {
+                    throw new Exception(CODE_PATH + "ProductServiceOprLog.Add(...):" + ex.Message);
+                }
+            }
+
+
             /// </summary>
             /// <param name="rID">记录ID</param>
             /// <param name="errorMsg">返回“错误信息”</param>

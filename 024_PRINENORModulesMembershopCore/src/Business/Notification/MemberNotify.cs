@@ -6,6 +6,7 @@ using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Enums.SMS;
 using PRINENOR.Modules.Membershop.Core.Models;
 using PRINENOR.Modules.Membershop.Core.Models.SMS;
+using SMSSendReason = PRINENOR.Modules.Membershop.Core.Enums.SMS.SMSSendReason;
 namespace PRINENOR.Modules.Membershop.Core.Business.Notification
 {
     /// <summary>

@@ -115,7 +115,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
             {
                 //是否已经销售出去
 
-                PRINENOR.Modules.Membershop.Core.Business.PointCard.MemberPointCard handler = new PRINENOR.Modules.Membershop.Core.Business.PointCard.MemberPointCard();
+                PRINENOR.Modules.Membershop.Core.Business.MemberPointCard handler = new PRINENOR.Modules.Membershop.Core.Business.MemberPointCard();
                 // A card that appears in any member sale record cannot be deleted; the quote
                 // doubling keeps the ID inside the SQL literal.
                 DataTable dtbSaled = handler.GetDataList("PointCard_ID='" + pointCard_ID.ToString().Replace("'", "''") + "'", "RID ASC");
@@ -180,7 +180,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
                 }
 
                 //是否已经销售出去
-                PRINENOR.Modules.Membershop.Core.Business.PointCard.MemberPointCard handler = new PRINENOR.Modules.Membershop.Core.Business.PointCard.MemberPointCard();
+                PRINENOR.Modules.Membershop.Core.Business.MemberPointCard handler = new PRINENOR.Modules.Membershop.Core.Business.MemberPointCard();
                 // Cards that have been sold are locked against edits, so sold cards keep the items
                 // they were sold with.
                 DataTable dtbSaled = handler.GetDataList("PointCard_ID='" + entity.PointCard_ID.ToString().Replace("'", "''") + "'", "RID ASC");

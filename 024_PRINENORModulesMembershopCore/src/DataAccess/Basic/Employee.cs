@@ -16,6 +16,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         /// 代码的路径
         /// </summary>
         private const string CODE_PATH = "DAL.Employee.";
+        private const string CODE_NAME = "Employee";
 
         SqlParameter[] parms;
         /// <summary>

@@ -107,7 +107,7 @@ i.* FROM " + Tb_Prefix + "Charge_Master m INNER JOIN " + Tb_Prefix + @"Charge_It
         /// <summary>
         /// 更新
         /// </summary>
-        public bool Update(BillItemInfo entity)
+        public bool Update(ChargeItemInfo entity)
         {
             try
             {

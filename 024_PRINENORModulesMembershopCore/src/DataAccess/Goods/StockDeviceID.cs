@@ -54,6 +54,25 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         private string PRO_GETLIST = Tb_Prefix + "Pager201301";
         #endregion
 
+        #region 新增实体
+        /// <summary>
+        /// 在事务中新增实体。
+        /// </summary>
+        public bool Insert(StockDeviceIDInfo entity, SqlTransaction trans)
+        {
+            try
+            {
+                parms = GetParameters(entity);
+                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                return i > 0;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "Insert(...):" + ex.Message);
+            }
+        }
+        #endregion
+
         #region 删除实体
         /// <summary>
 		///  删除实体。

@@ -51,6 +51,23 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.MemberService
 
         #region 方法...
 
+        #region 增
+        /// <summary>
+        /// 在事务中新增一条操作日志记录
+        /// </summary>
+        public bool Insert(ProductServiceOprLogInfo entity, SqlTransaction trans)
+        {
+            try
+            {
+                int result = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_INSERT, this.GetParameters(entity));
+                return result > 0;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "ProductServiceOprLog.Insert(...):" + ex.Message);
+            }
+        }
+        #endregion
         #region 删
         /// <summary>
 		/// 删除现存的一条容器会员卡操作日志记录
