@@ -82,17 +82,17 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             }
 
             //——————检查卡号、手机号、身份证号不能重复
-            if (entity.Create_Type == MemberEntityEnum.CreateType.MallRegister.ToString("d")
-                || entity.Create_Type == MemberEntityEnum.CreateType.ShopRegister.ToString("d"))
+            if (entity.Create_Type == MemberEntityEnum.CreateType.CreateOnPortal.ToString("d")
+                || entity.Create_Type == MemberEntityEnum.CreateType.CreateBySelf.ToString("d"))
             {
-                entity.CardType = MemberEntityEnum.CardType.MobileNo.ToString("d");  //APP注册会员时，卡号就是手机号
+                entity.CardType = MemberEntityEnum.CardType.ElectronicCard.ToString("d");  //APP注册会员时，卡号就是手机号
                 entity.CardNo = entity.MobileNo;
             }
             else
             {
                 if (string.IsNullOrEmpty(entity.CardNo))
                 {
-                    entity.CardType = MemberEntityEnum.CardType.MobileNo.ToString("d");  
+                    entity.CardType = MemberEntityEnum.CardType.ElectronicCard.ToString("d");  
                     entity.CardNo = entity.MobileNo;    //当会员卡号为空时，卡号就是手机号
                 }
             }
@@ -647,7 +647,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
 
                 if (string.IsNullOrEmpty(memberInfo.CardNo))
                 {
-                    if (memberInfo.Got_MemberCard_Flag == MemberEntityEnum.GotCardFlag.NotGot.ToString("d"))
+                    if (memberInfo.Got_MemberCard_Flag == MemberEntityEnum.GotCardFlag.No.ToString("d"))
                     {
                         errorMsg = "该会员尚未领取会员卡，请先领卡！";
                     }
@@ -775,7 +775,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                         result1 = memberObj.UpdateMemberLevel(memberID, newLevelCode, transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
 
                         MemberKeyInfoHistoryInfo keyInfoHistory = new MemberKeyInfoHistoryInfo();
-                        keyInfoHistory.Info_Type = ((int)MemberKeyInfoType.Level).ToString("d");
+                        keyInfoHistory.Info_Type = ((int)MemberKeyInfoType.MemberLevel).ToString("d");
                         keyInfoHistory.MemberID = memberID;
                         keyInfoHistory.Member_Name = memberInfo.MemberName;
                         keyInfoHistory.Old_Value = oldLevelName;
@@ -1225,7 +1225,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                         result1 = memberObj.UpdateStatus(memberID, newStatus,transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
 
                         MemberKeyInfoHistoryInfo keyInfoHistory = new MemberKeyInfoHistoryInfo();
-                        keyInfoHistory.Info_Type = ((int)MemberKeyInfoType.Status).ToString("d");
+                        keyInfoHistory.Info_Type = ((int)MemberKeyInfoType.MemberStatus).ToString("d");
                         keyInfoHistory.MemberID = memberID;
                         keyInfoHistory.Member_Name = memberInfo.MemberName;
                         keyInfoHistory.Old_Value = oldStatusName;
@@ -1510,14 +1510,14 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                 }
 
                 string status = memberInfo.Status;
-                if (status == ((int)MemberStatus.Lost).ToString("d"))
+                if (status == ((int)MemberStatus.Freezed).ToString("d"))
                 {
                     errorMsg = "该会员账户已经挂失，不能消费！";
                     return false;
                 }
 
                 MemberAccountGuard memberAccountGuardObj = new MemberAccountGuard();
-                MemberConsumePaymentInfo prepayment = consumeInfo.Payments.Find(payment => payment.PayType_Code == ((int)PayType.PrepaidAmount).ToString("d"));
+                MemberConsumePaymentInfo prepayment = consumeInfo.Payments.Find(payment => payment.PayType_Code == ((int)PayType.Wallet).ToString("d"));
                 if (prepayment != null)   //会员消费包含余额消费时
                 {
                     //——————余额是否正常
@@ -1600,8 +1600,8 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                     if (!consumeItemObj.Insert(itemInfo ,trans, out itemID))
                         throw new Exception("添加会员消费交易项目(" + itemInfo.Item_Name + ")失败！");
                     //设备ID
-                    if (itemInfo.Item_Type == ((int)ChargeItemType.ProjectItem).ToString("d")
-                        || itemInfo.Item_Type == ((int)ChargeItemType.GoodItem).ToString("d"))
+                    if (itemInfo.Item_Type == ((int)ChargeItemType.ServiceItem).ToString("d")
+                        || itemInfo.Item_Type == ((int)ChargeItemType.Product).ToString("d"))
                     {
                         //设备ID
                         if (itemInfo.DeviceIDs != null && itemInfo.DeviceIDs.Count>0)
@@ -1636,27 +1636,27 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                     throw new Exception("更新会员最后消费日期失败！");
 
                 //更新累计消费金额、累计点次金额、累计赠品划次金额
-                if (consumeInfo.Consume_Type == ((int)ConsumeTransactionEnum.ConsumeType.Admin).ToString("d"))
+                if (consumeInfo.Consume_Type == ((int)ConsumeTransactionEnum.ConsumeType.ConsumeInMemberShop).ToString("d"))
                 {
                     string settleType = consumeInfo.Settle_Type;
-                    if (settleType == ((int)ConsumeTransactionEnum.SettleType.Consume).ToString("d") ||
-                        settleType == ((int)ConsumeTransactionEnum.SettleType.Merchandise).ToString("d"))  //现消费或实物购物结账
+                    if (settleType == ((int)ConsumeTransactionEnum.SettleType.ByChargeItem).ToString("d") ||
+                        settleType == ((int)ConsumeTransactionEnum.SettleType.BySimple).ToString("d"))  //现消费或实物购物结账
                     {
                         if (!memberObj.UpdateTotalConsumeAmount(memberID, consumeInfo.Pay_Amount, trans))
                             throw new Exception("更新会员累计消费金额失败!");
                     }
-                    else if (settleType == ((int)ConsumeTransactionEnum.SettleType.PointCard).ToString("d"))  //划次结账
+                    else if (settleType == ((int)ConsumeTransactionEnum.SettleType.ByPointCard).ToString("d"))  //划次结账
                     {
                         if (!memberObj.UpdateTotalPointCardConsumeAmount(memberID, consumeInfo.Pay_Amount, trans))
                             throw new Exception("更新会员累计划次金额失败！");
                     }
-                    else if (settleType == ((int)ConsumeTransactionEnum.SettleType.ChargeFree).ToString("d"))   //赠品划次
+                    else if (settleType == ((int)ConsumeTransactionEnum.SettleType.ByMemberChargeItem).ToString("d"))   //赠品划次
                     {
                         if (!memberObj.UpdateTotalDonatedConsumeAmount(memberID, consumeInfo.Pay_Amount, trans))
                             throw new Exception("更新会员累计赠品划次金额失败！");
                     }
                 }
-                else if (consumeInfo.Consume_Type == ((int)ConsumeTransactionEnum.ConsumeType.Online).ToString("d"))
+                else if (consumeInfo.Consume_Type == ((int)ConsumeTransactionEnum.ConsumeType.ConsumeOnShop).ToString("d"))
                 {
                     if (!memberObj.UpdateTotalOrderAmount(consumeInfo.MemberID, consumeInfo.Pay_Amount, trans))
                         throw new Exception("更新会员累计下单金额失败！");
@@ -1677,11 +1677,11 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                 string shopName = consumeInfo.Shop_Name;
                 string merchant_BizNo = consumeInfo.Merchant_BizNo;
                 string remark = "";
-                if (consumeInfo.Consume_Type == ((int)ConsumeTransactionEnum.ConsumeType.Admin).ToString("d"))
+                if (consumeInfo.Consume_Type == ((int)ConsumeTransactionEnum.ConsumeType.ConsumeInMemberShop).ToString("d"))
                 {
                     remark = "店内消费，交易号：" + merchant_BizNo;
                 }
-                else if (consumeInfo.Consume_Type == ((int)ConsumeTransactionEnum.ConsumeType.Online).ToString("d"))
+                else if (consumeInfo.Consume_Type == ((int)ConsumeTransactionEnum.ConsumeType.ConsumeOnShop).ToString("d"))
                 {
                     remark = "商城消费，订单号：" + merchant_BizNo;
                 }
@@ -1691,7 +1691,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                 }
 
                 //——账户余额流水账（如果包含了余额支付）
-                MemberConsumePaymentInfo prePayInfo = consumeInfo.Payments.Find(payment => payment.PayType_Code == ((int)PayType.PrepaidAmount).ToString("d"));
+                MemberConsumePaymentInfo prePayInfo = consumeInfo.Payments.Find(payment => payment.PayType_Code == ((int)PayType.Wallet).ToString("d"));
                 if (prePayInfo != null)
                 {
                     decimal preAmount = prePayInfo.PayAmount * -1;
@@ -2169,7 +2169,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                         upgradeToLevelName = canUpgrdeToLevelName;
 
                         MemberKeyInfoHistoryInfo keyInfoHistory = new MemberKeyInfoHistoryInfo();
-                        keyInfoHistory.Info_Type = ((int)MemberKeyInfoType.Level).ToString("d");
+                        keyInfoHistory.Info_Type = ((int)MemberKeyInfoType.MemberLevel).ToString("d");
                         keyInfoHistory.MemberID = memberID;
                         keyInfoHistory.Member_Name = memberInfo.MemberName;
                         keyInfoHistory.Old_Value = oldLevelName;
@@ -2847,7 +2847,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
         {
             try
             {
-                return BizEntityExtendColumn.GetList("Entity_Table_Name='va_Member_BasicInfo'", "RID ASC");
+                return PRINENOR.BizComponents.SystemBasic.DataInterface.BizEntityExtendColumn.GetList("Entity_Table_Name='va_Member_BasicInfo'", "RID ASC");
             }
             catch (Exception ex)
             {
@@ -2919,7 +2919,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                     errorMsg = "会员姓名为空，请先完善会员信息！";
                     return false;
                 }
-                if (memberInfo.Got_MemberCard_Flag == ((int)MemberEntityEnum.GotCardFlag.Got).ToString("d"))
+                if (memberInfo.Got_MemberCard_Flag == ((int)MemberEntityEnum.GotCardFlag.Yes).ToString("d"))
                 {
                     errorMsg = "该会员已经领取过会员卡（领卡日期：" + memberInfo.Got_MemberCard_Date.ToString("yyyy-MM-dd HH:mm") + "），不能再次领取！";
                     return false;

@@ -74,7 +74,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                 string statusMember = memberInfo.Status;
                 // Status is compared as the enum's numeric string ("d" format), so a lost member
                 // is refused before any ledger row is written.
-                if (statusMember == Entities.Enums.MemberStatus.Lost.ToString("d"))
+                if (statusMember == Entities.Enums.MemberStatus.Freezed.ToString("d"))
                 {
                     throw new Exception("该会员已经挂失！");
                 }

@@ -74,7 +74,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                 string memberStatus = entity.Status;
                 // A lost member is refused with a message, not an exception, so the caller can
                 // show errorMsg.
-                if (memberStatus == MemberStatus.Lost.ToString("d"))
+                if (memberStatus == MemberStatus.Freezed.ToString("d"))
                 {
                     errorMsg = "该会员已经挂失，暂时不能对其账户进行修正！";
                     return false;
@@ -128,7 +128,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                         PRINENOR.BizComponents.Member.Entities.Models.MemberKeyInfoHistoryInfo info = new PRINENOR.BizComponents.Member.Entities.Models.MemberKeyInfoHistoryInfo();
                         // The history row keeps old and new values as text, balances with two
                         // decimals ("F2"), points as whole numbers.
-                        info.Info_Type = MemberKeyInfoType.Correct_AccountBalance.ToString("d");
+                        info.Info_Type = MemberKeyInfoType.MemberAccountBalance.ToString("d");
                         info.MemberID = memberID;
                         info.Old_Value = accountBalance.ToString("F2");
                         info.New_Value = newAccountBalance.ToString("F2");
@@ -159,7 +159,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
 
                         //记录一条账户积分变化的历史记录
                         info = new PRINENOR.BizComponents.Member.Entities.Models.MemberKeyInfoHistoryInfo();
-                        info.Info_Type = MemberKeyInfoType.Correct_AccountPoints.ToString("d");
+                        info.Info_Type = MemberKeyInfoType.MemberAccountPoints.ToString("d");
                         info.MemberID = memberID;
                         info.Old_Value = accountPoints.ToString();
                         info.New_Value = newAccountPoints.ToString();

@@ -26,6 +26,21 @@ namespace PRINENOR.BizComponents.Member.Core.Business
 
         #endregion
 
+        /// <summary>
+        /// 添加会员关键信息历史记录（调用者的事务内）
+        /// </summary>
+        public bool Insert(PRINENOR.BizComponents.Member.Entities.Models.MemberKeyInfoHistoryInfo entity, SqlTransaction trans, out int rID)
+        {
+            try
+            {
+                return this.memberKeyInfoHistoryObj.Insert(entity, trans, out rID);
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "MemberKeyInfoHistory.Insert(...):" + ex.Message);
+            }
+        }
+
         #region 外部方法：依据实体ID得到实体对象信息
 
         /// <summary>

@@ -1,10 +1,6 @@
 using System;
 using System.Data;
 using System.Collections.Generic;
-using PRINENOR.FX.Core.Entity;
-using PRINENOR.FX.Core.CacheControl;
-using PRINENOR.FX.Core.Logging;
-using PRINENOR.BizComponents.Member.DataInterface;
 using PRINENOR.BizComponents.Member.Entities;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.Core.DataAccess;

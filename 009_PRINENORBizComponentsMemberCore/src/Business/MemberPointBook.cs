@@ -3,11 +3,7 @@ using System.Data;
 using System.Collections.Generic;
 using System.Transactions;
 using PRINENOR.FX.Core;
-using PRINENOR.FX.Core.Entity;
-using PRINENOR.FX.Core.CacheControl;
-using PRINENOR.FX.Core.Logging;
 using PRINENOR.BizComponents.SystemBasic.Entities;
-using PRINENOR.BizComponents.Member.DataInterface;
 using PRINENOR.BizComponents.Member.Entities;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.BizComponents.Member.Entities.Models;
@@ -58,7 +54,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                 }
                 string status = memberInfo.Status;
                 //若会员已挂失，则不允平当前操作
-                if (status == MemberStatus.Lost.ToString("d"))
+                if (status == MemberStatus.Freezed.ToString("d"))
                 {
                     throw new Exception("该会员已经挂失！");
                 }

@@ -5,7 +5,7 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess {
     using System.Data.SqlClient;
     using PRINENOR.FX.Core;
     using PRINENOR.BizComponents.Member.Entities.Models;
-    using VA.Utils;
+    using PRINENOR.Utils;
     using PRINENOR.BizComponents.Member.Core;
     using PRINENOR.BizComponents.Member.Core.Config;
 

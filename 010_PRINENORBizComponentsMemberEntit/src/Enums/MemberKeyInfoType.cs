@@ -16,6 +16,10 @@ namespace PRINENOR.BizComponents.Member.Entities.Enums
         IntroducerID = 8,
         SalesmanCode = 9,
         /// <summary>
+        /// 基本信息
+        /// </summary>
+        BasicInfo = 10,
+        /// <summary>
         /// Other sits at 99, leaving room below it for further specific kinds.
         /// </summary>
         Other = 99
