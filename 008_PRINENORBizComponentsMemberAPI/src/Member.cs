@@ -3,7 +3,6 @@ using System.Data;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.FX.Core.Log;
 
 
 using PRINENOR.BizComponents.CommonEntities.Enums;
@@ -12,7 +11,6 @@ using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.Member.Core.Business;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.BizComponents.Member.Entities.Models;
-using PRINENOR.BizComponents.Member.Entities.Exceptions;
 using OperatorType = PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType;
 
 namespace PRINENOR.BizComponents.Member.API
@@ -870,7 +868,7 @@ namespace PRINENOR.BizComponents.Member.API
             {
                 // Calls the public Upgrade above, so a failure is wrapped twice. The message then
                 // starts with the "UpgradeBySelf(...)" label followed by the "Upgrade(...)" label.
-                return Upgrade(memberID, Convert.ToString((int)OperatorType.会员本人), string.Empty, string.Empty, string.Empty, string.Empty, out upgradeToLevelCode, out upgradeToLevelName, out logID, out errorMsg);
+                return Upgrade(memberID, Convert.ToString((int)OperatorType.Member), string.Empty, string.Empty, string.Empty, string.Empty, out upgradeToLevelCode, out upgradeToLevelName, out logID, out errorMsg);
             }
             catch (Exception ex)
             {
@@ -906,7 +904,7 @@ namespace PRINENOR.BizComponents.Member.API
             try
             {
                 // A failure here is also wrapped twice, once by Upgrade and once by this method.
-                return Upgrade(memberID, Convert.ToString((int)OperatorType.店铺操作员), operatorCode, operatorName, shopCode, shopName, out upgradeToLevelCode, out upgradeToLevelName, out logID, out errorMsg);
+                return Upgrade(memberID, Convert.ToString((int)OperatorType.Shop), operatorCode, operatorName, shopCode, shopName, out upgradeToLevelCode, out upgradeToLevelName, out logID, out errorMsg);
             }
             catch (Exception ex)
             {
