@@ -17,11 +17,12 @@ namespace PRINENOR.Tests
     public class MemberCoreTests
     {
         private readonly SystemConfig config = new SystemConfig { BizConfigInfo = new SystemConfig.BizConfig() };
-        private readonly Member member = new Member();
+        private readonly Member member;
 
         public MemberCoreTests()
         {
             WebContext.Use();
+            member = new Member();
         }
 
         private static string Unique()
