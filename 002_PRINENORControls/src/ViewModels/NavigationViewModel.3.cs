@@ -42,7 +42,7 @@ using PRINENOR.Controls.MenuTabContentModule;
 
 namespace PRINENOR.Controls.ViewModels
 {
-    public class NavigationViewModel : BaseViewModel
+    public partial class NavigationViewModel : BaseViewModel
     {
         private BackgroundWorker _WorkerThread;
         private VAProgressWindow _ProgressWindow;

@@ -21,7 +21,7 @@ using PRINENOR.Controls.Events;
 
 namespace PRINENOR.Controls.ViewModels
 {
-    public class ProtocolNavigationViewModel : NavigationViewModel
+    public partial class ProtocolNavigationViewModel : NavigationViewModel
     {
         #region Constructor
 

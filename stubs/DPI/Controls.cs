@@ -1,0 +1,22 @@
+// Stand-in for DPI.Controls (DPI's WPF control base classes used as XAML roots by part 002).
+using System.Windows;
+using System.Windows.Controls;
+
+namespace DPI.Controls
+{
+    public partial class Control : UserControl { }
+    public partial class DataControl : Control { }
+    public partial class WidgetControl : UserControl { }
+    public partial class ImageStateControl : UserControl { }
+    public partial class WindowControl : Window { }
+    public partial class WindowWithOutClose : Window { }
+    public partial class TabItemControl : TabItem { }
+}
+namespace DPI.Common
+{
+    public partial class VAWindowControl : DPI.Controls.WindowControl { }
+}
+namespace DPI.UI
+{
+    public partial class VAWindowControl : DPI.Controls.WindowControl { }
+}
