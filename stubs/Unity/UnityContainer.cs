@@ -1,0 +1,84 @@
+// Stand-in for Microsoft.Practices.Unity (Unity 1.x/2.x dependency injection container): registers types and
+// instances and resolves them, building unregistered classes through their longest public constructor.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Microsoft.Practices.Unity
+{
+    public abstract class LifetimeManager { }
+    public class ContainerControlledLifetimeManager : LifetimeManager { }
+    public class TransientLifetimeManager : LifetimeManager { }
+
+    public interface IUnityContainer : IDisposable
+    {
+        IUnityContainer RegisterType(Type from, Type to, string name, LifetimeManager lifetimeManager);
+        IUnityContainer RegisterInstance(Type t, string name, object instance, LifetimeManager lifetime);
+        object Resolve(Type t, string name);
+        bool IsRegistered(Type t, string name);
+    }
+
+    public class UnityContainer : IUnityContainer
+    {
+        private readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
+        private readonly Dictionary<string, bool> _singleton = new Dictionary<string, bool>();
+        private readonly Dictionary<string, object> _instances = new Dictionary<string, object>();
+
+        private static string Key(Type t, string name) { return t.FullName + "|" + name; }
+
+        public IUnityContainer RegisterType(Type from, Type to, string name, LifetimeManager lifetimeManager)
+        {
+            var k = Key(from, name);
+            _types[k] = to;
+            _singleton[k] = lifetimeManager is ContainerControlledLifetimeManager;
+            _instances.Remove(k);
+            return this;
+        }
+
+        public IUnityContainer RegisterInstance(Type t, string name, object instance, LifetimeManager lifetime)
+        {
+            _instances[Key(t, name)] = instance;
+            return this;
+        }
+
+        public bool IsRegistered(Type t, string name)
+        {
+            var k = Key(t, name);
+            return _types.ContainsKey(k) || _instances.ContainsKey(k);
+        }
+
+        public object Resolve(Type t, string name)
+        {
+            var k = Key(t, name);
+            object o;
+            if (_instances.TryGetValue(k, out o)) return o;
+            Type to;
+            var concrete = _types.TryGetValue(k, out to) ? to : t;
+            if (concrete.IsInterface || concrete.IsAbstract)
+                throw new InvalidOperationException("The current type, " + t.FullName + ", is an interface and cannot be constructed.");
+            var ctor = concrete.GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
+            o = ctor.Invoke(ctor.GetParameters().Select(p => Resolve(p.ParameterType, null)).ToArray());
+            bool single;
+            if (_singleton.TryGetValue(k, out single) && single) _instances[k] = o;
+            return o;
+        }
+
+        public void Dispose() { _instances.Clear(); }
+    }
+
+    public static class UnityContainerExtensions
+    {
+        public static IUnityContainer RegisterType(this IUnityContainer c, Type from, Type to, LifetimeManager lifetimeManager)
+        { return c.RegisterType(from, to, null, lifetimeManager); }
+        public static IUnityContainer RegisterType<TFrom, TTo>(this IUnityContainer c) where TTo : TFrom
+        { return c.RegisterType(typeof(TFrom), typeof(TTo), null, null); }
+        public static IUnityContainer RegisterInstance<T>(this IUnityContainer c, T instance)
+        { return c.RegisterInstance(typeof(T), null, instance, null); }
+        public static IUnityContainer RegisterInstance<T>(this IUnityContainer c, string name, T instance)
+        { return c.RegisterInstance(typeof(T), name, instance, null); }
+        public static T Resolve<T>(this IUnityContainer c) { return (T)c.Resolve(typeof(T), null); }
+        public static T Resolve<T>(this IUnityContainer c, string name) { return (T)c.Resolve(typeof(T), name); }
+        public static object Resolve(this IUnityContainer c, Type t) { return c.Resolve(t, null); }
+        public static bool IsRegistered<T>(this IUnityContainer c) { return c.IsRegistered(typeof(T), null); }
+    }
+}
