@@ -44,19 +44,6 @@ namespace PRINENOR.Controls.ViewModels
 {
     public partial class NavigationViewModel : BaseViewModel
     {
-        private BackgroundWorker _WorkerThread;
-        private VAProgressWindow _ProgressWindow;
-        protected static DeviceUI _Device;
-        protected IUnityContainer _DeviceUnityContainer;
-        protected bool _IsDeviceLaunched;
-        protected IDataSourceConnector _DataSourceConnector;
-        private BackgroundWorker _XTEBluetoothLivePollWorker;
-        private BackgroundWorker _RTSBluetoothLivePollWorker;
-
-        #region Properties
-        public DeviceNode SelectedDeviceNode { get; set; }
-        protected DeviceNode LaunchedDeviceNode { get; set; }
-        #endregion
 
         /// <summary>
         /// Creates Fieldbus node using com port info, power mode and emerson count
