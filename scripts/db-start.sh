@@ -1,0 +1,50 @@
+#!/usr/bin/env bash
+# Starts the project's own PostgreSQL cluster (loopback only) with the schema in db/*.sql,
+# and the SQL Server stand-in (stubs/SqlServer) that speaks TDS to System.Data.SqlClient.
+#   RUN_DIR (default /tmp/prinenor-pg)  PG_PORT (5433)  TDS_PORT (1433)  PG_DB (prinenor)
+# A second run stops what the first started and starts afresh (the database is loaded anew).
+set -euo pipefail
+ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
+RUN_DIR="${RUN_DIR:-/tmp/prinenor-pg}"
+PG_PORT="${PG_PORT:-5433}"
+TDS_PORT="${TDS_PORT:-1433}"
+PG_DB="${PG_DB:-prinenor}"
+PGBIN="$(ls -d /usr/lib/postgresql/*/bin 2>/dev/null | sort -V | tail -1)"
+[ -x "$PGBIN/initdb" ] || { echo "PostgreSQL not found: apt-get install -y postgresql" >&2; exit 1; }
+
+RUN_DIR="$RUN_DIR" "$ROOT/scripts/db-stop.sh" >/dev/null 2>&1 || true
+
+# initdb/postgres refuse to run as root: run them as the postgres user
+if [ "$(id -u)" = 0 ]; then AS_PG=(runuser -u postgres --); else AS_PG=(); fi
+mkdir -p "$RUN_DIR"
+rm -rf "$RUN_DIR/data"
+[ "$(id -u)" = 0 ] && chown postgres: "$RUN_DIR"
+"${AS_PG[@]}" "$PGBIN/initdb" -D "$RUN_DIR/data" -U postgres --auth=trust -E UTF8 --locale=C.UTF-8 >"$RUN_DIR/initdb.log" 2>&1 \
+  || { cat "$RUN_DIR/initdb.log" >&2; exit 1; }
+"${AS_PG[@]}" "$PGBIN/pg_ctl" -D "$RUN_DIR/data" -l "$RUN_DIR/postgres.log" -w -t 60 \
+  -o "-p $PG_PORT -k $RUN_DIR -c listen_addresses=127.0.0.1 -c fsync=off" start >/dev/null
+PSQL=("$PGBIN/psql" -h 127.0.0.1 -p "$PG_PORT" -U postgres -v ON_ERROR_STOP=1 -q)
+"${PSQL[@]}" -d postgres -c "CREATE DATABASE \"$PG_DB\""
+for f in $(ls "$ROOT"/db/*.sql 2>/dev/null | LC_ALL=C sort); do
+  "${PSQL[@]}" -d "$PG_DB" -f "$f" >/dev/null || { echo "failed loading $f" >&2; exit 1; }
+done
+
+# build the stand-in when its sources are newer than the build
+SRC="$ROOT/stubs/SqlServer"
+OUT="$RUN_DIR/sqlserver-standin"
+DLL="$OUT/SqlServer.dll"
+if [ ! -f "$DLL" ] || [ -n "$(find "$SRC" -name '*.cs' -newer "$DLL" -o -name '*.csproj' -newer "$DLL")" ]; then
+  dotnet build "$SRC/SqlServer.csproj" -c Release -o "$OUT" -nologo -v q >"$RUN_DIR/build.log" 2>&1 \
+    || { cat "$RUN_DIR/build.log" >&2; exit 1; }
+fi
+TDS_PG="${TDS_PG:-Host=127.0.0.1;Port=$PG_PORT;Username=postgres;Database=$PG_DB}" \
+  nohup dotnet "$DLL" --port "$TDS_PORT" >"$RUN_DIR/sqlserver-standin.log" 2>&1 &
+echo $! >"$RUN_DIR/sqlserver-standin.pid"
+for i in $(seq 1 60); do
+  (exec 3<>"/dev/tcp/127.0.0.1/$TDS_PORT") 2>/dev/null && break
+  kill -0 "$(cat "$RUN_DIR/sqlserver-standin.pid")" 2>/dev/null || { cat "$RUN_DIR/sqlserver-standin.log" >&2; exit 1; }
+  sleep 0.5
+done
+echo "PostgreSQL $(basename "$(dirname "$PGBIN")") on 127.0.0.1:$PG_PORT, database $PG_DB (data $RUN_DIR/data, log $RUN_DIR/postgres.log)"
+echo "SQL Server stand-in (TDS) on 127.0.0.1:$TDS_PORT, pid $(cat "$RUN_DIR/sqlserver-standin.pid") (log $RUN_DIR/sqlserver-standin.log)"
+echo "Connection string: Data Source=127.0.0.1,$TDS_PORT;Initial Catalog=$PG_DB;User ID=sa;Password=sa;"
