@@ -165,6 +165,7 @@ namespace SqlServerStandIn
         {
             string s => s,
             DateTime d => d.ToString("yyyy-MM-dd HH:mm:ss.FFFFFFF", System.Globalization.CultureInfo.InvariantCulture),
+            DateTimeOffset o => o.ToString("yyyy-MM-dd HH:mm:ss.FFFFFFFzzz", System.Globalization.CultureInfo.InvariantCulture),
             IFormattable f => f.ToString(null, System.Globalization.CultureInfo.InvariantCulture),
             Array a => "{" + string.Join(",", System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<object>(a), Str)) + "}",
             _ => v.ToString()
