@@ -5,8 +5,8 @@ using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher;
 using PRINENOR.Modules.ObneVel.Core.Model.Voucher;
 using PRINENOR.Utils;
-using PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
-using PRINENOR.Modules.ObneVel.Core.Enums.Voucher;
+using static PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
+using static PRINENOR.Modules.ObneVel.Core.Enums.Voucher;
 
 namespace PRINENOR.Modules.ObneVel.Core.Business.Voucher
 {

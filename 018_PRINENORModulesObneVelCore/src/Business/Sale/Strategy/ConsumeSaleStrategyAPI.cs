@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Web;
 using System.Data;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy;			// 使用 SaleStrategy Model
-using PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategy;			// 使用 SaleStrategy 枚举对象
+using static PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategy;			// 使用 SaleStrategy 枚举对象
 
 namespace PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy
 {

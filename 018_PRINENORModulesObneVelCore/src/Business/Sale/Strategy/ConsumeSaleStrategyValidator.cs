@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy;
-using PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategy;
+using static PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategy;
 
 namespace PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategy;
+using static PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategy;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy;
 

@@ -1,0 +1,17 @@
+using System;
+
+namespace PRINENOR.Modules.ObneVel.Core.Model.Basic
+{
+    /// <summary>
+    /// MemberLevelDictInfo
+    /// </summary>
+    [Serializable]
+    public class MemberLevelDictInfo
+    {
+        public string Level_Name { get; set; }
+        public string Is_Default { get; set; }
+        public string Level_Code { get; set; }
+        public byte Level_Value { get; set; }
+        public string Status { get; set; }
+    }
+}

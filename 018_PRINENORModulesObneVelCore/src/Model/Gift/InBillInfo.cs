@@ -1,0 +1,38 @@
+using System;
+
+namespace PRINENOR.Modules.ObneVel.Core.Model.Gift
+{
+    /// <summary>
+    /// InBillInfo
+    /// </summary>
+    [Serializable]
+    public class InBillInfo
+    {
+        public string Out_Bill_No { get; set; }
+        public string Invoice_No { get; set; }
+        public string Storage_Code { get; set; }
+        public string Storage_Name { get; set; }
+        public string In_Class_Code { get; set; }
+        public string In_Class_Name { get; set; }
+        public string Supplier_Code { get; set; }
+        public string Supplier_Name { get; set; }
+        public string Supplier_Type { get; set; }
+        public string Register_Code { get; set; }
+        public string Register_Name { get; set; }
+        public DateTime Register_Date { get; set; }
+        public string Checker_Code { get; set; }
+        public string Checker_Name { get; set; }
+        public DateTime Check_Date { get; set; }
+        public decimal Bill_Amount { get; set; }
+        public int Print_Count { get; set; }
+        public DateTime Last_Print_Date { get; set; }
+        public string Status { get; set; }
+        public string Remark { get; set; }
+        public string Shop_Code { get; set; }
+        public string Shop_Name { get; set; }
+        public string Items { get; set; }
+        public int RID { get; set; }
+        public string Bill_No { get; set; }
+        public string Clone { get; set; }
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+
+namespace PRINENOR.Modules.ObneVel.Core.Model.Gift
+{
+    /// <summary>
+    /// OutBillInfo
+    /// </summary>
+    [Serializable]
+    public class OutBillInfo
+    {
+        public string Items { get; set; }
+        public string Clone { get; set; }
+        public string Shop_Code { get; set; }
+        public string Bill_No { get; set; }
+        public int RID { get; set; }
+        public string Storage_Code { get; set; }
+        public string Storage_Name { get; set; }
+        public string Out_Class_Code { get; set; }
+        public string Out_Class_Name { get; set; }
+        public DateTime Check_Date { get; set; }
+        public string Checker_Code { get; set; }
+        public string Checker_Name { get; set; }
+        public string Shop_Name { get; set; }
+        public int MasterID { get; set; }
+        public string Item_Code { get; set; }
+        public string Item_Name { get; set; }
+        public string Input_Code { get; set; }
+        public string Unit { get; set; }
+        public decimal Price { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal Amount { get; set; }
+        public string In_Bill_No { get; set; }
+        public string Receiver_Code { get; set; }
+        public string Receiver_Name { get; set; }
+        public string Receiver_Type { get; set; }
+        public string Register_Code { get; set; }
+        public string Register_Name { get; set; }
+        public DateTime Register_Date { get; set; }
+        public decimal Bill_Amount { get; set; }
+        public int Print_Count { get; set; }
+        public DateTime Last_Print_Date { get; set; }
+        public string Status { get; set; }
+        public string Remark { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace PRINENOR.Modules.ObneVel.Core.Model.Gift
+{
+    /// <summary>
+    /// StockInfo
+    /// </summary>
+    [Serializable]
+    public class StockInfo
+    {
+        public int RID { get; set; }
+        public string Shop_Code { get; set; }
+        public string Item_Code { get; set; }
+        public string Item_Name { get; set; }
+        public decimal Stock_Count { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace PRINENOR.Modules.ObneVel.Core.Model.Gift
+{
+    /// <summary>
+    /// SupplierInfo
+    /// </summary>
+    [Serializable]
+    public class SupplierInfo
+    {
+        public string Supplier_Code { get; set; }
+        public string Supplier_Name { get; set; }
+        public string Input_Code { get; set; }
+        public string Status { get; set; }
+    }
+}
