@@ -6,7 +6,7 @@ using System.Data;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model;
-using PRINENOR.Utils.DataAccess;
+//DEADUSING using PRINENOR.Utils.DataAccess;
 
 namespace PRINENOR.Modules.ObneVel.Core.Business
 {

@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Model;
-using PRINENOR.Modules.ObneVel.Core.Model.Kvp;
+//DEADUSING using PRINENOR.Modules.ObneVel.Core.Model.Kvp;
 
 namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 {

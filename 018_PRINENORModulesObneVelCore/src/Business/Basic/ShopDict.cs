@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model.Basic;
-using PRINENOR.Utils.DataAccess;
+//DEADUSING using PRINENOR.Utils.DataAccess;
 
 namespace PRINENOR.Modules.ObneVel.Core.Business.Basic
 {

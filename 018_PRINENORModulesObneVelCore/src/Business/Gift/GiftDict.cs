@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using System.Collections.Generic;
 
 using PRINENOR.Modules.ObneVel.Core.DataAccess;
-using PRINENOR.Modules.ObneVel.Core.Utils;
+//DEADUSING using PRINENOR.Modules.ObneVel.Core.Utils;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Utils;
 

@@ -5,7 +5,7 @@ using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
 using PRINENOR.Modules.ObneVel.Core.DataAccess.Gift;
-using PRINENOR.Modules.ObneVel.Core.DataAccess.Base;
+//DEADUSING using PRINENOR.Modules.ObneVel.Core.DataAccess.Base;
 using PRINENOR.Modules.ObneVel.Core.Config;
 
 namespace PRINENOR.Modules.ObneVel.Core.Business.Gift

@@ -10,7 +10,7 @@ using PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Enums.GiftShop;
-using PRINENOR.Modules.ObneVel.Core.Enums.Gift;
+//DEADUSING using PRINENOR.Modules.ObneVel.Core.Enums.Gift;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
 using PRINENOR.Modules.ObneVel.Core.Business;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using PRINENOR.Modules.ObneVel.Core.DataAccess.Notification;
+//DEADUSING using PRINENOR.Modules.ObneVel.Core.DataAccess.Notification;
 
 namespace PRINENOR.Modules.ObneVel.Core.Business.Notification
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Web;
 
 using PRINENOR.Utils;
-using PRINENOR.Utils.DataUtils;
+//DEADUSING using PRINENOR.Utils.DataUtils;
 
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Config;
@@ -12,7 +12,7 @@ using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
 using PRINENOR.Modules.ObneVel.Core.DataAccess.Sale;
-using PRINENOR.Modules.ObneVel.Core.Business.Common;
+//DEADUSING using PRINENOR.Modules.ObneVel.Core.Business.Common;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
 
 using GiftExchangeDataAccess = PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.GiftExchange;

@@ -5,7 +5,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
     using System;
     using System.Data;
     using System.Data.SqlClient;
-    using VA.Utils;
+    using PRINENOR.Utils;
     using PRINENOR.Modules.ObneVel.Core.Config;
     #endregion
 

@@ -1,7 +1,7 @@
 using System;
 using PRINENOR.Utils;
 using System.Data;
-using PRINENOR.FX.Core.Data;
+//DEADUSING using PRINENOR.FX.Core.Data;
 using System.Data.SqlClient;
 namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Query
 {

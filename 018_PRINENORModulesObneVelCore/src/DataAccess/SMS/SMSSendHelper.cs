@@ -1,5 +1,5 @@
 using System;
-using PRINENOR.Modules.ObneVel.Core.Model.Member;
+//DEADUSING using PRINENOR.Modules.ObneVel.Core.Model.Member;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using System.Data.SqlClient;
 using System.Data;
