@@ -22,6 +22,6 @@ namespace PRINENOR.Modules.ObneVel.Core.Model
         public int PointCard_RemainingCount { get; set; }
         public string Member_Shop_Code { get; set; }
         public string Status { get; set; }
-        public string Got_Date { get; set; }
+        public DateTime Got_Date { get; set; }
     }
 }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using PRINENOR.Utils;
 using static PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
+using BillStatus = PRINENOR.Modules.ObneVel.Core.Enums.BillStatus;
+using CustomerType = PRINENOR.Modules.ObneVel.Core.Enums.CustomerType;
 using static PRINENOR.Modules.ObneVel.Core.Enums.Voucher;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Model.Consume;

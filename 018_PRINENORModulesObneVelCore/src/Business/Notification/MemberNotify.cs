@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model.SMS;
 using PRINENOR.Modules.ObneVel.Core.Business.SMS;
+using SMSSendReason = PRINENOR.Modules.ObneVel.Core.Enums.SMSSendReason;
 
 namespace PRINENOR.Modules.ObneVel.Core.Business.Notification
 {

@@ -9,8 +9,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Charge
     public class WalletChargeInfo
     {
         public int RID { get; set; }
-        public int Bill_Status { get; set; }
-        public int Bill_Type { get; set; }
+        public string Bill_Status { get; set; }
+        public string Bill_Type { get; set; }
         public string MemberID { get; set; }
         public string CardNo { get; set; }
         public string MobileNo { get; set; }
@@ -23,7 +23,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Charge
         public string Operator_Code { get; set; }
         public string Operator_Name { get; set; }
         public string Remark { get; set; }
-        public int Settle_Account_Flag { get; set; }
+        public string Settle_Account_Flag { get; set; }
         public string BCX_BizNo { get; set; }
         public string BizNo { get; set; }
         public string Shop_Name { get; set; }

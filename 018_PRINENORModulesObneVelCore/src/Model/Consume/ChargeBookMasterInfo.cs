@@ -16,7 +16,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Consume
         public string MobileNo { get; set; }
         public string Name { get; set; }
         public string Customer_Type { get; set; }
-        public string ChargeItems { get; set; }
+        public System.Collections.Generic.List<ChargeBookItemInfo> ChargeItems { get; set; } = new System.Collections.Generic.List<ChargeBookItemInfo>();
         public string Shop_Name { get; set; }
         public string Shop_Code { get; set; }
         public int BizID { get; set; }
@@ -34,8 +34,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Consume
         public string BCX_BizNo { get; set; }
         public string CX_BizNo { get; set; }
         public string Settle_Account_Flag { get; set; }
-        public string Member_PointCardID { get; set; }
-        public string PointCard_ConsumeQuantity { get; set; }
+        public int Member_PointCardID { get; set; }
+        public int PointCard_ConsumeQuantity { get; set; }
         public string PointCard_ID { get; set; }
         public string PointCard_Name { get; set; }
     }

@@ -16,7 +16,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Consume
         public string Charge_Biz_Type { get; set; }
         public DateTime Operate_Date { get; set; }
         public decimal Charges { get; set; }
-        public string Donate_Points { get; set; }
+        public int Donate_Points { get; set; }
         public string PayType_Desc { get; set; }
         public string Shop_Name { get; set; }
         public string PointCard_Name { get; set; }
@@ -25,14 +25,13 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Consume
         public string PointCard_ID { get; set; }
         public string Remark { get; set; }
         public string Customer_Type { get; set; }
-        public string ChargeItems { get; set; }
+        public System.Collections.Generic.List<ChargeItemInfo> ChargeItems { get; set; } = new System.Collections.Generic.List<ChargeItemInfo>();
         public decimal Costs { get; set; }
-        public string Discounts { get; set; }
-        public string PayAmount { get; set; }
+        public decimal Discounts { get; set; }
+        public decimal PayAmount { get; set; }
         public decimal SK_Amount { get; set; }
         public decimal ZL_Amount { get; set; }
-        public string Payments { get; set; }
-        public string Gifts { get; set; }
+        public System.Collections.Generic.List<ChargePaymentInfo> Payments { get; set; } = new System.Collections.Generic.List<ChargePaymentInfo>();
         public string Gift_Desc { get; set; }
         public string Settle_Account_Flag { get; set; }
         public string Operator_Code { get; set; }
@@ -40,13 +39,13 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Consume
         public string Shop_Code { get; set; }
         public string DebtCustomerName { get; set; }
         public string DebtMobileNo { get; set; }
-        public string Cost_Points { get; set; }
+        public int Cost_Points { get; set; }
         public string Bill_Status { get; set; }
         public string Bill_Type { get; set; }
         public string BCX_BizNo { get; set; }
         public string CX_BizNo { get; set; }
         public string DataFrom { get; set; }
-        public string Charge_ID { get; set; }
+        public int Charge_ID { get; set; }
         public string Sex { get; set; }
     }
 }

@@ -28,7 +28,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.DayAccount
         public string Operator_Name { get; set; }
         public DateTime SettleAccount_DateTime { get; set; }
         public string Cost_Points { get; set; }
-        public string Items { get; set; }
+        public System.Collections.Generic.List<DayAccountItemInfo> Items { get; set; } = new System.Collections.Generic.List<DayAccountItemInfo>();
         public decimal Charge_Amount { get; set; }
         public decimal Refund_Amount { get; set; }
         public decimal Yj_Cash { get; set; }
@@ -39,7 +39,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.DayAccount
         public decimal Yj_PointCard { get; set; }
         public string Yj_Voucher { get; set; }
         public string Yj_Point { get; set; }
-        public DateTime SettleAccount_Date { get; set; }
+        public string SettleAccount_Date { get; set; }
         public string Operator_Code { get; set; }
         public string Shop_Code { get; set; }
         public string Shop_Name { get; set; }

@@ -39,5 +39,10 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Gift
         public string Remark { get; set; }
         public string Shop_Code { get; set; }
         public string Shop_Name { get; set; }
+
+        public BillItemInfo Clone()
+        {
+            return (BillItemInfo)MemberwiseClone();
+        }
     }
 }

@@ -19,7 +19,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Gift
         public string Donate_Points { get; set; }
         public string VoucherNo { get; set; }
         public string Face_Value { get; set; }
-        public string DonateItems { get; set; }
+        public System.Collections.Generic.List<GiftDonateItemInfo> DonateItems { get; set; } = new System.Collections.Generic.List<GiftDonateItemInfo>();
         public string Operator_Code { get; set; }
         public string Operator_Name { get; set; }
         public string Shop_Code { get; set; }

@@ -30,9 +30,18 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Gift
         public string Remark { get; set; }
         public string Shop_Code { get; set; }
         public string Shop_Name { get; set; }
-        public string Items { get; set; }
+        public System.Collections.Generic.List<BillItemInfo> Items { get; set; } = new System.Collections.Generic.List<BillItemInfo>();
         public int RID { get; set; }
         public string Bill_No { get; set; }
-        public string Clone { get; set; }
+
+        /// <summary>
+        /// 复制单据；withItems为false时不带明细（明细为空列表）
+        /// </summary>
+        public InBillInfo Clone(bool withItems)
+        {
+            InBillInfo bill = (InBillInfo)MemberwiseClone();
+            bill.Items = withItems ? Items.ConvertAll(i => i.Clone()) : new System.Collections.Generic.List<BillItemInfo>();
+            return bill;
+        }
     }
 }

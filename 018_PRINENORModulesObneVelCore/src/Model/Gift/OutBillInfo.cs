@@ -8,8 +8,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Gift
     [Serializable]
     public class OutBillInfo
     {
-        public string Items { get; set; }
-        public string Clone { get; set; }
+        public System.Collections.Generic.List<BillItemInfo> Items { get; set; } = new System.Collections.Generic.List<BillItemInfo>();
         public string Shop_Code { get; set; }
         public string Bill_No { get; set; }
         public int RID { get; set; }
@@ -41,5 +40,15 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Gift
         public DateTime Last_Print_Date { get; set; }
         public string Status { get; set; }
         public string Remark { get; set; }
+
+        /// <summary>
+        /// 复制单据；withItems为false时不带明细（明细为空列表）
+        /// </summary>
+        public OutBillInfo Clone(bool withItems)
+        {
+            OutBillInfo bill = (OutBillInfo)MemberwiseClone();
+            bill.Items = withItems ? Items.ConvertAll(i => i.Clone()) : new System.Collections.Generic.List<BillItemInfo>();
+            return bill;
+        }
     }
 }

@@ -19,5 +19,10 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Goods
         public string Item_Type { get; set; }
         public string Item_Category { get; set; }
         public string Input_Code { get; set; }
+
+        public BillItemInfo Clone()
+        {
+            return (BillItemInfo)MemberwiseClone();
+        }
     }
 }

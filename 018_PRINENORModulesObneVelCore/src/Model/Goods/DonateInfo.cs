@@ -15,7 +15,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Goods
         public string MobileNo { get; set; }
         public string Name { get; set; }
         public string Customer_Type { get; set; }
-        public string DonateItems { get; set; }
+        public System.Collections.Generic.List<DonateItemInfo> DonateItems { get; set; } = new System.Collections.Generic.List<DonateItemInfo>();
         public string Bill_Status { get; set; }
         public string Bill_Type { get; set; }
         public string BCX_BizNo { get; set; }

@@ -30,7 +30,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Goods
         public string Remark { get; set; }
         public string Shop_Code { get; set; }
         public string Shop_Name { get; set; }
-        public string Items { get; set; }
+        public System.Collections.Generic.List<BillItemInfo> Items { get; set; } = new System.Collections.Generic.List<BillItemInfo>();
         public string Bill_No { get; set; }
         public string MasterID { get; set; }
         public string Item_Code { get; set; }
@@ -39,7 +39,16 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Goods
         public string Unit { get; set; }
         public string Price { get; set; }
         public string Amount { get; set; }
-        public string Clone { get; set; }
         public int RID { get; set; }
+
+        /// <summary>
+        /// 复制单据；withItems为false时不带明细（明细为空列表）
+        /// </summary>
+        public InBillInfo Clone(bool withItems)
+        {
+            InBillInfo bill = (InBillInfo)MemberwiseClone();
+            bill.Items = withItems ? Items.ConvertAll(i => i.Clone()) : new System.Collections.Generic.List<BillItemInfo>();
+            return bill;
+        }
     }
 }

@@ -13,7 +13,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.PointCard
         public decimal PointCard_Price { get; set; }
         public int PointCard_SrvCount { get; set; }
         public string PointCard_ID { get; set; }
-        public string ChargeItems { get; set; }
+        public System.Collections.Generic.List<PointCardChargeItemInfo> ChargeItems { get; set; } = new System.Collections.Generic.List<PointCardChargeItemInfo>();
         public int RID { get; set; }
         public string Item_Type { get; set; }
         public string Item_Code { get; set; }

@@ -8,7 +8,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.SMS
     [Serializable]
     public class SMSSendInfo
     {
-        public string SendItems { get; set; }
+        public System.Collections.Generic.List<SMSSendItemInfo> SendItems { get; set; } = new System.Collections.Generic.List<SMSSendItemInfo>();
         public string Operator_Name { get; set; }
         public int RID { get; set; }
         public string Shop_Code { get; set; }

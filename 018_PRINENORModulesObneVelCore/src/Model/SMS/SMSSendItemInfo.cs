@@ -8,7 +8,6 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.SMS
     [Serializable]
     public class SMSSendItemInfo
     {
-        public string SendItems { get; set; }
         public string Operator_Name { get; set; }
         public int RID { get; set; }
         public string Shop_Code { get; set; }

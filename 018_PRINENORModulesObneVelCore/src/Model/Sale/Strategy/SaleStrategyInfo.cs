@@ -43,5 +43,10 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy
         public decimal Quantity { get; set; }
         public decimal Price { get; set; }
         public decimal Discount_Amount { get; set; }
+
+        public SaleStrategyInfo Clone()
+        {
+            return (SaleStrategyInfo)MemberwiseClone();
+        }
     }
 }
