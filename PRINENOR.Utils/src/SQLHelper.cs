@@ -20,6 +20,16 @@ namespace PRINENOR.Utils
             return param;
         }
 
+        /// <summary>
+        /// 生成指定长度的输入参数。
+        /// </summary>
+        public static SqlParameter MakeInParam(string paramName, SqlDbType dbType, int size, object value)
+        {
+            SqlParameter param = MakeInParam(paramName, dbType, value);
+            param.Size = size;
+            return param;
+        }
+
         private static SqlCommand PrepareCommand(SqlConnection connection, SqlTransaction transaction, CommandType commandType, string commandText, SqlParameter[] commandParameters)
         {
             SqlCommand command = new SqlCommand(commandText, connection, transaction);

@@ -97,5 +97,14 @@ namespace PRINENOR.Utils
                 return sb.ToString();
             }
         }
+
+        /// <summary>
+        /// 去掉字符串中可用于SQL注入的字符（单引号、分号、注释符）。
+        /// </summary>
+        public static string FiltrateSqlInjectionCharacters(string source)
+        {
+            if (string.IsNullOrEmpty(source)) return source;
+            return source.Replace("'", "").Replace(";", "").Replace("--", "").Replace("/*", "").Replace("*/", "");
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using PRINENOR.FX.Core;
 using System.Collections.Generic;
 using System.Data;
 using SqlClient = System.Data.SqlClient;

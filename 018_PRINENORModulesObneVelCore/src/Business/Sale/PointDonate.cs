@@ -74,7 +74,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
                 remark = "赠送单号：" + entity.BizNo;
             }
             // The ledger entry gets the same points, date, operator and shop as the donate record.
-            new PRINENOR.Modules.ObneVel.Core.Business.Sale.MemberPointBook().Add(entity.MemberID, entity.Donate_Points, entity.Operate_Date, entity.Operator_Code, entity.Operator_Name, entity.Shop_Code, entity.Shop_Name, remark, systemConfig, trans);
+            new PRINENOR.Modules.ObneVel.Core.Business.MemberPointBook().Add(entity.MemberID, entity.Donate_Points, entity.Operate_Date, entity.Operator_Code, entity.Operator_Name, entity.Shop_Code, entity.Shop_Name, remark, systemConfig, trans);
 
             // 5.更新单据序号
             if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "13", trans))
@@ -282,7 +282,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
                         }
                         // The negated points reduce the member's ledger balance by the originally
                         // donated amount.
-                        new PRINENOR.Modules.ObneVel.Core.Business.Sale.MemberPointBook().Add(pointDonateInfo.MemberID, pointDonateInfo.Donate_Points, pointDonateInfo.Operate_Date, pointDonateInfo.Operator_Code, pointDonateInfo.Operator_Name, pointDonateInfo.Shop_Code, pointDonateInfo.Shop_Name, remark, systemConfig, tw.Transaction);
+                        new PRINENOR.Modules.ObneVel.Core.Business.MemberPointBook().Add(pointDonateInfo.MemberID, pointDonateInfo.Donate_Points, pointDonateInfo.Operate_Date, pointDonateInfo.Operator_Code, pointDonateInfo.Operator_Name, pointDonateInfo.Shop_Code, pointDonateInfo.Shop_Name, remark, systemConfig, tw.Transaction);
 
                         // 提交事务
                         tw.Complete();

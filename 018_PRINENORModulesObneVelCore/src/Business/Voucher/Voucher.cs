@@ -1,4 +1,5 @@
 using System;
+using PRINENOR.FX.Core;
 using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.Modules.ObneVel.Core.Config;

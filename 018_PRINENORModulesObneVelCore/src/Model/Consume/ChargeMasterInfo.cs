@@ -32,6 +32,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Consume
         public decimal SK_Amount { get; set; }
         public decimal ZL_Amount { get; set; }
         public System.Collections.Generic.List<ChargePaymentInfo> Payments { get; set; } = new System.Collections.Generic.List<ChargePaymentInfo>();
+        public System.Collections.Generic.List<ChargeGiftInfo> Gifts { get; set; } = new System.Collections.Generic.List<ChargeGiftInfo>();
         public string Gift_Desc { get; set; }
         public string Settle_Account_Flag { get; set; }
         public string Operator_Code { get; set; }
