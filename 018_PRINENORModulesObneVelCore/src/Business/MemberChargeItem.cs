@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using PRINENOR.Modules.ObneVel.Core.Model;
-//DEADUSING using PRINENOR.Modules.ObneVel.Core.Services;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using System.Data.SqlClient;
 

@@ -6,7 +6,6 @@ using System.Data;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model;
-//DEADUSING using PRINENOR.Utils.DataAccess;
 
 namespace PRINENOR.Modules.ObneVel.Core.Business
 {

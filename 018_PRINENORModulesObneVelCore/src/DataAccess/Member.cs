@@ -11,5 +11,61 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
     public class Member : TableDAO<MemberBasicInfo>
     {
         public Member() : base("Member_BasicInfo", "MemberID", "MemberName") { }
+            public MemberBasicInfo GetEntity(string memberID, SqlTransaction trans) { return GetEntityBy("MemberID", memberID, trans); }
+        public MemberBasicInfo GetEntityByCardNo(string cardNo) { return GetEntityBy("CardNo", cardNo, null); }
+        public MemberBasicInfo GetEntityByMobileNo(string mobileNo) { return GetEntityBy("MobileNo", mobileNo, null); }
+        public bool ExistsByCardNo(string cardNo) { return GetEntityByCardNo(cardNo) != null; }
+        public bool ExistsByMobileNo(string mobileNo) { return GetEntityByMobileNo(mobileNo) != null; }
+        public bool ExistsByIDCardNo(string idCardNo) { return GetEntityBy("IDCardNo", idCardNo, null) != null; }
+
+        /// <summary>新会员ID：由Member_ID_CREATOR的自增ID生成</summary>
+        public string GetNewMemberID(SqlTransaction trans)
+        {
+            return Convert.ToInt32(Scalar("INSERT INTO " + Tb_Prefix + "Member_ID_CREATOR(INSERT_DATE)VALUES(getdate());SELECT SCOPE_IDENTITY() AS ID", trans)).ToString();
+        }
+
+        public decimal GetWalletAccountBalance(string memberID, SqlTransaction trans)
+        {
+            object obj = Scalar("SELECT Account_Balance FROM " + TableName + " WHERE MemberID=@MemberID", trans, Param("MemberID", memberID));
+            return obj == null || obj == DBNull.Value ? 0 : Convert.ToDecimal(obj);
+        }
+
+        public bool UpdateCardNo(string memberID, string cardNo, SqlTransaction trans) { return SetColumn(memberID, "CardNo", cardNo, trans); }
+        public bool UpdateMemberLevel(string memberID, string levelCode, SqlTransaction trans) { return SetColumn(memberID, "Level_Code", levelCode, trans); }
+        public bool UpdatePassword(string memberID, string password, SqlTransaction trans) { return SetColumn(memberID, "Password", password, trans); }
+
+        public bool UpdateIntroducer(string memberID, string introducerID, string introducerName, SqlTransaction trans)
+        {
+            return SetColumn(memberID, "Introducer_ID", introducerID, trans) && SetColumn(memberID, "Introducer_Name", introducerName, trans);
+        }
+
+        public bool UpdateSalesman(string memberID, string salesmanCode, string salesmanName, SqlTransaction trans)
+        {
+            return SetColumn(memberID, "Salesman_Code", salesmanCode, trans) && SetColumn(memberID, "Salesman_Name", salesmanName, trans);
+        }
+
+        /// <summary>累计金额列加上amount</summary>
+        private bool AddAmount(string column, string memberID, decimal amount, SqlTransaction trans)
+        {
+            return Execute("UPDATE " + TableName + " SET " + column + "=ISNULL(" + column + ",0)+@Amount WHERE MemberID=@MemberID", trans, Param("Amount", amount), Param("MemberID", memberID)) > 0;
+        }
+
+        public bool UpdateTotalChargeAmount(string memberID, decimal amount, SqlTransaction trans) { return AddAmount("Total_Charge_Amount", memberID, amount, trans); }
+        public bool UpdateTotalConsumeAmount(string memberID, decimal amount, SqlTransaction trans) { return AddAmount("Total_Consume_Amount", memberID, amount, trans); }
+        public bool UpdateTotalWithdrawAmount(string memberID, decimal amount, SqlTransaction trans) { return AddAmount("Total_Withdraw_Amount", memberID, amount, trans); }
+        public bool UpdateTotalPointCardChargeAmount(string memberID, decimal amount, SqlTransaction trans) { return AddAmount("Total_PointCardCharge_Amount", memberID, amount, trans); }
+        public bool UpdateTotalPointCardConsumeAmount(string memberID, decimal amount, SqlTransaction trans) { return AddAmount("Total_PointCardConsume_Amount", memberID, amount, trans); }
+        public bool UpdateTotalBeDonatedAmount(string memberID, decimal amount, SqlTransaction trans) { return AddAmount("Total_BeDonated_Amount", memberID, amount, trans); }
+        public bool UpdateTotalDonatedConsumeAmount(string memberID, decimal amount, SqlTransaction trans) { return AddAmount("Total_DonatedConsume_Amount", memberID, amount, trans); }
+
+        public DataTable GetMemberDataList(string sqlFilter, string orderBy) { return GetDataList(sqlFilter, orderBy); }
+        public DataTable GetMemberDataList(int topNum, string sqlFilter, string orderBy) { return GetTopXDataList(topNum, sqlFilter, orderBy); }
+        public DataTable GetMemberDataList(int currPage, int pageSize, string sqlFilter, string orderBy) { return GetDataList(currPage, pageSize, sqlFilter, orderBy); }
+        public int GetMemberDataListCnt(string sqlFilter) { return GetDataListCnt(sqlFilter); }
+
+        public void GetTotalAccountBalance(string sqlFilter, out decimal totalAccountBalance)
+        {
+            totalAccountBalance = Sum("Account_Balance", sqlFilter);
+        }
     }
 }

@@ -11,5 +11,14 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
     public class MemberPointCard : TableDAO<MemberPointCardInfo>
     {
         public MemberPointCard() : base("Member_PointCards", "RID", "PointCard_Name") { }
+            public void GetTotalCharges(string sqlFilter, out decimal totalCharges)
+        {
+            totalCharges = Sum("PointCard_Price", sqlFilter);
+        }
+
+        public MemberPointCardInfo GetEntityByPointCardChargeID(int pointCardChargeID)
+        {
+            return GetEntityBy("PointCardCharge_ID", pointCardChargeID, null);
+        }
     }
 }

@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Model;
-//DEADUSING using PRINENOR.Modules.ObneVel.Core.Model.Kvp;
 
 namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model.Basic;
-//DEADUSING using PRINENOR.Utils.DataAccess;
 
 namespace PRINENOR.Modules.ObneVel.Core.Business.Basic
 {

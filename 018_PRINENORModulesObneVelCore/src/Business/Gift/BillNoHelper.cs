@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 
 using PRINENOR.Modules.ObneVel.Core.DataAccess;
 using PRINENOR.Modules.ObneVel.Core.Config;
-//DEADUSING using PRINENOR.Modules.ObneVel.Core.Utils;
 
 
 namespace PRINENOR.Modules.ObneVel.Core.Business.Gift

@@ -3,7 +3,6 @@ using System.Data;
 using System.Collections.Generic;
 
 using PRINENOR.Modules.ObneVel.Core.DataAccess;
-//DEADUSING using PRINENOR.Modules.ObneVel.Core.Utils;
 using PRINENOR.Modules.ObneVel.Core.Config;
 
 using Entity=PRINENOR.Modules.ObneVel.Core.Model.Gift.GiftCategoryDictInfo;

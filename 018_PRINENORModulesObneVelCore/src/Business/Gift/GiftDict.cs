@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Collections.Generic;
 
 using PRINENOR.Modules.ObneVel.Core.DataAccess;
-//DEADUSING using PRINENOR.Modules.ObneVel.Core.Utils;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Utils;
 

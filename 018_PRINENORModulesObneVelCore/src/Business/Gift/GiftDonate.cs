@@ -5,7 +5,6 @@ using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
 using PRINENOR.Modules.ObneVel.Core.DataAccess.Gift;
-//DEADUSING using PRINENOR.Modules.ObneVel.Core.DataAccess.Base;
 using PRINENOR.Modules.ObneVel.Core.Config;
 
 namespace PRINENOR.Modules.ObneVel.Core.Business.Gift

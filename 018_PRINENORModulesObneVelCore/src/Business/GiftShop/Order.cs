@@ -10,7 +10,6 @@ using PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Enums.GiftShop;
-//DEADUSING using PRINENOR.Modules.ObneVel.Core.Enums.Gift;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
 using PRINENOR.Modules.ObneVel.Core.Business;
 

@@ -7,7 +7,6 @@ using PRINENOR.Utils;
 
 using PRINENOR.Modules.ObneVel.Core.Model.Goods;
 using PRINENOR.Modules.ObneVel.Core.DataAccess.PointCard;
-//DEADUSING using PRINENOR.Modules.ObneVel.Core.Business.CardType;
 using PRINENOR.Modules.ObneVel.Core.Business.Consume;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.DataAccess;

@@ -235,10 +235,10 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                 }
 
                 //更新库存
-                Stock stockObj = new Stock();
+                DataAccess.Goods.Stock stockObj = new DataAccess.Goods.Stock();
                 // These objects are new instances, but every call receives trans, so their reads
                 // and writes share the bill's transaction.
-                StockBook stockBookObj = new StockBook();
+                DataAccess.Goods.StockBook stockBookObj = new DataAccess.Goods.StockBook();
                 foreach (BillItemInfo b in entity.Items)
                 {
                     int stockInfo_RID = 0;

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-//DEADUSING using PRINENOR.Modules.ObneVel.Core.DataAccess.Notification;
 
 namespace PRINENOR.Modules.ObneVel.Core.Business.Notification
 {

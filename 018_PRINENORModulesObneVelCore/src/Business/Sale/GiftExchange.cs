@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Web;
 
 using PRINENOR.Utils;
-//DEADUSING using PRINENOR.Utils.DataUtils;
 
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Config;
@@ -12,7 +11,6 @@ using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
 using PRINENOR.Modules.ObneVel.Core.DataAccess.Sale;
-//DEADUSING using PRINENOR.Modules.ObneVel.Core.Business.Common;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
 
 using GiftExchangeDataAccess = PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.GiftExchange;

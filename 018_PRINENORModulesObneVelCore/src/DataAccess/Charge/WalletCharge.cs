@@ -11,5 +11,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Charge
     public class WalletCharge : TableDAO<WalletChargeInfo>
     {
         public WalletCharge() : base("Member_WalletCharges", "RID", "BizNo") { }
+            public void GetTotalCharges(string sqlFilter, out decimal totalCharges, out decimal totalDonate)
+        {
+            totalCharges = Sum("Charge_Amount", sqlFilter);
+            totalDonate = Sum("Donate_Amount", sqlFilter);
+        }
     }
 }

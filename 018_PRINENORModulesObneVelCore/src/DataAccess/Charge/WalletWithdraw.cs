@@ -11,5 +11,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Charge
     public class WalletWithdraw : TableDAO<WalletWithdrawInfo>
     {
         public WalletWithdraw() : base("Member_WalletWithdraw", "RID", "BizNo") { }
+            public void GetTotalAmount(string sqlFilter, out decimal totalAmount)
+        {
+            totalAmount = Sum("Withdraw_Amount", sqlFilter);
+        }
     }
 }

@@ -11,5 +11,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Consume
     public class ChargeBookMaster : TableDAO<ChargeBookMasterInfo>
     {
         public ChargeBookMaster() : base("ChargeBook_Master", "Book_ID", "Shop_Name") { }
+            public void GetTotalCharges(string sqlFilter, out decimal totalCharges)
+        {
+            totalCharges = Sum("Charges", sqlFilter);
+        }
     }
 }

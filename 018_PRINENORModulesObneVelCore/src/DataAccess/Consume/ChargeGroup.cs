@@ -11,5 +11,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Consume
     public class ChargeGroup : TableDAO<ChargeGroupInfo>
     {
         public ChargeGroup() : base("Charge_Group_Master", "RID", "Group_Name") { }
+            public bool ExistsByName(string groupName, string shopCode)
+        {
+            return GetDataListCnt("Group_Name='" + groupName.Replace("'", "''") + "' AND Shop_Code='" + (shopCode ?? "").Replace("'", "''") + "'") > 0;
+        }
     }
 }

@@ -11,5 +11,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Consume
     public class ChargeItem : TableDAO<ChargeItemInfo>
     {
         public ChargeItem() : base("Charge_Items", "RID", "Item_Name") { }
+            public void GetTotalCharges(string sqlFilter, out decimal totalCharges, out decimal totalDiscountAmount)
+        {
+            totalCharges = Sum("Charges", sqlFilter);
+            totalDiscountAmount = Sum("Discounts", sqlFilter);
+        }
     }
 }

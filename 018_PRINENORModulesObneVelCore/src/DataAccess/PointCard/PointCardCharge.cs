@@ -11,5 +11,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.PointCard
     public class PointCardCharge : TableDAO<PointCardChargeInfo>
     {
         public PointCardCharge() : base("Member_PointCardCharges", "RID", "BizNo") { }
+            public void GetTotalCharges(string sqlFilter, out decimal totalCharges)
+        {
+            totalCharges = Sum("Pay_Amount", sqlFilter);
+        }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using PRINENOR.Utils;
 using System.Data;
-//DEADUSING using PRINENOR.FX.Core.Data;
 using System.Data.SqlClient;
 namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Query
 {

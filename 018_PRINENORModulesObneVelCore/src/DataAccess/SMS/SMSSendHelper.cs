@@ -1,5 +1,4 @@
 using System;
-//DEADUSING using PRINENOR.Modules.ObneVel.Core.Model.Member;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using System.Data.SqlClient;
 using System.Data;

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Config;
-//DEADUSING using PRINENOR.Modules.ObneVel.Core.DAL;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.ObneVel.Core.Model.SMS;
 namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS

@@ -11,5 +11,11 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale
     public class GiftExchange : TableDAO<GiftExchangeInfo>
     {
         public GiftExchange() : base("Gift_Exchange_Master", "RID", "Shop_Name") { }
+            /// <summary>可兑换的礼品（礼品资料连同库存）</summary>
+        public DataTable GetDataListForExchange(string sqlFilter, string orderBy)
+        {
+            return Query("SELECT g.*,s.Shop_Code,s.Quantity AS Stock_Quantity FROM " + Tb_Prefix + "Gifts g LEFT JOIN " + Tb_Prefix + "Gift_Stock s ON g.Gift_Code=s.Item_Code"
+                + Where(sqlFilter) + (string.IsNullOrEmpty(orderBy) ? "" : " ORDER BY " + orderBy), null);
+        }
     }
 }

@@ -7,7 +7,6 @@ using System.Web.Caching;
 
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.DataAccess;
-//DEADUSING using PRINENOR.Modules.ObneVel.Core.DataAccess.UDT;
 using static PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategy;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Web;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Business;
-//DEADUSING using PRINENOR.Modules.ObneVel.Core.DAO;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy;

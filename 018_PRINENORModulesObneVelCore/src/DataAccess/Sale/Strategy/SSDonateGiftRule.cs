@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy;
-//DEADUSING using PRINENOR.Modules.ObneVel.Core.Common;
 using PRINENOR.Modules.ObneVel.Core.Config;
 
 namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy

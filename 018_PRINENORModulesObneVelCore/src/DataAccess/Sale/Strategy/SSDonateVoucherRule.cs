@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.Utils;
-//DEADUSING using PRINENOR.Modules.ObneVel.Core.Common;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy;
 using PRINENOR.Modules.ObneVel.Core.Config;
 
