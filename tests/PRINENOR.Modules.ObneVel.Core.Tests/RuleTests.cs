@@ -13,12 +13,11 @@ namespace PRINENOR.Modules.ObneVel.Core.Tests
             Assert.Equal("ZSA1", CodeChangeHelper.GetPinYinCodeUpper("张三a-1"));
         }
 
-        // 需要 HttpContext（DBConfig），待 tests/TestSupport/WebContext 合入后运行
-        [Trait("db", "1")]
         // 数据层拒绝以where/and开头的过滤条件（在访问数据库之前）
         [Fact]
         public void DataList_RejectsFilterStartingWithWhere()
         {
+            PRINENOR.Tests.WebContext.Use();
             var dao = new DataAccess.Consume.ChargeGroup();
             Exception ex = Assert.ThrowsAny<Exception>(() => dao.GetDataListCnt("where 1=1"));
             Assert.Contains("where", ex.Message);
