@@ -3,12 +3,12 @@ using System;
 namespace PRINENOR.Utils
 {
     /// <summary>
-    /// 日期工具。
+    /// 日期相关工具。
     /// </summary>
     public static class DateHelper
     {
         /// <summary>
-        /// 表示“无日期”的最小日期（数据库中以 1900-01-01 存放）。
+        /// 表示“无日期”的日期值（写入数据库的空日期）。
         /// </summary>
         public static readonly DateTime NULL_DATE = new DateTime(1900, 1, 1);
 

@@ -1,12 +1,13 @@
 using System;
+using PRINENOR.FX.Core;
 using System.Data;
 using System.Data.SqlClient;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher;
 using PRINENOR.Modules.ObneVel.Core.Model.Voucher;
 using PRINENOR.Utils;
-using PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
-using PRINENOR.Modules.ObneVel.Core.Enums.Voucher;
+using static PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
+using static PRINENOR.Modules.ObneVel.Core.Enums.Voucher;
 
 namespace PRINENOR.Modules.ObneVel.Core.Business.Voucher
 {
