@@ -1,0 +1,88 @@
+using System;
+using PRINENOR.BizComponents.Member.Entities.Models;
+using PRINENOR.FX.Core.Config;
+using PRINENOR.Modules.Membershop.Core.Business.Charge;
+using PRINENOR.Modules.Membershop.Core.Business.Sale;
+using PRINENOR.Modules.Membershop.Core.Models.Charge;
+using PRINENOR.Modules.Membershop.Core.Models.Sale;
+using Xunit;
+using CoreMember = PRINENOR.BizComponents.Member.Core.Business.Member;
+
+namespace PRINENOR.Tests
+{
+    /// <summary>Membershop jobs' rules through the core business classes against the database (SQL Server stand-in).</summary>
+    [Trait("db", "1")]
+    public class MembershopCoreTests
+    {
+        private readonly SystemConfig config = new SystemConfig { BizConfigInfo = new SystemConfig.BizConfig() };
+
+        public MembershopCoreTests()
+        {
+            WebContext.Use();
+        }
+
+        private string AddMember(string status)
+        {
+            string mobile = "138" + (DateTime.Now.Ticks % 100000000).ToString("D8");
+            DateTime now = DateTime.Now;
+            MemberBasicInfo m = new MemberBasicInfo
+            {
+                MemberName = "李四", Sex = "1", MobileNo = mobile, CardNo = "M" + mobile, CardType = "1", Password = "123456",
+                Level_Code = "01", Create_Type = "1", Got_MemberCard_Flag = "1", Status = status, Shop_Code = "0001", Shop_Name = "总店",
+                BirthDate = now, Create_Date = now, Operate_Date = now, Got_MemberCard_Date = now, Last_Charge_Date = now,
+                Last_Consume_Date = now, Last_Login_Date = now, Membership_ExpirationDate = now.AddYears(1)
+            };
+            string memberID, error;
+            Assert.True(new CoreMember().Add(m, true, 0m, 0, config, null, null, null, out memberID, out error), error);
+            return memberID;
+        }
+
+        private WalletChargeInfo Charge(string memberID, decimal amount)
+        {
+            return new WalletChargeInfo
+            {
+                MemberID = memberID, Charge_Date = DateTime.Now, Operator_Code = "001", Operator_Name = "管理员", Shop_Code = "0001",
+                Shop_Name = "总店", PayType_Code = "3", PayType_Name = "现金", Pay_Amount = amount, Donate_Amount = 0m,
+                Charge_Amount = amount, Charge_Type = "1", Settle_Account_Flag = "0"
+            };
+        }
+
+        // 充值：单号按 前缀+门店+业务类型01+7位序号 产生并推进序号，余额和账户流水随之增加
+        [Fact]
+        public void WalletChargeBooksTheAmountAndAdvancesTheBillNumber()
+        {
+            string id = AddMember("1");
+            string bizNo1, bizNo2, error;
+            Assert.True(new WalletCharge().Add(Charge(id, 100m), config, out bizNo1, out error), error);
+            Assert.True(new WalletCharge().Add(Charge(id, 50m), config, out bizNo2, out error), error);
+            Assert.StartsWith("S000101", bizNo1);
+            Assert.Equal(14, bizNo1.Length);
+            Assert.Equal(long.Parse(bizNo1.Substring(7)) + 1, long.Parse(bizNo2.Substring(7)));
+            MemberBasicInfo m = new CoreMember().GetEntity(id);
+            Assert.Equal(150m, m.Account_Balance);
+            Assert.Equal(2, new PRINENOR.BizComponents.Member.Core.Business.MemberAccountBook().GetDataListCnt("MemberID='" + id + "'"));
+        }
+
+        // 挂失的会员不能充值；不存在的会员同样被拒绝
+        [Fact]
+        public void WalletChargeRefusesAFrozenOrUnknownMember()
+        {
+            string bizNo, error;
+            Assert.False(new WalletCharge().Add(Charge(AddMember("2"), 10m), config, out bizNo, out error));
+            Assert.Contains("挂失", error);
+            Assert.False(new WalletCharge().Add(Charge("NO-SUCH-MEMBER", 10m), config, out bizNo, out error));
+            Assert.Contains("不存在", error);
+        }
+
+        // 赠送代金券：券号不存在时拒绝，且不产生单号
+        [Fact]
+        public void VoucherDonateRefusesAnUnknownVoucher()
+        {
+            string bizNo, error;
+            VoucherDonateInfo donate = new VoucherDonateInfo { VoucherNo = "NO-SUCH-VOUCHER", MemberID = AddMember("1"), Shop_Code = "0001" };
+            Assert.False(new VoucherDonate().Add(donate, config, out bizNo, out error));
+            Assert.Contains("NO-SUCH-VOUCHER", error);
+            Assert.Null(bizNo);
+        }
+    }
+}
