@@ -461,7 +461,7 @@ CREATE TABLE IF NOT EXISTS "va_PointCards" (
   "PointCard_Name" varchar(500),
   "PointCard_Price" numeric(18,2),
   "PointCard_SrvCount" int,
-  "PointCard_ID" varchar(500) PRIMARY KEY,
+  "PointCard_ID" varchar(500),
   "Item_Type" varchar(500),
   "Item_Code" varchar(500),
   "Item_Name" varchar(500),
