@@ -553,13 +553,13 @@ namespace PRINENOR.Modules.Payonline.Core.Business
 
                         strLog.AppendLine("cmdText:" + cmdText);
                         strLog.AppendLine("affectedRows:" + affectedRows);
-                        Utils.LogHelper.Info("PRINENOR.Modules.Payonline.Core.Business.PayonlineRefund.RefundProcess(...)", strLog.ToString());
+                        LogHelper.Info("PRINENOR.Modules.Payonline.Core.Business.PayonlineRefund.RefundProcess(...)", strLog.ToString());
                     }
                     catch(Exception ex)
                     {
                         strLog.AppendLine("cmdText:" + cmdText);
                         strLog.AppendLine("退款业务处理发生异常:" + ex.Message);
-                        Utils.LogHelper.Info("PRINENOR.Modules.Payonline.Core.Business.PayonlineRefund.RefundProcess(...)", strLog.ToString());
+                        LogHelper.Info("PRINENOR.Modules.Payonline.Core.Business.PayonlineRefund.RefundProcess(...)", strLog.ToString());
                     }
                     
                     // 写入退单服务处理操作记录
@@ -569,7 +569,7 @@ namespace PRINENOR.Modules.Payonline.Core.Business
                         DataTable dtb = PRINENOR.Modules.Payonline.Core.DataAccess.DBUtils.ExecuteDataSet(cmdText).Tables[0];
                         if (dtb != null && dtb.Rows.Count > 0)
                         {
-                            Utils.LogHelper.Info("PRINENOR.Modules.Payonline.Core.Business.PayonlineRefund.RefundProcess(...)", "开始创建退单申请处理日志……（cmdText:" + cmdText + "）");
+                            LogHelper.Info("PRINENOR.Modules.Payonline.Core.Business.PayonlineRefund.RefundProcess(...)", "开始创建退单申请处理日志……（cmdText:" + cmdText + "）");
 
                             DataRow row = dtb.Rows[0];
                             int refundID = Convert.ToInt32(row["RID"]);
@@ -599,14 +599,14 @@ namespace PRINENOR.Modules.Payonline.Core.Business
                                 }
                                 else
                                 {
-                                    Utils.LogHelper.Info("PRINENOR.Modules.Payonline.Core.Business.PayonlineRefund.RefundProcess(...)", "创建退单申请处理日志成功！");
+                                    LogHelper.Info("PRINENOR.Modules.Payonline.Core.Business.PayonlineRefund.RefundProcess(...)", "创建退单申请处理日志成功！");
                                 }
                             }
                         }
                     }
                     catch (Exception ex)
                     {
-                        Utils.LogHelper.Info("PRINENOR.Modules.Payonline.Core.Business.PayonlineRefund.RefundProcess(...)", "添加退款申请处理日志失败：" + ex.Message);
+                        LogHelper.Info("PRINENOR.Modules.Payonline.Core.Business.PayonlineRefund.RefundProcess(...)", "添加退款申请处理日志失败：" + ex.Message);
                     }
                     #endregion
 

@@ -1,0 +1,54 @@
+using System;
+using System.Data;
+using PRINENOR.Modules.Shop.Core.Config;
+using PRINENOR.Modules.Shop.Core.Models.Sale;
+
+namespace PRINENOR.Modules.Shop.Core.Business.Sale
+{
+    /// <summary>
+    /// 商城订单
+    /// </summary>
+    public class Order
+    {
+        private DataAccess.Sale.Order dalObj = new DataAccess.Sale.Order();
+
+        /// <summary>
+        /// 根据订单号获取订单
+        /// </summary>
+        /// <param name="orderNo">订单号</param>
+        /// <param name="loadItems">是否加载订单明细（此处只取订单本身）</param>
+        public OrderInfo GetEntity(string orderNo, bool loadItems)
+        {
+            return dalObj.GetEntity(orderNo);
+        }
+
+        /// <summary>
+        /// 订单支付：置为已支付并记录操作日志；已支付或不存在的订单返回false
+        /// </summary>
+        public bool Pay(int orderID, string operatorType, string operatorCode, string operatorName, string payTypeCode, string payTypeName, string paymentInterfaceID, ref string errorMsg)
+        {
+            using (PRINENOR.Utils.TransactionWrapper trans = new PRINENOR.Utils.TransactionWrapper(DBConfig.ConnectionString, IsolationLevel.ReadCommitted))
+            {
+                try
+                {
+                    trans.BeginTrans();
+                    DateTime payDate = DateTime.Now;
+                    if (!dalObj.Pay(orderID, payDate, payTypeCode, payTypeName, paymentInterfaceID, trans.Transaction))
+                    {
+                        trans.Rollback();
+                        errorMsg = "订单（ID：" + orderID + "）不存在或已经支付！";
+                        return false;
+                    }
+                    dalObj.InsertOprLog(orderID, operatorType, operatorCode, operatorName, payDate, "订单支付成功，支付方式：" + payTypeName, trans.Transaction);
+                    trans.Complete();
+                    return true;
+                }
+                catch (Exception e)
+                {
+                    trans.Rollback();
+                    throw new Exception("Shop.Core.Sale.Order.Pay(...):" + e.Message);
+                }
+            }
+        }
+    }
+}

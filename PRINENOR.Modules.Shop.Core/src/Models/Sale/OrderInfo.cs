@@ -1,0 +1,13 @@
+using System;
+
+namespace PRINENOR.Modules.Shop.Core.Models.Sale
+{
+    /// <summary>
+    /// 商城订单
+    /// </summary>
+    [Serializable]
+    public class OrderInfo
+    {
+        public int Order_ID { get; set; }
+    }
+}
