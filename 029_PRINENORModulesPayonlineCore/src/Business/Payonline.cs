@@ -24,6 +24,7 @@ using PRINENOR.Modules.Shop.Core.Business.Sale;
 using PRINENOR.BizComponents.CommonEntities.Enums.BasicData;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PayonlineEnums = PRINENOR.Modules.Payonline.Core.Enums.Payonline;
+using Member = PRINENOR.BizComponents.Member.API.Member;
 
 namespace PRINENOR.Modules.Payonline.Core.Business {
     /// <summary>
@@ -289,15 +290,15 @@ namespace PRINENOR.Modules.Payonline.Core.Business {
                                 PayType_Code = payTypeCode,
                                 PayType_Name = payTypeName,
                                 Pay_Amount = orderInfo.Order_Charges,                              
-                                Charge_Type = PRINENOR.Modules.Membershop.Core.Enums.WalletCharge.ChargeType.OnLineCharge.ToString("d"),
+                                Charge_Type = PRINENOR.Modules.Membershop.Core.Enums.WalletCharge.ChargeType.ChargeByPayOnline.ToString("d"),
                                 Donate_Amount = 0,
                                 Charge_Amount = orderInfo.Order_Charges,
                                 Remark = string.Empty,
-                                Bill_Status = BillStatus.ChargeIn.ToString("d"),
-                                Bill_Type = BillType.ChargeIn.ToString("d"),
+                                Bill_Status = BillStatus.Normal.ToString("d"),
+                                Bill_Type = BillType.NormalBill.ToString("d"),
                                 BCX_BizNo = "",
                                 CX_BizNo = "",
-                                Settle_Account_Flag = OperatorSettleAccountFlag.Yes.ToString("d")
+                                Settle_Account_Flag = OperatorSettleAccountFlag.SettleAccounted.ToString("d")
                             };
 
                             // WalletCharge joins this transaction, so a throw inside it rolls back
@@ -508,7 +509,7 @@ namespace PRINENOR.Modules.Payonline.Core.Business {
                 }
 
                 string m_Status = memberbasic.Status;
-                if (m_Status == MemberStatus.Lost.ToString("d")) {
+                if (m_Status == MemberStatus.Freezed.ToString("d")) {
                     errorMsg = "该会员已经挂失，不能充值！";
                     return false;
                 }
@@ -538,13 +539,13 @@ namespace PRINENOR.Modules.Payonline.Core.Business {
 
                 // Overwrites the bill fields the caller already set, so these values hold no
                 // matter what the caller passed in.
-                entity.Bill_Status = BillStatus.ChargeIn.ToString("d");
-                entity.Bill_Type = BillType.ChargeIn.ToString("d");
+                entity.Bill_Status = BillStatus.Normal.ToString("d");
+                entity.Bill_Type = BillType.NormalBill.ToString("d");
                 entity.BCX_BizNo = "";
                 entity.CX_BizNo = "";
 
                 PRINENOR.Modules.Membershop.Core.DataAccess.Charge.WalletCharge walletCharge = new PRINENOR.Modules.Membershop.Core.DataAccess.Charge.WalletCharge();
-                if (!walletCharge.Insert(entity, trans, ref walletLogID)) {
+                if (!walletCharge.Insert(entity, trans, out walletLogID)) {
                     throw new Exception("添加充值记录失败！");
                 }
 
