@@ -13,7 +13,6 @@ using PayType = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTyp
 namespace PRINENOR.Tests
 {
     /// <summary>The member jobs' rules, through the core business classes against the database (SQL Server stand-in).</summary>
-    [Trait("db", "1")]
     public class MemberCoreTests
     {
         private readonly SystemConfig config = new SystemConfig { BizConfigInfo = new SystemConfig.BizConfig() };

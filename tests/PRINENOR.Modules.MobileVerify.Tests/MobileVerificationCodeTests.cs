@@ -51,7 +51,6 @@ namespace PRINENOR.Tests
         }
     }
 
-    [Trait("db", "1")]
     public class VerificationCodeRulesTests
     {
         public VerificationCodeRulesTests()

@@ -9,7 +9,6 @@ using Xunit;
 
 namespace PRINENOR.Tests
 {
-    [Trait("db", "1")]
     public class PayonlineOrderTests
     {
         public PayonlineOrderTests()
