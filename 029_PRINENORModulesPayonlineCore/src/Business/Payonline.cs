@@ -684,7 +684,7 @@ namespace PRINENOR.Modules.Payonline.Core.Business {
         public static void GetPayFailedOrderTotalCharges(string sqlFilter, out decimal totalCharges) {
             totalCharges = 0.0m;
             try {
-                new PayonlineSucOrder().GetTotalCharges(sqlFilter, out totalCharges);
+                new PayonlineFailedOrder().GetTotalCharges(sqlFilter, out totalCharges);
 
             }
             catch (Exception ex) {
