@@ -13,5 +13,9 @@ namespace PRINENOR.BizComponents.CommonEntities.Enums.BasicData
         /// 店铺操作员
         /// </summary>
         Shop = 2,
+        /// <summary>
+        /// 后台操作员
+        /// </summary>
+        Operator = 3,
     }
 }
