@@ -6,7 +6,7 @@ dotnet build PRINENOR.slnx -nologo -v q -clp:ErrorsOnly || exit 1
 runner=$(find ~/.nuget/packages/xunit.runner.console/2.9.3 -path '*net472*' -name xunit.console.exe | head -1)
 passed=0; failed=0
 export MONO_IOMAP=all
-for proj in tests/*/*.Tests.csproj; do
+for proj in $(grep -oE "tests/[^\"]+\.Tests\.csproj" PRINENOR.slnx); do
   name=$(basename "$proj" .csproj)
   dll=$(dirname "$proj")/bin/Debug/$name.dll
   [ -f "$dll" ] || { echo "missing $dll"; failed=$((failed+1)); continue; }
