@@ -46,7 +46,7 @@ namespace PRINENOR.FX.Web.admin.tools
         /// </summary>
         protected void Page_Load(object sender, System.EventArgs e)
         {
-            backupID = Context.GetIntFromQueryString("backupID");
+            backupID = context.GetIntFromQueryString("backupID");
             if (backupID == -1)
             {
                 Response.Write("参数[backupID]的值无效！");

@@ -52,7 +52,7 @@ namespace PRINENOR.FX.Web.admin.tools
         /// </summary>
         private void Page_Load(object sender, System.EventArgs e)
         {
-            backupID = Context.GetIntFromQueryString("backupID");
+            backupID = context.GetIntFromQueryString("backupID");
             if (backupID == -1)
             {
                 Response.Write("参数[backupID]的值无效！");
@@ -151,7 +151,7 @@ namespace PRINENOR.FX.Web.admin.tools
                         this.IfSearch = true;
                     }
 
-                    string dateRule = Context.GetStringFromQueryString("daterule");
+                    string dateRule = context.GetStringFromQueryString("daterule");
                     if (!string.IsNullOrEmpty(dateRule))
                     {
                         try

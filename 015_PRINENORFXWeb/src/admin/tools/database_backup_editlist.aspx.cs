@@ -140,7 +140,7 @@ namespace PRINENOR.FX.Web.admin.tools
                         this.IfSearch = true;
                     }
 
-                    string dateRule = Context.GetStringFromQueryString("daterule");
+                    string dateRule = context.GetStringFromQueryString("daterule");
                     if (!string.IsNullOrEmpty(dateRule))
                     {
                         try
