@@ -81,7 +81,7 @@ namespace PRINENOR.FX.WebBase
                 if (_SystemConfig == null)
                 {
                     //加载系统业务配置
-                    SystemConfig.Load(ref _SystemConfig);
+                    SystemConfig.Load(out _SystemConfig);
                     this.Cache.Insert("SYSTEM_BIZCONFIG", _SystemConfig, null, Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(20));
                 }
 

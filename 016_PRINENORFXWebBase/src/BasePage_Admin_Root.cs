@@ -198,7 +198,7 @@ namespace PRINENOR.FX.WebBase
             else
             {
                 //加载系统业务配置
-                SystemConfig.Load(ref _SystemConfig);
+                SystemConfig.Load(out _SystemConfig);
                 Cache.Insert("SYSTEM_BIZCONFIG", _SystemConfig, null, Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(20));
             }
 
@@ -244,7 +244,7 @@ namespace PRINENOR.FX.WebBase
                         try
                         {
                             string dogData = null;
-                            SoftDog.ReadData("www.vendor.example", ref dogData);
+                            SoftDog.ReadData("www.vendor.example", out dogData);
                             if (dogData != null)
                             {
                                 string[] dogItems = dogData.Split('|');
@@ -303,7 +303,7 @@ namespace PRINENOR.FX.WebBase
                 //从系统配置中，读取授权码
                 string authCode = this.SystemConfig.BizConfigInfo.System_Auth_Code;
                 bool verifyResult = true;
-                verifyResult = SoftSecurity.VerifySystemAuthorizationCode(authCode, requestHost, ref customerID, ref maxShopCount, ref systemModules);
+                verifyResult = SoftSecurity.VerifySystemAuthorizationCode(authCode, requestHost, out customerID, out maxShopCount, out systemModules);
                 if (!verifyResult)
                 {
                     isAuthorized = false;

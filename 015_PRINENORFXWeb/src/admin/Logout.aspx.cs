@@ -7,8 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.SessionState;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.WebBase.Security;
-using PRINENOR.FX.WebBase.UI;
 using PRINENOR.Utils;
 
 namespace PRINENOR.FX.Web.admin

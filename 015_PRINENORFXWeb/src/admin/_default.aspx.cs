@@ -5,7 +5,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using PRINENOR.FX.Core.Config.SystemConfig;
+using static PRINENOR.FX.Core.Config.SystemConfig;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Members;

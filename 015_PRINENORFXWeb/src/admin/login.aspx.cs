@@ -13,12 +13,11 @@ using PRINENOR.Modules.Membershop.Core.Business.Members;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.FX.Core;
-using PRINENOR.Controls;
 using PRINENOR.FX.Core.Config;
 using System.Drawing;
 using PRINENOR.Modules.Membershop.Core.Entities;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.FX.Core.Config.SystemConfig;
+using static PRINENOR.FX.Core.Config.SystemConfig;
 using Dalrora.UPMS.API;
 
 namespace PRINENOR.FX.Web.admin

@@ -5,14 +5,13 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
-using PRINENOR.FX.Web.user;
 using PRINENOR.FX.WebBase;
 
-using Chaokers.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 
 
 using PRINENOR.FX.Core.Config;
-using PRINENOR.Modules.ObneVel.Core.Config.SystemConfig;
+using static PRINENOR.Modules.ObneVel.Core.Config.SystemConfig;
 
 namespace PRINENOR.FX.Web.entry
 {

@@ -7,7 +7,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.FX.WebBase;
-using Chaokers.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 
 namespace PRINENOR.FX.Web.entry
 {

@@ -6,7 +6,7 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using Chaokers.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 using PRINENOR.FX.WebBase;
 using System.Text;
 

@@ -5,14 +5,14 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
-using Chaokers.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.FX.Log;
 using PRINENOR.FX.Log.Model;
 
 using PRINENOR.Modules.ObneVel.Core;
-using PRINENOR.Modules.ObneVel.Core.Config.SystemConfig;
+using static PRINENOR.Modules.ObneVel.Core.Config.SystemConfig;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 using PRINENOR.Modules.ObneVel.Core.Model.Basic;
 using PRINENOR.FX.Core.Config;
@@ -166,7 +166,7 @@ namespace PRINENOR.FX.Web.entry
                 string password = txtPassword.Text.Trim();
 
                 // 如果用户名密码无效
-                if (!Chaokers.CN.SysMembership.API.User.CheckUserIDAndPassword(userID, password))
+                if (!Dalrora.UPMS.API.User.CheckUserIDAndPassword(userID, password))
                 {
                     lblLoginInfo.Text  = "账号或密码错误！";
                     return;
@@ -174,8 +174,8 @@ namespace PRINENOR.FX.Web.entry
 
                 // 如果有效性过期
                 string userState = string.Empty;
-                Chaokers.CN.SysMembership.API.User.GetUserState(userID, out userState);
-                if (userState == Chaokers.CN.SysMembership.Components.User.UserAccountState.Blocked.ToString("d") || userState == Chaokers.CN.SysMembership.Components.User.UserAccountState.Expired.ToString("d"))
+                Dalrora.UPMS.API.User.GetUserState(userID, ref userState);
+                if (userState == Dalrora.UPMS.Components.User.UserAccountState.Freezed.ToString("d") || userState == Dalrora.UPMS.Components.User.UserAccountState.InActive.ToString("d"))
                 {
                     lblLoginInfo.Text = "账号已停用！";
                     return;
@@ -202,7 +202,7 @@ namespace PRINENOR.FX.Web.entry
                 }
 
                 // 获取该登录账号的用户对应的员工编号及门店编号
-                string employeeCode = Chaokers.CN.SysMembership.API.User.GetUserEmployeeNo(userID);
+                string employeeCode = Dalrora.UPMS.API.User.GetUserEmployeeNo(userID);
                 EmployeeInfo employeeInfo = new Employee().GetEntity(employeeCode);
                 if (employeeInfo == null || string.IsNullOrEmpty(employeeInfo.Employee_Code))
                 {

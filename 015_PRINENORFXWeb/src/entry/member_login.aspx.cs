@@ -4,7 +4,7 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using Chaokers.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Log;
 using PRINENOR.FX.Log.Model;
@@ -12,7 +12,7 @@ using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
-using PRINENOR.Modules.ObneVel.Core.Config.SystemConfig;
+using static PRINENOR.Modules.ObneVel.Core.Config.SystemConfig;
 
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Model.Basic;

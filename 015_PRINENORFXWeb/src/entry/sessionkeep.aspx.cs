@@ -6,8 +6,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using PRINENOR.FX.WebBase;
 
-using PRINENOR.FX.Web.user;
-using Chaokers.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 
 namespace PRINENOR.FX.Web.entry
 {

@@ -14,7 +14,6 @@ using PRINENOR.Utils;
 
 using PRINENOR.FX.Core.Business.UserPreference;
 using PRINENOR.FX.Core.Model.UserPreference;
-using PRINENOR.FX.Core.Model.Users;
 
 namespace PRINENOR.FX.Web.userpreferences
 {
