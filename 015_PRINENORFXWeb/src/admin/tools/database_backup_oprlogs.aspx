@@ -1,0 +1,33 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.FX.Web.admin.tools.database_backup_oprlogs"
+    CodeBehind="database_backup_oprlogs.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+        <asp:DropDownList ID="ddlSearchField" runat="server" />
+        <asp:TextBox ID="txtKeyWords" runat="server" />
+        <asp:DropDownList ID="ddlDateRule" runat="server" />
+        <prn:TextBox ID="txtBeginDate" runat="server" />
+        <prn:TextBox ID="txtEndDate" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
+        <asp:Repeater ID="myRepeater" runat="server">
+            <HeaderTemplate><table class="listTable"></HeaderTemplate>
+            <ItemTemplate><tr><td><%# Eval("RID") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Opr_Desc") %></td><td><%# Eval("Opr_IP") %></td><td><%# Eval("Opr_Date") %></td></tr></ItemTemplate>
+            <FooterTemplate></table></FooterTemplate>
+        </asp:Repeater>
+        <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <div id="divMainData"></div>
+        <script type="text/javascript">
+            function receiveServerResult(result) { document.getElementById('divMainData').innerHTML = result; }
+            window.onload = function () { doCallBack('PageTo||1'); };
+        </script>
+    </form>
+</body>
+</html>
