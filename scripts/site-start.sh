@@ -1,0 +1,46 @@
+#!/usr/bin/env bash
+# Builds the site's web projects, starts PostgreSQL + the SQL Server stand-in (scripts/db-start.sh),
+# fastcgi-mono-server4 on the site root and nginx in front of it, and prints the login page's address.
+#   SITE_PORT (8080)  FCGI_PORT (9000)  SITE_RUN (<repo>/.run/site)   A second run restarts everything.
+set -euo pipefail
+ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
+SITE="$ROOT/site"
+RUN="${SITE_RUN:-$ROOT/.run/site}"
+PORT="${SITE_PORT:-8080}"
+FCGI="${FCGI_PORT:-9000}"
+mkdir -p "$RUN" "$SITE/bin"
+
+# stop what a previous run started
+for p in fastcgi nginx; do
+  if [ -f "$RUN/$p.pid" ]; then kill "$(cat "$RUN/$p.pid")" 2>/dev/null || true; rm -f "$RUN/$p.pid"; fi
+done
+
+# build; every assembly of the web projects (with what they reference) goes into site/bin
+grep -vE '^\s*(#|$)' "$ROOT/scripts/site-projects.txt" | while read -r proj; do
+  dotnet build "$ROOT/$proj" -nologo -v q -clp:ErrorsOnly >"$RUN/build.log" 2>&1 || { cat "$RUN/build.log" >&2; exit 1; }
+  cp -f "$(dirname "$ROOT/$proj")"/bin/Debug/*.dll "$SITE/bin/"
+done
+
+# each part's views are served at the URL its callers use
+grep -vE '^\s*(#|$)' "$ROOT/scripts/site-map.txt" | while read -r url src; do
+  mkdir -p "$(dirname "$SITE/$url")"
+  ln -sfnT "$ROOT/$src" "$SITE/$url"
+done
+
+# database
+if [ -x "$ROOT/scripts/db-start.sh" ]; then "$ROOT/scripts/db-start.sh"; fi
+
+# mono (fastcgi) and nginx, as root, pid/log/temp files in $RUN
+cd "$SITE"
+MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$SITE" /socket=tcp:127.0.0.1:"$FCGI" \
+  /logfile="$RUN/fastcgi.log" /loglevels=Error >"$RUN/fastcgi.out" 2>&1 &
+echo $! >"$RUN/fastcgi.pid"
+sed -e "s|@RUN@|$RUN|g" -e "s|@ROOT@|$SITE|g" -e "s|@PORT@|$PORT|g" -e "s|@FCGI@|$FCGI|g" \
+  "$ROOT/scripts/nginx.conf" >"$RUN/nginx.conf"
+/usr/sbin/nginx -c "$RUN/nginx.conf" -p "$RUN"
+for i in $(seq 1 60); do
+  [ -f "$RUN/nginx.pid" ] && (exec 3<>"/dev/tcp/127.0.0.1/$FCGI") 2>/dev/null && break
+  kill -0 "$(cat "$RUN/fastcgi.pid")" 2>/dev/null || { cat "$RUN/fastcgi.out" >&2; exit 1; }
+  sleep 0.5
+done
+echo "Site: http://127.0.0.1:$PORT/entry/login.aspx  (logs in $RUN)"
