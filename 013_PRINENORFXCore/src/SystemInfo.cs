@@ -5,6 +5,10 @@ namespace PRINENOR.FX.Core
     /// </summary>
     public class SystemInfo
     {
+        /// <summary>
+        /// 公司名称（登录页从系统参数 COMPANY_NAME 读入）
+        /// </summary>
+        public static string CompanyName;
 
 
         /// <summary>
@@ -62,6 +66,17 @@ namespace PRINENOR.FX.Core
 
             }
             
+
+            /// <summary>
+            /// 系统限制最大门店数
+            /// </summary>
+            public static int LimitMaxShopCount
+            {
+                get
+                {
+                    return 1;
+                }
+            }
 
             public static string SoftTypeName
             {

@@ -16,7 +16,8 @@ using static PRINENOR.Modules.ObneVel.Core.Config.SystemConfig;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 using PRINENOR.Modules.ObneVel.Core.Model.Basic;
 using PRINENOR.FX.Core.Config;
-using SoftInfo = PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo;
+using SystemInfo = PRINENOR.FX.Core.SystemInfo;
+using SoftInfo = PRINENOR.FX.Core.SystemInfo.SoftInfo;
 
 namespace PRINENOR.FX.Web.entry
 {

@@ -16,7 +16,7 @@ using static PRINENOR.Modules.ObneVel.Core.Config.SystemConfig;
 
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Model.Basic;
-using PRINENOR.Modules.ObneVel.Core.FanXingDotNet;
+using SystemInfo = PRINENOR.FX.Core.SystemInfo;
 
 namespace PRINENOR.FX.Web.entry
 {
