@@ -5,10 +5,6 @@ namespace PRINENOR.FX.Core
     /// </summary>
     public class SystemInfo
     {
-        /// <summary>
-        /// 公司名称（登录页从系统参数 COMPANY_NAME 读入）
-        /// </summary>
-        public static string CompanyName;
 
 
         /// <summary>
