@@ -258,6 +258,11 @@ namespace PRINENOR.FX.WebBase
     {
         #region 页面参数
         /// <summary>
+        /// 是否使用防刷新令牌（NoFresh 页面不使用）
+        /// </summary>
+        public bool UseFreshToken { get; set; }
+
+        /// <summary>
         /// 查询条件
         /// </summary>
         public string SqlCondition

@@ -173,7 +173,7 @@ namespace PRINENOR.FX.Web.userpreferences
                         {
                             try
                             {
-                                if (!this.favMenu.Delete(int.Parse(arrId), ref errorInfo))
+                                if (!this.favMenu.Delete(int.Parse(arrId), out errorInfo))
                                 {
                                     failCnt++;
                                 }
@@ -240,7 +240,7 @@ namespace PRINENOR.FX.Web.userpreferences
                         menuToAdd.DefaultPageURL = dr["DefaultPageURL"].ToString();
                         menuToAdd.GroupNum = "1";
                         string addError = null;
-                        this.favMenu.Add(menuToAdd, ref addError);
+                        this.favMenu.Add(menuToAdd, out addError);
                     }
                 }
                 return true;
@@ -274,7 +274,7 @@ namespace PRINENOR.FX.Web.userpreferences
                     foreach (DataRow dr in dt.Rows)
                     {
                         int rid = Convert.ToInt32(dr["RID"]);
-                        favMenu.Delete(rid, ref infoToBak);
+                        favMenu.Delete(rid, out infoToBak);
                     }
                 }
 
@@ -294,7 +294,7 @@ namespace PRINENOR.FX.Web.userpreferences
                         menuToCopy.DefaultPageURL = dr["DefaultPageURL"].ToString();
                         menuToCopy.GroupNum = dr["GroupNum"].ToString();
                         menuNewAdd = menuToCopy;
-                        this.favMenu.Add(menuNewAdd, ref infoToBak);
+                        this.favMenu.Add(menuNewAdd, out infoToBak);
                     }
                 }
 

@@ -258,7 +258,7 @@ namespace PRINENOR.FX.Web.userpreferences
                             binarypref.GroupNum = "1";
                             binarypref.MenuIcon = rows[0]["Icon"].ToString();
 
-                            if (favMenu.Add(binarypref, ref errorInfo))
+                            if (favMenu.Add(binarypref, out errorInfo))
                             {
                                 succNumber++;
                             }

@@ -156,7 +156,7 @@ namespace PRINENOR.FX.Web.userpreferences
                             failNumber += 1;
                             continue;
                         }
-                        if (!topestMenu.Delete(recordID, true, ref dbExeInfo))
+                        if (!topestMenu.Delete(recordID, true, out dbExeInfo))
                         {
                             failNumber += 1;
                         }
@@ -216,7 +216,7 @@ namespace PRINENOR.FX.Web.userpreferences
                     
 
                     string dbExeInfo = null;
-                    topestMenu.Add(pref, ref dbExeInfo);
+                    topestMenu.Add(pref, out dbExeInfo);
                 }
 
                 return true;
@@ -251,7 +251,7 @@ namespace PRINENOR.FX.Web.userpreferences
                     {
                        
                         int RID = Convert.ToInt32(row["RID"]);
-                        topestMenu.Delete(RID,false,ref dbExecuteInfo);
+                        topestMenu.Delete(RID,false, out dbExecuteInfo);
                     }
                 }
 
@@ -274,7 +274,7 @@ namespace PRINENOR.FX.Web.userpreferences
                     pref.GroupNum = row["GroupNum"].ToString();
 
 
-                    topestMenu.Add(pref, ref dbExecuteInfo);
+                    topestMenu.Add(pref, out dbExecuteInfo);
                 }
 
                 

@@ -259,7 +259,7 @@ namespace PRINENOR.FX.Web.userpreferences
                             binarypref.GroupNum = "1";
                             binarypref.MenuIcon = "";
 
-                            if (topestMenu.Add(binarypref, ref errorInfo))
+                            if (topestMenu.Add(binarypref, out errorInfo))
                             {
                                 succNumber++;
                             }

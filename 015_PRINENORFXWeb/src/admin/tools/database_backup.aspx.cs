@@ -177,7 +177,7 @@ namespace PRINENOR.FX.Web.admin.tools
 
                     // A failed registration is logged, but the method still returns true because
                     // the backup file already exists.
-                    if (!new DatabaseBackup().Add(backupInfo, ref errorInfo2))
+                    if (!new DatabaseBackup().Add(backupInfo, out errorInfo2))
                         throw new Exception(errorInfo2);
                 }
                 catch (Exception ex)

@@ -236,7 +236,7 @@ namespace PRINENOR.FX.Web.admin.tools
                     try
                     {
                         string error = null;
-                        if (!backup.Delete(int.Parse(keyIDs), this.EmployeeID, this.EmployeeName, ref error))
+                        if (!backup.Delete(int.Parse(keyIDs), this.EmployeeID, this.EmployeeName, out error))
                         {
                             this.result = "删除失败：" + error;
                         }

@@ -1,0 +1,19 @@
+using System;
+
+namespace PRINENOR.Utils
+{
+    /// <summary>
+    /// 数据格式校验。
+    /// </summary>
+    public static class DataValidator
+    {
+        /// <summary>
+        /// 是否为有效的日期时间字符串。
+        /// </summary>
+        public static bool IsDateTime(string value)
+        {
+            DateTime result;
+            return DateTime.TryParse(value, out result);
+        }
+    }
+}
