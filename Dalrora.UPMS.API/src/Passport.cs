@@ -31,7 +31,8 @@ namespace Dalrora.UPMS.API
         /// </summary>
         public static void SaveAuthInfo(string userID)
         {
-            Save(AuthType.Admin, userID, DateTime.Now.AddMinutes(FormsAuthentication.Timeout.TotalMinutes), false);
+            FormsAuthentication.Initialize();
+            Save(AuthType.Admin, userID, DateTime.Now.Add(FormsAuthentication.Timeout), false);
         }
 
         /// <summary>
@@ -44,9 +45,7 @@ namespace Dalrora.UPMS.API
 
         private static void Save(AuthType authType, string userID, DateTime expires, bool persistent)
         {
-            // 到期时间也写入 UserData：Mono 的 FormsAuthenticationTicket 加解密后不保留 Expiration
-            FormsAuthenticationTicket ticket = new FormsAuthenticationTicket(1, userID, DateTime.Now, expires, persistent,
-                authType.ToString("d") + "|" + expires.Ticks);
+            FormsAuthenticationTicket ticket = new FormsAuthenticationTicket(1, userID, DateTime.Now, expires, persistent, authType.ToString("d"));
             HttpCookie cookie = new HttpCookie(COOKIE_NAME, FormsAuthentication.Encrypt(ticket));
             cookie.HttpOnly = true;
             cookie.Path = "/";
@@ -70,10 +69,7 @@ namespace Dalrora.UPMS.API
             {
                 return false;
             }
-            if (ticket == null || ticket.UserData == null) return false;
-            string[] data = ticket.UserData.Split('|');
-            long expiresTicks;
-            if (data.Length < 2 || !long.TryParse(data[1], out expiresTicks) || expiresTicks <= DateTime.Now.Ticks) return false;
+            if (ticket == null || ticket.Expired) return false;
 
             DataRow row = User.GetUserRow(ticket.Name);
             if (row == null || row["State"].ToString() != UserAccountState.Active.ToString("d")) return false;
