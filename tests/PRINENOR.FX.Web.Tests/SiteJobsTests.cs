@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace PRINENOR.FX.Web.Tests
+{
+    /// <summary>
+    /// 在运行中的站点上（scripts/site-start.sh；地址取 PRINENOR_SITE_URL，默认 http://127.0.0.1:8080）走各项作业。
+    /// </summary>
+    [Trait("site", "1")]
+    public class SiteJobsTests
+    {
+        private static readonly string BaseUrl = (Environment.GetEnvironmentVariable("PRINENOR_SITE_URL") ?? "http://127.0.0.1:8080").TrimEnd('/');
+        private readonly CookieContainer cookies = new CookieContainer();
+        private readonly HttpClient http;
+
+        public SiteJobsTests()
+        {
+            http = new HttpClient(new HttpClientHandler { CookieContainer = cookies, AllowAutoRedirect = false });
+        }
+
+        private string Get(string path, out HttpStatusCode status, out string location)
+        {
+            HttpResponseMessage r = http.GetAsync(BaseUrl + path).Result;
+            status = r.StatusCode;
+            location = r.Headers.Location == null ? null : r.Headers.Location.ToString();
+            return r.Content.ReadAsStringAsync().Result;
+        }
+
+        private static string Hidden(string html, string name)
+        {
+            Match m = Regex.Match(html, "id=\"" + name + "\" value=\"([^\"]*)\"");
+            return m.Success ? m.Groups[1].Value : "";
+        }
+
+        private HttpResponseMessage Post(string path, string html, Dictionary<string, string> fields)
+        {
+            fields["__VIEWSTATE"] = Hidden(html, "__VIEWSTATE");
+            fields["__VIEWSTATEGENERATOR"] = Hidden(html, "__VIEWSTATEGENERATOR");
+            return http.PostAsync(BaseUrl + path, new FormUrlEncodedContent(fields)).Result;
+        }
+
+        private HttpResponseMessage SignIn(string password)
+        {
+            HttpStatusCode s; string l;
+            string page = Get("/entry/login.aspx", out s, out l);
+            return Post("/entry/login.aspx", page, new Dictionary<string, string> { { "txtUserID", "admin" }, { "txtPassword", password }, { "btnSubmit", "登录" } });
+        }
+
+        [Fact]
+        public void SignIn_ReachFrameMenus_LogOut()
+        {
+            HttpResponseMessage wrong = SignIn("wrong-password");
+            Assert.Contains("账号或密码错误", wrong.Content.ReadAsStringAsync().Result);
+
+            HttpResponseMessage right = SignIn("123456");
+            Assert.Equal(HttpStatusCode.Found, right.StatusCode);
+            Assert.EndsWith("frame_s_v2.aspx", right.Headers.Location.ToString());
+
+            HttpStatusCode s; string l;
+            string frame = Get("/entry/frame_s_v2.aspx", out s, out l);
+            Assert.Equal(HttpStatusCode.OK, s);
+            Assert.Contains("/admin/tools/database_backup_editlist.aspx", frame);
+
+            Get("/entry/Logout.aspx", out s, out l);
+            Get("/entry/frame_s_v2.aspx", out s, out l);
+            Assert.Equal(HttpStatusCode.Found, s);
+            Assert.Contains("login.aspx", l);
+        }
+
+        [Fact]
+        public void BackUpDatabase_RecordListed()
+        {
+            SignIn("123456");
+            HttpStatusCode s; string l;
+            Assert.Equal("ok", Get("/admin/tools/database_backup.aspx?act=backupDatabase", out s, out l));
+
+            string page = Get("/admin/tools/database_backup_list.aspx", out s, out l);
+            string list = Post("/admin/tools/database_backup_list.aspx", page,
+                new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", "PageTo||1" } }).Content.ReadAsStringAsync().Result;
+            Assert.Matches(@"\d{14}\.bak", list);
+        }
+
+        [Fact]
+        public void QRCodeCreator_GivesPng()
+        {
+            HttpResponseMessage r = http.GetAsync(BaseUrl + "/admin/QRCodeCreator.aspx?content=" + Uri.EscapeDataString(BaseUrl + "/entry/login.aspx")).Result;
+            Assert.Equal("image/png", r.Content.Headers.ContentType.MediaType);
+            byte[] png = r.Content.ReadAsByteArrayAsync().Result;
+            Assert.True(png.Length > 100 && png[1] == (byte)'P' && png[2] == (byte)'N' && png[3] == (byte)'G');
+        }
+    }
+}
