@@ -10,6 +10,8 @@ using PRINENOR.BizComponents.CommonEntities.Models;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
+using Shop = PRINENOR.Modules.Membershop.Core.Business.Basic.Shop;
+using Employee = PRINENOR.BizComponents.SystemBasic.DataInterface.Employee;
 using Dalrora.UPMS.API;
 using PRINENOR.FX.Core;
 

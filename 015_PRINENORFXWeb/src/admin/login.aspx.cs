@@ -294,7 +294,7 @@ namespace PRINENOR.FX.Web.admin
 					this.lblLoginInfo.Text = "该账户无对应的员工编号，不允许登录系统！";
 					return;
 				}
-				else if (employeeInfo.Status == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.EmployeeStatus.Off_Duty).ToString("d"))
+				else if (employeeInfo.Status == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.EmployeeStatus.Dimission).ToString("d"))
 				{
 					this.lblLoginInfo.Text = "已离职员工禁止登录系统！";
 					return;
