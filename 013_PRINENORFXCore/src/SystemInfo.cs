@@ -63,6 +63,17 @@ namespace PRINENOR.FX.Core
             }
             
 
+            /// <summary>
+            /// 系统限制最大门店数
+            /// </summary>
+            public static int LimitMaxShopCount
+            {
+                get
+                {
+                    return 1;
+                }
+            }
+
             public static string SoftTypeName
             {
                 get

@@ -9,16 +9,13 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Data.SqlClient;
-using PRINENOR.Modules.Membershop.Core.Business.Members;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.FX.Core;
-using PRINENOR.Controls;
 using PRINENOR.FX.Core.Config;
 using System.Drawing;
-using PRINENOR.Modules.Membershop.Core.Entities;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.FX.Core.Config.SystemConfig;
+using static PRINENOR.FX.Core.Config.SystemConfig;
 using Dalrora.UPMS.API;
 
 namespace PRINENOR.FX.Web.admin
@@ -295,7 +292,7 @@ namespace PRINENOR.FX.Web.admin
 					this.lblLoginInfo.Text = "该账户无对应的员工编号，不允许登录系统！";
 					return;
 				}
-				else if (employeeInfo.Status == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.EmployeeStatus.Off_Duty).ToString("d"))
+				else if (employeeInfo.Status == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.EmployeeStatus.Dimission).ToString("d"))
 				{
 					this.lblLoginInfo.Text = "已离职员工禁止登录系统！";
 					return;
