@@ -1,23 +1,6 @@
--- 018 ObneVel core: tables read and written by its data-access classes (TableDAO subclasses)
+-- 018 ObneVel core: tables read and written by its data-access classes (as their SQL names them).
+-- The member tables (va_Member_BasicInfo, _Account_Book, _Point_Book, ...) are in 009_member_core.sql.
 
-CREATE TABLE IF NOT EXISTS "va_Employees" (
-  "Employee_Code" varchar(500) PRIMARY KEY,
-  "Shop_Code" varchar(500),
-  "Employee_Name" varchar(500),
-  "Sex" varchar(500),
-  "BirthDate" timestamp,
-  "IDCardNo" varchar(500),
-  "MobileNo" varchar(500),
-  "Contact_Address" varchar(500),
-  "Dept_Code" varchar(500),
-  "Status" varchar(500),
-  "Create_Date" timestamp,
-  "Operator_Code" varchar(500),
-  "Operator_Name" varchar(500),
-  "Is_SysDefine" varchar(500),
-  "Is_Show" varchar(500),
-  "Input_Code" varchar(500)
-);
 CREATE TABLE IF NOT EXISTS "va_Member_WalletCharges" (
   "RID" serial PRIMARY KEY,
   "Bill_Status" varchar(500),
@@ -80,7 +63,7 @@ CREATE TABLE IF NOT EXISTS "va_ChargeBook_Item" (
   "Waiter_Name" varchar(500)
 );
 CREATE TABLE IF NOT EXISTS "va_ChargeBook_Master" (
-  "Book_ID" int PRIMARY KEY,
+  "Book_ID" serial PRIMARY KEY,
   "Bill_Status" varchar(500),
   "Bill_Type" varchar(500),
   "MemberID" varchar(500),
@@ -181,8 +164,9 @@ CREATE TABLE IF NOT EXISTS "va_Charge_Master" (
   "BCX_BizNo" varchar(500),
   "CX_BizNo" varchar(500),
   "DataFrom" varchar(500),
-  "Charge_ID" int PRIMARY KEY,
-  "Sex" varchar(500)
+  "Charge_ID" serial PRIMARY KEY,
+  "Sex" varchar(500),
+  "Order_No" varchar(500)
 );
 CREATE TABLE IF NOT EXISTS "va_Charge_Payments" (
   "RID" serial PRIMARY KEY,
@@ -217,7 +201,12 @@ CREATE TABLE IF NOT EXISTS "va_Announcements" (
   "Is_SetTop" varchar(500),
   "Status" varchar(500),
   "Last_Edit_Log" varchar(500),
-  "Row_State" varchar(500)
+  "Row_State" varchar(500),
+  "Announcement_Type" varchar(500),
+  "Create_Date" timestamp,
+  "Release_Date" varchar(500),
+  "Hits" int,
+  "Is_Highlight" varchar(500)
 );
 CREATE TABLE IF NOT EXISTS "va_Announcement_View_Log" (
   "RID" serial PRIMARY KEY,
@@ -225,7 +214,8 @@ CREATE TABLE IF NOT EXISTS "va_Announcement_View_Log" (
   "Operator_Code" varchar(500),
   "Operator_Name" varchar(500),
   "Operator_Shop_Code" varchar(500),
-  "Operator_Shop_Name" varchar(500)
+  "Operator_Shop_Name" varchar(500),
+  "View_Date" timestamp
 );
 CREATE TABLE IF NOT EXISTS "va_Charge_DayAccount_Master" (
   "RID" serial PRIMARY KEY,
@@ -335,7 +325,9 @@ CREATE TABLE IF NOT EXISTS "va_GiftShop_Orders" (
   "Order_Status" varchar(500),
   "Express_Company_Code" varchar(500),
   "Express_Company_Name" varchar(500),
-  "TrackingNo" varchar(500)
+  "TrackingNo" varchar(500),
+  "Create_Date" timestamp,
+  "Order_Costs" numeric(18,2)
 );
 CREATE TABLE IF NOT EXISTS "va_ChargeItem_Discount" (
   "RID" serial PRIMARY KEY,
@@ -372,57 +364,6 @@ CREATE TABLE IF NOT EXISTS "va_ChargeItem_Donate_Master" (
   "VoucherNo" varchar(500),
   "Face_Value" varchar(500)
 );
-CREATE TABLE IF NOT EXISTS "va_Member_BasicInfo" (
-  "MemberID" varchar(500) PRIMARY KEY,
-  "Status" varchar(500),
-  "Account_Balance" numeric(18,2),
-  "AccountBalance_Verification_Code" varchar(500),
-  "MemberName" varchar(500),
-  "Sex" varchar(500),
-  "Level_Code" varchar(500),
-  "Salesman_Name" varchar(500),
-  "Salesman_Code" varchar(500),
-  "BirthDate" timestamp,
-  "Contact_Address" varchar(500),
-  "MobileNo" varchar(500),
-  "Email" varchar(500),
-  "CardNo" varchar(500),
-  "Introducer_Name" varchar(500),
-  "Introducer_ID" varchar(500),
-  "IDCardNo" varchar(500),
-  "Remark" varchar(500),
-  "Photo" varchar(500),
-  "WeixinNo" varchar(500),
-  "Password" varchar(500),
-  "Account_Points" int,
-  "Create_Date" timestamp,
-  "Operate_Date" timestamp,
-  "Operator_Code" varchar(500),
-  "Operator_Name" varchar(500),
-  "Shop_Code" varchar(500),
-  "Shop_Name" varchar(500),
-  "Last_Consume_Date" timestamp,
-  "Last_Charge_Date" timestamp,
-  "Last_Cosume_ShopID" varchar(500),
-  "AccountPoints_Verification_Code" varchar(500),
-  "Postal_Code" varchar(500),
-  "Total_Charge_Amount" numeric(18,2),
-  "Total_Withdraw_Amount" numeric(18,2),
-  "Total_Consume_Amount" numeric(18,2),
-  "Total_PointCardCharge_Amount" numeric(18,2),
-  "Total_PointCardConsume_Amount" numeric(18,2),
-  "Total_BeDonated_Amount" numeric(18,2),
-  "Total_DonatedConsume_Amount" numeric(18,2),
-  "Province_Code" varchar(500),
-  "Province_Name" varchar(500),
-  "City_Code" varchar(500),
-  "City_Name" varchar(500),
-  "District_Code" varchar(500),
-  "District_Name" varchar(500),
-  "Info_Type" varchar(500),
-  "Old_Value" varchar(500),
-  "New_Value" varchar(500)
-);
 CREATE TABLE IF NOT EXISTS "va_Member_PointCards" (
   "RID" serial PRIMARY KEY,
   "PointCardCharge_ID" int,
@@ -439,21 +380,6 @@ CREATE TABLE IF NOT EXISTS "va_Member_PointCards" (
   "Member_Shop_Code" varchar(500),
   "Status" varchar(500),
   "Got_Date" timestamp
-);
-CREATE TABLE IF NOT EXISTS "va_Member_ShippingAddress" (
-  "RID" serial PRIMARY KEY,
-  "MemberID" varchar(500),
-  "Customer_Name" varchar(500),
-  "Customer_Mobile" varchar(500),
-  "Customer_Phone" varchar(500),
-  "Customer_Email" varchar(500),
-  "Province_Name" varchar(500),
-  "City_Code" varchar(500),
-  "City_Name" varchar(500),
-  "District_Code" varchar(500),
-  "District_Name" varchar(500),
-  "Address" varchar(500),
-  "Address_Name" varchar(500)
 );
 CREATE TABLE IF NOT EXISTS "va_PointCards" (
   "RID" serial PRIMARY KEY,
@@ -551,7 +477,10 @@ CREATE TABLE IF NOT EXISTS "va_Gift_Exchange_Master" (
   "Operator_Code" varchar(500),
   "Operator_Name" varchar(500),
   "Remark" varchar(500),
-  "Settle_Account_Flag" varchar(500)
+  "Settle_Account_Flag" varchar(500),
+  "Shop_Code" varchar(500),
+  "Cost_Points" int,
+  "Bill_Status" varchar(500)
 );
 CREATE TABLE IF NOT EXISTS "va_Point_Donate" (
   "RID" serial PRIMARY KEY,
@@ -571,7 +500,8 @@ CREATE TABLE IF NOT EXISTS "va_Point_Donate" (
   "Operate_Date" timestamp,
   "Operator_Code" varchar(500),
   "Operator_Name" varchar(500),
-  "Remark" varchar(500)
+  "Remark" varchar(500),
+  "Shop_Code" varchar(500)
 );
 CREATE TABLE IF NOT EXISTS "va_Voucher_Donate" (
   "RID" serial PRIMARY KEY,
@@ -589,15 +519,799 @@ CREATE TABLE IF NOT EXISTS "va_Voucher_Donate" (
   "CX_BizNo" varchar(500),
   "Operator_Code" varchar(500),
   "Operator_Name" varchar(500),
-  "Remark" varchar(500)
+  "Remark" varchar(500),
+  "Donate_Type" varchar(500),
+  "Face_Value" numeric(18,2),
+  "CardNo" varchar(500),
+  "Bill_Status" varchar(500),
+  "Bill_Type" varchar(500),
+  "BCX_BizNo" varchar(500),
+  "Operate_Date" timestamp
 );
-CREATE TABLE IF NOT EXISTS "va_Charge_VS_Stock" ("RID" serial PRIMARY KEY, "Charge_BizNo" varchar(50), "ChargeItem_Out_Bill_No" varchar(50));
-CREATE TABLE IF NOT EXISTS "va_Charge_FavItems" ("RID" serial PRIMARY KEY, "Shop_Code" varchar(50), "Item_Code" varchar(50), "Sort_Index" int);
-CREATE TABLE IF NOT EXISTS "va_SMS_Notification_Templates" ("Template_Key" varchar(100) PRIMARY KEY, "Template_Value" varchar(1000), "Template_Desc" varchar(500));
-CREATE TABLE IF NOT EXISTS "va_Member_ID_CREATOR" ("ID" serial PRIMARY KEY, "INSERT_DATE" timestamp);
-CREATE TABLE IF NOT EXISTS "va_BizTransaction_SequenceNo" ("Shop_Code" varchar(50), "Biz_Type" varchar(50), "SequenceNo" int);
-CREATE TABLE IF NOT EXISTS "va_Gift_BillSequenceNo" ("Shop_Code" varchar(50), "Bill_Type" varchar(50), "SequenceNo" int);
-CREATE TABLE IF NOT EXISTS "va_ChargeItem_BillSequenceNo" ("Shop_Code" varchar(50), "Bill_Type" varchar(50), "SequenceNo" int);
-CREATE TABLE IF NOT EXISTS "va_Comment_Master" ("RID" serial PRIMARY KEY, "Comment_Service" varchar(10), "Comment_WaitTime" varchar(10), "Comment_Score" int);
-CREATE TABLE IF NOT EXISTS "va_Comment_Items" ("RID" serial PRIMARY KEY, "MasterID" int, "Item_Code" varchar(50), "Item_Name" varchar(200), "Comment_Quality" varchar(10), "Comment_Price" varchar(10), "Comment_Fenliang" varchar(10));
-CREATE TABLE IF NOT EXISTS "va_System_Params" ("ConfigKey" varchar(100) PRIMARY KEY, "ConfigValue" varchar(1000));
+CREATE TABLE IF NOT EXISTS "va_Charge_VS_Stock" (
+  "RID" serial PRIMARY KEY,
+  "Charge_BizNo" varchar(50),
+  "ChargeItem_Out_Bill_No" varchar(50)
+);
+CREATE TABLE IF NOT EXISTS "va_Charge_FavItems" (
+  "RID" serial PRIMARY KEY,
+  "Shop_Code" varchar(50),
+  "Item_Code" varchar(50),
+  "Sort_Index" int
+);
+CREATE TABLE IF NOT EXISTS "va_SMS_Notification_Templates" (
+  "Template_Key" varchar(100) PRIMARY KEY,
+  "Template_Value" varchar(1000),
+  "Template_Desc" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_BizTransaction_SequenceNo" (
+  "Shop_Code" varchar(50),
+  "Biz_Type" varchar(50),
+  "SequenceNo" int
+);
+CREATE TABLE IF NOT EXISTS "va_Gift_BillSequenceNo" (
+  "Shop_Code" varchar(50),
+  "Bill_Type" varchar(50),
+  "SequenceNo" int
+);
+CREATE TABLE IF NOT EXISTS "va_ChargeItem_BillSequenceNo" (
+  "Shop_Code" varchar(50),
+  "Bill_Type" varchar(50),
+  "SequenceNo" int
+);
+CREATE TABLE IF NOT EXISTS "va_Comment_Master" (
+  "RID" serial PRIMARY KEY,
+  "Comment_Service" varchar(10),
+  "Comment_WaitTime" varchar(10),
+  "Comment_Score" int
+);
+CREATE TABLE IF NOT EXISTS "va_Comment_Items" (
+  "RID" serial PRIMARY KEY,
+  "MasterID" int,
+  "Item_Code" varchar(50),
+  "Item_Name" varchar(200),
+  "Comment_Quality" varchar(10),
+  "Comment_Price" varchar(10),
+  "Comment_Fenliang" varchar(10)
+);
+CREATE TABLE IF NOT EXISTS "va_ChargeItem_Category_Dict" (
+  "Category_Code" varchar(500),
+  "Category_Name" varchar(500),
+  "Is_SysDefine" varchar(500),
+  "Status" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_ChargeItem_Dict" (
+  "RID" serial PRIMARY KEY,
+  "Price" numeric(18,2),
+  "Category_Code" varchar(500),
+  "Item_Code" varchar(500),
+  "Item_Type" varchar(500),
+  "Item_Name" varchar(500),
+  "Input_Code" varchar(500),
+  "Unit" varchar(500),
+  "Purchase_Price" numeric(18,2),
+  "Create_Date" timestamp,
+  "Operator_Code" varchar(500),
+  "Operator_Name" varchar(500),
+  "Commision_Type" varchar(500),
+  "Commision_XS" numeric(18,2),
+  "Is_Support_SaleStrategy" varchar(500),
+  "Is_SysDefine" varchar(500),
+  "Is_Auto_StockManage" varchar(500),
+  "Min_Level_Number" numeric(18,2),
+  "Max_Level_Number" numeric(18,2),
+  "Remark" varchar(4000),
+  "Member_Discount" numeric(18,2),
+  "Member_Price" numeric(18,2),
+  "Status" varchar(500),
+  "Item_Desc" varchar(4000),
+  "Stars" smallint,
+  "Order_Count" int,
+  "Comment_Count" int,
+  "Haoping_Count" int,
+  "Chaping_Count" int,
+  "Share_Count" int,
+  "Is_Support_Comment" varchar(500),
+  "Shop_Code" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_ChargeItem_Donate_Items" (
+  "RID" serial PRIMARY KEY,
+  "MasterID" int,
+  "Item_Type" varchar(500),
+  "Item_Category" varchar(500),
+  "Item_Code" varchar(500),
+  "Item_Name" varchar(500),
+  "Unit" varchar(500),
+  "Price" numeric(18,2),
+  "Quantity" numeric(18,2),
+  "Amount" numeric(18,2)
+);
+CREATE TABLE IF NOT EXISTS "va_ChargeItem_In_Class_Dict" (
+  "Class_Code" varchar(500),
+  "Class_Name" varchar(500),
+  "Is_SysDefine" varchar(500),
+  "Is_Show" varchar(500),
+  "Input_Code" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_ChargeItem_In_Items" (
+  "RID" serial PRIMARY KEY,
+  "MasterID" int,
+  "Item_Type" varchar(500),
+  "Item_Category" varchar(500),
+  "Item_Code" varchar(500),
+  "Item_Name" varchar(500),
+  "Input_Code" varchar(500),
+  "Unit" varchar(500),
+  "Price" numeric(18,2),
+  "Quantity" numeric(18,2),
+  "Amount" numeric(18,2)
+);
+CREATE TABLE IF NOT EXISTS "va_ChargeItem_In_Master" (
+  "RID" serial PRIMARY KEY,
+  "Bill_No" varchar(500),
+  "Out_Bill_No" varchar(500),
+  "Invoice_No" varchar(500),
+  "Storage_Code" varchar(500),
+  "Storage_Name" varchar(500),
+  "In_Class_Code" varchar(500),
+  "In_Class_Name" varchar(500),
+  "Supplier_Code" varchar(500),
+  "Supplier_Name" varchar(500),
+  "Supplier_Type" varchar(500),
+  "Register_Code" varchar(500),
+  "Register_Name" varchar(500),
+  "Register_Date" timestamp,
+  "Checker_Code" varchar(500),
+  "Checker_Name" varchar(500),
+  "Check_Date" timestamp,
+  "Bill_Amount" numeric(18,2),
+  "Print_Count" int,
+  "Last_Print_Date" timestamp,
+  "Status" varchar(500),
+  "Remark" varchar(4000),
+  "Shop_Code" varchar(500),
+  "Shop_Name" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_ChargeItem_Out_Class_Dict" (
+  "Class_Code" varchar(500),
+  "Class_Name" varchar(500),
+  "Is_SysDefine" varchar(500),
+  "Is_Show" varchar(500),
+  "Input_Code" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_ChargeItem_Out_Items" (
+  "RID" serial PRIMARY KEY,
+  "MasterID" int,
+  "Item_Type" varchar(500),
+  "Item_Category" varchar(500),
+  "Item_Code" varchar(500),
+  "Item_Name" varchar(500),
+  "Input_Code" varchar(500),
+  "Unit" varchar(500),
+  "Price" numeric(18,2),
+  "Quantity" numeric(18,2),
+  "Amount" numeric(18,2)
+);
+CREATE TABLE IF NOT EXISTS "va_ChargeItem_Out_Master" (
+  "RID" serial PRIMARY KEY,
+  "Bill_No" varchar(500),
+  "In_Bill_No" varchar(500),
+  "Storage_Code" varchar(500),
+  "Storage_Name" varchar(500),
+  "Out_Class_Code" varchar(500),
+  "Out_Class_Name" varchar(500),
+  "Receiver_Code" varchar(500),
+  "Receiver_Name" varchar(500),
+  "Receiver_Type" varchar(500),
+  "Register_Code" varchar(500),
+  "Register_Name" varchar(500),
+  "Register_Date" timestamp,
+  "Checker_Code" varchar(500),
+  "Checker_Name" varchar(500),
+  "Check_Date" timestamp,
+  "Bill_Amount" numeric(18,2),
+  "Print_Count" int,
+  "Last_Print_Date" timestamp,
+  "Status" varchar(500),
+  "Remark" varchar(4000),
+  "Shop_Code" varchar(500),
+  "Shop_Name" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_ChargeItem_Stock" (
+  "RID" serial PRIMARY KEY,
+  "Item_Code" varchar(500),
+  "Shop_Code" varchar(500),
+  "Stock_Count" numeric(18,2),
+  "Item_Name" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_ChargeItem_StockInited_Shops" (
+  "Shop_Code" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_ChargeItem_Stock_Book" (
+  "RID" serial PRIMARY KEY,
+  "Stock_ID" int,
+  "Storage_Code" varchar(500),
+  "Storage_Name" varchar(500),
+  "Item_Code" varchar(500),
+  "Item_Name" varchar(500),
+  "Unit" varchar(500),
+  "Price" numeric(18,2),
+  "This_Quantity" numeric(18,2),
+  "Pre_Quantity" numeric(18,2),
+  "After_Quantity" numeric(18,2),
+  "Amount" numeric(18,2),
+  "Direction" varchar(500),
+  "Class_Code" varchar(500),
+  "Class_Name" varchar(500),
+  "Biz_No" varchar(500),
+  "Operate_Date" timestamp,
+  "Operator_Code" varchar(500),
+  "Operator_Name" varchar(500),
+  "Shop_Code" varchar(500),
+  "Shop_Name" varchar(500),
+  "Remark" varchar(4000)
+);
+CREATE TABLE IF NOT EXISTS "va_ChargeItem_Supplier_Dict" (
+  "Supplier_Code" varchar(500),
+  "Supplier_Name" varchar(500),
+  "Input_Code" varchar(500),
+  "Status" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Charge_Group_Items" (
+  "RID" serial PRIMARY KEY,
+  "MasterID" int,
+  "Item_Type" varchar(500),
+  "Item_Code" varchar(500),
+  "Item_Name" varchar(500),
+  "Unit" varchar(500),
+  "Price" numeric(18,2),
+  "Quantity" numeric(18,2)
+);
+CREATE TABLE IF NOT EXISTS "va_CustomerAddress_Dict" (
+  "RID" serial PRIMARY KEY,
+  "Shop_Code" varchar(500),
+  "Shop_Name" varchar(500),
+  "Address" varchar(500),
+  "Input_Code" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Customer_Debts" (
+  "RID" serial PRIMARY KEY,
+  "Shop_Code" varchar(500),
+  "Shop_Name" varchar(500),
+  "Customer_Name" varchar(500),
+  "MobileNo" varchar(500),
+  "Consume_BizNo" varchar(500),
+  "Consume_Date" timestamp,
+  "Consume_Operator_Code" varchar(500),
+  "Consume_Operator_Name" varchar(500),
+  "Consume_Amount" numeric(18,2),
+  "Is_Repaied" varchar(500),
+  "Repay_Operator_Code" varchar(500),
+  "Repay_Operator_Name" varchar(500),
+  "Repay_Date" timestamp,
+  "Remark" varchar(4000)
+);
+CREATE TABLE IF NOT EXISTS "va_ExpressCompany_Dict" (
+  "Company_Code" varchar(500),
+  "Company_Name" varchar(500),
+  "Input_Code" varchar(500),
+  "Status" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_GiftShop_Gifts" (
+  "RID" serial PRIMARY KEY,
+  "Item_Code" varchar(500),
+  "Cost_Points" int,
+  "Stock_Count" numeric(18,2),
+  "Is_Released" varchar(500),
+  "Add_Date" timestamp,
+  "Total_Order_Times" int,
+  "Total_Order_Count" numeric(18,2)
+);
+CREATE TABLE IF NOT EXISTS "va_GiftShop_Order_Items" (
+  "Order_ID" int
+);
+CREATE TABLE IF NOT EXISTS "va_GiftShop_Order_OprLogs" (
+  "RID" serial PRIMARY KEY,
+  "Order_ID" int,
+  "Operator_Type" varchar(500),
+  "Operator_Code" varchar(500),
+  "Operator_Name" varchar(500),
+  "Opr_Desc" varchar(4000),
+  "Opr_IP" varchar(500),
+  "Opr_Date" timestamp
+);
+CREATE TABLE IF NOT EXISTS "va_GiftShop_Order_PayLogs" (
+  "RID" serial PRIMARY KEY,
+  "Order_ID" int,
+  "MemberID" varchar(500),
+  "Pay_Amount" numeric(18,2),
+  "Remark" varchar(4000),
+  "Pay_IP" varchar(500),
+  "Pay_Date" timestamp,
+  "PayType_Code" varchar(500),
+  "PayType_Name" varchar(500),
+  "Pay_Item" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Gift_Category_Dict" (
+  "Category_Code" varchar(500),
+  "Category_Name" varchar(500),
+  "Status" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Gift_Dict" (
+  "RID" serial PRIMARY KEY,
+  "Item_Type" varchar(500),
+  "Item_Code" varchar(500),
+  "Item_Name" varchar(500),
+  "Input_Code" varchar(500),
+  "Unit" varchar(500),
+  "Purchase_Price" numeric(18,2),
+  "Create_Date" timestamp,
+  "Operator_Code" varchar(500),
+  "Operator_Name" varchar(500),
+  "Category_Code" varchar(500),
+  "Cost_Points" int,
+  "Item_Pic" varchar(4000),
+  "Is_Auto_StockManage" varchar(500),
+  "Remark" varchar(4000),
+  "Status" varchar(500),
+  "Item_Desc" varchar(4000),
+  "Shop_Code" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Gift_Donate_Items" (
+  "RID" serial PRIMARY KEY,
+  "MasterID" int,
+  "Item_Type" varchar(500),
+  "Item_Code" varchar(500),
+  "Item_Name" varchar(500),
+  "Unit" varchar(500),
+  "Price" numeric(18,2),
+  "Quantity" numeric(18,2),
+  "Amount" numeric(18,2)
+);
+CREATE TABLE IF NOT EXISTS "va_Gift_Donate_Master" (
+  "RID" serial PRIMARY KEY,
+  "Shop_Code" varchar(500),
+  "Shop_Name" varchar(500),
+  "Donate_Type" varchar(500),
+  "Donate_BizNo" varchar(500),
+  "BizNo" varchar(500),
+  "CardNo" varchar(500),
+  "MemberID" varchar(500),
+  "Name" varchar(500),
+  "MobileNo" varchar(500),
+  "Customer_Type" varchar(500),
+  "Bill_Status" varchar(500),
+  "Bill_Type" varchar(500),
+  "BCX_BizNo" varchar(500),
+  "CX_BizNo" varchar(500),
+  "Stock_Bill_No" varchar(500),
+  "Operate_Date" timestamp,
+  "Operator_Code" varchar(500),
+  "Operator_Name" varchar(500),
+  "Remark" varchar(4000)
+);
+CREATE TABLE IF NOT EXISTS "va_Gift_Exchange_Items" (
+  "RID" serial PRIMARY KEY,
+  "MasterID" int,
+  "Item_Type" varchar(500),
+  "Item_Code" varchar(500),
+  "Item_Name" varchar(500),
+  "Unit" varchar(500),
+  "Price" numeric(18,2),
+  "Quantity" numeric(18,2),
+  "Amount" numeric(18,2)
+);
+CREATE TABLE IF NOT EXISTS "va_Gift_In_Class_Dict" (
+  "Class_Code" varchar(500),
+  "Class_Name" varchar(500),
+  "Is_SysDefine" varchar(500),
+  "Is_Show" varchar(500),
+  "Input_Code" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Gift_In_Items" (
+  "RID" serial PRIMARY KEY,
+  "MasterID" int,
+  "Item_Code" varchar(500),
+  "Item_Name" varchar(500),
+  "Input_Code" varchar(500),
+  "Unit" varchar(500),
+  "Price" numeric(18,2),
+  "Quantity" numeric(18,2),
+  "Amount" numeric(18,2)
+);
+CREATE TABLE IF NOT EXISTS "va_Gift_In_Master" (
+  "RID" serial PRIMARY KEY,
+  "Bill_No" varchar(500),
+  "Out_Bill_No" varchar(500),
+  "Invoice_No" varchar(500),
+  "Storage_Code" varchar(500),
+  "Storage_Name" varchar(500),
+  "In_Class_Code" varchar(500),
+  "In_Class_Name" varchar(500),
+  "Supplier_Code" varchar(500),
+  "Supplier_Name" varchar(500),
+  "Supplier_Type" varchar(500),
+  "Register_Code" varchar(500),
+  "Register_Name" varchar(500),
+  "Register_Date" timestamp,
+  "Checker_Code" varchar(500),
+  "Checker_Name" varchar(500),
+  "Check_Date" timestamp,
+  "Bill_Amount" numeric(18,2),
+  "Print_Count" int,
+  "Last_Print_Date" timestamp,
+  "Status" varchar(500),
+  "Remark" varchar(4000),
+  "Shop_Code" varchar(500),
+  "Shop_Name" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Gift_Out_Class_Dict" (
+  "Class_Code" varchar(500),
+  "Class_Name" varchar(500),
+  "Is_SysDefine" varchar(500),
+  "Is_Show" varchar(500),
+  "Input_Code" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Gift_Out_Items" (
+  "RID" serial PRIMARY KEY,
+  "MasterID" int,
+  "Item_Code" varchar(500),
+  "Item_Name" varchar(500),
+  "Input_Code" varchar(500),
+  "Unit" varchar(500),
+  "Price" numeric(18,2),
+  "Quantity" numeric(18,2),
+  "Amount" numeric(18,2)
+);
+CREATE TABLE IF NOT EXISTS "va_Gift_Out_Master" (
+  "RID" serial PRIMARY KEY,
+  "Bill_No" varchar(500),
+  "In_Bill_No" varchar(500),
+  "Storage_Code" varchar(500),
+  "Storage_Name" varchar(500),
+  "Out_Class_Code" varchar(500),
+  "Out_Class_Name" varchar(500),
+  "Receiver_Code" varchar(500),
+  "Receiver_Name" varchar(500),
+  "Receiver_Type" varchar(500),
+  "Register_Code" varchar(500),
+  "Register_Name" varchar(500),
+  "Register_Date" timestamp,
+  "Checker_Code" varchar(500),
+  "Checker_Name" varchar(500),
+  "Check_Date" timestamp,
+  "Bill_Amount" numeric(18,2),
+  "Print_Count" int,
+  "Last_Print_Date" timestamp,
+  "Status" varchar(500),
+  "Remark" varchar(4000),
+  "Shop_Code" varchar(500),
+  "Shop_Name" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Gift_Stock" (
+  "RID" serial PRIMARY KEY,
+  "Shop_Code" varchar(500),
+  "Item_Code" varchar(500),
+  "Item_Name" varchar(500),
+  "Stock_Count" numeric(18,2),
+  "Quantity" numeric(18,2)
+);
+CREATE TABLE IF NOT EXISTS "va_Gift_StockInited_Shops" (
+  "Shop_Code" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Gift_Stock_Book" (
+  "RID" serial PRIMARY KEY,
+  "Stock_ID" int,
+  "Storage_Code" varchar(500),
+  "Storage_Name" varchar(500),
+  "Item_Code" varchar(500),
+  "Item_Name" varchar(500),
+  "Unit" varchar(500),
+  "Price" numeric(18,2),
+  "This_Quantity" numeric(18,2),
+  "Pre_Quantity" numeric(18,2),
+  "After_Quantity" numeric(18,2),
+  "Amount" numeric(18,2),
+  "Direction" varchar(500),
+  "Class_Code" varchar(500),
+  "Class_Name" varchar(500),
+  "Biz_No" varchar(500),
+  "Operate_Date" timestamp,
+  "Operator_Code" varchar(500),
+  "Operator_Name" varchar(500),
+  "Shop_Code" varchar(500),
+  "Shop_Name" varchar(500),
+  "Remark" varchar(4000)
+);
+CREATE TABLE IF NOT EXISTS "va_Gift_Supplier_Dict" (
+  "Supplier_Code" varchar(500),
+  "Supplier_Name" varchar(500),
+  "Input_Code" varchar(500),
+  "Status" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Member_ChargeItems" (
+  "RID" serial PRIMARY KEY,
+  "MemberID" varchar(500),
+  "Item_Type" varchar(500),
+  "Item_Code" varchar(500),
+  "Item_Name" varchar(500),
+  "Unit" varchar(500),
+  "Quantity" numeric(18,2),
+  "Consumed_Quantity" numeric(18,2)
+);
+CREATE TABLE IF NOT EXISTS "va_Member_Level_Dict" (
+  "Level_Code" varchar(500),
+  "Level_Name" varchar(500),
+  "Level_Value" smallint,
+  "Is_Default" varchar(500),
+  "Status" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Member_Vouchers" (
+  "MemberID" varchar(500),
+  "VoucherNo" varchar(500),
+  "Voucher_Code" varchar(500),
+  "Face_Value" numeric(18,2),
+  "Operator_Code" varchar(500),
+  "Operator_Name" varchar(500),
+  "Distribute_Date" timestamp,
+  "Distribute_Shop_Code" varchar(500),
+  "Distribute_Shop_Name" varchar(500),
+  "Using_Flag" varchar(500),
+  "Used_Date" timestamp,
+  "Used_Shop_Code" varchar(500),
+  "Used_Shop_Name" varchar(500),
+  "Status" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_RegularCustomers" (
+  "RID" serial PRIMARY KEY,
+  "Shop_Code" varchar(500),
+  "Shop_Name" varchar(500),
+  "MobileNo" varchar(500),
+  "Customer_Name" varchar(500),
+  "Address" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_SMS_SendReason_Dict" (
+  "Reason_Code" varchar(500),
+  "Reason_Name" varchar(500),
+  "Status" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_SMS_Send_Items" (
+  "RID" serial PRIMARY KEY,
+  "MasterID" int,
+  "CardNo" varchar(500),
+  "MemberID" varchar(500),
+  "Name" varchar(500),
+  "MobileNo" varchar(500),
+  "Is_Suc" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_SMS_Send_Master" (
+  "RID" serial PRIMARY KEY,
+  "Shop_Code" varchar(500),
+  "Shop_Name" varchar(500),
+  "Send_Reason" varchar(500),
+  "Send_Count" int,
+  "Planning_Send_Date" timestamp,
+  "SMS_Content" varchar(4000),
+  "Operator_Code" varchar(500),
+  "Operator_Name" varchar(500),
+  "Operate_Date" timestamp
+);
+CREATE TABLE IF NOT EXISTS "va_SMS_Send_Temp" (
+  "RID" serial PRIMARY KEY,
+  "Session_ID" varchar(500),
+  "MemberID" varchar(500),
+  "Operator_Code" varchar(500),
+  "Create_Date" timestamp
+);
+CREATE TABLE IF NOT EXISTS "va_SMS_TelBookContactCategory_Dict" (
+  "Category_Code" varchar(500),
+  "Category_Name" varchar(500),
+  "Is_SysDefine" varchar(500),
+  "Shop_Code" varchar(500),
+  "Status" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_SMS_TelBookContacts" (
+  "RID" serial PRIMARY KEY,
+  "Contact_Name" varchar(500),
+  "MobileNo" varchar(500),
+  "Input_Code" varchar(500),
+  "Remark" varchar(4000),
+  "Category_Code" varchar(500),
+  "Shop_Code" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_SMS_TemplateCategory_Dict" (
+  "Category_Code" varchar(500),
+  "Category_Name" varchar(500),
+  "Is_SysDefine" varchar(500),
+  "Shop_Code" varchar(500),
+  "Status" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_SMS_Templates" (
+  "RID" serial PRIMARY KEY,
+  "Shop_Code" varchar(500),
+  "Shop_Name" varchar(500),
+  "Title" varchar(500),
+  "Category_Code" varchar(500),
+  "Content" varchar(4000),
+  "Create_Date" timestamp,
+  "Operator_Code" varchar(500),
+  "Operator_Name" varchar(500),
+  "Status" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_SS_Discount_Amount_Rules" (
+  "RID" serial PRIMARY KEY,
+  "Strategy_Code" varchar(500),
+  "Charges" numeric(18,2),
+  "Discount_Amount" numeric(18,2)
+);
+CREATE TABLE IF NOT EXISTS "va_SS_Discount_Rate_Rules" (
+  "RID" serial PRIMARY KEY,
+  "Strategy_Code" varchar(500),
+  "Charges" numeric(18,2),
+  "Discount_Rate" numeric(18,2)
+);
+CREATE TABLE IF NOT EXISTS "va_SS_Donate_Amount_Rules" (
+  "RID" serial PRIMARY KEY,
+  "Strategy_Code" varchar(500),
+  "Charges" numeric(18,2),
+  "Donate_Amount" numeric(18,2)
+);
+CREATE TABLE IF NOT EXISTS "va_SS_Donate_Gift_Rules" (
+  "RID" serial PRIMARY KEY,
+  "Strategy_Code" varchar(500),
+  "Charges" numeric(18,2),
+  "Item_Code" varchar(500),
+  "Item_Name" varchar(500),
+  "Unit" varchar(500),
+  "Quantity" numeric(18,2),
+  "Price" numeric(18,2)
+);
+CREATE TABLE IF NOT EXISTS "va_SS_Donate_Point_Rules" (
+  "RID" serial PRIMARY KEY,
+  "Strategy_Code" varchar(500),
+  "Charges" numeric(18,2),
+  "Donate_Points" int,
+  "Rule_Type" varchar(500),
+  "Rule_Expression" varchar(4000)
+);
+CREATE TABLE IF NOT EXISTS "va_SS_Donate_Voucher_Rules" (
+  "RID" serial PRIMARY KEY,
+  "Strategy_Code" varchar(500),
+  "Charges" numeric(18,2),
+  "Donate_Amount" numeric(18,2)
+);
+CREATE TABLE IF NOT EXISTS "va_Sale_Strategies" (
+  "Strategy_Code" varchar(500),
+  "Strategy_Name" varchar(500),
+  "Strategy_Desc" varchar(4000),
+  "Biz_Type" varchar(500),
+  "Category_Code" varchar(500),
+  "Limit_Age_Range" varchar(500),
+  "Limit_Sex" varchar(500),
+  "Limit_Customer_Type" varchar(500),
+  "Limit_Member_Level" varchar(500),
+  "Discount_Range_Type" varchar(500),
+  "Begin_Date" timestamp,
+  "End_Date" timestamp,
+  "Status" varchar(500),
+  "Is_Donate_Amount" varchar(500),
+  "Is_Donate_Gift" varchar(500),
+  "Is_Donate_Point" varchar(500),
+  "Is_Donate_Voucher" varchar(500),
+  "Is_Discount_Amount" varchar(500),
+  "Is_Discount_Rate" varchar(500),
+  "Create_Date" timestamp,
+  "Create_Operator_Code" varchar(500),
+  "Create_Operator_Name" varchar(500),
+  "Shop_Code" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Shop_Dict" (
+  "Shop_Code" varchar(500),
+  "Shop_Name" varchar(500),
+  "Shop_Phone" varchar(500),
+  "Shop_Address" varchar(500),
+  "Status" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Shop_Vouchers" (
+  "Voucher_Code" varchar(500),
+  "Got_Quantity" int,
+  "Distributed_Quantity" int,
+  "Used_Quantity" int,
+  "Shop_Code" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Unit_Dict" (
+  "RID" serial PRIMARY KEY,
+  "Unit_Name" varchar(500),
+  "Input_Code" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Voucher_Dict" (
+  "Voucher_Code" varchar(500),
+  "Voucher_Name" varchar(500),
+  "Face_Value" numeric(18,2),
+  "Limit_MaxUseTimes_PerDay" int,
+  "Limit_MinConsumeAmount_PerBill" numeric(18,2),
+  "Create_Date" timestamp,
+  "Operator_Code" varchar(500),
+  "Operator_Name" varchar(500),
+  "Operator_Shop_Code" varchar(500),
+  "Operator_Shop_Name" varchar(500),
+  "Released_Quantity" int,
+  "Distributed_Quantity" int,
+  "Used_Quantity" int
+);
+CREATE TABLE IF NOT EXISTS "va_Voucher_Instances" (
+  "VoucherNo" varchar(500),
+  "Voucher_Code" varchar(500),
+  "MasterID" int,
+  "Voucher_TakeEffect_Date" timestamp,
+  "Voucher_Expire_Date" timestamp,
+  "BelongTo_Shop_Code" varchar(500),
+  "BelongTo_Shop_Name" varchar(500),
+  "Allocate_Date" timestamp,
+  "Allocate_Operator_Code" varchar(500),
+  "Allocate_Operator_Name" varchar(500),
+  "Distribute_Date" timestamp,
+  "Distribute_Operator_Code" varchar(500),
+  "Distribute_Operator_Name" varchar(500),
+  "Customer_Type" varchar(500),
+  "MemberID" varchar(500),
+  "Using_Flag" varchar(500),
+  "Used_Date" timestamp,
+  "Used_Shop_Code" varchar(500),
+  "Used_Shop_Name" varchar(500)
+);
+CREATE TABLE IF NOT EXISTS "va_Voucher_ReleaseLogs" (
+  "Voucher_Code" varchar(500),
+  "Release_Quantity" int,
+  "Voucher_TakeEffect_Date" timestamp,
+  "Voucher_Expire_Date" timestamp,
+  "Operator_Code" varchar(500),
+  "Operator_Name" varchar(500),
+  "Operator_Shop_Code" varchar(500),
+  "Operator_Shop_Name" varchar(500),
+  "Release_Date" timestamp
+);
+CREATE TABLE IF NOT EXISTS "va_Orders_CheckedOut" (
+  "RID" serial PRIMARY KEY,
+  "Order_No" varchar(500),
+  "Order_Date" timestamp
+);
+
+-- va_Get_AllShops_SaleAnalysis_Compare: 各门店经营分析对比（DAL.Query.Stat.GetAllShopsSaleAnalysisCompany），
+-- 日期范围 [BeginDate, EndDate)，只计正常单（Bill_Status='1' AND Bill_Type='1'）；OrderBy 为 ORDER BY 列表
+CREATE OR REPLACE FUNCTION "va_Get_AllShops_SaleAnalysis_Compare"("BeginDate" timestamp, "EndDate" timestamp, "OrderBy" tsql)
+RETURNS SETOF refcursor LANGUAGE plpgsql AS $$
+DECLARE r refcursor := 'compare';
+BEGIN
+  OPEN r FOR EXECUTE 'SELECT * FROM (SELECT s."Shop_Code", s."Shop_Name",
+      (SELECT coalesce(sum(m."Costs"), 0) FROM "va_Charge_Master" m WHERE m."Shop_Code" = s."Shop_Code" AND m."Bill_Status" = ''1'' AND m."Bill_Type" = ''1'' AND m."Operate_Date" >= $1 AND m."Operate_Date" < $2) AS "Consume_Costs",
+      (SELECT coalesce(sum(m."Discounts"), 0) FROM "va_Charge_Master" m WHERE m."Shop_Code" = s."Shop_Code" AND m."Bill_Status" = ''1'' AND m."Bill_Type" = ''1'' AND m."Operate_Date" >= $1 AND m."Operate_Date" < $2) AS "Consume_Discounts",
+      (SELECT coalesce(sum(m."Charges"), 0) FROM "va_Charge_Master" m WHERE m."Shop_Code" = s."Shop_Code" AND m."Bill_Status" = ''1'' AND m."Bill_Type" = ''1'' AND m."Operate_Date" >= $1 AND m."Operate_Date" < $2) AS "Consume_Charges",
+      (SELECT coalesce(sum(w."Charge_Amount"), 0) FROM "va_Member_WalletCharges" w WHERE w."Shop_Code" = s."Shop_Code" AND w."Bill_Status" = ''1'' AND w."Bill_Type" = ''1'' AND w."Charge_Date" >= $1 AND w."Charge_Date" < $2) AS "Wallet_Charges",
+      (SELECT coalesce(sum(w."Donate_Amount"), 0) FROM "va_Member_WalletCharges" w WHERE w."Shop_Code" = s."Shop_Code" AND w."Bill_Status" = ''1'' AND w."Bill_Type" = ''1'' AND w."Charge_Date" >= $1 AND w."Charge_Date" < $2) AS "Wallet_Donate",
+      (SELECT coalesce(sum(d."Withdraw_Amount"), 0) FROM "va_Member_WalletWithdraw" d WHERE d."Shop_Code" = s."Shop_Code" AND d."Withdraw_Date" >= $1 AND d."Withdraw_Date" < $2) AS "Withdraw_Amount",
+      (SELECT coalesce(sum(p."Pay_Amount"), 0) FROM "va_Member_PointCardCharges" p WHERE p."Shop_Code" = s."Shop_Code" AND p."Bill_Status" = ''1'' AND p."Bill_Type" = ''1'' AND p."Charge_Date" >= $1 AND p."Charge_Date" < $2) AS "PointCard_Charges",
+      (SELECT coalesce(sum(round(c."PointCard_Price" * c."PointCard_RemainingCount" / nullif(c."PointCard_SrvCount", 0), 2)), 0) FROM "va_Member_PointCards" c WHERE c."Member_Shop_Code" = s."Shop_Code" AND c."Status" = ''1'') AS "PointCard_Balance",
+      (SELECT count(*)::int FROM "va_Member_BasicInfo" b WHERE b."Shop_Code" = s."Shop_Code" AND b."Create_Date" >= $1 AND b."Create_Date" < $2) AS "Member_Count",
+      (SELECT coalesce(sum(b."Account_Balance"), 0) FROM "va_Member_BasicInfo" b WHERE b."Shop_Code" = s."Shop_Code") AS "Member_Account_Balance"
+    FROM "va_Shop_Dict" s) AS t ORDER BY ' || coalesce(nullif("OrderBy", ''), '"Shop_Code"')
+    USING "BeginDate", "EndDate";
+  RETURN NEXT r;
+END $$;
+
+-- 启动所需数据：BizConfig.Load 读取的全部参数（va_System_Params 由 013 建立；此处只补缺少的键）
+INSERT INTO "va_System_Params" ("ConfigKey", "ConfigValue") VALUES
+  ('SYSTEM_ISINSTALLED', '1'), ('MYCENTER_ENABLED', '0'), ('MYCENTER_MOBILE_BANNER', ''), ('MYCENTER_MOBILE_BANNER_LINK', ''),
+  ('COMPANY_NAME', ''), ('COMPANY_PHONE', ''), ('COMPANY_ADDRESS', ''),
+  ('POINT_XS_CONSUME_DONATE', '1'), ('POINT_XS_EQUAL_MONEY', '100'),
+  ('CHARGEITEM_APPLY_STOCKMANAGE', '0'), ('GIFT_APPLY_STOCKMANAGE', '0'),
+  ('PRINT_WALLET_CHARGE_BILL', '0'), ('PRINT_CONSUME_CHARGE_BILL', '0'),
+  ('NOTIFY_MEMBER_WHEN_CHARGED', '0'), ('NOTIFY_MEMBER_WHEN_WITHDRAWED', '0'), ('NOTIFY_MEMBER_WHEN_CONSUMED', '0'),
+  ('ITEM_COUNT_PERBILL', '20'), ('BILL_CUSTOM_INFO', '')
+ON CONFLICT ("ConfigKey") DO NOTHING;
+
+-- 总店（门店字典）与默认会员等级
+INSERT INTO "va_Shop_Dict" ("Shop_Code", "Shop_Name", "Shop_Phone", "Shop_Address", "Status")
+  SELECT '001', '总店', '', '', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Shop_Dict" WHERE "Shop_Code" = '001');
+INSERT INTO "va_Member_Level_Dict" ("Level_Code", "Level_Name", "Level_Value", "Is_Default", "Status")
+  SELECT '01', '普通会员', 1, '1', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Member_Level_Dict" WHERE "Level_Code" = '01');

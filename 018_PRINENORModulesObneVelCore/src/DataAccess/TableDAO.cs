@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
@@ -15,8 +15,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
         protected string TableName;
         protected string KeyField;
         protected string NameField;
-        /// <summary>表是否有自增列RID（插入时不写RID，返回新ID）</summary>
+        /// <summary>表是否有自增列（整型键列，否则RID；插入时不写该列，返回新ID）</summary>
         protected bool KeyIsIdentity;
+        private string IdentityField;
         protected string CODE_PATH;
 
         public TableDAO(string table, string keyField, string nameField)
@@ -24,7 +25,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             TableName = Tb_Prefix + table;
             KeyField = keyField;
             NameField = nameField;
-            KeyIsIdentity = Columns().Exists(p => p.Name == "RID");
+            IdentityField = Columns().Exists(p => p.Name == keyField && p.PropertyType == typeof(int)) ? keyField : "RID";
+            KeyIsIdentity = Columns().Exists(p => p.Name == IdentityField);
             CODE_PATH = "DAL." + GetType().Name + ".";
         }
 
@@ -131,7 +133,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
                 List<SqlParameter> parms = new List<SqlParameter>();
                 foreach (PropertyInfo p in Columns())
                 {
-                    if (KeyIsIdentity && p.Name == "RID") continue;
+                    if (KeyIsIdentity && p.Name == IdentityField) continue;
                     cols.Add(p.Name);
                     parms.Add(Param(p.Name, ColumnValue(p, entity)));
                 }

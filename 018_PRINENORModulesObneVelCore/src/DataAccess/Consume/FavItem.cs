@@ -19,7 +19,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Consume
         public new DataTable GetDataList(string sqlFilter, string orderBy)
         {
             return Query("SELECT d.Item_Type,d.Category_Code,d.Item_Code,d.Item_Name,d.Unit,d.Price,d.Member_Discount,f.Sort_Index,f.RID FROM " + TableName + " f INNER JOIN "
-                + Tb_Prefix + "ChargeItems d ON f.Item_Code=d.Item_Code" + Where(sqlFilter) + (string.IsNullOrEmpty(orderBy) ? "" : " ORDER BY " + orderBy), null);
+                + Tb_Prefix + "ChargeItem_Dict d ON f.Item_Code=d.Item_Code" + Where(sqlFilter) + (string.IsNullOrEmpty(orderBy) ? "" : " ORDER BY " + orderBy), null);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale
             /// <summary>可兑换的礼品（礼品资料连同库存）</summary>
         public DataTable GetDataListForExchange(string sqlFilter, string orderBy)
         {
-            return Query("SELECT g.*,s.Shop_Code,s.Quantity AS Stock_Quantity FROM " + Tb_Prefix + "Gifts g LEFT JOIN " + Tb_Prefix + "Gift_Stock s ON g.Gift_Code=s.Item_Code"
+            return Query("SELECT g.*,s.Shop_Code,s.Stock_Count AS Stock_Quantity FROM " + Tb_Prefix + "Gift_Dict g LEFT JOIN " + Tb_Prefix + "Gift_Stock s ON g.Item_Code=s.Item_Code"
                 + Where(sqlFilter) + (string.IsNullOrEmpty(orderBy) ? "" : " ORDER BY " + orderBy), null);
         }
     }
