@@ -170,5 +170,23 @@ namespace PRINENOR.Utils
                 return ds;
             }
         }
+
+        /// <summary>
+        /// 在事务中给表添加一列。
+        /// </summary>
+        public static bool AddColumns(SqlTransaction transaction, string tableName, string columnName, string columnType)
+        {
+            ExecuteNonQuery(transaction, CommandType.Text, "ALTER TABLE [" + tableName + "] ADD [" + columnName + "] " + columnType);
+            return true;
+        }
+
+        /// <summary>
+        /// 在事务中删除表的一列。
+        /// </summary>
+        public static bool DropColumns(SqlTransaction transaction, string tableName, string columnName)
+        {
+            ExecuteNonQuery(transaction, CommandType.Text, "ALTER TABLE [" + tableName + "] DROP COLUMN [" + columnName + "]");
+            return true;
+        }
     }
 }
