@@ -1,6 +1,4 @@
 #!/bin/bash
-# Starts what the program needs: PostgreSQL with db/ loaded and the SQL Server stand-in, then the site where it is set up.
+# Starts PostgreSQL with db/ loaded, the SQL Server stand-in, fastcgi-mono-server4 and nginx; prints the login page's address.
 cd "$(dirname "$0")/.."
-bash scripts/db-start.sh || exit 1
-[ -f scripts/site-start.sh ] && bash scripts/site-start.sh
-exit 0
+exec bash scripts/site-start.sh
