@@ -45,6 +45,21 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
 
         SqlParameter[] parms;
 
+        public BillNoHelper()
+        {
+        }
+
+        /// <summary>
+        /// 流水号存于另一张同结构的表（如礼品单据）
+        /// </summary>
+        protected BillNoHelper(string sequenceTable)
+        {
+            SQL_INSERT = SQL_INSERT.Replace("ChargeItem_BillSequenceNo", sequenceTable);
+            SQL_UPDATE = SQL_UPDATE.Replace("ChargeItem_BillSequenceNo", sequenceTable);
+            SQL_GET_SEQUENCENO = SQL_GET_SEQUENCENO.Replace("ChargeItem_BillSequenceNo", sequenceTable);
+        }
+
+
         /// <summary>
         /// 初始化流水号
         /// </summary>
