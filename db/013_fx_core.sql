@@ -19,10 +19,12 @@ CREATE TABLE IF NOT EXISTS "va_Database_Backup_DownloadLogs" (
 -- 用户偏好：常用菜单、顶部菜单、通用设置
 CREATE TABLE IF NOT EXISTS "va_User_Custom_FavMenus" (
   "RID" serial PRIMARY KEY, "UserID" varchar(50), "MenuName" varchar(100), "MenuFullName" varchar(200),
-  "DefaultPageURL" varchar(500), "GroupNum" varchar(20), "MenuIcon" varchar(200), "SortIndex" int DEFAULT 0);
+  "DefaultPageURL" varchar(500), "GroupNum" varchar(20), "MenuIcon" varchar(200), "SortIndex" int DEFAULT 0,
+  "Employee_Type" varchar(50) DEFAULT '99');
 CREATE TABLE IF NOT EXISTS "va_User_Custom_TopestMenus" (
   "RID" serial PRIMARY KEY, "UserID" varchar(50), "MenuName" varchar(100), "MenuFullName" varchar(200),
-  "DefaultPageURL" varchar(500), "GroupNum" varchar(20), "MenuIcon" varchar(200), "SortIndex" int DEFAULT 0);
+  "DefaultPageURL" varchar(500), "GroupNum" varchar(20), "MenuIcon" varchar(200), "SortIndex" int DEFAULT 0,
+  "Employee_Type" varchar(50) DEFAULT '99');
 CREATE TABLE IF NOT EXISTS "va_User_Preferences" (
   "RID" serial PRIMARY KEY, "UserID" varchar(50), "Item_Key" varchar(100), "Item_Value" text);
 

@@ -8,7 +8,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:RadioButtonList ID="rblBackupFolderType" runat="server" />
+        <asp:RadioButtonList ID="rblBackupFolderType" runat="server"><asp:ListItem Value="1" Text="站内目录" /><asp:ListItem Value="2" Text="站外目录" /></asp:RadioButtonList>
         <asp:TextBox ID="txtBackupFolder" runat="server" />
     </form>
 </body>

@@ -11,7 +11,7 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:DropDownList ID="ddlSearchField" runat="server" />
+        <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="Operator_Code" /><asp:ListItem Value="2" Text="Operator_Name" /></asp:DropDownList>
         <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:DropDownList ID="ddlDateRule" runat="server" />
         <prn:TextBox ID="txtBeginDate" runat="server" />

@@ -52,7 +52,7 @@ namespace PRINENOR.FX.Web.admin.tools
                 }
                 // For example 20240102030405.jpg becomes "20240102030405jpg.jpg". Requests in the
                 // same second overwrite each other.
-                string qrfile = qrcodeUploadDir + "\\" + imageName + ".jpg";
+                string qrfile = Path.Combine(qrcodeUploadDir, imageName + ".jpg");
                 i.Save(qrfile);
                 Image1.ImageUrl = "~/resources/tools/qrcode/" + imageName + ".jpg";
             }
