@@ -84,6 +84,51 @@ namespace PRINENOR.FX.Web.Tests
             Assert.Matches(@"\d{14}\.bak", list);
         }
 
+        private string PostForm(string path, Dictionary<string, string> fields)
+        {
+            return http.PostAsync(BaseUrl + path, new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        private string CallBack(string path, string param)
+        {
+            HttpStatusCode s; string l;
+            string page = Get(path, out s, out l);
+            return Post(path, page, new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", param } }).Content.ReadAsStringAsync().Result;
+        }
+
+        [Theory]
+        [InlineData("favmenu")]
+        [InlineData("topestmenu")]
+        public void UserMenus_AddListDelete(string menu)
+        {
+            SignIn("123456");
+            string take = "/userpreferences/" + menu + "_takemenuitems.aspx?act=add", list = "/userpreferences/" + menu + "_editlist.aspx";
+            Assert.Equal("01|请选择要添加的项目!", PostForm(take, new Dictionary<string, string> { { "keyString", "" } }));
+            Assert.Equal("ok", PostForm(take, new Dictionary<string, string> { { "keyString", "102,105" } }));
+
+            string rows = CallBack(list, "PageTo||1");
+            MatchCollection ids = Regex.Matches(rows, @"<tr><td>(\d+)</td><td>(备份记录|二维码生成)</td>");
+            Assert.Equal(2, ids.Count);
+
+            Assert.Contains("成功删除 2 条", CallBack(list, "Del|" + ids[0].Groups[1].Value + "," + ids[1].Groups[1].Value + "$RID|1"));
+            Assert.DoesNotContain("二维码生成", CallBack(list, "PageTo||1"));
+        }
+
+        [Fact]
+        public void BackUpDatabase_OprLogAndDownloadLogListed()
+        {
+            SignIn("123456");
+            HttpStatusCode s; string l;
+            Assert.Equal("ok", Get("/admin/tools/database_backup.aspx?act=backupDatabase", out s, out l));
+            Assert.Contains("备份数据库：", CallBack("/admin/tools/database_backup_oprlogs.aspx", "PageTo||1"));
+
+            string id = Regex.Match(CallBack("/admin/tools/database_backup_list.aspx", "PageTo||1"), @"<tr><td>(\d+)</td>").Groups[1].Value;
+            string download = "/admin/tools/database_backup_download.aspx?backupID=" + id;
+            HttpResponseMessage file = Post(download, Get(download, out s, out l), new Dictionary<string, string> { { "btnDownload", "下载" } });
+            Assert.Contains("PostgreSQL database dump", file.Content.ReadAsStringAsync().Result);
+            Assert.Contains("<td>127.0.0.1</td>", CallBack("/admin/tools/database_backup_downloadlogs.aspx?backupID=" + id, "PageTo||1"));
+        }
+
         [Fact]
         public void QRCodeCreator_GivesPng()
         {
