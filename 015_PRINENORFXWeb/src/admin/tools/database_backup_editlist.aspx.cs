@@ -268,7 +268,7 @@ namespace PRINENOR.FX.Web.admin.tools
             string beginDate = txtBeginDate.Text.Trim();
             string endDate = txtEndDate.Text.Trim();
 
-            string parastr = "begindate=" + beginDate + "&enddate=" + endDate + "&daterule=" + dateRule + "&keywords=" + Server.UrlEncode(keyWords) + "&searchfield=" + searchField + "&seachtype=" + searchType + "&issearch=1";
+            string parastr = "begindate=" + beginDate + "&enddate=" + endDate + "&daterule=" + dateRule + "&keywords=" + Server.UrlEncode(keyWords) + "&searchfield=" + searchField + "&searchtype=" + searchType + "&issearch=1";
             if (!string.IsNullOrEmpty(this.Request.QueryString["pagesize"]))
             {
                 parastr += "&pagesize=" + this.Request.QueryString["pagesize"];

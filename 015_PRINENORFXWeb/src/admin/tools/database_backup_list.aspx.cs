@@ -226,9 +226,7 @@ namespace PRINENOR.FX.Web.admin.tools
             string beginDate = txtBeginDate.Text.Trim();
             string endDate = txtEndDate.Text.Trim();
 
-            // "seachtype" does not match the "searchtype" key Page_Load reads, so the LIKE default
-            // is used.
-            string queryStr = "begindate=" + beginDate + "&enddate=" + endDate + "&daterule=" + dateRule + "&keywords=" + Server.UrlEncode(keywords) + "&searchfield=" + searchField + "&seachtype=" + searchType + "&issearch=1";
+            string queryStr = "begindate=" + beginDate + "&enddate=" + endDate + "&daterule=" + dateRule + "&keywords=" + Server.UrlEncode(keywords) + "&searchfield=" + searchField + "&searchtype=" + searchType + "&issearch=1";
 
             if (!string.IsNullOrEmpty(Request.QueryString["pagesize"]))
             {

@@ -245,9 +245,7 @@ namespace PRINENOR.FX.Web.admin.tools
             string beginDate = txtBeginDate.Text.Trim();
             string endDate = txtEndDate.Text.Trim();
 
-            // This query string is parsed again by Page_Load; the type is sent as "seachtype"
-            // while Page_Load reads "searchtype", so the default LIKE match applies.
-            string queryStr = "begindate=" + beginDate + "&enddate=" + endDate + "&daterule=" + dateRule + "&keywords=" + Server.UrlEncode(keywords) + "&searchfield=" + searchField + "&seachtype=" + searchType + "&issearch=1";
+            string queryStr = "begindate=" + beginDate + "&enddate=" + endDate + "&daterule=" + dateRule + "&keywords=" + Server.UrlEncode(keywords) + "&searchfield=" + searchField + "&searchtype=" + searchType + "&issearch=1";
 
             if (!string.IsNullOrEmpty(Request.QueryString["pagesize"]))
             {
