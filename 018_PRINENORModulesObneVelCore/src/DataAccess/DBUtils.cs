@@ -30,10 +30,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             return GetMaxValue(tableName, colName, null, autoGetNextValue);
         }
 
-        /// <summary>取某列的最大值（无记录为0）；autoGetNextValue为true时返回最大值+1</summary>
+        /// <summary>取某列按整数的最大值（无记录为0）；autoGetNextValue为true时返回最大值+1</summary>
         public static int GetMaxValue(string tableName, string colName, string sqlFilter, bool autoGetNextValue)
         {
-            string sql = "SELECT MAX(" + colName + ") FROM " + tableName + (string.IsNullOrEmpty(sqlFilter) ? "" : " WHERE " + sqlFilter);
+            string sql = "SELECT MAX(CAST(" + colName + " as INT)) FROM " + tableName + (string.IsNullOrEmpty(sqlFilter) ? "" : " WHERE " + sqlFilter);
             object obj = SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, sql);
             int max = obj == null || obj == DBNull.Value ? 0 : Convert.ToInt32(obj);
             return autoGetNextValue ? max + 1 : max;
