@@ -808,7 +808,17 @@ CREATE TABLE IF NOT EXISTS "va_GiftShop_Gifts" (
   "Total_Order_Count" numeric(18,2)
 );
 CREATE TABLE IF NOT EXISTS "va_GiftShop_Order_Items" (
-  "Order_ID" int
+  "RID" serial PRIMARY KEY,
+  "Order_ID" int,
+  "Item_Type" varchar(500),
+  "Item_Category" varchar(500),
+  "Item_Code" varchar(500),
+  "Item_Name" varchar(500),
+  "Unit" varchar(500),
+  "Price" numeric(18,2),
+  "Quantity" numeric(18,2),
+  "Amount" numeric(18,2),
+  "Item_Pic" varchar(500)
 );
 CREATE TABLE IF NOT EXISTS "va_GiftShop_Order_OprLogs" (
   "RID" serial PRIMARY KEY,
