@@ -10,7 +10,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
     /// </summary>
     public class Member : TableDAO<MemberBasicInfo>
     {
-        public Member() : base("Member_BasicInfo", "MemberID", "MemberName") { }
+        public Member() : base("Member_BasicInfo", "MemberID", "Member_Name") { }
             public MemberBasicInfo GetEntity(string memberID, SqlTransaction trans) { return GetEntityBy("MemberID", memberID, trans); }
         public MemberBasicInfo GetEntityByCardNo(string cardNo) { return GetEntityBy("CardNo", cardNo, null); }
         public MemberBasicInfo GetEntityByMobileNo(string mobileNo) { return GetEntityBy("MobileNo", mobileNo, null); }

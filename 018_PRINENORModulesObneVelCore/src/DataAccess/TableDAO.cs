@@ -66,6 +66,15 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             return SqlDbType.VarChar;
         }
 
+        /// <summary>属性名与表列名不同者：属性名 → 列名</summary>
+        private static readonly Dictionary<string, string> ColumnNames = new Dictionary<string, string> { { "MemberName", "Member_Name" } };
+
+        protected static string Column(PropertyInfo p)
+        {
+            string c;
+            return ColumnNames.TryGetValue(p.Name, out c) ? c : p.Name;
+        }
+
         /// <summary>实体中对应表列的属性</summary>
         protected static List<PropertyInfo> Columns()
         {
@@ -93,9 +102,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             T entity = new T();
             foreach (PropertyInfo p in Columns())
             {
-                if (!row.Table.Columns.Contains(p.Name) || row[p.Name] == DBNull.Value) continue;
+                if (!row.Table.Columns.Contains(Column(p)) || row[Column(p)] == DBNull.Value) continue;
                 Type t = Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType;
-                object v = row[p.Name];
+                object v = row[Column(p)];
                 p.SetValue(entity, t.IsEnum ? Enum.ToObject(t, Convert.ToInt32(v)) : t == typeof(string) ? v.ToString() : Convert.ChangeType(v, t), null);
             }
             return entity;
@@ -134,8 +143,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
                 foreach (PropertyInfo p in Columns())
                 {
                     if (KeyIsIdentity && p.Name == IdentityField) continue;
-                    cols.Add(p.Name);
-                    parms.Add(Param(p.Name, ColumnValue(p, entity)));
+                    cols.Add(Column(p));
+                    parms.Add(Param(Column(p), ColumnValue(p, entity)));
                 }
                 string sql = "INSERT INTO " + TableName + " (" + string.Join(",", cols) + ") VALUES (@" + string.Join(",@", cols) + ");";
                 if (KeyIsIdentity)
@@ -167,7 +176,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
                 foreach (PropertyInfo p in Columns())
                 {
                     if (p.Name == KeyField) { key = p.GetValue(entity, null); continue; }
-                    sets.Add(p.Name + "=@" + p.Name);
+                    sets.Add(Column(p) + "=@" + p.Name);
                     parms.Add(Param(p.Name, ColumnValue(p, entity)));
                 }
                 parms.Add(Param("Key_Value", key));

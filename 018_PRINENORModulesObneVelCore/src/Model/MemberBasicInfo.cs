@@ -54,8 +54,5 @@ namespace PRINENOR.Modules.ObneVel.Core.Model
         public string City_Name { get; set; }
         public string District_Code { get; set; }
         public string District_Name { get; set; }
-        public string Info_Type { get; set; }
-        public string Old_Value { get; set; }
-        public string New_Value { get; set; }
     }
 }
