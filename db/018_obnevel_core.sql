@@ -26,8 +26,8 @@ CREATE TABLE IF NOT EXISTS "va_Member_WalletCharges" (
   "PayType_Name" varchar(500),
   "Charge_Type" varchar(500),
   "CX_BizNo" varchar(500),
-  "Withdraw_Date" varchar(500),
-  "Withdraw_Amount" varchar(500)
+  "Withdraw_Date" timestamp,
+  "Withdraw_Amount" numeric(18,2)
 );
 CREATE TABLE IF NOT EXISTS "va_Member_WalletWithdraw" (
   "RID" serial PRIMARY KEY,
@@ -204,7 +204,7 @@ CREATE TABLE IF NOT EXISTS "va_Announcements" (
   "Row_State" varchar(500),
   "Announcement_Type" varchar(500),
   "Create_Date" timestamp,
-  "Release_Date" varchar(500),
+  "Release_Date" timestamp,
   "Hits" int,
   "Is_Highlight" varchar(500)
 );
@@ -233,11 +233,11 @@ CREATE TABLE IF NOT EXISTS "va_Charge_DayAccount_Master" (
   "Jckxstk_Amount" numeric(18,2),
   "Jckxssk_Count" int,
   "Jckxstk_Count" int,
-  "Tx_Amount" varchar(500),
-  "Tx_Count" varchar(500),
+  "Tx_Amount" numeric(18,2),
+  "Tx_Count" int,
   "Operator_Name" varchar(500),
   "SettleAccount_DateTime" timestamp,
-  "Cost_Points" varchar(500),
+  "Cost_Points" numeric(18,2),
   "Charge_Amount" numeric(18,2),
   "Refund_Amount" numeric(18,2),
   "Yj_Cash" numeric(18,2),
@@ -246,8 +246,8 @@ CREATE TABLE IF NOT EXISTS "va_Charge_DayAccount_Master" (
   "Yj_Zhifubao" numeric(18,2),
   "Yj_Weixin" numeric(18,2),
   "Yj_PointCard" numeric(18,2),
-  "Yj_Voucher" varchar(500),
-  "Yj_Point" varchar(500),
+  "Yj_Voucher" numeric(18,2),
+  "Yj_Point" numeric(18,2),
   "SettleAccount_Date" varchar(500),
   "Operator_Code" varchar(500),
   "Shop_Code" varchar(500),
@@ -337,7 +337,7 @@ CREATE TABLE IF NOT EXISTS "va_ChargeItem_Discount" (
   "Member_Discount" numeric(18,2),
   "Member_Price" numeric(18,2),
   "Item_Name" varchar(500),
-  "Price" varchar(500)
+  "Price" numeric(18,2)
 );
 CREATE TABLE IF NOT EXISTS "va_ChargeItem_Donate_Master" (
   "RID" serial PRIMARY KEY,
@@ -360,9 +360,9 @@ CREATE TABLE IF NOT EXISTS "va_ChargeItem_Donate_Master" (
   "Shop_Code" varchar(500),
   "Shop_Name" varchar(500),
   "BizNo" varchar(500),
-  "Donate_Points" varchar(500),
+  "Donate_Points" int,
   "VoucherNo" varchar(500),
-  "Face_Value" varchar(500)
+  "Face_Value" numeric(18,2)
 );
 CREATE TABLE IF NOT EXISTS "va_Member_PointCards" (
   "RID" serial PRIMARY KEY,

@@ -884,12 +884,12 @@ CREATE TABLE IF NOT EXISTS "va_Voucher_ReleaseLogs" (
   "Operator_Name" varchar(200),
   "Operator_Shop_Code" varchar(200),
   "Operator_Shop_Name" varchar(200),
-  "Release_Date" varchar(200));
+  "Release_Date" timestamp);
 
 ALTER TABLE IF EXISTS "va_Announcement_View_Log" ADD COLUMN IF NOT EXISTS "View_Date" timestamp;
 ALTER TABLE IF EXISTS "va_Announcements" ADD COLUMN IF NOT EXISTS "Announcement_Type" varchar(200);
 ALTER TABLE IF EXISTS "va_Announcements" ADD COLUMN IF NOT EXISTS "Create_Date" timestamp;
-ALTER TABLE IF EXISTS "va_Announcements" ADD COLUMN IF NOT EXISTS "Release_Date" varchar(200);
+ALTER TABLE IF EXISTS "va_Announcements" ADD COLUMN IF NOT EXISTS "Release_Date" timestamp;
 ALTER TABLE IF EXISTS "va_Announcements" ADD COLUMN IF NOT EXISTS "Hits" int;
 ALTER TABLE IF EXISTS "va_Announcements" ADD COLUMN IF NOT EXISTS "Is_Highlight" varchar(200);
 ALTER TABLE IF EXISTS "va_ChargeItemCategories" ADD COLUMN IF NOT EXISTS "Category_Code" varchar(200);
