@@ -7,14 +7,14 @@ using System.Windows.Input;
 
 namespace Microsoft.Practices.Composite.Events
 {
-    public interface IEventAggregator
+    public partial interface IEventAggregator
     {
         TEventType GetEvent<TEventType>() where TEventType : EventBase, new();
     }
 
     public enum ThreadOption { PublisherThread, UIThread, BackgroundThread }
 
-    public class SubscriptionToken : IEquatable<SubscriptionToken>
+    public partial class SubscriptionToken : IEquatable<SubscriptionToken>
     {
         private readonly Guid _token = Guid.NewGuid();
         public bool Equals(SubscriptionToken other) { return other != null && _token == other._token; }
@@ -22,7 +22,7 @@ namespace Microsoft.Practices.Composite.Events
         public override int GetHashCode() { return _token.GetHashCode(); }
     }
 
-    public abstract class EventBase
+    public abstract partial class EventBase
     {
         protected readonly List<KeyValuePair<SubscriptionToken, Delegate>> Subscriptions = new List<KeyValuePair<SubscriptionToken, Delegate>>();
 
@@ -42,7 +42,7 @@ namespace Microsoft.Practices.Composite.Presentation.Events
 {
     using Microsoft.Practices.Composite.Events;
 
-    public class CompositePresentationEvent<TPayload> : EventBase
+    public partial class CompositePresentationEvent<TPayload> : EventBase
     {
         public SubscriptionToken Subscribe(Action<TPayload> action)
         {
@@ -100,7 +100,7 @@ namespace Microsoft.Practices.Composite.Events
 {
     using System.Collections.Concurrent;
 
-    public class EventAggregator : IEventAggregator
+    public partial class EventAggregator : IEventAggregator
     {
         private readonly ConcurrentDictionary<Type, EventBase> _events = new ConcurrentDictionary<Type, EventBase>();
 
@@ -113,7 +113,7 @@ namespace Microsoft.Practices.Composite.Events
 
 namespace Microsoft.Practices.Composite.Presentation.Commands
 {
-    public class DelegateCommand<T> : ICommand
+    public partial class DelegateCommand<T> : ICommand
     {
         private readonly Action<T> _executeMethod;
         private readonly Func<T, bool> _canExecuteMethod;

@@ -5,20 +5,20 @@ using Microsoft.Practices.Unity;
 
 namespace DPI.UI
 {
-    public interface IDPIContainer : IUnityContainer { }
+    public partial interface IDPIContainer : IUnityContainer { }
 
-    public class DPIContainer : UnityContainer, IDPIContainer { }
+    public partial class DPIContainer : UnityContainer, IDPIContainer { }
 }
 
 namespace DPI.Localization
 {
-    public interface IResourceProvider
+    public partial interface IResourceProvider
     {
         string GetString(string key);
     }
 
     /// <summary>Strings by key; a key with no string gives the key itself, as no resource file is loaded.</summary>
-    public class ResourceProvider : IResourceProvider
+    public partial class ResourceProvider : IResourceProvider
     {
         private readonly Dictionary<string, string> _strings = new Dictionary<string, string>();
 

@@ -6,11 +6,11 @@ using System.Linq;
 
 namespace Microsoft.Practices.Unity
 {
-    public abstract class LifetimeManager { }
-    public class ContainerControlledLifetimeManager : LifetimeManager { }
-    public class TransientLifetimeManager : LifetimeManager { }
+    public abstract partial class LifetimeManager { }
+    public partial class ContainerControlledLifetimeManager : LifetimeManager { }
+    public partial class TransientLifetimeManager : LifetimeManager { }
 
-    public interface IUnityContainer : IDisposable
+    public partial interface IUnityContainer : IDisposable
     {
         IUnityContainer RegisterType(Type from, Type to, string name, LifetimeManager lifetimeManager);
         IUnityContainer RegisterInstance(Type t, string name, object instance, LifetimeManager lifetime);
@@ -18,7 +18,7 @@ namespace Microsoft.Practices.Unity
         bool IsRegistered(Type t, string name);
     }
 
-    public class UnityContainer : IUnityContainer
+    public partial class UnityContainer : IUnityContainer
     {
         private readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
         private readonly Dictionary<string, bool> _singleton = new Dictionary<string, bool>();
@@ -66,7 +66,7 @@ namespace Microsoft.Practices.Unity
         public void Dispose() { _instances.Clear(); }
     }
 
-    public static class UnityContainerExtensions
+    public static partial class UnityContainerExtensions
     {
         public static IUnityContainer RegisterType(this IUnityContainer c, Type from, Type to, LifetimeManager lifetimeManager)
         { return c.RegisterType(from, to, null, lifetimeManager); }

@@ -1,0 +1,48 @@
+// Stand-in for DPI.Application (DPI library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace DPI.Application
+{
+    public partial class App
+    {
+        public App() { }
+        public static global::DPI.Application.Current Current { get; set; }
+        public static string GetAbsoultePath(string p0) => default;
+        public static string Path { get; set; }
+    }
+    public partial class BufferedImage
+    {
+        public BufferedImage() { }
+        public BufferedImage(global::com.quinncurtis.chart2dwpf.ChartView p0, object p1) { }
+        public static global::DPI.Application.ImageFormats ImageFormats { get; set; }
+        public virtual void Render() { }
+        public virtual void SaveImage(string p0) { }
+    }
+    public partial class Current
+    {
+        public Current() { }
+        public virtual object Properties { get; set; }
+    }
+    public partial class ImageFormats
+    {
+        public ImageFormats() { }
+        public virtual object Png { get; set; }
+    }
+    public partial class LicenseManager
+    {
+        public LicenseManager() { }
+        public static bool IsThisFeatureLicensed(string p0, out bool p1) { p1 = default; return default; }
+    }
+    public enum ParameterType { SetpointPercentage, PositionPercentage, Torque, Current, PowerSupplyVoltage, MainVoltage, MotorSpeed, MotorTemperature, TerminalBoardTemperature, Temperature }
+    public enum ProtocolMode { Serial, USB, TCPSnapOn, Ethernet, FFUSB, TCPSOLO, HARTFILEOLO, HARTUSB, USE_SNAPONADD_SOFTWARE, HARTTCPSOLO, MODBUSSerial, MODBUSTCP, RTSACPSerial, TCPRTSACPSOLO }
+    public partial class Serializer<T>
+    {
+        public Serializer() { }
+        public static object DeserializeObject(string p0) => default;
+        public static string SerializeObject(object p0) => default;
+    }
+    public partial class SqlCeCommand
+    {
+        public SqlCeCommand() { }
+        public SqlCeCommand(string p0) { }
+    }
+}

@@ -1,0 +1,236 @@
+// Stand-in for DPI.Client (DPI library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace DPI.Client
+{
+    public partial class AlarmBitMask
+    {
+        public AlarmBitMask() { }
+        public virtual int ActuatorStatusReady { get; set; }
+    }
+    public partial class ApplicationFeatureManager : global::DPI.Client.IFeatureManager
+    {
+        public ApplicationFeatureManager() { }
+    }
+    public partial class ClientFDADevice
+    {
+        public ClientFDADevice() { }
+        public ClientFDADevice(global::DPI.Data.IDataSource p0) { }
+        public virtual object _DataSource { get; set; }
+        public virtual global::DPI.Localization.IResourceProvider _ResourceProvider { get; set; }
+        public virtual global::System.Collections.Generic.List<object> _SubscriptionCollection { get; set; }
+        public virtual object _SubscriptionLock { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.IVariable> _VariableCollection { get; set; }
+        public virtual void AddSubscription(global::DPI.Client.IDeviceDataSubscription subscription) { }
+        public virtual void AddWidget(global::DPI.UI.IWidgetController p0) { }
+        public virtual global::DPI.Client.AlarmBitMask AlarmBitMask { get; set; }
+        public virtual void ClearSelectiveVariables(string KeyWordToSerach) { }
+        public virtual void ClearVariableCollection() { }
+        public virtual void Close() { }
+        public virtual global::DPI.Network.INetworkService ConnectionService { get; set; }
+        public virtual global::DPI.Controls.DeviceControlFactory ControlFactory { get; set; }
+        public virtual global::DPI.Network.DataSource DataSource { get; set; }
+        public virtual global::DPI.Client.DeviceCommunicationStatus DeviceCommunicationStatus { get; set; }
+        public virtual global::DPI.Common.WidgetDefinition DeviceConfiguration { get; set; }
+        public virtual string DeviceConfigurationPath { get; set; }
+        public virtual object DeviceID { get; set; }
+        public virtual string DeviceRegisterMappingPath { get; set; }
+        public virtual void Disconnect() { }
+        protected virtual void Dispose(bool isDisposable) { }
+        public virtual void Dispose() { }
+        public virtual global::DPI.Client.EsdStatusBitMask EsdStatusBitMask { get; set; }
+        public virtual global::DPI.Client.Enumeration FDADeviceConfiguration { get; set; }
+        public virtual string FDADeviceConfigurationPath { get; set; }
+        public virtual global::DPI.Common.FeatureManager FeatureManager { get; set; }
+        public virtual int GetCommunicationStatus() => default;
+        public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(string p0) => default;
+        public virtual global::DPI.Common.IValueFormatter GetFormatter(object p0) => default;
+        public virtual global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
+        public virtual global::DPI.UI.IWidgetController GetWidget(object p0) => default;
+        public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
+        public virtual void Initialize() { }
+        public virtual bool IsFeatureSetMatch(object p0) => default;
+        public virtual void LoadWidget() { }
+        public virtual void PausePolling() { }
+        public virtual global::DPI.Client.PstStatusBitMask PstStatusBitMask { get; set; }
+        public virtual int Read(object p0, out object p1) { p1 = default; return default; }
+        public virtual global::DPI.Common.StatusCode Read(object p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
+        public virtual global::System.IAsyncResult ReadAsync(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, global::PRINENOR.Controls.Events.DeviceReadCallback deviceReadcallback) => default;
+        public virtual string RegisterMappingFileName { get; set; }
+        public virtual string RegisterMappingSchemaFileName { get; set; }
+        public virtual void RemoveAllWidgets() { }
+        public virtual void RemoveWidget(string p0) { }
+        public virtual string ReportTemplateFilePath { get; set; }
+        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Client.Rootnode Rootnode { get; set; }
+        public virtual void SetCommunicationStatus(int status) { }
+        public virtual global::DPI.Network.Device Source { get; set; }
+        public virtual void Stop() { }
+        public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; set; }
+        public virtual string WidgetSetName { get; set; }
+        public virtual string WindowName { get; set; }
+        public virtual global::DPI.ServerStatus Write(object p0, object p1) => default;
+        public virtual global::DPI.Common.StatusCode Write(object p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
+    }
+    public partial class ClientNotificationDelegate
+    {
+        public ClientNotificationDelegate() { }
+        public ClientNotificationDelegate(global::System.Action<string> p0) { }
+    }
+    public partial class Device
+    {
+        public Device() { }
+        public static global::VA.Database.DatabaseConnectionType Identity { get; set; }
+        public static object Read(string p0, out object p1) { p1 = default; return default; }
+        public static void Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; }
+        public static global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
+        public static void SetCommunicationStatus(int p0) { }
+        public static object WidgetCollection { get; set; }
+        public static global::DPI.Common.StatusCode Write(object p0, object p1) => default;
+        public static global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+    }
+    public partial class DeviceCommunicationStatus
+    {
+        public DeviceCommunicationStatus() { }
+        public virtual int BadCommunicationError { get; set; }
+    }
+    public partial class DeviceSubscriptionEventDelegate
+    {
+        public DeviceSubscriptionEventDelegate() { }
+        public DeviceSubscriptionEventDelegate(global::System.Action<object, global::DPI.UI.SubscriptionEvent> p0) { }
+    }
+    public partial class Enumeration
+    {
+        public Enumeration() { }
+        public virtual bool Contains(string p0) => default;
+        public virtual void Dispose() { }
+        public virtual object GetDataItemTag(object p0) => default;
+        public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(object p0) => default;
+        public virtual global::DPI.Common.Section GetSection(string p0) => default;
+        public virtual object Where(System.Action<object> p0) => default;
+    }
+    public partial class EnumItem
+    {
+        public EnumItem() { }
+        public virtual global::DPI.Common.EnumItemDefinition EnumItemDefinition { get; set; }
+        public virtual string Name { get; set; }
+        public virtual string Text { get; set; }
+        public virtual bool Value { get; set; }
+    }
+    public partial class EsdStatusBitMask
+    {
+        public EsdStatusBitMask() { }
+        public virtual int EsdInprogrssNone { get; set; }
+    }
+    public partial class FDAVariableDefinition
+    {
+        public FDAVariableDefinition() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Configuration.IConfigurationElement> Children { get; set; }
+        public virtual string Name { get; set; }
+    }
+    public partial class FFPollingView
+    {
+        public FFPollingView() { }
+        public FFPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+    }
+    public partial class HartPollingView
+    {
+        public HartPollingView() { }
+        public HartPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+    }
+    public partial interface IDeviceDataSubscription
+    {
+        event global::DPI.Client.DeviceSubscriptionEventDelegate DeviceSubscriptionEvent;
+        string IncludeIf { get; set; }
+        bool IsActive { get; set; }
+        bool IsExceptional { get; set; }
+        bool IsSNAPON { get; set; }
+        bool IsUpdatedOnce { get; set; }
+        string Name { get; set; }
+        object Priority { get; set; }
+        object PublishingInterval { get; set; }
+        void RemoveItem(string p0);
+        global::DPI.Data.ItemResultCollection ResultCollection { get; set; }
+        void Subscribe();
+        void Unsubscribe();
+        object UpdateOneTime { get; set; }
+    }
+    public partial interface IFeatureManager
+    {
+        bool IsFeatureEnabled(string p0);
+        bool IsFeatureSetMatch(object p0);
+    }
+    public partial class ItemIdentifier
+    {
+        public ItemIdentifier() { }
+    }
+    public partial class LineSelectDefinition
+    {
+        public LineSelectDefinition() { }
+    }
+    public partial class ModbusPollingView
+    {
+        public ModbusPollingView() { }
+        public ModbusPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+    }
+    public partial class PstStatusBitMask
+    {
+        public PstStatusBitMask() { }
+        public virtual int None { get; set; }
+    }
+    public partial class ReportTemplateDefinition
+    {
+        public ReportTemplateDefinition() { }
+        public virtual string ReportTemplatePath { get; set; }
+    }
+    public partial class ResultItemsEventArgs : global::System.EventArgs
+    {
+        public ResultItemsEventArgs() { }
+        public virtual global::DPI.Data.ItemResultCollection ItemResultCollection { get; set; }
+    }
+    public partial class ResultValueItemsEventArgs : global::System.EventArgs
+    {
+        public ResultValueItemsEventArgs() { }
+    }
+    public partial class Rootnode
+    {
+        public Rootnode() { }
+        public virtual global::System.Collections.Generic.List<object> Childrens { get; set; }
+    }
+    public partial class ScanBluetoothView
+    {
+        public ScanBluetoothView() { }
+        public ScanBluetoothView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+    }
+    public partial class SelectDefinition
+    {
+        public SelectDefinition() { }
+    }
+    public partial class VAClientConstants
+    {
+        public VAClientConstants() { }
+        public static object EFSCurveWidget { get; set; }
+        public static object LoadEFSCurveProfile { get; set; }
+        public static object LoadPSTProfile { get; set; }
+        public static object PSTCurveWidget { get; set; }
+        public static string UploadProfileOperation { get; set; }
+        public static string UploadXTERS232TorqueCurveOperation { get; set; }
+        public static object VA_FSTArchivePauseTime { get; set; }
+        public static object VA_FSTArchiveStartPosition { get; set; }
+        public static object VA_FSTPauseTime { get; set; }
+        public static object VA_FSTStartPosition { get; set; }
+        public static string XTERS232TorqueCurveDataPointsTableLayout { get; set; }
+        public static string XTERS232TorqueCurveGraphLayout { get; set; }
+        public static string XTERS232TorqueCurveInformationTableLayout { get; set; }
+        public static object XTERS232TorqueCurveWidget { get; set; }
+    }
+    public partial class WaveSelectDefinition
+    {
+        public WaveSelectDefinition() { }
+    }
+    public partial class XTERS232PollingView
+    {
+        public XTERS232PollingView() { }
+        public XTERS232PollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+    }
+}

@@ -1,0 +1,1316 @@
+// Stand-in for DPI.Common (DPI library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace DPI.Common
+{
+    public partial class Acceleration
+    {
+        public Acceleration() { }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.Acceleration> Accelerations(global::DPI.Localization.ResourceProvider p0) => default;
+        public virtual int ID { get; set; }
+        public virtual string Name { get; set; }
+    }
+    public partial class ActuatorInfoData
+    {
+        public ActuatorInfoData() { }
+        public virtual string _Tag { get; set; }
+        public virtual int ActuatorModel { get; set; }
+        public virtual void Dispose() { }
+        public virtual string Tag { get; set; }
+    }
+    public partial class AdvancedBlockDefinition
+    {
+        public AdvancedBlockDefinition() { }
+        public virtual object Action { get; set; }
+        public virtual string ActionType { get; set; }
+        public virtual string ActualMode { get; set; }
+        public virtual string FoundTargetMode { get; set; }
+        public virtual bool IsContainsBlockButton { get; set; }
+        public virtual bool IsHeaderVisibility { get; set; }
+        public virtual string NormalMode { get; set; }
+        public virtual string PermitedMode { get; set; }
+        public virtual string TargetMode { get; set; }
+    }
+    public partial class AMSChannelMaster : global::DPI.Common.IAMSChannel
+    {
+        public AMSChannelMaster() { }
+        public virtual void Connect(string p0) { }
+    }
+    public partial class AMSDevice
+    {
+        public AMSDevice() { }
+        public virtual string AMSId { get; set; }
+        public virtual string AMSTag { get; set; }
+        public virtual string ConnectionState { get; set; }
+        public virtual object NetworkKEYREF { get; set; }
+    }
+    public partial class AMSDeviceType
+    {
+        public AMSDeviceType() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.AMSDeviceType> DeviceType { get; set; }
+        public virtual string DevTypeCode { get; set; }
+        public virtual object KEY { get; set; }
+        public virtual string Manufacturer { get; set; }
+        public virtual string MfrId { get; set; }
+        public virtual string Protocol { get; set; }
+    }
+    public partial class AMSNetworkTopology
+    {
+        public AMSNetworkTopology() { }
+        public virtual global::DPI.Network.Device Devices { get; set; }
+        public virtual global::DPI.Common.AMSDeviceType DeviceTypes { get; set; }
+        public virtual string MaxVersion { get; set; }
+        public virtual string MinVersion { get; set; }
+        public virtual global::DPI.Network.AMSPhysicalNetwork PhysicalNetworks { get; set; }
+        public virtual object PlantServer { get; set; }
+        public virtual object SelectedTag { get; set; }
+    }
+    public partial class AppOperations
+    {
+        public AppOperations() { }
+        public virtual object ExportConfigrationOperation { get; set; }
+        public virtual object ExportXTERS232ConfigrationOperation { get; set; }
+        public static object LoadMaxTorqueProfile { get; set; }
+        public virtual object ResetDatasetOperation { get; set; }
+    }
+    public partial class AuditLogItem
+    {
+        public AuditLogItem() { }
+        public virtual string Date { get; set; }
+        public virtual string Event { get; set; }
+        public virtual string EventCategory { get; set; }
+        public virtual string Tag { get; set; }
+        public virtual string User { get; set; }
+    }
+    public partial class AutoStopCheckBox
+    {
+        public AutoStopCheckBox() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static object Content { get; set; }
+        public static bool IsChecked { get; set; }
+    }
+    public partial class AxisTitle
+    {
+        public AxisTitle() { }
+        public AxisTitle(global::com.quinncurtis.chart2dwpf.LinearAxis p0, global::DPI.Common.ChartFont p1, object p2) { }
+        public virtual void SetChartObjAttributes(global::DPI.Common.ChartAttribute p0) { }
+        public virtual void SetChartObjEnable(object p0) { }
+        public virtual void SetColor(global::System.Windows.Media.Color p0) { }
+        public virtual void SetTextFont(global::DPI.Common.ChartFont p0) { }
+        public virtual void SetTextNudge(double p0, int p1) { }
+    }
+    public partial class Background
+    {
+        public Background() { }
+        public Background(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, int p1, global::System.Windows.Media.Color p2) { }
+        public virtual global::DPI.Common.ChartObjAttributes ChartObjAttributes { get; set; }
+        public static object COORDINATESYSTEM { get; set; }
+    }
+    public partial class BasicChartOperations
+    {
+        public BasicChartOperations() { }
+        public virtual void AddPSTStatusParameter() { }
+        public virtual void ClearAllDataPoints() { }
+        public virtual void ClearAllOverlayDataPoints() { }
+        public virtual int GetDataPointCount() => default;
+        public virtual global::System.Data.DataTable GetDataTable() => default;
+        public virtual global::System.Collections.Generic.List<global::System.Data.DataTable> GetOverlayDataTableList() => default;
+        public virtual void HighlightOverlayLines(int p0, bool p1, double p2) { }
+        public virtual void OnGridClick() { }
+        public virtual void OnPlotPointClick() { }
+        public virtual void OnSetAxisPropertyClick() { }
+        public virtual void OnZoomBackClick() { }
+        public virtual void PlotOverlayData(object p0, double p1) { }
+    }
+    public partial class BluetoothSetting
+    {
+        public BluetoothSetting() { }
+        public virtual string BaudRate { get; set; }
+        public virtual object BT_DeviceAddress { get; set; }
+        public virtual object BT_Name { get; set; }
+        public virtual object ComPort { get; set; }
+        public virtual string DataBit { get; set; }
+        public virtual string Delay { get; set; }
+        public virtual object ID { get; set; }
+        public virtual bool IsEnable { get; set; }
+        public virtual int Mode { get; set; }
+        public virtual string Parity { get; set; }
+        public virtual string StopBit { get; set; }
+    }
+    public partial class BluetoothType
+    {
+        public BluetoothType() { }
+    }
+    public partial class ButtonDefinition
+    {
+        public ButtonDefinition() { }
+        public virtual string Action { get; set; }
+        public virtual string ActionType { get; set; }
+        public virtual string AlertMessage { get; set; }
+        public virtual bool Enabled { get; set; }
+        public virtual int Height { get; set; }
+        public virtual string HorizontalAlignment { get; set; }
+        public virtual bool IsDefault { get; set; }
+        public virtual string Margin { get; set; }
+        public virtual int MinWidth { get; set; }
+        public virtual string Name { get; set; }
+        public virtual string Style { get; set; }
+        public virtual bool Visible { get; set; }
+        public virtual int Width { get; set; }
+        public virtual string WidthType { get; set; }
+    }
+    public partial class CartesianCoordinates
+    {
+        public CartesianCoordinates() { }
+        public CartesianCoordinates(int p0, double p1, int p2, double p3) { }
+        public CartesianCoordinates(int p0, int p1) { }
+        public virtual void AutoScale(global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p0) { }
+        public virtual void AutoScale(global::DPI.Data.SimpleDataset p0, int p1, int p2) { }
+        public virtual global::DPI.Common.Point2D ConvertCoord(int p0, global::DPI.Common.Point2D p1, int p2) => default;
+        public virtual global::DPI.Common.PhysPlotScale GetPhysPlotScale() => default;
+        public virtual double ScaleStartX { get; set; }
+        public virtual double ScaleStopX { get; set; }
+        public virtual void SetGraphBorderDiagonal(double p0, double p1, double p2, object p3) { }
+        public virtual void SetPhysPlotScale(object p0) { }
+        public virtual void SetScaleStartX(object p0) { }
+        public virtual void SetScaleStartY(object p0) { }
+        public virtual void SetScaleStopX(object p0) { }
+        public virtual void SetScaleStopY(object p0) { }
+    }
+    public partial class ChannelDefinition
+    {
+        public ChannelDefinition() { }
+        public virtual string DeviceFinderDataSourceConfigurationPath { get; set; }
+    }
+    public partial class ChannelFactory
+    {
+        public ChannelFactory() { }
+        public static global::DPI.Common.IDataSourceConnector GetDeviceConnector(global::DPI.Common.NamedProperties p0) => default;
+    }
+    public partial class ChartAttribute
+    {
+        public ChartAttribute() { }
+        public ChartAttribute(global::System.Windows.Media.Color p0, double p1, global::System.Windows.Media.DashStyle p2, global::System.Windows.Media.Color p3) { }
+        public ChartAttribute(global::System.Windows.Media.Color p0, double p1, global::System.Windows.Media.DashStyle p2) { }
+        public virtual void SetSymbolSize(object p0) { }
+    }
+    public partial class ChartFont
+    {
+        public ChartFont() { }
+        public ChartFont(string p0, double p1, global::System.Windows.FontStyle p2, global::System.Windows.FontWeight p3) { }
+    }
+    public partial class ChartItemDefinition
+    {
+        public ChartItemDefinition() { }
+        public virtual double AxisTickMax { get; set; }
+        public virtual double AxisTickMin { get; set; }
+        public virtual object DataItem { get; set; }
+        public virtual object DefaultAxisTickSpace { get; set; }
+        public virtual object DefaultLineThickness { get; set; }
+        public virtual string DefaultMaximum { get; set; }
+        public virtual string DefaultMinimum { get; set; }
+        public virtual object DefaultMinorTicksPerMajor { get; set; }
+        public virtual string IncludeIf { get; set; }
+        public virtual bool IsCollapsed { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string LineColor { get; set; }
+        public virtual double LineThicknessMax { get; set; }
+        public virtual double LineThicknessMin { get; set; }
+        public virtual int MaximumScaleMaxValue { get; set; }
+        public virtual int MaximumScaleMinValue { get; set; }
+        public virtual int MinimumScaleMaxValue { get; set; }
+        public virtual int MinimumScaleMinValue { get; set; }
+        public virtual int MinorTicksPerMajorMax { get; set; }
+        public virtual int MinorTicksPerMajorMin { get; set; }
+        public virtual string Name { get; set; }
+        public virtual string OverlayLineColor { get; set; }
+        public virtual object RangeDependantEnumItem { get; set; }
+    }
+    public partial class ChartObjAttributes
+    {
+        public ChartObjAttributes() { }
+        public virtual bool LineFlag { get; set; }
+    }
+    public partial class ChartObjComponent
+    {
+        public ChartObjComponent() { }
+        public virtual void UpdateDraw() { }
+    }
+    public partial class ChartPlot
+    {
+        public ChartPlot() { }
+        public virtual object GetDataset() => default;
+    }
+    public partial class ChartZoom
+    {
+        public ChartZoom() { }
+        public ChartZoom(global::com.quinncurtis.chart2dwpf.ChartView p0, global::DPI.Common.CartesianCoordinates p1, bool p2) { }
+        public static int ARCORRECTION_ADJUST_YAXIS_TOMATCH_XAXIS { get; set; }
+        public static int ARCORRECTION_NONE { get; set; }
+        public virtual int ArCorrectionMode { get; set; }
+        public virtual bool InternalZoomStackProcesssing { get; set; }
+        public virtual void SetButtonMask(global::System.Windows.Input.MouseButton p0) { }
+        public virtual void SetEnable(bool p0) { }
+        public virtual void SetZoomRangeLimitsRatio(global::DPI.Common.Dimension p0) { }
+        public virtual void SetZoomXEnable(bool p0) { }
+        public virtual void SetZoomXRoundMode(object p0) { }
+        public virtual void SetZoomYEnable(bool p0) { }
+        public virtual void SetZoomYRoundMode(object p0) { }
+        public static object ZOOM_ROUND_MODE_ENABLE { get; set; }
+    }
+    public partial class ClientDeviceDefinition
+    {
+        public ClientDeviceDefinition() { }
+        public virtual string ConfigurationPath { get; set; }
+        public virtual string ConfigurationType { get; set; }
+        public virtual string Type { get; set; }
+    }
+    public partial class CloseTagButton
+    {
+        public CloseTagButton() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static object Content { get; set; }
+        public static bool IsEnabled { get; set; }
+    }
+    public partial class ColorStateControlDefinition
+    {
+        public ColorStateControlDefinition() { }
+    }
+    public partial class CommonConstants
+    {
+        public CommonConstants() { }
+        public static string AppTitle { get; set; }
+        public static string ClickToOFF { get; set; }
+        public static string ClickToON { get; set; }
+        public static string CloseOFF { get; set; }
+        public static string CloseON { get; set; }
+        public static object COMDTMUserLevel { get; set; }
+        public static string Configuration { get; set; }
+        public static string DatasetSavedMessage { get; set; }
+        public static object DetailedSetupWidget { get; set; }
+        public static object FactorySettingWidget { get; set; }
+        public static object GraphLayout { get; set; }
+        public static object ICON3000 { get; set; }
+        public static string IsServiceNotRunning { get; set; }
+        public static object IsServiceRunning { get; set; }
+        public static object NotesView { get; set; }
+        public static string OnDeviceLoadedUpdateEvent { get; set; }
+        public static string OnMonitoringStatusUpdateEvent { get; set; }
+        public static string OpenOFF { get; set; }
+        public static string OpenON { get; set; }
+        public static object SaveDataSetOperation { get; set; }
+        public static object VA_EnablePositionerMode { get; set; }
+        public static object VA_InterlockCloseCommand { get; set; }
+        public static object VA_InterlockOpenCommand { get; set; }
+        public static object VA_InterlockStatus { get; set; }
+        public static object VA_PositionerOnOff { get; set; }
+        public static object XTC_PROPERTY_SOFTWAREVERSIONID { get; set; }
+        public static object XTE3000 { get; set; }
+    }
+    public enum CommunicationStatus { Up, Success, Active, InActive, Uploading, Good, Online, CommunicationOK, Succeeded, Normal, GetCommunicationStatus }
+    public partial class ControlDefinition : global::DPI.Configuration.IConfigurationElement
+    {
+        public ControlDefinition() { }
+        public virtual string Action { get; set; }
+        public virtual string ActionType { get; set; }
+        public virtual string AlertMessage { get; set; }
+        public virtual bool AutoUpdate { get; set; }
+        public virtual string Background { get; set; }
+        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual string DataItem { get; set; }
+        public virtual object DataType { get; set; }
+        public virtual string DefaultUnit { get; set; }
+        public virtual string DefaultValue { get; set; }
+        public virtual string Delimiter { get; set; }
+        public virtual string Description { get; set; }
+        public virtual bool Enabled { get; set; }
+        public virtual string Formatter { get; set; }
+        public virtual string IncludeIf { get; set; }
+        public virtual bool IsDateEditable { get; set; }
+        public virtual bool IsDefault { get; set; }
+        public virtual string Label { get; set; }
+        public virtual int LabelWidth { get; set; }
+        public virtual string Margin { get; set; }
+        public virtual int MaxLength { get; set; }
+        public virtual string ModbusEnumFor { get; set; }
+        public virtual string Name { get; set; }
+        public virtual bool NavigationEvent { get; set; }
+        public virtual string ParentName { get; set; }
+        public virtual string PreCondition { get; set; }
+        public virtual string PrefixLabel { get; set; }
+        public virtual string RangeDependantEnumItem { get; set; }
+        public virtual string ReportKey { get; set; }
+        public virtual string ReportLabel { get; set; }
+        public virtual bool ShowUnit { get; set; }
+        public virtual int TabIndent { get; set; }
+        public virtual string TextAlignment { get; set; }
+        public virtual string Type { get; set; }
+        public virtual string Value { get; set; }
+        public virtual string VerticalAlignment { get; set; }
+        public virtual bool Visible { get; set; }
+        public virtual int Width { get; set; }
+    }
+    public enum CopyFromTagButton { Content }
+    public partial class CurrentApplicationType
+    {
+        public CurrentApplicationType() { }
+        public static bool ISDTM { get; set; }
+        public static bool ISSNAPON { get; set; }
+    }
+    public partial class CurrentPen
+    {
+        public CurrentPen() { }
+        public virtual global::System.Windows.Media.PenLineJoin LineJoin { get; set; }
+    }
+    public partial class DashBoardControlGroupDefinition
+    {
+        public DashBoardControlGroupDefinition() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Network.DashBoardControlDefinition> GetChildren() => default;
+    }
+    public partial class DataSetControl
+    {
+        public DataSetControl() { }
+        public static bool IsEnabled { get; set; }
+        public static global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class DateTimeX
+    {
+        public DateTimeX() { }
+        public virtual global::DPI.Common.TimeOfDay TimeOfDay { get; set; }
+    }
+    public partial class DecommssionButton
+    {
+        public DecommssionButton() { }
+        public static object Content { get; set; }
+        public static global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class DeleteDataSetButton
+    {
+        public DeleteDataSetButton() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static object Content { get; set; }
+        public static bool IsEnabled { get; set; }
+    }
+    public partial class DeleteMaxTorqueButton
+    {
+        public DeleteMaxTorqueButton() { }
+        public static object Content { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class Device
+    {
+        public Device() { }
+        public static void ClearSelectiveVariables(string p0) { }
+        public static global::DPI.DPITaskStatus DataSource { get; set; }
+        public static global::DPI.Common.WidgetDefinition DeviceConfiguration { get; set; }
+        public static global::DPI.Client.Enumeration FDADeviceConfiguration { get; set; }
+        public static global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
+        public static global::VA.Database.ProtocolType Identity { get; set; }
+        public static bool IsFeatureSetMatch(object p0) => default;
+        public static void LaunchUseCase(object p0) { }
+        public static global::DPI.Common.StatusCode Read(string p0, out object p1) { p1 = default; return default; }
+        public static global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
+        public static global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
+        public static void SetCommunicationStatus(object p0) { }
+        public static global::System.Collections.Generic.List<global::DPI.UI.WidgetController> WidgetCollection { get; set; }
+        public static string WidgetSetName { get; set; }
+        public static global::DPI.Common.StatusCode Write(object p0, object p1) => default;
+        public static object Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+    }
+    public partial class DeviceDefinition
+    {
+        public DeviceDefinition() { }
+        public virtual global::DPI.Common.ClientDeviceDefinition ClientDeviceDefinition { get; set; }
+        public virtual string DeviceCode { get; set; }
+        public virtual global::DPI.DataSourceDefinition GetDataSource(object p0) => default;
+        public virtual global::DPI.Client.ReportTemplateDefinition GetReportTemplate(object p0) => default;
+        public virtual global::DPI.Common.UIDeviceDefinition UIDeviceDefinition { get; set; }
+    }
+    public partial class DeviceIdentifierList : global::System.Collections.Generic.List<object>
+    {
+        public DeviceIdentifierList() { }
+        public virtual void Add(object p0) { }
+        public virtual bool Any(System.Action<object> p0) => default;
+        public virtual int Count { get; set; }
+        public virtual void ForEach(global::System.Action<global::DPI.Common.DeviceIdentity> p0) { }
+        public virtual void Remove(object p0) { }
+        public virtual object this[int p0] { get => default; set { } }
+        public virtual object Where(System.Action<object> p0) => default;
+    }
+    public partial class DeviceIdentity : global::DPI.Common.NamedProperties
+    {
+        public DeviceIdentity() { }
+        public DeviceIdentity(object p0) { }
+        public virtual string ActuatorNumber { get; set; }
+        public virtual string ActuatorType { get; set; }
+        public virtual int Address { get; set; }
+        public virtual bool BluetoothCOMPort { get; set; }
+        public virtual int COMDTMUserLevel { get; set; }
+        public virtual string CommunicationReference { get; set; }
+        public virtual string ConnectionType { get; set; }
+        public virtual string ControlNumber { get; set; }
+        public virtual int DeviceCode { get; set; }
+        public virtual object DeviceID { get; set; }
+        public virtual string DeviceModel { get; set; }
+        public virtual string DeviceName { get; set; }
+        public virtual string DeviceTag { get; set; }
+        public virtual int DeviceTypeCode { get; set; }
+        public virtual string DisplayLogikBasisFirmwareNumber { get; set; }
+        public virtual string DisplaySerialNumber { get; set; }
+        public virtual string GetValueAsString(string p0) => default;
+        public virtual object HartDeviceID { get; set; }
+        public virtual string HARTUNIQUEID { get; set; }
+        public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
+        public virtual bool IsSupported { get; set; }
+        public virtual int ManufacturerID { get; set; }
+        public virtual string ModbusSlaveAddress { get; set; }
+        public virtual int MuxAddress { get; set; }
+        public virtual string ParameterSetVersion { get; set; }
+        public virtual object PlantServer { get; set; }
+        public virtual int PollingAddress { get; set; }
+        public virtual string Port { get; set; }
+        public virtual string ProtocolType { get; set; }
+        public virtual string SerialNumber { get; set; }
+        public virtual int SoftwareRevision { get; set; }
+        public static object Split(string p0) => default;
+        public virtual string this[string p0] { get => default; set { } }
+        public virtual string UID { get; set; }
+        public virtual int UserLevel { get; set; }
+        public virtual string UserName { get; set; }
+    }
+    public partial class DeviceInformationDefinition
+    {
+        public DeviceInformationDefinition() { }
+        public virtual string Name { get; set; }
+    }
+    public partial class DeviceModels
+    {
+        public DeviceModels() { }
+        public static object EFS { get; set; }
+        public static object F01 { get; set; }
+        public static object ICON2000 { get; set; }
+        public static object ICON3000 { get; set; }
+        public static object M2CP { get; set; }
+        public static object Model500 { get; set; }
+        public static object TEC2 { get; set; }
+        public static object XTE3000 { get; set; }
+    }
+    public partial class DeviceRegistry
+    {
+        public DeviceRegistry() { }
+        public static global::DPI.Configuration.Configuration Configuration { get; set; }
+    }
+    public partial class DeviceTag
+    {
+        public DeviceTag() { }
+        public static object BHMDeviceTag { get; set; }
+        public static global::DPI.Common.DeviceTag Dataable { get; set; }
+        public static object Database { get; set; }
+        public static object DataBase { get; set; }
+        public static object DBDevice { get; set; }
+        public static object Device { get; set; }
+        public static object Field { get; set; }
+        public static object Hardware { get; set; }
+        public static global::DPI.Common.DeviceTag Live { get; set; }
+        public static object REGISTERED { get; set; }
+        public static object SNAPON { get; set; }
+        public static object SNAPONHANTTORCH { get; set; }
+        public static object SNAPONLIVE { get; set; }
+        public static global::DPI.Common.DeviceTag SNAPONOFFLINE { get; set; }
+        public static object Tag { get; set; }
+    }
+    public partial class DeviceWidgetWindow
+    {
+        public DeviceWidgetWindow() { }
+        public DeviceWidgetWindow(global::DPI.UI.IDPIContainer p0) { }
+        public virtual object _Widget { get; set; }
+        public virtual void Close() { }
+        public virtual event global::System.EventHandler Closing;
+        public virtual global::DPI.Client.ClientFDADevice Device { get; set; }
+        protected virtual void Dispose(bool isDisposable) { }
+        public virtual void Dispose() { }
+        public virtual bool IsClosed { get; set; }
+        public virtual object MinHeight { get; set; }
+        public virtual object MinWidth { get; set; }
+        public virtual global::System.Windows.Window Owner { get; set; }
+        public virtual void Show() { }
+        public virtual void ShowDialog() { }
+        public virtual bool ShowInTaskbar { get; set; }
+        public virtual object Tag { get; set; }
+        public virtual string Title { get; set; }
+        public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
+        public virtual global::DPI.Common.WidgetDefinition WidgetDefinition { get; set; }
+        public virtual void WindowClosed(object sender, global::System.EventArgs e) { }
+        public virtual void WindowClosing(object sender, global::System.ComponentModel.CancelEventArgs e) { }
+    }
+    public partial class DiagnosticInfo
+    {
+        public DiagnosticInfo() { }
+        public DiagnosticInfo(object p0) { }
+        public virtual string AdditionalInfo { get; set; }
+        public virtual object Data { get; set; }
+        public virtual global::DPI.Common.StatusCode StatusCode { get; set; }
+    }
+    public partial class DiagnosticInfoCollection
+    {
+        public DiagnosticInfoCollection() { }
+        public virtual int Count { get; set; }
+        public virtual global::DPI.Common.DiagnosticInfo FirstOrDefault() => default;
+    }
+    public partial class DiagnosticWidgetViewModel
+    {
+        public DiagnosticWidgetViewModel() { }
+        public DiagnosticWidgetViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2, global::DPI.Common.ControlDefinition p3, global::System.Windows.Controls.UserControl p4) { }
+        public virtual string ActuatorMode { get; set; }
+        public virtual global::DPI.Common.BasicChartOperations BasicChartOperations { get; set; }
+        public virtual string DeviceStatus { get; set; }
+        public virtual void DisableSaveDatasetButton() { }
+        public virtual void EnableControlsAfterStopPolling() { }
+        public virtual double GetPositionPercent() => default;
+        public virtual void InitializeChartType(object p0, global::com.quinncurtis.chart2dwpf.ChartView p1, global::System.Windows.Controls.WrapPanel p2) { }
+        public virtual bool IsCloseBtnEnable { get; set; }
+        public virtual bool IsCloseOperation { get; set; }
+        public virtual bool IsOpenBtnEnable { get; set; }
+        public virtual bool IsOpenOperation { get; set; }
+        public virtual bool IsPSTBtnEnable { get; set; }
+        public virtual bool IsPSTOperation { get; set; }
+        public virtual bool IsStopBtnEnable { get; set; }
+        public virtual string PositionPercent { get; set; }
+        public virtual object PSTProgressStatusValue { get; set; }
+        public virtual void StartPolling() { }
+        public virtual void StopPolling() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Data.InformationData> SummaryInfo { get; set; }
+        public virtual global::SOLRELIO.UI.IDPIContainer UnityContainer { get; set; }
+        public virtual bool XTE_StartPST(string p0) => default;
+    }
+    public partial class Dimension
+    {
+        public Dimension() { }
+        public Dimension(double p0, double p1) { }
+    }
+    public partial class DockLayoutDefinition
+    {
+        public DockLayoutDefinition() { }
+        public virtual object GetElement(object p0) => default;
+    }
+    public partial class DynamicWidget
+    {
+        public DynamicWidget() { }
+        public virtual bool Controller { get; set; }
+        public virtual object Definition { get; set; }
+    }
+    public partial class ElementDefinition
+    {
+        public ElementDefinition() { }
+        public virtual string BackColor { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string Name { get; set; }
+    }
+    public partial class EmersonFieldbusInterfaceSetting
+    {
+        public EmersonFieldbusInterfaceSetting() { }
+    }
+    public partial class EnumerationDefinition
+    {
+        public EnumerationDefinition() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.DeviceUI.Mediators.IConfigurationElement> Children { get; set; }
+        public virtual object GetElement(object p0) => default;
+        public virtual string Name { get; set; }
+    }
+    public partial class EnumItemDefinition
+    {
+        public EnumItemDefinition() { }
+        public virtual string AlertMessage { get; set; }
+        public virtual string IncludeIf { get; set; }
+        public virtual string Label { get; set; }
+        public virtual int MaxLength { get; set; }
+        public virtual int MaxValue { get; set; }
+        public virtual short MinValue { get; set; }
+        public virtual string ModbusValue { get; set; }
+        public virtual string Name { get; set; }
+        public virtual string PrefixLabel { get; set; }
+        public virtual string Value { get; set; }
+    }
+    public enum EventCategories { System, Configuration, CategoryConfigurationChanges, Application, ActionsTriggered, Administration, Settings, Information, None }
+    public partial class ExpanderLayout
+    {
+        public ExpanderLayout() { }
+        public virtual object Header { get; set; }
+    }
+    public partial class ExportConfigButton
+    {
+        public ExportConfigButton() { }
+        public static object Content { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static string ToolTip { get; set; }
+    }
+    public partial class FeatureManager
+    {
+        public FeatureManager() { }
+        public static void Clear() { }
+        public static bool IsFeatureSetMatch(object p0) => default;
+    }
+    public partial class FieldBusNICardSetting : global::SOLRELIO.Windows.INode
+    {
+        public FieldBusNICardSetting() { }
+        public virtual string ID { get; set; }
+        public virtual bool NICardEnabled { get; set; }
+        public virtual object State { get; set; }
+    }
+    public partial class FindObj
+    {
+        public FindObj() { }
+        public FindObj(global::com.quinncurtis.chart2dwpf.ChartView p0) { }
+        public virtual global::DPI.Common.ChartObjComponent GetChartObjComponent() => default;
+        public virtual global::DPI.Common.GraphObj GetSelectedObject() => default;
+        public virtual void OnClick(global::System.Windows.Input.MouseButtonEventArgs mouseEvent) { }
+        public virtual void SetEnable(bool p0) { }
+    }
+    public partial class GraphControlDefinition
+    {
+        public GraphControlDefinition() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.ChartItemDefinition> Children { get; set; }
+        public virtual string Maximum { get; set; }
+        public virtual string Minimum { get; set; }
+        public virtual void RemoveElement(object p0) { }
+    }
+    public enum GraphObj { CHARTOBJENABLE_NO, CHARTOBJENABLE_YES, CLIPMODE_DEEP_CLIP }
+    public partial class GroupLayoutDefinition
+    {
+        public GroupLayoutDefinition() { }
+        public virtual object Children { get; set; }
+    }
+    public partial class HartMode
+    {
+        public HartMode() { }
+        public virtual void Dispose() { }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.HartMode> HartModes(global::DPI.Localization.ResourceProvider p0) => default;
+        public virtual short ID { get; set; }
+        public virtual string Name { get; set; }
+    }
+    public partial class HelpButton
+    {
+        public HelpButton() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static object Content { get; set; }
+    }
+    public partial class HostNode
+    {
+        public HostNode() { }
+        public virtual global::System.Collections.Generic.List<object> Childrens { get; set; }
+        public virtual string IconName { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string Name { get; set; }
+    }
+    public partial class IAMSChannel
+    {
+        public IAMSChannel() { }
+        public virtual void Dispose() { }
+        public virtual global::DPI.Data.Server Server { get; set; }
+    }
+    public partial interface IControlEx { }
+    public partial interface IDataSourceConnector
+    {
+        global::DPI.Common.DiagnosticInfo Connect();
+        global::DPI.Data.IDataSource DataSource { get; set; }
+        global::DPI.Common.DeviceIdentity Identity { get; set; }
+        global::DPI.Common.StatusCode Initialize(global::DPI.Common.NamedProperties p0);
+        bool IsConnected { get; set; }
+    }
+    public partial interface ILocalizable { }
+    public partial class IOBuffer
+    {
+        public IOBuffer() { }
+        public virtual object Address { get; set; }
+        public virtual global::System.DateTime DateTime { get; set; }
+        public virtual object ID { get; set; }
+        public virtual global::DPI.Common.RequestData RequestData { get; set; }
+        public virtual bool ResponseData { get; set; }
+    }
+    public partial interface IOperation { }
+    public partial interface IPreferenceSettingModel
+    {
+        global::DPI.Data.Preference GetPreferenceSetting();
+        global::DPI.Common.DiagnosticInfo SaveHARTModemCommunicationSetting(global::DPI.Data.HartModemSetting p0);
+        global::DPI.Common.DiagnosticInfo SaveHARTMuxCommunicationSetting(global::DPI.Data.HartMuxSetting p0);
+        global::DPI.Common.DiagnosticInfo SaveModbusCommunicationSetting(global::DPI.Data.ModbusSetting p0, string p1);
+        void SavePreferenceSetting(global::DPI.Data.Preference p0);
+        global::DPI.Common.DiagnosticInfo SaveRTSACPCommunicationSetting(global::DPI.Data.RTSACPSetting p0, string p1);
+    }
+    public partial interface IRegionManager
+    {
+        object Regions { get; set; }
+    }
+    public partial interface IStatusCode { }
+    public partial class ItemResult
+    {
+        public ItemResult() { }
+        public virtual string Name { get; set; }
+        public virtual object StatusCode { get; set; }
+    }
+    public partial class ItemValue
+    {
+        public ItemValue() { }
+        public ItemValue(string p0, bool p1) { }
+        public virtual string Name { get; set; }
+        public virtual object Value { get; set; }
+    }
+    public partial class IVAChannel
+    {
+        public IVAChannel() { }
+        public virtual void Dispose() { }
+        public virtual bool ReadAndParseFile(string p0, out bool p1, out bool p2, ref global::System.Collections.Generic.Dictionary<short, string> p3) { p1 = default; p2 = default; return default; }
+        public virtual void ReleaseChannel(object p0) { }
+        public virtual void Shutdown() { }
+    }
+    public partial interface IValueFormatter
+    {
+        string Format(object p0, object p1);
+        global::DPI.Common.IValueFormatter GetFormatter(object p0);
+    }
+    public partial interface IVariable
+    {
+        void Close();
+        void FireValueChanged();
+        string Name { get; set; }
+        void UpdateOldValue();
+        void UpdateValue(object p0);
+        global::System.DBNull Value { get; set; }
+    }
+    public partial interface IWidgetLauncher { }
+    public partial interface IWidgetMediator { }
+    public partial class LabelDefinition : global::DPI.Common.ControlDefinition
+    {
+        public LabelDefinition() { }
+        public virtual string Margin { get; set; }
+    }
+    public partial class LineAttributes
+    {
+        public LineAttributes() { }
+        public virtual global::DPI.Common.CurrentPen CurrentPen { get; set; }
+    }
+    public partial class LineLabelDefinition
+    {
+        public LineLabelDefinition() { }
+    }
+    public partial class LineTextDefinition : global::DPI.Common.ControlDefinition
+    {
+        public LineTextDefinition() { }
+    }
+    public partial class LoadConfigButton
+    {
+        public LoadConfigButton() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static object Content { get; set; }
+        public static string ToolTip { get; set; }
+    }
+    public partial class Marker
+    {
+        public Marker() { }
+        public Marker(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, int p1, object p2, double p3, double p4, int p5) { }
+        public virtual global::com.quinncurtis.chart2dwpf.ChartView ChartObjComponent { get; set; }
+        public virtual void Draw() { }
+        public virtual void RemoveFromDrawingSurface() { }
+        public static object TRACKING { get; set; }
+        public static object UP { get; set; }
+    }
+    public partial class MasterType
+    {
+        public MasterType() { }
+        public virtual short ID { get; set; }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.MasterType> MasterTypes(global::DPI.Localization.ResourceProvider p0) => default;
+        public virtual string Name { get; set; }
+    }
+    public partial class ModbusMode
+    {
+        public ModbusMode() { }
+        public virtual void Dispose() { }
+        public virtual global::DPI.Modbus.ModbusCommunicationMode ID { get; set; }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.ModbusMode> ModbusModes(global::DPI.Localization.ResourceProvider p0) => default;
+        public virtual string Name { get; set; }
+    }
+    public enum Mode { ModbusMaster, Hart375, NIFFCard, XTERS232Protocol, XTERS232OverBluetooth, RTSACPOverBluetooth, RTSACP, ModbusOverBluetooth, ModbusTCP, EmersonFieldbus, Multiplexer, RDMSlave, DTMHart, DTMFieldbus }
+    public partial class NamedProperties
+    {
+        public NamedProperties() { }
+        public NamedProperties(global::DPI.Common.DeviceIdentity p0) { }
+        public virtual void Add(string p0, string p1) { }
+        public virtual bool BluetoothCOMPort { get; set; }
+        public virtual string ConnectionType { get; set; }
+        public virtual bool ContainsKey(object p0) => default;
+        public virtual int Count { get; set; }
+        public virtual string DeviceModel { get; set; }
+        public virtual string DeviceName { get; set; }
+        public virtual string DeviceTag { get; set; }
+        public virtual int DeviceTypeCode { get; set; }
+        public virtual object Keys { get; set; }
+        public virtual string ProtocolType { get; set; }
+        public virtual void Remove(object p0) { }
+        public virtual object SoftwareRevision { get; set; }
+        public virtual string this[string p0] { get => default; set { } }
+        public virtual string Value { get; set; }
+    }
+    public partial class NumericAxisLabels
+    {
+        public NumericAxisLabels() { }
+        public NumericAxisLabels(global::com.quinncurtis.chart2dwpf.LinearAxis p0) { }
+        public virtual void CalcAutoAxisLabels() { }
+        public virtual void SetAxisLabelsFormat(object p0) { }
+        public virtual void SetChartObjAttributes(global::DPI.Common.ChartAttribute p0) { }
+        public virtual void SetChartObjEnable(object p0) { }
+        public virtual void SetColor(global::System.Windows.Media.Color p0) { }
+        public virtual void SetTextFont(global::DPI.Common.ChartFont p0) { }
+        public static object WITHLABELS { get; set; }
+    }
+    public partial class ObjectItem
+    {
+        public ObjectItem() { }
+        public virtual int BitLength { get; set; }
+        public virtual short ByteIndex { get; set; }
+        public virtual string DataType { get; set; }
+        public virtual bool IsCustomFrame { get; set; }
+        public virtual bool IsFreeFrame { get; set; }
+        public virtual bool IsMultiParamObject { get; set; }
+        public virtual int Length { get; set; }
+        public virtual int Mask { get; set; }
+        public virtual string Name { get; set; }
+        public virtual short ObjectID { get; set; }
+        public virtual int ScalingFactor { get; set; }
+        public virtual string Value { get; set; }
+    }
+    public partial class ObjectItemCollection
+    {
+        public ObjectItemCollection() { }
+        public virtual void Add(global::DPI.Common.ObjectItem p0) { }
+    }
+    public partial class OnRefreshDelegate
+    {
+        public OnRefreshDelegate() { }
+        public virtual void Invoke() { }
+    }
+    public partial class OperationContext
+    {
+        public OperationContext() { }
+        public virtual global::DPI.BTFWDEncryption BTFWDEncryptionInformation { get; set; }
+        public virtual int NumberOfRetry { get; set; }
+        public virtual int Priority { get; set; }
+        public virtual object Source { get; set; }
+        public virtual int SpecialRequiredDelay { get; set; }
+    }
+    public partial class OperationId
+    {
+        public OperationId() { }
+        public static object SetReferenceCloseTorqueCurveOperation { get; set; }
+        public static object SetReferenceOpenTorqueCurveOperation { get; set; }
+        public static object SetReferenceTorqueProfileOperation { get; set; }
+        public static object SetReferenceXTERS232PSTCurveOperation { get; set; }
+        public static object SynchronizeClockOperation { get; set; }
+        public static object UploadMaxTorqueOperation { get; set; }
+    }
+    public partial class PhysicalCoordinates
+    {
+        public PhysicalCoordinates() { }
+    }
+    public partial class PhysPlotScale
+    {
+        public PhysPlotScale() { }
+        public virtual object Height { get; set; }
+        public virtual object Width { get; set; }
+        public virtual object X { get; set; }
+        public virtual object Y { get; set; }
+    }
+    public partial class Point2D
+    {
+        public Point2D() { }
+        public Point2D(double p0, double p1) { }
+        public virtual global::DPI.Common.DateTimeX DateTimeX { get; set; }
+        public virtual void SetLocation(double p0, double p1) { }
+        public virtual object X { get; set; }
+        public virtual object Y { get; set; }
+    }
+    public enum PressureUnits { Psi, Bar, Kpa }
+    public enum ProfileTabIndex { WorkAreaViewForDeviceAlarms, TabIndexAlarms }
+    public enum Protocol { HART, ModbusTCP, XTERS232, ToLower }
+    public enum PSTStartStatus { PST_InProgress, PST_Failed, PST_Passed, Code }
+    public enum PSTStatus { PST_Done, PST_FAIL, PST_FAIL_STOP }
+    public partial class RadioButtonDefinition
+    {
+        public RadioButtonDefinition() { }
+        public virtual string GroupName { get; set; }
+        public virtual string Margin { get; set; }
+        public virtual string Name { get; set; }
+    }
+    public partial class ReadButton
+    {
+        public ReadButton() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static object Content { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static global::System.Windows.Thickness Margin { get; set; }
+        public static object Width { get; set; }
+    }
+    public partial class ReportDataSource
+    {
+        public ReportDataSource() { }
+        public ReportDataSource(string p0, global::System.Collections.Generic.List<object> p1) { }
+    }
+    public partial class RequestData
+    {
+        public RequestData() { }
+        public virtual object Data { get; set; }
+        public virtual bool ParameterStatus { get; set; }
+        public virtual object RequestParameter { get; set; }
+        public virtual string TimeStamp { get; set; }
+    }
+    public partial class ResetDataButton
+    {
+        public ResetDataButton() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static object Content { get; set; }
+    }
+    public partial class SchedulerTaskDefinition
+    {
+        public SchedulerTaskDefinition() { }
+    }
+    public partial class Section
+    {
+        public Section() { }
+        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual object GetElement(string p0) => default;
+    }
+    public partial class SetAxisProperties
+    {
+        public SetAxisProperties() { }
+        public SetAxisProperties(global::DPI.Client.ClientFDADevice p0, global::DPI.Common.ChartItemDefinition p1, global::com.quinncurtis.chart2dwpf.LinearAxis p2) { }
+        public virtual object GetYAxisProperty() => default;
+        public virtual bool ShowDialog() => default;
+        public virtual global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, object>> YaxisPropertyModelDictionary { get; set; }
+    }
+    public partial class SetReferenceCloseTorqueCurveButton
+    {
+        public SetReferenceCloseTorqueCurveButton() { }
+        public static object Content { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class SetReferenceOpenTorqueCurveButton
+    {
+        public SetReferenceOpenTorqueCurveButton() { }
+        public static object Content { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class SetReferenceTorqueProfileButton
+    {
+        public SetReferenceTorqueProfileButton() { }
+        public static object Content { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class SimpleLineMarkerPlot
+    {
+        public SimpleLineMarkerPlot() { }
+        public SimpleLineMarkerPlot(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p1, int p2, global::DPI.Common.ChartAttribute p3, global::DPI.Common.ChartAttribute p4, int p5, int p6) { }
+        public virtual int FastClipMode { get; set; }
+        public static object LINE_MARKER { get; set; }
+        public virtual global::DPI.Common.LineAttributes LineAttributes { get; set; }
+        public virtual void SetChartObjEnable(object p0) { }
+        public virtual void SetLineAttributes(object p0) { }
+        public virtual void SetLineMarkerSymbol(int p0) { }
+        public virtual global::DPI.Common.TheDataset TheDataset { get; set; }
+    }
+    public partial class SplReadButton
+    {
+        public SplReadButton() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static object Content { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static object Width { get; set; }
+    }
+    public partial class StackLayoutDefinition
+    {
+        public StackLayoutDefinition() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
+    }
+    public partial class StandardLegend
+    {
+        public StandardLegend() { }
+        public StandardLegend(double p0, double p1, double p2, double p3, global::DPI.Common.ChartAttribute p4, int p5) { }
+        public virtual void AddLegendItem(object p0, int p1, global::DPI.Common.SimpleLineMarkerPlot p2, global::DPI.Common.ChartFont p3) { }
+        public virtual int ChartObjEnable { get; set; }
+    }
+    public partial class StartAdvancedDiagnostics
+    {
+        public StartAdvancedDiagnostics() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static object Content { get; set; }
+        public static string Tag { get; set; }
+        public static global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class StartMonitorButton
+    {
+        public StartMonitorButton() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static object Content { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static string Tag { get; set; }
+        public static global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public enum StartPSTFSTStatus { Success, CancelledRangeLessThanMinimumRange, CancelledNoTorque }
+    public partial class StaticTextBlockDefinition
+    {
+        public StaticTextBlockDefinition() { }
+        public virtual string FontWeight { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string Margin { get; set; }
+        public virtual string TextAlignment { get; set; }
+        public virtual string TextWrapping { get; set; }
+        public virtual string VerticalAlignment { get; set; }
+        public virtual int Width { get; set; }
+    }
+    public partial class StatusCode
+    {
+        public StatusCode() { }
+        public static int Bad { get; set; }
+        public virtual int Code { get; set; }
+        public static global::DPI.Common.StatusCode Good { get; set; }
+        public static bool IsDeviceInWriteProtect(global::DPI.Common.StatusCode p0) => default;
+        public static bool IsError(object p0) => default;
+        public static bool IsGood(object p0) => default;
+    }
+    public partial class StopAdvancedDiagnostics
+    {
+        public StopAdvancedDiagnostics() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static object Content { get; set; }
+        public static string Tag { get; set; }
+        public static global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class StopMonitorButton
+    {
+        public StopMonitorButton() { }
+        public static object Content { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class TabHeaderDefinition
+    {
+        public TabHeaderDefinition() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
+    }
+    public partial class TabItemDefinition
+    {
+        public TabItemDefinition() { }
+        public virtual object GetElement(string p0) => default;
+        public virtual string Margin { get; set; }
+        public virtual string Name { get; set; }
+    }
+    public partial class TableColumnDefinition
+    {
+        public TableColumnDefinition() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
+    }
+    public partial class TableLayoutDefinition
+    {
+        public TableLayoutDefinition() { }
+        public virtual object Children { get; set; }
+    }
+    public partial class TableRowDefinition
+    {
+        public TableRowDefinition() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.TableColumnDefinition> Children { get; set; }
+        public virtual string IncludeIf { get; set; }
+    }
+    public partial class TaskItemDefinition
+    {
+        public TaskItemDefinition() { }
+        public virtual string Byte4 { get; set; }
+        public virtual string Byte47 { get; set; }
+        public virtual string Byte67 { get; set; }
+        public virtual string Byte7 { get; set; }
+        public virtual string LbByte4 { get; set; }
+        public virtual string LbByte4Enum { get; set; }
+        public virtual string LbByte6 { get; set; }
+        public virtual string Time { get; set; }
+        public virtual string UbByte4 { get; set; }
+        public virtual string UbByte4Enum { get; set; }
+        public virtual string Unit { get; set; }
+    }
+    public partial class TextDefinition : global::DPI.Common.ControlDefinition
+    {
+        public TextDefinition() { }
+    }
+    public partial class TheDataset
+    {
+        public TheDataset() { }
+        public virtual void Copy(global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p0) { }
+    }
+    public partial class TimeOfDay
+    {
+        public TimeOfDay() { }
+        public virtual object Hours { get; set; }
+        public virtual object Minutes { get; set; }
+        public virtual object Seconds { get; set; }
+    }
+    public partial class ToActuatorButton
+    {
+        public ToActuatorButton() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static global::System.Windows.Style Style { get; set; }
+        public static string ToolTip { get; set; }
+    }
+    public partial class ToDataSetButton
+    {
+        public ToDataSetButton() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static global::System.Windows.Style Style { get; set; }
+        public static string ToolTip { get; set; }
+    }
+    public partial class TypeLoader
+    {
+        public TypeLoader() { }
+        public static void Load(string p0, out global::System.Type p1, out global::System.Reflection.Assembly p2) { p1 = default; p2 = default; }
+        public static global::System.Type LoadType(object p0) => default;
+    }
+    public partial class UIDeviceDefinition
+    {
+        public UIDeviceDefinition() { }
+        public virtual string ConfigurationPath { get; set; }
+        public virtual string ConfigurationType { get; set; }
+    }
+    public partial class UploadDataLoggerButton
+    {
+        public UploadDataLoggerButton() { }
+        public static object Content { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class UploadHistoryLogButton
+    {
+        public UploadHistoryLogButton() { }
+        public static object Content { get; set; }
+        public static global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class UploadMaxTorqueButton
+    {
+        public UploadMaxTorqueButton() { }
+        public static object Content { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class UploadProfileButton
+    {
+        public UploadProfileButton() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static object Content { get; set; }
+        public static bool ContextMenu { get; set; }
+        public static bool IsEnabled { get; set; }
+    }
+    public enum VACommonResourceStrings { XTERS, ICON3K, ICON2K, ICONEFS, ICONF01, RS232, EHO, M2CP, FF, FactorySettingsWidgetSet, DetailedSetupsWidgetSet, PSTCurveWidgetSet, EFSCurveWidgetSet, Modbus, StatusMonitor, MaxTorqueProfileWidgetSet, TorqueProfileWidgetSet, TorqueCurveWidgetSet, XTERS232TorqueCurveWidgetSet, PSTFSTTorqueProfileWidgetSet, PressureProfileWidgetSet, SelfCalibrationPressureProfileWidgetSet, UploadCurveKey, NewTag, PSTCurve1PartKey, EFSCurve1PartKey, PSTCurveKey, EFSCurveKey, PSTCurve1Key, EFSCurve1Key, ReferenceKey, TEC2Key, Model500Key, DiagnosePSTKey, AbortPSTKey, DiagnoseFSTKey, AbortFSTKey, VersionToRun }
+    public partial class ValueTextDefinition
+    {
+        public ValueTextDefinition() { }
+    }
+    public partial class VAReadWriteRangeControl
+    {
+        public VAReadWriteRangeControl() { }
+        public virtual object DataItem { get; set; }
+        public virtual global::DPI.IElementDefinition Definition { get; set; }
+        public virtual bool DisplayMessageResult { get; set; }
+        public virtual void SetUnitDataItem(object p0) { }
+        public virtual void SetUserTextValue() { }
+        public virtual object txtDatasetValue { get; set; }
+    }
+    public partial class VariableDefinition
+    {
+        public VariableDefinition() { }
+        public virtual string ChildAlarms { get; set; }
+        public virtual string DataType { get; set; }
+        public virtual string DefaultValue { get; set; }
+        public virtual string DependentAlarmItem { get; set; }
+        public virtual string FormatString { get; set; }
+        public virtual string Formatter { get; set; }
+        public virtual bool IsEnumTextControl { get; set; }
+        public virtual bool IsRevisionVariable { get; set; }
+        public virtual bool IsTabHeader { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string Name { get; set; }
+        public virtual object ParentAlarm { get; set; }
+        public virtual string Status { get; set; }
+        public virtual string TableColumnName { get; set; }
+        public virtual string TableName { get; set; }
+        public virtual int TorqueType { get; set; }
+        public virtual string Unit { get; set; }
+    }
+    public partial class VATemperatureControl
+    {
+        public VATemperatureControl() { }
+    }
+    public partial class VAValueTextBoxControl
+    {
+        public VAValueTextBoxControl() { }
+        public virtual global::DPI.Data.DataItem DataItem { get; set; }
+        public virtual void SetDatasetValueFromMediator(object p0) { }
+        public virtual bool txtDatasetValue { get; set; }
+    }
+    public partial class VelledexFieldbusInterfaceSetting : global::SOLRELIO.Windows.INode
+    {
+        public VelledexFieldbusInterfaceSetting() { }
+        public virtual bool AllowPoweredMode { get; set; }
+        public virtual string ID { get; set; }
+        public virtual object State { get; set; }
+        public virtual bool VelledexFieldbusInterfaceEnabled { get; set; }
+    }
+    public partial class View
+    {
+        public View() { }
+        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+    }
+    public partial class WaveLabelDefinition : global::DPI.Common.ControlDefinition
+    {
+        public WaveLabelDefinition() { }
+    }
+    public partial class WidgetDefinition
+    {
+        public WidgetDefinition() { }
+        public static bool CanSubscribe { get; set; }
+        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public static string CloseDescription { get; set; }
+        public virtual object GetSection(string p0) => default;
+        public virtual object GetWidgetDefinition(string p0) => default;
+        public static int Height { get; set; }
+        public static bool IsModalDialog { get; set; }
+        public static string Label { get; set; }
+        public virtual string Name { get; set; }
+        public virtual global::DPI.Common.View View { get; set; }
+        public static int Width { get; set; }
+    }
+    public partial class WidgetId
+    {
+        public WidgetId() { }
+        public static object EFSCurveWidget { get; set; }
+        public static object PSTCurveWidget { get; set; }
+    }
+    public partial class WidgetMediatorBase
+    {
+        public WidgetMediatorBase() { }
+        public WidgetMediatorBase(string p0, global::DPI.UI.IWidgetController p1, global::DPI.Common.WidgetDefinition p2) { }
+        public virtual global::DPI.Controls.Control _DeviceWidget { get; set; }
+        public virtual void AfterReadItems(object source, global::DPI.Client.ResultValueItemsEventArgs eventArgs) { }
+        public virtual void AfterSubscribe(object sender, global::DPI.UI.SubscriptionEvent eventArgs) { }
+        public virtual void AfterWriteItems(object source, global::DPI.Client.ResultItemsEventArgs eventArgs) { }
+        public virtual void BeforeReadItems(global::DPI.Data.ItemCollection itemsToReadCollection) { }
+        public virtual global::DPI.Network.IDevice Device { get; set; }
+        public virtual void DeviceValueChanged(object sender, global::DPI.Data.DataItemEventArgs eventArgs) { }
+        public virtual void Dispose() { }
+        protected virtual void Dispose(bool disposable) { }
+        public virtual string Name { get; set; }
+        public virtual void UserValueChanged(object sender, global::DPI.Data.DataItemEventArgs eventArgs) { }
+    }
+    public partial class WidgetType
+    {
+        public WidgetType() { }
+    }
+}

@@ -1,0 +1,102 @@
+// Stand-in for DPI.Configuration (DPI library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace DPI.Configuration
+{
+    public partial class Configuration
+    {
+        public Configuration() { }
+        public virtual global::DPI.Configuration.DeviceInformationDictionary DeviceInformationDictionary { get; set; }
+        public virtual global::DPI.Common.ChannelDefinition GetChannelDefinition(string p0) => default;
+        public virtual global::DPI.Common.DeviceDefinition GetDeviceDefinition(object p0) => default;
+        public virtual global::DPI.Common.DeviceInformationDefinition GetDeviceInformation(string p0) => default;
+    }
+    public partial class ConfigurationElement
+    {
+        public ConfigurationElement() { }
+        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual object GetElement(string p0) => default;
+        public virtual string Name { get; set; }
+    }
+    public partial class Definitions
+    {
+        public Definitions() { }
+        public virtual global::DPI.Common.AppOperations Operations { get; set; }
+    }
+    public partial class DeviceConfiguration
+    {
+        public DeviceConfiguration() { }
+        public static global::DPI.Configuration.Definitions Definitions { get; set; }
+        public static object GetWidgetDefinition(string p0) => default;
+    }
+    public partial class DeviceInformationDictionary
+    {
+        public DeviceInformationDictionary() { }
+        public virtual global::System.Collections.Generic.List<object> Keys { get; set; }
+        public virtual global::DPI.Common.ElementDefinition this[object p0] { get => default; set { } }
+    }
+    public partial class HartDeviceConfiguration
+    {
+        public HartDeviceConfiguration() { }
+        public HartDeviceConfiguration(object p0) { }
+        public virtual global::DPI.Common.Section GetSection(string p0) => default;
+        public virtual void Load(object p0) { }
+    }
+    public partial interface IConfigurationElement
+    {
+        string ActionType { get; set; }
+        string AlertMessage { get; set; }
+        bool AutoUpdate { get; set; }
+        string Background { get; set; }
+        global::System.Collections.Generic.List<global::DPI.Configuration.IConfigurationElement> Children { get; set; }
+        string DataItem { get; set; }
+        string DefaultUnit { get; set; }
+        string Delimiter { get; set; }
+        bool Enabled { get; set; }
+        string Formatter { get; set; }
+        string IncludeIf { get; set; }
+        bool IsDateEditable { get; set; }
+        bool IsDefault { get; set; }
+        string Label { get; set; }
+        int LabelWidth { get; set; }
+        string Margin { get; set; }
+        int MaxLength { get; set; }
+        string Name { get; set; }
+        global::DPI.Configuration.IConfigurationElement Parent { get; set; }
+        string PreCondition { get; set; }
+        string PrefixLabel { get; set; }
+        string RangeDependantEnumItem { get; set; }
+        bool ShowUnit { get; set; }
+        int TabIndent { get; set; }
+        string Type { get; set; }
+        object TypeOf { get; set; }
+        bool Visible { get; set; }
+        int Width { get; set; }
+    }
+    public partial interface IOperation { }
+    public partial class ModbusDeviceConfiguration
+    {
+        public ModbusDeviceConfiguration() { }
+        public ModbusDeviceConfiguration(object p0) { }
+        public virtual global::DPI.Common.Section GetSection(string p0) => default;
+        public virtual void Load(object p0) { }
+    }
+    public partial class ReadOnlyObservableConfigurationElementCollection : global::System.Collections.Generic.List<global::DPI.Configuration.IConfigurationElement>
+    {
+        public ReadOnlyObservableConfigurationElementCollection() { }
+        public virtual global::System.Collections.Generic.List<object> ToList() => default;
+    }
+    public partial class RTSACPDeviceConfiguration
+    {
+        public RTSACPDeviceConfiguration() { }
+        public RTSACPDeviceConfiguration(object p0) { }
+        public virtual global::DPI.Common.Section GetSection(string p0) => default;
+        public virtual void Load(object p0) { }
+    }
+    public partial class XTERS232DeviceConfiguration
+    {
+        public XTERS232DeviceConfiguration() { }
+        public XTERS232DeviceConfiguration(object p0) { }
+        public virtual global::DPI.Common.Section GetSection(string p0) => default;
+        public virtual void Load(object p0) { }
+    }
+}

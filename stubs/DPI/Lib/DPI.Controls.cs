@@ -1,0 +1,689 @@
+// Stand-in for DPI.Controls (DPI library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace DPI.Controls
+{
+    public partial class AppLocalizationConverter
+    {
+        public AppLocalizationConverter() { }
+        public static global::DPI.Localization.IResourceProvider AppResourceProvider { get; set; }
+    }
+    public partial class ArchiveButton
+    {
+        public ArchiveButton() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static object Content { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static string ToolTip { get; set; }
+    }
+    public partial class BtnAddTask
+    {
+        public BtnAddTask() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class BtnCancel
+    {
+        public BtnCancel() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class BtnClose
+    {
+        public BtnClose() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class BtnDeleteTask
+    {
+        public BtnDeleteTask() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class BtnFilter
+    {
+        public BtnFilter() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class BtnGroup
+    {
+        public BtnGroup() { }
+        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+    }
+    public partial class BtnHelp
+    {
+        public BtnHelp() { }
+        public virtual string CommandParameter { get; set; }
+        public virtual object Content { get; set; }
+    }
+    public partial class BtnOk
+    {
+        public BtnOk() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class BtnOK
+    {
+        public BtnOK() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class BtnOpen
+    {
+        public BtnOpen() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class BtnPrint
+    {
+        public BtnPrint() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class BtnProperties
+    {
+        public BtnProperties() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class BtnRefresh
+    {
+        public BtnRefresh() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class BtnSave
+    {
+        public BtnSave() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class BtnShowAll
+    {
+        public BtnShowAll() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class BtnSort
+    {
+        public BtnSort() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class CFGFileRegion
+    {
+        public CFGFileRegion() { }
+        public virtual int Custom { get; set; }
+        public virtual int Italy { get; set; }
+        public virtual int ROW { get; set; }
+    }
+    public partial class ChartAttribute
+    {
+        public ChartAttribute() { }
+        public ChartAttribute(global::System.Windows.Media.Color p0, int p1, global::System.Windows.Media.DashStyle p2) { }
+    }
+    public partial class ChkAllowPowredMode
+    {
+        public ChkAllowPowredMode() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class ChkApply
+    {
+        public ChkApply() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class ChkBox
+    {
+        public ChkBox() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class ChkEmersonFieldbusEnabled
+    {
+        public ChkEmersonFieldbusEnabled() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class ChkEnableScheduler
+    {
+        public ChkEnableScheduler() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class ChkMultiDropEnabled
+    {
+        public ChkMultiDropEnabled() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class ChkNICardEnabled
+    {
+        public ChkNICardEnabled() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class Commands
+    {
+        public Commands() { }
+        public virtual void AddScript(string p0) { }
+    }
+    public partial class ComPortHelper
+    {
+        public ComPortHelper() { }
+        public static bool CheckAvailableTCPPort(int p0) => default;
+        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetHartPorts() => default;
+        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetModbusPorts() => default;
+        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetRTSACPPorts() => default;
+        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetXTERS232Ports() => default;
+        public static bool PingHost(object p0) => default;
+    }
+    public partial class ControlDefinitionData
+    {
+        public ControlDefinitionData() { }
+        public virtual bool CanPrint { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Controls.ControlDefinitionData> Children { get; set; }
+        public virtual global::Microsoft.Practices.Composite.Presentation.Commands.DelegateCommand<object> Command { get; set; }
+        public virtual string CommandName { get; set; }
+        public virtual string DisabledIconPath { get; set; }
+        public virtual bool Enabled { get; set; }
+        public virtual bool EnableIf { get; set; }
+        public virtual object IncludeIf { get; set; }
+        public virtual string Label { get; set; }
+        public virtual object LaunchModeIf { get; set; }
+        public virtual object LicensedIf { get; set; }
+        public virtual string MouseoverIconPath { get; set; }
+        public virtual string Name { get; set; }
+        public virtual global::PRINENOR.Controls.Events.WidgetInfo ObjectInfo { get; set; }
+        public virtual string PrivilegeIf { get; set; }
+        public virtual string ShortCutKey { get; set; }
+        public virtual string SmallIconPath { get; set; }
+        public virtual object Source { get; set; }
+    }
+    public partial class ControlStyle
+    {
+        public ControlStyle() { }
+        public virtual object Line { get; set; }
+        public static object LineStyleControl { get; set; }
+        public virtual object LineText { get; set; }
+        public static object Normal { get; set; }
+        public virtual object Text { get; set; }
+        public virtual object Wave { get; set; }
+        public static object WaveStyleControl { get; set; }
+        public virtual object WaveText { get; set; }
+        public virtual object Write { get; set; }
+    }
+    public partial class DataItem
+    {
+        public DataItem() { }
+        public virtual bool Definition { get; set; }
+        public virtual object DeviceValue { get; set; }
+        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
+        public virtual void Dispose() { }
+        public virtual void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
+        public virtual string GetDeviceEnumText() => default;
+        public virtual bool IsBtnToActuatorEnable { get; set; }
+        public virtual bool IsBtnToDataSetEnable { get; set; }
+        public virtual bool IsHot { get; set; }
+        public virtual string Name { get; set; }
+        public virtual global::System.EventHandler<global::System.ComponentModel.PropertyChangedEventArgs> PropertyChanged { get; set; }
+        public virtual void SetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
+        public virtual void SetUserValue(object p0) { }
+        public virtual object Text { get; set; }
+        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
+        public virtual string UserValue { get; set; }
+        public virtual object Value { get; set; }
+    }
+    public partial class DeviceControlFactory
+    {
+        public DeviceControlFactory() { }
+        public virtual object CreateControl(object p0, global::DPI.Controls.WidgetControl p1, global::DPI.Common.TabItemDefinition p2) => default;
+        public virtual void CreateWidget(object p0, global::DPI.Client.ClientFDADevice p1, object p2, object p3) { }
+    }
+    public partial class DgAuditLog
+    {
+        public DgAuditLog() { }
+        public virtual object Columns { get; set; }
+        public virtual double Height { get; set; }
+        public virtual double Width { get; set; }
+    }
+    public partial class DgCurrent
+    {
+        public DgCurrent() { }
+        public virtual object Columns { get; set; }
+        public virtual object ItemsSource { get; set; }
+        public virtual event global::System.EventHandler<global::System.Windows.Input.MouseButtonEventArgs> PreviewMouseDoubleClick;
+    }
+    public partial class DgHistory
+    {
+        public DgHistory() { }
+        public virtual object Columns { get; set; }
+    }
+    public partial class DicRegValues
+    {
+        public DicRegValues() { }
+        public virtual bool ContainsKey(string p0) => default;
+        public virtual string this[string p0] { get => default; set { } }
+    }
+    public partial class GbDate
+    {
+        public GbDate() { }
+        public virtual object Header { get; set; }
+    }
+    public partial class GbEvents
+    {
+        public GbEvents() { }
+        public virtual object Header { get; set; }
+    }
+    public partial class GbHartSetting
+    {
+        public GbHartSetting() { }
+        public virtual object Header { get; set; }
+    }
+    public partial class GbSortby
+    {
+        public GbSortby() { }
+        public virtual object Header { get; set; }
+    }
+    public partial class GbTags
+    {
+        public GbTags() { }
+        public virtual object Header { get; set; }
+    }
+    public partial class GbThenby1
+    {
+        public GbThenby1() { }
+        public virtual object Header { get; set; }
+    }
+    public partial class GbThenby2
+    {
+        public GbThenby2() { }
+        public virtual object Header { get; set; }
+    }
+    public partial class GbThenby3
+    {
+        public GbThenby3() { }
+        public virtual object Header { get; set; }
+    }
+    public partial class GbUsers
+    {
+        public GbUsers() { }
+        public virtual object Header { get; set; }
+    }
+    public partial class LanguageChangedDelegate
+    {
+        public LanguageChangedDelegate() { }
+        public LanguageChangedDelegate(global::System.Action<string> p0) { }
+    }
+    public partial class Pipeline
+    {
+        public Pipeline() { }
+        public virtual global::DPI.Controls.Commands Commands { get; set; }
+        public virtual object Invoke() => default;
+    }
+    public partial class PSMemberInfo
+    {
+        public PSMemberInfo() { }
+        public virtual object Value { get; set; }
+    }
+    public partial class PSObject
+    {
+        public PSObject() { }
+        public virtual global::System.Collections.Generic.List<object> Members { get; set; }
+    }
+    public partial class RbFirstOrderbyAsc
+    {
+        public RbFirstOrderbyAsc() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class RbFirstOrderbyDes
+    {
+        public RbFirstOrderbyDes() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class RbFourthOrderbyAsc
+    {
+        public RbFourthOrderbyAsc() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class RbFourthOrderbyDes
+    {
+        public RbFourthOrderbyDes() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class RbSecondOrderbyAsc
+    {
+        public RbSecondOrderbyAsc() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class RbSecondOrderbyDes
+    {
+        public RbSecondOrderbyDes() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class RbThirdOrderbyAsc
+    {
+        public RbThirdOrderbyAsc() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class RbThirdOrderbyDes
+    {
+        public RbThirdOrderbyDes() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class RdChange
+    {
+        public RdChange() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class RdMerge
+    {
+        public RdMerge() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class RdReplace
+    {
+        public RdReplace() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class RdSkip
+    {
+        public RdSkip() { }
+        public virtual object Content { get; set; }
+    }
+    public partial class RegistryDetails
+    {
+        public RegistryDetails() { }
+        public virtual global::DPI.Controls.DicRegValues DicRegValues { get; set; }
+        public virtual void Read() { }
+    }
+    public partial class ResourceProviderDictionary
+    {
+        public ResourceProviderDictionary() { }
+        public virtual global::DPI.Controls.StringItems StringItems { get; set; }
+    }
+    public partial class Runspace
+    {
+        public Runspace() { }
+        public virtual void Close() { }
+        public virtual global::DPI.Controls.Pipeline CreatePipeline() => default;
+        public virtual void Open() { }
+    }
+    public partial class RunspaceFactory
+    {
+        public RunspaceFactory() { }
+        public static global::DPI.Controls.Runspace CreateRunspace() => default;
+    }
+    public partial class SaveDataSetButton
+    {
+        public SaveDataSetButton() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static object Content { get; set; }
+        public static bool IsEnabled { get; set; }
+    }
+    public partial class StartDiagnosticsButton
+    {
+        public StartDiagnosticsButton() { }
+        public static object Content { get; set; }
+        public static bool ContextMenu { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class StartDiagnosticsXTERS232Button
+    {
+        public StartDiagnosticsXTERS232Button() { }
+        public static object Content { get; set; }
+        public static bool ContextMenu { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class StringItems
+    {
+        public StringItems() { }
+        public virtual string res_ApplicationTitle { get; set; }
+        public virtual object res_Apply { get; set; }
+        public virtual object res_Close { get; set; }
+        public virtual object res_EventLogFilter { get; set; }
+        public virtual string res_EventNumberValidationMessage { get; set; }
+        public virtual object res_Help { get; set; }
+        public virtual object res_SelectAllCategory { get; set; }
+    }
+    public partial class TabControlLayout
+    {
+        public TabControlLayout() { }
+        public virtual global::DPI.UI.IWidgetController Controller { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Controls.TabItemControl> ControlList { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Controls.TabItemControl> Items { get; set; }
+        public virtual int SelectedIndex { get; set; }
+    }
+    public partial class TabCurrent
+    {
+        public TabCurrent() { }
+        public virtual object Header { get; set; }
+    }
+    public partial class TabHistory
+    {
+        public TabHistory() { }
+        public virtual object Header { get; set; }
+    }
+    public partial class TableControl
+    {
+        public TableControl() { }
+    }
+    public partial class TableLayoutControl
+    {
+        public TableLayoutControl() { }
+        public virtual global::System.Collections.Generic.List<object> Columns { get; set; }
+        public virtual global::DPI.UI.ControlCollection ControlList { get; set; }
+        public virtual global::DPI.IElementDefinition Definition { get; set; }
+        public virtual void Initialize() { }
+        public virtual global::System.Windows.Controls.ItemCollection Items { get; set; }
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.UIElement>> ItemsSource { get; set; }
+        public virtual object Parent { get; set; }
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.UIElement>> TableRows { get; set; }
+        public virtual void UpdateLayout() { }
+    }
+    public partial class TAGGROUP
+    {
+        public TAGGROUP() { }
+        public virtual int DEVICE { get; set; }
+        public virtual int MISCELLANEOUS { get; set; }
+        public virtual int NONSTATION { get; set; }
+        public virtual int STATION { get; set; }
+    }
+    public partial class TbPreference
+    {
+        public TbPreference() { }
+        public virtual global::System.Windows.Controls.ItemCollection Items { get; set; }
+    }
+    public partial class TbScheduler
+    {
+        public TbScheduler() { }
+        public virtual double Height { get; set; }
+        public virtual global::System.Windows.Controls.ItemCollection Items { get; set; }
+        public virtual double Width { get; set; }
+    }
+    public partial class TbTag
+    {
+        public TbTag() { }
+        public virtual object Header { get; set; }
+    }
+    public partial class TxtAcceleration
+    {
+        public TxtAcceleration() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtActuatorModel
+    {
+        public TxtActuatorModel() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtActuatorSn
+    {
+        public TxtActuatorSn() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtActuatorType
+    {
+        public TxtActuatorType() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtAddress
+    {
+        public TxtAddress() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtBaudRate
+    {
+        public TxtBaudRate() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtBlockDcs
+    {
+        public TxtBlockDcs() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtBlockLoopNum
+    {
+        public TxtBlockLoopNum() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtBlockMtl
+    {
+        public TxtBlockMtl() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtBlockMuxAdd
+    {
+        public TxtBlockMuxAdd() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtBlockNode
+    {
+        public TxtBlockNode() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtBlockNotes
+    {
+        public TxtBlockNotes() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtBlockTag
+    {
+        public TxtBlockTag() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtComPort
+    {
+        public TxtComPort() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtDataBaseTag
+    {
+        public TxtDataBaseTag() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtDatasets
+    {
+        public TxtDatasets() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtDeviceTag
+    {
+        public TxtDeviceTag() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtFile
+    {
+        public TxtFile() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtFrom
+    {
+        public TxtFrom() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtIfCreatenewDBMsg
+    {
+        public TxtIfCreatenewDBMsg() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtMasterType
+    {
+        public TxtMasterType() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtMode
+    {
+        public TxtMode() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtMSec
+    {
+        public TxtMSec() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtNewTag
+    {
+        public TxtNewTag() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtNoTagsinDbmsg
+    {
+        public TxtNoTagsinDbmsg() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtOneorMoreTagsDBMsg
+    {
+        public TxtOneorMoreTagsDBMsg() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtOnlyEventsMatchmsg
+    {
+        public TxtOnlyEventsMatchmsg() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtParity
+    {
+        public TxtParity() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtRange
+    {
+        public TxtRange() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtRestartNote
+    {
+        public TxtRestartNote() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtScanforMultiplexer
+    {
+        public TxtScanforMultiplexer() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtStopBits
+    {
+        public TxtStopBits() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtTags
+    {
+        public TxtTags() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtTagType
+    {
+        public TxtTagType() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtTimeOutDelay
+    {
+        public TxtTimeOutDelay() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class TxtTo
+    {
+        public TxtTo() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class UploadArchiveButton
+    {
+        public UploadArchiveButton() { }
+        public static global::System.Windows.RoutedEventHandler Click { get; set; }
+        public static object Content { get; set; }
+        public static bool ContextMenu { get; set; }
+        public static bool IsEnabled { get; set; }
+        public static string ToolTip { get; set; }
+        public static object Width { get; set; }
+    }
+    public partial class WidgetHolder
+    {
+        public WidgetHolder() { }
+        public static object Content { get; set; }
+        public static void Focus() { }
+        public static double MaxHeight { get; set; }
+        public static double Width { get; set; }
+    }
+}

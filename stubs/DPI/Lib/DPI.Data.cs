@@ -1,0 +1,444 @@
+// Stand-in for DPI.Data (DPI library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace DPI.Data
+{
+    public partial class AuditLogSetting
+    {
+        public AuditLogSetting() { }
+        public virtual int MaxSize { get; set; }
+    }
+    public partial class BaudRate
+    {
+        public BaudRate() { }
+        public static global::System.Collections.Generic.List<object> BaudRates() => default;
+        public virtual void Dispose() { }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.BaudRate> HartMuxBaudRates() => default;
+        public virtual int ID { get; set; }
+        public virtual string Name { get; set; }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.BaudRate> XTERS232BaudRates() => default;
+    }
+    public partial class ChartSupport
+    {
+        public ChartSupport() { }
+        public virtual string NumToString(object p0, int p1, int p2, string p3) => default;
+    }
+    public partial class CommunicationSetting
+    {
+        public CommunicationSetting() { }
+        public virtual global::System.Collections.Generic.List<object> BluetoothSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<object> EmersonFieldbusInterfacesettings { get; set; }
+        public virtual global::DPI.Data.FFDTMSetting FFDTMSetting { get; set; }
+        public virtual global::System.Collections.Generic.List<object> FieldBusNIcardSettings { get; set; }
+        public virtual global::DPI.Data.HartDTMSetting HartDTMSetting { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Data.HartModemSetting> HartModemSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<object> HartMuxSettings { get; set; }
+        public virtual object LantavoAssistantSettings { get; set; }
+        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Data.ModbusSetting> ModbusSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<object> RTSACPSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<object> VelledexFieldbusInterfacesettings { get; set; }
+        public virtual global::System.Collections.Generic.List<object> XTERS232Settings { get; set; }
+    }
+    public enum ConnectionMode { Multiplexer, Modem, EnhancedModem, ModbusBluetooth, XTERS232Bluetooth, RTSACPBluetooth, ModbusModem, RDMModem, ModbusEthernet, XTERS232Modem, RTSACPModem }
+    public partial class CurrentEnumDataValue
+    {
+        public CurrentEnumDataValue() { }
+        public virtual string Name { get; set; }
+    }
+    public partial class DataItem
+    {
+        public DataItem() { }
+        public virtual bool Checked { get; set; }
+        public virtual string DataItemBorderBrushColor { get; set; }
+        public virtual string DataItemTooltip { get; set; }
+        public virtual bool DataItemTooltipIsEnable { get; set; }
+        public virtual global::DPI.Common.VariableDefinition Definition { get; set; }
+        public virtual object DeviceValue { get; set; }
+        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
+        public static void Dispose() { }
+        public static bool Enabled { get; set; }
+        public virtual void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
+        public virtual string GetDeviceEnumText() => default;
+        public virtual bool IsBtnToActuatorEnable { get; set; }
+        public virtual bool IsBtnToDataSetEnable { get; set; }
+        public virtual bool IsHot { get; set; }
+        public virtual string Name { get; set; }
+        public virtual object OldValue { get; set; }
+        public static event global::System.EventHandler<global::System.ComponentModel.PropertyChangedEventArgs> PropertyChanged;
+        public virtual void SetCharacterizationValue(object p0) { }
+        public virtual void SetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
+        public virtual void SetDeviceValueInternal(object p0) { }
+        public virtual void SetUserValue(object p0) { }
+        public virtual void SetValue(object p0) { }
+        public virtual string Text { get; set; }
+        public virtual void UpdateRelatedItem(global::DPI.Data.ItemValueResult p0) { }
+        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
+        public virtual string UserValue { get; set; }
+        public virtual bool Value { get; set; }
+        public virtual object Visible { get; set; }
+    }
+    public partial class DataItemCollection : global::System.Collections.Generic.List<global::DPI.Data.DataItem>
+    {
+        public DataItemCollection() { }
+        public virtual void Add(object p0) { }
+        public virtual void Clear() { }
+        public virtual int Count { get; set; }
+        public virtual void Remove(object p0) { }
+        public virtual object this[object p0] { get => default; set { } }
+        public virtual global::System.Collections.Generic.List<object> ToList() => default;
+        public virtual object Where(System.Action<object> p0) => default;
+    }
+    public partial class DataItemEventArgs : global::System.EventArgs
+    {
+        public DataItemEventArgs() { }
+        public virtual object Item { get; set; }
+    }
+    public partial class DataPointDefinition
+    {
+        public DataPointDefinition() { }
+        public virtual object Value { get; set; }
+    }
+    public enum DataSetType { TimeStampTrend, PositionCurve, ElapsedTime, TagColumn, TagKeyColumn, DataSetIDColumn, LastUpdatedColumn, DataSetType, CustomCharacterizationPointsColumn, AlarmLogs, CCMRevisionColumn, APDRevisionColumn, LDMRevisionColumn, ACMRevisionColumn, RDM1RevisionColumn, RDM2RevisionColumn, ParameterType, StartTimeStamp, EndTimeStamp, ParameterValues, DataSetTypeColumn, ProfileTypeColumn, OpenProfileColumn, CloseProfileColumn, PSTCurvePart1, PSTCurvePart2 }
+    public partial class DataToolTip
+    {
+        public DataToolTip() { }
+        public DataToolTip(global::com.quinncurtis.chart2dwpf.ChartView p0) { }
+        public virtual global::DPI.Data.ChartSupport ChartSupport { get; set; }
+        public virtual string CustomToolTipString { get; set; }
+        public virtual void Draw() { }
+        public virtual global::DPI.Common.ChartObjComponent GetChartObjComponent() => default;
+        public virtual global::DPI.Data.NearestPoint GetNearestPoint() => default;
+        public virtual global::DPI.Common.PhysicalCoordinates GetSelectedCoordinateSystem() => default;
+        public virtual global::DPI.Common.ChartPlot GetSelectedPlotObj() => default;
+        public virtual global::System.Windows.Media.DashStyle LineStyle { get; set; }
+        public virtual void OnMouseDown(global::System.Windows.Input.MouseButtonEventArgs mouseBtnEventArgs) { }
+        public virtual void OnMouseUp(global::System.Windows.Input.MouseButtonEventArgs mouseevent) { }
+        public virtual void SetButtonMask(global::System.Windows.Input.MouseButton p0) { }
+        public virtual void SetDataToolTipFormat(int p0) { }
+        public virtual void SetEnable(bool p0) { }
+        public virtual global::DPI.Data.TextTemplate TextTemplate { get; set; }
+        public virtual int TooltipMaxWidth { get; set; }
+    }
+    public partial class DefaultFilePath
+    {
+        public DefaultFilePath() { }
+        public virtual int ConfigurationRegionCode { get; set; }
+        public virtual string DefaulCFGFilePath { get; set; }
+        public virtual string DefaulCustomCFGFilePath { get; set; }
+        public virtual string DefaulINIFilePath { get; set; }
+        public virtual string DefaultExportINIFolderPath { get; set; }
+    }
+    public partial class DefaultFilePathSetting
+    {
+        public DefaultFilePathSetting() { }
+        public virtual int ConfigurationRegionCode { get; set; }
+        public virtual string DefaulCFGFilePath { get; set; }
+        public virtual string DefaulCustomCFGFilePath { get; set; }
+        public virtual string DefaulINIFilePath { get; set; }
+        public virtual string DefaultExportINIFolderPath { get; set; }
+    }
+    public partial class EnumDataItem : global::DPI.Data.Item
+    {
+        public EnumDataItem() { }
+        public EnumDataItem(global::DPI.Client.FDAVariableDefinition p0, global::DPI.Client.ClientFDADevice p1, object p2) { }
+        public virtual global::DPI.Data.CurrentEnumDataValue CurrentEnumDataValue { get; set; }
+        public virtual global::DPI.Client.Enumeration Enumeration { get; set; }
+        public virtual global::DPI.Common.EnumerationDefinition EnumerationDefinition { get; set; }
+        public virtual object Value { get; set; }
+    }
+    public partial class FFDTMSetting
+    {
+        public FFDTMSetting() { }
+        public virtual string CommunicationTimeout { get; set; }
+    }
+    public partial class HartDTMSetting
+    {
+        public HartDTMSetting() { }
+        public virtual string CommunicationTimeout { get; set; }
+    }
+    public partial class HartModemSetting
+    {
+        public HartModemSetting() { }
+        public virtual string ComPort { get; set; }
+        public virtual string Delay { get; set; }
+        public virtual string ID { get; set; }
+        public virtual object MasterType { get; set; }
+        public virtual object Mode { get; set; }
+        public virtual bool MultiDropEnabled { get; set; }
+        public virtual string PollingRange { get; set; }
+        public virtual object State { get; set; }
+    }
+    public partial class HartMuxSetting
+    {
+        public HartMuxSetting() { }
+        public virtual object Acceleration { get; set; }
+        public virtual object BaudRate { get; set; }
+        public virtual object ComPort { get; set; }
+        public virtual string Delay { get; set; }
+        public virtual string ID { get; set; }
+        public virtual object MasterType { get; set; }
+        public virtual object Mode { get; set; }
+        public virtual bool MultiDropEnabled { get; set; }
+        public virtual string PollingRange { get; set; }
+        public virtual string ScanforMultiplexerSatAddressRange { get; set; }
+        public virtual object State { get; set; }
+    }
+    public partial class IAMSDataSource
+    {
+        public IAMSDataSource() { }
+        public virtual void Initialize(global::DPI.Common.IAMSChannel p0) { }
+    }
+    public partial interface IDataItem
+    {
+        string Name { get; set; }
+    }
+    public partial interface IDataSource
+    {
+        object Channel { get; set; }
+        string ConfigurationPath { get; set; }
+        global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
+        void Disconnect();
+        void Dispose();
+        global::DPI.Common.DeviceIdentity Identity { get; set; }
+        void PausePolling();
+        global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3);
+        void Stop();
+    }
+    public partial class InformationData
+    {
+        public InformationData() { }
+        public virtual double Average { get; set; }
+        public virtual double Max { get; set; }
+        public virtual double Min { get; set; }
+        public virtual object ParameterName { get; set; }
+        public virtual int SampleCount { get; set; }
+    }
+    public partial class Item
+    {
+        public Item() { }
+        public Item(string p0) { }
+        public virtual string Label { get; set; }
+        public virtual string Name { get; set; }
+        public virtual string Text { get; set; }
+    }
+    public partial class ItemCollection : global::System.Collections.Generic.List<global::DPI.Data.Item>
+    {
+        public ItemCollection() { }
+        public virtual void Add(object p0) { }
+        public virtual int Count() => default;
+        public virtual object this[int p0] { get => default; set { } }
+    }
+    public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemResult>
+    {
+        public ItemResultCollection() { }
+        public virtual int Count { get; set; }
+        public virtual object FirstOrDefault() => default;
+        public virtual global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult> ResultCollection { get; set; }
+        public virtual object this[object p0] { get => default; set { } }
+    }
+    public partial class ItemValueCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemValue>
+    {
+        public ItemValueCollection() { }
+        public virtual void Add(global::DPI.Common.ItemValue p0) { }
+        public virtual void Clear() { }
+        public virtual int Count { get; set; }
+        public virtual object ToList() => default;
+    }
+    public partial class ItemValueResult
+    {
+        public ItemValueResult() { }
+        public virtual string Name { get; set; }
+        public virtual object StatusCode { get; set; }
+        public virtual object Value { get; set; }
+    }
+    public partial class ItemValueResultCollection : global::System.Collections.Generic.List<object>
+    {
+        public ItemValueResultCollection() { }
+        public virtual int Count() => default;
+        public virtual int Count(System.Action<object> p0) => default;
+        public virtual object this[int p0] { get => default; set { } }
+        public virtual object Value { get; set; }
+        public virtual object Where(System.Action<object> p0) => default;
+    }
+    public partial class Language
+    {
+        public Language() { }
+        public virtual string Code { get; set; }
+        public virtual void Dispose() { }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Language> Languages() => default;
+    }
+    public partial class LanguageSetting
+    {
+        public LanguageSetting() { }
+        public virtual object DefaultLanguage { get; set; }
+    }
+    public partial class ModbusSetting : global::SOLRELIO.Windows.INode
+    {
+        public ModbusSetting() { }
+        public virtual object BaudRate { get; set; }
+        public virtual string ComPort { get; set; }
+        public virtual string Delay { get; set; }
+        public virtual string ID { get; set; }
+        public virtual string IPAddress { get; set; }
+        public virtual string IPPort { get; set; }
+        public virtual bool IsEncrypted { get; set; }
+        public virtual global::DPI.Modbus.ModbusCommunicationMode Mode { get; set; }
+        public virtual object Parity { get; set; }
+        public virtual string PollingRange { get; set; }
+        public virtual object State { get; set; }
+        public virtual string StopBit { get; set; }
+    }
+    public partial class NearestPoint
+    {
+        public NearestPoint() { }
+        public virtual int GetNearestPointIndex() => default;
+    }
+    public partial class PaperSize
+    {
+        public PaperSize() { }
+        public virtual void Dispose() { }
+        public virtual int ID { get; set; }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.PaperSize> PaperSizes(object p0) => default;
+        public virtual int Type { get; set; }
+    }
+    public partial class Preference
+    {
+        public Preference() { }
+        public virtual global::DPI.Data.AuditLogSetting AuditLogSetting { get; set; }
+        public virtual global::DPI.Data.CommunicationSetting CommunicationSetting { get; set; }
+        public static global::DPI.Data.DefaultFilePathSetting DefaultFilePathSetting { get; set; }
+        public virtual global::DPI.Data.Server EMailSetting { get; set; }
+        public virtual bool GeneralSetting { get; set; }
+        public virtual global::DPI.Data.LanguageSetting LanguageSetting { get; set; }
+        public virtual global::DPI.Data.PaperSize ReportSetting { get; set; }
+        public virtual global::PRINENOR.Controls.Events.SchedulerSetting SchedulerSetting { get; set; }
+        public virtual global::DPI.Data.UpdateSetting UpdateSetting { get; set; }
+    }
+    public partial class ReportType
+    {
+        public ReportType() { }
+        public virtual void Dispose() { }
+        public virtual int ID { get; set; }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.ReportType> ReportTypes(object p0) => default;
+    }
+    public partial class RTSACPSetting : global::SOLRELIO.Windows.INode
+    {
+        public RTSACPSetting() { }
+        public virtual string BaudRate { get; set; }
+        public virtual object BluetoothCOMPort { get; set; }
+        public virtual string ComPort { get; set; }
+        public virtual string Delay { get; set; }
+        public virtual string ID { get; set; }
+        public virtual global::DPI.XTERS232.XTERS232CommunicationMode Mode { get; set; }
+        public virtual string Parity { get; set; }
+        public virtual object State { get; set; }
+        public virtual string StopBit { get; set; }
+    }
+    public partial class RTSACPUserLevel
+    {
+        public RTSACPUserLevel() { }
+    }
+    public partial class Server
+    {
+        public Server() { }
+        public virtual void Connect(string p0) { }
+        public virtual global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
+        public virtual void Disconnect() { }
+        public virtual void Dispose() { }
+        public virtual int ID { get; set; }
+        public virtual string Protocol { get; set; }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Server> Servers() => default;
+    }
+    public partial class SimpleDataset
+    {
+        public SimpleDataset() { }
+        public SimpleDataset(string p0, double[] p1, double[] p2) { }
+        public virtual void AddDataPoint(double p0, double p1) { }
+        public virtual string DataName { get; set; }
+        public virtual void DeleteDataPoint(int p0) { }
+        public virtual double[] GetXData() => default;
+        public virtual double GetXDataValue(int p0) => default;
+        public virtual double[] GetYData() => default;
+        public virtual int NumberDatapoints { get; set; }
+        public virtual void Resize(int p0) { }
+        public virtual object this[int p0] { get => default; set { } }
+        public virtual global::com.quinncurtis.chart2dwpf.YData YData { get; set; }
+    }
+    public partial class State
+    {
+        public State() { }
+        public static object Add { get; set; }
+        public static object Complete { get; set; }
+        public static object Edit { get; set; }
+        public static object Enabled { get; set; }
+        public static object Insert { get; set; }
+        public static object New { get; set; }
+        public static object Offline { get; set; }
+        public static object Online { get; set; }
+        public static object Remove { get; set; }
+        public static object Update { get; set; }
+        public static object Updated { get; set; }
+        public static object Updating { get; set; }
+    }
+    public partial class TextTemplate
+    {
+        public TextTemplate() { }
+        public virtual void SetTextBgColor(global::System.Windows.Media.Color p0) { }
+        public virtual void SetTextNudge(int p0, int p1) { }
+        public virtual global::DPI.Common.ChartFont TextFont { get; set; }
+        public virtual string WpfLabel { get; set; }
+    }
+    public partial class UpdateSetting
+    {
+        public UpdateSetting() { }
+        public virtual object RemindOn { get; set; }
+    }
+    public partial class VAAMSFFDataSource : global::DPI.Data.IDataSource
+    {
+        public VAAMSFFDataSource() { }
+        public VAAMSFFDataSource(global::DPI.Common.NamedProperties p0) { }
+    }
+    public partial class VAAMSHartDataSource : global::DPI.Data.IDataSource
+    {
+        public VAAMSHartDataSource() { }
+        public VAAMSHartDataSource(global::DPI.Common.NamedProperties p0) { }
+        public virtual void AddRawHartCommand() { }
+    }
+    public enum VADataSubscriptionList { VAPSTARCHIVEDPRESSURES, VAPSTPRESSURES }
+    public partial class VAEnumDataItem
+    {
+        public VAEnumDataItem() { }
+        public virtual void AttachEnumeration(global::DPI.Common.EnumerationDefinition p0) { }
+        public virtual object CurrentEnumDataValue { get; set; }
+        public virtual object DeviceValue { get; set; }
+        public virtual global::DPI.Common.EnumerationDefinition EnumerationDefinition { get; set; }
+        public virtual global::DPI.Client.EnumItem GetCurrentDataItem() => default;
+        public virtual void SetEnumCurrentDataItem(object p0) { }
+    }
+    public partial class XTERS232Mode
+    {
+        public XTERS232Mode() { }
+        public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
+        public static object XTERS232Modes(object p0) => default;
+    }
+    public partial class XTERS232Setting : global::SOLRELIO.Windows.INode
+    {
+        public XTERS232Setting() { }
+        public virtual object BaudRate { get; set; }
+        public virtual object BluetoothCOMPort { get; set; }
+        public virtual string ComPort { get; set; }
+        public virtual string Delay { get; set; }
+        public virtual string ID { get; set; }
+        public virtual global::DPI.XTERS232.XTERS232CommunicationMode Mode { get; set; }
+        public virtual string OperatorID { get; set; }
+        public virtual string Parity { get; set; }
+        public virtual object State { get; set; }
+        public virtual string StopBit { get; set; }
+        public virtual string UserName { get; set; }
+    }
+    public partial class XTERS232User
+    {
+        public XTERS232User() { }
+        public virtual int ID { get; set; }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.XTERS232User> XTERS232Users(object p0) => default;
+    }
+}

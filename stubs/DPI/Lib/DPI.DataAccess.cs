@@ -1,0 +1,10 @@
+// Stand-in for DPI.DataAccess (DPI library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace DPI.DataAccess
+{
+    public partial class Preference
+    {
+        public Preference() { }
+        public static bool SchedulerSetting { get; set; }
+    }
+}

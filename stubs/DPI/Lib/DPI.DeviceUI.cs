@@ -1,0 +1,116 @@
+// Stand-in for DPI.DeviceUI (DPI library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace DPI.DeviceUI
+{
+    public partial class AppLocalizationConverter
+    {
+        public AppLocalizationConverter() { }
+        public static global::DPI.Localization.IResourceProvider AppResourceProvider { get; set; }
+    }
+    public partial class ControlDefinition
+    {
+        public ControlDefinition() { }
+        public static string Name { get; set; }
+    }
+    public partial class Enums
+    {
+        public Enums() { }
+        public virtual global::DPI.DeviceUI.StationCommStatus StationCommStatus { get; set; }
+    }
+    public partial class Log
+    {
+        public Log() { }
+        public static void ErrorException(int p0, string p1, string p2, object p3) { }
+        public static void Fatal(int p0, string p1, string p2) { }
+        public static void Info(string p0) { }
+    }
+    public partial class OperationBase
+    {
+        public OperationBase() { }
+        public OperationBase(global::DPI.UI.IWidgetController p0) { }
+        public virtual object _WidgetController { get; set; }
+        public virtual global::DPI.Data.DataSetType ColumnNames { get; set; }
+        public virtual global::DPI.EventConstants Constants { get; set; }
+        public virtual global::DPI.Common.ControlDefinition ControlDefinition { get; set; }
+        public virtual bool CoreConstants { get; set; }
+        public virtual object Device { get; set; }
+        public virtual bool DeviceCommunicationStatus { get; set; }
+        public virtual global::SOLRELIO.Core.DeviceModel DeviceModel { get; set; }
+        protected virtual void Dispose(bool isDisposable) { }
+        public virtual void Dispose() { }
+        public virtual global::DPI.DeviceUI.Enums Enums { get; set; }
+        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Modbus.TableNames TableNames { get; set; }
+        public virtual global::DPI.FDTUserLevel User { get; set; }
+        public virtual global::DPI.DeviceUI.ValveControlConstant ValveControlConstant { get; set; }
+        public virtual global::DPI.DeviceUI.ValveControlUtilities ValveControlUtilities { get; set; }
+        public virtual global::DPI.DeviceUI.VATextResources VATextResources { get; set; }
+        public virtual global::DPI.DeviceUI.VAUIConstants VAUIConstants { get; set; }
+        public virtual global::DPI.DeviceUI.WellKnownStatusCodes WellKnownStatusCodes { get; set; }
+    }
+    public partial class SoftwareVersionIds
+    {
+        public SoftwareVersionIds() { }
+        public virtual int NewProductPositionVariable { get; set; }
+        public virtual int NewProductVariable { get; set; }
+    }
+    public partial class StationCommStatus
+    {
+        public StationCommStatus() { }
+        public virtual int STATUS_INSTALATION_RECORDED_ON_FILE { get; set; }
+    }
+    public partial class ValveControlConstant
+    {
+        public ValveControlConstant() { }
+        public virtual object CONNECTIONTYPE { get; set; }
+        public virtual object DEVICEMODELICON3000 { get; set; }
+        public virtual object DEVICEMODELXTE3000 { get; set; }
+        public virtual object SOFTWAREVERSIONID { get; set; }
+        public virtual string VA_ACTUATOR_COMMAND { get; set; }
+        public virtual string VA_ERROR_MODE { get; set; }
+        public virtual string VA_LOCALMODE { get; set; }
+        public virtual object VA_LOOP_CURRENT_MODE { get; set; }
+        public virtual object VA_RESET_ACTIVE_ALARM_WARNING { get; set; }
+        public virtual string VA_SETUPMODE { get; set; }
+        public virtual string VA_STOPMODE { get; set; }
+        public virtual object XTERS232_USERID { get; set; }
+    }
+    public partial class ValveControlUtilities
+    {
+        public ValveControlUtilities() { }
+        public virtual global::DPI.DeviceUI.SoftwareVersionIds SoftwareVersionIds { get; set; }
+    }
+    public partial class VATextRangeCommandControl
+    {
+        public VATextRangeCommandControl() { }
+    }
+    public partial class VATextResources
+    {
+        public VATextResources() { }
+        public virtual object Label_Active { get; set; }
+        public virtual object Label_Inactive { get; set; }
+    }
+    public partial class VAUIConstants
+    {
+        public VAUIConstants() { }
+        public virtual string EFS { get; set; }
+        public virtual string EHO { get; set; }
+        public virtual string F01 { get; set; }
+        public virtual string HQDCM32 { get; set; }
+        public virtual string HQDCM33 { get; set; }
+        public virtual string ICON2000 { get; set; }
+        public virtual string ICON3000 { get; set; }
+        public virtual string M2CP { get; set; }
+        public virtual string Model500 { get; set; }
+        public virtual string MPA { get; set; }
+        public virtual string RTS { get; set; }
+        public virtual string TEC2 { get; set; }
+        public virtual string TEC2000 { get; set; }
+        public virtual string XTE3000 { get; set; }
+    }
+    public partial class WellKnownStatusCodes
+    {
+        public WellKnownStatusCodes() { }
+        public virtual int Good { get; set; }
+    }
+}

@@ -1,0 +1,68 @@
+// Stand-in for DPI.Localization (DPI library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace DPI.Localization
+{
+    public partial class ActuatorDisplayScreenshotViewModel
+    {
+        public ActuatorDisplayScreenshotViewModel() { }
+        public ActuatorDisplayScreenshotViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
+        public virtual event global::System.Action Close;
+        public virtual void Dispose() { }
+        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        public virtual void StopReadingDisplayData() { }
+    }
+    public partial class ActuatorModelType
+    {
+        public ActuatorModelType() { }
+        public static global::DPI.Localization.ActuatorModelType ACE3600RG { get; set; }
+        public static global::DPI.Localization.ActuatorModelType ACE4000RG { get; set; }
+        public static global::DPI.Localization.ActuatorModelType ACE4100NRG { get; set; }
+        public static byte AMSUNKNOWN { get; set; }
+        public static byte EFS { get; set; }
+        public static byte EHO { get; set; }
+        public static object EHO2 { get; set; }
+        public static object ESR { get; set; }
+        public static byte F01 { get; set; }
+        public static byte HQDCM32 { get; set; }
+        public static byte HQDCM33 { get; set; }
+        public static byte ICON2000 { get; set; }
+        public static byte ICON3000 { get; set; }
+        public static byte M2CP { get; set; }
+        public static byte Model500 { get; set; }
+        public static byte MPA { get; set; }
+        public static object MSR { get; set; }
+        public static object REXA3 { get; set; }
+        public static byte RTS { get; set; }
+        public static global::DPI.Localization.ActuatorModelType RTSL { get; set; }
+        public static byte TEC2 { get; set; }
+        public static byte TEC2000 { get; set; }
+        public static byte XTE3000 { get; set; }
+        public static global::DPI.Localization.ActuatorModelType XTECS { get; set; }
+        public static global::DPI.Localization.ActuatorModelType XTECSSS { get; set; }
+        public static global::DPI.Localization.ActuatorModelType XTECSVC { get; set; }
+        public static global::DPI.Localization.ActuatorModelType XTER { get; set; }
+        public static global::DPI.Localization.ActuatorModelType XTERS { get; set; }
+    }
+    public partial class CFGFileSelectionViewModel
+    {
+        public CFGFileSelectionViewModel() { }
+        public CFGFileSelectionViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2) { }
+        public virtual global::DPI.Data.Preference Preference { get; set; }
+    }
+    public partial class ComputerNode : global::DPI.Windows.INode
+    {
+        public ComputerNode() { }
+        public virtual void AddChild(object p0) { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
+        public virtual bool IsSelected { get; set; }
+    }
+    public partial class MenuDefinition
+    {
+        public MenuDefinition() { }
+    }
+    public partial class MenuGroupDefinition
+    {
+        public MenuGroupDefinition() { }
+        public virtual global::DPI.Configuration.ReadOnlyObservableConfigurationElementCollection Children { get; set; }
+    }
+}

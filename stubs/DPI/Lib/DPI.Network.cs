@@ -1,0 +1,140 @@
+// Stand-in for DPI.Network (DPI library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace DPI.Network
+{
+    public partial class Alert
+    {
+        public Alert() { }
+    }
+    public partial class AMSPhysicalNetwork
+    {
+        public AMSPhysicalNetwork() { }
+        public virtual object AMSServer { get; set; }
+        public virtual object KEY { get; set; }
+        public virtual string Kind { get; set; }
+        public virtual string Name { get; set; }
+        public virtual object NetworkId { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Network.AMSPhysicalNetwork> PhysicalNetwork { get; set; }
+    }
+    public partial class DashBoardControlDefinition
+    {
+        public DashBoardControlDefinition() { }
+        public virtual string IncludeIf { get; set; }
+        public virtual string Name { get; set; }
+        public virtual object VisibleIf { get; set; }
+    }
+    public partial class DataSource
+    {
+        public DataSource() { }
+        public virtual string ConnectionProperties { get; set; }
+        public virtual void Disconnect() { }
+        public virtual void Dispose() { }
+        public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
+        public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0) => default;
+        public virtual global::DPI.Common.CommunicationStatus GetCommunicationStatus() => default;
+        public virtual object GetData(string p0, int p1, int p2) => default;
+        public virtual int GetDataLength(string p0) => default;
+        public virtual object GetRegisterValue(byte[] p0, string p1) => default;
+        public virtual global::DPI.UI.DPITask GetTask(object p0) => default;
+        public virtual global::DPI.DPITaskStatus GetTaskStatus(string p0) => default;
+        public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
+        public virtual bool? IsDeviceAvilable(string p0, bool p1) => default;
+        public virtual object Read(global::SOLRELIO.Common.OperationContext p0, global::SOLRELIO.Data.Item p1, out global::SOLRELIO.Common.ItemValueResult p2, out global::SOLRELIO.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return default; }
+        public virtual bool StartPolling(string p0) => default;
+        public virtual void StopPolling() { }
+        public virtual void StopTask(string p0) { }
+        public virtual void UpdateAutoStopStatus(bool p0) { }
+        public virtual void UpdateOneTimeReadStatus(bool p0) { }
+        public static void UpdateWidgetInfo(string p0, global::DPI.Common.WidgetType p1, string p2) { }
+        public virtual void WriteRDMMapToDevice() { }
+    }
+    public partial class Device
+    {
+        public Device() { }
+        public virtual void AddSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
+        public virtual void ClearSelectiveVariables(string p0) { }
+        public virtual void ClearVariableCollection() { }
+        public virtual global::DPI.ControlFactory ControlFactory { get; set; }
+        public virtual global::DPI.Client.IDeviceDataSubscription CreateSubscription(string p0, object p1) => default;
+        public virtual global::DPI.Network.DataSource DataSource { get; set; }
+        public virtual global::DPI.Common.WidgetDefinition DeviceConfiguration { get; set; }
+        public virtual global::DPI.Client.Enumeration FDADeviceConfiguration { get; set; }
+        public virtual global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
+        public virtual global::DPI.Common.NamedProperties Identity { get; set; }
+        public virtual bool IsFeatureSetMatch(object p0) => default;
+        public virtual global::DPI.Common.StatusCode Read(string p0, out object p1) { p1 = default; return default; }
+        public static global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+        public virtual void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
+        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        public virtual void SetCommunicationStatus(object p0) { }
+        public virtual global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
+        public virtual string WidgetSetName { get; set; }
+        public virtual string WindowName { get; set; }
+        public virtual global::DPI.Common.StatusCode Write(string p0, object p1) => default;
+        public static global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+    }
+    public partial interface IDevice
+    {
+        void AuditLogEntry(object p0, object p1, string p2, string p3);
+        void Close();
+        global::DPI.ControlFactory ControlFactory { get; set; }
+        global::DPI.Network.DataSource DataSource { get; set; }
+        void Disconnect();
+        global::DPI.Client.Enumeration FDADeviceConfiguration { get; set; }
+        global::VA.Database.ProtocolType Identity { get; set; }
+        bool IsFeatureSetMatch(object p0);
+        void LaunchUseCase(object p0);
+        global::DPI.Common.StatusCode Read(object p0, out object p1);
+        void Read(object p0, object p1, out object p2, out object p3);
+        global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
+        void RemoveControl(object p0);
+        global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        void SetCommunicationStatus(object p0);
+        void Stop();
+        global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
+        string WidgetSetName { get; set; }
+        object Write(object p0, object p1);
+        global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
+        global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
+        global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4);
+        global::DPI.Common.StatusCode WriteFC100Upgrade(global::DPI.Common.OperationContext p0, int p1, byte[] p2, int p3, bool p4, bool p5, ref global::DPI.FWDResponseResult p6, out global::DPI.Common.DiagnosticInfo p7);
+        global::DPI.Common.StatusCode WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5);
+    }
+    public partial interface IDeviceFinder
+    {
+        long GetCurrentPollAddress();
+        global::DPI.Common.DeviceIdentifierList GetDeviceList();
+        global::DPI.Common.DiagnosticInfoCollection GetErrors();
+        int GetMuxCount();
+        bool IsInProgress();
+        void Stop();
+        void UpdateProgress(bool p0);
+    }
+    public partial interface INetworkService
+    {
+        global::DPI.Common.DiagnosticInfo ConnectDevice(string p0, ref global::DPI.Common.IDataSourceConnector p1);
+        global::DPI.Common.DiagnosticInfo IsComPortFree(object p0);
+        event global::DPI.Client.ClientNotificationDelegate OnClientNotification;
+        event global::DPI.ItemValueResultUpdateDelegate OnItemValueResultNotification;
+        event global::System.Action<global::DPI.Common.NamedProperties, global::DPI.Common.IOBuffer> OnTrafficUpdatedEvent;
+        event global::DPI.ValueChangeDelegate OnValueChangeNotification;
+        global::DPI.Common.DiagnosticInfo Poll(object p0, ref object p1);
+        global::DPI.IPreferenceSettings PreferenceSettingModel { get; set; }
+    }
+    public partial class Read
+    {
+        public Read() { }
+        public virtual object Code { get; set; }
+    }
+    public partial class StringTemplate
+    {
+        public StringTemplate() { }
+        public StringTemplate(string p0) { }
+        public virtual void SetAttribute(string p0, string p1) { }
+    }
+    public partial class Write
+    {
+        public Write() { }
+        public virtual object Code { get; set; }
+    }
+}

@@ -1,0 +1,187 @@
+// Stand-in for DPI.UI (DPI library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace DPI.UI
+{
+    public partial class AlphanumComparatorFast
+    {
+        public AlphanumComparatorFast() { }
+    }
+    public partial class ControlCollection : global::System.Collections.Generic.List<global::DPI.UI.IControl>
+    {
+        public ControlCollection() { }
+        public virtual int Count { get; set; }
+        public virtual void Dispose() { }
+        public virtual object this[int p0] { get => default; set { } }
+    }
+    public enum DatasetType { TimeMultiAxesDataSet, PositionMultiAxesDataSet, ElapsedTimeMultiAxesDataSet, DedicatedStatusMonitor, DedicatedDetailSetup, DedicatedFacotrySetting, DedicatedProfile, Timestamp, Position, ElapsedTime, ActiveDatabase, EditDatabase, FactoryDatabase, ProfileDatabase, CommonDatabase }
+    public partial class DPITask
+    {
+        public DPITask() { }
+        public virtual double ExportedRegisterCount { get; set; }
+        public virtual string ID { get; set; }
+    }
+    public partial class FDIControlViewModel
+    {
+        public FDIControlViewModel() { }
+        public FDIControlViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
+        public virtual event global::System.Action Close;
+        public virtual void Dispose() { }
+        public virtual bool IsDeviceConnected { get; set; }
+        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
+    }
+    public partial interface IControl
+    {
+        global::DPI.Common.ControlDefinition Definition { get; set; }
+        void Reset(global::DPI.Data.DataItem dataItem);
+        void UpdateDataSetValue(object p0);
+        bool Visible { get; set; }
+    }
+    public partial interface IWidgetController
+    {
+        global::DPI.Data.DataItemCollection BindableItemCollection { get; set; }
+        void Close();
+        global::DPI.Common.WidgetDefinition Definition { get; set; }
+        global::DPI.Client.ClientFDADevice Device { get; set; }
+        void Dispose();
+        bool ExecuteOperation(object p0);
+        global::DPI.UI.IControl GetControl(object p0);
+        global::DPI.Data.ItemValueCollection GetHotItems();
+        global::DPI.Data.DataItem GetItem(object p0);
+        global::DPI.Data.ItemCollection GetItemsToReadCollection(bool p0);
+        global::DPI.Data.DataItem GetOrCreateBindableDataItem(string p0);
+        global::DPI.Data.ItemCollection GetPortAndPositionRawItemsToRead();
+        global::DPI.Data.ItemCollection GetPortItemsToRead();
+        void Initialize();
+        bool IsSubscribable { get; set; }
+        string Name { get; set; }
+        void RefreshAsync();
+        void RefreshSync(out global::DPI.Common.StatusCode p0, bool p1);
+        void RefreshSync(out global::DPI.Common.StatusCode p0);
+        void SubscribeItem(string p0);
+        void UnSubscribe();
+        global::DPI.Controls.WidgetControl Widget { get; set; }
+        global::DPI.WidgetSubscriptions WidgetSubscriptions { get; set; }
+    }
+    public partial class MenuItemDefinition : global::SOLRELIO.Windows.INode
+    {
+        public MenuItemDefinition() { }
+        public virtual bool CanPrint { get; set; }
+        public virtual global::DPI.Configuration.ReadOnlyObservableConfigurationElementCollection Children { get; set; }
+        public virtual string CommandName { get; set; }
+        public virtual string DisabledIconPath { get; set; }
+        public virtual string DocumentPath { get; set; }
+        public virtual bool Enabled { get; set; }
+        public virtual bool EnableIf { get; set; }
+        public virtual object IncludeIf { get; set; }
+        public virtual string Label { get; set; }
+        public virtual object LaunchModeIf { get; set; }
+        public virtual object LicensedIf { get; set; }
+        public virtual string MouseoverIconPath { get; set; }
+        public virtual string Name { get; set; }
+        public virtual string PlaceHolder { get; set; }
+        public virtual string PrivilegeIf { get; set; }
+        public virtual string ShortCutKey { get; set; }
+        public virtual string SmallIconPath { get; set; }
+        public virtual object Source { get; set; }
+        public virtual string TypeOf { get; set; }
+        public virtual string VisibleIf { get; set; }
+    }
+    public partial class ModifyStrokeLimitsViewModel
+    {
+        public ModifyStrokeLimitsViewModel() { }
+        public ModifyStrokeLimitsViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
+        public virtual event global::System.Action Close;
+        public virtual void Dispose() { }
+        public virtual bool ModifyLimit(string p0, float p1) => default;
+        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
+    }
+    public partial class OnClosedDelegate
+    {
+        public OnClosedDelegate() { }
+    }
+    public partial class OperationResult
+    {
+        public OperationResult() { }
+        public virtual bool ResultPass { get; set; }
+    }
+    public partial class RelatedItemToBindableItemMap
+    {
+        public RelatedItemToBindableItemMap() { }
+        public virtual bool ContainsKey(string p0) => default;
+        public virtual global::System.Collections.Generic.List<global::DPI.Data.DataItem> this[string p0] { get => default; set { } }
+    }
+    public partial class SelfCalibrationStatusViewModel
+    {
+        public SelfCalibrationStatusViewModel() { }
+        public SelfCalibrationStatusViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
+        public virtual event global::System.Action Close;
+        public virtual void Dispose() { }
+        public virtual string Status { get; set; }
+    }
+    public partial class SubscriptionEvent
+    {
+        public SubscriptionEvent() { }
+        public virtual global::DPI.Data.ItemResultCollection Response { get; set; }
+    }
+    public partial class TxtDatasetValue
+    {
+        public TxtDatasetValue() { }
+        public virtual string Text { get; set; }
+    }
+    public partial class UIHelper
+    {
+        public UIHelper() { }
+        public static global::System.Windows.Controls.Button FindChild(global::Odyssey.Controls.OutlookBar p0, string p1) => default;
+    }
+    public partial class VATextRangeControl
+    {
+        public VATextRangeControl() { }
+        public virtual global::DPI.UI.TxtDatasetValue txtDatasetValue { get; set; }
+        public virtual global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class WidgetController : global::DPI.UI.IWidgetController
+    {
+        public WidgetController() { }
+        public WidgetController(global::DPI.Client.ClientFDADevice p0) { }
+        public virtual object _SessionID { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Client.IDeviceDataSubscription> _Subscriptions { get; set; }
+        public static string ArchiveOperationText { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Data.DataItem> BindableItemCollection { get; set; }
+        public virtual void CancelRequests() { }
+        public virtual bool CanSubscribe() => default;
+        public virtual global::DPI.Client.IDeviceDataSubscription CreateSubscription(global::DPI.SubscriptionDefinition subscriptionDefintion) => default;
+        public virtual global::DPI.IElementDefinition Definition { get; set; }
+        public virtual object Device { get; set; }
+        protected virtual void Dispose(bool isDisposable) { }
+        public virtual bool ExecuteOperation(object p0) => default;
+        public static string FFLoadConfigurationOperationText { get; set; }
+        public virtual global::DPI.UI.IControl GetControl(object p0) => default;
+        public virtual global::DPI.Data.ItemValueCollection GetHotItems() => default;
+        public virtual global::DPI.Data.DataItem GetItem(object p0) => default;
+        public virtual bool IsAutoStopAfterOneCompleRead { get; set; }
+        public virtual bool IsHot { get; set; }
+        public virtual bool IsSubscribable { get; set; }
+        public static string LoadConfigurationOperationText { get; set; }
+        public static string LoadDataSetOperationText { get; set; }
+        public virtual string Name { get; set; }
+        public virtual object NumberOfSubscriptionExecuted { get; set; }
+        public virtual global::System.Collections.Generic.List<object> OperationCollection { get; set; }
+        public virtual void RefreshAsync() { }
+        public virtual void RefreshAsync(global::DPI.Data.ItemCollection p0) { }
+        public virtual void RegisterDeviceValueChangedEvent(object p0) { }
+        public virtual global::DPI.UI.RelatedItemToBindableItemMap RelatedItemToBindableItemMap { get; set; }
+        public static string SaveDataSetOperationText { get; set; }
+        public virtual void SubscribeItem(global::DPI.Data.Item p0, ref global::DPI.Client.IDeviceDataSubscription p1) { }
+        public virtual void SubscribeItem(object p0) { }
+        protected virtual void Subscription_DeviceSubscriptionEvent(object sender, global::DPI.UI.SubscriptionEvent eventArgs) { }
+        public virtual void UnSubscribe() { }
+        public virtual void UnsubscribeItem(object p0) { }
+        public virtual void UpdateItemsValue(global::DPI.Data.ItemValueResultCollection valueResultCollection, global::DPI.Common.DiagnosticInfoCollection diagnosticInfoCollection) { }
+        public virtual object Widget { get; set; }
+        public virtual global::System.Collections.Generic.List<object> WidgetSubscriptions { get; set; }
+        public virtual void WriteHotItems(global::DPI.Data.ItemValueCollection p0) { }
+        public static string XTE3KHARTLoadConfigurationOperationText { get; set; }
+        public static string XTERS232LoadConfigurationOperationText { get; set; }
+    }
+    public enum XTEProfileType { OpenOnly, OpenAndClose, FullStroke }
+}

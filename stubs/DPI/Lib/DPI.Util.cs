@@ -1,0 +1,14 @@
+// Stand-in for DPI.Util (DPI library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace DPI.Util
+{
+    public partial class EnumUtility
+    {
+        public EnumUtility() { }
+        public static string GetEnumDescription(object p0) => default;
+    }
+    public partial class ObservableCollectionEx<T> : global::System.Collections.ObjectModel.ObservableCollection<T>
+    {
+        public ObservableCollectionEx() { }
+    }
+}

@@ -1,0 +1,519 @@
+// Stand-in for DPI (DPI library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace DPI
+{
+    public enum ActuatorModesEnum { BackupAndRestore, Setup }
+    public partial class ApplicationType
+    {
+        public ApplicationType() { }
+        public static object Measurement_Assistant { get; set; }
+        public static object Measurement_Assistant_X { get; set; }
+        public static object Offline_DTM { get; set; }
+        public static object Offline_Measurement_Assistant_X { get; set; }
+        public static object Offline_SnapshotTool { get; set; }
+        public static object SnapshotTool { get; set; }
+        public static object ValveDiagnostics { get; set; }
+    }
+    public partial class BluetoothRadio
+    {
+        public BluetoothRadio() { }
+        public virtual object LocalAddress { get; set; }
+        public virtual global::DPI.RadioMode Mode { get; set; }
+        public virtual string Name { get; set; }
+        public static global::DPI.BluetoothRadio PrimaryRadio { get; set; }
+    }
+    public partial class BTFWDEncryption
+    {
+        public BTFWDEncryption() { }
+        public virtual bool IsEncryptionRequired { get; set; }
+        public virtual bool IsFWDViaBluetooth { get; set; }
+    }
+    public partial class ChannelNode
+    {
+        public ChannelNode() { }
+        public virtual string DisplayString { get; set; }
+        public virtual global::DPI.Parent Parent { get; set; }
+        public virtual object Value { get; set; }
+    }
+    public partial class CheckBoxDefinition
+    {
+        public CheckBoxDefinition() { }
+        public virtual object DataItem { get; set; }
+        public virtual bool Enabled { get; set; }
+        public virtual string IncludeIf { get; set; }
+        public virtual bool IsDefault { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string Margin { get; set; }
+        public virtual bool Visible { get; set; }
+        public virtual int Width { get; set; }
+    }
+    public enum CommunicationStatusEnum { NoCommunication }
+    public partial class CONFIG
+    {
+        public CONFIG() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.CONFIGPARAMETER> PARAMETERS { get; set; }
+    }
+    public partial class CONFIGPARAMETER
+    {
+        public CONFIGPARAMETER() { }
+        public virtual string Name { get; set; }
+        public virtual object Value { get; set; }
+    }
+    public partial class ControlFactory
+    {
+        public ControlFactory() { }
+        public virtual object CreateControl(object p0, global::System.Windows.Controls.UserControl p1, object p2) => default;
+        public static object CreateWidget(object p0, global::DPI.Client.ClientFDADevice p1, object p2, global::DPI.Common.WidgetDefinition p3) => default;
+    }
+    public partial class CustomFrameData
+    {
+        public CustomFrameData() { }
+        public virtual bool IsFreeTextFrame { get; set; }
+        public virtual bool IsReadOperation { get; set; }
+        public virtual int objectId { get; set; }
+        public virtual byte[] RequestByteFrame { get; set; }
+        public virtual byte[] ResponseByteFrame { get; set; }
+    }
+    public partial class Database
+    {
+        public Database() { }
+    }
+    public partial class DataSourceDefinition
+    {
+        public DataSourceDefinition() { }
+        public virtual string ConfigurationPath { get; set; }
+        public virtual object Type { get; set; }
+    }
+    public partial class DeviceDataDefinition
+    {
+        public DeviceDataDefinition() { }
+    }
+    public partial class DIScheduleNode
+    {
+        public DIScheduleNode() { }
+    }
+    public partial class DPITaskStatus
+    {
+        public DPITaskStatus() { }
+        public static global::DPI.DPITaskStatus Aborted { get; set; }
+        public static object Cancelled { get; set; }
+        public static global::DPI.DPITaskStatus Complete { get; set; }
+        public static global::DPI.DPITaskStatus Completed { get; set; }
+        public static global::DPI.DPITaskStatus Default { get; set; }
+        public static object Ended { get; set; }
+        public static global::DPI.DPITaskStatus Error { get; set; }
+        public virtual int GetCommunicationStatus() => default;
+        public static object New { get; set; }
+        public static global::DPI.DPITaskStatus None { get; set; }
+        public static object Starting { get; set; }
+        public static global::DPI.DPITaskStatus Success { get; set; }
+        public virtual void WriteRDMMapToDevice() { }
+    }
+    public enum EIO_Mode { Port, USB }
+    public partial class EMailSetting : global::DPI.Data.Server
+    {
+        public EMailSetting() { }
+        public virtual string Password { get; set; }
+        public virtual string Protocol { get; set; }
+        public virtual object Server { get; set; }
+        public virtual string UserID { get; set; }
+    }
+    public partial class ErrorMessageConstants
+    {
+        public ErrorMessageConstants() { }
+        public static string ApplicationTitle { get; set; }
+        public static string FirmwareFileIsMissing { get; set; }
+        public static string InvalidFileSelected { get; set; }
+        public static string InvalidLangFile { get; set; }
+        public static string LanguageFileIsNotSelected { get; set; }
+        public static string LDMReadFail { get; set; }
+        public static string ProblemWithHexFile { get; set; }
+        public static string SelectsFWFiles { get; set; }
+        public static string UnexpectedError { get; set; }
+    }
+    public enum EventConstants { UpdateFWDStatusLogEvent, UpdateFWDProgressValueEvent, LineBreakText, Tab, TimestampAdvancedDiagnosticsWidget, PositionAdvancedDiagnosticsWidget, ElapsedTimeAdvancedDiagnosticsWidget, ResSavingDataset, TorqueProfileWidget, XTE3000, ICON3000, ICON2000, EFS, F01, PSTFSTTorqueProfileWidget, PressureProfileWidget, SelfCalibrationPressureProfileWidget, MaxTorqueProfileWidget, PSTCurveWidget, EFSCurveWidget, BLUETOOTHCONNECTIONTYPE, PsTCurvePart1DataPointCount, PsTCurvePart2DataPointCount, Reference, ResEFSCurve, ResPSTCurve, ResApplicationTitle, SelectedCurveDateTime, ResInvalidPSTCurveDateConfirmMessage, ResSaveInvalidProfileConfirmMessage, ResSaveOlderProfileConfirmMessage, FactorySettingWidget, DetailedSetUpWidget, VA_Tag, VA_HartTag, VA_XTERS232Tag, ResDuplicateTagFound, StatusMonitorWidget, TEC2, Model500, TorqueCurveWidget, XTERS232TorqueCurveWidget, M2CP, EHO, ColumnNames, VA_Relay5FunctionWrite, VA_FirmwareDate, VA_PSTStartPosition, PSTStartPosition, VA_PSTTravelLimit, PSTTravelLimit, VA_PSTEndPosition, VA_PSTPauseTime, PSTPauseTime, Controls, CommProtocols, MonitorTabItemHeaders, GraphLayout, VA_SetPointPercentage, VA_PositionPercentage, VA_HydraulicPressureValue, VA_TorquePercentage, Events, ControlName, StandardDataSetColumns, SymbolCharacters, DeviceNames, VA_Current, VA_XTEHARTCurrent, VA_PowerSupplyVoltage, VA_XTEHARTMainVoltage, VA_MainVoltage, VA_MotorSpeed, VA_XTEHARTMotorSpeed, VA_MotorTemperature, VA_XTEHARTMotorTemperature, VA_TerminalBoardTemperature, VA_XTEHARTTerminalBoardTemperature, VA_XTEHartTemperature, VA_Temperature, Curve, Temperature, Active, Disable, Degraded, Good, Bad, VA_ActuatorModeState, VA_XTERS232ActuatorModeState, RTS, BLUETOOTHMODBUSCONNECTIONTYPE, BLUETOOTHRTSACPCONNECTIONTYPE, Date, Time, DataTypes, Bluetooth, ArchivedProfileGraphLayout, TorqueProfileGraphLayout, TorqueCurveGraphLayout, ReferenceCurveGraphLayout, XTERS232TorqueCurveGraphLayout, PSTCurveReferenceGraphLayout, PSTCurveGraphLayout, EFSCurveReferenceGraphLayout, EFSCurveGraphLayout, MaxTorqueProfileGraphLayout, PressureProfileGraphLayout, SelfCalibrationProfileGraphLayout, BatchRunner_TagColumn, BatchRunner_TaskColumn, BatchRunner_ParametersColumn, BatchRunner_TimeColumn, BatchRunner_ProgressColumn, BatchRunner_ResultColumn }
+    public partial class ExportMapTaskDefinition
+    {
+        public ExportMapTaskDefinition() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Configuration.IConfigurationElement> Children { get; set; }
+    }
+    public enum FDTUserLevel { Undefined, AllUsersOperator, UserLevel }
+    public partial class FieldOutputNode
+    {
+        public FieldOutputNode() { }
+    }
+    public partial class FirmwareFileProperties
+    {
+        public FirmwareFileProperties() { }
+        public virtual global::DPI.HeaderProperties HeaderProperties { get; set; }
+    }
+    public partial class FWDResponseResult
+    {
+        public FWDResponseResult() { }
+        public virtual byte[] ApplicationBuildDate { get; set; }
+        public virtual byte[] ApplicationBuildTime { get; set; }
+        public virtual object ApplicationComputedCRC { get; set; }
+        public virtual object ApplicationHeaderCRC { get; set; }
+        public virtual byte[] BootloaderBuildDate { get; set; }
+        public virtual byte[] BootloaderBuildTime { get; set; }
+        public virtual object BootloaderComputedCRC { get; set; }
+        public virtual object BootloaderHeaderCRC { get; set; }
+        public virtual object ComputedCRC { get; set; }
+        public virtual int FinalAddress { get; set; }
+        public virtual object FrameCRC { get; set; }
+        public virtual int LoadBlockStatus { get; set; }
+        public virtual int MessageID { get; set; }
+        public virtual int ModeStatus { get; set; }
+        public virtual int NextAddress { get; set; }
+        public virtual int PreviousAddress { get; set; }
+    }
+    public partial class GaugeControlDefinition
+    {
+        public GaugeControlDefinition() { }
+        public virtual string DisableNote { get; set; }
+        public virtual bool Enabled { get; set; }
+        public virtual string Margin { get; set; }
+        public virtual int Radius { get; set; }
+        public virtual object RangeDependantEnumItem { get; set; }
+        public virtual int RangeIndicatorRadius { get; set; }
+        public virtual int ScaleLabelRadius { get; set; }
+        public virtual int ScaleRadius { get; set; }
+    }
+    public partial class GeneralSetting
+    {
+        public GeneralSetting() { }
+        public virtual bool IsDigitalIndicator { get; set; }
+        public virtual bool IsRawValueInPositionDial { get; set; }
+        public virtual bool IsRDMSlaveInBackground { get; set; }
+        public virtual bool IsTemperatureinDegFahrenheit { get; set; }
+        public virtual bool ShowNetworkTreeCollapsedOnStartup { get; set; }
+        public virtual bool ShowOnlyDeviceSupportedByEIMlink { get; set; }
+    }
+    public partial class HeaderProperties
+    {
+        public HeaderProperties() { }
+        public virtual string FWHardwareType { get; set; }
+    }
+    public partial class HistoryLogsViewModel
+    {
+        public HistoryLogsViewModel() { }
+        public HistoryLogsViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
+        public virtual global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, string>> ActuatorInfoParameters { get; set; }
+        public virtual bool ClearHistoryLog() => default;
+        public virtual event global::System.MulticastDelegate Close;
+        public virtual bool EnableClearHistory { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Core.DPIBase> HistoryLogs { get; set; }
+        public virtual void LoadHistoryLogs(bool p0) { }
+        public virtual void ReadActuatorInformation() { }
+    }
+    public partial interface IElementDefinition
+    {
+        string AlertMessage { get; set; }
+        string ChildAlarms { get; set; }
+        global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
+        string DataType { get; set; }
+        object DefaultValue { get; set; }
+        string DependentAlarmItem { get; set; }
+        bool Enabled { get; set; }
+        string FormatString { get; set; }
+        string Formatter { get; set; }
+        string IncludeIf { get; set; }
+        bool IsTabHeader { get; set; }
+        string Label { get; set; }
+        global::DPI.Margin Margin { get; set; }
+        string Maximum { get; set; }
+        int MaxLength { get; set; }
+        int MaxWidth { get; set; }
+        string Minimum { get; set; }
+        string ModbusEnumFor { get; set; }
+        string Name { get; set; }
+        string NavigationWidget { get; set; }
+        object ParentAlarm { get; set; }
+        string ParentName { get; set; }
+        string ReportKey { get; set; }
+        string ReportLabel { get; set; }
+        string Status { get; set; }
+        string TableColumnName { get; set; }
+        string TableName { get; set; }
+        short TorqueType { get; set; }
+        string Unit { get; set; }
+        bool Visible { get; set; }
+    }
+    public partial interface IHasChildrenDefinition { }
+    public partial interface IHasLabelDefinition { }
+    public partial interface IHasNameDefinition { }
+    public partial class ImageDefinition
+    {
+        public ImageDefinition() { }
+        public virtual string Halign { get; set; }
+        public virtual int Height { get; set; }
+        public virtual string ImageSource { get; set; }
+        public virtual string Margin { get; set; }
+        public virtual string Name { get; set; }
+        public virtual string Valign { get; set; }
+        public virtual string Value { get; set; }
+        public virtual int Width { get; set; }
+    }
+    public partial class ImageStateDefinition
+    {
+        public ImageStateDefinition() { }
+        public virtual bool AutoUpdate { get; set; }
+        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual string DefaultState { get; set; }
+        public virtual bool Enabled { get; set; }
+        public virtual string IncludeIf { get; set; }
+        public virtual int Width { get; set; }
+    }
+    public partial class InformationMessageConstants
+    {
+        public InformationMessageConstants() { }
+        public static string DownloadComplete { get; set; }
+        public static string FirmwareUpgradedSuccessfully { get; set; }
+        public static string LDMLangUpgradeSuccess { get; set; }
+        public static string LDMReadSuccess { get; set; }
+        public static string LDMUpgradeSuccessNotLang { get; set; }
+    }
+    public enum InterfaceMode { RDM }
+    public enum IOPortConnectionType { HartIP, BluetoothHART }
+    public partial class IOPortNode
+    {
+        public IOPortNode() { }
+        public virtual void AddChild(global::DPI.Windows.IOPeriPheralNode p0) { }
+        public virtual global::System.Collections.Generic.List<object> Childrens { get; set; }
+    }
+    public partial class IOStatus
+    {
+        public IOStatus() { }
+        public virtual object Writing { get; set; }
+    }
+    public partial interface IPreferenceSettings
+    {
+        global::DPI.Data.Preference GetPreferenceSetting();
+    }
+    public partial class ItemValueResultUpdateDelegate
+    {
+        public ItemValueResultUpdateDelegate() { }
+        public ItemValueResultUpdateDelegate(global::System.Action<global::DPI.Data.ItemValueResult[]> p0) { }
+    }
+    public partial class Log
+    {
+        public Log() { }
+        public static void AuditLog(string p0, string p1, string p2, global::DPI.Common.EventCategories p3) { }
+        public static void Debug(object p0) { }
+        public static void Error(int p0, string p1, string p2) { }
+        public static void Error(object p0) { }
+        public static void ErrorException(int p0, string p1, object p2, object p3) { }
+        public static void ErrorException(object p0, object p1) { }
+        public static void ErrorException(int p0, string p1, string p2, global::System.Exception p3, object p4) { }
+        public static void Fatal(int p0, string p1, string p2) { }
+        public static void Info(int p0, string p1, object p2) { }
+        public static void Info(string p0) { }
+        public static void WriteMessage(int p0, string p1, string p2) { }
+    }
+    public partial class Margin
+    {
+        public Margin() { }
+        public virtual string[] Split(char p0) => default;
+    }
+    public partial class ModbusRegisterRangeDefinition
+    {
+        public ModbusRegisterRangeDefinition() { }
+        public virtual object EndAddress { get; set; }
+        public virtual object StartAddress { get; set; }
+    }
+    public partial class Model
+    {
+        public Model() { }
+        public virtual string Description { get; set; }
+    }
+    public partial class ModelPort
+    {
+        public ModelPort() { }
+        public virtual global::DPI.Model Model { get; set; }
+        public virtual string Name { get; set; }
+    }
+    public partial class MoveCoordinates
+    {
+        public MoveCoordinates() { }
+        public MoveCoordinates(global::com.quinncurtis.chart2dwpf.ChartView p0, global::com.quinncurtis.chart2dwpf.TimeCoordinates p1) { }
+        public virtual void GetMarker() { }
+        public virtual void SetEnable(bool p0) { }
+        public virtual void SetMarkerSize(int p0) { }
+        public virtual void SetMarkerType(int p0) { }
+    }
+    public partial class NavigationData
+    {
+        public NavigationData() { }
+        public virtual global::System.Collections.Generic.List<object> ComDTMCollection { get; set; }
+    }
+    public enum NodeMode { MODBUSSERIALRTU, BLUETOOTHSERIAL, BLUETOOTHSERIALRTUSLAVE, RTSACPSERIALBLUETOOTH, RS232SERIAL, RTSACPSERIAL, MODBUSSERIALRTUSLAVE }
+    public partial class OperationStatus
+    {
+        public OperationStatus() { }
+        public virtual object StatusCode { get; set; }
+    }
+    public partial class ParameterInfoDefinition
+    {
+        public ParameterInfoDefinition() { }
+        public virtual string CommandName { get; set; }
+        public virtual string Name { get; set; }
+    }
+    public partial class Parent
+    {
+        public Parent() { }
+    }
+    public enum ProcessingMode { Local }
+    public enum ProcessVariableResourceStrings { Active }
+    public enum ProcessVariables { PSTStartStatus, FSTStartStatus }
+    public partial class RadioMode
+    {
+        public RadioMode() { }
+    }
+    public partial class RangeControlDefinition
+    {
+        public RangeControlDefinition() { }
+    }
+    public partial class RegisterMapping
+    {
+        public RegisterMapping() { }
+        public virtual global::System.Collections.Generic.List<object> Commands { get; set; }
+        public virtual global::System.Collections.Generic.List<object> ParameterCategories { get; set; }
+        public virtual global::System.Collections.Generic.List<object> Parameters { get; set; }
+    }
+    public partial class ReportSetting : global::DPI.Data.PaperSize
+    {
+        public ReportSetting() { }
+        public virtual string DefalutPath { get; set; }
+        public virtual object PaperSize { get; set; }
+        public virtual object Type { get; set; }
+    }
+    public partial class RTSACPMode
+    {
+        public RTSACPMode() { }
+        public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
+        public static object RTSACPModes(global::DPI.Localization.ResourceProvider p0) => default;
+    }
+    public partial class RTSActuatorTypeViewModel
+    {
+        public RTSActuatorTypeViewModel() { }
+        public RTSActuatorTypeViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
+        public virtual event global::System.MulticastDelegate Close;
+        public virtual void Dispose() { }
+        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        public virtual void SendCommand(int p0) { }
+    }
+    public partial class RTSFirmwareUpgradeViewModel
+    {
+        public RTSFirmwareUpgradeViewModel() { }
+        public RTSFirmwareUpgradeViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Client.ClientFDADevice p3) { }
+        public virtual object AddDetailsToFileList(string p0, string p1) => default;
+        public virtual event global::System.MulticastDelegate close;
+        public virtual global::System.Collections.Generic.List<object> CurrentFWDetails { get; set; }
+        public virtual global::DPI.Common.DeviceIdentity Device { get; set; }
+        public virtual void Dispose() { }
+        public virtual global::System.Collections.Generic.List<object> HardwareTypeList { get; set; }
+        public virtual bool IsDeviceConnected() => default;
+        public virtual bool IsShowDialog { get; set; }
+        public virtual object ReadCurrentVersions() => default;
+        public virtual bool RemoveItemFromFileList(global::DPI.FirmwareFileProperties p0) => default;
+        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        public virtual bool SkipResetMCU { get; set; }
+        public virtual void StartFirmwareDownload() { }
+        public virtual global::System.Collections.Generic.List<object> StatusLogs { get; set; }
+    }
+    public partial class ServerStatus
+    {
+        public ServerStatus() { }
+    }
+    public enum SoftwareVersionId { XTE, ICON, ICON2000Starter, EFSStarter, F01Starter, XTERS232Starter, ICON3000Starter, XTERS232Pro, ICON3000Pro, EFSPro, F01Pro }
+    public partial class SubreportProcessingEventArgs : global::System.EventArgs
+    {
+        public SubreportProcessingEventArgs() { }
+        public virtual global::System.Collections.Generic.List<object> DataSources { get; set; }
+        public virtual object Parameters { get; set; }
+    }
+    public partial class SubscribeItemDefination
+    {
+        public SubscribeItemDefination() { }
+        public virtual string IncludeIf { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string Name { get; set; }
+    }
+    public partial class SubscriptionDefinition
+    {
+        public SubscriptionDefinition() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Configuration.IConfigurationElement> Children { get; set; }
+        public virtual bool IsSNAPON { get; set; }
+        public virtual object Priority { get; set; }
+        public virtual object PublishingInterval { get; set; }
+        public virtual object UpdateOnce { get; set; }
+    }
+    public partial class TabBodyDefinition
+    {
+        public TabBodyDefinition() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
+    }
+    public partial class TimeAxisLabels
+    {
+        public TimeAxisLabels() { }
+        public TimeAxisLabels(global::com.quinncurtis.chart2dwpf.TimeAxis p0) { }
+        public virtual void CalcAutoAxisLabels() { }
+        public virtual void SetAxisLabelsFormat(int p0) { }
+        public virtual void SetColor(global::System.Windows.Media.Color p0) { }
+        public virtual void SetTextFont(global::DPI.Common.ChartFont p0) { }
+    }
+    public partial class TimeLabel
+    {
+        public TimeLabel() { }
+        public TimeLabel(global::DPI.Common.PhysicalCoordinates p0, global::com.quinncurtis.chart2dwpf.ChartCalendar p1, int p2) { }
+        public virtual object GetTextString() => default;
+    }
+    public partial class UpdaterView
+    {
+        public UpdaterView() { }
+        public UpdaterView(global::DPI.UI.IDPIContainer p0) { }
+        public virtual void PerformOfflineDownload() { }
+        public virtual global::System.Windows.MessageBoxResult Show_UpdaterMessage(bool p0, string p1, string p2, object p3) => default;
+    }
+    public partial class ValueChangeDelegate
+    {
+        public ValueChangeDelegate() { }
+        public ValueChangeDelegate(global::System.Action<string, object> p0) { }
+    }
+    public partial class VAStaticTabControlLayout
+    {
+        public VAStaticTabControlLayout() { }
+        public virtual void GetAndUpdateTabItemHeaderColor(string p0) { }
+        public virtual void SetAllTabItemHeaderColor(bool p0) { }
+    }
+    public partial class WaveTextDefinition : global::DPI.Common.ControlDefinition
+    {
+        public WaveTextDefinition() { }
+    }
+    public enum WidgetConstants { TagKey, IsCancelClicked }
+    public partial class WidgetResourceStrings
+    {
+        public WidgetResourceStrings() { }
+        public static string ApplicationTitle { get; set; }
+        public static string Configuration { get; set; }
+        public static string ConfigurationNotMatchInstrument { get; set; }
+        public static string DatasetSavedMessage { get; set; }
+        public static string DCMlinkIsBusyProcessingPreviousRequest { get; set; }
+        public static string DeleteDatasetConfirmMsg { get; set; }
+        public static string SelfCalibrationFailSetupModeOn { get; set; }
+        public static string SelfCalibrationPreConditionNotMetReason { get; set; }
+        public static string SelfCalibrationPressureLoadingNotSuccessfully { get; set; }
+        public static string TestPassed { get; set; }
+        public static string TorqueArchivedNotSuccessfully { get; set; }
+        public static string TorqueArchivedSuccessfully { get; set; }
+        public static string ValidateConditionsToExecuteSelfCalibration { get; set; }
+    }
+    public enum WidgetSubscriptions { SelfCalibrationShortSubscription, ActiveAlarmsWSSubscription, this, Count, Clear }
+    public partial class WorkAreaResourceStrings
+    {
+        public WorkAreaResourceStrings() { }
+        public static string CarriageReturnPlusNewline { get; set; }
+        public static object ExceptionWhileFetchingActiveAlarms { get; set; }
+    }
+    public enum XTERS232ActuatorMode { SetupMode }
+}

@@ -1,0 +1,36 @@
+// Stand-in for Microsoft.Reporting.WinForms (Microsoft library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace Microsoft.Reporting.WinForms
+{
+    public partial class LocalReport
+    {
+        public LocalReport() { }
+        public virtual global::System.Collections.Generic.List<object> DataSources { get; set; }
+        public virtual bool EnableExternalImages { get; set; }
+        public virtual void LoadSubreportDefinition(string p0, global::System.IO.StreamReader p1) { }
+        public virtual void Refresh() { }
+        public virtual void ReleaseSandboxAppDomain() { }
+        public virtual void Render(string p0, string p1, global::System.Func<string, string, global::System.Text.Encoding, string, bool, global::System.IO.Stream> p2, out global::Microsoft.Reporting.WinForms.Warning[] p3) { p3 = default; }
+        public virtual byte[] Render(string p0) => default;
+        public virtual string ReportEmbeddedResource { get; set; }
+        public virtual string ReportPath { get; set; }
+        public virtual void SetParameters(global::Microsoft.Reporting.WinForms.ReportParameter p0) { }
+        public virtual event global::System.EventHandler<global::DPI.SubreportProcessingEventArgs> SubreportProcessing;
+    }
+    public partial class ReportParameter
+    {
+        public ReportParameter() { }
+        public ReportParameter(string p0, string p1) { }
+    }
+    public partial class ReportViewer
+    {
+        public ReportViewer() { }
+        public virtual void Dispose() { }
+        public virtual global::Microsoft.Reporting.WinForms.LocalReport LocalReport { get; set; }
+        public virtual global::DPI.ProcessingMode ProcessingMode { get; set; }
+    }
+    public partial class Warning
+    {
+        public Warning() { }
+    }
+}

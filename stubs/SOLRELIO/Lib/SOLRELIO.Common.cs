@@ -1,0 +1,149 @@
+// Stand-in for SOLRELIO.Common (SOLRELIO library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace SOLRELIO.Common
+{
+    public partial class AppLocalizationConverter
+    {
+        public AppLocalizationConverter() { }
+        public static global::DPI.Localization.IResourceProvider AppResourceProvider { get; set; }
+    }
+    public enum CommState { Monitoring }
+    public enum CommunicationStatus { DeviceNotConnected, DONE_OK, DONE_NOT_OK, Ok, Bad }
+    public partial class COMPortInfo
+    {
+        public COMPortInfo() { }
+        public static global::System.Collections.Generic.List<object> GetCOMPortsInfo() => default;
+    }
+    public partial class ControlDefinition
+    {
+        public ControlDefinition() { }
+        public virtual string Background { get; set; }
+        public virtual global::System.Collections.Generic.List<global::SOLRELIO.Common.ControlDefinition> Children { get; set; }
+        public virtual bool Enabled { get; set; }
+        public virtual string IncludeIf { get; set; }
+        public virtual bool IsCollapsed { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string Margin { get; set; }
+        public virtual string Name { get; set; }
+        public virtual object Visible { get; set; }
+    }
+    public partial class CurrentApplicationType
+    {
+        public CurrentApplicationType() { }
+        public static bool ISDTM { get; set; }
+        public static bool ISSNAPON { get; set; }
+    }
+    public partial class DatabaseDirectoryNode
+    {
+        public DatabaseDirectoryNode() { }
+    }
+    public enum DeviceTag { FIELDBUS, ManageDevice, None, DB, NON_VALID }
+    public partial class DiagnosticInfo
+    {
+        public DiagnosticInfo() { }
+        public virtual object StatusCode { get; set; }
+    }
+    public partial class DiagnosticInfoCollection
+    {
+        public DiagnosticInfoCollection() { }
+    }
+    public enum EventCategories { ConfigurationEvent, Null }
+    public partial class ImageDefinition
+    {
+        public ImageDefinition() { }
+        public virtual string ImageSource { get; set; }
+        public virtual object NavigationEvent { get; set; }
+        public virtual string Value { get; set; }
+    }
+    public partial class ImageStateDefinition
+    {
+        public ImageStateDefinition() { }
+        public virtual object ActionType { get; set; }
+        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual string DefaultState { get; set; }
+        public virtual int Height { get; set; }
+        public virtual string Margin { get; set; }
+        public virtual object Type { get; set; }
+    }
+    public partial class IOStatus
+    {
+        public IOStatus() { }
+    }
+    public partial class ItemResult
+    {
+        public ItemResult() { }
+    }
+    public partial class ItemValue
+    {
+        public ItemValue() { }
+        public ItemValue(string p0, int p1) { }
+        public virtual object Value { get; set; }
+    }
+    public partial class ItemValueResult
+    {
+        public ItemValueResult() { }
+        public virtual object Value { get; set; }
+    }
+    public partial class LabelDefinition
+    {
+        public LabelDefinition() { }
+        public virtual string Background { get; set; }
+        public virtual int LabelWidth { get; set; }
+        public virtual string Margin { get; set; }
+        public virtual string TextAlignment { get; set; }
+        public virtual string Type { get; set; }
+        public virtual int Width { get; set; }
+    }
+    public partial class LanguageChangedDelegate
+    {
+        public LanguageChangedDelegate() { }
+        public LanguageChangedDelegate(global::System.Action<string> p0) { }
+    }
+    public partial class OperationContext
+    {
+        public OperationContext() { }
+        public virtual int NumberOfRetry { get; set; }
+        public virtual int Priority { get; set; }
+    }
+    public partial class ProgressBarDefinition
+    {
+        public ProgressBarDefinition() { }
+        public virtual double Maximum { get; set; }
+        public virtual double Minimum { get; set; }
+    }
+    public partial class ReadResponse
+    {
+        public ReadResponse() { }
+    }
+    public partial class SOLRELIOSystemException : global::System.Exception
+    {
+        public SOLRELIOSystemException() { }
+    }
+    public partial class StatusCode : global::DPI.Common.StatusCode
+    {
+        public StatusCode() { }
+        public static global::SOLRELIO.Common.StatusCode Bad { get; set; }
+        public static global::DPI.Common.StatusCode Good { get; set; }
+        public static bool IsDeviceBusy(object p0) => default;
+        public static bool IsError(object p0) => default;
+        public static bool IsGood(object p0) => default;
+    }
+    public partial class TableLayoutDefinition
+    {
+        public TableLayoutDefinition() { }
+        public virtual string Access { get; set; }
+        public virtual bool Enabled { get; set; }
+        public virtual string EnableIf { get; set; }
+        public virtual object Visible { get; set; }
+        public virtual string VisibleIf { get; set; }
+    }
+    public partial class TextDefinition : global::SOLRELIO.Common.ControlDefinition
+    {
+        public TextDefinition() { }
+        public virtual object Enabled { get; set; }
+        public virtual object IncludeIf { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string Name { get; set; }
+        public virtual object Visible { get; set; }
+    }
+}

@@ -1,0 +1,33 @@
+// Stand-in for SOLRELIO.Core (SOLRELIO library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace SOLRELIO.Core
+{
+    public partial class DeviceModel
+    {
+        public DeviceModel() { }
+        public virtual object EFS { get; set; }
+        public virtual object F01 { get; set; }
+        public static object HART_MODEM { get; set; }
+        public static object HART_MUX { get; set; }
+        public virtual object ICON2000 { get; set; }
+        public virtual object ICON3000 { get; set; }
+        public virtual object RTS { get; set; }
+        public static object RTSACP { get; set; }
+        public virtual object XTE3000 { get; set; }
+        public static object XTERS232 { get; set; }
+    }
+    public partial class GlobalSetting
+    {
+        public GlobalSetting() { }
+        public static object GetSetting(string p0) => default;
+    }
+    public partial class SOLRELIOBase
+    {
+        public SOLRELIOBase() { }
+        public SOLRELIOBase(global::SOLRELIO.UI.IDPIContainer p0, global::SOLRELIO.Localization.IResourceProvider p1) { }
+        protected virtual void Dispose(bool isDisposable) { }
+        public virtual string FieldbusVersion { get; set; }
+        public virtual void OnPropertyChanged(string p0) { }
+        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
+    }
+}

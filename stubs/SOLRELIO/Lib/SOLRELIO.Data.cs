@@ -1,0 +1,42 @@
+// Stand-in for SOLRELIO.Data (SOLRELIO library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace SOLRELIO.Data
+{
+    public partial class DataItem
+    {
+        public DataItem() { }
+        public virtual object DeviceValue { get; set; }
+        public virtual object GetWritableValue() => default;
+        public virtual bool IsHot { get; set; }
+        public virtual object UserValue { get; set; }
+        public virtual object Value { get; set; }
+    }
+    public partial class DataPointDefinition
+    {
+        public DataPointDefinition() { }
+        public virtual string Name { get; set; }
+        public virtual object Value { get; set; }
+    }
+    public partial interface IDataSourceConnector
+    {
+        global::DPI.Network.DataSource DataSource { get; set; }
+        void Dispose();
+    }
+    public partial class Item
+    {
+        public Item() { }
+        public Item(string p0) { }
+        public virtual string Name { get; set; }
+    }
+    public partial class ItemCollection
+    {
+        public ItemCollection() { }
+        public virtual void Add(global::SOLRELIO.Data.Item p0) { }
+    }
+    public partial class ItemValueResultCollection
+    {
+        public ItemValueResultCollection() { }
+        public virtual int Count { get; set; }
+        public virtual object this[int p0] { get => default; set { } }
+    }
+}

@@ -1,0 +1,87 @@
+// Stand-in for SOLRELIO.Localization (SOLRELIO library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace SOLRELIO.Localization
+{
+    public partial class ActuatorModelType : global::SOLRELIO.Localization.ActuatorModelType
+    {
+        public ActuatorModelType() { }
+        public static global::SOLRELIO.Localization.ActuatorModelType D6200 { get; set; }
+        public static global::SOLRELIO.Localization.ActuatorModelType EFS { get; set; }
+        public static global::SOLRELIO.Localization.ActuatorModelType F01 { get; set; }
+        public static global::SOLRELIO.Localization.ActuatorModelType F02 { get; set; }
+        public static global::SOLRELIO.Localization.ActuatorModelType F03 { get; set; }
+        public static global::SOLRELIO.Localization.ActuatorModelType F04 { get; set; }
+        public static global::SOLRELIO.Localization.ActuatorModelType F05 { get; set; }
+        public static global::SOLRELIO.Localization.ActuatorModelType F22 { get; set; }
+        public static global::SOLRELIO.Localization.ActuatorModelType F23 { get; set; }
+        public static object ICON2000 { get; set; }
+        public static object ICON3000 { get; set; }
+        public static object M2CP { get; set; }
+        public static global::SOLRELIO.Localization.ActuatorModelType PPIU { get; set; }
+        public static global::SOLRELIO.Localization.ActuatorModelType XTE3000 { get; set; }
+    }
+    public partial class AddScheduledTaskView
+    {
+        public AddScheduledTaskView() { }
+        public AddScheduledTaskView(object p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, object p2, global::System.Collections.ObjectModel.ObservableCollection<global::DPI.Core.DPIBase> p3) { }
+        public virtual void Dispose() { }
+        public virtual global::PRINENOR.Controls.ViewModels.BusInfo.BusInfoViewModel ViewModel { get; set; }
+    }
+    public partial class DataBaseNode
+    {
+        public DataBaseNode() { }
+    }
+    public partial class DortaTroNavigationTreeView
+    {
+        public DortaTroNavigationTreeView() { }
+        public DortaTroNavigationTreeView(object p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, object p2) { }
+    }
+    public enum HartModuleMode { ShortRangeModem, HartModem }
+    public partial interface IDevice
+    {
+        global::DPI.ControlFactory ControlFactory { get; set; }
+        void Dispose();
+        global::SOLRELIO.IVariable GetOrCreateVariable(object p0);
+        global::SOLRELIO.Controls.DeviceIdentity Identity { get; set; }
+        bool IsFeatureSetMatch(object p0);
+        void Read(string p0, out object p1);
+        void RegisterControlWithRule(global::System.Windows.Controls.UserControl p0);
+        void RemoveControl(global::System.Windows.Controls.UserControl p0);
+        global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+    }
+    public partial class IOPeriPheralNode
+    {
+        public IOPeriPheralNode() { }
+    }
+    public partial class IOPortNode
+    {
+        public IOPortNode() { }
+    }
+    public partial interface IResourceProvider
+    {
+        string GetString(object p0);
+        event global::DPI.Controls.LanguageChangedDelegate LanguageChanged;
+    }
+    public partial class OnRefreshDelegate
+    {
+        public OnRefreshDelegate() { }
+    }
+    public partial class Preference
+    {
+        public Preference() { }
+        public static object AuditLogSetting { get; set; }
+        public static global::DPI.Data.CommunicationSetting CommunicationSetting { get; set; }
+        public static object EMailSetting { get; set; }
+        public static object GeneralSetting { get; set; }
+        public static object LanguageSetting { get; set; }
+        public static object ReportSetting { get; set; }
+        public static bool SchedulerSetting { get; set; }
+    }
+    public partial class PropertiesView
+    {
+        public PropertiesView() { }
+        public PropertiesView(object p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, object p2, int p3, int p4, bool p5, global::System.DateTime p6, global::System.Collections.ObjectModel.ObservableCollection<global::DPI.Core.DPIBase> p7, bool p8) { }
+        public virtual void Dispose() { }
+        public virtual bool ViewModel { get; set; }
+    }
+}

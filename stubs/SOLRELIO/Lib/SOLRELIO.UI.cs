@@ -1,0 +1,39 @@
+// Stand-in for SOLRELIO.UI (SOLRELIO library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace SOLRELIO.UI
+{
+    public partial class ControlCollection
+    {
+        public ControlCollection() { }
+        public virtual void Add(object p0) { }
+        public virtual void Dispose() { }
+        public virtual object this[int p0] { get => default; set { } }
+    }
+    public partial interface IControl
+    {
+        global::SOLRELIO.UI.IWidgetController Controller { get; set; }
+        global::SOLRELIO.Common.TableLayoutDefinition Definition { get; set; }
+        global::DPI.Localization.ResourceProvider Device { get; set; }
+        bool Enabled { get; set; }
+        void Initialize();
+        object Visible { get; set; }
+    }
+    public partial class IDPIContainer
+    {
+        public IDPIContainer() { }
+        public virtual global::Microsoft.Practices.Unity.IUnityContainer CreateChildContainer() => default;
+        public virtual global::DPI.Common.AMSNetworkTopology Resolve<T>() => default;
+    }
+    public partial interface IWidgetController
+    {
+        void AddControl(global::SOLRELIO.UI.IControl p0);
+        void ExecuteEvent(global::SOLRELIO.Common.ImageStateDefinition p0);
+        void ExecuteOperation(global::SOLRELIO.Common.ImageStateDefinition p0);
+    }
+    public partial class OnClosedDelegate
+    {
+        public OnClosedDelegate() { }
+        public OnClosedDelegate(global::System.Action p0) { }
+        public virtual void Invoke() { }
+    }
+}

@@ -1,0 +1,128 @@
+// Stand-in for VA.Database (VA library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace VA.Database
+{
+    public partial class ActuatorTypeEnum
+    {
+        public ActuatorTypeEnum() { }
+        public static object ACTUATOR_LINEAR { get; set; }
+        public static object ACTUATOR_ROTARY { get; set; }
+        public static object Electric { get; set; }
+        public static object Linear { get; set; }
+        public static object NA { get; set; }
+        public static object Pneumatic { get; set; }
+        public static object QuarterTurn { get; set; }
+    }
+    public partial class CurrentUser
+    {
+        public CurrentUser() { }
+        public virtual string CustomerCompany { get; set; }
+        public virtual string CustomerName { get; set; }
+        public virtual string CustomerSerialNo { get; set; }
+        public virtual string CustomerSite { get; set; }
+    }
+    public enum DatabaseConnectionType { ServerDB, SQLCE, SqlCe, SqlServer, SQLServerDB, SQLCE3_5 }
+    public partial class DataSetValue : global::PRINENOR.Database.DataSetValue
+    {
+        public DataSetValue() { }
+        public virtual string ActualValue { get; set; }
+        public virtual string DisplayValue { get; set; }
+        public virtual bool IsDataSetValueChanged { get; set; }
+    }
+    public partial class DataTablebyQuery
+    {
+        public DataTablebyQuery() { }
+        public virtual object Rows { get; set; }
+    }
+    public partial class LicenseManager
+    {
+        public LicenseManager() { }
+        public static global::VA.Database.CurrentUser CurrentUser { get; set; }
+    }
+    public partial class ProtocolType
+    {
+        public ProtocolType() { }
+        public virtual string ActuatorNumber { get; set; }
+        public virtual string ActuatorType { get; set; }
+        public virtual int Address { get; set; }
+        public static object Bluetooth { get; set; }
+        public virtual bool BluetoothCOMPort { get; set; }
+        public static object BluetoothRTSACP { get; set; }
+        public static global::VA.Database.ProtocolType Coil { get; set; }
+        public virtual global::VA.Database.DatabaseConnectionType ConnectionType { get; set; }
+        public virtual bool ContainsKey(string p0) => default;
+        public virtual string ControlNumber { get; set; }
+        public virtual int Count { get; set; }
+        public virtual object DeviceCode { get; set; }
+        public virtual string DeviceModel { get; set; }
+        public virtual string DeviceName { get; set; }
+        public virtual string DeviceTag { get; set; }
+        public virtual int DeviceTypeCode { get; set; }
+        public virtual string DisplayLogikBasisFirmwareNumber { get; set; }
+        public virtual string DisplaySerialNumber { get; set; }
+        public static object DPIENET { get; set; }
+        public static object DPIExplicit { get; set; }
+        public static object FF { get; set; }
+        public static object Fieldbus { get; set; }
+        public static object FOUNDATION_FIELDBUS { get; set; }
+        public static global::VA.Database.ProtocolType Foundation_Fieldbus_LAS { get; set; }
+        public static global::VA.Database.ProtocolType GcRtsa { get; set; }
+        public static global::VA.Database.ProtocolType Hart { get; set; }
+        public static object HART { get; set; }
+        public static object HART_RTSACP_BLUETOOTH { get; set; }
+        public virtual string HARTUNIQUEID { get; set; }
+        public static global::VA.Database.ProtocolType LT { get; set; }
+        public static global::VA.Database.ProtocolType Modbus { get; set; }
+        public static object Modbus_ASCII { get; set; }
+        public static object Modbus_RTU { get; set; }
+        public static object ModbusOverBluetooth { get; set; }
+        public virtual int MuxManufacturerID { get; set; }
+        public static object None { get; set; }
+        public virtual string Port { get; set; }
+        public static object Profibus { get; set; }
+        public static object RFOptions { get; set; }
+        public static object RFOST { get; set; }
+        public static object RS232 { get; set; }
+        public static object RTS { get; set; }
+        public static object RTSACP { get; set; }
+        public static object RTSACPOverBluetooth { get; set; }
+        public static object RTSTCP { get; set; }
+        public static object Sensor { get; set; }
+        public static object Serial_RTU { get; set; }
+        public static object Serial_RTUOverTCP { get; set; }
+        public virtual string SerialNumber { get; set; }
+        public virtual int SoftwareRevision { get; set; }
+        public static global::VA.Database.ProtocolType Test { get; set; }
+        public virtual bool this[string p0] { get => default; set { } }
+        public virtual object UID { get; set; }
+        public static object Wireless { get; set; }
+        public static object XTERS232 { get; set; }
+        public static global::VA.Database.ProtocolType XTERS232_PLC { get; set; }
+    }
+    public partial class SqlCeCommandBuilder
+    {
+        public SqlCeCommandBuilder() { }
+        public SqlCeCommandBuilder(global::VA.Database.SqlCeDataAdapter p0) { }
+    }
+    public partial class SqlCeDataAdapter
+    {
+        public SqlCeDataAdapter() { }
+        public SqlCeDataAdapter(string p0, object p1) { }
+        public virtual void Fill(global::System.Data.DataSet p0) { }
+        public virtual void Update(global::System.Data.DataTable p0) { }
+    }
+    public partial class SQLDatabase : global::PRINENOR.Database.SQLDatabase
+    {
+        public SQLDatabase() { }
+        public virtual bool CheckDuplicateTag(object p0) => default;
+        public virtual global::VA.Database.DatabaseConnectionType DatabaseConnectionType { get; set; }
+        public virtual void DeleteReferencedTag(object p0, string p1, string p2, global::DPI.WidgetConstants p3, global::System.Collections.Generic.List<string> p4) { }
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::VA.Database.DataSetValue> GetDatasetCollection(string p0, object p1, bool p2, object p3) => default;
+        public virtual global::VA.Database.DataTablebyQuery GetDataTablebyQuery(string p0) => default;
+        public virtual global::System.Data.DataRow GetRow(string p0, string p1, object p2, string p3) => default;
+        public virtual global::System.Data.DataRow GetRowWithMultipleConditions(string p0, string p1, string p2, string p3, string p4, string p5, int p6) => default;
+        public virtual string GetTagKey(object p0) => default;
+        public virtual global::System.Collections.Generic.List<object> ReadColumnbyValue(string p0, string p1, string p2, object p3) => default;
+        public virtual global::System.Collections.Generic.List<object> ReadSingleColumnValues(string p0, string p1) => default;
+    }
+}

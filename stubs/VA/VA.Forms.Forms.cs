@@ -1,0 +1,9 @@
+// Stand-in for VA.Forms.Forms (VA library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace VA.Forms.Forms
+{
+    public partial class FlowStateTable
+    {
+        public FlowStateTable() { }
+    }
+}
