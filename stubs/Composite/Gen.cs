@@ -5,8 +5,8 @@ namespace Microsoft.Practices.Composite.Presentation.Commands
     public partial class ReadResponse
     {
         public ReadResponse() { }
-        public virtual global::DPI.Data.ItemResultCollection ResultCollection { get; set; }
-        public virtual global::DPI.Common.PSTStartStatus Status { get; set; }
+        public virtual object ResultCollection { get; set; }
+        public virtual object Status { get; set; }
     }
 }
 namespace Microsoft.Practices.Composite.Presentation.DataModel.BaseViewModel

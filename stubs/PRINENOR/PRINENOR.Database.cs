@@ -4,7 +4,14 @@ namespace PRINENOR.Database
 {
     public enum ActuatorTypeEnum { Valve, Damper }
     public enum DatabaseConnectionType { SqlServer, SqlServerCE, Server, ODBC }
-    public partial class DataSetValue : global::VA.Database.DataSetValue
+    public partial class DatasetCollection
+    {
+        public DatasetCollection() { }
+        public virtual int Count { get; set; }
+        public virtual global::System.Collections.Generic.List<object> Reverse() => default;
+        public virtual object this[int p0] { get => default; set { } }
+    }
+    public partial class DataSetValue
     {
         public DataSetValue() { }
         public virtual string ActualValue { get; set; }
@@ -56,7 +63,7 @@ namespace PRINENOR.Database
         public virtual void ExecuteQuery(string p0, string p1) { }
         public virtual object GetActuatorModel(string p0) => default;
         public virtual bool GetColumn(object p0, object p1) => default;
-        public virtual global::System.Collections.Generic.List<object> GetDatasetCollection(string p0, string p1, bool p2, string p3) => default;
+        public virtual global::PRINENOR.Database.DatasetCollection GetDatasetCollection(string p0, string p1, bool p2, string p3) => default;
         public virtual global::System.Data.DataTable GetDataTable(string p0) => default;
         public virtual global::System.Data.DataTable GetDataTablebyQuery(string p0) => default;
         public virtual string GetGroupName(string p0) => default;

@@ -5,8 +5,8 @@ namespace com.quinncurtis.chart2dwpf
     public partial class ChartView
     {
         public virtual void AddChartObject(object p0) { }
-        public virtual void AddMouseListener(global::DPI.MoveCoordinates p0) { }
-        public virtual void DeleteChartObject(global::DPI.Common.SimpleLineMarkerPlot p0) { }
+        public virtual void AddMouseListener(object p0) { }
+        public virtual void DeleteChartObject(object p0) { }
         public virtual void Draw() { }
         public virtual bool DrawNotVisible { get; set; }
         public virtual global::System.Collections.Generic.List<object> GetChartObjectsArrayList() => default;

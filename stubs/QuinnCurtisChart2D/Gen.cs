@@ -32,16 +32,10 @@ namespace com.quinncurtis.chart2dwpf
         public ChartObjScale() { }
         public virtual void SetScaleY(double p0, double p1) { }
     }
-    public partial class DataItem
-    {
-        public DataItem() { }
-        public static void Dispose() { }
-        public static string Name { get; set; }
-    }
     public partial class LinearAxis
     {
         public LinearAxis() { }
-        public LinearAxis(global::SOLRELIO.CartesianCoordinates p0, int p1) { }
+        public LinearAxis(object p0, int p1) { }
         public static object AXIS_X { get; set; }
         public static int AXIS_Y { get; set; }
         public virtual double AxisIntercept { get; set; }
@@ -64,7 +58,7 @@ namespace com.quinncurtis.chart2dwpf
         public virtual void SetAxisMinorTicksPerMajor(object p0) { }
         public virtual void SetAxisTickDir(object p0) { }
         public virtual void SetAxisTickSpace(object p0) { }
-        public virtual void SetChartObjAttributes(global::DPI.Common.ChartAttribute p0) { }
+        public virtual void SetChartObjAttributes(object p0) { }
         public virtual void SetChartObjEnable(object p0) { }
         public virtual void SetColor(global::System.Windows.Media.Color p0) { }
         public virtual void SetLineWidth(object p0) { }
@@ -86,7 +80,7 @@ namespace com.quinncurtis.chart2dwpf
     {
         public TimeCoordinates() { }
         public virtual void AutoScale(object p0, int p1, int p2) { }
-        public virtual global::DPI.Common.Point2D ConvertCoord(int p0, global::DPI.Common.Point2D p1, int p2) => default;
+        public virtual object ConvertCoord(int p0, object p1, int p2) => default;
         public virtual double GetScaleStartX() => default;
         public virtual double GetScaleStartY() => default;
         public virtual double GetScaleStopX() => default;
@@ -101,7 +95,7 @@ namespace com.quinncurtis.chart2dwpf
         public virtual void SetTimeScaleStart(global::com.quinncurtis.chart2dwpf.ChartCalendar p0) { }
         public virtual void SetTimeScaleStop(global::com.quinncurtis.chart2dwpf.ChartCalendar p0) { }
     }
-    public partial class TimeSimpleDataset : global::DPI.Data.SimpleDataset
+    public partial class TimeSimpleDataset : object
     {
         public TimeSimpleDataset() { }
         public TimeSimpleDataset(string p0, global::com.quinncurtis.chart2dwpf.ChartCalendar[] p1, double[] p2) { }

@@ -15,9 +15,9 @@ namespace SOLRELIO.Controls
         public virtual global::DPI.Controls.ControlStyle ControlStyle { get; set; }
         public virtual object ControlType { get; set; }
         public virtual global::SOLRELIO.Common.ControlDefinition CreateControlDefinition() => default;
-        public virtual bool DataItem { get; set; }
+        public virtual global::SOLRELIO.Data.DataItem DataItem { get; set; }
         public virtual global::SOLRELIO.Configuration.IConfigurationElement Definition { get; set; }
-        public virtual global::DPI.Localization.ResourceProvider Device { get; set; }
+        public virtual global::DPI.Network.IDevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual bool Enabled { get; set; }
         public virtual global::DPI.Core.GlobalSetting GlobalSetting { get; set; }

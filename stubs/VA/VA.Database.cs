@@ -22,7 +22,7 @@ namespace VA.Database
         public virtual string CustomerSite { get; set; }
     }
     public enum DatabaseConnectionType { ServerDB, SQLCE, SqlCe, SqlServer, SQLServerDB, SQLCE3_5 }
-    public partial class DataSetValue : global::PRINENOR.Database.DataSetValue
+    public partial class DataSetValue
     {
         public DataSetValue() { }
         public virtual string ActualValue { get; set; }
@@ -42,24 +42,9 @@ namespace VA.Database
     public partial class ProtocolType
     {
         public ProtocolType() { }
-        public virtual string ActuatorNumber { get; set; }
-        public virtual string ActuatorType { get; set; }
-        public virtual int Address { get; set; }
         public static object Bluetooth { get; set; }
-        public virtual bool BluetoothCOMPort { get; set; }
         public static object BluetoothRTSACP { get; set; }
         public static global::VA.Database.ProtocolType Coil { get; set; }
-        public virtual global::VA.Database.DatabaseConnectionType ConnectionType { get; set; }
-        public virtual bool ContainsKey(string p0) => default;
-        public virtual string ControlNumber { get; set; }
-        public virtual int Count { get; set; }
-        public virtual object DeviceCode { get; set; }
-        public virtual string DeviceModel { get; set; }
-        public virtual string DeviceName { get; set; }
-        public virtual string DeviceTag { get; set; }
-        public virtual int DeviceTypeCode { get; set; }
-        public virtual string DisplayLogikBasisFirmwareNumber { get; set; }
-        public virtual string DisplaySerialNumber { get; set; }
         public static object DPIENET { get; set; }
         public static object DPIExplicit { get; set; }
         public static object FF { get; set; }
@@ -70,15 +55,12 @@ namespace VA.Database
         public static global::VA.Database.ProtocolType Hart { get; set; }
         public static object HART { get; set; }
         public static object HART_RTSACP_BLUETOOTH { get; set; }
-        public virtual string HARTUNIQUEID { get; set; }
         public static global::VA.Database.ProtocolType LT { get; set; }
         public static global::VA.Database.ProtocolType Modbus { get; set; }
         public static object Modbus_ASCII { get; set; }
         public static object Modbus_RTU { get; set; }
         public static object ModbusOverBluetooth { get; set; }
-        public virtual int MuxManufacturerID { get; set; }
         public static object None { get; set; }
-        public virtual string Port { get; set; }
         public static object Profibus { get; set; }
         public static object RFOptions { get; set; }
         public static object RFOST { get; set; }
@@ -90,11 +72,7 @@ namespace VA.Database
         public static object Sensor { get; set; }
         public static object Serial_RTU { get; set; }
         public static object Serial_RTUOverTCP { get; set; }
-        public virtual string SerialNumber { get; set; }
-        public virtual int SoftwareRevision { get; set; }
         public static global::VA.Database.ProtocolType Test { get; set; }
-        public virtual bool this[string p0] { get => default; set { } }
-        public virtual object UID { get; set; }
         public static object Wireless { get; set; }
         public static object XTERS232 { get; set; }
         public static global::VA.Database.ProtocolType XTERS232_PLC { get; set; }
@@ -111,7 +89,7 @@ namespace VA.Database
         public virtual void Fill(global::System.Data.DataSet p0) { }
         public virtual void Update(global::System.Data.DataTable p0) { }
     }
-    public partial class SQLDatabase : global::PRINENOR.Database.SQLDatabase
+    public partial class SQLDatabase
     {
         public SQLDatabase() { }
         public virtual bool CheckDuplicateTag(object p0) => default;

@@ -10,8 +10,10 @@ namespace DPI.Client
     public partial class ApplicationFeatureManager : global::DPI.Client.IFeatureManager
     {
         public ApplicationFeatureManager() { }
+        public virtual bool IsFeatureEnabled(string p0) => default;
+        public virtual bool IsFeatureSetMatch(object p0) => default;
     }
-    public partial class ClientFDADevice
+    public partial class ClientFDADevice : global::DPI.Network.IDevice
     {
         public ClientFDADevice() { }
         public ClientFDADevice(global::DPI.Data.IDataSource p0) { }
@@ -23,14 +25,16 @@ namespace DPI.Client
         public virtual void AddSubscription(global::DPI.Client.IDeviceDataSubscription subscription) { }
         public virtual void AddWidget(global::DPI.UI.IWidgetController p0) { }
         public virtual global::DPI.Client.AlarmBitMask AlarmBitMask { get; set; }
+        public virtual void AuditLogEntry(object p0, object p1, string p2, string p3) { }
         public virtual void ClearSelectiveVariables(string KeyWordToSerach) { }
         public virtual void ClearVariableCollection() { }
         public virtual void Close() { }
         public virtual global::DPI.Network.INetworkService ConnectionService { get; set; }
-        public virtual global::DPI.Controls.DeviceControlFactory ControlFactory { get; set; }
+        public virtual global::DPI.ControlFactory ControlFactory { get; set; }
+        public virtual global::DPI.Client.IDeviceDataSubscription CreateSubscription(string p0, object p1) => default;
         public virtual global::DPI.Network.DataSource DataSource { get; set; }
-        public virtual global::DPI.Client.DeviceCommunicationStatus DeviceCommunicationStatus { get; set; }
-        public virtual global::DPI.Common.WidgetDefinition DeviceConfiguration { get; set; }
+        public virtual int DeviceCommunicationStatus { get; set; }
+        public virtual global::DPI.Configuration.DeviceConfiguration DeviceConfiguration { get; set; }
         public virtual string DeviceConfigurationPath { get; set; }
         public virtual object DeviceID { get; set; }
         public virtual string DeviceRegisterMappingPath { get; set; }
@@ -38,10 +42,10 @@ namespace DPI.Client
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void Dispose() { }
         public virtual global::DPI.Client.EsdStatusBitMask EsdStatusBitMask { get; set; }
-        public virtual global::DPI.Client.Enumeration FDADeviceConfiguration { get; set; }
+        public virtual global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
         public virtual string FDADeviceConfigurationPath { get; set; }
         public virtual global::DPI.Common.FeatureManager FeatureManager { get; set; }
-        public virtual int GetCommunicationStatus() => default;
+        public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
         public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(string p0) => default;
         public virtual global::DPI.Common.IValueFormatter GetFormatter(object p0) => default;
         public virtual global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
@@ -49,28 +53,36 @@ namespace DPI.Client
         public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual void Initialize() { }
         public virtual bool IsFeatureSetMatch(object p0) => default;
+        public virtual void LaunchUseCase(object p0) { }
         public virtual void LoadWidget() { }
         public virtual void PausePolling() { }
         public virtual global::DPI.Client.PstStatusBitMask PstStatusBitMask { get; set; }
-        public virtual int Read(object p0, out object p1) { p1 = default; return default; }
-        public virtual global::DPI.Common.StatusCode Read(object p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
-        public virtual global::System.IAsyncResult ReadAsync(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, global::PRINENOR.Controls.Events.DeviceReadCallback deviceReadcallback) => default;
+        public virtual global::DPI.Common.StatusCode Read(object p0, out object p1) { p1 = default; return default; }
+        public virtual void Read(object p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; }
+        public virtual global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
+        public virtual global::System.IAsyncResult ReadAsync(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, object deviceReadcallback) => default;
         public virtual string RegisterMappingFileName { get; set; }
         public virtual string RegisterMappingSchemaFileName { get; set; }
         public virtual void RemoveAllWidgets() { }
+        public virtual void RemoveControl(object p0) { }
+        public virtual void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
         public virtual void RemoveWidget(string p0) { }
         public virtual string ReportTemplateFilePath { get; set; }
-        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Client.Rootnode Rootnode { get; set; }
-        public virtual void SetCommunicationStatus(int status) { }
-        public virtual global::DPI.Network.Device Source { get; set; }
+        public virtual void SetCommunicationStatus(object p0) { }
+        public virtual global::DPI.Data.IDataSource Source { get; set; }
         public virtual void Stop() { }
         public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
-        public virtual global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; set; }
+        public virtual global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public virtual string WindowName { get; set; }
-        public virtual global::DPI.ServerStatus Write(object p0, object p1) => default;
-        public virtual global::DPI.Common.StatusCode Write(object p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
+        public virtual object Write(object p0, global::SOLRELIO.ItemValueCollection p1) => default;
+        public virtual global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4) { p4 = default; return default; }
+        public virtual global::DPI.Common.StatusCode WriteFC100Upgrade(global::DPI.Common.OperationContext p0, int p1, byte[] p2, int p3, bool p4, bool p5, ref global::DPI.FWDResponseResult p6, out global::DPI.Common.DiagnosticInfo p7) { p7 = default; return default; }
+        public virtual int WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5) { p5 = default; return default; }
     }
     public partial class ClientNotificationDelegate
     {
@@ -80,7 +92,7 @@ namespace DPI.Client
     public partial class Device
     {
         public Device() { }
-        public static global::VA.Database.DatabaseConnectionType Identity { get; set; }
+        public static global::PRINENOR.Database.DatabaseConnectionType Identity { get; set; }
         public static object Read(string p0, out object p1) { p1 = default; return default; }
         public static void Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; }
         public static global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
@@ -88,11 +100,6 @@ namespace DPI.Client
         public static object WidgetCollection { get; set; }
         public static global::DPI.Common.StatusCode Write(object p0, object p1) => default;
         public static global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
-    }
-    public partial class DeviceCommunicationStatus
-    {
-        public DeviceCommunicationStatus() { }
-        public virtual int BadCommunicationError { get; set; }
     }
     public partial class DeviceSubscriptionEventDelegate
     {
@@ -104,9 +111,6 @@ namespace DPI.Client
         public Enumeration() { }
         public virtual bool Contains(string p0) => default;
         public virtual void Dispose() { }
-        public virtual object GetDataItemTag(object p0) => default;
-        public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(object p0) => default;
-        public virtual global::DPI.Common.Section GetSection(string p0) => default;
         public virtual object Where(System.Action<object> p0) => default;
     }
     public partial class EnumItem
@@ -114,6 +118,7 @@ namespace DPI.Client
         public EnumItem() { }
         public virtual global::DPI.Common.EnumItemDefinition EnumItemDefinition { get; set; }
         public virtual string Name { get; set; }
+        public virtual uint Position { get; set; }
         public virtual string Text { get; set; }
         public virtual bool Value { get; set; }
     }
@@ -121,6 +126,13 @@ namespace DPI.Client
     {
         public EsdStatusBitMask() { }
         public virtual int EsdInprogrssNone { get; set; }
+    }
+    public partial class FDADeviceConfiguration
+    {
+        public FDADeviceConfiguration() { }
+        public virtual object GetDataItemTag(object p0) => default;
+        public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(string p0) => default;
+        public virtual global::DPI.Common.Section GetSection(string p0) => default;
     }
     public partial class FDAVariableDefinition
     {
@@ -164,7 +176,7 @@ namespace DPI.Client
     {
         public ItemIdentifier() { }
     }
-    public partial class LineSelectDefinition
+    public partial class LineSelectDefinition : global::DPI.Common.ControlDefinition
     {
         public LineSelectDefinition() { }
     }
@@ -191,6 +203,7 @@ namespace DPI.Client
     public partial class ResultValueItemsEventArgs : global::System.EventArgs
     {
         public ResultValueItemsEventArgs() { }
+        public virtual global::Microsoft.Practices.Composite.Presentation.Commands.ReadResponse Response { get; set; }
     }
     public partial class Rootnode
     {
@@ -202,7 +215,7 @@ namespace DPI.Client
         public ScanBluetoothView() { }
         public ScanBluetoothView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
-    public partial class SelectDefinition
+    public partial class SelectDefinition : global::DPI.Common.ControlDefinition
     {
         public SelectDefinition() { }
     }
@@ -224,7 +237,7 @@ namespace DPI.Client
         public static string XTERS232TorqueCurveInformationTableLayout { get; set; }
         public static object XTERS232TorqueCurveWidget { get; set; }
     }
-    public partial class WaveSelectDefinition
+    public partial class WaveSelectDefinition : global::DPI.Common.ControlDefinition
     {
         public WaveSelectDefinition() { }
     }

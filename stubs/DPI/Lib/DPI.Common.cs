@@ -46,7 +46,6 @@ namespace DPI.Common
     public partial class AMSDeviceType
     {
         public AMSDeviceType() { }
-        public virtual global::System.Collections.Generic.List<global::DPI.Common.AMSDeviceType> DeviceType { get; set; }
         public virtual string DevTypeCode { get; set; }
         public virtual object KEY { get; set; }
         public virtual string Manufacturer { get; set; }
@@ -56,11 +55,11 @@ namespace DPI.Common
     public partial class AMSNetworkTopology
     {
         public AMSNetworkTopology() { }
-        public virtual global::DPI.Network.Device Devices { get; set; }
-        public virtual global::DPI.Common.AMSDeviceType DeviceTypes { get; set; }
+        public virtual global::DPI.Common.Devices Devices { get; set; }
+        public virtual global::DPI.Common.DeviceTypes DeviceTypes { get; set; }
         public virtual string MaxVersion { get; set; }
         public virtual string MinVersion { get; set; }
-        public virtual global::DPI.Network.AMSPhysicalNetwork PhysicalNetworks { get; set; }
+        public virtual global::DPI.Common.PhysicalNetworks PhysicalNetworks { get; set; }
         public virtual object PlantServer { get; set; }
         public virtual object SelectedTag { get; set; }
     }
@@ -230,11 +229,6 @@ namespace DPI.Common
         public ChartObjAttributes() { }
         public virtual bool LineFlag { get; set; }
     }
-    public partial class ChartObjComponent
-    {
-        public ChartObjComponent() { }
-        public virtual void UpdateDraw() { }
-    }
     public partial class ChartPlot
     {
         public ChartPlot() { }
@@ -306,8 +300,8 @@ namespace DPI.Common
         public static object XTC_PROPERTY_SOFTWAREVERSIONID { get; set; }
         public static object XTE3000 { get; set; }
     }
-    public enum CommunicationStatus { Up, Success, Active, InActive, Uploading, Good, Online, CommunicationOK, Succeeded, Normal, GetCommunicationStatus }
-    public partial class ControlDefinition : global::DPI.Configuration.IConfigurationElement
+    public enum CommunicationStatus { Up, Success, Active, InActive, Uploading, Online, Good, Succeeded, CommunicationOK, Normal }
+    public partial class ControlDefinition
     {
         public ControlDefinition() { }
         public virtual string Action { get; set; }
@@ -317,7 +311,6 @@ namespace DPI.Common
         public virtual string Background { get; set; }
         public virtual global::System.Collections.Generic.List<object> Children { get; set; }
         public virtual string DataItem { get; set; }
-        public virtual object DataType { get; set; }
         public virtual string DefaultUnit { get; set; }
         public virtual string DefaultValue { get; set; }
         public virtual string Delimiter { get; set; }
@@ -331,15 +324,12 @@ namespace DPI.Common
         public virtual int LabelWidth { get; set; }
         public virtual string Margin { get; set; }
         public virtual int MaxLength { get; set; }
-        public virtual string ModbusEnumFor { get; set; }
         public virtual string Name { get; set; }
         public virtual bool NavigationEvent { get; set; }
         public virtual string ParentName { get; set; }
         public virtual string PreCondition { get; set; }
         public virtual string PrefixLabel { get; set; }
         public virtual string RangeDependantEnumItem { get; set; }
-        public virtual string ReportKey { get; set; }
-        public virtual string ReportLabel { get; set; }
         public virtual bool ShowUnit { get; set; }
         public virtual int TabIndent { get; set; }
         public virtual string TextAlignment { get; set; }
@@ -406,10 +396,8 @@ namespace DPI.Common
         public static global::DPI.Client.Enumeration FDADeviceConfiguration { get; set; }
         public static global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
         public static global::VA.Database.ProtocolType Identity { get; set; }
-        public static bool IsFeatureSetMatch(object p0) => default;
-        public static void LaunchUseCase(object p0) { }
-        public static global::DPI.Common.StatusCode Read(string p0, out object p1) { p1 = default; return default; }
         public static global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
+        public static global::DPI.Common.StatusCode Read(string p0, out object p1) { p1 = default; return default; }
         public static global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public static void SetCommunicationStatus(object p0) { }
         public static global::System.Collections.Generic.List<global::DPI.UI.WidgetController> WidgetCollection { get; set; }
@@ -422,6 +410,7 @@ namespace DPI.Common
         public DeviceDefinition() { }
         public virtual global::DPI.Common.ClientDeviceDefinition ClientDeviceDefinition { get; set; }
         public virtual string DeviceCode { get; set; }
+        public virtual global::DPI.Common.DeviceRegistryMappingDefinition DeviceRegistryMappingDefinition { get; set; }
         public virtual global::DPI.DataSourceDefinition GetDataSource(object p0) => default;
         public virtual global::DPI.Client.ReportTemplateDefinition GetReportTemplate(object p0) => default;
         public virtual global::DPI.Common.UIDeviceDefinition UIDeviceDefinition { get; set; }
@@ -443,7 +432,7 @@ namespace DPI.Common
         public DeviceIdentity(object p0) { }
         public virtual string ActuatorNumber { get; set; }
         public virtual string ActuatorType { get; set; }
-        public virtual int Address { get; set; }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
         public virtual bool BluetoothCOMPort { get; set; }
         public virtual int COMDTMUserLevel { get; set; }
         public virtual string CommunicationReference { get; set; }
@@ -455,12 +444,13 @@ namespace DPI.Common
         public virtual string DeviceName { get; set; }
         public virtual string DeviceTag { get; set; }
         public virtual int DeviceTypeCode { get; set; }
+        public virtual int DevRevision { get; set; }
         public virtual string DisplayLogikBasisFirmwareNumber { get; set; }
         public virtual string DisplaySerialNumber { get; set; }
+        public virtual object FFDeviceID { get; set; }
         public virtual string GetValueAsString(string p0) => default;
         public virtual object HartDeviceID { get; set; }
         public virtual string HARTUNIQUEID { get; set; }
-        public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual bool IsSupported { get; set; }
         public virtual int ManufacturerID { get; set; }
         public virtual string ModbusSlaveAddress { get; set; }
@@ -500,6 +490,17 @@ namespace DPI.Common
         public DeviceRegistry() { }
         public static global::DPI.Configuration.Configuration Configuration { get; set; }
     }
+    public partial class DeviceRegistryMappingDefinition
+    {
+        public DeviceRegistryMappingDefinition() { }
+        public virtual string ConfigurationPath { get; set; }
+        public virtual string RegisterMapingFileName { get; set; }
+        public virtual string RegisterMapingSchemaFileName { get; set; }
+    }
+    public partial class Devices
+    {
+        public Devices() { }
+    }
     public partial class DeviceTag
     {
         public DeviceTag() { }
@@ -512,12 +513,20 @@ namespace DPI.Common
         public static object Field { get; set; }
         public static object Hardware { get; set; }
         public static global::DPI.Common.DeviceTag Live { get; set; }
+        public static object MeterArray { get; set; }
+        public static object None { get; set; }
         public static object REGISTERED { get; set; }
         public static object SNAPON { get; set; }
         public static object SNAPONHANTTORCH { get; set; }
         public static object SNAPONLIVE { get; set; }
         public static global::DPI.Common.DeviceTag SNAPONOFFLINE { get; set; }
         public static object Tag { get; set; }
+        public static object Untagged { get; set; }
+    }
+    public partial class DeviceTypes
+    {
+        public DeviceTypes() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.AMSDeviceType> DeviceType { get; set; }
     }
     public partial class DeviceWidgetWindow
     {
@@ -526,7 +535,7 @@ namespace DPI.Common
         public virtual object _Widget { get; set; }
         public virtual void Close() { }
         public virtual event global::System.EventHandler Closing;
-        public virtual global::DPI.Client.ClientFDADevice Device { get; set; }
+        public virtual global::DPI.Network.IDevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void Dispose() { }
         public virtual bool IsClosed { get; set; }
@@ -596,8 +605,9 @@ namespace DPI.Common
     public partial class DynamicWidget
     {
         public DynamicWidget() { }
-        public virtual bool Controller { get; set; }
-        public virtual object Definition { get; set; }
+        public virtual global::DPI.UI.IWidgetController Controller { get; set; }
+        public virtual global::DPI.IElementDefinition Definition { get; set; }
+        public virtual bool IsReadOnce { get; set; }
     }
     public partial class ElementDefinition
     {
@@ -621,6 +631,7 @@ namespace DPI.Common
     {
         public EnumItemDefinition() { }
         public virtual string AlertMessage { get; set; }
+        public virtual string ImagePath { get; set; }
         public virtual string IncludeIf { get; set; }
         public virtual string Label { get; set; }
         public virtual int MaxLength { get; set; }
@@ -629,9 +640,10 @@ namespace DPI.Common
         public virtual string ModbusValue { get; set; }
         public virtual string Name { get; set; }
         public virtual string PrefixLabel { get; set; }
+        public virtual string ToolTip { get; set; }
         public virtual string Value { get; set; }
     }
-    public enum EventCategories { System, Configuration, CategoryConfigurationChanges, Application, ActionsTriggered, Administration, Settings, Information, None }
+    public enum EventCategories { System, Configuration, CategoryConfigurationChanges, Application, Administration, ActionsTriggered, None, UserEvents, Settings, Information }
     public partial class ExpanderLayout
     {
         public ExpanderLayout() { }
@@ -650,7 +662,7 @@ namespace DPI.Common
         public static void Clear() { }
         public static bool IsFeatureSetMatch(object p0) => default;
     }
-    public partial class FieldBusNICardSetting : global::SOLRELIO.Windows.INode
+    public partial class FieldBusNICardSetting
     {
         public FieldBusNICardSetting() { }
         public virtual string ID { get; set; }
@@ -661,7 +673,7 @@ namespace DPI.Common
     {
         public FindObj() { }
         public FindObj(global::com.quinncurtis.chart2dwpf.ChartView p0) { }
-        public virtual global::DPI.Common.ChartObjComponent GetChartObjComponent() => default;
+        public virtual global::DPI.Data.ChartObjComponent GetChartObjComponent() => default;
         public virtual global::DPI.Common.GraphObj GetSelectedObject() => default;
         public virtual void OnClick(global::System.Windows.Input.MouseButtonEventArgs mouseEvent) { }
         public virtual void SetEnable(bool p0) { }
@@ -678,7 +690,9 @@ namespace DPI.Common
     public partial class GroupLayoutDefinition
     {
         public GroupLayoutDefinition() { }
-        public virtual object Children { get; set; }
+        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual string IncludeIf { get; set; }
+        public virtual string Name { get; set; }
     }
     public partial class HartMode
     {
@@ -713,6 +727,7 @@ namespace DPI.Common
     {
         global::DPI.Common.DiagnosticInfo Connect();
         global::DPI.Data.IDataSource DataSource { get; set; }
+        global::DPI.Common.DiagnosticInfoCollection GetErrors();
         global::DPI.Common.DeviceIdentity Identity { get; set; }
         global::DPI.Common.StatusCode Initialize(global::DPI.Common.NamedProperties p0);
         bool IsConnected { get; set; }
@@ -725,7 +740,7 @@ namespace DPI.Common
         public virtual global::System.DateTime DateTime { get; set; }
         public virtual object ID { get; set; }
         public virtual global::DPI.Common.RequestData RequestData { get; set; }
-        public virtual bool ResponseData { get; set; }
+        public virtual global::DPI.Common.ResponseData ResponseData { get; set; }
     }
     public partial interface IOperation { }
     public partial interface IPreferenceSettingModel
@@ -736,12 +751,16 @@ namespace DPI.Common
         global::DPI.Common.DiagnosticInfo SaveModbusCommunicationSetting(global::DPI.Data.ModbusSetting p0, string p1);
         void SavePreferenceSetting(global::DPI.Data.Preference p0);
         global::DPI.Common.DiagnosticInfo SaveRTSACPCommunicationSetting(global::DPI.Data.RTSACPSetting p0, string p1);
+        global::DPI.Common.DiagnosticInfo SaveXTERS232CommunicationSetting(global::DPI.Data.XTERS232Setting p0, string p1);
     }
     public partial interface IRegionManager
     {
         object Regions { get; set; }
     }
-    public partial interface IStatusCode { }
+    public partial interface IStatusCode
+    {
+        int Code { get; set; }
+    }
     public partial class ItemResult
     {
         public ItemResult() { }
@@ -766,7 +785,6 @@ namespace DPI.Common
     public partial interface IValueFormatter
     {
         string Format(object p0, object p1);
-        global::DPI.Common.IValueFormatter GetFormatter(object p0);
     }
     public partial interface IVariable
     {
@@ -782,7 +800,9 @@ namespace DPI.Common
     public partial class LabelDefinition : global::DPI.Common.ControlDefinition
     {
         public LabelDefinition() { }
+        public virtual string Label { get; set; }
         public virtual string Margin { get; set; }
+        public virtual string ParentName { get; set; }
     }
     public partial class LineAttributes
     {
@@ -835,18 +855,10 @@ namespace DPI.Common
         public NamedProperties() { }
         public NamedProperties(global::DPI.Common.DeviceIdentity p0) { }
         public virtual void Add(string p0, string p1) { }
-        public virtual bool BluetoothCOMPort { get; set; }
-        public virtual string ConnectionType { get; set; }
         public virtual bool ContainsKey(object p0) => default;
         public virtual int Count { get; set; }
-        public virtual string DeviceModel { get; set; }
-        public virtual string DeviceName { get; set; }
-        public virtual string DeviceTag { get; set; }
-        public virtual int DeviceTypeCode { get; set; }
         public virtual object Keys { get; set; }
-        public virtual string ProtocolType { get; set; }
         public virtual void Remove(object p0) { }
-        public virtual object SoftwareRevision { get; set; }
         public virtual string this[string p0] { get => default; set { } }
         public virtual string Value { get; set; }
     }
@@ -866,7 +878,7 @@ namespace DPI.Common
     {
         public ObjectItem() { }
         public virtual int BitLength { get; set; }
-        public virtual short ByteIndex { get; set; }
+        public virtual int ByteIndex { get; set; }
         public virtual string DataType { get; set; }
         public virtual bool IsCustomFrame { get; set; }
         public virtual bool IsFreeFrame { get; set; }
@@ -874,9 +886,9 @@ namespace DPI.Common
         public virtual int Length { get; set; }
         public virtual int Mask { get; set; }
         public virtual string Name { get; set; }
-        public virtual short ObjectID { get; set; }
+        public virtual int ObjectID { get; set; }
         public virtual int ScalingFactor { get; set; }
-        public virtual string Value { get; set; }
+        public virtual int Value { get; set; }
     }
     public partial class ObjectItemCollection
     {
@@ -910,6 +922,11 @@ namespace DPI.Common
     public partial class PhysicalCoordinates
     {
         public PhysicalCoordinates() { }
+    }
+    public partial class PhysicalNetworks
+    {
+        public PhysicalNetworks() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Network.AMSPhysicalNetwork> PhysicalNetwork { get; set; }
     }
     public partial class PhysPlotScale
     {
@@ -958,6 +975,7 @@ namespace DPI.Common
     {
         public RequestData() { }
         public virtual object Data { get; set; }
+        public virtual bool IsValid { get; set; }
         public virtual bool ParameterStatus { get; set; }
         public virtual object RequestParameter { get; set; }
         public virtual string TimeStamp { get; set; }
@@ -968,9 +986,20 @@ namespace DPI.Common
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
         public static object Content { get; set; }
     }
+    public partial class ResponseData
+    {
+        public ResponseData() { }
+        public virtual object Data { get; set; }
+        public virtual bool IsValid { get; set; }
+        public virtual string TimeStamp { get; set; }
+    }
     public partial class SchedulerTaskDefinition
     {
         public SchedulerTaskDefinition() { }
+        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual string Name { get; set; }
+        public virtual string Protocols { get; set; }
+        public virtual int TaskIndex { get; set; }
     }
     public partial class Section
     {
@@ -1017,7 +1046,7 @@ namespace DPI.Common
         public virtual void SetChartObjEnable(object p0) { }
         public virtual void SetLineAttributes(object p0) { }
         public virtual void SetLineMarkerSymbol(int p0) { }
-        public virtual global::DPI.Common.TheDataset TheDataset { get; set; }
+        public virtual object TheDataset { get; set; }
     }
     public partial class SplReadButton
     {
@@ -1031,6 +1060,8 @@ namespace DPI.Common
     {
         public StackLayoutDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
+        public virtual string IncludeIf { get; set; }
+        public virtual string ParentName { get; set; }
     }
     public partial class StandardLegend
     {
@@ -1068,12 +1099,13 @@ namespace DPI.Common
         public virtual string VerticalAlignment { get; set; }
         public virtual int Width { get; set; }
     }
-    public partial class StatusCode
+    public partial class StatusCode : global::DPI.Common.IStatusCode
     {
         public StatusCode() { }
-        public static int Bad { get; set; }
+        public static global::DPI.Common.StatusCode Bad { get; set; }
+        public static int BAD { get; set; }
         public virtual int Code { get; set; }
-        public static global::DPI.Common.StatusCode Good { get; set; }
+        public static int Good { get; set; }
         public static bool IsDeviceInWriteProtect(global::DPI.Common.StatusCode p0) => default;
         public static bool IsError(object p0) => default;
         public static bool IsGood(object p0) => default;
@@ -1114,11 +1146,12 @@ namespace DPI.Common
     {
         public TableLayoutDefinition() { }
         public virtual object Children { get; set; }
+        public virtual string IncludeIf { get; set; }
     }
     public partial class TableRowDefinition
     {
         public TableRowDefinition() { }
-        public virtual global::System.Collections.Generic.List<global::DPI.Common.TableColumnDefinition> Children { get; set; }
+        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
         public virtual string IncludeIf { get; set; }
     }
     public partial class TaskItemDefinition
@@ -1139,6 +1172,11 @@ namespace DPI.Common
     public partial class TextDefinition : global::DPI.Common.ControlDefinition
     {
         public TextDefinition() { }
+        public virtual bool Enabled { get; set; }
+        public virtual object IncludeIf { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string Name { get; set; }
+        public virtual object Visible { get; set; }
     }
     public partial class TheDataset
     {
@@ -1167,6 +1205,11 @@ namespace DPI.Common
         public static bool IsEnabled { get; set; }
         public static global::System.Windows.Style Style { get; set; }
         public static string ToolTip { get; set; }
+    }
+    public partial class TxtDatasetValue
+    {
+        public TxtDatasetValue() { }
+        public virtual bool IsReadOnly { get; set; }
     }
     public partial class TypeLoader
     {
@@ -1212,6 +1255,7 @@ namespace DPI.Common
     public partial class ValueTextDefinition
     {
         public ValueTextDefinition() { }
+        public virtual string ParentName { get; set; }
     }
     public partial class VAReadWriteRangeControl
     {
@@ -1226,23 +1270,11 @@ namespace DPI.Common
     public partial class VariableDefinition
     {
         public VariableDefinition() { }
-        public virtual string ChildAlarms { get; set; }
-        public virtual string DataType { get; set; }
-        public virtual string DefaultValue { get; set; }
         public virtual string DependentAlarmItem { get; set; }
-        public virtual string FormatString { get; set; }
-        public virtual string Formatter { get; set; }
-        public virtual bool IsEnumTextControl { get; set; }
         public virtual bool IsRevisionVariable { get; set; }
-        public virtual bool IsTabHeader { get; set; }
-        public virtual string Label { get; set; }
         public virtual string Name { get; set; }
-        public virtual object ParentAlarm { get; set; }
-        public virtual string Status { get; set; }
         public virtual string TableColumnName { get; set; }
-        public virtual string TableName { get; set; }
         public virtual int TorqueType { get; set; }
-        public virtual string Unit { get; set; }
     }
     public partial class VATemperatureControl
     {
@@ -1253,9 +1285,9 @@ namespace DPI.Common
         public VAValueTextBoxControl() { }
         public virtual global::DPI.Data.DataItem DataItem { get; set; }
         public virtual void SetDatasetValueFromMediator(object p0) { }
-        public virtual bool txtDatasetValue { get; set; }
+        public virtual global::DPI.Common.TxtDatasetValue txtDatasetValue { get; set; }
     }
-    public partial class VelledexFieldbusInterfaceSetting : global::SOLRELIO.Windows.INode
+    public partial class VelledexFieldbusInterfaceSetting
     {
         public VelledexFieldbusInterfaceSetting() { }
         public virtual bool AllowPoweredMode { get; set; }
@@ -1278,8 +1310,6 @@ namespace DPI.Common
         public static bool CanSubscribe { get; set; }
         public virtual global::System.Collections.Generic.List<object> Children { get; set; }
         public static string CloseDescription { get; set; }
-        public virtual object GetSection(string p0) => default;
-        public virtual object GetWidgetDefinition(string p0) => default;
         public static int Height { get; set; }
         public static bool IsModalDialog { get; set; }
         public static string Label { get; set; }
@@ -1297,7 +1327,7 @@ namespace DPI.Common
     {
         public WidgetMediatorBase() { }
         public WidgetMediatorBase(string p0, global::DPI.UI.IWidgetController p1, global::DPI.Common.WidgetDefinition p2) { }
-        public virtual global::DPI.Controls.Control _DeviceWidget { get; set; }
+        public virtual object _DeviceWidget { get; set; }
         public virtual void AfterReadItems(object source, global::DPI.Client.ResultValueItemsEventArgs eventArgs) { }
         public virtual void AfterSubscribe(object sender, global::DPI.UI.SubscriptionEvent eventArgs) { }
         public virtual void AfterWriteItems(object source, global::DPI.Client.ResultItemsEventArgs eventArgs) { }
@@ -1312,5 +1342,11 @@ namespace DPI.Common
     public partial class WidgetType
     {
         public WidgetType() { }
+        public static global::DPI.Common.WidgetType CALIBRATION { get; set; }
+        public static global::DPI.Common.WidgetType CONTROL { get; set; }
+        public static global::DPI.Common.WidgetType MONITOR { get; set; }
+        public static global::DPI.Common.WidgetType OTHERS { get; set; }
+        public static global::DPI.Common.WidgetType PARAMETER { get; set; }
+        public static global::DPI.Common.WidgetType PROFILE { get; set; }
     }
 }

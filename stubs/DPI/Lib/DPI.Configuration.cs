@@ -7,8 +7,11 @@ namespace DPI.Configuration
         public Configuration() { }
         public virtual global::DPI.Configuration.DeviceInformationDictionary DeviceInformationDictionary { get; set; }
         public virtual global::DPI.Common.ChannelDefinition GetChannelDefinition(string p0) => default;
-        public virtual global::DPI.Common.DeviceDefinition GetDeviceDefinition(object p0) => default;
+        public virtual global::DPI.DeviceDataDefinition GetDeviceDefinition(object p0) => default;
+        public virtual global::DPI.Common.DeviceDefinition GetDeviceDefinition(int p0, int p1) => default;
         public virtual global::DPI.Common.DeviceInformationDefinition GetDeviceInformation(string p0) => default;
+        public virtual global::DPI.Common.Section GetSection(string p0) => default;
+        public virtual void Load(string p0) { }
     }
     public partial class ConfigurationElement
     {
@@ -26,13 +29,21 @@ namespace DPI.Configuration
     {
         public DeviceConfiguration() { }
         public static global::DPI.Configuration.Definitions Definitions { get; set; }
-        public static object GetWidgetDefinition(string p0) => default;
+        public virtual object GetSection(string p0) => default;
+        public virtual object GetWidgetDefinition(string p0) => default;
     }
     public partial class DeviceInformationDictionary
     {
         public DeviceInformationDictionary() { }
         public virtual global::System.Collections.Generic.List<object> Keys { get; set; }
         public virtual global::DPI.Common.ElementDefinition this[object p0] { get => default; set { } }
+    }
+    public partial class FFDeviceConfiguration
+    {
+        public FFDeviceConfiguration() { }
+        public FFDeviceConfiguration(object p0) { }
+        public virtual global::DPI.Common.Section GetSection(string p0) => default;
+        public virtual void Load(object p0) { }
     }
     public partial class HartDeviceConfiguration
     {
@@ -43,34 +54,10 @@ namespace DPI.Configuration
     }
     public partial interface IConfigurationElement
     {
-        string ActionType { get; set; }
-        string AlertMessage { get; set; }
-        bool AutoUpdate { get; set; }
-        string Background { get; set; }
         global::System.Collections.Generic.List<global::DPI.Configuration.IConfigurationElement> Children { get; set; }
-        string DataItem { get; set; }
-        string DefaultUnit { get; set; }
-        string Delimiter { get; set; }
-        bool Enabled { get; set; }
-        string Formatter { get; set; }
-        string IncludeIf { get; set; }
-        bool IsDateEditable { get; set; }
-        bool IsDefault { get; set; }
-        string Label { get; set; }
-        int LabelWidth { get; set; }
-        string Margin { get; set; }
-        int MaxLength { get; set; }
         string Name { get; set; }
         global::DPI.Configuration.IConfigurationElement Parent { get; set; }
-        string PreCondition { get; set; }
-        string PrefixLabel { get; set; }
-        string RangeDependantEnumItem { get; set; }
-        bool ShowUnit { get; set; }
-        int TabIndent { get; set; }
-        string Type { get; set; }
         object TypeOf { get; set; }
-        bool Visible { get; set; }
-        int Width { get; set; }
     }
     public partial interface IOperation { }
     public partial class ModbusDeviceConfiguration
@@ -80,7 +67,7 @@ namespace DPI.Configuration
         public virtual global::DPI.Common.Section GetSection(string p0) => default;
         public virtual void Load(object p0) { }
     }
-    public partial class ReadOnlyObservableConfigurationElementCollection : global::System.Collections.Generic.List<global::DPI.Configuration.IConfigurationElement>
+    public partial class ReadOnlyObservableConfigurationElementCollection : global::System.Collections.Generic.List<global::DPI.UI.MenuItemDefinition>
     {
         public ReadOnlyObservableConfigurationElementCollection() { }
         public virtual global::System.Collections.Generic.List<object> ToList() => default;

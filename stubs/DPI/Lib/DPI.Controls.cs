@@ -107,6 +107,7 @@ namespace DPI.Controls
     {
         public ChartAttribute() { }
         public ChartAttribute(global::System.Windows.Media.Color p0, int p1, global::System.Windows.Media.DashStyle p2) { }
+        public virtual void SetSymbolSize(int p0) { }
     }
     public partial class ChkAllowPowredMode
     {
@@ -148,6 +149,11 @@ namespace DPI.Controls
         public Commands() { }
         public virtual void AddScript(string p0) { }
     }
+    public partial class CommunicationStatusTypes
+    {
+        public CommunicationStatusTypes() { }
+        public virtual global::DPI.Common.CommunicationStatus Ready { get; set; }
+    }
     public partial class ComPortHelper
     {
         public ComPortHelper() { }
@@ -174,7 +180,7 @@ namespace DPI.Controls
         public virtual object LicensedIf { get; set; }
         public virtual string MouseoverIconPath { get; set; }
         public virtual string Name { get; set; }
-        public virtual global::PRINENOR.Controls.Events.WidgetInfo ObjectInfo { get; set; }
+        public virtual object ObjectInfo { get; set; }
         public virtual string PrivilegeIf { get; set; }
         public virtual string ShortCutKey { get; set; }
         public virtual string SmallIconPath { get; set; }
@@ -184,40 +190,22 @@ namespace DPI.Controls
     {
         public ControlStyle() { }
         public virtual object Line { get; set; }
-        public static object LineStyleControl { get; set; }
+        public static object LineSelect { get; set; }
+        public virtual object LineStyleControl { get; set; }
         public virtual object LineText { get; set; }
-        public static object Normal { get; set; }
+        public virtual object Normal { get; set; }
+        public static object Select { get; set; }
         public virtual object Text { get; set; }
         public virtual object Wave { get; set; }
-        public static object WaveStyleControl { get; set; }
+        public static object WaveSelect { get; set; }
+        public virtual object WaveStyleControl { get; set; }
         public virtual object WaveText { get; set; }
         public virtual object Write { get; set; }
     }
-    public partial class DataItem
-    {
-        public DataItem() { }
-        public virtual bool Definition { get; set; }
-        public virtual object DeviceValue { get; set; }
-        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
-        public virtual void Dispose() { }
-        public virtual void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
-        public virtual string GetDeviceEnumText() => default;
-        public virtual bool IsBtnToActuatorEnable { get; set; }
-        public virtual bool IsBtnToDataSetEnable { get; set; }
-        public virtual bool IsHot { get; set; }
-        public virtual string Name { get; set; }
-        public virtual global::System.EventHandler<global::System.ComponentModel.PropertyChangedEventArgs> PropertyChanged { get; set; }
-        public virtual void SetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
-        public virtual void SetUserValue(object p0) { }
-        public virtual object Text { get; set; }
-        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
-        public virtual string UserValue { get; set; }
-        public virtual object Value { get; set; }
-    }
-    public partial class DeviceControlFactory
+    public partial class DeviceControlFactory : global::DPI.ControlFactory
     {
         public DeviceControlFactory() { }
-        public virtual object CreateControl(object p0, global::DPI.Controls.WidgetControl p1, global::DPI.Common.TabItemDefinition p2) => default;
+        public virtual object CreateControl(global::DPI.UI.IWidgetController p0, global::DPI.Controls.WidgetControl p1, global::DPI.Common.TabItemDefinition p2) => default;
         public virtual void CreateWidget(object p0, global::DPI.Client.ClientFDADevice p1, object p2, object p3) { }
     }
     public partial class DgAuditLog

@@ -15,7 +15,7 @@ namespace DPI.DTM
     {
         public DeviceDTM() { }
         public virtual object BusAddress { get; set; }
-        public virtual string CommunicationReference { get; set; }
+        public virtual object CommunicationReference { get; set; }
         public virtual int DeviceCode { get; set; }
         public virtual object DeviceId { get; set; }
         public virtual string DeviceModel { get; set; }

@@ -10,12 +10,17 @@ namespace DPI.Data
     public partial class BaudRate
     {
         public BaudRate() { }
-        public static global::System.Collections.Generic.List<object> BaudRates() => default;
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.BaudRate> BaudRates() => default;
         public virtual void Dispose() { }
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.BaudRate> HartMuxBaudRates() => default;
         public virtual int ID { get; set; }
         public virtual string Name { get; set; }
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.BaudRate> XTERS232BaudRates() => default;
+    }
+    public partial class ChartObjComponent
+    {
+        public ChartObjComponent() { }
+        public virtual void UpdateDraw() { }
     }
     public partial class ChartSupport
     {
@@ -27,15 +32,13 @@ namespace DPI.Data
         public CommunicationSetting() { }
         public virtual global::System.Collections.Generic.List<object> BluetoothSettings { get; set; }
         public virtual global::System.Collections.Generic.List<object> EmersonFieldbusInterfacesettings { get; set; }
-        public virtual global::DPI.Data.FFDTMSetting FFDTMSetting { get; set; }
         public virtual global::System.Collections.Generic.List<object> FieldBusNIcardSettings { get; set; }
-        public virtual global::DPI.Data.HartDTMSetting HartDTMSetting { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.HartModemSetting> HartModemSettings { get; set; }
         public virtual global::System.Collections.Generic.List<object> HartMuxSettings { get; set; }
         public virtual object LantavoAssistantSettings { get; set; }
-        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Data.ModbusSetting> ModbusSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Data.ModbusSetting> ModbusSettings { get; set; }
         public virtual global::System.Collections.Generic.List<object> RTSACPSettings { get; set; }
-        public virtual global::System.Collections.Generic.List<object> VelledexFieldbusInterfacesettings { get; set; }
+        public virtual object VelledexFieldbusInterfacesettings { get; set; }
         public virtual global::System.Collections.Generic.List<object> XTERS232Settings { get; set; }
     }
     public enum ConnectionMode { Multiplexer, Modem, EnhancedModem, ModbusBluetooth, XTERS232Bluetooth, RTSACPBluetooth, ModbusModem, RDMModem, ModbusEthernet, XTERS232Modem, RTSACPModem }
@@ -44,26 +47,28 @@ namespace DPI.Data
         public CurrentEnumDataValue() { }
         public virtual string Name { get; set; }
     }
-    public partial class DataItem
+    public partial class DataItem : global::DPI.Data.IDataItem
     {
         public DataItem() { }
         public virtual bool Checked { get; set; }
         public virtual string DataItemBorderBrushColor { get; set; }
         public virtual string DataItemTooltip { get; set; }
         public virtual bool DataItemTooltipIsEnable { get; set; }
-        public virtual global::DPI.Common.VariableDefinition Definition { get; set; }
+        public virtual global::DPI.IElementDefinition Definition { get; set; }
         public virtual object DeviceValue { get; set; }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
-        public static void Dispose() { }
-        public static bool Enabled { get; set; }
+        public virtual void Dispose() { }
+        public virtual bool Enabled { get; set; }
         public virtual void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
         public virtual string GetDeviceEnumText() => default;
         public virtual bool IsBtnToActuatorEnable { get; set; }
         public virtual bool IsBtnToDataSetEnable { get; set; }
+        public virtual bool IsDependentItem { get; set; }
+        public virtual bool IsDeviceItem { get; set; }
         public virtual bool IsHot { get; set; }
         public virtual string Name { get; set; }
         public virtual object OldValue { get; set; }
-        public static event global::System.EventHandler<global::System.ComponentModel.PropertyChangedEventArgs> PropertyChanged;
+        public virtual event global::System.EventHandler<global::System.ComponentModel.PropertyChangedEventArgs> PropertyChanged;
         public virtual void SetCharacterizationValue(object p0) { }
         public virtual void SetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
         public virtual void SetDeviceValueInternal(object p0) { }
@@ -72,15 +77,16 @@ namespace DPI.Data
         public virtual string Text { get; set; }
         public virtual void UpdateRelatedItem(global::DPI.Data.ItemValueResult p0) { }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
-        public virtual string UserValue { get; set; }
+        public virtual global::SOLRELIO.ItemValueCollection UserValue { get; set; }
         public virtual bool Value { get; set; }
-        public virtual object Visible { get; set; }
+        public virtual bool Visible { get; set; }
     }
     public partial class DataItemCollection : global::System.Collections.Generic.List<global::DPI.Data.DataItem>
     {
         public DataItemCollection() { }
         public virtual void Add(object p0) { }
         public virtual void Clear() { }
+        public virtual bool Contains(object p0) => default;
         public virtual int Count { get; set; }
         public virtual void Remove(object p0) { }
         public virtual object this[object p0] { get => default; set { } }
@@ -90,14 +96,14 @@ namespace DPI.Data
     public partial class DataItemEventArgs : global::System.EventArgs
     {
         public DataItemEventArgs() { }
-        public virtual object Item { get; set; }
+        public virtual global::DPI.Data.IDataItem Item { get; set; }
     }
     public partial class DataPointDefinition
     {
         public DataPointDefinition() { }
         public virtual object Value { get; set; }
     }
-    public enum DataSetType { TimeStampTrend, PositionCurve, ElapsedTime, TagColumn, TagKeyColumn, DataSetIDColumn, LastUpdatedColumn, DataSetType, CustomCharacterizationPointsColumn, AlarmLogs, CCMRevisionColumn, APDRevisionColumn, LDMRevisionColumn, ACMRevisionColumn, RDM1RevisionColumn, RDM2RevisionColumn, ParameterType, StartTimeStamp, EndTimeStamp, ParameterValues, DataSetTypeColumn, ProfileTypeColumn, OpenProfileColumn, CloseProfileColumn, PSTCurvePart1, PSTCurvePart2 }
+    public enum DataSetType { TimeStampTrend, PositionCurve, ElapsedTime }
     public partial class DataToolTip
     {
         public DataToolTip() { }
@@ -105,7 +111,7 @@ namespace DPI.Data
         public virtual global::DPI.Data.ChartSupport ChartSupport { get; set; }
         public virtual string CustomToolTipString { get; set; }
         public virtual void Draw() { }
-        public virtual global::DPI.Common.ChartObjComponent GetChartObjComponent() => default;
+        public virtual global::DPI.Data.ChartObjComponent GetChartObjComponent() => default;
         public virtual global::DPI.Data.NearestPoint GetNearestPoint() => default;
         public virtual global::DPI.Common.PhysicalCoordinates GetSelectedCoordinateSystem() => default;
         public virtual global::DPI.Common.ChartPlot GetSelectedPlotObj() => default;
@@ -145,16 +151,6 @@ namespace DPI.Data
         public virtual global::DPI.Common.EnumerationDefinition EnumerationDefinition { get; set; }
         public virtual object Value { get; set; }
     }
-    public partial class FFDTMSetting
-    {
-        public FFDTMSetting() { }
-        public virtual string CommunicationTimeout { get; set; }
-    }
-    public partial class HartDTMSetting
-    {
-        public HartDTMSetting() { }
-        public virtual string CommunicationTimeout { get; set; }
-    }
     public partial class HartModemSetting
     {
         public HartModemSetting() { }
@@ -172,7 +168,7 @@ namespace DPI.Data
         public HartMuxSetting() { }
         public virtual object Acceleration { get; set; }
         public virtual object BaudRate { get; set; }
-        public virtual object ComPort { get; set; }
+        public virtual global::DPI.Controls.TxtComPort ComPort { get; set; }
         public virtual string Delay { get; set; }
         public virtual string ID { get; set; }
         public virtual object MasterType { get; set; }
@@ -189,13 +185,32 @@ namespace DPI.Data
     }
     public partial interface IDataItem
     {
+        bool Checked { get; set; }
+        global::DPI.IElementDefinition Definition { get; set; }
+        object DeviceValue { get; set; }
+        event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
+        void Dispose();
+        bool Enabled { get; set; }
+        void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0);
+        string GetDeviceEnumText();
+        bool IsBtnToActuatorEnable { get; set; }
+        bool IsBtnToDataSetEnable { get; set; }
+        bool IsHot { get; set; }
         string Name { get; set; }
+        event global::System.EventHandler<global::System.ComponentModel.PropertyChangedEventArgs> PropertyChanged;
+        void SetDeviceValue(global::DPI.Data.ItemValueResult p0);
+        void SetUserValue(object p0);
+        string Text { get; set; }
+        event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
+        global::SOLRELIO.ItemValueCollection UserValue { get; set; }
+        bool Value { get; set; }
     }
     public partial interface IDataSource
     {
         object Channel { get; set; }
         string ConfigurationPath { get; set; }
         global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
+        object Device { get; set; }
         void Disconnect();
         void Dispose();
         global::DPI.Common.DeviceIdentity Identity { get; set; }
@@ -225,6 +240,7 @@ namespace DPI.Data
         public ItemCollection() { }
         public virtual void Add(object p0) { }
         public virtual int Count() => default;
+        public virtual void Remove(string p0) { }
         public virtual object this[int p0] { get => default; set { } }
     }
     public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemResult>
@@ -232,7 +248,6 @@ namespace DPI.Data
         public ItemResultCollection() { }
         public virtual int Count { get; set; }
         public virtual object FirstOrDefault() => default;
-        public virtual global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult> ResultCollection { get; set; }
         public virtual object this[object p0] { get => default; set { } }
     }
     public partial class ItemValueCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemValue>
@@ -246,17 +261,17 @@ namespace DPI.Data
     public partial class ItemValueResult
     {
         public ItemValueResult() { }
+        public virtual bool IsSuccess() => default;
         public virtual string Name { get; set; }
         public virtual object StatusCode { get; set; }
         public virtual object Value { get; set; }
     }
-    public partial class ItemValueResultCollection : global::System.Collections.Generic.List<object>
+    public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
         public ItemValueResultCollection() { }
         public virtual int Count() => default;
         public virtual int Count(System.Action<object> p0) => default;
         public virtual object this[int p0] { get => default; set { } }
-        public virtual object Value { get; set; }
         public virtual object Where(System.Action<object> p0) => default;
     }
     public partial class Language
@@ -271,7 +286,7 @@ namespace DPI.Data
         public LanguageSetting() { }
         public virtual object DefaultLanguage { get; set; }
     }
-    public partial class ModbusSetting : global::SOLRELIO.Windows.INode
+    public partial class ModbusSetting
     {
         public ModbusSetting() { }
         public virtual object BaudRate { get; set; }
@@ -298,19 +313,18 @@ namespace DPI.Data
         public virtual void Dispose() { }
         public virtual int ID { get; set; }
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.PaperSize> PaperSizes(object p0) => default;
-        public virtual int Type { get; set; }
     }
     public partial class Preference
     {
         public Preference() { }
         public virtual global::DPI.Data.AuditLogSetting AuditLogSetting { get; set; }
         public virtual global::DPI.Data.CommunicationSetting CommunicationSetting { get; set; }
-        public static global::DPI.Data.DefaultFilePathSetting DefaultFilePathSetting { get; set; }
-        public virtual global::DPI.Data.Server EMailSetting { get; set; }
-        public virtual bool GeneralSetting { get; set; }
+        public virtual global::DPI.Data.DefaultFilePathSetting DefaultFilePathSetting { get; set; }
+        public virtual global::DPI.EMailSetting EMailSetting { get; set; }
+        public virtual global::DPI.GeneralSetting GeneralSetting { get; set; }
         public virtual global::DPI.Data.LanguageSetting LanguageSetting { get; set; }
-        public virtual global::DPI.Data.PaperSize ReportSetting { get; set; }
-        public virtual global::PRINENOR.Controls.Events.SchedulerSetting SchedulerSetting { get; set; }
+        public virtual global::DPI.ReportSetting ReportSetting { get; set; }
+        public virtual object SchedulerSetting { get; set; }
         public virtual global::DPI.Data.UpdateSetting UpdateSetting { get; set; }
     }
     public partial class ReportType
@@ -320,7 +334,7 @@ namespace DPI.Data
         public virtual int ID { get; set; }
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.ReportType> ReportTypes(object p0) => default;
     }
-    public partial class RTSACPSetting : global::SOLRELIO.Windows.INode
+    public partial class RTSACPSetting
     {
         public RTSACPSetting() { }
         public virtual string BaudRate { get; set; }
@@ -336,6 +350,8 @@ namespace DPI.Data
     public partial class RTSACPUserLevel
     {
         public RTSACPUserLevel() { }
+        public virtual object LEVEL { get; set; }
+        public static global::System.Collections.IEnumerable RTSACPUsers(object p0) => default;
     }
     public partial class Server
     {
@@ -345,7 +361,6 @@ namespace DPI.Data
         public virtual void Disconnect() { }
         public virtual void Dispose() { }
         public virtual int ID { get; set; }
-        public virtual string Protocol { get; set; }
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Server> Servers() => default;
     }
     public partial class SimpleDataset
@@ -371,6 +386,7 @@ namespace DPI.Data
         public static object Edit { get; set; }
         public static object Enabled { get; set; }
         public static object Insert { get; set; }
+        public static object Modified { get; set; }
         public static object New { get; set; }
         public static object Offline { get; set; }
         public static object Online { get; set; }
@@ -390,18 +406,38 @@ namespace DPI.Data
     public partial class UpdateSetting
     {
         public UpdateSetting() { }
-        public virtual object RemindOn { get; set; }
+        public virtual string RemindOn { get; set; }
     }
     public partial class VAAMSFFDataSource : global::DPI.Data.IDataSource
     {
         public VAAMSFFDataSource() { }
         public VAAMSFFDataSource(global::DPI.Common.NamedProperties p0) { }
+        public virtual object Channel { get; set; }
+        public virtual string ConfigurationPath { get; set; }
+        public virtual global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
+        public virtual object Device { get; set; }
+        public virtual void Disconnect() { }
+        public virtual void Dispose() { }
+        public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
+        public virtual void PausePolling() { }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
+        public virtual void Stop() { }
     }
     public partial class VAAMSHartDataSource : global::DPI.Data.IDataSource
     {
         public VAAMSHartDataSource() { }
         public VAAMSHartDataSource(global::DPI.Common.NamedProperties p0) { }
         public virtual void AddRawHartCommand() { }
+        public virtual object Channel { get; set; }
+        public virtual string ConfigurationPath { get; set; }
+        public virtual global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
+        public virtual object Device { get; set; }
+        public virtual void Disconnect() { }
+        public virtual void Dispose() { }
+        public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
+        public virtual void PausePolling() { }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
+        public virtual void Stop() { }
     }
     public enum VADataSubscriptionList { VAPSTARCHIVEDPRESSURES, VAPSTPRESSURES }
     public partial class VAEnumDataItem
@@ -420,7 +456,7 @@ namespace DPI.Data
         public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
         public static object XTERS232Modes(object p0) => default;
     }
-    public partial class XTERS232Setting : global::SOLRELIO.Windows.INode
+    public partial class XTERS232Setting
     {
         public XTERS232Setting() { }
         public virtual object BaudRate { get; set; }

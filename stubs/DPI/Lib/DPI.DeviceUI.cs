@@ -12,6 +12,21 @@ namespace DPI.DeviceUI
         public ControlDefinition() { }
         public static string Name { get; set; }
     }
+    public partial class CoreConstants
+    {
+        public CoreConstants() { }
+        public virtual object CONNECTIONTYPE { get; set; }
+        public virtual string FactorySettingWidget { get; set; }
+        public virtual object IsLoadConfiguration { get; set; }
+        public virtual object IsServiceRunning { get; set; }
+        public virtual object UInt16 { get; set; }
+        public virtual string VA_Bus { get; set; }
+    }
+    public partial class DeviceCommunicationStatus
+    {
+        public DeviceCommunicationStatus() { }
+        public virtual int IsGood { get; set; }
+    }
     public partial class Enums
     {
         public Enums() { }
@@ -28,20 +43,20 @@ namespace DPI.DeviceUI
     {
         public OperationBase() { }
         public OperationBase(global::DPI.UI.IWidgetController p0) { }
-        public virtual object _WidgetController { get; set; }
-        public virtual global::DPI.Data.DataSetType ColumnNames { get; set; }
+        public virtual global::DPI.UI.IWidgetController _WidgetController { get; set; }
+        public virtual global::DPI.Modbus.ColumnNames ColumnNames { get; set; }
         public virtual global::DPI.EventConstants Constants { get; set; }
         public virtual global::DPI.Common.ControlDefinition ControlDefinition { get; set; }
-        public virtual bool CoreConstants { get; set; }
+        public virtual global::DPI.DeviceUI.CoreConstants CoreConstants { get; set; }
         public virtual object Device { get; set; }
-        public virtual bool DeviceCommunicationStatus { get; set; }
+        public virtual global::DPI.DeviceUI.DeviceCommunicationStatus DeviceCommunicationStatus { get; set; }
         public virtual global::SOLRELIO.Core.DeviceModel DeviceModel { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void Dispose() { }
         public virtual global::DPI.DeviceUI.Enums Enums { get; set; }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Modbus.TableNames TableNames { get; set; }
-        public virtual global::DPI.FDTUserLevel User { get; set; }
+        public virtual global::DPI.DeviceUI.User User { get; set; }
         public virtual global::DPI.DeviceUI.ValveControlConstant ValveControlConstant { get; set; }
         public virtual global::DPI.DeviceUI.ValveControlUtilities ValveControlUtilities { get; set; }
         public virtual global::DPI.DeviceUI.VATextResources VATextResources { get; set; }
@@ -59,6 +74,16 @@ namespace DPI.DeviceUI
         public StationCommStatus() { }
         public virtual int STATUS_INSTALATION_RECORDED_ON_FILE { get; set; }
     }
+    public partial class TxtDatasetValue
+    {
+        public TxtDatasetValue() { }
+        public virtual global::SOLRELIO.ItemValueCollection Text { get; set; }
+    }
+    public partial class User
+    {
+        public User() { }
+        public virtual global::DPI.FDTUserLevel UserLevel { get; set; }
+    }
     public partial class ValveControlConstant
     {
         public ValveControlConstant() { }
@@ -66,7 +91,7 @@ namespace DPI.DeviceUI
         public virtual object DEVICEMODELICON3000 { get; set; }
         public virtual object DEVICEMODELXTE3000 { get; set; }
         public virtual object SOFTWAREVERSIONID { get; set; }
-        public virtual string VA_ACTUATOR_COMMAND { get; set; }
+        public virtual object VA_ACTUATOR_COMMAND { get; set; }
         public virtual string VA_ERROR_MODE { get; set; }
         public virtual string VA_LOCALMODE { get; set; }
         public virtual object VA_LOOP_CURRENT_MODE { get; set; }
@@ -83,6 +108,7 @@ namespace DPI.DeviceUI
     public partial class VATextRangeCommandControl
     {
         public VATextRangeCommandControl() { }
+        public virtual global::DPI.DeviceUI.TxtDatasetValue txtDatasetValue { get; set; }
     }
     public partial class VATextResources
     {
@@ -93,20 +119,20 @@ namespace DPI.DeviceUI
     public partial class VAUIConstants
     {
         public VAUIConstants() { }
-        public virtual string EFS { get; set; }
-        public virtual string EHO { get; set; }
-        public virtual string F01 { get; set; }
-        public virtual string HQDCM32 { get; set; }
-        public virtual string HQDCM33 { get; set; }
-        public virtual string ICON2000 { get; set; }
-        public virtual string ICON3000 { get; set; }
-        public virtual string M2CP { get; set; }
-        public virtual string Model500 { get; set; }
-        public virtual string MPA { get; set; }
-        public virtual string RTS { get; set; }
-        public virtual string TEC2 { get; set; }
-        public virtual string TEC2000 { get; set; }
-        public virtual string XTE3000 { get; set; }
+        public virtual object EFS { get; set; }
+        public virtual object EHO { get; set; }
+        public virtual object F01 { get; set; }
+        public virtual object HQDCM32 { get; set; }
+        public virtual object HQDCM33 { get; set; }
+        public virtual object ICON2000 { get; set; }
+        public virtual object ICON3000 { get; set; }
+        public virtual object M2CP { get; set; }
+        public virtual object Model500 { get; set; }
+        public virtual object MPA { get; set; }
+        public virtual object RTS { get; set; }
+        public virtual object TEC2 { get; set; }
+        public virtual object TEC2000 { get; set; }
+        public virtual object XTE3000 { get; set; }
     }
     public partial class WellKnownStatusCodes
     {

@@ -7,25 +7,12 @@ namespace DPI.FF
         public FFDataSource() { }
         public virtual string ConfigurationPath { get; set; }
     }
-    public partial class FFDeviceConfiguration
-    {
-        public FFDeviceConfiguration() { }
-        public FFDeviceConfiguration(object p0) { }
-        public virtual global::DPI.Common.Section GetSection(string p0) => default;
-        public virtual void Load(object p0) { }
-    }
     public partial class IFFVAChannel
     {
         public IFFVAChannel() { }
-        public virtual object Channel { get; set; }
-        public virtual void Disconnect() { }
         public virtual void Dispose() { }
         public virtual bool FFReadAndParseFFFile(string p0, string p1, out bool p2, out bool p3, ref global::System.Collections.Generic.Dictionary<object, object> p4, ref global::System.Collections.Generic.Dictionary<short, string> p5) { p2 = default; p3 = default; return default; }
-        public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
-        public virtual void PausePolling() { }
-        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
         public virtual void ReleaseChannel(object p0) { }
         public virtual void Shutdown() { }
-        public virtual void Stop() { }
     }
 }

@@ -52,9 +52,39 @@ namespace DPI.Localization
     public partial class ComputerNode : global::DPI.Windows.INode
     {
         public ComputerNode() { }
+        public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual object BaudRate { get; set; }
+        public virtual object Childrens { get; set; }
+        public virtual string ComPort { get; set; }
+        public virtual object Delay { get; set; }
+        public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
+        public virtual string DisplayString { get; set; }
+        public virtual void Dispose() { }
+        public virtual global::System.Guid Guid { get; set; }
+        public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
+        public virtual string ID { get; set; }
+        public virtual string IPAddress { get; set; }
+        public virtual string IPPort { get; set; }
+        public virtual bool IsDTM { get; set; }
+        public virtual bool IsEncrypted { get; set; }
+        public virtual bool IsExpanded { get; set; }
+        public virtual bool IsMultidropEnabled { get; set; }
+        public virtual bool IsSchedulerEnabled { get; set; }
         public virtual bool IsSelected { get; set; }
+        public virtual bool IsSupported { get; set; }
+        public virtual string Label { get; set; }
+        public virtual object MasterType { get; set; }
+        public virtual int Mode { get; set; }
+        public virtual object MultiplexerAddressRange { get; set; }
+        public virtual string Name { get; set; }
+        public virtual object Parity { get; set; }
+        public virtual string PrimaryKey { get; set; }
+        public virtual void RemoveChild(object p0) { }
+        public virtual object StopBit { get; set; }
+        public virtual object Type { get; set; }
+        public virtual string UserName { get; set; }
     }
     public partial class MenuDefinition
     {

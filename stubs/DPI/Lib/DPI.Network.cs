@@ -14,7 +14,6 @@ namespace DPI.Network
         public virtual string Kind { get; set; }
         public virtual string Name { get; set; }
         public virtual object NetworkId { get; set; }
-        public virtual global::System.Collections.Generic.List<global::DPI.Network.AMSPhysicalNetwork> PhysicalNetwork { get; set; }
     }
     public partial class DashBoardControlDefinition
     {
@@ -26,11 +25,13 @@ namespace DPI.Network
     public partial class DataSource
     {
         public DataSource() { }
-        public virtual string ConnectionProperties { get; set; }
+        public virtual object Channel { get; set; }
+        public virtual bool ConnectionProperties { get; set; }
         public virtual void Disconnect() { }
         public virtual void Dispose() { }
-        public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
+        public virtual void DisposeRequestQueue() { }
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0) => default;
+        public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
         public virtual global::DPI.Common.CommunicationStatus GetCommunicationStatus() => default;
         public virtual object GetData(string p0, int p1, int p2) => default;
         public virtual int GetDataLength(string p0) => default;
@@ -39,8 +40,10 @@ namespace DPI.Network
         public virtual global::DPI.DPITaskStatus GetTaskStatus(string p0) => default;
         public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual bool? IsDeviceAvilable(string p0, bool p1) => default;
-        public virtual object Read(global::SOLRELIO.Common.OperationContext p0, global::SOLRELIO.Data.Item p1, out global::SOLRELIO.Common.ItemValueResult p2, out global::SOLRELIO.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return default; }
+        public virtual void PausePolling() { }
+        public virtual global::DPI.Common.StatusCode Read(object p0, object p1, out global::SOLRELIO.Common.ItemValueResult p2, out global::SOLRELIO.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return default; }
         public virtual bool StartPolling(string p0) => default;
+        public virtual void Stop() { }
         public virtual void StopPolling() { }
         public virtual void StopTask(string p0) { }
         public virtual void UpdateAutoStopStatus(bool p0) { }
@@ -51,26 +54,22 @@ namespace DPI.Network
     public partial class Device
     {
         public Device() { }
-        public virtual void AddSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
-        public virtual void ClearSelectiveVariables(string p0) { }
-        public virtual void ClearVariableCollection() { }
+        public static void AddSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
         public virtual global::DPI.ControlFactory ControlFactory { get; set; }
-        public virtual global::DPI.Client.IDeviceDataSubscription CreateSubscription(string p0, object p1) => default;
         public virtual global::DPI.Network.DataSource DataSource { get; set; }
-        public virtual global::DPI.Common.WidgetDefinition DeviceConfiguration { get; set; }
-        public virtual global::DPI.Client.Enumeration FDADeviceConfiguration { get; set; }
-        public virtual global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
-        public virtual global::DPI.Common.NamedProperties Identity { get; set; }
+        public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual bool IsFeatureSetMatch(object p0) => default;
-        public virtual global::DPI.Common.StatusCode Read(string p0, out object p1) { p1 = default; return default; }
-        public static global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
-        public virtual void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
+        public virtual void LaunchUseCase(string p0) { }
+        public static global::DPI.Common.StatusCode Read(string p0, out object p1) { p1 = default; return default; }
+        public static global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+        public virtual void RemoveControl(global::DPI.Controls.Control p0) { }
+        public static void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public virtual void SetCommunicationStatus(object p0) { }
-        public virtual global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
+        public static void SetCommunicationStatus(object p0) { }
+        public static object WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
-        public virtual string WindowName { get; set; }
-        public virtual global::DPI.Common.StatusCode Write(string p0, object p1) => default;
+        public static string WindowName { get; set; }
+        public static global::DPI.Common.StatusCode Write(string p0, object p1) => default;
         public static global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
     }
     public partial interface IDevice
@@ -79,9 +78,11 @@ namespace DPI.Network
         void Close();
         global::DPI.ControlFactory ControlFactory { get; set; }
         global::DPI.Network.DataSource DataSource { get; set; }
+        global::DPI.Configuration.DeviceConfiguration DeviceConfiguration { get; set; }
         void Disconnect();
-        global::DPI.Client.Enumeration FDADeviceConfiguration { get; set; }
-        global::VA.Database.ProtocolType Identity { get; set; }
+        global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
+        global::SOLRELIO.Common.CommState GetCommunicationStatus();
+        global::DPI.Common.DeviceIdentity Identity { get; set; }
         bool IsFeatureSetMatch(object p0);
         void LaunchUseCase(object p0);
         global::DPI.Common.StatusCode Read(object p0, out object p1);
@@ -93,12 +94,12 @@ namespace DPI.Network
         void Stop();
         global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
         string WidgetSetName { get; set; }
-        object Write(object p0, object p1);
+        object Write(object p0, global::SOLRELIO.ItemValueCollection p1);
         global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
         global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4);
         global::DPI.Common.StatusCode WriteFC100Upgrade(global::DPI.Common.OperationContext p0, int p1, byte[] p2, int p3, bool p4, bool p5, ref global::DPI.FWDResponseResult p6, out global::DPI.Common.DiagnosticInfo p7);
-        global::DPI.Common.StatusCode WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5);
+        int WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5);
     }
     public partial interface IDeviceFinder
     {
@@ -118,8 +119,9 @@ namespace DPI.Network
         event global::DPI.ItemValueResultUpdateDelegate OnItemValueResultNotification;
         event global::System.Action<global::DPI.Common.NamedProperties, global::DPI.Common.IOBuffer> OnTrafficUpdatedEvent;
         event global::DPI.ValueChangeDelegate OnValueChangeNotification;
-        global::DPI.Common.DiagnosticInfo Poll(object p0, ref object p1);
-        global::DPI.IPreferenceSettings PreferenceSettingModel { get; set; }
+        global::DPI.Common.DiagnosticInfo Poll(object p0, ref global::DPI.Network.IDeviceFinder p1);
+        global::DPI.Common.IPreferenceSettingModel PreferenceSettingModel { get; set; }
+        global::DPI.Common.DiagnosticInfo Reset(object p0, ref global::DPI.Network.IDeviceFinder p1);
     }
     public partial class Read
     {

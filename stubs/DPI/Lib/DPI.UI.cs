@@ -13,7 +13,7 @@ namespace DPI.UI
         public virtual void Dispose() { }
         public virtual object this[int p0] { get => default; set { } }
     }
-    public enum DatasetType { TimeMultiAxesDataSet, PositionMultiAxesDataSet, ElapsedTimeMultiAxesDataSet, DedicatedStatusMonitor, DedicatedDetailSetup, DedicatedFacotrySetting, DedicatedProfile, Timestamp, Position, ElapsedTime, ActiveDatabase, EditDatabase, FactoryDatabase, ProfileDatabase, CommonDatabase }
+    public enum DatasetType { TimeMultiAxesDataSet, PositionMultiAxesDataSet, ElapsedTimeMultiAxesDataSet, DedicatedStatusMonitor, DedicatedDetailSetup, DedicatedFacotrySetting, DedicatedProfile, ActiveDatabase, EditDatabase, FactoryDatabase, ProfileDatabase, CommonDatabase, Timestamp, Position, ElapsedTime }
     public partial class DPITask
     {
         public DPITask() { }
@@ -31,38 +31,46 @@ namespace DPI.UI
     }
     public partial interface IControl
     {
-        global::DPI.Common.ControlDefinition Definition { get; set; }
-        void Reset(global::DPI.Data.DataItem dataItem);
+        global::DPI.IElementDefinition Definition { get; set; }
+        void Reset(global::DPI.Data.DataItem p0);
         void UpdateDataSetValue(object p0);
         bool Visible { get; set; }
     }
     public partial interface IWidgetController
     {
         global::DPI.Data.DataItemCollection BindableItemCollection { get; set; }
+        void CancelRequests();
+        void ClearHotItem(string p0);
         void Close();
         global::DPI.Common.WidgetDefinition Definition { get; set; }
         global::DPI.Client.ClientFDADevice Device { get; set; }
         void Dispose();
+        bool ExecuteEvent(object p0);
         bool ExecuteOperation(object p0);
         global::DPI.UI.IControl GetControl(object p0);
+        global::DPI.UI.IControl GetControlByControlTtype(string p0, string p1);
         global::DPI.Data.ItemValueCollection GetHotItems();
-        global::DPI.Data.DataItem GetItem(object p0);
+        global::DPI.Core.DataItem GetItem(object p0);
         global::DPI.Data.ItemCollection GetItemsToReadCollection(bool p0);
         global::DPI.Data.DataItem GetOrCreateBindableDataItem(string p0);
         global::DPI.Data.ItemCollection GetPortAndPositionRawItemsToRead();
         global::DPI.Data.ItemCollection GetPortItemsToRead();
         void Initialize();
+        bool IsDirty { get; set; }
         bool IsSubscribable { get; set; }
         string Name { get; set; }
         void RefreshAsync();
         void RefreshSync(out global::DPI.Common.StatusCode p0, bool p1);
         void RefreshSync(out global::DPI.Common.StatusCode p0);
+        global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
+        void Subscribe();
         void SubscribeItem(string p0);
         void UnSubscribe();
-        global::DPI.Controls.WidgetControl Widget { get; set; }
+        object Widget { get; set; }
         global::DPI.WidgetSubscriptions WidgetSubscriptions { get; set; }
+        global::DPI.Common.StatusCode WriteItem(object p0);
     }
-    public partial class MenuItemDefinition : global::SOLRELIO.Windows.INode
+    public partial class MenuItemDefinition
     {
         public MenuItemDefinition() { }
         public virtual bool CanPrint { get; set; }
@@ -121,12 +129,12 @@ namespace DPI.UI
     public partial class SubscriptionEvent
     {
         public SubscriptionEvent() { }
-        public virtual global::DPI.Data.ItemResultCollection Response { get; set; }
+        public virtual global::Microsoft.Practices.Composite.Presentation.Commands.ReadResponse Response { get; set; }
     }
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
-        public virtual string Text { get; set; }
+        public virtual global::SOLRELIO.ItemValueCollection Text { get; set; }
     }
     public partial class UIHelper
     {
@@ -146,19 +154,31 @@ namespace DPI.UI
         public virtual object _SessionID { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Client.IDeviceDataSubscription> _Subscriptions { get; set; }
         public static string ArchiveOperationText { get; set; }
-        public virtual global::System.Collections.Generic.List<global::DPI.Data.DataItem> BindableItemCollection { get; set; }
+        public virtual global::DPI.Data.DataItemCollection BindableItemCollection { get; set; }
         public virtual void CancelRequests() { }
         public virtual bool CanSubscribe() => default;
+        public virtual void ClearHotItem(string p0) { }
+        public virtual void Close() { }
         public virtual global::DPI.Client.IDeviceDataSubscription CreateSubscription(global::DPI.SubscriptionDefinition subscriptionDefintion) => default;
-        public virtual global::DPI.IElementDefinition Definition { get; set; }
-        public virtual object Device { get; set; }
+        public virtual global::DPI.Common.WidgetDefinition Definition { get; set; }
+        public virtual global::DPI.Client.ClientFDADevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
+        public virtual void Dispose() { }
+        public virtual bool ExecuteEvent(object p0) => default;
         public virtual bool ExecuteOperation(object p0) => default;
         public static string FFLoadConfigurationOperationText { get; set; }
         public virtual global::DPI.UI.IControl GetControl(object p0) => default;
+        public virtual global::DPI.UI.IControl GetControlByControlTtype(string p0, string p1) => default;
         public virtual global::DPI.Data.ItemValueCollection GetHotItems() => default;
-        public virtual global::DPI.Data.DataItem GetItem(object p0) => default;
+        public virtual global::DPI.Core.DataItem GetItem(object p0) => default;
+        public virtual global::DPI.Data.ItemCollection GetItemsToReadCollection(bool p0) => default;
+        public virtual global::DPI.Data.DataItem GetOrCreateBindableDataItem(string p0) => default;
+        public virtual global::DPI.Data.ItemCollection GetPortAndPositionRawItemsToRead() => default;
+        public virtual global::DPI.Data.ItemCollection GetPortItemsToRead() => default;
+        public virtual void Initialize() { }
+        public virtual void InitializeSubscriptions() { }
         public virtual bool IsAutoStopAfterOneCompleRead { get; set; }
+        public virtual bool IsDirty { get; set; }
         public virtual bool IsHot { get; set; }
         public virtual bool IsSubscribable { get; set; }
         public static string LoadConfigurationOperationText { get; set; }
@@ -168,18 +188,23 @@ namespace DPI.UI
         public virtual global::System.Collections.Generic.List<object> OperationCollection { get; set; }
         public virtual void RefreshAsync() { }
         public virtual void RefreshAsync(global::DPI.Data.ItemCollection p0) { }
+        public virtual void RefreshSync(out global::DPI.Common.StatusCode p0, bool p1) { p0 = default; }
+        public virtual void RefreshSync(out global::DPI.Common.StatusCode p0) { p0 = default; }
         public virtual void RegisterDeviceValueChangedEvent(object p0) { }
         public virtual global::DPI.UI.RelatedItemToBindableItemMap RelatedItemToBindableItemMap { get; set; }
+        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public static string SaveDataSetOperationText { get; set; }
+        public virtual void Subscribe() { }
         public virtual void SubscribeItem(global::DPI.Data.Item p0, ref global::DPI.Client.IDeviceDataSubscription p1) { }
-        public virtual void SubscribeItem(object p0) { }
+        public virtual void SubscribeItem(string p0) { }
         protected virtual void Subscription_DeviceSubscriptionEvent(object sender, global::DPI.UI.SubscriptionEvent eventArgs) { }
         public virtual void UnSubscribe() { }
         public virtual void UnsubscribeItem(object p0) { }
         public virtual void UpdateItemsValue(global::DPI.Data.ItemValueResultCollection valueResultCollection, global::DPI.Common.DiagnosticInfoCollection diagnosticInfoCollection) { }
         public virtual object Widget { get; set; }
-        public virtual global::System.Collections.Generic.List<object> WidgetSubscriptions { get; set; }
+        public virtual global::DPI.WidgetSubscriptions WidgetSubscriptions { get; set; }
         public virtual void WriteHotItems(global::DPI.Data.ItemValueCollection p0) { }
+        public virtual global::DPI.Common.StatusCode WriteItem(object p0) => default;
         public static string XTE3KHARTLoadConfigurationOperationText { get; set; }
         public static string XTERS232LoadConfigurationOperationText { get; set; }
     }

@@ -13,45 +13,49 @@ namespace DPI.Windows
         public virtual void AddChild(object p0) { }
         public virtual global::System.Collections.Generic.List<object> Childrens { get; set; }
     }
-    public partial class DeviceInfo
-    {
-        public DeviceInfo() { }
-    }
     public partial class DeviceNode : global::DPI.Windows.INode
     {
         public DeviceNode() { }
         public DeviceNode(global::DPI.Common.DeviceIdentity p0) { }
         public virtual object Acceleration { get; set; }
-        public virtual object Address { get; set; }
-        public virtual string BaudRate { get; set; }
-        public virtual object ComPort { get; set; }
+        public virtual void AddChild(object p0) { }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual object BaudRate { get; set; }
+        public virtual object Childrens { get; set; }
+        public virtual string ComPort { get; set; }
         public virtual global::System.Windows.Media.ImageSource CustomIcon { get; set; }
-        public virtual string Delay { get; set; }
+        public virtual object Delay { get; set; }
         public virtual object DeviceInfo { get; set; }
         public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
         public virtual string DisplayString { get; set; }
         public virtual void Dispose() { }
         public virtual global::System.Guid Guid { get; set; }
-        public virtual object Icon { get; set; }
+        public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon2 { get; set; }
+        public virtual string ID { get; set; }
         public virtual string IPAddress { get; set; }
         public virtual string IPPort { get; set; }
         public virtual bool IsDBDeviceOpened { get; set; }
-        public virtual object IsEncrypted { get; set; }
+        public virtual bool IsDTM { get; set; }
+        public virtual bool IsEncrypted { get; set; }
+        public virtual bool IsExpanded { get; set; }
         public virtual bool IsMultidropEnabled { get; set; }
+        public virtual bool IsSchedulerEnabled { get; set; }
         public virtual bool IsSelected { get; set; }
         public virtual bool IsSupported { get; set; }
         public virtual bool IsWidgetLoaded { get; set; }
         public virtual string Label { get; set; }
-        public virtual string MasterType { get; set; }
+        public virtual object MasterType { get; set; }
         public virtual int Mode { get; set; }
-        public virtual string MultiplexerAddressRange { get; set; }
+        public virtual object MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
-        public virtual string Parity { get; set; }
-        public virtual short PrimaryKey { get; set; }
+        public virtual object Parity { get; set; }
+        public virtual string PrimaryKey { get; set; }
         public virtual string ProtocolTag { get; set; }
-        public virtual string StopBit { get; set; }
+        public virtual void RemoveChild(object p0) { }
+        public virtual object StopBit { get; set; }
         public virtual string SubGroupName { get; set; }
+        public virtual object Type { get; set; }
         public virtual string UserName { get; set; }
     }
     public enum FieldConnectionType { ModbusSerialRTU, ModbusSerialRTUSlave, XTERS232SerialRS232, RTSACPSerial, HARTSerialBell202, Multiplexer, ModbusTCP, ModbusBluetooth, XTERS232Bluetooth, RTSACPBluetooth, XTERS232Ethernet, RTSACPWIFI, NIFF }
@@ -59,9 +63,9 @@ namespace DPI.Windows
     {
         object Acceleration { get; set; }
         void AddChild(object p0);
-        object Address { get; set; }
+        global::DPI.Controls.TxtAddress Address { get; set; }
         object BaudRate { get; set; }
-        global::PRINENOR.Controls.Events.WidgetInfo Childrens { get; set; }
+        object Childrens { get; set; }
         string ComPort { get; set; }
         object Delay { get; set; }
         global::DPI.Common.DeviceTag DeviceTag { get; set; }
@@ -88,36 +92,49 @@ namespace DPI.Windows
         string PrimaryKey { get; set; }
         void RemoveChild(object p0);
         object StopBit { get; set; }
+        object Type { get; set; }
         string UserName { get; set; }
     }
     public partial class IOPeriPheralNode : global::DPI.Windows.INode
     {
         public IOPeriPheralNode() { }
-        public virtual string Acceleration { get; set; }
+        public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual string BaudRate { get; set; }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual object BaudRate { get; set; }
         public virtual object BluetoothCOMPort { get; set; }
-        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
+        public virtual object Childrens { get; set; }
         public virtual string ComPort { get; set; }
         public virtual global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
-        public virtual string Delay { get; set; }
+        public virtual object Delay { get; set; }
+        public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
+        public virtual string DisplayString { get; set; }
+        public virtual void Dispose() { }
+        public virtual global::System.Guid Guid { get; set; }
+        public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual string ID { get; set; }
         public virtual string IPAddress { get; set; }
         public virtual string IPPort { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
+        public virtual bool IsExpanded { get; set; }
         public virtual bool IsMultidropEnabled { get; set; }
         public virtual bool IsPowerModeEnabled { get; set; }
+        public virtual bool IsSchedulerEnabled { get; set; }
+        public virtual bool IsSelected { get; set; }
         public virtual bool IsSupported { get; set; }
         public virtual string Label { get; set; }
         public virtual string Label2 { get; set; }
-        public virtual string MasterType { get; set; }
+        public virtual object MasterType { get; set; }
         public virtual int Mode { get; set; }
-        public virtual string MultiplexerAddressRange { get; set; }
+        public virtual object MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
         public virtual string OperatorID { get; set; }
-        public virtual string Parity { get; set; }
-        public virtual string StopBit { get; set; }
+        public virtual object Parity { get; set; }
+        public virtual string PrimaryKey { get; set; }
+        public virtual void RemoveChild(object p0) { }
+        public virtual object StopBit { get; set; }
+        public virtual object Type { get; set; }
         public virtual string UserLevel { get; set; }
         public virtual string UserName { get; set; }
         public virtual string UserPassword { get; set; }
@@ -133,8 +150,8 @@ namespace DPI.Windows
     {
         public NetworkTopologyModel() { }
         public static global::DPI.Windows.INode CreateNode(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6) => default;
-        public static global::DPI.Windows.INode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, string p2, object p3, string p4, object p5) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateNode(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10) => default;
+        public static global::DPI.Windows.INode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, string p2, object p3, string p4, object p5) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateNode(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, string p11, object p12) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateNode(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, string p9) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateNode(object p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14, string p15) => default;
@@ -145,14 +162,15 @@ namespace DPI.Windows
     public partial class Node
     {
         public Node() { }
+        public virtual object DisplayString { get; set; }
     }
     public partial class ProtocolNode
     {
         public ProtocolNode() { }
-        public virtual object AddChild(object p0) => default;
+        public virtual object AddChild(global::DPI.Windows.INode p0) => default;
         public virtual string Label2 { get; set; }
     }
-    public partial class SchedulerTask
+    public partial class SchedulerTask : global::DPI.Core.DPIBase
     {
         public SchedulerTask() { }
     }

@@ -31,14 +31,11 @@ namespace DPI
     public partial class ChannelNode
     {
         public ChannelNode() { }
-        public virtual string DisplayString { get; set; }
-        public virtual global::DPI.Parent Parent { get; set; }
-        public virtual object Value { get; set; }
     }
     public partial class CheckBoxDefinition
     {
         public CheckBoxDefinition() { }
-        public virtual object DataItem { get; set; }
+        public virtual string DataItem { get; set; }
         public virtual bool Enabled { get; set; }
         public virtual string IncludeIf { get; set; }
         public virtual bool IsDefault { get; set; }
@@ -62,8 +59,8 @@ namespace DPI
     public partial class ControlFactory
     {
         public ControlFactory() { }
-        public virtual object CreateControl(object p0, global::System.Windows.Controls.UserControl p1, object p2) => default;
-        public static object CreateWidget(object p0, global::DPI.Client.ClientFDADevice p1, object p2, global::DPI.Common.WidgetDefinition p3) => default;
+        public virtual object CreateControl(object p0, object p1, object p2) => default;
+        public virtual object CreateWidget(object p0, global::DPI.Client.ClientFDADevice p1, object p2, object p3) => default;
     }
     public partial class CustomFrameData
     {
@@ -87,6 +84,8 @@ namespace DPI
     public partial class DeviceDataDefinition
     {
         public DeviceDataDefinition() { }
+        public virtual string DeviceCode { get; set; }
+        public virtual global::DPI.DataSourceDefinition GetDataSource(object p0) => default;
     }
     public partial class DIScheduleNode
     {
@@ -96,26 +95,24 @@ namespace DPI
     {
         public DPITaskStatus() { }
         public static global::DPI.DPITaskStatus Aborted { get; set; }
-        public static object Cancelled { get; set; }
+        public static global::DPI.DPITaskStatus Cancelled { get; set; }
         public static global::DPI.DPITaskStatus Complete { get; set; }
         public static global::DPI.DPITaskStatus Completed { get; set; }
         public static global::DPI.DPITaskStatus Default { get; set; }
-        public static object Ended { get; set; }
+        public static global::DPI.DPITaskStatus Ended { get; set; }
         public static global::DPI.DPITaskStatus Error { get; set; }
-        public virtual int GetCommunicationStatus() => default;
         public static object New { get; set; }
         public static global::DPI.DPITaskStatus None { get; set; }
-        public static object Starting { get; set; }
+        public static global::DPI.DPITaskStatus Starting { get; set; }
         public static global::DPI.DPITaskStatus Success { get; set; }
-        public virtual void WriteRDMMapToDevice() { }
     }
     public enum EIO_Mode { Port, USB }
-    public partial class EMailSetting : global::DPI.Data.Server
+    public partial class EMailSetting
     {
         public EMailSetting() { }
         public virtual string Password { get; set; }
         public virtual string Protocol { get; set; }
-        public virtual object Server { get; set; }
+        public virtual int Server { get; set; }
         public virtual string UserID { get; set; }
     }
     public partial class ErrorMessageConstants
@@ -131,13 +128,13 @@ namespace DPI
         public static string SelectsFWFiles { get; set; }
         public static string UnexpectedError { get; set; }
     }
-    public enum EventConstants { UpdateFWDStatusLogEvent, UpdateFWDProgressValueEvent, LineBreakText, Tab, TimestampAdvancedDiagnosticsWidget, PositionAdvancedDiagnosticsWidget, ElapsedTimeAdvancedDiagnosticsWidget, ResSavingDataset, TorqueProfileWidget, XTE3000, ICON3000, ICON2000, EFS, F01, PSTFSTTorqueProfileWidget, PressureProfileWidget, SelfCalibrationPressureProfileWidget, MaxTorqueProfileWidget, PSTCurveWidget, EFSCurveWidget, BLUETOOTHCONNECTIONTYPE, PsTCurvePart1DataPointCount, PsTCurvePart2DataPointCount, Reference, ResEFSCurve, ResPSTCurve, ResApplicationTitle, SelectedCurveDateTime, ResInvalidPSTCurveDateConfirmMessage, ResSaveInvalidProfileConfirmMessage, ResSaveOlderProfileConfirmMessage, FactorySettingWidget, DetailedSetUpWidget, VA_Tag, VA_HartTag, VA_XTERS232Tag, ResDuplicateTagFound, StatusMonitorWidget, TEC2, Model500, TorqueCurveWidget, XTERS232TorqueCurveWidget, M2CP, EHO, ColumnNames, VA_Relay5FunctionWrite, VA_FirmwareDate, VA_PSTStartPosition, PSTStartPosition, VA_PSTTravelLimit, PSTTravelLimit, VA_PSTEndPosition, VA_PSTPauseTime, PSTPauseTime, Controls, CommProtocols, MonitorTabItemHeaders, GraphLayout, VA_SetPointPercentage, VA_PositionPercentage, VA_HydraulicPressureValue, VA_TorquePercentage, Events, ControlName, StandardDataSetColumns, SymbolCharacters, DeviceNames, VA_Current, VA_XTEHARTCurrent, VA_PowerSupplyVoltage, VA_XTEHARTMainVoltage, VA_MainVoltage, VA_MotorSpeed, VA_XTEHARTMotorSpeed, VA_MotorTemperature, VA_XTEHARTMotorTemperature, VA_TerminalBoardTemperature, VA_XTEHARTTerminalBoardTemperature, VA_XTEHartTemperature, VA_Temperature, Curve, Temperature, Active, Disable, Degraded, Good, Bad, VA_ActuatorModeState, VA_XTERS232ActuatorModeState, RTS, BLUETOOTHMODBUSCONNECTIONTYPE, BLUETOOTHRTSACPCONNECTIONTYPE, Date, Time, DataTypes, Bluetooth, ArchivedProfileGraphLayout, TorqueProfileGraphLayout, TorqueCurveGraphLayout, ReferenceCurveGraphLayout, XTERS232TorqueCurveGraphLayout, PSTCurveReferenceGraphLayout, PSTCurveGraphLayout, EFSCurveReferenceGraphLayout, EFSCurveGraphLayout, MaxTorqueProfileGraphLayout, PressureProfileGraphLayout, SelfCalibrationProfileGraphLayout, BatchRunner_TagColumn, BatchRunner_TaskColumn, BatchRunner_ParametersColumn, BatchRunner_TimeColumn, BatchRunner_ProgressColumn, BatchRunner_ResultColumn }
+    public enum EventConstants { UpdateFWDStatusLogEvent, UpdateFWDProgressValueEvent, TimestampAdvancedDiagnosticsWidget, PositionAdvancedDiagnosticsWidget, ElapsedTimeAdvancedDiagnosticsWidget, ResSavingDataset, TorqueProfileWidget, XTE3000, ICON3000, ICON2000, EFS, F01, PSTFSTTorqueProfileWidget, PressureProfileWidget, SelfCalibrationPressureProfileWidget, MaxTorqueProfileWidget, PSTCurveWidget, EFSCurveWidget, BLUETOOTHCONNECTIONTYPE, PsTCurvePart1DataPointCount, PsTCurvePart2DataPointCount, Reference, ResEFSCurve, ResPSTCurve, ResApplicationTitle, SelectedCurveDateTime, ResInvalidPSTCurveDateConfirmMessage, ResSaveInvalidProfileConfirmMessage, ResSaveOlderProfileConfirmMessage, FactorySettingWidget, DetailedSetUpWidget, VA_Tag, VA_HartTag, VA_XTERS232Tag, ResDuplicateTagFound, StatusMonitorWidget, TEC2, Model500, TorqueCurveWidget, XTERS232TorqueCurveWidget, M2CP, EHO, ColumnNames, VA_Relay5FunctionWrite, VA_FirmwareDate, VA_PSTStartPosition, PSTStartPosition, VA_PSTTravelLimit, PSTTravelLimit, VA_PSTEndPosition, VA_PSTPauseTime, PSTPauseTime, GraphLayout, VA_SetPointPercentage, VA_PositionPercentage, VA_HydraulicPressureValue, VA_TorquePercentage, VA_Current, VA_XTEHARTCurrent, VA_PowerSupplyVoltage, VA_XTEHARTMainVoltage, VA_MainVoltage, VA_MotorSpeed, VA_XTEHARTMotorSpeed, VA_MotorTemperature, VA_XTEHARTMotorTemperature, VA_TerminalBoardTemperature, VA_XTEHARTTerminalBoardTemperature, VA_XTEHartTemperature, VA_Temperature, Controls, CommProtocols, MonitorTabItemHeaders, Events, ControlName, StandardDataSetColumns, SymbolCharacters, DeviceNames, LineBreakText, Tab, Curve, Temperature, Active, Disable, Degraded, Good, Bad, VA_ActuatorModeState, VA_XTERS232ActuatorModeState, RTS, BLUETOOTHMODBUSCONNECTIONTYPE, BLUETOOTHRTSACPCONNECTIONTYPE, Date, Time, DataTypes, Bluetooth, ArchivedProfileGraphLayout, TorqueProfileGraphLayout, TorqueCurveGraphLayout, ReferenceCurveGraphLayout, XTERS232TorqueCurveGraphLayout, PSTCurveReferenceGraphLayout, PSTCurveGraphLayout, EFSCurveReferenceGraphLayout, EFSCurveGraphLayout, MaxTorqueProfileGraphLayout, PressureProfileGraphLayout, SelfCalibrationProfileGraphLayout, BatchRunner_TagColumn, BatchRunner_TaskColumn, BatchRunner_ParametersColumn, BatchRunner_TimeColumn, BatchRunner_ProgressColumn, BatchRunner_ResultColumn }
     public partial class ExportMapTaskDefinition
     {
         public ExportMapTaskDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Configuration.IConfigurationElement> Children { get; set; }
     }
-    public enum FDTUserLevel { Undefined, AllUsersOperator, UserLevel }
+    public enum FDTUserLevel { Undefined, AllUsersOperator, Supervisor }
     public partial class FieldOutputNode
     {
         public FieldOutputNode() { }
@@ -186,6 +183,7 @@ namespace DPI
         public virtual bool IsRawValueInPositionDial { get; set; }
         public virtual bool IsRDMSlaveInBackground { get; set; }
         public virtual bool IsTemperatureinDegFahrenheit { get; set; }
+        public virtual string RememberedFilePath { get; set; }
         public virtual bool ShowNetworkTreeCollapsedOnStartup { get; set; }
         public virtual bool ShowOnlyDeviceSupportedByEIMlink { get; set; }
     }
@@ -208,23 +206,31 @@ namespace DPI
     }
     public partial interface IElementDefinition
     {
+        string AlarmCategory { get; set; }
         string AlertMessage { get; set; }
+        string Background { get; set; }
         string ChildAlarms { get; set; }
-        global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
+        global::System.Collections.Generic.List<global::DPI.Common.StackLayoutDefinition> Children { get; set; }
+        short CurveID { get; set; }
         string DataType { get; set; }
-        object DefaultValue { get; set; }
+        string DefaultValue { get; set; }
         string DependentAlarmItem { get; set; }
         bool Enabled { get; set; }
         string FormatString { get; set; }
         string Formatter { get; set; }
+        int Height { get; set; }
         string IncludeIf { get; set; }
+        bool IsDataSetAvailable { get; set; }
+        bool IsEnumTextControl { get; set; }
+        bool IsRevisionVariable { get; set; }
         bool IsTabHeader { get; set; }
         string Label { get; set; }
-        global::DPI.Margin Margin { get; set; }
+        string Margin { get; set; }
         string Maximum { get; set; }
         int MaxLength { get; set; }
         int MaxWidth { get; set; }
         string Minimum { get; set; }
+        int MinWidth { get; set; }
         string ModbusEnumFor { get; set; }
         string Name { get; set; }
         string NavigationWidget { get; set; }
@@ -235,13 +241,26 @@ namespace DPI
         string Status { get; set; }
         string TableColumnName { get; set; }
         string TableName { get; set; }
+        string ToolTip { get; set; }
         short TorqueType { get; set; }
+        object TypeOf { get; set; }
         string Unit { get; set; }
         bool Visible { get; set; }
+        int Width { get; set; }
+        string WidthType { get; set; }
     }
-    public partial interface IHasChildrenDefinition { }
-    public partial interface IHasLabelDefinition { }
-    public partial interface IHasNameDefinition { }
+    public partial interface IHasChildrenDefinition
+    {
+        global::System.Collections.Generic.List<object> Children { get; set; }
+    }
+    public partial interface IHasLabelDefinition
+    {
+        string Label { get; set; }
+    }
+    public partial interface IHasNameDefinition
+    {
+        string Name { get; set; }
+    }
     public partial class ImageDefinition
     {
         public ImageDefinition() { }
@@ -298,7 +317,7 @@ namespace DPI
     public partial class Log
     {
         public Log() { }
-        public static void AuditLog(string p0, string p1, string p2, global::DPI.Common.EventCategories p3) { }
+        public static void AuditLog(string p0, string p1, string p2, object p3) { }
         public static void Debug(object p0) { }
         public static void Error(int p0, string p1, string p2) { }
         public static void Error(object p0) { }
@@ -306,14 +325,9 @@ namespace DPI
         public static void ErrorException(object p0, object p1) { }
         public static void ErrorException(int p0, string p1, string p2, global::System.Exception p3, object p4) { }
         public static void Fatal(int p0, string p1, string p2) { }
-        public static void Info(int p0, string p1, object p2) { }
         public static void Info(string p0) { }
+        public static void Info(int p0, string p1, object p2) { }
         public static void WriteMessage(int p0, string p1, string p2) { }
-    }
-    public partial class Margin
-    {
-        public Margin() { }
-        public virtual string[] Split(char p0) => default;
     }
     public partial class ModbusRegisterRangeDefinition
     {
@@ -321,16 +335,9 @@ namespace DPI
         public virtual object EndAddress { get; set; }
         public virtual object StartAddress { get; set; }
     }
-    public partial class Model
-    {
-        public Model() { }
-        public virtual string Description { get; set; }
-    }
     public partial class ModelPort
     {
         public ModelPort() { }
-        public virtual global::DPI.Model Model { get; set; }
-        public virtual string Name { get; set; }
     }
     public partial class MoveCoordinates
     {
@@ -358,10 +365,6 @@ namespace DPI
         public virtual string CommandName { get; set; }
         public virtual string Name { get; set; }
     }
-    public partial class Parent
-    {
-        public Parent() { }
-    }
     public enum ProcessingMode { Local }
     public enum ProcessVariableResourceStrings { Active }
     public enum ProcessVariables { PSTStartStatus, FSTStartStatus }
@@ -372,6 +375,7 @@ namespace DPI
     public partial class RangeControlDefinition
     {
         public RangeControlDefinition() { }
+        public virtual string Name { get; set; }
     }
     public partial class RegisterMapping
     {
@@ -380,12 +384,12 @@ namespace DPI
         public virtual global::System.Collections.Generic.List<object> ParameterCategories { get; set; }
         public virtual global::System.Collections.Generic.List<object> Parameters { get; set; }
     }
-    public partial class ReportSetting : global::DPI.Data.PaperSize
+    public partial class ReportSetting
     {
         public ReportSetting() { }
         public virtual string DefalutPath { get; set; }
-        public virtual object PaperSize { get; set; }
-        public virtual object Type { get; set; }
+        public virtual int PaperSize { get; set; }
+        public virtual int Type { get; set; }
     }
     public partial class RTSACPMode
     {
@@ -409,7 +413,7 @@ namespace DPI
         public virtual object AddDetailsToFileList(string p0, string p1) => default;
         public virtual event global::System.MulticastDelegate close;
         public virtual global::System.Collections.Generic.List<object> CurrentFWDetails { get; set; }
-        public virtual global::DPI.Common.DeviceIdentity Device { get; set; }
+        public virtual global::DPI.Network.Device Device { get; set; }
         public virtual void Dispose() { }
         public virtual global::System.Collections.Generic.List<object> HardwareTypeList { get; set; }
         public virtual bool IsDeviceConnected() => default;
@@ -508,7 +512,7 @@ namespace DPI
         public static string TorqueArchivedSuccessfully { get; set; }
         public static string ValidateConditionsToExecuteSelfCalibration { get; set; }
     }
-    public enum WidgetSubscriptions { SelfCalibrationShortSubscription, ActiveAlarmsWSSubscription, this, Count, Clear }
+    public enum WidgetSubscriptions { SelfCalibrationShortSubscription, ActiveAlarmsWSSubscription, this, Clear, Count }
     public partial class WorkAreaResourceStrings
     {
         public WorkAreaResourceStrings() { }

@@ -12,31 +12,16 @@ namespace DPI.Controls
     public partial class Control
     {
         public virtual void ApplyControlState() { }
-        public virtual global::System.Collections.Generic.List<global::DPI.Data.DataItem> BindableItemCollection { get; set; }
-        public virtual void CancelRequests() { }
-        public virtual void ClearHotItem(object p0) { }
         public virtual void Close() { }
         public virtual global::DPI.UI.IDPIContainer Container { get; set; }
-        public virtual bool Controller { get; set; }
+        public virtual global::DPI.UI.IWidgetController Controller { get; set; }
         public virtual global::DPI.IElementDefinition Definition { get; set; }
-        public virtual global::DPI.Localization.ResourceProvider Device { get; set; }
+        public virtual global::DPI.Network.IDevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual bool Enabled { get; set; }
-        public virtual void ExecuteOperation(global::DPI.Common.ControlDefinition p0) { }
-        public virtual global::DPI.UI.IControl GetControl(string p0) => default;
-        public virtual global::DPI.UI.IControl GetControlByControlTtype(string p0, string p1) => default;
-        public virtual object GetItem(object p0) => default;
         public virtual void Initialize() { }
-        public virtual bool IsDirty { get; set; }
         public virtual void OnCultureChanged(string culture) { }
-        public virtual void RefreshAsync() { }
-        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
-        public virtual void Subscribe() { }
-        public virtual void UnSubscribe() { }
         public virtual bool Visible { get; set; }
-        public virtual object Widget { get; set; }
-        public virtual global::DPI.WidgetSubscriptions WidgetSubscriptions { get; set; }
-        public virtual global::DPI.Common.StatusCode WriteItem(global::DPI.Controls.DataItem p0) => default;
     }
     public partial class DataControl
     {
@@ -46,13 +31,13 @@ namespace DPI.Controls
         public virtual global::DPI.Common.CommunicationStatus CommunicationStatus { get; set; }
         public virtual global::DPI.UI.IDPIContainer Container { get; set; }
         public virtual string ControlLabel { get; set; }
-        public virtual global::DPI.Localization.ResourceProvider Controller { get; set; }
+        public virtual global::DPI.UI.IWidgetController Controller { get; set; }
         public virtual string ControlName { get; set; }
         public virtual global::DPI.Controls.ControlStyle ControlStyle { get; set; }
         public virtual object ControlType { get; set; }
         public virtual global::DPI.Common.ControlDefinition CreateControlDefinition() => default;
-        public virtual global::DPI.Data.DataItem DataItem { get; set; }
-        public virtual global::DPI.Configuration.IConfigurationElement Definition { get; set; }
+        public virtual global::DPI.Data.IDataItem DataItem { get; set; }
+        public virtual object Definition { get; set; }
         public virtual global::DPI.Network.IDevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual bool Enabled { get; set; }
@@ -78,10 +63,10 @@ namespace DPI.Controls
     public partial class ImageStateControl
     {
         public virtual global::DPI.UI.IDPIContainer Container { get; set; }
-        public virtual global::DPI.Controls.Control Controller { get; set; }
+        public virtual global::DPI.UI.IWidgetController Controller { get; set; }
         public virtual void DataItem_PropertyChanged(object sender, global::System.ComponentModel.PropertyChangedEventArgs e) { }
         public virtual global::DPI.IElementDefinition Definition { get; set; }
-        public virtual bool Device { get; set; }
+        public virtual global::DPI.Network.Device Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual global::System.Windows.IInputElement Icon { get; set; }
         public virtual void Initialize() { }
@@ -104,13 +89,12 @@ namespace DPI.Controls
     }
     public partial class WidgetControl
     {
-        public virtual object CommunicationStatusTypes { get; set; }
+        public virtual global::DPI.Controls.CommunicationStatusTypes CommunicationStatusTypes { get; set; }
         public virtual global::DPI.UI.IDPIContainer Container { get; set; }
         public virtual global::DPI.UI.IWidgetController Controller { get; set; }
         public virtual global::System.Collections.Generic.List<object> ControlList { get; set; }
         public virtual global::DPI.Common.WidgetDefinition Definition { get; set; }
         public virtual global::DPI.Client.ClientFDADevice Device { get; set; }
-        public virtual bool IsReadOnce { get; set; }
     }
     public partial class WindowControl
     {
@@ -217,7 +201,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.RdMerge rdMerge { get; set; }
         public virtual global::DPI.Controls.RdReplace rdReplace { get; set; }
         public virtual global::DPI.Controls.RdSkip rdSkip { get; set; }
-        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Controls.TxtDatasets txtDatasets { get; set; }
         public virtual global::DPI.Controls.TxtFile txtFile { get; set; }
         public virtual global::DPI.Controls.TxtIfCreatenewDBMsg txtIfCreatenewDBMsg { get; set; }
@@ -239,20 +223,7 @@ namespace DPI.Localization
     }
     public partial class ResourceProvider
     {
-        public virtual global::DPI.Common.CommunicationStatus DataSource { get; set; }
-        public virtual global::DPI.Common.IValueFormatter Device { get; set; }
-        public virtual bool ExecuteEvent(object p0) => default;
-        public virtual bool ExecuteOperation(object p0) => default;
-        public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
-        public virtual global::DPI.Data.DataItem GetOrCreateBindableDataItem(string p0) => default;
-        public virtual global::VA.Database.ProtocolType Identity { get; set; }
-        public virtual bool IsFeatureSetMatch(object p0) => default;
         public virtual event global::System.Action<string> LanguageChanged;
-        public virtual void RefreshAsync() { }
-        public virtual void RegisterControlWithRule(global::SOLRELIO.UI.IControl p0) { }
-        public virtual object WidgetCollection { get; set; }
-        public virtual global::SOLRELIO.Common.StatusCode Write(global::SOLRELIO.Common.OperationContext p0, global::SOLRELIO.ItemValueCollection p1, out global::SOLRELIO.ItemResultCollection p2, out global::SOLRELIO.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
-        public virtual object WriteItem(global::DPI.Data.DataItem p0) => default;
     }
 }
 namespace DPI.UI

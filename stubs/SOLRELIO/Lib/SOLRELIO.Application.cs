@@ -2,10 +2,5 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.Application
 {
-    public partial class App
-    {
-        public App() { }
-        public static string GetAbsoultePath(string p0) => default;
-        public static string Path { get; set; }
-    }
+    internal static class NamespaceDoc { }
 }

@@ -22,6 +22,7 @@ namespace SOLRELIO.Common
         public virtual bool Enabled { get; set; }
         public virtual string IncludeIf { get; set; }
         public virtual bool IsCollapsed { get; set; }
+        public virtual bool IsEnumTextControl { get; set; }
         public virtual string Label { get; set; }
         public virtual string Margin { get; set; }
         public virtual string Name { get; set; }
@@ -37,7 +38,7 @@ namespace SOLRELIO.Common
     {
         public DatabaseDirectoryNode() { }
     }
-    public enum DeviceTag { FIELDBUS, ManageDevice, None, DB, NON_VALID }
+    public enum DeviceTag { ManageDevice, FIELDBUS, DB, None, NON_VALID }
     public partial class DiagnosticInfo
     {
         public DiagnosticInfo() { }
@@ -47,7 +48,6 @@ namespace SOLRELIO.Common
     {
         public DiagnosticInfoCollection() { }
     }
-    public enum EventCategories { ConfigurationEvent, Null }
     public partial class ImageDefinition
     {
         public ImageDefinition() { }
@@ -102,8 +102,15 @@ namespace SOLRELIO.Common
     public partial class OperationContext
     {
         public OperationContext() { }
+        public virtual bool EndsWith(string p0) => default;
+        public virtual int IndexOf(string p0) => default;
+        public virtual int LastIndexOf(string p0) => default;
         public virtual int NumberOfRetry { get; set; }
         public virtual int Priority { get; set; }
+        public virtual string Replace(string p0, string p1) => default;
+        public virtual bool StartsWith(string p0) => default;
+        public virtual string Substring(int p0, object p1) => default;
+        public virtual string Substring(int p0) => default;
     }
     public partial class ProgressBarDefinition
     {
@@ -119,10 +126,10 @@ namespace SOLRELIO.Common
     {
         public SOLRELIOSystemException() { }
     }
-    public partial class StatusCode : global::DPI.Common.StatusCode
+    public partial class StatusCode
     {
         public StatusCode() { }
-        public static global::SOLRELIO.Common.StatusCode Bad { get; set; }
+        public static global::DPI.Common.StatusCode Bad { get; set; }
         public static global::DPI.Common.StatusCode Good { get; set; }
         public static bool IsDeviceBusy(object p0) => default;
         public static bool IsError(object p0) => default;

@@ -2,12 +2,27 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.Controls
 {
-    public partial class DeviceIdentity : global::VA.Database.ProtocolType
+    public partial class DeviceIdentity
     {
         public DeviceIdentity() { }
-        public virtual global::VA.Database.DatabaseConnectionType ConnectionType { get; set; }
-        public virtual object DeviceModel { get; set; }
+        public virtual string ActuatorNumber { get; set; }
+        public virtual string ActuatorType { get; set; }
+        public virtual int Address { get; set; }
+        public virtual global::PRINENOR.Database.DatabaseConnectionType ConnectionType { get; set; }
+        public virtual string ControlNumber { get; set; }
+        public virtual object DeviceCode { get; set; }
+        public virtual string DeviceModel { get; set; }
+        public virtual string DeviceTag { get; set; }
+        public virtual string DisplayLogikBasisFirmwareNumber { get; set; }
+        public virtual string DisplaySerialNumber { get; set; }
+        public virtual string HARTUNIQUEID { get; set; }
+        public virtual int MuxManufacturerID { get; set; }
+        public virtual string Port { get; set; }
         public virtual global::VA.Database.ProtocolType ProtocolType { get; set; }
+        public virtual string SerialNumber { get; set; }
+        public virtual int SoftwareRevision { get; set; }
+        public virtual bool this[string p0] { get => default; set { } }
+        public virtual object UID { get; set; }
     }
     public partial interface IControlEx
     {

@@ -2,7 +2,7 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.Localization
 {
-    public partial class ActuatorModelType : global::SOLRELIO.Localization.ActuatorModelType
+    public partial class ActuatorModelType
     {
         public ActuatorModelType() { }
         public static global::SOLRELIO.Localization.ActuatorModelType D6200 { get; set; }
@@ -25,7 +25,13 @@ namespace SOLRELIO.Localization
         public AddScheduledTaskView() { }
         public AddScheduledTaskView(object p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, object p2, global::System.Collections.ObjectModel.ObservableCollection<global::DPI.Core.DPIBase> p3) { }
         public virtual void Dispose() { }
-        public virtual global::PRINENOR.Controls.ViewModels.BusInfo.BusInfoViewModel ViewModel { get; set; }
+        public virtual object ViewModel { get; set; }
+    }
+    public partial class App
+    {
+        public App() { }
+        public static string GetAbsoultePath(string p0) => default;
+        public static string Path { get; set; }
     }
     public partial class DataBaseNode
     {
@@ -49,6 +55,7 @@ namespace SOLRELIO.Localization
         void RemoveControl(global::System.Windows.Controls.UserControl p0);
         global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
     }
+    public partial interface ILocalizable { }
     public partial class IOPeriPheralNode
     {
         public IOPeriPheralNode() { }
@@ -59,7 +66,7 @@ namespace SOLRELIO.Localization
     }
     public partial interface IResourceProvider
     {
-        string GetString(object p0);
+        string GetString(string p0);
         event global::DPI.Controls.LanguageChangedDelegate LanguageChanged;
     }
     public partial class OnRefreshDelegate
@@ -82,6 +89,6 @@ namespace SOLRELIO.Localization
         public PropertiesView() { }
         public PropertiesView(object p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, object p2, int p3, int p4, bool p5, global::System.DateTime p6, global::System.Collections.ObjectModel.ObservableCollection<global::DPI.Core.DPIBase> p7, bool p8) { }
         public virtual void Dispose() { }
-        public virtual bool ViewModel { get; set; }
+        public virtual object ViewModel { get; set; }
     }
 }

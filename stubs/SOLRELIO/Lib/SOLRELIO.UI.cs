@@ -9,11 +9,12 @@ namespace SOLRELIO.UI
         public virtual void Dispose() { }
         public virtual object this[int p0] { get => default; set { } }
     }
+    public enum EventCategories { Null, ConfigurationEvent }
     public partial interface IControl
     {
         global::SOLRELIO.UI.IWidgetController Controller { get; set; }
         global::SOLRELIO.Common.TableLayoutDefinition Definition { get; set; }
-        global::DPI.Localization.ResourceProvider Device { get; set; }
+        global::SOLRELIO.Network.Device Device { get; set; }
         bool Enabled { get; set; }
         void Initialize();
         object Visible { get; set; }

@@ -6,13 +6,13 @@ namespace SOLRELIO.Windows
     {
         public ComputerNode() { }
     }
-    public partial class DeviceNode : global::SOLRELIO.Windows.INode
+    public partial class DeviceNode
     {
         public DeviceNode() { }
         public virtual global::System.Windows.Media.ImageSource CustomIcon { get; set; }
-        public virtual global::VA.Database.ProtocolType DeviceInfo { get; set; }
+        public virtual global::SOLRELIO.Controls.DeviceIdentity DeviceInfo { get; set; }
         public virtual global::SOLRELIO.Common.DeviceTag DeviceTag { get; set; }
-        public virtual string DisplayString { get; set; }
+        public virtual bool DisplayString { get; set; }
         public virtual object Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon2 { get; set; }
@@ -27,11 +27,9 @@ namespace SOLRELIO.Windows
     public partial interface INode
     {
         global::System.Collections.Generic.List<global::SOLRELIO.Windows.INode> Childrens { get; set; }
-        string ComPort { get; set; }
-        bool ContainsKey(object p0);
+        global::DPI.Controls.TxtComPort ComPort { get; set; }
         global::SOLRELIO.Common.DeviceTag DeviceTag { get; set; }
         string DisplayString { get; set; }
-        string GetValueAsString(string p0);
         global::System.Guid Guid { get; set; }
         string IPAddress { get; set; }
         bool IsDTM { get; set; }
@@ -39,8 +37,6 @@ namespace SOLRELIO.Windows
         global::SOLRELIO.Network.NetworkMode Mode { get; set; }
         string Name { get; set; }
         object Parity { get; set; }
-        string this[object p0] { get; set; }
-        bool TryGetValue(string p0, out string p1);
     }
     public partial class NamedProperties
     {
