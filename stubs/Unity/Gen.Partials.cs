@@ -2,7 +2,10 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace Microsoft.Practices.Unity
 {
-    public partial interface IUnityContainer { }
+    public partial interface IUnityContainer
+    {
+        void RegisterInstance(object p0);
+    }
     public partial class UnityContainer
     {
         public static global::Microsoft.Practices.Unity.IUnityContainer CreateChildContainer() => default;

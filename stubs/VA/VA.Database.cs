@@ -7,22 +7,14 @@ namespace VA.Database
         public ActuatorTypeEnum() { }
         public static object ACTUATOR_LINEAR { get; set; }
         public static object ACTUATOR_ROTARY { get; set; }
-        public static object Electric { get; set; }
+        public static global::VA.Database.ActuatorTypeEnum Electric { get; set; }
         public static object Linear { get; set; }
         public static object NA { get; set; }
-        public static object Pneumatic { get; set; }
+        public static global::VA.Database.ActuatorTypeEnum Pneumatic { get; set; }
         public static object QuarterTurn { get; set; }
     }
-    public partial class CurrentUser
-    {
-        public CurrentUser() { }
-        public virtual string CustomerCompany { get; set; }
-        public virtual string CustomerName { get; set; }
-        public virtual string CustomerSerialNo { get; set; }
-        public virtual string CustomerSite { get; set; }
-    }
     public enum DatabaseConnectionType { ServerDB, SQLCE, SqlCe, SqlServer, SQLServerDB, SQLCE3_5 }
-    public partial class DataSetValue
+    public partial class DataSetValue : global::PRINENOR.Database.DataSetValue
     {
         public DataSetValue() { }
         public virtual string ActualValue { get; set; }
@@ -37,36 +29,40 @@ namespace VA.Database
     public partial class LicenseManager
     {
         public LicenseManager() { }
-        public static global::VA.Database.CurrentUser CurrentUser { get; set; }
+        public static global::VA.Database.LicenseManager CurrentUser { get; set; }
+        public virtual string CustomerCompany { get; set; }
+        public virtual string CustomerName { get; set; }
+        public virtual string CustomerSerialNo { get; set; }
+        public virtual string CustomerSite { get; set; }
     }
     public partial class ProtocolType
     {
         public ProtocolType() { }
         public static object Bluetooth { get; set; }
-        public static object BluetoothRTSACP { get; set; }
+        public static global::VA.Database.ProtocolType BluetoothRTSACP { get; set; }
         public static global::VA.Database.ProtocolType Coil { get; set; }
         public static object DPIENET { get; set; }
         public static object DPIExplicit { get; set; }
-        public static object FF { get; set; }
+        public static global::VA.Database.ProtocolType FF { get; set; }
         public static object Fieldbus { get; set; }
-        public static object FOUNDATION_FIELDBUS { get; set; }
+        public static global::VA.Database.ProtocolType FOUNDATION_FIELDBUS { get; set; }
         public static global::VA.Database.ProtocolType Foundation_Fieldbus_LAS { get; set; }
         public static global::VA.Database.ProtocolType GcRtsa { get; set; }
         public static global::VA.Database.ProtocolType Hart { get; set; }
-        public static object HART { get; set; }
+        public static global::VA.Database.ProtocolType HART { get; set; }
         public static object HART_RTSACP_BLUETOOTH { get; set; }
         public static global::VA.Database.ProtocolType LT { get; set; }
         public static global::VA.Database.ProtocolType Modbus { get; set; }
-        public static object Modbus_ASCII { get; set; }
-        public static object Modbus_RTU { get; set; }
+        public static global::VA.Database.ProtocolType Modbus_ASCII { get; set; }
+        public static global::VA.Database.ProtocolType Modbus_RTU { get; set; }
         public static object ModbusOverBluetooth { get; set; }
         public static object None { get; set; }
-        public static object Profibus { get; set; }
-        public static object RFOptions { get; set; }
-        public static object RFOST { get; set; }
+        public static global::VA.Database.ProtocolType Profibus { get; set; }
+        public static global::VA.Database.ProtocolType RFOptions { get; set; }
+        public static global::VA.Database.ProtocolType RFOST { get; set; }
         public static object RS232 { get; set; }
-        public static object RTS { get; set; }
-        public static object RTSACP { get; set; }
+        public static global::VA.Database.ProtocolType RTS { get; set; }
+        public static global::VA.Database.ProtocolType RTSACP { get; set; }
         public static object RTSACPOverBluetooth { get; set; }
         public static object RTSTCP { get; set; }
         public static object Sensor { get; set; }
@@ -74,7 +70,7 @@ namespace VA.Database
         public static object Serial_RTUOverTCP { get; set; }
         public static global::VA.Database.ProtocolType Test { get; set; }
         public static object Wireless { get; set; }
-        public static object XTERS232 { get; set; }
+        public static global::VA.Database.ProtocolType XTERS232 { get; set; }
         public static global::VA.Database.ProtocolType XTERS232_PLC { get; set; }
     }
     public partial class SqlCeCommandBuilder
@@ -89,7 +85,7 @@ namespace VA.Database
         public virtual void Fill(global::System.Data.DataSet p0) { }
         public virtual void Update(global::System.Data.DataTable p0) { }
     }
-    public partial class SQLDatabase
+    public partial class SQLDatabase : global::PRINENOR.Database.SQLDatabase
     {
         public SQLDatabase() { }
         public virtual bool CheckDuplicateTag(object p0) => default;

@@ -45,7 +45,7 @@ namespace DPI.Application
         public SqlCeCommand() { }
         public SqlCeCommand(string p0) { }
         public virtual string CommandText { get; set; }
-        public virtual global::SOLRELIO.SqlCeConnection Connection { get; set; }
+        public virtual object Connection { get; set; }
         public virtual void ExecuteNonQuery() { }
     }
 }

@@ -26,14 +26,14 @@ namespace DPI.Client
         public virtual void AddWidget(global::DPI.UI.IWidgetController p0) { }
         public virtual global::DPI.Client.AlarmBitMask AlarmBitMask { get; set; }
         public virtual void AuditLogEntry(object p0, object p1, string p2, string p3) { }
-        public virtual void ClearSelectiveVariables(string KeyWordToSerach) { }
+        public virtual void ClearSelectiveVariables(string p0) { }
         public virtual void ClearVariableCollection() { }
         public virtual void Close() { }
         public virtual global::DPI.Network.INetworkService ConnectionService { get; set; }
         public virtual global::DPI.ControlFactory ControlFactory { get; set; }
         public virtual global::DPI.Client.IDeviceDataSubscription CreateSubscription(string p0, object p1) => default;
         public virtual global::DPI.Network.DataSource DataSource { get; set; }
-        public virtual int DeviceCommunicationStatus { get; set; }
+        public virtual global::DPI.Client.DeviceCommunicationStatus DeviceCommunicationStatus { get; set; }
         public virtual global::DPI.Configuration.DeviceConfiguration DeviceConfiguration { get; set; }
         public virtual string DeviceConfigurationPath { get; set; }
         public virtual object DeviceID { get; set; }
@@ -44,7 +44,7 @@ namespace DPI.Client
         public virtual global::DPI.Client.EsdStatusBitMask EsdStatusBitMask { get; set; }
         public virtual global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
         public virtual string FDADeviceConfigurationPath { get; set; }
-        public virtual global::DPI.Common.FeatureManager FeatureManager { get; set; }
+        public virtual global::DPI.FeatureManager FeatureManager { get; set; }
         public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
         public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(string p0) => default;
         public virtual global::DPI.Common.IValueFormatter GetFormatter(object p0) => default;
@@ -58,7 +58,7 @@ namespace DPI.Client
         public virtual void PausePolling() { }
         public virtual global::DPI.Client.PstStatusBitMask PstStatusBitMask { get; set; }
         public virtual global::DPI.Common.StatusCode Read(object p0, out object p1) { p1 = default; return default; }
-        public virtual void Read(object p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; }
+        public virtual object Read(object p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual global::System.IAsyncResult ReadAsync(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, object deviceReadcallback) => default;
         public virtual string RegisterMappingFileName { get; set; }
@@ -77,12 +77,12 @@ namespace DPI.Client
         public virtual global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public virtual string WindowName { get; set; }
-        public virtual object Write(object p0, global::SOLRELIO.ItemValueCollection p1) => default;
-        public virtual global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Common.StatusCode Write(object p0, global::SOLRELIO.ItemValueCollection p1) => default;
+        public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4) { p4 = default; return default; }
         public virtual global::DPI.Common.StatusCode WriteFC100Upgrade(global::DPI.Common.OperationContext p0, int p1, byte[] p2, int p3, bool p4, bool p5, ref global::DPI.FWDResponseResult p6, out global::DPI.Common.DiagnosticInfo p7) { p7 = default; return default; }
-        public virtual int WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5) { p5 = default; return default; }
+        public virtual global::DPI.Common.StatusCode WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5) { p5 = default; return default; }
     }
     public partial class ClientNotificationDelegate
     {
@@ -92,14 +92,20 @@ namespace DPI.Client
     public partial class Device
     {
         public Device() { }
-        public static global::PRINENOR.Database.DatabaseConnectionType Identity { get; set; }
+        public static global::VA.Database.DatabaseConnectionType Identity { get; set; }
         public static object Read(string p0, out object p1) { p1 = default; return default; }
         public static void Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; }
         public static global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public static void SetCommunicationStatus(int p0) { }
-        public static object WidgetCollection { get; set; }
+        public static global::DPI.Client.Device WidgetCollection { get; set; }
         public static global::DPI.Common.StatusCode Write(object p0, object p1) => default;
         public static global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+    }
+    public partial class DeviceCommunicationStatus
+    {
+        public DeviceCommunicationStatus() { }
+        public virtual int BadCommunicationError { get; set; }
+        public virtual int IsGood { get; set; }
     }
     public partial class DeviceSubscriptionEventDelegate
     {
@@ -120,7 +126,7 @@ namespace DPI.Client
         public virtual string Name { get; set; }
         public virtual uint Position { get; set; }
         public virtual string Text { get; set; }
-        public virtual bool Value { get; set; }
+        public virtual global::SOLRELIO.ItemValueCollection Value { get; set; }
     }
     public partial class EsdStatusBitMask
     {
@@ -176,10 +182,6 @@ namespace DPI.Client
     {
         public ItemIdentifier() { }
     }
-    public partial class LineSelectDefinition : global::DPI.Common.ControlDefinition
-    {
-        public LineSelectDefinition() { }
-    }
     public partial class ModbusPollingView
     {
         public ModbusPollingView() { }
@@ -226,8 +228,8 @@ namespace DPI.Client
         public static object LoadEFSCurveProfile { get; set; }
         public static object LoadPSTProfile { get; set; }
         public static object PSTCurveWidget { get; set; }
-        public static string UploadProfileOperation { get; set; }
-        public static string UploadXTERS232TorqueCurveOperation { get; set; }
+        public static global::SOLRELIO.Common.OperationContext UploadProfileOperation { get; set; }
+        public static global::SOLRELIO.Common.OperationContext UploadXTERS232TorqueCurveOperation { get; set; }
         public static object VA_FSTArchivePauseTime { get; set; }
         public static object VA_FSTArchiveStartPosition { get; set; }
         public static object VA_FSTPauseTime { get; set; }

@@ -84,13 +84,13 @@ namespace DPI.Common
     {
         public AutoStopCheckBox() { }
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static object Content { get; set; }
+        public static global::DPI.Common.AutoStopCheckBox Content { get; set; }
         public static bool IsChecked { get; set; }
     }
     public partial class AxisTitle
     {
         public AxisTitle() { }
-        public AxisTitle(global::com.quinncurtis.chart2dwpf.LinearAxis p0, global::DPI.Common.ChartFont p1, object p2) { }
+        public AxisTitle(global::com.quinncurtis.chart2dwpf.LinearAxis p0, global::DPI.Common.ChartFont p1, string p2) { }
         public virtual void SetChartObjAttributes(global::DPI.Common.ChartAttribute p0) { }
         public virtual void SetChartObjEnable(object p0) { }
         public virtual void SetColor(global::System.Windows.Media.Color p0) { }
@@ -100,7 +100,7 @@ namespace DPI.Common
     public partial class Background
     {
         public Background() { }
-        public Background(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, int p1, global::System.Windows.Media.Color p2) { }
+        public Background(global::DPI.Common.CartesianCoordinates p0, int p1, global::System.Windows.Media.Color p2) { }
         public virtual global::DPI.Common.ChartObjAttributes ChartObjAttributes { get; set; }
         public static object COORDINATESYSTEM { get; set; }
     }
@@ -188,14 +188,14 @@ namespace DPI.Common
     public partial class ChartAttribute
     {
         public ChartAttribute() { }
-        public ChartAttribute(global::System.Windows.Media.Color p0, double p1, global::System.Windows.Media.DashStyle p2, global::System.Windows.Media.Color p3) { }
-        public ChartAttribute(global::System.Windows.Media.Color p0, double p1, global::System.Windows.Media.DashStyle p2) { }
+        public ChartAttribute(global::System.Windows.Media.Color p0, int p1, global::System.Windows.Media.DashStyle p2, global::System.Windows.Media.Color p3) { }
+        public ChartAttribute(global::System.Windows.Media.Color p0, int p1, global::System.Windows.Media.DashStyle p2) { }
         public virtual void SetSymbolSize(object p0) { }
     }
     public partial class ChartFont
     {
         public ChartFont() { }
-        public ChartFont(string p0, double p1, global::System.Windows.FontStyle p2, global::System.Windows.FontWeight p3) { }
+        public ChartFont(string p0, int p1, global::System.Windows.FontStyle p2, global::System.Windows.FontWeight p3) { }
     }
     public partial class ChartItemDefinition
     {
@@ -228,6 +228,11 @@ namespace DPI.Common
     {
         public ChartObjAttributes() { }
         public virtual bool LineFlag { get; set; }
+    }
+    public partial class ChartObjComponent
+    {
+        public ChartObjComponent() { }
+        public virtual void UpdateDraw() { }
     }
     public partial class ChartPlot
     {
@@ -262,7 +267,7 @@ namespace DPI.Common
     {
         public CloseTagButton() { }
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static object Content { get; set; }
+        public static global::DPI.Common.CloseTagButton Content { get; set; }
         public static bool IsEnabled { get; set; }
     }
     public partial class ColorStateControlDefinition
@@ -277,30 +282,30 @@ namespace DPI.Common
         public static string ClickToON { get; set; }
         public static string CloseOFF { get; set; }
         public static string CloseON { get; set; }
-        public static object COMDTMUserLevel { get; set; }
+        public static global::DPI.Common.CommonConstants COMDTMUserLevel { get; set; }
         public static string Configuration { get; set; }
         public static string DatasetSavedMessage { get; set; }
-        public static object DetailedSetupWidget { get; set; }
-        public static object FactorySettingWidget { get; set; }
-        public static object GraphLayout { get; set; }
-        public static object ICON3000 { get; set; }
+        public static global::DPI.Common.CommonConstants DetailedSetupWidget { get; set; }
+        public static global::DPI.Common.CommonConstants FactorySettingWidget { get; set; }
+        public static global::DPI.Common.CommonConstants GraphLayout { get; set; }
+        public static global::DPI.Common.CommonConstants ICON3000 { get; set; }
         public static string IsServiceNotRunning { get; set; }
         public static object IsServiceRunning { get; set; }
-        public static object NotesView { get; set; }
+        public static global::DPI.Common.CommonConstants NotesView { get; set; }
         public static string OnDeviceLoadedUpdateEvent { get; set; }
         public static string OnMonitoringStatusUpdateEvent { get; set; }
         public static string OpenOFF { get; set; }
         public static string OpenON { get; set; }
-        public static object SaveDataSetOperation { get; set; }
-        public static object VA_EnablePositionerMode { get; set; }
-        public static object VA_InterlockCloseCommand { get; set; }
-        public static object VA_InterlockOpenCommand { get; set; }
-        public static object VA_InterlockStatus { get; set; }
-        public static object VA_PositionerOnOff { get; set; }
-        public static object XTC_PROPERTY_SOFTWAREVERSIONID { get; set; }
-        public static object XTE3000 { get; set; }
+        public static global::DPI.Common.CommonConstants SaveDataSetOperation { get; set; }
+        public static global::DPI.Common.CommonConstants VA_EnablePositionerMode { get; set; }
+        public static global::DPI.Common.CommonConstants VA_InterlockCloseCommand { get; set; }
+        public static global::DPI.Common.CommonConstants VA_InterlockOpenCommand { get; set; }
+        public static global::DPI.Common.CommonConstants VA_InterlockStatus { get; set; }
+        public static global::DPI.Common.CommonConstants VA_PositionerOnOff { get; set; }
+        public static global::DPI.Common.CommonConstants XTC_PROPERTY_SOFTWAREVERSIONID { get; set; }
+        public static global::DPI.Common.CommonConstants XTE3000 { get; set; }
     }
-    public enum CommunicationStatus { Up, Success, Active, InActive, Uploading, Online, Good, Succeeded, CommunicationOK, Normal }
+    public enum CommunicationStatus { Active, InActive, Uploading, Online, Good, Succeeded, CommunicationOK, Up, Success }
     public partial class ControlDefinition
     {
         public ControlDefinition() { }
@@ -377,14 +382,14 @@ namespace DPI.Common
     {
         public DeleteDataSetButton() { }
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static object Content { get; set; }
+        public static global::DPI.Common.DeleteDataSetButton Content { get; set; }
         public static bool IsEnabled { get; set; }
     }
     public partial class DeleteMaxTorqueButton
     {
         public DeleteMaxTorqueButton() { }
-        public static object Content { get; set; }
-        public static bool IsEnabled { get; set; }
+        public static global::DPI.Common.DeleteMaxTorqueButton Content { get; set; }
+        public static global::DPI.Common.DeleteMaxTorqueButton IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class Device
@@ -395,15 +400,15 @@ namespace DPI.Common
         public static global::DPI.Common.WidgetDefinition DeviceConfiguration { get; set; }
         public static global::DPI.Client.Enumeration FDADeviceConfiguration { get; set; }
         public static global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
-        public static global::VA.Database.ProtocolType Identity { get; set; }
+        public static global::DPI.Common.Device Identity { get; set; }
         public static global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
         public static global::DPI.Common.StatusCode Read(string p0, out object p1) { p1 = default; return default; }
-        public static global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
+        public static global::DPI.Common.Device ResourceProvider { get; set; }
         public static void SetCommunicationStatus(object p0) { }
-        public static global::System.Collections.Generic.List<global::DPI.UI.WidgetController> WidgetCollection { get; set; }
+        public static global::DPI.Common.Device WidgetCollection { get; set; }
         public static string WidgetSetName { get; set; }
-        public static global::DPI.Common.StatusCode Write(object p0, object p1) => default;
         public static object Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+        public static global::DPI.Common.StatusCode Write(object p0, object p1) => default;
     }
     public partial class DeviceDefinition
     {
@@ -432,7 +437,7 @@ namespace DPI.Common
         public DeviceIdentity(object p0) { }
         public virtual string ActuatorNumber { get; set; }
         public virtual string ActuatorType { get; set; }
-        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual int Address { get; set; }
         public virtual bool BluetoothCOMPort { get; set; }
         public virtual int COMDTMUserLevel { get; set; }
         public virtual string CommunicationReference { get; set; }
@@ -504,23 +509,23 @@ namespace DPI.Common
     public partial class DeviceTag
     {
         public DeviceTag() { }
-        public static object BHMDeviceTag { get; set; }
+        public static global::DPI.Common.DeviceTag BHMDeviceTag { get; set; }
         public static global::DPI.Common.DeviceTag Dataable { get; set; }
-        public static object Database { get; set; }
-        public static object DataBase { get; set; }
-        public static object DBDevice { get; set; }
-        public static object Device { get; set; }
-        public static object Field { get; set; }
-        public static object Hardware { get; set; }
+        public static global::DPI.Common.DeviceTag Database { get; set; }
+        public static global::DPI.Common.DeviceTag DataBase { get; set; }
+        public static global::DPI.Common.DeviceTag DBDevice { get; set; }
+        public static global::DPI.Common.DeviceTag Device { get; set; }
+        public static global::DPI.Common.DeviceTag Field { get; set; }
+        public static global::DPI.Common.DeviceTag Hardware { get; set; }
         public static global::DPI.Common.DeviceTag Live { get; set; }
         public static object MeterArray { get; set; }
         public static object None { get; set; }
-        public static object REGISTERED { get; set; }
-        public static object SNAPON { get; set; }
+        public static global::DPI.Common.DeviceTag REGISTERED { get; set; }
+        public static global::DPI.Common.DeviceTag SNAPON { get; set; }
         public static object SNAPONHANTTORCH { get; set; }
-        public static object SNAPONLIVE { get; set; }
+        public static global::DPI.Common.DeviceTag SNAPONLIVE { get; set; }
         public static global::DPI.Common.DeviceTag SNAPONOFFLINE { get; set; }
-        public static object Tag { get; set; }
+        public static global::DPI.Common.DeviceTag Tag { get; set; }
         public static object Untagged { get; set; }
     }
     public partial class DeviceTypes
@@ -641,7 +646,7 @@ namespace DPI.Common
         public virtual string Name { get; set; }
         public virtual string PrefixLabel { get; set; }
         public virtual string ToolTip { get; set; }
-        public virtual string Value { get; set; }
+        public virtual global::SOLRELIO.ItemValueCollection Value { get; set; }
     }
     public enum EventCategories { System, Configuration, CategoryConfigurationChanges, Application, Administration, ActionsTriggered, None, UserEvents, Settings, Information }
     public partial class ExpanderLayout
@@ -656,24 +661,18 @@ namespace DPI.Common
         public static bool IsEnabled { get; set; }
         public static string ToolTip { get; set; }
     }
-    public partial class FeatureManager
-    {
-        public FeatureManager() { }
-        public static void Clear() { }
-        public static bool IsFeatureSetMatch(object p0) => default;
-    }
     public partial class FieldBusNICardSetting
     {
         public FieldBusNICardSetting() { }
         public virtual string ID { get; set; }
         public virtual bool NICardEnabled { get; set; }
-        public virtual object State { get; set; }
+        public virtual global::DPI.Data.State State { get; set; }
     }
     public partial class FindObj
     {
         public FindObj() { }
         public FindObj(global::com.quinncurtis.chart2dwpf.ChartView p0) { }
-        public virtual global::DPI.Data.ChartObjComponent GetChartObjComponent() => default;
+        public virtual global::DPI.Common.ChartObjComponent GetChartObjComponent() => default;
         public virtual global::DPI.Common.GraphObj GetSelectedObject() => default;
         public virtual void OnClick(global::System.Windows.Input.MouseButtonEventArgs mouseEvent) { }
         public virtual void SetEnable(bool p0) { }
@@ -698,6 +697,7 @@ namespace DPI.Common
     {
         public HartMode() { }
         public virtual void Dispose() { }
+        public virtual int HAPIModemPlus { get; set; }
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.HartMode> HartModes(global::DPI.Localization.ResourceProvider p0) => default;
         public virtual short ID { get; set; }
         public virtual string Name { get; set; }
@@ -706,7 +706,7 @@ namespace DPI.Common
     {
         public HelpButton() { }
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static object Content { get; set; }
+        public static global::DPI.Common.HelpButton Content { get; set; }
     }
     public partial class HostNode
     {
@@ -746,12 +746,14 @@ namespace DPI.Common
     public partial interface IPreferenceSettingModel
     {
         global::DPI.Data.Preference GetPreferenceSetting();
-        global::DPI.Common.DiagnosticInfo SaveHARTModemCommunicationSetting(global::DPI.Data.HartModemSetting p0);
-        global::DPI.Common.DiagnosticInfo SaveHARTMuxCommunicationSetting(global::DPI.Data.HartMuxSetting p0);
-        global::DPI.Common.DiagnosticInfo SaveModbusCommunicationSetting(global::DPI.Data.ModbusSetting p0, string p1);
-        void SavePreferenceSetting(global::DPI.Data.Preference p0);
-        global::DPI.Common.DiagnosticInfo SaveRTSACPCommunicationSetting(global::DPI.Data.RTSACPSetting p0, string p1);
-        global::DPI.Common.DiagnosticInfo SaveXTERS232CommunicationSetting(global::DPI.Data.XTERS232Setting p0, string p1);
+        global::DPI.Common.DiagnosticInfo SaveHARTModemCommunicationSetting(object p0);
+        global::DPI.Common.DiagnosticInfo SaveHARTMuxCommunicationSetting(object p0);
+        global::DPI.Common.DiagnosticInfo SaveModbusCommunicationSetting(object p0, object p1);
+        global::DPI.Common.DiagnosticInfo SaveNICardCommunicationSetting(global::DPI.Common.FieldBusNICardSetting p0);
+        global::DPI.Common.DiagnosticInfo SavePreferenceSetting(global::DPI.Data.Preference p0);
+        global::DPI.Common.DiagnosticInfo SaveRTSACPCommunicationSetting(object p0, string p1);
+        global::DPI.Common.DiagnosticInfo SaveVelledexFieldbusCommunicationSetting(global::DPI.Common.VelledexFieldbusInterfaceSetting p0);
+        global::DPI.Common.DiagnosticInfo SaveXTERS232CommunicationSetting(object p0, string p1);
     }
     public partial interface IRegionManager
     {
@@ -759,7 +761,7 @@ namespace DPI.Common
     }
     public partial interface IStatusCode
     {
-        int Code { get; set; }
+        object Code { get; set; }
     }
     public partial class ItemResult
     {
@@ -813,6 +815,10 @@ namespace DPI.Common
     {
         public LineLabelDefinition() { }
     }
+    public partial class LineSelectDefinition : global::DPI.Common.ControlDefinition
+    {
+        public LineSelectDefinition() { }
+    }
     public partial class LineTextDefinition : global::DPI.Common.ControlDefinition
     {
         public LineTextDefinition() { }
@@ -821,13 +827,13 @@ namespace DPI.Common
     {
         public LoadConfigButton() { }
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static object Content { get; set; }
-        public static string ToolTip { get; set; }
+        public static global::DPI.Common.LoadConfigButton Content { get; set; }
+        public static global::DPI.Common.LoadConfigButton ToolTip { get; set; }
     }
     public partial class Marker
     {
         public Marker() { }
-        public Marker(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, int p1, object p2, double p3, double p4, int p5) { }
+        public Marker(global::DPI.Common.CartesianCoordinates p0, int p1, double p2, int p3, double p4, int p5) { }
         public virtual global::com.quinncurtis.chart2dwpf.ChartView ChartObjComponent { get; set; }
         public virtual void Draw() { }
         public virtual void RemoveFromDrawingSurface() { }
@@ -841,6 +847,11 @@ namespace DPI.Common
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.MasterType> MasterTypes(global::DPI.Localization.ResourceProvider p0) => default;
         public virtual string Name { get; set; }
     }
+    public partial class MenuGroupDefinition
+    {
+        public MenuGroupDefinition() { }
+        public virtual global::DPI.Configuration.ReadOnlyObservableConfigurationElementCollection Children { get; set; }
+    }
     public partial class ModbusMode
     {
         public ModbusMode() { }
@@ -853,7 +864,7 @@ namespace DPI.Common
     public partial class NamedProperties
     {
         public NamedProperties() { }
-        public NamedProperties(global::DPI.Common.DeviceIdentity p0) { }
+        public NamedProperties(object p0) { }
         public virtual void Add(string p0, string p1) { }
         public virtual bool ContainsKey(object p0) => default;
         public virtual int Count { get; set; }
@@ -878,7 +889,7 @@ namespace DPI.Common
     {
         public ObjectItem() { }
         public virtual int BitLength { get; set; }
-        public virtual int ByteIndex { get; set; }
+        public virtual short ByteIndex { get; set; }
         public virtual string DataType { get; set; }
         public virtual bool IsCustomFrame { get; set; }
         public virtual bool IsFreeFrame { get; set; }
@@ -886,19 +897,14 @@ namespace DPI.Common
         public virtual int Length { get; set; }
         public virtual int Mask { get; set; }
         public virtual string Name { get; set; }
-        public virtual int ObjectID { get; set; }
+        public virtual short ObjectID { get; set; }
         public virtual int ScalingFactor { get; set; }
-        public virtual int Value { get; set; }
+        public virtual byte[] Value { get; set; }
     }
     public partial class ObjectItemCollection
     {
         public ObjectItemCollection() { }
         public virtual void Add(global::DPI.Common.ObjectItem p0) { }
-    }
-    public partial class OnRefreshDelegate
-    {
-        public OnRefreshDelegate() { }
-        public virtual void Invoke() { }
     }
     public partial class OperationContext
     {
@@ -947,7 +953,7 @@ namespace DPI.Common
     }
     public enum PressureUnits { Psi, Bar, Kpa }
     public enum ProfileTabIndex { WorkAreaViewForDeviceAlarms, TabIndexAlarms }
-    public enum Protocol { HART, ModbusTCP, XTERS232, ToLower }
+    public enum Protocol { HART, ModbusTCP, XTERS232, ToLower, Modbus, RS232, RTSACP, Bluetooth, XTERS232OverBluetooth, ModbusOverBluetooth, RTSACPOverBluetooth }
     public enum PSTStartStatus { PST_InProgress, PST_Failed, PST_Passed, Code }
     public enum PSTStatus { PST_Done, PST_FAIL, PST_FAIL_STOP }
     public partial class RadioButtonDefinition
@@ -961,10 +967,10 @@ namespace DPI.Common
     {
         public ReadButton() { }
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static object Content { get; set; }
-        public static bool IsEnabled { get; set; }
+        public static global::DPI.Common.ReadButton Content { get; set; }
+        public static global::DPI.Common.ReadButton IsEnabled { get; set; }
         public static global::System.Windows.Thickness Margin { get; set; }
-        public static object Width { get; set; }
+        public static global::DPI.Common.ReadButton Width { get; set; }
     }
     public partial class ReportDataSource
     {
@@ -984,7 +990,7 @@ namespace DPI.Common
     {
         public ResetDataButton() { }
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static object Content { get; set; }
+        public static global::DPI.Common.ResetDataButton Content { get; set; }
     }
     public partial class ResponseData
     {
@@ -1010,7 +1016,7 @@ namespace DPI.Common
     public partial class SetAxisProperties
     {
         public SetAxisProperties() { }
-        public SetAxisProperties(global::DPI.Client.ClientFDADevice p0, global::DPI.Common.ChartItemDefinition p1, global::com.quinncurtis.chart2dwpf.LinearAxis p2) { }
+        public SetAxisProperties(global::DPI.Client.ClientFDADevice p0, global::DPI.Common.GraphControlDefinition p1, global::System.Collections.Generic.Dictionary<string, global::com.quinncurtis.chart2dwpf.LinearAxis> p2) { }
         public virtual object GetYAxisProperty() => default;
         public virtual bool ShowDialog() => default;
         public virtual global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, object>> YaxisPropertyModelDictionary { get; set; }
@@ -1018,28 +1024,28 @@ namespace DPI.Common
     public partial class SetReferenceCloseTorqueCurveButton
     {
         public SetReferenceCloseTorqueCurveButton() { }
-        public static object Content { get; set; }
+        public static global::DPI.Common.SetReferenceCloseTorqueCurveButton Content { get; set; }
         public static bool IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class SetReferenceOpenTorqueCurveButton
     {
         public SetReferenceOpenTorqueCurveButton() { }
-        public static object Content { get; set; }
+        public static global::DPI.Common.SetReferenceOpenTorqueCurveButton Content { get; set; }
         public static bool IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class SetReferenceTorqueProfileButton
     {
         public SetReferenceTorqueProfileButton() { }
-        public static object Content { get; set; }
+        public static global::DPI.Common.SetReferenceTorqueProfileButton Content { get; set; }
         public static bool IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class SimpleLineMarkerPlot
     {
         public SimpleLineMarkerPlot() { }
-        public SimpleLineMarkerPlot(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p1, int p2, global::DPI.Common.ChartAttribute p3, global::DPI.Common.ChartAttribute p4, int p5, int p6) { }
+        public SimpleLineMarkerPlot(global::DPI.Common.CartesianCoordinates p0, global::DPI.Data.SimpleDataset p1, int p2, global::DPI.Common.ChartAttribute p3, global::DPI.Common.ChartAttribute p4, int p5, int p6) { }
         public virtual int FastClipMode { get; set; }
         public static object LINE_MARKER { get; set; }
         public virtual global::DPI.Common.LineAttributes LineAttributes { get; set; }
@@ -1052,9 +1058,9 @@ namespace DPI.Common
     {
         public SplReadButton() { }
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static object Content { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static object Width { get; set; }
+        public static global::DPI.Common.SplReadButton Content { get; set; }
+        public static global::DPI.Common.SplReadButton IsEnabled { get; set; }
+        public static global::DPI.Common.SplReadButton Width { get; set; }
     }
     public partial class StackLayoutDefinition
     {
@@ -1074,7 +1080,7 @@ namespace DPI.Common
     {
         public StartAdvancedDiagnostics() { }
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static object Content { get; set; }
+        public static global::DPI.Common.StartAdvancedDiagnostics Content { get; set; }
         public static string Tag { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
@@ -1082,8 +1088,8 @@ namespace DPI.Common
     {
         public StartMonitorButton() { }
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static object Content { get; set; }
-        public static bool IsEnabled { get; set; }
+        public static global::DPI.Common.StartMonitorButton Content { get; set; }
+        public static global::DPI.Common.StartMonitorButton IsEnabled { get; set; }
         public static string Tag { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
@@ -1102,19 +1108,20 @@ namespace DPI.Common
     public partial class StatusCode : global::DPI.Common.IStatusCode
     {
         public StatusCode() { }
-        public static global::DPI.Common.StatusCode Bad { get; set; }
+        public static int Bad { get; set; }
         public static int BAD { get; set; }
-        public virtual int Code { get; set; }
-        public static int Good { get; set; }
+        public virtual object Code { get; set; }
+        public static global::DPI.Common.StatusCode Good { get; set; }
         public static bool IsDeviceInWriteProtect(global::DPI.Common.StatusCode p0) => default;
         public static bool IsError(object p0) => default;
         public static bool IsGood(object p0) => default;
+        public static bool IsGood() => default;
     }
     public partial class StopAdvancedDiagnostics
     {
         public StopAdvancedDiagnostics() { }
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static object Content { get; set; }
+        public static global::DPI.Common.StopAdvancedDiagnostics Content { get; set; }
         public static string Tag { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
@@ -1122,7 +1129,7 @@ namespace DPI.Common
     {
         public StopMonitorButton() { }
         public static object Content { get; set; }
-        public static bool IsEnabled { get; set; }
+        public static global::DPI.Common.StopMonitorButton IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class TabHeaderDefinition
@@ -1196,15 +1203,15 @@ namespace DPI.Common
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
         public static bool IsEnabled { get; set; }
         public static global::System.Windows.Style Style { get; set; }
-        public static string ToolTip { get; set; }
+        public static global::DPI.Common.ToActuatorButton ToolTip { get; set; }
     }
     public partial class ToDataSetButton
     {
         public ToDataSetButton() { }
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static bool IsEnabled { get; set; }
+        public static global::DPI.Common.ToDataSetButton IsEnabled { get; set; }
         public static global::System.Windows.Style Style { get; set; }
-        public static string ToolTip { get; set; }
+        public static global::DPI.Common.ToDataSetButton ToolTip { get; set; }
     }
     public partial class TxtDatasetValue
     {
@@ -1227,7 +1234,7 @@ namespace DPI.Common
     {
         public UploadDataLoggerButton() { }
         public static object Content { get; set; }
-        public static bool IsEnabled { get; set; }
+        public static global::DPI.Common.UploadDataLoggerButton IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class UploadHistoryLogButton
@@ -1239,15 +1246,15 @@ namespace DPI.Common
     public partial class UploadMaxTorqueButton
     {
         public UploadMaxTorqueButton() { }
-        public static object Content { get; set; }
-        public static bool IsEnabled { get; set; }
+        public static global::DPI.Common.UploadMaxTorqueButton Content { get; set; }
+        public static global::DPI.Common.UploadMaxTorqueButton IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class UploadProfileButton
     {
         public UploadProfileButton() { }
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static object Content { get; set; }
+        public static global::DPI.Common.UploadProfileButton Content { get; set; }
         public static bool ContextMenu { get; set; }
         public static bool IsEnabled { get; set; }
     }
@@ -1292,7 +1299,7 @@ namespace DPI.Common
         public VelledexFieldbusInterfaceSetting() { }
         public virtual bool AllowPoweredMode { get; set; }
         public virtual string ID { get; set; }
-        public virtual object State { get; set; }
+        public virtual global::DPI.Data.State State { get; set; }
         public virtual bool VelledexFieldbusInterfaceEnabled { get; set; }
     }
     public partial class View
@@ -1303,6 +1310,10 @@ namespace DPI.Common
     public partial class WaveLabelDefinition : global::DPI.Common.ControlDefinition
     {
         public WaveLabelDefinition() { }
+    }
+    public partial class WaveTextDefinition : global::DPI.Common.ControlDefinition
+    {
+        public WaveTextDefinition() { }
     }
     public partial class WidgetDefinition
     {

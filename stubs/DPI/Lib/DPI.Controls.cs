@@ -5,40 +5,40 @@ namespace DPI.Controls
     public partial class AppLocalizationConverter
     {
         public AppLocalizationConverter() { }
-        public static global::DPI.Localization.IResourceProvider AppResourceProvider { get; set; }
+        public virtual global::DPI.Localization.IResourceProvider AppResourceProvider { get; set; }
     }
     public partial class ArchiveButton
     {
         public ArchiveButton() { }
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static object Content { get; set; }
+        public static global::DPI.Controls.ArchiveButton Content { get; set; }
         public static bool IsEnabled { get; set; }
-        public static string ToolTip { get; set; }
+        public static global::DPI.Controls.ArchiveButton ToolTip { get; set; }
     }
     public partial class BtnAddTask
     {
         public BtnAddTask() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class BtnCancel
     {
         public BtnCancel() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class BtnClose
     {
         public BtnClose() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class BtnDeleteTask
     {
         public BtnDeleteTask() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class BtnFilter
     {
         public BtnFilter() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class BtnGroup
     {
@@ -49,52 +49,52 @@ namespace DPI.Controls
     {
         public BtnHelp() { }
         public virtual string CommandParameter { get; set; }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class BtnOk
     {
         public BtnOk() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class BtnOK
     {
         public BtnOK() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class BtnOpen
     {
         public BtnOpen() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class BtnPrint
     {
         public BtnPrint() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class BtnProperties
     {
         public BtnProperties() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class BtnRefresh
     {
         public BtnRefresh() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class BtnSave
     {
         public BtnSave() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class BtnShowAll
     {
         public BtnShowAll() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class BtnSort
     {
         public BtnSort() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class CFGFileRegion
     {
@@ -112,47 +112,42 @@ namespace DPI.Controls
     public partial class ChkAllowPowredMode
     {
         public ChkAllowPowredMode() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class ChkApply
     {
         public ChkApply() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class ChkBox
     {
         public ChkBox() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class ChkEmersonFieldbusEnabled
     {
         public ChkEmersonFieldbusEnabled() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class ChkEnableScheduler
     {
         public ChkEnableScheduler() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class ChkMultiDropEnabled
     {
         public ChkMultiDropEnabled() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class ChkNICardEnabled
     {
         public ChkNICardEnabled() { }
-        public virtual object Content { get; set; }
-    }
-    public partial class Commands
-    {
-        public Commands() { }
-        public virtual void AddScript(string p0) { }
+        public virtual string Content { get; set; }
     }
     public partial class CommunicationStatusTypes
     {
         public CommunicationStatusTypes() { }
-        public virtual global::DPI.Common.CommunicationStatus Ready { get; set; }
+        public virtual object Ready { get; set; }
     }
     public partial class ComPortHelper
     {
@@ -206,7 +201,7 @@ namespace DPI.Controls
     {
         public DeviceControlFactory() { }
         public virtual object CreateControl(global::DPI.UI.IWidgetController p0, global::DPI.Controls.WidgetControl p1, global::DPI.Common.TabItemDefinition p2) => default;
-        public virtual void CreateWidget(object p0, global::DPI.Client.ClientFDADevice p1, object p2, object p3) { }
+        public virtual void CreateWidget(global::DPI.UI.IDPIContainer p0, global::DPI.Client.ClientFDADevice p1, object p2, object p3) { }
     }
     public partial class DgAuditLog
     {
@@ -236,47 +231,47 @@ namespace DPI.Controls
     public partial class GbDate
     {
         public GbDate() { }
-        public virtual object Header { get; set; }
+        public virtual string Header { get; set; }
     }
     public partial class GbEvents
     {
         public GbEvents() { }
-        public virtual object Header { get; set; }
+        public virtual string Header { get; set; }
     }
     public partial class GbHartSetting
     {
         public GbHartSetting() { }
-        public virtual object Header { get; set; }
+        public virtual string Header { get; set; }
     }
     public partial class GbSortby
     {
         public GbSortby() { }
-        public virtual object Header { get; set; }
+        public virtual string Header { get; set; }
     }
     public partial class GbTags
     {
         public GbTags() { }
-        public virtual object Header { get; set; }
+        public virtual string Header { get; set; }
     }
     public partial class GbThenby1
     {
         public GbThenby1() { }
-        public virtual object Header { get; set; }
+        public virtual string Header { get; set; }
     }
     public partial class GbThenby2
     {
         public GbThenby2() { }
-        public virtual object Header { get; set; }
+        public virtual string Header { get; set; }
     }
     public partial class GbThenby3
     {
         public GbThenby3() { }
-        public virtual object Header { get; set; }
+        public virtual string Header { get; set; }
     }
     public partial class GbUsers
     {
         public GbUsers() { }
-        public virtual object Header { get; set; }
+        public virtual string Header { get; set; }
     }
     public partial class LanguageChangedDelegate
     {
@@ -286,7 +281,7 @@ namespace DPI.Controls
     public partial class Pipeline
     {
         public Pipeline() { }
-        public virtual global::DPI.Controls.Commands Commands { get; set; }
+        public virtual global::DPI.Core.AppCommands Commands { get; set; }
         public virtual object Invoke() => default;
     }
     public partial class PSMemberInfo
@@ -302,62 +297,62 @@ namespace DPI.Controls
     public partial class RbFirstOrderbyAsc
     {
         public RbFirstOrderbyAsc() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class RbFirstOrderbyDes
     {
         public RbFirstOrderbyDes() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class RbFourthOrderbyAsc
     {
         public RbFourthOrderbyAsc() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class RbFourthOrderbyDes
     {
         public RbFourthOrderbyDes() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class RbSecondOrderbyAsc
     {
         public RbSecondOrderbyAsc() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class RbSecondOrderbyDes
     {
         public RbSecondOrderbyDes() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class RbThirdOrderbyAsc
     {
         public RbThirdOrderbyAsc() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class RbThirdOrderbyDes
     {
         public RbThirdOrderbyDes() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class RdChange
     {
         public RdChange() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class RdMerge
     {
         public RdMerge() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class RdReplace
     {
         public RdReplace() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class RdSkip
     {
         public RdSkip() { }
-        public virtual object Content { get; set; }
+        public virtual string Content { get; set; }
     }
     public partial class RegistryDetails
     {
@@ -386,23 +381,23 @@ namespace DPI.Controls
     {
         public SaveDataSetButton() { }
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static object Content { get; set; }
+        public static global::DPI.Controls.SaveDataSetButton Content { get; set; }
         public static bool IsEnabled { get; set; }
     }
     public partial class StartDiagnosticsButton
     {
         public StartDiagnosticsButton() { }
-        public static object Content { get; set; }
+        public static global::DPI.Controls.StartDiagnosticsButton Content { get; set; }
         public static bool ContextMenu { get; set; }
-        public static bool IsEnabled { get; set; }
+        public static global::DPI.Controls.StartDiagnosticsButton IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class StartDiagnosticsXTERS232Button
     {
         public StartDiagnosticsXTERS232Button() { }
-        public static object Content { get; set; }
+        public static global::DPI.Controls.StartDiagnosticsXTERS232Button Content { get; set; }
         public static bool ContextMenu { get; set; }
-        public static bool IsEnabled { get; set; }
+        public static global::DPI.Controls.StartDiagnosticsXTERS232Button IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class StringItems
@@ -427,12 +422,12 @@ namespace DPI.Controls
     public partial class TabCurrent
     {
         public TabCurrent() { }
-        public virtual object Header { get; set; }
+        public virtual string Header { get; set; }
     }
     public partial class TabHistory
     {
         public TabHistory() { }
-        public virtual object Header { get; set; }
+        public virtual string Header { get; set; }
     }
     public partial class TableControl
     {
@@ -474,7 +469,7 @@ namespace DPI.Controls
     public partial class TbTag
     {
         public TbTag() { }
-        public virtual object Header { get; set; }
+        public virtual string Header { get; set; }
     }
     public partial class TxtAcceleration
     {
@@ -660,11 +655,11 @@ namespace DPI.Controls
     {
         public UploadArchiveButton() { }
         public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static object Content { get; set; }
+        public static global::DPI.Controls.UploadArchiveButton Content { get; set; }
         public static bool ContextMenu { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static string ToolTip { get; set; }
-        public static object Width { get; set; }
+        public static global::DPI.Controls.UploadArchiveButton IsEnabled { get; set; }
+        public static global::DPI.Controls.UploadArchiveButton ToolTip { get; set; }
+        public static global::DPI.Controls.UploadArchiveButton Width { get; set; }
     }
     public partial class WidgetHolder
     {

@@ -2,10 +2,101 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.Core
 {
+    public partial class AppCommands
+    {
+        public AppCommands() { }
+        public virtual string AddNewTag { get; set; }
+        public virtual void AddScript(string p0) { }
+        public virtual string AMSUpdateNodeUpdate { get; set; }
+        public virtual string BuildDBTree { get; set; }
+        public virtual string CreateDeviceInstance { get; set; }
+        public virtual string DeleteTag { get; set; }
+        public virtual string NavigationActivate { get; set; }
+        public virtual string RemoveDeviceNodeTree { get; set; }
+        public virtual string SelectedNodeIconUpdate { get; set; }
+        public virtual string SelectedNodeUpdate { get; set; }
+        public virtual string TagUpdate { get; set; }
+        public virtual string TaskStatusRefresh { get; set; }
+        public virtual string UpdateTag { get; set; }
+        public virtual string VAPopupLaunch { get; set; }
+        public virtual string WidgetLaunch { get; set; }
+    }
+    public partial class AppConstants
+    {
+        public AppConstants() { }
+        public virtual object HART_UNIQUE_ID { get; set; }
+        public virtual object UID { get; set; }
+    }
+    public partial class BadStatusCheckV2
+    {
+        public BadStatusCheckV2() { }
+        public virtual int CommDisabled { get; set; }
+    }
+    public partial class BaudRates
+    {
+        public BaudRates() { }
+        public virtual int type9600 { get; set; }
+    }
+    public partial class BitWise
+    {
+        public BitWise() { }
+        public virtual int AUTO { get; set; }
+        public virtual int MAN { get; set; }
+        public virtual int OOS { get; set; }
+    }
+    public partial class CommonStringID
+    {
+        public CommonStringID() { }
+        public virtual string res_ApplicationTitle { get; set; }
+    }
+    public partial class CommunicationEnums
+    {
+        public CommunicationEnums() { }
+        public virtual global::DPI.Core.BaudRates BaudRates { get; set; }
+        public virtual global::DPI.Core.ModbusModes ModbusModes { get; set; }
+    }
+    public partial class CommunicationStatusValues
+    {
+        public CommunicationStatusValues() { }
+        public virtual int Good { get; set; }
+    }
     public partial class ConnectionProtocol
     {
         public ConnectionProtocol() { }
         public virtual object RS232 { get; set; }
+    }
+    public partial class ControlModes
+    {
+        public ControlModes() { }
+        public virtual int Analog { get; set; }
+        public virtual int Analog_Mode { get; set; }
+        public virtual int HandSignal { get; set; }
+        public virtual int ManualOverride { get; set; }
+    }
+    public partial class DatabaseColumn
+    {
+        public DatabaseColumn() { }
+        public virtual object ActuatorModel { get; set; }
+        public virtual object ActuatorPollingAddress { get; set; }
+        public virtual object ActuatorSerialNumber { get; set; }
+        public virtual object Creator { get; set; }
+        public virtual object CustomIconNumber { get; set; }
+        public virtual object DeviceRevision { get; set; }
+        public virtual object FFTag { get; set; }
+        public virtual object HARTTag { get; set; }
+        public virtual object MuxAddress { get; set; }
+        public virtual string ParameterSetVersion { get; set; }
+        public virtual object ProtocolType { get; set; }
+        public virtual object Tag { get; set; }
+        public virtual object UseDefaultActuatorIcon { get; set; }
+    }
+    public partial class DataBaseSchema
+    {
+        public DataBaseSchema() { }
+        public virtual object Hours { get; set; }
+        public virtual string TagKey { get; set; }
+        public virtual object TaskType { get; set; }
+        public virtual object TimeStamp { get; set; }
     }
     public partial class DataItem
     {
@@ -14,23 +105,108 @@ namespace DPI.Core
         public virtual string Name { get; set; }
         public virtual object UserValue { get; set; }
     }
+    public partial class DeviceConstants
+    {
+        public DeviceConstants() { }
+        public virtual object CONNECTIONTYPE { get; set; }
+        public virtual object DEVICETYPECODE { get; set; }
+        public virtual object HART_UNIQUE_ID { get; set; }
+        public virtual object HARTDEVICEID { get; set; }
+        public virtual object MANUFACTUREID { get; set; }
+        public virtual object PLANTSERVER { get; set; }
+        public virtual global::DPI.Common.Protocol Protocol { get; set; }
+    }
+    public partial class DevicePortCommunicationStatus
+    {
+        public DevicePortCommunicationStatus() { }
+        public virtual int ApplicationLocked { get; set; }
+        public virtual int Undefined { get; set; }
+    }
     public partial class DPIBase
     {
         public DPIBase() { }
         public DPIBase(global::DPI.UI.IDPIContainer p0, global::DPI.Localization.IResourceProvider p1) { }
+        public virtual global::DPI.Core.AppCommands AppCommands { get; set; }
+        public virtual global::DPI.Core.AppConstants AppConstants { get; set; }
+        public virtual global::DPI.Core.BadStatusCheckV2 BadStatusCheckV2 { get; set; }
+        public virtual global::DPI.Core.BitWise BitWise { get; set; }
+        protected virtual void BuildNavigationTree(global::DPI.DTM.Preference preference) { }
+        public virtual event global::System.MulticastDelegate Close;
+        public virtual global::DPI.DeviceUI.ColumnNames ColumnNames { get; set; }
+        public virtual global::DPI.Core.CommonStringID CommonStringID { get; set; }
+        public virtual global::DPI.Core.CommunicationEnums CommunicationEnums { get; set; }
+        public virtual global::DPI.Core.CommunicationStatusValues CommunicationStatusValues { get; set; }
         public virtual global::DPI.Core.ConnectionProtocol ConnectionProtocol { get; set; }
-        public static string DefaultGroup { get; set; }
+        public virtual object ConnectionString { get; set; }
+        public virtual global::DPI.EventConstants Constants { get; set; }
+        public virtual global::DPI.Core.DatabaseColumn DatabaseColumn { get; set; }
+        public virtual global::DPI.Core.DataBaseSchema DataBaseSchema { get; set; }
+        public virtual global::System.Collections.Generic.List<object> DataSetCollection { get; set; }
+        public virtual global::DPI.Core.DeviceConstants DeviceConstants { get; set; }
+        public virtual global::DPI.DeviceUI.DeviceModel DeviceModel { get; set; }
+        public virtual global::DPI.Core.DevicePortCommunicationStatus DevicePortCommunicationStatus { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void Dispose() { }
+        public virtual global::DPI.Core.EDeviceType eDeviceType { get; set; }
+        public virtual global::DPI.Core.Enumerations Enumerations { get; set; }
+        public virtual global::DPI.Core.EventCommands EventCommands { get; set; }
+        public virtual global::DPI.Core.FFBasicDefinitions FFBasicDefinitions { get; set; }
+        public virtual string FieldName { get; set; }
         public virtual global::DPI.Core.Frequency Frequency { get; set; }
+        public virtual global::DPI.Core.GenericDeviceDTM GenericDeviceDTM { get; set; }
         public virtual global::DPI.UI.IControl GetControl(object p0) => default;
+        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Common.VelledexFieldbusInterfaceSetting> GetVelledexFieldbusPorts() => default;
+        public virtual global::DPI.Core.HartBasicDefinitions HartBasicDefinitions { get; set; }
+        public virtual global::DPI.Core.HistoryTableConstants HistoryTableConstants { get; set; }
         public virtual bool IsSelected { get; set; }
-        public static string Name { get; set; }
-        public virtual global::DPI.Windows.NetworkTopologyModel NetworkTopologyModel { get; set; }
+        public virtual global::DPI.Core.JobStatus JobStatus { get; set; }
+        public virtual global::DPI.Log Log { get; set; }
+        public virtual global::DPI.Core.MeasurementModeStatus MeasurementModeStatus { get; set; }
+        public virtual global::DPI.Core.ModBusBasicDefinitions ModBusBasicDefinitions { get; set; }
+        public virtual global::DPI.Core.ModeID ModeID { get; set; }
+        public virtual object Model { get; set; }
+        public virtual global::DPI.Core.NetworkTopologyModel NetworkTopologyModel { get; set; }
+        public virtual global::DPI.Core.NodeTypes NodeTypes { get; set; }
         public virtual void OnPropertyChanged(string p0) { }
-        public virtual global::SOLRELIO.Localization.IResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Core.OperationPriority OperationPriority { get; set; }
+        public virtual global::DPI.Core.PartPositionerProtocols PartPositionerProtocols { get; set; }
+        public virtual global::DPI.Core.PeripheralConstants PeripheralConstants { get; set; }
+        public virtual global::DPI.Core.Priority Priority { get; set; }
+        public virtual global::DPI.Core.ProfileTypes ProfileTypes { get; set; }
+        public virtual event global::System.MulticastDelegate Refresh;
+        public virtual global::DPI.Core.RegionManagerExtensions RegionManagerExtensions { get; set; }
+        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Core.DPIBase selectedDatabaseTag { get; set; }
+        public virtual global::DPI.Core.TableConstants TableConstants { get; set; }
+        public virtual global::DPI.DeviceUI.TableNames TableNames { get; set; }
+        public virtual global::DPI.Core.TaskClass TaskClass { get; set; }
+        public virtual global::DPI.Core.TaskEventSource TaskEventSource { get; set; }
+        public virtual global::DPI.Core.Tasks Tasks { get; set; }
         public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
         public virtual void UpdateDatasetDictionary(object p0, object p1) { }
+        public virtual global::DPI.Core.VAControlsConstants VAControlsConstants { get; set; }
+        public virtual global::DPI.Core.VAEvents VAEvents { get; set; }
+        public virtual global::DPI.Core.ViewResources ViewResources { get; set; }
+    }
+    public partial class EDeviceType
+    {
+        public EDeviceType() { }
+        public virtual int RTS { get; set; }
+    }
+    public partial class Enumerations
+    {
+        public Enumerations() { }
+        public virtual global::DPI.Common.HartMode HartMode { get; set; }
+    }
+    public partial class EventCommands
+    {
+        public EventCommands() { }
+        public virtual string ModifyTag { get; set; }
+    }
+    public partial class FFBasicDefinitions
+    {
+        public FFBasicDefinitions() { }
+        public virtual global::DPI.Core.ControlModes ControlModes { get; set; }
     }
     public partial class Frequency
     {
@@ -41,11 +217,87 @@ namespace DPI.Core
         public virtual int Weekly { get; set; }
         public virtual int Yearly { get; set; }
     }
+    public partial class GenericDeviceDTM
+    {
+        public GenericDeviceDTM() { }
+        public virtual void DeserializeNetworkData() { }
+        public virtual global::DPI.NavigationData NavigationData { get; set; }
+    }
     public partial class GlobalSetting
     {
         public GlobalSetting() { }
-        public virtual object GetSetting(object p0) => default;
+        public static object GetSetting(object p0) => default;
         public static void SetSetting(object p0, object p1) { }
+    }
+    public partial class HartBasicDefinitions
+    {
+        public HartBasicDefinitions() { }
+        public virtual global::DPI.Core.ControlModes ControlModes { get; set; }
+        public virtual global::DPI.Core.M2CPControlModes M2CPControlModes { get; set; }
+    }
+    public partial class HistoryTableConstants
+    {
+        public HistoryTableConstants() { }
+        public virtual object NextTime { get; set; }
+        public virtual object Parameters { get; set; }
+        public virtual object Status { get; set; }
+    }
+    public partial class JobStatus
+    {
+        public JobStatus() { }
+        public virtual object READY { get; set; }
+        public virtual object SCHEDULED { get; set; }
+    }
+    public partial class M2CPControlModes
+    {
+        public M2CPControlModes() { }
+        public virtual int Analog_Mode { get; set; }
+        public virtual int ManualOverride_Mode { get; set; }
+    }
+    public partial class MeasurementModeStatus
+    {
+        public MeasurementModeStatus() { }
+        public virtual int Disconnected { get; set; }
+    }
+    public partial class ModBusBasicDefinitions
+    {
+        public ModBusBasicDefinitions() { }
+        public virtual global::DPI.Core.ControlModes ControlModes { get; set; }
+    }
+    public partial class ModbusModes
+    {
+        public ModbusModes() { }
+        public virtual int Slave { get; set; }
+    }
+    public partial class ModeID
+    {
+        public ModeID() { }
+        public virtual int HART { get; set; }
+        public virtual int MULTIPLEXER { get; set; }
+    }
+    public partial class NetworkTopologyModel
+    {
+        public NetworkTopologyModel() { }
+        public virtual global::DPI.Windows.INode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6) => default;
+        public virtual global::DPI.Windows.INode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, string p2, object p3, string p4, object p5) => default;
+        public virtual global::DPI.Windows.IOPeriPheralNode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, string p11, object p12) => default;
+        public virtual global::DPI.Windows.IOPeriPheralNode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, string p9) => default;
+        public virtual global::DPI.Windows.IOPeriPheralNode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14, string p15) => default;
+        public virtual global::DPI.Windows.IOPeriPheralNode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14) => default;
+        public virtual global::DPI.Windows.IOPeriPheralNode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10) => default;
+        public virtual global::DPI.Windows.IOPeriPheralNode CreateRTSACPNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, string p12) => default;
+        public virtual global::DPI.Windows.IOPeriPheralNode CreateXTERS232Node(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, object p12, object p13, string p14) => default;
+    }
+    public partial class NodeTypes
+    {
+        public NodeTypes() { }
+        public virtual object Database { get; set; }
+        public virtual object DatabaseDevice { get; set; }
+    }
+    public partial class OperationPriority
+    {
+        public OperationPriority() { }
+        public virtual int TwoPass { get; set; }
     }
     public partial class Parity
     {
@@ -54,5 +306,111 @@ namespace DPI.Core
         public virtual int ID { get; set; }
         public virtual string Name { get; set; }
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Core.Parity> Parities(global::DPI.Localization.ResourceProvider p0) => default;
+    }
+    public partial class PartPositionerProtocols
+    {
+        public PartPositionerProtocols() { }
+        public virtual int FF { get; set; }
+        public virtual int Hart { get; set; }
+        public virtual int Modbus494 { get; set; }
+        public virtual int ModbusTCP { get; set; }
+        public virtual int RTSACPBluetooth { get; set; }
+        public virtual int RTSACPUSB { get; set; }
+        public virtual int XTERS232 { get; set; }
+        public virtual int XTETCP { get; set; }
+    }
+    public partial class PeripheralConstants
+    {
+        public PeripheralConstants() { }
+        public virtual int CS340_MULTIPLEXER { get; set; }
+        public virtual int FF_EXTERNALPORT_MODE { get; set; }
+        public virtual int FFPORT_MODE { get; set; }
+        public virtual int FFRESOURCE_MODE { get; set; }
+        public virtual int FFSNAPON_MODE { get; set; }
+        public virtual int HARTCHANNEL_MODE { get; set; }
+        public virtual int MODBUS_ASCII_MODE { get; set; }
+        public virtual int MODBUS_TCP_MODE { get; set; }
+        public virtual int MODBUSDEVICE_MODE { get; set; }
+        public virtual int MODEM_MODE { get; set; }
+        public virtual int MUX_MODE { get; set; }
+        public virtual int RS232COM_MODE { get; set; }
+        public virtual int RS232DEVICE_MODE { get; set; }
+        public virtual int RTSCONNECTION_MODE { get; set; }
+        public virtual int RTSMAIN_MODE { get; set; }
+    }
+    public partial class Priority
+    {
+        public Priority() { }
+        public virtual int High { get; set; }
+    }
+    public partial class ProfileTypes
+    {
+        public ProfileTypes() { }
+        public virtual int FullStroke { get; set; }
+        public virtual int OpenAndClose { get; set; }
+        public virtual int OpenOnly { get; set; }
+    }
+    public partial class RegionManagerExtensions
+    {
+        public RegionManagerExtensions() { }
+        public virtual void AddToRegion(global::DPI.Common.IRegionManager p0, string p1, global::System.Windows.Controls.UserControl p2) { }
+    }
+    public partial class TableConstants
+    {
+        public TableConstants() { }
+        public virtual object SchedulerHistory { get; set; }
+        public virtual object SchedulerTask { get; set; }
+        public virtual string TagKey { get; set; }
+        public virtual object TaskType { get; set; }
+    }
+    public partial class TaskClass
+    {
+        public TaskClass() { }
+        public virtual object SchedulerHistory { get; set; }
+        public virtual global::DPI.Windows.SchedulerTask SchedulerTask { get; set; }
+        public virtual object Tag { get; set; }
+    }
+    public partial class TaskEventSource
+    {
+        public TaskEventSource() { }
+        public virtual int DCMLinkExecutable { get; set; }
+    }
+    public partial class Tasks
+    {
+        public Tasks() { }
+        public virtual int ClearESDCounter { get; set; }
+        public virtual int ExitFromSetupMode { get; set; }
+        public virtual int ExtractDeviceInfo { get; set; }
+        public virtual int PrintDiagnosticReport { get; set; }
+        public virtual int ReadMaxTorquePrefile { get; set; }
+        public virtual int RunMacro { get; set; }
+        public virtual int StatusMonitor { get; set; }
+    }
+    public partial class VAControlsConstants
+    {
+        public VAControlsConstants() { }
+        public virtual global::System.Version OlderCCMIncompatibleVersion { get; set; }
+        public virtual global::System.Version OlderLDMRDM1RDM2LanguageIncompatibleVersion { get; set; }
+        public virtual global::System.Version PeripheralNotConnectedFWVersion { get; set; }
+    }
+    public partial class VAEvents
+    {
+        public VAEvents() { }
+        public virtual int FailedtoRunDownloadTask { get; set; }
+        public virtual int NoDeviceFound { get; set; }
+        public virtual int RetreivedDiagnosticData { get; set; }
+        public virtual int RetrievedDeviceConfig { get; set; }
+        public virtual int RetrievedDeviceHistogram { get; set; }
+        public virtual int ScheduledJobStarted { get; set; }
+        public virtual int ScheduledJobStopped { get; set; }
+        public virtual int TaskNotSupported { get; set; }
+    }
+    public partial class ViewResources
+    {
+        public ViewResources() { }
+        public virtual string res_ActuatorModelDoesNotMatch { get; set; }
+        public virtual string res_ApplicationTitle { get; set; }
+        public virtual string res_OverlayMessage { get; set; }
+        public virtual string res_RemoveAllDataSets { get; set; }
     }
 }

@@ -17,11 +17,6 @@ namespace DPI.Data
         public virtual string Name { get; set; }
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.BaudRate> XTERS232BaudRates() => default;
     }
-    public partial class ChartObjComponent
-    {
-        public ChartObjComponent() { }
-        public virtual void UpdateDraw() { }
-    }
     public partial class ChartSupport
     {
         public ChartSupport() { }
@@ -32,13 +27,15 @@ namespace DPI.Data
         public CommunicationSetting() { }
         public virtual global::System.Collections.Generic.List<object> BluetoothSettings { get; set; }
         public virtual global::System.Collections.Generic.List<object> EmersonFieldbusInterfacesettings { get; set; }
+        public virtual global::DPI.Data.FFDTMSetting FFDTMSetting { get; set; }
         public virtual global::System.Collections.Generic.List<object> FieldBusNIcardSettings { get; set; }
+        public virtual global::DPI.Data.HartDTMSetting HartDTMSetting { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.HartModemSetting> HartModemSettings { get; set; }
         public virtual global::System.Collections.Generic.List<object> HartMuxSettings { get; set; }
         public virtual object LantavoAssistantSettings { get; set; }
-        public virtual global::System.Collections.Generic.List<global::DPI.Data.ModbusSetting> ModbusSettings { get; set; }
+        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Data.ModbusSetting> ModbusSettings { get; set; }
         public virtual global::System.Collections.Generic.List<object> RTSACPSettings { get; set; }
-        public virtual object VelledexFieldbusInterfacesettings { get; set; }
+        public virtual global::System.Collections.Generic.List<object> VelledexFieldbusInterfacesettings { get; set; }
         public virtual global::System.Collections.Generic.List<object> XTERS232Settings { get; set; }
     }
     public enum ConnectionMode { Multiplexer, Modem, EnhancedModem, ModbusBluetooth, XTERS232Bluetooth, RTSACPBluetooth, ModbusModem, RDMModem, ModbusEthernet, XTERS232Modem, RTSACPModem }
@@ -111,7 +108,7 @@ namespace DPI.Data
         public virtual global::DPI.Data.ChartSupport ChartSupport { get; set; }
         public virtual string CustomToolTipString { get; set; }
         public virtual void Draw() { }
-        public virtual global::DPI.Data.ChartObjComponent GetChartObjComponent() => default;
+        public virtual global::DPI.Common.ChartObjComponent GetChartObjComponent() => default;
         public virtual global::DPI.Data.NearestPoint GetNearestPoint() => default;
         public virtual global::DPI.Common.PhysicalCoordinates GetSelectedCoordinateSystem() => default;
         public virtual global::DPI.Common.ChartPlot GetSelectedPlotObj() => default;
@@ -151,6 +148,16 @@ namespace DPI.Data
         public virtual global::DPI.Common.EnumerationDefinition EnumerationDefinition { get; set; }
         public virtual object Value { get; set; }
     }
+    public partial class FFDTMSetting
+    {
+        public FFDTMSetting() { }
+        public virtual string CommunicationTimeout { get; set; }
+    }
+    public partial class HartDTMSetting
+    {
+        public HartDTMSetting() { }
+        public virtual string CommunicationTimeout { get; set; }
+    }
     public partial class HartModemSetting
     {
         public HartModemSetting() { }
@@ -161,14 +168,14 @@ namespace DPI.Data
         public virtual object Mode { get; set; }
         public virtual bool MultiDropEnabled { get; set; }
         public virtual string PollingRange { get; set; }
-        public virtual object State { get; set; }
+        public virtual global::DPI.Data.State State { get; set; }
     }
     public partial class HartMuxSetting
     {
         public HartMuxSetting() { }
-        public virtual object Acceleration { get; set; }
-        public virtual object BaudRate { get; set; }
-        public virtual global::DPI.Controls.TxtComPort ComPort { get; set; }
+        public virtual string Acceleration { get; set; }
+        public virtual string BaudRate { get; set; }
+        public virtual string ComPort { get; set; }
         public virtual string Delay { get; set; }
         public virtual string ID { get; set; }
         public virtual object MasterType { get; set; }
@@ -176,7 +183,7 @@ namespace DPI.Data
         public virtual bool MultiDropEnabled { get; set; }
         public virtual string PollingRange { get; set; }
         public virtual string ScanforMultiplexerSatAddressRange { get; set; }
-        public virtual object State { get; set; }
+        public virtual global::DPI.Data.State State { get; set; }
     }
     public partial class IAMSDataSource
     {
@@ -289,7 +296,7 @@ namespace DPI.Data
     public partial class ModbusSetting
     {
         public ModbusSetting() { }
-        public virtual object BaudRate { get; set; }
+        public virtual string BaudRate { get; set; }
         public virtual string ComPort { get; set; }
         public virtual string Delay { get; set; }
         public virtual string ID { get; set; }
@@ -297,9 +304,9 @@ namespace DPI.Data
         public virtual string IPPort { get; set; }
         public virtual bool IsEncrypted { get; set; }
         public virtual global::DPI.Modbus.ModbusCommunicationMode Mode { get; set; }
-        public virtual object Parity { get; set; }
+        public virtual string Parity { get; set; }
         public virtual string PollingRange { get; set; }
-        public virtual object State { get; set; }
+        public virtual global::DPI.Data.State State { get; set; }
         public virtual string StopBit { get; set; }
     }
     public partial class NearestPoint
@@ -338,13 +345,13 @@ namespace DPI.Data
     {
         public RTSACPSetting() { }
         public virtual string BaudRate { get; set; }
-        public virtual object BluetoothCOMPort { get; set; }
+        public virtual bool BluetoothCOMPort { get; set; }
         public virtual string ComPort { get; set; }
         public virtual string Delay { get; set; }
         public virtual string ID { get; set; }
         public virtual global::DPI.XTERS232.XTERS232CommunicationMode Mode { get; set; }
         public virtual string Parity { get; set; }
-        public virtual object State { get; set; }
+        public virtual global::DPI.Data.State State { get; set; }
         public virtual string StopBit { get; set; }
     }
     public partial class RTSACPUserLevel
@@ -381,19 +388,19 @@ namespace DPI.Data
     public partial class State
     {
         public State() { }
-        public static object Add { get; set; }
-        public static object Complete { get; set; }
-        public static object Edit { get; set; }
-        public static object Enabled { get; set; }
-        public static object Insert { get; set; }
-        public static object Modified { get; set; }
-        public static object New { get; set; }
-        public static object Offline { get; set; }
-        public static object Online { get; set; }
-        public static object Remove { get; set; }
-        public static object Update { get; set; }
-        public static object Updated { get; set; }
-        public static object Updating { get; set; }
+        public static global::DPI.Data.State Add { get; set; }
+        public static global::DPI.Data.State Complete { get; set; }
+        public static global::DPI.Data.State Edit { get; set; }
+        public static global::DPI.Data.State Enabled { get; set; }
+        public static global::DPI.Data.State Insert { get; set; }
+        public static global::DPI.Data.State Modified { get; set; }
+        public static global::DPI.Data.State New { get; set; }
+        public static global::DPI.Data.State Offline { get; set; }
+        public static global::DPI.Data.State Online { get; set; }
+        public static global::DPI.Data.State Remove { get; set; }
+        public static global::DPI.Data.State Update { get; set; }
+        public static global::DPI.Data.State Updated { get; set; }
+        public static global::DPI.Data.State Updating { get; set; }
     }
     public partial class TextTemplate
     {
@@ -454,20 +461,20 @@ namespace DPI.Data
     {
         public XTERS232Mode() { }
         public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
-        public static object XTERS232Modes(object p0) => default;
+        public static global::System.Collections.Generic.List<object> XTERS232Modes(object p0) => default;
     }
     public partial class XTERS232Setting
     {
         public XTERS232Setting() { }
-        public virtual object BaudRate { get; set; }
-        public virtual object BluetoothCOMPort { get; set; }
+        public virtual string BaudRate { get; set; }
+        public virtual bool BluetoothCOMPort { get; set; }
         public virtual string ComPort { get; set; }
         public virtual string Delay { get; set; }
         public virtual string ID { get; set; }
         public virtual global::DPI.XTERS232.XTERS232CommunicationMode Mode { get; set; }
         public virtual string OperatorID { get; set; }
         public virtual string Parity { get; set; }
-        public virtual object State { get; set; }
+        public virtual global::DPI.Data.State State { get; set; }
         public virtual string StopBit { get; set; }
         public virtual string UserName { get; set; }
     }

@@ -2,9 +2,5 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.DataAccess
 {
-    public partial class Preference
-    {
-        public Preference() { }
-        public static bool SchedulerSetting { get; set; }
-    }
+    internal static class NamespaceDoc { }
 }

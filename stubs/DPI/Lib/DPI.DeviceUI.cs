@@ -7,6 +7,40 @@ namespace DPI.DeviceUI
         public AppLocalizationConverter() { }
         public static global::DPI.Localization.IResourceProvider AppResourceProvider { get; set; }
     }
+    public partial class ColumnNames
+    {
+        public ColumnNames() { }
+        public virtual string ACMRevisionColumn { get; set; }
+        public virtual object AlarmLogs { get; set; }
+        public virtual string APDRevisionColumn { get; set; }
+        public virtual string CCMRevisionColumn { get; set; }
+        public virtual object CloseProfileColumn { get; set; }
+        public virtual object CustomCharacterizationPointsColumn { get; set; }
+        public virtual object DatasetID { get; set; }
+        public virtual object DataSetIDColumn { get; set; }
+        public virtual global::DPI.UI.DatasetType DatasetType { get; set; }
+        public virtual object DataSetType { get; set; }
+        public virtual object DataSetTypeColumn { get; set; }
+        public virtual object EndTimeStamp { get; set; }
+        public virtual object LastUpdatedColumn { get; set; }
+        public virtual string LDMRevisionColumn { get; set; }
+        public virtual object OpenProfileColumn { get; set; }
+        public virtual global::DPI.Application.ParameterType ParameterType { get; set; }
+        public virtual object ParameterValues { get; set; }
+        public virtual global::DPI.UI.XTEProfileType ProfileType { get; set; }
+        public virtual object ProfileTypeColumn { get; set; }
+        public virtual object PSTCurvePart1 { get; set; }
+        public virtual object PSTCurvePart2 { get; set; }
+        public virtual object PSTEndPosition { get; set; }
+        public virtual object PSTStartPosition { get; set; }
+        public virtual object PSTTorqueCurveActuatorClosed { get; set; }
+        public virtual string RDM1RevisionColumn { get; set; }
+        public virtual string RDM2RevisionColumn { get; set; }
+        public virtual object StartTimeStamp { get; set; }
+        public virtual string TagColumn { get; set; }
+        public virtual string TagKey { get; set; }
+        public virtual string TagKeyColumn { get; set; }
+    }
     public partial class ControlDefinition
     {
         public ControlDefinition() { }
@@ -22,10 +56,19 @@ namespace DPI.DeviceUI
         public virtual object UInt16 { get; set; }
         public virtual string VA_Bus { get; set; }
     }
-    public partial class DeviceCommunicationStatus
+    public partial class DeviceModel
     {
-        public DeviceCommunicationStatus() { }
-        public virtual int IsGood { get; set; }
+        public DeviceModel() { }
+        public virtual object EFS { get; set; }
+        public virtual object F01 { get; set; }
+        public virtual object HART_MODEM { get; set; }
+        public virtual object HART_MUX { get; set; }
+        public virtual object ICON2000 { get; set; }
+        public virtual object ICON3000 { get; set; }
+        public virtual object RTS { get; set; }
+        public virtual object RTSACP { get; set; }
+        public virtual object XTE3000 { get; set; }
+        public virtual object XTERS232 { get; set; }
     }
     public partial class Enums
     {
@@ -44,18 +87,20 @@ namespace DPI.DeviceUI
         public OperationBase() { }
         public OperationBase(global::DPI.UI.IWidgetController p0) { }
         public virtual global::DPI.UI.IWidgetController _WidgetController { get; set; }
-        public virtual global::DPI.Modbus.ColumnNames ColumnNames { get; set; }
+        public virtual global::DPI.Controls.AppLocalizationConverter AppLocalizationConverter { get; set; }
+        public virtual global::DPI.DeviceUI.ColumnNames ColumnNames { get; set; }
         public virtual global::DPI.EventConstants Constants { get; set; }
         public virtual global::DPI.Common.ControlDefinition ControlDefinition { get; set; }
         public virtual global::DPI.DeviceUI.CoreConstants CoreConstants { get; set; }
-        public virtual object Device { get; set; }
-        public virtual global::DPI.DeviceUI.DeviceCommunicationStatus DeviceCommunicationStatus { get; set; }
-        public virtual global::SOLRELIO.Core.DeviceModel DeviceModel { get; set; }
+        public virtual global::DPI.Network.IDevice Device { get; set; }
+        public virtual global::DPI.Client.DeviceCommunicationStatus DeviceCommunicationStatus { get; set; }
+        public virtual global::DPI.DeviceUI.DeviceModel DeviceModel { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void Dispose() { }
         public virtual global::DPI.DeviceUI.Enums Enums { get; set; }
+        public virtual global::DPI.Log Log { get; set; }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public virtual global::DPI.Modbus.TableNames TableNames { get; set; }
+        public virtual global::DPI.DeviceUI.TableNames TableNames { get; set; }
         public virtual global::DPI.DeviceUI.User User { get; set; }
         public virtual global::DPI.DeviceUI.ValveControlConstant ValveControlConstant { get; set; }
         public virtual global::DPI.DeviceUI.ValveControlUtilities ValveControlUtilities { get; set; }
@@ -74,6 +119,16 @@ namespace DPI.DeviceUI
         public StationCommStatus() { }
         public virtual int STATUS_INSTALATION_RECORDED_ON_FILE { get; set; }
     }
+    public partial class TableNames
+    {
+        public TableNames() { }
+        public virtual string DescriptionTable { get; set; }
+        public virtual string NotesTable { get; set; }
+        public virtual string TagConfigurationParams { get; set; }
+        public virtual string TagDiagnosticsTrendParams { get; set; }
+        public virtual object TagProfile { get; set; }
+        public virtual object TagTable { get; set; }
+    }
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
@@ -91,7 +146,7 @@ namespace DPI.DeviceUI
         public virtual object DEVICEMODELICON3000 { get; set; }
         public virtual object DEVICEMODELXTE3000 { get; set; }
         public virtual object SOFTWAREVERSIONID { get; set; }
-        public virtual object VA_ACTUATOR_COMMAND { get; set; }
+        public virtual string VA_ACTUATOR_COMMAND { get; set; }
         public virtual string VA_ERROR_MODE { get; set; }
         public virtual string VA_LOCALMODE { get; set; }
         public virtual object VA_LOOP_CURRENT_MODE { get; set; }
@@ -119,20 +174,20 @@ namespace DPI.DeviceUI
     public partial class VAUIConstants
     {
         public VAUIConstants() { }
-        public virtual object EFS { get; set; }
-        public virtual object EHO { get; set; }
-        public virtual object F01 { get; set; }
-        public virtual object HQDCM32 { get; set; }
-        public virtual object HQDCM33 { get; set; }
-        public virtual object ICON2000 { get; set; }
-        public virtual object ICON3000 { get; set; }
-        public virtual object M2CP { get; set; }
-        public virtual object Model500 { get; set; }
-        public virtual object MPA { get; set; }
-        public virtual object RTS { get; set; }
-        public virtual object TEC2 { get; set; }
-        public virtual object TEC2000 { get; set; }
-        public virtual object XTE3000 { get; set; }
+        public virtual string EFS { get; set; }
+        public virtual string EHO { get; set; }
+        public virtual string F01 { get; set; }
+        public virtual string HQDCM32 { get; set; }
+        public virtual string HQDCM33 { get; set; }
+        public virtual string ICON2000 { get; set; }
+        public virtual string ICON3000 { get; set; }
+        public virtual string M2CP { get; set; }
+        public virtual string Model500 { get; set; }
+        public virtual string MPA { get; set; }
+        public virtual string RTS { get; set; }
+        public virtual string TEC2 { get; set; }
+        public virtual string TEC2000 { get; set; }
+        public virtual string XTE3000 { get; set; }
     }
     public partial class WellKnownStatusCodes
     {

@@ -30,9 +30,9 @@ namespace DPI.Network
         public virtual void Disconnect() { }
         public virtual void Dispose() { }
         public virtual void DisposeRequestQueue() { }
-        public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0) => default;
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
-        public virtual global::DPI.Common.CommunicationStatus GetCommunicationStatus() => default;
+        public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0) => default;
+        public virtual global::DPI.Common.StatusCode GetCommunicationStatus() => default;
         public virtual object GetData(string p0, int p1, int p2) => default;
         public virtual int GetDataLength(string p0) => default;
         public virtual object GetRegisterValue(byte[] p0, string p1) => default;
@@ -75,6 +75,8 @@ namespace DPI.Network
     public partial interface IDevice
     {
         void AuditLogEntry(object p0, object p1, string p2, string p3);
+        void ClearSelectiveVariables(string p0);
+        void ClearVariableCollection();
         void Close();
         global::DPI.ControlFactory ControlFactory { get; set; }
         global::DPI.Network.DataSource DataSource { get; set; }
@@ -82,11 +84,12 @@ namespace DPI.Network
         void Disconnect();
         global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
         global::SOLRELIO.Common.CommState GetCommunicationStatus();
+        global::DPI.Common.IVariable GetOrCreateVariable(object p0);
         global::DPI.Common.DeviceIdentity Identity { get; set; }
         bool IsFeatureSetMatch(object p0);
         void LaunchUseCase(object p0);
         global::DPI.Common.StatusCode Read(object p0, out object p1);
-        void Read(object p0, object p1, out object p2, out object p3);
+        object Read(object p0, object p1, out object p2, out object p3);
         global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
         void RemoveControl(object p0);
         global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
@@ -94,12 +97,12 @@ namespace DPI.Network
         void Stop();
         global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
         string WidgetSetName { get; set; }
-        object Write(object p0, global::SOLRELIO.ItemValueCollection p1);
-        global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
+        global::DPI.Common.StatusCode Write(object p0, global::SOLRELIO.ItemValueCollection p1);
+        global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
         global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4);
         global::DPI.Common.StatusCode WriteFC100Upgrade(global::DPI.Common.OperationContext p0, int p1, byte[] p2, int p3, bool p4, bool p5, ref global::DPI.FWDResponseResult p6, out global::DPI.Common.DiagnosticInfo p7);
-        int WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5);
+        global::DPI.Common.StatusCode WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5);
     }
     public partial interface IDeviceFinder
     {
@@ -113,14 +116,19 @@ namespace DPI.Network
     }
     public partial interface INetworkService
     {
-        global::DPI.Common.DiagnosticInfo ConnectDevice(string p0, ref global::DPI.Common.IDataSourceConnector p1);
+        global::DPI.Common.DiagnosticInfo ConnectDevice(object p0, ref object p1);
+        void DisconnectDevice(string p0);
+        global::System.Collections.Generic.List<string> GetPolledDeviceList(object p0);
         global::DPI.Common.DiagnosticInfo IsComPortFree(object p0);
+        event global::System.Func<string, bool> OnClientActiveNotification;
         event global::DPI.Client.ClientNotificationDelegate OnClientNotification;
+        event global::SOLRELIO.DeviceStatusUpdateDelegate OnDeviceStatusNotification;
         event global::DPI.ItemValueResultUpdateDelegate OnItemValueResultNotification;
         event global::System.Action<global::DPI.Common.NamedProperties, global::DPI.Common.IOBuffer> OnTrafficUpdatedEvent;
         event global::DPI.ValueChangeDelegate OnValueChangeNotification;
         global::DPI.Common.DiagnosticInfo Poll(object p0, ref global::DPI.Network.IDeviceFinder p1);
         global::DPI.Common.IPreferenceSettingModel PreferenceSettingModel { get; set; }
+        void ReConnect();
         global::DPI.Common.DiagnosticInfo Reset(object p0, ref global::DPI.Network.IDeviceFinder p1);
     }
     public partial class Read

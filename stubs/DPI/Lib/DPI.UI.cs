@@ -13,7 +13,7 @@ namespace DPI.UI
         public virtual void Dispose() { }
         public virtual object this[int p0] { get => default; set { } }
     }
-    public enum DatasetType { TimeMultiAxesDataSet, PositionMultiAxesDataSet, ElapsedTimeMultiAxesDataSet, DedicatedStatusMonitor, DedicatedDetailSetup, DedicatedFacotrySetting, DedicatedProfile, ActiveDatabase, EditDatabase, FactoryDatabase, ProfileDatabase, CommonDatabase, Timestamp, Position, ElapsedTime }
+    public enum DatasetType { Timestamp, Position, ElapsedTime, ActiveDatabase, EditDatabase, FactoryDatabase, ProfileDatabase, CommonDatabase, TimeMultiAxesDataSet, PositionMultiAxesDataSet, ElapsedTimeMultiAxesDataSet, DedicatedStatusMonitor, DedicatedDetailSetup, DedicatedFacotrySetting, DedicatedProfile }
     public partial class DPITask
     {
         public DPITask() { }
@@ -62,7 +62,7 @@ namespace DPI.UI
         void RefreshAsync();
         void RefreshSync(out global::DPI.Common.StatusCode p0, bool p1);
         void RefreshSync(out global::DPI.Common.StatusCode p0);
-        global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
+        global::SOLRELIO.Localization.IResourceProvider ResourceProvider { get; set; }
         void Subscribe();
         void SubscribeItem(string p0);
         void UnSubscribe();
@@ -79,7 +79,7 @@ namespace DPI.UI
         public virtual string DisabledIconPath { get; set; }
         public virtual string DocumentPath { get; set; }
         public virtual bool Enabled { get; set; }
-        public virtual bool EnableIf { get; set; }
+        public virtual string EnableIf { get; set; }
         public virtual object IncludeIf { get; set; }
         public virtual string Label { get; set; }
         public virtual object LaunchModeIf { get; set; }
@@ -102,10 +102,6 @@ namespace DPI.UI
         public virtual void Dispose() { }
         public virtual bool ModifyLimit(string p0, float p1) => default;
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
-    }
-    public partial class OnClosedDelegate
-    {
-        public OnClosedDelegate() { }
     }
     public partial class OperationResult
     {
@@ -134,7 +130,7 @@ namespace DPI.UI
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
-        public virtual global::SOLRELIO.ItemValueCollection Text { get; set; }
+        public virtual string Text { get; set; }
     }
     public partial class UIHelper
     {
@@ -192,7 +188,7 @@ namespace DPI.UI
         public virtual void RefreshSync(out global::DPI.Common.StatusCode p0) { p0 = default; }
         public virtual void RegisterDeviceValueChangedEvent(object p0) { }
         public virtual global::DPI.UI.RelatedItemToBindableItemMap RelatedItemToBindableItemMap { get; set; }
-        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
+        public virtual global::SOLRELIO.Localization.IResourceProvider ResourceProvider { get; set; }
         public static string SaveDataSetOperationText { get; set; }
         public virtual void Subscribe() { }
         public virtual void SubscribeItem(global::DPI.Data.Item p0, ref global::DPI.Client.IDeviceDataSubscription p1) { }

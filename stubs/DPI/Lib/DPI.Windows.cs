@@ -19,7 +19,7 @@ namespace DPI.Windows
         public DeviceNode(global::DPI.Common.DeviceIdentity p0) { }
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual object Address { get; set; }
         public virtual object BaudRate { get; set; }
         public virtual object Childrens { get; set; }
         public virtual string ComPort { get; set; }
@@ -63,7 +63,7 @@ namespace DPI.Windows
     {
         object Acceleration { get; set; }
         void AddChild(object p0);
-        global::DPI.Controls.TxtAddress Address { get; set; }
+        object Address { get; set; }
         object BaudRate { get; set; }
         object Childrens { get; set; }
         string ComPort { get; set; }
@@ -100,7 +100,7 @@ namespace DPI.Windows
         public IOPeriPheralNode() { }
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual object Address { get; set; }
         public virtual object BaudRate { get; set; }
         public virtual object BluetoothCOMPort { get; set; }
         public virtual object Childrens { get; set; }
@@ -145,19 +145,6 @@ namespace DPI.Windows
         public static void ErrorException(int p0, string p1, string p2, global::System.Exception p3) { }
         public static void Fatal(int p0, string p1, string p2) { }
         public static void Info(int p0, string p1, string p2) { }
-    }
-    public partial class NetworkTopologyModel
-    {
-        public NetworkTopologyModel() { }
-        public static global::DPI.Windows.INode CreateNode(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6) => default;
-        public static global::DPI.Windows.IOPeriPheralNode CreateNode(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10) => default;
-        public static global::DPI.Windows.INode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, string p2, object p3, string p4, object p5) => default;
-        public static global::DPI.Windows.IOPeriPheralNode CreateNode(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, string p11, object p12) => default;
-        public static global::DPI.Windows.IOPeriPheralNode CreateNode(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, string p9) => default;
-        public static global::DPI.Windows.IOPeriPheralNode CreateNode(object p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14, string p15) => default;
-        public static global::DPI.Windows.IOPeriPheralNode CreateNode(object p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14) => default;
-        public static global::DPI.Windows.IOPeriPheralNode CreateRTSACPNode(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, string p12) => default;
-        public static global::DPI.Windows.IOPeriPheralNode CreateXTERS232Node(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, object p12, object p13, string p14) => default;
     }
     public partial class Node
     {

@@ -5,7 +5,7 @@ namespace DPI.XTERS232
     public partial class Device
     {
         public Device() { }
-        public static global::VA.Database.ProtocolType Identity { get; set; }
+        public static global::DPI.XTERS232.Device Identity { get; set; }
         public static global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public static string WidgetSetName { get; set; }
     }

@@ -128,13 +128,18 @@ namespace DPI
         public static string SelectsFWFiles { get; set; }
         public static string UnexpectedError { get; set; }
     }
-    public enum EventConstants { UpdateFWDStatusLogEvent, UpdateFWDProgressValueEvent, TimestampAdvancedDiagnosticsWidget, PositionAdvancedDiagnosticsWidget, ElapsedTimeAdvancedDiagnosticsWidget, ResSavingDataset, TorqueProfileWidget, XTE3000, ICON3000, ICON2000, EFS, F01, PSTFSTTorqueProfileWidget, PressureProfileWidget, SelfCalibrationPressureProfileWidget, MaxTorqueProfileWidget, PSTCurveWidget, EFSCurveWidget, BLUETOOTHCONNECTIONTYPE, PsTCurvePart1DataPointCount, PsTCurvePart2DataPointCount, Reference, ResEFSCurve, ResPSTCurve, ResApplicationTitle, SelectedCurveDateTime, ResInvalidPSTCurveDateConfirmMessage, ResSaveInvalidProfileConfirmMessage, ResSaveOlderProfileConfirmMessage, FactorySettingWidget, DetailedSetUpWidget, VA_Tag, VA_HartTag, VA_XTERS232Tag, ResDuplicateTagFound, StatusMonitorWidget, TEC2, Model500, TorqueCurveWidget, XTERS232TorqueCurveWidget, M2CP, EHO, ColumnNames, VA_Relay5FunctionWrite, VA_FirmwareDate, VA_PSTStartPosition, PSTStartPosition, VA_PSTTravelLimit, PSTTravelLimit, VA_PSTEndPosition, VA_PSTPauseTime, PSTPauseTime, GraphLayout, VA_SetPointPercentage, VA_PositionPercentage, VA_HydraulicPressureValue, VA_TorquePercentage, VA_Current, VA_XTEHARTCurrent, VA_PowerSupplyVoltage, VA_XTEHARTMainVoltage, VA_MainVoltage, VA_MotorSpeed, VA_XTEHARTMotorSpeed, VA_MotorTemperature, VA_XTEHARTMotorTemperature, VA_TerminalBoardTemperature, VA_XTEHARTTerminalBoardTemperature, VA_XTEHartTemperature, VA_Temperature, Controls, CommProtocols, MonitorTabItemHeaders, Events, ControlName, StandardDataSetColumns, SymbolCharacters, DeviceNames, LineBreakText, Tab, Curve, Temperature, Active, Disable, Degraded, Good, Bad, VA_ActuatorModeState, VA_XTERS232ActuatorModeState, RTS, BLUETOOTHMODBUSCONNECTIONTYPE, BLUETOOTHRTSACPCONNECTIONTYPE, Date, Time, DataTypes, Bluetooth, ArchivedProfileGraphLayout, TorqueProfileGraphLayout, TorqueCurveGraphLayout, ReferenceCurveGraphLayout, XTERS232TorqueCurveGraphLayout, PSTCurveReferenceGraphLayout, PSTCurveGraphLayout, EFSCurveReferenceGraphLayout, EFSCurveGraphLayout, MaxTorqueProfileGraphLayout, PressureProfileGraphLayout, SelfCalibrationProfileGraphLayout, BatchRunner_TagColumn, BatchRunner_TaskColumn, BatchRunner_ParametersColumn, BatchRunner_TimeColumn, BatchRunner_ProgressColumn, BatchRunner_ResultColumn }
+    public enum EventConstants { UpdateFWDStatusLogEvent, UpdateFWDProgressValueEvent, Controls, CommProtocols, MonitorTabItemHeaders, Events, ControlName, StandardDataSetColumns, SymbolCharacters, DeviceNames, LineBreakText, Tab, TimestampAdvancedDiagnosticsWidget, PositionAdvancedDiagnosticsWidget, ElapsedTimeAdvancedDiagnosticsWidget, ResSavingDataset, TorqueProfileWidget, XTE3000, ICON3000, ICON2000, EFS, F01, PSTFSTTorqueProfileWidget, PressureProfileWidget, SelfCalibrationPressureProfileWidget, MaxTorqueProfileWidget, PSTCurveWidget, EFSCurveWidget, BLUETOOTHCONNECTIONTYPE, PsTCurvePart1DataPointCount, PsTCurvePart2DataPointCount, Reference, ResEFSCurve, ResPSTCurve, ResApplicationTitle, SelectedCurveDateTime, ResInvalidPSTCurveDateConfirmMessage, ResSaveInvalidProfileConfirmMessage, ResSaveOlderProfileConfirmMessage, FactorySettingWidget, DetailedSetUpWidget, VA_Tag, VA_HartTag, VA_XTERS232Tag, ResDuplicateTagFound, StatusMonitorWidget, TEC2, Model500, TorqueCurveWidget, XTERS232TorqueCurveWidget, M2CP, EHO, ColumnNames, VA_Relay5FunctionWrite, VA_FirmwareDate, VA_PSTStartPosition, PSTStartPosition, VA_PSTTravelLimit, PSTTravelLimit, VA_PSTEndPosition, VA_PSTPauseTime, PSTPauseTime, ProtocolView, DeviceTagIcon, GraphLayout, VA_SetPointPercentage, VA_PositionPercentage, VA_HydraulicPressureValue, VA_TorquePercentage, AMSIcon, AMSFieldBusIcon, HartModemComportIcon, HART, HartMuxComportIcon, WirelessGatewayIcon, DeltaVNetworkIcon, FF, VA_Current, VA_XTEHARTCurrent, VA_PowerSupplyVoltage, VA_XTEHARTMainVoltage, VA_MainVoltage, VA_MotorSpeed, VA_XTEHARTMotorSpeed, VA_MotorTemperature, VA_XTEHARTMotorTemperature, VA_TerminalBoardTemperature, VA_XTEHARTTerminalBoardTemperature, VA_XTEHartTemperature, VA_Temperature, Fieldbus, FFHSEIcon, FFNIFIcon, DatabaseIcon, Curve, Temperature, Active, Disable, Degraded, Good, Bad, VA_ActuatorModeState, VA_XTERS232ActuatorModeState, RTS, BLUETOOTHMODBUSCONNECTIONTYPE, BLUETOOTHRTSACPCONNECTIONTYPE, Date, Time, DataTypes, Bluetooth, WriteProtect, ProtocolMode, OpenOrModifyTag, ImportTagData, ExportTagData, Scheduler, BatchRunner, Exit, ReportError, AboutDCMlink, LegalInfo, CompactDatabase, RepairDatabase, SwitchtoDatabase, DCMlinkOnWeb, UpdateOnline, UpdateOffline, RestartDefaults, RestartResource, RestartProcessor, ActivateFaultState, CustomReport, CurrentDataSet, QuickReport, CardReportViewer, SetUserLevel, ArchivedProfileGraphLayout, TorqueProfileGraphLayout, TorqueCurveGraphLayout, ReferenceCurveGraphLayout, XTERS232TorqueCurveGraphLayout, PSTCurveReferenceGraphLayout, PSTCurveGraphLayout, EFSCurveReferenceGraphLayout, EFSCurveGraphLayout, MaxTorqueProfileGraphLayout, PressureProfileGraphLayout, SelfCalibrationProfileGraphLayout, BatchRunner_TagColumn, BatchRunner_TaskColumn, BatchRunner_ParametersColumn, BatchRunner_TimeColumn, BatchRunner_ProgressColumn, BatchRunner_ResultColumn, VA_CommandToClearMaxTorqueOpenProfile, VA_CommandToClearMaxTorqueCloseProfile, VA_SetupMode, Res_ApplicationTitle, VA_CommandToStartPSTDiagnostics, VA_PSTStartStatus, VA_PSTWarningStatus, Zero, One }
     public partial class ExportMapTaskDefinition
     {
         public ExportMapTaskDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Configuration.IConfigurationElement> Children { get; set; }
     }
     public enum FDTUserLevel { Undefined, AllUsersOperator, Supervisor }
+    public partial class FeatureManager
+    {
+        public FeatureManager() { }
+        public static void Clear() { }
+    }
     public partial class FieldOutputNode
     {
         public FieldOutputNode() { }
@@ -318,13 +323,13 @@ namespace DPI
     {
         public Log() { }
         public static void AuditLog(string p0, string p1, string p2, object p3) { }
-        public static void Debug(object p0) { }
-        public static void Error(int p0, string p1, string p2) { }
+        public virtual void Debug(object p0) { }
+        public virtual void Error(int p0, string p1, string p2) { }
         public static void Error(object p0) { }
         public static void ErrorException(int p0, string p1, object p2, object p3) { }
         public static void ErrorException(object p0, object p1) { }
         public static void ErrorException(int p0, string p1, string p2, global::System.Exception p3, object p4) { }
-        public static void Fatal(int p0, string p1, string p2) { }
+        public virtual void Fatal(int p0, string p1, string p2) { }
         public static void Info(string p0) { }
         public static void Info(int p0, string p1, object p2) { }
         public static void WriteMessage(int p0, string p1, string p2) { }
@@ -395,7 +400,7 @@ namespace DPI
     {
         public RTSACPMode() { }
         public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
-        public static object RTSACPModes(global::DPI.Localization.ResourceProvider p0) => default;
+        public static global::System.Collections.Generic.List<object> RTSACPModes(global::DPI.Localization.ResourceProvider p0) => default;
     }
     public partial class RTSActuatorTypeViewModel
     {
@@ -490,10 +495,6 @@ namespace DPI
         public virtual void GetAndUpdateTabItemHeaderColor(string p0) { }
         public virtual void SetAllTabItemHeaderColor(bool p0) { }
     }
-    public partial class WaveTextDefinition : global::DPI.Common.ControlDefinition
-    {
-        public WaveTextDefinition() { }
-    }
     public enum WidgetConstants { TagKey, IsCancelClicked }
     public partial class WidgetResourceStrings
     {
@@ -512,12 +513,12 @@ namespace DPI
         public static string TorqueArchivedSuccessfully { get; set; }
         public static string ValidateConditionsToExecuteSelfCalibration { get; set; }
     }
-    public enum WidgetSubscriptions { SelfCalibrationShortSubscription, ActiveAlarmsWSSubscription, this, Clear, Count }
+    public enum WidgetSubscriptions { SelfCalibrationShortSubscription, ActiveAlarmsWSSubscription, Clear, Count }
     public partial class WorkAreaResourceStrings
     {
         public WorkAreaResourceStrings() { }
         public static string CarriageReturnPlusNewline { get; set; }
-        public static object ExceptionWhileFetchingActiveAlarms { get; set; }
+        public static global::DPI.WorkAreaResourceStrings ExceptionWhileFetchingActiveAlarms { get; set; }
     }
     public enum XTERS232ActuatorMode { SetupMode }
 }

@@ -8,7 +8,7 @@ namespace SOLRELIO.Common
         public static global::DPI.Localization.IResourceProvider AppResourceProvider { get; set; }
     }
     public enum CommState { Monitoring }
-    public enum CommunicationStatus { DeviceNotConnected, DONE_OK, DONE_NOT_OK, Ok, Bad }
+    public enum CommunicationStatus { Up, Active, InActive, Uploading, Online, Good, Succeeded, CommunicationOK, Success, DONE_OK, DeviceNotConnected, Ok, Bad, Normal }
     public partial class COMPortInfo
     {
         public COMPortInfo() { }
@@ -38,7 +38,7 @@ namespace SOLRELIO.Common
     {
         public DatabaseDirectoryNode() { }
     }
-    public enum DeviceTag { ManageDevice, FIELDBUS, DB, None, NON_VALID }
+    public enum DeviceTag { FIELDBUS, ManageDevice, None, DB, NON_VALID }
     public partial class DiagnosticInfo
     {
         public DiagnosticInfo() { }
@@ -76,7 +76,7 @@ namespace SOLRELIO.Common
     public partial class ItemValue
     {
         public ItemValue() { }
-        public ItemValue(string p0, int p1) { }
+        public ItemValue(object p0, int p1) { }
         public virtual object Value { get; set; }
     }
     public partial class ItemValueResult
@@ -102,6 +102,7 @@ namespace SOLRELIO.Common
     public partial class OperationContext
     {
         public OperationContext() { }
+        public virtual bool Contains(object p0) => default;
         public virtual bool EndsWith(string p0) => default;
         public virtual int IndexOf(string p0) => default;
         public virtual int LastIndexOf(string p0) => default;
@@ -126,10 +127,10 @@ namespace SOLRELIO.Common
     {
         public SOLRELIOSystemException() { }
     }
-    public partial class StatusCode
+    public partial class StatusCode : global::DPI.Common.StatusCode
     {
         public StatusCode() { }
-        public static global::DPI.Common.StatusCode Bad { get; set; }
+        public static global::SOLRELIO.Common.StatusCode Bad { get; set; }
         public static global::DPI.Common.StatusCode Good { get; set; }
         public static bool IsDeviceBusy(object p0) => default;
         public static bool IsError(object p0) => default;

@@ -8,9 +8,9 @@ namespace SOLRELIO.Controls
         public virtual string ActuatorNumber { get; set; }
         public virtual string ActuatorType { get; set; }
         public virtual int Address { get; set; }
-        public virtual global::PRINENOR.Database.DatabaseConnectionType ConnectionType { get; set; }
+        public virtual global::VA.Database.DatabaseConnectionType ConnectionType { get; set; }
         public virtual string ControlNumber { get; set; }
-        public virtual object DeviceCode { get; set; }
+        public virtual int DeviceCode { get; set; }
         public virtual string DeviceModel { get; set; }
         public virtual string DeviceTag { get; set; }
         public virtual string DisplayLogikBasisFirmwareNumber { get; set; }
@@ -27,11 +27,6 @@ namespace SOLRELIO.Controls
     public partial interface IControlEx
     {
         global::SOLRELIO.UI.IDPIContainer Container { get; set; }
-    }
-    public partial class NetworkTopologyModel
-    {
-        public NetworkTopologyModel() { }
-        public static object CreateNode(object p0, global::System.Type p1, string p2, string p3, string p4, string p5, global::SOLRELIO.Common.DeviceTag p6) => default;
     }
     public partial class UnitDataItem
     {

@@ -2,20 +2,6 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.Core
 {
-    public partial class DeviceModel
-    {
-        public DeviceModel() { }
-        public virtual object EFS { get; set; }
-        public virtual object F01 { get; set; }
-        public static object HART_MODEM { get; set; }
-        public static object HART_MUX { get; set; }
-        public virtual object ICON2000 { get; set; }
-        public virtual object ICON3000 { get; set; }
-        public virtual object RTS { get; set; }
-        public static object RTSACP { get; set; }
-        public virtual object XTE3000 { get; set; }
-        public static object XTERS232 { get; set; }
-    }
     public partial class GlobalSetting
     {
         public GlobalSetting() { }

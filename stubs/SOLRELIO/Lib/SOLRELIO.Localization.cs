@@ -14,9 +14,9 @@ namespace SOLRELIO.Localization
         public static global::SOLRELIO.Localization.ActuatorModelType F05 { get; set; }
         public static global::SOLRELIO.Localization.ActuatorModelType F22 { get; set; }
         public static global::SOLRELIO.Localization.ActuatorModelType F23 { get; set; }
-        public static object ICON2000 { get; set; }
-        public static object ICON3000 { get; set; }
-        public static object M2CP { get; set; }
+        public static global::SOLRELIO.Localization.ActuatorModelType ICON2000 { get; set; }
+        public static global::SOLRELIO.Localization.ActuatorModelType ICON3000 { get; set; }
+        public static global::SOLRELIO.Localization.ActuatorModelType M2CP { get; set; }
         public static global::SOLRELIO.Localization.ActuatorModelType PPIU { get; set; }
         public static global::SOLRELIO.Localization.ActuatorModelType XTE3000 { get; set; }
     }
@@ -55,7 +55,6 @@ namespace SOLRELIO.Localization
         void RemoveControl(global::System.Windows.Controls.UserControl p0);
         global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
     }
-    public partial interface ILocalizable { }
     public partial class IOPeriPheralNode
     {
         public IOPeriPheralNode() { }
@@ -64,25 +63,9 @@ namespace SOLRELIO.Localization
     {
         public IOPortNode() { }
     }
-    public partial interface IResourceProvider
+    public partial interface IResourceProvider : global::DPI.Localization.IResourceProvider
     {
         string GetString(string p0);
-        event global::DPI.Controls.LanguageChangedDelegate LanguageChanged;
-    }
-    public partial class OnRefreshDelegate
-    {
-        public OnRefreshDelegate() { }
-    }
-    public partial class Preference
-    {
-        public Preference() { }
-        public static object AuditLogSetting { get; set; }
-        public static global::DPI.Data.CommunicationSetting CommunicationSetting { get; set; }
-        public static object EMailSetting { get; set; }
-        public static object GeneralSetting { get; set; }
-        public static object LanguageSetting { get; set; }
-        public static object ReportSetting { get; set; }
-        public static bool SchedulerSetting { get; set; }
     }
     public partial class PropertiesView
     {

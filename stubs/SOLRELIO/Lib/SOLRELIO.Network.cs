@@ -10,7 +10,7 @@ namespace SOLRELIO.Network
         public virtual global::SOLRELIO.Controls.DeviceIdentity Identity { get; set; }
         public virtual bool IsFeatureSetMatch(object p0) => default;
         public virtual void RegisterControlWithRule(global::SOLRELIO.UI.IControl p0) { }
-        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual object WidgetCollection { get; set; }
         public virtual global::SOLRELIO.Common.StatusCode Write(global::SOLRELIO.Common.OperationContext p0, global::SOLRELIO.ItemValueCollection p1, out global::SOLRELIO.ItemResultCollection p2, out global::SOLRELIO.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
     }

@@ -23,7 +23,9 @@ namespace SOLRELIO.UI
     {
         public IDPIContainer() { }
         public virtual global::Microsoft.Practices.Unity.IUnityContainer CreateChildContainer() => default;
-        public virtual global::DPI.Common.AMSNetworkTopology Resolve<T>() => default;
+        public virtual void RegisterInstance(object p0) { }
+        public virtual void RegisterInstance<T>(object p0) { }
+        public virtual global::DPI.Common.IRegionManager Resolve<T>() => default;
     }
     public partial interface IWidgetController
     {
@@ -35,6 +37,5 @@ namespace SOLRELIO.UI
     {
         public OnClosedDelegate() { }
         public OnClosedDelegate(global::System.Action p0) { }
-        public virtual void Invoke() { }
     }
 }

@@ -24,10 +24,10 @@ namespace SOLRELIO.Windows
         public virtual string ProtocolTag { get; set; }
         public virtual string SubGroupName { get; set; }
     }
-    public partial interface INode
+    public partial interface INode : global::DPI.Windows.INode
     {
         global::System.Collections.Generic.List<global::SOLRELIO.Windows.INode> Childrens { get; set; }
-        global::DPI.Controls.TxtComPort ComPort { get; set; }
+        object ComPort { get; set; }
         global::SOLRELIO.Common.DeviceTag DeviceTag { get; set; }
         string DisplayString { get; set; }
         global::System.Guid Guid { get; set; }

@@ -2,7 +2,7 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO
 {
-    public partial class CartesianCoordinates
+    public partial class CartesianCoordinates : global::DPI.Common.CartesianCoordinates
     {
         public CartesianCoordinates() { }
         public CartesianCoordinates(int p0, double p1, int p2, double p3) { }
@@ -42,6 +42,7 @@ namespace SOLRELIO
         public HTMLInputElement() { }
         public virtual void click() { }
     }
+    public partial interface ILocalizable { }
     public partial class ItemResultCollection
     {
         public ItemResultCollection() { }
@@ -74,8 +75,8 @@ namespace SOLRELIO
         public static void ErrorException(int p0, string p1, string p2, global::System.Exception p3) { }
         public static void ErrorException(string p0, global::System.Exception p1) { }
         public static void Fatal(int p0, string p1, string p2) { }
-        public static void Info(int p0, string p1, string p2) { }
         public static void Info(string p0) { }
+        public static void Info(int p0, string p1, string p2) { }
     }
     public partial class SetConnectionPasswordViewModel
     {
@@ -91,6 +92,9 @@ namespace SOLRELIO
     {
         public SqlCeConnection() { }
         public SqlCeConnection(string p0) { }
+        public virtual void Close() { }
+        public virtual void Open() { }
+        public virtual global::System.Data.ConnectionState State { get; set; }
     }
     public partial class TxtActuatorValue
     {
