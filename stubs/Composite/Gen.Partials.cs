@@ -2,6 +2,10 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace Microsoft.Practices.Composite.Events
 {
+    public partial class EventAggregator
+    {
+        public virtual object DataSource { get; set; }
+    }
     public partial interface IEventAggregator
     {
         object DataSource { get; set; }

@@ -1,31 +1,22 @@
-// Stand-in for Microsoft.Practices.Composite.Logging, Microsoft.Practices.Composite.Modularity, Microsoft.Practices.Composite.Presentation.Commands, Microsoft.Practices.Composite.Presentation.Regions, Microsoft.Practices.Composite.Regions, Microsoft.Practices.Prism.Commands (Microsoft library, not served by any registry): only the members part 002 calls,
+// Stand-in for Microsoft.Practices.Composite.Logging, Microsoft.Practices.Composite.Modularity, Microsoft.Practices.Composite.Presentation.Regions, Microsoft.Practices.Composite.Regions, Microsoft.Practices.Prism.Commands (Microsoft library, not served by any registry): only the members part 002 calls,
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
-namespace Microsoft.Practices.Composite.Presentation.Commands
-{
-    public partial class ReadResponse
-    {
-        public ReadResponse() { }
-        public virtual object ResultCollection { get; set; }
-        public virtual object Status { get; set; }
-    }
-}
 namespace Microsoft.Practices.Composite.Regions
 {
-    internal static class NamespaceDoc { }
+    public static class NamespaceDoc { }
 }
 namespace Microsoft.Practices.Prism.Commands
 {
-    internal static class NamespaceDoc { }
+    public static class NamespaceDoc { }
 }
 namespace Microsoft.Practices.Composite.Presentation.Regions
 {
-    internal static class NamespaceDoc { }
+    public static class NamespaceDoc { }
 }
 namespace Microsoft.Practices.Composite.Modularity
 {
-    internal static class NamespaceDoc { }
+    public static class NamespaceDoc { }
 }
 namespace Microsoft.Practices.Composite.Logging
 {
-    internal static class NamespaceDoc { }
+    public static class NamespaceDoc { }
 }

@@ -2,22 +2,37 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace Microsoft.Office.Interop.Excel
 {
-    public partial class Cells
+    public partial class _Workbook
     {
-        public Cells() { }
-        public virtual global::Microsoft.Office.Interop.Excel.SpecialCells SpecialCells(object p0) => default;
-        public virtual string this[int p0, int p1] { get => default; set { } }
+        public _Workbook() { }
     }
-    public partial class SpecialCells
+    public partial class _Worksheet
     {
-        public SpecialCells() { }
-        public virtual int Row { get; set; }
+        public _Worksheet() { }
+    }
+    public partial class Application
+    {
+        public Application() { }
+        public virtual global::Microsoft.Office.Interop.Excel.Workbook ActiveWorkbook { get; set; }
+        public virtual void Quit() { }
+        public virtual global::System.Collections.Generic.List<object> Workbooks { get; set; }
+    }
+    public partial class Workbook
+    {
+        public Workbook() { }
+        public virtual global::Microsoft.Office.Interop.Excel.Worksheet ActiveSheet { get; set; }
+        public virtual void Close(object p0, object p1, object p2) { }
+        public virtual void Save() { }
+        public virtual void SaveAs(string p0, object p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11) { }
+        public virtual object Sheets { get; set; }
+        public virtual global::System.Collections.Generic.List<object> Worksheets { get; set; }
     }
     public partial class Worksheet
     {
         public Worksheet() { }
-        public virtual global::Microsoft.Office.Interop.Excel.Cells Cells { get; set; }
-        public virtual object Range { get; set; }
+        public virtual global::System.Collections.Generic.List<object> Cells { get; set; }
+        public virtual string Name { get; set; }
+        public virtual global::System.Collections.Generic.Dictionary<string, object> Range { get; set; }
     }
     public partial class XlCellType
     {

@@ -2,10 +2,6 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace Odyssey.Controls
 {
-    public partial class OutlookBar
-    {
-        public virtual object Log { get; set; }
-    }
     public partial class OutlookSection
     {
         public virtual global::System.Windows.Media.ImageSource Image { get; set; }

@@ -21,28 +21,28 @@ namespace PRINENOR.Database
     public partial class ProtocolType
     {
         public ProtocolType() { }
-        public static int AMSBT { get; set; }
-        public static int FF { get; set; }
+        public static global::PRINENOR.Database.ProtocolType AMSBT { get; set; }
+        public static global::PRINENOR.Database.ProtocolType FF { get; set; }
         public static object FF_PROTOCOL { get; set; }
-        public static int Fieldbus { get; set; }
+        public static global::PRINENOR.Database.ProtocolType Fieldbus { get; set; }
         public static global::PRINENOR.Database.ProtocolType FOUNDATION_FIELDBUS { get; set; }
-        public static int Hart { get; set; }
+        public static global::PRINENOR.Database.ProtocolType Hart { get; set; }
         public static global::PRINENOR.Database.ProtocolType HART { get; set; }
         public static object HART_PROTOCOL { get; set; }
-        public static int IsHART { get; set; }
-        public static int IsXTERS232 { get; set; }
-        public static object Modbus { get; set; }
+        public static global::PRINENOR.Database.ProtocolType IsHART { get; set; }
+        public static global::PRINENOR.Database.ProtocolType IsXTERS232 { get; set; }
+        public static global::PRINENOR.Database.ProtocolType Modbus { get; set; }
         public static global::PRINENOR.Database.ProtocolType MODBUS { get; set; }
         public static object ModbusEOLTest { get; set; }
         public static object NoInterface { get; set; }
         public static object RS232 { get; set; }
         public static global::PRINENOR.Database.ProtocolType RTSACP { get; set; }
-        public static int RTSACPBluetooth { get; set; }
+        public static global::PRINENOR.Database.ProtocolType RTSACPBluetooth { get; set; }
         public static object Serial { get; set; }
         public static object Serial_ACP { get; set; }
         public static object Serial2 { get; set; }
         public static global::PRINENOR.Database.ProtocolType XTERS232 { get; set; }
-        public static int XTERS232Bluetooth { get; set; }
+        public static global::PRINENOR.Database.ProtocolType XTERS232Bluetooth { get; set; }
     }
     public partial class SQLDatabase
     {
@@ -89,7 +89,7 @@ namespace PRINENOR.Database
         public virtual global::System.Collections.Generic.List<string> ReadSingleColumnValues(string p0, string p1) => default;
         public virtual bool Repair() => default;
         public virtual void SaveConfiguration() { }
-        public virtual global::SOLRELIO.SqlCeConnection SqlCeConnection { get; set; }
+        public virtual global::SOLRELIO.Application.SqlCeConnection SqlCeConnection { get; set; }
         public virtual global::System.Data.SqlClient.SqlConnection SqlServerConnection { get; set; }
         public virtual void UpdateCompleteRowbyCondition(string p0, global::System.Collections.Generic.List<object> p1, string p2, string p3) { }
         public virtual void UpdateRow(object p0, object p1, object p2, object[] p3) { }

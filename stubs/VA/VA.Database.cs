@@ -7,13 +7,13 @@ namespace VA.Database
         public ActuatorTypeEnum() { }
         public static object ACTUATOR_LINEAR { get; set; }
         public static object ACTUATOR_ROTARY { get; set; }
-        public static global::VA.Database.ActuatorTypeEnum Electric { get; set; }
+        public static object Electric { get; set; }
         public static object Linear { get; set; }
         public static object NA { get; set; }
-        public static global::VA.Database.ActuatorTypeEnum Pneumatic { get; set; }
+        public static object Pneumatic { get; set; }
         public static object QuarterTurn { get; set; }
     }
-    public enum DatabaseConnectionType { ServerDB, SQLCE, SqlCe, SqlServer, SQLServerDB, SQLCE3_5 }
+    public enum DatabaseConnectionType { ServerDB, SQLCE, SQLServerDB, SQLCE3_5, SqlCe, SqlServer }
     public partial class DataSetValue : global::PRINENOR.Database.DataSetValue
     {
         public DataSetValue() { }
@@ -24,7 +24,7 @@ namespace VA.Database
     public partial class DataTablebyQuery
     {
         public DataTablebyQuery() { }
-        public virtual object Rows { get; set; }
+        public virtual global::System.Collections.Generic.List<object> Rows { get; set; }
     }
     public partial class LicenseManager
     {
@@ -45,7 +45,7 @@ namespace VA.Database
         public static object DPIExplicit { get; set; }
         public static global::VA.Database.ProtocolType FF { get; set; }
         public static object Fieldbus { get; set; }
-        public static global::VA.Database.ProtocolType FOUNDATION_FIELDBUS { get; set; }
+        public static string FOUNDATION_FIELDBUS { get; set; }
         public static global::VA.Database.ProtocolType Foundation_Fieldbus_LAS { get; set; }
         public static global::VA.Database.ProtocolType GcRtsa { get; set; }
         public static global::VA.Database.ProtocolType Hart { get; set; }

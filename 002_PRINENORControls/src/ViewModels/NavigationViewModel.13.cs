@@ -31,7 +31,6 @@ using System.Windows.Threading;
 using PRINENOR;
 using PRINENOR.Common.Revisions.Database;
 using PRINENOR.Controls.Events;
-using PRINENOR.Controls.TOSV2.Common;
 using PRINENOR.Controls.ViewModels;
 using PRINENOR.Controls.Views;
 using DialogResult = System.Windows.Forms.DialogResult;

@@ -23,7 +23,6 @@ using SOLRELIO.Parsers;
 using System.Windows.Controls;
 using PRINENOR.Controls.ViewModel.ErrorDialog;
 using PRINENOR.Controls.ViewModels.Dialog;
-using PRINENOR.Controls.Common.Enums;
 using PRINENOR.Controls.Cache;
 using SOLRELIO.Hart.Agents;
 

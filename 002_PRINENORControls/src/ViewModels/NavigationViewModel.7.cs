@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Text;
-using PRINENOR.Controls.Resources;
 using DPI.Windows;
 
 using PRINENOR.Controls.Common;

@@ -41,11 +41,7 @@ using PRINENOR.Controls.FFViewModels;
 using PRINENOR.Controls.FFViews;
 using PRINENOR.Controls.Native;
 using PRINENOR.Controls.Reports;
-using PRINENOR.Controls.Reports.ViewModels;
-using PRINENOR.Controls.Reports.Views;
 using PRINENOR.Controls.ResetPassword;
-using PRINENOR.Controls.XTERS485.ViewModels;
-using PRINENOR.Controls.XTERS485.Views;
 using VA.Database;
 using VA.FF;
 using VA.FF.ViewModels;
@@ -54,14 +50,7 @@ using VALicenseWiz;
 using VA.Common;
 using PRINENOR.Controls.Dialogs;
 using PRINENOR.Controls.Events;
-using PRINENOR.Controls.Hart.ViewModels;
-using PRINENOR.Controls.Hart.Views;
-using PRINENOR.Controls.ResetPassword.ViewModels;
-using PRINENOR.Controls.ResetPassword.Views;
-using PRINENOR.Controls.RTSACP.ViewModels;
 using PRINENOR.Controls.Shell;
-using PRINENOR.Controls.SnapOn.ViewModels;
-using PRINENOR.Controls.SnapOn.Views;
 
 namespace PRINENOR.Controls.ViewModels
 {

@@ -7,7 +7,6 @@ using System;
 using System.Linq;
 using VA.Common;
 using PRINENOR.Controls.Events;
-using PRINENOR.Controls.Resources;
 using PRINENOR.Controls.ViewModels;
 
 namespace PRINENOR.Controls.ViewModels

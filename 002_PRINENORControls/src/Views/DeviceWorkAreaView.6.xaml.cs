@@ -27,7 +27,6 @@ using Microsoft.Practices.Unity;
 using PRINENOR.Controls.Events;
 using PRINENOR.Controls.Help;
 using PRINENOR.Controls.ReportGenerator;
-using PRINENOR.Controls.Resources;
 using PRINENOR.Controls.WidgetControllers;
 using VA.Database;
 using VA.HART;

@@ -6,7 +6,6 @@ using SOLRELIO.UI;
 using SOLRELIO.Localization;
 using PRINENOR.Controls.ViewModels;
 using Microsoft.Practices.Composite.Events;
-using PRINENOR.Controls.Resources;
 
 namespace PRINENOR.Controls.Views
 {

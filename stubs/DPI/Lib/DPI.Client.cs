@@ -33,7 +33,7 @@ namespace DPI.Client
         public virtual global::DPI.ControlFactory ControlFactory { get; set; }
         public virtual global::DPI.Client.IDeviceDataSubscription CreateSubscription(string p0, object p1) => default;
         public virtual global::DPI.Network.DataSource DataSource { get; set; }
-        public virtual global::DPI.Client.DeviceCommunicationStatus DeviceCommunicationStatus { get; set; }
+        public virtual int DeviceCommunicationStatus { get; set; }
         public virtual global::DPI.Configuration.DeviceConfiguration DeviceConfiguration { get; set; }
         public virtual string DeviceConfigurationPath { get; set; }
         public virtual object DeviceID { get; set; }
@@ -48,7 +48,7 @@ namespace DPI.Client
         public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
         public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(string p0) => default;
         public virtual global::DPI.Common.IValueFormatter GetFormatter(object p0) => default;
-        public virtual global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
+        public virtual global::DPI.Common.IVariable GetOrCreateVariable(string p0) => default;
         public virtual global::DPI.UI.IWidgetController GetWidget(object p0) => default;
         public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual void Initialize() { }
@@ -77,7 +77,7 @@ namespace DPI.Client
         public virtual global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public virtual string WindowName { get; set; }
-        public virtual global::DPI.Common.StatusCode Write(object p0, global::SOLRELIO.ItemValueCollection p1) => default;
+        public virtual global::DPI.Common.StatusCode Write(global::SOLRELIO.Common.OperationContext p0, object p1) => default;
         public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4) { p4 = default; return default; }
@@ -88,24 +88,6 @@ namespace DPI.Client
     {
         public ClientNotificationDelegate() { }
         public ClientNotificationDelegate(global::System.Action<string> p0) { }
-    }
-    public partial class Device
-    {
-        public Device() { }
-        public static global::VA.Database.DatabaseConnectionType Identity { get; set; }
-        public static object Read(string p0, out object p1) { p1 = default; return default; }
-        public static void Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; }
-        public static global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
-        public static void SetCommunicationStatus(int p0) { }
-        public static global::DPI.Client.Device WidgetCollection { get; set; }
-        public static global::DPI.Common.StatusCode Write(object p0, object p1) => default;
-        public static global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
-    }
-    public partial class DeviceCommunicationStatus
-    {
-        public DeviceCommunicationStatus() { }
-        public virtual int BadCommunicationError { get; set; }
-        public virtual int IsGood { get; set; }
     }
     public partial class DeviceSubscriptionEventDelegate
     {
@@ -124,9 +106,9 @@ namespace DPI.Client
         public EnumItem() { }
         public virtual global::DPI.Common.EnumItemDefinition EnumItemDefinition { get; set; }
         public virtual string Name { get; set; }
-        public virtual uint Position { get; set; }
+        public virtual int Position { get; set; }
         public virtual string Text { get; set; }
-        public virtual global::SOLRELIO.ItemValueCollection Value { get; set; }
+        public virtual global::SOLRELIO.Common.ItemValueCollection Value { get; set; }
     }
     public partial class EsdStatusBitMask
     {
@@ -143,7 +125,7 @@ namespace DPI.Client
     public partial class FDAVariableDefinition
     {
         public FDAVariableDefinition() { }
-        public virtual global::System.Collections.Generic.List<global::DPI.Configuration.IConfigurationElement> Children { get; set; }
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
         public virtual string Name { get; set; }
     }
     public partial class FFPollingView
@@ -158,7 +140,7 @@ namespace DPI.Client
     }
     public partial interface IDeviceDataSubscription
     {
-        event global::DPI.Client.DeviceSubscriptionEventDelegate DeviceSubscriptionEvent;
+        event System.EventHandler DeviceSubscriptionEvent;
         string IncludeIf { get; set; }
         bool IsActive { get; set; }
         bool IsExceptional { get; set; }
@@ -181,6 +163,10 @@ namespace DPI.Client
     public partial class ItemIdentifier
     {
         public ItemIdentifier() { }
+    }
+    public partial class LineSelectDefinition : global::DPI.Common.ControlDefinition
+    {
+        public LineSelectDefinition() { }
     }
     public partial class ModbusPollingView
     {
@@ -205,7 +191,7 @@ namespace DPI.Client
     public partial class ResultValueItemsEventArgs : global::System.EventArgs
     {
         public ResultValueItemsEventArgs() { }
-        public virtual global::Microsoft.Practices.Composite.Presentation.Commands.ReadResponse Response { get; set; }
+        public virtual global::PRINENOR.ReadResponse Response { get; set; }
     }
     public partial class Rootnode
     {
@@ -228,8 +214,8 @@ namespace DPI.Client
         public static object LoadEFSCurveProfile { get; set; }
         public static object LoadPSTProfile { get; set; }
         public static object PSTCurveWidget { get; set; }
-        public static global::SOLRELIO.Common.OperationContext UploadProfileOperation { get; set; }
-        public static global::SOLRELIO.Common.OperationContext UploadXTERS232TorqueCurveOperation { get; set; }
+        public static string UploadProfileOperation { get; set; }
+        public static string UploadXTERS232TorqueCurveOperation { get; set; }
         public static object VA_FSTArchivePauseTime { get; set; }
         public static object VA_FSTArchiveStartPosition { get; set; }
         public static object VA_FSTPauseTime { get; set; }

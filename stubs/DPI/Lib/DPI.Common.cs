@@ -55,7 +55,7 @@ namespace DPI.Common
     public partial class AMSNetworkTopology
     {
         public AMSNetworkTopology() { }
-        public virtual global::DPI.Common.Devices Devices { get; set; }
+        public virtual object Devices { get; set; }
         public virtual global::DPI.Common.DeviceTypes DeviceTypes { get; set; }
         public virtual string MaxVersion { get; set; }
         public virtual string MinVersion { get; set; }
@@ -90,8 +90,8 @@ namespace DPI.Common
     public partial class AxisTitle
     {
         public AxisTitle() { }
-        public AxisTitle(global::com.quinncurtis.chart2dwpf.LinearAxis p0, global::DPI.Common.ChartFont p1, string p2) { }
-        public virtual void SetChartObjAttributes(global::DPI.Common.ChartAttribute p0) { }
+        public AxisTitle(global::com.quinncurtis.chart2dwpf.LinearAxis p0, global::DPI.Common.ChartFont p1, object p2) { }
+        public virtual void SetChartObjAttributes(global::PRINENOR.ChartAttribute p0) { }
         public virtual void SetChartObjEnable(object p0) { }
         public virtual void SetColor(global::System.Windows.Media.Color p0) { }
         public virtual void SetTextFont(global::DPI.Common.ChartFont p0) { }
@@ -100,7 +100,7 @@ namespace DPI.Common
     public partial class Background
     {
         public Background() { }
-        public Background(global::DPI.Common.CartesianCoordinates p0, int p1, global::System.Windows.Media.Color p2) { }
+        public Background(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, int p1, global::System.Windows.Media.Color p2) { }
         public virtual global::DPI.Common.ChartObjAttributes ChartObjAttributes { get; set; }
         public static object COORDINATESYSTEM { get; set; }
     }
@@ -160,8 +160,8 @@ namespace DPI.Common
     public partial class CartesianCoordinates
     {
         public CartesianCoordinates() { }
-        public CartesianCoordinates(int p0, double p1, int p2, double p3) { }
         public CartesianCoordinates(int p0, int p1) { }
+        public CartesianCoordinates(int p0, double p1, int p2, double p3) { }
         public virtual void AutoScale(global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p0) { }
         public virtual void AutoScale(global::DPI.Data.SimpleDataset p0, int p1, int p2) { }
         public virtual global::DPI.Common.Point2D ConvertCoord(int p0, global::DPI.Common.Point2D p1, int p2) => default;
@@ -185,17 +185,10 @@ namespace DPI.Common
         public ChannelFactory() { }
         public static global::DPI.Common.IDataSourceConnector GetDeviceConnector(global::DPI.Common.NamedProperties p0) => default;
     }
-    public partial class ChartAttribute
-    {
-        public ChartAttribute() { }
-        public ChartAttribute(global::System.Windows.Media.Color p0, int p1, global::System.Windows.Media.DashStyle p2, global::System.Windows.Media.Color p3) { }
-        public ChartAttribute(global::System.Windows.Media.Color p0, int p1, global::System.Windows.Media.DashStyle p2) { }
-        public virtual void SetSymbolSize(object p0) { }
-    }
     public partial class ChartFont
     {
         public ChartFont() { }
-        public ChartFont(string p0, int p1, global::System.Windows.FontStyle p2, global::System.Windows.FontWeight p3) { }
+        public ChartFont(string p0, double p1, global::System.Windows.FontStyle p2, global::System.Windows.FontWeight p3) { }
     }
     public partial class ChartItemDefinition
     {
@@ -282,13 +275,13 @@ namespace DPI.Common
         public static string ClickToON { get; set; }
         public static string CloseOFF { get; set; }
         public static string CloseON { get; set; }
-        public static global::DPI.Common.CommonConstants COMDTMUserLevel { get; set; }
+        public static string COMDTMUserLevel { get; set; }
         public static string Configuration { get; set; }
         public static string DatasetSavedMessage { get; set; }
         public static global::DPI.Common.CommonConstants DetailedSetupWidget { get; set; }
         public static global::DPI.Common.CommonConstants FactorySettingWidget { get; set; }
         public static global::DPI.Common.CommonConstants GraphLayout { get; set; }
-        public static global::DPI.Common.CommonConstants ICON3000 { get; set; }
+        public static string ICON3000 { get; set; }
         public static string IsServiceNotRunning { get; set; }
         public static object IsServiceRunning { get; set; }
         public static global::DPI.Common.CommonConstants NotesView { get; set; }
@@ -303,9 +296,9 @@ namespace DPI.Common
         public static global::DPI.Common.CommonConstants VA_InterlockStatus { get; set; }
         public static global::DPI.Common.CommonConstants VA_PositionerOnOff { get; set; }
         public static global::DPI.Common.CommonConstants XTC_PROPERTY_SOFTWAREVERSIONID { get; set; }
-        public static global::DPI.Common.CommonConstants XTE3000 { get; set; }
+        public static string XTE3000 { get; set; }
     }
-    public enum CommunicationStatus { Active, InActive, Uploading, Online, Good, Succeeded, CommunicationOK, Up, Success }
+    public enum CommunicationStatus { Up, Success, Active, InActive, Uploading, Online, Good, Succeeded, CommunicationOK, Normal }
     public partial class ControlDefinition
     {
         public ControlDefinition() { }
@@ -392,24 +385,6 @@ namespace DPI.Common
         public static global::DPI.Common.DeleteMaxTorqueButton IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
-    public partial class Device
-    {
-        public Device() { }
-        public static void ClearSelectiveVariables(string p0) { }
-        public static global::DPI.DPITaskStatus DataSource { get; set; }
-        public static global::DPI.Common.WidgetDefinition DeviceConfiguration { get; set; }
-        public static global::DPI.Client.Enumeration FDADeviceConfiguration { get; set; }
-        public static global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
-        public static global::DPI.Common.Device Identity { get; set; }
-        public static global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
-        public static global::DPI.Common.StatusCode Read(string p0, out object p1) { p1 = default; return default; }
-        public static global::DPI.Common.Device ResourceProvider { get; set; }
-        public static void SetCommunicationStatus(object p0) { }
-        public static global::DPI.Common.Device WidgetCollection { get; set; }
-        public static string WidgetSetName { get; set; }
-        public static object Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
-        public static global::DPI.Common.StatusCode Write(object p0, object p1) => default;
-    }
     public partial class DeviceDefinition
     {
         public DeviceDefinition() { }
@@ -437,7 +412,7 @@ namespace DPI.Common
         public DeviceIdentity(object p0) { }
         public virtual string ActuatorNumber { get; set; }
         public virtual string ActuatorType { get; set; }
-        public virtual int Address { get; set; }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
         public virtual bool BluetoothCOMPort { get; set; }
         public virtual int COMDTMUserLevel { get; set; }
         public virtual string CommunicationReference { get; set; }
@@ -501,10 +476,6 @@ namespace DPI.Common
         public virtual string ConfigurationPath { get; set; }
         public virtual string RegisterMapingFileName { get; set; }
         public virtual string RegisterMapingSchemaFileName { get; set; }
-    }
-    public partial class Devices
-    {
-        public Devices() { }
     }
     public partial class DeviceTag
     {
@@ -602,11 +573,6 @@ namespace DPI.Common
         public Dimension() { }
         public Dimension(double p0, double p1) { }
     }
-    public partial class DockLayoutDefinition
-    {
-        public DockLayoutDefinition() { }
-        public virtual object GetElement(object p0) => default;
-    }
     public partial class DynamicWidget
     {
         public DynamicWidget() { }
@@ -628,7 +594,7 @@ namespace DPI.Common
     public partial class EnumerationDefinition
     {
         public EnumerationDefinition() { }
-        public virtual global::System.Collections.Generic.List<global::DPI.DeviceUI.Mediators.IConfigurationElement> Children { get; set; }
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
         public virtual object GetElement(object p0) => default;
         public virtual string Name { get; set; }
     }
@@ -646,7 +612,7 @@ namespace DPI.Common
         public virtual string Name { get; set; }
         public virtual string PrefixLabel { get; set; }
         public virtual string ToolTip { get; set; }
-        public virtual global::SOLRELIO.ItemValueCollection Value { get; set; }
+        public virtual string Value { get; set; }
     }
     public enum EventCategories { System, Configuration, CategoryConfigurationChanges, Application, Administration, ActionsTriggered, None, UserEvents, Settings, Information }
     public partial class ExpanderLayout
@@ -757,7 +723,7 @@ namespace DPI.Common
     }
     public partial interface IRegionManager
     {
-        object Regions { get; set; }
+        global::System.Collections.Generic.Dictionary<string, object> Regions { get; set; }
     }
     public partial interface IStatusCode
     {
@@ -774,7 +740,7 @@ namespace DPI.Common
         public ItemValue() { }
         public ItemValue(string p0, bool p1) { }
         public virtual string Name { get; set; }
-        public virtual object Value { get; set; }
+        public virtual global::DPI.Data.IDataItem Value { get; set; }
     }
     public partial class IVAChannel
     {
@@ -815,10 +781,6 @@ namespace DPI.Common
     {
         public LineLabelDefinition() { }
     }
-    public partial class LineSelectDefinition : global::DPI.Common.ControlDefinition
-    {
-        public LineSelectDefinition() { }
-    }
     public partial class LineTextDefinition : global::DPI.Common.ControlDefinition
     {
         public LineTextDefinition() { }
@@ -847,16 +809,11 @@ namespace DPI.Common
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.MasterType> MasterTypes(global::DPI.Localization.ResourceProvider p0) => default;
         public virtual string Name { get; set; }
     }
-    public partial class MenuGroupDefinition
-    {
-        public MenuGroupDefinition() { }
-        public virtual global::DPI.Configuration.ReadOnlyObservableConfigurationElementCollection Children { get; set; }
-    }
     public partial class ModbusMode
     {
         public ModbusMode() { }
         public virtual void Dispose() { }
-        public virtual global::DPI.Modbus.ModbusCommunicationMode ID { get; set; }
+        public virtual int ID { get; set; }
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.ModbusMode> ModbusModes(global::DPI.Localization.ResourceProvider p0) => default;
         public virtual string Name { get; set; }
     }
@@ -864,7 +821,7 @@ namespace DPI.Common
     public partial class NamedProperties
     {
         public NamedProperties() { }
-        public NamedProperties(object p0) { }
+        public NamedProperties(global::DPI.Common.DeviceIdentity p0) { }
         public virtual void Add(string p0, string p1) { }
         public virtual bool ContainsKey(object p0) => default;
         public virtual int Count { get; set; }
@@ -879,7 +836,7 @@ namespace DPI.Common
         public NumericAxisLabels(global::com.quinncurtis.chart2dwpf.LinearAxis p0) { }
         public virtual void CalcAutoAxisLabels() { }
         public virtual void SetAxisLabelsFormat(object p0) { }
-        public virtual void SetChartObjAttributes(global::DPI.Common.ChartAttribute p0) { }
+        public virtual void SetChartObjAttributes(global::PRINENOR.ChartAttribute p0) { }
         public virtual void SetChartObjEnable(object p0) { }
         public virtual void SetColor(global::System.Windows.Media.Color p0) { }
         public virtual void SetTextFont(global::DPI.Common.ChartFont p0) { }
@@ -889,7 +846,7 @@ namespace DPI.Common
     {
         public ObjectItem() { }
         public virtual int BitLength { get; set; }
-        public virtual short ByteIndex { get; set; }
+        public virtual int ByteIndex { get; set; }
         public virtual string DataType { get; set; }
         public virtual bool IsCustomFrame { get; set; }
         public virtual bool IsFreeFrame { get; set; }
@@ -897,9 +854,9 @@ namespace DPI.Common
         public virtual int Length { get; set; }
         public virtual int Mask { get; set; }
         public virtual string Name { get; set; }
-        public virtual short ObjectID { get; set; }
+        public virtual int ObjectID { get; set; }
         public virtual int ScalingFactor { get; set; }
-        public virtual byte[] Value { get; set; }
+        public virtual int Value { get; set; }
     }
     public partial class ObjectItemCollection
     {
@@ -1045,12 +1002,12 @@ namespace DPI.Common
     public partial class SimpleLineMarkerPlot
     {
         public SimpleLineMarkerPlot() { }
-        public SimpleLineMarkerPlot(global::DPI.Common.CartesianCoordinates p0, global::DPI.Data.SimpleDataset p1, int p2, global::DPI.Common.ChartAttribute p3, global::DPI.Common.ChartAttribute p4, int p5, int p6) { }
+        public SimpleLineMarkerPlot(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p1, int p2, global::PRINENOR.ChartAttribute p3, global::PRINENOR.ChartAttribute p4, int p5, int p6) { }
         public virtual int FastClipMode { get; set; }
         public static object LINE_MARKER { get; set; }
         public virtual global::DPI.Common.LineAttributes LineAttributes { get; set; }
         public virtual void SetChartObjEnable(object p0) { }
-        public virtual void SetLineAttributes(object p0) { }
+        public virtual void SetLineAttributes(global::PRINENOR.ChartAttribute p0) { }
         public virtual void SetLineMarkerSymbol(int p0) { }
         public virtual object TheDataset { get; set; }
     }
@@ -1072,7 +1029,7 @@ namespace DPI.Common
     public partial class StandardLegend
     {
         public StandardLegend() { }
-        public StandardLegend(double p0, double p1, double p2, double p3, global::DPI.Common.ChartAttribute p4, int p5) { }
+        public StandardLegend(double p0, double p1, double p2, double p3, global::PRINENOR.ChartAttribute p4, int p5) { }
         public virtual void AddLegendItem(object p0, int p1, global::DPI.Common.SimpleLineMarkerPlot p2, global::DPI.Common.ChartFont p3) { }
         public virtual int ChartObjEnable { get; set; }
     }
@@ -1111,7 +1068,7 @@ namespace DPI.Common
         public static int Bad { get; set; }
         public static int BAD { get; set; }
         public virtual object Code { get; set; }
-        public static global::DPI.Common.StatusCode Good { get; set; }
+        public static int Good { get; set; }
         public static bool IsDeviceInWriteProtect(global::DPI.Common.StatusCode p0) => default;
         public static bool IsError(object p0) => default;
         public static bool IsGood(object p0) => default;
@@ -1152,7 +1109,7 @@ namespace DPI.Common
     public partial class TableLayoutDefinition
     {
         public TableLayoutDefinition() { }
-        public virtual object Children { get; set; }
+        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
         public virtual string IncludeIf { get; set; }
     }
     public partial class TableRowDefinition
@@ -1160,21 +1117,6 @@ namespace DPI.Common
         public TableRowDefinition() { }
         public virtual global::System.Collections.Generic.List<object> Children { get; set; }
         public virtual string IncludeIf { get; set; }
-    }
-    public partial class TaskItemDefinition
-    {
-        public TaskItemDefinition() { }
-        public virtual string Byte4 { get; set; }
-        public virtual string Byte47 { get; set; }
-        public virtual string Byte67 { get; set; }
-        public virtual string Byte7 { get; set; }
-        public virtual string LbByte4 { get; set; }
-        public virtual string LbByte4Enum { get; set; }
-        public virtual string LbByte6 { get; set; }
-        public virtual string Time { get; set; }
-        public virtual string UbByte4 { get; set; }
-        public virtual string UbByte4Enum { get; set; }
-        public virtual string Unit { get; set; }
     }
     public partial class TextDefinition : global::DPI.Common.ControlDefinition
     {
@@ -1310,10 +1252,6 @@ namespace DPI.Common
     public partial class WaveLabelDefinition : global::DPI.Common.ControlDefinition
     {
         public WaveLabelDefinition() { }
-    }
-    public partial class WaveTextDefinition : global::DPI.Common.ControlDefinition
-    {
-        public WaveTextDefinition() { }
     }
     public partial class WidgetDefinition
     {

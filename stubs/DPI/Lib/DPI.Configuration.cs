@@ -54,12 +54,20 @@ namespace DPI.Configuration
     }
     public partial interface IConfigurationElement
     {
-        global::System.Collections.Generic.List<global::DPI.Configuration.IConfigurationElement> Children { get; set; }
+        string Background { get; set; }
+        object Children { get; set; }
+        object DataItem { get; set; }
+        void Dispose();
+        string Foreground { get; set; }
+        object GetElement(string p0);
+        string Label { get; set; }
+        string Margin { get; set; }
         string Name { get; set; }
-        global::DPI.Configuration.IConfigurationElement Parent { get; set; }
-        object TypeOf { get; set; }
+        bool ShowUnit { get; set; }
+        string TextAlignment { get; set; }
+        object Value { get; set; }
+        int Width { get; set; }
     }
-    public partial interface IOperation { }
     public partial class ModbusDeviceConfiguration
     {
         public ModbusDeviceConfiguration() { }
@@ -67,7 +75,7 @@ namespace DPI.Configuration
         public virtual global::DPI.Common.Section GetSection(string p0) => default;
         public virtual void Load(object p0) { }
     }
-    public partial class ReadOnlyObservableConfigurationElementCollection : global::System.Collections.Generic.List<global::DPI.Configuration.IConfigurationElement>
+    public partial class ReadOnlyObservableConfigurationElementCollection : global::System.Collections.Generic.List<global::DPI.UI.MenuItemDefinition>
     {
         public ReadOnlyObservableConfigurationElementCollection() { }
         public virtual global::System.Collections.Generic.List<object> ToList() => default;

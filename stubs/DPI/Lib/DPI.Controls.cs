@@ -5,7 +5,7 @@ namespace DPI.Controls
     public partial class AppLocalizationConverter
     {
         public AppLocalizationConverter() { }
-        public virtual global::DPI.Localization.IResourceProvider AppResourceProvider { get; set; }
+        public static global::DPI.Localization.IResourceProvider AppResourceProvider { get; set; }
     }
     public partial class ArchiveButton
     {
@@ -103,12 +103,6 @@ namespace DPI.Controls
         public virtual int Italy { get; set; }
         public virtual int ROW { get; set; }
     }
-    public partial class ChartAttribute
-    {
-        public ChartAttribute() { }
-        public ChartAttribute(global::System.Windows.Media.Color p0, int p1, global::System.Windows.Media.DashStyle p2) { }
-        public virtual void SetSymbolSize(int p0) { }
-    }
     public partial class ChkAllowPowredMode
     {
         public ChkAllowPowredMode() { }
@@ -147,7 +141,7 @@ namespace DPI.Controls
     public partial class CommunicationStatusTypes
     {
         public CommunicationStatusTypes() { }
-        public virtual object Ready { get; set; }
+        public virtual global::DPI.Common.CommunicationStatus Ready { get; set; }
     }
     public partial class ComPortHelper
     {
@@ -206,27 +200,21 @@ namespace DPI.Controls
     public partial class DgAuditLog
     {
         public DgAuditLog() { }
-        public virtual object Columns { get; set; }
+        public virtual global::System.Collections.Generic.List<object> Columns { get; set; }
         public virtual double Height { get; set; }
         public virtual double Width { get; set; }
     }
     public partial class DgCurrent
     {
         public DgCurrent() { }
-        public virtual object Columns { get; set; }
+        public virtual global::System.Collections.Generic.List<object> Columns { get; set; }
         public virtual object ItemsSource { get; set; }
         public virtual event global::System.EventHandler<global::System.Windows.Input.MouseButtonEventArgs> PreviewMouseDoubleClick;
     }
     public partial class DgHistory
     {
         public DgHistory() { }
-        public virtual object Columns { get; set; }
-    }
-    public partial class DicRegValues
-    {
-        public DicRegValues() { }
-        public virtual bool ContainsKey(string p0) => default;
-        public virtual string this[string p0] { get => default; set { } }
+        public virtual global::System.Collections.Generic.List<object> Columns { get; set; }
     }
     public partial class GbDate
     {
@@ -357,7 +345,7 @@ namespace DPI.Controls
     public partial class RegistryDetails
     {
         public RegistryDetails() { }
-        public virtual global::DPI.Controls.DicRegValues DicRegValues { get; set; }
+        public virtual global::System.Collections.Generic.Dictionary<string, object> DicRegValues { get; set; }
         public virtual void Read() { }
     }
     public partial class ResourceProviderDictionary

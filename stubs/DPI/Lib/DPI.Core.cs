@@ -24,8 +24,8 @@ namespace DPI.Core
     public partial class AppConstants
     {
         public AppConstants() { }
-        public virtual object HART_UNIQUE_ID { get; set; }
-        public virtual object UID { get; set; }
+        public virtual string HART_UNIQUE_ID { get; set; }
+        public virtual string UID { get; set; }
     }
     public partial class BadStatusCheckV2
     {
@@ -98,13 +98,6 @@ namespace DPI.Core
         public virtual object TaskType { get; set; }
         public virtual object TimeStamp { get; set; }
     }
-    public partial class DataItem
-    {
-        public DataItem() { }
-        public virtual bool IsHot { get; set; }
-        public virtual string Name { get; set; }
-        public virtual object UserValue { get; set; }
-    }
     public partial class DeviceConstants
     {
         public DeviceConstants() { }
@@ -131,7 +124,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.BadStatusCheckV2 BadStatusCheckV2 { get; set; }
         public virtual global::DPI.Core.BitWise BitWise { get; set; }
         protected virtual void BuildNavigationTree(global::DPI.DTM.Preference preference) { }
-        public virtual event global::System.MulticastDelegate Close;
+        public virtual event System.EventHandler Close;
         public virtual global::DPI.DeviceUI.ColumnNames ColumnNames { get; set; }
         public virtual global::DPI.Core.CommonStringID CommonStringID { get; set; }
         public virtual global::DPI.Core.CommunicationEnums CommunicationEnums { get; set; }
@@ -160,7 +153,6 @@ namespace DPI.Core
         public virtual global::DPI.Core.HistoryTableConstants HistoryTableConstants { get; set; }
         public virtual bool IsSelected { get; set; }
         public virtual global::DPI.Core.JobStatus JobStatus { get; set; }
-        public virtual global::DPI.Log Log { get; set; }
         public virtual global::DPI.Core.MeasurementModeStatus MeasurementModeStatus { get; set; }
         public virtual global::DPI.Core.ModBusBasicDefinitions ModBusBasicDefinitions { get; set; }
         public virtual global::DPI.Core.ModeID ModeID { get; set; }
@@ -173,7 +165,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.PeripheralConstants PeripheralConstants { get; set; }
         public virtual global::DPI.Core.Priority Priority { get; set; }
         public virtual global::DPI.Core.ProfileTypes ProfileTypes { get; set; }
-        public virtual event global::System.MulticastDelegate Refresh;
+        public virtual event System.EventHandler Refresh;
         public virtual global::DPI.Core.RegionManagerExtensions RegionManagerExtensions { get; set; }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Core.DPIBase selectedDatabaseTag { get; set; }
@@ -227,7 +219,7 @@ namespace DPI.Core
     {
         public GlobalSetting() { }
         public static object GetSetting(object p0) => default;
-        public static void SetSetting(object p0, object p1) { }
+        public static void SetSetting(string p0, object p1) { }
     }
     public partial class HartBasicDefinitions
     {

@@ -48,9 +48,6 @@ namespace DPI.Data
     {
         public DataItem() { }
         public virtual bool Checked { get; set; }
-        public virtual string DataItemBorderBrushColor { get; set; }
-        public virtual string DataItemTooltip { get; set; }
-        public virtual bool DataItemTooltipIsEnable { get; set; }
         public virtual global::DPI.IElementDefinition Definition { get; set; }
         public virtual object DeviceValue { get; set; }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
@@ -58,27 +55,24 @@ namespace DPI.Data
         public virtual bool Enabled { get; set; }
         public virtual void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
         public virtual string GetDeviceEnumText() => default;
+        public virtual object GetWritableValue() => default;
         public virtual bool IsBtnToActuatorEnable { get; set; }
         public virtual bool IsBtnToDataSetEnable { get; set; }
         public virtual bool IsDependentItem { get; set; }
         public virtual bool IsDeviceItem { get; set; }
         public virtual bool IsHot { get; set; }
         public virtual string Name { get; set; }
-        public virtual object OldValue { get; set; }
         public virtual event global::System.EventHandler<global::System.ComponentModel.PropertyChangedEventArgs> PropertyChanged;
-        public virtual void SetCharacterizationValue(object p0) { }
         public virtual void SetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
         public virtual void SetDeviceValueInternal(object p0) { }
         public virtual void SetUserValue(object p0) { }
-        public virtual void SetValue(object p0) { }
         public virtual string Text { get; set; }
-        public virtual void UpdateRelatedItem(global::DPI.Data.ItemValueResult p0) { }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
-        public virtual global::SOLRELIO.ItemValueCollection UserValue { get; set; }
-        public virtual bool Value { get; set; }
+        public virtual global::SOLRELIO.Common.ItemValueCollection UserValue { get; set; }
+        public virtual global::DPI.Data.IDataItem Value { get; set; }
         public virtual bool Visible { get; set; }
     }
-    public partial class DataItemCollection : global::System.Collections.Generic.List<global::DPI.Data.DataItem>
+    public partial class DataItemCollection : global::System.Collections.Generic.List<global::PRINENOR.DataItem>
     {
         public DataItemCollection() { }
         public virtual void Add(object p0) { }
@@ -209,8 +203,8 @@ namespace DPI.Data
         void SetUserValue(object p0);
         string Text { get; set; }
         event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
-        global::SOLRELIO.ItemValueCollection UserValue { get; set; }
-        bool Value { get; set; }
+        global::SOLRELIO.Common.ItemValueCollection UserValue { get; set; }
+        global::DPI.Data.IDataItem Value { get; set; }
     }
     public partial interface IDataSource
     {
@@ -250,7 +244,7 @@ namespace DPI.Data
         public virtual void Remove(string p0) { }
         public virtual object this[int p0] { get => default; set { } }
     }
-    public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemResult>
+    public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
         public ItemResultCollection() { }
         public virtual int Count { get; set; }
@@ -271,7 +265,7 @@ namespace DPI.Data
         public virtual bool IsSuccess() => default;
         public virtual string Name { get; set; }
         public virtual object StatusCode { get; set; }
-        public virtual object Value { get; set; }
+        public virtual global::DPI.Data.IDataItem Value { get; set; }
     }
     public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
@@ -286,7 +280,7 @@ namespace DPI.Data
         public Language() { }
         public virtual string Code { get; set; }
         public virtual void Dispose() { }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Language> Languages() => default;
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.Language> Languages() => default;
     }
     public partial class LanguageSetting
     {
@@ -319,7 +313,7 @@ namespace DPI.Data
         public PaperSize() { }
         public virtual void Dispose() { }
         public virtual int ID { get; set; }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.PaperSize> PaperSizes(object p0) => default;
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.PaperSize> PaperSizes(object p0) => default;
     }
     public partial class Preference
     {
@@ -368,7 +362,7 @@ namespace DPI.Data
         public virtual void Disconnect() { }
         public virtual void Dispose() { }
         public virtual int ID { get; set; }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Server> Servers() => default;
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.Server> Servers() => default;
     }
     public partial class SimpleDataset
     {

@@ -2,11 +2,5 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.DataManager
 {
-    public partial class Log
-    {
-        public Log() { }
-        public static void Error(int p0, string p1, string p2) { }
-        public static void ErrorException(int p0, string p1, string p2, global::System.Exception p3) { }
-        public static void Fatal(int p0, string p1, string p2) { }
-    }
+    public static class NamespaceDoc { }
 }

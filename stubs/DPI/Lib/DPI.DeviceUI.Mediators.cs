@@ -2,5 +2,5 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.DeviceUI.Mediators
 {
-    public partial interface IConfigurationElement : global::DPI.Configuration.IConfigurationElement { }
+    public static class NamespaceDoc { }
 }

@@ -2,11 +2,6 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.DeviceUI
 {
-    public partial class AppLocalizationConverter
-    {
-        public AppLocalizationConverter() { }
-        public static global::DPI.Localization.IResourceProvider AppResourceProvider { get; set; }
-    }
     public partial class ColumnNames
     {
         public ColumnNames() { }
@@ -41,20 +36,20 @@ namespace DPI.DeviceUI
         public virtual string TagKey { get; set; }
         public virtual string TagKeyColumn { get; set; }
     }
-    public partial class ControlDefinition
-    {
-        public ControlDefinition() { }
-        public static string Name { get; set; }
-    }
     public partial class CoreConstants
     {
         public CoreConstants() { }
         public virtual object CONNECTIONTYPE { get; set; }
         public virtual string FactorySettingWidget { get; set; }
-        public virtual object IsLoadConfiguration { get; set; }
+        public virtual string IsLoadConfiguration { get; set; }
         public virtual object IsServiceRunning { get; set; }
         public virtual object UInt16 { get; set; }
         public virtual string VA_Bus { get; set; }
+    }
+    public partial class DeviceCommunicationStatus
+    {
+        public DeviceCommunicationStatus() { }
+        public virtual int IsGood { get; set; }
     }
     public partial class DeviceModel
     {
@@ -75,30 +70,21 @@ namespace DPI.DeviceUI
         public Enums() { }
         public virtual global::DPI.DeviceUI.StationCommStatus StationCommStatus { get; set; }
     }
-    public partial class Log
-    {
-        public Log() { }
-        public static void ErrorException(int p0, string p1, string p2, object p3) { }
-        public static void Fatal(int p0, string p1, string p2) { }
-        public static void Info(string p0) { }
-    }
     public partial class OperationBase
     {
         public OperationBase() { }
         public OperationBase(global::DPI.UI.IWidgetController p0) { }
         public virtual global::DPI.UI.IWidgetController _WidgetController { get; set; }
-        public virtual global::DPI.Controls.AppLocalizationConverter AppLocalizationConverter { get; set; }
         public virtual global::DPI.DeviceUI.ColumnNames ColumnNames { get; set; }
         public virtual global::DPI.EventConstants Constants { get; set; }
         public virtual global::DPI.Common.ControlDefinition ControlDefinition { get; set; }
         public virtual global::DPI.DeviceUI.CoreConstants CoreConstants { get; set; }
         public virtual global::DPI.Network.IDevice Device { get; set; }
-        public virtual global::DPI.Client.DeviceCommunicationStatus DeviceCommunicationStatus { get; set; }
+        public virtual global::DPI.DeviceUI.DeviceCommunicationStatus DeviceCommunicationStatus { get; set; }
         public virtual global::DPI.DeviceUI.DeviceModel DeviceModel { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void Dispose() { }
         public virtual global::DPI.DeviceUI.Enums Enums { get; set; }
-        public virtual global::DPI.Log Log { get; set; }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.DeviceUI.TableNames TableNames { get; set; }
         public virtual global::DPI.DeviceUI.User User { get; set; }
@@ -127,12 +113,12 @@ namespace DPI.DeviceUI
         public virtual string TagConfigurationParams { get; set; }
         public virtual string TagDiagnosticsTrendParams { get; set; }
         public virtual object TagProfile { get; set; }
-        public virtual object TagTable { get; set; }
+        public virtual string TagTable { get; set; }
     }
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
-        public virtual global::SOLRELIO.ItemValueCollection Text { get; set; }
+        public virtual bool Text { get; set; }
     }
     public partial class User
     {
@@ -146,14 +132,14 @@ namespace DPI.DeviceUI
         public virtual object DEVICEMODELICON3000 { get; set; }
         public virtual object DEVICEMODELXTE3000 { get; set; }
         public virtual object SOFTWAREVERSIONID { get; set; }
-        public virtual string VA_ACTUATOR_COMMAND { get; set; }
+        public virtual global::SOLRELIO.Common.OperationContext VA_ACTUATOR_COMMAND { get; set; }
         public virtual string VA_ERROR_MODE { get; set; }
         public virtual string VA_LOCALMODE { get; set; }
         public virtual object VA_LOOP_CURRENT_MODE { get; set; }
         public virtual object VA_RESET_ACTIVE_ALARM_WARNING { get; set; }
         public virtual string VA_SETUPMODE { get; set; }
         public virtual string VA_STOPMODE { get; set; }
-        public virtual object XTERS232_USERID { get; set; }
+        public virtual string XTERS232_USERID { get; set; }
     }
     public partial class ValveControlUtilities
     {

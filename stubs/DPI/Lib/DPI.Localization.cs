@@ -43,18 +43,12 @@ namespace DPI.Localization
         public static global::DPI.Localization.ActuatorModelType XTER { get; set; }
         public static global::DPI.Localization.ActuatorModelType XTERS { get; set; }
     }
-    public partial class CFGFileSelectionViewModel
-    {
-        public CFGFileSelectionViewModel() { }
-        public CFGFileSelectionViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2) { }
-        public virtual global::DPI.Data.Preference Preference { get; set; }
-    }
     public partial class ComputerNode : global::DPI.Windows.INode
     {
         public ComputerNode() { }
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual object Address { get; set; }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
         public virtual object BaudRate { get; set; }
         public virtual object Childrens { get; set; }
         public virtual string ComPort { get; set; }
@@ -65,8 +59,8 @@ namespace DPI.Localization
         public virtual global::System.Guid Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual string ID { get; set; }
-        public virtual string IPAddress { get; set; }
-        public virtual string IPPort { get; set; }
+        public virtual object IPAddress { get; set; }
+        public virtual object IPPort { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
         public virtual bool IsExpanded { get; set; }
@@ -89,5 +83,10 @@ namespace DPI.Localization
     public partial class MenuDefinition
     {
         public MenuDefinition() { }
+    }
+    public partial class MenuGroupDefinition
+    {
+        public MenuGroupDefinition() { }
+        public virtual global::DPI.Configuration.ReadOnlyObservableConfigurationElementCollection Children { get; set; }
     }
 }

@@ -26,13 +26,13 @@ namespace DPI.Network
     {
         public DataSource() { }
         public virtual object Channel { get; set; }
-        public virtual bool ConnectionProperties { get; set; }
+        public virtual global::System.Collections.Generic.Dictionary<string, object> ConnectionProperties { get; set; }
         public virtual void Disconnect() { }
         public virtual void Dispose() { }
         public virtual void DisposeRequestQueue() { }
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0) => default;
-        public virtual global::DPI.Common.StatusCode GetCommunicationStatus() => default;
+        public virtual global::DPI.Common.CommunicationStatus GetCommunicationStatus() => default;
         public virtual object GetData(string p0, int p1, int p2) => default;
         public virtual int GetDataLength(string p0) => default;
         public virtual object GetRegisterValue(byte[] p0, string p1) => default;
@@ -72,6 +72,11 @@ namespace DPI.Network
         public static global::DPI.Common.StatusCode Write(string p0, object p1) => default;
         public static global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
     }
+    public partial class DockLayoutDefinition
+    {
+        public DockLayoutDefinition() { }
+        public virtual object GetElement(object p0) => default;
+    }
     public partial interface IDevice
     {
         void AuditLogEntry(object p0, object p1, string p2, string p3);
@@ -84,7 +89,7 @@ namespace DPI.Network
         void Disconnect();
         global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
         global::SOLRELIO.Common.CommState GetCommunicationStatus();
-        global::DPI.Common.IVariable GetOrCreateVariable(object p0);
+        global::DPI.Common.IVariable GetOrCreateVariable(string p0);
         global::DPI.Common.DeviceIdentity Identity { get; set; }
         bool IsFeatureSetMatch(object p0);
         void LaunchUseCase(object p0);
@@ -97,7 +102,7 @@ namespace DPI.Network
         void Stop();
         global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
         string WidgetSetName { get; set; }
-        global::DPI.Common.StatusCode Write(object p0, global::SOLRELIO.ItemValueCollection p1);
+        global::DPI.Common.StatusCode Write(global::SOLRELIO.Common.OperationContext p0, object p1);
         global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
         global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4);
@@ -121,11 +126,11 @@ namespace DPI.Network
         global::System.Collections.Generic.List<string> GetPolledDeviceList(object p0);
         global::DPI.Common.DiagnosticInfo IsComPortFree(object p0);
         event global::System.Func<string, bool> OnClientActiveNotification;
-        event global::DPI.Client.ClientNotificationDelegate OnClientNotification;
-        event global::SOLRELIO.DeviceStatusUpdateDelegate OnDeviceStatusNotification;
-        event global::DPI.ItemValueResultUpdateDelegate OnItemValueResultNotification;
+        event System.EventHandler OnClientNotification;
+        event System.EventHandler OnDeviceStatusNotification;
+        event System.EventHandler OnItemValueResultNotification;
         event global::System.Action<global::DPI.Common.NamedProperties, global::DPI.Common.IOBuffer> OnTrafficUpdatedEvent;
-        event global::DPI.ValueChangeDelegate OnValueChangeNotification;
+        event System.EventHandler OnValueChangeNotification;
         global::DPI.Common.DiagnosticInfo Poll(object p0, ref global::DPI.Network.IDeviceFinder p1);
         global::DPI.Common.IPreferenceSettingModel PreferenceSettingModel { get; set; }
         void ReConnect();
@@ -141,6 +146,21 @@ namespace DPI.Network
         public StringTemplate() { }
         public StringTemplate(string p0) { }
         public virtual void SetAttribute(string p0, string p1) { }
+    }
+    public partial class TaskItemDefinition
+    {
+        public TaskItemDefinition() { }
+        public virtual string Byte4 { get; set; }
+        public virtual string Byte47 { get; set; }
+        public virtual string Byte67 { get; set; }
+        public virtual string Byte7 { get; set; }
+        public virtual string LbByte4 { get; set; }
+        public virtual string LbByte4Enum { get; set; }
+        public virtual string LbByte6 { get; set; }
+        public virtual string Time { get; set; }
+        public virtual string UbByte4 { get; set; }
+        public virtual string UbByte4Enum { get; set; }
+        public virtual string Unit { get; set; }
     }
     public partial class Write
     {

@@ -13,7 +13,7 @@ namespace DPI.UI
         public virtual void Dispose() { }
         public virtual object this[int p0] { get => default; set { } }
     }
-    public enum DatasetType { Timestamp, Position, ElapsedTime, ActiveDatabase, EditDatabase, FactoryDatabase, ProfileDatabase, CommonDatabase, TimeMultiAxesDataSet, PositionMultiAxesDataSet, ElapsedTimeMultiAxesDataSet, DedicatedStatusMonitor, DedicatedDetailSetup, DedicatedFacotrySetting, DedicatedProfile }
+    public enum DatasetType { TimeMultiAxesDataSet, PositionMultiAxesDataSet, ElapsedTimeMultiAxesDataSet, DedicatedStatusMonitor, DedicatedDetailSetup, DedicatedFacotrySetting, DedicatedProfile, Timestamp, Position, ElapsedTime, ActiveDatabase, EditDatabase, FactoryDatabase, ProfileDatabase, CommonDatabase }
     public partial class DPITask
     {
         public DPITask() { }
@@ -31,8 +31,8 @@ namespace DPI.UI
     }
     public partial interface IControl
     {
-        global::DPI.IElementDefinition Definition { get; set; }
-        void Reset(global::DPI.Data.DataItem p0);
+        global::PRINENOR.ControlDefinition Definition { get; set; }
+        void Reset(global::PRINENOR.DataItem dataItem);
         void UpdateDataSetValue(object p0);
         bool Visible { get; set; }
     }
@@ -50,9 +50,9 @@ namespace DPI.UI
         global::DPI.UI.IControl GetControl(object p0);
         global::DPI.UI.IControl GetControlByControlTtype(string p0, string p1);
         global::DPI.Data.ItemValueCollection GetHotItems();
-        global::DPI.Core.DataItem GetItem(object p0);
+        global::PRINENOR.DataItem GetItem(object p0);
         global::DPI.Data.ItemCollection GetItemsToReadCollection(bool p0);
-        global::DPI.Data.DataItem GetOrCreateBindableDataItem(string p0);
+        global::PRINENOR.DataItem GetOrCreateBindableDataItem(string p0);
         global::DPI.Data.ItemCollection GetPortAndPositionRawItemsToRead();
         global::DPI.Data.ItemCollection GetPortItemsToRead();
         void Initialize();
@@ -79,7 +79,7 @@ namespace DPI.UI
         public virtual string DisabledIconPath { get; set; }
         public virtual string DocumentPath { get; set; }
         public virtual bool Enabled { get; set; }
-        public virtual string EnableIf { get; set; }
+        public virtual bool EnableIf { get; set; }
         public virtual object IncludeIf { get; set; }
         public virtual string Label { get; set; }
         public virtual object LaunchModeIf { get; set; }
@@ -108,12 +108,6 @@ namespace DPI.UI
         public OperationResult() { }
         public virtual bool ResultPass { get; set; }
     }
-    public partial class RelatedItemToBindableItemMap
-    {
-        public RelatedItemToBindableItemMap() { }
-        public virtual bool ContainsKey(string p0) => default;
-        public virtual global::System.Collections.Generic.List<global::DPI.Data.DataItem> this[string p0] { get => default; set { } }
-    }
     public partial class SelfCalibrationStatusViewModel
     {
         public SelfCalibrationStatusViewModel() { }
@@ -125,12 +119,12 @@ namespace DPI.UI
     public partial class SubscriptionEvent
     {
         public SubscriptionEvent() { }
-        public virtual global::Microsoft.Practices.Composite.Presentation.Commands.ReadResponse Response { get; set; }
+        public virtual global::PRINENOR.ReadResponse Response { get; set; }
     }
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
-        public virtual string Text { get; set; }
+        public virtual global::SOLRELIO.Common.ItemValueCollection Text { get; set; }
     }
     public partial class UIHelper
     {
@@ -166,9 +160,9 @@ namespace DPI.UI
         public virtual global::DPI.UI.IControl GetControl(object p0) => default;
         public virtual global::DPI.UI.IControl GetControlByControlTtype(string p0, string p1) => default;
         public virtual global::DPI.Data.ItemValueCollection GetHotItems() => default;
-        public virtual global::DPI.Core.DataItem GetItem(object p0) => default;
+        public virtual global::PRINENOR.DataItem GetItem(object p0) => default;
         public virtual global::DPI.Data.ItemCollection GetItemsToReadCollection(bool p0) => default;
-        public virtual global::DPI.Data.DataItem GetOrCreateBindableDataItem(string p0) => default;
+        public virtual global::PRINENOR.DataItem GetOrCreateBindableDataItem(string p0) => default;
         public virtual global::DPI.Data.ItemCollection GetPortAndPositionRawItemsToRead() => default;
         public virtual global::DPI.Data.ItemCollection GetPortItemsToRead() => default;
         public virtual void Initialize() { }
@@ -187,7 +181,7 @@ namespace DPI.UI
         public virtual void RefreshSync(out global::DPI.Common.StatusCode p0, bool p1) { p0 = default; }
         public virtual void RefreshSync(out global::DPI.Common.StatusCode p0) { p0 = default; }
         public virtual void RegisterDeviceValueChangedEvent(object p0) { }
-        public virtual global::DPI.UI.RelatedItemToBindableItemMap RelatedItemToBindableItemMap { get; set; }
+        public virtual global::System.Collections.Generic.Dictionary<string, object> RelatedItemToBindableItemMap { get; set; }
         public virtual global::SOLRELIO.Localization.IResourceProvider ResourceProvider { get; set; }
         public static string SaveDataSetOperationText { get; set; }
         public virtual void Subscribe() { }

@@ -19,13 +19,13 @@ namespace DPI.Windows
         public DeviceNode(global::DPI.Common.DeviceIdentity p0) { }
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual object Address { get; set; }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
         public virtual object BaudRate { get; set; }
         public virtual object Childrens { get; set; }
         public virtual string ComPort { get; set; }
         public virtual global::System.Windows.Media.ImageSource CustomIcon { get; set; }
         public virtual object Delay { get; set; }
-        public virtual object DeviceInfo { get; set; }
+        public virtual global::System.Collections.Generic.Dictionary<string, object> DeviceInfo { get; set; }
         public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
         public virtual string DisplayString { get; set; }
         public virtual void Dispose() { }
@@ -33,8 +33,8 @@ namespace DPI.Windows
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon2 { get; set; }
         public virtual string ID { get; set; }
-        public virtual string IPAddress { get; set; }
-        public virtual string IPPort { get; set; }
+        public virtual object IPAddress { get; set; }
+        public virtual object IPPort { get; set; }
         public virtual bool IsDBDeviceOpened { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
@@ -63,7 +63,7 @@ namespace DPI.Windows
     {
         object Acceleration { get; set; }
         void AddChild(object p0);
-        object Address { get; set; }
+        global::DPI.Controls.TxtAddress Address { get; set; }
         object BaudRate { get; set; }
         object Childrens { get; set; }
         string ComPort { get; set; }
@@ -74,8 +74,8 @@ namespace DPI.Windows
         global::System.Guid Guid { get; set; }
         global::System.Windows.Media.ImageSource Icon { get; set; }
         string ID { get; set; }
-        string IPAddress { get; set; }
-        string IPPort { get; set; }
+        object IPAddress { get; set; }
+        object IPPort { get; set; }
         bool IsDTM { get; set; }
         bool IsEncrypted { get; set; }
         bool IsExpanded { get; set; }
@@ -100,7 +100,7 @@ namespace DPI.Windows
         public IOPeriPheralNode() { }
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual object Address { get; set; }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
         public virtual object BaudRate { get; set; }
         public virtual object BluetoothCOMPort { get; set; }
         public virtual object Childrens { get; set; }
@@ -113,8 +113,8 @@ namespace DPI.Windows
         public virtual global::System.Guid Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual string ID { get; set; }
-        public virtual string IPAddress { get; set; }
-        public virtual string IPPort { get; set; }
+        public virtual object IPAddress { get; set; }
+        public virtual object IPPort { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
         public virtual bool IsExpanded { get; set; }
@@ -139,17 +139,9 @@ namespace DPI.Windows
         public virtual string UserName { get; set; }
         public virtual string UserPassword { get; set; }
     }
-    public partial class Log
-    {
-        public Log() { }
-        public static void ErrorException(int p0, string p1, string p2, global::System.Exception p3) { }
-        public static void Fatal(int p0, string p1, string p2) { }
-        public static void Info(int p0, string p1, string p2) { }
-    }
     public partial class Node
     {
         public Node() { }
-        public virtual object DisplayString { get; set; }
     }
     public partial class ProtocolNode
     {
@@ -157,7 +149,7 @@ namespace DPI.Windows
         public virtual object AddChild(global::DPI.Windows.INode p0) => default;
         public virtual string Label2 { get; set; }
     }
-    public partial class SchedulerTask : global::DPI.Core.DPIBase
+    public partial class SchedulerTask
     {
         public SchedulerTask() { }
     }

@@ -62,19 +62,6 @@ namespace DPI
         public virtual object CreateControl(object p0, object p1, object p2) => default;
         public virtual object CreateWidget(object p0, global::DPI.Client.ClientFDADevice p1, object p2, object p3) => default;
     }
-    public partial class CustomFrameData
-    {
-        public CustomFrameData() { }
-        public virtual bool IsFreeTextFrame { get; set; }
-        public virtual bool IsReadOperation { get; set; }
-        public virtual int objectId { get; set; }
-        public virtual byte[] RequestByteFrame { get; set; }
-        public virtual byte[] ResponseByteFrame { get; set; }
-    }
-    public partial class Database
-    {
-        public Database() { }
-    }
     public partial class DataSourceDefinition
     {
         public DataSourceDefinition() { }
@@ -128,11 +115,11 @@ namespace DPI
         public static string SelectsFWFiles { get; set; }
         public static string UnexpectedError { get; set; }
     }
-    public enum EventConstants { UpdateFWDStatusLogEvent, UpdateFWDProgressValueEvent, Controls, CommProtocols, MonitorTabItemHeaders, Events, ControlName, StandardDataSetColumns, SymbolCharacters, DeviceNames, LineBreakText, Tab, TimestampAdvancedDiagnosticsWidget, PositionAdvancedDiagnosticsWidget, ElapsedTimeAdvancedDiagnosticsWidget, ResSavingDataset, TorqueProfileWidget, XTE3000, ICON3000, ICON2000, EFS, F01, PSTFSTTorqueProfileWidget, PressureProfileWidget, SelfCalibrationPressureProfileWidget, MaxTorqueProfileWidget, PSTCurveWidget, EFSCurveWidget, BLUETOOTHCONNECTIONTYPE, PsTCurvePart1DataPointCount, PsTCurvePart2DataPointCount, Reference, ResEFSCurve, ResPSTCurve, ResApplicationTitle, SelectedCurveDateTime, ResInvalidPSTCurveDateConfirmMessage, ResSaveInvalidProfileConfirmMessage, ResSaveOlderProfileConfirmMessage, FactorySettingWidget, DetailedSetUpWidget, VA_Tag, VA_HartTag, VA_XTERS232Tag, ResDuplicateTagFound, StatusMonitorWidget, TEC2, Model500, TorqueCurveWidget, XTERS232TorqueCurveWidget, M2CP, EHO, ColumnNames, VA_Relay5FunctionWrite, VA_FirmwareDate, VA_PSTStartPosition, PSTStartPosition, VA_PSTTravelLimit, PSTTravelLimit, VA_PSTEndPosition, VA_PSTPauseTime, PSTPauseTime, ProtocolView, DeviceTagIcon, GraphLayout, VA_SetPointPercentage, VA_PositionPercentage, VA_HydraulicPressureValue, VA_TorquePercentage, AMSIcon, AMSFieldBusIcon, HartModemComportIcon, HART, HartMuxComportIcon, WirelessGatewayIcon, DeltaVNetworkIcon, FF, VA_Current, VA_XTEHARTCurrent, VA_PowerSupplyVoltage, VA_XTEHARTMainVoltage, VA_MainVoltage, VA_MotorSpeed, VA_XTEHARTMotorSpeed, VA_MotorTemperature, VA_XTEHARTMotorTemperature, VA_TerminalBoardTemperature, VA_XTEHARTTerminalBoardTemperature, VA_XTEHartTemperature, VA_Temperature, Fieldbus, FFHSEIcon, FFNIFIcon, DatabaseIcon, Curve, Temperature, Active, Disable, Degraded, Good, Bad, VA_ActuatorModeState, VA_XTERS232ActuatorModeState, RTS, BLUETOOTHMODBUSCONNECTIONTYPE, BLUETOOTHRTSACPCONNECTIONTYPE, Date, Time, DataTypes, Bluetooth, WriteProtect, ProtocolMode, OpenOrModifyTag, ImportTagData, ExportTagData, Scheduler, BatchRunner, Exit, ReportError, AboutDCMlink, LegalInfo, CompactDatabase, RepairDatabase, SwitchtoDatabase, DCMlinkOnWeb, UpdateOnline, UpdateOffline, RestartDefaults, RestartResource, RestartProcessor, ActivateFaultState, CustomReport, CurrentDataSet, QuickReport, CardReportViewer, SetUserLevel, ArchivedProfileGraphLayout, TorqueProfileGraphLayout, TorqueCurveGraphLayout, ReferenceCurveGraphLayout, XTERS232TorqueCurveGraphLayout, PSTCurveReferenceGraphLayout, PSTCurveGraphLayout, EFSCurveReferenceGraphLayout, EFSCurveGraphLayout, MaxTorqueProfileGraphLayout, PressureProfileGraphLayout, SelfCalibrationProfileGraphLayout, BatchRunner_TagColumn, BatchRunner_TaskColumn, BatchRunner_ParametersColumn, BatchRunner_TimeColumn, BatchRunner_ProgressColumn, BatchRunner_ResultColumn, VA_CommandToClearMaxTorqueOpenProfile, VA_CommandToClearMaxTorqueCloseProfile, VA_SetupMode, Res_ApplicationTitle, VA_CommandToStartPSTDiagnostics, VA_PSTStartStatus, VA_PSTWarningStatus, Zero, One }
+    public enum EventConstants { UpdateFWDStatusLogEvent, UpdateFWDProgressValueEvent, Controls, CommProtocols, MonitorTabItemHeaders, Events, ControlName, TimestampAdvancedDiagnosticsWidget, PositionAdvancedDiagnosticsWidget, ElapsedTimeAdvancedDiagnosticsWidget, ResSavingDataset, StandardDataSetColumns, SymbolCharacters, DeviceNames, TorqueProfileWidget, XTE3000, ICON3000, ICON2000, EFS, F01, PSTFSTTorqueProfileWidget, PressureProfileWidget, SelfCalibrationPressureProfileWidget, MaxTorqueProfileWidget, PSTCurveWidget, EFSCurveWidget, BLUETOOTHCONNECTIONTYPE, PsTCurvePart1DataPointCount, PsTCurvePart2DataPointCount, Reference, ResEFSCurve, ResPSTCurve, ResApplicationTitle, SelectedCurveDateTime, ResInvalidPSTCurveDateConfirmMessage, ResSaveInvalidProfileConfirmMessage, ResSaveOlderProfileConfirmMessage, FactorySettingWidget, DetailedSetUpWidget, VA_Tag, VA_HartTag, VA_XTERS232Tag, ResDuplicateTagFound, StatusMonitorWidget, TEC2, Model500, TorqueCurveWidget, XTERS232TorqueCurveWidget, M2CP, EHO, ColumnNames, ProtocolView, VA_Relay5FunctionWrite, VA_FirmwareDate, DeviceTagIcon, AMSIcon, AMSFieldBusIcon, VA_PSTStartPosition, PSTStartPosition, VA_PSTTravelLimit, PSTTravelLimit, VA_PSTEndPosition, VA_PSTPauseTime, PSTPauseTime, GraphLayout, VA_SetPointPercentage, VA_PositionPercentage, VA_HydraulicPressureValue, VA_TorquePercentage, VA_Current, VA_XTEHARTCurrent, VA_PowerSupplyVoltage, VA_XTEHARTMainVoltage, VA_MainVoltage, VA_MotorSpeed, VA_XTEHARTMotorSpeed, VA_MotorTemperature, VA_XTEHARTMotorTemperature, VA_TerminalBoardTemperature, VA_XTEHARTTerminalBoardTemperature, VA_XTEHartTemperature, VA_Temperature, LineBreakText, Tab, VA_CommandToClearMaxTorqueOpenProfile, VA_CommandToClearMaxTorqueCloseProfile, VA_SetupMode, Res_ApplicationTitle, HartModemComportIcon, HART, HartMuxComportIcon, WirelessGatewayIcon, DeltaVNetworkIcon, FF, Fieldbus, VA_CommandToStartPSTDiagnostics, VA_PSTStartStatus, VA_PSTWarningStatus, FFHSEIcon, FFNIFIcon, DatabaseIcon, Curve, Temperature, Active, Disable, Degraded, Good, Bad, VA_ActuatorModeState, VA_XTERS232ActuatorModeState, RTS, BLUETOOTHMODBUSCONNECTIONTYPE, BLUETOOTHRTSACPCONNECTIONTYPE, Date, Time, DataTypes, Bluetooth, Zero, WriteProtect, ProtocolMode, OpenOrModifyTag, ImportTagData, ExportTagData, Scheduler, BatchRunner, Exit, ReportError, AboutDCMlink, LegalInfo, CompactDatabase, RepairDatabase, SwitchtoDatabase, DCMlinkOnWeb, UpdateOnline, UpdateOffline, RestartDefaults, RestartResource, RestartProcessor, ActivateFaultState, CustomReport, CurrentDataSet, QuickReport, CardReportViewer, SetUserLevel, ArchivedProfileGraphLayout, TorqueProfileGraphLayout, TorqueCurveGraphLayout, ReferenceCurveGraphLayout, XTERS232TorqueCurveGraphLayout, PSTCurveReferenceGraphLayout, PSTCurveGraphLayout, EFSCurveReferenceGraphLayout, EFSCurveGraphLayout, MaxTorqueProfileGraphLayout, PressureProfileGraphLayout, SelfCalibrationProfileGraphLayout, One, BatchRunner_TagColumn, BatchRunner_TaskColumn, BatchRunner_ParametersColumn, BatchRunner_TimeColumn, BatchRunner_ProgressColumn, BatchRunner_ResultColumn }
     public partial class ExportMapTaskDefinition
     {
         public ExportMapTaskDefinition() { }
-        public virtual global::System.Collections.Generic.List<global::DPI.Configuration.IConfigurationElement> Children { get; set; }
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
     }
     public enum FDTUserLevel { Undefined, AllUsersOperator, Supervisor }
     public partial class FeatureManager
@@ -203,7 +190,7 @@ namespace DPI
         public HistoryLogsViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
         public virtual global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, string>> ActuatorInfoParameters { get; set; }
         public virtual bool ClearHistoryLog() => default;
-        public virtual event global::System.MulticastDelegate Close;
+        public virtual event System.EventHandler Close;
         public virtual bool EnableClearHistory { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Core.DPIBase> HistoryLogs { get; set; }
         public virtual void LoadHistoryLogs(bool p0) { }
@@ -323,15 +310,15 @@ namespace DPI
     {
         public Log() { }
         public static void AuditLog(string p0, string p1, string p2, object p3) { }
-        public virtual void Debug(object p0) { }
-        public virtual void Error(int p0, string p1, string p2) { }
+        public static void Debug(object p0) { }
+        public static void Error(int p0, string p1, string p2) { }
         public static void Error(object p0) { }
         public static void ErrorException(int p0, string p1, object p2, object p3) { }
         public static void ErrorException(object p0, object p1) { }
         public static void ErrorException(int p0, string p1, string p2, global::System.Exception p3, object p4) { }
-        public virtual void Fatal(int p0, string p1, string p2) { }
-        public static void Info(string p0) { }
+        public static void Fatal(int p0, string p1, string p2) { }
         public static void Info(int p0, string p1, object p2) { }
+        public static void Info(string p0) { }
         public static void WriteMessage(int p0, string p1, string p2) { }
     }
     public partial class ModbusRegisterRangeDefinition
@@ -406,7 +393,7 @@ namespace DPI
     {
         public RTSActuatorTypeViewModel() { }
         public RTSActuatorTypeViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
-        public virtual event global::System.MulticastDelegate Close;
+        public virtual event System.EventHandler Close;
         public virtual void Dispose() { }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual void SendCommand(int p0) { }
@@ -416,7 +403,7 @@ namespace DPI
         public RTSFirmwareUpgradeViewModel() { }
         public RTSFirmwareUpgradeViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Client.ClientFDADevice p3) { }
         public virtual object AddDetailsToFileList(string p0, string p1) => default;
-        public virtual event global::System.MulticastDelegate close;
+        public virtual event System.EventHandler close;
         public virtual global::System.Collections.Generic.List<object> CurrentFWDetails { get; set; }
         public virtual global::DPI.Network.Device Device { get; set; }
         public virtual void Dispose() { }
@@ -439,7 +426,7 @@ namespace DPI
     {
         public SubreportProcessingEventArgs() { }
         public virtual global::System.Collections.Generic.List<object> DataSources { get; set; }
-        public virtual object Parameters { get; set; }
+        public virtual global::System.Collections.Generic.Dictionary<string, object> Parameters { get; set; }
     }
     public partial class SubscribeItemDefination
     {
@@ -451,7 +438,7 @@ namespace DPI
     public partial class SubscriptionDefinition
     {
         public SubscriptionDefinition() { }
-        public virtual global::System.Collections.Generic.List<global::DPI.Configuration.IConfigurationElement> Children { get; set; }
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
         public virtual bool IsSNAPON { get; set; }
         public virtual object Priority { get; set; }
         public virtual object PublishingInterval { get; set; }
@@ -495,6 +482,10 @@ namespace DPI
         public virtual void GetAndUpdateTabItemHeaderColor(string p0) { }
         public virtual void SetAllTabItemHeaderColor(bool p0) { }
     }
+    public partial class WaveTextDefinition : global::DPI.Common.ControlDefinition
+    {
+        public WaveTextDefinition() { }
+    }
     public enum WidgetConstants { TagKey, IsCancelClicked }
     public partial class WidgetResourceStrings
     {
@@ -518,7 +509,7 @@ namespace DPI
     {
         public WorkAreaResourceStrings() { }
         public static string CarriageReturnPlusNewline { get; set; }
-        public static global::DPI.WorkAreaResourceStrings ExceptionWhileFetchingActiveAlarms { get; set; }
+        public static int ExceptionWhileFetchingActiveAlarms { get; set; }
     }
     public enum XTERS232ActuatorMode { SetupMode }
 }

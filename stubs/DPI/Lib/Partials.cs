@@ -28,11 +28,11 @@ namespace DPI.Controls
         protected virtual void ApplyControlState() { }
         protected virtual void ApplyLabels() { }
         public virtual void Close() { }
-        public virtual global::SOLRELIO.Common.CommunicationStatus CommunicationStatus { get; set; }
+        public virtual global::DPI.Common.CommunicationStatus CommunicationStatus { get; set; }
         public virtual global::DPI.UI.IDPIContainer Container { get; set; }
         public virtual string ControlLabel { get; set; }
         public virtual global::DPI.UI.IWidgetController Controller { get; set; }
-        public virtual global::SOLRELIO.Common.OperationContext ControlName { get; set; }
+        public virtual string ControlName { get; set; }
         public virtual global::DPI.Controls.ControlStyle ControlStyle { get; set; }
         public virtual object ControlType { get; set; }
         public virtual global::DPI.Common.ControlDefinition CreateControlDefinition() => default;
@@ -48,14 +48,13 @@ namespace DPI.Controls
         public virtual void InitializeConverter() { }
         public virtual global::DPI.IOStatus IOStatus { get; set; }
         public virtual string LabelText { get; set; }
-        public virtual global::DPI.Log Log { get; set; }
         public virtual void OnCultureChanged(string culture) { }
-        public virtual void Reset(global::DPI.Data.DataItem dataItem) { }
+        public virtual void Reset(global::PRINENOR.DataItem dataItem) { }
         public virtual void SetDataItem(object p0) { }
         public virtual void SetLabelText(string p0) { }
         public virtual void SetStatus(global::DPI.IOStatus p0) { }
         public virtual void SetUnitDataItem(object p0) { }
-        public virtual string Text { get; set; }
+        public virtual global::SOLRELIO.Common.ItemValueCollection Text { get; set; }
         public virtual string UnitText { get; set; }
         public virtual void UpdateDataSetValue(object dataSetvalue) { }
         public virtual void UpdateText() { }
@@ -140,7 +139,6 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.GbUsers gbUsers { get; set; }
         public virtual global::DPI.Core.GlobalSetting GlobalSetting { get; set; }
         public virtual void InitializeComponent() { }
-        public virtual global::DPI.Log Log { get; set; }
         public virtual global::DPI.Controls.RbFirstOrderbyAsc rbFirstOrderbyAsc { get; set; }
         public virtual global::DPI.Controls.RbFirstOrderbyDes rbFirstOrderbyDes { get; set; }
         public virtual global::DPI.Controls.RbFourthOrderbyAsc rbFourthOrderbyAsc { get; set; }
@@ -198,7 +196,6 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.ChkBox chkBox { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void InitializeComponent() { }
-        public virtual global::DPI.Log Log { get; set; }
         public virtual global::System.Windows.IInputElement lstTag { get; set; }
         public virtual global::DPI.Controls.RdChange rdChange { get; set; }
         public virtual global::DPI.Controls.RdMerge rdMerge { get; set; }
@@ -226,6 +223,7 @@ namespace DPI.Localization
     }
     public partial class ResourceProvider
     {
+        public virtual string GetCurrentUICulture() => default;
         public virtual event global::System.Action<string> LanguageChanged;
     }
 }

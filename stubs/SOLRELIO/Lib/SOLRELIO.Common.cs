@@ -2,31 +2,25 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.Common
 {
-    public partial class AppLocalizationConverter
+    public partial class CartesianCoordinates : global::DPI.Common.CartesianCoordinates
     {
-        public AppLocalizationConverter() { }
-        public static global::DPI.Localization.IResourceProvider AppResourceProvider { get; set; }
+        public CartesianCoordinates() { }
+        public CartesianCoordinates(int p0, double p1, int p2, double p3) { }
+        public virtual void AutoScale(global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p0) { }
+        public virtual void SetGraphBorderDiagonal(double p0, double p1, double p2, double p3) { }
+    }
+    public partial class ChartItemDefinition
+    {
+        public ChartItemDefinition() { }
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
+        public virtual string Name { get; set; }
     }
     public enum CommState { Monitoring }
-    public enum CommunicationStatus { Up, Active, InActive, Uploading, Online, Good, Succeeded, CommunicationOK, Success, DONE_OK, DeviceNotConnected, Ok, Bad, Normal }
+    public enum CommunicationStatus { Ok, Bad, DeviceNotConnected, DONE_OK, DONE_NOT_OK }
     public partial class COMPortInfo
     {
         public COMPortInfo() { }
         public static global::System.Collections.Generic.List<object> GetCOMPortsInfo() => default;
-    }
-    public partial class ControlDefinition
-    {
-        public ControlDefinition() { }
-        public virtual string Background { get; set; }
-        public virtual global::System.Collections.Generic.List<global::SOLRELIO.Common.ControlDefinition> Children { get; set; }
-        public virtual bool Enabled { get; set; }
-        public virtual string IncludeIf { get; set; }
-        public virtual bool IsCollapsed { get; set; }
-        public virtual bool IsEnumTextControl { get; set; }
-        public virtual string Label { get; set; }
-        public virtual string Margin { get; set; }
-        public virtual string Name { get; set; }
-        public virtual object Visible { get; set; }
     }
     public partial class CurrentApplicationType
     {
@@ -38,6 +32,11 @@ namespace SOLRELIO.Common
     {
         public DatabaseDirectoryNode() { }
     }
+    public partial class DeviceStatusUpdateDelegate
+    {
+        public DeviceStatusUpdateDelegate() { }
+        public DeviceStatusUpdateDelegate(global::System.Action<string> p0) { }
+    }
     public enum DeviceTag { FIELDBUS, ManageDevice, None, DB, NON_VALID }
     public partial class DiagnosticInfo
     {
@@ -48,6 +47,13 @@ namespace SOLRELIO.Common
     {
         public DiagnosticInfoCollection() { }
     }
+    public partial class HiPerfTimer
+    {
+        public HiPerfTimer() { }
+        public virtual bool IsExpired { get; set; }
+        public virtual void Start(int p0) { }
+    }
+    public partial interface ILocalizable { }
     public partial class ImageDefinition
     {
         public ImageDefinition() { }
@@ -73,16 +79,35 @@ namespace SOLRELIO.Common
     {
         public ItemResult() { }
     }
+    public partial class ItemResultCollection
+    {
+        public ItemResultCollection() { }
+        public virtual int Count { get; set; }
+        public virtual object this[int p0] { get => default; set { } }
+    }
     public partial class ItemValue
     {
         public ItemValue() { }
-        public ItemValue(object p0, int p1) { }
+        public ItemValue(string p0, int p1) { }
         public virtual object Value { get; set; }
+    }
+    public partial class ItemValueCollection
+    {
+        public ItemValueCollection() { }
+        public virtual void Add(object p0) { }
+        public virtual int Count { get; set; }
+        public virtual object this[int p0] { get => default; set { } }
     }
     public partial class ItemValueResult
     {
         public ItemValueResult() { }
         public virtual object Value { get; set; }
+    }
+    public partial interface IVariable
+    {
+        string Name { get; set; }
+        object Value { get; set; }
+        event System.EventHandler ValueChanged;
     }
     public partial class LabelDefinition
     {
@@ -99,10 +124,14 @@ namespace SOLRELIO.Common
         public LanguageChangedDelegate() { }
         public LanguageChangedDelegate(global::System.Action<string> p0) { }
     }
+    public partial class LineTextDefinition : global::PRINENOR.ControlDefinition
+    {
+        public LineTextDefinition() { }
+    }
     public partial class OperationContext
     {
         public OperationContext() { }
-        public virtual bool Contains(object p0) => default;
+        public virtual bool Contains(string p0) => default;
         public virtual bool EndsWith(string p0) => default;
         public virtual int IndexOf(string p0) => default;
         public virtual int LastIndexOf(string p0) => default;
@@ -118,10 +147,6 @@ namespace SOLRELIO.Common
         public ProgressBarDefinition() { }
         public virtual double Maximum { get; set; }
         public virtual double Minimum { get; set; }
-    }
-    public partial class ReadResponse
-    {
-        public ReadResponse() { }
     }
     public partial class SOLRELIOSystemException : global::System.Exception
     {
@@ -145,7 +170,7 @@ namespace SOLRELIO.Common
         public virtual object Visible { get; set; }
         public virtual string VisibleIf { get; set; }
     }
-    public partial class TextDefinition : global::SOLRELIO.Common.ControlDefinition
+    public partial class TextDefinition : global::PRINENOR.ControlDefinition
     {
         public TextDefinition() { }
         public virtual object Enabled { get; set; }
@@ -153,5 +178,41 @@ namespace SOLRELIO.Common
         public virtual string Label { get; set; }
         public virtual string Name { get; set; }
         public virtual object Visible { get; set; }
+    }
+    public partial class TxtActuatorValue
+    {
+        public TxtActuatorValue() { }
+        public virtual bool Text { get; set; }
+        public virtual global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class TxtDatasetValue
+    {
+        public TxtDatasetValue() { }
+        public virtual bool Text { get; set; }
+        public virtual global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class ValueChangedDelegate
+    {
+        public ValueChangedDelegate() { }
+        public ValueChangedDelegate(global::System.Action<object, global::SOLRELIO.Common.ValueChangedEventArgs> p0) { }
+    }
+    public partial class ValueChangedEventArgs : global::System.EventArgs
+    {
+        public ValueChangedEventArgs() { }
+    }
+    public partial class VAValueTextBoxControl
+    {
+        public VAValueTextBoxControl() { }
+        public virtual global::DPI.Data.DataItem DataItem { get; set; }
+        public virtual global::SOLRELIO.Common.TxtActuatorValue txtActuatorValue { get; set; }
+        public virtual global::SOLRELIO.Common.TxtDatasetValue txtDatasetValue { get; set; }
+    }
+    public partial class WaveTextDefinition : global::PRINENOR.ControlDefinition
+    {
+        public WaveTextDefinition() { }
+    }
+    public partial class WidgetDefinition
+    {
+        public WidgetDefinition() { }
     }
 }

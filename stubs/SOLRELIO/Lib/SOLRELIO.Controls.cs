@@ -7,8 +7,8 @@ namespace SOLRELIO.Controls
         public DeviceIdentity() { }
         public virtual string ActuatorNumber { get; set; }
         public virtual string ActuatorType { get; set; }
-        public virtual int Address { get; set; }
-        public virtual global::VA.Database.DatabaseConnectionType ConnectionType { get; set; }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual string ConnectionType { get; set; }
         public virtual string ControlNumber { get; set; }
         public virtual int DeviceCode { get; set; }
         public virtual string DeviceModel { get; set; }
@@ -18,7 +18,7 @@ namespace SOLRELIO.Controls
         public virtual string HARTUNIQUEID { get; set; }
         public virtual int MuxManufacturerID { get; set; }
         public virtual string Port { get; set; }
-        public virtual global::VA.Database.ProtocolType ProtocolType { get; set; }
+        public virtual string ProtocolType { get; set; }
         public virtual string SerialNumber { get; set; }
         public virtual int SoftwareRevision { get; set; }
         public virtual bool this[string p0] { get => default; set { } }

@@ -2,20 +2,6 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.Data
 {
-    public partial class DataItem
-    {
-        public DataItem() { }
-        public virtual object Definition { get; set; }
-        public virtual object DeviceValue { get; set; }
-        public virtual void Dispose() { }
-        public virtual object GetWritableValue() => default;
-        public virtual bool IsHot { get; set; }
-        public virtual string Name { get; set; }
-        public virtual event global::System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-        public virtual string Text { get; set; }
-        public virtual object UserValue { get; set; }
-        public virtual object Value { get; set; }
-    }
     public partial class DataPointDefinition
     {
         public DataPointDefinition() { }

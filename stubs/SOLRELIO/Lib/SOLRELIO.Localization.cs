@@ -27,11 +27,10 @@ namespace SOLRELIO.Localization
         public virtual void Dispose() { }
         public virtual object ViewModel { get; set; }
     }
-    public partial class App
+    public partial class CryptographyHelper
     {
-        public App() { }
-        public static string GetAbsoultePath(string p0) => default;
-        public static string Path { get; set; }
+        public CryptographyHelper() { }
+        public static string Encrypt(string p0, bool p1) => default;
     }
     public partial class DataBaseNode
     {
@@ -42,12 +41,22 @@ namespace SOLRELIO.Localization
         public DortaTroNavigationTreeView() { }
         public DortaTroNavigationTreeView(object p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, object p2) { }
     }
+    public partial class GlobalSetting
+    {
+        public GlobalSetting() { }
+        public virtual object GetSetting(string p0) => default;
+    }
     public enum HartModuleMode { ShortRangeModem, HartModem }
+    public partial class HTMLInputElement
+    {
+        public HTMLInputElement() { }
+        public virtual void click() { }
+    }
     public partial interface IDevice
     {
         global::DPI.ControlFactory ControlFactory { get; set; }
         void Dispose();
-        global::SOLRELIO.IVariable GetOrCreateVariable(object p0);
+        global::SOLRELIO.Common.IVariable GetOrCreateVariable(object p0);
         global::SOLRELIO.Controls.DeviceIdentity Identity { get; set; }
         bool IsFeatureSetMatch(object p0);
         void Read(string p0, out object p1);

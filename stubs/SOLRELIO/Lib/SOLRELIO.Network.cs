@@ -12,7 +12,7 @@ namespace SOLRELIO.Network
         public virtual void RegisterControlWithRule(global::SOLRELIO.UI.IControl p0) { }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual object WidgetCollection { get; set; }
-        public virtual global::SOLRELIO.Common.StatusCode Write(global::SOLRELIO.Common.OperationContext p0, global::SOLRELIO.ItemValueCollection p1, out global::SOLRELIO.ItemResultCollection p2, out global::SOLRELIO.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+        public virtual global::SOLRELIO.Common.StatusCode Write(global::SOLRELIO.Common.OperationContext p0, global::SOLRELIO.Common.ItemValueCollection p1, out global::SOLRELIO.Common.ItemResultCollection p2, out global::SOLRELIO.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
     }
     public enum NetworkMode { HART, HARTNETWORK }
 }

@@ -38,4 +38,14 @@ namespace SOLRELIO.UI
         public OnClosedDelegate() { }
         public OnClosedDelegate(global::System.Action p0) { }
     }
+    public partial class SetConnectionPasswordViewModel
+    {
+        public SetConnectionPasswordViewModel() { }
+        public SetConnectionPasswordViewModel(global::SOLRELIO.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
+        public virtual event System.EventHandler Close;
+        public virtual string ConnectionPassword { get; set; }
+        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        public virtual void Save(object p0) { }
+        public virtual bool ShowPasswordEnabled { get; set; }
+    }
 }

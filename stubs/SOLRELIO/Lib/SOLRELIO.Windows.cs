@@ -12,7 +12,7 @@ namespace SOLRELIO.Windows
         public virtual global::System.Windows.Media.ImageSource CustomIcon { get; set; }
         public virtual global::SOLRELIO.Controls.DeviceIdentity DeviceInfo { get; set; }
         public virtual global::SOLRELIO.Common.DeviceTag DeviceTag { get; set; }
-        public virtual bool DisplayString { get; set; }
+        public virtual string DisplayString { get; set; }
         public virtual object Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon2 { get; set; }
@@ -27,7 +27,7 @@ namespace SOLRELIO.Windows
     public partial interface INode : global::DPI.Windows.INode
     {
         global::System.Collections.Generic.List<global::SOLRELIO.Windows.INode> Childrens { get; set; }
-        object ComPort { get; set; }
+        global::DPI.Controls.TxtComPort ComPort { get; set; }
         global::SOLRELIO.Common.DeviceTag DeviceTag { get; set; }
         string DisplayString { get; set; }
         global::System.Guid Guid { get; set; }

@@ -13,7 +13,6 @@ using System.Windows.Media;
 using DPI.Common;
 using DPI.Configuration;
 using DPI.Data;
-using PRINENOR.Controls.Resources;
 using PRINENOR.Controls.Views.Diagnostic;
 using com.quinncurtis.chart2dwpf;
 using VA.Common;

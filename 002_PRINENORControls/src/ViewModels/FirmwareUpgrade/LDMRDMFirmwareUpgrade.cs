@@ -6,7 +6,6 @@ using DPI.Common;
 using DPI.Data;
 using DPI.Helpers;
 using System.Windows.Forms;
-using PRINENOR.Controls.Constants;
 using PRINENOR.Controls.Events;
 
 namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using PRINENOR.Controls.Resources;
 using VA.Connector;
 using VA.Connector.DDKParameters;
 using VA.Connector.Channel.LonWorks;

@@ -3,7 +3,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using PRINENOR.Controls.Resources;
 using VA.Connector;
 using VA.Connector.DDKParameters;
 using VA.Connector.Channel.LonWorks;

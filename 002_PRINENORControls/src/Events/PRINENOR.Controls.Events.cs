@@ -1,0 +1,81 @@
+// Types of part 002 (PRINENOR.Controls.Events) that its files use and none of them declares; members as the callers use them.
+//
+namespace PRINENOR.Controls.Events
+{
+    public partial class COMPortInfo
+    {
+        public COMPortInfo() { }
+        public virtual object Comport { get; set; }
+        public virtual string Description { get; set; }
+        public virtual object DeviceID { get; set; }
+        public static global::System.Collections.Generic.List<object> GetCOMPortsInfo() => default;
+    }
+    public partial class DeviceReadCallback
+    {
+        public DeviceReadCallback() { }
+        public DeviceReadCallback(System.Action<object> p0) { }
+    }
+    public partial class EventEnums
+    {
+        public EventEnums() { }
+        public static object OnRefreshTreeEvent { get; set; }
+    }
+    public partial class EventLogView
+    {
+        public EventLogView() { }
+        public EventLogView(object p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2, string p3) { }
+        public virtual void Dispose() { }
+    }
+    public partial interface IContainerControl { }
+    public partial interface IRegion
+    {
+        void Activate(global::System.Windows.Controls.UserControl p0);
+        void Add(global::System.Windows.Controls.UserControl p0, string p1);
+        object GetView(object p0);
+        void Remove(object p0);
+        global::System.Collections.Generic.List<object> Views { get; set; }
+    }
+    public partial class LaunchDeviceViewEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<object>
+    {
+        public LaunchDeviceViewEvent() { }
+    }
+    public partial class SchedulerSetting
+    {
+        public SchedulerSetting() { }
+        public virtual object EnableAllTaskType { get; set; }
+        public virtual bool EnableScheduler { get; set; }
+        public virtual object MaximumNumOfTasks { get; set; }
+        public virtual int PurgeLog { get; set; }
+    }
+    public partial class SetpointRevolutionSpeedView
+    {
+        public SetpointRevolutionSpeedView() { }
+        public SetpointRevolutionSpeedView(object p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
+        public virtual void Dispose() { }
+    }
+    public partial class StatusInfo
+    {
+        public StatusInfo() { }
+        public virtual string ObjectValue { get; set; }
+        public virtual int Type { get; set; }
+        public virtual string Value { get; set; }
+    }
+    public partial class StatusUpdateEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<object>
+    {
+        public StatusUpdateEvent() { }
+    }
+    public partial class UpdateControlEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<object>
+    {
+        public UpdateControlEvent() { }
+    }
+    public partial class WidgetInfo
+    {
+        public WidgetInfo() { }
+        public virtual string EventName { get; set; }
+        public virtual string Name { get; set; }
+        public virtual string ObjectInfo { get; set; }
+        public virtual string ObjectNode { get; set; }
+        public virtual int PublishOwner { get; set; }
+        public virtual string WidgetName { get; set; }
+    }
+}

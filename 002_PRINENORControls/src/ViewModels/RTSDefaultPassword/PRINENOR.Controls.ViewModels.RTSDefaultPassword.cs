@@ -1,0 +1,14 @@
+// Types of part 002 (PRINENOR.Controls.ViewModels.RTSDefaultPassword) that its files use and none of them declares; members as the callers use them.
+//
+namespace PRINENOR.Controls.ViewModels.RTSDefaultPassword
+{
+    public partial class RTSDefaultPasswordViewModel
+    {
+        public RTSDefaultPasswordViewModel() { }
+        public RTSDefaultPasswordViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
+        public virtual event global::System.Action Close;
+        public virtual void Dispose() { }
+        public virtual void LoadPassword() { }
+        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+    }
+}

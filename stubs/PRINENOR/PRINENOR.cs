@@ -1,0 +1,139 @@
+// Stand-in for PRINENOR (PRINENOR library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace PRINENOR
+{
+    public partial class AppLocalizationConverter
+    {
+        public AppLocalizationConverter() { }
+        public static global::DPI.Localization.IResourceProvider AppResourceProvider { get; set; }
+    }
+    public partial class ChartAttribute
+    {
+        public ChartAttribute() { }
+        public ChartAttribute(global::System.Windows.Media.Color p0, int p1, global::System.Windows.Media.DashStyle p2) { }
+        public ChartAttribute(global::System.Windows.Media.Color p0, double p1, global::System.Windows.Media.DashStyle p2, global::System.Windows.Media.Color p3) { }
+        public virtual void SetFillFlag(bool p0) { }
+        public virtual void SetLineFlag(bool p0) { }
+        public virtual void SetSymbolSize(object p0) { }
+    }
+    public partial class ControlDefinition
+    {
+        public ControlDefinition() { }
+        public virtual string Action { get; set; }
+        public virtual string AlertMessage { get; set; }
+        public virtual string Background { get; set; }
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.ControlDefinition> Children { get; set; }
+        public virtual object DataType { get; set; }
+        public virtual string DefaultUnit { get; set; }
+        public virtual string DefaultValue { get; set; }
+        public virtual string Description { get; set; }
+        public virtual bool Enabled { get; set; }
+        public virtual string IncludeIf { get; set; }
+        public virtual bool IsCollapsed { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string Margin { get; set; }
+        public virtual string ModbusEnumFor { get; set; }
+        public virtual string Name { get; set; }
+        public virtual bool NavigationEvent { get; set; }
+        public virtual string ParentName { get; set; }
+        public virtual string PreCondition { get; set; }
+        public virtual string ReportKey { get; set; }
+        public virtual string ReportLabel { get; set; }
+        public virtual int TabIndent { get; set; }
+        public virtual string TextAlignment { get; set; }
+        public virtual string Value { get; set; }
+        public virtual string VerticalAlignment { get; set; }
+        public virtual object Visible { get; set; }
+        public virtual int Width { get; set; }
+    }
+    public partial class DataItem : global::DPI.Data.DataItem, global::DPI.Data.IDataItem
+    {
+        public DataItem() { }
+        public virtual bool Checked { get; set; }
+        public virtual string DataItemBorderBrushColor { get; set; }
+        public virtual string DataItemTooltip { get; set; }
+        public virtual bool DataItemTooltipIsEnable { get; set; }
+        public virtual global::DPI.IElementDefinition Definition { get; set; }
+        public virtual object DeviceValue { get; set; }
+        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
+        public virtual void Dispose() { }
+        public virtual bool Enabled { get; set; }
+        public virtual void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
+        public virtual string GetDeviceEnumText() => default;
+        public virtual bool IsBtnToActuatorEnable { get; set; }
+        public virtual bool IsBtnToDataSetEnable { get; set; }
+        public virtual bool IsHot { get; set; }
+        public virtual string Name { get; set; }
+        public virtual object OldValue { get; set; }
+        public virtual event global::System.EventHandler<global::System.ComponentModel.PropertyChangedEventArgs> PropertyChanged;
+        public virtual void SetCharacterizationValue(object p0) { }
+        public virtual void SetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
+        public virtual void SetDeviceValueInternal(object p0) { }
+        public virtual void SetUserValue(object p0) { }
+        public virtual void SetValue(object p0) { }
+        public virtual string Text { get; set; }
+        public virtual void UpdateRelatedItem(global::DPI.Data.ItemValueResult p0) { }
+        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
+        public virtual global::SOLRELIO.Common.ItemValueCollection UserValue { get; set; }
+        public virtual global::DPI.Data.IDataItem Value { get; set; }
+        public virtual bool Visible { get; set; }
+    }
+    public partial class Device
+    {
+        public Device() { }
+        public static void ClearSelectiveVariables(string p0) { }
+        public static global::DPI.DPITaskStatus DataSource { get; set; }
+        public static global::DPI.Common.WidgetDefinition DeviceConfiguration { get; set; }
+        public static global::DPI.Client.Enumeration FDADeviceConfiguration { get; set; }
+        public static global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
+        public virtual global::VA.Database.DatabaseConnectionType Identity { get; set; }
+        public static global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
+        public static global::DPI.Common.StatusCode Read(string p0, out object p1) { p1 = default; return default; }
+        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
+        public static void SetCommunicationStatus(object p0) { }
+        public static global::PRINENOR.Device WidgetCollection { get; set; }
+        public static string WidgetSetName { get; set; }
+        public static global::DPI.Common.StatusCode Write(object p0, object p1) => default;
+        public static global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+    }
+    public partial interface IConfigurationElement
+    {
+        string Background { get; set; }
+        global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
+        object DataItem { get; set; }
+        void Dispose();
+        string Foreground { get; set; }
+        object GetElement(string p0);
+        string Label { get; set; }
+        string Margin { get; set; }
+        string Name { get; set; }
+        global::PRINENOR.IConfigurationElement Parent { get; set; }
+        bool ShowUnit { get; set; }
+        string TextAlignment { get; set; }
+        object TypeOf { get; set; }
+        object Value { get; set; }
+        int Width { get; set; }
+    }
+    public partial interface IOperation { }
+    public partial class Log
+    {
+        public Log() { }
+        public static void AuditLog(string p0, string p1, string p2, global::DPI.Common.EventCategories p3) { }
+        public static void Debug(string p0) { }
+        public static void Error(int p0, string p1, string p2) { }
+        public static void Error(string p0) { }
+        public static void ErrorException(int p0, string p1, string p2, object p3) { }
+        public static void ErrorException(string p0, global::System.Exception p1) { }
+        public static void ErrorException(int p0, string p1, string p2, global::System.Exception p3, object p4) { }
+        public static void Fatal(int p0, string p1, string p2) { }
+        public static void Info(string p0) { }
+        public static void Info(int p0, string p1, string p2) { }
+        public static void WriteMessage(int p0, string p1, string p2) { }
+    }
+    public partial class ReadResponse
+    {
+        public ReadResponse() { }
+        public virtual global::DPI.Data.ItemResultCollection ResultCollection { get; set; }
+        public virtual global::DPI.Common.PSTStartStatus Status { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+// Stand-in for System.Data.SqlServerCe (System library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace System.Data.SqlServerCe
+{
+    public static class NamespaceDoc { }
+}
