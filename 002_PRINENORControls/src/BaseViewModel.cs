@@ -4068,6 +4068,9 @@ namespace PRINENOR.Controls
         #region Delegates
         public delegate void OnClosedDelegate();
         public delegate void OnRefreshDelegate();
+        // 派生视图模型重写的关闭、刷新事件
+        public virtual event OnClosedDelegate Close;
+        public virtual event OnRefreshDelegate Refresh;
 
         #endregion
     }

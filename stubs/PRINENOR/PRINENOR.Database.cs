@@ -89,7 +89,7 @@ namespace PRINENOR.Database
         public virtual global::System.Collections.Generic.List<string> ReadSingleColumnValues(string p0, string p1) => default;
         public virtual bool Repair() => default;
         public virtual void SaveConfiguration() { }
-        public virtual global::SOLRELIO.Application.SqlCeConnection SqlCeConnection { get; set; }
+        public virtual global::SOLRELIO.Common.SqlCeConnection SqlCeConnection { get; set; }
         public virtual global::System.Data.SqlClient.SqlConnection SqlServerConnection { get; set; }
         public virtual void UpdateCompleteRowbyCondition(string p0, global::System.Collections.Generic.List<object> p1, string p2, string p3) { }
         public virtual void UpdateRow(object p0, object p1, object p2, object[] p3) { }

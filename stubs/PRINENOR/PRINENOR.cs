@@ -87,8 +87,8 @@ namespace PRINENOR
         public static global::DPI.Client.Enumeration FDADeviceConfiguration { get; set; }
         public static global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
         public virtual global::VA.Database.DatabaseConnectionType Identity { get; set; }
-        public static global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
         public static global::DPI.Common.StatusCode Read(string p0, out object p1) { p1 = default; return default; }
+        public static global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public static void SetCommunicationStatus(object p0) { }
         public static global::PRINENOR.Device WidgetCollection { get; set; }

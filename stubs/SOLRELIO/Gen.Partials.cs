@@ -1,4 +1,4 @@
-// Stand-in for SOLRELIO.Controls (SOLRELIO library, not served by any registry): only the members part 002 calls,
+// Stand-in for SOLRELIO.Controls, SOLRELIO.UI (SOLRELIO library, not served by any registry): only the members part 002 calls,
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.Controls
 {
@@ -7,6 +7,7 @@ namespace SOLRELIO.Controls
         protected virtual void ApplyControlState() { }
         public virtual void ApplyLabels() { }
         public virtual void Close() { }
+        public virtual global::SOLRELIO.Common.CommunicationStatus CommunicationStatus { get; set; }
         public virtual global::SOLRELIO.UI.IDPIContainer Container { get; set; }
         public virtual string ControlLabel { get; set; }
         public virtual global::SOLRELIO.UI.IWidgetController Controller { get; set; }
@@ -19,7 +20,7 @@ namespace SOLRELIO.Controls
         public virtual global::DPI.Network.IDevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual bool Enabled { get; set; }
-        public virtual global::SOLRELIO.Localization.GlobalSetting GlobalSetting { get; set; }
+        public virtual global::SOLRELIO.Core.GlobalSetting GlobalSetting { get; set; }
         public virtual string IncludeIf { get; set; }
         public virtual void Initialize() { }
         public virtual void InitializeConverter() { }
@@ -44,5 +45,13 @@ namespace SOLRELIO.Controls
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void WindowClosing(object sender, global::System.ComponentModel.CancelEventArgs e) { }
         public virtual void WindowKeyDown(object sender, global::System.Windows.Input.KeyEventArgs e) { }
+    }
+}
+namespace SOLRELIO.UI
+{
+    public partial class VAWindowControl
+    {
+        protected virtual void Dispose(bool isDisposable) { }
+        public virtual void WindowClosing(object sender, global::System.ComponentModel.CancelEventArgs e) { }
     }
 }

@@ -9,7 +9,7 @@ namespace PRINENOR.Controls.Reports
     /// <summary>
     /// Interaction logic for PrintConfigurationDialog.xaml
     /// </summary>
-    public partial class PrintConfigurationDialog : VAWindowControl
+    public partial class PrintConfigurationDialog
     {
         #region Public Properties
 

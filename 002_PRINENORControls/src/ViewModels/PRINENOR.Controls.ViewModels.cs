@@ -11,4 +11,8 @@ namespace PRINENOR.Controls.ViewModels
         public virtual string CustomerSite { get; set; }
         public static bool IsThisFeatureLicensed(string p0, out bool p1) { p1 = default; return default; }
     }
+    public partial class TrendAnalysisViewModel
+    {
+        public TrendAnalysisViewModel() { }
+    }
 }

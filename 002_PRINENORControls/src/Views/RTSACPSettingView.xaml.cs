@@ -18,7 +18,7 @@ namespace PRINENOR.Controls.Views
     /// <summary>
     /// Interaction logic for RTSACPSettingView.xaml
     /// </summary>
-    public partial class RTSACPSettingView : VAWindowControl
+    public partial class RTSACPSettingView
     {
         /// <summary>
         /// Constructor

@@ -10,7 +10,7 @@ namespace PRINENOR.Controls.Views
     /// Interaction logic for TagGroupNamesView.xaml
     /// </summary>
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "This class is a view and has many dependencies")]
-    public partial class TagGroupNamesView : VAWindowControl
+    public partial class TagGroupNamesView
     {
         /// <summary>
         /// Gets or sets the view model.

@@ -11,7 +11,7 @@ namespace PRINENOR.Controls.Views
     /// <summary>
     /// Interaction logic for TagGroupsSelectionsView.xaml
     /// </summary>
-    public partial class TagGroupsSelectionsView : VAWindowControl
+    public partial class TagGroupsSelectionsView
     {
         /// <summary>
         /// Gets or sets the view model.

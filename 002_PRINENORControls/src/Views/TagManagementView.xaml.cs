@@ -11,7 +11,7 @@ namespace PRINENOR.Controls.Views
     /// <summary>
     /// Interaction logic for TagManagementView.xaml
     /// </summary>
-    public partial class TagManagementView : VAWindowControl
+    public partial class TagManagementView
     {
         /// <summary>
         /// Gets or sets the view model.

@@ -235,7 +235,7 @@ namespace DPI.Common
     public partial class ChartZoom
     {
         public ChartZoom() { }
-        public ChartZoom(global::com.quinncurtis.chart2dwpf.ChartView p0, global::DPI.Common.CartesianCoordinates p1, bool p2) { }
+        public ChartZoom(global::com.quinncurtis.chart2dwpf.ChartView p0, global::DPI.Common.PhysicalCoordinates[] p1, bool p2) { }
         public static int ARCORRECTION_ADJUST_YAXIS_TOMATCH_XAXIS { get; set; }
         public static int ARCORRECTION_NONE { get; set; }
         public virtual int ArCorrectionMode { get; set; }
@@ -298,7 +298,7 @@ namespace DPI.Common
         public static global::DPI.Common.CommonConstants XTC_PROPERTY_SOFTWAREVERSIONID { get; set; }
         public static string XTE3000 { get; set; }
     }
-    public enum CommunicationStatus { Up, Success, Active, InActive, Uploading, Online, Good, Succeeded, CommunicationOK, Normal }
+    public enum CommunicationStatus { Up, Success, Active, InActive, Uploading, Good, Succeeded, Online, CommunicationOK, Normal }
     public partial class ControlDefinition
     {
         public ControlDefinition() { }
@@ -412,7 +412,7 @@ namespace DPI.Common
         public DeviceIdentity(object p0) { }
         public virtual string ActuatorNumber { get; set; }
         public virtual string ActuatorType { get; set; }
-        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual int Address { get; set; }
         public virtual bool BluetoothCOMPort { get; set; }
         public virtual int COMDTMUserLevel { get; set; }
         public virtual string CommunicationReference { get; set; }
@@ -573,6 +573,11 @@ namespace DPI.Common
         public Dimension() { }
         public Dimension(double p0, double p1) { }
     }
+    public partial class DockLayoutDefinition
+    {
+        public DockLayoutDefinition() { }
+        public virtual object GetElement(object p0) => default;
+    }
     public partial class DynamicWidget
     {
         public DynamicWidget() { }
@@ -614,7 +619,7 @@ namespace DPI.Common
         public virtual string ToolTip { get; set; }
         public virtual string Value { get; set; }
     }
-    public enum EventCategories { System, Configuration, CategoryConfigurationChanges, Application, Administration, ActionsTriggered, None, UserEvents, Settings, Information }
+    public enum EventCategories { System, Configuration, CategoryConfigurationChanges, Application, Administration, ActionsTriggered, None, UserEvents, Settings, Information, Null }
     public partial class ExpanderLayout
     {
         public ExpanderLayout() { }
@@ -763,8 +768,16 @@ namespace DPI.Common
         void UpdateValue(object p0);
         global::System.DBNull Value { get; set; }
     }
-    public partial interface IWidgetLauncher { }
-    public partial interface IWidgetMediator { }
+    public partial interface IWidgetLauncher
+    {
+        global::DPI.Network.IDevice Device { get; set; }
+        global::DPI.UI.IDPIContainer UnityContainer { get; set; }
+    }
+    public partial interface IWidgetMediator
+    {
+        global::DPI.Network.IDevice Device { get; set; }
+        string Name { get; set; }
+    }
     public partial class LabelDefinition : global::DPI.Common.ControlDefinition
     {
         public LabelDefinition() { }
@@ -795,7 +808,7 @@ namespace DPI.Common
     public partial class Marker
     {
         public Marker() { }
-        public Marker(global::DPI.Common.CartesianCoordinates p0, int p1, double p2, int p3, double p4, int p5) { }
+        public Marker(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, int p1, object p2, double p3, double p4, int p5) { }
         public virtual global::com.quinncurtis.chart2dwpf.ChartView ChartObjComponent { get; set; }
         public virtual void Draw() { }
         public virtual void RemoveFromDrawingSurface() { }
@@ -846,7 +859,7 @@ namespace DPI.Common
     {
         public ObjectItem() { }
         public virtual int BitLength { get; set; }
-        public virtual int ByteIndex { get; set; }
+        public virtual short ByteIndex { get; set; }
         public virtual string DataType { get; set; }
         public virtual bool IsCustomFrame { get; set; }
         public virtual bool IsFreeFrame { get; set; }
@@ -854,9 +867,9 @@ namespace DPI.Common
         public virtual int Length { get; set; }
         public virtual int Mask { get; set; }
         public virtual string Name { get; set; }
-        public virtual int ObjectID { get; set; }
+        public virtual short ObjectID { get; set; }
         public virtual int ScalingFactor { get; set; }
-        public virtual int Value { get; set; }
+        public virtual byte[] Value { get; set; }
     }
     public partial class ObjectItemCollection
     {
@@ -1117,6 +1130,21 @@ namespace DPI.Common
         public TableRowDefinition() { }
         public virtual global::System.Collections.Generic.List<object> Children { get; set; }
         public virtual string IncludeIf { get; set; }
+    }
+    public partial class TaskItemDefinition
+    {
+        public TaskItemDefinition() { }
+        public virtual string Byte4 { get; set; }
+        public virtual string Byte47 { get; set; }
+        public virtual string Byte67 { get; set; }
+        public virtual string Byte7 { get; set; }
+        public virtual string LbByte4 { get; set; }
+        public virtual string LbByte4Enum { get; set; }
+        public virtual string LbByte6 { get; set; }
+        public virtual string Time { get; set; }
+        public virtual string UbByte4 { get; set; }
+        public virtual string UbByte4Enum { get; set; }
+        public virtual string Unit { get; set; }
     }
     public partial class TextDefinition : global::DPI.Common.ControlDefinition
     {

@@ -18,6 +18,7 @@ namespace DPI.Core
         public virtual string TagUpdate { get; set; }
         public virtual string TaskStatusRefresh { get; set; }
         public virtual string UpdateTag { get; set; }
+        public virtual string UpdateTagInfo { get; set; }
         public virtual string VAPopupLaunch { get; set; }
         public virtual string WidgetLaunch { get; set; }
     }
@@ -64,6 +65,10 @@ namespace DPI.Core
     {
         public ConnectionProtocol() { }
         public virtual object RS232 { get; set; }
+    }
+    public partial class ConnectionString
+    {
+        public ConnectionString() { }
     }
     public partial class ControlModes
     {
@@ -124,13 +129,12 @@ namespace DPI.Core
         public virtual global::DPI.Core.BadStatusCheckV2 BadStatusCheckV2 { get; set; }
         public virtual global::DPI.Core.BitWise BitWise { get; set; }
         protected virtual void BuildNavigationTree(global::DPI.DTM.Preference preference) { }
-        public virtual event System.EventHandler Close;
         public virtual global::DPI.DeviceUI.ColumnNames ColumnNames { get; set; }
         public virtual global::DPI.Core.CommonStringID CommonStringID { get; set; }
         public virtual global::DPI.Core.CommunicationEnums CommunicationEnums { get; set; }
         public virtual global::DPI.Core.CommunicationStatusValues CommunicationStatusValues { get; set; }
         public virtual global::DPI.Core.ConnectionProtocol ConnectionProtocol { get; set; }
-        public virtual object ConnectionString { get; set; }
+        public virtual global::DPI.Core.ConnectionString ConnectionString { get; set; }
         public virtual global::DPI.EventConstants Constants { get; set; }
         public virtual global::DPI.Core.DatabaseColumn DatabaseColumn { get; set; }
         public virtual global::DPI.Core.DataBaseSchema DataBaseSchema { get; set; }
@@ -156,7 +160,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.MeasurementModeStatus MeasurementModeStatus { get; set; }
         public virtual global::DPI.Core.ModBusBasicDefinitions ModBusBasicDefinitions { get; set; }
         public virtual global::DPI.Core.ModeID ModeID { get; set; }
-        public virtual object Model { get; set; }
+        public virtual global::DPI.Core.Model Model { get; set; }
         public virtual global::DPI.Core.NetworkTopologyModel NetworkTopologyModel { get; set; }
         public virtual global::DPI.Core.NodeTypes NodeTypes { get; set; }
         public virtual void OnPropertyChanged(string p0) { }
@@ -165,7 +169,6 @@ namespace DPI.Core
         public virtual global::DPI.Core.PeripheralConstants PeripheralConstants { get; set; }
         public virtual global::DPI.Core.Priority Priority { get; set; }
         public virtual global::DPI.Core.ProfileTypes ProfileTypes { get; set; }
-        public virtual event System.EventHandler Refresh;
         public virtual global::DPI.Core.RegionManagerExtensions RegionManagerExtensions { get; set; }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Core.DPIBase selectedDatabaseTag { get; set; }
@@ -219,7 +222,7 @@ namespace DPI.Core
     {
         public GlobalSetting() { }
         public static object GetSetting(object p0) => default;
-        public static void SetSetting(string p0, object p1) { }
+        public static void SetSetting(object p0, object p1) { }
     }
     public partial class HartBasicDefinitions
     {
@@ -266,6 +269,10 @@ namespace DPI.Core
         public ModeID() { }
         public virtual int HART { get; set; }
         public virtual int MULTIPLEXER { get; set; }
+    }
+    public partial class Model
+    {
+        public Model() { }
     }
     public partial class NetworkTopologyModel
     {

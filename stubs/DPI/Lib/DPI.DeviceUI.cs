@@ -41,7 +41,7 @@ namespace DPI.DeviceUI
         public CoreConstants() { }
         public virtual object CONNECTIONTYPE { get; set; }
         public virtual string FactorySettingWidget { get; set; }
-        public virtual string IsLoadConfiguration { get; set; }
+        public virtual object IsLoadConfiguration { get; set; }
         public virtual object IsServiceRunning { get; set; }
         public virtual object UInt16 { get; set; }
         public virtual string VA_Bus { get; set; }
@@ -118,7 +118,7 @@ namespace DPI.DeviceUI
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
-        public virtual bool Text { get; set; }
+        public virtual global::SOLRELIO.Common.ItemValueCollection Text { get; set; }
     }
     public partial class User
     {
@@ -132,7 +132,7 @@ namespace DPI.DeviceUI
         public virtual object DEVICEMODELICON3000 { get; set; }
         public virtual object DEVICEMODELXTE3000 { get; set; }
         public virtual object SOFTWAREVERSIONID { get; set; }
-        public virtual global::SOLRELIO.Common.OperationContext VA_ACTUATOR_COMMAND { get; set; }
+        public virtual string VA_ACTUATOR_COMMAND { get; set; }
         public virtual string VA_ERROR_MODE { get; set; }
         public virtual string VA_LOCALMODE { get; set; }
         public virtual object VA_LOOP_CURRENT_MODE { get; set; }

@@ -2,10 +2,6 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.Network
 {
-    public partial class Alert
-    {
-        public Alert() { }
-    }
     public partial class AMSPhysicalNetwork
     {
         public AMSPhysicalNetwork() { }
@@ -30,8 +26,8 @@ namespace DPI.Network
         public virtual void Disconnect() { }
         public virtual void Dispose() { }
         public virtual void DisposeRequestQueue() { }
-        public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0) => default;
+        public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
         public virtual global::DPI.Common.CommunicationStatus GetCommunicationStatus() => default;
         public virtual object GetData(string p0, int p1, int p2) => default;
         public virtual int GetDataLength(string p0) => default;
@@ -69,13 +65,8 @@ namespace DPI.Network
         public static object WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public static string WindowName { get; set; }
-        public static global::DPI.Common.StatusCode Write(string p0, object p1) => default;
         public static global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
-    }
-    public partial class DockLayoutDefinition
-    {
-        public DockLayoutDefinition() { }
-        public virtual object GetElement(object p0) => default;
+        public static global::DPI.Common.StatusCode Write(string p0, object p1) => default;
     }
     public partial interface IDevice
     {
@@ -146,21 +137,6 @@ namespace DPI.Network
         public StringTemplate() { }
         public StringTemplate(string p0) { }
         public virtual void SetAttribute(string p0, string p1) { }
-    }
-    public partial class TaskItemDefinition
-    {
-        public TaskItemDefinition() { }
-        public virtual string Byte4 { get; set; }
-        public virtual string Byte47 { get; set; }
-        public virtual string Byte67 { get; set; }
-        public virtual string Byte7 { get; set; }
-        public virtual string LbByte4 { get; set; }
-        public virtual string LbByte4Enum { get; set; }
-        public virtual string LbByte6 { get; set; }
-        public virtual string Time { get; set; }
-        public virtual string UbByte4 { get; set; }
-        public virtual string UbByte4Enum { get; set; }
-        public virtual string Unit { get; set; }
     }
     public partial class Write
     {

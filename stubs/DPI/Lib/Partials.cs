@@ -233,4 +233,8 @@ namespace DPI.UI
     {
         global::Microsoft.Practices.Unity.IUnityContainer CreateChildContainer();
     }
+    public partial class VAWindowControl
+    {
+        protected virtual void Dispose(bool isDisposable) { }
+    }
 }

@@ -16,7 +16,7 @@ namespace SOLRELIO.Common
         public virtual string Name { get; set; }
     }
     public enum CommState { Monitoring }
-    public enum CommunicationStatus { Ok, Bad, DeviceNotConnected, DONE_OK, DONE_NOT_OK }
+    public enum CommunicationStatus { DeviceNotConnected, DONE_OK, DONE_NOT_OK, Ok, Bad }
     public partial class COMPortInfo
     {
         public COMPortInfo() { }
@@ -47,6 +47,7 @@ namespace SOLRELIO.Common
     {
         public DiagnosticInfoCollection() { }
     }
+    public enum EventCategories { ConfigurationEvent }
     public partial class HiPerfTimer
     {
         public HiPerfTimer() { }
@@ -152,14 +153,13 @@ namespace SOLRELIO.Common
     {
         public SOLRELIOSystemException() { }
     }
-    public partial class StatusCode : global::DPI.Common.StatusCode
+    public partial class SqlCeConnection
     {
-        public StatusCode() { }
-        public static global::SOLRELIO.Common.StatusCode Bad { get; set; }
-        public static global::DPI.Common.StatusCode Good { get; set; }
-        public static bool IsDeviceBusy(object p0) => default;
-        public static bool IsError(object p0) => default;
-        public static bool IsGood(object p0) => default;
+        public SqlCeConnection() { }
+        public SqlCeConnection(string p0) { }
+        public virtual void Close() { }
+        public virtual void Open() { }
+        public virtual global::System.Data.ConnectionState State { get; set; }
     }
     public partial class TableLayoutDefinition
     {
@@ -182,13 +182,13 @@ namespace SOLRELIO.Common
     public partial class TxtActuatorValue
     {
         public TxtActuatorValue() { }
-        public virtual bool Text { get; set; }
+        public virtual global::SOLRELIO.Common.ItemValueCollection Text { get; set; }
         public virtual global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
-        public virtual bool Text { get; set; }
+        public virtual global::SOLRELIO.Common.ItemValueCollection Text { get; set; }
         public virtual global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class ValueChangedDelegate

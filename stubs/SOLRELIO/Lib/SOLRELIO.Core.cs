@@ -2,6 +2,11 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.Core
 {
+    public partial class GlobalSetting
+    {
+        public GlobalSetting() { }
+        public static object GetSetting(string p0) => default;
+    }
     public partial class SOLRELIOBase
     {
         public SOLRELIOBase() { }

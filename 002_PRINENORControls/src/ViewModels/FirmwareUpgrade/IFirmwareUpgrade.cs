@@ -4,6 +4,7 @@ using DPI.Common;
 
 namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
 {
+#if MESSAGEBOXINFO_ALERT // 第二份 MessageBoxInfo：调用方用的是 FirmwareUpgrade.cs 中的那份（MessageText/Title/IconName）
     /// <summary>
     /// A value type, so assigning it copies all three fields.
     /// </summary>
@@ -13,6 +14,7 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
         public bool IsAbortRequired;
         public Alert AlertLevel;
     }
+#endif
 
     /// <summary>
     /// A value type; ResultPass defaults to false, so an unset result counts as failed.

@@ -27,7 +27,7 @@ namespace PRINENOR.Controls.Views.EOLTesting
     /// <summary>
     /// Interaction logic for TestWindow.xaml
     /// </summary>
-    public partial class TestWindow : VAWindowControl
+    public partial class TestWindow
     {
         /// <summary>
         /// Bound as DataContext. The polling worker writes every decoded value into this object.

@@ -11,7 +11,7 @@ namespace PRINENOR.Controls.Views.RTSDefaultPassword
     /// <summary>
     /// Interaction logic for RTSDefaultPasswordView.xaml
     /// </summary>
-    public partial class RTSDefaultPasswordView : VAWindowControl
+    public partial class RTSDefaultPasswordView
     {
         private DeviceUI _Device;
         
