@@ -23,7 +23,7 @@ namespace PRINENOR.Controls
 
         #region Constructor
 
-        public ProgressWindow(EOLTestingViewModel.ProgressInformation progressInformation)
+        public ProgressWindow(ViewModels.EOLTestingViewModel.ProgressInformation progressInformation)
         {
             InitializeComponent();
             this.Title = DPI.Controls.AppLocalizationConverter.AppResourceProvider.GetString("res_DCMlinkEOL");

@@ -8,7 +8,7 @@ namespace Microsoft.Practices.Composite.Events
     }
     public partial interface IEventAggregator
     {
-        object DataSource { get; set; }
+        object DataSource { get; }
     }
 }
 namespace Microsoft.Practices.Composite.Presentation.Events

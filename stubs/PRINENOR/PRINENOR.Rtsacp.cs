@@ -1,6 +1,10 @@
-// Stand-in for PRINENOR.Rtsacp (PRINENOR library, not served by any registry): only the members part 002 calls,
+// Stand-in for PRINENOR.Rtsacp, PRINENOR.RTSACP (PRINENOR library, not served by any registry): only the members part 002 calls,
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace PRINENOR.Rtsacp
+{
+    public static class NamespaceDoc { }
+}
+namespace PRINENOR.RTSACP
 {
     public static class NamespaceDoc { }
 }

@@ -75,44 +75,26 @@ namespace PRINENOR
         public virtual void UpdateRelatedItem(global::DPI.Data.ItemValueResult p0) { }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
         public virtual global::SOLRELIO.Common.ItemValueCollection UserValue { get; set; }
-        public virtual global::DPI.Data.IDataItem Value { get; set; }
+        public virtual bool Value { get; set; }
         public virtual bool Visible { get; set; }
-    }
-    public partial class Device
-    {
-        public Device() { }
-        public static void ClearSelectiveVariables(string p0) { }
-        public static global::DPI.DPITaskStatus DataSource { get; set; }
-        public static global::DPI.Common.WidgetDefinition DeviceConfiguration { get; set; }
-        public static global::DPI.Client.Enumeration FDADeviceConfiguration { get; set; }
-        public static global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
-        public virtual global::VA.Database.DatabaseConnectionType Identity { get; set; }
-        public static global::DPI.Common.StatusCode Read(string p0, out object p1) { p1 = default; return default; }
-        public static global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
-        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
-        public static void SetCommunicationStatus(object p0) { }
-        public static global::PRINENOR.Device WidgetCollection { get; set; }
-        public static string WidgetSetName { get; set; }
-        public static global::DPI.Common.StatusCode Write(object p0, object p1) => default;
-        public static global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
     }
     public partial interface IConfigurationElement
     {
-        string Background { get; set; }
-        global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
-        object DataItem { get; set; }
+        string Background { get; }
+        global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; }
+        object DataItem { get; }
         void Dispose();
-        string Foreground { get; set; }
+        string Foreground { get; }
         object GetElement(string p0);
-        string Label { get; set; }
-        string Margin { get; set; }
+        string Label { get; }
+        string Margin { get; }
         string Name { get; set; }
-        global::PRINENOR.IConfigurationElement Parent { get; set; }
-        bool ShowUnit { get; set; }
-        string TextAlignment { get; set; }
-        object TypeOf { get; set; }
-        object Value { get; set; }
-        int Width { get; set; }
+        global::PRINENOR.IConfigurationElement Parent { get; }
+        bool ShowUnit { get; }
+        string TextAlignment { get; }
+        object TypeOf { get; }
+        object Value { get; }
+        int Width { get; }
     }
     public partial interface IOperation { }
     public partial class Log

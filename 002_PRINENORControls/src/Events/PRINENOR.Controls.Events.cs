@@ -33,7 +33,7 @@ namespace PRINENOR.Controls.Events
         void Add(global::System.Windows.Controls.UserControl p0, string p1);
         object GetView(object p0);
         void Remove(object p0);
-        global::System.Collections.Generic.List<object> Views { get; set; }
+        global::System.Collections.Generic.List<object> Views { get; }
     }
     public partial class LaunchDeviceViewEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<object>
     {

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using PRINENOR.Database;
-using PRINENOR.DPI;
 using DPI.Common;
 #endregion
 

@@ -60,7 +60,7 @@ namespace PRINENOR.Controls.ViewModels
         /// <summary>
         /// To close the browse server window.
         /// </summary>
-        public event PRINENOR.Controls.ViewModels.BaseViewModel.OnClosedDelegate Close;
+        public event PRINENOR.Controls.BaseViewModel.OnClosedDelegate Close;
         
         /// <summary>
         /// Initializes a new instance of the BrowseServerViewModel class.

@@ -16,7 +16,6 @@ using DPI.DTMCore;
 using DPI.Network;
 using DPI.UI;
 using DPI.UI.Communication;
-using DPI.VA;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Logging;
 using Microsoft.Practices.Composite.Presentation.Commands;

@@ -46,7 +46,7 @@ namespace PRINENOR.Controls.ViewModels
         /// <summary>
         /// To close UI.
         /// </summary>
-        public event PRINENOR.Controls.ViewModels.BaseViewModel.OnClosedDelegate Close;
+        public event PRINENOR.Controls.BaseViewModel.OnClosedDelegate Close;
 
         /// <summary>
         /// Property for worker thread.

@@ -34,6 +34,12 @@ namespace DPI.Application
     }
     public enum ParameterType { SetpointPercentage, PositionPercentage, Torque, Current, PowerSupplyVoltage, MainVoltage, MotorSpeed, MotorTemperature, TerminalBoardTemperature, Temperature }
     public enum ProtocolMode { Serial, USB, TCPSnapOn, Ethernet, FFUSB, TCPSOLO, HARTFILEOLO, HARTUSB, USE_SNAPONADD_SOFTWARE, HARTTCPSOLO, MODBUSSerial, MODBUSTCP, RTSACPSerial, TCPRTSACPSOLO }
+    public partial class Section
+    {
+        public Section() { }
+        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual object GetElement(string p0) => default;
+    }
     public partial class Serializer<T>
     {
         public Serializer() { }

@@ -77,7 +77,7 @@ namespace DPI.Client
         public virtual global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public virtual string WindowName { get; set; }
-        public virtual global::DPI.Common.StatusCode Write(global::SOLRELIO.Common.OperationContext p0, object p1) => default;
+        public virtual global::DPI.Common.StatusCode Write(object p0, object p1) => default;
         public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4) { p4 = default; return default; }
@@ -120,7 +120,7 @@ namespace DPI.Client
         public FDADeviceConfiguration() { }
         public virtual object GetDataItemTag(object p0) => default;
         public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(string p0) => default;
-        public virtual global::DPI.Common.Section GetSection(string p0) => default;
+        public virtual global::DPI.Util.Section GetSection(string p0) => default;
     }
     public partial class FDAVariableDefinition
     {
@@ -141,16 +141,16 @@ namespace DPI.Client
     public partial interface IDeviceDataSubscription
     {
         event System.EventHandler DeviceSubscriptionEvent;
-        string IncludeIf { get; set; }
+        string IncludeIf { get; }
         bool IsActive { get; set; }
         bool IsExceptional { get; set; }
         bool IsSNAPON { get; set; }
-        bool IsUpdatedOnce { get; set; }
-        string Name { get; set; }
+        bool IsUpdatedOnce { get; }
+        string Name { get; }
         object Priority { get; set; }
         object PublishingInterval { get; set; }
         void RemoveItem(string p0);
-        global::DPI.Data.ItemResultCollection ResultCollection { get; set; }
+        global::DPI.Data.ItemResultCollection ResultCollection { get; }
         void Subscribe();
         void Unsubscribe();
         object UpdateOneTime { get; set; }

@@ -160,8 +160,8 @@ namespace DPI.Common
     public partial class CartesianCoordinates
     {
         public CartesianCoordinates() { }
-        public CartesianCoordinates(int p0, int p1) { }
         public CartesianCoordinates(int p0, double p1, int p2, double p3) { }
+        public CartesianCoordinates(int p0, int p1) { }
         public virtual void AutoScale(global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p0) { }
         public virtual void AutoScale(global::DPI.Data.SimpleDataset p0, int p1, int p2) { }
         public virtual global::DPI.Common.Point2D ConvertCoord(int p0, global::DPI.Common.Point2D p1, int p2) => default;
@@ -235,7 +235,7 @@ namespace DPI.Common
     public partial class ChartZoom
     {
         public ChartZoom() { }
-        public ChartZoom(global::com.quinncurtis.chart2dwpf.ChartView p0, global::DPI.Common.PhysicalCoordinates[] p1, bool p2) { }
+        public ChartZoom(global::com.quinncurtis.chart2dwpf.ChartView p0, global::DPI.Common.CartesianCoordinates p1, bool p2) { }
         public static int ARCORRECTION_ADJUST_YAXIS_TOMATCH_XAXIS { get; set; }
         public static int ARCORRECTION_NONE { get; set; }
         public virtual int ArCorrectionMode { get; set; }
@@ -298,7 +298,7 @@ namespace DPI.Common
         public static global::DPI.Common.CommonConstants XTC_PROPERTY_SOFTWAREVERSIONID { get; set; }
         public static string XTE3000 { get; set; }
     }
-    public enum CommunicationStatus { Up, Success, Active, InActive, Uploading, Good, Succeeded, Online, CommunicationOK, Normal }
+    public enum CommunicationStatus { Up, Success, Active, InActive, Uploading, Online, Good, Succeeded, CommunicationOK, Normal }
     public partial class ControlDefinition
     {
         public ControlDefinition() { }
@@ -697,11 +697,11 @@ namespace DPI.Common
     public partial interface IDataSourceConnector
     {
         global::DPI.Common.DiagnosticInfo Connect();
-        global::DPI.Data.IDataSource DataSource { get; set; }
+        global::DPI.Data.IDataSource DataSource { get; }
         global::DPI.Common.DiagnosticInfoCollection GetErrors();
-        global::DPI.Common.DeviceIdentity Identity { get; set; }
+        global::DPI.Common.DeviceIdentity Identity { get; }
         global::DPI.Common.StatusCode Initialize(global::DPI.Common.NamedProperties p0);
-        bool IsConnected { get; set; }
+        bool IsConnected { get; }
     }
     public partial interface ILocalizable { }
     public partial class IOBuffer
@@ -728,11 +728,11 @@ namespace DPI.Common
     }
     public partial interface IRegionManager
     {
-        global::System.Collections.Generic.Dictionary<string, object> Regions { get; set; }
+        global::System.Collections.Generic.Dictionary<string, object> Regions { get; }
     }
     public partial interface IStatusCode
     {
-        object Code { get; set; }
+        object Code { get; }
     }
     public partial class ItemResult
     {
@@ -745,7 +745,7 @@ namespace DPI.Common
         public ItemValue() { }
         public ItemValue(string p0, bool p1) { }
         public virtual string Name { get; set; }
-        public virtual global::DPI.Data.IDataItem Value { get; set; }
+        public virtual object Value { get; set; }
     }
     public partial class IVAChannel
     {
@@ -763,10 +763,10 @@ namespace DPI.Common
     {
         void Close();
         void FireValueChanged();
-        string Name { get; set; }
+        string Name { get; }
         void UpdateOldValue();
         void UpdateValue(object p0);
-        global::System.DBNull Value { get; set; }
+        global::System.DBNull Value { get; }
     }
     public partial interface IWidgetLauncher
     {
@@ -776,7 +776,7 @@ namespace DPI.Common
     public partial interface IWidgetMediator
     {
         global::DPI.Network.IDevice Device { get; set; }
-        string Name { get; set; }
+        string Name { get; }
     }
     public partial class LabelDefinition : global::DPI.Common.ControlDefinition
     {
@@ -822,6 +822,11 @@ namespace DPI.Common
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.MasterType> MasterTypes(global::DPI.Localization.ResourceProvider p0) => default;
         public virtual string Name { get; set; }
     }
+    public partial class MenuGroupDefinition
+    {
+        public MenuGroupDefinition() { }
+        public virtual global::DPI.Configuration.ReadOnlyObservableConfigurationElementCollection Children { get; set; }
+    }
     public partial class ModbusMode
     {
         public ModbusMode() { }
@@ -834,7 +839,7 @@ namespace DPI.Common
     public partial class NamedProperties
     {
         public NamedProperties() { }
-        public NamedProperties(global::DPI.Common.DeviceIdentity p0) { }
+        public NamedProperties(object p0) { }
         public virtual void Add(string p0, string p1) { }
         public virtual bool ContainsKey(object p0) => default;
         public virtual int Count { get; set; }
@@ -976,12 +981,6 @@ namespace DPI.Common
         public virtual string Name { get; set; }
         public virtual string Protocols { get; set; }
         public virtual int TaskIndex { get; set; }
-    }
-    public partial class Section
-    {
-        public Section() { }
-        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
-        public virtual object GetElement(string p0) => default;
     }
     public partial class SetAxisProperties
     {

@@ -10,7 +10,7 @@ namespace DPI.Configuration
         public virtual global::DPI.DeviceDataDefinition GetDeviceDefinition(object p0) => default;
         public virtual global::DPI.Common.DeviceDefinition GetDeviceDefinition(int p0, int p1) => default;
         public virtual global::DPI.Common.DeviceInformationDefinition GetDeviceInformation(string p0) => default;
-        public virtual global::DPI.Common.Section GetSection(string p0) => default;
+        public virtual global::DPI.Util.Section GetSection(string p0) => default;
         public virtual void Load(string p0) { }
     }
     public partial class ConfigurationElement
@@ -38,41 +38,34 @@ namespace DPI.Configuration
         public virtual global::System.Collections.Generic.List<object> Keys { get; set; }
         public virtual global::DPI.Common.ElementDefinition this[object p0] { get => default; set { } }
     }
-    public partial class FFDeviceConfiguration
-    {
-        public FFDeviceConfiguration() { }
-        public FFDeviceConfiguration(object p0) { }
-        public virtual global::DPI.Common.Section GetSection(string p0) => default;
-        public virtual void Load(object p0) { }
-    }
     public partial class HartDeviceConfiguration
     {
         public HartDeviceConfiguration() { }
         public HartDeviceConfiguration(object p0) { }
-        public virtual global::DPI.Common.Section GetSection(string p0) => default;
+        public virtual global::DPI.Util.Section GetSection(string p0) => default;
         public virtual void Load(object p0) { }
     }
     public partial interface IConfigurationElement
     {
-        string Background { get; set; }
-        object Children { get; set; }
-        object DataItem { get; set; }
+        string Background { get; }
+        object Children { get; }
+        object DataItem { get; }
         void Dispose();
-        string Foreground { get; set; }
+        string Foreground { get; }
         object GetElement(string p0);
-        string Label { get; set; }
-        string Margin { get; set; }
-        string Name { get; set; }
-        bool ShowUnit { get; set; }
-        string TextAlignment { get; set; }
-        object Value { get; set; }
-        int Width { get; set; }
+        string Label { get; }
+        string Margin { get; }
+        string Name { get; }
+        bool ShowUnit { get; }
+        string TextAlignment { get; }
+        object Value { get; }
+        int Width { get; }
     }
     public partial class ModbusDeviceConfiguration
     {
         public ModbusDeviceConfiguration() { }
         public ModbusDeviceConfiguration(object p0) { }
-        public virtual global::DPI.Common.Section GetSection(string p0) => default;
+        public virtual global::DPI.Util.Section GetSection(string p0) => default;
         public virtual void Load(object p0) { }
     }
     public partial class ReadOnlyObservableConfigurationElementCollection : global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement>
@@ -84,14 +77,14 @@ namespace DPI.Configuration
     {
         public RTSACPDeviceConfiguration() { }
         public RTSACPDeviceConfiguration(object p0) { }
-        public virtual global::DPI.Common.Section GetSection(string p0) => default;
+        public virtual global::DPI.Util.Section GetSection(string p0) => default;
         public virtual void Load(object p0) { }
     }
     public partial class XTERS232DeviceConfiguration
     {
         public XTERS232DeviceConfiguration() { }
         public XTERS232DeviceConfiguration(object p0) { }
-        public virtual global::DPI.Common.Section GetSection(string p0) => default;
+        public virtual global::DPI.Util.Section GetSection(string p0) => default;
         public virtual void Load(object p0) { }
     }
 }

@@ -18,7 +18,6 @@ namespace DPI.Core
         public virtual string TagUpdate { get; set; }
         public virtual string TaskStatusRefresh { get; set; }
         public virtual string UpdateTag { get; set; }
-        public virtual string UpdateTagInfo { get; set; }
         public virtual string VAPopupLaunch { get; set; }
         public virtual string WidgetLaunch { get; set; }
     }
@@ -65,10 +64,6 @@ namespace DPI.Core
     {
         public ConnectionProtocol() { }
         public virtual object RS232 { get; set; }
-    }
-    public partial class ConnectionString
-    {
-        public ConnectionString() { }
     }
     public partial class ControlModes
     {
@@ -134,7 +129,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.CommunicationEnums CommunicationEnums { get; set; }
         public virtual global::DPI.Core.CommunicationStatusValues CommunicationStatusValues { get; set; }
         public virtual global::DPI.Core.ConnectionProtocol ConnectionProtocol { get; set; }
-        public virtual global::DPI.Core.ConnectionString ConnectionString { get; set; }
+        public virtual object ConnectionString { get; set; }
         public virtual global::DPI.EventConstants Constants { get; set; }
         public virtual global::DPI.Core.DatabaseColumn DatabaseColumn { get; set; }
         public virtual global::DPI.Core.DataBaseSchema DataBaseSchema { get; set; }
@@ -160,7 +155,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.MeasurementModeStatus MeasurementModeStatus { get; set; }
         public virtual global::DPI.Core.ModBusBasicDefinitions ModBusBasicDefinitions { get; set; }
         public virtual global::DPI.Core.ModeID ModeID { get; set; }
-        public virtual global::DPI.Core.Model Model { get; set; }
+        public virtual object Model { get; set; }
         public virtual global::DPI.Core.NetworkTopologyModel NetworkTopologyModel { get; set; }
         public virtual global::DPI.Core.NodeTypes NodeTypes { get; set; }
         public virtual void OnPropertyChanged(string p0) { }
@@ -269,10 +264,6 @@ namespace DPI.Core
         public ModeID() { }
         public virtual int HART { get; set; }
         public virtual int MULTIPLEXER { get; set; }
-    }
-    public partial class Model
-    {
-        public Model() { }
     }
     public partial class NetworkTopologyModel
     {

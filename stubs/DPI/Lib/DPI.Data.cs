@@ -69,7 +69,7 @@ namespace DPI.Data
         public virtual string Text { get; set; }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
         public virtual global::SOLRELIO.Common.ItemValueCollection UserValue { get; set; }
-        public virtual global::DPI.Data.IDataItem Value { get; set; }
+        public virtual bool Value { get; set; }
         public virtual bool Visible { get; set; }
     }
     public partial class DataItemCollection : global::System.Collections.Generic.List<global::PRINENOR.DataItem>
@@ -187,8 +187,8 @@ namespace DPI.Data
     public partial interface IDataItem
     {
         bool Checked { get; set; }
-        global::DPI.IElementDefinition Definition { get; set; }
-        object DeviceValue { get; set; }
+        global::DPI.IElementDefinition Definition { get; }
+        object DeviceValue { get; }
         event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
         void Dispose();
         bool Enabled { get; set; }
@@ -197,24 +197,24 @@ namespace DPI.Data
         bool IsBtnToActuatorEnable { get; set; }
         bool IsBtnToDataSetEnable { get; set; }
         bool IsHot { get; set; }
-        string Name { get; set; }
+        string Name { get; }
         event global::System.EventHandler<global::System.ComponentModel.PropertyChangedEventArgs> PropertyChanged;
         void SetDeviceValue(global::DPI.Data.ItemValueResult p0);
         void SetUserValue(object p0);
-        string Text { get; set; }
+        string Text { get; }
         event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
         global::SOLRELIO.Common.ItemValueCollection UserValue { get; set; }
-        global::DPI.Data.IDataItem Value { get; set; }
+        bool Value { get; set; }
     }
     public partial interface IDataSource
     {
-        object Channel { get; set; }
+        object Channel { get; }
         string ConfigurationPath { get; set; }
         global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
-        object Device { get; set; }
+        object Device { get; }
         void Disconnect();
         void Dispose();
-        global::DPI.Common.DeviceIdentity Identity { get; set; }
+        global::DPI.Common.DeviceIdentity Identity { get; }
         void PausePolling();
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3);
         void Stop();
@@ -265,7 +265,7 @@ namespace DPI.Data
         public virtual bool IsSuccess() => default;
         public virtual string Name { get; set; }
         public virtual object StatusCode { get; set; }
-        public virtual global::DPI.Data.IDataItem Value { get; set; }
+        public virtual object Value { get; set; }
     }
     public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
@@ -307,13 +307,6 @@ namespace DPI.Data
     {
         public NearestPoint() { }
         public virtual int GetNearestPointIndex() => default;
-    }
-    public partial class PaperSize
-    {
-        public PaperSize() { }
-        public virtual void Dispose() { }
-        public virtual int ID { get; set; }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.PaperSize> PaperSizes(object p0) => default;
     }
     public partial class Preference
     {

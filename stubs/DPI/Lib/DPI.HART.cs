@@ -1,4 +1,4 @@
-// Stand-in for DPI.HART (DPI library, not served by any registry): only the members part 002 calls,
+// Stand-in for DPI.Hart, DPI.HART (DPI library, not served by any registry): only the members part 002 calls,
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.HART
 {
@@ -7,4 +7,8 @@ namespace DPI.HART
         public HartDataSource() { }
         public virtual string ConfigurationPath { get; set; }
     }
+}
+namespace DPI.Hart
+{
+    public static class NamespaceDoc { }
 }

@@ -84,9 +84,4 @@ namespace DPI.Localization
     {
         public MenuDefinition() { }
     }
-    public partial class MenuGroupDefinition
-    {
-        public MenuGroupDefinition() { }
-        public virtual global::DPI.Configuration.ReadOnlyObservableConfigurationElementCollection Children { get; set; }
-    }
 }

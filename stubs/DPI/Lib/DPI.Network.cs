@@ -65,8 +65,8 @@ namespace DPI.Network
         public static object WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public static string WindowName { get; set; }
-        public static global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
         public static global::DPI.Common.StatusCode Write(string p0, object p1) => default;
+        public static global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
     }
     public partial interface IDevice
     {
@@ -74,26 +74,26 @@ namespace DPI.Network
         void ClearSelectiveVariables(string p0);
         void ClearVariableCollection();
         void Close();
-        global::DPI.ControlFactory ControlFactory { get; set; }
-        global::DPI.Network.DataSource DataSource { get; set; }
-        global::DPI.Configuration.DeviceConfiguration DeviceConfiguration { get; set; }
+        global::DPI.ControlFactory ControlFactory { get; }
+        global::DPI.Network.DataSource DataSource { get; }
+        global::DPI.Configuration.DeviceConfiguration DeviceConfiguration { get; }
         void Disconnect();
-        global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
+        global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; }
         global::SOLRELIO.Common.CommState GetCommunicationStatus();
         global::DPI.Common.IVariable GetOrCreateVariable(string p0);
-        global::DPI.Common.DeviceIdentity Identity { get; set; }
+        global::DPI.Common.DeviceIdentity Identity { get; }
         bool IsFeatureSetMatch(object p0);
         void LaunchUseCase(object p0);
         global::DPI.Common.StatusCode Read(object p0, out object p1);
         object Read(object p0, object p1, out object p2, out object p3);
         global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
         void RemoveControl(object p0);
-        global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        global::DPI.Localization.ResourceProvider ResourceProvider { get; }
         void SetCommunicationStatus(object p0);
         void Stop();
-        global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
-        string WidgetSetName { get; set; }
-        global::DPI.Common.StatusCode Write(global::SOLRELIO.Common.OperationContext p0, object p1);
+        global::System.Collections.Generic.List<object> WidgetCollection { get; }
+        string WidgetSetName { get; }
+        global::DPI.Common.StatusCode Write(object p0, object p1);
         global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
         global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4);
@@ -123,7 +123,7 @@ namespace DPI.Network
         event global::System.Action<global::DPI.Common.NamedProperties, global::DPI.Common.IOBuffer> OnTrafficUpdatedEvent;
         event System.EventHandler OnValueChangeNotification;
         global::DPI.Common.DiagnosticInfo Poll(object p0, ref global::DPI.Network.IDeviceFinder p1);
-        global::DPI.Common.IPreferenceSettingModel PreferenceSettingModel { get; set; }
+        global::DPI.IPreferenceSettings PreferenceSettingModel { get; }
         void ReConnect();
         global::DPI.Common.DiagnosticInfo Reset(object p0, ref global::DPI.Network.IDeviceFinder p1);
     }

@@ -31,14 +31,14 @@ namespace DPI.UI
     }
     public partial interface IControl
     {
-        global::PRINENOR.ControlDefinition Definition { get; set; }
+        global::PRINENOR.ControlDefinition Definition { get; }
         void Reset(global::PRINENOR.DataItem dataItem);
         void UpdateDataSetValue(object p0);
         bool Visible { get; set; }
     }
     public partial interface IWidgetController
     {
-        global::DPI.Data.DataItemCollection BindableItemCollection { get; set; }
+        global::DPI.Data.DataItemCollection BindableItemCollection { get; }
         void CancelRequests();
         void ClearHotItem(string p0);
         void Close();
@@ -56,18 +56,18 @@ namespace DPI.UI
         global::DPI.Data.ItemCollection GetPortAndPositionRawItemsToRead();
         global::DPI.Data.ItemCollection GetPortItemsToRead();
         void Initialize();
-        bool IsDirty { get; set; }
+        bool IsDirty { get; }
         bool IsSubscribable { get; set; }
-        string Name { get; set; }
+        string Name { get; }
         void RefreshAsync();
         void RefreshSync(out global::DPI.Common.StatusCode p0, bool p1);
         void RefreshSync(out global::DPI.Common.StatusCode p0);
-        global::SOLRELIO.Localization.IResourceProvider ResourceProvider { get; set; }
+        global::SOLRELIO.Localization.IResourceProvider ResourceProvider { get; }
         void Subscribe();
         void SubscribeItem(string p0);
         void UnSubscribe();
         object Widget { get; set; }
-        global::DPI.WidgetSubscriptions WidgetSubscriptions { get; set; }
+        global::DPI.WidgetSubscriptions WidgetSubscriptions { get; }
         global::DPI.Common.StatusCode WriteItem(object p0);
     }
     public partial class MenuItemDefinition

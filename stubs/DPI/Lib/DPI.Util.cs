@@ -11,4 +11,10 @@ namespace DPI.Util
     {
         public ObservableCollectionEx() { }
     }
+    public partial class Section
+    {
+        public Section() { }
+        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual object GetElement(string p0) => default;
+    }
 }

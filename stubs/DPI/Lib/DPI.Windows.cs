@@ -63,7 +63,7 @@ namespace DPI.Windows
     {
         object Acceleration { get; set; }
         void AddChild(object p0);
-        object Address { get; set; }
+        object Address { get; }
         object BaudRate { get; set; }
         object Childrens { get; set; }
         string ComPort { get; set; }
@@ -71,9 +71,9 @@ namespace DPI.Windows
         global::DPI.Common.DeviceTag DeviceTag { get; set; }
         string DisplayString { get; set; }
         void Dispose();
-        global::System.Guid Guid { get; set; }
+        global::System.Guid Guid { get; }
         global::System.Windows.Media.ImageSource Icon { get; set; }
-        string ID { get; set; }
+        string ID { get; }
         object IPAddress { get; set; }
         object IPPort { get; set; }
         bool IsDTM { get; set; }
@@ -89,10 +89,10 @@ namespace DPI.Windows
         object MultiplexerAddressRange { get; set; }
         string Name { get; set; }
         object Parity { get; set; }
-        string PrimaryKey { get; set; }
+        string PrimaryKey { get; }
         void RemoveChild(object p0);
         object StopBit { get; set; }
-        object Type { get; set; }
+        object Type { get; }
         string UserName { get; set; }
     }
     public partial class IOPeriPheralNode : global::DPI.Windows.INode

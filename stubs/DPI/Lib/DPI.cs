@@ -31,9 +31,6 @@ namespace DPI
     public partial class ChannelNode
     {
         public ChannelNode() { }
-        public virtual string DisplayString { get; set; }
-        public virtual object Parent { get; set; }
-        public virtual object Value { get; set; }
     }
     public partial class CheckBoxDefinition
     {
@@ -118,7 +115,7 @@ namespace DPI
         public static string SelectsFWFiles { get; set; }
         public static string UnexpectedError { get; set; }
     }
-    public enum EventConstants { UpdateFWDStatusLogEvent, UpdateFWDProgressValueEvent, Controls, CommProtocols, MonitorTabItemHeaders, Events, ControlName, StandardDataSetColumns, SymbolCharacters, DeviceNames, TimestampAdvancedDiagnosticsWidget, PositionAdvancedDiagnosticsWidget, ElapsedTimeAdvancedDiagnosticsWidget, ResSavingDataset, TorqueProfileWidget, XTE3000, ICON3000, ICON2000, EFS, F01, PSTFSTTorqueProfileWidget, PressureProfileWidget, SelfCalibrationPressureProfileWidget, MaxTorqueProfileWidget, PSTCurveWidget, EFSCurveWidget, BLUETOOTHCONNECTIONTYPE, PsTCurvePart1DataPointCount, PsTCurvePart2DataPointCount, Reference, ResEFSCurve, ResPSTCurve, ResApplicationTitle, SelectedCurveDateTime, ResInvalidPSTCurveDateConfirmMessage, ResSaveInvalidProfileConfirmMessage, ResSaveOlderProfileConfirmMessage, FactorySettingWidget, DetailedSetUpWidget, VA_Tag, VA_HartTag, VA_XTERS232Tag, ResDuplicateTagFound, StatusMonitorWidget, TEC2, Model500, TorqueCurveWidget, XTERS232TorqueCurveWidget, M2CP, EHO, ColumnNames, VA_Relay5FunctionWrite, VA_FirmwareDate, VA_PSTStartPosition, PSTStartPosition, VA_PSTTravelLimit, PSTTravelLimit, VA_PSTEndPosition, VA_PSTPauseTime, PSTPauseTime, LineBreakText, Tab, GraphLayout, VA_SetPointPercentage, VA_PositionPercentage, VA_HydraulicPressureValue, VA_TorquePercentage, ProtocolView, DeviceTagIcon, VA_Current, VA_XTEHARTCurrent, VA_PowerSupplyVoltage, VA_XTEHARTMainVoltage, VA_MainVoltage, VA_MotorSpeed, VA_XTEHARTMotorSpeed, VA_MotorTemperature, VA_XTEHARTMotorTemperature, VA_TerminalBoardTemperature, VA_XTEHARTTerminalBoardTemperature, VA_XTEHartTemperature, VA_Temperature, AMSIcon, AMSFieldBusIcon, Curve, Temperature, Active, Disable, Degraded, Good, Bad, VA_ActuatorModeState, VA_XTERS232ActuatorModeState, RTS, BLUETOOTHMODBUSCONNECTIONTYPE, BLUETOOTHRTSACPCONNECTIONTYPE, Date, Time, DataTypes, HartModemComportIcon, HART, HartMuxComportIcon, WirelessGatewayIcon, DeltaVNetworkIcon, Bluetooth, FF, Fieldbus, FFHSEIcon, FFNIFIcon, DatabaseIcon, ArchivedProfileGraphLayout, TorqueProfileGraphLayout, TorqueCurveGraphLayout, ReferenceCurveGraphLayout, XTERS232TorqueCurveGraphLayout, PSTCurveReferenceGraphLayout, PSTCurveGraphLayout, EFSCurveReferenceGraphLayout, EFSCurveGraphLayout, MaxTorqueProfileGraphLayout, PressureProfileGraphLayout, SelfCalibrationProfileGraphLayout, WriteProtect, ProtocolMode, OpenOrModifyTag, ImportTagData, ExportTagData, Scheduler, BatchRunner, Exit, ReportError, AboutDCMlink, LegalInfo, CompactDatabase, RepairDatabase, SwitchtoDatabase, DCMlinkOnWeb, UpdateOnline, UpdateOffline, RestartDefaults, RestartResource, RestartProcessor, ActivateFaultState, CustomReport, CurrentDataSet, QuickReport, CardReportViewer, SetUserLevel, BatchRunner_TagColumn, BatchRunner_TaskColumn, BatchRunner_ParametersColumn, BatchRunner_TimeColumn, BatchRunner_ProgressColumn, BatchRunner_ResultColumn, VA_CommandToStartPSTDiagnostics, VA_PSTStartStatus, VA_PSTWarningStatus, Res_ApplicationTitle, VA_CommandToClearMaxTorqueOpenProfile, VA_CommandToClearMaxTorqueCloseProfile, VA_SetupMode, Zero, One }
+    public enum EventConstants { UpdateFWDStatusLogEvent, UpdateFWDProgressValueEvent, Controls, CommProtocols, MonitorTabItemHeaders, Events, ControlName, StandardDataSetColumns, SymbolCharacters, DeviceNames, LineBreakText, Tab, TimestampAdvancedDiagnosticsWidget, PositionAdvancedDiagnosticsWidget, ElapsedTimeAdvancedDiagnosticsWidget, ResSavingDataset, ProtocolView, DeviceTagIcon, TorqueProfileWidget, XTE3000, ICON3000, ICON2000, EFS, F01, PSTFSTTorqueProfileWidget, PressureProfileWidget, SelfCalibrationPressureProfileWidget, MaxTorqueProfileWidget, PSTCurveWidget, EFSCurveWidget, BLUETOOTHCONNECTIONTYPE, PsTCurvePart1DataPointCount, PsTCurvePart2DataPointCount, Reference, ResEFSCurve, ResPSTCurve, ResApplicationTitle, SelectedCurveDateTime, ResInvalidPSTCurveDateConfirmMessage, ResSaveInvalidProfileConfirmMessage, ResSaveOlderProfileConfirmMessage, FactorySettingWidget, DetailedSetUpWidget, VA_Tag, VA_HartTag, VA_XTERS232Tag, ResDuplicateTagFound, StatusMonitorWidget, TEC2, Model500, TorqueCurveWidget, XTERS232TorqueCurveWidget, M2CP, EHO, AMSIcon, AMSFieldBusIcon, ColumnNames, HartModemComportIcon, HART, HartMuxComportIcon, WirelessGatewayIcon, DeltaVNetworkIcon, FF, Fieldbus, FFHSEIcon, FFNIFIcon, DatabaseIcon, VA_Relay5FunctionWrite, VA_FirmwareDate, VA_PSTStartPosition, PSTStartPosition, VA_PSTTravelLimit, PSTTravelLimit, VA_PSTEndPosition, VA_PSTPauseTime, PSTPauseTime, WriteProtect, ProtocolMode, OpenOrModifyTag, ImportTagData, ExportTagData, Scheduler, BatchRunner, Exit, ReportError, AboutDCMlink, LegalInfo, CompactDatabase, RepairDatabase, SwitchtoDatabase, DCMlinkOnWeb, UpdateOnline, UpdateOffline, RestartDefaults, RestartResource, RestartProcessor, ActivateFaultState, CustomReport, CurrentDataSet, QuickReport, CardReportViewer, SetUserLevel, GraphLayout, VA_SetPointPercentage, VA_PositionPercentage, VA_HydraulicPressureValue, VA_TorquePercentage, VA_Current, VA_XTEHARTCurrent, VA_PowerSupplyVoltage, VA_XTEHARTMainVoltage, VA_MainVoltage, VA_MotorSpeed, VA_XTEHARTMotorSpeed, VA_MotorTemperature, VA_XTEHARTMotorTemperature, VA_TerminalBoardTemperature, VA_XTEHARTTerminalBoardTemperature, VA_XTEHartTemperature, VA_Temperature, Curve, Temperature, Active, Disable, Degraded, Good, Bad, VA_ActuatorModeState, VA_XTERS232ActuatorModeState, RTS, BLUETOOTHMODBUSCONNECTIONTYPE, BLUETOOTHRTSACPCONNECTIONTYPE, Date, Time, DataTypes, Bluetooth, ArchivedProfileGraphLayout, TorqueProfileGraphLayout, TorqueCurveGraphLayout, ReferenceCurveGraphLayout, XTERS232TorqueCurveGraphLayout, PSTCurveReferenceGraphLayout, PSTCurveGraphLayout, EFSCurveReferenceGraphLayout, EFSCurveGraphLayout, MaxTorqueProfileGraphLayout, PressureProfileGraphLayout, SelfCalibrationProfileGraphLayout, BatchRunner_TagColumn, BatchRunner_TaskColumn, BatchRunner_ParametersColumn, BatchRunner_TimeColumn, BatchRunner_ProgressColumn, BatchRunner_ResultColumn, VA_CommandToClearMaxTorqueOpenProfile, VA_CommandToClearMaxTorqueCloseProfile, VA_SetupMode, Res_ApplicationTitle, VA_CommandToStartPSTDiagnostics, VA_PSTStartStatus, VA_PSTWarningStatus, Zero, One }
     public partial class ExportMapTaskDefinition
     {
         public ExportMapTaskDefinition() { }
@@ -201,60 +198,60 @@ namespace DPI
     }
     public partial interface IElementDefinition
     {
-        string AlarmCategory { get; set; }
-        string AlertMessage { get; set; }
-        string Background { get; set; }
-        string ChildAlarms { get; set; }
-        global::System.Collections.Generic.List<global::DPI.Common.StackLayoutDefinition> Children { get; set; }
+        string AlarmCategory { get; }
+        string AlertMessage { get; }
+        string Background { get; }
+        string ChildAlarms { get; }
+        global::System.Collections.Generic.List<global::DPI.Common.StackLayoutDefinition> Children { get; }
         short CurveID { get; set; }
-        string DataType { get; set; }
-        string DefaultValue { get; set; }
-        string DependentAlarmItem { get; set; }
-        bool Enabled { get; set; }
-        string FormatString { get; set; }
-        string Formatter { get; set; }
-        int Height { get; set; }
-        string IncludeIf { get; set; }
-        bool IsDataSetAvailable { get; set; }
+        string DataType { get; }
+        string DefaultValue { get; }
+        string DependentAlarmItem { get; }
+        bool Enabled { get; }
+        string FormatString { get; }
+        string Formatter { get; }
+        int Height { get; }
+        string IncludeIf { get; }
+        bool IsDataSetAvailable { get; }
         bool IsEnumTextControl { get; set; }
-        bool IsRevisionVariable { get; set; }
-        bool IsTabHeader { get; set; }
-        string Label { get; set; }
-        string Margin { get; set; }
+        bool IsRevisionVariable { get; }
+        bool IsTabHeader { get; }
+        string Label { get; }
+        string Margin { get; }
         string Maximum { get; set; }
         int MaxLength { get; set; }
-        int MaxWidth { get; set; }
+        int MaxWidth { get; }
         string Minimum { get; set; }
-        int MinWidth { get; set; }
-        string ModbusEnumFor { get; set; }
+        int MinWidth { get; }
+        string ModbusEnumFor { get; }
         string Name { get; set; }
-        string NavigationWidget { get; set; }
-        object ParentAlarm { get; set; }
-        string ParentName { get; set; }
-        string ReportKey { get; set; }
-        string ReportLabel { get; set; }
-        string Status { get; set; }
-        string TableColumnName { get; set; }
-        string TableName { get; set; }
-        string ToolTip { get; set; }
-        short TorqueType { get; set; }
-        object TypeOf { get; set; }
-        string Unit { get; set; }
-        bool Visible { get; set; }
-        int Width { get; set; }
-        string WidthType { get; set; }
+        string NavigationWidget { get; }
+        object ParentAlarm { get; }
+        string ParentName { get; }
+        string ReportKey { get; }
+        string ReportLabel { get; }
+        string Status { get; }
+        string TableColumnName { get; }
+        string TableName { get; }
+        string ToolTip { get; }
+        short TorqueType { get; }
+        object TypeOf { get; }
+        string Unit { get; }
+        bool Visible { get; }
+        int Width { get; }
+        string WidthType { get; }
     }
     public partial interface IHasChildrenDefinition
     {
-        global::System.Collections.Generic.List<object> Children { get; set; }
+        global::System.Collections.Generic.List<object> Children { get; }
     }
     public partial interface IHasLabelDefinition
     {
-        string Label { get; set; }
+        string Label { get; }
     }
     public partial interface IHasNameDefinition
     {
-        string Name { get; set; }
+        string Name { get; }
     }
     public partial class ImageDefinition
     {
@@ -320,8 +317,8 @@ namespace DPI
         public static void ErrorException(object p0, object p1) { }
         public static void ErrorException(int p0, string p1, string p2, global::System.Exception p3, object p4) { }
         public static void Fatal(int p0, string p1, string p2) { }
-        public static void Info(int p0, string p1, object p2) { }
         public static void Info(string p0) { }
+        public static void Info(int p0, string p1, object p2) { }
         public static void WriteMessage(int p0, string p1, string p2) { }
     }
     public partial class ModbusRegisterRangeDefinition
@@ -353,6 +350,12 @@ namespace DPI
     {
         public OperationStatus() { }
         public virtual object StatusCode { get; set; }
+    }
+    public partial class PaperSize
+    {
+        public PaperSize() { }
+        public virtual void Dispose() { }
+        public virtual int ID { get; set; }
     }
     public partial class ParameterInfoDefinition
     {

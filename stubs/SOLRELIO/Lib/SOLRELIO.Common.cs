@@ -16,7 +16,7 @@ namespace SOLRELIO.Common
         public virtual string Name { get; set; }
     }
     public enum CommState { Monitoring }
-    public enum CommunicationStatus { DeviceNotConnected, DONE_OK, DONE_NOT_OK, Ok, Bad }
+    public enum CommunicationStatus { DONE_NOT_OK, DeviceNotConnected, DONE_OK, Ok, Bad }
     public partial class COMPortInfo
     {
         public COMPortInfo() { }
@@ -37,7 +37,7 @@ namespace SOLRELIO.Common
         public DeviceStatusUpdateDelegate() { }
         public DeviceStatusUpdateDelegate(global::System.Action<string> p0) { }
     }
-    public enum DeviceTag { FIELDBUS, ManageDevice, None, DB, NON_VALID }
+    public enum DeviceTag { ManageDevice, FIELDBUS, None, DB, NON_VALID }
     public partial class DiagnosticInfo
     {
         public DiagnosticInfo() { }
@@ -89,7 +89,7 @@ namespace SOLRELIO.Common
     public partial class ItemValue
     {
         public ItemValue() { }
-        public ItemValue(string p0, int p1) { }
+        public ItemValue(object p0, int p1) { }
         public virtual object Value { get; set; }
     }
     public partial class ItemValueCollection
@@ -106,8 +106,8 @@ namespace SOLRELIO.Common
     }
     public partial interface IVariable
     {
-        string Name { get; set; }
-        object Value { get; set; }
+        string Name { get; }
+        object Value { get; }
         event System.EventHandler ValueChanged;
     }
     public partial class LabelDefinition

@@ -10,7 +10,7 @@ namespace SOLRELIO.Data
     }
     public partial interface IDataSourceConnector
     {
-        global::DPI.Network.DataSource DataSource { get; set; }
+        global::DPI.Network.DataSource DataSource { get; }
         void Dispose();
     }
     public partial class Item

@@ -1,6 +1,10 @@
-// Stand-in for SOLRELIO.HART (SOLRELIO library, not served by any registry): only the members part 002 calls,
+// Stand-in for SOLRELIO.Hart, SOLRELIO.HART (SOLRELIO library, not served by any registry): only the members part 002 calls,
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.HART
+{
+    public static class NamespaceDoc { }
+}
+namespace SOLRELIO.Hart
 {
     public static class NamespaceDoc { }
 }

@@ -16,15 +16,15 @@ namespace SOLRELIO.Network
     }
     public partial interface IDevice
     {
-        global::DPI.ControlFactory ControlFactory { get; set; }
+        global::DPI.ControlFactory ControlFactory { get; }
         void Dispose();
         global::SOLRELIO.Common.IVariable GetOrCreateVariable(object p0);
-        global::SOLRELIO.Controls.DeviceIdentity Identity { get; set; }
+        global::SOLRELIO.Controls.DeviceIdentity Identity { get; }
         bool IsFeatureSetMatch(object p0);
         void Read(string p0, out object p1);
         void RegisterControlWithRule(global::System.Windows.Controls.UserControl p0);
         void RemoveControl(global::System.Windows.Controls.UserControl p0);
-        global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        global::DPI.Localization.ResourceProvider ResourceProvider { get; }
     }
     public enum NetworkMode { HART, HARTNETWORK }
 }

@@ -42,7 +42,7 @@ namespace SOLRELIO.UI
     {
         public DataBaseNode() { }
     }
-    public enum HartModuleMode { ShortRangeModem, HartModem }
+    public enum HartModuleMode { HartModem, ShortRangeModem }
     public partial interface IControl
     {
         global::SOLRELIO.UI.IWidgetController Controller { get; set; }

@@ -26,17 +26,17 @@ namespace SOLRELIO.Windows
     }
     public partial interface INode : global::DPI.Windows.INode
     {
-        global::System.Collections.Generic.List<global::SOLRELIO.Windows.INode> Childrens { get; set; }
-        global::DPI.Controls.TxtComPort ComPort { get; set; }
-        global::SOLRELIO.Common.DeviceTag DeviceTag { get; set; }
-        string DisplayString { get; set; }
-        global::System.Guid Guid { get; set; }
-        string IPAddress { get; set; }
-        bool IsDTM { get; set; }
+        global::System.Collections.Generic.List<global::SOLRELIO.Windows.INode> Childrens { get; }
+        object ComPort { get; }
+        global::SOLRELIO.Common.DeviceTag DeviceTag { get; }
+        string DisplayString { get; }
+        global::System.Guid Guid { get; }
+        string IPAddress { get; }
+        bool IsDTM { get; }
         bool IsSupported { get; set; }
-        global::SOLRELIO.Network.NetworkMode Mode { get; set; }
-        string Name { get; set; }
-        object Parity { get; set; }
+        int Mode { get; }
+        string Name { get; }
+        object Parity { get; }
     }
     public partial class NamedProperties
     {

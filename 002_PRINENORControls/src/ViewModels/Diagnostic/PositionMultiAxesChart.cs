@@ -16,6 +16,7 @@ using DPI.Data;
 using PRINENOR.Controls.Views.Diagnostic;
 using com.quinncurtis.chart2dwpf;
 using VA.Common;
+using ItemCollection = DPI.Data.ItemCollection;
 
 namespace PRINENOR.Controls.ViewModels.Diagnostic
 {
