@@ -19,6 +19,7 @@ namespace PRINENOR
     public partial class ControlDefinition
     {
         public ControlDefinition() { }
+        public virtual string Access { get; set; }
         public virtual string Action { get; set; }
         public virtual string AlertMessage { get; set; }
         public virtual string Background { get; set; }
@@ -28,6 +29,7 @@ namespace PRINENOR
         public virtual string DefaultValue { get; set; }
         public virtual string Description { get; set; }
         public virtual bool Enabled { get; set; }
+        public virtual string EnableIf { get; set; }
         public virtual string IncludeIf { get; set; }
         public virtual bool IsCollapsed { get; set; }
         public virtual string Label { get; set; }
@@ -43,7 +45,8 @@ namespace PRINENOR
         public virtual string TextAlignment { get; set; }
         public virtual string Value { get; set; }
         public virtual string VerticalAlignment { get; set; }
-        public virtual object Visible { get; set; }
+        public virtual bool Visible { get; set; }
+        public virtual string VisibleIf { get; set; }
         public virtual int Width { get; set; }
     }
     public partial class DataItem : global::DPI.Data.DataItem, global::DPI.Data.IDataItem
@@ -74,8 +77,8 @@ namespace PRINENOR
         public virtual string Text { get; set; }
         public virtual void UpdateRelatedItem(global::DPI.Data.ItemValueResult p0) { }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
-        public virtual global::SOLRELIO.Common.ItemValueCollection UserValue { get; set; }
-        public virtual bool Value { get; set; }
+        public virtual bool UserValue { get; set; }
+        public virtual global::DPI.Data.IDataItem Value { get; set; }
         public virtual bool Visible { get; set; }
     }
     public partial interface IConfigurationElement
@@ -111,11 +114,5 @@ namespace PRINENOR
         public static void Info(string p0) { }
         public static void Info(int p0, string p1, string p2) { }
         public static void WriteMessage(int p0, string p1, string p2) { }
-    }
-    public partial class ReadResponse
-    {
-        public ReadResponse() { }
-        public virtual global::DPI.Data.ItemResultCollection ResultCollection { get; set; }
-        public virtual global::DPI.Common.PSTStartStatus Status { get; set; }
     }
 }

@@ -14,7 +14,7 @@ namespace SOLRELIO.Controls
         public virtual string ControlName { get; set; }
         public virtual global::DPI.Controls.ControlStyle ControlStyle { get; set; }
         public virtual object ControlType { get; set; }
-        public virtual global::DPI.Common.ControlDefinition CreateControlDefinition() => default;
+        public virtual global::PRINENOR.ControlDefinition CreateControlDefinition() => default;
         public virtual global::DPI.Data.DataItem DataItem { get; set; }
         public virtual global::PRINENOR.IConfigurationElement Definition { get; set; }
         public virtual global::DPI.Network.IDevice Device { get; set; }
@@ -30,7 +30,7 @@ namespace SOLRELIO.Controls
         public virtual global::SOLRELIO.Controls.UnitDataItem UnitDataItem { get; set; }
         public virtual void UpdateDataSetValue(object dataSetValue) { }
         public virtual void UpdateText() { }
-        public virtual object Visible { get; set; }
+        public virtual bool Visible { get; set; }
     }
     public partial class ImageStateControl
     {

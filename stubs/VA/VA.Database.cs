@@ -7,10 +7,10 @@ namespace VA.Database
         public ActuatorTypeEnum() { }
         public static object ACTUATOR_LINEAR { get; set; }
         public static object ACTUATOR_ROTARY { get; set; }
-        public static object Electric { get; set; }
+        public static global::VA.Database.ActuatorTypeEnum Electric { get; set; }
         public static object Linear { get; set; }
         public static object NA { get; set; }
-        public static object Pneumatic { get; set; }
+        public static global::VA.Database.ActuatorTypeEnum Pneumatic { get; set; }
         public static object QuarterTurn { get; set; }
     }
     public enum DatabaseConnectionType { ServerDB, SQLCE, SQLServerDB, SQLCE3_5, SqlCe, SqlServer }

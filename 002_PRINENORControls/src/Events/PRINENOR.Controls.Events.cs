@@ -10,11 +10,6 @@ namespace PRINENOR.Controls.Events
         public virtual object DeviceID { get; set; }
         public static global::System.Collections.Generic.List<object> GetCOMPortsInfo() => default;
     }
-    public partial class DeviceReadCallback
-    {
-        public DeviceReadCallback() { }
-        public DeviceReadCallback(System.Action<object> p0) { }
-    }
     public partial class EventEnums
     {
         public EventEnums() { }

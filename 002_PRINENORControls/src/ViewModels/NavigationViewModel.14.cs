@@ -21,7 +21,6 @@ using PRINENOR.Controls.Events.Navigation;
 using PRINENOR.Controls.Commands;
 using SOLRELIO.Parsers;
 using System.Windows.Controls;
-using PRINENOR.Controls.ViewModel.ErrorDialog;
 using PRINENOR.Controls.ViewModels.Dialog;
 using PRINENOR.Controls.Cache;
 using SOLRELIO.Hart.Agents;

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using DPI.UI;
 using PRINENOR.Controls.ViewModels.Common;
 using PRINENOR.Controls.ViewModels.Common.Reusables;
-using PRINENOR.Controls.VMControllers.Common.Reusables;
 using PRINENOR.Controls.Helpers;
 using PRINENOR.Controls.Views;
 using System.Windows.Input;

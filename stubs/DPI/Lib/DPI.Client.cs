@@ -48,23 +48,24 @@ namespace DPI.Client
         public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
         public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(string p0) => default;
         public virtual global::DPI.Common.IValueFormatter GetFormatter(object p0) => default;
-        public virtual global::DPI.Common.IVariable GetOrCreateVariable(string p0) => default;
+        public virtual global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
         public virtual global::DPI.UI.IWidgetController GetWidget(object p0) => default;
-        public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
+        public virtual global::DPI.Common.NamedProperties Identity { get; set; }
         public virtual void Initialize() { }
         public virtual bool IsFeatureSetMatch(object p0) => default;
         public virtual void LaunchUseCase(object p0) { }
         public virtual void LoadWidget() { }
         public virtual void PausePolling() { }
         public virtual global::DPI.Client.PstStatusBitMask PstStatusBitMask { get; set; }
-        public virtual global::DPI.Common.StatusCode Read(object p0, out object p1) { p1 = default; return default; }
-        public virtual object Read(object p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
+        public virtual object Read(string p0, out object p1) { p1 = default; return default; }
+        public virtual object Read(object p0, object p1, out global::SOLRELIO.Data.ItemValueResultCollection p2, out object p3) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
-        public virtual global::System.IAsyncResult ReadAsync(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, object deviceReadcallback) => default;
+        public virtual global::System.IAsyncResult ReadAsync(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, global::DPI.Client.DeviceReadCallback deviceReadcallback) => default;
+        public virtual void RegisterControlWithRule(object p0) { }
         public virtual string RegisterMappingFileName { get; set; }
         public virtual string RegisterMappingSchemaFileName { get; set; }
         public virtual void RemoveAllWidgets() { }
-        public virtual void RemoveControl(object p0) { }
+        public virtual void RemoveControl(global::System.Windows.Controls.Image p0) { }
         public virtual void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
         public virtual void RemoveWidget(string p0) { }
         public virtual string ReportTemplateFilePath { get; set; }
@@ -77,7 +78,7 @@ namespace DPI.Client
         public virtual global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public virtual string WindowName { get; set; }
-        public virtual global::DPI.Common.StatusCode Write(object p0, object p1) => default;
+        public virtual global::DPI.Common.StatusCode Write(string p0, int p1) => default;
         public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4) { p4 = default; return default; }
@@ -89,6 +90,7 @@ namespace DPI.Client
         public ClientNotificationDelegate() { }
         public ClientNotificationDelegate(global::System.Action<string> p0) { }
     }
+    public delegate void DeviceReadCallback(global::DPI.Client.ReadResponse response);
     public partial class DeviceSubscriptionEventDelegate
     {
         public DeviceSubscriptionEventDelegate() { }
@@ -108,7 +110,7 @@ namespace DPI.Client
         public virtual string Name { get; set; }
         public virtual int Position { get; set; }
         public virtual string Text { get; set; }
-        public virtual global::SOLRELIO.Common.ItemValueCollection Value { get; set; }
+        public virtual bool Value { get; set; }
     }
     public partial class EsdStatusBitMask
     {
@@ -178,6 +180,12 @@ namespace DPI.Client
         public PstStatusBitMask() { }
         public virtual int None { get; set; }
     }
+    public partial class ReadResponse
+    {
+        public ReadResponse() { }
+        public virtual global::DPI.Data.ItemResultCollection ResultCollection { get; set; }
+        public virtual global::DPI.Common.PSTStartStatus Status { get; set; }
+    }
     public partial class ReportTemplateDefinition
     {
         public ReportTemplateDefinition() { }
@@ -191,7 +199,7 @@ namespace DPI.Client
     public partial class ResultValueItemsEventArgs : global::System.EventArgs
     {
         public ResultValueItemsEventArgs() { }
-        public virtual global::PRINENOR.ReadResponse Response { get; set; }
+        public virtual global::DPI.Client.ReadResponse Response { get; set; }
     }
     public partial class Rootnode
     {
@@ -216,10 +224,10 @@ namespace DPI.Client
         public static object PSTCurveWidget { get; set; }
         public static string UploadProfileOperation { get; set; }
         public static string UploadXTERS232TorqueCurveOperation { get; set; }
-        public static object VA_FSTArchivePauseTime { get; set; }
-        public static object VA_FSTArchiveStartPosition { get; set; }
-        public static object VA_FSTPauseTime { get; set; }
-        public static object VA_FSTStartPosition { get; set; }
+        public static string VA_FSTArchivePauseTime { get; set; }
+        public static string VA_FSTArchiveStartPosition { get; set; }
+        public static string VA_FSTPauseTime { get; set; }
+        public static string VA_FSTStartPosition { get; set; }
         public static string XTERS232TorqueCurveDataPointsTableLayout { get; set; }
         public static string XTERS232TorqueCurveGraphLayout { get; set; }
         public static string XTERS232TorqueCurveInformationTableLayout { get; set; }

@@ -68,7 +68,7 @@ namespace DPI.Configuration
         public virtual global::DPI.Util.Section GetSection(string p0) => default;
         public virtual void Load(object p0) { }
     }
-    public partial class ReadOnlyObservableConfigurationElementCollection : global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement>
+    public partial class ReadOnlyObservableConfigurationElementCollection : global::System.Collections.Generic.List<global::DPI.UI.MenuItemDefinition>
     {
         public ReadOnlyObservableConfigurationElementCollection() { }
         public virtual global::System.Collections.Generic.List<object> ToList() => default;

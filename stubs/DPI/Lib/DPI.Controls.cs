@@ -225,6 +225,7 @@ namespace DPI.Controls
     {
         public GbEvents() { }
         public virtual string Header { get; set; }
+        public virtual string OnAutoStopAfterOneCompleteReadEvent { get; set; }
     }
     public partial class GbHartSetting
     {

@@ -130,7 +130,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.CommunicationStatusValues CommunicationStatusValues { get; set; }
         public virtual global::DPI.Core.ConnectionProtocol ConnectionProtocol { get; set; }
         public virtual object ConnectionString { get; set; }
-        public virtual global::DPI.EventConstants Constants { get; set; }
+        public virtual global::DPI.Common.CommonConstants Constants { get; set; }
         public virtual global::DPI.Core.DatabaseColumn DatabaseColumn { get; set; }
         public virtual global::DPI.Core.DataBaseSchema DataBaseSchema { get; set; }
         public virtual global::System.Collections.Generic.List<object> DataSetCollection { get; set; }

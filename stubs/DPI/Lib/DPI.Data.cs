@@ -68,8 +68,8 @@ namespace DPI.Data
         public virtual void SetUserValue(object p0) { }
         public virtual string Text { get; set; }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
-        public virtual global::SOLRELIO.Common.ItemValueCollection UserValue { get; set; }
-        public virtual bool Value { get; set; }
+        public virtual bool UserValue { get; set; }
+        public virtual global::DPI.Data.IDataItem Value { get; set; }
         public virtual bool Visible { get; set; }
     }
     public partial class DataItemCollection : global::System.Collections.Generic.List<global::PRINENOR.DataItem>
@@ -203,8 +203,8 @@ namespace DPI.Data
         void SetUserValue(object p0);
         string Text { get; }
         event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
-        global::SOLRELIO.Common.ItemValueCollection UserValue { get; set; }
-        bool Value { get; set; }
+        bool UserValue { get; set; }
+        global::DPI.Data.IDataItem Value { get; set; }
     }
     public partial interface IDataSource
     {
@@ -265,7 +265,7 @@ namespace DPI.Data
         public virtual bool IsSuccess() => default;
         public virtual string Name { get; set; }
         public virtual object StatusCode { get; set; }
-        public virtual object Value { get; set; }
+        public virtual global::DPI.Data.IDataItem Value { get; set; }
     }
     public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {

@@ -6,9 +6,10 @@ namespace DPI.DeviceUI
     {
         public ColumnNames() { }
         public virtual string ACMRevisionColumn { get; set; }
-        public virtual object AlarmLogs { get; set; }
+        public virtual string AlarmLogs { get; set; }
         public virtual string APDRevisionColumn { get; set; }
         public virtual string CCMRevisionColumn { get; set; }
+        public virtual string CloseProfile { get; set; }
         public virtual object CloseProfileColumn { get; set; }
         public virtual object CustomCharacterizationPointsColumn { get; set; }
         public virtual object DatasetID { get; set; }
@@ -19,13 +20,14 @@ namespace DPI.DeviceUI
         public virtual object EndTimeStamp { get; set; }
         public virtual object LastUpdatedColumn { get; set; }
         public virtual string LDMRevisionColumn { get; set; }
+        public virtual string OpenProfile { get; set; }
         public virtual object OpenProfileColumn { get; set; }
         public virtual global::DPI.Application.ParameterType ParameterType { get; set; }
         public virtual object ParameterValues { get; set; }
         public virtual global::DPI.UI.XTEProfileType ProfileType { get; set; }
         public virtual object ProfileTypeColumn { get; set; }
-        public virtual object PSTCurvePart1 { get; set; }
-        public virtual object PSTCurvePart2 { get; set; }
+        public virtual string PSTCurvePart1 { get; set; }
+        public virtual string PSTCurvePart2 { get; set; }
         public virtual object PSTEndPosition { get; set; }
         public virtual object PSTStartPosition { get; set; }
         public virtual object PSTTorqueCurveActuatorClosed { get; set; }
@@ -76,7 +78,7 @@ namespace DPI.DeviceUI
         public OperationBase(global::DPI.UI.IWidgetController p0) { }
         public virtual global::DPI.UI.IWidgetController _WidgetController { get; set; }
         public virtual global::DPI.DeviceUI.ColumnNames ColumnNames { get; set; }
-        public virtual global::DPI.EventConstants Constants { get; set; }
+        public virtual global::DPI.Common.CommonConstants Constants { get; set; }
         public virtual global::DPI.Common.ControlDefinition ControlDefinition { get; set; }
         public virtual global::DPI.DeviceUI.CoreConstants CoreConstants { get; set; }
         public virtual global::DPI.Network.IDevice Device { get; set; }
@@ -132,7 +134,7 @@ namespace DPI.DeviceUI
         public virtual object DEVICEMODELICON3000 { get; set; }
         public virtual object DEVICEMODELXTE3000 { get; set; }
         public virtual object SOFTWAREVERSIONID { get; set; }
-        public virtual string VA_ACTUATOR_COMMAND { get; set; }
+        public virtual global::SOLRELIO.Common.OperationContext VA_ACTUATOR_COMMAND { get; set; }
         public virtual string VA_ERROR_MODE { get; set; }
         public virtual string VA_LOCALMODE { get; set; }
         public virtual object VA_LOOP_CURRENT_MODE { get; set; }

@@ -48,7 +48,7 @@ namespace DPI.Localization
         public ComputerNode() { }
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual object Address { get; set; }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
         public virtual object BaudRate { get; set; }
         public virtual object Childrens { get; set; }
         public virtual string ComPort { get; set; }
@@ -83,5 +83,10 @@ namespace DPI.Localization
     public partial class MenuDefinition
     {
         public MenuDefinition() { }
+    }
+    public partial class MenuGroupDefinition
+    {
+        public MenuGroupDefinition() { }
+        public virtual global::DPI.Configuration.ReadOnlyObservableConfigurationElementCollection Children { get; set; }
     }
 }

@@ -26,8 +26,8 @@ namespace DPI.Network
         public virtual void Disconnect() { }
         public virtual void Dispose() { }
         public virtual void DisposeRequestQueue() { }
-        public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0) => default;
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
+        public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0) => default;
         public virtual global::DPI.Common.CommunicationStatus GetCommunicationStatus() => default;
         public virtual object GetData(string p0, int p1, int p2) => default;
         public virtual int GetDataLength(string p0) => default;
@@ -68,32 +68,25 @@ namespace DPI.Network
         public static global::DPI.Common.StatusCode Write(string p0, object p1) => default;
         public static global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
     }
-    public partial interface IDevice
+    public partial interface IDevice : global::SOLRELIO.Network.IDevice
     {
         void AuditLogEntry(object p0, object p1, string p2, string p3);
         void ClearSelectiveVariables(string p0);
         void ClearVariableCollection();
         void Close();
-        global::DPI.ControlFactory ControlFactory { get; }
         global::DPI.Network.DataSource DataSource { get; }
         global::DPI.Configuration.DeviceConfiguration DeviceConfiguration { get; }
         void Disconnect();
         global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; }
         global::SOLRELIO.Common.CommState GetCommunicationStatus();
-        global::DPI.Common.IVariable GetOrCreateVariable(string p0);
-        global::DPI.Common.DeviceIdentity Identity { get; }
-        bool IsFeatureSetMatch(object p0);
         void LaunchUseCase(object p0);
-        global::DPI.Common.StatusCode Read(object p0, out object p1);
-        object Read(object p0, object p1, out object p2, out object p3);
+        object Read(object p0, object p1, out global::SOLRELIO.Data.ItemValueResultCollection p2, out object p3);
         global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
-        void RemoveControl(object p0);
-        global::DPI.Localization.ResourceProvider ResourceProvider { get; }
         void SetCommunicationStatus(object p0);
         void Stop();
         global::System.Collections.Generic.List<object> WidgetCollection { get; }
         string WidgetSetName { get; }
-        global::DPI.Common.StatusCode Write(object p0, object p1);
+        global::DPI.Common.StatusCode Write(string p0, int p1);
         global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
         global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4);
@@ -112,7 +105,7 @@ namespace DPI.Network
     }
     public partial interface INetworkService
     {
-        global::DPI.Common.DiagnosticInfo ConnectDevice(object p0, ref object p1);
+        global::DPI.OperationStatus ConnectDevice(object p0, ref object p1);
         void DisconnectDevice(string p0);
         global::System.Collections.Generic.List<string> GetPolledDeviceList(object p0);
         global::DPI.Common.DiagnosticInfo IsComPortFree(object p0);
@@ -123,7 +116,7 @@ namespace DPI.Network
         event global::System.Action<global::DPI.Common.NamedProperties, global::DPI.Common.IOBuffer> OnTrafficUpdatedEvent;
         event System.EventHandler OnValueChangeNotification;
         global::DPI.Common.DiagnosticInfo Poll(object p0, ref global::DPI.Network.IDeviceFinder p1);
-        global::DPI.IPreferenceSettings PreferenceSettingModel { get; }
+        global::DPI.Common.IPreferenceSettingModel PreferenceSettingModel { get; }
         void ReConnect();
         global::DPI.Common.DiagnosticInfo Reset(object p0, ref global::DPI.Network.IDeviceFinder p1);
     }

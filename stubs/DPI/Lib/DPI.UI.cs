@@ -79,7 +79,7 @@ namespace DPI.UI
         public virtual string DisabledIconPath { get; set; }
         public virtual string DocumentPath { get; set; }
         public virtual bool Enabled { get; set; }
-        public virtual string EnableIf { get; set; }
+        public virtual bool EnableIf { get; set; }
         public virtual object IncludeIf { get; set; }
         public virtual string Label { get; set; }
         public virtual object LaunchModeIf { get; set; }
@@ -119,12 +119,12 @@ namespace DPI.UI
     public partial class SubscriptionEvent
     {
         public SubscriptionEvent() { }
-        public virtual global::PRINENOR.ReadResponse Response { get; set; }
+        public virtual global::DPI.Client.ReadResponse Response { get; set; }
     }
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
-        public virtual global::SOLRELIO.Common.ItemValueCollection Text { get; set; }
+        public virtual bool Text { get; set; }
     }
     public partial class UIHelper
     {

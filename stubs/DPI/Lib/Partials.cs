@@ -54,7 +54,7 @@ namespace DPI.Controls
         public virtual void SetLabelText(string p0) { }
         public virtual void SetStatus(global::DPI.IOStatus p0) { }
         public virtual void SetUnitDataItem(object p0) { }
-        public virtual global::SOLRELIO.Common.ItemValueCollection Text { get; set; }
+        public virtual bool Text { get; set; }
         public virtual string UnitText { get; set; }
         public virtual void UpdateDataSetValue(object dataSetvalue) { }
         public virtual void UpdateText() { }
@@ -120,7 +120,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.ChkEnableScheduler chkEnableScheduler { get; set; }
         public virtual global::DPI.Controls.ChkMultiDropEnabled chkMultiDropEnabled { get; set; }
         public virtual global::DPI.Controls.ChkNICardEnabled chkNICardEnabled { get; set; }
-        public virtual global::DPI.EventConstants Constants { get; set; }
+        public virtual global::DPI.Common.CommonConstants Constants { get; set; }
         public virtual global::DPI.Controls.DgAuditLog dgAuditLog { get; set; }
         public virtual global::DPI.Controls.DgCurrent dgCurrent { get; set; }
         public virtual global::DPI.Controls.DgHistory dgHistory { get; set; }

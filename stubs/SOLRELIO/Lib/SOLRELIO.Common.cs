@@ -32,12 +32,13 @@ namespace SOLRELIO.Common
     {
         public DatabaseDirectoryNode() { }
     }
+    public delegate void DeviceReadCallback(global::DPI.Client.ReadResponse response);
     public partial class DeviceStatusUpdateDelegate
     {
         public DeviceStatusUpdateDelegate() { }
         public DeviceStatusUpdateDelegate(global::System.Action<string> p0) { }
     }
-    public enum DeviceTag { ManageDevice, FIELDBUS, None, DB, NON_VALID }
+    public enum DeviceTag { FIELDBUS, None, ManageDevice, DB, NON_VALID }
     public partial class DiagnosticInfo
     {
         public DiagnosticInfo() { }
@@ -149,6 +150,10 @@ namespace SOLRELIO.Common
         public virtual double Maximum { get; set; }
         public virtual double Minimum { get; set; }
     }
+    public partial class ReadResponse
+    {
+        public ReadResponse() { }
+    }
     public partial class SOLRELIOSystemException : global::System.Exception
     {
         public SOLRELIOSystemException() { }
@@ -161,7 +166,7 @@ namespace SOLRELIO.Common
         public virtual void Open() { }
         public virtual global::System.Data.ConnectionState State { get; set; }
     }
-    public partial class TableLayoutDefinition
+    public partial class TableLayoutDefinition : global::PRINENOR.ControlDefinition
     {
         public TableLayoutDefinition() { }
         public virtual string Access { get; set; }

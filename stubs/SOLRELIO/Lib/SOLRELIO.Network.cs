@@ -18,12 +18,12 @@ namespace SOLRELIO.Network
     {
         global::DPI.ControlFactory ControlFactory { get; }
         void Dispose();
-        global::SOLRELIO.Common.IVariable GetOrCreateVariable(object p0);
-        global::SOLRELIO.Controls.DeviceIdentity Identity { get; }
+        global::DPI.Common.IVariable GetOrCreateVariable(object p0);
+        global::DPI.Common.NamedProperties Identity { get; }
         bool IsFeatureSetMatch(object p0);
-        void Read(string p0, out object p1);
-        void RegisterControlWithRule(global::System.Windows.Controls.UserControl p0);
-        void RemoveControl(global::System.Windows.Controls.UserControl p0);
+        object Read(string p0, out object p1);
+        void RegisterControlWithRule(object p0);
+        void RemoveControl(global::System.Windows.Controls.Image p0);
         global::DPI.Localization.ResourceProvider ResourceProvider { get; }
     }
     public enum NetworkMode { HART, HARTNETWORK }

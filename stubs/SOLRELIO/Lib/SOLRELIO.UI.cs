@@ -42,15 +42,15 @@ namespace SOLRELIO.UI
     {
         public DataBaseNode() { }
     }
-    public enum HartModuleMode { HartModem, ShortRangeModem }
+    public enum HartModuleMode { ShortRangeModem, HartModem }
     public partial interface IControl
     {
         global::SOLRELIO.UI.IWidgetController Controller { get; set; }
-        global::SOLRELIO.Common.TableLayoutDefinition Definition { get; set; }
-        global::SOLRELIO.Network.Device Device { get; set; }
+        global::PRINENOR.ControlDefinition Definition { get; set; }
+        global::SOLRELIO.Network.IDevice Device { get; set; }
         bool Enabled { get; set; }
         void Initialize();
-        object Visible { get; set; }
+        bool Visible { get; set; }
     }
     public partial class IDPIContainer
     {

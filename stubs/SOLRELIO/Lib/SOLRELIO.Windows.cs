@@ -24,20 +24,7 @@ namespace SOLRELIO.Windows
         public virtual string ProtocolTag { get; set; }
         public virtual string SubGroupName { get; set; }
     }
-    public partial interface INode : global::DPI.Windows.INode
-    {
-        global::System.Collections.Generic.List<global::SOLRELIO.Windows.INode> Childrens { get; }
-        object ComPort { get; }
-        global::SOLRELIO.Common.DeviceTag DeviceTag { get; }
-        string DisplayString { get; }
-        global::System.Guid Guid { get; }
-        string IPAddress { get; }
-        bool IsDTM { get; }
-        bool IsSupported { get; set; }
-        int Mode { get; }
-        string Name { get; }
-        object Parity { get; }
-    }
+    public partial interface INode : global::DPI.Windows.INode { }
     public partial class NamedProperties
     {
         public NamedProperties() { }

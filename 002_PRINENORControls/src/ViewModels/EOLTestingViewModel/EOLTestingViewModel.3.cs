@@ -1,6 +1,5 @@
 namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
 {
-    using Data;
     using DPI;
     using DPI.Base;
     using DPI.Common;
