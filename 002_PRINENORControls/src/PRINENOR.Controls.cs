@@ -2,24 +2,6 @@
 //
 namespace PRINENOR.Controls
 {
-    public partial class Device
-    {
-        public Device() { }
-        public static void ClearSelectiveVariables(string p0) { }
-        public static global::DPI.Common.CommunicationStatus DataSource { get; set; }
-        public static global::DPI.Common.WidgetDefinition DeviceConfiguration { get; set; }
-        public static global::DPI.Client.Enumeration FDADeviceConfiguration { get; set; }
-        public static global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
-        public virtual global::VA.Database.DatabaseConnectionType Identity { get; set; }
-        public static global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
-        public static global::DPI.Common.StatusCode Read(string p0, out object p1) { p1 = default; return default; }
-        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
-        public static void SetCommunicationStatus(object p0) { }
-        public static global::PRINENOR.Controls.Device WidgetCollection { get; set; }
-        public static string WidgetSetName { get; set; }
-        public static global::DPI.Common.StatusCode Write(object p0, object p1) => default;
-        public static global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
-    }
     public partial class UPLOADERAUTO_BAUD_CHANGE
     {
         public UPLOADERAUTO_BAUD_CHANGE() { }

@@ -16,40 +16,7 @@ namespace PRINENOR
         public virtual void SetLineFlag(bool p0) { }
         public virtual void SetSymbolSize(object p0) { }
     }
-    public partial class ControlDefinition
-    {
-        public ControlDefinition() { }
-        public virtual string Access { get; set; }
-        public virtual string Action { get; set; }
-        public virtual string AlertMessage { get; set; }
-        public virtual string Background { get; set; }
-        public virtual global::System.Collections.Generic.List<global::PRINENOR.ControlDefinition> Children { get; set; }
-        public virtual object DataType { get; set; }
-        public virtual string DefaultUnit { get; set; }
-        public virtual string DefaultValue { get; set; }
-        public virtual string Description { get; set; }
-        public virtual bool Enabled { get; set; }
-        public virtual string EnableIf { get; set; }
-        public virtual string IncludeIf { get; set; }
-        public virtual bool IsCollapsed { get; set; }
-        public virtual string Label { get; set; }
-        public virtual string Margin { get; set; }
-        public virtual string ModbusEnumFor { get; set; }
-        public virtual string Name { get; set; }
-        public virtual bool NavigationEvent { get; set; }
-        public virtual string ParentName { get; set; }
-        public virtual string PreCondition { get; set; }
-        public virtual string ReportKey { get; set; }
-        public virtual string ReportLabel { get; set; }
-        public virtual int TabIndent { get; set; }
-        public virtual string TextAlignment { get; set; }
-        public virtual string Value { get; set; }
-        public virtual string VerticalAlignment { get; set; }
-        public virtual bool Visible { get; set; }
-        public virtual string VisibleIf { get; set; }
-        public virtual int Width { get; set; }
-    }
-    public partial class DataItem : global::DPI.Data.DataItem, global::DPI.Data.IDataItem
+    public partial class DataItem : global::DPI.Data.IDataItem
     {
         public DataItem() { }
         public virtual bool Checked { get; set; }
@@ -77,7 +44,7 @@ namespace PRINENOR
         public virtual string Text { get; set; }
         public virtual void UpdateRelatedItem(global::DPI.Data.ItemValueResult p0) { }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
-        public virtual bool UserValue { get; set; }
+        public virtual global::SOLRELIO.Common.ItemValueCollection UserValue { get; set; }
         public virtual global::DPI.Data.IDataItem Value { get; set; }
         public virtual bool Visible { get; set; }
     }
@@ -103,7 +70,7 @@ namespace PRINENOR
     public partial class Log
     {
         public Log() { }
-        public static void AuditLog(string p0, string p1, string p2, global::DPI.Common.EventCategories p3) { }
+        public static void AuditLog(string p0, string p1, string p2, global::DPI.Client.EventCategories p3) { }
         public static void Debug(string p0) { }
         public static void Error(int p0, string p1, string p2) { }
         public static void Error(string p0) { }

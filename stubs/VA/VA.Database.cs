@@ -7,13 +7,13 @@ namespace VA.Database
         public ActuatorTypeEnum() { }
         public static object ACTUATOR_LINEAR { get; set; }
         public static object ACTUATOR_ROTARY { get; set; }
-        public static global::VA.Database.ActuatorTypeEnum Electric { get; set; }
+        public static object Electric { get; set; }
         public static object Linear { get; set; }
         public static object NA { get; set; }
-        public static global::VA.Database.ActuatorTypeEnum Pneumatic { get; set; }
+        public static object Pneumatic { get; set; }
         public static object QuarterTurn { get; set; }
     }
-    public enum DatabaseConnectionType { ServerDB, SQLCE, SQLServerDB, SQLCE3_5, SqlCe, SqlServer }
+    public enum DatabaseConnectionType { ServerDB, SQLCE, SQLServerDB, SqlCe, SqlServer, SQLCE3_5 }
     public partial class DataSetValue : global::PRINENOR.Database.DataSetValue
     {
         public DataSetValue() { }

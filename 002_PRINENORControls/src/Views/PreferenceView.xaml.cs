@@ -11,7 +11,7 @@ namespace PRINENOR.Controls.Views
     /// <summary>
     /// Interaction logic for PreferenceView.xaml
     /// </summary>
-    public partial class PreferenceView : VAWindowControl
+    public partial class PreferenceView
     {
         #region Constructor(s)
 

@@ -2,13 +2,6 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.Common
 {
-    public partial class Acceleration
-    {
-        public Acceleration() { }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.Acceleration> Accelerations(global::DPI.Localization.ResourceProvider p0) => default;
-        public virtual int ID { get; set; }
-        public virtual string Name { get; set; }
-    }
     public partial class ActuatorInfoData
     {
         public ActuatorInfoData() { }
@@ -270,197 +263,35 @@ namespace DPI.Common
     public partial class CommonConstants
     {
         public CommonConstants() { }
-        public virtual string AboutDCMlink { get; set; }
-        public virtual string ActivateFaultState { get; set; }
-        public virtual object Active { get; set; }
-        public virtual object AMSFieldBusIcon { get; set; }
-        public virtual object AMSIcon { get; set; }
         public static string AppTitle { get; set; }
-        public virtual object ArchivedProfileGraphLayout { get; set; }
-        public virtual object Bad { get; set; }
-        public virtual string BatchRunner { get; set; }
-        public virtual object BatchRunner_ParametersColumn { get; set; }
-        public virtual object BatchRunner_ProgressColumn { get; set; }
-        public virtual object BatchRunner_ResultColumn { get; set; }
-        public virtual object BatchRunner_TagColumn { get; set; }
-        public virtual object BatchRunner_TaskColumn { get; set; }
-        public virtual object BatchRunner_TimeColumn { get; set; }
-        public virtual string Bluetooth { get; set; }
-        public virtual string BLUETOOTHCONNECTIONTYPE { get; set; }
-        public virtual string BLUETOOTHMODBUSCONNECTIONTYPE { get; set; }
-        public virtual string BLUETOOTHRTSACPCONNECTIONTYPE { get; set; }
-        public virtual string CardReportViewer { get; set; }
         public static string ClickToOFF { get; set; }
         public static string ClickToON { get; set; }
         public static string CloseOFF { get; set; }
         public static string CloseON { get; set; }
-        public virtual global::DPI.DeviceUI.ColumnNames ColumnNames { get; set; }
         public static string COMDTMUserLevel { get; set; }
-        public virtual global::DPI.Common.CommProtocols CommProtocols { get; set; }
-        public virtual string CompactDatabase { get; set; }
         public static string Configuration { get; set; }
-        public virtual string ControlName { get; set; }
-        public virtual global::DPI.Common.Controls Controls { get; set; }
-        public virtual string CurrentDataSet { get; set; }
-        public virtual string Curve { get; set; }
-        public virtual string CustomReport { get; set; }
-        public virtual object DatabaseIcon { get; set; }
         public static string DatasetSavedMessage { get; set; }
-        public virtual global::DPI.Common.DataTypes DataTypes { get; set; }
-        public virtual string Date { get; set; }
-        public virtual string DCMlinkOnWeb { get; set; }
-        public virtual object Degraded { get; set; }
-        public virtual object DeltaVNetworkIcon { get; set; }
         public static global::DPI.Common.CommonConstants DetailedSetupWidget { get; set; }
-        public virtual string DetailedSetUpWidget { get; set; }
-        public virtual global::DPI.Common.DeviceNames DeviceNames { get; set; }
-        public virtual string DeviceTagIcon { get; set; }
-        public virtual object Disable { get; set; }
-        public virtual object EFS { get; set; }
-        public virtual object EFSCurveGraphLayout { get; set; }
-        public virtual object EFSCurveReferenceGraphLayout { get; set; }
-        public virtual string EFSCurveWidget { get; set; }
-        public virtual object EHO { get; set; }
-        public virtual string ElapsedTimeAdvancedDiagnosticsWidget { get; set; }
-        public virtual global::DPI.Controls.GbEvents Events { get; set; }
-        public virtual string Exit { get; set; }
-        public virtual string ExportTagData { get; set; }
-        public virtual object F01 { get; set; }
-        public virtual string FactorySettingWidget { get; set; }
-        public virtual global::DPI.Common.FF FF { get; set; }
-        public virtual object FFHSEIcon { get; set; }
-        public virtual object FFNIFIcon { get; set; }
-        public virtual string Fieldbus { get; set; }
-        public virtual object Good { get; set; }
-        public virtual string GraphLayout { get; set; }
-        public virtual string HART { get; set; }
-        public virtual object HartModemComportIcon { get; set; }
-        public virtual object HartMuxComportIcon { get; set; }
-        public virtual object ICON2000 { get; set; }
+        public static global::DPI.Common.CommonConstants FactorySettingWidget { get; set; }
+        public static global::DPI.Common.CommonConstants GraphLayout { get; set; }
         public static string ICON3000 { get; set; }
-        public virtual string ImportTagData { get; set; }
         public static string IsServiceNotRunning { get; set; }
         public static object IsServiceRunning { get; set; }
-        public virtual string LegalInfo { get; set; }
-        public virtual string LineBreakText { get; set; }
-        public virtual object M2CP { get; set; }
-        public virtual string MaxTorqueProfileGraphLayout { get; set; }
-        public virtual string MaxTorqueProfileWidget { get; set; }
-        public virtual object Model500 { get; set; }
-        public virtual global::DPI.Common.MonitorTabItemHeaders MonitorTabItemHeaders { get; set; }
         public static global::DPI.Common.CommonConstants NotesView { get; set; }
         public static string OnDeviceLoadedUpdateEvent { get; set; }
-        public virtual int One { get; set; }
         public static string OnMonitoringStatusUpdateEvent { get; set; }
         public static string OpenOFF { get; set; }
         public static string OpenON { get; set; }
-        public virtual string OpenOrModifyTag { get; set; }
-        public virtual string PositionAdvancedDiagnosticsWidget { get; set; }
-        public virtual object PressureProfileGraphLayout { get; set; }
-        public virtual string PressureProfileWidget { get; set; }
-        public virtual string ProtocolMode { get; set; }
-        public virtual string ProtocolView { get; set; }
-        public virtual object PSTCurveGraphLayout { get; set; }
-        public virtual int PsTCurvePart1DataPointCount { get; set; }
-        public virtual int PsTCurvePart2DataPointCount { get; set; }
-        public virtual object PSTCurveReferenceGraphLayout { get; set; }
-        public virtual string PSTCurveWidget { get; set; }
-        public virtual string PSTFSTTorqueProfileWidget { get; set; }
-        public virtual object PSTPauseTime { get; set; }
-        public virtual object PSTStartPosition { get; set; }
-        public virtual object PSTTravelLimit { get; set; }
-        public virtual string QuickReport { get; set; }
-        public virtual string Reference { get; set; }
-        public virtual object ReferenceCurveGraphLayout { get; set; }
-        public virtual string RepairDatabase { get; set; }
-        public virtual string ReportError { get; set; }
-        public virtual string Res_ApplicationTitle { get; set; }
-        public virtual string ResApplicationTitle { get; set; }
-        public virtual string ResDuplicateTagFound { get; set; }
-        public virtual string ResEFSCurve { get; set; }
-        public virtual string ResInvalidPSTCurveDateConfirmMessage { get; set; }
-        public virtual string ResPSTCurve { get; set; }
-        public virtual string ResSaveInvalidProfileConfirmMessage { get; set; }
-        public virtual string ResSaveOlderProfileConfirmMessage { get; set; }
-        public virtual string ResSavingDataset { get; set; }
-        public virtual string RestartDefaults { get; set; }
-        public virtual string RestartProcessor { get; set; }
-        public virtual string RestartResource { get; set; }
-        public virtual string RTS { get; set; }
         public static global::DPI.Common.CommonConstants SaveDataSetOperation { get; set; }
-        public virtual string Scheduler { get; set; }
-        public virtual object SelectedCurveDateTime { get; set; }
-        public virtual string SelfCalibrationPressureProfileWidget { get; set; }
-        public virtual object SelfCalibrationProfileGraphLayout { get; set; }
-        public virtual string SetUserLevel { get; set; }
-        public virtual global::DPI.Common.StandardDataSetColumns StandardDataSetColumns { get; set; }
-        public virtual string StatusMonitorWidget { get; set; }
-        public virtual string SwitchtoDatabase { get; set; }
-        public virtual global::DPI.Common.SymbolCharacters SymbolCharacters { get; set; }
-        public virtual string Tab { get; set; }
-        public virtual object TEC2 { get; set; }
-        public virtual string Temperature { get; set; }
-        public virtual string Time { get; set; }
-        public virtual string TimestampAdvancedDiagnosticsWidget { get; set; }
-        public virtual object TorqueCurveGraphLayout { get; set; }
-        public virtual string TorqueCurveWidget { get; set; }
-        public virtual object TorqueProfileGraphLayout { get; set; }
-        public virtual string TorqueProfileWidget { get; set; }
-        public virtual string UpdateOffline { get; set; }
-        public virtual string UpdateOnline { get; set; }
-        public virtual string VA_ActuatorModeState { get; set; }
-        public virtual global::SOLRELIO.Common.OperationContext VA_CommandToClearMaxTorqueCloseProfile { get; set; }
-        public virtual global::SOLRELIO.Common.OperationContext VA_CommandToClearMaxTorqueOpenProfile { get; set; }
-        public virtual global::SOLRELIO.Common.OperationContext VA_CommandToStartPSTDiagnostics { get; set; }
-        public virtual string VA_Current { get; set; }
-        public static string VA_EnablePositionerMode { get; set; }
-        public virtual string VA_FirmwareDate { get; set; }
-        public virtual object VA_HartTag { get; set; }
-        public virtual string VA_HydraulicPressureValue { get; set; }
+        public static global::DPI.Common.CommonConstants VA_EnablePositionerMode { get; set; }
         public static global::DPI.Common.CommonConstants VA_InterlockCloseCommand { get; set; }
         public static global::DPI.Common.CommonConstants VA_InterlockOpenCommand { get; set; }
-        public static string VA_InterlockStatus { get; set; }
-        public virtual string VA_MainVoltage { get; set; }
-        public virtual string VA_MotorSpeed { get; set; }
-        public virtual string VA_MotorTemperature { get; set; }
-        public static string VA_PositionerOnOff { get; set; }
-        public virtual string VA_PositionPercentage { get; set; }
-        public virtual string VA_PowerSupplyVoltage { get; set; }
-        public virtual object VA_PSTEndPosition { get; set; }
-        public virtual object VA_PSTPauseTime { get; set; }
-        public virtual object VA_PSTStartPosition { get; set; }
-        public virtual string VA_PSTStartStatus { get; set; }
-        public virtual object VA_PSTTravelLimit { get; set; }
-        public virtual string VA_PSTWarningStatus { get; set; }
-        public virtual object VA_Relay5FunctionWrite { get; set; }
-        public virtual string VA_SetPointPercentage { get; set; }
-        public virtual global::SOLRELIO.Common.OperationContext VA_SetupMode { get; set; }
-        public virtual object VA_Tag { get; set; }
-        public virtual string VA_Temperature { get; set; }
-        public virtual string VA_TerminalBoardTemperature { get; set; }
-        public virtual string VA_TorquePercentage { get; set; }
-        public virtual string VA_XTEHARTCurrent { get; set; }
-        public virtual string VA_XTEHARTMainVoltage { get; set; }
-        public virtual string VA_XTEHARTMotorSpeed { get; set; }
-        public virtual string VA_XTEHARTMotorTemperature { get; set; }
-        public virtual string VA_XTEHartTemperature { get; set; }
-        public virtual string VA_XTEHARTTerminalBoardTemperature { get; set; }
-        public virtual string VA_XTERS232ActuatorModeState { get; set; }
-        public virtual object VA_XTERS232Tag { get; set; }
-        public virtual object WirelessGatewayIcon { get; set; }
-        public virtual string WriteProtect { get; set; }
+        public static global::DPI.Common.CommonConstants VA_InterlockStatus { get; set; }
+        public static global::DPI.Common.CommonConstants VA_PositionerOnOff { get; set; }
         public static global::DPI.Common.CommonConstants XTC_PROPERTY_SOFTWAREVERSIONID { get; set; }
         public static string XTE3000 { get; set; }
-        public virtual object XTERS232TorqueCurveGraphLayout { get; set; }
-        public virtual string XTERS232TorqueCurveWidget { get; set; }
-        public virtual int Zero { get; set; }
     }
-    public partial class CommProtocols
-    {
-        public CommProtocols() { }
-        public virtual string RS232 { get; set; }
-    }
-    public enum CommunicationStatus { Up, Success, Active, InActive, Uploading, Online, Good, Succeeded, CommunicationOK, Normal }
+    public enum CommunicationStatus { Up, Active, InActive, Uploading, Online, Good, Succeeded, CommunicationOK, Success, Normal, Ok, Bad, DONE_OK, DeviceNotConnected }
     public partial class ControlDefinition
     {
         public ControlDefinition() { }
@@ -471,6 +302,7 @@ namespace DPI.Common
         public virtual string Background { get; set; }
         public virtual global::System.Collections.Generic.List<object> Children { get; set; }
         public virtual string DataItem { get; set; }
+        public virtual object DataType { get; set; }
         public virtual string DefaultUnit { get; set; }
         public virtual string DefaultValue { get; set; }
         public virtual string Delimiter { get; set; }
@@ -484,12 +316,15 @@ namespace DPI.Common
         public virtual int LabelWidth { get; set; }
         public virtual string Margin { get; set; }
         public virtual int MaxLength { get; set; }
+        public virtual string ModbusEnumFor { get; set; }
         public virtual string Name { get; set; }
         public virtual bool NavigationEvent { get; set; }
         public virtual string ParentName { get; set; }
         public virtual string PreCondition { get; set; }
         public virtual string PrefixLabel { get; set; }
         public virtual string RangeDependantEnumItem { get; set; }
+        public virtual string ReportKey { get; set; }
+        public virtual string ReportLabel { get; set; }
         public virtual bool ShowUnit { get; set; }
         public virtual int TabIndent { get; set; }
         public virtual string TextAlignment { get; set; }
@@ -498,41 +333,6 @@ namespace DPI.Common
         public virtual string VerticalAlignment { get; set; }
         public virtual bool Visible { get; set; }
         public virtual int Width { get; set; }
-    }
-    public partial class Controls
-    {
-        public Controls() { }
-        public virtual string BinInput { get; set; }
-        public virtual string BinOutput { get; set; }
-        public virtual string VA_ActuatorModeState { get; set; }
-        public virtual string VA_Current { get; set; }
-        public virtual string VA_DeviceStatus { get; set; }
-        public virtual string VA_DiscreteInput { get; set; }
-        public virtual string VA_FirmwareDate { get; set; }
-        public virtual object VA_HydraulicPressureStatus { get; set; }
-        public virtual string VA_HydraulicPressureValue { get; set; }
-        public virtual string VA_InputOutputTabStatus { get; set; }
-        public virtual string VA_MainVoltage { get; set; }
-        public virtual string VA_MonitorRelay { get; set; }
-        public virtual string VA_MotorSpeed { get; set; }
-        public virtual string VA_MotorTemperature { get; set; }
-        public virtual string VA_PositionPercentage { get; set; }
-        public virtual object VA_PositionStatus { get; set; }
-        public virtual string VA_PowerSupplyVoltage { get; set; }
-        public virtual string VA_Relay { get; set; }
-        public virtual string VA_SetPointPercentage { get; set; }
-        public virtual object VA_SetpointStatus { get; set; }
-        public virtual string VA_Temperature { get; set; }
-        public virtual string VA_TerminalBoardTemperature { get; set; }
-        public virtual string VA_TorquePercentage { get; set; }
-        public virtual object VA_TorqueStatus { get; set; }
-        public virtual string VA_XTEHARTCurrent { get; set; }
-        public virtual string VA_XTEHARTMainVoltage { get; set; }
-        public virtual string VA_XTEHARTMotorSpeed { get; set; }
-        public virtual string VA_XTEHARTMotorTemperature { get; set; }
-        public virtual string VA_XTEHartTemperature { get; set; }
-        public virtual string VA_XTEHARTTerminalBoardTemperature { get; set; }
-        public virtual string VA_XTERS232ActuatorModeState { get; set; }
     }
     public enum CopyFromTagButton { Content }
     public partial class CurrentApplicationType
@@ -556,11 +356,6 @@ namespace DPI.Common
         public DataSetControl() { }
         public static bool IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class DataTypes
-    {
-        public DataTypes() { }
-        public virtual string BoolType { get; set; }
     }
     public partial class DateTimeX
     {
@@ -614,7 +409,7 @@ namespace DPI.Common
         public DeviceIdentity(object p0) { }
         public virtual string ActuatorNumber { get; set; }
         public virtual string ActuatorType { get; set; }
-        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual int Address { get; set; }
         public virtual bool BluetoothCOMPort { get; set; }
         public virtual int COMDTMUserLevel { get; set; }
         public virtual string CommunicationReference { get; set; }
@@ -666,14 +461,6 @@ namespace DPI.Common
         public static object Model500 { get; set; }
         public static object TEC2 { get; set; }
         public static object XTE3000 { get; set; }
-    }
-    public partial class DeviceNames
-    {
-        public DeviceNames() { }
-        public virtual string EHO { get; set; }
-        public virtual string Model500 { get; set; }
-        public virtual string TEC2 { get; set; }
-        public virtual string TEC2000 { get; set; }
     }
     public partial class DeviceRegistry
     {
@@ -829,7 +616,6 @@ namespace DPI.Common
         public virtual string ToolTip { get; set; }
         public virtual string Value { get; set; }
     }
-    public enum EventCategories { System, Configuration, CategoryConfigurationChanges, Application, Administration, ActionsTriggered, None, UserEvents, Settings, Information, Null }
     public partial class ExpanderLayout
     {
         public ExpanderLayout() { }
@@ -841,11 +627,6 @@ namespace DPI.Common
         public static object Content { get; set; }
         public static bool IsEnabled { get; set; }
         public static string ToolTip { get; set; }
-    }
-    public partial class FF
-    {
-        public FF() { }
-        public virtual string ToLower() => default;
     }
     public partial class FieldBusNICardSetting
     {
@@ -906,7 +687,7 @@ namespace DPI.Common
     {
         public IAMSChannel() { }
         public virtual void Dispose() { }
-        public virtual global::DPI.Data.Server Server { get; set; }
+        public virtual global::DPI.Server Server { get; set; }
     }
     public partial interface IControlEx { }
     public partial interface IDataSourceConnector
@@ -1023,7 +804,7 @@ namespace DPI.Common
     public partial class Marker
     {
         public Marker() { }
-        public Marker(global::DPI.Common.CartesianCoordinates p0, object p1, double p2, double p3, double p4, object p5) { }
+        public Marker(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, int p1, object p2, double p3, double p4, int p5) { }
         public virtual global::com.quinncurtis.chart2dwpf.ChartView ChartObjComponent { get; set; }
         public virtual void Draw() { }
         public virtual void RemoveFromDrawingSurface() { }
@@ -1046,20 +827,25 @@ namespace DPI.Common
         public virtual string Name { get; set; }
     }
     public enum Mode { ModbusMaster, Hart375, NIFFCard, XTERS232Protocol, XTERS232OverBluetooth, RTSACPOverBluetooth, RTSACP, ModbusOverBluetooth, ModbusTCP, EmersonFieldbus, Multiplexer, RDMSlave, DTMHart, DTMFieldbus }
-    public partial class MonitorTabItemHeaders
-    {
-        public MonitorTabItemHeaders() { }
-        public virtual string Inhibit { get; set; }
-    }
     public partial class NamedProperties
     {
         public NamedProperties() { }
-        public NamedProperties(object p0) { }
+        public NamedProperties(global::DPI.Common.DeviceIdentity p0) { }
         public virtual void Add(string p0, string p1) { }
+        public virtual object Address { get; set; }
+        public virtual bool BluetoothCOMPort { get; set; }
+        public virtual string ConnectionType { get; set; }
         public virtual bool ContainsKey(object p0) => default;
         public virtual int Count { get; set; }
+        public virtual string DeviceModel { get; set; }
+        public virtual string DeviceName { get; set; }
+        public virtual string DeviceTag { get; set; }
+        public virtual int DeviceTypeCode { get; set; }
         public virtual object Keys { get; set; }
+        public virtual string Port { get; set; }
+        public virtual string ProtocolType { get; set; }
         public virtual void Remove(object p0) { }
+        public virtual object SoftwareRevision { get; set; }
         public virtual string this[string p0] { get => default; set { } }
         public virtual string Value { get; set; }
     }
@@ -1079,7 +865,7 @@ namespace DPI.Common
     {
         public ObjectItem() { }
         public virtual int BitLength { get; set; }
-        public virtual int ByteIndex { get; set; }
+        public virtual short ByteIndex { get; set; }
         public virtual string DataType { get; set; }
         public virtual bool IsCustomFrame { get; set; }
         public virtual bool IsFreeFrame { get; set; }
@@ -1087,9 +873,9 @@ namespace DPI.Common
         public virtual int Length { get; set; }
         public virtual int Mask { get; set; }
         public virtual string Name { get; set; }
-        public virtual int ObjectID { get; set; }
+        public virtual short ObjectID { get; set; }
         public virtual int ScalingFactor { get; set; }
-        public virtual int Value { get; set; }
+        public virtual byte[] Value { get; set; }
     }
     public partial class ObjectItemCollection
     {
@@ -1200,7 +986,7 @@ namespace DPI.Common
     public partial class SetAxisProperties
     {
         public SetAxisProperties() { }
-        public SetAxisProperties(global::DPI.Client.ClientFDADevice p0, global::DPI.Common.GraphControlDefinition p1, global::System.Collections.Generic.Dictionary<string, global::com.quinncurtis.chart2dwpf.LinearAxis> p2) { }
+        public SetAxisProperties(global::DPI.Client.ClientFDADevice p0, global::DPI.Common.ChartItemDefinition p1, global::com.quinncurtis.chart2dwpf.LinearAxis p2) { }
         public virtual object GetYAxisProperty() => default;
         public virtual bool ShowDialog() => default;
         public virtual global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, object>> YaxisPropertyModelDictionary { get; set; }
@@ -1252,14 +1038,6 @@ namespace DPI.Common
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
         public virtual string IncludeIf { get; set; }
         public virtual string ParentName { get; set; }
-    }
-    public partial class StandardDataSetColumns
-    {
-        public StandardDataSetColumns() { }
-        public virtual object DatasetID { get; set; }
-        public virtual object DatasetType { get; set; }
-        public virtual object ParameterType { get; set; }
-        public virtual object ParameterValues { get; set; }
     }
     public partial class StandardLegend
     {
@@ -1323,12 +1101,6 @@ namespace DPI.Common
         public static object Content { get; set; }
         public static global::DPI.Common.StopMonitorButton IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class SymbolCharacters
-    {
-        public SymbolCharacters() { }
-        public virtual char comma { get; set; }
-        public virtual char dash { get; set; }
     }
     public partial class TabHeaderDefinition
     {

@@ -45,22 +45,7 @@ namespace DPI.Configuration
         public virtual global::DPI.Util.Section GetSection(string p0) => default;
         public virtual void Load(object p0) { }
     }
-    public partial interface IConfigurationElement
-    {
-        string Background { get; }
-        object Children { get; }
-        object DataItem { get; }
-        void Dispose();
-        string Foreground { get; }
-        object GetElement(string p0);
-        string Label { get; }
-        string Margin { get; }
-        string Name { get; }
-        bool ShowUnit { get; }
-        string TextAlignment { get; }
-        object Value { get; }
-        int Width { get; }
-    }
+    public partial interface IConfigurationElement { }
     public partial class ModbusDeviceConfiguration
     {
         public ModbusDeviceConfiguration() { }
@@ -68,7 +53,7 @@ namespace DPI.Configuration
         public virtual global::DPI.Util.Section GetSection(string p0) => default;
         public virtual void Load(object p0) { }
     }
-    public partial class ReadOnlyObservableConfigurationElementCollection : global::System.Collections.Generic.List<global::DPI.UI.MenuItemDefinition>
+    public partial class ReadOnlyObservableConfigurationElementCollection : global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement>
     {
         public ReadOnlyObservableConfigurationElementCollection() { }
         public virtual global::System.Collections.Generic.List<object> ToList() => default;

@@ -2,7 +2,7 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.Controls
 {
-    public partial class AppLocalizationConverter
+    public partial class AppLocalizationConverter : global::PRINENOR.AppLocalizationConverter
     {
         public AppLocalizationConverter() { }
         public static global::DPI.Localization.IResourceProvider AppResourceProvider { get; set; }
@@ -191,7 +191,7 @@ namespace DPI.Controls
         public virtual object WaveText { get; set; }
         public virtual object Write { get; set; }
     }
-    public partial class DeviceControlFactory : global::DPI.ControlFactory
+    public partial class DeviceControlFactory
     {
         public DeviceControlFactory() { }
         public virtual object CreateControl(global::DPI.UI.IWidgetController p0, global::DPI.Controls.WidgetControl p1, global::DPI.Common.TabItemDefinition p2) => default;
@@ -225,7 +225,6 @@ namespace DPI.Controls
     {
         public GbEvents() { }
         public virtual string Header { get; set; }
-        public virtual string OnAutoStopAfterOneCompleteReadEvent { get; set; }
     }
     public partial class GbHartSetting
     {

@@ -119,6 +119,7 @@ namespace DPI.Core
     {
         public DPIBase() { }
         public DPIBase(global::DPI.UI.IDPIContainer p0, global::DPI.Localization.IResourceProvider p1) { }
+        public virtual global::DPI.Acceleration Acceleration { get; set; }
         public virtual global::DPI.Core.AppCommands AppCommands { get; set; }
         public virtual global::DPI.Core.AppConstants AppConstants { get; set; }
         public virtual global::DPI.Core.BadStatusCheckV2 BadStatusCheckV2 { get; set; }
@@ -127,10 +128,11 @@ namespace DPI.Core
         public virtual global::DPI.DeviceUI.ColumnNames ColumnNames { get; set; }
         public virtual global::DPI.Core.CommonStringID CommonStringID { get; set; }
         public virtual global::DPI.Core.CommunicationEnums CommunicationEnums { get; set; }
+        public virtual global::DPI.Common.CommunicationStatus CommunicationStatus { get; set; }
         public virtual global::DPI.Core.CommunicationStatusValues CommunicationStatusValues { get; set; }
         public virtual global::DPI.Core.ConnectionProtocol ConnectionProtocol { get; set; }
         public virtual object ConnectionString { get; set; }
-        public virtual global::DPI.Common.CommonConstants Constants { get; set; }
+        public virtual global::DPI.EventConstants Constants { get; set; }
         public virtual global::DPI.Core.DatabaseColumn DatabaseColumn { get; set; }
         public virtual global::DPI.Core.DataBaseSchema DataBaseSchema { get; set; }
         public virtual global::System.Collections.Generic.List<object> DataSetCollection { get; set; }
@@ -141,6 +143,7 @@ namespace DPI.Core
         public virtual void Dispose() { }
         public virtual global::DPI.Core.EDeviceType eDeviceType { get; set; }
         public virtual global::DPI.Core.Enumerations Enumerations { get; set; }
+        public virtual global::DPI.Client.EventCategories EventCategories { get; set; }
         public virtual global::DPI.Core.EventCommands EventCommands { get; set; }
         public virtual global::DPI.Core.FFBasicDefinitions FFBasicDefinitions { get; set; }
         public virtual string FieldName { get; set; }
@@ -148,10 +151,12 @@ namespace DPI.Core
         public virtual global::DPI.Core.GenericDeviceDTM GenericDeviceDTM { get; set; }
         public virtual global::DPI.UI.IControl GetControl(object p0) => default;
         public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Common.VelledexFieldbusInterfaceSetting> GetVelledexFieldbusPorts() => default;
+        public virtual global::DPI.GlobalSetting GlobalSetting { get; set; }
         public virtual global::DPI.Core.HartBasicDefinitions HartBasicDefinitions { get; set; }
         public virtual global::DPI.Core.HistoryTableConstants HistoryTableConstants { get; set; }
         public virtual bool IsSelected { get; set; }
         public virtual global::DPI.Core.JobStatus JobStatus { get; set; }
+        public virtual global::DPI.Language Language { get; set; }
         public virtual global::DPI.Core.MeasurementModeStatus MeasurementModeStatus { get; set; }
         public virtual global::DPI.Core.ModBusBasicDefinitions ModBusBasicDefinitions { get; set; }
         public virtual global::DPI.Core.ModeID ModeID { get; set; }
@@ -160,6 +165,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.NodeTypes NodeTypes { get; set; }
         public virtual void OnPropertyChanged(string p0) { }
         public virtual global::DPI.Core.OperationPriority OperationPriority { get; set; }
+        public virtual global::DPI.PaperSize PaperSize { get; set; }
         public virtual global::DPI.Core.PartPositionerProtocols PartPositionerProtocols { get; set; }
         public virtual global::DPI.Core.PeripheralConstants PeripheralConstants { get; set; }
         public virtual global::DPI.Core.Priority Priority { get; set; }
@@ -167,6 +173,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.RegionManagerExtensions RegionManagerExtensions { get; set; }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Core.DPIBase selectedDatabaseTag { get; set; }
+        public virtual global::DPI.Server Server { get; set; }
         public virtual global::DPI.Core.TableConstants TableConstants { get; set; }
         public virtual global::DPI.DeviceUI.TableNames TableNames { get; set; }
         public virtual global::DPI.Core.TaskClass TaskClass { get; set; }
@@ -212,12 +219,6 @@ namespace DPI.Core
         public GenericDeviceDTM() { }
         public virtual void DeserializeNetworkData() { }
         public virtual global::DPI.NavigationData NavigationData { get; set; }
-    }
-    public partial class GlobalSetting
-    {
-        public GlobalSetting() { }
-        public static object GetSetting(object p0) => default;
-        public static void SetSetting(object p0, object p1) { }
     }
     public partial class HartBasicDefinitions
     {

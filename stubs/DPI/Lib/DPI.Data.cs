@@ -44,7 +44,7 @@ namespace DPI.Data
         public CurrentEnumDataValue() { }
         public virtual string Name { get; set; }
     }
-    public partial class DataItem : global::DPI.Data.IDataItem
+    public partial class DataItem : global::PRINENOR.DataItem, global::DPI.Data.IDataItem
     {
         public DataItem() { }
         public virtual bool Checked { get; set; }
@@ -68,7 +68,7 @@ namespace DPI.Data
         public virtual void SetUserValue(object p0) { }
         public virtual string Text { get; set; }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
-        public virtual bool UserValue { get; set; }
+        public virtual global::SOLRELIO.Common.ItemValueCollection UserValue { get; set; }
         public virtual global::DPI.Data.IDataItem Value { get; set; }
         public virtual bool Visible { get; set; }
     }
@@ -203,7 +203,7 @@ namespace DPI.Data
         void SetUserValue(object p0);
         string Text { get; }
         event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
-        bool UserValue { get; set; }
+        global::SOLRELIO.Common.ItemValueCollection UserValue { get; set; }
         global::DPI.Data.IDataItem Value { get; set; }
     }
     public partial interface IDataSource
@@ -273,19 +273,13 @@ namespace DPI.Data
         public virtual int Count() => default;
         public virtual int Count(System.Action<object> p0) => default;
         public virtual object this[int p0] { get => default; set { } }
+        public virtual object Value { get; set; }
         public virtual object Where(System.Action<object> p0) => default;
-    }
-    public partial class Language
-    {
-        public Language() { }
-        public virtual string Code { get; set; }
-        public virtual void Dispose() { }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.Language> Languages() => default;
     }
     public partial class LanguageSetting
     {
         public LanguageSetting() { }
-        public virtual object DefaultLanguage { get; set; }
+        public virtual bool DefaultLanguage { get; set; }
     }
     public partial class ModbusSetting
     {
@@ -346,16 +340,6 @@ namespace DPI.Data
         public RTSACPUserLevel() { }
         public virtual object LEVEL { get; set; }
         public static global::System.Collections.IEnumerable RTSACPUsers(object p0) => default;
-    }
-    public partial class Server
-    {
-        public Server() { }
-        public virtual void Connect(string p0) { }
-        public virtual global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
-        public virtual void Disconnect() { }
-        public virtual void Dispose() { }
-        public virtual int ID { get; set; }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.Server> Servers() => default;
     }
     public partial class SimpleDataset
     {

@@ -6,10 +6,9 @@ namespace DPI.DeviceUI
     {
         public ColumnNames() { }
         public virtual string ACMRevisionColumn { get; set; }
-        public virtual string AlarmLogs { get; set; }
+        public virtual object AlarmLogs { get; set; }
         public virtual string APDRevisionColumn { get; set; }
         public virtual string CCMRevisionColumn { get; set; }
-        public virtual string CloseProfile { get; set; }
         public virtual object CloseProfileColumn { get; set; }
         public virtual object CustomCharacterizationPointsColumn { get; set; }
         public virtual object DatasetID { get; set; }
@@ -20,14 +19,13 @@ namespace DPI.DeviceUI
         public virtual object EndTimeStamp { get; set; }
         public virtual object LastUpdatedColumn { get; set; }
         public virtual string LDMRevisionColumn { get; set; }
-        public virtual string OpenProfile { get; set; }
         public virtual object OpenProfileColumn { get; set; }
         public virtual global::DPI.Application.ParameterType ParameterType { get; set; }
         public virtual object ParameterValues { get; set; }
         public virtual global::DPI.UI.XTEProfileType ProfileType { get; set; }
         public virtual object ProfileTypeColumn { get; set; }
-        public virtual string PSTCurvePart1 { get; set; }
-        public virtual string PSTCurvePart2 { get; set; }
+        public virtual object PSTCurvePart1 { get; set; }
+        public virtual object PSTCurvePart2 { get; set; }
         public virtual object PSTEndPosition { get; set; }
         public virtual object PSTStartPosition { get; set; }
         public virtual object PSTTorqueCurveActuatorClosed { get; set; }
@@ -43,15 +41,10 @@ namespace DPI.DeviceUI
         public CoreConstants() { }
         public virtual object CONNECTIONTYPE { get; set; }
         public virtual string FactorySettingWidget { get; set; }
-        public virtual object IsLoadConfiguration { get; set; }
+        public virtual string IsLoadConfiguration { get; set; }
         public virtual object IsServiceRunning { get; set; }
         public virtual object UInt16 { get; set; }
         public virtual string VA_Bus { get; set; }
-    }
-    public partial class DeviceCommunicationStatus
-    {
-        public DeviceCommunicationStatus() { }
-        public virtual int IsGood { get; set; }
     }
     public partial class DeviceModel
     {
@@ -78,15 +71,16 @@ namespace DPI.DeviceUI
         public OperationBase(global::DPI.UI.IWidgetController p0) { }
         public virtual global::DPI.UI.IWidgetController _WidgetController { get; set; }
         public virtual global::DPI.DeviceUI.ColumnNames ColumnNames { get; set; }
-        public virtual global::DPI.Common.CommonConstants Constants { get; set; }
+        public virtual global::DPI.EventConstants Constants { get; set; }
         public virtual global::DPI.Common.ControlDefinition ControlDefinition { get; set; }
         public virtual global::DPI.DeviceUI.CoreConstants CoreConstants { get; set; }
         public virtual global::DPI.Network.IDevice Device { get; set; }
-        public virtual global::DPI.DeviceUI.DeviceCommunicationStatus DeviceCommunicationStatus { get; set; }
+        public virtual global::DPI.Client.DeviceCommunicationStatus DeviceCommunicationStatus { get; set; }
         public virtual global::DPI.DeviceUI.DeviceModel DeviceModel { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void Dispose() { }
         public virtual global::DPI.DeviceUI.Enums Enums { get; set; }
+        public virtual global::DPI.GlobalSetting GlobalSetting { get; set; }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.DeviceUI.TableNames TableNames { get; set; }
         public virtual global::DPI.DeviceUI.User User { get; set; }
@@ -131,10 +125,10 @@ namespace DPI.DeviceUI
     {
         public ValveControlConstant() { }
         public virtual object CONNECTIONTYPE { get; set; }
-        public virtual object DEVICEMODELICON3000 { get; set; }
-        public virtual object DEVICEMODELXTE3000 { get; set; }
+        public virtual string DEVICEMODELICON3000 { get; set; }
+        public virtual string DEVICEMODELXTE3000 { get; set; }
         public virtual object SOFTWAREVERSIONID { get; set; }
-        public virtual global::SOLRELIO.Common.OperationContext VA_ACTUATOR_COMMAND { get; set; }
+        public virtual string VA_ACTUATOR_COMMAND { get; set; }
         public virtual string VA_ERROR_MODE { get; set; }
         public virtual string VA_LOCALMODE { get; set; }
         public virtual object VA_LOOP_CURRENT_MODE { get; set; }

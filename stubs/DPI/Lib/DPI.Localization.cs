@@ -48,7 +48,7 @@ namespace DPI.Localization
         public ComputerNode() { }
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual object Address { get; set; }
         public virtual object BaudRate { get; set; }
         public virtual object Childrens { get; set; }
         public virtual string ComPort { get; set; }

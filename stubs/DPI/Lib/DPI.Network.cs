@@ -26,13 +26,13 @@ namespace DPI.Network
         public virtual void Disconnect() { }
         public virtual void Dispose() { }
         public virtual void DisposeRequestQueue() { }
-        public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0) => default;
-        public virtual global::DPI.Common.CommunicationStatus GetCommunicationStatus() => default;
+        public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
+        public virtual global::DPI.Common.CommunicationStatus GetCommunicationStatus() => global::DPI.Common.CommunicationStatus.DeviceNotConnected;
         public virtual object GetData(string p0, int p1, int p2) => default;
         public virtual int GetDataLength(string p0) => default;
         public virtual object GetRegisterValue(byte[] p0, string p1) => default;
-        public virtual global::DPI.UI.DPITask GetTask(object p0) => default;
+        public virtual global::DPI.UI.DPITask GetTask(string p0) => default;
         public virtual global::DPI.DPITaskStatus GetTaskStatus(string p0) => default;
         public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual bool? IsDeviceAvilable(string p0, bool p1) => default;
@@ -47,26 +47,43 @@ namespace DPI.Network
         public static void UpdateWidgetInfo(string p0, global::DPI.Common.WidgetType p1, string p2) { }
         public virtual void WriteRDMMapToDevice() { }
     }
-    public partial class Device
+    public partial class Device : global::DPI.Network.IDevice
     {
         public Device() { }
         public static void AddSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
+        public virtual void AuditLogEntry(object p0, object p1, string p2, string p3) { }
+        public virtual void ClearSelectiveVariables(string p0) { }
+        public virtual void ClearVariableCollection() { }
+        public virtual void Close() { }
         public virtual global::DPI.ControlFactory ControlFactory { get; set; }
         public virtual global::DPI.Network.DataSource DataSource { get; set; }
-        public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
+        public virtual global::DPI.Configuration.DeviceConfiguration DeviceConfiguration { get; set; }
+        public virtual void Disconnect() { }
+        public virtual void Dispose() { }
+        public virtual global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
+        public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
+        public virtual global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
+        public virtual global::DPI.Common.NamedProperties Identity { get; set; }
         public virtual bool IsFeatureSetMatch(object p0) => default;
-        public virtual void LaunchUseCase(string p0) { }
-        public static global::DPI.Common.StatusCode Read(string p0, out object p1) { p1 = default; return default; }
-        public static global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
-        public virtual void RemoveControl(global::DPI.Controls.Control p0) { }
+        public virtual void LaunchUseCase(object p0) { }
+        public virtual global::DPI.Common.StatusCode Read(string p0, out object p1) { p1 = default; return default; }
+        public virtual object Read(object p0, object p1, out object p2, out global::SOLRELIO.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
+        public virtual void RegisterControlWithRule(object p0) { }
+        public virtual void RemoveControl(global::System.Windows.Controls.Image p0) { }
         public static void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public static void SetCommunicationStatus(object p0) { }
-        public static object WidgetCollection { get; set; }
+        public virtual void SetCommunicationStatus(object p0) { }
+        public virtual void Stop() { }
+        public virtual global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public static string WindowName { get; set; }
-        public static global::DPI.Common.StatusCode Write(string p0, object p1) => default;
-        public static global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Common.StatusCode Write(object p0, global::SOLRELIO.Common.ItemValueCollection p1) => default;
+        public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4) { p4 = default; return default; }
+        public virtual global::DPI.Common.StatusCode WriteFC100Upgrade(global::DPI.Common.OperationContext p0, int p1, byte[] p2, int p3, bool p4, bool p5, ref global::DPI.FWDResponseResult p6, out global::DPI.Common.DiagnosticInfo p7) { p7 = default; return default; }
+        public virtual global::DPI.Common.StatusCode WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5) { p5 = default; return default; }
     }
     public partial interface IDevice : global::SOLRELIO.Network.IDevice
     {
@@ -80,13 +97,13 @@ namespace DPI.Network
         global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; }
         global::SOLRELIO.Common.CommState GetCommunicationStatus();
         void LaunchUseCase(object p0);
-        object Read(object p0, object p1, out global::SOLRELIO.Data.ItemValueResultCollection p2, out object p3);
+        object Read(object p0, object p1, out object p2, out global::SOLRELIO.Common.DiagnosticInfoCollection p3);
         global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
         void SetCommunicationStatus(object p0);
         void Stop();
         global::System.Collections.Generic.List<object> WidgetCollection { get; }
         string WidgetSetName { get; }
-        global::DPI.Common.StatusCode Write(string p0, int p1);
+        global::DPI.Common.StatusCode Write(object p0, global::SOLRELIO.Common.ItemValueCollection p1);
         global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
         global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4);
@@ -105,7 +122,7 @@ namespace DPI.Network
     }
     public partial interface INetworkService
     {
-        global::DPI.OperationStatus ConnectDevice(object p0, ref object p1);
+        global::DPI.Common.DiagnosticInfo ConnectDevice(object p0, ref object p1);
         void DisconnectDevice(string p0);
         global::System.Collections.Generic.List<string> GetPolledDeviceList(object p0);
         global::DPI.Common.DiagnosticInfo IsComPortFree(object p0);

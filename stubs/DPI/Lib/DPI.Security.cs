@@ -2,9 +2,5 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.Security
 {
-    public partial class PaperSize
-    {
-        public PaperSize() { }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.PaperSize> PaperSizes(object p0) => default;
-    }
+    public static class NamespaceDoc { }
 }

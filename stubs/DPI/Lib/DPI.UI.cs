@@ -31,7 +31,7 @@ namespace DPI.UI
     }
     public partial interface IControl
     {
-        global::PRINENOR.ControlDefinition Definition { get; }
+        global::DPI.Common.ControlDefinition Definition { get; }
         void Reset(global::PRINENOR.DataItem dataItem);
         void UpdateDataSetValue(object p0);
         bool Visible { get; set; }
@@ -50,7 +50,7 @@ namespace DPI.UI
         global::DPI.UI.IControl GetControl(object p0);
         global::DPI.UI.IControl GetControlByControlTtype(string p0, string p1);
         global::DPI.Data.ItemValueCollection GetHotItems();
-        global::PRINENOR.DataItem GetItem(object p0);
+        global::DPI.Data.DataItem GetItem(object p0);
         global::DPI.Data.ItemCollection GetItemsToReadCollection(bool p0);
         global::PRINENOR.DataItem GetOrCreateBindableDataItem(string p0);
         global::DPI.Data.ItemCollection GetPortAndPositionRawItemsToRead();
@@ -79,7 +79,7 @@ namespace DPI.UI
         public virtual string DisabledIconPath { get; set; }
         public virtual string DocumentPath { get; set; }
         public virtual bool Enabled { get; set; }
-        public virtual bool EnableIf { get; set; }
+        public virtual string EnableIf { get; set; }
         public virtual object IncludeIf { get; set; }
         public virtual string Label { get; set; }
         public virtual object LaunchModeIf { get; set; }
@@ -124,7 +124,7 @@ namespace DPI.UI
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
-        public virtual bool Text { get; set; }
+        public virtual string Text { get; set; }
     }
     public partial class UIHelper
     {
@@ -160,7 +160,7 @@ namespace DPI.UI
         public virtual global::DPI.UI.IControl GetControl(object p0) => default;
         public virtual global::DPI.UI.IControl GetControlByControlTtype(string p0, string p1) => default;
         public virtual global::DPI.Data.ItemValueCollection GetHotItems() => default;
-        public virtual global::PRINENOR.DataItem GetItem(object p0) => default;
+        public virtual global::DPI.Data.DataItem GetItem(object p0) => default;
         public virtual global::DPI.Data.ItemCollection GetItemsToReadCollection(bool p0) => default;
         public virtual global::PRINENOR.DataItem GetOrCreateBindableDataItem(string p0) => default;
         public virtual global::DPI.Data.ItemCollection GetPortAndPositionRawItemsToRead() => default;

@@ -19,7 +19,7 @@ namespace DPI.Windows
         public DeviceNode(global::DPI.Common.DeviceIdentity p0) { }
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual object Address { get; set; }
         public virtual object BaudRate { get; set; }
         public virtual object Childrens { get; set; }
         public virtual string ComPort { get; set; }
@@ -63,7 +63,7 @@ namespace DPI.Windows
     {
         object Acceleration { get; set; }
         void AddChild(object p0);
-        global::DPI.Controls.TxtAddress Address { get; }
+        object Address { get; }
         object BaudRate { get; set; }
         object Childrens { get; set; }
         string ComPort { get; set; }
@@ -100,7 +100,7 @@ namespace DPI.Windows
         public IOPeriPheralNode() { }
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual object Address { get; set; }
         public virtual object BaudRate { get; set; }
         public virtual object BluetoothCOMPort { get; set; }
         public virtual object Childrens { get; set; }

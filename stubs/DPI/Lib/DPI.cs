@@ -2,6 +2,13 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI
 {
+    public partial class Acceleration
+    {
+        public Acceleration() { }
+        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Acceleration> Accelerations(global::DPI.Localization.ResourceProvider p0) => default;
+        public virtual int ID { get; set; }
+        public virtual string Name { get; set; }
+    }
     public enum ActuatorModesEnum { BackupAndRestore, Setup }
     public partial class ApplicationType
     {
@@ -60,7 +67,7 @@ namespace DPI
     {
         public ControlFactory() { }
         public virtual object CreateControl(object p0, object p1, object p2) => default;
-        public virtual object CreateWidget(object p0, global::DPI.Client.ClientFDADevice p1, object p2, object p3) => default;
+        public static object CreateWidget(object p0, global::DPI.Client.ClientFDADevice p1, object p2, global::DPI.Common.WidgetDefinition p3) => default;
     }
     public partial class DataSourceDefinition
     {
@@ -115,7 +122,7 @@ namespace DPI
         public static string SelectsFWFiles { get; set; }
         public static string UnexpectedError { get; set; }
     }
-    public enum EventConstants { UpdateFWDStatusLogEvent, UpdateFWDProgressValueEvent }
+    public enum EventConstants { UpdateFWDStatusLogEvent, UpdateFWDProgressValueEvent, Controls, CommProtocols, MonitorTabItemHeaders, Events, ControlName, StandardDataSetColumns, SymbolCharacters, DeviceNames, TimestampAdvancedDiagnosticsWidget, PositionAdvancedDiagnosticsWidget, ElapsedTimeAdvancedDiagnosticsWidget, ResSavingDataset, LineBreakText, Tab, TorqueProfileWidget, XTE3000, ICON3000, ICON2000, EFS, F01, PSTFSTTorqueProfileWidget, PressureProfileWidget, SelfCalibrationPressureProfileWidget, MaxTorqueProfileWidget, PSTCurveWidget, EFSCurveWidget, BLUETOOTHCONNECTIONTYPE, PsTCurvePart1DataPointCount, PsTCurvePart2DataPointCount, Reference, ResEFSCurve, ResPSTCurve, ResApplicationTitle, SelectedCurveDateTime, ResInvalidPSTCurveDateConfirmMessage, ResSaveInvalidProfileConfirmMessage, ResSaveOlderProfileConfirmMessage, FactorySettingWidget, DetailedSetUpWidget, VA_Tag, VA_HartTag, VA_XTERS232Tag, ResDuplicateTagFound, StatusMonitorWidget, TEC2, Model500, TorqueCurveWidget, XTERS232TorqueCurveWidget, M2CP, EHO, ColumnNames, ProtocolView, VA_Relay5FunctionWrite, VA_FirmwareDate, DeviceTagIcon, AMSIcon, AMSFieldBusIcon, VA_PSTStartPosition, PSTStartPosition, VA_PSTTravelLimit, PSTTravelLimit, VA_PSTEndPosition, VA_PSTPauseTime, PSTPauseTime, HartModemComportIcon, HART, HartMuxComportIcon, WirelessGatewayIcon, DeltaVNetworkIcon, FF, Fieldbus, FFHSEIcon, FFNIFIcon, GraphLayout, VA_SetPointPercentage, VA_PositionPercentage, VA_HydraulicPressureValue, VA_TorquePercentage, DatabaseIcon, VA_Current, VA_XTEHARTCurrent, VA_PowerSupplyVoltage, VA_XTEHARTMainVoltage, VA_MainVoltage, VA_MotorSpeed, VA_XTEHARTMotorSpeed, VA_MotorTemperature, VA_XTEHARTMotorTemperature, VA_TerminalBoardTemperature, VA_XTEHARTTerminalBoardTemperature, VA_XTEHartTemperature, VA_Temperature, WriteProtect, ProtocolMode, OpenOrModifyTag, ImportTagData, ExportTagData, Scheduler, BatchRunner, Exit, ReportError, AboutDCMlink, LegalInfo, CompactDatabase, RepairDatabase, SwitchtoDatabase, DCMlinkOnWeb, UpdateOnline, UpdateOffline, RestartDefaults, RestartResource, RestartProcessor, ActivateFaultState, CustomReport, CurrentDataSet, QuickReport, CardReportViewer, SetUserLevel, Curve, Temperature, Active, Disable, Degraded, Good, Bad, VA_ActuatorModeState, VA_XTERS232ActuatorModeState, RTS, BLUETOOTHMODBUSCONNECTIONTYPE, BLUETOOTHRTSACPCONNECTIONTYPE, Date, Time, DataTypes, Bluetooth, ArchivedProfileGraphLayout, TorqueProfileGraphLayout, TorqueCurveGraphLayout, ReferenceCurveGraphLayout, XTERS232TorqueCurveGraphLayout, PSTCurveReferenceGraphLayout, PSTCurveGraphLayout, EFSCurveReferenceGraphLayout, EFSCurveGraphLayout, MaxTorqueProfileGraphLayout, PressureProfileGraphLayout, SelfCalibrationProfileGraphLayout, BatchRunner_TagColumn, BatchRunner_TaskColumn, BatchRunner_ParametersColumn, BatchRunner_TimeColumn, BatchRunner_ProgressColumn, BatchRunner_ResultColumn, VA_CommandToClearMaxTorqueOpenProfile, VA_CommandToClearMaxTorqueCloseProfile, VA_SetupMode, Res_ApplicationTitle, VA_CommandToStartPSTDiagnostics, VA_PSTStartStatus, VA_PSTWarningStatus, Zero, One }
     public partial class ExportMapTaskDefinition
     {
         public ExportMapTaskDefinition() { }
@@ -178,6 +185,12 @@ namespace DPI
         public virtual string RememberedFilePath { get; set; }
         public virtual bool ShowNetworkTreeCollapsedOnStartup { get; set; }
         public virtual bool ShowOnlyDeviceSupportedByEIMlink { get; set; }
+    }
+    public partial class GlobalSetting
+    {
+        public GlobalSetting() { }
+        public static object GetSetting(object p0) => default;
+        public virtual void SetSetting(string p0, bool p1) { }
     }
     public partial class HeaderProperties
     {
@@ -306,7 +319,14 @@ namespace DPI
         public ItemValueResultUpdateDelegate() { }
         public ItemValueResultUpdateDelegate(global::System.Action<global::DPI.Data.ItemValueResult[]> p0) { }
     }
-    public partial class Log
+    public partial class Language
+    {
+        public Language() { }
+        public virtual string Code { get; set; }
+        public virtual void Dispose() { }
+        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Language> Languages() => default;
+    }
+    public partial class Log : global::PRINENOR.Log
     {
         public Log() { }
         public static void AuditLog(string p0, string p1, string p2, object p3) { }
@@ -356,6 +376,7 @@ namespace DPI
         public PaperSize() { }
         public virtual void Dispose() { }
         public virtual int ID { get; set; }
+        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.PaperSize> PaperSizes(global::DPI.Localization.ResourceProvider p0) => default;
     }
     public partial class ParameterInfoDefinition
     {
@@ -422,6 +443,16 @@ namespace DPI
         public virtual bool SkipResetMCU { get; set; }
         public virtual void StartFirmwareDownload() { }
         public virtual global::System.Collections.Generic.List<object> StatusLogs { get; set; }
+    }
+    public partial class Server
+    {
+        public Server() { }
+        public virtual void Connect(string p0) { }
+        public virtual global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
+        public virtual void Disconnect() { }
+        public virtual void Dispose() { }
+        public virtual int ID { get; set; }
+        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Server> Servers() => default;
     }
     public partial class ServerStatus
     {

@@ -16,11 +16,21 @@ namespace SOLRELIO.Common
         public virtual string Name { get; set; }
     }
     public enum CommState { Monitoring }
-    public enum CommunicationStatus { DONE_NOT_OK, DeviceNotConnected, DONE_OK, Ok, Bad }
-    public partial class COMPortInfo
+    public partial class ControlDefinition
     {
-        public COMPortInfo() { }
-        public static global::System.Collections.Generic.List<object> GetCOMPortsInfo() => default;
+        public ControlDefinition() { }
+        public virtual string Access { get; set; }
+        public virtual string Background { get; set; }
+        public virtual global::System.Collections.Generic.List<global::SOLRELIO.Common.ControlDefinition> Children { get; set; }
+        public virtual bool Enabled { get; set; }
+        public virtual string EnableIf { get; set; }
+        public virtual string IncludeIf { get; set; }
+        public virtual bool IsCollapsed { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string Margin { get; set; }
+        public virtual string Name { get; set; }
+        public virtual bool Visible { get; set; }
+        public virtual string VisibleIf { get; set; }
     }
     public partial class CurrentApplicationType
     {
@@ -48,7 +58,6 @@ namespace SOLRELIO.Common
     {
         public DiagnosticInfoCollection() { }
     }
-    public enum EventCategories { ConfigurationEvent }
     public partial class HiPerfTimer
     {
         public HiPerfTimer() { }
@@ -90,7 +99,7 @@ namespace SOLRELIO.Common
     public partial class ItemValue
     {
         public ItemValue() { }
-        public ItemValue(object p0, int p1) { }
+        public ItemValue(string p0, int p1) { }
         public virtual object Value { get; set; }
     }
     public partial class ItemValueCollection
@@ -126,7 +135,7 @@ namespace SOLRELIO.Common
         public LanguageChangedDelegate() { }
         public LanguageChangedDelegate(global::System.Action<string> p0) { }
     }
-    public partial class LineTextDefinition : global::PRINENOR.ControlDefinition
+    public partial class LineTextDefinition : global::SOLRELIO.Common.ControlDefinition
     {
         public LineTextDefinition() { }
     }
@@ -166,7 +175,7 @@ namespace SOLRELIO.Common
         public virtual void Open() { }
         public virtual global::System.Data.ConnectionState State { get; set; }
     }
-    public partial class TableLayoutDefinition : global::PRINENOR.ControlDefinition
+    public partial class TableLayoutDefinition : global::SOLRELIO.Common.ControlDefinition
     {
         public TableLayoutDefinition() { }
         public virtual string Access { get; set; }
@@ -175,7 +184,7 @@ namespace SOLRELIO.Common
         public virtual object Visible { get; set; }
         public virtual string VisibleIf { get; set; }
     }
-    public partial class TextDefinition : global::PRINENOR.ControlDefinition
+    public partial class TextDefinition : global::SOLRELIO.Common.ControlDefinition
     {
         public TextDefinition() { }
         public virtual object Enabled { get; set; }
@@ -212,7 +221,7 @@ namespace SOLRELIO.Common
         public virtual global::SOLRELIO.Common.TxtActuatorValue txtActuatorValue { get; set; }
         public virtual global::SOLRELIO.Common.TxtDatasetValue txtDatasetValue { get; set; }
     }
-    public partial class WaveTextDefinition : global::PRINENOR.ControlDefinition
+    public partial class WaveTextDefinition : global::SOLRELIO.Common.ControlDefinition
     {
         public WaveTextDefinition() { }
     }

@@ -7,11 +7,10 @@ namespace SOLRELIO.Controls
         public DeviceIdentity() { }
         public virtual string ActuatorNumber { get; set; }
         public virtual string ActuatorType { get; set; }
-        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual int Address { get; set; }
         public virtual bool BluetoothCOMPort { get; set; }
-        public virtual int COMDTMUserLevel { get; set; }
         public virtual string ConnectionType { get; set; }
-        public virtual bool ContainsKey(object p0) => default;
+        public virtual bool ContainsKey(string p0) => default;
         public virtual string ControlNumber { get; set; }
         public virtual int Count { get; set; }
         public virtual int DeviceCode { get; set; }
@@ -21,17 +20,14 @@ namespace SOLRELIO.Controls
         public virtual int DeviceTypeCode { get; set; }
         public virtual string DisplayLogikBasisFirmwareNumber { get; set; }
         public virtual string DisplaySerialNumber { get; set; }
-        public virtual string GetValueAsString(string p0) => default;
         public virtual string HARTUNIQUEID { get; set; }
         public virtual int MuxManufacturerID { get; set; }
-        public virtual int ParameterSetVersion { get; set; }
         public virtual string Port { get; set; }
         public virtual string ProtocolType { get; set; }
         public virtual string SerialNumber { get; set; }
         public virtual int SoftwareRevision { get; set; }
         public virtual bool this[string p0] { get => default; set { } }
-        public virtual string UID { get; set; }
-        public virtual int UserLevel { get; set; }
+        public virtual object UID { get; set; }
     }
     public partial interface IControlEx
     {

@@ -2,15 +2,11 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.Core
 {
-    public partial class GlobalSetting
-    {
-        public GlobalSetting() { }
-        public static object GetSetting(string p0) => default;
-    }
     public partial class SOLRELIOBase
     {
         public SOLRELIOBase() { }
         public SOLRELIOBase(global::SOLRELIO.UI.IDPIContainer p0, global::SOLRELIO.Localization.IResourceProvider p1) { }
+        public virtual object COMPortInfo { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual string FieldbusVersion { get; set; }
         public virtual void OnPropertyChanged(string p0) { }

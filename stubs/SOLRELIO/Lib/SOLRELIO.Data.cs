@@ -29,5 +29,6 @@ namespace SOLRELIO.Data
         public ItemValueResultCollection() { }
         public virtual int Count { get; set; }
         public virtual object this[int p0] { get => default; set { } }
+        public virtual object Value { get; set; }
     }
 }

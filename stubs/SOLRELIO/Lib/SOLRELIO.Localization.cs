@@ -25,7 +25,7 @@ namespace SOLRELIO.Localization
     }
     public partial interface IResourceProvider : global::DPI.Localization.IResourceProvider
     {
-        string GetString(string p0);
+        global::DPI.Controls.ArchiveButton GetString(global::DPI.Common.VACommonResourceStrings p0);
     }
     public partial class PropertiesView
     {

@@ -21,7 +21,7 @@ namespace SOLRELIO.Network
         global::DPI.Common.IVariable GetOrCreateVariable(object p0);
         global::DPI.Common.NamedProperties Identity { get; }
         bool IsFeatureSetMatch(object p0);
-        object Read(string p0, out object p1);
+        global::DPI.Common.StatusCode Read(string p0, out object p1);
         void RegisterControlWithRule(object p0);
         void RemoveControl(global::System.Windows.Controls.Image p0);
         global::DPI.Localization.ResourceProvider ResourceProvider { get; }

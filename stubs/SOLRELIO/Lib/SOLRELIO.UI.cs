@@ -46,7 +46,7 @@ namespace SOLRELIO.UI
     public partial interface IControl
     {
         global::SOLRELIO.UI.IWidgetController Controller { get; set; }
-        global::PRINENOR.ControlDefinition Definition { get; set; }
+        global::SOLRELIO.Common.ControlDefinition Definition { get; set; }
         global::SOLRELIO.Network.IDevice Device { get; set; }
         bool Enabled { get; set; }
         void Initialize();
