@@ -10,11 +10,6 @@ namespace PRINENOR.Controls.Events
         public virtual object DeviceID { get; set; }
         public static global::System.Collections.Generic.List<object> GetCOMPortsInfo() => default;
     }
-    public partial class EventEnums
-    {
-        public EventEnums() { }
-        public static object OnRefreshTreeEvent { get; set; }
-    }
     public partial class EventLogView
     {
         public EventLogView() { }

@@ -20,7 +20,7 @@ namespace DPI.Application
     public partial class Current
     {
         public Current() { }
-        public virtual object Properties { get; set; }
+        public virtual global::System.Collections.Generic.Dictionary<string, object> Properties { get; set; }
     }
     public partial class ImageFormats
     {

@@ -73,7 +73,7 @@ namespace DPI.Client
         public virtual global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public virtual string WindowName { get; set; }
-        public virtual global::DPI.Common.StatusCode Write(object p0, object p1) => default;
+        public virtual global::DPI.Common.StatusCode Write(string p0, object p1) => default;
         public virtual global::DPI.Common.StatusCode Write(object p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
     }
     public partial class ClientNotificationDelegate

@@ -153,8 +153,8 @@ namespace DPI.Common
     public partial class CartesianCoordinates
     {
         public CartesianCoordinates() { }
-        public CartesianCoordinates(int p0, double p1, int p2, double p3) { }
         public CartesianCoordinates(int p0, int p1) { }
+        public CartesianCoordinates(int p0, double p1, int p2, double p3) { }
         public virtual void AutoScale(global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p0) { }
         public virtual void AutoScale(global::DPI.Data.SimpleDataset p0, int p1, int p2) { }
         public virtual global::DPI.Common.Point2D ConvertCoord(int p0, global::DPI.Common.Point2D p1, int p2) => default;
@@ -214,11 +214,6 @@ namespace DPI.Common
     {
         public ChartObjAttributes() { }
         public virtual bool LineFlag { get; set; }
-    }
-    public partial class ChartObjComponent
-    {
-        public ChartObjComponent() { }
-        public virtual void UpdateDraw() { }
     }
     public partial class ChartPlot
     {
@@ -291,7 +286,7 @@ namespace DPI.Common
         public static global::DPI.Common.CommonConstants XTC_PROPERTY_SOFTWAREVERSIONID { get; set; }
         public static string XTE3000 { get; set; }
     }
-    public enum CommunicationStatus { Up, Active, InActive, Uploading, Online, Good, Succeeded, CommunicationOK, Success, Normal, Ok, Bad, DONE_OK, DeviceNotConnected }
+    public enum CommunicationStatus { Up, Success, Active, InActive, Uploading, Online, Good, Succeeded, CommunicationOK, Normal }
     public partial class ControlDefinition
     {
         public ControlDefinition() { }
@@ -639,7 +634,7 @@ namespace DPI.Common
     {
         public FindObj() { }
         public FindObj(global::com.quinncurtis.chart2dwpf.ChartView p0) { }
-        public virtual global::DPI.Common.ChartObjComponent GetChartObjComponent() => default;
+        public virtual global::DPI.Data.ChartObjComponent GetChartObjComponent() => default;
         public virtual global::DPI.Common.GraphObj GetSelectedObject() => default;
         public virtual void OnClick(global::System.Windows.Input.MouseButtonEventArgs mouseEvent) { }
         public virtual void SetEnable(bool p0) { }

@@ -18,6 +18,7 @@ namespace DPI.Core
         public virtual string TagUpdate { get; set; }
         public virtual string TaskStatusRefresh { get; set; }
         public virtual string UpdateTag { get; set; }
+        public virtual string UpdateTagInfo { get; set; }
         public virtual string VAPopupLaunch { get; set; }
         public virtual string WidgetLaunch { get; set; }
     }
@@ -64,6 +65,10 @@ namespace DPI.Core
     {
         public ConnectionProtocol() { }
         public virtual object RS232 { get; set; }
+    }
+    public partial class ConnectionString
+    {
+        public ConnectionString() { }
     }
     public partial class ControlModes
     {
@@ -128,11 +133,9 @@ namespace DPI.Core
         public virtual global::DPI.DeviceUI.ColumnNames ColumnNames { get; set; }
         public virtual global::DPI.Core.CommonStringID CommonStringID { get; set; }
         public virtual global::DPI.Core.CommunicationEnums CommunicationEnums { get; set; }
-        public virtual global::DPI.Common.CommunicationStatus CommunicationStatus { get; set; }
         public virtual global::DPI.Core.CommunicationStatusValues CommunicationStatusValues { get; set; }
         public virtual global::DPI.Core.ConnectionProtocol ConnectionProtocol { get; set; }
-        public virtual object ConnectionString { get; set; }
-        public virtual global::DPI.EventConstants Constants { get; set; }
+        public virtual global::DPI.Core.ConnectionString ConnectionString { get; set; }
         public virtual global::DPI.Core.DatabaseColumn DatabaseColumn { get; set; }
         public virtual global::DPI.Core.DataBaseSchema DataBaseSchema { get; set; }
         public virtual global::System.Collections.Generic.List<object> DataSetCollection { get; set; }
@@ -151,7 +154,6 @@ namespace DPI.Core
         public virtual global::DPI.Core.GenericDeviceDTM GenericDeviceDTM { get; set; }
         public virtual global::DPI.UI.IControl GetControl(object p0) => default;
         public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Common.VelledexFieldbusInterfaceSetting> GetVelledexFieldbusPorts() => default;
-        public virtual global::DPI.GlobalSetting GlobalSetting { get; set; }
         public virtual global::DPI.Core.HartBasicDefinitions HartBasicDefinitions { get; set; }
         public virtual global::DPI.Core.HistoryTableConstants HistoryTableConstants { get; set; }
         public virtual bool IsSelected { get; set; }
@@ -160,7 +162,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.MeasurementModeStatus MeasurementModeStatus { get; set; }
         public virtual global::DPI.Core.ModBusBasicDefinitions ModBusBasicDefinitions { get; set; }
         public virtual global::DPI.Core.ModeID ModeID { get; set; }
-        public virtual object Model { get; set; }
+        public virtual global::DPI.Core.Model Model { get; set; }
         public virtual global::DPI.Core.NetworkTopologyModel NetworkTopologyModel { get; set; }
         public virtual global::DPI.Core.NodeTypes NodeTypes { get; set; }
         public virtual void OnPropertyChanged(string p0) { }
@@ -220,6 +222,12 @@ namespace DPI.Core
         public virtual void DeserializeNetworkData() { }
         public virtual global::DPI.NavigationData NavigationData { get; set; }
     }
+    public partial class GlobalSetting
+    {
+        public GlobalSetting() { }
+        public static object GetSetting(object p0) => default;
+        public static void SetSetting(string p0, object p1) { }
+    }
     public partial class HartBasicDefinitions
     {
         public HartBasicDefinitions() { }
@@ -266,11 +274,15 @@ namespace DPI.Core
         public virtual int HART { get; set; }
         public virtual int MULTIPLEXER { get; set; }
     }
+    public partial class Model
+    {
+        public Model() { }
+    }
     public partial class NetworkTopologyModel
     {
         public NetworkTopologyModel() { }
         public virtual global::DPI.Windows.INode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6) => default;
-        public virtual global::DPI.Windows.INode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, string p2, object p3, string p4, object p5) => default;
+        public virtual global::DPI.Windows.INode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, string p2, object p3, string p4, string p5) => default;
         public virtual global::DPI.Windows.IOPeriPheralNode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, string p11, object p12) => default;
         public virtual global::DPI.Windows.IOPeriPheralNode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, string p9) => default;
         public virtual global::DPI.Windows.IOPeriPheralNode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14, string p15) => default;

@@ -17,6 +17,11 @@ namespace DPI.Data
         public virtual string Name { get; set; }
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.BaudRate> XTERS232BaudRates() => default;
     }
+    public partial class ChartObjComponent
+    {
+        public ChartObjComponent() { }
+        public virtual void UpdateDraw() { }
+    }
     public partial class ChartSupport
     {
         public ChartSupport() { }
@@ -102,7 +107,7 @@ namespace DPI.Data
         public virtual global::DPI.Data.ChartSupport ChartSupport { get; set; }
         public virtual string CustomToolTipString { get; set; }
         public virtual void Draw() { }
-        public virtual global::DPI.Common.ChartObjComponent GetChartObjComponent() => default;
+        public virtual global::DPI.Data.ChartObjComponent GetChartObjComponent() => default;
         public virtual global::DPI.Data.NearestPoint GetNearestPoint() => default;
         public virtual global::DPI.Common.PhysicalCoordinates GetSelectedCoordinateSystem() => default;
         public virtual global::DPI.Common.ChartPlot GetSelectedPlotObj() => default;
@@ -279,7 +284,7 @@ namespace DPI.Data
     public partial class LanguageSetting
     {
         public LanguageSetting() { }
-        public virtual bool DefaultLanguage { get; set; }
+        public virtual object DefaultLanguage { get; set; }
     }
     public partial class ModbusSetting
     {

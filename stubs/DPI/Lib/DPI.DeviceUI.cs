@@ -71,7 +71,6 @@ namespace DPI.DeviceUI
         public OperationBase(global::DPI.UI.IWidgetController p0) { }
         public virtual global::DPI.UI.IWidgetController _WidgetController { get; set; }
         public virtual global::DPI.DeviceUI.ColumnNames ColumnNames { get; set; }
-        public virtual global::DPI.EventConstants Constants { get; set; }
         public virtual global::DPI.Common.ControlDefinition ControlDefinition { get; set; }
         public virtual global::DPI.DeviceUI.CoreConstants CoreConstants { get; set; }
         public virtual global::DPI.Network.IDevice Device { get; set; }
@@ -80,7 +79,6 @@ namespace DPI.DeviceUI
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void Dispose() { }
         public virtual global::DPI.DeviceUI.Enums Enums { get; set; }
-        public virtual global::DPI.GlobalSetting GlobalSetting { get; set; }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.DeviceUI.TableNames TableNames { get; set; }
         public virtual global::DPI.DeviceUI.User User { get; set; }

@@ -28,7 +28,7 @@ namespace DPI.Network
         public virtual void DisposeRequestQueue() { }
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0) => default;
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
-        public virtual global::DPI.Common.CommunicationStatus GetCommunicationStatus() => global::DPI.Common.CommunicationStatus.DeviceNotConnected;
+        public virtual global::DPI.Common.CommunicationStatus GetCommunicationStatus() => default;
         public virtual object GetData(string p0, int p1, int p2) => default;
         public virtual int GetDataLength(string p0) => default;
         public virtual object GetRegisterValue(byte[] p0, string p1) => default;
@@ -70,7 +70,7 @@ namespace DPI.Network
         public virtual object Read(object p0, object p1, out object p2, out global::SOLRELIO.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual void RegisterControlWithRule(object p0) { }
-        public virtual void RemoveControl(global::System.Windows.Controls.Image p0) { }
+        public virtual void RemoveControl(global::System.Windows.Controls.TextBox p0) { }
         public static void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual void SetCommunicationStatus(object p0) { }
@@ -78,7 +78,7 @@ namespace DPI.Network
         public virtual global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public static string WindowName { get; set; }
-        public virtual global::DPI.Common.StatusCode Write(object p0, global::SOLRELIO.Common.ItemValueCollection p1) => default;
+        public virtual global::DPI.Common.StatusCode Write(object p0, object p1) => default;
         public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4) { p4 = default; return default; }
@@ -103,7 +103,7 @@ namespace DPI.Network
         void Stop();
         global::System.Collections.Generic.List<object> WidgetCollection { get; }
         string WidgetSetName { get; }
-        global::DPI.Common.StatusCode Write(object p0, global::SOLRELIO.Common.ItemValueCollection p1);
+        global::DPI.Common.StatusCode Write(object p0, object p1);
         global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
         global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4);

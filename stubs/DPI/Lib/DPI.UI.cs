@@ -124,7 +124,7 @@ namespace DPI.UI
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
-        public virtual string Text { get; set; }
+        public virtual global::SOLRELIO.Common.ItemValueCollection Text { get; set; }
     }
     public partial class UIHelper
     {

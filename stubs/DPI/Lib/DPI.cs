@@ -38,6 +38,9 @@ namespace DPI
     public partial class ChannelNode
     {
         public ChannelNode() { }
+        public virtual string DisplayString { get; set; }
+        public virtual object Parent { get; set; }
+        public virtual object Value { get; set; }
     }
     public partial class CheckBoxDefinition
     {
@@ -122,7 +125,7 @@ namespace DPI
         public static string SelectsFWFiles { get; set; }
         public static string UnexpectedError { get; set; }
     }
-    public enum EventConstants { UpdateFWDStatusLogEvent, UpdateFWDProgressValueEvent, Controls, CommProtocols, MonitorTabItemHeaders, Events, ControlName, StandardDataSetColumns, SymbolCharacters, DeviceNames, TimestampAdvancedDiagnosticsWidget, PositionAdvancedDiagnosticsWidget, ElapsedTimeAdvancedDiagnosticsWidget, ResSavingDataset, LineBreakText, Tab, TorqueProfileWidget, XTE3000, ICON3000, ICON2000, EFS, F01, PSTFSTTorqueProfileWidget, PressureProfileWidget, SelfCalibrationPressureProfileWidget, MaxTorqueProfileWidget, PSTCurveWidget, EFSCurveWidget, BLUETOOTHCONNECTIONTYPE, PsTCurvePart1DataPointCount, PsTCurvePart2DataPointCount, Reference, ResEFSCurve, ResPSTCurve, ResApplicationTitle, SelectedCurveDateTime, ResInvalidPSTCurveDateConfirmMessage, ResSaveInvalidProfileConfirmMessage, ResSaveOlderProfileConfirmMessage, FactorySettingWidget, DetailedSetUpWidget, VA_Tag, VA_HartTag, VA_XTERS232Tag, ResDuplicateTagFound, StatusMonitorWidget, TEC2, Model500, TorqueCurveWidget, XTERS232TorqueCurveWidget, M2CP, EHO, ColumnNames, ProtocolView, VA_Relay5FunctionWrite, VA_FirmwareDate, DeviceTagIcon, AMSIcon, AMSFieldBusIcon, VA_PSTStartPosition, PSTStartPosition, VA_PSTTravelLimit, PSTTravelLimit, VA_PSTEndPosition, VA_PSTPauseTime, PSTPauseTime, HartModemComportIcon, HART, HartMuxComportIcon, WirelessGatewayIcon, DeltaVNetworkIcon, FF, Fieldbus, FFHSEIcon, FFNIFIcon, GraphLayout, VA_SetPointPercentage, VA_PositionPercentage, VA_HydraulicPressureValue, VA_TorquePercentage, DatabaseIcon, VA_Current, VA_XTEHARTCurrent, VA_PowerSupplyVoltage, VA_XTEHARTMainVoltage, VA_MainVoltage, VA_MotorSpeed, VA_XTEHARTMotorSpeed, VA_MotorTemperature, VA_XTEHARTMotorTemperature, VA_TerminalBoardTemperature, VA_XTEHARTTerminalBoardTemperature, VA_XTEHartTemperature, VA_Temperature, WriteProtect, ProtocolMode, OpenOrModifyTag, ImportTagData, ExportTagData, Scheduler, BatchRunner, Exit, ReportError, AboutDCMlink, LegalInfo, CompactDatabase, RepairDatabase, SwitchtoDatabase, DCMlinkOnWeb, UpdateOnline, UpdateOffline, RestartDefaults, RestartResource, RestartProcessor, ActivateFaultState, CustomReport, CurrentDataSet, QuickReport, CardReportViewer, SetUserLevel, Curve, Temperature, Active, Disable, Degraded, Good, Bad, VA_ActuatorModeState, VA_XTERS232ActuatorModeState, RTS, BLUETOOTHMODBUSCONNECTIONTYPE, BLUETOOTHRTSACPCONNECTIONTYPE, Date, Time, DataTypes, Bluetooth, ArchivedProfileGraphLayout, TorqueProfileGraphLayout, TorqueCurveGraphLayout, ReferenceCurveGraphLayout, XTERS232TorqueCurveGraphLayout, PSTCurveReferenceGraphLayout, PSTCurveGraphLayout, EFSCurveReferenceGraphLayout, EFSCurveGraphLayout, MaxTorqueProfileGraphLayout, PressureProfileGraphLayout, SelfCalibrationProfileGraphLayout, BatchRunner_TagColumn, BatchRunner_TaskColumn, BatchRunner_ParametersColumn, BatchRunner_TimeColumn, BatchRunner_ProgressColumn, BatchRunner_ResultColumn, VA_CommandToClearMaxTorqueOpenProfile, VA_CommandToClearMaxTorqueCloseProfile, VA_SetupMode, Res_ApplicationTitle, VA_CommandToStartPSTDiagnostics, VA_PSTStartStatus, VA_PSTWarningStatus, Zero, One }
+    public enum EventConstants { UpdateFWDStatusLogEvent, UpdateFWDProgressValueEvent }
     public partial class ExportMapTaskDefinition
     {
         public ExportMapTaskDefinition() { }
@@ -185,12 +188,6 @@ namespace DPI
         public virtual string RememberedFilePath { get; set; }
         public virtual bool ShowNetworkTreeCollapsedOnStartup { get; set; }
         public virtual bool ShowOnlyDeviceSupportedByEIMlink { get; set; }
-    }
-    public partial class GlobalSetting
-    {
-        public GlobalSetting() { }
-        public static object GetSetting(object p0) => default;
-        public virtual void SetSetting(string p0, bool p1) { }
     }
     public partial class HeaderProperties
     {

@@ -42,7 +42,7 @@ namespace DPI.Controls
         protected virtual void Dispose(bool isDisposable) { }
         public virtual bool Enabled { get; set; }
         public virtual string EnumText { get; set; }
-        public virtual global::DPI.GlobalSetting GlobalSetting { get; set; }
+        public virtual global::DPI.Core.GlobalSetting GlobalSetting { get; set; }
         public virtual string IncludeIf { get; set; }
         public virtual void Initialize() { }
         public virtual void InitializeConverter() { }
@@ -54,7 +54,7 @@ namespace DPI.Controls
         public virtual void SetLabelText(string p0) { }
         public virtual void SetStatus(global::DPI.IOStatus p0) { }
         public virtual void SetUnitDataItem(object p0) { }
-        public virtual string Text { get; set; }
+        public virtual global::SOLRELIO.Common.ItemValueCollection Text { get; set; }
         public virtual string UnitText { get; set; }
         public virtual void UpdateDataSetValue(object dataSetvalue) { }
         public virtual void UpdateText() { }
@@ -120,7 +120,6 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.ChkEnableScheduler chkEnableScheduler { get; set; }
         public virtual global::DPI.Controls.ChkMultiDropEnabled chkMultiDropEnabled { get; set; }
         public virtual global::DPI.Controls.ChkNICardEnabled chkNICardEnabled { get; set; }
-        public virtual global::DPI.EventConstants Constants { get; set; }
         public virtual global::DPI.Controls.DgAuditLog dgAuditLog { get; set; }
         public virtual global::DPI.Controls.DgCurrent dgCurrent { get; set; }
         public virtual global::DPI.Controls.DgHistory dgHistory { get; set; }
@@ -137,7 +136,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.GbThenby2 gbThenby2 { get; set; }
         public virtual global::DPI.Controls.GbThenby3 gbThenby3 { get; set; }
         public virtual global::DPI.Controls.GbUsers gbUsers { get; set; }
-        public virtual global::DPI.GlobalSetting GlobalSetting { get; set; }
+        public virtual global::DPI.Core.GlobalSetting GlobalSetting { get; set; }
         public virtual void InitializeComponent() { }
         public virtual global::DPI.Controls.RbFirstOrderbyAsc rbFirstOrderbyAsc { get; set; }
         public virtual global::DPI.Controls.RbFirstOrderbyDes rbFirstOrderbyDes { get; set; }

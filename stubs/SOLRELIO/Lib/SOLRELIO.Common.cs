@@ -16,6 +16,7 @@ namespace SOLRELIO.Common
         public virtual string Name { get; set; }
     }
     public enum CommState { Monitoring }
+    public enum CommunicationStatus { DeviceNotConnected, DONE_OK, DONE_NOT_OK, Ok, Bad }
     public partial class ControlDefinition
     {
         public ControlDefinition() { }
@@ -48,7 +49,7 @@ namespace SOLRELIO.Common
         public DeviceStatusUpdateDelegate() { }
         public DeviceStatusUpdateDelegate(global::System.Action<string> p0) { }
     }
-    public enum DeviceTag { FIELDBUS, None, ManageDevice, DB, NON_VALID }
+    public enum DeviceTag { FIELDBUS, ManageDevice, None, DB, NON_VALID }
     public partial class DiagnosticInfo
     {
         public DiagnosticInfo() { }
@@ -64,7 +65,6 @@ namespace SOLRELIO.Common
         public virtual bool IsExpired { get; set; }
         public virtual void Start(int p0) { }
     }
-    public partial interface ILocalizable { }
     public partial class ImageDefinition
     {
         public ImageDefinition() { }

@@ -19,6 +19,7 @@ namespace SOLRELIO.Localization
         public HTMLInputElement() { }
         public virtual void click() { }
     }
+    public partial interface ILocalizable { }
     public partial class IOPortNode
     {
         public IOPortNode() { }

@@ -23,7 +23,7 @@ namespace SOLRELIO.Network
         bool IsFeatureSetMatch(object p0);
         global::DPI.Common.StatusCode Read(string p0, out object p1);
         void RegisterControlWithRule(object p0);
-        void RemoveControl(global::System.Windows.Controls.Image p0);
+        void RemoveControl(global::System.Windows.Controls.TextBox p0);
         global::DPI.Localization.ResourceProvider ResourceProvider { get; }
     }
     public enum NetworkMode { HART, HARTNETWORK }

@@ -42,6 +42,11 @@ namespace SOLRELIO.UI
     {
         public DataBaseNode() { }
     }
+    public partial class GlobalSetting
+    {
+        public GlobalSetting() { }
+        public static object GetSetting(string p0) => default;
+    }
     public enum HartModuleMode { ShortRangeModem, HartModem }
     public partial interface IControl
     {

@@ -1,0 +1,10 @@
+// Stand-in for DPI.Controls.ViewModels.BaseViewModel (DPI library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace DPI.Controls.ViewModels.BaseViewModel
+{
+    public partial class OnClosedDelegate
+    {
+        public OnClosedDelegate() { }
+        public OnClosedDelegate(global::System.Action p0) { }
+    }
+}
