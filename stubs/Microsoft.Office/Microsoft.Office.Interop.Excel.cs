@@ -23,7 +23,7 @@ namespace Microsoft.Office.Interop.Excel
         public virtual global::Microsoft.Office.Interop.Excel.Worksheet ActiveSheet { get; set; }
         public virtual void Close(object p0, object p1, object p2) { }
         public virtual void Save() { }
-        public virtual void SaveAs(string p0, object p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11) { }
+        public virtual void SaveAs(string p0, object p1, object p2, object p3, object p4, object p5, global::Microsoft.Office.Interop.Excel.XlSaveAsAccessMode p6, object p7, object p8, object p9, object p10, object p11) { }
         public virtual object Sheets { get; set; }
         public virtual global::System.Collections.Generic.List<object> Worksheets { get; set; }
     }
@@ -34,9 +34,8 @@ namespace Microsoft.Office.Interop.Excel
         public virtual string Name { get; set; }
         public virtual global::System.Collections.Generic.Dictionary<string, object> Range { get; set; }
     }
-    public partial class XlCellType
-    {
-        public XlCellType() { }
-        public static object xlCellTypeLastCell { get; set; }
-    }
+    public enum XlBorderWeight { xlThin }
+    public enum XlCellType { xlCellTypeLastCell }
+    public enum XlLineStyle { xlContinuous }
+    public enum XlSaveAsAccessMode { xlNoChange }
 }

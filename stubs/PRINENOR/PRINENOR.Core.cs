@@ -10,4 +10,5 @@ namespace PRINENOR.Core
         public virtual void ReleaseChannel(object p0) { }
         public virtual void Shutdown() { }
     }
+    public enum MessageIcon { InformationIcon, ErrorIcon }
 }

@@ -2,7 +2,67 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace PRINENOR.Database
 {
+    public partial class ActuatorModelType
+    {
+        public ActuatorModelType() { }
+        public static byte AMSUNKNOWN { get; set; }
+        public static byte EFS { get; set; }
+        public static byte EHO { get; set; }
+        public static object EHO2 { get; set; }
+        public static object ESR { get; set; }
+        public static byte F01 { get; set; }
+        public static byte HQDCM32 { get; set; }
+        public static byte HQDCM33 { get; set; }
+        public static byte ICON2000 { get; set; }
+        public static byte ICON3000 { get; set; }
+        public static byte M2CP { get; set; }
+        public static byte Model500 { get; set; }
+        public static byte MPA { get; set; }
+        public static object MSR { get; set; }
+        public static object REXA3 { get; set; }
+        public static byte RTS { get; set; }
+        public static byte TEC2 { get; set; }
+        public static byte TEC2000 { get; set; }
+        public static byte XTE3000 { get; set; }
+    }
     public enum ActuatorTypeEnum { Valve, Damper }
+    public partial class ColumnNames
+    {
+        public ColumnNames() { }
+        public static string ACMRevisionColumn { get; set; }
+        public static object AlarmLogs { get; set; }
+        public static string APDRevisionColumn { get; set; }
+        public static string CCMRevisionColumn { get; set; }
+        public static object CloseProfile { get; set; }
+        public static object CloseProfileColumn { get; set; }
+        public static object CustomCharacterizationPointsColumn { get; set; }
+        public static object DatasetID { get; set; }
+        public static object DataSetIDColumn { get; set; }
+        public static global::DPI.UI.DatasetType DatasetType { get; set; }
+        public static object DataSetType { get; set; }
+        public static object DataSetTypeColumn { get; set; }
+        public static object EndTimeStamp { get; set; }
+        public static object LastUpdatedColumn { get; set; }
+        public static string LDMRevisionColumn { get; set; }
+        public static object OpenProfile { get; set; }
+        public static object OpenProfileColumn { get; set; }
+        public static global::DPI.Application.ParameterType ParameterType { get; set; }
+        public static object ParameterValues { get; set; }
+        public static object ProfileType { get; set; }
+        public static object ProfileTypeColumn { get; set; }
+        public static object PSTCurvePart1 { get; set; }
+        public static object PSTCurvePart2 { get; set; }
+        public static object PSTEndPosition { get; set; }
+        public static object PSTStartPosition { get; set; }
+        public static object PSTTorqueCurveActuatorClosed { get; set; }
+        public static string RDM1RevisionColumn { get; set; }
+        public static string RDM2RevisionColumn { get; set; }
+        public static object StartTimeStamp { get; set; }
+        public static object Tag { get; set; }
+        public static object TagColumn { get; set; }
+        public static string TagKey { get; set; }
+        public static object TagKeyColumn { get; set; }
+    }
     public enum DatabaseConnectionType { SqlServer, SqlServerCE, Server, ODBC }
     public partial class DataSetValue
     {
@@ -17,6 +77,27 @@ namespace PRINENOR.Database
         public virtual string OverlayDataSetValue { get; set; }
         public virtual global::DPI.Core.DPIBase Parent { get; set; }
         public virtual object TagKey { get; set; }
+    }
+    public partial class DeviceModels
+    {
+        public DeviceModels() { }
+        public static object M2CP { get; set; }
+    }
+    public partial class DeviceWidgetSetName
+    {
+        public DeviceWidgetSetName() { }
+        public static object EFSCurveWidget { get; set; }
+        public static object ElapsedTimeAdvancedDiagnosticsWidget { get; set; }
+        public static object MaxTorqueProfileWidget { get; set; }
+        public static object PositionAdvancedDiagnosticsWidget { get; set; }
+        public static object PressureProfileWidget { get; set; }
+        public static object PSTCurveWidget { get; set; }
+        public static object PSTFSTTorqueProfileWidget { get; set; }
+        public static object SelfCalibrationPressureProfileWidget { get; set; }
+        public static object TimestampAdvancedDiagnosticsWidget { get; set; }
+        public static object TorqueCurveWidget { get; set; }
+        public static object TorqueProfileWidget { get; set; }
+        public static object XTERS232TorqueCurveWidget { get; set; }
     }
     public partial class ProtocolType
     {
@@ -71,7 +152,7 @@ namespace PRINENOR.Database
         public virtual bool GetColumn(object p0, object p1) => default;
         public virtual global::System.Collections.Generic.List<string> GetCommandsfromScript(string p0) => default;
         public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Database.DataSetValue> GetDatasetCollection(string p0, object p1, bool p2, string p3) => default;
-        public virtual global::System.Data.DataTable GetDataTable(object p0) => default;
+        public virtual string GetDataTable(string p0) => default;
         public virtual global::System.Data.DataTable GetDataTablebyQuery(string p0) => default;
         public virtual string GetGroupName(string p0) => default;
         public virtual int GetPrimaryKey(string p0, string p1, string p2, string p3) => default;
@@ -79,7 +160,7 @@ namespace PRINENOR.Database
         public virtual global::System.Data.DataRow GetRow(object p0, string p1, object p2, string p3) => default;
         public virtual global::System.Data.DataRow GetRow(object p0, object p1, object p2) => default;
         public virtual global::System.Data.DataRow GetRowbyDataSetID(object p0, object p1, object p2) => default;
-        public virtual global::System.Collections.Generic.List<object> GetRows(object p0, object p1, string p2) => default;
+        public virtual global::System.Collections.Generic.List<object> GetRows(string p0, string p1, string p2) => default;
         public virtual global::System.Collections.Generic.List<global::System.Data.DataRow> GetRows(string p0, string p1, int p2, global::DPI.UI.DatasetType p3) => default;
         public virtual global::System.Data.DataRow GetRowWithMultipleConditions(string p0, string p1, object p2, string p3, string p4, string p5, int p6) => default;
         public virtual global::System.Collections.Generic.List<object> GetSubGroups(string p0) => default;
@@ -89,12 +170,35 @@ namespace PRINENOR.Database
         public virtual global::System.Collections.Generic.List<string> ReadSingleColumnValues(string p0, string p1) => default;
         public virtual bool Repair() => default;
         public virtual void SaveConfiguration() { }
-        public virtual global::SOLRELIO.Common.SqlCeConnection SqlCeConnection { get; set; }
+        public virtual global::SOLRELIO.SqlCeConnection SqlCeConnection { get; set; }
         public virtual global::System.Data.SqlClient.SqlConnection SqlServerConnection { get; set; }
         public virtual void UpdateCompleteRowbyCondition(string p0, global::System.Collections.Generic.List<object> p1, string p2, string p3) { }
         public virtual void UpdateRow(object p0, object p1, object p2, object[] p3) { }
         public virtual void UpdateRow(string p0, string p1, string p2, object[] p3, string p4) { }
         public virtual void UpgradeDBtoNewSchema(bool p0) { }
         public virtual void WriteSingleColumnValues(string p0, string p1, global::System.Collections.Generic.List<string> p2) { }
+    }
+    public partial class TableNames
+    {
+        public TableNames() { }
+        public static string DescriptionTable { get; set; }
+        public static string NotesTable { get; set; }
+        public static object Tag { get; set; }
+        public static string TagConfigurationParams { get; set; }
+        public static string TagDiagnosticsTrendParams { get; set; }
+        public static object TagProfile { get; set; }
+        public static object TagTable { get; set; }
+    }
+    public partial class ViewResources
+    {
+        public ViewResources() { }
+        public static string res_ActuatorModelDoesNotMatch { get; set; }
+        public static string res_ApplicationTitle { get; set; }
+        public static string res_FFTag { get; set; }
+        public static string res_HartTag { get; set; }
+        public static string res_MultiPort { get; set; }
+        public static string res_OverlayMessage { get; set; }
+        public static string res_RemoveAllDataSets { get; set; }
+        public static string res_Unknown { get; set; }
     }
 }

@@ -44,7 +44,7 @@ namespace PRINENOR
         public virtual string Text { get; set; }
         public virtual void UpdateRelatedItem(global::DPI.Data.ItemValueResult p0) { }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
-        public virtual global::SOLRELIO.Common.ItemValueCollection UserValue { get; set; }
+        public virtual global::SOLRELIO.ItemValueCollection UserValue { get; set; }
         public virtual global::DPI.Data.IDataItem Value { get; set; }
         public virtual bool Visible { get; set; }
     }
@@ -70,13 +70,13 @@ namespace PRINENOR
     public partial class Log
     {
         public Log() { }
-        public static void AuditLog(string p0, string p1, string p2, global::DPI.Client.EventCategories p3) { }
+        public static void AuditLog(string p0, string p1, string p2, global::DPI.Common.EventCategories p3) { }
         public static void Debug(string p0) { }
         public static void Error(int p0, string p1, string p2) { }
-        public static void Error(string p0) { }
+        public static void Error(object p0) { }
         public static void ErrorException(int p0, string p1, string p2, object p3) { }
-        public static void ErrorException(string p0, global::System.Exception p1) { }
         public static void ErrorException(int p0, string p1, string p2, global::System.Exception p3, object p4) { }
+        public static void ErrorException(object p0, object p1) { }
         public static void Fatal(int p0, string p1, string p2) { }
         public static void Info(string p0) { }
         public static void Info(int p0, string p1, string p2) { }

@@ -16,6 +16,7 @@ namespace PRINENOR.Controls.Events
         public EventLogView(object p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2, string p3) { }
         public virtual void Dispose() { }
     }
+    public enum EventNames { OnDatasetValueChangeEvent }
     public partial interface IContainerControl { }
     public partial interface IRegion
     {

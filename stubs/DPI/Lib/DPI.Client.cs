@@ -55,7 +55,7 @@ namespace DPI.Client
         public virtual void LoadWidget() { }
         public virtual void PausePolling() { }
         public virtual global::DPI.Client.PstStatusBitMask PstStatusBitMask { get; set; }
-        public virtual global::DPI.Common.StatusCode Read(object p0, out object p1) { p1 = default; return default; }
+        public virtual int Read(object p0, out object p1) { p1 = default; return default; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
         public virtual global::System.IAsyncResult ReadAsync(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, global::DPI.Client.DeviceReadCallback deviceReadcallback) => default;
         public virtual string RegisterMappingFileName { get; set; }
@@ -73,7 +73,7 @@ namespace DPI.Client
         public virtual global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public virtual string WindowName { get; set; }
-        public virtual global::DPI.Common.StatusCode Write(string p0, object p1) => default;
+        public virtual global::DPI.ServerStatus Write(string p0, object p1) => default;
         public virtual global::DPI.Common.StatusCode Write(object p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
     }
     public partial class ClientNotificationDelegate
@@ -107,27 +107,12 @@ namespace DPI.Client
         public virtual string Name { get; set; }
         public virtual int Position { get; set; }
         public virtual string Text { get; set; }
-        public virtual global::SOLRELIO.Common.ItemValueCollection Value { get; set; }
+        public virtual global::SOLRELIO.ItemValueCollection Value { get; set; }
     }
     public partial class EsdStatusBitMask
     {
         public EsdStatusBitMask() { }
         public virtual int EsdInprogrssNone { get; set; }
-    }
-    public partial class EventCategories
-    {
-        public EventCategories() { }
-        public virtual global::DPI.Client.EventCategories ActionsTriggered { get; set; }
-        public virtual global::DPI.Client.EventCategories Administration { get; set; }
-        public virtual object Application { get; set; }
-        public virtual global::DPI.Client.EventCategories CategoryConfigurationChanges { get; set; }
-        public virtual global::DPI.Client.EventCategories Configuration { get; set; }
-        public virtual global::DPI.Client.EventCategories ConfigurationEvent { get; set; }
-        public virtual global::DPI.Client.EventCategories Information { get; set; }
-        public virtual global::DPI.Client.EventCategories None { get; set; }
-        public virtual global::DPI.Client.EventCategories Null { get; set; }
-        public virtual global::DPI.Client.EventCategories Settings { get; set; }
-        public virtual object System { get; set; }
     }
     public partial class FDADeviceConfiguration
     {
@@ -196,7 +181,7 @@ namespace DPI.Client
     {
         public ReadResponse() { }
         public virtual global::DPI.Data.ItemResultCollection ResultCollection { get; set; }
-        public virtual global::DPI.Common.PSTStartStatus Status { get; set; }
+        public virtual global::DPI.Network.PSTStartStatus Status { get; set; }
     }
     public partial class ReportTemplateDefinition
     {

@@ -153,8 +153,8 @@ namespace DPI.Common
     public partial class CartesianCoordinates
     {
         public CartesianCoordinates() { }
-        public CartesianCoordinates(int p0, int p1) { }
         public CartesianCoordinates(int p0, double p1, int p2, double p3) { }
+        public CartesianCoordinates(int p0, int p1) { }
         public virtual void AutoScale(global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p0) { }
         public virtual void AutoScale(global::DPI.Data.SimpleDataset p0, int p1, int p2) { }
         public virtual global::DPI.Common.Point2D ConvertCoord(int p0, global::DPI.Common.Point2D p1, int p2) => default;
@@ -214,6 +214,11 @@ namespace DPI.Common
     {
         public ChartObjAttributes() { }
         public virtual bool LineFlag { get; set; }
+    }
+    public partial class ChartObjComponent
+    {
+        public ChartObjComponent() { }
+        public virtual void UpdateDraw() { }
     }
     public partial class ChartPlot
     {
@@ -286,7 +291,7 @@ namespace DPI.Common
         public static global::DPI.Common.CommonConstants XTC_PROPERTY_SOFTWAREVERSIONID { get; set; }
         public static string XTE3000 { get; set; }
     }
-    public enum CommunicationStatus { Up, Success, Active, InActive, Uploading, Online, Good, Succeeded, CommunicationOK, Normal }
+    public enum ConnectionStatus { Read }
     public partial class ControlDefinition
     {
         public ControlDefinition() { }
@@ -329,7 +334,6 @@ namespace DPI.Common
         public virtual bool Visible { get; set; }
         public virtual int Width { get; set; }
     }
-    public enum CopyFromTagButton { Content }
     public partial class CurrentApplicationType
     {
         public CurrentApplicationType() { }
@@ -481,15 +485,15 @@ namespace DPI.Common
         public static global::DPI.Common.DeviceTag Field { get; set; }
         public static global::DPI.Common.DeviceTag Hardware { get; set; }
         public static global::DPI.Common.DeviceTag Live { get; set; }
-        public static object MeterArray { get; set; }
-        public static object None { get; set; }
+        public static global::DPI.Common.DeviceTag MeterArray { get; set; }
+        public static global::DPI.Common.DeviceTag None { get; set; }
         public static global::DPI.Common.DeviceTag REGISTERED { get; set; }
         public static global::DPI.Common.DeviceTag SNAPON { get; set; }
         public static object SNAPONHANTTORCH { get; set; }
         public static global::DPI.Common.DeviceTag SNAPONLIVE { get; set; }
         public static global::DPI.Common.DeviceTag SNAPONOFFLINE { get; set; }
         public static global::DPI.Common.DeviceTag Tag { get; set; }
-        public static object Untagged { get; set; }
+        public static global::DPI.Common.DeviceTag Untagged { get; set; }
     }
     public partial class DeviceTypes
     {
@@ -611,6 +615,7 @@ namespace DPI.Common
         public virtual string ToolTip { get; set; }
         public virtual string Value { get; set; }
     }
+    public enum EventCategories { None, UserEvents, System, Configuration, CategoryConfigurationChanges, Application, Administration, ActionsTriggered, Settings, Information, ConfigurationEvent, Null }
     public partial class ExpanderLayout
     {
         public ExpanderLayout() { }
@@ -634,7 +639,7 @@ namespace DPI.Common
     {
         public FindObj() { }
         public FindObj(global::com.quinncurtis.chart2dwpf.ChartView p0) { }
-        public virtual global::DPI.Data.ChartObjComponent GetChartObjComponent() => default;
+        public virtual global::DPI.Common.ChartObjComponent GetChartObjComponent() => default;
         public virtual global::DPI.Common.GraphObj GetSelectedObject() => default;
         public virtual void OnClick(global::System.Windows.Input.MouseButtonEventArgs mouseEvent) { }
         public virtual void SetEnable(bool p0) { }
@@ -653,15 +658,6 @@ namespace DPI.Common
         public GroupLayoutDefinition() { }
         public virtual global::System.Collections.Generic.List<object> Children { get; set; }
         public virtual string IncludeIf { get; set; }
-        public virtual string Name { get; set; }
-    }
-    public partial class HartMode
-    {
-        public HartMode() { }
-        public virtual void Dispose() { }
-        public virtual int HAPIModemPlus { get; set; }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.HartMode> HartModes(global::DPI.Localization.ResourceProvider p0) => default;
-        public virtual short ID { get; set; }
         public virtual string Name { get; set; }
     }
     public partial class HelpButton
@@ -813,14 +809,6 @@ namespace DPI.Common
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.MasterType> MasterTypes(global::DPI.Localization.ResourceProvider p0) => default;
         public virtual string Name { get; set; }
     }
-    public partial class ModbusMode
-    {
-        public ModbusMode() { }
-        public virtual void Dispose() { }
-        public virtual int ID { get; set; }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.ModbusMode> ModbusModes(global::DPI.Localization.ResourceProvider p0) => default;
-        public virtual string Name { get; set; }
-    }
     public enum Mode { ModbusMaster, Hart375, NIFFCard, XTERS232Protocol, XTERS232OverBluetooth, RTSACPOverBluetooth, RTSACP, ModbusOverBluetooth, ModbusTCP, EmersonFieldbus, Multiplexer, RDMSlave, DTMHart, DTMFieldbus }
     public partial class NamedProperties
     {
@@ -924,9 +912,6 @@ namespace DPI.Common
     }
     public enum PressureUnits { Psi, Bar, Kpa }
     public enum ProfileTabIndex { WorkAreaViewForDeviceAlarms, TabIndexAlarms }
-    public enum Protocol { HART, ModbusTCP, XTERS232, ToLower, Modbus, RS232, RTSACP, Bluetooth, XTERS232OverBluetooth, ModbusOverBluetooth, RTSACPOverBluetooth }
-    public enum PSTStartStatus { PST_InProgress, PST_Failed, PST_Passed, Code }
-    public enum PSTStatus { PST_Done, PST_FAIL, PST_FAIL_STOP }
     public partial class RadioButtonDefinition
     {
         public RadioButtonDefinition() { }
@@ -981,7 +966,7 @@ namespace DPI.Common
     public partial class SetAxisProperties
     {
         public SetAxisProperties() { }
-        public SetAxisProperties(global::DPI.Client.ClientFDADevice p0, global::DPI.Common.ChartItemDefinition p1, global::com.quinncurtis.chart2dwpf.LinearAxis p2) { }
+        public SetAxisProperties(global::DPI.Client.ClientFDADevice p0, global::DPI.Common.GraphControlDefinition p1, global::System.Collections.Generic.Dictionary<string, global::com.quinncurtis.chart2dwpf.LinearAxis> p2) { }
         public virtual object GetYAxisProperty() => default;
         public virtual bool ShowDialog() => default;
         public virtual global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, object>> YaxisPropertyModelDictionary { get; set; }
@@ -1070,10 +1055,10 @@ namespace DPI.Common
         public virtual string VerticalAlignment { get; set; }
         public virtual int Width { get; set; }
     }
-    public partial class StatusCode : global::DPI.Common.IStatusCode
+    public partial class StatusCode : object, global::DPI.Common.IStatusCode
     {
         public StatusCode() { }
-        public static int Bad { get; set; }
+        public static global::DPI.Common.StatusCode Bad { get; set; }
         public static int BAD { get; set; }
         public virtual object Code { get; set; }
         public static int Good { get; set; }
@@ -1202,12 +1187,6 @@ namespace DPI.Common
         public static global::DPI.Common.UploadDataLoggerButton IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
-    public partial class UploadHistoryLogButton
-    {
-        public UploadHistoryLogButton() { }
-        public static object Content { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
     public partial class UploadMaxTorqueButton
     {
         public UploadMaxTorqueButton() { }
@@ -1311,14 +1290,5 @@ namespace DPI.Common
         public virtual string Name { get; set; }
         public virtual void UserValueChanged(object sender, global::DPI.Data.DataItemEventArgs eventArgs) { }
     }
-    public partial class WidgetType
-    {
-        public WidgetType() { }
-        public static global::DPI.Common.WidgetType CALIBRATION { get; set; }
-        public static global::DPI.Common.WidgetType CONTROL { get; set; }
-        public static global::DPI.Common.WidgetType MONITOR { get; set; }
-        public static global::DPI.Common.WidgetType OTHERS { get; set; }
-        public static global::DPI.Common.WidgetType PARAMETER { get; set; }
-        public static global::DPI.Common.WidgetType PROFILE { get; set; }
-    }
+    public enum WidgetType { MONITOR, PARAMETER, CALIBRATION, PROFILE, CONTROL, OTHERS }
 }

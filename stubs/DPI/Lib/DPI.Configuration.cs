@@ -7,10 +7,10 @@ namespace DPI.Configuration
         public Configuration() { }
         public virtual global::DPI.Configuration.DeviceInformationDictionary DeviceInformationDictionary { get; set; }
         public virtual global::DPI.Common.ChannelDefinition GetChannelDefinition(string p0) => default;
-        public virtual global::DPI.DeviceDataDefinition GetDeviceDefinition(object p0) => default;
+        public virtual global::DPI.Common.DeviceDefinition GetDeviceDefinition(object p0) => default;
         public virtual global::DPI.Common.DeviceDefinition GetDeviceDefinition(int p0, int p1) => default;
         public virtual global::DPI.Common.DeviceInformationDefinition GetDeviceInformation(string p0) => default;
-        public virtual global::DPI.Util.Section GetSection(string p0) => default;
+        public virtual global::DPI.Application.Section GetSection(string p0) => default;
         public virtual void Load(string p0) { }
     }
     public partial class ConfigurationElement

@@ -141,17 +141,7 @@ namespace DPI.Controls
     public partial class CommunicationStatusTypes
     {
         public CommunicationStatusTypes() { }
-        public virtual global::DPI.Common.CommunicationStatus Ready { get; set; }
-    }
-    public partial class ComPortHelper
-    {
-        public ComPortHelper() { }
-        public static bool CheckAvailableTCPPort(int p0) => default;
-        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetHartPorts() => default;
-        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetModbusPorts() => default;
-        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetRTSACPPorts() => default;
-        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetXTERS232Ports() => default;
-        public static bool PingHost(object p0) => default;
+        public virtual global::DPI.Network.CommunicationStatus Ready { get; set; }
     }
     public partial class ControlDefinitionData
     {
@@ -175,22 +165,7 @@ namespace DPI.Controls
         public virtual string SmallIconPath { get; set; }
         public virtual object Source { get; set; }
     }
-    public partial class ControlStyle
-    {
-        public ControlStyle() { }
-        public virtual object Line { get; set; }
-        public static object LineSelect { get; set; }
-        public virtual object LineStyleControl { get; set; }
-        public virtual object LineText { get; set; }
-        public virtual object Normal { get; set; }
-        public static object Select { get; set; }
-        public virtual object Text { get; set; }
-        public virtual object Wave { get; set; }
-        public static object WaveSelect { get; set; }
-        public virtual object WaveStyleControl { get; set; }
-        public virtual object WaveText { get; set; }
-        public virtual object Write { get; set; }
-    }
+    public enum ControlStyle { Select, LineSelect, WaveSelect, LineStyleControl, WaveStyleControl, Normal, Line, Wave, Write, LineText, WaveText, Text }
     public partial class DeviceControlFactory
     {
         public DeviceControlFactory() { }

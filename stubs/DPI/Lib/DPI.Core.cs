@@ -18,7 +18,6 @@ namespace DPI.Core
         public virtual string TagUpdate { get; set; }
         public virtual string TaskStatusRefresh { get; set; }
         public virtual string UpdateTag { get; set; }
-        public virtual string UpdateTagInfo { get; set; }
         public virtual string VAPopupLaunch { get; set; }
         public virtual string WidgetLaunch { get; set; }
     }
@@ -33,11 +32,6 @@ namespace DPI.Core
         public BadStatusCheckV2() { }
         public virtual int CommDisabled { get; set; }
     }
-    public partial class BaudRates
-    {
-        public BaudRates() { }
-        public virtual int type9600 { get; set; }
-    }
     public partial class BitWise
     {
         public BitWise() { }
@@ -50,12 +44,6 @@ namespace DPI.Core
         public CommonStringID() { }
         public virtual string res_ApplicationTitle { get; set; }
     }
-    public partial class CommunicationEnums
-    {
-        public CommunicationEnums() { }
-        public virtual global::DPI.Core.BaudRates BaudRates { get; set; }
-        public virtual global::DPI.Core.ModbusModes ModbusModes { get; set; }
-    }
     public partial class CommunicationStatusValues
     {
         public CommunicationStatusValues() { }
@@ -65,10 +53,6 @@ namespace DPI.Core
     {
         public ConnectionProtocol() { }
         public virtual object RS232 { get; set; }
-    }
-    public partial class ConnectionString
-    {
-        public ConnectionString() { }
     }
     public partial class ControlModes
     {
@@ -112,7 +96,7 @@ namespace DPI.Core
         public virtual object HARTDEVICEID { get; set; }
         public virtual object MANUFACTUREID { get; set; }
         public virtual object PLANTSERVER { get; set; }
-        public virtual global::DPI.Common.Protocol Protocol { get; set; }
+        public virtual global::DPI.Network.Protocol Protocol { get; set; }
     }
     public partial class DevicePortCommunicationStatus
     {
@@ -130,12 +114,10 @@ namespace DPI.Core
         public virtual global::DPI.Core.BadStatusCheckV2 BadStatusCheckV2 { get; set; }
         public virtual global::DPI.Core.BitWise BitWise { get; set; }
         protected virtual void BuildNavigationTree(global::DPI.DTM.Preference preference) { }
-        public virtual global::DPI.DeviceUI.ColumnNames ColumnNames { get; set; }
         public virtual global::DPI.Core.CommonStringID CommonStringID { get; set; }
-        public virtual global::DPI.Core.CommunicationEnums CommunicationEnums { get; set; }
         public virtual global::DPI.Core.CommunicationStatusValues CommunicationStatusValues { get; set; }
         public virtual global::DPI.Core.ConnectionProtocol ConnectionProtocol { get; set; }
-        public virtual global::DPI.Core.ConnectionString ConnectionString { get; set; }
+        public virtual object ConnectionString { get; set; }
         public virtual global::DPI.Core.DatabaseColumn DatabaseColumn { get; set; }
         public virtual global::DPI.Core.DataBaseSchema DataBaseSchema { get; set; }
         public virtual global::System.Collections.Generic.List<object> DataSetCollection { get; set; }
@@ -146,7 +128,7 @@ namespace DPI.Core
         public virtual void Dispose() { }
         public virtual global::DPI.Core.EDeviceType eDeviceType { get; set; }
         public virtual global::DPI.Core.Enumerations Enumerations { get; set; }
-        public virtual global::DPI.Client.EventCategories EventCategories { get; set; }
+        public virtual global::DPI.Common.EventCategories EventCategories { get; set; }
         public virtual global::DPI.Core.EventCommands EventCommands { get; set; }
         public virtual global::DPI.Core.FFBasicDefinitions FFBasicDefinitions { get; set; }
         public virtual string FieldName { get; set; }
@@ -154,6 +136,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.GenericDeviceDTM GenericDeviceDTM { get; set; }
         public virtual global::DPI.UI.IControl GetControl(object p0) => default;
         public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Common.VelledexFieldbusInterfaceSetting> GetVelledexFieldbusPorts() => default;
+        public virtual global::DPI.Core.GlobalSetting GlobalSetting { get; set; }
         public virtual global::DPI.Core.HartBasicDefinitions HartBasicDefinitions { get; set; }
         public virtual global::DPI.Core.HistoryTableConstants HistoryTableConstants { get; set; }
         public virtual bool IsSelected { get; set; }
@@ -162,8 +145,8 @@ namespace DPI.Core
         public virtual global::DPI.Core.MeasurementModeStatus MeasurementModeStatus { get; set; }
         public virtual global::DPI.Core.ModBusBasicDefinitions ModBusBasicDefinitions { get; set; }
         public virtual global::DPI.Core.ModeID ModeID { get; set; }
-        public virtual global::DPI.Core.Model Model { get; set; }
-        public virtual global::DPI.Core.NetworkTopologyModel NetworkTopologyModel { get; set; }
+        public virtual object Model { get; set; }
+        public virtual global::DPI.Windows.NetworkTopologyModel NetworkTopologyModel { get; set; }
         public virtual global::DPI.Core.NodeTypes NodeTypes { get; set; }
         public virtual void OnPropertyChanged(string p0) { }
         public virtual global::DPI.Core.OperationPriority OperationPriority { get; set; }
@@ -173,19 +156,17 @@ namespace DPI.Core
         public virtual global::DPI.Core.Priority Priority { get; set; }
         public virtual global::DPI.Core.ProfileTypes ProfileTypes { get; set; }
         public virtual global::DPI.Core.RegionManagerExtensions RegionManagerExtensions { get; set; }
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Core.DPIBase selectedDatabaseTag { get; set; }
         public virtual global::DPI.Server Server { get; set; }
         public virtual global::DPI.Core.TableConstants TableConstants { get; set; }
-        public virtual global::DPI.DeviceUI.TableNames TableNames { get; set; }
         public virtual global::DPI.Core.TaskClass TaskClass { get; set; }
         public virtual global::DPI.Core.TaskEventSource TaskEventSource { get; set; }
         public virtual global::DPI.Core.Tasks Tasks { get; set; }
-        public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
+        public virtual global::SOLRELIO.UI.IDPIContainer UnityContainer { get; set; }
         public virtual void UpdateDatasetDictionary(object p0, object p1) { }
         public virtual global::DPI.Core.VAControlsConstants VAControlsConstants { get; set; }
         public virtual global::DPI.Core.VAEvents VAEvents { get; set; }
-        public virtual global::DPI.Core.ViewResources ViewResources { get; set; }
     }
     public partial class EDeviceType
     {
@@ -195,7 +176,7 @@ namespace DPI.Core
     public partial class Enumerations
     {
         public Enumerations() { }
-        public virtual global::DPI.Common.HartMode HartMode { get; set; }
+        public virtual global::DPI.Data.HartMode HartMode { get; set; }
     }
     public partial class EventCommands
     {
@@ -226,7 +207,7 @@ namespace DPI.Core
     {
         public GlobalSetting() { }
         public static object GetSetting(object p0) => default;
-        public static void SetSetting(string p0, object p1) { }
+        public static void SetSetting(object p0, object p1) { }
     }
     public partial class HartBasicDefinitions
     {
@@ -263,33 +244,11 @@ namespace DPI.Core
         public ModBusBasicDefinitions() { }
         public virtual global::DPI.Core.ControlModes ControlModes { get; set; }
     }
-    public partial class ModbusModes
-    {
-        public ModbusModes() { }
-        public virtual int Slave { get; set; }
-    }
     public partial class ModeID
     {
         public ModeID() { }
         public virtual int HART { get; set; }
         public virtual int MULTIPLEXER { get; set; }
-    }
-    public partial class Model
-    {
-        public Model() { }
-    }
-    public partial class NetworkTopologyModel
-    {
-        public NetworkTopologyModel() { }
-        public virtual global::DPI.Windows.INode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6) => default;
-        public virtual global::DPI.Windows.INode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, string p2, object p3, string p4, string p5) => default;
-        public virtual global::DPI.Windows.IOPeriPheralNode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, string p11, object p12) => default;
-        public virtual global::DPI.Windows.IOPeriPheralNode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, string p9) => default;
-        public virtual global::DPI.Windows.IOPeriPheralNode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14, string p15) => default;
-        public virtual global::DPI.Windows.IOPeriPheralNode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14) => default;
-        public virtual global::DPI.Windows.IOPeriPheralNode CreateNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10) => default;
-        public virtual global::DPI.Windows.IOPeriPheralNode CreateRTSACPNode(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, string p12) => default;
-        public virtual global::DPI.Windows.IOPeriPheralNode CreateXTERS232Node(global::SOLRELIO.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, object p12, object p13, string p14) => default;
     }
     public partial class NodeTypes
     {
@@ -301,14 +260,6 @@ namespace DPI.Core
     {
         public OperationPriority() { }
         public virtual int TwoPass { get; set; }
-    }
-    public partial class Parity
-    {
-        public Parity() { }
-        public virtual void Dispose() { }
-        public virtual int ID { get; set; }
-        public virtual string Name { get; set; }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Core.Parity> Parities(global::DPI.Localization.ResourceProvider p0) => default;
     }
     public partial class PartPositionerProtocols
     {
@@ -407,13 +358,5 @@ namespace DPI.Core
         public virtual int ScheduledJobStarted { get; set; }
         public virtual int ScheduledJobStopped { get; set; }
         public virtual int TaskNotSupported { get; set; }
-    }
-    public partial class ViewResources
-    {
-        public ViewResources() { }
-        public virtual string res_ActuatorModelDoesNotMatch { get; set; }
-        public virtual string res_ApplicationTitle { get; set; }
-        public virtual string res_OverlayMessage { get; set; }
-        public virtual string res_RemoveAllDataSets { get; set; }
     }
 }

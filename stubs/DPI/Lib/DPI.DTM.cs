@@ -28,6 +28,11 @@ namespace DPI.DTM
         public virtual object PollingAddress { get; set; }
         public virtual int SoftwareVersionId { get; set; }
     }
+    public partial class Log : global::PRINENOR.Log
+    {
+        public Log() { }
+        public static void ErrorException(string p0, global::System.Exception p1) { }
+    }
     public partial class Preference
     {
         public Preference() { }

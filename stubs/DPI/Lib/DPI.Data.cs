@@ -13,19 +13,25 @@ namespace DPI.Data
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.BaudRate> BaudRates() => default;
         public virtual void Dispose() { }
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.BaudRate> HartMuxBaudRates() => default;
-        public virtual int ID { get; set; }
+        public virtual short ID { get; set; }
         public virtual string Name { get; set; }
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.BaudRate> XTERS232BaudRates() => default;
     }
-    public partial class ChartObjComponent
+    public partial class BaudRates
     {
-        public ChartObjComponent() { }
-        public virtual void UpdateDraw() { }
+        public BaudRates() { }
+        public virtual int type9600 { get; set; }
     }
     public partial class ChartSupport
     {
         public ChartSupport() { }
         public virtual string NumToString(object p0, int p1, int p2, string p3) => default;
+    }
+    public partial class CommunicationEnums
+    {
+        public CommunicationEnums() { }
+        public static global::DPI.Data.BaudRates BaudRates { get; set; }
+        public static global::DPI.Data.ModbusModes ModbusModes { get; set; }
     }
     public partial class CommunicationSetting
     {
@@ -73,7 +79,7 @@ namespace DPI.Data
         public virtual void SetUserValue(object p0) { }
         public virtual string Text { get; set; }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
-        public virtual global::SOLRELIO.Common.ItemValueCollection UserValue { get; set; }
+        public virtual global::SOLRELIO.ItemValueCollection UserValue { get; set; }
         public virtual global::DPI.Data.IDataItem Value { get; set; }
         public virtual bool Visible { get; set; }
     }
@@ -107,7 +113,7 @@ namespace DPI.Data
         public virtual global::DPI.Data.ChartSupport ChartSupport { get; set; }
         public virtual string CustomToolTipString { get; set; }
         public virtual void Draw() { }
-        public virtual global::DPI.Data.ChartObjComponent GetChartObjComponent() => default;
+        public virtual global::DPI.Common.ChartObjComponent GetChartObjComponent() => default;
         public virtual global::DPI.Data.NearestPoint GetNearestPoint() => default;
         public virtual global::DPI.Common.PhysicalCoordinates GetSelectedCoordinateSystem() => default;
         public virtual global::DPI.Common.ChartPlot GetSelectedPlotObj() => default;
@@ -156,6 +162,16 @@ namespace DPI.Data
     {
         public HartDTMSetting() { }
         public virtual string CommunicationTimeout { get; set; }
+    }
+    public partial class HartMode
+    {
+        public HartMode() { }
+        public virtual void Dispose() { }
+        public virtual int HAPIModemPlus { get; set; }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.HartMode> HartModes(object p0) => default;
+        public virtual short ID { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string Name { get; set; }
     }
     public partial class HartModemSetting
     {
@@ -208,7 +224,7 @@ namespace DPI.Data
         void SetUserValue(object p0);
         string Text { get; }
         event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
-        global::SOLRELIO.Common.ItemValueCollection UserValue { get; set; }
+        global::SOLRELIO.ItemValueCollection UserValue { get; set; }
         global::DPI.Data.IDataItem Value { get; set; }
     }
     public partial interface IDataSource
@@ -286,6 +302,22 @@ namespace DPI.Data
         public LanguageSetting() { }
         public virtual object DefaultLanguage { get; set; }
     }
+    public partial class ModbusMode
+    {
+        public ModbusMode() { }
+        public virtual void Dispose() { }
+        public virtual int ID { get; set; }
+        public virtual string Label { get; set; }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.ModbusMode> ModbusModes(object p0) => default;
+        public virtual string Name { get; set; }
+    }
+    public partial class ModbusModes
+    {
+        public ModbusModes() { }
+        public virtual int Master { get; set; }
+        public virtual int Slave { get; set; }
+        public virtual object TCP { get; set; }
+    }
     public partial class ModbusSetting
     {
         public ModbusSetting() { }
@@ -302,10 +334,36 @@ namespace DPI.Data
         public virtual global::DPI.Data.State State { get; set; }
         public virtual string StopBit { get; set; }
     }
+    public partial class Modes
+    {
+        public Modes() { }
+        public static int DTM { get; set; }
+        public static int FF { get; set; }
+        public static int FFSNAPON { get; set; }
+        public static int FOUNDATIONFIELDBUS { get; set; }
+        public static object HART { get; set; }
+        public static int HARTBurstDisabled { get; set; }
+        public static int HARTBurstEnabled { get; set; }
+        public static int HARTSnapON { get; set; }
+        public static int Modbus { get; set; }
+        public static int ModbusRTU { get; set; }
+        public static int ModbusTCP { get; set; }
+        public static int RTSACP { get; set; }
+        public static int RTSACPBluetooth { get; set; }
+        public static int XTERS232 { get; set; }
+    }
     public partial class NearestPoint
     {
         public NearestPoint() { }
         public virtual int GetNearestPointIndex() => default;
+    }
+    public partial class Parity
+    {
+        public Parity() { }
+        public virtual void Dispose() { }
+        public virtual short ID { get; set; }
+        public virtual string Name { get; set; }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.Parity> Parities(global::DPI.Localization.ResourceProvider p0) => default;
     }
     public partial class Preference
     {
@@ -326,6 +384,12 @@ namespace DPI.Data
         public virtual void Dispose() { }
         public virtual int ID { get; set; }
         public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.ReportType> ReportTypes(object p0) => default;
+    }
+    public partial class RTSACPMode
+    {
+        public RTSACPMode() { }
+        public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
+        public static global::System.Collections.Generic.List<object> RTSACPModes(object p0) => default;
     }
     public partial class RTSACPSetting
     {

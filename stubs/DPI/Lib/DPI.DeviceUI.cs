@@ -2,46 +2,12 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.DeviceUI
 {
-    public partial class ColumnNames
-    {
-        public ColumnNames() { }
-        public virtual string ACMRevisionColumn { get; set; }
-        public virtual object AlarmLogs { get; set; }
-        public virtual string APDRevisionColumn { get; set; }
-        public virtual string CCMRevisionColumn { get; set; }
-        public virtual object CloseProfileColumn { get; set; }
-        public virtual object CustomCharacterizationPointsColumn { get; set; }
-        public virtual object DatasetID { get; set; }
-        public virtual object DataSetIDColumn { get; set; }
-        public virtual global::DPI.UI.DatasetType DatasetType { get; set; }
-        public virtual object DataSetType { get; set; }
-        public virtual object DataSetTypeColumn { get; set; }
-        public virtual object EndTimeStamp { get; set; }
-        public virtual object LastUpdatedColumn { get; set; }
-        public virtual string LDMRevisionColumn { get; set; }
-        public virtual object OpenProfileColumn { get; set; }
-        public virtual global::DPI.Application.ParameterType ParameterType { get; set; }
-        public virtual object ParameterValues { get; set; }
-        public virtual global::DPI.UI.XTEProfileType ProfileType { get; set; }
-        public virtual object ProfileTypeColumn { get; set; }
-        public virtual object PSTCurvePart1 { get; set; }
-        public virtual object PSTCurvePart2 { get; set; }
-        public virtual object PSTEndPosition { get; set; }
-        public virtual object PSTStartPosition { get; set; }
-        public virtual object PSTTorqueCurveActuatorClosed { get; set; }
-        public virtual string RDM1RevisionColumn { get; set; }
-        public virtual string RDM2RevisionColumn { get; set; }
-        public virtual object StartTimeStamp { get; set; }
-        public virtual string TagColumn { get; set; }
-        public virtual string TagKey { get; set; }
-        public virtual string TagKeyColumn { get; set; }
-    }
     public partial class CoreConstants
     {
         public CoreConstants() { }
         public virtual object CONNECTIONTYPE { get; set; }
         public virtual string FactorySettingWidget { get; set; }
-        public virtual string IsLoadConfiguration { get; set; }
+        public virtual object IsLoadConfiguration { get; set; }
         public virtual object IsServiceRunning { get; set; }
         public virtual object UInt16 { get; set; }
         public virtual string VA_Bus { get; set; }
@@ -70,7 +36,7 @@ namespace DPI.DeviceUI
         public OperationBase() { }
         public OperationBase(global::DPI.UI.IWidgetController p0) { }
         public virtual global::DPI.UI.IWidgetController _WidgetController { get; set; }
-        public virtual global::DPI.DeviceUI.ColumnNames ColumnNames { get; set; }
+        public virtual global::DPI.Network.CommunicationStatus CommunicationStatus { get; set; }
         public virtual global::DPI.Common.ControlDefinition ControlDefinition { get; set; }
         public virtual global::DPI.DeviceUI.CoreConstants CoreConstants { get; set; }
         public virtual global::DPI.Network.IDevice Device { get; set; }
@@ -80,7 +46,6 @@ namespace DPI.DeviceUI
         public virtual void Dispose() { }
         public virtual global::DPI.DeviceUI.Enums Enums { get; set; }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public virtual global::DPI.DeviceUI.TableNames TableNames { get; set; }
         public virtual global::DPI.DeviceUI.User User { get; set; }
         public virtual global::DPI.DeviceUI.ValveControlConstant ValveControlConstant { get; set; }
         public virtual global::DPI.DeviceUI.ValveControlUtilities ValveControlUtilities { get; set; }
@@ -99,20 +64,10 @@ namespace DPI.DeviceUI
         public StationCommStatus() { }
         public virtual int STATUS_INSTALATION_RECORDED_ON_FILE { get; set; }
     }
-    public partial class TableNames
-    {
-        public TableNames() { }
-        public virtual string DescriptionTable { get; set; }
-        public virtual string NotesTable { get; set; }
-        public virtual string TagConfigurationParams { get; set; }
-        public virtual string TagDiagnosticsTrendParams { get; set; }
-        public virtual object TagProfile { get; set; }
-        public virtual string TagTable { get; set; }
-    }
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
-        public virtual global::SOLRELIO.Common.ItemValueCollection Text { get; set; }
+        public virtual global::SOLRELIO.ItemValueCollection Text { get; set; }
     }
     public partial class User
     {

@@ -11,38 +11,6 @@ namespace DPI.Localization
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual void StopReadingDisplayData() { }
     }
-    public partial class ActuatorModelType
-    {
-        public ActuatorModelType() { }
-        public static global::DPI.Localization.ActuatorModelType ACE3600RG { get; set; }
-        public static global::DPI.Localization.ActuatorModelType ACE4000RG { get; set; }
-        public static global::DPI.Localization.ActuatorModelType ACE4100NRG { get; set; }
-        public static byte AMSUNKNOWN { get; set; }
-        public static byte EFS { get; set; }
-        public static byte EHO { get; set; }
-        public static object EHO2 { get; set; }
-        public static object ESR { get; set; }
-        public static byte F01 { get; set; }
-        public static byte HQDCM32 { get; set; }
-        public static byte HQDCM33 { get; set; }
-        public static byte ICON2000 { get; set; }
-        public static byte ICON3000 { get; set; }
-        public static byte M2CP { get; set; }
-        public static byte Model500 { get; set; }
-        public static byte MPA { get; set; }
-        public static object MSR { get; set; }
-        public static object REXA3 { get; set; }
-        public static byte RTS { get; set; }
-        public static global::DPI.Localization.ActuatorModelType RTSL { get; set; }
-        public static byte TEC2 { get; set; }
-        public static byte TEC2000 { get; set; }
-        public static byte XTE3000 { get; set; }
-        public static global::DPI.Localization.ActuatorModelType XTECS { get; set; }
-        public static global::DPI.Localization.ActuatorModelType XTECSSS { get; set; }
-        public static global::DPI.Localization.ActuatorModelType XTECSVC { get; set; }
-        public static global::DPI.Localization.ActuatorModelType XTER { get; set; }
-        public static global::DPI.Localization.ActuatorModelType XTERS { get; set; }
-    }
     public partial class ComputerNode : global::DPI.Windows.INode
     {
         public ComputerNode() { }

@@ -11,6 +11,8 @@ namespace DPI.Network
         public virtual string Name { get; set; }
         public virtual object NetworkId { get; set; }
     }
+    public enum CommunicationStatus { Up, Success, Online, Good, CommunicationOK, Active, InActive, Uploading, Succeeded, Normal }
+    public enum CopyFromTagButton { Content }
     public partial class DashBoardControlDefinition
     {
         public DashBoardControlDefinition() { }
@@ -28,7 +30,7 @@ namespace DPI.Network
         public virtual void DisposeRequestQueue() { }
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0) => default;
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
-        public virtual global::DPI.Common.CommunicationStatus GetCommunicationStatus() => default;
+        public virtual global::DPI.Network.CommunicationStatus GetCommunicationStatus() => default;
         public virtual object GetData(string p0, int p1, int p2) => default;
         public virtual int GetDataLength(string p0) => default;
         public virtual object GetRegisterValue(byte[] p0, string p1) => default;
@@ -62,15 +64,15 @@ namespace DPI.Network
         public virtual void Dispose() { }
         public virtual global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
         public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
-        public virtual global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
+        public virtual global::SOLRELIO.IVariable GetOrCreateVariable(object p0) => default;
         public virtual global::DPI.Common.NamedProperties Identity { get; set; }
         public virtual bool IsFeatureSetMatch(object p0) => default;
         public virtual void LaunchUseCase(object p0) { }
-        public virtual global::DPI.Common.StatusCode Read(string p0, out object p1) { p1 = default; return default; }
-        public virtual object Read(object p0, object p1, out object p2, out global::SOLRELIO.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+        public virtual int Read(string p0, out object p1) { p1 = default; return default; }
+        public virtual object Read(object p0, object p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual void RegisterControlWithRule(object p0) { }
-        public virtual void RemoveControl(global::System.Windows.Controls.TextBox p0) { }
+        public virtual void RemoveControl(global::System.Windows.Controls.UserControl p0) { }
         public static void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual void SetCommunicationStatus(object p0) { }
@@ -78,12 +80,12 @@ namespace DPI.Network
         public virtual global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public static string WindowName { get; set; }
-        public virtual global::DPI.Common.StatusCode Write(object p0, object p1) => default;
         public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Common.StatusCode Write(object p0, object p1) => default;
         public virtual global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4) { p4 = default; return default; }
         public virtual global::DPI.Common.StatusCode WriteFC100Upgrade(global::DPI.Common.OperationContext p0, int p1, byte[] p2, int p3, bool p4, bool p5, ref global::DPI.FWDResponseResult p6, out global::DPI.Common.DiagnosticInfo p7) { p7 = default; return default; }
-        public virtual global::DPI.Common.StatusCode WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5) { p5 = default; return default; }
+        public virtual int WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5) { p5 = default; return default; }
     }
     public partial interface IDevice : global::SOLRELIO.Network.IDevice
     {
@@ -97,7 +99,7 @@ namespace DPI.Network
         global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; }
         global::SOLRELIO.Common.CommState GetCommunicationStatus();
         void LaunchUseCase(object p0);
-        object Read(object p0, object p1, out object p2, out global::SOLRELIO.Common.DiagnosticInfoCollection p3);
+        object Read(object p0, object p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
         void SetCommunicationStatus(object p0);
         void Stop();
@@ -108,7 +110,7 @@ namespace DPI.Network
         global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
         global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4);
         global::DPI.Common.StatusCode WriteFC100Upgrade(global::DPI.Common.OperationContext p0, int p1, byte[] p2, int p3, bool p4, bool p5, ref global::DPI.FWDResponseResult p6, out global::DPI.Common.DiagnosticInfo p7);
-        global::DPI.Common.StatusCode WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5);
+        int WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5);
     }
     public partial interface IDeviceFinder
     {
@@ -122,7 +124,7 @@ namespace DPI.Network
     }
     public partial interface INetworkService
     {
-        global::DPI.Common.DiagnosticInfo ConnectDevice(object p0, ref object p1);
+        global::DPI.Common.DiagnosticInfo ConnectDevice(object p0, ref global::DPI.Common.IDataSourceConnector p1);
         void DisconnectDevice(string p0);
         global::System.Collections.Generic.List<string> GetPolledDeviceList(object p0);
         global::DPI.Common.DiagnosticInfo IsComPortFree(object p0);
@@ -133,10 +135,14 @@ namespace DPI.Network
         event global::System.Action<global::DPI.Common.NamedProperties, global::DPI.Common.IOBuffer> OnTrafficUpdatedEvent;
         event System.EventHandler OnValueChangeNotification;
         global::DPI.Common.DiagnosticInfo Poll(object p0, ref global::DPI.Network.IDeviceFinder p1);
-        global::DPI.Common.IPreferenceSettingModel PreferenceSettingModel { get; }
+        global::DPI.IPreferenceSettings PreferenceSettingModel { get; }
         void ReConnect();
         global::DPI.Common.DiagnosticInfo Reset(object p0, ref global::DPI.Network.IDeviceFinder p1);
     }
+    public enum NetworkMode { TCP, Modbus, OpticalModbus, Rdm }
+    public enum Protocol { HART, ModbusTCP, XTERS232, ToLower, Modbus, RS232, RTSACP, Bluetooth, XTERS232OverBluetooth, ModbusOverBluetooth, RTSACPOverBluetooth }
+    public enum PSTStartStatus { PST_InProgress, PST_Failed, PST_Passed, Code }
+    public enum PSTStatus { PST_Done, PST_FAIL, PST_FAIL_STOP }
     public partial class Read
     {
         public Read() { }
@@ -147,6 +153,12 @@ namespace DPI.Network
         public StringTemplate() { }
         public StringTemplate(string p0) { }
         public virtual void SetAttribute(string p0, string p1) { }
+    }
+    public partial class UploadHistoryLogButton
+    {
+        public UploadHistoryLogButton() { }
+        public static object Content { get; set; }
+        public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class Write
     {

@@ -79,7 +79,7 @@ namespace DPI.UI
         public virtual string DisabledIconPath { get; set; }
         public virtual string DocumentPath { get; set; }
         public virtual bool Enabled { get; set; }
-        public virtual string EnableIf { get; set; }
+        public virtual bool EnableIf { get; set; }
         public virtual object IncludeIf { get; set; }
         public virtual string Label { get; set; }
         public virtual object LaunchModeIf { get; set; }
@@ -94,6 +94,7 @@ namespace DPI.UI
         public virtual string TypeOf { get; set; }
         public virtual string VisibleIf { get; set; }
     }
+    public enum MessageIcon { ErrorIcon, InformationIcon, QuestionIcon }
     public partial class ModifyStrokeLimitsViewModel
     {
         public ModifyStrokeLimitsViewModel() { }
@@ -124,7 +125,7 @@ namespace DPI.UI
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
-        public virtual global::SOLRELIO.Common.ItemValueCollection Text { get; set; }
+        public virtual global::SOLRELIO.ItemValueCollection Text { get; set; }
     }
     public partial class UIHelper
     {

@@ -2,6 +2,16 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.Util
 {
+    public partial class ComPortHelper
+    {
+        public ComPortHelper() { }
+        public static bool CheckAvailableTCPPort(int p0) => default;
+        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetHartPorts() => default;
+        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetModbusPorts() => default;
+        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetRTSACPPorts() => default;
+        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetXTERS232Ports() => default;
+        public static bool PingHost(object p0) => default;
+    }
     public partial class EnumUtility
     {
         public EnumUtility() { }

@@ -13,6 +13,7 @@ namespace DPI.Windows
         public virtual void AddChild(object p0) { }
         public virtual global::System.Collections.Generic.List<object> Childrens { get; set; }
     }
+    public enum DeviceMode { Poll }
     public partial class DeviceNode : global::DPI.Windows.INode
     {
         public DeviceNode() { }
@@ -138,6 +139,20 @@ namespace DPI.Windows
         public virtual string UserLevel { get; set; }
         public virtual string UserName { get; set; }
         public virtual string UserPassword { get; set; }
+    }
+    public enum MessageIcon { InformationIcon }
+    public partial class NetworkTopologyModel
+    {
+        public NetworkTopologyModel() { }
+        public static global::DPI.Windows.INode CreateNode(object p0, global::System.Type p1, object p2, object p3, string p4, object p5, object p6, string p7, string p8, string p9, object p10) => default;
+        public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, string p11, object p12) => default;
+        public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14, string p15) => default;
+        public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14) => default;
+        public static global::DPI.Windows.INode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, string p5, object p6) => default;
+        public static global::DPI.Windows.INode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, string p2, object p3, string p4, string p5) => default;
+        public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, string p9) => default;
+        public static global::DPI.Windows.IOPeriPheralNode CreateRTSACPNode(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, string p12) => default;
+        public static global::DPI.Windows.IOPeriPheralNode CreateXTERS232Node(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, object p12, object p13, string p14) => default;
     }
     public partial class Node
     {

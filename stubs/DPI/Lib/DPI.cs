@@ -7,7 +7,6 @@ namespace DPI
         public Acceleration() { }
         public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Acceleration> Accelerations(global::DPI.Localization.ResourceProvider p0) => default;
         public virtual int ID { get; set; }
-        public virtual string Name { get; set; }
     }
     public enum ActuatorModesEnum { BackupAndRestore, Setup }
     public partial class ApplicationType
@@ -38,9 +37,6 @@ namespace DPI
     public partial class ChannelNode
     {
         public ChannelNode() { }
-        public virtual string DisplayString { get; set; }
-        public virtual object Parent { get; set; }
-        public virtual object Value { get; set; }
     }
     public partial class CheckBoxDefinition
     {
@@ -71,6 +67,12 @@ namespace DPI
         public ControlFactory() { }
         public virtual object CreateControl(object p0, object p1, object p2) => default;
         public static object CreateWidget(object p0, global::DPI.Client.ClientFDADevice p1, object p2, global::DPI.Common.WidgetDefinition p3) => default;
+    }
+    public partial class CryptographyHelper
+    {
+        public CryptographyHelper() { }
+        public static string Decrypt(string p0, bool p1) => default;
+        public static object Encrypt(string p0, bool p1) => default;
     }
     public partial class DataSourceDefinition
     {
@@ -335,7 +337,7 @@ namespace DPI
         public static void ErrorException(int p0, string p1, string p2, global::System.Exception p3, object p4) { }
         public static void Fatal(int p0, string p1, string p2) { }
         public static void Info(int p0, string p1, object p2) { }
-        public static void Info(string p0) { }
+        public static void Info(object p0) { }
         public static void WriteMessage(int p0, string p1, string p2) { }
     }
     public partial class ModbusRegisterRangeDefinition
@@ -406,12 +408,6 @@ namespace DPI
         public virtual string DefalutPath { get; set; }
         public virtual int PaperSize { get; set; }
         public virtual int Type { get; set; }
-    }
-    public partial class RTSACPMode
-    {
-        public RTSACPMode() { }
-        public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
-        public static global::System.Collections.Generic.List<object> RTSACPModes(global::DPI.Localization.ResourceProvider p0) => default;
     }
     public partial class RTSActuatorTypeViewModel
     {
@@ -543,7 +539,7 @@ namespace DPI
     {
         public WorkAreaResourceStrings() { }
         public static string CarriageReturnPlusNewline { get; set; }
-        public static int ExceptionWhileFetchingActiveAlarms { get; set; }
+        public static global::DPI.WorkAreaResourceStrings ExceptionWhileFetchingActiveAlarms { get; set; }
     }
     public enum XTERS232ActuatorMode { SetupMode }
 }

@@ -28,7 +28,7 @@ namespace DPI.Controls
         protected virtual void ApplyControlState() { }
         protected virtual void ApplyLabels() { }
         public virtual void Close() { }
-        public virtual global::DPI.Common.CommunicationStatus CommunicationStatus { get; set; }
+        public virtual global::DPI.Network.CommunicationStatus CommunicationStatus { get; set; }
         public virtual global::DPI.UI.IDPIContainer Container { get; set; }
         public virtual string ControlLabel { get; set; }
         public virtual global::DPI.UI.IWidgetController Controller { get; set; }
@@ -54,7 +54,7 @@ namespace DPI.Controls
         public virtual void SetLabelText(string p0) { }
         public virtual void SetStatus(global::DPI.IOStatus p0) { }
         public virtual void SetUnitDataItem(object p0) { }
-        public virtual global::SOLRELIO.Common.ItemValueCollection Text { get; set; }
+        public virtual global::SOLRELIO.ItemValueCollection Text { get; set; }
         public virtual string UnitText { get; set; }
         public virtual void UpdateDataSetValue(object dataSetvalue) { }
         public virtual void UpdateText() { }
@@ -126,7 +126,7 @@ namespace DPI.Controls
         public virtual void DisplaySettingsChanged(object sender, global::System.EventArgs e) { }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void Dispose() { }
-        public virtual global::DPI.Client.EventCategories EventCategories { get; set; }
+        public virtual global::DPI.Common.EventCategories EventCategories { get; set; }
         public virtual global::DPI.Controls.GbDate gbDate { get; set; }
         public virtual global::DPI.Controls.GbEvents gbEvents { get; set; }
         public virtual global::DPI.Controls.GbHartSetting gbHartSetting { get; set; }

@@ -2,19 +2,6 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.Common
 {
-    public partial class CartesianCoordinates : global::DPI.Common.CartesianCoordinates
-    {
-        public CartesianCoordinates() { }
-        public CartesianCoordinates(int p0, double p1, int p2, double p3) { }
-        public virtual void AutoScale(global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p0) { }
-        public virtual void SetGraphBorderDiagonal(double p0, double p1, double p2, double p3) { }
-    }
-    public partial class ChartItemDefinition
-    {
-        public ChartItemDefinition() { }
-        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
-        public virtual string Name { get; set; }
-    }
     public enum CommState { Monitoring }
     public enum CommunicationStatus { DeviceNotConnected, DONE_OK, DONE_NOT_OK, Ok, Bad }
     public partial class ControlDefinition
@@ -44,12 +31,7 @@ namespace SOLRELIO.Common
         public DatabaseDirectoryNode() { }
     }
     public delegate void DeviceReadCallback(global::DPI.Client.ReadResponse response);
-    public partial class DeviceStatusUpdateDelegate
-    {
-        public DeviceStatusUpdateDelegate() { }
-        public DeviceStatusUpdateDelegate(global::System.Action<string> p0) { }
-    }
-    public enum DeviceTag { FIELDBUS, ManageDevice, None, DB, NON_VALID }
+    public enum DeviceTag { FIELDBUS, ManageDevice, DB, None, NON_VALID }
     public partial class DiagnosticInfo
     {
         public DiagnosticInfo() { }
@@ -58,12 +40,6 @@ namespace SOLRELIO.Common
     public partial class DiagnosticInfoCollection
     {
         public DiagnosticInfoCollection() { }
-    }
-    public partial class HiPerfTimer
-    {
-        public HiPerfTimer() { }
-        public virtual bool IsExpired { get; set; }
-        public virtual void Start(int p0) { }
     }
     public partial class ImageDefinition
     {
@@ -90,35 +66,16 @@ namespace SOLRELIO.Common
     {
         public ItemResult() { }
     }
-    public partial class ItemResultCollection
-    {
-        public ItemResultCollection() { }
-        public virtual int Count { get; set; }
-        public virtual object this[int p0] { get => default; set { } }
-    }
     public partial class ItemValue
     {
         public ItemValue() { }
         public ItemValue(string p0, int p1) { }
         public virtual object Value { get; set; }
     }
-    public partial class ItemValueCollection
-    {
-        public ItemValueCollection() { }
-        public virtual void Add(object p0) { }
-        public virtual int Count { get; set; }
-        public virtual object this[int p0] { get => default; set { } }
-    }
     public partial class ItemValueResult
     {
         public ItemValueResult() { }
         public virtual object Value { get; set; }
-    }
-    public partial interface IVariable
-    {
-        string Name { get; }
-        object Value { get; }
-        event System.EventHandler ValueChanged;
     }
     public partial class LabelDefinition
     {
@@ -134,10 +91,6 @@ namespace SOLRELIO.Common
     {
         public LanguageChangedDelegate() { }
         public LanguageChangedDelegate(global::System.Action<string> p0) { }
-    }
-    public partial class LineTextDefinition : global::SOLRELIO.Common.ControlDefinition
-    {
-        public LineTextDefinition() { }
     }
     public partial class OperationContext
     {
@@ -167,13 +120,14 @@ namespace SOLRELIO.Common
     {
         public SOLRELIOSystemException() { }
     }
-    public partial class SqlCeConnection
+    public partial class StatusCode : object
     {
-        public SqlCeConnection() { }
-        public SqlCeConnection(string p0) { }
-        public virtual void Close() { }
-        public virtual void Open() { }
-        public virtual global::System.Data.ConnectionState State { get; set; }
+        public StatusCode() { }
+        public static global::SOLRELIO.Common.StatusCode Bad { get; set; }
+        public static global::DPI.Common.StatusCode Good { get; set; }
+        public static bool IsDeviceBusy(object p0) => default;
+        public static bool IsError(object p0) => default;
+        public static bool IsGood(object p0) => default;
     }
     public partial class TableLayoutDefinition : global::SOLRELIO.Common.ControlDefinition
     {
@@ -192,41 +146,5 @@ namespace SOLRELIO.Common
         public virtual string Label { get; set; }
         public virtual string Name { get; set; }
         public virtual object Visible { get; set; }
-    }
-    public partial class TxtActuatorValue
-    {
-        public TxtActuatorValue() { }
-        public virtual global::SOLRELIO.Common.ItemValueCollection Text { get; set; }
-        public virtual global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class TxtDatasetValue
-    {
-        public TxtDatasetValue() { }
-        public virtual global::SOLRELIO.Common.ItemValueCollection Text { get; set; }
-        public virtual global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class ValueChangedDelegate
-    {
-        public ValueChangedDelegate() { }
-        public ValueChangedDelegate(global::System.Action<object, global::SOLRELIO.Common.ValueChangedEventArgs> p0) { }
-    }
-    public partial class ValueChangedEventArgs : global::System.EventArgs
-    {
-        public ValueChangedEventArgs() { }
-    }
-    public partial class VAValueTextBoxControl
-    {
-        public VAValueTextBoxControl() { }
-        public virtual global::DPI.Data.DataItem DataItem { get; set; }
-        public virtual global::SOLRELIO.Common.TxtActuatorValue txtActuatorValue { get; set; }
-        public virtual global::SOLRELIO.Common.TxtDatasetValue txtDatasetValue { get; set; }
-    }
-    public partial class WaveTextDefinition : global::SOLRELIO.Common.ControlDefinition
-    {
-        public WaveTextDefinition() { }
-    }
-    public partial class WidgetDefinition
-    {
-        public WidgetDefinition() { }
     }
 }

@@ -7,7 +7,7 @@ namespace SOLRELIO.Controls
         public DeviceIdentity() { }
         public virtual string ActuatorNumber { get; set; }
         public virtual string ActuatorType { get; set; }
-        public virtual int Address { get; set; }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
         public virtual bool BluetoothCOMPort { get; set; }
         public virtual string ConnectionType { get; set; }
         public virtual bool ContainsKey(string p0) => default;

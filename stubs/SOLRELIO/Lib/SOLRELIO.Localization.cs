@@ -14,12 +14,6 @@ namespace SOLRELIO.Localization
         public DortaTroNavigationTreeView() { }
         public DortaTroNavigationTreeView(object p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, object p2) { }
     }
-    public partial class HTMLInputElement
-    {
-        public HTMLInputElement() { }
-        public virtual void click() { }
-    }
-    public partial interface ILocalizable { }
     public partial class IOPortNode
     {
         public IOPortNode() { }

@@ -2,24 +2,6 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.UI
 {
-    public partial class ActuatorModelType
-    {
-        public ActuatorModelType() { }
-        public static global::SOLRELIO.UI.ActuatorModelType D6200 { get; set; }
-        public static global::SOLRELIO.UI.ActuatorModelType EFS { get; set; }
-        public static global::SOLRELIO.UI.ActuatorModelType F01 { get; set; }
-        public static global::SOLRELIO.UI.ActuatorModelType F02 { get; set; }
-        public static global::SOLRELIO.UI.ActuatorModelType F03 { get; set; }
-        public static global::SOLRELIO.UI.ActuatorModelType F04 { get; set; }
-        public static global::SOLRELIO.UI.ActuatorModelType F05 { get; set; }
-        public static global::SOLRELIO.UI.ActuatorModelType F22 { get; set; }
-        public static global::SOLRELIO.UI.ActuatorModelType F23 { get; set; }
-        public static global::SOLRELIO.UI.ActuatorModelType ICON2000 { get; set; }
-        public static global::SOLRELIO.UI.ActuatorModelType ICON3000 { get; set; }
-        public static global::SOLRELIO.UI.ActuatorModelType M2CP { get; set; }
-        public static global::SOLRELIO.UI.ActuatorModelType PPIU { get; set; }
-        public static global::SOLRELIO.UI.ActuatorModelType XTE3000 { get; set; }
-    }
     public partial class App
     {
         public App() { }
@@ -33,19 +15,9 @@ namespace SOLRELIO.UI
         public virtual void Dispose() { }
         public virtual object this[int p0] { get => default; set { } }
     }
-    public partial class CryptographyHelper
-    {
-        public CryptographyHelper() { }
-        public static string Encrypt(string p0, bool p1) => default;
-    }
     public partial class DataBaseNode
     {
         public DataBaseNode() { }
-    }
-    public partial class GlobalSetting
-    {
-        public GlobalSetting() { }
-        public static object GetSetting(string p0) => default;
     }
     public enum HartModuleMode { ShortRangeModem, HartModem }
     public partial interface IControl
@@ -63,7 +35,7 @@ namespace SOLRELIO.UI
         public virtual global::Microsoft.Practices.Unity.IUnityContainer CreateChildContainer() => default;
         public virtual void RegisterInstance(object p0) { }
         public virtual void RegisterInstance<T>(object p0) { }
-        public virtual global::DPI.Common.IRegionManager Resolve<T>() => default;
+        public virtual global::Microsoft.Practices.Composite.Events.IEventAggregator Resolve<T>() => default;
     }
     public partial class IOPeriPheralNode
     {
@@ -79,23 +51,5 @@ namespace SOLRELIO.UI
     {
         public OnClosedDelegate() { }
         public OnClosedDelegate(global::System.Action p0) { }
-    }
-    public partial class SetConnectionPasswordViewModel
-    {
-        public SetConnectionPasswordViewModel() { }
-        public SetConnectionPasswordViewModel(global::SOLRELIO.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
-        public virtual event System.EventHandler Close;
-        public virtual string ConnectionPassword { get; set; }
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public virtual void Save(object p0) { }
-        public virtual bool ShowPasswordEnabled { get; set; }
-    }
-    public partial class StatusCode
-    {
-        public StatusCode() { }
-        public static global::SOLRELIO.UI.StatusCode Bad { get; set; }
-        public static bool IsDeviceBusy(object p0) => default;
-        public static bool IsError(object p0) => default;
-        public static bool IsGood(object p0) => default;
     }
 }

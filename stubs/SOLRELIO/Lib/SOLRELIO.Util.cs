@@ -2,6 +2,7 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.Util
 {
+    public enum MessageIcon { ErrorIcon }
     public partial class ObservableCollectionEx<T> : global::System.Collections.ObjectModel.ObservableCollection<T>
     {
         public ObservableCollectionEx() { }

@@ -1,0 +1,128 @@
+// Stand-in for SOLRELIO (SOLRELIO library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace SOLRELIO
+{
+    public partial class CartesianCoordinates : global::DPI.Common.CartesianCoordinates
+    {
+        public CartesianCoordinates() { }
+        public CartesianCoordinates(int p0, double p1, int p2, double p3) { }
+        public virtual void AutoScale(global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p0) { }
+        public virtual void SetGraphBorderDiagonal(double p0, double p1, double p2, double p3) { }
+    }
+    public partial class ChartItemDefinition
+    {
+        public ChartItemDefinition() { }
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
+        public virtual string Name { get; set; }
+    }
+    public partial class CryptographyHelper
+    {
+        public CryptographyHelper() { }
+        public static string Encrypt(string p0, bool p1) => default;
+    }
+    public partial class DeviceStatusUpdateDelegate
+    {
+        public DeviceStatusUpdateDelegate() { }
+        public DeviceStatusUpdateDelegate(global::System.Action<string> p0) { }
+    }
+    public partial class HiPerfTimer
+    {
+        public HiPerfTimer() { }
+        public virtual bool IsExpired { get; set; }
+        public virtual void Start(int p0) { }
+    }
+    public partial class HTMLInputElement
+    {
+        public HTMLInputElement() { }
+        public virtual void click() { }
+    }
+    public partial interface ILocalizable { }
+    public partial class ItemResultCollection
+    {
+        public ItemResultCollection() { }
+        public virtual int Count { get; set; }
+        public virtual object this[int p0] { get => default; set { } }
+    }
+    public partial class ItemValueCollection
+    {
+        public ItemValueCollection() { }
+        public virtual void Add(object p0) { }
+        public virtual int Count { get; set; }
+        public virtual object this[int p0] { get => default; set { } }
+    }
+    public partial interface IVariable
+    {
+        string Name { get; }
+        object Value { get; }
+        event System.EventHandler ValueChanged;
+    }
+    public partial class LineTextDefinition : global::SOLRELIO.Common.ControlDefinition
+    {
+        public LineTextDefinition() { }
+    }
+    public partial class Log : global::PRINENOR.Log
+    {
+        public Log() { }
+        public static void Debug(string p0) { }
+        public static void Error(int p0, string p1, string p2) { }
+        public static void Error(string p0) { }
+        public static void ErrorException(int p0, string p1, string p2, global::System.Exception p3) { }
+        public static void ErrorException(string p0, global::System.Exception p1) { }
+        public static void Fatal(int p0, string p1, string p2) { }
+        public static void Info(string p0) { }
+    }
+    public partial class SetConnectionPasswordViewModel
+    {
+        public SetConnectionPasswordViewModel() { }
+        public SetConnectionPasswordViewModel(global::SOLRELIO.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
+        public virtual event System.EventHandler Close;
+        public virtual string ConnectionPassword { get; set; }
+        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        public virtual void Save(object p0) { }
+        public virtual bool ShowPasswordEnabled { get; set; }
+    }
+    public partial class SqlCeConnection
+    {
+        public SqlCeConnection() { }
+        public SqlCeConnection(string p0) { }
+        public virtual void Close() { }
+        public virtual void Open() { }
+        public virtual global::System.Data.ConnectionState State { get; set; }
+    }
+    public partial class TxtActuatorValue
+    {
+        public TxtActuatorValue() { }
+        public virtual global::SOLRELIO.ItemValueCollection Text { get; set; }
+        public virtual global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class TxtDatasetValue
+    {
+        public TxtDatasetValue() { }
+        public virtual global::SOLRELIO.ItemValueCollection Text { get; set; }
+        public virtual global::System.Windows.Visibility Visibility { get; set; }
+    }
+    public partial class ValueChangedDelegate
+    {
+        public ValueChangedDelegate() { }
+        public ValueChangedDelegate(global::System.Action<object, global::SOLRELIO.ValueChangedEventArgs> p0) { }
+    }
+    public partial class ValueChangedEventArgs : global::System.EventArgs
+    {
+        public ValueChangedEventArgs() { }
+    }
+    public partial class VAValueTextBoxControl
+    {
+        public VAValueTextBoxControl() { }
+        public virtual global::DPI.Data.DataItem DataItem { get; set; }
+        public virtual global::SOLRELIO.TxtActuatorValue txtActuatorValue { get; set; }
+        public virtual global::SOLRELIO.TxtDatasetValue txtDatasetValue { get; set; }
+    }
+    public partial class WaveTextDefinition : global::SOLRELIO.Common.ControlDefinition
+    {
+        public WaveTextDefinition() { }
+    }
+    public partial class WidgetDefinition
+    {
+        public WidgetDefinition() { }
+    }
+}
