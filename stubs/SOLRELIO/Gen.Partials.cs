@@ -20,7 +20,7 @@ namespace SOLRELIO.Controls
         public virtual global::DPI.Network.IDevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual bool Enabled { get; set; }
-        public virtual global::DPI.Core.GlobalSetting GlobalSetting { get; set; }
+        public virtual global::SOLRELIO.UI.GlobalSetting GlobalSetting { get; set; }
         public virtual string IncludeIf { get; set; }
         public virtual void Initialize() { }
         public virtual void InitializeConverter() { }

@@ -37,7 +37,7 @@ namespace DPI.Application
     public partial class Section
     {
         public Section() { }
-        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual object Children { get; set; }
         public virtual object GetElement(string p0) => default;
     }
     public partial class Serializer<T>

@@ -13,7 +13,7 @@ namespace DPI.Client
         public virtual bool IsFeatureEnabled(string p0) => default;
         public virtual bool IsFeatureSetMatch(object p0) => default;
     }
-    public partial class ClientFDADevice
+    public partial class ClientFDADevice : global::DPI.Network.IDevice
     {
         public ClientFDADevice() { }
         public ClientFDADevice(global::DPI.Data.IDataSource p0) { }
@@ -25,11 +25,12 @@ namespace DPI.Client
         public virtual void AddSubscription(global::DPI.Client.IDeviceDataSubscription subscription) { }
         public virtual void AddWidget(global::DPI.UI.IWidgetController p0) { }
         public virtual global::DPI.Client.AlarmBitMask AlarmBitMask { get; set; }
+        public virtual void AuditLogEntry(object p0, object p1, string p2, string p3) { }
         public virtual void ClearSelectiveVariables(string KeyWordToSerach) { }
         public virtual void ClearVariableCollection() { }
         public virtual void Close() { }
         public virtual global::DPI.Network.INetworkService ConnectionService { get; set; }
-        public virtual global::DPI.Controls.DeviceControlFactory ControlFactory { get; set; }
+        public virtual global::DPI.ControlFactory ControlFactory { get; set; }
         public virtual global::DPI.Client.IDeviceDataSubscription CreateSubscription(string p0, object p1) => default;
         public virtual global::DPI.Network.DataSource DataSource { get; set; }
         public virtual int DeviceCommunicationStatus { get; set; }
@@ -44,37 +45,44 @@ namespace DPI.Client
         public virtual global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
         public virtual string FDADeviceConfigurationPath { get; set; }
         public virtual global::DPI.FeatureManager FeatureManager { get; set; }
-        public virtual int GetCommunicationStatus() => default;
+        public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
         public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(string p0) => default;
         public virtual global::DPI.Common.IValueFormatter GetFormatter(object p0) => default;
-        public virtual global::DPI.Common.IVariable GetOrCreateVariable(object p0) => default;
+        public virtual global::DPI.Common.IVariable GetOrCreateVariable(string p0) => default;
         public virtual global::DPI.UI.IWidgetController GetWidget(object p0) => default;
         public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual void Initialize() { }
         public virtual bool IsFeatureSetMatch(object p0) => default;
+        public virtual void LaunchUseCase(object p0) { }
         public virtual void LoadWidget() { }
         public virtual void PausePolling() { }
         public virtual global::DPI.Client.PstStatusBitMask PstStatusBitMask { get; set; }
         public virtual int Read(object p0, out object p1) { p1 = default; return default; }
-        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
+        public virtual object Read(object p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual global::System.IAsyncResult ReadAsync(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, global::DPI.Client.DeviceReadCallback deviceReadcallback) => default;
         public virtual string RegisterMappingFileName { get; set; }
         public virtual string RegisterMappingSchemaFileName { get; set; }
         public virtual void RemoveAllWidgets() { }
+        public virtual void RemoveControl(object p0) { }
         public virtual void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
         public virtual void RemoveWidget(string p0) { }
         public virtual string ReportTemplateFilePath { get; set; }
-        public virtual global::SOLRELIO.Localization.IResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Client.Rootnode Rootnode { get; set; }
         public virtual void SetCommunicationStatus(int status) { }
         public virtual global::DPI.Data.IDataSource Source { get; set; }
         public virtual void Stop() { }
         public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
-        public virtual global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; set; }
+        public virtual global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public virtual string WindowName { get; set; }
-        public virtual global::DPI.ServerStatus Write(string p0, object p1) => default;
-        public virtual global::DPI.Common.StatusCode Write(object p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Common.StatusCode Write(object p0, object p1) => default;
+        public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4) { p4 = default; return default; }
+        public virtual global::DPI.Common.StatusCode WriteFC100Upgrade(global::DPI.Common.OperationContext p0, int p1, byte[] p2, int p3, bool p4, bool p5, ref global::DPI.FWDResponseResult p6, out global::DPI.Common.DiagnosticInfo p7) { p7 = default; return default; }
+        public virtual int WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5) { p5 = default; return default; }
     }
     public partial class ClientNotificationDelegate
     {

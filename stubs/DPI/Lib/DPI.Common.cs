@@ -268,7 +268,7 @@ namespace DPI.Common
         public static string ClickToON { get; set; }
         public static string CloseOFF { get; set; }
         public static string CloseON { get; set; }
-        public static string COMDTMUserLevel { get; set; }
+        public static global::DPI.Common.CommonConstants COMDTMUserLevel { get; set; }
         public static string Configuration { get; set; }
         public static string DatasetSavedMessage { get; set; }
         public static global::DPI.Common.CommonConstants DetailedSetupWidget { get; set; }
@@ -292,7 +292,7 @@ namespace DPI.Common
         public static string XTE3000 { get; set; }
     }
     public enum ConnectionStatus { Read }
-    public partial class ControlDefinition
+    public partial class ControlDefinition : global::PRINENOR.IConfigurationElement
     {
         public ControlDefinition() { }
         public virtual string Action { get; set; }
@@ -300,15 +300,18 @@ namespace DPI.Common
         public virtual string AlertMessage { get; set; }
         public virtual bool AutoUpdate { get; set; }
         public virtual string Background { get; set; }
-        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
-        public virtual string DataItem { get; set; }
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
+        public virtual object DataItem { get; set; }
         public virtual object DataType { get; set; }
         public virtual string DefaultUnit { get; set; }
         public virtual string DefaultValue { get; set; }
         public virtual string Delimiter { get; set; }
         public virtual string Description { get; set; }
+        public virtual void Dispose() { }
         public virtual bool Enabled { get; set; }
+        public virtual string Foreground { get; set; }
         public virtual string Formatter { get; set; }
+        public virtual object GetElement(string p0) => default;
         public virtual string IncludeIf { get; set; }
         public virtual bool IsDateEditable { get; set; }
         public virtual bool IsDefault { get; set; }
@@ -319,6 +322,7 @@ namespace DPI.Common
         public virtual string ModbusEnumFor { get; set; }
         public virtual string Name { get; set; }
         public virtual bool NavigationEvent { get; set; }
+        public virtual global::PRINENOR.IConfigurationElement Parent { get; set; }
         public virtual string ParentName { get; set; }
         public virtual string PreCondition { get; set; }
         public virtual string PrefixLabel { get; set; }
@@ -329,7 +333,8 @@ namespace DPI.Common
         public virtual int TabIndent { get; set; }
         public virtual string TextAlignment { get; set; }
         public virtual string Type { get; set; }
-        public virtual string Value { get; set; }
+        public virtual object TypeOf { get; set; }
+        public virtual object Value { get; set; }
         public virtual string VerticalAlignment { get; set; }
         public virtual bool Visible { get; set; }
         public virtual int Width { get; set; }
@@ -381,7 +386,7 @@ namespace DPI.Common
         public static global::DPI.Common.DeleteMaxTorqueButton IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
-    public partial class DeviceDefinition
+    public partial class DeviceDefinition : global::DPI.DeviceDataDefinition
     {
         public DeviceDefinition() { }
         public virtual global::DPI.Common.ClientDeviceDefinition ClientDeviceDefinition { get; set; }
@@ -408,7 +413,7 @@ namespace DPI.Common
         public DeviceIdentity(object p0) { }
         public virtual string ActuatorNumber { get; set; }
         public virtual string ActuatorType { get; set; }
-        public virtual int Address { get; set; }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
         public virtual bool BluetoothCOMPort { get; set; }
         public virtual int COMDTMUserLevel { get; set; }
         public virtual string CommunicationReference { get; set; }
@@ -507,7 +512,7 @@ namespace DPI.Common
         public virtual object _Widget { get; set; }
         public virtual void Close() { }
         public virtual event global::System.EventHandler Closing;
-        public virtual global::DPI.Network.IDevice Device { get; set; }
+        public virtual global::DPI.Client.ClientFDADevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void Dispose() { }
         public virtual bool IsClosed { get; set; }
@@ -524,7 +529,7 @@ namespace DPI.Common
         public virtual void WindowClosed(object sender, global::System.EventArgs e) { }
         public virtual void WindowClosing(object sender, global::System.ComponentModel.CancelEventArgs e) { }
     }
-    public partial class DiagnosticInfo
+    public partial class DiagnosticInfo : global::DPI.OperationStatus
     {
         public DiagnosticInfo() { }
         public DiagnosticInfo(object p0) { }
@@ -532,7 +537,7 @@ namespace DPI.Common
         public virtual object Data { get; set; }
         public virtual global::DPI.Common.StatusCode StatusCode { get; set; }
     }
-    public partial class DiagnosticInfoCollection
+    public partial class DiagnosticInfoCollection : global::DPI.Common.DiagnosticInfo
     {
         public DiagnosticInfoCollection() { }
         public virtual int Count { get; set; }
@@ -615,7 +620,7 @@ namespace DPI.Common
         public virtual string ToolTip { get; set; }
         public virtual string Value { get; set; }
     }
-    public enum EventCategories { None, UserEvents, System, Configuration, CategoryConfigurationChanges, Application, Administration, ActionsTriggered, Settings, Information, ConfigurationEvent, Null }
+    public enum EventCategories { None, UserEvents, System, Configuration, CategoryConfigurationChanges, Application, Administration, ActionsTriggered, Settings, Information, Null, ConfigurationEvent }
     public partial class ExpanderLayout
     {
         public ExpanderLayout() { }
@@ -701,9 +706,8 @@ namespace DPI.Common
         public virtual global::DPI.Common.ResponseData ResponseData { get; set; }
     }
     public partial interface IOperation { }
-    public partial interface IPreferenceSettingModel
+    public partial interface IPreferenceSettingModel : global::DPI.IPreferenceSettings
     {
-        global::DPI.Data.Preference GetPreferenceSetting();
         global::DPI.Common.DiagnosticInfo SaveHARTModemCommunicationSetting(object p0);
         global::DPI.Common.DiagnosticInfo SaveHARTMuxCommunicationSetting(object p0);
         global::DPI.Common.DiagnosticInfo SaveModbusCommunicationSetting(object p0, object p1);
@@ -727,7 +731,7 @@ namespace DPI.Common
         public virtual string Name { get; set; }
         public virtual object StatusCode { get; set; }
     }
-    public partial class ItemValue
+    public partial class ItemValue : global::SOLRELIO.ItemValueCollection
     {
         public ItemValue() { }
         public ItemValue(string p0, bool p1) { }
@@ -746,14 +750,12 @@ namespace DPI.Common
     {
         string Format(object p0, object p1);
     }
-    public partial interface IVariable
+    public partial interface IVariable : global::SOLRELIO.IVariable
     {
         void Close();
         void FireValueChanged();
-        string Name { get; }
         void UpdateOldValue();
         void UpdateValue(object p0);
-        global::System.DBNull Value { get; }
     }
     public partial interface IWidgetLauncher
     {
@@ -795,7 +797,7 @@ namespace DPI.Common
     public partial class Marker
     {
         public Marker() { }
-        public Marker(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, int p1, object p2, double p3, double p4, int p5) { }
+        public Marker(global::DPI.Common.CartesianCoordinates p0, int p1, double p2, int p3, double p4, int p5) { }
         public virtual global::com.quinncurtis.chart2dwpf.ChartView ChartObjComponent { get; set; }
         public virtual void Draw() { }
         public virtual void RemoveFromDrawingSurface() { }
@@ -810,26 +812,18 @@ namespace DPI.Common
         public virtual string Name { get; set; }
     }
     public enum Mode { ModbusMaster, Hart375, NIFFCard, XTERS232Protocol, XTERS232OverBluetooth, RTSACPOverBluetooth, RTSACP, ModbusOverBluetooth, ModbusTCP, EmersonFieldbus, Multiplexer, RDMSlave, DTMHart, DTMFieldbus }
-    public partial class NamedProperties
+    public partial class NamedProperties : global::SOLRELIO.Windows.NamedProperties
     {
         public NamedProperties() { }
         public NamedProperties(global::DPI.Common.DeviceIdentity p0) { }
         public virtual void Add(string p0, string p1) { }
-        public virtual object Address { get; set; }
-        public virtual bool BluetoothCOMPort { get; set; }
-        public virtual string ConnectionType { get; set; }
         public virtual bool ContainsKey(object p0) => default;
         public virtual int Count { get; set; }
-        public virtual string DeviceModel { get; set; }
-        public virtual string DeviceName { get; set; }
-        public virtual string DeviceTag { get; set; }
-        public virtual int DeviceTypeCode { get; set; }
+        public virtual string GetValueAsString(string p0) => default;
         public virtual object Keys { get; set; }
-        public virtual string Port { get; set; }
-        public virtual string ProtocolType { get; set; }
         public virtual void Remove(object p0) { }
-        public virtual object SoftwareRevision { get; set; }
         public virtual string this[string p0] { get => default; set { } }
+        public virtual bool TryGetValue(string p0, out string p1) { p1 = default; return default; }
         public virtual string Value { get; set; }
     }
     public partial class NumericAxisLabels
@@ -848,7 +842,7 @@ namespace DPI.Common
     {
         public ObjectItem() { }
         public virtual int BitLength { get; set; }
-        public virtual short ByteIndex { get; set; }
+        public virtual int ByteIndex { get; set; }
         public virtual string DataType { get; set; }
         public virtual bool IsCustomFrame { get; set; }
         public virtual bool IsFreeFrame { get; set; }
@@ -856,11 +850,11 @@ namespace DPI.Common
         public virtual int Length { get; set; }
         public virtual int Mask { get; set; }
         public virtual string Name { get; set; }
-        public virtual short ObjectID { get; set; }
+        public virtual int ObjectID { get; set; }
         public virtual int ScalingFactor { get; set; }
-        public virtual byte[] Value { get; set; }
+        public virtual int Value { get; set; }
     }
-    public partial class ObjectItemCollection
+    public partial class ObjectItemCollection : global::SOLRELIO.ItemValueCollection
     {
         public ObjectItemCollection() { }
         public virtual void Add(global::DPI.Common.ObjectItem p0) { }
@@ -1255,7 +1249,7 @@ namespace DPI.Common
     {
         public WaveLabelDefinition() { }
     }
-    public partial class WidgetDefinition
+    public partial class WidgetDefinition : global::DPI.Common.ControlDefinition
     {
         public WidgetDefinition() { }
         public static bool CanSubscribe { get; set; }

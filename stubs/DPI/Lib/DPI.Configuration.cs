@@ -10,10 +10,10 @@ namespace DPI.Configuration
         public virtual global::DPI.Common.DeviceDefinition GetDeviceDefinition(object p0) => default;
         public virtual global::DPI.Common.DeviceDefinition GetDeviceDefinition(int p0, int p1) => default;
         public virtual global::DPI.Common.DeviceInformationDefinition GetDeviceInformation(string p0) => default;
-        public virtual global::DPI.Application.Section GetSection(string p0) => default;
+        public virtual global::DPI.Util.Section GetSection(string p0) => default;
         public virtual void Load(string p0) { }
     }
-    public partial class ConfigurationElement
+    public partial class ConfigurationElement : global::DPI.Common.WidgetDefinition
     {
         public ConfigurationElement() { }
         public virtual global::System.Collections.Generic.List<object> Children { get; set; }
@@ -30,13 +30,20 @@ namespace DPI.Configuration
         public DeviceConfiguration() { }
         public static global::DPI.Configuration.Definitions Definitions { get; set; }
         public virtual object GetSection(string p0) => default;
-        public virtual object GetWidgetDefinition(string p0) => default;
+        public virtual global::DPI.Configuration.IConfigurationElement GetWidgetDefinition(string p0) => default;
     }
     public partial class DeviceInformationDictionary
     {
         public DeviceInformationDictionary() { }
         public virtual global::System.Collections.Generic.List<object> Keys { get; set; }
         public virtual global::DPI.Common.ElementDefinition this[object p0] { get => default; set { } }
+    }
+    public partial class FFDeviceConfiguration
+    {
+        public FFDeviceConfiguration() { }
+        public FFDeviceConfiguration(object p0) { }
+        public virtual global::DPI.Util.Section GetSection(string p0) => default;
+        public virtual void Load(object p0) { }
     }
     public partial class HartDeviceConfiguration
     {

@@ -165,8 +165,8 @@ namespace DPI.Controls
         public virtual string SmallIconPath { get; set; }
         public virtual object Source { get; set; }
     }
-    public enum ControlStyle { Select, LineSelect, WaveSelect, LineStyleControl, WaveStyleControl, Normal, Line, Wave, Write, LineText, WaveText, Text }
-    public partial class DeviceControlFactory
+    public enum ControlStyle { Select, LineSelect, WaveSelect, LineStyleControl, WaveStyleControl, Normal, LineText, WaveText, Text, Line, Wave, Write }
+    public partial class DeviceControlFactory : global::DPI.ControlFactory
     {
         public DeviceControlFactory() { }
         public virtual object CreateControl(global::DPI.UI.IWidgetController p0, global::DPI.Controls.WidgetControl p1, global::DPI.Common.TabItemDefinition p2) => default;

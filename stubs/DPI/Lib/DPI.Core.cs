@@ -136,7 +136,6 @@ namespace DPI.Core
         public virtual global::DPI.Core.GenericDeviceDTM GenericDeviceDTM { get; set; }
         public virtual global::DPI.UI.IControl GetControl(object p0) => default;
         public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Common.VelledexFieldbusInterfaceSetting> GetVelledexFieldbusPorts() => default;
-        public virtual global::DPI.Core.GlobalSetting GlobalSetting { get; set; }
         public virtual global::DPI.Core.HartBasicDefinitions HartBasicDefinitions { get; set; }
         public virtual global::DPI.Core.HistoryTableConstants HistoryTableConstants { get; set; }
         public virtual bool IsSelected { get; set; }
@@ -156,7 +155,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.Priority Priority { get; set; }
         public virtual global::DPI.Core.ProfileTypes ProfileTypes { get; set; }
         public virtual global::DPI.Core.RegionManagerExtensions RegionManagerExtensions { get; set; }
-        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Core.DPIBase selectedDatabaseTag { get; set; }
         public virtual global::DPI.Server Server { get; set; }
         public virtual global::DPI.Core.TableConstants TableConstants { get; set; }
@@ -207,7 +206,7 @@ namespace DPI.Core
     {
         public GlobalSetting() { }
         public static object GetSetting(object p0) => default;
-        public static void SetSetting(object p0, object p1) { }
+        public static void SetSetting(string p0, object p1) { }
     }
     public partial class HartBasicDefinitions
     {

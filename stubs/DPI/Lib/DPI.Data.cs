@@ -98,7 +98,7 @@ namespace DPI.Data
     public partial class DataItemEventArgs : global::System.EventArgs
     {
         public DataItemEventArgs() { }
-        public virtual global::DPI.Data.IDataItem Item { get; set; }
+        public virtual object Item { get; set; }
     }
     public partial class DataPointDefinition
     {
@@ -151,6 +151,7 @@ namespace DPI.Data
         public virtual global::DPI.Data.CurrentEnumDataValue CurrentEnumDataValue { get; set; }
         public virtual global::DPI.Client.Enumeration Enumeration { get; set; }
         public virtual global::DPI.Common.EnumerationDefinition EnumerationDefinition { get; set; }
+        public virtual object GetEnumItem(object p0) => default;
         public virtual object Value { get; set; }
     }
     public partial class FFDTMSetting
@@ -237,7 +238,7 @@ namespace DPI.Data
         void Dispose();
         global::DPI.Common.DeviceIdentity Identity { get; }
         void PausePolling();
-        global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3);
+        global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfo p3);
         void Stop();
     }
     public partial class InformationData
@@ -249,7 +250,7 @@ namespace DPI.Data
         public virtual object ParameterName { get; set; }
         public virtual int SampleCount { get; set; }
     }
-    public partial class Item
+    public partial class Item : global::PRINENOR.DataItem
     {
         public Item() { }
         public Item(string p0) { }
@@ -280,7 +281,7 @@ namespace DPI.Data
         public virtual int Count { get; set; }
         public virtual object ToList() => default;
     }
-    public partial class ItemValueResult
+    public partial class ItemValueResult : global::DPI.Data.ItemValueResultCollection
     {
         public ItemValueResult() { }
         public virtual bool IsSuccess() => default;
@@ -467,7 +468,7 @@ namespace DPI.Data
         public virtual void Dispose() { }
         public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual void PausePolling() { }
-        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return default; }
         public virtual void Stop() { }
     }
     public partial class VAAMSHartDataSource : global::DPI.Data.IDataSource
@@ -483,7 +484,7 @@ namespace DPI.Data
         public virtual void Dispose() { }
         public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual void PausePolling() { }
-        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return default; }
         public virtual void Stop() { }
     }
     public enum VADataSubscriptionList { VAPSTARCHIVEDPRESSURES, VAPSTPRESSURES }

@@ -16,7 +16,7 @@ namespace DPI.Localization
         public ComputerNode() { }
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual object Address { get; set; }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
         public virtual object BaudRate { get; set; }
         public virtual object Childrens { get; set; }
         public virtual string ComPort { get; set; }
@@ -52,9 +52,23 @@ namespace DPI.Localization
     {
         public MenuDefinition() { }
     }
-    public partial class MenuGroupDefinition
+    public partial class MenuGroupDefinition : global::PRINENOR.IConfigurationElement
     {
         public MenuGroupDefinition() { }
-        public virtual global::DPI.Configuration.ReadOnlyObservableConfigurationElementCollection Children { get; set; }
+        public virtual string Background { get; set; }
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
+        public virtual object DataItem { get; set; }
+        public virtual void Dispose() { }
+        public virtual string Foreground { get; set; }
+        public virtual object GetElement(string p0) => default;
+        public virtual string Label { get; set; }
+        public virtual string Margin { get; set; }
+        public virtual string Name { get; set; }
+        public virtual global::PRINENOR.IConfigurationElement Parent { get; set; }
+        public virtual bool ShowUnit { get; set; }
+        public virtual string TextAlignment { get; set; }
+        public virtual object TypeOf { get; set; }
+        public virtual object Value { get; set; }
+        public virtual int Width { get; set; }
     }
 }

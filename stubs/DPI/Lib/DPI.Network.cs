@@ -20,11 +20,13 @@ namespace DPI.Network
         public virtual string Name { get; set; }
         public virtual object VisibleIf { get; set; }
     }
-    public partial class DataSource
+    public partial class DataSource : global::DPI.Data.IDataSource
     {
         public DataSource() { }
         public virtual object Channel { get; set; }
-        public virtual global::System.Collections.Generic.Dictionary<string, object> ConnectionProperties { get; set; }
+        public virtual string ConfigurationPath { get; set; }
+        public virtual global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
+        public virtual object Device { get; set; }
         public virtual void Disconnect() { }
         public virtual void Dispose() { }
         public virtual void DisposeRequestQueue() { }
@@ -39,7 +41,7 @@ namespace DPI.Network
         public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual bool? IsDeviceAvilable(string p0, bool p1) => default;
         public virtual void PausePolling() { }
-        public virtual global::DPI.Common.StatusCode Read(object p0, object p1, out global::SOLRELIO.Common.ItemValueResult p2, out global::SOLRELIO.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return default; }
         public virtual bool StartPolling(string p0) => default;
         public virtual void Stop() { }
         public virtual void StopPolling() { }
@@ -54,54 +56,59 @@ namespace DPI.Network
         public Device() { }
         public static void AddSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
         public virtual void AuditLogEntry(object p0, object p1, string p2, string p3) { }
-        public virtual void ClearSelectiveVariables(string p0) { }
+        public virtual void ClearSelectiveVariables(string KeyWordToSerach) { }
         public virtual void ClearVariableCollection() { }
         public virtual void Close() { }
         public virtual global::DPI.ControlFactory ControlFactory { get; set; }
         public virtual global::DPI.Network.DataSource DataSource { get; set; }
         public virtual global::DPI.Configuration.DeviceConfiguration DeviceConfiguration { get; set; }
         public virtual void Disconnect() { }
-        public virtual void Dispose() { }
         public virtual global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
         public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
-        public virtual global::SOLRELIO.IVariable GetOrCreateVariable(object p0) => default;
-        public virtual global::DPI.Common.NamedProperties Identity { get; set; }
+        public virtual global::DPI.Common.IVariable GetOrCreateVariable(string p0) => default;
+        public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual bool IsFeatureSetMatch(object p0) => default;
         public virtual void LaunchUseCase(object p0) { }
-        public virtual int Read(string p0, out object p1) { p1 = default; return default; }
-        public virtual object Read(object p0, object p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+        public virtual int Read(object p0, out object p1) { p1 = default; return default; }
+        public virtual object Read(object p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
-        public virtual void RegisterControlWithRule(object p0) { }
-        public virtual void RemoveControl(global::System.Windows.Controls.UserControl p0) { }
+        public virtual void RemoveControl(object p0) { }
         public static void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public virtual void SetCommunicationStatus(object p0) { }
+        public virtual void SetCommunicationStatus(int status) { }
         public virtual void Stop() { }
         public virtual global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public static string WindowName { get; set; }
-        public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Common.StatusCode Write(object p0, object p1) => default;
+        public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4) { p4 = default; return default; }
         public virtual global::DPI.Common.StatusCode WriteFC100Upgrade(global::DPI.Common.OperationContext p0, int p1, byte[] p2, int p3, bool p4, bool p5, ref global::DPI.FWDResponseResult p6, out global::DPI.Common.DiagnosticInfo p7) { p7 = default; return default; }
         public virtual int WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5) { p5 = default; return default; }
     }
-    public partial interface IDevice : global::SOLRELIO.Network.IDevice
+    public partial interface IDevice
     {
         void AuditLogEntry(object p0, object p1, string p2, string p3);
-        void ClearSelectiveVariables(string p0);
+        void ClearSelectiveVariables(string KeyWordToSerach);
         void ClearVariableCollection();
         void Close();
+        global::DPI.ControlFactory ControlFactory { get; }
         global::DPI.Network.DataSource DataSource { get; }
         global::DPI.Configuration.DeviceConfiguration DeviceConfiguration { get; }
         void Disconnect();
         global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; }
         global::SOLRELIO.Common.CommState GetCommunicationStatus();
+        global::DPI.Common.IVariable GetOrCreateVariable(string p0);
+        global::DPI.Common.DeviceIdentity Identity { get; }
+        bool IsFeatureSetMatch(object p0);
         void LaunchUseCase(object p0);
-        object Read(object p0, object p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
+        int Read(object p0, out object p1);
+        object Read(object p0, object p1, out object p2, out object p3);
         global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
-        void SetCommunicationStatus(object p0);
+        void RemoveControl(object p0);
+        global::DPI.Localization.ResourceProvider ResourceProvider { get; }
+        void SetCommunicationStatus(int status);
         void Stop();
         global::System.Collections.Generic.List<object> WidgetCollection { get; }
         string WidgetSetName { get; }
@@ -124,7 +131,7 @@ namespace DPI.Network
     }
     public partial interface INetworkService
     {
-        global::DPI.Common.DiagnosticInfo ConnectDevice(object p0, ref global::DPI.Common.IDataSourceConnector p1);
+        global::DPI.Common.DiagnosticInfo ConnectDevice(object p0, ref object p1);
         void DisconnectDevice(string p0);
         global::System.Collections.Generic.List<string> GetPolledDeviceList(object p0);
         global::DPI.Common.DiagnosticInfo IsComPortFree(object p0);
@@ -135,7 +142,7 @@ namespace DPI.Network
         event global::System.Action<global::DPI.Common.NamedProperties, global::DPI.Common.IOBuffer> OnTrafficUpdatedEvent;
         event System.EventHandler OnValueChangeNotification;
         global::DPI.Common.DiagnosticInfo Poll(object p0, ref global::DPI.Network.IDeviceFinder p1);
-        global::DPI.IPreferenceSettings PreferenceSettingModel { get; }
+        global::DPI.Common.IPreferenceSettingModel PreferenceSettingModel { get; }
         void ReConnect();
         global::DPI.Common.DiagnosticInfo Reset(object p0, ref global::DPI.Network.IDeviceFinder p1);
     }
@@ -160,9 +167,10 @@ namespace DPI.Network
         public static object Content { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
-    public partial class Write
+    public partial class Write : global::DPI.Common.StatusCode
     {
         public Write() { }
         public virtual object Code { get; set; }
     }
+    public enum XTEProfileType { OpenOnly, OpenAndClose, FullStroke }
 }

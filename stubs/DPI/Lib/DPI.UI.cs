@@ -62,7 +62,7 @@ namespace DPI.UI
         void RefreshAsync();
         void RefreshSync(out global::DPI.Common.StatusCode p0, bool p1);
         void RefreshSync(out global::DPI.Common.StatusCode p0);
-        global::SOLRELIO.Localization.IResourceProvider ResourceProvider { get; }
+        global::DPI.Localization.IResourceProvider ResourceProvider { get; }
         void Subscribe();
         void SubscribeItem(string p0);
         void UnSubscribe();
@@ -183,7 +183,7 @@ namespace DPI.UI
         public virtual void RefreshSync(out global::DPI.Common.StatusCode p0) { p0 = default; }
         public virtual void RegisterDeviceValueChangedEvent(object p0) { }
         public virtual global::System.Collections.Generic.Dictionary<string, object> RelatedItemToBindableItemMap { get; set; }
-        public virtual global::SOLRELIO.Localization.IResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public static string SaveDataSetOperationText { get; set; }
         public virtual void Subscribe() { }
         public virtual void SubscribeItem(global::DPI.Data.Item p0, ref global::DPI.Client.IDeviceDataSubscription p1) { }
@@ -199,5 +199,4 @@ namespace DPI.UI
         public static string XTE3KHARTLoadConfigurationOperationText { get; set; }
         public static string XTERS232LoadConfigurationOperationText { get; set; }
     }
-    public enum XTEProfileType { OpenOnly, OpenAndClose, FullStroke }
 }

@@ -21,7 +21,7 @@ namespace DPI.Util
     {
         public ObservableCollectionEx() { }
     }
-    public partial class Section
+    public partial class Section : global::DPI.Application.Section
     {
         public Section() { }
         public virtual global::System.Collections.Generic.List<object> Children { get; set; }

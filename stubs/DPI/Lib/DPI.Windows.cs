@@ -2,15 +2,47 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.Windows
 {
-    public partial class DatabaseDirectoryNode
+    public partial class DatabaseDirectoryNode : global::DPI.Windows.DeviceNode, global::DPI.Windows.INode
     {
         public DatabaseDirectoryNode() { }
-        public virtual void AddChild(global::DPI.Windows.DeviceNode p0) { }
+        public virtual object Acceleration { get; set; }
+        public virtual void AddChild(object p0) { }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual object BaudRate { get; set; }
+        public virtual object Childrens { get; set; }
+        public virtual string ComPort { get; set; }
+        public virtual object Delay { get; set; }
+        public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
+        public virtual string DisplayString { get; set; }
+        public virtual void Dispose() { }
+        public virtual global::System.Guid Guid { get; set; }
+        public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
+        public virtual string ID { get; set; }
+        public virtual object IPAddress { get; set; }
+        public virtual object IPPort { get; set; }
+        public virtual bool IsDTM { get; set; }
+        public virtual bool IsEncrypted { get; set; }
+        public virtual bool IsExpanded { get; set; }
+        public virtual bool IsMultidropEnabled { get; set; }
+        public virtual bool IsSchedulerEnabled { get; set; }
+        public virtual bool IsSelected { get; set; }
+        public virtual bool IsSupported { get; set; }
+        public virtual string Label { get; set; }
+        public virtual object MasterType { get; set; }
+        public virtual int Mode { get; set; }
+        public virtual object MultiplexerAddressRange { get; set; }
+        public virtual string Name { get; set; }
+        public virtual object Parity { get; set; }
+        public virtual string PrimaryKey { get; set; }
+        public virtual void RemoveChild(object p0) { }
+        public virtual object StopBit { get; set; }
+        public virtual object Type { get; set; }
+        public virtual string UserName { get; set; }
     }
     public partial class DataBaseNode
     {
         public DataBaseNode() { }
-        public virtual void AddChild(object p0) { }
+        public virtual void AddChild(global::DPI.Windows.DeviceNode p0) { }
         public virtual global::System.Collections.Generic.List<object> Childrens { get; set; }
     }
     public enum DeviceMode { Poll }
@@ -20,7 +52,7 @@ namespace DPI.Windows
         public DeviceNode(global::DPI.Common.DeviceIdentity p0) { }
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual object Address { get; set; }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
         public virtual object BaudRate { get; set; }
         public virtual object Childrens { get; set; }
         public virtual string ComPort { get; set; }
@@ -64,7 +96,7 @@ namespace DPI.Windows
     {
         object Acceleration { get; set; }
         void AddChild(object p0);
-        object Address { get; }
+        global::DPI.Controls.TxtAddress Address { get; }
         object BaudRate { get; set; }
         object Childrens { get; set; }
         string ComPort { get; set; }
@@ -101,7 +133,7 @@ namespace DPI.Windows
         public IOPeriPheralNode() { }
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual object Address { get; set; }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
         public virtual object BaudRate { get; set; }
         public virtual object BluetoothCOMPort { get; set; }
         public virtual object Childrens { get; set; }
@@ -144,7 +176,7 @@ namespace DPI.Windows
     public partial class NetworkTopologyModel
     {
         public NetworkTopologyModel() { }
-        public static global::DPI.Windows.INode CreateNode(object p0, global::System.Type p1, object p2, object p3, string p4, object p5, object p6, string p7, string p8, string p9, object p10) => default;
+        public virtual global::DPI.Windows.INode CreateNode(object p0, global::System.Type p1, object p2, object p3, string p4, object p5, object p6, string p7, string p8, string p9, object p10) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, string p11, object p12) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14, string p15) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14) => default;

@@ -7,6 +7,7 @@ namespace DPI
         public Acceleration() { }
         public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Acceleration> Accelerations(global::DPI.Localization.ResourceProvider p0) => default;
         public virtual int ID { get; set; }
+        public virtual string Name { get; set; }
     }
     public enum ActuatorModesEnum { BackupAndRestore, Setup }
     public partial class ApplicationType
@@ -66,7 +67,7 @@ namespace DPI
     {
         public ControlFactory() { }
         public virtual object CreateControl(object p0, object p1, object p2) => default;
-        public static object CreateWidget(object p0, global::DPI.Client.ClientFDADevice p1, object p2, global::DPI.Common.WidgetDefinition p3) => default;
+        public virtual object CreateWidget(object p0, global::DPI.Client.ClientFDADevice p1, object p2, object p3) => default;
     }
     public partial class CryptographyHelper
     {
@@ -83,7 +84,6 @@ namespace DPI
     public partial class DeviceDataDefinition
     {
         public DeviceDataDefinition() { }
-        public virtual string DeviceCode { get; set; }
         public virtual global::DPI.DataSourceDefinition GetDataSource(object p0) => default;
     }
     public partial class DIScheduleNode
@@ -307,7 +307,7 @@ namespace DPI
     public partial class IOStatus
     {
         public IOStatus() { }
-        public virtual object Writing { get; set; }
+        public virtual int Writing { get; set; }
     }
     public partial interface IPreferenceSettings
     {
@@ -336,8 +336,8 @@ namespace DPI
         public static void ErrorException(object p0, object p1) { }
         public static void ErrorException(int p0, string p1, string p2, global::System.Exception p3, object p4) { }
         public static void Fatal(int p0, string p1, string p2) { }
-        public static void Info(int p0, string p1, object p2) { }
         public static void Info(object p0) { }
+        public static void Info(int p0, string p1, object p2) { }
         public static void WriteMessage(int p0, string p1, string p2) { }
     }
     public partial class ModbusRegisterRangeDefinition

@@ -215,7 +215,7 @@ namespace DPI.Controls
 }
 namespace DPI.Localization
 {
-    public partial interface IResourceProvider
+    public partial interface IResourceProvider : global::SOLRELIO.Localization.IResourceProvider
     {
         string GetCurrentUICulture();
         event global::System.Action<string> LanguageChanged;

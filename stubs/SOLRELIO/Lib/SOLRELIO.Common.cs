@@ -32,7 +32,7 @@ namespace SOLRELIO.Common
     }
     public delegate void DeviceReadCallback(global::DPI.Client.ReadResponse response);
     public enum DeviceTag { FIELDBUS, ManageDevice, DB, None, NON_VALID }
-    public partial class DiagnosticInfo
+    public partial class DiagnosticInfo : global::DPI.Common.DiagnosticInfo
     {
         public DiagnosticInfo() { }
         public virtual object StatusCode { get; set; }
@@ -66,13 +66,13 @@ namespace SOLRELIO.Common
     {
         public ItemResult() { }
     }
-    public partial class ItemValue
+    public partial class ItemValue : global::SOLRELIO.ItemValueCollection
     {
         public ItemValue() { }
         public ItemValue(string p0, int p1) { }
         public virtual object Value { get; set; }
     }
-    public partial class ItemValueResult
+    public partial class ItemValueResult : global::DPI.Data.ItemValueResult
     {
         public ItemValueResult() { }
         public virtual object Value { get; set; }
@@ -92,19 +92,11 @@ namespace SOLRELIO.Common
         public LanguageChangedDelegate() { }
         public LanguageChangedDelegate(global::System.Action<string> p0) { }
     }
-    public partial class OperationContext
+    public partial class OperationContext : global::DPI.Common.OperationContext
     {
         public OperationContext() { }
-        public virtual bool Contains(string p0) => default;
-        public virtual bool EndsWith(string p0) => default;
-        public virtual int IndexOf(string p0) => default;
-        public virtual int LastIndexOf(string p0) => default;
         public virtual int NumberOfRetry { get; set; }
         public virtual int Priority { get; set; }
-        public virtual string Replace(string p0, string p1) => default;
-        public virtual bool StartsWith(string p0) => default;
-        public virtual string Substring(int p0, object p1) => default;
-        public virtual string Substring(int p0) => default;
     }
     public partial class ProgressBarDefinition
     {
@@ -120,7 +112,7 @@ namespace SOLRELIO.Common
     {
         public SOLRELIOSystemException() { }
     }
-    public partial class StatusCode : object
+    public partial class StatusCode : global::DPI.Common.StatusCode
     {
         public StatusCode() { }
         public static global::SOLRELIO.Common.StatusCode Bad { get; set; }

@@ -7,17 +7,12 @@ namespace SOLRELIO.Controls
         public DeviceIdentity() { }
         public virtual string ActuatorNumber { get; set; }
         public virtual string ActuatorType { get; set; }
-        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
-        public virtual bool BluetoothCOMPort { get; set; }
+        public virtual int Address { get; set; }
         public virtual string ConnectionType { get; set; }
-        public virtual bool ContainsKey(string p0) => default;
         public virtual string ControlNumber { get; set; }
-        public virtual int Count { get; set; }
         public virtual int DeviceCode { get; set; }
         public virtual string DeviceModel { get; set; }
-        public virtual string DeviceName { get; set; }
         public virtual string DeviceTag { get; set; }
-        public virtual int DeviceTypeCode { get; set; }
         public virtual string DisplayLogikBasisFirmwareNumber { get; set; }
         public virtual string DisplaySerialNumber { get; set; }
         public virtual string HARTUNIQUEID { get; set; }

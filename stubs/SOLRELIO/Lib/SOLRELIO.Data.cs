@@ -8,18 +8,17 @@ namespace SOLRELIO.Data
         public virtual string Name { get; set; }
         public virtual object Value { get; set; }
     }
-    public partial interface IDataSourceConnector
+    public partial interface IDataSourceConnector : global::DPI.Common.IDataSourceConnector
     {
-        global::DPI.Network.DataSource DataSource { get; }
         void Dispose();
     }
-    public partial class Item
+    public partial class Item : global::DPI.Data.Item
     {
         public Item() { }
         public Item(string p0) { }
         public virtual string Name { get; set; }
     }
-    public partial class ItemCollection
+    public partial class ItemCollection : global::DPI.Data.ItemCollection
     {
         public ItemCollection() { }
         public virtual void Add(global::SOLRELIO.Data.Item p0) { }
@@ -29,6 +28,5 @@ namespace SOLRELIO.Data
         public ItemValueResultCollection() { }
         public virtual int Count { get; set; }
         public virtual object this[int p0] { get => default; set { } }
-        public virtual object Value { get; set; }
     }
 }

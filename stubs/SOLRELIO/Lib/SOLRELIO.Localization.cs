@@ -18,9 +18,9 @@ namespace SOLRELIO.Localization
     {
         public IOPortNode() { }
     }
-    public partial interface IResourceProvider : global::DPI.Localization.IResourceProvider
+    public partial interface IResourceProvider
     {
-        global::DPI.Controls.ArchiveButton GetString(global::DPI.Common.VACommonResourceStrings p0);
+        string GetString(string p0);
     }
     public partial class PropertiesView
     {

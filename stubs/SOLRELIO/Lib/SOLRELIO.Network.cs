@@ -14,17 +14,10 @@ namespace SOLRELIO.Network
         public virtual object WidgetCollection { get; set; }
         public virtual global::SOLRELIO.Common.StatusCode Write(global::SOLRELIO.Common.OperationContext p0, global::SOLRELIO.ItemValueCollection p1, out global::SOLRELIO.ItemResultCollection p2, out global::SOLRELIO.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
     }
-    public partial interface IDevice
+    public partial interface IDevice : global::DPI.Network.IDevice
     {
-        global::DPI.ControlFactory ControlFactory { get; }
         void Dispose();
-        global::SOLRELIO.IVariable GetOrCreateVariable(object p0);
-        global::DPI.Common.NamedProperties Identity { get; }
-        bool IsFeatureSetMatch(object p0);
-        int Read(string p0, out object p1);
         void RegisterControlWithRule(object p0);
-        void RemoveControl(global::System.Windows.Controls.UserControl p0);
-        global::DPI.Localization.ResourceProvider ResourceProvider { get; }
     }
     public enum NetworkMode { HART, HARTNETWORK }
 }

@@ -19,6 +19,11 @@ namespace SOLRELIO.UI
     {
         public DataBaseNode() { }
     }
+    public partial class GlobalSetting
+    {
+        public GlobalSetting() { }
+        public static object GetSetting(string p0) => default;
+    }
     public enum HartModuleMode { ShortRangeModem, HartModem }
     public partial interface IControl
     {
@@ -37,7 +42,7 @@ namespace SOLRELIO.UI
         public virtual void RegisterInstance<T>(object p0) { }
         public virtual global::Microsoft.Practices.Composite.Events.IEventAggregator Resolve<T>() => default;
     }
-    public partial class IOPeriPheralNode
+    public partial class IOPeriPheralNode : global::DPI.Windows.IOPeriPheralNode
     {
         public IOPeriPheralNode() { }
     }

@@ -12,6 +12,6 @@ namespace PRINENOR.Controls.ViewModels.BusInfo
         public virtual void LoadOtherBusData() { }
         public virtual void LoadProfiBusData() { }
         public virtual int ReadHardwareConfiguration() => default;
-        public virtual global::SOLRELIO.Localization.IResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
     }
 }
