@@ -21,6 +21,12 @@ namespace Microsoft.Reporting.WinForms
     {
         public ReportParameter() { }
         public ReportParameter(string p0, string p1) { }
+        public virtual string ActionName { get; set; }
+        public virtual string GroupName { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string Name { get; set; }
+        public virtual ushort RegisterNumber { get; set; }
+        public virtual string WriteCommand { get; set; }
     }
     public partial class ReportViewer
     {

@@ -7,7 +7,7 @@ namespace SOLRELIO.Controls
         protected virtual void ApplyControlState() { }
         public virtual void ApplyLabels() { }
         public virtual void Close() { }
-        public virtual global::SOLRELIO.Common.CommunicationStatus CommunicationStatus { get; set; }
+        public virtual global::DPI.Network.CommunicationStatus CommunicationStatus { get; set; }
         public virtual global::SOLRELIO.UI.IDPIContainer Container { get; set; }
         public virtual string ControlLabel { get; set; }
         public virtual global::SOLRELIO.UI.IWidgetController Controller { get; set; }
@@ -20,7 +20,7 @@ namespace SOLRELIO.Controls
         public virtual global::DPI.Network.IDevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual bool Enabled { get; set; }
-        public virtual global::SOLRELIO.UI.GlobalSetting GlobalSetting { get; set; }
+        public virtual global::DPI.Core.GlobalSetting GlobalSetting { get; set; }
         public virtual string IncludeIf { get; set; }
         public virtual void Initialize() { }
         public virtual void InitializeConverter() { }

@@ -37,7 +37,7 @@ namespace DPI.Application
     public partial class Section
     {
         public Section() { }
-        public virtual object Children { get; set; }
+        public virtual global::DPI.Windows.Children Children { get; set; }
         public virtual object GetElement(string p0) => default;
     }
     public partial class Serializer<T>
@@ -50,8 +50,13 @@ namespace DPI.Application
     {
         public SqlCeCommand() { }
         public SqlCeCommand(string p0) { }
+        public virtual string ActionName { get; set; }
+        public virtual string CommandLabel { get; set; }
         public virtual string CommandText { get; set; }
         public virtual object Connection { get; set; }
         public virtual void ExecuteNonQuery() { }
+        public virtual string Name { get; set; }
+        public virtual ushort RegisterNumber { get; set; }
+        public virtual string WriteCommand { get; set; }
     }
 }

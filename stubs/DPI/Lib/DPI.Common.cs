@@ -386,7 +386,7 @@ namespace DPI.Common
         public static global::DPI.Common.DeleteMaxTorqueButton IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
-    public partial class DeviceDefinition : global::DPI.DeviceDataDefinition
+    public partial class DeviceDefinition
     {
         public DeviceDefinition() { }
         public virtual global::DPI.Common.ClientDeviceDefinition ClientDeviceDefinition { get; set; }
@@ -797,7 +797,7 @@ namespace DPI.Common
     public partial class Marker
     {
         public Marker() { }
-        public Marker(global::DPI.Common.CartesianCoordinates p0, int p1, double p2, int p3, double p4, int p5) { }
+        public Marker(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, int p1, object p2, double p3, double p4, int p5) { }
         public virtual global::com.quinncurtis.chart2dwpf.ChartView ChartObjComponent { get; set; }
         public virtual void Draw() { }
         public virtual void RemoveFromDrawingSurface() { }
@@ -960,7 +960,7 @@ namespace DPI.Common
     public partial class SetAxisProperties
     {
         public SetAxisProperties() { }
-        public SetAxisProperties(global::DPI.Client.ClientFDADevice p0, global::DPI.Common.GraphControlDefinition p1, global::System.Collections.Generic.Dictionary<string, global::com.quinncurtis.chart2dwpf.LinearAxis> p2) { }
+        public SetAxisProperties(global::DPI.Client.ClientFDADevice p0, global::DPI.Common.ChartItemDefinition p1, global::com.quinncurtis.chart2dwpf.LinearAxis p2) { }
         public virtual object GetYAxisProperty() => default;
         public virtual bool ShowDialog() => default;
         public virtual global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, object>> YaxisPropertyModelDictionary { get; set; }
@@ -1243,7 +1243,7 @@ namespace DPI.Common
     public partial class View
     {
         public View() { }
-        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual global::DPI.Windows.Children Children { get; set; }
     }
     public partial class WaveLabelDefinition : global::DPI.Common.ControlDefinition
     {

@@ -115,6 +115,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.BitWise BitWise { get; set; }
         protected virtual void BuildNavigationTree(global::DPI.DTM.Preference preference) { }
         public virtual global::DPI.Core.CommonStringID CommonStringID { get; set; }
+        public virtual global::DPI.Network.CommunicationStatus CommunicationStatus { get; set; }
         public virtual global::DPI.Core.CommunicationStatusValues CommunicationStatusValues { get; set; }
         public virtual global::DPI.Core.ConnectionProtocol ConnectionProtocol { get; set; }
         public virtual object ConnectionString { get; set; }
@@ -136,6 +137,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.GenericDeviceDTM GenericDeviceDTM { get; set; }
         public virtual global::DPI.UI.IControl GetControl(object p0) => default;
         public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Common.VelledexFieldbusInterfaceSetting> GetVelledexFieldbusPorts() => default;
+        public virtual global::DPI.Core.GlobalSetting GlobalSetting { get; set; }
         public virtual global::DPI.Core.HartBasicDefinitions HartBasicDefinitions { get; set; }
         public virtual global::DPI.Core.HistoryTableConstants HistoryTableConstants { get; set; }
         public virtual bool IsSelected { get; set; }
@@ -206,7 +208,7 @@ namespace DPI.Core
     {
         public GlobalSetting() { }
         public static object GetSetting(object p0) => default;
-        public static void SetSetting(string p0, object p1) { }
+        public static void SetSetting(object p0, object p1) { }
     }
     public partial class HartBasicDefinitions
     {

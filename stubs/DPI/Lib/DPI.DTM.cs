@@ -8,8 +8,10 @@ namespace DPI.DTM
         public virtual global::System.Collections.Generic.List<object> DeviceDTMCollection { get; set; }
         public virtual object ParentChannel { get; set; }
         public virtual string ParentTag { get; set; }
+        public virtual string ProtocolID { get; set; }
         public virtual object UniqueID { get; set; }
         public virtual int UserLevel { get; set; }
+        public virtual string UserName { get; set; }
     }
     public partial class DeviceDTM
     {

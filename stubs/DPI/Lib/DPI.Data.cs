@@ -47,7 +47,7 @@ namespace DPI.Data
         public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Data.ModbusSetting> ModbusSettings { get; set; }
         public virtual global::System.Collections.Generic.List<object> RTSACPSettings { get; set; }
         public virtual global::System.Collections.Generic.List<object> VelledexFieldbusInterfacesettings { get; set; }
-        public virtual global::System.Collections.Generic.List<object> XTERS232Settings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Data.XTERS232Setting> XTERS232Settings { get; set; }
     }
     public enum ConnectionMode { Multiplexer, Modem, EnhancedModem, ModbusBluetooth, XTERS232Bluetooth, RTSACPBluetooth, ModbusModem, RDMModem, ModbusEthernet, XTERS232Modem, RTSACPModem }
     public partial class CurrentEnumDataValue

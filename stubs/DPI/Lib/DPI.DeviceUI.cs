@@ -7,7 +7,7 @@ namespace DPI.DeviceUI
         public CoreConstants() { }
         public virtual object CONNECTIONTYPE { get; set; }
         public virtual string FactorySettingWidget { get; set; }
-        public virtual string IsLoadConfiguration { get; set; }
+        public virtual object IsLoadConfiguration { get; set; }
         public virtual object IsServiceRunning { get; set; }
         public virtual object UInt16 { get; set; }
         public virtual string VA_Bus { get; set; }

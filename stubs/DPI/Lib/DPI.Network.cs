@@ -11,7 +11,7 @@ namespace DPI.Network
         public virtual string Name { get; set; }
         public virtual object NetworkId { get; set; }
     }
-    public enum CommunicationStatus { Up, Success, Online, Good, CommunicationOK, Active, InActive, Uploading, Succeeded, Normal }
+    public enum CommunicationStatus { Up, Online, Good, CommunicationOK, Success, Active, InActive, Uploading, Succeeded, Normal, Ok, Bad, DONE_OK, DeviceNotConnected }
     public enum CopyFromTagButton { Content }
     public partial class DashBoardControlDefinition
     {
@@ -32,7 +32,7 @@ namespace DPI.Network
         public virtual void DisposeRequestQueue() { }
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0) => default;
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
-        public virtual global::DPI.Network.CommunicationStatus GetCommunicationStatus() => default;
+        public virtual global::DPI.Network.CommunicationStatus GetCommunicationStatus() => global::DPI.Network.CommunicationStatus.DeviceNotConnected;
         public virtual object GetData(string p0, int p1, int p2) => default;
         public virtual int GetDataLength(string p0) => default;
         public virtual object GetRegisterValue(byte[] p0, string p1) => default;
@@ -172,5 +172,4 @@ namespace DPI.Network
         public Write() { }
         public virtual object Code { get; set; }
     }
-    public enum XTEProfileType { OpenOnly, OpenAndClose, FullStroke }
 }

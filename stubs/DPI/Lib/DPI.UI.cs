@@ -32,7 +32,7 @@ namespace DPI.UI
     public partial interface IControl
     {
         global::DPI.Common.ControlDefinition Definition { get; }
-        void Reset(global::PRINENOR.DataItem dataItem);
+        void Reset(global::DPI.Data.DataItem dataItem);
         void UpdateDataSetValue(object p0);
         bool Visible { get; set; }
     }
@@ -79,7 +79,7 @@ namespace DPI.UI
         public virtual string DisabledIconPath { get; set; }
         public virtual string DocumentPath { get; set; }
         public virtual bool Enabled { get; set; }
-        public virtual bool EnableIf { get; set; }
+        public virtual string EnableIf { get; set; }
         public virtual object IncludeIf { get; set; }
         public virtual string Label { get; set; }
         public virtual object LaunchModeIf { get; set; }
@@ -199,4 +199,5 @@ namespace DPI.UI
         public static string XTE3KHARTLoadConfigurationOperationText { get; set; }
         public static string XTERS232LoadConfigurationOperationText { get; set; }
     }
+    public enum XTEProfileType { OpenOnly, OpenAndClose, FullStroke }
 }

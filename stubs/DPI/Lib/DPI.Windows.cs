@@ -2,6 +2,12 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.Windows
 {
+    public partial class Children
+    {
+        public Children() { }
+        public virtual global::System.Collections.Generic.List<object> Childrens { get; set; }
+        public virtual object FirstOrDefault() => default;
+    }
     public partial class DatabaseDirectoryNode : global::DPI.Windows.DeviceNode, global::DPI.Windows.INode
     {
         public DatabaseDirectoryNode() { }
@@ -43,7 +49,7 @@ namespace DPI.Windows
     {
         public DataBaseNode() { }
         public virtual void AddChild(global::DPI.Windows.DeviceNode p0) { }
-        public virtual global::System.Collections.Generic.List<object> Childrens { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Windows.Children> Childrens { get; set; }
     }
     public enum DeviceMode { Poll }
     public partial class DeviceNode : global::DPI.Windows.INode

@@ -81,9 +81,10 @@ namespace DPI
         public virtual string ConfigurationPath { get; set; }
         public virtual object Type { get; set; }
     }
-    public partial class DeviceDataDefinition
+    public partial class DeviceDataDefinition : global::DPI.Common.DeviceDefinition
     {
         public DeviceDataDefinition() { }
+        public virtual string DeviceCode { get; set; }
         public virtual global::DPI.DataSourceDefinition GetDataSource(object p0) => default;
     }
     public partial class DIScheduleNode
@@ -336,8 +337,8 @@ namespace DPI
         public static void ErrorException(object p0, object p1) { }
         public static void ErrorException(int p0, string p1, string p2, global::System.Exception p3, object p4) { }
         public static void Fatal(int p0, string p1, string p2) { }
-        public static void Info(object p0) { }
         public static void Info(int p0, string p1, object p2) { }
+        public static void Info(object p0) { }
         public static void WriteMessage(int p0, string p1, string p2) { }
     }
     public partial class ModbusRegisterRangeDefinition
@@ -362,7 +363,7 @@ namespace DPI
     public partial class NavigationData
     {
         public NavigationData() { }
-        public virtual global::System.Collections.Generic.List<object> ComDTMCollection { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.DTM.ComDTM> ComDTMCollection { get; set; }
     }
     public enum NodeMode { MODBUSSERIALRTU, BLUETOOTHSERIAL, BLUETOOTHSERIALRTUSLAVE, RTSACPSERIALBLUETOOTH, RS232SERIAL, RTSACPSERIAL, MODBUSSERIALRTUSLAVE }
     public partial class OperationStatus
@@ -376,6 +377,17 @@ namespace DPI
         public virtual void Dispose() { }
         public virtual int ID { get; set; }
         public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.PaperSize> PaperSizes(global::DPI.Localization.ResourceProvider p0) => default;
+    }
+    public partial class ParameterCategory
+    {
+        public ParameterCategory() { }
+        public virtual string ActionName { get; set; }
+        public virtual string ActivatedBy { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string MenuCategory { get; set; }
+        public virtual string Name { get; set; }
+        public virtual ushort RegisterNumber { get; set; }
+        public virtual string WriteCommand { get; set; }
     }
     public partial class ParameterInfoDefinition
     {
@@ -398,9 +410,9 @@ namespace DPI
     public partial class RegisterMapping
     {
         public RegisterMapping() { }
-        public virtual global::System.Collections.Generic.List<object> Commands { get; set; }
-        public virtual global::System.Collections.Generic.List<object> ParameterCategories { get; set; }
-        public virtual global::System.Collections.Generic.List<object> Parameters { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Application.SqlCeCommand> Commands { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.ParameterCategory> ParameterCategories { get; set; }
+        public virtual global::System.Collections.Generic.List<global::Microsoft.Reporting.WinForms.ReportParameter> Parameters { get; set; }
     }
     public partial class ReportSetting
     {

@@ -3,7 +3,6 @@
 namespace SOLRELIO.Common
 {
     public enum CommState { Monitoring }
-    public enum CommunicationStatus { DeviceNotConnected, DONE_OK, DONE_NOT_OK, Ok, Bad }
     public partial class ControlDefinition
     {
         public ControlDefinition() { }
@@ -31,7 +30,7 @@ namespace SOLRELIO.Common
         public DatabaseDirectoryNode() { }
     }
     public delegate void DeviceReadCallback(global::DPI.Client.ReadResponse response);
-    public enum DeviceTag { FIELDBUS, ManageDevice, DB, None, NON_VALID }
+    public enum DeviceTag { FIELDBUS, None, ManageDevice, DB, NON_VALID }
     public partial class DiagnosticInfo : global::DPI.Common.DiagnosticInfo
     {
         public DiagnosticInfo() { }

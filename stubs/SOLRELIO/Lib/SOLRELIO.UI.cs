@@ -19,11 +19,6 @@ namespace SOLRELIO.UI
     {
         public DataBaseNode() { }
     }
-    public partial class GlobalSetting
-    {
-        public GlobalSetting() { }
-        public static object GetSetting(string p0) => default;
-    }
     public enum HartModuleMode { ShortRangeModem, HartModem }
     public partial interface IControl
     {
