@@ -21,7 +21,7 @@ namespace Microsoft.Reporting.WinForms
     {
         public ReportParameter() { }
         public ReportParameter(string p0, string p1) { }
-        public virtual string ActionName { get; set; }
+        public virtual global::DPI.Data.Item ActionName { get; set; }
         public virtual string GroupName { get; set; }
         public virtual string Label { get; set; }
         public virtual string Name { get; set; }

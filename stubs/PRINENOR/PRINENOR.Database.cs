@@ -152,7 +152,7 @@ namespace PRINENOR.Database
         public virtual bool GetColumn(object p0, object p1) => default;
         public virtual global::System.Collections.Generic.List<string> GetCommandsfromScript(string p0) => default;
         public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Database.DataSetValue> GetDatasetCollection(string p0, object p1, bool p2, string p3) => default;
-        public virtual string GetDataTable(string p0) => default;
+        public virtual global::System.Data.DataTable GetDataTable(string p0) => default;
         public virtual global::System.Data.DataTable GetDataTablebyQuery(string p0) => default;
         public virtual string GetGroupName(string p0) => default;
         public virtual int GetPrimaryKey(string p0, string p1, string p2, string p3) => default;

@@ -45,7 +45,7 @@ namespace PRINENOR
         public virtual void UpdateRelatedItem(global::DPI.Data.ItemValueResult p0) { }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
         public virtual global::SOLRELIO.ItemValueCollection UserValue { get; set; }
-        public virtual global::DPI.Data.IDataItem Value { get; set; }
+        public virtual bool Value { get; set; }
         public virtual bool Visible { get; set; }
     }
     public partial interface IConfigurationElement

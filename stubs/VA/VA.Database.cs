@@ -57,7 +57,7 @@ namespace VA.Database
         public static object Pneumatic { get; set; }
         public static object QuarterTurn { get; set; }
     }
-    public enum DatabaseConnectionType { ServerDB, SQLCE, SqlCe, SqlServer, SQLServerDB, SQLCE3_5 }
+    public enum DatabaseConnectionType { SQLCE, ServerDB, SqlCe, SqlServer, SQLServerDB, SQLCE3_5 }
     public partial class DataSetValue : global::PRINENOR.Database.DataSetValue
     {
         public DataSetValue() { }

@@ -50,7 +50,7 @@ namespace DPI.Application
     {
         public SqlCeCommand() { }
         public SqlCeCommand(string p0) { }
-        public virtual string ActionName { get; set; }
+        public virtual global::DPI.Data.Item ActionName { get; set; }
         public virtual string CommandLabel { get; set; }
         public virtual string CommandText { get; set; }
         public virtual object Connection { get; set; }

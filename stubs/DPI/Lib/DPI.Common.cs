@@ -386,7 +386,7 @@ namespace DPI.Common
         public static global::DPI.Common.DeleteMaxTorqueButton IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
-    public partial class DeviceDefinition
+    public partial class DeviceDefinition : global::DPI.DeviceDataDefinition
     {
         public DeviceDefinition() { }
         public virtual global::DPI.Common.ClientDeviceDefinition ClientDeviceDefinition { get; set; }
@@ -413,7 +413,7 @@ namespace DPI.Common
         public DeviceIdentity(object p0) { }
         public virtual string ActuatorNumber { get; set; }
         public virtual string ActuatorType { get; set; }
-        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual int Address { get; set; }
         public virtual bool BluetoothCOMPort { get; set; }
         public virtual int COMDTMUserLevel { get; set; }
         public virtual string CommunicationReference { get; set; }
@@ -620,7 +620,7 @@ namespace DPI.Common
         public virtual string ToolTip { get; set; }
         public virtual string Value { get; set; }
     }
-    public enum EventCategories { None, UserEvents, System, Configuration, CategoryConfigurationChanges, Application, Administration, ActionsTriggered, Settings, Information, Null, ConfigurationEvent }
+    public enum EventCategories { None, UserEvents, System, Configuration, CategoryConfigurationChanges, Application, Administration, ActionsTriggered, Settings, ConfigurationEvent, Information, Null }
     public partial class ExpanderLayout
     {
         public ExpanderLayout() { }
@@ -706,6 +706,11 @@ namespace DPI.Common
         public virtual global::DPI.Common.ResponseData ResponseData { get; set; }
     }
     public partial interface IOperation { }
+    public partial class IOStatus
+    {
+        public IOStatus() { }
+        public virtual int Writing { get; set; }
+    }
     public partial interface IPreferenceSettingModel : global::DPI.IPreferenceSettings
     {
         global::DPI.Common.DiagnosticInfo SaveHARTModemCommunicationSetting(object p0);
@@ -736,7 +741,7 @@ namespace DPI.Common
         public ItemValue() { }
         public ItemValue(string p0, bool p1) { }
         public virtual string Name { get; set; }
-        public virtual global::DPI.Data.IDataItem Value { get; set; }
+        public virtual object Value { get; set; }
     }
     public partial class IVAChannel
     {
@@ -842,7 +847,7 @@ namespace DPI.Common
     {
         public ObjectItem() { }
         public virtual int BitLength { get; set; }
-        public virtual int ByteIndex { get; set; }
+        public virtual short ByteIndex { get; set; }
         public virtual string DataType { get; set; }
         public virtual bool IsCustomFrame { get; set; }
         public virtual bool IsFreeFrame { get; set; }
@@ -850,9 +855,9 @@ namespace DPI.Common
         public virtual int Length { get; set; }
         public virtual int Mask { get; set; }
         public virtual string Name { get; set; }
-        public virtual int ObjectID { get; set; }
+        public virtual short ObjectID { get; set; }
         public virtual int ScalingFactor { get; set; }
-        public virtual int Value { get; set; }
+        public virtual byte[] Value { get; set; }
     }
     public partial class ObjectItemCollection : global::SOLRELIO.ItemValueCollection
     {
@@ -1052,7 +1057,7 @@ namespace DPI.Common
     public partial class StatusCode : object, global::DPI.Common.IStatusCode
     {
         public StatusCode() { }
-        public static global::DPI.Common.StatusCode Bad { get; set; }
+        public static int Bad { get; set; }
         public static int BAD { get; set; }
         public virtual object Code { get; set; }
         public static int Good { get; set; }

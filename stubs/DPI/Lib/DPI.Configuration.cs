@@ -7,7 +7,7 @@ namespace DPI.Configuration
         public Configuration() { }
         public virtual global::DPI.Configuration.DeviceInformationDictionary DeviceInformationDictionary { get; set; }
         public virtual global::DPI.Common.ChannelDefinition GetChannelDefinition(string p0) => default;
-        public virtual global::DPI.DeviceDataDefinition GetDeviceDefinition(object p0) => default;
+        public virtual global::DPI.Common.DeviceDefinition GetDeviceDefinition(object p0) => default;
         public virtual global::DPI.Common.DeviceDefinition GetDeviceDefinition(int p0, int p1) => default;
         public virtual global::DPI.Common.DeviceInformationDefinition GetDeviceInformation(string p0) => default;
         public virtual global::DPI.Util.Section GetSection(string p0) => default;
@@ -38,6 +38,13 @@ namespace DPI.Configuration
         public virtual global::System.Collections.Generic.List<object> Keys { get; set; }
         public virtual global::DPI.Common.ElementDefinition this[object p0] { get => default; set { } }
     }
+    public partial class FFDeviceConfiguration
+    {
+        public FFDeviceConfiguration() { }
+        public FFDeviceConfiguration(object p0) { }
+        public virtual global::DPI.Util.Section GetSection(string p0) => default;
+        public virtual void Load(object p0) { }
+    }
     public partial class HartDeviceConfiguration
     {
         public HartDeviceConfiguration() { }
@@ -53,7 +60,7 @@ namespace DPI.Configuration
         public virtual global::DPI.Util.Section GetSection(string p0) => default;
         public virtual void Load(object p0) { }
     }
-    public partial class ReadOnlyObservableConfigurationElementCollection : global::System.Collections.Generic.List<global::DPI.UI.MenuItemDefinition>
+    public partial class ReadOnlyObservableConfigurationElementCollection : global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement>
     {
         public ReadOnlyObservableConfigurationElementCollection() { }
         public virtual global::System.Collections.Generic.List<object> ToList() => default;

@@ -165,7 +165,7 @@ namespace DPI.Controls
         public virtual string SmallIconPath { get; set; }
         public virtual object Source { get; set; }
     }
-    public enum ControlStyle { Select, LineSelect, WaveSelect, LineStyleControl, WaveStyleControl, Normal, Line, Wave, Write, LineText, WaveText, Text }
+    public enum ControlStyle { Select, LineSelect, WaveSelect, LineStyleControl, WaveStyleControl, Normal, LineText, WaveText, Text, Line, Wave, Write }
     public partial class DeviceControlFactory : global::DPI.ControlFactory
     {
         public DeviceControlFactory() { }

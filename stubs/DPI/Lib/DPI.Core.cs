@@ -18,6 +18,7 @@ namespace DPI.Core
         public virtual string TagUpdate { get; set; }
         public virtual string TaskStatusRefresh { get; set; }
         public virtual string UpdateTag { get; set; }
+        public virtual string UpdateTagInfo { get; set; }
         public virtual string VAPopupLaunch { get; set; }
         public virtual string WidgetLaunch { get; set; }
     }
@@ -53,6 +54,10 @@ namespace DPI.Core
     {
         public ConnectionProtocol() { }
         public virtual object RS232 { get; set; }
+    }
+    public partial class ConnectionString
+    {
+        public ConnectionString() { }
     }
     public partial class ControlModes
     {
@@ -118,7 +123,7 @@ namespace DPI.Core
         public virtual global::DPI.Network.CommunicationStatus CommunicationStatus { get; set; }
         public virtual global::DPI.Core.CommunicationStatusValues CommunicationStatusValues { get; set; }
         public virtual global::DPI.Core.ConnectionProtocol ConnectionProtocol { get; set; }
-        public virtual object ConnectionString { get; set; }
+        public virtual global::DPI.Core.ConnectionString ConnectionString { get; set; }
         public virtual global::DPI.Core.DatabaseColumn DatabaseColumn { get; set; }
         public virtual global::DPI.Core.DataBaseSchema DataBaseSchema { get; set; }
         public virtual global::System.Collections.Generic.List<object> DataSetCollection { get; set; }
@@ -146,7 +151,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.MeasurementModeStatus MeasurementModeStatus { get; set; }
         public virtual global::DPI.Core.ModBusBasicDefinitions ModBusBasicDefinitions { get; set; }
         public virtual global::DPI.Core.ModeID ModeID { get; set; }
-        public virtual object Model { get; set; }
+        public virtual global::DPI.Core.Model Model { get; set; }
         public virtual global::DPI.Windows.NetworkTopologyModel NetworkTopologyModel { get; set; }
         public virtual global::DPI.Core.NodeTypes NodeTypes { get; set; }
         public virtual void OnPropertyChanged(string p0) { }
@@ -164,7 +169,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.TaskClass TaskClass { get; set; }
         public virtual global::DPI.Core.TaskEventSource TaskEventSource { get; set; }
         public virtual global::DPI.Core.Tasks Tasks { get; set; }
-        public virtual global::SOLRELIO.UI.IDPIContainer UnityContainer { get; set; }
+        public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
         public virtual void UpdateDatasetDictionary(object p0, object p1) { }
         public virtual global::DPI.Core.VAControlsConstants VAControlsConstants { get; set; }
         public virtual global::DPI.Core.VAEvents VAEvents { get; set; }
@@ -250,6 +255,10 @@ namespace DPI.Core
         public ModeID() { }
         public virtual int HART { get; set; }
         public virtual int MULTIPLEXER { get; set; }
+    }
+    public partial class Model
+    {
+        public Model() { }
     }
     public partial class NodeTypes
     {

@@ -80,7 +80,7 @@ namespace DPI.Data
         public virtual string Text { get; set; }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
         public virtual global::SOLRELIO.ItemValueCollection UserValue { get; set; }
-        public virtual global::DPI.Data.IDataItem Value { get; set; }
+        public virtual bool Value { get; set; }
         public virtual bool Visible { get; set; }
     }
     public partial class DataItemCollection : global::System.Collections.Generic.List<global::PRINENOR.DataItem>
@@ -226,7 +226,7 @@ namespace DPI.Data
         string Text { get; }
         event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
         global::SOLRELIO.ItemValueCollection UserValue { get; set; }
-        global::DPI.Data.IDataItem Value { get; set; }
+        bool Value { get; set; }
     }
     public partial interface IDataSource
     {
@@ -238,7 +238,7 @@ namespace DPI.Data
         void Dispose();
         global::DPI.Common.DeviceIdentity Identity { get; }
         void PausePolling();
-        global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfo p3);
+        global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         void Stop();
     }
     public partial class InformationData
@@ -287,7 +287,7 @@ namespace DPI.Data
         public virtual bool IsSuccess() => default;
         public virtual string Name { get; set; }
         public virtual object StatusCode { get; set; }
-        public virtual global::DPI.Data.IDataItem Value { get; set; }
+        public virtual object Value { get; set; }
     }
     public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
@@ -468,7 +468,7 @@ namespace DPI.Data
         public virtual void Dispose() { }
         public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual void PausePolling() { }
-        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
         public virtual void Stop() { }
     }
     public partial class VAAMSHartDataSource : global::DPI.Data.IDataSource
@@ -484,7 +484,7 @@ namespace DPI.Data
         public virtual void Dispose() { }
         public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual void PausePolling() { }
-        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
         public virtual void Stop() { }
     }
     public enum VADataSubscriptionList { VAPSTARCHIVEDPRESSURES, VAPSTPRESSURES }

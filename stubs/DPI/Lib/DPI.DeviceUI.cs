@@ -45,7 +45,7 @@ namespace DPI.DeviceUI
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void Dispose() { }
         public virtual global::DPI.DeviceUI.Enums Enums { get; set; }
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.DeviceUI.User User { get; set; }
         public virtual global::DPI.DeviceUI.ValveControlConstant ValveControlConstant { get; set; }
         public virtual global::DPI.DeviceUI.ValveControlUtilities ValveControlUtilities { get; set; }

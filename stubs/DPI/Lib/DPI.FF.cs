@@ -7,13 +7,6 @@ namespace DPI.FF
         public FFDataSource() { }
         public virtual string ConfigurationPath { get; set; }
     }
-    public partial class FFDeviceConfiguration
-    {
-        public FFDeviceConfiguration() { }
-        public FFDeviceConfiguration(object p0) { }
-        public virtual global::DPI.Util.Section GetSection(string p0) => default;
-        public virtual void Load(object p0) { }
-    }
     public partial class IFFVAChannel
     {
         public IFFVAChannel() { }

@@ -16,9 +16,9 @@ namespace DPI.Localization
         public ComputerNode() { }
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual object Address { get; set; }
         public virtual object BaudRate { get; set; }
-        public virtual object Childrens { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
         public virtual string ComPort { get; set; }
         public virtual object Delay { get; set; }
         public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }

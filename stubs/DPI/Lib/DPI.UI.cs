@@ -13,7 +13,7 @@ namespace DPI.UI
         public virtual void Dispose() { }
         public virtual object this[int p0] { get => default; set { } }
     }
-    public enum DatasetType { TimeMultiAxesDataSet, PositionMultiAxesDataSet, ElapsedTimeMultiAxesDataSet, DedicatedStatusMonitor, DedicatedDetailSetup, DedicatedFacotrySetting, DedicatedProfile, Timestamp, Position, ElapsedTime, ActiveDatabase, EditDatabase, FactoryDatabase, ProfileDatabase, CommonDatabase }
+    public enum DatasetType { TimeMultiAxesDataSet, PositionMultiAxesDataSet, ElapsedTimeMultiAxesDataSet, DedicatedStatusMonitor, DedicatedDetailSetup, DedicatedFacotrySetting, DedicatedProfile, ActiveDatabase, EditDatabase, FactoryDatabase, ProfileDatabase, CommonDatabase, Timestamp, Position, ElapsedTime }
     public partial class DPITask
     {
         public DPITask() { }
@@ -199,5 +199,4 @@ namespace DPI.UI
         public static string XTE3KHARTLoadConfigurationOperationText { get; set; }
         public static string XTERS232LoadConfigurationOperationText { get; set; }
     }
-    public enum XTEProfileType { OpenOnly, OpenAndClose, FullStroke }
 }

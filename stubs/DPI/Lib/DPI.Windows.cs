@@ -13,9 +13,9 @@ namespace DPI.Windows
         public DatabaseDirectoryNode() { }
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual object Address { get; set; }
         public virtual object BaudRate { get; set; }
-        public virtual object Childrens { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
         public virtual string ComPort { get; set; }
         public virtual object Delay { get; set; }
         public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
@@ -58,9 +58,9 @@ namespace DPI.Windows
         public DeviceNode(global::DPI.Common.DeviceIdentity p0) { }
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual object Address { get; set; }
         public virtual object BaudRate { get; set; }
-        public virtual object Childrens { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
         public virtual string ComPort { get; set; }
         public virtual global::System.Windows.Media.ImageSource CustomIcon { get; set; }
         public virtual object Delay { get; set; }
@@ -102,9 +102,9 @@ namespace DPI.Windows
     {
         object Acceleration { get; set; }
         void AddChild(object p0);
-        global::DPI.Controls.TxtAddress Address { get; }
+        object Address { get; }
         object BaudRate { get; set; }
-        object Childrens { get; set; }
+        global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
         string ComPort { get; set; }
         object Delay { get; set; }
         global::DPI.Common.DeviceTag DeviceTag { get; set; }
@@ -139,10 +139,10 @@ namespace DPI.Windows
         public IOPeriPheralNode() { }
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
-        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual object Address { get; set; }
         public virtual object BaudRate { get; set; }
         public virtual object BluetoothCOMPort { get; set; }
-        public virtual object Childrens { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
         public virtual string ComPort { get; set; }
         public virtual global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
         public virtual object Delay { get; set; }

@@ -38,6 +38,9 @@ namespace DPI
     public partial class ChannelNode
     {
         public ChannelNode() { }
+        public virtual string DisplayString { get; set; }
+        public virtual object Parent { get; set; }
+        public virtual object Value { get; set; }
     }
     public partial class CheckBoxDefinition
     {
@@ -81,10 +84,9 @@ namespace DPI
         public virtual string ConfigurationPath { get; set; }
         public virtual object Type { get; set; }
     }
-    public partial class DeviceDataDefinition : global::DPI.Common.DeviceDefinition
+    public partial class DeviceDataDefinition
     {
         public DeviceDataDefinition() { }
-        public virtual string DeviceCode { get; set; }
         public virtual global::DPI.DataSourceDefinition GetDataSource(object p0) => default;
     }
     public partial class DIScheduleNode
@@ -305,11 +307,6 @@ namespace DPI
         public virtual void AddChild(global::DPI.Windows.IOPeriPheralNode p0) { }
         public virtual global::System.Collections.Generic.List<object> Childrens { get; set; }
     }
-    public partial class IOStatus
-    {
-        public IOStatus() { }
-        public virtual int Writing { get; set; }
-    }
     public partial interface IPreferenceSettings
     {
         global::DPI.Data.Preference GetPreferenceSetting();
@@ -337,8 +334,8 @@ namespace DPI
         public static void ErrorException(object p0, object p1) { }
         public static void ErrorException(int p0, string p1, string p2, global::System.Exception p3, object p4) { }
         public static void Fatal(int p0, string p1, string p2) { }
-        public static void Info(int p0, string p1, object p2) { }
         public static void Info(object p0) { }
+        public static void Info(int p0, string p1, object p2) { }
         public static void WriteMessage(int p0, string p1, string p2) { }
     }
     public partial class ModbusRegisterRangeDefinition
@@ -381,7 +378,7 @@ namespace DPI
     public partial class ParameterCategory
     {
         public ParameterCategory() { }
-        public virtual string ActionName { get; set; }
+        public virtual global::DPI.Data.Item ActionName { get; set; }
         public virtual string ActivatedBy { get; set; }
         public virtual string Label { get; set; }
         public virtual string MenuCategory { get; set; }

@@ -46,13 +46,13 @@ namespace DPI.Controls
         public virtual string IncludeIf { get; set; }
         public virtual void Initialize() { }
         public virtual void InitializeConverter() { }
-        public virtual global::DPI.IOStatus IOStatus { get; set; }
+        public virtual global::DPI.Common.IOStatus IOStatus { get; set; }
         public virtual string LabelText { get; set; }
         public virtual void OnCultureChanged(string culture) { }
         public virtual void Reset(global::PRINENOR.DataItem dataItem) { }
         public virtual void SetDataItem(object p0) { }
         public virtual void SetLabelText(string p0) { }
-        public virtual void SetStatus(global::DPI.IOStatus p0) { }
+        public virtual void SetStatus(global::DPI.Common.IOStatus p0) { }
         public virtual void SetUnitDataItem(object p0) { }
         public virtual global::SOLRELIO.ItemValueCollection Text { get; set; }
         public virtual string UnitText { get; set; }

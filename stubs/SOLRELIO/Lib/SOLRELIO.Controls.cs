@@ -7,8 +7,8 @@ namespace SOLRELIO.Controls
         public DeviceIdentity() { }
         public virtual string ActuatorNumber { get; set; }
         public virtual string ActuatorType { get; set; }
-        public virtual int Address { get; set; }
-        public virtual string ConnectionType { get; set; }
+        public virtual global::DPI.Controls.TxtAddress Address { get; set; }
+        public virtual global::PRINENOR.Database.DatabaseConnectionType ConnectionType { get; set; }
         public virtual string ControlNumber { get; set; }
         public virtual int DeviceCode { get; set; }
         public virtual string DeviceModel { get; set; }

@@ -12,6 +12,7 @@ namespace SOLRELIO.Data
     {
         void Dispose();
     }
+    public partial interface ILocalizable { }
     public partial class Item : global::DPI.Data.Item
     {
         public Item() { }

@@ -19,7 +19,7 @@ namespace SOLRELIO.UI
     {
         public DataBaseNode() { }
     }
-    public enum HartModuleMode { ShortRangeModem, HartModem }
+    public enum HartModuleMode { HartModem, ShortRangeModem }
     public partial interface IControl
     {
         global::SOLRELIO.UI.IWidgetController Controller { get; set; }
@@ -35,7 +35,7 @@ namespace SOLRELIO.UI
         public virtual global::Microsoft.Practices.Unity.IUnityContainer CreateChildContainer() => default;
         public virtual void RegisterInstance(object p0) { }
         public virtual void RegisterInstance<T>(object p0) { }
-        public virtual global::Microsoft.Practices.Composite.Events.IEventAggregator Resolve<T>() => default;
+        public virtual global::DPI.Network.INetworkService Resolve<T>() => default;
     }
     public partial class IOPeriPheralNode : global::DPI.Windows.IOPeriPheralNode
     {

@@ -36,7 +36,6 @@ namespace SOLRELIO
         public HTMLInputElement() { }
         public virtual void click() { }
     }
-    public partial interface ILocalizable { }
     public partial class ItemResultCollection
     {
         public ItemResultCollection() { }
