@@ -21,9 +21,7 @@ using PRINENOR.Controls.Events.Navigation;
 using PRINENOR.Controls.Commands;
 using SOLRELIO.Parsers;
 using System.Windows.Controls;
-using PRINENOR.Controls.ViewModel.ErrorDialog;
 using PRINENOR.Controls.ViewModels.Dialog;
-using PRINENOR.Controls.Common.Enums;
 using PRINENOR.Controls.Cache;
 using SOLRELIO.Hart.Agents;
 

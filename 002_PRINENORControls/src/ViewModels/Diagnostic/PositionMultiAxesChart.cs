@@ -13,10 +13,10 @@ using System.Windows.Media;
 using DPI.Common;
 using DPI.Configuration;
 using DPI.Data;
-using PRINENOR.Controls.Resources;
 using PRINENOR.Controls.Views.Diagnostic;
 using com.quinncurtis.chart2dwpf;
 using VA.Common;
+using ItemCollection = DPI.Data.ItemCollection;
 
 namespace PRINENOR.Controls.ViewModels.Diagnostic
 {

@@ -1,0 +1,528 @@
+// Stand-in for DPI.Data (DPI library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace DPI.Data
+{
+    public partial class AuditLogSetting
+    {
+        public AuditLogSetting() { }
+        public virtual int MaxSize { get; set; }
+    }
+    public partial class BaudRate
+    {
+        public BaudRate() { }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.BaudRate> BaudRates() => default;
+        public virtual void Dispose() { }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.BaudRate> HartMuxBaudRates() => default;
+        public virtual short ID { get; set; }
+        public virtual string Name { get; set; }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.BaudRate> XTERS232BaudRates() => default;
+    }
+    public partial class BaudRates
+    {
+        public BaudRates() { }
+        public virtual int type9600 { get; set; }
+    }
+    public partial class ChartSupport
+    {
+        public ChartSupport() { }
+        public virtual string NumToString(object p0, int p1, int p2, string p3) => default;
+    }
+    public partial class CommunicationEnums
+    {
+        public CommunicationEnums() { }
+        public static global::DPI.Data.BaudRates BaudRates { get; set; }
+        public static global::DPI.Data.ModbusModes ModbusModes { get; set; }
+    }
+    public partial class CommunicationSetting
+    {
+        public CommunicationSetting() { }
+        public virtual global::System.Collections.Generic.List<object> BluetoothSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<object> EmersonFieldbusInterfacesettings { get; set; }
+        public virtual global::DPI.Data.FFDTMSetting FFDTMSetting { get; set; }
+        public virtual global::System.Collections.Generic.List<object> FieldBusNIcardSettings { get; set; }
+        public virtual global::DPI.Data.HartDTMSetting HartDTMSetting { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Data.HartModemSetting> HartModemSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<object> HartMuxSettings { get; set; }
+        public virtual object LantavoAssistantSettings { get; set; }
+        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Data.ModbusSetting> ModbusSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<object> RTSACPSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<object> VelledexFieldbusInterfacesettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Data.XTERS232Setting> XTERS232Settings { get; set; }
+    }
+    public enum ConnectionMode { Multiplexer, Modem, EnhancedModem, ModbusBluetooth, XTERS232Bluetooth, RTSACPBluetooth, ModbusModem, RDMModem, ModbusEthernet, XTERS232Modem, RTSACPModem }
+    public partial class CurrentEnumDataValue
+    {
+        public CurrentEnumDataValue() { }
+        public virtual string Name { get; set; }
+    }
+    public partial class DataItem : global::PRINENOR.DataItem, global::DPI.Data.IDataItem
+    {
+        public DataItem() { }
+        public virtual bool Checked { get; set; }
+        public virtual global::DPI.IElementDefinition Definition { get; set; }
+        public virtual object DeviceValue { get; set; }
+        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
+        public virtual void Dispose() { }
+        public virtual bool Enabled { get; set; }
+        public virtual void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
+        public virtual string GetDeviceEnumText() => default;
+        public virtual object GetWritableValue() => default;
+        public virtual bool IsBtnToActuatorEnable { get; set; }
+        public virtual bool IsBtnToDataSetEnable { get; set; }
+        public virtual bool IsDependentItem { get; set; }
+        public virtual bool IsDeviceItem { get; set; }
+        public virtual bool IsHot { get; set; }
+        public virtual string Name { get; set; }
+        public virtual event global::System.EventHandler<global::System.ComponentModel.PropertyChangedEventArgs> PropertyChanged;
+        public virtual void SetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
+        public virtual void SetDeviceValueInternal(object p0) { }
+        public virtual void SetUserValue(object p0) { }
+        public virtual string Text { get; set; }
+        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
+        public virtual global::SOLRELIO.ItemValueCollection UserValue { get; set; }
+        public virtual bool Value { get; set; }
+        public virtual bool Visible { get; set; }
+    }
+    public partial class DataItemCollection : global::System.Collections.Generic.List<global::PRINENOR.DataItem>
+    {
+        public DataItemCollection() { }
+        public virtual void Add(object p0) { }
+        public virtual void Clear() { }
+        public virtual bool Contains(object p0) => default;
+        public virtual int Count { get; set; }
+        public virtual void Remove(object p0) { }
+        public virtual object this[object p0] { get => default; set { } }
+        public virtual global::System.Collections.Generic.List<object> ToList() => default;
+        public virtual object Where(System.Action<object> p0) => default;
+    }
+    public partial class DataItemEventArgs : global::System.EventArgs
+    {
+        public DataItemEventArgs() { }
+        public virtual object Item { get; set; }
+    }
+    public partial class DataPointDefinition
+    {
+        public DataPointDefinition() { }
+        public virtual object Value { get; set; }
+    }
+    public enum DataSetType { TimeStampTrend, PositionCurve, ElapsedTime }
+    public partial class DataToolTip
+    {
+        public DataToolTip() { }
+        public DataToolTip(global::com.quinncurtis.chart2dwpf.ChartView p0) { }
+        public virtual global::DPI.Data.ChartSupport ChartSupport { get; set; }
+        public virtual string CustomToolTipString { get; set; }
+        public virtual void Draw() { }
+        public virtual global::DPI.Common.ChartObjComponent GetChartObjComponent() => default;
+        public virtual global::DPI.Data.NearestPoint GetNearestPoint() => default;
+        public virtual global::DPI.Common.PhysicalCoordinates GetSelectedCoordinateSystem() => default;
+        public virtual global::DPI.Common.ChartPlot GetSelectedPlotObj() => default;
+        public virtual global::System.Windows.Media.DashStyle LineStyle { get; set; }
+        public virtual void OnMouseDown(global::System.Windows.Input.MouseButtonEventArgs mouseBtnEventArgs) { }
+        public virtual void OnMouseUp(global::System.Windows.Input.MouseButtonEventArgs mouseevent) { }
+        public virtual void SetButtonMask(global::System.Windows.Input.MouseButton p0) { }
+        public virtual void SetDataToolTipFormat(int p0) { }
+        public virtual void SetEnable(bool p0) { }
+        public virtual global::DPI.Data.TextTemplate TextTemplate { get; set; }
+        public virtual int TooltipMaxWidth { get; set; }
+    }
+    public partial class DefaultFilePath
+    {
+        public DefaultFilePath() { }
+        public virtual int ConfigurationRegionCode { get; set; }
+        public virtual string DefaulCFGFilePath { get; set; }
+        public virtual string DefaulCustomCFGFilePath { get; set; }
+        public virtual string DefaulINIFilePath { get; set; }
+        public virtual string DefaultExportINIFolderPath { get; set; }
+    }
+    public partial class DefaultFilePathSetting
+    {
+        public DefaultFilePathSetting() { }
+        public virtual int ConfigurationRegionCode { get; set; }
+        public virtual string DefaulCFGFilePath { get; set; }
+        public virtual string DefaulCustomCFGFilePath { get; set; }
+        public virtual string DefaulINIFilePath { get; set; }
+        public virtual string DefaultExportINIFolderPath { get; set; }
+    }
+    public partial class EnumDataItem : global::DPI.Data.Item
+    {
+        public EnumDataItem() { }
+        public EnumDataItem(global::DPI.Client.FDAVariableDefinition p0, global::DPI.Client.ClientFDADevice p1, object p2) { }
+        public virtual global::DPI.Data.CurrentEnumDataValue CurrentEnumDataValue { get; set; }
+        public virtual global::DPI.Client.Enumeration Enumeration { get; set; }
+        public virtual global::DPI.Common.EnumerationDefinition EnumerationDefinition { get; set; }
+        public virtual object GetEnumItem(object p0) => default;
+        public virtual object Value { get; set; }
+    }
+    public partial class FFDTMSetting
+    {
+        public FFDTMSetting() { }
+        public virtual string CommunicationTimeout { get; set; }
+    }
+    public partial class HartDTMSetting
+    {
+        public HartDTMSetting() { }
+        public virtual string CommunicationTimeout { get; set; }
+    }
+    public partial class HartMode
+    {
+        public HartMode() { }
+        public virtual void Dispose() { }
+        public virtual int HAPIModemPlus { get; set; }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.HartMode> HartModes(object p0) => default;
+        public virtual short ID { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string Name { get; set; }
+    }
+    public partial class HartModemSetting
+    {
+        public HartModemSetting() { }
+        public virtual string ComPort { get; set; }
+        public virtual string Delay { get; set; }
+        public virtual string ID { get; set; }
+        public virtual object MasterType { get; set; }
+        public virtual object Mode { get; set; }
+        public virtual bool MultiDropEnabled { get; set; }
+        public virtual string PollingRange { get; set; }
+        public virtual global::DPI.Data.State State { get; set; }
+    }
+    public partial class HartMuxSetting
+    {
+        public HartMuxSetting() { }
+        public virtual string Acceleration { get; set; }
+        public virtual string BaudRate { get; set; }
+        public virtual string ComPort { get; set; }
+        public virtual string Delay { get; set; }
+        public virtual string ID { get; set; }
+        public virtual object MasterType { get; set; }
+        public virtual object Mode { get; set; }
+        public virtual bool MultiDropEnabled { get; set; }
+        public virtual string PollingRange { get; set; }
+        public virtual string ScanforMultiplexerSatAddressRange { get; set; }
+        public virtual global::DPI.Data.State State { get; set; }
+    }
+    public partial class IAMSDataSource
+    {
+        public IAMSDataSource() { }
+        public virtual void Initialize(global::DPI.Common.IAMSChannel p0) { }
+    }
+    public partial interface IDataItem
+    {
+        bool Checked { get; set; }
+        global::DPI.IElementDefinition Definition { get; }
+        object DeviceValue { get; }
+        event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
+        void Dispose();
+        bool Enabled { get; set; }
+        void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0);
+        string GetDeviceEnumText();
+        bool IsBtnToActuatorEnable { get; set; }
+        bool IsBtnToDataSetEnable { get; set; }
+        bool IsHot { get; set; }
+        string Name { get; }
+        event global::System.EventHandler<global::System.ComponentModel.PropertyChangedEventArgs> PropertyChanged;
+        void SetDeviceValue(global::DPI.Data.ItemValueResult p0);
+        void SetUserValue(object p0);
+        string Text { get; }
+        event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
+        global::SOLRELIO.ItemValueCollection UserValue { get; set; }
+        bool Value { get; set; }
+    }
+    public partial interface IDataSource
+    {
+        object Channel { get; }
+        string ConfigurationPath { get; set; }
+        global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
+        object Device { get; }
+        void Disconnect();
+        void Dispose();
+        global::DPI.Common.DeviceIdentity Identity { get; }
+        void PausePolling();
+        global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3);
+        void Stop();
+    }
+    public partial class InformationData
+    {
+        public InformationData() { }
+        public virtual double Average { get; set; }
+        public virtual double Max { get; set; }
+        public virtual double Min { get; set; }
+        public virtual object ParameterName { get; set; }
+        public virtual int SampleCount { get; set; }
+    }
+    public partial class Item : global::PRINENOR.DataItem
+    {
+        public Item() { }
+        public Item(string p0) { }
+        public virtual string Label { get; set; }
+        public virtual string Name { get; set; }
+        public virtual string Text { get; set; }
+    }
+    public partial class ItemCollection : global::System.Collections.Generic.List<global::DPI.Data.Item>
+    {
+        public ItemCollection() { }
+        public virtual void Add(object p0) { }
+        public virtual int Count() => default;
+        public virtual void Remove(string p0) { }
+        public virtual object this[int p0] { get => default; set { } }
+    }
+    public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
+    {
+        public ItemResultCollection() { }
+        public virtual int Count { get; set; }
+        public virtual object FirstOrDefault() => default;
+        public virtual object this[object p0] { get => default; set { } }
+    }
+    public partial class ItemValueCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemValue>
+    {
+        public ItemValueCollection() { }
+        public virtual void Add(global::DPI.Common.ItemValue p0) { }
+        public virtual void Clear() { }
+        public virtual int Count { get; set; }
+        public virtual object ToList() => default;
+    }
+    public partial class ItemValueResult : global::DPI.Data.ItemValueResultCollection
+    {
+        public ItemValueResult() { }
+        public virtual bool IsSuccess() => default;
+        public virtual string Name { get; set; }
+        public virtual object StatusCode { get; set; }
+        public virtual object Value { get; set; }
+    }
+    public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
+    {
+        public ItemValueResultCollection() { }
+        public virtual int Count() => default;
+        public virtual int Count(System.Action<object> p0) => default;
+        public virtual object this[int p0] { get => default; set { } }
+        public virtual object Value { get; set; }
+        public virtual object Where(System.Action<object> p0) => default;
+    }
+    public partial class LanguageSetting
+    {
+        public LanguageSetting() { }
+        public virtual object DefaultLanguage { get; set; }
+    }
+    public partial class ModbusMode
+    {
+        public ModbusMode() { }
+        public virtual void Dispose() { }
+        public virtual int ID { get; set; }
+        public virtual string Label { get; set; }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.ModbusMode> ModbusModes(object p0) => default;
+        public virtual string Name { get; set; }
+    }
+    public partial class ModbusModes
+    {
+        public ModbusModes() { }
+        public virtual int Master { get; set; }
+        public virtual int Slave { get; set; }
+        public virtual object TCP { get; set; }
+    }
+    public partial class ModbusSetting
+    {
+        public ModbusSetting() { }
+        public virtual string BaudRate { get; set; }
+        public virtual string ComPort { get; set; }
+        public virtual string Delay { get; set; }
+        public virtual string ID { get; set; }
+        public virtual string IPAddress { get; set; }
+        public virtual string IPPort { get; set; }
+        public virtual bool IsEncrypted { get; set; }
+        public virtual global::DPI.Modbus.ModbusCommunicationMode Mode { get; set; }
+        public virtual string Parity { get; set; }
+        public virtual string PollingRange { get; set; }
+        public virtual global::DPI.Data.State State { get; set; }
+        public virtual string StopBit { get; set; }
+    }
+    public partial class Modes
+    {
+        public Modes() { }
+        public static int DTM { get; set; }
+        public static int FF { get; set; }
+        public static int FFSNAPON { get; set; }
+        public static int FOUNDATIONFIELDBUS { get; set; }
+        public static object HART { get; set; }
+        public static int HARTBurstDisabled { get; set; }
+        public static int HARTBurstEnabled { get; set; }
+        public static int HARTSnapON { get; set; }
+        public static int Modbus { get; set; }
+        public static int ModbusRTU { get; set; }
+        public static int ModbusTCP { get; set; }
+        public static int RTSACP { get; set; }
+        public static int RTSACPBluetooth { get; set; }
+        public static int XTERS232 { get; set; }
+    }
+    public partial class NearestPoint
+    {
+        public NearestPoint() { }
+        public virtual int GetNearestPointIndex() => default;
+    }
+    public partial class Parity
+    {
+        public Parity() { }
+        public virtual void Dispose() { }
+        public virtual short ID { get; set; }
+        public virtual string Name { get; set; }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.Parity> Parities(global::DPI.Localization.ResourceProvider p0) => default;
+    }
+    public partial class Preference
+    {
+        public Preference() { }
+        public virtual global::DPI.Data.AuditLogSetting AuditLogSetting { get; set; }
+        public virtual global::DPI.Data.CommunicationSetting CommunicationSetting { get; set; }
+        public virtual global::DPI.Data.DefaultFilePathSetting DefaultFilePathSetting { get; set; }
+        public virtual global::DPI.EMailSetting EMailSetting { get; set; }
+        public virtual global::DPI.GeneralSetting GeneralSetting { get; set; }
+        public virtual global::DPI.Data.LanguageSetting LanguageSetting { get; set; }
+        public virtual global::DPI.ReportSetting ReportSetting { get; set; }
+        public virtual object SchedulerSetting { get; set; }
+        public virtual global::DPI.Data.UpdateSetting UpdateSetting { get; set; }
+    }
+    public partial class ReportType
+    {
+        public ReportType() { }
+        public virtual void Dispose() { }
+        public virtual int ID { get; set; }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.ReportType> ReportTypes(object p0) => default;
+    }
+    public partial class RTSACPMode
+    {
+        public RTSACPMode() { }
+        public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
+        public static global::System.Collections.Generic.List<object> RTSACPModes(object p0) => default;
+    }
+    public partial class RTSACPSetting
+    {
+        public RTSACPSetting() { }
+        public virtual string BaudRate { get; set; }
+        public virtual bool BluetoothCOMPort { get; set; }
+        public virtual string ComPort { get; set; }
+        public virtual string Delay { get; set; }
+        public virtual string ID { get; set; }
+        public virtual global::DPI.XTERS232.XTERS232CommunicationMode Mode { get; set; }
+        public virtual string Parity { get; set; }
+        public virtual global::DPI.Data.State State { get; set; }
+        public virtual string StopBit { get; set; }
+    }
+    public partial class RTSACPUserLevel
+    {
+        public RTSACPUserLevel() { }
+        public virtual object LEVEL { get; set; }
+        public static global::System.Collections.IEnumerable RTSACPUsers(object p0) => default;
+    }
+    public partial class SimpleDataset
+    {
+        public SimpleDataset() { }
+        public SimpleDataset(string p0, double[] p1, double[] p2) { }
+        public virtual void AddDataPoint(double p0, double p1) { }
+        public virtual string DataName { get; set; }
+        public virtual void DeleteDataPoint(int p0) { }
+        public virtual double[] GetXData() => default;
+        public virtual double GetXDataValue(int p0) => default;
+        public virtual double[] GetYData() => default;
+        public virtual int NumberDatapoints { get; set; }
+        public virtual void Resize(int p0) { }
+        public virtual object this[int p0] { get => default; set { } }
+        public virtual global::com.quinncurtis.chart2dwpf.YData YData { get; set; }
+    }
+    public partial class State
+    {
+        public State() { }
+        public static global::DPI.Data.State Add { get; set; }
+        public static global::DPI.Data.State Complete { get; set; }
+        public static global::DPI.Data.State Edit { get; set; }
+        public static global::DPI.Data.State Enabled { get; set; }
+        public static global::DPI.Data.State Insert { get; set; }
+        public static global::DPI.Data.State Modified { get; set; }
+        public static global::DPI.Data.State New { get; set; }
+        public static global::DPI.Data.State Offline { get; set; }
+        public static global::DPI.Data.State Online { get; set; }
+        public static global::DPI.Data.State Remove { get; set; }
+        public static global::DPI.Data.State Update { get; set; }
+        public static global::DPI.Data.State Updated { get; set; }
+        public static global::DPI.Data.State Updating { get; set; }
+    }
+    public partial class TextTemplate
+    {
+        public TextTemplate() { }
+        public virtual void SetTextBgColor(global::System.Windows.Media.Color p0) { }
+        public virtual void SetTextNudge(int p0, int p1) { }
+        public virtual global::DPI.Common.ChartFont TextFont { get; set; }
+        public virtual string WpfLabel { get; set; }
+    }
+    public partial class UpdateSetting
+    {
+        public UpdateSetting() { }
+        public virtual string RemindOn { get; set; }
+    }
+    public partial class VAAMSFFDataSource : global::DPI.Data.IDataSource
+    {
+        public VAAMSFFDataSource() { }
+        public VAAMSFFDataSource(global::DPI.Common.NamedProperties p0) { }
+        public virtual object Channel { get; set; }
+        public virtual string ConfigurationPath { get; set; }
+        public virtual global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
+        public virtual object Device { get; set; }
+        public virtual void Disconnect() { }
+        public virtual void Dispose() { }
+        public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
+        public virtual void PausePolling() { }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+        public virtual void Stop() { }
+    }
+    public partial class VAAMSHartDataSource : global::DPI.Data.IDataSource
+    {
+        public VAAMSHartDataSource() { }
+        public VAAMSHartDataSource(global::DPI.Common.NamedProperties p0) { }
+        public virtual void AddRawHartCommand() { }
+        public virtual object Channel { get; set; }
+        public virtual string ConfigurationPath { get; set; }
+        public virtual global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
+        public virtual object Device { get; set; }
+        public virtual void Disconnect() { }
+        public virtual void Dispose() { }
+        public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
+        public virtual void PausePolling() { }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return default; }
+        public virtual void Stop() { }
+    }
+    public enum VADataSubscriptionList { VAPSTARCHIVEDPRESSURES, VAPSTPRESSURES }
+    public partial class VAEnumDataItem
+    {
+        public VAEnumDataItem() { }
+        public virtual void AttachEnumeration(global::DPI.Common.EnumerationDefinition p0) { }
+        public virtual object CurrentEnumDataValue { get; set; }
+        public virtual object DeviceValue { get; set; }
+        public virtual global::DPI.Common.EnumerationDefinition EnumerationDefinition { get; set; }
+        public virtual global::DPI.Client.EnumItem GetCurrentDataItem() => default;
+        public virtual void SetEnumCurrentDataItem(object p0) { }
+    }
+    public partial class XTERS232Mode
+    {
+        public XTERS232Mode() { }
+        public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
+        public static global::System.Collections.Generic.List<object> XTERS232Modes(object p0) => default;
+    }
+    public partial class XTERS232Setting
+    {
+        public XTERS232Setting() { }
+        public virtual string BaudRate { get; set; }
+        public virtual bool BluetoothCOMPort { get; set; }
+        public virtual string ComPort { get; set; }
+        public virtual string Delay { get; set; }
+        public virtual string ID { get; set; }
+        public virtual global::DPI.XTERS232.XTERS232CommunicationMode Mode { get; set; }
+        public virtual string OperatorID { get; set; }
+        public virtual string Parity { get; set; }
+        public virtual global::DPI.Data.State State { get; set; }
+        public virtual string StopBit { get; set; }
+        public virtual string UserName { get; set; }
+    }
+    public partial class XTERS232User
+    {
+        public XTERS232User() { }
+        public virtual int ID { get; set; }
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.XTERS232User> XTERS232Users(object p0) => default;
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for DPI.Util (DPI library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace DPI.Util
+{
+    public partial class ComPortHelper
+    {
+        public ComPortHelper() { }
+        public static bool CheckAvailableTCPPort(int p0) => default;
+        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetHartPorts() => default;
+        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetModbusPorts() => default;
+        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetRTSACPPorts() => default;
+        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetXTERS232Ports() => default;
+        public static bool PingHost(object p0) => default;
+    }
+    public partial class EnumUtility
+    {
+        public EnumUtility() { }
+        public static string GetEnumDescription(object p0) => default;
+    }
+    public partial class ObservableCollectionEx<T> : global::System.Collections.ObjectModel.ObservableCollection<T>
+    {
+        public ObservableCollectionEx() { }
+    }
+    public partial class Section : global::DPI.Application.Section
+    {
+        public Section() { }
+        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual object GetElement(string p0) => default;
+    }
+}

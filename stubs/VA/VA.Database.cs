@@ -1,0 +1,146 @@
+// Stand-in for VA.Database (VA library, not served by any registry): only the members part 002 calls,
+// typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
+namespace VA.Database
+{
+    public partial class ActuatorModelType
+    {
+        public ActuatorModelType() { }
+        public static global::VA.Database.ActuatorModelType ACE3600RG { get; set; }
+        public static global::VA.Database.ActuatorModelType ACE4000RG { get; set; }
+        public static global::VA.Database.ActuatorModelType ACE4100NRG { get; set; }
+        public static global::VA.Database.ActuatorModelType D6200 { get; set; }
+        public static object DNX { get; set; }
+        public static global::VA.Database.ActuatorModelType EFS { get; set; }
+        public static object EHO { get; set; }
+        public static global::VA.Database.ActuatorModelType F01 { get; set; }
+        public static global::VA.Database.ActuatorModelType F02 { get; set; }
+        public static global::VA.Database.ActuatorModelType F03 { get; set; }
+        public static global::VA.Database.ActuatorModelType F04 { get; set; }
+        public static global::VA.Database.ActuatorModelType F05 { get; set; }
+        public static global::VA.Database.ActuatorModelType F22 { get; set; }
+        public static global::VA.Database.ActuatorModelType F23 { get; set; }
+        public static object GVSHART { get; set; }
+        public static object HQDCM32 { get; set; }
+        public static object HQDCM33 { get; set; }
+        public static global::VA.Database.ActuatorModelType ICON2000 { get; set; }
+        public static global::VA.Database.ActuatorModelType ICON3000 { get; set; }
+        public static object IQT { get; set; }
+        public static global::VA.Database.ActuatorModelType M2CP { get; set; }
+        public static object MaxPro { get; set; }
+        public static object Model500 { get; set; }
+        public static object MPA { get; set; }
+        public static object MX { get; set; }
+        public static object None { get; set; }
+        public static global::VA.Database.ActuatorModelType PPIU { get; set; }
+        public static object QMax { get; set; }
+        public static object Rotork { get; set; }
+        public static object RTS { get; set; }
+        public static global::VA.Database.ActuatorModelType RTSL { get; set; }
+        public static object TEC2 { get; set; }
+        public static object TEC2000 { get; set; }
+        public static object Velan { get; set; }
+        public static global::VA.Database.ActuatorModelType XTE3000 { get; set; }
+        public static global::VA.Database.ActuatorModelType XTECS { get; set; }
+        public static global::VA.Database.ActuatorModelType XTECSSS { get; set; }
+        public static global::VA.Database.ActuatorModelType XTECSVC { get; set; }
+        public static global::VA.Database.ActuatorModelType XTER { get; set; }
+        public static global::VA.Database.ActuatorModelType XTERS { get; set; }
+    }
+    public partial class ActuatorTypeEnum
+    {
+        public ActuatorTypeEnum() { }
+        public static object ACTUATOR_LINEAR { get; set; }
+        public static object ACTUATOR_ROTARY { get; set; }
+        public static object Electric { get; set; }
+        public static object Linear { get; set; }
+        public static object NA { get; set; }
+        public static object Pneumatic { get; set; }
+        public static object QuarterTurn { get; set; }
+    }
+    public enum DatabaseConnectionType { SQLCE, ServerDB, SqlCe, SqlServer, SQLServerDB, SQLCE3_5 }
+    public partial class DataSetValue : global::PRINENOR.Database.DataSetValue
+    {
+        public DataSetValue() { }
+        public virtual string ActualValue { get; set; }
+        public virtual string DisplayValue { get; set; }
+        public virtual bool IsDataSetValueChanged { get; set; }
+    }
+    public partial class DataTablebyQuery
+    {
+        public DataTablebyQuery() { }
+        public virtual global::System.Collections.Generic.List<object> Rows { get; set; }
+    }
+    public partial class LicenseManager
+    {
+        public LicenseManager() { }
+        public static global::VA.Database.LicenseManager CurrentUser { get; set; }
+        public virtual string CustomerCompany { get; set; }
+        public virtual string CustomerName { get; set; }
+        public virtual string CustomerSerialNo { get; set; }
+        public virtual string CustomerSite { get; set; }
+    }
+    public partial class ProtocolType
+    {
+        public ProtocolType() { }
+        public static object Bluetooth { get; set; }
+        public static global::VA.Database.ProtocolType BluetoothRTSACP { get; set; }
+        public static global::VA.Database.ProtocolType Coil { get; set; }
+        public static object DPIENET { get; set; }
+        public static object DPIExplicit { get; set; }
+        public static global::VA.Database.ProtocolType FF { get; set; }
+        public static object Fieldbus { get; set; }
+        public static string FOUNDATION_FIELDBUS { get; set; }
+        public static global::VA.Database.ProtocolType Foundation_Fieldbus_LAS { get; set; }
+        public static global::VA.Database.ProtocolType GcRtsa { get; set; }
+        public static global::VA.Database.ProtocolType Hart { get; set; }
+        public static global::VA.Database.ProtocolType HART { get; set; }
+        public static object HART_RTSACP_BLUETOOTH { get; set; }
+        public static global::VA.Database.ProtocolType LT { get; set; }
+        public static global::VA.Database.ProtocolType Modbus { get; set; }
+        public static global::VA.Database.ProtocolType Modbus_ASCII { get; set; }
+        public static global::VA.Database.ProtocolType Modbus_RTU { get; set; }
+        public static object ModbusOverBluetooth { get; set; }
+        public static object None { get; set; }
+        public static global::VA.Database.ProtocolType Profibus { get; set; }
+        public static global::VA.Database.ProtocolType RFOptions { get; set; }
+        public static global::VA.Database.ProtocolType RFOST { get; set; }
+        public static object RS232 { get; set; }
+        public static global::VA.Database.ProtocolType RTS { get; set; }
+        public static global::VA.Database.ProtocolType RTSACP { get; set; }
+        public static object RTSACPOverBluetooth { get; set; }
+        public static object RTSTCP { get; set; }
+        public static object Sensor { get; set; }
+        public static object Serial_RTU { get; set; }
+        public static object Serial_RTUOverTCP { get; set; }
+        public static global::VA.Database.ProtocolType Test { get; set; }
+        public static object Wireless { get; set; }
+        public static global::VA.Database.ProtocolType XTERS232 { get; set; }
+        public static global::VA.Database.ProtocolType XTERS232_PLC { get; set; }
+    }
+    public partial class SqlCeCommandBuilder
+    {
+        public SqlCeCommandBuilder() { }
+        public SqlCeCommandBuilder(global::VA.Database.SqlCeDataAdapter p0) { }
+    }
+    public partial class SqlCeDataAdapter
+    {
+        public SqlCeDataAdapter() { }
+        public SqlCeDataAdapter(string p0, object p1) { }
+        public virtual void Fill(global::System.Data.DataSet p0) { }
+        public virtual void Update(global::System.Data.DataTable p0) { }
+    }
+    public partial class SQLDatabase : global::PRINENOR.Database.SQLDatabase
+    {
+        public SQLDatabase() { }
+        public virtual bool CheckDuplicateTag(object p0) => default;
+        public virtual global::VA.Database.DatabaseConnectionType DatabaseConnectionType { get; set; }
+        public virtual void DeleteReferencedTag(object p0, string p1, string p2, global::DPI.WidgetConstants p3, global::System.Collections.Generic.List<string> p4) { }
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::VA.Database.DataSetValue> GetDatasetCollection(string p0, object p1, bool p2, object p3) => default;
+        public virtual global::VA.Database.DataTablebyQuery GetDataTablebyQuery(string p0) => default;
+        public virtual global::System.Data.DataRow GetRow(string p0, string p1, object p2, string p3) => default;
+        public virtual global::System.Data.DataRow GetRowWithMultipleConditions(string p0, string p1, string p2, string p3, string p4, string p5, int p6) => default;
+        public virtual string GetTagKey(object p0) => default;
+        public virtual global::System.Collections.Generic.List<object> ReadColumnbyValue(string p0, string p1, string p2, object p3) => default;
+        public virtual global::System.Collections.Generic.List<object> ReadSingleColumnValues(string p0, string p1) => default;
+    }
+}
