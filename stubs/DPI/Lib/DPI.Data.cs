@@ -55,10 +55,13 @@ namespace DPI.Data
         public CurrentEnumDataValue() { }
         public virtual string Name { get; set; }
     }
-    public partial class DataItem : global::PRINENOR.DataItem, global::DPI.Data.IDataItem
+    public partial class DataItem : global::DPI.Data.IDataItem
     {
         public DataItem() { }
         public virtual bool Checked { get; set; }
+        public virtual string DataItemBorderBrushColor { get; set; }
+        public virtual string DataItemTooltip { get; set; }
+        public virtual bool DataItemTooltipIsEnable { get; set; }
         public virtual global::DPI.IElementDefinition Definition { get; set; }
         public virtual object DeviceValue { get; set; }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
@@ -66,24 +69,28 @@ namespace DPI.Data
         public virtual bool Enabled { get; set; }
         public virtual void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
         public virtual string GetDeviceEnumText() => default;
-        public virtual object GetWritableValue() => default;
         public virtual bool IsBtnToActuatorEnable { get; set; }
         public virtual bool IsBtnToDataSetEnable { get; set; }
-        public virtual bool IsDependentItem { get; set; }
-        public virtual bool IsDeviceItem { get; set; }
         public virtual bool IsHot { get; set; }
         public virtual string Name { get; set; }
+        public virtual object OldValue { get; set; }
         public virtual event global::System.EventHandler<global::System.ComponentModel.PropertyChangedEventArgs> PropertyChanged;
+        public virtual void SetCharacterizationValue(object p0) { }
         public virtual void SetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
         public virtual void SetDeviceValueInternal(object p0) { }
         public virtual void SetUserValue(object p0) { }
+        public virtual void SetValue(object p0) { }
         public virtual string Text { get; set; }
+        public virtual void UpdateRelatedItem(global::DPI.Data.ItemValueResult p0) { }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
         public virtual global::SOLRELIO.ItemValueCollection UserValue { get; set; }
         public virtual bool Value { get; set; }
         public virtual bool Visible { get; set; }
+        public virtual object GetWritableValue() => default;
+        public virtual bool IsDependentItem { get; set; }
+        public virtual bool IsDeviceItem { get; set; }
     }
-    public partial class DataItemCollection : global::System.Collections.Generic.List<global::PRINENOR.DataItem>
+    public partial class DataItemCollection : global::System.Collections.Generic.List<global::DPI.Data.DataItem>
     {
         public DataItemCollection() { }
         public virtual void Add(object p0) { }
@@ -250,7 +257,7 @@ namespace DPI.Data
         public virtual object ParameterName { get; set; }
         public virtual int SampleCount { get; set; }
     }
-    public partial class Item : global::PRINENOR.DataItem
+    public partial class Item : global::DPI.Data.DataItem
     {
         public Item() { }
         public Item(string p0) { }

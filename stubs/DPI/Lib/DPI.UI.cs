@@ -52,7 +52,7 @@ namespace DPI.UI
         global::DPI.Data.ItemValueCollection GetHotItems();
         global::DPI.Data.DataItem GetItem(object p0);
         global::DPI.Data.ItemCollection GetItemsToReadCollection(bool p0);
-        global::PRINENOR.DataItem GetOrCreateBindableDataItem(string p0);
+        global::DPI.Data.DataItem GetOrCreateBindableDataItem(string p0);
         global::DPI.Data.ItemCollection GetPortAndPositionRawItemsToRead();
         global::DPI.Data.ItemCollection GetPortItemsToRead();
         void Initialize();
@@ -163,7 +163,7 @@ namespace DPI.UI
         public virtual global::DPI.Data.ItemValueCollection GetHotItems() => default;
         public virtual global::DPI.Data.DataItem GetItem(object p0) => default;
         public virtual global::DPI.Data.ItemCollection GetItemsToReadCollection(bool p0) => default;
-        public virtual global::PRINENOR.DataItem GetOrCreateBindableDataItem(string p0) => default;
+        public virtual global::DPI.Data.DataItem GetOrCreateBindableDataItem(string p0) => default;
         public virtual global::DPI.Data.ItemCollection GetPortAndPositionRawItemsToRead() => default;
         public virtual global::DPI.Data.ItemCollection GetPortItemsToRead() => default;
         public virtual void Initialize() { }

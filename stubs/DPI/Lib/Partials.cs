@@ -49,7 +49,7 @@ namespace DPI.Controls
         public virtual global::DPI.Common.IOStatus IOStatus { get; set; }
         public virtual string LabelText { get; set; }
         public virtual void OnCultureChanged(string culture) { }
-        public virtual void Reset(global::PRINENOR.DataItem dataItem) { }
+        public virtual void Reset(global::DPI.Data.DataItem dataItem) { }
         public virtual void SetDataItem(object p0) { }
         public virtual void SetLabelText(string p0) { }
         public virtual void SetStatus(global::DPI.Common.IOStatus p0) { }
