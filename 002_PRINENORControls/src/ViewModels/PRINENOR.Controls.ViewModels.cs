@@ -11,7 +11,6 @@ namespace PRINENOR.Controls.ViewModels
         public virtual string CustomerSite { get; set; }
         public static bool IsThisFeatureLicensed(string p0, out bool p1) { p1 = default; return default; }
     }
-    public enum MessageIcon { StopIcon, WarningIcon, InformationIcon, ErrorIcon, QuestionIcon, None }
     public partial class TrendAnalysisViewModel
     {
         public TrendAnalysisViewModel() { }

@@ -821,14 +821,7 @@ namespace DPI.Common
     {
         public NamedProperties() { }
         public NamedProperties(global::DPI.Common.DeviceIdentity p0) { }
-        public virtual void Add(string p0, string p1) { }
-        public virtual bool ContainsKey(object p0) => default;
-        public virtual int Count { get; set; }
         public virtual string GetValueAsString(string p0) => default;
-        public virtual object Keys { get; set; }
-        public virtual void Remove(object p0) { }
-        public virtual string this[string p0] { get => default; set { } }
-        public virtual bool TryGetValue(string p0, out string p1) { p1 = default; return default; }
         public virtual string Value { get; set; }
     }
     public partial class NumericAxisLabels

@@ -64,7 +64,7 @@ namespace DPI.Windows
         public virtual string ComPort { get; set; }
         public virtual global::System.Windows.Media.ImageSource CustomIcon { get; set; }
         public virtual object Delay { get; set; }
-        public virtual global::System.Collections.Generic.Dictionary<string, object> DeviceInfo { get; set; }
+        public virtual global::DPI.Common.DeviceIdentity DeviceInfo { get; set; }
         public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
         public virtual string DisplayString { get; set; }
         public virtual void Dispose() { }

@@ -49,11 +49,9 @@ namespace SOLRELIO.Windows
         public virtual string UserName { get; set; }
     }
     public partial interface INode : global::DPI.Windows.INode { }
-    public partial class NamedProperties
+    public partial class NamedProperties : global::System.Collections.Generic.Dictionary<string, string>
     {
         public NamedProperties() { }
-        public virtual bool ContainsKey(string p0) => default;
-        public virtual void Remove(string p0) { }
     }
     public partial class Node
     {
