@@ -728,7 +728,7 @@ namespace DPI.Common
     }
     public partial interface IStatusCode
     {
-        object Code { get; }
+        uint Code { get; }
     }
     public partial class ItemResult
     {
@@ -1050,10 +1050,10 @@ namespace DPI.Common
     public partial class StatusCode : object, global::DPI.Common.IStatusCode
     {
         public StatusCode() { }
-        public static int Bad { get; set; }
-        public static int BAD { get; set; }
-        public virtual object Code { get; set; }
-        public static int Good { get; set; }
+        public static global::DPI.Common.StatusCode Bad { get; } = new global::DPI.Common.StatusCode { Code = 0x80000000u };
+        public static global::DPI.Common.StatusCode BAD => Bad;
+        public virtual uint Code { get; set; }
+        public static global::DPI.Common.StatusCode Good { get; } = new global::DPI.Common.StatusCode { Code = 0u };
         public static bool IsDeviceInWriteProtect(global::DPI.Common.StatusCode p0) => default;
         public static bool IsError(object p0) => default;
         public static bool IsGood(object p0) => default;
