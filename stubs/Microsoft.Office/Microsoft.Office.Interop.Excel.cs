@@ -30,9 +30,14 @@ namespace Microsoft.Office.Interop.Excel
     public partial class Worksheet
     {
         public Worksheet() { }
-        public virtual global::System.Collections.Generic.List<object> Cells { get; set; }
+        public virtual dynamic Cells { get; set; }
         public virtual string Name { get; set; }
-        public virtual global::System.Collections.Generic.Dictionary<string, object> Range { get; set; }
+        // Excel's parameterized Range property (Range[cell1, cell2]) through an indexer; like the embedded interop types, cells and ranges come back as dynamic.
+        public virtual RangeProperty Range { get; } = new RangeProperty();
+        public partial class RangeProperty
+        {
+            public virtual dynamic this[object Cell1, object Cell2 = null] => null;
+        }
     }
     public enum XlBorderWeight { xlThin }
     public enum XlCellType { xlCellTypeLastCell }
