@@ -15,6 +15,8 @@ namespace Microsoft.Practices.Unity
         IUnityContainer RegisterType(Type from, Type to, string name, LifetimeManager lifetimeManager);
         IUnityContainer RegisterInstance(Type t, string name, object instance, LifetimeManager lifetime);
         object Resolve(Type t, string name);
+        T Resolve<T>();
+        T Resolve<T>(string name);
         bool IsRegistered(Type t, string name);
     }
 
@@ -40,6 +42,9 @@ namespace Microsoft.Practices.Unity
             _instances[Key(t, name)] = instance;
             return this;
         }
+
+        public T Resolve<T>() { return (T)Resolve(typeof(T), null); }
+        public T Resolve<T>(string name) { return (T)Resolve(typeof(T), name); }
 
         public bool IsRegistered(Type t, string name)
         {
@@ -76,8 +81,6 @@ namespace Microsoft.Practices.Unity
         { return c.RegisterInstance(typeof(T), null, instance, null); }
         public static IUnityContainer RegisterInstance<T>(this IUnityContainer c, string name, T instance)
         { return c.RegisterInstance(typeof(T), name, instance, null); }
-        public static T Resolve<T>(this IUnityContainer c) { return (T)c.Resolve(typeof(T), null); }
-        public static T Resolve<T>(this IUnityContainer c, string name) { return (T)c.Resolve(typeof(T), name); }
         public static object Resolve(this IUnityContainer c, Type t) { return c.Resolve(t, null); }
         public static bool IsRegistered<T>(this IUnityContainer c) { return c.IsRegistered(typeof(T), null); }
     }

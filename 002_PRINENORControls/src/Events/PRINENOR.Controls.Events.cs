@@ -48,7 +48,7 @@ namespace PRINENOR.Controls.Events
     {
         public StatusInfo() { }
         public virtual string ObjectValue { get; set; }
-        public virtual int Type { get; set; }
+        public virtual global::PRINENOR.Controls.EventType Type { get; set; }
         public virtual string Value { get; set; }
     }
     public partial class StatusUpdateEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<object>
