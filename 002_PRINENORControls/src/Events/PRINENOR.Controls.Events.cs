@@ -26,7 +26,7 @@ namespace PRINENOR.Controls.Events
         void Remove(object p0);
         global::System.Collections.Generic.List<object> Views { get; }
     }
-    public partial class LaunchDeviceViewEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<object>
+    public partial class LaunchDeviceViewEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<string>
     {
         public LaunchDeviceViewEvent() { }
     }
@@ -51,11 +51,11 @@ namespace PRINENOR.Controls.Events
         public virtual global::PRINENOR.Controls.EventType Type { get; set; }
         public virtual string Value { get; set; }
     }
-    public partial class StatusUpdateEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<object>
+    public partial class StatusUpdateEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<global::PRINENOR.Controls.Events.StatusInfo>
     {
         public StatusUpdateEvent() { }
     }
-    public partial class UpdateControlEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<object>
+    public partial class UpdateControlEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<global::PRINENOR.Controls.Events.WidgetInfo>
     {
         public UpdateControlEvent() { }
     }
@@ -65,8 +65,8 @@ namespace PRINENOR.Controls.Events
         public virtual string EventName { get; set; }
         public virtual string Name { get; set; }
         public virtual string ObjectInfo { get; set; }
-        public virtual string ObjectNode { get; set; }
-        public virtual int PublishOwner { get; set; }
+        public virtual object ObjectNode { get; set; }
+        public virtual global::PRINENOR.Controls.PublishType PublishOwner { get; set; }
         public virtual string WidgetName { get; set; }
     }
 }
