@@ -13,7 +13,7 @@ namespace DPI.Client
         public virtual bool IsFeatureEnabled(string p0) => default;
         public virtual bool IsFeatureSetMatch(object p0) => default;
     }
-    public partial class ClientFDADevice : global::DPI.Network.IDevice
+    public partial class ClientFDADevice : global::DPI.Network.Device, global::DPI.Network.IDevice
     {
         public ClientFDADevice() { }
         public ClientFDADevice(global::DPI.Data.IDataSource p0) { }
