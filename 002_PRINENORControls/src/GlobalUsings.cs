@@ -1,3 +1,7 @@
 // The split pieces (*.N.cs) and several controls name DPI.Data's DataItem without its using; every file of the
 // part sits in namespace PRINENOR, so this alias gives them the one DataItem the DPI interfaces take.
 global using DataItem = DPI.Data.DataItem;
+// SOLRELIO.UI / SOLRELIO.Localization name the same container and string provider as DPI.UI / DPI.Localization
+// (values pass between the two names both ways).
+global using IDPIContainer = DPI.UI.IDPIContainer;
+global using IResourceProvider = DPI.Localization.IResourceProvider;

@@ -8,7 +8,7 @@ namespace SOLRELIO.Controls
         public virtual void ApplyLabels() { }
         public virtual void Close() { }
         public virtual global::DPI.Network.CommunicationStatus CommunicationStatus { get; set; }
-        public virtual global::SOLRELIO.UI.IDPIContainer Container { get; set; }
+        public virtual global::DPI.UI.IDPIContainer Container { get; set; }
         public virtual string ControlLabel { get; set; }
         public virtual global::SOLRELIO.UI.IWidgetController Controller { get; set; }
         public virtual string ControlName { get; set; }

@@ -8,7 +8,6 @@ namespace Microsoft.Practices.Unity
     }
     public partial class UnityContainer
     {
-        public virtual global::Microsoft.Practices.Unity.IUnityContainer CreateChildContainer() => default;
         public virtual void RegisterInstance(object p0) { }
     }
     public partial class UnityContainerExtensions { }

@@ -18,6 +18,7 @@ namespace Microsoft.Practices.Unity
         T Resolve<T>();
         T Resolve<T>(string name);
         bool IsRegistered(Type t, string name);
+        IUnityContainer CreateChildContainer();
     }
 
     public partial class UnityContainer : IUnityContainer
@@ -46,10 +47,15 @@ namespace Microsoft.Practices.Unity
         public T Resolve<T>() { return (T)Resolve(typeof(T), null); }
         public T Resolve<T>(string name) { return (T)Resolve(typeof(T), name); }
 
+        private UnityContainer _parent;
+
+        /// <summary>A child sees its parent's registrations; its own ones stay in the child.</summary>
+        public IUnityContainer CreateChildContainer() { return new UnityContainer { _parent = this }; }
+
         public bool IsRegistered(Type t, string name)
         {
             var k = Key(t, name);
-            return _types.ContainsKey(k) || _instances.ContainsKey(k);
+            return _types.ContainsKey(k) || _instances.ContainsKey(k) || (_parent != null && _parent.IsRegistered(t, name));
         }
 
         public object Resolve(Type t, string name)
@@ -57,6 +63,7 @@ namespace Microsoft.Practices.Unity
             var k = Key(t, name);
             object o;
             if (_instances.TryGetValue(k, out o)) return o;
+            if (_parent != null && !_types.ContainsKey(k) && _parent.IsRegistered(t, name)) return _parent.Resolve(t, name);
             Type to;
             var concrete = _types.TryGetValue(k, out to) ? to : t;
             if (concrete.IsInterface || concrete.IsAbstract)

@@ -566,7 +566,7 @@ namespace DPI.Common
         public virtual void StartPolling() { }
         public virtual void StopPolling() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.InformationData> SummaryInfo { get; set; }
-        public virtual global::SOLRELIO.UI.IDPIContainer UnityContainer { get; set; }
+        public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
         public virtual bool XTE_StartPST(string p0) => default;
     }
     public partial class Dimension

@@ -215,7 +215,7 @@ namespace DPI.Controls
 }
 namespace DPI.Localization
 {
-    public partial interface IResourceProvider : global::SOLRELIO.Localization.IResourceProvider
+    public partial interface IResourceProvider
     {
         string GetCurrentUICulture();
         event global::System.Action<string> LanguageChanged;

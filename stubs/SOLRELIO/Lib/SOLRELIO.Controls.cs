@@ -26,7 +26,7 @@ namespace SOLRELIO.Controls
     }
     public partial interface IControlEx
     {
-        global::SOLRELIO.UI.IDPIContainer Container { get; set; }
+        global::DPI.UI.IDPIContainer Container { get; set; }
     }
     public partial class UnitDataItem
     {

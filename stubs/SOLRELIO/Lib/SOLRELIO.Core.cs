@@ -5,7 +5,7 @@ namespace SOLRELIO.Core
     public partial class SOLRELIOBase
     {
         public SOLRELIOBase() { }
-        public SOLRELIOBase(global::SOLRELIO.UI.IDPIContainer p0, global::SOLRELIO.Localization.IResourceProvider p1) { }
+        public SOLRELIOBase(global::DPI.UI.IDPIContainer p0, global::DPI.Localization.IResourceProvider p1) { }
         public virtual object COMPortInfo { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual string FieldbusVersion { get; set; }

@@ -18,10 +18,6 @@ namespace SOLRELIO.Localization
     {
         public IOPortNode() { }
     }
-    public partial interface IResourceProvider
-    {
-        string GetString(string p0);
-    }
     public partial class PropertiesView
     {
         public PropertiesView() { }

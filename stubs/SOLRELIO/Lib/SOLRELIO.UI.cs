@@ -29,14 +29,6 @@ namespace SOLRELIO.UI
         void Initialize();
         bool Visible { get; set; }
     }
-    public partial class IDPIContainer
-    {
-        public IDPIContainer() { }
-        public virtual global::Microsoft.Practices.Unity.IUnityContainer CreateChildContainer() => default;
-        public virtual void RegisterInstance(object p0) { }
-        public virtual void RegisterInstance<T>(object p0) { }
-        public virtual global::DPI.Network.INetworkService Resolve<T>() => default;
-    }
     public partial class IOPeriPheralNode : global::DPI.Windows.IOPeriPheralNode
     {
         public IOPeriPheralNode() { }

@@ -73,7 +73,7 @@ namespace SOLRELIO
     public partial class SetConnectionPasswordViewModel
     {
         public SetConnectionPasswordViewModel() { }
-        public SetConnectionPasswordViewModel(global::SOLRELIO.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
+        public SetConnectionPasswordViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
         public virtual event System.EventHandler Close;
         public virtual string ConnectionPassword { get; set; }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
