@@ -69,8 +69,9 @@ namespace DPI.Network
         public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual bool IsFeatureSetMatch(object p0) => default;
         public virtual void LaunchUseCase(object p0) { }
-        public virtual global::DPI.Common.StatusCode Read(object p0, out object p1) { p1 = default; return default; }
-        public virtual object Read(object p0, object p1, out object p2, out object p3) { p2 = default; p3 = default; return default; }
+        public virtual global::DPI.Common.StatusCode Read(object p0, out object p1) { p1 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.Item p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual void RemoveControl(object p0) { }
         public static void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
@@ -104,7 +105,8 @@ namespace DPI.Network
         bool IsFeatureSetMatch(object p0);
         void LaunchUseCase(object p0);
         global::DPI.Common.StatusCode Read(object p0, out object p1);
-        object Read(object p0, object p1, out object p2, out object p3);
+        global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
+        global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.Item p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3);
         global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
         void RemoveControl(object p0);
         global::DPI.Localization.ResourceProvider ResourceProvider { get; }
