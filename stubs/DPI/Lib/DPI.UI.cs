@@ -195,7 +195,7 @@ namespace DPI.UI
         public virtual object Widget { get; set; }
         public virtual global::DPI.WidgetSubscriptions WidgetSubscriptions { get; set; }
         public virtual void WriteHotItems(global::DPI.Data.ItemValueCollection p0) { }
-        public virtual global::DPI.Common.StatusCode WriteItem(object p0) => default;
+        public virtual global::DPI.Common.StatusCode WriteItem(object p0) => global::DPI.Common.StatusCode.Bad;
         public static string XTE3KHARTLoadConfigurationOperationText { get; set; }
         public static string XTERS232LoadConfigurationOperationText { get; set; }
     }
