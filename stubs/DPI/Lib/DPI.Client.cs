@@ -75,7 +75,7 @@ namespace DPI.Client
         public virtual global::DPI.Data.IDataSource Source { get; set; }
         public virtual void Stop() { }
         public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
-        public virtual global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public virtual string WindowName { get; set; }
         public virtual global::DPI.Common.StatusCode Write(object p0, object p1) => global::DPI.Common.StatusCode.Bad;

@@ -78,7 +78,7 @@ namespace DPI.Network
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual void SetCommunicationStatus(int status) { }
         public virtual void Stop() { }
-        public virtual global::System.Collections.Generic.List<object> WidgetCollection { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public static string WindowName { get; set; }
         public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
@@ -112,7 +112,7 @@ namespace DPI.Network
         global::DPI.Localization.ResourceProvider ResourceProvider { get; }
         void SetCommunicationStatus(int status);
         void Stop();
-        global::System.Collections.Generic.List<object> WidgetCollection { get; }
+        global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; }
         string WidgetSetName { get; }
         global::DPI.Common.StatusCode Write(object p0, object p1);
         global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
