@@ -1036,7 +1036,7 @@ namespace DPI.Common
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public enum StartPSTFSTStatus { Success, CancelledRangeLessThanMinimumRange, CancelledNoTorque }
-    public partial class StaticTextBlockDefinition
+    public partial class StaticTextBlockDefinition : global::DPI.Common.ControlDefinition
     {
         public StaticTextBlockDefinition() { }
         public virtual string FontWeight { get; set; }
