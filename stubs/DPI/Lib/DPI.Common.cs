@@ -10,7 +10,7 @@ namespace DPI.Common
         public virtual void Dispose() { }
         public virtual string Tag { get; set; }
     }
-    public partial class AdvancedBlockDefinition
+    public partial class AdvancedBlockDefinition : global::DPI.Common.ControlDefinition
     {
         public AdvancedBlockDefinition() { }
         public virtual object Action { get; set; }
@@ -183,7 +183,7 @@ namespace DPI.Common
         public ChartFont() { }
         public ChartFont(string p0, double p1, global::System.Windows.FontStyle p2, global::System.Windows.FontWeight p3) { }
     }
-    public partial class ChartItemDefinition
+    public partial class ChartItemDefinition : global::DPI.Common.ControlDefinition
     {
         public ChartItemDefinition() { }
         public virtual double AxisTickMax { get; set; }
@@ -292,7 +292,7 @@ namespace DPI.Common
         public static string XTE3000 { get; set; }
     }
     public enum ConnectionStatus { Read }
-    public partial class ControlDefinition : global::PRINENOR.IConfigurationElement
+    public partial class ControlDefinition : global::DPI.Common.ElementDefinition, global::PRINENOR.IConfigurationElement
     {
         public ControlDefinition() { }
         public virtual string Action { get; set; }
@@ -649,7 +649,7 @@ namespace DPI.Common
         public virtual void OnClick(global::System.Windows.Input.MouseButtonEventArgs mouseEvent) { }
         public virtual void SetEnable(bool p0) { }
     }
-    public partial class GraphControlDefinition
+    public partial class GraphControlDefinition : global::DPI.Common.ControlDefinition
     {
         public GraphControlDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ChartItemDefinition> Children { get; set; }
@@ -658,7 +658,7 @@ namespace DPI.Common
         public virtual void RemoveElement(object p0) { }
     }
     public enum GraphObj { CHARTOBJENABLE_NO, CHARTOBJENABLE_YES, CLIPMODE_DEEP_CLIP }
-    public partial class GroupLayoutDefinition
+    public partial class GroupLayoutDefinition : global::DPI.Common.ControlDefinition
     {
         public GroupLayoutDefinition() { }
         public virtual global::System.Collections.Generic.List<object> Children { get; set; }
@@ -904,7 +904,7 @@ namespace DPI.Common
     }
     public enum PressureUnits { Psi, Bar, Kpa }
     public enum ProfileTabIndex { WorkAreaViewForDeviceAlarms, TabIndexAlarms }
-    public partial class RadioButtonDefinition
+    public partial class RadioButtonDefinition : global::DPI.Common.ControlDefinition
     {
         public RadioButtonDefinition() { }
         public virtual string GroupName { get; set; }
@@ -1004,7 +1004,7 @@ namespace DPI.Common
         public static global::DPI.Common.SplReadButton IsEnabled { get; set; }
         public static global::DPI.Common.SplReadButton Width { get; set; }
     }
-    public partial class StackLayoutDefinition
+    public partial class StackLayoutDefinition : global::DPI.Common.ControlDefinition
     {
         public StackLayoutDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
@@ -1092,7 +1092,7 @@ namespace DPI.Common
         public TableColumnDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
     }
-    public partial class TableLayoutDefinition
+    public partial class TableLayoutDefinition : global::DPI.Common.ControlDefinition
     {
         public TableLayoutDefinition() { }
         public virtual global::System.Collections.Generic.List<object> Children { get; set; }
@@ -1196,7 +1196,7 @@ namespace DPI.Common
         public static bool IsEnabled { get; set; }
     }
     public enum VACommonResourceStrings { XTERS, ICON3K, ICON2K, ICONEFS, ICONF01, RS232, EHO, M2CP, FF, FactorySettingsWidgetSet, DetailedSetupsWidgetSet, PSTCurveWidgetSet, EFSCurveWidgetSet, Modbus, StatusMonitor, MaxTorqueProfileWidgetSet, TorqueProfileWidgetSet, TorqueCurveWidgetSet, XTERS232TorqueCurveWidgetSet, PSTFSTTorqueProfileWidgetSet, PressureProfileWidgetSet, SelfCalibrationPressureProfileWidgetSet, UploadCurveKey, NewTag, PSTCurve1PartKey, EFSCurve1PartKey, PSTCurveKey, EFSCurveKey, PSTCurve1Key, EFSCurve1Key, ReferenceKey, TEC2Key, Model500Key, DiagnosePSTKey, AbortPSTKey, DiagnoseFSTKey, AbortFSTKey, VersionToRun }
-    public partial class ValueTextDefinition
+    public partial class ValueTextDefinition : global::DPI.Common.ControlDefinition
     {
         public ValueTextDefinition() { }
         public virtual string ParentName { get; set; }

@@ -171,7 +171,7 @@ namespace DPI
         public virtual int NextAddress { get; set; }
         public virtual int PreviousAddress { get; set; }
     }
-    public partial class GaugeControlDefinition
+    public partial class GaugeControlDefinition : global::DPI.Common.ControlDefinition
     {
         public GaugeControlDefinition() { }
         public virtual string DisableNote { get; set; }
@@ -268,7 +268,7 @@ namespace DPI
     {
         string Name { get; }
     }
-    public partial class ImageDefinition
+    public partial class ImageDefinition : global::DPI.Common.ControlDefinition
     {
         public ImageDefinition() { }
         public virtual string Halign { get; set; }
