@@ -30,38 +30,38 @@ namespace PRINENOR.Database
     {
         public ColumnNames() { }
         public static string ACMRevisionColumn { get; set; }
-        public static object AlarmLogs { get; set; }
+        public static string AlarmLogs { get; set; }
         public static string APDRevisionColumn { get; set; }
         public static string CCMRevisionColumn { get; set; }
-        public static object CloseProfile { get; set; }
-        public static object CloseProfileColumn { get; set; }
-        public static object CustomCharacterizationPointsColumn { get; set; }
-        public static object DatasetID { get; set; }
-        public static object DataSetIDColumn { get; set; }
+        public static string CloseProfile { get; set; }
+        public static string CloseProfileColumn { get; set; }
+        public static string CustomCharacterizationPointsColumn { get; set; }
+        public static string DatasetID { get; set; }
+        public static string DataSetIDColumn { get; set; }
         public static global::DPI.UI.DatasetType DatasetType { get; set; }
-        public static object DataSetType { get; set; }
-        public static object DataSetTypeColumn { get; set; }
-        public static object EndTimeStamp { get; set; }
-        public static object LastUpdatedColumn { get; set; }
+        public static string DataSetType { get; set; }
+        public static string DataSetTypeColumn { get; set; }
+        public static string EndTimeStamp { get; set; }
+        public static string LastUpdatedColumn { get; set; }
         public static string LDMRevisionColumn { get; set; }
-        public static object OpenProfile { get; set; }
-        public static object OpenProfileColumn { get; set; }
+        public static string OpenProfile { get; set; }
+        public static string OpenProfileColumn { get; set; }
         public static global::DPI.Application.ParameterType ParameterType { get; set; }
-        public static object ParameterValues { get; set; }
-        public static object ProfileType { get; set; }
-        public static object ProfileTypeColumn { get; set; }
-        public static object PSTCurvePart1 { get; set; }
-        public static object PSTCurvePart2 { get; set; }
-        public static object PSTEndPosition { get; set; }
-        public static object PSTStartPosition { get; set; }
-        public static object PSTTorqueCurveActuatorClosed { get; set; }
+        public static string ParameterValues { get; set; }
+        public static string ProfileType { get; set; }
+        public static string ProfileTypeColumn { get; set; }
+        public static string PSTCurvePart1 { get; set; }
+        public static string PSTCurvePart2 { get; set; }
+        public static string PSTEndPosition { get; set; }
+        public static string PSTStartPosition { get; set; }
+        public static string PSTTorqueCurveActuatorClosed { get; set; }
         public static string RDM1RevisionColumn { get; set; }
         public static string RDM2RevisionColumn { get; set; }
-        public static object StartTimeStamp { get; set; }
-        public static object Tag { get; set; }
-        public static object TagColumn { get; set; }
+        public static string StartTimeStamp { get; set; }
+        public static string Tag { get; set; }
+        public static string TagColumn { get; set; }
         public static string TagKey { get; set; }
-        public static object TagKeyColumn { get; set; }
+        public static string TagKeyColumn { get; set; }
     }
     public enum DatabaseConnectionType { SqlServer, SqlServerCE, Server, ODBC }
     public partial class DataSetValue
