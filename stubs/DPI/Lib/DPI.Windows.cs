@@ -14,10 +14,10 @@ namespace DPI.Windows
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
-        public virtual object BaudRate { get; set; }
+        public virtual string BaudRate { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
         public virtual string ComPort { get; set; }
-        public virtual object Delay { get; set; }
+        public virtual string Delay { get; set; }
         public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
         public virtual string DisplayString { get; set; }
         public virtual void Dispose() { }
@@ -36,12 +36,12 @@ namespace DPI.Windows
         public virtual string Label { get; set; }
         public virtual object MasterType { get; set; }
         public virtual int Mode { get; set; }
-        public virtual object MultiplexerAddressRange { get; set; }
+        public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
-        public virtual object Parity { get; set; }
+        public virtual string Parity { get; set; }
         public virtual string PrimaryKey { get; set; }
         public virtual void RemoveChild(object p0) { }
-        public virtual object StopBit { get; set; }
+        public virtual string StopBit { get; set; }
         public virtual object Type { get; set; }
         public virtual string UserName { get; set; }
     }
@@ -59,11 +59,11 @@ namespace DPI.Windows
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
-        public virtual object BaudRate { get; set; }
+        public virtual string BaudRate { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
         public virtual string ComPort { get; set; }
         public virtual global::System.Windows.Media.ImageSource CustomIcon { get; set; }
-        public virtual object Delay { get; set; }
+        public virtual string Delay { get; set; }
         public virtual global::DPI.Common.DeviceIdentity DeviceInfo { get; set; }
         public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
         public virtual string DisplayString { get; set; }
@@ -86,13 +86,13 @@ namespace DPI.Windows
         public virtual string Label { get; set; }
         public virtual object MasterType { get; set; }
         public virtual int Mode { get; set; }
-        public virtual object MultiplexerAddressRange { get; set; }
+        public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
-        public virtual object Parity { get; set; }
+        public virtual string Parity { get; set; }
         public virtual string PrimaryKey { get; set; }
         public virtual string ProtocolTag { get; set; }
         public virtual void RemoveChild(object p0) { }
-        public virtual object StopBit { get; set; }
+        public virtual string StopBit { get; set; }
         public virtual string SubGroupName { get; set; }
         public virtual object Type { get; set; }
         public virtual string UserName { get; set; }
@@ -103,10 +103,10 @@ namespace DPI.Windows
         object Acceleration { get; set; }
         void AddChild(object p0);
         object Address { get; }
-        object BaudRate { get; set; }
+        string BaudRate { get; set; }
         global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
         string ComPort { get; set; }
-        object Delay { get; set; }
+        string Delay { get; set; }
         global::DPI.Common.DeviceTag DeviceTag { get; set; }
         string DisplayString { get; set; }
         void Dispose();
@@ -125,12 +125,12 @@ namespace DPI.Windows
         string Label { get; set; }
         object MasterType { get; set; }
         int Mode { get; set; }
-        object MultiplexerAddressRange { get; set; }
+        string MultiplexerAddressRange { get; set; }
         string Name { get; set; }
-        object Parity { get; set; }
+        string Parity { get; set; }
         string PrimaryKey { get; }
         void RemoveChild(object p0);
-        object StopBit { get; set; }
+        string StopBit { get; set; }
         object Type { get; }
         string UserName { get; set; }
     }
@@ -140,12 +140,12 @@ namespace DPI.Windows
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
-        public virtual object BaudRate { get; set; }
+        public virtual string BaudRate { get; set; }
         public virtual object BluetoothCOMPort { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
         public virtual string ComPort { get; set; }
         public virtual global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
-        public virtual object Delay { get; set; }
+        public virtual string Delay { get; set; }
         public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
         public virtual string DisplayString { get; set; }
         public virtual void Dispose() { }
@@ -166,13 +166,13 @@ namespace DPI.Windows
         public virtual string Label2 { get; set; }
         public virtual object MasterType { get; set; }
         public virtual int Mode { get; set; }
-        public virtual object MultiplexerAddressRange { get; set; }
+        public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
         public virtual string OperatorID { get; set; }
-        public virtual object Parity { get; set; }
+        public virtual string Parity { get; set; }
         public virtual string PrimaryKey { get; set; }
         public virtual void RemoveChild(object p0) { }
-        public virtual object StopBit { get; set; }
+        public virtual string StopBit { get; set; }
         public virtual object Type { get; set; }
         public virtual string UserLevel { get; set; }
         public virtual string UserName { get; set; }

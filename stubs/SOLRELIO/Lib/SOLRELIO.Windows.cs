@@ -12,11 +12,11 @@ namespace SOLRELIO.Windows
         public virtual object Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
-        public virtual object BaudRate { get; set; }
+        public virtual string BaudRate { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
         public virtual string ComPort { get; set; }
         public virtual global::System.Windows.Media.ImageSource CustomIcon { get; set; }
-        public virtual object Delay { get; set; }
+        public virtual string Delay { get; set; }
         public virtual global::SOLRELIO.Controls.DeviceIdentity DeviceInfo { get; set; }
         public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
         public virtual string DisplayString { get; set; }
@@ -37,13 +37,13 @@ namespace SOLRELIO.Windows
         public virtual string Label { get; set; }
         public virtual object MasterType { get; set; }
         public virtual int Mode { get; set; }
-        public virtual object MultiplexerAddressRange { get; set; }
+        public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
-        public virtual object Parity { get; set; }
+        public virtual string Parity { get; set; }
         public virtual string PrimaryKey { get; set; }
         public virtual string ProtocolTag { get; set; }
         public virtual void RemoveChild(object p0) { }
-        public virtual object StopBit { get; set; }
+        public virtual string StopBit { get; set; }
         public virtual string SubGroupName { get; set; }
         public virtual object Type { get; set; }
         public virtual string UserName { get; set; }
