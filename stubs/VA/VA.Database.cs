@@ -2,50 +2,7 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace VA.Database
 {
-    public partial class ActuatorModelType
-    {
-        public ActuatorModelType() { }
-        public static global::VA.Database.ActuatorModelType ACE3600RG { get; set; }
-        public static global::VA.Database.ActuatorModelType ACE4000RG { get; set; }
-        public static global::VA.Database.ActuatorModelType ACE4100NRG { get; set; }
-        public static global::VA.Database.ActuatorModelType D6200 { get; set; }
-        public static object DNX { get; set; }
-        public static global::VA.Database.ActuatorModelType EFS { get; set; }
-        public static object EHO { get; set; }
-        public static global::VA.Database.ActuatorModelType F01 { get; set; }
-        public static global::VA.Database.ActuatorModelType F02 { get; set; }
-        public static global::VA.Database.ActuatorModelType F03 { get; set; }
-        public static global::VA.Database.ActuatorModelType F04 { get; set; }
-        public static global::VA.Database.ActuatorModelType F05 { get; set; }
-        public static global::VA.Database.ActuatorModelType F22 { get; set; }
-        public static global::VA.Database.ActuatorModelType F23 { get; set; }
-        public static object GVSHART { get; set; }
-        public static object HQDCM32 { get; set; }
-        public static object HQDCM33 { get; set; }
-        public static global::VA.Database.ActuatorModelType ICON2000 { get; set; }
-        public static global::VA.Database.ActuatorModelType ICON3000 { get; set; }
-        public static object IQT { get; set; }
-        public static global::VA.Database.ActuatorModelType M2CP { get; set; }
-        public static object MaxPro { get; set; }
-        public static object Model500 { get; set; }
-        public static object MPA { get; set; }
-        public static object MX { get; set; }
-        public static object None { get; set; }
-        public static global::VA.Database.ActuatorModelType PPIU { get; set; }
-        public static object QMax { get; set; }
-        public static object Rotork { get; set; }
-        public static object RTS { get; set; }
-        public static global::VA.Database.ActuatorModelType RTSL { get; set; }
-        public static object TEC2 { get; set; }
-        public static object TEC2000 { get; set; }
-        public static object Velan { get; set; }
-        public static global::VA.Database.ActuatorModelType XTE3000 { get; set; }
-        public static global::VA.Database.ActuatorModelType XTECS { get; set; }
-        public static global::VA.Database.ActuatorModelType XTECSSS { get; set; }
-        public static global::VA.Database.ActuatorModelType XTECSVC { get; set; }
-        public static global::VA.Database.ActuatorModelType XTER { get; set; }
-        public static global::VA.Database.ActuatorModelType XTERS { get; set; }
-    }
+    public enum ActuatorModelType : byte { ACE3600RG, ACE4000RG, ACE4100NRG, D6200, DNX, EFS, EHO, F01, F02, F03, F04, F05, F22, F23, GVSHART, HQDCM32, HQDCM33, ICON2000, ICON3000, IQT, M2CP, MaxPro, Model500, MPA, MX, None, PPIU, QMax, Rotork, RTS, RTSL, TEC2, TEC2000, Velan, XTE3000, XTECS, XTECSSS, XTECSVC, XTER, XTERS }
     public partial class ActuatorTypeEnum
     {
         public ActuatorTypeEnum() { }

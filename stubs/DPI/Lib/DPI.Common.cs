@@ -1195,7 +1195,47 @@ namespace DPI.Common
         public static bool ContextMenu { get; set; }
         public static bool IsEnabled { get; set; }
     }
-    public enum VACommonResourceStrings { XTERS, ICON3K, ICON2K, ICONEFS, ICONF01, RS232, EHO, M2CP, FF, FactorySettingsWidgetSet, DetailedSetupsWidgetSet, PSTCurveWidgetSet, EFSCurveWidgetSet, Modbus, StatusMonitor, MaxTorqueProfileWidgetSet, TorqueProfileWidgetSet, TorqueCurveWidgetSet, XTERS232TorqueCurveWidgetSet, PSTFSTTorqueProfileWidgetSet, PressureProfileWidgetSet, SelfCalibrationPressureProfileWidgetSet, UploadCurveKey, NewTag, PSTCurve1PartKey, EFSCurve1PartKey, PSTCurveKey, EFSCurveKey, PSTCurve1Key, EFSCurve1Key, ReferenceKey, TEC2Key, Model500Key, DiagnosePSTKey, AbortPSTKey, DiagnoseFSTKey, AbortFSTKey, VersionToRun }
+    public static partial class VACommonResourceStrings
+    {
+        public const string XTERS = "XTERS";
+        public const string ICON3K = "ICON3K";
+        public const string ICON2K = "ICON2K";
+        public const string ICONEFS = "ICONEFS";
+        public const string ICONF01 = "ICONF01";
+        public const string RS232 = "RS232";
+        public const string EHO = "EHO";
+        public const string M2CP = "M2CP";
+        public const string FF = "FF";
+        public const string FactorySettingsWidgetSet = "FactorySettingsWidgetSet";
+        public const string DetailedSetupsWidgetSet = "DetailedSetupsWidgetSet";
+        public const string PSTCurveWidgetSet = "PSTCurveWidgetSet";
+        public const string EFSCurveWidgetSet = "EFSCurveWidgetSet";
+        public const string Modbus = "Modbus";
+        public const string StatusMonitor = "StatusMonitor";
+        public const string MaxTorqueProfileWidgetSet = "MaxTorqueProfileWidgetSet";
+        public const string TorqueProfileWidgetSet = "TorqueProfileWidgetSet";
+        public const string TorqueCurveWidgetSet = "TorqueCurveWidgetSet";
+        public const string XTERS232TorqueCurveWidgetSet = "XTERS232TorqueCurveWidgetSet";
+        public const string PSTFSTTorqueProfileWidgetSet = "PSTFSTTorqueProfileWidgetSet";
+        public const string PressureProfileWidgetSet = "PressureProfileWidgetSet";
+        public const string SelfCalibrationPressureProfileWidgetSet = "SelfCalibrationPressureProfileWidgetSet";
+        public const string UploadCurveKey = "UploadCurveKey";
+        public const string NewTag = "NewTag";
+        public const string PSTCurve1PartKey = "PSTCurve1PartKey";
+        public const string EFSCurve1PartKey = "EFSCurve1PartKey";
+        public const string PSTCurveKey = "PSTCurveKey";
+        public const string EFSCurveKey = "EFSCurveKey";
+        public const string PSTCurve1Key = "PSTCurve1Key";
+        public const string EFSCurve1Key = "EFSCurve1Key";
+        public const string ReferenceKey = "ReferenceKey";
+        public const string TEC2Key = "TEC2Key";
+        public const string Model500Key = "Model500Key";
+        public const string DiagnosePSTKey = "DiagnosePSTKey";
+        public const string AbortPSTKey = "AbortPSTKey";
+        public const string DiagnoseFSTKey = "DiagnoseFSTKey";
+        public const string AbortFSTKey = "AbortFSTKey";
+        public const string VersionToRun = "VersionToRun";
+    }
     public partial class ValueTextDefinition : global::DPI.Common.ControlDefinition
     {
         public ValueTextDefinition() { }

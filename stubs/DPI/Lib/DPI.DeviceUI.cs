@@ -108,21 +108,20 @@ namespace DPI.DeviceUI
     }
     public partial class VAUIConstants
     {
-        public VAUIConstants() { }
-        public virtual string EFS { get; set; }
-        public virtual string EHO { get; set; }
-        public virtual string F01 { get; set; }
-        public virtual string HQDCM32 { get; set; }
-        public virtual string HQDCM33 { get; set; }
-        public virtual string ICON2000 { get; set; }
-        public virtual string ICON3000 { get; set; }
-        public virtual string M2CP { get; set; }
-        public virtual string Model500 { get; set; }
-        public virtual string MPA { get; set; }
-        public virtual string RTS { get; set; }
-        public virtual string TEC2 { get; set; }
-        public virtual string TEC2000 { get; set; }
-        public virtual string XTE3000 { get; set; }
+        public const string EFS = "EFS";
+        public const string EHO = "EHO";
+        public const string F01 = "F01";
+        public const string HQDCM32 = "HQDCM32";
+        public const string HQDCM33 = "HQDCM33";
+        public const string ICON2000 = "ICON2000";
+        public const string ICON3000 = "ICON3000";
+        public const string M2CP = "M2CP";
+        public const string Model500 = "Model500";
+        public const string MPA = "MPA";
+        public const string RTS = "RTS";
+        public const string TEC2 = "TEC2";
+        public const string TEC2000 = "TEC2000";
+        public const string XTE3000 = "XTE3000";
     }
     public partial class WellKnownStatusCodes
     {
