@@ -661,7 +661,7 @@ namespace DPI.Common
     public partial class GroupLayoutDefinition : global::DPI.Common.ControlDefinition
     {
         public GroupLayoutDefinition() { }
-        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
         public virtual string IncludeIf { get; set; }
         public virtual string Name { get; set; }
     }
@@ -1080,14 +1080,14 @@ namespace DPI.Common
         public TabHeaderDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
     }
-    public partial class TabItemDefinition
+    public partial class TabItemDefinition : global::DPI.Common.ControlDefinition
     {
         public TabItemDefinition() { }
         public virtual object GetElement(string p0) => default;
         public virtual string Margin { get; set; }
         public virtual string Name { get; set; }
     }
-    public partial class TableColumnDefinition
+    public partial class TableColumnDefinition : global::DPI.Common.ControlDefinition
     {
         public TableColumnDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
@@ -1095,13 +1095,13 @@ namespace DPI.Common
     public partial class TableLayoutDefinition : global::DPI.Common.ControlDefinition
     {
         public TableLayoutDefinition() { }
-        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
         public virtual string IncludeIf { get; set; }
     }
-    public partial class TableRowDefinition
+    public partial class TableRowDefinition : global::DPI.Common.ControlDefinition
     {
         public TableRowDefinition() { }
-        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
         public virtual string IncludeIf { get; set; }
     }
     public partial class TaskItemDefinition
@@ -1292,7 +1292,7 @@ namespace DPI.Common
     {
         public WidgetDefinition() { }
         public static bool CanSubscribe { get; set; }
-        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
         public static string CloseDescription { get; set; }
         public static int Height { get; set; }
         public static bool IsModalDialog { get; set; }
