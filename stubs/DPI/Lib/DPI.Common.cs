@@ -1260,7 +1260,7 @@ namespace DPI.Common
         public virtual string TableColumnName { get; set; }
         public virtual int TorqueType { get; set; }
     }
-    public partial class VATemperatureControl
+    public partial class VATemperatureControl : global::DPI.Controls.DataControl
     {
         public VATemperatureControl() { }
     }

@@ -495,9 +495,11 @@ namespace DPI.Data
         public virtual void Stop() { }
     }
     public enum VADataSubscriptionList { VAPSTARCHIVEDPRESSURES, VAPSTPRESSURES }
-    public partial class VAEnumDataItem
+    public partial class VAEnumDataItem : global::DPI.Data.DataItem
     {
         public VAEnumDataItem() { }
+        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Client.EnumItem> Enumeration { get; set; }
+        public virtual string GetDeviceEnumsText() => default;
         public virtual void AttachEnumeration(global::DPI.Common.EnumerationDefinition p0) { }
         public virtual object CurrentEnumDataValue { get; set; }
         public virtual object DeviceValue { get; set; }
