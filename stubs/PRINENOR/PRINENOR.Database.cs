@@ -99,32 +99,7 @@ namespace PRINENOR.Database
         public static object TorqueProfileWidget { get; set; }
         public static object XTERS232TorqueCurveWidget { get; set; }
     }
-    public partial class ProtocolType
-    {
-        public ProtocolType() { }
-        public static global::PRINENOR.Database.ProtocolType AMSBT { get; set; }
-        public static global::PRINENOR.Database.ProtocolType FF { get; set; }
-        public static object FF_PROTOCOL { get; set; }
-        public static global::PRINENOR.Database.ProtocolType Fieldbus { get; set; }
-        public static global::PRINENOR.Database.ProtocolType FOUNDATION_FIELDBUS { get; set; }
-        public static global::PRINENOR.Database.ProtocolType Hart { get; set; }
-        public static global::PRINENOR.Database.ProtocolType HART { get; set; }
-        public static object HART_PROTOCOL { get; set; }
-        public static global::PRINENOR.Database.ProtocolType IsHART { get; set; }
-        public static global::PRINENOR.Database.ProtocolType IsXTERS232 { get; set; }
-        public static global::PRINENOR.Database.ProtocolType Modbus { get; set; }
-        public static global::PRINENOR.Database.ProtocolType MODBUS { get; set; }
-        public static object ModbusEOLTest { get; set; }
-        public static object NoInterface { get; set; }
-        public static object RS232 { get; set; }
-        public static global::PRINENOR.Database.ProtocolType RTSACP { get; set; }
-        public static global::PRINENOR.Database.ProtocolType RTSACPBluetooth { get; set; }
-        public static object Serial { get; set; }
-        public static object Serial_ACP { get; set; }
-        public static object Serial2 { get; set; }
-        public static global::PRINENOR.Database.ProtocolType XTERS232 { get; set; }
-        public static global::PRINENOR.Database.ProtocolType XTERS232Bluetooth { get; set; }
-    }
+    public enum ProtocolType { AMSBT, FF, FF_PROTOCOL, Fieldbus, FOUNDATION_FIELDBUS, Hart, HART, HART_PROTOCOL, IsHART, IsXTERS232, Modbus, MODBUS, ModbusEOLTest, NoInterface, RS232, RTSACP, RTSACPBluetooth, Serial, Serial_ACP, Serial2, XTERS232, XTERS232Bluetooth }
     public partial class SQLDatabase
     {
         public SQLDatabase() { }

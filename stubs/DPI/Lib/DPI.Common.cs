@@ -478,28 +478,7 @@ namespace DPI.Common
         public virtual string RegisterMapingFileName { get; set; }
         public virtual string RegisterMapingSchemaFileName { get; set; }
     }
-    public partial class DeviceTag
-    {
-        public DeviceTag() { }
-        public static global::DPI.Common.DeviceTag BHMDeviceTag { get; set; }
-        public static global::DPI.Common.DeviceTag Dataable { get; set; }
-        public static global::DPI.Common.DeviceTag Database { get; set; }
-        public static global::DPI.Common.DeviceTag DataBase { get; set; }
-        public static global::DPI.Common.DeviceTag DBDevice { get; set; }
-        public static global::DPI.Common.DeviceTag Device { get; set; }
-        public static global::DPI.Common.DeviceTag Field { get; set; }
-        public static global::DPI.Common.DeviceTag Hardware { get; set; }
-        public static global::DPI.Common.DeviceTag Live { get; set; }
-        public static global::DPI.Common.DeviceTag MeterArray { get; set; }
-        public static global::DPI.Common.DeviceTag None { get; set; }
-        public static global::DPI.Common.DeviceTag REGISTERED { get; set; }
-        public static global::DPI.Common.DeviceTag SNAPON { get; set; }
-        public static object SNAPONHANTTORCH { get; set; }
-        public static global::DPI.Common.DeviceTag SNAPONLIVE { get; set; }
-        public static global::DPI.Common.DeviceTag SNAPONOFFLINE { get; set; }
-        public static global::DPI.Common.DeviceTag Tag { get; set; }
-        public static global::DPI.Common.DeviceTag Untagged { get; set; }
-    }
+    public enum DeviceTag { BHMDeviceTag, Dataable, Database, DataBase, DBDevice, Device, Field, Hardware, Live, MeterArray, None, REGISTERED, SNAPON, SNAPONHANTTORCH, SNAPONLIVE, SNAPONOFFLINE, Tag, Untagged }
     public partial class DeviceTypes
     {
         public DeviceTypes() { }

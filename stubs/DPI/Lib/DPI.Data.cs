@@ -433,23 +433,7 @@ namespace DPI.Data
         public virtual object this[int p0] { get => default; set { } }
         public virtual global::com.quinncurtis.chart2dwpf.YData YData { get; set; }
     }
-    public partial class State
-    {
-        public State() { }
-        public static global::DPI.Data.State Add { get; set; }
-        public static global::DPI.Data.State Complete { get; set; }
-        public static global::DPI.Data.State Edit { get; set; }
-        public static global::DPI.Data.State Enabled { get; set; }
-        public static global::DPI.Data.State Insert { get; set; }
-        public static global::DPI.Data.State Modified { get; set; }
-        public static global::DPI.Data.State New { get; set; }
-        public static global::DPI.Data.State Offline { get; set; }
-        public static global::DPI.Data.State Online { get; set; }
-        public static global::DPI.Data.State Remove { get; set; }
-        public static global::DPI.Data.State Update { get; set; }
-        public static global::DPI.Data.State Updated { get; set; }
-        public static global::DPI.Data.State Updating { get; set; }
-    }
+    public enum State { Add, Complete, Edit, Enabled, Insert, Modified, New, Offline, Online, Remove, Update, Updated, Updating }
     public partial class TextTemplate
     {
         public TextTemplate() { }

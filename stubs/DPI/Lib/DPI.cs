@@ -93,21 +93,7 @@ namespace DPI
     {
         public DIScheduleNode() { }
     }
-    public partial class DPITaskStatus
-    {
-        public DPITaskStatus() { }
-        public static global::DPI.DPITaskStatus Aborted { get; set; }
-        public static global::DPI.DPITaskStatus Cancelled { get; set; }
-        public static global::DPI.DPITaskStatus Complete { get; set; }
-        public static global::DPI.DPITaskStatus Completed { get; set; }
-        public static global::DPI.DPITaskStatus Default { get; set; }
-        public static global::DPI.DPITaskStatus Ended { get; set; }
-        public static global::DPI.DPITaskStatus Error { get; set; }
-        public static object New { get; set; }
-        public static global::DPI.DPITaskStatus None { get; set; }
-        public static global::DPI.DPITaskStatus Starting { get; set; }
-        public static global::DPI.DPITaskStatus Success { get; set; }
-    }
+    public enum DPITaskStatus { Aborted, Cancelled, Complete, Completed, Default, Ended, Error, New, None, Starting, Success }
     public enum EIO_Mode { Port, USB }
     public partial class EMailSetting
     {
