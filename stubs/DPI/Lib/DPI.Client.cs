@@ -224,20 +224,20 @@ namespace DPI.Client
     public partial class VAClientConstants
     {
         public VAClientConstants() { }
-        public static object EFSCurveWidget { get; set; }
-        public static object LoadEFSCurveProfile { get; set; }
-        public static object LoadPSTProfile { get; set; }
-        public static object PSTCurveWidget { get; set; }
+        public static string EFSCurveWidget { get; set; }
+        public static string LoadEFSCurveProfile { get; set; }
+        public static string LoadPSTProfile { get; set; }
+        public static string PSTCurveWidget { get; set; }
         public static string UploadProfileOperation { get; set; }
         public static string UploadXTERS232TorqueCurveOperation { get; set; }
-        public static object VA_FSTArchivePauseTime { get; set; }
-        public static object VA_FSTArchiveStartPosition { get; set; }
-        public static object VA_FSTPauseTime { get; set; }
-        public static object VA_FSTStartPosition { get; set; }
+        public static string VA_FSTArchivePauseTime { get; set; }
+        public static string VA_FSTArchiveStartPosition { get; set; }
+        public static string VA_FSTPauseTime { get; set; }
+        public static string VA_FSTStartPosition { get; set; }
         public static string XTERS232TorqueCurveDataPointsTableLayout { get; set; }
         public static string XTERS232TorqueCurveGraphLayout { get; set; }
         public static string XTERS232TorqueCurveInformationTableLayout { get; set; }
-        public static object XTERS232TorqueCurveWidget { get; set; }
+        public static string XTERS232TorqueCurveWidget { get; set; }
     }
     public partial class WaveSelectDefinition : global::DPI.Common.ControlDefinition
     {

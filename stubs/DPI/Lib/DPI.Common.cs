@@ -268,27 +268,27 @@ namespace DPI.Common
         public static string ClickToON { get; set; }
         public static string CloseOFF { get; set; }
         public static string CloseON { get; set; }
-        public static global::DPI.Common.CommonConstants COMDTMUserLevel { get; set; }
+        public static string COMDTMUserLevel { get; set; }
         public static string Configuration { get; set; }
         public static string DatasetSavedMessage { get; set; }
-        public static global::DPI.Common.CommonConstants DetailedSetupWidget { get; set; }
-        public static global::DPI.Common.CommonConstants FactorySettingWidget { get; set; }
-        public static global::DPI.Common.CommonConstants GraphLayout { get; set; }
+        public static string DetailedSetupWidget { get; set; }
+        public static string FactorySettingWidget { get; set; }
+        public static string GraphLayout { get; set; }
         public static string ICON3000 { get; set; }
         public static string IsServiceNotRunning { get; set; }
-        public static object IsServiceRunning { get; set; }
-        public static global::DPI.Common.CommonConstants NotesView { get; set; }
+        public static string IsServiceRunning { get; set; }
+        public static string NotesView { get; set; }
         public static string OnDeviceLoadedUpdateEvent { get; set; }
         public static string OnMonitoringStatusUpdateEvent { get; set; }
         public static string OpenOFF { get; set; }
         public static string OpenON { get; set; }
-        public static global::DPI.Common.CommonConstants SaveDataSetOperation { get; set; }
-        public static global::DPI.Common.CommonConstants VA_EnablePositionerMode { get; set; }
-        public static global::DPI.Common.CommonConstants VA_InterlockCloseCommand { get; set; }
-        public static global::DPI.Common.CommonConstants VA_InterlockOpenCommand { get; set; }
-        public static global::DPI.Common.CommonConstants VA_InterlockStatus { get; set; }
-        public static global::DPI.Common.CommonConstants VA_PositionerOnOff { get; set; }
-        public static global::DPI.Common.CommonConstants XTC_PROPERTY_SOFTWAREVERSIONID { get; set; }
+        public static string SaveDataSetOperation { get; set; }
+        public static string VA_EnablePositionerMode { get; set; }
+        public static string VA_InterlockCloseCommand { get; set; }
+        public static string VA_InterlockOpenCommand { get; set; }
+        public static string VA_InterlockStatus { get; set; }
+        public static string VA_PositionerOnOff { get; set; }
+        public static string XTC_PROPERTY_SOFTWAREVERSIONID { get; set; }
         public static string XTE3000 { get; set; }
     }
     public enum ConnectionStatus { Read }

@@ -116,7 +116,11 @@ namespace DPI
         public static string SelectsFWFiles { get; set; }
         public static string UnexpectedError { get; set; }
     }
-    public enum EventConstants { UpdateFWDStatusLogEvent, UpdateFWDProgressValueEvent }
+    public static partial class EventConstants
+    {
+        public const string UpdateFWDStatusLogEvent = "UpdateFWDStatusLogEvent";
+        public const string UpdateFWDProgressValueEvent = "UpdateFWDProgressValueEvent";
+    }
     public partial class ExportMapTaskDefinition
     {
         public ExportMapTaskDefinition() { }
