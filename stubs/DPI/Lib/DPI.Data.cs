@@ -83,8 +83,8 @@ namespace DPI.Data
         public virtual string Text { get; set; }
         public virtual void UpdateRelatedItem(global::DPI.Data.ItemValueResult p0) { }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
-        public virtual global::SOLRELIO.ItemValueCollection UserValue { get; set; }
-        public virtual bool Value { get; set; }
+        public virtual object UserValue { get; set; }
+        public virtual object Value { get; set; }
         public virtual bool Visible { get; set; }
         public virtual object GetWritableValue() => default;
         public virtual bool IsDependentItem { get; set; }
@@ -232,8 +232,8 @@ namespace DPI.Data
         void SetUserValue(object p0);
         string Text { get; }
         event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
-        global::SOLRELIO.ItemValueCollection UserValue { get; set; }
-        bool Value { get; set; }
+        object UserValue { get; set; }
+        object Value { get; set; }
     }
     public partial interface IDataSource
     {

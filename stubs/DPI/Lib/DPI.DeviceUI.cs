@@ -67,7 +67,7 @@ namespace DPI.DeviceUI
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
-        public virtual global::SOLRELIO.ItemValueCollection Text { get; set; }
+        public virtual string Text { get; set; }
     }
     public partial class User
     {

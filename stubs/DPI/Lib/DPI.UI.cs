@@ -125,7 +125,7 @@ namespace DPI.UI
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
-        public virtual global::SOLRELIO.ItemValueCollection Text { get; set; }
+        public virtual string Text { get; set; }
     }
     public partial class UIHelper
     {

@@ -54,7 +54,7 @@ namespace DPI.Controls
         public virtual void SetLabelText(string p0) { }
         public virtual void SetStatus(global::DPI.Common.IOStatus p0) { }
         public virtual void SetUnitDataItem(object p0) { }
-        public virtual global::SOLRELIO.ItemValueCollection Text { get; set; }
+        public virtual string Text { get; set; }
         public virtual string UnitText { get; set; }
         public virtual void UpdateDataSetValue(object dataSetvalue) { }
         public virtual void UpdateText() { }
