@@ -17,7 +17,7 @@ namespace DPI.Client
     {
         public ClientFDADevice() { }
         public ClientFDADevice(global::DPI.Data.IDataSource p0) { }
-        public virtual object _DataSource { get; set; }
+        public virtual global::DPI.Network.DataSource _DataSource { get; set; }
         public virtual global::DPI.Localization.IResourceProvider _ResourceProvider { get; set; }
         public virtual global::System.Collections.Generic.List<object> _SubscriptionCollection { get; set; }
         public virtual object _SubscriptionLock { get; set; }

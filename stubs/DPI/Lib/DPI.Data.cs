@@ -246,6 +246,7 @@ namespace DPI.Data
         global::DPI.Common.DeviceIdentity Identity { get; }
         void PausePolling();
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3);
+        global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3);
         void Stop();
     }
     public partial class InformationData
@@ -460,6 +461,7 @@ namespace DPI.Data
         public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual void PausePolling() { }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual void Stop() { }
     }
     public partial class VAAMSHartDataSource : global::DPI.Data.IDataSource
@@ -476,6 +478,7 @@ namespace DPI.Data
         public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual void PausePolling() { }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual void Stop() { }
     }
     public enum VADataSubscriptionList { VAPSTARCHIVEDPRESSURES, VAPSTPRESSURES }
