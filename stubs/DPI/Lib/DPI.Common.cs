@@ -404,7 +404,6 @@ namespace DPI.Common
         public virtual int Count { get; set; }
         public virtual void ForEach(global::System.Action<global::DPI.Common.DeviceIdentity> p0) { }
         public virtual void Remove(object p0) { }
-        public virtual object this[int p0] { get => default; set { } }
         public virtual object Where(System.Action<object> p0) => default;
     }
     public partial class DeviceIdentity : global::DPI.Common.NamedProperties

@@ -272,7 +272,6 @@ namespace DPI.Data
         public virtual void Add(object p0) { }
         public virtual int Count() => default;
         public virtual void Remove(string p0) { }
-        public virtual object this[int p0] { get => default; set { } }
     }
     public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
@@ -302,7 +301,6 @@ namespace DPI.Data
         public ItemValueResultCollection() { }
         public virtual int Count() => default;
         public virtual int Count(System.Action<object> p0) => default;
-        public virtual object this[int p0] { get => default; set { } }
         public virtual object Value { get; set; }
         public virtual object Where(System.Action<object> p0) => default;
     }

@@ -11,7 +11,6 @@ namespace DPI.UI
         public ControlCollection() { }
         public virtual int Count { get; set; }
         public virtual void Dispose() { }
-        public virtual object this[int p0] { get => default; set { } }
     }
     public enum DatasetType { TimeMultiAxesDataSet, PositionMultiAxesDataSet, ElapsedTimeMultiAxesDataSet, DedicatedStatusMonitor, DedicatedDetailSetup, DedicatedFacotrySetting, DedicatedProfile, ActiveDatabase, EditDatabase, FactoryDatabase, ProfileDatabase, CommonDatabase, Timestamp, Position, ElapsedTime }
     public partial class DPITask
