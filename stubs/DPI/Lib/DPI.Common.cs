@@ -399,12 +399,8 @@ namespace DPI.Common
     public partial class DeviceIdentifierList : global::System.Collections.Generic.List<object>
     {
         public DeviceIdentifierList() { }
-        public virtual void Add(object p0) { }
-        public virtual bool Any(System.Action<object> p0) => default;
         public virtual int Count { get; set; }
         public virtual void ForEach(global::System.Action<global::DPI.Common.DeviceIdentity> p0) { }
-        public virtual void Remove(object p0) { }
-        public virtual object Where(System.Action<object> p0) => default;
     }
     public partial class DeviceIdentity : global::DPI.Common.NamedProperties
     {

@@ -63,7 +63,6 @@ namespace DPI.Configuration
     public partial class ReadOnlyObservableConfigurationElementCollection : global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement>
     {
         public ReadOnlyObservableConfigurationElementCollection() { }
-        public virtual global::System.Collections.Generic.List<object> ToList() => default;
     }
     public partial class RTSACPDeviceConfiguration
     {

@@ -93,14 +93,9 @@ namespace DPI.Data
     public partial class DataItemCollection : global::System.Collections.Generic.List<global::DPI.Data.DataItem>
     {
         public DataItemCollection() { }
-        public virtual void Add(object p0) { }
         public virtual void Clear() { }
-        public virtual bool Contains(object p0) => default;
         public virtual int Count { get; set; }
-        public virtual void Remove(object p0) { }
         public virtual object this[object p0] { get => default; set { } }
-        public virtual global::System.Collections.Generic.List<object> ToList() => default;
-        public virtual object Where(System.Action<object> p0) => default;
     }
     public partial class DataItemEventArgs : global::System.EventArgs
     {
@@ -269,7 +264,6 @@ namespace DPI.Data
     public partial class ItemCollection : global::System.Collections.Generic.List<global::DPI.Data.Item>
     {
         public ItemCollection() { }
-        public virtual void Add(object p0) { }
         public virtual int Count() => default;
         public virtual void Remove(string p0) { }
     }
@@ -277,7 +271,6 @@ namespace DPI.Data
     {
         public ItemResultCollection() { }
         public virtual int Count { get; set; }
-        public virtual object FirstOrDefault() => default;
         public virtual object this[object p0] { get => default; set { } }
     }
     public partial class ItemValueCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemValue>
@@ -286,7 +279,6 @@ namespace DPI.Data
         public virtual void Add(global::DPI.Common.ItemValue p0) { }
         public virtual void Clear() { }
         public virtual int Count { get; set; }
-        public virtual object ToList() => default;
     }
     public partial class ItemValueResult : global::DPI.Data.ItemValueResultCollection
     {
@@ -300,9 +292,7 @@ namespace DPI.Data
     {
         public ItemValueResultCollection() { }
         public virtual int Count() => default;
-        public virtual int Count(System.Action<object> p0) => default;
         public virtual object Value { get; set; }
-        public virtual object Where(System.Action<object> p0) => default;
     }
     public partial class LanguageSetting
     {
