@@ -5,7 +5,14 @@ using System.Windows.Controls;
 namespace DPI.Controls
 {
     public partial class Control : UserControl { }
-    public partial class DataControl : Control { }
+    public partial class DataControl : Control, System.ComponentModel.INotifyPropertyChanged
+    {
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+        }
+    }
     public partial class WidgetControl : UserControl { }
     public partial class ImageStateControl : UserControl { }
     public partial class WindowControl : Window { }
