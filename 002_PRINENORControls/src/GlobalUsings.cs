@@ -5,3 +5,5 @@ global using DataItem = DPI.Data.DataItem;
 // (values pass between the two names both ways).
 global using IDPIContainer = DPI.UI.IDPIContainer;
 global using IResourceProvider = DPI.Localization.IResourceProvider;
+// Likewise SOLRELIO.Windows' DeviceNode is DPI.Windows' (the same nodes pass between both names).
+global using DeviceNode = DPI.Windows.DeviceNode;
