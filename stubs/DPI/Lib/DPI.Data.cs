@@ -90,12 +90,11 @@ namespace DPI.Data
         public virtual bool IsDependentItem { get; set; }
         public virtual bool IsDeviceItem { get; set; }
     }
-    public partial class DataItemCollection : global::System.Collections.Generic.List<global::DPI.Data.DataItem>
+    // Data items keyed by their names.
+    public partial class DataItemCollection : global::System.Collections.ObjectModel.KeyedCollection<string, global::DPI.Data.DataItem>
     {
         public DataItemCollection() { }
-        public virtual void Clear() { }
-        public virtual int Count { get; set; }
-        public virtual object this[object p0] { get => default; set { } }
+        protected override string GetKeyForItem(global::DPI.Data.DataItem item) => item.Name;
     }
     public partial class DataItemEventArgs : global::System.EventArgs
     {
