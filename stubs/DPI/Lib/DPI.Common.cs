@@ -473,7 +473,7 @@ namespace DPI.Common
         public virtual string RegisterMapingFileName { get; set; }
         public virtual string RegisterMapingSchemaFileName { get; set; }
     }
-    public enum DeviceTag { BHMDeviceTag, Dataable, Database, DataBase, DBDevice, Device, Field, Hardware, Live, MeterArray, None, REGISTERED, SNAPON, SNAPONHANTTORCH, SNAPONLIVE, SNAPONOFFLINE, Tag, Untagged }
+    public enum DeviceTag { BHMDeviceTag, Dataable, Database, DataBase, DBDevice, Device, Field, Hardware, Live, MeterArray, None, REGISTERED, SNAPON, SNAPONHANTTORCH, SNAPONLIVE, SNAPONOFFLINE, Tag, Untagged, DeviceTag }
     public partial class DeviceTypes
     {
         public DeviceTypes() { }
