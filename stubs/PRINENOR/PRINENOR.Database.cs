@@ -5,25 +5,25 @@ namespace PRINENOR.Database
     public partial class ActuatorModelType
     {
         public ActuatorModelType() { }
-        public static byte AMSUNKNOWN { get; set; }
-        public static byte EFS { get; set; }
-        public static byte EHO { get; set; }
-        public static object EHO2 { get; set; }
-        public static object ESR { get; set; }
-        public static byte F01 { get; set; }
-        public static byte HQDCM32 { get; set; }
-        public static byte HQDCM33 { get; set; }
-        public static byte ICON2000 { get; set; }
-        public static byte ICON3000 { get; set; }
-        public static byte M2CP { get; set; }
-        public static byte Model500 { get; set; }
-        public static byte MPA { get; set; }
-        public static object MSR { get; set; }
-        public static object REXA3 { get; set; }
-        public static byte RTS { get; set; }
-        public static byte TEC2 { get; set; }
-        public static byte TEC2000 { get; set; }
-        public static byte XTE3000 { get; set; }
+        public const byte AMSUNKNOWN = 0;
+        public const byte EFS = 1;
+        public const byte EHO = 2;
+        public const byte EHO2 = 3;
+        public const byte ESR = 4;
+        public const byte F01 = 5;
+        public const byte HQDCM32 = 6;
+        public const byte HQDCM33 = 7;
+        public const byte ICON2000 = 8;
+        public const byte ICON3000 = 9;
+        public const byte M2CP = 10;
+        public const byte Model500 = 11;
+        public const byte MPA = 12;
+        public const byte MSR = 13;
+        public const byte REXA3 = 14;
+        public const byte RTS = 15;
+        public const byte TEC2 = 16;
+        public const byte TEC2000 = 17;
+        public const byte XTE3000 = 18;
     }
     public enum ActuatorTypeEnum { Valve, Damper }
     public partial class ColumnNames

@@ -5,22 +5,22 @@ namespace DPI.Core
     public partial class AppCommands
     {
         public AppCommands() { }
-        public virtual string AddNewTag { get; set; }
+        public const string AddNewTag = "AddNewTag";
         public virtual void AddScript(string p0) { }
-        public virtual string AMSUpdateNodeUpdate { get; set; }
-        public virtual string BuildDBTree { get; set; }
-        public virtual string CreateDeviceInstance { get; set; }
-        public virtual string DeleteTag { get; set; }
-        public virtual string NavigationActivate { get; set; }
-        public virtual string RemoveDeviceNodeTree { get; set; }
-        public virtual string SelectedNodeIconUpdate { get; set; }
-        public virtual string SelectedNodeUpdate { get; set; }
-        public virtual string TagUpdate { get; set; }
-        public virtual string TaskStatusRefresh { get; set; }
-        public virtual string UpdateTag { get; set; }
-        public virtual string UpdateTagInfo { get; set; }
-        public virtual string VAPopupLaunch { get; set; }
-        public virtual string WidgetLaunch { get; set; }
+        public const string AMSUpdateNodeUpdate = "AMSUpdateNodeUpdate";
+        public const string BuildDBTree = "BuildDBTree";
+        public const string CreateDeviceInstance = "CreateDeviceInstance";
+        public const string DeleteTag = "DeleteTag";
+        public const string NavigationActivate = "NavigationActivate";
+        public const string RemoveDeviceNodeTree = "RemoveDeviceNodeTree";
+        public const string SelectedNodeIconUpdate = "SelectedNodeIconUpdate";
+        public const string SelectedNodeUpdate = "SelectedNodeUpdate";
+        public const string TagUpdate = "TagUpdate";
+        public const string TaskStatusRefresh = "TaskStatusRefresh";
+        public const string UpdateTag = "UpdateTag";
+        public const string UpdateTagInfo = "UpdateTagInfo";
+        public const string VAPopupLaunch = "VAPopupLaunch";
+        public const string WidgetLaunch = "WidgetLaunch";
     }
     public partial class AppConstants
     {
@@ -197,11 +197,11 @@ namespace DPI.Core
     public partial class Frequency
     {
         public Frequency() { }
-        public virtual int Current { get; set; }
-        public virtual int Daily { get; set; }
-        public virtual int Monthly { get; set; }
-        public virtual int Weekly { get; set; }
-        public virtual int Yearly { get; set; }
+        public const int Current = 0;
+        public const int Daily = 1;
+        public const int Monthly = 2;
+        public const int Weekly = 3;
+        public const int Yearly = 4;
     }
     public partial class GenericDeviceDTM
     {
