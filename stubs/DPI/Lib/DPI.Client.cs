@@ -102,12 +102,12 @@ namespace DPI.Client
         public DeviceSubscriptionEventDelegate() { }
         public DeviceSubscriptionEventDelegate(global::System.Action<object, global::DPI.UI.SubscriptionEvent> p0) { }
     }
-    public partial class Enumeration
+    // The items of an enumerated device value (MultiSelectComboBox reads it as an ObservableCollectionEx<EnumItem>).
+    public partial class Enumeration : global::DPI.Util.ObservableCollectionEx<global::DPI.Client.EnumItem>
     {
         public Enumeration() { }
-        public virtual bool Contains(string p0) => default;
+        public virtual bool Contains(string p0) => global::System.Linq.Enumerable.Any(this, e => e.Name == p0);
         public virtual void Dispose() { }
-        public virtual object Where(System.Action<object> p0) => default;
     }
     public partial class EnumItem
     {
