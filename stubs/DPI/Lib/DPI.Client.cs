@@ -116,7 +116,7 @@ namespace DPI.Client
         public virtual string Name { get; set; }
         public virtual int Position { get; set; }
         public virtual string Text { get; set; }
-        public virtual global::SOLRELIO.ItemValueCollection Value { get; set; }
+        public virtual object Value { get; set; }
     }
     public partial class EsdStatusBitMask
     {
