@@ -69,7 +69,7 @@ namespace DPI.Client
         public virtual void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
         public virtual void RemoveWidget(string p0) { }
         public virtual string ReportTemplateFilePath { get; set; }
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Client.Rootnode Rootnode { get; set; }
         public virtual void SetCommunicationStatus(int status) { }
         public virtual global::DPI.Data.IDataSource Source { get; set; }

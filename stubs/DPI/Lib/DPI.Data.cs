@@ -74,7 +74,7 @@ namespace DPI.Data
         public virtual bool IsHot { get; set; }
         public virtual string Name { get; set; }
         public virtual object OldValue { get; set; }
-        public virtual event global::System.EventHandler<global::System.ComponentModel.PropertyChangedEventArgs> PropertyChanged;
+        public virtual event global::System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         public virtual void SetCharacterizationValue(object p0) { }
         public virtual void SetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
         public virtual void SetDeviceValueInternal(object p0) { }
@@ -221,7 +221,7 @@ namespace DPI.Data
         bool IsBtnToDataSetEnable { get; set; }
         bool IsHot { get; set; }
         string Name { get; }
-        event global::System.EventHandler<global::System.ComponentModel.PropertyChangedEventArgs> PropertyChanged;
+        event global::System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         void SetDeviceValue(global::DPI.Data.ItemValueResult p0);
         void SetUserValue(object p0);
         string Text { get; }

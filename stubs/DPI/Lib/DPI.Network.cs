@@ -76,7 +76,7 @@ namespace DPI.Network
         public virtual global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual void RemoveControl(object p0) { }
         public static void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public virtual void SetCommunicationStatus(int status) { }
         public virtual void Stop() { }
         public virtual global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; set; }
@@ -110,7 +110,7 @@ namespace DPI.Network
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.Item p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3);
         global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
         void RemoveControl(object p0);
-        global::DPI.Localization.ResourceProvider ResourceProvider { get; }
+        global::DPI.Localization.IResourceProvider ResourceProvider { get; }
         void SetCommunicationStatus(int status);
         void Stop();
         global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; }
