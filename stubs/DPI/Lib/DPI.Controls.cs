@@ -236,11 +236,7 @@ namespace DPI.Controls
         public GbUsers() { }
         public virtual string Header { get; set; }
     }
-    public partial class LanguageChangedDelegate
-    {
-        public LanguageChangedDelegate() { }
-        public LanguageChangedDelegate(global::System.Action<string> p0) { }
-    }
+    public delegate void LanguageChangedDelegate(string culture);
     public partial class Pipeline
     {
         public Pipeline() { }

@@ -218,12 +218,12 @@ namespace DPI.Localization
     public partial interface IResourceProvider
     {
         string GetCurrentUICulture();
-        event global::System.Action<string> LanguageChanged;
+        event global::DPI.Controls.LanguageChangedDelegate LanguageChanged;
     }
     public partial class ResourceProvider
     {
         public virtual string GetCurrentUICulture() => default;
-        public virtual event global::System.Action<string> LanguageChanged;
+        public virtual event global::DPI.Controls.LanguageChangedDelegate LanguageChanged;
     }
 }
 namespace DPI.UI
