@@ -158,11 +158,11 @@ namespace PRINENOR.Database
         public TableNames() { }
         public static string DescriptionTable { get; set; }
         public static string NotesTable { get; set; }
-        public static object Tag { get; set; }
+        public static string Tag { get; set; }
         public static string TagConfigurationParams { get; set; }
         public static string TagDiagnosticsTrendParams { get; set; }
-        public static object TagProfile { get; set; }
-        public static object TagTable { get; set; }
+        public static string TagProfile { get; set; }
+        public static string TagTable { get; set; }
     }
     public partial class ViewResources
     {

@@ -95,12 +95,12 @@ namespace DPI.Core
     public partial class DeviceConstants
     {
         public DeviceConstants() { }
-        public virtual object CONNECTIONTYPE { get; set; }
-        public virtual object DEVICETYPECODE { get; set; }
-        public virtual object HART_UNIQUE_ID { get; set; }
-        public virtual object HARTDEVICEID { get; set; }
-        public virtual object MANUFACTUREID { get; set; }
-        public virtual object PLANTSERVER { get; set; }
+        public virtual string CONNECTIONTYPE { get; set; }
+        public virtual string DEVICETYPECODE { get; set; }
+        public virtual string HART_UNIQUE_ID { get; set; }
+        public virtual string HARTDEVICEID { get; set; }
+        public virtual string MANUFACTUREID { get; set; }
+        public virtual string PLANTSERVER { get; set; }
         public virtual global::DPI.Network.Protocol Protocol { get; set; }
     }
     public partial class DevicePortCommunicationStatus

@@ -5,11 +5,11 @@ namespace DPI.DeviceUI
     public partial class CoreConstants
     {
         public CoreConstants() { }
-        public virtual object CONNECTIONTYPE { get; set; }
+        public virtual string CONNECTIONTYPE { get; set; }
         public virtual string FactorySettingWidget { get; set; }
-        public virtual object IsLoadConfiguration { get; set; }
-        public virtual object IsServiceRunning { get; set; }
-        public virtual object UInt16 { get; set; }
+        public virtual string IsLoadConfiguration { get; set; }
+        public virtual string IsServiceRunning { get; set; }
+        public virtual string UInt16 { get; set; }
         public virtual string VA_Bus { get; set; }
     }
     public partial class DeviceModel
@@ -77,18 +77,18 @@ namespace DPI.DeviceUI
     public partial class ValveControlConstant
     {
         public ValveControlConstant() { }
-        public virtual object CONNECTIONTYPE { get; set; }
+        public virtual string CONNECTIONTYPE { get; set; }
         public virtual string DEVICEMODELICON3000 { get; set; }
         public virtual string DEVICEMODELXTE3000 { get; set; }
-        public virtual object SOFTWAREVERSIONID { get; set; }
-        public virtual object VA_ACTUATOR_COMMAND { get; set; }
+        public virtual string SOFTWAREVERSIONID { get; set; }
+        public virtual string VA_ACTUATOR_COMMAND { get; set; }
         public virtual string VA_ERROR_MODE { get; set; }
         public virtual string VA_LOCALMODE { get; set; }
-        public virtual object VA_LOOP_CURRENT_MODE { get; set; }
-        public virtual object VA_RESET_ACTIVE_ALARM_WARNING { get; set; }
+        public virtual string VA_LOOP_CURRENT_MODE { get; set; }
+        public virtual string VA_RESET_ACTIVE_ALARM_WARNING { get; set; }
         public virtual string VA_SETUPMODE { get; set; }
         public virtual string VA_STOPMODE { get; set; }
-        public virtual object XTERS232_USERID { get; set; }
+        public virtual string XTERS232_USERID { get; set; }
     }
     public partial class ValveControlUtilities
     {
