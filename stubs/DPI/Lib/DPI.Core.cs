@@ -70,19 +70,19 @@ namespace DPI.Core
     public partial class DatabaseColumn
     {
         public DatabaseColumn() { }
-        public virtual object ActuatorModel { get; set; }
-        public virtual object ActuatorPollingAddress { get; set; }
-        public virtual object ActuatorSerialNumber { get; set; }
-        public virtual object Creator { get; set; }
-        public virtual object CustomIconNumber { get; set; }
-        public virtual object DeviceRevision { get; set; }
-        public virtual object FFTag { get; set; }
-        public virtual object HARTTag { get; set; }
-        public virtual object MuxAddress { get; set; }
+        public virtual string ActuatorModel { get; set; }
+        public virtual string ActuatorPollingAddress { get; set; }
+        public virtual string ActuatorSerialNumber { get; set; }
+        public virtual string Creator { get; set; }
+        public virtual string CustomIconNumber { get; set; }
+        public virtual string DeviceRevision { get; set; }
+        public virtual string FFTag { get; set; }
+        public virtual string HARTTag { get; set; }
+        public virtual string MuxAddress { get; set; }
         public virtual string ParameterSetVersion { get; set; }
-        public virtual object ProtocolType { get; set; }
-        public virtual object Tag { get; set; }
-        public virtual object UseDefaultActuatorIcon { get; set; }
+        public virtual string ProtocolType { get; set; }
+        public virtual string Tag { get; set; }
+        public virtual string UseDefaultActuatorIcon { get; set; }
     }
     public partial class DataBaseSchema
     {
