@@ -65,7 +65,7 @@ namespace PRINENOR.Controls.Events
         public virtual string EventName { get; set; }
         public virtual string Name { get; set; }
         public virtual string ObjectInfo { get; set; }
-        public virtual object ObjectNode { get; set; }
+        public virtual dynamic ObjectNode { get; set; }
         public virtual global::PRINENOR.Controls.PublishType PublishOwner { get; set; }
         public virtual string WidgetName { get; set; }
     }
