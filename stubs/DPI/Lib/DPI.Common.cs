@@ -1285,7 +1285,7 @@ namespace DPI.Common
     {
         public WidgetMediatorBase() { }
         public WidgetMediatorBase(string p0, global::DPI.UI.IWidgetController p1, global::DPI.Common.WidgetDefinition p2) { }
-        public virtual object _DeviceWidget { get; set; }
+        public virtual global::DPI.UI.IWidgetController _DeviceWidget { get; set; }
         public virtual void AfterReadItems(object source, global::DPI.Client.ResultValueItemsEventArgs eventArgs) { }
         public virtual void AfterSubscribe(object sender, global::DPI.UI.SubscriptionEvent eventArgs) { }
         public virtual void AfterWriteItems(object source, global::DPI.Client.ResultItemsEventArgs eventArgs) { }
