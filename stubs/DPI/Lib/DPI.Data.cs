@@ -99,7 +99,7 @@ namespace DPI.Data
     public partial class DataItemEventArgs : global::System.EventArgs
     {
         public DataItemEventArgs() { }
-        public virtual object Item { get; set; }
+        public virtual global::DPI.Data.DataItem Item { get; set; }
     }
     public partial class DataPointDefinition
     {
