@@ -42,10 +42,10 @@ namespace DPI.Data
         public virtual global::System.Collections.Generic.List<object> FieldBusNIcardSettings { get; set; }
         public virtual global::DPI.Data.HartDTMSetting HartDTMSetting { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.HartModemSetting> HartModemSettings { get; set; }
-        public virtual global::System.Collections.Generic.List<object> HartMuxSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Data.HartMuxSetting> HartMuxSettings { get; set; }
         public virtual object LantavoAssistantSettings { get; set; }
         public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Data.ModbusSetting> ModbusSettings { get; set; }
-        public virtual global::System.Collections.Generic.List<object> RTSACPSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Data.RTSACPSetting> RTSACPSettings { get; set; }
         public virtual global::System.Collections.Generic.List<object> VelledexFieldbusInterfacesettings { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.XTERS232Setting> XTERS232Settings { get; set; }
     }
