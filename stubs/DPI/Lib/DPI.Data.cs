@@ -269,8 +269,8 @@ namespace DPI.Data
     public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
         public ItemResultCollection() { }
-        public virtual int Count { get; set; }
-        public virtual object this[object p0] { get => default; set { } }
+        // A result looked up by its item's name.
+        public virtual global::DPI.Data.ItemValueResult this[string name] => Find(r => r.Name == name);
     }
     public partial class ItemValueCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemValue>
     {
