@@ -51,7 +51,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 
         protected static SqlParameter Param(string name, object value)
         {
-            return SQLHelper.MakeInParam("@" + name, DbTypeOf(value == null ? typeof(string) : value.GetType()), value ?? DBNull.Value);
+            return SQLHelper.MakeInParam("@" + name, DbTypeOf(value == null ? typeof(string) : value.GetType()), value);
         }
 
         private static SqlDbType DbTypeOf(Type t)
