@@ -73,13 +73,6 @@ namespace DPI.Common
         public virtual string Tag { get; set; }
         public virtual string User { get; set; }
     }
-    public partial class AutoStopCheckBox
-    {
-        public AutoStopCheckBox() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.AutoStopCheckBox Content { get; set; }
-        public static bool IsChecked { get; set; }
-    }
     public partial class AxisTitle
     {
         public AxisTitle() { }
@@ -249,13 +242,6 @@ namespace DPI.Common
         public virtual string ConfigurationType { get; set; }
         public virtual string Type { get; set; }
     }
-    public partial class CloseTagButton
-    {
-        public CloseTagButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.CloseTagButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
-    }
     public partial class ColorStateControlDefinition
     {
         public ColorStateControlDefinition() { }
@@ -355,36 +341,10 @@ namespace DPI.Common
         public DashBoardControlGroupDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Network.DashBoardControlDefinition> GetChildren() => default;
     }
-    public partial class DataSetControl
-    {
-        public DataSetControl() { }
-        public static bool IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
     public partial class DateTimeX
     {
         public DateTimeX() { }
         public virtual global::DPI.Common.TimeOfDay TimeOfDay { get; set; }
-    }
-    public partial class DecommssionButton
-    {
-        public DecommssionButton() { }
-        public static object Content { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class DeleteDataSetButton
-    {
-        public DeleteDataSetButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.DeleteDataSetButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
-    }
-    public partial class DeleteMaxTorqueButton
-    {
-        public DeleteMaxTorqueButton() { }
-        public static global::DPI.Common.DeleteMaxTorqueButton Content { get; set; }
-        public static global::DPI.Common.DeleteMaxTorqueButton IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class DeviceDefinition : global::DPI.DeviceDataDefinition
     {
@@ -600,13 +560,6 @@ namespace DPI.Common
         public ExpanderLayout() { }
         public virtual object Header { get; set; }
     }
-    public partial class ExportConfigButton
-    {
-        public ExportConfigButton() { }
-        public static object Content { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static string ToolTip { get; set; }
-    }
     public partial class FieldBusNICardSetting
     {
         public FieldBusNICardSetting() { }
@@ -638,12 +591,6 @@ namespace DPI.Common
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
         public virtual string IncludeIf { get; set; }
         public virtual string Name { get; set; }
-    }
-    public partial class HelpButton
-    {
-        public HelpButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.HelpButton Content { get; set; }
     }
     public partial class HostNode
     {
@@ -766,13 +713,6 @@ namespace DPI.Common
     {
         public LineTextDefinition() { }
     }
-    public partial class LoadConfigButton
-    {
-        public LoadConfigButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.LoadConfigButton Content { get; set; }
-        public static global::DPI.Common.LoadConfigButton ToolTip { get; set; }
-    }
     public partial class Marker
     {
         public Marker() { }
@@ -885,15 +825,6 @@ namespace DPI.Common
         public virtual string Margin { get; set; }
         public virtual string Name { get; set; }
     }
-    public partial class ReadButton
-    {
-        public ReadButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.ReadButton Content { get; set; }
-        public static global::DPI.Common.ReadButton IsEnabled { get; set; }
-        public static global::System.Windows.Thickness Margin { get; set; }
-        public static global::DPI.Common.ReadButton Width { get; set; }
-    }
     public partial class ReportDataSource
     {
         public ReportDataSource() { }
@@ -907,12 +838,6 @@ namespace DPI.Common
         public virtual bool ParameterStatus { get; set; }
         public virtual object RequestParameter { get; set; }
         public virtual string TimeStamp { get; set; }
-    }
-    public partial class ResetDataButton
-    {
-        public ResetDataButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.ResetDataButton Content { get; set; }
     }
     public partial class ResponseData
     {
@@ -937,27 +862,6 @@ namespace DPI.Common
         public virtual bool ShowDialog() => default;
         public virtual global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, object>> YaxisPropertyModelDictionary { get; set; }
     }
-    public partial class SetReferenceCloseTorqueCurveButton
-    {
-        public SetReferenceCloseTorqueCurveButton() { }
-        public static global::DPI.Common.SetReferenceCloseTorqueCurveButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class SetReferenceOpenTorqueCurveButton
-    {
-        public SetReferenceOpenTorqueCurveButton() { }
-        public static global::DPI.Common.SetReferenceOpenTorqueCurveButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class SetReferenceTorqueProfileButton
-    {
-        public SetReferenceTorqueProfileButton() { }
-        public static global::DPI.Common.SetReferenceTorqueProfileButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
     public partial class SimpleLineMarkerPlot
     {
         public SimpleLineMarkerPlot() { }
@@ -969,14 +873,6 @@ namespace DPI.Common
         public virtual void SetLineAttributes(global::PRINENOR.ChartAttribute p0) { }
         public virtual void SetLineMarkerSymbol(int p0) { }
         public virtual object TheDataset { get; set; }
-    }
-    public partial class SplReadButton
-    {
-        public SplReadButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.SplReadButton Content { get; set; }
-        public static global::DPI.Common.SplReadButton IsEnabled { get; set; }
-        public static global::DPI.Common.SplReadButton Width { get; set; }
     }
     public partial class StackLayoutDefinition : global::DPI.Common.ControlDefinition
     {
@@ -991,23 +887,6 @@ namespace DPI.Common
         public StandardLegend(double p0, double p1, double p2, double p3, global::PRINENOR.ChartAttribute p4, int p5) { }
         public virtual void AddLegendItem(object p0, int p1, global::DPI.Common.SimpleLineMarkerPlot p2, global::DPI.Common.ChartFont p3) { }
         public virtual int ChartObjEnable { get; set; }
-    }
-    public partial class StartAdvancedDiagnostics
-    {
-        public StartAdvancedDiagnostics() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.StartAdvancedDiagnostics Content { get; set; }
-        public static string Tag { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class StartMonitorButton
-    {
-        public StartMonitorButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.StartMonitorButton Content { get; set; }
-        public static global::DPI.Common.StartMonitorButton IsEnabled { get; set; }
-        public static string Tag { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public enum StartPSTFSTStatus { Success, CancelledRangeLessThanMinimumRange, CancelledNoTorque }
     public partial class StaticTextBlockDefinition : global::DPI.Common.ControlDefinition
@@ -1033,21 +912,6 @@ namespace DPI.Common
         public static bool IsError(object p0) => default;
         public static bool IsGood(object p0) => default;
         public static bool IsGood() => default;
-    }
-    public partial class StopAdvancedDiagnostics
-    {
-        public StopAdvancedDiagnostics() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.StopAdvancedDiagnostics Content { get; set; }
-        public static string Tag { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class StopMonitorButton
-    {
-        public StopMonitorButton() { }
-        public static object Content { get; set; }
-        public static global::DPI.Common.StopMonitorButton IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class TabHeaderDefinition
     {
@@ -1114,22 +978,6 @@ namespace DPI.Common
         public virtual object Minutes { get; set; }
         public virtual object Seconds { get; set; }
     }
-    public partial class ToActuatorButton
-    {
-        public ToActuatorButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static global::System.Windows.Style Style { get; set; }
-        public static global::DPI.Common.ToActuatorButton ToolTip { get; set; }
-    }
-    public partial class ToDataSetButton
-    {
-        public ToDataSetButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.ToDataSetButton IsEnabled { get; set; }
-        public static global::System.Windows.Style Style { get; set; }
-        public static global::DPI.Common.ToDataSetButton ToolTip { get; set; }
-    }
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
@@ -1146,28 +994,6 @@ namespace DPI.Common
         public UIDeviceDefinition() { }
         public virtual string ConfigurationPath { get; set; }
         public virtual string ConfigurationType { get; set; }
-    }
-    public partial class UploadDataLoggerButton
-    {
-        public UploadDataLoggerButton() { }
-        public static object Content { get; set; }
-        public static global::DPI.Common.UploadDataLoggerButton IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class UploadMaxTorqueButton
-    {
-        public UploadMaxTorqueButton() { }
-        public static global::DPI.Common.UploadMaxTorqueButton Content { get; set; }
-        public static global::DPI.Common.UploadMaxTorqueButton IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class UploadProfileButton
-    {
-        public UploadProfileButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.UploadProfileButton Content { get; set; }
-        public static bool ContextMenu { get; set; }
-        public static bool IsEnabled { get; set; }
     }
     public static partial class VACommonResourceStrings
     {

@@ -7,14 +7,6 @@ namespace DPI.Controls
         public AppLocalizationConverter() { }
         public static global::DPI.Localization.IResourceProvider AppResourceProvider { get; set; }
     }
-    public partial class ArchiveButton
-    {
-        public ArchiveButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Controls.ArchiveButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static global::DPI.Controls.ArchiveButton ToolTip { get; set; }
-    }
     public partial class BtnAddTask
     {
         public BtnAddTask() { }
@@ -336,29 +328,6 @@ namespace DPI.Controls
         public RunspaceFactory() { }
         public static global::DPI.Controls.Runspace CreateRunspace() => default;
     }
-    public partial class SaveDataSetButton
-    {
-        public SaveDataSetButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Controls.SaveDataSetButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
-    }
-    public partial class StartDiagnosticsButton
-    {
-        public StartDiagnosticsButton() { }
-        public static global::DPI.Controls.StartDiagnosticsButton Content { get; set; }
-        public static bool ContextMenu { get; set; }
-        public static global::DPI.Controls.StartDiagnosticsButton IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class StartDiagnosticsXTERS232Button
-    {
-        public StartDiagnosticsXTERS232Button() { }
-        public static global::DPI.Controls.StartDiagnosticsXTERS232Button Content { get; set; }
-        public static bool ContextMenu { get; set; }
-        public static global::DPI.Controls.StartDiagnosticsXTERS232Button IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
     public partial class StringItems
     {
         public StringItems() { }
@@ -609,23 +578,5 @@ namespace DPI.Controls
     {
         public TxtTo() { }
         public virtual string Text { get; set; }
-    }
-    public partial class UploadArchiveButton
-    {
-        public UploadArchiveButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Controls.UploadArchiveButton Content { get; set; }
-        public static bool ContextMenu { get; set; }
-        public static global::DPI.Controls.UploadArchiveButton IsEnabled { get; set; }
-        public static global::DPI.Controls.UploadArchiveButton ToolTip { get; set; }
-        public static global::DPI.Controls.UploadArchiveButton Width { get; set; }
-    }
-    public partial class WidgetHolder
-    {
-        public WidgetHolder() { }
-        public static object Content { get; set; }
-        public static void Focus() { }
-        public static double MaxHeight { get; set; }
-        public static double Width { get; set; }
     }
 }

@@ -12,7 +12,6 @@ namespace DPI.Network
         public virtual object NetworkId { get; set; }
     }
     public enum CommunicationStatus { Up, Online, Good, CommunicationOK, Success, Active, InActive, Uploading, Succeeded, Ok, Bad, Normal, DONE_OK, DeviceNotConnected }
-    public enum CopyFromTagButton { Content }
     public partial class DashBoardControlDefinition
     {
         public DashBoardControlDefinition() { }
@@ -163,12 +162,6 @@ namespace DPI.Network
         public StringTemplate() { }
         public StringTemplate(string p0) { }
         public virtual void SetAttribute(string p0, string p1) { }
-    }
-    public partial class UploadHistoryLogButton
-    {
-        public UploadHistoryLogButton() { }
-        public static object Content { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class Write : global::DPI.Common.StatusCode
     {
