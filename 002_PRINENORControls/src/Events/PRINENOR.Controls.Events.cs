@@ -18,14 +18,6 @@ namespace PRINENOR.Controls.Events
     }
     public enum EventNames { OnDatasetValueChangeEvent }
     public partial interface IContainerControl { }
-    public partial interface IRegion
-    {
-        void Activate(global::System.Windows.Controls.UserControl p0);
-        void Add(global::System.Windows.Controls.UserControl p0, string p1);
-        object GetView(object p0);
-        void Remove(object p0);
-        global::System.Collections.Generic.List<object> Views { get; }
-    }
     public partial class LaunchDeviceViewEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<string>
     {
         public LaunchDeviceViewEvent() { }

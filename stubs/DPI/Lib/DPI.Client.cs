@@ -85,11 +85,7 @@ namespace DPI.Client
         public virtual global::DPI.Common.StatusCode WriteFC100Upgrade(global::DPI.Common.OperationContext p0, int p1, byte[] p2, int p3, bool p4, bool p5, ref global::DPI.FWDResponseResult p6, out global::DPI.Common.DiagnosticInfo p7) { p7 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5) { p5 = default; return global::DPI.Common.StatusCode.Bad; }
     }
-    public partial class ClientNotificationDelegate
-    {
-        public ClientNotificationDelegate() { }
-        public ClientNotificationDelegate(global::System.Action<string> p0) { }
-    }
+    public delegate void ClientNotificationDelegate(string message);
     public partial class DeviceCommunicationStatus
     {
         public DeviceCommunicationStatus() { }

@@ -643,10 +643,6 @@ namespace DPI.Common
         global::DPI.Common.DiagnosticInfo SaveVelledexFieldbusCommunicationSetting(global::DPI.Common.VelledexFieldbusInterfaceSetting p0);
         global::DPI.Common.DiagnosticInfo SaveXTERS232CommunicationSetting(object p0, string p1);
     }
-    public partial interface IRegionManager
-    {
-        global::System.Collections.Generic.Dictionary<string, object> Regions { get; }
-    }
     public partial interface IStatusCode
     {
         uint Code { get; }

@@ -161,7 +161,6 @@ namespace DPI.Core
         public virtual global::DPI.Core.PeripheralConstants PeripheralConstants { get; set; }
         public virtual global::DPI.Core.Priority Priority { get; set; }
         public virtual global::DPI.Core.ProfileTypes ProfileTypes { get; set; }
-        public virtual global::DPI.Core.RegionManagerExtensions RegionManagerExtensions { get; set; }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Core.DPIBase selectedDatabaseTag { get; set; }
         public virtual global::DPI.Server Server { get; set; }
@@ -313,11 +312,6 @@ namespace DPI.Core
         public virtual int FullStroke { get; set; }
         public virtual int OpenAndClose { get; set; }
         public virtual int OpenOnly { get; set; }
-    }
-    public partial class RegionManagerExtensions
-    {
-        public RegionManagerExtensions() { }
-        public virtual void AddToRegion(global::DPI.Common.IRegionManager p0, string p1, global::System.Windows.Controls.UserControl p2) { }
     }
     public partial class TableConstants
     {

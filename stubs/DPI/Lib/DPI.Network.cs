@@ -138,11 +138,11 @@ namespace DPI.Network
         global::System.Collections.Generic.List<string> GetPolledDeviceList(object p0);
         global::DPI.Common.DiagnosticInfo IsComPortFree(object p0);
         event global::System.Func<string, bool> OnClientActiveNotification;
-        event System.EventHandler OnClientNotification;
+        event global::DPI.Client.ClientNotificationDelegate OnClientNotification;
         event System.EventHandler OnDeviceStatusNotification;
-        event System.EventHandler OnItemValueResultNotification;
+        event global::DPI.ItemValueResultUpdateDelegate OnItemValueResultNotification;
         event global::System.Action<global::DPI.Common.NamedProperties, global::DPI.Common.IOBuffer> OnTrafficUpdatedEvent;
-        event System.EventHandler OnValueChangeNotification;
+        event global::DPI.ValueChangeDelegate OnValueChangeNotification;
         global::DPI.Common.DiagnosticInfo Poll(object p0, ref global::DPI.Network.IDeviceFinder p1);
         global::DPI.Common.IPreferenceSettingModel PreferenceSettingModel { get; }
         void ReConnect();

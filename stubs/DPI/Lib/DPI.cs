@@ -301,11 +301,7 @@ namespace DPI
     {
         global::DPI.Data.Preference GetPreferenceSetting();
     }
-    public partial class ItemValueResultUpdateDelegate
-    {
-        public ItemValueResultUpdateDelegate() { }
-        public ItemValueResultUpdateDelegate(global::System.Action<global::DPI.Data.ItemValueResult[]> p0) { }
-    }
+    public delegate void ItemValueResultUpdateDelegate(global::DPI.Data.ItemValueResult[] itemValueResults);
     public partial class Language
     {
         public Language() { }
@@ -500,11 +496,7 @@ namespace DPI
         public virtual void PerformOfflineDownload() { }
         public virtual global::System.Windows.MessageBoxResult Show_UpdaterMessage(bool p0, string p1, string p2, object p3) => default;
     }
-    public partial class ValueChangeDelegate
-    {
-        public ValueChangeDelegate() { }
-        public ValueChangeDelegate(global::System.Action<string, object> p0) { }
-    }
+    public delegate void ValueChangeDelegate(string name, object value);
     public partial class VAStaticTabControlLayout
     {
         public VAStaticTabControlLayout() { }
