@@ -39,7 +39,8 @@ namespace PRINENOR.Controls.Events
     public partial class StatusInfo
     {
         public StatusInfo() { }
-        public virtual string ObjectValue { get; set; }
+        // Set to enumerations, strings, flags and protocol types, and read back as each of them.
+        public virtual dynamic ObjectValue { get; set; }
         public virtual global::PRINENOR.Controls.EventType Type { get; set; }
         public virtual string Value { get; set; }
     }

@@ -263,7 +263,6 @@ namespace DPI.Data
     public partial class ItemCollection : global::System.Collections.Generic.List<global::DPI.Data.Item>
     {
         public ItemCollection() { }
-        public virtual int Count() => default;
         public virtual void Remove(string p0) { }
     }
     public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
@@ -290,7 +289,6 @@ namespace DPI.Data
     public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
         public ItemValueResultCollection() { }
-        public virtual int Count() => default;
         public virtual object Value { get; set; }
     }
     public partial class LanguageSetting

@@ -42,6 +42,10 @@ namespace DPI.Network
         public virtual void PausePolling() { }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, out global::DPI.Data.ItemValueResultCollection itemValues, out global::DPI.Common.DiagnosticInfoCollection diagnosticInfos) { itemValues = null; diagnosticInfos = null; return global::DPI.Common.StatusCode.Bad; }
+        // Not connected: no read is issued, so the callback is never called.
+        public virtual global::System.IAsyncResult ReadAsync(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, global::DPI.Client.DeviceReadCallback deviceReadCallback) => null;
+        public virtual void SetCommunicationStatus(int status) { }
         public virtual bool StartPolling(string p0) => default;
         public virtual void Stop() { }
         public virtual void StopPolling() { }
@@ -49,6 +53,7 @@ namespace DPI.Network
         public virtual void UpdateAutoStopStatus(bool p0) { }
         public virtual void UpdateOneTimeReadStatus(bool p0) { }
         public static void UpdateWidgetInfo(string p0, global::DPI.Common.WidgetType p1, string p2) { }
+        public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext context, global::DPI.Common.ItemValue itemValue, out global::DPI.Common.ItemResult itemResult, out global::DPI.Common.DiagnosticInfo diagnosticInfo) { itemResult = null; diagnosticInfo = null; return global::DPI.Common.StatusCode.Bad; }
         public virtual void WriteRDMMapToDevice() { }
     }
     public partial class Device : global::DPI.Network.IDevice
