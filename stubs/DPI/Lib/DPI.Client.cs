@@ -144,7 +144,9 @@ namespace DPI.Client
     }
     public partial interface IDeviceDataSubscription
     {
+        void AddItem(global::DPI.Data.Item item);
         event System.EventHandler DeviceSubscriptionEvent;
+        global::DPI.Data.ItemCollection GetItems();
         string IncludeIf { get; }
         bool IsActive { get; set; }
         bool IsExceptional { get; set; }

@@ -525,7 +525,7 @@ namespace DPI
         public static string TorqueArchivedSuccessfully { get; set; }
         public static string ValidateConditionsToExecuteSelfCalibration { get; set; }
     }
-    public enum WidgetSubscriptions { SelfCalibrationShortSubscription, ActiveAlarmsWSSubscription, Clear, Count }
+    public enum WidgetSubscriptions { SelfCalibrationShortSubscription, ActiveAlarmsWSSubscription }
     public partial class WorkAreaResourceStrings
     {
         public WorkAreaResourceStrings() { }
