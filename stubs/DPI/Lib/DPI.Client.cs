@@ -63,6 +63,14 @@ namespace DPI.Client
         public virtual global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual global::System.IAsyncResult ReadAsync(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, global::DPI.Client.DeviceReadCallback deviceReadcallback) => default;
         public virtual string RegisterMappingFileName { get; set; }
+        // Each result's value goes to the variable of its item's name.
+        protected virtual void UpdateVariableCollection(global::DPI.Data.ItemResultCollection resultCollection)
+        {
+            foreach (global::DPI.Data.ItemValueResult result in resultCollection)
+            {
+                GetOrCreateVariable(result.Name)?.UpdateValue(result.Value);
+            }
+        }
         public virtual string RegisterMappingSchemaFileName { get; set; }
         public virtual void RemoveAllWidgets() { }
         public virtual void RemoveControl(object p0) { }
@@ -188,7 +196,7 @@ namespace DPI.Client
     {
         public ReadResponse() { }
         public virtual global::DPI.Data.ItemResultCollection ResultCollection { get; set; }
-        public virtual global::DPI.Network.PSTStartStatus Status { get; set; }
+        public virtual global::DPI.Common.StatusCode Status { get; set; }
     }
     public partial class ReportTemplateDefinition
     {

@@ -513,11 +513,9 @@ namespace DPI.Common
         public DockLayoutDefinition() { }
         public virtual object GetElement(object p0) => default;
     }
-    public partial class DynamicWidget
+    public partial class DynamicWidget : global::DPI.Controls.WidgetControl
     {
         public DynamicWidget() { }
-        public virtual global::DPI.UI.IWidgetController Controller { get; set; }
-        public virtual global::DPI.IElementDefinition Definition { get; set; }
         public virtual bool IsReadOnce { get; set; }
     }
     public partial class ElementDefinition
@@ -904,6 +902,7 @@ namespace DPI.Common
         public virtual uint Code { get; set; }
         public static global::DPI.Common.StatusCode Good { get; } = new global::DPI.Common.StatusCode { Code = 0u };
         public static implicit operator uint(global::DPI.Common.StatusCode s) => s.Code;
+        public static bool IsDeviceBusy(global::DPI.Common.StatusCode p0) => default;
         public static bool IsDeviceInWriteProtect(global::DPI.Common.StatusCode p0) => default;
         public static bool IsError(object p0) => default;
         public static bool IsGood(object p0) => default;

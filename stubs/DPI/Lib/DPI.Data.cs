@@ -270,6 +270,7 @@ namespace DPI.Data
         public ItemResultCollection() { }
         // A result looked up by its item's name.
         public virtual global::DPI.Data.ItemValueResult this[string name] => Find(r => r.Name == name);
+        public virtual bool Contains(string name) => this[name] != null;
     }
     public partial class ItemValueCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemValue>
     {

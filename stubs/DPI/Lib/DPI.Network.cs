@@ -155,7 +155,7 @@ namespace DPI.Network
     }
     public enum NetworkMode { TCP, Modbus, OpticalModbus, Rdm }
     public enum Protocol { HART, ModbusTCP, XTERS232, ToLower, Modbus, RS232, RTSACP, Bluetooth, XTERS232OverBluetooth, ModbusOverBluetooth, RTSACPOverBluetooth }
-    public enum PSTStartStatus { PST_InProgress, PST_Failed, PST_Passed, Code }
+    public enum PSTStartStatus { PST_InProgress, PST_Failed, PST_Passed }
     public enum PSTStatus { PST_Done, PST_FAIL, PST_FAIL_STOP }
     public partial class Read
     {
