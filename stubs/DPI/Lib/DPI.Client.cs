@@ -33,7 +33,7 @@ namespace DPI.Client
         public virtual global::DPI.ControlFactory ControlFactory { get; set; }
         public virtual global::DPI.Client.IDeviceDataSubscription CreateSubscription(string p0, object p1) => default;
         public virtual global::DPI.Network.DataSource DataSource { get; set; }
-        public virtual int DeviceCommunicationStatus { get; set; }
+        public virtual global::DPI.Client.DeviceCommunicationStatus DeviceCommunicationStatus { get; set; }
         public virtual global::DPI.Configuration.DeviceConfiguration DeviceConfiguration { get; set; }
         public virtual string DeviceConfigurationPath { get; set; }
         public virtual object DeviceID { get; set; }
@@ -94,11 +94,16 @@ namespace DPI.Client
         public virtual global::DPI.Common.StatusCode WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5) { p5 = default; return global::DPI.Common.StatusCode.Bad; }
     }
     public delegate void ClientNotificationDelegate(string message);
-    public partial class DeviceCommunicationStatus
+    // A device's communication status, which compares as its code. The codes are read through the status value (the part
+    // names them where a DeviceCommunicationStatus property of its base hides the type).
+    public partial struct DeviceCommunicationStatus
     {
-        public DeviceCommunicationStatus() { }
-        public virtual int BadCommunicationError { get; set; }
-        public virtual int IsGood { get; set; }
+        public int IsGood => 0;
+        public int BadCommunicationError => 1;
+        private readonly int _Code;
+        public DeviceCommunicationStatus(int code) { _Code = code; }
+        public static implicit operator int(global::DPI.Client.DeviceCommunicationStatus status) => status._Code;
+        public static implicit operator global::DPI.Client.DeviceCommunicationStatus(int code) => new global::DPI.Client.DeviceCommunicationStatus(code);
     }
     public delegate void DeviceReadCallback(global::DPI.Client.ReadResponse response);
     public partial class DeviceSubscriptionEventDelegate
