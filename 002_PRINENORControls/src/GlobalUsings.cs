@@ -7,3 +7,6 @@ global using IDPIContainer = DPI.UI.IDPIContainer;
 global using IResourceProvider = DPI.Localization.IResourceProvider;
 // Likewise SOLRELIO.Windows' DeviceNode is DPI.Windows' (the same nodes pass between both names).
 global using DeviceNode = DPI.Windows.DeviceNode;
+// VA.Database and PRINENOR.Database name the same data set value (files name PRINENOR.Database.DataSetValue outright and
+// pass it both ways): VA's copy is gone.
+global using DataSetValue = PRINENOR.Database.DataSetValue;
