@@ -42,6 +42,16 @@ namespace PRINENOR.Controls
         Retrying,
         Scheduled,
         PSTDisabled,
-        FSTDisabled
+        FSTDisabled,
+        RetryRunning,
+        WaitingforTagConnection,
+        CmpleteswithErrors,
+        Started,
+        Rescheduled,
+        ExtractingReports,
+        Disconnect,
+        // Other names the code uses for the values above (keep them after the implicit ones).
+        Succeeded = Successful,
+        Running = InProgress
     }
 }

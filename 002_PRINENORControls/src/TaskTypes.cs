@@ -27,6 +27,23 @@ namespace PRINENOR.Controls
         /// <summary>
         /// A byte backing allows values up to 255.
         /// </summary>
-        ClearESD = 10
+        ClearESD = 10,
+        ConfigureDevice = 11,
+        Print = 12,
+        PrintConfig = 13,
+        Printconfig = PrintConfig,
+        Concurrent = 14,
+        AutotuningAdvance = 15,
+        ValveSignaturing = 16,
+        PartialStrokeTest = 17,
+        StepResponseTest = 18,
+        Relays = 19,
+        RelaysHistogram = 20,
+        CalibrationHistory = 21,
+        Histogram = 22,
+        Memory = 23,
+        OperationalInfo = 24,
+        Calibrate = 25,
+        GenerateReport = 26
     }
 }
