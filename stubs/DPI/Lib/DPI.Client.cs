@@ -45,7 +45,7 @@ namespace DPI.Client
         public virtual global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
         public virtual string FDADeviceConfigurationPath { get; set; }
         public virtual global::DPI.FeatureManager FeatureManager { get; set; }
-        public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
+        public virtual dynamic GetCommunicationStatus() => base.GetCommunicationStatus();
         public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(string p0) => default;
         public virtual global::DPI.Common.IValueFormatter GetFormatter(object p0) => default;
         public virtual global::DPI.Common.IVariable GetOrCreateVariable(string p0) => default;

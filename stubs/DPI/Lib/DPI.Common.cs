@@ -713,7 +713,7 @@ namespace DPI.Common
     public partial class ItemValue : global::SOLRELIO.ItemValueCollection
     {
         public ItemValue() { }
-        public ItemValue(string p0, bool p1) { }
+        public ItemValue(string p0, object p1) { Name = p0; Value = p1; }
         public virtual string Name { get; set; }
         public virtual object Value { get; set; }
     }
@@ -814,7 +814,7 @@ namespace DPI.Common
     {
         public ObjectItem() { }
         public virtual int BitLength { get; set; }
-        public virtual short ByteIndex { get; set; }
+        public virtual int ByteIndex { get; set; }
         public virtual string DataType { get; set; }
         public virtual bool IsCustomFrame { get; set; }
         public virtual bool IsFreeFrame { get; set; }
@@ -822,14 +822,13 @@ namespace DPI.Common
         public virtual int Length { get; set; }
         public virtual int Mask { get; set; }
         public virtual string Name { get; set; }
-        public virtual short ObjectID { get; set; }
+        public virtual int ObjectID { get; set; }
         public virtual int ScalingFactor { get; set; }
-        public virtual byte[] Value { get; set; }
+        public virtual object Value { get; set; }
     }
-    public partial class ObjectItemCollection : global::SOLRELIO.ItemValueCollection
+    public partial class ObjectItemCollection : global::System.Collections.Generic.List<global::DPI.Common.ObjectItem>
     {
         public ObjectItemCollection() { }
-        public virtual void Add(global::DPI.Common.ObjectItem p0) { }
     }
     public partial class OperationContext
     {

@@ -279,18 +279,15 @@ namespace DPI.Data
         public virtual void Clear() { }
         public virtual int Count { get; set; }
     }
-    public partial class ItemValueResult : global::DPI.Data.ItemValueResultCollection
+    public partial class ItemValueResult : global::DPI.Common.ItemValue
     {
         public ItemValueResult() { }
         public virtual bool IsSuccess() => default;
-        public virtual string Name { get; set; }
         public virtual object StatusCode { get; set; }
-        public virtual object Value { get; set; }
     }
     public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
         public ItemValueResultCollection() { }
-        public virtual int Count() => default;
         public virtual object Value { get; set; }
     }
     public partial class LanguageSetting

@@ -65,7 +65,9 @@ namespace DPI.Network
         public virtual global::DPI.Configuration.DeviceConfiguration DeviceConfiguration { get; set; }
         public virtual void Disconnect() { }
         public virtual global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
-        public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
+        // The status last set (an int); callers compare it with ints and with several status enums.
+        public virtual dynamic GetCommunicationStatus() => _communicationStatus;
+        private int _communicationStatus;
         public virtual global::DPI.Common.IVariable GetOrCreateVariable(string p0) => default;
         public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual bool IsFeatureSetMatch(object p0) => default;
@@ -77,13 +79,17 @@ namespace DPI.Network
         public virtual void RemoveControl(object p0) { }
         public static void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
-        public virtual void SetCommunicationStatus(int status) { }
+        public virtual void SetCommunicationStatus(int status) { _communicationStatus = status; }
         public virtual void Stop() { }
         public virtual global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public static string WindowName { get; set; }
         public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Write(object p0, object p1) => global::DPI.Common.StatusCode.Bad;
+        public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Common.ItemValue p1, out global::DPI.Common.ItemResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        // Object (frame) reads and writes of the EOL tool.
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Common.ObjectItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Common.ObjectItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4) { p4 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode WriteFC100Upgrade(global::DPI.Common.OperationContext p0, int p1, byte[] p2, int p3, bool p4, bool p5, ref global::DPI.FWDResponseResult p6, out global::DPI.Common.DiagnosticInfo p7) { p7 = default; return global::DPI.Common.StatusCode.Bad; }
@@ -100,7 +106,7 @@ namespace DPI.Network
         global::DPI.Configuration.DeviceConfiguration DeviceConfiguration { get; }
         void Disconnect();
         global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; }
-        global::SOLRELIO.Common.CommState GetCommunicationStatus();
+        dynamic GetCommunicationStatus();
         global::DPI.Common.IVariable GetOrCreateVariable(string p0);
         global::DPI.Common.DeviceIdentity Identity { get; }
         bool IsFeatureSetMatch(object p0);
