@@ -5,9 +5,15 @@ namespace PRINENOR.Controls
     public partial class UPLOADERAUTO_BAUD_CHANGE
     {
         public UPLOADERAUTO_BAUD_CHANGE() { }
-        public virtual global::PRINENOR.Controls.UPLOADERAUTO_BAUD_CHANGE Clone() => default;
-        public virtual global::System.Collections.Generic.List<object> READ_OBJECT_LIST { get; set; }
-        public virtual global::System.Collections.Generic.List<object> WRITE_OBJECT_LIST { get; set; }
+        public virtual global::PRINENOR.Controls.UPLOADERAUTO_BAUD_CHANGE Clone()
+        {
+            var copy = (UPLOADERAUTO_BAUD_CHANGE)MemberwiseClone();
+            copy.READ_OBJECT_LIST = READ_OBJECT_LIST?.CloneItems();
+            copy.WRITE_OBJECT_LIST = WRITE_OBJECT_LIST?.CloneItems();
+            return copy;
+        }
+        public virtual global::PRINENOR.Controls.UPLOADERGROUPOBJECTLIST READ_OBJECT_LIST { get; set; }
+        public virtual global::PRINENOR.Controls.UPLOADERGROUPOBJECTLIST WRITE_OBJECT_LIST { get; set; }
     }
     public partial class UPLOADERCOMMANDS
     {
@@ -17,29 +23,55 @@ namespace PRINENOR.Controls
     public partial class UPLOADERFILTER
     {
         public UPLOADERFILTER() { }
-        public virtual object Clone() => default;
-        public virtual object NAME { get; set; }
+        public virtual global::PRINENOR.Controls.UPLOADERFILTER Clone() => (UPLOADERFILTER)MemberwiseClone();
+        public virtual string[] ITEMS { get; set; }
+        public virtual string NAME { get; set; }
+    }
+    // The objects of an uploader list (read as both Count and Length).
+    public partial class UPLOADERGROUPOBJECTLIST : global::System.Collections.Generic.List<global::PRINENOR.Controls.UPLOADERGROUPOBJECT>
+    {
+        public UPLOADERGROUPOBJECTLIST() { }
+        public virtual int Length => Count;
+        public virtual global::PRINENOR.Controls.UPLOADERGROUPOBJECTLIST CloneItems()
+        {
+            var copy = new UPLOADERGROUPOBJECTLIST();
+            copy.AddRange(global::System.Linq.Enumerable.Select(this, item => item.Clone()));
+            return copy;
+        }
+    }
+    // A parameter named by group, ID and name in the NO_REPORT_* and USE_CURRENTDATE lists.
+    public partial class UPLOADERPARAMETER
+    {
+        public UPLOADERPARAMETER() { }
+        public virtual string GROUPNAME { get; set; }
+        public virtual short ID { get; set; }
+        public virtual string NAME { get; set; }
     }
     public partial class UPLOADERNO_REPORT_CHANGED
     {
         public UPLOADERNO_REPORT_CHANGED() { }
-        public virtual global::System.Collections.Generic.List<object> PARAMETERLIST { get; set; }
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.Controls.UPLOADERPARAMETER> PARAMETERLIST { get; set; }
     }
     public partial class UPLOADERNO_REPORT_FAILED
     {
         public UPLOADERNO_REPORT_FAILED() { }
-        public virtual global::System.Collections.Generic.List<object> PARAMETERLIST { get; set; }
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.Controls.UPLOADERPARAMETER> PARAMETERLIST { get; set; }
     }
     public partial class UPLOADERSET_DATETIME
     {
         public UPLOADERSET_DATETIME() { }
-        public virtual global::PRINENOR.Controls.UPLOADERSET_DATETIME Clone() => default;
-        public virtual global::System.Collections.Generic.List<object> OBJECT_LIST { get; set; }
+        public virtual global::PRINENOR.Controls.UPLOADERSET_DATETIME Clone()
+        {
+            var copy = (UPLOADERSET_DATETIME)MemberwiseClone();
+            copy.OBJECT_LIST = OBJECT_LIST?.CloneItems();
+            return copy;
+        }
+        public virtual global::PRINENOR.Controls.UPLOADERGROUPOBJECTLIST OBJECT_LIST { get; set; }
     }
     public partial class UPLOADERUSE_CURRENTDATE
     {
         public UPLOADERUSE_CURRENTDATE() { }
-        public virtual global::System.Collections.Generic.List<object> PARAMETERLIST { get; set; }
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.Controls.UPLOADERPARAMETER> PARAMETERLIST { get; set; }
     }
     public partial class VACircularGaugeControl
     {
