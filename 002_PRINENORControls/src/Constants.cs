@@ -14,12 +14,13 @@ namespace PRINENOR.Controls
         public const string BLUETOOTHRTSACPCONNECTIONTYPE = "BLUETOOTHRTSACPCONNECTIONTYPE";
         public const string Bad = "Bad";
         public const string BatchRunner = "BatchRunner";
-        public const string BatchRunner_ParametersColumn = "BatchRunner_ParametersColumn";
-        public const string BatchRunner_ProgressColumn = "BatchRunner_ProgressColumn";
-        public const string BatchRunner_ResultColumn = "BatchRunner_ResultColumn";
-        public const string BatchRunner_TagColumn = "BatchRunner_TagColumn";
-        public const string BatchRunner_TaskColumn = "BatchRunner_TaskColumn";
-        public const string BatchRunner_TimeColumn = "BatchRunner_TimeColumn";
+        // 批处理表格的列序号（Step、Tag、Task、Parameters、Time、Progress、Result）。
+        public const int BatchRunner_ParametersColumn = 3;
+        public const int BatchRunner_ProgressColumn = 5;
+        public const int BatchRunner_ResultColumn = 6;
+        public const int BatchRunner_TagColumn = 1;
+        public const int BatchRunner_TaskColumn = 2;
+        public const int BatchRunner_TimeColumn = 4;
         public const string Bluetooth = "Bluetooth";
         public const string CardReportViewer = "CardReportViewer";
         public const string CompactDatabase = "CompactDatabase";

@@ -35,6 +35,16 @@ namespace PRINENOR
         int Width { get; }
     }
     public partial interface IOperation { }
+    // The scheduler preferences (DPI.Data.Preference.SchedulerSetting); in namespace PRINENOR so that files importing both
+    // DPI.Data and PRINENOR.Controls.Events see one SchedulerSetting.
+    public partial class SchedulerSetting
+    {
+        public SchedulerSetting() { }
+        public virtual bool EnableAllTaskType { get; set; }
+        public virtual bool EnableScheduler { get; set; }
+        public virtual int MaximumNumOfTasks { get; set; }
+        public virtual int PurgeLog { get; set; }
+    }
     public partial class Log
     {
         public Log() { }

@@ -30,13 +30,9 @@ namespace PRINENOR.Controls.Events
     {
         public LaunchDeviceViewEvent() { }
     }
-    public partial class SchedulerSetting
+    public partial class SchedulerSetting : global::PRINENOR.SchedulerSetting
     {
         public SchedulerSetting() { }
-        public virtual object EnableAllTaskType { get; set; }
-        public virtual bool EnableScheduler { get; set; }
-        public virtual object MaximumNumOfTasks { get; set; }
-        public virtual int PurgeLog { get; set; }
     }
     public partial class SetpointRevolutionSpeedView
     {

@@ -179,17 +179,14 @@ namespace DPI.Controls
         public virtual double Height { get; set; }
         public virtual double Width { get; set; }
     }
-    public partial class DgCurrent
+    // The scheduler window's data grids.
+    public partial class DgCurrent : global::System.Windows.Controls.DataGrid
     {
         public DgCurrent() { }
-        public virtual global::System.Collections.Generic.List<object> Columns { get; set; }
-        public virtual object ItemsSource { get; set; }
-        public virtual event global::System.EventHandler<global::System.Windows.Input.MouseButtonEventArgs> PreviewMouseDoubleClick;
     }
-    public partial class DgHistory
+    public partial class DgHistory : global::System.Windows.Controls.DataGrid
     {
         public DgHistory() { }
-        public virtual global::System.Collections.Generic.List<object> Columns { get; set; }
     }
     public partial class GbDate
     {

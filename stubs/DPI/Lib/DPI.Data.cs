@@ -368,7 +368,7 @@ namespace DPI.Data
         public virtual global::DPI.GeneralSetting GeneralSetting { get; set; }
         public virtual global::DPI.Data.LanguageSetting LanguageSetting { get; set; }
         public virtual global::DPI.ReportSetting ReportSetting { get; set; }
-        public virtual object SchedulerSetting { get; set; }
+        public virtual global::PRINENOR.SchedulerSetting SchedulerSetting { get; set; }
         public virtual global::DPI.Data.UpdateSetting UpdateSetting { get; set; }
     }
     public partial class ReportType
