@@ -7,15 +7,6 @@ namespace PRINENOR
         public AppLocalizationConverter() { }
         public static global::DPI.Localization.IResourceProvider AppResourceProvider { get; set; }
     }
-    public partial class ChartAttribute
-    {
-        public ChartAttribute() { }
-        public ChartAttribute(global::System.Windows.Media.Color p0, int p1, global::System.Windows.Media.DashStyle p2) { }
-        public ChartAttribute(global::System.Windows.Media.Color p0, double p1, global::System.Windows.Media.DashStyle p2, global::System.Windows.Media.Color p3) { }
-        public virtual void SetFillFlag(bool p0) { }
-        public virtual void SetLineFlag(bool p0) { }
-        public virtual void SetSymbolSize(object p0) { }
-    }
     public partial interface IConfigurationElement
     {
         string Background { get; }

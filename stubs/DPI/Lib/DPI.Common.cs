@@ -80,23 +80,6 @@ namespace DPI.Common
         public static global::DPI.Common.AutoStopCheckBox Content { get; set; }
         public static bool IsChecked { get; set; }
     }
-    public partial class AxisTitle
-    {
-        public AxisTitle() { }
-        public AxisTitle(global::com.quinncurtis.chart2dwpf.LinearAxis p0, global::DPI.Common.ChartFont p1, object p2) { }
-        public virtual void SetChartObjAttributes(global::PRINENOR.ChartAttribute p0) { }
-        public virtual void SetChartObjEnable(object p0) { }
-        public virtual void SetColor(global::System.Windows.Media.Color p0) { }
-        public virtual void SetTextFont(global::DPI.Common.ChartFont p0) { }
-        public virtual void SetTextNudge(double p0, int p1) { }
-    }
-    public partial class Background
-    {
-        public Background() { }
-        public Background(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, int p1, global::System.Windows.Media.Color p2) { }
-        public virtual global::DPI.Common.ChartObjAttributes ChartObjAttributes { get; set; }
-        public static object COORDINATESYSTEM { get; set; }
-    }
     public partial class BasicChartOperations
     {
         public BasicChartOperations() { }
@@ -150,24 +133,6 @@ namespace DPI.Common
         public virtual int Width { get; set; }
         public virtual string WidthType { get; set; }
     }
-    public partial class CartesianCoordinates
-    {
-        public CartesianCoordinates() { }
-        public CartesianCoordinates(int p0, double p1, int p2, double p3) { }
-        public CartesianCoordinates(int p0, int p1) { }
-        public virtual void AutoScale(global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p0) { }
-        public virtual void AutoScale(global::DPI.Data.SimpleDataset p0, int p1, int p2) { }
-        public virtual global::DPI.Common.Point2D ConvertCoord(int p0, global::DPI.Common.Point2D p1, int p2) => default;
-        public virtual global::DPI.Common.PhysPlotScale GetPhysPlotScale() => default;
-        public virtual double ScaleStartX { get; set; }
-        public virtual double ScaleStopX { get; set; }
-        public virtual void SetGraphBorderDiagonal(double p0, double p1, double p2, object p3) { }
-        public virtual void SetPhysPlotScale(object p0) { }
-        public virtual void SetScaleStartX(object p0) { }
-        public virtual void SetScaleStartY(object p0) { }
-        public virtual void SetScaleStopX(object p0) { }
-        public virtual void SetScaleStopY(object p0) { }
-    }
     public partial class ChannelDefinition
     {
         public ChannelDefinition() { }
@@ -177,11 +142,6 @@ namespace DPI.Common
     {
         public ChannelFactory() { }
         public static global::DPI.Common.IDataSourceConnector GetDeviceConnector(global::DPI.Common.NamedProperties p0) => default;
-    }
-    public partial class ChartFont
-    {
-        public ChartFont() { }
-        public ChartFont(string p0, double p1, global::System.Windows.FontStyle p2, global::System.Windows.FontWeight p3) { }
     }
     public partial class ChartItemDefinition : global::DPI.Common.ControlDefinition
     {
@@ -209,38 +169,6 @@ namespace DPI.Common
         public virtual string Name { get; set; }
         public virtual string OverlayLineColor { get; set; }
         public virtual object RangeDependantEnumItem { get; set; }
-    }
-    public partial class ChartObjAttributes
-    {
-        public ChartObjAttributes() { }
-        public virtual bool LineFlag { get; set; }
-    }
-    public partial class ChartObjComponent
-    {
-        public ChartObjComponent() { }
-        public virtual void UpdateDraw() { }
-    }
-    public partial class ChartPlot
-    {
-        public ChartPlot() { }
-        public virtual object GetDataset() => default;
-    }
-    public partial class ChartZoom
-    {
-        public ChartZoom() { }
-        public ChartZoom(global::com.quinncurtis.chart2dwpf.ChartView p0, global::DPI.Common.CartesianCoordinates p1, bool p2) { }
-        public static int ARCORRECTION_ADJUST_YAXIS_TOMATCH_XAXIS { get; set; }
-        public static int ARCORRECTION_NONE { get; set; }
-        public virtual int ArCorrectionMode { get; set; }
-        public virtual bool InternalZoomStackProcesssing { get; set; }
-        public virtual void SetButtonMask(global::System.Windows.Input.MouseButton p0) { }
-        public virtual void SetEnable(bool p0) { }
-        public virtual void SetZoomRangeLimitsRatio(global::DPI.Common.Dimension p0) { }
-        public virtual void SetZoomXEnable(bool p0) { }
-        public virtual void SetZoomXRoundMode(object p0) { }
-        public virtual void SetZoomYEnable(bool p0) { }
-        public virtual void SetZoomYRoundMode(object p0) { }
-        public static object ZOOM_ROUND_MODE_ENABLE { get; set; }
     }
     public partial class ClientDeviceDefinition
     {
@@ -345,11 +273,6 @@ namespace DPI.Common
         public static bool ISDTM { get; set; }
         public static bool ISSNAPON { get; set; }
     }
-    public partial class CurrentPen
-    {
-        public CurrentPen() { }
-        public virtual global::System.Windows.Media.PenLineJoin LineJoin { get; set; }
-    }
     public partial class DashBoardControlGroupDefinition
     {
         public DashBoardControlGroupDefinition() { }
@@ -360,11 +283,6 @@ namespace DPI.Common
         public DataSetControl() { }
         public static bool IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class DateTimeX
-    {
-        public DateTimeX() { }
-        public virtual global::DPI.Common.TimeOfDay TimeOfDay { get; set; }
     }
     public partial class DecommssionButton
     {
@@ -543,11 +461,6 @@ namespace DPI.Common
         public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
         public virtual bool XTE_StartPST(string p0) => default;
     }
-    public partial class Dimension
-    {
-        public Dimension() { }
-        public Dimension(double p0, double p1) { }
-    }
     public partial class DockLayoutDefinition
     {
         public DockLayoutDefinition() { }
@@ -614,15 +527,6 @@ namespace DPI.Common
         public virtual bool NICardEnabled { get; set; }
         public virtual global::DPI.Data.State State { get; set; }
     }
-    public partial class FindObj
-    {
-        public FindObj() { }
-        public FindObj(global::com.quinncurtis.chart2dwpf.ChartView p0) { }
-        public virtual global::DPI.Common.ChartObjComponent GetChartObjComponent() => default;
-        public virtual global::DPI.Common.GraphObj GetSelectedObject() => default;
-        public virtual void OnClick(global::System.Windows.Input.MouseButtonEventArgs mouseEvent) { }
-        public virtual void SetEnable(bool p0) { }
-    }
     public partial class GraphControlDefinition : global::DPI.Common.ControlDefinition
     {
         public GraphControlDefinition() { }
@@ -631,7 +535,6 @@ namespace DPI.Common
         public virtual string Minimum { get; set; }
         public virtual void RemoveElement(object p0) { }
     }
-    public enum GraphObj { CHARTOBJENABLE_NO, CHARTOBJENABLE_YES, CLIPMODE_DEEP_CLIP }
     public partial class GroupLayoutDefinition : global::DPI.Common.ControlDefinition
     {
         public GroupLayoutDefinition() { }
@@ -753,11 +656,6 @@ namespace DPI.Common
         public virtual string Margin { get; set; }
         public virtual string ParentName { get; set; }
     }
-    public partial class LineAttributes
-    {
-        public LineAttributes() { }
-        public virtual global::DPI.Common.CurrentPen CurrentPen { get; set; }
-    }
     public partial class LineLabelDefinition
     {
         public LineLabelDefinition() { }
@@ -773,16 +671,6 @@ namespace DPI.Common
         public static global::DPI.Common.LoadConfigButton Content { get; set; }
         public static global::DPI.Common.LoadConfigButton ToolTip { get; set; }
     }
-    public partial class Marker
-    {
-        public Marker() { }
-        public Marker(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, int p1, object p2, double p3, double p4, int p5) { }
-        public virtual global::com.quinncurtis.chart2dwpf.ChartView ChartObjComponent { get; set; }
-        public virtual void Draw() { }
-        public virtual void RemoveFromDrawingSurface() { }
-        public static object TRACKING { get; set; }
-        public static object UP { get; set; }
-    }
     public partial class MasterType
     {
         public MasterType() { }
@@ -797,18 +685,6 @@ namespace DPI.Common
         public NamedProperties(global::DPI.Common.DeviceIdentity p0) { }
         public virtual string GetValueAsString(string p0) => default;
         public virtual string Value { get; set; }
-    }
-    public partial class NumericAxisLabels
-    {
-        public NumericAxisLabels() { }
-        public NumericAxisLabels(global::com.quinncurtis.chart2dwpf.LinearAxis p0) { }
-        public virtual void CalcAutoAxisLabels() { }
-        public virtual void SetAxisLabelsFormat(object p0) { }
-        public virtual void SetChartObjAttributes(global::PRINENOR.ChartAttribute p0) { }
-        public virtual void SetChartObjEnable(object p0) { }
-        public virtual void SetColor(global::System.Windows.Media.Color p0) { }
-        public virtual void SetTextFont(global::DPI.Common.ChartFont p0) { }
-        public static object WITHLABELS { get; set; }
     }
     public partial class ObjectItem
     {
@@ -850,31 +726,10 @@ namespace DPI.Common
         public static object SynchronizeClockOperation { get; set; }
         public static object UploadMaxTorqueOperation { get; set; }
     }
-    public partial class PhysicalCoordinates
-    {
-        public PhysicalCoordinates() { }
-    }
     public partial class PhysicalNetworks
     {
         public PhysicalNetworks() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Network.AMSPhysicalNetwork> PhysicalNetwork { get; set; }
-    }
-    public partial class PhysPlotScale
-    {
-        public PhysPlotScale() { }
-        public virtual object Height { get; set; }
-        public virtual object Width { get; set; }
-        public virtual object X { get; set; }
-        public virtual object Y { get; set; }
-    }
-    public partial class Point2D
-    {
-        public Point2D() { }
-        public Point2D(double p0, double p1) { }
-        public virtual global::DPI.Common.DateTimeX DateTimeX { get; set; }
-        public virtual void SetLocation(double p0, double p1) { }
-        public virtual object X { get; set; }
-        public virtual object Y { get; set; }
     }
     public enum PressureUnits { Psi, Bar, Kpa }
     public enum ProfileTabIndex { WorkAreaViewForDeviceAlarms, TabIndexAlarms }
@@ -958,18 +813,6 @@ namespace DPI.Common
         public static bool IsEnabled { get; set; }
         public static global::System.Windows.Visibility Visibility { get; set; }
     }
-    public partial class SimpleLineMarkerPlot
-    {
-        public SimpleLineMarkerPlot() { }
-        public SimpleLineMarkerPlot(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p1, int p2, global::PRINENOR.ChartAttribute p3, global::PRINENOR.ChartAttribute p4, int p5, int p6) { }
-        public virtual int FastClipMode { get; set; }
-        public static object LINE_MARKER { get; set; }
-        public virtual global::DPI.Common.LineAttributes LineAttributes { get; set; }
-        public virtual void SetChartObjEnable(object p0) { }
-        public virtual void SetLineAttributes(global::PRINENOR.ChartAttribute p0) { }
-        public virtual void SetLineMarkerSymbol(int p0) { }
-        public virtual object TheDataset { get; set; }
-    }
     public partial class SplReadButton
     {
         public SplReadButton() { }
@@ -984,13 +827,6 @@ namespace DPI.Common
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
         public virtual string IncludeIf { get; set; }
         public virtual string ParentName { get; set; }
-    }
-    public partial class StandardLegend
-    {
-        public StandardLegend() { }
-        public StandardLegend(double p0, double p1, double p2, double p3, global::PRINENOR.ChartAttribute p4, int p5) { }
-        public virtual void AddLegendItem(object p0, int p1, global::DPI.Common.SimpleLineMarkerPlot p2, global::DPI.Common.ChartFont p3) { }
-        public virtual int ChartObjEnable { get; set; }
     }
     public partial class StartAdvancedDiagnostics
     {
@@ -1101,18 +937,6 @@ namespace DPI.Common
         public virtual string Label { get; set; }
         public virtual string Name { get; set; }
         public virtual object Visible { get; set; }
-    }
-    public partial class TheDataset
-    {
-        public TheDataset() { }
-        public virtual void Copy(global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p0) { }
-    }
-    public partial class TimeOfDay
-    {
-        public TimeOfDay() { }
-        public virtual object Hours { get; set; }
-        public virtual object Minutes { get; set; }
-        public virtual object Seconds { get; set; }
     }
     public partial class ToActuatorButton
     {

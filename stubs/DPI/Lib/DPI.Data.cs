@@ -25,7 +25,7 @@ namespace DPI.Data
     public partial class ChartSupport
     {
         public ChartSupport() { }
-        public virtual string NumToString(object p0, int p1, int p2, string p3) => default;
+        public virtual string NumToString(double p0, int p1, int p2, string p3) => p0.ToString("F" + p2) + p3;
     }
     public partial class CommunicationEnums
     {
@@ -107,23 +107,20 @@ namespace DPI.Data
         public virtual object Value { get; set; }
     }
     public enum DataSetType { TimeStampTrend, PositionCurve, ElapsedTime }
-    public partial class DataToolTip
+    public partial class DataToolTip : global::com.quinncurtis.chart2dwpf.MouseListener
     {
         public DataToolTip() { }
-        public DataToolTip(global::com.quinncurtis.chart2dwpf.ChartView p0) { }
+        public DataToolTip(global::com.quinncurtis.chart2dwpf.ChartView p0) : base(p0) { }
         public virtual global::DPI.Data.ChartSupport ChartSupport { get; set; }
         public virtual string CustomToolTipString { get; set; }
         public virtual void Draw() { }
-        public virtual global::DPI.Common.ChartObjComponent GetChartObjComponent() => default;
         public virtual global::DPI.Data.NearestPoint GetNearestPoint() => default;
-        public virtual global::DPI.Common.PhysicalCoordinates GetSelectedCoordinateSystem() => default;
-        public virtual global::DPI.Common.ChartPlot GetSelectedPlotObj() => default;
+        public virtual global::com.quinncurtis.chart2dwpf.PhysicalCoordinates GetSelectedCoordinateSystem() => default;
+        public virtual global::com.quinncurtis.chart2dwpf.ChartPlot GetSelectedPlotObj() => default;
         public virtual global::System.Windows.Media.DashStyle LineStyle { get; set; }
         public virtual void OnMouseDown(global::System.Windows.Input.MouseButtonEventArgs mouseBtnEventArgs) { }
         public virtual void OnMouseUp(global::System.Windows.Input.MouseButtonEventArgs mouseevent) { }
-        public virtual void SetButtonMask(global::System.Windows.Input.MouseButton p0) { }
         public virtual void SetDataToolTipFormat(int p0) { }
-        public virtual void SetEnable(bool p0) { }
         public virtual global::DPI.Data.TextTemplate TextTemplate { get; set; }
         public virtual int TooltipMaxWidth { get; set; }
     }
@@ -406,28 +403,13 @@ namespace DPI.Data
         public virtual object LEVEL { get; set; }
         public static global::System.Collections.IEnumerable RTSACPUsers(object p0) => default;
     }
-    public partial class SimpleDataset
-    {
-        public SimpleDataset() { }
-        public SimpleDataset(string p0, double[] p1, double[] p2) { }
-        public virtual void AddDataPoint(double p0, double p1) { }
-        public virtual string DataName { get; set; }
-        public virtual void DeleteDataPoint(int p0) { }
-        public virtual double[] GetXData() => default;
-        public virtual double GetXDataValue(int p0) => default;
-        public virtual double[] GetYData() => default;
-        public virtual int NumberDatapoints { get; set; }
-        public virtual void Resize(int p0) { }
-        public virtual object this[int p0] { get => default; set { } }
-        public virtual global::com.quinncurtis.chart2dwpf.YData YData { get; set; }
-    }
     public enum State { Add, Complete, Edit, Enabled, Insert, Modified, New, Offline, Online, Remove, Update, Updated, Updating }
     public partial class TextTemplate
     {
         public TextTemplate() { }
         public virtual void SetTextBgColor(global::System.Windows.Media.Color p0) { }
         public virtual void SetTextNudge(int p0, int p1) { }
-        public virtual global::DPI.Common.ChartFont TextFont { get; set; }
+        public virtual global::com.quinncurtis.chart2dwpf.ChartFont TextFont { get; set; }
         public virtual string WpfLabel { get; set; }
     }
     public partial class UpdateSetting

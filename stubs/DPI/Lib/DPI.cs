@@ -485,12 +485,12 @@ namespace DPI
         public virtual void CalcAutoAxisLabels() { }
         public virtual void SetAxisLabelsFormat(int p0) { }
         public virtual void SetColor(global::System.Windows.Media.Color p0) { }
-        public virtual void SetTextFont(global::DPI.Common.ChartFont p0) { }
+        public virtual void SetTextFont(global::com.quinncurtis.chart2dwpf.ChartFont p0) { }
     }
     public partial class TimeLabel
     {
         public TimeLabel() { }
-        public TimeLabel(global::DPI.Common.PhysicalCoordinates p0, global::com.quinncurtis.chart2dwpf.ChartCalendar p1, int p2) { }
+        public TimeLabel(global::com.quinncurtis.chart2dwpf.PhysicalCoordinates p0, global::com.quinncurtis.chart2dwpf.ChartCalendar p1, int p2) { }
         public virtual object GetTextString() => default;
     }
     public partial class UpdaterView

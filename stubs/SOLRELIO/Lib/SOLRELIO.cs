@@ -2,13 +2,6 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO
 {
-    public partial class CartesianCoordinates : global::DPI.Common.CartesianCoordinates
-    {
-        public CartesianCoordinates() { }
-        public CartesianCoordinates(int p0, double p1, int p2, double p3) { }
-        public virtual void AutoScale(global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p0) { }
-        public virtual void SetGraphBorderDiagonal(double p0, double p1, double p2, double p3) { }
-    }
     public partial class ChartItemDefinition
     {
         public ChartItemDefinition() { }
