@@ -330,16 +330,39 @@ namespace com.quinncurtis.chart2dwpf
         public virtual void SetTextFont(global::com.quinncurtis.chart2dwpf.ChartFont p0) { TextFont = p0; }
         public virtual void SetTextNudge(double p0, double p1) { }
     }
-    public partial class NumericAxisLabels : GraphObj
+    /// <summary>The labels along an axis.</summary>
+    public partial class AxisLabels : GraphObj
     {
-        public NumericAxisLabels() { }
-        public NumericAxisLabels(global::com.quinncurtis.chart2dwpf.Axis p0) { LabelsAxis = p0; ChartObjScale = p0?.ChartObjScale; }
+        public AxisLabels() { }
+        public AxisLabels(global::com.quinncurtis.chart2dwpf.Axis p0) { LabelsAxis = p0; ChartObjScale = p0?.ChartObjScale; }
         public virtual global::com.quinncurtis.chart2dwpf.Axis LabelsAxis { get; set; }
         public virtual int AxisLabelsFormat { get; set; }
         public virtual global::com.quinncurtis.chart2dwpf.ChartFont TextFont { get; set; }
         public virtual void CalcAutoAxisLabels() { }
         public virtual void SetAxisLabelsFormat(int p0) { AxisLabelsFormat = p0; }
         public virtual void SetTextFont(global::com.quinncurtis.chart2dwpf.ChartFont p0) { TextFont = p0; }
+    }
+    public partial class NumericAxisLabels : AxisLabels
+    {
+        public NumericAxisLabels() { }
+        public NumericAxisLabels(global::com.quinncurtis.chart2dwpf.Axis p0) : base(p0) { }
+    }
+    public partial class TimeAxisLabels : AxisLabels
+    {
+        public TimeAxisLabels() { }
+        public TimeAxisLabels(global::com.quinncurtis.chart2dwpf.TimeAxis p0) : base(p0) { }
+    }
+    /// <summary>A time shown as text at a place of the chart.</summary>
+    public partial class TimeLabel : GraphObj
+    {
+        public TimeLabel() { }
+        public TimeLabel(global::com.quinncurtis.chart2dwpf.PhysicalCoordinates p0, global::com.quinncurtis.chart2dwpf.ChartCalendar p1, int p2)
+        {
+            ChartObjScale = p0; TimeValue = p1; LabelFormat = p2;
+        }
+        public virtual global::com.quinncurtis.chart2dwpf.ChartCalendar TimeValue { get; set; }
+        public virtual int LabelFormat { get; set; }
+        public virtual string GetTextString() => TimeValue == null ? string.Empty : TimeValue.DateTimeValue.ToLongTimeString();
     }
     /// <summary>A plot of one dataset.</summary>
     public partial class ChartPlot : GraphObj
@@ -405,6 +428,19 @@ namespace com.quinncurtis.chart2dwpf
         public virtual void SetZoomXRoundMode(int p0) { }
         public virtual void SetZoomYEnable(bool p0) { }
         public virtual void SetZoomYRoundMode(int p0) { }
+    }
+    /// <summary>Moves a marker over the plot area with the mouse.</summary>
+    public partial class MoveCoordinates : MouseListener
+    {
+        public MoveCoordinates() { }
+        public MoveCoordinates(global::com.quinncurtis.chart2dwpf.ChartView p0, global::com.quinncurtis.chart2dwpf.PhysicalCoordinates p1) : base(p0)
+        {
+            _marker = new Marker(p1, 0, 0, 0, 0, 0);
+        }
+        private readonly Marker _marker = new Marker();
+        public virtual global::com.quinncurtis.chart2dwpf.Marker GetMarker() => _marker;
+        public virtual void SetMarkerSize(int p0) { }
+        public virtual void SetMarkerType(int p0) { _marker.MarkerType = p0; }
     }
     /// <summary>Finds the chart object under a mouse click.</summary>
     public partial class FindObj : MouseListener

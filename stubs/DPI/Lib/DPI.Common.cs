@@ -149,15 +149,8 @@ namespace DPI.Common
         public virtual double AxisTickMax { get; set; }
         public virtual double AxisTickMin { get; set; }
         public virtual object DataItem { get; set; }
-        public virtual object DefaultAxisTickSpace { get; set; }
-        public virtual object DefaultLineThickness { get; set; }
-        public virtual string DefaultMaximum { get; set; }
-        public virtual string DefaultMinimum { get; set; }
-        public virtual object DefaultMinorTicksPerMajor { get; set; }
         public virtual string IncludeIf { get; set; }
-        public virtual bool IsCollapsed { get; set; }
         public virtual string Label { get; set; }
-        public virtual string LineColor { get; set; }
         public virtual double LineThicknessMax { get; set; }
         public virtual double LineThicknessMin { get; set; }
         public virtual int MaximumScaleMaxValue { get; set; }
@@ -223,6 +216,7 @@ namespace DPI.Common
     public partial class ControlDefinition : global::DPI.Common.ElementDefinition, global::PRINENOR.IConfigurationElement
     {
         public ControlDefinition() { }
+        public virtual bool IsCollapsed { get; set; }
         public virtual string Action { get; set; }
         public virtual string ActionType { get; set; }
         public virtual string AlertMessage { get; set; }
@@ -477,7 +471,13 @@ namespace DPI.Common
     {
         public ElementDefinition() { }
         public virtual string BackColor { get; set; }
+        public virtual double DefaultAxisTickSpace { get; set; }
+        public virtual double DefaultLineThickness { get; set; }
+        public virtual string DefaultMaximum { get; set; }
+        public virtual string DefaultMinimum { get; set; }
+        public virtual int DefaultMinorTicksPerMajor { get; set; }
         public virtual string Label { get; set; }
+        public virtual string LineColor { get; set; }
         public virtual string Name { get; set; }
     }
     public partial class EmersonFieldbusInterfaceSetting
@@ -783,14 +783,6 @@ namespace DPI.Common
         public virtual string Name { get; set; }
         public virtual string Protocols { get; set; }
         public virtual int TaskIndex { get; set; }
-    }
-    public partial class SetAxisProperties
-    {
-        public SetAxisProperties() { }
-        public SetAxisProperties(global::DPI.Client.ClientFDADevice p0, global::DPI.Common.ChartItemDefinition p1, global::com.quinncurtis.chart2dwpf.LinearAxis p2) { }
-        public virtual object GetYAxisProperty() => default;
-        public virtual bool ShowDialog() => default;
-        public virtual global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, object>> YaxisPropertyModelDictionary { get; set; }
     }
     public partial class SetReferenceCloseTorqueCurveButton
     {

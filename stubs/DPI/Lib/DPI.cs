@@ -338,15 +338,6 @@ namespace DPI
     {
         public ModelPort() { }
     }
-    public partial class MoveCoordinates
-    {
-        public MoveCoordinates() { }
-        public MoveCoordinates(global::com.quinncurtis.chart2dwpf.ChartView p0, global::com.quinncurtis.chart2dwpf.TimeCoordinates p1) { }
-        public virtual void GetMarker() { }
-        public virtual void SetEnable(bool p0) { }
-        public virtual void SetMarkerSize(int p0) { }
-        public virtual void SetMarkerType(int p0) { }
-    }
     public partial class NavigationData
     {
         public NavigationData() { }
@@ -477,21 +468,6 @@ namespace DPI
     {
         public TabBodyDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
-    }
-    public partial class TimeAxisLabels
-    {
-        public TimeAxisLabels() { }
-        public TimeAxisLabels(global::com.quinncurtis.chart2dwpf.TimeAxis p0) { }
-        public virtual void CalcAutoAxisLabels() { }
-        public virtual void SetAxisLabelsFormat(int p0) { }
-        public virtual void SetColor(global::System.Windows.Media.Color p0) { }
-        public virtual void SetTextFont(global::com.quinncurtis.chart2dwpf.ChartFont p0) { }
-    }
-    public partial class TimeLabel
-    {
-        public TimeLabel() { }
-        public TimeLabel(global::com.quinncurtis.chart2dwpf.PhysicalCoordinates p0, global::com.quinncurtis.chart2dwpf.ChartCalendar p1, int p2) { }
-        public virtual object GetTextString() => default;
     }
     public partial class UpdaterView
     {
