@@ -44,15 +44,15 @@ namespace PRINENOR.Controls
     public partial class VACircularGaugeControl
     {
         public VACircularGaugeControl() { }
-        public virtual float CurrentValue { get; set; }
+        public virtual double CurrentValue { get; set; }
         public virtual void Dispose() { }
         public virtual void DrawScale() { }
         public virtual event global::System.EventHandler<global::System.Windows.RoutedEventArgs> Loaded;
         public virtual int MajorDivisionsCount { get; set; }
-        public virtual int MaxValue { get; set; }
-        public virtual short MinValue { get; set; }
+        public virtual double MaxValue { get; set; }
+        public virtual double MinValue { get; set; }
         public virtual double Opacity { get; set; }
-        public virtual object Pointer { get; set; }
+        public virtual global::System.Windows.UIElement Pointer { get; set; }
         public virtual object Radius { get; set; }
         public virtual object RangeIndicatorRadius { get; set; }
         public virtual object ScaleLabelRadius { get; set; }

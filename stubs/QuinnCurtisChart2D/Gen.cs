@@ -154,6 +154,14 @@ namespace com.quinncurtis.chart2dwpf
             ScaleStartY = y.Min(); ScaleStopY = y.Max();
         }
         public virtual void AutoScale(global::com.quinncurtis.chart2dwpf.ChartDataset p0, int p1, int p2) { AutoScale(p0); }
+        /// <summary>Fits the scale to the x and y ranges of all the datasets that hold points.</summary>
+        public virtual void AutoScale(global::com.quinncurtis.chart2dwpf.ChartDataset[] p0, int p1, int p2)
+        {
+            var filled = p0.Where(d => d != null && d.NumberDatapoints > 0).ToList();
+            if (filled.Count == 0) return;
+            ScaleStartX = filled.Min(d => d.GetXData().Min()); ScaleStopX = filled.Max(d => d.GetXData().Max());
+            ScaleStartY = filled.Min(d => d.GetYData().Min()); ScaleStopY = filled.Max(d => d.GetYData().Max());
+        }
         /// <summary>Converts a point between positions on the plot area (0: the graph as a unit square) and physical values (1).</summary>
         public virtual global::com.quinncurtis.chart2dwpf.Point2D ConvertCoord(int p0, global::com.quinncurtis.chart2dwpf.Point2D p1, int p2)
         {

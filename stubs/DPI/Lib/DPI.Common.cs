@@ -161,7 +161,7 @@ namespace DPI.Common
         public virtual int MinorTicksPerMajorMin { get; set; }
         public virtual string Name { get; set; }
         public virtual string OverlayLineColor { get; set; }
-        public virtual object RangeDependantEnumItem { get; set; }
+        public virtual string RangeDependantEnumItem { get; set; }
     }
     public partial class ClientDeviceDefinition
     {

@@ -168,7 +168,7 @@ namespace DPI
         public virtual bool Enabled { get; set; }
         public virtual string Margin { get; set; }
         public virtual int Radius { get; set; }
-        public virtual object RangeDependantEnumItem { get; set; }
+        public virtual string RangeDependantEnumItem { get; set; }
         public virtual int RangeIndicatorRadius { get; set; }
         public virtual int ScaleLabelRadius { get; set; }
         public virtual int ScaleRadius { get; set; }

@@ -40,6 +40,7 @@ namespace DPI.Controls
         public virtual global::DPI.Common.ControlDefinition Definition { get; set; }
         public virtual global::DPI.Network.IDevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
+        public virtual void Dispose() { Dispose(true); }
         public virtual bool Enabled { get; set; }
         public virtual string EnumText { get; set; }
         public virtual global::DPI.Core.GlobalSetting GlobalSetting { get; set; }
