@@ -168,7 +168,7 @@ namespace DPI
         public virtual bool Enabled { get; set; }
         public virtual string Margin { get; set; }
         public virtual int Radius { get; set; }
-        public virtual object RangeDependantEnumItem { get; set; }
+        public virtual string RangeDependantEnumItem { get; set; }
         public virtual int RangeIndicatorRadius { get; set; }
         public virtual int ScaleLabelRadius { get; set; }
         public virtual int ScaleRadius { get; set; }
@@ -334,15 +334,6 @@ namespace DPI
     {
         public ModelPort() { }
     }
-    public partial class MoveCoordinates
-    {
-        public MoveCoordinates() { }
-        public MoveCoordinates(global::com.quinncurtis.chart2dwpf.ChartView p0, global::com.quinncurtis.chart2dwpf.TimeCoordinates p1) { }
-        public virtual void GetMarker() { }
-        public virtual void SetEnable(bool p0) { }
-        public virtual void SetMarkerSize(int p0) { }
-        public virtual void SetMarkerType(int p0) { }
-    }
     public partial class NavigationData
     {
         public NavigationData() { }
@@ -473,21 +464,6 @@ namespace DPI
     {
         public TabBodyDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
-    }
-    public partial class TimeAxisLabels
-    {
-        public TimeAxisLabels() { }
-        public TimeAxisLabels(global::com.quinncurtis.chart2dwpf.TimeAxis p0) { }
-        public virtual void CalcAutoAxisLabels() { }
-        public virtual void SetAxisLabelsFormat(int p0) { }
-        public virtual void SetColor(global::System.Windows.Media.Color p0) { }
-        public virtual void SetTextFont(global::DPI.Common.ChartFont p0) { }
-    }
-    public partial class TimeLabel
-    {
-        public TimeLabel() { }
-        public TimeLabel(global::DPI.Common.PhysicalCoordinates p0, global::com.quinncurtis.chart2dwpf.ChartCalendar p1, int p2) { }
-        public virtual object GetTextString() => default;
     }
     public partial class UpdaterView
     {
