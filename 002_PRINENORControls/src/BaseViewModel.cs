@@ -2863,7 +2863,7 @@ namespace PRINENOR.Controls
                 case (int)TaskStatus.InProgress:
                     statusName = ResourceProvider.GetString("res_InProgress");
                     break;
-                case (int)TaskStatus.DeviceNotconnected:
+                case (int)TaskStatus.DeviceNotConnected:
                     statusName = ResourceProvider.GetString("res_DeviceNotconnected");
                     break;
                 case (int)TaskStatus.NotSupported:
@@ -2872,7 +2872,7 @@ namespace PRINENOR.Controls
                 case (int)TaskStatus.Cancelled:
                     statusName = ResourceProvider.GetString("res_Cancelled");
                     break;
-                case (int)TaskStatus.FailedTagOpentoView:
+                case (int)TaskStatus.FailedTagOpen:
                     statusName = ResourceProvider.GetString("res_FailedTagOpentoView");
                     break;
                 case (int)TaskStatus.SavingReports:
@@ -2882,58 +2882,58 @@ namespace PRINENOR.Controls
                     statusName = ResourceProvider.GetString("res_FailedSavingReports");
                     break;
 
-                case (int)TaskStatus.AddedDailyFreq:
+                case (int)TaskStatus.AddedFreqDaily:
                     statusName = ResourceProvider.GetString("res_AddedFrequency") + ": " + ResourceProvider.GetString("res_Daily");
                     break;
-                case (int)TaskStatus.AddedMonthlyFreq:
+                case (int)TaskStatus.AddedFreqMonthly:
                     statusName = ResourceProvider.GetString("res_AddedFrequency") + ": " + ResourceProvider.GetString("res_Monthly");
                     break;
-                case (int)TaskStatus.AddedWeeklyFreq:
+                case (int)TaskStatus.AddedFreqWeekly:
                     statusName = ResourceProvider.GetString("res_AddedFrequency") + ": " + ResourceProvider.GetString("res_Weekly");
                     break;
-                case (int)TaskStatus.AddedYearlyFreq:
+                case (int)TaskStatus.AddedFreqYearly:
                     statusName = ResourceProvider.GetString("res_AddedFrequency") + ": " + ResourceProvider.GetString("res_Yearly");
                     break;
-                case (int)TaskStatus.AddedCurrentFreq:
+                case (int)TaskStatus.AddedFreqOnce:
                     statusName = ResourceProvider.GetString("res_AddedFrequency") + ": " + ResourceProvider.GetString("res_Once");
                     break;
-                case (int)TaskStatus.EditedDailyFreq:
+                case (int)TaskStatus.EditedFreqDaily:
                     statusName = ResourceProvider.GetString("res_EditedFrequency") + ": " + ResourceProvider.GetString("res_Daily");
                     break;
-                case (int)TaskStatus.EditedMonthlyFreq:
+                case (int)TaskStatus.EditedFreqMonthly:
                     statusName = ResourceProvider.GetString("res_EditedFrequency") + ": " + ResourceProvider.GetString("res_Monthly");
                     break;
-                case (int)TaskStatus.EditedWeeklyFreq:
+                case (int)TaskStatus.EditedFreqWeekly:
                     statusName = ResourceProvider.GetString("res_EditedFrequency") + ": " + ResourceProvider.GetString("res_Weekly");
                     break;
-                case (int)TaskStatus.EditedYearlyFreq:
+                case (int)TaskStatus.EditedFreqYearly:
                     statusName = ResourceProvider.GetString("res_EditedFrequency") + ": " + ResourceProvider.GetString("res_Yearly");
                     break;
-                case (int)TaskStatus.EditedCurrentFreq:
+                case (int)TaskStatus.EditedFreqOnce:
                     statusName = ResourceProvider.GetString("res_EditedFrequency") + ": " + ResourceProvider.GetString("res_Once");
                     break;
-                case (int)TaskStatus.DeletedDailyFreq:
+                case (int)TaskStatus.DeletedFreqDaily:
                     statusName = ResourceProvider.GetString("res_DeletedFrequency") + ": " + ResourceProvider.GetString("res_Daily");
                     break;
-                case (int)TaskStatus.DeletedMonthlyFreq:
+                case (int)TaskStatus.DeletedFreqMonthly:
                     statusName = ResourceProvider.GetString("res_DeletedFrequency") + ": " + ResourceProvider.GetString("res_Monthly");
                     break;
-                case (int)TaskStatus.DeletedWeeklyFreq:
+                case (int)TaskStatus.DeletedFreqWeekly:
                     statusName = ResourceProvider.GetString("res_DeletedFrequency") + ": " + ResourceProvider.GetString("res_Weekly");
                     break;
-                case (int)TaskStatus.DeletedYearlyFreq:
+                case (int)TaskStatus.DeletedFreqYearly:
                     statusName = ResourceProvider.GetString("res_DeletedFrequency") + ": " + ResourceProvider.GetString("res_Yearly");
                     break;
-                case (int)TaskStatus.DeletedCurrentFreq:
+                case (int)TaskStatus.DeletedFreqOnce:
                     statusName = ResourceProvider.GetString("res_DeletedFrequency") + ": " + ResourceProvider.GetString("res_Once");
                     break;
-                case (int)TaskStatus.Missingtask:
+                case (int)TaskStatus.CouldnotFindMatchingDeviceforTag:
                     statusName = string.Format(ResourceProvider.GetString("res_CouldNotFindMatchingDevice"), tagname);
                     break;
-                case (int)TaskStatus.FailedRetry:
+                case (int)TaskStatus.ProblemRetryingTask:
                     statusName = ResourceProvider.GetString("res_ProblemRetryingTask");
                     break;
-                case (int)TaskStatus.FailedExecute:
+                case (int)TaskStatus.FailedToRunInRequiredTime:
                     statusName = ResourceProvider.GetString("res_FialedtoRunTask");
                     break;
                 case (int)TaskStatus.SchedulerStarted:
@@ -2968,25 +2968,25 @@ namespace PRINENOR.Controls
         {
             if (_SelectedFrequency == 0)
             {
-                return (int)TaskStatus.AddedDailyFreq;
+                return (int)TaskStatus.AddedFreqDaily;
             }
             else
                 if (_SelectedFrequency == 1)
             {
-                return (int)TaskStatus.AddedWeeklyFreq;
+                return (int)TaskStatus.AddedFreqWeekly;
             }
             else
                 if (_SelectedFrequency == 2)
             {
-                return (int)TaskStatus.AddedMonthlyFreq;
+                return (int)TaskStatus.AddedFreqMonthly;
             }
             else
                 if (_SelectedFrequency == 3)
             {
-                return (int)TaskStatus.AddedYearlyFreq;
+                return (int)TaskStatus.AddedFreqYearly;
             }
             else
-                return (int)TaskStatus.AddedCurrentFreq;
+                return (int)TaskStatus.AddedFreqOnce;
         }
         /// <summary>
         /// Computes the next run time of a scheduled task from the current scheduler fields

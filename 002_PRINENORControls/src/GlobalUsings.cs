@@ -7,3 +7,6 @@ global using IDPIContainer = DPI.UI.IDPIContainer;
 global using IResourceProvider = DPI.Localization.IResourceProvider;
 // Likewise SOLRELIO.Windows' DeviceNode is DPI.Windows' (the same nodes pass between both names).
 global using DeviceNode = DPI.Windows.DeviceNode;
+// DPI.Core's constant classes, read by name (case labels, dictionary keys) in files that do not import DPI.Core.
+global using AppCommands = DPI.Core.AppCommands;
+global using DeviceConstants = DPI.Core.DeviceConstants;

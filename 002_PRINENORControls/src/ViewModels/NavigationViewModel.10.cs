@@ -28,7 +28,7 @@ namespace PRINENOR.Controls.ViewModels
         /// node, reconciles saved tags, asks for the password on factory settings, launches the
         /// device and only then loads the widget. Any failed step returns before a screen opens.
         /// </summary>
-        protected void LoadWidgetAndPublishEvents(string widgetName, bool isNodeDefinitionEventRequired, DeviceNode deviceNode = null, bool isFromTagManagement = false)
+        protected void LoadWidgetAndPublishEvents(string widgetName, bool isNodeDefinitionEventRequired = false, DeviceNode deviceNode = null, bool isFromTagManagement = false)
         {
             #region COM port check
             if (SelectedNode != null && SelectedNode is DeviceNode)

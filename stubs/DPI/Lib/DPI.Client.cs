@@ -139,12 +139,12 @@ namespace DPI.Client
     public partial class FFPollingView
     {
         public FFPollingView() { }
-        public FFPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public FFPollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial class HartPollingView
     {
         public HartPollingView() { }
-        public HartPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public HartPollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial interface IDeviceDataSubscription
     {
@@ -179,7 +179,7 @@ namespace DPI.Client
     public partial class ModbusPollingView
     {
         public ModbusPollingView() { }
-        public ModbusPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public ModbusPollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial class PstStatusBitMask
     {
@@ -215,7 +215,7 @@ namespace DPI.Client
     public partial class ScanBluetoothView
     {
         public ScanBluetoothView() { }
-        public ScanBluetoothView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public ScanBluetoothView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial class SelectDefinition : global::DPI.Common.ControlDefinition
     {
@@ -246,6 +246,6 @@ namespace DPI.Client
     public partial class XTERS232PollingView
     {
         public XTERS232PollingView() { }
-        public XTERS232PollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public XTERS232PollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
 }

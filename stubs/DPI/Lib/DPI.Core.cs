@@ -95,13 +95,13 @@ namespace DPI.Core
     public partial class DeviceConstants
     {
         public DeviceConstants() { }
-        public virtual string CONNECTIONTYPE { get; set; }
-        public virtual string DEVICETYPECODE { get; set; }
-        public virtual string HART_UNIQUE_ID { get; set; }
-        public virtual string HARTDEVICEID { get; set; }
-        public virtual string MANUFACTUREID { get; set; }
-        public virtual string PLANTSERVER { get; set; }
-        public virtual global::DPI.Network.Protocol Protocol { get; set; }
+        public const string CONNECTIONTYPE = "CONNECTIONTYPE";
+        public const string DEVICETYPECODE = "DEVICETYPECODE";
+        public const string HART_UNIQUE_ID = "HART_UNIQUE_ID";
+        public const string HARTDEVICEID = "HARTDEVICEID";
+        public const string MANUFACTUREID = "MANUFACTUREID";
+        public const string PLANTSERVER = "PLANTSERVER";
+        public enum Protocol { HART, Modbus, RS232, RTSACP, Bluetooth, XTERS232OverBluetooth, ModbusOverBluetooth, RTSACPOverBluetooth }
     }
     public partial class DevicePortCommunicationStatus
     {
@@ -114,7 +114,6 @@ namespace DPI.Core
         public DPIBase() { }
         public DPIBase(global::DPI.UI.IDPIContainer p0, global::DPI.Localization.IResourceProvider p1) { }
         public virtual global::DPI.Acceleration Acceleration { get; set; }
-        public virtual global::DPI.Core.AppCommands AppCommands { get; set; }
         public virtual global::DPI.Core.AppConstants AppConstants { get; set; }
         public virtual global::DPI.Core.BadStatusCheckV2 BadStatusCheckV2 { get; set; }
         public virtual global::DPI.Core.BitWise BitWise { get; set; }
@@ -127,7 +126,6 @@ namespace DPI.Core
         public virtual global::DPI.Core.DatabaseColumn DatabaseColumn { get; set; }
         public virtual global::DPI.Core.DataBaseSchema DataBaseSchema { get; set; }
         public virtual global::System.Collections.Generic.List<object> DataSetCollection { get; set; }
-        public virtual global::DPI.Core.DeviceConstants DeviceConstants { get; set; }
         public virtual global::DPI.DeviceUI.DeviceModel DeviceModel { get; set; }
         public virtual global::DPI.Core.DevicePortCommunicationStatus DevicePortCommunicationStatus { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
