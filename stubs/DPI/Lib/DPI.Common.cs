@@ -787,7 +787,7 @@ namespace DPI.Common
     {
         public MasterType() { }
         public virtual short ID { get; set; }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.MasterType> MasterTypes(global::DPI.Localization.ResourceProvider p0) => default;
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.MasterType> MasterTypes(global::DPI.Localization.IResourceProvider p0) => default;
         public virtual string Name { get; set; }
     }
     public enum Mode { ModbusMaster, Hart375, NIFFCard, XTERS232Protocol, XTERS232OverBluetooth, RTSACPOverBluetooth, RTSACP, ModbusOverBluetooth, ModbusTCP, EmersonFieldbus, Multiplexer, RDMSlave, DTMHart, DTMFieldbus }

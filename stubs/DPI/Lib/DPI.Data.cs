@@ -359,7 +359,7 @@ namespace DPI.Data
         public virtual void Dispose() { }
         public virtual short ID { get; set; }
         public virtual string Name { get; set; }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.Parity> Parities(global::DPI.Localization.ResourceProvider p0) => default;
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.Parity> Parities(global::DPI.Localization.IResourceProvider p0) => default;
     }
     public partial class Preference
     {

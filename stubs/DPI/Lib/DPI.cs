@@ -5,7 +5,7 @@ namespace DPI
     public partial class Acceleration
     {
         public Acceleration() { }
-        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Acceleration> Accelerations(global::DPI.Localization.ResourceProvider p0) => default;
+        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Acceleration> Accelerations(global::DPI.Localization.IResourceProvider p0) => default;
         public virtual int ID { get; set; }
         public virtual string Name { get; set; }
     }
@@ -363,7 +363,7 @@ namespace DPI
         public PaperSize() { }
         public virtual void Dispose() { }
         public virtual int ID { get; set; }
-        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.PaperSize> PaperSizes(global::DPI.Localization.ResourceProvider p0) => default;
+        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.PaperSize> PaperSizes(global::DPI.Localization.IResourceProvider p0) => default;
     }
     public partial class ParameterCategory
     {
