@@ -3439,14 +3439,14 @@ namespace PRINENOR.Controls
         }
         public void UpdateSetting(string key, string value)
         {
-            Configuration config = ConfigurationManager.OpenExeConfiguration(System.Windows.Forms.Application.ExecutablePath);
+            System.Configuration.Configuration config = ConfigurationManager.OpenExeConfiguration(System.Windows.Forms.Application.ExecutablePath);
             // The key must already exist in the settings, or this throws.
             config.AppSettings.Settings[key].Value = value;
             config.Save(ConfigurationSaveMode.Full);
         }
         public string GetSettingValue(string key)
         {
-            Configuration config = ConfigurationManager.OpenExeConfiguration(System.Windows.Forms.Application.ExecutablePath);
+            System.Configuration.Configuration config = ConfigurationManager.OpenExeConfiguration(System.Windows.Forms.Application.ExecutablePath);
             if (config.AppSettings.Settings[key] != null && !string.IsNullOrEmpty(config.AppSettings.Settings[key].Value))
             {
                 return config.AppSettings.Settings[key].Value;

@@ -5,8 +5,9 @@ global using DataItem = DPI.Data.DataItem;
 // (values pass between the two names both ways).
 global using IDPIContainer = DPI.UI.IDPIContainer;
 global using IResourceProvider = DPI.Localization.IResourceProvider;
-// Likewise SOLRELIO.Windows' DeviceNode is DPI.Windows' (the same nodes pass between both names).
+// Likewise SOLRELIO.Windows' DeviceNode and INode are DPI.Windows' (the same nodes pass between both names).
 global using DeviceNode = DPI.Windows.DeviceNode;
+global using INode = DPI.Windows.INode;
 // DPI.Core's constant classes, read by name (case labels, dictionary keys) in files that do not import DPI.Core.
 global using AppCommands = DPI.Core.AppCommands;
 global using DeviceConstants = DPI.Core.DeviceConstants;

@@ -4,11 +4,9 @@ namespace Microsoft.Practices.Unity
 {
     public partial interface IUnityContainer
     {
-        void RegisterInstance(object p0);
     }
     public partial class UnityContainer
     {
-        public virtual void RegisterInstance(object p0) { }
     }
     public partial class UnityContainerExtensions { }
 }

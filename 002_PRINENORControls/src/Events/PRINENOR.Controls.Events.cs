@@ -5,10 +5,31 @@ namespace PRINENOR.Controls.Events
     public partial class COMPortInfo
     {
         public COMPortInfo() { }
-        public virtual object Comport { get; set; }
+        public virtual string Comport { get; set; }
         public virtual string Description { get; set; }
-        public virtual object DeviceID { get; set; }
-        public static global::System.Collections.Generic.List<object> GetCOMPortsInfo() => default;
+        public virtual string DeviceID { get; set; }
+        public virtual string Name { get; set; }
+        /// <summary>The machine's COM ports (Plug and Play entities named "... (COMn)"), read through WMI.</summary>
+        public static global::System.Collections.Generic.List<COMPortInfo> GetCOMPortsInfo()
+        {
+            var ports = new global::System.Collections.Generic.List<COMPortInfo>();
+            using (var searcher = new global::System.Management.ManagementObjectSearcher("SELECT Name, Description, DeviceID FROM Win32_PnPEntity WHERE Name LIKE '%(COM%'"))
+            {
+                foreach (global::System.Management.ManagementBaseObject entity in searcher.Get())
+                {
+                    string name = global::System.Convert.ToString(entity["Name"]);
+                    int start = name.LastIndexOf("(COM");
+                    ports.Add(new COMPortInfo
+                    {
+                        Name = name,
+                        Description = global::System.Convert.ToString(entity["Description"]),
+                        DeviceID = global::System.Convert.ToString(entity["DeviceID"]),
+                        Comport = name.Substring(start + 1).TrimEnd(')')
+                    });
+                }
+            }
+            return ports;
+        }
     }
     public partial class EventLogView
     {

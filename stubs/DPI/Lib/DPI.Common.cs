@@ -396,11 +396,9 @@ namespace DPI.Common
         public virtual global::DPI.Client.ReportTemplateDefinition GetReportTemplate(object p0) => default;
         public virtual global::DPI.Common.UIDeviceDefinition UIDeviceDefinition { get; set; }
     }
-    public partial class DeviceIdentifierList : global::System.Collections.Generic.List<object>
+    public partial class DeviceIdentifierList : global::System.Collections.Generic.List<global::DPI.Common.DeviceIdentity>
     {
         public DeviceIdentifierList() { }
-        public virtual int Count { get; set; }
-        public virtual void ForEach(global::System.Action<global::DPI.Common.DeviceIdentity> p0) { }
     }
     public partial class DeviceIdentity : global::DPI.Common.NamedProperties
     {

@@ -42,7 +42,7 @@ namespace DPI.Localization
         public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
         public virtual string Parity { get; set; }
-        public virtual string PrimaryKey { get; set; }
+        public virtual int PrimaryKey { get; set; }
         public virtual void RemoveChild(object p0) { }
         public virtual string StopBit { get; set; }
         public virtual object Type { get; set; }

@@ -39,7 +39,7 @@ namespace DPI.Windows
         public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
         public virtual string Parity { get; set; }
-        public virtual string PrimaryKey { get; set; }
+        public virtual int PrimaryKey { get; set; }
         public virtual void RemoveChild(object p0) { }
         public virtual string StopBit { get; set; }
         public virtual object Type { get; set; }
@@ -89,7 +89,7 @@ namespace DPI.Windows
         public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
         public virtual string Parity { get; set; }
-        public virtual string PrimaryKey { get; set; }
+        public virtual int PrimaryKey { get; set; }
         public virtual string ProtocolTag { get; set; }
         public virtual void RemoveChild(object p0) { }
         public virtual string StopBit { get; set; }
@@ -128,7 +128,7 @@ namespace DPI.Windows
         string MultiplexerAddressRange { get; set; }
         string Name { get; set; }
         string Parity { get; set; }
-        string PrimaryKey { get; }
+        int PrimaryKey { get; }
         void RemoveChild(object p0);
         string StopBit { get; set; }
         object Type { get; }
@@ -170,7 +170,7 @@ namespace DPI.Windows
         public virtual string Name { get; set; }
         public virtual string OperatorID { get; set; }
         public virtual string Parity { get; set; }
-        public virtual string PrimaryKey { get; set; }
+        public virtual int PrimaryKey { get; set; }
         public virtual void RemoveChild(object p0) { }
         public virtual string StopBit { get; set; }
         public virtual object Type { get; set; }
