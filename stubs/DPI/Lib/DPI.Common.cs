@@ -268,11 +268,9 @@ namespace DPI.Common
         public virtual global::DPI.Client.ReportTemplateDefinition GetReportTemplate(object p0) => default;
         public virtual global::DPI.Common.UIDeviceDefinition UIDeviceDefinition { get; set; }
     }
-    public partial class DeviceIdentifierList : global::System.Collections.Generic.List<object>
+    public partial class DeviceIdentifierList : global::System.Collections.Generic.List<global::DPI.Common.DeviceIdentity>
     {
         public DeviceIdentifierList() { }
-        public virtual int Count { get; set; }
-        public virtual void ForEach(global::System.Action<global::DPI.Common.DeviceIdentity> p0) { }
     }
     public partial class DeviceIdentity : global::DPI.Common.NamedProperties
     {
@@ -611,7 +609,7 @@ namespace DPI.Common
     {
         public MasterType() { }
         public virtual short ID { get; set; }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.MasterType> MasterTypes(global::DPI.Localization.ResourceProvider p0) => default;
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.MasterType> MasterTypes(global::DPI.Localization.IResourceProvider p0) => default;
         public virtual string Name { get; set; }
     }
     public enum Mode { ModbusMaster, Hart375, NIFFCard, XTERS232Protocol, XTERS232OverBluetooth, RTSACPOverBluetooth, RTSACP, ModbusOverBluetooth, ModbusTCP, EmersonFieldbus, Multiplexer, RDMSlave, DTMHart, DTMFieldbus }
