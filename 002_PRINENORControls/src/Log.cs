@@ -248,7 +248,7 @@ namespace PRINENOR.Controls
         /// </summary>
         public DatabaseData()
         {
-            _DataSetCollection = new System.Collections.ObjectModel.ObservableCollection<Database.DataSetValue>();
+            _DataSetCollection = new System.Collections.ObjectModel.ObservableCollection<PRINENOR.Database.DataSetValue>();
         }
     }
 

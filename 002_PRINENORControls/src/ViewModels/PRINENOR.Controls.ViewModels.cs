@@ -15,4 +15,18 @@ namespace PRINENOR.Controls.ViewModels
     {
         public TrendAnalysisViewModel() { }
     }
+    // HistoryLogs 视图的视图模型；Close 来自 BaseViewModel
+    public partial class HistoryLogsViewModel : global::PRINENOR.Controls.BaseViewModel
+    {
+        public HistoryLogsViewModel(global::DPI.UI.IDPIContainer unityContainer, global::Microsoft.Practices.Composite.Events.IEventAggregator eventAggregator, global::DPI.Client.ClientFDADevice device)
+            : base(unityContainer, eventAggregator, device.ResourceProvider)
+        {
+        }
+        public virtual global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, string>> ActuatorInfoParameters { get; set; } = new global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, string>>();
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.Controls.ViewModels.HistoryLogInfo> HistoryLogs { get; set; } = new global::System.Collections.Generic.List<global::PRINENOR.Controls.ViewModels.HistoryLogInfo>();
+        public virtual bool EnableClearHistory { get; set; }
+        public virtual bool ClearHistoryLog() => default;
+        public virtual void LoadHistoryLogs(bool isDetailHistoryLogs) { }
+        public virtual void ReadActuatorInformation() { }
+    }
 }

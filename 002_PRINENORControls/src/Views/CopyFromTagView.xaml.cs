@@ -36,7 +36,7 @@ namespace PRINENOR.Controls.Views
             // Labels are set before the dialog opens; without a resource provider the XAML
             // defaults remain.
             this.ApplyLabels();
-            this.ViewModel.Close += new DPI.Controls.ViewModels.BaseViewModel.OnClosedDelegate(OnClose);
+            this.ViewModel.Close += new PRINENOR.Controls.BaseViewModel.OnClosedDelegate(OnClose);
 
             // The tag list gets logical focus within this window, so it is focused when the dialog
             // appears.

@@ -32,7 +32,7 @@ namespace PRINENOR.Controls.Views
             this.ViewModel = new CopyTagViewModel(unityContainer, eventAggregator, resourceProvider, selecetdTagName);
             if (this.ViewModel == null) return;
 
-            this.ViewModel.Close += new DPI.Controls.ViewModels.BaseViewModel.OnClosedDelegate(OnClose);
+            this.ViewModel.Close += new PRINENOR.Controls.BaseViewModel.OnClosedDelegate(OnClose);
 
             // When the selected tag name is empty the constructor returns here, so labels, focus
             // and ShowDialog are skipped and the dialog is never shown.

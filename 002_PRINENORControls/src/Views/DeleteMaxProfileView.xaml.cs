@@ -38,7 +38,7 @@ namespace PRINENOR.Controls.Views
             }
             // This must be subscribed before ShowDialog, which blocks until the window closes. The
             // view model ends the dialog by raising Close.
-            ViewModel.Close += new OnClosedDelegate(OnClose);
+            ViewModel.Close += new PRINENOR.Controls.BaseViewModel.OnClosedDelegate(OnClose);
             ApplyLables();
             this.Owner = GetOwner();
             // The dialog is kept off the taskbar so that only its owner appears there.
@@ -129,7 +129,7 @@ namespace PRINENOR.Controls.Views
                 {
                     // A new delegate with the same target and method compares equal, so this
                     // removes the constructor's subscription.
-                    ViewModel.Close -= new OnClosedDelegate(OnClose);
+                    ViewModel.Close -= new PRINENOR.Controls.BaseViewModel.OnClosedDelegate(OnClose);
                     ViewModel.Dispose();
                     // Setting this to null also clears the DataContext. The null check makes
                     // repeated Dispose calls harmless.

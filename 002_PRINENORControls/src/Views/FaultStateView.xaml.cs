@@ -32,7 +32,7 @@ namespace PRINENOR.Controls.Views
             {
                 // Subscribed before the dialog opens so the view model's Close request can end the
                 // modal loop.
-                this.ViewModel.Close += new Microsoft.Practices.Composite.Presentation.DataModel.BaseViewModel.OnClosedDelegate(this.OnClose);
+                this.ViewModel.Close += new PRINENOR.Controls.BaseViewModel.OnClosedDelegate(this.OnClose);
                 this.ApplyLabels();
                 // ShowDialog blocks, so the constructor returns only after the window closes. The
                 // Close handler and the labels must be in place before this call.

@@ -42,7 +42,7 @@ namespace PRINENOR.Controls.Views
                 this.ViewModel.Initialize(selectedNode);
             }
 
-            this.ViewModel.Close += new PRINENOR.Controls.ViewModels.BaseViewModel.OnClosedDelegate(this.OnClose);
+            this.ViewModel.Close += new PRINENOR.Controls.BaseViewModel.OnClosedDelegate(this.OnClose);
             // Only an existing device in Poll mode gets its stored address copied into the hosted
             // IP control. IPAddress.Parse throws FormatException if the view model's string is not
             // a valid address.
@@ -188,7 +188,7 @@ namespace PRINENOR.Controls.Views
             {
                 if (this.ViewModel != null)
                 {
-                    this.ViewModel.Close -= new PRINENOR.Controls.ViewModels.BaseViewModel.OnClosedDelegate(this.OnClose);
+                    this.ViewModel.Close -= new PRINENOR.Controls.BaseViewModel.OnClosedDelegate(this.OnClose);
                     this.ViewModel.Dispose();
                     this.ViewModel = null;
                 }

@@ -51,7 +51,7 @@ namespace PRINENOR.Controls.Views
                 DataContext = _ViewModel;
                 // This must be subscribed before ShowDialog, because ShowDialog blocks until the
                 // window closes. The view model ends the dialog by raising Close.
-                _ViewModel.Close += new OnClosedDelegate(OnClose);
+                _ViewModel.Close += new PRINENOR.Controls.BaseViewModel.OnClosedDelegate(OnClose);
                 ApplyLabels();
                 this.Owner = GetOwner();
                 // ShowDialog blocks, so this constructor does not return to its caller until the

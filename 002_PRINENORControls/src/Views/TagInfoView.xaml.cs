@@ -34,7 +34,7 @@ namespace PRINENOR.Controls.Views
             this.ViewModel = new TagInfoViewModel(unityContainer, eventAggregator, resourceProvider,tagKey);
             if (this.ViewModel == null) return;
 
-            this.ViewModel.Close += new DPI.Controls.ViewModels.BaseViewModel.OnClosedDelegate(OnClose);
+            this.ViewModel.Close += new PRINENOR.Controls.BaseViewModel.OnClosedDelegate(OnClose);
 
             this.ApplyLables();
 

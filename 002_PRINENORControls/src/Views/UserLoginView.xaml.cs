@@ -44,7 +44,7 @@ namespace PRINENOR.Controls.Views
                 return;
             }
 
-            ViewModel.Close += new PRINENOR.Controls.ViewModels.BaseViewModel.OnClosedDelegate(OnClose);
+            ViewModel.Close += new PRINENOR.Controls.BaseViewModel.OnClosedDelegate(OnClose);
             // Focus is set on Loaded because the text box cannot take keyboard focus before it is
             // in the visual tree.
             txtboxUserName.Loaded += new RoutedEventHandler(OnUserNameTextBoxLoaded);
@@ -113,7 +113,7 @@ namespace PRINENOR.Controls.Views
                 {
                     // A new delegate still unsubscribes, because delegates compare equal on target
                     // and method.
-                    ViewModel.Close -= new PRINENOR.Controls.ViewModels.BaseViewModel.OnClosedDelegate(OnClose);
+                    ViewModel.Close -= new PRINENOR.Controls.BaseViewModel.OnClosedDelegate(OnClose);
                     txtboxUserName.Loaded -= new RoutedEventHandler(OnUserNameTextBoxLoaded);
                     ViewModel.Dispose();
                     ViewModel = null;

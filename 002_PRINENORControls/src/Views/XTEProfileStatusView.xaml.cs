@@ -37,7 +37,7 @@ namespace PRINENOR.Controls.Views
 
             // This must be subscribed before ShowDialog, which blocks until the window closes. The
             // view model ends the dialog by raising Close.
-            ViewModel.Close += new OnClosedDelegate(OnClose);
+            ViewModel.Close += new PRINENOR.Controls.BaseViewModel.OnClosedDelegate(OnClose);
             ApplyLables();
             this.Owner = GetOwner();
             // The dialog is kept off the taskbar so that only its owner appears there.
@@ -134,7 +134,7 @@ namespace PRINENOR.Controls.Views
                 {
                     // A new delegate with the same target and method compares equal, so this
                     // removes the subscription made in the constructor.
-                    ViewModel.Close -= new OnClosedDelegate(OnClose);
+                    ViewModel.Close -= new PRINENOR.Controls.BaseViewModel.OnClosedDelegate(OnClose);
                     ViewModel.Dispose();
                     // Setting this to null also clears the DataContext. The null check above makes
                     // a second Dispose call harmless.

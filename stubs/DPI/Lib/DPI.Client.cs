@@ -157,6 +157,8 @@ namespace DPI.Client
         string Name { get; }
         object Priority { get; set; }
         object PublishingInterval { get; set; }
+        void AddItem(global::DPI.Data.Item p0);
+        global::DPI.Data.ItemCollection GetItems();
         void RemoveItem(string p0);
         global::DPI.Data.ItemResultCollection ResultCollection { get; }
         void Subscribe();

@@ -189,18 +189,6 @@ namespace DPI
         public HeaderProperties() { }
         public virtual string FWHardwareType { get; set; }
     }
-    public partial class HistoryLogsViewModel
-    {
-        public HistoryLogsViewModel() { }
-        public HistoryLogsViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
-        public virtual global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, string>> ActuatorInfoParameters { get; set; }
-        public virtual bool ClearHistoryLog() => default;
-        public virtual event System.EventHandler Close;
-        public virtual bool EnableClearHistory { get; set; }
-        public virtual global::System.Collections.Generic.List<global::DPI.Core.DPIBase> HistoryLogs { get; set; }
-        public virtual void LoadHistoryLogs(bool p0) { }
-        public virtual void ReadActuatorInformation() { }
-    }
     public partial interface IElementDefinition
     {
         string AlarmCategory { get; }
@@ -407,34 +395,6 @@ namespace DPI
         public virtual string DefalutPath { get; set; }
         public virtual int PaperSize { get; set; }
         public virtual int Type { get; set; }
-    }
-    public partial class RTSActuatorTypeViewModel
-    {
-        public RTSActuatorTypeViewModel() { }
-        public RTSActuatorTypeViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
-        public virtual event System.EventHandler Close;
-        public virtual void Dispose() { }
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public virtual void SendCommand(int p0) { }
-    }
-    public partial class RTSFirmwareUpgradeViewModel
-    {
-        public RTSFirmwareUpgradeViewModel() { }
-        public RTSFirmwareUpgradeViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Client.ClientFDADevice p3) { }
-        public virtual object AddDetailsToFileList(string p0, string p1) => default;
-        public virtual event System.EventHandler close;
-        public virtual global::System.Collections.Generic.List<object> CurrentFWDetails { get; set; }
-        public virtual global::DPI.Network.Device Device { get; set; }
-        public virtual void Dispose() { }
-        public virtual global::System.Collections.Generic.List<object> HardwareTypeList { get; set; }
-        public virtual bool IsDeviceConnected() => default;
-        public virtual bool IsShowDialog { get; set; }
-        public virtual object ReadCurrentVersions() => default;
-        public virtual bool RemoveItemFromFileList(global::DPI.FirmwareFileProperties p0) => default;
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public virtual bool SkipResetMCU { get; set; }
-        public virtual void StartFirmwareDownload() { }
-        public virtual global::System.Collections.Generic.List<object> StatusLogs { get; set; }
     }
     public partial class Server
     {

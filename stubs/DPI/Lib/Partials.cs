@@ -78,6 +78,7 @@ namespace DPI.Controls
         public virtual global::DPI.IElementDefinition Definition { get; set; }
         public virtual global::DPI.Network.Device Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
+        public virtual void Dispose() { Dispose(true); }
         public virtual void Initialize() { }
         public virtual void InitializeComponent() { }
         public virtual global::DPI.Controls.TxtBlockDcs txtBlockDcs { get; set; }
@@ -194,6 +195,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.ChkApply chkApply { get; set; }
         public virtual global::DPI.Controls.ChkBox chkBox { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
+        public virtual void Dispose() { Dispose(true); }
         public virtual void InitializeComponent() { }
         public virtual global::System.Windows.IInputElement lstTag { get; set; }
         public virtual global::DPI.Controls.RdChange rdChange { get; set; }

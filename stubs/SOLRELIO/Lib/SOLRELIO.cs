@@ -70,16 +70,6 @@ namespace SOLRELIO
         public static void Fatal(int p0, string p1, string p2) { }
         public static void Info(string p0) { }
     }
-    public partial class SetConnectionPasswordViewModel
-    {
-        public SetConnectionPasswordViewModel() { }
-        public SetConnectionPasswordViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
-        public virtual event System.EventHandler Close;
-        public virtual string ConnectionPassword { get; set; }
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public virtual void Save(object p0) { }
-        public virtual bool ShowPasswordEnabled { get; set; }
-    }
     public partial class SqlCeConnection
     {
         public SqlCeConnection() { }

@@ -74,7 +74,7 @@ namespace PRINENOR.Controls.Views.TagViews
                 return;
             }
 
-            ViewModel.Close += new PRINENOR.Controls.ViewModels.BaseViewModel.OnClosedDelegate(OnClose);
+            ViewModel.Close += new PRINENOR.Controls.BaseViewModel.OnClosedDelegate(OnClose);
             this.Closing += new CancelEventHandler(OnDatabaseTagSelectionViewClosing);
             ApplyLables();
             // LaunchWindow shows the window modally, so the constructor returns only after it
