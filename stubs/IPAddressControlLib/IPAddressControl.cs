@@ -13,5 +13,12 @@ namespace IPAddressControlLib
             set { _text = value ?? string.Empty; TextChanged?.Invoke(this, EventArgs.Empty); }
         }
         public event EventHandler TextChanged;
+        // IPAddressControlLib's control raises LostFocus as a plain EventHandler.
+        public new event EventHandler LostFocus;
+        protected override void OnLostFocus(System.Windows.RoutedEventArgs e)
+        {
+            base.OnLostFocus(e);
+            LostFocus?.Invoke(this, e);
+        }
     }
 }

@@ -3,4 +3,17 @@
 namespace System.Management.Automation
 {
     public static class NamespaceDoc { }
+    // One property of a PowerShell result object.
+    public partial class PSMemberInfo
+    {
+        public PSMemberInfo(string name, object value) { Name = name; Value = value; }
+        public virtual string Name { get; }
+        public virtual object Value { get; set; }
+    }
+    // A PowerShell result object: its properties by name.
+    public partial class PSObject
+    {
+        public PSObject() { }
+        public virtual global::System.Collections.Generic.List<global::System.Management.Automation.PSMemberInfo> Members { get; } = new global::System.Collections.Generic.List<global::System.Management.Automation.PSMemberInfo>();
+    }
 }

@@ -19,6 +19,7 @@ using DPI.Core;
 using DPI.UI;
 using DPI.Localization;
 using DPI.Controls;
+using MessageIcon = PRINENOR.Controls.MessageIcon;
 using Microsoft.Practices.Composite.Events;
 #endregion Using Directives
 

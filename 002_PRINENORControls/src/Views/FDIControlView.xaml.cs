@@ -110,13 +110,13 @@ namespace PRINENOR.Controls.Views
                 else
                 {
                     VAMessageBox.Show(_Device.ResourceProvider, "res_HardwareConfigurationMessage",
-                        "res_ApplicationTitle", PRINENOR.Core.MessageIcon.InformationIcon, true);
+                        "res_ApplicationTitle", MessageIcon.InformationIcon, true);
                 }
             }
             else
             {
                 VAMessageBox.Show(_Device.ResourceProvider, "res_HardwareConfigurationErrorMessage",
-                "res_ApplicationTitle", PRINENOR.Core.MessageIcon.ErrorIcon, true);
+                "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
             }
             return hwConfigured;
         }

@@ -120,7 +120,7 @@ namespace PRINENOR.Controls.Views
             // The warning is informational only, and the box stays checked after it is shown.
             if (Convert.ToBoolean(chk.IsChecked) == true)
             {
-                PRINENOR.Controls.VAMessageBox.Show(this.ViewModel.ResourceProvider, "res_EncryptionWarning", "res_ApplicationTitle", DPI.Windows.MessageIcon.InformationIcon, true);
+                PRINENOR.Controls.VAMessageBox.Show(this.ViewModel.ResourceProvider, "res_EncryptionWarning", "res_ApplicationTitle", MessageIcon.InformationIcon, true);
             }
         }
         

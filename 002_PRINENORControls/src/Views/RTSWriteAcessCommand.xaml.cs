@@ -237,7 +237,7 @@ namespace PRINENOR.Controls.Views
             {
                 // Reached when the list is null or empty. The grids keep whatever they showed
                 // before, and the Write button state is left unchanged.
-                VAMessageBox.Show(_Device.ResourceProvider, _Device.ResourceProvider.GetString("res_FailedToReadData"), "res_ApplicationTitle", DPI.UI.MessageIcon.ErrorIcon, true);
+                VAMessageBox.Show(_Device.ResourceProvider, _Device.ResourceProvider.GetString("res_FailedToReadData"), "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
             }
         }
 
@@ -289,7 +289,7 @@ namespace PRINENOR.Controls.Views
             // flagged while this dialog was open.
             if (ViewModel != null && ViewModel.IsPermissionChanged)
             {
-                VAMessageBox.Show(_Device.ResourceProvider, _Device.ResourceProvider.GetString("res_PermissionChangedRescanMessage"), "res_ApplicationTitle", DPI.UI.MessageIcon.InformationIcon, true);
+                VAMessageBox.Show(_Device.ResourceProvider, _Device.ResourceProvider.GetString("res_PermissionChangedRescanMessage"), "res_ApplicationTitle", MessageIcon.InformationIcon, true);
             }
         }
 
@@ -336,7 +336,7 @@ namespace PRINENOR.Controls.Views
             {
                 // Answering No leaves the grid and the checkbox selections as they were before the
                 // write.
-                if (VAMessageBox.Show_YesNo(_Device.ResourceProvider, _Device.ResourceProvider.GetString("res_WriteToDeviceSucessful"), "res_ApplicationTitle", DPI.UI.MessageIcon.InformationIcon, true) == MessageBoxResult.Yes)
+                if (VAMessageBox.Show_YesNo(_Device.ResourceProvider, _Device.ResourceProvider.GetString("res_WriteToDeviceSucessful"), "res_ApplicationTitle", MessageIcon.InformationIcon, true) == MessageBoxResult.Yes)
                 {
                     ViewModel.LoadDataFromDevice(_ViewName);
                     AddItemsSourceToDataGrid(_ViewName);
@@ -344,7 +344,7 @@ namespace PRINENOR.Controls.Views
             }
             else
             {
-                VAMessageBox.Show(_Device.ResourceProvider, _Device.ResourceProvider.GetString("res_FailedToWriteData"), "res_ApplicationTitle", DPI.UI.MessageIcon.ErrorIcon, true);
+                VAMessageBox.Show(_Device.ResourceProvider, _Device.ResourceProvider.GetString("res_FailedToWriteData"), "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
             }
         }
 

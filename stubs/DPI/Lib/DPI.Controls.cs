@@ -237,22 +237,6 @@ namespace DPI.Controls
         public virtual string Header { get; set; }
     }
     public delegate void LanguageChangedDelegate(string culture);
-    public partial class Pipeline
-    {
-        public Pipeline() { }
-        public virtual global::DPI.Core.AppCommands Commands { get; set; }
-        public virtual object Invoke() => default;
-    }
-    public partial class PSMemberInfo
-    {
-        public PSMemberInfo() { }
-        public virtual object Value { get; set; }
-    }
-    public partial class PSObject
-    {
-        public PSObject() { }
-        public virtual global::System.Collections.Generic.List<object> Members { get; set; }
-    }
     public partial class RbFirstOrderbyAsc
     {
         public RbFirstOrderbyAsc() { }
@@ -323,18 +307,6 @@ namespace DPI.Controls
     {
         public ResourceProviderDictionary() { }
         public virtual global::DPI.Controls.StringItems StringItems { get; set; }
-    }
-    public partial class Runspace
-    {
-        public Runspace() { }
-        public virtual void Close() { }
-        public virtual global::DPI.Controls.Pipeline CreatePipeline() => default;
-        public virtual void Open() { }
-    }
-    public partial class RunspaceFactory
-    {
-        public RunspaceFactory() { }
-        public static global::DPI.Controls.Runspace CreateRunspace() => default;
     }
     public partial class SaveDataSetButton
     {

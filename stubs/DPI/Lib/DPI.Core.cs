@@ -6,7 +6,6 @@ namespace DPI.Core
     {
         public AppCommands() { }
         public const string AddNewTag = "AddNewTag";
-        public virtual void AddScript(string p0) { }
         public const string AMSUpdateNodeUpdate = "AMSUpdateNodeUpdate";
         public const string BuildDBTree = "BuildDBTree";
         public const string CreateDeviceInstance = "CreateDeviceInstance";

@@ -5,6 +5,11 @@ namespace SOLRELIO.Network
     public partial class Device
     {
         public Device() { }
+        // The same device under DPI's name (the part casts its DPI devices to this one): its data source and strings.
+        public static explicit operator Device(global::DPI.Network.Device device)
+        {
+            return device == null ? null : new Device { DataSource = device.DataSource, ResourceProvider = device.ResourceProvider as global::DPI.Localization.ResourceProvider };
+        }
         public virtual global::DPI.Network.DataSource DataSource { get; set; }
         public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
         public virtual global::SOLRELIO.Controls.DeviceIdentity Identity { get; set; }
