@@ -2,44 +2,74 @@
 //
 namespace PRINENOR.Controls
 {
+    using System.Linq;
     public partial class UPLOADERAUTO_BAUD_CHANGE
     {
         public UPLOADERAUTO_BAUD_CHANGE() { }
-        public virtual global::PRINENOR.Controls.UPLOADERAUTO_BAUD_CHANGE Clone() => default;
-        public virtual global::System.Collections.Generic.List<object> READ_OBJECT_LIST { get; set; }
-        public virtual global::System.Collections.Generic.List<object> WRITE_OBJECT_LIST { get; set; }
+        public virtual global::PRINENOR.Controls.UPLOADERAUTO_BAUD_CHANGE Clone()
+        {
+            UPLOADERAUTO_BAUD_CHANGE newObject = (UPLOADERAUTO_BAUD_CHANGE)this.MemberwiseClone();
+            if (READ_OBJECT_LIST != null)
+                newObject.READ_OBJECT_LIST = new global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERGROUPOBJECT>(READ_OBJECT_LIST.Select(item => item.Clone()));
+            if (WRITE_OBJECT_LIST != null)
+                newObject.WRITE_OBJECT_LIST = new global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERGROUPOBJECT>(WRITE_OBJECT_LIST.Select(item => item.Clone()));
+            return newObject;
+        }
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERGROUPOBJECT> READ_OBJECT_LIST { get; set; }
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERGROUPOBJECT> WRITE_OBJECT_LIST { get; set; }
     }
     public partial class UPLOADERCOMMANDS
     {
         public UPLOADERCOMMANDS() { }
-        public virtual global::System.Collections.IEnumerable OBJECT_LIST { get; set; }
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERGROUPOBJECT> OBJECT_LIST { get; set; }
     }
-    public partial class UPLOADERFILTER
+    // UPLOADER 文件中的一个界面筛选项：名称及其可选值
+    public partial class UPLOADERFILTER : ICloneable<UPLOADERFILTER>
     {
         public UPLOADERFILTER() { }
-        public virtual object Clone() => default;
-        public virtual object NAME { get; set; }
+        public virtual UPLOADERFILTER Clone()
+        {
+            UPLOADERFILTER newObject = (UPLOADERFILTER)this.MemberwiseClone();
+            if (ITEMS != null)
+                newObject.ITEMS = new global::System.Collections.ObjectModel.ObservableCollection<string>(ITEMS);
+            return newObject;
+        }
+        public virtual string NAME { get; set; }
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<string> ITEMS { get; set; }
     }
     public partial class UPLOADERNO_REPORT_CHANGED
     {
         public UPLOADERNO_REPORT_CHANGED() { }
-        public virtual global::System.Collections.Generic.List<object> PARAMETERLIST { get; set; }
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERPARAMETER> PARAMETERLIST { get; set; }
     }
     public partial class UPLOADERNO_REPORT_FAILED
     {
         public UPLOADERNO_REPORT_FAILED() { }
-        public virtual global::System.Collections.Generic.List<object> PARAMETERLIST { get; set; }
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERPARAMETER> PARAMETERLIST { get; set; }
+    }
+    // PARAMETERLIST 中的一项：按组名、ID 与名称指向 GROUP_LIST 里的对象
+    public partial class UPLOADERPARAMETER
+    {
+        public virtual string GROUPNAME { get; set; }
+        public virtual short ID { get; set; }
+        public virtual string NAME { get; set; }
     }
     public partial class UPLOADERSET_DATETIME
     {
         public UPLOADERSET_DATETIME() { }
-        public virtual global::PRINENOR.Controls.UPLOADERSET_DATETIME Clone() => default;
-        public virtual global::System.Collections.Generic.List<object> OBJECT_LIST { get; set; }
+        public virtual global::PRINENOR.Controls.UPLOADERSET_DATETIME Clone()
+        {
+            UPLOADERSET_DATETIME newObject = (UPLOADERSET_DATETIME)this.MemberwiseClone();
+            if (OBJECT_LIST != null)
+                newObject.OBJECT_LIST = new global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERGROUPOBJECT>(OBJECT_LIST.Select(item => item.Clone()));
+            return newObject;
+        }
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERGROUPOBJECT> OBJECT_LIST { get; set; }
     }
     public partial class UPLOADERUSE_CURRENTDATE
     {
         public UPLOADERUSE_CURRENTDATE() { }
-        public virtual global::System.Collections.Generic.List<object> PARAMETERLIST { get; set; }
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERPARAMETER> PARAMETERLIST { get; set; }
     }
     public partial class VACircularGaugeControl
     {

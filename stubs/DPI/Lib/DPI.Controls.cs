@@ -172,13 +172,6 @@ namespace DPI.Controls
         public virtual object CreateControl(global::DPI.UI.IWidgetController p0, global::DPI.Controls.WidgetControl p1, global::DPI.Common.TabItemDefinition p2) => default;
         public virtual void CreateWidget(global::DPI.UI.IDPIContainer p0, global::DPI.Client.ClientFDADevice p1, object p2, object p3) { }
     }
-    public partial class DgAuditLog
-    {
-        public DgAuditLog() { }
-        public virtual global::System.Collections.Generic.List<object> Columns { get; set; }
-        public virtual double Height { get; set; }
-        public virtual double Width { get; set; }
-    }
     public partial class DgCurrent
     {
         public DgCurrent() { }
@@ -300,7 +293,7 @@ namespace DPI.Controls
     public partial class RegistryDetails
     {
         public RegistryDetails() { }
-        public virtual global::System.Collections.Generic.Dictionary<string, object> DicRegValues { get; set; }
+        public virtual global::System.Collections.Generic.Dictionary<string, string> DicRegValues { get; set; }
         public virtual void Read() { }
     }
     public partial class ResourceProviderDictionary

@@ -68,7 +68,7 @@ namespace DPI.Controls
         public virtual global::DPI.IElementDefinition Definition { get; set; }
         public virtual global::DPI.Network.Device Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
-        public virtual global::System.Windows.IInputElement Icon { get; set; }
+        public virtual global::System.Windows.Controls.Image Icon { get; set; }
         public virtual void Initialize() { }
     }
     public partial class TabItemControl
@@ -121,7 +121,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.ChkEnableScheduler chkEnableScheduler { get; set; }
         public virtual global::DPI.Controls.ChkMultiDropEnabled chkMultiDropEnabled { get; set; }
         public virtual global::DPI.Controls.ChkNICardEnabled chkNICardEnabled { get; set; }
-        public virtual global::DPI.Controls.DgAuditLog dgAuditLog { get; set; }
+        public virtual global::System.Windows.Controls.DataGrid dgAuditLog { get; set; }
         public virtual global::DPI.Controls.DgCurrent dgCurrent { get; set; }
         public virtual global::DPI.Controls.DgHistory dgHistory { get; set; }
         public virtual void DisplaySettingsChanged(object sender, global::System.EventArgs e) { }
@@ -163,10 +163,10 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.TxtAddress txtAddress { get; set; }
         public virtual global::DPI.Controls.TxtBaudRate txtBaudRate { get; set; }
         public virtual global::DPI.Controls.TxtBlockTag txtBlockTag { get; set; }
-        public virtual global::System.Windows.IInputElement txtBoxTag { get; set; }
+        public virtual global::System.Windows.Controls.TextBox txtBoxTag { get; set; }
         public virtual global::DPI.Controls.TxtComPort txtComPort { get; set; }
         public virtual global::DPI.Controls.TxtDataBaseTag txtDataBaseTag { get; set; }
-        public virtual string txtDescription { get; set; }
+        public virtual global::System.Windows.Controls.TextBlock txtDescription { get; set; }
         public virtual global::DPI.Controls.TxtDeviceTag txtDeviceTag { get; set; }
         public virtual global::DPI.Controls.TxtFrom txtFrom { get; set; }
         public virtual global::DPI.Controls.TxtMasterType txtMasterType { get; set; }
@@ -207,7 +207,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.TxtFile txtFile { get; set; }
         public virtual global::DPI.Controls.TxtIfCreatenewDBMsg txtIfCreatenewDBMsg { get; set; }
         public virtual global::DPI.Controls.TxtNewTag txtNewTag { get; set; }
-        public virtual global::System.Windows.IInputElement txtNewTagName { get; set; }
+        public virtual global::System.Windows.Controls.TextBox txtNewTagName { get; set; }
         public virtual global::DPI.Controls.TxtNoTagsinDbmsg txtNoTagsinDbmsg { get; set; }
         public virtual global::DPI.Controls.TxtOneorMoreTagsDBMsg txtOneorMoreTagsDBMsg { get; set; }
         public virtual global::DPI.Controls.TxtTags txtTags { get; set; }
