@@ -97,11 +97,7 @@ namespace DPI.Client
         public virtual int IsGood { get; set; }
     }
     public delegate void DeviceReadCallback(global::DPI.Client.ReadResponse response);
-    public partial class DeviceSubscriptionEventDelegate
-    {
-        public DeviceSubscriptionEventDelegate() { }
-        public DeviceSubscriptionEventDelegate(global::System.Action<object, global::DPI.UI.SubscriptionEvent> p0) { }
-    }
+    public delegate void DeviceSubscriptionEventDelegate(object sender, global::DPI.UI.SubscriptionEvent eventArgs);
     // The items of an enumerated device value (MultiSelectComboBox reads it as an ObservableCollectionEx<EnumItem>).
     public partial class Enumeration : global::DPI.Util.ObservableCollectionEx<global::DPI.Client.EnumItem>
     {
@@ -148,7 +144,7 @@ namespace DPI.Client
     }
     public partial interface IDeviceDataSubscription
     {
-        event System.EventHandler DeviceSubscriptionEvent;
+        event global::DPI.Client.DeviceSubscriptionEventDelegate DeviceSubscriptionEvent;
         string IncludeIf { get; }
         bool IsActive { get; set; }
         bool IsExceptional { get; set; }

@@ -479,25 +479,16 @@ namespace DPI.Common
         public DeviceTypes() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.AMSDeviceType> DeviceType { get; set; }
     }
-    public partial class DeviceWidgetWindow
+    // The window a widget pops up in: it holds its container, device and widget, and hands its closing and closed to WindowClosing/WindowClosed.
+    public partial class DeviceWidgetWindow : global::System.Windows.Window
     {
-        public DeviceWidgetWindow() { }
-        public DeviceWidgetWindow(global::DPI.UI.IDPIContainer p0) { }
-        public virtual object _Widget { get; set; }
-        public virtual void Close() { }
-        public virtual event global::System.EventHandler Closing;
+        public DeviceWidgetWindow() { Closing += (s, e) => WindowClosing(s, e); Closed += (s, e) => WindowClosed(s, e); }
+        public DeviceWidgetWindow(global::DPI.UI.IDPIContainer p0) : this() { UnityContainer = p0; }
+        public virtual global::DPI.Common.DynamicWidget _Widget { get; set; }
         public virtual global::DPI.Client.ClientFDADevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
-        public virtual void Dispose() { }
+        public virtual void Dispose() { Dispose(true); }
         public virtual bool IsClosed { get; set; }
-        public virtual object MinHeight { get; set; }
-        public virtual object MinWidth { get; set; }
-        public virtual global::System.Windows.Window Owner { get; set; }
-        public virtual void Show() { }
-        public virtual void ShowDialog() { }
-        public virtual bool ShowInTaskbar { get; set; }
-        public virtual object Tag { get; set; }
-        public virtual string Title { get; set; }
         public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
         public virtual global::DPI.Common.WidgetDefinition WidgetDefinition { get; set; }
         public virtual void WindowClosed(object sender, global::System.EventArgs e) { }
@@ -559,6 +550,7 @@ namespace DPI.Common
         public virtual global::DPI.UI.IWidgetController Controller { get; set; }
         public virtual global::DPI.IElementDefinition Definition { get; set; }
         public virtual bool IsReadOnce { get; set; }
+        public virtual void Close() { }
     }
     public partial class ElementDefinition
     {

@@ -30,7 +30,7 @@ namespace DPI.Configuration
         public DeviceConfiguration() { }
         public static global::DPI.Configuration.Definitions Definitions { get; set; }
         public virtual object GetSection(string p0) => default;
-        public virtual global::DPI.Configuration.IConfigurationElement GetWidgetDefinition(string p0) => default;
+        public virtual global::DPI.Configuration.ConfigurationElement GetWidgetDefinition(string p0) => default;
     }
     public partial class DeviceInformationDictionary
     {

@@ -140,7 +140,7 @@ namespace DPI.UI
     public partial class WidgetController : global::DPI.UI.IWidgetController
     {
         public WidgetController() { }
-        public WidgetController(global::DPI.Client.ClientFDADevice p0) { }
+        public WidgetController(global::DPI.Network.IDevice p0) { Device = p0 as global::DPI.Client.ClientFDADevice; }
         public virtual object _SessionID { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Client.IDeviceDataSubscription> _Subscriptions { get; set; }
         public static string ArchiveOperationText { get; set; }
@@ -181,7 +181,7 @@ namespace DPI.UI
         public virtual void RefreshSync(out global::DPI.Common.StatusCode p0, bool p1) { p0 = default; }
         public virtual void RefreshSync(out global::DPI.Common.StatusCode p0) { p0 = default; }
         public virtual void RegisterDeviceValueChangedEvent(object p0) { }
-        public virtual global::System.Collections.Generic.Dictionary<string, object> RelatedItemToBindableItemMap { get; set; }
+        public virtual global::System.Collections.Generic.Dictionary<string, global::System.Collections.Generic.List<global::DPI.Data.DataItem>> RelatedItemToBindableItemMap { get; set; }
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public static string SaveDataSetOperationText { get; set; }
         public virtual void Subscribe() { }
