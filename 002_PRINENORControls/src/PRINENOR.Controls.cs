@@ -2,74 +2,76 @@
 //
 namespace PRINENOR.Controls
 {
-    using System.Linq;
     public partial class UPLOADERAUTO_BAUD_CHANGE
     {
         public UPLOADERAUTO_BAUD_CHANGE() { }
         public virtual global::PRINENOR.Controls.UPLOADERAUTO_BAUD_CHANGE Clone()
         {
-            UPLOADERAUTO_BAUD_CHANGE newObject = (UPLOADERAUTO_BAUD_CHANGE)this.MemberwiseClone();
-            if (READ_OBJECT_LIST != null)
-                newObject.READ_OBJECT_LIST = new global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERGROUPOBJECT>(READ_OBJECT_LIST.Select(item => item.Clone()));
-            if (WRITE_OBJECT_LIST != null)
-                newObject.WRITE_OBJECT_LIST = new global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERGROUPOBJECT>(WRITE_OBJECT_LIST.Select(item => item.Clone()));
-            return newObject;
+            var copy = (UPLOADERAUTO_BAUD_CHANGE)MemberwiseClone();
+            copy.READ_OBJECT_LIST = READ_OBJECT_LIST?.CloneItems();
+            copy.WRITE_OBJECT_LIST = WRITE_OBJECT_LIST?.CloneItems();
+            return copy;
         }
-        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERGROUPOBJECT> READ_OBJECT_LIST { get; set; }
-        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERGROUPOBJECT> WRITE_OBJECT_LIST { get; set; }
+        public virtual global::PRINENOR.Controls.UPLOADERGROUPOBJECTLIST READ_OBJECT_LIST { get; set; }
+        public virtual global::PRINENOR.Controls.UPLOADERGROUPOBJECTLIST WRITE_OBJECT_LIST { get; set; }
     }
     public partial class UPLOADERCOMMANDS
     {
         public UPLOADERCOMMANDS() { }
-        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERGROUPOBJECT> OBJECT_LIST { get; set; }
+        public virtual global::System.Collections.IEnumerable OBJECT_LIST { get; set; }
     }
-    // UPLOADER 文件中的一个界面筛选项：名称及其可选值
-    public partial class UPLOADERFILTER : ICloneable<UPLOADERFILTER>
+    public partial class UPLOADERFILTER
     {
         public UPLOADERFILTER() { }
-        public virtual UPLOADERFILTER Clone()
-        {
-            UPLOADERFILTER newObject = (UPLOADERFILTER)this.MemberwiseClone();
-            if (ITEMS != null)
-                newObject.ITEMS = new global::System.Collections.ObjectModel.ObservableCollection<string>(ITEMS);
-            return newObject;
-        }
+        public virtual global::PRINENOR.Controls.UPLOADERFILTER Clone() => (UPLOADERFILTER)MemberwiseClone();
+        public virtual string[] ITEMS { get; set; }
         public virtual string NAME { get; set; }
-        public virtual global::System.Collections.ObjectModel.ObservableCollection<string> ITEMS { get; set; }
+    }
+    // The objects of an uploader list (read as both Count and Length).
+    public partial class UPLOADERGROUPOBJECTLIST : global::System.Collections.Generic.List<global::PRINENOR.Controls.UPLOADERGROUPOBJECT>
+    {
+        public UPLOADERGROUPOBJECTLIST() { }
+        public virtual int Length => Count;
+        public virtual global::PRINENOR.Controls.UPLOADERGROUPOBJECTLIST CloneItems()
+        {
+            var copy = new UPLOADERGROUPOBJECTLIST();
+            copy.AddRange(global::System.Linq.Enumerable.Select(this, item => item.Clone()));
+            return copy;
+        }
+    }
+    // A parameter named by group, ID and name in the NO_REPORT_* and USE_CURRENTDATE lists.
+    public partial class UPLOADERPARAMETER
+    {
+        public UPLOADERPARAMETER() { }
+        public virtual string GROUPNAME { get; set; }
+        public virtual short ID { get; set; }
+        public virtual string NAME { get; set; }
     }
     public partial class UPLOADERNO_REPORT_CHANGED
     {
         public UPLOADERNO_REPORT_CHANGED() { }
-        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERPARAMETER> PARAMETERLIST { get; set; }
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.Controls.UPLOADERPARAMETER> PARAMETERLIST { get; set; }
     }
     public partial class UPLOADERNO_REPORT_FAILED
     {
         public UPLOADERNO_REPORT_FAILED() { }
-        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERPARAMETER> PARAMETERLIST { get; set; }
-    }
-    // PARAMETERLIST 中的一项：按组名、ID 与名称指向 GROUP_LIST 里的对象
-    public partial class UPLOADERPARAMETER
-    {
-        public virtual string GROUPNAME { get; set; }
-        public virtual short ID { get; set; }
-        public virtual string NAME { get; set; }
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.Controls.UPLOADERPARAMETER> PARAMETERLIST { get; set; }
     }
     public partial class UPLOADERSET_DATETIME
     {
         public UPLOADERSET_DATETIME() { }
         public virtual global::PRINENOR.Controls.UPLOADERSET_DATETIME Clone()
         {
-            UPLOADERSET_DATETIME newObject = (UPLOADERSET_DATETIME)this.MemberwiseClone();
-            if (OBJECT_LIST != null)
-                newObject.OBJECT_LIST = new global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERGROUPOBJECT>(OBJECT_LIST.Select(item => item.Clone()));
-            return newObject;
+            var copy = (UPLOADERSET_DATETIME)MemberwiseClone();
+            copy.OBJECT_LIST = OBJECT_LIST?.CloneItems();
+            return copy;
         }
-        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERGROUPOBJECT> OBJECT_LIST { get; set; }
+        public virtual global::PRINENOR.Controls.UPLOADERGROUPOBJECTLIST OBJECT_LIST { get; set; }
     }
     public partial class UPLOADERUSE_CURRENTDATE
     {
         public UPLOADERUSE_CURRENTDATE() { }
-        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Controls.UPLOADERPARAMETER> PARAMETERLIST { get; set; }
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.Controls.UPLOADERPARAMETER> PARAMETERLIST { get; set; }
     }
     public partial class VACircularGaugeControl
     {

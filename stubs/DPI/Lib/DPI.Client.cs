@@ -45,7 +45,7 @@ namespace DPI.Client
         public virtual global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
         public virtual string FDADeviceConfigurationPath { get; set; }
         public virtual global::DPI.FeatureManager FeatureManager { get; set; }
-        public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
+        public virtual dynamic GetCommunicationStatus() => base.GetCommunicationStatus();
         public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(string p0) => default;
         public virtual global::DPI.Common.IValueFormatter GetFormatter(object p0) => default;
         public virtual global::DPI.Common.IVariable GetOrCreateVariable(string p0) => default;
@@ -85,11 +85,7 @@ namespace DPI.Client
         public virtual global::DPI.Common.StatusCode WriteFC100Upgrade(global::DPI.Common.OperationContext p0, int p1, byte[] p2, int p3, bool p4, bool p5, ref global::DPI.FWDResponseResult p6, out global::DPI.Common.DiagnosticInfo p7) { p7 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5) { p5 = default; return global::DPI.Common.StatusCode.Bad; }
     }
-    public partial class ClientNotificationDelegate
-    {
-        public ClientNotificationDelegate() { }
-        public ClientNotificationDelegate(global::System.Action<string> p0) { }
-    }
+    public delegate void ClientNotificationDelegate(string message);
     public partial class DeviceCommunicationStatus
     {
         public DeviceCommunicationStatus() { }
@@ -144,7 +140,9 @@ namespace DPI.Client
     }
     public partial interface IDeviceDataSubscription
     {
+        void AddItem(global::DPI.Data.Item item);
         event global::DPI.Client.DeviceSubscriptionEventDelegate DeviceSubscriptionEvent;
+        global::DPI.Data.ItemCollection GetItems();
         string IncludeIf { get; }
         bool IsActive { get; set; }
         bool IsExceptional { get; set; }
@@ -153,8 +151,6 @@ namespace DPI.Client
         string Name { get; }
         object Priority { get; set; }
         object PublishingInterval { get; set; }
-        void AddItem(global::DPI.Data.Item p0);
-        global::DPI.Data.ItemCollection GetItems();
         void RemoveItem(string p0);
         global::DPI.Data.ItemResultCollection ResultCollection { get; }
         void Subscribe();

@@ -73,13 +73,6 @@ namespace DPI.Common
         public virtual string Tag { get; set; }
         public virtual string User { get; set; }
     }
-    public partial class AutoStopCheckBox
-    {
-        public AutoStopCheckBox() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.AutoStopCheckBox Content { get; set; }
-        public static bool IsChecked { get; set; }
-    }
     public partial class AxisTitle
     {
         public AxisTitle() { }
@@ -249,13 +242,6 @@ namespace DPI.Common
         public virtual string ConfigurationType { get; set; }
         public virtual string Type { get; set; }
     }
-    public partial class CloseTagButton
-    {
-        public CloseTagButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.CloseTagButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
-    }
     public partial class ColorStateControlDefinition
     {
         public ColorStateControlDefinition() { }
@@ -355,36 +341,10 @@ namespace DPI.Common
         public DashBoardControlGroupDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Network.DashBoardControlDefinition> GetChildren() => default;
     }
-    public partial class DataSetControl
-    {
-        public DataSetControl() { }
-        public static bool IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
     public partial class DateTimeX
     {
         public DateTimeX() { }
         public virtual global::DPI.Common.TimeOfDay TimeOfDay { get; set; }
-    }
-    public partial class DecommssionButton
-    {
-        public DecommssionButton() { }
-        public static object Content { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class DeleteDataSetButton
-    {
-        public DeleteDataSetButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.DeleteDataSetButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
-    }
-    public partial class DeleteMaxTorqueButton
-    {
-        public DeleteMaxTorqueButton() { }
-        public static global::DPI.Common.DeleteMaxTorqueButton Content { get; set; }
-        public static global::DPI.Common.DeleteMaxTorqueButton IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class DeviceDefinition : global::DPI.DeviceDataDefinition
     {
@@ -592,13 +552,6 @@ namespace DPI.Common
         public ExpanderLayout() { }
         public virtual object Header { get; set; }
     }
-    public partial class ExportConfigButton
-    {
-        public ExportConfigButton() { }
-        public static object Content { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static string ToolTip { get; set; }
-    }
     public partial class FieldBusNICardSetting
     {
         public FieldBusNICardSetting() { }
@@ -630,12 +583,6 @@ namespace DPI.Common
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
         public virtual string IncludeIf { get; set; }
         public virtual string Name { get; set; }
-    }
-    public partial class HelpButton
-    {
-        public HelpButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.HelpButton Content { get; set; }
     }
     public partial class HostNode
     {
@@ -688,10 +635,6 @@ namespace DPI.Common
         global::DPI.Common.DiagnosticInfo SaveVelledexFieldbusCommunicationSetting(global::DPI.Common.VelledexFieldbusInterfaceSetting p0);
         global::DPI.Common.DiagnosticInfo SaveXTERS232CommunicationSetting(object p0, string p1);
     }
-    public partial interface IRegionManager
-    {
-        global::System.Collections.Generic.Dictionary<string, object> Regions { get; }
-    }
     public partial interface IStatusCode
     {
         uint Code { get; }
@@ -705,7 +648,7 @@ namespace DPI.Common
     public partial class ItemValue : global::SOLRELIO.ItemValueCollection
     {
         public ItemValue() { }
-        public ItemValue(string p0, bool p1) { }
+        public ItemValue(string p0, object p1) { Name = p0; Value = p1; }
         public virtual string Name { get; set; }
         public virtual object Value { get; set; }
     }
@@ -758,13 +701,6 @@ namespace DPI.Common
     {
         public LineTextDefinition() { }
     }
-    public partial class LoadConfigButton
-    {
-        public LoadConfigButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.LoadConfigButton Content { get; set; }
-        public static global::DPI.Common.LoadConfigButton ToolTip { get; set; }
-    }
     public partial class Marker
     {
         public Marker() { }
@@ -806,7 +742,7 @@ namespace DPI.Common
     {
         public ObjectItem() { }
         public virtual int BitLength { get; set; }
-        public virtual short ByteIndex { get; set; }
+        public virtual int ByteIndex { get; set; }
         public virtual string DataType { get; set; }
         public virtual bool IsCustomFrame { get; set; }
         public virtual bool IsFreeFrame { get; set; }
@@ -814,14 +750,13 @@ namespace DPI.Common
         public virtual int Length { get; set; }
         public virtual int Mask { get; set; }
         public virtual string Name { get; set; }
-        public virtual short ObjectID { get; set; }
+        public virtual int ObjectID { get; set; }
         public virtual int ScalingFactor { get; set; }
-        public virtual byte[] Value { get; set; }
+        public virtual object Value { get; set; }
     }
-    public partial class ObjectItemCollection : global::SOLRELIO.ItemValueCollection
+    public partial class ObjectItemCollection : global::System.Collections.Generic.List<global::DPI.Common.ObjectItem>
     {
         public ObjectItemCollection() { }
-        public virtual void Add(global::DPI.Common.ObjectItem p0) { }
     }
     public partial class OperationContext
     {
@@ -877,15 +812,6 @@ namespace DPI.Common
         public virtual string Margin { get; set; }
         public virtual string Name { get; set; }
     }
-    public partial class ReadButton
-    {
-        public ReadButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.ReadButton Content { get; set; }
-        public static global::DPI.Common.ReadButton IsEnabled { get; set; }
-        public static global::System.Windows.Thickness Margin { get; set; }
-        public static global::DPI.Common.ReadButton Width { get; set; }
-    }
     public partial class ReportDataSource
     {
         public ReportDataSource() { }
@@ -899,12 +825,6 @@ namespace DPI.Common
         public virtual bool ParameterStatus { get; set; }
         public virtual object RequestParameter { get; set; }
         public virtual string TimeStamp { get; set; }
-    }
-    public partial class ResetDataButton
-    {
-        public ResetDataButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.ResetDataButton Content { get; set; }
     }
     public partial class ResponseData
     {
@@ -929,27 +849,6 @@ namespace DPI.Common
         public virtual bool ShowDialog() => default;
         public virtual global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, object>> YaxisPropertyModelDictionary { get; set; }
     }
-    public partial class SetReferenceCloseTorqueCurveButton
-    {
-        public SetReferenceCloseTorqueCurveButton() { }
-        public static global::DPI.Common.SetReferenceCloseTorqueCurveButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class SetReferenceOpenTorqueCurveButton
-    {
-        public SetReferenceOpenTorqueCurveButton() { }
-        public static global::DPI.Common.SetReferenceOpenTorqueCurveButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class SetReferenceTorqueProfileButton
-    {
-        public SetReferenceTorqueProfileButton() { }
-        public static global::DPI.Common.SetReferenceTorqueProfileButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
     public partial class SimpleLineMarkerPlot
     {
         public SimpleLineMarkerPlot() { }
@@ -961,14 +860,6 @@ namespace DPI.Common
         public virtual void SetLineAttributes(global::PRINENOR.ChartAttribute p0) { }
         public virtual void SetLineMarkerSymbol(int p0) { }
         public virtual object TheDataset { get; set; }
-    }
-    public partial class SplReadButton
-    {
-        public SplReadButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.SplReadButton Content { get; set; }
-        public static global::DPI.Common.SplReadButton IsEnabled { get; set; }
-        public static global::DPI.Common.SplReadButton Width { get; set; }
     }
     public partial class StackLayoutDefinition : global::DPI.Common.ControlDefinition
     {
@@ -983,23 +874,6 @@ namespace DPI.Common
         public StandardLegend(double p0, double p1, double p2, double p3, global::PRINENOR.ChartAttribute p4, int p5) { }
         public virtual void AddLegendItem(object p0, int p1, global::DPI.Common.SimpleLineMarkerPlot p2, global::DPI.Common.ChartFont p3) { }
         public virtual int ChartObjEnable { get; set; }
-    }
-    public partial class StartAdvancedDiagnostics
-    {
-        public StartAdvancedDiagnostics() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.StartAdvancedDiagnostics Content { get; set; }
-        public static string Tag { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class StartMonitorButton
-    {
-        public StartMonitorButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.StartMonitorButton Content { get; set; }
-        public static global::DPI.Common.StartMonitorButton IsEnabled { get; set; }
-        public static string Tag { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public enum StartPSTFSTStatus { Success, CancelledRangeLessThanMinimumRange, CancelledNoTorque }
     public partial class StaticTextBlockDefinition : global::DPI.Common.ControlDefinition
@@ -1025,21 +899,6 @@ namespace DPI.Common
         public static bool IsError(object p0) => default;
         public static bool IsGood(object p0) => default;
         public static bool IsGood() => default;
-    }
-    public partial class StopAdvancedDiagnostics
-    {
-        public StopAdvancedDiagnostics() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.StopAdvancedDiagnostics Content { get; set; }
-        public static string Tag { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class StopMonitorButton
-    {
-        public StopMonitorButton() { }
-        public static object Content { get; set; }
-        public static global::DPI.Common.StopMonitorButton IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class TabHeaderDefinition
     {
@@ -1106,22 +965,6 @@ namespace DPI.Common
         public virtual object Minutes { get; set; }
         public virtual object Seconds { get; set; }
     }
-    public partial class ToActuatorButton
-    {
-        public ToActuatorButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static global::System.Windows.Style Style { get; set; }
-        public static global::DPI.Common.ToActuatorButton ToolTip { get; set; }
-    }
-    public partial class ToDataSetButton
-    {
-        public ToDataSetButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.ToDataSetButton IsEnabled { get; set; }
-        public static global::System.Windows.Style Style { get; set; }
-        public static global::DPI.Common.ToDataSetButton ToolTip { get; set; }
-    }
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
@@ -1138,28 +981,6 @@ namespace DPI.Common
         public UIDeviceDefinition() { }
         public virtual string ConfigurationPath { get; set; }
         public virtual string ConfigurationType { get; set; }
-    }
-    public partial class UploadDataLoggerButton
-    {
-        public UploadDataLoggerButton() { }
-        public static object Content { get; set; }
-        public static global::DPI.Common.UploadDataLoggerButton IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class UploadMaxTorqueButton
-    {
-        public UploadMaxTorqueButton() { }
-        public static global::DPI.Common.UploadMaxTorqueButton Content { get; set; }
-        public static global::DPI.Common.UploadMaxTorqueButton IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class UploadProfileButton
-    {
-        public UploadProfileButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.UploadProfileButton Content { get; set; }
-        public static bool ContextMenu { get; set; }
-        public static bool IsEnabled { get; set; }
     }
     public static partial class VACommonResourceStrings
     {

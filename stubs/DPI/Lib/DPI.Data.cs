@@ -263,7 +263,6 @@ namespace DPI.Data
     public partial class ItemCollection : global::System.Collections.Generic.List<global::DPI.Data.Item>
     {
         public ItemCollection() { }
-        public virtual int Count() => default;
         public virtual void Remove(string p0) { }
     }
     public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
@@ -279,18 +278,15 @@ namespace DPI.Data
         public virtual void Clear() { }
         public virtual int Count { get; set; }
     }
-    public partial class ItemValueResult : global::DPI.Data.ItemValueResultCollection
+    public partial class ItemValueResult : global::DPI.Common.ItemValue
     {
         public ItemValueResult() { }
         public virtual bool IsSuccess() => default;
-        public virtual string Name { get; set; }
         public virtual object StatusCode { get; set; }
-        public virtual object Value { get; set; }
     }
     public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
         public ItemValueResultCollection() { }
-        public virtual int Count() => default;
         public virtual object Value { get; set; }
     }
     public partial class LanguageSetting
@@ -371,7 +367,7 @@ namespace DPI.Data
         public virtual global::DPI.GeneralSetting GeneralSetting { get; set; }
         public virtual global::DPI.Data.LanguageSetting LanguageSetting { get; set; }
         public virtual global::DPI.ReportSetting ReportSetting { get; set; }
-        public virtual object SchedulerSetting { get; set; }
+        public virtual global::PRINENOR.SchedulerSetting SchedulerSetting { get; set; }
         public virtual global::DPI.Data.UpdateSetting UpdateSetting { get; set; }
     }
     public partial class ReportType

@@ -12,7 +12,6 @@ namespace DPI.Network
         public virtual object NetworkId { get; set; }
     }
     public enum CommunicationStatus { Up, Online, Good, CommunicationOK, Success, Active, InActive, Uploading, Succeeded, Ok, Bad, Normal, DONE_OK, DeviceNotConnected }
-    public enum CopyFromTagButton { Content }
     public partial class DashBoardControlDefinition
     {
         public DashBoardControlDefinition() { }
@@ -43,6 +42,10 @@ namespace DPI.Network
         public virtual void PausePolling() { }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, out global::DPI.Data.ItemValueResultCollection itemValues, out global::DPI.Common.DiagnosticInfoCollection diagnosticInfos) { itemValues = null; diagnosticInfos = null; return global::DPI.Common.StatusCode.Bad; }
+        // Not connected: no read is issued, so the callback is never called.
+        public virtual global::System.IAsyncResult ReadAsync(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, global::DPI.Client.DeviceReadCallback deviceReadCallback) => null;
+        public virtual void SetCommunicationStatus(int status) { }
         public virtual bool StartPolling(string p0) => default;
         public virtual void Stop() { }
         public virtual void StopPolling() { }
@@ -50,6 +53,7 @@ namespace DPI.Network
         public virtual void UpdateAutoStopStatus(bool p0) { }
         public virtual void UpdateOneTimeReadStatus(bool p0) { }
         public static void UpdateWidgetInfo(string p0, global::DPI.Common.WidgetType p1, string p2) { }
+        public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext context, global::DPI.Common.ItemValue itemValue, out global::DPI.Common.ItemResult itemResult, out global::DPI.Common.DiagnosticInfo diagnosticInfo) { itemResult = null; diagnosticInfo = null; return global::DPI.Common.StatusCode.Bad; }
         public virtual void WriteRDMMapToDevice() { }
     }
     public partial class Device : global::DPI.Network.IDevice
@@ -65,7 +69,9 @@ namespace DPI.Network
         public virtual global::DPI.Configuration.DeviceConfiguration DeviceConfiguration { get; set; }
         public virtual void Disconnect() { }
         public virtual global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
-        public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
+        // The status last set (an int); callers compare it with ints and with several status enums.
+        public virtual dynamic GetCommunicationStatus() => _communicationStatus;
+        private int _communicationStatus;
         public virtual global::DPI.Common.IVariable GetOrCreateVariable(string p0) => default;
         public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual bool IsFeatureSetMatch(object p0) => default;
@@ -77,13 +83,17 @@ namespace DPI.Network
         public virtual void RemoveControl(object p0) { }
         public static void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
-        public virtual void SetCommunicationStatus(int status) { }
+        public virtual void SetCommunicationStatus(int status) { _communicationStatus = status; }
         public virtual void Stop() { }
         public virtual global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
         public static string WindowName { get; set; }
         public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Write(object p0, object p1) => global::DPI.Common.StatusCode.Bad;
+        public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Common.ItemValue p1, out global::DPI.Common.ItemResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        // Object (frame) reads and writes of the EOL tool.
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Common.ObjectItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::DPI.Common.ObjectItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Network.Write Write(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemValueCollection p1, out global::DPI.Data.ItemResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual global::DPI.Common.StatusCode WriteFC100(global::DPI.Common.OperationContext p0, int p1, int p2, ref global::DPI.FWDResponseResult p3, out global::DPI.Common.DiagnosticInfo p4) { p4 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode WriteFC100Upgrade(global::DPI.Common.OperationContext p0, int p1, byte[] p2, int p3, bool p4, bool p5, ref global::DPI.FWDResponseResult p6, out global::DPI.Common.DiagnosticInfo p7) { p7 = default; return global::DPI.Common.StatusCode.Bad; }
@@ -100,7 +110,7 @@ namespace DPI.Network
         global::DPI.Configuration.DeviceConfiguration DeviceConfiguration { get; }
         void Disconnect();
         global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; }
-        global::SOLRELIO.Common.CommState GetCommunicationStatus();
+        dynamic GetCommunicationStatus();
         global::DPI.Common.IVariable GetOrCreateVariable(string p0);
         global::DPI.Common.DeviceIdentity Identity { get; }
         bool IsFeatureSetMatch(object p0);
@@ -139,11 +149,11 @@ namespace DPI.Network
         global::System.Collections.Generic.List<string> GetPolledDeviceList(object p0);
         global::DPI.Common.DiagnosticInfo IsComPortFree(object p0);
         event global::System.Func<string, bool> OnClientActiveNotification;
-        event System.EventHandler OnClientNotification;
+        event global::DPI.Client.ClientNotificationDelegate OnClientNotification;
         event System.EventHandler OnDeviceStatusNotification;
-        event System.EventHandler OnItemValueResultNotification;
+        event global::DPI.ItemValueResultUpdateDelegate OnItemValueResultNotification;
         event global::System.Action<global::DPI.Common.NamedProperties, global::DPI.Common.IOBuffer> OnTrafficUpdatedEvent;
-        event System.EventHandler OnValueChangeNotification;
+        event global::DPI.ValueChangeDelegate OnValueChangeNotification;
         global::DPI.Common.DiagnosticInfo Poll(object p0, ref global::DPI.Network.IDeviceFinder p1);
         global::DPI.Common.IPreferenceSettingModel PreferenceSettingModel { get; }
         void ReConnect();
@@ -163,12 +173,6 @@ namespace DPI.Network
         public StringTemplate() { }
         public StringTemplate(string p0) { }
         public virtual void SetAttribute(string p0, string p1) { }
-    }
-    public partial class UploadHistoryLogButton
-    {
-        public UploadHistoryLogButton() { }
-        public static object Content { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class Write : global::DPI.Common.StatusCode
     {
