@@ -45,7 +45,7 @@ namespace DPI.Client
         public virtual global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
         public virtual string FDADeviceConfigurationPath { get; set; }
         public virtual global::DPI.FeatureManager FeatureManager { get; set; }
-        public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
+        public virtual dynamic GetCommunicationStatus() => base.GetCommunicationStatus();
         public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(string p0) => default;
         public virtual global::DPI.Common.IValueFormatter GetFormatter(object p0) => default;
         public virtual global::DPI.Common.IVariable GetOrCreateVariable(string p0) => default;
@@ -106,11 +106,7 @@ namespace DPI.Client
         public static implicit operator global::DPI.Client.DeviceCommunicationStatus(int code) => new global::DPI.Client.DeviceCommunicationStatus(code);
     }
     public delegate void DeviceReadCallback(global::DPI.Client.ReadResponse response);
-    public partial class DeviceSubscriptionEventDelegate
-    {
-        public DeviceSubscriptionEventDelegate() { }
-        public DeviceSubscriptionEventDelegate(global::System.Action<object, global::DPI.UI.SubscriptionEvent> p0) { }
-    }
+    public delegate void DeviceSubscriptionEventDelegate(object sender, global::DPI.UI.SubscriptionEvent eventArgs);
     // The items of an enumerated device value (MultiSelectComboBox reads it as an ObservableCollectionEx<EnumItem>).
     public partial class Enumeration : global::DPI.Util.ObservableCollectionEx<global::DPI.Client.EnumItem>
     {
@@ -148,17 +144,17 @@ namespace DPI.Client
     public partial class FFPollingView
     {
         public FFPollingView() { }
-        public FFPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public FFPollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial class HartPollingView
     {
         public HartPollingView() { }
-        public HartPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public HartPollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial interface IDeviceDataSubscription
     {
         void AddItem(global::DPI.Data.Item item);
-        event System.EventHandler DeviceSubscriptionEvent;
+        event global::DPI.Client.DeviceSubscriptionEventDelegate DeviceSubscriptionEvent;
         global::DPI.Data.ItemCollection GetItems();
         string IncludeIf { get; }
         bool IsActive { get; set; }
@@ -190,7 +186,7 @@ namespace DPI.Client
     public partial class ModbusPollingView
     {
         public ModbusPollingView() { }
-        public ModbusPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public ModbusPollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial class PstStatusBitMask
     {
@@ -226,7 +222,7 @@ namespace DPI.Client
     public partial class ScanBluetoothView
     {
         public ScanBluetoothView() { }
-        public ScanBluetoothView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public ScanBluetoothView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial class SelectDefinition : global::DPI.Common.ControlDefinition
     {
@@ -257,6 +253,6 @@ namespace DPI.Client
     public partial class XTERS232PollingView
     {
         public XTERS232PollingView() { }
-        public XTERS232PollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public XTERS232PollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
 }

@@ -164,24 +164,14 @@ namespace DPI.Controls
         public virtual object CreateControl(global::DPI.UI.IWidgetController p0, global::DPI.Controls.WidgetControl p1, global::DPI.Common.TabItemDefinition p2) => default;
         public virtual void CreateWidget(global::DPI.UI.IDPIContainer p0, global::DPI.Client.ClientFDADevice p1, object p2, object p3) { }
     }
-    public partial class DgAuditLog
-    {
-        public DgAuditLog() { }
-        public virtual global::System.Collections.Generic.List<object> Columns { get; set; }
-        public virtual double Height { get; set; }
-        public virtual double Width { get; set; }
-    }
-    public partial class DgCurrent
+    // The scheduler window's data grids.
+    public partial class DgCurrent : global::System.Windows.Controls.DataGrid
     {
         public DgCurrent() { }
-        public virtual global::System.Collections.Generic.List<object> Columns { get; set; }
-        public virtual object ItemsSource { get; set; }
-        public virtual event global::System.EventHandler<global::System.Windows.Input.MouseButtonEventArgs> PreviewMouseDoubleClick;
     }
-    public partial class DgHistory
+    public partial class DgHistory : global::System.Windows.Controls.DataGrid
     {
         public DgHistory() { }
-        public virtual global::System.Collections.Generic.List<object> Columns { get; set; }
     }
     public partial class GbDate
     {
@@ -229,22 +219,6 @@ namespace DPI.Controls
         public virtual string Header { get; set; }
     }
     public delegate void LanguageChangedDelegate(string culture);
-    public partial class Pipeline
-    {
-        public Pipeline() { }
-        public virtual global::DPI.Core.AppCommands Commands { get; set; }
-        public virtual object Invoke() => default;
-    }
-    public partial class PSMemberInfo
-    {
-        public PSMemberInfo() { }
-        public virtual object Value { get; set; }
-    }
-    public partial class PSObject
-    {
-        public PSObject() { }
-        public virtual global::System.Collections.Generic.List<object> Members { get; set; }
-    }
     public partial class RbFirstOrderbyAsc
     {
         public RbFirstOrderbyAsc() { }
@@ -308,25 +282,13 @@ namespace DPI.Controls
     public partial class RegistryDetails
     {
         public RegistryDetails() { }
-        public virtual global::System.Collections.Generic.Dictionary<string, object> DicRegValues { get; set; }
+        public virtual global::System.Collections.Generic.Dictionary<string, string> DicRegValues { get; set; }
         public virtual void Read() { }
     }
     public partial class ResourceProviderDictionary
     {
         public ResourceProviderDictionary() { }
         public virtual global::DPI.Controls.StringItems StringItems { get; set; }
-    }
-    public partial class Runspace
-    {
-        public Runspace() { }
-        public virtual void Close() { }
-        public virtual global::DPI.Controls.Pipeline CreatePipeline() => default;
-        public virtual void Open() { }
-    }
-    public partial class RunspaceFactory
-    {
-        public RunspaceFactory() { }
-        public static global::DPI.Controls.Runspace CreateRunspace() => default;
     }
     public partial class StringItems
     {

@@ -5,7 +5,7 @@ namespace DPI
     public partial class Acceleration
     {
         public Acceleration() { }
-        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Acceleration> Accelerations(global::DPI.Localization.ResourceProvider p0) => default;
+        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Acceleration> Accelerations(global::DPI.Localization.IResourceProvider p0) => default;
         public virtual int ID { get; set; }
         public virtual string Name { get; set; }
     }
@@ -168,7 +168,7 @@ namespace DPI
         public virtual bool Enabled { get; set; }
         public virtual string Margin { get; set; }
         public virtual int Radius { get; set; }
-        public virtual object RangeDependantEnumItem { get; set; }
+        public virtual string RangeDependantEnumItem { get; set; }
         public virtual int RangeIndicatorRadius { get; set; }
         public virtual int ScaleLabelRadius { get; set; }
         public virtual int ScaleRadius { get; set; }
@@ -188,18 +188,6 @@ namespace DPI
     {
         public HeaderProperties() { }
         public virtual string FWHardwareType { get; set; }
-    }
-    public partial class HistoryLogsViewModel
-    {
-        public HistoryLogsViewModel() { }
-        public HistoryLogsViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
-        public virtual global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, string>> ActuatorInfoParameters { get; set; }
-        public virtual bool ClearHistoryLog() => default;
-        public virtual event System.EventHandler Close;
-        public virtual bool EnableClearHistory { get; set; }
-        public virtual global::System.Collections.Generic.List<global::DPI.Core.DPIBase> HistoryLogs { get; set; }
-        public virtual void LoadHistoryLogs(bool p0) { }
-        public virtual void ReadActuatorInformation() { }
     }
     public partial interface IElementDefinition
     {
@@ -334,15 +322,6 @@ namespace DPI
     {
         public ModelPort() { }
     }
-    public partial class MoveCoordinates
-    {
-        public MoveCoordinates() { }
-        public MoveCoordinates(global::com.quinncurtis.chart2dwpf.ChartView p0, global::com.quinncurtis.chart2dwpf.TimeCoordinates p1) { }
-        public virtual void GetMarker() { }
-        public virtual void SetEnable(bool p0) { }
-        public virtual void SetMarkerSize(int p0) { }
-        public virtual void SetMarkerType(int p0) { }
-    }
     public partial class NavigationData
     {
         public NavigationData() { }
@@ -359,7 +338,7 @@ namespace DPI
         public PaperSize() { }
         public virtual void Dispose() { }
         public virtual int ID { get; set; }
-        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.PaperSize> PaperSizes(global::DPI.Localization.ResourceProvider p0) => default;
+        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.PaperSize> PaperSizes(global::DPI.Localization.IResourceProvider p0) => default;
     }
     public partial class ParameterCategory
     {
@@ -404,34 +383,6 @@ namespace DPI
         public virtual int PaperSize { get; set; }
         public virtual int Type { get; set; }
     }
-    public partial class RTSActuatorTypeViewModel
-    {
-        public RTSActuatorTypeViewModel() { }
-        public RTSActuatorTypeViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
-        public virtual event System.EventHandler Close;
-        public virtual void Dispose() { }
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public virtual void SendCommand(int p0) { }
-    }
-    public partial class RTSFirmwareUpgradeViewModel
-    {
-        public RTSFirmwareUpgradeViewModel() { }
-        public RTSFirmwareUpgradeViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Client.ClientFDADevice p3) { }
-        public virtual object AddDetailsToFileList(string p0, string p1) => default;
-        public virtual event System.EventHandler close;
-        public virtual global::System.Collections.Generic.List<object> CurrentFWDetails { get; set; }
-        public virtual global::DPI.Network.Device Device { get; set; }
-        public virtual void Dispose() { }
-        public virtual global::System.Collections.Generic.List<object> HardwareTypeList { get; set; }
-        public virtual bool IsDeviceConnected() => default;
-        public virtual bool IsShowDialog { get; set; }
-        public virtual object ReadCurrentVersions() => default;
-        public virtual bool RemoveItemFromFileList(global::DPI.FirmwareFileProperties p0) => default;
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public virtual bool SkipResetMCU { get; set; }
-        public virtual void StartFirmwareDownload() { }
-        public virtual global::System.Collections.Generic.List<object> StatusLogs { get; set; }
-    }
     public partial class Server
     {
         public Server() { }
@@ -473,21 +424,6 @@ namespace DPI
     {
         public TabBodyDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
-    }
-    public partial class TimeAxisLabels
-    {
-        public TimeAxisLabels() { }
-        public TimeAxisLabels(global::com.quinncurtis.chart2dwpf.TimeAxis p0) { }
-        public virtual void CalcAutoAxisLabels() { }
-        public virtual void SetAxisLabelsFormat(int p0) { }
-        public virtual void SetColor(global::System.Windows.Media.Color p0) { }
-        public virtual void SetTextFont(global::DPI.Common.ChartFont p0) { }
-    }
-    public partial class TimeLabel
-    {
-        public TimeLabel() { }
-        public TimeLabel(global::DPI.Common.PhysicalCoordinates p0, global::com.quinncurtis.chart2dwpf.ChartCalendar p1, int p2) { }
-        public virtual object GetTextString() => default;
     }
     public partial class UpdaterView
     {
