@@ -2,13 +2,19 @@
 //
 namespace PRINENOR.Controls.UserControls
 {
-    public partial class NotesView
+    // The data set's notes: a description and a note, and the button that saves their edits.
+    public partial class NotesView : global::System.Windows.Controls.UserControl
     {
-        public NotesView() { }
-        public virtual object btnSaveChanges { get; set; }
-        public virtual object OnDescriptionTextChanged { get; set; }
-        public virtual object OnNoteTextchanged { get; set; }
-        public virtual string txtDatasetDescription { get; set; }
-        public virtual object txtNote { get; set; }
+        public NotesView()
+        {
+            txtDatasetDescription.TextChanged += OnDescriptionTextChanged;
+            txtNote.TextChanged += OnNoteTextchanged;
+        }
+        public virtual global::System.Windows.Controls.Button btnSaveChanges { get; } = new global::System.Windows.Controls.Button();
+        // An edit leaves something to save.
+        public virtual void OnDescriptionTextChanged(object sender, global::System.Windows.Controls.TextChangedEventArgs e) { btnSaveChanges.IsEnabled = true; }
+        public virtual void OnNoteTextchanged(object sender, global::System.Windows.Controls.TextChangedEventArgs e) { btnSaveChanges.IsEnabled = true; }
+        public virtual global::System.Windows.Controls.TextBox txtDatasetDescription { get; } = new global::System.Windows.Controls.TextBox();
+        public virtual global::System.Windows.Controls.TextBox txtNote { get; } = new global::System.Windows.Controls.TextBox();
     }
 }

@@ -323,18 +323,14 @@ namespace DPI.Controls
     {
         public TableControl() { }
     }
-    public partial class TableLayoutControl
+    // A grid of rows of elements (its columns, items and layout are the DataGrid's).
+    public partial class TableLayoutControl : global::System.Windows.Controls.DataGrid
     {
         public TableLayoutControl() { }
-        public virtual global::System.Collections.Generic.List<object> Columns { get; set; }
         public virtual global::DPI.UI.ControlCollection ControlList { get; set; }
         public virtual global::DPI.IElementDefinition Definition { get; set; }
         public virtual void Initialize() { }
-        public virtual global::System.Windows.Controls.ItemCollection Items { get; set; }
-        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.UIElement>> ItemsSource { get; set; }
-        public virtual object Parent { get; set; }
-        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.UIElement>> TableRows { get; set; }
-        public virtual void UpdateLayout() { }
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.UIElement>> TableRows { get; set; } = new global::System.Collections.ObjectModel.ObservableCollection<global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.UIElement>>();
     }
     public partial class TAGGROUP
     {
