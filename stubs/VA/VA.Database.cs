@@ -90,7 +90,7 @@ namespace VA.Database
         public virtual global::System.Data.DataRow GetRow(string p0, string p1, object p2, string p3) => default;
         public virtual global::System.Data.DataRow GetRowWithMultipleConditions(string p0, string p1, string p2, string p3, string p4, string p5, int p6) => default;
         public virtual string GetTagKey(object p0) => default;
-        public virtual global::System.Collections.Generic.List<object> ReadColumnbyValue(string p0, string p1, string p2, object p3) => default;
+        public virtual global::System.Collections.Generic.List<string> ReadColumnbyValue(string p0, string p1, string p2, object p3) => default;
         public virtual global::System.Collections.Generic.List<object> ReadSingleColumnValues(string p0, string p1) => default;
     }
 }

@@ -36,6 +36,7 @@ using DPI.FF;
 using System.Windows.Threading;
 using PRINENOR.Controls.Validations;
 using System.Windows.Controls.Primitives;
+using Section = DPI.Util.Section;
 
 namespace PRINENOR.Controls.Views
 {

@@ -255,7 +255,7 @@ namespace PRINENOR.Controls.Views
         /// Used to set graph according to data points 
         /// </summary>
 
-        private bool SetEFSCurveAsPerTime(bool IsReferenceEFSCurve, int CurveIdToLoad)
+        private bool SetEFSCurveAsPerTime(bool IsReferenceEFSCurve, int CurveIdToLoad = 0)
         {
             bool isEFSCurveDataPointsRead = true;
             try

@@ -35,7 +35,7 @@ namespace PRINENOR.Controls.Views
         ///  <param name="IsReferencePSTProfile"> IsReferencePSTProfile</param>
         ///  <param name="CurveIdToLoad"> CurveIdToLoad</param> 
         /// <returns>bool value based on the success and failure of Set Graph</returns>
-        private bool SetGraphAsPerTime(bool IsReferencePSTProfile, int CurveIdToLoad)
+        private bool SetGraphAsPerTime(bool IsReferencePSTProfile, int CurveIdToLoad = 0)
         {
 
             bool retResult = true;

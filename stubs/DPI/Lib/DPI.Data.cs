@@ -95,13 +95,14 @@ namespace DPI.Data
     {
         public DataItemCollection() { }
         protected override string GetKeyForItem(global::DPI.Data.DataItem item) => item.Name;
+        public virtual bool Remove(global::DPI.Data.IDataItem item) => base.Remove(item as global::DPI.Data.DataItem);
     }
     public partial class DataItemEventArgs : global::System.EventArgs
     {
         public DataItemEventArgs() { }
         public virtual global::DPI.Data.DataItem Item { get; set; }
     }
-    public partial class DataPointDefinition
+    public partial class DataPointDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public DataPointDefinition() { }
         public virtual object Value { get; set; }
@@ -260,6 +261,9 @@ namespace DPI.Data
     public partial class ItemCollection : global::System.Collections.Generic.List<global::DPI.Data.Item>
     {
         public ItemCollection() { }
+        // An item looked up by its name.
+        public virtual global::DPI.Data.Item this[string name] => Find(i => i.Name == name);
+        public virtual bool Contains(string name) => this[name] != null;
         public virtual void Remove(string p0) { }
     }
     public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>

@@ -17,7 +17,7 @@ namespace DPI.Network
         public DashBoardControlDefinition() { }
         public virtual string IncludeIf { get; set; }
         public virtual string Name { get; set; }
-        public virtual object VisibleIf { get; set; }
+        public virtual global::System.Collections.Generic.List<string> VisibleIf { get; set; }
     }
     public partial class DataSource : global::DPI.Data.IDataSource
     {
@@ -31,7 +31,8 @@ namespace DPI.Network
         public virtual void DisposeRequestQueue() { }
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0) => default;
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
-        public virtual global::DPI.Network.CommunicationStatus GetCommunicationStatus() => global::DPI.Network.CommunicationStatus.DeviceNotConnected;
+        // Compared with the status codes of several namesakes (CommunicationStatus, CommStatus, StatusCode, int).
+        public virtual dynamic GetCommunicationStatus() => global::DPI.Network.CommunicationStatus.DeviceNotConnected;
         public virtual object GetData(string p0, int p1, int p2) => default;
         public virtual int GetDataLength(string p0) => default;
         public virtual object GetRegisterValue(byte[] p0, string p1) => default;

@@ -9,7 +9,6 @@ namespace DPI.UI
     public partial class ControlCollection : global::System.Collections.Generic.List<global::DPI.UI.IControl>
     {
         public ControlCollection() { }
-        public virtual int Count { get; set; }
         public virtual void Dispose() { }
     }
     public enum DatasetType { TimeMultiAxesDataSet, PositionMultiAxesDataSet, ElapsedTimeMultiAxesDataSet, DedicatedStatusMonitor, DedicatedDetailSetup, DedicatedFacotrySetting, DedicatedProfile, ActiveDatabase, EditDatabase, FactoryDatabase, ProfileDatabase, CommonDatabase, Timestamp, Position, ElapsedTime }

@@ -196,7 +196,7 @@ namespace DPI
         string Background { get; }
         string ChildAlarms { get; }
         global::System.Collections.Generic.List<global::DPI.Common.StackLayoutDefinition> Children { get; }
-        short CurveID { get; set; }
+        int CurveID { get; set; }
         string DataType { get; }
         string DefaultValue { get; }
         string DependentAlarmItem { get; }

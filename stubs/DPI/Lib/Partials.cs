@@ -94,7 +94,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.CommunicationStatusTypes CommunicationStatusTypes { get; set; }
         public virtual global::DPI.UI.IDPIContainer Container { get; set; }
         public virtual global::DPI.UI.IWidgetController Controller { get; set; }
-        public virtual global::System.Collections.Generic.List<object> ControlList { get; set; }
+        public virtual global::DPI.UI.ControlCollection ControlList { get; set; } = new global::DPI.UI.ControlCollection();
         public virtual global::DPI.Common.WidgetDefinition Definition { get; set; }
         public virtual global::DPI.Client.ClientFDADevice Device { get; set; }
     }
