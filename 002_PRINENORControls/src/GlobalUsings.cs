@@ -7,3 +7,7 @@ global using IDPIContainer = DPI.UI.IDPIContainer;
 global using IResourceProvider = DPI.Localization.IResourceProvider;
 // Likewise SOLRELIO.Windows' DeviceNode is DPI.Windows' (the same nodes pass between both names).
 global using DeviceNode = DPI.Windows.DeviceNode;
+// The controls on SOLRELIO's or DPI's bases read DPI.Network's communication status and DPI.Controls' control style
+// (their DataControl's properties have those types), also where the file imports neither namespace.
+global using CommunicationStatus = DPI.Network.CommunicationStatus;
+global using ControlStyle = DPI.Controls.ControlStyle;

@@ -78,6 +78,7 @@ namespace DPI.Network
         public static void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public virtual void SetCommunicationStatus(int status) { }
+        public virtual void SetCommunicationStatus(global::DPI.Network.CommunicationStatus status) { SetCommunicationStatus((int)status); }
         public virtual void Stop() { }
         public virtual global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
@@ -112,6 +113,7 @@ namespace DPI.Network
         void RemoveControl(object p0);
         global::DPI.Localization.IResourceProvider ResourceProvider { get; }
         void SetCommunicationStatus(int status);
+        void SetCommunicationStatus(global::DPI.Network.CommunicationStatus status);
         void Stop();
         global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; }
         string WidgetSetName { get; }
