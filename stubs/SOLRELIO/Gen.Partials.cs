@@ -17,7 +17,7 @@ namespace SOLRELIO.Controls
         public virtual global::SOLRELIO.Common.ControlDefinition CreateControlDefinition() => default;
         public virtual global::DPI.Data.DataItem DataItem { get; set; }
         public virtual global::PRINENOR.IConfigurationElement Definition { get; set; }
-        public virtual global::DPI.Network.IDevice Device { get; set; }
+        public virtual global::SOLRELIO.Network.IDevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual bool Enabled { get; set; }
         public virtual global::DPI.Core.GlobalSetting GlobalSetting { get; set; }
