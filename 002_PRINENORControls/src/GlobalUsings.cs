@@ -11,3 +11,5 @@ global using DeviceNode = DPI.Windows.DeviceNode;
 // (their DataControl's properties have those types), also where the file imports neither namespace.
 global using CommunicationStatus = DPI.Network.CommunicationStatus;
 global using ControlStyle = DPI.Controls.ControlStyle;
+// Likewise their GlobalSetting (DPI.Core's settings store).
+global using GlobalSetting = DPI.Core.GlobalSetting;

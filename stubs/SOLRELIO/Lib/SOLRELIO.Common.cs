@@ -64,6 +64,7 @@ namespace SOLRELIO.Common
     public partial class ItemResult
     {
         public ItemResult() { }
+        public virtual global::SOLRELIO.Common.StatusCode StatusCode { get; set; }
     }
     public partial class ItemValue : global::SOLRELIO.ItemValueCollection
     {

@@ -18,6 +18,7 @@ namespace SOLRELIO.Network
     {
         void Dispose();
         void RegisterControlWithRule(object p0);
+        global::SOLRELIO.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::SOLRELIO.ItemValueCollection p1, out global::SOLRELIO.ItemResultCollection p2, out global::SOLRELIO.Common.DiagnosticInfoCollection p3);
     }
     public enum NetworkMode { HART, HARTNETWORK }
 }

@@ -33,7 +33,7 @@ namespace SOLRELIO
     {
         public ItemResultCollection() { }
         public virtual int Count { get; set; }
-        public virtual object this[int p0] { get => default; set { } }
+        public virtual global::SOLRELIO.Common.ItemResult this[int p0] { get => default; set { } }
     }
     public partial class ItemValueCollection
     {
