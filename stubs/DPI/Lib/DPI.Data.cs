@@ -252,7 +252,7 @@ namespace DPI.Data
     public partial class Item : global::DPI.Data.DataItem
     {
         public Item() { }
-        public Item(string p0) { }
+        public Item(string p0) { Name = p0; }
         public virtual string Label { get; set; }
         public virtual string Name { get; set; }
         public virtual string Text { get; set; }
@@ -260,8 +260,9 @@ namespace DPI.Data
     public partial class ItemCollection : global::System.Collections.Generic.List<global::DPI.Data.Item>
     {
         public ItemCollection() { }
-        public virtual int Count() => default;
-        public virtual void Remove(string p0) { }
+        // Items are looked up by name.
+        public virtual bool Contains(string p0) => Exists(i => i.Name == p0);
+        public virtual void Remove(string p0) { RemoveAll(i => i.Name == p0); }
     }
     public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
@@ -287,7 +288,6 @@ namespace DPI.Data
     public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
         public ItemValueResultCollection() { }
-        public virtual int Count() => default;
         public virtual object Value { get; set; }
     }
     public partial class LanguageSetting
@@ -410,7 +410,7 @@ namespace DPI.Data
         public virtual void SetTextBgColor(global::System.Windows.Media.Color p0) { }
         public virtual void SetTextNudge(int p0, int p1) { }
         public virtual global::com.quinncurtis.chart2dwpf.ChartFont TextFont { get; set; }
-        public virtual string WpfLabel { get; set; }
+        public virtual global::System.Windows.Controls.TextBlock WpfLabel { get; set; } = new global::System.Windows.Controls.TextBlock();
     }
     public partial class UpdateSetting
     {
