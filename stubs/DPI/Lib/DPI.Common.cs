@@ -73,13 +73,6 @@ namespace DPI.Common
         public virtual string Tag { get; set; }
         public virtual string User { get; set; }
     }
-    public partial class AutoStopCheckBox
-    {
-        public AutoStopCheckBox() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.AutoStopCheckBox Content { get; set; }
-        public static bool IsChecked { get; set; }
-    }
     public partial class BasicChartOperations
     {
         public BasicChartOperations() { }
@@ -169,13 +162,6 @@ namespace DPI.Common
         public virtual string ConfigurationPath { get; set; }
         public virtual string ConfigurationType { get; set; }
         public virtual string Type { get; set; }
-    }
-    public partial class CloseTagButton
-    {
-        public CloseTagButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.CloseTagButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
     }
     public partial class ColorStateControlDefinition
     {
@@ -272,32 +258,6 @@ namespace DPI.Common
         public DashBoardControlGroupDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Network.DashBoardControlDefinition> GetChildren() => default;
     }
-    public partial class DataSetControl
-    {
-        public DataSetControl() { }
-        public static bool IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class DecommssionButton
-    {
-        public DecommssionButton() { }
-        public static object Content { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class DeleteDataSetButton
-    {
-        public DeleteDataSetButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.DeleteDataSetButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
-    }
-    public partial class DeleteMaxTorqueButton
-    {
-        public DeleteMaxTorqueButton() { }
-        public static global::DPI.Common.DeleteMaxTorqueButton Content { get; set; }
-        public static global::DPI.Common.DeleteMaxTorqueButton IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
     public partial class DeviceDefinition : global::DPI.DeviceDataDefinition
     {
         public DeviceDefinition() { }
@@ -308,11 +268,9 @@ namespace DPI.Common
         public virtual global::DPI.Client.ReportTemplateDefinition GetReportTemplate(object p0) => default;
         public virtual global::DPI.Common.UIDeviceDefinition UIDeviceDefinition { get; set; }
     }
-    public partial class DeviceIdentifierList : global::System.Collections.Generic.List<object>
+    public partial class DeviceIdentifierList : global::System.Collections.Generic.List<global::DPI.Common.DeviceIdentity>
     {
         public DeviceIdentifierList() { }
-        public virtual int Count { get; set; }
-        public virtual void ForEach(global::System.Action<global::DPI.Common.DeviceIdentity> p0) { }
     }
     public partial class DeviceIdentity : global::DPI.Common.NamedProperties
     {
@@ -391,25 +349,16 @@ namespace DPI.Common
         public DeviceTypes() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.AMSDeviceType> DeviceType { get; set; }
     }
-    public partial class DeviceWidgetWindow
+    // The window a widget pops up in: it holds its container, device and widget, and hands its closing and closed to WindowClosing/WindowClosed.
+    public partial class DeviceWidgetWindow : global::System.Windows.Window
     {
-        public DeviceWidgetWindow() { }
-        public DeviceWidgetWindow(global::DPI.UI.IDPIContainer p0) { }
-        public virtual object _Widget { get; set; }
-        public virtual void Close() { }
-        public virtual event global::System.EventHandler Closing;
+        public DeviceWidgetWindow() { Closing += (s, e) => WindowClosing(s, e); Closed += (s, e) => WindowClosed(s, e); }
+        public DeviceWidgetWindow(global::DPI.UI.IDPIContainer p0) : this() { UnityContainer = p0; }
+        public virtual global::DPI.Common.DynamicWidget _Widget { get; set; }
         public virtual global::DPI.Client.ClientFDADevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
-        public virtual void Dispose() { }
+        public virtual void Dispose() { Dispose(true); }
         public virtual bool IsClosed { get; set; }
-        public virtual object MinHeight { get; set; }
-        public virtual object MinWidth { get; set; }
-        public virtual global::System.Windows.Window Owner { get; set; }
-        public virtual void Show() { }
-        public virtual void ShowDialog() { }
-        public virtual bool ShowInTaskbar { get; set; }
-        public virtual object Tag { get; set; }
-        public virtual string Title { get; set; }
         public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
         public virtual global::DPI.Common.WidgetDefinition WidgetDefinition { get; set; }
         public virtual void WindowClosed(object sender, global::System.EventArgs e) { }
@@ -466,6 +415,7 @@ namespace DPI.Common
         public virtual global::DPI.UI.IWidgetController Controller { get; set; }
         public virtual global::DPI.IElementDefinition Definition { get; set; }
         public virtual bool IsReadOnce { get; set; }
+        public virtual void Close() { }
     }
     public partial class ElementDefinition
     {
@@ -513,13 +463,6 @@ namespace DPI.Common
         public ExpanderLayout() { }
         public virtual object Header { get; set; }
     }
-    public partial class ExportConfigButton
-    {
-        public ExportConfigButton() { }
-        public static object Content { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static string ToolTip { get; set; }
-    }
     public partial class FieldBusNICardSetting
     {
         public FieldBusNICardSetting() { }
@@ -541,12 +484,6 @@ namespace DPI.Common
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
         public virtual string IncludeIf { get; set; }
         public virtual string Name { get; set; }
-    }
-    public partial class HelpButton
-    {
-        public HelpButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.HelpButton Content { get; set; }
     }
     public partial class HostNode
     {
@@ -599,10 +536,6 @@ namespace DPI.Common
         global::DPI.Common.DiagnosticInfo SaveVelledexFieldbusCommunicationSetting(global::DPI.Common.VelledexFieldbusInterfaceSetting p0);
         global::DPI.Common.DiagnosticInfo SaveXTERS232CommunicationSetting(object p0, string p1);
     }
-    public partial interface IRegionManager
-    {
-        global::System.Collections.Generic.Dictionary<string, object> Regions { get; }
-    }
     public partial interface IStatusCode
     {
         uint Code { get; }
@@ -616,7 +549,7 @@ namespace DPI.Common
     public partial class ItemValue : global::SOLRELIO.ItemValueCollection
     {
         public ItemValue() { }
-        public ItemValue(string p0, bool p1) { }
+        public ItemValue(string p0, object p1) { Name = p0; Value = p1; }
         public virtual string Name { get; set; }
         public virtual object Value { get; set; }
     }
@@ -664,18 +597,11 @@ namespace DPI.Common
     {
         public LineTextDefinition() { }
     }
-    public partial class LoadConfigButton
-    {
-        public LoadConfigButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.LoadConfigButton Content { get; set; }
-        public static global::DPI.Common.LoadConfigButton ToolTip { get; set; }
-    }
     public partial class MasterType
     {
         public MasterType() { }
         public virtual short ID { get; set; }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.MasterType> MasterTypes(global::DPI.Localization.ResourceProvider p0) => default;
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.MasterType> MasterTypes(global::DPI.Localization.IResourceProvider p0) => default;
         public virtual string Name { get; set; }
     }
     public enum Mode { ModbusMaster, Hart375, NIFFCard, XTERS232Protocol, XTERS232OverBluetooth, RTSACPOverBluetooth, RTSACP, ModbusOverBluetooth, ModbusTCP, EmersonFieldbus, Multiplexer, RDMSlave, DTMHart, DTMFieldbus }
@@ -690,7 +616,7 @@ namespace DPI.Common
     {
         public ObjectItem() { }
         public virtual int BitLength { get; set; }
-        public virtual short ByteIndex { get; set; }
+        public virtual int ByteIndex { get; set; }
         public virtual string DataType { get; set; }
         public virtual bool IsCustomFrame { get; set; }
         public virtual bool IsFreeFrame { get; set; }
@@ -698,14 +624,13 @@ namespace DPI.Common
         public virtual int Length { get; set; }
         public virtual int Mask { get; set; }
         public virtual string Name { get; set; }
-        public virtual short ObjectID { get; set; }
+        public virtual int ObjectID { get; set; }
         public virtual int ScalingFactor { get; set; }
-        public virtual byte[] Value { get; set; }
+        public virtual object Value { get; set; }
     }
-    public partial class ObjectItemCollection : global::SOLRELIO.ItemValueCollection
+    public partial class ObjectItemCollection : global::System.Collections.Generic.List<global::DPI.Common.ObjectItem>
     {
         public ObjectItemCollection() { }
-        public virtual void Add(global::DPI.Common.ObjectItem p0) { }
     }
     public partial class OperationContext
     {
@@ -740,15 +665,6 @@ namespace DPI.Common
         public virtual string Margin { get; set; }
         public virtual string Name { get; set; }
     }
-    public partial class ReadButton
-    {
-        public ReadButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.ReadButton Content { get; set; }
-        public static global::DPI.Common.ReadButton IsEnabled { get; set; }
-        public static global::System.Windows.Thickness Margin { get; set; }
-        public static global::DPI.Common.ReadButton Width { get; set; }
-    }
     public partial class ReportDataSource
     {
         public ReportDataSource() { }
@@ -762,12 +678,6 @@ namespace DPI.Common
         public virtual bool ParameterStatus { get; set; }
         public virtual object RequestParameter { get; set; }
         public virtual string TimeStamp { get; set; }
-    }
-    public partial class ResetDataButton
-    {
-        public ResetDataButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.ResetDataButton Content { get; set; }
     }
     public partial class ResponseData
     {
@@ -784,58 +694,12 @@ namespace DPI.Common
         public virtual string Protocols { get; set; }
         public virtual int TaskIndex { get; set; }
     }
-    public partial class SetReferenceCloseTorqueCurveButton
-    {
-        public SetReferenceCloseTorqueCurveButton() { }
-        public static global::DPI.Common.SetReferenceCloseTorqueCurveButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class SetReferenceOpenTorqueCurveButton
-    {
-        public SetReferenceOpenTorqueCurveButton() { }
-        public static global::DPI.Common.SetReferenceOpenTorqueCurveButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class SetReferenceTorqueProfileButton
-    {
-        public SetReferenceTorqueProfileButton() { }
-        public static global::DPI.Common.SetReferenceTorqueProfileButton Content { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class SplReadButton
-    {
-        public SplReadButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.SplReadButton Content { get; set; }
-        public static global::DPI.Common.SplReadButton IsEnabled { get; set; }
-        public static global::DPI.Common.SplReadButton Width { get; set; }
-    }
     public partial class StackLayoutDefinition : global::DPI.Common.ControlDefinition
     {
         public StackLayoutDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
         public virtual string IncludeIf { get; set; }
         public virtual string ParentName { get; set; }
-    }
-    public partial class StartAdvancedDiagnostics
-    {
-        public StartAdvancedDiagnostics() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.StartAdvancedDiagnostics Content { get; set; }
-        public static string Tag { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class StartMonitorButton
-    {
-        public StartMonitorButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.StartMonitorButton Content { get; set; }
-        public static global::DPI.Common.StartMonitorButton IsEnabled { get; set; }
-        public static string Tag { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public enum StartPSTFSTStatus { Success, CancelledRangeLessThanMinimumRange, CancelledNoTorque }
     public partial class StaticTextBlockDefinition : global::DPI.Common.ControlDefinition
@@ -861,21 +725,6 @@ namespace DPI.Common
         public static bool IsError(object p0) => default;
         public static bool IsGood(object p0) => default;
         public static bool IsGood() => default;
-    }
-    public partial class StopAdvancedDiagnostics
-    {
-        public StopAdvancedDiagnostics() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.StopAdvancedDiagnostics Content { get; set; }
-        public static string Tag { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class StopMonitorButton
-    {
-        public StopMonitorButton() { }
-        public static object Content { get; set; }
-        public static global::DPI.Common.StopMonitorButton IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class TabHeaderDefinition
     {
@@ -930,22 +779,6 @@ namespace DPI.Common
         public virtual string Name { get; set; }
         public virtual object Visible { get; set; }
     }
-    public partial class ToActuatorButton
-    {
-        public ToActuatorButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static bool IsEnabled { get; set; }
-        public static global::System.Windows.Style Style { get; set; }
-        public static global::DPI.Common.ToActuatorButton ToolTip { get; set; }
-    }
-    public partial class ToDataSetButton
-    {
-        public ToDataSetButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.ToDataSetButton IsEnabled { get; set; }
-        public static global::System.Windows.Style Style { get; set; }
-        public static global::DPI.Common.ToDataSetButton ToolTip { get; set; }
-    }
     public partial class TxtDatasetValue
     {
         public TxtDatasetValue() { }
@@ -962,28 +795,6 @@ namespace DPI.Common
         public UIDeviceDefinition() { }
         public virtual string ConfigurationPath { get; set; }
         public virtual string ConfigurationType { get; set; }
-    }
-    public partial class UploadDataLoggerButton
-    {
-        public UploadDataLoggerButton() { }
-        public static object Content { get; set; }
-        public static global::DPI.Common.UploadDataLoggerButton IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class UploadMaxTorqueButton
-    {
-        public UploadMaxTorqueButton() { }
-        public static global::DPI.Common.UploadMaxTorqueButton Content { get; set; }
-        public static global::DPI.Common.UploadMaxTorqueButton IsEnabled { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
-    }
-    public partial class UploadProfileButton
-    {
-        public UploadProfileButton() { }
-        public static global::System.Windows.RoutedEventHandler Click { get; set; }
-        public static global::DPI.Common.UploadProfileButton Content { get; set; }
-        public static bool ContextMenu { get; set; }
-        public static bool IsEnabled { get; set; }
     }
     public static partial class VACommonResourceStrings
     {

@@ -277,13 +277,11 @@ namespace DPI.Data
         public virtual void Clear() { }
         public virtual int Count { get; set; }
     }
-    public partial class ItemValueResult : global::DPI.Data.ItemValueResultCollection
+    public partial class ItemValueResult : global::DPI.Common.ItemValue
     {
         public ItemValueResult() { }
         public virtual bool IsSuccess() => default;
-        public virtual string Name { get; set; }
         public virtual object StatusCode { get; set; }
-        public virtual object Value { get; set; }
     }
     public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
@@ -356,7 +354,7 @@ namespace DPI.Data
         public virtual void Dispose() { }
         public virtual short ID { get; set; }
         public virtual string Name { get; set; }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.Parity> Parities(global::DPI.Localization.ResourceProvider p0) => default;
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.Parity> Parities(global::DPI.Localization.IResourceProvider p0) => default;
     }
     public partial class Preference
     {
@@ -368,7 +366,7 @@ namespace DPI.Data
         public virtual global::DPI.GeneralSetting GeneralSetting { get; set; }
         public virtual global::DPI.Data.LanguageSetting LanguageSetting { get; set; }
         public virtual global::DPI.ReportSetting ReportSetting { get; set; }
-        public virtual object SchedulerSetting { get; set; }
+        public virtual global::PRINENOR.SchedulerSetting SchedulerSetting { get; set; }
         public virtual global::DPI.Data.UpdateSetting UpdateSetting { get; set; }
     }
     public partial class ReportType

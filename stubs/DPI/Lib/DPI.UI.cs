@@ -66,7 +66,7 @@ namespace DPI.UI
         void SubscribeItem(string p0);
         void UnSubscribe();
         object Widget { get; set; }
-        global::DPI.WidgetSubscriptions WidgetSubscriptions { get; }
+        global::System.Collections.Generic.List<global::DPI.Client.IDeviceDataSubscription> WidgetSubscriptions { get; }
         global::DPI.Common.StatusCode WriteItem(object p0);
     }
     public partial class MenuItemDefinition
@@ -140,7 +140,7 @@ namespace DPI.UI
     public partial class WidgetController : global::DPI.UI.IWidgetController
     {
         public WidgetController() { }
-        public WidgetController(global::DPI.Client.ClientFDADevice p0) { }
+        public WidgetController(global::DPI.Network.IDevice p0) { Device = p0 as global::DPI.Client.ClientFDADevice; }
         public virtual object _SessionID { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Client.IDeviceDataSubscription> _Subscriptions { get; set; }
         public static string ArchiveOperationText { get; set; }
@@ -174,14 +174,14 @@ namespace DPI.UI
         public static string LoadConfigurationOperationText { get; set; }
         public static string LoadDataSetOperationText { get; set; }
         public virtual string Name { get; set; }
-        public virtual object NumberOfSubscriptionExecuted { get; set; }
+        public virtual int NumberOfSubscriptionExecuted { get; set; }
         public virtual global::System.Collections.Generic.List<object> OperationCollection { get; set; }
         public virtual void RefreshAsync() { }
         public virtual void RefreshAsync(global::DPI.Data.ItemCollection p0) { }
         public virtual void RefreshSync(out global::DPI.Common.StatusCode p0, bool p1) { p0 = default; }
         public virtual void RefreshSync(out global::DPI.Common.StatusCode p0) { p0 = default; }
         public virtual void RegisterDeviceValueChangedEvent(object p0) { }
-        public virtual global::System.Collections.Generic.Dictionary<string, object> RelatedItemToBindableItemMap { get; set; }
+        public virtual global::System.Collections.Generic.Dictionary<string, global::System.Collections.Generic.List<global::DPI.Data.DataItem>> RelatedItemToBindableItemMap { get; set; }
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public static string SaveDataSetOperationText { get; set; }
         public virtual void Subscribe() { }
@@ -192,7 +192,7 @@ namespace DPI.UI
         public virtual void UnsubscribeItem(object p0) { }
         public virtual void UpdateItemsValue(global::DPI.Data.ItemValueResultCollection valueResultCollection, global::DPI.Common.DiagnosticInfoCollection diagnosticInfoCollection) { }
         public virtual object Widget { get; set; }
-        public virtual global::DPI.WidgetSubscriptions WidgetSubscriptions { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Client.IDeviceDataSubscription> WidgetSubscriptions { get; set; } = new global::System.Collections.Generic.List<global::DPI.Client.IDeviceDataSubscription>();
         public virtual void WriteHotItems(global::DPI.Data.ItemValueCollection p0) { }
         public virtual global::DPI.Common.StatusCode WriteItem(object p0) => global::DPI.Common.StatusCode.Bad;
         public static string XTE3KHARTLoadConfigurationOperationText { get; set; }

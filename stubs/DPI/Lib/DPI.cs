@@ -5,7 +5,7 @@ namespace DPI
     public partial class Acceleration
     {
         public Acceleration() { }
-        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Acceleration> Accelerations(global::DPI.Localization.ResourceProvider p0) => default;
+        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Acceleration> Accelerations(global::DPI.Localization.IResourceProvider p0) => default;
         public virtual int ID { get; set; }
         public virtual string Name { get; set; }
     }
@@ -189,18 +189,6 @@ namespace DPI
         public HeaderProperties() { }
         public virtual string FWHardwareType { get; set; }
     }
-    public partial class HistoryLogsViewModel
-    {
-        public HistoryLogsViewModel() { }
-        public HistoryLogsViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
-        public virtual global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, string>> ActuatorInfoParameters { get; set; }
-        public virtual bool ClearHistoryLog() => default;
-        public virtual event System.EventHandler Close;
-        public virtual bool EnableClearHistory { get; set; }
-        public virtual global::System.Collections.Generic.List<global::DPI.Core.DPIBase> HistoryLogs { get; set; }
-        public virtual void LoadHistoryLogs(bool p0) { }
-        public virtual void ReadActuatorInformation() { }
-    }
     public partial interface IElementDefinition
     {
         string AlarmCategory { get; }
@@ -301,11 +289,7 @@ namespace DPI
     {
         global::DPI.Data.Preference GetPreferenceSetting();
     }
-    public partial class ItemValueResultUpdateDelegate
-    {
-        public ItemValueResultUpdateDelegate() { }
-        public ItemValueResultUpdateDelegate(global::System.Action<global::DPI.Data.ItemValueResult[]> p0) { }
-    }
+    public delegate void ItemValueResultUpdateDelegate(global::DPI.Data.ItemValueResult[] itemValueResults);
     public partial class Language
     {
         public Language() { }
@@ -354,7 +338,7 @@ namespace DPI
         public PaperSize() { }
         public virtual void Dispose() { }
         public virtual int ID { get; set; }
-        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.PaperSize> PaperSizes(global::DPI.Localization.ResourceProvider p0) => default;
+        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.PaperSize> PaperSizes(global::DPI.Localization.IResourceProvider p0) => default;
     }
     public partial class ParameterCategory
     {
@@ -398,34 +382,6 @@ namespace DPI
         public virtual string DefalutPath { get; set; }
         public virtual int PaperSize { get; set; }
         public virtual int Type { get; set; }
-    }
-    public partial class RTSActuatorTypeViewModel
-    {
-        public RTSActuatorTypeViewModel() { }
-        public RTSActuatorTypeViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
-        public virtual event System.EventHandler Close;
-        public virtual void Dispose() { }
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public virtual void SendCommand(int p0) { }
-    }
-    public partial class RTSFirmwareUpgradeViewModel
-    {
-        public RTSFirmwareUpgradeViewModel() { }
-        public RTSFirmwareUpgradeViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Client.ClientFDADevice p3) { }
-        public virtual object AddDetailsToFileList(string p0, string p1) => default;
-        public virtual event System.EventHandler close;
-        public virtual global::System.Collections.Generic.List<object> CurrentFWDetails { get; set; }
-        public virtual global::DPI.Network.Device Device { get; set; }
-        public virtual void Dispose() { }
-        public virtual global::System.Collections.Generic.List<object> HardwareTypeList { get; set; }
-        public virtual bool IsDeviceConnected() => default;
-        public virtual bool IsShowDialog { get; set; }
-        public virtual object ReadCurrentVersions() => default;
-        public virtual bool RemoveItemFromFileList(global::DPI.FirmwareFileProperties p0) => default;
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public virtual bool SkipResetMCU { get; set; }
-        public virtual void StartFirmwareDownload() { }
-        public virtual global::System.Collections.Generic.List<object> StatusLogs { get; set; }
     }
     public partial class Server
     {
@@ -476,11 +432,7 @@ namespace DPI
         public virtual void PerformOfflineDownload() { }
         public virtual global::System.Windows.MessageBoxResult Show_UpdaterMessage(bool p0, string p1, string p2, object p3) => default;
     }
-    public partial class ValueChangeDelegate
-    {
-        public ValueChangeDelegate() { }
-        public ValueChangeDelegate(global::System.Action<string, object> p0) { }
-    }
+    public delegate void ValueChangeDelegate(string name, object value);
     public partial class VAStaticTabControlLayout
     {
         public VAStaticTabControlLayout() { }
@@ -509,7 +461,7 @@ namespace DPI
         public static string TorqueArchivedSuccessfully { get; set; }
         public static string ValidateConditionsToExecuteSelfCalibration { get; set; }
     }
-    public enum WidgetSubscriptions { SelfCalibrationShortSubscription, ActiveAlarmsWSSubscription, Clear, Count }
+    public enum WidgetSubscriptions { SelfCalibrationShortSubscription, ActiveAlarmsWSSubscription }
     public partial class WorkAreaResourceStrings
     {
         public WorkAreaResourceStrings() { }
