@@ -31,7 +31,9 @@ namespace DPI.Network
         public virtual void DisposeRequestQueue() { }
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0) => default;
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
-        public virtual global::DPI.Network.CommunicationStatus GetCommunicationStatus() => global::DPI.Network.CommunicationStatus.DeviceNotConnected;
+        // The status last set (an int, at first: not connected); callers compare it with ints and with the status enums.
+        public virtual dynamic GetCommunicationStatus() => _communicationStatus;
+        private int _communicationStatus = (int)global::DPI.Network.CommunicationStatus.DeviceNotConnected;
         public virtual object GetData(string p0, int p1, int p2) => default;
         public virtual int GetDataLength(string p0) => default;
         public virtual object GetRegisterValue(byte[] p0, string p1) => default;
@@ -45,7 +47,7 @@ namespace DPI.Network
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, out global::DPI.Data.ItemValueResultCollection itemValues, out global::DPI.Common.DiagnosticInfoCollection diagnosticInfos) { itemValues = null; diagnosticInfos = null; return global::DPI.Common.StatusCode.Bad; }
         // Not connected: no read is issued, so the callback is never called.
         public virtual global::System.IAsyncResult ReadAsync(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, global::DPI.Client.DeviceReadCallback deviceReadCallback) => null;
-        public virtual void SetCommunicationStatus(int status) { }
+        public virtual void SetCommunicationStatus(int status) { _communicationStatus = status; }
         public virtual bool StartPolling(string p0) => default;
         public virtual void Stop() { }
         public virtual void StopPolling() { }
