@@ -37,7 +37,11 @@ namespace PRINENOR.Controls.Events
         public EventLogView(object p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2, string p3) { }
         public virtual void Dispose() { }
     }
-    public enum EventNames { OnDatasetValueChangeEvent }
+    public static partial class EventNames
+    {
+        // The event names the widgets compare WidgetInfo.EventName with.
+        public const string OnDatasetValueChangeEvent = "OnDatasetValueChangeEvent";
+    }
     public partial interface IContainerControl { }
     public partial class LaunchDeviceViewEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<string>
     {

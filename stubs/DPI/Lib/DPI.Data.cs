@@ -64,7 +64,7 @@ namespace DPI.Data
         public virtual bool DataItemTooltipIsEnable { get; set; }
         public virtual global::DPI.IElementDefinition Definition { get; set; }
         public virtual object DeviceValue { get; set; }
-        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
+        public virtual event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate DeviceValueChanged;
         public virtual void Dispose() { }
         public virtual bool Enabled { get; set; }
         public virtual void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
@@ -82,7 +82,7 @@ namespace DPI.Data
         public virtual void SetValue(object p0) { }
         public virtual string Text { get; set; }
         public virtual void UpdateRelatedItem(global::DPI.Data.ItemValueResult p0) { }
-        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
+        public virtual event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate UserChangedDataItem;
         public virtual object UserValue { get; set; }
         public virtual object Value { get; set; }
         public virtual bool Visible { get; set; }
@@ -100,6 +100,7 @@ namespace DPI.Data
     {
         public DataItemEventArgs() { }
         public virtual global::DPI.Data.DataItem Item { get; set; }
+        public delegate void DataItemValueChangedEventDelegate(object sender, global::DPI.Data.DataItemEventArgs eventArgs);
     }
     public partial class DataPointDefinition
     {
@@ -209,7 +210,7 @@ namespace DPI.Data
         bool Checked { get; set; }
         global::DPI.IElementDefinition Definition { get; }
         object DeviceValue { get; }
-        event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
+        event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate DeviceValueChanged;
         void Dispose();
         bool Enabled { get; set; }
         void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0);
@@ -222,7 +223,7 @@ namespace DPI.Data
         void SetDeviceValue(global::DPI.Data.ItemValueResult p0);
         void SetUserValue(object p0);
         string Text { get; }
-        event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
+        event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate UserChangedDataItem;
         object UserValue { get; set; }
         object Value { get; set; }
     }
@@ -452,7 +453,7 @@ namespace DPI.Data
     public partial class VAEnumDataItem : global::DPI.Data.DataItem
     {
         public VAEnumDataItem() { }
-        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Client.EnumItem> Enumeration { get; set; }
+        public virtual global::DPI.Client.Enumeration Enumeration { get; set; }
         public virtual string GetDeviceEnumsText() => default;
         public virtual void AttachEnumeration(global::DPI.Common.EnumerationDefinition p0) { }
         public virtual object CurrentEnumDataValue { get; set; }

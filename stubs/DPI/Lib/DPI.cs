@@ -42,7 +42,7 @@ namespace DPI
         public virtual object Parent { get; set; }
         public virtual object Value { get; set; }
     }
-    public partial class CheckBoxDefinition
+    public partial class CheckBoxDefinition : global::DPI.Common.ControlDefinition
     {
         public CheckBoxDefinition() { }
         public virtual string DataItem { get; set; }

@@ -203,7 +203,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.RdMerge rdMerge { get; set; }
         public virtual global::DPI.Controls.RdReplace rdReplace { get; set; }
         public virtual global::DPI.Controls.RdSkip rdSkip { get; set; }
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Controls.TxtDatasets txtDatasets { get; set; }
         public virtual global::DPI.Controls.TxtFile txtFile { get; set; }
         public virtual global::DPI.Controls.TxtIfCreatenewDBMsg txtIfCreatenewDBMsg { get; set; }
