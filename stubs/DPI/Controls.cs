@@ -15,8 +15,8 @@ namespace DPI.Controls
     }
     public partial class WidgetControl : UserControl { }
     public partial class ImageStateControl : UserControl { }
-    public partial class WindowControl : Window { }
-    public partial class WindowWithOutClose : Window { }
+    public partial class WindowControl : Window, System.IDisposable { }
+    public partial class WindowWithOutClose : Window, System.IDisposable { }
     public partial class TabItemControl : TabItem { }
 }
 namespace DPI.Common

@@ -35,6 +35,16 @@ namespace PRINENOR
         int Width { get; }
     }
     public partial interface IOperation { }
+    // The batch runner's tasks, numbered as the task types ExecuteTaskModel starts (PRINENOR.Controls.TaskTypes).
+    public enum Tasks { RunMacro = 0, ExtractDeviceInfo = 1, ReadMaxTorquePrefile = 2, StatusMonitor = 7, ExitFromSetupMode = 8, PrintDiagnosticReport = 9, ClearESDCounter = 10 }
+    // Column names of the scheduler tables.
+    public static class DataBaseSchema
+    {
+        public const string Hours = "Hours";
+        public const string TagKey = "TagKey";
+        public const string TaskType = "TaskType";
+        public const string TimeStamp = "TimeStamp";
+    }
     // The scheduler preferences (DPI.Data.Preference.SchedulerSetting); in namespace PRINENOR so that files importing both
     // DPI.Data and PRINENOR.Controls.Events see one SchedulerSetting.
     public partial class SchedulerSetting

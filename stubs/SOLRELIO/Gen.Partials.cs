@@ -52,6 +52,7 @@ namespace SOLRELIO.UI
     public partial class VAWindowControl
     {
         protected virtual void Dispose(bool isDisposable) { }
+        public virtual void Dispose() { Dispose(true); }
         public virtual void WindowClosing(object sender, global::System.ComponentModel.CancelEventArgs e) { }
     }
 }

@@ -84,14 +84,6 @@ namespace DPI.Core
         public virtual string Tag { get; set; }
         public virtual string UseDefaultActuatorIcon { get; set; }
     }
-    public partial class DataBaseSchema
-    {
-        public DataBaseSchema() { }
-        public virtual object Hours { get; set; }
-        public virtual string TagKey { get; set; }
-        public virtual object TaskType { get; set; }
-        public virtual object TimeStamp { get; set; }
-    }
     public partial class DeviceConstants
     {
         public DeviceConstants() { }
@@ -125,7 +117,6 @@ namespace DPI.Core
         public virtual global::DPI.Core.ConnectionProtocol ConnectionProtocol { get; set; }
         public virtual global::DPI.Core.ConnectionString ConnectionString { get; set; }
         public virtual global::DPI.Core.DatabaseColumn DatabaseColumn { get; set; }
-        public virtual global::DPI.Core.DataBaseSchema DataBaseSchema { get; set; }
         public virtual global::System.Collections.Generic.List<object> DataSetCollection { get; set; }
         public virtual global::DPI.Core.DeviceConstants DeviceConstants { get; set; }
         public virtual global::DPI.DeviceUI.DeviceModel DeviceModel { get; set; }
@@ -168,7 +159,6 @@ namespace DPI.Core
         public virtual global::DPI.Core.TableConstants TableConstants { get; set; }
         public virtual global::DPI.Core.TaskClass TaskClass { get; set; }
         public virtual global::DPI.Core.TaskEventSource TaskEventSource { get; set; }
-        public virtual global::DPI.Core.Tasks Tasks { get; set; }
         public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
         public virtual void UpdateDatasetDictionary(object p0, object p1) { }
         public virtual global::DPI.Core.VAControlsConstants VAControlsConstants { get; set; }
@@ -338,17 +328,6 @@ namespace DPI.Core
     {
         public TaskEventSource() { }
         public virtual int DCMLinkExecutable { get; set; }
-    }
-    public partial class Tasks
-    {
-        public Tasks() { }
-        public virtual int ClearESDCounter { get; set; }
-        public virtual int ExitFromSetupMode { get; set; }
-        public virtual int ExtractDeviceInfo { get; set; }
-        public virtual int PrintDiagnosticReport { get; set; }
-        public virtual int ReadMaxTorquePrefile { get; set; }
-        public virtual int RunMacro { get; set; }
-        public virtual int StatusMonitor { get; set; }
     }
     public partial class VAControlsConstants
     {

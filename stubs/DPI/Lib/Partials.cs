@@ -125,7 +125,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.DgHistory dgHistory { get; set; }
         public virtual void DisplaySettingsChanged(object sender, global::System.EventArgs e) { }
         protected virtual void Dispose(bool isDisposable) { }
-        public virtual void Dispose() { }
+        public virtual void Dispose() { Dispose(true); }
         public virtual global::DPI.Common.EventCategories EventCategories { get; set; }
         public virtual global::DPI.Controls.GbDate gbDate { get; set; }
         public virtual global::DPI.Controls.GbEvents gbEvents { get; set; }
@@ -194,6 +194,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.ChkApply chkApply { get; set; }
         public virtual global::DPI.Controls.ChkBox chkBox { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
+        public virtual void Dispose() { Dispose(true); }
         public virtual void InitializeComponent() { }
         public virtual global::System.Windows.IInputElement lstTag { get; set; }
         public virtual global::DPI.Controls.RdChange rdChange { get; set; }
