@@ -12,7 +12,6 @@ namespace DPI.Network
         public virtual object NetworkId { get; set; }
     }
     public enum CommunicationStatus { Up, Online, Good, CommunicationOK, Success, Active, InActive, Uploading, Succeeded, Ok, Bad, Normal, DONE_OK, DeviceNotConnected }
-    public enum CopyFromTagButton { Content }
     public partial class DashBoardControlDefinition
     {
         public DashBoardControlDefinition() { }
@@ -43,6 +42,10 @@ namespace DPI.Network
         public virtual void PausePolling() { }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, out global::DPI.Data.ItemValueResultCollection itemValues, out global::DPI.Common.DiagnosticInfoCollection diagnosticInfos) { itemValues = null; diagnosticInfos = null; return global::DPI.Common.StatusCode.Bad; }
+        // Not connected: no read is issued, so the callback is never called.
+        public virtual global::System.IAsyncResult ReadAsync(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, global::DPI.Client.DeviceReadCallback deviceReadCallback) => null;
+        public virtual void SetCommunicationStatus(int status) { }
         public virtual bool StartPolling(string p0) => default;
         public virtual void Stop() { }
         public virtual void StopPolling() { }
@@ -50,6 +53,7 @@ namespace DPI.Network
         public virtual void UpdateAutoStopStatus(bool p0) { }
         public virtual void UpdateOneTimeReadStatus(bool p0) { }
         public static void UpdateWidgetInfo(string p0, global::DPI.Common.WidgetType p1, string p2) { }
+        public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext context, global::DPI.Common.ItemValue itemValue, out global::DPI.Common.ItemResult itemResult, out global::DPI.Common.DiagnosticInfo diagnosticInfo) { itemResult = null; diagnosticInfo = null; return global::DPI.Common.StatusCode.Bad; }
         public virtual void WriteRDMMapToDevice() { }
     }
     public partial class Device : global::DPI.Network.IDevice
@@ -145,11 +149,11 @@ namespace DPI.Network
         global::System.Collections.Generic.List<string> GetPolledDeviceList(object p0);
         global::DPI.Common.DiagnosticInfo IsComPortFree(object p0);
         event global::System.Func<string, bool> OnClientActiveNotification;
-        event System.EventHandler OnClientNotification;
+        event global::DPI.Client.ClientNotificationDelegate OnClientNotification;
         event System.EventHandler OnDeviceStatusNotification;
-        event System.EventHandler OnItemValueResultNotification;
+        event global::DPI.ItemValueResultUpdateDelegate OnItemValueResultNotification;
         event global::System.Action<global::DPI.Common.NamedProperties, global::DPI.Common.IOBuffer> OnTrafficUpdatedEvent;
-        event System.EventHandler OnValueChangeNotification;
+        event global::DPI.ValueChangeDelegate OnValueChangeNotification;
         global::DPI.Common.DiagnosticInfo Poll(object p0, ref global::DPI.Network.IDeviceFinder p1);
         global::DPI.Common.IPreferenceSettingModel PreferenceSettingModel { get; }
         void ReConnect();
@@ -169,12 +173,6 @@ namespace DPI.Network
         public StringTemplate() { }
         public StringTemplate(string p0) { }
         public virtual void SetAttribute(string p0, string p1) { }
-    }
-    public partial class UploadHistoryLogButton
-    {
-        public UploadHistoryLogButton() { }
-        public static object Content { get; set; }
-        public static global::System.Windows.Visibility Visibility { get; set; }
     }
     public partial class Write : global::DPI.Common.StatusCode
     {
