@@ -26,6 +26,8 @@ namespace PRINENOR
         int Width { get; }
     }
     public partial interface IOperation { }
+    // The protocol numbers stored in a tag's ProtocolType column, as the scheduler compares them (values are the stand-in's).
+    public enum ProtocolTypes { None, HART, EtherNetIP24, EtherNetIP40 }
     // The batch runner's tasks, numbered as the task types ExecuteTaskModel starts (PRINENOR.Controls.TaskTypes).
     public enum Tasks { RunMacro = 0, ExtractDeviceInfo = 1, ReadMaxTorquePrefile = 2, StatusMonitor = 7, ExitFromSetupMode = 8, PrintDiagnosticReport = 9, ClearESDCounter = 10 }
     // Column names of the scheduler tables.

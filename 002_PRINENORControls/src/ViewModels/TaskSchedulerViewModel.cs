@@ -202,7 +202,7 @@ namespace PRINENOR.Controls.ViewModels
             {
                 if (!_IsSchedulerEnabled)
                 {
-                    if ((VAMessageBox.Show_YesNo(ResourceProvider, "res_EnableScheduledTaskConfirmMsg", "res_ApplicationTitle", PRINENOR.Controls.ViewModels.MessageIcon.StopIcon) == System.Windows.MessageBoxResult.Yes))
+                    if ((VAMessageBox.Show_YesNo(ResourceProvider, "res_EnableScheduledTaskConfirmMsg", "res_ApplicationTitle", PRINENOR.Controls.MessageIcon.StopIcon) == System.Windows.MessageBoxResult.Yes))
                     {
                         IsSchedulerEnabled = true;
                     }
@@ -345,7 +345,7 @@ namespace PRINENOR.Controls.ViewModels
             if (parameter == null)
                 return;
             // dialog box will pop up if user is trying to delete the current task
-            if (VAMessageBox.Show_OkCancel(ResourceProvider, "res_DeleteScheduledTaskConfirmMsg", "res_ApplicationTitle", PRINENOR.Controls.ViewModels.MessageIcon.WarningIcon) == System.Windows.MessageBoxResult.OK)
+            if (VAMessageBox.Show_OkCancel(ResourceProvider, "res_DeleteScheduledTaskConfirmMsg", "res_ApplicationTitle", PRINENOR.Controls.MessageIcon.WarningIcon) == System.Windows.MessageBoxResult.OK)
             {
 
                 if ((parameter as System.Collections.IEnumerable) != null)

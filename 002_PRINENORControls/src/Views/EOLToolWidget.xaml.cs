@@ -538,7 +538,7 @@ namespace PRINENOR.Controls.Views
 
 
             //Open add object window in edit mode
-            AddObject editObject = new AddObject(_device, groupName, groupObject, _viewModel.Uploaderobj, isEditMode: true);
+            AddObject editObject = new AddObject(_device, groupName, groupObject, _viewModel.Uploaderobj, IsEditOperation: true);
             editObject.ShowDialog();
 
             // Only the object with ID -260 and the exact name "Operator ID" is saved to
@@ -637,7 +637,7 @@ namespace PRINENOR.Controls.Views
                         }
                     }
                     //Open add object window in edit mode
-                    AddObject editObject = new AddObject(_device, groupName, groupObject, _viewModel.Uploaderobj, isEditMode: true);
+                    AddObject editObject = new AddObject(_device, groupName, groupObject, _viewModel.Uploaderobj, IsEditOperation: true);
                     editObject.ShowDialog();
 
                     if (_viewModel != null && groupObject != null && groupObject.ID == -260 && groupObject.NAME.Equals("Operator ID") &&

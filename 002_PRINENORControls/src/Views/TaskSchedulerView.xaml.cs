@@ -35,7 +35,7 @@ namespace PRINENOR.Controls.Views
             this.ViewModel = new TaskSchedulerViewModel(unityContainer, eventAggregator, resourceProvider,true);
             if (this.ViewModel == null) return;
 
-            this.ViewModel.Close += new DPI.Controls.ViewModels.BaseViewModel.OnClosedDelegate(OnClose);
+            this.ViewModel.Close += new BaseViewModel.OnClosedDelegate(OnClose);
 
             // Refresh re-reads the current task grid; it must be hooked before ShowDialog blocks
             // below.

@@ -686,11 +686,10 @@ namespace DPI.Common
         public virtual bool IsValid { get; set; }
         public virtual string TimeStamp { get; set; }
     }
-    public partial class SchedulerTaskDefinition
+    // An element of the scheduler tasks section of the device configuration.
+    public partial class SchedulerTaskDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public SchedulerTaskDefinition() { }
-        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
-        public virtual string Name { get; set; }
         public virtual string Protocols { get; set; }
         public virtual int TaskIndex { get; set; }
     }
@@ -724,7 +723,7 @@ namespace DPI.Common
         public static bool IsDeviceInWriteProtect(global::DPI.Common.StatusCode p0) => default;
         public static bool IsError(object p0) => default;
         public static bool IsGood(object p0) => default;
-        public static bool IsGood() => default;
+        public virtual bool IsGood() => IsGood(this);
     }
     public partial class TabHeaderDefinition
     {

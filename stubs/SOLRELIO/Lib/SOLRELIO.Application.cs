@@ -3,4 +3,10 @@
 namespace SOLRELIO.Application
 {
     public static class NamespaceDoc { }
+    public partial class App
+    {
+        public App() { }
+        public static string GetAbsoultePath(string p0) => default;
+        public static string Path { get; set; }
+    }
 }

@@ -2,12 +2,6 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.UI
 {
-    public partial class App
-    {
-        public App() { }
-        public static string GetAbsoultePath(string p0) => default;
-        public static string Path { get; set; }
-    }
     public partial class ControlCollection
     {
         public ControlCollection() { }
