@@ -8,6 +8,8 @@ global using IResourceProvider = DPI.Localization.IResourceProvider;
 // Likewise SOLRELIO.Windows' DeviceNode and INode are DPI.Windows' (the same nodes pass between both names).
 global using DeviceNode = DPI.Windows.DeviceNode;
 global using INode = DPI.Windows.INode;
+// SOLRELIO.Common's DeviceTag is DPI.Common's (node tags are compared across both names).
+global using DeviceTag = DPI.Common.DeviceTag;
 // DPI.Core's constant classes, read by name (case labels, dictionary keys) in files that do not import DPI.Core.
 global using AppCommands = DPI.Core.AppCommands;
 global using DeviceConstants = DPI.Core.DeviceConstants;

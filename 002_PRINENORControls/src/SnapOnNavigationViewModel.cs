@@ -1565,7 +1565,7 @@ namespace PRINENOR.Controls
                         writeProtectView.Dispose();
                         break;
                     case Constants.ProtocolMode:
-                        var protocolModeView = new ProtocolModeView(UnityContainer, EventAggregator, _Device);
+                        var protocolModeView = new ProtocolModeView(UnityContainer, EventAggregator, _Device, null);
                         protocolModeView.Dispose();
                         break;
                     case Constants.OpenOrModifyTag:

@@ -14,6 +14,7 @@ namespace Microsoft.Practices.Unity
     {
         IUnityContainer RegisterType(Type from, Type to, string name, LifetimeManager lifetimeManager);
         IUnityContainer RegisterInstance(Type t, string name, object instance, LifetimeManager lifetime);
+        IUnityContainer RegisterInstance<T>(T instance);
         object Resolve(Type t, string name);
         T Resolve<T>();
         T Resolve<T>(string name);
@@ -43,6 +44,8 @@ namespace Microsoft.Practices.Unity
             _instances[Key(t, name)] = instance;
             return this;
         }
+
+        public IUnityContainer RegisterInstance<T>(T instance) { return RegisterInstance(typeof(T), null, instance, null); }
 
         public T Resolve<T>() { return (T)Resolve(typeof(T), null); }
         public T Resolve<T>(string name) { return (T)Resolve(typeof(T), name); }

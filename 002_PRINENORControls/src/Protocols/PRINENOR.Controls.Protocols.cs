@@ -1,13 +1,12 @@
-// Types of part 002 (PRINENOR.Controls.Protocols) that its files use and none of them declares; members as the callers use them.
+// Types of part 002 that its files use and none of them declares; members as the callers use them.
 //
-namespace PRINENOR.Controls.Protocols
+namespace PRINENOR.Controls
 {
-    public partial class Fieldbus
+    /// <summary>The DTM protocols whose COM entries DTMNavigationViewModel places under the DTMHart / DTMFF nodes
+    /// (a COM entry's ProtocolID is compared with the value's description).</summary>
+    public enum Protocols
     {
-        public Fieldbus() { }
-    }
-    public partial class HART
-    {
-        public HART() { }
+        HART,
+        Fieldbus
     }
 }

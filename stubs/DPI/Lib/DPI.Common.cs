@@ -33,14 +33,16 @@ namespace DPI.Common
         public AMSDevice() { }
         public virtual string AMSId { get; set; }
         public virtual string AMSTag { get; set; }
+        public virtual string AMSPath { get; set; }
         public virtual string ConnectionState { get; set; }
-        public virtual object NetworkKEYREF { get; set; }
+        public virtual string NetworkKEYREF { get; set; }
+        public virtual string TypeKEYREF { get; set; }
     }
     public partial class AMSDeviceType
     {
         public AMSDeviceType() { }
         public virtual string DevTypeCode { get; set; }
-        public virtual object KEY { get; set; }
+        public virtual string KEY { get; set; }
         public virtual string Manufacturer { get; set; }
         public virtual string MfrId { get; set; }
         public virtual string Protocol { get; set; }
@@ -48,12 +50,12 @@ namespace DPI.Common
     public partial class AMSNetworkTopology
     {
         public AMSNetworkTopology() { }
-        public virtual object Devices { get; set; }
+        public virtual global::DPI.Common.AMSDevices Devices { get; set; }
         public virtual global::DPI.Common.DeviceTypes DeviceTypes { get; set; }
         public virtual string MaxVersion { get; set; }
         public virtual string MinVersion { get; set; }
         public virtual global::DPI.Common.PhysicalNetworks PhysicalNetworks { get; set; }
-        public virtual object PlantServer { get; set; }
+        public virtual string PlantServer { get; set; }
         public virtual object SelectedTag { get; set; }
     }
     public partial class AppOperations
@@ -430,7 +432,7 @@ namespace DPI.Common
         public virtual string ModbusSlaveAddress { get; set; }
         public virtual int MuxAddress { get; set; }
         public virtual string ParameterSetVersion { get; set; }
-        public virtual object PlantServer { get; set; }
+        public virtual string PlantServer { get; set; }
         public virtual int PollingAddress { get; set; }
         public virtual string Port { get; set; }
         public virtual string ProtocolType { get; set; }
@@ -438,7 +440,7 @@ namespace DPI.Common
         public virtual int SoftwareRevision { get; set; }
         public static object Split(string p0) => default;
         public virtual string this[string p0] { get => default; set { } }
-        public virtual string UID { get; set; }
+        public virtual global::System.Guid UID { get; set; }
         public virtual int UserLevel { get; set; }
         public virtual string UserName { get; set; }
     }
@@ -471,7 +473,12 @@ namespace DPI.Common
         public virtual string RegisterMapingFileName { get; set; }
         public virtual string RegisterMapingSchemaFileName { get; set; }
     }
-    public enum DeviceTag { BHMDeviceTag, Dataable, Database, DataBase, DBDevice, Device, Field, Hardware, Live, MeterArray, None, REGISTERED, SNAPON, SNAPONHANTTORCH, SNAPONLIVE, SNAPONOFFLINE, Tag, Untagged, DeviceTag }
+    public enum DeviceTag { BHMDeviceTag, Dataable, Database, DataBase, DBDevice, Device, Field, Hardware, Live, MeterArray, None, REGISTERED, SNAPON, SNAPONHANTTORCH, SNAPONLIVE, SNAPONOFFLINE, Tag, Untagged, DeviceTag, FIELDBUS, DB, ManageDevice, NON_VALID }
+    public partial class AMSDevices
+    {
+        public AMSDevices() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.AMSDevice> Device { get; set; }
+    }
     public partial class DeviceTypes
     {
         public DeviceTypes() { }
@@ -646,7 +653,7 @@ namespace DPI.Common
     public partial class HostNode
     {
         public HostNode() { }
-        public virtual global::System.Collections.Generic.List<object> Childrens { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.HostNode> Childrens { get; set; } = new global::System.Collections.Generic.List<global::DPI.Common.HostNode>();
         public virtual string IconName { get; set; }
         public virtual string Label { get; set; }
         public virtual string Name { get; set; }

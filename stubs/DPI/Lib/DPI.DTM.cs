@@ -5,7 +5,7 @@ namespace DPI.DTM
     public partial class ComDTM
     {
         public ComDTM() { }
-        public virtual global::System.Collections.Generic.List<object> DeviceDTMCollection { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.DTM.DeviceDTM> DeviceDTMCollection { get; set; }
         public virtual object ParentChannel { get; set; }
         public virtual string ParentTag { get; set; }
         public virtual string ProtocolID { get; set; }
@@ -16,8 +16,8 @@ namespace DPI.DTM
     public partial class DeviceDTM
     {
         public DeviceDTM() { }
-        public virtual object BusAddress { get; set; }
-        public virtual object CommunicationReference { get; set; }
+        public virtual int BusAddress { get; set; }
+        public virtual string CommunicationReference { get; set; }
         public virtual int DeviceCode { get; set; }
         public virtual object DeviceId { get; set; }
         public virtual string DeviceModel { get; set; }
@@ -27,7 +27,7 @@ namespace DPI.DTM
         public virtual bool IsSelected { get; set; }
         public virtual int ManufactureId { get; set; }
         public virtual string ParameterSetVersion { get; set; }
-        public virtual object PollingAddress { get; set; }
+        public virtual int PollingAddress { get; set; }
         public virtual int SoftwareVersionId { get; set; }
     }
     public partial class Log : global::PRINENOR.Log

@@ -5,8 +5,8 @@ namespace DPI.Network
     public partial class AMSPhysicalNetwork
     {
         public AMSPhysicalNetwork() { }
-        public virtual object AMSServer { get; set; }
-        public virtual object KEY { get; set; }
+        public virtual string AMSServer { get; set; }
+        public virtual string KEY { get; set; }
         public virtual string Kind { get; set; }
         public virtual string Name { get; set; }
         public virtual object NetworkId { get; set; }

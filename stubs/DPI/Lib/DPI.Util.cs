@@ -15,7 +15,14 @@ namespace DPI.Util
     public partial class EnumUtility
     {
         public EnumUtility() { }
-        public static string GetEnumDescription(object p0) => default;
+        /// <summary>The value's [Description] text, else its name.</summary>
+        public static string GetEnumDescription(object p0)
+        {
+            if (p0 == null) return null;
+            var field = p0.GetType().GetField(p0.ToString());
+            var description = field == null ? null : (global::System.ComponentModel.DescriptionAttribute)global::System.Attribute.GetCustomAttribute(field, typeof(global::System.ComponentModel.DescriptionAttribute));
+            return description != null ? description.Description : p0.ToString();
+        }
     }
     public partial class ObservableCollectionEx<T> : global::System.Collections.ObjectModel.ObservableCollection<T>
     {

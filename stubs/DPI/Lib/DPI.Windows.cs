@@ -52,7 +52,7 @@ namespace DPI.Windows
         public virtual global::System.Collections.Generic.List<global::DPI.Windows.Children> Childrens { get; set; }
     }
     public enum DeviceMode { Poll }
-    public partial class DeviceNode : global::DPI.Windows.INode
+    public partial class DeviceNode : global::DPI.Windows.Node, global::DPI.Windows.INode
     {
         public DeviceNode() { }
         public DeviceNode(global::DPI.Common.DeviceIdentity p0) { }
@@ -60,13 +60,10 @@ namespace DPI.Windows
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
-        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
-        public virtual string ComPort { get; set; }
         public virtual global::System.Windows.Media.ImageSource CustomIcon { get; set; }
         public virtual string Delay { get; set; }
         public virtual global::DPI.Common.DeviceIdentity DeviceInfo { get; set; }
         public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
-        public virtual string DisplayString { get; set; }
         public virtual void Dispose() { }
         public virtual global::System.Guid Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
@@ -87,7 +84,6 @@ namespace DPI.Windows
         public virtual object MasterType { get; set; }
         public virtual int Mode { get; set; }
         public virtual string MultiplexerAddressRange { get; set; }
-        public virtual string Name { get; set; }
         public virtual string Parity { get; set; }
         public virtual int PrimaryKey { get; set; }
         public virtual string ProtocolTag { get; set; }
@@ -134,7 +130,7 @@ namespace DPI.Windows
         object Type { get; }
         string UserName { get; set; }
     }
-    public partial class IOPeriPheralNode : global::DPI.Windows.INode
+    public partial class IOPeriPheralNode : global::DPI.Windows.Node, global::DPI.Windows.INode
     {
         public IOPeriPheralNode() { }
         public virtual object Acceleration { get; set; }
@@ -142,12 +138,9 @@ namespace DPI.Windows
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
         public virtual object BluetoothCOMPort { get; set; }
-        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
-        public virtual string ComPort { get; set; }
         public virtual global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
         public virtual string Delay { get; set; }
         public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
-        public virtual string DisplayString { get; set; }
         public virtual void Dispose() { }
         public virtual global::System.Guid Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
@@ -167,7 +160,6 @@ namespace DPI.Windows
         public virtual object MasterType { get; set; }
         public virtual int Mode { get; set; }
         public virtual string MultiplexerAddressRange { get; set; }
-        public virtual string Name { get; set; }
         public virtual string OperatorID { get; set; }
         public virtual string Parity { get; set; }
         public virtual int PrimaryKey { get; set; }
@@ -195,6 +187,10 @@ namespace DPI.Windows
     public partial class Node
     {
         public Node() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
+        public virtual string ComPort { get; set; }
+        public virtual string DisplayString { get; set; }
+        public virtual string Name { get; set; }
     }
     public partial class ProtocolNode
     {

@@ -30,7 +30,6 @@ namespace SOLRELIO.Common
         public DatabaseDirectoryNode() { }
     }
     public delegate void DeviceReadCallback(global::DPI.Client.ReadResponse response);
-    public enum DeviceTag { FIELDBUS, DB, None, ManageDevice, NON_VALID }
     public partial class DiagnosticInfo : global::DPI.Common.DiagnosticInfo
     {
         public DiagnosticInfo() { }
