@@ -39,25 +39,13 @@ namespace PRINENOR.Controls.Events
     }
     public enum EventNames { OnDatasetValueChangeEvent }
     public partial interface IContainerControl { }
-    public partial interface IRegion
-    {
-        void Activate(global::System.Windows.Controls.UserControl p0);
-        void Add(global::System.Windows.Controls.UserControl p0, string p1);
-        object GetView(object p0);
-        void Remove(object p0);
-        global::System.Collections.Generic.List<object> Views { get; }
-    }
     public partial class LaunchDeviceViewEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<string>
     {
         public LaunchDeviceViewEvent() { }
     }
-    public partial class SchedulerSetting
+    public partial class SchedulerSetting : global::PRINENOR.SchedulerSetting
     {
         public SchedulerSetting() { }
-        public virtual object EnableAllTaskType { get; set; }
-        public virtual bool EnableScheduler { get; set; }
-        public virtual object MaximumNumOfTasks { get; set; }
-        public virtual int PurgeLog { get; set; }
     }
     public partial class SetpointRevolutionSpeedView
     {
@@ -68,7 +56,8 @@ namespace PRINENOR.Controls.Events
     public partial class StatusInfo
     {
         public StatusInfo() { }
-        public virtual string ObjectValue { get; set; }
+        // Set to enumerations, strings, flags and protocol types, and read back as each of them.
+        public virtual dynamic ObjectValue { get; set; }
         public virtual global::PRINENOR.Controls.EventType Type { get; set; }
         public virtual string Value { get; set; }
     }

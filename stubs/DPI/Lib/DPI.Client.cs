@@ -45,7 +45,7 @@ namespace DPI.Client
         public virtual global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
         public virtual string FDADeviceConfigurationPath { get; set; }
         public virtual global::DPI.FeatureManager FeatureManager { get; set; }
-        public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
+        public virtual dynamic GetCommunicationStatus() => base.GetCommunicationStatus();
         public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(string p0) => default;
         public virtual global::DPI.Common.IValueFormatter GetFormatter(object p0) => default;
         public virtual global::DPI.Common.IVariable GetOrCreateVariable(string p0) => default;
@@ -85,11 +85,7 @@ namespace DPI.Client
         public virtual global::DPI.Common.StatusCode WriteFC100Upgrade(global::DPI.Common.OperationContext p0, int p1, byte[] p2, int p3, bool p4, bool p5, ref global::DPI.FWDResponseResult p6, out global::DPI.Common.DiagnosticInfo p7) { p7 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5) { p5 = default; return global::DPI.Common.StatusCode.Bad; }
     }
-    public partial class ClientNotificationDelegate
-    {
-        public ClientNotificationDelegate() { }
-        public ClientNotificationDelegate(global::System.Action<string> p0) { }
-    }
+    public delegate void ClientNotificationDelegate(string message);
     public partial class DeviceCommunicationStatus
     {
         public DeviceCommunicationStatus() { }
@@ -97,11 +93,7 @@ namespace DPI.Client
         public virtual int IsGood { get; set; }
     }
     public delegate void DeviceReadCallback(global::DPI.Client.ReadResponse response);
-    public partial class DeviceSubscriptionEventDelegate
-    {
-        public DeviceSubscriptionEventDelegate() { }
-        public DeviceSubscriptionEventDelegate(global::System.Action<object, global::DPI.UI.SubscriptionEvent> p0) { }
-    }
+    public delegate void DeviceSubscriptionEventDelegate(object sender, global::DPI.UI.SubscriptionEvent eventArgs);
     // The items of an enumerated device value (MultiSelectComboBox reads it as an ObservableCollectionEx<EnumItem>).
     public partial class Enumeration : global::DPI.Util.ObservableCollectionEx<global::DPI.Client.EnumItem>
     {
@@ -148,7 +140,9 @@ namespace DPI.Client
     }
     public partial interface IDeviceDataSubscription
     {
-        event System.EventHandler DeviceSubscriptionEvent;
+        void AddItem(global::DPI.Data.Item item);
+        event global::DPI.Client.DeviceSubscriptionEventDelegate DeviceSubscriptionEvent;
+        global::DPI.Data.ItemCollection GetItems();
         string IncludeIf { get; }
         bool IsActive { get; set; }
         bool IsExceptional { get; set; }

@@ -6,7 +6,6 @@ namespace DPI.Core
     {
         public AppCommands() { }
         public const string AddNewTag = "AddNewTag";
-        public virtual void AddScript(string p0) { }
         public const string AMSUpdateNodeUpdate = "AMSUpdateNodeUpdate";
         public const string BuildDBTree = "BuildDBTree";
         public const string CreateDeviceInstance = "CreateDeviceInstance";
@@ -159,7 +158,6 @@ namespace DPI.Core
         public virtual global::DPI.Core.PeripheralConstants PeripheralConstants { get; set; }
         public virtual global::DPI.Core.Priority Priority { get; set; }
         public virtual global::DPI.Core.ProfileTypes ProfileTypes { get; set; }
-        public virtual global::DPI.Core.RegionManagerExtensions RegionManagerExtensions { get; set; }
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Core.DPIBase selectedDatabaseTag { get; set; }
         public virtual global::DPI.Server Server { get; set; }
@@ -311,11 +309,6 @@ namespace DPI.Core
         public virtual int FullStroke { get; set; }
         public virtual int OpenAndClose { get; set; }
         public virtual int OpenOnly { get; set; }
-    }
-    public partial class RegionManagerExtensions
-    {
-        public RegionManagerExtensions() { }
-        public virtual void AddToRegion(global::DPI.Common.IRegionManager p0, string p1, global::System.Windows.Controls.UserControl p2) { }
     }
     public partial class TableConstants
     {

@@ -168,7 +168,7 @@ namespace DPI
         public virtual bool Enabled { get; set; }
         public virtual string Margin { get; set; }
         public virtual int Radius { get; set; }
-        public virtual object RangeDependantEnumItem { get; set; }
+        public virtual string RangeDependantEnumItem { get; set; }
         public virtual int RangeIndicatorRadius { get; set; }
         public virtual int ScaleLabelRadius { get; set; }
         public virtual int ScaleRadius { get; set; }
@@ -188,18 +188,6 @@ namespace DPI
     {
         public HeaderProperties() { }
         public virtual string FWHardwareType { get; set; }
-    }
-    public partial class HistoryLogsViewModel
-    {
-        public HistoryLogsViewModel() { }
-        public HistoryLogsViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
-        public virtual global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, string>> ActuatorInfoParameters { get; set; }
-        public virtual bool ClearHistoryLog() => default;
-        public virtual event System.EventHandler Close;
-        public virtual bool EnableClearHistory { get; set; }
-        public virtual global::System.Collections.Generic.List<global::DPI.Core.DPIBase> HistoryLogs { get; set; }
-        public virtual void LoadHistoryLogs(bool p0) { }
-        public virtual void ReadActuatorInformation() { }
     }
     public partial interface IElementDefinition
     {
@@ -301,11 +289,7 @@ namespace DPI
     {
         global::DPI.Data.Preference GetPreferenceSetting();
     }
-    public partial class ItemValueResultUpdateDelegate
-    {
-        public ItemValueResultUpdateDelegate() { }
-        public ItemValueResultUpdateDelegate(global::System.Action<global::DPI.Data.ItemValueResult[]> p0) { }
-    }
+    public delegate void ItemValueResultUpdateDelegate(global::DPI.Data.ItemValueResult[] itemValueResults);
     public partial class Language
     {
         public Language() { }
@@ -337,15 +321,6 @@ namespace DPI
     public partial class ModelPort
     {
         public ModelPort() { }
-    }
-    public partial class MoveCoordinates
-    {
-        public MoveCoordinates() { }
-        public MoveCoordinates(global::com.quinncurtis.chart2dwpf.ChartView p0, global::com.quinncurtis.chart2dwpf.TimeCoordinates p1) { }
-        public virtual void GetMarker() { }
-        public virtual void SetEnable(bool p0) { }
-        public virtual void SetMarkerSize(int p0) { }
-        public virtual void SetMarkerType(int p0) { }
     }
     public partial class NavigationData
     {
@@ -408,34 +383,6 @@ namespace DPI
         public virtual int PaperSize { get; set; }
         public virtual int Type { get; set; }
     }
-    public partial class RTSActuatorTypeViewModel
-    {
-        public RTSActuatorTypeViewModel() { }
-        public RTSActuatorTypeViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
-        public virtual event System.EventHandler Close;
-        public virtual void Dispose() { }
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public virtual void SendCommand(int p0) { }
-    }
-    public partial class RTSFirmwareUpgradeViewModel
-    {
-        public RTSFirmwareUpgradeViewModel() { }
-        public RTSFirmwareUpgradeViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Client.ClientFDADevice p3) { }
-        public virtual object AddDetailsToFileList(string p0, string p1) => default;
-        public virtual event System.EventHandler close;
-        public virtual global::System.Collections.Generic.List<object> CurrentFWDetails { get; set; }
-        public virtual global::DPI.Network.Device Device { get; set; }
-        public virtual void Dispose() { }
-        public virtual global::System.Collections.Generic.List<object> HardwareTypeList { get; set; }
-        public virtual bool IsDeviceConnected() => default;
-        public virtual bool IsShowDialog { get; set; }
-        public virtual object ReadCurrentVersions() => default;
-        public virtual bool RemoveItemFromFileList(global::DPI.FirmwareFileProperties p0) => default;
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public virtual bool SkipResetMCU { get; set; }
-        public virtual void StartFirmwareDownload() { }
-        public virtual global::System.Collections.Generic.List<object> StatusLogs { get; set; }
-    }
     public partial class Server
     {
         public Server() { }
@@ -478,21 +425,6 @@ namespace DPI
         public TabBodyDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
     }
-    public partial class TimeAxisLabels
-    {
-        public TimeAxisLabels() { }
-        public TimeAxisLabels(global::com.quinncurtis.chart2dwpf.TimeAxis p0) { }
-        public virtual void CalcAutoAxisLabels() { }
-        public virtual void SetAxisLabelsFormat(int p0) { }
-        public virtual void SetColor(global::System.Windows.Media.Color p0) { }
-        public virtual void SetTextFont(global::DPI.Common.ChartFont p0) { }
-    }
-    public partial class TimeLabel
-    {
-        public TimeLabel() { }
-        public TimeLabel(global::DPI.Common.PhysicalCoordinates p0, global::com.quinncurtis.chart2dwpf.ChartCalendar p1, int p2) { }
-        public virtual object GetTextString() => default;
-    }
     public partial class UpdaterView
     {
         public UpdaterView() { }
@@ -500,11 +432,7 @@ namespace DPI
         public virtual void PerformOfflineDownload() { }
         public virtual global::System.Windows.MessageBoxResult Show_UpdaterMessage(bool p0, string p1, string p2, object p3) => default;
     }
-    public partial class ValueChangeDelegate
-    {
-        public ValueChangeDelegate() { }
-        public ValueChangeDelegate(global::System.Action<string, object> p0) { }
-    }
+    public delegate void ValueChangeDelegate(string name, object value);
     public partial class VAStaticTabControlLayout
     {
         public VAStaticTabControlLayout() { }
@@ -533,7 +461,7 @@ namespace DPI
         public static string TorqueArchivedSuccessfully { get; set; }
         public static string ValidateConditionsToExecuteSelfCalibration { get; set; }
     }
-    public enum WidgetSubscriptions { SelfCalibrationShortSubscription, ActiveAlarmsWSSubscription, Clear, Count }
+    public enum WidgetSubscriptions { SelfCalibrationShortSubscription, ActiveAlarmsWSSubscription }
     public partial class WorkAreaResourceStrings
     {
         public WorkAreaResourceStrings() { }

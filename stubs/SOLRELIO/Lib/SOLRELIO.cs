@@ -2,13 +2,6 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO
 {
-    public partial class CartesianCoordinates : global::DPI.Common.CartesianCoordinates
-    {
-        public CartesianCoordinates() { }
-        public CartesianCoordinates(int p0, double p1, int p2, double p3) { }
-        public virtual void AutoScale(global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p0) { }
-        public virtual void SetGraphBorderDiagonal(double p0, double p1, double p2, double p3) { }
-    }
     public partial class ChartItemDefinition
     {
         public ChartItemDefinition() { }
@@ -69,16 +62,6 @@ namespace SOLRELIO
         public static void ErrorException(string p0, global::System.Exception p1) { }
         public static void Fatal(int p0, string p1, string p2) { }
         public static void Info(string p0) { }
-    }
-    public partial class SetConnectionPasswordViewModel
-    {
-        public SetConnectionPasswordViewModel() { }
-        public SetConnectionPasswordViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
-        public virtual event System.EventHandler Close;
-        public virtual string ConnectionPassword { get; set; }
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public virtual void Save(object p0) { }
-        public virtual bool ShowPasswordEnabled { get; set; }
     }
     public partial class SqlCeConnection
     {
