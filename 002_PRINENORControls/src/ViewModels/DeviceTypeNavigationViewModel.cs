@@ -29,7 +29,7 @@ namespace PRINENOR.Controls.ViewModels
             base(unityContainer, eventAggregator, resourceProvider)
         {
             /* Build a navigation tree of pre-defined nodes */
-            BuildNavigationTree();
+            BuildNavigationTree(null);
 
             /* Set the IsExpanded property of nodes. */
             SetExpandProperty();
@@ -219,7 +219,7 @@ namespace PRINENOR.Controls.ViewModels
                     {
                         if (widgetInfo.ObjectNode != null)
                         {
-                            SchedulerTask node = widgetInfo.ObjectNode as DPI.Windows.SchedulerTask;
+                            SchedulerTask node = widgetInfo.ObjectNode as SchedulerTask;
                             // Scheduler tasks hold only a tag, so the live node is matched on
                             // display string alone.
                             INode datasetNode = GetLiveNode(new DPI.Windows.DeviceNode { DisplayString = node.Tag },

@@ -106,7 +106,7 @@ namespace PRINENOR.Controls.ViewModels
                         : widgetInfo.EventName == "NewModbusTag" ? ProtocolType.MODBUS
                         : widgetInfo.EventName == "NewXTERS232Tag" ? ProtocolType.XTERS232
                         : widgetInfo.EventName == "NewRTSACPBluetoothTag" ? ProtocolType.RTSACP
-                        : ProtocolType.FOUNDATION_FIELDBUS).Dispose();
+                        : ProtocolType.FOUNDATION_FIELDBUS, null).Dispose();
                     break;
                 case "ModifyTag":
                     {

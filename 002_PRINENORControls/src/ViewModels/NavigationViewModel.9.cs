@@ -122,7 +122,7 @@ namespace PRINENOR.Controls.ViewModels
                         rtsWriteAcessView.Dispose();
                         break;
                     case "HistoryLogs":
-                        HistoryLogs historylogs = new HistoryLogs(UnityContainer, EventAggregator, _Device);
+                        HistoryLogs historylogs = new HistoryLogs(UnityContainer, EventAggregator, _Device, false);
                         historylogs.Dispose();
                         break;
                     case "DetailedHistoryLogs":

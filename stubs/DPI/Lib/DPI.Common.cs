@@ -310,8 +310,17 @@ namespace DPI.Common
         public virtual string ProtocolType { get; set; }
         public virtual string SerialNumber { get; set; }
         public virtual int SoftwareRevision { get; set; }
-        public static object Split(string p0) => default;
-        public virtual string this[string p0] { get => default; set { } }
+        /// <summary>Splits a device string ("NAME=value;NAME=value", as NamedProperties.ToString writes it) into an identity.</summary>
+        public static global::DPI.Common.DeviceIdentity Split(string p0)
+        {
+            var identity = new global::DPI.Common.DeviceIdentity();
+            foreach (var pair in (p0 ?? string.Empty).Split(';'))
+            {
+                int i = pair.IndexOf('=');
+                if (i > 0) identity[pair.Substring(0, i).Trim()] = pair.Substring(i + 1);
+            }
+            return identity;
+        }
         public virtual global::System.Guid UID { get; set; }
         public virtual int UserLevel { get; set; }
         public virtual string UserName { get; set; }

@@ -36,17 +36,17 @@ namespace DPI.Data
     public partial class CommunicationSetting
     {
         public CommunicationSetting() { }
-        public virtual global::System.Collections.Generic.List<object> BluetoothSettings { get; set; }
-        public virtual global::System.Collections.Generic.List<object> EmersonFieldbusInterfacesettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.BluetoothSetting> BluetoothSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.EmersonFieldbusInterfaceSetting> EmersonFieldbusInterfacesettings { get; set; }
         public virtual global::DPI.Data.FFDTMSetting FFDTMSetting { get; set; }
-        public virtual global::System.Collections.Generic.List<object> FieldBusNIcardSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.FieldBusNICardSetting> FieldBusNIcardSettings { get; set; }
         public virtual global::DPI.Data.HartDTMSetting HartDTMSetting { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.HartModemSetting> HartModemSettings { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.HartMuxSetting> HartMuxSettings { get; set; }
         public virtual object LantavoAssistantSettings { get; set; }
         public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Data.ModbusSetting> ModbusSettings { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.RTSACPSetting> RTSACPSettings { get; set; }
-        public virtual global::System.Collections.Generic.List<object> VelledexFieldbusInterfacesettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.VelledexFieldbusInterfaceSetting> VelledexFieldbusInterfacesettings { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.XTERS232Setting> XTERS232Settings { get; set; }
     }
     public enum ConnectionMode { Multiplexer, Modem, EnhancedModem, ModbusBluetooth, XTERS232Bluetooth, RTSACPBluetooth, ModbusModem, RDMModem, ModbusEthernet, XTERS232Modem, RTSACPModem }
@@ -238,6 +238,7 @@ namespace DPI.Data
         void PausePolling();
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3);
+        global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         void Stop();
     }
     public partial class InformationData
@@ -427,6 +428,7 @@ namespace DPI.Data
         public virtual void PausePolling() { }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual void Stop() { }
     }
     public partial class VAAMSHartDataSource : global::DPI.Data.IDataSource
@@ -444,6 +446,7 @@ namespace DPI.Data
         public virtual void PausePolling() { }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual void Stop() { }
     }
     public enum VADataSubscriptionList { VAPSTARCHIVEDPRESSURES, VAPSTPRESSURES }

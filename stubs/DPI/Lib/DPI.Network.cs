@@ -145,6 +145,7 @@ namespace DPI.Network
     public partial interface INetworkService
     {
         global::DPI.Common.DiagnosticInfo ConnectDevice(object p0, ref global::DPI.Common.IDataSourceConnector p1);
+        void DisconnectClient(string p0);
         void DisconnectDevice(string p0);
         global::System.Collections.Generic.List<string> GetPolledDeviceList(object p0);
         global::DPI.Common.DiagnosticInfo IsComPortFree(object p0);

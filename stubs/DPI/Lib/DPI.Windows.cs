@@ -24,8 +24,8 @@ namespace DPI.Windows
         public virtual global::System.Guid Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual string ID { get; set; }
-        public virtual object IPAddress { get; set; }
-        public virtual object IPPort { get; set; }
+        public virtual string IPAddress { get; set; }
+        public virtual string IPPort { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
         public virtual bool IsExpanded { get; set; }
@@ -34,7 +34,7 @@ namespace DPI.Windows
         public virtual bool IsSelected { get; set; }
         public virtual bool IsSupported { get; set; }
         public virtual string Label { get; set; }
-        public virtual object MasterType { get; set; }
+        public virtual string MasterType { get; set; }
         public virtual int Mode { get; set; }
         public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
@@ -69,8 +69,8 @@ namespace DPI.Windows
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon2 { get; set; }
         public virtual string ID { get; set; }
-        public virtual object IPAddress { get; set; }
-        public virtual object IPPort { get; set; }
+        public virtual string IPAddress { get; set; }
+        public virtual string IPPort { get; set; }
         public virtual bool IsDBDeviceOpened { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
@@ -81,7 +81,7 @@ namespace DPI.Windows
         public virtual bool IsSupported { get; set; }
         public virtual bool IsWidgetLoaded { get; set; }
         public virtual string Label { get; set; }
-        public virtual object MasterType { get; set; }
+        public virtual string MasterType { get; set; }
         public virtual int Mode { get; set; }
         public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Parity { get; set; }
@@ -109,8 +109,8 @@ namespace DPI.Windows
         global::System.Guid Guid { get; }
         global::System.Windows.Media.ImageSource Icon { get; set; }
         string ID { get; }
-        object IPAddress { get; set; }
-        object IPPort { get; set; }
+        string IPAddress { get; set; }
+        string IPPort { get; set; }
         bool IsDTM { get; set; }
         bool IsEncrypted { get; set; }
         bool IsExpanded { get; set; }
@@ -119,7 +119,7 @@ namespace DPI.Windows
         bool IsSelected { get; set; }
         bool IsSupported { get; set; }
         string Label { get; set; }
-        object MasterType { get; set; }
+        string MasterType { get; set; }
         int Mode { get; set; }
         string MultiplexerAddressRange { get; set; }
         string Name { get; set; }
@@ -145,8 +145,8 @@ namespace DPI.Windows
         public virtual global::System.Guid Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual string ID { get; set; }
-        public virtual object IPAddress { get; set; }
-        public virtual object IPPort { get; set; }
+        public virtual string IPAddress { get; set; }
+        public virtual string IPPort { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
         public virtual bool IsExpanded { get; set; }
@@ -157,7 +157,7 @@ namespace DPI.Windows
         public virtual bool IsSupported { get; set; }
         public virtual string Label { get; set; }
         public virtual string Label2 { get; set; }
-        public virtual object MasterType { get; set; }
+        public virtual string MasterType { get; set; }
         public virtual int Mode { get; set; }
         public virtual string MultiplexerAddressRange { get; set; }
         public virtual string OperatorID { get; set; }

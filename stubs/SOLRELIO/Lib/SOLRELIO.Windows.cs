@@ -9,6 +9,13 @@ namespace SOLRELIO.Windows
     public partial class NamedProperties : global::System.Collections.Generic.Dictionary<string, string>
     {
         public NamedProperties() { }
+        /// <summary>The properties as one string, "NAME=value;NAME=value" (DeviceIdentity.Split reads it back).</summary>
+        public override string ToString()
+        {
+            var pairs = new global::System.Collections.Generic.List<string>();
+            foreach (var pair in this) pairs.Add(pair.Key + "=" + pair.Value);
+            return string.Join(";", pairs);
+        }
     }
     public partial class Node
     {
