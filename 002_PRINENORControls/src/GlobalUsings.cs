@@ -10,6 +10,8 @@ global using DeviceNode = DPI.Windows.DeviceNode;
 global using INode = DPI.Windows.INode;
 // SOLRELIO.Common's DeviceTag is DPI.Common's (node tags are compared across both names).
 global using DeviceTag = DPI.Common.DeviceTag;
+// VA.Database's DataSetValue is PRINENOR.Database's (data sets pass between both names).
+global using DataSetValue = PRINENOR.Database.DataSetValue;
 // DPI.Core's constant classes, read by name (case labels, dictionary keys) in files that do not import DPI.Core.
 global using AppCommands = DPI.Core.AppCommands;
 global using DeviceConstants = DPI.Core.DeviceConstants;

@@ -138,7 +138,7 @@ namespace PRINENOR.Database
         public virtual global::System.Collections.Generic.List<object> GetRows(string p0, string p1, string p2) => default;
         public virtual global::System.Collections.Generic.List<global::System.Data.DataRow> GetRows(string p0, string p1, int p2, global::DPI.UI.DatasetType p3) => default;
         public virtual global::System.Data.DataRow GetRowWithMultipleConditions(string p0, string p1, object p2, string p3, string p4, string p5, int p6) => default;
-        public virtual global::System.Collections.Generic.List<object> GetSubGroups(string p0) => default;
+        public virtual global::System.Collections.Generic.List<string> GetSubGroups(string p0) => default;
         public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Database.DataSetValue> GetTrendAnalysisDataSetCollection(string p0, global::DPI.Network.IDevice p1) => default;
         public virtual void InsertTable(string p0, global::System.Collections.Generic.List<string> p1) { }
         public virtual global::System.Collections.Generic.List<object> ReadColumnbyValue(string p0, string p1, string p2, object p3) => default;

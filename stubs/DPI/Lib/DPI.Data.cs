@@ -379,7 +379,8 @@ namespace DPI.Data
     {
         public RTSACPMode() { }
         public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
-        public static global::System.Collections.Generic.List<object> RTSACPModes(object p0) => default;
+        public virtual string Label { get; set; }
+        public static global::System.Collections.Generic.List<global::DPI.Data.RTSACPMode> RTSACPModes(object p0) => default;
     }
     public partial class RTSACPSetting
     {
@@ -466,7 +467,8 @@ namespace DPI.Data
     {
         public XTERS232Mode() { }
         public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
-        public static global::System.Collections.Generic.List<object> XTERS232Modes(object p0) => default;
+        public virtual string Label { get; set; }
+        public static global::System.Collections.Generic.List<global::DPI.Data.XTERS232Mode> XTERS232Modes(object p0) => default;
     }
     public partial class XTERS232Setting
     {
