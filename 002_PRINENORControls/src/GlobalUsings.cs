@@ -20,3 +20,6 @@ global using DeviceConstants = DPI.Core.DeviceConstants;
 // VA.Database and PRINENOR.Database name the same data set value (files name PRINENOR.Database.DataSetValue outright and
 // pass it both ways): VA's copy is gone.
 global using DataSetValue = PRINENOR.Database.DataSetValue;
+// SOLRELIO.Common's DeviceTag is DPI.Common's (node tags are compared across both names).
+global using DeviceTag = DPI.Common.DeviceTag;
+// VA.Database's DataSetValue is PRINENOR.Database's (data sets pass between both names).

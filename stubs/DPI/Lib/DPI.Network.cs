@@ -5,8 +5,8 @@ namespace DPI.Network
     public partial class AMSPhysicalNetwork
     {
         public AMSPhysicalNetwork() { }
-        public virtual object AMSServer { get; set; }
-        public virtual object KEY { get; set; }
+        public virtual string AMSServer { get; set; }
+        public virtual string KEY { get; set; }
         public virtual string Kind { get; set; }
         public virtual string Name { get; set; }
         public virtual object NetworkId { get; set; }
@@ -149,6 +149,7 @@ namespace DPI.Network
     public partial interface INetworkService
     {
         global::DPI.Common.DiagnosticInfo ConnectDevice(object p0, ref global::DPI.Common.IDataSourceConnector p1);
+        void DisconnectClient(string p0);
         void DisconnectDevice(string p0);
         global::System.Collections.Generic.List<string> GetPolledDeviceList(object p0);
         global::DPI.Common.DiagnosticInfo IsComPortFree(object p0);
