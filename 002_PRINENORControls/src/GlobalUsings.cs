@@ -22,4 +22,3 @@ global using DeviceConstants = DPI.Core.DeviceConstants;
 global using DataSetValue = PRINENOR.Database.DataSetValue;
 // SOLRELIO.Common's DeviceTag is DPI.Common's (node tags are compared across both names).
 global using DeviceTag = DPI.Common.DeviceTag;
-// VA.Database's DataSetValue is PRINENOR.Database's (data sets pass between both names).
