@@ -36,17 +36,17 @@ namespace DPI.Data
     public partial class CommunicationSetting
     {
         public CommunicationSetting() { }
-        public virtual global::System.Collections.Generic.List<object> BluetoothSettings { get; set; }
-        public virtual global::System.Collections.Generic.List<object> EmersonFieldbusInterfacesettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.BluetoothSetting> BluetoothSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.EmersonFieldbusInterfaceSetting> EmersonFieldbusInterfacesettings { get; set; }
         public virtual global::DPI.Data.FFDTMSetting FFDTMSetting { get; set; }
-        public virtual global::System.Collections.Generic.List<object> FieldBusNIcardSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.FieldBusNICardSetting> FieldBusNIcardSettings { get; set; }
         public virtual global::DPI.Data.HartDTMSetting HartDTMSetting { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.HartModemSetting> HartModemSettings { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.HartMuxSetting> HartMuxSettings { get; set; }
         public virtual object LantavoAssistantSettings { get; set; }
         public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Data.ModbusSetting> ModbusSettings { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.RTSACPSetting> RTSACPSettings { get; set; }
-        public virtual global::System.Collections.Generic.List<object> VelledexFieldbusInterfacesettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.VelledexFieldbusInterfaceSetting> VelledexFieldbusInterfacesettings { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.XTERS232Setting> XTERS232Settings { get; set; }
     }
     public enum ConnectionMode { Multiplexer, Modem, EnhancedModem, ModbusBluetooth, XTERS232Bluetooth, RTSACPBluetooth, ModbusModem, RDMModem, ModbusEthernet, XTERS232Modem, RTSACPModem }
@@ -64,7 +64,7 @@ namespace DPI.Data
         public virtual bool DataItemTooltipIsEnable { get; set; }
         public virtual global::DPI.IElementDefinition Definition { get; set; }
         public virtual object DeviceValue { get; set; }
-        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
+        public virtual event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate DeviceValueChanged;
         public virtual void Dispose() { }
         public virtual bool Enabled { get; set; }
         public virtual void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
@@ -82,7 +82,7 @@ namespace DPI.Data
         public virtual void SetValue(object p0) { }
         public virtual string Text { get; set; }
         public virtual void UpdateRelatedItem(global::DPI.Data.ItemValueResult p0) { }
-        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
+        public virtual event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate UserChangedDataItem;
         public virtual object UserValue { get; set; }
         public virtual object Value { get; set; }
         public virtual bool Visible { get; set; }
@@ -101,6 +101,7 @@ namespace DPI.Data
     {
         public DataItemEventArgs() { }
         public virtual global::DPI.Data.DataItem Item { get; set; }
+        public delegate void DataItemValueChangedEventDelegate(object sender, global::DPI.Data.DataItemEventArgs eventArgs);
     }
     public partial class DataPointDefinition : global::DPI.Configuration.ConfigurationElement
     {
@@ -210,7 +211,7 @@ namespace DPI.Data
         bool Checked { get; set; }
         global::DPI.IElementDefinition Definition { get; }
         object DeviceValue { get; }
-        event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
+        event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate DeviceValueChanged;
         void Dispose();
         bool Enabled { get; set; }
         void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0);
@@ -223,7 +224,7 @@ namespace DPI.Data
         void SetDeviceValue(global::DPI.Data.ItemValueResult p0);
         void SetUserValue(object p0);
         string Text { get; }
-        event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
+        event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate UserChangedDataItem;
         object UserValue { get; set; }
         object Value { get; set; }
     }
@@ -239,6 +240,7 @@ namespace DPI.Data
         void PausePolling();
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3);
+        global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         void Stop();
     }
     public partial class InformationData
@@ -253,7 +255,7 @@ namespace DPI.Data
     public partial class Item : global::DPI.Data.DataItem
     {
         public Item() { }
-        public Item(string p0) { }
+        public Item(string p0) { Name = p0; }
         public virtual string Label { get; set; }
         public virtual string Name { get; set; }
         public virtual string Text { get; set; }
@@ -261,10 +263,10 @@ namespace DPI.Data
     public partial class ItemCollection : global::System.Collections.Generic.List<global::DPI.Data.Item>
     {
         public ItemCollection() { }
-        // An item looked up by its name.
+        // Items are looked up by name.
         public virtual global::DPI.Data.Item this[string name] => Find(i => i.Name == name);
-        public virtual bool Contains(string name) => this[name] != null;
-        public virtual void Remove(string p0) { }
+        public virtual bool Contains(string p0) => Exists(i => i.Name == p0);
+        public virtual void Remove(string p0) { RemoveAll(i => i.Name == p0); }
     }
     public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
@@ -383,7 +385,8 @@ namespace DPI.Data
     {
         public RTSACPMode() { }
         public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
-        public static global::System.Collections.Generic.List<object> RTSACPModes(object p0) => default;
+        public virtual string Label { get; set; }
+        public static global::System.Collections.Generic.List<global::DPI.Data.RTSACPMode> RTSACPModes(object p0) => default;
     }
     public partial class RTSACPSetting
     {
@@ -411,7 +414,7 @@ namespace DPI.Data
         public virtual void SetTextBgColor(global::System.Windows.Media.Color p0) { }
         public virtual void SetTextNudge(int p0, int p1) { }
         public virtual global::com.quinncurtis.chart2dwpf.ChartFont TextFont { get; set; }
-        public virtual string WpfLabel { get; set; }
+        public virtual global::System.Windows.Controls.TextBlock WpfLabel { get; set; } = new global::System.Windows.Controls.TextBlock();
     }
     public partial class UpdateSetting
     {
@@ -432,6 +435,7 @@ namespace DPI.Data
         public virtual void PausePolling() { }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual void Stop() { }
     }
     public partial class VAAMSHartDataSource : global::DPI.Data.IDataSource
@@ -449,13 +453,14 @@ namespace DPI.Data
         public virtual void PausePolling() { }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual void Stop() { }
     }
     public enum VADataSubscriptionList { VAPSTARCHIVEDPRESSURES, VAPSTPRESSURES }
     public partial class VAEnumDataItem : global::DPI.Data.DataItem
     {
         public VAEnumDataItem() { }
-        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Client.EnumItem> Enumeration { get; set; }
+        public virtual global::DPI.Client.Enumeration Enumeration { get; set; }
         public virtual string GetDeviceEnumsText() => default;
         public virtual void AttachEnumeration(global::DPI.Common.EnumerationDefinition p0) { }
         public virtual object CurrentEnumDataValue { get; set; }
@@ -468,7 +473,8 @@ namespace DPI.Data
     {
         public XTERS232Mode() { }
         public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
-        public static global::System.Collections.Generic.List<object> XTERS232Modes(object p0) => default;
+        public virtual string Label { get; set; }
+        public static global::System.Collections.Generic.List<global::DPI.Data.XTERS232Mode> XTERS232Modes(object p0) => default;
     }
     public partial class XTERS232Setting
     {
