@@ -34,6 +34,7 @@ namespace PRINENOR.Controls.Views
     using Windows.Devices.WiFi;
 
     using Screen = System.Windows.Forms.Screen;
+    using MessageIcon = PRINENOR.Controls.MessageIcon;
     #endregion
 
     /// <summary>
