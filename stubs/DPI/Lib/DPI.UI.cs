@@ -65,7 +65,8 @@ namespace DPI.UI
         void Subscribe();
         void SubscribeItem(string p0);
         void UnSubscribe();
-        object Widget { get; set; }
+        // Set to the widget controls of DPI and SOLRELIO, dynamic widgets and tab layouts; read for its IsReadOnce and Definition.
+        dynamic Widget { get; set; }
         global::System.Collections.Generic.List<global::DPI.Client.IDeviceDataSubscription> WidgetSubscriptions { get; }
         global::DPI.Common.StatusCode WriteItem(object p0);
     }
@@ -191,7 +192,7 @@ namespace DPI.UI
         public virtual void UnSubscribe() { }
         public virtual void UnsubscribeItem(object p0) { }
         public virtual void UpdateItemsValue(global::DPI.Data.ItemValueResultCollection valueResultCollection, global::DPI.Common.DiagnosticInfoCollection diagnosticInfoCollection) { }
-        public virtual object Widget { get; set; }
+        public virtual dynamic Widget { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Client.IDeviceDataSubscription> WidgetSubscriptions { get; set; } = new global::System.Collections.Generic.List<global::DPI.Client.IDeviceDataSubscription>();
         public virtual void WriteHotItems(global::DPI.Data.ItemValueCollection p0) { }
         public virtual global::DPI.Common.StatusCode WriteItem(object p0) => global::DPI.Common.StatusCode.Bad;

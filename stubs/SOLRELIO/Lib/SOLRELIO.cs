@@ -2,7 +2,7 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO
 {
-    public partial class ChartItemDefinition
+    public partial class ChartItemDefinition : global::SOLRELIO.Common.ControlDefinition
     {
         public ChartItemDefinition() { }
         public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
@@ -46,7 +46,7 @@ namespace SOLRELIO
     {
         string Name { get; }
         object Value { get; }
-        event System.EventHandler ValueChanged;
+        event global::SOLRELIO.ValueChangedDelegate ValueChanged;
     }
     public partial class LineTextDefinition : global::SOLRELIO.Common.ControlDefinition
     {
@@ -83,11 +83,7 @@ namespace SOLRELIO
         public virtual global::SOLRELIO.ItemValueCollection Text { get; set; }
         public virtual global::System.Windows.Visibility Visibility { get; set; }
     }
-    public partial class ValueChangedDelegate
-    {
-        public ValueChangedDelegate() { }
-        public ValueChangedDelegate(global::System.Action<object, global::SOLRELIO.ValueChangedEventArgs> p0) { }
-    }
+    public delegate void ValueChangedDelegate(object sender, global::SOLRELIO.ValueChangedEventArgs args);
     public partial class ValueChangedEventArgs : global::System.EventArgs
     {
         public ValueChangedEventArgs() { }
