@@ -122,7 +122,7 @@ namespace DPI.Client
         public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(string p0) => default;
         public virtual global::DPI.Util.Section GetSection(string p0) => default;
     }
-    public partial class FDAVariableDefinition
+    public partial class FDAVariableDefinition : global::DPI.Common.VariableDefinition
     {
         public FDAVariableDefinition() { }
         public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
