@@ -36,7 +36,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.ControlStyle ControlStyle { get; set; }
         public virtual object ControlType { get; set; }
         public virtual global::DPI.Common.ControlDefinition CreateControlDefinition() => default;
-        public virtual global::DPI.Data.IDataItem DataItem { get; set; }
+        public virtual global::DPI.Data.DataItem DataItem { get; set; }
         public virtual global::DPI.Common.ControlDefinition Definition { get; set; }
         public virtual global::DPI.Network.IDevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
