@@ -15,3 +15,4 @@ global using DataSetValue = PRINENOR.Database.DataSetValue;
 // DPI.Core's constant classes, read by name (case labels, dictionary keys) in files that do not import DPI.Core.
 global using AppCommands = DPI.Core.AppCommands;
 global using DeviceConstants = DPI.Core.DeviceConstants;
+global using GlobalSetting = DPI.Core.GlobalSetting;

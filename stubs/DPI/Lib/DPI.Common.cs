@@ -310,17 +310,18 @@ namespace DPI.Common
         public virtual string ProtocolType { get; set; }
         public virtual string SerialNumber { get; set; }
         public virtual int SoftwareRevision { get; set; }
-        /// <summary>Splits a device string ("NAME=value;NAME=value", as NamedProperties.ToString writes it) into an identity.</summary>
+        // An identity written as "KEY=VALUE;KEY=VALUE" read back into its named properties.
         public static global::DPI.Common.DeviceIdentity Split(string p0)
         {
             var identity = new global::DPI.Common.DeviceIdentity();
-            foreach (var pair in (p0 ?? string.Empty).Split(';'))
+            foreach (string pair in (p0 ?? string.Empty).Split(new[] { ';' }, global::System.StringSplitOptions.RemoveEmptyEntries))
             {
-                int i = pair.IndexOf('=');
-                if (i > 0) identity[pair.Substring(0, i).Trim()] = pair.Substring(i + 1);
+                int at = pair.IndexOf('=');
+                if (at > 0) identity[pair.Substring(0, at).Trim()] = pair.Substring(at + 1).Trim();
             }
             return identity;
         }
+        public virtual string this[string p0] { get => TryGetValue(p0, out string v) ? v : null; set => base[p0] = value; }
         public virtual global::System.Guid UID { get; set; }
         public virtual int UserLevel { get; set; }
         public virtual string UserName { get; set; }

@@ -208,8 +208,10 @@ namespace DPI.Core
     public partial class GlobalSetting
     {
         public GlobalSetting() { }
-        public static object GetSetting(object p0) => default;
-        public static void SetSetting(object p0, object p1) { }
+        private static readonly global::System.Collections.Generic.Dictionary<object, object> _Settings = new global::System.Collections.Generic.Dictionary<object, object>();
+        // A setting read back as it was last set; one never set reads null.
+        public static object GetSetting(object p0) { lock (_Settings) return _Settings.TryGetValue(p0, out object value) ? value : null; }
+        public static void SetSetting(object p0, object p1) { lock (_Settings) _Settings[p0] = p1; }
     }
     public partial class HartBasicDefinitions
     {

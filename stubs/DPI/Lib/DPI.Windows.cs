@@ -174,7 +174,7 @@ namespace DPI.Windows
     public partial class NetworkTopologyModel
     {
         public NetworkTopologyModel() { }
-        public virtual global::DPI.Windows.INode CreateNode(object p0, global::System.Type p1, object p2, object p3, string p4, object p5, object p6, string p7, string p8, string p9, object p10) => default;
+        public static global::DPI.Windows.INode CreateNode(object p0, global::System.Type p1, object p2, object p3, string p4, object p5, object p6, string p7, string p8, string p9, object p10) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, string p11, object p12) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.IResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14, string p15) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.IResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14) => default;
