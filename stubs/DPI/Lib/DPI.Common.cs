@@ -426,11 +426,9 @@ namespace DPI.Common
         public DockLayoutDefinition() { }
         public virtual object GetElement(object p0) => default;
     }
-    public partial class DynamicWidget
+    public partial class DynamicWidget : global::DPI.Controls.WidgetControl
     {
         public DynamicWidget() { }
-        public virtual global::DPI.UI.IWidgetController Controller { get; set; }
-        public virtual global::DPI.IElementDefinition Definition { get; set; }
         public virtual bool IsReadOnce { get; set; }
         public virtual void Close() { }
     }
@@ -703,11 +701,10 @@ namespace DPI.Common
         public virtual bool IsValid { get; set; }
         public virtual string TimeStamp { get; set; }
     }
-    public partial class SchedulerTaskDefinition
+    // An element of the scheduler tasks section of the device configuration.
+    public partial class SchedulerTaskDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public SchedulerTaskDefinition() { }
-        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
-        public virtual string Name { get; set; }
         public virtual string Protocols { get; set; }
         public virtual int TaskIndex { get; set; }
     }
@@ -738,10 +735,11 @@ namespace DPI.Common
         public virtual uint Code { get; set; }
         public static global::DPI.Common.StatusCode Good { get; } = new global::DPI.Common.StatusCode { Code = 0u };
         public static implicit operator uint(global::DPI.Common.StatusCode s) => s.Code;
+        public static bool IsDeviceBusy(global::DPI.Common.StatusCode p0) => default;
         public static bool IsDeviceInWriteProtect(global::DPI.Common.StatusCode p0) => default;
         public static bool IsError(object p0) => default;
         public static bool IsGood(object p0) => default;
-        public static bool IsGood() => default;
+        public virtual bool IsGood() => IsGood(this);
     }
     public partial class TabHeaderDefinition
     {
