@@ -17,6 +17,7 @@ global using GlobalSetting = DPI.Core.GlobalSetting;
 // DPI.Core's constant classes, read by name (case labels, dictionary keys) in files that do not import DPI.Core.
 global using AppCommands = DPI.Core.AppCommands;
 global using DeviceConstants = DPI.Core.DeviceConstants;
+global using ConnectionString = DPI.Core.ConnectionString;
 // VA.Database and PRINENOR.Database name the same data set value (files name PRINENOR.Database.DataSetValue outright and
 // pass it both ways): VA's copy is gone.
 global using DataSetValue = PRINENOR.Database.DataSetValue;

@@ -52,6 +52,8 @@ namespace PRINENOR.Controls
         Disconnect,
         // Other names the code uses for the values above (keep them after the implicit ones).
         Succeeded = Successful,
-        Running = InProgress
+        Running = InProgress,
+        IDLE = Scheduled,
+        COMPLETED = Successful
     }
 }

@@ -78,7 +78,7 @@ namespace DPI.Client
         public virtual void RemoveWidget(string p0) { }
         public virtual string ReportTemplateFilePath { get; set; }
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
-        public virtual global::DPI.Client.Rootnode Rootnode { get; set; }
+        public virtual global::DPI.Windows.INode Rootnode { get; set; }
         public virtual void SetCommunicationStatus(int status) { }
         public virtual global::DPI.Data.IDataSource Source { get; set; }
         public virtual void Stop() { }

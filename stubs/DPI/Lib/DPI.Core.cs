@@ -57,6 +57,12 @@ namespace DPI.Core
     public partial class ConnectionString
     {
         public ConnectionString() { }
+        public static readonly DeviceModels DeviceModel = new DeviceModels();
+        // Device model names by key; the stand-in holds no model table, so a key names itself.
+        public partial class DeviceModels
+        {
+            public string this[string key] => key;
+        }
     }
     public partial class ControlModes
     {
@@ -247,6 +253,7 @@ namespace DPI.Core
     public partial class Model
     {
         public Model() { }
+        public virtual string Description { get; set; }
     }
     public partial class NodeTypes
     {

@@ -45,11 +45,10 @@ namespace DPI.Windows
         public virtual object Type { get; set; }
         public virtual string UserName { get; set; }
     }
-    public partial class DataBaseNode
+    public partial class DataBaseNode : global::DPI.Windows.Node
     {
         public DataBaseNode() { }
         public virtual void AddChild(global::DPI.Windows.DeviceNode p0) { }
-        public virtual global::System.Collections.Generic.List<global::DPI.Windows.Children> Childrens { get; set; }
     }
     public enum DeviceMode { Poll }
     public partial class DeviceNode : global::DPI.Windows.Node, global::DPI.Windows.INode
@@ -191,6 +190,7 @@ namespace DPI.Windows
         public virtual string ComPort { get; set; }
         public virtual string DisplayString { get; set; }
         public virtual string Name { get; set; }
+        public virtual global::DPI.Windows.Node Parent { get; set; }
     }
     public partial class ProtocolNode
     {

@@ -35,11 +35,9 @@ namespace DPI
         public virtual bool IsEncryptionRequired { get; set; }
         public virtual bool IsFWDViaBluetooth { get; set; }
     }
-    public partial class ChannelNode
+    public partial class ChannelNode : global::DPI.Windows.Node
     {
         public ChannelNode() { }
-        public virtual string DisplayString { get; set; }
-        public virtual object Parent { get; set; }
         public virtual object Value { get; set; }
     }
     public partial class CheckBoxDefinition : global::DPI.Common.ControlDefinition
@@ -277,13 +275,13 @@ namespace DPI
         public static string LDMReadSuccess { get; set; }
         public static string LDMUpgradeSuccessNotLang { get; set; }
     }
-    public enum InterfaceMode { RDM }
-    public enum IOPortConnectionType { HartIP, BluetoothHART }
-    public partial class IOPortNode
+    // Port modes, compared with a node's int Mode (values are the stand-in's positions).
+    public static partial class InterfaceMode { public const int RDM = 0; }
+    public static partial class IOPortConnectionType { public const int HartIP = 0; public const int BluetoothHART = 1; }
+    public partial class IOPortNode : global::DPI.Windows.Node
     {
         public IOPortNode() { }
         public virtual void AddChild(global::DPI.Windows.IOPeriPheralNode p0) { }
-        public virtual global::System.Collections.Generic.List<object> Childrens { get; set; }
     }
     public partial interface IPreferenceSettings
     {
@@ -321,6 +319,8 @@ namespace DPI
     public partial class ModelPort
     {
         public ModelPort() { }
+        public virtual global::DPI.Core.Model Model { get; set; }
+        public virtual string Name { get; set; }
     }
     public partial class NavigationData
     {
