@@ -7,3 +7,16 @@ global using IDPIContainer = DPI.UI.IDPIContainer;
 global using IResourceProvider = DPI.Localization.IResourceProvider;
 // Likewise SOLRELIO.Windows' DeviceNode is DPI.Windows' (the same nodes pass between both names).
 global using DeviceNode = DPI.Windows.DeviceNode;
+// SOLRELIO.Common / .Data / .Windows name the same device-call types as DPI (the SOLRELIO view models pass them to
+// the DPI device: out and ref arguments need the one type), and the communication states that DPIBase's
+// CommunicationStatus property holds.
+global using ItemValue = DPI.Common.ItemValue;
+global using ItemResult = DPI.Common.ItemResult;
+global using DiagnosticInfo = DPI.Common.DiagnosticInfo;
+global using ItemValueResult = DPI.Data.ItemValueResult;
+global using ReadResponse = DPI.Client.ReadResponse;
+global using DeviceReadCallback = DPI.Client.DeviceReadCallback;
+global using LanguageChangedDelegate = DPI.Controls.LanguageChangedDelegate;
+global using INode = DPI.Windows.INode;
+global using IDataSourceConnector = DPI.Common.IDataSourceConnector;
+global using CommunicationStatus = DPI.Network.CommunicationStatus;

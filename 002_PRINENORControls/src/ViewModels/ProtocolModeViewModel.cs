@@ -43,7 +43,7 @@ namespace PRINENOR.Controls.ViewModels
         {
             this._Device = device;
             //clear communication status before rendering
-            _Device.SetCommunicationStatus(Common.StatusCode.GOOD);
+            _Device.SetCommunicationStatus(DPI.Common.StatusCode.GOOD);
             this._StatusUpdateEvent = this.EventAggregator.GetEvent<StatusUpdateEvent>();
             _ProtocolModeItem = new Item("VA_ProtocolMode");
             _PermittedModeItem = new Item("VA_PermitedMode");
@@ -193,7 +193,7 @@ namespace PRINENOR.Controls.ViewModels
                 // present in the result collection.
                 if (readResponse == null || readResponse.ResultCollection == null || readResponse.ResultCollection["VA_ProtocolMode"].Value == null || StatusCode.IsError(readResponse.Status))
                 {
-                    _Device.SetCommunicationStatus(Common.StatusCode.BAD);
+                    _Device.SetCommunicationStatus(DPI.Common.StatusCode.BAD);
                     EnableOrDisable = false;
                     return;
                 }
@@ -244,7 +244,7 @@ namespace PRINENOR.Controls.ViewModels
             {
                 if (readResponse == null || readResponse.ResultCollection == null || readResponse.ResultCollection["VA_ProtocolMode"].Value == null || StatusCode.IsError(readResponse.Status))
                 {
-                    _Device.SetCommunicationStatus(Common.StatusCode.BAD);
+                    _Device.SetCommunicationStatus(DPI.Common.StatusCode.BAD);
                     EnableOrDisable = false;
                     return;
                 }

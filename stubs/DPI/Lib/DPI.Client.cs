@@ -190,7 +190,7 @@ namespace DPI.Client
     {
         public ReadResponse() { }
         public virtual global::DPI.Data.ItemResultCollection ResultCollection { get; set; }
-        public virtual global::DPI.Network.PSTStartStatus Status { get; set; }
+        public virtual global::DPI.Common.StatusCode Status { get; set; }
     }
     public partial class ReportTemplateDefinition
     {

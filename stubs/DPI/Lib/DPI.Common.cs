@@ -431,6 +431,7 @@ namespace DPI.Common
         public virtual int ManufacturerID { get; set; }
         public virtual string ModbusSlaveAddress { get; set; }
         public virtual int MuxAddress { get; set; }
+        public virtual int MuxManufacturerID { get; set; }
         public virtual string ParameterSetVersion { get; set; }
         public virtual object PlantServer { get; set; }
         public virtual int PollingAddress { get; set; }
@@ -664,6 +665,7 @@ namespace DPI.Common
     {
         global::DPI.Common.DiagnosticInfo Connect();
         global::DPI.Data.IDataSource DataSource { get; }
+        void Dispose();
         global::DPI.Common.DiagnosticInfoCollection GetErrors();
         global::DPI.Common.DeviceIdentity Identity { get; }
         global::DPI.Common.StatusCode Initialize(global::DPI.Common.NamedProperties p0);
@@ -713,7 +715,7 @@ namespace DPI.Common
     public partial class ItemValue : global::SOLRELIO.ItemValueCollection
     {
         public ItemValue() { }
-        public ItemValue(string p0, bool p1) { }
+        public ItemValue(string name, object value) { Name = name; Value = value; }
         public virtual string Name { get; set; }
         public virtual object Value { get; set; }
     }
@@ -1026,6 +1028,7 @@ namespace DPI.Common
         public StatusCode() { }
         public static global::DPI.Common.StatusCode Bad { get; } = new global::DPI.Common.StatusCode { Code = 0x80000000u };
         public static global::DPI.Common.StatusCode BAD => Bad;
+        public static global::DPI.Common.StatusCode GOOD => Good;
         public virtual uint Code { get; set; }
         public static global::DPI.Common.StatusCode Good { get; } = new global::DPI.Common.StatusCode { Code = 0u };
         public static implicit operator uint(global::DPI.Common.StatusCode s) => s.Code;

@@ -40,6 +40,8 @@ namespace SOLRELIO.Common
     {
         public DiagnosticInfoCollection() { }
     }
+    // The mode of a protocol view's child node (INode.Mode holds it as an int).
+    public enum FieldbusVersion { MODBUS, RDM, MODBUSOVERTCP, XTERSCP, XTERCP, HARTCLASSICBTXTERCP, XTERP, RTSACP, HART, HARTMULTIPLEXER }
     public partial class ImageDefinition
     {
         public ImageDefinition() { }

@@ -6,9 +6,7 @@ namespace SOLRELIO.Core
     {
         public SOLRELIOBase() { }
         public SOLRELIOBase(global::DPI.UI.IDPIContainer p0, global::DPI.Localization.IResourceProvider p1) { }
-        public virtual object COMPortInfo { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
-        public virtual string FieldbusVersion { get; set; }
         public virtual void OnPropertyChanged(string p0) { }
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
     }

@@ -19,5 +19,9 @@ namespace SOLRELIO.Network
         void Dispose();
         void RegisterControlWithRule(object p0);
     }
-    public enum NetworkMode { HART, HARTNETWORK }
+    public static partial class NetworkMode
+    {
+        public const int HART = 0;
+        public const int HARTNETWORK = 1;
+    }
 }

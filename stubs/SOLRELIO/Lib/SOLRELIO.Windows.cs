@@ -3,6 +3,23 @@
 namespace SOLRELIO.Windows
 {
     public partial interface INode : global::DPI.Windows.INode { }
+    // A serial port of this computer; no driver description is read here.
+    public partial class COMPortInfo
+    {
+        public COMPortInfo() { }
+        public virtual string Comport { get; set; }
+        public virtual string Description { get; set; }
+        public virtual string Name { get; set; }
+        public static global::System.Collections.Generic.List<global::SOLRELIO.Windows.COMPortInfo> GetCOMPortsInfo()
+        {
+            var ports = new global::System.Collections.Generic.List<global::SOLRELIO.Windows.COMPortInfo>();
+            foreach (string port in global::System.IO.Ports.SerialPort.GetPortNames())
+            {
+                ports.Add(new global::SOLRELIO.Windows.COMPortInfo { Comport = port, Name = port, Description = string.Empty });
+            }
+            return ports;
+        }
+    }
     public partial class ComputerNode
     {
         public ComputerNode() { }
