@@ -2,29 +2,7 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace PRINENOR.Database
 {
-    public partial class ActuatorModelType
-    {
-        public ActuatorModelType() { }
-        public const byte AMSUNKNOWN = 0;
-        public const byte EFS = 1;
-        public const byte EHO = 2;
-        public const byte EHO2 = 3;
-        public const byte ESR = 4;
-        public const byte F01 = 5;
-        public const byte HQDCM32 = 6;
-        public const byte HQDCM33 = 7;
-        public const byte ICON2000 = 8;
-        public const byte ICON3000 = 9;
-        public const byte M2CP = 10;
-        public const byte Model500 = 11;
-        public const byte MPA = 12;
-        public const byte MSR = 13;
-        public const byte REXA3 = 14;
-        public const byte RTS = 15;
-        public const byte TEC2 = 16;
-        public const byte TEC2000 = 17;
-        public const byte XTE3000 = 18;
-    }
+    public enum ActuatorModelType : byte { AMSUNKNOWN = 0, EFS = 1, EHO = 2, EHO2 = 3, ESR = 4, F01 = 5, HQDCM32 = 6, HQDCM33 = 7, ICON2000 = 8, ICON3000 = 9, M2CP = 10, Model500 = 11, MPA = 12, MSR = 13, REXA3 = 14, RTS = 15, TEC2 = 16, TEC2000 = 17, XTE3000 = 18 }
     public enum ActuatorTypeEnum { Valve, Damper }
     public partial class ColumnNames
     {
@@ -135,7 +113,7 @@ namespace PRINENOR.Database
         public virtual global::System.Data.DataRow GetRow(object p0, string p1, object p2, string p3) => default;
         public virtual global::System.Data.DataRow GetRow(object p0, object p1, object p2) => default;
         public virtual global::System.Data.DataRow GetRowbyDataSetID(object p0, object p1, object p2) => default;
-        public virtual global::System.Collections.Generic.List<object> GetRows(string p0, string p1, string p2) => default;
+        public virtual global::System.Collections.Generic.List<global::System.Data.DataRow> GetRows(string p0, string p1, string p2) => default;
         public virtual global::System.Collections.Generic.List<global::System.Data.DataRow> GetRows(string p0, string p1, int p2, global::DPI.UI.DatasetType p3) => default;
         public virtual global::System.Data.DataRow GetRowWithMultipleConditions(string p0, string p1, object p2, string p3, string p4, string p5, int p6) => default;
         public virtual global::System.Collections.Generic.List<object> GetSubGroups(string p0) => default;

@@ -30,6 +30,7 @@ namespace PRINENOR.Controls.ViewModels
         private string OriginalProfileActuatorType = string.Empty;
         private ObservableCollection<DataSetValue> _OverlayDataSetCollection;
         private DataSetValue _SelectedOverlayDataSet;
+        private DatabaseData selectedDatabaseTag;
 
         public event OnClosedDelegate Close;
 

@@ -146,7 +146,7 @@ namespace PRINENOR.Controls.ViewModels
             // end of the worker.
             if (null != this.WorkerThread && WorkerThread.IsBusy)
             {
-                VAMessageBox.Show(ResourceProvider, "res_SwitchingProgressMsg", "res_ApplicationTitle", DPI.UI.MessageIcon.ErrorIcon, true);
+                VAMessageBox.Show(ResourceProvider, "res_SwitchingProgressMsg", "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
             }
             else
             {
@@ -297,7 +297,7 @@ namespace PRINENOR.Controls.ViewModels
 
                 DPI.Log.ErrorException("SwitchToSQLCEViewModel::SwitchDataBase(): ", ex);
                 KillMessageBox();
-                VAMessageBox.Show(ResourceProvider, "res_SwitchFailureMsg", "res_ApplicationTitle", DPI.UI.MessageIcon.ErrorIcon, true);
+                VAMessageBox.Show(ResourceProvider, "res_SwitchFailureMsg", "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
             }
 
         }

@@ -119,7 +119,7 @@ namespace PRINENOR.Controls.ViewModels
         /// Called inorder to publsih to a method that the application has navigated to the corresponding node selected in the tree view
         /// </summary>
         /// <param name="node">INode object</param>
-        internal void PublistSelectedTreeViewItem(SOLRELIO.Windows.INode node)
+        internal void PublistSelectedTreeViewItem(INode node)
         {
             if (_UpdateControlEvent != null)
             {

@@ -396,11 +396,9 @@ namespace DPI.Common
         public virtual global::DPI.Client.ReportTemplateDefinition GetReportTemplate(object p0) => default;
         public virtual global::DPI.Common.UIDeviceDefinition UIDeviceDefinition { get; set; }
     }
-    public partial class DeviceIdentifierList : global::System.Collections.Generic.List<object>
+    public partial class DeviceIdentifierList : global::System.Collections.Generic.List<global::DPI.Common.DeviceIdentity>
     {
         public DeviceIdentifierList() { }
-        public virtual int Count { get; set; }
-        public virtual void ForEach(global::System.Action<global::DPI.Common.DeviceIdentity> p0) { }
     }
     public partial class DeviceIdentity : global::DPI.Common.NamedProperties
     {
@@ -439,8 +437,18 @@ namespace DPI.Common
         public virtual string ProtocolType { get; set; }
         public virtual string SerialNumber { get; set; }
         public virtual int SoftwareRevision { get; set; }
-        public static object Split(string p0) => default;
-        public virtual string this[string p0] { get => default; set { } }
+        // An identity written as "KEY=VALUE;KEY=VALUE" read back into its named properties.
+        public static global::DPI.Common.DeviceIdentity Split(string p0)
+        {
+            var identity = new global::DPI.Common.DeviceIdentity();
+            foreach (string pair in (p0 ?? string.Empty).Split(new[] { ';' }, global::System.StringSplitOptions.RemoveEmptyEntries))
+            {
+                int at = pair.IndexOf('=');
+                if (at > 0) identity[pair.Substring(0, at).Trim()] = pair.Substring(at + 1).Trim();
+            }
+            return identity;
+        }
+        public virtual string this[string p0] { get => TryGetValue(p0, out string v) ? v : null; set => base[p0] = value; }
         public virtual string UID { get; set; }
         public virtual int UserLevel { get; set; }
         public virtual string UserName { get; set; }

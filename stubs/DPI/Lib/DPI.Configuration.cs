@@ -32,11 +32,9 @@ namespace DPI.Configuration
         public virtual object GetSection(string p0) => default;
         public virtual global::DPI.Configuration.IConfigurationElement GetWidgetDefinition(string p0) => default;
     }
-    public partial class DeviceInformationDictionary
+    public partial class DeviceInformationDictionary : global::System.Collections.Generic.Dictionary<string, global::DPI.Common.ElementDefinition>
     {
         public DeviceInformationDictionary() { }
-        public virtual global::System.Collections.Generic.List<object> Keys { get; set; }
-        public virtual global::DPI.Common.ElementDefinition this[object p0] { get => default; set { } }
     }
     public partial class FFDeviceConfiguration
     {

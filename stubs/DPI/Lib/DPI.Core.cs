@@ -163,7 +163,6 @@ namespace DPI.Core
         public virtual global::DPI.Core.ProfileTypes ProfileTypes { get; set; }
         public virtual global::DPI.Core.RegionManagerExtensions RegionManagerExtensions { get; set; }
         public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
-        public virtual global::DPI.Core.DPIBase selectedDatabaseTag { get; set; }
         public virtual global::DPI.Server Server { get; set; }
         public virtual global::DPI.Core.TableConstants TableConstants { get; set; }
         public virtual global::DPI.Core.TaskClass TaskClass { get; set; }

@@ -37,16 +37,16 @@ namespace DPI.Data
     {
         public CommunicationSetting() { }
         public virtual global::System.Collections.Generic.List<object> BluetoothSettings { get; set; }
-        public virtual global::System.Collections.Generic.List<object> EmersonFieldbusInterfacesettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.EmersonFieldbusInterfaceSetting> EmersonFieldbusInterfacesettings { get; set; }
         public virtual global::DPI.Data.FFDTMSetting FFDTMSetting { get; set; }
-        public virtual global::System.Collections.Generic.List<object> FieldBusNIcardSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.FieldBusNICardSetting> FieldBusNIcardSettings { get; set; }
         public virtual global::DPI.Data.HartDTMSetting HartDTMSetting { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.HartModemSetting> HartModemSettings { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.HartMuxSetting> HartMuxSettings { get; set; }
         public virtual object LantavoAssistantSettings { get; set; }
         public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Data.ModbusSetting> ModbusSettings { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.RTSACPSetting> RTSACPSettings { get; set; }
-        public virtual global::System.Collections.Generic.List<object> VelledexFieldbusInterfacesettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.VelledexFieldbusInterfaceSetting> VelledexFieldbusInterfacesettings { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.XTERS232Setting> XTERS232Settings { get; set; }
     }
     public enum ConnectionMode { Multiplexer, Modem, EnhancedModem, ModbusBluetooth, XTERS232Bluetooth, RTSACPBluetooth, ModbusModem, RDMModem, ModbusEthernet, XTERS232Modem, RTSACPModem }
@@ -260,11 +260,12 @@ namespace DPI.Data
         public virtual string Name { get; set; }
         public virtual string Text { get; set; }
     }
+    public enum EIO_Mode { Port, USB, RTSACP }
     public partial class ItemCollection : global::System.Collections.Generic.List<global::DPI.Data.Item>
     {
         public ItemCollection() { }
-        public virtual int Count() => default;
-        public virtual void Remove(string p0) { }
+        // Removes the items of that name.
+        public virtual void Remove(string p0) { RemoveAll(i => i.Name == p0); }
     }
     public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
@@ -275,9 +276,6 @@ namespace DPI.Data
     public partial class ItemValueCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemValue>
     {
         public ItemValueCollection() { }
-        public virtual void Add(global::DPI.Common.ItemValue p0) { }
-        public virtual void Clear() { }
-        public virtual int Count { get; set; }
     }
     public partial class ItemValueResult : global::DPI.Data.ItemValueResultCollection
     {
@@ -290,7 +288,6 @@ namespace DPI.Data
     public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
         public ItemValueResultCollection() { }
-        public virtual int Count() => default;
         public virtual object Value { get; set; }
     }
     public partial class LanguageSetting

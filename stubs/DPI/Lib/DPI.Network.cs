@@ -72,6 +72,7 @@ namespace DPI.Network
         public virtual void LaunchUseCase(object p0) { }
         public virtual global::DPI.Common.StatusCode Read(object p0, out object p1) { p1 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::SOLRELIO.Data.ItemValueResultCollection p2, out global::SOLRELIO.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.Item p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual void RemoveControl(object p0) { }
@@ -110,11 +111,14 @@ namespace DPI.Network
         void LaunchUseCase(object p0);
         global::DPI.Common.StatusCode Read(object p0, out object p1);
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
+        global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::SOLRELIO.Data.ItemValueResultCollection p2, out global::SOLRELIO.Common.DiagnosticInfoCollection p3);
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.Item p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3);
         global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
         void RemoveControl(object p0);
         global::DPI.Localization.IResourceProvider ResourceProvider { get; }
         void SetCommunicationStatus(int status);
+        void SetCommunicationStatus(global::DPI.Common.StatusCode status);
+        void SetCommunicationStatus(global::DPI.Network.CommunicationStatus status);
         void Stop();
         global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; }
         string WidgetSetName { get; }

@@ -93,7 +93,6 @@ namespace DPI.UI
         public virtual string TypeOf { get; set; }
         public virtual string VisibleIf { get; set; }
     }
-    public enum MessageIcon { ErrorIcon, InformationIcon, QuestionIcon }
     public partial class ModifyStrokeLimitsViewModel
     {
         public ModifyStrokeLimitsViewModel() { }

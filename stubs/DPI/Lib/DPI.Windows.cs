@@ -24,8 +24,8 @@ namespace DPI.Windows
         public virtual global::System.Guid Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual string ID { get; set; }
-        public virtual object IPAddress { get; set; }
-        public virtual object IPPort { get; set; }
+        public virtual string IPAddress { get; set; }
+        public virtual string IPPort { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
         public virtual bool IsExpanded { get; set; }
@@ -72,8 +72,8 @@ namespace DPI.Windows
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon2 { get; set; }
         public virtual string ID { get; set; }
-        public virtual object IPAddress { get; set; }
-        public virtual object IPPort { get; set; }
+        public virtual string IPAddress { get; set; }
+        public virtual string IPPort { get; set; }
         public virtual bool IsDBDeviceOpened { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
@@ -113,8 +113,8 @@ namespace DPI.Windows
         global::System.Guid Guid { get; }
         global::System.Windows.Media.ImageSource Icon { get; set; }
         string ID { get; }
-        object IPAddress { get; set; }
-        object IPPort { get; set; }
+        string IPAddress { get; set; }
+        string IPPort { get; set; }
         bool IsDTM { get; set; }
         bool IsEncrypted { get; set; }
         bool IsExpanded { get; set; }
@@ -152,8 +152,8 @@ namespace DPI.Windows
         public virtual global::System.Guid Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual string ID { get; set; }
-        public virtual object IPAddress { get; set; }
-        public virtual object IPPort { get; set; }
+        public virtual string IPAddress { get; set; }
+        public virtual string IPPort { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
         public virtual bool IsExpanded { get; set; }
@@ -178,7 +178,6 @@ namespace DPI.Windows
         public virtual string UserName { get; set; }
         public virtual string UserPassword { get; set; }
     }
-    public enum MessageIcon { InformationIcon }
     public partial class NetworkTopologyModel
     {
         public NetworkTopologyModel() { }

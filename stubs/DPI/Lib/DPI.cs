@@ -94,7 +94,6 @@ namespace DPI
         public DIScheduleNode() { }
     }
     public enum DPITaskStatus { Aborted, Cancelled, Complete, Completed, Default, Ended, Error, New, None, Starting, Success }
-    public enum EIO_Mode { Port, USB }
     public partial class EMailSetting
     {
         public EMailSetting() { }

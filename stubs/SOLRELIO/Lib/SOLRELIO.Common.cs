@@ -88,11 +88,6 @@ namespace SOLRELIO.Common
         public virtual string Type { get; set; }
         public virtual int Width { get; set; }
     }
-    public partial class LanguageChangedDelegate
-    {
-        public LanguageChangedDelegate() { }
-        public LanguageChangedDelegate(global::System.Action<string> p0) { }
-    }
     public partial class OperationContext : global::DPI.Common.OperationContext
     {
         public OperationContext() { }

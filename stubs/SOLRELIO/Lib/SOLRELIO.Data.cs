@@ -24,10 +24,8 @@ namespace SOLRELIO.Data
         public ItemCollection() { }
         public virtual void Add(global::SOLRELIO.Data.Item p0) { }
     }
-    public partial class ItemValueResultCollection
+    public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
         public ItemValueResultCollection() { }
-        public virtual int Count { get; set; }
-        public virtual object this[int p0] { get => default; set { } }
     }
 }

@@ -2,7 +2,6 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.Windows
 {
-    public partial interface INode : global::DPI.Windows.INode { }
     // A serial port of this computer; no driver description is read here.
     public partial class COMPortInfo
     {
