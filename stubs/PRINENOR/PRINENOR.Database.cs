@@ -95,7 +95,7 @@ namespace PRINENOR.Database
         public virtual string ConnectionString { get; set; }
         public virtual bool CreateNewSqlServerDatabase(bool p0) => default;
         public virtual void CreateSqlCeConnection(bool p0) { }
-        public virtual global::PRINENOR.Database.DatabaseConnectionType DatabaseConnectionType { get; set; }
+        public virtual dynamic DatabaseConnectionType { get; set; }
         public virtual void DeleteAllRows(string p0) { }
         public virtual void DeleteReferencedTag(string p0, object p1, string p2, object p3, global::System.Collections.Generic.List<string> p4) { }
         public virtual void DeleteReferencedTag(string p0, string p1, global::System.Collections.Generic.List<string> p2) { }
@@ -123,7 +123,7 @@ namespace PRINENOR.Database
         public virtual global::System.Collections.Generic.List<string> ReadSingleColumnValues(string p0, string p1) => default;
         public virtual bool Repair() => default;
         public virtual void SaveConfiguration() { }
-        public virtual global::SOLRELIO.SqlCeConnection SqlCeConnection { get; set; }
+        public virtual global::System.Data.SqlServerCe.SqlCeConnection SqlCeConnection { get; set; }
         public virtual global::System.Data.SqlClient.SqlConnection SqlServerConnection { get; set; }
         public virtual void UpdateCompleteRowbyCondition(string p0, global::System.Collections.Generic.List<object> p1, string p2, string p3) { }
         public virtual void UpdateRow(object p0, object p1, object p2, object[] p3) { }

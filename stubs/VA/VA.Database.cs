@@ -74,18 +74,6 @@ namespace VA.Database
         public static global::VA.Database.ProtocolType XTERS232 { get; set; }
         public static global::VA.Database.ProtocolType XTERS232_PLC { get; set; }
     }
-    public partial class SqlCeCommandBuilder
-    {
-        public SqlCeCommandBuilder() { }
-        public SqlCeCommandBuilder(global::VA.Database.SqlCeDataAdapter p0) { }
-    }
-    public partial class SqlCeDataAdapter
-    {
-        public SqlCeDataAdapter() { }
-        public SqlCeDataAdapter(string p0, object p1) { }
-        public virtual void Fill(global::System.Data.DataSet p0) { }
-        public virtual void Update(global::System.Data.DataTable p0) { }
-    }
     public partial class SQLDatabase : global::PRINENOR.Database.SQLDatabase
     {
         public SQLDatabase() { }

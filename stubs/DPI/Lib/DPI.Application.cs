@@ -46,15 +46,12 @@ namespace DPI.Application
         public static object DeserializeObject(string p0) => default;
         public static string SerializeObject(object p0) => default;
     }
-    public partial class SqlCeCommand
+    // A command of a register map (RegisterMapping.Commands).
+    public partial class RegisterCommand
     {
-        public SqlCeCommand() { }
-        public SqlCeCommand(string p0) { }
-        public virtual global::DPI.Data.Item ActionName { get; set; }
+        public RegisterCommand() { }
+        public virtual string ActionName { get; set; }
         public virtual string CommandLabel { get; set; }
-        public virtual string CommandText { get; set; }
-        public virtual object Connection { get; set; }
-        public virtual void ExecuteNonQuery() { }
         public virtual string Name { get; set; }
         public virtual ushort RegisterNumber { get; set; }
         public virtual string WriteCommand { get; set; }

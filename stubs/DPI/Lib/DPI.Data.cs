@@ -264,6 +264,8 @@ namespace DPI.Data
     public partial class ItemCollection : global::System.Collections.Generic.List<global::DPI.Data.Item>
     {
         public ItemCollection() { }
+        // Whether an item of that name is in the collection.
+        public virtual bool Contains(string p0) => Exists(i => i.Name == p0);
         // Removes the items of that name.
         public virtual void Remove(string p0) { RemoveAll(i => i.Name == p0); }
     }

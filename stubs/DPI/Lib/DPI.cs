@@ -392,7 +392,7 @@ namespace DPI
     public partial class RegisterMapping
     {
         public RegisterMapping() { }
-        public virtual global::System.Collections.Generic.List<global::DPI.Application.SqlCeCommand> Commands { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Application.RegisterCommand> Commands { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.ParameterCategory> ParameterCategories { get; set; }
         public virtual global::System.Collections.Generic.List<global::Microsoft.Reporting.WinForms.ReportParameter> Parameters { get; set; }
     }

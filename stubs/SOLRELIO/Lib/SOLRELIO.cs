@@ -80,14 +80,6 @@ namespace SOLRELIO
         public virtual void Save(object p0) { }
         public virtual bool ShowPasswordEnabled { get; set; }
     }
-    public partial class SqlCeConnection
-    {
-        public SqlCeConnection() { }
-        public SqlCeConnection(string p0) { }
-        public virtual void Close() { }
-        public virtual void Open() { }
-        public virtual global::System.Data.ConnectionState State { get; set; }
-    }
     public partial class TxtActuatorValue
     {
         public TxtActuatorValue() { }
