@@ -20,3 +20,4 @@ global using LanguageChangedDelegate = DPI.Controls.LanguageChangedDelegate;
 global using INode = DPI.Windows.INode;
 global using IDataSourceConnector = DPI.Common.IDataSourceConnector;
 global using CommunicationStatus = DPI.Network.CommunicationStatus;
+global using EventCategories = DPI.Common.EventCategories;

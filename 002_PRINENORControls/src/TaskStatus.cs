@@ -50,6 +50,13 @@ namespace PRINENOR.Controls
         Rescheduled,
         ExtractingReports,
         Disconnect,
+        // Waiting statuses by frequency and the queued status that the task properties use.
+        WaitingToRunOnceTime,
+        WaitingToRunDaily,
+        WaitingButToRunWeekly,
+        WaitingButToRunMonthly,
+        WaitingButToRunAnnualy,
+        Queued,
         // Other names the code uses for the values above (keep them after the implicit ones).
         Succeeded = Successful,
         Running = InProgress

@@ -17,6 +17,7 @@ namespace PRINENOR.Controls.Events
         public virtual void Dispose() { }
     }
     public enum EventNames { OnDatasetValueChangeEvent }
+    public enum EventEnums { OnRefreshTreeEvent }
     public partial interface IContainerControl { }
     public partial class LaunchDeviceViewEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<string>
     {

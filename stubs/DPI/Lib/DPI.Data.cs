@@ -321,7 +321,7 @@ namespace DPI.Data
         public virtual string IPAddress { get; set; }
         public virtual string IPPort { get; set; }
         public virtual bool IsEncrypted { get; set; }
-        public virtual global::DPI.Modbus.ModbusCommunicationMode Mode { get; set; }
+        public virtual int Mode { get; set; }
         public virtual string Parity { get; set; }
         public virtual string PollingRange { get; set; }
         public virtual global::DPI.Data.State State { get; set; }
@@ -381,8 +381,8 @@ namespace DPI.Data
     public partial class RTSACPMode
     {
         public RTSACPMode() { }
-        public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
-        public static global::System.Collections.Generic.List<object> RTSACPModes(object p0) => default;
+        public virtual int ID { get; set; }
+        public static global::System.Collections.Generic.List<global::DPI.Data.RTSACPMode> RTSACPModes(object p0) => new global::System.Collections.Generic.List<global::DPI.Data.RTSACPMode>();
     }
     public partial class RTSACPSetting
     {
@@ -392,7 +392,7 @@ namespace DPI.Data
         public virtual string ComPort { get; set; }
         public virtual string Delay { get; set; }
         public virtual string ID { get; set; }
-        public virtual global::DPI.XTERS232.XTERS232CommunicationMode Mode { get; set; }
+        public virtual int Mode { get; set; }
         public virtual string Parity { get; set; }
         public virtual global::DPI.Data.State State { get; set; }
         public virtual string StopBit { get; set; }
@@ -481,8 +481,8 @@ namespace DPI.Data
     public partial class XTERS232Mode
     {
         public XTERS232Mode() { }
-        public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
-        public static global::System.Collections.Generic.List<object> XTERS232Modes(object p0) => default;
+        public virtual int ID { get; set; }
+        public static global::System.Collections.Generic.List<global::DPI.Data.XTERS232Mode> XTERS232Modes(object p0) => new global::System.Collections.Generic.List<global::DPI.Data.XTERS232Mode>();
     }
     public partial class XTERS232Setting
     {
@@ -492,7 +492,7 @@ namespace DPI.Data
         public virtual string ComPort { get; set; }
         public virtual string Delay { get; set; }
         public virtual string ID { get; set; }
-        public virtual global::DPI.XTERS232.XTERS232CommunicationMode Mode { get; set; }
+        public virtual int Mode { get; set; }
         public virtual string OperatorID { get; set; }
         public virtual string Parity { get; set; }
         public virtual global::DPI.Data.State State { get; set; }

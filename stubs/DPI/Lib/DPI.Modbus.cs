@@ -2,7 +2,12 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.Modbus
 {
-    public enum ModbusCommunicationMode { RTU, RDMSLAVE }
+    // The modes a Modbus setting holds as its int Mode.
+    public static partial class ModbusCommunicationMode
+    {
+        public const int RTU = 0;
+        public const int RDMSLAVE = 1;
+    }
     public partial class ModbusDataSource
     {
         public ModbusDataSource() { }

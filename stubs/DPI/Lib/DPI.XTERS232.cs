@@ -6,7 +6,12 @@ namespace DPI.XTERS232
     {
         public XTERS232() { }
     }
-    public enum XTERS232CommunicationMode { XTAlert, RTSACP }
+    // The modes an XTERS232 or RTSACP setting holds as its int Mode.
+    public static partial class XTERS232CommunicationMode
+    {
+        public const int XTAlert = 0;
+        public const int RTSACP = 1;
+    }
     public partial class XTERS232DataSource
     {
         public XTERS232DataSource() { }
