@@ -5,7 +5,7 @@ global using DataItem = DPI.Data.DataItem;
 // (values pass between the two names both ways).
 global using IDPIContainer = DPI.UI.IDPIContainer;
 global using IResourceProvider = DPI.Localization.IResourceProvider;
-// Likewise SOLRELIO.Windows' DeviceNode is DPI.Windows' (the same nodes pass between both names).
+// Likewise SOLRELIO.Windows' DeviceNode and INode are DPI.Windows' (the same nodes pass between both names).
 global using DeviceNode = DPI.Windows.DeviceNode;
 // SOLRELIO.Common / .Data / .Windows name the same device-call types as DPI (the SOLRELIO view models pass them to
 // the DPI device: out and ref arguments need the one type), and the communication states that DPIBase's
@@ -21,3 +21,6 @@ global using INode = DPI.Windows.INode;
 global using IDataSourceConnector = DPI.Common.IDataSourceConnector;
 global using CommunicationStatus = DPI.Network.CommunicationStatus;
 global using EventCategories = DPI.Common.EventCategories;
+// DPI.Core's constant classes, read by name (case labels, dictionary keys) in files that do not import DPI.Core.
+global using AppCommands = DPI.Core.AppCommands;
+global using DeviceConstants = DPI.Core.DeviceConstants;

@@ -93,11 +93,7 @@ namespace DPI.Client
         public virtual int IsGood { get; set; }
     }
     public delegate void DeviceReadCallback(global::DPI.Client.ReadResponse response);
-    public partial class DeviceSubscriptionEventDelegate
-    {
-        public DeviceSubscriptionEventDelegate() { }
-        public DeviceSubscriptionEventDelegate(global::System.Action<object, global::DPI.UI.SubscriptionEvent> p0) { }
-    }
+    public delegate void DeviceSubscriptionEventDelegate(object sender, global::DPI.UI.SubscriptionEvent eventArgs);
     // The items of an enumerated device value (MultiSelectComboBox reads it as an ObservableCollectionEx<EnumItem>).
     public partial class Enumeration : global::DPI.Util.ObservableCollectionEx<global::DPI.Client.EnumItem>
     {
@@ -135,17 +131,17 @@ namespace DPI.Client
     public partial class FFPollingView
     {
         public FFPollingView() { }
-        public FFPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public FFPollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial class HartPollingView
     {
         public HartPollingView() { }
-        public HartPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public HartPollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial interface IDeviceDataSubscription
     {
         void AddItem(global::DPI.Data.Item item);
-        event System.EventHandler DeviceSubscriptionEvent;
+        event global::DPI.Client.DeviceSubscriptionEventDelegate DeviceSubscriptionEvent;
         global::DPI.Data.ItemCollection GetItems();
         string IncludeIf { get; }
         bool IsActive { get; set; }
@@ -177,7 +173,7 @@ namespace DPI.Client
     public partial class ModbusPollingView
     {
         public ModbusPollingView() { }
-        public ModbusPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public ModbusPollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial class PstStatusBitMask
     {
@@ -213,7 +209,7 @@ namespace DPI.Client
     public partial class ScanBluetoothView
     {
         public ScanBluetoothView() { }
-        public ScanBluetoothView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public ScanBluetoothView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial class SelectDefinition : global::DPI.Common.ControlDefinition
     {
@@ -244,6 +240,6 @@ namespace DPI.Client
     public partial class XTERS232PollingView
     {
         public XTERS232PollingView() { }
-        public XTERS232PollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public XTERS232PollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
 }

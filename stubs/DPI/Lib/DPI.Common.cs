@@ -73,23 +73,6 @@ namespace DPI.Common
         public virtual string Tag { get; set; }
         public virtual string User { get; set; }
     }
-    public partial class AxisTitle
-    {
-        public AxisTitle() { }
-        public AxisTitle(global::com.quinncurtis.chart2dwpf.LinearAxis p0, global::DPI.Common.ChartFont p1, object p2) { }
-        public virtual void SetChartObjAttributes(global::PRINENOR.ChartAttribute p0) { }
-        public virtual void SetChartObjEnable(object p0) { }
-        public virtual void SetColor(global::System.Windows.Media.Color p0) { }
-        public virtual void SetTextFont(global::DPI.Common.ChartFont p0) { }
-        public virtual void SetTextNudge(double p0, int p1) { }
-    }
-    public partial class Background
-    {
-        public Background() { }
-        public Background(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, int p1, global::System.Windows.Media.Color p2) { }
-        public virtual global::DPI.Common.ChartObjAttributes ChartObjAttributes { get; set; }
-        public static object COORDINATESYSTEM { get; set; }
-    }
     public partial class BasicChartOperations
     {
         public BasicChartOperations() { }
@@ -143,24 +126,6 @@ namespace DPI.Common
         public virtual int Width { get; set; }
         public virtual string WidthType { get; set; }
     }
-    public partial class CartesianCoordinates
-    {
-        public CartesianCoordinates() { }
-        public CartesianCoordinates(int p0, double p1, int p2, double p3) { }
-        public CartesianCoordinates(int p0, int p1) { }
-        public virtual void AutoScale(global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p0) { }
-        public virtual void AutoScale(global::DPI.Data.SimpleDataset p0, int p1, int p2) { }
-        public virtual global::DPI.Common.Point2D ConvertCoord(int p0, global::DPI.Common.Point2D p1, int p2) => default;
-        public virtual global::DPI.Common.PhysPlotScale GetPhysPlotScale() => default;
-        public virtual double ScaleStartX { get; set; }
-        public virtual double ScaleStopX { get; set; }
-        public virtual void SetGraphBorderDiagonal(double p0, double p1, double p2, object p3) { }
-        public virtual void SetPhysPlotScale(object p0) { }
-        public virtual void SetScaleStartX(object p0) { }
-        public virtual void SetScaleStartY(object p0) { }
-        public virtual void SetScaleStopX(object p0) { }
-        public virtual void SetScaleStopY(object p0) { }
-    }
     public partial class ChannelDefinition
     {
         public ChannelDefinition() { }
@@ -171,26 +136,14 @@ namespace DPI.Common
         public ChannelFactory() { }
         public static global::DPI.Common.IDataSourceConnector GetDeviceConnector(global::DPI.Common.NamedProperties p0) => default;
     }
-    public partial class ChartFont
-    {
-        public ChartFont() { }
-        public ChartFont(string p0, double p1, global::System.Windows.FontStyle p2, global::System.Windows.FontWeight p3) { }
-    }
     public partial class ChartItemDefinition : global::DPI.Common.ControlDefinition
     {
         public ChartItemDefinition() { }
         public virtual double AxisTickMax { get; set; }
         public virtual double AxisTickMin { get; set; }
         public virtual object DataItem { get; set; }
-        public virtual object DefaultAxisTickSpace { get; set; }
-        public virtual object DefaultLineThickness { get; set; }
-        public virtual string DefaultMaximum { get; set; }
-        public virtual string DefaultMinimum { get; set; }
-        public virtual object DefaultMinorTicksPerMajor { get; set; }
         public virtual string IncludeIf { get; set; }
-        public virtual bool IsCollapsed { get; set; }
         public virtual string Label { get; set; }
-        public virtual string LineColor { get; set; }
         public virtual double LineThicknessMax { get; set; }
         public virtual double LineThicknessMin { get; set; }
         public virtual int MaximumScaleMaxValue { get; set; }
@@ -201,39 +154,7 @@ namespace DPI.Common
         public virtual int MinorTicksPerMajorMin { get; set; }
         public virtual string Name { get; set; }
         public virtual string OverlayLineColor { get; set; }
-        public virtual object RangeDependantEnumItem { get; set; }
-    }
-    public partial class ChartObjAttributes
-    {
-        public ChartObjAttributes() { }
-        public virtual bool LineFlag { get; set; }
-    }
-    public partial class ChartObjComponent
-    {
-        public ChartObjComponent() { }
-        public virtual void UpdateDraw() { }
-    }
-    public partial class ChartPlot
-    {
-        public ChartPlot() { }
-        public virtual object GetDataset() => default;
-    }
-    public partial class ChartZoom
-    {
-        public ChartZoom() { }
-        public ChartZoom(global::com.quinncurtis.chart2dwpf.ChartView p0, global::DPI.Common.CartesianCoordinates p1, bool p2) { }
-        public static int ARCORRECTION_ADJUST_YAXIS_TOMATCH_XAXIS { get; set; }
-        public static int ARCORRECTION_NONE { get; set; }
-        public virtual int ArCorrectionMode { get; set; }
-        public virtual bool InternalZoomStackProcesssing { get; set; }
-        public virtual void SetButtonMask(global::System.Windows.Input.MouseButton p0) { }
-        public virtual void SetEnable(bool p0) { }
-        public virtual void SetZoomRangeLimitsRatio(global::DPI.Common.Dimension p0) { }
-        public virtual void SetZoomXEnable(bool p0) { }
-        public virtual void SetZoomXRoundMode(object p0) { }
-        public virtual void SetZoomYEnable(bool p0) { }
-        public virtual void SetZoomYRoundMode(object p0) { }
-        public static object ZOOM_ROUND_MODE_ENABLE { get; set; }
+        public virtual string RangeDependantEnumItem { get; set; }
     }
     public partial class ClientDeviceDefinition
     {
@@ -281,6 +202,7 @@ namespace DPI.Common
     public partial class ControlDefinition : global::DPI.Common.ElementDefinition, global::PRINENOR.IConfigurationElement
     {
         public ControlDefinition() { }
+        public virtual bool IsCollapsed { get; set; }
         public virtual string Action { get; set; }
         public virtual string ActionType { get; set; }
         public virtual string AlertMessage { get; set; }
@@ -331,20 +253,10 @@ namespace DPI.Common
         public static bool ISDTM { get; set; }
         public static bool ISSNAPON { get; set; }
     }
-    public partial class CurrentPen
-    {
-        public CurrentPen() { }
-        public virtual global::System.Windows.Media.PenLineJoin LineJoin { get; set; }
-    }
     public partial class DashBoardControlGroupDefinition
     {
         public DashBoardControlGroupDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Network.DashBoardControlDefinition> GetChildren() => default;
-    }
-    public partial class DateTimeX
-    {
-        public DateTimeX() { }
-        public virtual global::DPI.Common.TimeOfDay TimeOfDay { get; set; }
     }
     public partial class DeviceDefinition : global::DPI.DeviceDataDefinition
     {
@@ -448,25 +360,16 @@ namespace DPI.Common
         public DeviceTypes() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.AMSDeviceType> DeviceType { get; set; }
     }
-    public partial class DeviceWidgetWindow
+    // The window a widget pops up in: it holds its container, device and widget, and hands its closing and closed to WindowClosing/WindowClosed.
+    public partial class DeviceWidgetWindow : global::System.Windows.Window
     {
-        public DeviceWidgetWindow() { }
-        public DeviceWidgetWindow(global::DPI.UI.IDPIContainer p0) { }
-        public virtual object _Widget { get; set; }
-        public virtual void Close() { }
-        public virtual event global::System.EventHandler Closing;
+        public DeviceWidgetWindow() { Closing += (s, e) => WindowClosing(s, e); Closed += (s, e) => WindowClosed(s, e); }
+        public DeviceWidgetWindow(global::DPI.UI.IDPIContainer p0) : this() { UnityContainer = p0; }
+        public virtual global::DPI.Common.DynamicWidget _Widget { get; set; }
         public virtual global::DPI.Client.ClientFDADevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
-        public virtual void Dispose() { }
+        public virtual void Dispose() { Dispose(true); }
         public virtual bool IsClosed { get; set; }
-        public virtual object MinHeight { get; set; }
-        public virtual object MinWidth { get; set; }
-        public virtual global::System.Windows.Window Owner { get; set; }
-        public virtual void Show() { }
-        public virtual void ShowDialog() { }
-        public virtual bool ShowInTaskbar { get; set; }
-        public virtual object Tag { get; set; }
-        public virtual string Title { get; set; }
         public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
         public virtual global::DPI.Common.WidgetDefinition WidgetDefinition { get; set; }
         public virtual void WindowClosed(object sender, global::System.EventArgs e) { }
@@ -512,11 +415,6 @@ namespace DPI.Common
         public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
         public virtual bool XTE_StartPST(string p0) => default;
     }
-    public partial class Dimension
-    {
-        public Dimension() { }
-        public Dimension(double p0, double p1) { }
-    }
     public partial class DockLayoutDefinition
     {
         public DockLayoutDefinition() { }
@@ -528,12 +426,19 @@ namespace DPI.Common
         public virtual global::DPI.UI.IWidgetController Controller { get; set; }
         public virtual global::DPI.IElementDefinition Definition { get; set; }
         public virtual bool IsReadOnce { get; set; }
+        public virtual void Close() { }
     }
     public partial class ElementDefinition
     {
         public ElementDefinition() { }
         public virtual string BackColor { get; set; }
+        public virtual double DefaultAxisTickSpace { get; set; }
+        public virtual double DefaultLineThickness { get; set; }
+        public virtual string DefaultMaximum { get; set; }
+        public virtual string DefaultMinimum { get; set; }
+        public virtual int DefaultMinorTicksPerMajor { get; set; }
         public virtual string Label { get; set; }
+        public virtual string LineColor { get; set; }
         public virtual string Name { get; set; }
     }
     public partial class EmersonFieldbusInterfaceSetting
@@ -576,15 +481,6 @@ namespace DPI.Common
         public virtual bool NICardEnabled { get; set; }
         public virtual global::DPI.Data.State State { get; set; }
     }
-    public partial class FindObj
-    {
-        public FindObj() { }
-        public FindObj(global::com.quinncurtis.chart2dwpf.ChartView p0) { }
-        public virtual global::DPI.Common.ChartObjComponent GetChartObjComponent() => default;
-        public virtual global::DPI.Common.GraphObj GetSelectedObject() => default;
-        public virtual void OnClick(global::System.Windows.Input.MouseButtonEventArgs mouseEvent) { }
-        public virtual void SetEnable(bool p0) { }
-    }
     public partial class GraphControlDefinition : global::DPI.Common.ControlDefinition
     {
         public GraphControlDefinition() { }
@@ -593,7 +489,6 @@ namespace DPI.Common
         public virtual string Minimum { get; set; }
         public virtual void RemoveElement(object p0) { }
     }
-    public enum GraphObj { CHARTOBJENABLE_NO, CHARTOBJENABLE_YES, CLIPMODE_DEEP_CLIP }
     public partial class GroupLayoutDefinition : global::DPI.Common.ControlDefinition
     {
         public GroupLayoutDefinition() { }
@@ -706,11 +601,6 @@ namespace DPI.Common
         public virtual string Margin { get; set; }
         public virtual string ParentName { get; set; }
     }
-    public partial class LineAttributes
-    {
-        public LineAttributes() { }
-        public virtual global::DPI.Common.CurrentPen CurrentPen { get; set; }
-    }
     public partial class LineLabelDefinition
     {
         public LineLabelDefinition() { }
@@ -719,21 +609,11 @@ namespace DPI.Common
     {
         public LineTextDefinition() { }
     }
-    public partial class Marker
-    {
-        public Marker() { }
-        public Marker(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, int p1, object p2, double p3, double p4, int p5) { }
-        public virtual global::com.quinncurtis.chart2dwpf.ChartView ChartObjComponent { get; set; }
-        public virtual void Draw() { }
-        public virtual void RemoveFromDrawingSurface() { }
-        public static object TRACKING { get; set; }
-        public static object UP { get; set; }
-    }
     public partial class MasterType
     {
         public MasterType() { }
         public virtual short ID { get; set; }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.MasterType> MasterTypes(global::DPI.Localization.ResourceProvider p0) => default;
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Common.MasterType> MasterTypes(global::DPI.Localization.IResourceProvider p0) => default;
         public virtual string Name { get; set; }
     }
     public enum Mode { ModbusMaster, Hart375, NIFFCard, XTERS232Protocol, XTERS232OverBluetooth, RTSACPOverBluetooth, RTSACP, ModbusOverBluetooth, ModbusTCP, EmersonFieldbus, Multiplexer, RDMSlave, DTMHart, DTMFieldbus }
@@ -743,18 +623,6 @@ namespace DPI.Common
         public NamedProperties(global::DPI.Common.DeviceIdentity p0) { }
         public virtual string GetValueAsString(string p0) => default;
         public virtual string Value { get; set; }
-    }
-    public partial class NumericAxisLabels
-    {
-        public NumericAxisLabels() { }
-        public NumericAxisLabels(global::com.quinncurtis.chart2dwpf.LinearAxis p0) { }
-        public virtual void CalcAutoAxisLabels() { }
-        public virtual void SetAxisLabelsFormat(object p0) { }
-        public virtual void SetChartObjAttributes(global::PRINENOR.ChartAttribute p0) { }
-        public virtual void SetChartObjEnable(object p0) { }
-        public virtual void SetColor(global::System.Windows.Media.Color p0) { }
-        public virtual void SetTextFont(global::DPI.Common.ChartFont p0) { }
-        public static object WITHLABELS { get; set; }
     }
     public partial class ObjectItem
     {
@@ -795,31 +663,10 @@ namespace DPI.Common
         public static object SynchronizeClockOperation { get; set; }
         public static object UploadMaxTorqueOperation { get; set; }
     }
-    public partial class PhysicalCoordinates
-    {
-        public PhysicalCoordinates() { }
-    }
     public partial class PhysicalNetworks
     {
         public PhysicalNetworks() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Network.AMSPhysicalNetwork> PhysicalNetwork { get; set; }
-    }
-    public partial class PhysPlotScale
-    {
-        public PhysPlotScale() { }
-        public virtual object Height { get; set; }
-        public virtual object Width { get; set; }
-        public virtual object X { get; set; }
-        public virtual object Y { get; set; }
-    }
-    public partial class Point2D
-    {
-        public Point2D() { }
-        public Point2D(double p0, double p1) { }
-        public virtual global::DPI.Common.DateTimeX DateTimeX { get; set; }
-        public virtual void SetLocation(double p0, double p1) { }
-        public virtual object X { get; set; }
-        public virtual object Y { get; set; }
     }
     public enum PressureUnits { Psi, Bar, Kpa }
     public enum ProfileTabIndex { WorkAreaViewForDeviceAlarms, TabIndexAlarms }
@@ -859,39 +706,12 @@ namespace DPI.Common
         public virtual string Protocols { get; set; }
         public virtual int TaskIndex { get; set; }
     }
-    public partial class SetAxisProperties
-    {
-        public SetAxisProperties() { }
-        public SetAxisProperties(global::DPI.Client.ClientFDADevice p0, global::DPI.Common.ChartItemDefinition p1, global::com.quinncurtis.chart2dwpf.LinearAxis p2) { }
-        public virtual object GetYAxisProperty() => default;
-        public virtual bool ShowDialog() => default;
-        public virtual global::System.Collections.Generic.List<global::System.Collections.Generic.KeyValuePair<string, object>> YaxisPropertyModelDictionary { get; set; }
-    }
-    public partial class SimpleLineMarkerPlot
-    {
-        public SimpleLineMarkerPlot() { }
-        public SimpleLineMarkerPlot(global::com.quinncurtis.chart2dwpf.TimeCoordinates p0, global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p1, int p2, global::PRINENOR.ChartAttribute p3, global::PRINENOR.ChartAttribute p4, int p5, int p6) { }
-        public virtual int FastClipMode { get; set; }
-        public static object LINE_MARKER { get; set; }
-        public virtual global::DPI.Common.LineAttributes LineAttributes { get; set; }
-        public virtual void SetChartObjEnable(object p0) { }
-        public virtual void SetLineAttributes(global::PRINENOR.ChartAttribute p0) { }
-        public virtual void SetLineMarkerSymbol(int p0) { }
-        public virtual object TheDataset { get; set; }
-    }
     public partial class StackLayoutDefinition : global::DPI.Common.ControlDefinition
     {
         public StackLayoutDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
         public virtual string IncludeIf { get; set; }
         public virtual string ParentName { get; set; }
-    }
-    public partial class StandardLegend
-    {
-        public StandardLegend() { }
-        public StandardLegend(double p0, double p1, double p2, double p3, global::PRINENOR.ChartAttribute p4, int p5) { }
-        public virtual void AddLegendItem(object p0, int p1, global::DPI.Common.SimpleLineMarkerPlot p2, global::DPI.Common.ChartFont p3) { }
-        public virtual int ChartObjEnable { get; set; }
     }
     public enum StartPSTFSTStatus { Success, CancelledRangeLessThanMinimumRange, CancelledNoTorque }
     public partial class StaticTextBlockDefinition : global::DPI.Common.ControlDefinition
@@ -971,18 +791,6 @@ namespace DPI.Common
         public virtual string Label { get; set; }
         public virtual string Name { get; set; }
         public virtual object Visible { get; set; }
-    }
-    public partial class TheDataset
-    {
-        public TheDataset() { }
-        public virtual void Copy(global::com.quinncurtis.chart2dwpf.TimeSimpleDataset p0) { }
-    }
-    public partial class TimeOfDay
-    {
-        public TimeOfDay() { }
-        public virtual object Hours { get; set; }
-        public virtual object Minutes { get; set; }
-        public virtual object Seconds { get; set; }
     }
     public partial class TxtDatasetValue
     {

@@ -39,7 +39,7 @@ namespace DPI.Windows
         public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
         public virtual string Parity { get; set; }
-        public virtual string PrimaryKey { get; set; }
+        public virtual int PrimaryKey { get; set; }
         public virtual void RemoveChild(object p0) { }
         public virtual string StopBit { get; set; }
         public virtual object Type { get; set; }
@@ -89,7 +89,7 @@ namespace DPI.Windows
         public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
         public virtual string Parity { get; set; }
-        public virtual string PrimaryKey { get; set; }
+        public virtual int PrimaryKey { get; set; }
         public virtual string ProtocolTag { get; set; }
         public virtual void RemoveChild(object p0) { }
         public virtual string StopBit { get; set; }
@@ -128,7 +128,7 @@ namespace DPI.Windows
         string MultiplexerAddressRange { get; set; }
         string Name { get; set; }
         string Parity { get; set; }
-        string PrimaryKey { get; }
+        int PrimaryKey { get; }
         void RemoveChild(object p0);
         string StopBit { get; set; }
         object Type { get; }
@@ -170,7 +170,7 @@ namespace DPI.Windows
         public virtual string Name { get; set; }
         public virtual string OperatorID { get; set; }
         public virtual string Parity { get; set; }
-        public virtual string PrimaryKey { get; set; }
+        public virtual int PrimaryKey { get; set; }
         public virtual void RemoveChild(object p0) { }
         public virtual string StopBit { get; set; }
         public virtual object Type { get; set; }
@@ -182,12 +182,12 @@ namespace DPI.Windows
     {
         public NetworkTopologyModel() { }
         public virtual global::DPI.Windows.INode CreateNode(object p0, global::System.Type p1, object p2, object p3, string p4, object p5, object p6, string p7, string p8, string p9, object p10) => default;
-        public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, string p11, object p12) => default;
-        public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14, string p15) => default;
-        public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14) => default;
-        public static global::DPI.Windows.INode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, string p5, object p6) => default;
-        public static global::DPI.Windows.INode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, string p2, object p3, string p4, string p5) => default;
-        public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.ResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, string p9) => default;
+        public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, string p11, object p12) => default;
+        public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.IResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14, string p15) => default;
+        public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.IResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14) => default;
+        public static global::DPI.Windows.INode CreateNode(global::DPI.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, string p5, object p6) => default;
+        public static global::DPI.Windows.INode CreateNode(global::DPI.Localization.IResourceProvider p0, global::System.Type p1, string p2, object p3, string p4, string p5) => default;
+        public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, string p9) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateRTSACPNode(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, string p12) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateXTERS232Node(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, object p12, object p13, string p14) => default;
     }
