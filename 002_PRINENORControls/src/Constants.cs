@@ -63,7 +63,7 @@ namespace PRINENOR.Controls
         public const string MaxTorqueProfileGraphLayout = "MaxTorqueProfileGraphLayout";
         public const string MaxTorqueProfileWidget = "MaxTorqueProfileWidget";
         public const string Model500 = "Model500";
-        public const string One = "One";
+        public const int One = 1;
         public const string OpenOrModifyTag = "OpenOrModifyTag";
         public const string PSTCurveGraphLayout = "PSTCurveGraphLayout";
         public const string PSTCurveReferenceGraphLayout = "PSTCurveReferenceGraphLayout";

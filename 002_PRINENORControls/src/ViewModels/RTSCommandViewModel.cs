@@ -19,6 +19,7 @@ using DPI.UI.Communication;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Logging;
 using Microsoft.Practices.Composite.Presentation.Commands;
+using ItemCollection = DPI.Data.ItemCollection;
 
 #endregion
 

@@ -46,12 +46,14 @@ namespace DPI.Application
         public static object DeserializeObject(string p0) => default;
         public static string SerializeObject(object p0) => default;
     }
-    // A command of a register map (RegisterMapping.Commands).
+    // A command or parameter of a register map (RegisterMapping.Commands, .Parameters).
     public partial class RegisterCommand
     {
         public RegisterCommand() { }
         public virtual string ActionName { get; set; }
         public virtual string CommandLabel { get; set; }
+        public virtual string GroupName { get; set; }
+        public virtual string Label { get; set; }
         public virtual string Name { get; set; }
         public virtual ushort RegisterNumber { get; set; }
         public virtual string WriteCommand { get; set; }

@@ -144,7 +144,7 @@ namespace DPI.Controls
         public virtual string CommandName { get; set; }
         public virtual string DisabledIconPath { get; set; }
         public virtual bool Enabled { get; set; }
-        public virtual bool EnableIf { get; set; }
+        public virtual string EnableIf { get; set; }
         public virtual object IncludeIf { get; set; }
         public virtual string Label { get; set; }
         public virtual object LaunchModeIf { get; set; }

@@ -14,7 +14,7 @@ namespace DPI.Localization
     public partial class ComputerNode : global::DPI.Windows.INode
     {
         public ComputerNode() { }
-        public virtual object Acceleration { get; set; }
+        public virtual string Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
@@ -37,7 +37,7 @@ namespace DPI.Localization
         public virtual bool IsSelected { get; set; }
         public virtual bool IsSupported { get; set; }
         public virtual string Label { get; set; }
-        public virtual object MasterType { get; set; }
+        public virtual string MasterType { get; set; }
         public virtual int Mode { get; set; }
         public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
@@ -56,7 +56,8 @@ namespace DPI.Localization
     {
         public MenuGroupDefinition() { }
         public virtual string Background { get; set; }
-        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
+        public virtual global::DPI.Configuration.ReadOnlyObservableConfigurationElementCollection Children { get; set; }
+        global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> global::PRINENOR.IConfigurationElement.Children => Children;
         public virtual object DataItem { get; set; }
         public virtual void Dispose() { }
         public virtual string Foreground { get; set; }

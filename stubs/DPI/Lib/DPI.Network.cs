@@ -156,7 +156,7 @@ namespace DPI.Network
         global::DPI.Common.DiagnosticInfo IsComPortFree(object p0);
         event global::System.Func<string, bool> OnClientActiveNotification;
         event global::DPI.Client.ClientNotificationDelegate OnClientNotification;
-        event System.EventHandler OnDeviceStatusNotification;
+        event global::SOLRELIO.DeviceStatusUpdateDelegate OnDeviceStatusNotification;
         event global::DPI.ItemValueResultUpdateDelegate OnItemValueResultNotification;
         event global::System.Action<global::DPI.Common.NamedProperties, global::DPI.Common.IOBuffer> OnTrafficUpdatedEvent;
         event global::DPI.ValueChangeDelegate OnValueChangeNotification;

@@ -11,7 +11,7 @@ namespace DPI.Windows
     public partial class DatabaseDirectoryNode : global::DPI.Windows.DeviceNode, global::DPI.Windows.INode
     {
         public DatabaseDirectoryNode() { }
-        public virtual object Acceleration { get; set; }
+        public virtual string Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
@@ -34,7 +34,7 @@ namespace DPI.Windows
         public virtual bool IsSelected { get; set; }
         public virtual bool IsSupported { get; set; }
         public virtual string Label { get; set; }
-        public virtual object MasterType { get; set; }
+        public virtual string MasterType { get; set; }
         public virtual int Mode { get; set; }
         public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
@@ -56,7 +56,7 @@ namespace DPI.Windows
     {
         public DeviceNode() { }
         public DeviceNode(global::DPI.Common.DeviceIdentity p0) { }
-        public virtual object Acceleration { get; set; }
+        public virtual string Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
@@ -84,7 +84,7 @@ namespace DPI.Windows
         public virtual bool IsSupported { get; set; }
         public virtual bool IsWidgetLoaded { get; set; }
         public virtual string Label { get; set; }
-        public virtual object MasterType { get; set; }
+        public virtual string MasterType { get; set; }
         public virtual int Mode { get; set; }
         public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
@@ -100,7 +100,7 @@ namespace DPI.Windows
     public enum FieldConnectionType { ModbusSerialRTU, ModbusSerialRTUSlave, XTERS232SerialRS232, RTSACPSerial, HARTSerialBell202, Multiplexer, ModbusTCP, ModbusBluetooth, XTERS232Bluetooth, RTSACPBluetooth, XTERS232Ethernet, RTSACPWIFI, NIFF }
     public partial interface INode
     {
-        object Acceleration { get; set; }
+        string Acceleration { get; set; }
         void AddChild(object p0);
         object Address { get; }
         string BaudRate { get; set; }
@@ -123,7 +123,7 @@ namespace DPI.Windows
         bool IsSelected { get; set; }
         bool IsSupported { get; set; }
         string Label { get; set; }
-        object MasterType { get; set; }
+        string MasterType { get; set; }
         int Mode { get; set; }
         string MultiplexerAddressRange { get; set; }
         string Name { get; set; }
@@ -137,7 +137,7 @@ namespace DPI.Windows
     public partial class IOPeriPheralNode : global::DPI.Windows.INode
     {
         public IOPeriPheralNode() { }
-        public virtual object Acceleration { get; set; }
+        public virtual string Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
@@ -164,7 +164,7 @@ namespace DPI.Windows
         public virtual bool IsSupported { get; set; }
         public virtual string Label { get; set; }
         public virtual string Label2 { get; set; }
-        public virtual object MasterType { get; set; }
+        public virtual string MasterType { get; set; }
         public virtual int Mode { get; set; }
         public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }

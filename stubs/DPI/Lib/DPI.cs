@@ -342,7 +342,7 @@ namespace DPI
     public partial class ParameterCategory
     {
         public ParameterCategory() { }
-        public virtual global::DPI.Data.Item ActionName { get; set; }
+        public virtual string ActionName { get; set; }
         public virtual string ActivatedBy { get; set; }
         public virtual string Label { get; set; }
         public virtual string MenuCategory { get; set; }
@@ -373,7 +373,7 @@ namespace DPI
         public RegisterMapping() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Application.RegisterCommand> Commands { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.ParameterCategory> ParameterCategories { get; set; }
-        public virtual global::System.Collections.Generic.List<global::Microsoft.Reporting.WinForms.ReportParameter> Parameters { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Application.RegisterCommand> Parameters { get; set; }
     }
     public partial class ReportSetting
     {

@@ -13,11 +13,7 @@ namespace SOLRELIO
         public CryptographyHelper() { }
         public static string Encrypt(string p0, bool p1) => default;
     }
-    public partial class DeviceStatusUpdateDelegate
-    {
-        public DeviceStatusUpdateDelegate() { }
-        public DeviceStatusUpdateDelegate(global::System.Action<string> p0) { }
-    }
+    public delegate void DeviceStatusUpdateDelegate(string deviceStatus);
     public partial class HiPerfTimer
     {
         public HiPerfTimer() { }
