@@ -24,3 +24,7 @@ global using EventCategories = DPI.Common.EventCategories;
 // DPI.Core's constant classes, read by name (case labels, dictionary keys) in files that do not import DPI.Core.
 global using AppCommands = DPI.Core.AppCommands;
 global using DeviceConstants = DPI.Core.DeviceConstants;
+// DPIBase's NetworkTopologyModel property and the static CreateNode calls name the same DPI.Windows type; SOLRELIO.Controls'
+// DeviceIdentity is DPI.Common's (a node's DeviceInfo takes it).
+global using NetworkTopologyModel = DPI.Windows.NetworkTopologyModel;
+global using DeviceIdentity = DPI.Common.DeviceIdentity;

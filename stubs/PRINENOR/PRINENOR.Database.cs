@@ -119,7 +119,7 @@ namespace PRINENOR.Database
         public virtual global::System.Collections.Generic.List<object> GetSubGroups(string p0) => default;
         public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Database.DataSetValue> GetTrendAnalysisDataSetCollection(string p0, global::DPI.Network.IDevice p1) => default;
         public virtual void InsertTable(string p0, global::System.Collections.Generic.List<string> p1) { }
-        public virtual global::System.Collections.Generic.List<object> ReadColumnbyValue(string p0, string p1, string p2, object p3) => default;
+        public virtual global::System.Collections.Generic.List<string> ReadColumnbyValue(string p0, string p1, string p2, object p3) => default;
         public virtual global::System.Collections.Generic.List<string> ReadSingleColumnValues(string p0, string p1) => default;
         public virtual bool Repair() => default;
         public virtual void SaveConfiguration() { }

@@ -10,7 +10,7 @@ namespace PRINENOR
     public partial interface IConfigurationElement
     {
         string Background { get; }
-        global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; }
+        global::DPI.Configuration.ReadOnlyObservableConfigurationElementCollection Children { get; }
         object DataItem { get; }
         void Dispose();
         string Foreground { get; }

@@ -43,6 +43,7 @@ namespace SOLRELIO.Controls
     public partial class WindowControl
     {
         protected virtual void Dispose(bool isDisposable) { }
+        public virtual void Dispose() { Dispose(true); }
         public virtual void WindowClosing(object sender, global::System.ComponentModel.CancelEventArgs e) { }
         public virtual void WindowKeyDown(object sender, global::System.Windows.Input.KeyEventArgs e) { }
     }

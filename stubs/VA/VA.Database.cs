@@ -3,17 +3,7 @@
 namespace VA.Database
 {
     public enum ActuatorModelType : byte { ACE3600RG, ACE4000RG, ACE4100NRG, D6200, DNX, EFS, EHO, F01, F02, F03, F04, F05, F22, F23, GVSHART, HQDCM32, HQDCM33, ICON2000, ICON3000, IQT, M2CP, MaxPro, Model500, MPA, MX, None, PPIU, QMax, Rotork, RTS, RTSL, TEC2, TEC2000, Velan, XTE3000, XTECS, XTECSSS, XTECSVC, XTER, XTERS }
-    public partial class ActuatorTypeEnum
-    {
-        public ActuatorTypeEnum() { }
-        public static object ACTUATOR_LINEAR { get; set; }
-        public static object ACTUATOR_ROTARY { get; set; }
-        public static object Electric { get; set; }
-        public static object Linear { get; set; }
-        public static object NA { get; set; }
-        public static object Pneumatic { get; set; }
-        public static object QuarterTurn { get; set; }
-    }
+    public enum ActuatorTypeEnum { ACTUATOR_LINEAR, ACTUATOR_ROTARY, Electric, Linear, NA, Pneumatic, QuarterTurn }
     public enum DatabaseConnectionType { SQLCE, ServerDB, SqlCe, SqlServer, SQLServerDB, SQLCE3_5 }
     public partial class DataSetValue : global::PRINENOR.Database.DataSetValue
     {
@@ -21,11 +11,6 @@ namespace VA.Database
         public virtual string ActualValue { get; set; }
         public virtual string DisplayValue { get; set; }
         public virtual bool IsDataSetValueChanged { get; set; }
-    }
-    public partial class DataTablebyQuery
-    {
-        public DataTablebyQuery() { }
-        public virtual global::System.Collections.Generic.List<object> Rows { get; set; }
     }
     public partial class LicenseManager
     {
@@ -81,11 +66,10 @@ namespace VA.Database
         public virtual global::VA.Database.DatabaseConnectionType DatabaseConnectionType { get; set; }
         public virtual void DeleteReferencedTag(object p0, string p1, string p2, global::DPI.WidgetConstants p3, global::System.Collections.Generic.List<string> p4) { }
         public virtual global::System.Collections.ObjectModel.ObservableCollection<global::VA.Database.DataSetValue> GetDatasetCollection(string p0, object p1, bool p2, object p3) => default;
-        public virtual global::VA.Database.DataTablebyQuery GetDataTablebyQuery(string p0) => default;
         public virtual global::System.Data.DataRow GetRow(string p0, string p1, object p2, string p3) => default;
         public virtual global::System.Data.DataRow GetRowWithMultipleConditions(string p0, string p1, string p2, string p3, string p4, string p5, int p6) => default;
         public virtual string GetTagKey(object p0) => default;
-        public virtual global::System.Collections.Generic.List<object> ReadColumnbyValue(string p0, string p1, string p2, object p3) => default;
+        public virtual global::System.Collections.Generic.List<string> ReadColumnbyValue(string p0, string p1, string p2, object p3) => default;
         public virtual global::System.Collections.Generic.List<object> ReadSingleColumnValues(string p0, string p1) => default;
     }
 }

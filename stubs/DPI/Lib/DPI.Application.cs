@@ -43,8 +43,20 @@ namespace DPI.Application
     public partial class Serializer<T>
     {
         public Serializer() { }
-        public static object DeserializeObject(string p0) => default;
-        public static string SerializeObject(object p0) => default;
+        // XML (de)serialization of a T.
+        public static T DeserializeObject(string p0)
+        {
+            using (var reader = new global::System.IO.StringReader(p0))
+                return (T)new global::System.Xml.Serialization.XmlSerializer(typeof(T)).Deserialize(reader);
+        }
+        public static string SerializeObject(object p0)
+        {
+            using (var writer = new global::System.IO.StringWriter())
+            {
+                new global::System.Xml.Serialization.XmlSerializer(typeof(T)).Serialize(writer, p0);
+                return writer.ToString();
+            }
+        }
     }
     // A command or parameter of a register map (RegisterMapping.Commands, .Parameters).
     public partial class RegisterCommand

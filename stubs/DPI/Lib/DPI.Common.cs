@@ -208,7 +208,7 @@ namespace DPI.Common
         public virtual string AlertMessage { get; set; }
         public virtual bool AutoUpdate { get; set; }
         public virtual string Background { get; set; }
-        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
+        public virtual global::DPI.Configuration.ReadOnlyObservableConfigurationElementCollection Children { get; set; }
         public virtual object DataItem { get; set; }
         public virtual object DataType { get; set; }
         public virtual string DefaultUnit { get; set; }

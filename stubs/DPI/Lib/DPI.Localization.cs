@@ -57,7 +57,6 @@ namespace DPI.Localization
         public MenuGroupDefinition() { }
         public virtual string Background { get; set; }
         public virtual global::DPI.Configuration.ReadOnlyObservableConfigurationElementCollection Children { get; set; }
-        global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> global::PRINENOR.IConfigurationElement.Children => Children;
         public virtual object DataItem { get; set; }
         public virtual void Dispose() { }
         public virtual string Foreground { get; set; }
