@@ -379,6 +379,7 @@ namespace DPI.Data
     {
         public RTSACPMode() { }
         public virtual int ID { get; set; }
+        public virtual string Label { get; set; }
         public static global::System.Collections.Generic.List<global::DPI.Data.RTSACPMode> RTSACPModes(object p0) => new global::System.Collections.Generic.List<global::DPI.Data.RTSACPMode>();
     }
     public partial class RTSACPSetting
@@ -464,6 +465,7 @@ namespace DPI.Data
     {
         public XTERS232Mode() { }
         public virtual int ID { get; set; }
+        public virtual string Label { get; set; }
         public static global::System.Collections.Generic.List<global::DPI.Data.XTERS232Mode> XTERS232Modes(object p0) => new global::System.Collections.Generic.List<global::DPI.Data.XTERS232Mode>();
     }
     public partial class XTERS232Setting
