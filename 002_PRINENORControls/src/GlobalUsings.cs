@@ -19,11 +19,21 @@ global using DeviceReadCallback = DPI.Client.DeviceReadCallback;
 global using LanguageChangedDelegate = DPI.Controls.LanguageChangedDelegate;
 global using INode = DPI.Windows.INode;
 global using IDataSourceConnector = DPI.Common.IDataSourceConnector;
-global using CommunicationStatus = DPI.Network.CommunicationStatus;
 global using EventCategories = DPI.Common.EventCategories;
+// The controls on SOLRELIO's or DPI's bases read DPI.Network's communication status and DPI.Controls' control style
+// (their DataControl's properties have those types), also where the file imports neither namespace.
+global using CommunicationStatus = DPI.Network.CommunicationStatus;
+global using ControlStyle = DPI.Controls.ControlStyle;
+// Likewise their GlobalSetting (DPI.Core's settings store).
+global using GlobalSetting = DPI.Core.GlobalSetting;
 // DPI.Core's constant classes, read by name (case labels, dictionary keys) in files that do not import DPI.Core.
 global using AppCommands = DPI.Core.AppCommands;
 global using DeviceConstants = DPI.Core.DeviceConstants;
+// VA.Database and PRINENOR.Database name the same data set value (files name PRINENOR.Database.DataSetValue outright and
+// pass it both ways): VA's copy is gone.
+global using DataSetValue = PRINENOR.Database.DataSetValue;
+// SOLRELIO.Common's DeviceTag is DPI.Common's (node tags are compared across both names).
+global using DeviceTag = DPI.Common.DeviceTag;
 // DPIBase's NetworkTopologyModel property and the static CreateNode calls name the same DPI.Windows type; SOLRELIO.Controls'
 // DeviceIdentity is DPI.Common's (a node's DeviceInfo takes it).
 global using NetworkTopologyModel = DPI.Windows.NetworkTopologyModel;

@@ -36,7 +36,7 @@ namespace DPI.Data
     public partial class CommunicationSetting
     {
         public CommunicationSetting() { }
-        public virtual global::System.Collections.Generic.List<object> BluetoothSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.BluetoothSetting> BluetoothSettings { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.EmersonFieldbusInterfaceSetting> EmersonFieldbusInterfacesettings { get; set; }
         public virtual global::DPI.Data.FFDTMSetting FFDTMSetting { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.FieldBusNICardSetting> FieldBusNIcardSettings { get; set; }
@@ -64,7 +64,7 @@ namespace DPI.Data
         public virtual bool DataItemTooltipIsEnable { get; set; }
         public virtual global::DPI.IElementDefinition Definition { get; set; }
         public virtual object DeviceValue { get; set; }
-        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
+        public virtual event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate DeviceValueChanged;
         public virtual void Dispose() { }
         public virtual bool Enabled { get; set; }
         public virtual void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
@@ -82,7 +82,7 @@ namespace DPI.Data
         public virtual void SetValue(object p0) { }
         public virtual string Text { get; set; }
         public virtual void UpdateRelatedItem(global::DPI.Data.ItemValueResult p0) { }
-        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
+        public virtual event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate UserChangedDataItem;
         public virtual object UserValue { get; set; }
         public virtual object Value { get; set; }
         public virtual bool Visible { get; set; }
@@ -100,6 +100,7 @@ namespace DPI.Data
     {
         public DataItemEventArgs() { }
         public virtual global::DPI.Data.DataItem Item { get; set; }
+        public delegate void DataItemValueChangedEventDelegate(object sender, global::DPI.Data.DataItemEventArgs eventArgs);
     }
     public partial class DataPointDefinition
     {
@@ -209,7 +210,7 @@ namespace DPI.Data
         bool Checked { get; set; }
         global::DPI.IElementDefinition Definition { get; }
         object DeviceValue { get; }
-        event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
+        event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate DeviceValueChanged;
         void Dispose();
         bool Enabled { get; set; }
         void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0);
@@ -222,7 +223,7 @@ namespace DPI.Data
         void SetDeviceValue(global::DPI.Data.ItemValueResult p0);
         void SetUserValue(object p0);
         string Text { get; }
-        event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
+        event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate UserChangedDataItem;
         object UserValue { get; set; }
         object Value { get; set; }
     }
@@ -238,6 +239,7 @@ namespace DPI.Data
         void PausePolling();
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3);
+        global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         void Stop();
     }
     public partial class InformationData
@@ -252,7 +254,7 @@ namespace DPI.Data
     public partial class Item : global::DPI.Data.DataItem
     {
         public Item() { }
-        public Item(string p0) { }
+        public Item(string p0) { Name = p0; }
         public virtual string Label { get; set; }
         public virtual string Name { get; set; }
         public virtual string Text { get; set; }
@@ -261,7 +263,7 @@ namespace DPI.Data
     public partial class ItemCollection : global::System.Collections.Generic.List<global::DPI.Data.Item>
     {
         public ItemCollection() { }
-        // Whether an item of that name is in the collection.
+        // Items are looked up by name.
         public virtual bool Contains(string p0) => Exists(i => i.Name == p0);
         // Removes the items of that name.
         public virtual void Remove(string p0) { RemoveAll(i => i.Name == p0); }
@@ -271,6 +273,7 @@ namespace DPI.Data
         public ItemResultCollection() { }
         // A result looked up by its item's name.
         public virtual global::DPI.Data.ItemValueResult this[string name] => Find(r => r.Name == name);
+        public virtual bool Contains(string name) => this[name] != null;
     }
     public partial class ItemValueCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemValue>
     {
@@ -408,7 +411,7 @@ namespace DPI.Data
         public virtual void SetTextBgColor(global::System.Windows.Media.Color p0) { }
         public virtual void SetTextNudge(int p0, int p1) { }
         public virtual global::com.quinncurtis.chart2dwpf.ChartFont TextFont { get; set; }
-        public virtual string WpfLabel { get; set; }
+        public virtual global::System.Windows.Controls.TextBlock WpfLabel { get; set; } = new global::System.Windows.Controls.TextBlock();
     }
     public partial class UpdateSetting
     {
@@ -429,6 +432,7 @@ namespace DPI.Data
         public virtual void PausePolling() { }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual void Stop() { }
     }
     public partial class VAAMSHartDataSource : global::DPI.Data.IDataSource
@@ -446,13 +450,14 @@ namespace DPI.Data
         public virtual void PausePolling() { }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual void Stop() { }
     }
     public enum VADataSubscriptionList { VAPSTARCHIVEDPRESSURES, VAPSTPRESSURES }
     public partial class VAEnumDataItem : global::DPI.Data.DataItem
     {
         public VAEnumDataItem() { }
-        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Client.EnumItem> Enumeration { get; set; }
+        public virtual global::DPI.Client.Enumeration Enumeration { get; set; }
         public virtual string GetDeviceEnumsText() => default;
         public virtual void AttachEnumeration(global::DPI.Common.EnumerationDefinition p0) { }
         public virtual object CurrentEnumDataValue { get; set; }

@@ -127,7 +127,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.DgHistory dgHistory { get; set; }
         public virtual void DisplaySettingsChanged(object sender, global::System.EventArgs e) { }
         protected virtual void Dispose(bool isDisposable) { }
-        public virtual void Dispose() { }
+        public virtual void Dispose() { Dispose(true); }
         public virtual global::DPI.Common.EventCategories EventCategories { get; set; }
         public virtual global::DPI.Controls.GbDate gbDate { get; set; }
         public virtual global::DPI.Controls.GbEvents gbEvents { get; set; }
@@ -203,7 +203,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.RdMerge rdMerge { get; set; }
         public virtual global::DPI.Controls.RdReplace rdReplace { get; set; }
         public virtual global::DPI.Controls.RdSkip rdSkip { get; set; }
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Controls.TxtDatasets txtDatasets { get; set; }
         public virtual global::DPI.Controls.TxtFile txtFile { get; set; }
         public virtual global::DPI.Controls.TxtIfCreatenewDBMsg txtIfCreatenewDBMsg { get; set; }
