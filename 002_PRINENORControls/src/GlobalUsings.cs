@@ -7,7 +7,19 @@ global using IDPIContainer = DPI.UI.IDPIContainer;
 global using IResourceProvider = DPI.Localization.IResourceProvider;
 // Likewise SOLRELIO.Windows' DeviceNode and INode are DPI.Windows' (the same nodes pass between both names).
 global using DeviceNode = DPI.Windows.DeviceNode;
+// SOLRELIO.Common / .Data / .Windows name the same device-call types as DPI (the SOLRELIO view models pass them to
+// the DPI device: out and ref arguments need the one type), and the communication states that DPIBase's
+// CommunicationStatus property holds.
+global using ItemValue = DPI.Common.ItemValue;
+global using ItemResult = DPI.Common.ItemResult;
+global using DiagnosticInfo = DPI.Common.DiagnosticInfo;
+global using ItemValueResult = DPI.Data.ItemValueResult;
+global using ReadResponse = DPI.Client.ReadResponse;
+global using DeviceReadCallback = DPI.Client.DeviceReadCallback;
+global using LanguageChangedDelegate = DPI.Controls.LanguageChangedDelegate;
 global using INode = DPI.Windows.INode;
+global using IDataSourceConnector = DPI.Common.IDataSourceConnector;
+global using EventCategories = DPI.Common.EventCategories;
 // The controls on SOLRELIO's or DPI's bases read DPI.Network's communication status and DPI.Controls' control style
 // (their DataControl's properties have those types), also where the file imports neither namespace.
 global using CommunicationStatus = DPI.Network.CommunicationStatus;
@@ -23,3 +35,7 @@ global using ConnectionString = DPI.Core.ConnectionString;
 global using DataSetValue = PRINENOR.Database.DataSetValue;
 // SOLRELIO.Common's DeviceTag is DPI.Common's (node tags are compared across both names).
 global using DeviceTag = DPI.Common.DeviceTag;
+// DPIBase's NetworkTopologyModel property and the static CreateNode calls name the same DPI.Windows type; SOLRELIO.Controls'
+// DeviceIdentity is DPI.Common's (a node's DeviceInfo takes it).
+global using NetworkTopologyModel = DPI.Windows.NetworkTopologyModel;
+global using DeviceIdentity = DPI.Common.DeviceIdentity;

@@ -42,6 +42,7 @@ namespace PRINENOR.Controls.Events
         // The event names the widgets compare WidgetInfo.EventName with.
         public const string OnDatasetValueChangeEvent = "OnDatasetValueChangeEvent";
     }
+    public enum EventEnums { OnRefreshTreeEvent }
     public partial interface IContainerControl { }
     public partial class LaunchDeviceViewEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<string>
     {

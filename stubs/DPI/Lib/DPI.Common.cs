@@ -210,7 +210,7 @@ namespace DPI.Common
         public virtual string AlertMessage { get; set; }
         public virtual bool AutoUpdate { get; set; }
         public virtual string Background { get; set; }
-        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
+        public virtual global::DPI.Configuration.ReadOnlyObservableConfigurationElementCollection Children { get; set; }
         public virtual object DataItem { get; set; }
         public virtual object DataType { get; set; }
         public virtual string DefaultUnit { get; set; }
@@ -303,6 +303,7 @@ namespace DPI.Common
         public virtual int ManufacturerID { get; set; }
         public virtual string ModbusSlaveAddress { get; set; }
         public virtual int MuxAddress { get; set; }
+        public virtual int MuxManufacturerID { get; set; }
         public virtual string ParameterSetVersion { get; set; }
         public virtual string PlantServer { get; set; }
         public virtual int PollingAddress { get; set; }
@@ -519,6 +520,7 @@ namespace DPI.Common
     {
         global::DPI.Common.DiagnosticInfo Connect();
         global::DPI.Data.IDataSource DataSource { get; }
+        void Dispose();
         global::DPI.Common.DiagnosticInfoCollection GetErrors();
         global::DPI.Common.DeviceIdentity Identity { get; }
         global::DPI.Common.StatusCode Initialize(global::DPI.Common.NamedProperties p0);
@@ -732,6 +734,7 @@ namespace DPI.Common
         public StatusCode() { }
         public static global::DPI.Common.StatusCode Bad { get; } = new global::DPI.Common.StatusCode { Code = 0x80000000u };
         public static global::DPI.Common.StatusCode BAD => Bad;
+        public static global::DPI.Common.StatusCode GOOD => Good;
         public virtual uint Code { get; set; }
         public static global::DPI.Common.StatusCode Good { get; } = new global::DPI.Common.StatusCode { Code = 0u };
         public static implicit operator uint(global::DPI.Common.StatusCode s) => s.Code;

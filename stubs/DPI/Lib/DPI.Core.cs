@@ -156,7 +156,6 @@ namespace DPI.Core
         public virtual global::DPI.Core.Priority Priority { get; set; }
         public virtual global::DPI.Core.ProfileTypes ProfileTypes { get; set; }
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
-        public virtual global::DPI.Core.DPIBase selectedDatabaseTag { get; set; }
         public virtual global::DPI.Server Server { get; set; }
         public virtual global::DPI.Core.TableConstants TableConstants { get; set; }
         public virtual global::DPI.Core.TaskClass TaskClass { get; set; }

@@ -11,7 +11,7 @@ namespace DPI.Network
         public virtual string Name { get; set; }
         public virtual object NetworkId { get; set; }
     }
-    public enum CommunicationStatus { Up, Online, Good, CommunicationOK, Success, Active, InActive, Uploading, Succeeded, Ok, Bad, Normal, DONE_OK, DeviceNotConnected }
+    public enum CommunicationStatus { Up, Online, Good, CommunicationOK, Success, Active, InActive, Uploading, Succeeded, Ok, Bad, Normal, DONE_OK, DeviceNotConnected, DeviceConnected, DONE_NOT_OK }
     public partial class DashBoardControlDefinition
     {
         public DashBoardControlDefinition() { }
@@ -80,13 +80,15 @@ namespace DPI.Network
         public virtual void LaunchUseCase(object p0) { }
         public virtual global::DPI.Common.StatusCode Read(object p0, out object p1) { p1 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::SOLRELIO.Data.ItemValueResultCollection p2, out global::SOLRELIO.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.Item p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual void RemoveControl(object p0) { }
         public static void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public virtual void SetCommunicationStatus(int status) { _communicationStatus = status; }
-        public virtual void SetCommunicationStatus(global::DPI.Network.CommunicationStatus status) { SetCommunicationStatus((int)status); }
+        public virtual void SetCommunicationStatus(global::DPI.Common.StatusCode status) => SetCommunicationStatus(unchecked((int)status.Code));
+        public virtual void SetCommunicationStatus(global::DPI.Network.CommunicationStatus status) => SetCommunicationStatus((int)status);
         public virtual void Stop() { }
         public virtual global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
@@ -120,11 +122,13 @@ namespace DPI.Network
         void LaunchUseCase(object p0);
         global::DPI.Common.StatusCode Read(object p0, out object p1);
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
+        global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::SOLRELIO.Data.ItemValueResultCollection p2, out global::SOLRELIO.Common.DiagnosticInfoCollection p3);
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.Item p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3);
         global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4);
         void RemoveControl(object p0);
         global::DPI.Localization.IResourceProvider ResourceProvider { get; }
         void SetCommunicationStatus(int status);
+        void SetCommunicationStatus(global::DPI.Common.StatusCode status);
         void SetCommunicationStatus(global::DPI.Network.CommunicationStatus status);
         void Stop();
         global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; }
@@ -155,7 +159,7 @@ namespace DPI.Network
         global::DPI.Common.DiagnosticInfo IsComPortFree(object p0);
         event global::System.Func<string, bool> OnClientActiveNotification;
         event global::DPI.Client.ClientNotificationDelegate OnClientNotification;
-        event System.EventHandler OnDeviceStatusNotification;
+        event global::SOLRELIO.DeviceStatusUpdateDelegate OnDeviceStatusNotification;
         event global::DPI.ItemValueResultUpdateDelegate OnItemValueResultNotification;
         event global::System.Action<global::DPI.Common.NamedProperties, global::DPI.Common.IOBuffer> OnTrafficUpdatedEvent;
         event global::DPI.ValueChangeDelegate OnValueChangeNotification;

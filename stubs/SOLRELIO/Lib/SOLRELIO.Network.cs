@@ -25,5 +25,9 @@ namespace SOLRELIO.Network
         void RegisterControlWithRule(object p0);
         global::SOLRELIO.Common.StatusCode Write(global::DPI.Common.OperationContext p0, global::SOLRELIO.ItemValueCollection p1, out global::SOLRELIO.ItemResultCollection p2, out global::SOLRELIO.Common.DiagnosticInfoCollection p3);
     }
-    public enum NetworkMode { HART, HARTNETWORK }
+    public static partial class NetworkMode
+    {
+        public const int HART = 0;
+        public const int HARTNETWORK = 1;
+    }
 }

@@ -13,11 +13,7 @@ namespace SOLRELIO
         public CryptographyHelper() { }
         public static string Encrypt(string p0, bool p1) => default;
     }
-    public partial class DeviceStatusUpdateDelegate
-    {
-        public DeviceStatusUpdateDelegate() { }
-        public DeviceStatusUpdateDelegate(global::System.Action<string> p0) { }
-    }
+    public delegate void DeviceStatusUpdateDelegate(string deviceStatus);
     public partial class HiPerfTimer
     {
         public HiPerfTimer() { }
@@ -62,14 +58,6 @@ namespace SOLRELIO
         public static void ErrorException(string p0, global::System.Exception p1) { }
         public static void Fatal(int p0, string p1, string p2) { }
         public static void Info(string p0) { }
-    }
-    public partial class SqlCeConnection
-    {
-        public SqlCeConnection() { }
-        public SqlCeConnection(string p0) { }
-        public virtual void Close() { }
-        public virtual void Open() { }
-        public virtual global::System.Data.ConnectionState State { get; set; }
     }
     public partial class TxtActuatorValue
     {
