@@ -43,18 +43,29 @@ namespace DPI.Application
     public partial class Serializer<T>
     {
         public Serializer() { }
-        public static object DeserializeObject(string p0) => default;
-        public static string SerializeObject(object p0) => default;
+        // XML (de)serialization of a T.
+        public static T DeserializeObject(string p0)
+        {
+            using (var reader = new global::System.IO.StringReader(p0))
+                return (T)new global::System.Xml.Serialization.XmlSerializer(typeof(T)).Deserialize(reader);
+        }
+        public static string SerializeObject(object p0)
+        {
+            using (var writer = new global::System.IO.StringWriter())
+            {
+                new global::System.Xml.Serialization.XmlSerializer(typeof(T)).Serialize(writer, p0);
+                return writer.ToString();
+            }
+        }
     }
-    public partial class SqlCeCommand
+    // A command or parameter of a register map (RegisterMapping.Commands, .Parameters).
+    public partial class RegisterCommand
     {
-        public SqlCeCommand() { }
-        public SqlCeCommand(string p0) { }
-        public virtual global::DPI.Data.Item ActionName { get; set; }
+        public RegisterCommand() { }
+        public virtual string ActionName { get; set; }
         public virtual string CommandLabel { get; set; }
-        public virtual string CommandText { get; set; }
-        public virtual object Connection { get; set; }
-        public virtual void ExecuteNonQuery() { }
+        public virtual string GroupName { get; set; }
+        public virtual string Label { get; set; }
         public virtual string Name { get; set; }
         public virtual ushort RegisterNumber { get; set; }
         public virtual string WriteCommand { get; set; }

@@ -95,6 +95,7 @@ namespace DPI.Data
     {
         public DataItemCollection() { }
         protected override string GetKeyForItem(global::DPI.Data.DataItem item) => item.Name;
+        public virtual bool Remove(global::DPI.Data.IDataItem item) => base.Remove(item as global::DPI.Data.DataItem);
     }
     public partial class DataItemEventArgs : global::System.EventArgs
     {
@@ -102,7 +103,7 @@ namespace DPI.Data
         public virtual global::DPI.Data.DataItem Item { get; set; }
         public delegate void DataItemValueChangedEventDelegate(object sender, global::DPI.Data.DataItemEventArgs eventArgs);
     }
-    public partial class DataPointDefinition
+    public partial class DataPointDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public DataPointDefinition() { }
         public virtual object Value { get; set; }
@@ -259,11 +260,14 @@ namespace DPI.Data
         public virtual string Name { get; set; }
         public virtual string Text { get; set; }
     }
+    public enum EIO_Mode { Port, USB, RTSACP }
     public partial class ItemCollection : global::System.Collections.Generic.List<global::DPI.Data.Item>
     {
         public ItemCollection() { }
         // Items are looked up by name.
+        public virtual global::DPI.Data.Item this[string name] => Find(i => i.Name == name);
         public virtual bool Contains(string p0) => Exists(i => i.Name == p0);
+        // Removes the items of that name.
         public virtual void Remove(string p0) { RemoveAll(i => i.Name == p0); }
     }
     public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
@@ -276,9 +280,6 @@ namespace DPI.Data
     public partial class ItemValueCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemValue>
     {
         public ItemValueCollection() { }
-        public virtual void Add(global::DPI.Common.ItemValue p0) { }
-        public virtual void Clear() { }
-        public virtual int Count { get; set; }
     }
     public partial class ItemValueResult : global::DPI.Common.ItemValue
     {
@@ -322,7 +323,7 @@ namespace DPI.Data
         public virtual string IPAddress { get; set; }
         public virtual string IPPort { get; set; }
         public virtual bool IsEncrypted { get; set; }
-        public virtual global::DPI.Modbus.ModbusCommunicationMode Mode { get; set; }
+        public virtual int Mode { get; set; }
         public virtual string Parity { get; set; }
         public virtual string PollingRange { get; set; }
         public virtual global::DPI.Data.State State { get; set; }
@@ -382,9 +383,9 @@ namespace DPI.Data
     public partial class RTSACPMode
     {
         public RTSACPMode() { }
-        public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
+        public virtual int ID { get; set; }
         public virtual string Label { get; set; }
-        public static global::System.Collections.Generic.List<global::DPI.Data.RTSACPMode> RTSACPModes(object p0) => default;
+        public static global::System.Collections.Generic.List<global::DPI.Data.RTSACPMode> RTSACPModes(object p0) => new global::System.Collections.Generic.List<global::DPI.Data.RTSACPMode>();
     }
     public partial class RTSACPSetting
     {
@@ -394,7 +395,7 @@ namespace DPI.Data
         public virtual string ComPort { get; set; }
         public virtual string Delay { get; set; }
         public virtual string ID { get; set; }
-        public virtual global::DPI.XTERS232.XTERS232CommunicationMode Mode { get; set; }
+        public virtual int Mode { get; set; }
         public virtual string Parity { get; set; }
         public virtual global::DPI.Data.State State { get; set; }
         public virtual string StopBit { get; set; }
@@ -470,9 +471,9 @@ namespace DPI.Data
     public partial class XTERS232Mode
     {
         public XTERS232Mode() { }
-        public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
+        public virtual int ID { get; set; }
         public virtual string Label { get; set; }
-        public static global::System.Collections.Generic.List<global::DPI.Data.XTERS232Mode> XTERS232Modes(object p0) => default;
+        public static global::System.Collections.Generic.List<global::DPI.Data.XTERS232Mode> XTERS232Modes(object p0) => new global::System.Collections.Generic.List<global::DPI.Data.XTERS232Mode>();
     }
     public partial class XTERS232Setting
     {
@@ -482,7 +483,7 @@ namespace DPI.Data
         public virtual string ComPort { get; set; }
         public virtual string Delay { get; set; }
         public virtual string ID { get; set; }
-        public virtual global::DPI.XTERS232.XTERS232CommunicationMode Mode { get; set; }
+        public virtual int Mode { get; set; }
         public virtual string OperatorID { get; set; }
         public virtual string Parity { get; set; }
         public virtual global::DPI.Data.State State { get; set; }
