@@ -58,7 +58,7 @@ namespace PRINENOR.Controls.ViewModels
             else
             {
                 VAMessageBox.Show(this.ResourceProvider, "res_ServiceIsNotRunning", "res_ApplicationTitle",
-                                  SOLRELIO.Util.MessageIcon.ErrorIcon, true);
+                                  MessageIcon.ErrorIcon, true);
             }
 
         }

@@ -21,6 +21,7 @@ namespace PRINENOR.Controls.ViewModels
         /// </summary>
         private void onDeviceTagChanged(WidgetInfo widgetInfo)
         {
+            NamedProperties namedProperties = widgetInfo.ObjectNode as NamedProperties;
             if (widgetInfo.Name == "Name")
             {
 
