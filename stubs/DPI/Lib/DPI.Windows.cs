@@ -11,7 +11,7 @@ namespace DPI.Windows
     public partial class DatabaseDirectoryNode : global::DPI.Windows.DeviceNode, global::DPI.Windows.INode
     {
         public DatabaseDirectoryNode() { }
-        public virtual object Acceleration { get; set; }
+        public virtual string Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
@@ -55,7 +55,7 @@ namespace DPI.Windows
     {
         public DeviceNode() { }
         public DeviceNode(global::DPI.Common.DeviceIdentity p0) { }
-        public virtual object Acceleration { get; set; }
+        public virtual string Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
@@ -95,7 +95,7 @@ namespace DPI.Windows
     public enum FieldConnectionType { ModbusSerialRTU, ModbusSerialRTUSlave, XTERS232SerialRS232, RTSACPSerial, HARTSerialBell202, Multiplexer, ModbusTCP, ModbusBluetooth, XTERS232Bluetooth, RTSACPBluetooth, XTERS232Ethernet, RTSACPWIFI, NIFF }
     public partial interface INode
     {
-        object Acceleration { get; set; }
+        string Acceleration { get; set; }
         void AddChild(object p0);
         object Address { get; }
         string BaudRate { get; set; }
@@ -132,7 +132,7 @@ namespace DPI.Windows
     public partial class IOPeriPheralNode : global::DPI.Windows.Node, global::DPI.Windows.INode
     {
         public IOPeriPheralNode() { }
-        public virtual object Acceleration { get; set; }
+        public virtual string Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
@@ -169,7 +169,6 @@ namespace DPI.Windows
         public virtual string UserName { get; set; }
         public virtual string UserPassword { get; set; }
     }
-    public enum MessageIcon { InformationIcon }
     public partial class NetworkTopologyModel
     {
         public NetworkTopologyModel() { }
