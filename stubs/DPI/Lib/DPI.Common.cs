@@ -737,6 +737,7 @@ namespace DPI.Common
         public virtual uint Code { get; set; }
         public static global::DPI.Common.StatusCode Good { get; } = new global::DPI.Common.StatusCode { Code = 0u };
         public static implicit operator uint(global::DPI.Common.StatusCode s) => s.Code;
+        public static implicit operator int(global::DPI.Common.StatusCode s) => unchecked((int)s.Code);
         public static bool IsDeviceBusy(global::DPI.Common.StatusCode p0) => default;
         public static bool IsDeviceInWriteProtect(global::DPI.Common.StatusCode p0) => default;
         public static bool IsError(object p0) => default;
