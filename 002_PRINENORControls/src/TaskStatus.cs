@@ -59,6 +59,8 @@ namespace PRINENOR.Controls
         Queued,
         // Other names the code uses for the values above (keep them after the implicit ones).
         Succeeded = Successful,
-        Running = InProgress
+        Running = InProgress,
+        IDLE = Scheduled,
+        COMPLETED = Successful
     }
 }

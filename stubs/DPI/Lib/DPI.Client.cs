@@ -78,7 +78,7 @@ namespace DPI.Client
         public virtual void RemoveWidget(string p0) { }
         public virtual string ReportTemplateFilePath { get; set; }
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
-        public virtual global::DPI.Client.Rootnode Rootnode { get; set; }
+        public virtual global::DPI.Windows.INode Rootnode { get; set; }
         public virtual void SetCommunicationStatus(int status) { }
         public virtual global::DPI.Data.IDataSource Source { get; set; }
         public virtual void Stop() { }
@@ -135,7 +135,7 @@ namespace DPI.Client
         public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(string p0) => default;
         public virtual global::DPI.Util.Section GetSection(string p0) => default;
     }
-    public partial class FDAVariableDefinition
+    public partial class FDAVariableDefinition : global::DPI.Common.VariableDefinition
     {
         public FDAVariableDefinition() { }
         public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }

@@ -95,6 +95,7 @@ namespace DPI.Data
     {
         public DataItemCollection() { }
         protected override string GetKeyForItem(global::DPI.Data.DataItem item) => item.Name;
+        public virtual bool Remove(global::DPI.Data.IDataItem item) => base.Remove(item as global::DPI.Data.DataItem);
     }
     public partial class DataItemEventArgs : global::System.EventArgs
     {
@@ -102,7 +103,7 @@ namespace DPI.Data
         public virtual global::DPI.Data.DataItem Item { get; set; }
         public delegate void DataItemValueChangedEventDelegate(object sender, global::DPI.Data.DataItemEventArgs eventArgs);
     }
-    public partial class DataPointDefinition
+    public partial class DataPointDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public DataPointDefinition() { }
         public virtual object Value { get; set; }
@@ -146,7 +147,7 @@ namespace DPI.Data
     public partial class EnumDataItem : global::DPI.Data.Item
     {
         public EnumDataItem() { }
-        public EnumDataItem(global::DPI.Client.FDAVariableDefinition p0, global::DPI.Client.ClientFDADevice p1, object p2) { }
+        public EnumDataItem(global::DPI.Common.VariableDefinition p0, global::DPI.Network.IDevice p1, global::DPI.Localization.IResourceProvider p2) { }
         public virtual global::DPI.Data.CurrentEnumDataValue CurrentEnumDataValue { get; set; }
         public virtual global::DPI.Client.Enumeration Enumeration { get; set; }
         public virtual global::DPI.Common.EnumerationDefinition EnumerationDefinition { get; set; }
@@ -264,6 +265,7 @@ namespace DPI.Data
     {
         public ItemCollection() { }
         // Items are looked up by name.
+        public virtual global::DPI.Data.Item this[string name] => Find(i => i.Name == name);
         public virtual bool Contains(string p0) => Exists(i => i.Name == p0);
         // Removes the items of that name.
         public virtual void Remove(string p0) { RemoveAll(i => i.Name == p0); }

@@ -17,7 +17,7 @@ namespace DPI.Network
         public DashBoardControlDefinition() { }
         public virtual string IncludeIf { get; set; }
         public virtual string Name { get; set; }
-        public virtual object VisibleIf { get; set; }
+        public virtual global::System.Collections.Generic.List<string> VisibleIf { get; set; }
     }
     public partial class DataSource : global::DPI.Data.IDataSource
     {
