@@ -699,8 +699,10 @@ namespace DPI.Common
         public static implicit operator int(global::DPI.Common.StatusCode s) => unchecked((int)s.Code);
         public static bool IsDeviceBusy(global::DPI.Common.StatusCode p0) => default;
         public static bool IsDeviceInWriteProtect(global::DPI.Common.StatusCode p0) => default;
-        public static bool IsError(object p0) => default;
-        public static bool IsGood(object p0) => default;
+        // OPC-style codes: the top bit set is Bad (an error), the two top bits clear is Good.
+        private static uint? CodeOf(object p0) => p0 is global::DPI.Common.IStatusCode s ? s.Code : p0 is uint u ? u : p0 is int i ? unchecked((uint)i) : p0 is global::DPI.Network.Read r ? CodeOf(r.Code) : (uint?)null;
+        public static bool IsError(object p0) => CodeOf(p0) is uint c && (c & 0x80000000u) != 0;
+        public static bool IsGood(object p0) => CodeOf(p0) is uint c && (c & 0xC0000000u) == 0;
         public virtual bool IsGood() => IsGood(this);
     }
     public partial class TabHeaderDefinition

@@ -106,10 +106,11 @@ namespace DPI.Core
         public virtual int ApplicationLocked { get; set; }
         public virtual int Undefined { get; set; }
     }
-    public partial class DPIBase
+    public partial class DPIBase : global::System.ComponentModel.INotifyPropertyChanged
     {
         public DPIBase() { }
-        public DPIBase(global::DPI.UI.IDPIContainer p0, global::DPI.Localization.IResourceProvider p1) { }
+        public DPIBase(global::DPI.UI.IDPIContainer p0, global::DPI.Localization.IResourceProvider p1) { UnityContainer = p0; ResourceProvider = p1; }
+        public virtual event global::System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         public virtual global::DPI.Acceleration Acceleration { get; set; }
         public virtual global::DPI.Core.AppConstants AppConstants { get; set; }
         public virtual global::DPI.Core.BadStatusCheckV2 BadStatusCheckV2 { get; set; }
@@ -148,7 +149,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.Model Model { get; set; }
         public virtual global::DPI.Windows.NetworkTopologyModel NetworkTopologyModel { get; set; }
         public virtual global::DPI.Core.NodeTypes NodeTypes { get; set; }
-        public virtual void OnPropertyChanged(string p0) { }
+        public virtual void OnPropertyChanged(string p0) => PropertyChanged?.Invoke(this, new global::System.ComponentModel.PropertyChangedEventArgs(p0));
         public virtual global::DPI.Core.OperationPriority OperationPriority { get; set; }
         public virtual global::DPI.PaperSize PaperSize { get; set; }
         public virtual global::DPI.Core.PartPositionerProtocols PartPositionerProtocols { get; set; }

@@ -284,7 +284,7 @@ namespace DPI.Data
     public partial class ItemValueResult : global::DPI.Common.ItemValue
     {
         public ItemValueResult() { }
-        public virtual bool IsSuccess() => default;
+        public virtual bool IsSuccess() => global::DPI.Common.StatusCode.IsGood(StatusCode);
         public virtual object StatusCode { get; set; }
     }
     public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>

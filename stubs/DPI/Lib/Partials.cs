@@ -226,7 +226,7 @@ namespace DPI.Localization
     }
     public partial class ResourceProvider
     {
-        public virtual string GetCurrentUICulture() => default;
+        public virtual string GetCurrentUICulture() => global::System.Globalization.CultureInfo.CurrentUICulture.Name;
         public virtual event global::DPI.Controls.LanguageChangedDelegate LanguageChanged;
     }
 }

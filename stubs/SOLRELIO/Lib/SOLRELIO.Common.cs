@@ -111,11 +111,11 @@ namespace SOLRELIO.Common
     public partial class StatusCode : global::DPI.Common.StatusCode
     {
         public StatusCode() { }
-        public static global::SOLRELIO.Common.StatusCode Bad { get; set; }
-        public static global::DPI.Common.StatusCode Good { get; set; }
+        public static global::SOLRELIO.Common.StatusCode Bad { get; set; } = new global::SOLRELIO.Common.StatusCode { Code = global::DPI.Common.StatusCode.Bad.Code };
+        public static global::DPI.Common.StatusCode Good { get; set; } = global::DPI.Common.StatusCode.Good;
         public static bool IsDeviceBusy(object p0) => default;
-        public static bool IsError(object p0) => default;
-        public static bool IsGood(object p0) => default;
+        public static bool IsError(object p0) => global::DPI.Common.StatusCode.IsError(p0);
+        public static bool IsGood(object p0) => global::DPI.Common.StatusCode.IsGood(p0);
     }
     public partial class TableLayoutDefinition : global::SOLRELIO.Common.ControlDefinition
     {

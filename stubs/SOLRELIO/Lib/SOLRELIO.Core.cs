@@ -2,12 +2,13 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.Core
 {
-    public partial class SOLRELIOBase
+    public partial class SOLRELIOBase : global::System.ComponentModel.INotifyPropertyChanged
     {
         public SOLRELIOBase() { }
-        public SOLRELIOBase(global::DPI.UI.IDPIContainer p0, global::DPI.Localization.IResourceProvider p1) { }
+        public SOLRELIOBase(global::DPI.UI.IDPIContainer p0, global::DPI.Localization.IResourceProvider p1) { ResourceProvider = p1; }
         protected virtual void Dispose(bool isDisposable) { }
-        public virtual void OnPropertyChanged(string p0) { }
+        public virtual event global::System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        public virtual void OnPropertyChanged(string p0) => PropertyChanged?.Invoke(this, new global::System.ComponentModel.PropertyChangedEventArgs(p0));
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
     }
 }
