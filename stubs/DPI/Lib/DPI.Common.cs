@@ -261,38 +261,39 @@ namespace DPI.Common
     public partial class DeviceIdentity : global::DPI.Common.NamedProperties
     {
         public DeviceIdentity() { }
-        public DeviceIdentity(object p0) { }
+        public DeviceIdentity(object p0) { if (p0 is global::System.Collections.Generic.IDictionary<string, string> d) foreach (var kv in d) base[kv.Key] = kv.Value; }
         public virtual string ActuatorNumber { get; set; }
         public virtual string ActuatorType { get; set; }
         public virtual int Address { get; set; }
         public virtual bool BluetoothCOMPort { get; set; }
         public virtual int COMDTMUserLevel { get; set; }
         public virtual string CommunicationReference { get; set; }
-        public virtual string ConnectionType { get; set; }
+        // The typed properties are the named properties of the same key (the code reads both).
+        public virtual string ConnectionType { get => this["CONNECTIONTYPE"]; set => this["CONNECTIONTYPE"] = value; }
         public virtual string ControlNumber { get; set; }
         public virtual int DeviceCode { get; set; }
         public virtual object DeviceID { get; set; }
-        public virtual string DeviceModel { get; set; }
-        public virtual string DeviceName { get; set; }
-        public virtual string DeviceTag { get; set; }
+        public virtual string DeviceModel { get => this["DeviceModel"]; set => this["DeviceModel"] = value; }
+        public virtual string DeviceName { get => this["DEVICENAME"]; set => this["DEVICENAME"] = value; }
+        public virtual string DeviceTag { get => this["DEVICETAG"]; set => this["DEVICETAG"] = value; }
         public virtual int DeviceTypeCode { get; set; }
         public virtual int DevRevision { get; set; }
         public virtual string DisplayLogikBasisFirmwareNumber { get; set; }
         public virtual string DisplaySerialNumber { get; set; }
         public virtual object FFDeviceID { get; set; }
-        public virtual string GetValueAsString(string p0) => default;
+        public virtual string GetValueAsString(string p0) => p0 != null && TryGetValue(p0, out string v) ? v : null;
         public virtual object HartDeviceID { get; set; }
         public virtual string HARTUNIQUEID { get; set; }
         public virtual bool IsSupported { get; set; }
         public virtual int ManufacturerID { get; set; }
-        public virtual string ModbusSlaveAddress { get; set; }
+        public virtual string ModbusSlaveAddress { get => this["MODBUSSLAVEADDRESS"]; set => this["MODBUSSLAVEADDRESS"] = value; }
         public virtual int MuxAddress { get; set; }
         public virtual int MuxManufacturerID { get; set; }
-        public virtual string ParameterSetVersion { get; set; }
+        public virtual string ParameterSetVersion { get => this["PARAMETERSETVERSION"]; set => this["PARAMETERSETVERSION"] = value; }
         public virtual string PlantServer { get; set; }
         public virtual int PollingAddress { get; set; }
-        public virtual string Port { get; set; }
-        public virtual string ProtocolType { get; set; }
+        public virtual string Port { get => this["PORT"]; set => this["PORT"] = value; }
+        public virtual string ProtocolType { get => this["PROTOCOLTYPE"]; set => this["PROTOCOLTYPE"] = value; }
         public virtual string SerialNumber { get; set; }
         public virtual int SoftwareRevision { get; set; }
         // An identity written as "KEY=VALUE;KEY=VALUE" read back into its named properties.
@@ -583,8 +584,8 @@ namespace DPI.Common
     public partial class NamedProperties : global::SOLRELIO.Windows.NamedProperties
     {
         public NamedProperties() { }
-        public NamedProperties(global::DPI.Common.DeviceIdentity p0) { }
-        public virtual string GetValueAsString(string p0) => default;
+        public NamedProperties(global::DPI.Common.DeviceIdentity p0) { if (p0 != null) foreach (var kv in p0) this[kv.Key] = kv.Value; }
+        public virtual string GetValueAsString(string p0) => p0 != null && TryGetValue(p0, out string v) ? v : null;
         public virtual string Value { get; set; }
     }
     public partial class ObjectItem

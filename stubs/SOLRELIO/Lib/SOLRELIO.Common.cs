@@ -70,7 +70,7 @@ namespace SOLRELIO.Common
     public partial class ItemValue : global::SOLRELIO.ItemValueCollection
     {
         public ItemValue() { }
-        public ItemValue(string p0, int p1) { }
+        public ItemValue(string p0, int p1) { Value = p1; }
         public virtual object Value { get; set; }
     }
     public partial class ItemValueResult : global::DPI.Data.ItemValueResult

@@ -16,13 +16,13 @@ namespace SOLRELIO.Data
     public partial class Item : global::DPI.Data.Item
     {
         public Item() { }
-        public Item(string p0) { }
+        public Item(string p0) : base(p0) { Name = p0; }
         public virtual string Name { get; set; }
     }
     public partial class ItemCollection : global::DPI.Data.ItemCollection
     {
         public ItemCollection() { }
-        public virtual void Add(global::SOLRELIO.Data.Item p0) { }
+        public virtual void Add(global::SOLRELIO.Data.Item p0) => base.Add(p0);
     }
     public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {

@@ -5,9 +5,10 @@ namespace SOLRELIO.UI
     public partial class ControlCollection
     {
         public ControlCollection() { }
-        public virtual void Add(object p0) { }
+        private readonly global::System.Collections.Generic.List<object> _controls = new global::System.Collections.Generic.List<object>();
+        public virtual void Add(object p0) => _controls.Add(p0);
         public virtual void Dispose() { }
-        public virtual object this[int p0] { get => default; set { } }
+        public virtual object this[int p0] { get => _controls[p0]; set => _controls[p0] = value; }
     }
     public partial class DataBaseNode
     {

@@ -17,8 +17,11 @@ namespace SOLRELIO
     public partial class HiPerfTimer
     {
         public HiPerfTimer() { }
-        public virtual bool IsExpired { get; set; }
-        public virtual void Start(int p0) { }
+        private global::System.Diagnostics.Stopwatch _watch;
+        private int _interval;
+        // Expired once the interval given to Start (milliseconds) has passed.
+        public virtual bool IsExpired { get => _watch != null && _watch.ElapsedMilliseconds >= _interval; set { } }
+        public virtual void Start(int p0) { _interval = p0; _watch = global::System.Diagnostics.Stopwatch.StartNew(); }
     }
     public partial class HTMLInputElement
     {
@@ -28,15 +31,17 @@ namespace SOLRELIO
     public partial class ItemResultCollection
     {
         public ItemResultCollection() { }
-        public virtual int Count { get; set; }
-        public virtual global::SOLRELIO.Common.ItemResult this[int p0] { get => default; set { } }
+        private readonly global::System.Collections.Generic.List<global::SOLRELIO.Common.ItemResult> _items = new global::System.Collections.Generic.List<global::SOLRELIO.Common.ItemResult>();
+        public virtual int Count { get => _items.Count; set { } }
+        public virtual global::SOLRELIO.Common.ItemResult this[int p0] { get => _items[p0]; set => _items[p0] = value; }
     }
     public partial class ItemValueCollection
     {
         public ItemValueCollection() { }
-        public virtual void Add(object p0) { }
-        public virtual int Count { get; set; }
-        public virtual object this[int p0] { get => default; set { } }
+        private readonly global::System.Collections.Generic.List<object> _items = new global::System.Collections.Generic.List<object>();
+        public virtual void Add(object p0) => _items.Add(p0);
+        public virtual int Count { get => _items.Count; set { } }
+        public virtual object this[int p0] { get => _items[p0]; set => _items[p0] = value; }
     }
     public partial interface IVariable
     {
