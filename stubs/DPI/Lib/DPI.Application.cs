@@ -6,7 +6,7 @@ namespace DPI.Application
     {
         public App() { }
         public static global::DPI.Application.Current Current { get; set; }
-        public static string GetAbsoultePath(string p0) => default;
+        public static string GetAbsoultePath(string p0) => Path + p0;
         public static string Path { get; set; }
     }
     public partial class BufferedImage
@@ -38,7 +38,7 @@ namespace DPI.Application
     {
         public Section() { }
         public virtual global::DPI.Windows.Children Children { get; set; }
-        public virtual object GetElement(string p0) => default;
+        public virtual object GetElement(string p0) => global::DPI.ElementLookup.ByName(Children?.Childrens, p0);
     }
     public partial class Serializer<T>
     {

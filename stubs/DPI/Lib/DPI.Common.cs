@@ -205,7 +205,7 @@ namespace DPI.Common
         public virtual bool Enabled { get; set; }
         public virtual string Foreground { get; set; }
         public virtual string Formatter { get; set; }
-        public virtual object GetElement(string p0) => default;
+        public virtual object GetElement(string p0) => global::DPI.ElementLookup.ByName(Children, p0);
         public virtual string IncludeIf { get; set; }
         public virtual bool IsDateEditable { get; set; }
         public virtual bool IsDefault { get; set; }
@@ -413,7 +413,7 @@ namespace DPI.Common
     {
         public EnumerationDefinition() { }
         public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
-        public virtual object GetElement(object p0) => default;
+        public virtual object GetElement(object p0) => global::DPI.ElementLookup.ByName(Children, p0);
         public virtual string Name { get; set; }
     }
     public partial class EnumItemDefinition
@@ -714,7 +714,7 @@ namespace DPI.Common
     public partial class TabItemDefinition : global::DPI.Common.ControlDefinition
     {
         public TabItemDefinition() { }
-        public virtual object GetElement(string p0) => default;
+        public virtual object GetElement(string p0) => global::DPI.ElementLookup.ByName(Children, p0);
         public virtual string Margin { get; set; }
         public virtual string Name { get; set; }
     }
@@ -767,8 +767,8 @@ namespace DPI.Common
     public partial class TypeLoader
     {
         public TypeLoader() { }
-        public static void Load(string p0, out global::System.Type p1, out global::System.Reflection.Assembly p2) { p1 = default; p2 = default; }
-        public static global::System.Type LoadType(object p0) => default;
+        public static void Load(string p0, out global::System.Type p1, out global::System.Reflection.Assembly p2) { p1 = LoadType(p0); p2 = p1?.Assembly; }
+        public static global::System.Type LoadType(object p0) => p0 == null ? null : global::System.Type.GetType(p0.ToString());
     }
     public partial class UIDeviceDefinition
     {

@@ -17,7 +17,7 @@ namespace DPI.Configuration
     {
         public ConfigurationElement() { }
         public virtual global::System.Collections.Generic.List<object> Children { get; set; }
-        public virtual object GetElement(string p0) => default;
+        public virtual object GetElement(string p0) => global::DPI.ElementLookup.ByName(Children, p0);
         public virtual string Name { get; set; }
     }
     public partial class Definitions

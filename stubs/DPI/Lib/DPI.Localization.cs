@@ -60,7 +60,7 @@ namespace DPI.Localization
         public virtual object DataItem { get; set; }
         public virtual void Dispose() { }
         public virtual string Foreground { get; set; }
-        public virtual object GetElement(string p0) => default;
+        public virtual object GetElement(string p0) => global::DPI.ElementLookup.ByName(Children, p0);
         public virtual string Label { get; set; }
         public virtual string Margin { get; set; }
         public virtual string Name { get; set; }

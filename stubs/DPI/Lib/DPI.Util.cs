@@ -5,11 +5,12 @@ namespace DPI.Util
     public partial class ComPortHelper
     {
         public ComPortHelper() { }
+        // The serial ports of this machine; network probes answer as for a device that is not there.
         public static bool CheckAvailableTCPPort(int p0) => default;
-        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetHartPorts() => default;
-        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetModbusPorts() => default;
-        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetRTSACPPorts() => default;
-        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetXTERS232Ports() => default;
+        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetHartPorts() => new global::System.Collections.ObjectModel.ObservableCollection<string>(global::System.IO.Ports.SerialPort.GetPortNames());
+        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetModbusPorts() => new global::System.Collections.ObjectModel.ObservableCollection<string>(global::System.IO.Ports.SerialPort.GetPortNames());
+        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetRTSACPPorts() => new global::System.Collections.ObjectModel.ObservableCollection<string>(global::System.IO.Ports.SerialPort.GetPortNames());
+        public static global::System.Collections.ObjectModel.ObservableCollection<string> GetXTERS232Ports() => new global::System.Collections.ObjectModel.ObservableCollection<string>(global::System.IO.Ports.SerialPort.GetPortNames());
         public static bool PingHost(object p0) => default;
     }
     public partial class EnumUtility
@@ -32,6 +33,6 @@ namespace DPI.Util
     {
         public Section() { }
         public virtual global::System.Collections.Generic.List<object> Children { get; set; }
-        public virtual object GetElement(string p0) => default;
+        public virtual object GetElement(string p0) => global::DPI.ElementLookup.ByName(Children, p0);
     }
 }

@@ -6,7 +6,7 @@ namespace DPI.Windows
     {
         public Children() { }
         public virtual global::System.Collections.Generic.List<object> Childrens { get; set; }
-        public virtual object FirstOrDefault() => default;
+        public virtual object FirstOrDefault() => Childrens != null && Childrens.Count > 0 ? Childrens[0] : null;
     }
     public partial class DatabaseDirectoryNode : global::DPI.Windows.DeviceNode, global::DPI.Windows.INode
     {

@@ -6,7 +6,7 @@ namespace SOLRELIO.Application
     public partial class App
     {
         public App() { }
-        public static string GetAbsoultePath(string p0) => default;
+        public static string GetAbsoultePath(string p0) => Path + p0;
         public static string Path { get; set; }
     }
 }
