@@ -67,7 +67,7 @@ namespace DPI.Data
         public virtual event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate DeviceValueChanged;
         public virtual void Dispose() { }
         public virtual bool Enabled { get; set; }
-        public virtual void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
+        public virtual void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0) => SetDeviceValueInternal(p0?.Value);
         public virtual string GetDeviceEnumText() => default;
         public virtual bool IsBtnToActuatorEnable { get; set; }
         public virtual bool IsBtnToDataSetEnable { get; set; }
@@ -76,17 +76,23 @@ namespace DPI.Data
         public virtual object OldValue { get; set; }
         public virtual event global::System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         public virtual void SetCharacterizationValue(object p0) { }
-        public virtual void SetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
-        public virtual void SetDeviceValueInternal(object p0) { }
-        public virtual void SetUserValue(object p0) { }
-        public virtual void SetValue(object p0) { }
+        public virtual void SetDeviceValue(global::DPI.Data.ItemValueResult p0) => SetDeviceValueInternal(p0?.Value);
+        // Each setter stores the value, then tells the listeners (the changed property's name, and the value's own event).
+        public virtual void SetDeviceValueInternal(object p0) { DeviceValue = p0; Changed("DeviceValue", DeviceValueChanged); }
+        public virtual void SetUserValue(object p0) { UserValue = p0; Changed("UserValue", UserChangedDataItem); }
+        public virtual void SetValue(object p0) { Value = p0; Changed("Value", null); }
+        private void Changed(string name, global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate valueChanged)
+        {
+            PropertyChanged?.Invoke(this, new global::System.ComponentModel.PropertyChangedEventArgs(name));
+            valueChanged?.Invoke(this, new global::DPI.Data.DataItemEventArgs { Item = this });
+        }
         public virtual string Text { get; set; }
         public virtual void UpdateRelatedItem(global::DPI.Data.ItemValueResult p0) { }
         public virtual event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate UserChangedDataItem;
         public virtual object UserValue { get; set; }
         public virtual object Value { get; set; }
         public virtual bool Visible { get; set; }
-        public virtual object GetWritableValue() => default;
+        public virtual object GetWritableValue() => new global::DPI.Common.ItemValue(Name, UserValue);
         public virtual bool IsDependentItem { get; set; }
         public virtual bool IsDeviceItem { get; set; }
     }

@@ -16,7 +16,18 @@ namespace DPI.Modbus
     public partial class ModbusHelper
     {
         public ModbusHelper() { }
-        public static int ConvertByteDataToInt(byte[] p0, int p1, int p2) => default;
-        public static int ModbusComputeRTUCRC(byte[] p0, int p1, int p2) => default;
+        // p2 bytes from offset p1, most significant first (Modbus register order).
+        public static int ConvertByteDataToInt(byte[] p0, int p1, int p2) { int v = 0; for (int i = p1; i < p1 + p2; i++) v = (v << 8) | p0[i]; return v; }
+        // CRC-16/MODBUS (init 0xFFFF, reflected polynomial 0xA001) of p2 bytes from offset p1.
+        public static int ModbusComputeRTUCRC(byte[] p0, int p1, int p2)
+        {
+            int crc = 0xFFFF;
+            for (int i = p1; i < p1 + p2; i++)
+            {
+                crc ^= p0[i];
+                for (int b = 0; b < 8; b++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xA001 : crc >> 1;
+            }
+            return crc;
+        }
     }
 }
