@@ -158,7 +158,7 @@ namespace DPI.Data
         public virtual global::DPI.Client.Enumeration Enumeration { get; set; }
         public virtual global::DPI.Common.EnumerationDefinition EnumerationDefinition { get; set; }
         public virtual object GetEnumItem(object p0) => default;
-        public virtual object Value { get; set; }
+        public virtual object Value { get => base.Value; set => base.Value = value; }
     }
     public partial class FFDTMSetting
     {
@@ -263,8 +263,9 @@ namespace DPI.Data
         public Item() { }
         public Item(string p0) { Name = p0; }
         public virtual string Label { get; set; }
-        public virtual string Name { get; set; }
-        public virtual string Text { get; set; }
+        // One name and one text for the item, whichever type it is read through.
+        public virtual string Name { get => base.Name; set => base.Name = value; }
+        public virtual string Text { get => base.Text; set => base.Text = value; }
     }
     public enum EIO_Mode { Port, USB, RTSACP }
     public partial class ItemCollection : global::System.Collections.Generic.List<global::DPI.Data.Item>
@@ -466,10 +467,11 @@ namespace DPI.Data
     {
         public VAEnumDataItem() { }
         public virtual global::DPI.Client.Enumeration Enumeration { get; set; }
-        public virtual string GetDeviceEnumsText() => default;
-        public virtual void AttachEnumeration(global::DPI.Common.EnumerationDefinition p0) { }
+        // The text of the enumeration item whose value the device holds.
+        public virtual string GetDeviceEnumsText() => DeviceValue == null ? null : global::System.Linq.Enumerable.FirstOrDefault(Enumeration ?? new global::DPI.Client.Enumeration(), e => e.Value?.ToString() == DeviceValue.ToString())?.Text;
+        public virtual void AttachEnumeration(global::DPI.Common.EnumerationDefinition p0) { EnumerationDefinition = p0; }
         public virtual object CurrentEnumDataValue { get; set; }
-        public virtual object DeviceValue { get; set; }
+        public virtual object DeviceValue { get => base.DeviceValue; set => base.DeviceValue = value; }
         public virtual global::DPI.Common.EnumerationDefinition EnumerationDefinition { get; set; }
         public virtual global::DPI.Client.EnumItem GetCurrentDataItem() => default;
         public virtual void SetEnumCurrentDataItem(object p0) { }

@@ -76,7 +76,7 @@ namespace SOLRELIO.Common
     public partial class ItemValueResult : global::DPI.Data.ItemValueResult
     {
         public ItemValueResult() { }
-        public virtual object Value { get; set; }
+        public virtual object Value { get => base.Value; set => base.Value = value; }
     }
     public partial class LabelDefinition
     {

@@ -16,8 +16,8 @@ namespace SOLRELIO.Data
     public partial class Item : global::DPI.Data.Item
     {
         public Item() { }
-        public Item(string p0) : base(p0) { Name = p0; }
-        public virtual string Name { get; set; }
+        public Item(string p0) : base(p0) { }
+        public virtual string Name { get => base.Name; set => base.Name = value; }
     }
     public partial class ItemCollection : global::DPI.Data.ItemCollection
     {
