@@ -16,7 +16,7 @@ namespace DPI.Client
     public partial class ClientFDADevice : global::DPI.Network.Device, global::DPI.Network.IDevice
     {
         public ClientFDADevice() { }
-        public ClientFDADevice(global::DPI.Data.IDataSource p0) { }
+        public ClientFDADevice(global::DPI.Data.IDataSource p0) { _DataSource = DataSource = base.DataSource = p0 as global::DPI.Network.DataSource; }
         public virtual global::DPI.Network.DataSource _DataSource { get; set; }
         public virtual global::DPI.Localization.IResourceProvider _ResourceProvider { get; set; }
         public virtual global::System.Collections.Generic.List<object> _SubscriptionCollection { get; set; }

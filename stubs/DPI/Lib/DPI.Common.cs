@@ -370,7 +370,7 @@ namespace DPI.Common
     public partial class DiagnosticInfo : global::DPI.OperationStatus
     {
         public DiagnosticInfo() { }
-        public DiagnosticInfo(object p0) { }
+        public DiagnosticInfo(object p0) { StatusCode = p0 as global::DPI.Common.StatusCode; }
         public virtual string AdditionalInfo { get; set; }
         public virtual object Data { get; set; }
         public virtual global::DPI.Common.StatusCode StatusCode { get; set; }
@@ -891,7 +891,7 @@ namespace DPI.Common
     public partial class WidgetMediatorBase
     {
         public WidgetMediatorBase() { }
-        public WidgetMediatorBase(string p0, global::DPI.UI.IWidgetController p1, global::DPI.Common.WidgetDefinition p2) { }
+        public WidgetMediatorBase(string p0, global::DPI.UI.IWidgetController p1, global::DPI.Common.WidgetDefinition p2) { Name = p0; _DeviceWidget = p1; Device = p1?.Device; }
         public virtual global::DPI.UI.IWidgetController _DeviceWidget { get; set; }
         public virtual void AfterReadItems(object source, global::DPI.Client.ResultValueItemsEventArgs eventArgs) { }
         public virtual void AfterSubscribe(object sender, global::DPI.UI.SubscriptionEvent eventArgs) { }

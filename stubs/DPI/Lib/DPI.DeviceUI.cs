@@ -34,7 +34,7 @@ namespace DPI.DeviceUI
     public partial class OperationBase
     {
         public OperationBase() { }
-        public OperationBase(global::DPI.UI.IWidgetController p0) { }
+        public OperationBase(global::DPI.UI.IWidgetController p0) { _WidgetController = p0; Device = p0?.Device; ResourceProvider = p0?.ResourceProvider; }
         public virtual global::DPI.UI.IWidgetController _WidgetController { get; set; }
         public virtual global::DPI.Network.CommunicationStatus CommunicationStatus { get; set; }
         public virtual global::DPI.Common.ControlDefinition ControlDefinition { get; set; }

@@ -180,8 +180,12 @@ namespace DPI.Network
     public partial class StringTemplate
     {
         public StringTemplate() { }
-        public StringTemplate(string p0) { }
-        public virtual void SetAttribute(string p0, string p1) { }
+        public StringTemplate(string p0) { _template = p0; }
+        private readonly string _template;
+        private readonly global::System.Collections.Generic.Dictionary<string, string> _attributes = new global::System.Collections.Generic.Dictionary<string, string>();
+        // StringTemplate's plain form: $name$ renders the attribute(s) set under that name, an unset one renders empty.
+        public virtual void SetAttribute(string p0, string p1) { _attributes[p0] = _attributes.TryGetValue(p0, out string v) ? v + p1 : p1; }
+        public override string ToString() => global::System.Text.RegularExpressions.Regex.Replace(_template ?? string.Empty, @"\$(\w+)\$", m => _attributes.TryGetValue(m.Groups[1].Value, out string v) ? v : string.Empty);
     }
     public partial class Write : global::DPI.Common.StatusCode
     {

@@ -54,7 +54,7 @@ namespace DPI.Windows
     public partial class DeviceNode : global::DPI.Windows.Node, global::DPI.Windows.INode
     {
         public DeviceNode() { }
-        public DeviceNode(global::DPI.Common.DeviceIdentity p0) { }
+        public DeviceNode(global::DPI.Common.DeviceIdentity p0) { DeviceInfo = p0; }
         public virtual string Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
