@@ -39,3 +39,5 @@ global using DeviceTag = DPI.Common.DeviceTag;
 // DeviceIdentity is DPI.Common's (a node's DeviceInfo takes it).
 global using NetworkTopologyModel = DPI.Windows.NetworkTopologyModel;
 global using DeviceIdentity = DPI.Common.DeviceIdentity;
+// SOLRELIO.UI's IOPeriPheralNode is DPI.Windows' (SOLRELIO.Windows' Node is its base).
+global using IOPeriPheralNode = DPI.Windows.IOPeriPheralNode;

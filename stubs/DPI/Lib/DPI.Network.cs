@@ -169,7 +169,11 @@ namespace DPI.Network
         global::DPI.Common.DiagnosticInfo Reset(object p0, ref global::DPI.Network.IDeviceFinder p1);
     }
     public enum NetworkMode { TCP, Modbus, OpticalModbus, Rdm }
-    public enum Protocol { HART, ModbusTCP, XTERS232, ToLower, Modbus, RS232, RTSACP, Bluetooth, XTERS232OverBluetooth, ModbusOverBluetooth, RTSACPOverBluetooth }
+    // Port protocols, compared with a node's int Mode (values are the stand-in's positions).
+    public static partial class Protocol
+    {
+        public const int HART = 0, ModbusTCP = 1, XTERS232 = 2, Modbus = 4, RS232 = 5, RTSACP = 6, Bluetooth = 7, XTERS232OverBluetooth = 8, ModbusOverBluetooth = 9, RTSACPOverBluetooth = 10;
+    }
     public enum PSTStartStatus { PST_InProgress, PST_Failed, PST_Passed }
     public enum PSTStatus { PST_Done, PST_FAIL, PST_FAIL_STOP }
     public partial class Read

@@ -23,10 +23,6 @@ namespace SOLRELIO.UI
         void Initialize();
         bool Visible { get; set; }
     }
-    public partial class IOPeriPheralNode : global::DPI.Windows.IOPeriPheralNode
-    {
-        public IOPeriPheralNode() { }
-    }
     public partial interface IWidgetController
     {
         void AddControl(global::SOLRELIO.UI.IControl p0);

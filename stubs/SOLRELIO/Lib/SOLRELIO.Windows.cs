@@ -34,7 +34,8 @@ namespace SOLRELIO.Windows
             return string.Join(";", pairs);
         }
     }
-    public partial class Node
+    // The node base under its SOLRELIO name: a DPI node, and the base of DPI's peripheral node.
+    public partial class Node : global::DPI.Windows.Node
     {
         public Node() { }
     }
