@@ -17,40 +17,46 @@ namespace VA.Database
     public partial class ProtocolType
     {
         public ProtocolType() { }
+        // A protocol is named and stored as a byte (its position here).
+        public ProtocolType(string name, byte value) { Name = name; Value = value; }
+        public virtual string Name { get; }
+        public virtual byte Value { get; }
+        public override string ToString() => Name;
+        public static explicit operator byte(global::VA.Database.ProtocolType protocol) => protocol.Value;
         public static object Bluetooth { get; set; }
-        public static global::VA.Database.ProtocolType BluetoothRTSACP { get; set; }
-        public static global::VA.Database.ProtocolType Coil { get; set; }
+        public static global::VA.Database.ProtocolType BluetoothRTSACP { get; set; } = new global::VA.Database.ProtocolType("BluetoothRTSACP", 0);
+        public static global::VA.Database.ProtocolType Coil { get; set; } = new global::VA.Database.ProtocolType("Coil", 1);
         public static object DPIENET { get; set; }
         public static object DPIExplicit { get; set; }
-        public static global::VA.Database.ProtocolType FF { get; set; }
+        public static global::VA.Database.ProtocolType FF { get; set; } = new global::VA.Database.ProtocolType("FF", 2);
         public static object Fieldbus { get; set; }
         public static string FOUNDATION_FIELDBUS { get; set; }
-        public static global::VA.Database.ProtocolType Foundation_Fieldbus_LAS { get; set; }
-        public static global::VA.Database.ProtocolType GcRtsa { get; set; }
-        public static global::VA.Database.ProtocolType Hart { get; set; }
-        public static global::VA.Database.ProtocolType HART { get; set; }
+        public static global::VA.Database.ProtocolType Foundation_Fieldbus_LAS { get; set; } = new global::VA.Database.ProtocolType("Foundation_Fieldbus_LAS", 3);
+        public static global::VA.Database.ProtocolType GcRtsa { get; set; } = new global::VA.Database.ProtocolType("GcRtsa", 4);
+        public static global::VA.Database.ProtocolType Hart { get; set; } = new global::VA.Database.ProtocolType("Hart", 5);
+        public static global::VA.Database.ProtocolType HART { get; set; } = new global::VA.Database.ProtocolType("HART", 6);
         public static object HART_RTSACP_BLUETOOTH { get; set; }
-        public static global::VA.Database.ProtocolType LT { get; set; }
-        public static global::VA.Database.ProtocolType Modbus { get; set; }
-        public static global::VA.Database.ProtocolType Modbus_ASCII { get; set; }
-        public static global::VA.Database.ProtocolType Modbus_RTU { get; set; }
+        public static global::VA.Database.ProtocolType LT { get; set; } = new global::VA.Database.ProtocolType("LT", 7);
+        public static global::VA.Database.ProtocolType Modbus { get; set; } = new global::VA.Database.ProtocolType("Modbus", 8);
+        public static global::VA.Database.ProtocolType Modbus_ASCII { get; set; } = new global::VA.Database.ProtocolType("Modbus_ASCII", 9);
+        public static global::VA.Database.ProtocolType Modbus_RTU { get; set; } = new global::VA.Database.ProtocolType("Modbus_RTU", 10);
         public static object ModbusOverBluetooth { get; set; }
         public static object None { get; set; }
-        public static global::VA.Database.ProtocolType Profibus { get; set; }
-        public static global::VA.Database.ProtocolType RFOptions { get; set; }
-        public static global::VA.Database.ProtocolType RFOST { get; set; }
+        public static global::VA.Database.ProtocolType Profibus { get; set; } = new global::VA.Database.ProtocolType("Profibus", 11);
+        public static global::VA.Database.ProtocolType RFOptions { get; set; } = new global::VA.Database.ProtocolType("RFOptions", 12);
+        public static global::VA.Database.ProtocolType RFOST { get; set; } = new global::VA.Database.ProtocolType("RFOST", 13);
         public static object RS232 { get; set; }
-        public static global::VA.Database.ProtocolType RTS { get; set; }
-        public static global::VA.Database.ProtocolType RTSACP { get; set; }
+        public static global::VA.Database.ProtocolType RTS { get; set; } = new global::VA.Database.ProtocolType("RTS", 14);
+        public static global::VA.Database.ProtocolType RTSACP { get; set; } = new global::VA.Database.ProtocolType("RTSACP", 15);
         public static object RTSACPOverBluetooth { get; set; }
         public static object RTSTCP { get; set; }
         public static object Sensor { get; set; }
         public static object Serial_RTU { get; set; }
         public static object Serial_RTUOverTCP { get; set; }
-        public static global::VA.Database.ProtocolType Test { get; set; }
+        public static global::VA.Database.ProtocolType Test { get; set; } = new global::VA.Database.ProtocolType("Test", 16);
         public static object Wireless { get; set; }
-        public static global::VA.Database.ProtocolType XTERS232 { get; set; }
-        public static global::VA.Database.ProtocolType XTERS232_PLC { get; set; }
+        public static global::VA.Database.ProtocolType XTERS232 { get; set; } = new global::VA.Database.ProtocolType("XTERS232", 17);
+        public static global::VA.Database.ProtocolType XTERS232_PLC { get; set; } = new global::VA.Database.ProtocolType("XTERS232_PLC", 18);
     }
     public partial class SQLDatabase : global::PRINENOR.Database.SQLDatabase
     {
