@@ -12,7 +12,7 @@ namespace PRINENOR.Controls
     /// </summary>
     public static class VAMessageBox
     {
-        public static MessageBoxResult Show_YesNo(IResourceProvider resourceProvider, string messageText, string title, MessageIcon iconName = MessageIcon.None, bool isWindowCloseReq = true)
+        public static MessageBoxResult Show_YesNo(IResourceProvider resourceProvider, string messageText, string title, MessageIcon iconName = MessageIcon.None, bool isWindowCloseReq = true, bool overrideReadOnly = false)
         {
             // Default result returned if the dialog never sets one.
             MessageBoxResult messageBoxResult = MessageBoxResult.Yes;
@@ -143,7 +143,7 @@ namespace PRINENOR.Controls
             return messageBoxResult;
         }
 
-        public static MessageBoxResult Show(IResourceProvider resourceProvider, string messageText, string title, MessageIcon iconName = MessageIcon.None, bool isWindowCloseReq = true)
+        public static MessageBoxResult Show(IResourceProvider resourceProvider, string messageText, string title, MessageIcon iconName = MessageIcon.None, bool isWindowCloseReq = true, bool overrideReadOnly = false)
         {
             MessageBoxResult messageBoxResult = MessageBoxResult.OK;
 
@@ -218,7 +218,7 @@ namespace PRINENOR.Controls
             return messageBoxResult;
         }
 
-        public static MessageBoxResult Show_YesNoCancel(IResourceProvider resourceProvider, string messageText, string title, MessageIcon iconName = MessageIcon.None, bool isWindowCloseReq = true)
+        public static MessageBoxResult Show_YesNoCancel(IResourceProvider resourceProvider, string messageText, string title, MessageIcon iconName = MessageIcon.None, bool isWindowCloseReq = true, bool overrideReadOnly = false)
         {
             // Default OK is returned whenever no dialog is shown.
             MessageBoxResult messageBoxResult = MessageBoxResult.OK;

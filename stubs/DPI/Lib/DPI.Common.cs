@@ -704,17 +704,16 @@ namespace DPI.Common
     {
         uint Code { get; }
     }
-    public partial class ItemResult
+    public partial class ItemResult : global::DPI.Client.ItemIdentifier
     {
         public ItemResult() { }
-        public virtual string Name { get; set; }
         public virtual object StatusCode { get; set; }
+        public virtual object Value { get; set; }
     }
-    public partial class ItemValue : global::SOLRELIO.ItemValueCollection
+    public partial class ItemValue : global::DPI.Client.ItemIdentifier
     {
         public ItemValue() { }
-        public ItemValue(string p0, bool p1) { }
-        public virtual string Name { get; set; }
+        public ItemValue(string name, object value) { Name = name; Value = value; }
         public virtual object Value { get; set; }
     }
     public partial class IVAChannel

@@ -241,6 +241,7 @@ namespace DPI.Data
         void PausePolling();
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3);
+        global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         void Stop();
     }
     public partial class InformationData
@@ -266,31 +267,26 @@ namespace DPI.Data
         public virtual int Count() => default;
         public virtual void Remove(string p0) { }
     }
-    public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
+    public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemResult>
     {
         public ItemResultCollection() { }
         // A result looked up by its item's name.
-        public virtual global::DPI.Data.ItemValueResult this[string name] => Find(r => r.Name == name);
+        public virtual global::DPI.Common.ItemResult this[string name] => Find(r => r.Name == name);
     }
     public partial class ItemValueCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemValue>
     {
         public ItemValueCollection() { }
-        public virtual void Add(global::DPI.Common.ItemValue p0) { }
-        public virtual void Clear() { }
-        public virtual int Count { get; set; }
+        // Whether a value for the named item is held.
+        public virtual bool Contains(string name) => Exists(v => v.Name == name);
     }
-    public partial class ItemValueResult : global::DPI.Data.ItemValueResultCollection
+    public partial class ItemValueResult : global::DPI.Common.ItemResult
     {
         public ItemValueResult() { }
         public virtual bool IsSuccess() => default;
-        public virtual string Name { get; set; }
-        public virtual object StatusCode { get; set; }
-        public virtual object Value { get; set; }
     }
     public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
         public ItemValueResultCollection() { }
-        public virtual int Count() => default;
         public virtual object Value { get; set; }
     }
     public partial class LanguageSetting
@@ -449,6 +445,7 @@ namespace DPI.Data
         public virtual void PausePolling() { }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual void Stop() { }
     }
     public partial class VAAMSHartDataSource : global::DPI.Data.IDataSource
@@ -466,6 +463,7 @@ namespace DPI.Data
         public virtual void PausePolling() { }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual void Stop() { }
     }
     public enum VADataSubscriptionList { VAPSTARCHIVEDPRESSURES, VAPSTPRESSURES }

@@ -65,7 +65,7 @@ namespace DPI.UI
         void Subscribe();
         void SubscribeItem(string p0);
         void UnSubscribe();
-        object Widget { get; set; }
+        global::DPI.Controls.WidgetControl Widget { get; set; }
         global::DPI.WidgetSubscriptions WidgetSubscriptions { get; }
         global::DPI.Common.StatusCode WriteItem(object p0);
     }
@@ -191,7 +191,7 @@ namespace DPI.UI
         public virtual void UnSubscribe() { }
         public virtual void UnsubscribeItem(object p0) { }
         public virtual void UpdateItemsValue(global::DPI.Data.ItemValueResultCollection valueResultCollection, global::DPI.Common.DiagnosticInfoCollection diagnosticInfoCollection) { }
-        public virtual object Widget { get; set; }
+        public virtual global::DPI.Controls.WidgetControl Widget { get; set; }
         public virtual global::DPI.WidgetSubscriptions WidgetSubscriptions { get; set; }
         public virtual void WriteHotItems(global::DPI.Data.ItemValueCollection p0) { }
         public virtual global::DPI.Common.StatusCode WriteItem(object p0) => global::DPI.Common.StatusCode.Bad;

@@ -95,6 +95,7 @@ namespace DPI.Controls
         public virtual global::System.Collections.Generic.List<object> ControlList { get; set; }
         public virtual global::DPI.Common.WidgetDefinition Definition { get; set; }
         public virtual global::DPI.Client.ClientFDADevice Device { get; set; }
+        public virtual bool IsReadOnce { get; set; }
     }
     public partial class WindowControl
     {

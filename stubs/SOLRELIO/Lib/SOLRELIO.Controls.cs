@@ -35,7 +35,7 @@ namespace SOLRELIO.Controls
         public virtual string Text { get; set; }
         public virtual object Value { get; set; }
     }
-    public partial class WidgetControl
+    public partial class WidgetControl : global::DPI.Controls.WidgetControl
     {
         public WidgetControl() { }
         public virtual object Container { get; set; }
