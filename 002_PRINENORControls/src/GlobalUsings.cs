@@ -7,3 +7,6 @@ global using IDPIContainer = DPI.UI.IDPIContainer;
 global using IResourceProvider = DPI.Localization.IResourceProvider;
 // Likewise SOLRELIO.Windows' DeviceNode is DPI.Windows' (the same nodes pass between both names).
 global using DeviceNode = DPI.Windows.DeviceNode;
+// The operations read DPI.Network's communication status codes through their base's CommunicationStatus member
+// without importing DPI.Network.
+global using CommunicationStatus = DPI.Network.CommunicationStatus;

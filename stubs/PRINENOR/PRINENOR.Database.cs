@@ -46,7 +46,7 @@ namespace PRINENOR.Database
         public static string LDMRevisionColumn { get; set; }
         public static string OpenProfile { get; set; }
         public static string OpenProfileColumn { get; set; }
-        public static global::DPI.Application.ParameterType ParameterType { get; set; }
+        public const string ParameterType = "ParameterType";
         public static string ParameterValues { get; set; }
         public static string ProfileType { get; set; }
         public static string ProfileTypeColumn { get; set; }

@@ -72,6 +72,7 @@ namespace DPI.Client
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Client.Rootnode Rootnode { get; set; }
         public virtual void SetCommunicationStatus(int status) { }
+        public virtual void SetCommunicationStatus(global::DPI.Common.StatusCode status) => SetCommunicationStatus(unchecked((int)status.Code));
         public virtual global::DPI.Data.IDataSource Source { get; set; }
         public virtual void Stop() { }
         public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }

@@ -291,7 +291,10 @@ namespace DPI.Common
         public static string XTC_PROPERTY_SOFTWAREVERSIONID { get; set; }
         public static string XTE3000 { get; set; }
     }
-    public enum ConnectionStatus { Read }
+    public partial class ConnectionStatus
+    {
+        public const int Read = global::DPI.Network.CommunicationStatus.Active;
+    }
     public partial class ControlDefinition : global::DPI.Common.ElementDefinition, global::PRINENOR.IConfigurationElement
     {
         public ControlDefinition() { }

@@ -2,5 +2,8 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.Comms
 {
-    public enum CommStatus { Connected }
+    public partial class CommStatus
+    {
+        public const int Connected = global::DPI.Network.CommunicationStatus.DeviceConnected;
+    }
 }

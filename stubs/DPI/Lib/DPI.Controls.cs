@@ -141,7 +141,7 @@ namespace DPI.Controls
     public partial class CommunicationStatusTypes
     {
         public CommunicationStatusTypes() { }
-        public virtual global::DPI.Network.CommunicationStatus Ready { get; set; }
+        public virtual int Ready { get; set; }
     }
     public partial class ControlDefinitionData
     {

@@ -72,7 +72,7 @@ namespace DPI.DeviceUI
     public partial class User
     {
         public User() { }
-        public virtual global::DPI.FDTUserLevel UserLevel { get; set; }
+        public enum UserLevel { Undefined, AllUsersOperator, Supervisor }
     }
     public partial class ValveControlConstant
     {

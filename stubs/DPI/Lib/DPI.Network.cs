@@ -11,7 +11,13 @@ namespace DPI.Network
         public virtual string Name { get; set; }
         public virtual object NetworkId { get; set; }
     }
-    public enum CommunicationStatus { Up, Online, Good, CommunicationOK, Success, Active, InActive, Uploading, Succeeded, Ok, Bad, Normal, DONE_OK, DeviceNotConnected }
+    // The int codes a data source's GetCommunicationStatus answers and SetCommunicationStatus takes; the code compares
+    // them with 0 and StatusCode.Good (0) for a working link, so the working states are 0.
+    public partial class CommunicationStatus
+    {
+        public const int Up = 0, Online = 0, Good = 0, CommunicationOK = 0, Success = 0, Succeeded = 0, Ok = 0, Normal = 0, DONE_OK = 0, DeviceConnected = 0;
+        public const int Bad = 1, DONE_NOT_OK = 1, DeviceNotConnected = 2, Active = 3, InActive = 4, Uploading = 5;
+    }
     public enum CopyFromTagButton { Content }
     public partial class DashBoardControlDefinition
     {
@@ -32,7 +38,7 @@ namespace DPI.Network
         public virtual void DisposeRequestQueue() { }
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0) => default;
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
-        public virtual global::DPI.Network.CommunicationStatus GetCommunicationStatus() => global::DPI.Network.CommunicationStatus.DeviceNotConnected;
+        public virtual int GetCommunicationStatus() => global::DPI.Network.CommunicationStatus.DeviceNotConnected;
         public virtual object GetData(string p0, int p1, int p2) => default;
         public virtual int GetDataLength(string p0) => default;
         public virtual object GetRegisterValue(byte[] p0, string p1) => default;
@@ -79,6 +85,7 @@ namespace DPI.Network
         public static void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public virtual void SetCommunicationStatus(int status) { }
+        public virtual void SetCommunicationStatus(global::DPI.Common.StatusCode status) => SetCommunicationStatus(unchecked((int)status.Code));
         public virtual void Stop() { }
         public virtual global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; set; }
         public virtual string WidgetSetName { get; set; }
@@ -113,6 +120,7 @@ namespace DPI.Network
         void RemoveControl(object p0);
         global::DPI.Localization.IResourceProvider ResourceProvider { get; }
         void SetCommunicationStatus(int status);
+        void SetCommunicationStatus(global::DPI.Common.StatusCode status);
         void Stop();
         global::System.Collections.Generic.List<global::DPI.UI.IWidgetController> WidgetCollection { get; }
         string WidgetSetName { get; }

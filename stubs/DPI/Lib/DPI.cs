@@ -54,7 +54,10 @@ namespace DPI
         public virtual bool Visible { get; set; }
         public virtual int Width { get; set; }
     }
-    public enum CommunicationStatusEnum { NoCommunication }
+    public partial class CommunicationStatusEnum
+    {
+        public const int NoCommunication = global::DPI.Network.CommunicationStatus.DeviceNotConnected;
+    }
     public partial class CONFIG
     {
         public CONFIG() { }
