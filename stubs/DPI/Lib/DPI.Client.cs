@@ -151,6 +151,8 @@ namespace DPI.Client
     public partial interface IDeviceDataSubscription
     {
         event System.EventHandler DeviceSubscriptionEvent;
+        void AddItem(global::DPI.Data.Item p0);
+        global::DPI.Data.ItemCollection GetItems();
         string IncludeIf { get; }
         bool IsActive { get; set; }
         bool IsExceptional { get; set; }

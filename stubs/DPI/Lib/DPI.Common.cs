@@ -337,7 +337,9 @@ namespace DPI.Common
         public virtual string TextAlignment { get; set; }
         public virtual string Type { get; set; }
         public virtual object TypeOf { get; set; }
-        public virtual object Value { get; set; }
+        // The operations read a control's value as text (file names, page names, load modes).
+        public virtual string Value { get; set; }
+        object global::PRINENOR.IConfigurationElement.Value => Value;
         public virtual string VerticalAlignment { get; set; }
         public virtual bool Visible { get; set; }
         public virtual int Width { get; set; }

@@ -16,9 +16,7 @@ namespace DPI.Configuration
     public partial class ConfigurationElement : global::DPI.Common.WidgetDefinition
     {
         public ConfigurationElement() { }
-        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
         public virtual object GetElement(string p0) => default;
-        public virtual string Name { get; set; }
     }
     public partial class Definitions
     {
@@ -30,7 +28,7 @@ namespace DPI.Configuration
         public DeviceConfiguration() { }
         public static global::DPI.Configuration.Definitions Definitions { get; set; }
         public virtual object GetSection(string p0) => default;
-        public virtual global::DPI.Configuration.IConfigurationElement GetWidgetDefinition(string p0) => default;
+        public virtual global::DPI.Configuration.ConfigurationElement GetWidgetDefinition(string p0) => default;
     }
     public partial class DeviceInformationDictionary
     {

@@ -66,7 +66,7 @@ namespace DPI.UI
         void SubscribeItem(string p0);
         void UnSubscribe();
         global::DPI.Controls.WidgetControl Widget { get; set; }
-        global::DPI.WidgetSubscriptions WidgetSubscriptions { get; }
+        global::System.Collections.Generic.List<global::DPI.Client.IDeviceDataSubscription> WidgetSubscriptions { get; }
         global::DPI.Common.StatusCode WriteItem(object p0);
     }
     public partial class MenuItemDefinition
@@ -174,7 +174,7 @@ namespace DPI.UI
         public static string LoadConfigurationOperationText { get; set; }
         public static string LoadDataSetOperationText { get; set; }
         public virtual string Name { get; set; }
-        public virtual object NumberOfSubscriptionExecuted { get; set; }
+        public virtual int NumberOfSubscriptionExecuted { get; set; }
         public virtual global::System.Collections.Generic.List<object> OperationCollection { get; set; }
         public virtual void RefreshAsync() { }
         public virtual void RefreshAsync(global::DPI.Data.ItemCollection p0) { }
@@ -192,7 +192,7 @@ namespace DPI.UI
         public virtual void UnsubscribeItem(object p0) { }
         public virtual void UpdateItemsValue(global::DPI.Data.ItemValueResultCollection valueResultCollection, global::DPI.Common.DiagnosticInfoCollection diagnosticInfoCollection) { }
         public virtual global::DPI.Controls.WidgetControl Widget { get; set; }
-        public virtual global::DPI.WidgetSubscriptions WidgetSubscriptions { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Client.IDeviceDataSubscription> WidgetSubscriptions { get; set; } = new global::System.Collections.Generic.List<global::DPI.Client.IDeviceDataSubscription>();
         public virtual void WriteHotItems(global::DPI.Data.ItemValueCollection p0) { }
         public virtual global::DPI.Common.StatusCode WriteItem(object p0) => global::DPI.Common.StatusCode.Bad;
         public static string XTE3KHARTLoadConfigurationOperationText { get; set; }

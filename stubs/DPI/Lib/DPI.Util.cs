@@ -24,7 +24,7 @@ namespace DPI.Util
     public partial class Section : global::DPI.Application.Section
     {
         public Section() { }
-        public virtual global::System.Collections.Generic.List<object> Children { get; set; }
+        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; } = new global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement>();
         public virtual object GetElement(string p0) => default;
     }
 }

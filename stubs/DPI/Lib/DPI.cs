@@ -124,10 +124,9 @@ namespace DPI
         public const string UpdateFWDStatusLogEvent = "UpdateFWDStatusLogEvent";
         public const string UpdateFWDProgressValueEvent = "UpdateFWDProgressValueEvent";
     }
-    public partial class ExportMapTaskDefinition
+    public partial class ExportMapTaskDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public ExportMapTaskDefinition() { }
-        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
     }
     public enum FDTUserLevel { Undefined, AllUsersOperator, Supervisor }
     public partial class FeatureManager
@@ -331,11 +330,11 @@ namespace DPI
         public static void Info(int p0, string p1, object p2) { }
         public static void WriteMessage(int p0, string p1, string p2) { }
     }
-    public partial class ModbusRegisterRangeDefinition
+    public partial class ModbusRegisterRangeDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public ModbusRegisterRangeDefinition() { }
-        public virtual object EndAddress { get; set; }
-        public virtual object StartAddress { get; set; }
+        public virtual int EndAddress { get; set; }
+        public virtual int StartAddress { get; set; }
     }
     public partial class ModelPort
     {
@@ -379,11 +378,10 @@ namespace DPI
         public virtual ushort RegisterNumber { get; set; }
         public virtual string WriteCommand { get; set; }
     }
-    public partial class ParameterInfoDefinition
+    public partial class ParameterInfoDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public ParameterInfoDefinition() { }
         public virtual string CommandName { get; set; }
-        public virtual string Name { get; set; }
     }
     public enum ProcessingMode { Local }
     public enum ProcessVariableResourceStrings { Active }
@@ -536,7 +534,7 @@ namespace DPI
         public static string TorqueArchivedSuccessfully { get; set; }
         public static string ValidateConditionsToExecuteSelfCalibration { get; set; }
     }
-    public enum WidgetSubscriptions { SelfCalibrationShortSubscription, ActiveAlarmsWSSubscription, Clear, Count }
+    public enum WidgetSubscriptions { SelfCalibrationShortSubscription, ActiveAlarmsWSSubscription }
     public partial class WorkAreaResourceStrings
     {
         public WorkAreaResourceStrings() { }
