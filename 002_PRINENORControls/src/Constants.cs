@@ -234,8 +234,8 @@ namespace PRINENOR.Controls
         }
         public static class SymbolCharacters
         {
-            public const string comma = ",";
-            public const string dash = "-";
+            public const char comma = ',';
+            public const char dash = '-';
         }
     }
 }

@@ -350,7 +350,7 @@ namespace PRINENOR.Controls
 
                         for (int index = 0; index < rawPoints.Length; index++)
                         {
-                            graphCtrl.AddNewDataPoint(itemDef.Name, points[index], cTime[index], autoRefreshFlag: true);
+                            graphCtrl.AddNewDataPoint(itemDef.Name, points[index], cTime[index], isDataset: true);
                         }
                     }
                 }

@@ -395,12 +395,12 @@ namespace DPI.Controls
     public partial class TableLayoutControl
     {
         public TableLayoutControl() { }
-        public virtual global::System.Collections.Generic.List<object> Columns { get; set; }
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.Controls.DataGridColumn> Columns { get; set; } = new global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.Controls.DataGridColumn>();
         public virtual global::DPI.UI.ControlCollection ControlList { get; set; }
         public virtual global::DPI.IElementDefinition Definition { get; set; }
         public virtual void Initialize() { }
         public virtual global::System.Windows.Controls.ItemCollection Items { get; set; }
-        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.UIElement>> ItemsSource { get; set; }
+        public virtual global::System.Collections.IEnumerable ItemsSource { get; set; }
         public virtual object Parent { get; set; }
         public virtual global::System.Collections.ObjectModel.ObservableCollection<global::System.Collections.ObjectModel.ObservableCollection<global::System.Windows.UIElement>> TableRows { get; set; }
         public virtual void UpdateLayout() { }

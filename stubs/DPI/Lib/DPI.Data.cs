@@ -91,10 +91,10 @@ namespace DPI.Data
         public virtual bool IsDeviceItem { get; set; }
     }
     // Data items keyed by their names.
-    public partial class DataItemCollection : global::System.Collections.ObjectModel.KeyedCollection<string, global::DPI.Data.DataItem>
+    public partial class DataItemCollection : global::System.Collections.ObjectModel.KeyedCollection<string, global::DPI.Data.IDataItem>
     {
         public DataItemCollection() { }
-        protected override string GetKeyForItem(global::DPI.Data.DataItem item) => item.Name;
+        protected override string GetKeyForItem(global::DPI.Data.IDataItem item) => item.Name;
     }
     public partial class DataItemEventArgs : global::System.EventArgs
     {

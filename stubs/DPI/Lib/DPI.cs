@@ -233,7 +233,7 @@ namespace DPI
         string ModbusEnumFor { get; }
         string Name { get; set; }
         string NavigationWidget { get; }
-        object ParentAlarm { get; }
+        string ParentAlarm { get; }
         string ParentName { get; }
         string ReportKey { get; }
         string ReportLabel { get; }
