@@ -33,6 +33,7 @@ using System.Reflection;
 using Log = DPI.Log;
 using System.Data.SqlServerCe;
 using System.Data;
+using ItemCollection = System.Windows.Controls.ItemCollection;
 
 namespace PRINENOR.Controls
 {

@@ -29,10 +29,10 @@ namespace PRINENOR.Database
     public partial class ColumnNames
     {
         public ColumnNames() { }
-        public static string ACMRevisionColumn { get; set; }
+        public const string ACMRevisionColumn = "ACMRevisionColumn";
         public static string AlarmLogs { get; set; }
-        public static string APDRevisionColumn { get; set; }
-        public static string CCMRevisionColumn { get; set; }
+        public const string APDRevisionColumn = "APDRevisionColumn";
+        public const string CCMRevisionColumn = "CCMRevisionColumn";
         public static string CloseProfile { get; set; }
         public static string CloseProfileColumn { get; set; }
         public static string CustomCharacterizationPointsColumn { get; set; }
@@ -43,7 +43,7 @@ namespace PRINENOR.Database
         public static string DataSetTypeColumn { get; set; }
         public static string EndTimeStamp { get; set; }
         public static string LastUpdatedColumn { get; set; }
-        public static string LDMRevisionColumn { get; set; }
+        public const string LDMRevisionColumn = "LDMRevisionColumn";
         public static string OpenProfile { get; set; }
         public static string OpenProfileColumn { get; set; }
         public const string ParameterType = "ParameterType";
@@ -55,8 +55,8 @@ namespace PRINENOR.Database
         public static string PSTEndPosition { get; set; }
         public static string PSTStartPosition { get; set; }
         public static string PSTTorqueCurveActuatorClosed { get; set; }
-        public static string RDM1RevisionColumn { get; set; }
-        public static string RDM2RevisionColumn { get; set; }
+        public const string RDM1RevisionColumn = "RDM1RevisionColumn";
+        public const string RDM2RevisionColumn = "RDM2RevisionColumn";
         public static string StartTimeStamp { get; set; }
         public static string Tag { get; set; }
         public static string TagColumn { get; set; }

@@ -34,7 +34,11 @@ namespace PRINENOR
         object Value { get; }
         int Width { get; }
     }
-    public partial interface IOperation { }
+    public partial interface IOperation
+    {
+        global::DPI.Common.ControlDefinition ControlDefinition { get; }
+        string Name { get; }
+    }
     public partial class Log
     {
         public Log() { }

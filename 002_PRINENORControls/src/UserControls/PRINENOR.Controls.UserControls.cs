@@ -2,13 +2,14 @@
 //
 namespace PRINENOR.Controls.UserControls
 {
-    public partial class NotesView
+    public partial class NotesView : System.Windows.Controls.UserControl
     {
         public NotesView() { }
-        public virtual object btnSaveChanges { get; set; }
-        public virtual object OnDescriptionTextChanged { get; set; }
-        public virtual object OnNoteTextchanged { get; set; }
-        public virtual string txtDatasetDescription { get; set; }
-        public virtual object txtNote { get; set; }
+        public virtual System.Windows.Controls.Button btnSaveChanges { get; set; } = new System.Windows.Controls.Button();
+        // Editing the description or the note makes the changes savable.
+        public virtual void OnDescriptionTextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e) { btnSaveChanges.IsEnabled = true; }
+        public virtual void OnNoteTextchanged(object sender, System.Windows.Controls.TextChangedEventArgs e) { btnSaveChanges.IsEnabled = true; }
+        public virtual System.Windows.Controls.TextBox txtDatasetDescription { get; set; } = new System.Windows.Controls.TextBox();
+        public virtual System.Windows.Controls.TextBox txtNote { get; set; } = new System.Windows.Controls.TextBox();
     }
 }

@@ -20,6 +20,7 @@ namespace DPI.Common
         public virtual bool IsContainsBlockButton { get; set; }
         public virtual bool IsHeaderVisibility { get; set; }
         public virtual string NormalMode { get; set; }
+        public virtual string ParameterWidgetName { get; set; }
         public virtual string PermitedMode { get; set; }
         public virtual string TargetMode { get; set; }
     }
@@ -600,10 +601,9 @@ namespace DPI.Common
         public virtual string Value { get; set; }
     }
     public enum EventCategories { None, UserEvents, System, Configuration, CategoryConfigurationChanges, Application, Administration, ActionsTriggered, Settings, ConfigurationEvent, Information, Null }
-    public partial class ExpanderLayout
+    public partial class ExpanderLayout : global::System.Windows.Controls.Expander
     {
         public ExpanderLayout() { }
-        public virtual object Header { get; set; }
     }
     public partial class ExportConfigButton
     {
@@ -1229,14 +1229,52 @@ namespace DPI.Common
         public virtual void SetUserTextValue() { }
         public virtual object txtDatasetValue { get; set; }
     }
-    public partial class VariableDefinition
+    // A device variable's definition: the element definition a DataItem is bound to.
+    public partial class VariableDefinition : global::DPI.Configuration.ConfigurationElement, global::DPI.IElementDefinition
     {
         public VariableDefinition() { }
+        public virtual string AlarmCategory { get; set; }
+        public virtual string AlertMessage { get; set; }
+        public virtual string Background { get; set; }
+        public virtual string ChildAlarms { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.StackLayoutDefinition> Children { get; set; }
+        public virtual short CurveID { get; set; }
+        public virtual string DataType { get; set; }
+        public virtual string DefaultValue { get; set; }
         public virtual string DependentAlarmItem { get; set; }
+        public virtual bool Enabled { get; set; }
+        public virtual string FormatString { get; set; }
+        public virtual string Formatter { get; set; }
+        public virtual int Height { get; set; }
+        public virtual string IncludeIf { get; set; }
+        public virtual bool IsDataSetAvailable { get; set; }
+        public virtual bool IsEnumTextControl { get; set; }
         public virtual bool IsRevisionVariable { get; set; }
+        public virtual bool IsTabHeader { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string Margin { get; set; }
+        public virtual string Maximum { get; set; }
+        public virtual int MaxLength { get; set; }
+        public virtual int MaxWidth { get; set; }
+        public virtual string Minimum { get; set; }
+        public virtual int MinWidth { get; set; }
+        public virtual string ModbusEnumFor { get; set; }
         public virtual string Name { get; set; }
+        public virtual string NavigationWidget { get; set; }
+        public virtual string ParentAlarm { get; set; }
+        public virtual string ParentName { get; set; }
+        public virtual string ReportKey { get; set; }
+        public virtual string ReportLabel { get; set; }
+        public virtual string Status { get; set; }
         public virtual string TableColumnName { get; set; }
-        public virtual int TorqueType { get; set; }
+        public virtual string TableName { get; set; }
+        public virtual string ToolTip { get; set; }
+        public virtual short TorqueType { get; set; }
+        public virtual object TypeOf { get; set; }
+        public virtual string Unit { get; set; }
+        public virtual bool Visible { get; set; }
+        public virtual int Width { get; set; }
+        public virtual string WidthType { get; set; }
     }
     public partial class VATemperatureControl : global::DPI.Controls.DataControl
     {

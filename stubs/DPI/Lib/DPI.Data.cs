@@ -62,7 +62,8 @@ namespace DPI.Data
         public virtual string DataItemBorderBrushColor { get; set; }
         public virtual string DataItemTooltip { get; set; }
         public virtual bool DataItemTooltipIsEnable { get; set; }
-        public virtual global::DPI.IElementDefinition Definition { get; set; }
+        public virtual global::DPI.Common.VariableDefinition Definition { get; set; }
+        global::DPI.IElementDefinition global::DPI.Data.IDataItem.Definition => Definition;
         public virtual object DeviceValue { get; set; }
         public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
         public virtual void Dispose() { }

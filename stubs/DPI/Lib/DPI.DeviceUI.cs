@@ -47,6 +47,8 @@ namespace DPI.DeviceUI
         public virtual global::DPI.DeviceUI.Enums Enums { get; set; }
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.DeviceUI.User User { get; set; }
+        // An operation is looked up in its controller's collection by its class name.
+        public virtual string Name => GetType().Name;
         public virtual global::DPI.DeviceUI.ValveControlConstant ValveControlConstant { get; set; }
         public virtual global::DPI.DeviceUI.ValveControlUtilities ValveControlUtilities { get; set; }
         public virtual global::DPI.DeviceUI.VATextResources VATextResources { get; set; }
