@@ -7,15 +7,6 @@ namespace PRINENOR
         public AppLocalizationConverter() { }
         public static global::DPI.Localization.IResourceProvider AppResourceProvider { get; set; }
     }
-    public partial class ChartAttribute
-    {
-        public ChartAttribute() { }
-        public ChartAttribute(global::System.Windows.Media.Color p0, int p1, global::System.Windows.Media.DashStyle p2) { }
-        public ChartAttribute(global::System.Windows.Media.Color p0, double p1, global::System.Windows.Media.DashStyle p2, global::System.Windows.Media.Color p3) { }
-        public virtual void SetFillFlag(bool p0) { }
-        public virtual void SetLineFlag(bool p0) { }
-        public virtual void SetSymbolSize(object p0) { }
-    }
     public partial interface IConfigurationElement
     {
         string Background { get; }
@@ -38,6 +29,16 @@ namespace PRINENOR
     {
         global::DPI.Common.ControlDefinition ControlDefinition { get; }
         string Name { get; }
+    }
+    // The scheduler preferences (DPI.Data.Preference.SchedulerSetting); in namespace PRINENOR so that files importing both
+    // DPI.Data and PRINENOR.Controls.Events see one SchedulerSetting.
+    public partial class SchedulerSetting
+    {
+        public SchedulerSetting() { }
+        public virtual bool EnableAllTaskType { get; set; }
+        public virtual bool EnableScheduler { get; set; }
+        public virtual int MaximumNumOfTasks { get; set; }
+        public virtual int PurgeLog { get; set; }
     }
     public partial class Log
     {

@@ -45,7 +45,7 @@ namespace DPI.Client
         public virtual global::DPI.Client.FDADeviceConfiguration FDADeviceConfiguration { get; set; }
         public virtual string FDADeviceConfigurationPath { get; set; }
         public virtual global::DPI.FeatureManager FeatureManager { get; set; }
-        public virtual global::SOLRELIO.Common.CommState GetCommunicationStatus() => default;
+        public virtual dynamic GetCommunicationStatus() => base.GetCommunicationStatus();
         public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(string p0) => default;
         public virtual global::DPI.Common.IValueFormatter GetFormatter(object p0) => default;
         public virtual global::DPI.Common.IVariable GetOrCreateVariable(string p0) => default;
@@ -71,7 +71,7 @@ namespace DPI.Client
         public virtual string ReportTemplateFilePath { get; set; }
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Client.Rootnode Rootnode { get; set; }
-        public virtual void SetCommunicationStatus(int status) { }
+        public virtual void SetCommunicationStatus(int status) => base.SetCommunicationStatus(status);
         public virtual void SetCommunicationStatus(global::DPI.Common.StatusCode status) => SetCommunicationStatus(unchecked((int)status.Code));
         public virtual global::DPI.Data.IDataSource Source { get; set; }
         public virtual void Stop() { }
@@ -87,11 +87,7 @@ namespace DPI.Client
         public virtual global::DPI.Common.StatusCode WriteFC100Upgrade(global::DPI.Common.OperationContext p0, int p1, byte[] p2, int p3, bool p4, bool p5, ref global::DPI.FWDResponseResult p6, out global::DPI.Common.DiagnosticInfo p7) { p7 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5) { p5 = default; return global::DPI.Common.StatusCode.Bad; }
     }
-    public partial class ClientNotificationDelegate
-    {
-        public ClientNotificationDelegate() { }
-        public ClientNotificationDelegate(global::System.Action<string> p0) { }
-    }
+    public delegate void ClientNotificationDelegate(string message);
     public partial class DeviceCommunicationStatus
     {
         public DeviceCommunicationStatus() { }
@@ -99,11 +95,7 @@ namespace DPI.Client
         public virtual int IsGood { get; set; }
     }
     public delegate void DeviceReadCallback(global::DPI.Client.ReadResponse response);
-    public partial class DeviceSubscriptionEventDelegate
-    {
-        public DeviceSubscriptionEventDelegate() { }
-        public DeviceSubscriptionEventDelegate(global::System.Action<object, global::DPI.UI.SubscriptionEvent> p0) { }
-    }
+    public delegate void DeviceSubscriptionEventDelegate(object sender, global::DPI.UI.SubscriptionEvent eventArgs);
     // The items of an enumerated device value (MultiSelectComboBox reads it as an ObservableCollectionEx<EnumItem>).
     public partial class Enumeration : global::DPI.Util.ObservableCollectionEx<global::DPI.Client.EnumItem>
     {
@@ -141,17 +133,17 @@ namespace DPI.Client
     public partial class FFPollingView
     {
         public FFPollingView() { }
-        public FFPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public FFPollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial class HartPollingView
     {
         public HartPollingView() { }
-        public HartPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public HartPollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial interface IDeviceDataSubscription
     {
-        event System.EventHandler DeviceSubscriptionEvent;
-        void AddItem(global::DPI.Data.Item p0);
+        void AddItem(global::DPI.Data.Item item);
+        event global::DPI.Client.DeviceSubscriptionEventDelegate DeviceSubscriptionEvent;
         global::DPI.Data.ItemCollection GetItems();
         string IncludeIf { get; }
         bool IsActive { get; set; }
@@ -184,7 +176,7 @@ namespace DPI.Client
     public partial class ModbusPollingView
     {
         public ModbusPollingView() { }
-        public ModbusPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public ModbusPollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial class PstStatusBitMask
     {
@@ -220,7 +212,7 @@ namespace DPI.Client
     public partial class ScanBluetoothView
     {
         public ScanBluetoothView() { }
-        public ScanBluetoothView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public ScanBluetoothView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial class SelectDefinition : global::DPI.Common.ControlDefinition
     {
@@ -251,6 +243,6 @@ namespace DPI.Client
     public partial class XTERS232PollingView
     {
         public XTERS232PollingView() { }
-        public XTERS232PollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public XTERS232PollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
 }
