@@ -14,3 +14,6 @@ global using DeviceConstants = DPI.Core.DeviceConstants;
 // The operations read DPI.Network's communication status codes through their base's CommunicationStatus member
 // without importing DPI.Network.
 global using CommunicationStatus = DPI.Network.CommunicationStatus;
+// One DataSetValue: the files name PRINENOR.Database's (some by its full name) and pass it to members typed with
+// VA.Database's namesake.
+global using DataSetValue = PRINENOR.Database.DataSetValue;
