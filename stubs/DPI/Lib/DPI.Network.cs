@@ -64,7 +64,7 @@ namespace DPI.Network
         public virtual global::DPI.Common.StatusCode Write(global::DPI.Common.OperationContext context, global::DPI.Common.ItemValue itemValue, out global::DPI.Common.ItemResult itemResult, out global::DPI.Common.DiagnosticInfo diagnosticInfo) { itemResult = null; diagnosticInfo = null; return global::DPI.Common.StatusCode.Bad; }
         public virtual void WriteRDMMapToDevice() { }
     }
-    public partial class Device : global::DPI.Network.IDevice
+    public partial class Device : global::DPI.Core.DPIBase, global::DPI.Network.IDevice
     {
         public Device() { }
         public static void AddSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
