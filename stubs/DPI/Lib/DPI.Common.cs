@@ -384,32 +384,6 @@ namespace DPI.Common
         public virtual int Count { get; set; }
         public virtual global::DPI.Common.DiagnosticInfo FirstOrDefault() => default;
     }
-    public partial class DiagnosticWidgetViewModel
-    {
-        public DiagnosticWidgetViewModel() { }
-        public DiagnosticWidgetViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2, global::DPI.Common.ControlDefinition p3, global::System.Windows.Controls.UserControl p4) { }
-        public virtual string ActuatorMode { get; set; }
-        public virtual global::DPI.Common.BasicChartOperations BasicChartOperations { get; set; }
-        public virtual string DeviceStatus { get; set; }
-        public virtual void DisableSaveDatasetButton() { }
-        public virtual void EnableControlsAfterStopPolling() { }
-        public virtual double GetPositionPercent() => default;
-        public virtual void InitializeChartType(object p0, global::com.quinncurtis.chart2dwpf.ChartView p1, global::System.Windows.Controls.WrapPanel p2) { }
-        public virtual bool IsCloseBtnEnable { get; set; }
-        public virtual bool IsCloseOperation { get; set; }
-        public virtual bool IsOpenBtnEnable { get; set; }
-        public virtual bool IsOpenOperation { get; set; }
-        public virtual bool IsPSTBtnEnable { get; set; }
-        public virtual bool IsPSTOperation { get; set; }
-        public virtual bool IsStopBtnEnable { get; set; }
-        public virtual string PositionPercent { get; set; }
-        public virtual object PSTProgressStatusValue { get; set; }
-        public virtual void StartPolling() { }
-        public virtual void StopPolling() { }
-        public virtual global::System.Collections.Generic.List<global::DPI.Data.InformationData> SummaryInfo { get; set; }
-        public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
-        public virtual bool XTE_StartPST(string p0) => default;
-    }
     public partial class DockLayoutDefinition
     {
         public DockLayoutDefinition() { }
