@@ -15,13 +15,6 @@ namespace VA.Database
         public static object QuarterTurn { get; set; }
     }
     public enum DatabaseConnectionType { SQLCE, ServerDB, SqlCe, SqlServer, SQLServerDB, SQLCE3_5 }
-    public partial class DataSetValue : global::PRINENOR.Database.DataSetValue
-    {
-        public DataSetValue() { }
-        public virtual string ActualValue { get; set; }
-        public virtual string DisplayValue { get; set; }
-        public virtual bool IsDataSetValueChanged { get; set; }
-    }
     public partial class DataTablebyQuery
     {
         public DataTablebyQuery() { }

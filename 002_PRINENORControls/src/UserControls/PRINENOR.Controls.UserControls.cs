@@ -2,14 +2,19 @@
 //
 namespace PRINENOR.Controls.UserControls
 {
-    public partial class NotesView : System.Windows.Controls.UserControl
+    // The data set's notes: a description and a note, and the button that saves their edits.
+    public partial class NotesView : global::System.Windows.Controls.UserControl
     {
-        public NotesView() { }
-        public virtual System.Windows.Controls.Button btnSaveChanges { get; set; } = new System.Windows.Controls.Button();
-        // Editing the description or the note makes the changes savable.
-        public virtual void OnDescriptionTextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e) { btnSaveChanges.IsEnabled = true; }
-        public virtual void OnNoteTextchanged(object sender, System.Windows.Controls.TextChangedEventArgs e) { btnSaveChanges.IsEnabled = true; }
-        public virtual System.Windows.Controls.TextBox txtDatasetDescription { get; set; } = new System.Windows.Controls.TextBox();
-        public virtual System.Windows.Controls.TextBox txtNote { get; set; } = new System.Windows.Controls.TextBox();
+        public NotesView()
+        {
+            txtDatasetDescription.TextChanged += OnDescriptionTextChanged;
+            txtNote.TextChanged += OnNoteTextchanged;
+        }
+        public virtual global::System.Windows.Controls.Button btnSaveChanges { get; } = new global::System.Windows.Controls.Button();
+        // An edit leaves something to save.
+        public virtual void OnDescriptionTextChanged(object sender, global::System.Windows.Controls.TextChangedEventArgs e) { btnSaveChanges.IsEnabled = true; }
+        public virtual void OnNoteTextchanged(object sender, global::System.Windows.Controls.TextChangedEventArgs e) { btnSaveChanges.IsEnabled = true; }
+        public virtual global::System.Windows.Controls.TextBox txtDatasetDescription { get; } = new global::System.Windows.Controls.TextBox();
+        public virtual global::System.Windows.Controls.TextBox txtNote { get; } = new global::System.Windows.Controls.TextBox();
     }
 }

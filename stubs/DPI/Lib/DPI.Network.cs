@@ -5,8 +5,8 @@ namespace DPI.Network
     public partial class AMSPhysicalNetwork
     {
         public AMSPhysicalNetwork() { }
-        public virtual object AMSServer { get; set; }
-        public virtual object KEY { get; set; }
+        public virtual string AMSServer { get; set; }
+        public virtual string KEY { get; set; }
         public virtual string Kind { get; set; }
         public virtual string Name { get; set; }
         public virtual object NetworkId { get; set; }
@@ -38,7 +38,9 @@ namespace DPI.Network
         public virtual void DisposeRequestQueue() { }
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0) => default;
         public virtual global::DPI.Common.DiagnosticInfo ExecuteTask(string p0, bool p1) => default;
-        public virtual int GetCommunicationStatus() => global::DPI.Network.CommunicationStatus.DeviceNotConnected;
+        // The status last set (an int, at first: not connected); callers compare it with ints and with the status enums.
+        public virtual dynamic GetCommunicationStatus() => _communicationStatus;
+        private int _communicationStatus = (int)global::DPI.Network.CommunicationStatus.DeviceNotConnected;
         public virtual object GetData(string p0, int p1, int p2) => default;
         public virtual int GetDataLength(string p0) => default;
         public virtual object GetRegisterValue(byte[] p0, string p1) => default;
@@ -53,7 +55,7 @@ namespace DPI.Network
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, out global::DPI.Data.ItemValueResultCollection itemValues, out global::DPI.Common.DiagnosticInfoCollection diagnosticInfos) { itemValues = null; diagnosticInfos = null; return global::DPI.Common.StatusCode.Bad; }
         // Not connected: no read is issued, so the callback is never called.
         public virtual global::System.IAsyncResult ReadAsync(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, global::DPI.Client.DeviceReadCallback deviceReadCallback) => null;
-        public virtual void SetCommunicationStatus(int status) { }
+        public virtual void SetCommunicationStatus(int status) { _communicationStatus = status; }
         public virtual bool StartPolling(string p0) => default;
         public virtual void Stop() { }
         public virtual void StopPolling() { }
@@ -155,6 +157,7 @@ namespace DPI.Network
     public partial interface INetworkService
     {
         global::DPI.Common.DiagnosticInfo ConnectDevice(object p0, ref global::DPI.Common.IDataSourceConnector p1);
+        void DisconnectClient(string p0);
         void DisconnectDevice(string p0);
         global::System.Collections.Generic.List<string> GetPolledDeviceList(object p0);
         global::DPI.Common.DiagnosticInfo IsComPortFree(object p0);
@@ -171,7 +174,7 @@ namespace DPI.Network
     }
     public enum NetworkMode { TCP, Modbus, OpticalModbus, Rdm }
     public enum Protocol { HART, ModbusTCP, XTERS232, ToLower, Modbus, RS232, RTSACP, Bluetooth, XTERS232OverBluetooth, ModbusOverBluetooth, RTSACPOverBluetooth }
-    public enum PSTStartStatus { PST_InProgress, PST_Failed, PST_Passed, Code }
+    public enum PSTStartStatus { PST_InProgress, PST_Failed, PST_Passed }
     public enum PSTStatus { PST_Done, PST_FAIL, PST_FAIL_STOP }
     public partial class Read
     {

@@ -24,8 +24,8 @@ namespace DPI.Windows
         public virtual global::System.Guid Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual string ID { get; set; }
-        public virtual object IPAddress { get; set; }
-        public virtual object IPPort { get; set; }
+        public virtual string IPAddress { get; set; }
+        public virtual string IPPort { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
         public virtual bool IsExpanded { get; set; }
@@ -34,7 +34,7 @@ namespace DPI.Windows
         public virtual bool IsSelected { get; set; }
         public virtual bool IsSupported { get; set; }
         public virtual string Label { get; set; }
-        public virtual object MasterType { get; set; }
+        public virtual string MasterType { get; set; }
         public virtual int Mode { get; set; }
         public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
@@ -52,7 +52,7 @@ namespace DPI.Windows
         public virtual global::System.Collections.Generic.List<global::DPI.Windows.Children> Childrens { get; set; }
     }
     public enum DeviceMode { Poll }
-    public partial class DeviceNode : global::DPI.Windows.INode
+    public partial class DeviceNode : global::DPI.Windows.Node, global::DPI.Windows.INode
     {
         public DeviceNode() { }
         public DeviceNode(global::DPI.Common.DeviceIdentity p0) { }
@@ -60,20 +60,17 @@ namespace DPI.Windows
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
-        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
-        public virtual string ComPort { get; set; }
         public virtual global::System.Windows.Media.ImageSource CustomIcon { get; set; }
         public virtual string Delay { get; set; }
         public virtual global::DPI.Common.DeviceIdentity DeviceInfo { get; set; }
         public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
-        public virtual string DisplayString { get; set; }
         public virtual void Dispose() { }
         public virtual global::System.Guid Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon2 { get; set; }
         public virtual string ID { get; set; }
-        public virtual object IPAddress { get; set; }
-        public virtual object IPPort { get; set; }
+        public virtual string IPAddress { get; set; }
+        public virtual string IPPort { get; set; }
         public virtual bool IsDBDeviceOpened { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
@@ -84,10 +81,9 @@ namespace DPI.Windows
         public virtual bool IsSupported { get; set; }
         public virtual bool IsWidgetLoaded { get; set; }
         public virtual string Label { get; set; }
-        public virtual object MasterType { get; set; }
+        public virtual string MasterType { get; set; }
         public virtual int Mode { get; set; }
         public virtual string MultiplexerAddressRange { get; set; }
-        public virtual string Name { get; set; }
         public virtual string Parity { get; set; }
         public virtual int PrimaryKey { get; set; }
         public virtual string ProtocolTag { get; set; }
@@ -113,8 +109,8 @@ namespace DPI.Windows
         global::System.Guid Guid { get; }
         global::System.Windows.Media.ImageSource Icon { get; set; }
         string ID { get; }
-        object IPAddress { get; set; }
-        object IPPort { get; set; }
+        string IPAddress { get; set; }
+        string IPPort { get; set; }
         bool IsDTM { get; set; }
         bool IsEncrypted { get; set; }
         bool IsExpanded { get; set; }
@@ -123,7 +119,7 @@ namespace DPI.Windows
         bool IsSelected { get; set; }
         bool IsSupported { get; set; }
         string Label { get; set; }
-        object MasterType { get; set; }
+        string MasterType { get; set; }
         int Mode { get; set; }
         string MultiplexerAddressRange { get; set; }
         string Name { get; set; }
@@ -134,7 +130,7 @@ namespace DPI.Windows
         object Type { get; }
         string UserName { get; set; }
     }
-    public partial class IOPeriPheralNode : global::DPI.Windows.INode
+    public partial class IOPeriPheralNode : global::DPI.Windows.Node, global::DPI.Windows.INode
     {
         public IOPeriPheralNode() { }
         public virtual object Acceleration { get; set; }
@@ -142,18 +138,15 @@ namespace DPI.Windows
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
         public virtual object BluetoothCOMPort { get; set; }
-        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
-        public virtual string ComPort { get; set; }
         public virtual global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
         public virtual string Delay { get; set; }
         public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
-        public virtual string DisplayString { get; set; }
         public virtual void Dispose() { }
         public virtual global::System.Guid Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual string ID { get; set; }
-        public virtual object IPAddress { get; set; }
-        public virtual object IPPort { get; set; }
+        public virtual string IPAddress { get; set; }
+        public virtual string IPPort { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
         public virtual bool IsExpanded { get; set; }
@@ -164,10 +157,9 @@ namespace DPI.Windows
         public virtual bool IsSupported { get; set; }
         public virtual string Label { get; set; }
         public virtual string Label2 { get; set; }
-        public virtual object MasterType { get; set; }
+        public virtual string MasterType { get; set; }
         public virtual int Mode { get; set; }
         public virtual string MultiplexerAddressRange { get; set; }
-        public virtual string Name { get; set; }
         public virtual string OperatorID { get; set; }
         public virtual string Parity { get; set; }
         public virtual int PrimaryKey { get; set; }
@@ -195,6 +187,10 @@ namespace DPI.Windows
     public partial class Node
     {
         public Node() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
+        public virtual string ComPort { get; set; }
+        public virtual string DisplayString { get; set; }
+        public virtual string Name { get; set; }
     }
     public partial class ProtocolNode
     {

@@ -30,7 +30,6 @@ namespace SOLRELIO.Common
         public DatabaseDirectoryNode() { }
     }
     public delegate void DeviceReadCallback(global::DPI.Client.ReadResponse response);
-    public enum DeviceTag { FIELDBUS, DB, None, ManageDevice, NON_VALID }
     public partial class DiagnosticInfo : global::DPI.Common.DiagnosticInfo
     {
         public DiagnosticInfo() { }
@@ -64,6 +63,7 @@ namespace SOLRELIO.Common
     public partial class ItemResult
     {
         public ItemResult() { }
+        public virtual global::SOLRELIO.Common.StatusCode StatusCode { get; set; }
     }
     public partial class ItemValue : global::SOLRELIO.ItemValueCollection
     {
