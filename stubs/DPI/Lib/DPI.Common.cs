@@ -203,7 +203,7 @@ namespace DPI.Common
     }
     public partial class ConnectionStatus
     {
-        public const int Read = global::DPI.Network.CommunicationStatus.Active;
+        public const int Read = (int)global::DPI.Network.CommunicationStatus.Active;
     }
     public partial class ControlDefinition : global::DPI.Common.ElementDefinition, global::PRINENOR.IConfigurationElement
     {
@@ -214,7 +214,7 @@ namespace DPI.Common
         public virtual string AlertMessage { get; set; }
         public virtual bool AutoUpdate { get; set; }
         public virtual string Background { get; set; }
-        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
+        public virtual global::DPI.Configuration.ReadOnlyObservableConfigurationElementCollection Children { get; set; }
         public virtual object DataItem { get; set; }
         public virtual object DataType { get; set; }
         public virtual string DefaultUnit { get; set; }
@@ -309,6 +309,7 @@ namespace DPI.Common
         public virtual int ManufacturerID { get; set; }
         public virtual string ModbusSlaveAddress { get; set; }
         public virtual int MuxAddress { get; set; }
+        public virtual int MuxManufacturerID { get; set; }
         public virtual string ParameterSetVersion { get; set; }
         public virtual string PlantServer { get; set; }
         public virtual int PollingAddress { get; set; }
@@ -316,17 +317,18 @@ namespace DPI.Common
         public virtual string ProtocolType { get; set; }
         public virtual string SerialNumber { get; set; }
         public virtual int SoftwareRevision { get; set; }
-        /// <summary>Splits a device string ("NAME=value;NAME=value", as NamedProperties.ToString writes it) into an identity.</summary>
+        // An identity written as "KEY=VALUE;KEY=VALUE" read back into its named properties.
         public static global::DPI.Common.DeviceIdentity Split(string p0)
         {
             var identity = new global::DPI.Common.DeviceIdentity();
-            foreach (var pair in (p0 ?? string.Empty).Split(';'))
+            foreach (string pair in (p0 ?? string.Empty).Split(new[] { ';' }, global::System.StringSplitOptions.RemoveEmptyEntries))
             {
-                int i = pair.IndexOf('=');
-                if (i > 0) identity[pair.Substring(0, i).Trim()] = pair.Substring(i + 1);
+                int at = pair.IndexOf('=');
+                if (at > 0) identity[pair.Substring(0, at).Trim()] = pair.Substring(at + 1).Trim();
             }
             return identity;
         }
+        public virtual string this[string p0] { get => TryGetValue(p0, out string v) ? v : null; set => base[p0] = value; }
         public virtual global::System.Guid UID { get; set; }
         public virtual int UserLevel { get; set; }
         public virtual string UserName { get; set; }
@@ -497,6 +499,7 @@ namespace DPI.Common
     {
         global::DPI.Common.DiagnosticInfo Connect();
         global::DPI.Data.IDataSource DataSource { get; }
+        void Dispose();
         global::DPI.Common.DiagnosticInfoCollection GetErrors();
         global::DPI.Common.DeviceIdentity Identity { get; }
         global::DPI.Common.StatusCode Initialize(global::DPI.Common.NamedProperties p0);
@@ -709,6 +712,7 @@ namespace DPI.Common
         public StatusCode() { }
         public static global::DPI.Common.StatusCode Bad { get; } = new global::DPI.Common.StatusCode { Code = 0x80000000u };
         public static global::DPI.Common.StatusCode BAD => Bad;
+        public static global::DPI.Common.StatusCode GOOD => Good;
         public virtual uint Code { get; set; }
         public static global::DPI.Common.StatusCode Good { get; } = new global::DPI.Common.StatusCode { Code = 0u };
         public static implicit operator uint(global::DPI.Common.StatusCode s) => s.Code;
@@ -853,7 +857,7 @@ namespace DPI.Common
         public virtual string Background { get; set; }
         public virtual string ChildAlarms { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.StackLayoutDefinition> Children { get; set; }
-        public virtual short CurveID { get; set; }
+        public virtual int CurveID { get; set; }
         public virtual string DataType { get; set; }
         public virtual string DefaultValue { get; set; }
         public virtual string DependentAlarmItem { get; set; }

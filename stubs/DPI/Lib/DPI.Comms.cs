@@ -4,6 +4,6 @@ namespace DPI.Comms
 {
     public partial class CommStatus
     {
-        public const int Connected = global::DPI.Network.CommunicationStatus.DeviceConnected;
+        public const int Connected = (int)global::DPI.Network.CommunicationStatus.DeviceConnected;
     }
 }

@@ -9,7 +9,6 @@ namespace DPI.UI
     public partial class ControlCollection : global::System.Collections.Generic.List<global::DPI.UI.IControl>
     {
         public ControlCollection() { }
-        public virtual int Count { get; set; }
         public virtual void Dispose() { }
     }
     public enum DatasetType { TimeMultiAxesDataSet, PositionMultiAxesDataSet, ElapsedTimeMultiAxesDataSet, DedicatedStatusMonitor, DedicatedDetailSetup, DedicatedFacotrySetting, DedicatedProfile, ActiveDatabase, EditDatabase, FactoryDatabase, ProfileDatabase, CommonDatabase, Timestamp, Position, ElapsedTime }
@@ -65,7 +64,8 @@ namespace DPI.UI
         void Subscribe();
         void SubscribeItem(string p0);
         void UnSubscribe();
-        global::DPI.Controls.WidgetControl Widget { get; set; }
+        // Set to the widget controls of DPI and SOLRELIO, dynamic widgets and tab layouts; read for its IsReadOnce and Definition.
+        dynamic Widget { get; set; }
         global::System.Collections.Generic.List<global::DPI.Client.IDeviceDataSubscription> WidgetSubscriptions { get; }
         global::DPI.Common.StatusCode WriteItem(object p0);
     }
@@ -93,7 +93,6 @@ namespace DPI.UI
         public virtual string TypeOf { get; set; }
         public virtual string VisibleIf { get; set; }
     }
-    public enum MessageIcon { ErrorIcon, InformationIcon, QuestionIcon }
     public partial class ModifyStrokeLimitsViewModel
     {
         public ModifyStrokeLimitsViewModel() { }
@@ -191,7 +190,7 @@ namespace DPI.UI
         public virtual void UnSubscribe() { }
         public virtual void UnsubscribeItem(object p0) { }
         public virtual void UpdateItemsValue(global::DPI.Data.ItemValueResultCollection valueResultCollection, global::DPI.Common.DiagnosticInfoCollection diagnosticInfoCollection) { }
-        public virtual global::DPI.Controls.WidgetControl Widget { get; set; }
+        public virtual dynamic Widget { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Client.IDeviceDataSubscription> WidgetSubscriptions { get; set; } = new global::System.Collections.Generic.List<global::DPI.Client.IDeviceDataSubscription>();
         public virtual void WriteHotItems(global::DPI.Data.ItemValueCollection p0) { }
         public virtual global::DPI.Common.StatusCode WriteItem(object p0) => global::DPI.Common.StatusCode.Bad;

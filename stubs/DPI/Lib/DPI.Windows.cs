@@ -11,7 +11,7 @@ namespace DPI.Windows
     public partial class DatabaseDirectoryNode : global::DPI.Windows.DeviceNode, global::DPI.Windows.INode
     {
         public DatabaseDirectoryNode() { }
-        public virtual object Acceleration { get; set; }
+        public virtual string Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
@@ -45,18 +45,17 @@ namespace DPI.Windows
         public virtual object Type { get; set; }
         public virtual string UserName { get; set; }
     }
-    public partial class DataBaseNode
+    public partial class DataBaseNode : global::DPI.Windows.Node
     {
         public DataBaseNode() { }
         public virtual void AddChild(global::DPI.Windows.DeviceNode p0) { }
-        public virtual global::System.Collections.Generic.List<global::DPI.Windows.Children> Childrens { get; set; }
     }
     public enum DeviceMode { Poll }
     public partial class DeviceNode : global::DPI.Windows.Node, global::DPI.Windows.INode
     {
         public DeviceNode() { }
         public DeviceNode(global::DPI.Common.DeviceIdentity p0) { }
-        public virtual object Acceleration { get; set; }
+        public virtual string Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
@@ -96,7 +95,7 @@ namespace DPI.Windows
     public enum FieldConnectionType { ModbusSerialRTU, ModbusSerialRTUSlave, XTERS232SerialRS232, RTSACPSerial, HARTSerialBell202, Multiplexer, ModbusTCP, ModbusBluetooth, XTERS232Bluetooth, RTSACPBluetooth, XTERS232Ethernet, RTSACPWIFI, NIFF }
     public partial interface INode
     {
-        object Acceleration { get; set; }
+        string Acceleration { get; set; }
         void AddChild(object p0);
         object Address { get; }
         string BaudRate { get; set; }
@@ -133,7 +132,7 @@ namespace DPI.Windows
     public partial class IOPeriPheralNode : global::DPI.Windows.Node, global::DPI.Windows.INode
     {
         public IOPeriPheralNode() { }
-        public virtual object Acceleration { get; set; }
+        public virtual string Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
@@ -170,11 +169,10 @@ namespace DPI.Windows
         public virtual string UserName { get; set; }
         public virtual string UserPassword { get; set; }
     }
-    public enum MessageIcon { InformationIcon }
     public partial class NetworkTopologyModel
     {
         public NetworkTopologyModel() { }
-        public virtual global::DPI.Windows.INode CreateNode(object p0, global::System.Type p1, object p2, object p3, string p4, object p5, object p6, string p7, string p8, string p9, object p10) => default;
+        public static global::DPI.Windows.INode CreateNode(object p0, global::System.Type p1, object p2, object p3, string p4, object p5, object p6, string p7, string p8, string p9, object p10) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, string p11, object p12) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.IResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14, string p15) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.IResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14) => default;
@@ -191,6 +189,7 @@ namespace DPI.Windows
         public virtual string ComPort { get; set; }
         public virtual string DisplayString { get; set; }
         public virtual string Name { get; set; }
+        public virtual global::DPI.Windows.Node Parent { get; set; }
     }
     public partial class ProtocolNode
     {

@@ -39,6 +39,8 @@ namespace SOLRELIO.Common
     {
         public DiagnosticInfoCollection() { }
     }
+    // The mode of a protocol view's child node (INode.Mode holds it as an int).
+    public enum FieldbusVersion { MODBUS, RDM, MODBUSOVERTCP, XTERSCP, XTERCP, HARTCLASSICBTXTERCP, XTERP, RTSACP, HART, HARTMULTIPLEXER }
     public partial class ImageDefinition
     {
         public ImageDefinition() { }
@@ -85,11 +87,6 @@ namespace SOLRELIO.Common
         public virtual string TextAlignment { get; set; }
         public virtual string Type { get; set; }
         public virtual int Width { get; set; }
-    }
-    public partial class LanguageChangedDelegate
-    {
-        public LanguageChangedDelegate() { }
-        public LanguageChangedDelegate(global::System.Action<string> p0) { }
     }
     public partial class OperationContext : global::DPI.Common.OperationContext
     {
