@@ -76,22 +76,6 @@ namespace DPI.Common
         public virtual string Tag { get; set; }
         public virtual string User { get; set; }
     }
-    public partial class BasicChartOperations
-    {
-        public BasicChartOperations() { }
-        public virtual void AddPSTStatusParameter() { }
-        public virtual void ClearAllDataPoints() { }
-        public virtual void ClearAllOverlayDataPoints() { }
-        public virtual int GetDataPointCount() => default;
-        public virtual global::System.Data.DataTable GetDataTable() => default;
-        public virtual global::System.Collections.Generic.List<global::System.Data.DataTable> GetOverlayDataTableList() => default;
-        public virtual void HighlightOverlayLines(int p0, bool p1, double p2) { }
-        public virtual void OnGridClick() { }
-        public virtual void OnPlotPointClick() { }
-        public virtual void OnSetAxisPropertyClick() { }
-        public virtual void OnZoomBackClick() { }
-        public virtual void PlotOverlayData(object p0, double p1) { }
-    }
     public partial class BluetoothSetting
     {
         public BluetoothSetting() { }
@@ -716,6 +700,7 @@ namespace DPI.Common
         public virtual uint Code { get; set; }
         public static global::DPI.Common.StatusCode Good { get; } = new global::DPI.Common.StatusCode { Code = 0u };
         public static implicit operator uint(global::DPI.Common.StatusCode s) => s.Code;
+        public static implicit operator int(global::DPI.Common.StatusCode s) => unchecked((int)s.Code);
         public static bool IsDeviceBusy(global::DPI.Common.StatusCode p0) => default;
         public static bool IsDeviceInWriteProtect(global::DPI.Common.StatusCode p0) => default;
         public static bool IsError(object p0) => default;
