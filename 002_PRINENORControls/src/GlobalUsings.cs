@@ -39,3 +39,5 @@ global using DeviceTag = DPI.Common.DeviceTag;
 // DeviceIdentity is DPI.Common's (a node's DeviceInfo takes it).
 global using NetworkTopologyModel = DPI.Windows.NetworkTopologyModel;
 global using DeviceIdentity = DPI.Common.DeviceIdentity;
+// The machine's COM ports: the part's PRINENOR.Controls.Events.COMPortInfo, also where a file imports SOLRELIO.Windows instead.
+global using COMPortInfo = PRINENOR.Controls.Events.COMPortInfo;

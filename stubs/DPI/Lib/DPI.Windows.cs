@@ -182,14 +182,10 @@ namespace DPI.Windows
         public static global::DPI.Windows.IOPeriPheralNode CreateRTSACPNode(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, string p12) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateXTERS232Node(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, object p12, object p13, string p14) => default;
     }
-    public partial class Node
+    // The node members live in SOLRELIO.Windows.Node: code casts the same nodes to either name.
+    public partial class Node : global::SOLRELIO.Windows.Node
     {
         public Node() { }
-        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
-        public virtual string ComPort { get; set; }
-        public virtual string DisplayString { get; set; }
-        public virtual string Name { get; set; }
-        public virtual global::DPI.Windows.Node Parent { get; set; }
     }
     public partial class ProtocolNode
     {

@@ -2,23 +2,6 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO.Windows
 {
-    // A serial port of this computer; no driver description is read here.
-    public partial class COMPortInfo
-    {
-        public COMPortInfo() { }
-        public virtual string Comport { get; set; }
-        public virtual string Description { get; set; }
-        public virtual string Name { get; set; }
-        public static global::System.Collections.Generic.List<global::SOLRELIO.Windows.COMPortInfo> GetCOMPortsInfo()
-        {
-            var ports = new global::System.Collections.Generic.List<global::SOLRELIO.Windows.COMPortInfo>();
-            foreach (string port in global::System.IO.Ports.SerialPort.GetPortNames())
-            {
-                ports.Add(new global::SOLRELIO.Windows.COMPortInfo { Comport = port, Name = port, Description = string.Empty });
-            }
-            return ports;
-        }
-    }
     public partial class ComputerNode
     {
         public ComputerNode() { }
@@ -37,6 +20,11 @@ namespace SOLRELIO.Windows
     public partial class Node
     {
         public Node() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
+        public virtual string ComPort { get; set; }
+        public virtual string DisplayString { get; set; }
+        public virtual string Name { get; set; }
+        public virtual global::DPI.Windows.Node Parent { get; set; }
     }
     public partial class ProtocolNode
     {
