@@ -41,3 +41,5 @@ global using NetworkTopologyModel = DPI.Windows.NetworkTopologyModel;
 global using DeviceIdentity = DPI.Common.DeviceIdentity;
 // The machine's COM ports: the part's PRINENOR.Controls.Events.COMPortInfo, also where a file imports SOLRELIO.Windows instead.
 global using COMPortInfo = PRINENOR.Controls.Events.COMPortInfo;
+// SOLRELIO.UI's IOPeriPheralNode is DPI.Windows' (SOLRELIO.Windows' Node is its base).
+global using IOPeriPheralNode = DPI.Windows.IOPeriPheralNode;
