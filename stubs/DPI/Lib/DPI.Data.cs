@@ -286,7 +286,7 @@ namespace DPI.Data
     public partial class ItemValueResult : global::DPI.Common.ItemResult
     {
         public ItemValueResult() { }
-        public virtual bool IsSuccess() => default;
+        public virtual bool IsSuccess() => global::DPI.Common.StatusCode.IsGood(StatusCode);
     }
     public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
