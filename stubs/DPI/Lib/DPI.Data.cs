@@ -62,7 +62,8 @@ namespace DPI.Data
         public virtual string DataItemBorderBrushColor { get; set; }
         public virtual string DataItemTooltip { get; set; }
         public virtual bool DataItemTooltipIsEnable { get; set; }
-        public virtual global::DPI.IElementDefinition Definition { get; set; }
+        public virtual global::DPI.Common.VariableDefinition Definition { get; set; }
+        global::DPI.IElementDefinition global::DPI.Data.IDataItem.Definition => Definition;
         public virtual object DeviceValue { get; set; }
         public virtual event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate DeviceValueChanged;
         public virtual void Dispose() { }
@@ -91,11 +92,10 @@ namespace DPI.Data
         public virtual bool IsDeviceItem { get; set; }
     }
     // Data items keyed by their names.
-    public partial class DataItemCollection : global::System.Collections.ObjectModel.KeyedCollection<string, global::DPI.Data.DataItem>
+    public partial class DataItemCollection : global::System.Collections.ObjectModel.KeyedCollection<string, global::DPI.Data.IDataItem>
     {
         public DataItemCollection() { }
-        protected override string GetKeyForItem(global::DPI.Data.DataItem item) => item.Name;
-        public virtual bool Remove(global::DPI.Data.IDataItem item) => base.Remove(item as global::DPI.Data.DataItem);
+        protected override string GetKeyForItem(global::DPI.Data.IDataItem item) => item.Name;
     }
     public partial class DataItemEventArgs : global::System.EventArgs
     {
@@ -270,22 +270,23 @@ namespace DPI.Data
         // Removes the items of that name.
         public virtual void Remove(string p0) { RemoveAll(i => i.Name == p0); }
     }
-    public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
+    public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemResult>
     {
         public ItemResultCollection() { }
         // A result looked up by its item's name.
-        public virtual global::DPI.Data.ItemValueResult this[string name] => Find(r => r.Name == name);
-        public virtual bool Contains(string name) => this[name] != null;
+        public virtual global::DPI.Common.ItemResult this[string name] => Find(r => r.Name == name);
+        public virtual bool Contains(string name) => Exists(r => r.Name == name);
     }
     public partial class ItemValueCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemValue>
     {
         public ItemValueCollection() { }
+        // Whether a value for the named item is held.
+        public virtual bool Contains(string name) => Exists(v => v.Name == name);
     }
-    public partial class ItemValueResult : global::DPI.Common.ItemValue
+    public partial class ItemValueResult : global::DPI.Common.ItemResult
     {
         public ItemValueResult() { }
-        public virtual bool IsSuccess() => default;
-        public virtual object StatusCode { get; set; }
+        public virtual bool IsSuccess() => global::DPI.Common.StatusCode.IsGood(StatusCode);
     }
     public partial class ItemValueResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
