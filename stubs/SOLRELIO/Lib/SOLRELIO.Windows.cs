@@ -17,8 +17,7 @@ namespace SOLRELIO.Windows
             return string.Join(";", pairs);
         }
     }
-    // The node base under its SOLRELIO name: a DPI node, and the base of DPI's peripheral node.
-    public partial class Node : global::DPI.Windows.Node
+    public partial class Node
     {
         public Node() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
