@@ -43,6 +43,11 @@ namespace PRINENOR.Controls
         /// <summary>
         /// OOS Computer Mode.
         /// </summary>
-        OOS = 0x80
+        OOS = 0x80,
+
+        /// <summary>
+        /// RTSACP port mode, which RTSACPSettingViewModel compares settings and nodes with (no block mode bit).
+        /// </summary>
+        RTSACP = 0x00
     }
 }
