@@ -129,7 +129,7 @@ namespace DPI.Windows
         object Type { get; }
         string UserName { get; set; }
     }
-    public partial class IOPeriPheralNode : global::SOLRELIO.Windows.Node, global::DPI.Windows.INode
+    public partial class IOPeriPheralNode : global::DPI.Windows.Node, global::DPI.Windows.INode
     {
         public IOPeriPheralNode() { }
         public virtual string Acceleration { get; set; }

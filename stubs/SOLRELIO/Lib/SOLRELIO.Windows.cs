@@ -17,8 +17,8 @@ namespace SOLRELIO.Windows
             return string.Join(";", pairs);
         }
     }
-    // The node base under its SOLRELIO name: a DPI node, and the base of DPI's peripheral node.
-    public partial class Node : global::DPI.Windows.Node
+    // The node base under its SOLRELIO name: the base of DPI's Node (code casts the same nodes to either name).
+    public partial class Node
     {
         public Node() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
