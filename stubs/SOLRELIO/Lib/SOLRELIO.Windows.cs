@@ -17,6 +17,7 @@ namespace SOLRELIO.Windows
             return string.Join(";", pairs);
         }
     }
+    // The node base under its SOLRELIO name: the base of DPI's Node (code casts the same nodes to either name).
     public partial class Node
     {
         public Node() { }
