@@ -7,3 +7,5 @@ global using IDPIContainer = DPI.UI.IDPIContainer;
 global using IResourceProvider = DPI.Localization.IResourceProvider;
 // Likewise SOLRELIO.Windows' DeviceNode is DPI.Windows' (the same nodes pass between both names).
 global using DeviceNode = DPI.Windows.DeviceNode;
+// VA.Database names the same data set values as PRINENOR.Database (the part passes them between both names).
+global using DataSetValue = PRINENOR.Database.DataSetValue;

@@ -5,6 +5,18 @@ namespace PRINENOR.Database
     public partial class ActuatorModelType
     {
         public ActuatorModelType() { }
+        // A model byte read from the database, named by the constant that holds it (ToString gives that name).
+        private byte _value;
+        public static explicit operator ActuatorModelType(byte value) { return new ActuatorModelType { _value = value }; }
+        public override string ToString()
+        {
+            foreach (var field in typeof(ActuatorModelType).GetFields(global::System.Reflection.BindingFlags.Public | global::System.Reflection.BindingFlags.Static))
+            {
+                if (field.IsLiteral && field.FieldType == typeof(byte) && (byte)field.GetRawConstantValue() == _value)
+                    return field.Name;
+            }
+            return _value.ToString();
+        }
         public const byte AMSUNKNOWN = 0;
         public const byte EFS = 1;
         public const byte EHO = 2;

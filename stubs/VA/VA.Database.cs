@@ -15,13 +15,6 @@ namespace VA.Database
         public static object QuarterTurn { get; set; }
     }
     public enum DatabaseConnectionType { SQLCE, ServerDB, SqlCe, SqlServer, SQLServerDB, SQLCE3_5 }
-    public partial class DataSetValue : global::PRINENOR.Database.DataSetValue
-    {
-        public DataSetValue() { }
-        public virtual string ActualValue { get; set; }
-        public virtual string DisplayValue { get; set; }
-        public virtual bool IsDataSetValueChanged { get; set; }
-    }
     public partial class DataTablebyQuery
     {
         public DataTablebyQuery() { }
@@ -92,7 +85,7 @@ namespace VA.Database
         public virtual bool CheckDuplicateTag(object p0) => default;
         public virtual global::VA.Database.DatabaseConnectionType DatabaseConnectionType { get; set; }
         public virtual void DeleteReferencedTag(object p0, string p1, string p2, global::DPI.WidgetConstants p3, global::System.Collections.Generic.List<string> p4) { }
-        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::VA.Database.DataSetValue> GetDatasetCollection(string p0, object p1, bool p2, object p3) => default;
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::PRINENOR.Database.DataSetValue> GetDatasetCollection(string p0, object p1, bool p2, object p3) => default;
         public virtual global::VA.Database.DataTablebyQuery GetDataTablebyQuery(string p0) => default;
         public virtual global::System.Data.DataRow GetRow(string p0, string p1, object p2, string p3) => default;
         public virtual global::System.Data.DataRow GetRowWithMultipleConditions(string p0, string p1, string p2, string p3, string p4, string p5, int p6) => default;

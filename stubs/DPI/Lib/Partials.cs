@@ -194,6 +194,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.BtnOK btnOK { get; set; }
         public virtual global::DPI.Controls.ChkApply chkApply { get; set; }
         public virtual global::DPI.Controls.ChkBox chkBox { get; set; }
+        public virtual global::DPI.UI.IDPIContainer Container { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void Dispose() { Dispose(true); }
         public virtual void InitializeComponent() { }
@@ -202,7 +203,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.RdMerge rdMerge { get; set; }
         public virtual global::DPI.Controls.RdReplace rdReplace { get; set; }
         public virtual global::DPI.Controls.RdSkip rdSkip { get; set; }
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Controls.TxtDatasets txtDatasets { get; set; }
         public virtual global::DPI.Controls.TxtFile txtFile { get; set; }
         public virtual global::DPI.Controls.TxtIfCreatenewDBMsg txtIfCreatenewDBMsg { get; set; }
