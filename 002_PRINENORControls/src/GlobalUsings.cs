@@ -9,3 +9,7 @@ global using IResourceProvider = DPI.Localization.IResourceProvider;
 global using DeviceNode = DPI.Windows.DeviceNode;
 // VA.Database names the same data set values as PRINENOR.Database (the part passes them between both names).
 global using DataSetValue = PRINENOR.Database.DataSetValue;
+// Likewise SOLRELIO.Windows' INode is DPI.Windows' (the same nodes pass between both names).
+global using INode = DPI.Windows.INode;
+// The audit-log event categories are DPI.Common's, also in files that don't import it.
+global using EventCategories = DPI.Common.EventCategories;

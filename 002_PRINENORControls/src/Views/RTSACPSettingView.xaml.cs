@@ -10,6 +10,7 @@ namespace PRINENOR.Controls.Views
 
     using SOLRELIO.UI;
     using SOLRELIO.Windows;
+    using INode = DPI.Windows.INode;
     using SOLRELIO.Common;
     using SOLRELIO.Localization;
 

@@ -642,6 +642,8 @@ namespace DPI.Common
     public partial class ItemResult
     {
         public ItemResult() { }
+        // The result part (name and status) of an item's value result.
+        public static explicit operator ItemResult(global::DPI.Data.ItemValueResult result) => result == null ? null : new ItemResult { Name = result.Name, StatusCode = result.StatusCode };
         public virtual string Name { get; set; }
         public virtual object StatusCode { get; set; }
     }
@@ -887,7 +889,7 @@ namespace DPI.Common
         public virtual string VerticalAlignment { get; set; }
         public virtual int Width { get; set; }
     }
-    public partial class StatusCode : object, global::DPI.Common.IStatusCode
+    public partial class StatusCode : global::DPI.ServerStatus, global::DPI.Common.IStatusCode
     {
         public StatusCode() { }
         public static global::DPI.Common.StatusCode Bad { get; } = new global::DPI.Common.StatusCode { Code = 0x80000000u };
@@ -897,7 +899,7 @@ namespace DPI.Common
         public static implicit operator uint(global::DPI.Common.StatusCode s) => s.Code;
         public static bool IsDeviceInWriteProtect(global::DPI.Common.StatusCode p0) => default;
         public static bool IsError(object p0) => default;
-        public static bool IsGood(object p0) => default;
+        public static bool IsGood(object p0) => p0 is global::DPI.Common.StatusCode s && (s.Code & 0x80000000u) == 0;
         public static bool IsGood() => default;
     }
     public partial class TabHeaderDefinition

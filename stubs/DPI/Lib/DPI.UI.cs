@@ -2,9 +2,36 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace DPI.UI
 {
-    public partial class AlphanumComparatorFast
+    // Orders strings so that runs of digits compare by their number ("Item2" before "Item10").
+    public partial class AlphanumComparatorFast : global::System.Collections.Generic.IComparer<string>
     {
         public AlphanumComparatorFast() { }
+        public int Compare(string x, string y)
+        {
+            if (x == null || y == null) return string.CompareOrdinal(x, y);
+            int i = 0, j = 0;
+            while (i < x.Length && j < y.Length)
+            {
+                bool xDigit = char.IsDigit(x[i]), yDigit = char.IsDigit(y[j]);
+                int iEnd = i, jEnd = j;
+                while (iEnd < x.Length && char.IsDigit(x[iEnd]) == xDigit) iEnd++;
+                while (jEnd < y.Length && char.IsDigit(y[jEnd]) == yDigit) jEnd++;
+                string xRun = x.Substring(i, iEnd - i), yRun = y.Substring(j, jEnd - j);
+                int result;
+                if (xDigit && yDigit)
+                {
+                    string xNum = xRun.TrimStart('0'), yNum = yRun.TrimStart('0');
+                    result = xNum.Length != yNum.Length ? xNum.Length.CompareTo(yNum.Length) : string.CompareOrdinal(xNum, yNum);
+                }
+                else
+                {
+                    result = string.Compare(xRun, yRun, global::System.StringComparison.CurrentCulture);
+                }
+                if (result != 0) return result;
+                i = iEnd; j = jEnd;
+            }
+            return (x.Length - i).CompareTo(y.Length - j);
+        }
     }
     public partial class ControlCollection : global::System.Collections.Generic.List<global::DPI.UI.IControl>
     {
@@ -129,7 +156,22 @@ namespace DPI.UI
     public partial class UIHelper
     {
         public UIHelper() { }
-        public static global::System.Windows.Controls.Button FindChild(global::Odyssey.Controls.OutlookBar p0, string p1) => default;
+        // The first element of type T named childName under parent in the visual tree, or null.
+        public static T FindChild<T>(global::System.Windows.DependencyObject parent, string childName) where T : global::System.Windows.DependencyObject
+        {
+            if (parent == null) return null;
+            int count = global::System.Windows.Media.VisualTreeHelper.GetChildrenCount(parent);
+            for (int i = 0; i < count; i++)
+            {
+                var child = global::System.Windows.Media.VisualTreeHelper.GetChild(parent, i);
+                var element = child as global::System.Windows.FrameworkElement;
+                if (child is T && (string.IsNullOrEmpty(childName) || (element != null && element.Name == childName)))
+                    return (T)child;
+                var found = FindChild<T>(child, childName);
+                if (found != null) return found;
+            }
+            return null;
+        }
     }
     public partial class VATextRangeControl
     {

@@ -98,42 +98,8 @@ namespace DPI.Windows
         public virtual string UserName { get; set; }
     }
     public enum FieldConnectionType { ModbusSerialRTU, ModbusSerialRTUSlave, XTERS232SerialRS232, RTSACPSerial, HARTSerialBell202, Multiplexer, ModbusTCP, ModbusBluetooth, XTERS232Bluetooth, RTSACPBluetooth, XTERS232Ethernet, RTSACPWIFI, NIFF }
-    public partial interface INode
-    {
-        object Acceleration { get; set; }
-        void AddChild(object p0);
-        object Address { get; }
-        string BaudRate { get; set; }
-        global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
-        string ComPort { get; set; }
-        string Delay { get; set; }
-        global::DPI.Common.DeviceTag DeviceTag { get; set; }
-        string DisplayString { get; set; }
-        void Dispose();
-        global::System.Guid Guid { get; }
-        global::System.Windows.Media.ImageSource Icon { get; set; }
-        string ID { get; }
-        object IPAddress { get; set; }
-        object IPPort { get; set; }
-        bool IsDTM { get; set; }
-        bool IsEncrypted { get; set; }
-        bool IsExpanded { get; set; }
-        bool IsMultidropEnabled { get; set; }
-        bool IsSchedulerEnabled { get; set; }
-        bool IsSelected { get; set; }
-        bool IsSupported { get; set; }
-        string Label { get; set; }
-        object MasterType { get; set; }
-        int Mode { get; set; }
-        string MultiplexerAddressRange { get; set; }
-        string Name { get; set; }
-        string Parity { get; set; }
-        string PrimaryKey { get; }
-        void RemoveChild(object p0);
-        string StopBit { get; set; }
-        object Type { get; }
-        string UserName { get; set; }
-    }
+    // The same node interface as SOLRELIO.Windows.INode (nodes pass from this name to that one).
+    public partial interface INode : global::SOLRELIO.Windows.INode { }
     public partial class IOPeriPheralNode : global::DPI.Windows.INode
     {
         public IOPeriPheralNode() { }
@@ -192,7 +158,7 @@ namespace DPI.Windows
         public static global::DPI.Windows.IOPeriPheralNode CreateRTSACPNode(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, string p12) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateXTERS232Node(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, object p12, object p13, string p14) => default;
     }
-    public partial class Node
+    public partial class Node : global::DPI.Windows.IOPeriPheralNode
     {
         public Node() { }
     }
