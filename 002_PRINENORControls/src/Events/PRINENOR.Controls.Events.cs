@@ -5,10 +5,31 @@ namespace PRINENOR.Controls.Events
     public partial class COMPortInfo
     {
         public COMPortInfo() { }
-        public virtual object Comport { get; set; }
+        public virtual string Comport { get; set; }
         public virtual string Description { get; set; }
-        public virtual object DeviceID { get; set; }
-        public static global::System.Collections.Generic.List<object> GetCOMPortsInfo() => default;
+        public virtual string DeviceID { get; set; }
+        public virtual string Name { get; set; }
+        /// <summary>The machine's COM ports (Plug and Play entities named "... (COMn)"), read through WMI.</summary>
+        public static global::System.Collections.Generic.List<COMPortInfo> GetCOMPortsInfo()
+        {
+            var ports = new global::System.Collections.Generic.List<COMPortInfo>();
+            using (var searcher = new global::System.Management.ManagementObjectSearcher("SELECT Name, Description, DeviceID FROM Win32_PnPEntity WHERE Name LIKE '%(COM%'"))
+            {
+                foreach (global::System.Management.ManagementBaseObject entity in searcher.Get())
+                {
+                    string name = global::System.Convert.ToString(entity["Name"]);
+                    int start = name.LastIndexOf("(COM");
+                    ports.Add(new COMPortInfo
+                    {
+                        Name = name,
+                        Description = global::System.Convert.ToString(entity["Description"]),
+                        DeviceID = global::System.Convert.ToString(entity["DeviceID"]),
+                        Comport = name.Substring(start + 1).TrimEnd(')')
+                    });
+                }
+            }
+            return ports;
+        }
     }
     public partial class EventLogView
     {
@@ -16,7 +37,11 @@ namespace PRINENOR.Controls.Events
         public EventLogView(object p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2, string p3) { }
         public virtual void Dispose() { }
     }
-    public enum EventNames { OnDatasetValueChangeEvent }
+    public static partial class EventNames
+    {
+        // The event names the widgets compare WidgetInfo.EventName with.
+        public const string OnDatasetValueChangeEvent = "OnDatasetValueChangeEvent";
+    }
     public partial interface IContainerControl { }
     public partial class LaunchDeviceViewEvent : global::Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<string>
     {

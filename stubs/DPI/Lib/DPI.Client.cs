@@ -33,7 +33,7 @@ namespace DPI.Client
         public virtual global::DPI.ControlFactory ControlFactory { get; set; }
         public virtual global::DPI.Client.IDeviceDataSubscription CreateSubscription(string p0, object p1) => default;
         public virtual global::DPI.Network.DataSource DataSource { get; set; }
-        public virtual int DeviceCommunicationStatus { get; set; }
+        public virtual global::DPI.Client.DeviceCommunicationStatus DeviceCommunicationStatus { get; set; }
         public virtual global::DPI.Configuration.DeviceConfiguration DeviceConfiguration { get; set; }
         public virtual string DeviceConfigurationPath { get; set; }
         public virtual object DeviceID { get; set; }
@@ -63,6 +63,14 @@ namespace DPI.Client
         public virtual global::DPI.Network.Read Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3, int p4) { p2 = default; p3 = default; return default; }
         public virtual global::System.IAsyncResult ReadAsync(global::DPI.Common.OperationContext context, global::DPI.Data.ItemCollection itemsToRead, global::DPI.Client.DeviceReadCallback deviceReadcallback) => default;
         public virtual string RegisterMappingFileName { get; set; }
+        // Each result's value goes to the variable of its item's name.
+        protected virtual void UpdateVariableCollection(global::DPI.Data.ItemResultCollection resultCollection)
+        {
+            foreach (global::DPI.Data.ItemValueResult result in resultCollection)
+            {
+                GetOrCreateVariable(result.Name)?.UpdateValue(result.Value);
+            }
+        }
         public virtual string RegisterMappingSchemaFileName { get; set; }
         public virtual void RemoveAllWidgets() { }
         public virtual void RemoveControl(object p0) { }
@@ -86,11 +94,16 @@ namespace DPI.Client
         public virtual global::DPI.Common.StatusCode WriteFWDownloadItems(global::DPI.Common.OperationContext p0, byte p1, short p2, byte p3, int[] p4, out global::DPI.Common.DiagnosticInfoCollection p5) { p5 = default; return global::DPI.Common.StatusCode.Bad; }
     }
     public delegate void ClientNotificationDelegate(string message);
-    public partial class DeviceCommunicationStatus
+    // A device's communication status, which compares as its code. The codes are read through the status value (the part
+    // names them where a DeviceCommunicationStatus property of its base hides the type).
+    public partial struct DeviceCommunicationStatus
     {
-        public DeviceCommunicationStatus() { }
-        public virtual int BadCommunicationError { get; set; }
-        public virtual int IsGood { get; set; }
+        public int IsGood => 0;
+        public int BadCommunicationError => 1;
+        private readonly int _Code;
+        public DeviceCommunicationStatus(int code) { _Code = code; }
+        public static implicit operator int(global::DPI.Client.DeviceCommunicationStatus status) => status._Code;
+        public static implicit operator global::DPI.Client.DeviceCommunicationStatus(int code) => new global::DPI.Client.DeviceCommunicationStatus(code);
     }
     public delegate void DeviceReadCallback(global::DPI.Client.ReadResponse response);
     public delegate void DeviceSubscriptionEventDelegate(object sender, global::DPI.UI.SubscriptionEvent eventArgs);
@@ -131,12 +144,12 @@ namespace DPI.Client
     public partial class FFPollingView
     {
         public FFPollingView() { }
-        public FFPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public FFPollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial class HartPollingView
     {
         public HartPollingView() { }
-        public HartPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public HartPollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial interface IDeviceDataSubscription
     {
@@ -173,7 +186,7 @@ namespace DPI.Client
     public partial class ModbusPollingView
     {
         public ModbusPollingView() { }
-        public ModbusPollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public ModbusPollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial class PstStatusBitMask
     {
@@ -184,7 +197,7 @@ namespace DPI.Client
     {
         public ReadResponse() { }
         public virtual global::DPI.Data.ItemResultCollection ResultCollection { get; set; }
-        public virtual global::DPI.Network.PSTStartStatus Status { get; set; }
+        public virtual global::DPI.Common.StatusCode Status { get; set; }
     }
     public partial class ReportTemplateDefinition
     {
@@ -209,7 +222,7 @@ namespace DPI.Client
     public partial class ScanBluetoothView
     {
         public ScanBluetoothView() { }
-        public ScanBluetoothView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public ScanBluetoothView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
     public partial class SelectDefinition : global::DPI.Common.ControlDefinition
     {
@@ -240,6 +253,6 @@ namespace DPI.Client
     public partial class XTERS232PollingView
     {
         public XTERS232PollingView() { }
-        public XTERS232PollingView(global::Microsoft.Practices.Unity.UnityContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.ResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
+        public XTERS232PollingView(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Localization.IResourceProvider p2, global::DPI.Windows.IOPeriPheralNode p3) { }
     }
 }

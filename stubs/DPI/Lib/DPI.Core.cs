@@ -83,24 +83,16 @@ namespace DPI.Core
         public virtual string Tag { get; set; }
         public virtual string UseDefaultActuatorIcon { get; set; }
     }
-    public partial class DataBaseSchema
-    {
-        public DataBaseSchema() { }
-        public virtual object Hours { get; set; }
-        public virtual string TagKey { get; set; }
-        public virtual object TaskType { get; set; }
-        public virtual object TimeStamp { get; set; }
-    }
     public partial class DeviceConstants
     {
         public DeviceConstants() { }
-        public virtual string CONNECTIONTYPE { get; set; }
-        public virtual string DEVICETYPECODE { get; set; }
-        public virtual string HART_UNIQUE_ID { get; set; }
-        public virtual string HARTDEVICEID { get; set; }
-        public virtual string MANUFACTUREID { get; set; }
-        public virtual string PLANTSERVER { get; set; }
-        public virtual global::DPI.Network.Protocol Protocol { get; set; }
+        public const string CONNECTIONTYPE = "CONNECTIONTYPE";
+        public const string DEVICETYPECODE = "DEVICETYPECODE";
+        public const string HART_UNIQUE_ID = "HART_UNIQUE_ID";
+        public const string HARTDEVICEID = "HARTDEVICEID";
+        public const string MANUFACTUREID = "MANUFACTUREID";
+        public const string PLANTSERVER = "PLANTSERVER";
+        public enum Protocol { HART, Modbus, RS232, RTSACP, Bluetooth, XTERS232OverBluetooth, ModbusOverBluetooth, RTSACPOverBluetooth }
     }
     public partial class DevicePortCommunicationStatus
     {
@@ -113,7 +105,6 @@ namespace DPI.Core
         public DPIBase() { }
         public DPIBase(global::DPI.UI.IDPIContainer p0, global::DPI.Localization.IResourceProvider p1) { }
         public virtual global::DPI.Acceleration Acceleration { get; set; }
-        public virtual global::DPI.Core.AppCommands AppCommands { get; set; }
         public virtual global::DPI.Core.AppConstants AppConstants { get; set; }
         public virtual global::DPI.Core.BadStatusCheckV2 BadStatusCheckV2 { get; set; }
         public virtual global::DPI.Core.BitWise BitWise { get; set; }
@@ -124,9 +115,7 @@ namespace DPI.Core
         public virtual global::DPI.Core.ConnectionProtocol ConnectionProtocol { get; set; }
         public virtual global::DPI.Core.ConnectionString ConnectionString { get; set; }
         public virtual global::DPI.Core.DatabaseColumn DatabaseColumn { get; set; }
-        public virtual global::DPI.Core.DataBaseSchema DataBaseSchema { get; set; }
         public virtual global::System.Collections.Generic.List<object> DataSetCollection { get; set; }
-        public virtual global::DPI.Core.DeviceConstants DeviceConstants { get; set; }
         public virtual global::DPI.DeviceUI.DeviceModel DeviceModel { get; set; }
         public virtual global::DPI.Core.DevicePortCommunicationStatus DevicePortCommunicationStatus { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
@@ -160,13 +149,12 @@ namespace DPI.Core
         public virtual global::DPI.Core.PeripheralConstants PeripheralConstants { get; set; }
         public virtual global::DPI.Core.Priority Priority { get; set; }
         public virtual global::DPI.Core.ProfileTypes ProfileTypes { get; set; }
-        public virtual global::DPI.Localization.ResourceProvider ResourceProvider { get; set; }
+        public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Core.DPIBase selectedDatabaseTag { get; set; }
         public virtual global::DPI.Server Server { get; set; }
         public virtual global::DPI.Core.TableConstants TableConstants { get; set; }
         public virtual global::DPI.Core.TaskClass TaskClass { get; set; }
         public virtual global::DPI.Core.TaskEventSource TaskEventSource { get; set; }
-        public virtual global::DPI.Core.Tasks Tasks { get; set; }
         public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
         public virtual void UpdateDatasetDictionary(object p0, object p1) { }
         public virtual global::DPI.Core.VAControlsConstants VAControlsConstants { get; set; }
@@ -331,17 +319,6 @@ namespace DPI.Core
     {
         public TaskEventSource() { }
         public virtual int DCMLinkExecutable { get; set; }
-    }
-    public partial class Tasks
-    {
-        public Tasks() { }
-        public virtual int ClearESDCounter { get; set; }
-        public virtual int ExitFromSetupMode { get; set; }
-        public virtual int ExtractDeviceInfo { get; set; }
-        public virtual int PrintDiagnosticReport { get; set; }
-        public virtual int ReadMaxTorquePrefile { get; set; }
-        public virtual int RunMacro { get; set; }
-        public virtual int StatusMonitor { get; set; }
     }
     public partial class VAControlsConstants
     {

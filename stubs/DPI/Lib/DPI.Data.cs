@@ -25,7 +25,7 @@ namespace DPI.Data
     public partial class ChartSupport
     {
         public ChartSupport() { }
-        public virtual string NumToString(object p0, int p1, int p2, string p3) => default;
+        public virtual string NumToString(double p0, int p1, int p2, string p3) => p0.ToString("F" + p2) + p3;
     }
     public partial class CommunicationEnums
     {
@@ -64,7 +64,7 @@ namespace DPI.Data
         public virtual bool DataItemTooltipIsEnable { get; set; }
         public virtual global::DPI.IElementDefinition Definition { get; set; }
         public virtual object DeviceValue { get; set; }
-        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
+        public virtual event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate DeviceValueChanged;
         public virtual void Dispose() { }
         public virtual bool Enabled { get; set; }
         public virtual void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0) { }
@@ -82,7 +82,7 @@ namespace DPI.Data
         public virtual void SetValue(object p0) { }
         public virtual string Text { get; set; }
         public virtual void UpdateRelatedItem(global::DPI.Data.ItemValueResult p0) { }
-        public virtual event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
+        public virtual event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate UserChangedDataItem;
         public virtual object UserValue { get; set; }
         public virtual object Value { get; set; }
         public virtual bool Visible { get; set; }
@@ -100,6 +100,7 @@ namespace DPI.Data
     {
         public DataItemEventArgs() { }
         public virtual global::DPI.Data.DataItem Item { get; set; }
+        public delegate void DataItemValueChangedEventDelegate(object sender, global::DPI.Data.DataItemEventArgs eventArgs);
     }
     public partial class DataPointDefinition
     {
@@ -107,23 +108,20 @@ namespace DPI.Data
         public virtual object Value { get; set; }
     }
     public enum DataSetType { TimeStampTrend, PositionCurve, ElapsedTime }
-    public partial class DataToolTip
+    public partial class DataToolTip : global::com.quinncurtis.chart2dwpf.MouseListener
     {
         public DataToolTip() { }
-        public DataToolTip(global::com.quinncurtis.chart2dwpf.ChartView p0) { }
+        public DataToolTip(global::com.quinncurtis.chart2dwpf.ChartView p0) : base(p0) { }
         public virtual global::DPI.Data.ChartSupport ChartSupport { get; set; }
         public virtual string CustomToolTipString { get; set; }
         public virtual void Draw() { }
-        public virtual global::DPI.Common.ChartObjComponent GetChartObjComponent() => default;
         public virtual global::DPI.Data.NearestPoint GetNearestPoint() => default;
-        public virtual global::DPI.Common.PhysicalCoordinates GetSelectedCoordinateSystem() => default;
-        public virtual global::DPI.Common.ChartPlot GetSelectedPlotObj() => default;
+        public virtual global::com.quinncurtis.chart2dwpf.PhysicalCoordinates GetSelectedCoordinateSystem() => default;
+        public virtual global::com.quinncurtis.chart2dwpf.ChartPlot GetSelectedPlotObj() => default;
         public virtual global::System.Windows.Media.DashStyle LineStyle { get; set; }
         public virtual void OnMouseDown(global::System.Windows.Input.MouseButtonEventArgs mouseBtnEventArgs) { }
         public virtual void OnMouseUp(global::System.Windows.Input.MouseButtonEventArgs mouseevent) { }
-        public virtual void SetButtonMask(global::System.Windows.Input.MouseButton p0) { }
         public virtual void SetDataToolTipFormat(int p0) { }
-        public virtual void SetEnable(bool p0) { }
         public virtual global::DPI.Data.TextTemplate TextTemplate { get; set; }
         public virtual int TooltipMaxWidth { get; set; }
     }
@@ -212,7 +210,7 @@ namespace DPI.Data
         bool Checked { get; set; }
         global::DPI.IElementDefinition Definition { get; }
         object DeviceValue { get; }
-        event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> DeviceValueChanged;
+        event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate DeviceValueChanged;
         void Dispose();
         bool Enabled { get; set; }
         void ForceSetDeviceValue(global::DPI.Data.ItemValueResult p0);
@@ -225,7 +223,7 @@ namespace DPI.Data
         void SetDeviceValue(global::DPI.Data.ItemValueResult p0);
         void SetUserValue(object p0);
         string Text { get; }
-        event global::System.EventHandler<global::DPI.Data.DataItemEventArgs> UserChangedDataItem;
+        event global::DPI.Data.DataItemEventArgs.DataItemValueChangedEventDelegate UserChangedDataItem;
         object UserValue { get; set; }
         object Value { get; set; }
     }
@@ -255,7 +253,7 @@ namespace DPI.Data
     public partial class Item : global::DPI.Data.DataItem
     {
         public Item() { }
-        public Item(string p0) { }
+        public Item(string p0) { Name = p0; }
         public virtual string Label { get; set; }
         public virtual string Name { get; set; }
         public virtual string Text { get; set; }
@@ -263,13 +261,16 @@ namespace DPI.Data
     public partial class ItemCollection : global::System.Collections.Generic.List<global::DPI.Data.Item>
     {
         public ItemCollection() { }
-        public virtual void Remove(string p0) { }
+        // Items are looked up by name.
+        public virtual bool Contains(string p0) => Exists(i => i.Name == p0);
+        public virtual void Remove(string p0) { RemoveAll(i => i.Name == p0); }
     }
     public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
     {
         public ItemResultCollection() { }
         // A result looked up by its item's name.
         public virtual global::DPI.Data.ItemValueResult this[string name] => Find(r => r.Name == name);
+        public virtual bool Contains(string name) => this[name] != null;
     }
     public partial class ItemValueCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemValue>
     {
@@ -355,7 +356,7 @@ namespace DPI.Data
         public virtual void Dispose() { }
         public virtual short ID { get; set; }
         public virtual string Name { get; set; }
-        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.Parity> Parities(global::DPI.Localization.ResourceProvider p0) => default;
+        public static global::DPI.Util.ObservableCollectionEx<global::DPI.Data.Parity> Parities(global::DPI.Localization.IResourceProvider p0) => default;
     }
     public partial class Preference
     {
@@ -402,29 +403,14 @@ namespace DPI.Data
         public virtual object LEVEL { get; set; }
         public static global::System.Collections.IEnumerable RTSACPUsers(object p0) => default;
     }
-    public partial class SimpleDataset
-    {
-        public SimpleDataset() { }
-        public SimpleDataset(string p0, double[] p1, double[] p2) { }
-        public virtual void AddDataPoint(double p0, double p1) { }
-        public virtual string DataName { get; set; }
-        public virtual void DeleteDataPoint(int p0) { }
-        public virtual double[] GetXData() => default;
-        public virtual double GetXDataValue(int p0) => default;
-        public virtual double[] GetYData() => default;
-        public virtual int NumberDatapoints { get; set; }
-        public virtual void Resize(int p0) { }
-        public virtual object this[int p0] { get => default; set { } }
-        public virtual global::com.quinncurtis.chart2dwpf.YData YData { get; set; }
-    }
     public enum State { Add, Complete, Edit, Enabled, Insert, Modified, New, Offline, Online, Remove, Update, Updated, Updating }
     public partial class TextTemplate
     {
         public TextTemplate() { }
         public virtual void SetTextBgColor(global::System.Windows.Media.Color p0) { }
         public virtual void SetTextNudge(int p0, int p1) { }
-        public virtual global::DPI.Common.ChartFont TextFont { get; set; }
-        public virtual string WpfLabel { get; set; }
+        public virtual global::com.quinncurtis.chart2dwpf.ChartFont TextFont { get; set; }
+        public virtual global::System.Windows.Controls.TextBlock WpfLabel { get; set; } = new global::System.Windows.Controls.TextBlock();
     }
     public partial class UpdateSetting
     {
@@ -468,7 +454,7 @@ namespace DPI.Data
     public partial class VAEnumDataItem : global::DPI.Data.DataItem
     {
         public VAEnumDataItem() { }
-        public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Client.EnumItem> Enumeration { get; set; }
+        public virtual global::DPI.Client.Enumeration Enumeration { get; set; }
         public virtual string GetDeviceEnumsText() => default;
         public virtual void AttachEnumeration(global::DPI.Common.EnumerationDefinition p0) { }
         public virtual object CurrentEnumDataValue { get; set; }

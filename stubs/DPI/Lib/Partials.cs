@@ -40,6 +40,7 @@ namespace DPI.Controls
         public virtual global::DPI.Common.ControlDefinition Definition { get; set; }
         public virtual global::DPI.Network.IDevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
+        public virtual void Dispose() { Dispose(true); }
         public virtual bool Enabled { get; set; }
         public virtual string EnumText { get; set; }
         public virtual global::DPI.Core.GlobalSetting GlobalSetting { get; set; }
@@ -126,7 +127,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.DgHistory dgHistory { get; set; }
         public virtual void DisplaySettingsChanged(object sender, global::System.EventArgs e) { }
         protected virtual void Dispose(bool isDisposable) { }
-        public virtual void Dispose() { }
+        public virtual void Dispose() { Dispose(true); }
         public virtual global::DPI.Common.EventCategories EventCategories { get; set; }
         public virtual global::DPI.Controls.GbDate gbDate { get; set; }
         public virtual global::DPI.Controls.GbEvents gbEvents { get; set; }
