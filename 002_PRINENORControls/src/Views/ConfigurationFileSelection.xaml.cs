@@ -227,7 +227,7 @@ namespace PRINENOR.Controls.Views
                 _folderBrowserDialog.SelectedPath = _cfgfolderPath;
             }
 
-            if (_folderBrowserDialog.ShowDialog() == DialogResult.OK)
+            if (_folderBrowserDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {  
                 TxtBlk_FolderPath.Text = _folderBrowserDialog.SelectedPath;
                 // This stays 0 when no region button is checked.

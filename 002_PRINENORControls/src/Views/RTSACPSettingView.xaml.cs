@@ -10,7 +10,6 @@ namespace PRINENOR.Controls.Views
 
     using SOLRELIO.UI;
     using SOLRELIO.Windows;
-    using INode = DPI.Windows.INode;
     using SOLRELIO.Common;
     using SOLRELIO.Localization;
 

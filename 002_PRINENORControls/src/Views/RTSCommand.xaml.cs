@@ -17,6 +17,7 @@ using DPI.Common;
 using DPI.Data;
 using DPI.Network;
 using DPI.UI;
+using ItemCollection = DPI.Data.ItemCollection;
 
 namespace PRINENOR.Controls.Views
 {

@@ -355,7 +355,7 @@ namespace DPI.Common
         public DeviceWidgetWindow() { Closing += (s, e) => WindowClosing(s, e); Closed += (s, e) => WindowClosed(s, e); }
         public DeviceWidgetWindow(global::DPI.UI.IDPIContainer p0) : this() { UnityContainer = p0; }
         public virtual global::DPI.Common.DynamicWidget _Widget { get; set; }
-        public virtual global::DPI.Client.ClientFDADevice Device { get; set; }
+        public virtual global::DPI.Network.IDevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void Dispose() { Dispose(true); }
         public virtual bool IsClosed { get; set; }

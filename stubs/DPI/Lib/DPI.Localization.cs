@@ -27,7 +27,7 @@ namespace DPI.Localization
         public virtual global::System.Guid Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual string ID { get; set; }
-        public virtual object IPAddress { get; set; }
+        public virtual string IPAddress { get; set; }
         public virtual object IPPort { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }

@@ -130,11 +130,6 @@ namespace DPI.UI
         public virtual bool ModifyLimit(string p0, float p1) => default;
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
     }
-    public partial class OperationResult
-    {
-        public OperationResult() { }
-        public virtual bool ResultPass { get; set; }
-    }
     public partial class SelfCalibrationStatusViewModel
     {
         public SelfCalibrationStatusViewModel() { }

@@ -24,7 +24,7 @@ namespace DPI.Windows
         public virtual global::System.Guid Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual string ID { get; set; }
-        public virtual object IPAddress { get; set; }
+        public virtual string IPAddress { get; set; }
         public virtual object IPPort { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
@@ -72,7 +72,7 @@ namespace DPI.Windows
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon2 { get; set; }
         public virtual string ID { get; set; }
-        public virtual object IPAddress { get; set; }
+        public virtual string IPAddress { get; set; }
         public virtual object IPPort { get; set; }
         public virtual bool IsDBDeviceOpened { get; set; }
         public virtual bool IsDTM { get; set; }
@@ -113,7 +113,7 @@ namespace DPI.Windows
         global::System.Guid Guid { get; }
         global::System.Windows.Media.ImageSource Icon { get; set; }
         string ID { get; }
-        object IPAddress { get; set; }
+        string IPAddress { get; set; }
         object IPPort { get; set; }
         bool IsDTM { get; set; }
         bool IsEncrypted { get; set; }
@@ -152,7 +152,7 @@ namespace DPI.Windows
         public virtual global::System.Guid Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual string ID { get; set; }
-        public virtual object IPAddress { get; set; }
+        public virtual string IPAddress { get; set; }
         public virtual object IPPort { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }

@@ -11,7 +11,7 @@ namespace PRINENOR.Controls.ViewModels.BusInfo
         public virtual void LoadLonworkData() { }
         public virtual void LoadOtherBusData() { }
         public virtual void LoadProfiBusData() { }
-        public virtual int ReadHardwareConfiguration() => default;
+        public virtual global::PRINENOR.Controls.BusType ReadHardwareConfiguration() => default;
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
     }
 }

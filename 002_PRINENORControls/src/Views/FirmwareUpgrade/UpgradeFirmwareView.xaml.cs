@@ -340,7 +340,7 @@ namespace PRINENOR.Controls.Views.FirmwareUpgrade
                     return;
                 }
 
-                OperationResult result = ViewModel.ReadCurrentVersions();
+                FWD_RESULT result = ViewModel.ReadCurrentVersions();
 
                 // Any failed read is reported as a disconnection.
                 if (!result.ResultPass)
