@@ -3,17 +3,7 @@
 namespace VA.Database
 {
     public enum ActuatorModelType : byte { ACE3600RG, ACE4000RG, ACE4100NRG, D6200, DNX, EFS, EHO, F01, F02, F03, F04, F05, F22, F23, GVSHART, HQDCM32, HQDCM33, ICON2000, ICON3000, IQT, M2CP, MaxPro, Model500, MPA, MX, None, PPIU, QMax, Rotork, RTS, RTSL, TEC2, TEC2000, Velan, XTE3000, XTECS, XTECSSS, XTECSVC, XTER, XTERS }
-    public partial class ActuatorTypeEnum
-    {
-        public ActuatorTypeEnum() { }
-        public static object ACTUATOR_LINEAR { get; set; }
-        public static object ACTUATOR_ROTARY { get; set; }
-        public static object Electric { get; set; }
-        public static object Linear { get; set; }
-        public static object NA { get; set; }
-        public static object Pneumatic { get; set; }
-        public static object QuarterTurn { get; set; }
-    }
+    public enum ActuatorTypeEnum { ACTUATOR_LINEAR, ACTUATOR_ROTARY, Electric, Linear, NA, Pneumatic, QuarterTurn }
     public enum DatabaseConnectionType { SQLCE, ServerDB, SqlCe, SqlServer, SQLServerDB, SQLCE3_5 }
     public partial class DataTablebyQuery
     {

@@ -215,7 +215,7 @@ namespace PRINENOR.Controls.Reports
             // chosen.
             if (string.IsNullOrEmpty(_PrintConfigData.FileName) || (!IsSaveAs && !IsPrintTo))
             {
-                VAMessageBox.Show(ResourceProvider, "res_EnterValidInput", "res_ApplicationTitle", MessageIcon.WarningIcon, isPlaySound: true);
+                VAMessageBox.Show(ResourceProvider, "res_EnterValidInput", "res_ApplicationTitle", MessageIcon.WarningIcon, isWindowCloseReq: true);
                 return;
             }
             // CreateDirectory throws on an empty or invalid path; nothing here catches it.
