@@ -665,11 +665,6 @@ namespace DPI.Common
         public virtual string Margin { get; set; }
         public virtual string Name { get; set; }
     }
-    public partial class ReportDataSource
-    {
-        public ReportDataSource() { }
-        public ReportDataSource(string p0, global::System.Collections.Generic.List<object> p1) { }
-    }
     public partial class RequestData
     {
         public RequestData() { }

@@ -398,12 +398,6 @@ namespace DPI
         public ServerStatus() { }
     }
     public enum SoftwareVersionId { XTE, ICON, ICON2000Starter, EFSStarter, F01Starter, XTERS232Starter, ICON3000Starter, XTERS232Pro, ICON3000Pro, EFSPro, F01Pro }
-    public partial class SubreportProcessingEventArgs : global::System.EventArgs
-    {
-        public SubreportProcessingEventArgs() { }
-        public virtual global::System.Collections.Generic.List<object> DataSources { get; set; }
-        public virtual global::System.Collections.Generic.Dictionary<string, object> Parameters { get; set; }
-    }
     public partial class SubscribeItemDefination
     {
         public SubscribeItemDefination() { }
