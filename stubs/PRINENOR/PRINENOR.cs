@@ -25,7 +25,10 @@ namespace PRINENOR
         object Value { get; }
         int Width { get; }
     }
-    public partial interface IOperation { }
+    public partial interface IOperation
+    {
+        global::DPI.Common.ControlDefinition ControlDefinition { get; }
+    }
     // The protocol numbers stored in a tag's ProtocolType column, as the scheduler compares them (values are the stand-in's).
     public enum ProtocolTypes { None, HART, EtherNetIP24, EtherNetIP40 }
     // The batch runner's tasks, numbered as the task types ExecuteTaskModel starts (PRINENOR.Controls.TaskTypes).

@@ -212,7 +212,7 @@ namespace DPI.UI
         public static string LoadDataSetOperationText { get; set; }
         public virtual string Name { get; set; }
         public virtual int NumberOfSubscriptionExecuted { get; set; }
-        public virtual global::System.Collections.Generic.List<object> OperationCollection { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.DeviceUI.OperationBase> OperationCollection { get; set; }
         public virtual void RefreshAsync() { }
         public virtual void RefreshAsync(global::DPI.Data.ItemCollection p0) { }
         public virtual void RefreshSync(out global::DPI.Common.StatusCode p0, bool p1) { p0 = default; }
