@@ -733,12 +733,12 @@ namespace DPI.Common
         public virtual string Margin { get; set; }
         public virtual string Name { get; set; }
     }
-    public partial class TableColumnDefinition : global::DPI.Common.ControlDefinition
+    public partial class TableColumnDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public TableColumnDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
     }
-    public partial class TableLayoutDefinition : global::DPI.Common.ControlDefinition
+    public partial class TableLayoutDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public TableLayoutDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
@@ -847,14 +847,14 @@ namespace DPI.Common
         public virtual void SetUserTextValue() { }
         public virtual object txtDatasetValue { get; set; }
     }
-    public partial class VariableDefinition
+    // What every element definition of a variable has (DPI.IElementDefinition derives from it).
+    public partial interface VariableDefinition
     {
-        public VariableDefinition() { }
-        public virtual string DependentAlarmItem { get; set; }
-        public virtual bool IsRevisionVariable { get; set; }
-        public virtual string Name { get; set; }
-        public virtual string TableColumnName { get; set; }
-        public virtual int TorqueType { get; set; }
+        string DependentAlarmItem { get; }
+        bool IsRevisionVariable { get; }
+        string Name { get; set; }
+        string TableColumnName { get; }
+        short TorqueType { get; }
     }
     public partial class VATemperatureControl : global::DPI.Controls.DataControl
     {

@@ -189,7 +189,7 @@ namespace DPI
         public HeaderProperties() { }
         public virtual string FWHardwareType { get; set; }
     }
-    public partial interface IElementDefinition
+    public partial interface IElementDefinition : global::DPI.Common.VariableDefinition
     {
         string AlarmCategory { get; }
         string AlertMessage { get; }
