@@ -33,14 +33,16 @@ namespace DPI.Common
         public AMSDevice() { }
         public virtual string AMSId { get; set; }
         public virtual string AMSTag { get; set; }
+        public virtual string AMSPath { get; set; }
         public virtual string ConnectionState { get; set; }
-        public virtual object NetworkKEYREF { get; set; }
+        public virtual string NetworkKEYREF { get; set; }
+        public virtual string TypeKEYREF { get; set; }
     }
     public partial class AMSDeviceType
     {
         public AMSDeviceType() { }
         public virtual string DevTypeCode { get; set; }
-        public virtual object KEY { get; set; }
+        public virtual string KEY { get; set; }
         public virtual string Manufacturer { get; set; }
         public virtual string MfrId { get; set; }
         public virtual string Protocol { get; set; }
@@ -48,12 +50,12 @@ namespace DPI.Common
     public partial class AMSNetworkTopology
     {
         public AMSNetworkTopology() { }
-        public virtual object Devices { get; set; }
+        public virtual global::DPI.Common.AMSDevices Devices { get; set; }
         public virtual global::DPI.Common.DeviceTypes DeviceTypes { get; set; }
         public virtual string MaxVersion { get; set; }
         public virtual string MinVersion { get; set; }
         public virtual global::DPI.Common.PhysicalNetworks PhysicalNetworks { get; set; }
-        public virtual object PlantServer { get; set; }
+        public virtual string PlantServer { get; set; }
         public virtual object SelectedTag { get; set; }
     }
     public partial class AppOperations
@@ -72,22 +74,6 @@ namespace DPI.Common
         public virtual string EventCategory { get; set; }
         public virtual string Tag { get; set; }
         public virtual string User { get; set; }
-    }
-    public partial class BasicChartOperations
-    {
-        public BasicChartOperations() { }
-        public virtual void AddPSTStatusParameter() { }
-        public virtual void ClearAllDataPoints() { }
-        public virtual void ClearAllOverlayDataPoints() { }
-        public virtual int GetDataPointCount() => default;
-        public virtual global::System.Data.DataTable GetDataTable() => default;
-        public virtual global::System.Collections.Generic.List<global::System.Data.DataTable> GetOverlayDataTableList() => default;
-        public virtual void HighlightOverlayLines(int p0, bool p1, double p2) { }
-        public virtual void OnGridClick() { }
-        public virtual void OnPlotPointClick() { }
-        public virtual void OnSetAxisPropertyClick() { }
-        public virtual void OnZoomBackClick() { }
-        public virtual void PlotOverlayData(object p0, double p1) { }
     }
     public partial class BluetoothSetting
     {
@@ -208,7 +194,7 @@ namespace DPI.Common
         public virtual string AlertMessage { get; set; }
         public virtual bool AutoUpdate { get; set; }
         public virtual string Background { get; set; }
-        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
+        public virtual global::DPI.Configuration.ReadOnlyObservableConfigurationElementCollection Children { get; set; }
         public virtual object DataItem { get; set; }
         public virtual object DataType { get; set; }
         public virtual string DefaultUnit { get; set; }
@@ -301,16 +287,27 @@ namespace DPI.Common
         public virtual int ManufacturerID { get; set; }
         public virtual string ModbusSlaveAddress { get; set; }
         public virtual int MuxAddress { get; set; }
+        public virtual int MuxManufacturerID { get; set; }
         public virtual string ParameterSetVersion { get; set; }
-        public virtual object PlantServer { get; set; }
+        public virtual string PlantServer { get; set; }
         public virtual int PollingAddress { get; set; }
         public virtual string Port { get; set; }
         public virtual string ProtocolType { get; set; }
         public virtual string SerialNumber { get; set; }
         public virtual int SoftwareRevision { get; set; }
-        public static object Split(string p0) => default;
-        public virtual string this[string p0] { get => default; set { } }
-        public virtual string UID { get; set; }
+        // An identity written as "KEY=VALUE;KEY=VALUE" read back into its named properties.
+        public static global::DPI.Common.DeviceIdentity Split(string p0)
+        {
+            var identity = new global::DPI.Common.DeviceIdentity();
+            foreach (string pair in (p0 ?? string.Empty).Split(new[] { ';' }, global::System.StringSplitOptions.RemoveEmptyEntries))
+            {
+                int at = pair.IndexOf('=');
+                if (at > 0) identity[pair.Substring(0, at).Trim()] = pair.Substring(at + 1).Trim();
+            }
+            return identity;
+        }
+        public virtual string this[string p0] { get => TryGetValue(p0, out string v) ? v : null; set => base[p0] = value; }
+        public virtual global::System.Guid UID { get; set; }
         public virtual int UserLevel { get; set; }
         public virtual string UserName { get; set; }
     }
@@ -343,7 +340,12 @@ namespace DPI.Common
         public virtual string RegisterMapingFileName { get; set; }
         public virtual string RegisterMapingSchemaFileName { get; set; }
     }
-    public enum DeviceTag { BHMDeviceTag, Dataable, Database, DataBase, DBDevice, Device, Field, Hardware, Live, MeterArray, None, REGISTERED, SNAPON, SNAPONHANTTORCH, SNAPONLIVE, SNAPONOFFLINE, Tag, Untagged, DeviceTag }
+    public enum DeviceTag { BHMDeviceTag, Dataable, Database, DataBase, DBDevice, Device, Field, Hardware, Live, MeterArray, None, REGISTERED, SNAPON, SNAPONHANTTORCH, SNAPONLIVE, SNAPONOFFLINE, Tag, Untagged, DeviceTag, FIELDBUS, DB, ManageDevice, NON_VALID }
+    public partial class AMSDevices
+    {
+        public AMSDevices() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.AMSDevice> Device { get; set; }
+    }
     public partial class DeviceTypes
     {
         public DeviceTypes() { }
@@ -377,32 +379,6 @@ namespace DPI.Common
         public DiagnosticInfoCollection() { }
         public virtual int Count { get; set; }
         public virtual global::DPI.Common.DiagnosticInfo FirstOrDefault() => default;
-    }
-    public partial class DiagnosticWidgetViewModel
-    {
-        public DiagnosticWidgetViewModel() { }
-        public DiagnosticWidgetViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2, global::DPI.Common.ControlDefinition p3, global::System.Windows.Controls.UserControl p4) { }
-        public virtual string ActuatorMode { get; set; }
-        public virtual global::DPI.Common.BasicChartOperations BasicChartOperations { get; set; }
-        public virtual string DeviceStatus { get; set; }
-        public virtual void DisableSaveDatasetButton() { }
-        public virtual void EnableControlsAfterStopPolling() { }
-        public virtual double GetPositionPercent() => default;
-        public virtual void InitializeChartType(object p0, global::com.quinncurtis.chart2dwpf.ChartView p1, global::System.Windows.Controls.WrapPanel p2) { }
-        public virtual bool IsCloseBtnEnable { get; set; }
-        public virtual bool IsCloseOperation { get; set; }
-        public virtual bool IsOpenBtnEnable { get; set; }
-        public virtual bool IsOpenOperation { get; set; }
-        public virtual bool IsPSTBtnEnable { get; set; }
-        public virtual bool IsPSTOperation { get; set; }
-        public virtual bool IsStopBtnEnable { get; set; }
-        public virtual string PositionPercent { get; set; }
-        public virtual object PSTProgressStatusValue { get; set; }
-        public virtual void StartPolling() { }
-        public virtual void StopPolling() { }
-        public virtual global::System.Collections.Generic.List<global::DPI.Data.InformationData> SummaryInfo { get; set; }
-        public virtual global::DPI.UI.IDPIContainer UnityContainer { get; set; }
-        public virtual bool XTE_StartPST(string p0) => default;
     }
     public partial class DockLayoutDefinition
     {
@@ -486,7 +462,7 @@ namespace DPI.Common
     public partial class HostNode
     {
         public HostNode() { }
-        public virtual global::System.Collections.Generic.List<object> Childrens { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.HostNode> Childrens { get; set; } = new global::System.Collections.Generic.List<global::DPI.Common.HostNode>();
         public virtual string IconName { get; set; }
         public virtual string Label { get; set; }
         public virtual string Name { get; set; }
@@ -502,6 +478,7 @@ namespace DPI.Common
     {
         global::DPI.Common.DiagnosticInfo Connect();
         global::DPI.Data.IDataSource DataSource { get; }
+        void Dispose();
         global::DPI.Common.DiagnosticInfoCollection GetErrors();
         global::DPI.Common.DeviceIdentity Identity { get; }
         global::DPI.Common.StatusCode Initialize(global::DPI.Common.NamedProperties p0);
@@ -712,9 +689,11 @@ namespace DPI.Common
         public StatusCode() { }
         public static global::DPI.Common.StatusCode Bad { get; } = new global::DPI.Common.StatusCode { Code = 0x80000000u };
         public static global::DPI.Common.StatusCode BAD => Bad;
+        public static global::DPI.Common.StatusCode GOOD => Good;
         public virtual uint Code { get; set; }
         public static global::DPI.Common.StatusCode Good { get; } = new global::DPI.Common.StatusCode { Code = 0u };
         public static implicit operator uint(global::DPI.Common.StatusCode s) => s.Code;
+        public static implicit operator int(global::DPI.Common.StatusCode s) => unchecked((int)s.Code);
         public static bool IsDeviceBusy(global::DPI.Common.StatusCode p0) => default;
         public static bool IsDeviceInWriteProtect(global::DPI.Common.StatusCode p0) => default;
         public static bool IsError(object p0) => default;

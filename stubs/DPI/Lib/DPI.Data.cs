@@ -36,17 +36,17 @@ namespace DPI.Data
     public partial class CommunicationSetting
     {
         public CommunicationSetting() { }
-        public virtual global::System.Collections.Generic.List<object> BluetoothSettings { get; set; }
-        public virtual global::System.Collections.Generic.List<object> EmersonFieldbusInterfacesettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.BluetoothSetting> BluetoothSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.EmersonFieldbusInterfaceSetting> EmersonFieldbusInterfacesettings { get; set; }
         public virtual global::DPI.Data.FFDTMSetting FFDTMSetting { get; set; }
-        public virtual global::System.Collections.Generic.List<object> FieldBusNIcardSettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.FieldBusNICardSetting> FieldBusNIcardSettings { get; set; }
         public virtual global::DPI.Data.HartDTMSetting HartDTMSetting { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.HartModemSetting> HartModemSettings { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.HartMuxSetting> HartMuxSettings { get; set; }
         public virtual object LantavoAssistantSettings { get; set; }
         public virtual global::DPI.Util.ObservableCollectionEx<global::DPI.Data.ModbusSetting> ModbusSettings { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.RTSACPSetting> RTSACPSettings { get; set; }
-        public virtual global::System.Collections.Generic.List<object> VelledexFieldbusInterfacesettings { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.VelledexFieldbusInterfaceSetting> VelledexFieldbusInterfacesettings { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Data.XTERS232Setting> XTERS232Settings { get; set; }
     }
     public enum ConnectionMode { Multiplexer, Modem, EnhancedModem, ModbusBluetooth, XTERS232Bluetooth, RTSACPBluetooth, ModbusModem, RDMModem, ModbusEthernet, XTERS232Modem, RTSACPModem }
@@ -95,6 +95,7 @@ namespace DPI.Data
     {
         public DataItemCollection() { }
         protected override string GetKeyForItem(global::DPI.Data.DataItem item) => item.Name;
+        public virtual bool Remove(global::DPI.Data.IDataItem item) => base.Remove(item as global::DPI.Data.DataItem);
     }
     public partial class DataItemEventArgs : global::System.EventArgs
     {
@@ -102,7 +103,7 @@ namespace DPI.Data
         public virtual global::DPI.Data.DataItem Item { get; set; }
         public delegate void DataItemValueChangedEventDelegate(object sender, global::DPI.Data.DataItemEventArgs eventArgs);
     }
-    public partial class DataPointDefinition
+    public partial class DataPointDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public DataPointDefinition() { }
         public virtual object Value { get; set; }
@@ -146,7 +147,7 @@ namespace DPI.Data
     public partial class EnumDataItem : global::DPI.Data.Item
     {
         public EnumDataItem() { }
-        public EnumDataItem(global::DPI.Client.FDAVariableDefinition p0, global::DPI.Client.ClientFDADevice p1, object p2) { }
+        public EnumDataItem(global::DPI.Common.VariableDefinition p0, global::DPI.Network.IDevice p1, global::DPI.Localization.IResourceProvider p2) { }
         public virtual global::DPI.Data.CurrentEnumDataValue CurrentEnumDataValue { get; set; }
         public virtual global::DPI.Client.Enumeration Enumeration { get; set; }
         public virtual global::DPI.Common.EnumerationDefinition EnumerationDefinition { get; set; }
@@ -239,6 +240,7 @@ namespace DPI.Data
         void PausePolling();
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3);
+        global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3);
         void Stop();
     }
     public partial class InformationData
@@ -258,11 +260,14 @@ namespace DPI.Data
         public virtual string Name { get; set; }
         public virtual string Text { get; set; }
     }
+    public enum EIO_Mode { Port, USB, RTSACP }
     public partial class ItemCollection : global::System.Collections.Generic.List<global::DPI.Data.Item>
     {
         public ItemCollection() { }
         // Items are looked up by name.
+        public virtual global::DPI.Data.Item this[string name] => Find(i => i.Name == name);
         public virtual bool Contains(string p0) => Exists(i => i.Name == p0);
+        // Removes the items of that name.
         public virtual void Remove(string p0) { RemoveAll(i => i.Name == p0); }
     }
     public partial class ItemResultCollection : global::System.Collections.Generic.List<global::DPI.Data.ItemValueResult>
@@ -275,9 +280,6 @@ namespace DPI.Data
     public partial class ItemValueCollection : global::System.Collections.Generic.List<global::DPI.Common.ItemValue>
     {
         public ItemValueCollection() { }
-        public virtual void Add(global::DPI.Common.ItemValue p0) { }
-        public virtual void Clear() { }
-        public virtual int Count { get; set; }
     }
     public partial class ItemValueResult : global::DPI.Common.ItemValue
     {
@@ -321,7 +323,7 @@ namespace DPI.Data
         public virtual string IPAddress { get; set; }
         public virtual string IPPort { get; set; }
         public virtual bool IsEncrypted { get; set; }
-        public virtual global::DPI.Modbus.ModbusCommunicationMode Mode { get; set; }
+        public virtual int Mode { get; set; }
         public virtual string Parity { get; set; }
         public virtual string PollingRange { get; set; }
         public virtual global::DPI.Data.State State { get; set; }
@@ -381,8 +383,9 @@ namespace DPI.Data
     public partial class RTSACPMode
     {
         public RTSACPMode() { }
-        public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
-        public static global::System.Collections.Generic.List<object> RTSACPModes(object p0) => default;
+        public virtual int ID { get; set; }
+        public virtual string Label { get; set; }
+        public static global::System.Collections.Generic.List<global::DPI.Data.RTSACPMode> RTSACPModes(object p0) => new global::System.Collections.Generic.List<global::DPI.Data.RTSACPMode>();
     }
     public partial class RTSACPSetting
     {
@@ -392,7 +395,7 @@ namespace DPI.Data
         public virtual string ComPort { get; set; }
         public virtual string Delay { get; set; }
         public virtual string ID { get; set; }
-        public virtual global::DPI.XTERS232.XTERS232CommunicationMode Mode { get; set; }
+        public virtual int Mode { get; set; }
         public virtual string Parity { get; set; }
         public virtual global::DPI.Data.State State { get; set; }
         public virtual string StopBit { get; set; }
@@ -431,6 +434,7 @@ namespace DPI.Data
         public virtual void PausePolling() { }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual void Stop() { }
     }
     public partial class VAAMSHartDataSource : global::DPI.Data.IDataSource
@@ -448,6 +452,7 @@ namespace DPI.Data
         public virtual void PausePolling() { }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, object p1, out global::DPI.Data.ItemValueResult p2, out global::DPI.Common.DiagnosticInfo p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
+        public virtual global::DPI.Common.StatusCode Read(global::DPI.Common.OperationContext p0, global::DPI.Data.ItemCollection p1, out global::DPI.Data.ItemValueResultCollection p2, out global::DPI.Common.DiagnosticInfoCollection p3) { p2 = default; p3 = default; return global::DPI.Common.StatusCode.Bad; }
         public virtual void Stop() { }
     }
     public enum VADataSubscriptionList { VAPSTARCHIVEDPRESSURES, VAPSTPRESSURES }
@@ -466,8 +471,9 @@ namespace DPI.Data
     public partial class XTERS232Mode
     {
         public XTERS232Mode() { }
-        public virtual global::DPI.XTERS232.XTERS232CommunicationMode ID { get; set; }
-        public static global::System.Collections.Generic.List<object> XTERS232Modes(object p0) => default;
+        public virtual int ID { get; set; }
+        public virtual string Label { get; set; }
+        public static global::System.Collections.Generic.List<global::DPI.Data.XTERS232Mode> XTERS232Modes(object p0) => new global::System.Collections.Generic.List<global::DPI.Data.XTERS232Mode>();
     }
     public partial class XTERS232Setting
     {
@@ -477,7 +483,7 @@ namespace DPI.Data
         public virtual string ComPort { get; set; }
         public virtual string Delay { get; set; }
         public virtual string ID { get; set; }
-        public virtual global::DPI.XTERS232.XTERS232CommunicationMode Mode { get; set; }
+        public virtual int Mode { get; set; }
         public virtual string OperatorID { get; set; }
         public virtual string Parity { get; set; }
         public virtual global::DPI.Data.State State { get; set; }

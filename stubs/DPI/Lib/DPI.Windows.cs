@@ -11,7 +11,7 @@ namespace DPI.Windows
     public partial class DatabaseDirectoryNode : global::DPI.Windows.DeviceNode, global::DPI.Windows.INode
     {
         public DatabaseDirectoryNode() { }
-        public virtual object Acceleration { get; set; }
+        public virtual string Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
@@ -25,7 +25,7 @@ namespace DPI.Windows
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual string ID { get; set; }
         public virtual string IPAddress { get; set; }
-        public virtual object IPPort { get; set; }
+        public virtual string IPPort { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
         public virtual bool IsExpanded { get; set; }
@@ -34,7 +34,7 @@ namespace DPI.Windows
         public virtual bool IsSelected { get; set; }
         public virtual bool IsSupported { get; set; }
         public virtual string Label { get; set; }
-        public virtual object MasterType { get; set; }
+        public virtual string MasterType { get; set; }
         public virtual int Mode { get; set; }
         public virtual string MultiplexerAddressRange { get; set; }
         public virtual string Name { get; set; }
@@ -45,35 +45,31 @@ namespace DPI.Windows
         public virtual object Type { get; set; }
         public virtual string UserName { get; set; }
     }
-    public partial class DataBaseNode
+    public partial class DataBaseNode : global::DPI.Windows.Node
     {
         public DataBaseNode() { }
         public virtual void AddChild(global::DPI.Windows.DeviceNode p0) { }
-        public virtual global::System.Collections.Generic.List<global::DPI.Windows.Children> Childrens { get; set; }
     }
     public enum DeviceMode { Poll }
-    public partial class DeviceNode : global::DPI.Windows.INode
+    public partial class DeviceNode : global::DPI.Windows.Node, global::DPI.Windows.INode
     {
         public DeviceNode() { }
         public DeviceNode(global::DPI.Common.DeviceIdentity p0) { }
-        public virtual object Acceleration { get; set; }
+        public virtual string Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
-        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
-        public virtual string ComPort { get; set; }
         public virtual global::System.Windows.Media.ImageSource CustomIcon { get; set; }
         public virtual string Delay { get; set; }
         public virtual global::DPI.Common.DeviceIdentity DeviceInfo { get; set; }
         public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
-        public virtual string DisplayString { get; set; }
         public virtual void Dispose() { }
         public virtual global::System.Guid Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon2 { get; set; }
         public virtual string ID { get; set; }
         public virtual string IPAddress { get; set; }
-        public virtual object IPPort { get; set; }
+        public virtual string IPPort { get; set; }
         public virtual bool IsDBDeviceOpened { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
@@ -84,10 +80,9 @@ namespace DPI.Windows
         public virtual bool IsSupported { get; set; }
         public virtual bool IsWidgetLoaded { get; set; }
         public virtual string Label { get; set; }
-        public virtual object MasterType { get; set; }
+        public virtual string MasterType { get; set; }
         public virtual int Mode { get; set; }
         public virtual string MultiplexerAddressRange { get; set; }
-        public virtual string Name { get; set; }
         public virtual string Parity { get; set; }
         public virtual int PrimaryKey { get; set; }
         public virtual string ProtocolTag { get; set; }
@@ -100,7 +95,7 @@ namespace DPI.Windows
     public enum FieldConnectionType { ModbusSerialRTU, ModbusSerialRTUSlave, XTERS232SerialRS232, RTSACPSerial, HARTSerialBell202, Multiplexer, ModbusTCP, ModbusBluetooth, XTERS232Bluetooth, RTSACPBluetooth, XTERS232Ethernet, RTSACPWIFI, NIFF }
     public partial interface INode
     {
-        object Acceleration { get; set; }
+        string Acceleration { get; set; }
         void AddChild(object p0);
         object Address { get; }
         string BaudRate { get; set; }
@@ -114,7 +109,7 @@ namespace DPI.Windows
         global::System.Windows.Media.ImageSource Icon { get; set; }
         string ID { get; }
         string IPAddress { get; set; }
-        object IPPort { get; set; }
+        string IPPort { get; set; }
         bool IsDTM { get; set; }
         bool IsEncrypted { get; set; }
         bool IsExpanded { get; set; }
@@ -123,7 +118,7 @@ namespace DPI.Windows
         bool IsSelected { get; set; }
         bool IsSupported { get; set; }
         string Label { get; set; }
-        object MasterType { get; set; }
+        string MasterType { get; set; }
         int Mode { get; set; }
         string MultiplexerAddressRange { get; set; }
         string Name { get; set; }
@@ -134,26 +129,23 @@ namespace DPI.Windows
         object Type { get; }
         string UserName { get; set; }
     }
-    public partial class IOPeriPheralNode : global::DPI.Windows.INode
+    public partial class IOPeriPheralNode : global::DPI.Windows.Node, global::DPI.Windows.INode
     {
         public IOPeriPheralNode() { }
-        public virtual object Acceleration { get; set; }
+        public virtual string Acceleration { get; set; }
         public virtual void AddChild(object p0) { }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
         public virtual object BluetoothCOMPort { get; set; }
-        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
-        public virtual string ComPort { get; set; }
         public virtual global::DPI.Common.NamedProperties ConnectionProperties { get; set; }
         public virtual string Delay { get; set; }
         public virtual global::DPI.Common.DeviceTag DeviceTag { get; set; }
-        public virtual string DisplayString { get; set; }
         public virtual void Dispose() { }
         public virtual global::System.Guid Guid { get; set; }
         public virtual global::System.Windows.Media.ImageSource Icon { get; set; }
         public virtual string ID { get; set; }
         public virtual string IPAddress { get; set; }
-        public virtual object IPPort { get; set; }
+        public virtual string IPPort { get; set; }
         public virtual bool IsDTM { get; set; }
         public virtual bool IsEncrypted { get; set; }
         public virtual bool IsExpanded { get; set; }
@@ -164,10 +156,9 @@ namespace DPI.Windows
         public virtual bool IsSupported { get; set; }
         public virtual string Label { get; set; }
         public virtual string Label2 { get; set; }
-        public virtual object MasterType { get; set; }
+        public virtual string MasterType { get; set; }
         public virtual int Mode { get; set; }
         public virtual string MultiplexerAddressRange { get; set; }
-        public virtual string Name { get; set; }
         public virtual string OperatorID { get; set; }
         public virtual string Parity { get; set; }
         public virtual int PrimaryKey { get; set; }
@@ -178,11 +169,10 @@ namespace DPI.Windows
         public virtual string UserName { get; set; }
         public virtual string UserPassword { get; set; }
     }
-    public enum MessageIcon { InformationIcon }
     public partial class NetworkTopologyModel
     {
         public NetworkTopologyModel() { }
-        public virtual global::DPI.Windows.INode CreateNode(object p0, global::System.Type p1, object p2, object p3, string p4, object p5, object p6, string p7, string p8, string p9, object p10) => default;
+        public static global::DPI.Windows.INode CreateNode(object p0, global::System.Type p1, object p2, object p3, string p4, object p5, object p6, string p7, string p8, string p9, object p10) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.IResourceProvider p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, string p11, object p12) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.IResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14, string p15) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateNode(global::DPI.Localization.IResourceProvider p0, global::System.Type p1, object p2, string p3, string p4, object p5, string p6, object p7, string p8, string p9, object p10, string p11, string p12, string p13, bool p14) => default;
@@ -195,6 +185,11 @@ namespace DPI.Windows
     public partial class Node : global::DPI.Windows.IOPeriPheralNode
     {
         public Node() { }
+        public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
+        public virtual string ComPort { get; set; }
+        public virtual string DisplayString { get; set; }
+        public virtual string Name { get; set; }
+        public virtual global::DPI.Windows.Node Parent { get; set; }
     }
     public partial class ProtocolNode
     {

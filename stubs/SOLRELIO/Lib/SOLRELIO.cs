@@ -2,7 +2,7 @@
 // typed from its call sites. Device calls answer as a device that is not connected (no data, false, default status).
 namespace SOLRELIO
 {
-    public partial class ChartItemDefinition
+    public partial class ChartItemDefinition : global::SOLRELIO.Common.ControlDefinition
     {
         public ChartItemDefinition() { }
         public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
@@ -13,11 +13,7 @@ namespace SOLRELIO
         public CryptographyHelper() { }
         public static string Encrypt(string p0, bool p1) => default;
     }
-    public partial class DeviceStatusUpdateDelegate
-    {
-        public DeviceStatusUpdateDelegate() { }
-        public DeviceStatusUpdateDelegate(global::System.Action<string> p0) { }
-    }
+    public delegate void DeviceStatusUpdateDelegate(string deviceStatus);
     public partial class HiPerfTimer
     {
         public HiPerfTimer() { }
@@ -46,7 +42,7 @@ namespace SOLRELIO
     {
         string Name { get; }
         object Value { get; }
-        event System.EventHandler ValueChanged;
+        event global::SOLRELIO.ValueChangedDelegate ValueChanged;
     }
     public partial class LineTextDefinition : global::SOLRELIO.Common.ControlDefinition
     {
@@ -63,14 +59,6 @@ namespace SOLRELIO
         public static void Fatal(int p0, string p1, string p2) { }
         public static void Info(string p0) { }
     }
-    public partial class SqlCeConnection
-    {
-        public SqlCeConnection() { }
-        public SqlCeConnection(string p0) { }
-        public virtual void Close() { }
-        public virtual void Open() { }
-        public virtual global::System.Data.ConnectionState State { get; set; }
-    }
     public partial class TxtActuatorValue
     {
         public TxtActuatorValue() { }
@@ -83,11 +71,7 @@ namespace SOLRELIO
         public virtual global::SOLRELIO.ItemValueCollection Text { get; set; }
         public virtual global::System.Windows.Visibility Visibility { get; set; }
     }
-    public partial class ValueChangedDelegate
-    {
-        public ValueChangedDelegate() { }
-        public ValueChangedDelegate(global::System.Action<object, global::SOLRELIO.ValueChangedEventArgs> p0) { }
-    }
+    public delegate void ValueChangedDelegate(object sender, global::SOLRELIO.ValueChangedEventArgs args);
     public partial class ValueChangedEventArgs : global::System.EventArgs
     {
         public ValueChangedEventArgs() { }
