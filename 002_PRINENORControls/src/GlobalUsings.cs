@@ -39,5 +39,3 @@ global using DeviceTag = DPI.Common.DeviceTag;
 // DeviceIdentity is DPI.Common's (a node's DeviceInfo takes it).
 global using NetworkTopologyModel = DPI.Windows.NetworkTopologyModel;
 global using DeviceIdentity = DPI.Common.DeviceIdentity;
-// The audit-log event categories are DPI.Common's, also in files that don't import it.
-global using EventCategories = DPI.Common.EventCategories;

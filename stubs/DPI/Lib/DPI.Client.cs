@@ -140,6 +140,10 @@ namespace DPI.Client
         public FDAVariableDefinition() { }
         public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
         public virtual string Name { get; set; }
+        public virtual string DependentAlarmItem { get; set; }
+        public virtual bool IsRevisionVariable { get; set; }
+        public virtual string TableColumnName { get; set; }
+        public virtual short TorqueType { get; set; }
     }
     public partial class FFPollingView
     {

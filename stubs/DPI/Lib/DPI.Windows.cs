@@ -182,7 +182,7 @@ namespace DPI.Windows
         public static global::DPI.Windows.IOPeriPheralNode CreateRTSACPNode(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, string p12) => default;
         public static global::DPI.Windows.IOPeriPheralNode CreateXTERS232Node(object p0, global::System.Type p1, object p2, object p3, object p4, object p5, object p6, object p7, object p8, object p9, object p10, object p11, object p12, object p13, string p14) => default;
     }
-    public partial class Node : global::DPI.Windows.IOPeriPheralNode
+    public partial class Node
     {
         public Node() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
