@@ -73,23 +73,21 @@ namespace PRINENOR.Controls
         public UPLOADERUSE_CURRENTDATE() { }
         public virtual global::System.Collections.Generic.List<global::PRINENOR.Controls.UPLOADERPARAMETER> PARAMETERLIST { get; set; }
     }
-    public partial class VACircularGaugeControl
+    // The analog gauge VAGuageControl's XAML holds (its Loaded, Opacity and UpdateLayout are the control's own).
+    public partial class VACircularGaugeControl : global::System.Windows.Controls.UserControl
     {
         public VACircularGaugeControl() { }
         public virtual double CurrentValue { get; set; }
         public virtual void Dispose() { }
         public virtual void DrawScale() { }
-        public virtual event global::System.EventHandler<global::System.Windows.RoutedEventArgs> Loaded;
         public virtual int MajorDivisionsCount { get; set; }
         public virtual double MaxValue { get; set; }
         public virtual double MinValue { get; set; }
-        public virtual double Opacity { get; set; }
         public virtual global::System.Windows.UIElement Pointer { get; set; }
         public virtual object Radius { get; set; }
         public virtual object RangeIndicatorRadius { get; set; }
         public virtual object ScaleLabelRadius { get; set; }
         public virtual object ScaleRadius { get; set; }
         public virtual void SetDialTextForPosition(string p0) { }
-        public virtual void UpdateLayout() { }
     }
 }
