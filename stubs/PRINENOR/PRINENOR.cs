@@ -28,6 +28,7 @@ namespace PRINENOR
     public partial interface IOperation
     {
         global::DPI.Common.ControlDefinition ControlDefinition { get; }
+        string Name { get; }
     }
     // The protocol numbers stored in a tag's ProtocolType column, as the scheduler compares them (values are the stand-in's).
     public enum ProtocolTypes { None, HART, EtherNetIP24, EtherNetIP40 }
