@@ -31,10 +31,8 @@ namespace DPI.DeviceUI
         public Enums() { }
         public virtual global::DPI.DeviceUI.StationCommStatus StationCommStatus { get; set; }
     }
-    public partial class OperationBase : global::PRINENOR.IOperation
+    public partial class OperationBase
     {
-        // An operation goes by its class name (the controller's operations are looked up by it).
-        public virtual string Name => GetType().Name;
         public OperationBase() { }
         public OperationBase(global::DPI.UI.IWidgetController p0) { }
         public virtual global::DPI.UI.IWidgetController _WidgetController { get; set; }
