@@ -363,7 +363,7 @@ namespace DPI.Common
         public DeviceWidgetWindow() { Closing += (s, e) => WindowClosing(s, e); Closed += (s, e) => WindowClosed(s, e); }
         public DeviceWidgetWindow(global::DPI.UI.IDPIContainer p0) : this() { UnityContainer = p0; }
         public virtual global::DPI.Common.DynamicWidget _Widget { get; set; }
-        public virtual global::DPI.Client.ClientFDADevice Device { get; set; }
+        public virtual global::DPI.Network.IDevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void Dispose() { Dispose(true); }
         public virtual bool IsClosed { get; set; }
@@ -644,11 +644,6 @@ namespace DPI.Common
         public virtual string Margin { get; set; }
         public virtual string Name { get; set; }
     }
-    public partial class ReportDataSource
-    {
-        public ReportDataSource() { }
-        public ReportDataSource(string p0, global::System.Collections.Generic.List<object> p1) { }
-    }
     public partial class RequestData
     {
         public RequestData() { }
@@ -691,7 +686,7 @@ namespace DPI.Common
         public virtual string VerticalAlignment { get; set; }
         public virtual int Width { get; set; }
     }
-    public partial class StatusCode : object, global::DPI.Common.IStatusCode
+    public partial class StatusCode : global::DPI.ServerStatus, global::DPI.Common.IStatusCode
     {
         public StatusCode() { }
         public static global::DPI.Common.StatusCode Bad { get; } = new global::DPI.Common.StatusCode { Code = 0x80000000u };
@@ -721,12 +716,12 @@ namespace DPI.Common
         public virtual string Margin { get; set; }
         public virtual string Name { get; set; }
     }
-    public partial class TableColumnDefinition : global::DPI.Common.ControlDefinition
+    public partial class TableColumnDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public TableColumnDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
     }
-    public partial class TableLayoutDefinition : global::DPI.Common.ControlDefinition
+    public partial class TableLayoutDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public TableLayoutDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
