@@ -16,7 +16,7 @@ namespace DPI.Configuration
     public partial class ConfigurationElement : global::DPI.Common.WidgetDefinition
     {
         public ConfigurationElement() { }
-        public virtual object GetElement(string p0) => default;
+        public virtual object GetElement(string p0) => global::DPI.ElementLookup.ByName(Children, p0);
     }
     public partial class Definitions
     {
