@@ -20,6 +20,7 @@ namespace DPI.Common
         public virtual bool IsContainsBlockButton { get; set; }
         public virtual bool IsHeaderVisibility { get; set; }
         public virtual string NormalMode { get; set; }
+        public virtual string ParameterWidgetName { get; set; }
         public virtual string PermitedMode { get; set; }
         public virtual string TargetMode { get; set; }
     }
@@ -184,7 +185,10 @@ namespace DPI.Common
         public static string XTC_PROPERTY_SOFTWAREVERSIONID { get; set; }
         public static string XTE3000 { get; set; }
     }
-    public enum ConnectionStatus { Read }
+    public partial class ConnectionStatus
+    {
+        public const int Read = (int)global::DPI.Network.CommunicationStatus.Active;
+    }
     public partial class ControlDefinition : global::DPI.Common.ElementDefinition, global::PRINENOR.IConfigurationElement
     {
         public ControlDefinition() { }
@@ -228,7 +232,9 @@ namespace DPI.Common
         public virtual string TextAlignment { get; set; }
         public virtual string Type { get; set; }
         public virtual object TypeOf { get; set; }
-        public virtual object Value { get; set; }
+        // The operations read a control's value as text (file names, page names, load modes).
+        public virtual string Value { get; set; }
+        object global::PRINENOR.IConfigurationElement.Value => Value;
         public virtual string VerticalAlignment { get; set; }
         public virtual bool Visible { get; set; }
         public virtual int Width { get; set; }
@@ -358,7 +364,7 @@ namespace DPI.Common
         public DeviceWidgetWindow() { Closing += (s, e) => WindowClosing(s, e); Closed += (s, e) => WindowClosed(s, e); }
         public DeviceWidgetWindow(global::DPI.UI.IDPIContainer p0) : this() { UnityContainer = p0; }
         public virtual global::DPI.Common.DynamicWidget _Widget { get; set; }
-        public virtual global::DPI.Client.ClientFDADevice Device { get; set; }
+        public virtual global::DPI.Network.IDevice Device { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void Dispose() { Dispose(true); }
         public virtual bool IsClosed { get; set; }
@@ -433,10 +439,9 @@ namespace DPI.Common
         public virtual string Value { get; set; }
     }
     public enum EventCategories { None, UserEvents, System, Configuration, CategoryConfigurationChanges, Application, Administration, ActionsTriggered, Settings, ConfigurationEvent, Information, Null }
-    public partial class ExpanderLayout
+    public partial class ExpanderLayout : global::System.Windows.Controls.Expander
     {
         public ExpanderLayout() { }
-        public virtual object Header { get; set; }
     }
     public partial class FieldBusNICardSetting
     {
@@ -516,17 +521,16 @@ namespace DPI.Common
     {
         uint Code { get; }
     }
-    public partial class ItemResult
+    // A written or read item's result: its item and value with the status the device answered.
+    public partial class ItemResult : global::DPI.Common.ItemValue
     {
         public ItemResult() { }
-        public virtual string Name { get; set; }
         public virtual object StatusCode { get; set; }
     }
-    public partial class ItemValue : global::SOLRELIO.ItemValueCollection
+    public partial class ItemValue : global::DPI.Client.ItemIdentifier
     {
         public ItemValue() { }
-        public ItemValue(string p0, object p1) { Name = p0; Value = p1; }
-        public virtual string Name { get; set; }
+        public ItemValue(string name, object value) { Name = name; Value = value; }
         public virtual object Value { get; set; }
     }
     public partial class IVAChannel
@@ -641,11 +645,6 @@ namespace DPI.Common
         public virtual string Margin { get; set; }
         public virtual string Name { get; set; }
     }
-    public partial class ReportDataSource
-    {
-        public ReportDataSource() { }
-        public ReportDataSource(string p0, global::System.Collections.Generic.List<object> p1) { }
-    }
     public partial class RequestData
     {
         public RequestData() { }
@@ -688,7 +687,7 @@ namespace DPI.Common
         public virtual string VerticalAlignment { get; set; }
         public virtual int Width { get; set; }
     }
-    public partial class StatusCode : object, global::DPI.Common.IStatusCode
+    public partial class StatusCode : global::DPI.ServerStatus, global::DPI.Common.IStatusCode
     {
         public StatusCode() { }
         public static global::DPI.Common.StatusCode Bad { get; } = new global::DPI.Common.StatusCode { Code = 0x80000000u };
@@ -718,12 +717,12 @@ namespace DPI.Common
         public virtual string Margin { get; set; }
         public virtual string Name { get; set; }
     }
-    public partial class TableColumnDefinition : global::DPI.Common.ControlDefinition
+    public partial class TableColumnDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public TableColumnDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
     }
-    public partial class TableLayoutDefinition : global::DPI.Common.ControlDefinition
+    public partial class TableLayoutDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public TableLayoutDefinition() { }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ControlDefinition> Children { get; set; }
@@ -832,14 +831,52 @@ namespace DPI.Common
         public virtual void SetUserTextValue() { }
         public virtual object txtDatasetValue { get; set; }
     }
-    public partial class VariableDefinition
+    // A device variable's definition: the element definition a DataItem is bound to.
+    public partial class VariableDefinition : global::DPI.Configuration.ConfigurationElement, global::DPI.IElementDefinition
     {
         public VariableDefinition() { }
+        public virtual string AlarmCategory { get; set; }
+        public virtual string AlertMessage { get; set; }
+        public virtual string Background { get; set; }
+        public virtual string ChildAlarms { get; set; }
+        public virtual global::System.Collections.Generic.List<global::DPI.Common.StackLayoutDefinition> Children { get; set; }
+        public virtual int CurveID { get; set; }
+        public virtual string DataType { get; set; }
+        public virtual string DefaultValue { get; set; }
         public virtual string DependentAlarmItem { get; set; }
+        public virtual bool Enabled { get; set; }
+        public virtual string FormatString { get; set; }
+        public virtual string Formatter { get; set; }
+        public virtual int Height { get; set; }
+        public virtual string IncludeIf { get; set; }
+        public virtual bool IsDataSetAvailable { get; set; }
+        public virtual bool IsEnumTextControl { get; set; }
         public virtual bool IsRevisionVariable { get; set; }
+        public virtual bool IsTabHeader { get; set; }
+        public virtual string Label { get; set; }
+        public virtual string Margin { get; set; }
+        public virtual string Maximum { get; set; }
+        public virtual int MaxLength { get; set; }
+        public virtual int MaxWidth { get; set; }
+        public virtual string Minimum { get; set; }
+        public virtual int MinWidth { get; set; }
+        public virtual string ModbusEnumFor { get; set; }
         public virtual string Name { get; set; }
+        public virtual string NavigationWidget { get; set; }
+        public virtual string ParentAlarm { get; set; }
+        public virtual string ParentName { get; set; }
+        public virtual string ReportKey { get; set; }
+        public virtual string ReportLabel { get; set; }
+        public virtual string Status { get; set; }
         public virtual string TableColumnName { get; set; }
-        public virtual int TorqueType { get; set; }
+        public virtual string TableName { get; set; }
+        public virtual string ToolTip { get; set; }
+        public virtual short TorqueType { get; set; }
+        public virtual object TypeOf { get; set; }
+        public virtual string Unit { get; set; }
+        public virtual bool Visible { get; set; }
+        public virtual int Width { get; set; }
+        public virtual string WidthType { get; set; }
     }
     public partial class VATemperatureControl : global::DPI.Controls.DataControl
     {

@@ -52,7 +52,10 @@ namespace DPI
         public virtual bool Visible { get; set; }
         public virtual int Width { get; set; }
     }
-    public enum CommunicationStatusEnum { NoCommunication }
+    public partial class CommunicationStatusEnum
+    {
+        public const int NoCommunication = (int)global::DPI.Network.CommunicationStatus.DeviceNotConnected;
+    }
     public partial class CONFIG
     {
         public CONFIG() { }
@@ -118,10 +121,9 @@ namespace DPI
         public const string UpdateFWDStatusLogEvent = "UpdateFWDStatusLogEvent";
         public const string UpdateFWDProgressValueEvent = "UpdateFWDProgressValueEvent";
     }
-    public partial class ExportMapTaskDefinition
+    public partial class ExportMapTaskDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public ExportMapTaskDefinition() { }
-        public virtual global::System.Collections.Generic.List<global::PRINENOR.IConfigurationElement> Children { get; set; }
     }
     public enum FDTUserLevel { Undefined, AllUsersOperator, Supervisor }
     public partial class FeatureManager
@@ -216,7 +218,7 @@ namespace DPI
         string ModbusEnumFor { get; }
         string Name { get; set; }
         string NavigationWidget { get; }
-        object ParentAlarm { get; }
+        string ParentAlarm { get; }
         string ParentName { get; }
         string ReportKey { get; }
         string ReportLabel { get; }
@@ -309,11 +311,11 @@ namespace DPI
         public static void Info(int p0, string p1, object p2) { }
         public static void WriteMessage(int p0, string p1, string p2) { }
     }
-    public partial class ModbusRegisterRangeDefinition
+    public partial class ModbusRegisterRangeDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public ModbusRegisterRangeDefinition() { }
-        public virtual object EndAddress { get; set; }
-        public virtual object StartAddress { get; set; }
+        public virtual int EndAddress { get; set; }
+        public virtual int StartAddress { get; set; }
     }
     public partial class ModelPort
     {
@@ -350,11 +352,10 @@ namespace DPI
         public virtual ushort RegisterNumber { get; set; }
         public virtual string WriteCommand { get; set; }
     }
-    public partial class ParameterInfoDefinition
+    public partial class ParameterInfoDefinition : global::DPI.Configuration.ConfigurationElement
     {
         public ParameterInfoDefinition() { }
         public virtual string CommandName { get; set; }
-        public virtual string Name { get; set; }
     }
     public enum ProcessingMode { Local }
     public enum ProcessVariableResourceStrings { Active }
@@ -397,12 +398,6 @@ namespace DPI
         public ServerStatus() { }
     }
     public enum SoftwareVersionId { XTE, ICON, ICON2000Starter, EFSStarter, F01Starter, XTERS232Starter, ICON3000Starter, XTERS232Pro, ICON3000Pro, EFSPro, F01Pro }
-    public partial class SubreportProcessingEventArgs : global::System.EventArgs
-    {
-        public SubreportProcessingEventArgs() { }
-        public virtual global::System.Collections.Generic.List<object> DataSources { get; set; }
-        public virtual global::System.Collections.Generic.Dictionary<string, object> Parameters { get; set; }
-    }
     public partial class SubscribeItemDefination
     {
         public SubscribeItemDefination() { }

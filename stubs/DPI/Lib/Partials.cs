@@ -196,6 +196,7 @@ namespace DPI.Controls
         public virtual global::DPI.Controls.BtnOK btnOK { get; set; }
         public virtual global::DPI.Controls.ChkApply chkApply { get; set; }
         public virtual global::DPI.Controls.ChkBox chkBox { get; set; }
+        public virtual global::DPI.UI.IDPIContainer Container { get; set; }
         protected virtual void Dispose(bool isDisposable) { }
         public virtual void Dispose() { Dispose(true); }
         public virtual void InitializeComponent() { }
