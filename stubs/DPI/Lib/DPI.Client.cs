@@ -22,12 +22,12 @@ namespace DPI.Client
         public virtual global::System.Collections.Generic.List<object> _SubscriptionCollection { get; set; }
         public virtual object _SubscriptionLock { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Common.IVariable> _VariableCollection { get; set; }
-        public virtual void AddSubscription(global::DPI.Client.IDeviceDataSubscription subscription) { }
-        public virtual void AddWidget(global::DPI.UI.IWidgetController p0) { }
+        public virtual void AddSubscription(global::DPI.Client.IDeviceDataSubscription subscription) { (_SubscriptionCollection ?? (_SubscriptionCollection = new global::System.Collections.Generic.List<object>())).Add(subscription); }
+        public virtual void AddWidget(global::DPI.UI.IWidgetController p0) { (WidgetCollection ?? (WidgetCollection = new global::System.Collections.Generic.List<global::DPI.UI.IWidgetController>())).Add(p0); }
         public virtual global::DPI.Client.AlarmBitMask AlarmBitMask { get; set; }
         public virtual void AuditLogEntry(object p0, object p1, string p2, string p3) { }
-        public virtual void ClearSelectiveVariables(string KeyWordToSerach) { }
-        public virtual void ClearVariableCollection() { }
+        public virtual void ClearSelectiveVariables(string KeyWordToSerach) { _VariableCollection?.RemoveAll(v => v.Name != null && v.Name.Contains(KeyWordToSerach)); }
+        public virtual void ClearVariableCollection() { _VariableCollection?.Clear(); }
         public virtual void Close() { }
         public virtual global::DPI.Network.INetworkService ConnectionService { get; set; }
         public virtual global::DPI.ControlFactory ControlFactory { get; set; }
@@ -48,8 +48,15 @@ namespace DPI.Client
         public virtual dynamic GetCommunicationStatus() => base.GetCommunicationStatus();
         public virtual global::DPI.Common.EnumerationDefinition GetEnumeration(string p0) => default;
         public virtual global::DPI.Common.IValueFormatter GetFormatter(object p0) => default;
-        public virtual global::DPI.Common.IVariable GetOrCreateVariable(string p0) => default;
-        public virtual global::DPI.UI.IWidgetController GetWidget(object p0) => default;
+        // The device's variable of that name, made on first use.
+        public virtual global::DPI.Common.IVariable GetOrCreateVariable(string p0)
+        {
+            if (_VariableCollection == null) _VariableCollection = new global::System.Collections.Generic.List<global::DPI.Common.IVariable>();
+            var variable = _VariableCollection.Find(v => v.Name == p0);
+            if (variable == null) _VariableCollection.Add(variable = new global::DPI.Client.DeviceVariable(p0));
+            return variable;
+        }
+        public virtual global::DPI.UI.IWidgetController GetWidget(object p0) => WidgetCollection?.Find(w => w.Name == p0?.ToString());
         public virtual global::DPI.Common.DeviceIdentity Identity { get; set; }
         public virtual void Initialize() { }
         public virtual bool IsFeatureSetMatch(object p0) => default;
@@ -72,10 +79,10 @@ namespace DPI.Client
             }
         }
         public virtual string RegisterMappingSchemaFileName { get; set; }
-        public virtual void RemoveAllWidgets() { }
+        public virtual void RemoveAllWidgets() { WidgetCollection?.Clear(); }
         public virtual void RemoveControl(object p0) { }
-        public virtual void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { }
-        public virtual void RemoveWidget(string p0) { }
+        public virtual void RemoveSubscription(global::DPI.Client.IDeviceDataSubscription p0) { _SubscriptionCollection?.Remove(p0); }
+        public virtual void RemoveWidget(string p0) { WidgetCollection?.RemoveAll(w => w.Name == p0); }
         public virtual string ReportTemplateFilePath { get; set; }
         public virtual global::DPI.Localization.IResourceProvider ResourceProvider { get; set; }
         public virtual global::DPI.Windows.INode Rootnode { get; set; }
