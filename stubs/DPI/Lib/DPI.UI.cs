@@ -183,7 +183,7 @@ namespace DPI.UI
         public virtual global::DPI.Data.DataItemCollection BindableItemCollection { get; set; }
         public virtual void CancelRequests() { }
         public virtual bool CanSubscribe() => default;
-        public virtual void ClearHotItem(string p0) { }
+        public virtual void ClearHotItem(string p0) { var item = GetItem(p0); if (item != null) item.IsHot = false; }
         public virtual void Close() { }
         public virtual global::DPI.Client.IDeviceDataSubscription CreateSubscription(global::DPI.SubscriptionDefinition subscriptionDefintion) => default;
         public virtual global::DPI.Common.WidgetDefinition Definition { get; set; }
@@ -195,10 +195,21 @@ namespace DPI.UI
         public static string FFLoadConfigurationOperationText { get; set; }
         public virtual global::DPI.UI.IControl GetControl(object p0) => default;
         public virtual global::DPI.UI.IControl GetControlByControlTtype(string p0, string p1) => default;
-        public virtual global::DPI.Data.ItemValueCollection GetHotItems() => default;
-        public virtual global::DPI.Data.DataItem GetItem(object p0) => default;
+        // The values the user changed and has not written yet.
+        public virtual global::DPI.Data.ItemValueCollection GetHotItems()
+        {
+            var hot = new global::DPI.Data.ItemValueCollection();
+            if (BindableItemCollection != null) foreach (var item in BindableItemCollection) if (item.IsHot) hot.Add(new global::DPI.Common.ItemValue(item.Name, item.UserValue));
+            return hot;
+        }
+        public virtual global::DPI.Data.DataItem GetItem(object p0) => p0 != null && BindableItemCollection != null && BindableItemCollection.Contains(p0.ToString()) ? BindableItemCollection[p0.ToString()] as global::DPI.Data.DataItem : null;
         public virtual global::DPI.Data.ItemCollection GetItemsToReadCollection(bool p0) => default;
-        public virtual global::DPI.Data.DataItem GetOrCreateBindableDataItem(string p0) => default;
+        public virtual global::DPI.Data.DataItem GetOrCreateBindableDataItem(string p0)
+        {
+            var item = GetItem(p0);
+            if (item == null && p0 != null) (BindableItemCollection ?? (BindableItemCollection = new global::DPI.Data.DataItemCollection())).Add(item = new global::DPI.Data.DataItem { Name = p0 });
+            return item;
+        }
         public virtual global::DPI.Data.ItemCollection GetPortAndPositionRawItemsToRead() => default;
         public virtual global::DPI.Data.ItemCollection GetPortItemsToRead() => default;
         public virtual void Initialize() { }
