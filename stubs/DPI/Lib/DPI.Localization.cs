@@ -15,7 +15,7 @@ namespace DPI.Localization
     {
         public ComputerNode() { }
         public virtual string Acceleration { get; set; }
-        public virtual void AddChild(object p0) { }
+        public virtual void AddChild(object p0) { Childrens = global::DPI.Windows.NodeChildren.Add(Childrens, p0, null); }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
@@ -43,7 +43,7 @@ namespace DPI.Localization
         public virtual string Name { get; set; }
         public virtual string Parity { get; set; }
         public virtual int PrimaryKey { get; set; }
-        public virtual void RemoveChild(object p0) { }
+        public virtual void RemoveChild(object p0) { Childrens?.Remove(p0 as global::DPI.Windows.INode); }
         public virtual string StopBit { get; set; }
         public virtual object Type { get; set; }
         public virtual string UserName { get; set; }

@@ -12,7 +12,7 @@ namespace DPI.Windows
     {
         public DatabaseDirectoryNode() { }
         public virtual string Acceleration { get; set; }
-        public virtual void AddChild(object p0) { }
+        public virtual void AddChild(object p0) { Childrens = global::DPI.Windows.NodeChildren.Add(Childrens, p0, this); }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
         public virtual global::System.Collections.Generic.List<global::DPI.Windows.INode> Childrens { get; set; }
@@ -40,7 +40,7 @@ namespace DPI.Windows
         public virtual string Name { get; set; }
         public virtual string Parity { get; set; }
         public virtual int PrimaryKey { get; set; }
-        public virtual void RemoveChild(object p0) { }
+        public virtual void RemoveChild(object p0) { Childrens?.Remove(p0 as global::DPI.Windows.INode); }
         public virtual string StopBit { get; set; }
         public virtual object Type { get; set; }
         public virtual string UserName { get; set; }
@@ -48,7 +48,7 @@ namespace DPI.Windows
     public partial class DataBaseNode : global::DPI.Windows.Node
     {
         public DataBaseNode() { }
-        public virtual void AddChild(global::DPI.Windows.DeviceNode p0) { }
+        public virtual void AddChild(global::DPI.Windows.DeviceNode p0) { Childrens = global::DPI.Windows.NodeChildren.Add(Childrens, p0, this); }
     }
     public enum DeviceMode { Poll }
     public partial class DeviceNode : global::DPI.Windows.Node, global::DPI.Windows.INode
@@ -56,7 +56,7 @@ namespace DPI.Windows
         public DeviceNode() { }
         public DeviceNode(global::DPI.Common.DeviceIdentity p0) { DeviceInfo = p0; }
         public virtual string Acceleration { get; set; }
-        public virtual void AddChild(object p0) { }
+        public virtual void AddChild(object p0) { Childrens = global::DPI.Windows.NodeChildren.Add(Childrens, p0, this); }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
         public virtual global::System.Windows.Media.ImageSource CustomIcon { get; set; }
@@ -86,7 +86,7 @@ namespace DPI.Windows
         public virtual string Parity { get; set; }
         public virtual int PrimaryKey { get; set; }
         public virtual string ProtocolTag { get; set; }
-        public virtual void RemoveChild(object p0) { }
+        public virtual void RemoveChild(object p0) { Childrens?.Remove(p0 as global::DPI.Windows.INode); }
         public virtual string StopBit { get; set; }
         public virtual string SubGroupName { get; set; }
         public virtual object Type { get; set; }
@@ -133,7 +133,7 @@ namespace DPI.Windows
     {
         public IOPeriPheralNode() { }
         public virtual string Acceleration { get; set; }
-        public virtual void AddChild(object p0) { }
+        public virtual void AddChild(object p0) { Childrens = global::DPI.Windows.NodeChildren.Add(Childrens, p0, this); }
         public virtual object Address { get; set; }
         public virtual string BaudRate { get; set; }
         public virtual object BluetoothCOMPort { get; set; }
@@ -162,7 +162,7 @@ namespace DPI.Windows
         public virtual string OperatorID { get; set; }
         public virtual string Parity { get; set; }
         public virtual int PrimaryKey { get; set; }
-        public virtual void RemoveChild(object p0) { }
+        public virtual void RemoveChild(object p0) { Childrens?.Remove(p0 as global::DPI.Windows.INode); }
         public virtual string StopBit { get; set; }
         public virtual object Type { get; set; }
         public virtual string UserLevel { get; set; }

@@ -282,7 +282,7 @@ namespace DPI
     public partial class IOPortNode : global::DPI.Windows.Node
     {
         public IOPortNode() { }
-        public virtual void AddChild(global::DPI.Windows.IOPeriPheralNode p0) { }
+        public virtual void AddChild(global::DPI.Windows.IOPeriPheralNode p0) { Childrens = global::DPI.Windows.NodeChildren.Add(Childrens, p0, this); }
     }
     public partial interface IPreferenceSettings
     {
