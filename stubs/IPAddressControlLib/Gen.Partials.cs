@@ -4,7 +4,8 @@ namespace IPAddressControlLib
 {
     public partial class IPAddressControl
     {
-        public virtual void SetAddressBytes(byte[] p0) { }
-        public virtual bool Validate() => default;
+        public virtual void SetAddressBytes(byte[] p0) { Text = p0 == null ? string.Empty : string.Join(".", p0); }
+        // Four dotted fields of 0 to 255.
+        public virtual bool Validate() { var fields = Text.Split('.'); return fields.Length == 4 && global::System.Array.TrueForAll(fields, f => byte.TryParse(f, out byte b)); }
     }
 }

@@ -153,7 +153,7 @@ namespace DPI.Data
     public partial class EnumDataItem : global::DPI.Data.Item
     {
         public EnumDataItem() { }
-        public EnumDataItem(global::DPI.Common.VariableDefinition p0, global::DPI.Network.IDevice p1, global::DPI.Localization.IResourceProvider p2) { }
+        public EnumDataItem(global::DPI.Common.VariableDefinition p0, global::DPI.Network.IDevice p1, global::DPI.Localization.IResourceProvider p2) { Definition = p0; Name = p0?.Name; }
         public virtual global::DPI.Data.CurrentEnumDataValue CurrentEnumDataValue { get; set; }
         public virtual global::DPI.Client.Enumeration Enumeration { get; set; }
         public virtual global::DPI.Common.EnumerationDefinition EnumerationDefinition { get; set; }
