@@ -25,7 +25,7 @@ namespace SOLRELIO.Controls
         public virtual void Initialize() { }
         public virtual void InitializeConverter() { }
         public virtual void OnCultureChanged(string culture) { }
-        public virtual void SetDataItem(object p0) { }
+        public virtual void SetDataItem(object p0) { if (p0 is global::DPI.Data.DataItem item) DataItem = item; }
         public virtual void SetStatus(global::SOLRELIO.Common.IOStatus p0) { }
         public virtual global::SOLRELIO.Controls.UnitDataItem UnitDataItem { get; set; }
         public virtual void UpdateDataSetValue(object dataSetValue) { }

@@ -51,9 +51,10 @@ namespace DPI.Controls
         public virtual string LabelText { get; set; }
         public virtual void OnCultureChanged(string culture) { }
         public virtual void Reset(global::DPI.Data.DataItem dataItem) { }
-        public virtual void SetDataItem(object p0) { }
-        public virtual void SetLabelText(string p0) { }
-        public virtual void SetStatus(global::DPI.Common.IOStatus p0) { }
+        // A data item given by name is the controller's bindable item of that name.
+        public virtual void SetDataItem(object p0) { DataItem = p0 as global::DPI.Data.DataItem ?? Controller?.GetOrCreateBindableDataItem(p0?.ToString()); }
+        public virtual void SetLabelText(string p0) { LabelText = p0; }
+        public virtual void SetStatus(global::DPI.Common.IOStatus p0) { IOStatus = p0; }
         public virtual void SetUnitDataItem(object p0) { }
         public virtual string Text { get; set; }
         public virtual string UnitText { get; set; }
