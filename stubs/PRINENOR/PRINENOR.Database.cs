@@ -77,7 +77,9 @@ namespace PRINENOR.Database
         public static object TorqueProfileWidget { get; set; }
         public static object XTERS232TorqueCurveWidget { get; set; }
     }
-    public enum ProtocolType { AMSBT, FF, FF_PROTOCOL, Fieldbus, FOUNDATION_FIELDBUS, Hart, HART, HART_PROTOCOL, IsHART, IsXTERS232, Modbus, MODBUS, ModbusEOLTest, NoInterface, RS232, RTSACP, RTSACPBluetooth, Serial, Serial_ACP, Serial2, XTERS232, XTERS232Bluetooth }
+    // HART, MODBUS, XTERS232, RTSACP and FOUNDATION_FIELDBUS carry the tag modes TagNewModifyViewModel reads them as
+    // (NavigationViewModel passes them as the new tag's mode); the other values are the stand-in's own.
+    public enum ProtocolType { HART = 4, MODBUS = 1, XTERS232 = 11, RTSACP = 14, FOUNDATION_FIELDBUS = 13, AMSBT = 20, FF, FF_PROTOCOL, Fieldbus, Hart, HART_PROTOCOL, IsHART, IsXTERS232, Modbus, ModbusEOLTest, NoInterface, RS232, RTSACPBluetooth, Serial, Serial_ACP, Serial2, XTERS232Bluetooth }
     public partial class SQLDatabase
     {
         public SQLDatabase() { }

@@ -102,11 +102,11 @@ namespace PRINENOR.Controls.ViewModels
                     // The nested conditional maps the event name to a protocol. NewFFTag, and any
                     // name not listed, falls through to FOUNDATION_FIELDBUS.
                     new TagNewModifyView(this.UnityContainer, this.EventAggregator, this.ResourceProvider, true,
-                        string.Empty, widgetInfo.EventName == "NewHartTag" ? ProtocolType.HART
+                        string.Empty, (int)(widgetInfo.EventName == "NewHartTag" ? ProtocolType.HART
                         : widgetInfo.EventName == "NewModbusTag" ? ProtocolType.MODBUS
                         : widgetInfo.EventName == "NewXTERS232Tag" ? ProtocolType.XTERS232
                         : widgetInfo.EventName == "NewRTSACPBluetoothTag" ? ProtocolType.RTSACP
-                        : ProtocolType.FOUNDATION_FIELDBUS, null).Dispose();
+                        : ProtocolType.FOUNDATION_FIELDBUS), null).Dispose();
                     break;
                 case "ModifyTag":
                     {
