@@ -456,7 +456,7 @@ namespace DPI.Common
         public virtual global::System.Collections.Generic.List<global::DPI.Common.ChartItemDefinition> Children { get; set; }
         public virtual string Maximum { get; set; }
         public virtual string Minimum { get; set; }
-        public virtual void RemoveElement(object p0) { }
+        public virtual void RemoveElement(object p0) { Children?.Remove(p0 as global::DPI.Common.ChartItemDefinition); }
     }
     public partial class GroupLayoutDefinition : global::DPI.Common.ControlDefinition
     {

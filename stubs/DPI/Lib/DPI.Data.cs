@@ -474,7 +474,8 @@ namespace DPI.Data
         public virtual object CurrentEnumDataValue { get; set; }
         public virtual object DeviceValue { get => base.DeviceValue; set => base.DeviceValue = value; }
         public virtual global::DPI.Common.EnumerationDefinition EnumerationDefinition { get; set; }
-        public virtual global::DPI.Client.EnumItem GetCurrentDataItem() => default;
+        // The enumeration item the user value stands for (the value may be the item itself).
+        public virtual global::DPI.Client.EnumItem GetCurrentDataItem() => UserValue as global::DPI.Client.EnumItem ?? (UserValue == null ? null : global::System.Linq.Enumerable.FirstOrDefault(Enumeration ?? new global::DPI.Client.Enumeration(), e => e.Value?.ToString() == UserValue.ToString()));
         public virtual void SetEnumCurrentDataItem(object p0) { }
     }
     public partial class XTERS232Mode
