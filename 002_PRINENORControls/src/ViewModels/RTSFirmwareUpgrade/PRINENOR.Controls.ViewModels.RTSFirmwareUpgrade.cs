@@ -20,7 +20,9 @@ namespace PRINENOR.Controls.ViewModels.RTSFirmwareUpgrade
         public virtual object AddDetailsToFileList(string filePath, string hardwareType) => default;
         public virtual bool IsDeviceConnected() => default;
         public virtual object ReadCurrentVersions() => default;
-        public virtual bool RemoveItemFromFileList(global::DPI.FirmwareFileProperties fileProperties) => default;
+        // 视图的固件文件表（FirmwareFileList 绑定）
+        public virtual global::System.Collections.ObjectModel.ObservableCollection<global::DPI.FirmwareFileProperties> FirmwareFileList { get; } = new global::System.Collections.ObjectModel.ObservableCollection<global::DPI.FirmwareFileProperties>();
+        public virtual bool RemoveItemFromFileList(global::DPI.FirmwareFileProperties fileProperties) => FirmwareFileList.Remove(fileProperties);
         public virtual void StartFirmwareDownload() { }
     }
     // CurrentFWDetails 的一行（当前固件版本）
