@@ -5,7 +5,8 @@ namespace PRINENOR.Controls.ViewModels.BusInfo
     public partial class BusInfoViewModel
     {
         public BusInfoViewModel() { }
-        public BusInfoViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
+        // 视图的文字取自设备的资源
+        public BusInfoViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { ResourceProvider = p2?.ResourceProvider; }
         public virtual event global::System.Action Close;
         public virtual void Dispose() { }
         public virtual void LoadLonworkData() { }

@@ -5,7 +5,8 @@ namespace PRINENOR.Controls.ViewModels.RTSDefaultPassword
     public partial class RTSDefaultPasswordViewModel
     {
         public RTSDefaultPasswordViewModel() { }
-        public RTSDefaultPasswordViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { }
+        // 视图的文字取自设备的资源
+        public RTSDefaultPasswordViewModel(global::DPI.UI.IDPIContainer p0, global::Microsoft.Practices.Composite.Events.IEventAggregator p1, global::DPI.Client.ClientFDADevice p2) { ResourceProvider = p2?.ResourceProvider as global::DPI.Localization.ResourceProvider; }
         public virtual event global::System.Action Close;
         public virtual void Dispose() { }
         public virtual void LoadPassword() { }
