@@ -469,14 +469,16 @@ namespace DPI.Data
         public VAEnumDataItem() { }
         public virtual global::DPI.Client.Enumeration Enumeration { get; set; }
         // The text of the enumeration item whose value the device holds.
-        public virtual string GetDeviceEnumsText() => DeviceValue == null ? null : global::System.Linq.Enumerable.FirstOrDefault(Enumeration ?? new global::DPI.Client.Enumeration(), e => e.Value?.ToString() == DeviceValue.ToString())?.Text;
+        public virtual string GetDeviceEnumsText() => ItemOf(DeviceValue)?.Text;
         public virtual void AttachEnumeration(global::DPI.Common.EnumerationDefinition p0) { EnumerationDefinition = p0; }
         public virtual object CurrentEnumDataValue { get; set; }
         public virtual object DeviceValue { get => base.DeviceValue; set => base.DeviceValue = value; }
         public virtual global::DPI.Common.EnumerationDefinition EnumerationDefinition { get; set; }
-        // The enumeration item the user value stands for (the value may be the item itself).
-        public virtual global::DPI.Client.EnumItem GetCurrentDataItem() => UserValue as global::DPI.Client.EnumItem ?? (UserValue == null ? null : global::System.Linq.Enumerable.FirstOrDefault(Enumeration ?? new global::DPI.Client.Enumeration(), e => e.Value?.ToString() == UserValue.ToString()));
-        public virtual void SetEnumCurrentDataItem(object p0) { }
+        // The enumeration item the user value stands for (the value may be the item itself); it follows the user value.
+        public virtual global::DPI.Client.EnumItem GetCurrentDataItem() => CurrentEnumDataValue as global::DPI.Client.EnumItem;
+        public virtual void SetEnumCurrentDataItem(object p0) { CurrentEnumDataValue = ItemOf(p0); }
+        public override void SetUserValue(object p0) { CurrentEnumDataValue = ItemOf(p0); base.SetUserValue(p0); }
+        private global::DPI.Client.EnumItem ItemOf(object value) => value as global::DPI.Client.EnumItem ?? (value == null ? null : global::System.Linq.Enumerable.FirstOrDefault(Enumeration ?? new global::DPI.Client.Enumeration(), e => e.Value?.ToString() == value.ToString()));
     }
     public partial class XTERS232Mode
     {
