@@ -158,6 +158,8 @@ namespace DPI.Data
         public virtual global::DPI.Client.Enumeration Enumeration { get; set; }
         public virtual global::DPI.Common.EnumerationDefinition EnumerationDefinition { get; set; }
         public virtual object GetEnumItem(object p0) => default;
+        // The text of the enumeration item whose value the device holds.
+        public override string GetDeviceEnumText() => DeviceValue == null ? null : global::System.Linq.Enumerable.FirstOrDefault(Enumeration ?? new global::DPI.Client.Enumeration(), e => e.Value?.ToString() == DeviceValue.ToString())?.Text;
         public virtual object Value { get => base.Value; set => base.Value = value; }
     }
     public partial class FFDTMSetting
@@ -470,6 +472,7 @@ namespace DPI.Data
         public virtual global::DPI.Client.Enumeration Enumeration { get; set; }
         // The text of the enumeration item whose value the device holds.
         public virtual string GetDeviceEnumsText() => ItemOf(DeviceValue)?.Text;
+        public override string GetDeviceEnumText() => GetDeviceEnumsText();
         public virtual void AttachEnumeration(global::DPI.Common.EnumerationDefinition p0) { EnumerationDefinition = p0; }
         public virtual object CurrentEnumDataValue { get; set; }
         public virtual object DeviceValue { get => base.DeviceValue; set => base.DeviceValue = value; }
