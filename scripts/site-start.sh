@@ -28,7 +28,7 @@ grep -vE '^\s*(#|$)' "$ROOT/scripts/site-map.txt" | while read -r url src; do
 done
 
 # database; the site's connection string names the stand-in's port (TDS_PORT, default 1433)
-sed -i -E "s/(Data Source=[^,;]+,)[0-9]+/\1${TDS_PORT:-1433}/" "$SITE/yingsmember.config"
+sed -i -E "s/(Data Source=[^,;]+,)[0-9]+/\1${TDS_PORT:-1433}/" "$SITE/yingsmember.config" "$SITE/web.config"
 if [ -x "$ROOT/scripts/db-start.sh" ]; then "$ROOT/scripts/db-start.sh"; fi
 
 # mono (fastcgi) and nginx, as root, pid/log/temp files in $RUN

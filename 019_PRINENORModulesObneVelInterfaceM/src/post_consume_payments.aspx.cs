@@ -68,7 +68,7 @@ namespace PRINENOR.Modules.ObneVel.Interface.MemberConsume
                 payInfo = new MCPaymentInfo();
                 payInfo.BizNo = strBizNo;
                 payInfo.PayAmount = hfVoucherAmount;
-                payInfo.PayType_Code = PayType.MCard.ToString("d");
+                payInfo.PayType_Code = PayType.Voucher.ToString("d");
                 payInfo.PayType_Name = PayTypeConverter.Convert_Value_ToText(payInfo.PayType_Code);
                 payInfo.Certificate_No = hfVoucherNo;
                 infoList.Add(payInfo);

@@ -86,11 +86,11 @@ namespace PRINENOR.Modules.ObneVel.Interface.MemberConsume
                 mcLoginInfo.Remark = mcMasterInfo.Remark;
                 mcLoginInfo.DataFrom = mcMasterInfo.DataFrom;
                 mcLoginInfo.Customer_Type = Core.Enums.ConsumeCharge.CustomerType.Member.ToString("d");
-                mcLoginInfo.Charge_Biz_Type = Core.Enums.ConsumeCharge.ChargeBizType.SALES.ToString("d");
+                mcLoginInfo.Charge_Biz_Type = Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge.ToString("d");
                 mcLoginInfo.Member_PointCardID = 0;
                 mcLoginInfo.PointCard_ID = "";
                 mcLoginInfo.PointCard_Name = "";
-                mcLoginInfo.Settle_Account_Flag = Core.Enums.OperatorSettleAccountFlag.UnSettleAccount.ToString("d");
+                mcLoginInfo.Settle_Account_Flag = Core.Enums.OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
                 // The operate date is the server's time at settlement, not the time the temporary
                 // bill was written.
                 mcLoginInfo.Operate_Date = DateTime.Now;
@@ -116,7 +116,7 @@ namespace PRINENOR.Modules.ObneVel.Interface.MemberConsume
                     chargeItemInfo.Discount_Desc = mcItemInfo.Discount_Desc;
                     chargeItemInfo.Waiter_Name = mcItemInfo.Waiter_Name;
                     chargeItemInfo.Waiter_Code = mcItemInfo.Waiter_Code;
-                    chargeItemInfo.Settle_Account_Flag = Core.Enums.OperatorSettleAccountFlag.UnSettleAccount.ToString("d");
+                    chargeItemInfo.Settle_Account_Flag = Core.Enums.OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
                     consumeItemList.Add(chargeItemInfo);
                 }
                 mcLoginInfo.ChargeItems = consumeItemList;

@@ -8,7 +8,7 @@ namespace PRINENOR.Modules.ObneVel.Interface.MemberInfo.ClassLibrary
         public static bool InterfacePasswordCheck(string encryptedPwd, out string errorMsg)
         {
             errorMsg = null;
-            string pwd = SecurityHelper.Decrypt(encryptedPwd, CryptProvider.MD5);
+            string pwd = SecurityHelper.Decrypt(encryptedPwd, CryptProvider.DES);
             string[] s;
             string realPwd, code, timeStamp;
             DateTime time, now;

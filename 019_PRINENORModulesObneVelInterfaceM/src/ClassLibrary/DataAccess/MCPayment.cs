@@ -1,4 +1,3 @@
-using PRINENOR.FX.CWF.Data;
 using System;
 using PRINENOR.Modules.ObneVel.Interface.MemberConsume.ClassLibrary.Config;
 using System.Data.SqlClient;
