@@ -77,7 +77,7 @@ namespace PRINENOR.Modules.ObneVel.Interface.MemberInfo
                 throw new Exception("未知的keyType值：" + keyType);
             }
 
-            if (String.IsNullOrEmpty(memberInfo.MemberID))
+            if (memberInfo == null || String.IsNullOrEmpty(memberInfo.MemberID))
             {
                 //这里无论keyType传入手机还是卡号，都执行模糊查询，如果查到的数据超过1条，返回MANYROWS
                 string searchPart = "";
