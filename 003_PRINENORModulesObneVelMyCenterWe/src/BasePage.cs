@@ -29,12 +29,13 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.WebBase
             this.memberName = memberInfo.MemberName;
 
             // The setting object is shared by all users through the application cache. With the
-            // 20-minute sliding expiry it reloads only after 20 minutes without any read.
-            _SystemConfig = (SystemConfig)Cache["SYSTEM_BIZCONFIG"];
+            // 20-minute sliding expiry it reloads only after 20 minutes without any read, or when
+            // FX.WebBase's "SYSTEM_BIZCONFIG" (its own SystemConfig type) is dropped.
+            _SystemConfig = (SystemConfig)Cache["OBNEVEL_SYSTEM_BIZCONFIG"];
             if (_SystemConfig == null)
             {
                 SystemConfig.Load(out  _SystemConfig);
-                Cache.Insert("SYSTEM_BIZCONFIG", _SystemConfig, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(20));
+                Cache.Insert("OBNEVEL_SYSTEM_BIZCONFIG", _SystemConfig, new System.Web.Caching.CacheDependency(null, new[] { "SYSTEM_BIZCONFIG" }), System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(20));
             }
 
             base.webSiteConfig.ThemeName = "default";

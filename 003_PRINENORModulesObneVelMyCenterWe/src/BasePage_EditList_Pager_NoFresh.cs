@@ -196,13 +196,13 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.WebBase
         {
             // Bill type is checked before status, so a shared-order bill always gets cx_bill
             // whatever its status.
-            if (billType == ((int)BillType.ShareOrderBill).ToString("d"))
+            if (billType == ((int)BillType.CXBill).ToString("d"))
             {
                 return "class=\"cx_bill\"";
             }
             // The values are compared as decimal integer strings of the enum values, so the status
             // argument must use the same text form.
-            if (billStatus == ((int)BillStatus.CaledBill).ToString("d"))
+            if (billStatus == ((int)BillStatus.Canceled).ToString("d"))
             {
                 return "class=\"bcx_bill\"";
             }
@@ -212,11 +212,11 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.WebBase
         {
             // The cancel icon appears only for bills that are neither of the shared-order type nor
             // in the CaledBill status. The same two checks drive ShowBillStyle.
-            if (billType == ((int)BillType.ShareOrderBill).ToString("d"))
+            if (billType == ((int)BillType.CXBill).ToString("d"))
             {
                 return "";
             }
-            if (billStatus == ((int)BillStatus.CaledBill).ToString("d"))
+            if (billStatus == ((int)BillStatus.Canceled).ToString("d"))
             {
                 return "";
             }

@@ -32,14 +32,15 @@ namespace PRINENOR.Modules.ObneVel.WebBase
             Page.ClientScript.RegisterStartupScript(this.GetType(), csKey, csScript, true);
 
             // The configuration is shared through the application cache; the cast yields null when
-            // the entry is absent or has expired.
-            _SystemConfig = (SystemConfig)Page.Cache["SYSTEM_BIZCONFIG"];
+            // the entry is absent or has expired. FX.WebBase keeps its own SystemConfig type under
+            // "SYSTEM_BIZCONFIG", so this one has its own key and is dropped together with that entry.
+            _SystemConfig = (SystemConfig)Page.Cache["OBNEVEL_SYSTEM_BIZCONFIG"];
             if (_SystemConfig == null)
             {
                 SystemConfig.Load(out _SystemConfig);
                 // Sliding 20-minute expiry: the entry stays while pages keep reading it and is
                 // reloaded on the first request after 20 idle minutes.
-                Page.Cache.Insert("SYSTEM_BIZCONFIG", _SystemConfig, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(20));
+                Page.Cache.Insert("OBNEVEL_SYSTEM_BIZCONFIG", _SystemConfig, new CacheDependency(null, new[] { "SYSTEM_BIZCONFIG" }), System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(20));
             }
         }
 

@@ -272,11 +272,11 @@ namespace PRINENOR.Modules.ObneVel.WebBase
         {
             // Both sides compare as decimal strings because the bill values arrive as text from
             // the data row.
-            if (billType == ((int)BillType.Undo).ToString("d"))
+            if (billType == ((int)BillType.CXBill).ToString("d"))
             {
                 return "class=\"cx_bill\"";
             }
-            else if (billStatus == ((int)BillStatus.Undo).ToString("d"))
+            else if (billStatus == ((int)BillStatus.Canceled).ToString("d"))
             {
                 return "class=\"bcx_bill\"";
             }
@@ -292,9 +292,9 @@ namespace PRINENOR.Modules.ObneVel.WebBase
         /// <returns></returns>
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
         {
-            if (billType == ((int)BillType.Undo).ToString("d")
+            if (billType == ((int)BillType.CXBill).ToString("d")
                 ||
-                billStatus == ((int)BillStatus.Undo).ToString("d"))
+                billStatus == ((int)BillStatus.Canceled).ToString("d"))
             {
                 return "";
             }

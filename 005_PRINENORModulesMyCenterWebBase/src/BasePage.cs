@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-using PRINENOR.FX.Core.SystemInfo ;
+using static PRINENOR.FX.Core.SystemInfo ;
 using PRINENOR.FX.WebBase ;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.API;
@@ -156,13 +156,13 @@ namespace PRINENOR.Modules.MyCenter.WebBase
 				{
 					temp = mobileNo.Remove(0, mobileNo.Length - 6);
 				}
-				passWord = SecurityHelper.Encrypt(temp);
+				passWord = SecurityHelper.Encrypt(temp, CryptProvider.MD5);
 			}
 			else
 			{
 				passWord = memberInfo.Password;
 			}
-			string orgSecret = SecurityHelper.Encrypt(passWord+"|www.dalrora.com");
+			string orgSecret = SecurityHelper.Encrypt(passWord+"|www.dalrora.com", CryptProvider.MD5);
 				
 			if (orgSecret == secret)
 			{

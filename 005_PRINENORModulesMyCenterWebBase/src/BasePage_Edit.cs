@@ -7,7 +7,7 @@ using System.Web.UI.HtmlControls;
 
 using PRINENOR.FX.WebBase;
 
-using PRINENOR.FX.Core.SystemInfo ;
+using static PRINENOR.FX.Core.SystemInfo ;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.Utils ;

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 
 
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Core.SystemInfo ;
+using static PRINENOR.FX.Core.SystemInfo ;
 
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.API;

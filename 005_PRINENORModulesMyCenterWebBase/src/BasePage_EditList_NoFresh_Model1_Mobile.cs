@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 
 
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Core.SystemInfo ;
+using static PRINENOR.FX.Core.SystemInfo ;
 
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.API;
@@ -128,17 +128,17 @@ namespace PRINENOR.Modules.MyCenter.WebBase
 		
 		protected virtual string ShowBillStyle(string billStatus, string billType)
 		{
-			if (billType == TransactionEnums.BillType.CXDJ.ToString("d"))
+			if (billType == TransactionEnums.BillType.CXBill.ToString("d"))
 				return "class=\"cx_bill\"";
-			if (billStatus == TransactionEnums.BillStatus.BCX.ToString("d"))
+			if (billStatus == TransactionEnums.BillStatus.Canceled.ToString("d"))
 				return "class=\"bcx_bill\"";
 			return "";
 		}
 		
 		protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
 		{
-			if (billType == TransactionEnums.BillType.CXDJ.ToString("d") ||
-			    billStatus == TransactionEnums.BillStatus.BCX.ToString("d"))
+			if (billType == TransactionEnums.BillType.CXBill.ToString("d") ||
+			    billStatus == TransactionEnums.BillStatus.Canceled.ToString("d"))
 				return "";
 			return "<a href=\"#\" onclick=\"javascript:scx('" + key + "','" + bizNo + "');\"><img src=\"/app_themes/icons/undo.png\" alt=\"撤单\"/></a>";
 		}
