@@ -47,7 +47,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Chuanglan.ClassLibrary
                 info = new ClassLibrary.Business.Setting().GetEntity();
                 // Sliding expiration: the entry lives while it is read within 20 minutes, so
                 // changed settings are not picked up during steady use.
-                HttpContext.Current.Cache.Insert(cacheKey, info, null, Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(20));
+                HttpContext.Current.Cache.Insert(cacheKey, info, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(20));
             }
             this.accountID = info.MainAccount_SID;
             this.accountPwd = info.MainAccount_Token;
@@ -97,7 +97,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Chuanglan.ClassLibrary
                 {
                     // Errors while logging are swallowed so the caller still just gets false.
                     string errMessage = null;
-                    PRINENOR.Modules.Membershop.Core.Business.SMS.SMSSendFailedLog.Add("chuanglan", "创蓝短信平台", mobileNos, msgContent, "服务端返回：" + postRes, ref errMessage);
+                    PRINENOR.Modules.Membershop.Core.Business.SMS.SMSSendFailedLog.Add("chuanglan", "创蓝短信平台", mobileNos, msgContent, "服务端返回：" + postRes, out errMessage);
                 }
                 catch { }
                 return false;
