@@ -274,32 +274,31 @@ namespace DPI.Common
         public virtual bool BluetoothCOMPort { get; set; }
         public virtual int COMDTMUserLevel { get; set; }
         public virtual string CommunicationReference { get; set; }
-        // The typed properties are the named properties of the same key (the code reads both).
-        public virtual string ConnectionType { get => this["CONNECTIONTYPE"]; set => this["CONNECTIONTYPE"] = value; }
+        // The typed properties are the named properties of the same key (the code reads both); an unset one reads null.
+        public virtual string ConnectionType { get => GetValueAsString("CONNECTIONTYPE"); set => this["CONNECTIONTYPE"] = value; }
         public virtual string ControlNumber { get; set; }
         public virtual int DeviceCode { get; set; }
         public virtual object DeviceID { get; set; }
-        public virtual string DeviceModel { get => this["DeviceModel"]; set => this["DeviceModel"] = value; }
-        public virtual string DeviceName { get => this["DEVICENAME"]; set => this["DEVICENAME"] = value; }
-        public virtual string DeviceTag { get => this["DEVICETAG"]; set => this["DEVICETAG"] = value; }
+        public virtual string DeviceModel { get => GetValueAsString("DeviceModel"); set => this["DeviceModel"] = value; }
+        public virtual string DeviceName { get => GetValueAsString("DEVICENAME"); set => this["DEVICENAME"] = value; }
+        public virtual string DeviceTag { get => GetValueAsString("DEVICETAG"); set => this["DEVICETAG"] = value; }
         public virtual int DeviceTypeCode { get; set; }
         public virtual int DevRevision { get; set; }
         public virtual string DisplayLogikBasisFirmwareNumber { get; set; }
         public virtual string DisplaySerialNumber { get; set; }
         public virtual object FFDeviceID { get; set; }
-        public virtual string GetValueAsString(string p0) => p0 != null && TryGetValue(p0, out string v) ? v : null;
         public virtual object HartDeviceID { get; set; }
         public virtual string HARTUNIQUEID { get; set; }
         public virtual bool IsSupported { get; set; }
         public virtual int ManufacturerID { get; set; }
-        public virtual string ModbusSlaveAddress { get => this["MODBUSSLAVEADDRESS"]; set => this["MODBUSSLAVEADDRESS"] = value; }
+        public virtual string ModbusSlaveAddress { get => GetValueAsString("MODBUSSLAVEADDRESS"); set => this["MODBUSSLAVEADDRESS"] = value; }
         public virtual int MuxAddress { get; set; }
         public virtual int MuxManufacturerID { get; set; }
-        public virtual string ParameterSetVersion { get => this["PARAMETERSETVERSION"]; set => this["PARAMETERSETVERSION"] = value; }
+        public virtual string ParameterSetVersion { get => GetValueAsString("PARAMETERSETVERSION"); set => this["PARAMETERSETVERSION"] = value; }
         public virtual string PlantServer { get; set; }
         public virtual int PollingAddress { get; set; }
-        public virtual string Port { get => this["PORT"]; set => this["PORT"] = value; }
-        public virtual string ProtocolType { get => this["PROTOCOLTYPE"]; set => this["PROTOCOLTYPE"] = value; }
+        public virtual string Port { get => GetValueAsString("PORT"); set => this["PORT"] = value; }
+        public virtual string ProtocolType { get => GetValueAsString("PROTOCOLTYPE"); set => this["PROTOCOLTYPE"] = value; }
         public virtual string SerialNumber { get; set; }
         public virtual int SoftwareRevision { get; set; }
         // An identity written as "KEY=VALUE;KEY=VALUE" read back into its named properties.
