@@ -121,12 +121,12 @@ namespace UpgradePackage_V551_demo
         private static bool IsSubFolderOf(string rootFolder, string folder)
         {
             // The trailing separator keeps a sibling such as C:\W2 from matching the prefix C:\W.
-            string fullRoot = Path.GetFullPath(rootFolder + "\\");
-            if (!fullRoot.EndsWith("\\"))
+            string fullRoot = Path.GetFullPath(rootFolder + Path.DirectorySeparatorChar);
+            if (!fullRoot.EndsWith(Path.DirectorySeparatorChar.ToString()))
             {
-                fullRoot += "\\";
+                fullRoot += Path.DirectorySeparatorChar;
             }
-            string fullFolder = Path.GetFullPath(folder).TrimEnd('\\');
+            string fullFolder = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar);
             // Windows paths ignore case, so the prefix test does too.
             return fullFolder.Length > fullRoot.Length
                 && fullFolder.StartsWith(fullRoot, StringComparison.OrdinalIgnoreCase);
