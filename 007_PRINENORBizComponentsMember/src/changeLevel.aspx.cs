@@ -7,7 +7,6 @@ using PRINENOR.BizComponents.Member.Core.Business;
 using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.Member.Entities.Models;
-using Dalrora.UPMS.API.Security;
 
 namespace PRINENOR.BizComponents.Member
 {
@@ -140,7 +139,7 @@ namespace PRINENOR.BizComponents.Member
                 bool result = businessObj.UpdateMemberLevel(
                     memberID, memberLevel_Old, memberLevel_New,
                     this.EmployeeID, this.EmployeeName, DateTime.Now,
-                    this.ShopCode, this.ShopName, ref logID, ref error);
+                    this.ShopCode, this.ShopName, out logID, out error);
 
                 if (result)
                 {

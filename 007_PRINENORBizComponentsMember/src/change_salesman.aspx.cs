@@ -10,7 +10,6 @@ using PRINENOR.BizComponents.Member.ClassLibrary;
 using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.BizComponents.Member.Core.Business;
 using PRINENOR.BizComponents.Member.Entities.Models;
-using Dalrora.UPMS.API.Security;
 
 namespace PRINENOR.BizComponents.Member
 {
@@ -167,7 +166,7 @@ namespace PRINENOR.BizComponents.Member
                 bool result = member.UpdateSalesman(
                     id, oldSalesmanCode, newSalesmanCode, newSalesmanName,
                     this.EmployeeID, this.EmployeeName, DateTime.Now,
-                    this.ShopCode, this.ShopName, ref error);
+                    this.ShopCode, this.ShopName, out error);
 
                 if (result)
                 {

@@ -87,7 +87,7 @@ namespace PRINENOR.BizComponents.Member
                 return false;
             }
 
-            if (memberStatus == PRINENOR.BizComponents.Member.Entities.Enums.MemberStatus.LostCard.ToString("d"))
+            if (memberStatus == PRINENOR.BizComponents.Member.Entities.Enums.MemberStatus.Freezed.ToString("d"))
             {
                 errorInfo = "该会员已经挂失，不能对其账户进行修正！";
                 return false;

@@ -11,7 +11,6 @@ using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.Modules.Shop.Core;
 using PRINENOR.BizComponents.Member.Core.Business;
-using PRINENOR.BizComponents.Member.Entities.Enums.MemberConverter;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.FX.Core;
@@ -844,7 +843,7 @@ namespace PRINENOR.BizComponents.Member
             {
                 foreach (BizEntityExtendColumnInfo extendcol in extendColumns)
                 {
-                    if (extendcol.Col_ShowInList == ((int)YesNo.YES).ToString())
+                    if (extendcol.Col_ShowInList == ((int)YesNo.Yes).ToString())
                     {
                         sb.Append("<td style=\"width:" + extendcol.Col_Width + "px;text-align:center;\">" + extendcol.Col_Title + "</td>");
                     }
@@ -874,7 +873,7 @@ namespace PRINENOR.BizComponents.Member
                     string fieldvalue;
                     foreach (BizEntityExtendColumnInfo extendcol in extendColumns)
                     {
-                        if (extendcol.Col_ShowInList == ((int)YesNo.YES).ToString("d"))
+                        if (extendcol.Col_ShowInList == ((int)YesNo.Yes).ToString("d"))
                         {
                             fieldvalue = drv[extendcol.Col_Name].ToString();
                             if (extendcol.Col_DataType == "4" && drv[extendcol.Col_Name] != DBNull.Value)

@@ -82,7 +82,7 @@ namespace PRINENOR.BizComponents.Member
 
       
 
-            if (currMemberStatus == Convert.ToInt32(MemberStatus.Frost).ToString("d"))
+            if (currMemberStatus == Convert.ToInt32(MemberStatus.Freezed).ToString("d"))
             {
                 errorInfo = "该会员已经挂失，不能重复挂失！";
                 return false;
@@ -94,7 +94,7 @@ namespace PRINENOR.BizComponents.Member
                 bool ifSuccess = bll.UpdateStatus(
                     memberID
                     , currMemberStatus
-                    , Convert.ToInt32(MemberStatus.Frost).ToString("d")
+                    , Convert.ToInt32(MemberStatus.Freezed).ToString("d")
                     , EmployeeID
                     , EmployeeName
                     , DateTime.Now

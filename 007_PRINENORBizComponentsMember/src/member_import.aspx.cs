@@ -10,19 +10,10 @@ using System.IO;
 using System.Data.OleDb;
 using System.Globalization;
 using PRINENOR.FX.Core;
-using PRINENOR.FX.Log.H;
-using PRINENOR.FX.Utils;
-using PRINENOR.FX.Web.WebBase;
-using PRINENOR.FX.WebAPI.v2013;
-using PRINENOR.FX.ClassLibrary.Const;
 using PRINENOR.Utils;
-using PRINENOR.Utils.WebUtil;
-using PRINENOR.Utils.WinformUtil;
 
-using PRINENOR.BizComponents.ClassLibrary;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
-using PRINENOR.BizComponents.SystemBasic.Entities.Dictionary;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.BizComponents.Member.ClassLibrary;
@@ -75,7 +66,7 @@ namespace PRINENOR.BizComponents.Member
 				// example "20240101093000.xlsx".
 				string uploadFileName = DateTime.Now.ToString( "yyyyMMddHHmmss", CultureInfo.InvariantCulture ) + "." + ext;
 				
-				string resourceFolder = Config.ResourceConfig.GetDataImportResourcePhyRootFolder();
+				string resourceFolder = PRINENOR.FX.Core.Config.ResourceConfig.GetDataImportResourcePhyRootFolder();
 				if(!Directory.Exists( resourceFolder ))
 				{
 					Directory.CreateDirectory( resourceFolder );
@@ -184,9 +175,9 @@ namespace PRINENOR.BizComponents.Member
 					}
 					// The cell must hold the integer text of one of these three CreateType values.
 					// The enum names themselves are not accepted.
-					if (createType != ((int)Entities.Enums.Member.CreateType.NormalCreate).ToString("d")
-						&& createType != ((int)Entities.Enums.Member.CreateType.TransCreate).ToString("d")
-						&& createType != ((int)Entities.Enums.Member.CreateType.VASTransCreate).ToString("d")
+					if (createType != ((int)Entities.Enums.Member.CreateType.CreateInShop).ToString("d")
+						&& createType != ((int)Entities.Enums.Member.CreateType.CreateOnPortal).ToString("d")
+						&& createType != ((int)Entities.Enums.Member.CreateType.CreateBySelf).ToString("d")
 						)
 					{
 						ShowCheckErrorInfo(rowNo, "办理类型无效！");
@@ -715,11 +706,11 @@ namespace PRINENOR.BizComponents.Member
 					// passes through unchanged.
 					if( status == "正常" )
 					{
-						status = ((int)MemberStatus.ZhengChang).ToString("d");
+						status = ((int)MemberStatus.Normal).ToString("d");
 					}
 					else if( status == "挂失" )
 					{
-						status = ((int)MemberStatus.GuaShi).ToString("d");
+						status = ((int)MemberStatus.Freezed).ToString("d");
 					}
 					
 					
@@ -786,12 +777,12 @@ namespace PRINENOR.BizComponents.Member
 						// so, the card date equals the creation date.
 						if( !string.IsNullOrEmpty(m.CardNo) )//为了简便起见，对办卡与否的判定，即以是否填有卡号为依据
 						{//办卡 
-							m.Got_MemberCard_Flag = ((int)Entities.Enums.Member.GotCardFlag.ALREADY_Got).ToString( "d" );
+							m.Got_MemberCard_Flag = ((int)Entities.Enums.Member.GotCardFlag.Yes).ToString( "d" );
 							m.Got_MemberCard_Date = m.Create_Date;
 						}
 						else
 						{
-							m.Got_MemberCard_Flag = ((int)Entities.Enums.Member.GotCardFlag.Not_Got).ToString( "d" );
+							m.Got_MemberCard_Flag = ((int)Entities.Enums.Member.GotCardFlag.No).ToString( "d" );
 							m.Got_MemberCard_Date = DateHelper.NULL_DATE;
 						}
                         

@@ -301,7 +301,7 @@ namespace PRINENOR.BizComponents.Member
 				string outValue = null;
 				bool bResult = member.Update(
 					memberInfo, memberOld,dicExtendData,lstExtendCol
-					, ((int)OperatorType.CRP_Member).ToString("d"), base.EmployeeID, base.EmployeeName, DateTime.Now, this.ShopCode, this.ShopName,
+					, ((int)OperatorType.Shop).ToString("d"), base.EmployeeID, base.EmployeeName, DateTime.Now, this.ShopCode, this.ShopName,
 				out outValue);
 				if (bResult)
 				{

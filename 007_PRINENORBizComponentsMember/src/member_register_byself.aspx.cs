@@ -22,7 +22,7 @@ namespace PRINENOR.BizComponents.Member
             if (!Page.IsPostBack)
             {
                 string webAdress = Request.Url.ToString().Replace(Request.RawUrl, "");
-                string memberRegInfo = webAdress + "/mycenter/member_reg_mobile.aspx?createType=" + ((int)Entities.Enums.Member.CreateType.ApplyBySelf).ToString("d");
+                string memberRegInfo = webAdress + "/mycenter/member_reg_mobile.aspx?createType=" + ((int)Entities.Enums.Member.CreateType.CreateBySelf).ToString("d");
                 // The registration URL is passed unencoded, so the '?' and '=' inside it become
                 // part of the outer query string.
                 this.imgQRCode.ImageUrl = webAdress + "/admin/QRCodeCreator.aspx?content=" + memberRegInfo;

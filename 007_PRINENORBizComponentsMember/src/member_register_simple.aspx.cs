@@ -170,15 +170,15 @@ namespace PRINENOR.BizComponents.Member
                 this.memberInfo.Operator_Name = this.EmployeeName;
                 this.memberInfo.Shop_Code = this.ShopCode;
                 this.memberInfo.Shop_Name = this.ShopName;
-                this.memberInfo.Create_Type = ((int)Entities.Enums.Member.CreateType.Shop).ToString("d"); //来源-门店后台操作
+                this.memberInfo.Create_Type = ((int)Entities.Enums.Member.CreateType.CreateInShop).ToString("d"); //来源-门店后台操作
                 if (this.SystemConfig.BizConfigInfo.MemberCard_Enabled)
                 {
-                    this.memberInfo.Got_MemberCard_Flag = ((int)Entities.Enums.Member.GotCardFlag.Got).ToString("d"); //领卡标记-已领卡
+                    this.memberInfo.Got_MemberCard_Flag = ((int)Entities.Enums.Member.GotCardFlag.Yes).ToString("d"); //领卡标记-已领卡
                     this.memberInfo.Got_MemberCard_Date = DateTime.Now; //领卡日期-当前时间
                 }
                 else
                 {
-                    this.memberInfo.Got_MemberCard_Flag = ((int)Entities.Enums.Member.GotCardFlag.NoSetting).ToString("d"); //会员卡功能未启用
+                    this.memberInfo.Got_MemberCard_Flag = ((int)Entities.Enums.Member.GotCardFlag.No).ToString("d"); //会员卡功能未启用
                     this.memberInfo.Got_MemberCard_Date = DateHelper.NULL_DATE;
                 }
                 this.memberInfo.ReleaseCard_Operator_Code = this.EmployeeID;//领卡操作人

@@ -97,7 +97,7 @@ namespace PRINENOR.BizComponents.Member
 
             // Status is stored as the enum's numeric string, so it is compared with ToString("d"),
             // not with the name.
-            if (strCurrStatus == MemberStatus.Freedom.ToString("d"))
+            if (strCurrStatus == MemberStatus.Normal.ToString("d"))
             {
                 errorInfo = "该会员没有挂失，不需要取消挂失！";
                 return false;
@@ -107,7 +107,7 @@ namespace PRINENOR.BizComponents.Member
                 string returnMsg = null;
                 // The current status is passed along with the new status Freedom; UpdateStatus
                 // reports failure through returnMsg, which becomes the error text.
-                if (business_Member.UpdateStatus(strMemberID, strCurrStatus, MemberStatus.Freedom.ToString("d")
+                if (business_Member.UpdateStatus(strMemberID, strCurrStatus, MemberStatus.Normal.ToString("d")
                     , this.EmployeeID, this.EmployeeName, DateTime.Now, this.ShopCode, this.ShopName, out logID, out returnMsg))
                     return true;
                 else

@@ -4,11 +4,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.BizComponents.Member.Core.DataAccess;
 using System.Data;
-using PRINENOR.BizComponents.Member.Core.Service;
 using PRINENOR.BizComponents.Member.Entities;
 using PRINENOR.Utils;
-using PRINENOR.BizComponents.Member.Core.Controller;
-using PRINENOR.BizComponents.Member.Core.Interface;
 
 namespace PRINENOR.BizComponents.Member.ClassLibrary
 {

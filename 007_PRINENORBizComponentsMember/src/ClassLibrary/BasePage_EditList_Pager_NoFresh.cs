@@ -4,9 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.BizComponents.Member.Core.DataAccess;
 using System.Data;
-using PRINENOR.BizComponents.Member.Core.Service;
 using PRINENOR.Utils;
-using PRINENOR.BizComponents.Member.Core.Controller;
 
 namespace PRINENOR.BizComponents.Member.ClassLibrary
 {
@@ -195,7 +193,7 @@ namespace PRINENOR.BizComponents.Member.ClassLibrary
         {
             int pageCnt = 0;
             pageInfo = new PRINENOR.Controls.Pager.AjaxCreator()
-                .ShowPageNavigation(currPage, this.RdCnt, this.PageSize, 5, string.Empty, this.DataUnitName, this.DataEntityName, ref pageCnt);
+                .ShowPageNavigation(currPage, this.RdCnt, this.PageSize, 5, string.Empty, this.DataUnitName, this.DataEntityName, out pageCnt);
             this.PageCnt = pageCnt;
         }
 
@@ -206,7 +204,7 @@ namespace PRINENOR.BizComponents.Member.ClassLibrary
         {
             int pageCnt = 0;
             pageInfo = new PRINENOR.Controls.Pager.AjaxCreator(pagerStyle)
-                .ShowPageNavigation(currPage, this.RdCnt, this.PageSize, 5, string.Empty, this.DataUnitName, this.DataEntityName, ref pageCnt);
+                .ShowPageNavigation(currPage, this.RdCnt, this.PageSize, 5, string.Empty, this.DataUnitName, this.DataEntityName, out pageCnt);
             this.PageCnt = pageCnt;
         }
 

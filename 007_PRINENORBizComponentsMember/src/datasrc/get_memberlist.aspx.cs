@@ -9,7 +9,6 @@ using PRINENOR.FX.Core.Config;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.Member.ClassLibrary;
-using PRINENOR.BizComponents.Member.Core.Interface;
 
 namespace PRINENOR.BizComponents.Member.datasrc
 {

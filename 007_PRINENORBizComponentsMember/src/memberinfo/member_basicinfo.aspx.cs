@@ -4,7 +4,6 @@ using System.Web.Caching;
 
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core.Model;
-using PRINENOR.FX.Core.DBUtility;
 using PRINENOR.FX.Core.Config;
 
 using PRINENOR.BizComponents.Member.ClassLibrary;
@@ -12,8 +11,6 @@ using PRINENOR.BizComponents.Member.Core.Business;
 using PRINENOR.BizComponents.Member.Entities;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.BizComponents.Member.Entities.Models;
-using PRINENOR.BizComponents.SystemBasic.Entities.Config;
-using PRINENOR.BizComponents.SystemBasic.Entities.Common;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 
 using PRINENOR.Utils;

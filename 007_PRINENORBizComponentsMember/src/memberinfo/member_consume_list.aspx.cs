@@ -82,7 +82,7 @@ namespace PRINENOR.BizComponents.Member.memberinfo
 
                 //构建查询条件！
                 //◎特殊情况：只显示当前会员的消费记录
-                this.SqlCondition = "MemberID='" + memberID.Replace("'", "''") + "' AND Consume_Type='" + ((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberConsumeTransaction.ConsumeType.Saled).ToString("d") + "'";
+                this.SqlCondition = "MemberID='" + memberID.Replace("'", "''") + "' AND Consume_Type='" + ((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberConsumeTransaction.ConsumeType.ConsumeInMemberShop).ToString("d") + "'";
 
                 //构建排序表达式！
                 this.OrderBy = "RID DESC";

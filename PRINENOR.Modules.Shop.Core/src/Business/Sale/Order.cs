@@ -50,5 +50,29 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
                 }
             }
         }
+
+        /// <summary>
+        /// 订单数量（sqlFilter 为 Where 条件，不带 where）
+        /// </summary>
+        public int GetDataListCnt(string sqlFilter)
+        {
+            return dalObj.GetDataListCnt(sqlFilter);
+        }
+
+        /// <summary>
+        /// 订单列表（分页）
+        /// </summary>
+        public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
+        {
+            return dalObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
+        }
+
+        /// <summary>
+        /// 订单项列表
+        /// </summary>
+        public DataTable GetOrderItemDataList(string sqlFilter, string orderBy)
+        {
+            return dalObj.GetOrderItemDataList(sqlFilter, orderBy);
+        }
     }
 }

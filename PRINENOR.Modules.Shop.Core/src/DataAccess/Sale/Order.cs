@@ -60,5 +60,54 @@ namespace PRINENOR.Modules.Shop.Core.DataAccess.Sale
                 SQLHelper.MakeInParam("@Opr_Date", SqlDbType.DateTime, oprDate),
                 SQLHelper.MakeInParam("@Opr_Desc", SqlDbType.VarChar, oprDesc)) > 0;
         }
+
+        private string SQL_GETLIST_CNT = "SELECT COUNT(*) FROM " + Tb_Prefix + "Shop_Orders";
+        private string SQL_GET_ITEMLIST = "SELECT * FROM " + Tb_Prefix + "Shop_Order_Items";
+        private string PRO_GETLIST = Tb_Prefix + "Pager201301";
+
+        public int GetDataListCnt(string sqlFilter)
+        {
+            try
+            {
+                string sql = SQL_GETLIST_CNT + (string.IsNullOrEmpty(sqlFilter) ? "" : " WHERE " + sqlFilter);
+                return Convert.ToInt32(SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, sql));
+            }
+            catch (Exception e)
+            {
+                throw new Exception("DAL.Sale.Order.GetDataListCnt(...):" + e.Message);
+            }
+        }
+
+        public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
+        {
+            try
+            {
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.StoredProcedure, PRO_GETLIST,
+                    SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, Tb_Prefix + "Shop_Orders"),
+                    SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, sqlFilter ?? string.Empty),
+                    SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, "Order_ID"),
+                    SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, orderBy),
+                    SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, currPage),
+                    SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, pageSize)).Tables[0];
+            }
+            catch (Exception e)
+            {
+                throw new Exception("DAL.Sale.Order.GetDataList(...):" + e.Message);
+            }
+        }
+
+        public DataTable GetOrderItemDataList(string sqlFilter, string orderBy)
+        {
+            try
+            {
+                string sql = SQL_GET_ITEMLIST + (string.IsNullOrEmpty(sqlFilter) ? "" : " WHERE " + sqlFilter)
+                    + (string.IsNullOrEmpty(orderBy) ? "" : " ORDER BY " + orderBy);
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql).Tables[0];
+            }
+            catch (Exception e)
+            {
+                throw new Exception("DAL.Sale.Order.GetOrderItemDataList(...):" + e.Message);
+            }
+        }
     }
 }
