@@ -1,0 +1,62 @@
+-- 007 member admin pages (PRINENOR.BizComponents.Member, /modules/member/): the rows its jobs need on top of
+-- db/009_member_core.sql (member tables), db/018 (va_Member_Level_Dict, level 01) and db/013 (upgrade rules),
+-- the shop order columns its member order list reads, and its menus and privileges.
+-- Named z007_ so that it loads (C sort order) after the files whose tables it fills: 009, 013, 015, 018 and PRINENOR.Modules.Shop.Core.sql.
+
+-- 会员级别：银卡会员，累计消费满 100 即可升级（规则“相并”：任一条件满足）
+INSERT INTO "va_Member_Level_Dict" ("Level_Code", "Level_Name", "Level_Value", "Is_Default", "Status")
+  SELECT '02', '银卡会员', 2, '0', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Member_Level_Dict" WHERE "Level_Code" = '02');
+INSERT INTO "va_Member_Level_UpgradeRules" ("Level_Code", "Rule_Min_Charge_Amount", "Rule_Min_Consume_Amount",
+  "Rule_Min_PointCardCharge_Amount", "Rules_LogicalRelationship")
+  SELECT '02', 10000, 100, 10000, '2' WHERE NOT EXISTS (SELECT 1 FROM "va_Member_Level_UpgradeRules" WHERE "Level_Code" = '02');
+
+-- 两个会员：0070000001 推荐了 0070000002（关系树）；0070000002 累计消费 150，可升级为银卡会员
+INSERT INTO "va_Member_BasicInfo" ("MemberID", "Member_Name", "Sex", "BirthDate", "MobileNo", "Email", "Level_Code",
+  "CardNo", "CardType", "Password", "Account_Balance", "Account_Points", "Introducer_ID", "Introducer_Name",
+  "Create_Date", "Operate_Date", "Operator_Code", "Operator_Name", "Shop_Code", "Shop_Name", "Create_Type",
+  "Got_MemberCard_Flag", "Got_MemberCard_Date", "Last_Charge_Date", "Last_Consume_Date", "Last_Login_Date",
+  "Membership_ExpirationDate", "Remark", "Status", "Total_Consume_Amount", "Total_Consume_Count")
+VALUES
+  ('0070000001', '张三', '男', '1980-05-01', '13800070001', 'zhangsan@example.com', '01', 'C0070001', '1', '', 0, 0, '', '',
+   now(), now(), '0000', '管理员', '0000', '总店', '1', '1', now(), '1900-01-01', '1900-01-01', '1900-01-01', '9999-12-31', '', '1', 0, 0),
+  ('0070000002', '李四', '女', '1990-08-15', '13800070002', 'lisi@example.com', '01', 'C0070002', '1', '', 0, 0, '0070000001', '张三',
+   now(), now(), '0000', '管理员', '0000', '总店', '1', '1', now(), '1900-01-01', now(), '1900-01-01', '9999-12-31', '', '1', 150, 3)
+ON CONFLICT DO NOTHING;
+INSERT INTO "va_Member_Relationship" ("MemberID", "ParentID", "Life_Line", "Life_Level", "HasChildren") VALUES
+  ('0070000001', '', '0070000001', 1, '1'),
+  ('0070000002', '0070000001', '0070000001,0070000002', 2, '0')
+ON CONFLICT DO NOTHING;
+
+-- 会员表的流水号：会员列表按它排序（RID ASC/DESC）、分页
+ALTER TABLE "va_Member_BasicInfo" ADD COLUMN IF NOT EXISTS "RID" serial;
+
+-- 会员的商城订单（memberinfo/member_order_list.aspx：按会员、下单日期、订单状态检索，附订单项）
+ALTER TABLE "va_Shop_Orders" ADD COLUMN IF NOT EXISTS "MemberID" varchar(50);
+ALTER TABLE "va_Shop_Orders" ADD COLUMN IF NOT EXISTS "Create_Date" timestamp;
+ALTER TABLE "va_Shop_Orders" ADD COLUMN IF NOT EXISTS "Order_Amount" numeric(18,2);
+CREATE TABLE IF NOT EXISTS "va_Shop_Order_Items" (
+  "RID" serial PRIMARY KEY,
+  "Order_ID" int,
+  "Item_Type" varchar(10),
+  "Item_Category" varchar(50),
+  "Item_Code" varchar(50),
+  "Item_Name" varchar(200),
+  "Unit" varchar(20),
+  "Price" numeric(18,2),
+  "Quantity" numeric(18,2),
+  "Amount" numeric(18,2),
+  "Item_Pic" varchar(500)
+);
+
+-- 菜单与权限：会员管理
+INSERT INTO "va_UPMS_Modules" ("ModuleID", "ModuleName", "SortIndex") VALUES
+  (7, '会员管理', 7)
+ON CONFLICT DO NOTHING;
+INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "PrivilegeName", "PrivilegeDesc", "DefaultPageURL", "Icon", "GroupNum", "SortIndex") VALUES
+  (700, 0, 7, '会员管理', '会员管理', '', 'icon-user', '1', 7),
+  (701, 700, 7, '会员列表', '会员管理-会员列表', '/modules/member/member_editlist.aspx', '', '1', 1),
+  (702, 700, 7, '会员升级记录', '会员管理-会员升级记录', '/modules/member/member_upgradelog_list.aspx', '', '1', 2)
+ON CONFLICT DO NOTHING;
+INSERT INTO "va_UPMS_RolePrivileges" ("RoleID", "PrivilegeID") VALUES
+  (2, 700), (2, 701), (2, 702)
+ON CONFLICT DO NOTHING;
