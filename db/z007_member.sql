@@ -22,6 +22,11 @@ VALUES
   ('0070000002', '李四', '女', '1990-08-15', '13800070002', 'lisi@example.com', '01', 'C0070002', '1', '', 0, 0, '0070000001', '张三',
    now(), now(), '0000', '管理员', '0000', '总店', '1', '1', now(), '1900-01-01', now(), '1900-01-01', '9999-12-31', '', '1', 150, 3)
 ON CONFLICT DO NOTHING;
+-- 账户余额、积分的校验码（MemberAccountGuard：SHA256("会员ID|余额F2|校验密钥")、SHA256("会员ID|积分|校验密钥")，大写十六进制）
+UPDATE "va_Member_BasicInfo" SET
+  "AccountBalance_Verification_Code" = upper(encode(sha256(convert_to("MemberID" || '|' || to_char("Account_Balance", 'FM999999990.00') || '|YOUR_MEMBER_ACCOUNT_VERIFICATION_KEY', 'UTF8')), 'hex')),
+  "AccountPoints_Verification_Code" = upper(encode(sha256(convert_to("MemberID" || '|' || "Account_Points" || '|YOUR_MEMBER_ACCOUNT_VERIFICATION_KEY', 'UTF8')), 'hex'))
+WHERE "MemberID" IN ('0070000001', '0070000002') AND "AccountBalance_Verification_Code" IS NULL;
 INSERT INTO "va_Member_Relationship" ("MemberID", "ParentID", "Life_Line", "Life_Level", "HasChildren") VALUES
   ('0070000001', '', '0070000001', 1, '1'),
   ('0070000002', '0070000001', '0070000001,0070000002', 2, '0')

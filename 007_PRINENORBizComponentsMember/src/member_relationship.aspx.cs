@@ -47,7 +47,6 @@ namespace PRINENOR.BizComponents.Member
             {
                 string parentMemberID = Request.Form["hfMemberID"];
 
-                parentMemberID = "0000000026";
 
                 var sb = new System.Text.StringBuilder();
                 int counter = 0;

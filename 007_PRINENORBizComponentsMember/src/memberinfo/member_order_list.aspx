@@ -1,11 +1,33 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.BizComponents.Member.memberinfo.member_order_list"
     CodeBehind="member_order_list.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>商城订单</title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+        <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="日期" /></asp:DropDownList>
+        <prn:TextBox ID="txtBeginDate" runat="server" />
+        <prn:TextBox ID="txtEndDate" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
+        <div id="divMainData">
+        <asp:Repeater ID="rpMain" runat="server" OnItemDataBound="rpMain_ItemDataBound">
+            <HeaderTemplate><table class="listTable"><tr><td>订单号</td><td>下单日期</td><td>订单金额</td><td>状态</td><td>已支付</td></tr></HeaderTemplate>
+            <ItemTemplate><tr><td><%# Eval("Order_No") %></td><td><%# Eval("Create_Date", "{0:yyyy-MM-dd HH:mm}") %></td><td><%# Eval("Order_Amount", "{0:F2}") %></td><td><%# Eval("Order_Status") %></td><td><%# Eval("Is_Payed") %></td></tr><asp:Repeater ID="rpItems" runat="server"><ItemTemplate><tr><td></td><td colspan="4"><%# Eval("Item_Name") %> <%# Eval("Price", "{0:F2}") %> × <%# Eval("Quantity") %> = <%# Eval("Amount", "{0:F2}") %></td></tr></ItemTemplate></asp:Repeater></ItemTemplate>
+            <FooterTemplate></table><%= pageInfo %></FooterTemplate>
+        </asp:Repeater>
+        </div>
+        <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <script type="text/javascript">
+            function receiveServerResult(result) { document.getElementById('divMainData').innerHTML = result; }
+            function ObvaLinPager_pageTo(page) { doCallBack('PageTo|$|' + page); }
+            window.onload = function () { ObvaLinPager_pageTo(document.getElementById('hfCurrPage').value); };
+        </script>
+    </form>
 </body>
 </html>
