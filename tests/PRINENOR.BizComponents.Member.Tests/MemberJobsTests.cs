@@ -1,0 +1,158 @@
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using PRINENOR.Tests;
+using Xunit;
+
+namespace PRINENOR.BizComponents.Member.Tests
+{
+    /// <summary>
+    /// 007 会员管理页面（/modules/member/），在运行中的站点上，以 admin 登录；会员 0070000001（张三，推荐了）0070000002（李四，
+    /// 累计消费150，可升为银卡会员）由 db/z007_member.sql 建立。一个类：各测试改同两个会员，依次运行。
+    /// </summary>
+    [Trait("site", "1")]
+    public class MemberJobsTests
+    {
+        private const string B = "/modules/member/";
+        private readonly SiteClient site = new SiteClient();
+
+        public MemberJobsTests()
+        {
+            Assert.True(site.SignIn());
+        }
+
+        // 列表页的 AJAX 分页回调（doCallBack('PageTo|$|页码')），返回列表区域的 HTML
+        private string PageTo(string path, int page)
+        {
+            string html = site.Get(path);
+            return site.PostBack(path, html, new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", "PageTo|$|" + page } });
+        }
+
+        private string Act(string page, string act, Dictionary<string, string> form)
+        {
+            return site.Post(B + page + "?act=" + act, form);
+        }
+
+        private static string[] MemberIDs(string html)
+        {
+            var ids = new List<string>();
+            foreach (Match m in Regex.Matches(html, "<td>(00700000\\d\\d)</td>")) ids.Add(m.Groups[1].Value);
+            return ids.ToArray();
+        }
+
+        [Fact]
+        public void MemberList_SearchesAndPagesThrough()
+        {
+            Assert.Equal(new[] { "0070000001" }, MemberIDs(PageTo(B + "member_editlist.aspx?issearch=1&searchfield=3&keywords=" + System.Uri.EscapeDataString("张三"), 1)));
+            string page1 = PageTo(B + "member_editlist.aspx?pagesize=1", 1), page2 = PageTo(B + "member_editlist.aspx?pagesize=1", 2);
+            Assert.Single(MemberIDs(page1));
+            Assert.Single(MemberIDs(page2));
+            Assert.NotEqual(MemberIDs(page1)[0], MemberIDs(page2)[0]);
+            Assert.Contains("李四", site.Get(B + "memberinfo/member_basicinfo.aspx?memberid=0070000002"));
+        }
+
+        [Fact]
+        public void UploadPhoto_SavesAPictureAndRefusesOtherFiles()
+        {
+            Assert.Matches("onUploaded\\('\\d{14}\\.png'\\)", Upload("photo.png", Png(200, 200)));
+            Assert.Contains("文件格式错误!", Upload("photo.txt", System.Text.Encoding.ASCII.GetBytes("not a picture")));
+            Assert.Contains("图片尺寸不在要求的范围内", Upload("small.png", Png(50, 50)));
+        }
+
+        private string Upload(string fileName, byte[] content)
+        {
+            string path = B + "member_uploadphoto.aspx?memberid=0070000002";
+            string html = site.Get(path);
+            var form = new MultipartFormDataContent();
+            foreach (string name in new[] { "__VIEWSTATE", "__VIEWSTATEGENERATOR", "__EVENTVALIDATION" })
+            {
+                Match m = Regex.Match(html, "id=\"" + name + "\" value=\"([^\"]*)\"");
+                if (m.Success) form.Add(new StringContent(System.Net.WebUtility.HtmlDecode(m.Groups[1].Value)), name);
+            }
+            form.Add(new StringContent("上传"), "Button1");
+            form.Add(new ByteArrayContent(content), "upFileObj", fileName);
+            var http = new HttpClient(new HttpClientHandler { CookieContainer = site.Cookies });
+            return http.PostAsync(SiteClient.BaseUrl + path, form).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        private static byte[] Png(int width, int height)
+        {
+            using (var bmp = new System.Drawing.Bitmap(width, height))
+            using (var ms = new System.IO.MemoryStream())
+            {
+                bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                return ms.ToArray();
+            }
+        }
+
+        [Fact]
+        public void Upgrade_RaisesTheLevelByTheRulesAndIsLogged()
+        {
+            // 先把李四调回普通会员（调级页），再按升级规则升级
+            string info = site.Get(B + "datasrc/get_memberinfo.aspx?key=C0070002&keytype=cardno");
+            string level = Regex.Match(info, "\"levelcode\":\"(\\d+)\"").Groups[1].Value;
+            if (level != "01")
+                Assert.StartsWith("ok|", Act("changeLevel.aspx", "save", new Dictionary<string, string> { { "hfMemberID", "0070000002" }, { "hfLevelCode", level }, { "ddlMemberLevel", "01" } }));
+            Assert.Equal("S:02|银卡会员", Act("member_upgrade.aspx", "upgradetest", new Dictionary<string, string> { { "hfMemberID", "0070000002" } }));
+            Assert.StartsWith("ok|", Act("member_upgrade.aspx", "upgrade", new Dictionary<string, string> { { "hfMemberID", "0070000002" } }));
+            Assert.Contains("\"levelcode\":\"02\"", site.Get(B + "datasrc/get_memberinfo.aspx?key=C0070002&keytype=cardno"));
+            Assert.Matches("<td>0070000002</td><td>李四</td><td>普通会员</td><td>银卡会员</td>", PageTo(B + "member_upgradelog_list.aspx?issearch=1&searchfield=1&keywords=0070000002", 1));
+            // 张三没有消费，不够升级条件；调级到同一级别被拒
+            Assert.Equal("暂不具备升级到更高级别的条件！", Act("member_upgrade.aspx", "upgrade", new Dictionary<string, string> { { "hfMemberID", "0070000001" } }));
+            Assert.Equal("01|新级别与老级别不能相同!", Act("changeLevel.aspx", "save", new Dictionary<string, string> { { "hfMemberID", "0070000001" }, { "hfLevelCode", "01" }, { "ddlMemberLevel", "01" } }));
+        }
+
+        [Fact]
+        public void FreezeAndUnfreeze_EachOnlyOnceInARow()
+        {
+            var member = new Dictionary<string, string> { { "hfMemberID", "0070000001" } };
+            Assert.StartsWith("ok|", Act("member_freeze.aspx", "save", member));
+            Assert.Contains("\"status\":\"2\"", site.Get(B + "datasrc/get_memberinfo.aspx?key=C0070001&keytype=cardno"));
+            Assert.Equal("该会员已经挂失，不能重复挂失！", Act("member_freeze.aspx", "save", member));
+            Assert.StartsWith("ok|", Act("member_unfreeze.aspx", "save", member));
+            Assert.Equal("该会员没有挂失，不需要取消挂失！", Act("member_unfreeze.aspx", "save", member));
+            Assert.Equal("01|[会员ID]该项不能为空!", Act("member_freeze.aspx", "save", new Dictionary<string, string> { { "hfMemberID", "" } }));
+        }
+
+        [Fact]
+        public void ResetPassword_ChecksLengthAndConfirmation()
+        {
+            Dictionary<string, string> Form(string pwd, string confirm) =>
+                new Dictionary<string, string> { { "hfMemberID", "0070000002" }, { "txtNewPassword", pwd }, { "txtNewPasswordConfirm", confirm } };
+            Assert.StartsWith("ok|", Act("member_reset_password.aspx", "save", Form("654321", "654321")));
+            Assert.Equal("01|新密码不能为空!", Act("member_reset_password.aspx", "save", Form("", "")));
+            Assert.Equal("01|新密码长度不能少于6位！", Act("member_reset_password.aspx", "save", Form("12345", "12345")));
+            Assert.Equal("01|两次输入的密码不一致！", Act("member_reset_password.aspx", "save", Form("654321", "654320")));
+        }
+
+        [Fact]
+        public void RelationshipTree_ShowsTheIntroducedMembers()
+        {
+            string tree = site.Get(B + "member_relationship_tree.aspx?memberid=0070000001");
+            Assert.Contains("<span>0070000001,张三,13800070001</span>", tree);
+            Assert.Contains("viewMemberDetail('0070000002','李四')", tree);
+            Assert.DoesNotContain("viewMemberDetail('", site.Get(B + "member_relationship_tree.aspx?memberid=0070000002"));
+        }
+
+        [Fact]
+        public void MemberInfoPages_ListTheMembersRecords()
+        {
+            foreach (string page in new[] { "member_accountbook_list", "member_pointbook_list", "member_consume_list", "member_consume_item_list", "member_order_list" })
+            {
+                string list = PageTo(B + "memberinfo/" + page + ".aspx?memberid=0070000002", 1);
+                Assert.StartsWith("0|<table class=\"listTable\">", list);
+            }
+            Assert.Equal("参数[memberid]的值无效！", site.Get(B + "memberinfo/member_order_list.aspx"));
+        }
+
+        [Fact]
+        public void DataSources_FindMembersByCardMobileOrPart()
+        {
+            Assert.Contains("\"memberID\":\"0070000001\"", site.Get(B + "datasrc/get_memberinfo.aspx?key=13800070001&keytype=mobileno"));
+            Assert.Equal("MANYROWS", site.Get(B + "datasrc/get_memberinfo.aspx?key=C007&keytype=cardno"));
+            Assert.Equal("", site.Get(B + "datasrc/get_memberinfo.aspx?key=nobody&keytype=cardno"));
+            Assert.Equal("error", site.Get(B + "datasrc/get_memberinfo.aspx?key=x&keytype=email"));
+            Assert.Equal(new[] { "0070000002" }, MemberIDs(PageTo(B + "datasrc/get_memberlist.aspx?keywords=" + System.Uri.EscapeDataString("李") + "&searchfield=3&seachtype=1&status=", 1)));
+        }
+    }
+}
