@@ -60,8 +60,12 @@ ON CONFLICT DO NOTHING;
 INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "PrivilegeName", "PrivilegeDesc", "DefaultPageURL", "Icon", "GroupNum", "SortIndex") VALUES
   (700, 0, 7, '会员管理', '会员管理', '', 'icon-user', '1', 7),
   (701, 700, 7, '会员列表', '会员管理-会员列表', '/modules/member/member_editlist.aspx', '', '1', 1),
-  (702, 700, 7, '会员升级记录', '会员管理-会员升级记录', '/modules/member/member_upgradelog_list.aspx', '', '1', 2)
+  (702, 700, 7, '会员升级记录', '会员管理-会员升级记录', '/modules/member/member_upgradelog_list.aspx', '', '1', 2),
+  (703, 700, 7, '新会员登记', '会员管理-新会员登记', '/modules/member/member_register.aspx', '', '1', 3),
+  (704, 700, 7, '会员导入', '会员管理-会员导入', '/modules/member/member_import.aspx', '', '1', 4),
+  (705, 700, 7, '会员领卡记录', '会员管理-会员领卡记录', '/modules/member/member_gotcardlog_list.aspx', '', '2', 1),
+  (706, 700, 7, '会员管理日志', '会员管理-会员管理日志', '/modules/member/member_managelog_editlist.aspx', '', '2', 2)
 ON CONFLICT DO NOTHING;
 INSERT INTO "va_UPMS_RolePrivileges" ("RoleID", "PrivilegeID") VALUES
-  (2, 700), (2, 701), (2, 702)
+  (2, 700), (2, 701), (2, 702), (2, 703), (2, 705), (2, 706)
 ON CONFLICT DO NOTHING;

@@ -5,21 +5,32 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>会员领卡记录</title>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" />
+        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:DropDownList ID="ddlSearchField" runat="server" />
+        <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="会员ID" /><asp:ListItem Value="2" Text="操作员" /><asp:ListItem Value="3" Text="卡号" /></asp:DropDownList>
         <asp:TextBox ID="txtKeyWords" runat="server" />
-        <asp:DropDownList ID="ddlDateRule" runat="server" />
+        <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="日期" /></asp:DropDownList>
         <prn:TextBox ID="txtBeginDate" runat="server" />
         <prn:TextBox ID="txtEndDate" runat="server" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="myRepeater" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
+        <div id="divMainData">
+        <asp:Repeater ID="myRepeater" runat="server">
+            <HeaderTemplate><table class="listTable"><tr><td>会员ID</td><td>姓名</td><td>手机号</td><td>卡号</td><td>领卡日期</td><td>操作员</td><td>门店</td></tr></HeaderTemplate>
+            <ItemTemplate><tr><td><%# Eval("MemberID") %></td><td><%# Eval("Name") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("CardNo") %></td><td><%# Eval("Got_Date", "{0:yyyy-MM-dd HH:mm}") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Shop_Name") %></td></tr></ItemTemplate>
+            <FooterTemplate></table><%= pageInfo %></FooterTemplate>
+        </asp:Repeater>
+        </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <script type="text/javascript">
+            function receiveServerResult(result) { document.getElementById('divMainData').innerHTML = result; }
+            function ObvaLinPager_pageTo(page) { doCallBack('PageTo|$|' + page); }
+            window.onload = function () { ObvaLinPager_pageTo(document.getElementById('hfCurrPage').value); };
+        </script>
     </form>
 </body>
 </html>

@@ -4,8 +4,15 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>导入失败的记录</title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:Repeater ID="myRepeater" runat="server">
+            <HeaderTemplate><table class="listTable"><tr><td>会员姓名</td><td>会员卡号</td><td>手机号</td><td>导入失败原因</td></tr></HeaderTemplate>
+            <ItemTemplate><tr><td><%# Eval("会员姓名") %></td><td><%# Eval("会员卡号") %></td><td><%# Eval("手机号") %></td><td><%# Eval("导入失败原因") %></td></tr></ItemTemplate>
+            <FooterTemplate></table></FooterTemplate>
+        </asp:Repeater>
+    </form>
 </body>
 </html>

@@ -5,14 +5,14 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>新会员登记</title>
 </head>
 <body>
     <form id="Form1" runat="server">
         <prn:TextBox ID="txtCardNo" runat="server" />
         <prn:TextBox ID="txtMobileNo" runat="server" />
         <prn:TextBox ID="txtName" runat="server" />
-        <asp:DropDownList ID="ddlSex" runat="server" />
+        <asp:DropDownList ID="ddlSex" runat="server"><asp:ListItem Value="男" Text="男" /><asp:ListItem Value="女" Text="女" /></asp:DropDownList>
         <prn:TextBox ID="txtBirthDate" runat="server" />
         <prn:TextBox ID="txtWeixinNo" runat="server" />
         <prn:TextBox ID="txtEmail" runat="server" />
@@ -33,6 +33,24 @@
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
         <prn:TextBox ID="txtPassword" runat="server" />
         <prn:TextBox ID="txtPasswordConfirm" runat="server" />
+        <input type="button" value="登记" onclick="return postAct('add')" />
+        <div id="divResult"></div>
+        <script type="text/javascript">
+            function postAct(act) {
+                var form = document.getElementById('Form1'), data = [];
+                for (var i = 0; i < form.elements.length; i++) {
+                    var el = form.elements[i];
+                    if (!el.name || el.name.indexOf('__') == 0 || ((el.type == 'checkbox' || el.type == 'radio') && !el.checked)) continue;
+                    data.push(encodeURIComponent(el.name) + '=' + encodeURIComponent(el.value));
+                }
+                var xhr = new XMLHttpRequest();
+                xhr.open('POST', location.pathname + '?act=' + act, true);
+                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                xhr.onload = function () { document.getElementById('divResult').innerHTML = xhr.responseText.indexOf('ok') == 0 ? '操作成功' : xhr.responseText; };
+                xhr.send(data.join('&'));
+                return false;
+            }
+        </script>
     </form>
 </body>
 </html>

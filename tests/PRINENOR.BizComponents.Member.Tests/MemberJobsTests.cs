@@ -44,7 +44,7 @@ namespace PRINENOR.BizComponents.Member.Tests
         public void MemberList_SearchesAndPagesThrough()
         {
             Assert.Equal(new[] { "0070000001" }, MemberIDs(PageTo(B + "member_editlist.aspx?issearch=1&searchfield=3&keywords=" + System.Uri.EscapeDataString("张三"), 1)));
-            string page1 = PageTo(B + "member_editlist.aspx?pagesize=1", 1), page2 = PageTo(B + "member_editlist.aspx?pagesize=1", 2);
+            string page1 = PageTo(B + "member_editlist.aspx?issearch=1&searchfield=1&keywords=C00700&pagesize=1", 1), page2 = PageTo(B + "member_editlist.aspx?issearch=1&searchfield=1&keywords=C00700&pagesize=1", 2);
             Assert.Single(MemberIDs(page1));
             Assert.Single(MemberIDs(page2));
             Assert.NotEqual(MemberIDs(page1)[0], MemberIDs(page2)[0]);
@@ -97,6 +97,8 @@ namespace PRINENOR.BizComponents.Member.Tests
             Assert.StartsWith("ok|", Act("member_upgrade.aspx", "upgrade", new Dictionary<string, string> { { "hfMemberID", "0070000002" } }));
             Assert.Contains("\"levelcode\":\"02\"", site.Get(B + "datasrc/get_memberinfo.aspx?key=C0070002&keytype=cardno"));
             Assert.Matches("<td>0070000002</td><td>李四</td><td>普通会员</td><td>银卡会员</td>", PageTo(B + "member_upgradelog_list.aspx?issearch=1&searchfield=1&keywords=0070000002", 1));
+            // 会员管理日志也记下这次升级（操作人类型为店铺操作员）
+            Assert.Contains("<td>店铺操作员</td><td>系统管理员</td><td>总店</td><td>会员升级：普通会员 -> 银卡会员</td>", PageTo(B + "member_managelog_editlist.aspx?issearch=1&searchfield=1&keywords=0070000002", 1));
             // 张三没有消费，不够升级条件；调级到同一级别被拒
             Assert.Equal("暂不具备升级到更高级别的条件！", Act("member_upgrade.aspx", "upgrade", new Dictionary<string, string> { { "hfMemberID", "0070000001" } }));
             Assert.Equal("01|新级别与老级别不能相同!", Act("changeLevel.aspx", "save", new Dictionary<string, string> { { "hfMemberID", "0070000001" }, { "hfLevelCode", "01" }, { "ddlMemberLevel", "01" } }));

@@ -2175,6 +2175,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                         keyInfoHistory.Old_Value = oldLevelName;
                         keyInfoHistory.New_Value = newLevelName;
                         keyInfoHistory.Operate_Date = DateTime.Now;
+                        keyInfoHistory.Operator_Type = operatorType;
                         keyInfoHistory.Operator_Code = operatorCode;
                         keyInfoHistory.Operator_Name = operatorName;
                         keyInfoHistory.Shop_Code = shopCode;
