@@ -53,6 +53,28 @@ CREATE TABLE IF NOT EXISTS "va_Shop_Order_Items" (
   "Item_Pic" varchar(500)
 );
 
+-- 李四的账户、积分流水，两笔线下消费（带消费项），一张商城订单（带订单项）：会员详情（memberinfo/）各列表的记录
+INSERT INTO "va_Member_Account_Book" ("MemberID", "This_Amount", "Pre_Amount", "After_Amount", "Operate_Date", "Operator_Code", "Operator_Name", "Shop_Code", "Shop_Name", "Remark")
+  SELECT '0070000002', 200, 0, 200, now() - interval '2 day', '0000', '管理员', '0000', '总店', '会员充值' WHERE NOT EXISTS (SELECT 1 FROM "va_Member_Account_Book" WHERE "MemberID" = '0070000002')
+  UNION ALL SELECT '0070000002', -200, 200, 0, now() - interval '1 day', '0000', '管理员', '0000', '总店', '会员消费' WHERE NOT EXISTS (SELECT 1 FROM "va_Member_Account_Book" WHERE "MemberID" = '0070000002');
+INSERT INTO "va_Member_Point_Book" ("MemberID", "This_Quantity", "Pre_Quantity", "After_Quantity", "Operate_Date", "Operator_Code", "Operator_Name", "Shop_Code", "Shop_Name", "Remark")
+  SELECT '0070000002', 15, 0, 15, now() - interval '1 day', '0000', '管理员', '0000', '总店', '消费送积分' WHERE NOT EXISTS (SELECT 1 FROM "va_Member_Point_Book" WHERE "MemberID" = '0070000002')
+  UNION ALL SELECT '0070000002', -15, 15, 0, now(), '0000', '管理员', '0000', '总店', '积分兑换' WHERE NOT EXISTS (SELECT 1 FROM "va_Member_Point_Book" WHERE "MemberID" = '0070000002');
+INSERT INTO "va_Member_Consume_Transactions" ("Consume_Type", "Settle_Type", "Biz_Type", "BizNo", "CardNo", "MemberID", "Member_Name", "Sex", "MobileNo",
+  "Consume_Date", "Consume_Amount", "Pay_Amount", "Discount_Amount", "Cost_Points", "Donate_Points", "PayType_Desc", "Operator_Code", "Operator_Name", "Shop_Code", "Shop_Name", "DataFrom_Type")
+  SELECT '1', '4', '1', b, 'C0070002', '0070000002', '李四', '女', '13800070002', now() - interval '1 day', a, a, 0, 0, 0, '会员卡', '0000', '管理员', '0000', '总店', '1'
+  FROM (VALUES ('XF0070000001', 100.00), ('XF0070000002', 50.00)) AS v(b, a)
+  WHERE NOT EXISTS (SELECT 1 FROM "va_Member_Consume_Transactions" WHERE "BizNo" = v.b);
+INSERT INTO "va_Member_Consume_Items" ("MasterID", "Item_Type", "Item_Code", "Item_Name", "Item_Spec", "Unit", "Price", "Quantity", "Costs", "Charges", "Discounts")
+  SELECT t."RID", '1', 'I01', CASE t."BizNo" WHEN 'XF0070000001' THEN '洗车' ELSE '打蜡' END, '', '次', t."Consume_Amount", 1, 0, t."Consume_Amount", 0
+  FROM "va_Member_Consume_Transactions" t
+  WHERE t."BizNo" IN ('XF0070000001', 'XF0070000002') AND NOT EXISTS (SELECT 1 FROM "va_Member_Consume_Items" i WHERE i."MasterID" = t."RID");
+INSERT INTO "va_Shop_Orders" ("Order_No", "Order_Status", "Is_Payed", "MemberID", "Create_Date", "Order_Amount")
+  SELECT 'DD0070000001', '1', '1', '0070000002', now() - interval '3 day', 88 WHERE NOT EXISTS (SELECT 1 FROM "va_Shop_Orders" WHERE "Order_No" = 'DD0070000001');
+INSERT INTO "va_Shop_Order_Items" ("Order_ID", "Item_Type", "Item_Code", "Item_Name", "Unit", "Price", "Quantity", "Amount")
+  SELECT o."Order_ID", '1', 'P01', '车载香薰', '个', 88, 1, 88 FROM "va_Shop_Orders" o
+  WHERE o."Order_No" = 'DD0070000001' AND NOT EXISTS (SELECT 1 FROM "va_Shop_Order_Items" i WHERE i."Order_ID" = o."Order_ID");
+
 -- 菜单与权限：会员管理
 INSERT INTO "va_UPMS_Modules" ("ModuleID", "ModuleName", "SortIndex") VALUES
   (7, '会员管理', 7)

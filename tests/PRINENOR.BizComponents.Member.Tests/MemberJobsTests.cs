@@ -139,10 +139,18 @@ namespace PRINENOR.BizComponents.Member.Tests
         [Fact]
         public void MemberInfoPages_ListTheMembersRecords()
         {
-            foreach (string page in new[] { "member_accountbook_list", "member_pointbook_list", "member_consume_list", "member_consume_item_list", "member_order_list" })
+            // 李四的记录由 db/z007_member.sql 建立：两笔账户流水、两笔积分流水、两笔消费（洗车、打蜡）、一张商城订单
+            var expected = new Dictionary<string, string[]> {
+                { "member_accountbook_list", new[] { "会员充值", "会员消费" } },
+                { "member_pointbook_list", new[] { "消费送积分", "积分兑换" } },
+                { "member_consume_list", new[] { "XF0070000001", "洗车", "XF0070000002", "打蜡" } },
+                { "member_consume_item_list", new[] { "洗车", "打蜡" } },
+                { "member_order_list", new[] { "DD0070000001", "车载香薰" } } };
+            foreach (var page in expected)
             {
-                string list = PageTo(B + "memberinfo/" + page + ".aspx?memberid=0070000002", 1);
-                Assert.StartsWith("0|<table class=\"listTable\">", list);
+                string list = PageTo(B + "memberinfo/" + page.Key + ".aspx?memberid=0070000002", 1);
+                foreach (string text in page.Value) Assert.Contains(text, list);
+                Assert.DoesNotContain("XF007", PageTo(B + "memberinfo/" + page.Key + ".aspx?memberid=0070000001", 1));
             }
             Assert.Equal("参数[memberid]的值无效！", site.Get(B + "memberinfo/member_order_list.aspx"));
         }
