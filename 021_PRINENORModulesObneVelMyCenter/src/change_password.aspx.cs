@@ -9,9 +9,8 @@ namespace PRINENOR.Modules.ObneVel.MyCenter
     using System.Web.UI.HtmlControls;
 
 
-    using VA.Utils;
+    using PRINENOR.Utils;
     using PRINENOR.FX.Core;
-    using PRINENOR.FX.Core.Menu;
     using PRINENOR.FX.Core.Config;
 
     using PRINENOR.Modules.ObneVel.Core;
@@ -133,7 +132,7 @@ namespace PRINENOR.Modules.ObneVel.MyCenter
             try
             {
                 string localErrInfo = null;
-                bool result = bllMember.UpdatePasswordBySelf(this.MemberID, oldPassword, newPassword, ref localErrInfo);
+                bool result = bllMember.UpdatePasswordBySelf(this.MemberID, oldPassword, newPassword, out localErrInfo);
                 if (result)
                 {
                     return true;

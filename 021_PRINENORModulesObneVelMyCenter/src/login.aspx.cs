@@ -11,8 +11,10 @@ namespace PRINENOR.Modules.ObneVel.MyCenter
     using PRINENOR.Modules.ObneVel.Core.Business.Basic;
     using PRINENOR.Modules.ObneVel.Core.Config;
 
-    using VA.Utils;
+    using PRINENOR.Utils;
     using PRINENOR.FX.WebBase;
+    using PRINENOR.FX.Core;
+    using SystemConfig = PRINENOR.FX.Core.Config.SystemConfig;
 
     public partial class login : BasePage
     {
@@ -93,7 +95,7 @@ namespace PRINENOR.Modules.ObneVel.MyCenter
                 }
                 else
                 {
-                    string encryptPWD = SecurityHelper.Encrypt(pwd);
+                    string encryptPWD = SecurityHelper.Encrypt(pwd, CryptProvider.MD5);
                     if (encryptPWD != myMemberInfo.Password)
                     {
                         lblLoginInfo.Text = "密码错误！";

@@ -10,6 +10,7 @@ using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Business.CorporateAffairs;
 using PRINENOR.Modules.ObneVel.MyCenter.WebBase;
+using Enums = PRINENOR.Modules.ObneVel.Core.Enums;
 
 namespace PRINENOR.Modules.ObneVel.MyCenter.activity
 {
@@ -51,9 +52,9 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.activity
                 SaveCurrentPageIndex(hfCurrPage);
                 this.IfSearch = false;
 
-                SqlCondition = "Row_State='" + (int)Enums.Announcement.RowState.Valid
-                    + "' AND Status='" + (int)Enums.Announcement.Status.Open
-                    + "' AND Announcement_Type='" + (int)Enums.Announcement.AnnouncementType.DepositWithdraw + "'";
+                SqlCondition = "Row_State='" + (int)Enums.Announcement.RowState.Normal
+                    + "' AND Status='" + (int)Enums.Announcement.Status.Released
+                    + "' AND Announcement_Type='" + (int)Enums.Announcement.AnnoucementType.Huiyuantongzhi + "'";
 
                 string keywords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
                 if (!String.IsNullOrEmpty(keywords))

@@ -27,7 +27,7 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.activity
         {
             // A missing or unparsable RID becomes -1, so GetEntity finds no record and the page
             // stops below.
-            this.RID = this.context.GetIntFromQueryString("RID", -1);
+            this.RID = this.context.GetIntFromQueryString("RID");
             if (!Page.IsPostBack)
             {
                 this.announcementInfo = announcement.GetEntity(this.RID);

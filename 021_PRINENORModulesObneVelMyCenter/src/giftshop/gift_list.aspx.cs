@@ -47,7 +47,7 @@ namespace PRINENOR.Modules.ObneVel.mycenter.giftshop
 
                 this.IfSearch = false;
                 //添加基本控制条件
-                this.SqlCondition = "Is_Released='"+ PRINENOR.Modules.ObneVel.Core.Enums.GiftShop.Gift.ReleaseStatus.ReleaseOnShelf.ToString("d") + "' AND Stock_Count>0";
+                this.SqlCondition = "Is_Released='"+ PRINENOR.Modules.ObneVel.Core.Enums.GiftShop.Gift.ReleaseStatus.Released.ToString("d") + "' AND Stock_Count>0";
                 string strKeyWords = SecurityHelper.FiltrateSqlInjectionCharacters(this.Request.QueryString["keywords"]);
                 string strSearchField = SecurityHelper.FiltrateSqlInjectionCharacters(this.Request.QueryString["searchfield"]);
                 if (!string.IsNullOrEmpty(strKeyWords) && !string.IsNullOrEmpty(strSearchField))
@@ -169,7 +169,7 @@ namespace PRINENOR.Modules.ObneVel.mycenter.giftshop
                 try
                 {
                     string errorInfo = null;
-                    if (!this.gift.Delete(int.Parse(strIds), ref errorInfo))
+                    if (!this.gift.Delete(int.Parse(strIds), out errorInfo))
                         this.result = "删除失败：" + errorInfo;
                     else
                         this.result = "删除成功！";
@@ -187,7 +187,7 @@ namespace PRINENOR.Modules.ObneVel.mycenter.giftshop
                 {
                     try
                     {
-                        if (!this.gift.UpdateReleaseStatus(giftId, PRINENOR.Modules.ObneVel.Core.Enums.GiftShop.Gift.ReleaseStatus.ReleaseOnShelf.ToString("d")))
+                        if (!this.gift.UpdateReleaseStatus(giftId, PRINENOR.Modules.ObneVel.Core.Enums.GiftShop.Gift.ReleaseStatus.Released.ToString("d")))
                             failCount++;
                         else
                             successCount++;
@@ -207,7 +207,7 @@ namespace PRINENOR.Modules.ObneVel.mycenter.giftshop
                 {
                     try
                     {
-                        if (!this.gift.UpdateReleaseStatus(giftId, PRINENOR.Modules.ObneVel.Core.Enums.GiftShop.Gift.ReleaseStatus.ReleaseOffShelf.ToString("d")))
+                        if (!this.gift.UpdateReleaseStatus(giftId, PRINENOR.Modules.ObneVel.Core.Enums.GiftShop.Gift.ReleaseStatus.UnReleased.ToString("d")))
                             failCount++;
                         else
                             successCount++;

@@ -87,9 +87,9 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.giftshop
                 orderInfo.Member_Name= this.MemberName;
                 orderInfo.Order_Costs = decimal.Parse(this.Request.Form["hfTotalAmount"]); 
                 orderInfo.Freight = 0.0m;
-                orderInfo.PayType_Code = PRINENOR.Modules.ObneVel.Core.Enums.PayType.POINTS_ONSHOP.ToString("d");
+                orderInfo.PayType_Code = PRINENOR.Modules.ObneVel.Core.Enums.PayType.Point.ToString("d");
                 orderInfo.PayType_Name = PRINENOR.Modules.ObneVel.Core.Enums.PayTypeConverter.Convert_Value_ToText(orderInfo.PayType_Code);
-                orderInfo.Order_TransactionType = PRINENOR.Modules.ObneVel.Core.Enums.OrderTransactionType.SELF_PLATFORM_EXCHANGE.ToString("d");
+                orderInfo.Order_TransactionType = PRINENOR.Modules.ObneVel.Core.Enums.OrderTransactionType.PayFirst.ToString("d");
                 orderInfo.Delivery_Code = "";
                 orderInfo.Delivery_Name = "";
                 orderInfo.Customer_Name = this.Server.HtmlEncode(this.Request.Form["txtName"]);
@@ -206,7 +206,7 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.giftshop
                 string strBizNo = null;
                 int bizID = 0;
                 string strResult = string.Empty;
-                bool created = business.Create(orderInfo, this.SystemConfig, ref bizID, ref strResult, ref strBizNo);
+                bool created = business.Create(orderInfo, this.SystemConfig, out bizID, out strResult, out strBizNo);
                 bizNo = bizID.ToString();
                 if (created)
                 {

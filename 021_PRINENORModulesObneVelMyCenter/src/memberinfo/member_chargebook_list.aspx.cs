@@ -12,6 +12,7 @@ using System.Globalization;
 using PRINENOR.Utils;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.ObneVel.Core.Business.Consume;
+using Config = PRINENOR.FX.Core.Config;
 
 namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
 {
@@ -79,7 +80,7 @@ namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
                 // Limits the list to this member's shop and meeting charges. The member ID is
                 // quote-doubled as on the other lists.
                 this.SqlCondition = "MemberID='" + (this.memberID ?? string.Empty).Replace("'", "''")
-                    + "' AND (Charge_Biz_Type='" + (int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.ShopCharge + "' OR Charge_Biz_Type='" + (int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.MeetingCharge + "')";
+                    + "' AND (Charge_Biz_Type='" + (int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge + "' OR Charge_Biz_Type='" + (int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.SimpleConsumeCharge + "')";
                 //设置日期查询文本框初值-1
                 if (Request.QueryString["issearch"] == null)
                 {

@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using PRINENOR.Utils;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.ObneVel.Core.Business;
+using Config = PRINENOR.FX.Core.Config;
 
 namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
 {

@@ -13,6 +13,7 @@ using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Business.Consume;
 using PRINENOR.Modules.ObneVel.MyCenter.WebBase;
+using Enums = PRINENOR.Modules.ObneVel.Core.Enums;
 
 namespace PRINENOR.Modules.ObneVel.MyCenter.memberinfo
 {
@@ -207,7 +208,7 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.memberinfo
 
                         long dayAccountIDValue;
                         if (!String.IsNullOrEmpty(dayAccountID)
-                            && dayAccountFlag == ((int)Enums.OperatorSettleAccountFlag.Have).ToString("d")
+                            && dayAccountFlag == ((int)Enums.OperatorSettleAccountFlag.SettleAccounted).ToString("d")
                             && long.TryParse(dayAccountID, NumberStyles.Integer, CultureInfo.InvariantCulture, out dayAccountIDValue))
                         {
                             SqlCondition += " AND Settle_Account_ID=" + dayAccountIDValue.ToString(CultureInfo.InvariantCulture);

@@ -11,13 +11,15 @@ using PRINENOR.FX.Core.Config;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Business;
-using PRINENOR.Modules.ObneVel.Core.Configuration;
+using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Models;
+using PRINENOR.Modules.ObneVel.Core.Model;
 
 using PRINENOR.Modules.ObneVel.Core.Business.Consume;
 
 using PRINENOR.Modules.ObneVel.MyCenter.WebBase;
+using DBConfig = PRINENOR.FX.Core.Config.DBConfig;
+using ConsumeCharge = PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
 
 namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
 {
@@ -85,7 +87,7 @@ namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
                 //查询项初始化
 
 
-                SqlCondition = "MemberID='" + memberID.Replace("'", "''") + "' AND  Charge_Biz_Type='" + (int)ConsumeCharge.ChargeBizType.AddPointCard + "'";
+                SqlCondition = "MemberID='" + memberID.Replace("'", "''") + "' AND  Charge_Biz_Type='" + (int)ConsumeCharge.ChargeBizType.NormalPointConsumeCharge + "'";
 
 
 

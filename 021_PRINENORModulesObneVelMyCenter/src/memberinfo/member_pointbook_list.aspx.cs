@@ -13,6 +13,7 @@ using PRINENOR.Utils;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Business;
+using Config = PRINENOR.FX.Core.Config;
 
 namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
 {

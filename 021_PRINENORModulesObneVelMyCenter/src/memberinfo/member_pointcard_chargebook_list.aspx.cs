@@ -57,7 +57,7 @@ namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
                 SaveCurrentPageIndex(hfCurrPage);
 
                 IfSearch = false;
-                SqlCondition = "MemberID='" + memberID + "' AND Charge_Biz_Type='" + ChargeBizType.Consume.ToString("d") + "'";
+                SqlCondition = "MemberID='" + memberID + "' AND Charge_Biz_Type='" + ChargeBizType.PointCardConsumeCharge.ToString("d") + "'";
 
                 if (Request.QueryString["issearch"] == null)
                 {

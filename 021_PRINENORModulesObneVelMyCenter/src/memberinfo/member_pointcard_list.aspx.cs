@@ -11,10 +11,11 @@ using PRINENOR.FX.Core.Config;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Business;
-using PRINENOR.Modules.ObneVel.Core.Configuration;
+using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Models;
+using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.MyCenter.WebBase;
+using DBConfig = PRINENOR.FX.Core.Config.DBConfig;
 
 namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
 {
@@ -69,12 +70,12 @@ namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
                 this.IfSearch = false;
 
                 //查询项初始化
-                SqlCondition = "MemberID='" + memberID.Replace("'", "''") + "' AND Status='" + MemberPointCardStatus.NORMAL.ToString("d") + "'";
+                SqlCondition = "MemberID='" + memberID.Replace("'", "''") + "' AND Status='" + MemberPointCardStatus.Normal.ToString("d") + "'";
 
                 #region 根据计次卡类型进行统计
 
                 int cardType = context.GetIntFromQueryString("cardtype");
-                if (cardType != (int)PointCardType.NONE)
+                if (cardType != -1)
                 {
                     // cardType is an int from the query string, so it cannot carry quote
                     // characters into the condition.
@@ -356,7 +357,7 @@ namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
         /// </summary>
         protected string FormatExpireDate(string expireDate, string pointCardType)
         {
-            if (pointCardType == PointCardType.MONTHCARD.ToString("d"))
+            if (pointCardType == PointCardType.FixedConsume.ToString("d"))
             {
                 return "永不过期";
             }

@@ -7,7 +7,7 @@ using PRINENOR.Modules.ObneVel.MyCenter.WebBase;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Enums.VoucherConverter;
+using static PRINENOR.Modules.ObneVel.Core.Enums.VoucherConverter;
 
 namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
 {

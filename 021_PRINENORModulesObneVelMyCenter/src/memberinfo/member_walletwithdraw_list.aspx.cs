@@ -12,16 +12,17 @@ using System.Globalization;
 
 using PRINENOR.Utils;
 using PRINENOR.FX.Core;
-using PRINENOR.FX.Core.Menu;
 using PRINENOR.FX.Core.Config;
 
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
-using PRINENOR.Modules.ObneVel.Core.Business.Queries;
+using PRINENOR.Modules.ObneVel.Core.Business.Query;
 using PRINENOR.Modules.ObneVel.Core.Business.Charge;
 using System.Data.SqlClient;
+using Enums = PRINENOR.Modules.ObneVel.Core.Enums;
+using DBConfig = PRINENOR.FX.Core.Config.DBConfig;
 
 namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
 {
@@ -255,7 +256,7 @@ namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
         /// </summary>
         protected string ShowCXIcon(String key, String bizNo, string billStatus, string billType)
         {
-            if (billType == Enums.BillType.Chong.ToString("d") || billStatus == Enums.BillStatus.ZuoFei.ToString("d"))
+            if (billType == Enums.BillType.CXBill.ToString("d") || billStatus == Enums.BillStatus.Canceled.ToString("d"))
             {
                 return "";
             }

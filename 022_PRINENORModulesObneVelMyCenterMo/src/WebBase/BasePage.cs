@@ -11,13 +11,9 @@ using System.Xml.Serialization;
 
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Config;
-using PRINENOR.Modules.ObneVel.Core.OpenApi.Secure;
 using PRINENOR.Modules.ObneVel.Core.Model;
-using PRINENOR.Modules.ObneVel.Core.Model.SoftWare;
-using PRINENOR.Modules.ObneVel.Core.Business.RunTime;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Controls.Pager;
-using VA.Utils.Drawing;
 
 namespace PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase
 {

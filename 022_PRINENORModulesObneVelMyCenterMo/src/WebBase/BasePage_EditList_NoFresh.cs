@@ -10,11 +10,8 @@ using System.Web.Caching;
 using System.Web.Util;
 using System.Xml.Serialization;
 using PRINENOR.Modules.ObneVel.Core.Model;
-using PRINENOR.Modules.ObneVel.Core.Model.SoftWare;
-using PRINENOR.Modules.ObneVel.Core.Business.RunTime;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Controls.Pager;
-using VA.Utils.Drawing;
 
 namespace PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase
 {

@@ -10,18 +10,13 @@ using System.Web.Caching;
 using System.Web.Util;
 using System.Xml.Serialization;
 
-using PRINENOR.Modules.ObneVel.Core.Business.Sales;
+using PRINENOR.Modules.ObneVel.Core.Business.Sale;
 using PRINENOR.Modules.ObneVel.Core.Model;
-using PRINENOR.Modules.ObneVel.Core.Model.Sales;
-using PRINENOR.Modules.ObneVel.Core.Model.SoftWare;
-using PRINENOR.Modules.ObneVel.Core.Business.RunTime;
+using PRINENOR.Modules.ObneVel.Core.Model.Sale;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Controls.Pager;
-using VA.Utils.Drawing;
 using PRINENOR.Modules.ObneVel.Core.Config;
-using PRINENOR.Modules.ObneVel.Core.Utility.Session;
 using PRINENOR.Utils;
-using PRINENOR.Modules.ObneVel.Core.Business.Platform;
 
 namespace PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase
 {
@@ -273,11 +268,11 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase
         /// <returns></returns>
         protected virtual string ShowBillStyle(string billStatus, string billType)
         {
-            if (billType == ((int)BillType.ChangeGoods).ToString("d"))
+            if (billType == ((int)BillType.CXBill).ToString("d"))
             {
                 return "class=\"cx_bill\"";
             }
-            if (billStatus == ((int)BillStatus.Invalid).ToString("d"))
+            if (billStatus == ((int)BillStatus.Canceled).ToString("d"))
             {
                 return "class=\"bcx_bill\"";
             }
@@ -293,7 +288,7 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase
         /// <returns></returns>
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
         {
-            if (billType == ((int)BillType.ChangeGoods).ToString("d") || billStatus == ((int)BillStatus.Invalid).ToString("d"))
+            if (billType == ((int)BillType.CXBill).ToString("d") || billStatus == ((int)BillStatus.Canceled).ToString("d"))
             {
                 return "";
             }

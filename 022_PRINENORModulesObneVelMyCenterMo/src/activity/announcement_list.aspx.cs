@@ -9,9 +9,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
 using PRINENOR.Utils;
-using PRINENOR.Modules.ObneVel.Core.Business.System;
-using PRINENOR.Modules.ObneVel.Core.Business.Platform;
-using PRINENOR.Modules.ObneVel.Core.Business.EnterpriseSite;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Business.CorporateAffairs;
 
@@ -56,7 +53,7 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.activity
                 base.SaveCurrentPageIndex(hfCurrPage);
                 this.IfSearch = false;
 
-                SqlCondition = "Row_State='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.Announcement.RowState.Normal).ToString("d") + "' AND Status='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.Announcement.Status.Publish).ToString("d") + "' AND Announcement_Type='2'";
+                SqlCondition = "Row_State='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.Announcement.RowState.Normal).ToString("d") + "' AND Status='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.Announcement.Status.Released).ToString("d") + "' AND Announcement_Type='2'";
 
                 string beginDate = Request.QueryString["begindate"];
                 if (!String.IsNullOrEmpty(beginDate) && DataValidator.IsDateTime(beginDate))

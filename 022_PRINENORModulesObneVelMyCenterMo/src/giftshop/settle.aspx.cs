@@ -13,7 +13,7 @@ using PRINENOR.Modules.ObneVel.Core.Model.GiftShop;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Business.GiftShop;
 using PRINENOR.Modules.ObneVel.Core.Enums.GiftShop;
-using PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
+using static PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
 
 namespace PRINENOR.Modules.ObneVel.MyCenterMobile.giftshop
 {
@@ -85,9 +85,9 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.giftshop
 
                 order.Order_Costs = decimal.Parse(Request.Form["hfTotalAmount"]); //总消费额
                 order.Freight = 0.0m;//运费 
-                order.PayType_Code = ((int)PayType.WalletCash).ToString("d") ;  //支付方式：钱包现金消费
+                order.PayType_Code = ((int)PayType.Wallet).ToString("d") ;  //支付方式：钱包现金消费
                 order.PayType_Name = PayTypeConverter.Convert_Value_ToText(order.PayType_Code);
-                order.Order_TransactionType = ((int)OrderTransactionType.FullPayConsume).ToString("d") ; //消费事务类型：直接消费
+                order.Order_TransactionType = ((int)OrderTransactionType.PayFirst).ToString("d") ; //消费事务类型：直接消费
 
                 order.Delivery_Code = ""; //配送方式编码
                 order.Delivery_Name = ""; //配送方式名称

@@ -163,7 +163,7 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz
                 string extInfo = null;
                 // The password is changed for the logged-in MemberID, not for an ID taken from the
                 // request. Checking the old password is left to UpdatePasswordBySelf.
-                bool result = objBusiness.UpdatePasswordBySelf(this.MemberID, oldPassword, newPassword, ref extInfo);
+                bool result = objBusiness.UpdatePasswordBySelf(this.MemberID, oldPassword, newPassword, out extInfo);
                 if (result)
                 {
                     return true;

@@ -12,7 +12,6 @@ using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Model.Goods;
-using PRINENOR.Modules.ObneVel.Core.Model.Half;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Business.Goods;
 

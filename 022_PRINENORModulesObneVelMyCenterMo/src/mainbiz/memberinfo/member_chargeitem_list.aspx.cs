@@ -10,7 +10,6 @@ using PRINENOR.Utils;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Model;
-using PRINENOR.Modules.ObneVel.Core.Model.Half;
 using PRINENOR.Modules.ObneVel.Core.Business;
 
 namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo
@@ -81,7 +80,7 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo
                 {
                     if (temValue == "1")
                     {
-                        SqlCondition = SqlCondition + " AND Quantity>Consumed_Quantity AND Item_Type='"+((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemType.MoneyVoucher).ToString("d")+"'";
+                        SqlCondition = SqlCondition + " AND Quantity>Consumed_Quantity AND Item_Type='"+((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemType.Product).ToString("d")+"'";
                         IfSearch = true;
                     }
                 }

@@ -6,7 +6,7 @@ using System.Web.UI.HtmlControls;
 using PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase;
 using PRINENOR.Utils;
 using System.Data;
-using PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
+using static PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
 using PRINENOR.Modules.ObneVel.Core.Business.Consume;
 
 namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo

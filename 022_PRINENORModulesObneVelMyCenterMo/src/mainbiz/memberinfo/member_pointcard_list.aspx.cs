@@ -148,7 +148,7 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo
 
         protected string FormatExpireDate(string expireDate, string pointCardType)
         {
-            if (pointCardType == ((int)PointCardType.Limited).ToString("d"))
+            if (pointCardType == ((int)PointCardType.FixedConsume).ToString("d"))
             {
                 return "永不过期";
             }

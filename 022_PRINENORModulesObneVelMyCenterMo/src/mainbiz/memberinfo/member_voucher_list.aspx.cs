@@ -8,9 +8,9 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Business;
-using PRINENOR.Modules.ObneVel.Core.Enums.VoucherConverter;
+using static PRINENOR.Modules.ObneVel.Core.Enums.VoucherConverter;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Enums.Voucher;
+using static PRINENOR.Modules.ObneVel.Core.Enums.Voucher;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.ObneVel.Core;
 
