@@ -48,11 +48,12 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase
             this.Page.ClientScript.RegisterStartupScript(this.GetType(), Guid.NewGuid().ToString(), varScript, true);
             ///加载系统关键参数 
 
-            _SystemConfig = (SystemConfig)Cache["SYSTEM_BIZCONFIG"];
+            //（ObneVel 的 SystemConfig 存于自己的键下，随 FX.WebBase 的 "SYSTEM_BIZCONFIG" 一起失效）
+            _SystemConfig = (SystemConfig)Cache["OBNEVEL_SYSTEM_BIZCONFIG"];
             if (_SystemConfig == null)
             {
                 SystemConfig.Load(out _SystemConfig);
-                Cache.Insert("SYSTEM_BIZCONFIG", _SystemConfig, null, Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(20));
+                Cache.Insert("OBNEVEL_SYSTEM_BIZCONFIG", _SystemConfig, new CacheDependency(null, new[] { "SYSTEM_BIZCONFIG" }), Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(20));
             }
 
             webSiteConfig.ThemeName = "default";

@@ -1,0 +1,14 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.ObneVel.mycenter.memberinfo.member_pointcard_nav"
+    CodeBehind="member_pointcard_nav.aspx.cs" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <a href="member_pointcard_list.aspx">我的计次卡</a> <a href="member_pointcardcharge_list.aspx">购卡记录</a> <a href="member_pointcard_chargebook_list.aspx">划次记录</a>
+    </form>
+</body>
+</html>

@@ -1,0 +1,20 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo.wallet_charge_list"
+    CodeBehind="wallet_charge_list.aspx.cs" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("BizNo") %></td><td><%# Eval("Pay_Amount") %></td><td><%# Eval("Donate_Amount") %></td><td><%# Eval("Charge_Amount") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("Charge_Date") %></td><td><%# Eval("Operator_Code") %></td><td><%# Eval("Shop_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:HiddenField ID="hfRdCnt" runat="server" />
+        <asp:HiddenField ID="hfPageSize" runat="server" />
+        <asp:HiddenField ID="hfPageCnt" runat="server" />
+        <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <asp:HiddenField ID="hfSQLCondition" runat="server" />
+        <asp:HiddenField ID="hfCustomArgs" runat="server" />
+    </form>
+</body>
+</html>
