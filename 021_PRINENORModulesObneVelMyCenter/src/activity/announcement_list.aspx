@@ -17,5 +17,10 @@
         <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><a href="announcement_view.aspx?RID=<%# Eval("RID") %>"><%# Eval("Title") %></a></td><td><%# Eval("Release_Date") %></td><td><%# Eval("Hits") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
+    <div id="divList"></div>
+    <script type="text/javascript">
+        function receiveServerResult(result) { document.getElementById('divList').innerHTML = result; }
+        window.onload = function () { doCallBack('PageTo||' + document.getElementById('hfCurrPage').value); };
+    </script>
 </body>
 </html>

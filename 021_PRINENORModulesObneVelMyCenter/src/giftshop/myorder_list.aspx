@@ -22,5 +22,10 @@
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <asp:DropDownList ID="ddlCXReason" runat="server" />
     </form>
+    <div id="divList"></div>
+    <script type="text/javascript">
+        function receiveServerResult(result) { document.getElementById('divList').innerHTML = result; }
+        window.onload = function () { doCallBack('PageTo||' + document.getElementById('hfCurrPage').value); };
+    </script>
 </body>
 </html>

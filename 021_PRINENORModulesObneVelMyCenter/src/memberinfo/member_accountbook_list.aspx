@@ -19,5 +19,10 @@
         <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Operate_Date") %></td><td><%# Eval("Pre_Amount") %></td><td><%# Eval("This_Amount") %></td><td><%# Eval("After_Amount") %></td><td><%# Eval("Remark") %></td><td><%# Eval("Operator_Code") %></td><td><%# Eval("Shop_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
+    <div id="divList"></div>
+    <script type="text/javascript">
+        function receiveServerResult(result) { document.getElementById('divList').innerHTML = result; }
+        window.onload = function () { doCallBack('PageTo||' + document.getElementById('hfCurrPage').value); };
+    </script>
 </body>
 </html>

@@ -15,5 +15,10 @@
         <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Type") %></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("Consumed_Quantity") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
+    <div id="divList"></div>
+    <script type="text/javascript">
+        function receiveServerResult(result) { document.getElementById('divList').innerHTML = result; }
+        window.onload = function () { doCallBack('PageTo||' + document.getElementById('hfCurrPage').value); };
+    </script>
 </body>
 </html>

@@ -21,5 +21,10 @@
         <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("PointCard_ID") %></td><td><%# Eval("PointCard_Type") %></td><td><%# Eval("PointCard_Name") %></td><td><%# Eval("PointCard_SrvCount") %></td><td><%# Eval("PointCard_RemainingCount") %></td><td><%# Eval("PointCard_Begin_Date") %></td><td><%# FormatExpireDate(Eval("PointCard_End_Date").ToString(), Eval("PointCard_Type").ToString()) %></td><td><%# Eval("Got_Date") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
+    <div id="divList"></div>
+    <script type="text/javascript">
+        function receiveServerResult(result) { document.getElementById('divList').innerHTML = result; }
+        window.onload = function () { doCallBack('PageTo||' + document.getElementById('hfCurrPage').value); };
+    </script>
 </body>
 </html>

@@ -17,5 +17,10 @@
         <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Charge_Date") %></td><td><%# Eval("PointCard_Name") %></td><td><%# Eval("PointCard_Type") %></td><td><%# Eval("PointCard_SrvCount") %></td><td><%# Eval("Pay_Amount") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("PointCard_End_Date") %></td><td><%# Eval("Operator_Code") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
+    <div id="divList"></div>
+    <script type="text/javascript">
+        function receiveServerResult(result) { document.getElementById('divList').innerHTML = result; }
+        window.onload = function () { doCallBack('PageTo||' + document.getElementById('hfCurrPage').value); };
+    </script>
 </body>
 </html>

@@ -16,5 +16,17 @@
         <asp:HiddenField ID="hfSQLCondition" runat="server" />
         <asp:HiddenField ID="hfCustomArgs" runat="server" />
     </form>
+    <div id="divList"></div>
+    <script type="text/javascript">
+        function v(id) { var e = document.getElementById(id); return e ? e.value : ''; }
+        window.onload = function () {
+            var x = new XMLHttpRequest();
+            x.open('POST', '?act=PageTo');
+            x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+            x.onload = function () { document.getElementById('divList').innerHTML = x.responseText; };
+            x.send('pageIndex=' + v('hfCurrPage') + '&rdCnt=' + v('hfRdCnt') + '&pageSize=' + v('hfPageSize')
+                + '&sqlCondition=' + encodeURIComponent(v('hfSQLCondition')) + '&customArgs=' + encodeURIComponent(v('hfCustomArgs')));
+        };
+    </script>
 </body>
 </html>
