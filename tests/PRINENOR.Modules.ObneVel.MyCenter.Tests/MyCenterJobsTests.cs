@@ -130,6 +130,19 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.Tests
             Assert.Contains(mobile, c.Get(Desk + "memberinfo/member_basicinfo.aspx"));
         }
 
+        // 入口的会员登录页（015 entry/member_login.aspx）：手机号与姓名相符即进入会员自助平台
+        [Fact]
+        public void EntryMemberLogin_MobileAndName_OpensCentre()
+        {
+            var c = new SiteClient();
+            string member, mobile = NewMember(0, out member), path = "/entry/member_login.aspx";
+            Func<string, string> login = name => c.PostBack(path, c.Get(path), new Dictionary<string, string> { { "txtMobileNo", mobile }, { "txtMemberName", name }, { "btnSubmit", "登录" } });
+            Assert.Contains("手机号或姓名错误！", login("别人"));
+            login("会员" + member);
+            Assert.True(LoggedIn(c));
+            Assert.Contains("会员" + member, c.Get(Desk + "default.aspx"));
+        }
+
         [Fact]
         public void Records_AccountPointsChargesConsumption_Listed()
         {

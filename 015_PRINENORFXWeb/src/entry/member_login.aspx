@@ -10,9 +10,9 @@
     <form id="form1" runat="server">
         <asp:Label ID="lblCompanyName" runat="server" />
         <asp:TextBox ID="txtMobileNo" runat="server" />
-        <asp:RequiredFieldValidator ID="rfvUserID" runat="server" ControlToValidate="txtUserID" ErrorMessage="请输入账号" />
+        <asp:RequiredFieldValidator ID="rfvUserID" runat="server" ControlToValidate="txtMobileNo" ErrorMessage="请输入手机号" />
         <asp:TextBox ID="txtMemberName" runat="server" />
-        <asp:RequiredFieldValidator ID="rfvPassword" runat="server" ControlToValidate="txtPassword" ErrorMessage="请输入密码" />
+        <asp:RequiredFieldValidator ID="rfvPassword" runat="server" ControlToValidate="txtMemberName" ErrorMessage="请输入姓名" />
         <asp:Button ID="btnSubmit" runat="server" Text="登录" OnClick="btnSubmit_Click" />
         <asp:Label ID="lblLoginInfo" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
