@@ -109,7 +109,7 @@ namespace PRINENOR.BizComponents.Member.Tests
         {
             var member = new Dictionary<string, string> { { "hfMemberID", "0070000001" } };
             Assert.StartsWith("ok|", Act("member_freeze.aspx", "save", member));
-            Assert.Contains("\"status\":\"2\"", site.Get(B + "datasrc/get_memberinfo.aspx?key=C0070001&keytype=cardno"));
+            Assert.Contains("\"status\":\"2\"", site.Get(B + "datasrc/get_memberinfo.aspx?key=13800070001&keytype=mobileno"));
             Assert.Equal("该会员已经挂失，不能重复挂失！", Act("member_freeze.aspx", "save", member));
             Assert.StartsWith("ok|", Act("member_unfreeze.aspx", "save", member));
             Assert.Equal("该会员没有挂失，不需要取消挂失！", Act("member_unfreeze.aspx", "save", member));
