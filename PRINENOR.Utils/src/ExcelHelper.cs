@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.OleDb;
+using System.IO;
+using ExcelDataReader;
 using System.Security;
 using System.Text;
 using System.Web;
@@ -71,20 +72,34 @@ namespace PRINENOR.Utils
         }
 
         /// <summary>
-        /// 读取 Excel 文件（.xls / .xlsx）第一个工作表的数据（首行为列名）。
+        /// 读取 Excel 文件（.xls / .xlsx）第一个工作表的数据：首行为列名，其余各行的单元格都取为文本。
         /// </summary>
         public static DataTable LoadExcelFileToDataTable(string filePhyPath)
         {
-            string connStr = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + filePhyPath + ";Extended Properties=\"Excel 12.0;HDR=YES;IMEX=1\"";
-            using (OleDbConnection conn = new OleDbConnection(connStr))
+            using (FileStream stream = File.Open(filePhyPath, FileMode.Open, FileAccess.Read))
+            using (IExcelDataReader reader = ExcelReaderFactory.CreateReader(stream))
             {
-                conn.Open();
-                DataTable sheets = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, null);
-                string sheetName = sheets.Rows[0]["TABLE_NAME"].ToString();
-                DataTable dt = new DataTable(sheetName.Trim('\'', '$'));
-                using (OleDbDataAdapter adapter = new OleDbDataAdapter("SELECT * FROM [" + sheetName + "]", conn))
+                DataTable dt = new DataTable(reader.Name);
+                bool isHeader = true;
+                while (reader.Read())
                 {
-                    adapter.Fill(dt);
+                    if (isHeader)
+                    {
+                        for (int i = 0; i < reader.FieldCount; i++)
+                        {
+                            dt.Columns.Add(Convert.ToString(reader.GetValue(i)));
+                        }
+                        isHeader = false;
+                        continue;
+                    }
+                    DataRow row = dt.NewRow();
+                    for (int i = 0; i < reader.FieldCount && i < dt.Columns.Count; i++)
+                    {
+                        object value = reader.GetValue(i);
+                        row[i] = value == null ? string.Empty
+                            : (value is DateTime ? ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss") : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+                    }
+                    dt.Rows.Add(row);
                 }
                 return dt;
             }
