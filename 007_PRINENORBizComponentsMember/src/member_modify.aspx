@@ -16,7 +16,7 @@
         <prn:TextBox ID="txtWeixinNo" runat="server" />
         <prn:TextBox ID="txtEmail" runat="server" />
         <prn:TextBox ID="txtIDCardNo" runat="server" />
-        <prn:TextBox ID="txtPhoto" runat="server" />
+        <prn:TextBox ID="txtPhoto" runat="server" /> <a href="javascript:void(0);" onclick="window.open('member_uploadphoto.aspx', 'uploadphoto', 'width=420,height=240');">上传照片</a>
         <prn:TextBox ID="txtAddress" runat="server" />
         <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
@@ -26,6 +26,7 @@
         <input type="button" value="保存" onclick="return postAct('update')" />
         <div id="divResult"></div>
         <script type="text/javascript">
+            function setMemberPhoto(fileName) { document.getElementById('txtPhoto').value = fileName; }
             function postAct(act) {
                 var form = document.getElementById('Form1'), data = [];
                 for (var i = 0; i < form.elements.length; i++) {

@@ -23,7 +23,7 @@
         <asp:TextBox ID="txtSalesmanName" runat="server" />
         <asp:HiddenField ID="hfSalesmanCode" runat="server" />
         <prn:TextBox ID="txtIDCardNo" runat="server" />
-        <prn:TextBox ID="txtPhoto" runat="server" />
+        <prn:TextBox ID="txtPhoto" runat="server" /> <a href="javascript:void(0);" onclick="window.open('member_uploadphoto.aspx', 'uploadphoto', 'width=420,height=240');">上传照片</a>
         <prn:TextBox ID="txtAddress" runat="server" />
         <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
@@ -36,6 +36,7 @@
         <input type="button" value="登记" onclick="return postAct('add')" />
         <div id="divResult"></div>
         <script type="text/javascript">
+            function setMemberPhoto(fileName) { document.getElementById('txtPhoto').value = fileName; }
             function postAct(act) {
                 var form = document.getElementById('Form1'), data = [];
                 for (var i = 0; i < form.elements.length; i++) {
