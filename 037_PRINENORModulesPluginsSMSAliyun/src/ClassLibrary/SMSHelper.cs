@@ -100,7 +100,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun.ClassLibrary
                 {
                     //记录到短信发送失败日志表
                     string errorMsg = null;
-                    SMSSendFailedLog.Add("yunsms", "阿里云云通信", mobileNos, "templateCode:" + templateID + ",parms:" + JSONDataString, "服务端返回：" + r_errorMsg, ref errorMsg);
+                    SMSSendFailedLog.Add("aliyun", "阿里云云通信", mobileNos, "templateCode:" + templateID + ",parms:" + JSONDataString, "服务端返回：" + r_errorMsg, out errorMsg);
                 }
                 catch { }
                 return false;

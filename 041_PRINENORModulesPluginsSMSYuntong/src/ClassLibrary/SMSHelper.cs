@@ -97,7 +97,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yuntongxun.ClassLibrary
                                 response += "statusCode：" + item.Value.ToString();
                                 response = getDictionaryData(result);
                                 string returnMsg2 = null;
-                                PRINENOR.Modules.Membershop.Core.Business.SMS.SMSSendFailedLog.Add("yuntongxun", "容联云通讯短信平台", mobileNos, content, response, ref returnMsg2);
+                                PRINENOR.Modules.Membershop.Core.Business.SMS.SMSSendFailedLog.Add("yuntongxun", "容联云通讯短信平台", mobileNos, content, response, out returnMsg2);
                             }
                             catch { }
                             return false;

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 using PRINENOR.FX.Core;
 using PRINENOR.Utils;
-using PRINENOR.Enums;
-using PRINENOR.Log;
 
 
 using PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.Model;

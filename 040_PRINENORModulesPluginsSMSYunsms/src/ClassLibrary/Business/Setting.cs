@@ -4,8 +4,6 @@ using System;
 
 using PRINENOR.FX.Core;
 using PRINENOR.Utils;
-using PRINENOR.Enums;
-using PRINENOR.Log;
 
 
 using PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.Model;

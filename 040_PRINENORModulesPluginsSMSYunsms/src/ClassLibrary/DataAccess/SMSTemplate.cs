@@ -6,8 +6,6 @@ using System.Data;
 
 using PRINENOR.FX.Core;
 using PRINENOR.Utils;
-using PRINENOR.Enums;
-using PRINENOR.Log;
 
 using PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.Config;
 using PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.Model;

@@ -5,8 +5,6 @@ using System.Data.SqlClient;
 
 using PRINENOR.FX.Core;
 using PRINENOR.Utils;
-using PRINENOR.Enums;
-using PRINENOR.Log;
 
 using PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.Config;
 using PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.Model;
