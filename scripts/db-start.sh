@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # Starts the project's own PostgreSQL cluster (loopback only) with the schema in db/*.sql,
-# and the SQL Server stand-in (stubs/SqlServer) that speaks TDS to System.Data.SqlClient.
-#   RUN_DIR (default /tmp/prinenor-pg)  PG_PORT (5433)  TDS_PORT (1433)  PG_DB (prinenor)
+# and the SQL Server stand-in (stubs/SqlServer) that speaks TDS to System.Data.SqlClient,
+# and the SMS gateway stand-in (stubs/SmsGateway; messages go to $RUN_DIR/sms-outbox.txt).
+#   RUN_DIR (default /tmp/prinenor-pg)  PG_PORT (5433)  TDS_PORT (1433)  PG_DB (prinenor)  SMS_PORT (1880)
 # A second run stops what the first started and starts afresh (the database is loaded anew).
 set -euo pipefail
 ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
@@ -9,6 +10,7 @@ RUN_DIR="${RUN_DIR:-/tmp/prinenor-pg}"
 PG_PORT="${PG_PORT:-5433}"
 TDS_PORT="${TDS_PORT:-1433}"
 PG_DB="${PG_DB:-prinenor}"
+SMS_PORT="${SMS_PORT:-1880}"
 PGBIN="$(ls -d /usr/lib/postgresql/*/bin 2>/dev/null | sort -V | tail -1)"
 [ -x "$PGBIN/initdb" ] || { echo "PostgreSQL not found: apt-get install -y postgresql" >&2; exit 1; }
 
@@ -23,7 +25,7 @@ rm -rf "$RUN_DIR/data"
   || { cat "$RUN_DIR/initdb.log" >&2; exit 1; }
 "${AS_PG[@]}" "$PGBIN/pg_ctl" -D "$RUN_DIR/data" -l "$RUN_DIR/postgres.log" -w -t 60 \
   -o "-p $PG_PORT -k $RUN_DIR -c listen_addresses=127.0.0.1 -c fsync=off" start >/dev/null
-PSQL=("$PGBIN/psql" -h 127.0.0.1 -p "$PG_PORT" -U postgres -v ON_ERROR_STOP=1 -q)
+PSQL=("$PGBIN/psql" -h 127.0.0.1 -p "$PG_PORT" -U postgres -v ON_ERROR_STOP=1 -v sms_port="$SMS_PORT" -q)
 "${PSQL[@]}" -d postgres -c "CREATE DATABASE \"$PG_DB\""
 for f in $(ls "$ROOT"/db/*.sql 2>/dev/null | LC_ALL=C sort); do
   "${PSQL[@]}" -d "$PG_DB" -f "$f" >/dev/null || { echo "failed loading $f" >&2; exit 1; }
@@ -45,6 +47,22 @@ for i in $(seq 1 60); do
   kill -0 "$(cat "$RUN_DIR/sqlserver-standin.pid")" 2>/dev/null || { cat "$RUN_DIR/sqlserver-standin.log" >&2; exit 1; }
   sleep 0.5
 done
+# the SMS gateway stand-in (the SMS plugins' settings in db/ name 127.0.0.1:$SMS_PORT)
+GW_SRC="$ROOT/stubs/SmsGateway"
+GW_OUT="$RUN_DIR/smsgateway-standin"
+if [ ! -f "$GW_OUT/SmsGateway.dll" ] || [ -n "$(find "$GW_SRC" -name '*.cs' -newer "$GW_OUT/SmsGateway.dll" -o -name '*.csproj' -newer "$GW_OUT/SmsGateway.dll")" ]; then
+  dotnet build "$GW_SRC/SmsGateway.csproj" -c Release -o "$GW_OUT" -nologo -v q >"$RUN_DIR/build-sms.log" 2>&1 \
+    || { cat "$RUN_DIR/build-sms.log" >&2; exit 1; }
+fi
+nohup dotnet "$GW_OUT/SmsGateway.dll" --port "$SMS_PORT" --outbox "$RUN_DIR/sms-outbox.txt" --accounts "$GW_SRC/accounts.txt" \
+  >"$RUN_DIR/smsgateway-standin.log" 2>&1 &
+echo $! >"$RUN_DIR/smsgateway-standin.pid"
+for i in $(seq 1 60); do
+  (exec 3<>"/dev/tcp/127.0.0.1/$SMS_PORT") 2>/dev/null && break
+  kill -0 "$(cat "$RUN_DIR/smsgateway-standin.pid")" 2>/dev/null || { cat "$RUN_DIR/smsgateway-standin.log" >&2; exit 1; }
+  sleep 0.5
+done
 echo "PostgreSQL $(basename "$(dirname "$PGBIN")") on 127.0.0.1:$PG_PORT, database $PG_DB (data $RUN_DIR/data, log $RUN_DIR/postgres.log)"
 echo "SQL Server stand-in (TDS) on 127.0.0.1:$TDS_PORT, pid $(cat "$RUN_DIR/sqlserver-standin.pid") (log $RUN_DIR/sqlserver-standin.log)"
+echo "SMS gateway stand-in on 127.0.0.1:$SMS_PORT, outbox $RUN_DIR/sms-outbox.txt (log $RUN_DIR/smsgateway-standin.log)"
 echo "Connection string: Data Source=127.0.0.1,$TDS_PORT;Initial Catalog=$PG_DB;User ID=sa;Password=sa;"

@@ -1,12 +1,14 @@
 #!/usr/bin/env bash
-# Stops what scripts/db-start.sh started: the SQL Server stand-in and the PostgreSQL cluster.
+# Stops what scripts/db-start.sh started: the SQL Server and SMS gateway stand-ins and the PostgreSQL cluster.
 RUN_DIR="${RUN_DIR:-/tmp/prinenor-pg}"
 PGBIN="$(ls -d /usr/lib/postgresql/*/bin 2>/dev/null | sort -V | tail -1)"
-if [ -f "$RUN_DIR/sqlserver-standin.pid" ]; then
-  pid="$(cat "$RUN_DIR/sqlserver-standin.pid")"
-  kill "$pid" 2>/dev/null && while kill -0 "$pid" 2>/dev/null; do sleep 0.1; done
-  rm -f "$RUN_DIR/sqlserver-standin.pid"
-fi
+for standin in sqlserver-standin smsgateway-standin; do
+  if [ -f "$RUN_DIR/$standin.pid" ]; then
+    pid="$(cat "$RUN_DIR/$standin.pid")"
+    kill "$pid" 2>/dev/null && while kill -0 "$pid" 2>/dev/null; do sleep 0.1; done
+    rm -f "$RUN_DIR/$standin.pid"
+  fi
+done
 if [ -f "$RUN_DIR/data/postmaster.pid" ]; then
   if [ "$(id -u)" = 0 ]; then AS_PG=(runuser -u postgres --); else AS_PG=(); fi
   "${AS_PG[@]}" "$PGBIN/pg_ctl" -D "$RUN_DIR/data" -m fast -w stop

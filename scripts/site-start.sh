@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Builds the site's web projects, starts PostgreSQL + the SQL Server stand-in (scripts/db-start.sh),
 # fastcgi-mono-server4 on the site root and nginx in front of it, and prints the login page's address.
-#   SITE_PORT (8080)  FCGI_PORT (9000)  SITE_RUN (<repo>/.run/site)   A second run restarts everything.
+#   SITE_PORT (8080)  FCGI_PORT (9000)  SITE_RUN (<repo>/.run/site)  SMS_PORT (1880, see db-start.sh)   A second run restarts everything.
 set -euo pipefail
 ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
 SITE="$ROOT/site"
@@ -29,6 +29,8 @@ done
 
 # database; the site's connection string names the stand-in's port (TDS_PORT, default 1433)
 sed -i -E "s/(Data Source=[^,;]+,)[0-9]+/\1${TDS_PORT:-1433}/" "$SITE/yingsmember.config" "$SITE/web.config"
+# the SMS gateway stand-in's port (SMS_PORT, default 1880) in the Aliyun SDK stand-in's endpoint
+sed -i -E "s#(http://127\.0\.0\.1:)[0-9]+(/aliyun/)#\1${SMS_PORT:-1880}\2#" "$SITE/web.config"
 if [ -x "$ROOT/scripts/db-start.sh" ]; then "$ROOT/scripts/db-start.sh"; fi
 
 # mono (fastcgi) and nginx, as root, pid/log/temp files in $RUN
