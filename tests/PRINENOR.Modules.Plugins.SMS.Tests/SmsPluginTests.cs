@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Web;
+using PRINENOR.Modules.Membershop.Core.Business.SMS;
+using PRINENOR.Modules.MobileVerify;
+using PRINENOR.Utils;
+using Xunit;
+
+// The plugins share one settings row each, the site's caches and the gateway's outbox: the tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PRINENOR.Tests
+{
+    /// <summary>
+    /// The SMS gateway stand-in's outbox (scripts/db-start.sh: $RUN_DIR/sms-outbox.txt; PRINENOR_SMS_OUTBOX names another).
+    /// </summary>
+    static class Outbox
+    {
+        static readonly string File = Environment.GetEnvironmentVariable("PRINENOR_SMS_OUTBOX") ?? "/tmp/prinenor-pg/sms-outbox.txt";
+
+        // "gateway<TAB>text" of each message to the number, oldest first
+        public static List<string> To(string mobile)
+        {
+            if (!System.IO.File.Exists(File)) return new List<string>();
+            return System.IO.File.ReadAllLines(File).Select(l => l.Split('\t')).Where(f => f.Length == 4 && f[2] == mobile)
+                .Select(f => f[1] + "\t" + f[3]).ToList();
+        }
+
+        public static string NewMobile()
+        {
+            Thread.Sleep(2);
+            return "137" + (DateTime.Now.Ticks / 10000 % 100000000).ToString("D8");
+        }
+    }
+
+    public class VerificationCodeJobTests
+    {
+        public VerificationCodeJobTests()
+        {
+            WebContext.Use();
+        }
+
+        static void AskForCode(string plugin, string mobile)
+        {
+            // as the member pages (027, 028, 044) ask: 026 posts biztype, mobileno and a new code to the plugin's vfycode_send page
+            string url = SiteClient.BaseUrl + new SMSInterface().GetEntity(plugin).Interface_VerificationCodeSendPage_URL;
+            var data = new Dictionary<string, string> { { "biztype", "0" }, { "mobileno", mobile }, { "vfycode", MobileVerificationCode.GetNewVerificationCode() } };
+            Assert.True(SMS.PostToSMSInterface(url, data, out string error), error);
+        }
+
+        [Fact]
+        public void AMemberGetsACodeThroughThePluginInUseAndOnlyThatCodeChecksUntilItExpires()
+        {
+            string inUse = PRINENOR.FX.Core.Config.SystemConfig.BizConfig.GetConfigItemValueFromDB("SMS_INTERFACE_ID");
+            Assert.Equal("yunsms", inUse);
+            string mobile = Outbox.NewMobile();
+            AskForCode(inUse, mobile);
+
+            string sms = Assert.Single(Outbox.To(mobile));
+            string code = System.Text.RegularExpressions.Regex.Match(sms, @"验证码是(\d{6})，15分钟内有效").Groups[1].Value;
+            Assert.StartsWith("yunsms\t", sms);
+            Assert.True(MobileVerificationCode.CheckVerificationCode("0", mobile, code, out string error));
+            Assert.False(MobileVerificationCode.CheckVerificationCode("0", mobile, code == "123456" ? "654321" : "123456", out error));
+
+            SQLHelper.ExecuteNonQuery(PRINENOR.FX.Core.Config.DBConfig.ConnectionString, CommandType.Text,
+                "UPDATE va_Mobile_VerificationCodes SET Expire_Date=DATEADD(minute,-1,GETDATE()) WHERE MobileNo=@MobileNo",
+                SQLHelper.MakeInParam("@MobileNo", SqlDbType.VarChar, mobile));
+            Assert.False(MobileVerificationCode.CheckVerificationCode("0", mobile, code, out error));
+        }
+
+        [Fact]
+        public void EachTemplatePluginSendsTheCodeItWasGivenInItsGatewaysForm()
+        {
+            string aliyun = Outbox.NewMobile(), yuntongxun = Outbox.NewMobile();
+            AskForCode("aliyun", aliyun);
+            AskForCode("yuntongxun", yuntongxun);
+
+            string code = new DataHelper().Code(aliyun);
+            Assert.Equal(new[] { "aliyun\t【示例公司】SMS_154950918 {\"VerificationCode\":\"" + code + "\"}" }, Outbox.To(aliyun));
+            code = new DataHelper().Code(yuntongxun);
+            Assert.Equal(new[] { "yuntongxun\ttemplate=100018 datas=" + code + ",15" }, Outbox.To(yuntongxun));
+        }
+
+        [Fact]
+        public void AMemberAskingAgainWithinAMinuteOrWithoutANumberGetsNothing()
+        {
+            string mobile = Outbox.NewMobile();
+            AskForCode("yunsms", mobile);
+            AskForCode("yunsms", mobile);
+            Assert.Single(Outbox.To(mobile));
+
+            var data = new Dictionary<string, string> { { "biztype", "0" }, { "mobileno", "" }, { "vfycode", "123456" } };
+            Assert.True(SMS.PostToSMSInterface(SiteClient.BaseUrl + "/plugins/sms/yunsms/vfycode_send.aspx", data, out string error), error);
+            Assert.Empty(Outbox.To(""));
+        }
+
+        class DataHelper
+        {
+            public string Code(string mobile)
+            {
+                return Convert.ToString(SQLHelper.ExecuteScalar(PRINENOR.FX.Core.Config.DBConfig.ConnectionString, CommandType.Text,
+                    "SELECT VerificationCode FROM va_Mobile_VerificationCodes WHERE MobileNo=@MobileNo",
+                    SQLHelper.MakeInParam("@MobileNo", SqlDbType.VarChar, mobile)));
+            }
+        }
+    }
+
+    public class GatewayRefusalTests
+    {
+        public GatewayRefusalTests()
+        {
+            WebContext.Use();
+        }
+
+        static int Logged(string plugin, string mobile, out string reason)
+        {
+            var logs = new SMSSendFailedLog().GetList("Interface_ID='" + plugin + "' AND MobileNos='" + mobile + "'", "RID");
+            reason = logs.Count > 0 ? logs[logs.Count - 1].Failed_Reason : null;
+            return logs.Count;
+        }
+
+        [Fact]
+        public void YunsmsRefusesAWrongPasswordOrNumberAndEachRefusalIsLoggedWithItsCode()
+        {
+            var settings = new PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.Business.Setting();
+            var saved = settings.GetEntity();
+            string mobile = Outbox.NewMobile(), reason;
+            try
+            {
+                Assert.False(PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.SMSHelper.Instance().SendSMS(mobile + "0", null, "短信"));
+                Assert.Equal(1, Logged("yunsms", mobile + "0", out reason));
+                Assert.Equal("状态码：112", reason);
+                Assert.False(PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.SMSHelper.Instance().SendSMS(mobile, null, ""));
+                Assert.Equal(0, Logged("yunsms", mobile, out reason));
+
+                var wrong = saved.Clone();
+                wrong.MainAccount_Token = "not-the-password";
+                Assert.True(settings.Update(wrong, out string error), error);
+                HttpContext.Current.Cache.Remove("SMS_INTERFACE_YUNSMS_CONFIGINFO");
+                Assert.False(PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.SMSHelper.Instance().SendSMS(mobile, null, "短信"));
+                Assert.Equal(1, Logged("yunsms", mobile, out reason));
+                Assert.Equal("状态码：101", reason);
+                Assert.Empty(Outbox.To(mobile));
+            }
+            finally
+            {
+                settings.Update(saved, out string error);
+                HttpContext.Current.Cache.Remove("SMS_INTERFACE_YUNSMS_CONFIGINFO");
+            }
+            Assert.True(PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.SMSHelper.Instance().SendSMS(mobile, null, "短信"));
+            Assert.Equal(new[] { "yunsms\t短信" }, Outbox.To(mobile));
+        }
+
+        [Fact]
+        public void YuntongxunSendsNothingWithoutATemplateAndLogsTheGatewaysAnswerToAWrongNumber()
+        {
+            string mobile = Outbox.NewMobile(), reason;
+            var helper = PRINENOR.Modules.Plugins.SMS.Yuntongxun.ClassLibrary.SMSHelper.Instance();
+            Assert.False(helper.SendSMS(mobile, "", new[] { "1" }));
+            Assert.False(helper.SendSMS("1" + mobile, "100018", new[] { "123456", "15" }));
+            Assert.Equal(0, Logged("yuntongxun", mobile, out reason));
+            Assert.Equal(1, Logged("yuntongxun", "1" + mobile, out reason));
+            Assert.Equal("statusCode=160042;statusMsg=号码格式有误;", reason);
+            Assert.True(helper.SendSMS(mobile, "100001", new[] { "张三", "A001" }));
+            Assert.Equal(new[] { "yuntongxun\ttemplate=100001 datas=张三,A001" }, Outbox.To(mobile));
+        }
+    }
+}
