@@ -466,7 +466,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun
 
 
             //钱包扣费
-            if (chargeMaster.Charge_Biz_Type == ((int)Membershop.Core.Enums.ConsumeCharge.ChargeBizType.Balance).ToString("d"))
+            if (chargeMaster.Charge_Biz_Type == ((int)Membershop.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d"))
             {
                 this.GetTemplateInfo("CONSUMECHARGE_NOTIFICATION_MSG", out templateID, out msgContent);
 
@@ -480,7 +480,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun
                 paramList.Add(this.ConvertToJsonElement("AccountPoints", accountPoints));
             }
             //卡余额扣费
-            else if (chargeMaster.Charge_Biz_Type == ((int)Membershop.Core.Enums.ConsumeCharge.ChargeBizType.PointCard).ToString("d"))
+            else if (chargeMaster.Charge_Biz_Type == ((int)Membershop.Core.Enums.ConsumeCharge.ChargeBizType.PointCardConsumeCharge).ToString("d"))
             {
                 //取卡余额
                 Membershop.Core.Models.MemberPointCardInfo pointCard = new Membershop.Core.Business.MemberPointCard().GetEntity(chargeMaster.Member_PointCardID);
@@ -499,7 +499,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun
                 paramList.Add(this.ConvertToJsonElement("AccountPoints", accountPoints));
             }
             //积分扣费
-            else if (chargeMaster.Charge_Biz_Type == ((int)Membershop.Core.Enums.ConsumeCharge.ChargeBizType.MemberPoint).ToString("d"))
+            else if (chargeMaster.Charge_Biz_Type == ((int)Membershop.Core.Enums.ConsumeCharge.ChargeBizType.NormalPointConsumeCharge).ToString("d"))
             {
                 this.GetTemplateInfo("CONSUME_POINT_CHARGE_NOTIFICATION_MSG", out templateID, out msgContent);
 
@@ -511,7 +511,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun
                 paramList.Add(this.ConvertToJsonElement("AccountPoints", accountPoints));
             }
             //简易消费
-            else if (chargeMaster.Charge_Biz_Type == ((int)Membershop.Core.Enums.ConsumeCharge.ChargeBizType.CashSimple).ToString("d"))
+            else if (chargeMaster.Charge_Biz_Type == ((int)Membershop.Core.Enums.ConsumeCharge.ChargeBizType.SimpleConsumeCharge).ToString("d"))
             {
                 this.GetTemplateInfo("CONSUME_SIMPLE_CHARGE_NOTIFICATION_MSG", out templateID, out msgContent);
 

@@ -26,6 +26,10 @@ using PRINENOR.Modules.Membershop.Core.Business.Voucher;
 using PRINENOR.Modules.Membershop.Core.Models.Voucher;
 using PRINENOR.Modules.Membershop.Core.Business.SMS;
 using PRINENOR.Modules.Membershop.Core.Models.SMS;
+using WalletCharge = PRINENOR.Modules.Membershop.Core.Business.Charge.WalletCharge;
+using Voucher = PRINENOR.Modules.Membershop.Core.Business.Voucher.Voucher;
+using SMSTemplate = PRINENOR.Modules.Plugins.SMS.Smscat.ClassLibrary.Business.SMSTemplate;
+using SMSTemplateInfo = PRINENOR.Modules.Plugins.SMS.Smscat.ClassLibrary.Model.SMSTemplateInfo;
 
 namespace PRINENOR.Modules.Plugins.SMS.Smscat
 {
@@ -294,7 +298,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat
             memberAccountPoints = member.Account_Points.ToString();
             // Charge_Biz_Type is stored as a string, so it is compared with the enum's numeric
             // value in text form.
-            if (chargeMasterInfo.Charge_Biz_Type == ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.CHARGE_BY_VALUECARD).ToString("d"))
+            if (chargeMasterInfo.Charge_Biz_Type == ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d"))
             {
                 templateContent = GetTemplateContent("CONSUMECHARGE_NOTIFICATION_MSG"); ;
                 templateContent = templateContent.Replace("${MemberName}", memberName);
@@ -308,7 +312,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat
                 templateContent = templateContent.Replace("${ShopName}", chargeMasterInfo.Shop_Name);
                 templateContent = templateContent.Replace("${Signature}", CompanyShortName);
             }
-            else if (chargeMasterInfo.Charge_Biz_Type == ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.CHARGE_BY_POINTCARD).ToString("d"))
+            else if (chargeMasterInfo.Charge_Biz_Type == ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.PointCardConsumeCharge).ToString("d"))
             {
                 // Point card remaining count is taken from the member's card after the charge.
                 MemberPointCardInfo memberPointCardInfo = new MemberPointCard().GetEntity(chargeMasterInfo.Member_PointCardID);
@@ -326,7 +330,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat
                 templateContent = templateContent.Replace("${ShopName}", chargeMasterInfo.Shop_Name);
                 templateContent = templateContent.Replace("${Signature}", CompanyShortName);
             }
-            else if (chargeMasterInfo.Charge_Biz_Type == ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.CHARGE_BY_POINT).ToString("d"))
+            else if (chargeMasterInfo.Charge_Biz_Type == ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.NormalPointConsumeCharge).ToString("d"))
             {
                 templateContent = GetTemplateContent("CONSUME_POINT_CHARGE_NOTIFICATION_MSG");
                 templateContent = templateContent.Replace("${MemberName}", memberName);
@@ -338,7 +342,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat
                 templateContent = templateContent.Replace("${ShopName}", chargeMasterInfo.Shop_Name);
                 templateContent = templateContent.Replace("${Signature}", CompanyShortName);
             }
-            else if (chargeMasterInfo.Charge_Biz_Type == ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.SIMPLE_CHARGE).ToString("d"))
+            else if (chargeMasterInfo.Charge_Biz_Type == ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.SimpleConsumeCharge).ToString("d"))
             {
                 templateContent = GetTemplateContent("CONSUME_SIMPLE_CHARGE_NOTIFICATION_MSG");
                 templateContent = templateContent.Replace("${MemberName}", memberName);

@@ -426,7 +426,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms
             accountBalance = memberNow.Account_Balance.ToString("F2");
             accountPoints = memberNow.Account_Points.ToString();
 
-            if (chargeMaster.Charge_Biz_Type == ((int)Membershop.Core.Enums.ConsumeCharge.ChargeBizType.Normal).ToString("d"))//"1"
+            if (chargeMaster.Charge_Biz_Type == ((int)Membershop.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d"))//"1"
             {
                 #region ...
 
@@ -444,7 +444,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms
 
                 #endregion
             }
-            else if (chargeMaster.Charge_Biz_Type == ((int)Membershop.Core.Enums.ConsumeCharge.ChargeBizType.PointCard).ToString("d"))//"2"
+            else if (chargeMaster.Charge_Biz_Type == ((int)Membershop.Core.Enums.ConsumeCharge.ChargeBizType.PointCardConsumeCharge).ToString("d"))//"2"
             {
                 #region ...
 
@@ -464,7 +464,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms
 
                 #endregion
             }
-            else if (chargeMaster.Charge_Biz_Type == ((int)Membershop.Core.Enums.ConsumeCharge.ChargeBizType.ConsumePoint).ToString("d"))//"3"
+            else if (chargeMaster.Charge_Biz_Type == ((int)Membershop.Core.Enums.ConsumeCharge.ChargeBizType.NormalPointConsumeCharge).ToString("d"))//"3"
             {
                 #region ...
 
@@ -480,7 +480,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms
 
                 #endregion
             }
-            else if (chargeMaster.Charge_Biz_Type == ((int)Membershop.Core.Enums.ConsumeCharge.ChargeBizType.Simple).ToString("d"))//"4"
+            else if (chargeMaster.Charge_Biz_Type == ((int)Membershop.Core.Enums.ConsumeCharge.ChargeBizType.SimpleConsumeCharge).ToString("d"))//"4"
             {
                 #region ...
 

@@ -10,6 +10,7 @@ using PRINENOR.Modules.Membershop.Core.Business.SMS;
 using PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.Model;
 using PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.Business;
 using System.Data;
+using SMSTemplate = PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.Business.SMSTemplate;
 
 namespace PRINENOR.Modules.Plugins.SMS.Yunsms
 {

@@ -5,26 +5,17 @@ using System.Web;
 using System.Web.Caching;
 using System.Web.Security;
 using System.Web.UI;
-using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
 using System.Collections.Generic;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.Modules.Membershop.Core.Models;
-using PRINENOR.Modules.Membershop.Core.Models.Member;
-using PRINENOR.Modules.Membershop.Core.Business.Member;
 
-using PRINENOR.Modules.Membershop.Core.Models.MemberReport;
-using PRINENOR.Modules.Membershop.Core.Models.Coupon;
 using PRINENOR.Modules.Membershop.Core.Models.Voucher;
-using PRINENOR.Modules.Membershop.Core.Enums.Member;
 using PRINENOR.Modules.Membershop.Core.Models.Charge;
-using PRINENOR.Modules.Membershop.Core.Enums.Charge;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Modules.Membershop.Core.Comms.Utilities;
 using PRINENOR.Modules.Membershop.Core.Models.Consume;
-using PRINENOR.Modules.Membershop.Core.Enums.Consume;
 using PRINENOR.Modules.Membershop.Core.Models.Sale;
 using PRINENOR.Modules.Membershop.Core.Business.Sale;
 using PRINENOR.Modules.Membershop.Core.Enums.SMS;
@@ -34,6 +25,7 @@ using PRINENOR.Modules.Plugins.SMS.Yuntongxun.ClassLibrary;
 using PRINENOR.Modules.Plugins.SMS.Yuntongxun.ClassLibrary.Business;
 
 using PRINENOR.Modules.Plugins.SMS.Yuntongxun.ClassLibrary.Model;
+using SMSTemplate = PRINENOR.Modules.Plugins.SMS.Yuntongxun.ClassLibrary.Business.SMSTemplate;
 namespace PRINENOR.Modules.Plugins.SMS.Yuntongxun
 {
     public class biztransaction_notify : BasePage
@@ -403,7 +395,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yuntongxun
             balance = member.Account_Balance.ToString("F2");
             points = member.Account_Points.ToString();
 
-            if (chargeMasterInfo.Charge_Biz_Type == ChargeBizType.Charge.ToString("d"))
+            if (chargeMasterInfo.Charge_Biz_Type == ChargeBizType.NormalConsumeCharge.ToString("d"))
             {
                 GetTemplateInfo("CONSUMECHARGE_NOTIFICATION_MSG", out this.templateID, out msgContent);
                 paramList = new List<string>();
@@ -417,7 +409,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yuntongxun
                 paramList.Add(points);
                 paramList.Add(chargeMasterInfo.Shop_Name);
             }
-            else if (chargeMasterInfo.Charge_Biz_Type == ChargeBizType.ChargePointCard.ToString("d"))
+            else if (chargeMasterInfo.Charge_Biz_Type == ChargeBizType.PointCardConsumeCharge.ToString("d"))
             {
 
                 MemberPointCardInfo pointCard = new PRINENOR.Modules.Membershop.Core.Business.MemberPointCard().GetEntity(chargeMasterInfo.Member_PointCardID);
@@ -433,7 +425,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yuntongxun
                 paramList.Add(points);
                 paramList.Add(chargeMasterInfo.Shop_Name);
             }
-            else if (chargeMasterInfo.Charge_Biz_Type == ChargeBizType.ChargePoint.ToString("d"))
+            else if (chargeMasterInfo.Charge_Biz_Type == ChargeBizType.NormalPointConsumeCharge.ToString("d"))
             {
                 GetTemplateInfo("CONSUME_POINT_CHARGE_NOTIFICATION_MSG", out this.templateID, out msgContent);
                 paramList = new List<string>();
@@ -445,7 +437,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yuntongxun
                 paramList.Add(points);
                 paramList.Add(chargeMasterInfo.Shop_Name);
             }
-            else if (chargeMasterInfo.Charge_Biz_Type == ChargeBizType.SimpleCharge.ToString("d"))
+            else if (chargeMasterInfo.Charge_Biz_Type == ChargeBizType.SimpleConsumeCharge.ToString("d"))
             {
                 GetTemplateInfo("CONSUME_SIMPLE_CHARGE_NOTIFICATION_MSG", out this.templateID, out msgContent);
                 paramList = new List<string>();
