@@ -1,4 +1,5 @@
--- 041 PRINENOR.Modules.Plugins.SMS.Yuntongxun: 容联云通讯接口配置、短信模板（模板编号为平台的模板 ID）与短信接口登记
+-- 041 PRINENOR.Modules.Plugins.SMS.Yuntongxun: 容联云通讯接口配置、短信模板（模板编号为平台的模板 ID，内容用平台的 {1}、{2}… 参数，
+-- 页面按发送的参数顺序 string.Format 记入发送单）与短信接口登记
 CREATE TABLE IF NOT EXISTS "va_SMS_Interface_Yuntongxun_Settings" (
   "MainAccount_SID" varchar(100),
   "MainAccount_Token" varchar(200),
@@ -21,24 +22,24 @@ INSERT INTO "va_SMS_Interface_Yuntongxun_Settings" ("MainAccount_SID", "MainAcco
   SELECT '8aLocalAccountSid0001', 'LocalAuthToken0001', '8aLocalAppId0001', 'http://127.0.0.1', :'sms_port', '示例公司', '1'
   WHERE NOT EXISTS (SELECT 1 FROM "va_SMS_Interface_Yuntongxun_Settings");
 INSERT INTO "va_SMS_Interface_Yuntongxun_SMSTemplates" ("Template_Key", "Template_Value", "Template_Desc", "Template_ID") VALUES
-  ('MEMBER_CHANGECARD_NOTIFICATION_MSG', '尊敬的${MemberName}，您的会员卡已于${DateTime}在${ShopName}补办，新卡号${NewCardNo}。${CompanyName}', '会员补卡通知短信', '100001'),
-  ('MEMBER_CHANGELEVEL_NOTIFICATION_MSG', '尊敬的${MemberName}，您的会员级别已于${DateTime}由${OldLevelName}变更为${NewLevelName}。${CompanyName}', '会员级别变更通知短信', '100002'),
-  ('MEMBER_LEVELUPGRADE_NOTIFICATION_MSG', '尊敬的${MemberName}，恭喜您于${DateTime}升级为${NewLevelName}。${CompanyName}', '会员升级通知短信', '100003'),
-  ('MEMBER_FREEZE_NOTIFICATION_MSG', '尊敬的${MemberName}，您的会员卡已于${DateTime}在${ShopName}挂失。${CompanyName}', '会员卡挂失通知短信', '100004'),
-  ('MEMBER_UNFREEZE_NOTIFICATION_MSG', '尊敬的${MemberName}，您的会员卡已于${DateTime}在${ShopName}取消挂失。${CompanyName}', '会员卡取消挂失通知短信', '100005'),
-  ('WALLETCHARGE_NOTIFICATION_MSG', '尊敬的${MemberName}，您于${DateTime}在${ShopName}充值${ChargeAmount}元（实付${PayAmount}元，赠送${DonateAmount}元），账户余额${AccountBalance}元。${CompanyName}', '会员充值通知短信', '100006'),
-  ('WALLETWITHDRAW_NOTIFICATION_MSG', '尊敬的${MemberName}，您于${DateTime}在${ShopName}提现${WithdrawAmount}元，账户余额${AccountBalance}元。${CompanyName}', '会员提现通知短信', '100007'),
-  ('CONSUMECHARGE_NOTIFICATION_MSG', '尊敬的${MemberName}，您于${DateTime}在${ShopName}消费${ConsumeAmount}元（${PayTypeName}），获赠积分${DonatePoints}，积分余额${AccountPoints}，账户余额${AccountBalance}元。${CompanyName}', '普通消费通知短信', '100008'),
-  ('CONSUME_POINTCARD_CHARGE_NOTIFICATION_MSG', '尊敬的${MemberName}，您于${DateTime}在${ShopName}使用${PointCardName}${PointCardConsumeQuantity}次，剩余${RemanentQuantity}次。${CompanyName}', '计次卡划次消费通知短信', '100009'),
-  ('CONSUME_POINT_CHARGE_NOTIFICATION_MSG', '尊敬的${MemberName}，您于${DateTime}在${ShopName}消费，获赠积分${DonatePoints}，积分余额${AccountPoints}。${CompanyName}', '普通划次消费通知短信', '100010'),
-  ('CONSUME_SIMPLE_CHARGE_NOTIFICATION_MSG', '尊敬的${MemberName}，您于${DateTime}在${ShopName}消费${ConsumeAmount}元（${PayTypeName}），积分余额${AccountPoints}，账户余额${AccountBalance}元。${CompanyName}', '快速消费/收银通知短信', '100011'),
-  ('DONATE_CHARGEITEM_NOTIFICATION_MSG', '尊敬的${MemberName}，您于${DateTime}在${ShopName}获赠${DonateItemsDesc}。${CompanyName}', '赠送商品/服务项目通知短信', '100012'),
-  ('DONATE_GIFT_NOTIFICATION_MSG', '尊敬的${MemberName}，您于${DateTime}在${ShopName}获赠礼品${DonateItemsDesc}。${CompanyName}', '赠送礼品通知短信', '100013'),
-  ('DONATE_POINT_NOTIFICATION_MSG', '尊敬的${MemberName}，您于${DateTime}在${ShopName}获赠积分${DonatePoints}，积分余额${AccountPoints}。${CompanyName}', '赠送积分通知短信', '100014'),
-  ('DONATE_VOUCHER_NOTIFICATION_MSG', '尊敬的${MemberName}，您于${DateTime}在${ShopName}获赠${VoucherFaceValue}元代金券，有效期至${VoucherExpireDate}。${CompanyName}', '赠送代金券通知短信', '100015'),
-  ('GIFTEXCHANGE_NOTIFICATION_MSG', '尊敬的${MemberName}，您于${DateTime}在${ShopName}用${CostPoints}积分兑换了${ExchangeItemsDesc}，积分余额${AccountPoints}。${CompanyName}', '礼品兑换通知短信', '100016'),
-  ('SERVICEEXPIRE_NOTIFICATION_MSG', '尊敬的${MemberName}，您的${ProductName}服务将于${ExpireDate}到期。${CompanyName}', '售后服务到期通知短信', '100017'),
-  ('MEMBER_REG_VERIFICATIONCODE_MSG', '您的验证码是{VerificationCode}，{MaxMinutes}分钟内有效，请勿泄露。', '会员注册短信验证码短信', '100018')
+  ('MEMBER_CHANGECARD_NOTIFICATION_MSG', '尊敬的{1}，您的会员卡已于{2}在{4}补办，新卡号{3}。', '会员补卡通知短信', '100001'),
+  ('MEMBER_CHANGELEVEL_NOTIFICATION_MSG', '尊敬的{1}，您的会员级别已于{2}在{5}由{3}变更为{4}。', '会员级别变更通知短信', '100002'),
+  ('MEMBER_LEVELUPGRADE_NOTIFICATION_MSG', '尊敬的{1}，恭喜您于{2}在{4}升级为{3}。', '会员升级通知短信', '100003'),
+  ('MEMBER_FREEZE_NOTIFICATION_MSG', '尊敬的{1}，您的会员卡已于{2}在{3}挂失。', '会员卡挂失通知短信', '100004'),
+  ('MEMBER_UNFREEZE_NOTIFICATION_MSG', '尊敬的{1}，您的会员卡已于{2}在{3}取消挂失。', '会员卡取消挂失通知短信', '100005'),
+  ('WALLETCHARGE_NOTIFICATION_MSG', '尊敬的{1}，您于{2}在{7}充值{3}元（实付{4}元，赠送{5}元），账户余额{6}元。', '会员充值通知短信', '100006'),
+  ('WALLETWITHDRAW_NOTIFICATION_MSG', '尊敬的{1}，您于{2}在{5}提现{3}元，账户余额{4}元。', '会员提现通知短信', '100007'),
+  ('CONSUMECHARGE_NOTIFICATION_MSG', '尊敬的{1}，您于{2}在{8}消费{3}元（{4}），获赠积分{5}，账户余额{6}元，积分余额{7}。', '普通消费通知短信', '100008'),
+  ('CONSUME_POINTCARD_CHARGE_NOTIFICATION_MSG', '尊敬的{1}，您于{2}在{8}使用{3}{4}次，剩余{5}次，获赠积分{6}，积分余额{7}。', '计次卡划次消费通知短信', '100009'),
+  ('CONSUME_POINT_CHARGE_NOTIFICATION_MSG', '尊敬的{1}，您于{2}在{6}消费，获赠积分{3}，账户余额{4}元，积分余额{5}。', '普通划次消费通知短信', '100010'),
+  ('CONSUME_SIMPLE_CHARGE_NOTIFICATION_MSG', '尊敬的{1}，您于{2}在{8}消费{3}元（{4}），获赠积分{5}，账户余额{6}元，积分余额{7}。', '快速消费/收银通知短信', '100011'),
+  ('DONATE_CHARGEITEM_NOTIFICATION_MSG', '尊敬的{1}，您于{2}在{4}获赠{3}。', '赠送商品/服务项目通知短信', '100012'),
+  ('DONATE_GIFT_NOTIFICATION_MSG', '尊敬的{1}，您于{2}在{4}获赠礼品{3}。', '赠送礼品通知短信', '100013'),
+  ('DONATE_POINT_NOTIFICATION_MSG', '尊敬的{1}，您于{2}在{5}获赠积分{3}，账户余额{4}元。', '赠送积分通知短信', '100014'),
+  ('DONATE_VOUCHER_NOTIFICATION_MSG', '尊敬的{1}，您于{2}在{5}获赠{3}元代金券，有效期至{4}。', '赠送代金券通知短信', '100015'),
+  ('GIFTEXCHANGE_NOTIFICATION_MSG', '尊敬的{1}，您于{2}在{6}兑换了{3}，消耗积分{4}，积分余额{5}。', '礼品兑换通知短信', '100016'),
+  ('SERVICEEXPIRE_NOTIFICATION_MSG', '尊敬的{1}，您的{2}服务将于{3}到期。', '售后服务到期通知短信', '100017'),
+  ('MEMBER_REG_VERIFICATIONCODE_MSG', '您的验证码是{1}，{2}分钟内有效，请勿泄露。', '会员注册短信验证码短信', '100018')
 ON CONFLICT ("Template_Key") DO NOTHING;
 INSERT INTO "va_SMS_Interfaces" ("Interface_ID", "Interface_Name", "Interface_ConfigPage_URL", "Interface_NotifyPage_URL",
   "Interface_SendPage_URL", "Interface_VerificationCodeSendPage_URL", "Interface_Status", "Interface_Desc", "Interface_SendType",

@@ -49,6 +49,7 @@
         <prn:TextBox ID="txt_SERVICEEXPIRE_NOTIFICATION_TemplateID" runat="server" />
         <prn:TextBox ID="txt_MEMBER_REG_VERIFICATIONCODE_MSG" runat="server" />
         <prn:TextBox ID="txt_MEMBER_REG_VERIFICATIONCODE_TemplateID" runat="server" />
+        <input type="submit" value="保存" formaction="config.aspx?act=save" />
     </form>
 </body>
 </html>

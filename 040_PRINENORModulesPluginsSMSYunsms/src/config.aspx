@@ -15,7 +15,10 @@
         <prn:TextBox ID="txtSMSPostURL" runat="server" />
         <prn:TextBox ID="txtBalanceQueryURL" runat="server" />
         <prn:TextBox ID="txtSignature" runat="server" />
-        <asp:RadioButtonList ID="rblSignaturePosition" runat="server" />
+        <asp:RadioButtonList ID="rblSignaturePosition" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal">
+            <asp:ListItem Value="1" Text="签名在前" />
+            <asp:ListItem Value="2" Text="签名在后" />
+        </asp:RadioButtonList>
         <prn:TextBox ID="txt_MEMBER_CHANGECARD_NOTIFICATION_MSG" runat="server" />
         <prn:TextBox ID="txt_MEMBER_CHANGECARD_NOTIFICATION_TemplateID" runat="server" />
         <prn:TextBox ID="txt_MEMBER_CHANGELEVEL_NOTIFICATION_MSG" runat="server" />
@@ -52,6 +55,7 @@
         <prn:TextBox ID="txt_SERVICEEXPIRE_NOTIFICATION_TemplateID" runat="server" />
         <prn:TextBox ID="txt_MEMBER_REG_VERIFICATIONCODE_MSG" runat="server" />
         <prn:TextBox ID="txt_MEMBER_REG_VERIFICATIONCODE_TemplateID" runat="server" />
+        <input type="submit" value="保存" formaction="config.aspx?act=save" />
     </form>
 </body>
 </html>
