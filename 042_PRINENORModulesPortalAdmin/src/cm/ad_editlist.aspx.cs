@@ -5,13 +5,10 @@ using System.Web.UI.WebControls;
 using System.Data;
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Core.Tool;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Portal.Core.Config;
 using PRINENOR.Modules.Portal.Core.Business.CM;
-using PRINENOR.Modules.Portal.Core.Business.SYSTEM;
 using PRINENOR.Modules.Portal.Core.Models.CM;
-using PRINENOR.Modules.Portal.Core.Models.SYSTEM;
 using PRINENOR.Modules.Portal.WebBase;
 
 namespace PRINENOR.Modules.Portal.Admin.cm

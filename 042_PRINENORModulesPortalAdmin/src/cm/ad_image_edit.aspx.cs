@@ -10,7 +10,6 @@ using PRINENOR.Modules.Portal.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Portal.Core.Business.CM;
 using PRINENOR.Modules.Portal.Core.Models.CM;
-using PRINENOR.Modules.Portal.Core.Models.SM;
 using System.Collections.Generic;
 using PRINENOR.Modules.Portal.Core.Enums.Ad;
 using System.Globalization;

@@ -9,9 +9,7 @@ using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Portal.Core.Config;
 using PRINENOR.Modules.Portal.Core.Business.CM;
-using PRINENOR.Modules.Portal.Core.Business.SYSTEM;
 using PRINENOR.Modules.Portal.Core.Models.CM;
-using PRINENOR.Modules.Portal.Core.Models.SYSTEM;
 using PRINENOR.Modules.Portal.WebBase;
 
 namespace PRINENOR.Modules.Portal.Admin.cm

@@ -4,15 +4,12 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.Modules.Portal.Core.Business.CM;
-using PRINENOR.Modules.Portal.Core.Business.SYSTEM;
 using PRINENOR.Modules.Portal.Core.Models.CM;
-using PRINENOR.Modules.Portal.Core.Models.SYSTEM;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Portal.WebBase;
 using PRINENOR.Modules.Portal.Core.Config;
 using PRINENOR.Utils;
 using System.Globalization;
-using PRINENOR.FX.Core.Tool;
 using System.IO;
 
 namespace PRINENOR.Modules.Portal.Admin.cm

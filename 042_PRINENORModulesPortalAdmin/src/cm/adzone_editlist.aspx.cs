@@ -5,13 +5,10 @@ using System.Web.UI.WebControls;
 using System.Data;
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Core.Tool;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Portal.Core.Config;
 using PRINENOR.Modules.Portal.Core.Business.CM;
-using PRINENOR.Modules.Portal.Core.Business.SYSTEM;
 using PRINENOR.Modules.Portal.Core.Models.CM;
-using PRINENOR.Modules.Portal.Core.Models.SYSTEM;
 using PRINENOR.Modules.Portal.WebBase;
 
 namespace PRINENOR.Modules.Portal.Admin.cm
@@ -71,7 +68,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
             try
             {
                 // On SQL Server 2000 the key is cast to int so that it sorts numerically.
-                string orderString = DBConfig.DBVersion == DBVersion.SQL2000 ? "cast(Zone_ID as int) ASC" : "Zone_ID ASC";
+                string orderString = PRINENOR.FX.Core.Config.DBConfig.DBVersion == DBVersion.SQL2000 ? "cast(Zone_ID as int) ASC" : "Zone_ID ASC";
                 DataTable dt = zone.GetDataList(currPage, PageSize, this.SqlCondition, orderString);
                 BindDataAndPager(currPage, dt);
                 return true;

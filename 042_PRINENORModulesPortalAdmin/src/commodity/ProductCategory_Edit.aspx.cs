@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.Utils;
-using PRINENOR.FX.WebBase.Config;
 using PRINENOR.Modules.Portal.Core.Business.Commodity;
 using PRINENOR.Modules.Portal.Core.Models.Commodity;
 using PRINENOR.Modules.Portal.Core.Config;

@@ -3,10 +3,7 @@ using System.Data;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Portal.Core.Business.Commodity;
 using PRINENOR.Modules.Portal.Core.Models.Commodity;
-using PRINENOR.Modules.Portal.Core.Business.ControlPanel;
-using PRINENOR.Modules.Portal.Core.Models.ControlPanel;
 using PRINENOR.Modules.Portal.Core.Config;
-using PRINENOR.Modules.Portal.Core.HtmlMake;
 using PRINENOR.Modules.Portal.WebBase;
 using System.Web.UI.WebControls;
 

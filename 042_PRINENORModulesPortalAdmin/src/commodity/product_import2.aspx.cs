@@ -335,7 +335,7 @@ namespace PRINENOR.Modules.Portal.Admin.commodity
 
                         string error = null;
 
-                        bool res = productBLL.Add(productEntity, null, null, out error);
+                        bool res = productBLL.Add(productEntity, null, null, ref error);
 
                         if (res)
                         {

@@ -8,8 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using PRINENOR.Modules.Portal.WebBase;
 using PRINENOR.Modules.Portal.Core;
-using PRINENOR.Modules.Portal.Core.Business.GreenChannel;
-using PRINENOR.Modules.Portal.Core.Models.GreenChannel;
 
 namespace PRINENOR.Modules.Portal.Admin.commodity
 {
