@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
+using System.IO;
 
 namespace PRINENOR.Utils
 {
@@ -26,7 +27,7 @@ namespace PRINENOR.Utils
         /// </summary>
         public static void CreateThumPic(string srcFile, string destFile, int width, int height, string ext, string mode)
         {
-            using (Image src = Image.FromFile(srcFile))
+            using (Image src = Load(srcFile))
             {
                 double scale = Math.Min(1.0, Math.Min((double)width / src.Width, (double)height / src.Height));
                 int w = Math.Max(1, (int)Math.Round(src.Width * scale));
@@ -37,8 +38,25 @@ namespace PRINENOR.Utils
                     g.InterpolationMode = InterpolationMode.HighQualityBicubic;
                     g.Clear(Color.White);
                     g.DrawImage(src, 0, 0, w, h);
-                    thumb.Save(destFile, FormatOf(ext));
+                    using (FileStream fs = File.Create(destFile))
+                    {
+                        thumb.Save(fs, FormatOf(ext));
+                    }
                 }
+            }
+        }
+
+        /// <summary>
+        /// 读入图片（经文件流读取，文件随即释放）
+        /// </summary>
+        private static Image Load(string file)
+        {
+            using (FileStream fs = File.OpenRead(file))
+            {
+                MemoryStream ms = new MemoryStream();
+                fs.CopyTo(ms);
+                ms.Position = 0;
+                return Image.FromStream(ms);
             }
         }
 
@@ -63,11 +81,17 @@ namespace PRINENOR.Utils
             {
                 EncoderParameters parms = new EncoderParameters(1);
                 parms.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)quality);
-                image.Save(destFile, codec, parms);
+                using (FileStream fs = File.Create(destFile))
+                {
+                    image.Save(fs, codec, parms);
+                }
             }
             else
             {
-                image.Save(destFile, format);
+                using (FileStream fs = File.Create(destFile))
+                {
+                    image.Save(fs, format);
+                }
             }
         }
 
@@ -97,7 +121,7 @@ namespace PRINENOR.Utils
         {
             using (image)
             using (Bitmap bmp = new Bitmap(image))
-            using (Image mark = Image.FromFile(watermarkFile))
+            using (Image mark = Load(watermarkFile))
             {
                 using (Graphics g = Graphics.FromImage(bmp))
                 using (ImageAttributes attrs = new ImageAttributes())

@@ -1,0 +1,36 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Portal.Admin.basic.navmenuitem_edit"
+    CodeBehind="navmenuitem_edit.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <asp:Label ID="lblFormTitle" runat="server" />
+        <asp:DropDownList ID="ddlSiteType" runat="server" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="ddlItemType" />
+        <asp:DropDownList ID="ddlItemType" runat="server" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="txtMenuItemName" />
+        <prn:TextBox ID="txtMenuItemName" runat="server" />
+        <prn:TextBox ID="txtMenuItemLink" runat="server" />
+        <prn:TextBox ID="txtMenuItemIcon" runat="server" />
+        <asp:DropDownList ID="ddlOpenType" runat="server" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txtMenuItemLink" />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <prn:Hint ID="Hint1" runat="server" />
+        <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="保存" onclick="save('<%= flag == 1 ? "update" : "add" %>')" />
+        <script type="text/javascript">
+            function save(act) {
+                var x = new XMLHttpRequest();
+                x.open('POST', location.pathname + location.search + (location.search ? '&' : '?') + 'act=' + act);
+                x.onload = function () { alert(x.responseText == 'ok' ? '保存成功！' : x.responseText); };
+                x.send(new FormData(document.getElementById('Form1')));
+            }
+        </script>
+    </form>
+</body>
+</html>

@@ -1,0 +1,19 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Portal.Admin.basic.sitetemplate_import"
+    CodeBehind="sitetemplate_import.aspx.cs" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <asp:Repeater ID="rpMain" runat="server">
+            <HeaderTemplate><table class="listTable"></HeaderTemplate>
+            <ItemTemplate><tr><td><%# Eval("Template_Code") %></td></tr></ItemTemplate>
+            <FooterTemplate></table></FooterTemplate>
+        </asp:Repeater>
+        <asp:Label ID="lblHidden" runat="server" />
+    </form>
+</body>
+</html>

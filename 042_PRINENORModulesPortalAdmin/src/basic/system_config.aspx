@@ -1,0 +1,37 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Portal.Admin.basic.system_config"
+    CodeBehind="system_config.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <prn:TextBox ID="txtPortalName" runat="server" />
+        <prn:TextBox ID="txtPortalPhone" runat="server" />
+        <prn:TextBox ID="txtPortalSEOTitle" runat="server" />
+        <prn:TextBox ID="txtPortalSEOKeywords" runat="server" />
+        <prn:TextBox ID="txtPortalSEODescription" runat="server" />
+        <prn:TextBox ID="txtPortalICPNo" runat="server" />
+        <prn:TextBox ID="txtPortalCopyright" runat="server" />
+        <prn:TextBox ID="txtPortalStatScripts" runat="server" />
+        <prn:TextBox ID="txtPortalCustomInfo" runat="server" />
+        <asp:DropDownList ID="ddlProductDataFrom" runat="server" />
+        <asp:DropDownList ID="ddlMemberEnabled" runat="server" />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <prn:Hint ID="Hint1" runat="server" />
+        <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="保存" onclick="save('<%= "save" %>')" />
+        <script type="text/javascript">
+            function save(act) {
+                var x = new XMLHttpRequest();
+                x.open('POST', location.pathname + location.search + (location.search ? '&' : '?') + 'act=' + act);
+                x.onload = function () { alert(x.responseText == 'ok' ? '保存成功！' : x.responseText); };
+                x.send(new FormData(document.getElementById('Form1')));
+            }
+        </script>
+    </form>
+</body>
+</html>

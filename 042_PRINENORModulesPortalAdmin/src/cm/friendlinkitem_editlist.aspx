@@ -1,0 +1,30 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Portal.Admin.cm.friendlinkitem_editlist"
+    CodeBehind="friendlinkitem_editlist.aspx.cs" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+        <asp:DropDownList ID="ddlCategories" runat="server" OnSelectedIndexChanged="ddlCategories_SelectedIndexChanged" AutoPostBack="true" />
+        <asp:DropDownList ID="ddlStatus" runat="server" OnSelectedIndexChanged="ddlStatus_SelectedIndexChanged" AutoPostBack="true" />
+        <asp:TextBox ID="txtKeyWords" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
+        <asp:Repeater ID="rpMain" runat="server">
+            <HeaderTemplate><table class="listTable"></HeaderTemplate>
+            <ItemTemplate><tr><td><%# Eval("LinkItem_ID") %></td><td><%# Eval("LinkItem_Name") %></td><td><%# Eval("LinkItem_Url") %></td><td><%# Eval("Status") %></td></tr></ItemTemplate>
+            <FooterTemplate></table></FooterTemplate>
+        </asp:Repeater>
+        <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <div id="divMainData"></div>
+        <script type="text/javascript">
+            function receiveServerResult(result) { document.getElementById('divMainData').innerHTML = result; }
+            window.onload = function () { doCallBack('PageTo||1'); };
+        </script>
+    </form>
+</body>
+</html>
