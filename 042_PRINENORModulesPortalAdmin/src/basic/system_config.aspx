@@ -18,8 +18,8 @@
         <prn:TextBox ID="txtPortalCopyright" runat="server" />
         <prn:TextBox ID="txtPortalStatScripts" runat="server" />
         <prn:TextBox ID="txtPortalCustomInfo" runat="server" />
-        <asp:DropDownList ID="ddlProductDataFrom" runat="server" />
-        <asp:DropDownList ID="ddlMemberEnabled" runat="server" />
+        <asp:DropDownList ID="ddlProductDataFrom" runat="server"><asp:ListItem Value="1" Text="收费项目" /><asp:ListItem Value="2" Text="Excel导入" /></asp:DropDownList>
+        <asp:DropDownList ID="ddlMemberEnabled" runat="server"><asp:ListItem Value="1" Text="启用" /><asp:ListItem Value="0" Text="不启用" /></asp:DropDownList>
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />

@@ -64,7 +64,7 @@ namespace PRINENOR.Modules.Portal.Core.Business.Commodity
         }
 
         /// <summary>
-        /// 为商品加入已上传（在临时目录中）的图片：文件移到商品图片目录，商品还没有封面时第一张成为封面。
+        /// 为商品加入已上传（在临时目录中）的图片：s、m、l 三种尺寸的文件（及原图 src，有则）移到商品图片目录，商品还没有封面时第一张成为封面。
         /// 失败时 returnKey 为原因
         /// </summary>
         public bool AddImages(List<ProductImageInfo> imageList, ref string returnKey)
@@ -82,10 +82,14 @@ namespace PRINENOR.Modules.Portal.Core.Business.Commodity
                         return false;
                     }
                     string fileName = Path.GetFileName(image.Product_Image);
-                    foreach (string size in new[] { "s", "m", "l" })
+                    foreach (string size in new[] { "s", "m", "l", "src" })
                     {
                         string src = Path.Combine(Path.Combine(tempFolder, size), fileName);
                         string dest = Path.Combine(productFolder, size);
+                        if (size == "src" && !File.Exists(src))
+                        {
+                            continue;
+                        }
                         if (!File.Exists(src))
                         {
                             returnKey = "图片“" + fileName + "”不存在，请重新上传！";
