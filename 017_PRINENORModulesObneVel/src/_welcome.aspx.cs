@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 
 using PRINENOR.Utils;
-using PRINENOR.Utils.Cookie;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Log;
@@ -12,7 +11,7 @@ using PRINENOR.Modules.ObneVel.Core;
 
 namespace PRINENOR.Modules.ObneVel
 {
-    public class _welcome : BasePage
+    public class _welcome : PRINENOR.Modules.ObneVel.WebBase.BasePage
     {
         protected System.Web.UI.HtmlControls.HtmlHead Head1;
         protected System.Web.UI.HtmlControls.HtmlForm Form1;

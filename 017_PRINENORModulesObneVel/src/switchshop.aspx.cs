@@ -97,7 +97,7 @@ namespace PRINENOR.Modules.ObneVel
             //加载页面数据
             if (!Page.IsPostBack)
             {
-                DataTable _Dt = Evvilio.CN.SysMembership.API.User.GetUserCanLoginShops(this.UserID);
+                DataTable _Dt = Dalrora.UPMS.API.User.GetUserCanLoginShops(this.UserID);
 
                 myRepeater.DataSource = _Dt;
                 myRepeater.DataBind();

@@ -101,5 +101,14 @@ namespace Dalrora.UPMS.API
             DataRow role = GetRole(userID);
             return IsAdmin(role) || (role != null && Convert.ToInt32(role["CanExportData"]) == 1);
         }
+
+        /// <summary>
+        /// 是否有全局数据权限（可查看、维护所有门店的数据）：管理员角色
+        /// </summary>
+        public static bool HasGlobalDataPrivs(string userID)
+        {
+            return IsAdmin(GetRole(userID));
+        }
+
     }
 }

@@ -52,5 +52,20 @@ namespace Dalrora.UPMS.API
             DataRow row = GetUserRow(userID);
             return row == null ? null : row["EmployeeNo"].ToString();
         }
+
+        /// <summary>
+        /// 用户可登录（切换到）的门店：Shop_Code、Shop_Name。有全局数据权限的用户为全部门店，其余为其员工所属门店
+        /// </summary>
+        public static DataTable GetUserCanLoginShops(string userID)
+        {
+            string sql = "SELECT S.Shop_Code,S.Shop_Name FROM " + DBConfig.Tb_Prefix + "Shops S";
+            if (!Privilege.HasGlobalDataPrivs(userID))
+            {
+                sql += " WHERE S.Shop_Code IN (SELECT E.Shop_Code FROM " + DBConfig.Tb_Prefix + "Employees E INNER JOIN "
+                    + DBConfig.Tb_Prefix + "UPMS_Users U ON U.EmployeeNo=E.Employee_Code WHERE U.UserID=@UserID)";
+            }
+            return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql + " ORDER BY S.Shop_Code",
+                SQLHelper.MakeInParam("@UserID", SqlDbType.VarChar, userID ?? string.Empty)).Tables[0];
+        }
     }
 }

@@ -15,5 +15,24 @@ namespace PRINENOR.Utils
             DateTime result;
             return DateTime.TryParse(value, out result);
         }
+
+        /// <summary>
+        /// 是否为有效的数值（小数）字符串。
+        /// </summary>
+        public static bool IsDecimal(string value)
+        {
+            decimal result;
+            return decimal.TryParse(value, out result);
+        }
+
+        /// <summary>
+        /// 是否为有效的整数字符串。
+        /// </summary>
+        public static bool IsInt(string value)
+        {
+            int result;
+            return int.TryParse(value, out result);
+        }
+
     }
 }

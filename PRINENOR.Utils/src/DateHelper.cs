@@ -19,5 +19,27 @@ namespace PRINENOR.Utils
         {
             return date.ToString("yyyy-MM-dd");
         }
+
+        /// <summary>
+        /// 精确到分钟的长时间串 yyyy-MM-dd HH:mm。
+        /// </summary>
+        public static string GetLongTimeString_PrecisionToMinute(DateTime date)
+        {
+            return date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// 日期串为“无日期”（NULL_DATE）时得空串，否则原样返回。
+        /// </summary>
+        public static string GetDateStringFormatNullDate(string date)
+        {
+            DateTime value;
+            if (string.IsNullOrEmpty(date) || (DateTime.TryParse(date, out value) && value.Date == NULL_DATE.Date))
+            {
+                return string.Empty;
+            }
+            return date;
+        }
+
     }
 }

@@ -7,11 +7,11 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Xml.XPath;
 using PRINENOR.Utils;
-using PRINENOR.Modules.ObneVel.Core.SystemMessage;
 using PRINENOR.Modules.ObneVel.Core.Business.CorporateAffairs;
 using PRINENOR.Modules.ObneVel.Core.Model.CorporateAffairs;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 
+using Announcement = PRINENOR.Modules.ObneVel.Core.Business.CorporateAffairs.Announcement;
 namespace PRINENOR.Modules.ObneVel.activity
 {
     public partial class announcement_edit : PRINENOR.Modules.ObneVel.WebBase.BasePage_Edit
@@ -78,7 +78,7 @@ namespace PRINENOR.Modules.ObneVel.activity
                     }
                     txtTitle.Text = StringHelper.HtmlDecode(announcementInfo.Title);
 
-                    if (announcementInfo.Is_Highlight == Announcement.IsHighlight.是.ToString("d"))
+                    if (announcementInfo.Is_Highlight == PRINENOR.Modules.ObneVel.Core.Enums.Announcement.IsHighlight.Yes.ToString("d"))
                     {
                         ckbHighlight.Checked = true;
                     }
@@ -87,7 +87,7 @@ namespace PRINENOR.Modules.ObneVel.activity
                         ckbHighlight.Checked = false;
                     }
 
-                    if (announcementInfo.Is_SetTop == Announcement.IsSetTop.是.ToString("d"))
+                    if (announcementInfo.Is_SetTop == PRINENOR.Modules.ObneVel.Core.Enums.Announcement.IsSetTop.Yes.ToString("d"))
                     {
                         ckbSetTop.Checked = true;
                     }
@@ -100,7 +100,7 @@ namespace PRINENOR.Modules.ObneVel.activity
                     //已经发布的，不显示发布状态控件
                     trRelease.Visible = false;
 
-                    if (announcementInfo.Status == Announcement.Status.待发布.ToString("d") || announcementInfo.Status == Announcement.Status.已发布.ToString("d"))
+                    if (announcementInfo.Status == PRINENOR.Modules.ObneVel.Core.Enums.Announcement.Status.Draft.ToString("d") || announcementInfo.Status == PRINENOR.Modules.ObneVel.Core.Enums.Announcement.Status.Released.ToString("d"))
                     {
                         rblStatus.SelectedValue = announcementInfo.Status;//公告状态
                     }
@@ -124,9 +124,9 @@ namespace PRINENOR.Modules.ObneVel.activity
             errorInfo = string.Empty;
 
             #region 有效性验证
-            if (PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevel == SoftLevel.演示版.ToString("d") || PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevel == SoftLevel.学习版.ToString("d"))
+            if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == PRINENOR.BizComponents.CommonEntities.Enums.SoftLevel.Free || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == PRINENOR.BizComponents.CommonEntities.Enums.SoftLevel.Basic)
             {
-                errorInfo = GetSoftFunctionLimitNoteMsg(PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevelName);
+                errorInfo = GetSoftFunctionLimitNoteMsg(PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevelName);
                 return false;
             }
             #endregion
@@ -144,20 +144,20 @@ namespace PRINENOR.Modules.ObneVel.activity
 
                 if (Request.Form["ckbHighlight"] != null && Request.Form["ckbHighlight"].ToLower() == "on")
                 {
-                    announcementInfo.Is_Highlight = Announcement.IsHighlight.是.ToString("d");
+                    announcementInfo.Is_Highlight = PRINENOR.Modules.ObneVel.Core.Enums.Announcement.IsHighlight.Yes.ToString("d");
                 }
                 else
                 {
-                    announcementInfo.Is_Highlight = Announcement.IsHighlight.否.ToString("d");
+                    announcementInfo.Is_Highlight = PRINENOR.Modules.ObneVel.Core.Enums.Announcement.IsHighlight.No.ToString("d");
                 }
 
                 if (Request.Form["ckbSetTop"] != null && Request.Form["ckbSetTop"].ToLower() == "on")
                 {
-                    announcementInfo.Is_SetTop = Announcement.IsSetTop.是.ToString("d");
+                    announcementInfo.Is_SetTop = PRINENOR.Modules.ObneVel.Core.Enums.Announcement.IsSetTop.Yes.ToString("d");
                 }
                 else
                 {
-                    announcementInfo.Is_SetTop = Announcement.IsSetTop.否.ToString("d");
+                    announcementInfo.Is_SetTop = PRINENOR.Modules.ObneVel.Core.Enums.Announcement.IsSetTop.No.ToString("d");
                 }
                 announcementInfo.Status = Request.Form["rblStatus"];//公告状态
 
@@ -197,7 +197,7 @@ namespace PRINENOR.Modules.ObneVel.activity
                 //操作人
                 announcementInfo.Create_Operator_Code = EmployeeID;
                 announcementInfo.Create_Operator_Name = EmployeeName;
-                if (announcementInfo.Status == Announcement.Status.已发布.ToString("d"))
+                if (announcementInfo.Status == PRINENOR.Modules.ObneVel.Core.Enums.Announcement.Status.Released.ToString("d"))
                 {
                     //操作人
                     announcementInfo.Release_Operator_Code = EmployeeID;
@@ -216,10 +216,10 @@ namespace PRINENOR.Modules.ObneVel.activity
                 //店铺编码
                 announcementInfo.Release_Shop_Code = ShopCode;
                 announcementInfo.Release_Shop_Name = ShopName;
-                announcementInfo.Row_State = Announcement.RowState.正常.ToString("d");
+                announcementInfo.Row_State = PRINENOR.Modules.ObneVel.Core.Enums.Announcement.RowState.Normal.ToString("d");
                 
                                                               
-                announcementInfo.Announcement_Type = Announcement.AnnoucementType.期刊公告.ToString("d");
+                announcementInfo.Announcement_Type = PRINENOR.Modules.ObneVel.Core.Enums.Announcement.AnnoucementType.Huiyuantongzhi.ToString("d");
                 
                 #endregion
 
@@ -291,20 +291,20 @@ namespace PRINENOR.Modules.ObneVel.activity
 
                 if (Request.Form["ckbHighlight"] != null && Request.Form["ckbHighlight"].ToLower() == "on")
                 {
-                    announcementInfo.Is_Highlight = Announcement.IsHighlight.是.ToString("d");
+                    announcementInfo.Is_Highlight = PRINENOR.Modules.ObneVel.Core.Enums.Announcement.IsHighlight.Yes.ToString("d");
                 }
                 else
                 {
-                    announcementInfo.Is_Highlight = Announcement.IsHighlight.否.ToString("d");
+                    announcementInfo.Is_Highlight = PRINENOR.Modules.ObneVel.Core.Enums.Announcement.IsHighlight.No.ToString("d");
                 }
 
                 if (Request.Form["ckbSetTop"] != null && Request.Form["ckbSetTop"].ToLower() == "on")
                 {
-                    announcementInfo.Is_SetTop = Announcement.IsSetTop.是.ToString("d");
+                    announcementInfo.Is_SetTop = PRINENOR.Modules.ObneVel.Core.Enums.Announcement.IsSetTop.Yes.ToString("d");
                 }
                 else
                 {
-                    announcementInfo.Is_SetTop = Announcement.IsSetTop.否.ToString("d");
+                    announcementInfo.Is_SetTop = PRINENOR.Modules.ObneVel.Core.Enums.Announcement.IsSetTop.No.ToString("d");
                 }
 
                 #endregion
@@ -335,7 +335,7 @@ namespace PRINENOR.Modules.ObneVel.activity
 
             try
             {
-                if (status_Source == Announcement.Status.已发布.ToString("d"))
+                if (status_Source == PRINENOR.Modules.ObneVel.Core.Enums.Announcement.Status.Released.ToString("d"))
                 {
                     announcementInfo.Last_Edit_Log = EmployeeName + "(员工编号：" + EmployeeID + ") 于 " + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm") + " 编辑了该公告。";
                 }

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Web;
 using System.Web.Security;
-using PRINENOR.Modules.ObneVel.Core.SystemMessage;
 using PRINENOR.Modules.ObneVel.Core.Business.CorporateAffairs;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using System.Web.UI;
@@ -10,6 +9,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
+using Announcement = PRINENOR.Modules.ObneVel.Core.Business.CorporateAffairs.Announcement;
 namespace PRINENOR.Modules.ObneVel.activity
 {
     public partial class announcement_editlist : PRINENOR.Modules.ObneVel.WebBase.BasePage_EditList_Pager_NoFresh
@@ -26,7 +26,7 @@ namespace PRINENOR.Modules.ObneVel.activity
                 SaveCurrentPageIndex(hfCurrPage);
 
                 IfSearch = false;
-                SqlCondition = " Release_Shop_Code='" + ShopCode + "' AND Row_State='" + Announcement.RowState.正常.ToString("d") + "' AND Announcement_Type='2'";
+                SqlCondition = " Release_Shop_Code='" + ShopCode + "' AND Row_State='" + PRINENOR.Modules.ObneVel.Core.Enums.Announcement.RowState.Normal.ToString("d") + "' AND Announcement_Type='2'";
                 string keywords = PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
 
                 if (!string.IsNullOrEmpty(keywords))
@@ -159,7 +159,7 @@ namespace PRINENOR.Modules.ObneVel.activity
                 {
                     try
                     {
-                        if (!announcement.UpdateStatus(keyID, Announcement.Status.已发布.ToString("d"), releaser, release_Name, release_Date))
+                        if (!announcement.UpdateStatus(keyID, PRINENOR.Modules.ObneVel.Core.Enums.Announcement.Status.Released.ToString("d"), releaser, release_Name, release_Date))
                         {
                             disableCount = disableCount + 1;
                         }
@@ -192,7 +192,7 @@ namespace PRINENOR.Modules.ObneVel.activity
                 {
                     try
                     {
-                        if (!announcement.UpdateStatus(keyID, Announcement.Status.停止发布.ToString("d"), releaser, release_Name, release_Date))
+                        if (!announcement.UpdateStatus(keyID, PRINENOR.Modules.ObneVel.Core.Enums.Announcement.Status.StopReleased.ToString("d"), releaser, release_Name, release_Date))
                         {
                             disableCount = disableCount + 1;
                         }
@@ -236,7 +236,7 @@ namespace PRINENOR.Modules.ObneVel.activity
         public void LoadStatusItems()
         {
             ddlStatus.Items.Add(new ListItem("公告状态", ""));
-            System.Array values = System.Enum.GetValues(typeof(Announcement.Status));
+            System.Array values = System.Enum.GetValues(typeof(PRINENOR.Modules.ObneVel.Core.Enums.Announcement.Status));
             foreach (int val in values)
             {
                 ListItem tempItem = new System.Web.UI.WebControls.ListItem(AnnouncementConverter.StatusConverter.Convert_Value_ToText(val.ToString()), val.ToString());

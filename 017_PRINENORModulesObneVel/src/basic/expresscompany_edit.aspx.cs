@@ -121,7 +121,7 @@ namespace PRINENOR.Modules.ObneVel.basic
                 this.companyInfo.Status = DictDataStatus.Enabled.ToString("d");
 
                 string errInfo = null;
-                bool result = this.company.Add(this.companyInfo, ref errInfo);
+                bool result = this.company.Add(this.companyInfo, out errInfo);
                 if (!result)
                 {
                     errorInfo = errInfo;
@@ -179,7 +179,7 @@ namespace PRINENOR.Modules.ObneVel.basic
                 string errMsg = null;
                 
                 // Update takes the message by ref, while Employee.Update uses out.
-                bool result = this.company.Update(this.companyInfo,oldName, ref errMsg);
+                bool result = this.company.Update(this.companyInfo,oldName, out errMsg);
 
                 if (!result)
                 {

@@ -178,7 +178,7 @@ namespace PRINENOR.Modules.ObneVel.basic
                     {
                         try
                         {
-                           if (!this.company.UpdateStatus(p, DictDataStatus.Enable.ToString("d")))
+                           if (!this.company.UpdateStatus(p, DictDataStatus.Enabled.ToString("d")))
                             {
                                 countFail++;
                                 continue;
@@ -202,7 +202,7 @@ namespace PRINENOR.Modules.ObneVel.basic
                        
                         try
                         {
-                          if (!this.company.UpdateStatus(p, DictDataStatus.Disable.ToString("d")))
+                          if (!this.company.UpdateStatus(p, DictDataStatus.Disabled.ToString("d")))
                             {
                                 countFail++;
                                 continue;

@@ -7,7 +7,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Xml.XPath;
 using PRINENOR.Utils;
-using PRINENOR.Modules.ObneVel.Core.SystemMessage;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 using PRINENOR.Modules.ObneVel.Core.Model.Basic;
 using PRINENOR.Modules.ObneVel.Core.Enums;
@@ -78,7 +77,7 @@ namespace PRINENOR.Modules.ObneVel.basic
                     txtLevelName.Text = StringHelper.HtmlDecode(levelInfo.Level_Name);
                     txtLevelValue.Text = levelInfo.Level_Value.ToString();
 
-                    if (levelInfo.Is_Default == MemberLevel.IsDefault.是.ToString("d"))
+                    if (levelInfo.Is_Default == MemberLevel.IsDefault.Yes.ToString("d"))
                     {
                         ckbIsDefault.Checked = true;
                     }
@@ -103,9 +102,9 @@ namespace PRINENOR.Modules.ObneVel.basic
             errorInfo = string.Empty;
 
             #region 有效性验证
-            if (PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevel == SoftLevel.演示版.ToString("d") || PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevel == SoftLevel.学习版.ToString("d"))
+            if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == PRINENOR.BizComponents.CommonEntities.Enums.SoftLevel.Free || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == PRINENOR.BizComponents.CommonEntities.Enums.SoftLevel.Basic)
             {
-                errorInfo = GetSoftFunctionLimitNoteMsg(PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevelName);
+                errorInfo = GetSoftFunctionLimitNoteMsg(PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevelName);
                 return false;
             }
             #endregion
@@ -134,11 +133,11 @@ namespace PRINENOR.Modules.ObneVel.basic
 
                 if (!string.IsNullOrEmpty(is_default))
                 {
-                    levelInfo.Is_Default = MemberLevel.IsDefault.是.ToString("d");
+                    levelInfo.Is_Default = MemberLevel.IsDefault.Yes.ToString("d");
                 }
                 else
                 {
-                    levelInfo.Is_Default = MemberLevel.IsDefault.否.ToString("d");
+                    levelInfo.Is_Default = MemberLevel.IsDefault.No.ToString("d");
                 }             
 
                 #endregion
@@ -175,7 +174,7 @@ namespace PRINENOR.Modules.ObneVel.basic
             try
             {
                
-                levelInfo.Status = MemberLevel.Status.有效.ToString("d");
+                levelInfo.Status = MemberLevel.Status.Enabled.ToString("d");
 
                 string sqlError = null;
                 bool result = level.Add(levelInfo, out sqlError);
@@ -212,9 +211,9 @@ namespace PRINENOR.Modules.ObneVel.basic
             errorInfo = string.Empty;
 
             #region 有效性验证
-            if (PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevel == SoftLevel.演示版.ToString("d") || PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevel == SoftLevel.学习版.ToString("d"))
+            if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == PRINENOR.BizComponents.CommonEntities.Enums.SoftLevel.Free || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == PRINENOR.BizComponents.CommonEntities.Enums.SoftLevel.Basic)
             {
-                errorInfo = GetSoftFunctionLimitNoteMsg(PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevelName);
+                errorInfo = GetSoftFunctionLimitNoteMsg(PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevelName);
                 return false;
             }
 
@@ -259,11 +258,11 @@ namespace PRINENOR.Modules.ObneVel.basic
 
                 if (!string.IsNullOrEmpty(is_default))
                 {
-                    levelInfo.Is_Default = MemberLevel.IsDefault.是.ToString("d");
+                    levelInfo.Is_Default = MemberLevel.IsDefault.Yes.ToString("d");
                 }
                 else
                 {
-                    levelInfo.Is_Default = MemberLevel.IsDefault.否.ToString("d");
+                    levelInfo.Is_Default = MemberLevel.IsDefault.No.ToString("d");
                 }   
 
                 #endregion

@@ -106,7 +106,7 @@ namespace PRINENOR.Modules.ObneVel.basic
                 {
                     string errorInfo = null;
 
-                    if (!levelObj.Delete(ids, ref errorInfo))
+                    if (!levelObj.Delete(ids, out errorInfo))
                     {
                         this.result = "删除失败：" + errorInfo;
                         return;

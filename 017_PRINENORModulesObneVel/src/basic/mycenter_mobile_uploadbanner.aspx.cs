@@ -2,8 +2,6 @@ using System;
 using System.Web.UI;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
-using PRINENOR.Modules.ObneVel.Core.Business.Authority;
-using PRINENOR.Modules.ObneVel.Core.SystemMessage;
 using PRINENOR.Modules.ObneVel.Core.Model.Basic;
 using System.IO;
 using System.Globalization;

@@ -4,7 +4,7 @@ using System.Web.UI;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model.Basic;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Utils;
 
@@ -132,7 +132,7 @@ namespace PRINENOR.Modules.ObneVel.basic
 
             try
             {
-                shopInfo.Status = ShopStatus.Enable.ToString("d");
+                shopInfo.Status = ShopStatus.Enabled.ToString("d");
                 string errInfo = null;
                 bool flag = shopDict.Add(shopInfo, out errInfo);
 

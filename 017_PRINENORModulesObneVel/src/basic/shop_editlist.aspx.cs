@@ -131,7 +131,7 @@ namespace PRINENOR.Modules.ObneVel.basic
                 {
                     try
                     {
-                        if (!shop.UpdateStatus(id,((int)Core.Enums.ShopStatus.Enable).ToString("d")))
+                        if (!shop.UpdateStatus(id,((int)Core.Enums.ShopStatus.Enabled).ToString("d")))
                         {
                             failCnt += 1;
                         }
@@ -156,7 +156,7 @@ namespace PRINENOR.Modules.ObneVel.basic
                 {
                     try
                     {
-                        if (!shop.UpdateStatus(id, ((int)Core.Enums.ShopStatus.Disable).ToString("d")))
+                        if (!shop.UpdateStatus(id, ((int)Core.Enums.ShopStatus.Disabled).ToString("d")))
                         {
                             failCnt += 1;
                         }

@@ -12,6 +12,7 @@ using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core;
 
 
+using SystemInfo = PRINENOR.FX.Core.SystemInfo;
 namespace PRINENOR.Modules.ObneVel.basic
 {
     public partial class system_biztransaction_notify_template_edit : WebBase.BasePage_Edit

@@ -111,7 +111,7 @@ namespace PRINENOR.Modules.ObneVel.basic
             try
             {
                 string tip = null;
-                bool rslt = this.unit.Add(this.unitInfo, ref tip);
+                bool rslt = this.unit.Add(this.unitInfo, out tip);
                 if (!rslt)
                 {
                     errorInfo = tip;
@@ -166,7 +166,7 @@ namespace PRINENOR.Modules.ObneVel.basic
             try
             {
                 string tip = null;
-                bool rslt = this.unit.Update(this.unitInfo, srcUnitName, ref tip);
+                bool rslt = this.unit.Update(this.unitInfo, srcUnitName, out tip);
                 if (!rslt)
                 {
                     errorInfo = tip;

@@ -116,7 +116,7 @@ namespace PRINENOR.Modules.ObneVel.basic
                     try
                     {
                         string errInfo = null;
-                        if (!this.unit.Delete(int.Parse(idsStr), ref errInfo))
+                        if (!this.unit.Delete(int.Parse(idsStr), out errInfo))
                         {
                             this.result = "删除失败：" + errInfo;
                         }

@@ -56,7 +56,7 @@ namespace PRINENOR.Modules.ObneVel.charge
             customerInfo.MemberLevelCode = model.Level_Code;
             customerInfo.CustomerAge = "";
             customerInfo.ChargeAmount = chargeAmount;
-            customerInfo.BizType = PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategy.BizType.ChargeCard.ToString("d");
+            customerInfo.BizType = PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategy.BizType.Charge.ToString("d");
 
             if (salestrategyAPI.ApplyChargeSaleStrategy(this.Context, this.ShopCode, customerInfo, out strategyResult))
             {

@@ -72,15 +72,15 @@ namespace PRINENOR.Modules.ObneVel.charge
         public void LoadPayTypes()
         {
             ListItem li = null;
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.现金.ToString("d")), PayType.现金.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Cash.ToString("d")), PayType.Cash.ToString("d"));
             ddlPayTypes.Items.Add(li);
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.银行转账.ToString("d")), PayType.银行转账.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.DebitCard.ToString("d")), PayType.DebitCard.ToString("d"));
             ddlPayTypes.Items.Add(li);
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.信用卡.ToString("d")), PayType.信用卡.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.MasterCard.ToString("d")), PayType.MasterCard.ToString("d"));
             ddlPayTypes.Items.Add(li);
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.微信.ToString("d")), PayType.微信.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Weixin.ToString("d")), PayType.Weixin.ToString("d"));
             ddlPayTypes.Items.Add(li);
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.支付宝.ToString("d")), PayType.支付宝.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Zhifubao.ToString("d")), PayType.Zhifubao.ToString("d"));
             ddlPayTypes.Items.Add(li);
         }        
         /// <summary>
@@ -154,7 +154,7 @@ namespace PRINENOR.Modules.ObneVel.charge
             #region 数据赋值及执行添加（自动生成编号主键）
             try
             {
-                chargeInfo.Settle_Account_Flag = OperatorSettleAccountFlag.未核算.ToString("d");
+                chargeInfo.Settle_Account_Flag = OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
                 chargeInfo.Charge_Date = DateTime.Now;
                 chargeInfo.Operator_Code = this.EmployeeID;
                 chargeInfo.Operator_Name = this.EmployeeName;

@@ -1,4 +1,3 @@
-using PRINENOR.FX.Core.Extension.VAText;
 using PRINENOR.Modules.ObneVel.WebBase;
 using System;
 using System.Web;
@@ -68,15 +67,15 @@ namespace PRINENOR.Modules.ObneVel.charge
         public void LoadPayTypes()
         {
             ListItem li = null;
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.现金.ToString("d")), PayType.现金.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Cash.ToString("d")), PayType.Cash.ToString("d"));
             ddlPayTypes.Items.Add(li);
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.银行转账.ToString("d")), PayType.银行转账.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.DebitCard.ToString("d")), PayType.DebitCard.ToString("d"));
             ddlPayTypes.Items.Add(li);
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.信用卡.ToString("d")), PayType.信用卡.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.MasterCard.ToString("d")), PayType.MasterCard.ToString("d"));
             ddlPayTypes.Items.Add(li);
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.微信.ToString("d")), PayType.微信.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Weixin.ToString("d")), PayType.Weixin.ToString("d"));
             ddlPayTypes.Items.Add(li);
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.支付宝.ToString("d")), PayType.支付宝.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Zhifubao.ToString("d")), PayType.Zhifubao.ToString("d"));
             ddlPayTypes.Items.Add(li);
         }
         /// <summary>
@@ -141,7 +140,7 @@ namespace PRINENOR.Modules.ObneVel.charge
             #region 数据赋值及执行添加（自动生成编号主键）
             try
             {
-                withdrawInfo.Settle_Account_Flag = OperatorSettleAccountFlag.未核算.ToString("d");
+                withdrawInfo.Settle_Account_Flag = OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
                 withdrawInfo.Withdraw_Date = DateTime.Now;
                 withdrawInfo.Operator_Code = this.EmployeeID;
                 withdrawInfo.Operator_Name = this.EmployeeName;

@@ -138,7 +138,7 @@ namespace PRINENOR.Modules.ObneVel.charge
                         SqlCondition += " AND Settle_Account_Flag='" + dayAccountFlag.Replace("'", "''") + "'";
                         base.IfSearch = true;
                         long settleAccountID;
-                        if (!string.IsNullOrEmpty(dayAccountID) && long.TryParse(dayAccountID, out settleAccountID) && dayAccountFlag == PRINENOR.Modules.ObneVel.Core.Enums.OperatorSettleAccountFlag.日核算完成后月核算时新增加的.ToString("d"))
+                        if (!string.IsNullOrEmpty(dayAccountID) && long.TryParse(dayAccountID, out settleAccountID) && dayAccountFlag == PRINENOR.Modules.ObneVel.Core.Enums.OperatorSettleAccountFlag.SettleAccounted.ToString("d"))
                         {
                             SqlCondition += " AND Settle_Account_ID=" + settleAccountID;
                             txtDayAccountID.Text = dayAccountID;
@@ -313,11 +313,11 @@ namespace PRINENOR.Modules.ObneVel.charge
         protected string ShowCXIcon(string key,string bizNo, string billStatus,string billType)
         {
             string showCX = "";
-            if (billType == PRINENOR.Modules.ObneVel.Core.Enums.BillType.负单.ToString("d"))
+            if (billType == PRINENOR.Modules.ObneVel.Core.Enums.BillType.CXBill.ToString("d"))
             {
                 return showCX;
             }
-            if (billStatus == PRINENOR.Modules.ObneVel.Core.Enums.BillStatus.已取消.ToString("d"))
+            if (billStatus == PRINENOR.Modules.ObneVel.Core.Enums.BillStatus.Canceled.ToString("d"))
             {
                 return showCX;
             }

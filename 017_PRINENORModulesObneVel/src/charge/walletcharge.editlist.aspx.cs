@@ -164,7 +164,7 @@ namespace PRINENOR.Modules.ObneVel.charge
                         int dayAccountIDValue;
                         // The settle-account ID is only applied for the clerk flag and only when
                         // it parses as an integer.
-                        if (!string.IsNullOrEmpty(dayAccountID) && dayAccountFlag == OperatorSettleAccountFlag.Clerk.ToString("d")
+                        if (!string.IsNullOrEmpty(dayAccountID) && dayAccountFlag == OperatorSettleAccountFlag.SettleAccounted.ToString("d")
                             && int.TryParse(dayAccountID, out dayAccountIDValue))
                         {
                             SqlCondition += " AND Settle_Account_ID=" + dayAccountIDValue;

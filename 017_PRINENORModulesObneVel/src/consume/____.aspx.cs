@@ -9,7 +9,7 @@ using PRINENOR.Modules.ObneVel.Core.Business.Consume;
 using PRINENOR.Modules.ObneVel.Core.Business.PointCard;
 using PRINENOR.Modules.ObneVel.Core.Model.DayAccount;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
+using static PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
 
 
 namespace PRINENOR.Modules.ObneVel.consume
@@ -60,7 +60,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                     DayAccount biz = new DayAccount();
                     // The newest completed settlement comes first because of the RID DESC order,
                     // so row 0 is the last time this cashier settled at this shop.
-                    DataTable dt = biz.GetDataList("Shop_Code='" + SqlText(ShopCode) + "' AND Operator_Code='" + SqlText(EmployeeID) + "' AND Status='" + DayAccountStatus.Done.ToString("d") + "'", "RID DESC");
+                    DataTable dt = biz.GetDataList("Shop_Code='" + SqlText(ShopCode) + "' AND Operator_Code='" + SqlText(EmployeeID) + "' AND Status='" + DayAccountStatus.Normal.ToString("d") + "'", "RID DESC");
                     if (dt.Rows.Count > 0)
                     {
                         DateTime ttt = Convert.ToDateTime(dt.Rows[0]["SettleAccount_DateTime"]);
@@ -110,7 +110,7 @@ namespace PRINENOR.Modules.ObneVel.consume
             {
                 #region 充值功能以执行日期判定[即为经办日期]
                 string sqlWhere = null;
-                sqlWhere = "Shop_Code='" + SqlText(base.ShopCode) + "' AND Operator_Code='" + SqlText(base.EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.Yes.ToString("d") + "' AND Charge_Date<='" + endTime + "'";
+                sqlWhere = "Shop_Code='" + SqlText(base.ShopCode) + "' AND Operator_Code='" + SqlText(base.EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "' AND Charge_Date<='" + endTime + "'";
                 DataTable tbl = wCharge.GetDataList(sqlWhere, "RID ASC");
                 foreach (DataRow row in tbl.Rows)
                 {
@@ -121,12 +121,12 @@ namespace PRINENOR.Modules.ObneVel.consume
                     string payTypeCode = row["PayType_Code"].ToString();
                     string payTypeName = row["PayType_Name"].ToString();
 
-                    if (billType == BillType.Normal.ToString("d"))
+                    if (billType == BillType.NormalBill.ToString("d"))
                     {
                         model.Czsk_Amount += payAmount;
                         model.Czsk_Count += 1;
                     }
-                    if (billType == BillType.Refund.ToString("d"))
+                    if (billType == BillType.CXBill.ToString("d"))
                     {
                         // Refund rows are multiplied by -1 so that Cztk_Amount accumulates a
                         // positive total, which assumes refunds are stored as negative amounts.
@@ -138,7 +138,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
                     // Items are keyed by payment type and business type together, so the same
                     // method used for top-ups and for purchases yields two separate items.
-                    DayAccountItemInfo currInfo = model.Items.Find(delegate(DayAccountItemInfo v) { return v.PayType_Code == payTypeCode && v.Biz_Type == DayAccountItemBizType.ChargeIf.ToString("d"); });
+                    DayAccountItemInfo currInfo = model.Items.Find(delegate(DayAccountItemInfo v) { return v.PayType_Code == payTypeCode && v.Biz_Type == DayAccountItemBizType.CZSK.ToString("d"); });
                     if (currInfo == null)
                     {
                         DayAccountItemInfo currInfo2 = new DayAccountItemInfo();
@@ -148,7 +148,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                         // bill type that is neither normal nor refund still reaches this item,
                         // even though no count includes it.
                         currInfo2.Yj_Amount = payAmount;
-                        currInfo2.Biz_Type = DayAccountItemBizType.ChargeIf.ToString("d");
+                        currInfo2.Biz_Type = DayAccountItemBizType.CZSK.ToString("d");
                         model.Items.Add(currInfo2);
                     }
                     else
@@ -168,7 +168,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                     // Purchase payments have no date cutoff either; the three business types must
                     // stay the same as in the bill-count query below, or amounts and counts would
                     // cover different sets of bills.
-                    sqlWhere = "Shop_Code='" + SqlText(base.ShopCode) + "' AND Operator_Code='" + SqlText(base.EmployeeID) + "' AND (Charge_Biz_Type='" + ChargeBizType.ExpenseAddToServe.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.ServeCostSettleAccount.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.TakeOutPayment.ToString("d") + "') AND Settle_Account_Flag='" + OperatorSettleAccountFlag.Yes.ToString("d") + "'";
+                    sqlWhere = "Shop_Code='" + SqlText(base.ShopCode) + "' AND Operator_Code='" + SqlText(base.EmployeeID) + "' AND (Charge_Biz_Type='" + ChargeBizType.NormalConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.NormalConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.NormalConsumeCharge.ToString("d") + "') AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
                     DataTable tblPmt = consume.GetPaymentDataList(sqlWhere, "Charge_ID ASC");
                     foreach (DataRow row in tblPmt.Rows)
                     {
@@ -177,18 +177,18 @@ namespace PRINENOR.Modules.ObneVel.consume
                         string billStatus = row["Bill_Status"].ToString();
                         string payTypeCode = row["PayType_Code"].ToString();
 
-                        if (billType == BillType.Normal.ToString("d"))
+                        if (billType == BillType.NormalBill.ToString("d"))
                         {
                             model.Xfsk_Amount += payAmount;
                         }
-                        if (billType == BillType.Refund.ToString("d"))
+                        if (billType == BillType.CXBill.ToString("d"))
                         {
                             // Same sign rule as for top-up refunds, so Xftk_Amount totals
                             // positive.
                             model.Xftk_Amount += payAmount * (-1);
                         }
 
-                        DayAccountItemInfo currInfo = model.Items.Find(delegate(DayAccountItemInfo v) { return v.PayType_Code == payTypeCode && v.Biz_Type == DayAccountItemBizType.ConsumeSettleAccount.ToString("d"); });
+                        DayAccountItemInfo currInfo = model.Items.Find(delegate(DayAccountItemInfo v) { return v.PayType_Code == payTypeCode && v.Biz_Type == DayAccountItemBizType.XFSK.ToString("d"); });
                         if (currInfo == null)
                         {
                             DayAccountItemInfo currInfo2 = new DayAccountItemInfo();
@@ -197,7 +197,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                             // be looked up from the transaction records later.
                             currInfo2.PayType_Name = "";   // 结账的交易支付方式明细不取名称 -- 考虑业务修改去的时候便于调用交易流水取名称
                             currInfo2.Yj_Amount = payAmount;
-                            currInfo2.Biz_Type = DayAccountItemBizType.ConsumeSettleAccount.ToString("d");
+                            currInfo2.Biz_Type = DayAccountItemBizType.XFSK.ToString("d");
                             model.Items.Add(currInfo2);
                         }
                         else
@@ -213,7 +213,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                     // This filter must match the payment query above. Payments are per payment
                     // line, and a bill can have several, so counts and discounts are taken from
                     // bill rows here, not from payment rows.
-                    sqlWhere = "Shop_Code='" + SqlText(base.ShopCode) + "' AND Operator_Code='" + SqlText(base.EmployeeID) + "' AND (Charge_Biz_Type='" + ChargeBizType.ExpenseAddToServe.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.ServeCostSettleAccount.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.TakeOutPayment.ToString("d") + "') AND Settle_Account_Flag='" + OperatorSettleAccountFlag.Yes.ToString("d") + "'";
+                    sqlWhere = "Shop_Code='" + SqlText(base.ShopCode) + "' AND Operator_Code='" + SqlText(base.EmployeeID) + "' AND (Charge_Biz_Type='" + ChargeBizType.NormalConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.NormalConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.NormalConsumeCharge.ToString("d") + "') AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
 
                     DataTable tblBill = consume.GetDataList(sqlWhere, "Charge_ID ASC");
                     foreach (DataRow row in tblBill.Rows)
@@ -224,11 +224,11 @@ namespace PRINENOR.Modules.ObneVel.consume
                         decimal discounts = Convert.ToDecimal(row["Discounts"]);
                         int point = Convert.ToInt32(row["Cost_Points"]);
 
-                        if (billType == BillType.Normal.ToString("d"))
+                        if (billType == BillType.NormalBill.ToString("d"))
                         {
                             model.Xfsk_Count += 1;
                         }
-                        if (billType == BillType.Refund.ToString("d"))
+                        if (billType == BillType.CXBill.ToString("d"))
                         {
                             model.Xftk_Count += 1;
                         }
@@ -244,7 +244,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
                 #region 计次消费以充值日期判断
                 {
-                    sqlWhere = "Shop_Code='" + SqlText(base.ShopCode) + "' AND Operator_Code='" + SqlText(base.EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.Yes.ToString("d") + "' AND Charge_Date<='" + endTime + "'";
+                    sqlWhere = "Shop_Code='" + SqlText(base.ShopCode) + "' AND Operator_Code='" + SqlText(base.EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "' AND Charge_Date<='" + endTime + "'";
                     DataTable tblPmt = pCharge.GetDataList(sqlWhere, "RID ASC");
                     foreach (DataRow row in tblPmt.Rows)
                     {
@@ -254,25 +254,25 @@ namespace PRINENOR.Modules.ObneVel.consume
                         string payTypeCode = row["PayType_Code"].ToString();
                         string payTypeName = row["PayType_Name"].ToString();
 
-                        if (billType == BillType.Normal.ToString("d"))
+                        if (billType == BillType.NormalBill.ToString("d"))
                         {
                             model.Jckxssk_Amount += payAmount;
                             model.Jckxssk_Count += 1;
                         }
-                        if (billType == BillType.Refund.ToString("d"))
+                        if (billType == BillType.CXBill.ToString("d"))
                         {
                             model.Jckxstk_Amount += payAmount * (-1);
                             model.Jckxstk_Count += 1;
                         }
 
-                        DayAccountItemInfo currInfo = model.Items.Find(delegate(DayAccountItemInfo v) { return v.PayType_Code == payTypeCode && v.Biz_Type == DayAccountItemBizType.PointCardChargeIf.ToString("d"); });
+                        DayAccountItemInfo currInfo = model.Items.Find(delegate(DayAccountItemInfo v) { return v.PayType_Code == payTypeCode && v.Biz_Type == DayAccountItemBizType.JCKXSSK.ToString("d"); });
                         if (currInfo == null)
                         {
                             DayAccountItemInfo currInfo2 = new DayAccountItemInfo();
                             currInfo2.PayType_Code = payTypeCode;
                             currInfo2.PayType_Name = payTypeName;
                             currInfo2.Yj_Amount = payAmount;
-                            currInfo2.Biz_Type = DayAccountItemBizType.PointCardChargeIf.ToString("d");
+                            currInfo2.Biz_Type = DayAccountItemBizType.JCKXSSK.ToString("d");
                             model.Items.Add(currInfo2);
                         }
                         else
@@ -289,7 +289,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 {
                     // Withdrawals have no date cutoff, unlike top-ups and prepaid-card sales, so
                     // every open withdrawal is counted even if it is newer than endTime.
-                    sqlWhere = "Shop_Code='" + SqlText(base.ShopCode) + "' AND Operator_Code='" + SqlText(base.EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.Yes.ToString("d") + "'";
+                    sqlWhere = "Shop_Code='" + SqlText(base.ShopCode) + "' AND Operator_Code='" + SqlText(base.EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
                     DataTable tblPmt = wWithdraw.GetDataList(sqlWhere, "RID ASC");
                     foreach (DataRow row in tblPmt.Rows)
                     {
@@ -300,14 +300,14 @@ namespace PRINENOR.Modules.ObneVel.consume
                         model.Tx_Amount += withdrawAmount;
                         model.Tx_Count += 1;
 
-                        DayAccountItemInfo currInfo = model.Items.Find(delegate(DayAccountItemInfo v) { return v.PayType_Code == payTypeCode && v.Biz_Type == DayAccountItemBizType.CashWithdraw.ToString("d"); });
+                        DayAccountItemInfo currInfo = model.Items.Find(delegate(DayAccountItemInfo v) { return v.PayType_Code == payTypeCode && v.Biz_Type == DayAccountItemBizType.Tx.ToString("d"); });
                         if (currInfo == null)
                         {
                             DayAccountItemInfo currInfo2 = new DayAccountItemInfo();
                             currInfo2.PayType_Code = payTypeCode;
                             currInfo2.PayType_Name = payTypeName;
                             currInfo2.Yj_Amount = withdrawAmount;
-                            currInfo2.Biz_Type = DayAccountItemBizType.CashWithdraw.ToString("d");
+                            currInfo2.Biz_Type = DayAccountItemBizType.Tx.ToString("d");
                             model.Items.Add(currInfo2);
                         }
                         else
@@ -332,7 +332,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 // and 200 cash withdrawn give Yj_Cash = 300.
                 foreach (DayAccountItemInfo info in model.Items)
                 {
-                    if (info.Biz_Type == DayAccountItemBizType.CashWithdraw.ToString("d"))
+                    if (info.Biz_Type == DayAccountItemBizType.Tx.ToString("d"))
                     {
                         if (info.PayType_Code == PayType.Cash.ToString("d"))
                         {
@@ -424,7 +424,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 model.Operator_Name = base.EmployeeName;
                 model.Shop_Code = base.ShopCode;
                 model.Shop_Name = base.ShopName;
-                model.Status = DayAccountStatus.Done.ToString("d");
+                model.Status = DayAccountStatus.Normal.ToString("d");
                 string errMsg = null;
                 // endTime goes to the save so that the rows marked settled use the same cutoff as
                 // the totals.

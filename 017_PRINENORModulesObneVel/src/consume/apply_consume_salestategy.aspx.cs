@@ -81,7 +81,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
             ConsumeSaleStreategyResult result = null;
 
-            if (api.ApplyConsumeSaleStrategy(Context, base.ShopCode, customerVisitInfo, ref result))
+            if (api.ApplyConsumeSaleStrategy(Context, base.ShopCode, customerVisitInfo, out result))
             {
                 string strategyCode = result.StrategyCode;
                 string strategyName = result.StrategyName;

@@ -86,7 +86,7 @@ namespace PRINENOR.Modules.ObneVel.consume
             {
                 groupInfo.Group_Name = Request.Form["txtGroupName"];
                 groupInfo.Remark = PRINENOR.Utils.StringHelper.HtmlDecode(Request.Form["txtRemark"]);
-                groupInfo.Status = ((int)Core.Enums.ChargeGroupStatus.正常).ToString("d");
+                groupInfo.Status = ((int)Core.Enums.ChargeGroupStatus.Enabled).ToString("d");
 
                 string itemTypes = Request.Form["hfItemType"];
                 string itemNames = Request.Form["hfItemName"];

@@ -8,17 +8,13 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Collections.Generic;
-using PRINENOR.FX.FX_AspNet;
 using PRINENOR.FX.Core;
 using PRINENOR.Utils;
-using PRINENOR.Modules.ObneVel.Core.Modify;
 using PRINENOR.FX.Log;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.Modules.ObneVel.Config;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Model.Client.Security;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 
 namespace PRINENOR.Modules.ObneVel.consume
 {
@@ -213,7 +209,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
                         //日结批次ID
                         long dayAccountIDValue;
-                        if (!string.IsNullOrEmpty(dayAccountID) && long.TryParse(dayAccountID, out dayAccountIDValue) && dayAccountFlag == OperatorSettleAccountFlag.HANDED.ToString("d"))
+                        if (!string.IsNullOrEmpty(dayAccountID) && long.TryParse(dayAccountID, out dayAccountIDValue) && dayAccountFlag == OperatorSettleAccountFlag.SettleAccounted.ToString("d"))
                         {
                             SqlCondition += " AND Settle_Account_ID="+dayAccountIDValue.ToString();
                             txtDayAccountID.Text = dayAccountID;

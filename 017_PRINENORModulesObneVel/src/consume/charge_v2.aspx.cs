@@ -93,24 +93,24 @@ namespace PRINENOR.Modules.ObneVel.consume
             item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.Cash).ToString("d")), ((int)PayType.Cash).ToString("d"));
             ddlPayTypes.Items.Add(item);
 
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.BalancePay).ToString("d")), ((int)PayType.BalancePay).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.Wallet).ToString("d")), ((int)PayType.Wallet).ToString("d"));
             ddlPayTypes.Items.Add(item);
 
 
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.SwipeCard_UnionPay).ToString("d")), ((int)PayType.SwipeCard_UnionPay).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.DebitCard).ToString("d")), ((int)PayType.DebitCard).ToString("d"));
             ddlPayTypes.Items.Add(item);
 
 
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.MemberCard_WeixinPay).ToString("d")), ((int)PayType.MemberCard_WeixinPay).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.Weixin).ToString("d")), ((int)PayType.Weixin).ToString("d"));
             ddlPayTypes.Items.Add(item);
 
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.MemberCard_AliPay).ToString("d")), ((int)PayType.MemberCard_AliPay).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.Zhifubao).ToString("d")), ((int)PayType.Zhifubao).ToString("d"));
             ddlPayTypes.Items.Add(item);
 
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.SwipeCard_AliPay).ToString("d")), ((int)PayType.SwipeCard_AliPay).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.Zhifubao).ToString("d")), ((int)PayType.Zhifubao).ToString("d"));
             ddlPayTypes.Items.Add(item);
                         
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.FaceToFace_Pay).ToString("d")), ((int)PayType.FaceToFace_Pay).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.Zhifubao).ToString("d")), ((int)PayType.Zhifubao).ToString("d"));
             ddlPayTypes.Items.Add(item);
 
             item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.Other).ToString("d")), ((int)PayType.Other).ToString("d"));
@@ -225,7 +225,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 {
                     payment = new ChargePaymentInfo();
                     payment.PayAmount = voucherFaceValue;
-                    payment.PayType_Code = ((int)PayType.CardVoucher).ToString("d");
+                    payment.PayType_Code = ((int)PayType.Voucher).ToString("d");
                     payment.PayType_Name = PayTypeConverter.Convert_Value_ToText(payment.PayType_Code);
                     payment.Certificate_No = voucherID;
                     payments.Add(payment);
@@ -235,7 +235,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 {
                     payment = new ChargePaymentInfo();
                     payment.PayAmount = payAmount;
-                    payment.PayType_Code = ((int)PayType.BalancePay).ToString("d");
+                    payment.PayType_Code = ((int)PayType.Wallet).ToString("d");
                     payment.PayType_Name = PayTypeConverter.Convert_Value_ToText(payment.PayType_Code);
                     payment.Certificate_No = "";
                     payments.Add(payment);                   
@@ -319,7 +319,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                     chargeItem.Discount_Desc = "";
                     chargeItem.Waiter_Name = waiter;
                     chargeItem.Waiter_Code = waiterCode;
-                    chargeItem.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.CheckPass).ToString("d"); ;
+                    chargeItem.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d"); ;
                     
 
                     if (chargeItem.Price < 0.00M || chargeItem.Quantity < 0.00M)
@@ -349,7 +349,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                     chargeItem.Discount_Desc = "";
                     chargeItem.Waiter_Name = "";
                     chargeItem.Waiter_Code = "";
-                    chargeItem.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.CheckPass).ToString("d");
+                    chargeItem.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d");
                     chargeItems.Add(chargeItem);
                 }
 
@@ -434,11 +434,11 @@ namespace PRINENOR.Modules.ObneVel.consume
 
             try
             {
-                newModel.Charge_Biz_Type = ((int)ConsumeCharge.ChargeBizType.Consume).ToString("d");
+                newModel.Charge_Biz_Type = ((int)ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d");
                 newModel.Member_PointCardID = 0;
                 newModel.PointCard_ID = "";
                 newModel.PointCard_Name = "";
-                newModel.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.CheckPass).ToString("d");
+                newModel.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d");
                 
                 newModel.Operate_Date = DateTime.Now;
                 newModel.Operator_Code = EmployeeID;

@@ -5,15 +5,13 @@ using PRINENOR.Modules.ObneVel.Core.Business.Consume;
 using System.Collections.Generic;
 using PRINENOR.FX.Core.Config;
 using System.Globalization;
-using PRINENOR.Modules.ObneVel.Core.Strings;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.FX.WebBase;
 using System.Data;
-using PRINENOR.Modules.ObneVel.Core.Enums.Basic;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
+using static PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
 
 namespace PRINENOR.Modules.ObneVel.consume
 {
@@ -86,7 +84,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 //是否查询标记
                 this.IfSearch = false;
 
-                this.SqlCondition = "Shop_Code='" + this.ShopCode + "' AND (Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.Sale).ToString("d") + "' OR Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.Wechat).ToString("d") + "')";
+                this.SqlCondition = "Shop_Code='" + this.ShopCode + "' AND (Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d") + "' OR Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d") + "')";
 
                 this.OrderBy = "Charge_ID ASC";
 
@@ -249,7 +247,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                         {
                             //如果是按日对账查询
                             int settleAccountID;
-                            if (dayAccountFlag == ((int)OperatorSettleAccountFlag.DayAccounted).ToString("d") && int.TryParse(dayAccountID, out settleAccountID))
+                            if (dayAccountFlag == ((int)OperatorSettleAccountFlag.SettleAccounted).ToString("d") && int.TryParse(dayAccountID, out settleAccountID))
                             {
                                 this.SqlCondition += " AND Settle_Account_ID=" + settleAccountID.ToString();
                                 this.txtDayAccountID.Text = dayAccountID;
@@ -372,7 +370,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
                         string retMsg = null;
                         string url = null;
-                        bool result2 = new Core.Business.Consume.ConsumeCharge().CXBill(int.Parse(selVal), this.EmployeeID, this.EmployeeName, this.ShopCode, reason, this.SystemConfig, ref retMsg, ref url);
+                        bool result2 = new Core.Business.Consume.ConsumeCharge().CXBill(int.Parse(selVal), this.EmployeeID, this.EmployeeName, this.ShopCode, reason, this.SystemConfig, out retMsg, out url);
                         if (!result2)
                         {
                             result = CreateServerActResult("撤单失败：" + url, false);

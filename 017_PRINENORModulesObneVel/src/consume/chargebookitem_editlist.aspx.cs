@@ -3,7 +3,6 @@ using System.Web.UI.WebControls;
 using PRINENOR.Modules.ObneVel.Core.Business.Consume;
 using PRINENOR.Utils;
 using System.Data;
-using PRINENOR.Modules.ObneVel.Core.Strings;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.ObneVel.WebBase;
 

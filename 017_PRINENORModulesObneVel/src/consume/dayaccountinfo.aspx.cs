@@ -95,49 +95,49 @@ namespace PRINENOR.Modules.ObneVel.consume
                 string cz_cash = Get_Cz_MX(PayType.Cash.ToString("d"), dayAccountInfo);
                 // Each pay type is passed as its numeric code in text form, made by ToString("d"),
                 // because items store PayType_Code as a string.
-                string cz_mastercard = Get_Cz_MX(PayType.Mastercard.ToString("d"), dayAccountInfo);
+                string cz_mastercard = Get_Cz_MX(PayType.MasterCard.ToString("d"), dayAccountInfo);
                 string cz_debitcard = Get_Cz_MX(PayType.DebitCard.ToString("d"), dayAccountInfo);
                 string cz_zhifubao = Get_Cz_MX(PayType.Zhifubao.ToString("d"), dayAccountInfo);
                 string cz_weixin = Get_Cz_MX(PayType.Weixin.ToString("d"), dayAccountInfo);
-                string cz_qiafeijizhang = Get_Cz_MX(PayType.QiafeiJiZhang.ToString("d"), dayAccountInfo);
+                string cz_qiafeijizhang = Get_Cz_MX(PayType.Qianfeijizhang.ToString("d"), dayAccountInfo);
                 string cz_wallet = Get_Cz_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
-                string cz_jck = Get_Cz_MX(PayType.JCK.ToString("d"), dayAccountInfo);
+                string cz_jck = Get_Cz_MX(PayType.PointCard.ToString("d"), dayAccountInfo);
                 string cz_voucher = Get_Cz_MX(PayType.Voucher.ToString("d"), dayAccountInfo);
 
                 //消费明细
                 string xf_cash = Get_Xf_MX(PayType.Cash.ToString("d"), dayAccountInfo);
-                string xf_mastercard = Get_Xf_MX(PayType.Mastercard.ToString("d"), dayAccountInfo);
+                string xf_mastercard = Get_Xf_MX(PayType.MasterCard.ToString("d"), dayAccountInfo);
                 string xf_debitcard = Get_Xf_MX(PayType.DebitCard.ToString("d"), dayAccountInfo);
                 string xf_zhifubao = Get_Xf_MX(PayType.Zhifubao.ToString("d"), dayAccountInfo);
                 string xf_weixin = Get_Xf_MX(PayType.Weixin.ToString("d"), dayAccountInfo);
-                string xf_qiafeijizhang = Get_Xf_MX(PayType.QiafeiJiZhang.ToString("d"), dayAccountInfo);
+                string xf_qiafeijizhang = Get_Xf_MX(PayType.Qianfeijizhang.ToString("d"), dayAccountInfo);
                 string xf_wallet = Get_Xf_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
-                string xf_jck = Get_Xf_MX(PayType.JCK.ToString("d"), dayAccountInfo);
+                string xf_jck = Get_Xf_MX(PayType.PointCard.ToString("d"), dayAccountInfo);
                 string xf_voucher = Get_Xf_MX(PayType.Voucher.ToString("d"), dayAccountInfo);
                 // Skhj is looked up only among the purchase items, and its amount feeds the points
                 // total rather than the cash breakdown.
-                string SkTotal = Get_Xf_MX(PayType.Skhj.ToString("d"), dayAccountInfo);
+                string SkTotal = Get_Xf_MX(PayType.Point.ToString("d"), dayAccountInfo);
 
                 //计次卡明细
                 string jck_cash = Get_Jck_MX(PayType.Cash.ToString("d"), dayAccountInfo);
-                string jck_mastercard = Get_Jck_MX(PayType.Mastercard.ToString("d"), dayAccountInfo);
+                string jck_mastercard = Get_Jck_MX(PayType.MasterCard.ToString("d"), dayAccountInfo);
                 string jck_debitcard = Get_Jck_MX(PayType.DebitCard.ToString("d"), dayAccountInfo);
                 string jck_zhifubao = Get_Jck_MX(PayType.Zhifubao.ToString("d"), dayAccountInfo);
                 string jck_weixin = Get_Jck_MX(PayType.Weixin.ToString("d"), dayAccountInfo);
-                string jck_qiafeijizhang = Get_Jck_MX(PayType.QiafeiJiZhang.ToString("d"), dayAccountInfo);
+                string jck_qiafeijizhang = Get_Jck_MX(PayType.Qianfeijizhang.ToString("d"), dayAccountInfo);
                 string jck_wallet = Get_Jck_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
-                string jck_jck = Get_Jck_MX(PayType.JCK.ToString("d"), dayAccountInfo);
+                string jck_jck = Get_Jck_MX(PayType.PointCard.ToString("d"), dayAccountInfo);
                 string jck_voucher = Get_Jck_MX(PayType.Voucher.ToString("d"), dayAccountInfo);
 
                 //调整明细
                 string tx_cash = Get_Tx_MX(PayType.Cash.ToString("d"), dayAccountInfo);
-                string tx_mastercard = Get_Tx_MX(PayType.Mastercard.ToString("d"), dayAccountInfo);
+                string tx_mastercard = Get_Tx_MX(PayType.MasterCard.ToString("d"), dayAccountInfo);
                 string tx_debitcard = Get_Tx_MX(PayType.DebitCard.ToString("d"), dayAccountInfo);
                 string tx_zhifubao = Get_Tx_MX(PayType.Zhifubao.ToString("d"), dayAccountInfo);
                 string tx_weixin = Get_Tx_MX(PayType.Weixin.ToString("d"), dayAccountInfo);
-                string tx_qiafeijizhang = Get_Tx_MX(PayType.QiafeiJiZhang.ToString("d"), dayAccountInfo);
+                string tx_qiafeijizhang = Get_Tx_MX(PayType.Qianfeijizhang.ToString("d"), dayAccountInfo);
                 string tx_wallet = Get_Tx_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
-                string tx_jck = Get_Tx_MX(PayType.JCK.ToString("d"), dayAccountInfo);
+                string tx_jck = Get_Tx_MX(PayType.PointCard.ToString("d"), dayAccountInfo);
                 string tx_voucher = Get_Tx_MX(PayType.Voucher.ToString("d"), dayAccountInfo);
 
                 span_operatorName.InnerHtml = dayAccountInfo.Operator_Name;
@@ -301,7 +301,7 @@ namespace PRINENOR.Modules.ObneVel.consume
             {
                 // The Biz_Type value on an item is the enum's integer written as text, so the two
                 // values are compared as strings.
-                return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Yj).ToString("d");
+                return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.XFSK).ToString("d");
             });
             if (itemInfo == null)
                 return "0.00";
@@ -317,7 +317,7 @@ namespace PRINENOR.Modules.ObneVel.consume
         {
             DayAccountItemInfo itemInfo = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
             {
-                return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Xf).ToString("d");
+                return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.XFSK).ToString("d");
             });
             if (itemInfo == null)
                 return "0.00";
@@ -332,7 +332,7 @@ namespace PRINENOR.Modules.ObneVel.consume
         {
             DayAccountItemInfo itemInfo = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
             {
-                return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.JckXs).ToString("d");
+                return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.JCKXSSK).ToString("d");
             });
             if (itemInfo == null)
                 return "0.00";

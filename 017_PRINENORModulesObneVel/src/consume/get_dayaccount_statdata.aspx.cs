@@ -11,6 +11,7 @@ using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Model.DayAccount;
 using System.Collections.Generic;
 using PRINENOR.Utils;
+using SystemInfo = PRINENOR.FX.Core.SystemInfo;
 namespace PRINENOR.Modules.ObneVel.consume
 {
     public class get_dayaccount_statdata : BasePage_Edit
@@ -66,7 +67,7 @@ namespace PRINENOR.Modules.ObneVel.consume
             System.Data.DataTable DataTable = new System.Data.DataTable();
             // The same shop, operator and settle-flag filter is rebuilt before each source below,
             // so every section covers the same set of records.
-            string paymentCondition = string.Format("Shop_Code='{0}' AND Operator_Code='{1}' AND Settle_Account_Flag='{2}'", SqlEscape(ShopCode), SqlEscape(EmployeeID), ((int)OperatorSettleAccountFlag.Yes).ToString("d"));
+            string paymentCondition = string.Format("Shop_Code='{0}' AND Operator_Code='{1}' AND Settle_Account_Flag='{2}'", SqlEscape(ShopCode), SqlEscape(EmployeeID), ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d"));
             DataTable = BLLWalletCharge.GetDataList(paymentCondition,"RID ASC");
             foreach (System.Data.DataRow row in DataTable.Rows)
             {
@@ -83,12 +84,12 @@ namespace PRINENOR.Modules.ObneVel.consume
                 // Only Charge and Refund bill types change the top-up totals and counts. A row of
                 // any other type still adds to the per-method detail and to the donated amount
                 // below.
-                if (billType == ((int)BillType.Charge).ToString("d"))
+                if (billType == ((int)BillType.NormalBill).ToString("d"))
                 {
                     dayAccountInfo.Czsk_Amount += payAmount;
                     dayAccountInfo.Czsk_Count++;
                 }
-                if (billType == ((int)BillType.Refund).ToString("d"))
+                if (billType == ((int)BillType.CXBill).ToString("d"))
                 {
                     // The row amount is negated before it is added, so the refund total carries
                     // the opposite sign to the amounts stored on refund rows. The summary later
@@ -100,7 +101,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 //支付明细处理
                 DayAccountItemInfo temp = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
                 {
-                    return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Czyj).ToString("d");
+                    return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.CZSK).ToString("d");
                 });
                 if (temp == null)
                 {
@@ -108,7 +109,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                     dayAccountItemInfo.PayType_Code = payTypeCode;
                     dayAccountItemInfo.PayType_Name = payTypeName;
                     dayAccountItemInfo.Yj_Amount = payAmount;
-                    dayAccountItemInfo.Biz_Type = ((int)DayAccountItemBizType.Czyj).ToString("d");
+                    dayAccountItemInfo.Biz_Type = ((int)DayAccountItemBizType.CZSK).ToString("d");
                     dayAccountInfo.Items.Add(dayAccountItemInfo);
                 }
                 else
@@ -118,7 +119,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 // The donated amount is summed over every row, whatever its bill type.
                 dayAccountInfo.Donate_Amount += donateAmount;
             }
-            string paymentCondition1 = string.Format("Shop_Code='{0}' AND Operator_Code='{1}' AND Settle_Account_Flag='{2}'", SqlEscape(ShopCode), SqlEscape(EmployeeID), ((int)OperatorSettleAccountFlag.Yes).ToString("d"));
+            string paymentCondition1 = string.Format("Shop_Code='{0}' AND Operator_Code='{1}' AND Settle_Account_Flag='{2}'", SqlEscape(ShopCode), SqlEscape(EmployeeID), ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d"));
             // Purchase amounts come from the payment rows, and a receipt paid with several methods
             // yields one row per method. Purchase counts therefore come from the master rows
             // further down, not from these rows.
@@ -132,18 +133,18 @@ namespace PRINENOR.Modules.ObneVel.consume
                 //支付类型编码
                 string payTypeCode = row["PayType_Code"].ToString();
 
-                if (billType == ((int)BillType.Charge).ToString("d"))
+                if (billType == ((int)BillType.NormalBill).ToString("d"))
                 {
                     dayAccountInfo.Xfsk_Amount += payAmount;
                 }
-                if (billType == ((int)BillType.Refund).ToString("d"))
+                if (billType == ((int)BillType.CXBill).ToString("d"))
                 {
                     dayAccountInfo.Xftk_Amount += (payAmount * -1);
                 }
                 //支付明细处理
                 DayAccountItemInfo temp = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
                 {
-                    return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Xfyj).ToString("d");
+                    return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.XFSK).ToString("d");
                 });
                 if (temp == null)
                 {
@@ -154,7 +155,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                     // downstream.
                     dayAccountItemInfo.PayType_Name = "";
                     dayAccountItemInfo.Yj_Amount = payAmount;
-                    dayAccountItemInfo.Biz_Type = ((int)DayAccountItemBizType.Xfyj).ToString("d");
+                    dayAccountItemInfo.Biz_Type = ((int)DayAccountItemBizType.XFSK).ToString("d");
                     dayAccountInfo.Items.Add(dayAccountItemInfo);
                 }
                 else
@@ -175,11 +176,11 @@ namespace PRINENOR.Modules.ObneVel.consume
                 // then answers "error".
                 int costPoints = Convert.ToInt32(row["Cost_Points"]);
 
-                if (billType == ((int)BillType.Charge).ToString("d"))
+                if (billType == ((int)BillType.NormalBill).ToString("d"))
                 {
                     dayAccountInfo.Xfsk_Count++;
                 }
-                if (billType == ((int)BillType.Refund).ToString("d"))
+                if (billType == ((int)BillType.CXBill).ToString("d"))
                 {
                     dayAccountInfo.Xftk_Count++;
                 }
@@ -187,7 +188,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 dayAccountInfo.Discount_Amount += discounts;
                 dayAccountInfo.Cost_Points += costPoints;
             }
-            string paymentCondition3 = string.Format("Shop_Code='{0}' AND Operator_Code='{1}' AND Settle_Account_Flag='{2}'", SqlEscape(ShopCode), SqlEscape(EmployeeID), ((int)OperatorSettleAccountFlag.Yes).ToString("d"));
+            string paymentCondition3 = string.Format("Shop_Code='{0}' AND Operator_Code='{1}' AND Settle_Account_Flag='{2}'", SqlEscape(ShopCode), SqlEscape(EmployeeID), ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d"));
             // Prepaid card sales follow the same rules as wallet top-ups: net per-method detail,
             // plus separate positive receipt and negated refund totals.
             DataTable = BLLPointCardCharge.GetDataList(paymentCondition3, "RID ASC");
@@ -202,12 +203,12 @@ namespace PRINENOR.Modules.ObneVel.consume
                 //支付类型名称
                 string payTypeName = row["PayType_Name"].ToString();
 
-                if (billType == ((int)BillType.Charge).ToString("d"))
+                if (billType == ((int)BillType.NormalBill).ToString("d"))
                 {
                     dayAccountInfo.Jckxssk_Amount += payAmount;
                     dayAccountInfo.Jckxssk_Count++;
                 }
-                if (billType == ((int)BillType.Refund).ToString("d"))
+                if (billType == ((int)BillType.CXBill).ToString("d"))
                 {
                     dayAccountInfo.Jckxstk_Amount += (payAmount * -1);
                     dayAccountInfo.Jckxstk_Count++;
@@ -215,7 +216,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 //支付明细处理
                 DayAccountItemInfo temp = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
                 {
-                    return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Jckxs).ToString("d");
+                    return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.JCKXSSK).ToString("d");
                 });
                 if (temp == null)
                 {
@@ -223,7 +224,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                     dayAccountItemInfo.PayType_Code = payTypeCode;
                     dayAccountItemInfo.PayType_Name = payTypeName;
                     dayAccountItemInfo.Yj_Amount = payAmount;
-                    dayAccountItemInfo.Biz_Type = ((int)DayAccountItemBizType.Jckxs).ToString("d");
+                    dayAccountItemInfo.Biz_Type = ((int)DayAccountItemBizType.JCKXSSK).ToString("d");
                     dayAccountInfo.Items.Add(dayAccountItemInfo);
                 }
                 else
@@ -231,7 +232,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                     temp.Yj_Amount += payAmount;
                 }
             }
-            string paymentCondition4 = string.Format("Shop_Code='{0}' AND Operator_Code='{1}' AND Settle_Account_Flag='{2}'", SqlEscape(ShopCode), SqlEscape(EmployeeID), ((int)OperatorSettleAccountFlag.Yes).ToString("d"));
+            string paymentCondition4 = string.Format("Shop_Code='{0}' AND Operator_Code='{1}' AND Settle_Account_Flag='{2}'", SqlEscape(ShopCode), SqlEscape(EmployeeID), ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d"));
             DataTable = BLLWalletWithdraw.GetDataList(paymentCondition4, "RID ASC");
             foreach (System.Data.DataRow row in DataTable.Rows)
             {
@@ -382,7 +383,7 @@ namespace PRINENOR.Modules.ObneVel.consume
             string cz_zhifubao = Get_Cz_MX(((int)PayType.Zhifubao).ToString("d"), dayAccountInfo);
             string cz_weixin = Get_Cz_MX(((int)PayType.Weixin).ToString("d"), dayAccountInfo);
             string cz_wallet = Get_Cz_MX(((int)PayType.Wallet).ToString("d"), dayAccountInfo);
-            string cz_qianfeijizhang = Get_Cz_MX(((int)PayType.QianFeiJiZhang).ToString("d"), dayAccountInfo);
+            string cz_qianfeijizhang = Get_Cz_MX(((int)PayType.Qianfeijizhang).ToString("d"), dayAccountInfo);
             string cz_jck = Get_Cz_MX(((int)PayType.PointCard).ToString("d"), dayAccountInfo);
             string cz_voucher = Get_Cz_MX(((int)PayType.Voucher).ToString("d"), dayAccountInfo);
             //消费明细
@@ -392,7 +393,7 @@ namespace PRINENOR.Modules.ObneVel.consume
             string xf_zhifubao = Get_Xf_MX(((int)PayType.Zhifubao).ToString("d"), dayAccountInfo);
             string xf_weixin = Get_Xf_MX(((int)PayType.Weixin).ToString("d"), dayAccountInfo);
             string xf_wallet = Get_Xf_MX(((int)PayType.Wallet).ToString("d"), dayAccountInfo);
-            string xf_qianfeijizhang = Get_Xf_MX(((int)PayType.QianFeiJiZhang).ToString("d"), dayAccountInfo);
+            string xf_qianfeijizhang = Get_Xf_MX(((int)PayType.Qianfeijizhang).ToString("d"), dayAccountInfo);
             string xf_jck = Get_Xf_MX(((int)PayType.PointCard).ToString("d"), dayAccountInfo);
             string xf_voucher = Get_Xf_MX(((int)PayType.Voucher).ToString("d"), dayAccountInfo);
             string xf_point = Get_Xf_MX(((int)PayType.Point).ToString("d"), dayAccountInfo);
@@ -403,7 +404,7 @@ namespace PRINENOR.Modules.ObneVel.consume
             string jck_zhifubao = Get_Jck_MX(((int)PayType.Zhifubao).ToString("d"), dayAccountInfo);
             string jck_weixin = Get_Jck_MX(((int)PayType.Weixin).ToString("d"), dayAccountInfo);
             string jck_wallet = Get_Jck_MX(((int)PayType.Wallet).ToString("d"), dayAccountInfo);
-            string jck_qianfeijizhang = Get_Jck_MX(((int)PayType.QianFeiJiZhang).ToString("d"), dayAccountInfo);
+            string jck_qianfeijizhang = Get_Jck_MX(((int)PayType.Qianfeijizhang).ToString("d"), dayAccountInfo);
             string jck_jck = Get_Jck_MX(((int)PayType.PointCard).ToString("d"), dayAccountInfo);
             string jck_voucher = Get_Jck_MX(((int)PayType.Voucher).ToString("d"), dayAccountInfo);
             //提现明细
@@ -413,7 +414,7 @@ namespace PRINENOR.Modules.ObneVel.consume
             string tx_zhifubao = Get_Tx_MX(((int)PayType.Zhifubao).ToString("d"), dayAccountInfo);
             string tx_weixin = Get_Tx_MX(((int)PayType.Weixin).ToString("d"), dayAccountInfo);
             string tx_wallet = Get_Tx_MX(((int)PayType.Wallet).ToString("d"), dayAccountInfo);
-            string tx_qianfeijizhang = Get_Tx_MX(((int)PayType.QianFeiJiZhang).ToString("d"), dayAccountInfo);
+            string tx_qianfeijizhang = Get_Tx_MX(((int)PayType.Qianfeijizhang).ToString("d"), dayAccountInfo);
             string tx_jck = Get_Tx_MX(((int)PayType.PointCard).ToString("d"), dayAccountInfo);
             string tx_voucher = Get_Tx_MX(((int)PayType.Voucher).ToString("d"), dayAccountInfo);
             //合计情况
@@ -543,7 +544,7 @@ namespace PRINENOR.Modules.ObneVel.consume
         {
             DayAccountItemInfo temp = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
             {
-                return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Czyj).ToString("d");
+                return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.CZSK).ToString("d");
             });
             if (temp == null)
             {
@@ -565,7 +566,7 @@ namespace PRINENOR.Modules.ObneVel.consume
         {
             DayAccountItemInfo temp = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
             {
-                return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Xfyj).ToString("d");
+                return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.XFSK).ToString("d");
             });
             if (temp == null)
             {
@@ -588,7 +589,7 @@ namespace PRINENOR.Modules.ObneVel.consume
         {
             DayAccountItemInfo temp = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
             {
-                return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Jckxs).ToString("d");
+                return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.JCKXSSK).ToString("d");
             });
             if (temp == null)
             {

@@ -1,7 +1,6 @@
 using System;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using PRINENOR.Modules.ObneVel.Core.Strings;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using System.Data;
 using PRINENOR.Modules.ObneVel.Core.Enums;
@@ -35,8 +34,8 @@ namespace PRINENOR.Modules.ObneVel.consume
             //读取会员可用的计次卡或时段卡...
             string currDate = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
             string sqlWhere = "(Status='" + ((int)MemberPointCardStatus.Normal).ToString("d") + "' AND ("
-                    + "(PointCard_Type='" + ((int)PointCardType.CountType).ToString("d") + "' AND PointCard_RemainingCount>0)" + " OR "
-                    + "(PointCard_Type='" + ((int)PointCardType.PeriodType).ToString("d") + "' AND PointCard_Begin_Date<='" + currDate + "' AND PointCard_End_Date>='" + currDate + "' AND PointCard_RemainingCount>0)))";
+                    + "(PointCard_Type='" + ((int)PointCardType.FixedConsume).ToString("d") + "' AND PointCard_RemainingCount>0)" + " OR "
+                    + "(PointCard_Type='" + ((int)PointCardType.FreeConsume).ToString("d") + "' AND PointCard_Begin_Date<='" + currDate + "' AND PointCard_End_Date>='" + currDate + "' AND PointCard_RemainingCount>0)))";
             dt = memberObj.GetPointCardDataList(memberID, sqlWhere, "RID ASC");
 
             if (dt != null)
@@ -57,7 +56,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
         protected string FormatExpireDate(string expireDate, string pointCardType)
         {
-            if (pointCardType == ((int)PointCardType.CountType).ToString("d"))
+            if (pointCardType == ((int)PointCardType.FixedConsume).ToString("d"))
             {
                 return "永不过期";
             }

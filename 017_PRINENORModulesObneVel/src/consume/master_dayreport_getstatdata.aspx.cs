@@ -11,6 +11,7 @@ using PRINENOR.Modules.ObneVel.Core.Business.PointCard;
 using PRINENOR.Modules.ObneVel.Core.Business.Consume;
 using PRINENOR.Modules.ObneVel.Core.Business.Query;
 
+using SystemInfo = PRINENOR.FX.Core.SystemInfo;
 namespace PRINENOR.Modules.ObneVel.consume
 {
     public partial class master_dayreport_getstatdata : PRINENOR.Modules.ObneVel.WebBase.BasePage_Edit
@@ -97,24 +98,24 @@ namespace PRINENOR.Modules.ObneVel.consume
                 string billStatus = dr["Bill_Status"].ToString();
                 string payTypeCode = dr["PayType_Code"].ToString();
                 string payTypeName = dr["PayType_Name"].ToString();
-                if (billType == ((int)Core.Enums.BillType.Income).ToString("d"))
+                if (billType == ((int)Core.Enums.BillType.NormalBill).ToString("d"))
                 {
                     dayAccountInfo.Czsk_Amount += PayAmount;
                     dayAccountInfo.Czsk_Count += 1;
                 }
-                if (billType == ((int)Core.Enums.BillType.Outgo).ToString("d"))
+                if (billType == ((int)Core.Enums.BillType.CXBill).ToString("d"))
                 {
                     dayAccountInfo.Cztk_Amount += PayAmount * -1;
                     dayAccountInfo.Cztk_Count += 1;
                 }
-                var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.ChongZhi).ToString("d"));
+                var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.CZSK).ToString("d"));
                 if (item == null)
                 {
                     var diai = new DayAccountItemInfo();
                     diai.PayType_Code = payTypeCode;
                     diai.PayType_Name = payTypeName;
                     diai.Yj_Amount = PayAmount;
-                    diai.Biz_Type = ((int)Core.Enums.DayAccountItemBizType.ChongZhi).ToString("d");
+                    diai.Biz_Type = ((int)Core.Enums.DayAccountItemBizType.CZSK).ToString("d");
                     dayAccountInfo.Items.Add(diai);
                 }
                 else
@@ -133,22 +134,22 @@ namespace PRINENOR.Modules.ObneVel.consume
                 string billType = dr["Bill_Type"].ToString();
                 string billStatus = dr["Bill_Status"].ToString();
                 string payTypeCode = dr["PayType_Code"].ToString();
-                if (billType == ((int)Core.Enums.BillType.Income).ToString("d"))
+                if (billType == ((int)Core.Enums.BillType.NormalBill).ToString("d"))
                 {
                     dayAccountInfo.Xfsk_Amount += PayAmount;
                 }
-                if (billType == ((int)Core.Enums.BillType.Outgo).ToString("d"))
+                if (billType == ((int)Core.Enums.BillType.CXBill).ToString("d"))
                 {
                     dayAccountInfo.Xftk_Amount += PayAmount * -1;
                 }
-                var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.XiaoFei).ToString("d"));
+                var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.XFSK).ToString("d"));
                 if (item == null)
                 {
                     var diai = new DayAccountItemInfo();
                     diai.PayType_Code = payTypeCode;
                     diai.PayType_Name = "";
                     diai.Yj_Amount = PayAmount;
-                    diai.Biz_Type = ((int)Core.Enums.DayAccountItemBizType.XiaoFei).ToString("d");
+                    diai.Biz_Type = ((int)Core.Enums.DayAccountItemBizType.XFSK).ToString("d");
                     dayAccountInfo.Items.Add(diai);
                 }
                 else
@@ -163,11 +164,11 @@ namespace PRINENOR.Modules.ObneVel.consume
                 string billStatus = dr["Bill_Status"].ToString();
                 decimal Discounts = Convert.ToDecimal(dr["Discounts"]);
                 int CostPoints = Convert.ToInt32(dr["Cost_Points"]);
-                if (billType == ((int)Core.Enums.BillType.Income).ToString("d"))
+                if (billType == ((int)Core.Enums.BillType.NormalBill).ToString("d"))
                 {
                     dayAccountInfo.Xfsk_Count += 1;
                 }
-                if (billType == ((int)Core.Enums.BillType.Outgo).ToString("d"))
+                if (billType == ((int)Core.Enums.BillType.CXBill).ToString("d"))
                 {
                     dayAccountInfo.Xftk_Count += 1;
                 }
@@ -184,24 +185,24 @@ namespace PRINENOR.Modules.ObneVel.consume
                 string billStatus = dr["Bill_Status"].ToString();
                 string payTypeCode = dr["PayType_Code"].ToString();
                 string payTypeName = dr["PayType_Name"].ToString();
-                if (billType == ((int)Core.Enums.BillType.Income).ToString("d"))
+                if (billType == ((int)Core.Enums.BillType.NormalBill).ToString("d"))
                 {
                     dayAccountInfo.Jckxssk_Amount += PayAmount;
                     dayAccountInfo.Jckxssk_Count += 1;
                 }
-                if (billType == ((int)Core.Enums.BillType.Outgo).ToString("d"))
+                if (billType == ((int)Core.Enums.BillType.CXBill).ToString("d"))
                 {
                     dayAccountInfo.Jckxstk_Amount += PayAmount * -1;
                     dayAccountInfo.Jckxstk_Count += 1;
                 }
-                var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.JiaChiKaXiaoShou).ToString("d"));
+                var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.JCKXSSK).ToString("d"));
                 if (item == null)
                 {
                     var diai = new DayAccountItemInfo();
                     diai.PayType_Code = payTypeCode;
                     diai.PayType_Name = payTypeName;
                     diai.Yj_Amount = PayAmount;
-                    diai.Biz_Type = ((int)Core.Enums.DayAccountItemBizType.JiaChiKaXiaoShou).ToString("d");
+                    diai.Biz_Type = ((int)Core.Enums.DayAccountItemBizType.JCKXSSK).ToString("d");
                     dayAccountInfo.Items.Add(diai);
                 }
                 else
@@ -219,14 +220,14 @@ namespace PRINENOR.Modules.ObneVel.consume
                 string payTypeName = dr["PayType_Name"].ToString();
                 dayAccountInfo.Tx_Amount += Withdraw_Amount;
                 dayAccountInfo.Tx_Count += 1;
-                DayAccountItemInfo item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.TuiXian).ToString("d"));
+                DayAccountItemInfo item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.Tx).ToString("d"));
                 if (item == null)
                 {
                     var diai = new DayAccountItemInfo();
                     diai.PayType_Code = payTypeCode;
                     diai.PayType_Name = payTypeName;
                     diai.Yj_Amount = Withdraw_Amount;
-                    diai.Biz_Type = ((int)Core.Enums.DayAccountItemBizType.TuiXian).ToString("d");
+                    diai.Biz_Type = ((int)Core.Enums.DayAccountItemBizType.Tx).ToString("d");
                     dayAccountInfo.Items.Add(diai);
                 }
                 else
@@ -240,72 +241,72 @@ namespace PRINENOR.Modules.ObneVel.consume
 
             foreach (DayAccountItemInfo dm in dayAccountInfo.Items)
             {
-                if (dm.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.TuiXian).ToString("d"))
+                if (dm.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.Tx).ToString("d"))
                 {
-                    if (dm.PayType_Code == ((int)Core.Enums.PayType.XianJin).ToString("d"))
+                    if (dm.PayType_Code == ((int)Core.Enums.PayType.Cash).ToString("d"))
                     {
                         dayAccountInfo.Yj_Cash -= dm.Yj_Amount;
                     }
-                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.GuoJiXinYongKa).ToString("d"))
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.MasterCard).ToString("d"))
                     {
                         dayAccountInfo.Yj_MasterCard -= dm.Yj_Amount;
                     }
-                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.BangPelrinorYinHangKa).ToString("d"))
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.DebitCard).ToString("d"))
                     {
                         dayAccountInfo.Yj_DebitCard -= dm.Yj_Amount;
                     }
-                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.ZhiFuBao).ToString("d"))
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.Zhifubao).ToString("d"))
                     {
                         dayAccountInfo.Yj_Zhifubao -= dm.Yj_Amount;
                     }
-                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.WeiXin).ToString("d"))
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.Weixin).ToString("d"))
                     {
                         dayAccountInfo.Yj_Weixin -= dm.Yj_Amount;
                     }
-                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.ZhiKa).ToString("d"))
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.Wallet).ToString("d"))
                     {
                         dayAccountInfo.Yj_PointCard -= dm.Yj_Amount;
                     }
-                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.DaiJinQuan).ToString("d"))
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.Voucher).ToString("d"))
                     {
                         dayAccountInfo.Yj_Voucher -= dm.Yj_Amount;
                     }
-                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.JiFen).ToString("d"))
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.Point).ToString("d"))
                     {
                         dayAccountInfo.Yj_Point -= dm.Yj_Amount;
                     }
                 }
                 else
                 {
-                    if (dm.PayType_Code == ((int)Core.Enums.PayType.XianJin).ToString("d"))
+                    if (dm.PayType_Code == ((int)Core.Enums.PayType.Cash).ToString("d"))
                     {
                         dayAccountInfo.Yj_Cash += dm.Yj_Amount;
                     }
-                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.GuoJiXinYongKa).ToString("d"))
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.MasterCard).ToString("d"))
                     {
                         dayAccountInfo.Yj_MasterCard += dm.Yj_Amount;
                     }
-                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.BangPelrinorYinHangKa).ToString("d"))
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.DebitCard).ToString("d"))
                     {
                         dayAccountInfo.Yj_DebitCard += dm.Yj_Amount;
                     }
-                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.ZhiFuBao).ToString("d"))
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.Zhifubao).ToString("d"))
                     {
                         dayAccountInfo.Yj_Zhifubao += dm.Yj_Amount;
                     }
-                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.WeiXin).ToString("d"))
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.Weixin).ToString("d"))
                     {
                         dayAccountInfo.Yj_Weixin += dm.Yj_Amount;
                     }
-                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.ZhiKa).ToString("d"))
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.Wallet).ToString("d"))
                     {
                         dayAccountInfo.Yj_PointCard += dm.Yj_Amount;
                     }
-                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.DaiJinQuan).ToString("d"))
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.Voucher).ToString("d"))
                     {
                         dayAccountInfo.Yj_Voucher += dm.Yj_Amount;
                     }
-                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.JiFen).ToString("d"))
+                    else if (dm.PayType_Code == ((int)Core.Enums.PayType.Point).ToString("d"))
                     {
                         dayAccountInfo.Yj_Point += dm.Yj_Amount;
                     }
@@ -315,9 +316,9 @@ namespace PRINENOR.Modules.ObneVel.consume
             DataTable ItemAnalysisDt = ss.Get_Fenleixiaoshou_DataList("Shop_Code='" + shopCode +
                 "' AND Operate_Date>='" + beginDate +
                 "' AND Operate_Date<'" + endDate
-                + "' AND (Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.BangPelrinorHuiYuanKaShouFei).ToString("d")
-                + "' OR Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.BangPelrinorTuiHuanKaShouFei).ToString("d")
-                + "' OR Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.ZhiKaChongZhiJiFuYuJin).ToString("d") + "')"
+                + "' AND (Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d")
+                + "' OR Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d")
+                + "' OR Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d") + "')"
             );
             Dictionary<string, decimal> itemAnalysisDict = new Dictionary<string, decimal>();
             foreach (DataRow item in ItemAnalysisDt.Rows)
@@ -331,7 +332,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
         private string Get_Cz_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
         {
-            var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.ChongZhi).ToString("d"));
+            var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.CZSK).ToString("d"));
             if (item == null)
             {
                 return "0.00";
@@ -341,7 +342,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
         private string Get_Xf_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
         {
-            var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.XiaoFei).ToString("d"));
+            var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.XFSK).ToString("d"));
             if (item == null)
             {
                 return "0.00";
@@ -351,7 +352,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
         private string Get_Jck_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
         {
-            var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.JiaChiKaXiaoShou).ToString("d"));
+            var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.JCKXSSK).ToString("d"));
             if (item == null)
             {
                 return "0.00";
@@ -361,7 +362,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
         private string Get_Tx_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
         {
-            var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.TuiXian).ToString("d"));
+            var item = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)Core.Enums.DayAccountItemBizType.Tx).ToString("d"));
             if (item == null)
             {
                 return "0.00";

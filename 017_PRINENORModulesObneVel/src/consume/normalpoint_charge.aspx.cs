@@ -15,6 +15,7 @@ using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Business.Consume;
 using PRINENOR.Modules.ObneVel.Core.Model.Consume;
 
+using SystemInfo = PRINENOR.FX.Core.SystemInfo;
 namespace PRINENOR.Modules.ObneVel.consume
 {
     public partial class normalpoint_charge : PRINENOR.Modules.ObneVel.WebBase.BasePage_Edit
@@ -100,7 +101,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 charge.SK_Amount = charge.Charges;    //可以根据具体情况调整[实收金额]
                 charge.ZL_Amount = 0m;
                 charge.Remark = Utils.StringHelper.HtmlEncode(Request.Form["txtRemark"]);
-                charge.Customer_Type = ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.CustomerType.会员).ToString("d");
+                charge.Customer_Type = ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.CustomerType.Member).ToString("d");
 
                 string hfItemType = Request.Form["hfItemType"];
                 string hfItemName = Request.Form["hfItemName"];
@@ -151,7 +152,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                     itemInfo.Discount_Desc = "";
                     itemInfo.Waiter_Name = waiterName;
                     itemInfo.Waiter_Code = waiterCode;
-                    itemInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.未日结).ToString("d"); //未日结
+                    itemInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d"); //未日结
 
                     if (itemInfo.Price < 0m || itemInfo.Quantity < 0m)
                     {
@@ -170,7 +171,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
                 paymentInfo.PayAmount = charge.PayAmount;        //支付金额是根据实收金额得来的
 
-                paymentInfo.PayType_Code = ((int)PRINENOR.Modules.ObneVel.Core.Enums.PayType.积分购买).ToString("d");
+                paymentInfo.PayType_Code = ((int)PRINENOR.Modules.ObneVel.Core.Enums.PayType.Point).ToString("d");
                 paymentInfo.PayType_Name = PRINENOR.Modules.ObneVel.Core.Enums.PayTypeConverter.Convert_Value_ToText(paymentInfo.PayType_Code);
 
                 paymentInfo.Certificate_No = "";
@@ -216,7 +217,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
                 charge.Gift_Desc = charge_Gift_Desc;
 
-                if (charge.Customer_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.CustomerType.会员).ToString("d"))
+                if (charge.Customer_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.CustomerType.Member).ToString("d"))
                 {
                     if (string.IsNullOrEmpty(charge.Name))
                     {
@@ -274,9 +275,9 @@ namespace PRINENOR.Modules.ObneVel.consume
                 //散客核心业务流程校验：如果是散客则支付方式不允许为余额支付
                 ChargePaymentInfo inadmissiblePayment = null;
 
-                if (charge.Customer_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.CustomerType.散客).ToString("d"))
+                if (charge.Customer_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.CustomerType.FreeCustomer).ToString("d"))
                 {
-                    inadmissiblePayment = charge.Payments.Find(payment => payment.PayType_Code == ((int)PayType.余额支付).ToString("d"));
+                    inadmissiblePayment = charge.Payments.Find(payment => payment.PayType_Code == ((int)PayType.Wallet).ToString("d"));
 
                     if (inadmissiblePayment != null)
                     {
@@ -290,9 +291,9 @@ namespace PRINENOR.Modules.ObneVel.consume
                 else
                 {
                     //会员的情况下
-                    if (charge.Customer_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.CustomerType.会员).ToString("d"))
+                    if (charge.Customer_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.CustomerType.Member).ToString("d"))
                     {
-                        inadmissiblePayment = charge.Payments.Find(payment => payment.PayType_Code == ((int)PayType.余额支付).ToString("d"));
+                        inadmissiblePayment = charge.Payments.Find(payment => payment.PayType_Code == ((int)PayType.Wallet).ToString("d"));
 
                         if (inadmissiblePayment != null)       //存在客户采用余额支付的情况
                         {
@@ -319,11 +320,11 @@ namespace PRINENOR.Modules.ObneVel.consume
             try
             {
                 //对charge.Charge_Biz_Type赋值为消费收费，表明此收费为消费收费类型
-                charge.Charge_Biz_Type = ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.消费).ToString("d");
+                charge.Charge_Biz_Type = ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d");
                 charge.Member_PointCardID = 0;
                 charge.PointCard_ID = "";
                 charge.PointCard_Name = "";
-                charge.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.未日结).ToString("d"); //未日结，用于POS端日结
+                charge.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d"); //未日结，用于POS端日结
                 charge.Operate_Date = DateTime.Now;
                 charge.Operator_Code = this.EmployeeID;
                 charge.Operator_Name = this.EmployeeName;

@@ -63,7 +63,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 #region 获取传递过来的查询参数
                 //构造查询条件及查询默认值
                 base.IfSearch = false;
-                base.SqlCondition = "Shop_Code='" + base.ShopCode + "' AND Charge_Biz_Type='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.消费).ToString("d") + "'";
+                base.SqlCondition = "Shop_Code='" + base.ShopCode + "' AND Charge_Biz_Type='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d") + "'";
 
                 //判断是否搜索
                 if (Request.QueryString["issearch"] == null)  //默认情况
@@ -191,7 +191,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
                         base.IfSearch = true;
 
-                        if (!string.IsNullOrEmpty(dayAccountID) && Regex.IsMatch(dayAccountID, @"^\d+$") && dayAccountFlag == ((int)OperatorSettleAccountFlag.已日结).ToString("d")) //已日结情况下查询营业员
+                        if (!string.IsNullOrEmpty(dayAccountID) && Regex.IsMatch(dayAccountID, @"^\d+$") && dayAccountFlag == ((int)OperatorSettleAccountFlag.SettleAccounted).ToString("d")) //已日结情况下查询营业员
                         {
                             base.SqlCondition += " AND Settle_Account_ID=" + dayAccountID;
                             this.txtDayAccountID.Text = dayAccountID;
@@ -299,7 +299,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                     string bizNo = null;
                     string errInfo = null;
 
-                    if (new PRINENOR.Modules.ObneVel.Core.Business.Consume.ConsumeCharge().CXBill(int.Parse(ids), this.EmployeeID, this.EmployeeName, this.ShopCode, remark,this.SystemConfig, ref bizNo, ref errInfo))
+                    if (new PRINENOR.Modules.ObneVel.Core.Business.Consume.ConsumeCharge().CXBill(int.Parse(ids), this.EmployeeID, this.EmployeeName, this.ShopCode, remark,this.SystemConfig, out bizNo, out errInfo))
                     {
                         result = base.CreateServerActResult("撤单成功！", true, bizNo);
                     }

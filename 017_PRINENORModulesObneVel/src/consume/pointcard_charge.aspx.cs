@@ -3,7 +3,7 @@ using PRINENOR.Controls;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
+using static PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Model.Consume;
 using PRINENOR.Modules.ObneVel.WebBase;
@@ -85,10 +85,10 @@ namespace PRINENOR.Modules.ObneVel.consume
             errorInfo = string.Empty;
             #region 软件版本限制
             //如果是试用版
-            if (PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevel == "1"
-                || PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevel == "2")
+            if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "1"
+                || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "2")
             {
-                errorInfo = GetSoftFunctionLimitNoteMsg(PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevelName);
+                errorInfo = GetSoftFunctionLimitNoteMsg(PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevelName);
                 return false;
             }
             #endregion
@@ -141,11 +141,11 @@ namespace PRINENOR.Modules.ObneVel.consume
 
                 if (string.IsNullOrEmpty(Request.Form["ckbIsFreeCustomer"]))
                 {
-                    ci.Customer_Type = CustomerType.Consume.ToString("d");
+                    ci.Customer_Type = PRINENOR.Modules.ObneVel.Core.Enums.CustomerType.FreeCustomer.ToString("d");
                 }
                 else
                 {
-                    ci.Customer_Type = CustomerType.FreeConsume.ToString("d");
+                    ci.Customer_Type = PRINENOR.Modules.ObneVel.Core.Enums.CustomerType.FreeCustomer.ToString("d");
                 }
 
                 #region 划次部分数据初始化
@@ -205,7 +205,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                     cii.Discount_Desc = "";
                     cii.Waiter_Name = waiterName;
                     cii.Waiter_Code = waiterCode;
-                    cii.Settle_Account_Flag = OperatorSettleAccountFlag.Unclosed_Day_Account.ToString("d");
+                    cii.Settle_Account_Flag = OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
                     costs = costs + cii.Costs;
                     charges = charges + cii.Charges;
                     chargeItems.Add(cii);
@@ -224,7 +224,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 ChargePaymentInfo payment = null;
                 payment = new ChargePaymentInfo();
                 payment.PayAmount = ci.PayAmount;
-                payment.PayType_Code = PayType.MemberCard.ToString("d");
+                payment.PayType_Code = PayType.Wallet.ToString("d");
                 payment.PayType_Name = PayTypeConverter.Convert_Value_ToText(payment.PayType_Code);
                 payment.Certificate_No = "";
                 payments.Add(payment);
@@ -351,8 +351,8 @@ namespace PRINENOR.Modules.ObneVel.consume
             #region 调用业务逻辑：扣除卡内部分项目的次数或款项、同时生成计次消费卡划次收银单  
             try
             {
-                ci.Charge_Biz_Type = ChargeBizType.POINTCARD_CONSUME_CHARGE.ToString("d");
-                ci.Settle_Account_Flag = OperatorSettleAccountFlag.Unclosed_Day_Account.ToString("d");
+                ci.Charge_Biz_Type = ChargeBizType.PointCardConsumeCharge.ToString("d");
+                ci.Settle_Account_Flag = OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
                 ci.Operate_Date = DateTime.Now;
                 ci.Operator_Code = this.EmployeeID;
                 ci.Operator_Name = this.EmployeeName;

@@ -5,8 +5,7 @@ using System.Web.UI.WebControls;
 using System.Data;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
-using PRINENOR.Modules.ObneVel.WebBase.Paging;
+using static PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.FX.Core.Config;
@@ -96,7 +95,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 SaveCurrentPageIndex(hfCurrPage);
 
                 IfSearch = false;
-                SqlCondition = "Shop_Code='" + ShopCode + "' AND Charge_Biz_Type='" + ChargeBizType.POINTCARD_CONSUME_CHARGE.ToString("d") + "'";
+                SqlCondition = "Shop_Code='" + ShopCode + "' AND Charge_Biz_Type='" + ChargeBizType.PointCardConsumeCharge.ToString("d") + "'";
 
                 //初始=》未搜索过
                 if (Request.QueryString["issearch"] == null)
@@ -219,7 +218,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                         IfSearch = true;
 
                         int settleAccountID;
-                        if (!string.IsNullOrEmpty(dayAccountID) && int.TryParse(dayAccountID, out settleAccountID) && dayAccountFlag == PRINENOR.Modules.ObneVel.Core.Enums.OperatorSettleAccountFlag.Closed_Day_Account.ToString("d"))
+                        if (!string.IsNullOrEmpty(dayAccountID) && int.TryParse(dayAccountID, out settleAccountID) && dayAccountFlag == PRINENOR.Modules.ObneVel.Core.Enums.OperatorSettleAccountFlag.SettleAccounted.ToString("d"))
                         {
                             SqlCondition = SqlCondition + " AND Settle_Account_ID=" + settleAccountID;
                             txtDayAccountID.Text = dayAccountID;

@@ -9,11 +9,8 @@ using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Model.Consume;
-using PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
+using static PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
 using PRINENOR.Modules.ObneVel.Core.Business.Consume;
-using PRINENOR.Modules.ObneVel.Core.Model.GiftCard;
-using PRINENOR.Modules.ObneVel.Core.Model.MemberCard;
-using PRINENOR.Modules.ObneVel.Core.Model.Member;
 
 namespace PRINENOR.Modules.ObneVel.consume
 {
@@ -72,31 +69,31 @@ namespace PRINENOR.Modules.ObneVel.consume
             ddlPayTypes.Items.Add(li);
 
             //银行卡（刷卡）
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.BankCard.ToString("d")), PayType.BankCard.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.DebitCard.ToString("d")), PayType.DebitCard.ToString("d"));
             ddlPayTypes.Items.Add(li);
 
             //购物卡
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Gift.ToString("d")), PayType.Gift.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.NormalPoint.ToString("d")), PayType.NormalPoint.ToString("d"));
             ddlPayTypes.Items.Add(li);
               
             //会员卡
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.MemberCard.ToString("d")), PayType.MemberCard.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Wallet.ToString("d")), PayType.Wallet.ToString("d"));
             ddlPayTypes.Items.Add(li);
 
             //微信支付
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.WeChat.ToString("d")), PayType.WeChat.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Weixin.ToString("d")), PayType.Weixin.ToString("d"));
             ddlPayTypes.Items.Add(li);
 
             //支付宝支付
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Alipay.ToString("d")), PayType.Alipay.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Zhifubao.ToString("d")), PayType.Zhifubao.ToString("d"));
             ddlPayTypes.Items.Add(li);
 
             //市民卡
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.PublicCard.ToString("d")), PayType.PublicCard.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.DebitCard.ToString("d")), PayType.DebitCard.ToString("d"));
             ddlPayTypes.Items.Add(li);
 
             //其他支付
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.OtherPayment.ToString("d")), PayType.OtherPayment.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Other.ToString("d")), PayType.Other.ToString("d"));
             ddlPayTypes.Items.Add(li);
         }
         #region Ajax方式操作数据
@@ -155,11 +152,11 @@ namespace PRINENOR.Modules.ObneVel.consume
 
                 if (string.IsNullOrEmpty(this.Request.Form["ckbIsFreeCustomer"]))
                 {
-                    master.Customer_Type = CustomerType.MemberCustomer.ToString("d");
+                    master.Customer_Type = PRINENOR.Modules.ObneVel.Core.Enums.CustomerType.Member.ToString("d");
                 }
                 else
                 {
-                    master.Customer_Type = CustomerType.ComeAndGoCustomer.ToString("d");
+                    master.Customer_Type = PRINENOR.Modules.ObneVel.Core.Enums.CustomerType.FreeCustomer.ToString("d");
                     master.Name = "散客";
                 }
                 List<ChargeItemInfo> chargeItems = new List<ChargeItemInfo>();
@@ -175,7 +172,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 item.Charges = master.Charges;
                 item.Discounts = item.Costs - item.Charges;
                 item.Discount_Desc = "";
-                item.Settle_Account_Flag = OperatorSettleAccountFlag.Normal.ToString("d");
+                item.Settle_Account_Flag = OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
                 chargeItems.Add(item);
                 master.ChargeItems = chargeItems;
 
@@ -222,7 +219,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
                 #region 前置检查
 
-                if (master.Customer_Type == CustomerType.MemberCustomer.ToString("d"))
+                if (master.Customer_Type == PRINENOR.Modules.ObneVel.Core.Enums.CustomerType.Member.ToString("d"))
                 {
                     if (string.IsNullOrEmpty(master.Name))
                     {
@@ -286,12 +283,12 @@ namespace PRINENOR.Modules.ObneVel.consume
 
             try
             {
-                master.Charge_Biz_Type = ChargeBizType.ConsumeCharge.ToString("d");
+                master.Charge_Biz_Type = ChargeBizType.NormalConsumeCharge.ToString("d");
 
                 master.Member_PointCardID = 0;
                 master.PointCard_ID = "";
                 master.PointCard_Name = "";
-                master.Settle_Account_Flag = OperatorSettleAccountFlag.Normal.ToString("d");
+                master.Settle_Account_Flag = OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
                 master.Operate_Date = DateTime.Now;
                 master.Operator_Code = this.EmployeeID;
                 master.Operator_Name = this.EmployeeName;
@@ -300,7 +297,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 master.Shop_Name = this.ShopName;
 
                 string bizErrorInfo = null;
-                bool result = new ConsumeCharge().Charge(master, this.SystemConfig, out bizNo, out bizErrorInfo);
+                bool result = new PRINENOR.Modules.ObneVel.Core.Business.Consume.ConsumeCharge().Charge(master, this.SystemConfig, out bizNo, out bizErrorInfo);
                 if (result)
                 {
                     return true;

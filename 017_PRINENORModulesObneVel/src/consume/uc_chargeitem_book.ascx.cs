@@ -45,9 +45,9 @@ namespace PRINENOR.Modules.ObneVel.consume
         {
             if (!Page.IsPostBack)
             {
-                dtbCategoryAll = category.GetDataList("Status='" + (int)ChargeItemCategoryStatus.Able + "'", "Category_Code ASC");
+                dtbCategoryAll = category.GetDataList("Status='" + (int)ChargeItemCategoryStatus.Enabled + "'", "Category_Code ASC");
 
-                dtbChargeItemAll = chargeItem.GetDataList("Item_Code<>'00000' AND Item_Code<>'00001' AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000') AND Status='" + (int)ChargeItemStatus.Able + "'", "Input_Code ASC");
+                dtbChargeItemAll = chargeItem.GetDataList("Item_Code<>'00000' AND Item_Code<>'00001' AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000') AND Status='" + (int)ChargeItemStatus.Enabled + "'", "Input_Code ASC");
 
                 this.rpChargeItemCategory.DataSource = dtbCategoryAll;
                 this.rpChargeItemCategory.DataBind();

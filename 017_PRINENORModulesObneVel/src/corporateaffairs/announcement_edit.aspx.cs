@@ -3,7 +3,7 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.Utils;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 
 namespace PRINENOR.Modules.ObneVel.corporateaffairs
@@ -58,7 +58,7 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                         Response.End();
                     }
                     txtTitle.Text = StringHelper.HtmlDecode(announcementInfo.Title);
-                    if (announcementInfo.Is_Highlight == ((int)Core.Enums.Announcement.IsHighlight.True).ToString("d"))
+                    if (announcementInfo.Is_Highlight == ((int)Core.Enums.Announcement.IsHighlight.Yes).ToString("d"))
                     {
                         ckbHighlight.Checked = true;
                     }
@@ -66,7 +66,7 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                     {
                         ckbHighlight.Checked = false;
                     }
-                    if (announcementInfo.Is_SetTop == ((int)Core.Enums.Announcement.IsSetTop.True).ToString("d"))
+                    if (announcementInfo.Is_SetTop == ((int)Core.Enums.Announcement.IsSetTop.Yes).ToString("d"))
                     {
                         ckbSetTop.Checked = true;
                     }
@@ -107,19 +107,19 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                 announcementInfo.Content = Request.Form["txtContent"];
                 if (Request.Form["ckbHighlight"] != null && Request.Form["ckbHighlight"].ToLower() == "on")
                 {
-                    announcementInfo.Is_Highlight = ((int)Core.Enums.Announcement.IsHighlight.True).ToString("d");
+                    announcementInfo.Is_Highlight = ((int)Core.Enums.Announcement.IsHighlight.Yes).ToString("d");
                 }
                 else
                 {
-                    announcementInfo.Is_Highlight = ((int)Core.Enums.Announcement.IsHighlight.False).ToString("d");
+                    announcementInfo.Is_Highlight = ((int)Core.Enums.Announcement.IsHighlight.No).ToString("d");
                 }
                 if (Request.Form["ckbSetTop"] != null && Request.Form["ckbSetTop"].ToLower() == "on")
                 {
-                    announcementInfo.Is_SetTop = ((int)Core.Enums.Announcement.IsSetTop.True).ToString("d");
+                    announcementInfo.Is_SetTop = ((int)Core.Enums.Announcement.IsSetTop.Yes).ToString("d");
                 }
                 else
                 {
-                    announcementInfo.Is_SetTop = ((int)Core.Enums.Announcement.IsSetTop.False).ToString("d");
+                    announcementInfo.Is_SetTop = ((int)Core.Enums.Announcement.IsSetTop.No).ToString("d");
                 }
 
                 announcementInfo.Status = Request.Form["rblStatus"];
@@ -160,9 +160,9 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                 announcementInfo.Release_Shop_Code = this.ShopCode;
                 announcementInfo.Release_Shop_Name = this.ShopName;
 
-                announcementInfo.Row_State = ((int)Core.Enums.Announcement.RowState.Enable).ToString("d");//页面未提供选取添加时的Row_State，故设为启用状态
+                announcementInfo.Row_State = ((int)Core.Enums.Announcement.RowState.Normal).ToString("d");//页面未提供选取添加时的Row_State，故设为启用状态
 
-                announcementInfo.Announcement_Type = ((int)Core.Enums.Announcement.AnnoucementType.Corporate_Affairs).ToString("d");//只能添加总部的公告
+                announcementInfo.Announcement_Type = ((int)Core.Enums.Announcement.AnnoucementType.Neibutongzhi).ToString("d");//只能添加总部的公告
 
                 string msg = null;
                 bool ret = announcement.Add(announcementInfo, out msg);
@@ -211,19 +211,19 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                 announcementInfo.Content = Request.Form["txtContent"];
                 if (Request.Form["ckbHighlight"] != null && Request.Form["ckbHighlight"].ToLower() == "on")
                 {
-                    announcementInfo.Is_Highlight = ((int)Core.Enums.Announcement.IsHighlight.True).ToString("d");
+                    announcementInfo.Is_Highlight = ((int)Core.Enums.Announcement.IsHighlight.Yes).ToString("d");
                 }
                 else
                 {
-                    announcementInfo.Is_Highlight = ((int)Core.Enums.Announcement.IsHighlight.False).ToString("d");
+                    announcementInfo.Is_Highlight = ((int)Core.Enums.Announcement.IsHighlight.No).ToString("d");
                 }
                 if (Request.Form["ckbSetTop"] != null && Request.Form["ckbSetTop"].ToLower() == "on")
                 {
-                    announcementInfo.Is_SetTop = ((int)Core.Enums.Announcement.IsSetTop.True).ToString("d");
+                    announcementInfo.Is_SetTop = ((int)Core.Enums.Announcement.IsSetTop.Yes).ToString("d");
                 }
                 else
                 {
-                    announcementInfo.Is_SetTop = ((int)Core.Enums.Announcement.IsSetTop.False).ToString("d");
+                    announcementInfo.Is_SetTop = ((int)Core.Enums.Announcement.IsSetTop.No).ToString("d");
                 }
 
                 if (string.IsNullOrEmpty(announcementInfo.Title))
@@ -250,7 +250,7 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                     announcementInfo.Last_Edit_Log = EmployeeName + "(员工编号：" + EmployeeID + ") 于 " + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm") + " 编辑了该公告。";
                 }
                 string msg = null;
-                bool ret = announcement.Update(announcementInfo, ref msg);
+                bool ret = announcement.Update(announcementInfo, out msg);
                 if (ret)
                 {
                     return true;

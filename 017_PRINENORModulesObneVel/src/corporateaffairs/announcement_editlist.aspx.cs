@@ -21,7 +21,7 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                 SaveCurrentPageIndex(hfCurrPage);
 
                 IfSearch = false;
-                SqlCondition = "Release_Shop_Code='" + this.ShopCode + "' AND Row_State='" + ((int)Core.Enums.Announcement.RowState.Enable).ToString("d") + "' AND Announcement_Type='" + ((int)Core.Enums.Announcement.AnnoucementType.Corporate_Affairs).ToString("d") + "'";
+                SqlCondition = "Release_Shop_Code='" + this.ShopCode + "' AND Row_State='" + ((int)Core.Enums.Announcement.RowState.Normal).ToString("d") + "' AND Announcement_Type='" + ((int)Core.Enums.Announcement.AnnoucementType.Neibutongzhi).ToString("d") + "'";
                 //搜索关键字
                 string keywords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
                 if (!string.IsNullOrEmpty(keywords))
@@ -106,7 +106,7 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                         try
                         {
                             string errorInfo = null;
-                            bool ret = announcement.Delete(int.Parse(ids), ref errorInfo);
+                            bool ret = announcement.Delete(int.Parse(ids), out errorInfo);
                             if (!ret)
                             {
                                 result = "删除失败：" + errorInfo;
@@ -158,7 +158,7 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                     {
                         try
                         {
-                            if (!announcement.UpdateStatus(id, ((int)Core.Enums.Announcement.Status.Stop).ToString("d"), employee_ID, employee_Name, release_Date))
+                            if (!announcement.UpdateStatus(id, ((int)Core.Enums.Announcement.Status.StopReleased).ToString("d"), employee_ID, employee_Name, release_Date))
                             {
                                 f++;
                                 continue;

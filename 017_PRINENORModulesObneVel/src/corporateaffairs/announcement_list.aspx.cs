@@ -35,7 +35,7 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                 IfSearch = false;
                 // Base filter: enabled, normal-status rows of Announcement_Type 1. Search clauses
                 // below are only ever appended to it with AND.
-                SqlCondition = "Row_State='" + ((int)Core.Enums.Announcement.RowState.Enable).ToString("d") + "' AND Status='" + ((int)Core.Enums.Announcement.Status.Normal).ToString("d") + "' AND Announcement_Type='1'";
+                SqlCondition = "Row_State='" + ((int)Core.Enums.Announcement.RowState.Normal).ToString("d") + "' AND Status='" + ((int)Core.Enums.Announcement.Status.Released).ToString("d") + "' AND Announcement_Type='1'";
 
                 // Without the issearch flag this is a plain first visit, so the list defaults to
                 // the last month of announcements.

@@ -194,7 +194,7 @@ namespace PRINENOR.Modules.ObneVel.customer
                 RdCnt = debt.GetDataListCnt(SqlCondition);
 
                 decimal totalConsumeAmount = 0;
-                debt.GetTotalConsumeAmount(SqlCondition, ref totalConsumeAmount);
+                debt.GetTotalConsumeAmount(SqlCondition, out totalConsumeAmount);
                 this.TotalConsumeAmount = totalConsumeAmount;
             }
         }

@@ -6,18 +6,13 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using PRINENOR.FX.FX_AspNet;
 using PRINENOR.FX.Core;
 using PRINENOR.Utils;
-using PRINENOR.Modules.ObneVel.Core.Modify;
 using PRINENOR.FX.Log;
-using PRINENOR.FX.CoreConfig;
-using PRINENOR.Modules.ObneVel.Config;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Model.Client.Security;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 
 
 namespace PRINENOR.Modules.ObneVel.datasrc
@@ -46,7 +41,7 @@ namespace PRINENOR.Modules.ObneVel.datasrc
 
                 if (Request.QueryString["issearch"] == null)
                 {
-                    string statusText = EmployeeStatus.在职.ToString("d");
+                    string statusText = EmployeeStatus.OnTheJob.ToString("d");
                     SqlCondition += " AND Status='" + statusText + "'";
                     IfSearch = true;
 
@@ -149,7 +144,7 @@ namespace PRINENOR.Modules.ObneVel.datasrc
                 {
                     try
                     {
-                        if (!employee.UpdateStatus(id, EmployeeStatus.在职.ToString("d")))
+                        if (!employee.UpdateStatus(id, EmployeeStatus.OnTheJob.ToString("d")))
                         {
                             error++;
                             continue;
@@ -179,7 +174,7 @@ namespace PRINENOR.Modules.ObneVel.datasrc
                 {
                     try
                     {
-                        if (!employee.UpdateStatus(id, EmployeeStatus.离职.ToString("d")))
+                        if (!employee.UpdateStatus(id, EmployeeStatus.Dimission.ToString("d")))
                         {
                             error++;
                             continue;

@@ -12,11 +12,7 @@ using PRINENOR.Modules.ObneVel.Core.Business.Consume;
 using PRINENOR.Modules.ObneVel.Core.Model.Consume;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Business.Base;
-using PRINENOR.Modules.ObneVel.Core.Model.Base;
 
-using PRINENOR.Modules.ObneVel.Core.Model.Flow;
-using PRINENOR.Modules.ObneVel.Core.Business.Flow;
 using PRINENOR.Modules.ObneVel.Core.Model.Voucher;
 
 namespace PRINENOR.Modules.ObneVel.datasrc

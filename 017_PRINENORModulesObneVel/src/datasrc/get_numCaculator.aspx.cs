@@ -10,9 +10,6 @@ using PRINENOR.Modules.ObneVel.Core.Business.Consume;
 using PRINENOR.Modules.ObneVel.Core.Model.Consume;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Business.Base;
-using PRINENOR.Modules.ObneVel.Core.Utilities;
-using PRINENOR.Modules.ObneVel.Core.Model.Base;
 using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.ObneVel.datasrc

@@ -12,6 +12,7 @@ using PRINENOR.Modules.ObneVel.Core.Model.Gift;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Business;
 
+using SystemInfo = PRINENOR.FX.Core.SystemInfo;
 namespace PRINENOR.Modules.ObneVel.gift
 {
 	public partial class chargeitem_in : BasePage_Edit
@@ -68,7 +69,7 @@ namespace PRINENOR.Modules.ObneVel.gift
 					this.lblBillNo.Text = billNo;
 
 					bool isInit = false;
-					new Stock().CheckStockInitStatus(ShopCode, ref isInit);
+					new Stock().CheckStockInitStatus(ShopCode, out isInit);
 					// Receipts are blocked until the initial stock count is marked finished; the
 					// page hides the action bar and disables item entry.
 					if (!isInit)
@@ -118,7 +119,7 @@ namespace PRINENOR.Modules.ObneVel.gift
                 if(InClassCode == "02")
 				    dealingUnitType = ((int)ChargeItemSupplierType.Supplier).ToString("d");
                 else
-                    dealingUnitType = ((int)ChargeItemSupplierType.Local).ToString("d");
+                    dealingUnitType = ((int)ChargeItemSupplierType.Other).ToString("d");
 
 				#region 入库清单数据校验和赋值
 
@@ -246,7 +247,7 @@ namespace PRINENOR.Modules.ObneVel.gift
                 newBill.Bill_Amount = Convert.ToDecimal(TotalAmount);
 				newBill.Print_Count = 0;
 				newBill.Last_Print_Date = DateHelper.NULL_DATE;
-				newBill.Status = ((int)ChargeItemBillStatus.Valid).ToString("d");
+				newBill.Status = ((int)ChargeItemBillStatus.NewBill).ToString("d");
 				newBill.Remark = Remark;
 				newBill.Shop_Code = ShopCode;
 				newBill.Shop_Name = ShopName;
@@ -266,7 +267,7 @@ namespace PRINENOR.Modules.ObneVel.gift
 
 				bool blEx = true;
 				// A false result carries its message in result, which is passed back unchanged.
-				blEx = new InBill().Add_AutoSplitBill(newBill, SystemConfig, ref billNoList, ref result);
+				blEx = new InBill().Add_AutoSplitBill(newBill, SystemConfig, out billNoList, out result);
 				if (blEx)
 				{
 					return true;

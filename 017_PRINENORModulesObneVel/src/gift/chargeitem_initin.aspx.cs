@@ -9,6 +9,7 @@ using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core;
 
 
+using SystemInfo = PRINENOR.FX.Core.SystemInfo;
 namespace PRINENOR.Modules.ObneVel.gift
 {
 	public partial class chargeitem_initin : BasePage_Edit
@@ -65,7 +66,7 @@ namespace PRINENOR.Modules.ObneVel.gift
 					this.lblBillNo.Text = billNo;
 
 					bool isInit = false;
-					new Stock().CheckStockInitStatus(ShopCode, ref isInit);
+					new Stock().CheckStockInitStatus(ShopCode, out isInit);
 					// Once the count is finished, initial stock can no longer be entered on this
 					// page.
 					if (isInit)
@@ -110,7 +111,7 @@ namespace PRINENOR.Modules.ObneVel.gift
 				string SupplierCode = "";
 				string Remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
 				string TotalAmount = Request.Form["hfTotalAmount"];
-				var dealingUnitType = ((int)ChargeItemSupplierType.Local).ToString("d");
+				var dealingUnitType = ((int)ChargeItemSupplierType.Other).ToString("d");
 
 				#region 入库清单数据校验和赋值
 
@@ -230,7 +231,7 @@ namespace PRINENOR.Modules.ObneVel.gift
 				newBill.Bill_Amount = Convert.ToDecimal(TotalAmount);
 				newBill.Print_Count = 0;
 				newBill.Last_Print_Date = DateHelper.NULL_DATE;
-				newBill.Status = ((int)ChargeItemBillStatus.Valid).ToString("d");
+				newBill.Status = ((int)ChargeItemBillStatus.NewBill).ToString("d");
 				newBill.Remark = Remark;
 				newBill.Shop_Code = ShopCode;
 				newBill.Shop_Name = ShopName;
@@ -249,7 +250,7 @@ namespace PRINENOR.Modules.ObneVel.gift
 				string result = null;
 
 				bool blEx = true;
-				blEx = new InBill().Add_AutoSplitBill(newBill, SystemConfig, ref billNoList, ref result);
+				blEx = new InBill().Add_AutoSplitBill(newBill, SystemConfig, out billNoList, out result);
 				if (blEx)
 				{
 					return true;

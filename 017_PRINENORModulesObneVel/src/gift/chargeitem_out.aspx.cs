@@ -92,9 +92,9 @@ namespace PRINENOR.Modules.ObneVel.gift {
 				//收货对象类型
 				string receiverType = "";
 				if (sClassCode == "02")
-					receiverType = ((int)ChargeItemSupplierType.Manufacturer).ToString("d");
+					receiverType = ((int)ChargeItemSupplierType.Supplier).ToString("d");
 				else
-					receiverType = ((int)ChargeItemSupplierType.Customer).ToString("d");
+					receiverType = ((int)ChargeItemSupplierType.Other).ToString("d");
 				#endregion
 
 				#region 解析礼品清单
@@ -203,7 +203,7 @@ namespace PRINENOR.Modules.ObneVel.gift {
 				editEntity.Bill_Amount = Convert.ToDecimal(totalAmount);
 				editEntity.Print_Count = 0;
 				editEntity.Last_Print_Date = DateHelper.NULL_DATE;
-				editEntity.Status = ((int)ChargeItemBillStatus.Used).ToString("d");
+				editEntity.Status = ((int)ChargeItemBillStatus.Checked).ToString("d");
 				editEntity.Remark = remark;
 				editEntity.Shop_Code = this.ShopCode;
 				editEntity.Shop_Name = this.ShopName;

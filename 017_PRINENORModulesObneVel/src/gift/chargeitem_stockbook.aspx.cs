@@ -7,9 +7,7 @@ using PRINENOR.Modules.ObneVel.Core.Business.Gift;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
 using PRINENOR.FX.Core.Config;
 
-using PRINENOR.Modules.ObneVel.Core.Model.Base;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Business.Base;
 using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.ObneVel.gift {

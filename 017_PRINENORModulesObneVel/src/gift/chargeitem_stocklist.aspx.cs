@@ -7,10 +7,8 @@ using System.Data;
 using System.Collections.Generic;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
-using PRINENOR.Modules.ObneVel.Core.Model.Users;
 using PRINENOR.Modules.ObneVel.Core.Model.Basic;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
-using PRINENOR.Modules.ObneVel.Core.Business.Users;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 using PRINENOR.Utils;
 using PRINENOR.FX.Core.Config;
@@ -46,7 +44,7 @@ namespace PRINENOR.Modules.ObneVel.gift
 
                 IfSearch = false;//初始化是否进行了检索
 
-                this.SqlCondition = DBTable.Gift_Stock.Field.Item_Type + "='" + Core.Enums.ChargeItemType.CHARGE_ITEM.ToString("d") + "'"
+                this.SqlCondition = DBTable.Gift_Stock.Field.Item_Type + "='" + Core.Enums.ChargeItemType.ServiceItem.ToString("d") + "'"
                     + " AND " + DBTable.Gift_Stock.Field.Stock_Shop_Code + "='" + ShopCode + "'";
 
                 #region 查询

@@ -7,8 +7,6 @@ using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
-using PRINENOR.Modules.ObneVel.Core.Model.Users;
-using PRINENOR.Modules.ObneVel.Core.Business.Users;
 using PRINENOR.FX.WebBase;
 
 namespace PRINENOR.Modules.ObneVel.gift
@@ -114,10 +112,10 @@ namespace PRINENOR.Modules.ObneVel.gift
             #region 调用业务逻辑添加数据
             try
             {
-                categoryInfo.Status = ((int)Core.Enums.GiftCategoryStatus.ENABLED).ToString();
+                categoryInfo.Status = ((int)Core.Enums.GiftCategoryStatus.Enabled).ToString();
 
                 string processResult = null;
-                bool isSuccess = category.Add(this.categoryInfo, ref processResult);  //返回true表示成功；返回false表示失败
+                bool isSuccess = category.Add(this.categoryInfo, out processResult);  //返回true表示成功；返回false表示失败
                 if (isSuccess)
                 {
                     return true;
@@ -184,7 +182,7 @@ namespace PRINENOR.Modules.ObneVel.gift
             try
             {
                 string processResult = null;
-                bool isSuccess = this.category.Update(this.categoryInfo, oldCategoryName, ref processResult);  //返回true表示成功；返回false表示失败
+                bool isSuccess = this.category.Update(this.categoryInfo, oldCategoryName, out processResult);  //返回true表示成功；返回false表示失败
                 if (isSuccess)
                 {
                     return true;

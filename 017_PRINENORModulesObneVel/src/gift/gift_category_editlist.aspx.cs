@@ -8,8 +8,6 @@ using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
 using PRINENOR.Modules.ObneVel.Core.Model.Basic;
-using PRINENOR.Modules.ObneVel.Core.Model.Users;
-using PRINENOR.Modules.ObneVel.Core.Business.Users;
 
 namespace PRINENOR.Modules.ObneVel.gift
 {
@@ -94,7 +92,7 @@ namespace PRINENOR.Modules.ObneVel.gift
                 try
                 {
                     string errorInfo2 = null;
-                    if (!this.categoryObj.Delete(_ids, ref errorInfo2))
+                    if (!this.categoryObj.Delete(_ids, out errorInfo2))
                     {
                         this.result = "删除失败：" + errorInfo2;
                     }
@@ -117,7 +115,7 @@ namespace PRINENOR.Modules.ObneVel.gift
                 {
                     try
                     {
-                        if (!this.categoryObj.UpdateStatus(id, ((int)PRINENOR.Modules.ObneVel.Core.Enums.GiftCategoryStatus.ENABLED).ToString("d")))
+                        if (!this.categoryObj.UpdateStatus(id, ((int)PRINENOR.Modules.ObneVel.Core.Enums.GiftCategoryStatus.Enabled).ToString("d")))
                         {
                             countForFail++;
                         }
@@ -141,7 +139,7 @@ namespace PRINENOR.Modules.ObneVel.gift
                 {
                     try
                     {
-                        if (!this.categoryObj.UpdateStatus(id, ((int)PRINENOR.Modules.ObneVel.Core.Enums.GiftCategoryStatus.DISABLED).ToString("d")))
+                        if (!this.categoryObj.UpdateStatus(id, ((int)PRINENOR.Modules.ObneVel.Core.Enums.GiftCategoryStatus.Disabled).ToString("d")))
                         {
                             countForFail++;
                         }

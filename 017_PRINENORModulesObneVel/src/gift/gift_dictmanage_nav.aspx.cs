@@ -5,14 +5,11 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using PRINENOR.FX.FX_AspNet;
 using PRINENOR.FX.Core;
 using PRINENOR.Utils;
 using PRINENOR.FX.Log;
-using PRINENOR.FX.CoreConfig;
-using PRINENOR.Modules.ObneVel.Config;
 using PRINENOR.Modules.ObneVel.WebBase;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 
 namespace PRINENOR.Modules.ObneVel.gift
 {

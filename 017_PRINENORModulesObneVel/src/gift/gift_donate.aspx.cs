@@ -8,17 +8,16 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
 
-using PRINENOR.FX.IView;
 using PRINENOR.Controls;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
 using PRINENOR.Modules.ObneVel.WebBase;
-using PRINENOR.Modules.ObneVel.WebBase.BaseService;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 
 
+using SystemInfo = PRINENOR.FX.Core.SystemInfo;
 namespace PRINENOR.Modules.ObneVel.gift
 {
     /// <summary>
@@ -153,7 +152,7 @@ namespace PRINENOR.Modules.ObneVel.gift
 
                 // The donation type arrives as the enum's numeric string, so every branch compares
                 // against ToString("d") of the enum value.
-                if (donateInfo.Donate_Type == (((int)GiftDonateType.新增会员).ToString("d")))
+                if (donateInfo.Donate_Type == (((int)GiftDonateType.FreeDonate).ToString("d")))
                 {
                      //会员ID
                     donateInfo.MemberID = Request.Form["hfMemberID"];
@@ -171,16 +170,16 @@ namespace PRINENOR.Modules.ObneVel.gift
 
                         // An unchecked box is not posted at all, so an empty value means the
                         // customer is a member; any posted value means a walk-in customer.
-                        donateInfo.Customer_Type = (((int)ConsumeCharge.CustomerType.会员).ToString("d"));
+                        donateInfo.Customer_Type = (((int)ConsumeCharge.CustomerType.Member).ToString("d"));
                     }
                     else
                     {
 
-                        donateInfo.Customer_Type = (((int)ConsumeCharge.CustomerType.散客).ToString("d"));
+                        donateInfo.Customer_Type = (((int)ConsumeCharge.CustomerType.FreeCustomer).ToString("d"));
                     }
 
                 }
-                else if (donateInfo.Donate_Type == (((int)GiftDonateType.储值单).ToString("d")))
+                else if (donateInfo.Donate_Type == (((int)GiftDonateType.ChargeDonate).ToString("d")))
                 {
 
                     // For a stored-value bill, the member details come from that bill rather than
@@ -194,13 +193,13 @@ namespace PRINENOR.Modules.ObneVel.gift
                     }
                     //1正常
                     //2作废
-                    if (wcInfo.Bill_Status == (((int)BillStatus.作废).ToString("d"))) {
+                    if (wcInfo.Bill_Status == (((int)BillStatus.Canceled).ToString("d"))) {
                         errorInfo = "01|该单号对应的业务记录已经撤销，不能使用该单号赠送礼品！";
                         return false;
                     }
                     //1正常
                     //2冲销
-                    if (wcInfo.Bill_Type == (((int)BillType.冲销).ToString("d")))
+                    if (wcInfo.Bill_Type == (((int)BillType.CXBill).ToString("d")))
                     {
                         errorInfo = "01|该单号对应的业务记录为冲销单，不能使用该单号赠送礼品！";
                         return false;
@@ -218,10 +217,10 @@ namespace PRINENOR.Modules.ObneVel.gift
                     //是否散客
                     //对于“会员卡”，就是勾选“散客”。
                     //对于“储值单”、“结算单”和业务单号的情况，要读取相应业务单的[客户类型标志]属性的值。
-                    donateInfo.Customer_Type = (((int)ConsumeCharge.CustomerType.会员).ToString("d"));
+                    donateInfo.Customer_Type = (((int)ConsumeCharge.CustomerType.Member).ToString("d"));
 
                 }
-                else if (donateInfo.Donate_Type == (((int)GiftDonateType.结算单).ToString("d")))
+                else if (donateInfo.Donate_Type == (((int)GiftDonateType.ConsumeDonate).ToString("d")))
                 {
 
                     // For a settlement bill, the customer type is taken from the bill, so walk-in
@@ -235,14 +234,14 @@ namespace PRINENOR.Modules.ObneVel.gift
                     }
                     //1正常
                     //2作废
-                    if (cbInfo.Bill_Status == (((int)BillStatus.作废).ToString("d")))
+                    if (cbInfo.Bill_Status == (((int)BillStatus.Canceled).ToString("d")))
                     {
                         errorInfo = "01|该单号对应的业务记录已经撤销，不能使用该单号赠送礼品！";
                         return false;
                     }
                     //1正常
                     //2冲销
-                    if (cbInfo.Bill_Type == (((int)BillType.冲销).ToString("d")))
+                    if (cbInfo.Bill_Type == (((int)BillType.CXBill).ToString("d")))
                     {
                         errorInfo = "01|该单号对应的业务记录为冲销单，不能使用该单号赠送礼品！";
                         return false;
@@ -301,7 +300,7 @@ namespace PRINENOR.Modules.ObneVel.gift
 
                     itemInfo = new GiftDonateItemInfo();
                     // Every item is stored with item type 类型二, whatever lookup source was used.
-                    itemInfo.Item_Type = (((int)GiftType.类型二).ToString("d"));
+                    itemInfo.Item_Type = (((int)GiftType.Product).ToString("d"));
                     itemInfo.Item_Name = Item_Name;
                     itemInfo.Item_Code = Item_Code;
                     itemInfo.Unit = Unit;
@@ -327,9 +326,9 @@ namespace PRINENOR.Modules.ObneVel.gift
                 donateInfo.DonateItems = list;
 
                 //业务状态标志
-                donateInfo.Bill_Status = (((int)BillStatus.正常).ToString("d"));
+                donateInfo.Bill_Status = (((int)BillStatus.Normal).ToString("d"));
                 //业务单据标志
-                donateInfo.Bill_Type = (((int)BillType.正常).ToString("d"));
+                donateInfo.Bill_Type = (((int)BillType.NormalBill).ToString("d"));
 
               
                 //冲销原因代码
@@ -364,10 +363,10 @@ namespace PRINENOR.Modules.ObneVel.gift
                     return false;
                 }
                 //以增加会员方式赠送礼品时
-                if (donateInfo.Donate_Type == (((int)ChargeItemDonateType.新增会员).ToString("d")))
+                if (donateInfo.Donate_Type == (((int)ChargeItemDonateType.FreeDonate).ToString("d")))
                 {
                     //判断是否散客，只有在“会员”情况下才判断
-                    if (donateInfo.Customer_Type == (((int)ConsumeCharge.CustomerType.会员).ToString("d")))
+                    if (donateInfo.Customer_Type == (((int)ConsumeCharge.CustomerType.Member).ToString("d")))
                     {
                         //会员姓名
                         if (string.IsNullOrEmpty(donateInfo.Name))
@@ -391,8 +390,8 @@ namespace PRINENOR.Modules.ObneVel.gift
                     }
                 }
                 //关联储值单时
-                if (donateInfo.Donate_Type == (((int)GiftDonateType.储值单).ToString("d")) ||
-                    donateInfo.Donate_Type == (((int)GiftDonateType.结算单).ToString("d")))
+                if (donateInfo.Donate_Type == (((int)GiftDonateType.ChargeDonate).ToString("d")) ||
+                    donateInfo.Donate_Type == (((int)GiftDonateType.ConsumeDonate).ToString("d")))
                 {
                     // These are equality checks against the empty string only. A null bill number
                     // would already have failed the lookup above.

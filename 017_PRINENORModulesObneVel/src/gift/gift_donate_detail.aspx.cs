@@ -7,14 +7,12 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-using PRINENOR.FX.IView;
 using PRINENOR.Controls;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
 using PRINENOR.Modules.ObneVel.WebBase;
-using PRINENOR.Modules.ObneVel.WebBase.BaseService;
 
 namespace PRINENOR.Modules.ObneVel.gift
 {

@@ -10,17 +10,14 @@ using System.Web.UI.HtmlControls;
 using PRINENOR.Utils;
 
 using PRINENOR.Modules.ObneVel.WebBase;
-using PRINENOR.Modules.ObneVel.WebBase.Navigation;
 
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
-using PRINENOR.Modules.ObneVel.Core.Business.MiscMod;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
-using PRINENOR.Modules.ObneVel.Core.Model.SysAdmin;
 
-using Chaokers.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 
 namespace PRINENOR.Modules.ObneVel.gift
 {
@@ -112,17 +109,17 @@ public class gift_edit : PRINENOR.Modules.ObneVel.WebBase.BasePage_Edit
                         Response.End();
                     }
 
-                    if (PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftType == "2")      // 线上
+                    if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftType == "2")      // 线上
                         lblFormTitle.Text += "(全局)";
                 }
                 else
-                    if (PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftType == "2")      // 线上
+                    if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftType == "2")      // 线上
                         lblFormTitle.Text += "(本店)";
             }
 
             // 读取礼品类别列表
             DataTable dtCategory = new GiftCategoryDict().GetDataList("Status='" 
-                                                + ((int)ChargeItemCategoryStatus.有效).ToString("d") + "'", 
+                                                + ((int)ChargeItemCategoryStatus.Enabled).ToString("d") + "'", 
                                                 "Category_Code ASC");
 
             ddlCategory.DataSource = dtCategory;
@@ -266,7 +263,7 @@ public class gift_edit : PRINENOR.Modules.ObneVel.WebBase.BasePage_Edit
         //doMath
         try
         {
-            giftInfo.Status = ((int)GiftStatus.有效).ToString("d");
+            giftInfo.Status = ((int)GiftStatus.Enabled).ToString("d");
             giftInfo.Create_Date = DateTime.Now;
             giftInfo.Operator_Code = this.EmployeeID;
             giftInfo.Operator_Name = this.EmployeeName;

@@ -11,17 +11,14 @@ using System.Collections.Generic;
 using PRINENOR.Utils;
 
 using PRINENOR.Modules.ObneVel.WebBase;
-using PRINENOR.Modules.ObneVel.WebBase.Navigation;
 
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
-using PRINENOR.Modules.ObneVel.Core.Model.Web;
-using PRINENOR.Modules.ObneVel.Core.Model.SysAdmin;
 
-using Chaokers.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 using PRINENOR.FX.Core.Config;
 
 namespace PRINENOR.Modules.ObneVel.gift
@@ -248,7 +245,7 @@ public class gift_editlist : PRINENOR.Modules.ObneVel.WebBase.BasePage_EditList_
             {
                 try
                 {
-                    bool retBol = chargeItem.UpdateStatus(eachId, ((int)GiftStatus.有效).ToString("d"));
+                    bool retBol = chargeItem.UpdateStatus(eachId, ((int)GiftStatus.Enabled).ToString("d"));
                     if (!retBol)
                     {
                         faild++;
@@ -278,7 +275,7 @@ public class gift_editlist : PRINENOR.Modules.ObneVel.WebBase.BasePage_EditList_
             {
                 try
                 {
-                    bool retBol = chargeItem.UpdateStatus(eachId, ((int)GiftStatus.无效).ToString("d"));
+                    bool retBol = chargeItem.UpdateStatus(eachId, ((int)GiftStatus.Disabled).ToString("d"));
                     if (!retBol)
                     {
                         faild++;
@@ -303,7 +300,7 @@ public class gift_editlist : PRINENOR.Modules.ObneVel.WebBase.BasePage_EditList_
         #region 将礼品转换为全局礼品
         else if (actName == "ConvertToGlobal")
         {
-            if (!Chaokers.CN.SysMembership.API.Privilege.HasGlobalDataPrivs(this.UserID))
+            if (!Dalrora.UPMS.API.Privilege.HasGlobalDataPrivs(this.UserID))
             {
                 result = "操作失败，您没有创建全局数据字典的权限！";
                 return;

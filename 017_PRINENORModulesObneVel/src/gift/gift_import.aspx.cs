@@ -14,10 +14,6 @@ using PRINENOR.Modules.ObneVel.Core.Model.Gift;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Controls;
-using PRINENOR.Modules.ObneVel.WebBase.Enums;
-using PRINENOR.Modules.ObneVel.WebBase.DataPrivs;
-using PRINENOR.Modules.ObneVel.WebBase.LoginAuth;
-using PRINENOR.Modules.ObneVel.WebBase.Utils;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Enums;
@@ -289,7 +285,7 @@ namespace PRINENOR.Modules.ObneVel.gift
             if (ddlImportOption.SelectedValue == "1")
             {
                 /*导入全局数据字典（此时需要判断用户是否具有全局管理的权限）*/
-                if (!Evvilio.CN.SysMembership.API.Privilege.HasGlobalDataPrivs(base.UserID))
+                if (!Dalrora.UPMS.API.Privilege.HasGlobalDataPrivs(base.UserID))
                 {
                     ShowNoteInfo("您没有导入全局数据字典的权限！",
                         Color.Red);
@@ -348,12 +344,12 @@ namespace PRINENOR.Modules.ObneVel.gift
                 {
                     // Every row starts as goods; the comparisons below test this numeric string
                     // against text labels, so they never change it.
-                    string giftType = ((int)PRINENOR.Modules.ObneVel.Core.Enums.GiftType.Goods).ToString("d");
+                    string giftType = ((int)PRINENOR.Modules.ObneVel.Core.Enums.GiftType.Product).ToString("d");
                     string giftName = dr["名称"].ToString();
                     string giftUnit = dr["单位"].ToString();
 
-                    if (giftType == "服务") giftType = ((int)PRINENOR.Modules.ObneVel.Core.Enums.GiftType.Services).ToString("d");
-                    else if (giftType == "商品") giftType = ((int)PRINENOR.Modules.ObneVel.Core.Enums.GiftType.Goods).ToString("d");
+                    if (giftType == "服务") giftType = ((int)PRINENOR.Modules.ObneVel.Core.Enums.GiftType.ServiceItem).ToString("d");
+                    else if (giftType == "商品") giftType = ((int)PRINENOR.Modules.ObneVel.Core.Enums.GiftType.Product).ToString("d");
 
                     // Each row has its own catch, so one failed insert is recorded and the loop
                     // moves on to the next row.
@@ -382,10 +378,10 @@ namespace PRINENOR.Modules.ObneVel.gift
 
                         objGiftDict.Cost_Points = 0;
                         objGiftDict.Remark = "";
-                        objGiftDict.Status = ((int)PRINENOR.Modules.ObneVel.Core.Enums.GiftStatus.Available).ToString("d");
+                        objGiftDict.Status = ((int)PRINENOR.Modules.ObneVel.Core.Enums.GiftStatus.Enabled).ToString("d");
                         objGiftDict.Shop_Code = importShopCode;
 
-                        objGiftDict.Is_Auto_StockManage = ((int)GiftAutoStockManage.AutoStockManage).ToString("d");
+                        objGiftDict.Is_Auto_StockManage = ((int)GiftAutoStockManage.Yes).ToString("d");
 
                         /*导入数据*/
                         string errMsg = null;

@@ -14,10 +14,6 @@ using PRINENOR.Modules.ObneVel.Core.Model.Gift;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Controls;
-using PRINENOR.Modules.ObneVel.WebBase.Enums;
-using PRINENOR.Modules.ObneVel.WebBase.DataPrivs;
-using PRINENOR.Modules.ObneVel.WebBase.LoginAuth;
-using PRINENOR.Modules.ObneVel.WebBase.Utils;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Enums;
@@ -69,10 +65,10 @@ namespace PRINENOR.Modules.ObneVel.gift
         {
             // Soft levels "1" and "2" may not use stock import; the check stops before any file is
             // saved.
-            if (PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevel == "1" 
-                || PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevel == "2")
+            if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "1" 
+                || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "2")
             {
-                JsHelper2013.Alert(base.ClientScript, this, base.GetSoftFunctionLimitNoteMsg(PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevelName));
+                JsHelper2013.Alert(base.ClientScript, this, base.GetSoftFunctionLimitNoteMsg(PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevelName));
                 return;
             }
 
@@ -306,7 +302,7 @@ namespace PRINENOR.Modules.ObneVel.gift
             bool bStockInitialized = false;
             // Stock import is allowed only before stock initialisation for this shop is complete;
             // once set, every import is refused.
-            new PRINENOR.Modules.ObneVel.Core.Business.Gift.Stock().CheckStockInitStatus(base.ShopCode, ref bStockInitialized);
+            new PRINENOR.Modules.ObneVel.Core.Business.Gift.Stock().CheckStockInitStatus(base.ShopCode, out bStockInitialized);
             if (bStockInitialized)
             {
                 tr_note.Visible = true;
@@ -442,7 +438,7 @@ namespace PRINENOR.Modules.ObneVel.gift
                 inBillInfo.In_Class_Name = "初始入库";
                 inBillInfo.Supplier_Code = "";
                 inBillInfo.Supplier_Name = "";
-                inBillInfo.Supplier_Type = ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemSupplierType.None).ToString("d");
+                inBillInfo.Supplier_Type = ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemSupplierType.Other).ToString("d");
                 inBillInfo.Register_Code = base.EmployeeID;
                 inBillInfo.Register_Name = base.EmployeeName;
                 inBillInfo.Register_Date = System.DateTime.Now;
@@ -455,7 +451,7 @@ namespace PRINENOR.Modules.ObneVel.gift
                 inBillInfo.Bill_Amount = dataItems.Sum(p => p.Amount);
                 inBillInfo.Print_Count = 0;
                 inBillInfo.Last_Print_Date = DateHelper.NULL_DATE;
-                inBillInfo.Status = ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemBillStatus.Valid).ToString("d");
+                inBillInfo.Status = ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemBillStatus.NewBill).ToString("d");
                 inBillInfo.Remark = "库存批量导入";
                 inBillInfo.Shop_Code = base.ShopCode;
                 inBillInfo.Shop_Name = base.ShopName;
@@ -479,7 +475,7 @@ namespace PRINENOR.Modules.ObneVel.gift
                     {
                         /*全部保存成功*/
                         string errMsg = null;
-                        if (new InBill().Add(inBillInfo, base.SystemConfig, ref errMsg))
+                        if (new InBill().Add(inBillInfo, base.SystemConfig, out errMsg))
                         {
                             ShowNoteInfo("导入完毕！共 " + iTotalCnt.ToString() + " 条记录， 全部导入成功！",
                             Color.Green);
@@ -506,7 +502,7 @@ namespace PRINENOR.Modules.ObneVel.gift
                         string errMsg = null;
                         // The successful rows still go in as one bill; the failed rows are only
                         // listed, never saved.
-                        if (new InBill().Add(inBillInfo, base.SystemConfig, ref errMsg))
+                        if (new InBill().Add(inBillInfo, base.SystemConfig, out errMsg))
                         {
                             ShowNoteInfo("导入完毕！共 " + iTotalCnt.ToString() + " 条记录， 成功导入 " + iImportOKCnt.ToString() + " 条，失败 " + iImportFailCnt.ToString() + " 条(<a href='javascript:viewerrors();' class='error'>点此查看失败明细</a>)",
                             Color.Red);

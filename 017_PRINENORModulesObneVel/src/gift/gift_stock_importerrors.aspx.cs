@@ -7,18 +7,17 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls.WebParts;
 using PRINENOR.Modules.ObneVel.Core;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Controls;
-using PRINENOR.Modules.ObneVel.WebBase.DataPrivs;
 
 namespace PRINENOR.Modules.ObneVel.gift
 {
-    public partial class gift_stock_importerrors : BasePage
+    public partial class gift_stock_importerrors : PRINENOR.Modules.ObneVel.WebBase.BasePage
     {
         #region 页面基本事件、方法
         private void Page_Load(object sender, EventArgs e)

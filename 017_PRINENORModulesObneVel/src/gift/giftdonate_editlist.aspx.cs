@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
-using PRINENOR.FX.IView;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Controls;
 using PRINENOR.Utils;
@@ -17,7 +16,6 @@ using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
 using PRINENOR.Modules.ObneVel.WebBase;
-using PRINENOR.Modules.ObneVel.WebBase.BaseService;
 
 namespace PRINENOR.Modules.ObneVel.gift
 {

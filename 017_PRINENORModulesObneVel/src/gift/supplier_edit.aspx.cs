@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using PRINENOR.Utils;
-using PRINENOR.Log;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Model.Gift;
@@ -107,7 +106,7 @@ namespace PRINENOR.Modules.ObneVel.gift
             #region 添加记录
             try
             {
-                supplierInfo.Status = PRINENOR.Modules.ObneVel.Core.Enums.DictDataStatus.IsValid.ToString("d");
+                supplierInfo.Status = PRINENOR.Modules.ObneVel.Core.Enums.DictDataStatus.Enabled.ToString("d");
                 string errorInfo1 = null;
                 bool result = supplier.Add(supplierInfo, out errorInfo1);
                 if (!result)
@@ -157,7 +156,7 @@ namespace PRINENOR.Modules.ObneVel.gift
             try
             {
                 string errorInfo1 = null;
-                bool result = supplier.Update(supplierInfo, oldCode, ref errorInfo1, null); ;
+                bool result = supplier.Update(supplierInfo, oldCode, out errorInfo1, null); ;
                 if (!result)
                 {
                     errorInfo = errorInfo1;

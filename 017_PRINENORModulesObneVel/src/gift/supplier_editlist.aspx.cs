@@ -4,7 +4,6 @@ using System.Data;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.Utils;
-using PRINENOR.Log;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Enums;
@@ -172,7 +171,7 @@ namespace PRINENOR.Modules.ObneVel.gift
                         {
                             try
                             {
-                                if (!supplier.UpdateStatus(id, PRINENOR.Modules.ObneVel.Core.Enums.DictDataStatus.IsValid.ToString("d"))) { failCnt++; }
+                                if (!supplier.UpdateStatus(id, PRINENOR.Modules.ObneVel.Core.Enums.DictDataStatus.Enabled.ToString("d"))) { failCnt++; }
                                 else { successCnt++; }
                             }
                             catch (Exception ex) { failCnt++; }
@@ -194,7 +193,7 @@ namespace PRINENOR.Modules.ObneVel.gift
                         {
                             try
                             {
-                                if (!supplier.UpdateStatus(id, PRINENOR.Modules.ObneVel.Core.Enums.DictDataStatus.Invalid.ToString("d"))) { failCnt1++; }
+                                if (!supplier.UpdateStatus(id, PRINENOR.Modules.ObneVel.Core.Enums.DictDataStatus.Disabled.ToString("d"))) { failCnt1++; }
                                 else { successCnt1++; }
                             }
                             catch (Exception ex) { failCnt1++; }

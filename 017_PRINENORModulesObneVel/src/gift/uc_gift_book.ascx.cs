@@ -48,9 +48,9 @@ namespace PRINENOR.Modules.ObneVel.gift
             if (!Page.IsPostBack)
             {
                 
-                dtbCategoryAll = category.GetDataList(string.Format("Status='{0}'",(int)PRINENOR.Modules.ObneVel.Core.Enums.GiftCategoryStatus.Valid),"Category_Code ASC");
+                dtbCategoryAll = category.GetDataList(string.Format("Status='{0}'",(int)PRINENOR.Modules.ObneVel.Core.Enums.GiftCategoryStatus.Enabled),"Category_Code ASC");
                 dtbGiftAll = gift.GetDataList(string.Format("Item_Type='{0}' AND (Shop_Code='{1}' OR Shop_Code='000') AND Status='{2}'",
-                    (int)PRINENOR.Modules.ObneVel.Core.Enums.GiftType.Gift,ShopCode,(int)PRINENOR.Modules.ObneVel.Core.Enums.GiftStatus.Valid),"Input_Code ASC");
+                    (int)PRINENOR.Modules.ObneVel.Core.Enums.GiftType.Product,ShopCode,(int)PRINENOR.Modules.ObneVel.Core.Enums.GiftStatus.Enabled),"Input_Code ASC");
                 
                 rpGiftCategory.DataSource = dtbCategoryAll;
                 rpGiftCategory.DataBind();

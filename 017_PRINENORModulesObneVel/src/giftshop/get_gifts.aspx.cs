@@ -54,7 +54,7 @@ namespace PRINENOR.Modules.ObneVel.giftshop
         {
             GiftDict giftsObj = new GiftDict();
 
-            string where = "Status='" + ((int)GiftStatus.Normal).ToString("D") + "' AND Item_Type='" + ((int)GiftType.GiftShop).ToString("d") + "' AND (Shop_Code='000' OR Shop_Code='" + base.ShopCode + "')";
+            string where = "Status='" + ((int)GiftStatus.Enabled).ToString("D") + "' AND Item_Type='" + ((int)GiftType.Product).ToString("d") + "' AND (Shop_Code='000' OR Shop_Code='" + base.ShopCode + "')";
             //排除已经添加到自助兑换平台的礼品
             where += " AND Item_Code NOT IN(SELECT Item_Code FROM " + DBConfig.Tb_Prefix + "GiftShop_Gifts)";
 

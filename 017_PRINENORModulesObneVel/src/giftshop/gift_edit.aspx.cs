@@ -86,7 +86,7 @@ namespace PRINENOR.Modules.ObneVel.giftshop
 
                 giftDictInfo = new GiftDict().GetEntityByCode(giftInfo.Item_Code);
 
-                txtItemName.Text = giftDictInfo.Item_Name.HtmlDecode();
+                txtItemName.Text = StringHelper.HtmlDecode(giftDictInfo.Item_Name);
                 txtItemName_hiddenValue.Value = giftDictInfo.Item_Code;
 
                 txtCostPoints.Text = Convert.ToInt32(giftInfo.Cost_Points).ToString();
@@ -123,7 +123,7 @@ namespace PRINENOR.Modules.ObneVel.giftshop
             #region 赋值,及校验
             try
             {
-                giftInfo.Item_Code = Request.Form["txtItemName_hiddenValue"].HtmlEncode();
+                giftInfo.Item_Code = StringHelper.HtmlEncode(Request.Form["txtItemName_hiddenValue"]);
                 giftInfo.Cost_Points = int.Parse(Request.Form["txtCostPoints"]);
                 giftInfo.Stock_Count = decimal.Parse(Request.Form["txtStockCount"]);
                 giftInfo.Is_Released = Request.Form["rblIsReleased"];
@@ -178,7 +178,7 @@ namespace PRINENOR.Modules.ObneVel.giftshop
                 giftInfo.Add_Date = DateTime.Now;
 
                 string errInfo = null;
-                bool opResult = this.gift.Add(giftInfo, ref errInfo);
+                bool opResult = this.gift.Add(giftInfo, out errInfo);
                 if (opResult)
                 {
                     return true;
@@ -268,7 +268,7 @@ namespace PRINENOR.Modules.ObneVel.giftshop
             {
                 //执行更新
                 string errInfo = null;
-                bool opResult = this.gift.Update(giftInfo, ref errInfo);
+                bool opResult = this.gift.Update(giftInfo, out errInfo);
                 if (opResult)
                 {
                     return true;

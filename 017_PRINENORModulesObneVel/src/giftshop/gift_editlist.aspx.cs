@@ -9,11 +9,8 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Utils;
-using VA.Utils.SQLStringManagerEx;
-using PRINENOR.Modules.ObneVel.Core.Entities.Enums;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
 using PRINENOR.Modules.ObneVel.Core.Business.GiftShop;
-using PRINENOR.Modules.ObneVel.Core.Business.Prod;
 
 namespace PRINENOR.Modules.ObneVel.giftshop
 {
@@ -89,7 +86,7 @@ namespace PRINENOR.Modules.ObneVel.giftshop
                 try
                 {
                     string _errMsg = null;
-                    if (!gift.Delete(int.Parse(primaryKeyValues), ref _errMsg))
+                    if (!gift.Delete(int.Parse(primaryKeyValues), out _errMsg))
                     {
                         result = "删除失败：" + _errMsg;
                         return;

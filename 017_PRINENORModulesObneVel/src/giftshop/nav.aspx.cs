@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Utils;
-using VA.Utils.SQLStringManagerEx;
 #endregion
 
 namespace PRINENOR.Modules.ObneVel.giftshop

@@ -10,11 +10,8 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Utils;
-using VA.Utils.SQLStringManagerEx;
-using PRINENOR.Modules.ObneVel.Core.Entities.Enums;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
 using PRINENOR.Modules.ObneVel.Core.Business.GiftShop;
-using PRINENOR.Modules.ObneVel.Core.Business.Prod;
 using PRINENOR.Controls;
 
 namespace PRINENOR.Modules.ObneVel.giftshop

@@ -12,7 +12,6 @@ using FX = PRINENOR.FX;
 using Ext = PRINENOR.Modules.ObneVel.Core.Business;
 using Enums = PRINENOR.Modules.ObneVel.Core.Enums;
 
-using DataItf = PRINENOR.Modules.ObneVel.Core.DataItf;
 using GIF_SHOP = PRINENOR.Modules.ObneVel.Core.Enums.GiftShop;
 using MModel = PRINENOR.Modules.ObneVel.Core.Model.GiftShop;
 using System.Linq;
@@ -114,7 +113,7 @@ namespace PRINENOR.Modules.ObneVel.giftshop
         public void LoadExpressCompanies()
         {
             ddlExpressCompany.Items.Add(new ListItem("", ""));
-            DataTable dtb = new PRINENOR.Modules.ObneVel.Core.Business.Basic.ExpressCompanyDict().GetDataList("Status='"+((int)Enums.DictDataStatus.Valid).ToString("d")+"'", "Company_Code ASC");
+            DataTable dtb = new PRINENOR.Modules.ObneVel.Core.Business.Basic.ExpressCompanyDict().GetDataList("Status='"+((int)Enums.DictDataStatus.Enabled).ToString("d")+"'", "Company_Code ASC");
             foreach (DataRow dr in dtb.Rows)
             {
                 string key = dr["Company_Code"].ToString();
@@ -230,7 +229,7 @@ namespace PRINENOR.Modules.ObneVel.giftshop
             {
                 string info = null;
                 bool result = order.Cancel(int.Parse(key), SystemConfig,
-                    ((int)GIF_SHOP.OperatorType.Backend).ToString("d"), this.EmployeeID, this.EmployeeName, reason, out info);
+                    ((int)GIF_SHOP.OperatorType.ShopOperator).ToString("d"), this.EmployeeID, this.EmployeeName, reason, out info);
                 if (result)
                 {
                     return true;

@@ -88,11 +88,11 @@ namespace PRINENOR.Modules.ObneVel.goods
                         Response.Write("该记录不存在或已经删除!");
                         Response.End();
                     }
-                    txtCategoryCode.Text = categoryInfo.Category_Code.HtmlDecode();
+                    txtCategoryCode.Text = StringHelper.HtmlDecode(categoryInfo.Category_Code);
                     // The code is the key, so it cannot be changed in edit mode; the hidden field
                     // carries the original code back to Update.
                     txtCategoryCode.Enabled = false;
-                    txtCategoryName.Text = categoryInfo.Category_Name.HtmlDecode();
+                    txtCategoryName.Text = StringHelper.HtmlDecode(categoryInfo.Category_Name);
                     hfKey.Value = categoryInfo.Category_Code.ToString();                 
                 }
             }
@@ -113,8 +113,8 @@ namespace PRINENOR.Modules.ObneVel.goods
             {
                 // Both values are HTML-encoded before storing, which is why the edit form decodes
                 // them on load.
-                categoryInfo.Category_Name = Request.Form["txtCategoryName"].HtmlEncode();
-                categoryInfo.Category_Code = Request.Form["txtCategoryCode"].HtmlEncode();
+                categoryInfo.Category_Name = StringHelper.HtmlEncode(Request.Form["txtCategoryName"]);
+                categoryInfo.Category_Code = StringHelper.HtmlEncode(Request.Form["txtCategoryCode"]);
                 // An error that starts with "01|" marks a missing required field.
                 if (string.IsNullOrEmpty(categoryInfo.Category_Code))
                 {
@@ -139,8 +139,8 @@ namespace PRINENOR.Modules.ObneVel.goods
             try
             {
                 // Categories added here are always marked as not built-in and start enabled.
-                categoryInfo.Is_SysDefine = ((int)DictDataIsSysDefine.FALSE).ToString("d");
-                categoryInfo.Status = ((int)ChargeItemCategoryStatus.Enable).ToString("d");
+                categoryInfo.Is_SysDefine = ((int)DictDataIsSysDefine.No).ToString("d");
+                categoryInfo.Status = ((int)ChargeItemCategoryStatus.Enabled).ToString("d");
                 string msg = null;
                 bool done = this.category.Add(categoryInfo, out msg);
                 if (done)
@@ -192,7 +192,7 @@ namespace PRINENOR.Modules.ObneVel.goods
             {
                 // Only the name can change on update; the code, built-in flag and status keep
                 // their stored values.
-                categoryInfo.Category_Name = Request.Form["txtCategoryName"].HtmlEncode();
+                categoryInfo.Category_Name = StringHelper.HtmlEncode(Request.Form["txtCategoryName"]);
                 if (string.IsNullOrEmpty(categoryInfo.Category_Name))
                 {
                     errorInfo = "01|[分类名称]该项不能为空!";
@@ -209,7 +209,7 @@ namespace PRINENOR.Modules.ObneVel.goods
             try
             {
                 string msg = null;
-                bool done = this.category.Update(categoryInfo, oldCategoryName, ref msg);
+                bool done = this.category.Update(categoryInfo, oldCategoryName, out msg);
                 if (done)
                 {
                     return true;

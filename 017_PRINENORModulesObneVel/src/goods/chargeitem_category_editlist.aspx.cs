@@ -89,7 +89,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                     try
                     {
                         string errorInfo = null;
-                        if (!this.categoryObj.Delete(strIds, ref errorInfo))
+                        if (!this.categoryObj.Delete(strIds, out errorInfo))
                         {
                             result = "删除失败：" + errorInfo;
                         }
@@ -113,7 +113,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                     {
                         try
                         {
-                            if (!this.categoryObj.UpdateStatus(s, ((int)ChargeItemCategoryStatus.Enable).ToString("d")))
+                            if (!this.categoryObj.UpdateStatus(s, ((int)ChargeItemCategoryStatus.Enabled).ToString("d")))
                             {
                                 errCnt_Enable++;
                             }
@@ -139,7 +139,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                     {
                         try
                         {
-                            if (!this.categoryObj.UpdateStatus(s, ((int)ChargeItemCategoryStatus.Disable).ToString("d")))
+                            if (!this.categoryObj.UpdateStatus(s, ((int)ChargeItemCategoryStatus.Disabled).ToString("d")))
                             {
                                 errCnt_UnEnable++;
                             }
@@ -162,7 +162,7 @@ namespace PRINENOR.Modules.ObneVel.goods
         {
             // Built-in categories get no edit link, which keeps them out of the edit page from
             // this list.
-            if (isSysDefine == ((int)DictDataIsSysDefine.TRUE).ToString("d"))  //系统默认
+            if (isSysDefine == ((int)DictDataIsSysDefine.Yes).ToString("d"))  //系统默认
             {
                 return "";
             }
@@ -175,7 +175,7 @@ namespace PRINENOR.Modules.ObneVel.goods
         public string ShowDeleteIcon(string key, string isSysDefine)
         {
             // Built-in categories get no delete link either.
-            if (isSysDefine == ((int)DictDataIsSysDefine.TRUE).ToString("d"))  //系统默认
+            if (isSysDefine == ((int)DictDataIsSysDefine.Yes).ToString("d"))  //系统默认
             {
                 return "";
             }

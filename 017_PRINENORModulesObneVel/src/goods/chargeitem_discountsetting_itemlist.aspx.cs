@@ -10,10 +10,8 @@ using PRINENOR.Utils;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Controls;
 
-using PRINENOR.Modules.ObneVel.Core.Settings;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Business.Goods;
-using PRINENOR.Modules.ObneVel.Core.Business.Statistics;
 using PRINENOR.Modules.ObneVel.WebBase;
 
 
@@ -56,7 +54,7 @@ namespace PRINENOR.Modules.ObneVel.goods
 
                 IfSearch = false;
 
-                SqlCondition = "Status='" + ((int)ChargeItemStatus.Active).ToString("d") + "' AND Item_Code<>'00000' AND Item_Code<>'00001' AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000')";
+                SqlCondition = "Status='" + ((int)ChargeItemStatus.Enabled).ToString("d") + "' AND Item_Code<>'00000' AND Item_Code<>'00001' AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000')";
 
                 string keywords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
                 if (!string.IsNullOrEmpty(keywords))
@@ -140,7 +138,7 @@ namespace PRINENOR.Modules.ObneVel.goods
             {
                 string order = (DBConfig.DBVersion == DBVersion.SQL2000 ? "cast(RID as int) ASC" : "RID ASC");
                 DataTable dt = chargeItem.GetDataList(currPage, PageSize, SqlCondition, order);
-                BindDataAndPager(currPage, dt, PRINENOR.Controls.Pager.Stlye.Simple);
+                BindDataAndPager(currPage, dt, PRINENOR.Controls.Pager.Stlye.SIMPLE);
                 return true;
             }
             catch (Exception ex)
@@ -191,7 +189,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 try
                 {
                     string delErrorInfo = null;
-                    if (!chargeItem.Delete(int.Parse(ids), ref delErrorInfo))
+                    if (!chargeItem.Delete(int.Parse(ids), out delErrorInfo))
                     {
                         result = "删除失败：" + delErrorInfo;
                     }
@@ -215,7 +213,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 {
                     try
                     {
-                        bool success = chargeItem.UpdateStatus(id, ((int)ChargeItemStatus.Active).ToString("d"));
+                        bool success = chargeItem.UpdateStatus(id, ((int)ChargeItemStatus.Enabled).ToString("d"));
                         if (!success)
                         {
                             j++;

@@ -8,12 +8,9 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.Security;
 using PRINENOR.Utils;
-using PRINENOR.Modules.ObneVel.Core.Settings;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
-using PRINENOR.Modules.ObneVel.Core.Business.Admin;
+using static PRINENOR.FX.Core.SystemInfo;
 using PRINENOR.Modules.ObneVel.Core.Business.Goods;
 using PRINENOR.Modules.ObneVel.Core.Model.Goods;
-using PRINENOR.Modules.ObneVel.Core.Model.Admin;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.WebBase;
 
@@ -102,7 +99,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 itemCode = SecurityHelper.FiltrateSqlInjectionCharacters(itemCode);
                 dtbItemDiscount = itemDiscount.GetDataList("Shop_Code='" + this.ShopCode + "' AND Item_Code='" + itemCode + "'", "cast(Level_Code as int) ASC");
 
-                DataTable dtbLevel = new PRINENOR.Modules.ObneVel.Core.Business.Basic.MemberLevelDict().GetDataList("Status='" + ((int)MemberStatus.Active).ToString("d") + "'", "Level_Value ASC");//不取停用的会员级别
+                DataTable dtbLevel = new PRINENOR.Modules.ObneVel.Core.Business.Basic.MemberLevelDict().GetDataList("Status='" + ((int)MemberStatus.Normal).ToString("d") + "'", "Level_Value ASC");//不取停用的会员级别
 
 
                 this.myRepeater.DataSource = dtbLevel;

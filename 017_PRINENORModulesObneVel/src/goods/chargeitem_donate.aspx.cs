@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using PRINENOR.Log;
 using PRINENOR.Controls;
-using PRINENOR.FX.Core.Session;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core;
@@ -106,9 +104,9 @@ namespace PRINENOR.Modules.ObneVel.goods
             bizNo = string.Empty;
             errorInfo = string.Empty;
             //检查试用版限制功能
-            if (Core.SystemInfo.SoftInfo.SoftLevel == "1" || Core.SystemInfo.SoftInfo.SoftLevel == "2")//试用版
+            if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "1" || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "2")//试用版
             {
-                errorInfo = base.GetSoftFunctionLimitNoteMsg(Core.SystemInfo.SoftInfo.SoftLevelName);
+                errorInfo = base.GetSoftFunctionLimitNoteMsg(PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevelName);
                 return false;
             }
             donate = new Donate();
@@ -120,7 +118,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 donateInfo.Donate_BizNo = Request.Form["txtBizNo"];
 
                 //根据赠送类型的不同需要设置不同的参数
-                if (donateInfo.Donate_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateType.IndependentBill).ToString("d"))
+                if (donateInfo.Donate_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateType.FreeDonate).ToString("d"))
                 {
                     //设置会员信息
                     donateInfo.MemberID = Request.Form["hfMemberID"];
@@ -129,7 +127,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                     donateInfo.Name = Request.Form["hfMemberName"];
                     donateInfo.Customer_Type = ((int)Core.Enums.ConsumeCharge.CustomerType.Member).ToString("d");
                 }
-                else if (donateInfo.Donate_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateType.WalletChargeBill).ToString("d"))
+                else if (donateInfo.Donate_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateType.ChargeDonate).ToString("d"))
                 {
                     PRINENOR.Modules.ObneVel.Core.Model.Charge.WalletChargeInfo tempWalletChargeInfo = new Core.Business.Charge.WalletCharge().GetEntityByBizNo(donateInfo.Donate_BizNo);
                     if (tempWalletChargeInfo == null || tempWalletChargeInfo.RID == 0)
@@ -137,12 +135,12 @@ namespace PRINENOR.Modules.ObneVel.goods
                         errorInfo = "01|该单号不存在！";
                         return false;
                     }
-                    if (tempWalletChargeInfo.Bill_Status == ((int)Core.Enums.BillStatus.Cancel).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
+                    if (tempWalletChargeInfo.Bill_Status == ((int)Core.Enums.BillStatus.Canceled).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
                     {
                         errorInfo = "01|该单号对应的业务记录已经撤销，不能使用该单号赠送礼品！";
                         return false;
                     }
-                    if (tempWalletChargeInfo.Bill_Type == ((int)Core.Enums.BillType.Inval).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
+                    if (tempWalletChargeInfo.Bill_Type == ((int)Core.Enums.BillType.CXBill).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
                     {
                         errorInfo = "01|该单号对应的业务记录为冲销单，不能使用该单号赠送礼品！";
                         return false;
@@ -154,7 +152,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                     donateInfo.Name = tempWalletChargeInfo.Name;
                     donateInfo.Customer_Type = ((int)Core.Enums.ConsumeCharge.CustomerType.Member).ToString("d");
                 }
-                else if (donateInfo.Donate_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateType.ChargeBookBill).ToString("d"))
+                else if (donateInfo.Donate_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateType.ConsumeDonate).ToString("d"))
                 {
                     PRINENOR.Modules.ObneVel.Core.Model.Consume.ChargeBookMasterInfo tempChargeMasterInfo=new Core.Business.Consume.ChargeBookMaster().GetEntityByBizNo(donateInfo.Donate_BizNo);
                     if (tempChargeMasterInfo == null || tempChargeMasterInfo.Book_ID == 0)
@@ -162,12 +160,12 @@ namespace PRINENOR.Modules.ObneVel.goods
                         errorInfo = "01|该单号不存在！";
                         return false;
                     }
-                    if (tempChargeMasterInfo.Bill_Status == ((int)Core.Enums.BillStatus.Cancel).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
+                    if (tempChargeMasterInfo.Bill_Status == ((int)Core.Enums.BillStatus.Canceled).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
                     {
                         errorInfo = "01|该单号对应的业务记录已经撤销，不能使用该单号赠送礼品！";
                         return false;
                     }
-                    if (tempChargeMasterInfo.Bill_Type == ((int)Core.Enums.BillType.Inval).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
+                    if (tempChargeMasterInfo.Bill_Type == ((int)Core.Enums.BillType.CXBill).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
                     {
                         errorInfo = "01|该单号对应的业务记录为冲销单，不能使用该单号赠送礼品！";
                         return false;
@@ -230,8 +228,8 @@ namespace PRINENOR.Modules.ObneVel.goods
                 }
                 donateInfo.DonateItems = donateItems;
 
-                donateInfo.Bill_Status = ((int)Core.Enums.BillStatus.Nornal).ToString("d");
-                donateInfo.Bill_Type = ((int)Core.Enums.BillType.Normal).ToString("d");
+                donateInfo.Bill_Status = ((int)Core.Enums.BillStatus.Normal).ToString("d");
+                donateInfo.Bill_Type = ((int)Core.Enums.BillType.NormalBill).ToString("d");
                 donateInfo.BCX_BizNo = "";
                 donateInfo.CX_BizNo = "";
                 donateInfo.Stock_Bill_No = "";//此参数由后台的业务逻辑层设置
@@ -249,14 +247,14 @@ namespace PRINENOR.Modules.ObneVel.goods
                     return false;
                 }
 
-                if (donateInfo.Donate_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateType.IndependentBill).ToString("d"))
+                if (donateInfo.Donate_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateType.FreeDonate).ToString("d"))
                 {
                     if (string.IsNullOrEmpty(donateInfo.Name)) { errorInfo = "01|[会员姓名]该项不能为空!"; return false; }
                     if (string.IsNullOrEmpty(donateInfo.CardNo)) { errorInfo = "01|[会员卡号]该项不能为空!"; return false; }
                     if (string.IsNullOrEmpty(donateInfo.MemberID)) { errorInfo = "01|[会员ID]该项不能为空!"; return false; }
                 }
-                else if (donateInfo.Donate_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateType.WalletChargeBill).ToString("d") ||
-                    donateInfo.Donate_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateType.ChargeBookBill).ToString("d")
+                else if (donateInfo.Donate_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateType.ChargeDonate).ToString("d") ||
+                    donateInfo.Donate_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateType.ConsumeDonate).ToString("d")
                     )
                 {
                     //其他赠送类型，需要验证“业务单号”

@@ -13,9 +13,8 @@ using PRINENOR.Controls;
 using PRINENOR.Modules.ObneVel.Core.Model.Goods;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Business.Goods;
-using PRINENOR.Modules.ObneVel.Core.Business.Personnel;
-using Chaokers.CN.SysMembership.API;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using Dalrora.UPMS.API;
+using static PRINENOR.FX.Core.SystemInfo;
 
 namespace PRINENOR.Modules.ObneVel.goods
 {
@@ -118,7 +117,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                     }
                 }
                 #endregion
-                DataTable _dt = new ChargeItemCategoryDict().GetDataList("Status='" + ChargeItemCategoryStatus.Normal.ToString("d") + "'", "Category_Code ASC");
+                DataTable _dt = new ChargeItemCategoryDict().GetDataList("Status='" + ChargeItemCategoryStatus.Enabled.ToString("d") + "'", "Category_Code ASC");
                 ddlCategory.DataSource = _dt;
                 ddlCategory.DataTextField = "Category_Name";
                 ddlCategory.DataValueField = "Category_Code";
@@ -261,7 +260,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 }
                 chargeItemInfo.Is_Support_SaleStrategy = "1";
 
-                if (chargeItemInfo.Item_Type == ChargeItemType.Goods.ToString("d"))
+                if (chargeItemInfo.Item_Type == ChargeItemType.Product.ToString("d"))
                 {
                     chargeItemInfo.Is_Auto_StockManage = Request.Form["ddlStockManage"];
                     chargeItemInfo.Min_Level_Number = Decimal.Parse(Request.Form["txtMinLevelNumber"]);
@@ -326,13 +325,13 @@ namespace PRINENOR.Modules.ObneVel.goods
                     return false;
                 }
 
-                if (chargeItemInfo.Commision_Type == ChargeItemCommisionType.Scale.ToString("d") && chargeItemInfo.Commision_XS > 1)
+                if (chargeItemInfo.Commision_Type == ChargeItemCommisionType.ByRate.ToString("d") && chargeItemInfo.Commision_XS > 1)
                 {
                     errorInfo = "01|当提成类型为按比例计提时，提成系数不能大于1";
                     return false;
                 }
 
-                if (chargeItemInfo.Commision_Type == ChargeItemCommisionType.Amount.ToString("d") && chargeItemInfo.Commision_XS > chargeItemInfo.Price)
+                if (chargeItemInfo.Commision_Type == ChargeItemCommisionType.ByAmount.ToString("d") && chargeItemInfo.Commision_XS > chargeItemInfo.Price)
                 {
                     errorInfo = "01|当提成类型为按金额计提时，提成系数不能大于项目单价";
                     return false;
@@ -360,7 +359,7 @@ namespace PRINENOR.Modules.ObneVel.goods
             // 2 - 执行相应操作
             try
             {
-                chargeItemInfo.Status = ChargeItemStatus.Normal.ToString("d");
+                chargeItemInfo.Status = ChargeItemStatus.Enabled.ToString("d");
                 chargeItemInfo.Is_SysDefine = SysDefineFlag.No.ToString("d");
 
                 chargeItemInfo.Create_Date = DateTime.Now;
@@ -431,7 +430,7 @@ namespace PRINENOR.Modules.ObneVel.goods
 
                 chargeItemInfo.Is_Support_SaleStrategy = "1";
 
-                if (chargeItemInfo.Item_Type == ChargeItemType.Goods.ToString("d"))
+                if (chargeItemInfo.Item_Type == ChargeItemType.Product.ToString("d"))
                 {
                     chargeItemInfo.Is_Auto_StockManage = Request.Form["ddlStockManage"];
                     chargeItemInfo.Min_Level_Number = Decimal.Parse(Request.Form["txtMinLevelNumber"]);
@@ -484,13 +483,13 @@ namespace PRINENOR.Modules.ObneVel.goods
                     return false;
                 }
 
-                if (chargeItemInfo.Commision_Type == ChargeItemCommisionType.Scale.ToString("d") && chargeItemInfo.Commision_XS > 1)
+                if (chargeItemInfo.Commision_Type == ChargeItemCommisionType.ByRate.ToString("d") && chargeItemInfo.Commision_XS > 1)
                 {
                     errorInfo = "01|当提成类型为按比例计提时，提成系数不能大于1";
                     return false;
                 }
 
-                if (chargeItemInfo.Commision_Type == ChargeItemCommisionType.Amount.ToString("d") && chargeItemInfo.Commision_XS > chargeItemInfo.Price)
+                if (chargeItemInfo.Commision_Type == ChargeItemCommisionType.ByAmount.ToString("d") && chargeItemInfo.Commision_XS > chargeItemInfo.Price)
                 {
                     errorInfo = "01|当提成类型为按金额计提时，提成系数不能大于项目单价";
                     return false;

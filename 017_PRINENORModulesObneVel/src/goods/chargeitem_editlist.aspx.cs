@@ -9,8 +9,9 @@ using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Business.Goods;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using Evvilio.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 
+using Config = PRINENOR.FX.Core.Config;
 namespace PRINENOR.Modules.ObneVel.goods
 {
     public class chargeitem_editlist : BasePage_EditList_Pager_NoFresh
@@ -243,7 +244,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 try
                 {
                     string operater_ErrorDesc = null;
-                    bool delSucceeded = chargeItem.Delete(int.Parse(ids), ref operater_ErrorDesc);
+                    bool delSucceeded = chargeItem.Delete(int.Parse(ids), out operater_ErrorDesc);
                     if (delSucceeded == false)
                     {
                         result = "删除失败：" + operater_ErrorDesc;
@@ -268,7 +269,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                     try
                     {
                         if (chargeItem.UpdateStatus(id,
-                            ((int)ChargeItemStatus.Normal).ToString("d")) == false)
+                            ((int)ChargeItemStatus.Enabled).ToString("d")) == false)
                         {
                             failed++;
                             continue;
@@ -294,7 +295,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                     try
                     {
                         if (chargeItem.UpdateStatus(id,
-                            ((int)ChargeItemStatus.Stopped).ToString("d")) == false)
+                            ((int)ChargeItemStatus.Disabled).ToString("d")) == false)
                         {
                             failed++;
                             continue;
@@ -326,7 +327,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 {
                     try
                     {
-                        if (chargeItem.ConvertToGlobal(id, base.ShopCode, ref operater_ErrorDesc) == false)
+                        if (chargeItem.ConvertToGlobal(id, base.ShopCode, out operater_ErrorDesc) == false)
                         {
                             failed++;
                             continue;

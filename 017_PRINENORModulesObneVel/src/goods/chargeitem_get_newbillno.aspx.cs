@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.Security;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
-using PRINENOR.Modules.ObneVel.Core.Settings;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale;
 using PRINENOR.Modules.ObneVel.Core.Enums;

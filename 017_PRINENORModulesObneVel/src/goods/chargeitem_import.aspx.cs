@@ -343,7 +343,7 @@ namespace PRINENOR.Modules.ObneVel.goods
             if (ddlImportOption.SelectedValue == "1")
             {
                 //判断是否拥有导入全局数据字典的权限
-                if (!Evvilio.CN.SysMembership.API.Privilege.HasGlobalDataPrivs(base.UserID))
+                if (!Dalrora.UPMS.API.Privilege.HasGlobalDataPrivs(base.UserID))
                 {
                     ShowNoteInfo("您没有导入全局数据字典的权限！", System.Drawing.Color.Red);
                     return;
@@ -395,8 +395,8 @@ namespace PRINENOR.Modules.ObneVel.goods
                     memberDiscount = dr["会员折扣"].ToString(); 
 
                     //商品类型转换
-                    if (itemType == "服务") itemType = ((int)ChargeItemType.Service).ToString("d");
-                    else if (itemType == "商品") itemType = ((int)ChargeItemType.Goods).ToString("d");
+                    if (itemType == "服务") itemType = ((int)ChargeItemType.ServiceItem).ToString("d");
+                    else if (itemType == "商品") itemType = ((int)ChargeItemType.Product).ToString("d");
 
                     //一致性检查－按比例或按金额计提而系数为空时，系数取0
                     if (string.IsNullOrEmpty(commisionXS) && commisionType != "不计提")
@@ -411,8 +411,8 @@ namespace PRINENOR.Modules.ObneVel.goods
                     //提成类型转换
                     if (string.IsNullOrEmpty(commisionType)) commisionType = ((int)ChargeItemCommisionType.None).ToString("d");
                     else if (commisionType == "不计提") commisionType = ((int)ChargeItemCommisionType.None).ToString("d");
-                    else if (commisionType == "按比例计提") commisionType = ((int)ChargeItemCommisionType.Per).ToString("d");
-                    else if (commisionType == "按金额计提") commisionType = ((int)ChargeItemCommisionType.Amount).ToString("d");
+                    else if (commisionType == "按比例计提") commisionType = ((int)ChargeItemCommisionType.ByRate).ToString("d");
+                    else if (commisionType == "按金额计提") commisionType = ((int)ChargeItemCommisionType.ByAmount).ToString("d");
 
                     //会员折扣
                     if (string.IsNullOrEmpty(memberDiscount)) memberDiscount = "1";
@@ -453,7 +453,7 @@ namespace PRINENOR.Modules.ObneVel.goods
 
                         model.Remark = ""; //备注 
                         model.Member_Discount = decimal.Parse(memberDiscount); //会员折扣
-                        model.Status = ((int)ChargeItemStatus.Validate).ToString("d");
+                        model.Status = ((int)ChargeItemStatus.Enabled).ToString("d");
                         model.Shop_Code = shopCode;
 
                         model.Is_Auto_StockManage = ((int)ChargeItemStockManage.No).ToString("d");

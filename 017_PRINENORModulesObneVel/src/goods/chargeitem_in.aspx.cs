@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Web.UI;
-using PRINENOR.Log;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core;
@@ -11,7 +10,7 @@ using PRINENOR.Modules.ObneVel.Core.Business.Goods;
 using System.Web.UI.WebControls;
 using System.Linq;
 using System.Drawing;
-using SoftInfo = PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo;
+using SoftInfo = PRINENOR.FX.Core.SystemInfo.SoftInfo;
 
 namespace PRINENOR.Modules.ObneVel.goods
 {
@@ -130,9 +129,9 @@ namespace PRINENOR.Modules.ObneVel.goods
                 string totalAmount = Request.Form["hfTotalAmount"];
 
                 string supplierType = "";
-                if (inClassCode == "02") { supplierType = ChargeItemSupplierType.Gift.ToString("d"); }
+                if (inClassCode == "02") { supplierType = ChargeItemSupplierType.Other.ToString("d"); }
                 else
-                { supplierType = ChargeItemSupplierType.CommonUse.ToString("d"); }
+                { supplierType = ChargeItemSupplierType.Other.ToString("d"); }
 
                 string itemTypeArr = Request.Form["hfItemType"];
                 string itemCategoryArr = Request.Form["hfItemCategory"];
@@ -235,7 +234,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 billInfo.Print_Count = 0;
                 billInfo.Last_Print_Date = DateHelper.NULL_DATE;
 
-                billInfo.Status = ChargeItemBillStatus.Register.ToString("d");
+                billInfo.Status = ChargeItemBillStatus.NewBill.ToString("d");
 
                 billInfo.Remark = remark;
                 billInfo.Shop_Code = ShopCode;

@@ -11,7 +11,6 @@ using PRINENOR.Utils;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Controls;
 
-using PRINENOR.Modules.ObneVel.Core.Settings;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale;
 using PRINENOR.Modules.ObneVel.Core.Business.Goods;
@@ -202,7 +201,7 @@ namespace PRINENOR.Modules.ObneVel.goods
 
                 decimal totalAmount = 0;
                 int totalQuantity = 0;
-                inBill.GetBillItemTotalAmount(SqlCondition, ref totalAmount, ref totalQuantity);
+                inBill.GetBillItemTotalAmount(SqlCondition, out totalAmount, out totalQuantity);
                 this.TotalAmount = totalAmount;
                 this.TotalQuantity = totalQuantity;
           

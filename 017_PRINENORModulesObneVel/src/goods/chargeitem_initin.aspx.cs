@@ -9,7 +9,6 @@ using PRINENOR.Modules.ObneVel.Core.Business.Goods;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model.Goods;
 using PRINENOR.Modules.ObneVel.WebBase;
-using PRINENOR.Modules.ObneVel.Core.Business.System;
 using PRINENOR.FX.Core.Config;
 
 namespace PRINENOR.Modules.ObneVel.goods
@@ -111,11 +110,11 @@ namespace PRINENOR.Modules.ObneVel.goods
             billNoList = null;
             errorInfo = string.Empty;
 
-            if (Core.SystemInfo.SoftInfo.SoftLevel == ((int)Core.Enums.SoftLevel.ShopMaster).ToString("d")
-                || Core.SystemInfo.SoftInfo.SoftLevel == ((int)Core.Enums.SoftLevel.Shop).ToString("d"))
+            if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == PRINENOR.BizComponents.CommonEntities.Enums.SoftLevel.Free
+                || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == PRINENOR.BizComponents.CommonEntities.Enums.SoftLevel.Basic)
             {
                 //当前版本值开通了%s权限
-                errorInfo = GetSoftFunctionLimitNoteMsg(Core.SystemInfo.SoftInfo.SoftLevelName);
+                errorInfo = GetSoftFunctionLimitNoteMsg(PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevelName);
                 return false;
             }
 
@@ -128,7 +127,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 string classCode = "01";
                 string storageCode = "";
                 string supplierCode = ""; //供应商编码为空
-                string supplierType = ((int)ChargeItemSupplierType.SHOP).ToString("d");
+                string supplierType = ((int)ChargeItemSupplierType.Other).ToString("d");
                 string remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
                 string totalAmount = Request.Form["hfTotalAmount"] as string;
                 
@@ -251,7 +250,7 @@ namespace PRINENOR.Modules.ObneVel.goods
             {
                 sError = null;
                 //执行新增
-                bool bResult = new Core.Business.Goods.InBill().Add_AutoSplitBill(info, base.SystemConfig, ref billNoList, ref sError);
+                bool bResult = new Core.Business.Goods.InBill().Add_AutoSplitBill(info, base.SystemConfig, out billNoList, out sError);
                 if (bResult)
                 {
                     //单号和错误提示

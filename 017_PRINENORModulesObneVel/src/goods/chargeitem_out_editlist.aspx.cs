@@ -109,7 +109,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                         this.IfSearch = true;
                     }
 
-                    string classCode = SecurityHelper.FiltrateSqlInjectionCharacters(WebForm.GetStringFromQueryString("classcode"));
+                    string classCode = SecurityHelper.FiltrateSqlInjectionCharacters(RequestHelper.GetStringFromQueryString("classcode"));
                     if (!string.IsNullOrEmpty(classCode))
                     {
                         this.SqlCondition += " AND Out_Class_Code='" + classCode + "'";
@@ -157,7 +157,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 this.RdCnt = this.outBill.GetBillItemDataListCnt(this.SqlCondition);
                 decimal outTotalAmount = (decimal)0.0;
                 int outTotalQuantity = 0;
-                this.outBill.GetBillItemTotalAmount(this.SqlCondition, ref outTotalAmount, ref outTotalQuantity);
+                this.outBill.GetBillItemTotalAmount(this.SqlCondition, out outTotalAmount, out outTotalQuantity);
                 TotalAmount = outTotalAmount;
                 TotalQuantity = (decimal)outTotalQuantity;
             }

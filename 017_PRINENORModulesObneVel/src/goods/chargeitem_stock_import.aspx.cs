@@ -16,7 +16,7 @@ using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Model.Goods;
 using PRINENOR.Modules.ObneVel.Core.Business.Goods;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 
 namespace PRINENOR.Modules.ObneVel.goods
 {
@@ -377,7 +377,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 model.Last_Print_Date = DateHelper.NULL_DATE;
                 // The bill is created already in the approved status, with the importer recorded
                 // as both registrar and checker.
-                model.Status = ((int)ChargeItemBillStatus.EndApp).ToString("d");
+                model.Status = ((int)ChargeItemBillStatus.Checked).ToString("d");
                 model.Remark = "库存批量导入";
                 model.Shop_Code = base.ShopCode;
                 model.Shop_Name = base.ShopName;
@@ -397,7 +397,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                     string newRowKey = null;
                     // The bill is added once with every line. On failure, the text left in
                     // newRowKey is shown as the error.
-                    if (new InBill().Add(model, base.SystemConfig, ref newRowKey))
+                    if (new InBill().Add(model, base.SystemConfig, out newRowKey))
                     {
                         ShowNoteInfo("导入完毕！共 " + totalCnt.ToString() + " 条记录， 全部导入成功！", System.Drawing.Color.Green);
                         btnSubmit.Enabled = false;
@@ -420,7 +420,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                     string newRowKey = null;
                     // On partial success the bill still holds every accepted line. The file is
                     // kept and the failures go to the session.
-                    if (new InBill().Add(model, base.SystemConfig, ref newRowKey))
+                    if (new InBill().Add(model, base.SystemConfig, out newRowKey))
                     {
                         //部分成功
                         Session["GOODS_STOCK_IMPORTERRORS"] = dtFailList;

@@ -4,8 +4,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data;
-using PRINENOR.Log;
-using PRINENOR.FX.Core.Session;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Utils;
@@ -26,7 +24,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 SaveCurrentPageIndex(hfCurrPage);
                 //==================================
                 IfSearch = false;
-                SqlCondition = "Item_Type='" + ((int)Core.Enums.ChargeItemType.Goods).ToString("d") + "' AND Stock_Shop_Code='"+ShopCode+"'";
+                SqlCondition = "Item_Type='" + ((int)Core.Enums.ChargeItemType.Product).ToString("d") + "' AND Stock_Shop_Code='"+ShopCode+"'";
                 //==================================
                 string keyWords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
                 string searchField = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchfield"]);

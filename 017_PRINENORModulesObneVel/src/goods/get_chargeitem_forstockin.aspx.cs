@@ -37,8 +37,8 @@ namespace PRINENOR.Modules.ObneVel.goods
         {
             Core.Business.Goods.ChargeItemDict chargeItemDictBus = new Core.Business.Goods.ChargeItemDict();
 
-            string sqlCondition = "Status='" + ((int)(Core.Enums.ChargeItemStatus.Valid)).ToString("D")
-                                       + "' AND Item_Type='"+ ((int)(Core.Enums.ChargeItemType.Goods))
+            string sqlCondition = "Status='" + ((int)(Core.Enums.ChargeItemStatus.Enabled)).ToString("D")
+                                       + "' AND Item_Type='"+ ((int)(Core.Enums.ChargeItemType.Product))
                                        + "' AND Item_Code<>'00000' "
                                        + " AND (Shop_Code='" + this.ShopCode + "' OR Shop_Code='000')"; ;
             if (!string.IsNullOrEmpty(keywords))

@@ -107,7 +107,7 @@ namespace PRINENOR.Modules.ObneVel.goods
 
             try
             {
-                supplierInfo.Status = ((int)(Core.Enums.DictDataStatus.Using)).ToString("d");
+                supplierInfo.Status = ((int)(Core.Enums.DictDataStatus.Enabled)).ToString("d");
                  
                 string result = null;
                 bool opResult = supplier.Add(supplierInfo, out result);

@@ -52,10 +52,10 @@ namespace PRINENOR.Modules.ObneVel.goods
             if (!Page.IsPostBack)
             {
 
-                dtbCategoryAll = category.GetDataList(string.Format("Status='{0}'", (int)Enums.ChargeItemCategoryStatus.Valid), "Category_Code ASC");
+                dtbCategoryAll = category.GetDataList(string.Format("Status='{0}'", (int)Enums.ChargeItemCategoryStatus.Enabled), "Category_Code ASC");
                 dtbChargeItemAll = chargeItem.GetDataList(
                     string.Format("Item_Type<>'{0}' AND Item_Code<>'00000' AND Item_Code<>'00001' AND (Shop_Code='{1}' OR Shop_Code='000') AND Status='{2}'",
-                    (int)Enums.ChargeItemType.Medical, ShopCode, (int)Enums.ChargeItemStatus.Valid), "Input_Code ASC");
+                    (int)Enums.ChargeItemType.ServiceItem, ShopCode, (int)Enums.ChargeItemStatus.Enabled), "Input_Code ASC");
 
                 rpChargeItemCategory.DataSource = dtbCategoryAll;
                 rpChargeItemCategory.DataBind();

@@ -160,7 +160,7 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                 DateTime from_date = DateTime.Parse(this.BeginDate);
                 DateTime to_date = DateTime.Parse(this.EndDate).AddDays(1);
                 // 如果为A版或者B版或者C版，则将起始时间和截止时间set为空
-                if (Core.SystemInfo.SoftInfo.SoftLevel == "1" || Core.SystemInfo.SoftInfo.SoftLevel == "2" || Core.SystemInfo.SoftInfo.SoftLevel == "3")
+                if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "1" || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "2" || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "3")
                 {
                     from_date = DateHelper.NULL_DATE;
                     to_date = DateHelper.NULL_DATE;

@@ -10,9 +10,7 @@ using System.Xml.XPath;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
-using PRINENOR.Modules.ObneVel.Core.Entity;
 using PRINENOR.Modules.ObneVel.Core.Business;
-using PRINENOR.Modules.ObneVel.Core.Entity.Custom;
 using PRINENOR.Modules.ObneVel.Core.Business.Goods;
 using PRINENOR.Modules.ObneVel.Core.Business.Query;
 namespace PRINENOR.Modules.ObneVel.leaderquery

@@ -5,7 +5,7 @@ using PRINENOR.Modules.ObneVel.Core;
 using	PRINENOR.Modules.ObneVel.Core.Business;
 using	PRINENOR.Modules.ObneVel.Core.Enums;
 using	PRINENOR.Modules.ObneVel.WebBase;
-using	VA.Utils;
+using PRINENOR.Utils;
 using	System;
 using	System.Collections.Generic;
 using	System.Data;
@@ -113,7 +113,7 @@ using PRINENOR.FX.Core.Config;
 				
 				decimal		totalConsumeAmount	=	0.0M;
 				decimal		totalCommisionAmount	=	0.0M;
-				statObj.GetEmployeeCommisionTotalAmount(SqlCondition,ref totalConsumeAmount,ref totalCommisionAmount);
+				statObj.GetEmployeeCommisionTotalAmount(SqlCondition,out totalConsumeAmount,out totalCommisionAmount);
 				this.TotalConsumeAmount		=	totalConsumeAmount;
 				this.TotalCommisionAmount	=	totalCommisionAmount;
 			}

@@ -11,7 +11,7 @@ using	System.Web.UI.HtmlControls;
 using	System.Web.UI.WebControls;
 using	PRINENOR.Modules.ObneVel.Core.Business;
 using	PRINENOR.Modules.ObneVel.Core.Business.Query;
-using	VA.Utils;
+using PRINENOR.Utils;
     public class sale_analysis_fenleixiaoshou : BasePage_Edit
     {
         public decimal TotalCharges

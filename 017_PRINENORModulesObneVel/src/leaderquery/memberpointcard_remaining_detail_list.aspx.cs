@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.Modules.ObneVel.Core.Base;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Business.Query;
 using PRINENOR.Modules.ObneVel.WebBase;

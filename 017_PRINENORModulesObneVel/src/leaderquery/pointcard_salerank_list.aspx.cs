@@ -3,7 +3,7 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Business;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Utils;
 using System;

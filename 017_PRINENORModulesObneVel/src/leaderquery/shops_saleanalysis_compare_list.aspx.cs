@@ -11,7 +11,7 @@ using System.Globalization;
 using System.Web.Security;
 using PRINENOR.Modules.ObneVel.Core.Business.Query;
 using System.Data;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 
 namespace PRINENOR.Modules.ObneVel.leaderquery
 {

@@ -103,7 +103,7 @@ namespace PRINENOR.Modules.ObneVel.member
             }
 
             //检测会员状态：已挂失的会员不能修正
-            if (sMemberStatus == MemberStatus.LockedOut.ToString("d"))
+            if (sMemberStatus == MemberStatus.Freezed.ToString("d"))
             {
                 errorInfo = "该会员已经挂失，不能对其账户进行修正！";
                 return false;

@@ -10,8 +10,6 @@ using PRINENOR.Modules.ObneVel.WebBase;
 
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Core.Configuration;
-using PRINENOR.Modules.ObneVel.WebBase.Util;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Enums;

@@ -11,8 +11,6 @@ using PRINENOR.Modules.ObneVel.WebBase;
 
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Core.Configuration;
-using PRINENOR.Modules.ObneVel.WebBase.Util;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Enums;
@@ -108,7 +106,7 @@ namespace PRINENOR.Modules.ObneVel.member
             }
 
             // An already frozen member is refused, so the same loss is never logged twice.
-            if (oldStatus == ((int)MemberStatus.FROZEN).ToString("d"))
+            if (oldStatus == ((int)MemberStatus.Freezed).ToString("d"))
             {
                 errorInfo = "该会员已经挂失，不能重复挂失！";
                 return false;
@@ -118,7 +116,7 @@ namespace PRINENOR.Modules.ObneVel.member
                 string tmpErrorInfo=null;
                 // The old status is passed along with the new one, so the update can check against
                 // what was read.
-                bool ret = memberObj.UpdateStatus(memberID, oldStatus, ((int)MemberStatus.FROZEN).ToString("d"),
+                bool ret = memberObj.UpdateStatus(memberID, oldStatus, ((int)MemberStatus.Freezed).ToString("d"),
                     this.EmployeeID, this.EmployeeName, DateTime.Now, this.ShopCode, this.ShopName,
                     out logID,out tmpErrorInfo);
                 if (ret)

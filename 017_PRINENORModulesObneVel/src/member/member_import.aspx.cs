@@ -539,7 +539,7 @@ namespace PRINENOR.Modules.ObneVel.member
                     }
                     else if (sStatus == "挂失")
                     {
-                        sStatus = ((int)MemberStatus.LockedOut).ToString("d");
+                        sStatus = ((int)MemberStatus.Freezed).ToString("d");
                     }
 
 

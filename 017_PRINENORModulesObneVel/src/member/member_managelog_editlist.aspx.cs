@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Business;
 using PRINENOR.FX.Core.Model;
-using PRINENOR.FX.Core.Enums;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.FX.WebBase;
 

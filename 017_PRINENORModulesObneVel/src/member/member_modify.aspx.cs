@@ -11,15 +11,11 @@ using PRINENOR.Modules.ObneVel.WebBase;
 
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Core.Configuration;
-using PRINENOR.Modules.ObneVel.WebBase.Util;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core;
-using PRINENOR.Modules.ObneVel.WebBase.Business;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale;
-using PRINENOR.Modules.ObneVel.Core.Enums.Sale;
 using System.Data.SqlClient;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 

@@ -9,7 +9,6 @@ using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Business.Security;
 
 namespace PRINENOR.Modules.ObneVel.member
 {

@@ -11,15 +11,11 @@ using PRINENOR.Modules.ObneVel.WebBase;
 
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Core.Configuration;
-using PRINENOR.Modules.ObneVel.WebBase.Util;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core;
-using PRINENOR.Modules.ObneVel.WebBase.Business;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale;
-using PRINENOR.Modules.ObneVel.Core.Enums.Sale;
 using System.Data.SqlClient;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 
@@ -112,7 +108,7 @@ namespace PRINENOR.Modules.ObneVel.member
 
                 MemberLevelDict levelDict=new MemberLevelDict();
                 DataTable dt =
-                    levelDict.GetDataList("Is_Default='" + ((int)MemberLevel.IsDefault.DEFAULT).ToString("d") + "'", "Level_Code ASC");
+                    levelDict.GetDataList("Is_Default='" + ((int)MemberLevel.IsDefault.Yes).ToString("d") + "'", "Level_Code ASC");
                 // Registration cannot go ahead without a default level, so the missing setting is
                 // reported.
                 if (dt == null || dt.Rows.Count == 0)
@@ -184,7 +180,7 @@ namespace PRINENOR.Modules.ObneVel.member
                 memberInfo.Last_Consume_Date = DateHelper.NULL_DATE;
                 memberInfo.Last_Charge_Date = DateHelper.NULL_DATE;
                 memberInfo.Last_Cosume_ShopID = "";
-                memberInfo.Status = ((int)MemberStatus.NORMAL).ToString("d");                
+                memberInfo.Status = ((int)MemberStatus.Normal).ToString("d");                
 
                 string tmpErrorInfo = null;
                 string newMemberID = "";

@@ -11,10 +11,8 @@ using PRINENOR.FX.Core;
 using PRINENOR.Modules.ObneVel.WebBase;
 
 using System.Web.SessionState;
-using System.Web.Services;
 
-using Evvilio.CN.SysMembership.API;
-using Evvilio.CN.SysMembership;
+using Dalrora.UPMS.API;
 using PRINENOR.FX.Log;
 using PRINENOR.Modules.ObneVel.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Business;
@@ -104,7 +102,7 @@ namespace PRINENOR.Modules.ObneVel.member
             try
             {
                 string errorMsg = null;
-                bool save_flag = obj.UpdatePasswordByOperator(hfMemberID_value, txtNewPassword_value, this.EmployeeID, this.EmployeeName, DateTime.Now, this.ShopCode, this.ShopName, ref errorMsg);
+                bool save_flag = obj.UpdatePasswordByOperator(hfMemberID_value, txtNewPassword_value, this.EmployeeID, this.EmployeeName, DateTime.Now, this.ShopCode, this.ShopName, out errorMsg);
                 if (save_flag)
                 {
                     return true;

@@ -11,8 +11,6 @@ using PRINENOR.Modules.ObneVel.WebBase;
 
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Core.Configuration;
-using PRINENOR.Modules.ObneVel.WebBase.Util;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Enums;
@@ -107,7 +105,7 @@ namespace PRINENOR.Modules.ObneVel.member
 
             // Only NORMAL is refused here. Any other status, not just FROZEN, is set back to
             // NORMAL.
-            if (oldStatus == ((int)MemberStatus.NORMAL).ToString("d"))
+            if (oldStatus == ((int)MemberStatus.Normal).ToString("d"))
             {
                 errorInfo = "该会员没有挂失，不需要取消挂失！";
                 return false;
@@ -115,7 +113,7 @@ namespace PRINENOR.Modules.ObneVel.member
 		    try
 		    {
                 string tmpErrorInfo = null;
-                bool ret = memberObj.UpdateStatus(memberID, oldStatus, ((int)MemberStatus.NORMAL).ToString("d"),
+                bool ret = memberObj.UpdateStatus(memberID, oldStatus, ((int)MemberStatus.Normal).ToString("d"),
                     this.EmployeeID, this.EmployeeName, DateTime.Now, this.ShopCode, this.ShopName,
                     out logID, out tmpErrorInfo);
                 if (ret)

@@ -258,7 +258,7 @@ namespace PRINENOR.Modules.ObneVel.notification
             // Charge_Biz_Type is stored as a string, so each enum value is compared through
             // ToString("d"), its numeric form; a type matching no branch leaves notifyMessage
             // empty and still sends it.
-            if (cm.Charge_Biz_Type == Core.Enums.ConsumeCharge.ChargeBizType.Consume.ToString("d"))
+            if (cm.Charge_Biz_Type == Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge.ToString("d"))
             {
                 notifyMessage = this.GetTemplateContent("CONSUMECHARGE_NOTIFICATION_MSG"); //"尊敬的会员{MemberName}，您好，您于{DateTime}在我店消费{ConsumeAmount}元（付款方式：{PayTypeName}），赠送积分{DonatePoints}分，当前账户余额为：{AccountBalance}，当前积分为：{AccountPoints}，感谢您对本店的支持！--{CompanyName}{ShopName}";
                 notifyMessage = notifyMessage.Replace("{MemberName}", memberName);
@@ -271,7 +271,7 @@ namespace PRINENOR.Modules.ObneVel.notification
                 notifyMessage = notifyMessage.Replace("{CompanyName}", CompanyName);
                 notifyMessage = notifyMessage.Replace("{ShopName}", cm.Shop_Name);
             }
-            else if (cm.Charge_Biz_Type == Core.Enums.ConsumeCharge.ChargeBizType.PointCardCharge.ToString("d"))
+            else if (cm.Charge_Biz_Type == Core.Enums.ConsumeCharge.ChargeBizType.PointCardConsumeCharge.ToString("d"))
             {
                 notifyMessage = this.GetTemplateContent("CONSUME_POINTCARD_CHARGE_NOTIFICATION_MSG"); //"尊敬的会员{MemberName}，您好，您于{DateTime}在我店进行了划次消费（计次卡：{PointCardName}，划次数量：{PointCardConsumeQuantity}），赠送积分{DonatePoints}分，当前积分为：{AccountPoints}，感谢您对本店的支持！--{CompanyName}{ShopName}";
                 notifyMessage = notifyMessage.Replace("{MemberName}", memberName);
@@ -286,7 +286,7 @@ namespace PRINENOR.Modules.ObneVel.notification
                 notifyMessage = notifyMessage.Replace("{CompanyName}", CompanyName);
                 notifyMessage = notifyMessage.Replace("{ShopName}", cm.Shop_Name);
             }
-            else if (cm.Charge_Biz_Type == Core.Enums.ConsumeCharge.ChargeBizType.PointCharge.ToString("d"))
+            else if (cm.Charge_Biz_Type == Core.Enums.ConsumeCharge.ChargeBizType.NormalPointConsumeCharge.ToString("d"))
             {
                 notifyMessage = this.GetTemplateContent("CONSUME_POINT_CHARGE_NOTIFICATION_MSG");//"尊敬的会员{MemberName}，您好，您于{DateTime}在我店进行了划次消费，赠送积分{DonatePoints}分，当前账户余额为：{AccountBalance}，当前积分为：{AccountPoints}，感谢您对本店的支持！--{CompanyName}{ShopName}";
                 notifyMessage = notifyMessage.Replace("{MemberName}", memberName);
@@ -297,7 +297,7 @@ namespace PRINENOR.Modules.ObneVel.notification
                 notifyMessage = notifyMessage.Replace("{CompanyName}", CompanyName);
                 notifyMessage = notifyMessage.Replace("{ShopName}", cm.Shop_Name);
             }
-            else if (cm.Charge_Biz_Type == Core.Enums.ConsumeCharge.ChargeBizType.SimpleCharge.ToString("d"))
+            else if (cm.Charge_Biz_Type == Core.Enums.ConsumeCharge.ChargeBizType.SimpleConsumeCharge.ToString("d"))
             {
                 notifyMessage = this.GetTemplateContent("CONSUME_SIMPLE_CHARGE_NOTIFICATION_MSG"); //"尊敬的会员{MemberName}，您好，您于{DateTime}在我店消费{ConsumeAmount}元（付款方式：{PayTypeName}），赠送积分{DonatePoints}分，当前积分为：{AccountPoints}，感谢您对本店的支持！--{CompanyName}{ShopName}";
                 notifyMessage = notifyMessage.Replace("{MemberName}", memberName);
@@ -569,7 +569,7 @@ namespace PRINENOR.Modules.ObneVel.notification
         {
             // SoftLevel is compared as a string, so only the exact value "1" selects the built-in
             // texts.
-            if (Core.SystemInfo.SoftInfo.SoftLevel == "1")
+            if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "1")
             {
                 // These built-in texts match the ones shown beside each caller; a placeholder
                 // renamed here must also be renamed in the caller's Replace calls, or it will

@@ -11,12 +11,11 @@ using System.Collections.Generic;
 using PRINENOR.Modules.ObneVel.Core.Business.PointCard;
 using PRINENOR.Modules.ObneVel.Core.Model.PointCard;
 using PRINENOR.Modules.ObneVel.Core;
-using PRINENOR.Modules.ObneVel.Core.Model.Pay;
-using PRINENOR.Modules.ObneVel.Core.Business.Pay;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.WebBase;
 
+using SystemInfo = PRINENOR.FX.Core.SystemInfo;
 namespace PRINENOR.Modules.ObneVel.pointcard
 {
     public partial class pointcard_edit : BasePage_Edit
@@ -181,9 +180,9 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 cardInfo.PointCard_ValidTerm_Number =1;
                 cardInfo.PointCard_ValidTerm_Unit = "月";
                 cardInfo.PointCard_Enable_Rule = Request.Form["ddlEnableRule"];
-                if (cardInfo.PointCard_Type == ((int)PointCardType.包期消费卡).ToString("d"))
+                if (cardInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
                 {
-                    cardInfo.PointCard_Enable_Rule = ((int)PointCardEnableRule.下月初生效).ToString("d");
+                    cardInfo.PointCard_Enable_Rule = ((int)PointCardEnableRule.Enable_NextMonth).ToString("d");
                 }
                 cardInfo.PointCard_SrvCount = int.Parse(Request.Form["txtSrvCount"]);
                 cardInfo.PointCard_Price = decimal.Parse(Request.Form["hfCardPrice"]);
@@ -192,9 +191,9 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 //启用状态（给默认值）
                 if (string.IsNullOrEmpty(cardInfo.Status))
                 {
-                    cardInfo.Status = ((int)PointCardStatus.启用).ToString("d");
+                    cardInfo.Status = ((int)PointCardStatus.Enabled).ToString("d");
                 }
-                if (cardInfo.PointCard_Type == ((int)PointCardType.积分卡).ToString("d"))
+                if (cardInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
                 {
                     cardInfo.PointCard_ValidTerm_Number = 100;
                     cardInfo.PointCard_ValidTerm_Unit = "年";
@@ -262,7 +261,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                     errorInfo = "01|[卡名称]该项不能为空!";
                     return false;
                 }
-                if (cardInfo.PointCard_Type == ((int)PointCardType.包期消费卡).ToString("d"))
+                if (cardInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
                 {
                     if (cardInfo.PointCard_ValidTerm_Number == 0)
                     {
@@ -275,7 +274,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                         return false;
                     }
                     //包月卡的生效规则必须是“下月生效”
-                    if (cardInfo.PointCard_Enable_Rule != ((int)PointCardEnableRule.下月初生效).ToString("d"))
+                    if (cardInfo.PointCard_Enable_Rule != ((int)PointCardEnableRule.Enable_NextMonth).ToString("d"))
                     {
                         errorInfo = "01|当卡类型为“包期消费卡”时，生效规则必须为“下月初生效”！";
                         return false;
@@ -321,7 +320,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 cardInfo.Shop_Name = ShopName;
 
                 string errMsg = null;
-                bool flag = pointCard.Add(cardInfo, ref errMsg);
+                bool flag = pointCard.Add(cardInfo, out errMsg);
                 if (flag)
                     return true;
                 else
@@ -375,9 +374,9 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 //启用状态（给默认值）
                 if (string.IsNullOrEmpty(cardInfo.Status))
                 {
-                    cardInfo.Status = ((int)PointCardStatus.启用).ToString("d");
+                    cardInfo.Status = ((int)PointCardStatus.Enabled).ToString("d");
                 }
-                if (cardInfo.PointCard_Type == ((int)PointCardType.积分卡).ToString("d"))
+                if (cardInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
                 {
                     cardInfo.PointCard_ValidTerm_Number = 100;
                     cardInfo.PointCard_ValidTerm_Unit = "年";
@@ -438,7 +437,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                     errorInfo = "01|[卡名称]该项不能为空!";
                     return false;
                 }
-                if (cardInfo.PointCard_Type == ((int)PointCardType.包期消费卡).ToString("d"))
+                if (cardInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
                 {
                     if (cardInfo.PointCard_ValidTerm_Number == 0)
                     {
@@ -450,7 +449,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                         errorInfo = "01|[有效期单位]该项不能为空!";
                         return false;
                     }
-                    if (cardInfo.PointCard_Enable_Rule != ((int)PointCardEnableRule.下月初生效).ToString("d"))
+                    if (cardInfo.PointCard_Enable_Rule != ((int)PointCardEnableRule.Enable_NextMonth).ToString("d"))
                     {
                         errorInfo = "01|当卡类型为“包期消费卡”时，生效规则必须为“下月初生效”！";
                         return false;
@@ -488,7 +487,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
             try
             {
                 string errMsg = null;
-                bool flag = pointCard.Update(cardInfo, old_PointCard_Name, ref errMsg);
+                bool flag = pointCard.Update(cardInfo, old_PointCard_Name, out errMsg);
                 if (flag)
                     return true;
                 else

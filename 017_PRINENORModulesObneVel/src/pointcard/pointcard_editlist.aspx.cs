@@ -12,31 +12,13 @@ using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.FX.Log;
-using PRINENOR.Utils.Requests.Forms;
-using Evvilio.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
-using PRINENOR.Modules.ObneVel.Core.Business.Account;
 using PRINENOR.Modules.ObneVel.Core.Model;
-using PRINENOR.Data.Db;
-using PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategyConverter;
+using static PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategyConverter;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy;
-using PRINENOR.Modules.ObneVel.Core.Business.Shop;
-using PRINENOR.Modules.ObneVel.WebPage.Util;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Business.Pos;
-using PRINENOR.Modules.ObneVel.Core.Business.Sale.DataSearch;
-using PRINENOR.Modules.ObneVel.Core.Util;
-using PRINENOR.Modules.ObneVel.Core.Modules.JalreRenInterface.SMS.Huiyi;
-using PRINENOR.Modules.ObneVel.Core.Modules.JalreRenInterface.WeiXinEC;
-using PRINENOR.Extension;
-using PRINENOR.Modules.ObneVel.Core.Business.Basic.Demo;
-using PRINENOR.Modules.ObneVel.Core.Business.VIP;
-using PRINENOR.Modules.ObneVel.Core.Util.JalreRenCaptchaImage;
-using CouponModel = PRINENOR.Modules.ObneVel.Core.Model.Sale.Coupon.Coupon;
-using CouponBiz = PRINENOR.Modules.ObneVel.Core.Business.Sale.Coupon.Coupon;
-using CouponDict = PRINENOR.Modules.ObneVel.Core.Model.Sale.Coupon.CouponDict;
-using CouponDictBiz = PRINENOR.Modules.ObneVel.Core.Business.Sale.Coupon.CouponDict;
 
 namespace PRINENOR.Modules.ObneVel.pointcard
 {
@@ -60,7 +42,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 //获取查询条件
                 if (Request.QueryString["issearch"] == null)
                 {
-                    string initStatus = Core.Enums.PointCardStatus.Enable.ToString("d");
+                    string initStatus = Core.Enums.PointCardStatus.Enabled.ToString("d");
                     SqlCondition += " AND Status='" + initStatus + "'";
                     IfSearch = true;
 
@@ -207,7 +189,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 {
                     try
                     {
-                        if (!pointCard.UpdateStatus(id, Core.Enums.PointCardStatus.Enable.ToString("d")))
+                        if (!pointCard.UpdateStatus(id, Core.Enums.PointCardStatus.Enabled.ToString("d")))
                         {
                             failCnt++;
                         }
@@ -234,7 +216,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 {
                     try
                     {
-                        if (!pointCard.UpdateStatus(id, Core.Enums.PointCardStatus.Disable.ToString("d")))
+                        if (!pointCard.UpdateStatus(id, Core.Enums.PointCardStatus.Disabled.ToString("d")))
                         {
                             failCnt++;
                         }

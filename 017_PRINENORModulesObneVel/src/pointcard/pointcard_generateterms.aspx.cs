@@ -38,19 +38,17 @@ namespace PRINENOR.Modules.ObneVel.pointcard
 
 
 
-    using VA.Utils;
+    using PRINENOR.Utils;
 
 
     using PRINENOR.FX.Core;
 
 
-    using PRINENOR.FX.Core.DataAccess.Entity;
 
 
     using PRINENOR.Controls;
 
 
-    using VA.WebUtils;
 
 
 
@@ -58,7 +56,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
 
 
 
-    using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+    using static PRINENOR.FX.Core.SystemInfo;
 
 	#endregion 引用命名空间
 

@@ -8,15 +8,13 @@ namespace PRINENOR.Modules.ObneVel.pointcard
     using System.Web.UI.WebControls;
     using PRINENOR.FX.Core.Config;
     using PRINENOR.FX.Core.DataAccess;
-    using PRINENOR.FX.Core.DataAccess.Entity;
     using PRINENOR.Modules.ObneVel.Core.Business;
     using PRINENOR.Modules.ObneVel.Core.DataAccess;
     using PRINENOR.Modules.ObneVel.Core.Enums;
     using PRINENOR.Modules.ObneVel.Core.Model;
-    using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+    using static PRINENOR.FX.Core.SystemInfo;
     using PRINENOR.Modules.ObneVel.WebBase;
-    using VA.Utils;
-    using VA.WebUtils;
+    using PRINENOR.Utils;
 	
 	#endregion 引用命名空间
 
@@ -107,19 +105,19 @@ namespace PRINENOR.Modules.ObneVel.pointcard
 
             ListItem tmpItem = null;
             tmpItem = new ListItem(
-                        PayTypeConverter.Convert_Value_ToText(PayType.ByCreditCard.ToString("d")), PayType.ByCreditCard.ToString("d"));
+                        PayTypeConverter.Convert_Value_ToText(PayType.MasterCard.ToString("d")), PayType.MasterCard.ToString("d"));
             ddlPayTypes.Items.Add(tmpItem);
             tmpItem = new ListItem(
-                        PayTypeConverter.Convert_Value_ToText(PayType.ByMobileApp.ToString("d")), PayType.ByMobileApp.ToString("d"));
+                        PayTypeConverter.Convert_Value_ToText(PayType.Weixin.ToString("d")), PayType.Weixin.ToString("d"));
             ddlPayTypes.Items.Add(tmpItem);
             tmpItem = new ListItem(
-                        PayTypeConverter.Convert_Value_ToText(PayType.ByAlipay.ToString("d")), PayType.ByAlipay.ToString("d"));
+                        PayTypeConverter.Convert_Value_ToText(PayType.Zhifubao.ToString("d")), PayType.Zhifubao.ToString("d"));
             ddlPayTypes.Items.Add(tmpItem);
             tmpItem = new ListItem(
-                        PayTypeConverter.Convert_Value_ToText(PayType.ByWechat.ToString("d")), PayType.ByWechat.ToString("d"));
+                        PayTypeConverter.Convert_Value_ToText(PayType.Weixin.ToString("d")), PayType.Weixin.ToString("d"));
             ddlPayTypes.Items.Add(tmpItem);
             tmpItem = new ListItem(
-                        PayTypeConverter.Convert_Value_ToText(PayType.ByBonus.ToString("d")), PayType.ByBonus.ToString("d"));
+                        PayTypeConverter.Convert_Value_ToText(PayType.Point.ToString("d")), PayType.Point.ToString("d"));
             ddlPayTypes.Items.Add(tmpItem);
         }
 
@@ -183,12 +181,12 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 // A time card gets one placeholder term "-", so the batch add makes exactly one
                 // record. A count card uses the comma-separated terms from the form, one entry per
                 // term.
-                if (chargeInfo.PointCard_Type == ((int)PointCardType.Time).ToString("d"))
+                if (chargeInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
                 {
                     terms = "-";
                     termList.Add(terms);
                 }
-                else if (chargeInfo.PointCard_Type == ((int)PointCardType.Count).ToString("d"))
+                else if (chargeInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
                 {
                      terms = Request.Form["terms"];
                      if (!string.IsNullOrEmpty(terms))
@@ -248,7 +246,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                     return false;
                 }
 
-                if (chargeInfo.PointCard_Type == ((int)PointCardType.Count).ToString("d")
+                if (chargeInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d")
                     && string.IsNullOrEmpty(terms))
                 {
                     errorInfo = "01|必须选择至少一个购买期间!";
@@ -271,7 +269,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
             try
             {
                 // A new sale starts as not settled for the operator's settlement.
-                chargeInfo.Settle_Account_Flag = ((int)PRINENOR.Modules.ObneVel.Core.Enums.OperatorSettleAccountFlag.NotSettled).ToString("d");
+                chargeInfo.Settle_Account_Flag = ((int)PRINENOR.Modules.ObneVel.Core.Enums.OperatorSettleAccountFlag.NotSettleAccount).ToString("d");
                 chargeInfo.Charge_Date = DateTime.Now;
                 chargeInfo.Operator_Code = EmployeeID;
                 chargeInfo.Operator_Name = EmployeeName;
@@ -282,7 +280,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 
                 // On failure AddBatchlly returns its message through webUrl, which is passed on as
                 // the error text.
-                bool rs = charge.AddBatchlly(chargeInfo, termList, pointCardInfo, SystemConfig, ref webUrl);
+                bool rs = charge.AddBatchlly(chargeInfo, termList, pointCardInfo, SystemConfig, out webUrl);
 
                 if (rs)
                 {

@@ -11,12 +11,6 @@ using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Model.PointCard;
 using PRINENOR.Modules.ObneVel.Core.Business.PointCard;
-using PRINENOR.Modules.ObneVel.Core.Model.SystemManage;
-using PRINENOR.Modules.ObneVel.Core.Business.SystemManage;
-using PRINENOR.Modules.ObneVel.Core.Model.Card;
-using PRINENOR.Modules.ObneVel.Core.Business.Card;
-using PRINENOR.Modules.ObneVel.Core.Model.Setting;
-using PRINENOR.Modules.ObneVel.Core.Business.Setting;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 
 namespace PRINENOR.Modules.ObneVel.pointcard
@@ -167,7 +161,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                         if (!string.IsNullOrEmpty(dayAccountID))
                         {
                             int dayAccountIDValue;
-                            if (dayAccountFlag == ((int)OperatorSettleAccountFlag.DayAccount).ToString("d")
+                            if (dayAccountFlag == ((int)OperatorSettleAccountFlag.SettleAccounted).ToString("d")
                                 && int.TryParse(dayAccountID, out dayAccountIDValue))
                             {
                                 SqlCondition += " AND Settle_Account_ID=" + dayAccountIDValue;
@@ -186,7 +180,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 #endregion
                 RdCnt = charge.GetDataListCnt(SqlCondition);
                 decimal totalCharges = 0.0M;
-                charge.GetTotalCharges(SqlCondition, ref totalCharges);
+                charge.GetTotalCharges(SqlCondition, out totalCharges);
                 TotalCharges = totalCharges;
             }
         }
@@ -241,7 +235,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 {
                     string reason = "撤单原因：" + Remark_OperateReason;
                     string errorInfo = null;
-                    if (!charge.CXBill(int.Parse(selectedID), base.EmployeeID,base.EmployeeName,base.ShopCode, reason,this.SystemConfig, ref errorInfo))
+                    if (!charge.CXBill(int.Parse(selectedID), base.EmployeeID,base.EmployeeName,base.ShopCode, reason,this.SystemConfig, out errorInfo))
                     {
                         result = CreateServerActResult("撤单失败：" + errorInfo, false);
                         return;
@@ -443,7 +437,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 where += " AND PointCard_Type='" + ddlPointCardType.SelectedValue + "'";
             }
             DataTable dt = new PRINENOR.Modules.ObneVel.Core.Business.PointCard.PointCard().GetDataList(
-                "Status='" + ((int)PointCardStatus.正常).ToString("d") + "'" + where,
+                "Status='" + ((int)PointCardStatus.Enabled).ToString("d") + "'" + where,
                 "PointCard_Type,PointCard_ID ASC");
             this.ddlPointCards.DataSource = dt;
             this.ddlPointCards.DataTextField = "PointCard_Name";
@@ -458,7 +452,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
         {
             //已撤单、已作废的单据不显示撤单icon
             //系统单据不显示撤单icon
-            if (billType == ((int)BillType.SystemBill).ToString("d")
+            if (billType == ((int)BillType.NormalBill).ToString("d")
                 || (billStatus == ((int)BillStatus.Canceled).ToString("d"))
                 )
             {

@@ -4,13 +4,11 @@ using System.Linq;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Data;
-using PRINENOR.Modules.ObneVel.Core.Attributes;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Model.PointCard;
 using PRINENOR.Modules.ObneVel.Core.Business.PointCard;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Utils;
-using PRINENOR.Web.Entity;
 namespace PRINENOR.Modules.ObneVel.pointcard
 {
     /// <summary>
@@ -74,15 +72,15 @@ namespace PRINENOR.Modules.ObneVel.pointcard
         {
             ListItem item = null;
             //微信
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)(PayType.WeiXin)).ToString("d")), ((int)(PayType.WeiXin)).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)(PayType.Weixin)).ToString("d")), ((int)(PayType.Weixin)).ToString("d"));
             ddlPayTypes.Items.Add(item);
 
             //支付宝
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)(PayType.Alipay)).ToString("d")), ((int)(PayType.Alipay)).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)(PayType.Zhifubao)).ToString("d")), ((int)(PayType.Zhifubao)).ToString("d"));
             ddlPayTypes.Items.Add(item);
 
             //POS刷卡
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)(PayType.Pos)).ToString("d")), ((int)(PayType.Pos)).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)(PayType.DebitCard)).ToString("d")), ((int)(PayType.DebitCard)).ToString("d"));
             ddlPayTypes.Items.Add(item);
 
             //现金
@@ -90,7 +88,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
             ddlPayTypes.Items.Add(item);
 
             //银联现金
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)(PayType.UnionPay)).ToString("d")), ((int)(PayType.UnionPay)).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)(PayType.DebitCard)).ToString("d")), ((int)(PayType.DebitCard)).ToString("d"));
             ddlPayTypes.Items.Add(item);
 
         }
@@ -101,7 +99,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
         public void LoadPointCards()
         {
 
-            string sqlcondition = "Status='" + ((int)(PointCardStatus.Normal)).ToString("d") + "' AND PointCard_Type='" + ((int)(PointCardType.Recurring)).ToString("d") + "'";
+            string sqlcondition = "Status='" + ((int)(PointCardStatus.Enabled)).ToString("d") + "' AND PointCard_Type='" + ((int)(PointCardType.FreeConsume)).ToString("d") + "'";
 
             #region 取得数据及绑定
 
@@ -126,9 +124,9 @@ namespace PRINENOR.Modules.ObneVel.pointcard
 
             #region 检查软件的功能限制
 
-            if (PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevel == "1" || PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevel == "2")
+            if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "1" || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "2")
             {
-                errorInfo = GetSoftFunctionLimitNoteMsg(PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevelName);
+                errorInfo = GetSoftFunctionLimitNoteMsg(PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevelName);
                 return false;
             }
 
@@ -164,12 +162,12 @@ namespace PRINENOR.Modules.ObneVel.pointcard
 
                 chargeInfo.Pay_Amount = pointCard.PointCard_Price;
 
-                if (chargeInfo.PointCard_Type == ((int)(PointCardType.Fixed)).ToString("d"))
+                if (chargeInfo.PointCard_Type == ((int)(PointCardType.FixedConsume)).ToString("d"))
                 {
                     dateRange = "-";
                     termList.Add(dateRange);
                 }
-                else if (chargeInfo.PointCard_Type == ((int)(PointCardType.Recurring)).ToString("d"))
+                else if (chargeInfo.PointCard_Type == ((int)(PointCardType.FreeConsume)).ToString("d"))
                 {
                     dateRange = Request.Form["terms"];
                     if (!string.IsNullOrEmpty(dateRange))
@@ -231,7 +229,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                     return false;
                 }
 
-                if (chargeInfo.PointCard_Type == ((int)(PointCardType.Recurring)).ToString("d") && string.IsNullOrEmpty(dateRange))
+                if (chargeInfo.PointCard_Type == ((int)(PointCardType.FreeConsume)).ToString("d") && string.IsNullOrEmpty(dateRange))
                 {
                     errorInfo = "01|必须选择至少一个购买期间!";
                     return false;
@@ -258,7 +256,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
             {
                 #region 附加信息赋值（来源：标识、操作员、操作时间、操作门店等等）
 
-                chargeInfo.Settle_Account_Flag = ((int)(OperatorSettleAccountFlag.No)).ToString("d");//未日结
+                chargeInfo.Settle_Account_Flag = ((int)(OperatorSettleAccountFlag.NotSettleAccount)).ToString("d");//未日结
                 chargeInfo.Charge_Date = DateTime.Now;//充值时间
 
                 //操作相关字段
@@ -270,7 +268,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 #endregion
 
                 payBillId = null;
-                iResult = charge.AddBatchlly(chargeInfo,termList,pointCard,SystemConfig, ref payBillId);
+                iResult = charge.AddBatchlly(chargeInfo,termList,pointCard,SystemConfig, out payBillId);
                 if (iResult)
                 {
                     return true;

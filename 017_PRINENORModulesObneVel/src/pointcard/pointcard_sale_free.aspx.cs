@@ -69,22 +69,22 @@ namespace PRINENOR.Modules.ObneVel.pointcard
         public void LoadPayTypes()
         {
             ListItem item = null;
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.CashPay).ToString("d")), ((int)PayType.CashPay).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.Cash).ToString("d")), ((int)PayType.Cash).ToString("d"));
             this.ddlPayTypes.Items.Add(item);
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.BankPay).ToString("d")), ((int)PayType.BankPay).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.DebitCard).ToString("d")), ((int)PayType.DebitCard).ToString("d"));
             this.ddlPayTypes.Items.Add(item);
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.AliPayFixedQR).ToString("d")), ((int)PayType.AliPayFixedQR).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.Zhifubao).ToString("d")), ((int)PayType.Zhifubao).ToString("d"));
             this.ddlPayTypes.Items.Add(item);
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.WeChatPayFixedQR).ToString("d")), ((int)PayType.WeChatPayFixedQR).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.Weixin).ToString("d")), ((int)PayType.Weixin).ToString("d"));
             this.ddlPayTypes.Items.Add(item);
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.UnionPayFixedQR).ToString("d")), ((int)PayType.UnionPayFixedQR).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PayType.DebitCard).ToString("d")), ((int)PayType.DebitCard).ToString("d"));
             this.ddlPayTypes.Items.Add(item);
         }
         public void LoadPointCards()
         {
             PointCard pc = new PointCard();
             // Only normal-status cards of the Number type are offered.
-            DataTable dt = pc.GetDataList("Status='" + ((int)Core.Enums.PointCardStatus.Normal).ToString("d") + "' AND PointCard_Type='" + ((int)PointCardType.Number).ToString("d") + "'", "PointCard_ID ASC");
+            DataTable dt = pc.GetDataList("Status='" + ((int)Core.Enums.PointCardStatus.Enabled).ToString("d") + "' AND PointCard_Type='" + ((int)PointCardType.FixedConsume).ToString("d") + "'", "PointCard_ID ASC");
             this.ddlPointCards.DataSource = dt;
             this.ddlPointCards.DataTextField = "PointCard_Name";
             this.ddlPointCards.DataValueField = "PointCard_ID";
@@ -95,9 +95,9 @@ namespace PRINENOR.Modules.ObneVel.pointcard
         {
             errorInfo = string.Empty;
             // Software levels 1 and 2 cannot issue cards; they get the feature-limit message.
-            if (Core.SystemInfo.SoftInfo.SoftLevel == "1" || Core.SystemInfo.SoftInfo.SoftLevel == "2")
+            if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "1" || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "2")
             {
-                errorInfo = GetSoftFunctionLimitNoteMsg(Core.SystemInfo.SoftInfo.SoftLevelName);
+                errorInfo = GetSoftFunctionLimitNoteMsg(PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevelName);
                 return false;
             }
 
@@ -129,12 +129,12 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 chargeInfo.Pay_Amount = cardInfo.PointCard_Price;
                 // A Number card has no periods, so a single "-" term stands in and the batch add
                 // gets exactly one entry.
-                if (chargeInfo.PointCard_Type == ((int)PointCardType.Number).ToString("d"))
+                if (chargeInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
                 {
                     term = "-";
                     termList.Add(term);
                 }
-                else if (chargeInfo.PointCard_Type == ((int)PointCardType.Time).ToString("d"))
+                else if (chargeInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
                 {
                     // Time cards take the posted comma-separated periods; "a,b" gives two entries.
                     term = Request.Form["terms"];
@@ -189,7 +189,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                     errorInfo = "01|必须选择一个计次卡!";
                     return false;
                 }
-                if (chargeInfo.PointCard_Type == ((int)PointCardType.Time).ToString("d"))
+                if (chargeInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
                 {
                     if (string.IsNullOrEmpty(term))
                     {
@@ -215,7 +215,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
             {
                 // Each issue is marked for immediate settlement and stamped with the current
                 // operator, shop and time.
-                chargeInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.SettleNow).ToString("d");
+                chargeInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d");
                 chargeInfo.Charge_Date = DateTime.Now;
                 chargeInfo.Operator_Code = EmployeeID;
                 chargeInfo.Operator_Name = EmployeeName;
@@ -224,7 +224,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 string error = null;
                 // One call adds a charge per entry in termList. On false, its error text is passed
                 // back unchanged.
-                bool ok = charge.AddBatchlly(chargeInfo, termList, cardInfo, SystemConfig, ref error);
+                bool ok = charge.AddBatchlly(chargeInfo, termList, cardInfo, SystemConfig, out error);
                 if (ok)
                 {
                     return true;

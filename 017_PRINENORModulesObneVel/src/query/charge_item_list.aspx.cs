@@ -9,18 +9,16 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using PRINENOR.Utils;
-using PRINENOR.Logs;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 using PRINENOR.Modules.ObneVel.Core.Business.Consume;
-using PRINENOR.Modules.ObneVel.Core.Business.Member;
+using static PRINENOR.Modules.ObneVel.Core.Business.Member;
 using PRINENOR.Modules.ObneVel.WebBase;
-using PRINENOR.Modules.ObneVel.Core.Entity.Consume;
 using PRINENOR.Modules.ObneVel.Core;
-using PRINENOR.Modules.ObneVel.Core.Entity.Member;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using Evvilio.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 
+using SystemInfo = PRINENOR.FX.Core.SystemInfo;
 namespace PRINENOR.Modules.ObneVel.query
 {
     public partial class charge_item_list : BasePage_EditList_Pager_NoFresh
@@ -326,7 +324,7 @@ namespace PRINENOR.Modules.ObneVel.query
                         // narrows only settled records.
                         if (!string.IsNullOrEmpty(dayaccountid)
                             && long.TryParse(dayaccountid, out dayAccountIdValue)
-                            && dayaccountflag == OperatorSettleAccountFlag.HaveDone.ToString("d")
+                            && dayaccountflag == OperatorSettleAccountFlag.SettleAccounted.ToString("d")
                             )    //如果传回来的日结班次编号不为空，且日结标记为已日结(因为想加快查询效率)
                         {
                             SqlCondition = SqlCondition + " AND Settle_Account_ID=" + dayAccountIdValue.ToString();
@@ -602,7 +600,7 @@ namespace PRINENOR.Modules.ObneVel.query
             // The first item has an empty value. An empty selection reaches Page_Load as a
             // non-numeric chargebiztype, which becomes -1 and adds no filter.
             ddlChargeBizType.Items.Add(new ListItem("收银方式", ""));
-            Array enumValues = Enum.GetValues(typeof(ConsumeCharge.ChargeBizType));
+            Array enumValues = Enum.GetValues(typeof(PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType));
             ListItem li;
             // The enum's numeric values become the list values, and the same numbers are later
             // matched against Charge_Biz_Type.
@@ -619,7 +617,7 @@ namespace PRINENOR.Modules.ObneVel.query
         public void LoadCustomerTypeItems()
         {
             ddlCustomerType.Items.Add(new ListItem("顾客类型", ""));
-            Array enumValues = Enum.GetValues(typeof(ConsumeCharge.CustomerType));
+            Array enumValues = Enum.GetValues(typeof(PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.CustomerType));
             ListItem li;
             foreach (int value in enumValues)
             {

@@ -28,7 +28,7 @@ namespace PRINENOR.Modules.ObneVel.query
             if (!Page.IsPostBack)
             {
                 //软件类型为1时，则绑定当前机构，同时禁止查看全部机构
-                if (Core.SystemInfo.SoftInfo.SoftType == "1")
+                if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftType == "1")
                 {
                     // Soft type "1" locks the list to the current shop.
                     this.txtShop.Enabled = false;
@@ -45,7 +45,7 @@ namespace PRINENOR.Modules.ObneVel.query
                 // Base filter that limits rows to consume and pre-deposit charges. Every later
                 // clause starts with " AND", so this string must be set before any of them is
                 // appended.
-                SqlCondition = "(Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.Consume).ToString("d") + "' OR Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.PreDeposit).ToString("d") + "')";
+                SqlCondition = "(Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d") + "' OR Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d") + "')";
                 OrderBy = "Charge_ID ASC";
 
                 if (Request.QueryString["issearch"] == null) //非查询跳转，使用默认条件--親
@@ -442,8 +442,8 @@ namespace PRINENOR.Modules.ObneVel.query
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
         {
             // No undo icon is shown for cancellation bills or for bills already in RQ status.
-            if (billType == ((int)Core.Enums.BillType.CX).ToString("d")//账单类型为撤销
-                || billStatus == ((int)Core.Enums.BillStatus.RQ).ToString("d"))//账单状态已然处于撤销状态
+            if (billType == ((int)Core.Enums.BillType.CXBill).ToString("d")//账单类型为撤销
+                || billStatus == ((int)Core.Enums.BillStatus.Normal).ToString("d"))//账单状态已然处于撤销状态
             {
                 return "";
             }

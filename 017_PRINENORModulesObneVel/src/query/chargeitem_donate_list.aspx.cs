@@ -17,7 +17,7 @@ using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Business.Goods;
-using PRINENOR.Modules.ObneVel.Core.Business.Member;
+using static PRINENOR.Modules.ObneVel.Core.Business.Member;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 
 namespace PRINENOR.Modules.ObneVel.query
@@ -55,7 +55,7 @@ namespace PRINENOR.Modules.ObneVel.query
             {
                 // SoftType "1" locks the shop filter to the user's own shop, so the shop picker
                 // and the all-shops button are disabled.
-                if (PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftType == "1")
+                if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftType == "1")
                 {
                     txtShop.Enabled = false;
                     btnViewAllShop.Enabled = false;

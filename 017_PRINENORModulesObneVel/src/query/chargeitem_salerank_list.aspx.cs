@@ -1,3 +1,4 @@
+using SystemInfo = PRINENOR.FX.Core.SystemInfo;
 namespace PRINENOR.Modules.ObneVel.query
 {
     #region 引用包
@@ -11,7 +12,6 @@ namespace PRINENOR.Modules.ObneVel.query
     using PRINENOR.Modules.ObneVel.Core.Business.Customer;
     using PRINENOR.Modules.ObneVel.Core.Business.Goods;
     using PRINENOR.Modules.ObneVel.Core.Business.Query;
-    using PRINENOR.Modules.ObneVel.Core.Entity;
     using PRINENOR.Modules.ObneVel.WebBase;
     using PRINENOR.Utils;
     #endregion

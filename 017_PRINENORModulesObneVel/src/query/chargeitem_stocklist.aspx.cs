@@ -7,7 +7,7 @@ using System.Web.UI.WebControls;
 using PRINENOR.Controls;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Business.Goods;
-using PRINENOR.Modules.ObneVel.Core.Business.Member;
+using static PRINENOR.Modules.ObneVel.Core.Business.Member;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Utils;
@@ -30,7 +30,7 @@ namespace PRINENOR.Modules.ObneVel.query
             if (!Page.IsPostBack)
             {
                 // SoftType "1" locks the shop filter to the user's own shop.
-                if (PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftType == "1")
+                if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftType == "1")
                 {
                     txtShop.Enabled = false;
                 }
@@ -40,7 +40,7 @@ namespace PRINENOR.Modules.ObneVel.query
                 this.IfSearch = false;
                 // Every query is limited to goods items. ChargeItemType.Goods.ToString("d") gives
                 // the enum's number, not its name.
-                this.SqlCondition = "Item_Type='" + ChargeItemType.Goods.ToString("d") + "'";
+                this.SqlCondition = "Item_Type='" + ChargeItemType.Product.ToString("d") + "'";
 
                 // With no issearch this is a first visit, and it shows stock for the user's own
                 // shop.

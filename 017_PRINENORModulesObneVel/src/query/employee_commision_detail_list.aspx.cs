@@ -9,14 +9,12 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using PRINENOR.Utils;
-using PRINENOR.Logs;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Business.Consume;
-using PRINENOR.Modules.ObneVel.Core.Business.Member;
+using static PRINENOR.Modules.ObneVel.Core.Business.Member;
 using PRINENOR.Modules.ObneVel.WebBase;
-using PRINENOR.Modules.ObneVel.Core.Entity.Consume;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using Evvilio.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 using PRINENOR.Modules.ObneVel.Core.Business.Query;
 
 
@@ -125,8 +123,8 @@ namespace PRINENOR.Modules.ObneVel.query
                 // The totals come back through ref arguments; both start at 0, so 0 is shown if
                 // nothing is assigned.
                 statObj.GetEmployeeCommisionTotalAmount(SqlCondition,
-                    ref ConsumeTotal,
-                    ref CommisionTotal);
+                    out ConsumeTotal,
+                    out CommisionTotal);
 
                 this.TotalConsumeAmount = ConsumeTotal;
                 this.TotalCommisionAmount = CommisionTotal;

@@ -6,14 +6,12 @@ using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
 using System.Data;
 using PRINENOR.Modules.ObneVel.Core;
-using PRINENOR.Modules.ObneVel.Core.Apps;
 using System.Globalization;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 using PRINENOR.Modules.ObneVel.Core.Business.Charge;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 using PRINENOR.Modules.ObneVel.Core.Business.Query;
-using PRINENOR.FX.WebBase.Pager;
 
 namespace PRINENOR.Modules.ObneVel.query
 {

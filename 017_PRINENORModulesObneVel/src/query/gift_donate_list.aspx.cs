@@ -10,9 +10,6 @@ using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.ObneVel.Core;
-using PRINENOR.Modules.ObneVel.Core.Models.Basic;
-using PRINENOR.Modules.ObneVel.Core.Common;
-using PRINENOR.Modules.ObneVel.Core.Exceptions;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 using PRINENOR.Modules.ObneVel.Core.Business.Gift;
@@ -47,7 +44,7 @@ namespace PRINENOR.Modules.ObneVel.query
         {
             if (!this.Page.IsPostBack)
             {
-                if (Core.SystemInfo.SoftInfo.SoftType == "1")
+                if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftType == "1")
                 {
                     this.txtShop.Enabled = false;
                     this.btnViewAllShop.Enabled = false;

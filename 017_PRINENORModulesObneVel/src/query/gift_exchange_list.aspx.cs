@@ -9,9 +9,6 @@ using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.ObneVel.Core;
-using PRINENOR.Modules.ObneVel.Core.Models.Basic;
-using PRINENOR.Modules.ObneVel.Core.Common;
-using PRINENOR.Modules.ObneVel.Core.Exceptions;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale;
@@ -44,7 +41,7 @@ namespace PRINENOR.Modules.ObneVel.query
         {
             if (!this.Page.IsPostBack)
             {
-                if (Core.SystemInfo.SoftInfo.SoftType == "1")
+                if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftType == "1")
                 {
                     this.txtShop.Enabled = false;
                     this.btnViewAllShop.Enabled = false;
@@ -287,7 +284,7 @@ namespace PRINENOR.Modules.ObneVel.query
 
         protected string ShowCXIcon(string key,string bizNo,string billStatus,string billType)
         {
-            if (billType == ((int)BillType.RollBack).ToString("d") || billStatus == ((int)BillStatus.Cancel).ToString("d"))
+            if (billType == ((int)BillType.CXBill).ToString("d") || billStatus == ((int)BillStatus.Canceled).ToString("d"))
             {
                 return "";
             }

@@ -1,3 +1,4 @@
+using Enums = PRINENOR.Modules.ObneVel.Core.Enums;
 namespace PRINENOR.Modules.ObneVel.query
 {
     using System;
@@ -5,10 +6,10 @@ namespace PRINENOR.Modules.ObneVel.query
     using PRINENOR.FX.Core.Config;
     using PRINENOR.Modules.ObneVel.Core;
     using PRINENOR.Modules.ObneVel.Core.Business.Gift;
-    using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+    using static PRINENOR.FX.Core.SystemInfo;
     using PRINENOR.Modules.ObneVel.WebBase;
     using System.Collections.Generic;
-    using VA.Utils;
+    using PRINENOR.Utils;
     using System.Data;
     using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 
@@ -41,7 +42,7 @@ namespace PRINENOR.Modules.ObneVel.query
                 base.SaveCurrentPageIndex(hfCurrPage);
 
                 base.IfSearch = false;
-                base.SqlCondition = "Item_Type='" + ((int)Enums.ChargeItemType.礼品).ToString("d") + "'";
+                base.SqlCondition = "Item_Type='" + ((int)Enums.ChargeItemType.Product).ToString("d") + "'";
 
                 if (Request.QueryString["issearch"] == null)
                 { 

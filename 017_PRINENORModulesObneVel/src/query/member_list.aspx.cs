@@ -11,9 +11,10 @@ namespace PRINENOR.Modules.ObneVel.query
     using PRINENOR.Modules.ObneVel.Core.Business;
     using PRINENOR.Modules.ObneVel.Core.Business.Basic;
     using PRINENOR.Modules.ObneVel.Core.Enums;
-    using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+    using Enums = PRINENOR.Modules.ObneVel.Core.Enums;
+    using static PRINENOR.FX.Core.SystemInfo;
     using PRINENOR.Modules.ObneVel.WebBase;
-    using VA.Utils;
+    using PRINENOR.Utils;
 
     public class member_list : BasePage_EditList_Pager_NoFresh
     {
@@ -323,7 +324,7 @@ namespace PRINENOR.Modules.ObneVel.query
                     try
                     {
                         string resultText = null;
-                        if (!memberObj.Delete(ids, ref resultText))
+                        if (!memberObj.Delete(ids, out resultText))
                         {
                             this.result = "删除失败：" + resultText;
                         }

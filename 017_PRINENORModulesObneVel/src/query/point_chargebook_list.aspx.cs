@@ -12,14 +12,14 @@ using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Business;
-using PRINENOR.Modules.ObneVel.Core.Business.Card;
 using PRINENOR.Modules.ObneVel.Core.Business.Consume;
-using PRINENOR.Modules.ObneVel.Core.Business.Promotions;
 using PRINENOR.Modules.ObneVel.Core.Business.SMS;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.FX.Core.Config;
 
 
+using SystemInfo = PRINENOR.FX.Core.SystemInfo;
+using Enums = PRINENOR.Modules.ObneVel.Core.Enums;
 namespace PRINENOR.Modules.ObneVel.query
 {
     /// <summary>
@@ -113,7 +113,7 @@ namespace PRINENOR.Modules.ObneVel.query
 
                 //构造查询条件
                 SqlCondition = "Charge_Biz_Type='" +
-                    ((int)Enums.ConsumeCharge.ChargeBizType.PointChargebook).ToString("d") + "'";
+                    ((int)Enums.ConsumeCharge.ChargeBizType.NormalPointConsumeCharge).ToString("d") + "'";
 
                 // Without "issearch", this is a fresh visit. The default filter is the user's own
                 // shop from today onward, with today formatted invariantly as yyyy-MM-dd (for
@@ -293,7 +293,7 @@ namespace PRINENOR.Modules.ObneVel.query
                         if (!string.IsNullOrEmpty(dayAccountID))
                         {
                             int dayAccountIDValue;
-                            if (dayAccountFlag == ((int)Enums.OperatorSettleAccountFlag.Settled).ToString("d")
+                            if (dayAccountFlag == ((int)Enums.OperatorSettleAccountFlag.SettleAccounted).ToString("d")
                                 && int.TryParse(dayAccountID, out dayAccountIDValue))
                             {
                                 SqlCondition += " AND Settle_Account_ID=" + dayAccountIDValue;
@@ -469,7 +469,7 @@ namespace PRINENOR.Modules.ObneVel.query
         {
             // Retail bills and already-cancelled bills get no cancel link. The comparison is
             // against the enum's numeric value as a string.
-            if (billType == ((int)Enums.BillType.Retail).ToString("d")
+            if (billType == ((int)Enums.BillType.NormalBill).ToString("d")
                 || billStatus == ((int)Enums.BillStatus.Canceled).ToString("d"))
                 return "";
 

@@ -19,7 +19,7 @@ using PRINENOR.Modules.ObneVel.Core.Business.Sale;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 using PRINENOR.Modules.ObneVel.Core.Model.Basic;
 using PRINENOR.Modules.ObneVel.WebBase;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 
 
 

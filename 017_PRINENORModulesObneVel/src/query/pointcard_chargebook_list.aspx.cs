@@ -13,14 +13,14 @@ using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Business;
-using PRINENOR.Modules.ObneVel.Core.Business.Card;
 using PRINENOR.Modules.ObneVel.Core.Business.Consume;
-using PRINENOR.Modules.ObneVel.Core.Business.Promotions;
 using PRINENOR.Modules.ObneVel.Core.Business.SMS;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.FX.Core.Config;
 
 
+using SystemInfo = PRINENOR.FX.Core.SystemInfo;
+using Enums = PRINENOR.Modules.ObneVel.Core.Enums;
 namespace PRINENOR.Modules.ObneVel.query
 {
     /// <summary>
@@ -98,8 +98,8 @@ namespace PRINENOR.Modules.ObneVel.query
             if (!Page.IsPostBack)
             {
                 //根据版本禁止选店
-                if (SystemInfo.SoftInfo.SoftType == ((int)Enums.SoftType.JalreRenFront).ToString() ||
-                    SystemInfo.SoftInfo.SoftType == ((int)Enums.SoftType.JalreRenPOS).ToString())
+                if (SystemInfo.SoftInfo.SoftType == PRINENOR.BizComponents.CommonEntities.Enums.SoftType.SingleShop ||
+                    SystemInfo.SoftInfo.SoftType == PRINENOR.BizComponents.CommonEntities.Enums.SoftType.SingleShop)
                 {
                     this.txtShop.Enabled = false;
                     this.btnViewAllShop.Enabled = false;
@@ -110,7 +110,7 @@ namespace PRINENOR.Modules.ObneVel.query
 
                 //构造查询条件
                 SqlCondition = "Charge_Biz_Type='" +
-                    ((int)Enums.ConsumeCharge.ChargeBizType.PointcardChargebook).ToString("d") + "'";
+                    ((int)Enums.ConsumeCharge.ChargeBizType.PointCardConsumeCharge).ToString("d") + "'";
 
                 // Without "issearch", the defaults are the user's shop and records from today
                 // onward.
@@ -370,7 +370,7 @@ namespace PRINENOR.Modules.ObneVel.query
                         string newBizNo;
 
                         //这里说明一下：提供操作人ID和操作人姓名
-                        if (chargeBook.CXBill(int.Parse(ids),
+                        if (new PRINENOR.Modules.ObneVel.Core.Business.Consume.ConsumeCharge().CXBill(int.Parse(ids),
                             this.EmployeeID, this.EmployeeName, this.ShopCode, cxReason,
                             this.SystemConfig, out newChargeID, out newBizNo))
                         {
@@ -502,7 +502,7 @@ namespace PRINENOR.Modules.ObneVel.query
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
         {
             // Retail bills and already-cancelled bills show no cancel link.
-            if (billType == ((int)Enums.BillType.Retail).ToString("d")
+            if (billType == ((int)Enums.BillType.NormalBill).ToString("d")
                 || billStatus == ((int)Enums.BillStatus.Canceled).ToString("d"))
                 return "";
 

@@ -9,10 +9,8 @@ using PRINENOR.Modules.ObneVel.Core.Business.PointCard;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Utils;
-using PRINENOR.Web.Entity;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.ObneVel.pointcard;
-using PRINENOR.Modules.ObneVel.Core.Cache;
 
 namespace PRINENOR.Modules.ObneVel.query
 {
@@ -43,7 +41,7 @@ namespace PRINENOR.Modules.ObneVel.query
 
                 #region 门店权限控制
 
-                if (PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftType == ((int)(SoftType.Personal)).ToString("d"))
+                if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftType == PRINENOR.BizComponents.CommonEntities.Enums.SoftType.SingleShop)
                 {
                     txtShop.Enabled = false;
                     btnViewAllShop.Enabled = false;
@@ -283,7 +281,7 @@ namespace PRINENOR.Modules.ObneVel.query
                         IfSearch = true;
 
                         long dayAccountIdValue;
-                        if (!string.IsNullOrEmpty(dayAccountID) && dayAccountFlag == ((int)(OperatorSettleAccountFlag.Yes)).ToString("d")
+                        if (!string.IsNullOrEmpty(dayAccountID) && dayAccountFlag == ((int)(OperatorSettleAccountFlag.SettleAccounted)).ToString("d")
                             && long.TryParse(dayAccountID, NumberStyles.Integer, CultureInfo.InvariantCulture, out dayAccountIdValue))
                         {
                             SqlCondition += " AND " + " Settle_Account_ID=" + dayAccountIdValue.ToString(CultureInfo.InvariantCulture);
@@ -309,7 +307,7 @@ namespace PRINENOR.Modules.ObneVel.query
 
                 //根据筛选条件得到流水合计
                 decimal totalAmount = 0.0M;
-                charge.GetTotalCharges(SqlCondition, ref totalAmount);
+                charge.GetTotalCharges(SqlCondition, out totalAmount);
                 TotalCharges = totalAmount;
 
                 #endregion
@@ -382,7 +380,7 @@ namespace PRINENOR.Modules.ObneVel.query
                         {
                             string _strMemo = "撤单原因：" + strParam;
                             string errorInfo = null;
-                            bool iResult = charge.CXBill(int.Parse(argument), EmployeeID, EmployeeName, ShopCode, _strMemo, SystemConfig, ref errorInfo);
+                            bool iResult = charge.CXBill(int.Parse(argument), EmployeeID, EmployeeName, ShopCode, _strMemo, SystemConfig, out errorInfo);
                            
                             if (!iResult)
                             {
@@ -589,7 +587,7 @@ namespace PRINENOR.Modules.ObneVel.query
             {
                 strCondition += " AND PointCard_Type='" + ddlPointCardType.SelectedValue + "'";
             }
-            DataTable dt = new PointCard().GetDataList("Status='" + ((int)(PointCardStatus.Normal)).ToString("d") + "'" + strCondition, "PointCard_Type,PointCard_ID ASC");
+            DataTable dt = new PointCard().GetDataList("Status='" + ((int)(PointCardStatus.Enabled)).ToString("d") + "'" + strCondition, "PointCard_Type,PointCard_ID ASC");
             ddlPointCards.DataSource = dt;
             ddlPointCards.DataTextField = "PointCard_Name";
             ddlPointCards.DataValueField = "PointCard_ID";
@@ -609,7 +607,7 @@ namespace PRINENOR.Modules.ObneVel.query
         /// <returns>撤单图标的html</returns>
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
         {
-            if(billType == ((int)(BillType.Sale_Ret)).ToString("d") || billStatus==((int)(BillStatus.Deleted)).ToString("d"))
+            if(billType == ((int)(BillType.CXBill)).ToString("d") || billStatus==((int)(BillStatus.Canceled)).ToString("d"))
             {
                 return "";
             }

@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Data;
 using System.Web.UI.WebControls;
 
-using Chaokers.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Utils;
@@ -11,8 +11,7 @@ using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
 
 using PRINENOR.Modules.ObneVel.Core;
-using PRINENOR.Modules.ObneVel.Core.Apps;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;

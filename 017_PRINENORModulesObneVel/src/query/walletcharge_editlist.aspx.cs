@@ -19,7 +19,7 @@ using PRINENOR.Modules.ObneVel.Core.Business.Charge;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
 using PRINENOR.Modules.ObneVel.Core.Model.Basic;
 using PRINENOR.Modules.ObneVel.WebBase;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 
 
 
@@ -365,9 +365,9 @@ PRINENOR.FX.Core.Config.DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
         {
             //如果是撤单单据
-            if (billType == ((int)BillType.CXD).ToString("d")
+            if (billType == ((int)BillType.CXBill).ToString("d")
                 //如果已退单
-                || billStatus == ((int)BillStatus.BackBill).ToString("d"))
+                || billStatus == ((int)BillStatus.Canceled).ToString("d"))
             {
                 return "";
             }

@@ -35,8 +35,8 @@ namespace PRINENOR.Modules.ObneVel.sale
         {
             GiftDict gift = new GiftDict();
 
-            string where = "Status='" + ((int)Core.Enums.ChargeItemStatus.Normal).ToString("d")
-                + "' AND Item_Type='" + ((int)Core.Enums.GiftType.Gift).ToString("d") + "' AND (Shop_Code='000' OR Shop_Code='" + this.ShopCode + "') AND Cost_Points>0";
+            string where = "Status='" + ((int)Core.Enums.ChargeItemStatus.Enabled).ToString("d")
+                + "' AND Item_Type='" + ((int)Core.Enums.GiftType.Product).ToString("d") + "' AND (Shop_Code='000' OR Shop_Code='" + this.ShopCode + "') AND Cost_Points>0";
             if (!string.IsNullOrEmpty(keywords))
             {
                 string literal = keywords.Replace("'", "''");

@@ -150,7 +150,7 @@ namespace PRINENOR.Modules.ObneVel.sale
 
             try
             {
-                entity.Settle_Account_Flag = Convert.ToInt32(OperatorSettleAccountFlag.立即结算).ToString();
+                entity.Settle_Account_Flag = Convert.ToInt32(OperatorSettleAccountFlag.NotSettleAccount).ToString();
                 entity.Operate_Date = System.DateTime.Now;
                 entity.Operator_Code = this.EmployeeID;
                 entity.Operator_Name = this.EmployeeName;
@@ -158,7 +158,7 @@ namespace PRINENOR.Modules.ObneVel.sale
                 entity.Shop_Name = ShopName;
 
                 string errMsg = null;
-                bool flag = new GiftExchange().Add(entity, this.SystemConfig, ref bizNo, ref errMsg);
+                bool flag = new GiftExchange().Add(entity, this.SystemConfig, out bizNo, out errMsg);
                 if (flag)
                     return true;
                 else

@@ -10,12 +10,9 @@ using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
-using PRINENOR.Modules.ObneVel.Core.Entities.Sale;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
-using PRINENOR.Modules.ObneVel.Core.Util;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core;
-using PRINENOR.Modules.ObneVel.Core.Entities.WorkFlow;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.ObneVel.WebBase;
 

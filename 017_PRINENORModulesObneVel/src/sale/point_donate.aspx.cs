@@ -73,7 +73,7 @@ namespace PRINENOR.Modules.ObneVel.sale
             {
                 // Gifts from this page are always of the Donate type; the business number and the
                 // two cancel-related numbers start empty.
-                donateInfo.Donate_Type = PointDonateType.Donate.ToString("d");
+                donateInfo.Donate_Type = PointDonateType.FreeDonate.ToString("d");
                 donateInfo.Donate_BizNo = string.Empty;
 
                 donateInfo.MemberID = Request.Form["hfMemberID"];
@@ -85,8 +85,8 @@ namespace PRINENOR.Modules.ObneVel.sale
                 try { donateInfo.Donate_Points = int.Parse(Request.Form["txtDonatePoints"]); }
                 catch { errorInfo = "”赠送积分“值无效！"; return false; }
                 // New gifts are saved as draft, ordinary bills.
-                donateInfo.Bill_Status = Core.Enums.BillStatus.Draft.ToString("d");
-                donateInfo.Bill_Type = Core.Enums.BillType.Ordinary.ToString("d");
+                donateInfo.Bill_Status = Core.Enums.BillStatus.Normal.ToString("d");
+                donateInfo.Bill_Type = Core.Enums.BillType.NormalBill.ToString("d");
                 donateInfo.BCX_BizNo = "";
                 donateInfo.CX_BizNo = "";
                 // The remark is HTML-encoded before storage so it can be shown on pages as text.
@@ -112,7 +112,7 @@ namespace PRINENOR.Modules.ObneVel.sale
                 string execErrorInfo = null;
                 // The business layer receives the system config and fills bizNo and the error text
                 // through ref.
-                bool isSuccess = donate.Add(donateInfo, this.SystemConfig, ref bizNo, ref execErrorInfo);
+                bool isSuccess = donate.Add(donateInfo, this.SystemConfig, out bizNo, out execErrorInfo);
                 if (isSuccess)
                 {
                     return true;

@@ -226,7 +226,7 @@ namespace PRINENOR.Modules.ObneVel.sale
                             string memo = "撤单原因：" + actArg;
                             string cxBizNo = null;
                             string execErrorInfo = null;
-                            if (donate.CXBill(int.Parse(ids), this.EmployeeID, this.EmployeeName, this.ShopCode, memo, this.SystemConfig, ref cxBizNo, ref execErrorInfo))
+                            if (donate.CXBill(int.Parse(ids), this.EmployeeID, this.EmployeeName, this.ShopCode, memo, this.SystemConfig, out cxBizNo, out execErrorInfo))
                             {
                                 result = CreateServerActResult("撤单成功！", true, cxBizNo);
                             }
@@ -359,11 +359,11 @@ namespace PRINENOR.Modules.ObneVel.sale
         /// </summary>
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType, string donateType)
         {
-            if (donateType != Core.Enums.PointDonateType.Donate.ToString("d"))
+            if (donateType != Core.Enums.PointDonateType.FreeDonate.ToString("d"))
             {
                 return "";
             }
-            if (billType == Core.Enums.BillType.Changed.ToString("d")
+            if (billType == Core.Enums.BillType.CXBill.ToString("d")
                || billStatus == Core.Enums.BillStatus.Canceled.ToString("d"))
             {
                 return "";

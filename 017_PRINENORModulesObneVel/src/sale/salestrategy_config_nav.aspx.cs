@@ -10,14 +10,10 @@ using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.FX.Log;
-using PRINENOR.Modules.ObneVel.Core.Util;
-using PRINENOR.Utils.Requests.Forms;
-using Evvilio.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
-using PRINENOR.Modules.ObneVel.Core.Business.Account;
 using PRINENOR.Modules.ObneVel.Core.Model;
-using PRINENOR.Data.Db;
-using PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategyConverter;
+using static PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategyConverter;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy;
@@ -50,11 +46,11 @@ namespace PRINENOR.Modules.ObneVel.sale
                 tr_DonateAmount.Visible = false;
                 tr_DonateVoucher.Visible = false;
                 tr_DiscountAmount.Visible = false;
-                if (strategyInfo.Biz_Type == Core.Enums.SaleStrategy.BizType.Recharge.ToString("d"))
+                if (strategyInfo.Biz_Type == Core.Enums.SaleStrategy.BizType.Charge.ToString("d"))
                 {
                     tr_DonateAmount.Visible = true;
                 }
-                else if (strategyInfo.Biz_Type == Core.Enums.SaleStrategy.BizType.Discount.ToString("d"))
+                else if (strategyInfo.Biz_Type == Core.Enums.SaleStrategy.BizType.Consume.ToString("d"))
                 {
                     tr_DiscountAmount.Visible = true;
                 }

@@ -141,7 +141,7 @@ namespace PRINENOR.Modules.ObneVel.sale
             try
             {
                 string execErrorInfo = null;
-                bool isSuccess = strategy.UpdateDiscountAmountRule(strategyCode, enableRule, rules, ref execErrorInfo);
+                bool isSuccess = strategy.UpdateDiscountAmountRule(strategyCode, enableRule, rules, out execErrorInfo);
                 if (isSuccess)
                 {
                     // A successful save drops the cached consume-strategy pool so the new rules

@@ -1,11 +1,10 @@
-using Evvilio.CN.SysMembership.API.Context;
 using System;
 using System.Collections.Generic;
 using System.Web;
 using System.Web.UI;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy;
-using PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategyConverter;
+using static PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategyConverter;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Enums;
@@ -17,6 +16,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 
 
+using SaleStrategy = PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy.SaleStrategy;
 namespace PRINENOR.Modules.ObneVel.sale
 {
     public partial class salestrategy_config_setdonateamountrule : BasePage_Edit

@@ -1,4 +1,3 @@
-using Evvilio.CN.SysMembership.API.Context;
 using System;
 using System.Collections.Generic;
 using System.Web;
@@ -6,7 +5,7 @@ using System.Web.UI;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategyConverter;
+using static PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategyConverter;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.FX.Log;
@@ -16,8 +15,8 @@ using PRINENOR.FX.WebBase;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 
-using WebUtil = PRINENOR.Modules.ObneVel.Core.Util.WebUtil;
 
+using SaleStrategy = PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy.SaleStrategy;
 namespace PRINENOR.Modules.ObneVel.sale
 {
     public partial class salestrategy_config_setdonategiftrule : BasePage_Edit

@@ -138,7 +138,7 @@ namespace PRINENOR.Modules.ObneVel.sale
             try
             {
                 string execErrorInfo = null;
-                bool isSuccess = strategy.UpdateDonatePointRule(strategyCode, enableRule, rules, ref execErrorInfo);
+                bool isSuccess = strategy.UpdateDonatePointRule(strategyCode, enableRule, rules, out execErrorInfo);
                 if (isSuccess)
                 {
                     return true;

@@ -1,10 +1,9 @@
-using Evvilio.CN.SysMembership.API.Context;
 using System;
 using System.Collections.Generic;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategyConverter;
+using static PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategyConverter;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.FX.Log;
@@ -14,8 +13,8 @@ using PRINENOR.FX.WebBase;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 
-using WebUtil = PRINENOR.Modules.ObneVel.Core.Util.WebUtil;
 
+using SaleStrategy = PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy.SaleStrategy;
 namespace PRINENOR.Modules.ObneVel.sale
 {
     public partial class salestrategy_config_setdonatevoucherrule : BasePage_Edit

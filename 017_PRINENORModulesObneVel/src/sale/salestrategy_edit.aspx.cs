@@ -13,17 +13,13 @@ using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.FX.Log;
-using PRINENOR.Utils.Requests.Forms;
-using Evvilio.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
-using PRINENOR.Modules.ObneVel.Core.Business.Account;
 using System.Globalization;
 using PRINENOR.Modules.ObneVel.Core.Model;
-using PRINENOR.Data.Db;
-using PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategyConverter;
+using static PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategyConverter;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy;
-using PRINENOR.Modules.ObneVel.Core.Business.Shop;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy;
 
 namespace PRINENOR.Modules.ObneVel.sale
@@ -179,7 +175,7 @@ namespace PRINENOR.Modules.ObneVel.sale
             ListItem li;
             foreach (int i in statusArr)
             {
-                if (i.ToString("d") != Core.Enums.SaleStrategy.BizType.Discount.ToString("d"))//去掉直接折扣
+                if (i.ToString("d") != Core.Enums.SaleStrategy.BizType.Consume.ToString("d"))//去掉直接折扣
                 {
                     li = new ListItem(Core.Enums.SaleStrategyConverter.BizTypeConverter.Convert_Value_ToText(i.ToString()), i.ToString());
                     this.ddlBizType.Items.Add(li);
@@ -233,9 +229,9 @@ namespace PRINENOR.Modules.ObneVel.sale
             strategyCode = string.Empty;
             errorInfo = string.Empty;
 
-            if (Core.SystemInfo.SoftInfo.SoftLevel == "1" || Core.SystemInfo.SoftInfo.SoftLevel == "2" || Core.SystemInfo.SoftInfo.SoftLevel == "3")
+            if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "1" || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "2" || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "3")
             {
-                errorInfo = GetSoftFunctionLimitNoteMsg(Core.SystemInfo.SoftInfo.SoftLevelName);
+                errorInfo = GetSoftFunctionLimitNoteMsg(PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevelName);
                 return false;
             }
 
@@ -267,8 +263,8 @@ namespace PRINENOR.Modules.ObneVel.sale
 
 
                 //begin 数据验证
-                if (limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.Scattered.ToString("d") ||
-                    limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.CompanyMembers.ToString("d"))
+                if (limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.FreeCustomer.ToString("d") ||
+                    limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.Member.ToString("d"))
                     limitMemberLevel = "";//不是全部会员，则置空
                 if (string.IsNullOrEmpty(shopCode) || (shopCode != "000" && shopCode != this.ShopCode))
                 {
@@ -293,15 +289,15 @@ namespace PRINENOR.Modules.ObneVel.sale
                     return false;
                 }
 
-                if (bizType == Core.Enums.SaleStrategy.BizType.Recharge.ToString("d")
-                    && limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.Scattered.ToString("d"))
+                if (bizType == Core.Enums.SaleStrategy.BizType.Charge.ToString("d")
+                    && limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.FreeCustomer.ToString("d"))
                 {
                     errorInfo = "01|对于充值业务，“限定人群”不能为散客!";//否则会出现0元充值这种情况
                     return false;
                 }
 
                 //必须选择允许会员品牌级别
-                if (limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.IndividualMembers.ToString("d")
+                if (limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.Member.ToString("d")
                     && string.IsNullOrEmpty(limitMemberLevel))
                 {
                     errorInfo = "01|[限定人群]该项不能为空!";
@@ -354,7 +350,7 @@ namespace PRINENOR.Modules.ObneVel.sale
                 this.strategyInfo.Is_Donate_Voucher = sIs_Donate_Voucher;
                 this.strategyInfo.Is_Discount_Amount = sIs_Discount_Amount;
                 this.strategyInfo.Is_Discount_Rate = sIs_Discount_Rate;
-                this.strategyInfo.Status = Core.Enums.SaleStrategy.StrategyStatus.Enable.ToString("d");
+                this.strategyInfo.Status = Core.Enums.SaleStrategy.StrategyStatus.Enabled.ToString("d");
                 this.strategyInfo.Create_Date = DateTime.Now;
                 this.strategyInfo.Create_Operator_Code = this.EmployeeID;
                 this.strategyInfo.Create_Operator_Name = this.EmployeeName;
@@ -397,9 +393,9 @@ namespace PRINENOR.Modules.ObneVel.sale
         {
             errorInfo = string.Empty;
 
-            if (Core.SystemInfo.SoftInfo.SoftLevel == "1" || Core.SystemInfo.SoftInfo.SoftLevel == "2" || Core.SystemInfo.SoftInfo.SoftLevel == "3")
+            if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "1" || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "2" || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "3")
             {
-                errorInfo = GetSoftFunctionLimitNoteMsg(Core.SystemInfo.SoftInfo.SoftLevelName);
+                errorInfo = GetSoftFunctionLimitNoteMsg(PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevelName);
                 return false;
             }
 
@@ -433,8 +429,8 @@ namespace PRINENOR.Modules.ObneVel.sale
                 string endDate = Request.Form["txtEndDate"];
 
                 //begin 数据正确性校验
-                if (limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.Scattered.ToString("d") ||
-                    limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.CompanyMembers.ToString("d"))
+                if (limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.FreeCustomer.ToString("d") ||
+                    limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.Member.ToString("d"))
                     limitMemberLevel = "";//不是全部会员，则置空
                 if (string.IsNullOrEmpty(strategyName))
                 {
@@ -448,15 +444,15 @@ namespace PRINENOR.Modules.ObneVel.sale
                     return false;
                 }
 
-                if (strategyInfo.Biz_Type == Core.Enums.SaleStrategy.BizType.Recharge.ToString("d")
-                    && limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.Scattered.ToString("d"))
+                if (strategyInfo.Biz_Type == Core.Enums.SaleStrategy.BizType.Charge.ToString("d")
+                    && limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.FreeCustomer.ToString("d"))
                 {
                     errorInfo = "01|对于充值业务，“限定人群”不能为散客!";//否则会出现0元充值这种情况
                     return false;
                 }
 
                 //必须选择允许会员品牌级别
-                if (limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.IndividualMembers.ToString("d")
+                if (limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.Member.ToString("d")
                     && string.IsNullOrEmpty(limitMemberLevel))
                 {
                     errorInfo = "01|[限定会员]该项不能为空!";

@@ -1,25 +1,22 @@
 using System;
 using System.Globalization;
 using PRINENOR.Utils;
-using PRINENOR.FX.UIOnline;
 using System.Data;
 using PRINENOR.Modules.ObneVel.Core;
-using PRINENOR.Modules.ObneVel.Core.Functions.Common;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy;
-using Evvilio.CN.SysMembership.API;
-using Evvilio.CN.SysMembership.API.Context;
-using PRINENOR.Modules.ObneVel.Core.Business.Config;
+using Dalrora.UPMS.API;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategyConverter;
+using static PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategyConverter;
 using PRINENOR.Modules.ObneVel.WebBase;
 using System.Web.UI.WebControls;
-using PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategy;
+using static PRINENOR.Modules.ObneVel.Core.Enums.SaleStrategy;
 using System.Web.UI.HtmlControls;
 using System.Web.UI;
 using PRINENOR.FX.WebBase;
 
 using PRINENOR.Controls;
 
+using SaleStrategy = PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy.SaleStrategy;
 namespace PRINENOR.Modules.ObneVel.sale
 {
     public partial class salestrategy_editlist : BasePage_EditList_Pager_NoFresh

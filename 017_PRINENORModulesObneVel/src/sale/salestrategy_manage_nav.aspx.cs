@@ -5,7 +5,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 
 namespace PRINENOR.Modules.ObneVel.sale
@@ -14,7 +14,7 @@ namespace PRINENOR.Modules.ObneVel.sale
     {
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Core.SystemInfo.SoftInfo.SoftType == "1")
+            if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftType == "1")
             {
                 this.Response.Redirect("salestrategy_editlist.aspx", true);
             }

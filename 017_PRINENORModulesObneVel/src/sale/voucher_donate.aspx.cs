@@ -70,11 +70,11 @@ namespace PRINENOR.Modules.ObneVel.sale
         {
             bizNo = string.Empty;
             errorInfo = string.Empty;
-            if (Core.SystemInfo.SoftInfo.SoftLevel == "1" ||
-                Core.SystemInfo.SoftInfo.SoftLevel == "2" ||
-                Core.SystemInfo.SoftInfo.SoftLevel == "3")
+            if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "1" ||
+                PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "2" ||
+                PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "3")
             {
-                errorInfo = this.GetSoftFunctionLimitNoteMsg(Core.SystemInfo.SoftInfo.SoftLevelName);
+                errorInfo = this.GetSoftFunctionLimitNoteMsg(PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevelName);
                 return false;
             }
             donate = new Core.Business.Sale.VoucherDonate();
@@ -97,7 +97,7 @@ namespace PRINENOR.Modules.ObneVel.sale
                     errorInfo = "01|该代金券已经赠送给其他人了！";
                     return false;
                 }
-                if (vi.Using_Flag == ((int)Core.Enums.Voucher.VoucherUsingFlag.Processing).ToString("d"))
+                if (vi.Using_Flag == ((int)Core.Enums.Voucher.VoucherUsingFlag.Used).ToString("d"))
                 {
                     errorInfo = "01|该代金券已经使用过！";
                     return false;
@@ -107,7 +107,7 @@ namespace PRINENOR.Modules.ObneVel.sale
                 donateInfo.Voucher_Name = vi.VoucherDictInfo.Voucher_Name;
                 donateInfo.Face_Value = vi.VoucherDictInfo.Face_Value;
 
-                if (donateInfo.Donate_Type == ((int)Core.Enums.ChargeItemDonateType.Vip).ToString("d"))
+                if (donateInfo.Donate_Type == ((int)Core.Enums.ChargeItemDonateType.FreeDonate).ToString("d"))
                 {
                     donateInfo.MemberID = this.Request.Form["hfMemberID"];
                     donateInfo.CardNo = this.Request.Form["hfCardNo"];
@@ -119,12 +119,12 @@ namespace PRINENOR.Modules.ObneVel.sale
                     }
                     else
                     {
-                        donateInfo.Customer_Type = ((int)Core.Enums.ConsumeCharge.CustomerType.FreePassenger).ToString("d");
+                        donateInfo.Customer_Type = ((int)Core.Enums.ConsumeCharge.CustomerType.FreeCustomer).ToString("d");
                     }
                 }
                 else
                 {
-                    if (donateInfo.Donate_Type == ((int)Core.Enums.ChargeItemDonateType.Charge).ToString("d"))
+                    if (donateInfo.Donate_Type == ((int)Core.Enums.ChargeItemDonateType.ChargeDonate).ToString("d"))
                     {
                         Core.Model.Charge.WalletChargeInfo charge = new Core.Business.Charge.WalletCharge().GetEntityByBizNo(
                             donateInfo.Donate_BizNo);
@@ -138,7 +138,7 @@ namespace PRINENOR.Modules.ObneVel.sale
                             errorInfo = "01|该单号对应的业务记录已经撤销，不能使用该单号赠送礼品！";
                             return false;
                         }
-                        if (charge.Bill_Type == ((int)Core.Enums.BillType.Cancle).ToString("d"))
+                        if (charge.Bill_Type == ((int)Core.Enums.BillType.CXBill).ToString("d"))
                         {
                             errorInfo = "01|该单号对应的业务记录为冲销单，不能使用该单号赠送礼品！";
                             return false;
@@ -150,7 +150,7 @@ namespace PRINENOR.Modules.ObneVel.sale
                         donateInfo.Name = charge.Name;
                         donateInfo.Customer_Type = ((int)Core.Enums.ConsumeCharge.CustomerType.Member).ToString("d");
                     }
-                    else if (donateInfo.Donate_Type == ((int)Core.Enums.ChargeItemDonateType.Bill).ToString("d"))
+                    else if (donateInfo.Donate_Type == ((int)Core.Enums.ChargeItemDonateType.ConsumeDonate).ToString("d"))
                     {
                         Core.Model.Consume.ChargeBookMasterInfo master = new Core.Business.Consume.ChargeBookMaster().GetEntityByBizNo(
                             donateInfo.Donate_BizNo);
@@ -164,7 +164,7 @@ namespace PRINENOR.Modules.ObneVel.sale
                             errorInfo = "01|该单号对应的业务记录已经撤销，不能使用该单号赠送礼品！";
                             return false;
                         }
-                        if (master.Bill_Type == ((int)Core.Enums.BillType.Cancle).ToString("d"))
+                        if (master.Bill_Type == ((int)Core.Enums.BillType.CXBill).ToString("d"))
                         {
                             errorInfo = "01|该单号对应的业务记录为冲销单，不能使用该单号赠送礼品！";
                             return false;
@@ -178,7 +178,7 @@ namespace PRINENOR.Modules.ObneVel.sale
                     }
                 }
                 donateInfo.Bill_Status = ((int)Core.Enums.BillStatus.Normal).ToString("d");
-                donateInfo.Bill_Type = ((int)Core.Enums.BillType.Normal).ToString("d");
+                donateInfo.Bill_Type = ((int)Core.Enums.BillType.NormalBill).ToString("d");
                 donateInfo.BCX_BizNo = "";
                 donateInfo.CX_BizNo = "";
                 donateInfo.Remark = Utils.StringHelper.HtmlEncode(this.Request.Form["txtRemark"]);
@@ -196,7 +196,7 @@ namespace PRINENOR.Modules.ObneVel.sale
                     errorInfo = "01|[赠送类型]该项不能为空!";
                     return false;
                 }
-                if (donateInfo.Donate_Type == ((int)Core.Enums.ChargeItemDonateType.Vip).ToString("d"))
+                if (donateInfo.Donate_Type == ((int)Core.Enums.ChargeItemDonateType.FreeDonate).ToString("d"))
                 {
                     if (donateInfo.Customer_Type == ((int)Core.Enums.ConsumeCharge.CustomerType.Member).ToString("d"))
                     {
@@ -217,8 +217,8 @@ namespace PRINENOR.Modules.ObneVel.sale
                         }
                     }
                 }
-                else if (donateInfo.Donate_Type == ((int)Core.Enums.ChargeItemDonateType.Charge).ToString("d")
-                    || donateInfo.Donate_Type == ((int)Core.Enums.ChargeItemDonateType.Bill).ToString("d"))
+                else if (donateInfo.Donate_Type == ((int)Core.Enums.ChargeItemDonateType.ChargeDonate).ToString("d")
+                    || donateInfo.Donate_Type == ((int)Core.Enums.ChargeItemDonateType.ConsumeDonate).ToString("d"))
                 {
                     if (donateInfo.Donate_BizNo == "")
                     {
@@ -241,7 +241,7 @@ namespace PRINENOR.Modules.ObneVel.sale
             try
             {
                 errorInfo = null;
-                bool status = donate.Add(donateInfo, this.SystemConfig, ref bizNo, ref errorInfo);
+                bool status = donate.Add(donateInfo, this.SystemConfig, out bizNo, out errorInfo);
                 if (status)
                 {
                     return true;

@@ -20,10 +20,8 @@ using PRINENOR.Controls.Pager;
 
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale;
-using PRINENOR.Modules.ObneVel.Core.Business.BaseA;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Model.Sale;
-using PRINENOR.Modules.ObneVel.Core.Model.BaseA;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.WebBase;
 

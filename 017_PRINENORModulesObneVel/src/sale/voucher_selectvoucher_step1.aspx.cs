@@ -15,7 +15,6 @@ using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.Controls;
 using PRINENOR.Controls.Pager;
-using PRINENOR.Modules.ObneVel.Core.Business.BaseA;
 using PRINENOR.Modules.ObneVel.Core.Business.Voucher;
 using PRINENOR.Modules.ObneVel.WebBase;
 

@@ -18,7 +18,6 @@ using PRINENOR.Controls;
 using PRINENOR.Controls.Pager;
 
 using PRINENOR.Modules.ObneVel.Core.Business;
-using PRINENOR.Modules.ObneVel.Core.Business.BaseA;
 using PRINENOR.Modules.ObneVel.Core.Model;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 

@@ -39,7 +39,7 @@ namespace PRINENOR.Modules.ObneVel.smartdropdownlist_datasrc
             ChargeItemDict obj = new ChargeItemDict();
 
 
-            string condition = "Status='" + ((byte)ChargeItemStatus.启用).ToString("D") + "' AND Item_Code<>'00000' AND Item_Code<>'00001'";
+            string condition = "Status='" + ((byte)ChargeItemStatus.Enabled).ToString("D") + "' AND Item_Code<>'00000' AND Item_Code<>'00001'";
             // range 1 means this shop only, 2 means shared '000' items only, and any other
             // non-empty value means both. A missing range applies no shop filter at all.
             if (!string.IsNullOrEmpty(range))

@@ -47,7 +47,7 @@ namespace PRINENOR.Modules.ObneVel.smartdropdownlist_datasrc
                 }
             }
 
-            string whereSql = "Status='" + ((int)Core.Enums.ChargeItemStatus.Normal).ToString("D") 
+            string whereSql = "Status='" + ((int)Core.Enums.ChargeItemStatus.Enabled).ToString("D") 
                 + "' AND Item_Code<>'00000' AND Item_Code<>'00001'";
             if (!string.IsNullOrEmpty(keywords))
             {

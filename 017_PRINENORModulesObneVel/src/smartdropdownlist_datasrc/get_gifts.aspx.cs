@@ -40,7 +40,7 @@ namespace PRINENOR.Modules.ObneVel.smartdropdownlist_datasrc
             GiftDict obj = new GiftDict();
 
             // Shop code '000' marks shared items that every shop sees alongside its own.
-            string condition = "Status='" + ((byte)ChargeItemStatus.启用).ToString("d") + "' AND Item_Type='" + ((byte)GiftType.赠品).ToString("d") + "' AND (Shop_Code='000' OR Shop_Code='" + ShopCode + "')";
+            string condition = "Status='" + ((byte)ChargeItemStatus.Enabled).ToString("d") + "' AND Item_Type='" + ((byte)GiftType.Product).ToString("d") + "' AND (Shop_Code='000' OR Shop_Code='" + ShopCode + "')";
 
             if (!string.IsNullOrEmpty(keywords))
             {

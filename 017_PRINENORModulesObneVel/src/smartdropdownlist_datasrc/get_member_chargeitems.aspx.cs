@@ -38,7 +38,7 @@ namespace PRINENOR.Modules.ObneVel.smartdropdownlist_datasrc
         private string LoadData(string memberID, string keywords)
         {
             MemberChargeItem dal = new MemberChargeItem();
-            string strWhere = "MemberID='" + memberID + "' AND mc.Item_Type='" + ((int)Core.Enums.ChargeItemType.Goods).ToString("d") + "'";
+            string strWhere = "MemberID='" + memberID + "' AND mc.Item_Type='" + ((int)Core.Enums.ChargeItemType.Product).ToString("d") + "'";
             strWhere += " AND (Quantity-Consumed_Quantity)>0";
             strWhere += " AND (d.Shop_Code='" + ShopCode + "' or d.Shop_Code='000')";//本店或总部的
             if (!string.IsNullOrEmpty(keywords))

@@ -9,7 +9,7 @@ using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
-using Evvilio.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 using PRINENOR.FX.Core;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;

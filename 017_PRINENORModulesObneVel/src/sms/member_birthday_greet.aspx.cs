@@ -15,7 +15,7 @@ using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Business.SMS;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model.SMS;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 
 using PRINENOR.Utils;
 
@@ -166,7 +166,7 @@ namespace PRINENOR.Modules.ObneVel.sms
             {
                 #region "变量赋值及控件状态判断"
                 string content = StringHelper.HtmlEncode(Request.Form["txtContent"]);
-                string sendReason = ((int)Core.Enums.SMSSendReason.SMS_SendReason_BirthdayGreeting400).ToString("d");
+                string sendReason = ((int)Core.Enums.SMSSendReason.BirthdayGreet).ToString("d");
                 string saveTemplate = Request.Form["ckbSaveTemplate"];
                 string sendOption = Request.Form["rbnSendOption"];
                 string planingSendDate = null;
@@ -269,13 +269,13 @@ namespace PRINENOR.Modules.ObneVel.sms
                     templateInfo.Create_Date = DateTime.Now;
                     templateInfo.Operator_Code = this.EmployeeID;
                     templateInfo.Operator_Name = this.EmployeeName;
-                    templateInfo.Status = ((int)SMSTemplateStatus.SMSTemplateStatus_Enabled).ToString("d");
+                    templateInfo.Status = ((int)SMSTemplateStatus.Enabled).ToString("d");
                     templateInfo.Shop_Code = this.ShopCode;
                     templateInfo.Shop_Name = this.ShopName;
                     string tmpErrorInfo = null;
                     if (!templateObj.ExistsByName(templateInfo.Title))
                     {
-                        if (!templateObj.Add(templateInfo, ref tmpErrorInfo))
+                        if (!templateObj.Add(templateInfo, out tmpErrorInfo))
                         {
                             errorInfo = "01|另存为模板时发生异常：" + tmpErrorInfo;
                             return false;
@@ -303,7 +303,7 @@ namespace PRINENOR.Modules.ObneVel.sms
                 entity.Send_Count = receiveDt.Rows.Count;//待发送数量
 
                 //执行添加
-                if (!smsSend.Add(entity, ref newMasterId, ref tmpErrorInfo))
+                if (!smsSend.Add(entity, out newMasterId, out tmpErrorInfo))
                 {
                     errorInfo = tmpErrorInfo;
                     return false;

@@ -10,11 +10,9 @@ using PRINENOR.Modules.ObneVel.Core.Business.SMS;
 using PRINENOR.Modules.ObneVel.Core.Model.SMS;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
-using PRINENOR.Modules.ObneVel.Core.Business.Member;
+using static PRINENOR.Modules.ObneVel.Core.Business.Member;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Model.Member;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
-using PRINENOR.Modules.ObneVel.Core.Business.Config;
+using static PRINENOR.FX.Core.SystemInfo;
 using PRINENOR.FX.Log;
 namespace PRINENOR.Modules.ObneVel.sms
 {
@@ -64,7 +62,7 @@ namespace PRINENOR.Modules.ObneVel.sms
             if (!this.Page.IsPostBack)
             {
                 Session["SMS_MEMBERIDSTRING"] = "SMS_MEMBERIDSTRING";
-                DataTable dt = new SMSSendReason().GetDataList("","Reason_Code ASC");
+                DataTable dt = new PRINENOR.Modules.ObneVel.Core.Business.SMS.SMSSendReason().GetDataList("","Reason_Code ASC");
                 ddlSendReason.DataSource = dt;
                 ddlSendReason.DataTextField = "Reason_Name";
                 ddlSendReason.DataValueField = "Reason_Code";
@@ -175,14 +173,14 @@ namespace PRINENOR.Modules.ObneVel.sms
                     tInfo.Create_Date = DateTime.Now;
                     tInfo.Operator_Code = EmployeeID;
                     tInfo.Operator_Name = EmployeeName;
-                    tInfo.Status = ((int)SMSTemplateStatus.Status_ON).ToString("d");
+                    tInfo.Status = ((int)SMSTemplateStatus.Enabled).ToString("d");
                     tInfo.Shop_Code = this.ShopCode;
                     tInfo.Shop_Name = this.ShopName;
                     string strInfo1=null;
                     //不另存相同名称的模板
                     if (!tBil.ExistsByName(tInfo.Title))
                     {
-                        if (!tBil.Add(tInfo, ref strInfo1))
+                        if (!tBil.Add(tInfo, out strInfo1))
                         {
                             errorInfo = "01|另存为模板时发生异常：" + strInfo1;
                             return false;
@@ -203,7 +201,7 @@ namespace PRINENOR.Modules.ObneVel.sms
             {
                 string strInfo = null;
                 this.entity.Send_Count = dt.Rows.Count;
-                if (!smsSend.Add(this.entity,ref masterId, ref strInfo))
+                if (!smsSend.Add(this.entity,out masterId, out strInfo))
                 {
                     errorInfo = strInfo;
                     return false;

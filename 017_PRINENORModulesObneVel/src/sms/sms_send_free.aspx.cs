@@ -7,7 +7,7 @@ using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Business.SMS;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Model.SMS;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 
 using PRINENOR.Utils;
 
@@ -210,13 +210,13 @@ namespace PRINENOR.Modules.ObneVel.sms
                     templateInfo.Create_Date = DateTime.Now;
                     templateInfo.Operator_Code = this.EmployeeID;
                     templateInfo.Operator_Name = this.EmployeeName;
-                    templateInfo.Status = ((int)SMSTemplateStatus.SMSTemplateStatus_Enabled).ToString("d");
+                    templateInfo.Status = ((int)SMSTemplateStatus.Enabled).ToString("d");
                     templateInfo.Shop_Code = this.ShopCode;
                     templateInfo.Shop_Name = this.ShopName;
                     string tmpErrorInfo = null;
                     if (!templateObj.ExistsByName(templateInfo.Title))
                     {
-                        if (!templateObj.Add(templateInfo, ref tmpErrorInfo))
+                        if (!templateObj.Add(templateInfo, out tmpErrorInfo))
                         {
                             errorInfo = "01|另存为模板时发生异常：" + tmpErrorInfo;
                             return false;
@@ -244,7 +244,7 @@ namespace PRINENOR.Modules.ObneVel.sms
                 entity.Send_Count = receiveDt.Rows.Count;//待发送数量
 
                 //执行添加
-                if (!smsSend.Add(entity, ref newMasterId, ref tmpErrorInfo))
+                if (!smsSend.Add(entity, out newMasterId, out tmpErrorInfo))
                 {
                     errorInfo = tmpErrorInfo;
                     return false;

@@ -92,7 +92,7 @@ namespace PRINENOR.Modules.ObneVel.sms
         public void LoadCategories()
         {
             this.ddlCategory.Items.Add(new System.Web.UI.WebControls.ListItem("", ""));
-            string where = "(Shop_Code='000' OR Shop_Code='" + this.ShopCode + "') AND Status='" + ((int)Core.Enums.SMSTelBookContactCategoryStatus.Normal).ToString("d") + "'";
+            string where = "(Shop_Code='000' OR Shop_Code='" + this.ShopCode + "') AND Status='" + ((int)Core.Enums.SMSTelBookContactCategoryStatus.Enabled).ToString("d") + "'";
             DataTable dt = new Core.Business.SMS.SMSTelBookContactCategory().GetDataList(where, "Category_Code ASC");
             foreach (DataRow dr in dt.Rows)
             {
@@ -140,7 +140,7 @@ namespace PRINENOR.Modules.ObneVel.sms
             try
             {
                 errorInfo = null;
-                bool status = contact.Add(contactInfo, ref errorInfo);
+                bool status = contact.Add(contactInfo, out errorInfo);
                 if (status)
                 {
                     return true;
@@ -204,7 +204,7 @@ namespace PRINENOR.Modules.ObneVel.sms
             try
             {
                 errorInfo = null;
-                bool status = contact.Update(contactInfo, ref errorInfo);
+                bool status = contact.Update(contactInfo, out errorInfo);
                 if (status)
                 {
                     return true;

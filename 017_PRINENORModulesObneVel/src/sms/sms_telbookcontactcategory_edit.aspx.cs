@@ -140,7 +140,7 @@ namespace PRINENOR.Modules.ObneVel.sms
 
                 //执行添加
                 string retInfo = null;
-                bool isOk = category.Add(categoryInfo, ref retInfo);
+                bool isOk = category.Add(categoryInfo, out retInfo);
                 if (isOk)
                 {
                     return true;
@@ -208,7 +208,7 @@ namespace PRINENOR.Modules.ObneVel.sms
             {
                 //执行更新
                 string retInfo = null;
-                bool isOK = category.Update(categoryInfo, oldName, ref retInfo);
+                bool isOK = category.Update(categoryInfo, oldName, out retInfo);
                 if (isOK)
                 {
                     return true;

@@ -114,7 +114,7 @@ namespace PRINENOR.Modules.ObneVel.sms
                 try
                 {
                     string retInfo = null;
-                    if (!categoryObj.Delete(strCondition, ref retInfo))
+                    if (!categoryObj.Delete(strCondition, out retInfo))
                     {
                         result = "删除失败：" + retInfo;
                     }

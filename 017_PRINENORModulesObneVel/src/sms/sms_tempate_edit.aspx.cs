@@ -11,7 +11,7 @@ using PRINENOR.Modules.ObneVel.Core.Business.SMS;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 namespace PRINENOR.Modules.ObneVel.sms
 {
     public class sms_tempate_edit : BasePage_Edit
@@ -87,7 +87,7 @@ namespace PRINENOR.Modules.ObneVel.sms
         public void LoadCategories()
         {
             ddlCategory.Items.Add(new ListItem("", ""));
-            DataTable dt = new SMSTemplateCategory().GetDataList("(Shop_Code='000' OR Shop_Code='"+ShopCode+"') AND Status='" + ((int)SMSTemplateCategoryStatus.Status_ON).ToString("d") + "'", "Category_Code ASC");
+            DataTable dt = new SMSTemplateCategory().GetDataList("(Shop_Code='000' OR Shop_Code='"+ShopCode+"') AND Status='" + ((int)SMSTemplateCategoryStatus.Enabled).ToString("d") + "'", "Category_Code ASC");
             foreach (DataRow row in dt.Rows)
             {
                 string code = row["Category_Code"].ToString();
@@ -115,7 +115,7 @@ namespace PRINENOR.Modules.ObneVel.sms
                 this.entity.Title = PRINENOR.Utils.StringHelper.HtmlEncode(Request.Form["txtTitle"]);
                 this.entity.Category_Code = PRINENOR.Utils.StringHelper.HtmlEncode(Request.Form["ddlCategory"]);
                 this.entity.Content = PRINENOR.Utils.StringHelper.HtmlEncode(Request.Form["txtContent"]);
-                this.entity.Status = ((int)SMSTemplateStatus.Status_ON).ToString("d");
+                this.entity.Status = ((int)SMSTemplateStatus.Enabled).ToString("d");
                 this.entity.Create_Date = DateTime.Now;
                 this.entity.Operator_Code = EmployeeID;
                 this.entity.Operator_Name = EmployeeName;
@@ -142,7 +142,7 @@ namespace PRINENOR.Modules.ObneVel.sms
             try
             {
                 string strInfo = null;
-                bool isOk = template.Add(this.entity, ref strInfo);
+                bool isOk = template.Add(this.entity, out strInfo);
                 if (isOk)
                 {
                     return true;
@@ -210,7 +210,7 @@ namespace PRINENOR.Modules.ObneVel.sms
             try
             {
                 string strInfo = null;
-                bool isOk = template.Update(this.entity, entityTitle, ref strInfo);
+                bool isOk = template.Update(this.entity, entityTitle, out strInfo);
                 if (isOk)
                 {
                     return true;

@@ -148,7 +148,7 @@ namespace PRINENOR.Modules.ObneVel.userpreferences
                 {
                     try
                     {
-                        if (!favMenu.Delete(int.Parse(id), ref errorInfo))
+                        if (!favMenu.Delete(int.Parse(id), out errorInfo))
                         {
                             ++cntError;
                         }

@@ -7,7 +7,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 
-using Evvilio.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
 
@@ -258,7 +258,7 @@ namespace PRINENOR.Modules.ObneVel.userpreferences
                             mInfo.GroupNum = "1";
                             mInfo.MenuIcon = selRow[0]["Icon"].ToString();
 
-                            if (favMenu.Add(mInfo, ref errorInfo))
+                            if (favMenu.Add(mInfo, out errorInfo))
                             {
                                 ++Cnt;
                             }

@@ -6,16 +6,13 @@ using System.Web.UI;
 using System.Globalization;
 
 using PRINENOR.Utils;
-using PRINENOR.Utils.Cookie;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Log;
 using PRINENOR.Controls;
-using PRINENOR.Controls.Grid;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Business.Voucher;
-using PRINENOR.Modules.ObneVel.Core.Entity;
 
 namespace PRINENOR.Modules.ObneVel.voucher
 {

@@ -5,20 +5,18 @@ using System.Web;
 using System.Web.UI;
 
 using PRINENOR.Utils;
-using PRINENOR.Utils.Cookie;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Log;
 using PRINENOR.Controls;
-using PRINENOR.Controls.Grid;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Business.Voucher;
-using PRINENOR.Modules.ObneVel.Core.Entity.Voucher;
-using PRINENOR.Modules.ObneVel.Core.Enums.Voucher;
+using static PRINENOR.Modules.ObneVel.Core.Enums.Voucher;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
+using static PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge;
 
+using Voucher = PRINENOR.Modules.ObneVel.Core.Business.Voucher.Voucher;
 namespace PRINENOR.Modules.ObneVel.voucher
 {
     public class shopvoucher_instances : BasePage_EditList_Pager_NoFresh
@@ -338,7 +336,7 @@ namespace PRINENOR.Modules.ObneVel.voucher
         public void LoadCustomerTypeItems()
         {
             ddlCustomerType.Items.Add(new System.Web.UI.WebControls.ListItem("顾客类型", ""));
-            Array vlArr = Enum.GetValues(typeof(CustomerType));
+            Array vlArr = Enum.GetValues(typeof(PRINENOR.Modules.ObneVel.Core.Enums.CustomerType));
             foreach (int vl in vlArr)
             {
                 System.Web.UI.WebControls.ListItem li = new System.Web.UI.WebControls.ListItem(ConsumeChargeConverter.CustomerTypeConverter.Convert_Value_ToText(vl.ToString()), vl.ToString());

@@ -54,12 +54,12 @@ namespace PRINENOR.Modules.ObneVel.voucher
         {
             errorInfo = string.Empty;
 
-            if (PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevel == "1"
-            || PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevel == "2"
-            || PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevel == "3"
+            if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "1"
+            || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "2"
+            || PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevel == "3"
             )
             {
-                errorInfo = GetSoftFunctionLimitNoteMsg(PRINENOR.Modules.ObneVel.Core.SystemInfo.SoftInfo.SoftLevelName);
+                errorInfo = GetSoftFunctionLimitNoteMsg(PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftLevelName);
                 return false;
             }
 
@@ -182,7 +182,7 @@ namespace PRINENOR.Modules.ObneVel.voucher
             try
             {
                 sErrInfo = null;
-                bRlt = new Core.Business.Voucher.Voucher().ReleaseVouchers(dictInfo, int.Parse(txtReleaseQuantity), dTakeEffectDate, dExpireDate, ref sErrInfo);
+                bRlt = new Core.Business.Voucher.Voucher().ReleaseVouchers(dictInfo, int.Parse(txtReleaseQuantity), dTakeEffectDate, dExpireDate, out sErrInfo);
                 if (bRlt)
                 {
                     return true;

@@ -222,7 +222,7 @@ namespace PRINENOR.Modules.ObneVel.voucher
                 try
                 {
                     string errorInfo = null;
-                    if (!voucher.DeleteVoucher(ids, ref errorInfo))
+                    if (!voucher.DeleteVoucher(ids, out errorInfo))
                     {
                         result = "删除失败：" + errorInfo;
                     }

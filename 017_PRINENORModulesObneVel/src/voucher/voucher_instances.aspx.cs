@@ -10,7 +10,7 @@ using System.Web.UI.HtmlControls;
 using System.Collections.Generic;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Enums.Voucher;
+using static PRINENOR.Modules.ObneVel.Core.Enums.Voucher;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Business.Voucher;
 

@@ -193,7 +193,7 @@ namespace PRINENOR.Modules.ObneVel.voucher
             {
                 string temp = null;
                 // On false, temp receives the business layer's error message.
-                bool flag = new Core.Business.Voucher.Voucher().ReleaseVouchersOnly(voucherReleaseLogInfo, ref temp);
+                bool flag = new Core.Business.Voucher.Voucher().ReleaseVouchersOnly(voucherReleaseLogInfo, out temp);
                 if (flag)
                 {
                     return true;

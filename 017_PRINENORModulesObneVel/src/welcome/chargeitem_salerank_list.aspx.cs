@@ -8,11 +8,8 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using PRINENOR.Modules.ObneVel.Core.Business.Goods;
 using PRINENOR.Modules.ObneVel.Core.Business.Query;
-using PRINENOR.Modules.ObneVel.Core.Entities;
-using PRINENOR.Modules.ObneVel.Core.Entities.Member;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Utils;
-using PRINENOR.Extensions;
 using PRINENOR.Modules.ObneVel.WebBase;
 
 namespace PRINENOR.Modules.ObneVel.welcome{

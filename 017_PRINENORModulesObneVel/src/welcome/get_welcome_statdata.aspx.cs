@@ -186,9 +186,9 @@ namespace PRINENOR.Modules.ObneVel.welcome
                 "Shop_Code='" + EscapeSql(this.ShopCode) + "'"//营业机构
                 + " AND Operate_Date>='" + dateBegin + "'"
                 + " AND Operate_Date<'" + dateEnd + "'"
-                + " AND (Charge_Biz_Type='" + ((int)ConsumeCharge.ChargeBizType.ConsumeOperate).ToString("d") + "'"
-                + " OR Charge_Biz_Type='" + ((int)ConsumeCharge.ChargeBizType.GiftOrderCreate).ToString("d") + "'"
-                + " OR Charge_Biz_Type='" + ((int)ConsumeCharge.ChargeBizType.PurchaseOperate).ToString("d") + "') ";
+                + " AND (Charge_Biz_Type='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d") + "'"
+                + " OR Charge_Biz_Type='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d") + "'"
+                + " OR Charge_Biz_Type='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d") + "') ";
 
             // Each payment row is summed as it stands. Bill_Type and Bill_Status are read but not
             // used to filter, so the filter string alone decides which rows count.
@@ -305,9 +305,9 @@ namespace PRINENOR.Modules.ObneVel.welcome
                 "Shop_Code='" + EscapeSql(this.ShopCode) + "'"//营业机构
                 + " AND Operate_Date>='" + dateBegin + "'"
                 + " AND Operate_Date<'" + dateEnd + "'"
-                + " AND (Charge_Biz_Type='" + ((int)ConsumeCharge.ChargeBizType.ConsumeOperate).ToString("d") + "'"
-                + " OR Charge_Biz_Type='" + ((int)ConsumeCharge.ChargeBizType.GiftOrderCreate).ToString("d") + "'"
-                + " OR Charge_Biz_Type='" + ((int)ConsumeCharge.ChargeBizType.PurchaseOperate).ToString("d") + "') ";
+                + " AND (Charge_Biz_Type='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d") + "'"
+                + " OR Charge_Biz_Type='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d") + "'"
+                + " OR Charge_Biz_Type='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d") + "') ";
 
             // This reuses the first day's payment table variable. statInfo_qr is already complete
             // at this point, so overwriting it is harmless.

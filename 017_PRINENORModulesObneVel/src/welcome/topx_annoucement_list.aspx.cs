@@ -8,9 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using PRINENOR.Modules.ObneVel.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Business.CommonDAL;
-using PRINENOR.Modules.ObneVel.Core.Business.CommonDAL.PowerLimits;
-using PRINENOR.Modules.ObneVel.Core.Entities.Member.PowerLimits;
 using PRINENOR.Modules.ObneVel.Core.Business.CorporateAffairs;
 
 namespace PRINENOR.Modules.ObneVel.welcome
@@ -28,7 +25,7 @@ namespace PRINENOR.Modules.ObneVel.welcome
 
                     // Only rows in the normal state and published announcements are shown; the
                     // enum values are written as their integer form.
-                    string sqlCondition = "Row_State='" + ((int)Announcement.RowState.Normal).ToString("d") + "' AND Status='" + ((int)Announcement.Status.Publish).ToString("d") + "'";
+                    string sqlCondition = "Row_State='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.Announcement.RowState.Normal).ToString("d") + "' AND Status='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.Announcement.Status.Released).ToString("d") + "'";
                     // Returns the ten newest, taking a higher RID to mean a later record.
                     DataTable dtResult = this.announcementAssistant.GetTopXAnnouncementDataList(10, sqlCondition, "RID DESC");
                     myRepeater.DataSource = dtResult;

@@ -48,7 +48,12 @@ namespace PRINENOR.Modules.ObneVel.Core.Enums {
         /// <summary>
         /// 欠费记账
         /// </summary>
-        Qianfeijizhang = 98
+        Qianfeijizhang = 98,
+
+        /// <summary>
+        /// 其他支付
+        /// </summary>
+        Other = 99
         
     }
 }

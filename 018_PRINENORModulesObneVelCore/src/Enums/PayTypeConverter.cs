@@ -48,6 +48,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Enums
                 case PayType.Qianfeijizhang:
                     return "欠费记账";
 
+                case PayType.Other:
+                    return "其他";
+
                 default:
                     return value.ToString();
             }

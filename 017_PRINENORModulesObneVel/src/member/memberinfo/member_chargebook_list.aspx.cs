@@ -85,7 +85,7 @@ namespace PRINENOR.Modules.ObneVel.member.memberinfo
                 SaveCurrentPageIndex(hfCurrPage);
 
                 IfSearch = false;
-                SqlCondition = "MemberID='" + memberID.Replace("'", "''") + "' AND (Charge_Biz_Type='" + ((int)ConsumeCharge.ChargeBizType.充值).ToString("d") + "' OR Charge_Biz_Type='" + ((int)ConsumeCharge.ChargeBizType.撤销消费退款).ToString("d") + "')";
+                SqlCondition = "MemberID='" + memberID.Replace("'", "''") + "' AND (Charge_Biz_Type='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d") + "' OR Charge_Biz_Type='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d") + "')";
 
                 #region Search
                 if (Request.QueryString["issearch"] == null)

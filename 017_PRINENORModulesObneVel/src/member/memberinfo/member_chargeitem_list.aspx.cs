@@ -11,8 +11,6 @@ using PRINENOR.Modules.ObneVel.WebBase;
 
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Core.Configuration;
-using PRINENOR.Modules.ObneVel.WebBase.Util;
 using PRINENOR.Modules.ObneVel.Core;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Core.Enums;
@@ -74,7 +72,7 @@ namespace PRINENOR.Modules.ObneVel.member.memberinfo
                     // Available means added-type items whose Quantity is still above
                     // Consumed_Quantity, so items that are fully used or not of the added type
                     // drop out.
-                    this.SqlCondition += " AND Quantity>Consumed_Quantity AND Item_Type='"+((int)ChargeItemType.Add).ToString("d")+"'";                    
+                    this.SqlCondition += " AND Quantity>Consumed_Quantity AND Item_Type='"+((int)ChargeItemType.Product).ToString("d")+"'";                    
                     this.ckbViewAvaiable.Checked = true;
                     this.IfSearch = true;
                 }

@@ -40,26 +40,24 @@ namespace PRINENOR.Modules.ObneVel.member.memberinfo
 
 
 
-    using VA.Utils;
+    using PRINENOR.Utils;
 
 
     using PRINENOR.FX.Core;
 
 
-    using PRINENOR.FX.Core.DataAccess.Entity;
 
 
     using PRINENOR.Controls;
 
 
-    using VA.WebUtils;
 
 
 
     using PRINENOR.Modules.ObneVel.WebBase;
 
 
-    using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+    using static PRINENOR.FX.Core.SystemInfo;
 
     #endregion 引用命名空间
 
@@ -181,7 +179,7 @@ namespace PRINENOR.Modules.ObneVel.member.memberinfo
 
                 // The member ID is quoted with doubled apostrophes before going into the SQL
                 // filter, and only point-card charge records are kept.
-                SqlCondition = "MemberID='" + (memberID ?? string.Empty).Replace("'", "''") + "' AND  Charge_Biz_Type='" + PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.PointCard.ToString("d") + "'";
+                SqlCondition = "MemberID='" + (memberID ?? string.Empty).Replace("'", "''") + "' AND  Charge_Biz_Type='" + PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.PointCardConsumeCharge.ToString("d") + "'";
 
                 // Without issearch in the URL the list defaults to the last month, counted from
                 // today, and shows as a search.
@@ -315,7 +313,7 @@ namespace PRINENOR.Modules.ObneVel.member.memberinfo
                         // On failure CXBill reports its message through webUrl, which is why that
                         // value is shown to the user.
                         if (!new PRINENOR.Modules.ObneVel.Core.Business.Consume.ConsumeCharge().CXBill(Convert.ToInt32(ids), EmployeeID, EmployeeName, ShopCode, memo,
-                            SystemConfig, ref printXmlStr, ref webUrl))
+                            SystemConfig, out printXmlStr, out webUrl))
                         {
                             result = CreateServerActResult("撤单失败：" + webUrl, false);
                             return;

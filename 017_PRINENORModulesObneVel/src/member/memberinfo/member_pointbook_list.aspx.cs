@@ -12,7 +12,6 @@ using PRINENOR.Utils;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.WebBase;
-using PRINENOR.Modules.ObneVel.WebBase.Utility;
 
 namespace PRINENOR.Modules.ObneVel.member.memberinfo
 {

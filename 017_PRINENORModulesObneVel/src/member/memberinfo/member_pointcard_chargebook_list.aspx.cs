@@ -13,7 +13,6 @@ using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core.Business.Consume;
 using PRINENOR.Modules.ObneVel.WebBase;
-using PRINENOR.Modules.ObneVel.WebBase.Utility;
 
 namespace PRINENOR.Modules.ObneVel.member.memberinfo
 {
@@ -79,7 +78,7 @@ namespace PRINENOR.Modules.ObneVel.member.memberinfo
             {
                 SaveCurrentPageIndex(hfCurrPage);
                 IfSearch = false;
-                SqlCondition = "MemberID='" + memberID.Replace("'", "''") + "' AND Charge_Biz_Type='" + (int)ConsumeCharge.ChargeBizType.PointCardBuyPoint + "'";
+                SqlCondition = "MemberID='" + memberID.Replace("'", "''") + "' AND Charge_Biz_Type='" + (int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.NormalPointConsumeCharge + "'";
 
                 if (Request.QueryString["issearch"] == null)//首次进入则加入起始查询时间限制
                 {

@@ -11,7 +11,6 @@ using System.Web.UI.HtmlControls;
 using PRINENOR.Utils;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.WebBase.Utility;
 using PRINENOR.Modules.ObneVel.WebBase;
 
 namespace PRINENOR.Modules.ObneVel.member.memberinfo
@@ -232,7 +231,7 @@ namespace PRINENOR.Modules.ObneVel.member.memberinfo
         /// <returns></returns>
         protected string FormatExpireDate(string expireDate, string pointCardType)
         {
-            if (pointCardType == ((int)PointCardType.LongValidPeriod).ToString())
+            if (pointCardType == ((int)PointCardType.FixedConsume).ToString())
             {
                 return "永不过期";
             }

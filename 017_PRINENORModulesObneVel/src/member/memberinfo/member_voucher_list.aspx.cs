@@ -42,26 +42,24 @@ namespace PRINENOR.Modules.ObneVel.member.memberinfo
 
 
 
-    using VA.Utils;
+    using PRINENOR.Utils;
 
 
     using PRINENOR.FX.Core;
 
 
-    using PRINENOR.FX.Core.DataAccess.Entity;
 
 
     using PRINENOR.Controls;
 
 
-    using VA.WebUtils;
 
 
 
     using PRINENOR.Modules.ObneVel.WebBase;
 
 
-    using PRINENOR.Modules.ObneVel.Core.SystemInfo;
+    using static PRINENOR.FX.Core.SystemInfo;
 
 	#endregion 引用命名空间
 

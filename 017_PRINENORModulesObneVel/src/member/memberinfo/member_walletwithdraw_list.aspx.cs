@@ -238,7 +238,7 @@ namespace PRINENOR.Modules.ObneVel.member.memberinfo
         /// </summary>
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
         {
-            if (billType == BillType.CX.ToString("d") || billStatus == BillStatus.CX.ToString("d"))
+            if (billType == BillType.CXBill.ToString("d") || billStatus == BillStatus.Canceled.ToString("d"))
             {
                 return string.Empty;
             }

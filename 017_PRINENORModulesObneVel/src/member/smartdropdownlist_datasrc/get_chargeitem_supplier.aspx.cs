@@ -38,7 +38,7 @@ namespace PRINENOR.Modules.ObneVel.member.smartdropdownlist_datasrc
         private string LoadData(string keywords)
         {
             Supplier dal = new Supplier();
-            string strWhere = "Status='" + ((int)DictDataStatus.Status_ON).ToString("d") + "'";
+            string strWhere = "Status='" + ((int)DictDataStatus.Enabled).ToString("d") + "'";
             if (!string.IsNullOrEmpty(keywords))
             {
                 strWhere += " AND (Supplier_Name LIKE '%" + keywords + "%' OR Input_Code LIKE '%" + keywords + "%')";

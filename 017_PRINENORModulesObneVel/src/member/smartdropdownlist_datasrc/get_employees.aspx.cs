@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
-using Evvilio.CN.SysMembership.API;
+using Dalrora.UPMS.API;
 using PRINENOR.FX.Core;
 using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Enums;
@@ -45,7 +45,7 @@ namespace PRINENOR.Modules.ObneVel.member.smartdropdownlist_datasrc
         private string LoadData(string keywords)
         {
 			Employee business = new Employee();
-			string condition = "e.Shop_Code='" + this.ShopCode + "' AND e.Status='" + EmployeeStatus.Default.ToString("d") + "' AND e.Is_Show='1' AND e.Employee_Code<>'0000'";
+			string condition = "e.Shop_Code='" + this.ShopCode + "' AND e.Status='" + EmployeeStatus.OnTheJob.ToString("d") + "' AND e.Is_Show='1' AND e.Employee_Code<>'0000'";
 			if (!string.IsNullOrEmpty(keywords))
 			{
 				condition = "[Employee_Name] LIKE '%" + keywords + "%'";

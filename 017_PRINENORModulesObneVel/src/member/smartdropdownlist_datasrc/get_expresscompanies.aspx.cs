@@ -52,7 +52,7 @@ namespace PRINENOR.Modules.ObneVel.member.smartdropdownlist_datasrc
         {
             string _Options;
             Core.Business.Basic.ExpressCompanyDict _ExpressCompanyDictObj = new Core.Business.Basic.ExpressCompanyDict();
-            string _Term = "Status='" + Core.Enums.DictDataStatus.Normal.ToString("d") + "'";
+            string _Term = "Status='" + Core.Enums.DictDataStatus.Enabled.ToString("d") + "'";
             if (!string.IsNullOrEmpty(keywords))
             {
                 _Term = "Company_Name LIKE '%" + keywords.Replace("'", "''") + "%'";

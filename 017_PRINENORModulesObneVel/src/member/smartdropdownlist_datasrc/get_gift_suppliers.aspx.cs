@@ -42,7 +42,7 @@ namespace PRINENOR.Modules.ObneVel.member.smartdropdownlist_datasrc
         private string LoadData(string keywords)
         {
             Supplier s = new Supplier();
-            string query = "Status='" + ((int)DictDataStatus.Normal).ToString() + "'";
+            string query = "Status='" + ((int)DictDataStatus.Enabled).ToString() + "'";
             if (!string.IsNullOrEmpty(keywords))
             {
                 query += @" AND (Supplier_Name LIKE '%" + keywords + "%'"

@@ -38,7 +38,7 @@ namespace PRINENOR.Modules.ObneVel.member.smartdropdownlist_datasrc
         private string LoadData(string keywords)
         {
             MemberLevelDict dal = new MemberLevelDict();
-            string strWhere = "Status='" + ((int)Core.Enums.MemberLevel.Status.Status_ON).ToString("d") + "'";
+            string strWhere = "Status='" + ((int)Core.Enums.MemberLevel.Status.Enabled).ToString("d") + "'";
             if (!string.IsNullOrEmpty(keywords))
             {
                 strWhere = "Level_Name LIKE '%" + keywords + "%'";

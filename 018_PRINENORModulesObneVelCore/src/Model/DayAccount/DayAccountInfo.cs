@@ -23,8 +23,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.DayAccount
         public decimal Jckxstk_Amount { get; set; }
         public int Jckxssk_Count { get; set; }
         public int Jckxstk_Count { get; set; }
-        public string Tx_Amount { get; set; }
-        public string Tx_Count { get; set; }
+        public decimal Tx_Amount { get; set; }
+        public int Tx_Count { get; set; }
         public string Operator_Name { get; set; }
         public DateTime SettleAccount_DateTime { get; set; }
         public string Cost_Points { get; set; }
@@ -37,8 +37,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.DayAccount
         public decimal Yj_Zhifubao { get; set; }
         public decimal Yj_Weixin { get; set; }
         public decimal Yj_PointCard { get; set; }
-        public string Yj_Voucher { get; set; }
-        public string Yj_Point { get; set; }
+        public decimal Yj_Voucher { get; set; }
+        public decimal Yj_Point { get; set; }
         public string SettleAccount_Date { get; set; }
         public string Operator_Code { get; set; }
         public string Shop_Code { get; set; }
