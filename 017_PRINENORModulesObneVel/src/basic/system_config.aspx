@@ -1,0 +1,32 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.ObneVel.basic.system_config"
+    CodeBehind="system_config.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <prn:TextBox ID="txtCompanyName" runat="server" />
+        <prn:TextBox ID="txtCompanyPhone" runat="server" />
+        <prn:TextBox ID="txtCompanyAddress" runat="server" />
+        <prn:TextBox ID="txtPointXSConsumeDonate" runat="server" />
+        <prn:TextBox ID="txtPointXSEqualMoney" runat="server" />
+        <asp:DropDownList ID="ddlChargeItem_Apply_StockManage" runat="server" />
+        <table><tr id="Tr1" runat="server"><td></td></tr></table>
+        <asp:DropDownList ID="ddlGift_Apply_StockManage" runat="server" />
+        <asp:DropDownList ID="ddlPrintWalletChargeBill" runat="server" />
+        <asp:DropDownList ID="ddlPrintConsumeChargeBill" runat="server" />
+        <asp:DropDownList ID="ddlNotifyMemberWhenCharged" runat="server" />
+        <asp:DropDownList ID="ddlNotifyMemberWhenWithdrawed" runat="server" />
+        <asp:DropDownList ID="ddlNotifyMemberWhenConsumed" runat="server" />
+        <prn:TextBox ID="txtBillCustomInfo" runat="server" />
+        <asp:DropDownList ID="ddlMyCenterEnabled" runat="server" />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <prn:Hint ID="Hint1" runat="server" />
+        <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+    </form>
+</body>
+</html>
