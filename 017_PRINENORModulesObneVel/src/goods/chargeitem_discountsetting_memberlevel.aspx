@@ -7,5 +7,11 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:Label ID="lblItemName" runat="server" />
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <asp:HiddenField ID="hfItemPrice" runat="server" />
+    </form>
 </body>
 </html>

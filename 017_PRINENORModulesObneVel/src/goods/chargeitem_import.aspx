@@ -7,5 +7,13 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:FileUpload ID="fuFile" runat="server" />
+        <asp:DropDownList ID="ddlImportOption" runat="server" />
+        <table><tr id="tr_note" runat="server"><td></td></tr></table>
+        <asp:Label ID="lblNote" runat="server" />
+        <asp:Button ID="btnCheckData" runat="server" OnClick="btnCheckData_Click" />
+        <asp:Button ID="btnSubmit" runat="server" OnClick="btnSubmit_Click" />
+    </form>
 </body>
 </html>

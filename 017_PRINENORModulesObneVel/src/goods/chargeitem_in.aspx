@@ -1,5 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.ObneVel.goods.chargeitem_in"
     CodeBehind="chargeitem_in.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -7,5 +8,29 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:Label ID="lblBillNo" runat="server" />
+        <prn:TextBox ID="txtInClass" runat="server" />
+        <asp:HiddenField ID="txtInClass_hiddenValue" runat="server" />
+        <prn:TextBox ID="txtSupplier" runat="server" />
+        <asp:HiddenField ID="txtSupplier_hiddenValue" runat="server" />
+        <prn:TextBox ID="txtRemark" runat="server" />
+        <prn:TextBox ID="txtItemName" runat="server" />
+        <asp:HiddenField ID="txtItemName_hiddenValue" runat="server" />
+        <asp:HiddenField ID="hfUnit" runat="server" />
+        <asp:HiddenField ID="hfItemType" runat="server" />
+        <asp:HiddenField ID="hfItemCategory" runat="server" />
+        <prn:TextBox ID="txtPrice" runat="server" />
+        <prn:TextBox ID="txtQuantity" runat="server" />
+        <prn:TextBox ID="txtAmount" runat="server" />
+        <div id="divActBar" runat="server"></div>
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <prn:Hint ID="Hint1" runat="server" />
+        <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <asp:Label ID="lblNote" runat="server" />
+        <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
+        <prn:TextBox ID="txtQuantity2" runat="server" />
+        <prn:TextBox ID="txtPrice2" runat="server" />
+    </form>
 </body>
 </html>

@@ -7,5 +7,9 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:DropDownList ID="ddlMemberLevel" runat="server" />
+        <asp:CheckBox ID="ckbNotify" runat="server" />
+    </form>
 </body>
 </html>

@@ -7,5 +7,8 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:CheckBox ID="ckbNotify" runat="server" />
+    </form>
 </body>
 </html>

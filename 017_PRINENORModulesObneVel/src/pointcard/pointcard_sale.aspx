@@ -1,5 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.ObneVel.pointcard.pointcard_sale"
     CodeBehind="pointcard_sale.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -7,5 +8,19 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:DropDownList ID="ddlPointCards" runat="server" />
+        <asp:Label ID="lblPointCardPrice" runat="server" />
+        <asp:Label ID="lblPointCardType" runat="server" />
+        <asp:Label ID="lblPointCardValidTerm" runat="server" />
+        <asp:Label ID="lblPointCardEnableRule" runat="server" />
+        <asp:Label ID="lblTotalAmount" runat="server" />
+        <asp:DropDownList ID="ddlPayTypes" runat="server" />
+        <prn:TextBox ID="txtRemark" runat="server" />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <prn:Hint ID="Hint1" runat="server" />
+        <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
+    </form>
 </body>
 </html>

@@ -1,5 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.ObneVel.query.master_dayreport"
     CodeBehind="master_dayreport.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -7,5 +8,15 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <prn:TextBox ID="txtShop" runat="server" />
+        <asp:HiddenField ID="txtShop_hiddenValue" runat="server" />
+        <asp:DropDownList ID="ddlDateRule" runat="server" />
+        <prn:TextBox ID="txtBeginDate" runat="server" />
+        <prn:TextBox ID="txtEndDate" runat="server" />
+        <span id="span_czzstotal" runat="server"></span>
+        <span id="span_xfyhtotal" runat="server"></span>
+        <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
+    </form>
 </body>
 </html>

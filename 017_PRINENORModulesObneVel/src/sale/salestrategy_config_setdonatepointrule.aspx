@@ -1,5 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.ObneVel.sale.salestrategy_config_setdonatepointrule"
     CodeBehind="salestrategy_config_setdonatepointrule.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -7,5 +8,19 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:Label ID="lblFormTitle" runat="server" />
+        <table><tr id="trEditResult" runat="server"><td></td></tr></table>
+        <asp:Literal ID="litEditResult" runat="server" />
+        <asp:Label ID="lblBizType" runat="server" />
+        <asp:Label ID="lblStrategyName" runat="server" />
+        <asp:RadioButtonList ID="rbnEnableRule" runat="server" />
+        <prn:TextBox ID="txtDonatePoint" runat="server" />
+        <input type="button" id="btnUpdate" runat="server" />
+        <asp:Label ID="lblNote" runat="server" />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <prn:Hint ID="Hint1" runat="server" />
+        <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+    </form>
 </body>
 </html>
