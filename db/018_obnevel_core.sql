@@ -1325,3 +1325,15 @@ INSERT INTO "va_Shop_Dict" ("Shop_Code", "Shop_Name", "Shop_Phone", "Shop_Addres
   SELECT '001', '总店', '', '', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Shop_Dict" WHERE "Shop_Code" = '001');
 INSERT INTO "va_Member_Level_Dict" ("Level_Code", "Level_Name", "Level_Value", "Is_Default", "Status")
   SELECT '01', '普通会员', 1, '1', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Member_Level_Dict" WHERE "Level_Code" = '01');
+
+-- 消费明细的查询（018 DataAccess.Consume.ChargeItem 的列表、计数、合计）：明细连同其单据主表的列；
+-- 明细自己的金额与结账标志改名为 ItemCosts、ItemCharges、ItemDiscounts、Item_Settle_Account_Flag（ChargeMaster.GetChargeItems 读这些名字）
+CREATE OR REPLACE VIEW "va_Charge_Items_View" AS
+SELECT I."RID", I."MasterID", I."Item_Category", I."Item_Type", I."Item_Name", I."Item_Code", I."Unit", I."Price", I."Quantity",
+       I."Costs" AS "ItemCosts", I."Charges" AS "ItemCharges", I."Discounts" AS "ItemDiscounts", I."Discount_Desc",
+       I."Waiter_Name", I."Waiter_Code", I."Settle_Account_Flag" AS "Item_Settle_Account_Flag", I."Certificate_No",
+       M."BizNo", M."MemberID", M."Name", M."CardNo", M."MobileNo", M."Charge_Biz_Type", M."Operate_Date", M."Charges",
+       M."Donate_Points", M."PayType_Desc", M."Shop_Name", M."Remark", M."Customer_Type", M."Costs", M."Discounts", M."PayAmount",
+       M."Settle_Account_Flag", M."Operator_Code", M."Operator_Name", M."Shop_Code", M."Bill_Status", M."Bill_Type",
+       M."BCX_BizNo", M."CX_BizNo", M."Charge_ID"
+FROM "va_Charge_Items" I INNER JOIN "va_Charge_Master" M ON I."MasterID" = M."Charge_ID";
