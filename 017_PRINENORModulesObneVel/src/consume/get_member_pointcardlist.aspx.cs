@@ -34,8 +34,8 @@ namespace PRINENOR.Modules.ObneVel.consume
             //读取会员可用的计次卡或时段卡...
             string currDate = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
             string sqlWhere = "(Status='" + ((int)MemberPointCardStatus.Normal).ToString("d") + "' AND ("
-                    + "(PointCard_Type='" + ((int)PointCardType.FixedConsume).ToString("d") + "' AND PointCard_RemainingCount>0)" + " OR "
-                    + "(PointCard_Type='" + ((int)PointCardType.FreeConsume).ToString("d") + "' AND PointCard_Begin_Date<='" + currDate + "' AND PointCard_End_Date>='" + currDate + "' AND PointCard_RemainingCount>0)))";
+                    + "(PointCard_Type='" + ((int)PointCardType.FreeConsume).ToString("d") + "' AND PointCard_RemainingCount>0)" + " OR "
+                    + "(PointCard_Type='" + ((int)PointCardType.FixedConsume).ToString("d") + "' AND PointCard_Begin_Date<='" + currDate + "' AND PointCard_End_Date>='" + currDate + "' AND PointCard_RemainingCount>0)))";
             dt = memberObj.GetPointCardDataList(memberID, sqlWhere, "RID ASC");
 
             if (dt != null)
@@ -56,7 +56,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
         protected string FormatExpireDate(string expireDate, string pointCardType)
         {
-            if (pointCardType == ((int)PointCardType.FixedConsume).ToString("d"))
+            if (pointCardType == ((int)PointCardType.FreeConsume).ToString("d"))
             {
                 return "永不过期";
             }

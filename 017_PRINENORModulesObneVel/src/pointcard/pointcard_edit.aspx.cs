@@ -180,7 +180,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 cardInfo.PointCard_ValidTerm_Number =1;
                 cardInfo.PointCard_ValidTerm_Unit = "月";
                 cardInfo.PointCard_Enable_Rule = Request.Form["ddlEnableRule"];
-                if (cardInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
+                if (cardInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
                 {
                     cardInfo.PointCard_Enable_Rule = ((int)PointCardEnableRule.Enable_NextMonth).ToString("d");
                 }
@@ -193,7 +193,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 {
                     cardInfo.Status = ((int)PointCardStatus.Enabled).ToString("d");
                 }
-                if (cardInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
+                if (cardInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
                 {
                     cardInfo.PointCard_ValidTerm_Number = 100;
                     cardInfo.PointCard_ValidTerm_Unit = "年";
@@ -261,7 +261,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                     errorInfo = "01|[卡名称]该项不能为空!";
                     return false;
                 }
-                if (cardInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
+                if (cardInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
                 {
                     if (cardInfo.PointCard_ValidTerm_Number == 0)
                     {
@@ -376,7 +376,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 {
                     cardInfo.Status = ((int)PointCardStatus.Enabled).ToString("d");
                 }
-                if (cardInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
+                if (cardInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
                 {
                     cardInfo.PointCard_ValidTerm_Number = 100;
                     cardInfo.PointCard_ValidTerm_Unit = "年";
@@ -437,7 +437,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                     errorInfo = "01|[卡名称]该项不能为空!";
                     return false;
                 }
-                if (cardInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
+                if (cardInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
                 {
                     if (cardInfo.PointCard_ValidTerm_Number == 0)
                     {

@@ -181,12 +181,12 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 // A time card gets one placeholder term "-", so the batch add makes exactly one
                 // record. A count card uses the comma-separated terms from the form, one entry per
                 // term.
-                if (chargeInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
+                if (chargeInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
                 {
                     terms = "-";
                     termList.Add(terms);
                 }
-                else if (chargeInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
+                else if (chargeInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
                 {
                      terms = Request.Form["terms"];
                      if (!string.IsNullOrEmpty(terms))
@@ -246,7 +246,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                     return false;
                 }
 
-                if (chargeInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d")
+                if (chargeInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d")
                     && string.IsNullOrEmpty(terms))
                 {
                     errorInfo = "01|必须选择至少一个购买期间!";

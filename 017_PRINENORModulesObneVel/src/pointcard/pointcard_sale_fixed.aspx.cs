@@ -99,7 +99,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
         public void LoadPointCards()
         {
 
-            string sqlcondition = "Status='" + ((int)(PointCardStatus.Enabled)).ToString("d") + "' AND PointCard_Type='" + ((int)(PointCardType.FreeConsume)).ToString("d") + "'";
+            string sqlcondition = "Status='" + ((int)(PointCardStatus.Enabled)).ToString("d") + "' AND PointCard_Type='" + ((int)(PointCardType.FixedConsume)).ToString("d") + "'";
 
             #region 取得数据及绑定
 
@@ -162,12 +162,12 @@ namespace PRINENOR.Modules.ObneVel.pointcard
 
                 chargeInfo.Pay_Amount = pointCard.PointCard_Price;
 
-                if (chargeInfo.PointCard_Type == ((int)(PointCardType.FixedConsume)).ToString("d"))
+                if (chargeInfo.PointCard_Type == ((int)(PointCardType.FreeConsume)).ToString("d"))
                 {
                     dateRange = "-";
                     termList.Add(dateRange);
                 }
-                else if (chargeInfo.PointCard_Type == ((int)(PointCardType.FreeConsume)).ToString("d"))
+                else if (chargeInfo.PointCard_Type == ((int)(PointCardType.FixedConsume)).ToString("d"))
                 {
                     dateRange = Request.Form["terms"];
                     if (!string.IsNullOrEmpty(dateRange))
@@ -229,7 +229,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                     return false;
                 }
 
-                if (chargeInfo.PointCard_Type == ((int)(PointCardType.FreeConsume)).ToString("d") && string.IsNullOrEmpty(dateRange))
+                if (chargeInfo.PointCard_Type == ((int)(PointCardType.FixedConsume)).ToString("d") && string.IsNullOrEmpty(dateRange))
                 {
                     errorInfo = "01|必须选择至少一个购买期间!";
                     return false;

@@ -84,7 +84,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
         {
             PointCard pc = new PointCard();
             // Only normal-status cards of the Number type are offered.
-            DataTable dt = pc.GetDataList("Status='" + ((int)Core.Enums.PointCardStatus.Enabled).ToString("d") + "' AND PointCard_Type='" + ((int)PointCardType.FixedConsume).ToString("d") + "'", "PointCard_ID ASC");
+            DataTable dt = pc.GetDataList("Status='" + ((int)Core.Enums.PointCardStatus.Enabled).ToString("d") + "' AND PointCard_Type='" + ((int)PointCardType.FreeConsume).ToString("d") + "'", "PointCard_ID ASC");
             this.ddlPointCards.DataSource = dt;
             this.ddlPointCards.DataTextField = "PointCard_Name";
             this.ddlPointCards.DataValueField = "PointCard_ID";
@@ -129,12 +129,12 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 chargeInfo.Pay_Amount = cardInfo.PointCard_Price;
                 // A Number card has no periods, so a single "-" term stands in and the batch add
                 // gets exactly one entry.
-                if (chargeInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
+                if (chargeInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
                 {
                     term = "-";
                     termList.Add(term);
                 }
-                else if (chargeInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
+                else if (chargeInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
                 {
                     // Time cards take the posted comma-separated periods; "a,b" gives two entries.
                     term = Request.Form["terms"];
@@ -189,7 +189,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                     errorInfo = "01|必须选择一个计次卡!";
                     return false;
                 }
-                if (chargeInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
+                if (chargeInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
                 {
                     if (string.IsNullOrEmpty(term))
                     {

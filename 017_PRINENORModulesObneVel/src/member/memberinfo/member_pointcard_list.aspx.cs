@@ -231,7 +231,7 @@ namespace PRINENOR.Modules.ObneVel.member.memberinfo
         /// <returns></returns>
         protected string FormatExpireDate(string expireDate, string pointCardType)
         {
-            if (pointCardType == ((int)PointCardType.FixedConsume).ToString())
+            if (pointCardType == ((int)PointCardType.FreeConsume).ToString())
             {
                 return "永不过期";
             }
