@@ -60,4 +60,3 @@ ON CONFLICT DO NOTHING;
 INSERT INTO "va_UPMS_RolePrivileges" ("RoleID", "PrivilegeID") VALUES
   (2, 1710), (2, 1711), (2, 1712), (2, 1720), (2, 1721), (2, 1730), (2, 1731), (2, 1770), (2, 1771)
 ON CONFLICT DO NOTHING;
-

@@ -1337,3 +1337,23 @@ SELECT I."RID", I."MasterID", I."Item_Category", I."Item_Type", I."Item_Name", I
        M."Settle_Account_Flag", M."Operator_Code", M."Operator_Name", M."Shop_Code", M."Bill_Status", M."Bill_Type",
        M."BCX_BizNo", M."CX_BizNo", M."Charge_ID"
 FROM "va_Charge_Items" I INNER JOIN "va_Charge_Master" M ON I."MasterID" = M."Charge_ID";
+
+-- 业务通知模板（basic/system_biztransaction_notify_template_edit 编辑，notification/biztransaction_notify 套用）：
+-- 初值为 biztransaction_notify.aspx.cs 中各通知的内置文本
+INSERT INTO "va_SMS_Notification_Templates" ("Template_Key", "Template_Value") VALUES
+  ('MEMBER_CHANGECARD_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店办理了补卡业务，新卡号为：{NewCardNo}，特此通知！--{CompanyName}{ShopName}'),
+  ('MEMBER_CHANGELEVEL_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}由【{OldLevelName}】变更为【{NewLevelName}】，特此通知！--{CompanyName}{ShopName}'),
+  ('MEMBER_FREEZE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您的会员卡于{DateTime}被挂失，特此通知！--{CompanyName}{ShopName}'),
+  ('MEMBER_UNFREEZE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您的会员卡于{DateTime}被取消挂失，特此通知！--{CompanyName}{ShopName}'),
+  ('WALLETCHARGE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店充值{PayAmount}元，赠送{DonateAmount}元，合计充值{ChargeAmount}元，当前账户余额为：{AccountBalance}，感谢您对本店的支持！--{CompanyName}{ShopName}'),
+  ('WALLETWITHDRAW_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店提现{WithdrawAmount}元，当前账户余额为：{AccountBalance}，特此通知！--{CompanyName}{ShopName}'),
+  ('CONSUMECHARGE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店消费{ConsumeAmount}元（付款方式：{PayTypeName}），赠送积分{DonatePoints}分，当前账户余额为：{AccountBalance}，当前积分为：{AccountPoints}，感谢您对本店的支持！--{CompanyName}{ShopName}'),
+  ('CONSUME_POINTCARD_CHARGE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店进行了划次消费（计次卡：{PointCardName}，划次数量：{PointCardConsumeQuantity}），赠送积分{DonatePoints}分，当前积分为：{AccountPoints}，感谢您对本店的支持！--{CompanyName}{ShopName}'),
+  ('CONSUME_POINT_CHARGE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店进行了划次消费，赠送积分{DonatePoints}分，当前账户余额为：{AccountBalance}，当前积分为：{AccountPoints}，感谢您对本店的支持！--{CompanyName}{ShopName}'),
+  ('CONSUME_SIMPLE_CHARGE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店消费{ConsumeAmount}元（付款方式：{PayTypeName}），赠送积分{DonatePoints}分，当前积分为：{AccountPoints}，感谢您对本店的支持！--{CompanyName}{ShopName}'),
+  ('DONATE_CHARGEITEM_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，我店于{DateTime}赠送给您：{DonateItemsDesc}，期待您的再次光临！--{CompanyName}{ShopName}'),
+  ('DONATE_GIFT_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，我店于{DateTime}赠送给您礼品：{DonateItemsDesc}，期待您的再次光临！--{CompanyName}{ShopName}'),
+  ('DONATE_POINT_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，我店于{DateTime}赠送给您{DonatePoints}个积分，当前积分为：{AccountPoints}，期待您的再次光临！--{CompanyName}{ShopName}'),
+  ('DONATE_VOUCHER_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，我店于{DateTime}赠送给您1张面值为{VoucherFaceValue}元的代金券，有效期为：{VoucherExpireDate}，期待您的再次光临！--{CompanyName}{ShopName}'),
+  ('GIFTEXCHANGE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店进行了礼品兑换，兑换清单：{ExchangeItemsDesc}，共花费{CostPoints}个积分，当前剩余积分为：{AccountPoints}分，期待您的再次光临！--{CompanyName}{ShopName}')
+ON CONFLICT DO NOTHING;
