@@ -1,0 +1,257 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Text.RegularExpressions;
+using PRINENOR.Tests;
+using PRINENOR.Utils;
+using Xunit;
+
+namespace PRINENOR.Modules.ObneVel.Tests
+{
+    /// <summary>
+    /// 017 会员管理（/modules/member/...）的各项业务，在运行中的站点上以管理员身份操作（地址取 PRINENOR_SITE_URL）。
+    /// 编辑页以 ?act=... 提交表单；列表页以 ASP.NET 客户端回调（__CALLBACKPARAM="动作|选中项$附加值|页码"）取数据、执行动作。
+    /// </summary>
+    [Trait("site", "1")]
+    public class ObneVelJobsTests
+    {
+        private const string M = "/modules/member/";
+        private readonly SiteClient site = new SiteClient();
+        // 每次运行不同的卡号、手机号、名称
+        private readonly string u = DateTime.Now.ToString("HHmmssfff");
+
+        public ObneVelJobsTests()
+        {
+            Assert.True(site.SignIn());
+        }
+
+        private string Act(string page, Dictionary<string, string> form)
+        {
+            return site.Post(M + page, form);
+        }
+
+        private string Callback(string page, string param)
+        {
+            string html = site.Get(M + page);
+            return site.PostBack(M + page, html, new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", param } });
+        }
+
+        private string Register(string name, string card, string mobile)
+        {
+            return Act("member/member_register.aspx?act=add", new Dictionary<string, string> {
+                { "txtName", name }, { "ddlSex", "男" }, { "txtBirthDate", "1990-01-02" }, { "txtAddress", "杭州" }, { "txtMobileNo", mobile },
+                { "txtWeixinNo", "" }, { "txtEmail", "" }, { "txtLevel_hiddenValue", "01" }, { "txtCardNo", card }, { "txtIntroducerName", "" },
+                { "hfIntroducerID", "" }, { "txtSalesmanName", "" }, { "hfSalesmanCode", "" }, { "txtIDCardNo", "" }, { "txtPhoto", "" },
+                { "province1", "" }, { "city1", "" }, { "zone1", "" }, { "txtRemark", "" } });
+        }
+
+        // 会员列表（新会员在前）中该卡号所在行：会员ID 与账户余额
+        private string[] MemberRow(string card)
+        {
+            Match m = Regex.Match(Callback("member/member_editlist.aspx", "PageTo||1"),
+                "<tr><td>(\\d+)</td>(?:<td>[^<]*</td>){17}<td>" + card + "</td><td>[^<]*</td><td>[^<]*</td><td>([\\d.]+)</td>");
+            Assert.True(m.Success, "member " + card + " not in the list");
+            return new[] { m.Groups[1].Value, m.Groups[2].Value };
+        }
+
+        private string NewMember(out string card, out string mobile)
+        {
+            card = "T" + u;
+            mobile = "139" + u.Substring(1);
+            Assert.Equal("ok", Register("会员" + u, card, mobile));
+            return MemberRow(card)[0];
+        }
+
+        private string Charge(string id, string card, string mobile, string amount, string donate)
+        {
+            return Act("charge/member_charge.aspx?act=add", new Dictionary<string, string> {
+                { "hfMemberName", "会员" + u }, { "hfMemberID", id }, { "hfCardNo", card }, { "hfMobileNo", mobile },
+                { "txtPayAmount", amount }, { "txtDonateAmount", donate }, { "ddlPayTypes", "3" }, { "txtRemark", "" } });
+        }
+
+        private string Consume(string id, string card, string mobile, decimal price, int quantity, string payType)
+        {
+            string amount = (price * quantity).ToString("F2");
+            return Act("consume/charge_v2.aspx?act=add&sk=0&zl=0", new Dictionary<string, string> {
+                { "hfMemberName", "会员" + u }, { "hfMemberID", id }, { "hfCardNo", card }, { "hfMobileNo", mobile },
+                { "hfTotalAmount", amount }, { "hfTotalCharges", amount }, { "hfPayAmount", amount }, { "txtRemark", "" }, { "hfStrategyCode", "" },
+                { "txtDebtCustomerName", "" }, { "txtDebtMobileNo", "" }, { "hfVoucherNo", "" }, { "hfVoucherFaceValue", "0" }, { "ddlPayTypes", payType },
+                { "hfItemType", "1" }, { "hfItemCategory", "01" }, { "hfItemName", "洗车" }, { "hfItemCode", "X01" }, { "hfUnit", "次" },
+                { "hfPrice", price.ToString("F2") }, { "txtFinalPrice", price.ToString("F2") }, { "txtQuantity", quantity.ToString() },
+                { "hfAmount", amount }, { "txtWaiterName", "" }, { "hfWaiterCode", "" } });
+        }
+
+        [Fact]
+        public void BasicData_UnitsAndEmployees_AddListDelete()
+        {
+            foreach (string name in new[] { "盒" + u, "箱" + u })
+            {
+                Assert.Equal("ok", Act("basic/unit_edit.aspx?act=add", new Dictionary<string, string> { { "txtUnitName", name }, { "txtInputCode", "h" } }));
+            }
+            Assert.Equal("01|[单位名称]该项不能为空!", Act("basic/unit_edit.aspx?act=add", new Dictionary<string, string> { { "txtUnitName", "" }, { "txtInputCode", "" } }));
+            string list = Callback("basic/unit_editlist.aspx", "PageTo||1");
+            string rid = Regex.Match(list, "<tr><td>(\\d+)</td><td>箱" + u + "</td>").Groups[1].Value;
+            Assert.Contains("盒" + u, list);
+            Assert.Equal("0|删除成功！", Callback("basic/unit_editlist.aspx", "Del|" + rid + "$|1"));
+            Assert.DoesNotContain("箱" + u, Callback("basic/unit_editlist.aspx", "PageTo||1"));
+
+            Assert.Equal("ok", Act("basic/employee_edit.aspx?act=add", new Dictionary<string, string> { { "ddlShops", "001" }, { "txtEmployeeName", "员工" + u }, { "txtInputCode", "yg" } }));
+            Assert.Contains("员工" + u, Callback("basic/employee_editlist.aspx", "PageTo||1"));
+        }
+
+        [Fact]
+        public void Members_RegisterEditFreezeChangeCard()
+        {
+            string card, mobile;
+            string id = NewMember(out card, out mobile);
+            Assert.Equal("会员卡号[" + card + "]已经存在！", Register("重复", card, "137" + u.Substring(1)));
+            Assert.Equal("ok", Act("member/member_modify.aspx?act=update", new Dictionary<string, string> {
+                { "hfKey", id }, { "txtName", "改名" + u }, { "ddlSex", "女" }, { "txtBirthDate", "1991-02-03" }, { "txtAddress", "杭州" },
+                { "txtMobileNo", mobile }, { "txtEmail", "" }, { "txtIDCardNo", "" }, { "txtPhoto", "" }, { "txtRemark", "" }, { "txtWeixinNo", "" },
+                { "province1", "" }, { "city1", "" }, { "zone1", "" } }));
+            Assert.Contains("改名" + u, Callback("member/member_editlist.aspx", "PageTo||1"));
+
+            var member = new Dictionary<string, string> { { "hfMemberID", id } };
+            Assert.StartsWith("ok|", Act("member/member_freeze.aspx?act=save", member));
+            Assert.Equal("该会员已经挂失，不能重复挂失！", Act("member/member_freeze.aspx?act=save", member));
+            Assert.StartsWith("ok|", Act("member/member_unfreeze.aspx?act=save", member));
+            Assert.StartsWith("ok|", Act("member/member_change_cardno.aspx?act=save", new Dictionary<string, string> { { "hfMemberID", id }, { "hfCardNo", card }, { "txtNewCardNo", card + "N" } }));
+            Assert.Equal(id, MemberRow(card + "N")[0]);
+        }
+
+        [Fact]
+        public void Charge_ChargesTheAccountAndCancelsTheBillOnce()
+        {
+            string card, mobile;
+            string id = NewMember(out card, out mobile);
+            Assert.StartsWith("ok|", Charge(id, card, mobile, "100", "10"));
+            Assert.Equal("01|[充值金额]该项必须为大于0的数字!", Charge(id, card, mobile, "0", "0"));
+            Assert.Equal("110.00", MemberRow(card)[1]);
+
+            string charge = Regex.Match(Callback("charge/walletcharge.editlist.aspx", "PageTo||1"), "<tr><td>(\\d+)</td>(?:<td>[^<]*</td>){3}<td>" + card + "</td>").Groups[1].Value;
+            Assert.StartsWith("0|1|撤单成功！", Callback("charge/walletcharge.editlist.aspx", "CX|" + charge + "$误充|1"));
+            Assert.Equal("0|0|撤单失败：该单已经撤销过，不能再次撤销！", Callback("charge/walletcharge.editlist.aspx", "CX|" + charge + "$误充|1"));
+            Assert.Equal("0.00", MemberRow(card)[1]);
+        }
+
+        [Fact]
+        public void Consume_SettlesFromTheWalletAndReturnsTheBill()
+        {
+            string card, mobile;
+            string id = NewMember(out card, out mobile);
+            Charge(id, card, mobile, "100", "0");
+            string bizNo = Consume(id, card, mobile, 30m, 2, "2");
+            Assert.StartsWith("ok|", bizNo);
+            Assert.Equal("会员账户余额（40.00）不足！", Consume(id, card, mobile, 500m, 1, "2"));
+            Assert.Equal("40.00", MemberRow(card)[1]);
+
+            // 消费单的列依次为单号、会员……，单据ID（Charge_ID）在第36列
+            string charge = Regex.Match(Callback("consume/chargebook_editlist.aspx", "PageTo||1"), "<tr><td>" + bizNo.Substring(3) + "</td>(?:<td>[^<]*</td>){34}<td>(\\d+)</td>").Groups[1].Value;
+            Assert.StartsWith("0|1|撤单成功！", Callback("consume/chargebook_editlist.aspx", "CX|" + charge + "$退货|1"));
+            Assert.Equal("100.00", MemberRow(card)[1]);
+            Assert.Contains("<td>" + bizNo.Substring(3) + "</td>", Callback("consume/charge_item_editlist.aspx", "PageTo||1"));
+        }
+
+        [Fact]
+        public void PointCards_AddSellAndConsumeCounts()
+        {
+            string card, mobile;
+            string id = NewMember(out card, out mobile);
+            Func<string, string, string, string> addCard = (name, type, quantity) => Act("pointcard/pointcard_edit.aspx?act=add", new Dictionary<string, string> {
+                { "rbnCardType", type }, { "txtCardName", name }, { "ddlEnableRule", "1" }, { "txtSrvCount", quantity }, { "hfCardPrice", "200" },
+                { "txtRemark", "" }, { "rbnStatus", "1" }, { "hfItemType", "1" }, { "hfItemName", "洗车" }, { "hfItemCode", "X01" }, { "hfUnit", "次" },
+                { "hfPrice", "30" }, { "txtDiscountedPrice", "20" }, { "txtQuantity", quantity }, { "hfAmount", "200" }, { "hfTotalAmount", "200" } });
+            Assert.Equal("ok", addCard("次卡" + u, "1", "10"));
+            Assert.Equal("ok", addCard("月卡" + u, "2", "10"));
+            Assert.Equal("数据赋值及校验失败：单价和数量均不能为负数！", addCard("错卡" + u, "1", "-1"));
+
+            string sale = site.Get(M + "pointcard/pointcard_sale.aspx");
+            Func<string, string, string> sell = (cardName, terms) => Act("pointcard/pointcard_sale.aspx?act=add", new Dictionary<string, string> {
+                { "hfMemberName", "会员" + u }, { "hfMemberID", id }, { "hfCardNo", card }, { "hfMobileNo", mobile },
+                { "ddlPointCards", Regex.Match(sale, "value=\"(\\d+)\">" + cardName + "<").Groups[1].Value }, { "terms", terms }, { "ddlPayTypes", "3" }, { "txtRemark", "" } });
+            Assert.Equal("ok", sell("次卡" + u, ""));
+            Assert.Equal("01|必须选择至少一个购买期间!", sell("月卡" + u, ""));
+            string month = DateTime.Today.ToString("yyyyMM");
+            Assert.Equal("ok", sell("月卡" + u, month));
+
+            string sales = Callback("pointcard/pointcard_sale_editlist.aspx", "PageTo||1");
+            string memberCard = Regex.Match(site.Get(M + "consume/get_member_pointcardlist.aspx?memberid=" + id),
+                "<tr><td>(\\d+)</td><td>\\d+</td><td>" + id + "</td><td>\\d+</td><td>\\d</td><td>次卡" + u + "</td>").Groups[1].Value;
+            Assert.Contains("次卡" + u, sales);
+            Func<string, string> use = q => Act("consume/pointcard_charge.aspx?act=add", new Dictionary<string, string> {
+                { "hfMemberName", "会员" + u }, { "hfMemberID", id }, { "hfCardNo", card }, { "hfMobileNo", mobile }, { "pointCard", memberCard },
+                { "txtConsumeQuantity", q }, { "txtRemark", "" }, { "txtWaiter", "" }, { "txtWaiter_hiddenValue", "" } });
+            Assert.StartsWith("ok|", use("3"));
+            Assert.Equal("计次消费卡“次卡" + u + "”的可用次数不足！", use("8"));
+            Assert.Equal("01|划次数量不能为空!", use(""));
+        }
+
+        [Fact]
+        public void Vouchers_CreateReleaseAndList()
+        {
+            Func<string, string> create = name => Act("voucher/voucher_create_release.aspx?act=add", new Dictionary<string, string> {
+                { "txtVoucherName", name }, { "txtFaceValue", "10" }, { "txtLimitMinConsumeAmountPerBill", "0" }, { "txtReleaseQuantity", "3" },
+                { "rbnYxqOptions", "2" }, { "txtTakeEffectDate", "2026-01-01" }, { "txtExpireDate", "2099-12-31" } });
+            Assert.Equal("ok", create("券" + u));
+            Assert.Equal("01|代金券名称不能为空!", create(""));
+            string code = Regex.Match(Callback("voucher/voucher_editlist.aspx", "PageTo||1"), "<tr><td>(\\d+)</td><td>券" + u + "</td>").Groups[1].Value;
+            Assert.Equal("ok", Act("voucher/voucher_release.aspx?act=add", new Dictionary<string, string> {
+                { "hfKey", code }, { "rbnYxqOptions", "1" }, { "txtTakeEffectDate", "" }, { "txtExpireDate", "" }, { "txtReleaseQuantity", "2" } }));
+            Assert.Equal(5, Regex.Matches(Callback("voucher/voucher_instances.aspx?vouchercode=" + code, "PageTo||1"), "<tr><td>" + code + "\\d+</td>").Count);
+        }
+
+        [Fact]
+        public void Sms_QueuesFreeTextAndRefusesAnEmptySend()
+        {
+            Func<string, string, string> free = (content, mobiles) => Act("sms/sms_send_free.aspx?act=add", new Dictionary<string, string> {
+                { "txtContent", content }, { "ddlSendReason", "1" }, { "ckbSaveTemplate", "" }, { "rbnSendOption", "1" }, { "txtMobileNo", mobiles }, { "txtPlanningSendDate", "" } });
+            Assert.Equal("ok", free("短信" + u, "13800000001|13800000002"));
+            Assert.Equal("01|[短信内容]该项不能为空!", free("", "13800000001"));
+            Assert.Equal("01|定时发送时间必须晚于当前时间!", Act("sms/sms_send_free.aspx?act=add", new Dictionary<string, string> {
+                { "txtContent", "x" }, { "ddlSendReason", "1" }, { "rbnSendOption", "2" }, { "txtMobileNo", "13800000001" }, { "txtPlanningSendDate", "2001-01-01 10:00" } }));
+            // 没有选好会员时（本会话的发送名单为空），发给所选会员被拒绝
+            Assert.Equal("01|发送对象的数量不能为0!", Act("sms/sms_send.aspx?act=add", new Dictionary<string, string> {
+                { "txtContent", "会员日" }, { "ddlSendReason", "1" }, { "rbnSendOption", "1" }, { "txtPlanningSendDate", "" } }));
+        }
+
+        [Fact]
+        public void BusinessNotice_ChargeNoticeIsQueuedFromItsTemplate()
+        {
+            string card, mobile;
+            string id = NewMember(out card, out mobile);
+            string bizNo = Charge(id, card, mobile, "50", "0").Substring(3);
+            Assert.Contains("txt_WALLETCHARGE_NOTIFICATION_MSG", site.Get(M + "basic/system_biztransaction_notify_template_edit.aspx"));
+            site.Get(M + "notification/biztransaction_notify.aspx?biztype=walletcharge&bizno=" + bizNo);
+
+            WebContext.Use();
+            object content = SQLHelper.ExecuteScalar(PRINENOR.FX.Core.Config.DBConfig.ConnectionString, CommandType.Text,
+                "SELECT M.SMS_Content FROM va_SMS_Send_Master M INNER JOIN va_SMS_Send_Items I ON I.MasterID=M.RID WHERE I.MobileNo=@m AND M.Send_Reason='7'",
+                SQLHelper.MakeInParam("@m", SqlDbType.VarChar, mobile));
+            Assert.Contains("会员" + u, Convert.ToString(content));
+            Assert.Contains("50.00", Convert.ToString(content));
+        }
+
+        [Fact]
+        public void LogsWelcomeAndPreferences()
+        {
+            Assert.Contains("<td>0000</td><td>系统管理员</td><td>" + DateTime.Today.ToString("MM/dd/yyyy"), Callback("log/operator_loginlog_list.aspx", "PageTo||1"));
+            Assert.StartsWith("{\"qr_xzhy\":", site.Get(M + "welcome/get_welcome_statdata.aspx"));
+            site.Get(M + "_welcome.aspx");
+            Assert.Equal(System.Net.HttpStatusCode.OK, site.Status);
+
+            Assert.Equal("ok", Act("userpreferences/favmenu_takemenuitems.aspx?act=add", new Dictionary<string, string> { { "keyString", "1711" } }));
+            Assert.Equal("01|请选择要添加的项目!", Act("userpreferences/favmenu_takemenuitems.aspx?act=add", new Dictionary<string, string> { { "keyString", "" } }));
+            Assert.Contains("/modules/member/member/member_register.aspx", Callback("userpreferences/favmenu_editlist.aspx", "PageTo||1"));
+        }
+
+        [Fact]
+        public void Shops_EditionAllowsOneShopAndTheNameIsRequired()
+        {
+            var shop = new Dictionary<string, string> { { "txtShopName", "二店" + u }, { "txtShopPhone", "1" }, { "txtShopAddress", "x" } };
+            Assert.Equal("该版本的软件最多只能添加 1 个门店！", Act("basic/shop_edit.aspx?act=add", shop));
+            shop["hfKey"] = "001";
+            shop["txtShopName"] = "";
+            Assert.Equal("01|[门店名称]该项不能为空!", Act("basic/shop_edit.aspx?act=update", shop));
+        }
+    }
+}
