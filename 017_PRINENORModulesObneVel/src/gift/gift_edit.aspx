@@ -22,7 +22,7 @@
         <prn:TextBox ID="txtCostPoints" runat="server" />
         <prn:TextBox ID="txtItemImage" runat="server" />
         <asp:DropDownList ID="ddlAutoStockManage" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator5" runat="server" ControlToValidate="" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator5" runat="server" ControlToValidate="ddlAutoStockManage" />
         <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <asp:HiddenField ID="hfShopCode" runat="server" />

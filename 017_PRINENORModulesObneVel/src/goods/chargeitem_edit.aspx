@@ -13,7 +13,7 @@
         <table><tr id="trEditResult" runat="server"><td></td></tr></table>
         <asp:Literal ID="litEditResult" runat="server" />
         <asp:DropDownList ID="ddlCategory" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="ddlCategory" />
         <asp:RadioButtonList ID="rbnItemType" runat="server" />
         <prn:TextBox ID="txtItemCode" runat="server" />
         <prn:TextBox ID="txtItemName" runat="server" />
@@ -23,16 +23,16 @@
         <prn:TextBox ID="txtPrice" runat="server" />
         <prn:TextBox ID="txtPurchasePrice" runat="server" />
         <asp:DropDownList ID="ddlCommisionType" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="ddlCommisionType" />
         <prn:TextBox ID="txtCommisionXS" runat="server" />
         <prn:TextBox ID="txtMemberDiscount" runat="server" />
         <prn:TextBox ID="txtMemberPrice" runat="server" />
         <asp:DropDownList ID="ddlStockManage" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator5" runat="server" ControlToValidate="" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator5" runat="server" ControlToValidate="ddlStockManage" />
         <prn:TextBox ID="txtMinLevelNumber" runat="server" />
         <table><tr id="Tr1" runat="server"><td></td></tr></table>
         <asp:DropDownList ID="ddlIsSupportSaleStrategy" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="ddlIsSupportSaleStrategy" />
         <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <asp:HiddenField ID="hfShopCode" runat="server" />

@@ -1,5 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.ObneVel.query.gift_stocklist"
     CodeBehind="gift_stocklist.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -10,7 +11,7 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" />
-        <asp:TextBox ID="txtShop" runat="server" />
+        <prn:TextBox ID="txtShop" runat="server" />
         <asp:HiddenField ID="txtShop_hiddenValue" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <asp:DropDownList ID="ddlSearchField" runat="server" />
@@ -18,6 +19,7 @@
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
         <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
     </form>
 </body>
 </html>

@@ -30,6 +30,7 @@
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
         <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
     </form>
 </body>
 </html>
