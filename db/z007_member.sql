@@ -1,4 +1,4 @@
--- 007 member admin pages (PRINENOR.BizComponents.Member, /modules/member/): the rows its jobs need on top of
+-- 007 member admin pages (PRINENOR.BizComponents.Member, /bizcomponents/member/): the rows its jobs need on top of
 -- db/009_member_core.sql (member tables), db/018 (va_Member_Level_Dict, level 01) and db/013 (upgrade rules),
 -- the shop order columns its member order list reads, and its menus and privileges.
 -- Named z007_ so that it loads (C sort order) after the files whose tables it fills: 009, 013, 015, 018 and PRINENOR.Modules.Shop.Core.sql.
@@ -81,12 +81,12 @@ INSERT INTO "va_UPMS_Modules" ("ModuleID", "ModuleName", "SortIndex") VALUES
 ON CONFLICT DO NOTHING;
 INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "PrivilegeName", "PrivilegeDesc", "DefaultPageURL", "Icon", "GroupNum", "SortIndex") VALUES
   (700, 0, 7, '会员管理', '会员管理', '', 'icon-user', '1', 7),
-  (701, 700, 7, '会员列表', '会员管理-会员列表', '/modules/member/member_editlist.aspx', '', '1', 1),
-  (702, 700, 7, '会员升级记录', '会员管理-会员升级记录', '/modules/member/member_upgradelog_list.aspx', '', '1', 2),
-  (703, 700, 7, '新会员登记', '会员管理-新会员登记', '/modules/member/member_register.aspx', '', '1', 3),
-  (704, 700, 7, '会员导入', '会员管理-会员导入', '/modules/member/member_import.aspx', '', '1', 4),
-  (705, 700, 7, '会员领卡记录', '会员管理-会员领卡记录', '/modules/member/member_gotcardlog_list.aspx', '', '2', 1),
-  (706, 700, 7, '会员管理日志', '会员管理-会员管理日志', '/modules/member/member_managelog_editlist.aspx', '', '2', 2)
+  (701, 700, 7, '会员列表', '会员管理-会员列表', '/bizcomponents/member/member_editlist.aspx', '', '1', 1),
+  (702, 700, 7, '会员升级记录', '会员管理-会员升级记录', '/bizcomponents/member/member_upgradelog_list.aspx', '', '1', 2),
+  (703, 700, 7, '新会员登记', '会员管理-新会员登记', '/bizcomponents/member/member_register.aspx', '', '1', 3),
+  (704, 700, 7, '会员导入', '会员管理-会员导入', '/bizcomponents/member/member_import.aspx', '', '1', 4),
+  (705, 700, 7, '会员领卡记录', '会员管理-会员领卡记录', '/bizcomponents/member/member_gotcardlog_list.aspx', '', '2', 1),
+  (706, 700, 7, '会员管理日志', '会员管理-会员管理日志', '/bizcomponents/member/member_managelog_editlist.aspx', '', '2', 2)
 ON CONFLICT DO NOTHING;
 INSERT INTO "va_UPMS_RolePrivileges" ("RoleID", "PrivilegeID") VALUES
   (2, 700), (2, 701), (2, 702), (2, 703), (2, 705), (2, 706)

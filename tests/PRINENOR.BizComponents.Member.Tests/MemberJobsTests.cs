@@ -7,13 +7,13 @@ using Xunit;
 namespace PRINENOR.BizComponents.Member.Tests
 {
     /// <summary>
-    /// 007 会员管理页面（/modules/member/），在运行中的站点上，以 admin 登录；会员 0070000001（张三，推荐了）0070000002（李四，
+    /// 007 会员管理页面（/bizcomponents/member/），在运行中的站点上，以 admin 登录；会员 0070000001（张三，推荐了）0070000002（李四，
     /// 累计消费150，可升为银卡会员）由 db/z007_member.sql 建立。一个类：各测试改同两个会员，依次运行。
     /// </summary>
     [Trait("site", "1")]
     public class MemberJobsTests
     {
-        private const string B = "/modules/member/";
+        private const string B = "/bizcomponents/member/";
         private readonly SiteClient site = new SiteClient();
 
         public MemberJobsTests()
