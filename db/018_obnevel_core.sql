@@ -1357,3 +1357,10 @@ INSERT INTO "va_SMS_Notification_Templates" ("Template_Key", "Template_Value") V
   ('DONATE_VOUCHER_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，我店于{DateTime}赠送给您1张面值为{VoucherFaceValue}元的代金券，有效期为：{VoucherExpireDate}，期待您的再次光临！--{CompanyName}{ShopName}'),
   ('GIFTEXCHANGE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店进行了礼品兑换，兑换清单：{ExchangeItemsDesc}，共花费{CostPoints}个积分，当前剩余积分为：{AccountPoints}分，期待您的再次光临！--{CompanyName}{ShopName}')
 ON CONFLICT DO NOTHING;
+
+-- 消费单的支付明细连同其单据的列（018 DataAccess.Consume.ChargeMaster.GetPaymentDataList；日结按门店、操作员、结账标志取）
+CREATE OR REPLACE VIEW "va_Charge_Payments_View" AS
+SELECT P."RID", P."MasterID", P."PayType_Code", P."PayType_Name", P."PayAmount", P."Certificate_No",
+       M."BizNo", M."MemberID", M."CardNo", M."Charge_Biz_Type", M."Operate_Date", M."Customer_Type", M."Settle_Account_Flag",
+       M."Operator_Code", M."Operator_Name", M."Shop_Code", M."Bill_Status", M."Bill_Type", M."Charge_ID"
+FROM "va_Charge_Payments" P INNER JOIN "va_Charge_Master" M ON P."MasterID" = M."Charge_ID";

@@ -370,5 +370,49 @@ namespace PRINENOR.Modules.ObneVel.consume
             return item.Yj_Amount.ToString("F2");
         }
 
+        /// <summary>
+        /// 营业日报的数据（JSON）：与日结（get_dayaccount_statdata）同名的各项合计与各支付方式明细，
+        /// 另有会员账户余额合计 hyzhye、新增会员数 xzhy，以及分类销售 fenleixiaoshou（[{"name":分类,"value":金额}]）
+        /// </summary>
+        private string BuildResult(DayAccountInfo dayAccountInfo, decimal totalAccountBalance, int newMemberCount, Dictionary<string, decimal> itemAnalysisDict)
+        {
+            Dictionary<string, string> resultDic = new Dictionary<string, string>();
+            resultDic.Add("czhj", (dayAccountInfo.Czsk_Amount - dayAccountInfo.Cztk_Amount).ToString("F2"));
+            resultDic.Add("czskbs", dayAccountInfo.Czsk_Count.ToString());
+            resultDic.Add("xfhj", (dayAccountInfo.Xfsk_Amount - dayAccountInfo.Xftk_Amount).ToString("F2"));
+            resultDic.Add("xfskbs", dayAccountInfo.Xfsk_Count.ToString());
+            resultDic.Add("jckhj", (dayAccountInfo.Jckxssk_Amount - dayAccountInfo.Jckxstk_Amount).ToString("F2"));
+            resultDic.Add("jckskbs", dayAccountInfo.Jckxssk_Count.ToString());
+            resultDic.Add("txhj", dayAccountInfo.Tx_Amount.ToString("F2"));
+            resultDic.Add("txbs", dayAccountInfo.Tx_Count.ToString());
+            string[] payTypes = { "cash", "mastercard", "debitcard", "zhifubao", "weixin", "wallet", "qianfeijizhang", "jck", "voucher" };
+            Core.Enums.PayType[] codes = { Core.Enums.PayType.Cash, Core.Enums.PayType.MasterCard, Core.Enums.PayType.DebitCard, Core.Enums.PayType.Zhifubao,
+                Core.Enums.PayType.Weixin, Core.Enums.PayType.Wallet, Core.Enums.PayType.Qianfeijizhang, Core.Enums.PayType.PointCard, Core.Enums.PayType.Voucher };
+            for (int i = 0; i < payTypes.Length; i++)
+            {
+                string code = ((int)codes[i]).ToString("d");
+                resultDic.Add("cz_" + payTypes[i], Get_Cz_MX(code, dayAccountInfo));
+                resultDic.Add("xf_" + payTypes[i], Get_Xf_MX(code, dayAccountInfo));
+                resultDic.Add("jck_" + payTypes[i], Get_Jck_MX(code, dayAccountInfo));
+                resultDic.Add("tx_" + payTypes[i], Get_Tx_MX(code, dayAccountInfo));
+            }
+            resultDic.Add("xf_point", Get_Xf_MX(((int)Core.Enums.PayType.Point).ToString("d"), dayAccountInfo));
+            resultDic.Add("hyzhye", totalAccountBalance.ToString("F2"));
+            resultDic.Add("xzhy", newMemberCount.ToString());
+
+            List<string> items = new List<string>();
+            foreach (KeyValuePair<string, string> pair in resultDic)
+            {
+                items.Add("\"" + pair.Key + "\":\"" + pair.Value + "\"");
+            }
+            List<string> categories = new List<string>();
+            foreach (KeyValuePair<string, decimal> pair in itemAnalysisDict)
+            {
+                categories.Add("{\"name\":\"" + pair.Key.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\",\"value\":\"" + pair.Value.ToString("F2") + "\"}");
+            }
+            items.Add("\"fenleixiaoshou\":[" + string.Join(",", categories.ToArray()) + "]");
+            return "{" + string.Join(",", items.ToArray()) + "}";
+        }
+
     }//end
 }

@@ -27,7 +27,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Consume
         /// <summary>消费单的支付明细（连同单据类型、状态）</summary>
         public DataTable GetPaymentDataList(string sqlFilter, string orderBy)
         {
-            return Query("SELECT m.Bill_Type,m.Bill_Status,p.PayType_Code,p.PayType_Name,p.PayAmount FROM " + TableName + " m INNER JOIN " + Tb_Prefix + "Charge_Payments p ON m.Charge_ID=p.MasterID"
+            // 读视图 Charge_Payments_View（支付明细连同其单据的列），调用方的条件（门店、操作员、结账标志……）只指单据的列
+            return Query("SELECT Bill_Type,Bill_Status,PayType_Code,PayType_Name,PayAmount FROM " + Tb_Prefix + "Charge_Payments_View"
                 + Where(sqlFilter) + (string.IsNullOrEmpty(orderBy) ? "" : " ORDER BY " + orderBy), null);
         }
     }
