@@ -80,7 +80,7 @@ namespace PRINENOR.Modules.ObneVel.Interface.Tests
             Assert.Equal(member, charge.MemberID);
             Assert.Equal(55m, charge.Charges);
             DataTable items = new ChargeMaster().GetChargeItemDataList(charge.Charge_ID);
-            Assert.Equal("洗车:20.00,打蜡:35.00", string.Join(",", items.AsEnumerable().Select(i => i["Item_Name"] + ":" + i["Charges"])));
+            Assert.Equal("洗车:20.00,打蜡:35.00", string.Join(",", items.AsEnumerable().Select(i => i["Item_Name"] + ":" + i["ItemCharges"])));
             Assert.Equal(45m, new Member().GetEntity(member).Account_Balance);
         }
 
