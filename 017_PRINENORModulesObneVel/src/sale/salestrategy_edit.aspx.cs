@@ -264,7 +264,7 @@ namespace PRINENOR.Modules.ObneVel.sale
 
                 //begin 数据验证
                 if (limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.FreeCustomer.ToString("d") ||
-                    limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.Member.ToString("d"))
+                    limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.All.ToString("d"))
                     limitMemberLevel = "";//不是全部会员，则置空
                 if (string.IsNullOrEmpty(shopCode) || (shopCode != "000" && shopCode != this.ShopCode))
                 {
@@ -430,7 +430,7 @@ namespace PRINENOR.Modules.ObneVel.sale
 
                 //begin 数据正确性校验
                 if (limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.FreeCustomer.ToString("d") ||
-                    limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.Member.ToString("d"))
+                    limitCustomerType == Core.Enums.SaleStrategy.LimitCustomerType.All.ToString("d"))
                     limitMemberLevel = "";//不是全部会员，则置空
                 if (string.IsNullOrEmpty(strategyName))
                 {
