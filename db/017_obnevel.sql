@@ -1,5 +1,5 @@
 -- 017 ObneVel admin web: the frame's menus and privileges for the module's pages (served under /modules/member/,
--- the folder its own pages name for their uploads), module 17, privileges 1700-1799.
+-- the folder its own pages name for their uploads), module 17, privileges 1700-1899.
 -- The module's tables are 018's (db/018_obnevel_core.sql).
 
 INSERT INTO "va_UPMS_Modules" ("ModuleID", "ModuleName", "SortIndex") VALUES
@@ -59,4 +59,75 @@ ON CONFLICT DO NOTHING;
 -- 操作员角色：会员登记、会员列表、会员充值、消费结算、发送短信
 INSERT INTO "va_UPMS_RolePrivileges" ("RoleID", "PrivilegeID") VALUES
   (2, 1710), (2, 1711), (2, 1712), (2, 1720), (2, 1721), (2, 1730), (2, 1731), (2, 1770), (2, 1771)
+ON CONFLICT DO NOTHING;
+
+-- 第二部分（商品服务、礼品、积分商城、营销、查询、经营分析、内部事务）的菜单，权限 1800-1899
+INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "PrivilegeName", "PrivilegeDesc", "DefaultPageURL", "Icon", "GroupNum", "SortIndex") VALUES
+  (1800, 0, 17, '商品服务', '商品服务', '', 'icon-menu', '1', 10),
+  (1801, 1800, 17, '项目字典', '商品服务-项目字典', '/modules/member/goods/chargeitem_dictmanage_nav.aspx', '', '1', 1),
+  (1802, 1800, 17, '项目分类', '商品服务-项目分类', '/modules/member/goods/chargeitem_category_editlist.aspx', '', '1', 2),
+  (1803, 1800, 17, '会员折扣', '商品服务-会员折扣', '/modules/member/goods/chargeitem_discountsetting_nav.aspx', '', '1', 3),
+  (1804, 1800, 17, '入库', '商品服务-入库', '/modules/member/goods/chargeitem_in.aspx', '', '1', 4),
+  (1805, 1800, 17, '入库单', '商品服务-入库单', '/modules/member/goods/chargeitem_in_editlist.aspx', '', '1', 5),
+  (1806, 1800, 17, '出库', '商品服务-出库', '/modules/member/goods/chargeitem_out.aspx', '', '1', 6),
+  (1807, 1800, 17, '出库单', '商品服务-出库单', '/modules/member/goods/chargeitem_out_editlist.aspx', '', '2', 1),
+  (1808, 1800, 17, '库存', '商品服务-库存', '/modules/member/goods/chargeitem_stocklist.aspx', '', '2', 2),
+  (1809, 1800, 17, '库存台账', '商品服务-库存台账', '/modules/member/goods/chargeitem_stockbook.aspx', '', '2', 3),
+  (1810, 1800, 17, '项目赠送', '商品服务-项目赠送', '/modules/member/goods/chargeitem_donate.aspx', '', '2', 4),
+  (1811, 1800, 17, '供应商', '商品服务-供应商', '/modules/member/goods/supplier_editlist.aspx', '', '2', 5),
+  (1820, 0, 17, '礼品', '礼品', '', 'icon-menu', '1', 11),
+  (1821, 1820, 17, '礼品字典', '礼品-礼品字典', '/modules/member/gift/gift_dictmanage_nav.aspx', '', '1', 1),
+  (1822, 1820, 17, '礼品分类', '礼品-礼品分类', '/modules/member/gift/gift_category_editlist.aspx', '', '1', 2),
+  (1823, 1820, 17, '礼品入库', '礼品-礼品入库', '/modules/member/gift/chargeitem_in.aspx', '', '1', 3),
+  (1824, 1820, 17, '礼品入库单', '礼品-礼品入库单', '/modules/member/gift/chargeitem_in_editlist.aspx', '', '1', 4),
+  (1825, 1820, 17, '礼品出库', '礼品-礼品出库', '/modules/member/gift/chargeitem_out.aspx', '', '1', 5),
+  (1826, 1820, 17, '礼品出库单', '礼品-礼品出库单', '/modules/member/gift/chargeitem_out_editlist.aspx', '', '1', 6),
+  (1827, 1820, 17, '礼品库存', '礼品-礼品库存', '/modules/member/gift/chargeitem_stocklist.aspx', '', '2', 1),
+  (1828, 1820, 17, '礼品台账', '礼品-礼品台账', '/modules/member/gift/chargeitem_stockbook.aspx', '', '2', 2),
+  (1829, 1820, 17, '礼品赠送', '礼品-礼品赠送', '/modules/member/gift/gift_donate.aspx', '', '2', 3),
+  (1830, 1820, 17, '礼品赠送单', '礼品-礼品赠送单', '/modules/member/gift/giftdonate_editlist.aspx', '', '2', 4),
+  (1831, 1820, 17, '礼品供应商', '礼品-礼品供应商', '/modules/member/gift/supplier_editlist.aspx', '', '2', 5),
+  (1840, 0, 17, '积分商城', '积分商城', '', 'icon-menu', '1', 12),
+  (1841, 1840, 17, '商城导航', '积分商城-商城导航', '/modules/member/giftshop/nav.aspx', '', '1', 1),
+  (1842, 1840, 17, '商城礼品', '积分商城-商城礼品', '/modules/member/giftshop/gift_editlist.aspx', '', '1', 2),
+  (1843, 1840, 17, '商城订单', '积分商城-商城订单', '/modules/member/giftshop/order_editlist.aspx', '', '1', 3),
+  (1844, 1840, 17, '订单统计', '积分商城-订单统计', '/modules/member/giftshop/gift_orderstat_list.aspx', '', '1', 4),
+  (1850, 0, 17, '营销', '营销', '', 'icon-menu', '1', 13),
+  (1851, 1850, 17, '营销策略', '营销-营销策略', '/modules/member/sale/salestrategy_manage_nav.aspx', '', '1', 1),
+  (1852, 1850, 17, '礼品兑换', '营销-礼品兑换', '/modules/member/sale/gift_exchange.aspx', '', '1', 2),
+  (1853, 1850, 17, '积分赠送', '营销-积分赠送', '/modules/member/sale/point_donate.aspx', '', '1', 3),
+  (1854, 1850, 17, '积分赠送单', '营销-积分赠送单', '/modules/member/sale/point_donate_editlist.aspx', '', '1', 4),
+  (1855, 1850, 17, '代金券赠送', '营销-代金券赠送', '/modules/member/sale/voucher_donate.aspx', '', '1', 5),
+  (1856, 1850, 17, '代金券赠送单', '营销-代金券赠送单', '/modules/member/sale/voucher_donate_editlist.aspx', '', '1', 6),
+  (1857, 1850, 17, '活动公告', '营销-活动公告', '/modules/member/activity/announcement_editlist.aspx', '', '2', 1),
+  (1860, 0, 17, '查询', '查询', '', 'icon-menu', '1', 14),
+  (1861, 1860, 17, '会员', '查询-会员', '/modules/member/query/member_list.aspx', '', '1', 1),
+  (1862, 1860, 17, '充值单', '查询-充值单', '/modules/member/query/walletcharge_editlist.aspx', '', '1', 2),
+  (1863, 1860, 17, '提现单', '查询-提现单', '/modules/member/query/wallet_withdraw_list.aspx', '', '1', 3),
+  (1864, 1860, 17, '消费单', '查询-消费单', '/modules/member/query/chargebook_list.aspx', '', '1', 4),
+  (1865, 1860, 17, '消费明细', '查询-消费明细', '/modules/member/query/charge_item_list.aspx', '', '1', 5),
+  (1866, 1860, 17, '计次卡销售', '查询-计次卡销售', '/modules/member/query/pointcard_sale_list.aspx', '', '1', 6),
+  (1867, 1860, 17, '计次卡消费', '查询-计次卡消费', '/modules/member/query/pointcard_chargebook_list.aspx', '', '2', 1),
+  (1868, 1860, 17, '积分消费', '查询-积分消费', '/modules/member/query/point_chargebook_list.aspx', '', '2', 2),
+  (1869, 1860, 17, '积分赠送', '查询-积分赠送', '/modules/member/query/point_donate_list.aspx', '', '2', 3),
+  (1870, 1860, 17, '项目赠送', '查询-项目赠送', '/modules/member/query/chargeitem_donate_list.aspx', '', '2', 4),
+  (1871, 1860, 17, '礼品赠送', '查询-礼品赠送', '/modules/member/query/gift_donate_list.aspx', '', '2', 5),
+  (1872, 1860, 17, '礼品兑换', '查询-礼品兑换', '/modules/member/query/gift_exchange_list.aspx', '', '2', 6),
+  (1873, 1860, 17, '项目库存', '查询-项目库存', '/modules/member/query/chargeitem_stocklist.aspx', '', '3', 1),
+  (1874, 1860, 17, '礼品库存', '查询-礼品库存', '/modules/member/query/gift_stocklist.aspx', '', '3', 2),
+  (1875, 1860, 17, '员工提成', '查询-员工提成', '/modules/member/query/employee_commision_list.aspx', '', '3', 3),
+  (1876, 1860, 17, '计次卡余次', '查询-计次卡余次', '/modules/member/query/memberpointcard_remaining_list.aspx', '', '3', 4),
+  (1880, 0, 17, '经营分析', '经营分析', '', 'icon-menu', '1', 15),
+  (1881, 1880, 17, '销售分析', '经营分析-销售分析', '/modules/member/leaderquery/sale_analysis_nav.aspx', '', '1', 1),
+  (1882, 1880, 17, '充值分析', '经营分析-充值分析', '/modules/member/leaderquery/walletcharge_analysis_nav.aspx', '', '1', 2),
+  (1883, 1880, 17, '计次卡分析', '经营分析-计次卡分析', '/modules/member/leaderquery/pointcard_analysis_nav.aspx', '', '1', 3),
+  (1884, 1880, 17, '门店对比', '经营分析-门店对比', '/modules/member/leaderquery/shops_saleanalysis_compare_list.aspx', '', '1', 4),
+  (1885, 1880, 17, '项目销售排行', '经营分析-项目销售排行', '/modules/member/leaderquery/chargeitem_salerank_list.aspx', '', '1', 5),
+  (1886, 1880, 17, '库存不足', '经营分析-库存不足', '/modules/member/leaderquery/chargeitem_stockinsufficient_list.aspx', '', '1', 6),
+  (1887, 1880, 17, '入库汇总', '经营分析-入库汇总', '/modules/member/leaderquery/chargeitem_stockinsum_list.aspx', '', '2', 1),
+  (1888, 1880, 17, '出库汇总', '经营分析-出库汇总', '/modules/member/leaderquery/chargeitem_stockoutsum_list.aspx', '', '2', 2),
+  (1889, 1880, 17, '员工提成', '经营分析-员工提成', '/modules/member/leaderquery/employee_commision_list.aspx', '', '2', 3),
+  (1895, 0, 17, '内部事务', '内部事务', '', 'icon-menu', '1', 16),
+  (1896, 1895, 17, '内部公告', '内部事务-内部公告', '/modules/member/corporateaffairs/announcement_editlist.aspx', '', '1', 1),
+  (1897, 1895, 17, '公告阅读', '内部事务-公告阅读', '/modules/member/corporateaffairs/announcement_list.aspx', '', '1', 2)
 ON CONFLICT DO NOTHING;
