@@ -1364,3 +1364,21 @@ SELECT P."RID", P."MasterID", P."PayType_Code", P."PayType_Name", P."PayAmount",
        M."BizNo", M."MemberID", M."CardNo", M."Charge_Biz_Type", M."Operate_Date", M."Customer_Type", M."Settle_Account_Flag",
        M."Operator_Code", M."Operator_Name", M."Shop_Code", M."Bill_Status", M."Bill_Type", M."Charge_ID"
 FROM "va_Charge_Payments" P INNER JOIN "va_Charge_Master" M ON P."MasterID" = M."Charge_ID";
+
+-- 入库、出库类型（Enums.ChargeItemInClass / ChargeItemOutClass / GiftInClass / GiftOutClass 所列的代码与名称）；
+-- 自动入出库的类型（初始、撤单入库，销售、兑换、订购出库）不在入出库单的下拉中（Is_Show=0）
+INSERT INTO "va_ChargeItem_In_Class_Dict" ("Class_Code", "Class_Name", "Is_SysDefine", "Is_Show", "Input_Code") VALUES
+  ('01', '初始入库', '1', '0', 'CSRK'), ('02', '采购入库', '1', '1', 'CGRK'), ('03', '撤单入库', '1', '0', 'CDRK'),
+  ('04', '赠送入库', '1', '1', 'ZSRK'), ('05', '盘盈入库', '1', '1', 'PYRK'), ('06', '校正入库', '1', '1', 'JZRK'),
+  ('99', '其它入库', '1', '1', 'QTRK');
+INSERT INTO "va_ChargeItem_Out_Class_Dict" ("Class_Code", "Class_Name", "Is_SysDefine", "Is_Show", "Input_Code") VALUES
+  ('01', '销售出库', '1', '0', 'XSCK'), ('02', '返厂出库', '1', '1', 'FCCK'), ('03', '报损出库', '1', '1', 'BSCK'),
+  ('04', '盘亏出库', '1', '1', 'PKCK'), ('05', '赠送出库', '1', '1', 'ZSCK'), ('99', '其它出库', '1', '1', 'QTCK');
+INSERT INTO "va_Gift_In_Class_Dict" ("Class_Code", "Class_Name", "Is_SysDefine", "Is_Show", "Input_Code") VALUES
+  ('01', '初始入库', '1', '0', 'CSRK'), ('02', '采购入库', '1', '1', 'CGRK'), ('03', '撤单入库', '1', '0', 'CDRK'),
+  ('04', '赠送入库', '1', '1', 'ZSRK'), ('05', '盘盈入库', '1', '1', 'PYRK'), ('06', '校正入库', '1', '1', 'JZRK'),
+  ('99', '其它入库', '1', '1', 'QTRK');
+INSERT INTO "va_Gift_Out_Class_Dict" ("Class_Code", "Class_Name", "Is_SysDefine", "Is_Show", "Input_Code") VALUES
+  ('01', '兑换出库', '1', '0', 'DHCK'), ('02', '返厂出库', '1', '1', 'FCCK'), ('03', '报损出库', '1', '1', 'BSCK'),
+  ('04', '盘亏出库', '1', '1', 'PKCK'), ('05', '赠送出库', '1', '1', 'ZSCK'), ('09', '订购出库', '1', '0', 'DGCK'),
+  ('99', '其它出库', '1', '1', 'QTCK');
