@@ -6,15 +6,15 @@ namespace PRINENOR.Modules.ObneVel.WebBase
     public static class DBTable
     {
         /// <summary>
-        /// 库存表 va_Gift_Stock
+        /// 库存表 va_Gift_Stock，列表读它与礼品字典相连的结果：库存的 RID、门店为 Stock_ID、Stock_Shop_Code
         /// </summary>
         public static class Gift_Stock
         {
             public static class Field
             {
                 public const string RID = "RID";
-                public const string Stock_ID = "RID";
-                public const string Stock_Shop_Code = "Shop_Code";
+                public const string Stock_ID = "Stock_ID";
+                public const string Stock_Shop_Code = "Stock_Shop_Code";
                 public const string Item_Code = "Item_Code";
                 public const string Item_Name = "Item_Name";
                 public const string Item_Type = "Item_Type";
