@@ -104,7 +104,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Tests
         public void VoucherPayment_UsedOnce_ExpiredAndOthersRefused()
         {
             string member = NewMember(0m, 0), other = NewMember(0m, 0);
-            string code = member.Substring(1, 6);
+            // 券代码是数字，新券取现有最大代码加一（与发行新券时一样：MAX(CAST(Voucher_Code AS INT))+1）
+            object maxCode = SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, "SELECT MAX(CAST(Voucher_Code AS INT)) FROM va_Voucher_Dict");
+            string code = (maxCode == null || maxCode == DBNull.Value ? 1001 : Convert.ToInt32(maxCode) + 1).ToString();
             Sql("INSERT INTO va_Voucher_Dict(Voucher_Code,Voucher_Name,Face_Value,Limit_MaxUseTimes_PerDay,Limit_MinConsumeAmount_PerBill,Create_Date,Released_Quantity,Distributed_Quantity,Used_Quantity) VALUES(@c,'20元券',20,1,50,@d,3,3,0)",
                 "@c", code, "@d", DateTime.Today);
             Sql("INSERT INTO va_Shop_Vouchers(Voucher_Code,Shop_Code,Used_Quantity) VALUES(@c,'001',0)", "@c", code);

@@ -245,6 +245,64 @@ namespace PRINENOR.Modules.ObneVel.Tests
         }
 
         [Fact]
+        public void Goods_CategoryItemSupplierAndStockIn()
+        {
+            string code = u.Substring(u.Length - 4);
+            Assert.Equal("ok", Act("goods/chargeitem_category_edit.aspx?act=add", new Dictionary<string, string> { { "txtCategoryCode", "C" + code }, { "txtCategoryName", "分类" + u } }));
+            Assert.Equal("01|[分类代码]该项不能为空!", Act("goods/chargeitem_category_edit.aspx?act=add", new Dictionary<string, string> { { "txtCategoryCode", "" }, { "txtCategoryName", "x" } }));
+            Func<string, string, string> item = (itemCode, name) => Act("goods/chargeitem_edit.aspx?act=add", new Dictionary<string, string> {
+                { "ddlCategory", "C" + code }, { "ddlCommisionType", "0" }, { "ddlStockManage", "1" }, { "hfKey", "" }, { "hfShopCode", "001" }, { "rbnItemType", "2" },
+                { "txtCommisionXS", "0" }, { "txtInputCode", "sp" }, { "txtItemCode", itemCode }, { "txtItemName", name }, { "txtMemberDiscount", "1" },
+                { "txtMemberPrice", "30" }, { "txtMinLevelNumber", "0" }, { "txtPrice", "30" }, { "txtRemark", "" }, { "txtUnit", "瓶" } });
+            Assert.Equal("ok", item("P" + u, "洗车液" + u));
+            Assert.Equal("01|[项目名称]该项不能为空!", item("Q" + u, ""));
+            Assert.Contains("洗车液" + u, Callback("goods/chargeitem_editlist.aspx?range=1", "PageTo||1"));
+
+            Assert.Equal("ok", Act("goods/supplier_edit.aspx?act=add", new Dictionary<string, string> { { "hfKey", "" }, { "txtName", "供应商" + u }, { "txtInputCode", "gys" } }));
+            string supplier = Regex.Match(Callback("goods/supplier_editlist.aspx", "PageTo||1"), "<tr><td>(\\d+)</td><td>供应商" + u + "</td>").Groups[1].Value;
+            var bill = new Dictionary<string, string> {
+                { "hfItemType", "2" }, { "hfItemCategory", "C" + code }, { "hfItemName", "洗车液" + u }, { "hfItemCode", "P" + u }, { "hfUnit", "瓶" },
+                { "txtPrice", "10" }, { "txtQuantity", "5" }, { "hfAmount", "50" }, { "hfTotalAmount", "50" }, { "txtRemark", "" },
+                { "txtInClass", "采购入库" }, { "txtInClass_hiddenValue", "02" }, { "txtSupplier", "供应商" + u }, { "txtSupplier_hiddenValue", "-9999" } };
+            Assert.Equal("01|当入库类型为‘采购入库’时，供货对象不能为空并且必须从列表中选择!", Act("goods/chargeitem_in.aspx?act=add", bill));
+            Act("goods/chargeitem_initin.aspx?act=fininshinit", new Dictionary<string, string>());
+            bill["txtSupplier_hiddenValue"] = supplier;
+            Assert.StartsWith("ok|", Act("goods/chargeitem_in.aspx?act=add", bill));
+            Assert.Contains("洗车液" + u, Callback("goods/chargeitem_stocklist.aspx", "PageTo||1"));
+        }
+
+        [Fact]
+        public void Marketing_PointsGiftExchangeVoucherAndStrategy()
+        {
+            string card, mobile;
+            string id = NewMember(out card, out mobile);
+            var member = new Dictionary<string, string> { { "hfCardNo", card }, { "hfMemberID", id }, { "hfMemberName", "会员" + u }, { "hfMobileNo", mobile }, { "txtRemark", "" } };
+            member["txtDonatePoints"] = "300";
+            Assert.StartsWith("ok|", Act("sale/point_donate.aspx?act=add", member));
+            member["txtDonatePoints"] = "x";
+            Assert.Equal("”赠送积分“值无效！", Act("sale/point_donate.aspx?act=add", member));
+
+            Assert.Equal("ok", Act("gift/gift_edit.aspx?act=add", new Dictionary<string, string> {
+                { "ddlAutoStockManage", "0" }, { "ddlCategory", "" }, { "hfKey", "" }, { "hfShopCode", "001" }, { "rbnItemType", "2" }, { "txtContent", "" },
+                { "txtCostPoints", "100" }, { "txtInputCode", "ys" }, { "txtItemCode", "G" + u }, { "txtItemImage", "" }, { "txtItemName", "雨伞" + u }, { "txtRemark", "" }, { "txtUnit", "把" } }));
+            var exchange = new Dictionary<string, string> {
+                { "hfCardNo", card }, { "hfMemberID", id }, { "hfMemberName", "会员" + u }, { "hfMobileNo", mobile }, { "txtRemark", "" },
+                { "hfItemCode", "G" + u }, { "hfItemName", "雨伞" + u }, { "hfItemType", "2" }, { "hfUnit", "把" }, { "txtPrice", "100" },
+                { "txtQuantity", "2" }, { "hfAmount", "200" }, { "hfTotalAmount", "200" } };
+            Assert.StartsWith("ok|", Act("sale/gift_exchange.aspx?act=add", exchange));
+            Assert.Equal("该会员账户积分不足，暂时不能进行礼品兑换！", Act("sale/gift_exchange.aspx?act=add", exchange));
+            Assert.Contains("雨伞" + u, Callback("query/gift_exchange_list.aspx", "PageTo||1"));
+
+            var strategy = new Dictionary<string, string> {
+                { "ckbMemberLevel", "01" }, { "ddlBizType", "1" }, { "ddlLimitCustomerType", "1" }, { "hfKey", "" }, { "hfShopCode", "001" },
+                { "txtBeginDate", "2026-01-01" }, { "txtEndDate", "2099-12-31" }, { "txtStrategyDesc", "" }, { "txtStrategyName", "充值送" + u } };
+            Assert.StartsWith("ok|", Act("sale/salestrategy_edit.aspx?act=add", strategy));
+            strategy["ddlLimitCustomerType"] = "2";
+            Assert.Equal("01|对于充值业务，“限定人群”不能为散客!", Act("sale/salestrategy_edit.aspx?act=add", strategy));
+            Assert.Contains("充值送" + u, Callback("sale/salestrategy_editlist.aspx?range=1", "PageTo||1"));
+        }
+
+        [Fact]
         public void Shops_EditionAllowsOneShopAndTheNameIsRequired()
         {
             var shop = new Dictionary<string, string> { { "txtShopName", "二店" + u }, { "txtShopPhone", "1" }, { "txtShopAddress", "x" } };
