@@ -45,10 +45,10 @@ namespace PRINENOR.Modules.ObneVel.Tests
                 { "province1", "" }, { "city1", "" }, { "zone1", "" }, { "txtRemark", "" } });
         }
 
-        // 会员列表（新会员在前）中该卡号所在行：会员ID 与账户余额
+        // 会员列表按卡号检索（searchfield=1）所得的行：会员ID 与账户余额
         private string[] MemberRow(string card)
         {
-            Match m = Regex.Match(Callback("member/member_editlist.aspx", "PageTo||1"),
+            Match m = Regex.Match(Callback("member/member_editlist.aspx?issearch=1&searchfield=1&keywords=" + card, "PageTo||1"),
                 "<tr><td>(\\d+)</td>(?:<td>[^<]*</td>){17}<td>" + card + "</td><td>[^<]*</td><td>[^<]*</td><td>([\\d.]+)</td>");
             Assert.True(m.Success, "member " + card + " not in the list");
             return new[] { m.Groups[1].Value, m.Groups[2].Value };
@@ -109,7 +109,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
                 { "hfKey", id }, { "txtName", "改名" + u }, { "ddlSex", "女" }, { "txtBirthDate", "1991-02-03" }, { "txtAddress", "杭州" },
                 { "txtMobileNo", mobile }, { "txtEmail", "" }, { "txtIDCardNo", "" }, { "txtPhoto", "" }, { "txtRemark", "" }, { "txtWeixinNo", "" },
                 { "province1", "" }, { "city1", "" }, { "zone1", "" } }));
-            Assert.Contains("改名" + u, Callback("member/member_editlist.aspx", "PageTo||1"));
+            Assert.Contains("改名" + u, Callback("member/member_editlist.aspx?issearch=1&searchfield=1&keywords=" + card, "PageTo||1"));
 
             var member = new Dictionary<string, string> { { "hfMemberID", id } };
             Assert.StartsWith("ok|", Act("member/member_freeze.aspx?act=save", member));
