@@ -1382,3 +1382,8 @@ INSERT INTO "va_Gift_Out_Class_Dict" ("Class_Code", "Class_Name", "Is_SysDefine"
   ('01', '兑换出库', '1', '0', 'DHCK'), ('02', '返厂出库', '1', '1', 'FCCK'), ('03', '报损出库', '1', '1', 'BSCK'),
   ('04', '盘亏出库', '1', '1', 'PKCK'), ('05', '赠送出库', '1', '1', 'ZSCK'), ('09', '订购出库', '1', '0', 'DGCK'),
   ('99', '其它出库', '1', '1', 'QTCK');
+
+-- 会员列表（018 DataAccess.Member.GetMemberDataList）：会员的列连同其级别名称
+CREATE OR REPLACE VIEW "va_Member_List_View" AS
+SELECT M.*, (SELECT MIN(L."Level_Name") FROM "va_Member_Level_Dict" L WHERE L."Level_Code" = M."Level_Code") AS "Level_Name"
+FROM "va_Member_BasicInfo" M;

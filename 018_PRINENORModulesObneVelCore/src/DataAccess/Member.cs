@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using PRINENOR.Utils;
 using PRINENOR.Modules.ObneVel.Core.Model;
 
 namespace PRINENOR.Modules.ObneVel.Core.DataAccess
@@ -58,10 +59,19 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
         public bool UpdateTotalBeDonatedAmount(string memberID, decimal amount, SqlTransaction trans) { return AddAmount("Total_BeDonated_Amount", memberID, amount, trans); }
         public bool UpdateTotalDonatedConsumeAmount(string memberID, decimal amount, SqlTransaction trans) { return AddAmount("Total_DonatedConsume_Amount", memberID, amount, trans); }
 
-        public DataTable GetMemberDataList(string sqlFilter, string orderBy) { return GetDataList(sqlFilter, orderBy); }
-        public DataTable GetMemberDataList(int topNum, string sqlFilter, string orderBy) { return GetTopXDataList(topNum, sqlFilter, orderBy); }
-        public DataTable GetMemberDataList(int currPage, int pageSize, string sqlFilter, string orderBy) { return GetDataList(currPage, pageSize, sqlFilter, orderBy); }
-        public int GetMemberDataListCnt(string sqlFilter) { return GetDataListCnt(sqlFilter); }
+        /// <summary>会员列表读视图 Member_List_View：会员的列连同其级别名称 Level_Name（列表与导出显示级别名称）</summary>
+        private string ListView { get { return Tb_Prefix + "Member_List_View"; } }
+        private string OrderBy(string orderBy) { return string.IsNullOrEmpty(orderBy) ? "" : " ORDER BY " + orderBy; }
+        public DataTable GetMemberDataList(string sqlFilter, string orderBy) { return Query("SELECT * FROM " + ListView + Where(sqlFilter) + OrderBy(orderBy), null); }
+        public DataTable GetMemberDataList(int topNum, string sqlFilter, string orderBy) { return Query("SELECT TOP " + topNum + " * FROM " + ListView + Where(sqlFilter) + OrderBy(orderBy), null); }
+        public DataTable GetMemberDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
+        {
+            return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, Tb_Prefix + "Pager201301",
+                SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, ListView), SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, sqlFilter ?? string.Empty),
+                SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, KeyField), SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, orderBy),
+                SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, currPage), SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, pageSize)).Tables[0];
+        }
+        public int GetMemberDataListCnt(string sqlFilter) { return Convert.ToInt32(Scalar("SELECT COUNT(*) FROM " + ListView + Where(sqlFilter), null)); }
 
         public void GetTotalAccountBalance(string sqlFilter, out decimal totalAccountBalance)
         {
