@@ -67,7 +67,7 @@ namespace PRINENOR.Modules.Portal.Core.DataAccess
         }
 
         /// <summary>属性名与表列名不同者：属性名 → 列名</summary>
-        private static readonly Dictionary<string, string> ColumnNames = new Dictionary<string, string> { { "MemberName", "Member_Name" } };
+        private static readonly Dictionary<string, string> ColumnNames = new Dictionary<string, string>();
 
         protected static string Column(PropertyInfo p)
         {
@@ -209,11 +209,6 @@ namespace PRINENOR.Modules.Portal.Core.DataAccess
             return SetColumn(key, "Status", value, null);
         }
 
-        public bool UpdateStatus(object key, object value, SqlTransaction trans)
-        {
-            return SetColumn(key, "Status", value, trans);
-        }
-
         public bool UpdateOrderIndex(object key, int orderIndex)
         {
             return SetColumn(key, "Order_Index", orderIndex, null);
@@ -225,20 +220,6 @@ namespace PRINENOR.Modules.Portal.Core.DataAccess
             return SetColumn(key, column, value, null);
         }
 
-        public bool UpdateSortIndex(object key, int sortIndex)
-        {
-            return SetColumn(key, "Sort_Index", sortIndex, null);
-        }
-
-        public bool UpdateBillStatus(object key, string billStatus, SqlTransaction trans)
-        {
-            return SetColumn(key, "Bill_Status", billStatus, trans);
-        }
-
-        public bool UpdateCXBizNo(object key, string cxBizNo, SqlTransaction trans)
-        {
-            return SetColumn(key, "CX_BizNo", cxBizNo, trans);
-        }
         #endregion
 
         #region 查询
@@ -263,19 +244,9 @@ namespace PRINENOR.Modules.Portal.Core.DataAccess
             return GetEntityBy(KeyField, key, null);
         }
 
-        public T GetEntityByBizNo(string bizNo)
-        {
-            return GetEntityBy("BizNo", bizNo, null);
-        }
-
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             return Query("SELECT * FROM " + TableName + Where(sqlFilter) + (string.IsNullOrEmpty(orderBy) ? "" : " ORDER BY " + orderBy), null);
-        }
-
-        public DataTable GetTopXDataList(int topX, string sqlFilter, string orderBy)
-        {
-            return Query("SELECT TOP " + topX + " * FROM " + TableName + Where(sqlFilter) + (string.IsNullOrEmpty(orderBy) ? "" : " ORDER BY " + orderBy), null);
         }
 
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
@@ -298,12 +269,6 @@ namespace PRINENOR.Modules.Portal.Core.DataAccess
             return Convert.ToInt32(Scalar("SELECT COUNT(*) FROM " + TableName + Where(sqlFilter), null));
         }
 
-        /// <summary>合计某列</summary>
-        protected decimal Sum(string column, string sqlFilter)
-        {
-            object obj = Scalar("SELECT SUM(" + column + ") FROM " + TableName + Where(sqlFilter), null);
-            return obj == null || obj == DBNull.Value ? 0 : Convert.ToDecimal(obj);
-        }
         #endregion
     }
 }
