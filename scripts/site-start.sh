@@ -12,7 +12,10 @@ mkdir -p "$RUN" "$SITE/bin"
 
 # stop what a previous run started
 for p in fastcgi nginx; do
-  if [ -f "$RUN/$p.pid" ]; then kill "$(cat "$RUN/$p.pid")" 2>/dev/null || true; rm -f "$RUN/$p.pid"; fi
+  if [ -f "$RUN/$p.pid" ]; then
+    pid="$(cat "$RUN/$p.pid")"; kill "$pid" 2>/dev/null || true; rm -f "$RUN/$p.pid"
+    for i in $(seq 1 50); do kill -0 "$pid" 2>/dev/null || break; sleep 0.2; done   # its port is free again
+  fi
 done
 
 # build; every assembly of the web projects (with what they reference) goes into site/bin
