@@ -170,3 +170,115 @@ namespace PRINENOR.Tests
         }
     }
 }
+
+namespace PRINENOR.Tests
+{
+    public class OperatorJobTests
+    {
+        readonly SiteClient site = new SiteClient();
+
+        public OperatorJobTests()
+        {
+            WebContext.Use();
+            Assert.True(site.SignIn());
+        }
+
+        // the config page's text fields and the checked radio button, as a browser posts them
+        static Dictionary<string, string> Fields(string html)
+        {
+            var fields = new Dictionary<string, string>();
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(html, "<input ([^>]*)>"))
+            {
+                string Attr(string name) => System.Text.RegularExpressions.Regex.Match(m.Groups[1].Value, name + "=\"([^\"]*)\"").Groups[1].Value;
+                if (Attr("type") == "text" || (Attr("type") == "radio" && m.Value.Contains("checked")))
+                    fields[Attr("name")] = System.Net.WebUtility.HtmlDecode(Attr("value"));
+            }
+            return fields;
+        }
+
+        string Save(string plugin, Dictionary<string, string> fields)
+        {
+            return site.Post("/plugins/sms/" + plugin + "/config.aspx?act=save", fields);
+        }
+
+        [Fact]
+        public void AnOperatorConfiguresEachPluginAndAnEmptyFieldIsRefused()
+        {
+            foreach (string plugin in new[] { "aliyun", "smscat", "yunsms" })
+            {
+                string page = "/plugins/sms/" + plugin + "/config.aspx?interfaceID=" + plugin;
+                Dictionary<string, string> saved = Fields(site.Get(page));
+                var changed = new Dictionary<string, string>(saved);
+                changed["txtSignature"] = "新签名" + plugin;
+                changed["txt_MEMBER_FREEZE_NOTIFICATION_MSG"] = saved["txt_MEMBER_FREEZE_NOTIFICATION_MSG"] + "（" + plugin + "）";
+                try
+                {
+                    Assert.Equal("ok", Save(plugin, changed));
+                    Dictionary<string, string> read = Fields(site.Get(page));
+                    Assert.Equal(changed["txtSignature"], read["txtSignature"]);
+                    Assert.Equal(changed["txt_MEMBER_FREEZE_NOTIFICATION_MSG"], read["txt_MEMBER_FREEZE_NOTIFICATION_MSG"]);
+                    Assert.Equal(changed["txtSignature"], new SMSInterface().GetEntity(plugin).Signature);
+
+                    changed["txtSignature"] = "";
+                    Assert.Equal("01|短信签名不能为空！", Save(plugin, changed));
+                    Assert.Equal("新签名" + plugin, Fields(site.Get(page))["txtSignature"]);
+                }
+                finally
+                {
+                    Save(plugin, saved);
+                }
+            }
+        }
+
+        [Fact]
+        public void AMemberFreezeNoticeGoesThroughThePluginAndIsRecordedAsSent()
+        {
+            string mobile = Outbox.NewMobile(), memberID = "M" + mobile;
+            string cs = PRINENOR.FX.Core.Config.DBConfig.ConnectionString;
+            SQLHelper.ExecuteNonQuery(cs, CommandType.Text,
+                "INSERT INTO va_Member_BasicInfo(MemberID,Member_Name,MobileNo,CardNo,Account_Balance,Account_Points,BirthDate,Create_Date,Operate_Date," +
+                "Got_MemberCard_Date,Last_Charge_Date,Last_Consume_Date,Last_Login_Date,Membership_ExpirationDate)" +
+                "VALUES(@MemberID,'张三',@MobileNo,@MemberID,0,0,GETDATE(),GETDATE(),GETDATE(),GETDATE(),GETDATE(),GETDATE(),GETDATE(),GETDATE())",
+                SQLHelper.MakeInParam("@MemberID", SqlDbType.VarChar, memberID), SQLHelper.MakeInParam("@MobileNo", SqlDbType.VarChar, mobile));
+            object logID = SQLHelper.ExecuteScalar(cs, CommandType.Text,
+                "INSERT INTO va_Member_KeyInfo_Histories(MemberID,Member_Name,Old_Value,New_Value,Operate_Date,Shop_Code,Shop_Name,Info_Type)" +
+                "VALUES(@MemberID,'张三','','','2026-01-02 03:04:05','0001','总店','3');SELECT SCOPE_IDENTITY()",
+                SQLHelper.MakeInParam("@MemberID", SqlDbType.VarChar, memberID));
+
+            site.Get("/plugins/sms/yunsms/biztransaction_notify.aspx?biztype=membermanage&act=freeze&bizno=" + logID);
+            string text = "【示例公司】尊敬的张三，您的会员卡已于2026-01-02 03:04在总店挂失。示例公司";
+            Assert.Equal(new[] { "yunsms\t" + text }, Outbox.To(mobile));
+            Assert.Equal(text, SQLHelper.ExecuteScalar(cs, CommandType.Text,
+                "SELECT m.SMS_Content FROM va_SMS_Send_Master m JOIN va_SMS_Send_Items i ON i.MasterID=m.RID WHERE i.MobileNo=@MobileNo AND m.SMS_Interface_ID='yunsms'",
+                SQLHelper.MakeInParam("@MobileNo", SqlDbType.VarChar, mobile)));
+
+            site.Get("/plugins/sms/yunsms/biztransaction_notify.aspx?biztype=membermanage&act=freeze&bizno=0");
+            site.Get("/plugins/sms/yunsms/biztransaction_notify.aspx?biztype=unknown&bizno=" + logID);
+            Assert.Single(Outbox.To(mobile));
+        }
+
+        [Fact]
+        public void AliyunRefusesAWrongSecretAndTheRefusalIsLoggedUnderAliyun()
+        {
+            string page = "/plugins/sms/aliyun/config.aspx?interfaceID=aliyun";
+            Dictionary<string, string> saved = Fields(site.Get(page));
+            var wrong = new Dictionary<string, string>(saved) { ["txtAccessKeySecret"] = "not-the-secret" };
+            string mobile = Outbox.NewMobile();
+            try
+            {
+                Assert.Equal("ok", Save("aliyun", wrong));
+                var data = new Dictionary<string, string> { { "biztype", "0" }, { "mobileno", mobile }, { "vfycode", "123456" } };
+                Assert.True(SMS.PostToSMSInterface(SiteClient.BaseUrl + "/plugins/sms/aliyun/vfycode_send.aspx", data, out string error), error);
+            }
+            finally
+            {
+                Save("aliyun", saved);
+            }
+            Assert.Empty(Outbox.To(mobile));
+            Assert.False(MobileVerificationCode.ExistsValidVerificationCode("0", mobile));
+            var log = Assert.Single(new SMSSendFailedLog().GetList("MobileNos='" + mobile + "'", "RID"));
+            Assert.Equal("aliyun", log.Interface_ID);
+            Assert.StartsWith("服务端返回：SignatureDoesNotMatch", log.Failed_Reason);
+        }
+    }
+}
