@@ -101,5 +101,13 @@ namespace Dalrora.UPMS.API
             DataRow role = GetRole(userID);
             return IsAdmin(role) || (role != null && Convert.ToInt32(role["CanExportData"]) == 1);
         }
+
+        /// <summary>
+        /// 是否有全局数据字典（总部 "000"）的管理权限：只有管理员才有
+        /// </summary>
+        public static bool HasGlobalDataPrivs(string userID)
+        {
+            return IsAdmin(GetRole(userID));
+        }
     }
 }

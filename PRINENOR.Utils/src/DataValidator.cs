@@ -15,5 +15,31 @@ namespace PRINENOR.Utils
             DateTime result;
             return DateTime.TryParse(value, out result);
         }
+
+        /// <summary>
+        /// 是否为整数串。
+        /// </summary>
+        public static bool IsInt(string value)
+        {
+            int result;
+            return int.TryParse(value, out result);
+        }
+
+        /// <summary>
+        /// 是否为数字串（可带小数）。
+        /// </summary>
+        public static bool IsDecimal(string value)
+        {
+            decimal result;
+            return decimal.TryParse(value, out result);
+        }
+
+        /// <summary>
+        /// 是否为手机号（1 开头的 11 位数字）。
+        /// </summary>
+        public static bool IsMobile(string value)
+        {
+            return value != null && System.Text.RegularExpressions.Regex.IsMatch(value, @"^1\d{10}$");
+        }
     }
 }

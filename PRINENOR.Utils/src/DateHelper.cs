@@ -19,5 +19,13 @@ namespace PRINENOR.Utils
         {
             return date.ToString("yyyy-MM-dd");
         }
+
+        /// <summary>
+        /// 精确到分钟的长时间串 yyyy-MM-dd HH:mm。
+        /// </summary>
+        public static string GetLongTimeString_PrecisionToMinute(DateTime date)
+        {
+            return date.ToString("yyyy-MM-dd HH:mm");
+        }
     }
 }
