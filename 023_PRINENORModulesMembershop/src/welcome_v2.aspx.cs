@@ -7,10 +7,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using PRINENOR.FX.Log;
 using PRINENOR.Modules.Membershop.Core.Models;
-using PRINENOR.Modules.Membershop.Core.BLLWrapper;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.BizComponents.SystemBasic.Entities.Enums.UPMS;
-using PRINENOR.Dalrora.UPMS.API;
 
 namespace PRINENOR.Modules.Membershop
 {

@@ -92,8 +92,8 @@ namespace PRINENOR.Modules.Membershop.activity
                         this.ckbSetTop.Checked = false;
 
                     this.trRelease.Visible = false;
-                    if (announcementInfo.Status == ((int)Enums.Announcement.Status.Save).ToString("d")
-                        || announcementInfo.Status == ((int)Enums.Announcement.Status.Release).ToString("d"))
+                    if (announcementInfo.Status == ((int)Enums.Announcement.Status.Draft).ToString("d")
+                        || announcementInfo.Status == ((int)Enums.Announcement.Status.Released).ToString("d"))
                         this.rblStatus.SelectedValue = announcementInfo.Status;
 
                     this.hfKey.Value = announcementInfo.RID.ToString();
@@ -162,7 +162,7 @@ namespace PRINENOR.Modules.Membershop.activity
                 announcementInfo.Create_Date = DateTime.Now;
                 announcementInfo.Create_Operator_Code = EmployeeID;
                 announcementInfo.Create_Operator_Name = EmployeeName;
-                if (announcementInfo.Status == ((int)Enums.Announcement.Status.Release).ToString("d"))
+                if (announcementInfo.Status == ((int)Enums.Announcement.Status.Released).ToString("d"))
                 {
                     //直接发布了，那么需要计录发布时间、发布人
                     announcementInfo.Release_Operator_Code = EmployeeID;
@@ -178,9 +178,9 @@ namespace PRINENOR.Modules.Membershop.activity
                 announcementInfo.Release_Shop_Code = ShopCode;
                 announcementInfo.Release_Shop_Name = ShopName;
                 announcementInfo.Row_State = ((int)Enums.Announcement.RowState.Normal).ToString("d");
-                announcementInfo.Announcement_Type = ((int)Enums.Announcement.AnnoucementType.Notice).ToString("d");
+                announcementInfo.Announcement_Type = ((int)Enums.Announcement.AnnoucementType.Neibutongzhi).ToString("d");
                 string error = null;
-                bool isSucceed = announcement.Add(announcementInfo, ref error);
+                bool isSucceed = announcement.Add(announcementInfo, out error);
                 if (isSucceed)
                 {
                     return true;
@@ -270,13 +270,13 @@ namespace PRINENOR.Modules.Membershop.activity
 
             try
             {
-                if (lastStatus == ((int)Enums.Announcement.Status.Release).ToString("d"))
+                if (lastStatus == ((int)Enums.Announcement.Status.Released).ToString("d"))
                 {
                     announcementInfo.Last_Edit_Log = string.Concat(EmployeeName, "(员工编号：", EmployeeID, ") 于 ", DateTime.Now.ToString("yyyy-MM-dd HH:mm"), " 编辑了该公告。");
                 }
 
                 string error = null;
-                bool isSucceed = announcement.Update(announcementInfo, ref error);
+                bool isSucceed = announcement.Update(announcementInfo, out error);
                 if (isSucceed)
                 {
                     return true;

@@ -20,7 +20,7 @@ namespace PRINENOR.Modules.Membershop.activity
 
         protected global::PRINENOR.Controls.Hint Hint1;
 
-        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected global::System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
 
         protected global::PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
     }

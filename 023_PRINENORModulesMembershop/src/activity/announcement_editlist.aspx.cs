@@ -35,7 +35,7 @@ namespace PRINENOR.Modules.Membershop.activity
                 #region 准备查询主数据所需的3个基本条件：查询条件、排序字段、记录总数
 
                 IfSearch = false;
-                SqlCondition = "Release_Shop_Code='" + ShopCode + "' AND Row_State='" + ((int)Enums.Announcement.RowState.Normal).ToString("d") + "' AND Announcement_Type='" + ((int)Enums.Announcement.AnnoucementType.Notice).ToString("d") + "'";
+                SqlCondition = "Release_Shop_Code='" + ShopCode + "' AND Row_State='" + ((int)Enums.Announcement.RowState.Normal).ToString("d") + "' AND Announcement_Type='" + ((int)Enums.Announcement.AnnoucementType.Neibutongzhi).ToString("d") + "'";
                 OrderBy = "RID DESC";
 
                 //如果有查询操作，则查询条件需要重新拼接
@@ -154,7 +154,7 @@ namespace PRINENOR.Modules.Membershop.activity
                 {
                     //执行删除
                     string errorInfo = null;
-                    if (!announcement.Delete(int.Parse(ID), ref errorInfo))
+                    if (!announcement.Delete(int.Parse(ID), out errorInfo))
                         result = "删除失败：" + errorInfo;
                     else
                         result = "删除成功！";
@@ -183,7 +183,7 @@ namespace PRINENOR.Modules.Membershop.activity
                 {
                     try
                     {
-                        bool isDone = announcement.UpdateStatus(rid, ((int)Enums.Announcement.Status.Release).ToString("d"), EmployeeID, EmployeeName, Release_Date);
+                        bool isDone = announcement.UpdateStatus(rid, ((int)Enums.Announcement.Status.Released).ToString("d"), EmployeeID, EmployeeName, Release_Date);
                         if (!isDone)
                         {
                             falseCnt += 1;
@@ -214,7 +214,7 @@ namespace PRINENOR.Modules.Membershop.activity
                 {
                     try
                     {
-                        bool isDone = announcement.UpdateStatus(rid, ((int)Enums.Announcement.Status.Close).ToString("d"), EmployeeID, EmployeeName, Release_Date);
+                        bool isDone = announcement.UpdateStatus(rid, ((int)Enums.Announcement.Status.Closed).ToString("d"), EmployeeID, EmployeeName, Release_Date);
                         if (!isDone)
                         {
                             falseCnt += 1;

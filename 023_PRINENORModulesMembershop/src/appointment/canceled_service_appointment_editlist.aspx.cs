@@ -29,7 +29,7 @@ namespace PRINENOR.Modules.Membershop.appointment
 
                 //预置查询条件
                 this.IfSearch = false;
-                this.SqlCondition = "Shop_Code='" + this.ShopCode + "' AND Status='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus.Cancel).ToString("d") + "'";
+                this.SqlCondition = "Shop_Code='" + this.ShopCode + "' AND Status='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus.Canceled).ToString("d") + "'";
 
                 this.OrderBy = "Appointment_Date ASC";
 
@@ -200,7 +200,7 @@ namespace PRINENOR.Modules.Membershop.appointment
                     try
                     {
                         string errorInfo = null;
-                        if (!this.srvAppointment.Cancel(int.Parse(rd), base.EmployeeID, base.EmployeeName, ((int)PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.System ).ToString("d"), commandName, DateTime.Now,ref errorInfo))
+                        if (!this.srvAppointment.Cancel(int.Parse(rd), base.EmployeeID, base.EmployeeName, ((int)PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Operator ).ToString("d"), commandName, DateTime.Now,out errorInfo))
                         {
                             cntNO++;
                             continue;

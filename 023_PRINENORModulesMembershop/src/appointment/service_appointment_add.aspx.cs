@@ -126,7 +126,7 @@ namespace PRINENOR.Modules.Membershop.appointment
                 entity.Order_Date = System.DateTime.Now;
                 entity.OrderMan_Code = EmployeeID;
                 entity.OrderMan_Name = EmployeeName;
-                entity.OrderMan_Type = ((int)PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Employee).ToString("d");
+                entity.OrderMan_Type = ((int)PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Shop).ToString("d");
                 entity.Customer_Remark = Server.HtmlEncode(Request.Form["txtRemark"]);
 
                 entity.Confirm_Operator_Code = EmployeeID;
@@ -210,7 +210,7 @@ namespace PRINENOR.Modules.Membershop.appointment
                 Business.Appointment.ServiceAppointment bll = new Business.Appointment.ServiceAppointment();
                 int affectedCnt = 0;
                 int calculateResult = 0;
-                bll.Add(entity, items, ref affectedCnt, ref calculateResult);
+                bll.Add(entity, items, out affectedCnt, out calculateResult);
                 if (affectedCnt > 0)
                 {
                     return true;
@@ -243,7 +243,7 @@ namespace PRINENOR.Modules.Membershop.appointment
         {
             Business.Basic.ChargeItem business = new Business.Basic.ChargeItem();
             string sqlWhere = "Status='" + ((int)BizComponents.CommonEntities.Enums.DictDataStatus.Normal).ToString("D")
-                            + "' AND Item_Type='" + ((int)bizEnums.ChargeItem.ItemType.Service).ToString("d")
+                            + "' AND Item_Type='" + ((int)bizEnums.ChargeItem.ItemType.ServiceItem).ToString("d")
                             + "' AND (Shop_Code='" + base.ShopCode + "' OR Shop_Code='000') "
                             + "AND Is_Support_Appointment='" + ((int)BizComponents.CommonEntities.Enums.YesNo.Yes).ToString("d") + "'";
             if (!string.IsNullOrEmpty(keywords))

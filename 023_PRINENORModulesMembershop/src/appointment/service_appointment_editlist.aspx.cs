@@ -58,7 +58,7 @@ namespace PRINENOR.Modules.Membershop.appointment
 
                 IfSearch = false;
 
-                SqlCondition = "Shop_Code='" + ShopCode + "' AND " + "Status<>'" + Enums.ServiceAppointment.AppointmentStatus.作废.ToString("d") + "'";
+                SqlCondition = "Shop_Code='" + ShopCode + "' AND " + "Status<>'" + PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus.Canceled.ToString("d") + "'";
 
                 OrderBy = "Appointment_Date ASC";
 
@@ -292,7 +292,7 @@ namespace PRINENOR.Modules.Membershop.appointment
                     try
                     {
                         string resultMsg = null;
-                        if (!srvAppointment.Cancel(Int32.Parse(id), EmployeeID, EmployeeName, Enums.BasicData.OperatorType.管理员.ToString("d"), reason, DateTime.Now, out resultMsg))
+                        if (!srvAppointment.Cancel(Int32.Parse(id), EmployeeID, EmployeeName, PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Operator.ToString("d"), reason, DateTime.Now, out resultMsg))
                         {
                             failure++;
                         }
@@ -474,10 +474,10 @@ namespace PRINENOR.Modules.Membershop.appointment
         public void LoadStatusItems()
         {
             ddlStatus.Items.Add(new ListItem("申请状态", ""));
-            Array ar = Enum.GetValues(typeof(Enums.ServiceAppointment.AppointmentStatus));
+            Array ar = Enum.GetValues(typeof(PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus));
             foreach (int d in ar)
             {
-                if (d.ToString() != Enums.ServiceAppointment.AppointmentStatus.作废.ToString("d"))
+                if (d.ToString() != PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus.Canceled.ToString("d"))
                 {
                     ListItem li = new ListItem(ServiceAppointmentConverter.AppointmentStatusConverter.Convert_Value_ToText(d.ToString(), false), d.ToString());
 
@@ -492,7 +492,7 @@ namespace PRINENOR.Modules.Membershop.appointment
         /// </summary>
         protected string ShowCXIcon(string key, string bizNo, string status)
         {
-            if (status == Enums.ServiceAppointment.AppointmentStatus.作废.ToString("d"))
+            if (status == PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus.Canceled.ToString("d"))
             {
                 return "";
             }

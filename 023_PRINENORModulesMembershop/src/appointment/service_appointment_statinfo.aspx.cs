@@ -82,7 +82,7 @@ namespace PRINENOR.Modules.Membershop.appointment
                 LoadStatusItems();
 
                 IfSearch = true;
-                SqlCondition = "Shop_Code='" + ShopCode + "' AND (" + "Status='" + Enums.ServiceAppointment.AppointmentStatus.已提交.ToString("d") + "'" + " OR " + "Status='" + Enums.ServiceAppointment.AppointmentStatus.已确认.ToString("d") + "')";
+                SqlCondition = "Shop_Code='" + ShopCode + "' AND (" + "Status='" + PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus.NewAppointment.ToString("d") + "'" + " OR " + "Status='" + PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus.Confirmed.ToString("d") + "')";
 
                 OrderBy = "Appointment_Date,Item_Name ASC";
 
@@ -279,10 +279,10 @@ namespace PRINENOR.Modules.Membershop.appointment
         {
             ddlStatus.Items.Add(new ListItem("预约申请状态", ""));
 
-            Array ar = Enum.GetValues(typeof(Enums.ServiceAppointment.AppointmentStatus));
+            Array ar = Enum.GetValues(typeof(PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus));
             foreach (int d in ar)
             {
-                if (d.ToString() != Enums.ServiceAppointment.AppointmentStatus.作废.ToString("d"))
+                if (d.ToString() != PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus.Canceled.ToString("d"))
                 {
                     ListItem li = new ListItem(ServiceAppointmentConverter.AppointmentStatusConverter.Convert_Value_ToText(d.ToString(), false), d.ToString());
 

@@ -4,7 +4,6 @@ using System.Web.UI;
 
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.BizComponents.SystemBasic.DataInterface.Common;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem;
@@ -211,7 +210,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 string info1=null;
                 string info2=null;
                 // On failure the message comes back in info2; info1 is not read here.
-                bool ret = category.Add(categoryInfo, true, ref info1, ref info2);
+                bool ret = category.Add(categoryInfo, true, out info1, out info2);
 
                 if (!ret)
                 {
@@ -295,7 +294,7 @@ namespace PRINENOR.Modules.Membershop.basic
             try
             { 
                 string info=null;
-                bool ret = category.Update(categoryInfo, oldCategoryName, oldItemType, oldParentCode, ref info);
+                bool ret = category.Update(categoryInfo, oldCategoryName, oldItemType, oldParentCode, out info);
 
                 if (!ret)
                 {

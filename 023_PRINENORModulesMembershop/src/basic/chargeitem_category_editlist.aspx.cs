@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.BizComponents.CommonEntities.Logic;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.Membershop.Core.Enums;
@@ -194,7 +193,7 @@ namespace PRINENOR.Modules.Membershop.basic
 
                                 // 调用实体删除方法
                                 string errorInfo = null;
-                                bool doRet = categoryObj.Delete(categoryCode, ref errorInfo);
+                                bool doRet = categoryObj.Delete(categoryCode, out errorInfo);
 
                                 if (!doRet)
                                 {
@@ -228,7 +227,7 @@ namespace PRINENOR.Modules.Membershop.basic
                             try
                             {
                                 // 调用实体更新启用状态方法
-                                bool doRet = categoryObj.UpdateStatus(id, DictDataStatus.正常.ToString("d"));
+                                bool doRet = categoryObj.UpdateStatus(id, DictDataStatus.Enabled.ToString("d"));
 
                                 if (!doRet)
                                     ret2++;
@@ -261,7 +260,7 @@ namespace PRINENOR.Modules.Membershop.basic
                                 try
                                 {
                                     // 调用实体更新启用状态方法（禁用）
-                                    bool doRet = categoryObj.UpdateStatus(id, DictDataStatus.禁用.ToString("d"));
+                                    bool doRet = categoryObj.UpdateStatus(id, DictDataStatus.Disabled.ToString("d"));
 
                                     if (!doRet)
                                         ret2++;

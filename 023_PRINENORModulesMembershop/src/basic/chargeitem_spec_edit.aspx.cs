@@ -209,7 +209,7 @@ namespace PRINENOR.Modules.Membershop.basic
 
                 // On failure the facade passes its reason back through errorTag, which becomes the
                 // response text.
-                bool isOk = chargeItem.AddSpec(specInfo, ref errorTag);
+                bool isOk = chargeItem.AddSpec(specInfo, out errorTag);
 
                 if (isOk)
                 {
@@ -301,7 +301,7 @@ namespace PRINENOR.Modules.Membershop.basic
             {
                 string errorTag = null;
 
-                bool isOk = chargeItem.UpdateSpec(specInfo, oldSpecValue, ref errorTag);
+                bool isOk = chargeItem.UpdateSpec(specInfo, oldSpecValue, out errorTag);
 
                 if (isOk)
                 {

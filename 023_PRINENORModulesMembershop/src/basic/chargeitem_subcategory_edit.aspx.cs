@@ -146,7 +146,7 @@ namespace PRINENOR.Modules.Membershop.basic
 
                 string _errorInfo = null;
                 string _newCode = null;
-                bool rs = category.Add(categoryInfo,true, ref _newCode,ref _errorInfo);
+                bool rs = category.Add(categoryInfo,true, out _newCode,out _errorInfo);
 
                 if (rs)
                 {
@@ -203,7 +203,7 @@ namespace PRINENOR.Modules.Membershop.basic
             try
             {
                 string _errorInfo = null;
-                bool rs = category.Update(categoryInfo, old_category_name, parent_type, parent_code,ref _errorInfo);
+                bool rs = category.Update(categoryInfo, old_category_name, parent_type, parent_code,out _errorInfo);
 
                 if (rs)
                 {

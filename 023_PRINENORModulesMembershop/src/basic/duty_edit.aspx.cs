@@ -119,7 +119,7 @@ namespace PRINENOR.Modules.Membershop.basic
 				string error=null;
 				string IDError = null;
 				// IDError is passed by ref but its value is not used afterwards.
-				bool b = duty.Add(dutyInfo, ref IDError, ref error);
+				bool b = duty.Add(dutyInfo, out IDError, out error);
 				if (b == false)
 				{
 					errorInfo = error; return false;
@@ -174,7 +174,7 @@ namespace PRINENOR.Modules.Membershop.basic
 			try
 			{
 				string error = null;
-				bool b = duty.Update(dutyInfo, oldValue, ref error);
+				bool b = duty.Update(dutyInfo, oldValue, out error);
 				if (b == false)
 				{
 					errorInfo = error; return false;

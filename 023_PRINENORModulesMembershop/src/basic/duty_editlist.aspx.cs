@@ -142,7 +142,7 @@ namespace PRINENOR.Modules.Membershop.basic
 						string error = null;
 						// The raw id string is passed straight through; only a single id reaches
 						// this call.
-						bool b = duty.Delete(ids, ref error);
+						bool b = duty.Delete(ids, out error);
 						if (b == false)
 						{
 							result = "删除失败：" + error;

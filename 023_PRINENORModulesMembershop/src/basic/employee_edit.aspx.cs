@@ -27,7 +27,7 @@ namespace PRINENOR.Modules.Membershop.basic
         protected DropDownList ddlDuty;
         protected HiddenField hfKey;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
 
         public EmployeeInfo employeeInfo = new EmployeeInfo();
         public int flag = 0;
@@ -187,7 +187,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 employeeInfo.IDCardNo = "";
                 employeeInfo.Contact_Address = "";
                 employeeInfo.Dept_Code = "";
-                employeeInfo.Status = ((int)EmployeeStatus.Normal).ToString("d");
+                employeeInfo.Status = ((int)EmployeeStatus.OnTheJob).ToString("d");
                 employeeInfo.Create_Date = System.DateTime.Now;
                 employeeInfo.Operator_Code = EmployeeID;
                 employeeInfo.Operator_Name = EmployeeName;
@@ -197,7 +197,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 //插入数据
                 {
                     errorInfo = null;
-                    bool isUpdateSucceed = employee.Add(employeeInfo, ref errorInfo);
+                    bool isUpdateSucceed = employee.Add(employeeInfo, out errorInfo);
                     if (isUpdateSucceed)
                     {
                         return true;
@@ -273,7 +273,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 //更新数据
                 {
                     errorInfo = null;
-                    bool isUpdateSucceed = employee.Update(employeeInfo, ref errorInfo);
+                    bool isUpdateSucceed = employee.Update(employeeInfo, out errorInfo);
                     if (isUpdateSucceed)
                     {
                         return true;

@@ -369,7 +369,7 @@ namespace PRINENOR.Modules.Membershop.basic
         /// </summary>
         public void LoadShops()
         {
-            Shop shop = new Shop();
+            PRINENOR.Modules.Membershop.Core.Business.Basic.Shop shop = new PRINENOR.Modules.Membershop.Core.Business.Basic.Shop();
             DataTable dt = shop.GetDataList("", "Shop_Code ASC");
 
             this.ddlShops.DataSource = dt;

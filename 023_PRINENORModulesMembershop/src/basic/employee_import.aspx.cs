@@ -284,7 +284,7 @@ namespace PRINENOR.Modules.Membershop.basic
                         string _errorInfo = null;
                         string _newCode = null;
 
-                        bool rs = bllBrand.Add(dutyInfo, ref _newCode,ref _errorInfo);
+                        bool rs = bllBrand.Add(dutyInfo, out _newCode,out _errorInfo);
                         if (!rs)
                         {
                             cnt_NO++;
@@ -320,7 +320,7 @@ namespace PRINENOR.Modules.Membershop.basic
                         empInfo.Contact_Address = "";
                         empInfo.Dept_Code = "";
 
-                        empInfo.Status = ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.EmployeeStatus.Normal).ToString("d");
+                        empInfo.Status = ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.EmployeeStatus.OnTheJob).ToString("d");
                         empInfo.Create_Date = System.DateTime.Now;
                         empInfo.Operator_Code = base.EmployeeID;
                         empInfo.Operator_Name = base.EmployeeName;
@@ -328,7 +328,7 @@ namespace PRINENOR.Modules.Membershop.basic
                         empInfo.Is_Show = "1";
 
                         string _errorInfo = null;
-                        bool rs= bllEmp.Add(empInfo, ref _errorInfo);
+                        bool rs= bllEmp.Add(empInfo, out _errorInfo);
                         if (rs)
                         {
                             cnt_OK++;

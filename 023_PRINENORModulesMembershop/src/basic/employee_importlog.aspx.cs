@@ -2,7 +2,6 @@ using System;
 
 
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.Shop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.Shop.Core;

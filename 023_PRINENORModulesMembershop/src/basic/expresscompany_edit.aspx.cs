@@ -21,7 +21,7 @@ namespace PRINENOR.Modules.Membershop.basic
         protected PRINENOR.Controls.TextBox txtInputCode;
         protected HiddenField hfKey;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
 
         public ExpressCompanyInfo companyInfo = new ExpressCompanyInfo();
         public int flag = 0;
@@ -120,7 +120,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 //插入数据
                 {
                     errorInfo = null;
-                    bool isUpdateSucceed = company.Add(companyInfo, ref errorInfo);
+                    bool isUpdateSucceed = company.Add(companyInfo, out errorInfo);
                     if (isUpdateSucceed)
                     {
                         return true;
@@ -191,7 +191,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 //更新数据
                 {
                     errorInfo = null;
-                    bool isUpdateSucceed = company.Update(companyInfo, oldcompanyname, ref errorInfo);
+                    bool isUpdateSucceed = company.Update(companyInfo, oldcompanyname, out errorInfo);
                     if (isUpdateSucceed)
                     {
                         return true;

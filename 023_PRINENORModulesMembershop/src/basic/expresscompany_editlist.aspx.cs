@@ -165,7 +165,7 @@ namespace PRINENOR.Modules.Membershop.basic
                                 try
                                 {
                                     string errorInfo = null;
-                                    if (!company.Delete(actArg0, ref errorInfo))
+                                    if (!company.Delete(actArg0, out errorInfo))
                                     {
                                         this.result = "删除失败：" + errorInfo;
                                     }

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Modules.Membershop;
 using PRINENOR.FX.Core;
-using PRINENOR.FX.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Models;
@@ -189,7 +188,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 entity = new MemberCommissionSettingInfo();
                 entity.Level = 1;
                 entity.Percentage = System.Convert.ToDecimal(level1Percentage) / 100;
-                if (!memberCommissionSettingBiz.Update(entity, ref errorInfo))
+                if (!memberCommissionSettingBiz.Update(entity, out errorInfo))
                 {
                     errorList.Add("保存“第1级奖励”失败！");
                 }
@@ -198,7 +197,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 entity = new MemberCommissionSettingInfo();
                 entity.Level = 2;
                 entity.Percentage = System.Convert.ToDecimal(level2Percentage) / 100;
-                if (!memberCommissionSettingBiz.Update(entity, ref errorInfo))
+                if (!memberCommissionSettingBiz.Update(entity, out errorInfo))
                 {
                     errorList.Add("保存“第2级奖励”失败！");
                 }
@@ -207,7 +206,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 entity = new MemberCommissionSettingInfo();
                 entity.Level = 3;
                 entity.Percentage = System.Convert.ToDecimal(level3Percentage) / 100;
-                if (!memberCommissionSettingBiz.Update(entity, ref errorInfo))
+                if (!memberCommissionSettingBiz.Update(entity, out errorInfo))
                 {
                     errorList.Add("保存“第3级奖励”失败！");
                 }

@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 using System.Collections.Generic;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
-using PRINENOR.Utils.Validate;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
@@ -34,7 +33,7 @@ namespace PRINENOR.Modules.Membershop.basic
         protected PRINENOR.Controls.TextBox txtCustomBannerMobile;
         protected PRINENOR.Controls.TextBox txtCustomBannerMobileLink;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
 
         protected void Page_Load(object sender, EventArgs e)
         {

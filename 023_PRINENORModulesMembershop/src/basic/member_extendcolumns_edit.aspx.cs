@@ -240,7 +240,7 @@ namespace PRINENOR.Modules.Membershop.basic
             try
             {
                 string extendColumnErrorInfo = null;
-                bool result = extendColumn.Add(colInfo, ref extendColumnErrorInfo);
+                bool result = extendColumn.Add(colInfo, out extendColumnErrorInfo);
                 if (result)
                 {
                     #region =清除相关系统级别缓存=
@@ -333,7 +333,7 @@ namespace PRINENOR.Modules.Membershop.basic
             try
             {
                 string extendColumnErrorInfo = null;
-                bool result = extendColumn.Update(colInfo, ref extendColumnErrorInfo);
+                bool result = extendColumn.Update(colInfo, out extendColumnErrorInfo);
                 if (result)
                 {
                     #region =清除相关系统级别缓存=

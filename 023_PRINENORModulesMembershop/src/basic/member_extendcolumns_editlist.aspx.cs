@@ -105,7 +105,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 try
                 {
                     string errorInfo = null;
-                    if (!extendColumn.Delete(int.Parse(ids), ref errorInfo))
+                    if (!extendColumn.Delete(int.Parse(ids), out errorInfo))
                     {
                         result = "删除失败：" + errorInfo;
                     }

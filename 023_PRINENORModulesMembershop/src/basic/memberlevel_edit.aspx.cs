@@ -187,11 +187,11 @@ namespace PRINENOR.Modules.Membershop.basic
 
             try
             {
-                levelInfo.Status = ((int)DictDataStatus.Using).ToString();
+                levelInfo.Status = ((int)DictDataStatus.Enabled).ToString();
 
                 string errorMsg = null;
 
-                bool blnResult = level.Add(levelInfo, ref errorMsg);
+                bool blnResult = level.Add(levelInfo, out errorMsg);
                 if (blnResult)
                 {
                     return true;
@@ -278,7 +278,7 @@ namespace PRINENOR.Modules.Membershop.basic
             {
                 string errorMsg = null;
 
-                bool blnResult = level.Update(levelInfo, orgName, ref errorMsg);
+                bool blnResult = level.Update(levelInfo, orgName, out errorMsg);
                 if (blnResult)
                 {
                     return true;

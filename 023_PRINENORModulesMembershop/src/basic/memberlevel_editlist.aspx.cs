@@ -115,7 +115,7 @@ namespace PRINENOR.Modules.Membershop.basic
                     try
                     {
                         string errorMsg = null;
-                        bool blnResult = levelObj.Delete(ids, ref errorMsg);
+                        bool blnResult = levelObj.Delete(ids, out errorMsg);
 
                         if (!blnResult)
                         {
@@ -148,7 +148,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 {
                     try
                     {
-                        bool blnResult = levelObj.UpdateStatus(id, ((int)DictDataStatus.Using).ToString());
+                        bool blnResult = levelObj.UpdateStatus(id, ((int)DictDataStatus.Enabled).ToString());
                         if (!blnResult)
                         {
                             errorCount++;
@@ -178,7 +178,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 {
                     try
                     {
-                        bool blnResult = levelObj.UpdateStatus(id, ((int)DictDataStatus.Disable).ToString());
+                        bool blnResult = levelObj.UpdateStatus(id, ((int)DictDataStatus.Disabled).ToString());
                         if (!blnResult)
                         {
                             errorCount++;

@@ -83,7 +83,7 @@ namespace PRINENOR.Modules.Membershop.basic
                     upgradeRuleInfo.Rule_Min_PointCardCharge_Amount = 0.0M;
                     upgradeRuleInfo.Rules_LogicalRelationship = "2";
                     string errorInfo = null;
-                    if (!upgradeRule.Add(upgradeRuleInfo, ref errorInfo))
+                    if (!upgradeRule.Add(upgradeRuleInfo, out errorInfo))
                     {
                         Response.Write("初始化会员级别提升条件信息失败!");
                         Response.End();
@@ -171,7 +171,7 @@ namespace PRINENOR.Modules.Membershop.basic
             try
             {
                 string upgradeRuleErrorInfo = null;
-                if (!upgradeRule.Update(upgradeRuleInfo, ref upgradeRuleErrorInfo))
+                if (!upgradeRule.Update(upgradeRuleInfo, out upgradeRuleErrorInfo))
                 {
                     errorInfo = upgradeRuleErrorInfo;
                     return false;

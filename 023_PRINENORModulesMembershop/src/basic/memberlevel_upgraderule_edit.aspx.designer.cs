@@ -9,6 +9,6 @@ namespace PRINENOR.Modules.Membershop.basic
         protected global::System.Web.UI.WebControls.RadioButtonList rblRulesRelationShip;
         protected global::System.Web.UI.WebControls.HiddenField hfKey;
         protected global::PRINENOR.Controls.Hint Hint1;
-        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected global::System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
     }
 }

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using PRINENOR.FX.Core.Config.SystemConfig;
 using PRINENOR.Modules.Membershop.WebBase;
 
+using static PRINENOR.FX.Core.Config.SystemConfig;
 namespace PRINENOR.Modules.Membershop.basic
 {
     public class memerplat_config : BasePage_Edit
@@ -16,7 +16,7 @@ namespace PRINENOR.Modules.Membershop.basic
         protected PRINENOR.Controls.TextBox txtCustomBannerMobileLink;
         protected System.Web.UI.WebControls.HiddenField hfKey;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
 
         #region 页面事件处理
 

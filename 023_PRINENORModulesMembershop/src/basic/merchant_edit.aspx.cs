@@ -267,7 +267,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 {
                     codelsEmpty = false;
                 }
-                bool isOk = merchant.Add(merchantInfo, codelsEmpty, ref oldName, ref errorTag);
+                bool isOk = merchant.Add(merchantInfo, codelsEmpty, out oldName, out errorTag);
 
                 if (isOk)
                 {
@@ -369,7 +369,7 @@ namespace PRINENOR.Modules.Membershop.basic
             {
                 string errorTag = null;
 
-                bool isOk = merchant.Update(merchantInfo, oldMerchantName, ref errorTag);
+                bool isOk = merchant.Update(merchantInfo, oldMerchantName, out errorTag);
 
                 if (isOk)
                 {

@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Utils;
-using PRINENOR.Utils.Validate;
 using PRINENOR.FX.WebBase;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;

@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Data;
 using PRINENOR.Utils;
-using PRINENOR.Utils.Validate;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.CommonEntities.Enums;
@@ -17,7 +16,7 @@ namespace PRINENOR.Modules.Membershop.basic
 {
     public class merchant_editlist : BasePage_EditList_Pager_NoFresh
     {
-        Merchant merchant = new Merchant();
+        PRINENOR.Modules.Membershop.Core.Business.Basic.Merchant merchant = new PRINENOR.Modules.Membershop.Core.Business.Basic.Merchant();
         protected HtmlForm Form1;
         protected ScriptManager ScriptManager1;
         protected LinkButton lbnExportToExcel;
@@ -73,7 +72,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 string category = SecurityHelper.FiltrateSqlInjectionCharacters(context.GetStringFromQueryString("category"));
                 if (!string.IsNullOrEmpty(category))
                 {
-                    MerchantCategoryInfo info = MerchantCategory.GetEntity(category);
+                    MerchantCategoryInfo info = PRINENOR.BizComponents.SystemBasic.DataInterface.MerchantCategory.GetEntity(category);
                     if (info.IsLastNode == ((int)YesNo.Yes).ToString("d"))
                     {
                         SqlCondition += " AND Category_Code='" + category + "'";
@@ -82,7 +81,7 @@ namespace PRINENOR.Modules.Membershop.basic
                     else
                     {
                         List<string> cate = new List<string>();
-                        DataTable dtbCate = MerchantCategory.GetDataList("Category_Path LIKE '|%" + category + "%|'", "Order_Index ASC");
+                        DataTable dtbCate = PRINENOR.BizComponents.SystemBasic.DataInterface.MerchantCategory.GetDataList("Category_Path LIKE '|%" + category + "%|'", "Order_Index ASC");
                         foreach (DataRow row in dtbCate.Rows)
                         {
                             string cateCode = row["Category_Code"].ToString();
@@ -174,7 +173,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 try
                 {
                     string errorInfo = null;
-                    if (!merchant.Delete(ids, ref errorInfo))
+                    if (!merchant.Delete(ids, out errorInfo))
                     {
                         result = "删除失败：" + errorInfo;
                     }
@@ -261,7 +260,7 @@ namespace PRINENOR.Modules.Membershop.basic
             DataTable dtbResult = new DataTable();
             dtbResult.TableName = "商户信息表";
 
-            DataTable dtbCate = MerchantCategory.GetDataList("", "Category_Code ASC");
+            DataTable dtbCate = PRINENOR.BizComponents.SystemBasic.DataInterface.MerchantCategory.GetDataList("", "Category_Code ASC");
 
             List<DataColumn> outputColumns = new List<DataColumn>()
             {
@@ -293,7 +292,7 @@ namespace PRINENOR.Modules.Membershop.basic
                     newRow[col.ColumnName] = row[col.ColumnName];
                     if (col.ColumnName == "Merchant_Status")
                     {
-                        newRow[col.ColumnName] = (DictDataStatusConverter.Convert_Value_ToText(row[col.ColumnName].ToString()));
+                        newRow[col.ColumnName] = (PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatusConverter.Convert_Value_ToText(row[col.ColumnName].ToString()));
                     }
                     else if (col.ColumnName == "Category_Code")
                     {
@@ -350,14 +349,14 @@ namespace PRINENOR.Modules.Membershop.basic
             Array arrEnums = Enum.GetValues(typeof(DictDataStatus));
             foreach (int val in arrEnums)
             {
-                ListItem item = new ListItem(DictDataStatusConverter.Convert_Value_ToText(val.ToString()), val.ToString());
+                ListItem item = new ListItem(PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatusConverter.Convert_Value_ToText(val.ToString()), val.ToString());
                 ddlMerchantStatus.Items.Add(item);
             }
         }
 
         public void LoadMerchantCategories()
         {
-            MerchantCategory.GetDropdownList(ddlCategory, "商户分类", "", true, false);
+            PRINENOR.BizComponents.SystemBasic.DataInterface.MerchantCategory.GetDropdownList(ddlCategory, "商户分类", "", true, false);
         }
 
 

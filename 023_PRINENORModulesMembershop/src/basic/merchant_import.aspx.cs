@@ -343,14 +343,14 @@ namespace PRINENOR.Modules.Membershop.basic
                         infoMerchantCategory.Category_Code = null;
                         infoMerchantCategory.Category_Name = category_name;
                         infoMerchantCategory.Parent_Code = string.Empty;
-                        infoMerchantCategory.Is_SysDefine = DictDataIsSysDefine.SYSTEM_NOT.ToString("d");
-                        infoMerchantCategory.Status = DictDataStatus.INT_USED.ToString("d");
+                        infoMerchantCategory.Is_SysDefine = DictDataIsSysDefine.No.ToString("d");
+                        infoMerchantCategory.Status = DictDataStatus.Enabled.ToString("d");
 
                         string categoryResult = null;
                         string aoto_create_category_code = null;
                         // A null code with true asks Add to generate the code, which comes back
                         // through the first ref argument.
-                        bool is_add = bizMerchantCategory.Add(infoMerchantCategory, true, ref aoto_create_category_code, ref categoryResult);
+                        bool is_add = bizMerchantCategory.Add(infoMerchantCategory, true, out aoto_create_category_code, out categoryResult);
                         if (is_add == false)
                         {
                             failedRowCnt++;
@@ -391,14 +391,14 @@ namespace PRINENOR.Modules.Membershop.basic
                         infoMerchant.BusinessHours = string.Empty;
                         infoMerchant.Shop_Photo = string.Empty;
                         infoMerchant.API_Key = string.Empty;
-                        infoMerchant.API_Status = DictDataStatus.INT_USED.ToString("d");
+                        infoMerchant.API_Status = DictDataStatus.Enabled.ToString("d");
                         infoMerchant.API_Privs = string.Empty;
                         infoMerchant.Remark = remark;
-                        infoMerchant.Merchant_Status = DictDataStatus.INT_USED.ToString("d");
+                        infoMerchant.Merchant_Status = DictDataStatus.Enabled.ToString("d");
 
                         bool is_update = false;
                         string msg = null;
-                        bool isSuccess = bizMerchant.Add(infoMerchant, is_update,ref merchant_code, ref msg);
+                        bool isSuccess = bizMerchant.Add(infoMerchant, is_update,out merchant_code, out msg);
                         if (isSuccess)
                         {
                             //成功导入一行数据

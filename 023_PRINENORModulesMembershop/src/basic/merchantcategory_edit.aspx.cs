@@ -160,14 +160,14 @@ namespace PRINENOR.Modules.Membershop.basic
 
                 // Categories added here are always marked as not system-defined and start with
                 // status "1".
-                categoryInfo.Is_SysDefine = ((int)DictDataIsSysDefine.NO).ToString("d");
+                categoryInfo.Is_SysDefine = ((int)DictDataIsSysDefine.No).ToString("d");
                 categoryInfo.Status = "1";
                 string oldNodeStr = null;
                 string errorTag = null;
 
 
                 // oldNodeStr is passed by ref and is not read after the call.
-                bool isOk = category.Add(categoryInfo, true, ref oldNodeStr, ref errorTag);
+                bool isOk = category.Add(categoryInfo, true, out oldNodeStr, out errorTag);
 
                 if (isOk)
                 {
@@ -239,7 +239,7 @@ namespace PRINENOR.Modules.Membershop.basic
             {
                 string errorTag = null;
 
-                bool isOk = category.Update(categoryInfo, oldCategoryName, oldCategoryCode, oldParentCode, ref errorTag);
+                bool isOk = category.Update(categoryInfo, oldCategoryName, oldCategoryCode, oldParentCode, out errorTag);
 
                 if (isOk)
                 {

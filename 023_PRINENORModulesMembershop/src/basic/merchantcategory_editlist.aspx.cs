@@ -2,7 +2,6 @@ using System;
 
 using System.Linq;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.Membershop.Core.Entities;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Enums;
@@ -22,7 +21,7 @@ namespace PRINENOR.Modules.Membershop.basic
     /// </summary>
     public partial class merchantcategory_editlist : BasePage_EditList_NoFresh
     {
-        MerchantCategory categoryObj = new MerchantCategory();
+        PRINENOR.Modules.Membershop.Core.Business.Basic.MerchantCategory categoryObj = new PRINENOR.Modules.Membershop.Core.Business.Basic.MerchantCategory();
 
         private DataTable dtbTarget;
 
@@ -328,7 +327,7 @@ namespace PRINENOR.Modules.Membershop.basic
         public string ShowEditIcon(string key, string isSysDefine, int categoryLevel)
         {
             // System-defined categories get no edit link.
-            if (isSysDefine == ((int)DictDataIsSysDefine.SysDefine).ToString("d"))
+            if (isSysDefine == ((int)DictDataIsSysDefine.Yes).ToString("d"))
             {
                 return "";
             }
@@ -355,7 +354,7 @@ namespace PRINENOR.Modules.Membershop.basic
         {
             // System-defined categories cannot be deleted from the list, so no delete link is
             // shown.
-            if (isSysDefine == ((int)DictDataIsSysDefine.SysDefine).ToString("d"))
+            if (isSysDefine == ((int)DictDataIsSysDefine.Yes).ToString("d"))
             {
                 return "";
             }

@@ -112,7 +112,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 paymentInfo.PayType_Name = StringHelper.HtmlEncode(Request.Form["txtPayTypeName"]);
                 paymentInfo.Payment_Interface_ID = Request.Form["ddlPaymentInterfaces"];
                 paymentInfo.Status = ((int)DictDataStatus.Normal).ToString("d");
-                paymentInfo.Is_Show = ((int)DictDataIsShow.Show).ToString("d");
+                paymentInfo.Is_Show = ((int)DictDataIsShow.Yes).ToString("d");
                 paymentInfo.Is_SysDefine = ((int)DictDataIsSysDefine.No).ToString("d");
 
                 //校验数据合法性（错误返回信息格式：[错误类型编码]|[错误描述]）
@@ -139,7 +139,7 @@ namespace PRINENOR.Modules.Membershop.basic
             {
                 paymentInfo.Status = ((int)DictDataStatus.Normal).ToString("d");
                 string errorInfoUpdate = null;
-                bool updateFlag = payment.Add(paymentInfo, ref errorInfoUpdate);
+                bool updateFlag = payment.Add(paymentInfo, out errorInfoUpdate);
                 if (updateFlag)
                 {
                     return true;
@@ -208,7 +208,7 @@ namespace PRINENOR.Modules.Membershop.basic
             try
             {
                 string errorInfoUpdate = null;
-                bool updateFlag = payment.Update(paymentInfo, old_payment_name, ref errorInfoUpdate);
+                bool updateFlag = payment.Update(paymentInfo, old_payment_name, out errorInfoUpdate);
                 if (updateFlag)
                 {
                     return true;

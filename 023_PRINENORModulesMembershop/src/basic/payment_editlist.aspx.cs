@@ -28,7 +28,7 @@ namespace PRINENOR.Modules.Membershop.basic
             {
                 SaveCurrentPageIndex(hfCurrPage);
                 IfSearch = false;
-                SqlCondition = "Is_Show='" + ((int)DictDataIsShow.Show).ToString("d") + "'";
+                SqlCondition = "Is_Show='" + ((int)DictDataIsShow.Yes).ToString("d") + "'";
                 string keywords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
                 string searchField = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchfield"]);
                 if (!string.IsNullOrEmpty(keywords) && !string.IsNullOrEmpty(searchField))
@@ -154,7 +154,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 try
                 {
                     string deleteErrorInfo = null;
-                    bool deleteFlag = this.payment.Delete(idField, ref deleteErrorInfo);
+                    bool deleteFlag = this.payment.Delete(idField, out deleteErrorInfo);
                     if (!deleteFlag)
                     {
                         result = "删除失败：" + deleteErrorInfo;

@@ -4,7 +4,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Data;
 using PRINENOR.Utils;
-using PRINENOR.Utils.Validate;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Payonline.Core.Business;
 using PRINENOR.BizComponents.CommonEntities.Enums;

@@ -29,7 +29,7 @@ namespace PRINENOR.Modules.Membershop.basic
         protected PRINENOR.Controls.TextBox txtTypeName;
         protected System.Web.UI.WebControls.HiddenField hfKey;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -85,7 +85,7 @@ namespace PRINENOR.Modules.Membershop.basic
 
                 if (!this.Page.IsPostBack && flag == 1)
                 {
-                    productTypeInfo = productType.GetEntity(typeID);
+                    productTypeInfo = productType.GetEntity(typeID, false);
                     // A missing record is signalled by either null or Type_ID 0.
                     if (productTypeInfo == null || productTypeInfo.Type_ID == 0)
                     {
@@ -172,7 +172,7 @@ namespace PRINENOR.Modules.Membershop.basic
             {
                 // A missing or non-numeric hfKey ends up here as a failure to load the source
                 // data.
-                productTypeInfo = productType.GetEntity(int.Parse(key));
+                productTypeInfo = productType.GetEntity(int.Parse(key), false);
             }
             catch (Exception ex)
             {

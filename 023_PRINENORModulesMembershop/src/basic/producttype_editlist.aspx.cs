@@ -1,6 +1,5 @@
 using System;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.Membershop.Core.Entities;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.FX.Core;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
@@ -15,7 +14,7 @@ namespace PRINENOR.Modules.Membershop.basic
     /// </summary>
     public partial class producttype_editlist : BasePage_EditList_Pager_NoFresh
     {
-        ProductType productType = new ProductType();
+        PRINENOR.Modules.Membershop.Core.Business.Basic.ProductType productType = new PRINENOR.Modules.Membershop.Core.Business.Basic.ProductType();
 
         protected System.Web.UI.HtmlControls.HtmlForm Form1;
         protected System.Web.UI.ScriptManager ScriptManager1;

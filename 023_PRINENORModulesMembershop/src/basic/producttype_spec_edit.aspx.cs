@@ -1,6 +1,5 @@
 using System;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.Membershop.Core.Entities;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.BizComponents.CommonEntities;
@@ -34,7 +33,7 @@ namespace PRINENOR.Modules.Membershop.basic
         protected System.Web.UI.WebControls.HiddenField hfKey;
         protected System.Web.UI.WebControls.HiddenField hfProductTypeID;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
 
         protected void Page_Load(object sender, EventArgs e)
         {

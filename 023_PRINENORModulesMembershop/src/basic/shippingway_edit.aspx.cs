@@ -181,7 +181,7 @@ namespace PRINENOR.Modules.Membershop.basic
 			try
 			{
 				string error = null;
-				bool b = way.Add(wayInfo, ref error);
+				bool b = way.Add(wayInfo, out error);
 				if (b == false)
 				{
 					errorInfo = error; return false;
@@ -247,7 +247,7 @@ namespace PRINENOR.Modules.Membershop.basic
 			try
 			{
 				string error = null;
-				bool b = way.Update(wayInfo, oldWayName, ref error);
+				bool b = way.Update(wayInfo, oldWayName, out error);
 				if (b == false)
 				{
 					errorInfo = error; return false;

@@ -23,7 +23,7 @@ namespace PRINENOR.Modules.Membershop.basic
 
         public ShopInfo shopInfo = new ShopInfo();
 
-        private Shop shopDict = new Shop();
+        private PRINENOR.Modules.Membershop.Core.Business.Basic.Shop shopDict = new PRINENOR.Modules.Membershop.Core.Business.Basic.Shop();
 
         public int flag = 0;
 

@@ -26,7 +26,7 @@ namespace PRINENOR.Modules.Membershop.basic
         /// <summary>
         /// 门店表 业务处理对象
         /// </summary>
-        private Shop shop = new Shop();
+        private PRINENOR.Modules.Membershop.Core.Business.Basic.Shop shop = new PRINENOR.Modules.Membershop.Core.Business.Basic.Shop();
         #endregion
 
         protected override Repeater RpMainData
@@ -241,7 +241,7 @@ namespace PRINENOR.Modules.Membershop.basic
             ListItem tempItem = null;
             foreach (int itemValue in itemValues)
             {
-                tempItem = new ListItem(DictDataStatusConverter.Convert_Value_ToText(itemValue.ToString()), itemValue.ToString());
+                tempItem = new ListItem(PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatusConverter.Convert_Value_ToText(itemValue.ToString()), itemValue.ToString());
                 ddlShopStatus.Items.Add(tempItem);
             }
         }

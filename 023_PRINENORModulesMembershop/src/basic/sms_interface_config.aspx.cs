@@ -55,7 +55,7 @@ namespace PRINENOR.Modules.Membershop.basic
             if (!Page.IsPostBack)
             {
                 DataTable myDataTable = SMSInterface.GetDataList(
-                    "Interface_Status='" + Convert.ToInt32(Enums.DictDataStatus.Normal).ToString("d") + "'",
+                    "Interface_Status='" + Convert.ToInt32(PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Normal).ToString("d") + "'",
                     "RID ASC"
                     );
 

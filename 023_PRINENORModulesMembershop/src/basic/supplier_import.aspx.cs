@@ -226,7 +226,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 //供应商实体
                 SupplierInfo supplier = null;
                 // One business object is shared for all rows.
-                Supplier bll = new Supplier();
+                PRINENOR.Modules.Membershop.Core.Business.Basic.Supplier bll = new PRINENOR.Modules.Membershop.Core.Business.Basic.Supplier();
                 // The total counts every data row, so success plus failure always equals it.
                 int importTotal = dtExcel.Rows.Count;//总共行数
                 int successCount = 0;//导入成功个数

@@ -14,6 +14,6 @@ namespace PRINENOR.Modules.Membershop.basic
 
         protected global::PRINENOR.Controls.Hint Hint1;
 
-        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected global::System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
     }
 }

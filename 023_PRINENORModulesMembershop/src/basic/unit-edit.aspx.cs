@@ -17,7 +17,7 @@ namespace PRINENOR.Modules.Membershop.basic
         protected PRINENOR.Controls.TextBox txtInputCode;
         protected System.Web.UI.WebControls.HiddenField hfKey;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
 
         /// <summary>
         /// unitInfo
@@ -118,7 +118,7 @@ namespace PRINENOR.Modules.Membershop.basic
             try
             {
                 string result = null;
-                bool isSuccess = unit.Add(unitInfo, ref result);
+                bool isSuccess = unit.Add(unitInfo, out result);
                 if (isSuccess)
                 {
                     return true;
@@ -180,7 +180,7 @@ namespace PRINENOR.Modules.Membershop.basic
             try
             {
                 string result = null;
-                bool isSuccess = unit.Update(unitInfo, keyValue, ref result);
+                bool isSuccess = unit.Update(unitInfo, keyValue, out result);
                 if (isSuccess)
                 {
                     return true;

@@ -22,7 +22,7 @@ namespace PRINENOR.Modules.Membershop.basic
         protected Repeater rpMain;
         protected HiddenField hfCurrPage;
 
-        private Unit unit = new Unit();
+        private PRINENOR.Modules.Membershop.Core.Business.Basic.Unit unit = new PRINENOR.Modules.Membershop.Core.Business.Basic.Unit();
 
 
         private void Page_Load(object sender, System.EventArgs e)
@@ -113,7 +113,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 try
                 {
                     string msg = null;
-                    if (!this.unit.Delete(int.Parse(ids), ref msg))
+                    if (!this.unit.Delete(int.Parse(ids), out msg))
                     {
                         this.result = "删除失败：" + msg;
                         return;

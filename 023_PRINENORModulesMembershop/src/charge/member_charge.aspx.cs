@@ -35,7 +35,7 @@ namespace PRINENOR.Modules.Membershop.charge
        protected System.Web.UI.WebControls.HiddenField hfKey;
        protected System.Web.UI.WebControls.HiddenField hfVerifyPassword;
        protected PRINENOR.Controls.Hint Hint1;
-       protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+       protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
        protected PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
        protected CheckBox ckbPrintBill;
        protected CheckBox ckbNotify;
@@ -197,13 +197,13 @@ namespace PRINENOR.Modules.Membershop.charge
             //添加操作
             try
             {
-                this.chargeInfo.Settle_Account_Flag = OperatorSettleAccountFlag.Already.ToString("d");
+                this.chargeInfo.Settle_Account_Flag = OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
                 this.chargeInfo.Charge_Date = System.DateTime.Now;
                 this.chargeInfo.Operator_Code = this.EmployeeID;
                 this.chargeInfo.Operator_Name = this.EmployeeName;
                 this.chargeInfo.Shop_Code = this.ShopCode;
                 this.chargeInfo.Shop_Name = this.ShopName;
-                this.chargeInfo.Charge_Type = PRINENOR.Modules.Membershop.Core.Enums.WalletCharge.ChargeType.ShopCharge.ToString("d");
+                this.chargeInfo.Charge_Type = PRINENOR.Modules.Membershop.Core.Enums.WalletCharge.ChargeType.ChargeByOperator.ToString("d");
                 
                 //钱包充值事务操作，成功返回充值单号
                 errorInfo = null;

@@ -10,7 +10,6 @@ using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.Modules.Membershop.Core.Business;
 using System.Data;
 using PRINENOR.BizComponents.Member.API;
-using PRINENOR.Modules.Payonline.Core.Entities;
 
 namespace PRINENOR.Modules.Membershop.charge
 {
@@ -35,7 +34,7 @@ namespace PRINENOR.Modules.Membershop.charge
                         string bizNo = SecurityHelper.FiltrateSqlInjectionCharacters(Request.Form["bizNo"]);
                         bizNo = bizNo == null ? null : bizNo.Replace("'", "''");
                         DataTable dtb;
-                        dtb = charge.GetDataList("Shop_Code='"+ShopCode+"' AND Bill_Status='"+(int)BillStatus.N +"' AND Bill_Type='"+(int)BillType.Charge+"' AND BizNo LIKE '%" + bizNo + "%'", "RID DESC");
+                        dtb = charge.GetDataList("Shop_Code='"+ShopCode+"' AND Bill_Status='"+(int)BillStatus.Normal +"' AND Bill_Type='"+(int)BillType.NormalBill+"' AND BizNo LIKE '%" + bizNo + "%'", "RID DESC");
 
                         int cnt = dtb.Rows.Count;
                         if (cnt == 0)
@@ -214,7 +213,7 @@ namespace PRINENOR.Modules.Membershop.charge
             //撤消充值
             try
             {
-                if (charge.CXBill(transID, operatorCode, operatorName, verifyOperatorId, verifyOperatorName, ShopCode, cxReason, actType, SystemConfig, ref cxBizNo, ref errorInfo))
+                if (charge.CXBill(transID, operatorCode, operatorName, verifyOperatorId, verifyOperatorName, ShopCode, cxReason, actType, SystemConfig, out cxBizNo, out errorInfo))
                 {
                     return true;
                 }

@@ -11,12 +11,10 @@ using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Models.MemberAccount;
 using PRINENOR.Modules.Membershop.Core.Models.Charge;
 using PRINENOR.Modules.Membershop.Core.Business.Charge;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.BizComponents.Member.API;
-using PRINENOR.Modules.Membershop.Core.Business.MemberAccount;
 using PRINENOR.Modules.Membershop.Core.Enums.Withdraw;
 
 namespace PRINENOR.Modules.Membershop.charge
@@ -148,7 +146,7 @@ namespace PRINENOR.Modules.Membershop.charge
                     return false;
                 }
 
-                if (withdrawInfo.Member_Account_Type == ((int)AccountType.银行卡账户).ToString("d"))
+                if (withdrawInfo.Member_Account_Type == ((int)AccountType.Bank).ToString("d"))
                 {
                     if (string.IsNullOrEmpty(withdrawInfo.Member_Bank_Name)
                         || string.IsNullOrEmpty(withdrawInfo.Member_Account_No)
@@ -159,7 +157,7 @@ namespace PRINENOR.Modules.Membershop.charge
                         return false;
                     }                    
                 }
-                else if (withdrawInfo.Member_Account_Type == ((int)AccountType.支付宝账户).ToString("d"))
+                else if (withdrawInfo.Member_Account_Type == ((int)AccountType.Zhifubao).ToString("d"))
                 {
                     if (string.IsNullOrEmpty(withdrawInfo.Member_Account_No))
                     {
@@ -177,7 +175,7 @@ namespace PRINENOR.Modules.Membershop.charge
 
             try
             {
-                withdrawInfo.Settle_Account_Flag = ((int)PRINENOR.Modules.Membershop.Core.Enums.OperatorSettleAccountFlag.未结算).ToString("d");
+                withdrawInfo.Settle_Account_Flag = ((int)PRINENOR.Modules.Membershop.Core.Enums.OperatorSettleAccountFlag.NotSettleAccount).ToString("d");
                 withdrawInfo.Withdraw_Date = DateTime.Now;
                 withdrawInfo.Operator_Code = EmployeeID;
                 withdrawInfo.Operator_Name = EmployeeName;

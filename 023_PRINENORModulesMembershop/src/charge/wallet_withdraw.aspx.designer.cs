@@ -13,7 +13,7 @@ namespace PRINENOR.Modules.Membershop.charge
         protected global::System.Web.UI.WebControls.HiddenField hfKey;
         protected global::System.Web.UI.WebControls.HiddenField hfVerifyPassword;
         protected global::PRINENOR.Controls.Hint Hint1;
-        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected global::System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
         protected global::System.Web.UI.WebControls.CheckBox ckbNotify;
         protected global::PRINENOR.Controls.TextBox txtPassword;
     }

@@ -187,7 +187,7 @@ namespace PRINENOR.Modules.Membershop.charge
                         IfSearch = true;
 
                         int daySettleAccountIDValue;
-                        if (!string.IsNullOrEmpty(daySettleAccountID) && daySettleAccountFlag == ((int)OperatorSettleAccountFlag.已结算).ToString("d")
+                        if (!string.IsNullOrEmpty(daySettleAccountID) && daySettleAccountFlag == ((int)OperatorSettleAccountFlag.SettleAccounted).ToString("d")
                             && int.TryParse(daySettleAccountID, out daySettleAccountIDValue))
                         {
                             SqlCondition += " AND Settle_Account_ID=" + daySettleAccountIDValue.ToString(CultureInfo.InvariantCulture);

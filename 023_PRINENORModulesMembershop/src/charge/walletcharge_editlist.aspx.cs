@@ -5,20 +5,19 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.FX.WebBase.Helpers;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Business.Charge;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Enums.WalletChargeConverter;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Utils;
 using ChargeType = PRINENOR.Modules.Membershop.Core.Enums.WalletCharge.ChargeType;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.WalletChargeConverter;
 namespace PRINENOR.Modules.Membershop.charge
 {
     public partial class walletcharge_editlist : BasePage_EditList_Pager_NoFresh
     {
-        WalletCharge charge = new WalletCharge();
+        PRINENOR.Modules.Membershop.Core.Business.Charge.WalletCharge charge = new PRINENOR.Modules.Membershop.Core.Business.Charge.WalletCharge();
 
         #region 页面属性
         /// <summary>
@@ -78,7 +77,7 @@ namespace PRINENOR.Modules.Membershop.charge
                 SaveCurrentPageIndex(hfCurrPage);
                 IfSearch = false;
 
-                SqlCondition = "Shop_Code='" + ShopCode + "' AND Charge_Type='" + (int)ChargeType.Charge + "'";
+                SqlCondition = "Shop_Code='" + ShopCode + "' AND Charge_Type='" + (int)ChargeType.ChargeByOperator + "'";
                 OrderBy = "RID DESC";
                 //筛选参数处理
                 if (Request.QueryString["issearch"] == null)
@@ -215,7 +214,7 @@ namespace PRINENOR.Modules.Membershop.charge
                         IfSearch = true;
                         //参数3：对账ID
                         int dayAccountIDValue;
-                        if (!string.IsNullOrEmpty(dayAccountID) && daFlag == ((int)OperatorSettleAccountFlag.Checked).ToString("d") && int.TryParse(dayAccountID, out dayAccountIDValue))
+                        if (!string.IsNullOrEmpty(dayAccountID) && daFlag == ((int)OperatorSettleAccountFlag.SettleAccounted).ToString("d") && int.TryParse(dayAccountID, out dayAccountIDValue))
                         {
                             SqlCondition = SqlCondition + " AND Settle_Account_ID=" + dayAccountIDValue;
                             this.txtDayAccountID.Text = dayAccountID;
@@ -247,7 +246,7 @@ namespace PRINENOR.Modules.Membershop.charge
                 RdCnt = charge.GetDataListCnt(SqlCondition);
                 decimal t1 = 0.0M;
                 decimal t2 = 0.0M;
-                charge.GetTotalCharges(SqlCondition, ref t1, ref t2);
+                charge.GetTotalCharges(SqlCondition, out t1, out t2);
                 TotalCharges = t1;
                 TotalDonates = t2;
 
@@ -331,7 +330,7 @@ namespace PRINENOR.Modules.Membershop.charge
                     string verifyOperatorName = base.EmployeeName;
                     string cxBizNo = null;
                     string cxChargeInfo = null;
-                    if (!charge.CXBill(int.Parse(ids), base.EmployeeID, base.EmployeeName, verifyOperatorId, verifyOperatorName, ShopCode, cxReason, actType, SystemConfig, ref cxBizNo, ref cxChargeInfo))
+                    if (!charge.CXBill(int.Parse(ids), base.EmployeeID, base.EmployeeName, verifyOperatorId, verifyOperatorName, ShopCode, cxReason, actType, SystemConfig, out cxBizNo, out cxChargeInfo))
                     {
                         result = CreateServerActResult("撤单失败：" + cxChargeInfo, false);
                     }

@@ -3,7 +3,6 @@ using System.Data;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 using PRINENOR.Modules.Membershop.Core.Enums.Transaction;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
 using PRINENOR.Modules.Membershop.Core.Business.DayAccount;
 using PRINENOR.Modules.Membershop.Core.Models.DayAccount;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
@@ -15,6 +14,7 @@ using PRINENOR.Modules.Membershop.Core.Business.Charge;
 using PRINENOR.Modules.Membershop.Core.Business.PointCard;
 using System.Globalization;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
 namespace PRINENOR.Modules.Membershop.consume
 {
     public partial class _dayaccount : PRINENOR.Modules.Membershop.WebBase.BasePage_Edit
@@ -64,7 +64,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 DayAccount dayAccountService = new DayAccount();
                 // Sorting by RID descending puts the newest enabled settlement first, and only
                 // that row is read.
-                DataTable daytimeDT = dayAccountService.GetDataList("Shop_Code='" + ShopCode + "' AND Operator_Code='" + EmployeeID + "' AND Status='" + DayAccountStatus.Enabled.ToString("d") + "'", "RID DESC");
+                DataTable daytimeDT = dayAccountService.GetDataList("Shop_Code='" + ShopCode + "' AND Operator_Code='" + EmployeeID + "' AND Status='" + DayAccountStatus.Normal.ToString("d") + "'", "RID DESC");
 
                 if (daytimeDT.Rows.Count > 0)
                 {
@@ -88,7 +88,7 @@ namespace PRINENOR.Modules.Membershop.consume
             errorInfo = string.Empty;
 
             DayAccountInfo dayAccountEntity = new DayAccountInfo();
-            WalletCharge walletChareService = new WalletCharge();
+            PRINENOR.Modules.Membershop.Core.Business.Charge.WalletCharge walletChareService = new PRINENOR.Modules.Membershop.Core.Business.Charge.WalletCharge();
             WalletWithdraw walletWithdrawService = new WalletWithdraw();
             PointCardCharge pointCardChargeService = new PointCardCharge();
 
@@ -96,7 +96,7 @@ namespace PRINENOR.Modules.Membershop.consume
 
             //查询需要结账记录
             string dayAccountTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
-            DataTable chargeDataTable = walletChareService.GetDataList("Shop_Code='" + ShopCode + "' AND Operator_Code='" + EmployeeID + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.Wait.ToString("d") + "' AND Charge_Date<='" + dayAccountTime + "'", "RID ASC");
+            DataTable chargeDataTable = walletChareService.GetDataList("Shop_Code='" + ShopCode + "' AND Operator_Code='" + EmployeeID + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "' AND Charge_Date<='" + dayAccountTime + "'", "RID ASC");
 
             foreach (DataRow dr in chargeDataTable.Rows)
             {
@@ -108,14 +108,14 @@ namespace PRINENOR.Modules.Membershop.consume
                 string payTypeName = dr["PayType_Name"].ToString();
 
                 //充值收款
-                if (billType == BillType.Sk.ToString("d"))
+                if (billType == BillType.NormalBill.ToString("d"))
                 {
                     dayAccountEntity.Czsk_Amount += payAmount;
                     dayAccountEntity.Czsk_Count += 1;
                 }
 
                 //充值退款
-                if (billType == BillType.Tk.ToString("d"))
+                if (billType == BillType.CXBill.ToString("d"))
                 {
                     // Flipping the sign keeps the refund total positive when refund rows carry
                     // negative amounts, while the per-method item below adds the raw amount so
@@ -128,14 +128,14 @@ namespace PRINENOR.Modules.Membershop.consume
                 // Items are keyed by pay type and business type together, so one pay type used for
                 // both recharge and consumption gets two items. The per-method loop further down
                 // adds them into one Yj_* total.
-                DayAccountItemInfo dayAccountItemEntity = dayAccountEntity.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.Recharge.ToString("d"));
+                DayAccountItemInfo dayAccountItemEntity = dayAccountEntity.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.CZSK.ToString("d"));
                 if (dayAccountItemEntity == null)
                 {
                     DayAccountItemInfo dayAccountItemEntityTemp = new DayAccountItemInfo();
                     dayAccountItemEntityTemp.PayType_Code = payTypeCode;
                     dayAccountItemEntityTemp.PayType_Name = payTypeName;
                     dayAccountItemEntityTemp.Yj_Amount = payAmount;
-                    dayAccountItemEntityTemp.Biz_Type = DayAccountItemBizType.Recharge.ToString("d");
+                    dayAccountItemEntityTemp.Biz_Type = DayAccountItemBizType.CZSK.ToString("d");
 
                     dayAccountEntity.Items.Add(dayAccountItemEntityTemp);
                 }
@@ -148,7 +148,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 dayAccountEntity.Donate_Amount = dayAccountEntity.Donate_Amount + donateAmount;
             }
 
-            string chargesWhere = "Shop_Code='" + ShopCode + "' AND Operator_Code='" + EmployeeID + "' AND (Charge_Biz_Type='" + ChargeBizType.Cy.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.Wx.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.Wx_Encode.ToString("d") + "') AND Settle_Account_Flag='" + OperatorSettleAccountFlag.Wait.ToString("d") + "'";
+            string chargesWhere = "Shop_Code='" + ShopCode + "' AND Operator_Code='" + EmployeeID + "' AND (Charge_Biz_Type='" + ChargeBizType.NormalConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.PointCardConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.NormalPointConsumeCharge.ToString("d") + "') AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
             // Payment rows give the amount per pay type. A bill paid by several methods appears
             // here once per method, so bill counts are not taken from this table.
             DataTable consumeDataPayTable = chargeService.GetPaymentDataList(chargesWhere, "Charge_ID ASC");
@@ -161,18 +161,18 @@ namespace PRINENOR.Modules.Membershop.consume
                 string payTypeCode = dr["PayType_Code"].ToString();
 
                 //余额消费收款
-                if (billType == BillType.Sk.ToString("d"))
+                if (billType == BillType.NormalBill.ToString("d"))
                 {
                     dayAccountEntity.Xfsk_Amount += payAmount;
                 }
 
                 //余额消费退款
-                if (billType == BillType.Tk.ToString("d"))
+                if (billType == BillType.CXBill.ToString("d"))
                 {
                     dayAccountEntity.Xftk_Amount += payAmount * -1;
                 }
 
-                DayAccountItemInfo dayAccountItemEntity = dayAccountEntity.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.Consume.ToString("d"));
+                DayAccountItemInfo dayAccountItemEntity = dayAccountEntity.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.XFSK.ToString("d"));
                 if (dayAccountItemEntity == null)
                 {
                     DayAccountItemInfo dayAccountItemEntityTemp = new DayAccountItemInfo();
@@ -181,7 +181,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     // saved with an empty name.
                     dayAccountItemEntityTemp.PayType_Name = "";
                     dayAccountItemEntityTemp.Yj_Amount = payAmount;
-                    dayAccountItemEntityTemp.Biz_Type = DayAccountItemBizType.Consume.ToString("d");
+                    dayAccountItemEntityTemp.Biz_Type = DayAccountItemBizType.XFSK.ToString("d");
 
                     dayAccountEntity.Items.Add(dayAccountItemEntityTemp);
                 }
@@ -202,13 +202,13 @@ namespace PRINENOR.Modules.Membershop.consume
                 int costPoints = Convert.ToInt32(dr["Cost_Points"]);
 
                 //余额消费收款
-                if (billType == BillType.Sk.ToString("d"))
+                if (billType == BillType.NormalBill.ToString("d"))
                 {
                     dayAccountEntity.Xfsk_Count += 1;
                 }
 
                 //余额消费退款
-                if (billType == BillType.Tk.ToString("d"))
+                if (billType == BillType.CXBill.ToString("d"))
                 {
                     dayAccountEntity.Xftk_Count += 1;
                 }
@@ -219,7 +219,7 @@ namespace PRINENOR.Modules.Membershop.consume
 
             //汇总积分卡充值
             //查询需要结账记录
-            DataTable pointCardDataTable = pointCardChargeService.GetDataList("Shop_Code='" + ShopCode + "' AND Operator_Code='" + EmployeeID + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.Wait.ToString("d") + "' AND Charge_Date<='" + dayAccountTime + "'", "RID ASC");
+            DataTable pointCardDataTable = pointCardChargeService.GetDataList("Shop_Code='" + ShopCode + "' AND Operator_Code='" + EmployeeID + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "' AND Charge_Date<='" + dayAccountTime + "'", "RID ASC");
 
             foreach (DataRow dr in pointCardDataTable.Rows)
             {
@@ -230,27 +230,27 @@ namespace PRINENOR.Modules.Membershop.consume
                 string payTypeName = dr["PayType_Name"].ToString();
 
                 //积分卡充值收款
-                if (billType == BillType.Sk.ToString("d"))
+                if (billType == BillType.NormalBill.ToString("d"))
                 {
                     dayAccountEntity.Jckxssk_Amount += payAmount;
                     dayAccountEntity.Jckxssk_Count += 1;
                 }
 
                 //积分卡充值退款
-                if (billType == BillType.Tk.ToString("d"))
+                if (billType == BillType.CXBill.ToString("d"))
                 {
                     dayAccountEntity.Jckxstk_Amount += payAmount * -1;
                     dayAccountEntity.Jckxstk_Count += 1;
                 }
 
-                DayAccountItemInfo dayAccountItemEntity = dayAccountEntity.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.PointCardCharge.ToString("d"));
+                DayAccountItemInfo dayAccountItemEntity = dayAccountEntity.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.JCKXSSK.ToString("d"));
                 if (dayAccountItemEntity == null)
                 {
                     DayAccountItemInfo dayAccountItemEntityTemp = new DayAccountItemInfo();
                     dayAccountItemEntityTemp.PayType_Code = payTypeCode;
                     dayAccountItemEntityTemp.PayType_Name = payTypeName;
                     dayAccountItemEntityTemp.Yj_Amount = payAmount;
-                    dayAccountItemEntityTemp.Biz_Type = DayAccountItemBizType.PointCardCharge.ToString("d");
+                    dayAccountItemEntityTemp.Biz_Type = DayAccountItemBizType.JCKXSSK.ToString("d");
 
                     dayAccountEntity.Items.Add(dayAccountItemEntityTemp);
                 }
@@ -261,7 +261,7 @@ namespace PRINENOR.Modules.Membershop.consume
             }
 
             //汇总提现
-            string billDateWhere = "Shop_Code='" + ShopCode + "' AND Operator_Code='" + EmployeeID + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.Wait.ToString("d") + "'";
+            string billDateWhere = "Shop_Code='" + ShopCode + "' AND Operator_Code='" + EmployeeID + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
             DataTable dataTable = walletWithdrawService.GetDataList(billDateWhere, "RID ASC");
 
             foreach (DataRow dr in dataTable.Rows)
@@ -273,14 +273,14 @@ namespace PRINENOR.Modules.Membershop.consume
                 dayAccountEntity.Tx_Amount += withdraw_amount;
                 dayAccountEntity.Tx_Count += 1;
 
-                DayAccountItemInfo dayAccountItemEntity = dayAccountEntity.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.WithDraw.ToString("d"));
+                DayAccountItemInfo dayAccountItemEntity = dayAccountEntity.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.Tx.ToString("d"));
                 if (dayAccountItemEntity == null)
                 {
                     DayAccountItemInfo dayAccountItemEntityTemp = new DayAccountItemInfo();
                     dayAccountItemEntityTemp.PayType_Code = payTypeCode;
                     dayAccountItemEntityTemp.PayType_Name = payTypeName;
                     dayAccountItemEntityTemp.Yj_Amount = withdraw_amount;
-                    dayAccountItemEntityTemp.Biz_Type = DayAccountItemBizType.WithDraw.ToString("d");
+                    dayAccountItemEntityTemp.Biz_Type = DayAccountItemBizType.Tx.ToString("d");
 
                     dayAccountEntity.Items.Add(dayAccountItemEntityTemp);
                 }
@@ -298,7 +298,7 @@ namespace PRINENOR.Modules.Membershop.consume
             //根据支付方式统计
             foreach (DayAccountItemInfo item in dayAccountEntity.Items)
             {
-                if (item.Biz_Type == DayAccountItemBizType.WithDraw.ToString("d"))
+                if (item.Biz_Type == DayAccountItemBizType.Tx.ToString("d"))
                 {
                     if (item.PayType_Code == PayType.Cash.ToString("d"))
                     {
@@ -315,11 +315,11 @@ namespace PRINENOR.Modules.Membershop.consume
                     {
                         dayAccountEntity.Yj_DebitCard = dayAccountEntity.Yj_DebitCard - (item.Yj_Amount);
                     }
-                    else if (item.PayType_Code == PayType.ZhifubaoPay.ToString("d") || item.PayType_Code == PayType.ZhifubaoPayDirect.ToString("d"))
+                    else if (item.PayType_Code == PayType.Zhifubao_Offline.ToString("d") || item.PayType_Code == PayType.Zhifubao_F2FTM.ToString("d"))
                     {
                         dayAccountEntity.Yj_Zhifubao = dayAccountEntity.Yj_Zhifubao - (item.Yj_Amount);
                     }
-                    else if (item.PayType_Code == PayType.WeixinPay.ToString("d") || item.PayType_Code == PayType.WeixinPayDirect.ToString("d"))
+                    else if (item.PayType_Code == PayType.Weixin_Offline.ToString("d") || item.PayType_Code == PayType.Weixin_MICROPAY.ToString("d"))
                     {
                         dayAccountEntity.Yj_Weixin = dayAccountEntity.Yj_Weixin - (item.Yj_Amount);
                     }
@@ -350,11 +350,11 @@ namespace PRINENOR.Modules.Membershop.consume
                     {
                         dayAccountEntity.Yj_DebitCard = dayAccountEntity.Yj_DebitCard + (item.Yj_Amount);
                     }
-                    else if (item.PayType_Code == PayType.ZhifubaoPay.ToString("d") || item.PayType_Code == PayType.ZhifubaoPayDirect.ToString("d"))
+                    else if (item.PayType_Code == PayType.Zhifubao_Offline.ToString("d") || item.PayType_Code == PayType.Zhifubao_F2FTM.ToString("d"))
                     {
                         dayAccountEntity.Yj_Zhifubao = dayAccountEntity.Yj_Zhifubao + (item.Yj_Amount);
                     }
-                    else if (item.PayType_Code == PayType.WeixinPay.ToString("d") || item.PayType_Code == PayType.WeixinPayDirect.ToString("d"))
+                    else if (item.PayType_Code == PayType.Weixin_Offline.ToString("d") || item.PayType_Code == PayType.Weixin_MICROPAY.ToString("d"))
                     {
                         dayAccountEntity.Yj_Weixin = dayAccountEntity.Yj_Weixin + (item.Yj_Amount);
                     }
@@ -381,7 +381,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 dayAccountEntity.Operator_Name = EmployeeName;
                 dayAccountEntity.Shop_Code = ShopCode;
                 dayAccountEntity.Shop_Name = ShopName;
-                dayAccountEntity.Status = DayAccountStatus.Enabled.ToString("d");
+                dayAccountEntity.Status = DayAccountStatus.Normal.ToString("d");
 
                 string msg = null;
                 bool b = new PRINENOR.Modules.Membershop.Core.Business.DayAccount.DayAccount().Add(dayAccountEntity, dayAccountTime, out msg);

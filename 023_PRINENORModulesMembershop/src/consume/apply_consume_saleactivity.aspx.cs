@@ -3,9 +3,9 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.Modules.Membershop.Core.Business.Sale.Activity;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
-using PRINENOR.Modules.Membershop.Core.Enums.SaleActivity;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
+using static PRINENOR.Modules.Membershop.Core.Enums.SaleActivity;
 namespace PRINENOR.Modules.Membershop.consume
 {
     public partial class apply_consume_saleactivity : PRINENOR.Modules.Membershop.WebBase.BasePage
@@ -57,11 +57,11 @@ namespace PRINENOR.Modules.Membershop.consume
             {
                 info.CustomerName = "";
                 info.CustomerSex = "";
-                info.CustomerType = ((int)CustomerType.NON_MEMBER).ToString("d");
+                info.CustomerType = ((int)CustomerType.FreeCustomer).ToString("d");
                 info.MemberLevelCode = "";
                 info.CustomerAge = "";
                 info.ChargeAmount = consumeAmount;
-                info.BizType = ((int)BizType.CONSUME_SALEACTIVITY).ToString("d");
+                info.BizType = ((int)BizType.Consume).ToString("d");
             }
             else if (customerType == "2")
             {
@@ -70,11 +70,11 @@ namespace PRINENOR.Modules.Membershop.consume
                 PRINENOR.BizComponents.Member.Entities.Models.MemberBasicInfo memberInfo = PRINENOR.BizComponents.Member.API.Member.GetEntity(memberID);
                 info.CustomerName = memberInfo.MemberName;
                 info.CustomerSex = memberInfo.Sex;
-                info.CustomerType = ((int)CustomerType.MEMBER).ToString("d");
+                info.CustomerType = ((int)CustomerType.Member).ToString("d");
                 info.MemberLevelCode = memberInfo.Level_Code;
                 info.CustomerAge = "";
                 info.ChargeAmount = consumeAmount;
-                info.BizType = ((int)BizType.CONSUME_SALEACTIVITY).ToString("d");
+                info.BizType = ((int)BizType.Consume).ToString("d");
             }
             else
             {

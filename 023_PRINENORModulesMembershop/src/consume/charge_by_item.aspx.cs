@@ -11,13 +11,11 @@ using System.Web.UI.HtmlControls;
 using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.CommonEntities;
-using PRINENOR.BizComponents.CommonEntities.Entities.Models;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.Membershop.Core.Business.Member;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 using PRINENOR.Modules.Membershop.Core.Business.Goods;
 using PRINENOR.Modules.Membershop.Core.Models;
@@ -46,7 +44,7 @@ namespace PRINENOR.Modules.Membershop.consume
         /// <summary>
         /// 业务实体扩展属性实现类
         /// </summary>
-        BizEntityExtendColumn extendColumn = new BizEntityExtendColumn();
+        PRINENOR.Modules.Membershop.Core.Business.Basic.BizEntityExtendColumn extendColumn = new PRINENOR.Modules.Membershop.Core.Business.Basic.BizEntityExtendColumn();
 
         /// <summary>
         /// 消费业务实现类
@@ -160,7 +158,7 @@ namespace PRINENOR.Modules.Membershop.consume
         /// </summary>
         public void LoadPayTypes()
         {
-            PayOccasion payOccasionBll = new PayOccasion();
+            PRINENOR.Modules.Membershop.Core.Business.Basic.PayOccasion payOccasionBll = new PRINENOR.Modules.Membershop.Core.Business.Basic.PayOccasion();
             DataTable dt = payOccasionBll.GetPaymentsDataList("PayOccasion_Code='02'", "RID ASC");
             ddlPayTypes.DataSource = dt;
             ddlPayTypes.DataTextField = "PayType_Name";
@@ -272,7 +270,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     paymentCashInfo = new ChargePaymentInfo();
                     paymentCashInfo.PayAmount = cashAmount;
                     paymentCashInfo.PayType_Code = Request.Form["ddlPayTypes"];
-                    paymentCashInfo.PayType_Name = new Payment().GetEntity(paymentCashInfo.PayType_Code).PayType_Name;
+                    paymentCashInfo.PayType_Name = new PRINENOR.Modules.Membershop.Core.Business.Basic.Payment().GetEntity(paymentCashInfo.PayType_Code).PayType_Name;
                     paymentCashInfo.Certificate_No = "";
                     payments.Add(paymentCashInfo);
                 }
@@ -280,8 +278,8 @@ namespace PRINENOR.Modules.Membershop.consume
                 {
                     paymentCashInfo = new ChargePaymentInfo();
                     paymentCashInfo.PayAmount = voucherAmount;
-                    paymentCashInfo.PayType_Code = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.PayType_DZQ.ToString("d");
-                    paymentCashInfo.PayType_Name = new Payment().GetEntity(paymentCashInfo.PayType_Code).PayType_Name;
+                    paymentCashInfo.PayType_Code = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Voucher.ToString("d");
+                    paymentCashInfo.PayType_Name = new PRINENOR.Modules.Membershop.Core.Business.Basic.Payment().GetEntity(paymentCashInfo.PayType_Code).PayType_Name;
                     paymentCashInfo.Certificate_No = voucherNo;
                     payments.Add(paymentCashInfo);
                 }
@@ -289,8 +287,8 @@ namespace PRINENOR.Modules.Membershop.consume
                 {
                     paymentCashInfo = new ChargePaymentInfo();
                     paymentCashInfo.PayAmount = cashAmount;
-                    paymentCashInfo.PayType_Code = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.PayType_KCZF.ToString("d");
-                    paymentCashInfo.PayType_Name = new Payment().GetEntity(paymentCashInfo.PayType_Code).PayType_Name;
+                    paymentCashInfo.PayType_Code = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.PointCard.ToString("d");
+                    paymentCashInfo.PayType_Name = new PRINENOR.Modules.Membershop.Core.Business.Basic.Payment().GetEntity(paymentCashInfo.PayType_Code).PayType_Name;
                     paymentCashInfo.Certificate_No = "";
                     payments.Add(paymentCashInfo);
                 }
@@ -409,7 +407,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     #region 设备ID
 
                     #region 如果是服务类
-                    if (chargeItem.Item_Type == PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Service.ToString("d"))
+                    if (chargeItem.Item_Type == PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem.ToString("d"))
                     {
                         if (deviceIdsFromHiddenValueArray != null) 
                         {
@@ -615,7 +613,7 @@ namespace PRINENOR.Modules.Membershop.consume
             {
                 foreach (var item in entity.ChargeItems)
                 {
-                    if (item.Item_Type != PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Good.ToString("d"))
+                    if (item.Item_Type != PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product.ToString("d"))
                     {
                         if (item.DeviceIDs != null && item.DeviceIDs.Count > 0)
                         {
@@ -653,11 +651,11 @@ namespace PRINENOR.Modules.Membershop.consume
             try
             {
 
-                entity.Charge_Biz_Type = PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.IndividualCharge.ToString("d");
+                entity.Charge_Biz_Type = PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge.ToString("d");
                 entity.Member_PointCardID = 0;
                 entity.PointCard_ID = "";
                 entity.PointCard_Name = "";
-                entity.Settle_Account_Flag = OperatorSettleAccountFlag.WaitingForSettleAccount.ToString("d");
+                entity.Settle_Account_Flag = OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
                 entity.Operate_Date = DateTime.Now;
                 entity.Operator_Code = this.EmployeeID;
                 entity.Operator_Name = this.EmployeeName;

@@ -234,7 +234,7 @@ namespace PRINENOR.Modules.Membershop.consume
             {
                 //如果是散客，支付方式不能为会员卡钱包
                 ChargePaymentInfo targetPayment = null;
-                if (masterInfo.Customer_Type == ConsumeChargeEnums.CustomerType.Normal.ToString("d"))
+                if (masterInfo.Customer_Type == ConsumeChargeEnums.CustomerType.FreeCustomer.ToString("d"))
                 {
                     targetPayment = masterInfo.Payments.Find(delegate(ChargePaymentInfo payment)
                     {
@@ -272,7 +272,7 @@ namespace PRINENOR.Modules.Membershop.consume
 
             try
             {
-                masterInfo.Charge_Biz_Type = ConsumeChargeEnums.ChargeBizType.Package.ToString("d");
+                masterInfo.Charge_Biz_Type = ConsumeChargeEnums.ChargeBizType.PointCardConsumeCharge.ToString("d");
                 masterInfo.Member_PointCardID = 0;
                 masterInfo.PointCard_ID = "";
                 masterInfo.PointCard_Name = "";
@@ -286,7 +286,7 @@ namespace PRINENOR.Modules.Membershop.consume
 
                 string executeError = null;
                 PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge consumeCharge = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge();
-                bool result = consumeCharge.Charge(masterInfo, null, base.SystemConfig, ref bizNo, ref executeError);
+                bool result = consumeCharge.Charge(masterInfo, null, base.SystemConfig, out bizNo, out executeError);
                 if (result)
                 {
                     return true;

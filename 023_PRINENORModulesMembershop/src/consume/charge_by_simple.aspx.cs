@@ -19,7 +19,6 @@ using ChargeGiftInfo = PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeGif
 
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
-using ItemPayTypeRelationInfo = PRINENOR.BizComponents.CommonEntities.Models.ItemPayTypeRelationInfo;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.Member.API;
 
@@ -197,11 +196,11 @@ namespace PRINENOR.Modules.Membershop.consume
                 }
                 if (string.IsNullOrEmpty(Request.Form["ckbIsFreeCustomer"]))
                 {
-                    cm.Customer_Type = PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType.会员.ToString("d");
+                    cm.Customer_Type = PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType.Member.ToString("d");
                 }
                 else
                 {
-                    cm.Customer_Type = PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType.散客.ToString("d");
+                    cm.Customer_Type = PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType.FreeCustomer.ToString("d");
                     cm.Name = "散客";
                 }
                 cm.Payonline_OrderNo = Request.Form["hfPayonlineOrderNo"];
@@ -227,7 +226,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 cpi = new ChargePaymentInfo();
                 cpi.PayAmount = cm.PayAmount;
                 cpi.PayType_Code = Request.Form["ddlPayTypes"];
-                cpi.PayType_Name = new Payment().GetEntity(cpi.PayType_Code).PayType_Name;
+                cpi.PayType_Name = new PRINENOR.Modules.Membershop.Core.Business.Basic.Payment().GetEntity(cpi.PayType_Code).PayType_Name;
                 cpi.Certificate_No = "";
                 payments.Add(cpi);
 
@@ -262,7 +261,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     giftDesc = payTypeDesc.Remove(0, 1);
                 }
                 cm.Gift_Desc = giftDesc;
-                if (cm.Customer_Type == PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType.会员.ToString("d"))
+                if (cm.Customer_Type == PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType.Member.ToString("d"))
                 {
                     if (string.IsNullOrEmpty(cm.Name))
                     {
@@ -294,7 +293,7 @@ namespace PRINENOR.Modules.Membershop.consume
                         errorInfo = "01|[商户]该项不能为空（或商户信息不正确）!";
                         return false;
                     }
-                    var merchant = Merchant.GetEntity(cm.Merchant_Code);
+                    var merchant = PRINENOR.BizComponents.SystemBasic.DataInterface.Merchant.GetEntity(cm.Merchant_Code);
                     if (merchant == null || string.IsNullOrEmpty(merchant.Merchant_Code))
                     {
                         errorInfo = "01|商户“" + cm.Merchant_Name + "”不存在!";
@@ -346,11 +345,11 @@ namespace PRINENOR.Modules.Membershop.consume
             // 收费
             try
             {
-                cm.Charge_Biz_Type = PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.快速消费.ToString("d");
+                cm.Charge_Biz_Type = PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.SimpleConsumeCharge.ToString("d");
                 cm.Member_PointCardID = 0;
                 cm.PointCard_ID = "";
                 cm.PointCard_Name = "";
-                cm.Settle_Account_Flag = OperatorSettleAccountFlag.未结.ToString("d");
+                cm.Settle_Account_Flag = OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
                 cm.Operate_Date = DateTime.Now;
                 cm.Operator_Code = EmployeeID;
                 cm.Operator_Name = EmployeeName;
@@ -358,7 +357,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 cm.Shop_Name = ShopName;
                 string otherInfo = null;
                 bool isSuccess = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge().Charge(
-                      cm, extendColumnValues, this.SystemConfig, ref bizNo, ref otherInfo);
+                      cm, extendColumnValues, this.SystemConfig, out bizNo, out otherInfo);
                 if (isSuccess)
                 {
                     return true;

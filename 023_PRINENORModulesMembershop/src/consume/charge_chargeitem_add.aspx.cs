@@ -24,7 +24,7 @@ namespace PRINENOR.Modules.Membershop.consume
        protected PRINENOR.Controls.TextBox txtQuantity;
        protected HiddenField hfKey;
        protected PRINENOR.Controls.Hint Hint1;
-       protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+       protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
        protected PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
 
         /// <summary>

@@ -4,10 +4,8 @@ using System.Web.UI.WebControls;
 using PRINENOR.Modules.Membershop.WebBase;
 using System.Data;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.FX.Core.Log;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Models;
-using PRINENOR.Modules.Membershop.Core.Application;
 using PRINENOR.FX.Core;
 using PRINENOR.BizComponents.Member.Entities;
 using PRINENOR.FX.Core.DataAccess;
@@ -35,7 +33,7 @@ namespace PRINENOR.Modules.Membershop.consume
                         string bizNo = Utils.SecurityHelper.FiltrateSqlInjectionCharacters(Request.Form["bizNo"]);
 
                         //用消费单的ID来检索撤销记录
-                        DataTable dtCharges = charge.GetDataList("Shop_Code='" + this.ShopCode + "' AND Bill_Status='" + Convert.ToInt32(PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.已结账).ToString("d") + "'" + " AND Bill_Type='" + Convert.ToInt32(PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType.消费交易).ToString("d") + "'" + " AND BizNo LIKE '%" + bizNo + "%'", "Charge_ID DESC");
+                        DataTable dtCharges = charge.GetDataList("Shop_Code='" + this.ShopCode + "' AND Bill_Status='" + Convert.ToInt32(PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.Normal).ToString("d") + "'" + " AND Bill_Type='" + Convert.ToInt32(PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType.NormalBill).ToString("d") + "'" + " AND BizNo LIKE '%" + bizNo + "%'", "Charge_ID DESC");
 
                         int recCnt = dtCharges.Rows.Count;
                         if (recCnt == 0)
@@ -314,7 +312,7 @@ namespace PRINENOR.Modules.Membershop.consume
             try
             {
                 //执行处理并返回结果
-                if (new Core.Business.Consume.ConsumeCharge().CXBill(transID, operatorCode, operatorName, authID, authName, this.ShopCode, cxReason, actType, SystemConfig, ref cxBizNo, ref errorInfo))
+                if (new Core.Business.Consume.ConsumeCharge().CXBill(transID, operatorCode, operatorName, authID, authName, this.ShopCode, cxReason, actType, SystemConfig, out cxBizNo, out errorInfo))
                 {
                     return true;
                 }

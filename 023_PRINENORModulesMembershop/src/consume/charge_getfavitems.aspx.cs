@@ -18,7 +18,7 @@ namespace PRINENOR.Modules.Membershop.consume
         protected void Page_Load(object sender, EventArgs e)
         {
             FavItem favItem = new FavItem();
-            DataTable dtFavItems = favItem.GetDataList("f.Shop_Code='" + this.ShopCode + "' AND d.Status='" + ((int)DictDataStatus.NORMAL).ToString("d") + "'", "Sort_Index ASC");
+            DataTable dtFavItems = favItem.GetDataList("f.Shop_Code='" + this.ShopCode + "' AND d.Status='" + ((int)DictDataStatus.Enabled).ToString("d") + "'", "Sort_Index ASC");
 
             this.rpMain.DataSource = dtFavItems;
             this.rpMain.DataBind();

@@ -5,26 +5,17 @@ using System.Collections.Generic;
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.BizComponents.Member.API;
-using PRINENOR.BizComponents.SystemBasic.DataInterface.Manager;
-using PRINENOR.BizComponents.SystemBasic.DataInterface.BizObject;
-using PRINENOR.BizComponents.SystemBasic.Entities.States;
-using PRINENOR.BizComponents.SystemBasic.DataInterface.Dict;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
-using PRINENOR.BizComponents.CommonEntities.Models.Base;
-using PRINENOR.BizComponents.SystemBasic.Entities.Models.BizObject;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
-using PRINENOR.Modules.Membershop.Core.Business.Exchange;
-using PRINENOR.Modules.Membershop.Core.Business.Passport;
 using PRINENOR.Modules.Membershop.Core.Models.Consume;
 using PRINENOR.Modules.Membershop.Core.Models.Basic;
 using PRINENOR.Modules.Membershop.Core.Models;
-using PRINENOR.Modules.Membershop.Core.Business.Employee;
 
 namespace PRINENOR.Modules.Membershop.consume
 {
@@ -133,7 +124,7 @@ namespace PRINENOR.Modules.Membershop.consume
             {
                 groupInfo.Group_Name = Request.Form["txtGroupName"];
                 groupInfo.Remark = StringHelper.HtmlDecode(Request.Form["txtRemark"]);
-                groupInfo.Status = Convert.ToInt32(ChargeGroupStatus.Enable).ToString("d");
+                groupInfo.Status = Convert.ToInt32(ChargeGroupStatus.Enabled).ToString("d");
 
                 //- 交易项目列表项 - 
                 string hfAppendID = Request.Form["hfItemType"];

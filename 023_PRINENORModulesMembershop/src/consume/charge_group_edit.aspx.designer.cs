@@ -13,7 +13,7 @@ namespace PRINENOR.Modules.Membershop.consume
         protected global::System.Web.UI.WebControls.Label lblNote;
         protected global::System.Web.UI.WebControls.HiddenField hfKey;
         protected global::PRINENOR.Controls.Hint Hint1;
-        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected global::System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
         protected global::PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
         protected global::System.Web.UI.WebControls.DropDownList ddlSpecs;
         protected global::PRINENOR.Controls.TextBox txtQuantity2;

@@ -7,11 +7,9 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeConverter;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 using PRINENOR.Modules.Membershop.Core.Models.Consume;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.FX.WebBase.Utils;
 using PRINENOR.Utils;
 
 namespace PRINENOR.Modules.Membershop.consume

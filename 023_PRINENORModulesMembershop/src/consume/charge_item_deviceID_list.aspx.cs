@@ -9,7 +9,6 @@ using PRINENOR.Modules.Membershop.Core.Models.Consume;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.BizComponents.Member.API;
-using PRINENOR.FX.Core.Log;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
 

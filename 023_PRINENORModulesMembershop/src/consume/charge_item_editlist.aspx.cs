@@ -13,16 +13,16 @@ using PRINENOR.FX.Core;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Utils;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
 namespace PRINENOR.Modules.Membershop.consume
 {
     public partial class charge_item_editlist : BasePage_EditList_Pager_NoFresh
     {
-        private ConsumeCharge consumeCharge = new ConsumeCharge();
+        private PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge consumeCharge = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge();
         private ChargeMaster chargeBook = new ChargeMaster();
 
         /// <summary>
@@ -254,7 +254,7 @@ namespace PRINENOR.Modules.Membershop.consume
                         this.IfSearch = true;
 
                         int settleAccountID;
-                        if (!string.IsNullOrEmpty(dayAccountID) && dayAccountFlag == ((int)OperatorSettleAccountFlag.对工作日结).ToString("d")
+                        if (!string.IsNullOrEmpty(dayAccountID) && dayAccountFlag == ((int)OperatorSettleAccountFlag.SettleAccounted).ToString("d")
                             && int.TryParse(dayAccountID, out settleAccountID))
                         {
                             this.SqlCondition += " AND Settle_Account_ID=" + settleAccountID;
@@ -289,7 +289,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 //统计总消费额、优惠总金额
                 decimal totalCharges = 0.0M;
                 decimal totalDiscountAmount = 0.0M;
-                chargeBook.GetChargeItemTotalCharges(this.SqlCondition, ref totalCharges, ref totalDiscountAmount);
+                chargeBook.GetChargeItemTotalCharges(this.SqlCondition, out totalCharges, out totalDiscountAmount);
                 this.TotalCharges = totalCharges;
                 this.TotalDiscountAmount = totalDiscountAmount;
             }
@@ -429,7 +429,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     //顾客类型
                     else if (col.ColumnName == "Customer_Type")
                     {
-                        newRow[col.ColumnName] = CustomerTypeConverter.Convert_Value_ToText(srcRow[col.ColumnName].ToString());
+                        newRow[col.ColumnName] = PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter.CustomerTypeConverter.Convert_Value_ToText(srcRow[col.ColumnName].ToString());
                     }
                 }
                 newDt.Rows.Add(newRow);
@@ -516,11 +516,11 @@ namespace PRINENOR.Modules.Membershop.consume
         public void LoadCustomerTypeItems()
         {
             this.ddlCustomerType.Items.Add(new ListItem("顾客类型", ""));
-            Array stateEnums = Enum.GetValues(typeof(CustomerType));
+            Array stateEnums = Enum.GetValues(typeof(PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType));
 
             foreach (int stateEnum in stateEnums)
             {
-                ListItem listItem = new ListItem(CustomerTypeConverter.Convert_Value_ToText(stateEnum.ToString()), stateEnum.ToString());
+                ListItem listItem = new ListItem(PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter.CustomerTypeConverter.Convert_Value_ToText(stateEnum.ToString()), stateEnum.ToString());
                 this.ddlCustomerType.Items.Add(listItem);
             }
         }
@@ -547,7 +547,7 @@ namespace PRINENOR.Modules.Membershop.consume
             {
                 foreach (var item in this.extendColumns)
                 {
-                    if (item.Col_ShowInList == ((int)YesNo.是).ToString("d"))
+                    if (item.Col_ShowInList == ((int)YesNo.Yes).ToString("d"))
                     {
                         columns.Append("<td style=\"width:" + item.Col_Width + "px;text-align:center;\">"
                             + item.Col_Title + "</td>");
@@ -579,7 +579,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     StringBuilder columns = new StringBuilder();
                     foreach (var item in extendCols)
                     {
-                        if (item.Col_ShowInList == ((int)YesNo.是).ToString("d"))
+                        if (item.Col_ShowInList == ((int)YesNo.Yes).ToString("d"))
                         {
                             string myCellValue = drv[item.Col_Name].ToString();
                             if (item.Col_DataType == "4" && drv[item.Col_Name] != DBNull.Value)

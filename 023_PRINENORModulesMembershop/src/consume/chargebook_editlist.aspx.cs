@@ -11,7 +11,6 @@ using ConsumeChargeConverter = PRINENOR.Modules.Membershop.Core.Enums.ConsumeCha
 
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.WebUI;
 using System.Collections.Generic;
 using System.Data;
 
@@ -238,7 +237,7 @@ namespace PRINENOR.Modules.Membershop.consume
                         this.SqlCondition += " AND Settle_Account_Flag='" + dayAccountFlag.Replace("'", "''") + "'";
                         this.IfSearch = true;
                         long settleAccountID;
-                        if (!string.IsNullOrEmpty(dayAccountID) && long.TryParse(dayAccountID, out settleAccountID) && dayAccountFlag == Convert.ToInt32(OperatorSettleAccountFlag.Mode_3).ToString("d"))
+                        if (!string.IsNullOrEmpty(dayAccountID) && long.TryParse(dayAccountID, out settleAccountID) && dayAccountFlag == Convert.ToInt32(OperatorSettleAccountFlag.SettleAccounted).ToString("d"))
                         {
                             this.SqlCondition += " AND Settle_Account_ID=" + dayAccountID;
                             this.txtDayAccountID.Text = dayAccountID;

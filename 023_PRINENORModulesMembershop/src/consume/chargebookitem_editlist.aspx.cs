@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.WebUI;
 
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 

@@ -143,7 +143,7 @@ namespace PRINENOR.Modules.Membershop.consume
             string cxReason = Request.Form["cxReason"];
             try
             {
-                if (!dayAccount.DayAccountCX(transID, ref errorInfo))
+                if (!dayAccount.DayAccountCX(transID, out errorInfo))
                 {
                     return false;
                 }

@@ -12,14 +12,9 @@ using PRINENOR.BizComponents.Member.API;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core.Config;
 using System.Globalization;
-using PRINENOR.Modules.Membershop.Core.Entities.DTO;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeChargeConverter;
-using PRINENOR.Modules.Membershop.Core.Business.Consume.ChargeRefund;
-using PRINENOR.Modules.Membershop.Core.Business.Consume.ChargeDiscount;
-using PRINENOR.Modules.Membershop.Core.Business.Consume.ChargeTx;
 using PRINENOR.Modules.Membershop.Core.Business.DayAccount;
 
 namespace PRINENOR.Modules.Membershop.consume
@@ -67,7 +62,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 SaveCurrentPageIndex(this.hfCurrPage);
 
                 IfSearch = false;
-                SqlCondition = "Shop_Code='" + ShopCode + "' AND Status='" + ((int)DayAccountStatus.Yes).ToString("d") + "'";
+                SqlCondition = "Shop_Code='" + ShopCode + "' AND Status='" + ((int)DayAccountStatus.Normal).ToString("d") + "'";
                 OrderBy = "RID DESC";
 
                 string sQValue = null;
@@ -118,7 +113,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 RdCnt = dayAccount.GetDataListCnt(SqlCondition);
 
                 decimal totalCharges = 0.0M;
-                dayAccount.GetTotalCharges(SqlCondition, ref totalCharges);
+                dayAccount.GetTotalCharges(SqlCondition, out totalCharges);
                 //总收款
                 this.TotalCharges = totalCharges;
             }
@@ -196,7 +191,7 @@ namespace PRINENOR.Modules.Membershop.consume
                         string cxReason = "撤销原因：" + Request.Form["ddlCXReason"];
 
                         string msg = null;
-                        if (!dayAccount.DayAccountCX(int.Parse(pflags), ref msg))
+                        if (!dayAccount.DayAccountCX(int.Parse(pflags), out msg))
                         {
                             result = CreateServerActResult("撤销失败：" + msg, false);
                         }

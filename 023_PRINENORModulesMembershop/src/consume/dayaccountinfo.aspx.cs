@@ -78,46 +78,46 @@ namespace PRINENOR.Modules.Membershop.consume
                 // Alipay and AlipayWap are stored as separate detail rows but shown as one figure.
                 // Each half is parsed back from its "F2" string before adding, so a missing half
                 // counts as 0.00. For example, 120.00 + 30.50 shows as 150.50.
-                string cz_zhifubao = (Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Alipay).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.AlipayWap).ToString("d"), dayAccountInfo))).ToString("F2");
+                string cz_zhifubao = (Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online_WAP).ToString("d"), dayAccountInfo))).ToString("F2");
                 // WeiXin and WeiXinWap are merged the same way as the two Alipay codes.
-                string cz_weixin = (Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.WeiXin).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.WeiXinWap).ToString("d"), dayAccountInfo))).ToString("F2");
-                string cz_qiafeijizhang = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.WalletOffline).ToString("d"), dayAccountInfo);
+                string cz_weixin = (Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_NATIVE).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_H5).ToString("d"), dayAccountInfo))).ToString("F2");
+                string cz_qiafeijizhang = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
                 string cz_wallet = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
-                string cz_jck = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.JCK).ToString("d"), dayAccountInfo);
+                string cz_jck = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.PointCard).ToString("d"), dayAccountInfo);
                 string cz_voucher = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Voucher).ToString("d"), dayAccountInfo);
 
                 //消费明细
                 string xf_cash = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d"), dayAccountInfo);
                 string xf_mostercard = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.MasterCard).ToString("d"), dayAccountInfo);
                 string xf_debitcard = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.DebitCard).ToString("d"), dayAccountInfo);
-                string xf_zhifubao = (Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Alipay).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.AlipayWap).ToString("d"), dayAccountInfo))).ToString("F2");
-                string xf_weixin = (Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.WeiXin).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.WeiXinWap).ToString("d"), dayAccountInfo))).ToString("F2");
-                string xf_qiafeijizhang = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.WalletOffline).ToString("d"), dayAccountInfo);
+                string xf_zhifubao = (Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online_WAP).ToString("d"), dayAccountInfo))).ToString("F2");
+                string xf_weixin = (Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_NATIVE).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_H5).ToString("d"), dayAccountInfo))).ToString("F2");
+                string xf_qiafeijizhang = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
                 string xf_wallet = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
-                string xf_jck = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.JCK).ToString("d"), dayAccountInfo);
+                string xf_jck = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.PointCard).ToString("d"), dayAccountInfo);
                 string xf_voucher = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Voucher).ToString("d"), dayAccountInfo);
-                string xf_hunan = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.GroupBuy).ToString("d"), dayAccountInfo);
+                string xf_hunan = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Huodaofukuan).ToString("d"), dayAccountInfo);
 
                 //进出口明细
                 string jck_cash = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d"), dayAccountInfo);
                 string jck_mostercard = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.MasterCard).ToString("d"), dayAccountInfo);
                 string jck_debitcard = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.DebitCard).ToString("d"), dayAccountInfo);
-                string jck_zhifubao = (Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Alipay).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.AlipayWap).ToString("d"), dayAccountInfo))).ToString("F2");
-                string jck_weixin = (Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.WeiXin).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.WeiXinWap).ToString("d"), dayAccountInfo))).ToString("F2");
-                string jck_qiafeijizhang = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.WalletOffline).ToString("d"), dayAccountInfo);
+                string jck_zhifubao = (Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online_WAP).ToString("d"), dayAccountInfo))).ToString("F2");
+                string jck_weixin = (Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_NATIVE).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_H5).ToString("d"), dayAccountInfo))).ToString("F2");
+                string jck_qiafeijizhang = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
                 string jck_wallet = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
-                string jck_jck = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.JCK).ToString("d"), dayAccountInfo);
+                string jck_jck = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.PointCard).ToString("d"), dayAccountInfo);
                 string jck_voucher = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Voucher).ToString("d"), dayAccountInfo);
 
                 //提现明细
                 string tx_cash = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d"), dayAccountInfo);
                 string tx_mostercard = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.MasterCard).ToString("d"), dayAccountInfo);
                 string tx_debitcard = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.DebitCard).ToString("d"), dayAccountInfo);
-                string tx_zhifubao = (Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Alipay).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.AlipayWap).ToString("d"), dayAccountInfo))).ToString("F2");
-                string tx_weixin = (Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.WeiXin).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.WeiXinWap).ToString("d"), dayAccountInfo))).ToString("F2");
-                string tx_qiafeijizhang = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.WalletOffline).ToString("d"), dayAccountInfo);
+                string tx_zhifubao = (Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online_WAP).ToString("d"), dayAccountInfo))).ToString("F2");
+                string tx_weixin = (Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_NATIVE).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_H5).ToString("d"), dayAccountInfo))).ToString("F2");
+                string tx_qiafeijizhang = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
                 string tx_wallet = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
-                string tx_jck = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.JCK).ToString("d"), dayAccountInfo);
+                string tx_jck = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.PointCard).ToString("d"), dayAccountInfo);
                 string tx_voucher = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Voucher).ToString("d"), dayAccountInfo);
 
                 span_operatorName.InnerHtml = dayAccountInfo.Operator_Name;
@@ -249,7 +249,7 @@ namespace PRINENOR.Modules.Membershop.consume
         {
             // Biz_Type is compared as the enum's integer value in text form, in the same way as
             // the payment code.
-            PRINENOR.Modules.Membershop.Core.Models.DayAccount.DayAccountItemInfo dayAccountItemInfo = dayAccountInfo.Items.Find(item => item.PayType_Code == payTypeCode && item.Biz_Type == ((int)DayAccountItemBizType.Recharge).ToString("d"));
+            PRINENOR.Modules.Membershop.Core.Models.DayAccount.DayAccountItemInfo dayAccountItemInfo = dayAccountInfo.Items.Find(item => item.PayType_Code == payTypeCode && item.Biz_Type == ((int)DayAccountItemBizType.CZSK).ToString("d"));
             if (dayAccountItemInfo == null)
             {
                 return ("0.00");
@@ -269,7 +269,7 @@ namespace PRINENOR.Modules.Membershop.consume
         /// <returns></returns>
         private string Get_Xf_MX(string payTypeCode, PRINENOR.Modules.Membershop.Core.Models.DayAccount.DayAccountInfo dayAccountInfo)
         {
-            PRINENOR.Modules.Membershop.Core.Models.DayAccount.DayAccountItemInfo dayAccountItemInfo = dayAccountInfo.Items.Find(item => item.PayType_Code == payTypeCode && item.Biz_Type == ((int)DayAccountItemBizType.Consume).ToString("d"));
+            PRINENOR.Modules.Membershop.Core.Models.DayAccount.DayAccountItemInfo dayAccountItemInfo = dayAccountInfo.Items.Find(item => item.PayType_Code == payTypeCode && item.Biz_Type == ((int)DayAccountItemBizType.XFSK).ToString("d"));
             if (dayAccountItemInfo == null)
             {
                 return ("0.00");
@@ -289,7 +289,7 @@ namespace PRINENOR.Modules.Membershop.consume
         /// <returns></returns>
         private string Get_Jck_MX(string payTypeCode, PRINENOR.Modules.Membershop.Core.Models.DayAccount.DayAccountInfo dayAccountInfo)
         {
-            PRINENOR.Modules.Membershop.Core.Models.DayAccount.DayAccountItemInfo dayAccountItemInfo = dayAccountInfo.Items.Find(item => item.PayType_Code == payTypeCode && item.Biz_Type == ((int)DayAccountItemBizType.TradeBuy).ToString("d"));
+            PRINENOR.Modules.Membershop.Core.Models.DayAccount.DayAccountItemInfo dayAccountItemInfo = dayAccountInfo.Items.Find(item => item.PayType_Code == payTypeCode && item.Biz_Type == ((int)DayAccountItemBizType.XFSK).ToString("d"));
             if (dayAccountItemInfo == null)
             {
                 return ("0.00");
@@ -308,7 +308,7 @@ namespace PRINENOR.Modules.Membershop.consume
         /// <returns></returns>
         private string Get_Tx_MX(string payTypeCode, PRINENOR.Modules.Membershop.Core.Models.DayAccount.DayAccountInfo dayAccountInfo)
         {
-            PRINENOR.Modules.Membershop.Core.Models.DayAccount.DayAccountItemInfo dayAccountItemInfo = dayAccountInfo.Items.Find(item => item.PayType_Code == payTypeCode && item.Biz_Type == ((int)DayAccountItemBizType.Withdrawals).ToString("d"));
+            PRINENOR.Modules.Membershop.Core.Models.DayAccount.DayAccountItemInfo dayAccountItemInfo = dayAccountInfo.Items.Find(item => item.PayType_Code == payTypeCode && item.Biz_Type == ((int)DayAccountItemBizType.Tx).ToString("d"));
             if (dayAccountItemInfo == null)
             {
                 return ("0.00");

@@ -15,10 +15,8 @@ using PRINENOR.Utils;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
 
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Modules.Membershop.Core.Entities;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
-using PRINENOR.Modules.Membershop.Core.Business.SaleAnalyse;
 
 namespace PRINENOR.Modules.Membershop.consume
 {

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using PRINENOR.FX.WebBase;
 
 using PRINENOR.Utils;
-using PRINENOR.Utils.FileTools;
 
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
@@ -19,10 +18,8 @@ using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
 
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Modules.Membershop.Core.Entities;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
-using PRINENOR.Modules.Membershop.Core.Business.SaleAnalyse;
 
 using ChargeItem = PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem;
 
@@ -97,7 +94,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 //**生成基础查询条件  
                 IfSearch = false;
                 //只显示 启用的项目（其中Status =1（正常使用中））、项目类型为(会员2 和通用1)、排除一些无用的项目
-                SqlCondition = "Status='" + DictDataStatus.Enabled.ToString("d") + "' AND (Item_Type='" + ChargeItem.ItemType.ITEM_MEMBER.ToString("d") + "' OR Item_Type='" + ChargeItem.ItemType.ITEM_COMMON.ToString("d") + "') AND Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002' AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000')";
+                SqlCondition = "Status='" + DictDataStatus.Enabled.ToString("d") + "' AND (Item_Type='" + ChargeItem.ItemType.ServiceItem.ToString("d") + "' OR Item_Type='" + ChargeItem.ItemType.Product.ToString("d") + "') AND Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002' AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000')";
 
                 //查询条件加载
                 string keyWords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
@@ -166,7 +163,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 string categoryCode = SecurityHelper.FiltrateSqlInjectionCharacters(context.GetStringFromQueryString("category"));
                 if (!string.IsNullOrEmpty(categoryCode))
                 {
-                    ChargeItemCategoryInfo categoryInfo = ChargeItemCategory.GetEntity(categoryCode);
+                    ChargeItemCategoryInfo categoryInfo = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetEntity(categoryCode);
 
                     //如果是最后一级，则按其查询
                     if (categoryInfo.IsLastNode == YesNo.Yes.ToString("d"))
@@ -177,7 +174,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     else//如果不是，则依次查询它的所有子类
                     {
                         List<string> categoryList = new List<string>();
-                        DataTable categories = ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + categoryCode + "%|'", "Order_Index ASC");
+                        DataTable categories = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + categoryCode + "%|'", "Order_Index ASC");
                         foreach (DataRow row in categories.Rows)
                         {
                             string subCategoryCode = row["Category_Code"].ToString();
@@ -281,7 +278,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 try
                 {
                     string errorInfo = null;
-                    if (!chargeItem.Delete(int.Parse(ids), ref errorInfo))
+                    if (!chargeItem.Delete(int.Parse(ids), out errorInfo))
                     {
                         result = "删除失败：" + errorInfo;
                     }
@@ -332,7 +329,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 {
                     try
                     {
-                        if (!chargeItem.UpdateStatus(rid, DictDataStatus.Disaled.ToString("d")))
+                        if (!chargeItem.UpdateStatus(rid, DictDataStatus.Disabled.ToString("d")))
                         {
                             cnt_update_fail++;
                         }
@@ -403,7 +400,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     }
                     else if (col.ColumnName == "Status")
                     {
-                        newRow[col.ColumnName] = DictDataStatusConverter.Convert_Value_ToText(row[col.ColumnName].ToString());
+                        newRow[col.ColumnName] = PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatusConverter.Convert_Value_ToText(row[col.ColumnName].ToString());
                     }
                 }
 
@@ -495,7 +492,7 @@ namespace PRINENOR.Modules.Membershop.consume
         public void LoadChargeItemCategories()
         {
             //绑定项目分类数据
-            ChargeItemCategory.GetDropdownList(ddlCategory, "项目分类", "", true, true);
+            PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDropdownList(ddlCategory, "项目分类", "", true, true);
         }
 
         #endregion

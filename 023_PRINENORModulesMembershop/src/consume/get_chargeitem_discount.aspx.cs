@@ -3,13 +3,11 @@ using System;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Business.Sale;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.Membershop.Core.Business.Member;
 
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
-using PRINENOR.BizComponents.SystemBasic.Entities.Services;
 
 
 namespace PRINENOR.Modules.Membershop.consume

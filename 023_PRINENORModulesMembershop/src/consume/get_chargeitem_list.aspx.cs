@@ -11,11 +11,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core;
-using VA.Data;
-using VA.Entities;
-using VA.UPMS.API;
 using PRINENOR.Utils;
-using VA.Utils.AdvPager;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Membershop.Core;
@@ -23,10 +19,8 @@ using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
-using PRINENOR.BizComponents.Member.DataInterface;
 using PRINENOR.BizComponents.Member.Entities;
 using PRINENOR.BizComponents.Member.Entities.Models;
-using PRINENOR.BizComponents.Member.Entities.Params;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 
@@ -45,7 +39,7 @@ namespace PRINENOR.Modules.Membershop.consume
         protected System.Web.UI.WebControls.HiddenField hfCurrPage;
 
         public string keywords_ToolTip = "编码/名称/拼音码";
-        private ChargeItem chargeItem = new ChargeItem();
+        private PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem chargeItem = new PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem();
 
         private void Page_Load(object sender, System.EventArgs e)
         {
@@ -57,7 +51,7 @@ namespace PRINENOR.Modules.Membershop.consume
 
                 base.IfSearch = false;
                 base.SqlCondition = "Status='" + ((int)DictDataStatus.Normal).ToString("d")
-                         + "' AND (Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Service).ToString("d") + "' OR Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.NoChargeService).ToString("d") + "') AND Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002'"
+                         + "' AND (Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem).ToString("d") + "' OR Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem).ToString("d") + "') AND Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002'"
                          + " AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000')";
 
                 string keywords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
@@ -72,7 +66,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 string categoryCode = SecurityHelper.FiltrateSqlInjectionCharacters(context.GetStringFromQueryString("category"));
                 if (!string.IsNullOrEmpty(categoryCode))
                 {
-                    ChargeItemCategoryInfo categoryEntity = ChargeItemCategory.GetEntity(categoryCode);
+                    ChargeItemCategoryInfo categoryEntity = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetEntity(categoryCode);
                     if (categoryEntity.IsLastNode == ((int)YesNo.Yes).ToString("d"))//最后一层节点，直接按当前节点查询
                     {
                         base.SqlCondition += " AND Category_Code='" + EscapeSqlLiteral(categoryCode) + "'";
@@ -81,7 +75,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     else//如果是非最后一层节点，则按当前及所有子节点查询
                     {
                         List<string> listNodes = new List<string>();
-                        DataTable lastNodeTable = ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + EscapeSqlLiteral(categoryCode) + "%|'", "Order_Index ASC");
+                        DataTable lastNodeTable = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + EscapeSqlLiteral(categoryCode) + "%|'", "Order_Index ASC");
                         foreach (DataRow row in lastNodeTable.Rows)
                         {
                             string nodeCode = row["Category_Code"].ToString();
@@ -114,7 +108,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 string orderBy = "INPUT_CODE ASC";
 
                 DataTable dt = chargeItem.GetDataList(currPage, PageSize, SqlCondition, orderBy);
-                BindDataAndPager(currPage, dt, PRINENOR.Controls.Pager.Stlye.List);
+                BindDataAndPager(currPage, dt, PRINENOR.Controls.Pager.Stlye.SIMPLE);
                 return true;
             }
             catch (Exception Err)
@@ -174,7 +168,7 @@ namespace PRINENOR.Modules.Membershop.consume
         public void LoadChargeItemCategories()
         {
             //“项目分类”下拉框数据初始化
-            ChargeItemCategory.GetDropdownList(this.ddlCategory, "项目分类", "", true, true);
+            PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDropdownList(this.ddlCategory, "项目分类", "", true, true);
         }
 
         #region 自定义函数

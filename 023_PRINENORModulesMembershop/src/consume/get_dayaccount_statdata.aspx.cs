@@ -67,7 +67,7 @@ namespace PRINENOR.Modules.Membershop.consume
 
            //shop_code及员工EmployeeID需要传入
            
-            WalletCharge walletChargeBiz = new WalletCharge();
+            PRINENOR.Modules.Membershop.Core.Business.Charge.WalletCharge walletChargeBiz = new PRINENOR.Modules.Membershop.Core.Business.Charge.WalletCharge();
             WalletWithdraw walletWithdrawBiz = new WalletWithdraw();
             PointCardCharge pointCardChargeBiz = new PointCardCharge();
             ChargeMaster chargeMasterBiz = new ChargeMaster();
@@ -76,7 +76,7 @@ namespace PRINENOR.Modules.Membershop.consume
             // Only this shop's and this employee's rows that are still NotSettled are counted, so
             // takings already handed over drop out. Each filter is built the same way in every
             // section below.
-            DataTable walletCharges = walletChargeBiz.GetDataList("Shop_Code='" + SqlEscape(ShopCode) + "' AND Operator_Code='" + SqlEscape(EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettled.ToString("d") + "'", "RID ASC");
+            DataTable walletCharges = walletChargeBiz.GetDataList("Shop_Code='" + SqlEscape(ShopCode) + "' AND Operator_Code='" + SqlEscape(EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'", "RID ASC");
             foreach (DataRow charge in walletCharges.Rows)
             {
 
@@ -89,12 +89,12 @@ namespace PRINENOR.Modules.Membershop.consume
 
                 // A row whose Bill_Type is neither charge nor refund adds to no count, but its
                 // amount still goes into the pay-type item below.
-                if (billType == BillType.ChargeBill.ToString("d"))
+                if (billType == BillType.NormalBill.ToString("d"))
                 {
                     dayAccountInfo.Czsk_Amount += payAmount;
                     dayAccountInfo.Czsk_Count += 1;
                 }
-                if (billType == BillType.RefundBill.ToString("d"))
+                if (billType == BillType.CXBill.ToString("d"))
                 {
                     // Refunds are negated before being added. A refund row stored as -30.00 adds
                     // 30.00 here, and czhj later shows Czsk_Amount minus Cztk_Amount.
@@ -104,14 +104,14 @@ namespace PRINENOR.Modules.Membershop.consume
                 // Each pay type has at most one item per biz type. This WallerCharge item receives
                 // the raw Pay_Amount of both charges and refunds, so it nets them by their stored
                 // sign instead of negating them.
-                DayAccountItemInfo findItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.WallerCharge.ToString("d"));
+                DayAccountItemInfo findItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.CZSK.ToString("d"));
                 if (findItem == null)
                 {
                     DayAccountItemInfo yjDayAccountItem = new DayAccountItemInfo();
                     yjDayAccountItem.PayType_Code = payTypeCode;
                     yjDayAccountItem.PayType_Name = payTypeName;
                     yjDayAccountItem.Yj_Amount = payAmount;
-                    yjDayAccountItem.Biz_Type = DayAccountItemBizType.WallerCharge.ToString("d");
+                    yjDayAccountItem.Biz_Type = DayAccountItemBizType.CZSK.ToString("d");
                     dayAccountInfo.Items.Add(yjDayAccountItem);
                 }
                 else
@@ -128,7 +128,7 @@ namespace PRINENOR.Modules.Membershop.consume
             #endregion
 
             #region 统计消费明细
-            string where = "Shop_Code='" + SqlEscape(ShopCode) + "' AND Operator_Code='" + SqlEscape(EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettled.ToString("d") + "'";
+            string where = "Shop_Code='" + SqlEscape(ShopCode) + "' AND Operator_Code='" + SqlEscape(EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
             {
                 //本次消费支付项目列表
                 DataTable paymentitems = chargeMasterBiz.GetPaymentDataList(where, "Charge_ID ASC");
@@ -141,15 +141,15 @@ namespace PRINENOR.Modules.Membershop.consume
 
                     // The consumption amount totals follow the same sign rule as top-ups: refunds
                     // are negated here, but the pay-type item below takes the raw amount.
-                    if (billType == BillType.ChargeBill.ToString("d"))
+                    if (billType == BillType.NormalBill.ToString("d"))
                     {
                         dayAccountInfo.Xfsk_Amount += payAmount;
                     }
-                    if (billType == BillType.RefundBill.ToString("d"))
+                    if (billType == BillType.CXBill.ToString("d"))
                     {
                         dayAccountInfo.Xftk_Amount += payAmount * -1;
                     }
-                    DayAccountItemInfo findItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.EmployeeCharge.ToString("d"));
+                    DayAccountItemInfo findItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.JCKXSSK.ToString("d"));
 
                     if (findItem == null)
                     {
@@ -159,7 +159,7 @@ namespace PRINENOR.Modules.Membershop.consume
                         // by code only and keep an empty name.
                         yjDayAccountItem.PayType_Name = "";
                         yjDayAccountItem.Yj_Amount = payAmount;
-                        yjDayAccountItem.Biz_Type = DayAccountItemBizType.EmployeeCharge.ToString("d");
+                        yjDayAccountItem.Biz_Type = DayAccountItemBizType.JCKXSSK.ToString("d");
                         dayAccountInfo.Items.Add(yjDayAccountItem);
                     }
                     else
@@ -178,11 +178,11 @@ namespace PRINENOR.Modules.Membershop.consume
                     decimal discount = Convert.ToDecimal(charge["Discounts"]);
                     int costPoints =Convert.ToInt32(charge["Cost_Points"]);
 
-                    if (billType == BillType.ChargeBill.ToString("d"))
+                    if (billType == BillType.NormalBill.ToString("d"))
                     {
                         dayAccountInfo.Xfsk_Count += 1;
                     }
-                    if (billType == BillType.RefundBill.ToString("d"))
+                    if (billType == BillType.CXBill.ToString("d"))
                     {
                         dayAccountInfo.Xftk_Count += 1;
                     }
@@ -197,7 +197,7 @@ namespace PRINENOR.Modules.Membershop.consume
 
             #region 统计计次卡消费储值明细
             {
-                string where1 = "Shop_Code='" + SqlEscape(ShopCode) + "' AND Operator_Code='" + SqlEscape(EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettled.ToString("d") + "'";
+                string where1 = "Shop_Code='" + SqlEscape(ShopCode) + "' AND Operator_Code='" + SqlEscape(EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
                 DataTable pointCardCharges = pointCardChargeBiz.GetDataList(where1, "RID ASC");
                 foreach (DataRow charge in pointCardCharges.Rows)
                 {
@@ -211,24 +211,24 @@ namespace PRINENOR.Modules.Membershop.consume
                     // Prepaid-card sales and refunds follow the same sign rule as top-ups: the
                     // negated amount goes to Jckxstk_Amount, and the raw amount goes to the
                     // pay-type item.
-                    if (billType == BillType.ChargeBill.ToString("d"))
+                    if (billType == BillType.NormalBill.ToString("d"))
                     {
                         dayAccountInfo.Jckxssk_Amount += payAmount;
                         dayAccountInfo.Jckxssk_Count += 1;
                     }
-                    if (billType == BillType.RefundBill.ToString("d"))
+                    if (billType == BillType.CXBill.ToString("d"))
                     {
                         dayAccountInfo.Jckxstk_Amount += payAmount * -1;
                         dayAccountInfo.Jckxstk_Count += 1;
                     }
-                    DayAccountItemInfo findItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.PrecardCharge.ToString("d"));
+                    DayAccountItemInfo findItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.JCKXSSK.ToString("d"));
                     if (findItem == null)
                     {
                         DayAccountItemInfo yjDayAccountItem = new DayAccountItemInfo();
                         yjDayAccountItem.PayType_Code = payTypeCode;
                         yjDayAccountItem.PayType_Name = payTypeName;
                         yjDayAccountItem.Yj_Amount = payAmount;
-                        yjDayAccountItem.Biz_Type = DayAccountItemBizType.PrecardCharge.ToString("d");
+                        yjDayAccountItem.Biz_Type = DayAccountItemBizType.JCKXSSK.ToString("d");
                         dayAccountInfo.Items.Add(yjDayAccountItem);
                     }
                     else
@@ -240,7 +240,7 @@ namespace PRINENOR.Modules.Membershop.consume
             #endregion
             #region 统计提现数据
             {
-                string where1 = "Shop_Code='" + SqlEscape(ShopCode) + "' AND Operator_Code='" + SqlEscape(EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettled.ToString("d") + "'";
+                string where1 = "Shop_Code='" + SqlEscape(ShopCode) + "' AND Operator_Code='" + SqlEscape(EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
                 DataTable withdrawItems = walletWithdrawBiz.GetDataList(where1, "RID ASC");
                 foreach (DataRow withDraw in withdrawItems.Rows)
                 {
@@ -253,14 +253,14 @@ namespace PRINENOR.Modules.Membershop.consume
                     dayAccountInfo.Tx_Count += 1;
                     // Withdrawal items are kept apart from the other biz types so that Get_Tx_MX
                     // and the subtraction below only see withdrawals.
-                    DayAccountItemInfo findItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.WithDraw.ToString("d"));
+                    DayAccountItemInfo findItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.Tx.ToString("d"));
                     if (findItem == null)
                     {
                         DayAccountItemInfo yjDayAccountItem = new DayAccountItemInfo();
                         yjDayAccountItem.PayType_Code = payTypeCode;
                         yjDayAccountItem.PayType_Name = payTypeName;
                         yjDayAccountItem.Yj_Amount = withDrawAmount;
-                        yjDayAccountItem.Biz_Type = DayAccountItemBizType.WithDraw.ToString("d");
+                        yjDayAccountItem.Biz_Type = DayAccountItemBizType.Tx.ToString("d");
                         dayAccountInfo.Items.Add(yjDayAccountItem);
                     }
                     else
@@ -281,7 +281,7 @@ namespace PRINENOR.Modules.Membershop.consume
             {
                 // Only withdrawal items reduce the Yj_ totals. Top-up, consumption and
                 // prepaid-card items increase them.
-                if (item.Biz_Type == DayAccountItemBizType.WithDraw.ToString("d"))
+                if (item.Biz_Type == DayAccountItemBizType.Tx.ToString("d"))
                 {
                     #region 计算提现汇总
                     //提现金额
@@ -297,15 +297,15 @@ namespace PRINENOR.Modules.Membershop.consume
                     {
                         dayAccountInfo.Yj_DebitCard -= item.Yj_Amount;
                     }
-                    else if (item.PayType_Code == PayType.AliPay.ToString("d") || item.PayType_Code == PayType.BarCode.ToString("d"))
+                    else if (item.PayType_Code == PayType.Zhifubao_Offline.ToString("d") || item.PayType_Code == PayType.Zhifubao_F2FTM.ToString("d"))
                     {
                         dayAccountInfo.Yj_Zhifubao -= item.Yj_Amount;
                     }
-                    else if (item.PayType_Code == PayType.WeixinPay.ToString("d") || item.PayType_Code == PayType.MicroPay.ToString("d"))
+                    else if (item.PayType_Code == PayType.Weixin_Offline.ToString("d") || item.PayType_Code == PayType.Weixin_MICROPAY.ToString("d"))
                     {
                         dayAccountInfo.Yj_Weixin -= item.Yj_Amount;
                     }
-                    else if (item.PayType_Code == PayType.WalletPay.ToString("d"))
+                    else if (item.PayType_Code == PayType.Wallet.ToString("d"))
                     {
                         dayAccountInfo.Yj_PointCard -= item.Yj_Amount;
                     }
@@ -313,7 +313,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     {
                         dayAccountInfo.Yj_Voucher -= item.Yj_Amount;
                     }
-                    else if (item.PayType_Code == PayType.YukaConsume.ToString("d"))
+                    else if (item.PayType_Code == PayType.Point.ToString("d"))
                     {
                         dayAccountInfo.Yj_Point -= item.Yj_Amount;
                     }
@@ -334,15 +334,15 @@ namespace PRINENOR.Modules.Membershop.consume
                     {
                         dayAccountInfo.Yj_DebitCard += item.Yj_Amount;
                     }
-                    else if (item.PayType_Code == PayType.AliPay.ToString("d") || item.PayType_Code == PayType.BarCode.ToString("d"))
+                    else if (item.PayType_Code == PayType.Zhifubao_Offline.ToString("d") || item.PayType_Code == PayType.Zhifubao_F2FTM.ToString("d"))
                     {
                         dayAccountInfo.Yj_Zhifubao += item.Yj_Amount;
                     }
-                    else if (item.PayType_Code == PayType.WeixinPay.ToString("d") || item.PayType_Code == PayType.MicroPay.ToString("d"))
+                    else if (item.PayType_Code == PayType.Weixin_Offline.ToString("d") || item.PayType_Code == PayType.Weixin_MICROPAY.ToString("d"))
                     {
                         dayAccountInfo.Yj_Weixin += item.Yj_Amount;
                     }
-                    else if (item.PayType_Code == PayType.WalletPay.ToString("d"))
+                    else if (item.PayType_Code == PayType.Wallet.ToString("d"))
                     {
                         dayAccountInfo.Yj_PointCard += item.Yj_Amount;
                     }
@@ -350,7 +350,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     {
                         dayAccountInfo.Yj_Voucher += item.Yj_Amount;
                     }
-                    else if (item.PayType_Code == PayType.YukaConsume.ToString("d"))
+                    else if (item.PayType_Code == PayType.Point.ToString("d"))
                     {
                         dayAccountInfo.Yj_Point += item.Yj_Amount;
                     }
@@ -394,43 +394,43 @@ namespace PRINENOR.Modules.Membershop.consume
             string cz_debitcard = Get_Cz_MX(PayType.DebitCard.ToString("d"), dayAccountInfo);
             // The Zhifubao figure adds the AliPay item and the BarCode item. Each one is "0.00"
             // when it does not exist, so the parse cannot fail.
-            string cz_zhifubao = (decimal.Parse(Get_Cz_MX(PayType.AliPay.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Cz_MX(PayType.BarCode.ToString("d"), dayAccountInfo))).ToString("F2");
-            string cz_weixin = (decimal.Parse(Get_Cz_MX(PayType.WeixinPay.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Cz_MX(PayType.MicroPay.ToString("d"), dayAccountInfo))).ToString("F2");
+            string cz_zhifubao = (decimal.Parse(Get_Cz_MX(PayType.Zhifubao_Offline.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Cz_MX(PayType.Zhifubao_F2FTM.ToString("d"), dayAccountInfo))).ToString("F2");
+            string cz_weixin = (decimal.Parse(Get_Cz_MX(PayType.Weixin_Offline.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Cz_MX(PayType.Weixin_MICROPAY.ToString("d"), dayAccountInfo))).ToString("F2");
             // The wallet column reads Prestore items. Pay types that a row never used come out as
             // "0.00".
-            string cz_wallet = Get_Cz_MX(PayType.Prestore.ToString("d"), dayAccountInfo);
-            string cz_qianfeijizhang = Get_Cz_MX(PayType.Qzkrechage.ToString("d"), dayAccountInfo);
+            string cz_wallet = Get_Cz_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
+            string cz_qianfeijizhang = Get_Cz_MX(PayType.Qianfeijizhang.ToString("d"), dayAccountInfo);
             // The jck column reads WalletPay items, which the totals loop above files under
             // Yj_PointCard.
-            string cz_jck = Get_Cz_MX(PayType.WalletPay.ToString("d"), dayAccountInfo);
+            string cz_jck = Get_Cz_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
             string cz_voucher = Get_Cz_MX(PayType.Voucher.ToString("d"), dayAccountInfo);
             string xf_cash = Get_Xf_MX(PayType.Cash.ToString("d"), dayAccountInfo);
             string xf_mastercard = Get_Xf_MX(PayType.MasterCard.ToString("d"), dayAccountInfo);
             string xf_debitcard = Get_Xf_MX(PayType.DebitCard.ToString("d"), dayAccountInfo);
-            string xf_zhifubao = (decimal.Parse(Get_Xf_MX(PayType.AliPay.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Xf_MX(PayType.BarCode.ToString("d"), dayAccountInfo))).ToString("F2");
-            string xf_weixin = (decimal.Parse(Get_Xf_MX(PayType.WeixinPay.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Xf_MX(PayType.MicroPay.ToString("d"), dayAccountInfo))).ToString("F2");
-            string xf_wallet = Get_Xf_MX(PayType.Prestore.ToString("d"), dayAccountInfo);
-            string xf_qianfeijizhang = Get_Xf_MX(PayType.Qzkrechage.ToString("d"), dayAccountInfo);
-            string xf_jck = Get_Xf_MX(PayType.WalletPay.ToString("d"), dayAccountInfo);
+            string xf_zhifubao = (decimal.Parse(Get_Xf_MX(PayType.Zhifubao_Offline.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Xf_MX(PayType.Zhifubao_F2FTM.ToString("d"), dayAccountInfo))).ToString("F2");
+            string xf_weixin = (decimal.Parse(Get_Xf_MX(PayType.Weixin_Offline.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Xf_MX(PayType.Weixin_MICROPAY.ToString("d"), dayAccountInfo))).ToString("F2");
+            string xf_wallet = Get_Xf_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
+            string xf_qianfeijizhang = Get_Xf_MX(PayType.Qianfeijizhang.ToString("d"), dayAccountInfo);
+            string xf_jck = Get_Xf_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
             string xf_voucher = Get_Xf_MX(PayType.Voucher.ToString("d"), dayAccountInfo);
-            string xf_point = Get_Xf_MX(PayType.YukaConsume.ToString("d"), dayAccountInfo);
+            string xf_point = Get_Xf_MX(PayType.Point.ToString("d"), dayAccountInfo);
             string jck_cash = Get_Jck_MX(PayType.Cash.ToString("d"), dayAccountInfo);
             string jck_mastercard = Get_Jck_MX(PayType.MasterCard.ToString("d"), dayAccountInfo);
             string jck_debitcard = Get_Jck_MX(PayType.DebitCard.ToString("d"), dayAccountInfo);
-            string jck_zhifubao = (decimal.Parse(Get_Jck_MX(PayType.AliPay.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Jck_MX(PayType.BarCode.ToString("d"), dayAccountInfo))).ToString("F2");
-            string jck_weixin = (decimal.Parse(Get_Jck_MX(PayType.WeixinPay.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Jck_MX(PayType.MicroPay.ToString("d"), dayAccountInfo))).ToString("F2");
-            string jck_wallet = Get_Jck_MX(PayType.Prestore.ToString("d"), dayAccountInfo);
-            string jck_qianfeijizhang = Get_Jck_MX(PayType.Qzkrechage.ToString("d"), dayAccountInfo);
-            string jck_jck = Get_Jck_MX(PayType.WalletPay.ToString("d"), dayAccountInfo);
+            string jck_zhifubao = (decimal.Parse(Get_Jck_MX(PayType.Zhifubao_Offline.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Jck_MX(PayType.Zhifubao_F2FTM.ToString("d"), dayAccountInfo))).ToString("F2");
+            string jck_weixin = (decimal.Parse(Get_Jck_MX(PayType.Weixin_Offline.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Jck_MX(PayType.Weixin_MICROPAY.ToString("d"), dayAccountInfo))).ToString("F2");
+            string jck_wallet = Get_Jck_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
+            string jck_qianfeijizhang = Get_Jck_MX(PayType.Qianfeijizhang.ToString("d"), dayAccountInfo);
+            string jck_jck = Get_Jck_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
             string jck_voucher = Get_Jck_MX(PayType.Voucher.ToString("d"), dayAccountInfo);
             string tx_cash = Get_Tx_MX(PayType.Cash.ToString("d"), dayAccountInfo);
             string tx_mastercard = Get_Tx_MX(PayType.MasterCard.ToString("d"), dayAccountInfo);
             string tx_debitcard = Get_Tx_MX(PayType.DebitCard.ToString("d"), dayAccountInfo);
-            string tx_zhifubao = (decimal.Parse(Get_Tx_MX(PayType.AliPay.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Tx_MX(PayType.BarCode.ToString("d"), dayAccountInfo))).ToString("F2");
-            string tx_weixin = (decimal.Parse(Get_Tx_MX(PayType.WeixinPay.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Tx_MX(PayType.MicroPay.ToString("d"), dayAccountInfo))).ToString("F2");
-            string tx_wallet = Get_Tx_MX(PayType.Prestore.ToString("d"), dayAccountInfo);
-            string tx_qianfeijizhang = Get_Tx_MX(PayType.Qzkrechage.ToString("d"), dayAccountInfo);
-            string tx_jck = Get_Tx_MX(PayType.WalletPay.ToString("d"), dayAccountInfo);
+            string tx_zhifubao = (decimal.Parse(Get_Tx_MX(PayType.Zhifubao_Offline.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Tx_MX(PayType.Zhifubao_F2FTM.ToString("d"), dayAccountInfo))).ToString("F2");
+            string tx_weixin = (decimal.Parse(Get_Tx_MX(PayType.Weixin_Offline.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Tx_MX(PayType.Weixin_MICROPAY.ToString("d"), dayAccountInfo))).ToString("F2");
+            string tx_wallet = Get_Tx_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
+            string tx_qianfeijizhang = Get_Tx_MX(PayType.Qianfeijizhang.ToString("d"), dayAccountInfo);
+            string tx_jck = Get_Tx_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
             string tx_voucher = Get_Tx_MX(PayType.Voucher.ToString("d"), dayAccountInfo);
 
             // Net cash is top-ups plus consumption plus prepaid-card sales minus withdrawals. For
@@ -561,7 +561,7 @@ namespace PRINENOR.Modules.Membershop.consume
         /// </summary>
         private string Get_Cz_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
         {
-            DayAccountItemInfo getItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.WallerCharge.ToString("d"));
+            DayAccountItemInfo getItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.CZSK.ToString("d"));
             if (getItem == null)
             {
                 return "0.00";
@@ -576,7 +576,7 @@ namespace PRINENOR.Modules.Membershop.consume
         /// </summary>
         private string Get_Xf_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
         {
-            DayAccountItemInfo getItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.EmployeeCharge.ToString("d"));
+            DayAccountItemInfo getItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.JCKXSSK.ToString("d"));
             if (getItem == null)
             {
                 return "0.00";
@@ -591,7 +591,7 @@ namespace PRINENOR.Modules.Membershop.consume
         /// </summary>
         private string Get_Jck_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
         {
-            DayAccountItemInfo getItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.PrecardCharge.ToString("d"));
+            DayAccountItemInfo getItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.JCKXSSK.ToString("d"));
             if (getItem == null)
             {
                 return "0.00";
@@ -607,7 +607,7 @@ namespace PRINENOR.Modules.Membershop.consume
         /// </summary>
         private string Get_Tx_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
         {
-            DayAccountItemInfo getItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.WithDraw.ToString("d"));
+            DayAccountItemInfo getItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.Tx.ToString("d"));
             if (getItem == null)
             {
                 return "0.00";

@@ -6,7 +6,6 @@ using System.Web.UI.HtmlControls;
 
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core;
-using PRINENOR.Modules.Membershop.Core.Entities;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 

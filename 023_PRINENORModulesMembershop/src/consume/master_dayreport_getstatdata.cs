@@ -153,7 +153,7 @@ namespace PRINENOR.Modules.Membershop.consume
 			int resultMegerCount = 0;
 
 			//充值业务类
-			WalletCharge dal_WalletCharge = new WalletCharge();
+			PRINENOR.Modules.Membershop.Core.Business.Charge.WalletCharge dal_WalletCharge = new PRINENOR.Modules.Membershop.Core.Business.Charge.WalletCharge();
 			WalletWithdraw dal_WalletWithdraw = new WalletWithdraw();
 			PointCardCharge dal_PointCardCharge = new PointCardCharge();
 			ChargeMaster dal_ChargeMaster = new ChargeMaster();
@@ -163,10 +163,10 @@ namespace PRINENOR.Modules.Membershop.consume
 			Member.GetTotalAccountBalance("Shop_Code='" + shopCode + "' AND Create_Type='1'", out totalBalance);
 
 			//累计新增会员,扫码新增和线下新增
-			resultNewMemberCount = Member.GetMemberDataListCnt("Shop_Code='" + shopCode + "' AND Create_Date>='" + beginDate + "' AND Create_Date<'" + endDate + "' AND Create_Type='" + ((int)CreateType.Normal).ToString("d") + "'");
-			resultMegerCount = Member.GetMemberDataListCnt("Create_Date>='" + beginDate + "' AND Create_Date<'" + endDate + "' AND Create_Type='" + ((int)CreateType.Merge).ToString("d") + "'");
+			resultNewMemberCount = Member.GetMemberDataListCnt("Shop_Code='" + shopCode + "' AND Create_Date>='" + beginDate + "' AND Create_Date<'" + endDate + "' AND Create_Type='" + ((int)CreateType.CreateInShop).ToString("d") + "'");
+			resultMegerCount = Member.GetMemberDataListCnt("Create_Date>='" + beginDate + "' AND Create_Date<'" + endDate + "' AND Create_Type='" + ((int)CreateType.CreateInShop).ToString("d") + "'");
 
-            DataTable dt_tab_chargeWallet = dal_WalletCharge.GetDataList("Shop_Code='" + shopCode + "' AND Charge_Date>='" + beginDate + "' AND Charge_Date<'" + endDate + "' AND Charge_Type='" + ((int)ChargeType.SHOP).ToString("d") + "' ", "RID ASC");
+            DataTable dt_tab_chargeWallet = dal_WalletCharge.GetDataList("Shop_Code='" + shopCode + "' AND Charge_Date>='" + beginDate + "' AND Charge_Date<'" + endDate + "' AND Charge_Type='" + ((int)ChargeType.ChargeByOperator).ToString("d") + "' ", "RID ASC");
 			foreach (DataRow dr in dt_tab_chargeWallet.Rows)
 			{
 				decimal payAmount = Convert.ToDecimal(dr["Pay_Amount"]);
@@ -176,20 +176,20 @@ namespace PRINENOR.Modules.Membershop.consume
 				string payTypeCode = dr["PayType_Code"].ToString();
 				string payTypeName = dr["PayType_Name"].ToString();
 				//充值收款
-				if (billType == ((int)BillType.CONSUME).ToString("d"))
+				if (billType == ((int)BillType.NormalBill).ToString("d"))
 				{
 					dayAccountInfo.Czsk_Amount += payAmount;
 					dayAccountInfo.Czsk_Count += 1;
 				}
 				//充值退款
-				if (billType == ((int)BillType.REFUND).ToString("d"))
+				if (billType == ((int)BillType.CXBill).ToString("d"))
 				{
 					dayAccountInfo.Cztk_Amount += (payAmount * -1);
 					dayAccountInfo.Cztk_Count += 1;
 				}
 				//YJInfo
 				DayAccountItemInfo czdayAccountItemInfo = dayAccountInfo.Items.Find(
-					delegate(DayAccountItemInfo arg) { return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Recharge).ToString("d"); }
+					delegate(DayAccountItemInfo arg) { return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.CZSK).ToString("d"); }
 					);
 				if (czdayAccountItemInfo == null)
 				{//新增
@@ -197,7 +197,7 @@ namespace PRINENOR.Modules.Membershop.consume
 					info_y.PayType_Code = payTypeCode;
 					info_y.PayType_Name = payTypeName;
 					info_y.Yj_Amount = payAmount;
-					info_y.Biz_Type = ((int)DayAccountItemBizType.Recharge).ToString("d");
+					info_y.Biz_Type = ((int)DayAccountItemBizType.CZSK).ToString("d");
 					dayAccountInfo.Items.Add(info_y);
 
 				}
@@ -220,18 +220,18 @@ namespace PRINENOR.Modules.Membershop.consume
 				string billStatus = dr["Bill_Status"].ToString();
 				string payTypeCode = dr["PayType_Code"].ToString();
 				//消费收款
-				if (billType == ((int)BillType.CONSUME).ToString("d"))
+				if (billType == ((int)BillType.NormalBill).ToString("d"))
 				{
 					dayAccountInfo.Xfsk_Amount += payAmount;
 				}
 				//消费退款
-				if (billType == ((int)BillType.REFUND).ToString("d"))
+				if (billType == ((int)BillType.CXBill).ToString("d"))
 				{
 					dayAccountInfo.Xftk_Amount += (payAmount * -1);
 				}
 				//YJInfo
 				DayAccountItemInfo czdayAccountItemInfo = dayAccountInfo.Items.Find(
-					delegate(DayAccountItemInfo arg) { return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Consume).ToString("d"); }
+					delegate(DayAccountItemInfo arg) { return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.XFSK).ToString("d"); }
 					);
 				if (czdayAccountItemInfo == null)
 				{//新增
@@ -239,7 +239,7 @@ namespace PRINENOR.Modules.Membershop.consume
 					info_y.PayType_Code = payTypeCode;
 					info_y.PayType_Name = "";
 					info_y.Yj_Amount = payAmount;
-					info_y.Biz_Type = ((int)DayAccountItemBizType.Consume).ToString("d");
+					info_y.Biz_Type = ((int)DayAccountItemBizType.XFSK).ToString("d");
 					dayAccountInfo.Items.Add(info_y);
 
 				}
@@ -258,12 +258,12 @@ namespace PRINENOR.Modules.Membershop.consume
 				decimal discount_amount = Convert.ToDecimal(dr["Discounts"]);
 				int cost_points = Convert.ToInt32(dr["Cost_Points"]);
 				//消费收款
-				if (billType == ((int)BillType.CONSUME).ToString("d"))
+				if (billType == ((int)BillType.NormalBill).ToString("d"))
 				{
 					dayAccountInfo.Xfsk_Count += 1;
 				}
 				//消费退款
-				if (billType == ((int)BillType.REFUND).ToString("d"))
+				if (billType == ((int)BillType.CXBill).ToString("d"))
 				{
 					dayAccountInfo.Xftk_Count += 1;
 				}
@@ -283,20 +283,20 @@ namespace PRINENOR.Modules.Membershop.consume
 				string payTypeCode = dr["PayType_Code"].ToString();
 				string payTypeName = dr["PayType_Name"].ToString();
 				//充值收款
-				if (billType == ((int)BillType.CONSUME).ToString("d"))
+				if (billType == ((int)BillType.NormalBill).ToString("d"))
 				{
 					dayAccountInfo.Jckxssk_Amount += payAmount;
 					dayAccountInfo.Jckxssk_Count += 1;
 				}
 				//充值退款
-				if (billType == ((int)BillType.REFUND).ToString("d"))
+				if (billType == ((int)BillType.CXBill).ToString("d"))
 				{
 					dayAccountInfo.Jckxstk_Amount += (payAmount * -1);
 					dayAccountInfo.Jckxstk_Count += 1;
 				}
 				//YJInfo
 				DayAccountItemInfo czdayAccountItemInfo = dayAccountInfo.Items.Find(
-					delegate(DayAccountItemInfo arg) { return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.OtherIncome).ToString("d"); }
+					delegate(DayAccountItemInfo arg) { return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.JCKXSSK).ToString("d"); }
 					);
 				if (czdayAccountItemInfo == null)
 				{//新增
@@ -304,7 +304,7 @@ namespace PRINENOR.Modules.Membershop.consume
 					info_y.PayType_Code = payTypeCode;
 					info_y.PayType_Name = payTypeName;
 					info_y.Yj_Amount = payAmount;
-					info_y.Biz_Type = ((int)DayAccountItemBizType.OtherIncome).ToString("d");
+					info_y.Biz_Type = ((int)DayAccountItemBizType.JCKXSSK).ToString("d");
 					dayAccountInfo.Items.Add(info_y);
 
 				}
@@ -327,7 +327,7 @@ namespace PRINENOR.Modules.Membershop.consume
 				dayAccountInfo.Tx_Count += 1;
 				//YJInfo
 				DayAccountItemInfo wlwDayAccountItemInfo = dayAccountInfo.Items.Find(
-					delegate(DayAccountItemInfo arg) { return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Withdraw).ToString("d"); }
+					delegate(DayAccountItemInfo arg) { return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Tx).ToString("d"); }
 					);
 				if (wlwDayAccountItemInfo == null)
 				{//新增
@@ -335,7 +335,7 @@ namespace PRINENOR.Modules.Membershop.consume
 					info_y.PayType_Code = payTypeCode;
 					info_y.PayType_Name = payTypeName;
 					info_y.Yj_Amount = withdrawAmount;
-					info_y.Biz_Type = ((int)DayAccountItemBizType.Withdraw).ToString("d");
+					info_y.Biz_Type = ((int)DayAccountItemBizType.Tx).ToString("d");
 					dayAccountInfo.Items.Add(info_y);
 
 				}
@@ -357,35 +357,35 @@ namespace PRINENOR.Modules.Membershop.consume
             foreach (DayAccountItemInfo item in dayAccountInfo.Items)
             {
                 //卡券计算为负数
-                if (item.Biz_Type == ((int)DayAccountItemBizType.Withdraw).ToString("d"))
+                if (item.Biz_Type == ((int)DayAccountItemBizType.Tx).ToString("d"))
                 {
-                    if (item.PayType_Code == ((int)PayType.CASH).ToString("d")) dayAccountInfo.Yj_Cash -= item.Yj_Amount;
-                    else if (item.PayType_Code == ((int)PayType.MASTERCARD).ToString("d")) dayAccountInfo.Yj_MasterCard -= item.Yj_Amount;
-                    else if (item.PayType_Code == ((int)PayType.DEBTCARD).ToString("d")) dayAccountInfo.Yj_DebitCard -= item.Yj_Amount;
-                    else if (item.PayType_Code == ((int)PayType.ALIPAY_API).ToString("d") || item.PayType_Code == ((int)PayType.ALIPAY_SCAN).ToString("d")) dayAccountInfo.Yj_Zhifubao -= item.Yj_Amount;
-                    else if (item.PayType_Code == ((int)PayType.WEIXIN_PAY).ToString("d") || item.PayType_Code == ((int)PayType.WX_API).ToString("d")) dayAccountInfo.Yj_Weixin -= item.Yj_Amount;
-                    else if (item.PayType_Code == ((int)PayType.POINTCARD).ToString("d")) dayAccountInfo.Yj_PointCard -= item.Yj_Amount;
-                    else if (item.PayType_Code == ((int)PayType.VOUCHER).ToString("d")) dayAccountInfo.Yj_Voucher -= item.Yj_Amount;
-                    else if (item.PayType_Code == ((int)PayType.INTEGRAL).ToString("d")) dayAccountInfo.Yj_Point -= item.Yj_Amount;
+                    if (item.PayType_Code == ((int)PayType.Cash).ToString("d")) dayAccountInfo.Yj_Cash -= item.Yj_Amount;
+                    else if (item.PayType_Code == ((int)PayType.MasterCard).ToString("d")) dayAccountInfo.Yj_MasterCard -= item.Yj_Amount;
+                    else if (item.PayType_Code == ((int)PayType.DebitCard).ToString("d")) dayAccountInfo.Yj_DebitCard -= item.Yj_Amount;
+                    else if (item.PayType_Code == ((int)PayType.Zhifubao_Offline).ToString("d") || item.PayType_Code == ((int)PayType.Zhifubao_F2FTM).ToString("d")) dayAccountInfo.Yj_Zhifubao -= item.Yj_Amount;
+                    else if (item.PayType_Code == ((int)PayType.Weixin_Offline).ToString("d") || item.PayType_Code == ((int)PayType.Weixin_MICROPAY).ToString("d")) dayAccountInfo.Yj_Weixin -= item.Yj_Amount;
+                    else if (item.PayType_Code == ((int)PayType.PointCard).ToString("d")) dayAccountInfo.Yj_PointCard -= item.Yj_Amount;
+                    else if (item.PayType_Code == ((int)PayType.Voucher).ToString("d")) dayAccountInfo.Yj_Voucher -= item.Yj_Amount;
+                    else if (item.PayType_Code == ((int)PayType.Point).ToString("d")) dayAccountInfo.Yj_Point -= item.Yj_Amount;
                 }
                 else
                 {
-					if (item.PayType_Code == ((int)PayType.CASH).ToString("d")) dayAccountInfo.Yj_Cash += item.Yj_Amount;
-					else if (item.PayType_Code == ((int)PayType.MASTERCARD).ToString("d")) dayAccountInfo.Yj_MasterCard += item.Yj_Amount;
-					else if (item.PayType_Code == ((int)PayType.DEBTCARD).ToString("d")) dayAccountInfo.Yj_DebitCard += item.Yj_Amount;
-					else if (item.PayType_Code == ((int)PayType.ALIPAY_API).ToString("d") || item.PayType_Code == ((int)PayType.ALIPAY_SCAN).ToString("d")) dayAccountInfo.Yj_Zhifubao += item.Yj_Amount;
-					else if (item.PayType_Code == ((int)PayType.WEIXIN_PAY).ToString("d") || item.PayType_Code == ((int)PayType.WX_API).ToString("d")) dayAccountInfo.Yj_Weixin += item.Yj_Amount;
-					else if (item.PayType_Code == ((int)PayType.POINTCARD).ToString("d")) dayAccountInfo.Yj_PointCard += item.Yj_Amount;
-					else if (item.PayType_Code == ((int)PayType.VOUCHER).ToString("d")) dayAccountInfo.Yj_Voucher += item.Yj_Amount;
-					else if (item.PayType_Code == ((int)PayType.INTEGRAL).ToString("d")) dayAccountInfo.Yj_Point += item.Yj_Amount;
+					if (item.PayType_Code == ((int)PayType.Cash).ToString("d")) dayAccountInfo.Yj_Cash += item.Yj_Amount;
+					else if (item.PayType_Code == ((int)PayType.MasterCard).ToString("d")) dayAccountInfo.Yj_MasterCard += item.Yj_Amount;
+					else if (item.PayType_Code == ((int)PayType.DebitCard).ToString("d")) dayAccountInfo.Yj_DebitCard += item.Yj_Amount;
+					else if (item.PayType_Code == ((int)PayType.Zhifubao_Offline).ToString("d") || item.PayType_Code == ((int)PayType.Zhifubao_F2FTM).ToString("d")) dayAccountInfo.Yj_Zhifubao += item.Yj_Amount;
+					else if (item.PayType_Code == ((int)PayType.Weixin_Offline).ToString("d") || item.PayType_Code == ((int)PayType.Weixin_MICROPAY).ToString("d")) dayAccountInfo.Yj_Weixin += item.Yj_Amount;
+					else if (item.PayType_Code == ((int)PayType.PointCard).ToString("d")) dayAccountInfo.Yj_PointCard += item.Yj_Amount;
+					else if (item.PayType_Code == ((int)PayType.Voucher).ToString("d")) dayAccountInfo.Yj_Voucher += item.Yj_Amount;
+					else if (item.PayType_Code == ((int)PayType.Point).ToString("d")) dayAccountInfo.Yj_Point += item.Yj_Amount;
                 }
             }
 
 			//线上新增会员
-			saleOnlineInfo.NewMemberCount = Member.GetMemberDataListCnt("Create_Date>='" + beginDate + "' AND Create_Date<'" + endDate + "' AND Create_Type='" + ((int)CreateType.Online).ToString("d") + "'");
+			saleOnlineInfo.NewMemberCount = Member.GetMemberDataListCnt("Create_Date>='" + beginDate + "' AND Create_Date<'" + endDate + "' AND Create_Type='" + ((int)CreateType.CreateOnPortal).ToString("d") + "'");
 
 			//线上会员充值
-			DataTable dt_tab_onlinechargeWallet = dal_WalletCharge.GetDataList("Charge_Date>='" + beginDate + "' AND Charge_Date<'" + endDate + "' AND Charge_Type='" + ((int)ChargeType.ONLINE).ToString("d") + "' ", "RID ASC");
+			DataTable dt_tab_onlinechargeWallet = dal_WalletCharge.GetDataList("Charge_Date>='" + beginDate + "' AND Charge_Date<'" + endDate + "' AND Charge_Type='" + ((int)ChargeType.ChargeByPayOnline).ToString("d") + "' ", "RID ASC");
 			foreach (DataRow dr in dt_tab_onlinechargeWallet.Rows)
 			{
 				decimal payAmount = Convert.ToDecimal(dr["Pay_Amount"]);
@@ -438,7 +438,7 @@ namespace PRINENOR.Modules.Membershop.consume
 				saleOnlineInfo.RequestWithdrawAmount += withdrawAmount;
 			}
 
-			DataTable dt_tab_withdrawinfo = new WithdrawRequest().GetDataList("Process_Date>='" + beginDate + "' AND Process_Date<'" + endDate + "' AND Status='" + ((int)Status.Pass).ToString("d") + "'", "RID ASC");
+			DataTable dt_tab_withdrawinfo = new WithdrawRequest().GetDataList("Process_Date>='" + beginDate + "' AND Process_Date<'" + endDate + "' AND Status='" + ((int)Status.Approved).ToString("d") + "'", "RID ASC");
 			foreach (DataRow dr in dt_tab_withdrawinfo.Rows)
 			{
 				//保存每门店每个线上提现支付类型的金额
@@ -449,7 +449,7 @@ namespace PRINENOR.Modules.Membershop.consume
 
 			#region 分类销售
 			Stat dal_Stat = new Stat();
-			DataTable dt_tab_fenleixiaoshou = dal_Stat.Get_Fenleixiaoshou_DataList("Shop_Code='" + shopCode + "' AND Operate_Date>='" + beginDate + "' AND Operate_Date<'" + endDate + "' AND (Charge_Biz_Type='" + ((int)ChargeBizType.SALE).ToString("d") + "' OR Charge_Biz_Type='" + ((int)ChargeBizType.ORDER).ToString("d") + "' OR Charge_Biz_Type='" + ((int)ChargeBizType.PARTORDER).ToString("d") + "')");
+			DataTable dt_tab_fenleixiaoshou = dal_Stat.Get_Fenleixiaoshou_DataList("Shop_Code='" + shopCode + "' AND Operate_Date>='" + beginDate + "' AND Operate_Date<'" + endDate + "' AND (Charge_Biz_Type='" + ((int)ChargeBizType.NormalConsumeCharge).ToString("d") + "' OR Charge_Biz_Type='" + ((int)ChargeBizType.SimpleConsumeCharge).ToString("d") + "' OR Charge_Biz_Type='" + ((int)ChargeBizType.ServiceRenewCharge).ToString("d") + "')");
 			Dictionary<string, decimal> dic_ProductCategory = new Dictionary<string, decimal>();
 			foreach (DataRow dr in dt_tab_fenleixiaoshou.Rows)
             {
@@ -468,7 +468,7 @@ namespace PRINENOR.Modules.Membershop.consume
 		private string Get_Cz_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
 		{
 			DayAccountItemInfo czdayAccountItemInfo = dayAccountInfo.Items.Find(
-					delegate (DayAccountItemInfo arg) { return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Recharge).ToString("d"); }
+					delegate (DayAccountItemInfo arg) { return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.CZSK).ToString("d"); }
 					);
 			if (czdayAccountItemInfo == null)
 			{
@@ -483,7 +483,7 @@ namespace PRINENOR.Modules.Membershop.consume
 		private string Get_Xf_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
 		{
 			DayAccountItemInfo czdayAccountItemInfo = dayAccountInfo.Items.Find(
-					delegate (DayAccountItemInfo arg) { return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Consume).ToString("d"); }
+					delegate (DayAccountItemInfo arg) { return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.XFSK).ToString("d"); }
 					);
 			if (czdayAccountItemInfo == null)
 			{
@@ -498,7 +498,7 @@ namespace PRINENOR.Modules.Membershop.consume
 		private string Get_Jck_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
 		{
 			DayAccountItemInfo czdayAccountItemInfo = dayAccountInfo.Items.Find(
-					delegate (DayAccountItemInfo arg) { return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.OtherIncome).ToString("d"); }
+					delegate (DayAccountItemInfo arg) { return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.JCKXSSK).ToString("d"); }
 					);
 			if (czdayAccountItemInfo == null)
 			{
@@ -513,7 +513,7 @@ namespace PRINENOR.Modules.Membershop.consume
 		private string Get_Tx_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
 		{
 			DayAccountItemInfo czdayAccountItemInfo = dayAccountInfo.Items.Find(
-					delegate (DayAccountItemInfo arg) { return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Withdraw).ToString("d"); }
+					delegate (DayAccountItemInfo arg) { return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Tx).ToString("d"); }
 					);
 			if (czdayAccountItemInfo == null)
 			{

@@ -68,7 +68,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 base.IfSearch = false;
 
                 //构建查询条件
-                base.SqlCondition = "Shop_Code='" + base.ShopCode + "' AND Charge_Biz_Type='" + ConsumeChargeEnums.ChargeBizType.Package.ToString("d") + "'";
+                base.SqlCondition = "Shop_Code='" + base.ShopCode + "' AND Charge_Biz_Type='" + ConsumeChargeEnums.ChargeBizType.PointCardConsumeCharge.ToString("d") + "'";
                 base.OrderBy = "Charge_ID DESC";
 
                 string keywords = null;
@@ -186,7 +186,7 @@ namespace PRINENOR.Modules.Membershop.consume
 
                         if (!string.IsNullOrEmpty(dayaccountid))
                         {
-                            if (dayaccountflag == OperatorSettleAccountFlag.HaveSettleBalance.ToString("d"))
+                            if (dayaccountflag == OperatorSettleAccountFlag.SettleAccounted.ToString("d"))
                             {
                                 int settleAccountID;
                                 if (int.TryParse(dayaccountid, out settleAccountID))
@@ -213,7 +213,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 decimal multi_total_discounts = 0.0m;
                 decimal multi_total_charges = 0.0m;
                 decimal multi_total_payamount = 0.0m;
-                this.chargeBook.GetTotalCharges(base.SqlCondition, ref multi_total_costs, ref multi_total_discounts, ref multi_total_charges, ref multi_total_payamount);
+                this.chargeBook.GetTotalCharges(base.SqlCondition, out multi_total_costs, out multi_total_discounts, out multi_total_charges, out multi_total_payamount);
                 this.TotalCosts = multi_total_costs;
                 this.TotalDiscounts = multi_total_discounts;
                 this.TotalCharges = multi_total_charges;
@@ -288,7 +288,7 @@ namespace PRINENOR.Modules.Membershop.consume
                         string executeError = null;
                         PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge consumeCharge = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge();
                         bool result = consumeCharge.CXBill(int.Parse(ids), base.EmployeeID, base.EmployeeName,
-                            userid, username, base.ShopCode, xzmemo, ordercausecode, base.SystemConfig, ref bizNo, ref executeError);
+                            userid, username, base.ShopCode, xzmemo, ordercausecode, base.SystemConfig, out bizNo, out executeError);
                         if (!result)
                         {
                             this.result = base.CreateServerActResult("撤单失败：" + executeError, false);

@@ -28,7 +28,7 @@ namespace PRINENOR.Modules.Membershop.consume
         protected System.Web.UI.WebControls.HiddenField txtWaiter_hiddenValue;
         protected System.Web.UI.WebControls.HiddenField hfVerifyPassword;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
         protected System.Web.UI.WebControls.CheckBox ckbNotify;
         protected PRINENOR.Controls.TextBox txtPassword;
         protected PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
@@ -153,7 +153,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     }
 
                     objInfo.Remark = objInfo.PointCard_Name + "，划次数量:" + objInfo.PointCard_ConsumeQuantity;
-                    objInfo.Customer_Type = ((int)PRINENOR.Modules.Membershop.Core.Enums.CustomerType.MemberCustomer).ToString("d");
+                    objInfo.Customer_Type = ((int)PRINENOR.Modules.Membershop.Core.Enums.CustomerType.Member).ToString("d");
 
                     PointCardInfo cardInfo = new PointCard().GetEntity(memberPointCardInfo.PointCard_ID, true);
                     if (cardInfo == null || string.IsNullOrEmpty(cardInfo.PointCard_ID))
@@ -187,15 +187,15 @@ namespace PRINENOR.Modules.Membershop.consume
                     string itemWhere = "Item_Code IN (" + itemCodes + ")";
 
                     DataTable allChargeItemDt = new PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem().GetDataList(itemWhere, "RID ASC");
-                    List<ChargeItemInfo> itemList = new List<ChargeItemInfo>();
-                    ChargeItemInfo item1 = null;
+                    List<PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo> itemList = new List<PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo>();
+                    PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo item1 = null;
 
                     decimal totalItemCost = 0;//项目累积总成本
                     decimal totalItemCharge = 0;//项目累积总售价
 
                     foreach (PointCardChargeItemInfo item in cardInfo.ChargeItems)
                     {
-                        item1 = new ChargeItemInfo();
+                        item1 = new PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo();
 
                         //写入类别信息
                         DataRow[] rows = allChargeItemDt.Select("Item_Code='" + item.Item_Code + "'");
@@ -363,8 +363,8 @@ namespace PRINENOR.Modules.Membershop.consume
                 #region 执行收费业务
                 try
                 {
-                    objInfo.Charge_Biz_Type = ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.PointCardCountCharge).ToString("d");
-                    objInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettled).ToString("d");
+                    objInfo.Charge_Biz_Type = ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.PointCardConsumeCharge).ToString("d");
+                    objInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d");
                     objInfo.Operate_Date = DateTime.Now;
                     objInfo.Operator_Code = base.EmployeeID;
                     objInfo.Operator_Name = base.EmployeeName;

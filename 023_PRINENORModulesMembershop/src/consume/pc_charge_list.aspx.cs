@@ -72,7 +72,7 @@ namespace PRINENOR.Modules.Membershop.consume
                             base.IfSearch = false;
 
                             base.SqlCondition = "Shop_Code='" + base.ShopCode + "' AND Charge_Biz_Type='" +
-                                                          ((int)ConsumeCharge.ChargeBizType.PointCardCountCharge).ToString("d") + "'";
+                                                          ((int)ConsumeCharge.ChargeBizType.PointCardConsumeCharge).ToString("d") + "'";
                             base.OrderBy = "Charge_ID DESC";
 
                             #region 查询默认
@@ -200,7 +200,7 @@ namespace PRINENOR.Modules.Membershop.consume
                                     //如果选择已结账并输入了日结单号
                                     int dayAccountIdValue;
                                     if (!string.IsNullOrEmpty(dayaccountid)
-                                        && dayaccountflag == ((int)OperatorSettleAccountFlag.Settled).ToString("d")
+                                        && dayaccountflag == ((int)OperatorSettleAccountFlag.SettleAccounted).ToString("d")
                                         && int.TryParse(dayaccountid, out dayAccountIdValue))
                                     {
                                         base.SqlCondition += " AND Settle_Account_ID=" + dayAccountIdValue;

@@ -11,7 +11,6 @@ using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 using PRINENOR.Modules.Membershop.Core.Models.Consume;
 using PRINENOR.Modules.Membershop.Core.Models.Customer;
-using PRINENOR.Modules.Membershop.Core.Models.Transaction;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Enums.Transaction;
@@ -41,7 +40,7 @@ namespace PRINENOR.Modules.Membershop.consume
                         {
                             string bizNo = SecurityHelper.FiltrateSqlInjectionCharacters(Request.Form["bizNo"]);
                             string bizNoLiteral = (bizNo ?? string.Empty).Replace("'", "''");
-                            DataTable dt = charge.GetDataList("Shop_Code='" + ShopCode + "' AND Bill_Status='" + BillStatus.Commited.ToString("d") + "' AND Bill_Type='" + BillType.CONSUME.ToString("d") + "' AND BizNo LIKE '%" + bizNoLiteral + "%'", "Charge_ID DESC");
+                            DataTable dt = charge.GetDataList("Shop_Code='" + ShopCode + "' AND Bill_Status='" + BillStatus.Normal.ToString("d") + "' AND Bill_Type='" + BillType.NormalBill.ToString("d") + "' AND BizNo LIKE '%" + bizNoLiteral + "%'", "Charge_ID DESC");
                             int rtnCnt = dt.Rows.Count;
                             if (rtnCnt == 0)//消费单无效
                             {
@@ -241,7 +240,7 @@ namespace PRINENOR.Modules.Membershop.consume
             }
             try
             {
-                ConsumeCharge consumeChargeBLL = new ConsumeCharge();
+                PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge consumeChargeBLL = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge();
                 bool  b=consumeChargeBLL.CXBill(transID, operatorCode,operatorName,  handlerCode, handlerName, ShopCode, cxReason, actType, SystemConfig, out cxBizNo, out errorInfo);
                 if (b)
                 {

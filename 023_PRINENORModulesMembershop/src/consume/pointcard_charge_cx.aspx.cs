@@ -34,7 +34,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 {
                     case "getInfo":
                         string bizNo = SecurityHelper.FiltrateSqlInjectionCharacters(Request.Form["bizNo"]);
-                        DataTable charges = charge.GetDataList("Shop_Code='" + ShopCode + "' AND Bill_Status='" + ((int)BillStatus.交易成功).ToString("d") + "' AND Bill_Type='" + ((int)BillType.消费退货).ToString("d") + "' AND BizNo LIKE '%" + bizNo + "%'", "Charge_ID DESC");
+                        DataTable charges = charge.GetDataList("Shop_Code='" + ShopCode + "' AND Bill_Status='" + ((int)BillStatus.Normal).ToString("d") + "' AND Bill_Type='" + ((int)BillType.NormalBill).ToString("d") + "' AND BizNo LIKE '%" + bizNo + "%'", "Charge_ID DESC");
                         int count = charges.Rows.Count;
 
                         if (count == 0)

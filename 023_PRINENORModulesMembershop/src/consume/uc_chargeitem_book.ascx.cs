@@ -34,17 +34,17 @@ namespace PRINENOR.Modules.Membershop.consume
             {
                 // 类别列表
                 dtbCategoryAll = category.GetDataList(
-                    "Status='" + ((int)DictDataStatus.Valid).ToString("d") + "'" +
-                          " AND Item_Type<>'" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.基础卡).ToString("d") + "'",
+                    "Status='" + ((int)DictDataStatus.Enabled).ToString("d") + "'" +
+                          " AND Item_Type<>'" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem).ToString("d") + "'",
                     "Category_Code ASC");
 
                 // 列出所有服务项目(费用明细)
                 dtbChargeItemAll = chargeItem.GetDataList(
                         "Item_Code<>'00000'" +
                         " AND Item_Code<>'00001' " +
-                        " AND Item_Type<>'" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.基础卡).ToString("d") + "' " +
+                        " AND Item_Type<>'" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem).ToString("d") + "' " +
                         " AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000')" +
-                        " AND Status='" + ((int)DictDataStatus.Valid).ToString("d") + "'",
+                        " AND Status='" + ((int)DictDataStatus.Enabled).ToString("d") + "'",
                         "Input_Code ASC");
 
                 rpChargeItemCategory.DataSource = dtbCategoryAll;

@@ -6,12 +6,12 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs;
-using PRINENOR.Modules.Membershop.Core.Enums.AnnouncementConverter;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Enums.Announcement;
 using PRINENOR.Modules.Membershop.Core.Models.CorporateAffairs;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.Announcement;
+using static PRINENOR.Modules.Membershop.Core.Enums.AnnouncementConverter;
 namespace PRINENOR.Modules.Membershop.corporateaffairs
 {
     /// <summary>
@@ -20,7 +20,7 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
     public partial class announcement_edit : PRINENOR.Modules.Membershop.WebBase.BasePage_Edit
     {
         #region 自定义变量
-        Announcement announcement = new Announcement();
+        PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs.Announcement announcement = new PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs.Announcement();
         public AnnouncementInfo announcementInfo = new AnnouncementInfo();
         public int flag;
         private int RID;
@@ -84,7 +84,7 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                         }
 
                         this.txtTitle.Text = PRINENOR.Utils.StringHelper.HtmlDecode(announcementInfo.Title);
-                        if (announcementInfo.Is_Highlight == ((int)IsHighlight.YES).ToString("d"))
+                        if (announcementInfo.Is_Highlight == ((int)IsHighlight.Yes).ToString("d"))
                         {
                             this.ckbHighlight.Checked = true;
                         }
@@ -92,7 +92,7 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                         {
                             this.ckbHighlight.Checked = false;
                         }
-                        if (announcementInfo.Is_SetTop == ((int)IsSetTop.YES).ToString("d"))
+                        if (announcementInfo.Is_SetTop == ((int)IsSetTop.Yes).ToString("d"))
                         {
                             this.ckbSetTop.Checked = true;
                         }
@@ -101,7 +101,7 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                             this.ckbSetTop.Checked = false;
                         }
                         trRelease.Visible = false;
-                        if (announcementInfo.Status == ((int)Status.Draft).ToString("d") || announcementInfo.Status == ((int)Status.Release).ToString("d"))
+                        if (announcementInfo.Status == ((int)Status.Draft).ToString("d") || announcementInfo.Status == ((int)Status.Released).ToString("d"))
                         {
                             rblStatus.SelectedValue = announcementInfo.Status;
                         }
@@ -130,19 +130,19 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                 announcementInfo.Content =Request.Form["txtContent"];
                 if (Request.Form["ckbHighlight"] != null && Request.Form["ckbHighlight"].ToLower() == "on")
                 {
-                    announcementInfo.Is_Highlight = ((int)IsHighlight.YES).ToString("d");
+                    announcementInfo.Is_Highlight = ((int)IsHighlight.Yes).ToString("d");
                 }
                 else
                 {
-                    announcementInfo.Is_Highlight = ((int)IsHighlight.NO).ToString("d");
+                    announcementInfo.Is_Highlight = ((int)IsHighlight.No).ToString("d");
                 }
                 if (Request.Form["ckbSetTop"] != null && Request.Form["ckbSetTop"].ToLower() == "on")
                 {
-                    announcementInfo.Is_SetTop = ((int)IsSetTop.YES).ToString("d");
+                    announcementInfo.Is_SetTop = ((int)IsSetTop.Yes).ToString("d");
                 }
                 else
                 {
-                    announcementInfo.Is_SetTop = ((int)IsSetTop.NO).ToString("d");
+                    announcementInfo.Is_SetTop = ((int)IsSetTop.No).ToString("d");
                 }
                 announcementInfo.Status =Request.Form["rblStatus"];
 
@@ -170,7 +170,7 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                 announcementInfo.Create_Date = DateTime.Now;
                 announcementInfo.Create_Operator_Code = this.EmployeeID;
                 announcementInfo.Create_Operator_Name = this.EmployeeName;
-                if (announcementInfo.Status == ((int)Status.Release).ToString("d"))
+                if (announcementInfo.Status == ((int)Status.Released).ToString("d"))
                 {
                     announcementInfo.Release_Operator_Code = this.EmployeeID;
                     announcementInfo.Release_Operator_Name = this.EmployeeName;
@@ -184,10 +184,10 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                 }
                 announcementInfo.Release_Shop_Code = this.ShopCode;
                 announcementInfo.Release_Shop_Name = this.ShopName;
-                announcementInfo.Row_State = ((int)RowState.Active).ToString("d");
-                announcementInfo.Announcement_Type = ((int)AnnoucementType.Shop).ToString("d");
+                announcementInfo.Row_State = ((int)RowState.Normal).ToString("d");
+                announcementInfo.Announcement_Type = ((int)AnnoucementType.Huiyuantongzhi).ToString("d");
                 string errorInfo1 = null;
-                bool isSucccess = announcement.Add(announcementInfo, ref errorInfo1);
+                bool isSucccess = announcement.Add(announcementInfo, out errorInfo1);
                 if (isSucccess)
                 {
                     return true;
@@ -232,19 +232,19 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                 announcementInfo.Content = Request.Form["txtContent"];
                 if (Request.Form["ckbHighlight"] != null && Request.Form["ckbHighlight"].ToLower() == "on")
                 {
-                    announcementInfo.Is_Highlight = ((int)IsHighlight.YES).ToString("d");
+                    announcementInfo.Is_Highlight = ((int)IsHighlight.Yes).ToString("d");
                 }
                 else
                 {
-                    announcementInfo.Is_Highlight = ((int)IsHighlight.NO).ToString("d");
+                    announcementInfo.Is_Highlight = ((int)IsHighlight.No).ToString("d");
                 }
                 if (Request.Form["ckbSetTop"] != null && Request.Form["ckbSetTop"].ToLower() == "on")
                 {
-                    announcementInfo.Is_SetTop = ((int)IsSetTop.YES).ToString("d");
+                    announcementInfo.Is_SetTop = ((int)IsSetTop.Yes).ToString("d");
                 }
                 else
                 {
-                    announcementInfo.Is_SetTop = ((int)IsSetTop.NO).ToString("d");
+                    announcementInfo.Is_SetTop = ((int)IsSetTop.No).ToString("d");
                 }
 
                 if (string.IsNullOrEmpty(announcementInfo.Title))
@@ -266,12 +266,12 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
 
             try
             {
-                if (beforeStatus == ((int)Status.Release).ToString("d"))
+                if (beforeStatus == ((int)Status.Released).ToString("d"))
                 {
                     announcementInfo.Last_Edit_Log = this.EmployeeName + "(员工编号：" + this.EmployeeID + ") 于 " + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm") + " 编辑了该公告。";
                 }
                 string errorInfo1 = null;
-                bool isSucccess = announcement.Update(announcementInfo, ref errorInfo1);
+                bool isSucccess = announcement.Update(announcementInfo, out errorInfo1);
                 if (isSucccess)
                 {
                     return true;

@@ -7,12 +7,12 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs;
-using PRINENOR.Modules.Membershop.Core.Enums.AnnouncementConverter;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Enums.Announcement;
 using PRINENOR.Modules.Membershop.Core.Models.CorporateAffairs;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.AnnouncementConverter;
+using static PRINENOR.Modules.Membershop.Core.Enums.Announcement;
 namespace PRINENOR.Modules.Membershop.corporateaffairs
 {
     /// <summary>
@@ -34,7 +34,7 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                 SaveCurrentPageIndex(hfCurrPage);
 
                 this.IfSearch = false;
-                SqlCondition = "Release_Shop_Code='" + this.ShopCode + "' AND Row_State='" + ((int)RowState.Active).ToString("d") + "' AND Announcement_Type='" + ((int)AnnoucementType.Shop).ToString("d") + "'";
+                SqlCondition = "Release_Shop_Code='" + this.ShopCode + "' AND Row_State='" + ((int)RowState.Normal).ToString("d") + "' AND Announcement_Type='" + ((int)AnnoucementType.Huiyuantongzhi).ToString("d") + "'";
 
                 string keywords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
                 if (!string.IsNullOrEmpty(keywords))
@@ -125,7 +125,7 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                         try
                         {
                             string errorinfo = null;
-                            if (!announcement.Delete(int.Parse(ids), ref errorinfo))
+                            if (!announcement.Delete(int.Parse(ids), out errorinfo))
                             {
                                 result = "删除失败：" + errorinfo;
                                 return;
@@ -153,7 +153,7 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                     {
                         try
                         {
-                            if (!announcement.UpdateStatus(id, ((int)Status.Release).ToString("d"), releaseOperatorCode, releaseOperatorName, releaseDate))
+                            if (!announcement.UpdateStatus(id, ((int)Status.Released).ToString("d"), releaseOperatorCode, releaseOperatorName, releaseDate))
                             {
                                 failCount = failCount + 1;
                             }
@@ -180,7 +180,7 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                     {
                         try
                         {
-                            if (!announcement.UpdateStatus(id, ((int)Status.Close).ToString("d"), releaseOperatorCode, releaseOperatorName, releaseDate))
+                            if (!announcement.UpdateStatus(id, ((int)Status.Closed).ToString("d"), releaseOperatorCode, releaseOperatorName, releaseDate))
                             {
                                 failCount = failCount + 1;
                             }

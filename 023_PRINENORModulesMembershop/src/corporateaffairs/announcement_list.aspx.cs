@@ -1,16 +1,13 @@
-using PRINENOR.DataAccess.BaseProvider;
 using System;
 using System.Web;
 using PRINENOR.Utils;
 using System.Data;
-using PRINENOR.FX.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Models;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Models.CorporateAffairs;
 using PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs;
-using PRINENOR.Modules.Membershop.WebBase.Method;
 using PRINENOR.Controls;
 using PRINENOR.FX.WebBase;
 using System.Globalization;

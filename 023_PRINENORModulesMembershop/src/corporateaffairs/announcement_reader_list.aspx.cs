@@ -1,14 +1,11 @@
-using PRINENOR.DataAccess.BaseProvider;
 using System;
 using System.Web;
 using PRINENOR.Utils;
 using System.Data;
-using PRINENOR.FX.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Models;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.WebBase.Method;
 using PRINENOR.Modules.Membershop.Core.Models.CorporateAffairs;
 using PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs;
 using PRINENOR.FX.WebBase;
@@ -104,6 +101,6 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
         }
         #endregion
 
-        Announcement announcement = new Announcement();
+        PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs.Announcement announcement = new PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs.Announcement();
     }
 }

@@ -1,14 +1,11 @@
-using PRINENOR.DataAccess.BaseProvider;
 using System;
 using System.Web;
 using PRINENOR.Utils;
-using PRINENOR.FX.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Models;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.WebBase.Method;
 using PRINENOR.Modules.Membershop.Core.Models.CorporateAffairs;
 using PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs;
 
@@ -50,6 +47,6 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
 
         private int RID;
         public AnnouncementInfo announcementInfo = new AnnouncementInfo();
-        private Announcement announcement = new Announcement();
+        private PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs.Announcement announcement = new PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs.Announcement();
     }
 }

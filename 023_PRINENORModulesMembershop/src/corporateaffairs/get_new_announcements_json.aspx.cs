@@ -1,7 +1,5 @@
-using PRINENOR.DataAccess.BaseProvider;
 using System;
 using System.Web;
-using PRINENOR.FX.Utils;
 using PRINENOR.Utils;
 using System.Data;
 using System.Data.OleDb;

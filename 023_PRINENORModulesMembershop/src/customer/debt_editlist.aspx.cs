@@ -11,11 +11,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Globalization;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core;
-using VA.Data;
-using VA.Entities;
-using VA.UPMS.API;
 using PRINENOR.Utils;
-using VA.Utils.AdvPager;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Membershop.Core;
@@ -24,10 +20,8 @@ using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
-using PRINENOR.BizComponents.Member.DataInterface;
 using PRINENOR.BizComponents.Member.Entities;
 using PRINENOR.BizComponents.Member.Entities.Models;
-using PRINENOR.BizComponents.Member.Entities.Params;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.Customer;
 
@@ -79,7 +73,7 @@ namespace PRINENOR.Modules.Membershop.customer
 
                 if (Request.QueryString["issearch"] == null)//不是从搜索页面返回,也不是提交搜索后刷新页面的
                 {
-                    string defaultRepaiedStatus = ((int)CustomerDebtIsRepaied.N).ToString("d");//默认只显示未结账的记录
+                    string defaultRepaiedStatus = ((int)CustomerDebtIsRepaied.No).ToString("d");//默认只显示未结账的记录
                     txtBeginDate.Text = DateTime.Now.AddYears(-1).ToString("yyyy-MM-dd",CultureInfo.InvariantCulture);//默认显示近一年未结账的记录
                     SqlCondition += " AND Consume_Date>='" + txtBeginDate.Text + "' AND Is_Repaied='" + defaultRepaiedStatus+"'";
                     base.IfSearch = true;
@@ -183,7 +177,7 @@ namespace PRINENOR.Modules.Membershop.customer
                 RdCnt = debt.GetDataListCnt(SqlCondition);
 
                 decimal totalConsumeAmount = 0.0M; 
-                debt.GetTotalConsumeAmount(SqlCondition, ref totalConsumeAmount);
+                debt.GetTotalConsumeAmount(SqlCondition, out totalConsumeAmount);
                 TotalConsumeAmount = totalConsumeAmount;
             }
         }
@@ -380,14 +374,14 @@ namespace PRINENOR.Modules.Membershop.customer
 
         protected string ShowSettleIcon(string key, string ConsumeBizNo, string isRepaied)
         {
-            if (isRepaied != ((int)CustomerDebtIsRepaied.Y).ToString("d"))
+            if (isRepaied != ((int)CustomerDebtIsRepaied.Yes).ToString("d"))
                 return "<a href=\"#\" onclick=\"javascript:settle('" + key + "','" + ConsumeBizNo + "');\"><img src=\"/admin/icons/settle.png\" alt=\"结账\"/></a>";
             return "";
         }
 
         protected string ShowCxSettleIcon(string key, string ConsumeBizNo, string isRepaied)
         {
-            if (isRepaied == ((int)CustomerDebtIsRepaied.Y).ToString("d"))
+            if (isRepaied == ((int)CustomerDebtIsRepaied.Yes).ToString("d"))
                 return "<a href=\"#\" onclick=\"javascript:cxSettle('" + key + "','" + ConsumeBizNo + "');\"><img src=\"/admin/icons/cxsettle.png\" alt=\"撤销结账\"/></a>";
             return "";
         }

@@ -9,26 +9,17 @@ using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
-using PRINENOR.Utils.AppLogger;
 using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.BizComponents.CommonEntities.Enums;
-using PRINENOR.BizComponents.Member.API.Arguments;
-using PRINENOR.BizComponents.Member.API.Enums;
-using PRINENOR.BizComponents.Member.API.Results;
-using PRINENOR.BizComponents.Member.API.Facade;
 using PRINENOR.BizComponents.Member.Entities;
 using PRINENOR.BizComponents.Member.Entities.Enums;
-using PRINENOR.BizComponents.Member.Entities.Results;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 using PRINENOR.Modules.Membershop.Core.Business.Customer;
-using PRINENOR.Modules.Membershop.Core.Business.Stat;
-using PRINENOR.Modules.Membershop.Core.Business.Transaction;
 using PRINENOR.Modules.Membershop.Core.Models;
 using PRINENOR.Modules.Membershop.Core.Models.Basic;
 using PRINENOR.Modules.Membershop.Core.Models.Customer;
-using PRINENOR.Modules.Membershop.Core.Models.Transaction;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Enums;
 
@@ -65,7 +56,7 @@ namespace PRINENOR.Modules.Membershop.customer
                 #region 设置查询条件
                 if (Request.QueryString["issearch"] == null)
                 {
-                    string isRepaied = CustomerDebtIsRepaied.NO.ToString("d");
+                    string isRepaied = CustomerDebtIsRepaied.No.ToString("d");
                     txtBeginDate.Text = DateTime.Now.AddYears(-1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
                     SqlCondition += " AND Consume_Date>='" + txtBeginDate.Text + "' AND Is_Repaied='" + isRepaied + "'";
                     IfSearch = true;

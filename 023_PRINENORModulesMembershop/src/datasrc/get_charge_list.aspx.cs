@@ -12,20 +12,15 @@ using PRINENOR.Modules.Membershop.Core.Models.Consume;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Enums.Transaction;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
-using PRINENOR.Modules.Membershop.Core.Business.Member;
-using PRINENOR.Modules.Membershop.Core.Business.Member.Entities;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
-using PRINENOR.Modules.Membershop.Core.Enums.CardConverter;
-using VA.API.Membership;
 
 using System.Data;
 using System.Globalization;
-using PRINENOR.BizComponents.SystemBasic.DataInterface.Receipt;
 
 using PRINENOR.Modules.Membershop.Core.Business.Charge;
 using PRINENOR.Modules.Membershop.Core.Models.Charge;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
 namespace PRINENOR.Modules.Membershop.datasrc
 {
     public partial class get_charge_list : BasePage_EditList_Pager_NoFresh
@@ -51,8 +46,8 @@ namespace PRINENOR.Modules.Membershop.datasrc
                 base.IfSearch = false;
 
                 // 初始化查询条件
-                base.SqlCondition = "Shop_Code='" + base.ShopCode + "' AND Bill_Status='" + ((int)BillStatus.Verified).ToString("d")
-                                            + "' AND Bill_Type='" + BillType.ConsumeCharge.ToString("d") + "'";
+                base.SqlCondition = "Shop_Code='" + base.ShopCode + "' AND Bill_Status='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.Normal).ToString("d")
+                                            + "' AND Bill_Type='" + BillType.NormalBill.ToString("d") + "'";
 
                 if (Request.QueryString["issearch"] == null)
                 {
@@ -278,10 +273,10 @@ namespace PRINENOR.Modules.Membershop.datasrc
         {
             this.ddlCustomerType.Items.Add(new ListItem("顾客类型", ""));
 
-            System.Array arrType = Enum.GetValues(typeof(CustomerType));
+            System.Array arrType = Enum.GetValues(typeof(PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType));
             foreach (int typeId in arrType)
             {
-                ListItem item = new ListItem(CustomerTypeConverter.Convert_Value_ToText(typeId.ToString()), typeId.ToString());
+                ListItem item = new ListItem(PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter.CustomerTypeConverter.Convert_Value_ToText(typeId.ToString()), typeId.ToString());
                 this.ddlCustomerType.Items.Add(item);
             }
         }

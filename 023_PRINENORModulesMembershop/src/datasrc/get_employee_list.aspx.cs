@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Core.Config.Web;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.WebBase;
@@ -54,7 +53,7 @@ namespace PRINENOR.Modules.Membershop.datasrc
 
                 if (Request.QueryString["issearch"] == null)
                 {
-                    string statusValue = PRINENOR.BizComponents.SystemBasic.Entities.Enums.EmployeeStatus.Y.ToString("d");
+                    string statusValue = PRINENOR.BizComponents.SystemBasic.Entities.Enums.EmployeeStatus.OnTheJob.ToString("d");
                     base.SqlCondition += " AND Status='" + statusValue + "'";
                     base.IfSearch = true;
                     try
@@ -149,7 +148,7 @@ namespace PRINENOR.Modules.Membershop.datasrc
                 {
                     try
                     {
-                        string strStatus = PRINENOR.BizComponents.SystemBasic.Entities.Enums.EmployeeStatus.Y.ToString("d");
+                        string strStatus = PRINENOR.BizComponents.SystemBasic.Entities.Enums.EmployeeStatus.OnTheJob.ToString("d");
                         bool accept = employee.UpdateStatus(id, strStatus);
                         if (!accept)
                         {
@@ -179,7 +178,7 @@ namespace PRINENOR.Modules.Membershop.datasrc
                 {
                     try
                     {
-                        string strStatus = PRINENOR.BizComponents.SystemBasic.Entities.Enums.EmployeeStatus.V.ToString("d");
+                        string strStatus = PRINENOR.BizComponents.SystemBasic.Entities.Enums.EmployeeStatus.OnTheJob.ToString("d");
                         bool accept = employee.UpdateStatus(id, strStatus);
                         if (!accept)
                         {

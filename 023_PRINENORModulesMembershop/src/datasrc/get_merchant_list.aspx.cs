@@ -153,7 +153,7 @@ namespace PRINENOR.Modules.Membershop.datasrc
                     {
                         try
                         {
-                            if (!merchant.UpdateMerchantStatus(id, ((int)DictDataStatus.Disable).ToString("d")))
+                            if (!merchant.UpdateMerchantStatus(id, ((int)DictDataStatus.Disabled).ToString("d")))
                             {
                                 ngCnt++;
                             }

@@ -12,25 +12,20 @@ using PRINENOR.Modules.Membershop.Core.Models.Consume;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Enums.Transaction;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
-using PRINENOR.Modules.Membershop.Core.Business.Member;
-using PRINENOR.Modules.Membershop.Core.Business.Member.Entities;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
-using PRINENOR.Modules.Membershop.Core.Enums.CardConverter;
-using VA.API.Membership;
 
 using System.Data;
 using System.Globalization;
-using PRINENOR.BizComponents.SystemBasic.DataInterface.Receipt;
 
 using PRINENOR.Modules.Membershop.Core.Business.Charge;
 using PRINENOR.Modules.Membershop.Core.Models.Charge;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
 namespace PRINENOR.Modules.Membershop.datasrc
 {
     public partial class get_walletcharge_list : BasePage_EditList_Pager_NoFresh
     {
-        private WalletCharge charge = new WalletCharge();
+        private PRINENOR.Modules.Membershop.Core.Business.Charge.WalletCharge charge = new PRINENOR.Modules.Membershop.Core.Business.Charge.WalletCharge();
 
         /// <summary>
         /// 初始化
@@ -45,8 +40,8 @@ namespace PRINENOR.Modules.Membershop.datasrc
                 base.IfSearch = false;
 
                 // 初始化查询条件
-                base.SqlCondition = "Shop_Code='" + base.ShopCode + "' AND Bill_Status='" + ((int)BillStatus.Verified).ToString("d")
-                                            + "' AND Bill_Type='" + BillType.ConsumeCharge.ToString("d") + "'";
+                base.SqlCondition = "Shop_Code='" + base.ShopCode + "' AND Bill_Status='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.Normal).ToString("d")
+                                            + "' AND Bill_Type='" + BillType.NormalBill.ToString("d") + "'";
 
                 if (Request.QueryString["issearch"] == null)
                 {

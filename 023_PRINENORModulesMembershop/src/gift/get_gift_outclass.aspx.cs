@@ -49,8 +49,8 @@ namespace PRINENOR.Modules.Membershop.gift
             PRINENOR.Modules.Membershop.Core.Business.Gift.OutClass business = new PRINENOR.Modules.Membershop.Core.Business.Gift.OutClass();
 
             string sqlCondition = "IS_Show='1' AND ("
-            + "Owner='" + PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift.InOutClassOwner.Self.ToString("d") + "'"
-            + " OR Owner='" + PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift.InOutClassOwner.Base.ToString("d") + "')";
+            + "Owner='" + PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift.InOutClassOwner.Membershop.ToString("d") + "'"
+            + " OR Owner='" + PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift.InOutClassOwner.Zongbu.ToString("d") + "')";
 
             if (!string.IsNullOrEmpty(keywords))
             {

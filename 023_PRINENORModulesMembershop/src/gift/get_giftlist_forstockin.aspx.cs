@@ -55,7 +55,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 LoadGiftCategories();
                 base.SaveCurrentPageIndex(hfCurrPage);
                 IfSearch = false;
-                SqlCondition = "(Shop_Code='" + ShopCode + "' OR Shop_Code='000') AND Status='" + DictDataStatus.Valid.ToString("d") + "'";
+                SqlCondition = "(Shop_Code='" + ShopCode + "' OR Shop_Code='000') AND Status='" + DictDataStatus.Enabled.ToString("d") + "'";
                 #region
                 string keywords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
 
@@ -97,7 +97,7 @@ namespace PRINENOR.Modules.Membershop.gift
             {               
                 string orderby = "INPUT_CODE ASC";
                 DataTable dt = gift.GetDataList(currPage, this.PageSize, base.SqlCondition, orderby);
-                base.BindDataAndPager(currPage, dt, Stlye.ManyButtonAndTextbox);
+                base.BindDataAndPager(currPage, dt, Stlye.SIMPLE);
                 return true;
             }
             catch (Exception exp)
@@ -179,7 +179,7 @@ namespace PRINENOR.Modules.Membershop.gift
         {
             ddlCategory.Items.Add(new ListItem("礼品分类", ""));
             GiftCategory bll = new GiftCategory();
-            DataTable dt = bll.GetDataList("Status='" + DictDataStatus.Valid.ToString("d") + "'", "Category_Code ASC");
+            DataTable dt = bll.GetDataList("Status='" + DictDataStatus.Enabled.ToString("d") + "'", "Category_Code ASC");
             foreach (DataRow dr in dt.Rows)
             {
                 string dictValue = dr["Category_Code"].ToString();

@@ -135,7 +135,7 @@ namespace PRINENOR.Modules.Membershop.gift
 
                 string identityKey = null;
                 string _errorInfo = null;
-                bool success = category.Add(categoryInfo, true, ref identityKey, ref _errorInfo);
+                bool success = category.Add(categoryInfo, true, out identityKey, out _errorInfo);
                 if (success)
                 {
                     return true;
@@ -199,7 +199,7 @@ namespace PRINENOR.Modules.Membershop.gift
             try
             {
                 string _errorInfo = null;
-                bool success = category.Update(categoryInfo, modifyBeforeRecord, ref _errorInfo);
+                bool success = category.Update(categoryInfo, modifyBeforeRecord, out _errorInfo);
 
                 if (success)
                 {

@@ -90,7 +90,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     try
                     {
                         string errorInfo = null;
-                        if (!categoryObj.Delete(recrd_id, ref errorInfo))
+                        if (!categoryObj.Delete(recrd_id, out errorInfo))
                             result = "删除失败：" + errorInfo;
                         else
                             result = "删除成功！";
@@ -109,7 +109,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     {
                         try
                         {
-                            bool success = categoryObj.UpdateStatus(id, ((int)Enums.DictDataStatus.NORMAL).ToString("d"));
+                            bool success = categoryObj.UpdateStatus(id, ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Enabled).ToString("d"));
                             if (success)
                             {
                                 successCount++;
@@ -134,7 +134,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     {
                         try
                         {
-                            bool success = categoryObj.UpdateStatus(id, ((int)Enums.DictDataStatus.FORBIDDEN).ToString("d"));
+                            bool success = categoryObj.UpdateStatus(id, ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Disabled).ToString("d"));
                             if (success)
                             {
                                 successCount++;

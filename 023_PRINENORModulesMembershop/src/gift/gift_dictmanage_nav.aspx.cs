@@ -6,15 +6,14 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Core.Config.Web;
-using PRINENOR.FX.Core.SystemInfo;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.WebBase;
 
+using static PRINENOR.FX.Core.SystemInfo;
 namespace PRINENOR.Modules.Membershop.gift
 {
-    public class gift_dictmanage_nav : BasePage
+    public class gift_dictmanage_nav : PRINENOR.Modules.Membershop.WebBase.BasePage
     {
         #region 控件声明
         protected HtmlForm Form1;

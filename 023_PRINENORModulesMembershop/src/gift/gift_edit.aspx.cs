@@ -111,7 +111,7 @@ namespace PRINENOR.Modules.Membershop.gift
                         }
                     }
                 }
-                DataTable dtCategory = new GiftCategory().GetDataList("Status='" + ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Enable).ToString("d") + "'", "Category_Code ASC");
+                DataTable dtCategory = new GiftCategory().GetDataList("Status='" + ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Enabled).ToString("d") + "'", "Category_Code ASC");
                 this.ddlCategory.DataSource = dtCategory;
                 this.ddlCategory.DataTextField = "Category_Name";
                 this.ddlCategory.DataValueField = "Category_Code";
@@ -263,13 +263,13 @@ namespace PRINENOR.Modules.Membershop.gift
 
             try
             {
-                this.giftInfo.Status = ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Enable).ToString("d"); //状态
+                this.giftInfo.Status = ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Enabled).ToString("d"); //状态
                 this.giftInfo.Create_Date = DateTime.Now; //创建时间
                 this.giftInfo.Operator_Code = this.EmployeeID; //操作人工号
                 this.giftInfo.Operator_Name = this.EmployeeName; //操作人姓名
 
                 string nRet = null;
-                bool isSuccess = this.gift.Add(this.giftInfo, ref nRet);
+                bool isSuccess = this.gift.Add(this.giftInfo, out nRet);
                 if (isSuccess)
                 {
                     return true;
@@ -386,7 +386,7 @@ namespace PRINENOR.Modules.Membershop.gift
             try
             {
                 string nRet = null;
-                bool isSuccess = gift.Update(this.giftInfo, Item_Name, Item_Type, ref nRet);
+                bool isSuccess = gift.Update(this.giftInfo, Item_Name, Item_Type, out nRet);
                 if (isSuccess)
                 {
                     return true;

@@ -177,7 +177,7 @@ namespace PRINENOR.Modules.Membershop.gift
         {
             try
             {
-                string orderBy = Config.DBConfig.DBVersion == Config.DBVersion.SQL2000 ?
+                string orderBy = PRINENOR.FX.Core.Config.DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.SQL2000 ?
                     "cast(RID as int) ASC" : "RID ASC";
                 DataTable ds = chargeItem.GetDataList(currPage, PageSize, SqlCondition, orderBy);
                 BindDataAndPager(currPage, ds);
@@ -237,7 +237,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     try
                     {
                         string strErr = null;
-                        if (!chargeItem.Delete(Int32.Parse(opeIds), ref strErr))
+                        if (!chargeItem.Delete(Int32.Parse(opeIds), out strErr))
                         {
                             result = "删除失败：" + strErr;
                         }
@@ -263,7 +263,7 @@ namespace PRINENOR.Modules.Membershop.gift
                         try
                         {
                             //启用
-                            if (!chargeItem.UpdateStatus(id, DictDataStatus.Enable.ToString("d")))
+                            if (!chargeItem.UpdateStatus(id, DictDataStatus.Enabled.ToString("d")))
                             {
                                 errCnt++;
                             }
@@ -291,7 +291,7 @@ namespace PRINENOR.Modules.Membershop.gift
                         try
                         {
                             //停用
-                            if (!chargeItem.UpdateStatus(id, DictDataStatus.Disable.ToString("d")))
+                            if (!chargeItem.UpdateStatus(id, DictDataStatus.Disabled.ToString("d")))
                             {
                                 errCnt++;
                             }
@@ -319,7 +319,7 @@ namespace PRINENOR.Modules.Membershop.gift
                         try
                         {
                             //积分兑换礼品启用自动进销存管理动作
-                            if (!chargeItem.UpdateColumn_IsAutoStockManage(id, YesNo.Y.ToString("d")))
+                            if (!chargeItem.UpdateColumn_IsAutoStockManage(id, YesNo.Yes.ToString("d")))
                             {
                                 errCnt++;
                             }
@@ -347,7 +347,7 @@ namespace PRINENOR.Modules.Membershop.gift
                         try
                         {
                             //积分兑换礼品停用自动进销存管理动作
-                            if (!chargeItem.UpdateColumn_IsAutoStockManage(id, YesNo.N.ToString("d")))
+                            if (!chargeItem.UpdateColumn_IsAutoStockManage(id, YesNo.No.ToString("d")))
                             {
                                 errCnt++;
                             }
@@ -383,7 +383,7 @@ namespace PRINENOR.Modules.Membershop.gift
                         try
                         {
                             //转换至全局字典
-                            if (!chargeItem.ConvertToGlobal(id, this.ShopCode, ref strErr))
+                            if (!chargeItem.ConvertToGlobal(id, this.ShopCode, out strErr))
                             {
                                 errCnt++;
                             }
@@ -407,7 +407,7 @@ namespace PRINENOR.Modules.Membershop.gift
         protected void lbnExportToExcel_Click(object sender, EventArgs e)
         {
             //查询未分页的所有符合条件的记录
-            string orderBy = Config.DBConfig.DBVersion == Config.DBVersion.SQL2000 ?
+            string orderBy = PRINENOR.FX.Core.Config.DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.SQL2000 ?
                     "cast(RID as int) ASC" : "RID ASC";
             DataTable dt_Export = chargeItem.GetDataList(SqlCondition, orderBy);
 
@@ -451,7 +451,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     }
                     else if (column.ColumnName == "Status")
                     {
-                        dr1[column.ColumnName] = DictDataStatusConverter.Convert_Value_ToText(dr[column.ColumnName].ToString());
+                        dr1[column.ColumnName] = PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatusConverter.Convert_Value_ToText(dr[column.ColumnName].ToString());
                     }
                 }
                 dt1.Rows.Add(dr1);
@@ -503,7 +503,7 @@ namespace PRINENOR.Modules.Membershop.gift
             ListItem item;
             foreach (int num in items)
             {
-                item = new ListItem((DictDataStatusConverter.Convert_Value_ToText(num.ToString())), num.ToString());
+                item = new ListItem((PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatusConverter.Convert_Value_ToText(num.ToString())), num.ToString());
                 this.ddlGiftStatus.Items.Add(item);
             }
         }

@@ -4,7 +4,6 @@ using System.Web.SessionState;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Business;
-using PRINENOR.Modules.Membershop.Core.Utils;
 using PRINENOR.Modules.Shop.Core;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage;
 using PRINENOR.Utils;

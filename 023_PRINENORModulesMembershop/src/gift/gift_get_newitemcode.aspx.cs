@@ -10,7 +10,7 @@ using PRINENOR.Modules.Membershop.WebBase;
 
 namespace PRINENOR.Modules.Membershop.gift
 {
-    public partial class gift_get_newitemcode : BasePage
+    public partial class gift_get_newitemcode : PRINENOR.Modules.Membershop.WebBase.BasePage
     {
         /// <summary>
         /// 主要用于在新建商品资料时，自动编号自动号码的填充;

@@ -315,13 +315,13 @@ namespace PRINENOR.Modules.Membershop.gift
                         {
                             Category_Code = null,
                             Category_Name = giftCategory,
-                            Status = ((int)DictDataStatus.Valid).ToString("d")
+                            Status = ((int)DictDataStatus.Enabled).ToString("d")
                         };
                         string msgForCategory = null;
                         string newCategoryCode = null;
                         // Category_Code is null here and the new code comes back through
                         // newCategoryCode.
-                        bool isAdd = classBLL.Add(Model_Category, true, ref newCategoryCode, ref msgForCategory);
+                        bool isAdd = classBLL.Add(Model_Category, true, out newCategoryCode, out msgForCategory);
 
                         if (!isAdd) //失败，则提示如下信息
                         {
@@ -359,7 +359,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     try
                     {
                         Model = new GiftInfo();
-                        Model.Item_Type = ((int)GiftType.OTHER).ToString("d");
+                        Model.Item_Type = ((int)GiftType.Product).ToString("d");
                         Model.Item_Code = itemCode;
                         Model.Item_Name = itemName;
                         try
@@ -384,13 +384,13 @@ namespace PRINENOR.Modules.Membershop.gift
                         }
                         Model.Remark = "";
                         Model.Item_Desc = "";
-                        Model.Status = ((int)DictDataStatus.Valid).ToString("d");
+                        Model.Status = ((int)DictDataStatus.Enabled).ToString("d");
                         Model.Shop_Code = shopCode;
-                        Model.Is_Auto_StockManage = isAutoStockManage ? ((int)IsAutoStockManage.YES).ToString("d") : ((int)IsAutoStockManage.NO).ToString("d");
+                        Model.Is_Auto_StockManage = isAutoStockManage ? ((int)IsAutoStockManage.Yes).ToString("d") : ((int)IsAutoStockManage.No).ToString("d");
                         string msg = null;
                         // A failed save is turned into an exception so it lands in the per-row
                         // catch below.
-                        if (bll.Add(Model, ref msg))
+                        if (bll.Add(Model, out msg))
                         {
                             sucCnt++;
                         }

@@ -9,8 +9,6 @@ using PRINENOR.Utils;
 using System.Data;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage;
-using PRINENOR.Modules.Membershop.Core.Business.StockManage;
-using PRINENOR.Modules.Membershop.Core.Utils;
 using PRINENOR.Modules.Membershop.Core.Business;
 
 //礼品数据字典导入(错误明细)

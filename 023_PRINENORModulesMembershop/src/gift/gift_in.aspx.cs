@@ -62,7 +62,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 //当礼品库存没有初始化完成时，进入礼品初始化入库界面
                 bool isInit = false;
                 Core.Business.Gift.Stock stockBiz = new Core.Business.Gift.Stock();
-                stockBiz.CheckStockInitStatus(this.ShopCode, ref isInit);
+                stockBiz.CheckStockInitStatus(this.ShopCode, out isInit);
                 if (!isInit)
                 {
                     divActBar.Visible = false;
@@ -208,7 +208,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 Model_bill.Bill_Amount = Convert.ToDecimal(TotalAmount);
                 Model_bill.Print_Count = 0;
                 Model_bill.Last_Print_Date = DateHelper.NULL_DATE;
-                Model_bill.Status = Convert.ToInt32(Core.Enums.StockManage.BillStatus.CHECKED).ToString("d");
+                Model_bill.Status = Convert.ToInt32(Core.Enums.StockManage.BillStatus.Checked).ToString("d");
                 Model_bill.Remark = Remark;
                 //处理绑定到模型
                 Model_bill.Shop_Code = this.ShopCode;
@@ -225,7 +225,7 @@ namespace PRINENOR.Modules.Membershop.gift
             try
             {
                 string message = null;
-                bool success = new Core.Business.Gift.InBill().Add_AutoSplitBill(Model_bill, this.SystemConfig, ref billNoList, ref message);
+                bool success = new Core.Business.Gift.InBill().Add_AutoSplitBill(Model_bill, this.SystemConfig, out billNoList, out message);
                 if (success)
                 {
                     return true;

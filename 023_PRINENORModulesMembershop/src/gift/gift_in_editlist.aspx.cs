@@ -190,7 +190,7 @@ namespace PRINENOR.Modules.Membershop.gift
 
                 decimal totalAmount = 0.0M;
                 int totalQuantity = 0;
-                inBill.GetBillItemTotalAmount(this.SqlCondition, ref totalAmount, ref totalQuantity);
+                inBill.GetBillItemTotalAmount(this.SqlCondition, out totalAmount, out totalQuantity);
                 TotalAmount = totalAmount;
                 TotalQuantity = totalQuantity;
             }

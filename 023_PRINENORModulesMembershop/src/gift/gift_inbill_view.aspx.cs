@@ -36,9 +36,9 @@ namespace PRINENOR.Modules.Membershop.gift
                         {
                             try
                             {
-                                string billNo = Request.Form["billNo"];
+                                string printBillNo = Request.Form["billNo"];
                                 // Any exception becomes a plain failure with a null error message.
-                                result = bill.UpdatePrintInfo(billNo, DateTime.Now, base.EmployeeName);
+                                result = bill.UpdatePrintInfo(printBillNo, DateTime.Now, base.EmployeeName);
                             }
                             catch (Exception)
                             {

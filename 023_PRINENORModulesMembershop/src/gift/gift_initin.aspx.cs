@@ -74,7 +74,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 //礼品库存已初始化完成时，禁止继续初始化入库
                 bool isInit = false;
                 Core.Business.Gift.Stock stockBiz = new Core.Business.Gift.Stock();
-                stockBiz.CheckStockInitStatus(this.ShopCode, ref isInit);
+                stockBiz.CheckStockInitStatus(this.ShopCode, out isInit);
                 if (isInit)
                 {
                     divActBar.Visible = false;
@@ -109,7 +109,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 string Remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
                 string TotalAmount = Request.Form["hfTotalAmount"];//总计金额
                 //往来单位类型
-                string Supplier_Type = Convert.ToInt32(Core.Enums.StockManage.Product.TradingObjectType.LOCALSTORE).ToString("d");
+                string Supplier_Type = Convert.ToInt32(Core.Enums.StockManage.Product.TradingObjectType.Self).ToString("d");
 
 
                 //入库项目信息
@@ -216,7 +216,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 Model_bill.Bill_Amount = Convert.ToDecimal(TotalAmount);
                 Model_bill.Print_Count = 0;
                 Model_bill.Last_Print_Date = DateHelper.NULL_DATE;
-                Model_bill.Status = Convert.ToInt32(Core.Enums.StockManage.BillStatus.CHECKED).ToString("d");
+                Model_bill.Status = Convert.ToInt32(Core.Enums.StockManage.BillStatus.Checked).ToString("d");
                 Model_bill.Remark = Remark;
 
                 //处理绑定到模型
@@ -234,7 +234,7 @@ namespace PRINENOR.Modules.Membershop.gift
             try
             {
                 string message = null;
-                bool success = new Core.Business.Gift.InBill().Add_AutoSplitBill(Model_bill, this.SystemConfig, ref billNoList, ref message);
+                bool success = new Core.Business.Gift.InBill().Add_AutoSplitBill(Model_bill, this.SystemConfig, out billNoList, out message);
                 if (success)
                 {
                     return true;

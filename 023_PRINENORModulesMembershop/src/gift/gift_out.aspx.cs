@@ -106,11 +106,11 @@ namespace PRINENOR.Modules.Membershop.gift
                 string tempReceiverType = "";
                 if (txtOutClass_hiddenValue == "02")
                 {
-                    tempReceiverType = PRINENOR.Modules.Membershop.Core.Enums.StockManage.Product.SupplierType.Customer_from.ToString("d");
+                    tempReceiverType = PRINENOR.Modules.Membershop.Core.Enums.StockManage.Product.SupplierType.Other.ToString("d");
                 }
                 else
                 {
-                    tempReceiverType = PRINENOR.Modules.Membershop.Core.Enums.StockManage.Product.SupplierType.YongHuTongYong.ToString("d");
+                    tempReceiverType = PRINENOR.Modules.Membershop.Core.Enums.StockManage.Product.SupplierType.Other.ToString("d");
                 }
                 //特殊赋值 end
 
@@ -212,7 +212,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 bill.Bill_Amount = Convert.ToDecimal(hfTotalAmount);
                 bill.Print_Count = 0;
                 bill.Last_Print_Date = DateHelper.NULL_DATE;
-                bill.Status = PRINENOR.Modules.Membershop.Core.Enums.StockManage.BillStatus.HasApprove.ToString("d");
+                bill.Status = PRINENOR.Modules.Membershop.Core.Enums.StockManage.BillStatus.Checked.ToString("d");
                 bill.Remark = txtRemark;
                 bill.Shop_Code = this.ShopCode;
                 bill.Shop_Name = this.ShopName;
@@ -229,7 +229,7 @@ namespace PRINENOR.Modules.Membershop.gift
             try
             {
                 string message = null;
-                bool result = new OutBill().Add_AutoSplitBill(bill, this.SystemConfig, ref billNoList, ref message);
+                bool result = new OutBill().Add_AutoSplitBill(bill, this.SystemConfig, out billNoList, out message);
                 if (result)
                 {
                     return true;

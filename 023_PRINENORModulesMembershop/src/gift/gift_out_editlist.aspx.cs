@@ -11,7 +11,6 @@ using System.Web.UI.HtmlControls;
 using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Utils.ExpMng.Entity;
 using PRINENOR.Modules.Membershop.Core.Models;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core;
@@ -245,7 +244,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 this.RdCnt = outBill.GetBillItemDataListCnt(this.SqlCondition);
                 decimal tempTotalAmount = 0.0M;
                 int tempTotalQuantity = 0;
-                outBill.GetBillItemTotalAmount(this.SqlCondition, ref tempTotalAmount, ref tempTotalQuantity);
+                outBill.GetBillItemTotalAmount(this.SqlCondition, out tempTotalAmount, out tempTotalQuantity);
                 TotalAmount = tempTotalAmount;
                 TotalQuantity = tempTotalQuantity;
 

@@ -17,10 +17,8 @@ using PRINENOR.Modules.Membershop.Core.Models.Gift;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.Membershop.Core.Business.Member;
 using PRINENOR.Modules.Membershop.Core.Business.Gift;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Enums.Account;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.BizComponents.SystemBasic.Entities;
@@ -228,7 +226,7 @@ namespace PRINENOR.Modules.Membershop.gift
             bool isFinished = false;
             // Runs before the file is reloaded, so once initialisation is finished no import can
             // run even with a checked file.
-            new Core.Business.Gift.Stock().CheckStockInitStatus(ShopCode, ref isFinished);
+            new Core.Business.Gift.Stock().CheckStockInitStatus(ShopCode, out isFinished);
             if (isFinished)
             {
                 tr_note.Visible = true;
@@ -337,7 +335,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 billInfo.Supplier_Name = "";
                 // ToString("d") on an int gives its plain decimal digits, for example 1 becomes
                 // "1".
-                billInfo.Supplier_Type = ((int)Core.Enums.StockManage.Product.SupplierType.Init).ToString("d");
+                billInfo.Supplier_Type = ((int)Core.Enums.StockManage.Product.SupplierType.Supplier).ToString("d");
                 billInfo.Register_Code = base.EmployeeID;
                 billInfo.Register_Name = base.EmployeeName;
                 billInfo.Register_Date = System.DateTime.Now;
@@ -347,7 +345,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 billInfo.Bill_Amount = listItems.Sum(p => p.Amount);
                 billInfo.Print_Count = 0;
                 billInfo.Last_Print_Date = DateHelper.NULL_DATE;
-                billInfo.Status = ((int)Core.Enums.StockManage.BillStatus.AUDIT).ToString("d");
+                billInfo.Status = ((int)Core.Enums.StockManage.BillStatus.Checked).ToString("d");
                 billInfo.Remark = "库存批量导入";
                 billInfo.Shop_Code = ShopCode;
                 billInfo.Shop_Name = ShopName;
@@ -365,7 +363,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 if (sucCnt == allCnt) //全部成功
                 {
                     string msg = null;
-                    if (new InBill().Add(billInfo, base.SystemConfig, ref msg))
+                    if (new InBill().Add(billInfo, base.SystemConfig, out msg))
                     {
                         ShowNoteInfo("导入完毕！共 " + allCnt + " 条记录， 全部导入成功！", System.Drawing.Color.Green);
                         btnSubmit.Enabled = false;
@@ -388,7 +386,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 else
                 {
                     string msg = null;
-                    if (new InBill().Add(billInfo, base.SystemConfig, ref msg))
+                    if (new InBill().Add(billInfo, base.SystemConfig, out msg))
                     {
                         // After a partial import the session keeps only the failed rows. Retrying
                         // skips the imported ones through the stock-exists check.

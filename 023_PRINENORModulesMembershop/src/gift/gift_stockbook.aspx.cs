@@ -12,7 +12,6 @@ using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Utils.ExpMng.Entity;
 using PRINENOR.Modules.Membershop.Core;
 
 using PRINENOR.Modules.Membershop.Core.Models.Gift;

@@ -119,7 +119,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     dr_excel[col.ColumnName] = row[col.ColumnName];
                     if (col.ColumnName == "Bill_Type")
                     {
-                        dr_excel[col.ColumnName] = StockAdjustedBillTypeConverter.Convert_Value_ToText( row[col.ColumnName].ToString());
+                        dr_excel[col.ColumnName] = StockAdjustedBillTypeConverter.Convert_Value_ToText( row[col.ColumnName].ToString(), false);
                     }
                 }
                 dt_excel.Rows.Add(dr_excel);

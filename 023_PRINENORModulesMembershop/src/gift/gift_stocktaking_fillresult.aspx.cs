@@ -69,7 +69,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     Response.End();
                 }
 
-                if (this.billInfo.Status == ((int)Core.Enums.StockManage.StocktakingBillStatus.NewBuilding).ToString("d"))
+                if (this.billInfo.Status == ((int)Core.Enums.StockManage.StocktakingBillStatus.NotBegin).ToString("d"))
                 {
                     Response.Write("盘点单尚未创建完毕，暂不能录入盘点结果！");
                     Response.End();
@@ -80,7 +80,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     Response.Redirect("gift_stocktaking_result.aspx?rid=" + this.RID.ToString());
                     return;
                 }
-                if (this.billInfo.Status == ((int)Core.Enums.StockManage.StocktakingBillStatus.Cancel).ToString("d"))
+                if (this.billInfo.Status == ((int)Core.Enums.StockManage.StocktakingBillStatus.Canceled).ToString("d"))
                 {
                     Response.Write("盘点单已作废，不能录入盘点结果！");
                     Response.End();

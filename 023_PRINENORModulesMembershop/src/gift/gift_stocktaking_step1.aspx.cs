@@ -91,8 +91,8 @@ namespace PRINENOR.Modules.Membershop.gift
                 instanceInfo.Operator_Code = base.EmployeeID;
                 instanceInfo.Operator_Name = base.EmployeeName;
                 instanceInfo.Finish_Date = DateHelper.NULL_DATE;
-                instanceInfo.Stocktaking_Result = StocktakingResult.NoDiff.ToString("d");
-                instanceInfo.Status = StocktakingBillStatus.Create.ToString("d");
+                instanceInfo.Stocktaking_Result = StocktakingResult.Zhangshixiangfu.ToString("d");
+                instanceInfo.Status = StocktakingBillStatus.NotBegin.ToString("d");
                 instanceInfo.Is_Created = PRINENOR.BizComponents.CommonEntities.Enums.YesNo.No.ToString("d");
                 instanceInfo.Is_Adjusted = PRINENOR.BizComponents.CommonEntities.Enums.YesNo.No.ToString("d");
                 instanceInfo.Adjust_Type = "";

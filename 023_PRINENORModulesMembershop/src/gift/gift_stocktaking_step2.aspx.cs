@@ -83,7 +83,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 }
                 // Only sheets in Create status may finish entry here. Any other status ends the
                 // response.
-                if (billInfo.Status != StocktakingBillStatus.Create.ToString("d"))
+                if (billInfo.Status != StocktakingBillStatus.NotBegin.ToString("d"))
                 {
                     Response.Write("该盘点单的状态不允许执行该操作！");
                     Response.End();

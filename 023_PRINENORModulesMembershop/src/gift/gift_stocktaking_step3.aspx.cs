@@ -87,7 +87,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     Response.Write("本次盘点已取消！");
                     Response.End();
                 }
-                if (billInfo.Status == StocktakingBillStatus.Create.ToString("d"))
+                if (billInfo.Status == StocktakingBillStatus.NotBegin.ToString("d"))
                 {
                     Response.Redirect("gift_stocktaking_step1.aspx?rid=" + RID.ToString());
                     return;

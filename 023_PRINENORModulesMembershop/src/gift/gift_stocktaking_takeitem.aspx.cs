@@ -2,9 +2,6 @@ using System;
 using System.Data;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
-using PRINENOR.Utils.DataTransLayers.JSon;
-using PRINENOR.Utils.DataTransLayers.JSon.Library;
-using PRINENOR.Controls.Grid;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Gift;
 using PRINENOR.Modules.Membershop.Core.Models.Gift;
@@ -313,9 +310,9 @@ namespace PRINENOR.Modules.Membershop.gift
                         saleItem.Real_Quantity = 0;
                         try
                         {
-                            if (StockStatus == ((int)StockManage.StockStatus.Usable).ToString("d") || String.IsNullOrEmpty(StockStatus))
+                            if (StockStatus == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.StockStatus.Normal).ToString("d") || String.IsNullOrEmpty(StockStatus))
                             {
-                                if (bill.AddStocktakingBillItem(saleItem, ref tmp))
+                                if (bill.AddStocktakingBillItem(saleItem, out tmp))
                                 {
                                     kount++;
                                 }
@@ -364,9 +361,9 @@ namespace PRINENOR.Modules.Membershop.gift
                             saleItem.Real_Quantity = 0;
                             try
                             {
-                                if (StockStatus == ((int)StockManage.StockStatus.Usable).ToString("d") || String.IsNullOrEmpty(StockStatus))
+                                if (StockStatus == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.StockStatus.Normal).ToString("d") || String.IsNullOrEmpty(StockStatus))
                                 {
-                                    if (bill.AddStocktakingBillItem(saleItem, ref tmp))
+                                    if (bill.AddStocktakingBillItem(saleItem, out tmp))
                                     {
                                         kount++;
                                     }

@@ -291,7 +291,7 @@ namespace PRINENOR.Modules.Membershop.gift
             var array = Enum.GetValues(typeof(Core.Enums.StockManage.StocktakingBillStatus));
             foreach (int status in array)
             {
-                ListItem item = new ListItem(Core.Enums.StockManage.StocktakingBillStatusConverter.Convert_Value_ToText(status.ToString()), status.ToString());
+                ListItem item = new ListItem(Core.Enums.StockManage.StocktakingBillStatusConverter.Convert_Value_ToText(status.ToString(), false), status.ToString());
                 this.ddlStocktakingStatus.Items.Add(item);
             }
         }
@@ -301,14 +301,14 @@ namespace PRINENOR.Modules.Membershop.gift
             var array = Enum.GetValues(typeof(Core.Enums.StockManage.StocktakingResult));
             foreach (int status in array)
             {
-                ListItem item = new ListItem(Core.Enums.StockManage.StocktakingResultConverter.Convert_Value_ToText(status.ToString()), status.ToString());
+                ListItem item = new ListItem(Core.Enums.StockManage.StocktakingResultConverter.Convert_Value_ToText(status.ToString(), false), status.ToString());
                 this.ddlStocktakingResult.Items.Add(item);
             }
         }
 
         public string ShowCancelIcon(string key, string status)
         {
-            if (status == ((int)Core.Enums.StockManage.StocktakingBillStatus.Cancel).ToString("d")
+            if (status == ((int)Core.Enums.StockManage.StocktakingBillStatus.Canceled).ToString("d")
                 || status == ((int)Core.Enums.StockManage.StocktakingBillStatus.Finished).ToString("d"))
             {
                 return "";

@@ -37,12 +37,12 @@ namespace PRINENOR.Modules.Membershop.gift
                     Response.Write("该记录不存在或已删除！");
                     Response.End();
                 }
-                if (this.billInfo.Status == ((int)Core.Enums.StockManage.StocktakingBillStatus.NewBuilding).ToString("d"))
+                if (this.billInfo.Status == ((int)Core.Enums.StockManage.StocktakingBillStatus.NotBegin).ToString("d"))
                 {
                     Response.Redirect("gift_stocktaking_step2.aspx?rid=" + this.RID.ToString());
                     return;
                 }
-                if (this.billInfo.Status == ((int)Core.Enums.StockManage.StocktakingBillStatus.SnapshotFinished).ToString("d"))
+                if (this.billInfo.Status == ((int)Core.Enums.StockManage.StocktakingBillStatus.Finished).ToString("d"))
                 {
                     Response.Redirect("gift_stocktaking_step3.aspx?rid=" + this.RID.ToString());
                     return;

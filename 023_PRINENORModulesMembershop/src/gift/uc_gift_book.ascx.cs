@@ -40,9 +40,9 @@ namespace PRINENOR.Modules.Membershop.gift
 
                 #region 加载左右区域的数据
 
-                dtbCategoryAll = category.GetDataList("Status='"+DictDataStatus.Valid.ToString("d")+"'", "Category_Code ASC");
+                dtbCategoryAll = category.GetDataList("Status='"+DictDataStatus.Enabled.ToString("d")+"'", "Category_Code ASC");
 
-                dtbGiftAll = gift.GetDataList("Item_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.Gift.GiftType.JfExchange.ToString("d") + "' AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000') AND Status='" + DictDataStatus.Valid.ToString("d") + "'", "Input_Code ASC");
+                dtbGiftAll = gift.GetDataList("Item_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.Gift.GiftType.Product.ToString("d") + "' AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000') AND Status='" + DictDataStatus.Enabled.ToString("d") + "'", "Input_Code ASC");
                
 
 

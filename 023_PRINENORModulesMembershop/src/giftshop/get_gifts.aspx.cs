@@ -36,7 +36,7 @@ namespace PRINENOR.Modules.Membershop.giftshop
         {
             Gift bll = new Gift();
             //列表 
-            string Condition = "Status='" + ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Normal).ToString("D") + "' AND Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Gift.GiftType.ShopGifts).ToString("d") + "' AND Item_Image<>'' AND (Shop_Code='000' OR Shop_Code='" + ShopCode + "')";
+            string Condition = "Status='" + ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Normal).ToString("D") + "' AND Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Gift.GiftType.Product).ToString("d") + "' AND Item_Image<>'' AND (Shop_Code='000' OR Shop_Code='" + ShopCode + "')";
             Condition = Condition + " AND Item_Code NOT IN(SELECT Item_Code FROM " + DBConfig.Tb_Prefix + "GiftShop_Gifts)";
             if (!string.IsNullOrEmpty(keywords))
             {

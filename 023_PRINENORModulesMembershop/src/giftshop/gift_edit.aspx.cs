@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
-using PRINENOR.Utils.Conversions;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.GiftShop;
@@ -43,7 +42,7 @@ namespace PRINENOR.Modules.Membershop.giftshop
         protected System.Web.UI.WebControls.HiddenField hfKey;
         protected System.Web.UI.WebControls.HiddenField hfShopCode;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
         protected PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
         #endregion
 

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using PRINENOR.Utils;
-using PRINENOR.Utils.Conversions;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Membershop.WebBase;
 
@@ -288,7 +287,7 @@ namespace PRINENOR.Modules.Membershop.giftshop
                     try
                     {
                         //修改礼品的发布状态
-                        bool ifSucceed = gift.UpdateReleaseStatus(rid, PRINENOR.Modules.Membershop.Core.Enums.GiftShop.Gift.ReleaseStatus.Release.ToString("d"));
+                        bool ifSucceed = gift.UpdateReleaseStatus(rid, PRINENOR.Modules.Membershop.Core.Enums.GiftShop.Gift.ReleaseStatus.Released.ToString("d"));
                         if (!ifSucceed)
                         {
                             failedCnt++;
@@ -317,7 +316,7 @@ namespace PRINENOR.Modules.Membershop.giftshop
                 {
                     try
                     {
-                        bool ifSucceed = gift.UpdateReleaseStatus(rid, PRINENOR.Modules.Membershop.Core.Enums.GiftShop.Gift.ReleaseStatus.UnRelease.ToString("d"));
+                        bool ifSucceed = gift.UpdateReleaseStatus(rid, PRINENOR.Modules.Membershop.Core.Enums.GiftShop.Gift.ReleaseStatus.UnReleased.ToString("d"));
                         if (!ifSucceed)
                         {
                             failedCnt++;
@@ -392,7 +391,7 @@ namespace PRINENOR.Modules.Membershop.giftshop
                     //项目类型
                     if (column.ColumnName == "Item_Type")
                     {
-                        rowN[column.ColumnName] = ChargeItem.ItemTypeConverter.Convert_Value_ToText(row[column.ColumnName].ToString());
+                        rowN[column.ColumnName] = PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemTypeConverter.Convert_Value_ToText(row[column.ColumnName].ToString());
                     }
                     else if (column.ColumnName == "Is_Released")
                     {

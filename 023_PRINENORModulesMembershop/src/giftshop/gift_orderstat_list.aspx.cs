@@ -10,7 +10,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using PRINENOR.Utils;
-using PRINENOR.Utils.Conversions;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Enums.GiftShop;

@@ -119,7 +119,7 @@ namespace PRINENOR.Modules.Membershop.giftshop
             
             ExpressCompanies expressCompanies = new ExpressCompanies();
             // Only companies with Available status are listed, ordered by code.
-            DataTable dt = expressCompanies.GetDataList("Status='"+((int)(DictDataStatus.Available)).ToString("d")+"'","Company_Code ASC");
+            DataTable dt = expressCompanies.GetDataList("Status='"+((int)(DictDataStatus.Enabled)).ToString("d")+"'","Company_Code ASC");
             foreach (DataRow dr in dt.Rows)
             {
                 string code = dr["Company_Code"].ToString();
@@ -249,7 +249,7 @@ namespace PRINENOR.Modules.Membershop.giftshop
                 bool isSuccess = order.Cancel(
                     int.Parse(orderID)
                     , base.SystemConfig
-                    , ((int)OperatorType.Admin).ToString("d")
+                    , ((int)OperatorType.ShopOperator).ToString("d")
                     , base.EmployeeID
                     , base.EmployeeName
                     , reason

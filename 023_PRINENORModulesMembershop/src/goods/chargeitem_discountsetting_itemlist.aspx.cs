@@ -15,9 +15,6 @@ using PRINENOR.BizComponents.CommonEntities.Models;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.SystemBasic.Entities;
-using PRINENOR.Modules.Membershop.Core.Business.Account;
-using PRINENOR.Modules.Payonline.Core.Business.Account;
-using PRINENOR.Modules.Payonline.Core.Models.Consume;
 using PRINENOR.Modules.Payonline.Core.Enums;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using System.Web.UI.WebControls;
@@ -27,7 +24,7 @@ namespace PRINENOR.Modules.Membershop.goods
 {
     public partial class chargeitem_discountsetting_itemlist : PRINENOR.Modules.Membershop.WebBase.BasePage_EditList_Pager_NoFresh
     {
-        private ChargeItem chargeItem = new ChargeItem();
+        private PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem chargeItem = new PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem();
 
         private void Page_Load(object sender, EventArgs e)
         {
@@ -41,7 +38,7 @@ namespace PRINENOR.Modules.Membershop.goods
 
                 IfSearch = false;
                 
-                base.SqlCondition = "Status='" + ((int)DictDataStatus.启用).ToString("d") + "' AND Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002' AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000')";
+                base.SqlCondition = "Status='" + ((int)DictDataStatus.Enabled).ToString("d") + "' AND Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002' AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000')";
                 string keywords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
                 if (!string.IsNullOrEmpty(keywords))
                 {
@@ -117,10 +114,10 @@ namespace PRINENOR.Modules.Membershop.goods
                 string category = SecurityHelper.FiltrateSqlInjectionCharacters(context.GetStringFromQueryString("category"));
                 if (!string.IsNullOrEmpty(category))
                 {
-                    var categoryEntity = ChargeItemCategory.GetEntity(category);
+                    var categoryEntity = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetEntity(category);
                     string categoryLiteral = category.Replace("'", "''");
                     //单一分类
-                    if (categoryEntity.IsLastNode == ((int)YesNo.Y).ToString("d"))
+                    if (categoryEntity.IsLastNode == ((int)YesNo.Yes).ToString("d"))
                     {
                         base.SqlCondition = base.SqlCondition + " AND Category_Code='" + categoryLiteral + "'";
                         IfSearch = true;
@@ -130,7 +127,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     {
                         List<string> categroyTempList = new List<string>();
                         //查询所有下级分类
-                        DataTable dtCategory = ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + categoryLiteral + "%|'", "Order_Index ASC");
+                        DataTable dtCategory = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + categoryLiteral + "%|'", "Order_Index ASC");
                         foreach (DataRow dr in dtCategory.Rows)
                         {
                             string tempCategoryCode = dr["Category_Code"].ToString();
@@ -168,7 +165,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 string priceOrderString = DBConfig.DBVersion == DBVersion.SQL2000 ? "cast(RID as int) ASC" : "RID ASC";
                 DataTable dt = chargeItem.GetDataList(currPage, PageSize, base.SqlCondition, priceOrderString);
 
-                BindDataAndPager(currPage, dt, PRINENOR.Controls.Pager.Stlye.Custorm_NoFirstLastLink);
+                BindDataAndPager(currPage, dt, PRINENOR.Controls.Pager.Stlye.SIMPLE);
                 return true;
             }
             catch (Exception exp)
@@ -242,7 +239,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 {
                     try
                     {
-                        bool result_UpdateStatus = chargeItem.UpdateStatus(currId, ((int)DictDataStatus.启用).ToString("d"));
+                        bool result_UpdateStatus = chargeItem.UpdateStatus(currId, ((int)DictDataStatus.Enabled).ToString("d"));
                         if (!result_UpdateStatus)
                         {
                             failedCount = failedCount + 1;
@@ -268,7 +265,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 {
                     try
                     {
-                        bool result_UpdateStatus = chargeItem.UpdateStatus(currId, ((int)DictDataStatus.停用).ToString("d"));
+                        bool result_UpdateStatus = chargeItem.UpdateStatus(currId, ((int)DictDataStatus.Disabled).ToString("d"));
                         if (!result_UpdateStatus)
                         {
                             failedCount = failedCount + 1;
@@ -338,7 +335,7 @@ namespace PRINENOR.Modules.Membershop.goods
 
         public void LoadChargeItemCategories()
         {
-            ChargeItemCategory.GetDropdownList(this.ddlCategory, "项目分类", "", true, true);
+            PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDropdownList(this.ddlCategory, "项目分类", "", true, true);
         }
 
         #region 数据绑定接口

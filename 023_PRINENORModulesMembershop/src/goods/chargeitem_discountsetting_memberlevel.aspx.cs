@@ -109,7 +109,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 // Only levels whose Status equals the Avail value are listed. A stored discount
                 // for a level that is no longer available is kept in the table but never shown on
                 // this page.
-                DataTable dtbMemberLevel = levelDict.GetDataList("Status='" + ((int)BizComponents.Member.Entities.Enums.MemberStatus.Avail).ToString("d") + "'", "Level_Value ASC");
+                DataTable dtbMemberLevel = levelDict.GetDataList("Status='" + ((int)BizComponents.Member.Entities.Enums.MemberStatus.Normal).ToString("d") + "'", "Level_Value ASC");
                 this.rpMain.DataSource = dtbMemberLevel;
                 this.rpMain.DataBind();
             }

@@ -9,15 +9,9 @@ using PRINENOR.Modules.Membershop.Core.Models.Sale;
 using PRINENOR.Modules.Membershop.Core.Business.Sale;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Modules.Membershop.Core.Stores.Basic;
 using PRINENOR.Utils;
-using PRINENOR.Modules.Shop.Core.Models.Shop;
-using PRINENOR.Modules.Shop.Core.Business.Shop;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Shop.Core.Enums;
 using PRINENOR.BizComponents.CommonEntities.Enums;
-using PRINENOR.Modules.Shop.Core.Business.Application;
-using PRINENOR.Modules.Shop.Core.Models.Application;
 using PRINENOR.Controls;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
@@ -70,8 +64,8 @@ namespace PRINENOR.Modules.Membershop.goods
                     case "loadSpecs":
                         {//加载特征值
                             string itemCode = Request.Form["itemCode"];
-                            ChargeItem itemCharge = new ChargeItem();
-                            ChargeItemInfo chargeItemInfo = itemCharge.GetEntityByItemCode(itemCode);
+                            PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem itemCharge = new PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem();
+                            PRINENOR.BizComponents.SystemBasic.Entities.Models.ChargeItemInfo chargeItemInfo = itemCharge.GetEntityByItemCode(itemCode);
                             DataTable speclist = itemCharge.GetSpecDataList(chargeItemInfo.RID);
                             if (speclist != null && speclist.Rows.Count > 0)
                             {
@@ -145,7 +139,7 @@ namespace PRINENOR.Modules.Membershop.goods
             {
                 donateInfo.Donate_Type = Request.Form["ddlDonateType"];
                 donateInfo.Donate_BizNo = Request.Form["txtBizNo"];
-                if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.Member).ToString("d"))
+                if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.FreeDonate).ToString("d"))
                 {//如果是会员赠送
                     donateInfo.MemberID = Request.Form["hfMemberID"];
                     donateInfo.CardNo = Request.Form["hfCardNo"];
@@ -153,20 +147,20 @@ namespace PRINENOR.Modules.Membershop.goods
                     donateInfo.Name = Request.Form["hfMemberName"];
                     donateInfo.Customer_Type = ((int)CustomerType.Member).ToString("d");
                 }
-                else if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ChargeBook).ToString("d"))
+                else if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ConsumeDonate).ToString("d"))
                 {//如果是计次消费单
-                    WalletChargeInfo walletChargeInfo = new WalletCharge().GetEntityByBizNo(donateInfo.Donate_BizNo);
+                    WalletChargeInfo walletChargeInfo = new PRINENOR.Modules.Membershop.Core.Business.Charge.WalletCharge().GetEntityByBizNo(donateInfo.Donate_BizNo);
                     if (walletChargeInfo == null || walletChargeInfo.RID == 0)
                     {
                         errorInfo = "01|该单号不存在！";
                         return false;
                     }
-                    if (walletChargeInfo.Bill_Status == ((int)BillStatus.Discarded).ToString("d"))
+                    if (walletChargeInfo.Bill_Status == ((int)BillStatus.Canceled).ToString("d"))
                     {
                         errorInfo = "01|该单号对应的业务记录已经撤销，不能使用该单号赠送礼品！";
                         return false;
                     }
-                    if (walletChargeInfo.Bill_Type == ((int)BillType.CX).ToString("d"))
+                    if (walletChargeInfo.Bill_Type == ((int)BillType.CXBill).ToString("d"))
                     {
                         errorInfo = "01|该单号对应的业务记录为冲销单，不能使用该单号赠送礼品！";
                         return false;
@@ -177,7 +171,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     donateInfo.Name = walletChargeInfo.Name;
                     donateInfo.Customer_Type = ((int)CustomerType.Member).ToString("d");
                 }
-                else if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.WalletCharge).ToString("d"))
+                else if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ChargeDonate).ToString("d"))
                 {//如果是储值支付单
                     ChargeBookMasterInfo chargeBookMasterInfo = new ChargeBookMaster().GetEntityByBizNo(donateInfo.Donate_BizNo);
                     if (chargeBookMasterInfo == null || chargeBookMasterInfo.Book_ID == 0)
@@ -185,12 +179,12 @@ namespace PRINENOR.Modules.Membershop.goods
                         errorInfo = "01|该单号不存在！";
                         return false;
                     }
-                    if (chargeBookMasterInfo.Bill_Status == ((int)BillStatus.Discarded).ToString("d"))
+                    if (chargeBookMasterInfo.Bill_Status == ((int)BillStatus.Canceled).ToString("d"))
                     {
                         errorInfo = "01|该单号对应的业务记录已经撤销，不能使用该单号赠送礼品！";
                         return false;
                     }
-                    if (chargeBookMasterInfo.Bill_Type == ((int)BillType.CX).ToString("d"))
+                    if (chargeBookMasterInfo.Bill_Type == ((int)BillType.CXBill).ToString("d"))
                     {
                         errorInfo = "01|该单号对应的业务记录为冲销单，不能使用该单号赠送礼品！";
                         return false;
@@ -255,7 +249,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     itemCodeList.Add("'" + arry_itemCodes[i].Replace("'", "''") + "'");
                 }
                 string whereExpression = "Item_Code IN(" + string.Join(",", itemCodeList.ToArray()) + ")";
-                DataTable dt_Item = new ChargeItem().GetDataList(whereExpression, "RID ASC");
+                DataTable dt_Item = new PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem().GetDataList(whereExpression, "RID ASC");
 
 
                 for (int i = 0; i < arry_itemNames.Length; i++)
@@ -293,7 +287,7 @@ namespace PRINENOR.Modules.Membershop.goods
                         throw new Exception("单价不能为负数！");
                     }
 
-                    if (info.Item_Type == ((int)ItemType.Goods).ToString("d"))
+                    if (info.Item_Type == ((int)ItemType.Product).ToString("d"))
                     {//如果是商品
                         if (arry_itemDeviceids != null)
                         {//如果传输的设备ID集不为空，则使用传输过来所有的设备ID集
@@ -358,7 +352,7 @@ namespace PRINENOR.Modules.Membershop.goods
 
                 //订单基本信息
                 donateInfo.Bill_Status = ((int)BillStatus.Normal).ToString("d");
-                donateInfo.Bill_Type = ((int)BillType.Normal).ToString("d");
+                donateInfo.Bill_Type = ((int)BillType.NormalBill).ToString("d");
                 //赠送礼品不涉及冲销
                 donateInfo.BCX_BizNo = "";
                 donateInfo.CX_BizNo = "";
@@ -382,7 +376,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     return false;
                 }
 
-                if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.Member).ToString("d"))
+                if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.FreeDonate).ToString("d"))
                 {//如果是会员赠送
                     if (string.IsNullOrEmpty(donateInfo.Name))
                     {
@@ -396,7 +390,7 @@ namespace PRINENOR.Modules.Membershop.goods
                         return false;
                     }
                 }
-                else if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ChargeBook).ToString("d") || donateInfo.Donate_Type == ((int)ChargeItemDonateType.WalletCharge).ToString("d"))
+                else if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ConsumeDonate).ToString("d") || donateInfo.Donate_Type == ((int)ChargeItemDonateType.ChargeDonate).ToString("d"))
                 {//如果是计次消费单、储值支付单
                     if (donateInfo.Donate_BizNo == "")
                     {
@@ -429,7 +423,7 @@ namespace PRINENOR.Modules.Membershop.goods
             {
                 foreach (ChargeItemDonateItemInfo item in donateInfo.DonateItems)
                 {
-                    if (item.Item_Type != ((int)ItemType.Service).ToString("d"))
+                    if (item.Item_Type != ((int)ItemType.ServiceItem).ToString("d"))
                     {//如果不是服务
                         if (item.DeviceIDs != null && item.DeviceIDs.Count > 0)
                         {//检查商品的设备ID是否有效

@@ -12,7 +12,7 @@ namespace PRINENOR.Modules.Membershop.goods
         protected global::PRINENOR.Controls.TextBox txtRemark;
         protected global::System.Web.UI.WebControls.CheckBox ckbNotify;
         protected global::PRINENOR.Controls.Hint Hint1;
-        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected global::System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
         protected global::PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
         protected global::System.Web.UI.WebControls.DropDownList ddlSpecs;
         protected global::PRINENOR.Controls.TextBox txtQuantity2;

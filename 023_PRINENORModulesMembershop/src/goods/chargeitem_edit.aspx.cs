@@ -278,7 +278,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 this.chargeItemInfo.Item_Type = Request.Form["ddlCategory"].Split('|')[1];
                 this.chargeItemInfo.Price = decimal.Parse(Request.Form["txtPrice"]);
                 this.chargeItemInfo.Commision_Type = Request.Form["ddlCommisionType"];
-                if (this.chargeItemInfo.Commision_Type == ((int)ChargeItemEnums.CommisionType.NotCommission).ToString("d"))
+                if (this.chargeItemInfo.Commision_Type == ((int)ChargeItemEnums.CommisionType.None).ToString("d"))
                 {
                     this.chargeItemInfo.Commision_XS = 0.00M;
                 }
@@ -287,7 +287,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     this.chargeItemInfo.Commision_XS = decimal.Parse(Request.Form["txtCommisionXS"]);
                 }
                 this.chargeItemInfo.Is_Support_SaleActivity = "1";
-                if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d") || this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.GiftProduct).ToString("d"))
+                if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d") || this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d"))
                 {
                     this.chargeItemInfo.Is_Auto_StockManage = Request.Form["ddlStockManage"];
                     this.chargeItemInfo.Min_Level_Number = decimal.Parse(Request.Form["txtMinLevelNumber"]);
@@ -295,7 +295,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     this.chargeItemInfo.Is_Support_Appointment = ((int)YesNo.No).ToString("d");
                     this.chargeItemInfo.Is_DeviceID_Enabled = Request.Form["ddlIsDeviceIDEnabled"];
                 }
-                else if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Service).ToString("d"))
+                else if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.ServiceItem).ToString("d"))
                 {
                     this.chargeItemInfo.Is_Auto_StockManage = ((int)StockManageEnums.IsAutoStockManage.No).ToString("d");
                     this.chargeItemInfo.Min_Level_Number = 0.00M;
@@ -309,7 +309,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 this.chargeItemInfo.Remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
                 this.chargeItemInfo.Item_Desc = Request.Form["txtContent"];
                 #region 处理商品规格
-                if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d") || this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.GiftProduct).ToString("d"))
+                if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d") || this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d"))
                 {
                     this.chargeItemInfo.Is_Spec_Enabled = Request.Form["ckbEnableSKU"] == "on" ? ((int)YesNo.Yes).ToString("d") : ((int)YesNo.No).ToString("d");
 
@@ -383,7 +383,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     errorInfo = "01|[提成类型]该项不能为空!";
                     return false;
                 }
-                if (this.chargeItemInfo.Commision_Type == ((int)ChargeItemEnums.CommisionType.CommissionByRatio).ToString("d"))
+                if (this.chargeItemInfo.Commision_Type == ((int)ChargeItemEnums.CommisionType.ByRate).ToString("d"))
                 {
                     if (this.chargeItemInfo.Commision_XS > 1.00M)
                     {
@@ -391,7 +391,7 @@ namespace PRINENOR.Modules.Membershop.goods
                         return false;
                     }
                 }
-                else if (this.chargeItemInfo.Commision_Type == ((int)ChargeItemEnums.CommisionType.CommissionByMoney).ToString("d"))
+                else if (this.chargeItemInfo.Commision_Type == ((int)ChargeItemEnums.CommisionType.ByAmount).ToString("d"))
                 {
                     if (this.chargeItemInfo.Commision_XS > this.chargeItemInfo.Price)
                     {
@@ -439,7 +439,7 @@ namespace PRINENOR.Modules.Membershop.goods
             try
             {
                 //默认启用状态
-                this.chargeItemInfo.Status = ((int)DictDataStatus.Activity).ToString("d");
+                this.chargeItemInfo.Status = ((int)DictDataStatus.Enabled).ToString("d");
                 //默认非系统定义
                 this.chargeItemInfo.Is_SysDefine = ((int)DictDataIsSysDefine.No).ToString("d");
                 this.chargeItemInfo.Create_Date = DateTime.Now;
@@ -448,7 +448,7 @@ namespace PRINENOR.Modules.Membershop.goods
 
                 string op_errorInfo = null;
 
-                bool resualt = chargeItem.Add(this.chargeItemInfo, ref op_errorInfo);
+                bool resualt = chargeItem.Add(this.chargeItemInfo, out op_errorInfo);
 
                 if (resualt)
                 {
@@ -506,7 +506,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 this.chargeItemInfo.Item_Type = Request.Form["ddlCategory"].Split('|')[1];
                 this.chargeItemInfo.Price = decimal.Parse(Request.Form["txtPrice"]);
                 this.chargeItemInfo.Commision_Type = Request.Form["ddlCommisionType"];
-                if (this.chargeItemInfo.Commision_Type == ((int)ChargeItemEnums.CommisionType.NotCommission).ToString("d"))
+                if (this.chargeItemInfo.Commision_Type == ((int)ChargeItemEnums.CommisionType.None).ToString("d"))
                 {
                     this.chargeItemInfo.Commision_XS = 0.00M;
                 }
@@ -515,7 +515,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     this.chargeItemInfo.Commision_XS = decimal.Parse(Request.Form["txtCommisionXS"]);
                 }
                 this.chargeItemInfo.Is_Support_SaleActivity = "1";
-                if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d") || this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.GiftProduct).ToString("d"))
+                if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d") || this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d"))
                 {
                     this.chargeItemInfo.Is_Auto_StockManage = Request.Form["ddlStockManage"];
                     this.chargeItemInfo.Min_Level_Number = decimal.Parse(Request.Form["txtMinLevelNumber"]);
@@ -523,7 +523,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     this.chargeItemInfo.Is_Support_Appointment = ((int)YesNo.No).ToString("d");
                     this.chargeItemInfo.Is_DeviceID_Enabled = Request.Form["ddlIsDeviceIDEnabled"];
                 }
-                else if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Service).ToString("d"))
+                else if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.ServiceItem).ToString("d"))
                 {
                     this.chargeItemInfo.Is_Auto_StockManage = ((int)StockManageEnums.IsAutoStockManage.No).ToString("d");
                     this.chargeItemInfo.Min_Level_Number = 0.00M;
@@ -541,7 +541,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 this.chargeItemInfo.Is_ReleasedToShop = ((int)YesNo.No).ToString("d");
 
                 #region 处理商品规格
-                if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d") || this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.GiftProduct).ToString("d"))
+                if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d") || this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d"))
                 {
                     this.chargeItemInfo.Is_Spec_Enabled = Request.Form["ckbEnableSKU"] == "on" ? ((int)YesNo.Yes).ToString("d") : ((int)YesNo.No).ToString("d");
 
@@ -621,7 +621,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     errorInfo = "01|[提成类型]该项不能为空!";
                     return false;
                 }
-                if (this.chargeItemInfo.Commision_Type == ((int)ChargeItemEnums.CommisionType.CommissionByRatio).ToString("d"))
+                if (this.chargeItemInfo.Commision_Type == ((int)ChargeItemEnums.CommisionType.ByRate).ToString("d"))
                 {
                     if (this.chargeItemInfo.Commision_XS > 1.00M)
                     {
@@ -629,7 +629,7 @@ namespace PRINENOR.Modules.Membershop.goods
                         return false;
                     }
                 }
-                else if (this.chargeItemInfo.Commision_Type == ((int)ChargeItemEnums.CommisionType.CommissionByMoney).ToString("d"))
+                else if (this.chargeItemInfo.Commision_Type == ((int)ChargeItemEnums.CommisionType.ByAmount).ToString("d"))
                 {
                     if (this.chargeItemInfo.Commision_XS > this.chargeItemInfo.Price)
                     {
@@ -678,7 +678,7 @@ namespace PRINENOR.Modules.Membershop.goods
             {
                 string op_errorInfo = null;
 
-                bool resualt = this.chargeItem.Update(this.chargeItemInfo, srcItemName, srcItemType, ref op_errorInfo);
+                bool resualt = this.chargeItem.Update(this.chargeItemInfo, srcItemName, srcItemType, out op_errorInfo);
 
                 if (resualt)
                 {
@@ -773,7 +773,7 @@ namespace PRINENOR.Modules.Membershop.goods
         /// <returns></returns>
         public void GetDropdownList(DropDownList ddlList, string firstItemText, string firstItemValue, bool showFirstItem)
         {
-            DataTable categoryDataTable = category.GetDataList("Status='" + ((int)DictDataStatus.Activity).ToString("d") + "'", "Order_Index ASC");
+            DataTable categoryDataTable = category.GetDataList("Status='" + ((int)DictDataStatus.Enabled).ToString("d") + "'", "Order_Index ASC");
 
             GetDropdownList(ddlList, categoryDataTable, firstItemText, firstItemValue, showFirstItem);
         }

@@ -162,7 +162,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     {
                         var cat = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetEntity(categoryCode);
                         //节点属性（0非末梢节点|1末梢节点）
-                        if (cat.IsLastNode == BizComponents.CommonEntities.Enums.YesNo.YES.ToString("d"))
+                        if (cat.IsLastNode == BizComponents.CommonEntities.Enums.YesNo.Yes.ToString("d"))
                         {
                             base.SqlCondition += " AND Category_Code='" + EscapeSqlLiteral(categoryCode) + "'";
                             base.IfSearch = true;
@@ -295,7 +295,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     try
                     {
                         string errMsg = null;
-                        if (!this.chargeItem.Delete(int.Parse(ids),ref errMsg))
+                        if (!this.chargeItem.Delete(int.Parse(ids),out errMsg))
                         {
                             result = "删除失败：" + errMsg;
                         }
@@ -317,7 +317,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     {
                         try
                         {
-                            if (!chargeItem.UpdateStatus(itemId, BizComponents.CommonEntities.Enums.DictDataStatus.ENABLED.ToString("d")))
+                            if (!chargeItem.UpdateStatus(itemId, BizComponents.CommonEntities.Enums.DictDataStatus.Enabled.ToString("d")))
                             {
                                 fail++;
                             }
@@ -342,7 +342,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     {
                         try
                         {
-                            if (!chargeItem.UpdateStatus(itemId, BizComponents.CommonEntities.Enums.DictDataStatus.DISABLED.ToString("d")))
+                            if (!chargeItem.UpdateStatus(itemId, BizComponents.CommonEntities.Enums.DictDataStatus.Disabled.ToString("d")))
                             {
                                 fail++;
                             }
@@ -369,7 +369,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     {
                         try
                         {
-                            if (!chargeItem.UpdateColumn_IsAutoStockManage(itemId, BizComponents.CommonEntities.Enums.YesNo.YES.ToString("d")))
+                            if (!chargeItem.UpdateColumn_IsAutoStockManage(itemId, BizComponents.CommonEntities.Enums.YesNo.Yes.ToString("d")))
                             {
                                 fail++;
                             }
@@ -395,7 +395,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     {
                         try
                         {
-                            if (!chargeItem.UpdateColumn_IsAutoStockManage(itemId, BizComponents.CommonEntities.Enums.YesNo.NO.ToString("d")))
+                            if (!chargeItem.UpdateColumn_IsAutoStockManage(itemId, BizComponents.CommonEntities.Enums.YesNo.No.ToString("d")))
                             {
                                 fail++;
                             }
@@ -421,7 +421,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     {
                         try
                         {
-                            if (!chargeItem.UpdateColumn_IsDeviceIDEnabled(itemId, BizComponents.CommonEntities.Enums.YesNo.YES.ToString("d")))
+                            if (!chargeItem.UpdateColumn_IsDeviceIDEnabled(itemId, BizComponents.CommonEntities.Enums.YesNo.Yes.ToString("d")))
                             {
                                 fail++;
                             }
@@ -447,7 +447,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     {
                         try
                         {
-                            if (!chargeItem.UpdateColumn_IsDeviceIDEnabled(itemId, BizComponents.CommonEntities.Enums.YesNo.NO.ToString("d")))
+                            if (!chargeItem.UpdateColumn_IsDeviceIDEnabled(itemId, BizComponents.CommonEntities.Enums.YesNo.No.ToString("d")))
                             {
                                 fail++;
                             }
@@ -473,7 +473,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     {
                         try
                         {
-                            if (!chargeItem.UpdateColumn_IsSupportAppointment(itemId, BizComponents.CommonEntities.Enums.YesNo.YES.ToString("d")))
+                            if (!chargeItem.UpdateColumn_IsSupportAppointment(itemId, BizComponents.CommonEntities.Enums.YesNo.Yes.ToString("d")))
                             {
                                 fail++;
                             }
@@ -499,7 +499,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     {
                         try
                         {
-                            if (!chargeItem.UpdateColumn_IsSupportAppointment(itemId, BizComponents.CommonEntities.Enums.YesNo.NO.ToString("d")))
+                            if (!chargeItem.UpdateColumn_IsSupportAppointment(itemId, BizComponents.CommonEntities.Enums.YesNo.No.ToString("d")))
                             {
                                 fail++;
                             }
@@ -526,7 +526,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     {
                         try
                         {
-                            if (!chargeItem.UpdateColumn_IsReleasedToPortal(itemId, BizComponents.CommonEntities.Enums.YesNo.YES.ToString("d")))
+                            if (!chargeItem.UpdateColumn_IsReleasedToPortal(itemId, BizComponents.CommonEntities.Enums.YesNo.Yes.ToString("d")))
                             {
                                 fail++;
                             }
@@ -552,7 +552,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     {
                         try
                         {
-                            if (!chargeItem.UpdateColumn_IsReleasedToPortal(itemId, BizComponents.CommonEntities.Enums.YesNo.NO.ToString("d")))
+                            if (!chargeItem.UpdateColumn_IsReleasedToPortal(itemId, BizComponents.CommonEntities.Enums.YesNo.No.ToString("d")))
                             {
                                 fail++;
                             }
@@ -586,7 +586,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     {
                         try
                         {
-                            if (!chargeItem.ConvertToGlobal(itemId, base.ShopCode, ref ConvertToGlobal_NewItemCode_Out))
+                            if (!chargeItem.ConvertToGlobal(itemId, base.ShopCode, out ConvertToGlobal_NewItemCode_Out))
                             {
                                 fail++;
                             }

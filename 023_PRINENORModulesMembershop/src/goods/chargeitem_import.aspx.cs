@@ -505,15 +505,15 @@ namespace PRINENOR.Modules.Membershop.goods
                     //对类型进行转换
                     if (type == "服务")
                     {
-                        type = ((int)ItemType.Service).ToString("d");
+                        type = ((int)ItemType.ServiceItem).ToString("d");
                     }
                     else if (type == "商品")
                     {
-                        type = ((int)ItemType.Production).ToString("d");
+                        type = ((int)ItemType.Product).ToString("d");
                     }
                     else if (type == "耗材/原料")
                     {
-                        type = ((int)ItemType.Material).ToString("d");
+                        type = ((int)ItemType.Meterials).ToString("d");
                     }
 
                     #region 检查所属分类是否存在，不存在的话自动创建
@@ -534,14 +534,14 @@ namespace PRINENOR.Modules.Membershop.goods
                         // A new category takes the item type of the first row that needs it.
                         itemcategInfo.Item_Type = type;
                         itemcategInfo.Parent_Code = "";
-                        itemcategInfo.Is_SysDefine = ((int)DictDataIsSysDefine.Default).ToString("d");
+                        itemcategInfo.Is_SysDefine = ((int)DictDataIsSysDefine.No).ToString("d");
                         itemcategInfo.Status = ((int)DictDataStatus.Normal).ToString("d");
 
                         msg = null;
                         categCode = null;
                         // When a category cannot be created the row is counted as failed and
                         // skipped, and the next row with the same name tries to create it again.
-                        bOK = catregoryObj.Add(itemcategInfo, true, ref categCode, ref msg);
+                        bOK = catregoryObj.Add(itemcategInfo, true, out categCode, out msg);
                         if (!bOK)
                         {
                             iCountFail++;
@@ -588,15 +588,15 @@ namespace PRINENOR.Modules.Membershop.goods
                     // coefficient column is then still saved.
                     if (string.IsNullOrEmpty(xsType))
                     {
-                        xsType = ((int)CommisionType.DoNotComm).ToString("d");
+                        xsType = ((int)CommisionType.None).ToString("d");
                     }
                     else if (xsType == "不计提")
                     {
-                        xsType = ((int)CommisionType.DoNotComm).ToString("d");
+                        xsType = ((int)CommisionType.None).ToString("d");
                     }
                     else if (xsType == "按比例计提")
                     {
-                        xsType = ((int)CommisionType.ByPercent).ToString("d");
+                        xsType = ((int)CommisionType.ByRate).ToString("d");
                     }
                     else if (xsType == "按金额计提")
                     {
@@ -674,7 +674,7 @@ namespace PRINENOR.Modules.Membershop.goods
                         itemInfo.Is_ReleasedToShop = ((int)YesNo.No).ToString("d");    //预设为不发布到门店
 
                         //如果是商品的话，则设置库存警戒线
-                        if (itemInfo.Item_Type == ((int)ItemType.Production).ToString("d"))
+                        if (itemInfo.Item_Type == ((int)ItemType.Product).ToString("d"))
                         {
                             if (StockWarningLine.Length > 0)
                             {
@@ -705,7 +705,7 @@ namespace PRINENOR.Modules.Membershop.goods
 
                         //入库
                         errMsg = null;
-                        if (itemobj.Add(itemInfo, ref errMsg))
+                        if (itemobj.Add(itemInfo, out errMsg))
                         {
                             iCountSuccess++;
                         }

@@ -7,19 +7,13 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using PRINENOR.FX.Core;
-using PRINENOR.Modules.Membershop.Core.Models.Batch;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Models;
 using PRINENOR.Modules.Membershop.Core.Models.Basic;
 using PRINENOR.Modules.Membershop.Core.Models.Goods;
 using PRINENOR.BizComponents.Member.Entities.Models;
-using PRINENOR.Modules.Membershop.Core.Business.Account;
-using PRINENOR.Modules.Membershop.Core.Business.Batch;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.Core.Business.Goods;
-using PRINENOR.Modules.Payonline.Core.Business.Account;
-using PRINENOR.Modules.Payonline.Core.Models.Account;
-using PRINENOR.Modules.Payonline.Core.Models.Consume;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.BizComponents.CommonEntities.Models;
 using PRINENOR.BizComponents.CommonEntities.Enums;
@@ -53,7 +47,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     //载入商品规格
                     case "loadSpecs":
                         string itemCode = Request.Form["itemCode"];
-                        ChargeItem chargeitem = new ChargeItem();
+                        PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem chargeitem = new PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem();
                         ChargeItemInfo chargeItemEntity = chargeitem.GetEntityByItemCode(itemCode);
                         DataTable dtSpecs = chargeitem.GetSpecDataList(chargeItemEntity.RID);
                         if (dtSpecs != null && dtSpecs.Rows.Count > 0)
@@ -98,7 +92,7 @@ namespace PRINENOR.Modules.Membershop.goods
 
 
                 bool stockInitedStatus = false;
-                (new PRINENOR.Modules.Membershop.Core.Business.Goods.Stock()).CheckStockInitStatus(this.ShopCode, ref stockInitedStatus);
+                (new PRINENOR.Modules.Membershop.Core.Business.Goods.Stock()).CheckStockInitStatus(this.ShopCode, out stockInitedStatus);
                 if (!stockInitedStatus)
                 {
                     this.divActBar.Visible = false;
@@ -174,7 +168,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     quotedItemCodeArray.Add("'" + itemCodeArray[i].Replace("'", "''") + "'");
                 }
                 string whereCondition_step0 = "Item_Code IN(" + string.Join(",", quotedItemCodeArray.ToArray()) + ")";
-                ChargeItem bllCI = new ChargeItem();
+                PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem bllCI = new PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem();
                 DataTable dt_step0 = bllCI.GetDataList(whereCondition_step0, "RID ASC");
 
                 ChargeItemSpecInfo defaultSpecEntity = null;
@@ -222,7 +216,7 @@ namespace PRINENOR.Modules.Membershop.goods
 
                     //判断该项目是否启用了规格列表
                     //	- 如果没有启用规格，则根据项目编码自动添加一个默认规格
-                    if (string.IsNullOrEmpty(billItemEntity.Item_SpecCode) && itemType != ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.服务).ToString("d"))
+                    if (string.IsNullOrEmpty(billItemEntity.Item_SpecCode) && itemType != ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem).ToString("d"))
                     {
                         DataRow[] ri_dr_all = dt_step0.Select("Item_Code='" + itemCode + "'");
 
@@ -275,7 +269,7 @@ namespace PRINENOR.Modules.Membershop.goods
                             if (ri_dr_all != null && ri_dr_all.Length > 0)
                             {
                                 string tempIsDeviceIDEnabled = ri_dr_all[0]["Is_DeviceID_Enabled"].ToString();
-                                if (tempIsDeviceIDEnabled == ((int)YesNo.Y).ToString("d"))
+                                if (tempIsDeviceIDEnabled == ((int)YesNo.Yes).ToString("d"))
                                 {
                                     errorInfo = "01|" + itemName + " 的设备ID不能为空!";
                                     return false;
@@ -310,7 +304,7 @@ namespace PRINENOR.Modules.Membershop.goods
                         if (ri_dr_all != null && ri_dr_all.Length > 0)
                         {
                             string tempIsDeviceIDEnabled = ri_dr_all[0]["Is_DeviceID_Enabled"].ToString();
-                            if (tempIsDeviceIDEnabled == ((int)YesNo.Y).ToString("d"))
+                            if (tempIsDeviceIDEnabled == ((int)YesNo.Yes).ToString("d"))
                             {
                                 errorInfo = "01|" + itemName + " 的设备ID不能为空!";
                                 return false;
@@ -319,12 +313,12 @@ namespace PRINENOR.Modules.Membershop.goods
                     }
 
                     //只保存库存类计费项目
-                    if (itemType == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.商品).ToString("d") || itemType == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.成品).ToString("d"))
+                    if (itemType == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product).ToString("d") || itemType == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product).ToString("d"))
                     {
                         subAmount += billItemEntity.Amount;
                         billItemList.Add(billItemEntity);
                     }
-                    else if (itemType == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.服务).ToString("d"))
+                    else if (itemType == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem).ToString("d"))
                     {
                         errorInfo = "01|入库清单中不能包含服务项目[" + itemName + "]!";
                         return false;
@@ -383,7 +377,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 infoEntity.Print_Count = 0;
                 infoEntity.Last_Print_Date = DateHelper.NULL_DATE;
                 infoEntity.Last_Print_Operator = string.Empty;
-                infoEntity.Status = ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.BillStatus.确认).ToString("d");
+                infoEntity.Status = ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.BillStatus.Checked).ToString("d");
                 infoEntity.Remark = txtRemark;
                 infoEntity.Shop_Code = base.ShopCode;
                 infoEntity.Shop_Name = base.ShopName;

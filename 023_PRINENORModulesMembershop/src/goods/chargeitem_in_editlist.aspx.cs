@@ -227,7 +227,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 decimal totalAmount = 0;
                 // The quantity total is summed as an integer and then stored as a decimal.
                 int totalQuantity = 0;
-                this.inBill.GetBillItemTotalAmount(SqlCondition, ref totalAmount, ref totalQuantity);
+                this.inBill.GetBillItemTotalAmount(SqlCondition, out totalAmount, out totalQuantity);
                 this.TotalAmount = totalAmount;
                 this.TotalQuantity = totalQuantity;
             }

@@ -4,7 +4,6 @@ using PRINENOR.FX.Core;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Utils;
-using PRINENOR.Utils.DataTransLayers.Connection;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Business.Goods;
 using PRINENOR.Modules.Membershop.Core.Models.Goods;

@@ -10,8 +10,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Web.Security;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Utility;
-using PRINENOR.FX.Pagination.WebControl;
 using PRINENOR.Utils;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Controls;
@@ -149,7 +147,7 @@ namespace PRINENOR.Modules.Membershop.goods
         {
             try
             {
-                string orderBy = DBConfig.DBVersion == DBVersion.SQL2000 ? "cast(RID as int) ASC" : "RID ASC";
+                string orderBy = PRINENOR.FX.Core.Config.DBConfig.DBVersion == DBVersion.SQL2000 ? "cast(RID as int) ASC" : "RID ASC";
                 DataTable dtResult = this.inBill.GetBillItemDeviceIDDataList(currPage, PageSize, SqlCondition, orderBy);
                 BindDataAndPager(currPage, dtResult);
                 return true;
@@ -196,7 +194,7 @@ namespace PRINENOR.Modules.Membershop.goods
         #region 按钮事件
         protected void lbnExportToExcel_Click(object sender, EventArgs e)
         {
-            string orderBy = DBConfig.DBVersion == DBVersion.SQL2000 ? "cast(RID as int) ASC" : "RID ASC";
+            string orderBy = PRINENOR.FX.Core.Config.DBConfig.DBVersion == DBVersion.SQL2000 ? "cast(RID as int) ASC" : "RID ASC";
             DataTable dtExport = this.inBill.GetBillItemDeviceIDDataList(1, int.MaxValue, SqlCondition, orderBy);
 
             DataTable dt = new DataTable();

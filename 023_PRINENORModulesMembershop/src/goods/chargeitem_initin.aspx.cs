@@ -95,7 +95,7 @@ namespace PRINENOR.Modules.Membershop.goods
 
                 bool isInitStatus = false;
                 var stockBLL = new Stock();
-                stockBLL.CheckStockInitStatus(base.ShopCode, ref isInitStatus);
+                stockBLL.CheckStockInitStatus(base.ShopCode, out isInitStatus);
                 if (isInitStatus)
                 {
                     divActBar.Visible = false;
@@ -155,7 +155,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
                 totalAmountStr = Request.Form["hfTotalAmount"];
 
-                string receiverType = TradingObjectType.Shop.ToString("d");
+                string receiverType = TradingObjectType.Self.ToString("d");
 
                 itemTypeStr = Request.Form["hfItemType"];
                 itemCategoryStr = Request.Form["hfItemCategory"];
@@ -244,7 +244,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     }
 
                     #region  为不存在规格的项目添加默认的空值ID（否则将无法添加入库数据）...
-                    else if (string.IsNullOrEmpty(item.Item_SpecCode) && itemType != ItemType.Light_Service.ToString("d"))
+                    else if (string.IsNullOrEmpty(item.Item_SpecCode) && itemType != ItemType.ServiceItem.ToString("d"))
                     {
                         System.Data.DataRow[] rws = itemDt.Select("Item_Code='" + itemCode + "'");
                         if (rws != null && rws.Length > 0)
@@ -263,7 +263,7 @@ namespace PRINENOR.Modules.Membershop.goods
                                         Spec_Value = itemDefaultSpecValue,
                                         Spec_Price = itemLinePrice
                                     };
-                                bool result = bllItem.AddSpec(newSpec, ref errorInfo);
+                                bool result = bllItem.AddSpec(newSpec, out errorInfo);
                                 if (!result)
                                 {
                                     errorInfo = "01|为" + itemName + "创建默认规格失败!";
@@ -337,13 +337,13 @@ namespace PRINENOR.Modules.Membershop.goods
                     #endregion
 
                     //商品项目
-                    if (itemType == ItemType.Material.ToString("d") || itemType == ItemType.Product.ToString("d"))
+                    if (itemType == ItemType.Meterials.ToString("d") || itemType == ItemType.Product.ToString("d"))
                     {
                         tempTotalAmount += item.Amount;
                         itemList.Add(item);
                     }
                     //服务项目
-                    else if (itemType == ItemType.Light_Service.ToString("d"))
+                    else if (itemType == ItemType.ServiceItem.ToString("d"))
                     {
                         errorInfo = "01|入库清单中不能包含服务项目[" + itemName + "]!";
                         return false;
@@ -406,7 +406,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 model.Bill_Amount =Convert.ToDecimal(totalAmountStr);
                 model.Print_Count = 0;
                 model.Last_Print_Date = DateHelper.NULL_DATE;
-                model.Status = BillStatus.Confirmed.ToString("d");
+                model.Status = BillStatus.Checked.ToString("d");
                 model.Remark = remark;
                 model.Shop_Code = base.ShopCode;
                 model.Shop_Name = base.ShopName;
@@ -422,7 +422,7 @@ namespace PRINENOR.Modules.Membershop.goods
             try
             {
                 string addError = null;
-                bool result = new InBill().Add_AutoSplitBill(model, base.SystemConfig, ref billNoList, ref addError);
+                bool result = new InBill().Add_AutoSplitBill(model, base.SystemConfig, out billNoList, out addError);
                 if (result)
                 {
                     return true;

@@ -42,7 +42,7 @@ namespace PRINENOR.Modules.Membershop.goods
         protected global::PRINENOR.Controls.TextBox txtAmount;
         protected global::System.Web.UI.WebControls.HiddenField hfKey;
         protected global::PRINENOR.Controls.Hint Hint1;
-        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected global::System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
         protected global::PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
         protected global::System.Web.UI.WebControls.DropDownList ddlSpecs;
         protected global::PRINENOR.Controls.TextBox txtQuantity2;
@@ -175,11 +175,11 @@ namespace PRINENOR.Modules.Membershop.goods
                 string receiverType = "";
                 if (outClassCode == "02")
                 {
-                    receiverType = Core.Enums.StockManage.Product.SupplierType.供应商.ToString("d");
+                    receiverType = Core.Enums.StockManage.Product.SupplierType.Supplier.ToString("d");
                 }
                 else
                 {
-                    receiverType = Core.Enums.StockManage.Product.SupplierType.收货单位.ToString("d");
+                    receiverType = Core.Enums.StockManage.Product.SupplierType.Other.ToString("d");
                 }
 
                 string itemType = this.Request.Form["hfItemType"];
@@ -398,7 +398,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 _bizObj.Print_Count = 0;
                 _bizObj.Last_Print_Date = DateHelper.NULL_DATE;
                 _bizObj.Last_Print_Operator = string.Empty;
-                _bizObj.Status = Core.Enums.StockManage.BillStatus.已保存.ToString("d");
+                _bizObj.Status = Core.Enums.StockManage.BillStatus.NewBill.ToString("d");
                 _bizObj.Remark = remark;
 
                 _bizObj.Shop_Code = this.ShopCode;
@@ -452,7 +452,7 @@ namespace PRINENOR.Modules.Membershop.goods
             {
                 OutBill outStockBllInstance = new OutBill();
                 string newBillno = null;
-                bool rtn = outStockBllInstance.Add_AutoSplitBill(_bizObj, this.SystemConfig, ref billNoList, ref newBillno);
+                bool rtn = outStockBllInstance.Add_AutoSplitBill(_bizObj, this.SystemConfig, out billNoList, out newBillno);
 
                 if (rtn)
                 {

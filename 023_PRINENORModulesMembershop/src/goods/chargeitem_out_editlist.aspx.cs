@@ -212,7 +212,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 RdCnt = outBill.GetBillItemDataListCnt(SqlCondition);
                 decimal totalAmount = 0.0M;
                 int totalQuantity = 0;
-                outBill.GetBillItemTotalAmount(SqlCondition, ref totalAmount, ref totalQuantity);
+                outBill.GetBillItemTotalAmount(SqlCondition, out totalAmount, out totalQuantity);
                 this.TotalAmount = totalAmount;
                 this.TotalQuantity = totalQuantity;
             }

@@ -5,7 +5,6 @@ using PRINENOR.FX.Core;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Utils;
-using PRINENOR.Utils.Method;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Business.Goods;
 using PRINENOR.Modules.Membershop.Core.Models.Goods;
@@ -43,8 +42,8 @@ namespace PRINENOR.Modules.Membershop.goods
                     case "print"://将出库单打印信息保存到数据库
                         try
                         {
-                            String billNo = Request.Form["billNo"];
-                            flag = bill.UpdatePrintInfo(billNo, DateTime.Now, EmployeeName);
+                            String printBillNo = Request.Form["billNo"];
+                            flag = bill.UpdatePrintInfo(printBillNo, DateTime.Now, EmployeeName);
                         }
                         catch (Exception) { flag = false; }
                         break;

@@ -97,7 +97,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 try
                 {
                     string errorInfo = null;
-                    bool deleteFlag = this.chargeItem.DeleteSpec(int.Parse(idField), ref errorInfo);
+                    bool deleteFlag = this.chargeItem.DeleteSpec(int.Parse(idField), out errorInfo);
                     if (!deleteFlag)
                     {
                         result = "删除失败：" + errorInfo;

@@ -332,7 +332,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 model.In_Class_Name = "初始入库";
                 model.Supplier_Code = "";
                 model.Supplier_Name = "";
-                model.Supplier_Type = ((int)SupplierType.OT).ToString("d");
+                model.Supplier_Type = ((int)SupplierType.Other).ToString("d");
                 model.Register_Code = this.EmployeeID;
                 model.Register_Name = this.EmployeeName;
                 model.Register_Date = DateTime.Now;
@@ -344,7 +344,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 model.Last_Print_Date = PRINENOR.Utils.DateHelper.NULL_DATE;
                 // The bill is created already checked and closed, with the current employee as
                 // both registrar and checker.
-                model.Status = ((int)BillStatus.Closed).ToString("d");
+                model.Status = ((int)BillStatus.Checked).ToString("d");
                 model.Remark = "库存批量导入";
                 model.Shop_Code = this.ShopCode;
                 model.Shop_Name = this.ShopName;

@@ -182,7 +182,7 @@ namespace PRINENOR.Modules.Membershop.goods
 				try
 				{
 					string msg = null;
-					if (!stockDeviceID.Delete(int.Parse(ids), base.EmployeeID, base.EmployeeName, ref msg))
+					if (!stockDeviceID.Delete(int.Parse(ids), base.EmployeeID, base.EmployeeName, out msg))
 					{
 						result = "删除失败：" + msg;
 					}

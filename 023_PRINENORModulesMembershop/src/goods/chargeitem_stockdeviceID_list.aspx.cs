@@ -10,8 +10,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Web.Security;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Utility;
-using PRINENOR.FX.Pagination.WebControl;
 using PRINENOR.Utils;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Controls;
@@ -204,7 +202,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 try
                 {
                     string errInfo = null;
-                    if (!this.stockDeviceID.Delete(int.Parse(ids), this.EmployeeID,this.EmployeeName, ref errInfo))
+                    if (!this.stockDeviceID.Delete(int.Parse(ids), this.EmployeeID,this.EmployeeName, out errInfo))
                     {
                         this.result = "删除失败：" + errInfo;
                         return;

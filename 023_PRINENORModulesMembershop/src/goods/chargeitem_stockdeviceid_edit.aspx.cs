@@ -5,11 +5,8 @@ using System.Web.UI.WebControls;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Goods;
-using PRINENOR.Modules.Membershop.Core.Business.System;
-using PRINENOR.Modules.Membership.Core.Business.System;
 using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.Modules.Membershop.Core.Models.Goods;
-using PRINENOR.FX.Caching;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using System.Globalization;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage;
@@ -137,7 +134,7 @@ namespace PRINENOR.Modules.Membershop.goods
             try
             {
                 string eInfo = null;
-                bool ifSuccess = this.deviceID.Add(deviceIDInfo, EmployeeID, EmployeeName, ref eInfo);
+                bool ifSuccess = this.deviceID.Add(deviceIDInfo, EmployeeID, EmployeeName, out eInfo);
                 if (ifSuccess) return true;
 
                 errorInfo = eInfo;
@@ -191,7 +188,7 @@ namespace PRINENOR.Modules.Membershop.goods
             try
             {
                 string eInfo = null;
-                bool ifSuccess = this.deviceID.Update(deviceIDInfo, preKeyValue, ref eInfo);
+                bool ifSuccess = this.deviceID.Update(deviceIDInfo, preKeyValue, out eInfo);
                 if (ifSuccess) return true;
 
                 errorInfo = eInfo;

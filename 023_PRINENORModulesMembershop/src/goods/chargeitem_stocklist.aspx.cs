@@ -31,7 +31,7 @@ namespace PRINENOR.Modules.Membershop.goods
         protected UpdatePanel UpdatePanel1;
         protected DropDownList ddlCategory;
         protected DropDownList ddlSearchField;
-        protected TextBox txtKeyWords;
+        protected System.Web.UI.WebControls.TextBox txtKeyWords;
         protected CheckBox ckbViewExistsOnly;
         protected Button btnSearch;
         protected Repeater rpMain;
@@ -102,8 +102,8 @@ namespace PRINENOR.Modules.Membershop.goods
 
                 SaveCurrentPageIndex(hfCurrPage);
                 IfSearch = false;
-                SqlCondition = "(Item_Type='" + ChargeItem.ItemType.Material.ToString("d") + "'" +
-                    " OR Item_Type='" + ChargeItem.ItemType.Service.ToString("d") + "')" +
+                SqlCondition = "(Item_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Meterials.ToString("d") + "'" +
+                    " OR Item_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem.ToString("d") + "')" +
                     " AND Stock_Shop_Code='" + ShopCode + "'";
                 OrderBy = "Item_Code ASC";
 

@@ -4,10 +4,8 @@ using System.Web.UI;
 using System.Data;
 
 using PRINENOR.FX.WebBase;
-using PRINENOR.Log;
 using PRINENOR.Controls;
 using PRINENOR.Utils;
-using PRINENOR.Config;
 
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.Member.API;

@@ -12,7 +12,6 @@ using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Models;
-using PRINENOR.Modules.Membershop.Core.Errors;
 
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Utils;
@@ -70,17 +69,17 @@ namespace PRINENOR.Modules.Membershop.goods
                     Response.Write("该记录不存在或已删除！");
                     Response.End();
                 }
-                if (billInfo.Status == ((int)StockManage.StocktakingBillStatus.unCompleted).ToString())
+                if (billInfo.Status == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.StocktakingBillStatus.Taking).ToString())
                 {
                     Response.Write("盘点单尚未创建完毕，暂不能录入盘点结果！");
                     Response.End();
                 }
-                else if (billInfo.Status == ((int)StockManage.StocktakingBillStatus.finished).ToString())
+                else if (billInfo.Status == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.StocktakingBillStatus.Finished).ToString())
                 {
                     Response.Redirect("chargeitem_stocktaking_result.aspx?rid=" + RID);
                     return;
                 }
-                else if (billInfo.Status == ((int)StockManage.StocktakingBillStatus.canceled).ToString())
+                else if (billInfo.Status == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.StocktakingBillStatus.Canceled).ToString())
                 {
                     Response.Write("盘点单已作废，不能录入盘点结果！");
                     Response.End();
@@ -154,7 +153,7 @@ namespace PRINENOR.Modules.Membershop.goods
             try
             {
                 string log = null;
-                bool result = bll.FinishStocktaking(stockBillID, ref log);
+                bool result = bll.FinishStocktaking(stockBillID, out log);
                 if (result)
                 {
                     return true;

@@ -6,13 +6,9 @@ using System.Data;
 
 using PRINENOR.Utils;
 using PRINENOR.FX.Core;
-using PRINENOR.FX.Business;
 using PRINENOR.FX.WebBase;
-using PRINENOR.Security.SSOAgent;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.BizComponents.SystemBasic.Entities;
-using PRINENOR.Modules.Membership.Core.Business.System;
-using PRINENOR.Modules.Membership.Core.Models.Member;
 using PRINENOR.Modules.Membershop.Core.Models.Sale;
 using PRINENOR.Modules.Membershop.Core.Business.Goods;
 using PRINENOR.Modules.Membershop.Core.Models.Goods;
@@ -209,7 +205,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 {
                     try
                     {
-                        if (!stocktaking.DeleteStocktakingBillItem(int.Parse(str), ref errorInfo))
+                        if (!stocktaking.DeleteStocktakingBillItem(int.Parse(str), out errorInfo))
                         {
                             failCount++;
                             continue;

@@ -12,7 +12,6 @@ using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Models;
-using PRINENOR.Modules.Membershop.Core.Errors;
 
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Utils;

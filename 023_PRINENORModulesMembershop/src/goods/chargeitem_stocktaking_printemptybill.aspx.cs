@@ -6,11 +6,8 @@ using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Goods;
 using System.Data;
-using PRINENOR.Modules.Membershop.Core.Business.System;
-using PRINENOR.Modules.Membership.Core.Business.System;
 using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.Modules.Membershop.Core.Models.Goods;
-using PRINENOR.FX.Caching;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage;
 

@@ -12,7 +12,6 @@ using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Models;
-using PRINENOR.Modules.Membershop.Core.Errors;
 
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Utils;
@@ -98,7 +97,7 @@ namespace PRINENOR.Modules.Membershop.goods
             try
             {
                 string log = null;
-                bool result = bll.AdjustStock(stockBillID, adjustType, base.EmployeeID, base.EmployeeName, base.ShopCode, base.ShopName, base.SystemConfig, ref log);
+                bool result = bll.AdjustStock(stockBillID, adjustType, base.EmployeeID, base.EmployeeName, base.ShopCode, base.ShopName, base.SystemConfig, out log);
                 if (result)
                 {
                     return true;

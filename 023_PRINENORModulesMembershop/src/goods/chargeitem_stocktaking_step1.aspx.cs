@@ -5,11 +5,8 @@ using System.Web.UI.WebControls;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Goods;
-using PRINENOR.Modules.Membershop.Core.Business.System;
-using PRINENOR.Modules.Membership.Core.Business.System;
 using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.Modules.Membershop.Core.Models.Goods;
-using PRINENOR.FX.Caching;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage;
 
@@ -83,9 +80,9 @@ namespace PRINENOR.Modules.Membershop.goods
                 // A new bill starts as 新建_未创建, which is the only status step 2 accepts, and as
                 // neither created nor adjusted. ToString("d") stores the enum number as text, the
                 // form the Status comparisons on the other pages rely on.
-                stockBillInfo.Status = ((int)StocktakingBillStatus.新建_未创建).ToString("d");
-                stockBillInfo.Is_Created = ((int)YesNo.否).ToString("d");
-                stockBillInfo.Is_Adjusted = ((int)YesNo.否).ToString("d");
+                stockBillInfo.Status = ((int)StocktakingBillStatus.NotBegin).ToString("d");
+                stockBillInfo.Is_Created = ((int)YesNo.No).ToString("d");
+                stockBillInfo.Is_Adjusted = ((int)YesNo.No).ToString("d");
                 stockBillInfo.Adjust_Type = "";
                 stockBillInfo.Shop_Code = ShopCode;//暂时不对辖区门店的数据进行处理，随便记录该条记录的门店编号
             }
@@ -99,7 +96,7 @@ namespace PRINENOR.Modules.Membershop.goods
             {
                 string eInfo = null;
                 // keyID is filled through ref and is only meaningful when the call returns true.
-                bool ifSuccess = stock.CreateStocktakingBill(stockBillInfo, SystemConfig, ref keyID, ref eInfo);
+                bool ifSuccess = stock.CreateStocktakingBill(stockBillInfo, SystemConfig, out keyID, out eInfo);
                 if (ifSuccess) return true;
 
                 errorInfo = eInfo;

@@ -5,11 +5,8 @@ using System.Web.UI.WebControls;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Goods;
-using PRINENOR.Modules.Membershop.Core.Business.System;
-using PRINENOR.Modules.Membership.Core.Business.System;
 using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.Modules.Membershop.Core.Models.Goods;
-using PRINENOR.FX.Caching;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage;
 
@@ -76,7 +73,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 }
                 // Only bills still in 新建_未创建 can be worked on here. Any other status ends the
                 // request.
-                if (billInfo.Status != ((int)StocktakingBillStatus.新建_未创建).ToString("d"))
+                if (billInfo.Status != ((int)StocktakingBillStatus.NotBegin).ToString("d"))
                 {
                     Response.Write("该盘点单的状态不允许执行该操作！");
                     Response.End();

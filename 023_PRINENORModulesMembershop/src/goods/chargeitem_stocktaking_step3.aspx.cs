@@ -5,11 +5,8 @@ using System.Web.UI.WebControls;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Goods;
-using PRINENOR.Modules.Membershop.Core.Business.System;
-using PRINENOR.Modules.Membership.Core.Business.System;
 using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.Modules.Membershop.Core.Models.Goods;
-using PRINENOR.FX.Caching;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage;
 
@@ -73,17 +70,17 @@ namespace PRINENOR.Modules.Membershop.goods
                 // The page routes by bill status: a cancelled bill stops here, a new bill goes
                 // back to step 1, and a bill in 接收完成 goes to the view page. Any other status stays
                 // on this page.
-                if (billInfo.Status == ((int)StocktakingBillStatus.取消).ToString("d"))
+                if (billInfo.Status == ((int)StocktakingBillStatus.Canceled).ToString("d"))
                 {
                     Response.Write("本次盘点已取消！");
                     Response.End();
                 }
-                else if (billInfo.Status == ((int)StocktakingBillStatus.新建_未创建).ToString("d"))
+                else if (billInfo.Status == ((int)StocktakingBillStatus.NotBegin).ToString("d"))
                 {
                     Response.Redirect("chargeitem_stocktaking_step1.aspx?rid=" + RID);
                     return;
                 }
-                else if (billInfo.Status == ((int)StocktakingBillStatus.接收完成).ToString("d"))
+                else if (billInfo.Status == ((int)StocktakingBillStatus.Finished).ToString("d"))
                 {
                     Response.Redirect("chargeitem_stocktakingbill_view.aspx?rid=" + RID);
                     return;

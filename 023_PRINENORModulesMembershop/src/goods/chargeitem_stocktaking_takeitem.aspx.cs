@@ -10,8 +10,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Web.Security;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Utility;
-using PRINENOR.FX.Pagination.WebControl;
 using PRINENOR.Utils;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Controls;
@@ -171,7 +169,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 this.LoadChargeItemTypeItems();
                 SaveCurrentPageIndex(this.hfCurrPage);
                 IfSearch = false;
-                SqlCondition = "Stock_Shop_Code='" + this.ShopCode + "' AND Stock_Status='" + ((int)Core.Enums.StockManage.StockStatus.数量管理).ToString("d") + "'";
+                SqlCondition = "Stock_Shop_Code='" + this.ShopCode + "' AND Stock_Status='" + ((int)Core.Enums.StockManage.StockStatus.Normal).ToString("d") + "'";
                 string keywords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);//查询关键词
                 string searchField = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchfield"]);//搜索字段
                 if (!string.IsNullOrEmpty(keywords) && !string.IsNullOrEmpty(searchField))
@@ -392,7 +390,7 @@ namespace PRINENOR.Modules.Membershop.goods
             foreach (int value in values)
             {
                 chargeItemType = new ListItem(PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemTypeConverter.Convert_Value_ToText(value.ToString()), value.ToString());
-                if (value != (int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.会员卡)
+                if (value != (int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem)
                 {
                     this.ddlItemType.Items.Add(chargeItemType);
                 }
@@ -475,7 +473,7 @@ namespace PRINENOR.Modules.Membershop.goods
                                 logiCode = dr["Stock_Status"].ToString();
                                 if (string.IsNullOrEmpty(logiCode))
                                 {
-                                    logiCode = ((int)Core.Enums.StockManage.StockStatus.数量管理).ToString("d");
+                                    logiCode = ((int)Core.Enums.StockManage.StockStatus.Normal).ToString("d");
                                 }
                                 stocktakingBillItemInfo.Item_Name = dr["Item_Name"].ToString();
                                 stocktakingBillItemInfo.Item_SpecCode = dr["Item_SpecCode"].ToString();
@@ -493,9 +491,9 @@ namespace PRINENOR.Modules.Membershop.goods
                                 stocktakingBillItemInfo.Real_Quantity = 0;
                                 try
                                 {
-                                    if (logiCode == ((int)Core.Enums.StockManage.StockStatus.数量管理).ToString("d"))
+                                    if (logiCode == ((int)Core.Enums.StockManage.StockStatus.Normal).ToString("d"))
                                     {
-                                        if (stocktakingBll.AddStocktakingBillItem(stocktakingBillItemInfo, ref strErrInfo))
+                                        if (stocktakingBll.AddStocktakingBillItem(stocktakingBillItemInfo, out strErrInfo))
                                         {
                                             iAddCount++;
                                         }
@@ -531,7 +529,7 @@ namespace PRINENOR.Modules.Membershop.goods
                                     logiCode = sumdr["Stock_Status"].ToString();
                                     if (string.IsNullOrEmpty(logiCode))
                                     {
-                                        logiCode = ((int)Core.Enums.StockManage.StockStatus.数量管理).ToString("d");
+                                        logiCode = ((int)Core.Enums.StockManage.StockStatus.Normal).ToString("d");
                                     }
                                     stocktakingBillItemInfo.Item_Name = sumdr["Item_Name"].ToString();
                                     stocktakingBillItemInfo.Item_SpecCode = sumdr["Item_SpecCode"].ToString();
@@ -549,9 +547,9 @@ namespace PRINENOR.Modules.Membershop.goods
                                     stocktakingBillItemInfo.Real_Quantity = 0;
                                     try
                                     {
-                                        if (logiCode == ((int)Core.Enums.StockManage.StockStatus.数量管理).ToString("d"))
+                                        if (logiCode == ((int)Core.Enums.StockManage.StockStatus.Normal).ToString("d"))
                                         {
-                                            if (stocktakingBll.AddStocktakingBillItem(stocktakingBillItemInfo, ref strErrInfo))
+                                            if (stocktakingBll.AddStocktakingBillItem(stocktakingBillItemInfo, out strErrInfo))
                                             {
                                                 iAddCount++;
                                             }

@@ -180,7 +180,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 try
                 {
                     string log = null;
-                    bool result_api = stocktaking.CancelStocktaking(int.Parse(ids), ref log);
+                    bool result_api = stocktaking.CancelStocktaking(int.Parse(ids), out log);
                     if (!result_api)
                     {
                         this.result = "取消失败：" + log;

@@ -12,7 +12,6 @@ using PRINENOR.Controls;
 using PRINENOR.FX.Core;
 using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.BizComponents.CommonEntities.Enums;
-using PRINENOR.BizComponents.CommonEntities.Attributes;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
@@ -24,7 +23,6 @@ using PRINENOR.BizComponents.Member.API;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.Membershop.Core.Business.Extend;
 using PRINENOR.Modules.Membershop.Core.Business.Query;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Payonline.Core.Business;
@@ -59,7 +57,7 @@ namespace PRINENOR.Modules.Membershop.goods {
                 this.IfSearch = false;
 
                 //默认操作条件
-                this.SqlCondition = " Status='" + (int)DictDataStatus.Normal + "' AND (Item_Type='" + (int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Normal + "' OR Item_Type='" + (int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Openup + "')AND Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002' AND (Shop_Code='" + this.ShopCode + "' OR Shop_Code='000') ";
+                this.SqlCondition = " Status='" + (int)DictDataStatus.Normal + "' AND (Item_Type='" + (int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product + "' OR Item_Type='" + (int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem + "')AND Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002' AND (Shop_Code='" + this.ShopCode + "' OR Shop_Code='000') ";
 
                 //关键词
                 string keywords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
@@ -116,7 +114,7 @@ namespace PRINENOR.Modules.Membershop.goods {
                 string sort = "INPUT_CODE ASC";
                 //获取数据列表
                 DataTable dtbAll = chargeItem.GetDataList(currPage, this.PageSize, this.SqlCondition, sort);
-                BindDataAndPager(currPage, dtbAll, Pager.Stlye.Striking);
+                BindDataAndPager(currPage, dtbAll, PRINENOR.Controls.Pager.Stlye.SIMPLE);
                 return true;
             }
             catch (Exception ex) {

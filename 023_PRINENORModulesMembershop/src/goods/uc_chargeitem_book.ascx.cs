@@ -49,8 +49,8 @@ namespace PRINENOR.Modules.Membershop.goods {
         /// <param name="e"></param>
         protected void Page_Load(object sender, EventArgs e) {
             if (!this.Page.IsPostBack) {
-                dtbCategoryAll = category.GetDataList("Status='" + ((int)DictDataStatus.Normal).ToString() + "' AND Item_Type<>'" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Prepaid).ToString() + "'", "Category_Code ASC");
-                dtbChargeItemAll = chargeItem.GetDataList("Item_Type<>'" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Prepaid).ToString() + "' AND Item_Code<>'00000' AND Item_Code<>'00001' AND (Shop_Code='" + this.ShopCode + "' OR Shop_Code='000') AND Status='" + ((int)DictDataStatus.Normal).ToString() + "'", "Input_Code ASC");
+                dtbCategoryAll = category.GetDataList("Status='" + ((int)DictDataStatus.Normal).ToString() + "' AND Item_Type<>'" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem).ToString() + "'", "Category_Code ASC");
+                dtbChargeItemAll = chargeItem.GetDataList("Item_Type<>'" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem).ToString() + "' AND Item_Code<>'00000' AND Item_Code<>'00001' AND (Shop_Code='" + this.ShopCode + "' OR Shop_Code='000') AND Status='" + ((int)DictDataStatus.Normal).ToString() + "'", "Input_Code ASC");
 
                 rpChargeItemCategory.DataSource = dtbCategoryAll;
                 rpChargeItemCategory.DataBind();

@@ -12,7 +12,6 @@ using PRINENOR.Controls;
 using PRINENOR.FX.Core;
 using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.BizComponents.CommonEntities.Enums;
-using PRINENOR.BizComponents.CommonEntities.Attributes;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
@@ -24,7 +23,6 @@ using PRINENOR.BizComponents.Member.API;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.Membershop.Core.Business.Extend;
 using PRINENOR.Modules.Membershop.Core.Business.Query;
 using PRINENOR.Modules.Membershop.WebBase;
 #endregion

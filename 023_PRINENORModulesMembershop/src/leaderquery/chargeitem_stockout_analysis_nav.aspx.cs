@@ -3,10 +3,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using PRINENOR.Utils;
-using PRINENOR.Config;
-using PRINENOR.Config.ConfigInfo;
 using PRINENOR.FX.WebBase;
-using PRINENOR.Log;
 
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
@@ -14,7 +11,6 @@ using PRINENOR.BizComponents.CommonEntities.Enums;
 
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
-using PRINENOR.Modules.Membershop.Core.Business.Common;
 using PRINENOR.Modules.Membershop.Core.Business.Query;
 
 namespace PRINENOR.Modules.Membershop.leaderquery
@@ -22,7 +18,7 @@ namespace PRINENOR.Modules.Membershop.leaderquery
     /// <summary>
     /// 创建日期：2011-08-06
     /// </summary>
-    public class chargeitem_stockout_analysis_nav : BasePage
+    public class chargeitem_stockout_analysis_nav : PRINENOR.Modules.Membershop.WebBase.BasePage
     {
         /// <summary>
         /// Navigation page with no server logic; links live in the markup.

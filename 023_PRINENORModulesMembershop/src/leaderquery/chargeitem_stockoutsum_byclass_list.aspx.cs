@@ -6,10 +6,7 @@ using System.Data;
 using System.Globalization;
 
 using PRINENOR.Utils;
-using PRINENOR.Config;
-using PRINENOR.Config.ConfigInfo;
 using PRINENOR.FX.WebBase;
-using PRINENOR.Log;
 
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
@@ -17,7 +14,6 @@ using PRINENOR.BizComponents.CommonEntities.Enums;
 
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
-using PRINENOR.Modules.Membershop.Core.Business.Common;
 using PRINENOR.Modules.Membershop.Core.Business.Query;
 
 namespace PRINENOR.Modules.Membershop.leaderquery

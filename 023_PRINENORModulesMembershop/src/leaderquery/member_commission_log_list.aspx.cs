@@ -12,7 +12,6 @@ using PRINENOR.Modules.Membershop.Core.Business.Query;
 
 using System.Globalization;
 using System.Collections.Generic;
-using PRINENOR.Modules.Membershop.Core.Utility;
 using PRINENOR.FX.Core.Config;
 namespace PRINENOR.Modules.Membershop.leaderquery
 {

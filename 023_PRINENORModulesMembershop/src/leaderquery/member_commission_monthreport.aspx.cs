@@ -12,7 +12,6 @@ using PRINENOR.Modules.Membershop.Core.Business.Query;
 
 using System.Globalization;
 using System.Collections.Generic;
-using PRINENOR.Modules.Membershop.Core.Utility;
 namespace PRINENOR.Modules.Membershop.leaderquery
 {
     public partial class member_commission_monthreport : BasePage_EditList_NoFresh

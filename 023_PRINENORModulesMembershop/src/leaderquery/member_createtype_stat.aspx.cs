@@ -11,11 +11,8 @@ using PRINENOR.Controls;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Modules.Membershop.WebBase.Control;
 using PRINENOR.Modules.Membershop.Core.Business;
-using PRINENOR.Modules.Membershop.Core.Business.CommonDataQuery;
 using PRINENOR.Modules.Membershop.Core.Business.Query;
-using PRINENOR.Modules.Membershop.Core.Entity.Member;
 using System.Data;
 
 namespace PRINENOR.Modules.Membershop.leaderquery

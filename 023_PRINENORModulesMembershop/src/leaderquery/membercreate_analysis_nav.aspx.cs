@@ -8,17 +8,13 @@ using PRINENOR.Controls;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Modules.Membershop.WebBase.Control;
 using PRINENOR.Modules.Membershop.Core.Business;
-using PRINENOR.Modules.Membershop.Core.Business.CommonDataQuery;
 using PRINENOR.Modules.Membershop.Core.Business.Query;
-using PRINENOR.Modules.Membershop.Core.Entity.Member;
 using System.Data.SqlClient;
-using PRINENOR.Modules.Membershop.WebBase.LinqHelper;
 
 namespace PRINENOR.Modules.Membershop.leaderquery
 {
-    public partial class membercreate_analysis_nav : BasePage
+    public partial class membercreate_analysis_nav : PRINENOR.Modules.Membershop.WebBase.BasePage
     {
         #region Page_Load
         /// <summary>

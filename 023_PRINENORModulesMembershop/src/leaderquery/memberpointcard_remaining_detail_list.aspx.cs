@@ -14,7 +14,6 @@ using PRINENOR.Modules.Membershop.Core.Business.Query;
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
-using PRINENOR.Modules.Membershop.Core.Util;
 using PRINENOR.Modules.Membershop.Core.Config;
 using System.Data.SqlClient;
 
@@ -72,11 +71,11 @@ namespace PRINENOR.Modules.Membershop.leaderquery
                 string orderBy = this.OrderBy;
                 if (orderBy == "RID ASC")
                 {
-                    orderBy = (DBConfig.DBVersion == DBVersion.SQL2000) ? "cast(RID as int) ASC" : "RID ASC";
+                    orderBy = (PRINENOR.FX.Core.Config.DBConfig.DBVersion == DBVersion.SQL2000) ? "cast(RID as int) ASC" : "RID ASC";
                 }
                 else if (orderBy == "RID DESC")
                 {
-                    orderBy = (DBConfig.DBVersion == DBVersion.SQL2000) ? "cast(RID as int) DESC" : "RID DESC";
+                    orderBy = (PRINENOR.FX.Core.Config.DBConfig.DBVersion == DBVersion.SQL2000) ? "cast(RID as int) DESC" : "RID DESC";
                 }
                 //数据源
                 DataTable dt = this.statObj.GetPointCardRemainingDetailDataList(currPage, PageSize, this.SqlCondition, orderBy);

@@ -14,7 +14,6 @@ using PRINENOR.Modules.Membershop.Core.Business.Query;
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
-using PRINENOR.Modules.Membershop.Core.Util;
 using PRINENOR.Modules.Membershop.Core.Config;
 using System.Data.SqlClient;
 

@@ -1,10 +1,7 @@
 using System;
 using System.Data;
 
-using PRINENOR.Platform.QuatenixUPMSV5.Client.Util;
 using PRINENOR.Modules.Membershop.Core.Config;
-using PRINENOR.Modules.Membershop.Core.Business.MemberShip;
-using PRINENOR.Modules.Membershop.Core.Model.MemberShip;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Utils;

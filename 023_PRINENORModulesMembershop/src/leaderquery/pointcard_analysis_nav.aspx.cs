@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.CoreWebBase;
 using PRINENOR.FX.Core;
 using PRINENOR.BizComponents.CommonEntities;
 

@@ -3,15 +3,12 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 
 using PRINENOR.FX.Core;
-using PRINENOR.FX.CoreWebBase;
 using PRINENOR.FX.WebBase;
 using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.Utils;
 
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.Query;
-using PRINENOR.Modules.Membershop.Core.Entities.View;
-using PRINENOR.Modules.Membershop.Core.Entities.Query;
 using PRINENOR.Modules.Membershop.WebBase;
 
 namespace PRINENOR.Modules.Membershop.leaderquery

@@ -12,7 +12,6 @@ using PRINENOR.Modules.Membershop.Core.Business.Query;
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
-using PRINENOR.Modules.Membershop.Core.Util;
 using PRINENOR.Modules.Membershop.Core.Config;
 using System.Data.SqlClient;
 
@@ -21,7 +20,7 @@ namespace PRINENOR.Modules.Membershop.leaderquery
     /// <summary>
     /// sale_analysis_nav 的摘要说明
     /// </summary>
-    public partial class sale_analysis_nav : BasePage
+    public partial class sale_analysis_nav : PRINENOR.Modules.Membershop.WebBase.BasePage
     {
 
         void Page_Load(object sender, EventArgs e)

@@ -11,11 +11,7 @@ using PRINENOR.FX.Core.Config;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Business.Query;
-using PRINENOR.Modules.Membershop.Core.BizException;
 using PRINENOR.Modules.Membershop.Core.Config;
-using PRINENOR.Modules.Membershop.Core.Domain.PointCard;
-using PRINENOR.Modules.Membershop.Core.Domain.Promotions;
-using PRINENOR.Modules.Membershop.Core.Util.Const;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Utils;
 

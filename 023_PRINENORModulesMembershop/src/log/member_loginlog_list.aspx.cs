@@ -8,7 +8,6 @@ using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.FX.WebBase;
-using PRINENOR.Modules.Membershop.Core.Business.Member;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.FX.Core;
 using PRINENOR.BizComponents.Member.Entities.Models;

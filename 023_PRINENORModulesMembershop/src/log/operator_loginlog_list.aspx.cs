@@ -4,12 +4,10 @@ using System.Web.UI.WebControls;
 using System.Data;
 using System.Collections.Generic;
 
-using PRINENOR.Platform.QuatenixUPMSV5.Client.Util;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Enums;
 
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Modules.Membershop.Core.Business.Log;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Utils;
 
@@ -54,7 +52,7 @@ namespace PRINENOR.Modules.Membershop.log
                 SqlCondition = "1>0";
                 // On SQL Server 2000, RID is cast to int so the descending sort is numeric rather
                 // than by text.
-                OrderBy = DBConfig.DBVersion == DBVersion.SQL2000 ? "cast(RID as int) DESC" : "RID DESC";
+                OrderBy = PRINENOR.FX.Core.Config.DBConfig.DBVersion == DBVersion.SQL2000 ? "cast(RID as int) DESC" : "RID DESC";
 
                 #region 重构的搜索语句
                 if (Request.QueryString["issearch"] == null)

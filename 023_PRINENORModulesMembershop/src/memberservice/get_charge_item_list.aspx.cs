@@ -11,12 +11,12 @@ using PRINENOR.Modules.Membershop.WebBase;
 using System.Text;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.Membershop.Core.Enums.Transaction;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
 namespace PRINENOR.Modules.Membershop.memberservice
 {
     /// <summary>
@@ -24,7 +24,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
     /// </summary>
     public partial class get_charge_item_list : BasePage_EditList_Pager_NoFresh
     {
-        private ConsumeCharge consumeCharge = new ConsumeCharge();
+        private PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge consumeCharge = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge();
         private ChargeMaster chargeBook = new ChargeMaster();
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
 
                 base.IfSearch = false;
                 //以下代码为默认查询条件
-                base.SqlCondition = @"Shop_Code='" + base.ShopCode + "' AND MemberID='" + this.memberID.Replace("'", "''") + "' AND Bill_Status='" + BillStatus.Confirmed.ToString("d") +"' AND Bill_Type='"+BillType.Transation.ToString("d")+"'";
+                base.SqlCondition = @"Shop_Code='" + base.ShopCode + "' AND MemberID='" + this.memberID.Replace("'", "''") + "' AND Bill_Status='" + PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.Normal.ToString("d") +"' AND Bill_Type='"+BillType.NormalBill.ToString("d")+"'";
                 base.OrderBy = "RID DESC";
 
 
@@ -387,7 +387,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
         public void LoadCustomerTypeItems()
         {
             this.ddlCustomerType.Items.Add(new ListItem("顾客类型", ""));
-            Array orderByOptions = Enum.GetValues(typeof(CustomerType));
+            Array orderByOptions = Enum.GetValues(typeof(PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType));
             ListItem li;
             foreach (int value in orderByOptions)
             {

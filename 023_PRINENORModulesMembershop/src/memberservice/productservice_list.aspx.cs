@@ -10,22 +10,14 @@ using PRINENOR.Modules.Membershop.Core.Models.MemberService;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Enums.MemberService;
-using PRINENOR.Modules.Membershop.Core.Enums.MemberService.ProductService;
-using PRINENOR.Modules.Membershop.Core.Models.Member;
-using PRINENOR.Modules.Membershop.Core.Business.Member;
 using PRINENOR.Modules.Membershop.Core.Models.Basic;
-using PRINENOR.Modules.Membershop.Core.Utility;
-using PRINENOR.Modules.Membershop.Core.Utility.EmailTemplate_Plugin;
-using PRINENOR.Modules.Membershop.Core.Launcher.SendMailPortal.SendSmsEDM;
-using PRINENOR.Modules.Membershop.Core.Utility.SysConst;
-using PRINENOR.Modules.Membershop.Core.Utility.EmailTemplate;
-using PRINENOR.Modules.Membershop.Core.Utility.EmailTemplate.Directions;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.MemberService.ProductService;
 namespace PRINENOR.Modules.Membershop.memberservice
 {
     public partial class productservice_list : BasePage_EditList_Pager_NoFresh
     {
-        private ProductService productService = new ProductService();
+        private PRINENOR.Modules.Membershop.Core.Business.MemberService.ProductService productService = new PRINENOR.Modules.Membershop.Core.Business.MemberService.ProductService();
 
         /// <summary>
         /// 页面加载，绑定数据
@@ -297,7 +289,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
                         string sActionReason = SecurityHelper.FiltrateSqlInjectionCharacters(schange);
                         string sBizLogRID = null;//业务日志表的业务日志号
                         
-                        if (!productService.SetInvalid(int.Parse(sIDs), EmployeeID, EmployeeName, ShopCode, ShopName, sActionReason, ref errorInfo))
+                        if (!productService.SetInvalid(int.Parse(sIDs), EmployeeID, EmployeeName, ShopCode, ShopName, sActionReason, out errorInfo))
                         {
                             this.result = base.CreateServerActResult("作废失败：" + errorInfo, false);
                         }
@@ -488,7 +480,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
         protected string ShowCXIcon(string key, string bizNo, string status)
         {
             // Voided cards get no void icon.
-            if (status == Status.Logout.ToString("d"))//已作废
+            if (status == Status.Invalid.ToString("d"))//已作废
             {
                 return "";
             }

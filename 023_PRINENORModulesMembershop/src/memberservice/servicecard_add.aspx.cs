@@ -61,12 +61,12 @@ namespace PRINENOR.Modules.Membershop.memberservice
                     rblRenewIntention.ClearSelection();
                     // Will is selected by default. If that value is not among the loaded items,
                     // the setter throws and the empty catch leaves nothing selected.
-                    rblRenewIntention.SelectedValue = ProductService.RenewIntention.Will.ToString("d");
+                    rblRenewIntention.SelectedValue = ProductService.RenewIntention.Renew.ToString("d");
                 }
                 catch
                 { }
 
-                this.txtItemName.AddAttributes("onfocus", "ObvaLinSmartDropDownList_OnfocusHandler(this, '../smartdropdownlist_datasrc/get_chargeitems.aspx',true,true,500,180);");
+                this.txtItemName.Attributes.Add("onfocus", "ObvaLinSmartDropDownList_OnfocusHandler(this, '../smartdropdownlist_datasrc/get_chargeitems.aspx',true,true,500,180);");
                 txtBeginDate.Text = DateTime.Today.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
                 // By default the card covers one year, both ends included. Starting today, the end
                 // is the same date next year minus one day.
@@ -155,7 +155,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
                 entity.Shop_Name = this.ShopName;
                 // New cards start in Using status with zero renew and notify counts, so the expiry
                 // SMS page can select them. That page filters on Status and Last_Notify_Times.
-                entity.Status = ProductService.Status.Using.ToString("d");
+                entity.Status = ProductService.Status.Normal.ToString("d");
                 entity.Renew_Times = 0;
                 entity.Renew_Intention = Request.Form["rblRenewIntention"];
                 entity.Last_Notify_Times = 0;

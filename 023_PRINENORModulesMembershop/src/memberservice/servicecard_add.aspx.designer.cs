@@ -16,7 +16,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
         protected global::PRINENOR.Controls.TextBox txtRemark;
         protected global::System.Web.UI.WebControls.RadioButtonList rblRenewIntention;
         protected global::PRINENOR.Controls.Hint Hint1;
-        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected global::System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
         protected global::PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
     }
 }

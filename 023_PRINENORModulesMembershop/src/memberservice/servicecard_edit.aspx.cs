@@ -7,7 +7,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using PRINENOR.Utils;
-using PRINENOR.Enums;
 
 using PRINENOR.Modules.Membershop.Core.Models.MemberService;
 using PRINENOR.Modules.Membershop.WebBase;

@@ -8,8 +8,6 @@ using System.Web.UI.HtmlControls;
 using System.Globalization;
 
 using PRINENOR.Utils;
-using PRINENOR.Enums;
-using PRINENOR.Entities;
 
 using PRINENOR.Modules.Membershop.Core.Models.MemberService;
 using PRINENOR.Modules.Membershop.WebBase;

@@ -6,13 +6,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Business.MemberService;
-using PRINENOR.Modules.Membershop.Core.Entities;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Utils;
-using PRINENOR.Modules.Membershop.Core.Business.Utils;
-using PRINENOR.Modules.Membershop.Core.Consts.Common;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Business.LogOperation;
 using PRINENOR.Modules.Membershop.Core.Enums.MemberService;
 using ProductService = PRINENOR.Modules.Membershop.Core.Enums.MemberService.ProductService;
 namespace PRINENOR.Modules.Membershop.memberservice
@@ -41,12 +37,12 @@ namespace PRINENOR.Modules.Membershop.memberservice
 
                 if (Request.QueryString["issearch"] == null)
                 {
-                    SqlCondition = "Status='" + ProductService.Status.正常.ToString("d") + "'";
+                    SqlCondition = "Status='" + ProductService.Status.Normal.ToString("d") + "'";
                     this.IfSearch = true;
                     try
                     {
                         ddlStatus.ClearSelection();
-                        ddlStatus.SelectedValue = ProductService.Status.正常.ToString("d");
+                        ddlStatus.SelectedValue = ProductService.Status.Normal.ToString("d");
                     }
                     catch { }
 
@@ -369,7 +365,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
         #region UI helper
         protected string ShowCXIcon(string key, string status)
         {
-            if (status == ProductService.Status.作废.ToString("d"))
+            if (status == ProductService.Status.Invalid.ToString("d"))
                 return "";
             return "<a href=\"#\" onclick=\"javascript:scx('" + key + "','" + key + "');\"><img src=\"/admin/icons/undo.png\" alt=\"撤销\"/></a>";
         }

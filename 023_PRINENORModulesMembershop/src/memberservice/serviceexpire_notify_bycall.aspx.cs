@@ -6,13 +6,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Business.MemberService;
-using PRINENOR.Modules.Membershop.Core.Entities;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Utils;
-using PRINENOR.Modules.Membershop.Core.Business.Utils;
-using PRINENOR.Modules.Membershop.Core.Consts.Common;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Business.LogOperation;
 using PRINENOR.Modules.Membershop.Core.Enums.MemberService;
 using ProductService = PRINENOR.Modules.Membershop.Core.Enums.MemberService.ProductService;
 namespace PRINENOR.Modules.Membershop.memberservice
@@ -41,12 +37,12 @@ namespace PRINENOR.Modules.Membershop.memberservice
                 if (Request.QueryString["issearch"] == null)
                 {
                     //设置查询条件和结果集排序方式
-                    SqlCondition = "Status='" + ProductService.Status.正常.ToString("d") + "' AND Renew_Intention='" + ProductService.RenewIntention.未知.ToString("d") + "'";
+                    SqlCondition = "Status='" + ProductService.Status.Normal.ToString("d") + "' AND Renew_Intention='" + ProductService.RenewIntention.NotSure.ToString("d") + "'";
                     this.IfSearch = true;
                     try
                     {
                         ddlRenewIntention.ClearSelection();
-                        ddlRenewIntention.SelectedValue = ProductService.RenewIntention.未知.ToString("d");
+                        ddlRenewIntention.SelectedValue = ProductService.RenewIntention.NotSure.ToString("d");
                     }
                     catch { }
                 }
@@ -412,7 +408,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
         #region UI helper
         protected string ShowCXIcon(string key, string bizNo, string status)
         {
-            if (status == ProductService.Status.作废.ToString("d"))
+            if (status == ProductService.Status.Invalid.ToString("d"))
                 return "";//有此状态的当前卡被作废后不允许再撤销，防止重复
             return "<a href=\"#\" onclick=\"javascript:scx('" + key + "','" + bizNo + "');\"><img src=\"/admin/icons/undo.png\" alt=\"作废\"/></a>";
         }

@@ -11,8 +11,8 @@ using PRINENOR.Utils;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.MemberService;
-using PRINENOR.Modules.Membershop.Core.Enums.MemberService.ProductService;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.MemberService.ProductService;
 namespace PRINENOR.Modules.Membershop.memberservice
 {
     public partial class serviceexpire_notify_bycall_logs : BasePage_EditList_Pager_NoFresh

@@ -8,10 +8,10 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Modules.Membershop.Core.Business.MemberService;
 using PRINENOR.Modules.Membershop.Core.Models.MemberService;
-using PRINENOR.Modules.Membershop.Core.Enums.MemberService.ProductService;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.MemberService.ProductService;
 namespace PRINENOR.Modules.Membershop.memberservice
 {
     public partial class serviceexpire_notify_bycall_register : BasePage_Edit
@@ -162,7 +162,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
             try 
             {
                 sError_InnerUsed = null;
-                bResult = bll.Add(model, ref sError_InnerUsed);
+                bResult = bll.Add(model, out sError_InnerUsed);
                 if (bResult) { return true; }
 
                 errorInfo = sError_InnerUsed;

@@ -18,7 +18,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
 
         protected global::PRINENOR.Controls.Hint Hint1;
 
-        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected global::System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
 
         protected global::System.Web.UI.WebControls.Repeater rpNotfyLogs;
 

@@ -151,9 +151,9 @@ namespace PRINENOR.Modules.Membershop.memberservice
                 // This filter must stay the same as the one in Add, so the count shown before
                 // sending matches the rows that are sent.
                 string filterText =
-                    "Status='" + ProductService.Status.Using.ToString("d") + "'"
-                  + " AND (Renew_Intention='" + ProductService.RenewIntention.Will.ToString("d") + "'"
-                  + " OR Renew_Intention='" + ProductService.RenewIntention.Absent.ToString("d") + "')"
+                    "Status='" + ProductService.Status.Normal.ToString("d") + "'"
+                  + " AND (Renew_Intention='" + ProductService.RenewIntention.Renew.ToString("d") + "'"
+                  + " OR Renew_Intention='" + ProductService.RenewIntention.NotSure.ToString("d") + "')"
                   + " AND Service_EndDate>='" + expireBeginDate + "'"
                   + " AND Service_EndDate<'" + expireEndDate + "'";
                 // The notify-times condition is added only when an operator is given. A blank
@@ -300,9 +300,9 @@ namespace PRINENOR.Modules.Membershop.memberservice
                 // This must match the filter in GetServiceCardCount. The rows are ordered by RID
                 // so the send items and the logs follow the same card order.
                 string filterText =
-                     "Status='" + ProductService.Status.Using.ToString("d") + "'"
-                   + " AND (Renew_Intention='" + ProductService.RenewIntention.Will.ToString("d") + "'"
-                   + " OR Renew_Intention='" + ProductService.RenewIntention.Absent.ToString("d") + "')"
+                     "Status='" + ProductService.Status.Normal.ToString("d") + "'"
+                   + " AND (Renew_Intention='" + ProductService.RenewIntention.Renew.ToString("d") + "'"
+                   + " OR Renew_Intention='" + ProductService.RenewIntention.NotSure.ToString("d") + "')"
                    + " AND Service_EndDate>='" + expireBeginDate + "'"
                    + " AND Service_EndDate<'" + expireEndDate + "'";
                 if (!string.IsNullOrEmpty(mathOperator))
@@ -372,7 +372,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
                     smsTemplateInfo.Create_Date = DateTime.Now;
                     smsTemplateInfo.Operator_Code = this.EmployeeID;
                     smsTemplateInfo.Operator_Name = this.EmployeeName;
-                    smsTemplateInfo.Status = Core.Enums.SMS.SMSTemplateStatus.Using.ToString("d");
+                    smsTemplateInfo.Status = Core.Enums.SMS.SMSTemplateStatus.Enabled.ToString("d");
                     smsTemplateInfo.Shop_Code = ShopCode;
                     smsTemplateInfo.Shop_Name = ShopName;
 

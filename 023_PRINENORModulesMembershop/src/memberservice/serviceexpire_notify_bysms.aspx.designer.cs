@@ -22,6 +22,6 @@ namespace PRINENOR.Modules.Membershop.memberservice
         protected global::System.Web.UI.WebControls.HiddenField hfTemplateKey;
         protected global::System.Web.UI.WebControls.HiddenField hfTemplateID;
         protected global::PRINENOR.Controls.Hint Hint1;
-        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected global::System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
     }
 }

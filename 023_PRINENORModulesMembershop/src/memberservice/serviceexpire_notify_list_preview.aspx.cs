@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Web.UI.WebControls;
 
-using PRINENOR.Platform.QuatenixUPMSV5.Client.Util;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Business.MemberService;
-using PRINENOR.Modules.Membershop.Core.Model.MemberService;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Shop.Core.Config;
@@ -41,7 +39,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
                 IfSearch = false;
                 // Only normal-status services whose intention is ChuShiZhi or BuXuYao are listed.
                 // Once Remove sets ChuChu, a record drops out of this list.
-                SqlCondition = "Status='" + ((int)Core.Enums.MemberService.ProductService.Status.Normal).ToString("d") + "' AND (Renew_Intention='" + ((int)Core.Enums.MemberService.ProductService.RenewIntention.ChuShiZhi).ToString("d") + "' OR Renew_Intention='" + ((int)Core.Enums.MemberService.ProductService.RenewIntention.BuXuYao).ToString("d") + "')";
+                SqlCondition = "Status='" + ((int)Core.Enums.MemberService.ProductService.Status.Normal).ToString("d") + "' AND (Renew_Intention='" + ((int)Core.Enums.MemberService.ProductService.RenewIntention.NotSure).ToString("d") + "' OR Renew_Intention='" + ((int)Core.Enums.MemberService.ProductService.RenewIntention.NotRenew).ToString("d") + "')";
                 OrderBy = "RID ASC";
                 
                 string expireBeginDate = Request.QueryString["expirebegindate"];
@@ -137,7 +135,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
                         {
                             // Removal marks the renewal intention as ChuChu instead of deleting
                             // the record, which takes it out of this preview's filter.
-                            if (!productService.UpdateRenewIntention(int.Parse(id), ((int)Core.Enums.MemberService.ProductService.RenewIntention.ChuChu).ToString("d")))
+                            if (!productService.UpdateRenewIntention(int.Parse(id), ((int)Core.Enums.MemberService.ProductService.RenewIntention.NotRenew).ToString("d")))
                             {
                                 failure++;
                                 continue;

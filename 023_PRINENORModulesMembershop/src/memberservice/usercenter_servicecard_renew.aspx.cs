@@ -5,15 +5,9 @@ using System.Web.UI.WebControls;
 using PRINENOR.Modules.Membershop.Core.Business.MemberService;
 using PRINENOR.Modules.Membershop.Core.Models.MemberService;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Modules.Payonline.Core.Business.Trans;
-using PRINENOR.Modules.Payonline.Core.Launcher.CreateLinkPagePortal.TransLink.SelectPage.Directions;
-using PRINENOR.Modules.Payonline.Core.Models.Basic;
-using PRINENOR.Modules.Payonline.Core.Models.Trans;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.Membershop.Core.Utility.Constant;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment;
-using PRINENOR.Modules.Payonline.Core.Utility.Timeout;
 
 namespace PRINENOR.Modules.Membershop.memberservice
 {
@@ -97,19 +91,19 @@ namespace PRINENOR.Modules.Membershop.memberservice
         {
             ListItem li = null;
 
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.X.ToString("d")), PayType.X.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Cash.ToString("d")), PayType.Cash.ToString("d"));
             ddlPayTypes.Items.Add(li);
 
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Y.ToString("d")), PayType.Y.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.MasterCard.ToString("d")), PayType.MasterCard.ToString("d"));
             ddlPayTypes.Items.Add(li);
 
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.POS.ToString("d")), PayType.POS.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.DebitCard.ToString("d")), PayType.DebitCard.ToString("d"));
             ddlPayTypes.Items.Add(li);
             
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.ALBB.ToString("d")), PayType.ALBB.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Zhifubao_Offline.ToString("d")), PayType.Zhifubao_Offline.ToString("d"));
             ddlPayTypes.Items.Add(li);
 
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.WXZF.ToString("d")), PayType.WXZF.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Weixin_Offline.ToString("d")), PayType.Weixin_Offline.ToString("d"));
             ddlPayTypes.Items.Add(li);
         }
         #endregion 加载下拉菜单
@@ -247,7 +241,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
             {
                 string sNewRID = null;
                 // When Renew returns false, sNewRID carries the error text rather than a new id.
-                if (productService.Renew(thisEntity, this.SystemConfig, ref sNewRID))
+                if (productService.Renew(thisEntity, this.SystemConfig, out sNewRID))
                 {
                     return true;
                 }

@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Core.Config.Web;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.Core.Business.SMS;
@@ -14,7 +13,7 @@ using PRINENOR.Modules.Membershop.WebBase;
 
 namespace PRINENOR.Modules.Membershop.notification
 {
-    public class biztransaction_notify : BasePage
+    public class biztransaction_notify : PRINENOR.Modules.Membershop.WebBase.BasePage
     {
         string SendStatus = "9";
 

@@ -8,13 +8,8 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.Modules.Membershop.Core.Business.Member;
-using PRINENOR.Modules.Membershop.Core.Entities.Member;
-using PRINENOR.Modules.Membershop.Core.Enums.Member;
-using PRINENOR.Modules.Membershop.Core.Enums.Statistics;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Payonline.Core.Business;
-using PRINENOR.Modules.Payonline.Core.Entities;
 using PRINENOR.Modules.Payonline.Core.Enums;
 using PRINENOR.Utils;
 using System.Globalization;
@@ -55,7 +50,7 @@ namespace PRINENOR.Modules.Membershop.payment
                 SaveCurrentPageIndex(hfCurrPage);
 
                 IfSearch = false;
-                SqlCondition = "BizTransaction_Type='" + ((int)PayonlineEnums.BizTransactionType.OrderPayment).ToString("d") + "'";//默认筛选条件
+                SqlCondition = "BizTransaction_Type='" + ((int)PayonlineEnums.BizTransactionType.Pay_Online).ToString("d") + "'";//默认筛选条件
                 OrderBy = "RID DESC";//默认排序规则
                 //判断是否是搜索状态
                 if (Request.QueryString["issearch"] == null)
@@ -476,7 +471,7 @@ namespace PRINENOR.Modules.Membershop.payment
         public void LoadPaymentInterfaceItems()
         {
             PaymentInterface bll_paymentInterface = new PaymentInterface();
-            string sqlWhere = "Interface_Status='" + ((int)DictDataStatus.OK).ToString("d") + "'";
+            string sqlWhere = "Interface_Status='" + ((int)DictDataStatus.Enabled).ToString("d") + "'";
 
             //指定支付平台Code
             string factoryCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["factoryCode"]);

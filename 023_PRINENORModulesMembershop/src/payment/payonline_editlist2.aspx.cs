@@ -56,7 +56,7 @@ namespace PRINENOR.Modules.Membershop.payment
                 IfSearch = false;
                 // Every query on this page is limited to offline payment transactions, and each
                 // filter below is appended with AND. OrderBy starts as newest first.
-                SqlCondition = "BizTransaction_Type='" + ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizTransactionType.线下支付).ToString("d") + "'";
+                SqlCondition = "BizTransaction_Type='" + ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizTransactionType.Pay_F2F).ToString("d") + "'";
                 OrderBy = "RID DESC";
                 // A first visit without issearch shows only today's payments. The begin date box
                 // is filled with today in yyyy-MM-dd.
@@ -435,7 +435,7 @@ namespace PRINENOR.Modules.Membershop.payment
         {
             PRINENOR.Modules.Payonline.Core.Business.PaymentInterface paymentInterfaceBLL = new PRINENOR.Modules.Payonline.Core.Business.PaymentInterface();
 
-            string conditon = "Interface_Status='" + ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.启用).ToString("d") + "'";
+            string conditon = "Interface_Status='" + ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Enabled).ToString("d") + "'";
             // When a platform is selected, the interface list shows only that platform's enabled
             // interfaces.
             string factoryCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["factoryCode"]);

@@ -13,12 +13,12 @@ using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.FX.Core.SystemInfo;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Payonline.Core.Business;
 using PRINENOR.Modules.Payonline.Core.Enums;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 
+using static PRINENOR.FX.Core.SystemInfo;
 namespace PRINENOR.Modules.Membershop.payment
 {
     /// <summary>
@@ -29,7 +29,7 @@ namespace PRINENOR.Modules.Membershop.payment
         /// <summary>
         /// 交易退款的对象实体
         /// </summary>
-        PayonlineRefund refund = new PayonlineRefund();
+        PRINENOR.Modules.Payonline.Core.Business.PayonlineRefund refund = new PRINENOR.Modules.Payonline.Core.Business.PayonlineRefund();
 
         protected decimal TotalCharges
         {
@@ -63,7 +63,7 @@ namespace PRINENOR.Modules.Membershop.payment
 
                 this.IfSearch = false;
                 this.SqlCondition = "BizTransaction_Type='"
-                                + ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizTransactionType.OUTPAY).ToString("d") + "'";
+                                + ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizTransactionType.Pay_F2F).ToString("d") + "'";
 
                 this.OrderBy = "RID DESC";
 
@@ -466,7 +466,7 @@ namespace PRINENOR.Modules.Membershop.payment
         {
             PRINENOR.Modules.Payonline.Core.Business.PaymentInterface bll = new PRINENOR.Modules.Payonline.Core.Business.PaymentInterface();
             
-            string where = "Interface_Status='" + ((int)DictDataStatus.Active).ToString("d") + "'";
+            string where = "Interface_Status='" + ((int)DictDataStatus.Enabled).ToString("d") + "'";
 
             string factoryCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["factoryCode"]);
             if (!string.IsNullOrEmpty(factoryCode))

@@ -3,34 +3,20 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Data;
-using PRINENOR.UPMS.ServiceEntities.OrganizationAndEmployeeManage;
 using PRINENOR.BizComponents.SystemBasic.Entities;
-using PRINENOR.DataAccess.BaseProvider;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
-using PRINENOR.BizComponents.SystemBasic.DataAssistant;
-using PRINENOR.UPMS.APIAssistant.OrganizationAndEmployeeManage;
-using PRINENOR.UPMS.APIInterface.SendLog;
 using PRINENOR.FX.Core;
-using PRINENOR.FX.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Businiss.Mall;
 using PRINENOR.Modules.Membershop.Core.Models;
-using PRINENOR.Modules.Membershop.Core.Models.Inner;
-using PRINENOR.Modules.Membershop.Core.Businiss.Inner;
-using PRINENOR.Modules.Membershop.Core.Util.CommonRule;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Modules.Membershop.Core.Interface.Inner;
 using PRINENOR.Modules.Membershop.Core.Business.PointCard;
 using PRINENOR.Modules.Membershop.Core.Models.PointCard;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.Membershop.WebBase.Method;
 using PRINENOR.BizComponents.Member.Entities;
-using PRINENOR.Modules.Membershop.Core.Util.JsonConverter;
 using PRINENOR.BizComponents.Member.API;
-using PRINENOR.Modules.Membershop.Core.Util.PointCard;
 using PointCardType = PRINENOR.Modules.Membershop.Core.Enums.PointCard.PointCardType;
 
 namespace PRINENOR.Modules.Membershop.pointcard
@@ -47,7 +33,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
         protected PRINENOR.Controls.TextBox txtRemark;
         protected System.Web.UI.WebControls.HiddenField hfKey;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
         protected PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
 
         protected void Page_Load(object sender, EventArgs e)
@@ -92,7 +78,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
         #region 加载支付方式列表
         public void LoadPayTypes()
         {
-            PayOccasion payOccasion = new PayOccasion();
+            PRINENOR.Modules.Membershop.Core.Business.Basic.PayOccasion payOccasion = new PRINENOR.Modules.Membershop.Core.Business.Basic.PayOccasion();
             DataTable dt = payOccasion.GetPaymentsDataList("PayOccasion_Code='03'", "RID ASC");
             ddlPayTypes.DataSource = dt;
             ddlPayTypes.DataTextField = "PayType_Name";
@@ -105,7 +91,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
         public void LoadPointCards()
         {
             PointCard bllPointCard = new PointCard();
-            DataTable dt = bllPointCard.GetDataList("Status='" + PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Normal.ToString("d") + "' AND PointCard_Type='" + PointCardType.FreeCount.ToString("d") + "'", "PointCard_ID ASC");
+            DataTable dt = bllPointCard.GetDataList("Status='" + PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Normal.ToString("d") + "' AND PointCard_Type='" + PointCardType.FreeConsume.ToString("d") + "'", "PointCard_ID ASC");
             ddlPointCards.DataSource = dt;
             ddlPointCards.DataTextField = "PointCard_Name";
             ddlPointCards.DataValueField = "PointCard_ID";
@@ -146,13 +132,13 @@ namespace PRINENOR.Modules.Membershop.pointcard
                 chargeInfo.PointCard_Begin_Date = DateHelper.NULL_DATE;
                 chargeInfo.PointCard_End_Date = DateHelper.NULL_DATE;
                 chargeInfo.Pay_Amount = pointCardEntity.PointCard_Price;
-                if (chargeInfo.PointCard_Type == PointCardType.FreeCount.ToString("d"))
+                if (chargeInfo.PointCard_Type == PointCardType.FreeConsume.ToString("d"))
                 {
 
                     terms = "-";//特殊情况
                     termList.Add(terms);
                 }
-                else if (chargeInfo.PointCard_Type == PointCardType.FixedCycle.ToString("d"))
+                else if (chargeInfo.PointCard_Type == PointCardType.FixedConsume.ToString("d"))
                 {
                     terms = Request.Form["terms"];
                     if (!string.IsNullOrEmpty(terms))
@@ -162,7 +148,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
                 }
 
                 chargeInfo.PayType_Code = Request.Form["ddlPayTypes"];
-                chargeInfo.PayType_Name = (new Payment()).GetEntity(chargeInfo.PayType_Code).PayType_Name;
+                chargeInfo.PayType_Name = (new PRINENOR.Modules.Membershop.Core.Business.Basic.Payment()).GetEntity(chargeInfo.PayType_Code).PayType_Name;
                 chargeInfo.Remark = Request.Form["txtRemark"];
                 chargeInfo.Payonline_OrderNo = Request.Form["hfPayonlineOrderNo"];
 
@@ -204,7 +190,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
                     errorInfo = "01|必须选择一个计次卡!";
                     return false;
                 }
-                if (chargeInfo.PointCard_Type == PointCardType.FixedCycle.ToString("d") && string.IsNullOrEmpty(terms))
+                if (chargeInfo.PointCard_Type == PointCardType.FixedConsume.ToString("d") && string.IsNullOrEmpty(terms))
                 {
                     errorInfo = "01|必须选择至少一个购买期间!";
                     return false;
@@ -226,14 +212,14 @@ namespace PRINENOR.Modules.Membershop.pointcard
             #region 执行添加方法，并返回添加结果
             try
             {
-                chargeInfo.Settle_Account_Flag = OperatorSettleAccountFlag.NotSettle.ToString("d");
+                chargeInfo.Settle_Account_Flag = OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
                 chargeInfo.Charge_Date = DateTime.Now;
                 chargeInfo.Operator_Code = this.EmployeeID;
                 chargeInfo.Operator_Name = this.EmployeeName;
                 chargeInfo.Shop_Code = this.ShopCode;
                 chargeInfo.Shop_Name = this.ShopName;
                 string errorMsg = null;
-                bool AddResult = charge.AddBatchlly(chargeInfo, termList, pointCardEntity, this.SystemConfig, ref errorMsg);
+                bool AddResult = charge.AddBatchlly(chargeInfo, termList, pointCardEntity, this.SystemConfig, out errorMsg);
                 if (AddResult)
                 {
                     return true;

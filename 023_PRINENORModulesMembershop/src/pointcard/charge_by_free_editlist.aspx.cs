@@ -6,30 +6,16 @@ using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.BizComponents.Member.API;
-using PRINENOR.BizComponents.SystemBasic.DataInterface.Manager;
-using PRINENOR.BizComponents.SystemBasic.DataInterface.BizObject;
-using PRINENOR.BizComponents.SystemBasic.Entities.States;
-using PRINENOR.BizComponents.SystemBasic.DataInterface.Dict;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.Shop.Core;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Business;
-using PRINENOR.Modules.Membershop.Core.Interface.Open;
 using PRINENOR.Modules.Membershop.Core.Models;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.Membershop.Core.Business.Transaction;
 using PRINENOR.Modules.Membershop.Core.Business.PointCard;
-using PRINENOR.Modules.Membershop.Core.Business.Passport;
-using PRINENOR.Modules.Membershop.Core.Business.Employee;
-using PRINENOR.Modules.Payonline.Core.Business.OnlineStore;
-using PRINENOR.Modules.Membershop.Core.Business.Member;
-using PRINENOR.Modules.Membershop.Core.Business.Exchange;
-using PRINENOR.Modules.Membershop.Core.Business.Cashier;
 
-using PRINENOR.Modules.Membershop.Core.Enums.Member;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Models.Cashier;
 using PRINENOR.Modules.Membershop.Core.Enums.Transaction;
 using File = System.IO.File;
 
@@ -79,7 +65,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
                 base.SaveCurrentPageIndex(this.hfCurrPage);
                 base.IfSearch = false;
 
-                base.SqlCondition = string.Format("Shop_Code='{0}' AND PointCard_Type='{1}'", ShopCode,Convert.ToInt32(PRINENOR.Modules.Membershop.Core.Enums.PointCard.PointCardType.Free).ToString("d"));        //默认无查询
+                base.SqlCondition = string.Format("Shop_Code='{0}' AND PointCard_Type='{1}'", ShopCode,Convert.ToInt32(PRINENOR.Modules.Membershop.Core.Enums.PointCard.PointCardType.FreeConsume).ToString("d"));        //默认无查询
                 base.OrderBy = "RID DESC";
 
                 if (Request.QueryString["issearch"] == null)
@@ -229,7 +215,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
                         if (!string.IsNullOrEmpty(DayAccountID))
                         {
                             //如果日结批次号需要指定
-                            if (DayAccountFlag == Convert.ToInt32(OperatorSettleAccountFlag.OperatorDayBefore).ToString("d"))
+                            if (DayAccountFlag == Convert.ToInt32(OperatorSettleAccountFlag.SettleAccounted).ToString("d"))
                             {
                                 long dayAccountNo;
                                 if (long.TryParse(DayAccountID, out dayAccountNo))
@@ -251,7 +237,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
 
                 base.RdCnt = charge.GetDataListCnt(base.SqlCondition);
                 decimal totalCharges = 0.0M;
-                charge.GetTotalCharges(base.SqlCondition, ref totalCharges);
+                charge.GetTotalCharges(base.SqlCondition, out totalCharges);
                 this.TotalCharges = totalCharges;
             }
         }
@@ -429,7 +415,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
         {
             ddlPointCards.Items.Clear();
 
-            string Add_SQL_Condition = " AND PointCard_Type='" + Convert.ToInt32(PRINENOR.Modules.Membershop.Core.Enums.PointCard.PointCardType.Free).ToString("d") + "'";
+            string Add_SQL_Condition = " AND PointCard_Type='" + Convert.ToInt32(PRINENOR.Modules.Membershop.Core.Enums.PointCard.PointCardType.FreeConsume).ToString("d") + "'";
             DataTable dt = (new PointCard()).GetDataList("Status='" + Convert.ToInt32(DictDataStatus.Normal).ToString("d") + "'" + Add_SQL_Condition, "PointCard_Type,PointCard_ID ASC");
             ddlPointCards.DataSource = dt;
             ddlPointCards.DataTextField = "PointCard_Name";
@@ -454,7 +440,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
 
         protected string ShowCXIcon(string key,string bizNo, string billStatus, string billType)
         {
-            if (billType == Convert.ToInt32(BillType.CX).ToString("d") || billStatus == Convert.ToInt32(BillStatus.Revoked).ToString("d"))
+            if (billType == Convert.ToInt32(BillType.CXBill).ToString("d") || billStatus == Convert.ToInt32(BillStatus.Canceled).ToString("d"))
             {
                 return "";
             }

@@ -85,19 +85,19 @@ namespace PRINENOR.Modules.Membershop.pointcard
             ListItem li = null;
             // The option value is the numeric PayType code from ToString("d"); Add reads it back
             // from the posted ddlPayTypes and looks up its name through Payment.GetEntity.
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.HOU_TAI_CASH.ToString("d")), PayType.HOU_TAI_CASH.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Cash.ToString("d")), PayType.Cash.ToString("d"));
             this.ddlPayTypes.Items.Add(li);
 
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.HOU_TAI_CREDIT_CARD.ToString("d")), PayType.HOU_TAI_CREDIT_CARD.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.MasterCard.ToString("d")), PayType.MasterCard.ToString("d"));
             this.ddlPayTypes.Items.Add(li);
 
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.HOU_TAI_MAKE_COLLECTIONS.ToString("d")), PayType.HOU_TAI_MAKE_COLLECTIONS.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.DebitCard.ToString("d")), PayType.DebitCard.ToString("d"));
             this.ddlPayTypes.Items.Add(li);
 
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.HOU_TAI_WECHAT_PAY.ToString("d")), PayType.HOU_TAI_WECHAT_PAY.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Weixin_Offline.ToString("d")), PayType.Weixin_Offline.ToString("d"));
             this.ddlPayTypes.Items.Add(li);
 
-            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.HOU_TAI_MOBILE_PAY.ToString("d")), PayType.HOU_TAI_MOBILE_PAY.ToString("d"));
+            li = new ListItem(PayTypeConverter.Convert_Value_ToText(PayType.Zhifubao_Offline.ToString("d")), PayType.Zhifubao_Offline.ToString("d"));
             this.ddlPayTypes.Items.Add(li);
         }
 
@@ -110,7 +110,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
             // stable between loads.
             System.Data.DataTable dt = new PRINENOR.Modules.Membershop.Core.Business.PointCard.PointCard()
                 .GetDataList(string.Format("Status='{0}' AND PointCard_Type='{1}'",
-                (int)DictDataStatus.ENABLED, (int)PointCardType.MONTH),
+                (int)DictDataStatus.Enabled, (int)PointCardType.FixedConsume),
                 "PointCard_ID ASC");
 
             this.ddlPointCards.DataSource = dt;
@@ -157,14 +157,14 @@ namespace PRINENOR.Modules.Membershop.pointcard
                 chargeInfo.Pay_Amount = pointCardInfo.PointCard_Price; 
                 
                 //次卡选择有效期，月卡选择购买期间
-                if (chargeInfo.PointCard_Type == ((int)PointCardType.TIMES).ToString("d"))
+                if (chargeInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
                 {
                     // A times card has no purchase period, so a single "-" entry keeps termList
                     // non-empty and it passes the check further down.
                     terms = "-";
                     termList.Add(terms);
                 }
-                else if (chargeInfo.PointCard_Type == ((int)PointCardType.MONTH).ToString("d"))
+                else if (chargeInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
                 {
                     terms = this.Request.Form["terms"];
                     if (!string.IsNullOrEmpty(terms))
@@ -218,7 +218,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
                 }
                 // For a monthly card an empty terms field fails here, ahead of the more general
                 // empty-list check.
-                if (chargeInfo.PointCard_Type == ((int)PointCardType.MONTH).ToString("d") && string.IsNullOrEmpty(terms))
+                if (chargeInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d") && string.IsNullOrEmpty(terms))
                 {
                     errorInfo = "01|必须选择至少一个购买期间!";
                     return false;
@@ -247,7 +247,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
             {
                 // Stamped at save time with the logged-in operator and shop taken from the base
                 // page.
-                chargeInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.YORN_Y).ToString("d");
+                chargeInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d");
                 chargeInfo.Charge_Date = DateTime.Now;
                 chargeInfo.Operator_Code = EmployeeID;
                 chargeInfo.Operator_Name = EmployeeName;

@@ -52,7 +52,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
                 this.IfSearch = false;
                 // Every query is scoped to this shop and to month cards, and all later filters are
                 // added to this with AND.
-                this.SqlCondition = "Shop_Code='" + this.ShopCode + "' AND PointCard_Type='" + PointCardType.MonthCard.ToString("d") + "'";
+                this.SqlCondition = "Shop_Code='" + this.ShopCode + "' AND PointCard_Type='" + PointCardType.FixedConsume.ToString("d") + "'";
                 this.OrderBy = "RID DESC";
                 // Without "issearch" the page opens with a default view: today's charges by the
                 // signed-in operator only.
@@ -231,7 +231,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
                         int settleAccountID;
                         // The settlement ID narrows results only when the flag means settled and
                         // the ID parses as an integer. Otherwise only the flag filters.
-                        if (int.TryParse(dayAccountID, out settleAccountID) && dayAccountFlag == OperatorSettleAccountFlag.YES.ToString("d"))
+                        if (int.TryParse(dayAccountID, out settleAccountID) && dayAccountFlag == OperatorSettleAccountFlag.SettleAccounted.ToString("d"))
                         {
                             this.SqlCondition += " AND Settle_Account_ID=" + settleAccountID.ToString();
 
@@ -252,7 +252,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
 
                 #region [充次总额]
                 decimal totalCharges = 0.0M;
-                charge.GetTotalCharges(this.SqlCondition, ref totalCharges);
+                charge.GetTotalCharges(this.SqlCondition, out totalCharges);
                 this.TotalCharges = totalCharges;
                 #endregion
             }
@@ -270,11 +270,11 @@ namespace PRINENOR.Modules.Membershop.pointcard
                 // text order. Other orderings pass through unchanged.
                 if (_orderBy == "RID ASC")
                 {
-                    _orderBy = Config.DBConfig.DBVersion == Config.DBVersion.SQL2000 ? "cast(RID as int) ASC" : "RID ASC";
+                    _orderBy = PRINENOR.FX.Core.Config.DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.SQL2000 ? "cast(RID as int) ASC" : "RID ASC";
                 }
                 else if (_orderBy == "RID DESC")
                 {
-                    _orderBy = Config.DBConfig.DBVersion == Config.DBVersion.SQL2000 ? "cast(RID as int) DESC" : "RID DESC";
+                    _orderBy = PRINENOR.FX.Core.Config.DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.SQL2000 ? "cast(RID as int) DESC" : "RID DESC";
                 }
 
                 System.Data.DataTable dt = charge.GetDataList(currPage, PageSize, this.SqlCondition, _orderBy);
@@ -433,7 +433,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
         {
             this.ddlPointCards.Items.Clear();
 
-            string sub_condition = " AND PointCard_Type='" + PointCardType.MonthCard.ToString("d") + "'";
+            string sub_condition = " AND PointCard_Type='" + PointCardType.FixedConsume.ToString("d") + "'";
             System.Data.DataTable dt = new PointCard().GetDataList("Status='" + PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Normal.ToString("d") + "'" + sub_condition, "PointCard_Type,PointCard_ID ASC");
             ddlPointCards.DataSource = dt;
             ddlPointCards.DataTextField = "PointCard_Name";
@@ -485,7 +485,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
         {
             // No undo link is shown for release-type bills or for bills already deleted.
-            if (billType == BillType.RELEASE.ToString("d") || billStatus == BillStatus.DELETED.ToString("d"))
+            if (billType == BillType.NormalBill.ToString("d") || billStatus == BillStatus.Canceled.ToString("d"))
             {
                 return "";
             }

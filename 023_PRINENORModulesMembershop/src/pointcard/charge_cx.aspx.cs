@@ -54,7 +54,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
                     case "getInfo":
                         string bizNo = SecurityHelper.FiltrateSqlInjectionCharacters(Request.Form["bizNo"]);
                         DataTable dt_biz = this.charge.GetDataList("Shop_Code='" + ShopCode + "' AND Bill_Status='"
-                                                                 + (int)BillStatus.Normal + "' AND Bill_Type='" + ((int)BillType.Charge).ToString("d")  
+                                                                 + (int)BillStatus.Normal + "' AND Bill_Type='" + ((int)BillType.NormalBill).ToString("d")  
                                                                  + "' AND BizNo LIKE '%" + bizNo + "%'", "RID DESC");
                         int rowCnt = dt_biz.Rows.Count;
                         if (rowCnt > 0)
@@ -212,7 +212,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
 
             try
             {
-                if (this.charge.CXBill(transId, operatorCode, operatorName, userID, userName, this.ShopCode, cxReason, actType, this.SystemConfig, ref errorInfo))
+                if (this.charge.CXBill(transId, operatorCode, operatorName, userID, userName, this.ShopCode, cxReason, actType, this.SystemConfig, out errorInfo))
                 {
                     return true;
                 }

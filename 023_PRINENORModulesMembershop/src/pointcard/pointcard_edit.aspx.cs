@@ -1,7 +1,6 @@
 using System;
 using System.Web.UI.WebControls;
 using PRINENOR.BizComponents.CommonEntities.Enums;
-using PRINENOR.BizComponents.SystemBasic.DataInterface.Validators;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Business.PointCard;
@@ -148,8 +147,8 @@ namespace PRINENOR.Modules.Membershop.pointcard
                 cardInfo.PointCard_ValidTerm_Unit = "月";
 
                 cardInfo.PointCard_Enable_Rule = Request.Form["ddlEnableRule"];
-                if (cardInfo.PointCard_Type == ((int)PointCardType.PackageConsumptionCard).ToString("d"))
-                    cardInfo.PointCard_Enable_Rule = ((int)PointCardEnableRule.NextMonthBegin).ToString("d");
+                if (cardInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
+                    cardInfo.PointCard_Enable_Rule = ((int)PointCardEnableRule.Enable_NextMonth).ToString("d");
                 
                 cardInfo.PointCard_SrvCount = Int32.Parse(Request.Form["txtSrvCount"]);
                 cardInfo.PointCard_Price = decimal.Parse(Request.Form["hfCardPrice"]);
@@ -160,7 +159,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
                     cardInfo.Status = ((int)DictDataStatus.Normal).ToString("d");
                 }
                 
-                if (cardInfo.PointCard_Type == ((int)PointCardType.SincereShoppingCard).ToString("d"))
+                if (cardInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
                 {
                     cardInfo.PointCard_ValidTerm_Number = 100;
                     cardInfo.PointCard_ValidTerm_Unit = "年";
@@ -216,7 +215,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
                     errorInfo = "01|[卡名称]该项不能为空!";
                     return false;
                 }
-                if (cardInfo.PointCard_Type == ((int)PointCardType.PackageConsumptionCard).ToString("d"))
+                if (cardInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
                 {
                     if (cardInfo.PointCard_ValidTerm_Number == 0)
                     {
@@ -228,7 +227,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
                         errorInfo = "01|[有效期单位]该项不能为空!";
                         return false;
                     }
-                    if (cardInfo.PointCard_Enable_Rule != ((int)PointCardEnableRule.NextMonthBegin).ToString("d"))
+                    if (cardInfo.PointCard_Enable_Rule != ((int)PointCardEnableRule.Enable_NextMonth).ToString("d"))
                     {
                         errorInfo = "01|当卡类型为“包期消费卡”时，生效规则必须为“下月初生效”！";
                         return false;
@@ -279,7 +278,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
                 cardInfo.Shop_Name = ShopName;
 
                 string temp_errorInfo = null;
-                var flag = pointCard.Add(cardInfo, ref temp_errorInfo);
+                var flag = pointCard.Add(cardInfo, out temp_errorInfo);
                 if (flag)
                 {
                     return true;
@@ -337,7 +336,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
                     cardInfo.Status = ((int)DictDataStatus.Normal).ToString("d");
                 }
 
-                if (cardInfo.PointCard_Type == ((int)PointCardType.SincereShoppingCard).ToString("d"))
+                if (cardInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
                 {
                     cardInfo.PointCard_ValidTerm_Number = 100;
                     cardInfo.PointCard_ValidTerm_Unit = "年";
@@ -390,7 +389,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
                     return false;
                 }
 
-                if (cardInfo.PointCard_Type == ((int)PointCardType.PackageConsumptionCard).ToString("d"))
+                if (cardInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
                 {
                     if (cardInfo.PointCard_ValidTerm_Number == 0)
                     {
@@ -402,7 +401,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
                         errorInfo = "01|[有效期单位]该项不能为空!";
                         return false;
                     }
-                    if (cardInfo.PointCard_Enable_Rule != ((int)PointCardEnableRule.NextMonthBegin).ToString("d"))
+                    if (cardInfo.PointCard_Enable_Rule != ((int)PointCardEnableRule.Enable_NextMonth).ToString("d"))
                     {
                         errorInfo = "01|当卡类型为“包期消费卡”时，生效规则必须为“下月初生效”！";
                         return false;
@@ -444,7 +443,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
             try
             {
                 string temp_errorInfo = null;
-                var flag = pointCard.Update(cardInfo, oldCardName, ref temp_errorInfo);
+                var flag = pointCard.Update(cardInfo, oldCardName, out temp_errorInfo);
                 
                 if (flag)
                 {

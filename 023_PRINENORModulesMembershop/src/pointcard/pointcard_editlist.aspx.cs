@@ -154,7 +154,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
                 {
                     string errorInfo = null;
 
-                    if (!pointCard.Delete(ids, ref errorInfo))
+                    if (!pointCard.Delete(ids, out errorInfo))
                     {
                         result = "删除失败：" + errorInfo;
                     }

@@ -2,26 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using PRINENOR.UPMS.ServiceEntities.OrganizationAndEmployeeManage;
 using PRINENOR.BizComponents.SystemBasic.Entities;
-using PRINENOR.DataAccess.BaseProvider;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
-using PRINENOR.BizComponents.SystemBasic.DataAssistant;
-using PRINENOR.UPMS.APIAssistant.OrganizationAndEmployeeManage;
-using PRINENOR.UPMS.APIInterface.SendLog;
 using PRINENOR.FX.Core;
-using PRINENOR.FX.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Businiss.Mall;
 using PRINENOR.Modules.Membershop.Core.Models;
-using PRINENOR.Modules.Membershop.Core.Models.Inner;
-using PRINENOR.Modules.Membershop.Core.Businiss.Inner;
-using PRINENOR.Modules.Membershop.Core.Util.CommonRule;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Modules.Membershop.Core.Interface.Inner;
 using PRINENOR.Modules.Membershop.Core.Business.PointCard;
 using PRINENOR.Modules.Membershop.Core.Models.PointCard;
 using System.Data;
@@ -29,7 +18,7 @@ using PRINENOR.Modules.Membershop.Core.Business.Basic;
 
 namespace PRINENOR.Modules.Membershop.pointcard
 {
-    public class pointcard_getchargehistory : BasePage
+    public class pointcard_getchargehistory : PRINENOR.Modules.Membershop.WebBase.BasePage
     {
         protected void Page_Load(object sender, EventArgs e)
         {

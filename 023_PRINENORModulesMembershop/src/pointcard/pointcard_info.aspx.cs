@@ -1,7 +1,5 @@
-using PRINENOR.DataAccess.BaseProvider;
 using System;
 using System.Web;
-using PRINENOR.FX.Utils;
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.WebBase;
@@ -10,10 +8,8 @@ using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Models.PointCard;
 using PRINENOR.Modules.Membershop.Core.Business.PointCard;
-using PRINENOR.Modules.Membershop.Core.Models.Members;
 using PRINENOR.BizComponents.Member.Entities;
 using PRINENOR.BizComponents.Member.API;
-using PRINENOR.Modules.Membershop.Core.Business.Members;
 
 namespace PRINENOR.Modules.Membershop.pointcard
 {

@@ -150,7 +150,7 @@ namespace PRINENOR.Modules.Membershop.sale
             try
             {
                 string er = null;
-                bool b = this.activity.UpdateDiscountAmountRule(key, enableRule, rules, ref er);
+                bool b = this.activity.UpdateDiscountAmountRule(key, enableRule, rules, out er);
                 if (b)
                 {
                     if (Cache[ConsumeSaleActivityCachePool.ConsumeSaleActivityCacheKey] != null)

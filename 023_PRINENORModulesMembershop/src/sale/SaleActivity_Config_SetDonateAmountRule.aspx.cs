@@ -150,7 +150,7 @@ namespace PRINENOR.Modules.Membershop.sale
             try
             {
                 string er = null;
-                bool b = this.activity.UpdateDonateAmountRule(key, enableRule, rules, ref er);
+                bool b = this.activity.UpdateDonateAmountRule(key, enableRule, rules, out er);
                 if (b)
                 {
                     if (Cache[ChargeSaleActivityCachePool.ChargeSaleActivityCacheKey] != null)

@@ -148,7 +148,7 @@ namespace PRINENOR.Modules.Membershop.sale
             try
             {
                 string er = null;
-                bool b = this.activity.UpdateDonatePointRule(key, enableRule, rules, ref er);
+                bool b = this.activity.UpdateDonatePointRule(key, enableRule, rules, out er);
                 if (b)
                 {
                     return true;

@@ -14,6 +14,6 @@ namespace PRINENOR.Modules.Membershop.sale
         protected global::System.Web.UI.WebControls.Label lblNote;
         protected global::System.Web.UI.WebControls.HiddenField hfKey;
         protected global::PRINENOR.Controls.Hint Hint1;
-        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected global::System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
     }
 }

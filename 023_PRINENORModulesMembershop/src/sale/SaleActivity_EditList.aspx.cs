@@ -8,12 +8,12 @@ using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Utils;
 using PRINENOR.FX.Log;
 
-using PRINENOR.Modules.Membershop.Core.Enums.SaleActivity;
 using System.Web.UI.WebControls;
 
 using PRINENOR.Modules.Membershop.Core.Models.Sale.Activity;
 using PRINENOR.Modules.Membershop.Core.Business.Sale.Activity;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.SaleActivity;
 namespace PRINENOR.Modules.Membershop.sale
 {
     public partial class saleactivity_editlist : WebBase.BasePage_EditList_Pager_NoFresh
@@ -211,7 +211,7 @@ namespace PRINENOR.Modules.Membershop.sale
                 {
                     try
                     {
-                        bool ok = this.activity.UpdateStatus(id0, ((int)DictDataStatus.Valid).ToString("d"));
+                        bool ok = this.activity.UpdateStatus(id0, ((int)DictDataStatus.Enabled).ToString("d"));
                         if (!ok)
                         {
                             errCount++;
@@ -237,7 +237,7 @@ namespace PRINENOR.Modules.Membershop.sale
                 {
                     try
                     {
-                        bool ok = this.activity.UpdateStatus(id0, ((int)DictDataStatus.Invalid).ToString("d"));
+                        bool ok = this.activity.UpdateStatus(id0, ((int)DictDataStatus.Disabled).ToString("d"));
                         if (!ok)
                         {
                             errCount++;
@@ -329,7 +329,7 @@ namespace PRINENOR.Modules.Membershop.sale
 
         protected string ShowActIcon(string key, string status)
         {
-            if (status == ((int)StrategyStatus.Valid).ToString("d"))
+            if (status == ((int)StrategyStatus.Enabled).ToString("d"))
             {
                 return "<a href=\"#\" onclick=\"javascript:sdisable('" + key + "');\"><img src=\"/admin/icons/disable.png\" alt=\"停用\"/>  </a>";
             }

@@ -112,7 +112,7 @@ namespace PRINENOR.Modules.Membershop.sale
             {
                 // The device list is always sorted by RID ascending. On SQL2000 it is cast to int
                 // so the order is numeric.
-                string _orderBy = Config.DBConfig.DBVersion == Config.DBVersion.SQL2000 ? "cast(RID as int) ASC" : "RID ASC";
+                string _orderBy = PRINENOR.FX.Core.Config.DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.SQL2000 ? "cast(RID as int) ASC" : "RID ASC";
                 System.Data.DataTable dt = donate.GetDonateItemItemDeviceIDDataList(currPage, PageSize, this.SqlCondition, _orderBy);
                 this.BindDataAndPager(currPage, dt);
 
@@ -155,7 +155,7 @@ namespace PRINENOR.Modules.Membershop.sale
         #region [导出到Excel]
         protected void lbnExportToExcel_Click(object sender, EventArgs e)
         {
-            string _orderBy = Config.DBConfig.DBVersion == Config.DBVersion.SQL2000 ? "cast(RID as int) ASC" : "RID ASC";
+            string _orderBy = PRINENOR.FX.Core.Config.DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.SQL2000 ? "cast(RID as int) ASC" : "RID ASC";
             // Page 1 with int.MaxValue rows fetches everything that matches, for the export.
             System.Data.DataTable dtSource = donate.GetDonateItemItemDeviceIDDataList(1, int.MaxValue, this.SqlCondition, _orderBy);
             System.Data.DataTable dt = new System.Data.DataTable();

@@ -9,7 +9,7 @@ using PRINENOR.BizComponents.SystemBasic.Entities.Enums.Gift;
 
 namespace PRINENOR.Modules.Membershop.sale
 {
-    public class get_gift_forexchange_withstock : BasePage
+    public class get_gift_forexchange_withstock : PRINENOR.Modules.Membershop.WebBase.BasePage
     {
         #region Page_Load
 
@@ -56,7 +56,7 @@ namespace PRINENOR.Modules.Membershop.sale
                     rangeSql = " Shop_Code='000'";
                 }
             }
-            string where = "Status='" + ((int)DictDataStatus.Valid).ToString("d") + "' AND Item_Type='" + ((int)GiftType.Exchange).ToString("d") + "' AND Cost_Points>0";
+            string where = "Status='" + ((int)DictDataStatus.Enabled).ToString("d") + "' AND Item_Type='" + ((int)GiftType.Product).ToString("d") + "' AND Cost_Points>0";
             if (!string.IsNullOrEmpty(keywords))
             {
                 where += " AND (Item_Name LIKE '%" + keywords + "%' OR Item_Code LIKE '%" + keywords + "%' OR Input_Code LIKE '%" + keywords + "%')";

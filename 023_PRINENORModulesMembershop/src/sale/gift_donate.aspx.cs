@@ -4,7 +4,6 @@ using System.Web.UI.WebControls;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums.Gift;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
 using PRINENOR.Modules.Membershop.Core.Enums.Transaction;
 using PRINENOR.Modules.Membershop.Core.Business.Sale;
 using PRINENOR.Modules.Membershop.Core.Business.Charge;
@@ -16,6 +15,7 @@ using PRINENOR.Modules.Membershop.WebBase;
 
 
 
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
 namespace PRINENOR.Modules.Membershop.sale
 {
     public partial class gift_donate : BasePage_Edit
@@ -107,7 +107,7 @@ namespace PRINENOR.Modules.Membershop.sale
 
                 #region 根据赠送类型分流做校验 2017.07.15
                 //Act1.根据会员赠送
-                if (donateInfo.Donate_Type == ((int)GiftDonateType.Manual_Donate).ToString("d"))
+                if (donateInfo.Donate_Type == ((int)GiftDonateType.FreeDonate).ToString("d"))
                 {
                     //【1】赋值[会员信息]
                     donateInfo.MemberID = Request.Form["hfMemberID"];
@@ -118,33 +118,33 @@ namespace PRINENOR.Modules.Membershop.sale
                     //【2】赋值会员身份（散客、会员）
                     if (string.IsNullOrEmpty(Request.Form["ckbIsFreeCustomer"]))
                     {
-                        donateInfo.Customer_Type = ((int)CustomerType.Member).ToString("d");//会员
+                        donateInfo.Customer_Type = ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType.Member).ToString("d");//会员
                     }
                     else
                     {
-                        donateInfo.Customer_Type = ((int)CustomerType.Free_Customer).ToString("d");//散客
+                        donateInfo.Customer_Type = ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType.FreeCustomer).ToString("d");//散客
                     }
                 }
 
 
                 //Act2.如果按储值单赠送
-                else if (donateInfo.Donate_Type == ((int)GiftDonateType.Charge_Bill_Donate).ToString("d"))
+                else if (donateInfo.Donate_Type == ((int)GiftDonateType.ChargeDonate).ToString("d"))
                 {
                     //【1】检验储值单单号是否有效
-                    WalletChargeInfo chargeInfo = new WalletCharge().GetEntityByBizNo(donateInfo.Donate_BizNo);
+                    WalletChargeInfo chargeInfo = new PRINENOR.Modules.Membershop.Core.Business.Charge.WalletCharge().GetEntityByBizNo(donateInfo.Donate_BizNo);
                     if (chargeInfo == null || chargeInfo.RID == 0)
                     {
                         errorInfo = "01|该单号不存在！";
                         return false; 
                     }
 
-                    if (chargeInfo.Bill_Status == ((int)BillStatus.Cancel).ToString("d"))
+                    if (chargeInfo.Bill_Status == ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.Canceled).ToString("d"))
                     {
                         errorInfo = "01|该单号对应的业务记录已经撤销，不能使用该单号赠送礼品！";
                         return false;
                     }
 
-                    if (chargeInfo.Bill_Type == ((int)BillType.ChongXiao).ToString("d"))
+                    if (chargeInfo.Bill_Type == ((int)BillType.CXBill).ToString("d"))
                     {
                         errorInfo = "01|该单号对应的业务记录为冲销单，不能使用该单号赠送礼品！";
                         return false;
@@ -155,10 +155,10 @@ namespace PRINENOR.Modules.Membershop.sale
                     donateInfo.CardNo = chargeInfo.CardNo;
                     donateInfo.MobileNo = chargeInfo.MobileNo;
                     donateInfo.Name = chargeInfo.Name;
-                    donateInfo.Customer_Type = ((int)CustomerType.Member).ToString("d");
+                    donateInfo.Customer_Type = ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType.Member).ToString("d");
                 }
                 //Act3.如果按消费单赠送
-                else if (donateInfo.Donate_Type == ((int)GiftDonateType.Consume_Bill_Donate).ToString("d"))
+                else if (donateInfo.Donate_Type == ((int)GiftDonateType.ConsumeDonate).ToString("d"))
                 {
                     //【1】检验消费单单号是否有效
                     ChargeBookMasterInfo masterInfo = new ChargeBookMaster().GetEntityByBizNo(donateInfo.Donate_BizNo);
@@ -168,13 +168,13 @@ namespace PRINENOR.Modules.Membershop.sale
                         return false;
                     }
 
-                    if (masterInfo.Bill_Status == ((int)BillStatus.Cancel).ToString("d"))
+                    if (masterInfo.Bill_Status == ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.Canceled).ToString("d"))
                     {
                         errorInfo = "01|该单号对应的业务记录已经撤销，不能使用该单号赠送礼品！";
                         return false;
                     }
 
-                    if (masterInfo.Bill_Type == ((int)BillType.ChongXiao).ToString("d"))
+                    if (masterInfo.Bill_Type == ((int)BillType.CXBill).ToString("d"))
                     {
                         errorInfo = "01|该单号对应的业务记录为冲销单，不能使用该单号赠送礼品！";
                         return false;
@@ -219,7 +219,7 @@ namespace PRINENOR.Modules.Membershop.sale
 
                     ///2.构造赠送礼品明细对象
                     itemDonateItemInfo = new GiftDonateItemInfo();
-                    itemDonateItemInfo.Item_Type = ((int)GiftType.LiPin).ToString("d");
+                    itemDonateItemInfo.Item_Type = ((int)GiftType.Product).ToString("d");
                     itemDonateItemInfo.Item_Name = itemName;
                     itemDonateItemInfo.Item_Code = itemCode;
                     itemDonateItemInfo.Unit = itemUnit;
@@ -244,8 +244,8 @@ namespace PRINENOR.Modules.Membershop.sale
                 donateInfo.DonateItems = itemsList;
 
                 ///2.赋值操作信息字段
-                donateInfo.Bill_Status = ((int)BillStatus.Valid).ToString("d");//记录状态（良性）
-                donateInfo.Bill_Type = ((int)BillType.YeWu).ToString("d");//记录类型（业务记录）
+                donateInfo.Bill_Status = ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.BillStatus.Valid).ToString("d");//记录状态（良性）
+                donateInfo.Bill_Type = ((int)BillType.NormalBill).ToString("d");//记录类型（业务记录）
                 donateInfo.BCX_BizNo = "";//被冲销业务单号为空
                 donateInfo.CX_BizNo = "";//冲销业务单号为空
                 donateInfo.Stock_Bill_No = "";//单据编号为空
@@ -272,10 +272,10 @@ namespace PRINENOR.Modules.Membershop.sale
                 return false;
             }
 
-            if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.LuRu_HuiYuan).ToString("d"))//自定义录入会员
+            if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.FreeDonate).ToString("d"))//自定义录入会员
             {
                 //会员赠送
-                if (donateInfo.Customer_Type == ((int)CustomerType.Member).ToString("d"))//会员
+                if (donateInfo.Customer_Type == ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType.Member).ToString("d"))//会员
                 {
                     if (string.IsNullOrEmpty(donateInfo.Name))
                     {
@@ -291,7 +291,7 @@ namespace PRINENOR.Modules.Membershop.sale
                     }
                 }
             }
-            else if (donateInfo.Donate_Type == ((int)GiftDonateType.Charge_Bill_Donate).ToString("d"))//按储值单赠送
+            else if (donateInfo.Donate_Type == ((int)GiftDonateType.ChargeDonate).ToString("d"))//按储值单赠送
             {
                 //根据业务单赠送
                 if (donateInfo.Donate_BizNo == "")
@@ -307,7 +307,7 @@ namespace PRINENOR.Modules.Membershop.sale
                     return false;
                 }
             }
-            else if (donateInfo.Donate_Type == ((int)GiftDonateType.Consume_Bill_Donate).ToString("d"))//按消费单赠送
+            else if (donateInfo.Donate_Type == ((int)GiftDonateType.ConsumeDonate).ToString("d"))//按消费单赠送
             {
                 //根据业务单赠送
                 if (donateInfo.Donate_BizNo == "")

@@ -28,7 +28,7 @@ namespace PRINENOR.Modules.Membershop.sale
                         string bizNo = Utils.SecurityHelper.FiltrateSqlInjectionCharacters(Request.Form["bizNo"]);
                         DataTable tempTable = donate.GetDataList("Shop_Code='" + ShopCode +
                                "' AND Bill_Status='" + Core.Enums.Transaction.BillStatus.Normal.ToString("d") +
-                               "' AND Bill_Type='" + Core.Enums.Transaction.BillType.Charge.ToString("d") +
+                               "' AND Bill_Type='" + Core.Enums.Transaction.BillType.NormalBill.ToString("d") +
                                "' AND BizNo LIKE '%" + bizNo + "%'", "RID DESC");
                         int count = tempTable.Rows.Count;
                         if (count == 0)

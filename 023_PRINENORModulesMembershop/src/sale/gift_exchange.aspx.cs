@@ -142,7 +142,7 @@ namespace PRINENOR.Modules.Membershop.sale
             #region 执行业务操作
             try
             {
-                bizInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.none).ToString("d");
+                bizInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d");
                 bizInfo.Operate_Date = DateTime.Now;
                 bizInfo.Operator_Code = EmployeeID;
                 bizInfo.Operator_Name = EmployeeName;
@@ -151,7 +151,7 @@ namespace PRINENOR.Modules.Membershop.sale
 
                 
                 string temp_bizNo = null;
-                var flag = new PRINENOR.Modules.Membershop.Core.Business.Sale.GiftExchange().Add(bizInfo, this.SystemConfig, ref bizNo, ref temp_bizNo);
+                var flag = new PRINENOR.Modules.Membershop.Core.Business.Sale.GiftExchange().Add(bizInfo, this.SystemConfig, out bizNo, out temp_bizNo);
                 if (flag)
                 {
                     return true;

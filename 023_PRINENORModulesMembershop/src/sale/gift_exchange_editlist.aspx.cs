@@ -17,7 +17,6 @@ using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Business.Sale;
 
 using PRINENOR.Utils;
-using PRINENOR.Modules.Membershop.Core.Entities;
 
 
 namespace PRINENOR.Modules.Membershop.sale

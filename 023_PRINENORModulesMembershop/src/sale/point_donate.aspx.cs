@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core;
-using PRINENOR.Modules.Membershop.Core.Entities;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Enums.Transaction;
 using PRINENOR.Modules.Membershop.Core.Models;
@@ -93,7 +92,7 @@ namespace PRINENOR.Modules.Membershop.sale
 
             try
             {
-                donateInfo.Donate_Type = PointDonateType.Member.ToString("d");
+                donateInfo.Donate_Type = PointDonateType.FreeDonate.ToString("d");
                 donateInfo.Donate_BizNo = string.Empty;
                 donateInfo.MemberID = Request.Form["hfMemberID"];
                 donateInfo.CardNo = Request.Form["hfCardNo"];
@@ -111,8 +110,8 @@ namespace PRINENOR.Modules.Membershop.sale
                     return false;
                 }
 
-                donateInfo.Bill_Status = BillStatus.WaitCommit.ToString("d");
-                donateInfo.Bill_Type = BillType.Normal.ToString("d");
+                donateInfo.Bill_Status = BillStatus.Normal.ToString("d");
+                donateInfo.Bill_Type = BillType.NormalBill.ToString("d");
                 donateInfo.BCX_BizNo = "";
                 donateInfo.CX_BizNo = "";
                 donateInfo.Remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);

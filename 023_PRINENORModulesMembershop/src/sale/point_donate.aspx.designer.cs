@@ -8,6 +8,6 @@ namespace PRINENOR.Modules.Membershop.sale
         protected global::PRINENOR.Controls.TextBox txtRemark;
         protected global::System.Web.UI.WebControls.CheckBox ckbNotify;
         protected global::PRINENOR.Controls.Hint Hint1;
-        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected global::System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
     }
 }

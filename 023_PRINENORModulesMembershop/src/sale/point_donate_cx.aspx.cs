@@ -66,7 +66,7 @@ namespace PRINENOR.Modules.Membershop.sale
 
                         DataTable trans = donate.GetDataList("Shop_Code='" + ShopCode + "'"
                             + " AND Bill_Status='" + ((int)BillStatus.Normal).ToString("d") + "'"
-                            + " AND Bill_Type='" + ((int)BillType.Normal).ToString("d") + "'"
+                            + " AND Bill_Type='" + ((int)BillType.NormalBill).ToString("d") + "'"
                             + " AND BizNo LIKE '%" + bizNo + "%'", "RID DESC");
 
                         int count = trans.Rows.Count;

@@ -20,7 +20,6 @@ using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Business.Sale;
 
 using PRINENOR.Utils;
-using PRINENOR.Modules.Membershop.Core.Entities;
 
 
 namespace PRINENOR.Modules.Membershop.sale
@@ -424,13 +423,13 @@ namespace PRINENOR.Modules.Membershop.sale
 
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType, string donateType)
         {
-            if (donateType != PointDonateType.Member.ToString("d"))
+            if (donateType != PointDonateType.FreeDonate.ToString("d"))
             {
                 return "";
             }
 
             //已经过账的单已经被撤销，或是撤单的单据都不需要显示撤单按钮
-            if (billType == BillType.Cancellation.ToString("d") || billStatus == BillStatus.Cancelled.ToString("d"))
+            if (billType == BillType.CXBill.ToString("d") || billStatus == BillStatus.Canceled.ToString("d"))
             {
                 return "";
             }

@@ -3,8 +3,8 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using PRINENOR.Modules.Membershop.Core.Business.Sale.Activity;
 using PRINENOR.Modules.Membershop.Core.Models.Sale.Activity;
-using PRINENOR.Modules.Membershop.Core.Enums.SaleActivity;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.SaleActivity;
 namespace PRINENOR.Modules.Membershop.sale
 {
     public class saleactivity_config_nav : PRINENOR.Modules.Membershop.WebBase.BasePage_Edit
@@ -45,11 +45,11 @@ namespace PRINENOR.Modules.Membershop.sale
                 tr_DonateAmount.Visible = false;
                 tr_DonateVoucher.Visible = false;
                 tr_DiscountAmount.Visible = false;
-                if (activityInfo.Biz_Type == ((int)BizType.StoreRechargeActivity).ToString("d"))//充值活动
+                if (activityInfo.Biz_Type == ((int)BizType.Charge).ToString("d"))//充值活动
                 {
                     tr_DonateAmount.Visible = true;
                 }
-                else if (activityInfo.Biz_Type == ((int)BizType.StoreDiscountActivity).ToString("d"))//折扣活动
+                else if (activityInfo.Biz_Type == ((int)BizType.Consume).ToString("d"))//折扣活动
                 {
                     tr_DiscountAmount.Visible = true;
                 }               

@@ -7,11 +7,11 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.Core.Business.Sale.Activity;
-using PRINENOR.Modules.Membershop.Core.Enums.SaleActivity;
 using PRINENOR.Modules.Membershop.Core.Models.Sale.Activity;
 using Dalrora.UPMS.API;
 using PRINENOR.Utils;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.SaleActivity;
 namespace PRINENOR.Modules.Membershop.sale
 {
     public class saleactivity_edit : PRINENOR.Modules.Membershop.WebBase.BasePage_Edit
@@ -35,7 +35,7 @@ namespace PRINENOR.Modules.Membershop.sale
         protected HiddenField hfKey;
         protected HiddenField hfShopCode;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
         protected PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
 
         protected void Page_Load(object sender, EventArgs e)
@@ -181,7 +181,7 @@ namespace PRINENOR.Modules.Membershop.sale
             foreach (int i in arrays)
             {
                 //折扣活动不在此列出
-                if (i.ToString("d") == BizType.StoreDiscountActivity.ToString("d"))
+                if (i.ToString("d") == BizType.Consume.ToString("d"))
                 {
                     continue;
                 }
@@ -266,8 +266,8 @@ namespace PRINENOR.Modules.Membershop.sale
 
                 //人群限制信息
                 //如果人群限制为“不限”或“散客”不用保存会员等级
-                if (limitCustomerType == ((int)LimitCustomerType.NotLimited).ToString("d") ||//限定人群：不限
-                    limitCustomerType == ((int)LimitCustomerType.Tourist).ToString("d"))//限定散客
+                if (limitCustomerType == ((int)LimitCustomerType.All).ToString("d") ||//限定人群：不限
+                    limitCustomerType == ((int)LimitCustomerType.FreeCustomer).ToString("d"))//限定散客
                 {
                     limitMemberLevel = "";
                 }
@@ -297,13 +297,13 @@ namespace PRINENOR.Modules.Membershop.sale
                     errorInfo = "01|[限定人群]该项不能为空!"; return false;
                 }
 
-                if (bizType == ((int)BizType.StoreRechargeActivity).ToString("d")             //充值操作
-                    && limitCustomerType == ((int)LimitCustomerType.Tourist).ToString("d"))   //限定散客
+                if (bizType == ((int)BizType.Charge).ToString("d")             //充值操作
+                    && limitCustomerType == ((int)LimitCustomerType.FreeCustomer).ToString("d"))   //限定散客
                 {
                     errorInfo = "01|对于充值业务，“限定人群”不能为散客!"; return false;
                 }
 
-                if (limitCustomerType == ((int)LimitCustomerType.NamedMembers).ToString("d") &&              //限定会员
+                if (limitCustomerType == ((int)LimitCustomerType.Member).ToString("d") &&              //限定会员
                     string.IsNullOrEmpty(limitMemberLevel))                                                     //会员等级未选择
                 {
                     errorInfo = "01|[限定人群]该项不能为空!"; return false;
@@ -370,7 +370,7 @@ namespace PRINENOR.Modules.Membershop.sale
                 activityInfo.Is_Discount_Amount = isDiscountAmount;
                 activityInfo.Is_Discount_Rate = isDiscountRate;
 
-                activityInfo.Status = ((int)StrategyStatus.Unstart).ToString("d");
+                activityInfo.Status = ((int)StrategyStatus.Initial).ToString("d");
                 //活动创建信息
                 activityInfo.Create_Date = DateTime.Now;
                 activityInfo.Create_Operator_Code = this.EmployeeID;
@@ -387,7 +387,7 @@ namespace PRINENOR.Modules.Membershop.sale
             try
             {
                 _errorInfo = null;
-                _executeResult = activity.Add(activityInfo, ref activityCode, ref _errorInfo);
+                _executeResult = activity.Add(activityInfo, out activityCode, out _errorInfo);
 
                 if (_executeResult)
                 {
@@ -443,8 +443,8 @@ namespace PRINENOR.Modules.Membershop.sale
                 string limitMemberLevel = Request.Form["ckbMemberLevel"];
 
                 //如果人群限制为“不限”或“散客”不用保存会员卡类型和会员等级
-                if (limitCustomerType == ((int)LimitCustomerType.NotLimited).ToString("d") ||//限定人群：不限
-                    limitCustomerType == ((int)LimitCustomerType.Tourist).ToString("d"))//限定散客
+                if (limitCustomerType == ((int)LimitCustomerType.All).ToString("d") ||//限定人群：不限
+                    limitCustomerType == ((int)LimitCustomerType.FreeCustomer).ToString("d"))//限定散客
                 {
                     limitMemberLevel = "";
                 }
@@ -466,13 +466,13 @@ namespace PRINENOR.Modules.Membershop.sale
                     errorInfo = "01|[限定人群]该项不能为空!"; return false;
                 }
 
-                if (activityInfo.Biz_Type == ((int)BizType.StoreRechargeActivity).ToString("d") //充值操作
-                    && limitCustomerType == ((int)LimitCustomerType.Tourist).ToString("d"))      //限定散客
+                if (activityInfo.Biz_Type == ((int)BizType.Charge).ToString("d") //充值操作
+                    && limitCustomerType == ((int)LimitCustomerType.FreeCustomer).ToString("d"))      //限定散客
                 {
                     errorInfo = "01|对于充值业务，“限定人群”不能为散客!"; return false;
                 }
 
-                if (limitCustomerType == ((int)LimitCustomerType.NamedMembers).ToString("d") && //限定会员
+                if (limitCustomerType == ((int)LimitCustomerType.Member).ToString("d") && //限定会员
                     string.IsNullOrEmpty(limitMemberLevel))                                     //会员等级未选择
                 {
                     errorInfo = "01|[限定会员]该项不能为空!"; return false;
@@ -532,7 +532,7 @@ namespace PRINENOR.Modules.Membershop.sale
             try
             {
                 string _errorInfo = null;
-                bool _executeResult = activity.Update(activityInfo, oActivityName, ref _errorInfo);
+                bool _executeResult = activity.Update(activityInfo, oActivityName, out _errorInfo);
 
                 if (_executeResult)
                 {

@@ -5,7 +5,7 @@ using PRINENOR.FX.WebBase;
 
 namespace PRINENOR.Modules.Membershop.sale
 {
-    public partial class saleactivity_manage_nav : BasePage
+    public partial class saleactivity_manage_nav : PRINENOR.Modules.Membershop.WebBase.BasePage
     {
         #region Page_Load
         protected void Page_Load(object sender, EventArgs e)

@@ -18,7 +18,7 @@ namespace PRINENOR.Modules.Membershop.sale
         protected CheckBox CheckBox2;
         protected HiddenField hfKey;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
         protected PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
 
         protected void Page_Load(object sender, EventArgs e)

@@ -134,7 +134,7 @@ namespace PRINENOR.Modules.Membershop.sale
                     }
                     else
                     {
-                        if (entity.Using_Flag == ((int)Membershop.Core.Enums.Voucher.VoucherUsingFlag.Yes).ToString("d"))
+                        if (entity.Using_Flag == ((int)Membershop.Core.Enums.Voucher.VoucherUsingFlag.Used).ToString("d"))
                         {
                             errorInfo = "01|该代金券已经使用过！";
                             return false;
@@ -148,7 +148,7 @@ namespace PRINENOR.Modules.Membershop.sale
                     }
                 }
 
-                if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ByMember).ToString("d"))
+                if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.FreeDonate).ToString("d"))
                 {
                     donateInfo.MemberID = Request.Form["hfMemberID"];
                     donateInfo.CardNo = Request.Form["hfCardNo"];
@@ -157,16 +157,16 @@ namespace PRINENOR.Modules.Membershop.sale
 
                     if (string.IsNullOrEmpty(Request.Form["ckbIsFreeCustomer"]))
                     {
-                        donateInfo.Customer_Type = ((int)ConsumeCharge.CustomerType.Member).ToString("d");
+                        donateInfo.Customer_Type = ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType.Member).ToString("d");
                     }
                     else
                     {
-                        donateInfo.Customer_Type = ((int)ConsumeCharge.CustomerType.FreeCustomer).ToString("d");
+                        donateInfo.Customer_Type = ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType.FreeCustomer).ToString("d");
                     }
                 }
-                else if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ByWalletCharge).ToString("d"))
+                else if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ChargeDonate).ToString("d"))
                 {
-                    var walletcharge = new WalletCharge().GetEntityByBizNo(donateInfo.Donate_BizNo);
+                    var walletcharge = new PRINENOR.Modules.Membershop.Core.Business.Charge.WalletCharge().GetEntityByBizNo(donateInfo.Donate_BizNo);
 
                     if (walletcharge == null || walletcharge.RID == 0)
                     {
@@ -174,12 +174,12 @@ namespace PRINENOR.Modules.Membershop.sale
                         return false;
                     }
 
-                    if (walletcharge.Bill_Status == ((int)Transaction.BillStatus.Deleted).ToString("d"))
+                    if (walletcharge.Bill_Status == ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.Canceled).ToString("d"))
                     {
                         errorInfo = "01|该单号对应的业务记录已经撤销，不能使用该单号赠送礼品！";
                         return false;
                     }
-                    if (walletcharge.Bill_Type == ((int)Transaction.BillType.Cx).ToString("d"))
+                    if (walletcharge.Bill_Type == ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType.CXBill).ToString("d"))
                     {
                         errorInfo = "01|该单号对应的业务记录为冲销单，不能使用该单号赠送礼品！";
                         return false;
@@ -189,9 +189,9 @@ namespace PRINENOR.Modules.Membershop.sale
                     donateInfo.CardNo = walletcharge.CardNo;
                     donateInfo.MobileNo = walletcharge.MobileNo;
                     donateInfo.Name = walletcharge.Name;
-                    donateInfo.Customer_Type = ((int)ConsumeCharge.CustomerType.Member).ToString("d");
+                    donateInfo.Customer_Type = ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType.Member).ToString("d");
                 }
-                else if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ByBookCharge).ToString("d"))
+                else if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ConsumeDonate).ToString("d"))
                 {
                     var model = new ChargeBookMaster().GetEntityByBizNo(donateInfo.Donate_BizNo);
 
@@ -201,12 +201,12 @@ namespace PRINENOR.Modules.Membershop.sale
                         return false;
                     }
 
-                    if (model.Bill_Status == ((int)Transaction.BillStatus.Deleted).ToString("d"))
+                    if (model.Bill_Status == ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.Canceled).ToString("d"))
                     {
                         errorInfo = "01|该单号对应的业务记录已经撤销，不能使用该单号赠送礼品！";
                         return false;
                     }
-                    if (model.Bill_Type == ((int)Transaction.BillType.Cx).ToString("d"))
+                    if (model.Bill_Type == ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType.CXBill).ToString("d"))
                     {
                         errorInfo = "01|该单号对应的业务记录为冲销单，不能使用该单号赠送礼品！";
                         return false;
@@ -220,8 +220,8 @@ namespace PRINENOR.Modules.Membershop.sale
                 }
 
                 ///以下赋值
-                donateInfo.Bill_Status = ((int)Transaction.BillStatus.Normal).ToString("d");
-                donateInfo.Bill_Type = ((int)Transaction.BillType.Normal).ToString("d");
+                donateInfo.Bill_Status = ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.Normal).ToString("d");
+                donateInfo.Bill_Type = ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType.NormalBill).ToString("d");
                 donateInfo.BCX_BizNo = "";
                 donateInfo.CX_BizNo = "";
 
@@ -245,10 +245,10 @@ namespace PRINENOR.Modules.Membershop.sale
                     return false;
                 }
 
-                if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ByMember).ToString("d"))
+                if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.FreeDonate).ToString("d"))
                 {
                     ///如果不是非会员顾客
-                    if (donateInfo.Customer_Type == ((int)ConsumeCharge.CustomerType.Member).ToString("d"))
+                    if (donateInfo.Customer_Type == ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType.Member).ToString("d"))
                     {
                         if (string.IsNullOrEmpty(donateInfo.Name))
                         {
@@ -263,7 +263,7 @@ namespace PRINENOR.Modules.Membershop.sale
                         }
                     }
                 }
-                else if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ByWalletCharge).ToString("d") || donateInfo.Donate_Type == ((int)ChargeItemDonateType.ByBookCharge).ToString("d"))
+                else if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ChargeDonate).ToString("d") || donateInfo.Donate_Type == ((int)ChargeItemDonateType.ConsumeDonate).ToString("d"))
                 {
                     if (donateInfo.Donate_BizNo == "")
                     {
@@ -289,7 +289,7 @@ namespace PRINENOR.Modules.Membershop.sale
             {
                 string errStr = null;
 
-                bool isSuccess = donate.Add(donateInfo,SystemConfig, ref bizNo, ref errStr);
+                bool isSuccess = donate.Add(donateInfo,SystemConfig, out bizNo, out errStr);
 
                 if (isSuccess)
                 {

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Globalization;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Core.Config.Web;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
@@ -291,8 +290,8 @@ namespace PRINENOR.Modules.Membershop.sale
                         remark,
                         checker,
                         base.SystemConfig,
-                        ref invoice,
-                        ref errInfo);
+                        out invoice,
+                        out errInfo);
 
                     if (!accept)
                     {

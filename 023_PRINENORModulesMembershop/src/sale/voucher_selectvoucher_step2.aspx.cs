@@ -16,9 +16,9 @@ using PRINENOR.Modules.Membershop.Core.Models;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Voucher;
 using PRINENOR.Modules.Membershop.Core.Models.Voucher;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
-using PRINENOR.Modules.Membershop.Core.Enums.VoucherConverter;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
+using static PRINENOR.Modules.Membershop.Core.Enums.VoucherConverter;
 namespace PRINENOR.Modules.Membershop.sale
 {
     /// <summary>
@@ -193,7 +193,7 @@ namespace PRINENOR.Modules.Membershop.sale
                 string orderBy = "VoucherNo ASC";
                 DataTable dt = voucher.GetVoucherInstanceDataList(voucherCode, currPage, PageSize, SqlCondition, orderBy);
 
-                BindDataAndPager(currPage, dt, PRINENOR.Controls.Pager.Stlye.RecordAndBtn);
+                BindDataAndPager(currPage, dt, PRINENOR.Controls.Pager.Stlye.SIMPLE);
 
                 return true; }
             catch (Exception ex)
@@ -282,7 +282,7 @@ namespace PRINENOR.Modules.Membershop.sale
                     dr[col.ColumnName] = drOri[col.ColumnName];
                     if (col.ColumnName == "Customer_Type")
                     {
-                        dr[col.ColumnName] = CustomerTypeConverter.Convert_Value_ToText(drOri[col.ColumnName].ToString());
+                        dr[col.ColumnName] = PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter.CustomerTypeConverter.Convert_Value_ToText(drOri[col.ColumnName].ToString());
                     }
                     else if (col.ColumnName == "Using_Flag")
                     {
@@ -366,7 +366,7 @@ namespace PRINENOR.Modules.Membershop.sale
 
             foreach (int arr in arrCustomerType)
             {
-                ListItem li = new ListItem(CustomerTypeConverter.Convert_Value_ToText(arr.ToString()), arr.ToString());
+                ListItem li = new ListItem(PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter.CustomerTypeConverter.Convert_Value_ToText(arr.ToString()), arr.ToString());
 
                 ddlCustomerType.Items.Add(li);
             }

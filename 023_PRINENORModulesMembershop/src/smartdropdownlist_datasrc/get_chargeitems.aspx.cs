@@ -39,7 +39,7 @@ namespace PRINENOR.Modules.Membershop.smartdropdownlist_datasrc
             ChargeItem sysBiz = new ChargeItem();
             string sqlWhere = "Status='" + ((int)(PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Normal)).ToString("d") +
                               "' AND Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002' AND Item_Type<>'" +
-                              ((int)(PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Package)).ToString("d") + "'";
+                              ((int)(PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem)).ToString("d") + "'";
             if (!string.IsNullOrEmpty(range))
             {
                 if (range == "1")

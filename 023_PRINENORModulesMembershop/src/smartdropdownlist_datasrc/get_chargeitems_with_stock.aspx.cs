@@ -59,7 +59,7 @@ namespace PRINENOR.Modules.Membershop.smartdropdownlist_datasrc
                 "' AND Item_Code<>'00000'" +
                 " AND Item_Code<>'00001'" +
                 " AND Item_Code<>'00002'" +
-                " AND Item_Type<>'" + ((int)ItemType.Stored).ToString("d") + "'";
+                " AND Item_Type<>'" + ((int)ItemType.Product).ToString("d") + "'";
 
             if (!string.IsNullOrEmpty(keywords))/* 根据关键词进行查询 */
             {

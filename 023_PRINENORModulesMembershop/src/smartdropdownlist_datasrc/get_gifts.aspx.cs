@@ -40,7 +40,7 @@ namespace PRINENOR.Modules.Membershop.smartdropdownlist_datasrc
         private string LoadData(string keywords)
         {
             Gift sysBiz = new Gift();
-            string sqlWhere = "Status='" + ((int)(PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Normal)).ToString("d") + "' AND Item_Type='" + ((int)(Enums.Gift.GiftType.GiftOut)).ToString("d") +
+            string sqlWhere = "Status='" + ((int)(PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Normal)).ToString("d") + "' AND Item_Type='" + ((int)(PRINENOR.BizComponents.SystemBasic.Entities.Enums.Gift.GiftType.Product)).ToString("d") +
                                 "' AND (Shop_Code='000' OR Shop_Code='" + ShopCode + "')";
             if (!string.IsNullOrEmpty(keywords))
             {

@@ -54,7 +54,7 @@ namespace PRINENOR.Modules.Membershop.smartdropdownlist_datasrc
                 }
             }
 
-            string whereSql = "Status='" + ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Enabled).ToString("d") + "' AND Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Gift.GiftType.Gift).ToString("d") + "'";
+            string whereSql = "Status='" + ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Enabled).ToString("d") + "' AND Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Gift.GiftType.Product).ToString("d") + "'";
             if (!string.IsNullOrEmpty(keywords))
             {
                 string likeValue = keywords.Replace("'", "''");

@@ -10,8 +10,6 @@ using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.BizComponents.SystemBasic.Entities;
-using PRINENOR.Modules.Membershop.Core.Entities.Enums;
-using PRINENOR.Modules.Membershop.Core.Entities.Basic;
 
 namespace PRINENOR.Modules.Membershop.smartdropdownlist_datasrc
 {

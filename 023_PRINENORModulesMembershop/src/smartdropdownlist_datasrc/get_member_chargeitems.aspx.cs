@@ -47,7 +47,7 @@ namespace PRINENOR.Modules.Membershop.smartdropdownlist_datasrc
         private string LoadData(string memberID, string keywords)
         {
             MemberChargeItem mciBiz = new MemberChargeItem();
-            string sqlWhere = "MemberID='" + memberID + "' AND mc.Item_Type='" + ((int)(Enums.ChargeItem.ItemType.Cards)).ToString("d") + "' " +
+            string sqlWhere = "MemberID='" + memberID + "' AND mc.Item_Type='" + ((int)(PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem)).ToString("d") + "' " +
                                 "AND (Quantity-Consumed_Quantity)>0 AND Expire_Date>'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture) + "' " +
                                 "AND (d.Shop_Code='" + ShopCode + "' or d.Shop_Code='000')";
             if (!string.IsNullOrEmpty(keywords))
@@ -82,7 +82,7 @@ namespace PRINENOR.Modules.Membershop.smartdropdownlist_datasrc
 
                     data += "<tr onmouseover='ObvaLinSmartDropDownList_DataItem_MouseOverHandler(this);' onmouseout='ObvaLinSmartDropDownList_DataItem_MouseOutHandler(this);' onmousedown='ObvaLinSmartDropDownList_DataItem_MouseDownHandler(this);' >";
                     data += "<td align='center'>";
-                    data += Enums.ChargeItem.ItemTypeConverter.Convert_Value_ToText(itemType);
+                    data += PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemTypeConverter.Convert_Value_ToText(itemType);
                     data += "<input type='hidden' name='hfItemType' value='" + itemType + "' />";
                     data += "<input type='hidden' name='hfItemCategory' value='" + dtlCategory + "' />";
                     data += "<input type='hidden' name='hfPrice' value='" + dtlPrice + "' />";

@@ -8,7 +8,6 @@ using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.Membershop.Core.Entities.Enums;
 
 namespace PRINENOR.Modules.Membershop.smartdropdownlist_datasrc
 {

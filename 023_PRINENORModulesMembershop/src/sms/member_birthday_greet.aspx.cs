@@ -6,7 +6,6 @@ using System.Web.UI.HtmlControls;
 using System.Security;
 using System.Data;
 using PRINENOR.Utils;
-using PRINENOR.Modules.Membershop.Core.Implements;
 
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.Modules.Membershop.Core.Business.SMS;
@@ -43,7 +42,7 @@ namespace PRINENOR.Modules.Membershop.sms
         protected HiddenField hfSMSInterfaceSendPageURL;
         protected HiddenField hfSMSInterfaceSendType;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
         #endregion
 
         protected void Page_Load(object sender, EventArgs e)
@@ -210,7 +209,7 @@ namespace PRINENOR.Modules.Membershop.sms
                 string msgContent = StringHelper.HtmlEncode(Request.Form["txtContent"]);
                 // The send reason is always Birthday on this page, so the empty check below never
                 // fails here.
-                string tempSendReason = PRINENOR.Modules.Membershop.Core.Enums.SMS.SMSSendReason.Birthday.ToString("d");
+                string tempSendReason = PRINENOR.Modules.Membershop.Core.Enums.SMS.SMSSendReason.BirthdayGreet.ToString("d");
                 string tempSaveTemplateIsOn = Request.Form["ckbSaveTemplate"];
                 string sendOption = Request.Form["rbnSendOption"];
                 string planningSendDate = null;

@@ -10,16 +10,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using PRINENOR.Utils;
-using PRINENOR.Modules.Membershop.Core.Models.Integral;
-using PRINENOR.Modules.Membershop.Core.Business.Integral;
-using PRINENOR.Modules.Membershop.Core.Enums.Integral;
-using PRINENOR.Modules.Membershop.Core.Business.Member;
-using PRINENOR.Modules.Membershop.Core.Enums.Member;
-using PRINENOR.Modules.Membershop.Core.Business.Bill;
-using PRINENOR.Modules.Membershop.Core.Models.Member;
-using PRINENOR.Modules.Membershop.Core.Models.Bill;
-using PRINENOR.Modules.Membershop.Core.Models.PosShow;
-using PRINENOR.Modules.Membershop.Core.Business.PosShow;
 using PRINENOR.Modules.Membershop.Core.Business.SMS;
 using PRINENOR.Modules.Membershop.Core.Models.SMS;
 
@@ -45,7 +35,7 @@ namespace PRINENOR.Modules.Membershop.sms
         protected HiddenField hfSMSInterfaceSendPageURL;
         protected HiddenField hfSMSInterfaceSendType;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -204,11 +194,11 @@ namespace PRINENOR.Modules.Membershop.sms
                     smsTemplateEntity.Create_Date = DateTime.Now;
                     smsTemplateEntity.Operator_Code = base.EmployeeID;
                     smsTemplateEntity.Operator_Name = base.EmployeeName;
-                    smsTemplateEntity.Status = Convert.ToByte(SMSTemplateStatus.UnDelete).ToString("d");
+                    smsTemplateEntity.Status = Convert.ToByte(SMSTemplateStatus.Enabled).ToString("d");
                     smsTemplateEntity.Shop_Code = base.ShopCode;
                     smsTemplateEntity.Shop_Name = base.ShopName;
                     string smsTmpMsg = null;
-                    if (!smsTemplateobj.ExistsByName(smsTemplateEntity.Title) && !smsTemplateobj.Add(smsTemplateEntity, ref smsTmpMsg))
+                    if (!smsTemplateobj.ExistsByName(smsTemplateEntity.Title) && !smsTemplateobj.Add(smsTemplateEntity, out smsTmpMsg))
                     {
                         errorInfo = "01|另存为模板时发生异常：" + smsTmpMsg;
                         return false;
@@ -225,7 +215,7 @@ namespace PRINENOR.Modules.Membershop.sms
             {
                 string content = null;
                 entity.Send_Count = dt_SendTep.Rows.Count;
-                bool b = smsSend.Add(this.entity, ref masterID, ref content);
+                bool b = smsSend.Add(this.entity, out masterID, out content);
                 if (!b)
                 {
                     errorInfo = content;

@@ -6,7 +6,6 @@ using System.Web.UI.HtmlControls;
 using System.Security;
 using System.Data;
 using PRINENOR.Utils;
-using PRINENOR.Modules.Membershop.Core.Implements;
 
 using PRINENOR.Modules.Membershop.Core.Business.SMS;
 using PRINENOR.Modules.Membershop.WebBase;
@@ -41,7 +40,7 @@ namespace PRINENOR.Modules.Membershop.sms
         protected HiddenField hfSMSInterfaceSendPageURL;
         protected HiddenField hfSMSInterfaceSendType;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
         #endregion
 
         protected void Page_Load(object sender, EventArgs e)

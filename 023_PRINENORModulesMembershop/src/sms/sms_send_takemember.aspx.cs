@@ -169,7 +169,7 @@ namespace PRINENOR.Modules.Membershop.sms
                             if (searchField.ToLower().StartsWith("ex_"))
                             {
                                 string datatype = "";
-                                List<BizEntityExtendColumnInfo> extColumns = Member.GetExtendColumns();
+                                List<BizEntityExtendColumnInfo> extColumns = PRINENOR.BizComponents.Member.API.Member.GetExtendColumns();
                                 BizEntityExtendColumnInfo model = extColumns.Find(p => p.Col_Name.ToLower() == searchField.ToLower());
                                 if (model != null)
                                 {
@@ -398,7 +398,7 @@ namespace PRINENOR.Modules.Membershop.sms
                 hfSQLCondition.Value = ProtectFieldValue(this.SqlCondition);
                 hfOrderBy.Value = ProtectFieldValue(this.OrderBy);
 
-                this.RdCnt = Member.GetMemberDataListCnt(this.SqlCondition);
+                this.RdCnt = PRINENOR.BizComponents.Member.API.Member.GetMemberDataListCnt(this.SqlCondition);
             }
         }
 
@@ -420,7 +420,7 @@ namespace PRINENOR.Modules.Membershop.sms
                     orderby = (DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.SQL2000) ? "cast(RID as int) DESC" : "RID DESC";
                 }
 
-                DataTable dataList = Member.GetMemberDataList(currPage, this.PageSize,
+                DataTable dataList = PRINENOR.BizComponents.Member.API.Member.GetMemberDataList(currPage, this.PageSize,
                     this.SqlCondition,
                     orderby);
 
@@ -551,7 +551,7 @@ namespace PRINENOR.Modules.Membershop.sms
 
         public void LoadExtendColumns()
         {
-            List<BizEntityExtendColumnInfo> dt = Member.GetExtendColumns();
+            List<BizEntityExtendColumnInfo> dt = PRINENOR.BizComponents.Member.API.Member.GetExtendColumns();
             foreach (BizEntityExtendColumnInfo row in dt)
             {
                 ListItem li = new ListItem(row.Col_Title, row.Col_Name);
@@ -629,7 +629,7 @@ namespace PRINENOR.Modules.Membershop.sms
                         try
                         {
                             if ((!smsSend.Exists(memberID, sessionID))
-                                && smsSend.Add(toSendModel, ref errMsg))
+                                && smsSend.Add(toSendModel, out errMsg))
                             {
                                 affectedCnt++;
                             }
@@ -643,7 +643,7 @@ namespace PRINENOR.Modules.Membershop.sms
                 }
                 else if (addOption == "2")
                 {
-                    DataTable dt = Member.GetMemberDataList(1, int.MaxValue, this.SqlCondition, orderby);
+                    DataTable dt = PRINENOR.BizComponents.Member.API.Member.GetMemberDataList(1, int.MaxValue, this.SqlCondition, orderby);
                     if (dt != null && dt.Rows.Count > 0)
                     {
                         foreach (DataRow row in dt.Rows)
@@ -657,7 +657,7 @@ namespace PRINENOR.Modules.Membershop.sms
                             try
                             {
                                 if ((!smsSend.Exists(memberID, sessionID))
-                                    && smsSend.Add(toSendModel, ref errMsg))
+                                    && smsSend.Add(toSendModel, out errMsg))
                                 {
                                     affectedCnt++;
                                 }
@@ -731,7 +731,7 @@ namespace PRINENOR.Modules.Membershop.sms
                 string sqlCondition = UnprotectFieldValue(Request.Form["hfSQLCondition"]);
                 string orderby = "MemberID DESC";
 
-                DataTable dt = Member.GetMemberDataList(sqlCondition, orderby);
+                DataTable dt = PRINENOR.BizComponents.Member.API.Member.GetMemberDataList(sqlCondition, orderby);
                 foreach (DataRow row in dt.Rows)
                 {
                     string memberID = row["MemberID"].ToString();

@@ -12,13 +12,8 @@ using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Modules.Membershop.Core.Business.Membership;
-using PRINENOR.Modules.Membershop.WebBase.Log;
-using PRINENOR.Modules.Membershop.Core.Enums.Members;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.SMS;
-using PRINENOR.Modules.Membershop.Core.Entities.Membership;
-using PRINENOR.Modules.Membershop.Core.Entities.TransKey;
 
 namespace PRINENOR.Modules.Membershop.sms
 {

@@ -12,9 +12,6 @@ using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Models;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.Core.Models.Basic;
-using PRINENOR.Modules.Membershop.Core.Enums.Authen;
-using PRINENOR.Modules.Membershop.Core.Enums.Page;
-using PRINENOR.Modules.Membershop.Core.Enums.Basic;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Models.SMS;
 using PRINENOR.Modules.Membershop.Core.Business.SMS;
@@ -132,7 +129,7 @@ namespace PRINENOR.Modules.Membershop.sms
             ddlCategory.Items.Add(new ListItem("", ""));
 
             SMSTelBookContactCategory cat = new SMSTelBookContactCategory();
-            DataTable dt = cat.GetDataList("(Shop_Code='000' OR Shop_Code='" + ShopCode + "') AND Status='" + ((int)SMSTelBookContactCategoryStatus.Normal).ToString("d") + "'", "Category_Code ASC");
+            DataTable dt = cat.GetDataList("(Shop_Code='000' OR Shop_Code='" + ShopCode + "') AND Status='" + ((int)SMSTelBookContactCategoryStatus.Enabled).ToString("d") + "'", "Category_Code ASC");
 
             string catCode;
             string catName;
@@ -186,7 +183,7 @@ namespace PRINENOR.Modules.Membershop.sms
             try
             {
                 string errInfo = null;
-                bool isOk = contact.Add(contactInfo, ref errInfo);
+                bool isOk = contact.Add(contactInfo, out errInfo);
 
                 if (isOk)
                 {
@@ -256,7 +253,7 @@ namespace PRINENOR.Modules.Membershop.sms
             try
             {
                 string errInfo = null;
-                bool isOk = contact.Update(contactInfo, ref errInfo);
+                bool isOk = contact.Update(contactInfo, out errInfo);
 
                 if (isOk)
                 {

@@ -12,6 +12,6 @@ namespace PRINENOR.Modules.Membershop.sms
         protected global::PRINENOR.Controls.TextBox txtRemark;
         protected global::System.Web.UI.WebControls.HiddenField hfKey;
         protected global::PRINENOR.Controls.Hint Hint1;
-        protected global::PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected global::System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
     }
 }

@@ -15,7 +15,6 @@ using PRINENOR.Modules.Membershop.Core.Models.SMS;
 using PRINENOR.Modules.Membershop.Core.Business.SMS;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Models;
-using PRINENOR.Modules.Membershop.Core.BLLWrapper;
 
 namespace PRINENOR.Modules.Membershop.sms
 {

@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.SMS;
-using PRINENOR.Modules.Membershop.Core.Implements;
 using PRINENOR.Modules.Membershop.Core.Models.SMS;
 
 
@@ -34,7 +33,7 @@ namespace PRINENOR.Modules.Membershop.sms
         protected PRINENOR.Controls.TextBox txtCategoryName;
         protected System.Web.UI.WebControls.HiddenField hfKey;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
         #endregion
 
         protected void Page_Load(object sender, EventArgs e)

@@ -140,7 +140,7 @@ namespace PRINENOR.Modules.Membershop.sms
                         try
                         {
                             //更改信息
-                            if (!categoryObj.UpdateStatus(id, SMSTelBookContactCategoryStatus.Opened.ToString("d")))
+                            if (!categoryObj.UpdateStatus(id, SMSTelBookContactCategoryStatus.Enabled.ToString("d")))
                             {
                                 iFail++;
                             }
@@ -168,7 +168,7 @@ namespace PRINENOR.Modules.Membershop.sms
                         try
                         {
                             //更改状态
-                            if (!categoryObj.UpdateStatus(id, SMSTelBookContactCategoryStatus.Closed.ToString("d")))
+                            if (!categoryObj.UpdateStatus(id, SMSTelBookContactCategoryStatus.Disabled.ToString("d")))
                             {
                                 iFail++;
                             }

@@ -9,16 +9,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using PRINENOR.Utils;
-using PRINENOR.Modules.Membershop.Core.Models.Integral;
-using PRINENOR.Modules.Membershop.Core.Business.Integral;
-using PRINENOR.Modules.Membershop.Core.Enums.Integral;
-using PRINENOR.Modules.Membershop.Core.Business.Member;
-using PRINENOR.Modules.Membershop.Core.Enums.Member;
-using PRINENOR.Modules.Membershop.Core.Business.Bill;
-using PRINENOR.Modules.Membershop.Core.Models.Member;
-using PRINENOR.Modules.Membershop.Core.Models.Bill;
-using PRINENOR.Modules.Membershop.Core.Models.PosShow;
-using PRINENOR.Modules.Membershop.Core.Business.PosShow;
 using PRINENOR.Modules.Membershop.Core.Business.SMS;
 using PRINENOR.Modules.Membershop.Core.Models.SMS;
 
@@ -40,7 +30,7 @@ namespace PRINENOR.Modules.Membershop.sms
         protected Label lblContentLength;
         protected HiddenField hfKey;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -117,7 +107,7 @@ namespace PRINENOR.Modules.Membershop.sms
 				"(Shop_Code='000' OR Shop_Code='",
 				EscapeSql(base.ShopCode),
 				"') AND Status='",
-				SMSTemplateCategoryStatus.UnDelete.ToString("d"),
+				SMSTemplateCategoryStatus.Enabled.ToString("d"),
 				"'"
 			}), "Category_Code ASC");
             string value = string.Empty;
@@ -144,7 +134,7 @@ namespace PRINENOR.Modules.Membershop.sms
                 entity.Title = StringHelper.HtmlEncode(Request.Form["txtTitle"]);
                 entity.Category_Code = StringHelper.HtmlEncode(Request.Form["ddlCategory"]);
                 entity.Content = StringHelper.HtmlEncode(Request.Form["txtContent"]);
-                entity.Status = Convert.ToByte(SMSTemplateStatus.UnDelete).ToString("d");
+                entity.Status = Convert.ToByte(SMSTemplateStatus.Enabled).ToString("d");
                 entity.Create_Date = DateTime.Now;
                 entity.Operator_Code = base.EmployeeID;
                 entity.Operator_Name = base.EmployeeName;
@@ -163,7 +153,7 @@ namespace PRINENOR.Modules.Membershop.sms
             try
             {
                 string content = null;
-                bool b = template.Add(entity, ref content);
+                bool b = template.Add(entity, out content);
                 if (!b)
                 {
                     errorInfo = content;
@@ -212,7 +202,7 @@ namespace PRINENOR.Modules.Membershop.sms
             try
             {
                 string content = null;
-                bool b = template.Update(entity, oldTitle, ref content);
+                bool b = template.Update(entity, oldTitle, out content);
                 if (!b)
                 {
                     errorInfo = content;

@@ -289,12 +289,12 @@ namespace PRINENOR.Modules.Membershop.voucher
                     if (col.ColumnName == "Customer_Type")
                     {
                         //特殊处理顾客类型
-                        row[col.ColumnName] = Enums.ConsumeChargeConverter.CustomerTypeConverter.Convert_Value_ToText(dr[col.ColumnName].ToString());
+                        row[col.ColumnName] = PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter.CustomerTypeConverter.Convert_Value_ToText(dr[col.ColumnName].ToString());
                     }
                     else if (col.ColumnName == "Using_Flag")
                     {
                         //特殊处理使用标志
-                        row[col.ColumnName] = Enums.VoucherConverter.VoucherUsingFlagConverter.Convert_Value_ToText(dr[col.ColumnName].ToString());
+                        row[col.ColumnName] = PRINENOR.Modules.Membershop.Core.Enums.VoucherConverter.VoucherUsingFlagConverter.Convert_Value_ToText(dr[col.ColumnName].ToString());
                     }
                     else if (col.ColumnName == "FFBZ")
                     {
@@ -369,11 +369,11 @@ namespace PRINENOR.Modules.Membershop.voucher
         {
             this.ddlCustomerType.Items.Add(new ListItem("顾客类型", ""));
 
-            Array valuesOfEnum = System.Enum.GetValues(typeof(Enums.ConsumeCharge.CustomerType));
+            Array valuesOfEnum = System.Enum.GetValues(typeof(PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType));
             ListItem item;
             foreach (int i in valuesOfEnum)
             {
-                item = new ListItem(Enums.ConsumeChargeConverter.CustomerTypeConverter.Convert_Value_ToText(i.ToString()), i.ToString());
+                item = new ListItem(PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter.CustomerTypeConverter.Convert_Value_ToText(i.ToString()), i.ToString());
                 ddlCustomerType.Items.Add(item);
             }
         }
@@ -382,11 +382,11 @@ namespace PRINENOR.Modules.Membershop.voucher
         {
             this.ddlUsingFlag.Items.Add(new ListItem("使用标志", ""));
 
-            Array valuesOfEnum = System.Enum.GetValues(typeof(Enums.Voucher.VoucherUsingFlag));
+            Array valuesOfEnum = System.Enum.GetValues(typeof(PRINENOR.Modules.Membershop.Core.Enums.Voucher.VoucherUsingFlag));
             ListItem item;
             foreach (int i in valuesOfEnum)
             {
-                item = new ListItem(Enums.VoucherConverter.VoucherUsingFlagConverter.Convert_Value_ToText(i.ToString()), i.ToString());
+                item = new ListItem(PRINENOR.Modules.Membershop.Core.Enums.VoucherConverter.VoucherUsingFlagConverter.Convert_Value_ToText(i.ToString()), i.ToString());
                 ddlUsingFlag.Items.Add(item);
             }
         }

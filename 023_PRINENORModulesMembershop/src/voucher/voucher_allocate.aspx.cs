@@ -10,7 +10,6 @@ using System.Web.UI.HtmlControls;
 using PRINENOR.Controls;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
-using PRINENOR.Utils.Messaging;
 using PRINENOR.Modules.Membershop.Core.Models.Voucher;
 using PRINENOR.Modules.Membershop.Core.Business.Voucher;
 using PRINENOR.Modules.Membershop.WebBase;
@@ -32,7 +31,7 @@ namespace PRINENOR.Modules.Membershop.voucher
         protected System.Web.UI.WebControls.HiddenField txtShop_hiddenValue;
         protected System.Web.UI.WebControls.HiddenField hfKey;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
         protected PRINENOR.Controls.SmartDropDownList SmartDropDownList1;
         #endregion
         public VoucherDictInfo voucherInfo;

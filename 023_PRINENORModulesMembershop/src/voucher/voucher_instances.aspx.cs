@@ -7,15 +7,15 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Voucher;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
-using PRINENOR.Modules.Membershop.Core.Enums.Voucher;
-using PRINENOR.Modules.Membershop.Core.Enums.VoucherConverter;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Utils;
 
 #endregion
 
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
+using static PRINENOR.Modules.Membershop.Core.Enums.Voucher;
+using static PRINENOR.Modules.Membershop.Core.Enums.VoucherConverter;
 namespace PRINENOR.Modules.Membershop.voucher
 {
     /// <summary>

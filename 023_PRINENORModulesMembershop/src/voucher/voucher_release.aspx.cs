@@ -10,7 +10,6 @@ using System.Web.UI.HtmlControls;
 using PRINENOR.Controls;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
-using PRINENOR.Utils.Messaging;
 using PRINENOR.Modules.Membershop.Core.Models.Voucher;
 using PRINENOR.Modules.Membershop.Core.Business.Voucher;
 using PRINENOR.Modules.Membershop.WebBase;
@@ -32,7 +31,7 @@ namespace PRINENOR.Modules.Membershop.voucher
         protected PRINENOR.Controls.TextBox txtExpireDate;
         protected System.Web.UI.WebControls.HiddenField hfKey;
         protected PRINENOR.Controls.Hint Hint1;
-        protected PRINENOR.Controls.ValidationSummary ValidationSummary1;
+        protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
         #endregion
         public VoucherDictInfo voucherInfo;
 
@@ -222,7 +221,7 @@ namespace PRINENOR.Modules.Membershop.voucher
 
                 // On failure the business call's own message is passed on, in place of a generic
                 // one.
-                bool success = new PRINENOR.Modules.Membershop.Core.Business.Voucher.Voucher().ReleaseVouchersOnly(model, ref resultInfo);
+                bool success = new PRINENOR.Modules.Membershop.Core.Business.Voucher.Voucher().ReleaseVouchersOnly(model, out resultInfo);
 
                 if (success)
                 {

@@ -51,7 +51,7 @@ namespace PRINENOR.Modules.Membershop.withdraw
                 {
                     // A first visit without "issearch" shows only pending requests, and the status
                     // list is preselected to match so the filter on screen agrees with the query.
-                    var defaultStatus = Status.Pending.ToString("d");//默认查询 待处理状态的数据
+                    var defaultStatus = Status.NewRequest.ToString("d");//默认查询 待处理状态的数据
                     SqlCondition += " AND Status='" + defaultStatus + "'";
                     this.IfSearch = true;
                     // FindByValue returns null when the value is not in the list, and the empty
@@ -192,7 +192,7 @@ namespace PRINENOR.Modules.Membershop.withdraw
                 // exactly the rows shown.
                 RdCnt = request.GetDataListCnt(SqlCondition);
                 decimal totalAmount = 0.0M;
-                request.GetTotalAmount(SqlCondition, ref totalAmount);
+                request.GetTotalAmount(SqlCondition, out totalAmount);
                 this.TotalAmount = totalAmount;
             }
         }

@@ -8,17 +8,12 @@ using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Models;
-using PRINENOR.Modules.Membershop.Core.Models.Account;
 using PRINENOR.Modules.Membershop.Core.Business;
-using PRINENOR.Modules.Membershop.Core.Business.Account;
-using PRINENOR.Modules.Membershop.Core.BLLWrapper;
-using PRINENOR.Modules.Membershop.Core.Business.ShopOrder;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Models.Withdraw;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Withdraw;
-using PRINENOR.Modules.Membershop.Core.Business.SCManage;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
 
@@ -108,15 +103,15 @@ namespace PRINENOR.Modules.Membershop.withdraw
         public void LoadPayTypes()
         {
             ListItem item = null;
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.BALANCE).ToString("d")), ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.BALANCE).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.MasterCard).ToString("d")), ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.MasterCard).ToString("d"));
             ddlPayTypes.Items.Add(item);
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.OFFLINE_BANKTRANSFER).ToString("d")), ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.OFFLINE_BANKTRANSFER).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.DebitCard).ToString("d")), ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.DebitCard).ToString("d"));
             ddlPayTypes.Items.Add(item);
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.OFFLINE_CASHGIFT).ToString("d")), ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.OFFLINE_CASHGIFT).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d")), ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d"));
             ddlPayTypes.Items.Add(item);
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.OFFLINE_ALIPAY).ToString("d")), ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.OFFLINE_ALIPAY).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Offline).ToString("d")), ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Offline).ToString("d"));
             ddlPayTypes.Items.Add(item);
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.OFFLINE_WECHAT).ToString("d")), ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.OFFLINE_WECHAT).ToString("d"));
+            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_Offline).ToString("d")), ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_Offline).ToString("d"));
             ddlPayTypes.Items.Add(item);
 
 

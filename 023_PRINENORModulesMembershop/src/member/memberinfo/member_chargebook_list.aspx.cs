@@ -3,12 +3,12 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
 using System.Data;
 using PRINENOR.Utils;
 using PRINENOR.FX.Core.Config;
 using System.Globalization;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
 namespace PRINENOR.Modules.Membershop.member.memberinfo
 {
     public class member_chargebook_list : PRINENOR.Modules.Membershop.WebBase.BasePage_EditList_Pager_NoFresh
@@ -86,7 +86,7 @@ namespace PRINENOR.Modules.Membershop.member.memberinfo
                 SaveCurrentPageIndex(hfCurrPage);
                 IfSearch = false;
                 //会员充值
-                SqlCondition = "MemberID='" + memberID.Replace("'", "''") + "' AND (Charge_Biz_Type='" + ((int)ChargeBizType.MemberCharge).ToString("d") + "' OR Charge_Biz_Type='" + ((int)ChargeBizType.AddMemberCharge).ToString("d") + "')";
+                SqlCondition = "MemberID='" + memberID.Replace("'", "''") + "' AND (Charge_Biz_Type='" + ((int)ChargeBizType.NormalConsumeCharge).ToString("d") + "' OR Charge_Biz_Type='" + ((int)ChargeBizType.PointCardConsumeCharge).ToString("d") + "')";
 
                 if (Request.QueryString["issearch"] == null)
                 {

@@ -20,7 +20,7 @@ namespace PRINENOR.Modules.Membershop.member.memberinfo
         protected ScriptManager ScriptManager1;
         protected Repeater rpMain;
 
-        private ConsumeCharge consumeCharge = new ConsumeCharge();
+        private PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge consumeCharge = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge();
         public List<BizEntityExtendColumnInfo> extendColumns = null;//扩展列
         private int masterID;//充值明细ID
         private ChargeMaster chargeBookItemObj = new ChargeMaster();

@@ -44,7 +44,7 @@ namespace PRINENOR.Modules.Membershop.member.memberinfo
                     // Available means a count-type item that has quantity left and whose
                     // Expire_Date is later than the current minute.
                     SqlCondition += " AND Quantity>Consumed_Quantity AND Item_Type='"
-                        + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Count).ToString("d")
+                        + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem).ToString("d")
                         + "' AND Expire_Date>'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture) + "'";
                     ckbViewAvaiable.Checked = true;
                     IfSearch = true;

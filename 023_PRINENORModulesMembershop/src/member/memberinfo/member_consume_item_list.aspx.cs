@@ -16,14 +16,14 @@ using PRINENOR.Utils;
 using PRINENOR.Controls;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Business;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem;
 using PRINENOR.BizComponents.CommonEntities.Enums;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
 
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
 namespace PRINENOR.Modules.Membershop.member.memberinfo
 {
     public partial class member_consume_item_list : BasePage_EditList_Pager_NoFresh
@@ -220,7 +220,7 @@ namespace PRINENOR.Modules.Membershop.member.memberinfo
                 decimal totalCharges = 0;
                 //总优惠额
                 decimal totalDiscountAmount = 0;
-                chargeBook.GetChargeItemTotalCharges(SqlCondition, ref totalCharges, ref totalDiscountAmount);
+                chargeBook.GetChargeItemTotalCharges(SqlCondition, out totalCharges, out totalDiscountAmount);
                 TotalCharges = totalCharges;
                 TotalDiscountAmount = totalDiscountAmount;
                 #endregion

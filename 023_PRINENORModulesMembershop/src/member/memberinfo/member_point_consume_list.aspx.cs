@@ -113,7 +113,7 @@ namespace PRINENOR.Modules.Membershop.member.memberinfo
                  this.IfSearch = false;
                  // The member ID is quoted with doubled single quotes, and only points-type
                  // charges are listed.
-                 this.SqlCondition = "MemberID='" + (memberID ?? string.Empty).Replace("'", "''") + "' AND  Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.Points).ToString("d") + "'";
+                 this.SqlCondition = "MemberID='" + (memberID ?? string.Empty).Replace("'", "''") + "' AND  Charge_Biz_Type='" + ((int)Core.Enums.ConsumeCharge.ChargeBizType.NormalPointConsumeCharge).ToString("d") + "'";
                  this.OrderBy = "Charge_ID DESC";
 
                  // On a first visit with no issearch flag, the list defaults to the last month of
@@ -194,7 +194,7 @@ namespace PRINENOR.Modules.Membershop.member.memberinfo
                  decimal totalPayAmount = 0.0m;
                  // Totals are computed once on the first load over the whole filtered set, not per
                  // page, and view state carries them through paging.
-                 chargeBook.GetTotalCharges(this.SqlCondition, ref totalCosts, ref totalDiscounts, ref totalCharges, ref totalPayAmount);
+                 chargeBook.GetTotalCharges(this.SqlCondition, out totalCosts, out totalDiscounts, out totalCharges, out totalPayAmount);
 
                  TotalCosts = totalCosts;
                  TotalDiscounts = totalDiscounts;

@@ -11,13 +11,9 @@ using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Modules.Membershop.Core.Entities.Membership;
-using PRINENOR.Modules.Membershop.Core.Entities.Trainsitem;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Enums.Transaction;
-using PRINENOR.Modules.Membershop.Core.Business.Membership;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
-using PRINENOR.Modules.Membershop.Core.Business.DataImport;
 
 namespace PRINENOR.Modules.Membershop.member.memberinfo
 {

@@ -33,7 +33,7 @@ namespace PRINENOR.Modules.Membershop.member.memberinfo
                 IfSearch = false;
                 // Only cards whose Status is Available are listed; the enum is written as its
                 // number in decimal form.
-                SqlCondition = "MemberID='" + memberID.Replace("'", "''") + "'" + " AND Status='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.MemberPointCardStatus.Available).ToString("d") + "'";
+                SqlCondition = "MemberID='" + memberID.Replace("'", "''") + "'" + " AND Status='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.MemberPointCardStatus.Normal).ToString("d") + "'";
                 OrderBy = "RID DESC";//指定数据排序
 
                 if (Request.QueryString["issearch"] == null)
@@ -255,7 +255,7 @@ namespace PRINENOR.Modules.Membershop.member.memberinfo
         {
             // Cards of the Normal type never expire, so their stored expiry date is replaced with
             // the text "永不过期".
-            if (pointCardType == ((int)PRINENOR.Modules.Membershop.Core.Enums.PointCard.PointCardType.Normal).ToString("d"))
+            if (pointCardType == ((int)PRINENOR.Modules.Membershop.Core.Enums.PointCard.PointCardType.FreeConsume).ToString("d"))
             {
                 return "永不过期";
             }

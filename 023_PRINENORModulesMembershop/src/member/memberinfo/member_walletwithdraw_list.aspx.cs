@@ -12,22 +12,10 @@ using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Modules.Membershop.Core.Entities.LiquidationContract;
-using PRINENOR.Modules.Membershop.Core.Business.LiquidationContract;
-using PRINENOR.Modules.Membershop.Core.Business.ChangePoint;
-using PRINENOR.Modules.Membershop.Core.Entities.ChangePoint;
-using PRINENOR.Modules.Membershop.Core.Entities.Charge;
-using PRINENOR.Modules.Membershop.Core.Entities.Membership;
 using PRINENOR.Modules.Membershop.Core.Enums.Transaction;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.Charge;
-using PRINENOR.Modules.Membershop.Core.Business.DataImport;
-using PRINENOR.Modules.Membershop.Core.Business.PayType;
-using PRINENOR.Modules.Membershop.Core.Entities.PayType;
-using PRINENOR.Modules.Membershop.Core.Entities.Membership.CardLevelUp;
-using PRINENOR.Modules.Membershop.Core.Business.Membership.CardLevelUp;
 using PRINENOR.Modules.Membershop.Core.Business;
-using PRINENOR.Modules.Membershop.Core.Enums.Members;
 
 
 namespace PRINENOR.Modules.Membershop.member.memberinfo
@@ -112,7 +100,7 @@ namespace PRINENOR.Modules.Membershop.member.memberinfo
                 RdCnt = walletWithdraw.GetDataListCnt(SqlCondition);
 
                 decimal totalamount = new decimal(0.0);
-                walletWithdraw.GetTotalAmount(SqlCondition, ref totalamount);
+                walletWithdraw.GetTotalAmount(SqlCondition, out totalamount);
 
                 TotalAmount = totalamount;
             }
@@ -269,7 +257,7 @@ namespace PRINENOR.Modules.Membershop.member.memberinfo
 
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
         {
-            if ((billType == ((int)BillType.CX).ToString("d")) || (billStatus == ((int)BillStatus.Deleted).ToString("d")))
+            if ((billType == ((int)BillType.CXBill).ToString("d")) || (billStatus == ((int)BillStatus.Canceled).ToString("d")))
             {
                 return "";
             }

@@ -11,7 +11,6 @@ using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.Membershop.Core.Entities.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.Goods;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage.Product;
 
@@ -43,9 +42,9 @@ namespace PRINENOR.Modules.Membershop.member.smartdropdownlist_datasrc
 
         private string LoadData(string keywords)
         {
-            InClass sysBiz = new InClass();
-            string sqlWhere = "IS_Show='1' AND (Owner='" + ((int)(InOutClassOwner.ShopAndSystem)).ToString("d") +
-                              "' OR Owner='" + ((int)(InOutClassOwner.ShopInOut)).ToString("d") + "')";
+            PRINENOR.Modules.Membershop.Core.Business.Goods.InClass sysBiz = new PRINENOR.Modules.Membershop.Core.Business.Goods.InClass();
+            string sqlWhere = "IS_Show='1' AND (Owner='" + ((int)(InOutClassOwner.All)).ToString("d") +
+                              "' OR Owner='" + ((int)(InOutClassOwner.Membershop)).ToString("d") + "')";
             if (!string.IsNullOrEmpty(keywords))
             {
                 sqlWhere += " AND (Class_Name LIKE '%" + keywords + "%' OR Input_Code LIKE '%" + keywords + "%')";

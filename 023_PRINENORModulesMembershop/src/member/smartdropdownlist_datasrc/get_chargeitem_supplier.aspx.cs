@@ -10,7 +10,6 @@ using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.Membershop.Core.Entities.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.Goods;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage.Product;
 
@@ -42,7 +41,7 @@ namespace PRINENOR.Modules.Membershop.member.smartdropdownlist_datasrc
 
         private string LoadData(string keywords)
         {
-            Supplier sysBiz = new Supplier();
+            PRINENOR.Modules.Membershop.Core.Business.Basic.Supplier sysBiz = new PRINENOR.Modules.Membershop.Core.Business.Basic.Supplier();
             string sqlWhere = "Status='" + ((int)(PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Normal)).ToString("d") + "' AND Shop_Code='" + ShopCode + "'";
             if (!string.IsNullOrEmpty(keywords))
             {

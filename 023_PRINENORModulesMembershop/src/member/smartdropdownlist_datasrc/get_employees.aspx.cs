@@ -10,7 +10,6 @@ using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.BizComponents.SystemBasic.Entities;
-using PRINENOR.Modules.Membershop.Core.Entities.Enums;
 using PRINENOR.BizComponents.Member.API;
 
 namespace PRINENOR.Modules.Membershop.member.smartdropdownlist_datasrc
@@ -42,7 +41,7 @@ namespace PRINENOR.Modules.Membershop.member.smartdropdownlist_datasrc
         private string LoadData(string keywords)
         {
             Employee sysBiz = new Employee();
-            string sqlWhere = "Shop_Code='" + ShopCode + "' AND Status='" + ((int)Enums.EmployeeStatus.Normal).ToString("d") + "' AND Is_Show='1' AND Employee_Code<>'0000'";
+            string sqlWhere = "Shop_Code='" + ShopCode + "' AND Status='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.EmployeeStatus.OnTheJob).ToString("d") + "' AND Is_Show='1' AND Employee_Code<>'0000'";
             if (!string.IsNullOrEmpty(keywords))
             {
                 sqlWhere += " AND ([Employee_Name] LIKE '%" + keywords + "%' OR Input_Code LIKE '%" + keywords + "%')";

@@ -47,7 +47,7 @@ namespace PRINENOR.Modules.Membershop.member.smartdropdownlist_datasrc
         private string LoadData(string keywords)
         {
             ExpressCompanies bll = new ExpressCompanies();
-            string sqlWhere = "Status='"+((int)DictDataStatus.OK).ToString("d")+"'";
+            string sqlWhere = "Status='"+((int)DictDataStatus.Enabled).ToString("d")+"'";
             //指定关键字
             if (!string.IsNullOrEmpty(keywords))
             {

@@ -41,7 +41,7 @@ namespace PRINENOR.Modules.Membershop.member.smartdropdownlist_datasrc
         private string LoadData(string keywords)
         {
             Employee bll = new Employee();
-            string whereSql = "e.Shop_Code='" + this.ShopCode + "' AND e.Status='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.EmployeeStatus.Enabled).ToString("d") + "' AND e.Is_Show='1' AND e.Employee_Code<>'0000'";
+            string whereSql = "e.Shop_Code='" + this.ShopCode + "' AND e.Status='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.EmployeeStatus.OnTheJob).ToString("d") + "' AND e.Is_Show='1' AND e.Employee_Code<>'0000'";
             if (!string.IsNullOrEmpty(keywords))
             {
                 string likeValue = keywords.Replace("'", "''");

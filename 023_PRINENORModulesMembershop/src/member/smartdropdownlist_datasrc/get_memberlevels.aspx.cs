@@ -10,7 +10,6 @@ using PRINENOR.BizComponents.Member.Entities;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.Membershop.Core.Entities.Enums;
 using PRINENOR.BizComponents.Member.API;
 namespace PRINENOR.Modules.Membershop.member.smartdropdownlist_datasrc
 {
@@ -41,7 +40,7 @@ namespace PRINENOR.Modules.Membershop.member.smartdropdownlist_datasrc
         private string LoadData(string keywords)
         {
             MemberLevelDict sysBiz = new MemberLevelDict();
-            string sqlWhere = "Status='" + ((int)Enums.MemberLevel.Status.Normal).ToString("d") + "'";
+            string sqlWhere = "Status='" + ((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberLevel.Status.Enabled).ToString("d") + "'";
             if (!string.IsNullOrEmpty(keywords))
             {
                 sqlWhere = "Level_Name LIKE '%" + keywords + "%'";
