@@ -1,0 +1,30 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Membershop.basic.system_biztransaction_notify_template_edit"
+    CodeBehind="system_biztransaction_notify_template_edit.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <prn:TextBox ID="txt_MEMBER_CHANGECARD_NOTIFICATION_MSG" runat="server" />
+        <prn:TextBox ID="txt_MEMBER_CHANGELEVEL_NOTIFICATION_MSG" runat="server" />
+        <prn:TextBox ID="txt_MEMBER_LEVELUPGRADE_NOTIFICATION_MSG" runat="server" />
+        <prn:TextBox ID="txt_MEMBER_FREEZE_NOTIFICATION_MSG" runat="server" />
+        <prn:TextBox ID="txt_MEMBER_UNFREEZE_NOTIFICATION_MSG" runat="server" />
+        <prn:TextBox ID="txt_WALLETCHARGE_NOTIFICATION_MSG" runat="server" />
+        <prn:TextBox ID="txt_WALLETWITHDRAW_NOTIFICATION_MSG" runat="server" />
+        <prn:TextBox ID="txt_CONSUMECHARGE_NOTIFICATION_MSG" runat="server" />
+        <prn:TextBox ID="txt_CONSUME_POINTCARD_CHARGE_NOTIFICATION_MSG" runat="server" />
+        <prn:TextBox ID="txt_CONSUME_POINT_CHARGE_NOTIFICATION_MSG" runat="server" />
+        <prn:TextBox ID="txt_CONSUME_SIMPLE_CHARGE_NOTIFICATION_MSG" runat="server" />
+        <prn:TextBox ID="txt_DONATE_CHARGEITEM_NOTIFICATION_MSG" runat="server" />
+        <prn:TextBox ID="txt_DONATE_GIFT_NOTIFICATION_MSG" runat="server" />
+        <prn:TextBox ID="txt_DONATE_POINT_NOTIFICATION_MSG" runat="server" />
+        <prn:TextBox ID="txt_DONATE_VOUCHER_NOTIFICATION_MSG" runat="server" />
+        <prn:TextBox ID="txt_GIFTEXCHANGE_NOTIFICATION_MSG" runat="server" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,25 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Membershop.consume.charge_by_point"
+    CodeBehind="charge_by_point.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <prn:TextBox ID="txtItemName" runat="server" />
+        <asp:HiddenField ID="txtItemName_hiddenValue" runat="server" />
+        <asp:HiddenField ID="txtItemName_CustomParms" runat="server" />
+        <prn:TextBox ID="txtWaiter" runat="server" />
+        <asp:HiddenField ID="txtWaiter_hiddenValue" runat="server" />
+        <prn:TextBox ID="txtRemark" runat="server" />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <asp:HiddenField ID="hfVerifyPassword" runat="server" />
+        <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
+        <asp:CheckBox ID="ckbNotify" runat="server" />
+        <prn:TextBox ID="txtPassword" runat="server" />
+    </form>
+</body>
+</html>

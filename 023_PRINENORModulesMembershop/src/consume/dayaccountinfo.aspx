@@ -1,0 +1,88 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Membershop.consume.dayaccountinfo"
+    CodeBehind="dayaccountinfo.aspx.cs" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <span id="span_operatorName" runat="server"></span>
+        <span id="span_settleAccountDateTime" runat="server"></span>
+        <span id="span_RID" runat="server"></span>
+        <span id="span_cztotal" runat="server"></span>
+        <span id="span_czzstotal" runat="server"></span>
+        <span id="span_xftotal" runat="server"></span>
+        <span id="span_xfyhtotal" runat="server"></span>
+        <span id="span_jcktotal" runat="server"></span>
+        <span id="span_txtotal" runat="server"></span>
+        <span id="span_cz_cash" runat="server"></span>
+        <span id="span_cz_mastercard" runat="server"></span>
+        <span id="span_cz_debitcard" runat="server"></span>
+        <span id="span_cz_zhifubao" runat="server"></span>
+        <span id="span_cz_weixin" runat="server"></span>
+        <span id="span_cz_qiafeijizhang" runat="server"></span>
+        <span id="span_cz_wallet" runat="server"></span>
+        <span id="span_cz_jck" runat="server"></span>
+        <span id="span_cz_voucher" runat="server"></span>
+        <span id="span_xf_cash" runat="server"></span>
+        <span id="span_xf_mastercard" runat="server"></span>
+        <span id="span_xf_debitcard" runat="server"></span>
+        <span id="span_xf_zhifubao" runat="server"></span>
+        <span id="span_xf_weixin" runat="server"></span>
+        <span id="span_xf_qiafeijizhang" runat="server"></span>
+        <span id="span_xf_wallet" runat="server"></span>
+        <span id="span_xf_jck" runat="server"></span>
+        <span id="span_xf_voucher" runat="server"></span>
+        <span id="span_jck_cash" runat="server"></span>
+        <span id="span_jck_mastercard" runat="server"></span>
+        <span id="span_jck_debitcard" runat="server"></span>
+        <span id="span_jck_zhifubao" runat="server"></span>
+        <span id="span_jck_weixin" runat="server"></span>
+        <span id="span_jck_qiafeijizhang" runat="server"></span>
+        <span id="span_jck_wallet" runat="server"></span>
+        <span id="span_jck_jck" runat="server"></span>
+        <span id="span_jck_voucher" runat="server"></span>
+        <span id="span_tx_cash" runat="server"></span>
+        <span id="span_tx_mastercard" runat="server"></span>
+        <span id="span_tx_debitcard" runat="server"></span>
+        <span id="span_tx_zhifubao" runat="server"></span>
+        <span id="span_tx_weixin" runat="server"></span>
+        <span id="span_tx_qiafeijizhang" runat="server"></span>
+        <span id="span_tx_wallet" runat="server"></span>
+        <span id="span_tx_jck" runat="server"></span>
+        <span id="span_tx_voucher" runat="server"></span>
+        <span id="span_skhj_cash" runat="server"></span>
+        <span id="span_skhj_mastercard" runat="server"></span>
+        <span id="span_skhj_debitcard" runat="server"></span>
+        <span id="span_skhj_zhifubao" runat="server"></span>
+        <span id="span_skhj_weixin" runat="server"></span>
+        <span id="span_skhj_qianfeijizhang" runat="server"></span>
+        <span id="span_skhj_wallet" runat="server"></span>
+        <span id="span_skhj_jck" runat="server"></span>
+        <span id="span_skhj_voucher" runat="server"></span>
+        <span id="span_yjxxdx" runat="server"></span>
+        <span id="span_czskbs" runat="server"></span>
+        <span id="span_czsk" runat="server"></span>
+        <span id="span_cztkbs" runat="server"></span>
+        <span id="span_cztk" runat="server"></span>
+        <span id="span_czhj" runat="server"></span>
+        <span id="span_xfskbs" runat="server"></span>
+        <span id="span_xfsk" runat="server"></span>
+        <span id="span_xftkbs" runat="server"></span>
+        <span id="span_xftk" runat="server"></span>
+        <span id="span_xfhj" runat="server"></span>
+        <span id="span_jckskbs" runat="server"></span>
+        <span id="span_jcksk" runat="server"></span>
+        <span id="span_jcktkbs" runat="server"></span>
+        <span id="span_jcktk" runat="server"></span>
+        <span id="span_jckhj" runat="server"></span>
+        <span id="span_txbs" runat="server"></span>
+        <span id="span_txhj" runat="server"></span>
+        <span id="span_hj_point" runat="server"></span>
+        <input type="hidden" id="hf_hj_point" runat="server" />
+        <span id="span_cost_points" runat="server"></span>
+    </form>
+</body>
+</html>
