@@ -75,3 +75,25 @@ ON CONFLICT DO NOTHING;
 INSERT INTO "va_UPMS_RolePrivileges" ("RoleID", "PrivilegeID") VALUES
   (2, 2340), (2, 2341), (2, 2342), (2, 2350), (2, 2351), (2, 2352), (2, 2353), (2, 2357)
 ON CONFLICT DO NOTHING;
+
+-- business notice templates: basic/system_biztransaction_notify_template_edit.aspx reads and updates one row a key
+-- (the texts are the operator's to write); SMSTemplate also stores the SMS platform's template id beside a text
+ALTER TABLE "va_SMS_Notification_Templates" ADD COLUMN IF NOT EXISTS "Template_ID" varchar(100);
+INSERT INTO "va_SMS_Notification_Templates" ("Template_Key", "Template_Value", "Template_Desc") VALUES
+  ('MEMBER_CHANGECARD_NOTIFICATION_MSG', '', '会员补卡通知短信'),
+  ('MEMBER_CHANGELEVEL_NOTIFICATION_MSG', '', '会员级别变更通知短信'),
+  ('MEMBER_LEVELUPGRADE_NOTIFICATION_MSG', '', '会员升级通知短信'),
+  ('MEMBER_FREEZE_NOTIFICATION_MSG', '', '会员卡挂失通知短信'),
+  ('MEMBER_UNFREEZE_NOTIFICATION_MSG', '', '会员卡取消挂失通知短信'),
+  ('WALLETCHARGE_NOTIFICATION_MSG', '', '会员充值通知短信'),
+  ('WALLETWITHDRAW_NOTIFICATION_MSG', '', '会员提现通知短信'),
+  ('CONSUMECHARGE_NOTIFICATION_MSG', '', '普通消费通知短信'),
+  ('CONSUME_POINTCARD_CHARGE_NOTIFICATION_MSG', '', '计次消费通知短信'),
+  ('CONSUME_POINT_CHARGE_NOTIFICATION_MSG', '', '积分消费通知短信'),
+  ('CONSUME_SIMPLE_CHARGE_NOTIFICATION_MSG', '', '快速消费通知短信'),
+  ('DONATE_CHARGEITEM_NOTIFICATION_MSG', '', '赠送项目通知短信'),
+  ('DONATE_GIFT_NOTIFICATION_MSG', '', '赠送礼品通知短信'),
+  ('DONATE_POINT_NOTIFICATION_MSG', '', '赠送积分通知短信'),
+  ('DONATE_VOUCHER_NOTIFICATION_MSG', '', '赠送代金券通知短信'),
+  ('GIFTEXCHANGE_NOTIFICATION_MSG', '', '积分兑换礼品通知短信')
+ON CONFLICT DO NOTHING;

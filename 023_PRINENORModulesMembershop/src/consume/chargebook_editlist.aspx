@@ -23,7 +23,7 @@
         <prn:TextBox ID="txtDayAccountID" runat="server" />
         <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("BizNo") %>" /></td><td><%# Eval("BizNo") %></td><td><%# Eval("Name") %></td><td><%# Eval("Charges") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <asp:DropDownList ID="ddlCXReason" runat="server" />
         <asp:CheckBox ID="ckbPrintBill" runat="server" />

@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Text.RegularExpressions;
+using PRINENOR.BizComponents.Member.Core.Business;
+using PRINENOR.BizComponents.Member.Entities.Models;
+using PRINENOR.FX.Core.Config;
+using PRINENOR.Utils;
+using Xunit;
+using DBConfig = PRINENOR.BizComponents.Member.Core.Config.DBConfig;
+
+namespace PRINENOR.Tests
+{
+    /// <summary>
+    /// 023's jobs over HTTP, as the operator does them: the AJAX saves (?act=...), the list pages' callbacks
+    /// (PageTo / Del) and the page loads, against the running site (PRINENOR_SITE_URL) and its database.
+    /// </summary>
+    public class MembershopJobTests
+    {
+        private const string M = "/modules/membershop";
+        private readonly SiteClient site = new SiteClient();
+
+        public MembershopJobTests()
+        {
+            WebContext.Use();
+            Assert.True(site.SignIn());
+        }
+
+        private static string Unique(string prefix)
+        {
+            return prefix + (DateTime.Now.Ticks % 100000000).ToString("D8");
+        }
+
+        private static object Scalar(string sql)
+        {
+            return SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, sql);
+        }
+
+        /// <summary>A list page's callback (doCallBack("act|ids$id|page")), its reply after the "n|" envelope.</summary>
+        private string Callback(string page, string arg)
+        {
+            string html = site.Get(page);
+            string reply = site.PostBack(page, html, new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", arg } });
+            return reply.Substring(reply.IndexOf('|') + 1);
+        }
+
+        private string Save(string page, string act, Dictionary<string, string> form)
+        {
+            return site.Post(M + page + "?act=" + act, form).Trim();
+        }
+
+        [Fact]
+        public void BasicData_Units_AddTwoListEditDelete_EmptyAndTakenNamesRefused()
+        {
+            string u = Unique("");
+            string a = "瓶" + u, b = "盒" + u;
+            Assert.Equal("ok", Save("/basic/unit-edit.aspx", "add", new Dictionary<string, string> { { "txtUnitName", a }, { "txtInputCode", "p" } }));
+            Assert.Equal("ok", Save("/basic/unit-edit.aspx", "add", new Dictionary<string, string> { { "txtUnitName", b }, { "txtInputCode", "h" } }));
+            Assert.Contains("不能为空", Save("/basic/unit-edit.aspx", "add", new Dictionary<string, string> { { "txtUnitName", "" }, { "txtInputCode", "x" } }));
+            Assert.Contains("已经存在", Save("/basic/unit-edit.aspx", "add", new Dictionary<string, string> { { "txtUnitName", a }, { "txtInputCode", "p" } }));
+
+            string list = Callback(M + "/basic/unit-list.aspx?keywords=" + u, "PageTo|$|1");
+            Assert.Contains(a, list);
+            Assert.Contains(b, list);
+
+            int rid = Convert.ToInt32(Scalar("SELECT RID FROM va_Units WHERE Unit_Name='" + b + "'"));
+            string c = "箱" + u;
+            Assert.Equal("ok", Save("/basic/unit-edit.aspx", "update", new Dictionary<string, string> { { "hfKey", rid.ToString() }, { "txtUnitName", c }, { "txtInputCode", "x" } }));
+            Assert.Contains(c, site.Get(M + "/basic/unit-edit.aspx?rid=" + rid));
+
+            Assert.Contains("删除成功", Callback(M + "/basic/unit-list.aspx", "Del|" + rid + "$" + rid + "|1"));
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Units WHERE RID=" + rid)));
+        }
+
+        [Fact]
+        public void BasicData_PayTypes_AddTwo_EmptyCodeRefused()
+        {
+            string code = (DateTime.Now.Ticks % 90000 + 10000).ToString();
+            Assert.Equal("ok", Save("/basic/payment_edit.aspx", "add", new Dictionary<string, string> { { "txtPayTypeCode", code }, { "txtPayTypeName", "储值卡" + code }, { "ddlPaymentInterfaces", "" } }));
+            Assert.Equal("ok", Save("/basic/payment_edit.aspx", "add", new Dictionary<string, string> { { "txtPayTypeCode", code + "1" }, { "txtPayTypeName", "礼券" + code }, { "ddlPaymentInterfaces", "" } }));
+            Assert.Contains("编码不能为空", Save("/basic/payment_edit.aspx", "add", new Dictionary<string, string> { { "txtPayTypeCode", "" }, { "txtPayTypeName", "x" }, { "ddlPaymentInterfaces", "" } }));
+            Assert.Equal("礼券" + code, Scalar("SELECT PayType_Name FROM va_Payments WHERE PayType_Code='" + code + "1'"));
+        }
+
+        [Fact]
+        public void Charge_ChargesTheWalletAndWithdraws_ZeroAmountAndOverdrawRefused()
+        {
+            string pay = CashPayType();
+            string mobile = Unique("138");
+            string id = AddMember(mobile);
+            Func<string, string, Dictionary<string, string>> charge = (amount, donate) => new Dictionary<string, string>
+            {
+                { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile },
+                { "txtPayAmount", amount }, { "txtDonateAmount", donate }, { "ddlPayTypes", pay }, { "txtRemark", "" }, { "hfPayonlineOrderNo", "" }
+            };
+            Assert.StartsWith("ok", Save("/charge/member_charge.aspx", "add", charge("100", "10")));
+            Assert.Contains("必须为大于0", Save("/charge/member_charge.aspx", "add", charge("0", "0")));
+            Assert.Equal(110m, Convert.ToDecimal(Scalar("SELECT Account_Balance FROM va_Member_BasicInfo WHERE MemberID='" + id + "'")));
+            Assert.Contains(id.Length > 0 ? "李四" : "", Callback(M + "/charge/walletcharge_editlist.aspx", "PageTo|$|1"));
+
+            Func<string, Dictionary<string, string>> withdraw = amount => new Dictionary<string, string>
+            {
+                { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfMobileNo", mobile }, { "txtWithdrawAmount", amount }, { "ddlPayTypes", pay },
+                { "rblAccountType", "9" }, { "txtAccountNo", "" }, { "txtAccountName", "" }, { "txtBankName", "" }, { "txtRemark", "" }
+            };
+            Assert.StartsWith("ok", Save("/charge/wallet_withdraw.aspx", "add", withdraw("30")));
+            Assert.Contains("不能多于会员账户余额", Save("/charge/wallet_withdraw.aspx", "add", withdraw("500")));
+            Assert.Equal(80m, Convert.ToDecimal(Scalar("SELECT Account_Balance FROM va_Member_BasicInfo WHERE MemberID='" + id + "'")));
+            Assert.Equal(30m, Convert.ToDecimal(Scalar("SELECT SUM(Withdraw_Amount) FROM va_Member_WalletWithdraw WHERE MemberID='" + id + "'")));
+        }
+
+        [Fact]
+        public void Logs_TheOperatorsSignInIsListed()
+        {
+            Assert.Contains("系统管理员", Callback(M + "/log/operator_loginlog_list.aspx", "PageTo|$|1"));
+        }
+
+        [Fact]
+        public void Notices_TemplatesSavedAndShown()
+        {
+            string text = Unique("您已充值{0}元，");
+            Assert.StartsWith("ok", Save("/basic/system_biztransaction_notify_template_edit.aspx", "save", new Dictionary<string, string>
+                { { "txt_WALLETCHARGE_NOTIFICATION_MSG", text }, { "txt_WALLETWITHDRAW_NOTIFICATION_MSG", "您已提现{0}元" } }));
+            string page = site.Get(M + "/basic/system_biztransaction_notify_template_edit.aspx");
+            Assert.Contains(text, page);
+            Assert.Contains("您已提现{0}元", page);
+        }
+
+        [Theory]
+        [InlineData("/payment/payonline_editlist1.aspx")]
+        [InlineData("/payment/payonline_editlist2.aspx")]
+        [InlineData("/mycenter/mobile_uploadbanner.aspx")]
+        public void PagesOpen(string page)
+        {
+            site.Get(M + page);
+            Assert.Equal(System.Net.HttpStatusCode.OK, site.Status);
+        }
+
+        /// <summary>A member as the member admin adds one (the member core), with the site's account key.</summary>
+        private static string AddMember(string mobile)
+        {
+            SystemConfig config;
+            SystemConfig.Load(out config);
+            DateTime now = DateTime.Now;
+            MemberBasicInfo m = new MemberBasicInfo
+            {
+                MemberName = "李四", Sex = "1", MobileNo = mobile, CardNo = "C" + mobile, CardType = "1", Password = "123456",
+                Level_Code = "01", Create_Type = "1", Got_MemberCard_Flag = "1", Status = "1", Shop_Code = "001", Shop_Name = "总店",
+                BirthDate = now, Create_Date = now, Operate_Date = now, Got_MemberCard_Date = now, Last_Charge_Date = now,
+                Last_Consume_Date = now, Last_Login_Date = now, Membership_ExpirationDate = now.AddYears(1)
+            };
+            string memberID, error;
+            Assert.True(new Member().Add(m, true, 0m, 0, config, null, null, null, out memberID, out error), error);
+            return memberID;
+        }
+
+        /// <summary>A cash pay type for the pay occasions, added as the operator adds one.</summary>
+        private string CashPayType()
+        {
+            if (Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Payments WHERE PayType_Code='3'")) == 0)
+            {
+                Assert.Equal("ok", Save("/basic/payment_edit.aspx", "add", new Dictionary<string, string> { { "txtPayTypeCode", "3" }, { "txtPayTypeName", "现金" }, { "ddlPaymentInterfaces", "" } }));
+            }
+            return "3";
+        }
+    }
+}
