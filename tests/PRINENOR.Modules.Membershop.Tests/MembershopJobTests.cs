@@ -136,6 +136,75 @@ namespace PRINENOR.Tests
             Assert.Equal(System.Net.HttpStatusCode.OK, site.Status);
         }
 
+        /// <summary>A member with a charged wallet (member_charge.aspx), for the jobs that spend or withdraw it.</summary>
+        private string ChargedMember(string mobile, string amount)
+        {
+            string id = AddMember(mobile);
+            Assert.StartsWith("ok", Save("/charge/member_charge.aspx", "add", new Dictionary<string, string>
+            {
+                { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile },
+                { "txtPayAmount", amount }, { "txtDonateAmount", "0" }, { "ddlPayTypes", CashPayType() }, { "txtRemark", "" }, { "hfPayonlineOrderNo", "" }
+            }));
+            return id;
+        }
+
+        [Fact]
+        public void Consume_SimpleConsumeListedAndReturned_BadTotalAndNoReasonRefused()
+        {
+            string mobile = Unique("137");
+            string id = AddMember(mobile);
+            Func<string, Dictionary<string, string>> consume = total => new Dictionary<string, string>
+            {
+                { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile },
+                { "txtMerchant_hiddenValue", "" }, { "txtMerchant", "" }, { "txtRemark", "" }, { "hfStrategyCode", "" }, { "hfPayonlineOrderNo", "" },
+                { "ddlPayTypes", CashPayType() }, { "txtTotalAmount", total }, { "txtChargeAmount", total }
+            };
+            string first = Save("/consume/charge_by_simple.aspx", "add", consume("25"));
+            Assert.StartsWith("ok|", first);
+            Assert.StartsWith("ok|", Save("/consume/charge_by_simple.aspx", "add", consume("12.5")));
+            Assert.Contains("必须为大于0", Save("/consume/charge_by_simple.aspx", "add", consume("0")));
+            Assert.Contains("数字无效", Save("/consume/charge_by_simple.aspx", "add", consume("abc")));
+            string bizNo = first.Split('|')[1];
+            Assert.Contains(bizNo, Callback(M + "/consume/chargebook_editlist.aspx", "PageTo|$|1"));
+
+            int chargeID = Convert.ToInt32(Scalar("SELECT Charge_ID FROM va_Charge_Master WHERE BizNo='" + bizNo + "'"));
+            Func<string, Dictionary<string, string>> undo = reason => new Dictionary<string, string>
+                { { "transID", chargeID.ToString() }, { "cxReason", reason }, { "operatorCode", "0000" }, { "operatorName", "系统管理员" }, { "actType", "1" } };
+            Assert.Contains("未说明撤销原因", Save("/consume/charge_cx.aspx", "transCX", undo("")));
+            string cx = Save("/consume/charge_cx.aspx", "transCX", undo("顾客退货"));
+            Assert.StartsWith("ok|", cx);
+            Assert.Equal(-25m, Convert.ToDecimal(Scalar("SELECT Charges FROM va_Charge_Master WHERE BizNo='" + cx.Split('|')[1] + "'")));
+            Assert.Equal("2", Convert.ToString(Scalar("SELECT Bill_Status FROM va_Charge_Master WHERE BizNo='" + bizNo + "'")));
+        }
+
+        [Fact]
+        public void Withdraw_RequestsApprovedAndRefused_NoPayTypeOrReasonRefused()
+        {
+            string mobile = Unique("136");
+            string id = ChargedMember(mobile, "100");
+            SystemConfig config;
+            SystemConfig.Load(out config);
+            var requests = new PRINENOR.Modules.Membershop.Core.Business.Withdraw.WithdrawRequest();
+            Func<decimal, int> request = amount =>
+            {
+                string error;
+                var info = new PRINENOR.Modules.Membershop.Core.Models.Withdraw.WithdrawRequestInfo
+                    { MemberID = id, Request_Date = DateTime.Now, Process_Date = DateTime.Now, Withdraw_Amount = amount, Account_Type = "9", Status = "0" };
+                Assert.True(requests.Add(info, config, out error), error);
+                return Convert.ToInt32(Scalar("SELECT MAX(RID) FROM va_Member_Withdraw_Requests WHERE MemberID='" + id + "'"));
+            };
+            int one = request(40m), two = request(20m);
+
+            Assert.Contains("请选择支付方式", Save("/withdraw/withdrawrequest_process.aspx", "approve", new Dictionary<string, string> { { "hfKey", one.ToString() }, { "ddlPayTypes", "" }, { "txtRemark", "" } }));
+            Assert.StartsWith("ok", Save("/withdraw/withdrawrequest_process.aspx", "approve", new Dictionary<string, string> { { "hfKey", one.ToString() }, { "ddlPayTypes", CashPayType() }, { "txtRemark", "已转账" } }));
+            Assert.Contains("拒绝原因", Save("/withdraw/withdrawrequest_process.aspx", "refuse", new Dictionary<string, string> { { "hfKey", two.ToString() }, { "txtReason", "" } }));
+            Assert.StartsWith("ok", Save("/withdraw/withdrawrequest_process.aspx", "refuse", new Dictionary<string, string> { { "hfKey", two.ToString() }, { "txtReason", "账户信息有误" } }));
+
+            Assert.Equal(60m, Convert.ToDecimal(Scalar("SELECT Account_Balance FROM va_Member_BasicInfo WHERE MemberID='" + id + "'")));
+            Assert.Equal("1", Convert.ToString(Scalar("SELECT Status FROM va_Member_Withdraw_Requests WHERE RID=" + one)));
+            Assert.Equal("2", Convert.ToString(Scalar("SELECT Status FROM va_Member_Withdraw_Requests WHERE RID=" + two)));
+        }
+
         /// <summary>A member as the member admin adds one (the member core), with the site's account key.</summary>
         private static string AddMember(string mobile)
         {
