@@ -73,6 +73,55 @@ namespace PRINENOR.Tests
         }
 
         [Fact]
+        public void BasicData_EmployeesLevelsCategories_AddTwoAndList_EmptyNamesRefused()
+        {
+            string u = Unique("");
+            foreach (string n in new[] { "王五" + u, "赵六" + u })
+            {
+                Assert.Equal("ok", Save("/basic/employee_edit.aspx", "add", new Dictionary<string, string>
+                    { { "txtEmployeeName", n }, { "txtInputCode", "ww" }, { "txtMobileNo", "139" + u }, { "ddlDuty", "" }, { "ddlEmployeeType", "02" }, { "ddlShops", "001" } }));
+            }
+            Assert.Contains("姓名不能为空", Save("/basic/employee_edit.aspx", "add", new Dictionary<string, string>
+                { { "txtEmployeeName", "" }, { "txtInputCode", "" }, { "txtMobileNo", "" }, { "ddlDuty", "" }, { "ddlEmployeeType", "02" }, { "ddlShops", "001" } }));
+            Assert.Contains("赵六" + u, Callback(M + "/basic/employee_editlist.aspx?keywords=" + u, "PageTo|$|1"));
+
+            string code = (DateTime.Now.Ticks % 900 + 100).ToString();
+            Assert.Equal("ok", Save("/basic/memberlevel_edit.aspx", "add", new Dictionary<string, string> { { "txtLevelCode", code }, { "txtLevelName", "银卡" + code }, { "txtLevelValue", "90" }, { "ckbIsDefault", "" } }));
+            Assert.Equal("ok", Save("/basic/memberlevel_edit.aspx", "add", new Dictionary<string, string> { { "txtLevelCode", code + "1" }, { "txtLevelName", "金卡" + code }, { "txtLevelValue", "80" }, { "ckbIsDefault", "" } }));
+            Assert.Contains("不能为空", Save("/basic/memberlevel_edit.aspx", "add", new Dictionary<string, string> { { "txtLevelCode", "" }, { "txtLevelName", "" }, { "txtLevelValue", "" } }));
+            string levels = Callback(M + "/basic/memberlevel_editlist.aspx", "PageTo|$|1");
+            Assert.Contains("银卡" + code, levels);
+            Assert.Contains("金卡" + code, levels);
+
+            Assert.Equal("ok", Save("/basic/chargeitem_category_edit.aspx", "add", new Dictionary<string, string> { { "txtCategoryCode", "" }, { "txtCategoryName", "洗护" + u }, { "ddlItemType", "1" } }));
+            Assert.Contains("不能为空", Save("/basic/chargeitem_category_edit.aspx", "add", new Dictionary<string, string> { { "txtCategoryCode", "" }, { "txtCategoryName", "" }, { "ddlItemType", "1" } }));
+            Assert.Contains("洗护" + u, Callback(M + "/basic/chargeitem_category_editlist.aspx", "PageTo|$|1"));
+        }
+
+        [Fact]
+        public void BasicData_TheShopIsEdited_ASecondShopIsBeyondTheEdition_SettingsSaved()
+        {
+            Func<string, string, Dictionary<string, string>> shop = (key, name) => new Dictionary<string, string>
+            {
+                { "hfKey", key }, { "txtShopName", name }, { "txtShopAddress", "中山路1号" }, { "txtShopPhone", "010-2" }, { "txtBusinessHours", "9-21" },
+                { "txtShopPhoto", "" }, { "province1", "" }, { "city1", "" }, { "zone1", "" }
+            };
+            Assert.Equal("ok", Save("/basic/shop_edit.aspx", "update", shop("001", "总店")));
+            Assert.Contains("不能为空", Save("/basic/shop_edit.aspx", "update", shop("001", "")));
+            Assert.Contains("最多只能添加 1 个门店", Save("/basic/shop_edit.aspx", "add", shop("", "东门店")));
+            Assert.Equal("中山路1号", Scalar("SELECT Shop_Address FROM va_Shops WHERE Shop_Code='001'"));
+
+            string guide = Unique("提现说明");
+            Assert.Equal("ok", Save("/basic/member_config.aspx", "save", new Dictionary<string, string>
+            {
+                { "ddlMemberRegEnabled", "1" }, { "ddlMyCenterEnabled", "1" }, { "ddlMemberCanEditPersonalInfo", "1" }, { "ddlMemberWithdrawEnabled", "1" },
+                { "txtMemberAgreementName", "会员协议" }, { "txtAgreementContent", "内容" }, { "txtWithdrawGuide", guide },
+                { "txtCustomBanner", "" }, { "txtCustomBannerLink", "" }, { "txtCustomBannerMobile", "" }, { "txtCustomBannerMobileLink", "" }
+            }));
+            Assert.Equal(guide, Scalar("SELECT ConfigValue FROM va_System_Params2 WHERE ConfigKey='MEMBER_WITHDRAW_GUIDE'"));
+        }
+
+        [Fact]
         public void BasicData_PayTypes_AddTwo_EmptyCodeRefused()
         {
             string code = (DateTime.Now.Ticks % 90000 + 10000).ToString();
