@@ -122,6 +122,25 @@ namespace PRINENOR.Tests
         }
 
         [Fact]
+        public void MemberServices_CardsAddedForAMemberAndListed_NoItemNameRefused()
+        {
+            string mobile = Unique("135");
+            string id = AddMember(mobile);
+            string page = M + "/memberservice/servicecard_add.aspx";
+            Func<string, string> add = item => site.PostBack(page + "?act=add", site.Get(page), new Dictionary<string, string>
+            {
+                { "hfMemberID", id }, { "hfMemberName", "李四" }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile }, { "hfConsumeID", "" },
+                { "hfItemCategory", "0001" }, { "hfItemType", "1" }, { "rblRenewIntention", "3" }, { "txtBizNo", "" }, { "txtItemCharges", "199" },
+                { "txtItemName", item }, { "txtItemName_hiddenValue", "S01" }, { "txtBeginDate", "2026-12-01" }, { "txtEndDate", "2027-11-30" }
+            }).Trim();
+            Assert.StartsWith("ok", add("年卡护理"));
+            Assert.StartsWith("ok", add("季卡护理"));
+            Assert.Contains("名称不能为空", add(""));
+            Assert.Equal(2, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Member_ProductService WHERE MemberID='" + id + "'")));
+            Assert.Contains("季卡护理", Callback(M + "/memberservice/servicecard_editlist.aspx?keywords=" + mobile, "PageTo|$|1"));
+        }
+
+        [Fact]
         public void BasicData_PayTypes_AddTwo_EmptyCodeRefused()
         {
             string code = (DateTime.Now.Ticks % 90000 + 10000).ToString();

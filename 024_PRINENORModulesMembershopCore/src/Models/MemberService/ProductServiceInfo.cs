@@ -145,8 +145,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.MemberService
         /// </summary>
         private List<ProductServiceRenewLogInfo> _RenewLogs;
         /// <summary>
-        /// Unlike _RenewLogs, this field is not created on read, so OprLogs returns null until it
-        /// is set.
+        /// Lazily created by the OprLogs getter, like _RenewLogs (Add clears and fills it).
         /// </summary>
         private List<ProductServiceOprLogInfo> _OprLogs;
 
@@ -422,7 +421,6 @@ namespace PRINENOR.Modules.Membershop.Core.Models.MemberService
             tmp.RenewLogs = list;
             
             List<ProductServiceOprLogInfo> list2 = new List<ProductServiceOprLogInfo>();
-            // Iterates whatever OprLogs returns, with no null fallback.
             foreach (ProductServiceOprLogInfo item in this.OprLogs) {
                 list2.Add(item.Clone());
             }
@@ -435,7 +433,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.MemberService
         /// Plain pass-through. It returns null when nothing was assigned, unlike RenewLogs.
         /// </summary>
         public List<ProductServiceOprLogInfo> OprLogs {
-            get { return _OprLogs; }
+            get { if (_OprLogs == null) _OprLogs = new List<ProductServiceOprLogInfo>(); return _OprLogs; }
             set { _OprLogs = value; }
         }
     }
