@@ -164,7 +164,9 @@ namespace PRINENOR.Tests
             Assert.StartsWith("ok", Save("/charge/member_charge.aspx", "add", charge("100", "10")));
             Assert.Contains("必须为大于0", Save("/charge/member_charge.aspx", "add", charge("0", "0")));
             Assert.Equal(110m, Convert.ToDecimal(Scalar("SELECT Account_Balance FROM va_Member_BasicInfo WHERE MemberID='" + id + "'")));
-            Assert.Contains(id.Length > 0 ? "李四" : "", Callback(M + "/charge/walletcharge_editlist.aspx", "PageTo|$|1"));
+            string chargeNo = Convert.ToString(Scalar("SELECT BizNo FROM va_Member_WalletCharges WHERE MemberID='" + id + "'"));
+            Assert.Contains(chargeNo, Callback(M + "/charge/walletcharge_editlist.aspx", "PageTo|$|1"));
+            Assert.Contains(chargeNo, Callback(M + "/member/memberinfo/member_walletcharge_list.aspx?memberid=" + id, "PageTo|$|1"));
 
             Func<string, Dictionary<string, string>> withdraw = amount => new Dictionary<string, string>
             {
@@ -175,6 +177,8 @@ namespace PRINENOR.Tests
             Assert.Contains("不能多于会员账户余额", Save("/charge/wallet_withdraw.aspx", "add", withdraw("500")));
             Assert.Equal(80m, Convert.ToDecimal(Scalar("SELECT Account_Balance FROM va_Member_BasicInfo WHERE MemberID='" + id + "'")));
             Assert.Equal(30m, Convert.ToDecimal(Scalar("SELECT SUM(Withdraw_Amount) FROM va_Member_WalletWithdraw WHERE MemberID='" + id + "'")));
+            string withdrawNo = Convert.ToString(Scalar("SELECT BizNo FROM va_Member_WalletWithdraw WHERE MemberID='" + id + "'"));
+            Assert.Contains(withdrawNo, Callback(M + "/member/memberinfo/member_walletwithdraw_list.aspx?memberid=" + id, "PageTo|$|1"));
         }
 
         [Fact]
