@@ -103,11 +103,12 @@ namespace Dalrora.UPMS.API
         }
 
         /// <summary>
-        /// 是否有全局数据字典（总部 "000"）的管理权限：只有管理员才有
+        /// 是否有全局数据权限（可查看、维护所有门店的数据）：管理员角色
         /// </summary>
         public static bool HasGlobalDataPrivs(string userID)
         {
             return IsAdmin(GetRole(userID));
         }
+
     }
 }

@@ -17,21 +17,21 @@ namespace PRINENOR.Utils
         }
 
         /// <summary>
-        /// 是否为整数串。
-        /// </summary>
-        public static bool IsInt(string value)
-        {
-            int result;
-            return int.TryParse(value, out result);
-        }
-
-        /// <summary>
-        /// 是否为数字串（可带小数）。
+        /// 是否为有效的数值（小数）字符串。
         /// </summary>
         public static bool IsDecimal(string value)
         {
             decimal result;
             return decimal.TryParse(value, out result);
+        }
+
+        /// <summary>
+        /// 是否为有效的整数字符串。
+        /// </summary>
+        public static bool IsInt(string value)
+        {
+            int result;
+            return int.TryParse(value, out result);
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ namespace PRINENOR.Utils
     /// <summary>
     /// 日期相关工具。
     /// </summary>
-    public static class DateHelper
+    public static partial class DateHelper
     {
         /// <summary>
         /// 表示“无日期”的日期值（写入数据库的空日期）。
@@ -21,11 +21,21 @@ namespace PRINENOR.Utils
         }
 
         /// <summary>
-        /// 精确到分钟的长时间串 yyyy-MM-dd HH:mm。
+        /// 表示“无期限”的日期值（如会员有效期）。
         /// </summary>
-        public static string GetLongTimeString_PrecisionToMinute(DateTime date)
+        public static readonly DateTime MAX_DATE = new DateTime(9999, 12, 31);
+
+        /// <summary>
+        /// 日期串为“无日期”（NULL_DATE）时得空串，否则原样返回。
+        /// </summary>
+        public static string GetDateStringFormatNullDate(string dateString)
         {
-            return date.ToString("yyyy-MM-dd HH:mm");
+            DateTime date;
+            if (DateTime.TryParse(dateString, out date) && date.Date == NULL_DATE.Date)
+            {
+                return string.Empty;
+            }
+            return dateString;
         }
     }
 }

@@ -2,97 +2,107 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using ExcelDataReader;
+using System.Security;
 using System.Text;
 using System.Web;
-using ExcelDataReader;
 
 namespace PRINENOR.Utils
 {
     /// <summary>
-    /// Excel 导入导出（written from the pages' calls: export lists to the browser, read an uploaded
-    /// .xls/.xlsx into a table whose columns are the sheet's first row).
+    /// Excel 导入导出。
     /// </summary>
     public static class ExcelHelper
     {
         /// <summary>
-        /// 把数据表写给浏览器下载（Excel 打开的 HTML 表格，每张表一段，列名为表头）。
-        /// title 不为空时写在表格上方。
+        /// 把若干数据表导出为 Excel 文件（XML 电子表格，每个表一个工作表，列标题取列的 Caption），
+        /// 作为附件写到当前响应并结束响应。
         /// </summary>
-        public static void ExportToExcel_AspNet(string fileName, List<DataTable> tables, string title = "")
+        /// <param name="fileName">文件名（不含扩展名），空时取当前时间</param>
+        /// <param name="tables">要导出的数据表</param>
+        /// <param name="sheetName">工作表名，空时取各表的表名</param>
+        public static void ExportToExcel_AspNet(string fileName, List<DataTable> tables, string sheetName = "")
         {
-            StringBuilder sb = new StringBuilder();
-            sb.Append("<html><head><meta http-equiv=\"Content-Type\" content=\"text/html; charset=utf-8\"/></head><body>");
-            if (!string.IsNullOrEmpty(title))
+            if (string.IsNullOrEmpty(fileName))
             {
-                sb.Append("<h3>").Append(HttpUtility.HtmlEncode(title)).Append("</h3>");
+                fileName = DateTime.Now.ToString("yyyyMMddHHmmss");
             }
+            StringBuilder sb = new StringBuilder();
+            sb.Append("<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n<?mso-application progid=\"Excel.Sheet\"?>\r\n");
+            sb.Append("<Workbook xmlns=\"urn:schemas-microsoft-com:office:spreadsheet\" xmlns:ss=\"urn:schemas-microsoft-com:office:spreadsheet\">\r\n");
+            int sheetNo = 0;
             foreach (DataTable table in tables)
             {
-                sb.Append("<table border=\"1\"><tr>");
-                foreach (DataColumn col in table.Columns)
+                sheetNo++;
+                string name = !string.IsNullOrEmpty(sheetName) ? sheetName : (string.IsNullOrEmpty(table.TableName) ? "Sheet" : table.TableName);
+                if (tables.Count > 1 && !string.IsNullOrEmpty(sheetName))
                 {
-                    sb.Append("<th>").Append(HttpUtility.HtmlEncode(col.ColumnName)).Append("</th>");
+                    name = name + sheetNo;
                 }
-                sb.Append("</tr>");
+                sb.Append("<Worksheet ss:Name=\"" + SecurityElement.Escape(name) + "\"><Table>\r\n<Row>");
+                foreach (DataColumn column in table.Columns)
+                {
+                    sb.Append("<Cell><Data ss:Type=\"String\">" + SecurityElement.Escape(string.IsNullOrEmpty(column.Caption) ? column.ColumnName : column.Caption) + "</Data></Cell>");
+                }
+                sb.Append("</Row>\r\n");
                 foreach (DataRow row in table.Rows)
                 {
-                    sb.Append("<tr>");
-                    foreach (DataColumn col in table.Columns)
+                    sb.Append("<Row>");
+                    foreach (DataColumn column in table.Columns)
                     {
-                        sb.Append("<td style=\"mso-number-format:'\\@'\">").Append(HttpUtility.HtmlEncode(Convert.ToString(row[col]))).Append("</td>");
+                        object value = row[column];
+                        bool isNumber = value is int || value is long || value is short || value is decimal || value is double || value is float;
+                        string text = value == DBNull.Value ? string.Empty
+                            : (value is DateTime ? ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss") : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+                        sb.Append("<Cell><Data ss:Type=\"" + (isNumber ? "Number" : "String") + "\">" + SecurityElement.Escape(text) + "</Data></Cell>");
                     }
-                    sb.Append("</tr>");
+                    sb.Append("</Row>\r\n");
                 }
-                sb.Append("</table><br/>");
+                sb.Append("</Table></Worksheet>\r\n");
             }
-            sb.Append("</body></html>");
+            sb.Append("</Workbook>");
 
             HttpResponse response = HttpContext.Current.Response;
             response.Clear();
             response.ContentType = "application/vnd.ms-excel";
             response.ContentEncoding = Encoding.UTF8;
-            string name = string.IsNullOrEmpty(fileName) ? "export" : fileName;
-            response.AddHeader("Content-Disposition", "attachment;filename=" + HttpUtility.UrlEncode(name, Encoding.UTF8) + ".xls");
+            response.AppendHeader("Content-Disposition", "attachment;filename=" + HttpUtility.UrlEncode(fileName, Encoding.UTF8) + ".xls");
             response.Write(sb.ToString());
             response.End();
         }
 
         /// <summary>
-        /// 读取 Excel 文件第一张工作表；第一行为列名，其后每行一条记录（空行略过）。
+        /// 读取 Excel 文件（.xls / .xlsx）第一个工作表的数据：首行为列名，其余各行的单元格都取为文本。
         /// </summary>
-        public static DataTable LoadExcelFileToDataTable(string filePath)
+        public static DataTable LoadExcelFileToDataTable(string filePhyPath)
         {
-            DataTable table = new DataTable(Path.GetFileNameWithoutExtension(filePath));
-            using (FileStream stream = File.Open(filePath, FileMode.Open, FileAccess.Read))
+            using (FileStream stream = File.Open(filePhyPath, FileMode.Open, FileAccess.Read))
             using (IExcelDataReader reader = ExcelReaderFactory.CreateReader(stream))
             {
-                bool header = true;
+                DataTable dt = new DataTable(reader.Name);
+                bool isHeader = true;
                 while (reader.Read())
                 {
-                    if (header)
+                    if (isHeader)
                     {
                         for (int i = 0; i < reader.FieldCount; i++)
                         {
-                            string name = Convert.ToString(reader.GetValue(i));
-                            if (string.IsNullOrEmpty(name) || table.Columns.Contains(name)) name = "Column" + (i + 1);
-                            table.Columns.Add(name.Trim(), typeof(string));
+                            dt.Columns.Add(Convert.ToString(reader.GetValue(i)));
                         }
-                        header = false;
+                        isHeader = false;
                         continue;
                     }
-                    DataRow row = table.NewRow();
-                    bool empty = true;
-                    for (int i = 0; i < table.Columns.Count && i < reader.FieldCount; i++)
+                    DataRow row = dt.NewRow();
+                    for (int i = 0; i < reader.FieldCount && i < dt.Columns.Count; i++)
                     {
                         object value = reader.GetValue(i);
-                        string text = value is DateTime ? ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss") : Convert.ToString(value);
-                        row[i] = text;
-                        if (!string.IsNullOrEmpty(text)) empty = false;
+                        row[i] = value == null ? string.Empty
+                            : (value is DateTime ? ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss") : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
                     }
-                    if (!empty) table.Rows.Add(row);
+                    dt.Rows.Add(row);
                 }
+                return dt;
             }
-            return table;
         }
     }
 }

@@ -5,86 +5,88 @@ using System.Text;
 namespace PRINENOR.Utils
 {
     /// <summary>
-    /// 金额工具。
+    /// 金额工具：把金额写成中文大写（如 1203.50 得“壹仟贰佰零叁元伍角整”）。
     /// </summary>
     public class MoneyHelper
     {
-        private static readonly string[] Digits = { "零", "壹", "贰", "叁", "肆", "伍", "陆", "柒", "捌", "玖" };
+        private const string Digits = "零壹贰叁肆伍陆柒捌玖";
         private static readonly string[] Units = { "", "拾", "佰", "仟" };
         private static readonly string[] Sections = { "", "万", "亿", "万亿" };
 
         /// <summary>
-        /// 金额（如 "1234.50"）写成人民币大写（"壹仟贰佰叁拾肆元伍角"）；整数金额以“整”结尾。
+        /// 非负金额串（两位小数）的中文大写。
         /// </summary>
         public string MoneyToChinese(string money)
         {
-            decimal amount = Math.Round(Math.Abs(decimal.Parse(money, CultureInfo.InvariantCulture)), 2);
-            long yuan = (long)Math.Floor(amount);
-            int fen = (int)((amount - yuan) * 100);
-            int jiao = fen / 10;
-            fen = fen % 10;
+            decimal value = Math.Round(decimal.Parse(money, CultureInfo.InvariantCulture), 2);
+            long yuan = (long)Math.Floor(value);
+            int cents = (int)Math.Round((value - yuan) * 100);
+            int jiao = cents / 10, fen = cents % 10;
 
-            StringBuilder sb = new StringBuilder();
+            StringBuilder text = new StringBuilder();
             if (yuan > 0)
             {
-                string integer = IntegerToChinese(yuan);
-                sb.Append(integer).Append("元");
-            }
-            if (jiao == 0 && fen == 0)
-            {
-                if (yuan == 0) sb.Append("零元");
-                sb.Append("整");
-                return sb.ToString();
+                text.Append(IntegerToChinese(yuan)).Append("元");
             }
             if (jiao > 0)
             {
-                sb.Append(Digits[jiao]).Append("角");
+                text.Append(Digits[jiao]).Append("角");
             }
-            else if (yuan > 0)
+            else if (yuan > 0 && fen > 0)
             {
-                sb.Append("零");
+                text.Append("零");
             }
             if (fen > 0)
             {
-                sb.Append(Digits[fen]).Append("分");
+                text.Append(Digits[fen]).Append("分");
             }
-            return sb.ToString();
+            if (text.Length == 0)
+            {
+                return "零元整";
+            }
+            if (fen == 0)
+            {
+                text.Append("整");
+            }
+            return text.ToString();
         }
 
-        private static string IntegerToChinese(long value)
+        private static string IntegerToChinese(long number)
         {
-            StringBuilder result = new StringBuilder();
+            StringBuilder text = new StringBuilder();
             int section = 0;
             bool needZero = false;
-            while (value > 0)
+            while (number > 0)
             {
-                int part = (int)(value % 10000);
-                StringBuilder sb = new StringBuilder();
+                int part = (int)(number % 10000);
+                StringBuilder partText = new StringBuilder();
+                bool zero = false;
+                for (int i = 0; i < 4; i++)
+                {
+                    int d = (int)(part / (int)Math.Pow(10, i) % 10);
+                    if (d == 0)
+                    {
+                        if (partText.Length > 0) zero = true;
+                    }
+                    else
+                    {
+                        partText.Insert(0, (zero ? "零" : "")).Insert(0, Units[i]).Insert(0, Digits[d]);
+                        zero = false;
+                    }
+                }
                 if (part > 0)
                 {
-                    bool zero = false;
-                    for (int i = 3; i >= 0; i--)
-                    {
-                        int d = (part / (int)Math.Pow(10, i)) % 10;
-                        if (d == 0)
-                        {
-                            if (sb.Length > 0) zero = true;
-                        }
-                        else
-                        {
-                            if (zero) { sb.Append(Digits[0]); zero = false; }
-                            sb.Append(Digits[d]).Append(Units[i]);
-                        }
-                    }
-                    sb.Append(Sections[section]);
-                    if (needZero) sb.Append(Digits[0]);
-                    result.Insert(0, sb.ToString());
+                    text.Insert(0, partText.ToString() + Sections[section] + (needZero ? "零" : ""));
+                    needZero = part < 1000;
                 }
-                needZero = part > 0 && part < 1000;
-                value /= 10000;
+                else if (text.Length > 0)
+                {
+                    needZero = true;
+                }
+                number /= 10000;
                 section++;
             }
-            return result.ToString();
+            return text.ToString();
         }
     }
 }

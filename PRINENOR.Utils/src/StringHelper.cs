@@ -1,3 +1,4 @@
+using System.Text;
 using System.Web;
 
 namespace PRINENOR.Utils
@@ -16,7 +17,7 @@ namespace PRINENOR.Utils
         }
 
         /// <summary>
-        /// HTML 解码（把 HtmlEncode 保存的文本还原后显示或再编辑）；null 得空串。
+        /// HTML 解码（把保存时编码过的文本还原后显示在输入框中）；null 得空串。
         /// </summary>
         public static string HtmlDecode(string source)
         {
@@ -24,17 +25,11 @@ namespace PRINENOR.Utils
         }
 
         /// <summary>
-        /// 字符串的字节长度：汉字等双字节字符占两位，其余占一位；null 为 0。
+        /// 字符串的字节长度（按 GB2312 计，一个汉字两个字节），与数据库 varchar 字段的长度相比；null 为 0。
         /// </summary>
         public static int GetStrBytes(string source)
         {
-            if (source == null) return 0;
-            int len = 0;
-            foreach (char c in source)
-            {
-                len += c > 0xFF ? 2 : 1;
-            }
-            return len;
+            return string.IsNullOrEmpty(source) ? 0 : Encoding.GetEncoding("gb2312").GetByteCount(source);
         }
     }
 }
