@@ -63,7 +63,7 @@ INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "Privil
   (2361, 2360, 23, '支付记录', '在线支付-支付记录', '/modules/membershop/payment/payonline_editlist1.aspx', '', '1', 1),
   (2362, 2360, 23, '线下支付记录', '在线支付-线下支付记录', '/modules/membershop/payment/payonline_editlist2.aspx', '', '1', 2),
   (2363, 2360, 23, '退款记录', '在线支付-退款记录', '/modules/membershop/payment/payonline_refund_editlist2.aspx', '', '1', 3),
-  (2364, 2360, 23, '支付接口', '在线支付-支付接口', '/modules/membershop/basic/payment_interface_editlist.aspx', '', '2', 1),
+  (2364, 2360, 23, '支付平台', '在线支付-支付平台', '/modules/membershop/basic/payment_factory_editlist.aspx', '', '2', 1),
   (2370, 0, 23, '日志', '日志', '', 'icon-log', '1', 6),
   (2371, 2370, 23, '操作员登录日志', '日志-操作员登录日志', '/modules/membershop/log/operator_loginlog_list.aspx', '', '1', 1),
   (2372, 2370, 23, '会员登录日志', '日志-会员登录日志', '/modules/membershop/log/member_loginlog_list.aspx', '', '1', 2),
