@@ -10,7 +10,7 @@
 <body>
     <form id="Form1" runat="server">
         <asp:DropDownList ID="ddlItemType" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="ddlItemType" />
         <prn:TextBox ID="txtCategoryCode" runat="server" />
         <prn:TextBox ID="txtCategoryName" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
