@@ -1,0 +1,34 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Membershop.gift.gift_out"
+    CodeBehind="gift_out.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <asp:Label ID="lblBillNo" runat="server" />
+        <prn:TextBox ID="txtOutClass" runat="server" />
+        <asp:HiddenField ID="txtOutClass_hiddenValue" runat="server" />
+        <prn:TextBox ID="txtTradingObject" runat="server" />
+        <asp:HiddenField ID="txtTradingObject_hiddenValue" runat="server" />
+        <prn:TextBox ID="txtRemark" runat="server" />
+        <prn:TextBox ID="txtItemName" runat="server" />
+        <asp:HiddenField ID="txtItemName_hiddenValue" runat="server" />
+        <asp:HiddenField ID="hfUnit" runat="server" />
+        <prn:TextBox ID="txtPrice" runat="server" />
+        <prn:TextBox ID="txtQuantity" runat="server" />
+        <prn:TextBox ID="txtAmount" runat="server" />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <prn:Hint ID="Hint1" runat="server" />
+        <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
+        <prn:TextBox ID="txtQuantity2" runat="server" />
+        <prn:TextBox ID="txtPrice2" runat="server" />
+        <prn:TextBox ID="txtPriceEditor" runat="server" />
+        <prn:TextBox ID="txtQuantityEditor" runat="server" />
+    </form>
+</body>
+</html>

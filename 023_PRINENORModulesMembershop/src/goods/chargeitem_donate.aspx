@@ -1,0 +1,30 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Membershop.goods.chargeitem_donate"
+    CodeBehind="chargeitem_donate.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <asp:Label ID="lblFormTitle" runat="server" />
+        <asp:DropDownList ID="ddlDonateType" runat="server" />
+        <prn:TextBox ID="txtBizNo" runat="server" />
+        <prn:TextBox ID="txtItemName" runat="server" />
+        <asp:HiddenField ID="txtItemName_hiddenValue" runat="server" />
+        <prn:TextBox ID="txtExpireDate" runat="server" />
+        <prn:TextBox ID="txtRemark" runat="server" />
+        <asp:CheckBox ID="ckbNotify" runat="server" />
+        <prn:Hint ID="Hint1" runat="server" />
+        <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
+        <asp:DropDownList ID="ddlSpecs" runat="server" />
+        <prn:TextBox ID="txtQuantity2" runat="server" />
+        <prn:TextBox ID="txtPrice2" runat="server" />
+        <prn:TextBox ID="txtPriceEditor" runat="server" />
+        <prn:TextBox ID="txtQuantityEditor" runat="server" />
+    </form>
+</body>
+</html>

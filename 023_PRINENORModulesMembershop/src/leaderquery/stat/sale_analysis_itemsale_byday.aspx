@@ -1,0 +1,25 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Membershop.leaderquery.stat.sale_analysis_itemsale_byday"
+    CodeBehind="sale_analysis_itemsale_byday.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+        <prn:TextBox ID="txtItemName" runat="server" />
+        <asp:HiddenField ID="txtItemName_hiddenValue" runat="server" />
+        <asp:DropDownList ID="ddlDateRule" runat="server" />
+        <prn:TextBox ID="txtBeginDate" runat="server" />
+        <prn:TextBox ID="txtEndDate" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Label ID="lblHidden" runat="server" />
+        <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
+    </form>
+</body>
+</html>
