@@ -1,6 +1,5 @@
 -- 023 PRINENOR.Modules.Membershop (admin web, served under /modules/membershop/): the tables its pages read that
--- the core's files do not hold, and the frame's menus and privileges for the first half of its folders
--- (basic, member, memberservice, charge, withdraw, consume, payment, mycenter, log, notification).
+-- the core's files do not hold, and the frame's menus and privileges for its folders.
 
 -- employee types (basic/employee_edit.aspx lists the enabled ones; Employee's list joins them by Type_Code)
 CREATE TABLE IF NOT EXISTS "va_Employee_Types" (
@@ -68,7 +67,40 @@ INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "Privil
   (2371, 2370, 23, '操作员登录日志', '日志-操作员登录日志', '/modules/membershop/log/operator_loginlog_list.aspx', '', '1', 1),
   (2372, 2370, 23, '会员登录日志', '日志-会员登录日志', '/modules/membershop/log/member_loginlog_list.aspx', '', '1', 2),
   (2380, 0, 23, '个人中心', '个人中心', '', 'icon-user', '1', 7),
-  (2381, 2380, 23, '手机端横幅', '个人中心-手机端横幅', '/modules/membershop/mycenter/mobile_uploadbanner.aspx', '', '1', 1)
+  (2381, 2380, 23, '手机端横幅', '个人中心-手机端横幅', '/modules/membershop/mycenter/mobile_uploadbanner.aspx', '', '1', 1),
+  (2400, 0, 23, '商品管理', '商品管理', '', 'icon-box', '1', 8),
+  (2401, 2400, 23, '项目资料', '商品管理-项目资料', '/modules/membershop/goods/chargeitem_editlist.aspx', '', '1', 1),
+  (2402, 2400, 23, '项目入库', '商品管理-项目入库', '/modules/membershop/goods/chargeitem_in_editlist.aspx', '', '1', 2),
+  (2403, 2400, 23, '项目出库', '商品管理-项目出库', '/modules/membershop/goods/chargeitem_out_editlist.aspx', '', '1', 3),
+  (2404, 2400, 23, '项目赠送', '商品管理-项目赠送', '/modules/membershop/goods/chargeitem_donate_editlist.aspx', '', '1', 4),
+  (2410, 0, 23, '礼品管理', '礼品管理', '', 'icon-gift', '1', 9),
+  (2411, 2410, 23, '礼品资料', '礼品管理-礼品资料', '/modules/membershop/gift/gift_editlist.aspx', '', '1', 1),
+  (2412, 2410, 23, '礼品分类', '礼品管理-礼品分类', '/modules/membershop/gift/gift_category_editlist.aspx', '', '1', 2),
+  (2413, 2410, 23, '礼品入库', '礼品管理-礼品入库', '/modules/membershop/gift/gift_in_editlist.aspx', '', '1', 3),
+  (2414, 2410, 23, '礼品出库', '礼品管理-礼品出库', '/modules/membershop/gift/gift_out_editlist.aspx', '', '1', 4),
+  (2415, 2410, 23, '积分商城礼品', '礼品管理-积分商城礼品', '/modules/membershop/giftshop/gift_editlist.aspx', '', '2', 1),
+  (2420, 0, 23, '营销', '营销', '', 'icon-sale', '1', 10),
+  (2421, 2420, 23, '促销活动', '营销-促销活动', '/modules/membershop/sale/saleactivity_manage_nav.aspx', '', '1', 1),
+  (2422, 2420, 23, '积分赠送', '营销-积分赠送', '/modules/membershop/sale/point_donate_editlist.aspx', '', '1', 2),
+  (2423, 2420, 23, '代金券赠送', '营销-代金券赠送', '/modules/membershop/sale/voucher_donate_editlist.aspx', '', '1', 3),
+  (2424, 2420, 23, '礼品兑换', '营销-礼品兑换', '/modules/membershop/sale/gift_exchange_editlist.aspx', '', '1', 4),
+  (2425, 2420, 23, '代金券', '营销-代金券', '/modules/membershop/voucher/voucher_editlist.aspx', '', '2', 1),
+  (2426, 2420, 23, '计次卡', '营销-计次卡', '/modules/membershop/pointcard/pointcard_editlist.aspx', '', '2', 2),
+  (2427, 2420, 23, '计次卡充值', '营销-计次卡充值', '/modules/membershop/pointcard/charge_by_free_editlist.aspx', '', '2', 3),
+  (2428, 2420, 23, '活动公告', '营销-活动公告', '/modules/membershop/activity/announcement_editlist.aspx', '', '3', 1),
+  (2430, 0, 23, '客户服务', '客户服务', '', 'icon-user', '1', 11),
+  (2431, 2430, 23, '服务预约', '客户服务-服务预约', '/modules/membershop/appointment/service_appointment_editlist.aspx', '', '1', 1),
+  (2432, 2430, 23, '客户欠款', '客户服务-客户欠款', '/modules/membershop/customer/debt_editlist.aspx', '', '1', 2),
+  (2433, 2430, 23, '短信发送记录', '客户服务-短信发送记录', '/modules/membershop/sms/sms_send_editlist.aspx', '', '2', 1),
+  (2434, 2430, 23, '短信发送失败记录', '客户服务-短信发送失败记录', '/modules/membershop/sms/sms_sendfailedlog_list.aspx', '', '2', 2),
+  (2435, 2430, 23, '生日祝福', '客户服务-生日祝福', '/modules/membershop/sms/member_birthdaygreet_list_preview.aspx', '', '2', 3),
+  (2436, 2430, 23, '内部公告', '客户服务-内部公告', '/modules/membershop/corporateaffairs/announcement_editlist.aspx', '', '3', 1),
+  (2440, 0, 23, '经营分析', '经营分析', '', 'icon-chart', '1', 12),
+  (2441, 2440, 23, '项目销售分析', '经营分析-项目销售分析', '/modules/membershop/leaderquery/chargeitem_sale_analysis_nav.aspx', '', '1', 1),
+  (2442, 2440, 23, '项目销售排行', '经营分析-项目销售排行', '/modules/membershop/leaderquery/chargeitem_salerank_list.aspx', '', '1', 2),
+  (2443, 2440, 23, '入库分析', '经营分析-入库分析', '/modules/membershop/leaderquery/chargeitem_stockin_analysis_nav.aspx', '', '1', 3),
+  (2444, 2440, 23, '出库分析', '经营分析-出库分析', '/modules/membershop/leaderquery/chargeitem_stockout_analysis_nav.aspx', '', '1', 4),
+  (2445, 2440, 23, '库存不足', '经营分析-库存不足', '/modules/membershop/leaderquery/chargeitem_stockinsufficient_list.aspx', '', '1', 5)
 ON CONFLICT DO NOTHING;
 
 -- 操作员角色：收银与充值
