@@ -33,5 +33,13 @@ namespace PRINENOR.Utils
             int result;
             return int.TryParse(value, out result);
         }
+
+        /// <summary>
+        /// 是否为手机号（1 开头的 11 位数字）。
+        /// </summary>
+        public static bool IsMobile(string value)
+        {
+            return value != null && System.Text.RegularExpressions.Regex.IsMatch(value, @"^1\d{10}$");
+        }
     }
 }

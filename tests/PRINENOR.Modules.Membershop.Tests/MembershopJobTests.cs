@@ -1,0 +1,308 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Text.RegularExpressions;
+using PRINENOR.BizComponents.Member.Core.Business;
+using PRINENOR.BizComponents.Member.Entities.Models;
+using PRINENOR.FX.Core.Config;
+using PRINENOR.Utils;
+using Xunit;
+using DBConfig = PRINENOR.BizComponents.Member.Core.Config.DBConfig;
+
+namespace PRINENOR.Tests
+{
+    /// <summary>
+    /// 023's jobs over HTTP, as the operator does them: the AJAX saves (?act=...), the list pages' callbacks
+    /// (PageTo / Del) and the page loads, against the running site (PRINENOR_SITE_URL) and its database.
+    /// </summary>
+    public class MembershopJobTests
+    {
+        private const string M = "/modules/membershop";
+        private readonly SiteClient site = new SiteClient();
+
+        public MembershopJobTests()
+        {
+            WebContext.Use();
+            Assert.True(site.SignIn());
+        }
+
+        private static string Unique(string prefix)
+        {
+            return prefix + (DateTime.Now.Ticks % 100000000).ToString("D8");
+        }
+
+        private static object Scalar(string sql)
+        {
+            return SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, sql);
+        }
+
+        /// <summary>A list page's callback (doCallBack("act|ids$id|page")), its reply after the "n|" envelope.</summary>
+        private string Callback(string page, string arg)
+        {
+            string html = site.Get(page);
+            string reply = site.PostBack(page, html, new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", arg } });
+            return reply.Substring(reply.IndexOf('|') + 1);
+        }
+
+        private string Save(string page, string act, Dictionary<string, string> form)
+        {
+            return site.Post(M + page + "?act=" + act, form).Trim();
+        }
+
+        [Fact]
+        public void BasicData_Units_AddTwoListEditDelete_EmptyAndTakenNamesRefused()
+        {
+            string u = Unique("");
+            string a = "瓶" + u, b = "盒" + u;
+            Assert.Equal("ok", Save("/basic/unit-edit.aspx", "add", new Dictionary<string, string> { { "txtUnitName", a }, { "txtInputCode", "p" } }));
+            Assert.Equal("ok", Save("/basic/unit-edit.aspx", "add", new Dictionary<string, string> { { "txtUnitName", b }, { "txtInputCode", "h" } }));
+            Assert.Contains("不能为空", Save("/basic/unit-edit.aspx", "add", new Dictionary<string, string> { { "txtUnitName", "" }, { "txtInputCode", "x" } }));
+            Assert.Contains("已经存在", Save("/basic/unit-edit.aspx", "add", new Dictionary<string, string> { { "txtUnitName", a }, { "txtInputCode", "p" } }));
+
+            string list = Callback(M + "/basic/unit-list.aspx?keywords=" + u, "PageTo|$|1");
+            Assert.Contains(a, list);
+            Assert.Contains(b, list);
+
+            int rid = Convert.ToInt32(Scalar("SELECT RID FROM va_Units WHERE Unit_Name='" + b + "'"));
+            string c = "箱" + u;
+            Assert.Equal("ok", Save("/basic/unit-edit.aspx", "update", new Dictionary<string, string> { { "hfKey", rid.ToString() }, { "txtUnitName", c }, { "txtInputCode", "x" } }));
+            Assert.Contains(c, site.Get(M + "/basic/unit-edit.aspx?rid=" + rid));
+
+            Assert.Contains("删除成功", Callback(M + "/basic/unit-list.aspx", "Del|" + rid + "$" + rid + "|1"));
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Units WHERE RID=" + rid)));
+        }
+
+        [Fact]
+        public void BasicData_EmployeesLevelsCategories_AddTwoAndList_EmptyNamesRefused()
+        {
+            string u = Unique("");
+            foreach (string n in new[] { "王五" + u, "赵六" + u })
+            {
+                Assert.Equal("ok", Save("/basic/employee_edit.aspx", "add", new Dictionary<string, string>
+                    { { "txtEmployeeName", n }, { "txtInputCode", "ww" }, { "txtMobileNo", "139" + u }, { "ddlDuty", "" }, { "ddlEmployeeType", "02" }, { "ddlShops", "001" } }));
+            }
+            Assert.Contains("姓名不能为空", Save("/basic/employee_edit.aspx", "add", new Dictionary<string, string>
+                { { "txtEmployeeName", "" }, { "txtInputCode", "" }, { "txtMobileNo", "" }, { "ddlDuty", "" }, { "ddlEmployeeType", "02" }, { "ddlShops", "001" } }));
+            Assert.Contains("赵六" + u, Callback(M + "/basic/employee_editlist.aspx?keywords=" + u, "PageTo|$|1"));
+
+            string code = (DateTime.Now.Ticks % 900 + 100).ToString();
+            Assert.Equal("ok", Save("/basic/memberlevel_edit.aspx", "add", new Dictionary<string, string> { { "txtLevelCode", code }, { "txtLevelName", "银卡" + code }, { "txtLevelValue", "90" }, { "ckbIsDefault", "" } }));
+            Assert.Equal("ok", Save("/basic/memberlevel_edit.aspx", "add", new Dictionary<string, string> { { "txtLevelCode", code + "1" }, { "txtLevelName", "金卡" + code }, { "txtLevelValue", "80" }, { "ckbIsDefault", "" } }));
+            Assert.Contains("不能为空", Save("/basic/memberlevel_edit.aspx", "add", new Dictionary<string, string> { { "txtLevelCode", "" }, { "txtLevelName", "" }, { "txtLevelValue", "" } }));
+            string levels = Callback(M + "/basic/memberlevel_editlist.aspx", "PageTo|$|1");
+            Assert.Contains("银卡" + code, levels);
+            Assert.Contains("金卡" + code, levels);
+
+            Assert.Equal("ok", Save("/basic/chargeitem_category_edit.aspx", "add", new Dictionary<string, string> { { "txtCategoryCode", "" }, { "txtCategoryName", "洗护" + u }, { "ddlItemType", "1" } }));
+            Assert.Contains("不能为空", Save("/basic/chargeitem_category_edit.aspx", "add", new Dictionary<string, string> { { "txtCategoryCode", "" }, { "txtCategoryName", "" }, { "ddlItemType", "1" } }));
+            Assert.Contains("洗护" + u, Callback(M + "/basic/chargeitem_category_editlist.aspx", "PageTo|$|1"));
+        }
+
+        [Fact]
+        public void BasicData_TheShopIsEdited_ASecondShopIsBeyondTheEdition_SettingsSaved()
+        {
+            Func<string, string, Dictionary<string, string>> shop = (key, name) => new Dictionary<string, string>
+            {
+                { "hfKey", key }, { "txtShopName", name }, { "txtShopAddress", "中山路1号" }, { "txtShopPhone", "010-2" }, { "txtBusinessHours", "9-21" },
+                { "txtShopPhoto", "" }, { "province1", "" }, { "city1", "" }, { "zone1", "" }
+            };
+            Assert.Equal("ok", Save("/basic/shop_edit.aspx", "update", shop("001", "总店")));
+            Assert.Contains("不能为空", Save("/basic/shop_edit.aspx", "update", shop("001", "")));
+            Assert.Contains("最多只能添加 1 个门店", Save("/basic/shop_edit.aspx", "add", shop("", "东门店")));
+            Assert.Equal("中山路1号", Scalar("SELECT Shop_Address FROM va_Shops WHERE Shop_Code='001'"));
+
+            string guide = Unique("提现说明");
+            Assert.Equal("ok", Save("/basic/member_config.aspx", "save", new Dictionary<string, string>
+            {
+                { "ddlMemberRegEnabled", "1" }, { "ddlMyCenterEnabled", "1" }, { "ddlMemberCanEditPersonalInfo", "1" }, { "ddlMemberWithdrawEnabled", "1" },
+                { "txtMemberAgreementName", "会员协议" }, { "txtAgreementContent", "内容" }, { "txtWithdrawGuide", guide },
+                { "txtCustomBanner", "" }, { "txtCustomBannerLink", "" }, { "txtCustomBannerMobile", "" }, { "txtCustomBannerMobileLink", "" }
+            }));
+            Assert.Equal(guide, Scalar("SELECT ConfigValue FROM va_System_Params2 WHERE ConfigKey='MEMBER_WITHDRAW_GUIDE'"));
+        }
+
+        [Fact]
+        public void MemberServices_CardsAddedForAMemberAndListed_NoItemNameRefused()
+        {
+            string mobile = Unique("135");
+            string id = AddMember(mobile);
+            string page = M + "/memberservice/servicecard_add.aspx";
+            Func<string, string> add = item => site.PostBack(page + "?act=add", site.Get(page), new Dictionary<string, string>
+            {
+                { "hfMemberID", id }, { "hfMemberName", "李四" }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile }, { "hfConsumeID", "" },
+                { "hfItemCategory", "0001" }, { "hfItemType", "1" }, { "rblRenewIntention", "3" }, { "txtBizNo", "" }, { "txtItemCharges", "199" },
+                { "txtItemName", item }, { "txtItemName_hiddenValue", "S01" }, { "txtBeginDate", "2026-12-01" }, { "txtEndDate", "2027-11-30" }
+            }).Trim();
+            Assert.StartsWith("ok", add("年卡护理"));
+            Assert.StartsWith("ok", add("季卡护理"));
+            Assert.Contains("名称不能为空", add(""));
+            Assert.Equal(2, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Member_ProductService WHERE MemberID='" + id + "'")));
+            Assert.Contains("季卡护理", Callback(M + "/memberservice/servicecard_editlist.aspx?keywords=" + mobile, "PageTo|$|1"));
+        }
+
+        [Fact]
+        public void BasicData_PayTypes_AddTwo_EmptyCodeRefused()
+        {
+            string code = (DateTime.Now.Ticks % 90000 + 10000).ToString();
+            Assert.Equal("ok", Save("/basic/payment_edit.aspx", "add", new Dictionary<string, string> { { "txtPayTypeCode", code }, { "txtPayTypeName", "储值卡" + code }, { "ddlPaymentInterfaces", "" } }));
+            Assert.Equal("ok", Save("/basic/payment_edit.aspx", "add", new Dictionary<string, string> { { "txtPayTypeCode", code + "1" }, { "txtPayTypeName", "礼券" + code }, { "ddlPaymentInterfaces", "" } }));
+            Assert.Contains("编码不能为空", Save("/basic/payment_edit.aspx", "add", new Dictionary<string, string> { { "txtPayTypeCode", "" }, { "txtPayTypeName", "x" }, { "ddlPaymentInterfaces", "" } }));
+            Assert.Equal("礼券" + code, Scalar("SELECT PayType_Name FROM va_Payments WHERE PayType_Code='" + code + "1'"));
+        }
+
+        [Fact]
+        public void Charge_ChargesTheWalletAndWithdraws_ZeroAmountAndOverdrawRefused()
+        {
+            string pay = CashPayType();
+            string mobile = Unique("138");
+            string id = AddMember(mobile);
+            Func<string, string, Dictionary<string, string>> charge = (amount, donate) => new Dictionary<string, string>
+            {
+                { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile },
+                { "txtPayAmount", amount }, { "txtDonateAmount", donate }, { "ddlPayTypes", pay }, { "txtRemark", "" }, { "hfPayonlineOrderNo", "" }
+            };
+            Assert.StartsWith("ok", Save("/charge/member_charge.aspx", "add", charge("100", "10")));
+            Assert.Contains("必须为大于0", Save("/charge/member_charge.aspx", "add", charge("0", "0")));
+            Assert.Equal(110m, Convert.ToDecimal(Scalar("SELECT Account_Balance FROM va_Member_BasicInfo WHERE MemberID='" + id + "'")));
+            string chargeNo = Convert.ToString(Scalar("SELECT BizNo FROM va_Member_WalletCharges WHERE MemberID='" + id + "'"));
+            Assert.Contains(chargeNo, Callback(M + "/charge/walletcharge_editlist.aspx", "PageTo|$|1"));
+            Assert.Contains(chargeNo, Callback(M + "/member/memberinfo/member_walletcharge_list.aspx?memberid=" + id, "PageTo|$|1"));
+
+            Func<string, Dictionary<string, string>> withdraw = amount => new Dictionary<string, string>
+            {
+                { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfMobileNo", mobile }, { "txtWithdrawAmount", amount }, { "ddlPayTypes", pay },
+                { "rblAccountType", "9" }, { "txtAccountNo", "" }, { "txtAccountName", "" }, { "txtBankName", "" }, { "txtRemark", "" }
+            };
+            Assert.StartsWith("ok", Save("/charge/wallet_withdraw.aspx", "add", withdraw("30")));
+            Assert.Contains("不能多于会员账户余额", Save("/charge/wallet_withdraw.aspx", "add", withdraw("500")));
+            Assert.Equal(80m, Convert.ToDecimal(Scalar("SELECT Account_Balance FROM va_Member_BasicInfo WHERE MemberID='" + id + "'")));
+            Assert.Equal(30m, Convert.ToDecimal(Scalar("SELECT SUM(Withdraw_Amount) FROM va_Member_WalletWithdraw WHERE MemberID='" + id + "'")));
+            string withdrawNo = Convert.ToString(Scalar("SELECT BizNo FROM va_Member_WalletWithdraw WHERE MemberID='" + id + "'"));
+            Assert.Contains(withdrawNo, Callback(M + "/member/memberinfo/member_walletwithdraw_list.aspx?memberid=" + id, "PageTo|$|1"));
+        }
+
+        [Fact]
+        public void Logs_TheOperatorsSignInIsListed()
+        {
+            Assert.Contains("系统管理员", Callback(M + "/log/operator_loginlog_list.aspx", "PageTo|$|1"));
+        }
+
+        [Fact]
+        public void Notices_TemplatesSavedAndShown()
+        {
+            string text = Unique("您已充值{0}元，");
+            Assert.StartsWith("ok", Save("/basic/system_biztransaction_notify_template_edit.aspx", "save", new Dictionary<string, string>
+                { { "txt_WALLETCHARGE_NOTIFICATION_MSG", text }, { "txt_WALLETWITHDRAW_NOTIFICATION_MSG", "您已提现{0}元" } }));
+            string page = site.Get(M + "/basic/system_biztransaction_notify_template_edit.aspx");
+            Assert.Contains(text, page);
+            Assert.Contains("您已提现{0}元", page);
+        }
+
+        [Theory]
+        [InlineData("/payment/payonline_editlist1.aspx")]
+        [InlineData("/payment/payonline_editlist2.aspx")]
+        [InlineData("/mycenter/mobile_uploadbanner.aspx")]
+        public void PagesOpen(string page)
+        {
+            site.Get(M + page);
+            Assert.Equal(System.Net.HttpStatusCode.OK, site.Status);
+        }
+
+        /// <summary>A member with a charged wallet (member_charge.aspx), for the jobs that spend or withdraw it.</summary>
+        private string ChargedMember(string mobile, string amount)
+        {
+            string id = AddMember(mobile);
+            Assert.StartsWith("ok", Save("/charge/member_charge.aspx", "add", new Dictionary<string, string>
+            {
+                { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile },
+                { "txtPayAmount", amount }, { "txtDonateAmount", "0" }, { "ddlPayTypes", CashPayType() }, { "txtRemark", "" }, { "hfPayonlineOrderNo", "" }
+            }));
+            return id;
+        }
+
+        [Fact]
+        public void Consume_SimpleConsumeListedAndReturned_BadTotalAndNoReasonRefused()
+        {
+            string mobile = Unique("137");
+            string id = AddMember(mobile);
+            Func<string, Dictionary<string, string>> consume = total => new Dictionary<string, string>
+            {
+                { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile },
+                { "txtMerchant_hiddenValue", "" }, { "txtMerchant", "" }, { "txtRemark", "" }, { "hfStrategyCode", "" }, { "hfPayonlineOrderNo", "" },
+                { "ddlPayTypes", CashPayType() }, { "txtTotalAmount", total }, { "txtChargeAmount", total }
+            };
+            string first = Save("/consume/charge_by_simple.aspx", "add", consume("25"));
+            Assert.StartsWith("ok|", first);
+            Assert.StartsWith("ok|", Save("/consume/charge_by_simple.aspx", "add", consume("12.5")));
+            Assert.Contains("必须为大于0", Save("/consume/charge_by_simple.aspx", "add", consume("0")));
+            Assert.Contains("数字无效", Save("/consume/charge_by_simple.aspx", "add", consume("abc")));
+            string bizNo = first.Split('|')[1];
+            Assert.Contains(bizNo, Callback(M + "/consume/chargebook_editlist.aspx", "PageTo|$|1"));
+
+            int chargeID = Convert.ToInt32(Scalar("SELECT Charge_ID FROM va_Charge_Master WHERE BizNo='" + bizNo + "'"));
+            Func<string, Dictionary<string, string>> undo = reason => new Dictionary<string, string>
+                { { "transID", chargeID.ToString() }, { "cxReason", reason }, { "operatorCode", "0000" }, { "operatorName", "系统管理员" }, { "actType", "1" } };
+            Assert.Contains("未说明撤销原因", Save("/consume/charge_cx.aspx", "transCX", undo("")));
+            string cx = Save("/consume/charge_cx.aspx", "transCX", undo("顾客退货"));
+            Assert.StartsWith("ok|", cx);
+            Assert.Equal(-25m, Convert.ToDecimal(Scalar("SELECT Charges FROM va_Charge_Master WHERE BizNo='" + cx.Split('|')[1] + "'")));
+            Assert.Equal("2", Convert.ToString(Scalar("SELECT Bill_Status FROM va_Charge_Master WHERE BizNo='" + bizNo + "'")));
+        }
+
+        [Fact]
+        public void Withdraw_RequestsApprovedAndRefused_NoPayTypeOrReasonRefused()
+        {
+            string mobile = Unique("136");
+            string id = ChargedMember(mobile, "100");
+            SystemConfig config;
+            SystemConfig.Load(out config);
+            var requests = new PRINENOR.Modules.Membershop.Core.Business.Withdraw.WithdrawRequest();
+            Func<decimal, int> request = amount =>
+            {
+                string error;
+                var info = new PRINENOR.Modules.Membershop.Core.Models.Withdraw.WithdrawRequestInfo
+                    { MemberID = id, Request_Date = DateTime.Now, Process_Date = DateTime.Now, Withdraw_Amount = amount, Account_Type = "9", Status = "0" };
+                Assert.True(requests.Add(info, config, out error), error);
+                return Convert.ToInt32(Scalar("SELECT MAX(RID) FROM va_Member_Withdraw_Requests WHERE MemberID='" + id + "'"));
+            };
+            int one = request(40m), two = request(20m);
+
+            Assert.Contains("请选择支付方式", Save("/withdraw/withdrawrequest_process.aspx", "approve", new Dictionary<string, string> { { "hfKey", one.ToString() }, { "ddlPayTypes", "" }, { "txtRemark", "" } }));
+            Assert.StartsWith("ok", Save("/withdraw/withdrawrequest_process.aspx", "approve", new Dictionary<string, string> { { "hfKey", one.ToString() }, { "ddlPayTypes", CashPayType() }, { "txtRemark", "已转账" } }));
+            Assert.Contains("拒绝原因", Save("/withdraw/withdrawrequest_process.aspx", "refuse", new Dictionary<string, string> { { "hfKey", two.ToString() }, { "txtReason", "" } }));
+            Assert.StartsWith("ok", Save("/withdraw/withdrawrequest_process.aspx", "refuse", new Dictionary<string, string> { { "hfKey", two.ToString() }, { "txtReason", "账户信息有误" } }));
+
+            Assert.Equal(60m, Convert.ToDecimal(Scalar("SELECT Account_Balance FROM va_Member_BasicInfo WHERE MemberID='" + id + "'")));
+            Assert.Equal("1", Convert.ToString(Scalar("SELECT Status FROM va_Member_Withdraw_Requests WHERE RID=" + one)));
+            Assert.Equal("2", Convert.ToString(Scalar("SELECT Status FROM va_Member_Withdraw_Requests WHERE RID=" + two)));
+        }
+
+        /// <summary>A member as the member admin adds one (the member core), with the site's account key.</summary>
+        private static string AddMember(string mobile)
+        {
+            SystemConfig config;
+            SystemConfig.Load(out config);
+            DateTime now = DateTime.Now;
+            MemberBasicInfo m = new MemberBasicInfo
+            {
+                MemberName = "李四", Sex = "1", MobileNo = mobile, CardNo = "C" + mobile, CardType = "1", Password = "123456",
+                Level_Code = "01", Create_Type = "1", Got_MemberCard_Flag = "1", Status = "1", Shop_Code = "001", Shop_Name = "总店",
+                BirthDate = now, Create_Date = now, Operate_Date = now, Got_MemberCard_Date = now, Last_Charge_Date = now,
+                Last_Consume_Date = now, Last_Login_Date = now, Membership_ExpirationDate = now.AddYears(1)
+            };
+            string memberID, error;
+            Assert.True(new Member().Add(m, true, 0m, 0, config, null, null, null, out memberID, out error), error);
+            return memberID;
+        }
+
+        /// <summary>A cash pay type for the pay occasions, added as the operator adds one.</summary>
+        private string CashPayType()
+        {
+            if (Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Payments WHERE PayType_Code='3'")) == 0)
+            {
+                Assert.Equal("ok", Save("/basic/payment_edit.aspx", "add", new Dictionary<string, string> { { "txtPayTypeCode", "3" }, { "txtPayTypeName", "现金" }, { "ddlPaymentInterfaces", "" } }));
+            }
+            return "3";
+        }
+    }
+}
