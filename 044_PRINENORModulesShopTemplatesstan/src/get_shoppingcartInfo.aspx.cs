@@ -6,9 +6,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Modules.Shop.Core;
 using PRINENOR.FX.WebBase;
-using PRINENOR.Modules.Shop.Core.Business.Member;
 using PRINENOR.Modules.Shop.Core.Business.Sale;
-using PRINENOR.Modules.Shop.Core.Models.Member;
 using PRINENOR.Modules.Shop.Core.Models.Sale;
 using PRINENOR.Utils;
 

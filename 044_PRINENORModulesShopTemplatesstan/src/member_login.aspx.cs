@@ -8,7 +8,6 @@ using PRINENOR.BizComponents.Member.API;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.Modules.Shop.Core;
-using PRINENOR.Modules.Shop.Core.Business.Shopping;
 using PRINENOR.Modules.Shop.Core.Config;
 using PRINENOR.Modules.Shop.Templates.standard.ClassLibrary;
 using PRINENOR.Utils;
@@ -81,7 +80,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                     }
                 }
 
-                if (memberInfo.Status == MemberStatus.挂失.ToString("d"))
+                if (memberInfo.Status == MemberStatus.Freezed.ToString("d"))
                 {
                     lblLoginInfo.Text = "会员已挂失，暂时不能登录！";
                     return;

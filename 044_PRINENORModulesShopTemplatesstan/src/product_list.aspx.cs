@@ -55,8 +55,8 @@ namespace PRINENOR.Modules.Shop.Templates.standard
         protected Repeater rpSubCategories;
         protected Repeater rpBrands;
         protected Repeater rpAttributes;
-        protected TextBox txtMinPrice;
-        protected TextBox txtMaxPrice;
+        protected System.Web.UI.WebControls.TextBox txtMinPrice;
+        protected System.Web.UI.WebControls.TextBox txtMaxPrice;
         protected Button btnSearch;
         protected Repeater rpProducts;
         protected Label lblHidden;
@@ -306,7 +306,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                 #region 构建 pager
                 PageName = Request.CurrentExecutionFilePath + "?categoryID=" + categoryID.ToString() + "&";
 
-                Pager.Creator pageCreator = new Pager.Creator();
+                PRINENOR.Controls.Pager.Creator pageCreator = new PRINENOR.Controls.Pager.Creator();
                 RdCnt = pageCreator.GetRdCnt(product.GetProductDataListCntByCategory(SqlCondition));
                 PageInfo = pageCreator.ShowPageNavigation(ref currPage, RdCnt, pageSize, 10, PageName, "");
 

@@ -9,7 +9,7 @@ using PRINENOR.BizComponents.SystemBasic.DataInterface;
 
 namespace PRINENOR.Modules.Shop.Templates.standard
 {
-    public class shop_view : BasePage
+    public class shop_view : ClassLibrary.BasePage
     {
         public ShopInfo shopInfo;
 

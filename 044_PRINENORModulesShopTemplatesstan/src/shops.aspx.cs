@@ -9,7 +9,7 @@ using PRINENOR.BizComponents.CommonEntities.Enums;
 
 namespace PRINENOR.Modules.Shop.Templates.standard
 {
-    public partial class shops : BasePage
+    public partial class shops : ClassLibrary.BasePage
     {
         public string firstShopAddress;
 
@@ -30,7 +30,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                 {
                     case "loadShops":
                         string provinceName = (Request["province"] ?? String.Empty).Replace("'", "''");
-                        System.Data.DataTable dataTable = PRINENOR.BizComponents.SystemBasic.DataInterface.Shop.GetDataList("Status='" + (int)DictDataStatus.启用 + "' AND Province_Name LIKE '%" + provinceName + "%'", "Shop_Code ASC");
+                        System.Data.DataTable dataTable = PRINENOR.BizComponents.SystemBasic.DataInterface.Shop.GetDataList("Status='" + (int)DictDataStatus.Enabled + "' AND Province_Name LIKE '%" + provinceName + "%'", "Shop_Code ASC");
                         this.rpMain.DataSource = dataTable;
                         this.rpMain.DataBind();
                         if (dataTable == null || dataTable.Rows.Count == 0)
@@ -63,7 +63,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
 
             if (!this.Page.IsPostBack)
             {
-                System.Data.DataTable dataTable = PRINENOR.BizComponents.SystemBasic.DataInterface.Shop.GetDataList("Status='" + (int)DictDataStatus.启用 + "'", "Shop_Code ASC");
+                System.Data.DataTable dataTable = PRINENOR.BizComponents.SystemBasic.DataInterface.Shop.GetDataList("Status='" + (int)DictDataStatus.Enabled + "'", "Shop_Code ASC");
                 //取第一家门店地址
                 if (dataTable != null && dataTable.Rows.Count > 0)
                 {

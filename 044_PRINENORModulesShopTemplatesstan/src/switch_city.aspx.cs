@@ -11,7 +11,7 @@ using PRINENOR.BizComponents.CommonEntities.Enums;
 
 namespace PRINENOR.Modules.Shop.Templates.standard
 {
-    public class switch_city : BasePage
+    public class switch_city : ClassLibrary.BasePage
     {
         protected List<ShopInfo> shopList;
 
@@ -59,7 +59,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                 return;
             }
 
-            this.shopList = PRINENOR.BizComponents.SystemBasic.DataInterface.Shop.GetList("Status='" + (int)DictDataStatus.启用 + "'", "City_InputCode ASC");
+            this.shopList = PRINENOR.BizComponents.SystemBasic.DataInterface.Shop.GetList("Status='" + (int)DictDataStatus.Enabled + "'", "City_InputCode ASC");
         }
     }
 }

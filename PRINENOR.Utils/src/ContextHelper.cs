@@ -5,7 +5,7 @@ namespace PRINENOR.Utils
     /// <summary>
     /// 读取当前请求参数的帮助类。
     /// </summary>
-    public class ContextHelper
+    public partial class ContextHelper
     {
         /// <summary>
         /// 查询字符串参数；不存在时为空字符串。

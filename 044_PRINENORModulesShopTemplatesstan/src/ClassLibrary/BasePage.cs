@@ -1,7 +1,6 @@
 using System;
 using System.Web;
 using System.Web.UI;
-using PRINENOR.Modules.Shop.Core.Business.Catalog;
 using PRINENOR.Modules.Shop.Core.Config;
 using PRINENOR.Utils;
 
@@ -42,7 +41,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard.ClassLibrary
             _ShopConfig = (PRINENOR.Modules.Shop.Core.Config.SystemConfig)Cache["SHOP_BIZCONFIG"];
             if (_ShopConfig == null)
             {
-                PRINENOR.Modules.Shop.Core.Config.SystemConfig.Load(ref _ShopConfig);
+                PRINENOR.Modules.Shop.Core.Config.SystemConfig.Load(out _ShopConfig);
                 Cache.Insert("SHOP_BIZCONFIG", _ShopConfig, null,
                         System.Web.Caching.Cache.NoAbsoluteExpiration,
                         System.TimeSpan.FromMinutes(20));

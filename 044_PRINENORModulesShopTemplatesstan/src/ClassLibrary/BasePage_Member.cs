@@ -32,7 +32,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard.ClassLibrary
                 this.Response.End();
             }
 
-            if (!PRINENOR.Modules.Shop.Core.Membership.MemberIsLogon(ref memberID, ref memberName))
+            if (!PRINENOR.Modules.Shop.Core.Membership.MemberIsLogon(out memberID, out memberName))
             {
                 Response.Redirect(Config.ShopRoot + "/member_login.aspx", true);
             }

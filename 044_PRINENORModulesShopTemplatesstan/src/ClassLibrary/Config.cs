@@ -1,6 +1,5 @@
 using System.Web;
 using System.Web.UI;
-using PRINENOR.FX.WebBase.Config;
 
 namespace PRINENOR.Modules.Shop.Templates.standard.ClassLibrary
 {

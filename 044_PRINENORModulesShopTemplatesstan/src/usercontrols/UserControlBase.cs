@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Shop.Core;
-using PRINENOR.Modules.Shop.Core.Business.Shopping;
 using PRINENOR.Modules.Shop.Templates.standard.ClassLibrary;
 
 namespace PRINENOR.Modules.Shop.Templates.standard.usercontrols

@@ -1,8 +1,5 @@
 using System.Web;
 using System.Web.UI.WebControls;
-using PRINENOR.FX.WebBase.Config;
-using PRINENOR.Modules.Shop.Core.Business.Catalog;
-using PRINENOR.Modules.Shop.Core.Business.Settlement;
 using PRINENOR.Modules.Shop.Core.Config;
 using PRINENOR.Utils;
 

@@ -8,7 +8,7 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
     /// <summary>
     /// 商城订单
     /// </summary>
-    public class Order
+    public partial class Order
     {
         private DataAccess.Sale.Order dalObj = new DataAccess.Sale.Order();
 
@@ -19,7 +19,7 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
         /// <param name="loadItems">是否加载订单明细（此处只取订单本身）</param>
         public OrderInfo GetEntity(string orderNo, bool loadItems)
         {
-            return dalObj.GetEntity(orderNo);
+            return GetFullEntity(orderNo, loadItems);
         }
 
         /// <summary>

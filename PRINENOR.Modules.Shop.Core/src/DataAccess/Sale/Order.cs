@@ -10,14 +10,14 @@ namespace PRINENOR.Modules.Shop.Core.DataAccess.Sale
     /// <summary>
     /// 商城订单 数据访问
     /// </summary>
-    public class Order
+    public partial class Order
     {
         private static string Tb_Prefix = DBConfig.Tb_Prefix;
 
         private string SQL_GETENTITY_BY_ORDERNO = "SELECT * FROM " + Tb_Prefix + "Shop_Orders WHERE Order_No=@Order_No";
 
         // 只有未支付的订单才置为已支付
-        private string SQL_PAY = "UPDATE " + Tb_Prefix + "Shop_Orders SET Is_Payed='1',Pay_Date=@Pay_Date,PayType_Code=@PayType_Code,PayType_Name=@PayType_Name,Payment_Interface_ID=@Payment_Interface_ID"
+        private string SQL_PAY = "UPDATE " + Tb_Prefix + "Shop_Orders SET Is_Payed='1',Payed_Date=@Pay_Date,PayType_Code=@PayType_Code,PayType_Name=@PayType_Name,Payment_Interface_ID=@Payment_Interface_ID"
             + " WHERE Order_ID=@Order_ID AND Is_Payed='0'";
 
         private string SQL_INSERT_OPRLOG = "INSERT INTO " + Tb_Prefix + "Shop_OrderOprLogs(Order_ID,Operator_Type,Operator_Code,Operator_Name,Opr_Date,Opr_Desc)"

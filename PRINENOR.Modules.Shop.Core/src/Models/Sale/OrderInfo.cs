@@ -6,7 +6,7 @@ namespace PRINENOR.Modules.Shop.Core.Models.Sale
     /// 商城订单
     /// </summary>
     [Serializable]
-    public class OrderInfo
+    public partial class OrderInfo
     {
         public int Order_ID { get; set; }
     }
