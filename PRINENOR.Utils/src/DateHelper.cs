@@ -5,7 +5,7 @@ namespace PRINENOR.Utils
     /// <summary>
     /// 日期相关工具。
     /// </summary>
-    public static class DateHelper
+    public static partial class DateHelper
     {
         /// <summary>
         /// 表示“无日期”的日期值（写入数据库的空日期）。

@@ -5,7 +5,7 @@ namespace PRINENOR.Utils
     /// <summary>
     /// 网络相关工具。
     /// </summary>
-    public static class Net
+    public static partial class Net
     {
         /// <summary>
         /// 取当前请求的客户端 IP；无请求时返回空串。

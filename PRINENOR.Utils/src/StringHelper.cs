@@ -5,7 +5,7 @@ namespace PRINENOR.Utils
     /// <summary>
     /// 字符串工具。
     /// </summary>
-    public static class StringHelper
+    public static partial class StringHelper
     {
         /// <summary>
         /// HTML 编码（保存用户输入的文本前调用）；null 得空串。

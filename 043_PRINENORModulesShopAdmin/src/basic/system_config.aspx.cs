@@ -76,7 +76,7 @@ namespace PRINENOR.Modules.Shop.Admin.basic
                     // Every key read below must exist as a row in this table. GetConfigValue
                     // indexes [0], so a missing key throws IndexOutOfRangeException and the page
                     // fails to load.
-                    DataTable dtbConfigData = SystemConfig.BizConfig.GetConfigItemDataList();
+                    DataTable dtbConfigData = Core.Config.SystemConfig.BizConfig.GetConfigItemDataList();
                     txtShopName.Text = GetConfigValue(dtbConfigData, "SHOP_NAME");
                     txtShopPhone.Text = GetConfigValue(dtbConfigData, "SHOP_PHONE");
                     txtShopSEOTitle.Text = GetConfigValue(dtbConfigData, "SHOP_SEO_TITLE");
@@ -157,51 +157,51 @@ namespace PRINENOR.Modules.Shop.Admin.basic
                 // Each item is saved independently, so one failure does not stop the remaining
                 // updates. There is no rollback, so a partial save leaves the earlier items
                 // already written.
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_NAME", _txtShopName))
+                if (!Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_NAME", _txtShopName))
                 {
                     saveItemNameList.Add("保存“商城名称”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_PHONE", _txtShopPhone))
+                if (!Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_PHONE", _txtShopPhone))
                 {
                     saveItemNameList.Add("保存“服务电话”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_SEO_TITLE", _txtShopSEOTitle))
+                if (!Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_SEO_TITLE", _txtShopSEOTitle))
                 {
                     saveItemNameList.Add("保存“SEO-Title”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_SEO_KEYWORDS", _txtShopSEOKeywords))
+                if (!Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_SEO_KEYWORDS", _txtShopSEOKeywords))
                 {
                     saveItemNameList.Add("保存“SEO-Keywords”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_SEO_DESCRIPTION", _txtShopSEODescription))
+                if (!Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_SEO_DESCRIPTION", _txtShopSEODescription))
                 {
                     saveItemNameList.Add("保存“SEO-Description”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_ICP_NO", _txtShopICPNo))
+                if (!Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_ICP_NO", _txtShopICPNo))
                 {
                     saveItemNameList.Add("保存“ICP备案号”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_COPYRIGHT", _txtShopCopyright))
+                if (!Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_COPYRIGHT", _txtShopCopyright))
                 {
                     saveItemNameList.Add("保存“版权描述”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_STATSCRIPTS", _txtShopStatScripts))
+                if (!Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_STATSCRIPTS", _txtShopStatScripts))
                 {
                     saveItemNameList.Add("保存“统计脚本”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_CUSTOM_INFO", _txtShopCustomInfo))
+                if (!Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("SHOP_CUSTOM_INFO", _txtShopCustomInfo))
                 {
                     saveItemNameList.Add("保存“自定义信息”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("CUSTOMER_SERVICE_HOTLINE", _txtCustomerServiceHotline))
+                if (!Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("CUSTOMER_SERVICE_HOTLINE", _txtCustomerServiceHotline))
                 {
                     saveItemNameList.Add("保存“客服热线”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("CUSTOMER_SERVICE_WORKINGHOURS", _txtCustomerServiceWorkingHours))
+                if (!Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("CUSTOMER_SERVICE_WORKINGHOURS", _txtCustomerServiceWorkingHours))
                 {
                     saveItemNameList.Add("保存“客服工作时间”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("SYSTEM_AUTH_CODE", _txtSystemAuthCode))
+                if (!Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("SYSTEM_AUTH_CODE", _txtSystemAuthCode))
                 {
                     saveItemNameList.Add("保存“系统授权码”失败！");
                 }

@@ -11,7 +11,7 @@ namespace PRINENOR.Modules.Shop.admin.basic
     /// <summary>
     /// systemconfig_nav 的摘要说明。
     /// </summary>
-    public partial class systemconfig_nav : WebBase.BasePage_Admin
+    public partial class systemconfig_nav : PRINENOR.FX.WebBase.BasePage_Admin
     {
         protected void Page_Load(object sender, EventArgs e)
         {

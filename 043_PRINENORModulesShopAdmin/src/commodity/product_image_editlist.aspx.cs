@@ -7,7 +7,6 @@ using PRINENOR.Controls;
 using PRINENOR.Modules.Shop.Core;
 using PRINENOR.Modules.Shop.Core.Config;
 using PRINENOR.Modules.Shop.Core.Models.Commodity;
-using PRINENOR.Modules.Shop.Core.Business.System;
 using PRINENOR.Modules.Shop.Core.Business.Commodity;
 using PRINENOR.Modules.Shop.WebBase;
 namespace PRINENOR.Modules.Shop.Admin.commodity

@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.FX.Core;
-using PRINENOR.FX.Config;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Shop.WebBase;
 using PRINENOR.Modules.Shop.Core.Models.Commodity;
@@ -115,7 +114,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
             try
             {
                 string _errorInfo = null;
-                bool ret = productType.AddAttributeValue(attributeValueInfo, out _errorInfo);
+                bool ret = productType.AddAttributeValue(attributeValueInfo, ref _errorInfo);
                 if (!ret)
                 {
                     errorInfo = _errorInfo;

@@ -5,11 +5,8 @@ using System.Web.UI.WebControls;
 
 using PRINENOR.Utils;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.Modules.Shop.Core.Business.Member;
 using PRINENOR.Modules.Shop.Core.Business.Operation.Flashsale;
-using PRINENOR.Modules.Shop.Core.Business.MemberLabel;
 using PRINENOR.Modules.Shop.Core.Business.Sale;
-using PRINENOR.Modules.Shop.Core.Enums.Member;
 using PRINENOR.Modules.Shop.Core.Models.Operation.Flashsale;
 using PRINENOR.Modules.Shop.Core.Business.Commodity;
 using PRINENOR.Modules.Shop.Core.Models.Commodity;

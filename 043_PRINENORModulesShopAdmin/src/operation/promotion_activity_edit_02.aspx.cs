@@ -218,7 +218,7 @@ namespace PRINENOR.Modules.Shop.Admin.operation
 
 
                 string actionErrorInfo = null;
-                bool actionSucceed =activity.Add(activityInfo, ref actionErrorInfo);
+                bool actionSucceed =activity.Add(activityInfo, out actionErrorInfo);
                 if (actionSucceed)
                     return true;
                 errorInfo = actionErrorInfo;
@@ -303,7 +303,7 @@ namespace PRINENOR.Modules.Shop.Admin.operation
             try
             {
                 string actionErrorInfo = null;
-                bool actionSucceed = activity.Update(activityInfo, ref actionErrorInfo);
+                bool actionSucceed = activity.Update(activityInfo, out actionErrorInfo);
                 if (actionSucceed)
                     return true;
                 errorInfo = actionErrorInfo;

@@ -7,11 +7,11 @@ using System.Web.UI.WebControls;
 
 using PRINENOR.Utils;
 
-using PRINENOR.Modules.Shop.Core.Business.Member;
 using PRINENOR.Modules.Shop.Core.Business.Operation.Promotion;
 using PRINENOR.Modules.Shop.Core.Business.Sale;
 using PRINENOR.Modules.Shop.Core.Business.Commodity;
 using PRINENOR.Modules.Shop.Core.Enums.Activity;
+using Converter = PRINENOR.Modules.Shop.Core.Enums.Activity.Converter;
 using PRINENOR.Modules.Shop.Core.Models.Commodity;
 using PRINENOR.Modules.Shop.Core.Models.Operation.Promotion;
 using PRINENOR.Modules.Shop.WebBase;

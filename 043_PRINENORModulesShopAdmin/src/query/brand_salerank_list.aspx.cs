@@ -3,10 +3,8 @@ using System.Data;
 
 using PRINENOR.FX.Core;
 
-using PRINENOR.Modules.Shop.Core.Entities;
 using PRINENOR.Modules.Shop.Core.Business.Query;
 
-using PRINENOR.Modules.Shop.Core.Business.Extension;
 
 
 namespace PRINENOR.Modules.Shop.admin.query

@@ -11,7 +11,6 @@ using PRINENOR.Modules.Shop.Core.Business.Query;
 using PRINENOR.Controls;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.Shop.Core;
-using PRINENOR.Modules.Shop.Core.ResourceAccess.Entity;
 using PRINENOR.Modules.Shop.Core.Business;
 using PRINENOR.Modules.Shop.WebBase;
 using System.Globalization;

@@ -195,7 +195,7 @@ namespace PRINENOR.Modules.Shop.Admin.sale
                 string operFaultReason = null;
                 // The operator is recorded as an employee. The business method decides whether the
                 // transition is allowed and explains a refusal through operFaultReason.
-                bool isOk = order.Prepare(int.Parse(orderID), PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Employee.ToString("d"), this.EmployeeID, this.EmployeeName, out operFaultReason);
+                bool isOk = order.Prepare(int.Parse(orderID), PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Operator.ToString("d"), this.EmployeeID, this.EmployeeName, out operFaultReason);
                 if (!isOk)
                 {
                     errorInfo = operFaultReason;
@@ -236,7 +236,7 @@ namespace PRINENOR.Modules.Shop.Admin.sale
                 }
 
                 string operFaultReason = null;
-                bool isOk = order.Ship(int.Parse(orderID), PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Employee.ToString("d"), this.EmployeeID, this.EmployeeName, expressCompanyCode, expressCompanyName, expressTrackingNo, this.SystemConfig, out operFaultReason);
+                bool isOk = order.Ship(int.Parse(orderID), PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Operator.ToString("d"), this.EmployeeID, this.EmployeeName, expressCompanyCode, expressCompanyName, expressTrackingNo, this.SystemConfig, out operFaultReason);
                 if (!isOk)
                 {
                     errorInfo = operFaultReason;
@@ -272,7 +272,7 @@ namespace PRINENOR.Modules.Shop.Admin.sale
                 // This updates the carrier and tracking number through its own business call,
                 // separately from shipping.
                 string operFaultReason = null;
-                bool isOk = order.UpdateExpressTrackingNo(int.Parse(orderID), PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Employee.ToString("d"), this.EmployeeID, this.EmployeeName, expressCompanyCode, expressCompanyName, expressTrackingNo, this.SystemConfig, out operFaultReason);
+                bool isOk = order.UpdateExpressTrackingNo(int.Parse(orderID), PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Operator.ToString("d"), this.EmployeeID, this.EmployeeName, expressCompanyCode, expressCompanyName, expressTrackingNo, this.SystemConfig, out operFaultReason);
                 if (!isOk)
                 {
                     errorInfo = operFaultReason;
@@ -303,7 +303,7 @@ namespace PRINENOR.Modules.Shop.Admin.sale
             try
             {
                 string operFaultReason = null;
-                bool isOk = order.Finish(int.Parse(orderID), PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Employee.ToString("d"), this.EmployeeID, this.EmployeeName, out operFaultReason);
+                bool isOk = order.Finish(int.Parse(orderID), PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Operator.ToString("d"), this.EmployeeID, this.EmployeeName, out operFaultReason);
 
                 if (!isOk)
                 {
@@ -337,7 +337,7 @@ namespace PRINENOR.Modules.Shop.Admin.sale
             {
                 string operFaultReason = null;
                 // Closing also takes the posted reason and the shop configuration.
-                bool isOk = this.order.Close(int.Parse(orderID), PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Employee.ToString("d"), this.EmployeeID, this.EmployeeName, reason, this.SystemConfig, this.ShopConfig, out operFaultReason);
+                bool isOk = this.order.Close(int.Parse(orderID), PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Operator.ToString("d"), this.EmployeeID, this.EmployeeName, reason, this.SystemConfig, this.ShopConfig, out operFaultReason);
                 if (!isOk)
                 {
                     errorInfo = operFaultReason;

@@ -63,11 +63,11 @@ namespace PRINENOR.Modules.Shop.Admin.sale
                 }
 
                 //获得统一支付订单
-                PayonlineSucOrderInfo theUserPayInfo = PRINENOR.Modules.Payonline.Core.Business.Payonline.GetEntityByBizNo(PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.ShopOnlineOrder.ToString("d"), orderInfo.Order_No);
+                PayonlineSucOrderInfo theUserPayInfo = PRINENOR.Modules.Payonline.Core.Business.Payonline.GetEntityByBizNo(PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder.ToString("d"), orderInfo.Order_No);
                 if (theUserPayInfo == null || theUserPayInfo.RID == 0) { Response.Write("统一支付订单不存在，不能进行退款!"); Response.End(); }
 
                 //通过订单，查找支付平台
-                DataTable dt = PaymentInterface.GetDataList("Interface_ID='" + (orderInfo.Payment_Interface_ID ?? "").Replace("'", "''") + "'", "RID ASC");
+                DataTable dt = PRINENOR.BizComponents.SystemBasic.DataInterface.PaymentInterface.GetDataList("Interface_ID='" + (orderInfo.Payment_Interface_ID ?? "").Replace("'", "''") + "'", "RID ASC");
                 if (dt != null && dt.Rows.Count > 0)
                 {
                     DataRow drPaymentInterface = dt.Rows[0];

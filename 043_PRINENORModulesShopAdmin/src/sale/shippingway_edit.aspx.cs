@@ -6,7 +6,7 @@ using System.Data;
 
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
-using PRINENOR.Modules.Shop.Core.Enums.Sale;
+using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 
 using PRINENOR.BizComponents.SystemBasic;
 using PRINENOR.BizComponents.CommonEntities;
@@ -116,7 +116,7 @@ namespace PRINENOR.Modules.Shop.Admin.sale
 
         public void LoadExpressCompanies()
         {
-            DataTable dt = PRINENOR.BizComponents.SystemBasic.DataInterface.ExpressCompanies.GetDataList("Status='" + PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Available.ToString("d") + "'", "Company_Code ASC");
+            DataTable dt = PRINENOR.BizComponents.SystemBasic.DataInterface.ExpressCompanies.GetDataList("Status='" + PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Enabled.ToString("d") + "'", "Company_Code ASC");
             ddlExpressCompanies.DataSource = dt;
             ddlExpressCompanies.DataTextField = "Company_Name";
             ddlExpressCompanies.DataValueField = "Company_Code";

@@ -20,5 +20,22 @@ namespace PRINENOR.Modules.Shop.Core.Config
         {
             return HttpContext.Current.Server.MapPath(GetProductRootFolder());
         }
+    
+
+        /// <summary>
+        /// 商品属性图目录
+        /// </summary>
+        public static string GetProductImagePhyFolder_GM()
+        {
+            return HttpContext.Current.Server.MapPath(GetProductRootFolder() + "/gm");
+        }
+
+        /// <summary>
+        /// 商品图片水印图的目录
+        /// </summary>
+        public static string GetProductWatermarkImagePhyFolder()
+        {
+            return HttpContext.Current.Server.MapPath("/shop/images/watermark");
+        }
     }
 }

@@ -171,16 +171,15 @@ namespace PRINENOR.Modules.Shop.Core.Business.Commodity
         /// <summary>
         /// 删除图片；删的是封面时清空商品的封面
         /// </summary>
-        /// <param name="fileName">图片文件名（调用者据此删除文件）</param>
-        /// <param name="errorInfo">错误信息</param>
-        public bool DeleteImage(int imageID, out string fileName, out string errorInfo)
+        /// <param name="fileName">图片文件名（调用者据此删除各尺寸的文件）</param>
+        /// <param name="attributeImages">随之删除的属性图（逗号分隔）；商品图片没有属性图，为空</param>
+        public bool DeleteImage(int imageID, out string fileName, out string attributeImages)
         {
-            errorInfo = null;
+            attributeImages = string.Empty;
             ProductImageInfo image = images.GetEntity(imageID);
             fileName = image.Product_Image;
             if (image.Image_ID == 0)
             {
-                errorInfo = "图片不存在或已经删除！";
                 return false;
             }
             images.Delete(imageID);

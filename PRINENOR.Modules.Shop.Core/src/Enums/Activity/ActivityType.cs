@@ -37,3 +37,36 @@ namespace PRINENOR.Modules.Shop.Core.Enums.Activity.Converter
         }
     }
 }
+
+namespace PRINENOR.Modules.Shop.Core.Enums.Activity
+{
+    /// <summary>
+    /// 活动状态（促销活动与限时抢购的 Activity_Status）：1-启用 0-停用
+    /// </summary>
+    public class ActivityStatus
+    {
+        public const string Enabled = "1";
+        public const string Disabled = "0";
+
+        public static List<string> GetList()
+        {
+            return new List<string> { Enabled, Disabled };
+        }
+    }
+}
+
+namespace PRINENOR.Modules.Shop.Core.Enums.Activity.Converter
+{
+    public class ActivityStatusConverter
+    {
+        public static string Convert_Value_ToText(string value, bool showColor)
+        {
+            switch (value)
+            {
+                case ActivityStatus.Enabled: return showColor ? "<font color='green'>启用</font>" : "启用";
+                case ActivityStatus.Disabled: return showColor ? "<font color='#aaaaaa'>停用</font>" : "停用";
+                default: return value;
+            }
+        }
+    }
+}

@@ -7,7 +7,7 @@ namespace PRINENOR.Modules.Shop.Core.Models.Sale
     /// 退单(服务)申请
     /// </summary>
     [Serializable]
-    public class OrderRefundInfo
+    public partial class OrderRefundInfo
     {
         private List<OrderRefundOprLogInfo> _OprLogs = new List<OrderRefundOprLogInfo>();
 

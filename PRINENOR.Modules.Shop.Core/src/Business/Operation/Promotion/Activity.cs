@@ -18,6 +18,13 @@ namespace PRINENOR.Modules.Shop.Core.Business.Operation.Promotion
         private static readonly TableGateway<ActivityMEDZRuleInfo> medzRules = new TableGateway<ActivityMEDZRuleInfo>("Shop_Activity_MEDZRules", "RID");
         private static readonly TableGateway<ActivityPFDZRuleInfo> pfdzRules = new TableGateway<ActivityPFDZRuleInfo>("Shop_Activity_PFDZRules", "RID");
 
+        public bool Add(ActivityInfo info, out int activityID, out string errorInfo)
+        {
+            bool ok = Add(info, out errorInfo);
+            activityID = info.Activity_ID;
+            return ok;
+        }
+
         public bool Add(ActivityInfo info, out string errorInfo)
         {
             errorInfo = null;
@@ -112,10 +119,10 @@ namespace PRINENOR.Modules.Shop.Core.Business.Operation.Promotion
             }
         }
 
-        public bool UpdateStatus(int activityID, string status)
+        public bool UpdateStatus(string activityID, string status)
         {
             return activities.UpdateFields("Activity_Status=@Status", "Activity_ID=@ID", null,
-                TableGateway<ActivityInfo>.MakeParam("@Status", status), TableGateway<ActivityInfo>.MakeParam("@ID", activityID)) > 0;
+                TableGateway<ActivityInfo>.MakeParam("@Status", status), TableGateway<ActivityInfo>.MakeParam("@ID", int.Parse(activityID))) > 0;
         }
 
         public ActivityInfo GetEntity(int activityID)

@@ -1,0 +1,13 @@
+namespace PRINENOR.Modules.Shop.Admin.commodity
+{
+    public partial class producttype_editlist
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+
+        protected global::System.Web.UI.WebControls.TextBox txtKeyWords;
+
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfCurrPage;
+    }
+}
