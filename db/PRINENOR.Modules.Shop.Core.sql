@@ -91,8 +91,8 @@ CREATE TABLE IF NOT EXISTS "va_Shop_ProductType_AttributeValues" (
   "Value_ID" serial PRIMARY KEY, "Attribute_ID" int, "Value_Text" varchar(200), "Order_Index" int DEFAULT 0);
 CREATE TABLE IF NOT EXISTS "va_Shop_ProductTags" ("Tag_ID" serial PRIMARY KEY, "Tag_Name" varchar(100));
 CREATE TABLE IF NOT EXISTS "va_Shop_HotKeywords" (
-  "RID" serial PRIMARY KEY, "Keywords" varchar(100), "Category" varchar(10), "Search_Count" int DEFAULT 0, "Order_Index" int DEFAULT 0,
-  "Last_Search_Date" timestamp);
+  "RID" serial PRIMARY KEY, "Keywords_Content" varchar(100), "Keywords_Type" varchar(10), "Keywords_SearchCnt" int DEFAULT 0,
+  "Keywords_Link" varchar(300), "Link_OpenType" varchar(10));
 CREATE TABLE IF NOT EXISTS "va_Shop_Activities" (
   "Activity_ID" serial PRIMARY KEY, "Activity_Type" varchar(10), "Activity_Name" varchar(200), "Activity_Begin_Date" timestamp,
   "Activity_End_Date" timestamp, "Activity_Desc" text, "Activity_Status" varchar(10), "Limit_Min_Order_Amount" numeric(18,2) DEFAULT 0,

@@ -15,15 +15,14 @@ namespace PRINENOR.Modules.Shop.Core.Business.Operation
         /// <summary>
         /// 记录一次搜索：已有该词（同一类别）时搜索次数加一，否则新增
         /// </summary>
-        public bool Take(string words, string category)
+        public bool Take(string words, string keywordsType)
         {
             if (string.IsNullOrEmpty(words)) return false;
-            int n = keywords.UpdateFields("Search_Count=Search_Count+1,Last_Search_Date=@Now", "Keywords=@Words AND Category=@Category", null,
-                TableGateway<HotKeywordsInfo>.MakeParam("@Now", DateTime.Now),
+            int n = keywords.UpdateFields("Keywords_SearchCnt=Keywords_SearchCnt+1", "Keywords_Content=@Words AND Keywords_Type=@Category", null,
                 TableGateway<HotKeywordsInfo>.MakeParam("@Words", words),
-                TableGateway<HotKeywordsInfo>.MakeParam("@Category", category));
+                TableGateway<HotKeywordsInfo>.MakeParam("@Category", keywordsType));
             if (n > 0) return true;
-            return keywords.Insert(new HotKeywordsInfo { Keywords = words, Category = category, Search_Count = 1, Order_Index = 0, Last_Search_Date = DateTime.Now }) > 0;
+            return keywords.Insert(new HotKeywordsInfo { Keywords_Content = words, Keywords_Type = keywordsType, Keywords_SearchCnt = 1, Keywords_Link = string.Empty, Link_OpenType = string.Empty }) > 0;
         }
 
         public DataTable GetTopXDataList(int topN, string sqlFilter, string orderBy)

@@ -1,0 +1,16 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Shop.Admin.commodity.producttype_attribute_edit"
+    CodeBehind="producttype_attribute_edit.aspx.cs" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="form1" runat="server">
+        <asp:TextBox ID="txtAttributeName" runat="server" />
+        <asp:HiddenField ID="hfProductTypeID" runat="server" />
+        <asp:HiddenField ID="hfKey" runat="server" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,28 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Shop.Admin.operation.promotion_activity_edit_05"
+    CodeBehind="promotion_activity_edit_05.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <asp:Label ID="lblActivityType" runat="server" />
+        <prn:TextBox ID="txtActivityName" runat="server" />
+        <prn:TextBox ID="txtBuyQuantity" runat="server" />
+        <prn:TextBox ID="txtDiscountRate" runat="server" />
+        <input type="button" id="Button1" runat="server" />
+        <prn:TextBox ID="txtActivityDesc" runat="server" />
+        <prn:TextBox ID="txtActivityBeginDate" runat="server" />
+        <prn:TextBox ID="txtActivityEndDate" runat="server" />
+        <table><tr id="trStatus" runat="server"><td></td></tr></table>
+        <asp:RadioButtonList ID="rblActivityStatus" runat="server" />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <asp:HiddenField ID="hfActivityType" runat="server" />
+        <prn:Hint ID="Hint1" runat="server" />
+        <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+    </form>
+</body>
+</html>

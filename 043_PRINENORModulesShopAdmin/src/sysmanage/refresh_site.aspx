@@ -1,0 +1,16 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Shop.Admin.sysmanage.refresh_site"
+    CodeBehind="refresh_site.aspx.cs" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <asp:Label ID="lblFormTitle" runat="server" />
+        <asp:Button ID="btnRefreshSite" runat="server" Text="刷新网站" OnClick="btnRefreshSite_Click" />
+        <asp:Label ID="lblRefreshSiteInfo" runat="server" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,23 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Shop.Templates.standard.product_search"
+    CodeBehind="product_search.aspx.cs" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="form1" runat="server">
+        <asp:Literal ID="literalLocation" runat="server" />
+        <asp:TextBox ID="txtMinPrice" runat="server" />
+        <asp:TextBox ID="txtMaxPrice" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" Text="筛选" OnClick="btnSearch_Click" />
+        <asp:Repeater ID="rpProducts" runat="server"><ItemTemplate>
+            <div class="product"><a href="product_view.aspx?productID=<%# Eval("Product_ID") %>"><%# PRINENOR.Modules.Shop.Templates.standard.ClassLibrary.UIHelpers.ProductHelper.ShowProductImage(Eval("Product_Image1").ToString()) %>
+                <span class="name"><%# Eval("Product_Name") %></span></a> <span class="price">￥<%# Eval("Price", "{0:F2}") %></span></div>
+        </ItemTemplate></asp:Repeater>
+        <div class="pager"><%= PageInfo %></div>
+        <asp:Label ID="lblHidden" runat="server" />
+    </form>
+</body>
+</html>
