@@ -92,7 +92,7 @@ CREATE TABLE IF NOT EXISTS "va_Shop_ProductType_AttributeValues" (
 CREATE TABLE IF NOT EXISTS "va_Shop_ProductTags" ("Tag_ID" serial PRIMARY KEY, "Tag_Name" varchar(100));
 CREATE TABLE IF NOT EXISTS "va_Shop_HotKeywords" (
   "RID" serial PRIMARY KEY, "Keywords_Content" varchar(100), "Keywords_Type" varchar(10), "Keywords_SearchCnt" int DEFAULT 0,
-  "Keywords_Link" varchar(300), "Link_OpenType" varchar(10));
+  "Keywords_Link" varchar(300), "Link_OpenType" varchar(10), "Order_Index" int DEFAULT 0);
 CREATE TABLE IF NOT EXISTS "va_Shop_Activities" (
   "Activity_ID" serial PRIMARY KEY, "Activity_Type" varchar(10), "Activity_Name" varchar(200), "Activity_Begin_Date" timestamp,
   "Activity_End_Date" timestamp, "Activity_Desc" text, "Activity_Status" varchar(10), "Limit_Min_Order_Amount" numeric(18,2) DEFAULT 0,
@@ -124,7 +124,9 @@ INSERT INTO "va_Shop_System_Params" ("ConfigKey", "ConfigValue") VALUES
   ('PRODUCT_IMAGE_WATERMARK_ENABLED', '0'), ('PRODUCT_IMAGE_WATERMARK_TYPE', '1'), ('PRODUCT_IMAGE_WATERMARK_TEXT', ''),
   ('PRODUCT_IMAGE_WATERMARK_SRCIMAGE', ''), ('PRODUCT_IMAGE_WATERMARK_TEXTSIZE', '14'), ('PRODUCT_IMAGE_WATERMARK_TEXTCOLOR', '#ffffff'),
   ('PRODUCT_IMAGE_WATERMARK_FONTFAMILY', 'Arial'), ('PRODUCT_IMAGE_WATERMARK_POSITION', '5'), ('PRODUCT_IMAGE_WATERMARK_OPACITY', '80'),
-  ('ARTICLE_IMAGE_WATERMARK_SRCIMAGE', '')
+  ('ARTICLE_IMAGE_WATERMARK_SRCIMAGE', ''), ('SHOP_PHONE', ''), ('SHOP_SEO_TITLE', ''), ('SHOP_SEO_KEYWORDS', ''), ('SHOP_SEO_DESCRIPTION', ''),
+  ('SHOP_ICP_NO', ''), ('SHOP_COPYRIGHT', ''), ('SHOP_STATSCRIPTS', ''), ('SHOP_CUSTOM_INFO', ''), ('CUSTOMER_SERVICE_HOTLINE', ''),
+  ('CUSTOMER_SERVICE_WORKINGHOURS', ''), ('SYSTEM_AUTH_CODE', '')
 ON CONFLICT DO NOTHING;
 INSERT INTO "va_Payments" ("PayType_Code", "PayType_Name", "Payment_Interface_ID", "Is_SysDefine", "Is_Show", "Status")
   SELECT '99', '货到付款', '', '1', '1', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Payments" WHERE "PayType_Code" = '99');
@@ -159,8 +161,11 @@ SELECT setval(pg_get_serial_sequence('"va_Shop_Products"', 'Product_ID'), greate
 INSERT INTO "va_Shop_NavMenuItems" ("Item_Name", "Item_Link", "Item_Type", "Open_Type", "Order_Index", "Status")
   SELECT '首页', '/shop/default.aspx', '1', '0', 0, '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Shop_NavMenuItems");
 -- a member to shop with: mobile 13800000000, password 123456 (MD5, upper-case hex as SecurityHelper writes it)
-INSERT INTO "va_Member_BasicInfo" ("MemberID", "Member_Name", "MobileNo", "Password", "Level_Code", "CardNo", "Shop_Code", "Shop_Name", "Create_Date", "Status")
-  VALUES ('M0000001', '商城会员', '13800000000', upper(md5('123456')), '', '', '001', '总店', now(), '1') ON CONFLICT DO NOTHING;
+INSERT INTO "va_Member_BasicInfo" ("MemberID", "Member_Name", "MobileNo", "Password", "Level_Code", "CardNo", "Shop_Code", "Shop_Name",
+  "BirthDate", "Create_Date", "Got_MemberCard_Date", "Last_Charge_Date", "Last_Consume_Date", "Last_Login_Date", "Membership_ExpirationDate",
+  "Operate_Date", "Account_Balance", "Account_Points", "Status")
+  VALUES ('M0000001', '商城会员', '13800000000', upper(md5('123456')), '', '', '001', '总店',
+  '1900-01-01', now(), '1900-01-01', '1900-01-01', '1900-01-01', '1900-01-01', '2099-12-31', now(), 0, 0, '1') ON CONFLICT DO NOTHING;
 
 -- 商城后台（043，/shop/admin）的菜单与权限
 INSERT INTO "va_UPMS_Modules" ("ModuleID", "ModuleName", "SortIndex") VALUES (43, '商城', 43) ON CONFLICT DO NOTHING;

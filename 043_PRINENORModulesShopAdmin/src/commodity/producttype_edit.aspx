@@ -11,7 +11,7 @@
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
         <prn:TextBox ID="txtTypeName" runat="server" />
-        <asp:Repeater ID="rpBrands" runat="server"><ItemTemplate><label><input type="checkbox" name="chkBrands" value="<%# Eval("Brand_ID") %>" /><%# Eval("Brand_Name") %></label> </ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpBrands" runat="server"><ItemTemplate><label><input type="checkbox" name="ckbBrands" value="<%# Eval("Brand_ID") %>" /><%# Eval("Brand_Name") %></label> </ItemTemplate></asp:Repeater>
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />

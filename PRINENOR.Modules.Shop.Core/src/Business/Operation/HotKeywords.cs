@@ -22,7 +22,7 @@ namespace PRINENOR.Modules.Shop.Core.Business.Operation
                 TableGateway<HotKeywordsInfo>.MakeParam("@Words", words),
                 TableGateway<HotKeywordsInfo>.MakeParam("@Category", keywordsType));
             if (n > 0) return true;
-            return keywords.Insert(new HotKeywordsInfo { Keywords_Content = words, Keywords_Type = keywordsType, Keywords_SearchCnt = 1, Keywords_Link = string.Empty, Link_OpenType = string.Empty }) > 0;
+            return keywords.Insert(new HotKeywordsInfo { Keywords_Content = words, Keywords_Type = keywordsType, Keywords_SearchCnt = 1, Keywords_Link = string.Empty, Link_OpenType = string.Empty, Order_Index = 0 }) > 0;
         }
 
         public DataTable GetTopXDataList(int topN, string sqlFilter, string orderBy)

@@ -14,5 +14,6 @@ namespace PRINENOR.Modules.Shop.Core.Models.Operation
         public int Keywords_SearchCnt { get; set; }
         public string Keywords_Link { get; set; }
         public string Link_OpenType { get; set; }
+        public int Order_Index { get; set; }
     }
 }

@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using PRINENOR.Tests;
+using Xunit;
+
+namespace PRINENOR.Modules.Shop.Tests
+{
+    /// <summary>
+    /// The shop admin (043, /shop/admin) on the running site, signed in as admin: product types with specs,
+    /// promotions and flash sales, orders (list, prepare, ship, finish, close; refund refused), queries, refresh of the menus.
+    /// </summary>
+    public class ShopAdminTests
+    {
+        static SiteClient Admin()
+        {
+            var c = new SiteClient();
+            Assert.True(c.SignIn());
+            return c;
+        }
+
+        /// <summary>A list page's client callback (doCallBack('PageTo||1')): the rendered rows.</summary>
+        static string Callback(SiteClient c, string path)
+        {
+            string page = c.Get(path);
+            return c.PostBack(path, page, new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", "PageTo||1" } });
+        }
+
+        [Fact]
+        public void Product_type_with_a_spec_and_its_values()
+        {
+            var c = Admin();
+            string name = "鞋" + DateTime.Now.Ticks;
+            Assert.Equal("01|类型名称不能为空!", c.Post("/shop/admin/commodity/producttype_edit.aspx?act=add", new Dictionary<string, string> { { "txtTypeName", "" } }));
+            string added = c.Post("/shop/admin/commodity/producttype_edit.aspx?act=add", new Dictionary<string, string> { { "txtTypeName", name }, { "ckbBrands", "1" } });
+            Assert.StartsWith("ok|", added);
+            string typeID = added.Substring(3);
+            Assert.Contains("类型名称“" + name + "”已经存在", c.Post("/shop/admin/commodity/producttype_edit.aspx?act=add", new Dictionary<string, string> { { "txtTypeName", name } }));
+            Assert.Contains(name, Callback(c, "/shop/admin/commodity/producttype_editlist.aspx"));
+
+            var spec = new Dictionary<string, string> { { "hfProductTypeID", typeID }, { "txtAttributeName", "颜色" }, { "rblAttributeValueType", "1" }, { "txtValues", "红|蓝" } };
+            Assert.Equal("ok", c.Post("/shop/admin/commodity/producttype_spec_add.aspx?act=add", spec));
+            Assert.Contains("已经存在", c.Post("/shop/admin/commodity/producttype_spec_add.aspx?act=add", spec));
+            Assert.Contains("01|规格值不能为空!", c.Post("/shop/admin/commodity/producttype_spec_add.aspx?act=add",
+                new Dictionary<string, string> { { "hfProductTypeID", typeID }, { "txtAttributeName", "尺码" }, { "rblAttributeValueType", "1" }, { "txtValues", "" } }));
+        }
+
+        [Fact]
+        public void Promotion_discount_applies_at_settle_and_flash_sale_is_added()
+        {
+            var c = Admin();
+            string begin = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm"), end = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm");
+            var promotion = new Dictionary<string, string> { { "hfActivityType", "01" }, { "txtActivityName", "满千九折" }, { "txtActivityBeginDate", begin },
+                { "txtActivityEndDate", end }, { "txtActivityDesc", "" }, { "rblActivityStatus", "1" }, { "txtAmount", "1000" }, { "txtDiscount", "9" } };
+            Assert.Equal("ok", c.Post("/shop/admin/operation/promotion_activity_edit_01.aspx?act=add", promotion));
+            promotion["txtActivityEndDate"] = begin;
+            Assert.Contains("01|", c.Post("/shop/admin/operation/promotion_activity_edit_01.aspx?act=add", promotion));
+            Assert.Contains("满千九折", Callback(c, "/shop/admin/operation/promotion_activity_editlist.aspx"));
+
+            var member = ShopFrontTests.Member();
+            member.Get("/shop/shoppingcart.aspx?act=clearCart");
+            member.Post("/shop/product_addtocart.aspx", new Dictionary<string, string> { { "productID", "2" }, { "quantity", "40" }, { "SKUID", "" } });
+            Assert.Contains("优惠：￥100.00", member.Get("/shop/settle.aspx"));
+            member.Get("/shop/shoppingcart.aspx?act=clearCart");
+
+            var flash = new Dictionary<string, string> { { "txtProduct_hiddenValue", "2" }, { "txtTotalQuantity", "10" }, { "txtPrice", "19.90" }, { "txtLimitQuantity", "1" },
+                { "txtActivityBeginDate", begin }, { "txtActivityEndDate", end }, { "txtActivityDesc", "" }, { "rblActivityStatus", "1" } };
+            Assert.Equal("ok", c.Post("/shop/admin/operation/flash_activity_edit.aspx?act=add", flash));
+            Assert.Contains("该商品在这段时间内已有抢购活动", c.Post("/shop/admin/operation/flash_activity_edit.aspx?act=add", flash));
+            Assert.Contains("19.90", Callback(c, "/shop/admin/operation/flashsale_activity_editlist.aspx"));
+        }
+
+        [Fact]
+        public void Orders_listed_prepared_shipped_finished_closed_and_refund_refused()
+        {
+            var member = ShopFrontTests.Member();
+            member.Get("/shop/shoppingcart.aspx?act=clearCart");
+            string orderID = ShopFrontTests.PlaceOrder(member);
+            string other = ShopFrontTests.PlaceOrder(member);
+
+            var c = Admin();
+            string view = c.Get("/shop/admin/sale/order_view.aspx?orderID=" + orderID);
+            Assert.Contains("会员提交订单", view);
+            Assert.Contains("商城会员", Callback(c, "/shop/admin/sale/order_editlist.aspx"));
+            var key = new Dictionary<string, string> { { "hfKey", orderID } };
+            Assert.Equal("只有配货中的订单才能发货！", c.Post("/shop/admin/sale/order_view.aspx?act=orderShip", new Dictionary<string, string> { { "hfKey", orderID }, { "expressCompanyCode", "" }, { "trackingNo", "SF1" } }));
+            Assert.Equal("ok", c.Post("/shop/admin/sale/order_view.aspx?act=orderPrepare", key));
+            Assert.Equal("ok", c.Post("/shop/admin/sale/order_view.aspx?act=orderShip", new Dictionary<string, string> { { "hfKey", orderID }, { "expressCompanyCode", "" }, { "trackingNo", "SF1" } }));
+            Assert.Equal("已支付、已发货或已关闭的订单不能关闭！", c.Post("/shop/admin/sale/order_view.aspx?act=orderClose", new Dictionary<string, string> { { "hfKey", orderID }, { "reason", "缺货" } }));
+            Assert.Equal("ok", c.Post("/shop/admin/sale/order_view.aspx?act=orderFinish", key));
+            Assert.Contains("订单签收", c.Get("/shop/admin/sale/order_view.aspx?orderID=" + orderID));
+
+            Assert.Equal("ok", c.Post("/shop/admin/sale/order_view.aspx?act=orderClose", new Dictionary<string, string> { { "hfKey", other }, { "reason", "缺货" } }));
+            Assert.Contains("关闭订单", c.Get("/shop/admin/sale/order_view.aspx?orderID=" + other));
+            Assert.Contains("退单申请不存在", c.Get("/shop/admin/sale/refund_money.aspx?refundID=999999"));
+        }
+
+        [Fact]
+        public void Queries_count_todays_orders_and_rank_products()
+        {
+            var member = ShopFrontTests.Member();
+            member.Get("/shop/shoppingcart.aspx?act=clearCart");
+            ShopFrontTests.PlaceOrder(member);
+            var c = Admin();
+            string today = DateTime.Today.ToString("MM.dd");
+            string byDay = c.Get("/shop/admin/query/ordercount_stat_byday.aspx");
+            Assert.Contains("<td>" + today + "</td>", byDay);
+            Assert.DoesNotContain("<td>" + today + "</td><td>0</td>", byDay);
+            Assert.Contains("帆布袋", Callback(c, "/shop/admin/query/product_salerank_list.aspx"));
+            Assert.Contains("商城会员", Callback(c, "/shop/admin/query/member_consumerank_list.aspx"));
+        }
+
+        [Fact]
+        public void Refresh_writes_the_navigation_and_product_menus()
+        {
+            var c = Admin();
+            string page = c.Get("/shop/admin/sysmanage/refresh_site.aspx");
+            string done = c.PostBack("/shop/admin/sysmanage/refresh_site.aspx", page, new Dictionary<string, string> { { "btnRefreshSite", "刷新网站" } });
+            Assert.Contains("刷新网站主导航成功", done);
+            Assert.Contains("刷新商品主菜单成功", done);
+            Assert.Contains("刷新网站首页成功", done);
+            Assert.Contains("纯棉T恤", new SiteClient().Get("/shop/default.html"));
+        }
+    }
+}

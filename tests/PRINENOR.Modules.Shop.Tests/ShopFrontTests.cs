@@ -1,0 +1,102 @@
+using System.Collections.Generic;
+using System.Net;
+using System.Text.RegularExpressions;
+using PRINENOR.Tests;
+using Xunit;
+
+namespace PRINENOR.Modules.Shop.Tests
+{
+    /// <summary>
+    /// The standard shop front (044) on the running site, as a shopper: browse, search, a shop, a product,
+    /// the cart (two items) and settling an order (refused without an address; then placed, unpaid).
+    /// </summary>
+    public class ShopFrontTests
+    {
+        internal static SiteClient Member()
+        {
+            var c = new SiteClient();
+            string page = c.Get("/shop/member_login.aspx");
+            c.PostBack("/shop/member_login.aspx", page, new Dictionary<string, string> { { "txtMobileNo", "13800000000" }, { "txtPassword", "123456" }, { "btnSubmit", "登录" } });
+            Assert.Equal(HttpStatusCode.Found, c.Status);
+            return c;
+        }
+
+        /// <summary>Puts two items in the member's cart and settles: returns the new order's ID.</summary>
+        internal static string PlaceOrder(SiteClient c)
+        {
+            Assert.StartsWith("ok|", c.Post("/shop/product_addtocart.aspx", new Dictionary<string, string> { { "productID", "1" }, { "quantity", "1" }, { "SKUID", "1_1" } }));
+            Assert.StartsWith("ok|", c.Post("/shop/product_addtocart.aspx", new Dictionary<string, string> { { "productID", "2" }, { "quantity", "2" }, { "SKUID", "" } }));
+            c.Get("/shop/settle.aspx");
+            string saved = c.Post("/shop/settle.aspx?act=save", Address(new Dictionary<string, string>()));
+            Assert.StartsWith("ok|", saved);
+            return saved.Substring(3).Trim();
+        }
+
+        internal static Dictionary<string, string> Address(Dictionary<string, string> form)
+        {
+            form["payment"] = "99"; form["shippingWay"] = "1"; form["txtName"] = "张三"; form["txtMobileNo"] = "13800000000"; form["txtPhone"] = "";
+            form["invoice"] = "0"; form["txtInvoiceInfo"] = ""; form["txtCustomerMsg"] = ""; form["txtAddress"] = "中山路1号";
+            form["province1"] = "110000|北京市"; form["city1"] = "110100|北京市"; form["zone1"] = "110101|东城区";
+            return form;
+        }
+
+        [Fact]
+        public void Browse_search_and_view_a_shop_and_a_product()
+        {
+            var c = new SiteClient();
+            string list = c.Get("/shop/product_list.aspx?categoryID=1");
+            Assert.Contains("纯棉T恤", list);
+            Assert.Contains("帆布袋", list);
+            string found = c.Get("/shop/product_search.aspx?keywords=" + WebUtility.UrlEncode("帆布"));
+            Assert.Contains("帆布袋", found);
+            Assert.DoesNotContain("纯棉T恤", found);
+            Assert.Contains("总店", c.Get("/shop/shop_view.aspx?shopcode=001"));
+            string product = c.Get("/shop/product_view.aspx?productID=1");
+            Assert.Contains("纯棉T恤", product);
+            Assert.Contains("value=\"1_2\"", product);
+            Assert.Contains("\"Sale_Price\":\"65.00\"", c.Post("/shop/product_view.aspx?act=getSKUInfo", new Dictionary<string, string> { { "ProductID", "1" }, { "SKUID", "1_2" } }));
+        }
+
+        [Fact]
+        public void Two_items_in_the_cart_then_settle_refused_without_address_then_placed_unpaid()
+        {
+            var c = Member();
+            c.Get("/shop/shoppingcart.aspx?act=clearCart");
+            Assert.StartsWith("ok|1|", c.Post("/shop/product_addtocart.aspx", new Dictionary<string, string> { { "productID", "1" }, { "quantity", "1" }, { "SKUID", "1_2" } }));
+            Assert.StartsWith("ok|2|", c.Post("/shop/product_addtocart.aspx", new Dictionary<string, string> { { "productID", "2" }, { "quantity", "2" }, { "SKUID", "" } }));
+            string cart = c.Get("/shop/shoppingcart.aspx");
+            Assert.Contains("纯棉T恤", cart);
+            Assert.Contains("￥115.00", cart);
+
+            Assert.Contains("货到付款", c.Get("/shop/settle.aspx"));
+            var noAddress = Address(new Dictionary<string, string>());
+            noAddress.Remove("province1"); noAddress["txtAddress"] = "";
+            Assert.Equal("01|收货地址：省份 不能为空！", c.Post("/shop/settle.aspx?act=save", noAddress));
+
+            Assert.Contains("\"orderCharges\":\"125.00\"", c.Post("/shop/settle.aspx?act=caculateFreight", new Dictionary<string, string> { { "shippingWayID", "1" } }));
+            string saved = c.Post("/shop/settle.aspx?act=save", Address(new Dictionary<string, string>()));
+            Assert.StartsWith("ok|", saved);
+            string suc = c.Get("/shop/settle_suc.aspx?orderID=" + saved.Substring(3));
+            Assert.Contains("未支付", suc);
+            Assert.Contains("￥125.00", suc);
+            Assert.Contains("\"itemCount\":0", c.Get("/shop/get_shoppingcartInfo.aspx"));
+        }
+
+        [Fact]
+        public void Cart_rules_stock_quantity_and_sign_in()
+        {
+            Assert.Equal("NOTLOGIN", new SiteClient().Post("/shop/product_addtocart.aspx", new Dictionary<string, string> { { "productID", "2" }, { "quantity", "1" } }));
+            var c = Member();
+            Assert.Equal("库存不足！", c.Post("/shop/product_addtocart.aspx", new Dictionary<string, string> { { "productID", "1" }, { "quantity", "100000" }, { "SKUID", "1_1" } }));
+            c.Get("/shop/shoppingcart.aspx?act=clearCart");
+            c.Post("/shop/product_addtocart.aspx", new Dictionary<string, string> { { "productID", "2" }, { "quantity", "1" }, { "SKUID", "" } });
+            string item = Regex.Match(c.Get("/shop/shoppingcart.aspx"), @"cartAct\('removeProduct', (\d+)\)").Groups[1].Value;
+            Assert.Equal("库存不足！", c.Post("/shop/shoppingcart.aspx?act=updateQuantity", new Dictionary<string, string> { { "carItemID", item }, { "quantity", "100000" } }));
+            Assert.Equal("购买数量必须大于0！", c.Post("/shop/shoppingcart.aspx?act=updateQuantity", new Dictionary<string, string> { { "carItemID", item }, { "quantity", "0" } }));
+            Assert.Equal("ok", c.Post("/shop/shoppingcart.aspx?act=updateQuantity", new Dictionary<string, string> { { "carItemID", item }, { "quantity", "3" } }));
+            Assert.Contains("\"itemCount\":3", c.Get("/shop/get_shoppingcartInfo.aspx"));
+            Assert.Equal("ok", c.Post("/shop/shoppingcart.aspx?act=removeProduct", new Dictionary<string, string> { { "carItemID", item } }));
+            Assert.Contains("\"itemCount\":0", c.Get("/shop/get_shoppingcartInfo.aspx"));
+        }
+    }
+}
