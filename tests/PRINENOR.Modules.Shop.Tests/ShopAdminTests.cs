@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
+using System.Text.RegularExpressions;
 using PRINENOR.Tests;
 using Xunit;
+
+// the front and admin tests shop with the same member's cart
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace PRINENOR.Modules.Shop.Tests
 {
@@ -20,10 +24,10 @@ namespace PRINENOR.Modules.Shop.Tests
         }
 
         /// <summary>A list page's client callback (doCallBack('PageTo||1')): the rendered rows.</summary>
-        static string Callback(SiteClient c, string path)
+        static string Callback(SiteClient c, string path, string param = "PageTo||1")
         {
             string page = c.Get(path);
-            return c.PostBack(path, page, new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", "PageTo||1" } });
+            return c.PostBack(path, page, new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", param } });
         }
 
         [Fact]
@@ -50,21 +54,24 @@ namespace PRINENOR.Modules.Shop.Tests
         {
             var c = Admin();
             string begin = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm"), end = DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm");
-            var promotion = new Dictionary<string, string> { { "hfActivityType", "01" }, { "txtActivityName", "满千九折" }, { "txtActivityBeginDate", begin },
+            string name = "满千九折" + DateTime.Now.Ticks;
+            var promotion = new Dictionary<string, string> { { "hfActivityType", "01" }, { "txtActivityName", name }, { "txtActivityBeginDate", begin },
                 { "txtActivityEndDate", end }, { "txtActivityDesc", "" }, { "rblActivityStatus", "1" }, { "txtAmount", "1000" }, { "txtDiscount", "9" } };
             Assert.Equal("ok", c.Post("/shop/admin/operation/promotion_activity_edit_01.aspx?act=add", promotion));
             promotion["txtActivityEndDate"] = begin;
             Assert.Contains("01|", c.Post("/shop/admin/operation/promotion_activity_edit_01.aspx?act=add", promotion));
-            Assert.Contains("满千九折", Callback(c, "/shop/admin/operation/promotion_activity_editlist.aspx"));
+            string id = Regex.Match(Callback(c, "/shop/admin/operation/promotion_activity_editlist.aspx"), @"activityID=(\d+)"">" + name).Groups[1].Value;
 
             var member = ShopFrontTests.Member();
             member.Get("/shop/shoppingcart.aspx?act=clearCart");
-            member.Post("/shop/product_addtocart.aspx", new Dictionary<string, string> { { "productID", "2" }, { "quantity", "40" }, { "SKUID", "" } });
-            Assert.Contains("优惠：￥100.00", member.Get("/shop/settle.aspx"));
+            member.Post("/shop/product_addtocart.aspx", new Dictionary<string, string> { { "productID", "1" }, { "quantity", "16" }, { "SKUID", "1_2" } });
+            Assert.Contains("优惠：￥104.00", member.Get("/shop/settle.aspx"));
             member.Get("/shop/shoppingcart.aspx?act=clearCart");
+            Assert.Contains("更新成功 1 条", Callback(c, "/shop/admin/operation/promotion_activity_editlist.aspx", "Disable|" + id + "$" + id + "|1"));
 
+            DateTime slot = new DateTime(2030, 1, 1).AddHours(DateTime.Now.Ticks / TimeSpan.TicksPerSecond % 1000000);
             var flash = new Dictionary<string, string> { { "txtProduct_hiddenValue", "2" }, { "txtTotalQuantity", "10" }, { "txtPrice", "19.90" }, { "txtLimitQuantity", "1" },
-                { "txtActivityBeginDate", begin }, { "txtActivityEndDate", end }, { "txtActivityDesc", "" }, { "rblActivityStatus", "1" } };
+                { "txtActivityBeginDate", slot.ToString("yyyy-MM-dd HH:mm") }, { "txtActivityEndDate", slot.AddMinutes(30).ToString("yyyy-MM-dd HH:mm") }, { "txtActivityDesc", "" }, { "rblActivityStatus", "1" } };
             Assert.Equal("ok", c.Post("/shop/admin/operation/flash_activity_edit.aspx?act=add", flash));
             Assert.Contains("该商品在这段时间内已有抢购活动", c.Post("/shop/admin/operation/flash_activity_edit.aspx?act=add", flash));
             Assert.Contains("19.90", Callback(c, "/shop/admin/operation/flashsale_activity_editlist.aspx"));
