@@ -19,7 +19,7 @@ namespace PRINENOR.Utils
         /// <param name="mode">缩放方式（空时按比例）</param>
         public static void CreateThumPic(string srcPath, string destPath, int width, int height, string fileExtension, string mode)
         {
-            using (Image src = Image.FromFile(srcPath))
+            using (Image src = Image.FromFile(NativePath(srcPath)))
             {
                 double scale = Math.Min(1.0, Math.Min((double)width / src.Width, (double)height / src.Height));
                 int w = Math.Max(1, (int)(src.Width * scale));
@@ -59,7 +59,7 @@ namespace PRINENOR.Utils
         public static void ImageWaterMarkPic(Image image, string destPath, string watermarkFile, int position, int quality, int transparency)
         {
             using (image)
-            using (Image mark = Image.FromFile(watermarkFile))
+            using (Image mark = Image.FromFile(NativePath(watermarkFile)))
             using (Bitmap bmp = new Bitmap(image))
             using (Graphics g = Graphics.FromImage(bmp))
             {
@@ -86,8 +86,17 @@ namespace PRINENOR.Utils
             return new PointF(Math.Max(0, x), Math.Max(0, y));
         }
 
+        /// <summary>
+        /// The pages build paths with "\\"; GDI+ takes the path as it is (no IOMAP), so on Unix the separators are turned.
+        /// </summary>
+        private static string NativePath(string path)
+        {
+            return Path.DirectorySeparatorChar == '/' ? path.Replace('\\', '/') : path;
+        }
+
         private static void Save(Image image, string path, string fileExtension)
         {
+            path = NativePath(path);
             string dir = Path.GetDirectoryName(path);
             if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
             string ext = (fileExtension ?? "").TrimStart('.').ToLowerInvariant();

@@ -50,6 +50,44 @@ namespace PRINENOR.Modules.Shop.Tests
         }
 
         [Fact]
+        public void Product_image_uploaded_added_listed_and_shown()
+        {
+            var c = Admin();
+            string uploaded;
+            using (var http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { CookieContainer = c.Cookies }))
+            using (var form = new System.Net.Http.MultipartFormDataContent())
+            {
+                var file = new System.Net.Http.ByteArrayContent(Png());
+                file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("image/png");
+                form.Add(new System.Net.Http.StringContent("p.png"), "name");
+                form.Add(file, "file", "p.png");
+                uploaded = http.PostAsync(SiteClient.BaseUrl + "/shop/admin/commodity/product_edit_uploadimage.ashx", form).Result.Content.ReadAsStringAsync().Result;
+            }
+            string name = Regex.Match(uploaded, "\"fileName\" : \"([^\"]+)\"").Groups[1].Value;
+            Assert.EndsWith(".png", name);
+            Assert.Equal("ok", c.Post("/shop/admin/commodity/product_edit_uploadimage.aspx?act=add", new Dictionary<string, string> { { "hfKey", "2" }, { "hfUploadedFiles", name } }));
+            Assert.Contains(name, c.Get("/shop/admin/commodity/product_image_editlist.aspx?productID=2"));
+            Assert.Equal(HttpStatusCode.OK, Status(c, "/shop/images/product/s/" + name));
+        }
+
+        static HttpStatusCode Status(SiteClient c, string path)
+        {
+            c.Get(path);
+            return c.Status;
+        }
+
+        /// <summary>A 2x2 PNG drawn with System.Drawing.</summary>
+        static byte[] Png()
+        {
+            using (var bmp = new System.Drawing.Bitmap(2, 2))
+            using (var ms = new System.IO.MemoryStream())
+            {
+                bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                return ms.ToArray();
+            }
+        }
+
+        [Fact]
         public void Promotion_discount_applies_at_settle_and_flash_sale_is_added()
         {
             var c = Admin();
