@@ -10,7 +10,7 @@
 <body>
     <form id="Form1" runat="server">
         <prn:TextBox ID="txtActivityName" runat="server" />
-        <prn:TextBox ID="txtProduct" runat="server" />
+        商品ID：<prn:TextBox ID="txtProduct" runat="server" onchange="document.getElementById('txtProduct_hiddenValue').value = this.value;" />
         <asp:HiddenField ID="txtProduct_hiddenValue" runat="server" />
         <asp:HiddenField ID="txtProduct_CustomParms" runat="server" />
         <prn:TextBox ID="txtTotalQuantity" runat="server" />
@@ -25,6 +25,24 @@
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
+        <input type="button" value="保存" onclick="savePage('')" />
+        <script type="text/javascript">
+            function savePage(act) {
+                var f = document.forms[0], parts = [];
+                for (var i = 0; i < f.elements.length; i++) {
+                    var e = f.elements[i];
+                    if (!e.name || e.name.indexOf('__') == 0 || ((e.type == 'radio' || e.type == 'checkbox') && !e.checked)) continue;
+                    parts.push(encodeURIComponent(e.name) + '=' + encodeURIComponent(e.value));
+                }
+                var key = document.getElementById('hfKey');
+                if (!act) act = key && key.value ? 'update' : 'add';
+                var xhr = new XMLHttpRequest();
+                xhr.open('POST', location.pathname + '?act=' + act, false);
+                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                xhr.send(parts.join('&'));
+                alert(xhr.responseText == 'ok' || xhr.responseText.indexOf('ok|') == 0 ? '保存成功' : xhr.responseText);
+            }
+        </script>
     </form>
 </body>
 </html>
