@@ -189,5 +189,7 @@ INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "Privil
   (4347, 4340, 43, '会员消费排行', '商城-会员消费排行', '/shop/admin/query/member_consumerank_list.aspx', '', '2', 3),
   (4350, 0, 43, '设置', '商城-设置', '', 'icon-setting', '1', 6),
   (4351, 4350, 43, '商城设置', '商城-商城设置', '/shop/admin/basic/system_config.aspx', '', '1', 1),
-  (4352, 4350, 43, '刷新网站', '商城-刷新网站', '/shop/admin/sysmanage/refresh_site.aspx', '', '1', 2)
+  (4352, 4350, 43, '刷新网站', '商城-刷新网站', '/shop/admin/sysmanage/refresh_site.aspx', '', '1', 2),
+  (4353, 4350, 43, '导航菜单', '商城-导航菜单', '/shop/admin/cm/navmenuitem_editlist.aspx', '', '1', 3),
+  (4323, 4320, 43, '热门搜索词', '商城-热门搜索词', '/shop/admin/operation/hotkeywords_editlist.aspx', '', '1', 3)
 ON CONFLICT DO NOTHING;
