@@ -1325,3 +1325,65 @@ INSERT INTO "va_Shop_Dict" ("Shop_Code", "Shop_Name", "Shop_Phone", "Shop_Addres
   SELECT '001', '总店', '', '', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Shop_Dict" WHERE "Shop_Code" = '001');
 INSERT INTO "va_Member_Level_Dict" ("Level_Code", "Level_Name", "Level_Value", "Is_Default", "Status")
   SELECT '01', '普通会员', 1, '1', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Member_Level_Dict" WHERE "Level_Code" = '01');
+
+-- 消费明细的查询（018 DataAccess.Consume.ChargeItem 的列表、计数、合计）：明细连同其单据主表的列；
+-- 明细自己的金额与结账标志改名为 ItemCosts、ItemCharges、ItemDiscounts、Item_Settle_Account_Flag（ChargeMaster.GetChargeItems 读这些名字）
+CREATE OR REPLACE VIEW "va_Charge_Items_View" AS
+SELECT I."RID", I."MasterID", I."Item_Category", I."Item_Type", I."Item_Name", I."Item_Code", I."Unit", I."Price", I."Quantity",
+       I."Costs" AS "ItemCosts", I."Charges" AS "ItemCharges", I."Discounts" AS "ItemDiscounts", I."Discount_Desc",
+       I."Waiter_Name", I."Waiter_Code", I."Settle_Account_Flag" AS "Item_Settle_Account_Flag", I."Certificate_No",
+       M."BizNo", M."MemberID", M."Name", M."CardNo", M."MobileNo", M."Charge_Biz_Type", M."Operate_Date", M."Charges",
+       M."Donate_Points", M."PayType_Desc", M."Shop_Name", M."Remark", M."Customer_Type", M."Costs", M."Discounts", M."PayAmount",
+       M."Settle_Account_Flag", M."Operator_Code", M."Operator_Name", M."Shop_Code", M."Bill_Status", M."Bill_Type",
+       M."BCX_BizNo", M."CX_BizNo", M."Charge_ID"
+FROM "va_Charge_Items" I INNER JOIN "va_Charge_Master" M ON I."MasterID" = M."Charge_ID";
+
+-- 业务通知模板（basic/system_biztransaction_notify_template_edit 编辑，notification/biztransaction_notify 套用）：
+-- 初值为 biztransaction_notify.aspx.cs 中各通知的内置文本
+INSERT INTO "va_SMS_Notification_Templates" ("Template_Key", "Template_Value") VALUES
+  ('MEMBER_CHANGECARD_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店办理了补卡业务，新卡号为：{NewCardNo}，特此通知！--{CompanyName}{ShopName}'),
+  ('MEMBER_CHANGELEVEL_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}由【{OldLevelName}】变更为【{NewLevelName}】，特此通知！--{CompanyName}{ShopName}'),
+  ('MEMBER_FREEZE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您的会员卡于{DateTime}被挂失，特此通知！--{CompanyName}{ShopName}'),
+  ('MEMBER_UNFREEZE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您的会员卡于{DateTime}被取消挂失，特此通知！--{CompanyName}{ShopName}'),
+  ('WALLETCHARGE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店充值{PayAmount}元，赠送{DonateAmount}元，合计充值{ChargeAmount}元，当前账户余额为：{AccountBalance}，感谢您对本店的支持！--{CompanyName}{ShopName}'),
+  ('WALLETWITHDRAW_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店提现{WithdrawAmount}元，当前账户余额为：{AccountBalance}，特此通知！--{CompanyName}{ShopName}'),
+  ('CONSUMECHARGE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店消费{ConsumeAmount}元（付款方式：{PayTypeName}），赠送积分{DonatePoints}分，当前账户余额为：{AccountBalance}，当前积分为：{AccountPoints}，感谢您对本店的支持！--{CompanyName}{ShopName}'),
+  ('CONSUME_POINTCARD_CHARGE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店进行了划次消费（计次卡：{PointCardName}，划次数量：{PointCardConsumeQuantity}），赠送积分{DonatePoints}分，当前积分为：{AccountPoints}，感谢您对本店的支持！--{CompanyName}{ShopName}'),
+  ('CONSUME_POINT_CHARGE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店进行了划次消费，赠送积分{DonatePoints}分，当前账户余额为：{AccountBalance}，当前积分为：{AccountPoints}，感谢您对本店的支持！--{CompanyName}{ShopName}'),
+  ('CONSUME_SIMPLE_CHARGE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店消费{ConsumeAmount}元（付款方式：{PayTypeName}），赠送积分{DonatePoints}分，当前积分为：{AccountPoints}，感谢您对本店的支持！--{CompanyName}{ShopName}'),
+  ('DONATE_CHARGEITEM_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，我店于{DateTime}赠送给您：{DonateItemsDesc}，期待您的再次光临！--{CompanyName}{ShopName}'),
+  ('DONATE_GIFT_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，我店于{DateTime}赠送给您礼品：{DonateItemsDesc}，期待您的再次光临！--{CompanyName}{ShopName}'),
+  ('DONATE_POINT_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，我店于{DateTime}赠送给您{DonatePoints}个积分，当前积分为：{AccountPoints}，期待您的再次光临！--{CompanyName}{ShopName}'),
+  ('DONATE_VOUCHER_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，我店于{DateTime}赠送给您1张面值为{VoucherFaceValue}元的代金券，有效期为：{VoucherExpireDate}，期待您的再次光临！--{CompanyName}{ShopName}'),
+  ('GIFTEXCHANGE_NOTIFICATION_MSG', '尊敬的会员{MemberName}，您好，您于{DateTime}在我店进行了礼品兑换，兑换清单：{ExchangeItemsDesc}，共花费{CostPoints}个积分，当前剩余积分为：{AccountPoints}分，期待您的再次光临！--{CompanyName}{ShopName}')
+ON CONFLICT DO NOTHING;
+
+-- 消费单的支付明细连同其单据的列（018 DataAccess.Consume.ChargeMaster.GetPaymentDataList；日结按门店、操作员、结账标志取）
+CREATE OR REPLACE VIEW "va_Charge_Payments_View" AS
+SELECT P."RID", P."MasterID", P."PayType_Code", P."PayType_Name", P."PayAmount", P."Certificate_No",
+       M."BizNo", M."MemberID", M."CardNo", M."Charge_Biz_Type", M."Operate_Date", M."Customer_Type", M."Settle_Account_Flag",
+       M."Operator_Code", M."Operator_Name", M."Shop_Code", M."Bill_Status", M."Bill_Type", M."Charge_ID"
+FROM "va_Charge_Payments" P INNER JOIN "va_Charge_Master" M ON P."MasterID" = M."Charge_ID";
+
+-- 入库、出库类型（Enums.ChargeItemInClass / ChargeItemOutClass / GiftInClass / GiftOutClass 所列的代码与名称）；
+-- 自动入出库的类型（初始、撤单入库，销售、兑换、订购出库）不在入出库单的下拉中（Is_Show=0）
+INSERT INTO "va_ChargeItem_In_Class_Dict" ("Class_Code", "Class_Name", "Is_SysDefine", "Is_Show", "Input_Code") VALUES
+  ('01', '初始入库', '1', '0', 'CSRK'), ('02', '采购入库', '1', '1', 'CGRK'), ('03', '撤单入库', '1', '0', 'CDRK'),
+  ('04', '赠送入库', '1', '1', 'ZSRK'), ('05', '盘盈入库', '1', '1', 'PYRK'), ('06', '校正入库', '1', '1', 'JZRK'),
+  ('99', '其它入库', '1', '1', 'QTRK');
+INSERT INTO "va_ChargeItem_Out_Class_Dict" ("Class_Code", "Class_Name", "Is_SysDefine", "Is_Show", "Input_Code") VALUES
+  ('01', '销售出库', '1', '0', 'XSCK'), ('02', '返厂出库', '1', '1', 'FCCK'), ('03', '报损出库', '1', '1', 'BSCK'),
+  ('04', '盘亏出库', '1', '1', 'PKCK'), ('05', '赠送出库', '1', '1', 'ZSCK'), ('99', '其它出库', '1', '1', 'QTCK');
+INSERT INTO "va_Gift_In_Class_Dict" ("Class_Code", "Class_Name", "Is_SysDefine", "Is_Show", "Input_Code") VALUES
+  ('01', '初始入库', '1', '0', 'CSRK'), ('02', '采购入库', '1', '1', 'CGRK'), ('03', '撤单入库', '1', '0', 'CDRK'),
+  ('04', '赠送入库', '1', '1', 'ZSRK'), ('05', '盘盈入库', '1', '1', 'PYRK'), ('06', '校正入库', '1', '1', 'JZRK'),
+  ('99', '其它入库', '1', '1', 'QTRK');
+INSERT INTO "va_Gift_Out_Class_Dict" ("Class_Code", "Class_Name", "Is_SysDefine", "Is_Show", "Input_Code") VALUES
+  ('01', '兑换出库', '1', '0', 'DHCK'), ('02', '返厂出库', '1', '1', 'FCCK'), ('03', '报损出库', '1', '1', 'BSCK'),
+  ('04', '盘亏出库', '1', '1', 'PKCK'), ('05', '赠送出库', '1', '1', 'ZSCK'), ('09', '订购出库', '1', '0', 'DGCK'),
+  ('99', '其它出库', '1', '1', 'QTCK');
+
+-- 会员列表（018 DataAccess.Member.GetMemberDataList）：会员的列连同其级别名称
+CREATE OR REPLACE VIEW "va_Member_List_View" AS
+SELECT M.*, (SELECT MIN(L."Level_Name") FROM "va_Member_Level_Dict" L WHERE L."Level_Code" = M."Level_Code") AS "Level_Name"
+FROM "va_Member_BasicInfo" M;

@@ -41,7 +41,10 @@ CREATE TABLE IF NOT EXISTS "va_Shop_Order_Items" (
   "RID" serial PRIMARY KEY, "Order_ID" int, "SKU_ID" varchar(50), "SKU" varchar(100), "SKU_Content" varchar(300), "Product_Category" varchar(50),
   "Product_ID" int, "Product_Code" varchar(50), "Product_Name" varchar(200), "Unit" varchar(20), "Price" numeric(18,2), "Quantity" numeric(18,2),
   "Costs" numeric(18,2), "Discounts" numeric(18,2), "Charges" numeric(18,2), "Discount_Desc" varchar(200), "Weight" numeric(18,2),
-  "Product_Image" varchar(200), "Activity_ID" int DEFAULT 0, "Activity_Type" varchar(10));
+  "Product_Image" varchar(200), "Activity_ID" int DEFAULT 0, "Activity_Type" varchar(10),
+  -- the columns 007's member order list reads (db/z007_member.sql)
+  "Item_Type" varchar(10), "Item_Category" varchar(50), "Item_Code" varchar(50), "Item_Name" varchar(200), "Amount" numeric(18,2),
+  "Item_Pic" varchar(500));
 CREATE TABLE IF NOT EXISTS "va_Shop_Order_PayLogs" (
   "RID" serial PRIMARY KEY, "Order_ID" int, "PayType_Code" varchar(50), "PayType_Name" varchar(100), "Pay_Amount" numeric(18,2),
   "Pay_Date" timestamp, "PaymentPlat_Trade_No" varchar(100));

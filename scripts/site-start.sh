@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Builds the site's web projects, starts PostgreSQL + the SQL Server stand-in (scripts/db-start.sh),
 # fastcgi-mono-server4 on the site root and nginx in front of it, and prints the login page's address.
-#   SITE_PORT (8080)  FCGI_PORT (9000)  SITE_RUN (<repo>/.run/site)   A second run restarts everything.
+#   SITE_PORT (8080)  FCGI_PORT (9000)  SITE_RUN (<repo>/.run/site)  SMS_PORT (1880, see db-start.sh)   A second run restarts everything.
 set -euo pipefail
 ROOT="$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)"
 SITE="$ROOT/site"
@@ -12,7 +12,10 @@ mkdir -p "$RUN" "$SITE/bin"
 
 # stop what a previous run started
 for p in fastcgi nginx; do
-  if [ -f "$RUN/$p.pid" ]; then kill "$(cat "$RUN/$p.pid")" 2>/dev/null || true; rm -f "$RUN/$p.pid"; fi
+  if [ -f "$RUN/$p.pid" ]; then
+    pid="$(cat "$RUN/$p.pid")"; kill "$pid" 2>/dev/null || true; rm -f "$RUN/$p.pid"
+    for i in $(seq 1 50); do kill -0 "$pid" 2>/dev/null || break; sleep 0.2; done   # its port is free again
+  fi
 done
 
 # build; every assembly of the web projects (with what they reference) goes into site/bin
@@ -26,9 +29,13 @@ grep -vE '^\s*(#|$)' "$ROOT/scripts/site-map.txt" | while read -r url src; do
   mkdir -p "$(dirname "$SITE/$url")"
   ln -sfnT "$ROOT/$src" "$SITE/$url"
 done
+# folders the portal admin writes its templates and pictures into
+mkdir -p "$SITE/portal/templates" "$SITE/portal/temptemplates" "$SITE/portal/images"
 
 # database; the site's connection string names the stand-in's port (TDS_PORT, default 1433)
 sed -i -E "s/(Data Source=[^,;]+,)[0-9]+/\1${TDS_PORT:-1433}/" "$SITE/yingsmember.config" "$SITE/web.config"
+# the SMS gateway stand-in's port (SMS_PORT, default 1880) in the Aliyun SDK stand-in's endpoint
+sed -i -E "s#(http://127\.0\.0\.1:)[0-9]+(/aliyun/)#\1${SMS_PORT:-1880}\2#" "$SITE/web.config"
 if [ -x "$ROOT/scripts/db-start.sh" ]; then "$ROOT/scripts/db-start.sh"; fi
 
 # mono (fastcgi) and nginx, as root, pid/log/temp files in $RUN

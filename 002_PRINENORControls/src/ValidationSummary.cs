@@ -1,7 +1,9 @@
+using System.Web.UI.WebControls;
+
 namespace PRINENOR.Controls
 {
     /// <summary>
-    /// 表单验证摘要（页面以 prn:ValidationSummary 使用），即 ASP.NET 的 ValidationSummary。
+    /// 验证汇总控件：网页以 prn:ValidationSummary 引用（asp:ValidationSummary 的同名控件）
     /// </summary>
     public class ValidationSummary : System.Web.UI.WebControls.ValidationSummary
     {

@@ -7,101 +7,132 @@ using System.IO;
 namespace PRINENOR.Utils
 {
     /// <summary>
-    /// 图片处理：缩略图、文字水印与图片水印。
-    /// 水印位置 position 按九宫格：1 左上、2 上中、3 右上、4 左中、5 正中、6 右中、7 左下、8 下中、9 右下。
+    /// 图片处理：缩略图与水印。水印位置取值：1 左、3 下、5 上、7 右、9 中心（其他值按“下”）。
     /// </summary>
-    public static partial class PicOpr
+    public static class PicOpr
     {
-        /// <summary>
-        /// 生成缩略图：按比例缩放到不超过 width×height，保存为 destPath
-        /// </summary>
-        /// <param name="fileExtension">原图扩展名（决定保存格式）</param>
-        /// <param name="mode">缩放方式（空时按比例）</param>
-        public static void CreateThumPic(string srcPath, string destPath, int width, int height, string fileExtension, string mode)
+        private static ImageFormat FormatOf(string ext)
         {
-            using (Image src = Image.FromFile(NativePath(srcPath)))
+            switch ((ext ?? string.Empty).ToLower().TrimStart('.'))
+            {
+                case "gif": return ImageFormat.Gif;
+                case "png": return ImageFormat.Png;
+                case "bmp": return ImageFormat.Bmp;
+                default: return ImageFormat.Jpeg;
+            }
+        }
+
+        /// <summary>
+        /// 生成缩略图：按原图比例缩到不超过 width×height（不放大），以扩展名 ext 对应的格式保存到 destFile
+        /// </summary>
+        public static void CreateThumPic(string srcFile, string destFile, int width, int height, string ext, string mode)
+        {
+            using (Image src = Load(srcFile))
             {
                 double scale = Math.Min(1.0, Math.Min((double)width / src.Width, (double)height / src.Height));
-                int w = Math.Max(1, (int)(src.Width * scale));
-                int h = Math.Max(1, (int)(src.Height * scale));
-                using (Bitmap bmp = new Bitmap(w, h))
-                using (Graphics g = Graphics.FromImage(bmp))
+                int w = Math.Max(1, (int)Math.Round(src.Width * scale));
+                int h = Math.Max(1, (int)Math.Round(src.Height * scale));
+                using (Bitmap thumb = new Bitmap(w, h))
+                using (Graphics g = Graphics.FromImage(thumb))
                 {
                     g.InterpolationMode = InterpolationMode.HighQualityBicubic;
                     g.Clear(Color.White);
                     g.DrawImage(src, 0, 0, w, h);
-                    Save(bmp, destPath, fileExtension);
+                    using (FileStream fs = File.Create(destFile))
+                    {
+                        thumb.Save(fs, FormatOf(ext));
+                    }
                 }
             }
         }
 
         /// <summary>
-        /// 在图片上加文字水印后保存为 destPath（image 由本方法释放）
+        /// 读入图片（经文件流读取，文件随即释放）
         /// </summary>
-        public static void ImageWaterMarkText(Image image, string destPath, string text, int position, int quality, string fontFamily, int fontSize, Color color)
+        private static Image Load(string file)
         {
-            using (image)
-            using (Bitmap bmp = new Bitmap(image))
-            using (Graphics g = Graphics.FromImage(bmp))
-            using (Font font = new Font(string.IsNullOrEmpty(fontFamily) ? "Arial" : fontFamily, fontSize <= 0 ? 12 : fontSize, GraphicsUnit.Pixel))
-            using (Brush brush = new SolidBrush(color))
+            using (FileStream fs = File.OpenRead(file))
             {
-                SizeF size = g.MeasureString(text ?? "", font);
-                PointF p = Place(bmp.Width, bmp.Height, size.Width, size.Height, position);
-                g.DrawString(text ?? "", font, brush, p);
-                Save(bmp, destPath, Path.GetExtension(destPath));
+                MemoryStream ms = new MemoryStream();
+                fs.CopyTo(ms);
+                ms.Position = 0;
+                return Image.FromStream(ms);
             }
         }
 
-        /// <summary>
-        /// 在图片上加图片水印（透明度 transparency 0-10，10 为不透明）后保存为 destPath（image 由本方法释放）
-        /// </summary>
-        public static void ImageWaterMarkPic(Image image, string destPath, string watermarkFile, int position, int quality, int transparency)
+        private static Point Place(int position, Size image, Size mark)
         {
-            using (image)
-            using (Image mark = Image.FromFile(NativePath(watermarkFile)))
-            using (Bitmap bmp = new Bitmap(image))
-            using (Graphics g = Graphics.FromImage(bmp))
+            int left = (image.Width - mark.Width) / 2, top = image.Height - mark.Height - 10;
+            switch (position)
             {
-                if (mark.Width > bmp.Width || mark.Height > bmp.Height)
-                    throw new ArgumentException("水印图片大于原图", "width");
-                ColorMatrix matrix = new ColorMatrix { Matrix33 = Math.Max(0, Math.Min(10, transparency)) / 10f };
-                using (ImageAttributes attributes = new ImageAttributes())
+                case 1: left = 10; top = (image.Height - mark.Height) / 2; break;
+                case 5: top = 10; break;
+                case 7: left = image.Width - mark.Width - 10; top = (image.Height - mark.Height) / 2; break;
+                case 9: top = (image.Height - mark.Height) / 2; break;
+            }
+            return new Point(Math.Max(0, left), Math.Max(0, top));
+        }
+
+        private static void Save(Image image, string destFile, int quality)
+        {
+            ImageFormat format = FormatOf(System.IO.Path.GetExtension(destFile));
+            ImageCodecInfo codec = Array.Find(ImageCodecInfo.GetImageEncoders(), c => c.FormatID == ImageFormat.Jpeg.Guid);
+            if (format.Equals(ImageFormat.Jpeg) && codec != null)
+            {
+                EncoderParameters parms = new EncoderParameters(1);
+                parms.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)quality);
+                using (FileStream fs = File.Create(destFile))
                 {
-                    attributes.SetColorMatrix(matrix);
-                    PointF p = Place(bmp.Width, bmp.Height, mark.Width, mark.Height, position);
-                    g.DrawImage(mark, new Rectangle((int)p.X, (int)p.Y, mark.Width, mark.Height), 0, 0, mark.Width, mark.Height, GraphicsUnit.Pixel, attributes);
+                    image.Save(fs, codec, parms);
                 }
-                Save(bmp, destPath, Path.GetExtension(destPath));
+            }
+            else
+            {
+                using (FileStream fs = File.Create(destFile))
+                {
+                    image.Save(fs, format);
+                }
             }
         }
 
-        private static PointF Place(float w, float h, float mw, float mh, int position)
+        /// <summary>
+        /// 文字水印：在 image 上写 text 后以质量 quality（1~100）保存到 destFile
+        /// </summary>
+        public static void ImageWaterMarkText(Image image, string destFile, string text, int position, int quality, string fontFamily, int textSize, Color textColor)
         {
-            int col = (Math.Max(1, Math.Min(9, position)) - 1) % 3;
-            int row = (Math.Max(1, Math.Min(9, position)) - 1) / 3;
-            const float margin = 10f;
-            float x = col == 0 ? margin : col == 1 ? (w - mw) / 2 : w - mw - margin;
-            float y = row == 0 ? margin : row == 1 ? (h - mh) / 2 : h - mh - margin;
-            return new PointF(Math.Max(0, x), Math.Max(0, y));
+            using (image)
+            using (Bitmap bmp = new Bitmap(image))
+            {
+                using (Graphics g = Graphics.FromImage(bmp))
+                using (Font font = new Font(fontFamily, textSize, GraphicsUnit.Pixel))
+                using (Brush brush = new SolidBrush(textColor))
+                {
+                    SizeF size = g.MeasureString(text, font);
+                    g.DrawString(text, font, brush, Place(position, bmp.Size, size.ToSize()));
+                }
+                Save(bmp, destFile, quality);
+            }
         }
 
         /// <summary>
-        /// The pages build paths with "\\"; GDI+ takes the path as it is (no IOMAP), so on Unix the separators are turned.
+        /// 图片水印：把 watermarkFile 以透明度 opacity（0~10，10 为不透明）画到 image 上后保存到 destFile
         /// </summary>
-        private static string NativePath(string path)
+        public static void ImageWaterMarkPic(Image image, string destFile, string watermarkFile, int position, int quality, int opacity)
         {
-            return Path.DirectorySeparatorChar == '/' ? path.Replace('\\', '/') : path;
-        }
-
-        private static void Save(Image image, string path, string fileExtension)
-        {
-            path = NativePath(path);
-            string dir = Path.GetDirectoryName(path);
-            if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
-            string ext = (fileExtension ?? "").TrimStart('.').ToLowerInvariant();
-            ImageFormat format = ext == "png" ? ImageFormat.Png : ext == "gif" ? ImageFormat.Gif : ext == "bmp" ? ImageFormat.Bmp : ImageFormat.Jpeg;
-            image.Save(path, format);
+            using (image)
+            using (Bitmap bmp = new Bitmap(image))
+            using (Image mark = Load(watermarkFile))
+            {
+                using (Graphics g = Graphics.FromImage(bmp))
+                using (ImageAttributes attrs = new ImageAttributes())
+                {
+                    ColorMatrix matrix = new ColorMatrix { Matrix33 = Math.Max(0, Math.Min(10, opacity)) / 10f };
+                    attrs.SetColorMatrix(matrix);
+                    Point p = Place(position, bmp.Size, mark.Size);
+                    g.DrawImage(mark, new Rectangle(p, mark.Size), 0, 0, mark.Width, mark.Height, GraphicsUnit.Pixel, attrs);
+                }
+                Save(bmp, destFile, quality);
+            }
         }
     }
 }

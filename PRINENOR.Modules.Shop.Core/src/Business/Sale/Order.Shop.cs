@@ -102,24 +102,9 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
             return orders.GetDataList(sqlFilter, orderBy);
         }
 
-        public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
-        {
-            return orders.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-        }
-
         public DataTable GetTopXDataList(int topN, string sqlFilter, string orderBy)
         {
             return orders.GetDataList(topN, sqlFilter, orderBy);
-        }
-
-        public int GetDataListCnt(string sqlFilter)
-        {
-            return orders.GetDataListCnt(sqlFilter);
-        }
-
-        public DataTable GetOrderItemDataList(string sqlFilter, string orderBy)
-        {
-            return orderItems.GetDataList(sqlFilter, orderBy);
         }
 
         /// <summary>
