@@ -6,7 +6,7 @@ namespace PRINENOR.Utils
     /// <summary>
     /// 字符串工具。
     /// </summary>
-    public static partial class StringHelper
+    public static class StringHelper
     {
         /// <summary>
         /// HTML 编码（保存用户输入的文本前调用）；null 得空串。
