@@ -163,11 +163,11 @@ SELECT setval(pg_get_serial_sequence('"va_Shop_ProductCategories"', 'Category_ID
 SELECT setval(pg_get_serial_sequence('"va_Shop_Products"', 'Product_ID'), greatest(1, (SELECT max("Product_ID") FROM "va_Shop_Products")));
 INSERT INTO "va_Shop_NavMenuItems" ("Item_Name", "Item_Link", "Item_Type", "Open_Type", "Order_Index", "Status")
   SELECT '首页', '/shop/default.aspx', '1', '0', 0, '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Shop_NavMenuItems");
--- a member to shop with: mobile 13800000000, password 123456 (MD5, upper-case hex as SecurityHelper writes it)
+-- a member to shop with: mobile 13800000000 (card 20000001: an empty card would be found as the introducer of every member added without one), password 123456 (MD5, upper-case hex as SecurityHelper writes it)
 INSERT INTO "va_Member_BasicInfo" ("MemberID", "Member_Name", "MobileNo", "Password", "Level_Code", "CardNo", "Shop_Code", "Shop_Name",
   "BirthDate", "Create_Date", "Got_MemberCard_Date", "Last_Charge_Date", "Last_Consume_Date", "Last_Login_Date", "Membership_ExpirationDate",
   "Operate_Date", "Account_Balance", "Account_Points", "Status")
-  VALUES ('M0000001', '商城会员', '13800000000', upper(md5('123456')), '', '', '001', '总店',
+  VALUES ('M0000001', '商城会员', '13800000000', upper(md5('123456')), '', '20000001', '001', '总店',
   '1900-01-01', now(), '1900-01-01', '1900-01-01', '1900-01-01', '1900-01-01', '2099-12-31', now(), 0, 0, '1') ON CONFLICT DO NOTHING;
 
 -- 商城后台（043，/shop/admin）的菜单与权限

@@ -190,12 +190,23 @@ namespace PRINENOR.Tests
         [Fact]
         public void Notices_TemplatesSavedAndShown()
         {
+            // every template is saved at once, and ObneVel's notices share them: the form is posted with the others as
+            // they stand, and put back afterwards
+            const string page = "/basic/system_biztransaction_notify_template_edit.aspx";
+            Dictionary<string, string> before = new Dictionary<string, string>();
+            foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(site.Get(M + page), "value=\"([^\"]*)\" name=\"(txt_[A-Z_]+)\""))
+            {
+                before[m.Groups[2].Value] = System.Net.WebUtility.HtmlDecode(m.Groups[1].Value);
+            }
             string text = Unique("您已充值{0}元，");
-            Assert.StartsWith("ok", Save("/basic/system_biztransaction_notify_template_edit.aspx", "save", new Dictionary<string, string>
-                { { "txt_WALLETCHARGE_NOTIFICATION_MSG", text }, { "txt_WALLETWITHDRAW_NOTIFICATION_MSG", "您已提现{0}元" } }));
-            string page = site.Get(M + "/basic/system_biztransaction_notify_template_edit.aspx");
-            Assert.Contains(text, page);
-            Assert.Contains("您已提现{0}元", page);
+            Dictionary<string, string> form = new Dictionary<string, string>(before);
+            form["txt_WALLETCHARGE_NOTIFICATION_MSG"] = text;
+            form["txt_WALLETWITHDRAW_NOTIFICATION_MSG"] = "您已提现{0}元";
+            Assert.StartsWith("ok", Save(page, "save", form));
+            string shown = site.Get(M + page);
+            Assert.Contains(text, shown);
+            Assert.Contains("您已提现{0}元", shown);
+            Save(page, "save", before);
         }
 
         [Theory]

@@ -195,12 +195,12 @@ namespace PRINENOR.Modules.Shop.Core.Business.Commodity
         {
             if (!string.IsNullOrEmpty(skuID))
             {
-                return skus.UpdateFields("Stock=Stock-@Qty", "SKU_ID=@SKU AND Product_ID=@ID AND (@Qty<=0 OR Stock>=@Qty)", trans,
+                return skus.UpdateFields("Stock=Stock-@Qty", "SKU_ID=@SKU AND Product_ID=@ID AND (@Qty<=0.0 OR Stock>=@Qty)", trans,
                     SQLHelper.MakeInParam("@Qty", SqlDbType.Decimal, quantity),
                     SQLHelper.MakeInParam("@SKU", SqlDbType.NVarChar, skuID),
                     SQLHelper.MakeInParam("@ID", SqlDbType.Int, productID)) > 0;
             }
-            return products.UpdateFields("Stock_Count=Stock_Count-@Qty,Order_Count=Order_Count+CASE WHEN @Qty>0 THEN 1 ELSE -1 END", "Product_ID=@ID AND (@Qty<=0 OR Stock_Count>=@Qty)", trans,
+            return products.UpdateFields("Stock_Count=Stock_Count-@Qty,Order_Count=Order_Count+CASE WHEN @Qty>0.0 THEN 1 ELSE -1 END", "Product_ID=@ID AND (@Qty<=0.0 OR Stock_Count>=@Qty)", trans,
                 SQLHelper.MakeInParam("@Qty", SqlDbType.Decimal, quantity),
                 SQLHelper.MakeInParam("@ID", SqlDbType.Int, productID)) > 0;
         }
