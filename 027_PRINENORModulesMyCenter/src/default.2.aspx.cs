@@ -316,15 +316,15 @@ namespace PRINENOR.Modules.MyCenter
 
             //创建方式
             string createType = Request["hfMemberCreateType"];
-            if (createType == ((int)VAGMemberInfoEnum.Member.CreateType.MobileReg).ToString("d"))
+            if (createType == ((int)VAGMemberInfoEnum.Member.CreateType.CreateBySelf).ToString("d"))
             {
-                member.Create_Type = ((int)VAGMemberInfoEnum.Member.CreateType.MobileReg).ToString("d");
+                member.Create_Type = ((int)VAGMemberInfoEnum.Member.CreateType.CreateBySelf).ToString("d");
             }
             else
             {
-                member.Create_Type = ((int)VAGMemberInfoEnum.Member.CreateType.PcReg).ToString("d");
+                member.Create_Type = ((int)VAGMemberInfoEnum.Member.CreateType.CreateOnPortal).ToString("d");
             }
-            member.Got_MemberCard_Flag = ((int)VAGMemberInfoEnum.Member.GotCardFlag.UnOk).ToString("d");
+            member.Got_MemberCard_Flag = ((int)VAGMemberInfoEnum.Member.GotCardFlag.No).ToString("d");
             member.Got_MemberCard_Date = Utils.DateHelper.NULL_DATE;
             member.ReleaseCard_Operator_Code = string.Empty;
             member.ReleaseCard_Operator_Name = string.Empty;

@@ -27,7 +27,7 @@ namespace PRINENOR.Modules.MyCenter
                     case "loadNotifications":
                         int pageIndex = 1;
 
-                        System.Data.DataTable kiAnnouncementInfo = new PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs.Announcement().GetTopXDataList(pageIndex, "Row_State='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.Announcement.RowState.Available).ToString("d") + "' AND Status='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.Announcement.Status.Released).ToString("d") + "' AND Announcement_Type='2' AND Release_Date>='" + DateTime.Today.AddMonths(-1).ToString("yyyy-MM-dd") + "'", "RID DESC");
+                        System.Data.DataTable kiAnnouncementInfo = new PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs.Announcement().GetTopXDataList(pageIndex, "Row_State='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.Announcement.RowState.Normal).ToString("d") + "' AND Status='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.Announcement.Status.Released).ToString("d") + "' AND Announcement_Type='2' AND Release_Date>='" + DateTime.Today.AddMonths(-1).ToString("yyyy-MM-dd") + "'", "RID DESC");
                         this.rpNotivications.DataSource = kiAnnouncementInfo;
                         this.rpNotivications.DataBind();
 
@@ -146,7 +146,7 @@ namespace PRINENOR.Modules.MyCenter
                      }
                  }
 
-                if (memberInfo.Status == PRINENOR.BizComponents.Member.Entities.Enums.MemberStatus.Frozen.ToString("d"))
+                if (memberInfo.Status == PRINENOR.BizComponents.Member.Entities.Enums.MemberStatus.Freezed.ToString("d"))
                 {
                     lblLoginInfo.Text = "会员账号已经冻结，暂时不能登录！";
                     return;

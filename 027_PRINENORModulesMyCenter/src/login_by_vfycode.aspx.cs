@@ -11,7 +11,7 @@ using PRINENOR.Utils;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.Entities.Enums;
-using PRINENOR.Modules.Membershop.Core.Enums.Announcement;
+using static PRINENOR.Modules.Membershop.Core.Enums.Announcement;
 using PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs;
 using PRINENOR.Modules.Membershop.Core.Business.SMS;
 using PRINENOR.Modules.Membershop.Core.Models.SMS;
@@ -47,7 +47,7 @@ namespace PRINENOR.Modules.MyCenter
                     case "loadNotifications":
                         var topX = 1;
                         var announcement = new PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs.Announcement();
-                        var dt = announcement.GetTopXDataList(topX, "Row_State='" + RowState.Normal.ToString("d") + "' AND Status='" + Status.Release.ToString("d") + "' AND Announcement_Type='2' AND Release_Date>='" + DateTime.Today.AddMonths(-1).ToString("yyyy-MM-dd") + "'", "RID DESC");
+                        var dt = announcement.GetTopXDataList(topX, "Row_State='" + RowState.Normal.ToString("d") + "' AND Status='" + Status.Released.ToString("d") + "' AND Announcement_Type='2' AND Release_Date>='" + DateTime.Today.AddMonths(-1).ToString("yyyy-MM-dd") + "'", "RID DESC");
                         this.rpNotivications.DataSource = dt;
                         this.rpNotivications.DataBind();
                         this.Response.Write(new PRINENOR.Utils.Control().RenderControl(this.rpNotivications));
@@ -225,7 +225,7 @@ namespace PRINENOR.Modules.MyCenter
 
                 string password = memberInfo.Password;
 
-                if (memberInfo.Status == MemberStatus.Hanging.ToString("d"))
+                if (memberInfo.Status == MemberStatus.Freezed.ToString("d"))
                 {
                     this.lblLoginInfo.Text = "会员账号已经冻结，暂时不能登录！";
                     return;

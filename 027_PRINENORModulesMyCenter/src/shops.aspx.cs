@@ -15,7 +15,7 @@ namespace PRINENOR.Modules.MyCenter
             {
                 Shop shopBll = new Shop();
 
-                var shopInfoList = shopBll.GetList("Status='" + ((int) DictDataStatus.Valid).ToString("d") +
+                var shopInfoList = shopBll.GetList("Status='" + ((int) DictDataStatus.Enabled).ToString("d") +
                                                    "'", "Shop_Code ASC");
                 if (shopInfoList != null && shopInfoList.Count > 0)
                 {

@@ -125,7 +125,7 @@ namespace PRINENOR.Modules.MyCenterMobile
                     }
                 }
                 #endregion
-                if (memberInfo.Status == ((int)MemberStatus.挂失).ToString())
+                if (memberInfo.Status == ((int)MemberStatus.Freezed).ToString())
                 {
                     lblLoginInfo.Text = "会员已挂失，暂时不能登录！";
                     return;

@@ -196,7 +196,7 @@ namespace PRINENOR.Modules.MyCenterMobile
                 memberPwd = memberInfo.Password;
 
                 //冻结账号无权限登录；
-                if (memberInfo.Status == ((int)MemberStatus.Frozen).ToString("d"))
+                if (memberInfo.Status == ((int)MemberStatus.Freezed).ToString("d"))
                 {
                     this.lblLoginInfo.Text = "会员账号已经冻结，暂时不能登录！";
                     return;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using PRINENOR.BizComponents.Member.Entities.Dtos;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.MyCenter.WebBase;
 using PRINENOR.Utils;

@@ -58,7 +58,7 @@ namespace PRINENOR.Modules.MyCenter.account
             {
                 this.SaveCurrentPageIndex(this.hfCurrPage);
                 this.IfSearch = false;
-                this.SqlCondition = "MemberID='" + this.memberID + "' AND Status='" + ((int)MemberPointCardStatus.OK).ToString("d") + "'";
+                this.SqlCondition = "MemberID='" + this.memberID + "' AND Status='" + ((int)MemberPointCardStatus.Normal).ToString("d") + "'";
                 #region Filter
 
                 string viewOnlyAvailable = Request.QueryString["view_only_available"];
@@ -284,7 +284,7 @@ namespace PRINENOR.Modules.MyCenter.account
 
         protected string FormatExpireDate(string expireDate, string pointCardType)
         {
-            if(pointCardType == ((int)PointCardType.PointCardForever).ToString("d"))
+            if(pointCardType == ((int)PointCardType.FreeConsume).ToString("d"))
             {
                 return "永不过期";
             }

@@ -4,8 +4,8 @@ using System.Data;
 using System.Globalization;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
-using PRINENOR.Modules.Membershop.Core.Enums.Voucher;
-using PRINENOR.Modules.Membershop.Core.Enums.VoucherConverter;
+using static PRINENOR.Modules.Membershop.Core.Enums.Voucher;
+using static PRINENOR.Modules.Membershop.Core.Enums.VoucherConverter;
 using PRINENOR.Modules.MyCenter.WebBase;
 using PRINENOR.Utils;
 
@@ -49,7 +49,7 @@ namespace PRINENOR.Modules.MyCenter.account
                 if (!string.IsNullOrEmpty(viewOnlyAvailable) && viewOnlyAvailable == "1")
                 {
                     string nowTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
-                    this.SqlCondition += " AND Using_Flag='" + ((int)VoucherUsingFlag.Unused).ToString("d") + "'" + " AND (Voucher_TakeEffect_Date<='" + nowTime + "' AND Voucher_Expire_Date>'" + nowTime + "')";
+                    this.SqlCondition += " AND Using_Flag='" + ((int)VoucherUsingFlag.NoUse).ToString("d") + "'" + " AND (Voucher_TakeEffect_Date<='" + nowTime + "' AND Voucher_Expire_Date>'" + nowTime + "')";
                     this.IfSearch = true;
                 }
                 string keywords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);

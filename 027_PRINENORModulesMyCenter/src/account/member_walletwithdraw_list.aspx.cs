@@ -228,8 +228,8 @@ namespace PRINENOR.Modules.MyCenter.account
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
         {
             // 只有整单退货及客户订单才提供撤单操作
-            if (billType == BillType.CustomerOrderRefund.ToString("d")
-                || billStatus == BillStatus.WaitAudit.ToString("d"))
+            if (billType == BillType.CXBill.ToString("d")
+                || billStatus == BillStatus.Canceled.ToString("d"))
             {
                 return "";
             }

@@ -11,10 +11,9 @@ using PRINENOR.BizComponents.Member.API;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.BizComponents.Member.Entities;
-using PRINENOR.BizComponents.Member.Entities.AccountDetailsItemTypes;
 using PRINENOR.Modules.Payonline.Core.Business;
 using PRINENOR.Modules.Payonline.Core.Models;
-using PRINENOR.Modules.Payonline.Core.Enums.Payonline;
+using static PRINENOR.Modules.Payonline.Core.Enums.Payonline;
 
 namespace PRINENOR.Modules.MyCenter.account
 {
@@ -76,7 +75,7 @@ namespace PRINENOR.Modules.MyCenter.account
             }
             //会员状态
             var memberStatus = this.memberInfo.Status;
-            if (memberStatus == MemberStatus.Hanging.ToString("d"))
+            if (memberStatus == MemberStatus.Freezed.ToString("d"))
             {
                 this.lblErrorInfo.Text = "该会员已经挂失，不能充值！";
                 return;
@@ -86,7 +85,7 @@ namespace PRINENOR.Modules.MyCenter.account
                 this.lblErrorInfo.Text = "该会员账户余额异常，暂时不能充值！";
                 return;
             }
-            string ordertype = OrderBizType.RechargeOrder.ToString("d");
+            string ordertype = OrderBizType.WalletCharge.ToString("d");
             PRINENOR.Modules.Payonline.Core.Business.PaymentInterface pcPI = new PRINENOR.Modules.Payonline.Core.Business.PaymentInterface();
             //充值订单号
             string bizno = Guid.NewGuid().ToString();

@@ -240,7 +240,7 @@ namespace PRINENOR.Modules.MyCenter.account
                     return false;
                 }
 
-                if (entityNew.Account_Type == AccountType.BankAccount.ToString("d"))
+                if (entityNew.Account_Type == AccountType.Bank.ToString("d"))
                 {
                     // Account_No was already required above, so for a bank account this mainly
                     // adds bank name and account name.
@@ -250,7 +250,7 @@ namespace PRINENOR.Modules.MyCenter.account
                         return false;
                     }
                 }
-                else if (entityNew.Account_Type == AccountType.Alipay.ToString("d"))
+                else if (entityNew.Account_Type == AccountType.Zhifubao.ToString("d"))
                 {
                     if (string.IsNullOrEmpty(entityNew.Account_No))
                     {
@@ -265,7 +265,7 @@ namespace PRINENOR.Modules.MyCenter.account
                 entityNew.Request_Date = DateTime.Now;
                 // A new request starts in status New with empty processing fields; Process_Date
                 // holds DateHelper.NULL_DATE rather than null.
-                entityNew.Status = PRINENOR.Modules.Membershop.Core.Enums.Withdraw.Status.New.ToString("d");
+                entityNew.Status = PRINENOR.Modules.Membershop.Core.Enums.Withdraw.Status.NewRequest.ToString("d");
                 entityNew.Process_Desc = string.Empty;
                 entityNew.Process_Date = DateHelper.NULL_DATE;
                 entityNew.Operator_Code = string.Empty;

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Web.UI.WebControls;
-using PRINENOR.Modules.Membershop.Core.Entities.CorporateAffairs;
 using PRINENOR.Modules.MyCenter.WebBase;
 using PRINENOR.Utils;
 
@@ -32,7 +31,7 @@ namespace PRINENOR.Modules.MyCenter.activity
                 this.SaveCurrentPageIndex(hfCurrPage);
 
                 this.IfSearch = false;
-                this.SqlCondition = "Row_State='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.Announcement.RowState.正常).ToString("d") + "' AND Status='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.Announcement.Status.审核通过).ToString("d") + "' AND Announcement_Type='2'";
+                this.SqlCondition = "Row_State='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.Announcement.RowState.Normal).ToString("d") + "' AND Status='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.Announcement.Status.Released).ToString("d") + "' AND Announcement_Type='2'";
 
                 string strAdvType = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
                 if (!string.IsNullOrEmpty(strAdvType))

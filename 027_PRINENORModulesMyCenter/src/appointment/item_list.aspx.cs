@@ -32,10 +32,10 @@ namespace PRINENOR.Modules.MyCenter.appointment
             if (!Page.IsPostBack)
             {
                 dtbCategoryAll = ChargeItemCategory.GetDataList("Status='" + DictDataStatus.Normal.ToString("D") + "'"
-                    +" AND Item_Type='"+PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Service.ToString("d")+"'", "Category_Code ASC");
+                    +" AND Item_Type='"+PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem.ToString("d")+"'", "Category_Code ASC");
 
                 // Item codes 00000, 00001 and 00002 are always left out of the list.
-                dtbChargeItemAll = ChargeItem.GetDataList("Status='" + DictDataStatus.Normal.ToString("D")+"' AND Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002' AND Item_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Service.ToString("d") + "' AND Is_Support_Appointment='"+YesNo.Yes.ToString("d") +"' "
+                dtbChargeItemAll = ChargeItem.GetDataList("Status='" + DictDataStatus.Normal.ToString("D")+"' AND Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002' AND Item_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem.ToString("d") + "' AND Is_Support_Appointment='"+YesNo.Yes.ToString("d") +"' "
                     , "Category_Code ASC, RID ASC");
 
 

@@ -297,7 +297,7 @@ namespace PRINENOR.Modules.MyCenter.giftshop
                         string orderNo = null;
                         string tipInfo = null;
                         bool cancelResult = order.Cancel(int.Parse(ids), SystemConfig
-                            , ((int)OperatorType.个人).ToString("d")
+                            , ((int)OperatorType.Member).ToString("d")
                             , MemberID, MemberName, reason, ref tipInfo);
                         if (!cancelResult)
                         {

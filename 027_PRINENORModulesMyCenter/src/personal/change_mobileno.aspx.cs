@@ -201,7 +201,7 @@ namespace PRINENOR.Modules.MyCenter.personal
             try
             {
                 //更换手机号
-                string operatorType = ((int)BizComponents.CommonEntities.Enums.BasicData.OperatorType.OutSide).ToString("d");
+                string operatorType = ((int)BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member).ToString("d");
                 string operatorCode = string.Empty;
                 string operatorName = memberInfo.MemberName;
                 DateTime operationDate = DateTime.Now;

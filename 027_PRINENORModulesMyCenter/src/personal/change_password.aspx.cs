@@ -10,8 +10,6 @@ using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.FX.WebBase;
 using System.Collections.Generic;
 using PRINENOR.FX.Core;
-using PRINENOR.Modules.MobileVerify.Controls;
-using PRINENOR.BizComponents.Member.DataInterface;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.Core.Business.SMS;
 using PRINENOR.Modules.MobileVerify;

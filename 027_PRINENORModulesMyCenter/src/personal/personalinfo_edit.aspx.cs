@@ -73,7 +73,7 @@ namespace PRINENOR.Modules.MyCenter.personal
                     Response.End();
                 }
                 txtName.Text = StringHelper.HtmlDecode(memberInfo.MemberName); 
-                if (memberInfo.Got_MemberCard_Flag == ((int)BizComponents.Member.Entities.Enums.Member.GotCardFlag.YesGot).ToString("d"))
+                if (memberInfo.Got_MemberCard_Flag == ((int)BizComponents.Member.Entities.Enums.Member.GotCardFlag.Yes).ToString("d"))
                 {
                     this.txtName.Enabled = false;//发卡会员则不能修改
                 }
@@ -129,7 +129,7 @@ namespace PRINENOR.Modules.MyCenter.personal
             List<BizEntityExtendColumnInfo> extendColumns = Member.GetExtendColumns();
             try 
             {
-                if (memberInfo.Got_MemberCard_Flag == ((int)BizComponents.Member.Entities.Enums.Member.GotCardFlag.NoGot).ToString("d"))
+                if (memberInfo.Got_MemberCard_Flag == ((int)BizComponents.Member.Entities.Enums.Member.GotCardFlag.No).ToString("d"))
                 {
                     memberInfo.MemberName = StringHelper.HtmlEncode(Request.Form["txtName"]);
                 }
@@ -242,7 +242,7 @@ namespace PRINENOR.Modules.MyCenter.personal
             {
                 string errorInfo_Detail = null;
                 bool succeed = Member.Update(memberInfo, memberInfo_old, extendDataDict, extendColumns,
-                    ((int) BizComponents.CommonEntities.Enums.BasicData.OperatorType.Consumer).ToString("d"), MemberID, MemberName, DateTime.Now, string.Empty,
+                    ((int) BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member).ToString("d"), MemberID, MemberName, DateTime.Now, string.Empty,
                     string.Empty, out errorInfo_Detail);
                 if (succeed)
                 {

@@ -97,7 +97,7 @@ namespace PRINENOR.Modules.MyCenter.personal
 
             #region MemberLevelUpgradeRules
             DataTable dtbRules = new Membershop.Core.Business.Basic.MemberLevelUpgradeRule().GetDataList(
-                "Status='" + ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.启用).ToString("d") + "'"
+                "Status='" + ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Enabled).ToString("d") + "'"
                 , "");
 
             rpMemberLevelUpgradeRules.DataSource = dtbRules;

@@ -10,15 +10,11 @@ using System.Web.UI.HtmlControls;
 using System.Collections.Generic;
 using System.Linq;
 
-using PRINENOR.Modules.Membershop.Core.Business.Mall;
 using PRINENOR.Modules.Membershop.Core.Business.GiftShop;
-using PRINENOR.Modules.Membershop.Core.Business.WebInfo;
-using PRINENOR.Modules.Membershop.Core.Entities.Mall;
 
 using PRINENOR.Modules.Shop.Core.Business.Sale;
 using PRINENOR.Modules.Shop.Core.Models.Sale;
 
-using PRINENOR.Modules.Membershop.Core.Business.Math;
 
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
@@ -455,7 +451,7 @@ namespace PRINENOR.Modules.MyCenter.shop
                 PRINENOR.Modules.Shop.Core.Config.SystemConfig.Load(out tmpSystemConfig);
                 string result = null;
 
-                bool isOk = order.Close(int.Parse(keyParam), ((int)OperatorType.MemberCenterUser).ToString("d"), this.MemberID, this.MemberName, reason,
+                bool isOk = order.Close(int.Parse(keyParam), ((int)OperatorType.Member).ToString("d"), this.MemberID, this.MemberName, reason,
                     base.SystemConfig, tmpSystemConfig, out result);
 
                 if (isOk)

@@ -9,7 +9,6 @@ using System.Web.UI.HtmlControls;
 using System.Collections.Generic;
 using System.Linq;
 
-using PRINENOR.Modules.Membershop.Core.Business.Mall;
 
 using PRINENOR.Modules.Shop.Core.Business.Sale;
 using PRINENOR.Modules.Shop.Core.Models.Sale;
@@ -258,7 +257,7 @@ namespace PRINENOR.Modules.MyCenter.shop
             {
                 string result = null;
                 //调用逻辑方法进行申退
-                bool isOk = refundObj.Create(costObj, ((int)PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.MemberCenterUser).ToString("d"), base.MemberID, base.MemberName, out result);
+                bool isOk = refundObj.Create(costObj, ((int)PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member).ToString("d"), base.MemberID, base.MemberName, out result);
 
                 if (isOk)
                 {//移动图片到正确位置

@@ -6,22 +6,18 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.FX.Core.Config.Services;
 using PRINENOR.FX.Log;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Controls;
 using PRINENOR.Modules.Membershop.Core.Enums.GiftShop;
 using PRINENOR.Modules.Shop.Core.Business.Sale;
-using PRINENOR.Modules.Shop.Core.Models.Product;
 using PRINENOR.Modules.Shop.Core.Models.Sale;
 using PRINENOR.Modules.MyCenter.WebBase;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
-using PRINENOR.Modules.Shop.Core.Business.Query;
 using PRINENOR.Modules.Shop.Core.Config;
 using System.IO;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
-using PRINENOR.BizComponents.Biz.Entities.Enums;
 
 namespace PRINENOR.Modules.MyCenter.shop
 {
@@ -225,7 +221,7 @@ namespace PRINENOR.Modules.MyCenter.shop
             {
                 string resultMsg = null;
 
-                bool boolResult = this.orderRefund.Repost(this.orderRefundInfo, ((int)PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Customer).ToString("d"), this.MemberID, this.MemberName, out resultMsg);
+                bool boolResult = this.orderRefund.Repost(this.orderRefundInfo, ((int)PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member).ToString("d"), this.MemberID, this.MemberName, out resultMsg);
                 if (boolResult)
                 {
                     List<OrderRefundImageInfo> ImgList = orderRefundInfo.Images;

@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 
 using System.Linq;
 
-using PRINENOR.Modules.Membershop.Core.Business.Mall;
 
 using PRINENOR.Modules.Shop.Core.Business.Sale;
 using PRINENOR.Modules.Shop.Core.Models.Sale;
@@ -143,7 +142,7 @@ namespace PRINENOR.Modules.MyCenter.shop
             {
                 string result = null;
 
-                bool isOk = order.Finish(int.Parse(keyParam), ((int)PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.MemberCenterUser).ToString("d"), this.MemberID, this.MemberName, out result);
+                bool isOk = order.Finish(int.Parse(keyParam), ((int)PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member).ToString("d"), this.MemberID, this.MemberName, out result);
 
                 if (isOk)
                     return true;
@@ -179,7 +178,7 @@ namespace PRINENOR.Modules.MyCenter.shop
                 PRINENOR.Modules.Shop.Core.Config.SystemConfig.Load(out tmpSystemConfig);
                 string result = null;
 
-                bool isOk = order.Close(int.Parse(keyParam), ((int)OperatorType.MemberCenterUser).ToString("d"), this.MemberID, this.MemberName, reason,
+                bool isOk = order.Close(int.Parse(keyParam), ((int)OperatorType.Member).ToString("d"), this.MemberID, this.MemberName, reason,
                     base.SystemConfig, tmpSystemConfig, out result);
 
                 if (isOk)

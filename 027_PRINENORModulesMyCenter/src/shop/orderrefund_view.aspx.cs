@@ -5,25 +5,19 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.FX.Core.Config.Services;
 using PRINENOR.FX.Log;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Controls;
 using PRINENOR.Modules.Membershop.Core.Enums.GiftShop;
 using PRINENOR.Modules.Shop.Core.Business.Sale;
-using PRINENOR.Modules.Shop.Core.Models.Product;
 using PRINENOR.Modules.Shop.Core.Models.Sale;
 using PRINENOR.Modules.MyCenter.WebBase;
-using PRINENOR.Modules.Membershop.Core.Business.Baisc;
 using System.Drawing.Imaging;
 using PRINENOR.Modules.Membershop.Core.Business;
-using PRINENOR.Utils.SMS;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
-using PRINENOR.Modules.Shop.Core.Business.Query;
 using System.Data.SqlClient;
 using PRINENOR.Modules.Shop.Core.Config;
-using PRINENOR.BizComponents.Biz.Entities.Enums;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 
@@ -170,7 +164,7 @@ namespace PRINENOR.Modules.MyCenter.shop
             try
             {
                 string result = null;
-                bool boolResult = this.orderRefund.Cancel(int.Parse(RID), ((int)OperatorType.Customer).ToString("d"), MemberID, MemberName, out result);
+                bool boolResult = this.orderRefund.Cancel(int.Parse(RID), ((int)OperatorType.Member).ToString("d"), MemberID, MemberName, out result);
                 if (boolResult)
                 {
                     return true;
@@ -239,7 +233,7 @@ namespace PRINENOR.Modules.MyCenter.shop
         /// </summary>
         protected string FormatOperatorType(string operatorType)
         {
-            if (operatorType == ((int)PRINENOR.Modules.Membershop.Core.Enums.GiftShop.OperatorType.Customer).ToString("d"))
+            if (operatorType == ((int)PRINENOR.Modules.Membershop.Core.Enums.GiftShop.OperatorType.Member).ToString("d"))
             {
                 return "您";
             }

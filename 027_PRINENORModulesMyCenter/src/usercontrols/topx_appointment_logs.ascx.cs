@@ -3,7 +3,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.FX.CPCommon;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.Appointment;
 using System.Globalization;

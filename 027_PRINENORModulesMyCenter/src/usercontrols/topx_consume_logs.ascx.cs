@@ -5,16 +5,12 @@ using System.Linq;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.FX.CPCommon;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Utils;
 using PRINENOR.Modules.MyCenter.WebBase;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
-using PRINENOR.BizComponents.SystemBasic.Entities.Config;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.BizComponents.Member.API;
-using PRINENOR.FX.Core.Config.Services;
-using PRINENOR.Modules.Shop.Core.Business.Query;
 
 namespace PRINENOR.Modules.MyCenter.usercontrols
 {
@@ -58,7 +54,7 @@ namespace PRINENOR.Modules.MyCenter.usercontrols
         protected void Page_Load(object sender, EventArgs e)
         {
             string sqlCondition = "MemberID='" + this.MemberID + "'"
-                + " AND Consume_Type='" + ((int)MemberConsumeTransaction.ConsumeType.OffLine).ToString() + "'";
+                + " AND Consume_Type='" + ((int)MemberConsumeTransaction.ConsumeType.ConsumeOnShop).ToString() + "'";
 
 
             string orderBy = "RID DESC";

@@ -5,7 +5,6 @@ using System.Web.UI;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.BizComponents.CommonEntities.Enums;
-using PRINENOR.BizComponents.SystemBasic.DataInterface.WapSet;
 
 namespace PRINENOR.Modules.MyCenterMobile.WebBase
 {

@@ -2,7 +2,7 @@ using System;
 using System.Web;
 using System.Web.UI;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Core.SystemInfo;
+using static PRINENOR.FX.Core.SystemInfo;
 
 namespace PRINENOR.Modules.MyCenterMobile.WebBase
 {

@@ -2,7 +2,6 @@ using System;
 using PRINENOR.FX.WebBase;
 using System.Data;
 using PRINENOR.BizComponents.CommonEntities.Enums;
-using PRINENOR.BizComponents.CommonEntities.Entities;
 
 namespace PRINENOR.Modules.MyCenterMobile.WebBase
 {

@@ -216,11 +216,11 @@ namespace PRINENOR.Modules.MyCenterMobile.WebBase
 
         protected virtual string ShowBillStyle(string billStatus, string billType)
         {
-            if (billType == PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType.财务型.ToString("d"))
+            if (billType == PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType.CXBill.ToString("d"))
             {
                 return "class=\"cx_bill\"";
             }
-            if (billStatus == PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.已撤销.ToString("d"))
+            if (billStatus == PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.Canceled.ToString("d"))
             {
                 return "class=\"bcx_bill\"";
             }
@@ -229,7 +229,7 @@ namespace PRINENOR.Modules.MyCenterMobile.WebBase
 
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
         {
-            if (billType == PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType.财务型.ToString("d") || billStatus == PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.已撤销.ToString("d"))
+            if (billType == PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType.CXBill.ToString("d") || billStatus == PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.Canceled.ToString("d"))
             {
                 return "";
             }

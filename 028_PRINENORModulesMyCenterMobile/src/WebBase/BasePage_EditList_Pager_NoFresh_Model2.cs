@@ -265,11 +265,11 @@ namespace PRINENOR.Modules.MyCenterMobile.WebBase
         /// <returns>样式类型</returns>
         protected virtual string ShowBillStyle(string billStatus, string billType)
         {
-            if (billType == ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType.下柜台单).ToString("d"))
+            if (billType == ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType.CXBill).ToString("d"))
             {
                 return "class=\"cx_bill\"";
             }
-            if (billStatus == ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.已撤单).ToString("d"))
+            if (billStatus == ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.Canceled).ToString("d"))
             {
                 return "class=\"bcx_bill\"";
             }
@@ -285,7 +285,7 @@ namespace PRINENOR.Modules.MyCenterMobile.WebBase
         /// <returns></returns>
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
         {
-            if (billType == ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType.下柜台单).ToString("d") || billStatus == ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.已撤单).ToString("d"))
+            if (billType == ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType.CXBill).ToString("d") || billStatus == ((int)PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.Canceled).ToString("d"))
             {
                 return "";
             }

@@ -68,7 +68,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
                 if (!string.IsNullOrEmpty(view_only_available) && view_only_available == "1")
                 {
                     SqlCondition += " AND Quantity>Consumed_Quantity AND "
-                                    + "Item_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.促销赠送充值项.ToString("d") + "' AND "
+                                    + "Item_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem.ToString("d") + "' AND "
                                     + "Expire_Date>'" + DateTime.Now.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture) + "'";
                     IfSearch = true;
                 }

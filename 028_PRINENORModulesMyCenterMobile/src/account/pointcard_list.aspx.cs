@@ -162,7 +162,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
 
         protected string FormatExpireDate(string expireDate, string pointCardType)
         {
-            if (pointCardType == PointCardType.LongTerm.ToString("d"))
+            if (pointCardType == PointCardType.FreeConsume.ToString("d"))
             {
                 return "永不过期";
             }

@@ -74,7 +74,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
                 if (!string.IsNullOrEmpty(view_only_available) && view_only_available == "1")
                 {
                     string dtNow = DateTime.Now.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
-                    SqlCondition += " AND Using_Flag='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.Voucher.VoucherUsingFlag.NOT_USED).ToString("d") + "' AND (Voucher_TakeEffect_Date<='" + dtNow + "' AND Voucher_Expire_Date>'" + dtNow + "')";
+                    SqlCondition += " AND Using_Flag='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.Voucher.VoucherUsingFlag.NoUse).ToString("d") + "' AND (Voucher_TakeEffect_Date<='" + dtNow + "' AND Voucher_Expire_Date>'" + dtNow + "')";
 
                     IfSearch = true;
                 }
@@ -139,7 +139,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
 
         protected string FormatItemUI(DateTime takeEffectDate, DateTime expireDate, string usingFlag)
         {
-            if (takeEffectDate > DateTime.Now || expireDate < DateTime.Now || usingFlag == ((int)PRINENOR.Modules.Membershop.Core.Enums.Voucher.VoucherUsingFlag.USED).ToString("d"))
+            if (takeEffectDate > DateTime.Now || expireDate < DateTime.Now || usingFlag == ((int)PRINENOR.Modules.Membershop.Core.Enums.Voucher.VoucherUsingFlag.Used).ToString("d"))
             {
                 return " disabled";
             }

@@ -3,9 +3,8 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.Security;
-using PRINENOR.FX.Core.System;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
-using PRINENOR.Modules.Payonline.Core.Enums.Payonline;
+using static PRINENOR.Modules.Payonline.Core.Enums.Payonline;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.Member.Entities.Models;
@@ -65,7 +64,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
 
             //检查会员状态
             var memberStatus = memberInfo.Status;
-            if (memberStatus == PRINENOR.BizComponents.Member.Entities.Enums.MemberStatus.已挂失.ToString("d"))
+            if (memberStatus == PRINENOR.BizComponents.Member.Entities.Enums.MemberStatus.Freezed.ToString("d"))
             {
                 lblErrorInfo.Text = "该会员已经挂失，不能充值！";
                 return;
@@ -77,7 +76,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
                 return;
             }
 
-            string orderType = PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.会员充值.ToString("d");
+            string orderType = PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.WalletCharge.ToString("d");
             string bizNo = Guid.NewGuid().ToString();
             string url = Request.Url.ToString();
 

@@ -199,7 +199,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
                 }
                 else
                 {
-                    if (newInfo.Account_Type == PRINENOR.Modules.Membershop.Core.Enums.Withdraw.AccountType.银行卡账户.ToString("d"))
+                    if (newInfo.Account_Type == PRINENOR.Modules.Membershop.Core.Enums.Withdraw.AccountType.Bank.ToString("d"))
                     {
                         if (string.IsNullOrEmpty(newInfo.Bank_Name) || string.IsNullOrEmpty(newInfo.Account_No) || string.IsNullOrEmpty(newInfo.Account_Name))
                         {
@@ -207,7 +207,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
                             return false;
                         }
                     }
-                    else if (newInfo.Account_Type == PRINENOR.Modules.Membershop.Core.Enums.Withdraw.AccountType.支付宝账户.ToString("d"))
+                    else if (newInfo.Account_Type == PRINENOR.Modules.Membershop.Core.Enums.Withdraw.AccountType.Zhifubao.ToString("d"))
                     {
                         if (string.IsNullOrEmpty(newInfo.Account_No))
                         {
@@ -219,7 +219,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
                 //校验通过后赋值
                 newInfo.MemberID = MemberID;
                 newInfo.Request_Date = DateTime.Now;
-                newInfo.Status = PRINENOR.Modules.Membershop.Core.Enums.Withdraw.Status.待处理.ToString("d");
+                newInfo.Status = PRINENOR.Modules.Membershop.Core.Enums.Withdraw.Status.NewRequest.ToString("d");
                 newInfo.Process_Desc = string.Empty;
                 newInfo.Process_Date = PRINENOR.Utils.DateHelper.NULL_DATE;
                 newInfo.Operator_Code = string.Empty;

@@ -49,8 +49,8 @@ namespace PRINENOR.Modules.MyCenterMobile.activity
 
                 //加载数据列表
                 IfSearch = false;
-                this.SqlCondition = "Row_State='" + (int)PRINENOR.Modules.Membershop.Core.Enums.Announcement.RowState.NORMAL +
-                     "' AND Status='" + (int)PRINENOR.Modules.Membershop.Core.Enums.Announcement.Status.RELEASED + "' AND Announcement_Type='2'";
+                this.SqlCondition = "Row_State='" + (int)PRINENOR.Modules.Membershop.Core.Enums.Announcement.RowState.Normal +
+                     "' AND Status='" + (int)PRINENOR.Modules.Membershop.Core.Enums.Announcement.Status.Released + "' AND Announcement_Type='2'";
                 
                 string beginDate = Request.QueryString["begindate"];
                 if (!string.IsNullOrEmpty(beginDate) && DataValidator.IsDateTime(beginDate))

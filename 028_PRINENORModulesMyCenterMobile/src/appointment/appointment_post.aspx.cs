@@ -131,8 +131,8 @@ namespace PRINENOR.Modules.MyCenterMobile.appointment
 
                 info.Confirm_Operator_Code = string.Empty;
                 info.Confirm_Operator_Name = string.Empty;
-                info.Is_PromiseKeeped = YesNo.NO.ToString("d");
-                info.Status = PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus.NORMAL.ToString("d");
+                info.Is_PromiseKeeped = YesNo.No.ToString("d");
+                info.Status = PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus.NewAppointment.ToString("d");
 
                 //失约信息初始化
                 info.Cx_Date = DateHelper.NULL_DATE;

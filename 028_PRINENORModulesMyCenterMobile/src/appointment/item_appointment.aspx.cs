@@ -27,7 +27,7 @@ namespace PRINENOR.Modules.MyCenterMobile.appointment
         {
             //加载项目分类列表
             string sqlCondition = "Status='" + DictDataStatus.Enabled.ToString("d") +
-                "' AND Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.NORMAL).ToString("d") +
+                "' AND Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem).ToString("d") +
                 "'";
 
             DataTable dt0 = ChargeItemCategory.GetDataList(sqlCondition, "Order_Index ASC");

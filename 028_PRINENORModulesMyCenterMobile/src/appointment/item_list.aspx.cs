@@ -67,8 +67,8 @@ namespace PRINENOR.Modules.MyCenterMobile.appointment
                 IfSearch = false;
                 this.SqlCondition = "Status='" + DictDataStatus.Enabled.ToString("D") +
                       "' AND Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002' "
-                     + "AND Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.NORMAL).ToString("d") + "'"
-                     + " AND Is_Support_Appointment='" +((int)YesNo.YES).ToString("d") +
+                     + "AND Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem).ToString("d") + "'"
+                     + " AND Is_Support_Appointment='" +((int)YesNo.Yes).ToString("d") +
                      "'";
 
                 if (!string.IsNullOrEmpty(categoryCode))

@@ -18,7 +18,7 @@ namespace PRINENOR.Modules.MyCenterMobile.contact
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            shopList = shop.GetList("Status='" + ((int)(DictDataStatus.Enable)).ToString("d") + "'", "City_InputCode ASC");
+            shopList = shop.GetList("Status='" + ((int)(DictDataStatus.Enabled)).ToString("d") + "'", "City_InputCode ASC");
             shopCount = shopList.Count;
         }
     }

@@ -72,7 +72,7 @@ namespace PRINENOR.Modules.MyCenterMobile.contact
 					//修改分页[并且保存Hidden值]
 					SaveCurrentPageIndex(hfCurrPage);
 					IfSearch=false;
-					SqlCondition="Status='"+((int)(DictDataStatus.Enable)).ToString("d")+"' AND City_Code='"+cityCode.Replace("'", "''")+"'";
+					SqlCondition="Status='"+((int)(DictDataStatus.Enabled)).ToString("d")+"' AND City_Code='"+cityCode.Replace("'", "''")+"'";
 					
 					RdCnt=shop.GetDataListCnt(SqlCondition);
 					PageCnt=GetPageCount(RdCnt,PageSize);

@@ -10,7 +10,6 @@ using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.GiftShop;
-using PRINENOR.Modules.GiftShop.Core;
 using PRINENOR.Modules.MyCenterMobile.WebBase;
 
 namespace PRINENOR.Modules.MyCenterMobile.giftshop

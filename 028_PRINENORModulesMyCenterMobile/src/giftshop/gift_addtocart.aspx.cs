@@ -8,7 +8,6 @@ using PRINENOR.Modules.Membershop.Core.Models.GiftShop;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.GiftShop;
-using PRINENOR.Modules.GiftShop.Core;
 using PRINENOR.Modules.MyCenterMobile.WebBase;
 
 namespace PRINENOR.Modules.MyCenterMobile.giftshop

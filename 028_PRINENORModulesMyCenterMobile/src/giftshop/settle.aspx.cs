@@ -198,10 +198,10 @@ namespace PRINENOR.Modules.MyCenterMobile.giftshop
                 orderInfo.Order_Costs = orderPrepayInfo.OrderCharges;
 
                 orderInfo.Freight = 0.0M;
-                orderInfo.PayType_Code = ((int)PayType.AccountPayment_FarmGift).ToString("d");
+                orderInfo.PayType_Code = ((int)PayType.Point).ToString("d");
                 orderInfo.PayType_Name = PayTypeConverter.Convert_Value_ToText(orderInfo.PayType_Code);
 
-                orderInfo.Order_TransactionType = ((int)OrderTransactionType.Point).ToString("d");
+                orderInfo.Order_TransactionType = ((int)OrderTransactionType.PayFirst).ToString("d");
 
                 orderInfo.Delivery_Code = "";
                 orderInfo.Delivery_Name = "";

@@ -2,13 +2,12 @@ using System;
 using System.Data;
 
 using PRINENOR.FX.Core;
-using PRINENOR.FX.Core.Jieqi;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.Core.Business.Charge;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 using PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs;
-using PRINENOR.Modules.Membershop.Core.Enums.Announcement;
-using PRINENOR.Modules.Membershop.Core.Enums.Voucher;
+using static PRINENOR.Modules.Membershop.Core.Enums.Announcement;
+using static PRINENOR.Modules.Membershop.Core.Enums.Voucher;
 using PRINENOR.Modules.MyCenterMobile.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.Member.API;
@@ -97,7 +96,7 @@ namespace PRINENOR.Modules.MyCenterMobile.mainbiz
                 {
                     DateTime today = DateTime.Today;
                     string sqlCondition = "Row_State='" + ((int)RowState.Normal).ToString("d")
-                        + "' AND Status='" + ((int)Status.Pass).ToString("d")
+                        + "' AND Status='" + ((int)Status.Released).ToString("d")
                         + "' AND Announcement_Type='2"
                         + "' AND Release_Date>'" + today.AddDays(-7).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture)
                         + "'";
@@ -184,7 +183,7 @@ namespace PRINENOR.Modules.MyCenterMobile.mainbiz
             SetDate();
 
             result = voucher.GetDataListCnt("MemberID='" + EscapeSql(MemberID) + "' AND Using_Flag='"
-                + ((int)VoucherUsingFlag.Enabled).ToString("d")
+                + ((int)VoucherUsingFlag.NoUse).ToString("d")
                 + "' AND Voucher_Expire_Date>='" + DateHelper.GetLongTimeString_PrecisionToMinute(System.DateTime.Now) + "'").ToString();
             return result;
         }

@@ -63,7 +63,7 @@ namespace PRINENOR.Modules.MyCenterMobile.personal
                     Response.End();
                 }
                 this.txtName.Text = PRINENOR.Utils.StringHelper.HtmlDecode(memberInfo.MemberName);
-                if (memberInfo.Got_MemberCard_Flag == PRINENOR.BizComponents.Member.Entities.Enums.Member.GotCardFlag.YES.ToString("d"))
+                if (memberInfo.Got_MemberCard_Flag == PRINENOR.BizComponents.Member.Entities.Enums.Member.GotCardFlag.Yes.ToString("d"))
                 {
                     txtName.Enabled = false;
                     txtName.CssClass = "input disabled";
@@ -125,7 +125,7 @@ namespace PRINENOR.Modules.MyCenterMobile.personal
             #region 获取输入参数
             try
             {
-                if (memberInfo.Got_MemberCard_Flag == PRINENOR.BizComponents.Member.Entities.Enums.Member.GotCardFlag.NO.ToString("d"))
+                if (memberInfo.Got_MemberCard_Flag == PRINENOR.BizComponents.Member.Entities.Enums.Member.GotCardFlag.No.ToString("d"))
                 {
                     memberInfo.MemberName = PRINENOR.Utils.StringHelper.HtmlEncode(Request.Form["txtName"]);
                 }

@@ -13,7 +13,6 @@ using PRINENOR.Utils;
 using PRINENOR.Modules.Shop.Core.Models.Sale;
 using PRINENOR.Modules.Shop.Core.Business.Sale;
 using PRINENOR.BizComponents.CommonEntities;
-using PRINENOR.Modules.Shop.Core.Business.Order;
 using PRINENOR.Modules.Shop.Core.Config;
 using System.Data;
 

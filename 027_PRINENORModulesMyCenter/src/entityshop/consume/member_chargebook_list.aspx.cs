@@ -8,7 +8,7 @@ using System.Web.UI.WebControls;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.MyCenter.WebBase;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.Member.API;
 
@@ -58,7 +58,7 @@ namespace PRINENOR.Modules.MyCenter.entityshop.consume
             {
                 this.SaveCurrentPageIndex(hfCurrPage);
                 this.IfSearch = false;
-                this.SqlCondition = "MemberID='" + memberID + "' AND Consume_Type='" + MemberConsumeTransaction.ConsumeType.C.ToString("d") + "'";
+                this.SqlCondition = "MemberID='" + memberID + "' AND Consume_Type='" + MemberConsumeTransaction.ConsumeType.ConsumeOnShop.ToString("d") + "'";
                 if (Request.QueryString["issearch"] == null)//进入页面时默认显示最近六个月的数据 
                 {
                     txtBeginDate.Text = DateTime.Now.AddMonths(-6).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);

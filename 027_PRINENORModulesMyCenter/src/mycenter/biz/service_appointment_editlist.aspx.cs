@@ -11,10 +11,7 @@ using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
-using PRINENOR.BizComponents.Biz.Entities.Enums;
-using PRINENOR.BizComponents.Biz.Entities.Enums.ServiceAppointment;
 using PRINENOR.Modules.Membershop.Core.Business.Appointment;
-using PRINENOR.BizComponents.Biz.Entities.Models;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.MyCenter.WebBase;
 
@@ -107,7 +104,7 @@ namespace PRINENOR.Modules.MyCenter.mycenter.biz
                     var opIP = "";
                     string forwardJsCode = null;
                     string errorInfo = null;
-                    if (!this.appointment.Cancel(Int32.Parse(ids), MemberID, MemberName, PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.MemberOrOrg.ToString("d"), opIP, DateTime.Now, ref errorInfo))
+                    if (!this.appointment.Cancel(Int32.Parse(ids), MemberID, MemberName, PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member.ToString("d"), opIP, DateTime.Now, ref errorInfo))
                     {
                         this.result = CreateServerActResult("取消失败："+errorInfo, false);                        
                     }

@@ -55,7 +55,7 @@ namespace PRINENOR.Modules.MyCenterMobile.mainbiz.giftshop
 
                 //查询条件
                 IfSearch = false;
-                SqlCondition = "Is_Released='" + ((int)ReleaseStatus.Enabled).ToString("d") + "'";
+                SqlCondition = "Is_Released='" + ((int)ReleaseStatus.Released).ToString("d") + "'";
                 string begindate = Request.QueryString["begindate"];
                 if (!string.IsNullOrEmpty(begindate) && DataValidator.IsDateTime(begindate))
                 {
