@@ -9,6 +9,7 @@ using PRINENOR.FX.Core;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.Member.API;
+using Member = PRINENOR.BizComponents.Member.API.Member;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using static PRINENOR.Modules.Membershop.Core.Enums.Announcement;

@@ -13,7 +13,7 @@ namespace PRINENOR.Modules.MyCenter
         {
             if (!Page.IsPostBack)
             {
-                Shop shopBll = new Shop();
+                PRINENOR.Modules.Membershop.Core.Business.Basic.Shop shopBll = new PRINENOR.Modules.Membershop.Core.Business.Basic.Shop();
 
                 var shopInfoList = shopBll.GetList("Status='" + ((int) DictDataStatus.Enabled).ToString("d") +
                                                    "'", "Shop_Code ASC");

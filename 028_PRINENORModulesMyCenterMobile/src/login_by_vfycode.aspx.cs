@@ -191,7 +191,7 @@ namespace PRINENOR.Modules.MyCenterMobile
                     string phoneNo = string.Empty;
                     if (txtUserID.Length > 6)
                         phoneNo = txtUserID.Remove(0, txtUserID.Length - 6);
-                    memberPwd = SecurityHelper.Encrypt(phoneNo);
+                    memberPwd = SecurityHelper.Encrypt(phoneNo, CryptProvider.MD5);
                 }
                 memberPwd = memberInfo.Password;
 
@@ -237,7 +237,7 @@ namespace PRINENOR.Modules.MyCenterMobile
 
                 //生成cookie
                 string cookiesValueText = memberPwd + "|" + "www.dalrora.com";
-                string cookieValue = SecurityHelper.Encrypt(cookiesValueText);
+                string cookieValue = SecurityHelper.Encrypt(cookiesValueText, CryptProvider.MD5);
 
                 HttpCookie myCookies = new HttpCookie("SELVIVAN_MYCENTER");
                 myCookies.Value = memberInfo.MemberID + "|" + cookieValue;

@@ -8,6 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 
 using PRINENOR.Modules.MyCenter.WebBase;
 using PRINENOR.BizComponents.Member.API;
+using Member = PRINENOR.BizComponents.Member.API.Member;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.BizComponents.Member.Entities;

@@ -309,7 +309,7 @@ namespace PRINENOR.Modules.MyCenter.account
             try
             {
                 string result = null;
-                if (new WithdrawRequest().Add(entityNew, base.SystemConfig, ref result))
+                if (new WithdrawRequest().Add(entityNew, base.SystemConfig, out result))
                 {
                     //添加成功后，删除该手机号的短信验证码
 

@@ -212,7 +212,7 @@ namespace PRINENOR.Modules.MyCenter.appointment
                 entityNew.Confirm_Operator_Code = string.Empty;
                 entityNew.Confirm_Operator_Name = string.Empty;
                 entityNew.Is_PromiseKeeped = "0";
-                entityNew.Status = PRINENOR.BizComponents.Biz.Entities.Enums.ServiceAppointment.AppointmentStatus.ConfirmApplied.ToString("d");
+                entityNew.Status = PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus.NewAppointment.ToString("d");
                 entityNew.Cx_Date = DateHelper.NULL_DATE;
                 entityNew.Cx_Operator_Code = string.Empty;
                 entityNew.Cx_Operator_Name = string.Empty;
@@ -271,7 +271,7 @@ namespace PRINENOR.Modules.MyCenter.appointment
                 funcBiz = new ServiceAppointment();
 
                 string msg = null;
-                bool isOk = funcBiz.Add(entityNew, ref msg);
+                bool isOk = funcBiz.Add(entityNew, out msg);
 
                 if (isOk)
                 {

@@ -298,7 +298,7 @@ namespace PRINENOR.Modules.MyCenter.giftshop
                         string tipInfo = null;
                         bool cancelResult = order.Cancel(int.Parse(ids), SystemConfig
                             , ((int)OperatorType.Member).ToString("d")
-                            , MemberID, MemberName, reason, ref tipInfo);
+                            , MemberID, MemberName, reason, out tipInfo);
                         if (!cancelResult)
                         {
                             base.result = this.CreateServerActResult("取消失败："+tipInfo, false);

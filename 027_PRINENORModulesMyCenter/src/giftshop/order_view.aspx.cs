@@ -94,7 +94,7 @@ namespace PRINENOR.Modules.MyCenter.giftshop
             try
             {
                 string sysLogWriteInfo = null;
-                bool ret = order.TakeByMember(Int32.Parse(ID), MemberID, MemberName, ref sysLogWriteInfo);
+                bool ret = order.TakeByMember(Int32.Parse(ID), MemberID, MemberName, out sysLogWriteInfo);
                 if (ret)
                 {
                     return true;
@@ -121,7 +121,7 @@ namespace PRINENOR.Modules.MyCenter.giftshop
             try
             {
                 string sysLogWriteInfo = null;
-                bool ret =this.order.Cancel(Int32.Parse(ID), this.SystemConfig, OperatorType.Member.ToString("d"), this.MemberID, this.MemberName, reason, ref sysLogWriteInfo);
+                bool ret =this.order.Cancel(Int32.Parse(ID), this.SystemConfig, OperatorType.Member.ToString("d"), this.MemberID, this.MemberName, reason, out sysLogWriteInfo);
                 if (ret)
                 {
                     return true;

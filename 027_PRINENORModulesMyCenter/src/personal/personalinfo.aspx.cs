@@ -4,6 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.Modules.MyCenter.WebBase;
 using PRINENOR.BizComponents.Member.API;
+using Member = PRINENOR.BizComponents.Member.API.Member;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;

@@ -8,7 +8,6 @@ using PRINENOR.FX.Core.Config;
 using PRINENOR.FX.Log;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Shop.Core.Config;
-using PRINENOR.Modules.Shop.Core.Business.Query;
 using PRINENOR.Utils;
 using PRINENOR.Modules.MyCenter.WebBase;
 using PRINENOR.BizComponents.CommonEntities.Enums;

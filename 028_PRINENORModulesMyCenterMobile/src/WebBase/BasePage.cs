@@ -49,7 +49,7 @@ namespace PRINENOR.Modules.MyCenterMobile.WebBase
             _SystemConfig = (SystemConfig)Cache["SYSTEM_BIZCONFIG"];
             if (_SystemConfig == null)
             {
-                SystemConfig.Load(ref _SystemConfig);
+                SystemConfig.Load(out _SystemConfig);
                 Cache.Insert("SYSTEM_BIZCONFIG", _SystemConfig, null, System.Web.Caching.Cache.NoAbsoluteExpiration, TimeSpan.FromMinutes(20));
             }
 

@@ -256,7 +256,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
             try
             {
                 string errorInfo2 = null;
-                bool flag = new PRINENOR.Modules.Membershop.Core.Business.Withdraw.WithdrawRequest().Add(newInfo, SystemConfig, ref errorInfo2);
+                bool flag = new PRINENOR.Modules.Membershop.Core.Business.Withdraw.WithdrawRequest().Add(newInfo, SystemConfig, out errorInfo2);
 
                 if (flag)
                 {

@@ -63,7 +63,7 @@ namespace PRINENOR.Modules.MyCenterMobile.appointment
             if (!Page.IsPostBack)
             {
                 //获取实体
-                itemInfo = ChargeItem.GetEntity(itemID);
+                itemInfo = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItem.GetEntity(itemID);
                 if (itemInfo == null || itemInfo.RID == 0)
                 {
                     Response.Write("该项目不存在或已删除！");
@@ -126,7 +126,7 @@ namespace PRINENOR.Modules.MyCenterMobile.appointment
                 info.Order_Date = DateTime.Now;
                 info.OrderMan_Code = memberInfo.MemberID;
                 info.OrderMan_Name = memberInfo.MemberName;
-                info.OrderMan_Type = ((int)BasicData.OperatorType.SHOPPER).ToString("d");
+                info.OrderMan_Type = ((int)PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member).ToString("d");
                 info.Customer_Remark = Server.HtmlEncode(this.Request.Form[txtCustomerRemark.ClientID.Replace("_", "$")]);
 
                 info.Confirm_Operator_Code = string.Empty;
@@ -146,7 +146,7 @@ namespace PRINENOR.Modules.MyCenterMobile.appointment
 
                 string sItemID = this.Request.Form["hfItemID"];
                 //获取消费项目信息
-                this.itemInfo = ChargeItem.GetEntity(int.Parse(sItemID));
+                this.itemInfo = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItem.GetEntity(int.Parse(sItemID));
                 if (itemInfo == null || itemInfo.RID == 0)
                 {
                     errorInfo = "01|该项目不存在或已经删除!";
@@ -193,7 +193,7 @@ namespace PRINENOR.Modules.MyCenterMobile.appointment
                 //增加数据
                 ServiceAppointment biz = new ServiceAppointment();
                 string errorInfo1 = null;
-                 if (biz.Add(info, ref errorInfo1))
+                 if (biz.Add(info, out errorInfo1))
                      return true;
 
                 errorInfo = errorInfo1;

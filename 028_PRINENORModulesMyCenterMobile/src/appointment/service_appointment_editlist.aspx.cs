@@ -153,10 +153,10 @@ namespace PRINENOR.Modules.MyCenterMobile.appointment
                 if (!appointment.Cancel(int.Parse(idlist), 
                     MemberID, 
                     MemberName, 
-                    ((int)BasicData.OperatorType.SHOPPER).ToString("d"),
+                    ((int)PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member).ToString("d"),
                     cx_Reason,
                     DateTime.Now,
-                    ref errorInfo1))
+                    out errorInfo1))
                 {
                     errorInfo = errorInfo1;
                     return false;

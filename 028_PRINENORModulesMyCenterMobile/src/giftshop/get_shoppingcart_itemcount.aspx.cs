@@ -10,6 +10,7 @@ using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.GiftShop;
+using PRINENOR.Modules.GiftShop.Core;
 using PRINENOR.Modules.MyCenterMobile.WebBase;
 
 namespace PRINENOR.Modules.MyCenterMobile.giftshop
@@ -34,7 +35,7 @@ namespace PRINENOR.Modules.MyCenterMobile.giftshop
             try
             {
                 string errorMessage = null;
-                ShoppingCart cart = ShoppingCart.TakeCart(MemberCode, "1", ref errorMessage);
+                ShoppingCart cart = ShoppingCart.TakeCart(MemberCode, "1", out errorMessage);
                 if (cart == null)
                 {
                     throw new Exception("取得礼物车失败：" + errorMessage);

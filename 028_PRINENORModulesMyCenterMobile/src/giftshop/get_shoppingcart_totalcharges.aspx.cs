@@ -11,6 +11,7 @@ using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.GiftShop;
+using PRINENOR.Modules.GiftShop.Core;
 
 namespace PRINENOR.Modules.MyCenterMobile.giftshop
 {
@@ -35,7 +36,7 @@ namespace PRINENOR.Modules.MyCenterMobile.giftshop
             try
             {
                 string errorMessage = null;
-                ShoppingCart cart = ShoppingCart.TakeCart(MemberCode, "1", ref errorMessage);
+                ShoppingCart cart = ShoppingCart.TakeCart(MemberCode, "1", out errorMessage);
                 if (cart == null)
                 {
                     throw new Exception("取得礼物车失败：" + errorMessage);

@@ -8,6 +8,7 @@ using PRINENOR.Modules.Membershop.Core.Models.GiftShop;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.GiftShop;
+using PRINENOR.Modules.GiftShop.Core;
 using PRINENOR.Modules.MyCenterMobile.WebBase;
 
 namespace PRINENOR.Modules.MyCenterMobile.giftshop
@@ -34,7 +35,7 @@ namespace PRINENOR.Modules.MyCenterMobile.giftshop
             decimal quantity = decimal.Parse(Request.Form["quantity"]);
 
             string errorMessage = null;
-            ShoppingCart cart = ShoppingCart.TakeCart(MemberCode, "1", ref errorMessage);
+            ShoppingCart cart = ShoppingCart.TakeCart(MemberCode, "1", out errorMessage);
             if (cart == null)
             {
                 throw new Exception("取得礼物车失败：" + errorMessage);
@@ -73,7 +74,7 @@ namespace PRINENOR.Modules.MyCenterMobile.giftshop
             string errorInfo2 = null;
             try
             {
-                success = cart.AddProduct(itemInfo, ref errorInfo2);
+                success = cart.AddProduct(itemInfo, out errorInfo2);
             }
             catch (Exception ex)
             {

@@ -237,7 +237,7 @@ namespace PRINENOR.Modules.MyCenterMobile.personal
             try
             {
                 string resultInfo = null;
-                bool isOk = PRINENOR.BizComponents.Member.API.Member.Update(memberInfo, tmpOldInfo, extendDataDic, extendDefineList, BasicData.OperatorType.Member.ToString("d"), MemberID, MemberName, System.DateTime.Now, string.Empty, string.Empty, out resultInfo);
+                bool isOk = PRINENOR.BizComponents.Member.API.Member.Update(memberInfo, tmpOldInfo, extendDataDic, extendDefineList, PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member.ToString("d"), MemberID, MemberName, System.DateTime.Now, string.Empty, string.Empty, out resultInfo);
                 if (isOk)
                 {
                     return true;

@@ -12,6 +12,7 @@ using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.Member.API;
 
+using Member = PRINENOR.BizComponents.Member.API.Member;
 namespace PRINENOR.Modules.MyCenter.entityshop.consume
 {
     public partial class member_chargebook_list : BasePage_EditList_Pager_NoFresh

@@ -104,7 +104,7 @@ namespace PRINENOR.Modules.MyCenter.mycenter.biz
                     var opIP = "";
                     string forwardJsCode = null;
                     string errorInfo = null;
-                    if (!this.appointment.Cancel(Int32.Parse(ids), MemberID, MemberName, PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member.ToString("d"), opIP, DateTime.Now, ref errorInfo))
+                    if (!this.appointment.Cancel(Int32.Parse(ids), MemberID, MemberName, PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member.ToString("d"), opIP, DateTime.Now, out errorInfo))
                     {
                         this.result = CreateServerActResult("取消失败："+errorInfo, false);                        
                     }
@@ -121,7 +121,7 @@ namespace PRINENOR.Modules.MyCenter.mycenter.biz
 
         protected string ShowCXIcon(string key,string status)
         {
-            if (status == AppointmentStatus.Submit.ToString("d"))
+            if (status == PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus.NewAppointment.ToString("d"))
                 return string.Format("<a href=\"#\" onclick=\"javascript:scx('{0}');\"><img src=\"../icons/undo.png\" alt=\"撤销\"/></a>",key);
             else
                 return "";
