@@ -261,7 +261,7 @@ namespace PRINENOR.Modules.MyCenter
                 }
                 catch { }
 
-                password = SecurityHelper.Encrypt(password + "|www.dalrora.com", CryptProvider.DES);
+                password = SecurityHelper.Encrypt(password + "|www.dalrora.com", CryptProvider.MD5);
                 HttpCookie cookie = new HttpCookie("YINGSMMS_MYCENTER");
                 cookie.Value = memberInfo.MemberID + "|" + password;
                 cookie.Expires = new DateTime(9999, 12, 31);

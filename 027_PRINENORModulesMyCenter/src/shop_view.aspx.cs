@@ -111,7 +111,7 @@ namespace PRINENOR.Modules.MyCenter
                 {
                     securityPassword = memberInfo.Password;
                 }
-                string cookieValue = Utils.SecurityHelper.Encrypt(securityPassword + "|" + "www.vendor.example", Utils.CryptProvider.MD5);
+                string cookieValue = Utils.SecurityHelper.Encrypt(securityPassword + "|" + "www.dalrora.com", Utils.CryptProvider.MD5);
                 HttpCookie cookie = new HttpCookie("YINGSMMS_MYCENTER");
                 cookie.Value = memberInfo.MemberID + "|" + cookieValue;
                 cookie.Expires = new DateTime(9999, 12, 31);

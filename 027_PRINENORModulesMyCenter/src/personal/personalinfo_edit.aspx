@@ -1,0 +1,26 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MyCenter.personal.personalinfo_edit"
+    CodeBehind="personalinfo_edit.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <asp:Label ID="lblFormTitle" runat="server" />
+        <prn:TextBox ID="txtName" runat="server" />
+        <asp:DropDownList ID="ddlSex" runat="server" />
+        <prn:TextBox ID="txtBirthDate" runat="server" />
+        <prn:TextBox ID="txtWeixinNo" runat="server" />
+        <prn:TextBox ID="txtEmail" runat="server" />
+        <prn:TextBox ID="txtPhoto" runat="server" />
+        <prn:TextBox ID="txtAddress" runat="server" />
+        <prn:TextBox ID="txtRemark" runat="server" />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <prn:Hint ID="Hint1" runat="server" />
+        <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,21 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MyCenterMobile.login_by_vfycode"
+    CodeBehind="login_by_vfycode.aspx.cs" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="form1" runat="server">
+        <asp:Label ID="lblCompanyName" runat="server" />
+        <asp:TextBox ID="txtMobileNo" runat="server" />
+        <asp:RequiredFieldValidator ID="rfvUserID" runat="server" ControlToValidate="" />
+        <asp:TextBox ID="txtMobileVerificationCode" runat="server" />
+        <asp:RequiredFieldValidator ID="rfvVfyCode" runat="server" ControlToValidate="" />
+        <asp:Button ID="btnSubmit" runat="server" OnClick="btnSubmit_Click" />
+        <asp:Label ID="lblLoginInfo" runat="server" />
+        <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+    </form>
+</body>
+</html>
