@@ -7,5 +7,13 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <div id="Div1" runat="server"></div>
+        <asp:TextBox ID="txtMobileNo" runat="server" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator4" runat="server" ControlToValidate="" />
+        <asp:RegularExpressionValidator ID="RegularExpressionValidator2" runat="server" ControlToValidate="" />
+        <asp:TextBox ID="txtMobileVerificationCode" runat="server" />
+        <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+    </form>
 </body>
 </html>

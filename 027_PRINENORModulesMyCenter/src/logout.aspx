@@ -7,5 +7,7 @@
     <title></title>
 </head>
 <body>
+    <form id="form1" runat="server">
+    </form>
 </body>
 </html>

@@ -15,6 +15,9 @@ namespace PRINENOR.Modules.MyCenter
         protected void Page_Load(object sender, EventArgs e)
         {
             this.Session["MEMBER_LOGININFO"] = null;
+            HttpCookie cookie = new HttpCookie("YINGSMMS_MYCENTER");
+            cookie.Expires = DateTime.Now.AddDays(-1);
+            this.Response.Cookies.Add(cookie);
             string returnURL = this.Request.QueryString["returnurl"];
             if (!string.IsNullOrEmpty(returnURL))
             {

@@ -7,5 +7,8 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+    </form>
 </body>
 </html>

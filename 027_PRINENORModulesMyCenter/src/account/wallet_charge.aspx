@@ -1,5 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MyCenter.account.wallet_charge"
     CodeBehind="wallet_charge.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -7,5 +8,11 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <prn:TextBox ID="txtChargeAmount" runat="server" />
+        <asp:RadioButtonList ID="rblPayments" runat="server" />
+        <asp:Button ID="btnCharge" runat="server" OnClick="btnCharge_Click" />
+        <asp:Label ID="lblErrorInfo" runat="server" />
+    </form>
 </body>
 </html>

@@ -1,5 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MyCenter.account.withdraw_request"
     CodeBehind="withdraw_request.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -7,5 +8,18 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:Label ID="lblFormTitle" runat="server" />
+        <asp:Label ID="lblAccountBalance" runat="server" />
+        <prn:TextBox ID="txtWithdrawAmount" runat="server" />
+        <asp:RadioButtonList ID="rblAccountType" runat="server" />
+        <prn:TextBox ID="txtBankName" runat="server" />
+        <prn:TextBox ID="txtAccountNo" runat="server" />
+        <prn:TextBox ID="txtAccountName" runat="server" />
+        <asp:HiddenField ID="hfMobileNo" runat="server" />
+        <prn:TextBox ID="txtMobileVerificationCode" runat="server" />
+        <prn:Hint ID="Hint1" runat="server" />
+        <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+    </form>
 </body>
 </html>

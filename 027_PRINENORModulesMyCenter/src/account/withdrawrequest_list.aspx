@@ -1,5 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MyCenter.account.withdrawrequest_list"
     CodeBehind="withdrawrequest_list.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -7,5 +8,15 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:ScriptManager ID="ScriptManager1" runat="server" />
+        <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
+        <asp:DropDownList ID="ddlDateRule" runat="server" />
+        <prn:TextBox ID="txtBeginDate" runat="server" />
+        <prn:TextBox ID="txtEndDate" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+        <asp:HiddenField ID="hfCurrPage" runat="server" />
+    </form>
 </body>
 </html>

@@ -7,5 +7,8 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:HiddenField ID="hfKey" runat="server" />
+    </form>
 </body>
 </html>

@@ -1,5 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MyCenter.appointment.item_view"
     CodeBehind="item_view.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -7,5 +8,16 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:Label ID="lblFormTitle" runat="server" />
+        <asp:DropDownList ID="ddlShops" runat="server" />
+        <prn:TextBox ID="txtAppointmentDate" runat="server" />
+        <prn:TextBox ID="txtMobileNo" runat="server" />
+        <prn:TextBox ID="txtCustomerRemark" runat="server" />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <asp:HiddenField ID="hfItemName" runat="server" />
+        <prn:Hint ID="Hint1" runat="server" />
+        <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+    </form>
 </body>
 </html>

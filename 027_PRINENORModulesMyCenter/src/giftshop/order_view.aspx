@@ -7,5 +7,10 @@
     <title></title>
 </head>
 <body>
+    <form id="form1" runat="server">
+        <asp:Repeater ID="rpOrderItems" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <asp:DropDownList ID="ddlReason" runat="server" />
+    </form>
 </body>
 </html>

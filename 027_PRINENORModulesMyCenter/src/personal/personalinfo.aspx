@@ -7,5 +7,33 @@
     <title></title>
 </head>
 <body>
+    <form id="form1" runat="server">
+        <asp:Label ID="lblFormTitle" runat="server" />
+        <asp:Label ID="lblStatus" runat="server" />
+        <asp:Label ID="lblName" runat="server" />
+        <asp:Label ID="lblSex" runat="server" />
+        <asp:Label ID="lblBirthDate" runat="server" />
+        <asp:Label ID="lblIDCardNo" runat="server" />
+        <asp:Label ID="lblMobileNo" runat="server" />
+        <asp:Label ID="lblWeixinNo" runat="server" />
+        <asp:Label ID="lblEmail" runat="server" />
+        <asp:Label ID="lblContactAddress" runat="server" />
+        <asp:Label ID="lblCardNo" runat="server" />
+        <asp:Label ID="lblLevelName" runat="server" />
+        <asp:Label ID="lblAccountBalance" runat="server" />
+        <asp:Label ID="lblPoints" runat="server" />
+        <asp:Label ID="lblTotalChargeAmount" runat="server" />
+        <asp:Label ID="lblTotalWithdrawAmount" runat="server" />
+        <asp:Label ID="lblTotalConsumeAmount" runat="server" />
+        <asp:Label ID="lblTotalPointCardChargeAmount" runat="server" />
+        <asp:Label ID="lblTotalPointCardConsumeAmount" runat="server" />
+        <asp:Label ID="lblTotalBeDonatedAmount" runat="server" />
+        <asp:Label ID="lblTotalDonatedConsumeAmount" runat="server" />
+        <asp:Label ID="lblCreateDate" runat="server" />
+        <asp:Label ID="lblOperatorName" runat="server" />
+        <asp:Label ID="lblIntroducerName" runat="server" />
+        <asp:Label ID="lblSalesmanName" runat="server" />
+        <asp:Label ID="lblRemark" runat="server" />
+    </form>
 </body>
 </html>

@@ -7,5 +7,10 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:Label ID="lblFormTitle" runat="server" />
+        <asp:Repeater ID="rpMemberLevelUpgradeRules" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+        <asp:Label ID="lblHidden" runat="server" />
+    </form>
 </body>
 </html>

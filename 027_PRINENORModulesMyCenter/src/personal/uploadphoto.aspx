@@ -7,5 +7,12 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <table><tr id="trEditResult" runat="server"><td></td></tr></table>
+        <asp:Literal ID="litEditResult" runat="server" />
+        <input type="file" id="upFileObj" runat="server" />
+        <asp:Button ID="Button1" runat="server" />
+        <asp:Label ID="lblUploadInfo" runat="server" />
+    </form>
 </body>
 </html>

@@ -8,7 +8,7 @@
 </head>
 <body>
     <form id="Form2" runat="server">
-        <asp:Repeater ID="rpCategories" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpCategories" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
     </form>
 </body>
 </html>

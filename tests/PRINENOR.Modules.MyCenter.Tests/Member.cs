@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Net;
+using PRINENOR.Modules.MobileVerify;
+using PRINENOR.Modules.MobileVerify.Model;
+using PRINENOR.Tests;
+using PRINENOR.Utils;
+
+namespace PRINENOR.Modules.MyCenter.Tests
+{
+    /// <summary>
+    /// 会员中心的使用者：经 /mycenter/member_reg.aspx 注册的新会员（站点在 PRINENOR_SITE_URL）。
+    /// 短信验证码由短信插件保存，插件尚未接入：这里按 026 的方式把验证码存入数据库，页面照常校验。
+    /// </summary>
+    public class Member
+    {
+        public readonly SiteClient Site = new SiteClient();
+        public string MobileNo;
+        public string MemberID;
+        public string Password = "abc123";
+
+        public static string NewMobileNo()
+        {
+            return "139" + DateTime.Now.ToString("ssfff") + new Random().Next(100, 999);
+        }
+
+        /// <summary>Stores a verification code for the mobile number, as the SMS plugin does when it sends one.</summary>
+        public static string SaveCode(string bizType, string mobileNo)
+        {
+            WebContext.Use();
+            string code = MobileVerificationCode.GetNewVerificationCode();
+            string error;
+            MobileVerificationCode.SaveVerificationCode(new MobileVerificationCodeInfo
+            {
+                Biz_Type = bizType, MobileNo = mobileNo, VerificationCode = code,
+                Create_Date = DateTime.Now, Expire_Date = DateTime.Now.AddMinutes(10)
+            }, out error);
+            return code;
+        }
+
+        public string Reg(string page, string code)
+        {
+            return Site.Post("/mycenter/" + page + "?act=reg", new Dictionary<string, string> {
+                { "txtMemberName", "会员" + MobileNo.Substring(7) }, { "txtPassword", Password }, { "txtPasswordConfirm", Password },
+                { "txtMobileNo", MobileNo }, { "txtMobileVerificationCode", code },
+                { "hfMemberCreateType", page == "member_reg_mobile.aspx" ? "3" : "2" } });
+        }
+
+        /// <summary>Registers (the page's reg call, then member_logintrans with the answer) and is signed in.</summary>
+        public static Member Registered(bool mobile = false)
+        {
+            Member m = new Member { MobileNo = NewMobileNo() };
+            string answer = m.Reg(mobile ? "member_reg_mobile.aspx" : "member_reg.aspx", SaveCode("1", m.MobileNo));
+            string[] p = answer.Split('|');
+            if (p[0] != "ok") throw new Exception("registration: " + answer);
+            m.MemberID = p[1];
+            m.Site.Get("/mycenter/member_logintrans.aspx?memberid=" + p[1] + "&sign=" + Uri.EscapeDataString(p[2]) + "&timestamp=" + p[3] + (mobile ? "&device=mobile" : ""));
+            if (m.Site.Status != HttpStatusCode.Found) throw new Exception("login after registration: " + m.Site.Status);
+            return m;
+        }
+
+        /// <summary>An AJAX list page's rows: the page, then its client callback "PageTo|$|1".</summary>
+        public string ListRows(string path)
+        {
+            string page = Site.Get(path);
+            return Site.PostBack(path, page, new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", "PageTo|$|1" } });
+        }
+
+        /// <summary>A mobile list page's rows: the page, then its "?act=PageTo" call with the page's hidden list state.</summary>
+        public string MobileRows(string path)
+        {
+            string page = Site.Get(path);
+            Func<string, string> hidden = id => WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Match(page, "id=\"" + id + "\"[^>]*value=\"([^\"]*)\"").Groups[1].Value);
+            return Site.Post(path + "?act=PageTo", new Dictionary<string, string> { { "pageIndex", "1" }, { "rdCnt", hidden("hfRdCnt") },
+                { "pageSize", hidden("hfPageSize") }, { "sqlCondition", hidden("hfSQLCondition") }, { "customArgs", hidden("hfCustomArgs") } });
+        }
+
+        public static object Scalar(string sql, params object[] values)
+        {
+            WebContext.Use();
+            List<System.Data.SqlClient.SqlParameter> ps = new List<System.Data.SqlClient.SqlParameter>();
+            for (int i = 0; i < values.Length; i++) ps.Add(new System.Data.SqlClient.SqlParameter("@p" + i, values[i]));
+            return SQLHelper.ExecuteScalar(PRINENOR.Modules.MobileVerify.Config.DBConfig.ConnectionString, CommandType.Text, sql, ps.ToArray());
+        }
+    }
+}
