@@ -8,7 +8,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><a href="shop_view.aspx?shopcode=<%# Eval("Shop_Code") %>"><%# Eval("Shop_Name") %></a> <%# Eval("City_Name") %><%# Eval("District_Name") %><%# Eval("Shop_Address") %> <%# Eval("Shop_Phone") %></div></ItemTemplate></asp:Repeater>
         <asp:Label ID="lblHidden" runat="server" />
     </form>
 </body>

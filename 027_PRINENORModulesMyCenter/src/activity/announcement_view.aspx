@@ -9,6 +9,9 @@
 <body>
     <form id="Form1" runat="server">
         <asp:HiddenField ID="hfKey" runat="server" />
+        <h3 class="title"><%= announcementInfo.Title %></h3>
+        <div class="date"><%= announcementInfo.Release_Date.ToString("yyyy-MM-dd") %></div>
+        <div class="content"><%= announcementInfo.Content %></div>
     </form>
 </body>
 </html>
