@@ -76,6 +76,20 @@ namespace PRINENOR.Modules.MyCenter.Tests
                 { "pageSize", hidden("hfPageSize") }, { "sqlCondition", hidden("hfSQLCondition") }, { "customArgs", hidden("hfCustomArgs") } });
         }
 
+        /// <summary>Points earned (as a shop's sale records them through 009's point book).</summary>
+        public void EarnPoints(int points)
+        {
+            WebContext.Use();
+            PRINENOR.FX.Core.Config.SystemConfig config;
+            PRINENOR.FX.Core.Config.SystemConfig.Load(out config);
+            using (TransactionWrapper trans = new TransactionWrapper(PRINENOR.BizComponents.Member.Core.Config.DBConfig.ConnectionString, IsolationLevel.ReadCommitted))
+            {
+                trans.BeginTrans();
+                new PRINENOR.BizComponents.Member.Core.Business.MemberPointBook().Add(MemberID, points, DateTime.Now, "", "", "001", "总店", "消费积分", config, trans.Transaction);
+                trans.Complete();
+            }
+        }
+
         public static object Scalar(string sql, params object[] values)
         {
             WebContext.Use();
