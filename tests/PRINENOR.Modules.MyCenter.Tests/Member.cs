@@ -11,7 +11,8 @@ namespace PRINENOR.Modules.MyCenter.Tests
 {
     /// <summary>
     /// 会员中心的使用者：经 /mycenter/member_reg.aspx 注册的新会员（站点在 PRINENOR_SITE_URL）。
-    /// 短信验证码由短信插件保存，插件尚未接入：这里按 026 的方式把验证码存入数据库，页面照常校验。
+    /// 短信验证码经页面的发送请求由短信插件（云短信，发往本机的短信网关替身）发出并保存，测试从数据库读出；
+    /// 同一手机号一分钟内只发一次，再用时按 026 的方式直接存入验证码。
     /// </summary>
     public class Member
     {
@@ -39,6 +40,14 @@ namespace PRINENOR.Modules.MyCenter.Tests
             return code;
         }
 
+        /// <summary>Asks the page to send a code (the page's sendMobileVfyCode call) and reads the code the SMS plugin stored.</summary>
+        public string SendCode(string path, string bizType)
+        {
+            string answer = Site.Post(path + "?act=sendMobileVfyCode", new Dictionary<string, string> { { "txtMobileNo", MobileNo } });
+            if (answer != "ok") throw new Exception("sending the code: " + answer);
+            return (string)Scalar("SELECT TOP 1 VerificationCode FROM va_Mobile_VerificationCodes WHERE Biz_Type=@p0 AND MobileNo=@p1 ORDER BY RID DESC", bizType, MobileNo);
+        }
+
         public string Reg(string page, string code)
         {
             return Site.Post("/mycenter/" + page + "?act=reg", new Dictionary<string, string> {
@@ -51,7 +60,8 @@ namespace PRINENOR.Modules.MyCenter.Tests
         public static Member Registered(bool mobile = false)
         {
             Member m = new Member { MobileNo = NewMobileNo() };
-            string answer = m.Reg(mobile ? "member_reg_mobile.aspx" : "member_reg.aspx", SaveCode("1", m.MobileNo));
+            string page = mobile ? "member_reg_mobile.aspx" : "member_reg.aspx";
+            string answer = m.Reg(page, m.SendCode("/mycenter/" + page, "1"));
             string[] p = answer.Split('|');
             if (p[0] != "ok") throw new Exception("registration: " + answer);
             m.MemberID = p[1];
