@@ -10,8 +10,8 @@
     <form id="Form1" runat="server">
         <div id="Div1" runat="server"></div>
         <asp:TextBox ID="txtMobileNo" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator4" runat="server" ControlToValidate="" />
-        <asp:RegularExpressionValidator ID="RegularExpressionValidator2" runat="server" ControlToValidate="" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator4" runat="server" ControlToValidate="txtMobileNo" ErrorMessage="手机号不能为空" />
+        <asp:RegularExpressionValidator ID="RegularExpressionValidator2" runat="server" ControlToValidate="txtMobileNo" ValidationExpression="^1\d{10}$" ErrorMessage="手机号格式错误" />
         <asp:TextBox ID="txtMobileVerificationCode" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
     </form>

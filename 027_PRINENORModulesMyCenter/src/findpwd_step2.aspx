@@ -9,12 +9,12 @@
 <body>
     <form id="Form1" runat="server">
         <div id="Div1" runat="server"></div>
-        <asp:TextBox ID="txtPassword" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="" />
-        <asp:RegularExpressionValidator ID="RegularExpressionValidator4" runat="server" ControlToValidate="" />
-        <asp:TextBox ID="txtPasswordConfirm" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="" />
-        <asp:CompareValidator ID="CompareValidator1" runat="server" ControlToValidate="" />
+        <asp:TextBox ID="txtPassword" runat="server" TextMode="Password" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txtPassword" ErrorMessage="新密码不能为空" />
+        <asp:RegularExpressionValidator ID="RegularExpressionValidator4" runat="server" ControlToValidate="txtPassword" ValidationExpression="^\S{6,20}$" ErrorMessage="密码不符合要求" />
+        <asp:TextBox ID="txtPasswordConfirm" runat="server" TextMode="Password" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="txtPasswordConfirm" ErrorMessage="请再次输入新密码" />
+        <asp:CompareValidator ID="CompareValidator1" runat="server" ControlToValidate="txtPasswordConfirm" ControlToCompare="txtPassword" ErrorMessage="两次输入的密码不一致" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
     </form>
 </body>
