@@ -3,12 +3,12 @@ using System.Web.Script.Serialization;
 namespace PRINENOR.Utils
 {
     /// <summary>
-    /// JSON 序列化（返回给页面脚本的数据）。
+    /// JSON 序列化帮助类。
     /// </summary>
-    public static class JSONHelper
+    public static partial class JSONHelper
     {
         /// <summary>
-        /// 把对象序列化为 JSON 串。
+        /// 把对象（实体的公共属性）序列化为 JSON 字符串。
         /// </summary>
         public static string ToJson(object obj)
         {
