@@ -5,7 +5,7 @@ namespace PRINENOR.Utils
     /// <summary>
     /// 数据格式校验。
     /// </summary>
-    public static partial class DataValidator
+    public static class DataValidator
     {
         /// <summary>
         /// 是否为有效的日期时间字符串。
@@ -32,6 +32,14 @@ namespace PRINENOR.Utils
         {
             int result;
             return int.TryParse(value, out result);
+        }
+
+        /// <summary>
+        /// 是否为手机号（1 开头的 11 位数字）。
+        /// </summary>
+        public static bool IsMobile(string value)
+        {
+            return value != null && System.Text.RegularExpressions.Regex.IsMatch(value, @"^1\d{10}$");
         }
     }
 }

@@ -104,7 +104,7 @@ namespace PRINENOR.Modules.MyCenter.account
 
                 //记录当前查询的合计金额
                 decimal TotalAmount = new decimal(0.0);
-                walletWithdraw.GetTotalAmount(SqlCondition, ref TotalAmount);
+                walletWithdraw.GetTotalAmount(SqlCondition, out TotalAmount);
                 this.TotalAmount = TotalAmount;
             }
         }

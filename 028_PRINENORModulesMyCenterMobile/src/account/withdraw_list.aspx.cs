@@ -110,7 +110,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
                 hfPageSize.Value = PageSize.ToString();
 
                 decimal iamount = (decimal)0.0;
-                walletWithdraw.GetTotalAmount(SqlCondition, ref iamount);
+                walletWithdraw.GetTotalAmount(SqlCondition, out iamount);
                 TotalAmount = iamount;
             }
         }
