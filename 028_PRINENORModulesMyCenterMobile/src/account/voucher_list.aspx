@@ -15,6 +15,17 @@
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <asp:HiddenField ID="hfSQLCondition" runat="server" />
         <asp:HiddenField ID="hfCustomArgs" runat="server" />
+        <div id="list"></div>
+        <script type="text/javascript">
+            function hv(id) { var e = document.getElementById(id); return e ? e.value : ''; }
+            window.onload = function () {
+                var x = new XMLHttpRequest();
+                x.open('POST', pageName + '?act=PageTo', true);
+                x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                x.onload = function () { document.getElementById('list').innerHTML = x.responseText; };
+                x.send('pageIndex=1&rdCnt=' + hv('hfRdCnt') + '&pageSize=' + hv('hfPageSize') + '&sqlCondition=' + encodeURIComponent(hv('hfSQLCondition')) + '&customArgs=' + encodeURIComponent(hv('hfCustomArgs')));
+            };
+        </script>
     </form>
 </body>
 </html>
