@@ -3,12 +3,12 @@ using System.Web.Script.Serialization;
 namespace PRINENOR.Utils
 {
     /// <summary>
-    /// JSON 序列化帮助类。
+    /// JSON 序列化。
     /// </summary>
-    public static partial class JSONHelper
+    public static class JSONHelper
     {
         /// <summary>
-        /// 把对象（实体的公共属性）序列化为 JSON 字符串。
+        /// 把对象写成 JSON 串。
         /// </summary>
         public static string ToJson(object obj)
         {
