@@ -191,12 +191,12 @@ namespace PRINENOR.Modules.MyCenterMobile
                     string phoneNo = string.Empty;
                     if (txtUserID.Length > 6)
                         phoneNo = txtUserID.Remove(0, txtUserID.Length - 6);
-                    memberPwd = SecurityHelper.Encrypt(phoneNo);
+                    memberPwd = SecurityHelper.Encrypt(phoneNo, CryptProvider.MD5);
                 }
                 memberPwd = memberInfo.Password;
 
                 //冻结账号无权限登录；
-                if (memberInfo.Status == ((int)MemberStatus.Frozen).ToString("d"))
+                if (memberInfo.Status == ((int)MemberStatus.Freezed).ToString("d"))
                 {
                     this.lblLoginInfo.Text = "会员账号已经冻结，暂时不能登录！";
                     return;
@@ -237,7 +237,7 @@ namespace PRINENOR.Modules.MyCenterMobile
 
                 //生成cookie
                 string cookiesValueText = memberPwd + "|" + "www.dalrora.com";
-                string cookieValue = SecurityHelper.Encrypt(cookiesValueText);
+                string cookieValue = SecurityHelper.Encrypt(cookiesValueText, CryptProvider.MD5);
 
                 HttpCookie myCookies = new HttpCookie("SELVIVAN_MYCENTER");
                 myCookies.Value = memberInfo.MemberID + "|" + cookieValue;

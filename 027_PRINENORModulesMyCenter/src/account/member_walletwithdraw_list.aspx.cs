@@ -104,7 +104,7 @@ namespace PRINENOR.Modules.MyCenter.account
 
                 //记录当前查询的合计金额
                 decimal TotalAmount = new decimal(0.0);
-                walletWithdraw.GetTotalAmount(SqlCondition, ref TotalAmount);
+                walletWithdraw.GetTotalAmount(SqlCondition, out TotalAmount);
                 this.TotalAmount = TotalAmount;
             }
         }
@@ -228,8 +228,8 @@ namespace PRINENOR.Modules.MyCenter.account
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
         {
             // 只有整单退货及客户订单才提供撤单操作
-            if (billType == BillType.CustomerOrderRefund.ToString("d")
-                || billStatus == BillStatus.WaitAudit.ToString("d"))
+            if (billType == BillType.CXBill.ToString("d")
+                || billStatus == BillStatus.Canceled.ToString("d"))
             {
                 return "";
             }

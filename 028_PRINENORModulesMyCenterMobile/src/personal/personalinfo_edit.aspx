@@ -1,0 +1,43 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MyCenterMobile.personal.personalinfo_edit"
+    CodeBehind="personalinfo_edit.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <prn:TextBox ID="txtName" runat="server" />
+        <asp:DropDownList ID="ddlSex" runat="server" />
+        <prn:TextBox ID="txtBirthDate" runat="server" />
+        <prn:TextBox ID="txtWeixinNo" runat="server" />
+        <prn:TextBox ID="txtEmail" runat="server" />
+        <prn:TextBox ID="txtPhoto" runat="server" />
+        <prn:TextBox ID="txtAddress" runat="server" />
+        <prn:TextBox ID="txtRemark" runat="server" />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <prn:Hint ID="Hint1" runat="server" />
+        <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="保存" onclick="postAct('update')" />
+        <span id="actmsg"></span>
+        <script type="text/javascript">
+            function postAct(a) {
+                var f = document.forms[0], d = [];
+                for (var i = 0; i < f.elements.length; i++) {
+                    var e = f.elements[i];
+                    if (!e.name || e.name.indexOf('__') == 0 || ((e.type == 'checkbox' || e.type == 'radio') && !e.checked)) continue;
+                    d.push(encodeURIComponent(e.name) + '=' + encodeURIComponent(e.value));
+                }
+                var x = new XMLHttpRequest();
+                x.open('POST', pageName + '?act=' + a + location.search.replace('?', '&'), true);
+                x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                x.onload = function () { document.getElementById('actmsg').innerHTML = x.responseText.indexOf('ok') == 0 ? '已提交' : x.responseText.replace(/^01\|/, ''); };
+                x.send(d.join('&'));
+            }
+            function keyAct() { var k = document.getElementById('hfKey'); return k && k.value ? 'update' : 'add'; }
+        </script>
+    </form>
+</body>
+</html>
