@@ -18,7 +18,7 @@ using PRINENOR.Modules.ObneVel.WebBase;
 
 namespace PRINENOR.Modules.ObneVel.sale
 {
-	public class gift_exchange_editlist : BasePage_EditList_Pager_NoFresh
+	public partial class gift_exchange_editlist : BasePage_EditList_Pager_NoFresh
     {
         protected System.Web.UI.HtmlControls.HtmlHead Head1;
         protected System.Web.UI.HtmlControls.HtmlForm Form1;
