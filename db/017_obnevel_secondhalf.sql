@@ -8,3 +8,8 @@ ON CONFLICT DO NOTHING;
 INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "PrivilegeName", "PrivilegeDesc", "DefaultPageURL", "Icon", "GroupNum", "SortIndex") VALUES
   (1877, 1860, 17, '挂账单', '查询-挂账单', '/modules/member/customer/debt_editlist.aspx', '', '3', 5)
 ON CONFLICT DO NOTHING;
+
+-- goods/chargeitem_donate_editlist (the charge item donation bills) beside 项目赠送
+INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "PrivilegeName", "PrivilegeDesc", "DefaultPageURL", "Icon", "GroupNum", "SortIndex") VALUES
+  (1812, 1800, 17, '项目赠送单', '商品服务-项目赠送单', '/modules/member/goods/chargeitem_donate_editlist.aspx', '', '2', 6)
+ON CONFLICT DO NOTHING;

@@ -13,7 +13,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
     /// 编辑页以 ?act=... 提交表单；列表页以 ASP.NET 客户端回调（__CALLBACKPARAM="动作|选中项$附加值|页码"）取数据、执行动作。
     /// </summary>
     [Trait("site", "1")]
-    public class ObneVelJobsTests
+    public partial class ObneVelJobsTests
     {
         private const string M = "/modules/member/";
         private readonly SiteClient site = new SiteClient();
@@ -284,10 +284,10 @@ namespace PRINENOR.Modules.ObneVel.Tests
 
             Assert.Equal("ok", Act("gift/gift_edit.aspx?act=add", new Dictionary<string, string> {
                 { "ddlAutoStockManage", "0" }, { "ddlCategory", "" }, { "hfKey", "" }, { "hfShopCode", "001" }, { "rbnItemType", "2" }, { "txtContent", "" },
-                { "txtCostPoints", "100" }, { "txtInputCode", "ys" }, { "txtItemCode", "G" + u }, { "txtItemImage", "" }, { "txtItemName", "雨伞" + u }, { "txtRemark", "" }, { "txtUnit", "把" } }));
+                { "txtCostPoints", "100" }, { "txtInputCode", "ys" }, { "txtItemCode", "7" + u.Substring(3) }, { "txtItemImage", "" }, { "txtItemName", "雨伞" + u }, { "txtRemark", "" }, { "txtUnit", "把" } }));
             var exchange = new Dictionary<string, string> {
                 { "hfCardNo", card }, { "hfMemberID", id }, { "hfMemberName", "会员" + u }, { "hfMobileNo", mobile }, { "txtRemark", "" },
-                { "hfItemCode", "G" + u }, { "hfItemName", "雨伞" + u }, { "hfItemType", "2" }, { "hfUnit", "把" }, { "txtPrice", "100" },
+                { "hfItemCode", "7" + u.Substring(3) }, { "hfItemName", "雨伞" + u }, { "hfItemType", "2" }, { "hfUnit", "把" }, { "txtPrice", "100" },
                 { "txtQuantity", "2" }, { "hfAmount", "200" }, { "hfTotalAmount", "200" } };
             Assert.StartsWith("ok|", Act("sale/gift_exchange.aspx?act=add", exchange));
             Assert.Equal("该会员账户积分不足，暂时不能进行礼品兑换！", Act("sale/gift_exchange.aspx?act=add", exchange));

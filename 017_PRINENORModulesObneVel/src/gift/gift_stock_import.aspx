@@ -1,0 +1,18 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.ObneVel.gift.gift_stock_import"
+    CodeBehind="gift_stock_import.vax.cs" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <asp:FileUpload ID="fuFile" runat="server" />
+        <table><tr id="tr_note" runat="server"><td></td></tr></table>
+        <asp:Label ID="lblNote" runat="server" />
+        <asp:Button ID="btnCheckData" runat="server" OnClick="btnCheckData_Click" />
+        <asp:Button ID="btnSubmit" runat="server" OnClick="btnSubmit_Click" />
+    </form>
+</body>
+</html>
