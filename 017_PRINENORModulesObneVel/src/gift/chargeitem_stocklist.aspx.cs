@@ -44,7 +44,7 @@ namespace PRINENOR.Modules.ObneVel.gift
 
                 IfSearch = false;//初始化是否进行了检索
 
-                this.SqlCondition = DBTable.Gift_Stock.Field.Item_Type + "='" + Core.Enums.ChargeItemType.ServiceItem.ToString("d") + "'"
+                this.SqlCondition = DBTable.Gift_Stock.Field.Item_Type + "='" + Core.Enums.ChargeItemType.Product.ToString("d") + "'"
                     + " AND " + DBTable.Gift_Stock.Field.Stock_Shop_Code + "='" + ShopCode + "'";
 
                 #region 查询

@@ -41,7 +41,7 @@ namespace PRINENOR.Modules.ObneVel.gift
         {
             GiftDict _dict = new GiftDict();
 
-            string sqlCondition = "Status='" + PRINENOR.Modules.ObneVel.Core.Enums.GiftStatus.Enabled.ToString("D") + "' AND Item_Type='" + PRINENOR.Modules.ObneVel.Core.Enums.GiftType.ServiceItem.ToString("d") + "'"
+            string sqlCondition = "Status='" + PRINENOR.Modules.ObneVel.Core.Enums.GiftStatus.Enabled.ToString("D") + "' AND Item_Type='" + PRINENOR.Modules.ObneVel.Core.Enums.GiftType.Product.ToString("d") + "'"
             + " AND (" + DBTable.Gift_Dict.Field.Shop_Code + "='" + "000" + "' OR " + DBTable.Gift_Dict.Field.Shop_Code + "='" + ShopCode + "'" + ")";
 
             if (!string.IsNullOrEmpty(keywords))
