@@ -8,6 +8,8 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <h1><%= Server.HtmlEncode(announcementInfo.Title) %></h1>
+        <div><%= announcementInfo.Content %></div>
         <asp:HiddenField ID="hfKey" runat="server" />
     </form>
 </body>
