@@ -105,6 +105,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
             Assert.StartsWith("ok|", order);
             var key = new Dictionary<string, string> { { "hfKey", order.Substring(3) }, { "expressCompanyCode", "" }, { "trackingNo", "SF" + u }, { "reason", "" } };
             Assert.Contains("会员" + u, Callback("giftshop/order_editlist.aspx", "PageTo||1"));
+            Assert.Contains("<td>" + code + "</td><td>毛巾" + u + "</td><td>个</td><td>50.00</td><td>2.00</td>", site.Get(M + "giftshop/order_view.aspx?RID=" + order.Substring(3)));
             Assert.Equal("ok", Act("giftshop/order_view.aspx?act=orderConfirm", key));
             Assert.Equal("ok", Act("giftshop/order_view.aspx?act=orderShip", key));
             Assert.Equal("ok", Act("giftshop/order_view.aspx?act=orderTake", key));
