@@ -202,6 +202,26 @@ namespace PRINENOR.Modules.ObneVel.Tests
         }
 
         [Fact]
+        public void VoucherDonate_GivesAVoucherOnceAndTheLookupShowsItsTerm()
+        {
+            string card, mobile;
+            string id = NewMember(out card, out mobile);
+            Assert.Equal("ok", Act("voucher/voucher_create_release.aspx?act=add", new Dictionary<string, string> {
+                { "txtVoucherName", "赠券" + u }, { "txtFaceValue", "10" }, { "txtLimitMinConsumeAmountPerBill", "0" }, { "txtReleaseQuantity", "1" },
+                { "rbnYxqOptions", "2" }, { "txtTakeEffectDate", "2026-01-01" }, { "txtExpireDate", "2099-12-31" } }));
+            string code = Regex.Match(Callback("voucher/voucher_editlist.aspx", "PageTo||1"), "<tr><td>(\\d+)</td><td>赠券" + u + "</td>").Groups[1].Value;
+            string no = Regex.Match(Callback("voucher/voucher_instances.aspx?vouchercode=" + code, "PageTo||1"), "<tr><td>(" + code + "\\d+)</td>").Groups[1].Value;
+            var donate = new Dictionary<string, string> { { "ddlDonateType", "1" }, { "txtBizNo", "" }, { "hfVoucherNo", no }, { "hfMemberID", id }, { "hfCardNo", card },
+                { "hfMobileNo", mobile }, { "hfMemberName", "会员" + u }, { "ckbIsFreeCustomer", "" }, { "txtRemark", "" } };
+            Assert.StartsWith("ok|", Act("sale/voucher_donate.aspx?act=add", donate));
+            Assert.Equal("01|该代金券已经赠送给其他人了！", Act("sale/voucher_donate.aspx?act=add", donate));
+            Assert.Contains(no, Callback("sale/voucher_donate_editlist.aspx", "PageTo||1"));
+            string info = site.Get(M + "datasrc/get_membervoucherinfo_json.aspx?memberid=" + id + "&voucherno=" + no);
+            Assert.Contains("\"Voucher_TakeEffect_Date\":\"2026-01-01 00:00\"", info);
+            Assert.Contains("\"Voucher_Expire_Date\":\"2099-12-31 00:00\"", info);
+        }
+
+        [Fact]
         public void Lookups_FindMembersGiftsCodesAndEmployees()
         {
             string card, mobile, code = Code("91");

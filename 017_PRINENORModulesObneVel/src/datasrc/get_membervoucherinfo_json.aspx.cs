@@ -72,7 +72,7 @@ namespace PRINENOR.Modules.ObneVel.datasrc
             values.Add("Limit_MaxUseTimes_PerDay", voucherInstanceInfo.VoucherDictInfo.Limit_MaxUseTimes_PerDay.ToString());
             values.Add("Limit_MinConsumeAmount_PerBill", voucherInstanceInfo.VoucherDictInfo.Limit_MinConsumeAmount_PerBill.ToString("F2"));
             values.Add("Voucher_TakeEffect_Date", voucherInstanceInfo.Voucher_TakeEffect_Date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture));
-            values.Add("Voucher_Expire_Date", voucherInstanceInfo.Voucher_TakeEffect_Date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture));
+            values.Add("Voucher_Expire_Date", voucherInstanceInfo.Voucher_Expire_Date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture));
 
             values.Add("BelongTo_Shop_Code", voucherInstanceInfo.BelongTo_Shop_Code);
             values.Add("BelongTo_Shop_Name", voucherInstanceInfo.BelongTo_Shop_Name);
