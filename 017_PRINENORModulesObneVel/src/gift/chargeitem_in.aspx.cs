@@ -23,6 +23,7 @@ namespace PRINENOR.Modules.ObneVel.gift
 		/// </summary>
 		protected void Page_Load(object sender, EventArgs e)
 		{
+			uc_gift_book1.ShopCode = ShopCode;
 			string act = Request.QueryString["act"];
 			if (!string.IsNullOrEmpty(act))
 			{

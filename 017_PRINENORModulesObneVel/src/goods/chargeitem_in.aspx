@@ -1,6 +1,7 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.ObneVel.goods.chargeitem_in"
     CodeBehind="chargeitem_in.aspx.cs" %>
 <%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+<%@ Register Src="uc_chargeitem_book.ascx" TagName="uc_chargeitem_book" TagPrefix="uc1" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -31,6 +32,7 @@
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
         <prn:TextBox ID="txtQuantity2" runat="server" />
         <prn:TextBox ID="txtPrice2" runat="server" />
+        <uc1:uc_chargeitem_book ID="uc_chargeitem_book1" runat="server" />
     </form>
 </body>
 </html>

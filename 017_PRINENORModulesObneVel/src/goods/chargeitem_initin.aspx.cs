@@ -41,6 +41,7 @@ namespace PRINENOR.Modules.ObneVel.goods
 
         protected void Page_Load(object sender, EventArgs e)
         {
+            uc_chargeitem_book1.ShopCode = ShopCode;
             string act = Request.QueryString["act"];
             if (!string.IsNullOrEmpty(act))
             {
