@@ -72,7 +72,7 @@ namespace PRINENOR.Modules.Membershop.sms
                 if (!Page.IsPostBack)
                 {
                     Session["SMS_MEMBERIDSTRING"] = "SMS_MEMBERIDSTRING";
-                    SMSSendReason sendReason = new SMSSendReason();
+                    Core.Business.SMS.SMSSendReason sendReason = new Core.Business.SMS.SMSSendReason();
                     DataTable dt = sendReason.GetDataList("", "Reason_Code ASC");
                     this.ddlSendReason.DataSource = dt;
                     this.ddlSendReason.DataTextField = "Reason_Name";

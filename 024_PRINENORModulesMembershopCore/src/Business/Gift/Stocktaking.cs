@@ -16,7 +16,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
     /// <summary>
     /// 盘点
     /// </summary>
-    public class Stocktaking
+    public partial class Stocktaking
     {
         private const string CODE_PATH = "Core.Stocktaking.";
         private StocktakingBill stocktakingBillObj = null;
