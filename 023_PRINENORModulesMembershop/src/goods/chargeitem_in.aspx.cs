@@ -313,7 +313,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     }
 
                     //只保存库存类计费项目
-                    if (itemType == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product).ToString("d") || itemType == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product).ToString("d"))
+                    if (itemType == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product).ToString("d") || itemType == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Meterials).ToString("d"))
                     {
                         subAmount += billItemEntity.Amount;
                         billItemList.Add(billItemEntity);

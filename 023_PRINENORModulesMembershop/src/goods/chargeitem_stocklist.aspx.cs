@@ -103,7 +103,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 SaveCurrentPageIndex(hfCurrPage);
                 IfSearch = false;
                 SqlCondition = "(Item_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Meterials.ToString("d") + "'" +
-                    " OR Item_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem.ToString("d") + "')" +
+                    " OR Item_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product.ToString("d") + "')" +
                     " AND Stock_Shop_Code='" + ShopCode + "'";
                 OrderBy = "Item_Code ASC";
 
