@@ -46,7 +46,7 @@ namespace PRINENOR.Modules.Membershop.gift
         {
             Gift bll = new Gift();
 
-            string sqlCondition = "Status='" + ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Enabled).ToString("D") + "' AND Item_Type='" + (int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Gift.GiftType.ServiceItem + "' AND (Shop_Code='000' OR Shop_Code='" + ShopCode + "')";
+            string sqlCondition = "Status='" + ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Enabled).ToString("D") + "' AND Item_Type='" + (int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Gift.GiftType.Product + "' AND (Shop_Code='000' OR Shop_Code='" + ShopCode + "')";
             if (!string.IsNullOrEmpty(keywords))
             {
                 string sqlKeywords = keywords.Replace("'", "''");

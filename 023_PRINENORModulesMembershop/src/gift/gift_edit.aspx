@@ -12,7 +12,7 @@
         <asp:Label ID="lblFormTitle" runat="server" />
         <table><tr id="trEditResult" runat="server"><td></td></tr></table>
         <asp:Literal ID="litEditResult" runat="server" />
-        <asp:RadioButtonList ID="rbnItemType" runat="server" />
+        <asp:RadioButtonList ID="rbnItemType" runat="server"><asp:ListItem Value="2">商品</asp:ListItem><asp:ListItem Value="1">服务</asp:ListItem></asp:RadioButtonList>
         <prn:TextBox ID="txtItemCode" runat="server" />
         <prn:TextBox ID="txtItemName" runat="server" />
         <prn:TextBox ID="txtInputCode" runat="server" />
@@ -21,7 +21,7 @@
         <asp:HiddenField ID="txtUnit_hiddenValue" runat="server" />
         <prn:TextBox ID="txtCostPoints" runat="server" />
         <prn:TextBox ID="txtItemImage" runat="server" />
-        <asp:DropDownList ID="ddlAutoStockManage" runat="server" />
+        <asp:DropDownList ID="ddlAutoStockManage" runat="server"><asp:ListItem Value="1">是</asp:ListItem><asp:ListItem Value="0">否</asp:ListItem></asp:DropDownList>
         <asp:RequiredFieldValidator ID="RequiredFieldValidator5" runat="server" ControlToValidate="ddlAutoStockManage" />
         <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />

@@ -20,7 +20,7 @@
         <prn:TextBox ID="txtBeginDate" runat="server" />
         <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Bill_No") %></td><td><%# Eval("In_Class_Name") %></td><td><%# Eval("Supplier_Name") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Price") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("Amount") %></td><td><%# Eval("Register_Name") %></td><td><%# Eval("Register_Date") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
 </body>

@@ -31,7 +31,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 SaveCurrentPageIndex(hfCurrPage);
 
                 IfSearch = false;
-                SqlCondition = "Item_Type='" + (int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Gift.GiftType.ServiceItem + "' AND Stock_Shop_Code='" + ShopCode + "'";
+                SqlCondition = "Item_Type='" + (int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Gift.GiftType.Product + "' AND Stock_Shop_Code='" + ShopCode + "'";
                 OrderBy = "Item_Code ASC";
 
                 

@@ -22,21 +22,21 @@
         <asp:HiddenField ID="txtUnit_hiddenValue" runat="server" />
         <prn:TextBox ID="txtPrice" runat="server" />
         <prn:TextBox ID="txtPurchasePrice" runat="server" />
-        <asp:DropDownList ID="ddlCommisionType" runat="server" />
+        <asp:DropDownList ID="ddlCommisionType" runat="server"><asp:ListItem Value="0">不提成</asp:ListItem><asp:ListItem Value="1">按比例</asp:ListItem><asp:ListItem Value="2">按金额</asp:ListItem></asp:DropDownList>
         <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="ddlCommisionType" />
         <prn:TextBox ID="txtCommisionXS" runat="server" />
         <prn:TextBox ID="txtMemberDiscount" runat="server" />
         <prn:TextBox ID="txtMemberPrice" runat="server" />
-        <asp:DropDownList ID="ddlStockManage" runat="server" />
+        <asp:DropDownList ID="ddlStockManage" runat="server"><asp:ListItem Value="1">是</asp:ListItem><asp:ListItem Value="0">否</asp:ListItem></asp:DropDownList>
         <asp:RequiredFieldValidator ID="RequiredFieldValidator5" runat="server" ControlToValidate="ddlStockManage" />
         <prn:TextBox ID="txtMinLevelNumber" runat="server" />
-        <asp:DropDownList ID="ddlIsDeviceIDEnabled" runat="server" />
+        <asp:DropDownList ID="ddlIsDeviceIDEnabled" runat="server"><asp:ListItem Value="0">否</asp:ListItem><asp:ListItem Value="1">是</asp:ListItem></asp:DropDownList>
         <table><tr id="Tr1" runat="server"><td></td></tr></table>
-        <asp:DropDownList ID="ddlIsSupportSaleActivity" runat="server" />
+        <asp:DropDownList ID="ddlIsSupportSaleActivity" runat="server"><asp:ListItem Value="1">是</asp:ListItem><asp:ListItem Value="0">否</asp:ListItem></asp:DropDownList>
         <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="ddlIsSupportSaleActivity" />
-        <asp:DropDownList ID="ddlIsSupportAppointment" runat="server" />
+        <asp:DropDownList ID="ddlIsSupportAppointment" runat="server"><asp:ListItem Value="0">否</asp:ListItem><asp:ListItem Value="1">是</asp:ListItem></asp:DropDownList>
         <asp:RequiredFieldValidator ID="RequiredFieldValidator4" runat="server" ControlToValidate="ddlIsSupportAppointment" />
-        <asp:DropDownList ID="ddlIsReleasedToPortal" runat="server" />
+        <asp:DropDownList ID="ddlIsReleasedToPortal" runat="server"><asp:ListItem Value="0">否</asp:ListItem><asp:ListItem Value="1">是</asp:ListItem></asp:DropDownList>
         <asp:RequiredFieldValidator ID="RequiredFieldValidator6" runat="server" ControlToValidate="ddlIsReleasedToPortal" />
         <prn:TextBox ID="txtRemark" runat="server" />
         <asp:CheckBox ID="ckbEnableSKU" runat="server" />

@@ -287,7 +287,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     this.chargeItemInfo.Commision_XS = decimal.Parse(Request.Form["txtCommisionXS"]);
                 }
                 this.chargeItemInfo.Is_Support_SaleActivity = "1";
-                if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d") || this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d"))
+                if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d") || this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Meterials).ToString("d"))
                 {
                     this.chargeItemInfo.Is_Auto_StockManage = Request.Form["ddlStockManage"];
                     this.chargeItemInfo.Min_Level_Number = decimal.Parse(Request.Form["txtMinLevelNumber"]);
@@ -309,7 +309,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 this.chargeItemInfo.Remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
                 this.chargeItemInfo.Item_Desc = Request.Form["txtContent"];
                 #region 处理商品规格
-                if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d") || this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d"))
+                if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d") || this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Meterials).ToString("d"))
                 {
                     this.chargeItemInfo.Is_Spec_Enabled = Request.Form["ckbEnableSKU"] == "on" ? ((int)YesNo.Yes).ToString("d") : ((int)YesNo.No).ToString("d");
 
@@ -515,7 +515,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     this.chargeItemInfo.Commision_XS = decimal.Parse(Request.Form["txtCommisionXS"]);
                 }
                 this.chargeItemInfo.Is_Support_SaleActivity = "1";
-                if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d") || this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d"))
+                if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d") || this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Meterials).ToString("d"))
                 {
                     this.chargeItemInfo.Is_Auto_StockManage = Request.Form["ddlStockManage"];
                     this.chargeItemInfo.Min_Level_Number = decimal.Parse(Request.Form["txtMinLevelNumber"]);
@@ -541,7 +541,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 this.chargeItemInfo.Is_ReleasedToShop = ((int)YesNo.No).ToString("d");
 
                 #region 处理商品规格
-                if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d") || this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d"))
+                if (this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Product).ToString("d") || this.chargeItemInfo.Item_Type == ((int)ChargeItemEnums.ItemType.Meterials).ToString("d"))
                 {
                     this.chargeItemInfo.Is_Spec_Enabled = Request.Form["ckbEnableSKU"] == "on" ? ((int)YesNo.Yes).ToString("d") : ((int)YesNo.No).ToString("d");
 
