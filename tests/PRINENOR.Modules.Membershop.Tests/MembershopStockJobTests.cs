@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using PRINENOR.Utils;
+using Xunit;
+using DBConfig = PRINENOR.BizComponents.Member.Core.Config.DBConfig;
+
+namespace PRINENOR.Tests
+{
+    /// <summary>
+    /// 023's goods and gift jobs over HTTP (the second half's folders): the dictionaries, the in/out bills and what
+    /// they do to stock, the bill views, and a gift counting bill sent back a step, against the running site.
+    /// </summary>
+    public class MembershopStockJobTests
+    {
+        private const string M = "/modules/membershop";
+        private readonly SiteClient site = new SiteClient();
+        private readonly string u = (DateTime.Now.Ticks % 100000000).ToString("D8");
+
+        public MembershopStockJobTests()
+        {
+            WebContext.Use();
+            Assert.True(site.SignIn());
+        }
+
+        private static object Scalar(string sql)
+        {
+            return SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, sql);
+        }
+
+        private string Callback(string page, string arg)
+        {
+            string html = site.Get(page);
+            string reply = site.PostBack(page, html, new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", arg } });
+            return reply.Substring(reply.IndexOf('|') + 1);
+        }
+
+        private string Save(string page, string act, Dictionary<string, string> form)
+        {
+            return site.Post(M + page + "?act=" + act, form).Trim();
+        }
+
+        /// <summary>A bill's form: lines of (name, code, price, quantity), the item fields as the bill pages send them.</summary>
+        private static Dictionary<string, string> Bill(string kind, string classCode, string who, string type, string category, params string[][] lines)
+        {
+            Func<int, string> col = i => string.Join(",", lines.Select(l => l[i]));
+            var f = new Dictionary<string, string> {
+                { "txt" + kind + "Class", "其它" }, { "txt" + kind + "Class_hiddenValue", classCode }, { "txtTradingObject", who },
+                { "txtTradingObject_hiddenValue", "" }, { "txtRemark", "" }, { "hfTradingObjectType", "1" },
+                { "hfItemType", string.Join(",", lines.Select(l => type)) }, { "hfItemCategory", string.Join(",", lines.Select(l => category)) },
+                { "hfItemName", col(0) }, { "hfItemCode", col(1) }, { "hfItemSpecCode", string.Join(",", lines.Select(l => "")) },
+                { "hfItemSpecValue", string.Join(",", lines.Select(l => "")) }, { "hfUnit", string.Join(",", lines.Select(l => "个")) },
+                { "txtPrice", col(2) }, { "txtQuantity", col(3) },
+                { "hfAmount", string.Join(",", lines.Select(l => (decimal.Parse(l[2]) * decimal.Parse(l[3])).ToString())) },
+                { "hfTotalAmount", lines.Sum(l => decimal.Parse(l[2]) * decimal.Parse(l[3])).ToString() } };
+            return f;
+        }
+
+        private Dictionary<string, string> Item(string code, string name, string category)
+        {
+            return new Dictionary<string, string> {
+                { "hfShopCode", "000" }, { "txtItemCode", code }, { "txtItemName", name }, { "txtInputCode", "x" }, { "txtItemImage", "" },
+                { "txtUnit", "个" }, { "ddlCategory", category }, { "txtPrice", "12" }, { "txtPurchasePrice", "5" }, { "ddlCommisionType", "0" },
+                { "txtCommisionXS", "0" }, { "ddlStockManage", "1" }, { "txtMinLevelNumber", "0" }, { "ddlIsDeviceIDEnabled", "0" },
+                { "ddlIsSupportSaleActivity", "1" }, { "ddlIsSupportAppointment", "0" }, { "txtMemberDiscount", "1" }, { "txtMemberPrice", "12" },
+                { "ddlIsReleasedToPortal", "0" }, { "txtRemark", "" }, { "txtContent", "" } };
+        }
+
+        [Fact]
+        public void Goods_ItemsOnLeafCategories_InAndOutBillsMoveStock_ListsAndViewsShowThem()
+        {
+            Assert.Equal("ok", Save("/basic/chargeitem_category_edit.aspx", "add", new Dictionary<string, string> { { "txtCategoryCode", "" }, { "txtCategoryName", "日用" + u }, { "ddlItemType", "2" } }));
+            string parent = Scalar("SELECT Category_Code FROM va_ChargeItemCategories WHERE Category_Name='日用" + u + "'").ToString();
+            Assert.Equal("ok", Save("/basic/chargeitem_subcategory_edit.aspx", "add", new Dictionary<string, string> { { "hfParentCode", parent }, { "txtCategoryName", "牙具" + u } }));
+            string leaf = Scalar("SELECT Category_Code FROM va_ChargeItemCategories WHERE Category_Name='牙具" + u + "'").ToString();
+
+            // a category with a subcategory takes no items; its leaf does
+            Assert.Contains("必须是末级分类", Save("/goods/chargeitem_edit.aspx", "add", Item("A" + u, "牙膏" + u, parent + "|2")));
+            Assert.Equal("ok", Save("/goods/chargeitem_edit.aspx", "add", Item("A" + u, "牙膏" + u, leaf + "|2")));
+            Assert.Equal("ok", Save("/goods/chargeitem_edit.aspx", "add", Item("B" + u, "牙刷" + u, leaf + "|2")));
+            Assert.Contains("牙刷" + u, Callback(M + "/goods/chargeitem_editlist.aspx?keywords=" + u + "&searchfield=2", "PageTo|$|1"));
+
+            string[] a = { "牙膏" + u, "A" + u, "5", "10" }, b = { "牙刷" + u, "B" + u, "2", "20" };
+            Assert.Contains("不能为空", Save("/goods/chargeitem_in.aspx", "add", Bill("In", "", "张三", "2", leaf, a)));
+            string inReply = Save("/goods/chargeitem_in.aspx", "add", Bill("In", "99", "张三", "2", leaf, a, b));
+            Assert.StartsWith("ok|", inReply);
+            string outReply = Save("/goods/chargeitem_out.aspx", "add", Bill("Out", "99", "李四", "2", leaf, new[] { a[0], a[1], "12", "3" }));
+            Assert.StartsWith("ok|", outReply);
+            Assert.Equal(7m, Convert.ToDecimal(Scalar("SELECT SUM(Stock_Count) FROM va_ChargeItem_Stock WHERE Item_Code='A" + u + "'")));
+            Assert.Equal(20m, Convert.ToDecimal(Scalar("SELECT SUM(Stock_Count) FROM va_ChargeItem_Stock WHERE Item_Code='B" + u + "'")));
+
+            Assert.Contains("牙刷" + u, Callback(M + "/goods/chargeitem_in_editlist.aspx", "PageTo|$|1"));
+            Assert.Contains("牙刷" + u, Callback(M + "/goods/chargeitem_stocklist.aspx?issearch=1&keywords=" + u + "&searchfield=2", "PageTo|$|1"));
+            Assert.Contains("李四", site.Get(M + "/goods/chargeitem_outbill_view.aspx?billNo=" + outReply.Substring(3)));
+            Assert.Contains("牙刷" + u, site.Get(M + "/goods/chargeitem_inbill_view.aspx?billNo=" + inReply.Substring(3)));
+        }
+
+        [Fact]
+        public void Gifts_DictionaryInOutBillsStock_CountingBillBackOneStep()
+        {
+            Assert.Equal("ok", Save("/gift/gift_category_edit.aspx", "add", new Dictionary<string, string> { { "txtCategoryName", "礼品" + u } }));
+            string cat = Scalar("SELECT Category_Code FROM va_GiftCategories WHERE Category_Name='礼品" + u + "'").ToString();
+            Func<string, string, Dictionary<string, string>> gift = (code, name) => new Dictionary<string, string> {
+                { "hfShopCode", "000" }, { "rbnItemType", "2" }, { "txtItemCode", code }, { "txtItemName", name }, { "txtInputCode", "x" },
+                { "txtUnit", "个" }, { "ddlCategory", cat }, { "txtRemark", "" }, { "txtCostPoints", "100" }, { "txtItemImage", "" },
+                { "ddlAutoStockManage", "1" }, { "txtContent", "" } };
+            Assert.Equal("ok", Save("/gift/gift_edit.aspx", "add", gift("G" + u, "水杯" + u)));
+            Assert.Equal("ok", Save("/gift/gift_edit.aspx", "add", gift("H" + u, "雨伞" + u)));
+            Assert.Contains("不能为空", Save("/gift/gift_edit.aspx", "add", gift("I" + u, "")));
+
+            string[] g = { "水杯" + u, "G" + u, "30", "10" }, h = { "雨伞" + u, "H" + u, "20", "5" };
+            Assert.Contains("不能为空", Save("/gift/gift_in.aspx", "add", Bill("In", "", "王五", "2", cat, g)));
+            string inReply = Save("/gift/gift_in.aspx", "add", Bill("In", "99", "王五", "2", cat, g, h));
+            Assert.StartsWith("ok|", inReply);
+            Assert.StartsWith("ok|", Save("/gift/gift_out.aspx", "add", Bill("Out", "99", "王五", "2", cat, new[] { g[0], g[1], "30", "2" })));
+            Assert.Equal(8m, Convert.ToDecimal(Scalar("SELECT SUM(Stock_Count) FROM va_Gift_Stock WHERE Item_Code='G" + u + "'")));
+            Assert.Contains("雨伞" + u, Callback(M + "/gift/gift_stocklist.aspx?issearch=1", "PageTo|$|1"));
+            Assert.Contains("雨伞" + u, site.Get(M + "/gift/gift_inbill_view.aspx?billNo=" + inReply.Substring(3)));
+
+            // a counting bill: not begun cannot go back; with its gifts taken it is counting, and goes back to not begun
+            int bill = int.Parse(Save("/gift/gift_stocktaking_step1.aspx", "add", new Dictionary<string, string>()).Substring(3));
+            Assert.Contains("不支持该操作", Callback(M + "/gift/gift_stocktakingbill_editlist.aspx", "BackToLastStep|" + bill + "$" + bill + "|1"));
+            string take = M + "/gift/gift_stocktaking_takeitem.aspx?rid=" + bill;
+            string page = site.Get(take);
+            site.PostBack(take + "&act=add", page, new Dictionary<string, string> { { "hfStockBillID", bill.ToString() }, { "rbnTakeOption", "1" }, { "hfKeyIDStorage", "G" + u + ",H" + u } });
+            Assert.Equal("ok", Save("/gift/gift_stocktaking_step2.aspx", "finish", new Dictionary<string, string> { { "hfStockBillID", bill.ToString() } }));
+            Assert.Equal("2", Scalar("SELECT Stock_Status FROM va_Gift_Stock WHERE Item_Code='G" + u + "'").ToString());
+            Assert.Contains("操作成功", Callback(M + "/gift/gift_stocktakingbill_editlist.aspx", "BackToLastStep|" + bill + "$" + bill + "|1"));
+            Assert.Equal("1", Scalar("SELECT Status FROM va_Gift_Stocktaking_Master WHERE RID=" + bill).ToString());
+            Assert.Equal("1", Scalar("SELECT Stock_Status FROM va_Gift_Stock WHERE Item_Code='G" + u + "'").ToString());
+        }
+    }
+}
