@@ -13,7 +13,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
     /// 模块：电子券
     /// 说明：电子券
     /// </summary>
-    public class Voucher : DAOBase
+    public partial class Voucher : DAOBase
     {
         private const string CODE_PATH = "DAL.VoucherAllocate."; //业务错误信息代码命名空间
 
