@@ -130,5 +130,49 @@ namespace PRINENOR.Tests
             Assert.Equal("1", Scalar("SELECT Status FROM va_Gift_Stocktaking_Master WHERE RID=" + bill).ToString());
             Assert.Equal("1", Scalar("SELECT Stock_Status FROM va_Gift_Stock WHERE Item_Code='G" + u + "'").ToString());
         }
+
+        [Fact]
+        public void Vouchers_ReleasedWithNumberedInstances_EmptyNameRefused()
+        {
+            Func<string, string, Dictionary<string, string>> voucher = (name, quantity) => new Dictionary<string, string> {
+                { "txtVoucherName", name }, { "txtFaceValue", "10" }, { "txtLimitMinConsumeAmountPerBill", "0" }, { "txtReleaseQuantity", quantity }, { "rbnYxqOptions", "1" } };
+            Assert.Equal("ok", Save("/voucher/voucher_create_release.aspx", "add", voucher("十元券" + u, "3")));
+            Assert.Equal("ok", Save("/voucher/voucher_create_release.aspx", "add", voucher("二十元券" + u, "2")));
+            Assert.Contains("不能为空", Save("/voucher/voucher_create_release.aspx", "add", voucher("", "2")));
+
+            string code = Scalar("SELECT Voucher_Code FROM va_Voucher_Dict WHERE Voucher_Name='十元券" + u + "'").ToString();
+            Assert.Equal(3, Convert.ToInt32(Scalar("SELECT Released_Quantity FROM va_Voucher_Dict WHERE Voucher_Code='" + code + "'")));
+            string instances = Callback(M + "/voucher/voucher_instances.aspx?vouchercode=" + code, "PageTo|$|1");
+            Assert.Contains(code + "100001", instances);
+            Assert.Contains(code + "100003", instances);
+            Assert.Contains("二十元券" + u, Callback(M + "/voucher/voucher_editlist.aspx", "PageTo|$|1"));
+        }
+
+        [Fact]
+        public void PointCardTermsAndAppointments_AddTwoListHandle_MistakesRefused()
+        {
+            Func<string, string, Dictionary<string, string>> card = (name, count) => new Dictionary<string, string> {
+                { "rbnCardType", "1" }, { "txtCardName", name }, { "ddlEnableRule", "1" }, { "txtSrvCount", count }, { "hfCardPrice", "80" },
+                { "txtRemark", "" }, { "rbnStatus", "1" }, { "hfItemType", "1" }, { "hfItemName", "洗发" }, { "hfItemCode", "X" + u }, { "hfUnit", "次" },
+                { "hfPrice", "10" }, { "txtDiscountedPrice", "8" }, { "txtQuantity", count }, { "hfAmount", (8 * int.Parse(count)).ToString() }, { "hfTotalAmount", (8 * int.Parse(count)).ToString() } };
+            Assert.Equal("ok", Save("/pointcard/pointcard_edit.aspx", "add", card("十次卡" + u, "10")));
+            Assert.Equal("ok", Save("/pointcard/pointcard_edit.aspx", "add", card("五次卡" + u, "5")));
+            Assert.Contains("不能为空", Save("/pointcard/pointcard_edit.aspx", "add", card("", "5")));
+            Assert.Contains("五次卡" + u, Callback(M + "/pointcard/pointcard_editlist.aspx", "PageTo|$|1"));
+
+            string mid = "0070000001";   // a member db/z007_member.sql seeds
+            Func<string, string, Dictionary<string, string>> book = (date, item) => new Dictionary<string, string> {
+                { "hfMemberName", "预约" + u }, { "hfMemberID", mid }, { "hfCardNo", mid }, { "hfMobileNo", "139" + u }, { "txtAppointmentDate", date },
+                { "txtRemark", "" }, { "hfItemType", "1" }, { "hfItemCategory", "" }, { "hfItemName", item }, { "hfItemCode", "X" + u } };
+            string day = DateTime.Today.AddDays(2).ToString("yyyy-MM-dd");
+            Assert.StartsWith("ok", Save("/appointment/service_appointment_add.aspx", "add", book(day, "洗发" + u)));
+            Assert.StartsWith("ok", Save("/appointment/service_appointment_add.aspx", "add", book(DateTime.Today.AddDays(3).ToString("yyyy-MM-dd"), "护理" + u)));
+            Assert.Contains("不能小于当前日期", Save("/appointment/service_appointment_add.aspx", "add", book("2020-01-01", "洗发" + u)));
+            Assert.Contains("护理" + u, Callback(M + "/appointment/service_appointment_editlist.aspx", "PageTo|$|1"));
+
+            int rid = Convert.ToInt32(Scalar("SELECT RID FROM va_Service_Appointments WHERE Item_Name='洗发" + u + "'"));
+            Assert.Contains("更新成功 1 条", Callback(M + "/appointment/service_appointment_editlist.aspx", "CX|" + rid + "$客户改期|1"));
+            Assert.Contains("客户改期", Callback(M + "/appointment/canceled_service_appointment_editlist.aspx", "PageTo|$|1"));
+        }
     }
 }
