@@ -97,7 +97,7 @@ namespace PRINENOR.Tests
         }
 
         [Fact]
-        public void Gifts_DictionaryInOutBillsStock_CountingBillBackOneStep()
+        public void Gifts_DictionaryInOutBillsStockExchange_CountingBillBackOneStep()
         {
             Assert.Equal("ok", Save("/gift/gift_category_edit.aspx", "add", new Dictionary<string, string> { { "txtCategoryName", "礼品" + u } }));
             string cat = Scalar("SELECT Category_Code FROM va_GiftCategories WHERE Category_Name='礼品" + u + "'").ToString();
@@ -117,6 +117,21 @@ namespace PRINENOR.Tests
             Assert.Equal(8m, Convert.ToDecimal(Scalar("SELECT SUM(Stock_Count) FROM va_Gift_Stock WHERE Item_Code='G" + u + "'")));
             Assert.Contains("雨伞" + u, Callback(M + "/gift/gift_stocklist.aspx?issearch=1", "PageTo|$|1"));
             Assert.Contains("雨伞" + u, site.Get(M + "/gift/gift_inbill_view.aspx?billNo=" + inReply.Substring(3)));
+
+            // exchange: points pay for gifts out of stock; without enough points it is refused
+            string mid = "0070000002";   // a member db/z007_member.sql seeds
+            Func<string, Dictionary<string, string>> exchange = points => new Dictionary<string, string> {
+                { "hfMemberName", "李四" }, { "hfMemberID", mid }, { "hfCardNo", "C0070002" }, { "hfMobileNo", "13800070002" }, { "hfTotalAmount", points },
+                { "txtRemark", "" }, { "hfItemType", "2" }, { "hfItemName", "雨伞" + u }, { "hfItemCode", "H" + u }, { "hfUnit", "个" },
+                { "txtPrice", points }, { "txtQuantity", "1" }, { "hfAmount", points } };
+            int before = Convert.ToInt32(Scalar("SELECT Account_Points FROM va_Member_BasicInfo WHERE MemberID='" + mid + "'"));
+            Assert.Contains("积分不足", Save("/sale/gift_exchange.aspx", "add", exchange((before + 1).ToString())));
+            Assert.StartsWith("ok|", Save("/sale/point_donate.aspx", "add", new Dictionary<string, string> {
+                { "hfMemberID", mid }, { "hfCardNo", "C0070002" }, { "hfMobileNo", "13800070002" }, { "hfMemberName", "李四" }, { "txtDonatePoints", "150" }, { "txtRemark", "" } }));
+            Assert.StartsWith("ok|", Save("/sale/gift_exchange.aspx", "add", exchange("150")));
+            Assert.Equal(before, Convert.ToInt32(Scalar("SELECT Account_Points FROM va_Member_BasicInfo WHERE MemberID='" + mid + "'")));
+            Assert.Equal(4m, Convert.ToDecimal(Scalar("SELECT SUM(Stock_Count) FROM va_Gift_Stock WHERE Item_Code='H" + u + "'")));
+            Assert.Contains("雨伞" + u, Callback(M + "/sale/gift_exchange_editlist.aspx", "PageTo|$|1"));
 
             // a counting bill: not begun cannot go back; with its gifts taken it is counting, and goes back to not begun
             int bill = int.Parse(Save("/gift/gift_stocktaking_step1.aspx", "add", new Dictionary<string, string>()).Substring(3));
