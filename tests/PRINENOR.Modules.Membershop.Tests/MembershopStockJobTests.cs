@@ -94,6 +94,11 @@ namespace PRINENOR.Tests
             Assert.Contains("牙刷" + u, Callback(M + "/goods/chargeitem_stocklist.aspx?issearch=1&keywords=" + u + "&searchfield=2", "PageTo|$|1"));
             Assert.Contains("李四", site.Get(M + "/goods/chargeitem_outbill_view.aspx?billNo=" + outReply.Substring(3)));
             Assert.Contains("牙刷" + u, site.Get(M + "/goods/chargeitem_inbill_view.aspx?billNo=" + inReply.Substring(3)));
+
+            // the leader queries sum the bills of the dates asked for
+            Assert.Contains("牙刷" + u, Callback(M + "/leaderquery/chargeitem_stockinsum_list.aspx", "PageTo|$|1"));
+            Assert.Contains("牙膏" + u, Callback(M + "/leaderquery/chargeitem_stockoutsum_byclass_list.aspx", "PageTo|$|1"));
+            Assert.DoesNotContain("牙刷" + u, Callback(M + "/leaderquery/chargeitem_stockinsum_list.aspx?issearch=1&begindate=2020-01-01&enddate=2020-01-02", "PageTo|$|1"));
         }
 
         [Fact]
