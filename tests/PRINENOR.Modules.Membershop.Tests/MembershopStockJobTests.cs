@@ -194,5 +194,20 @@ namespace PRINENOR.Tests
             Assert.Contains("更新成功 1 条", Callback(M + "/appointment/service_appointment_editlist.aspx", "CX|" + rid + "$客户改期|1"));
             Assert.Contains("客户改期", Callback(M + "/appointment/canceled_service_appointment_editlist.aspx", "PageTo|$|1"));
         }
+
+        [Fact]
+        public void SaleActivities_SetUpTwoAndList_ChargeForWalkInsRefused()
+        {
+            Func<string, string, string, Dictionary<string, string>> activity = (name, bizType, customers) => new Dictionary<string, string> {
+                { "hfShopCode", "001" }, { "txtActivityName", name }, { "txtActivityDesc", "" }, { "ddlBizType", bizType }, { "ddlLimitCustomerType", customers },
+                { "ckbMemberLevel", "" }, { "txtBeginDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "txtEndDate", DateTime.Today.AddMonths(1).ToString("yyyy-MM-dd") } };
+            Assert.StartsWith("ok|", Save("/sale/saleactivity_edit.aspx", "add", activity("充值送分" + u, "1", "3")));
+            Assert.StartsWith("ok|", Save("/sale/saleactivity_edit.aspx", "add", activity("消费满减" + u, "2", "3")));
+            Assert.Contains("不能为散客", Save("/sale/saleactivity_edit.aspx", "add", activity("充值散客" + u, "1", "2")));
+            Assert.Contains("不能为空", Save("/sale/saleactivity_edit.aspx", "add", activity("", "2", "3")));
+            string list = Callback(M + "/sale/SaleActivity_EditList.aspx?range=1&keywords=" + u, "PageTo|$|1");
+            Assert.Contains("充值送分" + u, list);
+            Assert.Contains("消费满减" + u, list);
+        }
     }
 }

@@ -15,7 +15,7 @@
         <asp:DropDownList ID="ddlIsValid" runat="server" OnSelectedIndexChanged="ddlIsValid_SelectedIndexChanged" AutoPostBack="true" />
         <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Activity_Code") %>" /></td><td><%# Eval("Activity_Code") %></td><td><%# Eval("Activity_Name") %></td><td><%# Eval("Biz_Type") %></td><td><%# Eval("Limit_Customer_Type") %></td><td><%# Eval("Begin_Date") %></td><td><%# Eval("End_Date") %></td><td><%# Eval("Status") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <asp:HiddenField ID="hfShopCode" runat="server" />
     </form>
