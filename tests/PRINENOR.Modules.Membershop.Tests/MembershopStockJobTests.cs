@@ -209,5 +209,15 @@ namespace PRINENOR.Tests
             Assert.Contains("充值送分" + u, list);
             Assert.Contains("消费满减" + u, list);
         }
+
+        [Fact]
+        public void DayReport_ReturnsTheDaysFiguresAsJson_BadDateIsAnError()
+        {
+            string page = M + "/consume/master_dayreport_getstatdata.aspx?shopcode=001&begindate=" + DateTime.Today.ToString("yyyy-MM-dd");
+            string report = site.Get(page + "&enddate=" + DateTime.Today.ToString("yyyy-MM-dd"));
+            Assert.StartsWith("{\"czhj\":", report);
+            Assert.Contains("\"fenleixiaoshou\":[", report);
+            Assert.Equal("error", site.Get(M + "/consume/master_dayreport_getstatdata.aspx?shopcode=001&begindate=x").Trim());
+        }
     }
 }
