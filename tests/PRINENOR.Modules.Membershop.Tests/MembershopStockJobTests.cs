@@ -219,5 +219,17 @@ namespace PRINENOR.Tests
             Assert.Contains("\"fenleixiaoshou\":[", report);
             Assert.Equal("error", site.Get(M + "/consume/master_dayreport_getstatdata.aspx?shopcode=001&begindate=x").Trim());
         }
+
+        [Fact]
+        public void CorporateAnnouncements_AddTwoAndList_EmptyTitleRefused()
+        {
+            Func<string, Dictionary<string, string>> notice = title => new Dictionary<string, string> { { "txtTitle", title }, { "txtContent", "内容" + u }, { "rblStatus", "1" } };
+            Assert.Equal("ok", Save("/corporateaffairs/announcement_edit.aspx", "add", notice("放假通知" + u)));
+            Assert.Equal("ok", Save("/corporateaffairs/announcement_edit.aspx", "add", notice("年会通知" + u)));
+            Assert.Contains("不能为空", Save("/corporateaffairs/announcement_edit.aspx", "add", notice("")));
+            string list = Callback(M + "/corporateaffairs/announcement_editlist.aspx", "PageTo|$|1");
+            Assert.Contains("放假通知" + u, list);
+            Assert.Contains("年会通知" + u, list);
+        }
     }
 }
