@@ -144,8 +144,3 @@ INSERT INTO "va_Gift_In_Class" ("Class_Code", "Class_Name", "Is_SysDefine", "Is_
 INSERT INTO "va_Gift_Out_Class" ("Class_Code", "Class_Name", "Is_SysDefine", "Is_Show", "Input_Code")
   SELECT d."Class_Code", d."Class_Name", d."Is_SysDefine", d."Is_Show", d."Input_Code" FROM "va_Gift_Out_Class_Dict" d
   WHERE NOT EXISTS (SELECT 1 FROM "va_Gift_Out_Class" c WHERE c."Class_Code" = d."Class_Code");
-
--- 营业日报（consume/master_dayreport_getstatdata）的退单统计：退单申请的提交、完成日期与应退金额
-ALTER TABLE "va_Shop_OrderRefund" ADD COLUMN IF NOT EXISTS "Refund_Post_Date" timestamp;
-ALTER TABLE "va_Shop_OrderRefund" ADD COLUMN IF NOT EXISTS "Refund_Finish_Date" timestamp;
-ALTER TABLE "va_Shop_OrderRefund" ADD COLUMN IF NOT EXISTS "Expect_Refund_Amount" numeric(18,2);

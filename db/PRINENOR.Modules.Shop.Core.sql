@@ -196,3 +196,7 @@ INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "Privil
   (4353, 4350, 43, '导航菜单', '商城-导航菜单', '/shop/admin/cm/navmenuitem_editlist.aspx', '', '1', 3),
   (4323, 4320, 43, '热门搜索词', '商城-热门搜索词', '/shop/admin/operation/hotkeywords_editlist.aspx', '', '1', 3)
 ON CONFLICT DO NOTHING;
+
+-- 023 的营业日报（consume/master_dayreport_getstatdata）按退单申请的提交、完成日期统计退单
+ALTER TABLE "va_Shop_OrderRefund" ADD COLUMN IF NOT EXISTS "Refund_Post_Date" timestamp;
+ALTER TABLE "va_Shop_OrderRefund" ADD COLUMN IF NOT EXISTS "Refund_Finish_Date" timestamp;

@@ -54,14 +54,6 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
         /// <summary>
         /// 订单数量（sqlFilter 为 Where 条件，不带 where）
         /// </summary>
-        /// <summary>
-        /// 订单列表（不分页）
-        /// </summary>
-        public DataTable GetDataList(string sqlFilter, string orderBy)
-        {
-            return dalObj.GetDataList(1, int.MaxValue, sqlFilter, orderBy);
-        }
-
         public int GetDataListCnt(string sqlFilter)
         {
             return dalObj.GetDataListCnt(sqlFilter);
