@@ -140,7 +140,7 @@ namespace PRINENOR.Modules.MembershopMobile
 
                 statInfo_jr.WalletChargeAmount += payAmount;
 
-                if (payTypeCode == ((int)Payment.PayType.MANUAL).ToString("d"))
+                if (payTypeCode == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d"))
                 {
                     statInfo_jr.CashAmount += payAmount;
                 }
@@ -158,7 +158,7 @@ namespace PRINENOR.Modules.MembershopMobile
 
                 statInfo_jr.ConsumeAmount += payAmount;
 
-                if (payTypeCode == ((int)Payment.PayType.MANUAL).ToString("d"))
+                if (payTypeCode == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d"))
                 {
                     statInfo_jr.CashAmount += payAmount;
                 }
@@ -186,7 +186,7 @@ namespace PRINENOR.Modules.MembershopMobile
 
                 statInfo_qr.WalletChargeAmount += payAmount;
 
-                if (payTypeCode == ((int)Payment.PayType.MANUAL).ToString("d"))
+                if (payTypeCode == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d"))
                 {
                     statInfo_qr.CashAmount += payAmount;
                 }
@@ -204,7 +204,7 @@ namespace PRINENOR.Modules.MembershopMobile
 
                 statInfo_qr.ConsumeAmount += payAmount;
 
-                if (payTypeCode == ((int)Payment.PayType.MANUAL).ToString("d"))
+                if (payTypeCode == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d"))
                 {
                     statInfo_qr.CashAmount += payAmount;
                 }
@@ -232,7 +232,7 @@ namespace PRINENOR.Modules.MembershopMobile
 
                 statInfo_zr.WalletChargeAmount += payAmount;
 
-                if (payTypeCode == ((int)Payment.PayType.MANUAL).ToString("d"))
+                if (payTypeCode == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d"))
                 {
                     statInfo_zr.CashAmount += payAmount;
                 }
@@ -250,7 +250,7 @@ namespace PRINENOR.Modules.MembershopMobile
 
                 statInfo_zr.ConsumeAmount += payAmount;
 
-                if (payTypeCode == ((int)Payment.PayType.MANUAL).ToString("d"))
+                if (payTypeCode == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d"))
                 {
                     statInfo_zr.CashAmount += payAmount;
                 }
@@ -276,7 +276,7 @@ namespace PRINENOR.Modules.MembershopMobile
             seldt = DateTime.Parse(seldtstr);
             seldt = seldt.AddDays(1);
             string seldtstrend = seldt.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
-            sqlCondition = "Shop_Code='" + ShopCode + "' AND Status<>'" + ((int)PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus.Cancel).ToString("d") + "'";
+            sqlCondition = "Shop_Code='" + ShopCode + "' AND Status<>'" + ((int)PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus.Canceled).ToString("d") + "'";
             sqlCondition = sqlCondition + " AND Appointment_Date>='" + seldtstr + "' AND Appointment_Date<'" + seldtstrend + "'";
 
             PRINENOR.Modules.Membershop.Core.Business.Appointment.ServiceAppointment yy = new Membershop.Core.Business.Appointment.ServiceAppointment();

@@ -5,11 +5,9 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Controls;
 using PRINENOR.FX.Core;
-using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
 using Dalrora.UPMS.Components;
 using Dalrora.UPMS.API;
-using PRINENOR.BizComponents.SystemBasic.APIs;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 
@@ -98,7 +96,7 @@ namespace PRINENOR.Modules.MembershopMobile
 			try
 			{
 				string failureInfo = null;
-				bool ifSucceed = Dalrora.UPMS.Components.User.ChangeSelfPassword(userID,oldPassword,newPassword,ref failureInfo);
+				bool ifSucceed = Dalrora.UPMS.API.User.ChangeSelfPassword(userID,oldPassword,newPassword,ref failureInfo);
 				if(ifSucceed)
 				{
 					return true;

@@ -18,7 +18,6 @@ using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.Utils;
 using System.Collections.Generic;
-using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 
 using Dalrora.UPMS.API;
@@ -179,7 +178,7 @@ namespace PRINENOR.Modules.MembershopMobile
                 string state = string.Empty;
                 Dalrora.UPMS.API.User.GetUserState(LogonName, ref state);
                 //账户是否激活，是否允许登录
-                if (state == UserAccountState.Pending.ToString("d") || state == UserAccountState.Suspend.ToString("d"))
+                if (state == UserAccountState.InActive.ToString("d") || state == UserAccountState.Freezed.ToString("d"))
                 {
                     lblLoginInfo.Text = "账号已停用！";
                     return;
@@ -187,7 +186,7 @@ namespace PRINENOR.Modules.MembershopMobile
 
                 #region UPMS用户
                 string employeeNo = Dalrora.UPMS.API.User.GetUserEmployeeNo(LogonName);
-                EmployeeInfo entEmployee = Employee.GetEntity(employeeNo);
+                EmployeeInfo entEmployee = PRINENOR.BizComponents.SystemBasic.DataInterface.Employee.GetEntity(employeeNo);
                 if (entEmployee==null||String.IsNullOrEmpty(entEmployee.Employee_Code))
                 {
                     lblLoginInfo.Text = "该账户无对应的员工编号，不允许登录系统！";
@@ -196,7 +195,7 @@ namespace PRINENOR.Modules.MembershopMobile
                 #endregion
 
                 //操作员的门店简称（即店铺的简称）
-                string shopName = new Shop().GetEntity(entEmployee.Shop_Code).Shop_Name;
+                string shopName = new PRINENOR.Modules.Membershop.Core.Business.Basic.Shop().GetEntity(entEmployee.Shop_Code).Shop_Name;
 
                 //记录操作员登录日志
                 int loginID;
@@ -229,7 +228,7 @@ namespace PRINENOR.Modules.MembershopMobile
                     if (ckbKeepSession.Checked)
                     {
                         //保存登录信息。
-                        Dalrora.UPMS.API.Passport.SaveAuthInfo(Passport.AuthType.Cookie, LogonName.ToString(), DateTime.Now.AddDays(10000));
+                        Dalrora.UPMS.API.Passport.SaveAuthInfo(Passport.AuthType.Persistent, LogonName.ToString(), DateTime.Now.AddDays(10000));
                     }
                     else
                     {

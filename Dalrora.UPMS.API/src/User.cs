@@ -9,7 +9,7 @@ namespace Dalrora.UPMS.API
     /// <summary>
     /// 系统用户（操作员）账号
     /// </summary>
-    public class User
+    public partial class User
     {
         private static readonly string SQL_GET_USER = "SELECT UserID,Password,EmployeeNo,State,RoleID FROM " + DBConfig.Tb_Prefix + "UPMS_Users WHERE UserID=@UserID";
 

@@ -92,11 +92,11 @@ namespace PRINENOR.Modules.MembershopMobile.WebBase
 
         protected virtual string ShowBillStyle(string billStatus, string billType)
         {
-            if (billType == Transaction.BillType.Cancel.ToString("d"))
+            if (billType == PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType.CXBill.ToString("d"))
             {
                 return "class=\"cx_bill\"";
             }
-            if (billStatus == Transaction.BillStatus.Cancelled.ToString("d"))
+            if (billStatus == PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.Canceled.ToString("d"))
             {
                 return "class=\"bcx_bill\"";
             }
@@ -105,8 +105,8 @@ namespace PRINENOR.Modules.MembershopMobile.WebBase
 
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
         {
-            if (billType == Transaction.BillType.Cancel.ToString("d")
-                || billStatus == Transaction.BillStatus.Cancelled.ToString("d"))
+            if (billType == PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType.CXBill.ToString("d")
+                || billStatus == PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatus.Canceled.ToString("d"))
             {
                 return "";
             }

@@ -10,7 +10,6 @@ namespace PRINENOR.Modules.MembershopMobile.WebBase
     using PRINENOR.FX.WebBase;
     using PRINENOR.Modules.Membershop.Core.Enums.Transaction;
     using PRINENOR.Utils;
-    using PRINENOR.Utils.Collections;
 
     public class BasePage_EditList_Pager_NoFresh_Model1 : BasePage_Admin
     {
@@ -137,11 +136,11 @@ namespace PRINENOR.Modules.MembershopMobile.WebBase
 
         protected virtual string ShowBillStyle(string billStatus, string billType)
         {
-            if (billType == BillType.Revoke.ToString("d"))
+            if (billType == BillType.CXBill.ToString("d"))
             {
                 return "class=\"cx_bill\"";
             }
-            if (billStatus == BillStatus.Revoked.ToString("d"))
+            if (billStatus == BillStatus.Canceled.ToString("d"))
             {
                 return "class=\"bcx_bill\"";
             }
@@ -150,7 +149,7 @@ namespace PRINENOR.Modules.MembershopMobile.WebBase
 
         protected string ShowCXIcon(string key, string bizNo, string billStatus, string billType)
         {
-            if ((billType == BillType.Revoke.ToString("d")) || (billStatus == BillStatus.Revoked.ToString("d")))
+            if ((billType == BillType.CXBill.ToString("d")) || (billStatus == BillStatus.Canceled.ToString("d")))
             {
                 return "";
             }

@@ -238,14 +238,14 @@ namespace PRINENOR.Modules.MembershopMobile.WebBase
         protected virtual string ShowBillStyle(string billStatus, string billType)
         {
             //打票的单子绿色
-            if (billType == ((int)BillType.PrintBill).ToString("d"))
+            if (billType == ((int)BillType.CXBill).ToString("d"))
             {
                 return "class=\"cx_bill\"";
             }
             else
             {
                 //撤销的单子直接显示红色
-                if (billStatus == ((int)BillStatus.Cancel).ToString("d"))
+                if (billStatus == ((int)BillStatus.Canceled).ToString("d"))
                 {
                     return "class=\"bcx_bill\"";
                 }
@@ -262,7 +262,7 @@ namespace PRINENOR.Modules.MembershopMobile.WebBase
         protected string ShowCXIcon(string key, string bizNo,string billStatus,string billType)
         {
             //打票单子不允许撤销
-            if (billType == ((int)BillType.PrintBill).ToString("d") || billStatus == ((int)BillStatus.Cancel).ToString("d"))
+            if (billType == ((int)BillType.CXBill).ToString("d") || billStatus == ((int)BillStatus.Canceled).ToString("d"))
             {
                 return "";
             }

@@ -9,7 +9,7 @@ namespace PRINENOR.Modules.MembershopMobile.appointment
     using System.Web.UI.WebControls;
     using PRINENOR.Controls;
     using PRINENOR.Modules.Membershop.Core.Business.Appointment;
-    using PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment;
+    using static PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment;
     using PRINENOR.Modules.MembershopMobile.WebBase;
     using PRINENOR.Utils;
 
@@ -65,7 +65,7 @@ namespace PRINENOR.Modules.MembershopMobile.appointment
             {
                 base.SaveCurrentPageIndex(this.hfCurrPage);
                 this.IfSearch = false;
-                this.SqlCondition = "Shop_Code='" + base.ShopCode + "' AND Status<>'" + AppointmentStatus.Cancelled.ToString("d")  + "'";
+                this.SqlCondition = "Shop_Code='" + base.ShopCode + "' AND Status<>'" + AppointmentStatus.Canceled.ToString("d")  + "'";
                 if (base.Request.QueryString["issearch"] == null)
                 {
                     DateTime today = DateTime.Today;

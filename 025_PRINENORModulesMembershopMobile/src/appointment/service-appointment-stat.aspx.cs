@@ -9,7 +9,7 @@ namespace PRINENOR.Modules.MembershopMobile.appointment
     using System.Web.UI.WebControls;
     using PRINENOR.Controls;
     using PRINENOR.Modules.Membershop.Core.Business.Appointment;
-    using PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment;
+    using static PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment;
     using PRINENOR.Modules.MembershopMobile.WebBase;
     using PRINENOR.Utils;
 
@@ -66,7 +66,7 @@ namespace PRINENOR.Modules.MembershopMobile.appointment
                 base.SaveCurrentPageIndex(this.hfCurrPage);
                 
                 this.IfSearch = true;
-                this.SqlCondition = string.Concat(new object[] { "Shop_Code='", this.ShopCode, "' AND (Status='", AppointmentStatus.Confirmed.ToString("d"), "' OR Status='", AppointmentStatus.Completed.ToString("d"), "')" });
+                this.SqlCondition = string.Concat(new object[] { "Shop_Code='", this.ShopCode, "' AND (Status='", AppointmentStatus.Confirmed.ToString("d"), "' OR Status='", AppointmentStatus.Confirmed.ToString("d"), "')" });
                 this.OrderBy = "Appointment_Date ASC";
                 if (base.Request.QueryString["issearch"] == null)
                 {

@@ -18,7 +18,6 @@ using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 using PRINENOR.Modules.Membershop.Core.Business.PointCard;
-using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Log;
 using PRINENOR.FX.Core;
 using PRINENOR.Utils;
@@ -142,7 +141,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 else
                 {
                     //公共会员
-                    hfCustomerType.Value = CustomerType.Other.ToString("d");
+                    hfCustomerType.Value = CustomerType.FreeCustomer.ToString("d");
 
                     //[收银]收款方式默认值
                     try
@@ -164,7 +163,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
         /// </summary>
         private void LoadShopEmployees()
         {
-            DataTable dt = Employee.GetDataList("Is_Show='1' AND Employee_Code<>'0000' AND Shop_Code='" + (this.ShopCode ?? string.Empty).Replace("'", "''") + "'", "Employee_Code ASC");
+            DataTable dt = PRINENOR.BizComponents.SystemBasic.DataInterface.Employee.GetDataList("Is_Show='1' AND Employee_Code<>'0000' AND Shop_Code='" + (this.ShopCode ?? string.Empty).Replace("'", "''") + "'", "Employee_Code ASC");
 
             ddlWaiters.DataSource = dt;
             ddlWaiters.DataTextField = "Employee_Name";
@@ -177,7 +176,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
         /// </summary>
         public void LoadPayTypes()
         {
-            DataTable dt = PayOccasion.GetPaymentsDataList("PayOccasion_Code='0202'", "RID ASC");
+            DataTable dt = PRINENOR.BizComponents.SystemBasic.DataInterface.PayOccasion.GetPaymentsDataList("PayOccasion_Code='0202'", "RID ASC");
             ddlPayTypes.DataSource = dt;
             ddlPayTypes.DataTextField = "PayType_Name";
             ddlPayTypes.DataValueField = "PayType_Code";
@@ -290,8 +289,8 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 consume.DebtMobileNo = string.Empty;
 
                 //消费项目项目数据（行数据）
-                List<ChargeItemInfo> consumeItems = new List<ChargeItemInfo>();
-                ChargeItemInfo contentItem = new ChargeItemInfo();
+                List<PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo> consumeItems = new List<PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo>();
+                PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo contentItem = new PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo();
                     contentItem.Item_Type = "1";
                     contentItem.Item_Category = "9999";
                     contentItem.Item_Name = "快速消费专用项目";
@@ -387,7 +386,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                         return false;
                     }
 
-                    MerchantInfo mInfo = Merchant.GetEntity(consume.Merchant_Code);
+                    MerchantInfo mInfo = PRINENOR.BizComponents.SystemBasic.DataInterface.Merchant.GetEntity(consume.Merchant_Code);
                     if (mInfo == null || string.IsNullOrEmpty(mInfo.Merchant_Code))
                     {
                         errorInfo = "01|商户“" + consume.Merchant_Name + "”不存在!";
@@ -445,11 +444,11 @@ namespace PRINENOR.Modules.MembershopMobile.consume
 
             try
             {
-                consume.Charge_Biz_Type = PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.Charge.ToString("d");
+                consume.Charge_Biz_Type = PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.SimpleConsumeCharge.ToString("d");
                 consume.Member_PointCardID = 0;
                 consume.PointCard_ID = "";
                 consume.PointCard_Name = "";
-                consume.Settle_Account_Flag = OperatorSettleAccountFlag.Yes.ToString("d");
+                consume.Settle_Account_Flag = OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
 
                 consume.Operate_Date = DateTime.Now;
                 consume.Operator_Code = this.EmployeeID;
@@ -458,7 +457,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 consume.Shop_Name = this.ShopName;
 
                 string errorInfo2 = null;
-                bool result = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge().Charge(consume, null, this.SystemConfig, ref bizNo, ref errorInfo2);
+                bool result = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge().Charge(consume, null, this.SystemConfig, out bizNo, out errorInfo2);
 
                 if (result)
                 {

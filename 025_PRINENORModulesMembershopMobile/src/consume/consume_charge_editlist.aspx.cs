@@ -205,7 +205,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 decimal totalDiscounts = 0.0m;
                 decimal totalCharges = 0.0m;
                 decimal totalPayAmount = 0.0m;
-                chargeBook.GetTotalCharges(SqlCondition, ref totalCosts, ref totalDiscounts, ref totalCharges, ref totalPayAmount);
+                chargeBook.GetTotalCharges(SqlCondition, out totalCosts, out totalDiscounts, out totalCharges, out totalPayAmount);
                 TotalCosts = totalCosts;
                 TotalDiscounts = totalDiscounts;
                 TotalCharges = totalCharges;

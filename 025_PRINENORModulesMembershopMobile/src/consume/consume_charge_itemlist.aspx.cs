@@ -79,9 +79,9 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 SqlCondition = "Status='"
                  + DictDataStatus.Normal.ToString("d")
                  + "' AND (Item_Type='"
-                 + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Member_Register.ToString("d")
+                 + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product.ToString("d")
                  + "' OR Item_Type='"
-                 + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Charge.ToString("d")
+                 + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product.ToString("d")
                  + "') AND Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002'"
                  + " AND (Shop_Code='"
                  + ShopCode + "' OR Shop_Code='000')";

@@ -9,17 +9,12 @@ using System.Web.UI.HtmlControls;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Modules.Membershop.Core.Business.BasicExtends;
-using PRINENOR.BizComponents.SystemBasic.Entities.DB;
-using PRINENOR.Modules.Membershop.Core.DataInterface.MemberPointCard;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.Membershop.Core.Models;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.Core.Models.Basic;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Business.SORefactoring;
-using PRINENOR.Modules.Membershop.Core.DataInterface.Basic.Charge;
 using System.Collections.Generic;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 using PRINENOR.Modules.Membershop.Core.Models.Consume;
@@ -128,7 +123,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
         private void LoadShopEmployees()
         {            
             //[1]获取收银员
-            DataTable dt = Employee.GetDataList("Is_Show='1' AND Employee_Code<>'0000' AND Shop_Code='" + ShopCode + "'", "Employee_Code ASC");
+            DataTable dt = PRINENOR.BizComponents.SystemBasic.DataInterface.Employee.GetDataList("Is_Show='1' AND Employee_Code<>'0000' AND Shop_Code='" + ShopCode + "'", "Employee_Code ASC");
             //[2]显示
             ddlWaiters.DataSource = dt;
             ddlWaiters.DataTextField = "Employee_Name";
@@ -146,7 +141,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
             string today = DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
             //[2]拼装查询条件
             string where = "MemberID='" + memberID 
-                + "' AND (Status='" + ((int)MemberPointCardStatus.UsingAndIncomplete).ToString("d") + "' AND (PointCard_Type='" + ((int)Membershop.Core.Enums.PointCard.PointCardType.ChargeCountCard).ToString("d") + "' AND PointCard_RemainingCount>0) OR (PointCard_Type='" + ((int)Membershop.Core.Enums.PointCard.PointCardType.ChargePeriodCard).ToString("d") + "' AND PointCard_Begin_Date<='" + today + "' AND PointCard_End_Date>='" + today + "' AND PointCard_RemainingCount>0))";           
+                + "' AND (Status='" + ((int)MemberPointCardStatus.Normal).ToString("d") + "' AND (PointCard_Type='" + ((int)Membershop.Core.Enums.PointCard.PointCardType.FreeConsume).ToString("d") + "' AND PointCard_RemainingCount>0) OR (PointCard_Type='" + ((int)Membershop.Core.Enums.PointCard.PointCardType.FixedConsume).ToString("d") + "' AND PointCard_Begin_Date<='" + today + "' AND PointCard_End_Date>='" + today + "' AND PointCard_RemainingCount>0))";           
             //[3]执行查询
             MemberPointCard pc = new MemberPointCard();
             DataTable dt = pc.GetDataList(where,"RID ASC");
@@ -231,7 +226,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 }
                 masterInfo.PointCard_ConsumeQuantity = int.Parse(Request.Form["txtConsumeQuantity"]);               
                 masterInfo.Remark = masterInfo.PointCard_Name + "，划次数量:" + masterInfo.PointCard_ConsumeQuantity.ToString();
-                masterInfo.Customer_Type = ((int)CustomerType.Exist).ToString("d");
+                masterInfo.Customer_Type = ((int)CustomerType.Member).ToString("d");
                 //[2.2]给消费项目及付款方式相关属性赋值
                 //[2.2.1]根据计次卡获取消费项目
                 PRINENOR.Modules.Membershop.Core.Business.PointCard.PointCard pointCard = new PRINENOR.Modules.Membershop.Core.Business.PointCard.PointCard();
@@ -252,16 +247,16 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 string code_list = string.Join(",", charge_item_code_list.ToArray());               
                 //根据项目编码拉取项目分类，以便进行报表统计
                 string where2 = "Item_Code IN (" + code_list + ")";
-                DataTable dt =new ChargeItem().GetDataList(where2, "RID ASC");                               
-                List<ChargeItemInfo> items = new List<ChargeItemInfo>();
-                ChargeItemInfo itemInfo = null;
+                DataTable dt =new PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem().GetDataList(where2, "RID ASC");                               
+                List<PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo> items = new List<PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo>();
+                PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo itemInfo = null;
                 //消费合计金额：原价合计
                 decimal ci_Costs = 0.00m;
                 //消费合计金额：计费合计
                 decimal ci_Charges = 0.0m;
                 foreach (var item in cardInfo.ChargeItems)
                 {
-                    itemInfo = new ChargeItemInfo();
+                    itemInfo = new PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo();
                     DataRow[] rows = dt.Select("Item_Code='" + item.Item_Code + "'");
                     if (rows != null && rows.Length > 0)
                     {
@@ -309,7 +304,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 payInfo = new ChargePaymentInfo();
                 payInfo.PayAmount = masterInfo.PayAmount;
                 //[2.2.4]计算【划次消费】的付款方式编码、付款方式名称
-                payInfo.PayType_Code = ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.EWallet).ToString("d");                
+                payInfo.PayType_Code = ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d");                
                 payInfo.PayType_Name = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTypeConverter.Convert_Value_ToText(payInfo.PayType_Code);
                 //[2.2.5]其它辅助信息
                 payInfo.Certificate_No = "";
@@ -425,9 +420,9 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 {
                     //[3.2.1]给通用信息赋值
                     //单据业务种类：'2'-划次消费
-                    masterInfo.Charge_Biz_Type = ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.PointCardCutDowm).ToString("d");
+                    masterInfo.Charge_Biz_Type = ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.PointCardConsumeCharge).ToString("d");
                     //是否结算订单：允许结算
-                    masterInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.Allowed).ToString("d");
+                    masterInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d");
                     //消费时间、操作员及门店信息
                     masterInfo.Operate_Date = DateTime.Now;
                     masterInfo.Operator_Code = base.EmployeeID;
@@ -436,7 +431,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                     masterInfo.Shop_Name = base.ShopName;
                     //[3.2.2]执行业务收费
                     string errorInfo_1 = null;
-                    var flag = new ConsumeCharge().Charge(masterInfo, null, SystemConfig, ref bizNo, ref errorInfo_1, new object[] { });
+                    var flag = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge().Charge(masterInfo, null, SystemConfig, out bizNo, out errorInfo_1, new object[] { });
                     if (flag)
                     {
                         return true;

@@ -14,7 +14,6 @@ using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.FX.Core;
-using PRINENOR.FX.WebBase;
 using PRINENOR.BizComponents.Member.Entities.Models;
 
 using WeChatJsSdk.SdkCore;

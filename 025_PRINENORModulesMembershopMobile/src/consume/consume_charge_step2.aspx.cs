@@ -11,17 +11,17 @@ using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.Modules.Membershop.Core.Models;
-using PRINENOR.Modules.Membershop.Core.Core;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 using PRINENOR.Modules.Membershop.Core.Business.Sale;
 using PRINENOR.Modules.Membershop.Core.Business.Sale.Activity;
-using PRINENOR.Modules.Membershop.Core.Business.Log;
 using PRINENOR.Modules.Membershop.Core.Business.Goods;
 using PRINENOR.Modules.Membershop.Core.Models.Consume;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 using ChargeItemInfo = PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo;
+using BizEntityExtendColumn = PRINENOR.Modules.Membershop.Core.Business.Basic.BizEntityExtendColumn;
+using ConsumeCharge = PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge;
 
 namespace PRINENOR.Modules.MembershopMobile.consume
 {
@@ -69,8 +69,8 @@ namespace PRINENOR.Modules.MembershopMobile.consume
 
                     case "loadSpecs": //读取服务项的规格
                         string itemCode = Request.Form["itemCode"];
-                        var item = ChargeItem.GetEntityByItemCode(itemCode);
-                        DataTable specTable = ChargeItem.GetSpecDataList(item.RID);
+                        var item = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItem.GetEntityByItemCode(itemCode);
+                        DataTable specTable = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItem.GetSpecDataList(item.RID);
                         if (specTable != null && specTable.Rows.Count > 0)
                         {
                             var list = new List<string>();
@@ -87,7 +87,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
 
                     case "getItemPrice": //获取服务项的价格
                         string itemSpecCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.Form["itemSpecCode"]);
-                        decimal price = ChargeItem.GetItemPriceBySpec(itemSpecCode);
+                        decimal price = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItem.GetItemPriceBySpec(itemSpecCode);
                         Response.Write(price.ToString("F2"));
                         Response.End();
                         break;
@@ -217,7 +217,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
         private void LoadCategories()
         {
             string condition = "Status='" + ((int)DictDataStatus.Enabled).ToString("d") + "' AND Parent_Code=''";
-            var dt = ChargeItemCategory.GetDataList(condition, "Order_Index ASC");
+            var dt = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList(condition, "Order_Index ASC");
 
             rpCategories.DataSource = dt;
             rpCategories.DataBind();
@@ -228,7 +228,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
         /// </summary>
         private void LoadShopEmployees()
         {
-            var dt = Employee.GetDataList("Is_Show='1' AND "
+            var dt = PRINENOR.BizComponents.SystemBasic.DataInterface.Employee.GetDataList("Is_Show='1' AND "
                 + "Employee_Code<>'0000' AND Shop_Code='" + this.ShopCode + "'", "Employee_Code ASC");
 
             ddlWaiters.DataSource = dt;
@@ -242,7 +242,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
         /// </summary>
         public void LoadPayTypes()
         {
-            var dt = PayOccasion.GetPaymentsDataList("PayOccasion_Code='0202'", "RID ASC");
+            var dt = PRINENOR.BizComponents.SystemBasic.DataInterface.PayOccasion.GetPaymentsDataList("PayOccasion_Code='0202'", "RID ASC");
 
             ddlPayTypes.DataSource = dt;
             ddlPayTypes.DataTextField = "PayType_Name";
@@ -268,7 +268,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
             info.CustomerAge = "";
             info.ChargeAmount = chargeAmount;
             info.BizType = ((int)PRINENOR.Modules.Membershop.Core.Enums.SaleActivity.BizType.Charge).ToString("d");
-            var flag = actAPI.ApplyChargeSaleActivity(this.Context, ShopCode, info, ref actInfo);
+            var flag = actAPI.ApplyChargeSaleActivity(this.Context, ShopCode, info, out actInfo);
             if (flag)
             {
                 var actCode = actInfo.StrategyCode;
@@ -288,7 +288,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
         /// <returns></returns>
         private string GetItemDiscount(string itemCode, string levelCode)
         {
-            var item = ChargeItem.GetEntityByItemCode(itemCode);
+            var item = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItem.GetEntityByItemCode(itemCode);
             var itemDiscount = new ChargeItemDiscount();
             var dt = itemDiscount.GetDataList("Item_Code='" + itemCode.Replace("'", "''") + "' AND Level_Code='" + levelCode.Replace("'", "''") + "'", "cast(Level_Code as int) ASC");
             if (dt == null || dt.Rows.Count == 0)
@@ -382,7 +382,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 chargeInfo.SK_Amount = 0.0M;
                 chargeInfo.ZL_Amount = 0.0M;
                 waiterCode = Request.Form["ddlWaiters"];
-                waiterName = Employee.GetEntity(waiterCode).Employee_Name;
+                waiterName = PRINENOR.BizComponents.SystemBasic.DataInterface.Employee.GetEntity(waiterCode).Employee_Name;
                 chargeInfo.Remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
 
                 //赠送的优惠券和应用的营销活动
@@ -409,7 +409,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 ChargePaymentInfo payInfo = new ChargePaymentInfo();
                 payInfo.PayAmount = chargeInfo.Charges;
                 payInfo.PayType_Code = Request.Form["ddlPayTypes"];
-                payInfo.PayType_Name = Payment.GetEntity(payInfo.PayType_Code).PayType_Name;
+                payInfo.PayType_Name = PRINENOR.BizComponents.SystemBasic.DataInterface.Payment.GetEntity(payInfo.PayType_Code).PayType_Name;
                 payInfo.Certificate_No = "";
                 chargePaymentInfoList.Add(payInfo);
                 chargeInfo.Payments = chargePaymentInfoList;
@@ -489,7 +489,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                     itemCodeList.Add("'" + itemCodes[i].Replace("'", "''") + "'");
                 }
                 string itemCodeStr2 = "Item_Code IN(" + string.Join(",", itemCodeList.ToArray()) + ")";
-                var itemTable = ChargeItem.GetDataList(itemCodeStr2, "RID ASC");
+                var itemTable = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItem.GetDataList(itemCodeStr2, "RID ASC");
                 //逐项处理所有的服务项目明细
                 for (int i = 0; i < itemNames.Length; i++)
                 {
@@ -662,7 +662,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                     }
 
                     //验证商户是否存在，以及商户代码和名称是否一致，防止页面添加字段的方式恶意篡改
-                    var merchantInfo = Merchant.GetEntity(chargeInfo.Merchant_Code);
+                    var merchantInfo = PRINENOR.BizComponents.SystemBasic.DataInterface.Merchant.GetEntity(chargeInfo.Merchant_Code);
                     if (merchantInfo == null || string.IsNullOrEmpty(merchantInfo.Merchant_Code))
                     {
                         errorInfo = "01|商户“" + chargeInfo.Merchant_Name + "”不存在!";
@@ -749,11 +749,11 @@ namespace PRINENOR.Modules.MembershopMobile.consume
             //保存数据
             try
             {
-                chargeInfo.Charge_Biz_Type = ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.Direct).ToString("d");
+                chargeInfo.Charge_Biz_Type = ((int)PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d");
                 chargeInfo.Member_PointCardID = 0;
                 chargeInfo.PointCard_ID = "";
                 chargeInfo.PointCard_Name = "";
-                chargeInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettle).ToString("d");
+                chargeInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d");
                 chargeInfo.Operate_Date = DateTime.Now;
                 chargeInfo.Operator_Code = this.EmployeeID;
                 chargeInfo.Operator_Name = this.EmployeeName;
@@ -764,8 +764,8 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                     chargeInfo,
                     extendColumns,
                     SystemConfig,
-                    ref bizNo,
-                    ref errorInfo2
+                    out bizNo,
+                    out errorInfo2
                 );
                 if (isCharged)
                 {

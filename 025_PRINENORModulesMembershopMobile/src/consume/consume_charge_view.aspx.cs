@@ -8,13 +8,8 @@ using System.Web.UI.HtmlControls;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
 using PRINENOR.Utils;
-using PRINENOR.Modules.Membershop.Core.Constants.Links.Consume;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Models.Consume;
-using PRINENOR.FX.Permissions.Models;
-using PRINENOR.FX.Permissions;
-using PRINENOR.Modules.Membershop.Core.Constants.Consume;
-using PRINENOR.FX.WebBase;
 
 namespace PRINENOR.Modules.MembershopMobile.consume
 {

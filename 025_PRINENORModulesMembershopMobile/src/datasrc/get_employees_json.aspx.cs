@@ -16,7 +16,7 @@ namespace PRINENOR.Modules.MembershopMobile.datasrc
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            var temp = Employee.GetDataList("Status='" + EmployeeStatus.Normal.ToString("d") + "' AND Shop_Code='" + ShopCode + "' AND Is_Show='1' AND Employee_Code<>'0000'", "Employee_Code ASC");
+            var temp = Employee.GetDataList("Status='" + EmployeeStatus.OnTheJob.ToString("d") + "' AND Shop_Code='" + ShopCode + "' AND Is_Show='1' AND Employee_Code<>'0000'", "Employee_Code ASC");
 
             totalCount = temp.Rows.Count;
 

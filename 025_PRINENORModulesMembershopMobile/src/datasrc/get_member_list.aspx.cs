@@ -7,16 +7,10 @@ using PRINENOR.Utils;
 using System.Data;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.FX.Core;
-using PRINENOR.Modules.Membershop.Core.Constants.Links.Shop;
 using PRINENOR.BizComponents.Member.Entities.Models;
-using PRINENOR.Modules.Membershop.Core.Common.Permissions;
-using PRINENOR.Modules.Membershop.Core.Business.Member;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.FX.WebBase;
-using PRINENOR.Modules.Membershop.Core.API;
-using PRINENOR.Modules.Membershop.Core.Constants.Member;
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Business.Shop;
 
 namespace PRINENOR.Modules.MembershopMobile.datasrc
 {
@@ -138,7 +132,7 @@ namespace PRINENOR.Modules.MembershopMobile.datasrc
                     }
                     hfOrderBy.Value = OrderBy.Replace(" ", "|");
 
-                    RdCnt = Member.GetMemberDataListCnt(SqlCondition);
+                    RdCnt = PRINENOR.BizComponents.Member.API.Member.GetMemberDataListCnt(SqlCondition);
                     PageCnt = GetPageCount(RdCnt, PageSize);
                     hfSQLCondition.Value = SqlCondition;
                     hfRdCnt.Value = RdCnt.ToString();
@@ -160,7 +154,7 @@ namespace PRINENOR.Modules.MembershopMobile.datasrc
             try
             {
                 string customArgs = SecurityHelper.FiltrateSqlInjectionCharacters(Request["customArgs"]);
-                DataTable temp = Member.GetMemberDataList(currPage, PageSize, SqlCondition, customArgs);
+                DataTable temp = PRINENOR.BizComponents.Member.API.Member.GetMemberDataList(currPage, PageSize, SqlCondition, customArgs);
                 BindDataAndPager(currPage, temp);
 
                 result = new PRINENOR.Utils.Control().RenderControl(rpMain);

@@ -6,7 +6,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
-using PRINENOR.FX.WebBase;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.Modules.MembershopMobile.WebBase;
@@ -26,7 +25,7 @@ namespace PRINENOR.Modules.MembershopMobile.datasrc
             //构造查询条件
             string conditon = "Status='" + DictDataStatus.Normal.ToString("d") + "'";
             //读取
-            var dt = Shop.GetDataList(conditon, "Shop_Code ASC");
+            var dt = PRINENOR.BizComponents.SystemBasic.DataInterface.Shop.GetDataList(conditon, "Shop_Code ASC");
 
             totalCount = dt.Rows.Count;
             rpMain.DataSource = dt;

@@ -6,7 +6,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
-using PRINENOR.FX.WebBase;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.Modules.MembershopMobile.WebBase;

@@ -6,7 +6,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.Controls;
-using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core.Models.Gift;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage;
 using PRINENOR.Modules.Membershop.Core.Enums.StockManage.Product;
@@ -100,7 +99,7 @@ namespace PRINENOR.Modules.MembershopMobile.gift
                     txtTradingObject.Text = "本店";
                     txtTradingObject_hiddenValue.Value = ShopCode;
                     txtTradingObject.AddAttributes("readonly", "readonly");
-                    hfTradingObjectType.Value = ((int)TradingObjectType.Feedback).ToString();
+                    hfTradingObjectType.Value = ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift.TradingObjectType.Zongbu).ToString();
                 }
                 else
                 {
@@ -124,7 +123,7 @@ namespace PRINENOR.Modules.MembershopMobile.gift
 
         private void LoadInClass()
         {
-            string sqlCondition = "IS_Show='1' AND (Owner='" + (int)InOutClassOwner.Manual + "' OR Owner='" + (int)InOutClassOwner.Manual_Feedback + "')";
+            string sqlCondition = "IS_Show='1' AND (Owner='" + (int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift.InOutClassOwner.Membershop + "' OR Owner='" + (int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift.InOutClassOwner.All + "')";
             PRINENOR.Modules.Membershop.Core.Business.Gift.InClass objInClassInfo = new PRINENOR.Modules.Membershop.Core.Business.Gift.InClass();
             DataTable dt = objInClassInfo.GetDataList(sqlCondition, "Class_Code ASC");
 
@@ -171,17 +170,17 @@ namespace PRINENOR.Modules.MembershopMobile.gift
 
                 string toName = string.Empty; //往来单位名称
                 string toCode = string.Empty; //往来单位代码
-                if (tradingObjType == ((int)TradingObjectType.Supplier).ToString("d"))
+                if (tradingObjType == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift.TradingObjectType.Supplier).ToString("d"))
                 {		//供应商
                     toCode = Request.Form["ddlTradingObject"];
                     toName = PRINENOR.BizComponents.SystemBasic.DataInterface.Supplier.GetEntity(toCode).Supplier_Name;
                 }
-                else if (tradingObjType == ((int)TradingObjectType.Shop).ToString("d"))
+                else if (tradingObjType == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift.TradingObjectType.Membershop).ToString("d"))
                 {		//门店
                     toCode = Request.Form["ddlTradingObject"];
                     toName = PRINENOR.BizComponents.SystemBasic.DataInterface.Shop.GetEntity(toCode).Shop_Name;
                 }
-                else if (tradingObjType == ((int)TradingObjectType.Employee).ToString("d"))
+                else if (tradingObjType == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift.TradingObjectType.Employee).ToString("d"))
                 {		//员工
                     toCode = Request.Form["ddlTradingObject"];
                     toName = PRINENOR.BizComponents.SystemBasic.DataInterface.Employee.GetEntity(toCode).Employee_Name;
@@ -265,7 +264,7 @@ namespace PRINENOR.Modules.MembershopMobile.gift
                 bill.Print_Count = 0; //打印次数
                 bill.Last_Print_Date = DateHelper.NULL_DATE; //最近一次打印日期
                 bill.Last_Print_Operator = string.Empty; //最近一次打印操作员ID
-                bill.Status = ((int)BillStatus.Verified).ToString("d"); //状态：草稿、已审核
+                bill.Status = ((int)BillStatus.Checked).ToString("d"); //状态：草稿、已审核
                 bill.Remark = remark;
                 bill.Shop_Code = ShopCode;
                 bill.Shop_Name = ShopName;

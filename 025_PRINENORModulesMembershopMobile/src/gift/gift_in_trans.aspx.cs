@@ -6,15 +6,8 @@ using PRINENOR.Modules.MembershopMobile.WebBase;
 
 namespace PRINENOR.Modules.MembershopMobile.gift
 {
-    using PRINENOR.Modules.Membershop.Core.Business.FrontDesk;
     using PRINENOR.Modules.Membershop.Core.Business.Gift;
-    using PRINENOR.Modules.Membershop.Core.Common.Permissions;
-    using PRINENOR.Modules.Membershop.Core.Constants.Gift;
-    using PRINENOR.Modules.Membershop.Core.Constants.Links.Supplier;
-    using PRINENOR.Modules.Membershop.Core.Constants.Links.Gift;
     using PRINENOR.Modules.Membershop.Core.Enums;
-    using PRINENOR.Modules.Membershop.Core.Enums.FrontDesk;
-    using PRINENOR.Modules.Membershop.Core.Enums.Gift;
     using PRINENOR.Modules.Membershop.Core.Models.Gift;
     using PRINENOR.BizComponents.SystemBasic.Entities.Models;
     using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
@@ -54,7 +47,7 @@ namespace PRINENOR.Modules.MembershopMobile.gift
                 if (!this.Page.IsPostBack)
                 {
                     bool inited = false;
-                    new Stock().CheckStockInitStatus(ShopCode, ref inited);
+                    new Stock().CheckStockInitStatus(ShopCode, out inited);
                     if (inited)
                     {
                         Response.Redirect("gift_in.aspx", true);

@@ -1,7 +1,6 @@
 using System;
 using System.Web;
 using System.Web.UI.WebControls;
-using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 using PRINENOR.Utils;

@@ -5,7 +5,6 @@ using System.Data;
 using System.Web;
 using System.Reflection.Emit;
 using PRINENOR.Utils;
-using PRINENOR.FX.WebBase;
 using PRINENOR.Controls;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 using PRINENOR.Modules.Membershop.Core;
@@ -115,11 +114,11 @@ namespace PRINENOR.Modules.MembershopMobile.gift
 		{
 			//****** 1、初始化变量 ******
 			//查询条件
-			string sqlCondition = "IS_Show='1' AND (Owner='" + ((int)InOutClassOwner.OUT).ToString()
-				+ "' OR Owner='" + ((int)InOutClassOwner.INOUT).ToString() + "')";
+			string sqlCondition = "IS_Show='1' AND (Owner='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift.InOutClassOwner.Membershop).ToString()
+				+ "' OR Owner='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift.InOutClassOwner.All).ToString() + "')";
 
 			//2、加载类别
-			OutClass outClassBll = new OutClass();
+			PRINENOR.Modules.Membershop.Core.Business.Gift.OutClass outClassBll = new PRINENOR.Modules.Membershop.Core.Business.Gift.OutClass();
 			DataTable list = outClassBll.GetDataList(sqlCondition, "Class_Code ASC");
 
 			if (list != null && list.Rows.Count > 0)
@@ -161,21 +160,21 @@ namespace PRINENOR.Modules.MembershopMobile.gift
 				string tradingObjectCode = string.Empty;
 
 				//经销商
-				if (tradingObjectType == ((int)TradingObjectType.Dealer).ToString())
+				if (tradingObjectType == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift.TradingObjectType.Supplier).ToString())
 				{
 					tradingObjectCode = Request.Form["ddlTradingObject"];
-					tradingObjectName = Supplier.GetEntity(tradingObjectCode).Supplier_Name;
+					tradingObjectName = PRINENOR.BizComponents.SystemBasic.DataInterface.Supplier.GetEntity(tradingObjectCode).Supplier_Name;
 				}
 
 				//门店
-				else if (tradingObjectType == ((int)TradingObjectType.Shop).ToString())
+				else if (tradingObjectType == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift.TradingObjectType.Membershop).ToString())
 				{
 					tradingObjectCode = Request.Form["ddlTradingObject"];
-					tradingObjectName = Shop.GetEntity(tradingObjectCode).Shop_Name;
+					tradingObjectName = PRINENOR.BizComponents.SystemBasic.DataInterface.Shop.GetEntity(tradingObjectCode).Shop_Name;
 				}
 
 				//职员
-				else if (tradingObjectType == ((int)TradingObjectType.Employee).ToString())
+				else if (tradingObjectType == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift.TradingObjectType.Employee).ToString())
 				{
 					tradingObjectCode = Request.Form["ddlTradingObject"];
 					tradingObjectName = Employee.GetEntity(tradingObjectCode).Employee_Name;
@@ -275,7 +274,7 @@ namespace PRINENOR.Modules.MembershopMobile.gift
 				bill.Print_Count = 0;
 				bill.Last_Print_Date = DateHelper.NULL_DATE;
 				bill.Last_Print_Operator = string.Empty;
-				bill.Status = ((int)BillStatus.AUDITED).ToString();
+				bill.Status = ((int)BillStatus.Checked).ToString();
 				bill.Remark = remark;
 				bill.Shop_Code = ShopCode;
 				bill.Shop_Name = ShopName;

@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using PRINENOR.Controls;
-using PRINENOR.FX.WebBase;
 
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;

@@ -13,9 +13,6 @@ namespace PRINENOR.Modules.MembershopMobile.gift
     using PRINENOR.BizComponents.SystemBasic.Entities.Models;
     using PRINENOR.BizComponents.SystemBasic.DataInterface;
     using PRINENOR.Modules.Membershop.Core.Business.Gift;
-    using PRINENOR.Modules.Membershop.Core.Constants.Links.Supplier;
-    using PRINENOR.Modules.Membershop.Core.Constants.Links.Gift;
-    using PRINENOR.Modules.Membershop.Core.Enums.Gift;
 
     public partial class gift_stock_list : BasePage_EditList_Pager_NoFresh_Model1
     {

@@ -11,10 +11,7 @@ namespace PRINENOR.Modules.MembershopMobile.gift
     using PRINENOR.BizComponents.SystemBasic.Entities.Models;
     using PRINENOR.Modules.Membershop.Core.Business.Basic;
     using PRINENOR.Modules.Membershop.Core.Business.Gift;
-    using PRINENOR.Modules.Membershop.Core.Common.Permissions;
-    using PRINENOR.Modules.Membershop.Core.Constants.Gift;
     using PRINENOR.Modules.Membershop.Core.Enums;
-    using PRINENOR.Modules.Membershop.Core.Enums.Gift;
     using PRINENOR.Utils;
     using System.Data;
 

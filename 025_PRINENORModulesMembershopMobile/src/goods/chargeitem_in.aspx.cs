@@ -40,7 +40,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                         break;
                     case "loadSpecs":
                         string itemCode = Request.Form["itemCode"];
-                        ChargeItem bllChargeItem = new ChargeItem();
+                        PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem bllChargeItem = new PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem();
                         ChargeItemInfo itemInfo = bllChargeItem.GetEntityByItemCode(itemCode);
                         DataTable dt = bllChargeItem.GetSpecDataList(itemInfo.RID);
                         if (dt != null && dt.Rows.Count > 0)
@@ -92,7 +92,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                     txtTradingObject.Text = "本店";
                     txtTradingObject_hiddenValue.Value = ShopCode;
                     txtTradingObject.AddAttributes("readonly", "readonly");
-                    hfTradingObjectType.Value = ((int)TradingObjectType.Shop).ToString("d");
+                    hfTradingObjectType.Value = ((int)TradingObjectType.Membershop).ToString("d");
                 }
                 else { lblInitText.Visible = false; }
             }
@@ -111,8 +111,8 @@ namespace PRINENOR.Modules.MembershopMobile.goods
         {
             string sqlCondition = "Status='" + ((int)DictDataStatus.Normal).ToString("d") + "' AND Parent_Code=''"
                                 + " AND (Item_Type='" + ((int)ItemType.Product).ToString("d") + "'"
-                                + " OR Item_Type='" + ((int)ItemType.Product_Material).ToString("d") + "')";
-            DataTable dt = ChargeItemCategory.GetDataList(sqlCondition, "Order_Index ASC");
+                                + " OR Item_Type='" + ((int)ItemType.Meterials).ToString("d") + "')";
+            DataTable dt = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList(sqlCondition, "Order_Index ASC");
 
             rpCategories.DataSource = dt;
             rpCategories.DataBind();
@@ -120,8 +120,8 @@ namespace PRINENOR.Modules.MembershopMobile.goods
 
         private void LoadInClass()
         {
-            string sqlCondition = "IS_Show='1' AND (Owner='" + ((int)InOutClassOwner.Public).ToString("d") + "' OR Owner='" + ((int)InOutClassOwner.System).ToString("d") + "')";
-            DataTable dt = new InClass().GetDataList(sqlCondition, "Class_Code ASC");
+            string sqlCondition = "IS_Show='1' AND (Owner='" + ((int)InOutClassOwner.Membershop).ToString("d") + "' OR Owner='" + ((int)InOutClassOwner.All).ToString("d") + "')";
+            DataTable dt = new PRINENOR.Modules.Membershop.Core.Business.Goods.InClass().GetDataList(sqlCondition, "Class_Code ASC");
             if (dt != null && dt.Rows.Count > 0)
             {
                 foreach (DataRow dr in dt.Rows)
@@ -173,9 +173,9 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                 if (tradingObjectType == ((int)TradingObjectType.Supplier).ToString("d"))
                 {
                     tradingObjectCode = Request.Form["ddlTradingObject"];
-                    tradingObjectName = Supplier.GetEntity(tradingObjectCode).Supplier_Name;
+                    tradingObjectName = PRINENOR.BizComponents.SystemBasic.DataInterface.Supplier.GetEntity(tradingObjectCode).Supplier_Name;
                 }
-                else if (tradingObjectType == ((int)TradingObjectType.Shop).ToString("d"))
+                else if (tradingObjectType == ((int)TradingObjectType.Membershop).ToString("d"))
                 {
                     tradingObjectCode = Request.Form["ddlTradingObject"];
                     tradingObjectName = BizComponents.SystemBasic.DataInterface.Shop.GetEntity(tradingObjectCode).Shop_Name;
@@ -183,7 +183,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                 else if (tradingObjectType == ((int)TradingObjectType.Employee).ToString("d"))
                 {
                     tradingObjectCode = Request.Form["ddlTradingObject"];
-                    tradingObjectName = Employee.GetEntity(tradingObjectCode).Employee_Name;
+                    tradingObjectName = PRINENOR.BizComponents.SystemBasic.DataInterface.Employee.GetEntity(tradingObjectCode).Employee_Name;
                 }
                 else
                 {
@@ -239,7 +239,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                     listItemCodes_inputed.Add("'" + arrItemCodes[i].Replace("'", "''") + "'");
                 }
                 string sqlCondition = "Item_Code IN(" + string.Join(",", listItemCodes_inputed.ToArray()) + ")";
-                ChargeItem bllItem = new ChargeItem();
+                PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem bllItem = new PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem();
                 DataTable dtItem = bllItem.GetDataList(sqlCondition, "RID ASC");
                 ChargeItemSpecInfo theSpec = null;
                 for (int i = 0; i < arrItemNames.Length; i++)
@@ -283,7 +283,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                     theItem.Amount = theItem.Price * theItem.Quantity;
 
                     #region 验证并显式创建此项目的默认规格，使后续代码无需考虑此项目是否拥有默认规格的情况
-                    if (string.IsNullOrEmpty(theItem.Item_SpecCode) && itemType != ((int)ItemType.Service).ToString("d"))
+                    if (string.IsNullOrEmpty(theItem.Item_SpecCode) && itemType != ((int)ItemType.ServiceItem).ToString("d"))
                     {
                         DataRow[] rows = dtItem.Select("Item_Code='" + itemCode.Replace("'", "''") + "'");
                         if (rows != null && rows.Length > 0)
@@ -370,12 +370,12 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                     #endregion
                     #region 将SKU和Package加入入库单，将Service里面的SKU加入入库单
                     if (itemType == ((int)ItemType.Product).ToString("d")
-                            || itemType == ((int)ItemType.Product_Material).ToString("d"))
+                            || itemType == ((int)ItemType.Meterials).ToString("d"))
                     {
                         currBillItemAmountCounter += theItem.Amount;
                         items.Add(theItem);
                     }
-                    else if (itemType == ((int)ItemType.Service).ToString("d"))
+                    else if (itemType == ((int)ItemType.ServiceItem).ToString("d"))
                     {
                         errorInfo = "01|入库清单中不能包含服务项目[" + itemName + "]!";
                         return false;
@@ -420,7 +420,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                 theBill.Print_Count = 0;
                 theBill.Last_Print_Date = DateHelper.NULL_DATE;
                 theBill.Last_Print_Operator = string.Empty;
-                theBill.Status = ((int)BillStatus.Done).ToString("d");
+                theBill.Status = ((int)BillStatus.Checked).ToString("d");
                 theBill.Remark = remark;
                 theBill.Shop_Code = ShopCode;
                 theBill.Shop_Name = ShopName;

@@ -195,7 +195,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                 #region 查询总金额
                 decimal totalAmount = 0.0M;
                 int totalQty = 0;
-                inBill.GetBillItemTotalAmount(this.SqlCondition, ref totalAmount, ref totalQty);
+                inBill.GetBillItemTotalAmount(this.SqlCondition, out totalAmount, out totalQty);
                 this.TotalAmount = totalAmount;
                 #endregion
             }//~if

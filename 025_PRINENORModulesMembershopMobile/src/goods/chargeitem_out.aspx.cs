@@ -8,7 +8,6 @@ namespace PRINENOR.Modules.MembershopMobile.goods
 {
     using PRINENOR.BizComponents.CommonEntities.Enums;
     using PRINENOR.BizComponents.SystemBasic.DataInterface;
-    using PRINENOR.FX.WebBase;
     using PRINENOR.Modules.Membershop.Core.Business;
     using PRINENOR.Modules.Membershop.Core.Business.Basic;
     using PRINENOR.Modules.Membershop.Core.Business.Goods;
@@ -73,7 +72,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
 
                         string itemSpecCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.Form["itemSpecCode"]);
 
-                        decimal price = new ChargeItem().GetItemPriceBySpec(itemSpecCode);
+                        decimal price = new PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem().GetItemPriceBySpec(itemSpecCode);
 
                         Response.Write(price.ToString("F2"));
                         Response.End();
@@ -114,13 +113,13 @@ namespace PRINENOR.Modules.MembershopMobile.goods
         private void LoadCategories()
         {
             string itemTypeStr = string.Format("{0}' OR Item_Type='{1}",
-                                               ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Goods).ToString("d"),
-                                               ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Accessory).ToString("d"));
+                                               ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product).ToString("d"),
+                                               ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Meterials).ToString("d"));
 
             string strWhere = string.Format("Status='{0}' AND Parent_Code='' AND (Item_Type='{1}')",
-                                            ((int)DictDataStatus.Using).ToString("d"), itemTypeStr);
+                                            ((int)DictDataStatus.Enabled).ToString("d"), itemTypeStr);
 
-            DataTable dt = ChargeItemCategory.GetDataList(strWhere, "Order_Index ASC");
+            DataTable dt = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList(strWhere, "Order_Index ASC");
 
             rpCategories.DataSource = dt;
             rpCategories.DataBind();
@@ -130,9 +129,9 @@ namespace PRINENOR.Modules.MembershopMobile.goods
         {
             string strWhere =
                 string.Format("IS_Show='1' AND (Owner='{0}' OR Owner='{1}')",
-                              ((int)InOutClassOwner.RdOut).ToString("d"), ((int)InOutClassOwner.All).ToString("d"));
+                              ((int)InOutClassOwner.Membershop).ToString("d"), ((int)InOutClassOwner.All).ToString("d"));
 
-            DataTable dt = new OutClass().GetDataList(strWhere, "Class_Code ASC");
+            DataTable dt = new PRINENOR.Modules.Membershop.Core.Business.Goods.OutClass().GetDataList(strWhere, "Class_Code ASC");
 
             if (dt != null && dt.Rows.Count > 0)
             {
@@ -180,17 +179,17 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                 if (receiverType == ((int)TradingObjectType.Supplier).ToString("d"))
                 {
                     receiverCode = Request.Form["ddlTradingObject"];
-                    receiverName = Supplier.GetEntity(receiverCode).Supplier_Name;
+                    receiverName = PRINENOR.BizComponents.SystemBasic.DataInterface.Supplier.GetEntity(receiverCode).Supplier_Name;
                 }
-                else if (receiverType == ((int)TradingObjectType.Shop).ToString("d")) // 门店代码+名称
+                else if (receiverType == ((int)TradingObjectType.Membershop).ToString("d")) // 门店代码+名称
                 {
                     receiverCode = Request.Form["ddlTradingObject"];
-                    receiverName = Shop.GetEntity(receiverCode).Shop_Name;
+                    receiverName = PRINENOR.BizComponents.SystemBasic.DataInterface.Shop.GetEntity(receiverCode).Shop_Name;
                 }
                 else if (receiverType == ((int)TradingObjectType.Employee).ToString("d")) // 员工代码+名称
                 {
                     receiverCode = Request.Form["ddlTradingObject"];
-                    receiverName = Employee.GetEntity(receiverCode).Employee_Name;
+                    receiverName = PRINENOR.BizComponents.SystemBasic.DataInterface.Employee.GetEntity(receiverCode).Employee_Name;
                 }
                 else
                 {
@@ -258,7 +257,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                 string strWhere = "Item_Code IN(" + string.Join(",", itemCodeStrList.ToArray()) + ")";
 
                 // 获取明细项目基础属性（判断是否启用设备ID用）
-                DataTable dtChargeItem = new ChargeItem().GetDataList(strWhere, "RID ASC");
+                DataTable dtChargeItem = new PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem().GetDataList(strWhere, "RID ASC");
 
                 for (int i = 0; i < itemNames.Length; i++)
                 {

@@ -79,7 +79,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
 
                 IfSearch = false;
                 SqlCondition = "Status='" + ((int)DictDataStatus.Normal).ToString("d") + "' " +
-                        "AND (Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Type1).ToString("d") + "' OR Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Type2).ToString("d") + "') " +
+                        "AND (Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product).ToString("d") + "' OR Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Meterials).ToString("d") + "') " +
                         "AND Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002' " +
                         "AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000')";
 

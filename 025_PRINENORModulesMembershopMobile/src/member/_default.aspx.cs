@@ -10,7 +10,6 @@ using PRINENOR.Utils;
 namespace PRINENOR.Modules.MembershopMobile.member
 {
     using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
-    using PRINENOR.FX.WebBase;
     using PRINENOR.Modules.Membershop.Core.Business.Member;
     using PRINENOR.Modules.MembershopMobile.WebBase;
     using PRINENOR.Modules.Membershop.Core.Enums.Member;

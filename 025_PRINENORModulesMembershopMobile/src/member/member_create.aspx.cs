@@ -3,16 +3,13 @@ using System.Web;
 using System.Data;
 using System.Data.SqlClient;
 using System.Web.UI.WebControls;
-using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core;
-using PRINENOR.FX.Core.Config.MenuAuth;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using MemberEnums = PRINENOR.BizComponents.Member.Entities.Enums.Member;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
-using PRINENOR.Modules.Membershop.Core.Business.SystemCommon;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 
 namespace PRINENOR.Modules.MembershopMobile.member
@@ -104,7 +101,7 @@ namespace PRINENOR.Modules.MembershopMobile.member
 
         private void LoadMemberLevels()
         {
-            string strCondition = "Status='" + DictDataStatus.Actived.ToString("d") + "'";
+            string strCondition = "Status='" + DictDataStatus.Enabled.ToString("d") + "'";
             DataTable dt = MemberLevelDict.GetDataList(strCondition, "Level_Code ASC");
             ddlMemberLevels.DataSource = dt;
             ddlMemberLevels.DataTextField = "Level_Name";
@@ -207,7 +204,7 @@ namespace PRINENOR.Modules.MembershopMobile.member
                 memberInfo.Operator_Name = this.EmployeeName;
                 memberInfo.Shop_Code = this.ShopCode;
                 memberInfo.Shop_Name = this.ShopName;
-                memberInfo.Create_Type = MemberEnums.CreateType.Shop.ToString("d");
+                memberInfo.Create_Type = MemberEnums.CreateType.CreateInShop.ToString("d");
 
                 if (SystemConfig.BizConfigInfo.MemberCard_Enabled)
                 {

@@ -1,17 +1,13 @@
 using System;
-using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core;
 using PRINENOR.Utils;
 using PRINENOR.Controls;
-using PRINENOR.Database;
-using PRINENOR.Logger;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Modules.Shop.Core;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
-using PRINENOR.BizComponents.SystemBasic.APIs;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 
 namespace PRINENOR.Modules.MembershopMobile.member

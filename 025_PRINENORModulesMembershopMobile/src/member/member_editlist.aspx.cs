@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core;
-using PRINENOR.FX.Core.Config.MenuAuth;
 using PRINENOR.Utils;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 using PRINENOR.BizComponents.Member.Entities.Models;

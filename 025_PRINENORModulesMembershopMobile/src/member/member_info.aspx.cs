@@ -8,16 +8,13 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
-using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.Entities.Enums;
-using PRINENOR.Modules.Membershop.Core.WebBase;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
-using PRINENOR.Modules.MembershopMobile.App_Authority;
 
 
 namespace PRINENOR.Modules.MembershopMobile.member
@@ -76,7 +73,7 @@ namespace PRINENOR.Modules.MembershopMobile.member
                 }
 
 
-                memberInfo = Member.GetEntity(memberID);
+                memberInfo = PRINENOR.BizComponents.Member.API.Member.GetEntity(memberID);
                 if (string.IsNullOrEmpty(memberInfo.MemberID))
                 {//如果会员无效（无效会员也记录的描述信息）
                 }
@@ -157,7 +154,7 @@ namespace PRINENOR.Modules.MembershopMobile.member
                     return false;
                 }
 
-                entity = Member.GetEntity(memberID);
+                entity = PRINENOR.BizComponents.Member.API.Member.GetEntity(memberID);
 
                 if (entity == null || string.IsNullOrEmpty(entity.MemberID))
                 {
@@ -173,7 +170,7 @@ namespace PRINENOR.Modules.MembershopMobile.member
                 return false;
             }
 
-            if (oriStatus == MemberStatus.Disabled.ToString("d"))
+            if (oriStatus == MemberStatus.Freezed.ToString("d"))
             {
                 errorInfo = "该会员已经挂失，不能重复挂失！";
                 return false;
@@ -182,7 +179,7 @@ namespace PRINENOR.Modules.MembershopMobile.member
             try
             {
                 errorInfo = null;
-                bool result = Member.UpdateStatus(memberID, oriStatus, MemberStatus.Disabled.ToString("d"), EmployeeID, EmployeeName, DateTime.Now, ShopCode, ShopName, out logID, out errorInfo);
+                bool result = PRINENOR.BizComponents.Member.API.Member.UpdateStatus(memberID, oriStatus, MemberStatus.Freezed.ToString("d"), EmployeeID, EmployeeName, DateTime.Now, ShopCode, ShopName, out logID, out errorInfo);
                 if (result)                                    
                     return true;
                 else
@@ -226,7 +223,7 @@ namespace PRINENOR.Modules.MembershopMobile.member
                     return false;
                 }
 
-                entity = Member.GetEntity(memberID);
+                entity = PRINENOR.BizComponents.Member.API.Member.GetEntity(memberID);
 
                 if (entity == null || string.IsNullOrEmpty(entity.MemberID))
                 {
@@ -241,7 +238,7 @@ namespace PRINENOR.Modules.MembershopMobile.member
                 return false;
             }
 
-            if (oriStatus == MemberStatus.Enabled.ToString("d"))
+            if (oriStatus == MemberStatus.Normal.ToString("d"))
             {
                 errorInfo = "该会员没有挂失，不需要取消挂失！";
                 return false;
@@ -249,7 +246,7 @@ namespace PRINENOR.Modules.MembershopMobile.member
             try
             {
                 errorInfo = null;
-                bool result = Member.UpdateStatus(memberID, oriStatus, MemberStatus.Enabled.ToString("d"), EmployeeID, EmployeeName, DateTime.Now, ShopCode, ShopName, out logID, out errorInfo);
+                bool result = PRINENOR.BizComponents.Member.API.Member.UpdateStatus(memberID, oriStatus, MemberStatus.Normal.ToString("d"), EmployeeID, EmployeeName, DateTime.Now, ShopCode, ShopName, out logID, out errorInfo);
                 if (result)                                    
                     return true;
                 else

@@ -6,17 +6,13 @@ using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using System.Globalization;
-using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core;
 using PRINENOR.Utils;
 using PRINENOR.Controls;
-using PRINENOR.Database;
-using PRINENOR.Logger;
 using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.BizComponents.Member.Entities.Models;
-using PRINENOR.BizComponents.SystemBasic.APIs;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 
@@ -291,7 +287,7 @@ namespace PRINENOR.Modules.MembershopMobile.member
 			try
 			{
 				string uResult = null;
-				bool ifSucceed = Member.Update(memberInfo, of_MemberInfo, dicExData, colList, BasicData.OperatorType.Person.ToString("d"), 
+				bool ifSucceed = Member.Update(memberInfo, of_MemberInfo, dicExData, colList, PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Operator.ToString("d"), 
 					EmployeeID, EmployeeName, DateTime.Now, ShopCode, ShopName, out uResult);
 				
 				if(ifSucceed)

@@ -71,7 +71,7 @@ namespace PRINENOR.Modules.MembershopMobile.pointcard
                 //初始化保存页码
                 SaveCurrentPageIndex(this.hfCurrPage);
                 this.IfSearch = false;
-                this.SqlCondition = "Shop_Code='" + ShopCode + "' AND PointCard_Type='" + ((int)PointCardType.FREE).ToString("d") + "'";
+                this.SqlCondition = "Shop_Code='" + ShopCode + "' AND PointCard_Type='" + ((int)PointCardType.FreeConsume).ToString("d") + "'";
 
                 if (Request.QueryString["issearch"] == null)
                 {
@@ -164,7 +164,7 @@ namespace PRINENOR.Modules.MembershopMobile.pointcard
                 this.hfPageSize.Value = PageSize.ToString();
 
                 decimal totalCharges = 0.0M;
-                charge.GetTotalCharges(this.SqlCondition, ref totalCharges);
+                charge.GetTotalCharges(this.SqlCondition, out totalCharges);
 
                 TotalCharges = totalCharges;
 
@@ -199,9 +199,9 @@ namespace PRINENOR.Modules.MembershopMobile.pointcard
         public void LoadPointCards()
         {
             this.ddlPointCards.Items.Clear();
-            string itemSql = " AND PointCard_Type='" + ((int)PointCardType.FREE).ToString("d") + "'";
+            string itemSql = " AND PointCard_Type='" + ((int)PointCardType.FreeConsume).ToString("d") + "'";
 
-            DataTable dt = new PRINENOR.Modules.Membershop.Core.Business.PointCard.PointCard().GetDataList("Status='" + ((int)DictDataStatus.Enable).ToString("d") + "'" + itemSql, "PointCard_Type,PointCard_ID ASC");
+            DataTable dt = new PRINENOR.Modules.Membershop.Core.Business.PointCard.PointCard().GetDataList("Status='" + ((int)DictDataStatus.Enabled).ToString("d") + "'" + itemSql, "PointCard_Type,PointCard_ID ASC");
             this.ddlPointCards.DataSource = dt;
             this.ddlPointCards.DataTextField = "PointCard_Name";
             this.ddlPointCards.DataValueField = "PointCard_ID";

@@ -80,7 +80,7 @@ namespace PRINENOR.Modules.MembershopMobile.pointcard
 
         public void LoadPayTypes()
         {
-            DataTable dt = PayOccasion.GetPaymentsDataList("PayOccasion_Code='0302'", "RID ASC");
+            DataTable dt = PRINENOR.BizComponents.SystemBasic.DataInterface.PayOccasion.GetPaymentsDataList("PayOccasion_Code='0302'", "RID ASC");
             this.ddlPayTypes.DataSource = dt;
             this.ddlPayTypes.DataTextField = "PayType_Name";
             this.ddlPayTypes.DataValueField = "PayType_Code";
@@ -89,7 +89,7 @@ namespace PRINENOR.Modules.MembershopMobile.pointcard
 
         public void LoadPointCards()
         {
-            DataTable dt = new PointCard().GetDataList("Status='" + ((int)DictDataStatus.Enable).ToString("d") + "' AND PointCard_Type='" + ((int)PointCardType.MONTH).ToString("d") + "'", "PointCard_ID ASC");
+            DataTable dt = new PointCard().GetDataList("Status='" + ((int)DictDataStatus.Enabled).ToString("d") + "' AND PointCard_Type='" + ((int)PointCardType.FixedConsume).ToString("d") + "'", "PointCard_ID ASC");
             ddlPointCards.DataSource = dt;
             ddlPointCards.DataTextField = "PointCard_Name";
             ddlPointCards.DataValueField = "PointCard_ID";
@@ -139,12 +139,12 @@ namespace PRINENOR.Modules.MembershopMobile.pointcard
                 chargeInfo.PointCard_Begin_Date = DateHelper.NULL_DATE;
                 chargeInfo.PointCard_End_Date = DateHelper.NULL_DATE;
                 chargeInfo.Pay_Amount = pointCard.PointCard_Price;
-                if (chargeInfo.PointCard_Type == ((int)PointCardType.FREE).ToString("d"))
+                if (chargeInfo.PointCard_Type == ((int)PointCardType.FreeConsume).ToString("d"))
                 {
                     monthPointCardPeriod = "-";
                     termList.Add(monthPointCardPeriod);
                 }
-                else if (chargeInfo.PointCard_Type == ((int)PointCardType.MONTH).ToString("d"))
+                else if (chargeInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
                 {
                     //直接从隐藏域中读取
                     monthPointCardPeriod = Request.Form["terms"];
@@ -154,7 +154,7 @@ namespace PRINENOR.Modules.MembershopMobile.pointcard
                     }
                 }
                 chargeInfo.PayType_Code = Request.Form["ddlPayTypes"];
-                chargeInfo.PayType_Name = new Payment().GetEntity(chargeInfo.PayType_Code).PayType_Name;
+                chargeInfo.PayType_Name = new PRINENOR.Modules.Membershop.Core.Business.Basic.Payment().GetEntity(chargeInfo.PayType_Code).PayType_Name;
                 chargeInfo.Remark = Request.Form["txtRemark"];
                 chargeInfo.Payonline_OrderNo = string.Empty;
 
@@ -194,7 +194,7 @@ namespace PRINENOR.Modules.MembershopMobile.pointcard
                     errorInfo = "01|必须选择一个计次卡!";
                     return false;
                 }
-                if (chargeInfo.PointCard_Type == ((int)PointCardType.MONTH).ToString("d") && string.IsNullOrEmpty(monthPointCardPeriod))
+                if (chargeInfo.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d") && string.IsNullOrEmpty(monthPointCardPeriod))
                 {
                     errorInfo = "01|必须选择至少一个购买期间!";
                     return false;
@@ -214,7 +214,7 @@ namespace PRINENOR.Modules.MembershopMobile.pointcard
             #region 添加充值记录===================================
             try
             {
-                chargeInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.YES).ToString("d");
+                chargeInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d");
                 chargeInfo.Charge_Date = DateTime.Now;
                 chargeInfo.Operator_Code = EmployeeID;
                 chargeInfo.Operator_Name = EmployeeName;
@@ -222,7 +222,7 @@ namespace PRINENOR.Modules.MembershopMobile.pointcard
                 chargeInfo.Shop_Name = ShopName;
 
                 string returnMsg = null;
-                bool result = charge.AddBatchlly(chargeInfo, termList, pointCard, SystemConfig, ref returnMsg);
+                bool result = charge.AddBatchlly(chargeInfo, termList, pointCard, SystemConfig, out returnMsg);
 
                 if (result)
                 {

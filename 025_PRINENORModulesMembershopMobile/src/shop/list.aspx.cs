@@ -13,10 +13,6 @@ using PRINENOR.Controls;
 using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.Modules.Shop.Core.Business.Sale;
 using PRINENOR.Modules.Shop.Core.Models.Sale;
-using PRINENOR.Modules.Shop.Core.Models.Product;
-using PRINENOR.Modules.Shop.Core.Enums.Product;
-using PRINENOR.Modules.Shop.Core.Enums.Order;
-using PRINENOR.Modules.Shop.Core.Enums.Order.Converter;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 
 namespace PRINENOR.Modules.MembershopMobile.shop

@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Data;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.FX.Core.Data.Access;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 using PRINENOR.Modules.Shop.Core.Business.Sale;
 using PRINENOR.Utils;

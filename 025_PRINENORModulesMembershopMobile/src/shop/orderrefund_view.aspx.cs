@@ -6,7 +6,6 @@ using PRINENOR.BizComponents;
 using PRINENOR.BizComponents.SystemBasic;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
-using PRINENOR.FX.Core.Data.Access;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 using PRINENOR.Modules.Shop.Core.Business.Sale;
 using PRINENOR.Modules.Shop.Core.Config;

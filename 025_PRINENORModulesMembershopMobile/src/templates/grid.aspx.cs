@@ -16,7 +16,6 @@ using PRINENOR.Utils;
 
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 
-using PRINENOR.Modules.Membershop.WebBase.Security;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 
 namespace PRINENOR.Modules.MembershopMobile.templates

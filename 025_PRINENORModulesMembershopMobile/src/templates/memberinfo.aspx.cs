@@ -17,7 +17,6 @@ using PRINENOR.Utils;
 
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
 
-using PRINENOR.Modules.Membershop.WebBase.Security;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 
 namespace PRINENOR.Modules.MembershopMobile.templates
@@ -39,7 +38,7 @@ namespace PRINENOR.Modules.MembershopMobile.templates
             memberID = Request.QueryString["memberID"];
             if (!string.IsNullOrEmpty(memberID))
             {
-                memberInfo = Member.GetEntity(memberID);
+                memberInfo = PRINENOR.BizComponents.Member.API.Member.GetEntity(memberID);
 
                 if (!string.IsNullOrEmpty(memberInfo.MemberID))
                 {

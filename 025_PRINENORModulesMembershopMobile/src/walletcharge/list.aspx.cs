@@ -16,8 +16,6 @@ using PRINENOR.Modules.Membershop.Core.Business.Charge;
 using PRINENOR.Modules.Membershop.Core.Enums;
 using PRINENOR.Modules.Membershop.Core.Models.Charge;
 using PRINENOR.Modules.Membershop.Core.Business.Sale.Activity;
-using PRINENOR.Modules.Membershop.Core.Business.Scores;
-using PRINENOR.Modules.Membershop.Core.Enums.Sale.Activity;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 using PRINENOR.BizComponents.Member.API;
 

@@ -7,18 +7,14 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
-using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.API;
 
-using PRINENOR.Modules.Membershop.Core.WebBase;
 
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Basic;
-using PRINENOR.Modules.Membershop.Core.Models.Member;
 using PRINENOR.Modules.Membershop.Core.Models.Sale;
 using PRINENOR.Modules.Membershop.Core.Models.Charge;
 
@@ -27,7 +23,6 @@ using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 
 using PRINENOR.Modules.Membershop.Core.Business.Charge;
 using PRINENOR.Modules.Membershop.Core.Business.Sale.Activity;
-using PRINENOR.Modules.MembershopMobile.WebBase.scripts;
 
 namespace PRINENOR.Modules.MembershopMobile.walletcharge
 {
@@ -93,7 +88,7 @@ namespace PRINENOR.Modules.MembershopMobile.walletcharge
 
                 if (!this.IsPostBack)
                 {//非回送                   
-                    memberInfo = Member.GetEntity(id);
+                    memberInfo = PRINENOR.BizComponents.Member.API.Member.GetEntity(id);
                     if (string.IsNullOrEmpty(memberInfo.MemberID))
                     {
                         Response.Write("该会员不存在或已经删除!");
@@ -130,10 +125,10 @@ namespace PRINENOR.Modules.MembershopMobile.walletcharge
             CustomerVisitInfo customerInfo = new CustomerVisitInfo();
             ChargeSaleActivityResult actResult = null;
 
-            MemberBasicInfo memberInfo = Member.GetEntity(memberID);
+            MemberBasicInfo memberInfo = PRINENOR.BizComponents.Member.API.Member.GetEntity(memberID);
             customerInfo.CustomerName = memberInfo.MemberName;
             customerInfo.CustomerSex = memberInfo.Sex;
-            customerInfo.CustomerType = PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType.MemberCardCust.ToString("d");
+            customerInfo.CustomerType = PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge.CustomerType.Member.ToString("d");
             customerInfo.MemberLevelCode = memberInfo.Level_Code;
             customerInfo.CustomerAge = ""; //暂不计算年龄
             customerInfo.ChargeAmount = chargeAmount;
@@ -172,7 +167,7 @@ namespace PRINENOR.Modules.MembershopMobile.walletcharge
             try
             {
                 memberID = Request.Form["hfMemberID"];
-                memberInfo = Member.GetEntity(memberID);
+                memberInfo = PRINENOR.BizComponents.Member.API.Member.GetEntity(memberID);
                 if (string.IsNullOrEmpty(memberInfo.MemberID))
                 {
                     errorInfo = "该会员不存在或已经删除!";
@@ -249,14 +244,14 @@ namespace PRINENOR.Modules.MembershopMobile.walletcharge
             try
             {
                 //为必要属性赋值以免应用报错
-                entity.Settle_Account_Flag = OperatorSettleAccountFlag.Unsettle.ToString("d");
+                entity.Settle_Account_Flag = OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
                 entity.Charge_Date = DateTime.Now;
 
                 entity.Operator_Code = this.EmployeeID;
                 entity.Operator_Name = this.EmployeeName;
                 entity.Shop_Code = ShopCode;
                 entity.Shop_Name = ShopName;
-                entity.Charge_Type = PRINENOR.Modules.Membershop.Core.Enums.WalletCharge.ChargeType.Normal.ToString("d");
+                entity.Charge_Type = PRINENOR.Modules.Membershop.Core.Enums.WalletCharge.ChargeType.ChargeByOperator.ToString("d");
 
                 errorInfo = null;
                 bool result = op.Add(entity, this.SystemConfig, out bizNo, out errorInfo);

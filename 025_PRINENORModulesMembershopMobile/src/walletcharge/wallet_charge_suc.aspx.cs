@@ -6,18 +6,14 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
-using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.API;
 
-using PRINENOR.Modules.Membershop.Core.WebBase;
 
 using PRINENOR.Modules.Membershop.Core.Enums;
-using PRINENOR.Modules.Membershop.Core.Basic;
-using PRINENOR.Modules.Membershop.Core.Models.Member;
 using PRINENOR.Modules.Membershop.Core.Models.Sale;
 using PRINENOR.Modules.Membershop.Core.Models.Charge;
 
@@ -26,11 +22,7 @@ using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 
 using PRINENOR.Modules.Membershop.Core.Business.Charge;
-using PRINENOR.Modules.Membershop.Core.Business.Checkout.Consume.Interfaces;
-using PRINENOR.Modules.Membershop.Core.Business.Member.Interfaces;
-using PRINENOR.Modules.Membershop.Core.Business.Sale.Settle;
 using PRINENOR.Modules.Membershop.Core.Business.Sale.Activity;
-using PRINENOR.Modules.MembershopMobile.App_Authority;
 
 namespace PRINENOR.Modules.MembershopMobile.walletcharge
 {

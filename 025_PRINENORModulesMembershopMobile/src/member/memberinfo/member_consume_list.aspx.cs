@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core;
-using PRINENOR.FX.Core.Config.MenuAuth;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.BizComponents.Member.Entities.Models;

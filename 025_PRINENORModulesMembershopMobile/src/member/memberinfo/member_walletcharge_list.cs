@@ -10,14 +10,11 @@ using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Utils;
-using PRINENOR.Database;
 using PRINENOR.Controls;
-using PRINENOR.Logger;
 using PRINENOR.Modules.Membershop.Core.Business.Charge;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.API;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
-using PRINENOR.BizComponents.SystemBasic.APIs;
 using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 
@@ -223,7 +220,7 @@ namespace PRINENOR.Modules.MembershopMobile.member.memberinfo
 				hfPageSize.Value = PageSize.ToString();
 				
 				decimal totalCharges = 0.0M,totalDonates = 0.0M;
-				charge.GetTotalCharges(SqlCondition,ref totalCharges,ref totalDonates);
+				charge.GetTotalCharges(SqlCondition,out totalCharges,out totalDonates);
 				
 				TotalCharges = totalCharges;
 				TotalDonates = totalDonates;

@@ -12,8 +12,8 @@ using PRINENOR.FX.WebBase;
 using PRINENOR.Controls;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeCharge;
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
 
 namespace PRINENOR.Modules.MembershopMobile.query.bizlog
 {
@@ -208,7 +208,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.bizlog
                 decimal totalDiscounts = 0.0M;
                 decimal totalCharges = 0.0M;
                 decimal totalPayAmounts = 0.0M;
-                chargeBook.GetTotalCharges(SqlCondition, ref totalCosts, ref totalDiscounts, ref totalCharges, ref totalPayAmounts);
+                chargeBook.GetTotalCharges(SqlCondition, out totalCosts, out totalDiscounts, out totalCharges, out totalPayAmounts);
                 TotalCosts = totalCosts;
                 TotalDiscounts = totalDiscounts;
                 TotalCharges = totalCharges;

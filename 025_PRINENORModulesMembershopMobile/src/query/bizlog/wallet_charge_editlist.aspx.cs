@@ -175,7 +175,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.bizlog
                     #region 设置交易额和打赏费额
                     decimal totalCharges = 0.0M;
                     decimal totalDonates = 0.0M;
-                    charge.GetTotalCharges(SqlCondition, ref totalCharges, ref totalDonates);
+                    charge.GetTotalCharges(SqlCondition, out totalCharges, out totalDonates);
                     TotalCharges = totalCharges;
                     TotalDonates = totalDonates;
                     #endregion

@@ -8,10 +8,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
 using PRINENOR.Modules.MembershopMobile.WebBase;
-using PRINENOR.Modules.Membershop.Entities.Business.Query;
-using PRINENOR.Modules.Membershop.Core.Exceptions;
 using PRINENOR.Utils;
-using PRINENOR.Modules.Shop.Core.Business.Query;
 using System.Globalization;
 
 

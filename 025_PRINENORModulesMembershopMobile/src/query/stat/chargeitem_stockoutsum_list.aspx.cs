@@ -10,44 +10,22 @@ using System.Globalization;
 
 using PRINENOR.FX.Core;
 using PRINENOR.FX.WebBase;
-using PRINENOR.Enums;
 using PRINENOR.Utils;
-using PRINENOR.Common;
-using PRINENOR.Log;
 using PRINENOR.Modules.Membershop;
 using PRINENOR.Modules.Membershop.Core;
 
-using PRINENOR.TaskInterface;
 using PRINENOR.BizComponents;
-using PRINENOR.BizComponents.MemberUI;
-using PRINENOR.BizComponents.MemberShare;
-using PRINENOR.BizComponents.MemberShare.DataInterface;
-using PRINENOR.BizComponents.MemberShare.Entities;
-using PRINENOR.BizComponents.MemberShare.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic;
 using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
-using PRINENOR.BizComponents.SystemBasic.Entities.Fields;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.CommonEntities.Models;
-using PRINENOR.BizComponents.CommonEntities.Fields;
 using PRINENOR.BizComponents.Member;
 using PRINENOR.BizComponents.Member.Entities;
 using PRINENOR.BizComponents.Member.Entities.Models;
-using PRINENOR.BizComponents.Member.Entities.Fields;
 using PRINENOR.Modules.Membershop.WebBase;
-using PRINENOR.Modules.Membershop.Core.DataInterface;
-using PRINENOR.Modules.Membershop.Core.Entities;
-using PRINENOR.Modules.Membershop.Core.Entities.Models;
-using PRINENOR.Modules.Membershop.Core.Entities.Fields;
-using PRINENOR.Modules.Membershop.Core.Entities.Query.Stat;
-using PRINENOR.Modules.Membershop.Core.Entities.Query.Member;
-using PRINENOR.Modules.Membershop.Core.Entities.Query.Order;
-using PRINENOR.Modules.Membershop.Core.Entities.Query.BillCentre;
 
-using PRINENOR.Modules.Membershop.Core.Business.Plugin;
 using PRINENOR.Modules.Membershop.Core.Business.Query;
-using PRINENOR.Modules.Membershop.Core.Business.Query.BillCentre;
 
 namespace PRINENOR.Modules.MembershopMobile.query.stat
 {

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using PRINENOR.BizComponents.Member.Entities.Models;
-using PRINENOR.BizComponents.Member.Entities.StrategyUsages;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.FX.WebBase;

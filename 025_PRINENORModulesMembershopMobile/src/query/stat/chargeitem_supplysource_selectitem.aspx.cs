@@ -3,7 +3,6 @@ using System.Data;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using PRINENOR.BizComponents.Member.Entities.Models;
-using PRINENOR.BizComponents.Member.Entities.StrategyUsages;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.FX.WebBase;
@@ -56,7 +55,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
             {
                 SaveCurrentPageIndex(hfCurrPage);
                 IfSearch = true;
-                SqlCondition = "Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002' AND (Item_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Goods.ToString("d") + "' OR Item_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Material.ToString("d") + "') AND (Shop_Code='000' OR Shop_Code='" + ShopCode + "') ";
+                SqlCondition = "Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002' AND (Item_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product.ToString("d") + "' OR Item_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Meterials.ToString("d") + "') AND (Shop_Code='000' OR Shop_Code='" + ShopCode + "') ";
 
                 #region 搜索条件
                 if (Request.QueryString["issearch"] != null)

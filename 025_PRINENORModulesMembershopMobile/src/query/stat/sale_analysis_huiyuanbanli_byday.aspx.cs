@@ -4,14 +4,13 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.Core;
-using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
 using PRINENOR.Controls;
 
 using PRINENOR.Modules.MembershopMobile.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Query;
 using PRINENOR.BizComponents.Member.Entities.Enums;
-using PRINENOR.BizComponents.Member.Entities.Enums.MemberConverter;
+using static PRINENOR.BizComponents.Member.Entities.Enums.MemberConverter;
 
 namespace PRINENOR.Modules.MembershopMobile.query.stat
 {

@@ -8,10 +8,8 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
-using PRINENOR.Enums;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Query;
-using PRINENOR.Modules.Shop.Core.Entries;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 
 namespace PRINENOR.Modules.MembershopMobile.query.stat

@@ -10,8 +10,6 @@ using System.Web.UI.WebControls.WebParts;
 
 using PRINENOR.Modules.MembershopMobile.WebBase;
 using PRINENOR.Modules.Membershop.Core.Business.Query;
-using PRINENOR.Modules.Membershop.Entities.Business.Query;
-using PRINENOR.Modules.Membershop.Core.Exceptions;
 using PRINENOR.Utils;
 using System.Globalization;
 

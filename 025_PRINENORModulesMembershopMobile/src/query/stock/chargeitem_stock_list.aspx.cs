@@ -80,8 +80,8 @@ namespace PRINENOR.Modules.MembershopMobile.query.stock
 
                 IfSearch = false;
 
-                SqlCondition = "(Item_Type='" + ((int)((int)ChargeItem.ItemType.Service)).ToString("d")
-                    + "' OR Item_Type='" + ((int)((int)ChargeItem.ItemType.FormulaProject)).ToString("d")
+                SqlCondition = "(Item_Type='" + ((int)((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem)).ToString("d")
+                    + "' OR Item_Type='" + ((int)((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product)).ToString("d")
                     + "') AND Stock_Shop_Code='" + this.ShopCode + "'";
 
                 #region 查询条件

@@ -51,11 +51,11 @@ namespace PRINENOR.Modules.Membershop.charge
 
             cvInfo.CustomerName = memberInfo.MemberName;
             cvInfo.CustomerSex = memberInfo.Sex;
-            cvInfo.CustomerType = ConsumeCharge.CustomerType.IndCust.ToString("d");
+            cvInfo.CustomerType = ConsumeCharge.CustomerType.Member.ToString("d");
             cvInfo.MemberLevelCode = memberInfo.Level_Code;
             cvInfo.CustomerAge = "";
             cvInfo.ChargeAmount = chargeAmount;
-            cvInfo.BizType = SaleActivity.BizType.DonateActivityType.ToString("d");
+            cvInfo.BizType = PRINENOR.Modules.Membershop.Core.Enums.SaleActivity.BizType.Charge.ToString("d");
 
             if (api.ApplyChargeSaleActivity(Context, ShopCode, cvInfo, out saResult))
             {

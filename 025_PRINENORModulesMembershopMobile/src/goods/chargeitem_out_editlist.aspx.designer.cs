@@ -1,0 +1,35 @@
+namespace PRINENOR.Modules.MembershopMobile.goods
+{
+    public partial class chargeitem_out_editlist
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm Form1;
+
+        protected global::PRINENOR.Controls.TextBox txtKeywords;
+
+        protected global::System.Web.UI.WebControls.Repeater rpMain;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfRdCnt;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfPageSize;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfPageCnt;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfCurrPage;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfSQLCondition;
+
+        protected global::System.Web.UI.WebControls.HiddenField hfCustomArgs;
+
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl noteBar;
+
+        protected global::System.Web.UI.WebControls.Literal ltStatDateRange;
+
+        protected global::PRINENOR.Controls.TextBox txtBeginDate;
+
+        protected global::PRINENOR.Controls.TextBox txtEndDate;
+
+        protected global::System.Web.UI.WebControls.DropDownList ddlOutClass;
+
+        protected global::PRINENOR.Controls.TextBox txtKeywords2;
+    }
+}
