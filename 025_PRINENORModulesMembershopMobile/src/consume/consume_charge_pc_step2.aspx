@@ -1,0 +1,22 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MembershopMobile.consume.consume_charge_pc_step2"
+    CodeBehind="consume_charge_pc_step2.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <asp:DropDownList ID="ddlPointCards" runat="server" />
+        <prn:TextBox ID="txtConsumeQuantity" runat="server" />
+        <asp:DropDownList ID="ddlWaiters" runat="server" />
+        <prn:TextBox ID="txtRemark" runat="server" />
+        <asp:HiddenField ID="hfMemberID" runat="server" />
+        <asp:HiddenField ID="hfVerifyPassword" runat="server" />
+        <prn:TextBox ID="txtPassword" runat="server" />
+        <asp:CheckBox ID="ckbNotify" runat="server" />
+    </form>
+</body>
+</html>

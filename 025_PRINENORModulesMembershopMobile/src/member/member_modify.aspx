@@ -1,0 +1,25 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MembershopMobile.member.member_modify"
+    CodeBehind="member_modify.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <prn:TextBox ID="txtMobileNo" runat="server" />
+        <prn:TextBox ID="txtName" runat="server" />
+        <asp:RadioButtonList ID="rblSex" runat="server" />
+        <prn:TextBox ID="txtBirthDate" runat="server" />
+        <prn:TextBox ID="txtWeixinNo" runat="server" />
+        <prn:TextBox ID="txtEmail" runat="server" />
+        <prn:TextBox ID="txtIDCardNo" runat="server" />
+        <prn:TextBox ID="txtAddress" runat="server" />
+        <prn:TextBox ID="txtRemark" runat="server" />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <asp:HiddenField ID="hfMustCreatePassword" runat="server" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,23 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MembershopMobile.walletcharge.wallet_charge_step2"
+    CodeBehind="wallet_charge_step2.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <prn:TextBox ID="txtPayAmount" runat="server" />
+        <asp:HiddenField ID="hfStrategyCode" runat="server" />
+        <asp:HiddenField ID="hfStrategyName" runat="server" />
+        <prn:TextBox ID="txtDonateAmount" runat="server" />
+        <prn:TextBox ID="txtChargeAmount" runat="server" />
+        <asp:DropDownList ID="ddlPayTypes" runat="server" />
+        <prn:TextBox ID="txtRemark" runat="server" />
+        <asp:CheckBox ID="ckbNotify" runat="server" />
+        <asp:HiddenField ID="hfMemberID" runat="server" />
+    </form>
+</body>
+</html>
