@@ -12,7 +12,10 @@ mkdir -p "$RUN" "$SITE/bin"
 
 # stop what a previous run started
 for p in fastcgi nginx; do
-  if [ -f "$RUN/$p.pid" ]; then kill "$(cat "$RUN/$p.pid")" 2>/dev/null || true; rm -f "$RUN/$p.pid"; fi
+  if [ -f "$RUN/$p.pid" ]; then
+    pid="$(cat "$RUN/$p.pid")"; kill "$pid" 2>/dev/null || true; rm -f "$RUN/$p.pid"
+    for i in $(seq 1 50); do kill -0 "$pid" 2>/dev/null || break; sleep 0.2; done   # its port is free again
+  fi
 done
 
 # build; every assembly of the web projects (with what they reference) goes into site/bin
@@ -27,7 +30,7 @@ grep -vE '^\s*(#|$)' "$ROOT/scripts/site-map.txt" | while read -r url src; do
   ln -sfnT "$ROOT/$src" "$SITE/$url"
 done
 # folders the portal admin writes its templates and pictures into
-mkdir -p "$SITE/portal/templates" "$SITE/portal/images"
+mkdir -p "$SITE/portal/templates" "$SITE/portal/temptemplates" "$SITE/portal/images"
 
 # database; the site's connection string names the stand-in's port (TDS_PORT, default 1433)
 sed -i -E "s/(Data Source=[^,;]+,)[0-9]+/\1${TDS_PORT:-1433}/" "$SITE/yingsmember.config" "$SITE/web.config"
