@@ -1,5 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MembershopMobile.consume.consume_charge_cx"
     CodeBehind="consume_charge_cx.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -7,5 +8,19 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:DropDownList ID="ddlCXReason" runat="server" />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <asp:HiddenField ID="hfBizNo" runat="server" />
+        <asp:HiddenField ID="hfMemberID" runat="server" />
+        <asp:HiddenField ID="hfPayTypeCode" runat="server" />
+        <asp:HiddenField ID="hfPayTypeName" runat="server" />
+        <asp:HiddenField ID="hfVerifyPassword" runat="server" />
+        <asp:HiddenField ID="hfOperatorCode" runat="server" />
+        <asp:HiddenField ID="hfOperatorName" runat="server" />
+        <asp:HiddenField ID="hfActType" runat="server" />
+        <prn:TextBox ID="txtPassword" runat="server" />
+    </form>
 </body>
 </html>

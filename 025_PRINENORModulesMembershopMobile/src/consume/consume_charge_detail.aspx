@@ -7,5 +7,10 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:Repeater ID="myRepeater" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:HiddenField ID="hfSQLCondition" runat="server" />
+        <asp:HiddenField ID="hfCustomArgs" runat="server" />
+    </form>
 </body>
 </html>

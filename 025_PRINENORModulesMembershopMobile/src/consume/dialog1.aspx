@@ -1,5 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MembershopMobile.consume.dialog1"
     CodeBehind="dialog1.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -7,5 +8,8 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <prn:TextBox ID="txtRemark" runat="server" />
+    </form>
 </body>
 </html>

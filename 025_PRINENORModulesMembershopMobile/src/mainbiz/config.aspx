@@ -7,5 +7,7 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+    </form>
 </body>
 </html>

@@ -1,5 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MembershopMobile.member.member_create"
     CodeBehind="member_create.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -7,5 +8,17 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <prn:TextBox ID="txtCardNo" runat="server" />
+        <prn:TextBox ID="txtMobileNo" runat="server" />
+        <prn:TextBox ID="txtName" runat="server" />
+        <asp:RadioButtonList ID="rblSex" runat="server" />
+        <asp:DropDownList ID="ddlMemberLevels" runat="server" />
+        <prn:TextBox ID="txtRemark" runat="server" />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <asp:HiddenField ID="hfMustCreatePassword" runat="server" />
+        <prn:TextBox ID="txtPassword" runat="server" />
+        <prn:TextBox ID="txtPasswordConfirm" runat="server" />
+    </form>
 </body>
 </html>

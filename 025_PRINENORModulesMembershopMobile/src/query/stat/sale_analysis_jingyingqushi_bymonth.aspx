@@ -1,5 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MembershopMobile.query.stat.sale_analysis_jingyingqushi_bymonth"
     CodeBehind="sale_analysis_jingyingqushi_bymonth.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -7,5 +8,12 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:Literal ID="ltStatDateRange" runat="server" />
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Label ID="lblHidden" runat="server" />
+        <prn:TextBox ID="txtBeginDate" runat="server" />
+        <prn:TextBox ID="txtEndDate" runat="server" />
+    </form>
 </body>
 </html>
