@@ -7,5 +7,9 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:HiddenField ID="hfKey" runat="server" />
+    </form>
 </body>
 </html>

@@ -1,5 +1,6 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MembershopMobile.goods.chargeitem_stock_list"
     CodeBehind="chargeitem_stock_list.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -7,5 +8,18 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <prn:TextBox ID="txtKeywords" runat="server" />
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:HiddenField ID="hfRdCnt" runat="server" />
+        <asp:HiddenField ID="hfPageSize" runat="server" />
+        <asp:HiddenField ID="hfPageCnt" runat="server" />
+        <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <asp:HiddenField ID="hfSQLCondition" runat="server" />
+        <asp:HiddenField ID="hfCustomArgs" runat="server" />
+        <input type="checkbox" id="ckbViewExistsOnly" runat="server" />
+        <asp:DropDownList ID="ddlCategory" runat="server" />
+        <prn:TextBox ID="txtKeywords2" runat="server" />
+    </form>
 </body>
 </html>

@@ -7,5 +7,14 @@
     <title></title>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:HiddenField ID="hfRdCnt" runat="server" />
+        <asp:HiddenField ID="hfPageSize" runat="server" />
+        <asp:HiddenField ID="hfPageCnt" runat="server" />
+        <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <asp:HiddenField ID="hfSQLCondition" runat="server" />
+        <asp:HiddenField ID="hfCustomArgs" runat="server" />
+    </form>
 </body>
 </html>
