@@ -37,3 +37,44 @@ WHERE NOT EXISTS (SELECT 1 FROM "va_Payments" p WHERE p."PayType_Code" = v.colum
 INSERT INTO "va_ThePayments" ("PayOccasion_Code", "PayType_Code")
 SELECT v.* FROM (VALUES ('0102', '3'), ('0202', '3'), ('0202', '2'), ('0302', '3'), ('0302', '2')) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_ThePayments" t WHERE t."PayOccasion_Code" = v.column1 AND t."PayType_Code" = v.column2);
+
+-- a technician to serve (the consume page's waiters are the shop's shown employees other than 0000), a supplier
+INSERT INTO "va_Employees" ("Employee_Code", "Employee_Name", "Sex", "BirthDate", "IDCardNo", "MobileNo", "Contact_Address", "Dept_Code",
+  "Type_Code", "Duty_Code", "Remark", "Shop_Code", "Status", "Create_Date", "Operator_Code", "Operator_Name", "Is_SysDefine", "Is_Show", "Input_Code")
+SELECT '0251', '技师小王', '男', '1990-01-01', '', '13900002501', '', '', '1', '', '', '001', '1', now(), '0000', '系统管理员', '0', '1', 'JSXW'
+WHERE NOT EXISTS (SELECT 1 FROM "va_Employees" WHERE "Employee_Code" = '0251');
+INSERT INTO "va_Suppliers" ("Supplier_Code", "Supplier_Name", "Input_Code", "Status", "Shop_Code")
+SELECT 'S251', '日化供应商', 'RHGYS', '1', '001' WHERE NOT EXISTS (SELECT 1 FROM "va_Suppliers" WHERE "Supplier_Code" = 'S251');
+
+-- items: a service (ItemType 1) and two goods (2) in their categories; two gifts
+INSERT INTO "va_ChargeItemCategories" ("Category_Code", "Category_Name", "Parent_Code", "Category_Path", "Category_Level", "IsLastNode",
+  "Order_Index", "Item_Type", "Is_SysDefine", "Status")
+SELECT v.* FROM (VALUES ('251', '洗护服务', '', '251', 1, '1', 251, '1', '0', '1'), ('252', '洗护用品', '', '252', 1, '1', 252, '2', '0', '1')) v
+WHERE NOT EXISTS (SELECT 1 FROM "va_ChargeItemCategories" c WHERE c."Category_Code" = v.column1);
+INSERT INTO "va_ChargeItems" ("Item_Code", "Item_Name", "Item_Type", "Input_Code", "Unit", "Price", "Purchase_Price", "Item_Image", "Create_Date",
+  "Operator_Code", "Operator_Name", "Category_Code", "Commision_Type", "Commision_XS", "Is_Support_SaleActivity", "Is_SysDefine", "Is_Auto_StockManage",
+  "Min_Level_Number", "Max_Level_Number", "Is_DeviceID_Enabled", "Is_Spec_Enabled", "Remark", "Member_Discount", "Member_Price", "Status", "Item_Desc",
+  "Stars", "Order_Count", "Comment_Count", "Haoping_Count", "Chaping_Count", "Share_Count", "Is_Support_Comment", "Is_Support_Appointment",
+  "Is_ReleasedToPortal", "Is_ReleasedToShop", "Shop_Code")
+SELECT v.column1, v.column2, v.column3, v.column4, v.column5, v.column6, v.column7, '', now(), '0000', '系统管理员', v.column8, '1', 0, '0', '0',
+  v.column9, 0, 0, '0', '0', '', 1, v.column6, '1', '', 5, 0, 0, 0, 0, 0, '0', '1', '0', '0', '001'
+FROM (VALUES ('X251', '精致洗车', '1', 'JZXC', '次', 30.00, 0.00, '251', '0'),
+             ('P251', '洗发水', '2', 'XFS', '瓶', 45.00, 20.00, '252', '1'),
+             ('P252', '护发素', '2', 'HFS', '瓶', 38.00, 15.00, '252', '1')) v
+WHERE NOT EXISTS (SELECT 1 FROM "va_ChargeItems" i WHERE i."Item_Code" = v.column1);
+INSERT INTO "va_Gift_Category_Dict" ("Category_Code", "Category_Name", "Status")
+SELECT '251', '生活用品', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Gift_Category_Dict" WHERE "Category_Code" = '251');
+INSERT INTO "va_Gifts" ("Item_Code", "Item_Name", "Item_Type", "Input_Code", "Unit", "Purchase_Price", "Create_Date", "Operator_Code", "Operator_Name",
+  "Category_Code", "Cost_Points", "Item_Image", "Is_Auto_StockManage", "Remark", "Status", "Item_Desc", "Shop_Code")
+SELECT v.column1, v.column2, '1', v.column3, v.column4, v.column5, now(), '0000', '系统管理员', '251', v.column6, '', '1', '', '1', '', '001'
+FROM (VALUES ('G251', '保温杯', 'BWB', '个', 35.00, 500), ('G252', '雨伞', 'YS', '把', 20.00, 300)) v
+WHERE NOT EXISTS (SELECT 1 FROM "va_Gifts" g WHERE g."Item_Code" = v.column1);
+
+-- point cards: a count card of the service (PointCardType 1) and a term card (2) of three months
+INSERT INTO "va_PointCards" ("PointCard_Type", "PointCard_Name", "PointCard_Price", "PointCard_SrvCount", "PointCard_ID", "Item_Type", "Item_Code",
+  "Item_Name", "Unit", "Price", "Discounted_Price", "Quantity", "PointCard_ValidTerm_Number", "PointCard_ValidTerm_Unit", "Remark", "Create_Date",
+  "Operator_Code", "Operator_Name", "Shop_Name", "Shop_Code", "Status", "PointCard_Enable_Rule")
+SELECT v.column1, v.column2, v.column3, v.column4, v.column5, '1', 'X251', '精致洗车', '次', 30.00, v.column6, v.column4, v.column7, v.column8, '',
+  now(), '0000', '系统管理员', '总店', '001', '1', '1'
+FROM (VALUES ('1', '洗车十次卡', 250.00, 10, 'C251', 25.00, 12, '2'), ('2', '洗车季卡', 600.00, 90, 'C252', 20.00, 3, '2')) v
+WHERE NOT EXISTS (SELECT 1 FROM "va_PointCards" c WHERE c."PointCard_ID" = v.column5);
