@@ -76,5 +76,5 @@ INSERT INTO "va_PointCards" ("PointCard_Type", "PointCard_Name", "PointCard_Pric
   "Operator_Code", "Operator_Name", "Shop_Name", "Shop_Code", "Status", "PointCard_Enable_Rule")
 SELECT v.column1, v.column2, v.column3, v.column4, v.column5, '1', 'X251', '精致洗车', '次', 30.00, v.column6, v.column4, v.column7, v.column8, '',
   now(), '0000', '系统管理员', '总店', '001', '1', '1'
-FROM (VALUES ('1', '洗车十次卡', 250.00, 10, 'C251', 25.00, 12, '2'), ('2', '洗车季卡', 600.00, 90, 'C252', 20.00, 3, '2')) v
+FROM (VALUES ('1', '洗车十次卡', 250.00, 10, 'C251', 25.00, 12, '月'), ('2', '洗车月卡', 200.00, 30, 'C252', 20.00, 1, '月')) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_PointCards" c WHERE c."PointCard_ID" = v.column5);
