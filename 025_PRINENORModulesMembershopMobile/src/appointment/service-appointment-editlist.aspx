@@ -9,7 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="myRepeater" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><ItemTemplate><tr><td><%# Eval("Member_Name") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Appointment_Date") %></td><td><%# Eval("Status") %></td><td><%# Eval("Shop_Name") %></td></tr></ItemTemplate></asp:Repeater>
         <prn:TextBox ID="txtKeywords" runat="server" />
         <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:HiddenField ID="hfCurrPage" runat="server" />

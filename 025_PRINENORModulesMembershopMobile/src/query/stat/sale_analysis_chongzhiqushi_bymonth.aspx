@@ -11,7 +11,7 @@
     <form id="Form1" runat="server">
         <asp:Literal ID="ltStatDateRange" runat="server" />
         <asp:RadioButtonList ID="rblChargeType" runat="server" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><tr><td><%# Eval("ChargeDate") %></td><td><%# Eval("TotalCharges") %></td></tr></ItemTemplate></asp:Repeater>
         <asp:Label ID="lblHidden" runat="server" />
         <prn:TextBox ID="txtBeginDate" runat="server" />
         <prn:TextBox ID="txtEndDate" runat="server" />
