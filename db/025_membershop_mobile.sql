@@ -79,13 +79,6 @@ SELECT v.column1, v.column2, v.column3, v.column4, v.column5, '1', 'X251', '精�
 FROM (VALUES ('1', '洗车十次卡', 250.00, 10, 'C251', 25.00, 12, '月'), ('2', '洗车月卡', 200.00, 30, 'C252', 20.00, 1, '月')) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_PointCards" c WHERE c."PointCard_ID" = v.column5);
 
--- a second shop to switch to (017's switchshop.aspx sets the LoginShopCode the mobile pages work in)
-INSERT INTO "va_Shops" ("Shop_Code", "Shop_Name", "Shop_Phone", "Province_Code", "Province_Name", "City_Code", "City_Name", "City_InputCode",
-  "District_Code", "District_Name", "Shop_Address", "Shop_Photo", "BusinessHours", "Verification_Code", "Status")
-SELECT '002', '分店', '', '', '', '', '', '', '', '', '', '', '', '', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Shops" WHERE "Shop_Code" = '002');
-INSERT INTO "va_Shop_Dict" ("Shop_Code", "Shop_Name", "Shop_Phone", "Shop_Address", "Status")
-SELECT '002', '分店', '', '', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Shop_Dict" WHERE "Shop_Code" = '002');
-
 -- two service appointments at 总店 (AppointmentStatus: 1 新预约, 2 已确认, 3 已取消), as members book them in the member centre
 INSERT INTO "va_Service_Appointments" ("Shop_Code", "Shop_Name", "CardNo", "MemberID", "Member_Name", "Sex", "MobileNo", "Item_Type", "Item_Category",
   "Item_Code", "Item_Name", "Appointment_Date", "PayType_Code", "PayType_Name", "PayAmount", "Order_Date", "OrderMan_Code", "OrderMan_Name",
