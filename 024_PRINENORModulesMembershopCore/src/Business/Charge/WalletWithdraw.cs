@@ -87,6 +87,18 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Charge
             }
         }
 
+        public WalletWithdrawInfo GetEntityByBizNo(string bizNo)
+        {
+            try
+            {
+                return walletWithdrawObj.GetEntityByBizNo(bizNo);
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(CODE_PATH + "GetEntityByBizNo(...):" + ex.Message);
+            }
+        }
+
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             try
