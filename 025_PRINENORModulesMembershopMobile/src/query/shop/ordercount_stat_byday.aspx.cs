@@ -5,6 +5,7 @@ using PRINENOR.FX.Core;
 using PRINENOR.Modules.Membershop.Core;
 using PRINENOR.Modules.Membershop.Core.Models;
 using PRINENOR.Modules.Membershop.Core.Enums;
+using PRINENOR.Modules.Shop.Core.Business.Query;
 using System.Data;
 using System.Web;
 using System.Web.UI;

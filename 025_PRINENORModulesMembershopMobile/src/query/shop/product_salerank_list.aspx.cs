@@ -1,6 +1,7 @@
 using System;
 using PRINENOR.Utils;
 using PRINENOR.FX.WebBase;
+using PRINENOR.Modules.Shop.Core.Business.Query;
 using System.Data;
 using System.Linq;
 using System.Web.UI;
