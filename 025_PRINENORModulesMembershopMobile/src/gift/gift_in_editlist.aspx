@@ -10,7 +10,7 @@
 <body>
     <form id="Form1" runat="server">
         <prn:TextBox ID="txtKeywords" runat="server" />
-        <asp:Repeater ID="rpMain" runat="server" OnItemDataBound="rpMain_ItemDataBound"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server" OnItemDataBound="rpMain_ItemDataBound"><ItemTemplate><tr><td><%# Eval("Bill_No") %></td><td><%# Eval("In_Class_Name") %></td><td><%# Eval("Supplier_Name") %></td><td><%# Eval("Bill_Amount") %></td><td><%# Eval("Register_Name") %></td><td><%# Eval("Register_Date") %></td><td><%# Eval("Status") %></td></tr><asp:Repeater ID="rpItems" runat="server"><ItemTemplate><tr><td></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Price") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("Amount") %></td></tr></ItemTemplate></asp:Repeater></ItemTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />
