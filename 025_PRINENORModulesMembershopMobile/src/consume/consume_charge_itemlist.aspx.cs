@@ -79,7 +79,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 SqlCondition = "Status='"
                  + DictDataStatus.Normal.ToString("d")
                  + "' AND (Item_Type='"
-                 + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product.ToString("d")
+                 + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem.ToString("d")
                  + "' OR Item_Type='"
                  + PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.Product.ToString("d")
                  + "') AND Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002'"

@@ -9,7 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpCategories" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpCategories" runat="server"><ItemTemplate><tr><td><%# Eval("Category_Code") %></td><td><%# Eval("Category_Name") %></td></tr></ItemTemplate></asp:Repeater>
         <asp:HiddenField ID="hfMemberID" runat="server" />
         <asp:HiddenField ID="hfMemberLevelCode" runat="server" />
         <asp:HiddenField ID="hfCustomerType" runat="server" />

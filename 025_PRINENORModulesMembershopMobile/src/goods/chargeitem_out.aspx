@@ -8,7 +8,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpCategories" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpCategories" runat="server"><ItemTemplate><tr><td><%# Eval("Category_Code") %></td><td><%# Eval("Category_Name") %></td></tr></ItemTemplate></asp:Repeater>
         <asp:DropDownList ID="ddlOutClass" runat="server" />
     </form>
 </body>

@@ -10,7 +10,7 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Literal ID="ltStatDateRange" runat="server" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><tr><td><%# Eval("Category_Name") %></td><td><%# Eval("TotalCharges") %></td></tr></ItemTemplate></asp:Repeater>
         <asp:Label ID="lblHidden" runat="server" />
         <prn:TextBox ID="txtBeginDate" runat="server" />
         <prn:TextBox ID="txtEndDate" runat="server" />
