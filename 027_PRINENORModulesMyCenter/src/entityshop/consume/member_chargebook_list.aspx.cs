@@ -8,10 +8,11 @@ using System.Web.UI.WebControls;
 using PRINENOR.BizComponents.Member.Entities.Enums;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.MyCenter.WebBase;
-using PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
+using static PRINENOR.Modules.Membershop.Core.Enums.ConsumeChargeConverter;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.Member.API;
 
+using Member = PRINENOR.BizComponents.Member.API.Member;
 namespace PRINENOR.Modules.MyCenter.entityshop.consume
 {
     public partial class member_chargebook_list : BasePage_EditList_Pager_NoFresh
@@ -58,7 +59,7 @@ namespace PRINENOR.Modules.MyCenter.entityshop.consume
             {
                 this.SaveCurrentPageIndex(hfCurrPage);
                 this.IfSearch = false;
-                this.SqlCondition = "MemberID='" + memberID + "' AND Consume_Type='" + MemberConsumeTransaction.ConsumeType.C.ToString("d") + "'";
+                this.SqlCondition = "MemberID='" + memberID + "' AND Consume_Type='" + MemberConsumeTransaction.ConsumeType.ConsumeOnShop.ToString("d") + "'";
                 if (Request.QueryString["issearch"] == null)//进入页面时默认显示最近六个月的数据 
                 {
                     txtBeginDate.Text = DateTime.Now.AddMonths(-6).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
