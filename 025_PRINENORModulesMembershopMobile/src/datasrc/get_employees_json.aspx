@@ -1,0 +1,2 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MembershopMobile.datasrc.get_employees_json"
+    CodeBehind="get_employees_json.aspx.cs" %>{"total":<%= totalCount %>,"rows":[<asp:Repeater ID="rpMain" runat="server"><ItemTemplate>{"code":"<%# Eval("Employee_Code") %>","name":"<%# Eval("Employee_Name") %>"}</ItemTemplate><SeparatorTemplate>,</SeparatorTemplate></asp:Repeater>]}

@@ -1,0 +1,2 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MembershopMobile.datasrc.get_suppliers_json"
+    CodeBehind="get_suppliers.json.aspx.cs" %>{"total":<%= totalCount %>,"rows":[<asp:Repeater ID="rpMain" runat="server"><ItemTemplate>{"code":"<%# Eval("Supplier_Code") %>","name":"<%# Eval("Supplier_Name") %>"}</ItemTemplate><SeparatorTemplate>,</SeparatorTemplate></asp:Repeater>]}
