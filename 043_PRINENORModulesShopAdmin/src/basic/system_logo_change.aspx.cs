@@ -82,7 +82,7 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 
                     // The return value is not checked, so a failed config update is still reported
                     // as success while the file on disk has already changed.
-                    SystemConfig.BizConfig.UpdateConfigItemToDB("SYSTEM_LOGO_FILE", fullName);//更新配置信息
+                    PRINENOR.Modules.Shop.Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("SYSTEM_LOGO_FILE", fullName);//更新配置信息
 
                     ReloadSystemConfig();
                 }

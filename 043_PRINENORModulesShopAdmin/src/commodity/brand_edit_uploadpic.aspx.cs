@@ -9,6 +9,7 @@ using PRINENOR.FX.Log;
 using PRINENOR.Modules.Shop.WebBase;
 using PRINENOR.Modules.Shop.Core.Models.Commodity;
 using PRINENOR.Modules.Shop.Core.Business.Commodity;
+using ResourceConfig = PRINENOR.Modules.Shop.Core.Config.ResourceConfig;
 namespace PRINENOR.Modules.Shop.Admin.commodity
 {
 	/// <summary>
