@@ -4,6 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Shop.Templates.standard.ClassLibrary;
+using BasePage = PRINENOR.Modules.Shop.Templates.standard.ClassLibrary.BasePage;
 using PRINENOR.Modules.Shop.Core.Business.CM;
 using PRINENOR.Modules.Shop.Core.Models.CM;
 

@@ -6,6 +6,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Shop.Templates.standard.ClassLibrary;
+using BasePage = PRINENOR.Modules.Shop.Templates.standard.ClassLibrary.BasePage;
 using PRINENOR.Modules.Shop.Core.Business.Commodity;
 using PRINENOR.Modules.Shop.Core.Models.Commodity;
 

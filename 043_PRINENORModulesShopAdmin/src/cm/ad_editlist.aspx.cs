@@ -9,7 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using PRINENOR.Modules.Shop.Core.Business.CM;
 using PRINENOR.Modules.Shop.Core.Models.CM;
 using PRINENOR.Modules.Shop.Core.Config;
-using PRINENOR.Modules.Shop.Core.Business.Products;
 
 namespace PRINENOR.Modules.Shop.Admin.cm
 {

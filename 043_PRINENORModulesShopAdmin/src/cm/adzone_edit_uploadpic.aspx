@@ -1,0 +1,17 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Shop.Admin.cm.adzone_edit_uploadpic"
+    CodeBehind="adzone_edit_uploadpic.aspx.cs" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <asp:Label ID="lblFormTitle" runat="server" />
+        <input type="file" id="upFileObj" runat="server" />
+        <asp:Button ID="Button1" runat="server" />
+        <asp:Label ID="lblUploadInfo" runat="server" />
+    </form>
+</body>
+</html>
