@@ -196,3 +196,6 @@ INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "Privil
   (4353, 4350, 43, '导航菜单', '商城-导航菜单', '/shop/admin/cm/navmenuitem_editlist.aspx', '', '1', 3),
   (4323, 4320, 43, '热门搜索词', '商城-热门搜索词', '/shop/admin/operation/hotkeywords_editlist.aspx', '', '1', 3)
 ON CONFLICT DO NOTHING;
+
+-- 044 product_promotional.aspx lists the products marked promotional
+ALTER TABLE "va_Shop_Products" ADD COLUMN IF NOT EXISTS "Is_Promotional" varchar(1) DEFAULT '0';

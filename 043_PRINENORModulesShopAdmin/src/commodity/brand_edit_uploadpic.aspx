@@ -7,12 +7,12 @@
     <title></title>
 </head>
 <body>
-    <form id="Form1" runat="server">
+    <form id="Form1" runat="server" enctype="multipart/form-data">
         <asp:Label ID="lblFormTitle" runat="server" />
         <table><tr id="trEditResult" runat="server"><td></td></tr></table>
         <asp:Literal ID="litEditResult" runat="server" />
         <input type="file" id="upFileObj" runat="server" />
-        <asp:Button ID="Button1" runat="server" />
+        <asp:Button ID="Button1" runat="server" Text="上传" OnClick="UpLoad" />
         <asp:Label ID="lblUploadInfo" runat="server" />
     </form>
 </body>
