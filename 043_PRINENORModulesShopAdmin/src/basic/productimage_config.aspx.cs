@@ -65,7 +65,7 @@ namespace PRINENOR.Modules.Shop.Admin.basic
             {
                 if (!Page.IsPostBack)
                 {
-                    DataTable dtbConfigData = SystemConfig.BizConfig.GetConfigItemDataList();
+                    DataTable dtbConfigData = PRINENOR.Modules.Shop.Core.Config.SystemConfig.BizConfig.GetConfigItemDataList();
                     txtProductImageSSize.Text = GetConfigValue(dtbConfigData, "PRODUCT_IMAGE_S_SIZE");
                     txtProductImageMSize.Text = GetConfigValue(dtbConfigData, "PRODUCT_IMAGE_M_SIZE");
                     txtProductImageLSize.Text = GetConfigValue(dtbConfigData, "PRODUCT_IMAGE_L_SIZE");
@@ -225,51 +225,51 @@ namespace PRINENOR.Modules.Shop.Admin.basic
                 List<string> saveItemNameList = new List<string>();
                 // Each item is saved independently with no rollback, so a partial failure leaves
                 // the earlier items written. The failed items are listed in errorInfo.
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_S_SIZE", _txtProductImageSSize))
+                if (!PRINENOR.Modules.Shop.Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_S_SIZE", _txtProductImageSSize))
                 {
                     saveItemNameList.Add("保存“小图尺寸”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_M_SIZE", _txtProductImageMSize))
+                if (!PRINENOR.Modules.Shop.Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_M_SIZE", _txtProductImageMSize))
                 {
                     saveItemNameList.Add("保存“中图尺寸”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_L_SIZE", _txtProductImageLSize))
+                if (!PRINENOR.Modules.Shop.Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_L_SIZE", _txtProductImageLSize))
                 {
                     saveItemNameList.Add("保存“大图尺寸”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_ENABLED", _ddlProductImageWatermarkEnabled))
+                if (!PRINENOR.Modules.Shop.Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_ENABLED", _ddlProductImageWatermarkEnabled))
                 {
                     saveItemNameList.Add("保存“图片水印”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_TYPE", _ddlProductImageWatermarkType))
+                if (!PRINENOR.Modules.Shop.Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_TYPE", _ddlProductImageWatermarkType))
                 {
                     saveItemNameList.Add("保存“水印类型”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_TEXT", _txtProductImageWatermarkText))
+                if (!PRINENOR.Modules.Shop.Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_TEXT", _txtProductImageWatermarkText))
                 {
                     saveItemNameList.Add("保存“水印文字”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_SRCIMAGE", _txtProductImageWatermarkSrcImage))
+                if (!PRINENOR.Modules.Shop.Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_SRCIMAGE", _txtProductImageWatermarkSrcImage))
                 {
                     saveItemNameList.Add("保存“水印图片”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_TEXTSIZE", _ddlProductImageWatermarkTextSize))
+                if (!PRINENOR.Modules.Shop.Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_TEXTSIZE", _ddlProductImageWatermarkTextSize))
                 {
                     saveItemNameList.Add("保存“文字大小”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_TEXTCOLOR", _txtProductImageWatermarkTextColor))
+                if (!PRINENOR.Modules.Shop.Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_TEXTCOLOR", _txtProductImageWatermarkTextColor))
                 {
                     saveItemNameList.Add("保存“文字颜色”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_FONTFAMILY", _ddlProductImageWatermarkFontFamily))
+                if (!PRINENOR.Modules.Shop.Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_FONTFAMILY", _ddlProductImageWatermarkFontFamily))
                 {
                     saveItemNameList.Add("保存“文字字体”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_POSITION", _ddlProductImageWatermarkPosition))
+                if (!PRINENOR.Modules.Shop.Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_POSITION", _ddlProductImageWatermarkPosition))
                 {
                     saveItemNameList.Add("保存“水印位置”失败！");
                 }
-                if (!SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_OPACITY", _ddlProductImageWatermarkOpacity))
+                if (!PRINENOR.Modules.Shop.Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_OPACITY", _ddlProductImageWatermarkOpacity))
                 {
                     saveItemNameList.Add("保存“水印透明度”失败！");
                 }

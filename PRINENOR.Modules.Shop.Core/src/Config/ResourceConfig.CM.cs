@@ -37,5 +37,13 @@ namespace PRINENOR.Modules.Shop.Core.Config
         {
             return HttpContext.Current.Server.MapPath(GetAdZoneRootFolder());
         }
+
+        /// <summary>
+        /// 文章图片水印图的目录
+        /// </summary>
+        public static string GetArticleWatermarkImagePhyFolder()
+        {
+            return HttpContext.Current.Server.MapPath("/shop/images/watermark/article");
+        }
     }
 }
