@@ -27,6 +27,7 @@ INSERT INTO "va_Shop_AdZones" ("Zone_ID", "Zone_Name", "Zone_Width", "Zone_Heigh
 SELECT setval(pg_get_serial_sequence('"va_Shop_AdZones"', 'Zone_ID'), greatest(1, (SELECT max("Zone_ID") FROM "va_Shop_AdZones")));
 
 INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "PrivilegeName", "PrivilegeDesc", "DefaultPageURL", "Icon", "GroupNum", "SortIndex") VALUES
+  (4312, 4310, 43, '商品标签', '商城-商品标签', '/shop/admin/commodity/producttag_editlist.aspx', '', '1', 2),
   (4324, 4320, 43, '首页广告', '商城-首页广告', '/shop/admin/cm/ad_editlist.aspx?zoneID=1', '', '1', 4),
   (4354, 4350, 43, '网站Logo', '商城-网站Logo', '/shop/admin/basic/system_logo_change.aspx', '', '1', 4),
   (4355, 4350, 43, '商品图片', '商城-商品图片设置', '/shop/admin/basic/productimage_config.aspx', '', '1', 5)

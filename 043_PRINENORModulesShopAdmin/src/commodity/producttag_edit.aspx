@@ -1,0 +1,18 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Shop.Admin.commodity.producttag_edit"
+    CodeBehind="producttag_edit.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <prn:TextBox ID="txtTagName" runat="server" />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <prn:Hint ID="Hint1" runat="server" />
+        <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+    </form>
+</body>
+</html>
