@@ -197,5 +197,6 @@ INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "Privil
   (4323, 4320, 43, '热门搜索词', '商城-热门搜索词', '/shop/admin/operation/hotkeywords_editlist.aspx', '', '1', 3)
 ON CONFLICT DO NOTHING;
 
--- 044 product_promotional.aspx lists the products marked promotional
+-- 044 product_promotional.aspx lists the products marked promotional; 044 flashsale_settle carries the brand into the cart item
 ALTER TABLE "va_Shop_Products" ADD COLUMN IF NOT EXISTS "Is_Promotional" varchar(1) DEFAULT '0';
+ALTER TABLE "va_Shop_ShoppingCartItems" ADD COLUMN IF NOT EXISTS "Brand_ID" int DEFAULT 0;

@@ -308,7 +308,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
         private void LoadPayments()
         {
             Payment pay = new Payment();
-            System.Data.DataTable dt = pay.GetDataList("Shop_Payment_Status='1' AND (Support_Device_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PaymentSupportDeviceType.OnlyPC.ToString("d") + "' OR Support_Device_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PaymentSupportDeviceType.MobileAndPC.ToString("d") + "') AND Transaction_Type='1'", "Order_Index ASC");
+            System.Data.DataTable dt = pay.GetDataList("Shop_Payment_Status='1' AND (Support_Device_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PaymentSupportDeviceType.OnlyPC.ToString("d") + "' OR Support_Device_Type='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PaymentSupportDeviceType.Both.ToString("d") + "') AND Transaction_Type='1'", "Order_Index ASC");
             rpPayment.DataSource = dt;
             rpPayment.DataBind();
         }

@@ -58,7 +58,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                     Response.End();
                 }
 
-                string payonlineOrderType = PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.Shop.ToString("d");          //订单类型：商城订单（商品）
+                string payonlineOrderType = PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder.ToString("d");          //订单类型：商城订单（商品）
                 string bizno = orderInfo.Order_No;          //订单号
                 PaymentInterface paymentI = new PaymentInterface();
                 PaymentInterfaceInfo paymentInterfaceI = paymentI.GetEntity(orderInfo.Payment_Interface_ID);
