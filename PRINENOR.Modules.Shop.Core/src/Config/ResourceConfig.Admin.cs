@@ -17,5 +17,13 @@ namespace PRINENOR.Modules.Shop.Core.Config
         {
             return HttpContext.Current.Server.MapPath(GetBrandRootFolder());
         }
+
+        /// <summary>
+        /// 商品图片上传的临时目录（043 WebuploaderSample1）
+        /// </summary>
+        public static string GetProductTempPhyRootFolder()
+        {
+            return HttpContext.Current.Server.MapPath(GetProductRootFolder() + "/temp");
+        }
     }
 }

@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="WebuploaderSample1.image_upload.upload" CodeBehind="upload.ashx.cs" %>
