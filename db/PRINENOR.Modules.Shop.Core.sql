@@ -200,3 +200,6 @@ ON CONFLICT DO NOTHING;
 -- 023 的营业日报（consume/master_dayreport_getstatdata）按退单申请的提交、完成日期统计退单
 ALTER TABLE "va_Shop_OrderRefund" ADD COLUMN IF NOT EXISTS "Refund_Post_Date" timestamp;
 ALTER TABLE "va_Shop_OrderRefund" ADD COLUMN IF NOT EXISTS "Refund_Finish_Date" timestamp;
+-- 044 product_promotional.aspx lists the products marked promotional; 044 flashsale_settle carries the brand into the cart item
+ALTER TABLE "va_Shop_Products" ADD COLUMN IF NOT EXISTS "Is_Promotional" varchar(1) DEFAULT '0';
+ALTER TABLE "va_Shop_ShoppingCartItems" ADD COLUMN IF NOT EXISTS "Brand_ID" int DEFAULT 0;
