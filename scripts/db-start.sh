@@ -45,6 +45,23 @@ for i in $(seq 1 60); do
   kill -0 "$(cat "$RUN_DIR/sqlserver-standin.pid")" 2>/dev/null || { cat "$RUN_DIR/sqlserver-standin.log" >&2; exit 1; }
   sleep 0.5
 done
+# payment gateway stand-in (stubs/PayGateway): WeChat Pay and Alipay on 127.0.0.1:$PAY_PORT (default 7000)
+PAY_PORT="${PAY_PORT:-7000}"
+PAY_SRC="$ROOT/stubs/PayGateway"
+PAY_DLL="$RUN_DIR/paygateway-standin/PayGateway.dll"
+if [ ! -f "$PAY_DLL" ] || [ -n "$(find "$PAY_SRC" -newer "$PAY_DLL" -type f)" ]; then
+  dotnet build "$PAY_SRC/PayGateway.csproj" -c Release -o "$RUN_DIR/paygateway-standin" -nologo -v q >"$RUN_DIR/paygateway-build.log" 2>&1 \
+    || { cat "$RUN_DIR/paygateway-build.log" >&2; exit 1; }
+fi
+nohup dotnet "$PAY_DLL" --port "$PAY_PORT" >"$RUN_DIR/paygateway-standin.log" 2>&1 &
+echo $! >"$RUN_DIR/paygateway-standin.pid"
+for i in $(seq 1 60); do
+  (exec 3<>"/dev/tcp/127.0.0.1/$PAY_PORT") 2>/dev/null && break
+  kill -0 "$(cat "$RUN_DIR/paygateway-standin.pid")" 2>/dev/null || { cat "$RUN_DIR/paygateway-standin.log" >&2; exit 1; }
+  sleep 0.5
+done
+
 echo "PostgreSQL $(basename "$(dirname "$PGBIN")") on 127.0.0.1:$PG_PORT, database $PG_DB (data $RUN_DIR/data, log $RUN_DIR/postgres.log)"
 echo "SQL Server stand-in (TDS) on 127.0.0.1:$TDS_PORT, pid $(cat "$RUN_DIR/sqlserver-standin.pid") (log $RUN_DIR/sqlserver-standin.log)"
 echo "Connection string: Data Source=127.0.0.1,$TDS_PORT;Initial Catalog=$PG_DB;User ID=sa;Password=sa;"
+echo "Payment gateway stand-in on 127.0.0.1:$PAY_PORT, pid $(cat "$RUN_DIR/paygateway-standin.pid") (log $RUN_DIR/paygateway-standin.log)"

@@ -7,6 +7,9 @@ if [ -f "$RUN_DIR/sqlserver-standin.pid" ]; then
   kill "$pid" 2>/dev/null && while kill -0 "$pid" 2>/dev/null; do sleep 0.1; done
   rm -f "$RUN_DIR/sqlserver-standin.pid"
 fi
+if [ -f "$RUN_DIR/paygateway-standin.pid" ]; then
+  kill "$(cat "$RUN_DIR/paygateway-standin.pid")" 2>/dev/null; rm -f "$RUN_DIR/paygateway-standin.pid"
+fi
 if [ -f "$RUN_DIR/data/postmaster.pid" ]; then
   if [ "$(id -u)" = 0 ]; then AS_PG=(runuser -u postgres --); else AS_PG=(); fi
   "${AS_PG[@]}" "$PGBIN/pg_ctl" -D "$RUN_DIR/data" -m fast -w stop

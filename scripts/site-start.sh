@@ -29,6 +29,8 @@ done
 
 # database; the site's connection string names the stand-in's port (TDS_PORT, default 1433)
 sed -i -E "s/(Data Source=[^,;]+,)[0-9]+/\1${TDS_PORT:-1433}/" "$SITE/yingsmember.config" "$SITE/web.config"
+# payment gateways: the stand-in's port (PAY_PORT, default 7000)
+sed -i -E "s#(key=\"(WeixinPay|Alipay)_Gateway\" value=\"http://127.0.0.1:)[0-9]+#\1${PAY_PORT:-7000}#" "$SITE/web.config"
 if [ -x "$ROOT/scripts/db-start.sh" ]; then "$ROOT/scripts/db-start.sh"; fi
 
 # mono (fastcgi) and nginx, as root, pid/log/temp files in $RUN

@@ -173,26 +173,26 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_
                             if (tradeType == "NATIVE")//微信扫码支付
                             {
                                 payment_Interface_ID = "weixin_NATIVE";
-                                payment_Interface_Type = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.weixin_NATIVE.ToString("d");
-                                payment_Interface_Type_Name = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTypeConverter.Convert_Value_ToText(PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.weixin_NATIVE.ToString("d"));
+                                payment_Interface_Type = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_NATIVE.ToString("d");
+                                payment_Interface_Type_Name = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTypeConverter.Convert_Value_ToText(PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_NATIVE.ToString("d"));
                             }
                             else if (tradeType == "MICROPAY")
                             {
                                 payment_Interface_ID = "weixin_MICROPAY";
-                                payment_Interface_Type = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.weixin_MICROPAY.ToString("d");
-                                payment_Interface_Type_Name = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTypeConverter.Convert_Value_ToText(PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.weixin_MICROPAY.ToString("d"));
+                                payment_Interface_Type = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_MICROPAY.ToString("d");
+                                payment_Interface_Type_Name = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTypeConverter.Convert_Value_ToText(PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_MICROPAY.ToString("d"));
                             }
                             else if (tradeType == "JSAPI")
                             {
                                 payment_Interface_ID = "weixin_JSAPI";
-                                payment_Interface_Type = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.weixin_JSAPI.ToString("d");
-                                payment_Interface_Type_Name = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTypeConverter.Convert_Value_ToText(PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.weixin_JSAPI.ToString("d"));
+                                payment_Interface_Type = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_H5.ToString("d");
+                                payment_Interface_Type_Name = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTypeConverter.Convert_Value_ToText(PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_H5.ToString("d"));
                             }
                             else if (tradeType == "APP")
                             {
                                 payment_Interface_ID = "weixin_APP";
-                                payment_Interface_Type = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.weixin_APP.ToString("d");
-                                payment_Interface_Type_Name = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTypeConverter.Convert_Value_ToText(PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.weixin_APP.ToString("d"));
+                                payment_Interface_Type = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_H5.ToString("d");
+                                payment_Interface_Type_Name = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTypeConverter.Convert_Value_ToText(PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_H5.ToString("d"));
                             }
 
                             //本地系统订单处理结果

@@ -201,7 +201,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_
                     PayonlineRefundInfo refundInfo = new PayonlineRefundInfo();
 
 
-                    refundInfo.Payment_Interface_ID = "zhifubao_F2FTM";
+                    refundInfo.Payment_Interface_ID = payonlineSucOrder.Payment_Interface_ID;
 
 
                     PaymentInterfaceInfo paymentInterfaceInfo = new PaymentInterface().GetEntity(refundInfo.Payment_Interface_ID);
@@ -245,11 +245,11 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_
 
 
 
-                    refundInfo.Refund_Status = PRINENOR.Modules.Payonline.Core.Enums.PayonlineRefund.RefundStatus.Submited.ToString("d");
+                    refundInfo.Refund_Status = PRINENOR.Modules.Payonline.Core.Enums.PayonlineRefund.RefundStatus.RefundPost.ToString("d");
                     refundInfo.Refund_Result = PRINENOR.Modules.Payonline.Core.Enums.PayonlineRefund.RefundResult.Success.ToString("d");
                     refundInfo.Refund_Date = DateTime.Now;
-                    refundInfo.Biz_ProcessResult = PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizProcessResult.Success.ToString("d");
-                    refundInfo.BizTransaction_Type = PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizTransactionType.ReverseBuy.ToString("d");
+                    refundInfo.Biz_ProcessResult = PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizProcessResult.SUCCESSFUL.ToString("d");
+                    refundInfo.BizTransaction_Type = PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizTransactionType.Pay_F2F.ToString("d");
                     refundInfo.Shop_Code = ShopCode;
                     refundInfo.Shop_Name = ShopName;
                     refundInfo.Operator_Code = EmployeeID;

@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Membershop.WebBase;
 using System.Collections.Generic;
 using PRINENOR.Modules.Payonline.Core.Business;

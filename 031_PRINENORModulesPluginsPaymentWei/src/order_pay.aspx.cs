@@ -73,8 +73,8 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_JSAPI
 				ShowErrorInfo("参数[totalFee]的值无效！");
 			}
 
-			if(orderType != ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.Membercard).ToString("d")
-				&& orderType != ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.Shopping).ToString("d"))
+			if(orderType != ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.WalletCharge).ToString("d")
+				&& orderType != ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder).ToString("d"))
 			{
 				ShowErrorInfo("参数[ordertype]的值无效！");
 			}
@@ -137,11 +137,11 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_JSAPI
 			//需要顺利获取OutTradeNo,故进行特殊处理
 			out_trade_no = WxPayAPI.GenerateOutTradeNo(wxPayContext);
 
-			if (orderType == ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.Membercard).ToString("d"))
+			if (orderType == ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.WalletCharge).ToString("d"))
 			{
 				subject = "会员账户充值";
 			}
-			else if (orderType == ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.Shopping).ToString("d"))
+			else if (orderType == ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder).ToString("d"))
 			{
 				subject = "商品订单";
 			}
@@ -199,7 +199,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_JSAPI
 				tempOrder.Pay_Try_Times = 0;
 				tempOrder.Failed_Reason = string.Empty;
 
-				tempOrder.BizTransaction_Type = ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizTransactionType.Online).ToString("d");
+				tempOrder.BizTransaction_Type = ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizTransactionType.Pay_Online).ToString("d");
 				tempOrder.Shop_Code = string.Empty;
 				tempOrder.Shop_Name = string.Empty;
 				tempOrder.Operator_Code = string.Empty;

@@ -121,11 +121,11 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_JSAPI
 
 			string merchant_return_url = "";
 
-			if (orderType == ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.Membercard).ToString("d"))
+			if (orderType == ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.WalletCharge).ToString("d"))
 			{
 				merchant_return_url = serverApp + "/plugins/payment/weixin/jsapi/return_url_charge.aspx";
 			}
-			else if (orderType == ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.Shopping).ToString("d"))
+			else if (orderType == ((int)PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder).ToString("d"))
 			{
 				merchant_return_url = serverApp + "/plugins/payment/weixin/jsapi/return_url_shopping.aspx";
 			}

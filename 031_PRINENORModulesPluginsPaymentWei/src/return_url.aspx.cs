@@ -126,8 +126,8 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_JSAPI
                     localOrderID_v,  //网关处理的网站订单编号
                     weixin_TransactionId,   //网关处理的平台订单编号
                     "weixin_NATIVE",  //订单支付服务提供商
-                    PayType.Weixin.ToString("d"),
-                    PayTypeConverter.Convert_Value_ToText(PayType.Weixin.ToString("d")),
+                    PayType.Weixin_H5.ToString("d"),
+                    PayTypeConverter.Convert_Value_ToText(PayType.Weixin_H5.ToString("d")),
                     postScript,
                     money, //总费用
                     p3_ExtendInfo,//其他参数
@@ -139,7 +139,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_JSAPI
                     //如果是零售订单，则跳转到电子小票，如果是代购订单，则跳转到充值成功页面
                     PayonlineSucOrderInfo unifiedOrder = Payonline.Core.Business.Payonline.GetEntityByOrderNo(localOrderID_v);
 
-                    if (unifiedOrder != null && unifiedOrder.RID != 0 && unifiedOrder.Biz_Type == Payonline.Core.Enums.Payonline.OrderBizType.RetailOrder.ToString("d"))
+                    if (unifiedOrder != null && unifiedOrder.RID != 0 && unifiedOrder.Biz_Type == Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder.ToString("d"))
                     {
                         shoppingOrderNo = unifiedOrder.Biz_No;
                     }

@@ -94,8 +94,8 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_MICROPAY
 
             //检查bizType参数值有效性
             if (string.IsNullOrEmpty(bizType)
-                || (bizType != OrderBizType.消费买单.ToString("d")
-                    && bizType != OrderBizType.线下零售.ToString("d")))
+                || (bizType != OrderBizType.ProductOrder.ToString("d")
+                    && bizType != OrderBizType.ProductOrder.ToString("d")))
             {
                 Response.Write("参数[biztype]的值无效！");
                 Response.End();
@@ -149,8 +149,8 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_MICROPAY
 
             //检查bizType参数值有效性
             if (string.IsNullOrEmpty(query_Form_BizType)
-                || (query_Form_BizType != OrderBizType.消费买单.ToString("d")
-                    && query_Form_BizType != OrderBizType.线下零售.ToString("d")))
+                || (query_Form_BizType != OrderBizType.ProductOrder.ToString("d")
+                    && query_Form_BizType != OrderBizType.ProductOrder.ToString("d")))
             {
                 errorInfo = "参数[biztype]的值无效！";
                 return false;
@@ -298,10 +298,10 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_MICROPAY
                     entityPayonlineSucOrderInfo.Payed_Date = DateTime.Now;//支付时间(网关处理日期)
                     entityPayonlineSucOrderInfo.Order_Create_Date = DateTime.Now;//订单创建时间
 
-                    entityPayonlineSucOrderInfo.Biz_ProcessResult = ((int)BizProcessResult.处理成功).ToString("d");//本地业务处理结果
+                    entityPayonlineSucOrderInfo.Biz_ProcessResult = ((int)BizProcessResult.SUCCESSFUL).ToString("d");//本地业务处理结果
 
                     entityPayonlineSucOrderInfo.Remark = string.Empty;//备注
-                    entityPayonlineSucOrderInfo.BizTransaction_Type = ((int)BizTransactionType.订单支付).ToString("d");//业务处理类型（订单支付|充值|返款）
+                    entityPayonlineSucOrderInfo.BizTransaction_Type = ((int)BizTransactionType.Pay_F2F).ToString("d");//业务处理类型（订单支付|充值|返款）
                     entityPayonlineSucOrderInfo.Shop_Code = ShopCode;//门店代码
                     entityPayonlineSucOrderInfo.Shop_Name = ShopName;//门店名称
                     entityPayonlineSucOrderInfo.Operator_Code = EmployeeID;//操作员代码

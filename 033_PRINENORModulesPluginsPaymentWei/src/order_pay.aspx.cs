@@ -48,8 +48,8 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_NATIVE
             {
                 ShowErrorInfo("参数[totalFee]的值无效！");
             }
-            if ((orderType != PayonlineEnums.OrderBizType.AccountRecharge.ToString("d"))
-                && (orderType != PayonlineEnums.OrderBizType.ShopOrder.ToString("d")))
+            if ((orderType != PayonlineEnums.OrderBizType.WalletCharge.ToString("d"))
+                && (orderType != PayonlineEnums.OrderBizType.ProductOrder.ToString("d")))
             {
                 ShowErrorInfo("参数[ordertype]的值无效！");
             }
@@ -98,11 +98,11 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_NATIVE
             //生成在线支付的订单号
             orderNo = WxPayAPI.GenerateOutTradeNo(wxContext);
             // 产品描述
-            if (orderType == PayonlineEnums.OrderBizType.AccountRecharge.ToString("d"))
+            if (orderType == PayonlineEnums.OrderBizType.WalletCharge.ToString("d"))
             {
                 productDesc = "会员账户充值";
             }
-            else if (orderType == PayonlineEnums.OrderBizType.ShopOrder.ToString("d"))
+            else if (orderType == PayonlineEnums.OrderBizType.ProductOrder.ToString("d"))
             {
                 productDesc = "商品订单";
             }
@@ -132,12 +132,12 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_NATIVE
                 tempOrderInfo.MobileNo = mInfo.MobileNo;
                 tempOrderInfo.Order_Charges = decimal.Parse(orderCharges);
                 tempOrderInfo.Product_Desc = productDesc;
-                tempOrderInfo.IsPayed = PayonlineEnums.OrderIsPayed.UnPayed.ToString("d");
+                tempOrderInfo.IsPayed = PayonlineEnums.OrderIsPayed.No.ToString("d");
                 tempOrderInfo.Last_Pay_Date = DateHelper.NULL_DATE;
                 tempOrderInfo.Order_Create_Date = DateTime.Now;
                 tempOrderInfo.Pay_Try_Times = 0;
                 tempOrderInfo.Failed_Reason = string.Empty;
-                tempOrderInfo.BizTransaction_Type = PayonlineEnums.BizTransactionType.ACCOUNT_RECHARGE.ToString("d");
+                tempOrderInfo.BizTransaction_Type = PayonlineEnums.BizTransactionType.Pay_Online.ToString("d");
                 tempOrderInfo.Shop_Code = string.Empty;
                 tempOrderInfo.Shop_Name = string.Empty;
                 tempOrderInfo.Operator_Code = string.Empty;

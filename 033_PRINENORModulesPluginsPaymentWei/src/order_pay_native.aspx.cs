@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using PRINENOR.FX.Core;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.MyCenter.WebBase;
-using PRINENOR.Modules.Payonline.Core;
 using PRINENOR.Modules.Payonline.Core.Enums;
 using PRINENOR.Modules.Payonline.Core.Models;
 using PRINENOR.Utils;
@@ -114,12 +113,12 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_NATIVE
             string domainurl = this.Request.Url.ToString().Substring(0, this.Request.Url.ToString().IndexOf("?")).Replace(this.Request.RawUrl.Substring(0, this.Request.RawUrl.ToString().IndexOf("?")), "");
             notify_url = domainurl + "/plugins/payment/weixin/notify_url.aspx";
 
-            if (orderType == Enums.Payonline.OrderBizType.Charge.ToString("d"))
+            if (orderType == Enums.Payonline.OrderBizType.WalletCharge.ToString("d"))
             {
                 //订单完成跳转页面
                 string returnUrl = domainurl + "/plugins/payment/weixin/native/return_url_charge.aspx";
             }
-            else if (orderType == Enums.Payonline.OrderBizType.Shopping.ToString("d"))
+            else if (orderType == Enums.Payonline.OrderBizType.ProductOrder.ToString("d"))
             {
                 //订单完成跳转页面
                 string returnUrl = domainurl + "/plugins/payment/weixin/native/return_url_shopping.aspx";

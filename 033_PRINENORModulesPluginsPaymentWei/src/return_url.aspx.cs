@@ -9,7 +9,6 @@ using PRINENOR.FX.WebBase;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.MyCenter.WebBase;
-using PRINENOR.Modules.Payonline.Core;
 using PRINENOR.Modules.Payonline.Core.Business;
 using PRINENOR.Modules.Payonline.Core.Enums;
 using PRINENOR.Modules.Payonline.Core.Models;
@@ -151,8 +150,8 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_NATIVE
                         paymentplat_BizOrderNo,
                         paymentplat_OrderNo,
                         "weixin_NATIVE",
-                        PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.weixin_NATIVE.ToString("d"),
-                        PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTypeConverter.Convert_Value_ToText(PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.weixin_NATIVE.ToString("d")),
+                        PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_NATIVE.ToString("d"),
+                        PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTypeConverter.Convert_Value_ToText(PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_NATIVE.ToString("d")),
                         paymentplat_Channel,
                         paymentplat_OrderTotalMoney,
                         extrasDic,
@@ -160,7 +159,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_NATIVE
                     {
                         localSystem_ProcessResult = true;
                         PayonlineSucOrderInfo orderTemp = Payonline.GetEntityByOrderNo(paymentplat_BizOrderNo);
-                        if (orderTemp != null && orderTemp.RID != 0 && orderTemp.Biz_Type == Enums.Payonline.OrderBizType.Shopping.ToString("d"))
+                        if (orderTemp != null && orderTemp.RID != 0 && orderTemp.Biz_Type == Enums.Payonline.OrderBizType.ProductOrder.ToString("d"))
                         {
                             this.shoppingOrderNo = orderTemp.Biz_No;
                         }

@@ -34,7 +34,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_.ClassLibrary.Business
             errorMsg = null;
             try
             {
-                using (TransactionWrapper tranWrapper = new TransactionWrapper(Config.DBConfig.ConnectionString))
+                using (TransactionWrapper tranWrapper = new TransactionWrapper(Config.DBConfig.ConnectionString, System.Data.IsolationLevel.ReadCommitted))
                 {
                     try
                     {
