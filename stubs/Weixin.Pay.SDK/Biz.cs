@@ -32,10 +32,10 @@ namespace Weixin.Pay.SDK.Biz
     {
         /// <summary>
         /// Queries by transaction_id (else out_trade_no). status is "1" when the query itself succeeded, else "0";
-        /// trade_state is the order's state (SUCCESS when paid).
+        /// trade_state is the order's state (SUCCESS when paid); mchId is the seller (the merchant the order was paid to).
         /// </summary>
         public static bool Run(WxPayContext context, string transaction_id, string out_trade_no,
-            ref string transactionId, ref string outTradeNo, ref string timeEnd, ref string bankType,
+            ref string transactionId, ref string outTradeNo, ref string timeEnd, ref string mchId,
             ref string status, ref string message, ref string tradeState, ref string openid, ref string attach, ref string totalFee)
         {
             WxPayData data = new WxPayData();
@@ -55,7 +55,7 @@ namespace Weixin.Pay.SDK.Biz
             transactionId = Ok.Text(r, "transaction_id");
             outTradeNo = Ok.Text(r, "out_trade_no");
             timeEnd = Ok.Text(r, "time_end");
-            bankType = Ok.Text(r, "bank_type");
+            mchId = Ok.Text(r, "mch_id");
             tradeState = Ok.Text(r, "trade_state");
             openid = Ok.Text(r, "openid");
             attach = Ok.Text(r, "attach");
