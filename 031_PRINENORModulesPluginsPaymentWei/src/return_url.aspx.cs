@@ -125,7 +125,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_JSAPI
                 if (Payonline.Core.Business.Payonline.OrderPay(
                     localOrderID_v,  //网关处理的网站订单编号
                     weixin_TransactionId,   //网关处理的平台订单编号
-                    "weixin_NATIVE",  //订单支付服务提供商
+                    "weixin_JSAPI",  //订单支付服务提供商
                     PayType.Weixin_H5.ToString("d"),
                     PayTypeConverter.Convert_Value_ToText(PayType.Weixin_H5.ToString("d")),
                     postScript,
