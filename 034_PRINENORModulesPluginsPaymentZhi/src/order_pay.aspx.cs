@@ -78,8 +78,8 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_F2FTM
             bizType = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["biztype"]);
             //订单标记
             if (string.IsNullOrEmpty(bizType)
-                || (bizType != PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.MemberConsume.ToString("d")
-                    && bizType != PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.PointConsume.ToString("d")))
+                || (bizType != PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder.ToString("d")
+                    && bizType != PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder.ToString("d")))
             {
                 Response.Write("参数[biztype]的值无效！");
                 Response.End();
@@ -209,7 +209,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_F2FTM
                 entity.Order_Create_Date = DateTime.Now;
                 entity.Biz_ProcessResult = PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizProcessResult.UnProcessed.ToString("d");
                 entity.Remark = string.Empty;
-                entity.BizTransaction_Type = PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizTransactionType.Sale.ToString("d"); //交易类型 Sale消费；Refund退货；Void退货撤销
+                entity.BizTransaction_Type = PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizTransactionType.Pay_F2F.ToString("d"); //交易类型 Sale消费；Refund退货；Void退货撤销
                 entity.Shop_Code = ShopCode;
                 entity.Shop_Name = ShopName;
                 entity.Operator_Code = EmployeeID;
@@ -377,8 +377,8 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_F2FTM
         private static bool IsValidBizType(string value)
         {
             return !string.IsNullOrEmpty(value)
-                && (value == PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.MemberConsume.ToString("d")
-                    || value == PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.PointConsume.ToString("d"));
+                && (value == PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder.ToString("d")
+                    || value == PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder.ToString("d"));
         }
 
         private bool BuildPayContent2(out AlipayTradePayContentBuilder builder, out string errorInfo)

@@ -266,7 +266,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_F2FTM
 				tModel.Refund_Status = PRINENOR.Modules.Payonline.Core.Enums.PayonlineRefund.RefundStatus.RefundSucceeded.ToString("d");
 				tModel.Refund_Result = PRINENOR.Modules.Payonline.Core.Enums.PayonlineRefund.RefundResult.TransactionSuccess.ToString("d");
 				tModel.Refund_Date = DateTime.Now;
-				tModel.Biz_ProcessResult = PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizProcessResult.Success.ToString("d");
+				tModel.Biz_ProcessResult = PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizProcessResult.SUCCESSFUL.ToString("d");
 				tModel.BizTransaction_Type = PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizTransactionType.OutBizTransaction.ToString("d");
 				tModel.Shop_Code = this.ShopCode;
 				tModel.Shop_Name = this.ShopName;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Web;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Entity;
 using PRINENOR.Utils;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.Modules.Payonline.Core;

@@ -204,7 +204,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_PC
                     notify.Add("Notify_Time", notify_time);
                     notify.Add("Notify_Type", notify_type);
 
-                    if (PRINENOR.Modules.Payonline.Core.Business.Payonline.OrderPay(order_no, outer_trx_no, "zhifubao_PC", PayType.Zhifubao_PC.ToString("d"), PayTypeConverter.Convert_Value_ToText(PayType.Zhifubao_PC.ToString("d")),
+                    if (PRINENOR.Modules.Payonline.Core.Business.Payonline.OrderPay(order_no, outer_trx_no, "zhifubao_PC", PayType.Zhifubao_Online.ToString("d"), PayTypeConverter.Convert_Value_ToText(PayType.Zhifubao_Online.ToString("d")),
                         seller_id, total_fee, notify, SystemConfig, out failedReason))
                     {
                         if (isFinished)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PRINENOR.FX.WebBase;
-using PRINENOR.FX.Entity;
 using PRINENOR.Utils;
 
 using PRINENOR.BizComponents.Member.API;
@@ -55,7 +54,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_PC
                 ShowErrorInfo("参数[totalFee]的值无效！");
             }
 
-            if (orderType != PayonlineEnums.OrderBizType.Charge.ToString("d") && orderType != PayonlineEnums.OrderBizType.Shopping.ToString("d"))
+            if (orderType != PayonlineEnums.OrderBizType.WalletCharge.ToString("d") && orderType != PayonlineEnums.OrderBizType.ProductOrder.ToString("d"))
             {
                 ShowErrorInfo("参数[ordertype]的值无效！");
             }
@@ -101,12 +100,12 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_PC
             String total_fee = totalFee;
             String body = String.Empty;
 
-            if (orderType == PayonlineEnums.OrderBizType.Charge.ToString("d"))
+            if (orderType == PayonlineEnums.OrderBizType.WalletCharge.ToString("d"))
             {
                 subject = "会员账户充值";
                 return_url = this.Request.Url.ToString().Substring(0, this.Request.Url.ToString().IndexOf("?")).Replace(this.Request.RawUrl.Substring(0, this.Request.RawUrl.ToString().IndexOf("?")), "") + "/plugins/payment/zhifubao/pc/return_url_charge.aspx";
             }
-            else if (orderType == PayonlineEnums.OrderBizType.Shopping.ToString("d"))
+            else if (orderType == PayonlineEnums.OrderBizType.ProductOrder.ToString("d"))
             {
                 subject = "商品订单";
                 return_url = this.Request.Url.ToString().Substring(0, this.Request.Url.ToString().IndexOf("?")).Replace(this.Request.RawUrl.Substring(0, this.Request.RawUrl.ToString().IndexOf("?")), "") + "/plugins/payment/zhifubao/pc/return_url_shopping.aspx";
@@ -152,7 +151,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_PC
                 tempOrderInfo.Pay_Try_Times = 0;
                 tempOrderInfo.Failed_Reason = String.Empty;
 
-                tempOrderInfo.BizTransaction_Type = PayonlineEnums.BizTransactionType.Charge.ToString("d");
+                tempOrderInfo.BizTransaction_Type = PayonlineEnums.BizTransactionType.Pay_Online.ToString("d");
                                             
                 // 商城的属性
                 tempOrderInfo.Shop_Code = String.Empty;

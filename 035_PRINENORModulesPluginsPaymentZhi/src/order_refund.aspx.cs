@@ -11,7 +11,6 @@ using PRINENOR.Modules.Payonline.Core.Models;
 using PRINENOR.Modules.Plugins.Payment.Zhifubao_PC.ClassLibrary.SDK;
 using PRINENOR.Modules.Plugins.Payment.Zhifubao_PC.ClassLibrary;
 using PRINENOR.FX.WebBase;
-using PRINENOR.Modules.Payonline.Core.Enums.Payonline;
 
 namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_PC
 {

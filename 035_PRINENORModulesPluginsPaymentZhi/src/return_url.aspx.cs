@@ -113,14 +113,14 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_PC
                                     notify.Add("Notify_Time", notify_time);
                                     notify.Add("Notify_Type", notify_type);
 
-                                    if (PRINENOR.Modules.Payonline.Core.Business.Payonline.OrderPay(order_no, outer_trx_no, "zhifubao_PC", PayType.Zhifubao_PC.ToString("d"), PayTypeConverter.Convert_Value_ToText(PayType.Zhifubao_PC.ToString("d")),
+                                    if (PRINENOR.Modules.Payonline.Core.Business.Payonline.OrderPay(order_no, outer_trx_no, "zhifubao_PC", PayType.Zhifubao_Online.ToString("d"), PayTypeConverter.Convert_Value_ToText(PayType.Zhifubao_Online.ToString("d")),
                                         seller_id, total_fee, notify, SystemConfig, out failedReason))
                                     {
                                         localSystem_ProcessResult = true;
 
                                         PayonlineSucOrderInfo unifiedOrderEntity = PRINENOR.Modules.Payonline.Core.Business.Payonline.GetEntityByOrderNo(order_no);
                                         if (unifiedOrderEntity != null && unifiedOrderEntity.RID != 0
-                                            && unifiedOrderEntity.Biz_Type == PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.ShoppingOrder.ToString("d"))
+                                            && unifiedOrderEntity.Biz_Type == PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder.ToString("d"))
                                         {
                                             shoppingOrderNo = unifiedOrderEntity.Biz_No;
                                         }

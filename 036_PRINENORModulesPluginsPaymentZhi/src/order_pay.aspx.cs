@@ -50,7 +50,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_WAP
             }
 
             if (orderType != ((int)PayonlineEnums.OrderBizType.AccountCharge).ToString("d")
-                && orderType != ((int)PayonlineEnums.OrderBizType.Shopping).ToString("d")
+                && orderType != ((int)PayonlineEnums.OrderBizType.ProductOrder).ToString("d")
                 ) {
                 this.ShowErrorInfo("参数[ordertype]的值无效！");
             }
@@ -99,7 +99,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_WAP
                 orderSubject = "会员账户充值";
                 return_url = basePath + "/plugins/payment/zhifubao/wap/return_url_charge.aspx";
             }
-            else if (orderType == ((int)PayonlineEnums.OrderBizType.Shopping).ToString("d")) {
+            else if (orderType == ((int)PayonlineEnums.OrderBizType.ProductOrder).ToString("d")) {
                 orderSubject = "商品订单";
                 return_url = basePath + "/plugins/payment/zhifubao/wap/return_url_shopping.aspx";
             }

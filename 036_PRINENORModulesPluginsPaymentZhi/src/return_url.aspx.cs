@@ -104,8 +104,8 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_WAP
                                     tradeNo,
                                     tradeNo_payplat,
                                     "zhifubao_WAP",
-                                    PayType.ZhifubaoWAP.ToString("d"),
-                                    PayTypeConverter.Convert_Value_ToText(PayType.ZhifubaoWAP.ToString("d")),
+                                    PayType.Zhifubao_Online_WAP.ToString("d"),
+                                    PayTypeConverter.Convert_Value_ToText(PayType.Zhifubao_Online_WAP.ToString("d")),
                                     seller_id,
                                     total_fee,
                                     context,
@@ -119,7 +119,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_WAP
                                     if (null != _multi_payOrderInfo)
                                     {
                                         //取得购物单编号
-                                        if (_multi_payOrderInfo.RID != 0 && _multi_payOrderInfo.Biz_Type == OrderBizType.ShoppingOrder.ToString("d"))
+                                        if (_multi_payOrderInfo.RID != 0 && _multi_payOrderInfo.Biz_Type == OrderBizType.ProductOrder.ToString("d"))
                                         {
                                             shoppingOrderNo = _multi_payOrderInfo.Biz_No;
                                         }

@@ -107,7 +107,7 @@ namespace PayGatewayStandIn
                 if (outTradeNo == null || !orders.TryGetValue(outTradeNo, out o)) return "ORDERNOTEXIST";
                 o.Paid = true;
                 o.PaidAt = DateTime.Now;
-                return o.TransactionId;
+                return alipay.ContainsKey(o.Merchant) ? o.TransactionId + "|" + NewNotifyId() : o.TransactionId;
             }
         }
 
