@@ -207,7 +207,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_F2FTM
                 entity.Payed_Amount = decimal.Parse(builder.total_amount);
                 entity.Payed_Date = DateTime.Now;
                 entity.Order_Create_Date = DateTime.Now;
-                entity.Biz_ProcessResult = PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizProcessResult.UnProcessed.ToString("d");
+                entity.Biz_ProcessResult = PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizProcessResult.FAILED.ToString("d");
                 entity.Remark = string.Empty;
                 entity.BizTransaction_Type = PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizTransactionType.Pay_F2F.ToString("d"); //交易类型 Sale消费；Refund退货；Void退货撤销
                 entity.Shop_Code = ShopCode;

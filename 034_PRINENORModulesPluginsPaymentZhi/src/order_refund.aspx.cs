@@ -58,7 +58,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_F2FTM
 				Response.End();
 				return;
 			}
-			if (string.IsNullOrEmpty(bizType) || bizType != Payonline.Core.Enums.Payonline.OrderBizType.MallRecharge.ToString("d") && bizType != Payonline.Core.Enums.Payonline.OrderBizType.ShopCharge.ToString("d"))
+			if (string.IsNullOrEmpty(bizType) || bizType != Payonline.Core.Enums.Payonline.OrderBizType.WalletCharge.ToString("d") && bizType != Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder.ToString("d"))
 			{
 				Response.Write("参数[biztype]的值无效！");
 				Response.End();
@@ -71,7 +71,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_F2FTM
 				hfBizType.Value = bizType;
 
 				string payonlineOrderNo = "";
-				if (bizType == Payonline.Core.Enums.Payonline.OrderBizType.MallRecharge.ToString("d"))
+				if (bizType == Payonline.Core.Enums.Payonline.OrderBizType.WalletCharge.ToString("d"))
 				{
 					#region 充值
 					Membershop.Core.Models.Charge.WalletChargeInfo tModel = new Membershop.Core.Business.Charge.WalletCharge().GetEntity(chargeID);
@@ -84,7 +84,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_F2FTM
 					payonlineOrderNo = tModel.Payonline_OrderNo;
 					#endregion 充值
 				}
-				else if (bizType == Payonline.Core.Enums.Payonline.OrderBizType.ShopCharge.ToString("d"))
+				else if (bizType == Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder.ToString("d"))
 				{
 					#region 收费
 					Membershop.Core.Models.Consume.ChargeMasterInfo tModel = new Membershop.Core.Business.Consume.ChargeMaster().GetEntity(chargeID);
@@ -263,11 +263,11 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_F2FTM
 				tModel.Notify_Time = string.Empty;
 				tModel.Notify_Type = string.Empty;
 
-				tModel.Refund_Status = PRINENOR.Modules.Payonline.Core.Enums.PayonlineRefund.RefundStatus.RefundSucceeded.ToString("d");
-				tModel.Refund_Result = PRINENOR.Modules.Payonline.Core.Enums.PayonlineRefund.RefundResult.TransactionSuccess.ToString("d");
+				tModel.Refund_Status = PRINENOR.Modules.Payonline.Core.Enums.PayonlineRefund.RefundStatus.RefundComplete.ToString("d");
+				tModel.Refund_Result = PRINENOR.Modules.Payonline.Core.Enums.PayonlineRefund.RefundResult.Success.ToString("d");
 				tModel.Refund_Date = DateTime.Now;
 				tModel.Biz_ProcessResult = PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizProcessResult.SUCCESSFUL.ToString("d");
-				tModel.BizTransaction_Type = PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizTransactionType.OutBizTransaction.ToString("d");
+				tModel.BizTransaction_Type = PRINENOR.Modules.Payonline.Core.Enums.Payonline.BizTransactionType.Pay_F2F.ToString("d");
 				tModel.Shop_Code = this.ShopCode;
 				tModel.Shop_Name = this.ShopName;
 

@@ -21,6 +21,7 @@ namespace PayGatewayStandIn
         static void LoadAlipay(string[] f)
         {
             if (f[0] == "alipay") alipay[f[1]] = f.Skip(1).ToArray();
+            if (f[0] == "alipay-app") alipayApps[f[1]] = f.Skip(1).ToArray();
         }
 
         static string NewNotifyId()
@@ -58,6 +59,12 @@ namespace PayGatewayStandIn
             {
                 string[] kv = pair.Split('=', 2);
                 q[WebUtility.UrlDecode(kv[0])] = kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : "";
+            }
+            if (q.ContainsKey("method") && q.ContainsKey("app_id"))
+            {
+                answer = OpenApi(q);
+                type = "application/json; charset=utf-8";
+                return true;
             }
             string service = q.GetValueOrDefault("service"), partner = q.GetValueOrDefault("partner");
             if (partner == null || !alipay.TryGetValue(partner, out string[] m)) { answer = Error("ILLEGAL_PARTNER"); return true; }
