@@ -49,7 +49,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_WAP
                 this.ShowErrorInfo("参数[totalFee]的值无效！");
             }
 
-            if (orderType != ((int)PayonlineEnums.OrderBizType.AccountCharge).ToString("d")
+            if (orderType != ((int)PayonlineEnums.OrderBizType.WalletCharge).ToString("d")
                 && orderType != ((int)PayonlineEnums.OrderBizType.ProductOrder).ToString("d")
                 ) {
                 this.ShowErrorInfo("参数[ordertype]的值无效！");
@@ -95,7 +95,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_WAP
             string orderTotalFeeResult = totalFee;
             string orderBody = string.Empty;
 
-            if (orderType == ((int)PayonlineEnums.OrderBizType.AccountCharge).ToString("d")) {
+            if (orderType == ((int)PayonlineEnums.OrderBizType.WalletCharge).ToString("d")) {
                 orderSubject = "会员账户充值";
                 return_url = basePath + "/plugins/payment/zhifubao/wap/return_url_charge.aspx";
             }
@@ -132,12 +132,12 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_WAP
                 orderInfo.MobileNo = memberInfo.MobileNo;
                 orderInfo.Order_Charges = decimal.Parse(orderTotalFeeResult);
                 orderInfo.Product_Desc = orderSubject;
-                orderInfo.IsPayed = ((int)PayonlineEnums.OrderIsPayed.PayNot).ToString("d");
+                orderInfo.IsPayed = ((int)PayonlineEnums.OrderIsPayed.No).ToString("d");
                 orderInfo.Last_Pay_Date = DateHelper.NULL_DATE;
                 orderInfo.Order_Create_Date = DateTime.Now;
                 orderInfo.Pay_Try_Times = 0;
                 orderInfo.Failed_Reason = string.Empty;
-                orderInfo.BizTransaction_Type = ((int)PayonlineEnums.BizTransactionType.Consume).ToString("d");
+                orderInfo.BizTransaction_Type = ((int)PayonlineEnums.BizTransactionType.Pay_Online).ToString("d");
                 orderInfo.Shop_Code = string.Empty;
                 orderInfo.Shop_Name = string.Empty;
                 orderInfo.Operator_Code = string.Empty;
