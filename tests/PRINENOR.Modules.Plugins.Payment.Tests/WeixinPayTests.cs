@@ -88,6 +88,19 @@ namespace PRINENOR.Modules.Plugins.Payment.Tests
             // 030 writes every mode's table: the native plugin's own page reads the same
             Assert.Contains("/etc/weixin/apiclient_cert.p12", admin.Get("/plugins/payment/weixin/native/config.aspx?interfaceID=weixin_NATIVE"));
 
+            // the JSAPI and native plugins' own pages save their own mode's settings
+            foreach (string mode in new[] { "jsapi", "native" })
+            {
+                form["hfKey"] = "weixin_" + mode.ToUpper();
+                form["txtSSLCertPath"] = "/etc/weixin/" + mode + ".p12";
+                Assert.Equal("ok", admin.Post("/plugins/payment/weixin/" + mode + "/config.aspx?act=save", form));
+                Assert.Contains("/etc/weixin/" + mode + ".p12", admin.Get("/plugins/payment/weixin/" + mode + "/config.aspx?interfaceID=weixin_" + mode.ToUpper()));
+                form["txtAppID"] = "";
+                Assert.Contains("“公众号AppID”不能为空", admin.Post("/plugins/payment/weixin/" + mode + "/config.aspx?act=save", form));
+                form["txtAppID"] = "wx5f1a2b3c4d5e6f70";
+            }
+
+            form["hfKey"] = "weixin";
             form["txtAPIKey"] = "";
             Assert.Contains("“API密钥”不能为空", admin.Post("/plugins/payment/weixin/config.aspx?act=save", form));
             Assert.Equal("未知的参数值：act=delete", admin.Post("/plugins/payment/weixin/config.aspx?act=delete", form));
