@@ -12,11 +12,7 @@ using PRINENOR.Modules.ObneVel.Core.Business.Consume;
 using PRINENOR.Modules.ObneVel.Core.Model.Consume;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.ObneVel.Core.Enums;
-using PRINENOR.Modules.ObneVel.Core.Business.Base;
-using PRINENOR.Modules.ObneVel.Core.Model.Base;
 
-using PRINENOR.Modules.ObneVel.Core.Model.Flow;
-using PRINENOR.Modules.ObneVel.Core.Business.Flow;
 using PRINENOR.Modules.ObneVel.Core.Model.Voucher;
 
 namespace PRINENOR.Modules.ObneVel.datasrc
@@ -64,7 +60,7 @@ namespace PRINENOR.Modules.ObneVel.datasrc
             values.Add("Limit_MaxUseTimes_PerDay", voucherInstanceInfo.VoucherDictInfo.Limit_MaxUseTimes_PerDay.ToString());
             values.Add("Limit_MinConsumeAmount_PerBill", voucherInstanceInfo.VoucherDictInfo.Limit_MinConsumeAmount_PerBill.ToString("F2"));
             values.Add("Voucher_TakeEffect_Date", voucherInstanceInfo.Voucher_TakeEffect_Date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture));
-            values.Add("Voucher_Expire_Date", voucherInstanceInfo.Voucher_TakeEffect_Date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture));
+            values.Add("Voucher_Expire_Date", voucherInstanceInfo.Voucher_Expire_Date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture));
             
             values.Add("BelongTo_Shop_Code", voucherInstanceInfo.BelongTo_Shop_Code);
             values.Add("BelongTo_Shop_Name", voucherInstanceInfo.BelongTo_Shop_Name);

@@ -10,18 +10,15 @@ using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.ObneVel.Core.Business.Sale;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Utils;
-using PRINENOR.Modules.ObneVel.Core.Entities.Sale;
 using PRINENOR.Modules.ObneVel.Core.Business.Basic;
-using PRINENOR.Modules.ObneVel.Core.Util;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 using PRINENOR.Modules.ObneVel.Core;
-using PRINENOR.Modules.ObneVel.Core.Entities.WorkFlow;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.ObneVel.WebBase;
 
 namespace PRINENOR.Modules.ObneVel.sale
 {
-	public class gift_exchange_editlist : BasePage_EditList_Pager_NoFresh
+	public partial class gift_exchange_editlist : BasePage_EditList_Pager_NoFresh
     {
         protected System.Web.UI.HtmlControls.HtmlHead Head1;
         protected System.Web.UI.HtmlControls.HtmlForm Form1;

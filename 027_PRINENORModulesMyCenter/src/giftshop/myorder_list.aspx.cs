@@ -297,8 +297,8 @@ namespace PRINENOR.Modules.MyCenter.giftshop
                         string orderNo = null;
                         string tipInfo = null;
                         bool cancelResult = order.Cancel(int.Parse(ids), SystemConfig
-                            , ((int)OperatorType.个人).ToString("d")
-                            , MemberID, MemberName, reason, ref tipInfo);
+                            , ((int)OperatorType.Member).ToString("d")
+                            , MemberID, MemberName, reason, out tipInfo);
                         if (!cancelResult)
                         {
                             base.result = this.CreateServerActResult("取消失败："+tipInfo, false);

@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.FX.Log;
 using PRINENOR.FX.WebBase;
-using PRINENOR.Modules.Shop.Core.Business.Query;
 using PRINENOR.Modules.Shop.Core.Config;
 using PRINENOR.Utils;
 using PRINENOR.Modules.MyCenter.WebBase;

@@ -36,7 +36,7 @@ namespace PRINENOR.Modules.MyCenterMobile.giftshop
             try
             {
                 string errorMessage = null;
-                ShoppingCart cart = ShoppingCart.TakeCart(MemberCode, "1", ref errorMessage);
+                ShoppingCart cart = ShoppingCart.TakeCart(MemberCode, "1", out errorMessage);
                 if (cart == null)
                 {
                     throw new Exception("取得礼物车失败：" + errorMessage);

@@ -1,0 +1,2 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.ObneVel.corporateaffairs.get_new_announcements_json"
+    CodeBehind="get_new_announcements_json.aspx.cs" %>{"totalCount":<%= totalCount %>,"list":[<asp:Repeater ID="myRepeater" runat="server"><ItemTemplate><%# Container.ItemIndex > 0 ? "," : "" %>{"rid":"<%# Eval("RID") %>","title":"<%# HttpUtility.JavaScriptStringEncode(Convert.ToString(Eval("Title"))) %>"}</ItemTemplate></asp:Repeater>]}

@@ -1,0 +1,3 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.ObneVel.gift.uc_gift_book" CodeBehind="uc_gift_book.ascx.cs" %>
+
+<asp:Repeater ID="rpGiftCategory" runat="server" OnItemDataBound="rpGiftCategory_ItemDataBound"><ItemTemplate><div><%# Eval("Category_Name") %></div><asp:Repeater ID="rpGiftDict" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# ShowLetterIndex(Convert.ToString(Eval("Input_Code"))) %></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></ItemTemplate></asp:Repeater>

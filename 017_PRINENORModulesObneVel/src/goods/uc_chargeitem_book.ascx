@@ -1,0 +1,3 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.ObneVel.goods.uc_chargeitem_book" CodeBehind="uc_chargeitem_book.ascx.cs" %>
+
+<asp:Repeater ID="rpChargeItemCategory" runat="server" OnItemDataBound="rpChargeItemCategory_ItemDataBound"><ItemTemplate><div><%# Eval("Category_Name") %></div><asp:Repeater ID="rpChargeItemDict" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# ShowLetterIndex(Convert.ToString(Eval("Input_Code"))) %></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Price") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></ItemTemplate></asp:Repeater>
