@@ -7,7 +7,7 @@ using PRINENOR.BizComponents.Member.API;
 using PRINENOR.Modules.Membershop.WebBase;
 using PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment;
 using PRINENOR.Modules.Payonline.Core.Models;
-using PRINENOR.Modules.Payonline.Core.Enums.Payonline;
+using static PRINENOR.Modules.Payonline.Core.Enums.Payonline;
 using System.Text;
 using PRINENOR.Modules.Plugins.Payment.Zhifubao_WAP.ClassLibrary.SDK;
 using PRINENOR.Modules.Plugins.Payment.Zhifubao_WAP.ClassLibrary;
