@@ -30,7 +30,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Tests
             return sb.ToString();
         }
 
-        private static SiteClient Member()
+        internal static SiteClient Member()
         {
             SiteClient c = new SiteClient();
             c.Cookies.Add(new Uri(SiteClient.BaseUrl), new Cookie("YINGSMMS_MYCENTER", "0070000001|" + Md5(Md5("070001").ToUpper() + "|www.dalrora.com").ToUpper()));
@@ -38,7 +38,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Tests
         }
 
         /// <summary>Alipay's signed message: the fields with sign (MD5 of the sorted fields and the key) and sign_type.</summary>
-        private static Dictionary<string, string> Signed(Dictionary<string, string> d, string key)
+        internal static Dictionary<string, string> Signed(Dictionary<string, string> d, string key)
         {
             d["sign"] = Md5(string.Join("&", d.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p => p.Key + "=" + p.Value)) + key);
             d["sign_type"] = "MD5";
@@ -46,7 +46,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Tests
         }
 
         /// <summary>The page's auto-submitting form, sent on to the gateway as the browser does; returns the form's fields and the gateway's page.</summary>
-        private static Dictionary<string, string> Submit(string page, out string gatewayPage)
+        internal static Dictionary<string, string> Submit(string page, out string gatewayPage)
         {
             Dictionary<string, string> f = Regex.Matches(page, "name='([^']+)' value='([^']*)'").Cast<Match>()
                 .ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
@@ -63,7 +63,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Tests
             return f;
         }
 
-        private static Dictionary<string, string> PaidNotice(string outTradeNo, string fee)
+        internal static Dictionary<string, string> PaidNotice(string outTradeNo, string fee)
         {
             string[] paid = browser.PostAsync(Gateway + "/_test/paid?out_trade_no=" + outTradeNo, new StringContent("")).Result.Content.ReadAsStringAsync().Result.Split('|');
             return new Dictionary<string, string>
