@@ -129,18 +129,3 @@ INSERT INTO "va_SMS_Notification_Templates" ("Template_Key", "Template_Value", "
   ('DONATE_VOUCHER_NOTIFICATION_MSG', '', '赠送代金券通知短信'),
   ('GIFTEXCHANGE_NOTIFICATION_MSG', '', '积分兑换礼品通知短信')
 ON CONFLICT DO NOTHING;
-
--- 入库、出库类型：024 的 InClass/OutClass 读 va_ChargeItem_In_Class 等表（商品入库单的“采购入库”为 02），
--- 其系统预定义行与 018 的字典表相同
-INSERT INTO "va_ChargeItem_In_Class" ("Class_Code", "Class_Name", "Is_SysDefine", "Is_Show", "Input_Code")
-  SELECT d."Class_Code", d."Class_Name", d."Is_SysDefine", d."Is_Show", d."Input_Code" FROM "va_ChargeItem_In_Class_Dict" d
-  WHERE NOT EXISTS (SELECT 1 FROM "va_ChargeItem_In_Class" c WHERE c."Class_Code" = d."Class_Code");
-INSERT INTO "va_ChargeItem_Out_Class" ("Class_Code", "Class_Name", "Is_SysDefine", "Is_Show", "Input_Code")
-  SELECT d."Class_Code", d."Class_Name", d."Is_SysDefine", d."Is_Show", d."Input_Code" FROM "va_ChargeItem_Out_Class_Dict" d
-  WHERE NOT EXISTS (SELECT 1 FROM "va_ChargeItem_Out_Class" c WHERE c."Class_Code" = d."Class_Code");
-INSERT INTO "va_Gift_In_Class" ("Class_Code", "Class_Name", "Is_SysDefine", "Is_Show", "Input_Code")
-  SELECT d."Class_Code", d."Class_Name", d."Is_SysDefine", d."Is_Show", d."Input_Code" FROM "va_Gift_In_Class_Dict" d
-  WHERE NOT EXISTS (SELECT 1 FROM "va_Gift_In_Class" c WHERE c."Class_Code" = d."Class_Code");
-INSERT INTO "va_Gift_Out_Class" ("Class_Code", "Class_Name", "Is_SysDefine", "Is_Show", "Input_Code")
-  SELECT d."Class_Code", d."Class_Name", d."Is_SysDefine", d."Is_Show", d."Input_Code" FROM "va_Gift_Out_Class_Dict" d
-  WHERE NOT EXISTS (SELECT 1 FROM "va_Gift_Out_Class" c WHERE c."Class_Code" = d."Class_Code");
