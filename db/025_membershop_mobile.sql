@@ -44,7 +44,7 @@ INSERT INTO "va_Employees" ("Employee_Code", "Employee_Name", "Sex", "BirthDate"
 SELECT '0251', '技师小王', '男', '1990-01-01', '', '13900002501', '', '', '1', '', '', '001', '1', now(), '0000', '系统管理员', '0', '1', 'JSXW'
 WHERE NOT EXISTS (SELECT 1 FROM "va_Employees" WHERE "Employee_Code" = '0251');
 INSERT INTO "va_Suppliers" ("Supplier_Code", "Supplier_Name", "Input_Code", "Status", "Shop_Code")
-SELECT 'S251', '日化供应商', 'RHGYS', '1', '001' WHERE NOT EXISTS (SELECT 1 FROM "va_Suppliers" WHERE "Supplier_Code" = 'S251');
+SELECT '9281', '日化供应商', 'RHGYS', '1', '001' WHERE NOT EXISTS (SELECT 1 FROM "va_Suppliers" WHERE "Supplier_Code" = '9281');
 
 -- items: a service (ItemType 1) and two goods (2) in their categories; two gifts
 INSERT INTO "va_ChargeItemCategories" ("Category_Code", "Category_Name", "Parent_Code", "Category_Path", "Category_Level", "IsLastNode",
@@ -58,25 +58,26 @@ INSERT INTO "va_ChargeItems" ("Item_Code", "Item_Name", "Item_Type", "Input_Code
   "Is_ReleasedToPortal", "Is_ReleasedToShop", "Shop_Code")
 SELECT v.column1, v.column2, v.column3, v.column4, v.column5, v.column6, v.column7, '', now(), '0000', '系统管理员', v.column8, '1', 0, '0', '0',
   v.column9, 0, 0, '0', '0', '', 1, v.column6, '1', '', 5, 0, 0, 0, 0, 0, '0', '1', '0', '0', '001'
-FROM (VALUES ('X251', '精致洗车', '1', 'JZXC', '次', 30.00, 0.00, '251', '0'),
-             ('P251', '洗发水', '2', 'XFS', '瓶', 45.00, 20.00, '252', '1'),
-             ('P252', '护发素', '2', 'HFS', '瓶', 38.00, 15.00, '252', '1')) v
+FROM (VALUES ('9251', '精致洗车', '1', 'JZXC', '次', 30.00, 0.00, '251', '0'),
+             ('9252', '洗发水', '2', 'XFS', '瓶', 45.00, 20.00, '252', '1'),
+             ('9253', '护发素', '2', 'HFS', '瓶', 38.00, 15.00, '252', '1')) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_ChargeItems" i WHERE i."Item_Code" = v.column1);
 INSERT INTO "va_Gift_Category_Dict" ("Category_Code", "Category_Name", "Status")
 SELECT '251', '生活用品', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Gift_Category_Dict" WHERE "Category_Code" = '251');
 INSERT INTO "va_Gifts" ("Item_Code", "Item_Name", "Item_Type", "Input_Code", "Unit", "Purchase_Price", "Create_Date", "Operator_Code", "Operator_Name",
   "Category_Code", "Cost_Points", "Item_Image", "Is_Auto_StockManage", "Remark", "Status", "Item_Desc", "Shop_Code")
 SELECT v.column1, v.column2, '1', v.column3, v.column4, v.column5, now(), '0000', '系统管理员', '251', v.column6, '', '1', '', '1', '', '001'
-FROM (VALUES ('G251', '保温杯', 'BWB', '个', 35.00, 500), ('G252', '雨伞', 'YS', '把', 20.00, 300)) v
+FROM (VALUES ('9261', '保温杯', 'BWB', '个', 35.00, 500), ('9262', '雨伞', 'YS', '把', 20.00, 300)) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_Gifts" g WHERE g."Item_Code" = v.column1);
 
--- point cards: a count card of the service (PointCardType 1) and a term card (2) of three months
+-- point cards: a count card of the service (PointCardType 1) and a term card (2) of three months; codes are numbers, as the
+-- program numbers them (its next code is MAX(CAST(code AS INT)) + 1, which a letter in any code breaks for every part)
 INSERT INTO "va_PointCards" ("PointCard_Type", "PointCard_Name", "PointCard_Price", "PointCard_SrvCount", "PointCard_ID", "Item_Type", "Item_Code",
   "Item_Name", "Unit", "Price", "Discounted_Price", "Quantity", "PointCard_ValidTerm_Number", "PointCard_ValidTerm_Unit", "Remark", "Create_Date",
   "Operator_Code", "Operator_Name", "Shop_Name", "Shop_Code", "Status", "PointCard_Enable_Rule")
-SELECT v.column1, v.column2, v.column3, v.column4, v.column5, '1', 'X251', '精致洗车', '次', 30.00, v.column6, v.column4, v.column7, v.column8, '',
+SELECT v.column1, v.column2, v.column3, v.column4, v.column5, '1', '9251', '精致洗车', '次', 30.00, v.column6, v.column4, v.column7, v.column8, '',
   now(), '0000', '系统管理员', '总店', '001', '1', '1'
-FROM (VALUES ('1', '洗车十次卡', 250.00, 10, 'C251', 25.00, 12, '月'), ('2', '洗车月卡', 200.00, 30, 'C252', 20.00, 1, '月')) v
+FROM (VALUES ('1', '洗车十次卡', 250.00, 10, '9271', 25.00, 12, '月'), ('2', '洗车月卡', 200.00, 30, '9272', 20.00, 1, '月')) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_PointCards" c WHERE c."PointCard_ID" = v.column5);
 
 -- two service appointments at 总店 (AppointmentStatus: 1 新预约, 2 已确认, 3 已取消), as members book them in the member centre
@@ -84,7 +85,7 @@ INSERT INTO "va_Service_Appointments" ("Shop_Code", "Shop_Name", "CardNo", "Memb
   "Item_Code", "Item_Name", "Appointment_Date", "PayType_Code", "PayType_Name", "PayAmount", "Order_Date", "OrderMan_Code", "OrderMan_Name",
   "OrderMan_Type", "Customer_Remark", "Confirm_Operator_Code", "Confirm_Operator_Name", "Is_PromiseKeeped", "Status", "Cx_Date", "Cx_Operator_Code",
   "Cx_Operator_Name", "Cx_Operator_Type", "Cx_Reason")
-SELECT '001', '总店', '', '', v.column1, '男', v.column2, '1', '251', 'X251', '精致洗车', now()::date + v.column3, '', '', 0, now(), '', v.column1,
+SELECT '001', '总店', '', '', v.column1, '男', v.column2, '1', '251', '9251', '精致洗车', now()::date + v.column3, '', '', 0, now(), '', v.column1,
   '1', '', '', '', '0', v.column4, '1900-01-01', '', '', '', ''
 FROM (VALUES ('预约客甲', '13900002511', 1, '1'), ('预约客乙', '13900002512', 2, '2')) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_Service_Appointments" a WHERE a."MobileNo" = v.column2);

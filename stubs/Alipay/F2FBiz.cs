@@ -34,8 +34,8 @@ namespace Alipay.F2FPay
 
     internal class AlipayTradeService : IAlipayTradeService
     {
-        public static int QueryTimes = 3;
-        public static int QueryIntervalMs = 500;
+        public static int QueryTimes = 10;
+        public static int QueryIntervalMs = 1000;
 
         private readonly string serverUrl, appId, privateKey, version, signType, alipayPublicKey, charset;
         private static readonly JavaScriptSerializer json = new JavaScriptSerializer();
