@@ -7,6 +7,9 @@ using System.Threading.Tasks;
 using PRINENOR.Tests;
 using Xunit;
 
+// the plugins' tests save their settings and start payments on one site and one gateway: one class at a time
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PRINENOR.Modules.Plugins.Payment.Tests
 {
     /// <summary>
