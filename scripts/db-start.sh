@@ -31,53 +31,29 @@ for f in $(ls "$ROOT"/db/*.sql 2>/dev/null | LC_ALL=C sort); do
   "${PSQL[@]}" -d "$PG_DB" -f "$f" >/dev/null || { echo "failed loading $f" >&2; exit 1; }
 done
 
-# build the stand-in when its sources are newer than the build
-SRC="$ROOT/stubs/SqlServer"
-OUT="$RUN_DIR/sqlserver-standin"
-DLL="$OUT/SqlServer.dll"
-if [ ! -f "$DLL" ] || [ -n "$(find "$SRC" -name '*.cs' -newer "$DLL" -o -name '*.csproj' -newer "$DLL")" ]; then
-  dotnet build "$SRC/SqlServer.csproj" -c Release -o "$OUT" -nologo -v q >"$RUN_DIR/build.log" 2>&1 \
-    || { cat "$RUN_DIR/build.log" >&2; exit 1; }
-fi
-TDS_PG="${TDS_PG:-Host=127.0.0.1;Port=$PG_PORT;Username=postgres;Database=$PG_DB}" \
-  nohup dotnet "$DLL" --port "$TDS_PORT" >"$RUN_DIR/sqlserver-standin.log" 2>&1 &
-echo $! >"$RUN_DIR/sqlserver-standin.pid"
-for i in $(seq 1 60); do
-  (exec 3<>"/dev/tcp/127.0.0.1/$TDS_PORT") 2>/dev/null && break
-  kill -0 "$(cat "$RUN_DIR/sqlserver-standin.pid")" 2>/dev/null || { cat "$RUN_DIR/sqlserver-standin.log" >&2; exit 1; }
-  sleep 0.5
-done
+# start_standin NAME PROJECT PORT [ARGS...]: builds stubs/PROJECT into $RUN_DIR/NAME-standin when a file of it is newer
+# than the build, starts it on 127.0.0.1:PORT (pid and log in $RUN_DIR/NAME-standin.*) and waits for its port
+start_standin() {
+  local name="$1" proj="$2" port="$3"; shift 3
+  local src="$ROOT/stubs/$proj" out="$RUN_DIR/$name-standin" dll="$RUN_DIR/$name-standin/$proj.dll"
+  if [ ! -f "$dll" ] || [ -n "$(find "$src" -type f -newer "$dll" -not -path '*/obj/*' -not -path '*/bin/*')" ]; then
+    dotnet build "$src/$proj.csproj" -c Release -o "$out" -nologo -v q >"$RUN_DIR/$name-build.log" 2>&1 \
+      || { cat "$RUN_DIR/$name-build.log" >&2; exit 1; }
+  fi
+  nohup dotnet "$dll" --port "$port" "$@" >"$RUN_DIR/$name-standin.log" 2>&1 &
+  echo $! >"$RUN_DIR/$name-standin.pid"
+  for i in $(seq 1 60); do
+    (exec 3<>"/dev/tcp/127.0.0.1/$port") 2>/dev/null && return
+    kill -0 "$(cat "$RUN_DIR/$name-standin.pid")" 2>/dev/null || { cat "$RUN_DIR/$name-standin.log" >&2; exit 1; }
+    sleep 0.5
+  done
+}
+TDS_PG="${TDS_PG:-Host=127.0.0.1;Port=$PG_PORT;Username=postgres;Database=$PG_DB}" start_standin sqlserver SqlServer "$TDS_PORT"
 # payment gateway stand-in (stubs/PayGateway): WeChat Pay and Alipay on 127.0.0.1:$PAY_PORT (default 7000)
 PAY_PORT="${PAY_PORT:-7000}"
-PAY_SRC="$ROOT/stubs/PayGateway"
-PAY_DLL="$RUN_DIR/paygateway-standin/PayGateway.dll"
-if [ ! -f "$PAY_DLL" ] || [ -n "$(find "$PAY_SRC" -newer "$PAY_DLL" -type f)" ]; then
-  dotnet build "$PAY_SRC/PayGateway.csproj" -c Release -o "$RUN_DIR/paygateway-standin" -nologo -v q >"$RUN_DIR/paygateway-build.log" 2>&1 \
-    || { cat "$RUN_DIR/paygateway-build.log" >&2; exit 1; }
-fi
-nohup dotnet "$PAY_DLL" --port "$PAY_PORT" >"$RUN_DIR/paygateway-standin.log" 2>&1 &
-echo $! >"$RUN_DIR/paygateway-standin.pid"
-for i in $(seq 1 60); do
-  (exec 3<>"/dev/tcp/127.0.0.1/$PAY_PORT") 2>/dev/null && break
-  kill -0 "$(cat "$RUN_DIR/paygateway-standin.pid")" 2>/dev/null || { cat "$RUN_DIR/paygateway-standin.log" >&2; exit 1; }
-  sleep 0.5
-done
-
+start_standin paygateway PayGateway "$PAY_PORT"
 # the SMS gateway stand-in (the SMS plugins' settings in db/ name 127.0.0.1:$SMS_PORT)
-GW_SRC="$ROOT/stubs/SmsGateway"
-GW_OUT="$RUN_DIR/smsgateway-standin"
-if [ ! -f "$GW_OUT/SmsGateway.dll" ] || [ -n "$(find "$GW_SRC" -name '*.cs' -newer "$GW_OUT/SmsGateway.dll" -o -name '*.csproj' -newer "$GW_OUT/SmsGateway.dll")" ]; then
-  dotnet build "$GW_SRC/SmsGateway.csproj" -c Release -o "$GW_OUT" -nologo -v q >"$RUN_DIR/build-sms.log" 2>&1 \
-    || { cat "$RUN_DIR/build-sms.log" >&2; exit 1; }
-fi
-nohup dotnet "$GW_OUT/SmsGateway.dll" --port "$SMS_PORT" --outbox "$RUN_DIR/sms-outbox.txt" --accounts "$GW_SRC/accounts.txt" \
-  >"$RUN_DIR/smsgateway-standin.log" 2>&1 &
-echo $! >"$RUN_DIR/smsgateway-standin.pid"
-for i in $(seq 1 60); do
-  (exec 3<>"/dev/tcp/127.0.0.1/$SMS_PORT") 2>/dev/null && break
-  kill -0 "$(cat "$RUN_DIR/smsgateway-standin.pid")" 2>/dev/null || { cat "$RUN_DIR/smsgateway-standin.log" >&2; exit 1; }
-  sleep 0.5
-done
+start_standin smsgateway SmsGateway "$SMS_PORT" --outbox "$RUN_DIR/sms-outbox.txt" --accounts "$ROOT/stubs/SmsGateway/accounts.txt"
 echo "PostgreSQL $(basename "$(dirname "$PGBIN")") on 127.0.0.1:$PG_PORT, database $PG_DB (data $RUN_DIR/data, log $RUN_DIR/postgres.log)"
 echo "SQL Server stand-in (TDS) on 127.0.0.1:$TDS_PORT, pid $(cat "$RUN_DIR/sqlserver-standin.pid") (log $RUN_DIR/sqlserver-standin.log)"
 echo "SMS gateway stand-in on 127.0.0.1:$SMS_PORT, outbox $RUN_DIR/sms-outbox.txt (log $RUN_DIR/smsgateway-standin.log)"

@@ -1,16 +1,8 @@
 #!/usr/bin/env bash
-# Stops what scripts/db-start.sh started: the SQL Server and SMS gateway stand-ins and the PostgreSQL cluster.
+# Stops what scripts/db-start.sh started: the SQL Server, payment and SMS gateway stand-ins and the PostgreSQL cluster.
 RUN_DIR="${RUN_DIR:-/tmp/prinenor-pg}"
 PGBIN="$(ls -d /usr/lib/postgresql/*/bin 2>/dev/null | sort -V | tail -1)"
-if [ -f "$RUN_DIR/sqlserver-standin.pid" ]; then
-  pid="$(cat "$RUN_DIR/sqlserver-standin.pid")"
-  kill "$pid" 2>/dev/null && while kill -0 "$pid" 2>/dev/null; do sleep 0.1; done
-  rm -f "$RUN_DIR/sqlserver-standin.pid"
-fi
-if [ -f "$RUN_DIR/paygateway-standin.pid" ]; then
-  kill "$(cat "$RUN_DIR/paygateway-standin.pid")" 2>/dev/null; rm -f "$RUN_DIR/paygateway-standin.pid"
-fi
-for standin in sqlserver-standin smsgateway-standin; do
+for standin in sqlserver-standin paygateway-standin smsgateway-standin; do
   if [ -f "$RUN_DIR/$standin.pid" ]; then
     pid="$(cat "$RUN_DIR/$standin.pid")"
     kill "$pid" 2>/dev/null && while kill -0 "$pid" 2>/dev/null; do sleep 0.1; done
