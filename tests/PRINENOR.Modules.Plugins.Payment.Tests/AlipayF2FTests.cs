@@ -58,7 +58,9 @@ namespace PRINENOR.Modules.Plugins.Payment.Tests
                 if (m.Success) orderNo = m.Groups[1].Value;
             }
             Assert.NotNull(orderNo);
-            gateway.PostAsync(Gateway + "/_test/paid?out_trade_no=" + orderNo, new StringContent("")).Wait();
+            // the gateway logs the request before it holds the trade: mark it paid once it does
+            for (int i = 0; i < 20 && gateway.PostAsync(Gateway + "/_test/paid?out_trade_no=" + orderNo, new StringContent("")).Result.Content.ReadAsStringAsync().Result == "ORDERNOTEXIST"; i++)
+                Thread.Sleep(100);
             Assert.Equal("ok|" + orderNo, pay.Result);
 
             SiteClient refund = new SiteClient();
