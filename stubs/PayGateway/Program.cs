@@ -2,7 +2,8 @@
 // an HttpListener on 127.0.0.1 (--port, default 7000; or PAY_PORT) that takes each request, checks its signature
 // (the merchant keys of merchants.txt) and its required fields, and answers as the gateway does for an order that is
 // NOT paid: a prepay id and a code URL for a unified order, NOTPAY to a query, USERPAYING to a micropay. A refund
-// request is recorded and answered. Only a test's own call (POST /_test/paid) marks an order paid.
+// request is recorded and answered. Only a test's own call (POST /_test/paid) marks an order paid. The official account's
+// access token and JS-SDK jsapi ticket (/cgi-bin/token, /cgi-bin/ticket/getticket) are given for its appid and secret.
 //   GET /_test/log?q=TEXT   the requests received whose text holds TEXT (one a line)
 using System;
 using System.Collections.Generic;
@@ -29,6 +30,8 @@ namespace PayGatewayStandIn
         static readonly List<string> log = new List<string>();
         static readonly Dictionary<string, string[]> weixin = new Dictionary<string, string[]>(); // mch_id -> appid, secret, mch, key
         static int seq = 1000;
+        static readonly Dictionary<string, string> tokens = new Dictionary<string, string>(); // access token -> appid
+        static string NewToken(string appid) { string t = "AT" + Guid.NewGuid().ToString("N"); lock (sync) tokens[t] = appid; return t; }
 
         static void Main(string[] args)
         {
@@ -87,6 +90,16 @@ namespace PayGatewayStandIn
                     answer = weixin.Values.Any(m => m[0] == appid && m[1] == secret) && !string.IsNullOrEmpty(code)
                         ? "{\"access_token\":\"AT" + code + "\",\"expires_in\":7200,\"openid\":\"o" + code + "\",\"scope\":\"snsapi_base\"}"
                         : "{\"errcode\":40125,\"errmsg\":\"invalid appsecret or code\"}";
+                }
+                else if (path == "/cgi-bin/token" || path == "/cgi-bin/ticket/getticket")
+                {
+                    // JS-SDK: an access token for the official account's appid and secret, then its jsapi ticket (one an appid)
+                    string appid = ctx.Request.QueryString["appid"], token = ctx.Request.QueryString["access_token"];
+                    type = "application/json";
+                    if (path == "/cgi-bin/token") answer = weixin.Values.Any(m => m[0] == appid && m[1] == ctx.Request.QueryString["secret"])
+                        ? "{\"access_token\":\"" + NewToken(appid) + "\",\"expires_in\":7200}" : "{\"errcode\":40125,\"errmsg\":\"invalid appsecret\"}";
+                    else lock (sync) answer = token != null && tokens.TryGetValue(token, out appid)
+                        ? "{\"errcode\":0,\"errmsg\":\"ok\",\"ticket\":\"TICKET" + appid + "\",\"expires_in\":7200}" : "{\"errcode\":40001,\"errmsg\":\"invalid credential\"}";
                 }
                 else if (!HandleAlipay(ctx, path, body, ref answer, ref type, ref status)) { status = 404; answer = "not found"; }
             }
