@@ -12,12 +12,12 @@
         <ul>
             <li><a href="member/member_create.aspx">会员办理</a></li>
             <li><a href="member/member_editlist.aspx">会员查询</a></li>
-            <li><a href="walletcharge/wallet_charge_step2.aspx">钱包充值</a></li>
-            <li><a href="consume/consume_charge_step2.aspx">消费收银</a></li>
-            <li><a href="pointcard/charge_by_free.aspx">计次卡办理</a></li>
-            <li><a href="pointcard/charge_by_month.aspx">期限卡办理</a></li>
+            <li><a href="walletcharge/step1.aspx">钱包充值</a></li>
+            <li><a href="consume/consume_charge_step1.aspx">消费收银</a></li>
+            <li><a href="pointcard/pointcard_charge_step1.aspx">计次卡/期限卡办理</a></li>
             <li><a href="gift/gift_in.aspx">礼品入库</a></li>
             <li><a href="gift/gift_out.aspx">礼品出库</a></li>
+            <li><a href="gift/gift_stock_list.aspx">礼品库存</a></li>
             <li><a href="goods/chargeitem_in.aspx">商品入库</a></li>
             <li><a href="goods/chargeitem_out.aspx">商品出库</a></li>
             <li><a href="appointment/service-appointment-editlist.aspx">服务预约</a></li>

@@ -7,7 +7,6 @@ using PRINENOR.BizComponents.SystemBasic.Entities;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.Modules.Membershop.Core.Business.Consume;
-using PRINENOR.Modules.Membershop.Core.Business.Finance;
 using PRINENOR.Modules.Membershop.Core.Models.Consume;
 using PRINENOR.Modules.Membershop.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Enums;

@@ -10,9 +10,7 @@ using PRINENOR.Utils;
 namespace PRINENOR.Modules.MembershopMobile.member
 {
     using PRINENOR.BizComponents.SystemBasic.Entities.Enums;
-    using PRINENOR.Modules.Membershop.Core.Business.Member;
     using PRINENOR.Modules.MembershopMobile.WebBase;
-    using PRINENOR.Modules.Membershop.Core.Enums.Member;
     using PRINENOR.Modules.Plugins.Payment.Weixin_.ClassLibrary.Business;
     using PRINENOR.Modules.Plugins.Payment.Weixin_.ClassLibrary.Model;
     using WeChatJsSdk.SdkCore;

@@ -10,7 +10,7 @@
 <body>
     <form id="Form1" runat="server">
         <prn:TextBox ID="txtKeywords" runat="server" />
-        <asp:Repeater ID="myRepeater" runat="server"><ItemTemplate><tr><td><%# Eval("BizNo") %></td><td><%# Eval("Name") %></td><td><%# Eval("MemberID") %></td><td><%# Eval("PointCard_Name") %></td><td><%# Eval("Pay_Amount") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("Charge_Date") %></td></tr></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><ItemTemplate><tr><td><%# Eval("BizNo") %></td><td><%# Eval("Name") %></td><td><%# Eval("MemberID") %></td><td><%# Eval("PointCard_Name") %></td><td><%# Eval("Pay_Amount") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("Charge_Date") %></td><td><a href="charge_cx.aspx?bizNo=<%# Eval("BizNo") %>">撤销</a></td></tr></ItemTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />
