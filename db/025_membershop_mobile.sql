@@ -64,6 +64,9 @@ FROM (VALUES ('9251', '精致洗车', '1', 'JZXC', '次', 30.00, 0.00, '251', '0
 WHERE NOT EXISTS (SELECT 1 FROM "va_ChargeItems" i WHERE i."Item_Code" = v.column1);
 INSERT INTO "va_Gift_Category_Dict" ("Category_Code", "Category_Name", "Status")
 SELECT '251', '生活用品', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Gift_Category_Dict" WHERE "Category_Code" = '251');
+-- the same category in the Membershop's gift categories (the mobile gift stock list's category filter)
+INSERT INTO "va_GiftCategories" ("Category_Code", "Category_Name", "Status")
+SELECT '251', '生活用品', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_GiftCategories" WHERE "Category_Code" = '251');
 INSERT INTO "va_Gifts" ("Item_Code", "Item_Name", "Item_Type", "Input_Code", "Unit", "Purchase_Price", "Create_Date", "Operator_Code", "Operator_Name",
   "Category_Code", "Cost_Points", "Item_Image", "Is_Auto_StockManage", "Remark", "Status", "Item_Desc", "Shop_Code")
 SELECT v.column1, v.column2, '1', v.column3, v.column4, v.column5, now(), '0000', '系统管理员', '251', v.column6, '', '1', '', '1', '', '001'

@@ -6,7 +6,7 @@ namespace PRINENOR.BizComponents.SystemBasic.Entities.Models
     /// GiftCategoryInfo
     /// </summary>
     [Serializable]
-    public class GiftCategoryInfo
+    public partial class GiftCategoryInfo
     {
         public string Category_Code { get; set; }
         public string Category_Name { get; set; }

@@ -9,6 +9,7 @@ using PRINENOR.Modules.MembershopMobile.WebBase;
 namespace PRINENOR.Modules.MembershopMobile.gift
 {
     using PRINENOR.Utils;
+    using PRINENOR.BizComponents.CommonEntities.Enums;
     using System.Data;
     using PRINENOR.BizComponents.SystemBasic.Entities.Models;
     using PRINENOR.BizComponents.SystemBasic.DataInterface;
