@@ -10,7 +10,10 @@
 <body>
     <form id="Form1" runat="server">
         <prn:TextBox ID="txtChargeAmount" runat="server" />
-        <asp:RadioButtonList ID="rblPayments" runat="server" />
+        <asp:RadioButtonList ID="rblPayments" runat="server">
+            <asp:ListItem Value="zhifubao_WAP">支付宝</asp:ListItem>
+            <asp:ListItem Value="weixin_JSAPI">微信支付</asp:ListItem>
+        </asp:RadioButtonList>
         <asp:Button ID="btnNext" runat="server" OnClick="btnNext_Click" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
