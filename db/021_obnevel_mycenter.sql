@@ -11,7 +11,9 @@ UPDATE "va_System_Params" SET "ConfigValue" = '1' WHERE "ConfigKey" = 'MYCENTER_
 -- (MemberAccountGuard: MD5 of "MemberID|amount|key", upper-case hex).
 INSERT INTO "va_Member_BasicInfo" ("MemberID", "Member_Name", "Sex", "BirthDate", "MobileNo", "CardNo", "Level_Code",
     "Account_Balance", "Account_Points", "Create_Date", "Operate_Date", "Shop_Code", "Shop_Name", "Status", "Remark",
-    "AccountBalance_Verification_Code", "AccountPoints_Verification_Code")
+    "AccountBalance_Verification_Code", "AccountPoints_Verification_Code", "Got_MemberCard_Date", "Last_Charge_Date",
+    "Last_Consume_Date", "Last_Login_Date", "Membership_ExpirationDate")
   SELECT '10000001', '会员一', '男', '1900-01-01', '13800000001', '10000001', '01', 0, 0, now(), now(), '001', '总店', '1', '',
-    upper(md5('10000001|0.00|YOUR_MEMBER_ACCOUNT_VERIFICATION_KEY')), upper(md5('10000001|0|YOUR_MEMBER_ACCOUNT_VERIFICATION_KEY'))
+    upper(md5('10000001|0.00|YOUR_MEMBER_ACCOUNT_VERIFICATION_KEY')), upper(md5('10000001|0|YOUR_MEMBER_ACCOUNT_VERIFICATION_KEY')),
+    now(), '1900-01-01', '1900-01-01', '1900-01-01', '9999-12-31'
   WHERE NOT EXISTS (SELECT 1 FROM "va_Member_BasicInfo" WHERE "MemberID" = '10000001');
