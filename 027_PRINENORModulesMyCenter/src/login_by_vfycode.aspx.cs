@@ -225,6 +225,9 @@ namespace PRINENOR.Modules.MyCenter
                 }
 
                 string password = memberInfo.Password;
+                //无密码时，登录密码采用手机号后六位进行加密得到（同密码登录）
+                if (string.IsNullOrEmpty(password))
+                    password = SecurityHelper.Encrypt(userID.Length > 6 ? userID.Remove(0, userID.Length - 6) : string.Empty, CryptProvider.MD5);
 
                 if (memberInfo.Status == MemberStatus.Freezed.ToString("d"))
                 {
