@@ -82,7 +82,7 @@ namespace PRINENOR.Modules.MyCenter.Tests
         {
             string page = Site.Get(path);
             Func<string, string> hidden = id => WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Match(page, "id=\"" + id + "\"[^>]*value=\"([^\"]*)\"").Groups[1].Value);
-            return Site.Post(path + "?act=PageTo", new Dictionary<string, string> { { "pageIndex", "1" }, { "rdCnt", hidden("hfRdCnt") },
+            return Site.Post(path.Split('?')[0] + "?act=PageTo", new Dictionary<string, string> { { "pageIndex", "1" }, { "rdCnt", hidden("hfRdCnt") },
                 { "pageSize", hidden("hfPageSize") }, { "sqlCondition", hidden("hfSQLCondition") }, { "customArgs", hidden("hfCustomArgs") } });
         }
 

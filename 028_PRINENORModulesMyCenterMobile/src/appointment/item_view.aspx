@@ -8,6 +8,12 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <div class="item">
+            <h3 class="itemname"><%= itemInfo.Item_Name %></h3>
+            <div class="price"><%= itemInfo.Price.ToString("F2") %>/<%= itemInfo.Unit %></div>
+            <div class="desc"><%= itemInfo.Item_Desc %></div>
+            <a href="appointment_post.aspx?itemID=<%= itemInfo.RID %>">预约</a>
+        </div>
     </form>
 </body>
 </html>

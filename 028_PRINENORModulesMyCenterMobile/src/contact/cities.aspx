@@ -8,6 +8,10 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <% System.Collections.Generic.List<string> cities = new System.Collections.Generic.List<string>();
+           foreach (PRINENOR.BizComponents.SystemBasic.Entities.Models.ShopInfo s in shopList) { if (cities.Contains(s.City_Code)) continue; cities.Add(s.City_Code); %>
+        <div class="city"><a href="city_shops.aspx?cityCode=<%= s.City_Code %>"><%= s.City_Name %></a></div>
+        <% } %>
     </form>
 </body>
 </html>

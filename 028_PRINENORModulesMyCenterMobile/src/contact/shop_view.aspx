@@ -8,6 +8,12 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <div class="shop">
+            <h3 class="shopname"><%= shopInfo.Shop_Name %></h3>
+            <div class="address"><%= shopInfo.Province_Name %><%= shopInfo.City_Name %><%= shopInfo.District_Name %><%= shopInfo.Shop_Address %></div>
+            <div class="phone"><%= shopInfo.Shop_Phone %></div>
+            <div class="hours"><%= shopInfo.BusinessHours %></div>
+        </div>
     </form>
 </body>
 </html>
