@@ -8,9 +8,26 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpOrderItems" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+        <p><%= orderInfo == null ? "" : orderInfo.Order_No %> <%= orderInfo == null ? "" : orderInfo.Order_Costs.ToString("0") %>积分 <%= orderInfo == null ? "" : orderInfo.Order_Status %></p>
+        <p><%= orderInfo == null ? "" : orderInfo.Customer_Name + " " + orderInfo.Customer_Mobile + " " + orderInfo.Province_Name + orderInfo.City_Name + orderInfo.District_Name + orderInfo.Address %></p>
+        <asp:Repeater ID="rpOrderItems" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Price") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("Amount") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfKey" runat="server" />
-        <asp:DropDownList ID="ddlReason" runat="server" />
+        <asp:DropDownList ID="ddlReason" runat="server">
+            <asp:ListItem>不想要了</asp:ListItem>
+            <asp:ListItem>收货信息填写错误</asp:ListItem>
+            <asp:ListItem>其他原因</asp:ListItem>
+        </asp:DropDownList>
+        <input type="button" value="取消订单" onclick="orderAct('orderCancel')" /> <input type="button" value="确认收货" onclick="orderAct('orderTake')" />
+        <span id="actmsg"></span>
+        <script type="text/javascript">
+            function orderAct(a) {
+                var x = new XMLHttpRequest();
+                x.open('POST', pageName + '?act=' + a, true);
+                x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                x.onload = function () { document.getElementById('actmsg').innerHTML = x.responseText.indexOf('ok') == 0 ? '已提交' : x.responseText.replace(/^01\|/, ''); };
+                x.send('hfKey=' + document.getElementById('hfKey').value + '&reason=' + encodeURIComponent(document.getElementById('ddlReason').value));
+            }
+        </script>
     </form>
 </body>
 </html>

@@ -8,7 +8,18 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row" id="item<%# Eval("RID") %>"><%# Eval("Item_Name") %> <%# Eval("Price", "{0:0}") %>积分 × <%# Eval("Quantity", "{0:0}") %> = <%# Eval("Amount", "{0:0}") %>积分 <a href="javascript:cartAct('removeProduct', <%# Eval("RID") %>)">删除</a></div></ItemTemplate></asp:Repeater>
+        <div class="total">共 <%= productCount %> 件，<%= totalProductCosts.ToString("0") %> 积分</div>
+        <a href="settle.aspx">去结算</a>
+        <script type="text/javascript">
+            function cartAct(a, id) {
+                var x = new XMLHttpRequest();
+                x.open('POST', 'shoppingcart.aspx?act=' + a, true);
+                x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                x.onload = function () { if (x.responseText == 'ok') location.reload(); else alert(x.responseText); };
+                x.send('carItemID=' + id);
+            }
+        </script>
     </form>
 </body>
 </html>
