@@ -9,12 +9,16 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
-        <asp:DropDownList ID="ddlAddrList" runat="server" />
-        <prn:TextBox ID="txtName" runat="server" />
-        <prn:TextBox ID="txtMobileNo" runat="server" />
-        <prn:TextBox ID="txtPhone" runat="server" />
-        <prn:TextBox ID="txtAddress" runat="server" />
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Eval("Item_Name") %> <%# Eval("Price", "{0:0}") %>积分 × <%# Eval("Quantity", "{0:0}") %> = <%# Eval("Amount", "{0:0}") %>积分</div></ItemTemplate></asp:Repeater>
+        <div class="total">合计：<%= orderPrepayInfo == null ? "" : orderPrepayInfo.OrderCharges.ToString("0") %> 积分</div>
+        <asp:DropDownList ID="ddlAddrList" runat="server" /><br />
+        收货人：<prn:TextBox ID="txtName" runat="server" /><br />
+        手机：<prn:TextBox ID="txtMobileNo" runat="server" /><br />
+        电话：<prn:TextBox ID="txtPhone" runat="server" /><br />
+        地区：<select name="province1"><option value="">省份</option><option value="110000|北京市">北京市</option><option value="310000|上海市">上海市</option><option value="440000|广东省">广东省</option></select>
+        <select name="city1"><option value="">城市</option><option value="110100|北京市">北京市</option><option value="310100|上海市">上海市</option><option value="440100|广州市">广州市</option></select>
+        <select name="zone1"><option value="">区/县</option><option value="110101|东城区">东城区</option><option value="310101|黄浦区">黄浦区</option><option value="440103|荔湾区">荔湾区</option></select><br />
+        详细地址：<prn:TextBox ID="txtAddress" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
         <input type="button" value="提交" onclick="postAct('save')" />
@@ -30,7 +34,7 @@
                 var x = new XMLHttpRequest();
                 x.open('POST', pageName + '?act=' + a + location.search.replace('?', '&'), true);
                 x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-                x.onload = function () { document.getElementById('actmsg').innerHTML = x.responseText.indexOf('ok') == 0 ? '已提交' : x.responseText.replace(/^01\|/, ''); };
+                x.onload = function () { if (x.responseText.indexOf('ok') == 0) location.href = 'settle_suc.aspx?orderID=' + x.responseText.split('|')[1]; else document.getElementById('actmsg').innerHTML = x.responseText.replace(/^01\|/, ''); };
                 x.send(d.join('&'));
             }
             function keyAct() { var k = document.getElementById('hfKey'); return k && k.value ? 'update' : 'add'; }

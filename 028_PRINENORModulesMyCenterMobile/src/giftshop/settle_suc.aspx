@@ -8,6 +8,8 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <h3>礼品兑换订单已提交</h3>
+        <a href="/mycenter/mobile/mainbiz/giftshop/myorder_list.aspx">我的兑换订单</a> <a href="/mycenter/mobile/mainbiz/giftshop/gift_list.aspx">继续兑换</a>
     </form>
 </body>
 </html>
