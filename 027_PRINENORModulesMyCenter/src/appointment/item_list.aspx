@@ -9,7 +9,7 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <asp:Repeater ID="rpMain" runat="server" OnItemDataBound="rpMain_ItemDataBound"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div><asp:Label ID="lblNodata" runat="server" /><asp:Repeater ID="rpItems" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server" OnItemDataBound="rpMain_ItemDataBound"><ItemTemplate><h3><%# Eval("Category_Name") %></h3><asp:Label ID="lblNodata" runat="server" /><asp:Repeater ID="rpItems" runat="server"><ItemTemplate><div class="row"><a href="item_view.aspx?itemID=<%# Eval("RID") %>"><%# Eval("Item_Name") %></a> <%# Eval("Price", "{0:F2}") %>/<%# Eval("Unit") %></div></ItemTemplate></asp:Repeater></ItemTemplate></asp:Repeater>
         <asp:Label ID="lblHidden" runat="server" />
     </form>
 </body>
