@@ -18,7 +18,7 @@
         <prn:TextBox ID="txtBeginDate" runat="server" />
         <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server" OnItemDataBound="rpMain_ItemDataBound"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div><asp:Repeater ID="rpItems" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server" OnItemDataBound="rpMain_ItemDataBound"><ItemTemplate><div class="row"><a href="order_view.aspx?orderID=<%# Eval("RID") %>"><%# Eval("Order_No") %></a> <%# Eval("Create_Date", "{0:yyyy-MM-dd HH:mm}") %> <%# Eval("Order_Costs", "{0:0}") %>积分 <%# PRINENOR.Modules.Membershop.Core.Enums.GiftShop.OrderStatusConverter.Convert_Value_ToText(Eval("Order_Status").ToString()) %> <a href="javascript:act('CX', <%# Eval("RID") %>)">取消</a></div><asp:Repeater ID="rpItems" runat="server"><ItemTemplate><div class="row"><%# Eval("Item_Name") %> × <%# Eval("Quantity", "{0:0}") %></div></ItemTemplate></asp:Repeater></ItemTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="list"></div>
         <script type="text/javascript">

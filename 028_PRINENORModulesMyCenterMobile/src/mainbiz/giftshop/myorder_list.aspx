@@ -9,7 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server" OnItemDataBound="rpMain_ItemDataBound"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div><asp:Repeater ID="rpItems" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server" OnItemDataBound="rpMain_ItemDataBound"><ItemTemplate><div class="row"><a href="/mycenter/mobile/giftshop/order_view.aspx?orderID=<%# Eval("RID") %>"><%# Eval("Order_No") %></a> <%# Eval("Create_Date", "{0:yyyy-MM-dd HH:mm}") %> <%# Eval("Order_Costs", "{0:0}") %>积分 <%# PRINENOR.Modules.Membershop.Core.Enums.GiftShop.OrderStatusConverter.Convert_Value_ToText(Eval("Order_Status").ToString()) %></div><asp:Repeater ID="rpItems" runat="server"><ItemTemplate><div class="row"><%# Eval("Item_Name") %> × <%# Eval("Quantity", "{0:0}") %></div></ItemTemplate></asp:Repeater></ItemTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />
