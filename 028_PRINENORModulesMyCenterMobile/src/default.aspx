@@ -11,7 +11,7 @@
         <div class="memberinfo">
             <span class="membername"><%= memberInfo.MemberName %></span>
             <span class="level"><%= memberLevelName %></span>
-            余额：<span class="balance"><%= memberInfo.Account_Balance.ToString("F2") %></span>
+            余额：<span class="balance"><%= memberInfo.Account_Balance.ToString("F2") %></span> <a href="/mycenter/mobile/account/wallet_charge.aspx">在线充值</a>
             积分：<span class="points"><%= memberInfo.Account_Points %></span>
         </div>
         <div class="nav">
