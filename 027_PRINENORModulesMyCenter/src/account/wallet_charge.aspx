@@ -9,12 +9,13 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtChargeAmount" runat="server" />
+        充值金额：<prn:TextBox ID="txtChargeAmount" runat="server" /> 元<br />
+        支付方式：
         <asp:RadioButtonList ID="rblPayments" runat="server">
             <asp:ListItem Value="zhifubao_PC">支付宝</asp:ListItem>
             <asp:ListItem Value="weixin_NATIVE">微信扫码支付</asp:ListItem>
         </asp:RadioButtonList>
-        <asp:Button ID="btnCharge" runat="server" OnClick="btnCharge_Click" />
+        <asp:Button ID="btnCharge" runat="server" Text="充值" OnClick="btnCharge_Click" />
         <asp:Label ID="lblErrorInfo" runat="server" />
     </form>
 </body>

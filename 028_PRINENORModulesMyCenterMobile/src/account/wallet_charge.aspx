@@ -9,12 +9,13 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtChargeAmount" runat="server" />
+        充值金额：<prn:TextBox ID="txtChargeAmount" runat="server" /> 元<br />
+        支付方式：
         <asp:RadioButtonList ID="rblPayments" runat="server">
             <asp:ListItem Value="zhifubao_WAP">支付宝</asp:ListItem>
             <asp:ListItem Value="weixin_JSAPI">微信支付</asp:ListItem>
         </asp:RadioButtonList>
-        <asp:Button ID="btnNext" runat="server" OnClick="btnNext_Click" />
+        <asp:Button ID="btnNext" runat="server" Text="下一步" OnClick="btnNext_Click" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
