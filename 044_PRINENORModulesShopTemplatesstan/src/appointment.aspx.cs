@@ -5,11 +5,12 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Shop.Templates.standard.ClassLibrary;
+using BasePage = PRINENOR.Modules.Shop.Templates.standard.ClassLibrary.BasePage;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.Utils;
 using PRINENOR.BizComponents.CommonEntities.Enums;
-using PRINENOR.BizComponents.Biz.Entities.Models;
+using PRINENOR.Modules.Membershop.Core.Models.Appointment;
 using PRINENOR.Modules.MobileVerify;
 using PRINENOR.Modules.Membershop.API;
 
@@ -163,12 +164,12 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                 }
                 serviceAppointment.PayAmount = 0.0M;
                 serviceAppointment.Order_Date = DateTime.Now;
-                serviceAppointment.OrderMan_Type = ((int)BasicData.OperatorType.会员).ToString("d");
+                serviceAppointment.OrderMan_Type = ((int)PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member).ToString("d");
                 serviceAppointment.Customer_Remark = Server.HtmlEncode(Request.Form[txtCustomerRemark.ClientID.Replace("_", "$")]);
                 serviceAppointment.Confirm_Operator_Code = String.Empty;
                 serviceAppointment.Confirm_Operator_Name = String.Empty;
                 serviceAppointment.Is_PromiseKeeped = "0";
-                serviceAppointment.Status = ((int)PRINENOR.BizComponents.Biz.Entities.Enums.ServiceAppointment.AppointmentStatus.新订单).ToString("d");
+                serviceAppointment.Status = ((int)PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointment.AppointmentStatus.NewAppointment).ToString("d");
                 serviceAppointment.Cx_Date = DateHelper.NULL_DATE;
                 serviceAppointment.Cx_Operator_Code = String.Empty;
                 serviceAppointment.Cx_Operator_Name = String.Empty;

@@ -5,6 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Shop.Templates.standard.ClassLibrary;
+using BasePage = PRINENOR.Modules.Shop.Templates.standard.ClassLibrary.BasePage;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.BizComponents.SystemBasic.Entities.Models;
@@ -58,7 +59,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                 return;
             }
 
-            this.shopList = PRINENOR.BizComponents.SystemBasic.DataInterface.Shop.GetList("Status='" + (int)DictDataStatus.启用 + "'", "City_InputCode ASC");
+            this.shopList = PRINENOR.BizComponents.SystemBasic.DataInterface.Shop.GetList("Status='" + (int)DictDataStatus.Enabled + "'", "City_InputCode ASC");
         }
     }
 }

@@ -6,6 +6,7 @@ using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.BizComponents.SystemBasic.DataInterface;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Shop.Templates.standard.ClassLibrary;
+using BasePage = PRINENOR.Modules.Shop.Templates.standard.ClassLibrary.BasePage;
 
 namespace PRINENOR.Modules.Shop.Templates.standard
 {
@@ -15,7 +16,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
         {
             string cityCode = context.GetStringFromQueryString("cityCode");
             cityCode = (cityCode ?? String.Empty).Replace("'", "''");
-            System.Data.DataTable dataTable = PRINENOR.BizComponents.SystemBasic.DataInterface.Shop.GetDataList("Status='" + (int)DictDataStatus.启用 + "' AND City_Code='" + cityCode + "'", "Shop_Code ASC");
+            System.Data.DataTable dataTable = PRINENOR.BizComponents.SystemBasic.DataInterface.Shop.GetDataList("Status='" + (int)DictDataStatus.Enabled + "' AND City_Code='" + cityCode + "'", "Shop_Code ASC");
 
             this.rpMain.DataSource = dataTable;
             this.rpMain.DataBind();

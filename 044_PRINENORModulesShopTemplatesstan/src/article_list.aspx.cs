@@ -6,7 +6,7 @@ using System.Web.UI.HtmlControls;
 using System.Data;
 
 using PRINENOR.Controls.Pager;
-using PRINENOR.Modules.Shop.Core.Business.CM;
+using PRINENOR.Modules.Portal.Core.Business.CM;
 using PRINENOR.Modules.Shop.Templates.standard.ClassLibrary;
 using PRINENOR.Utils;
 

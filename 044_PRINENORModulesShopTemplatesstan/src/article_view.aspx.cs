@@ -4,8 +4,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.WebBase;
 using PRINENOR.Modules.Shop.Templates.standard.ClassLibrary;
-using PRINENOR.Modules.Shop.Core.Business.CM;
-using PRINENOR.Modules.Shop.Core.Models.CM;
+using PRINENOR.Modules.Portal.Core.Business.CM;
+using PRINENOR.Modules.Portal.Core.Models.CM;
+using BasePage = PRINENOR.Modules.Shop.Templates.standard.ClassLibrary.BasePage;
 
 namespace PRINENOR.Modules.Shop.Templates.standard
 {

@@ -2,6 +2,10 @@
 <%@ Register TagPrefix="uc" TagName="ProductCategory_TopX_List" Src="usercontrols/library/ControlBase/ProductCategory_TopX_List.ascx" %>
 <%@ Register TagPrefix="uc" TagName="Product_TopX_List" Src="usercontrols/library/ControlBase/Product_TopX_List.ascx" %>
 <%@ Register TagPrefix="uc" TagName="Product_HotKeywords" Src="usercontrols/library/ControlBase/Product_HotKeywords.ascx" %>
+<%@ Register TagPrefix="uc" TagName="Current_MemberInfo" Src="usercontrols/library/ControlBase/Current_MemberInfo.ascx" %>
+<%@ Register TagPrefix="uc" TagName="Flashsale_Activity_TopX_List" Src="usercontrols/library/ControlBase/Flashsale_Activity_TopX_List.ascx" %>
+<%@ Register TagPrefix="uc" TagName="Article_TopX_List" Src="usercontrols/library/ControlBase/Article_TopX_List.ascx" %>
+<%@ Register TagPrefix="uc" TagName="Friendlink_TopX_List" Src="usercontrols/library/ControlBase/Friendlink_TopX_List.ascx" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
@@ -11,7 +15,8 @@
 <body>
     <form id="form1" runat="server">
     <div class="header">
-        <a href="default.aspx">首页</a> | <a href="shops.aspx">门店</a> | <a href="shoppingcart.aspx">购物车</a> | <a href="member_login.aspx">登录</a>
+        <a href="default.aspx">首页</a> | <a href="shops.aspx">门店</a> | <a href="shoppingcart.aspx">购物车</a> | <a href="flashsale.aspx">限时抢购</a> | <a href="appointment_select_city.aspx">预约</a> | <a href="article_list.aspx">资讯</a> | <a href="help.aspx">帮助中心</a>
+        <uc:Current_MemberInfo ID="current_memberinfo1" runat="server" />
         <input type="text" id="keywords" /> <a href="javascript:location.href='product_searchtrans.aspx?keywords='+encodeURIComponent(document.getElementById('keywords').value);">搜索</a>
         <uc:Product_HotKeywords ID="product_hotkeywords1" runat="server" />
     </div>
@@ -20,6 +25,15 @@
     </div>
     <div class="products">
         <uc:Product_TopX_List ID="product_topx_list1" runat="server" />
+    </div>
+    <div class="flashsales">
+        <uc:Flashsale_Activity_TopX_List ID="flashsale_activity_topx_list1" runat="server" Activity_Type="1" />
+    </div>
+    <div class="articles">
+        <uc:Article_TopX_List ID="article_topx_list1" runat="server" />
+    </div>
+    <div class="friendlinks">
+        <uc:Friendlink_TopX_List ID="friendlink_topx_list1" runat="server" />
     </div>
     </form>
 </body>

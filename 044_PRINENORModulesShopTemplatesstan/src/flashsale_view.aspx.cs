@@ -6,17 +6,10 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using PRINENOR.Modules.Shop.Core.Business.Commodity;
-using PRINENOR.Modules.Shop.Core.Business.Member;
 using PRINENOR.Modules.Shop.Core.Business.Operation;
 using PRINENOR.Modules.Shop.Core.Models.Commodity;
 using PRINENOR.FX.Core;
 using PRINENOR.Modules.Shop.Templates.standard.ClassLibrary;
-using PRINENOR.Modules.Shop.Core.Models.Common;
-using PRINENOR.Modules.Shop.Core.Business.Common;
-using PRINENOR.Modules.Shop.Templates.standard.ClassLibrary.FreeShipping;
-using PRINENOR.Modules.Shop.Core.Models.VAMember;
-using PRINENOR.Modules.Shop.Core.Business.VAMember;
-using PRINENOR.Modules.Shop.Templates.standard.ClassLibrary.BasePages;
 using PRINENOR.Modules.Shop.Core.Business.Operation.Flashsale;
 using PRINENOR.Modules.Shop.Core.Models.Operation.Flashsale;
 

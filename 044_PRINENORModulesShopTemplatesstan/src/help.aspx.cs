@@ -4,7 +4,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using PRINENOR.FX.WebBase;
-using PRINENOR.Modules.Shop.Core.Business.CMS;
+using PRINENOR.Modules.Portal.Core.Business.CM;
 
 namespace PRINENOR.Modules.Shop.Templates.standard
 {

@@ -275,7 +275,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
             string levelCode = null;
             string encryptPassword = null;
 
-            DataTable dtb = MemberLevelDict.GetDataList("Is_Default='" + YesNo.是.ToString("d") + "'", "Level_Value ASC");
+            DataTable dtb = MemberLevelDict.GetDataList("Is_Default='" + YesNo.Yes.ToString("d") + "'", "Level_Value ASC");
             if (dtb == null || dtb.Rows.Count == 0)
             {
                 errorInfo = "01|系统未设置默认会员级别，请设置后再进行登记!";
@@ -318,8 +318,8 @@ namespace PRINENOR.Modules.Shop.Templates.standard
             record.Salesman_Name = string.Empty;
             record.Shop_Code = string.Empty;
             record.Shop_Name = string.Empty;
-            record.Create_Type = PRINENOR.BizComponents.Member.Entities.Enums.Member.CreateType.WebReg.ToString("d");
-            record.Got_MemberCard_Flag = PRINENOR.BizComponents.Member.Entities.Enums.Member.GotCardFlag.未领取.ToString("d");
+            record.Create_Type = PRINENOR.BizComponents.Member.Entities.Enums.Member.CreateType.CreateOnPortal.ToString("d");
+            record.Got_MemberCard_Flag = PRINENOR.BizComponents.Member.Entities.Enums.Member.GotCardFlag.No.ToString("d");
             record.Got_MemberCard_Date = DateHelper.NULL_DATE;
             record.ReleaseCard_Operator_Code = string.Empty;
             record.ReleaseCard_Operator_Name = string.Empty;
@@ -331,7 +331,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
             record.Remark = string.Empty;
             record.AccountBalance_Verification_Code = string.Empty;
             record.AccountPoints_Verification_Code = string.Empty;
-            record.Status = MemberStatus.正常.ToString("d");
+            record.Status = MemberStatus.Normal.ToString("d");
             record.Total_Charge_Amount = 0.0m;
             record.Total_Withdraw_Amount = 0.0m;
             record.Total_Consume_Amount = 0.0m;

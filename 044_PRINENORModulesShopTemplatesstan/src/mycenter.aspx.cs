@@ -11,7 +11,6 @@ using PRINENOR.Modules.Shop.Core.Enums;
 using PRINENOR.Modules.Shop.Core.Models;
 using PRINENOR.Modules.Shop.Core.Models.Commodity;
 using PRINENOR.Utils;
-using PRINENOR.Modules.Shop.Templates.standard.ClassLibrary.Controls;
 namespace PRINENOR.Modules.Shop.Templates.standard
 {
     public class mycenter : PRINENOR.Modules.Shop.Templates.standard.ClassLibrary.BasePage_Member

@@ -7,7 +7,7 @@ namespace PRINENOR.Modules.Portal.Core.Business
     /// <summary>
     /// 门户单表业务的公共部分：查询、分页、计数、排序号、状态，及增删改（失败原因经 errorInfo 返回）
     /// </summary>
-    public class BizBase<T, D> where T : class, new() where D : TableDAO<T>, new()
+    public partial class BizBase<T, D> where T : class, new() where D : TableDAO<T>, new()
     {
         protected D dal = new D();
 

@@ -10,7 +10,7 @@ namespace PRINENOR.Modules.Portal.Core.DataAccess
     /// <summary>
     /// 单表数据访问的公共实现：实体的简单属性即表的列（按属性名）
     /// </summary>
-    public class TableDAO<T> : DAOBase where T : class, new()
+    public partial class TableDAO<T> : DAOBase where T : class, new()
     {
         protected string TableName;
         protected string KeyField;

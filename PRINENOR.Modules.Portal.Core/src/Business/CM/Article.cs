@@ -6,7 +6,7 @@ namespace PRINENOR.Modules.Portal.Core.Business.CM
     /// <summary>
     /// 文章：图片存于文章图片目录的 s、m、l 下，附件存于附件目录（以 http:// 开头的为外部地址，不在本站）
     /// </summary>
-    public class Article : BizBase<ArticleInfo, DataAccess.CM.Article>
+    public partial class Article : BizBase<ArticleInfo, DataAccess.CM.Article>
     {
         /// <summary>
         /// 删除文章及其图片、附件

@@ -5,7 +5,7 @@ namespace PRINENOR.Modules.Portal.Core.DataAccess.CM
     /// <summary>
     /// 文章（表 va_Portal_CM_Article）
     /// </summary>
-    public class Article : TableDAO<ArticleInfo>
+    public partial class Article : TableDAO<ArticleInfo>
     {
         public Article() : base("CM_Article", "Article_ID", "Title")
         {

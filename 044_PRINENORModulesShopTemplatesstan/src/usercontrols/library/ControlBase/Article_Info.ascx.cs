@@ -2,8 +2,8 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using PRINENOR.Modules.Shop.Core.Business.CM;
-using PRINENOR.Modules.Shop.Core.Models.CM;
+using PRINENOR.Modules.Portal.Core.Business.CM;
+using PRINENOR.Modules.Portal.Core.Models.CM;
 
 namespace PRINENOR.Modules.Shop.Templates.standard.usercontrols.library.ControlBase
 {

@@ -3,8 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-using PRINENOR.Modules.Shop.Core.Business.AccountSafe;
-using PRINENOR.Modules.Shop.Core.Models.AccountSafe;
 
 using PRINENOR.BizComponents.Member.Entities.Models;
 

@@ -5,7 +5,7 @@ using System.Web.UI.WebControls;
 using System.Data;
 
 using PRINENOR.Modules.Shop.Core.Business.Operation.Flashsale;
-using PRINENOR.Modules.Shop.Core.Models.Operation.FlashSale;
+using PRINENOR.Modules.Shop.Core.Models.Operation.Flashsale;
 
 namespace PRINENOR.Modules.Shop.Templates.standard.usercontrols.library.ControlBase
 {

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Shop.Templates.standard.usercontrols.library.ControlBase.Current_MemberInfo" CodeBehind="Current_MemberInfo.ascx.cs" %>
+<% if (MemberInfo != null) { %><span class="member">您好，<%= string.IsNullOrEmpty(MemberName) ? MemberID : MemberName %></span> <a href="mycenter.aspx">会员中心</a> | <a href="member_logout.aspx">退出</a><% } else { %><a href="member_login.aspx">登录</a> | <a href="member_reg.aspx">注册</a><% } %>
