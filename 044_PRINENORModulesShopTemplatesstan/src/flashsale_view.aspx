@@ -3,13 +3,13 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title><%= activityInfo.Activity_Name %></title>
+    <title>限时抢购</title>
 </head>
 <body>
     <form id="form1" runat="server">
         <div id="divNote" runat="server" class="note"></div>
         <div id="divMain" runat="server">
-            <h1 class="activityName"><%= activityInfo.Activity_Name %></h1>
+            <h1 class="activityName"><%= string.IsNullOrEmpty(activityInfo.Activity_Name) ? productInfo.Product_Name : activityInfo.Activity_Name %></h1>
             <div>抢购价：<span class="price">￥<%= activityInfo.Price.ToString("F2") %></span> 原价：￥<%= productInfo.Price.ToString("F2") %></div>
             <div>抢购时间：<%= activityInfo.Activity_Begin_Date.ToString("yyyy-MM-dd HH:mm") %> - <%= activityInfo.Activity_End_Date.ToString("yyyy-MM-dd HH:mm") %></div>
             <div>限量：<%= activityInfo.Total_Quantity %> 每人限购：<%= activityInfo.Limit_Quantity %> 已抢：<%= activityInfo.Ordered_Quantity %></div>
@@ -21,8 +21,11 @@
         </div>
     </form>
     <% if (divMain.Visible) { %>
-    <form id="formSettle" method="get" action="flashsale_settle.aspx">
-        <input type="hidden" name="activityID" value="<%= activityInfo.Activity_ID %>" />
+    <form id="formSettle" method="post" action="flashsale_settle.aspx?activityID=<%= activityInfo.Activity_ID %>"
+        onsubmit="this.action='flashsale_settle.aspx?activityID=<%= activityInfo.Activity_ID %>&quantity='+encodeURIComponent(this.quantity.value);">
+        <% if (productInfo.Is_Has_SKU == "1") { %>
+        规格：<select name="SKUID"><% foreach (var sku in productInfo.SKUList) { %><option value="<%= sku.SKU_ID %>"><%= sku.SKU_Content %></option><% } %></select>
+        <% } %>
         数量：<input type="text" name="quantity" value="1" size="4" />
         <input type="submit" value="立即抢购" />
     </form>

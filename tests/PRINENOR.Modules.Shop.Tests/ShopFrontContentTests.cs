@@ -126,10 +126,11 @@ namespace PRINENOR.Modules.Shop.Tests
             Assert.Contains("该活动不存在或已经删除！", visitor.Get("/shop/flashsale_view.aspx?activityID=999999"));
 
             string name = "批发九五折" + tag;
-            Assert.Equal("ok", admin.Post("/shop/admin/operation/promotion_activity_edit_05.aspx?act=add", Form("hfActivityType", "05", "txtActivityName", name,
+            string added = admin.Post("/shop/admin/operation/promotion_activity_edit_05.aspx?act=add", Form("hfActivityType", "05", "txtActivityName", name,
                 "txtActivityBeginDate", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm"), "txtActivityEndDate", DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm"),
-                "txtActivityDesc", "", "rblActivityStatus", "1", "txtQuantity", "500", "txtDiscount", "9.5")));
-            string id = Regex.Match(Callback(admin, "/shop/admin/operation/promotion_activity_editlist.aspx"), @"activityID=(\d+)"">" + name).Groups[1].Value;
+                "txtActivityDesc", "", "rblActivityStatus", "1", "txtQuantity", "500", "txtDiscount", "9.5"));
+            Assert.StartsWith("ok|", added);
+            string id = added.Substring(3);
             string promotion = visitor.Get("/shop/activity_view.aspx?activityID=" + id);
             Assert.Contains(name, promotion);
             Assert.Contains("批发打折", promotion);
