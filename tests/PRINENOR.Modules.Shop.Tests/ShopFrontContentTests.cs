@@ -159,7 +159,12 @@ namespace PRINENOR.Modules.Shop.Tests
             booking["txtMobileVerificationCode"] = code == "000000" ? "111111" : "000000";
             Assert.Equal("01|手机验证码无效！", visitor.Post("/shop/appointment.aspx?act=save", booking));
             booking["txtMobileVerificationCode"] = code;
+            booking["txtAppointmentDate"] = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
+            Assert.Equal("01|预约日期不能小于当前日期!", visitor.Post("/shop/appointment.aspx?act=save", booking));
+            booking["txtAppointmentDate"] = DateTime.Today.AddDays(3).ToString("yyyy-MM-dd");
             Assert.Equal("ok", visitor.Post("/shop/appointment.aspx?act=save", booking));
+            // the same number on the same day: 024's booking refuses it, the page answers no "ok"
+            Assert.NotEqual("ok", visitor.Post("/shop/appointment.aspx?act=save", booking));
             Assert.Contains(mobile, Callback(admin, "/modules/membershop/appointment/service_appointment_editlist.aspx"));
         }
     }
