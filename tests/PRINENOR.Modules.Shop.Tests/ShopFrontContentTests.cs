@@ -72,6 +72,8 @@ namespace PRINENOR.Modules.Shop.Tests
             Assert.Contains("先加入购物车" + tag, visitor.Get("/shop/article_view.aspx?articleID=" + id));
             Assert.Equal("参数[articleID]的值无效！", visitor.Get("/shop/article_view.aspx"));
 
+            visitor.Get("/shop/help.aspx?parentID=0");
+            Assert.Contains("/shop/help.aspx?parentID=0&articleID=", visitor.Location);
             string help = visitor.Get("/shop/help.aspx?parentID=0&articleID=" + id);
             Assert.Contains("<dt>购物指南" + tag + "</dt>", help);
             Assert.Contains("先加入购物车" + tag, help);

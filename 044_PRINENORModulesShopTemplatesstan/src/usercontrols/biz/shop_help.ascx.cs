@@ -96,7 +96,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard.usercontrols.biz
                         articleID = Convert.ToInt32(dtbArticleAll.Rows[0]["Article_ID"]);
                         // Passing true ends the response, so nothing after this line runs for this
                         // request.
-                        Response.Redirect(Request.CurrentExecutionFilePath + "?articleID=" + articleID.ToString(), true);
+                        Response.Redirect(Request.CurrentExecutionFilePath + "?parentID=" + ParentID.ToString() + "&articleID=" + articleID.ToString(), true);
                     }
                 }
             }
