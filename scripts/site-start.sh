@@ -27,6 +27,8 @@ done
 # each part's views are served at the URL its callers use
 grep -vE '^\s*(#|$)' "$ROOT/scripts/site-map.txt" | while read -r url src; do
   mkdir -p "$(dirname "$SITE/$url")"
+  # a shop template switch (043 basic/sitetemplate_change) leaves a real copy where a folder's link was
+  if [ -d "$SITE/$url" ] && [ ! -L "$SITE/$url" ]; then rm -rf "$SITE/$url"; fi
   ln -sfnT "$ROOT/$src" "$SITE/$url"
 done
 # folders the portal and shop admins write their templates, pictures and include files into

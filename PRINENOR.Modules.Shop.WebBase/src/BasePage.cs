@@ -8,7 +8,7 @@ namespace PRINENOR.Modules.Shop.WebBase
     /// 商城后台页面基类：操作员登录与权限（BasePage_Admin），并缓存商城配置（ShopConfig）。
     /// 商城配置缓存在 "SHOP_BIZCONFIG"，与模板页基类共用，随框架的 "SYSTEM_BIZCONFIG" 一起失效。
     /// </summary>
-    public class BasePage : BasePage_Admin
+    public class BasePage : PRINENOR.FX.WebBase.BasePage_Admin
     {
         private PRINENOR.Modules.Shop.Core.Config.SystemConfig _ShopConfig;
         /// <summary>

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls;
 using PRINENOR.Utils;
 using PRINENOR.Controls;
 using PRINENOR.Modules.Payonline.Core.Enums.Payment;
-using PRINENOR.Modules.Shop.Core.Config.SystemConfig;
+using static PRINENOR.Modules.Shop.Core.Config.SystemConfig;
 using PRINENOR.Modules.Shop.Core.Enums.GlobalShopsite;
 using PRINENOR.Modules.Shop.WebBase;
 

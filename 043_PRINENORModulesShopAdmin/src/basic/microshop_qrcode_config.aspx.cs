@@ -6,7 +6,7 @@ using System.Threading;
 //
 using PRINENOR.Controls;
 using PRINENOR.FX.Log;
-using PRINENOR.Modules.Shop.Core.Config.SystemConfig;
+using static PRINENOR.Modules.Shop.Core.Config.SystemConfig;
 using PRINENOR.Modules.Shop.Core.Enums.GlobalShopsite;
 using PRINENOR.Modules.Shop.WebBase;
 using PRINENOR.Utils;

@@ -67,7 +67,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
             string serverFilePath = "";
             try
             {
-                string folder = ResourceConfig.GetDataImportResourcePhyRootFolder();
+                string folder = PRINENOR.FX.Core.Config.ResourceConfig.GetDataImportResourcePhyRootFolder();
                 if(!Directory.Exists(folder))
                 {
                     Directory.CreateDirectory(folder);

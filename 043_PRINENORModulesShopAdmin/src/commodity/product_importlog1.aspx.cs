@@ -16,7 +16,7 @@ using PRINENOR.Modules.Shop.Core.Models.Commodity;
 
 namespace PRINENOR.Modules.Shop.Admin.commodity
 {
-    public partial class product_importlog1 : BasePage_Admin
+    public partial class product_importlog1 : PRINENOR.Modules.Shop.WebBase.BasePage_Admin
     { 
         /// <summary>
         /// Binds the log stored under SHOP_PRODUCT_IMPORTLOG1 on the first load only. With nothing

@@ -16,7 +16,7 @@ using PRINENOR.Modules.Shop.Core.Models.Commodity;
 
 namespace PRINENOR.Modules.Shop.Admin.commodity
 {
-    public partial class product_importlog2 : BasePage_Admin
+    public partial class product_importlog2 : PRINENOR.Modules.Shop.WebBase.BasePage_Admin
     { 
         /// <summary>
         /// Binds the log that product_import2 stores under SHOP_PRODUCT_IMPORTLOG2 on the first

@@ -10,7 +10,7 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <a href="producttag_edit.aspx">添加标签</a>
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><a href="producttag_edit.aspx?tagID=<%# Eval("Tag_ID") %>"><%# Eval("Tag_Name") %></a></td><td><a href="javascript:doCallBack('Del|<%# Eval("Tag_ID") %>$|1')">删除</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><a href="producttag_edit.aspx?tagID=<%# Eval("Tag_ID") %>"><%# Eval("Tag_Name") %></a></td><td><a href="producttag_takeproducts.aspx?tagID=<%# Eval("Tag_ID") %>">商品</a></td><td><a href="producttag_takeproducts.aspx?tagID=<%# Eval("Tag_ID") %>">商品</a></td><td><a href="javascript:doCallBack('Del|<%# Eval("Tag_ID") %>$|1')">删除</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <div id="divMainData"></div>
         <script type="text/javascript">
             function receiveServerResult(result) {

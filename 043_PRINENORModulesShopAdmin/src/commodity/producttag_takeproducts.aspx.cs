@@ -230,7 +230,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
 				int alertCnt = 0;
 				int alertErrorCnt = 0;
 
-				int userID = EmployeeID;
+				string userID = EmployeeID;
 				string employeeName = EmployeeName;
 				DateTime dtNow = DateTime.Now;
 

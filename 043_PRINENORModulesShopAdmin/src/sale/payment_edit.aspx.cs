@@ -114,7 +114,7 @@ namespace PRINENOR.Modules.Shop.Admin.sale
 
         public void LoadPayTypes()
         {
-            string condition = "Status='" + PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Available.ToString("d") + "' AND (PayType_Code='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.AccountBalance.ToString("d") + "' OR PayType_Code='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.OnlinePayment.ToString("d") + "' OR Payment_Interface_ID<>'')";
+            string condition = "Status='" + PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Enabled.ToString("d") + "' AND (PayType_Code='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet.ToString("d") + "' OR PayType_Code='" + PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.OnlinePayment.ToString("d") + "' OR Payment_Interface_ID<>'')";
             DataTable dt = PRINENOR.BizComponents.SystemBasic.DataInterface.Payment.GetDataList(condition, "Cast(PayType_Code as Int) ASC");
             ddlPayTypes.DataSource = dt;
             ddlPayTypes.DataTextField = "PayType_Name";

@@ -60,7 +60,7 @@ namespace PRINENOR.Modules.Shop.Admin.sale
                 this.IfSearch = false;
                 this.SqlCondition = "1>0";
                 string keywords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
-                if (!string.IsNullOrEmpty(keywords)) { this.SqlCondition = this.SqlCondition + " AND Payment_Name LIKE '%" + keywords.Replace("'", "''") + "%'"; this.txtKeyWords.Text = keywords; this.IfSearch = true; }
+                if (!string.IsNullOrEmpty(keywords)) { this.SqlCondition = this.SqlCondition + " AND PayType_Name LIKE '%" + keywords.Replace("'", "''") + "%'"; this.txtKeyWords.Text = keywords; this.IfSearch = true; }
                 this.RdCnt = this.payment.GetDataListCnt(this.SqlCondition);
             }
         }

@@ -14,6 +14,8 @@ namespace PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment
 		Weixin_Offline = 8,
 		Voucher = 10,
 		Point = 20,
+		/// <summary>在线支付（不限支付接口；商城的支付方式可选它）</summary>
+		OnlinePayment = 29,
 		Zhifubao_Online = 30,
 		Zhifubao_Online_WAP = 31,
 		Zhifubao_F2FTM = 32,

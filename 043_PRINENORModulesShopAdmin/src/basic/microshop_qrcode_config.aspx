@@ -1,0 +1,20 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Shop.Admin.basic.microshop_qrcode_config"
+    CodeBehind="microshop_qrcode_config.aspx.cs" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title></title>
+</head>
+<body>
+    <form id="Form1" runat="server" enctype="multipart/form-data">
+        <asp:Label ID="lblFormTitle" runat="server" Text="微商城二维码" />
+        <% if (!string.IsNullOrEmpty(ShopConfig.BizConfigInfo.MicroShop_QRCode_Image)) { %>
+        <div><img src="/shop/images/<%= ShopConfig.BizConfigInfo.MicroShop_QRCode_Image %>" alt="微商城二维码" /> <a href="?act=deleteImage">删除</a></div>
+        <% } %>
+        <input type="file" id="upFileObj" runat="server" />
+        <asp:Button ID="Button1" runat="server" Text="上传" OnClick="UpLoad" />
+        <asp:Label ID="lblUploadInfo" runat="server" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,260 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
+using PRINENOR.Tests;
+using Xunit;
+
+namespace PRINENOR.Modules.Shop.Tests
+{
+    /// <summary>
+    /// The shop admin's basic data and settings brought in last, on the running site: payment methods, article image /
+    /// member agreement / micro-shop QR code settings, site templates, products imported from Excel, tag products, the
+    /// sale image upload.
+    /// </summary>
+    public class ShopAdminBasicTests
+    {
+        static SiteClient Admin()
+        {
+            var c = new SiteClient();
+            Assert.True(c.SignIn());
+            return c;
+        }
+
+        static string Callback(SiteClient c, string path, string param)
+        {
+            return c.PostBack(path, c.Get(path), new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", param } });
+        }
+
+        static Dictionary<string, string> Form(params string[] kv)
+        {
+            var d = new Dictionary<string, string>();
+            for (int i = 0; i < kv.Length; i += 2) d[kv[i]] = kv[i + 1];
+            return d;
+        }
+
+        [Fact]
+        public void Payment_methods_added_edited_ordered_and_deleted()
+        {
+            var c = Admin();
+            string edit = "/shop/admin/sale/payment_edit.aspx", list = "/shop/admin/sale/payment_editlist.aspx";
+            string n = DateTime.Now.Ticks.ToString();
+            Callback(c, list, "Del|30$|1");
+            Callback(c, list, "Del|41$|1");
+            string page = c.Get(edit);
+            Assert.Contains("<option value=\"30\">支付宝</option>", page);
+            Assert.Contains("<option value=\"41\">微信扫码支付</option>", page);
+
+            Assert.Equal("ok", c.Post(edit + "?act=add", Form("ddlPayTypes", "30", "txtPayTypeName", "支付宝" + n, "rblTransactionType", "2")));
+            Assert.Equal("ok", c.Post(edit + "?act=add", Form("ddlPayTypes", "41", "txtPayTypeName", "微信" + n, "rblTransactionType", "2")));
+            Assert.Contains("已经存在", c.Post(edit + "?act=add", Form("ddlPayTypes", "41", "txtPayTypeName", "微信", "rblTransactionType", "2")));
+            Assert.Equal("01|支付方式名称不能为空!", c.Post(edit + "?act=add", Form("ddlPayTypes", "30", "txtPayTypeName", "", "rblTransactionType", "2")));
+
+            Assert.Contains("value=\"微信" + n + "\"", c.Get(edit + "?paytypeCode=41"));
+            Assert.Equal("ok", c.Post(edit + "?act=update", Form("hfKey", "41", "ddlPayTypes", "41", "txtPayTypeName", "微信支付" + n, "rblTransactionType", "1")));
+            Assert.Contains("已经存在", c.Post(edit + "?act=update", Form("hfKey", "41", "ddlPayTypes", "30", "txtPayTypeName", "x", "rblTransactionType", "1")));
+            Assert.Equal("ok", c.Post(list + "?act=updateOrderIndex", Form("txtPayTypeCode", "41,30", "txtOrderIndex", "0,5")));
+            string rows = Callback(c, list, "PageTo||1");
+            Assert.True(rows.IndexOf("微信支付" + n) < rows.IndexOf("支付宝" + n), rows);
+            Assert.Contains("担保交易", rows);
+
+            Assert.Contains("删除成功", Callback(c, list, "Del|41$|1"));
+            Assert.Contains("删除失败", Callback(c, list, "Del|41$|1"));
+            Assert.Contains("每次只能选中一项进行删除", Callback(c, list, "Del|30,41$|1"));
+            Assert.DoesNotContain("微信支付" + n, Callback(c, list, "PageTo||1"));
+        }
+
+        [Fact]
+        public void Article_image_and_member_agreement_settings_saved_and_shown()
+        {
+            var c = Admin();
+            string images = "/shop/admin/basic/articleimage_config.aspx";
+            Assert.Equal("01|“小图尺寸”不能为空！", c.Post(images + "?act=save", Form("txtArticleImageSSize", "", "txtArticleImageMSize", "400×300", "txtArticleImageLSize", "800×600")));
+            Assert.Equal("01|“中图尺寸”不符合要求！", c.Post(images + "?act=save", Form("txtArticleImageSSize", "120×90", "txtArticleImageMSize", "400x300", "txtArticleImageLSize", "800×600")));
+            Assert.Equal("ok", c.Post(images + "?act=save", Form("txtArticleImageSSize", "120×90", "txtArticleImageMSize", "400×300", "txtArticleImageLSize", "800×600",
+                "ddlArticleImageWatermarkEnabled", "1", "ddlArticleImageWatermarkType", "1", "txtArticleImageWatermarkText", "商城", "ddlArticleImageWatermarkTextSize", "16",
+                "txtArticleImageWatermarkTextColor", "", "ddlArticleImageWatermarkFontFamily", "Arial", "ddlArticleImageWatermarkPosition", "9", "ddlArticleImageWatermarkOpacity", "50")));
+            string page = c.Get(images);
+            Assert.Contains("value=\"120×90\"", page);
+            Assert.Contains("value=\"#000000\"", page);
+            Assert.Contains("<option selected=\"selected\" value=\"9\">", page);
+
+            string text = "会员须遵守本商城的规则 " + DateTime.Now.Ticks;
+            Assert.Equal("ok", c.Post("/shop/admin/basic/member_agreement.aspx?act=save", Form("txtContent", text)));
+            Assert.Contains(text, c.Get("/shop/admin/basic/member_agreement.aspx"));
+            Assert.Contains(text, new SiteClient().Get("/shop/member_agreement.aspx"));
+        }
+
+        [Fact]
+        public void Microshop_qrcode_uploaded_shown_and_deleted_and_a_text_file_refused()
+        {
+            var c = Admin();
+            string path = "/shop/admin/basic/microshop_qrcode_config.aspx";
+            Assert.Contains("文件格式无效！", Upload(c, path, "Button1", "upFileObj", "qr.txt", new byte[] { 65 }));
+            Assert.Contains("二维码设置成功", Upload(c, path, "Button1", "upFileObj", "qr.png", Png()));
+            Assert.Contains("/shop/images/microshop_qrcode_image.png", c.Get(path));
+            c.Get("/shop/images/microshop_qrcode_image.png");
+            Assert.Equal(HttpStatusCode.OK, c.Status);
+            c.Get(path + "?act=deleteImage");
+            Assert.DoesNotContain("microshop_qrcode_image.png", c.Get(path));
+        }
+
+        [Fact]
+        public void Site_template_imported_switched_to_and_back()
+        {
+            var c = Admin();
+            string shop = Path.Combine(SiteRoot(), "shop"), code = "t" + DateTime.Now.Ticks;
+            // a template to import: a copy of the standard one, with the folders the shop admin writes into
+            CopyDir(Path.Combine(shop, "templates", "standard"), Path.Combine(shop, "temptemplates", code));
+            Directory.CreateDirectory(Path.Combine(shop, "temptemplates", code, "images"));
+            Directory.CreateDirectory(Path.Combine(shop, "temptemplates", code, "include"));
+
+            string import = "/shop/admin/basic/sitetemplate_import.aspx", change = "/shop/admin/basic/sitetemplate_change.aspx";
+            Assert.Contains("value=\"" + code + "\"", c.Get(import));
+            Assert.Equal("01|请选择要校验的模板！", c.Post(import + "?act=check", Form("ckb_dataItem", "")));
+            Assert.Equal("ok", c.Post(import + "?act=check", Form("ckb_dataItem", code)));
+            Assert.Equal("ok|1", c.Post(import + "?act=import", Form("ckb_dataItem", code)));
+            Assert.Contains("01|系统中已存在模板：" + code, c.Post(import + "?act=check", Form("ckb_dataItem", code)));
+            Assert.Contains("<td>" + code + "</td><td>成功</td>", c.Get("/shop/admin/basic/sitetemplate_importlog.aspx"));
+
+            Assert.Equal("要应用的模板不能与系统当前使用的模板相同！", c.Post(change + "?act=apply", Form("template", "standard")));
+            Assert.Equal("请选择要应用的模板！", c.Post(change + "?act=apply", Form("template", "../" + code)));
+            try
+            {
+                Assert.Equal("ok", c.Post(change + "?act=apply", Form("template", code)));
+                Assert.Contains("当前模板：" + code, c.Get(change));
+                Assert.True(File.Exists(Path.Combine(shop, "default.aspx")) && Directory.Exists(Path.Combine(shop, "include")));
+                new SiteClient().Get("/shop/default.aspx");
+            }
+            finally
+            {
+                Assert.Equal("ok", c.Post(change + "?act=apply", Form("template", "standard")));
+                Directory.CreateDirectory(Path.Combine(shop, "images"));
+                Directory.CreateDirectory(Path.Combine(shop, "include"));
+            }
+            Assert.Contains("当前模板：standard", c.Get(change));
+        }
+
+        [Fact]
+        public void Products_imported_from_excel_with_the_import_log()
+        {
+            var c = Admin();
+            string path = "/shop/admin/commodity/product_import2.aspx", n = DateTime.Now.Ticks.ToString();
+            string[] header = { "所属分类", "商品品牌", "商品名称", "售价", "重量", "库存数量", "起售数量" };
+            Assert.Contains("文件格式错误", Upload(c, path, "btnCheckData", "fuFile", "goods.txt", new byte[] { 65 }));
+            Assert.Contains("校验未通过：第 2 行：系统中不存在分类“无此分类”", Upload(c, path, "btnCheckData", "fuFile", "goods.xlsx",
+                Xlsx(header, new[] { "无此分类", "品牌" + n, "毛巾" + n, "9.9", "100", "10", "1" }, new[] { "T恤", "品牌" + n, "浴巾" + n, "19.9", "300", "5", "1" })));
+
+            string checkedPage = Upload(c, path, "btnCheckData", "fuFile", "goods.xlsx",
+                Xlsx(header, new[] { "T恤", "品牌" + n, "毛巾" + n, "9.9", "100", "10", "1" }, new[] { "T恤", "品牌" + n, "浴巾" + n, "19.9", "300", "5", "" }));
+            Assert.Contains("数据校验通过！", checkedPage);
+            string imported = c.PostBack(path, checkedPage, Form("btnSubmit", "导入"));
+            Assert.Contains("导入完毕！共 2 条记录， 成功导入 1 条，失败 1 条", imported);
+            Assert.Contains("<td>浴巾" + n + "</td><td>失败</td>", c.Get("/shop/admin/commodity/product_importlog2.aspx"));
+        }
+
+        [Fact]
+        public void Tag_products_added_and_removed()
+        {
+            var c = Admin();
+            string n = DateTime.Now.Ticks.ToString();
+            Assert.Equal("ok", c.Post("/shop/admin/commodity/producttag_edit.aspx?act=add", Form("txtTagName", "推荐" + n)));
+            string tagID = Regex.Match(Callback(c, "/shop/admin/commodity/producttag_editlist.aspx", "PageTo||1"), @"tagID=(\d+)"">推荐" + n).Groups[1].Value;
+            string take = "/shop/admin/commodity/producttag_takeproducts.aspx?tagID=" + tagID;
+            Assert.Contains("纯棉T恤", Callback(c, take, "PageTo||1"));
+            Assert.Equal("01|请选择要添加的项目!", c.Post(take + "&act=add", Form("tagID", tagID, "keyString", "")));
+            Assert.Equal("ok", c.Post(take + "&act=add", Form("tagID", tagID, "keyString", "1,2")));
+            Assert.Contains("更新成功 1 条，失败 0 条", Callback(c, take, "Remove|2$|1"));
+            Assert.Contains("更新成功 1 条，失败 1 条", Callback(c, take, "Remove|1,2$|1"));
+            Assert.Contains("的标签不存在", c.Get("/shop/admin/commodity/producttag_takeproducts.aspx?tagID=999999"));
+        }
+
+        [Fact]
+        public void Sale_image_uploaded_and_a_text_file_refused()
+        {
+            var c = Admin();
+            string path = "/shop/admin/commodity/product_edit_upload_saleimage.aspx";
+            Assert.Contains("文件格式错误!", Upload(c, path, "btnUpload", "upFileObj", "sale.txt", new byte[] { 65 }));
+            string page = Upload(c, path, "btnUpload", "upFileObj", "sale.png", Png());
+            string file = Regex.Match(page, @"onUploaded\('([0-9]+\.png)'\)").Groups[1].Value;
+            Assert.NotEqual("", file);
+            c.Get("/shop/images/product/promotionImages/" + file);
+            Assert.Equal(HttpStatusCode.OK, c.Status);
+        }
+
+
+        /// <summary>Posts the page back with the button and the file in the file input.</summary>
+        static string Upload(SiteClient c, string path, string button, string input, string fileName, byte[] content)
+        {
+            string page = c.Get(path);
+            using (var http = new HttpClient(new HttpClientHandler { CookieContainer = c.Cookies }))
+            using (var form = new MultipartFormDataContent())
+            {
+                foreach (string name in new[] { "__VIEWSTATE", "__VIEWSTATEGENERATOR", "__EVENTVALIDATION" })
+                {
+                    Match m = Regex.Match(page, "id=\"" + name + "\" value=\"([^\"]*)\"");
+                    if (m.Success) form.Add(new StringContent(WebUtility.HtmlDecode(m.Groups[1].Value)), name);
+                }
+                form.Add(new StringContent("x"), button);
+                form.Add(new ByteArrayContent(content), input, fileName);
+                return http.PostAsync(SiteClient.BaseUrl + path, form).Result.Content.ReadAsStringAsync().Result;
+            }
+        }
+
+        static byte[] Png()
+        {
+            return Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNgAAIAAAUAAen63NgAAAAASUVORK5CYII=");
+        }
+
+        /// <summary>An .xlsx with one sheet: the header row and the rows, every cell an inline string.</summary>
+        static byte[] Xlsx(string[] header, params string[][] rows)
+        {
+            var sheet = new StringBuilder("<?xml version=\"1.0\" encoding=\"UTF-8\"?><worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>");
+            var all = new List<string[]> { header };
+            all.AddRange(rows);
+            for (int r = 0; r < all.Count; r++)
+            {
+                sheet.Append("<row r=\"" + (r + 1) + "\">");
+                for (int i = 0; i < all[r].Length; i++)
+                    sheet.Append("<c r=\"" + (char)('A' + i) + (r + 1) + "\" t=\"inlineStr\"><is><t>" + WebUtility.HtmlEncode(all[r][i]) + "</t></is></c>");
+                sheet.Append("</row>");
+            }
+            sheet.Append("</sheetData></worksheet>");
+            var parts = new Dictionary<string, string>
+            {
+                { "[Content_Types].xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/><Override PartName=\"/xl/workbook.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml\"/><Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/></Types>" },
+                { "_rels/.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>" },
+                { "xl/workbook.xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\"><sheets><sheet name=\"Sheet1\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>" },
+                { "xl/_rels/workbook.xml.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet\" Target=\"worksheets/sheet1.xml\"/></Relationships>" },
+                { "xl/worksheets/sheet1.xml", sheet.ToString() }
+            };
+            using (var ms = new MemoryStream())
+            {
+                using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+                    foreach (var p in parts)
+                        using (var w = new StreamWriter(zip.CreateEntry(p.Key).Open(), new UTF8Encoding(false)))
+                            w.Write(p.Value);
+                return ms.ToArray();
+            }
+        }
+
+        /// <summary>The running site's root: site/ of the repository the tests are built in.</summary>
+        static string SiteRoot()
+        {
+            for (var d = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); d != null; d = d.Parent)
+                if (File.Exists(Path.Combine(d.FullName, "site", "web.config"))) return Path.Combine(d.FullName, "site");
+            throw new DirectoryNotFoundException("site/web.config");
+        }
+
+        static void CopyDir(string src, string dest)
+        {
+            Directory.CreateDirectory(dest);
+            foreach (string f in Directory.GetFiles(src)) File.Copy(f, Path.Combine(dest, Path.GetFileName(f)));
+            foreach (string d in Directory.GetDirectories(src)) CopyDir(d, Path.Combine(dest, Path.GetFileName(d)));
+        }
+    }
+}
