@@ -4,7 +4,7 @@ using System.Text;
 namespace PRINENOR.Utils
 {
     /// <summary>
-    /// 文件与文件夹的操作（复制、移动、删除、写入）。类型参数 fsType 为 "File" 或 "Directory"（FSType.Dir 的名称 "Dir" 同 "Directory"）。
+    /// 文件与文件夹的操作（复制、移动、删除、写入）。类型参数 fsType 为 "File" 或 "Directory"。
     /// </summary>
     public static class FSHelper
     {
@@ -47,7 +47,7 @@ namespace PRINENOR.Utils
         /// </summary>
         public static void CopyFs(string fsType, string src, string dest)
         {
-            if (fsType == "Directory" || fsType == "Dir")
+            if (fsType == "Directory")
             {
                 Directory.CreateDirectory(dest);
                 foreach (string file in Directory.GetFiles(src))
@@ -70,7 +70,7 @@ namespace PRINENOR.Utils
         /// </summary>
         public static void MoveFs(string fsType, string src, string dest)
         {
-            if (fsType == "Directory" || fsType == "Dir")
+            if (fsType == "Directory")
             {
                 MoveDirectory(src, dest);
             }

@@ -211,7 +211,7 @@ namespace PRINENOR.Modules.Shop.Admin.basic
                             //如果是目录，则复制目录
                             if (fsinfo is DirectoryInfo)
                             {
-                                PRINENOR.Utils.FSHelper.CopyFs(PRINENOR.Utils.FSType.Dir.ToString(), srcPath, dPath);
+                                PRINENOR.Utils.FSHelper.CopyFs("Directory", srcPath, dPath);
                             }
                             else
                             {
