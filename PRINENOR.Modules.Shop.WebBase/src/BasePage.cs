@@ -34,5 +34,14 @@ namespace PRINENOR.Modules.Shop.WebBase
             }
         }
 
+        /// <summary>
+        /// 重新加载配置：商城配置与框架配置一起（模板页基类缓存的商城配置没有随框架配置失效的依赖）
+        /// </summary>
+        protected new void ReloadSystemConfig()
+        {
+            Page.Cache.Remove("SHOP_BIZCONFIG");
+            base.ReloadSystemConfig();
+        }
+
     }
 }
