@@ -27,10 +27,12 @@ done
 # each part's views are served at the URL its callers use
 grep -vE '^\s*(#|$)' "$ROOT/scripts/site-map.txt" | while read -r url src; do
   mkdir -p "$(dirname "$SITE/$url")"
+  # a shop template switch (043 basic/sitetemplate_change) leaves a real copy where a folder's link was
+  if [ -d "$SITE/$url" ] && [ ! -L "$SITE/$url" ]; then rm -rf "$SITE/$url"; fi
   ln -sfnT "$ROOT/$src" "$SITE/$url"
 done
 # folders the portal and shop admins write their templates, pictures and include files into
-mkdir -p "$SITE/portal/templates" "$SITE/portal/temptemplates" "$SITE/portal/images" "$SITE/shop/include" "$SITE/shop/images"
+mkdir -p "$SITE/portal/templates" "$SITE/portal/temptemplates" "$SITE/portal/images" "$SITE/shop/include" "$SITE/shop/images" "$SITE/shop/temptemplates"
 
 # database; the site's connection string names the stand-in's port (TDS_PORT, default 1433)
 sed -i -E "s/(Data Source=[^,;]+,)[0-9]+/\1${TDS_PORT:-1433}/" "$SITE/yingsmember.config" "$SITE/web.config"
