@@ -19,7 +19,7 @@
         <prn:TextBox ID="txtBeginDate" runat="server" />
         <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Customer_Name") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("Consume_Amount") %></td><td><%# Eval("Consume_Date") %></td><td><%# Eval("Consume_Operator_Name") %></td><td><%# Eval("Consume_BizNo") %></td><td><%# Eval("Is_Repaied") %></td><td><%# Eval("Repay_Date") %></td><td><%# Eval("Repay_Operator_Name") %></td><td><%# ShowSettleIcon(Eval("RID").ToString(), Eval("Consume_BizNo").ToString(), Eval("Is_Repaied").ToString()) %><%# ShowCxSettleIcon(Eval("RID").ToString(), Eval("Consume_BizNo").ToString(), Eval("Is_Repaied").ToString()) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
 </body>

@@ -205,7 +205,7 @@ namespace PRINENOR.Modules.Membershop.sms
         {
             #region  取得数据
             string orderby = OrderBy;
-            DataTable dtAllRecords = PRINENOR.FX.Log.OperatorLoginLog.GetDataList(SqlCondition, orderby);
+            DataTable dtAllRecords = log.GetDataList(SqlCondition, orderby);
             #endregion
 
             #region 导出
