@@ -12,7 +12,9 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Voucher
         {
             try
             {
-                return voucherObj.GetVoucherInstanceEntity(voucherNo);
+                VoucherInstanceInfo entity = voucherObj.GetVoucherInstanceEntity(voucherNo);
+                entity.VoucherDictInfo = voucherObj.GetVoucherEntity(entity.Voucher_Code);
+                return entity;
             }
             catch (Exception ex)
             {

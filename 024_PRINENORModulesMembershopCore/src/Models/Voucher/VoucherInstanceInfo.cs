@@ -9,7 +9,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Voucher
     public class VoucherInstanceInfo
     {
         /// <summary>
-        /// The property has no setter and exposes the private field as it stands. It is not kept in
+        /// The voucher's type, as the business layer loads it with the instance. It is not kept in
         /// step with Voucher_Code below.
         /// </summary>
         private VoucherDictInfo _VoucherDictInfo;
@@ -19,6 +19,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Voucher
             {
                 return _VoucherDictInfo;
             }
+            set { _VoucherDictInfo = value; }
         }
 
         /// <summary>
