@@ -289,7 +289,7 @@ namespace PRINENOR.Tests
         }
 
         /// <summary>A member as the member admin adds one (the member core), with the site's account key.</summary>
-        private static string AddMember(string mobile)
+        internal static string AddMember(string mobile)
         {
             SystemConfig config;
             SystemConfig.Load(out config);

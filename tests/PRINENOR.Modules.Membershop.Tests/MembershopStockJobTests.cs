@@ -90,6 +90,17 @@ namespace PRINENOR.Tests
             Assert.Equal(7m, Convert.ToDecimal(Scalar("SELECT SUM(Stock_Count) FROM va_ChargeItem_Stock WHERE Item_Code='A" + u + "'")));
             Assert.Equal(20m, Convert.ToDecimal(Scalar("SELECT SUM(Stock_Count) FROM va_ChargeItem_Stock WHERE Item_Code='B" + u + "'")));
 
+            // a product given to a member goes out of stock into the donation list; it needs an expiry date
+            var give = new Dictionary<string, string> { { "hfMemberName", "李四" }, { "hfMemberID", "0070000002" }, { "hfCardNo", "C0070002" },
+                { "hfMobileNo", "13800070002" }, { "ddlDonateType", "1" }, { "txtBizNo", "" }, { "txtRemark", "" }, { "hfItemType", "2" }, { "hfItemCategory", leaf },
+                { "hfItemCode", "A" + u }, { "hfItemName", "牙膏" + u }, { "hfItemSpecCode", "" }, { "hfItemSpecValue", "" }, { "hfItemDeviceIDs", "" },
+                { "hfUnit", "个" }, { "hfPrice", "12" }, { "txtQuantity", "1" }, { "hfAmount", "12" }, { "txtExpireDate", "" } };
+            Assert.Contains("过期时间", Save("/goods/chargeitem_donate.aspx", "add", give));
+            give["txtExpireDate"] = DateTime.Today.AddMonths(6).ToString("yyyy-MM-dd");
+            Assert.StartsWith("ok|", Save("/goods/chargeitem_donate.aspx", "add", give));
+            Assert.Equal(6m, Convert.ToDecimal(Scalar("SELECT SUM(Stock_Count) FROM va_ChargeItem_Stock WHERE Item_Code='A" + u + "'")));
+            Assert.Contains("牙膏" + u, Callback(M + "/goods/chargeitem_donate_editlist.aspx", "PageTo|$|1"));
+
             Assert.Contains("牙刷" + u, Callback(M + "/goods/chargeitem_in_editlist.aspx", "PageTo|$|1"));
             Assert.Contains("牙刷" + u, Callback(M + "/goods/chargeitem_stocklist.aspx?issearch=1&keywords=" + u + "&searchfield=2", "PageTo|$|1"));
             Assert.Contains("李四", site.Get(M + "/goods/chargeitem_outbill_view.aspx?billNo=" + outReply.Substring(3)));
@@ -149,6 +160,94 @@ namespace PRINENOR.Tests
             Assert.Contains("操作成功", Callback(M + "/gift/gift_stocktakingbill_editlist.aspx", "BackToLastStep|" + bill + "$" + bill + "|1"));
             Assert.Equal("1", Scalar("SELECT Status FROM va_Gift_Stocktaking_Master WHERE RID=" + bill).ToString());
             Assert.Equal("1", Scalar("SELECT Stock_Status FROM va_Gift_Stock WHERE Item_Code='G" + u + "'").ToString());
+        }
+
+        /// <summary>A gift in a new category, with a picture or none, and its in-bill of three.</summary>
+        private string GiftInStock(string code, string name, string image)
+        {
+            Assert.Equal("ok", Save("/gift/gift_category_edit.aspx", "add", new Dictionary<string, string> { { "txtCategoryName", name + "类" } }));
+            string cat = Scalar("SELECT Category_Code FROM va_GiftCategories WHERE Category_Name='" + name + "类'").ToString();
+            Assert.Equal("ok", Save("/gift/gift_edit.aspx", "add", new Dictionary<string, string> {
+                { "hfShopCode", "000" }, { "rbnItemType", "2" }, { "txtItemCode", code }, { "txtItemName", name }, { "txtInputCode", "x" },
+                { "txtUnit", "个" }, { "ddlCategory", cat }, { "txtRemark", "" }, { "txtCostPoints", "50" }, { "txtItemImage", image },
+                { "ddlAutoStockManage", "1" }, { "txtContent", "" } }));
+            Assert.StartsWith("ok|", Save("/gift/gift_in.aspx", "add", Bill("In", "99", "王五", "2", cat, new[] { name, code, "30", "3" })));
+            return cat;
+        }
+
+        [Fact]
+        public void GiftShop_AGiftOnTheShopIsOrderedConfirmedShippedAndTaken_NoPictureAndEarlyTakeRefused()
+        {
+            GiftInStock("K" + u, "台灯" + u, "/resources/gift/K" + u + ".jpg");
+            GiftInStock("L" + u, "台历" + u, "");
+            Func<string, Dictionary<string, string>> onShop = code => new Dictionary<string, string> {
+                { "txtItemName_hiddenValue", code }, { "txtCostPoints", "50" }, { "txtStockCount", "3" }, { "rblIsReleased", "1" } };
+            Assert.Contains("上传图片", Save("/giftshop/gift_edit.aspx", "add", onShop("L" + u)));
+            Assert.Equal("ok", Save("/giftshop/gift_edit.aspx", "add", onShop("K" + u)));
+            Assert.Contains("台灯" + u, Callback(M + "/giftshop/gift_editlist.aspx", "PageTo|$|1"));
+
+            // the member orders it with points in the member centre (028's settle.aspx, through the Membershop core)
+            string mid = "0070000001";   // a member db/z007_member.sql seeds
+            Assert.StartsWith("ok|", Save("/sale/point_donate.aspx", "add", new Dictionary<string, string> {
+                { "hfMemberID", mid }, { "hfCardNo", "C0070001" }, { "hfMobileNo", "13800070001" }, { "hfMemberName", "张三" }, { "txtDonatePoints", "50" }, { "txtRemark", "" } }));
+            var order = new PRINENOR.Modules.Membershop.Core.Models.GiftShop.OrderInfo { MemberID = mid, Member_Name = "张三", Order_Costs = 50, PayType_Code = "20",
+                Customer_Name = "张三", Customer_Mobile = "13800070001", Address = "中山路1号", Order_Status = "107", Create_Date = DateTime.Now };
+            order.Items.Add(new PRINENOR.Modules.Membershop.Core.Models.GiftShop.OrderItemInfo { Item_ID = Convert.ToInt32(Scalar("SELECT RID FROM va_GiftShop_Gifts WHERE Item_Code='K" + u + "'")),
+                Item_Type = "2", Item_Code = "K" + u, Item_Name = "台灯" + u, Unit = "个", Price = 50, Quantity = 1, Amount = 50 });
+            PRINENOR.FX.Core.Config.SystemConfig config;
+            PRINENOR.FX.Core.Config.SystemConfig.Load(out config);
+            int id;
+            string no, error;
+            Assert.True(new PRINENOR.Modules.Membershop.Core.Business.GiftShop.Order().Create(order, config, out id, out no, out error), error);
+            Assert.Contains(no, Callback(M + "/giftshop/order_editlist.aspx", "PageTo|$|1"));
+
+            Func<string, string> act = a => Save("/giftshop/order_view.aspx", a, new Dictionary<string, string> { { "hfKey", id.ToString() }, { "expressCompanyCode", "" }, { "trackingNo", "SF" + u } });
+            Assert.Contains("不是“配货中”或“商家已发货”状态", act("orderTake"));
+            Assert.Equal("ok", act("orderConfirm"));
+            Assert.Equal("ok", act("orderShip"));
+            Assert.Equal("ok", act("orderTake"));
+            Assert.Contains("SF" + u, site.Get(M + "/giftshop/order_view.aspx?orderID=" + id));
+            Assert.Equal(2m, Convert.ToDecimal(Scalar("SELECT SUM(Stock_Count) FROM va_Gift_Stock WHERE Item_Code='K" + u + "'")));
+        }
+
+        [Fact]
+        public void Donations_PointsVouchersAndGiftsGivenAreListed_AGivenVoucherIsUsedOnce()
+        {
+            string mid = "0070000002";   // a member db/z007_member.sql seeds
+            Func<Dictionary<string, string>> who = () => new Dictionary<string, string> { { "hfMemberName", "李四" }, { "hfMemberID", mid },
+                { "hfCardNo", "C0070002" }, { "hfMobileNo", "13800070002" }, { "ddlDonateType", "1" }, { "txtBizNo", "" }, { "txtRemark", "赠送" + u } };
+            var points = who();
+            points["txtDonatePoints"] = "20";
+            Assert.StartsWith("ok|", Save("/sale/point_donate.aspx", "add", points));
+            Assert.Contains("赠送" + u, Callback(M + "/sale/point_donate_editlist.aspx", "PageTo|$|1"));
+
+            Assert.Equal("ok", Save("/voucher/voucher_create_release.aspx", "add", new Dictionary<string, string> {
+                { "txtVoucherName", "五元券" + u }, { "txtFaceValue", "5" }, { "txtLimitMinConsumeAmountPerBill", "0" }, { "txtReleaseQuantity", "1" }, { "rbnYxqOptions", "1" } }));
+            var voucher = who();
+            voucher["hfVoucherNo"] = Scalar("SELECT Voucher_Code FROM va_Voucher_Dict WHERE Voucher_Name='五元券" + u + "'") + "100001";
+            Assert.StartsWith("ok|", Save("/sale/voucher_donate.aspx", "add", voucher));
+            Assert.Contains("已经赠送给其他人", Save("/sale/voucher_donate.aspx", "add", voucher));
+            Assert.Contains("赠送" + u, Callback(M + "/sale/voucher_donate_editlist.aspx", "PageTo|$|1"));
+
+            string cat = GiftInStock("M" + u, "围巾" + u, "");
+            var gift = who();
+            foreach (var f in new Dictionary<string, string> { { "hfItemCode", "M" + u }, { "hfItemName", "围巾" + u }, { "hfUnit", "个" }, { "hfPrice", "30" }, { "txtQuantity", "1" }, { "hfAmount", "30" } })
+                gift[f.Key] = f.Value;
+            Assert.StartsWith("ok|", Save("/sale/gift_donate.aspx", "add", gift));
+            Assert.Equal(2m, Convert.ToDecimal(Scalar("SELECT SUM(Stock_Count) FROM va_Gift_Stock WHERE Item_Code='M" + u + "'")));
+            Assert.Contains("围巾" + u, Callback(M + "/gift/giftdonate_editlist.aspx", "PageTo|$|1"));
+
+            // the voucher pays part of a consume of a service db/025_membershop_mobile.sql seeds, once
+            Func<string, Dictionary<string, string>> consume = no => new Dictionary<string, string> {
+                { "hfMemberName", "李四" }, { "hfMemberID", mid }, { "hfCardNo", "C0070002" }, { "hfMobileNo", "13800070002" }, { "txtMerchant_hiddenValue", "" },
+                { "txtMerchant", "" }, { "txtRemark", "" }, { "hfStrategyCode", "" }, { "hfPayonlineOrderNo", "" }, { "txtDebtCustomerName", "" }, { "txtDebtMobileNo", "" },
+                { "hfPayAmount", "25" }, { "hfVoucherNo", no }, { "hfVoucherFaceValue", "5" }, { "ddlPayTypes", "3" }, { "hfItemType", "1" }, { "hfItemCategory", "251" },
+                { "hfItemName", "精致洗车" }, { "hfItemCode", "9251" }, { "hfItemSpecCode", "" }, { "hfItemSpecValue", "" }, { "hfItemDeviceIDs", "" }, { "hfUnit", "次" },
+                { "hfPrice", "30" }, { "txtFinalPrice", "30" }, { "txtQuantity", "1" }, { "hfAmount", "30" }, { "txtWaiterName", "" }, { "hfWaiterCode", "" },
+                { "hfTotalAmount", "30" }, { "hfTotalCharges", "30" }, { "hfExtendKeyValues", "" } };
+            Assert.StartsWith("ok|", Save("/consume/charge_by_item.aspx", "add", consume(voucher["hfVoucherNo"])));
+            Assert.Contains("已经使用过", Save("/consume/charge_by_item.aspx", "add", consume(voucher["hfVoucherNo"])));
+            Assert.Equal("1", Scalar("SELECT Using_Flag FROM va_Voucher_Instances WHERE VoucherNo='" + voucher["hfVoucherNo"] + "'").ToString());
         }
 
         [Fact]

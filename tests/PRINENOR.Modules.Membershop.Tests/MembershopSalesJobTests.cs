@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Text.RegularExpressions;
+using PRINENOR.Utils;
+using Xunit;
+using DBConfig = PRINENOR.BizComponents.Member.Core.Config.DBConfig;
+
+namespace PRINENOR.Tests
+{
+    /// <summary>
+    /// 023's SMS, sale activity and customer debt jobs over HTTP: messages to chosen members and free numbers through the
+    /// plugin in use (Yunsms) to the gateway stand-in's outbox, a refused number in the failed-send log; a consume with
+    /// the discount its activity gives; a consume on account settled and undone.
+    /// </summary>
+    public class MembershopSalesJobTests
+    {
+        private const string M = "/modules/membershop";
+        private static readonly string Outbox = Environment.GetEnvironmentVariable("PRINENOR_SMS_OUTBOX") ?? "/tmp/prinenor-pg/sms-outbox.txt";
+        private readonly SiteClient site = new SiteClient();
+        private readonly string u = (DateTime.Now.Ticks % 100000000).ToString("D8");
+
+        public MembershopSalesJobTests()
+        {
+            WebContext.Use();
+            Assert.True(site.SignIn());
+        }
+
+        private static object Scalar(string sql)
+        {
+            return SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, sql);
+        }
+
+        private static string Hidden(string html, string id)
+        {
+            return System.Net.WebUtility.HtmlDecode(Regex.Match(html, "id=\"" + id + "\"[^>]*value=\"([^\"]*)\"").Groups[1].Value);
+        }
+
+        private string Callback(string page, string arg)
+        {
+            string reply = site.PostBack(page, site.Get(page), new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", arg } });
+            return reply.Substring(reply.IndexOf('|') + 1);
+        }
+
+        private string Save(string page, string act, Dictionary<string, string> form)
+        {
+            return site.Post(M + page + "?act=" + act, form).Trim();
+        }
+
+        private static int Sent(string mobile, string text)
+        {
+            // the outbox: a line a message, "time<TAB>gateway<TAB>mobile<TAB>text"
+            return System.IO.File.Exists(Outbox) ? System.IO.File.ReadAllLines(Outbox).Count(l => l.EndsWith("\tyunsms\t" + mobile + "\t" + text)) : 0;
+        }
+
+        [Fact]
+        public void Sms_ChosenMembersAndFreeNumbersReachTheGateway_ARefusedNumberIsInTheFailedLog_MistakesRefused()
+        {
+            string good = "139" + u, bad = "139" + u + "0";   // the second member's number was typed one digit too long
+            string a = MembershopJobTests.AddMember(good), b = MembershopJobTests.AddMember(bad);
+            string page = site.Get(M + "/sms/sms_send.aspx");
+            Assert.Contains("活动通知", page);
+            string text = "您好，店庆八折" + u;
+            Func<string, Dictionary<string, string>> form = reason => new Dictionary<string, string> {
+                { "hfSMSInterfaceID", Hidden(page, "hfSMSInterfaceID") }, { "hfSMSInterfaceName", Hidden(page, "hfSMSInterfaceName") },
+                { "hfSMSInterfaceSendType", Hidden(page, "hfSMSInterfaceSendType") }, { "ddlSendReason", reason }, { "rbnSendOption", "1" },
+                { "txtPlanningSendDate", "" }, { "txtTemplateID", "" }, { "txtContent", "{MemberName}" + text }, { "txtMobileNo", good } };
+            Func<string, string> choose = id =>
+            {
+                string take = site.Get(M + "/sms/sms_send_takemember.aspx");
+                return site.Post(M + "/sms/sms_send_takemember.aspx?act=add", new Dictionary<string, string> { { "hfMemberIDStorage", id },
+                    { "rbnTakeOption", "1" }, { "hfOrderBy", Hidden(take, "hfOrderBy") }, { "hfSQLCondition", Hidden(take, "hfSQLCondition") } });
+            };
+            Action send = () => site.Get(Hidden(page, "hfSMSInterfaceSendPageURL") + "?content=" + Uri.EscapeDataString(text));
+
+            Assert.Equal("ok", choose(a));
+            Assert.Contains("发送目的", Save("/sms/sms_send.aspx", "add", form("")));
+            Assert.Equal("ok", Save("/sms/sms_send.aspx", "add", form("1")));
+            send();
+            Assert.Equal(1, Sent(good, text));
+            Assert.Contains(text, Callback(M + "/sms/sms_send_editlist.aspx", "PageTo|$|1"));
+
+            Dictionary<string, string> free = form("9");
+            free["txtMobileNo"] = "1390000";
+            Assert.Contains("不是有效的手机号", Save("/sms/sms_send_free.aspx", "add", free));
+            Assert.Equal("ok", Save("/sms/sms_send_free.aspx", "add", form("9")));
+            send();
+            Assert.Equal(2, Sent(good, text));
+
+            Assert.Equal("ok", choose(b));
+            Assert.Equal("ok", Save("/sms/sms_send.aspx", "add", form("1")));
+            send();
+            Assert.Equal(0, Sent(bad, text));
+            string failed = Callback(M + "/sms/sms_sendfailedlog_list.aspx", "PageTo|$|1");
+            Assert.Contains(bad, failed);
+            Assert.Contains("状态码：112", failed);
+        }
+
+        [Fact]
+        public void SaleActivity_AConsumeTakesTheDiscountOfItsActivity_BelowTheThresholdNone_UnknownCustomerTypeIsAnError()
+        {
+            string name = "满百减十" + u;
+            string added = Save("/sale/saleactivity_edit.aspx", "add", new Dictionary<string, string> {
+                { "hfShopCode", "001" }, { "txtActivityName", name }, { "txtActivityDesc", "" }, { "ddlBizType", "2" }, { "ddlLimitCustomerType", "3" },
+                { "ckbMemberLevel", "" }, { "txtBeginDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "txtEndDate", DateTime.Today.AddDays(7).ToString("yyyy-MM-dd") } });
+            Assert.StartsWith("ok|", added);
+            string code = added.Substring(3);
+            Assert.Equal("ok", Save("/sale/SaleActivity_Config_SetDiscountAmountRule.aspx", "update", new Dictionary<string, string> {
+                { "hfKey", code }, { "rbnEnableRule", "1" }, { "txtChargeAmount", "100,200" }, { "txtDiscountAmount", "10,30" } }));
+            Assert.Contains("更新成功 1 条", Callback(M + "/sale/SaleActivity_EditList.aspx", "Enable|" + code + "$|1"));
+
+            string mobile = "133" + u, id = MembershopJobTests.AddMember(mobile);
+            string apply = M + "/consume/apply_consume_saleactivity.aspx?memberID=" + id + "&customerType=";
+            Assert.Equal("{\"activityCode\":\"" + code + "\",\"activityName\":\"" + name + "\",\"discountAmount\":\"30.00\"}", site.Get(apply + "2&consumeAmount=250").Trim());
+            Assert.Contains("\"discountAmount\":\"10.00\"", site.Get(apply + "1&consumeAmount=150"));
+            Assert.Equal("", site.Get(apply + "2&consumeAmount=50").Trim());
+            Assert.Equal("error", site.Get(apply + "3&consumeAmount=50").Trim());
+
+            string consumed = Save("/consume/charge_by_simple.aspx", "add", new Dictionary<string, string> {
+                { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile }, { "txtMerchant_hiddenValue", "" },
+                { "txtMerchant", "" }, { "txtRemark", "" }, { "hfStrategyCode", code }, { "hfPayonlineOrderNo", "" }, { "ddlPayTypes", "3" },
+                { "txtTotalAmount", "250" }, { "txtChargeAmount", "220" } });
+            Assert.StartsWith("ok|", consumed);
+            string bill = "FROM va_Charge_Master WHERE BizNo='" + consumed.Substring(3) + "'";
+            Assert.Equal(30m, Convert.ToDecimal(Scalar("SELECT Discounts " + bill)));
+            Assert.Equal(220m, Convert.ToDecimal(Scalar("SELECT PayAmount " + bill)));
+            Assert.Contains("策略编码：" + code, Scalar("SELECT Remark " + bill).ToString());
+            Assert.Contains("更新成功 1 条", Callback(M + "/sale/SaleActivity_EditList.aspx", "Disable|" + code + "$|1"));
+        }
+
+        [Fact]
+        public void CustomerDebts_AConsumeOnAccountIsListedSettledAndUndone_TwoAtOnceRefused()
+        {
+            string customer = "王老板" + u;
+            // a service that db/025_membershop_mobile.sql seeds, paid with 98 欠费记账
+            string consumed = Save("/consume/charge_by_item.aspx", "add", new Dictionary<string, string> {
+                { "hfMemberName", "张三" }, { "hfMemberID", "0070000001" }, { "hfCardNo", "C0070001" }, { "hfMobileNo", "13800070001" },
+                { "txtMerchant_hiddenValue", "" }, { "txtMerchant", "" }, { "txtRemark", "" }, { "hfStrategyCode", "" }, { "hfPayonlineOrderNo", "" },
+                { "txtDebtCustomerName", customer }, { "txtDebtMobileNo", "139" + u }, { "hfPayAmount", "60" }, { "hfVoucherNo", "" },
+                { "hfVoucherFaceValue", "" }, { "ddlPayTypes", "98" }, { "hfItemType", "1" }, { "hfItemCategory", "251" }, { "hfItemName", "精致洗车" },
+                { "hfItemCode", "9251" }, { "hfItemSpecCode", "" }, { "hfItemSpecValue", "" }, { "hfItemDeviceIDs", "" }, { "hfUnit", "次" },
+                { "hfPrice", "30" }, { "txtFinalPrice", "30" }, { "txtQuantity", "2" }, { "hfAmount", "60" }, { "txtWaiterName", "" },
+                { "hfWaiterCode", "" }, { "hfTotalAmount", "60" }, { "hfTotalCharges", "60" }, { "hfExtendKeyValues", "" } });
+            Assert.StartsWith("ok|", consumed);
+            string debt = Scalar("SELECT RID FROM va_Charge_Customer_Debts WHERE Consume_BizNo='" + consumed.Substring(3) + "'").ToString();
+            string page = M + "/customer/debt_editlist.aspx";
+            Assert.Contains(customer, Callback(page, "PageTo|$|1"));
+            Assert.Contains("每次只能选中一项", Callback(page, "JZ|" + debt + "," + debt + "$|1"));
+            Assert.Contains("结账成功", Callback(page, "JZ|" + debt + "$|1"));
+            Assert.Equal("1", Scalar("SELECT Is_Repaied FROM va_Charge_Customer_Debts WHERE RID=" + debt).ToString());
+            Assert.Contains(customer, Callback(M + "/customer/debt_list.aspx?issearch=1&isrepaied=1", "PageTo|$|1"));
+            Assert.Contains("撤销结账成功", Callback(page, "CXJZ|" + debt + "$|1"));
+            Assert.Equal("0", Scalar("SELECT Is_Repaied FROM va_Charge_Customer_Debts WHERE RID=" + debt).ToString());
+        }
+    }
+}
