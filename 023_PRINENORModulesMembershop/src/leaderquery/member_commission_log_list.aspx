@@ -10,7 +10,7 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("ConsumerID") %></td><td><%# Eval("Consumer_Life_Level") %></td><td><%# Eval("Transaction_Type") %></td><td><%# Eval("Transaction_Amount") %></td><td><%# Eval("Transaction_Date") %></td><td><%# Eval("Commissions") %></td><td><%# Eval("MemberID") %></td><td><%# Eval("Transaction_ReceiptNo") %></td><td><%# Eval("Transaction_Shop_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
 </body>

@@ -9,7 +9,8 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <table class="form"><tr><td><%= cardInfo.PointCard_ID %></td><td><%= cardInfo.PointCard_Name %></td><td><%= cardInfo.PointCard_Price %></td><td><%= cardInfo.PointCard_SrvCount %></td><td><%= cardInfo.Remark %></td></tr></table>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Price") %></td><td><%# Eval("Discounted_Price") %></td><td><%# Eval("Quantity") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
     </form>
 </body>
 </html>
