@@ -8,6 +8,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <h1><%= announcementInfo.Title %></h1><div><%= announcementInfo.Release_Shop_Name %> <%= announcementInfo.Release_Date %></div><div><%= announcementInfo.Content %></div>
         <asp:HiddenField ID="hfKey" runat="server" />
     </form>
 </body>

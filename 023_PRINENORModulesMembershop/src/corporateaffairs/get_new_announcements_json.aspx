@@ -1,14 +1,2 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Membershop.corporateaffairs.get_new_announcements_json"
-    CodeBehind="get_new_announcements_json.aspx.cs" %>
-
-<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
-<html xmlns="http://www.w3.org/1999/xhtml">
-<head runat="server">
-    <title></title>
-</head>
-<body>
-    <form id="form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
-    </form>
-</body>
-</html>
+    CodeBehind="get_new_announcements_json.aspx.cs" %>{"totalCount":<%= totalCount %>,"list":[<asp:Repeater ID="rpMain" runat="server"><ItemTemplate><%# Container.ItemIndex > 0 ? "," : "" %>{"rid":"<%# Eval("RID") %>","title":"<%# HttpUtility.JavaScriptStringEncode(Convert.ToString(Eval("Title"))) %>"}</ItemTemplate></asp:Repeater>]}
