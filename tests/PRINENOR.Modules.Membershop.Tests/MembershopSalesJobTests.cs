@@ -130,6 +130,19 @@ namespace PRINENOR.Tests
         }
 
         [Fact]
+        public void InternalNotices_AReleasedOneIsNewUntilRead_ItsReaderListed()
+        {
+            string title = "盘点通知" + u;
+            Assert.Equal("ok", Save("/activity/announcement_edit.aspx", "add", new Dictionary<string, string> { { "txtTitle", title }, { "txtContent", "周日盘点" }, { "rblStatus", "2" } }));
+            string rid = Scalar("SELECT RID FROM va_Announcements WHERE Title='" + title + "'").ToString();
+            Assert.Contains("\"rid\":\"" + rid + "\"", site.Get(M + "/corporateaffairs/get_new_announcements_json.aspx"));
+            Assert.Contains(title, Callback(M + "/corporateaffairs/announcement_list.aspx", "PageTo|$|1"));
+            Assert.Contains("周日盘点", site.Get(M + "/corporateaffairs/announcement_view.aspx?rid=" + rid));
+            Assert.DoesNotContain("\"rid\":\"" + rid + "\"", site.Get(M + "/corporateaffairs/get_new_announcements_json.aspx"));
+            Assert.Contains("系统管理员", Callback(M + "/corporateaffairs/announcement_reader_list.aspx?rid=" + rid, "PageTo|$|1"));
+        }
+
+        [Fact]
         public void CustomerDebts_AConsumeOnAccountIsListedSettledAndUndone_TwoAtOnceRefused()
         {
             string customer = "王老板" + u;
