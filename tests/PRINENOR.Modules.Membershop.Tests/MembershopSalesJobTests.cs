@@ -143,6 +143,18 @@ namespace PRINENOR.Tests
         }
 
         [Fact]
+        public void PointCards_ACardSoldToAMemberIsListed_NoCardRefused()
+        {
+            string mobile = "132" + u, id = MembershopJobTests.AddMember(mobile);
+            Func<string, Dictionary<string, string>> sell = card => new Dictionary<string, string> { { "hfMemberName", "李四" }, { "hfMemberID", id },
+                { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile }, { "ddlPayTypes", "3" }, { "ddlPointCards", card }, { "hfPayonlineOrderNo", "" },
+                { "terms", "" }, { "txtRemark", "" } };
+            Assert.Contains("充值金额", Save("/pointcard/charge_by_free.aspx", "add", sell("")));
+            Assert.Equal("ok", Save("/pointcard/charge_by_free.aspx", "add", sell("9271")));   // a count card db/025_membershop_mobile.sql seeds
+            Assert.Contains("C" + mobile, Callback(M + "/pointcard/charge_by_free_editlist.aspx", "PageTo|$|1"));
+        }
+
+        [Fact]
         public void CustomerDebts_AConsumeOnAccountIsListedSettledAndUndone_TwoAtOnceRefused()
         {
             string customer = "王老板" + u;

@@ -292,6 +292,13 @@ namespace PRINENOR.Tests
             int rid = Convert.ToInt32(Scalar("SELECT RID FROM va_Service_Appointments WHERE Item_Name='洗发" + u + "'"));
             Assert.Contains("更新成功 1 条", Callback(M + "/appointment/service_appointment_editlist.aspx", "CX|" + rid + "$客户改期|1"));
             Assert.Contains("客户改期", Callback(M + "/appointment/canceled_service_appointment_editlist.aspx", "PageTo|$|1"));
+            int other = Convert.ToInt32(Scalar("SELECT RID FROM va_Service_Appointments WHERE Item_Name='护理" + u + "'"));
+            Assert.Contains("预约日期的格式错误", Callback(M + "/appointment/service_appointment_editlist.aspx", "AppointmentChange|" + other + "$x|1"));
+            string later = DateTime.Today.AddDays(5).ToString("yyyy-MM-dd");
+            Assert.Contains("更新成功 1 条", Callback(M + "/appointment/service_appointment_editlist.aspx", "AppointmentChange|" + other + "$" + later + "|1"));
+            Assert.Equal(DateTime.Today.AddDays(5), Convert.ToDateTime(Scalar("SELECT Appointment_Date FROM va_Service_Appointments WHERE RID=" + other)));
+            // booked at the counter it is confirmed already: a second confirmation changes nothing
+            Assert.Contains("失败 1 条", Callback(M + "/appointment/service_appointment_editlist.aspx", "Confirm|" + other + "$|1"));
         }
 
         [Fact]
