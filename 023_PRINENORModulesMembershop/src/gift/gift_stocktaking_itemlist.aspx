@@ -9,7 +9,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Account_Quantity") %></td><td><%# Eval("Real_Quantity") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
     </form>
 </body>
 </html>

@@ -9,7 +9,7 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Container.ItemIndex + 1 %><input type="hidden" name="txtKeyID" value="<%# Eval("RID") %>" /><input type="hidden" name="txtRowNo" value="<%# Container.ItemIndex + 1 %>" /></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Item_Spec") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Account_Quantity") %></td><td><input type="text" name="txtRealQuantity" value="<%# Eval("Real_Quantity") %>" /></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfStockBillID" runat="server" />
     </form>
 </body>

@@ -69,7 +69,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     Response.Write("该记录不存在或已删除！");
                     Response.End();
                 }
-                if (billInfo.Status == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.StocktakingBillStatus.Taking).ToString())
+                if (billInfo.Status == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.StocktakingBillStatus.NotBegin).ToString())
                 {
                     Response.Write("盘点单尚未创建完毕，暂不能录入盘点结果！");
                     Response.End();

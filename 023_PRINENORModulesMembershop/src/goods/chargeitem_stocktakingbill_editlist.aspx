@@ -17,7 +17,7 @@
         <prn:TextBox ID="txtBeginDate" runat="server" />
         <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Bill_No") %></td><td><%# Eval("Create_Date") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Finish_Date") %></td><td><%# Eval("Status") %></td><td><%# Eval("Is_Adjusted") %></td><td><%# ShowCancelIcon(Eval("RID").ToString(), Eval("Status").ToString()) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
 </body>
