@@ -113,6 +113,31 @@ namespace PRINENOR.Tests
         }
 
         [Fact]
+        public void Goods_ACountingBillIsFilledAndAdjustsTheStock_AnEmptyCountAndASecondAdjustRefused()
+        {
+            Assert.Equal("ok", Save("/basic/chargeitem_category_edit.aspx", "add", new Dictionary<string, string> { { "txtCategoryCode", "" }, { "txtCategoryName", "盘点" + u }, { "ddlItemType", "2" } }));
+            string parent = Scalar("SELECT Category_Code FROM va_ChargeItemCategories WHERE Category_Name='盘点" + u + "'").ToString();
+            Assert.Equal("ok", Save("/basic/chargeitem_subcategory_edit.aspx", "add", new Dictionary<string, string> { { "hfParentCode", parent }, { "txtCategoryName", "香皂类" + u } }));
+            string leaf = Scalar("SELECT Category_Code FROM va_ChargeItemCategories WHERE Category_Name='香皂类" + u + "'").ToString();
+            Assert.Equal("ok", Save("/goods/chargeitem_edit.aspx", "add", Item("C" + u, "香皂" + u, leaf + "|2")));
+            Assert.StartsWith("ok|", Save("/goods/chargeitem_in.aspx", "add", Bill("In", "99", "张三", "2", leaf, new[] { "香皂" + u, "C" + u, "3", "6" })));
+
+            string bill = Save("/goods/chargeitem_stocktaking_step1.aspx", "add", new Dictionary<string, string>()).Substring(3);
+            string take = M + "/goods/chargeitem_stocktaking_takeitem.aspx?rid=" + bill;
+            Assert.Equal("ok", site.PostBack(take + "&act=add", site.Get(take), new Dictionary<string, string> { { "hfStockBillID", bill }, { "rbnTakeOption", "1" }, { "hfKeyIDStorage", "C" + u } }).Trim());
+            Assert.Equal("ok", Save("/goods/chargeitem_stocktaking_step2.aspx", "finish", new Dictionary<string, string> { { "hfStockBillID", bill } }));
+            string fill = site.Get(M + "/goods/chargeitem_stocktaking_fillresult.aspx?rid=" + bill);
+            Func<string, Dictionary<string, string>> count = n => new Dictionary<string, string> { { "hfStockBillID", bill }, { "txtRowNo", "1" }, { "txtRealQuantity", n },
+                { "txtKeyID", System.Text.RegularExpressions.Regex.Match(fill, "name=\"txtKeyID\" value=\"(\\d+)\"").Groups[1].Value } };
+            Assert.Contains("未填写实存数量", Save("/goods/chargeitem_stocktaking_fillresult.aspx", "save", count("")));
+            Assert.Equal("ok", Save("/goods/chargeitem_stocktaking_fillresult.aspx", "finishfill", count("4")));
+            Func<string> adjust = () => Save("/goods/chargeitem_stocktaking_result.aspx", "adjustStock", new Dictionary<string, string> { { "stockBillID", bill }, { "adjustType", "1" } });
+            Assert.Equal("ok", adjust());
+            Assert.Contains("不能重复校正", adjust());
+            Assert.Equal(4m, Convert.ToDecimal(Scalar("SELECT SUM(Stock_Count) FROM va_ChargeItem_Stock WHERE Item_Code='C" + u + "'")));
+        }
+
+        [Fact]
         public void Gifts_DictionaryInOutBillsStockExchange_CountingBillBackOneStep()
         {
             Assert.Equal("ok", Save("/gift/gift_category_edit.aspx", "add", new Dictionary<string, string> { { "txtCategoryName", "礼品" + u } }));
