@@ -8,7 +8,8 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <% if (billInfo != null) { %><table class="form"><tr><td><%= billInfo.Bill_No %></td><td><%= billInfo.Out_Class_Name %></td><td><%= billInfo.Receiver_Name %></td><td><%= billInfo.Bill_Amount %></td><td><%= billInfo.Register_Name %></td><td><%= billInfo.Register_Date %></td><td><%= billInfo.Remark %></td></tr></table><% } %>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Price") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("Amount") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
     </form>
 </body>
 </html>

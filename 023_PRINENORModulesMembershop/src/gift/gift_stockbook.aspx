@@ -17,7 +17,7 @@
         <prn:TextBox ID="txtBeginDate" runat="server" />
         <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Operate_Date") %></td><td><%# Eval("Class_Name") %></td><td><%# Eval("Biz_No") %></td><td><%# Eval("Direction") %></td><td><%# Eval("This_Quantity") %></td><td><%# Eval("Pre_Quantity") %></td><td><%# Eval("After_Quantity") %></td><td><%# Eval("Price") %></td><td><%# Eval("Amount") %></td><td><%# Eval("TradingObject_Name") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Remark") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
     </form>

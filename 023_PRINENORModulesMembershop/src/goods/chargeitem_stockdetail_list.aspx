@@ -10,7 +10,7 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Item_Spec") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Spec_Price") %></td><td><%# Eval("Stock_Count") %></td><td><%# Eval("Stock_Amount") %></td><td><%# Eval("Stock_Status") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
     </form>
 </body>
 </html>

@@ -33,7 +33,7 @@
         <asp:DropDownList ID="ddlTotalConsumeCountOperator" runat="server" />
         <prn:TextBox ID="txtTotalConsumeCount" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("MemberID") %>" /></td><td><%# Eval("MemberID") %></td><td><%# Eval("Member_Name") %></td><td><%# Eval("Sex") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("CardNo") %></td><td><%# Eval("Level_Name") %></td><td><%# Eval("Account_Balance") %></td><td><%# Eval("Account_Points") %></td><td><%# Eval("Create_Date") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:RadioButtonList ID="rbnTakeOption" runat="server" />
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <asp:HiddenField ID="hfOrderBy" runat="server" />
