@@ -155,6 +155,22 @@ namespace PRINENOR.Tests
         }
 
         [Fact]
+        public void LeaderQueries_TheSaleReportsShowTheShopsConsumesOfTheDatesAsked()
+        {
+            string mobile = "131" + u, id = MembershopJobTests.AddMember(mobile);
+            Assert.StartsWith("ok|", Save("/consume/charge_by_simple.aspx", "add", new Dictionary<string, string> {
+                { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile }, { "txtMerchant_hiddenValue", "" },
+                { "txtMerchant", "" }, { "txtRemark", "" }, { "hfStrategyCode", "" }, { "hfPayonlineOrderNo", "" }, { "ddlPayTypes", "3" },
+                { "txtTotalAmount", "88" }, { "txtChargeAmount", "88" } }));
+            string today = DateTime.Today.ToString("yyyy-MM-dd"), report = M + "/leaderquery/sale_analysis_fukuanfangshi.aspx?issearch=1&begindate=";
+            Assert.Contains("<td>现金</td>", site.Get(report + today + "&enddate=" + today));
+            Assert.DoesNotContain("<td>现金</td>", site.Get(report + "2020-01-01&enddate=2020-01-02"));
+            string trend = site.Get(M + "/leaderquery/sale_jingyingqushi_byday.aspx"), day = "<td>" + DateTime.Today.ToString("MM.dd") + "</td><td>";
+            Assert.Contains(day, trend);
+            Assert.DoesNotContain(day + "0.00</td>", trend);
+        }
+
+        [Fact]
         public void CustomerDebts_AConsumeOnAccountIsListedSettledAndUndone_TwoAtOnceRefused()
         {
             string customer = "王老板" + u;
