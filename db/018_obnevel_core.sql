@@ -1387,3 +1387,10 @@ INSERT INTO "va_Gift_Out_Class_Dict" ("Class_Code", "Class_Name", "Is_SysDefine"
 CREATE OR REPLACE VIEW "va_Member_List_View" AS
 SELECT M.*, (SELECT MIN(L."Level_Name") FROM "va_Member_Level_Dict" L WHERE L."Level_Code" = M."Level_Code") AS "Level_Name"
 FROM "va_Member_BasicInfo" M;
+
+-- SMS send reasons: 017's sms/sms_send.aspx, sms_send_free.aspx fill their 发送目的 list from va_SMS_SendReason_Dict (no page
+-- adds one); the codes of 018's SMSSendReason enum with its converter's names
+INSERT INTO "va_SMS_SendReason_Dict" ("Reason_Code", "Reason_Name", "Status")
+SELECT v.c, v.n, '1' FROM (VALUES ('1', '活动通知'), ('2', '产品推介'), ('3', '生日祝福'), ('4', '节日祝福'), ('5', '会员关怀'),
+  ('7', '业务通知'), ('9', '其他目的')) AS v(c, n)
+WHERE NOT EXISTS (SELECT 1 FROM "va_SMS_SendReason_Dict" r WHERE r."Reason_Code" = v.c);
