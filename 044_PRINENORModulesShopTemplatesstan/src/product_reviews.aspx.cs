@@ -8,6 +8,7 @@ using PRINENOR.Modules.Shop.Templates.standard.ClassLibrary;
 using PRINENOR.Modules.Shop.Core.Business.Commodity;
 using PRINENOR.Modules.Shop.Core.Models.Commodity;
 using PRINENOR.Modules.Shop.Core.Business.Sale;
+using BasePage = PRINENOR.Modules.Shop.Templates.standard.ClassLibrary.BasePage;
 
 namespace PRINENOR.Modules.Shop.Templates.standard
 {

@@ -195,21 +195,21 @@ namespace PRINENOR.FX.Core.Config
         /// <summary>
         /// Sql Server 2000。
         /// </summary>
-        public static string SQL2000 = "SQL2000";
+        public const string SQL2000 = "SQL2000";
 
         /// <summary>
         /// Sql Server 2005。
         /// </summary>
-        public static string SQL2005 = "SQL2005";
+        public const string SQL2005 = "SQL2005";
 
         /// <summary>
         /// Sql Server 2008。
         /// </summary>
-        public static string SQL2008 = "SQL2008";
+        public const string SQL2008 = "SQL2008";
 
         /// <summary>
         /// Sql Server 2012。
         /// </summary>
-        public static string SQL2012 = "SQL2012";
+        public const string SQL2012 = "SQL2012";
     }
 }

@@ -13,6 +13,7 @@ using PRINENOR.Controls;
 using PRINENOR.BizComponents.CommonEntities;
 using PRINENOR.Modules.Shop.Core.Business.Sale;
 using PRINENOR.Modules.Shop.Core.Models.Sale;
+using PRINENOR.Modules.Shop.Core.Enums.Refund;
 using PRINENOR.Modules.MembershopMobile.WebBase;
 
 namespace PRINENOR.Modules.MembershopMobile.shop

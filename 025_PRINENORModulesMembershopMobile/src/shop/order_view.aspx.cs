@@ -142,7 +142,7 @@ namespace PRINENOR.Modules.MembershopMobile.shop
             try
             {
                 string ret = null;
-                bool ok = order.Prepare(Int32.Parse(orderID), OperatorType.Manager.ToString("d"), base.EmployeeID, base.EmployeeName, ref ret);
+                bool ok = order.Prepare(Int32.Parse(orderID), OperatorType.Operator.ToString("d"), base.EmployeeID, base.EmployeeName, out ret);
                 if (ok)
                     return true;
 
@@ -172,8 +172,8 @@ namespace PRINENOR.Modules.MembershopMobile.shop
                     expressCompanyName = ExpressCompanies.GetEntity(expressCompanyCode).Company_Name;
 
                 string ret = null;
-                bool ok = order.Ship(Int32.Parse(orderID), OperatorType.Manager.ToString("d"), base.EmployeeID, base.EmployeeName,
-                                        expressCompanyCode, expressCompanyName, trackingNo, base.SystemConfig, ref ret);
+                bool ok = order.Ship(Int32.Parse(orderID), OperatorType.Operator.ToString("d"), base.EmployeeID, base.EmployeeName,
+                                        expressCompanyCode, expressCompanyName, trackingNo, base.SystemConfig, out ret);
                 if (ok)
                     return true;
 
@@ -204,8 +204,8 @@ namespace PRINENOR.Modules.MembershopMobile.shop
                     expressCompanyName = ExpressCompanies.GetEntity(expressCompanyCode).Company_Name;
 
                 string ret = null;
-                bool ok = order.UpdateExpressTrackingNo(Int32.Parse(orderID), OperatorType.Manager.ToString("d"), base.EmployeeID, base.EmployeeName,
-                                        expressCompanyCode, expressCompanyName, trackingNo, base.SystemConfig, ref ret);
+                bool ok = order.UpdateExpressTrackingNo(Int32.Parse(orderID), OperatorType.Operator.ToString("d"), base.EmployeeID, base.EmployeeName,
+                                        expressCompanyCode, expressCompanyName, trackingNo, base.SystemConfig, out ret);
                 if (ok)
                     return true;
 
@@ -230,7 +230,7 @@ namespace PRINENOR.Modules.MembershopMobile.shop
             try
             {
                 string ret = null;
-                bool ok = order.Finish(Int32.Parse(orderID), OperatorType.Manager.ToString("d"), base.EmployeeID, base.EmployeeName, ref ret);
+                bool ok = order.Finish(Int32.Parse(orderID), OperatorType.Operator.ToString("d"), base.EmployeeID, base.EmployeeName, out ret);
                 if (ok)
                     return true;
 
@@ -256,10 +256,10 @@ namespace PRINENOR.Modules.MembershopMobile.shop
             try
             {
                 PRINENOR.Modules.Shop.Core.Config.SystemConfig config = null;
-                PRINENOR.Modules.Shop.Core.Config.SystemConfig.Load(ref config);
+                PRINENOR.Modules.Shop.Core.Config.SystemConfig.Load(out config);
                 string ret = null;
-                bool ok = order.Close(Int32.Parse(orderID), OperatorType.Manager.ToString("d"), base.EmployeeID, base.EmployeeName, remark,
-                                    base.SystemConfig, config, ref ret);
+                bool ok = order.Close(Int32.Parse(orderID), OperatorType.Operator.ToString("d"), base.EmployeeID, base.EmployeeName, remark,
+                                    base.SystemConfig, config, out ret);
                 if (ok)
                     return true;
 

@@ -122,7 +122,7 @@ namespace PRINENOR.Modules.MembershopMobile.shop
                 hfSrcOrderPayTypeCode.Value = orderInfo.PayType_Code;
 
                 // 账户余额支付方式
-                hfPayTypeCode_Account.Value = PayType.Account.ToString("d");
+                hfPayTypeCode_Account.Value = PayType.Wallet.ToString("d");
 
                 rpOrderItems.DataSource = orderInfo.Items;
                 rpOrderItems.DataBind();
@@ -147,8 +147,8 @@ namespace PRINENOR.Modules.MembershopMobile.shop
             try
             {
                 string ret = null;
-                bool ok = orderRefund.Approve(refundID, refundType, OperatorType.Manager.ToString("d"), base.EmployeeID, base.EmployeeName,
-                                            base.ShopCode, base.ShopName, base.SystemConfig, ref ret);
+                bool ok = orderRefund.Approve(refundID, refundType, OperatorType.Operator.ToString("d"), base.EmployeeID, base.EmployeeName,
+                                            base.ShopCode, base.ShopName, base.SystemConfig, out ret);
                 if (ok)
                     return true;
 
@@ -173,7 +173,7 @@ namespace PRINENOR.Modules.MembershopMobile.shop
             try
             {
                 string ret = null;
-                bool ok = orderRefund.Refuse(refundID, OperatorType.Manager.ToString("d"), base.EmployeeID, base.EmployeeName, remark, ref ret);
+                bool ok = orderRefund.Refuse(refundID, OperatorType.Operator.ToString("d"), base.EmployeeID, base.EmployeeName, remark, out ret);
                 if (ok)
                     return true;
 
@@ -201,7 +201,7 @@ namespace PRINENOR.Modules.MembershopMobile.shop
             {
                 string ret = null;
                 bool ok = orderRefund.TakeProducts(refundID, base.EmployeeID, base.EmployeeName,
-                                            base.ShopCode, base.ShopName, base.SystemConfig, ref ret);
+                                            base.ShopCode, base.ShopName, base.SystemConfig, out ret);
                 if (ok)
                     return true;
 
@@ -236,7 +236,7 @@ namespace PRINENOR.Modules.MembershopMobile.shop
             {
                 string ret = null;
                 bool ok = orderRefund.RefundPost(refundID, refundPath, refundRemark,
-                                        base.EmployeeID, base.EmployeeName, base.ShopCode, base.ShopName, base.SystemConfig, ref ret);
+                                        base.EmployeeID, base.EmployeeName, base.ShopCode, base.ShopName, base.SystemConfig, out ret);
                 if (ok)
                     return true;
 
@@ -263,7 +263,7 @@ namespace PRINENOR.Modules.MembershopMobile.shop
             {
                 string ret = null;
                 bool ok = orderRefund.RefundPostToInterface(refundID, base.EmployeeID, base.EmployeeName,
-                                                        base.ShopCode, base.ShopName, isFirstTimeToPostRefund, ref ret);
+                                                        base.ShopCode, base.ShopName, isFirstTimeToPostRefund, out ret);
                 if (ok)
                     return true;
 

@@ -288,7 +288,7 @@ namespace PRINENOR.Modules.MyCenter.shop
                                     System.IO.Directory.CreateDirectory(targetFolderForThumImage);
                                 #endregion 
                                 //创建缩略图
-                                PicOpr.CreateThumPic(sourceFilePath, targetFileLocationForThumImage, thumWidth, thumHeight, extName);
+                                PicOpr.CreateThumPic(sourceFilePath, targetFileLocationForThumImage, thumWidth, thumHeight, extName, string.Empty);
                                 //移动图片
                                 System.IO.File.Move(sourceFilePath, targetFileLocationForLagerImage);
 

@@ -229,8 +229,8 @@ namespace PRINENOR.Modules.MyCenter.shop
                     {
                         int ThumnailWidth = 120;
                         int ThumnailHeight = 120;
-                        string tempRootFolder = ResourceConfig.GetOrderRefundTempImagesPhyRootFolder();
-                        string targetRootFolder = ResourceConfig.GetOrderRefundImagesPhyRootFolder();
+                        string tempRootFolder = PRINENOR.Modules.Shop.Core.Config.ResourceConfig.GetOrderRefundTempImagesPhyRootFolder();
+                        string targetRootFolder = PRINENOR.Modules.Shop.Core.Config.ResourceConfig.GetOrderRefundImagesPhyRootFolder();
 
                         int i = 0;
                         foreach(var Img in ImgList)

@@ -161,7 +161,7 @@ namespace PRINENOR.Modules.MyCenter.shop
 
         #region 页面加载
 
-        PRINENOR.Modules.Shop.Core.Business.Query.Stat statObj = new Stat();
+        PRINENOR.Modules.Shop.Core.Business.Query.Stat statObj = new PRINENOR.Modules.Shop.Core.Business.Query.Stat();
 
         private void Page_Load(object sender, EventArgs e)
         {

@@ -242,7 +242,7 @@ namespace PRINENOR.Modules.MyCenterMobile.shop
             {
                 string message = null;
 
-                bool isOk = orderRefund.Create(refundInfo, BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member.ToString("d"), MemberID, MemberName, ref message);
+                bool isOk = orderRefund.Create(refundInfo, BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member.ToString("d"), MemberID, MemberName, out message);
 
                 if (isOk)
                 {

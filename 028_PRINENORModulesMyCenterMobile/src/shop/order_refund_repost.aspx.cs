@@ -231,7 +231,7 @@ namespace PRINENOR.Modules.MyCenterMobile.shop
             {
                 string message = null;
 
-                bool isOk = orderRefund.Repost(orderRefundInfo, BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member.ToString("d"), MemberID, MemberName, ref message);
+                bool isOk = orderRefund.Repost(orderRefundInfo, BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member.ToString("d"), MemberID, MemberName, out message);
 
                 if (isOk)
                 {

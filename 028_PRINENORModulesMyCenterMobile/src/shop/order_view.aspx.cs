@@ -154,7 +154,7 @@ namespace PRINENOR.Modules.MyCenterMobile.shop
             {
                 string message = null;
 
-                bool isOk = order.Finish(int.Parse(orderID), BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member.ToString("d"), MemberID, MemberName, ref message);
+                bool isOk = order.Finish(int.Parse(orderID), BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member.ToString("d"), MemberID, MemberName, out message);
 
                 if (isOk)
                 {
@@ -186,11 +186,11 @@ namespace PRINENOR.Modules.MyCenterMobile.shop
             try
             {
                 PRINENOR.Modules.Shop.Core.Config.SystemConfig shop_systemConfig = null;
-                PRINENOR.Modules.Shop.Core.Config.SystemConfig.Load(ref shop_systemConfig);
+                PRINENOR.Modules.Shop.Core.Config.SystemConfig.Load(out shop_systemConfig);
 
                 string message = null;
 
-                bool isOk = order.Close(int.Parse(orderID), Membershop.Core.Enums.GiftShop.OperatorType.Member.ToString("d"), MemberID, MemberName, reason, SystemConfig, shop_systemConfig, ref message);
+                bool isOk = order.Close(int.Parse(orderID), Membershop.Core.Enums.GiftShop.OperatorType.Member.ToString("d"), MemberID, MemberName, reason, SystemConfig, shop_systemConfig, out message);
 
                 if (isOk)
                 {

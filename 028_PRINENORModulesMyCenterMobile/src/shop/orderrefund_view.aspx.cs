@@ -185,7 +185,7 @@ namespace PRINENOR.Modules.MyCenterMobile.shop
             {
                 string message = null;
 
-                bool isOk = orderRefund.Cancel(int.Parse(rid), Membershop.Core.Enums.GiftShop.OperatorType.Member.ToString("d"), MemberID, MemberName, ref message);
+                bool isOk = orderRefund.Cancel(int.Parse(rid), Membershop.Core.Enums.GiftShop.OperatorType.Member.ToString("d"), MemberID, MemberName, out message);
 
                 if (isOk)
                 {
@@ -227,7 +227,7 @@ namespace PRINENOR.Modules.MyCenterMobile.shop
 
                 string message = null;
 
-                bool isOk = orderRefund.Ship(int.Parse(rid), MemberID, MemberName, expressCompanyCode, expressCompanyName, trackingNo, DateTime.Now, ref message);
+                bool isOk = orderRefund.Ship(int.Parse(rid), MemberID, MemberName, expressCompanyCode, expressCompanyName, trackingNo, DateTime.Now, out message);
 
                 if (isOk)
                 {

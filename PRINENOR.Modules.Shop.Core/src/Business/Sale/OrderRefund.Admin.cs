@@ -19,6 +19,7 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
         public OrderRefundInfo GetEntity(int refundID, bool loadItems, bool loadImages, bool loadOprLogs)
         {
             OrderRefundInfo info = refunds.GetEntity(refundID);
+            if (info.RID != 0) LoadDetails(info, loadItems, loadImages);
             if (loadOprLogs && info.RID != 0)
                 info.OprLogs.AddRange(new TableGateway<OrderRefundOprLogInfo>("Shop_OrderRefundOprLogs", "RID").GetList("Refund_ID=@ID", "RID ASC",
                     TableGateway<OrderRefundOprLogInfo>.MakeParam("@ID", refundID)));
