@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" Class="PRINENOR.Modules.MyCenter.shop.order_refund_imageupload" %>

@@ -1,0 +1,26 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MyCenterMobile.shop.order_refund_repost"
+    CodeBehind="order_refund_repost.aspx.cs" %>
+<%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
+
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head runat="server">
+    <title>修改退单申请</title>
+</head>
+<body>
+    <form id="Form1" runat="server">
+        <div>退单号：<%= orderRefundInfo == null ? "" : orderRefundInfo.Refund_No %></div>
+        <asp:Repeater ID="rpOrderItems" runat="server"><ItemTemplate><div class="item"><%# Eval("Product_Name") %> <%# Eval("SKU_Content") %> ￥<%# Eval("Price", "{0:F2}") %> × <%# Eval("Quantity", "{0:0.##}") %></div></ItemTemplate></asp:Repeater>
+        <div>退单类型：<asp:RadioButtonList ID="rblRefundType" runat="server" RepeatDirection="Horizontal">
+            <asp:ListItem Value="1">仅退款</asp:ListItem><asp:ListItem Value="2">退货退款</asp:ListItem></asp:RadioButtonList></div>
+        <div>退单原因：<prn:TextBox ID="txtRefundReason" runat="server" TextMode="MultiLine" /></div>
+        <div>申退金额：<prn:TextBox ID="txtExpectRefundAmount" runat="server" /></div>
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <input type="button" value="重新提交" onclick="save()" />
+        <script type="text/javascript">
+            function post(url, data, done) { var x = new XMLHttpRequest(); x.open("POST", url); x.onload = function () { done(x.responseText); }; x.send(data); }
+            function save() { post(location.pathname + "?act=save", new FormData(document.forms[0]), function (r) { alert(r); }); }
+        </script>
+    </form>
+</body>
+</html>
