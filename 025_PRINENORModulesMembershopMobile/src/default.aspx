@@ -21,6 +21,8 @@
             <li><a href="goods/chargeitem_in.aspx">商品入库</a></li>
             <li><a href="goods/chargeitem_out.aspx">商品出库</a></li>
             <li><a href="appointment/service-appointment-editlist.aspx">服务预约</a></li>
+            <li><a href="shop/order_editlist.aspx">商城订单</a></li>
+            <li><a href="shop/list.aspx">退单申请</a></li>
             <li><a href="query/bizlog/consume_charge_list.aspx">消费记录</a></li>
             <li><a href="query/bizlog/wallet_charge_editlist.aspx">充值记录</a></li>
             <li><a href="query/stat/sale_analysis_jingyingqushi_byday.aspx">经营趋势</a></li>
