@@ -7,7 +7,7 @@ namespace PRINENOR.Modules.Shop.Core.Business.Query
 {
     /// <summary>
     /// 商城统计：订单数与订单金额（按日 "MM.dd"、按月 "yyyy.MM"），商品、品牌销售排行，会员消费排行。
-    /// 统计的是未关闭的订单；条件（sqlFilter）作用于订单的列（如 Create_Date）。
+    /// 统计的是未关闭的订单；条件（sqlFilter）作用于订单的列（如 Create_Date；商品排行另可按会员 MemberID）。
     /// </summary>
     public partial class Stat
     {
@@ -20,7 +20,7 @@ namespace PRINENOR.Modules.Shop.Core.Business.Query
         {
             get
             {
-                return "(SELECT i.*, o.Create_Date, p.Brand_ID FROM " + DBConfig.Tb_Prefix + "Shop_Order_Items i"
+                return "(SELECT i.*, o.Create_Date, o.MemberID, p.Brand_ID FROM " + DBConfig.Tb_Prefix + "Shop_Order_Items i"
                     + " INNER JOIN " + DBConfig.Tb_Prefix + "Shop_Orders o ON o.Order_ID=i.Order_ID"
                     + " LEFT JOIN " + DBConfig.Tb_Prefix + "Shop_Products p ON p.Product_ID=i.Product_ID"
                     + " WHERE o.Order_Status<>'203') T";
