@@ -24,3 +24,10 @@ CREATE TABLE IF NOT EXISTS "va_Shop_ProductReviews" (
 INSERT INTO "va_ExpressCompanies" ("Company_Code", "Company_Name", "Input_Code", "Status")
   SELECT v.code, v.name, v.input, '1' FROM (VALUES ('SF', '顺丰速运', 'sfsy'), ('YTO', '圆通速递', 'ytsd')) AS v(code, name, input)
   WHERE NOT EXISTS (SELECT 1 FROM "va_ExpressCompanies" e WHERE e."Company_Code" = v.code);
+
+-- the shop's member (PRINENOR.Modules.Shop.Core.sql) gets its account's check codes, as z007's members do, so that a refund
+-- to the member's account passes 009's account guard
+UPDATE "va_Member_BasicInfo" SET
+  "AccountBalance_Verification_Code" = upper(encode(sha256(convert_to("MemberID" || '|' || to_char("Account_Balance", 'FM999999990.00') || '|YOUR_MEMBER_ACCOUNT_VERIFICATION_KEY', 'UTF8')), 'hex')),
+  "AccountPoints_Verification_Code" = upper(encode(sha256(convert_to("MemberID" || '|' || "Account_Points" || '|YOUR_MEMBER_ACCOUNT_VERIFICATION_KEY', 'UTF8')), 'hex'))
+WHERE "MemberID" = 'M0000001' AND coalesce("AccountBalance_Verification_Code", '') = '';

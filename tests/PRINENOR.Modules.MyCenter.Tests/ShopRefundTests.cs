@@ -83,7 +83,7 @@ namespace PRINENOR.Modules.MyCenter.Tests
         }
 
         [Fact]
-        public void Desktop_refund_with_a_photo_refused_reposted_approved_shipped_back_taken_and_refunded()
+        public void Desktop_refund_with_a_photo_refused_reposted_approved_shipped_back_taken_and_refunded_to_the_account()
         {
             string orderID = ShippedOrder();
             const string post = "/mycenter/shop/order_refund_post.aspx";
@@ -119,6 +119,7 @@ namespace PRINENOR.Modules.MyCenter.Tests
             Assert.Equal("ok", Act(op, Op + "orderrefund_view.aspx", "takeProducts", "hfKey", rid));
             Assert.Equal("原订单未使用支付平台的支付接口付款，不能原路退回！", Act(op, Op + "orderrefund_view.aspx", "refundPost", "refundID", rid, "refundPath", "2", "refundRemark", ""));
             Assert.Equal("ok", Act(op, Op + "orderrefund_view.aspx", "refundPost", "refundID", rid, "refundPath", "1", "refundRemark", ""));
+            Assert.Contains("<span class=\"balance\">100.00</span>", m.Site.Get("/mycenter/default.aspx"));
 
             view = m.Site.Get(mview + "?rid=" + rid);
             Assert.Contains("已退款", view);

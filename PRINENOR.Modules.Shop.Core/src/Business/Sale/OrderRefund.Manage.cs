@@ -84,10 +84,10 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
         }
 
         /// <summary>
-        /// 退款。途径 1（退到会员账户）、9（其它）：按申退金额退款完成，原订单记为已退款并关闭；
+        /// 退款。途径 1（退到会员账户：申退金额记入会员的账户余额与账户流水）、9（其它）：按申退金额退款完成，原订单记为已退款并关闭；
         /// 2（原路退回）：原订单须经支付平台支付，记下途径，再到支付平台退款（RefundPostToInterface）
         /// </summary>
-        public bool RefundPost(int refundID, string refundPath, string remark, string operatorCode, string operatorName, string shopCode, string shopName, object systemConfig, out string errorInfo)
+        public bool RefundPost(int refundID, string refundPath, string remark, string operatorCode, string operatorName, string shopCode, string shopName, PRINENOR.FX.Core.Config.SystemConfig systemConfig, out string errorInfo)
         {
             OrderRefundInfo info = refunds.GetEntity(refundID);
             if (!CheckStatus(info, null, out errorInfo, RefundStatus.WaitRefund, RefundStatus.Received, RefundStatus.RefundFailed)) return false;
@@ -102,8 +102,16 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
                 return ChangeStatus(info, info.Refund_Status, "Refund_Path='2'", null, null, null, OPERATOR_ADMIN, operatorCode, operatorName,
                     "退款途径：原路退回，到支付平台退款" + desc, "RefundPost", out errorInfo);
             }
+            Action<SqlTransaction> toAccount = null;
+            if (refundPath == "1")
+                toAccount = trans =>
+                {
+                    if (!new PRINENOR.BizComponents.Member.Core.Business.MemberAccountBook().Add(info.MemberID, info.Expect_Refund_Amount, DateTime.Now, operatorCode, operatorName,
+                            shopCode, shopName, "商城退单退款（退单号：" + info.Refund_No + "）", systemConfig, trans))
+                        throw new Exception("退款记入会员账户失败！");
+                };
             return Finish(info, refundPath, info.Expect_Refund_Amount, operatorCode, operatorName,
-                "已退款" + (refundPath == "1" ? "到会员账户" : "（其它途径）") + "，退款金额：" + info.Expect_Refund_Amount.ToString("F2") + desc, "RefundPost", out errorInfo);
+                "已退款" + (refundPath == "1" ? "到会员账户" : "（其它途径）") + "，退款金额：" + info.Expect_Refund_Amount.ToString("F2") + desc, "RefundPost", out errorInfo, toAccount);
         }
 
         /// <summary>
@@ -159,13 +167,13 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
         /// <summary>
         /// 退款完成：申请为已退款（实退金额、退款途径、完成时间），原订单记为已退款并关闭（同在线支付的退款通知）
         /// </summary>
-        private bool Finish(OrderRefundInfo info, string refundPath, decimal amount, string operatorCode, string operatorName, string desc, string method, out string errorInfo)
+        private bool Finish(OrderRefundInfo info, string refundPath, decimal amount, string operatorCode, string operatorName, string desc, string method, out string errorInfo, Action<SqlTransaction> more = null)
         {
             DateTime now = DateTime.Now;
             return ChangeStatus(info, RefundStatus.Refunded,
                 "Refund_Path=@Path,Actual_Refund_Amount=@Amount,Refund_Finish_Date=@Date", new[] { Param("@Path", refundPath), Param("@Amount", amount), Param("@Date", now) },
                 "Order_Status='" + Enums.Order.Status.Closed + "',Is_Refunded='1',Refund_Date=@Date,Refund_Amount=@Amount", new[] { Param("@Date", now), Param("@Amount", amount) },
-                OPERATOR_ADMIN, operatorCode, operatorName, desc, method, out errorInfo);
+                OPERATOR_ADMIN, operatorCode, operatorName, desc, method, out errorInfo, more);
         }
     }
 }
