@@ -6,6 +6,9 @@ using System.Text.RegularExpressions;
 using PRINENOR.Tests;
 using Xunit;
 
+// 两个测试类同时注册会员时，009 的会员新增偶尔报“SqlParameter 已在另一个集合中”：本项目的测试类依次运行
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PRINENOR.Modules.MyCenter.Tests
 {
     /// <summary>
