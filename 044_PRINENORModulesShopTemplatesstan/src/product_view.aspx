@@ -14,7 +14,7 @@
             <div class="productImage"><%= PRINENOR.Modules.Shop.Templates.standard.ClassLibrary.UIHelpers.ProductHelper.ShowProductImage(productInfo.Product_Image1) %></div>
             <div>品牌：<%= brandName %> 编号：<%= productInfo.Product_Code %></div>
             <div>售价：<span class="price">￥<%= productInfo.Price.ToString("F2") %></span> 市场价：￥<%= productInfo.Market_Price.ToString("F2") %></div>
-            <div>库存：<%= productInfo.Stock_Count %><%= productInfo.Unit %> 评论：<span id="spanCommentCount" runat="server"></span></div>
+            <div>库存：<%= productInfo.Stock_Count %><%= productInfo.Unit %> <a href="product_reviews.aspx?productID=<%= productInfo.Product_ID %>">评论</a>：<span id="spanCommentCount" runat="server"></span></div>
             <asp:Repeater ID="rpPromotionalActivities" runat="server">
                 <ItemTemplate><div class="activity">促销：<%# Eval("Activity_Name") %></div></ItemTemplate>
             </asp:Repeater>
