@@ -175,6 +175,15 @@ namespace PRINENOR.Modules.MyCenter.Tests
             Assert.Equal("您已经评论过该商品！", m.Site.PostBack(review + "?act=add", page, form(content)));
             Assert.Contains(content, new SiteClient().Get("/shop/product_reviews.aspx?productID=2&pjlx=h"));
             Assert.DoesNotContain(content, new SiteClient().Get("/shop/product_reviews.aspx?productID=2&pjlx=c"));
+
+            // the shop admin closes it (043 commodity/product_review_editlist): the front no longer shows it
+            SiteClient admin = new SiteClient();
+            Assert.True(admin.SignIn());
+            string list = "/shop/admin/commodity/product_review_editlist.aspx?productID=2";
+            Func<string, string> callback = p => admin.PostBack(list, admin.Get(list), new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", p } });
+            string rid = Regex.Match(callback("PageTo||1"), "value=\"(\\d+)\" /></td><td>[^<]*</td><td>4</td><td>" + content).Groups[1].Value;
+            Assert.Contains("更新成功 1 条", callback("Close|" + rid + "$1|1"));
+            Assert.DoesNotContain(content, new SiteClient().Get("/shop/product_reviews.aspx?productID=2"));
         }
     }
 }
