@@ -73,7 +73,7 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
             }
         }
 
-        private const string OPERATOR_MEMBER = "2";
+        private const string OPERATOR_MEMBER = "1"; // CommonEntities OperatorType.Member, as the member centre passes for its order steps
 
         /// <summary>
         /// 按订单ID取订单；没有时返回空订单（Order_ID为0）
