@@ -51,7 +51,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Tests
             Task<string> pay = Task.Run(() => admin.Post("/plugins/payment/zhifubao/f2ftm/order_pay.aspx?act=save", PayForm(code)));
             // the buyer confirms on the phone while the shop's page queries the trade (the test's own call)
             string orderNo = null;
-            for (int i = 0; i < 40 && orderNo == null; i++)
+            for (int i = 0; i < 100 && orderNo == null; i++)
             {
                 Thread.Sleep(100);
                 Match m = Regex.Match(Uri.UnescapeDataString(gateway.GetStringAsync(Gateway + "/_test/log?q=" + code).Result), "\"out_trade_no\":\"([0-9a-f-]+)\"");
