@@ -40,9 +40,8 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
 
         private static void LoadDetails(OrderRefundInfo info, bool loadItems, bool loadImages)
         {
-            SqlParameter id = TableGateway<OrderRefundInfo>.MakeParam("@ID", info.RID);
-            if (loadItems) info.Items = refundItems.GetList("Refund_ID=@ID", "RID ASC", id);
-            if (loadImages) info.Images = refundImages.GetList("Refund_ID=@ID", "RID ASC", TableGateway<OrderRefundInfo>.MakeParam("@ID", info.RID));
+            if (loadItems) info.Items = refundItems.GetList("Refund_ID=@ID", "RID ASC", Param("@ID", info.RID));
+            if (loadImages) info.Images = refundImages.GetList("Refund_ID=@ID", "RID ASC", Param("@ID", info.RID));
         }
 
         /// <summary>
@@ -105,27 +104,24 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
             if (!CheckAmount(info.Expect_Refund_Amount, order, out errorInfo)) return false;
 
             List<OrderRefundImageInfo> kept = refundImages.GetList("Refund_ID=@ID", "RID ASC", Param("@ID", old.RID));
-            return Run(trans =>
-            {
-                if (refunds.UpdateFields("Refund_Status=@Status,Refund_Type=@Refund_Type,Refund_Reason=@Reason,Refund_Post_Date=@Date,Expect_Refund_Amount=@Amount",
-                        "RID=@RID AND Refund_Status=@OldStatus", trans, Param("@Status", RefundStatus.WaitApprove), Param("@Refund_Type", info.Refund_Type ?? ""),
-                        Param("@Reason", info.Refund_Reason ?? ""), Param("@Date", info.Refund_Post_Date), Param("@Amount", info.Expect_Refund_Amount),
-                        Param("@RID", old.RID), Param("@OldStatus", old.Refund_Status)) == 0)
-                    throw new Exception("退单申请的状态已被修改，请刷新后重试！");
-                foreach (OrderRefundImageInfo image in info.Images)
+            return ChangeStatus(old, RefundStatus.WaitApprove,
+                "Refund_Type=@Refund_Type,Refund_Reason=@Reason,Refund_Post_Date=@Date,Expect_Refund_Amount=@Amount",
+                new[] { Param("@Refund_Type", info.Refund_Type ?? ""), Param("@Reason", info.Refund_Reason ?? ""), Param("@Date", info.Refund_Post_Date), Param("@Amount", info.Expect_Refund_Amount) },
+                "Refund_Post_Date=@Date,Refund_Type=@Refund_Type", new[] { Param("@Date", info.Refund_Post_Date), Param("@Refund_Type", info.Refund_Type ?? "") },
+                operatorType, operatorCode, operatorName, "修改并重新提交退单申请，原因：" + info.Refund_Reason + "，申退金额：" + info.Expect_Refund_Amount.ToString("F2"), "Repost", out errorInfo,
+                trans =>
                 {
-                    if (kept.Exists(k => k.Image_URL == image.Image_URL)) continue;
-                    image.Refund_ID = old.RID;
-                    refundImages.Insert(image, trans);
-                }
-                foreach (OrderRefundImageInfo k in kept)
-                {
-                    if (!info.Images.Exists(image => image.Image_URL == k.Image_URL)) refundImages.Delete(k.RID, trans);
-                }
-                refundOrders.UpdateFields("Refund_Post_Date=@Date,Refund_Type=@Refund_Type", "Order_ID=@Order_ID", trans,
-                    Param("@Date", info.Refund_Post_Date), Param("@Refund_Type", info.Refund_Type ?? ""), Param("@Order_ID", old.Order_ID));
-                AddLog(trans, old.RID, operatorType, operatorCode, operatorName, "修改并重新提交退单申请，原因：" + info.Refund_Reason + "，申退金额：" + info.Expect_Refund_Amount.ToString("F2"));
-            }, "Repost", out errorInfo);
+                    foreach (OrderRefundImageInfo image in info.Images)
+                    {
+                        if (kept.Exists(k => k.Image_URL == image.Image_URL)) continue;
+                        image.Refund_ID = old.RID;
+                        refundImages.Insert(image, trans);
+                    }
+                    foreach (OrderRefundImageInfo k in kept)
+                    {
+                        if (!info.Images.Exists(image => image.Image_URL == k.Image_URL)) refundImages.Delete(k.RID, trans);
+                    }
+                });
         }
 
         /// <summary>
