@@ -18,7 +18,7 @@
         <prn:TextBox ID="txtBeginDate" runat="server" />
         <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("PointCard_ID") %></td><td><%# Eval("PointCard_Type") %></td><td><%# Eval("PointCard_Name") %></td><td><%# Eval("PointCard_SrvCount") %></td><td><%# Eval("PointCard_RemainingCount") %></td><td><%# Eval("PointCard_Begin_Date") %></td><td><%# FormatExpireDate(Eval("PointCard_End_Date").ToString(), Eval("PointCard_Type").ToString()) %></td><td><%# Eval("Got_Date") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("PointCard_ID") %></td><td><%# Eval("PointCard_Type") %></td><td><%# Eval("PointCard_Name") %></td><td><%# Eval("PointCard_SrvCount") %></td><td><%# Eval("PointCard_RemainingCount") %></td><td><%# Eval("PointCard_Begin_Date") %></td><td><%# FormatExpireDate(Eval("PointCard_End_Date").ToString(), Eval("PointCard_Type").ToString()) %></td><td><%# Eval("Got_Date") %></td><td><a href="member_pointcardconsume_items.aspx?member_pointcardid=<%# Eval("RID") %>">划次记录</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
     <div id="divList"></div>
