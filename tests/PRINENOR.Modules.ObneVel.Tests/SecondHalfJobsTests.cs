@@ -183,6 +183,20 @@ namespace PRINENOR.Modules.ObneVel.Tests
         }
 
         [Fact]
+        public void Queries_OpenOnTheDaysBillsOfTheShopAndFilterByDateAndShop()
+        {
+            string card, mobile;
+            string id = NewMember(out card, out mobile);
+            string bizNo = Consume(id, card, mobile, 30m, 1, "3").Substring(3);
+            Assert.Contains("<td>" + bizNo + "</td>", Callback("query/chargebook_list.aspx", "PageTo||1"));
+            Func<string, string> search = filter => Callback("query/chargebook_list.aspx?issearch=1&searchfield=4&keywords=" + bizNo + filter, "PageTo||1");
+            string today = DateTime.Today.ToString("yyyy-MM-dd");
+            Assert.Contains("<td>" + bizNo + "</td>", search("&shopCode=001&begindate=" + today + "&enddate=" + today));
+            Assert.DoesNotContain(bizNo, search("&shopCode=002"));
+            Assert.DoesNotContain(bizNo, search("&begindate=" + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd")));
+        }
+
+        [Fact]
         public void Announcements_InternalNoticeIsReadAndActivitiesNeedContent()
         {
             Func<string, string, string, string> add = (folder, title, content) => Act(folder + "/announcement_edit.aspx?act=add", new Dictionary<string, string> {
