@@ -8,6 +8,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <a href="chargeitem_discountsetting_itemlist.aspx">项目的会员折扣</a>
     </form>
 </body>
 </html>

@@ -8,6 +8,9 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <a href="pointcard_analysis_fukuanfangshi.aspx">付款方式</a>
+        <a href="pointcard_salerank_list.aspx">计次卡销售排行</a>
+        <a href="memberpointcard_remaining_list.aspx">计次卡余次</a>
     </form>
 </body>
 </html>

@@ -8,6 +8,9 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <a href="sale_analysis_chongzhiqushi_byday.aspx">充值趋势（按日）</a>
+        <a href="sale_analysis_chongzhiqushi_bymonth.aspx">充值趋势（按月）</a>
+        <a href="walletcharge_analysis_fukuanfangshi.aspx">付款方式</a>
     </form>
 </body>
 </html>

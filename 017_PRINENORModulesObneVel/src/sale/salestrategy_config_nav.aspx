@@ -10,9 +10,9 @@
     <form id="Form1" runat="server">
         <asp:Label ID="lblStrategyName" runat="server" />
         <asp:Label ID="lblBizType" runat="server" />
-        <table><tr id="tr_DonateAmount" runat="server"><td></td></tr></table>
-        <table><tr id="tr_DonateVoucher" runat="server"><td></td></tr></table>
-        <table><tr id="tr_DiscountAmount" runat="server"><td></td></tr></table>
+        <table><tr id="tr_DonateAmount" runat="server"><td><a href="salestrategy_config_setdonateamountrule.aspx?strategycode=<%= HttpUtility.UrlEncode(Request.QueryString["strategycode"]) %>">充值送金额</a></td></tr></table>
+        <table><tr id="tr_DonateVoucher" runat="server"><td><a href="salestrategy_config_setdonatevoucherrule.aspx?strategycode=<%= HttpUtility.UrlEncode(Request.QueryString["strategycode"]) %>">送代金券</a></td></tr></table>
+        <table><tr id="tr_DiscountAmount" runat="server"><td><a href="salestrategy_config_setdiscountamountrule.aspx?strategycode=<%= HttpUtility.UrlEncode(Request.QueryString["strategycode"]) %>">满额减免</a></td></tr></table>
         <asp:CheckBox ID="ckbDonateAmount" runat="server" />
         <asp:CheckBox ID="ckbDonateVoucher" runat="server" />
         <asp:CheckBox ID="ckbDiscountAmount" runat="server" />
