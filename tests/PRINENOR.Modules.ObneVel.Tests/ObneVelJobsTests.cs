@@ -254,14 +254,16 @@ namespace PRINENOR.Modules.ObneVel.Tests
                 { "ddlCategory", "C" + code }, { "ddlCommisionType", "0" }, { "ddlStockManage", "1" }, { "hfKey", "" }, { "hfShopCode", "001" }, { "rbnItemType", "2" },
                 { "txtCommisionXS", "0" }, { "txtInputCode", "sp" }, { "txtItemCode", itemCode }, { "txtItemName", name }, { "txtMemberDiscount", "1" },
                 { "txtMemberPrice", "30" }, { "txtMinLevelNumber", "0" }, { "txtPrice", "30" }, { "txtRemark", "" }, { "txtUnit", "瓶" } });
-            Assert.Equal("ok", item("P" + u, "洗车液" + u));
-            Assert.Equal("01|[项目名称]该项不能为空!", item("Q" + u, ""));
+            Assert.Equal("ok", item(Code("41"), "洗车液" + u));
+            // 项目代码为数字：新增页的代码取 MAX(CAST(Item_Code AS INT))+1
+            Assert.Matches("value=\"\\d+\" name=\"txtItemCode\"", site.Get(M + "goods/chargeitem_edit.aspx"));
+            Assert.Equal("01|[项目名称]该项不能为空!", item(Code("42"), ""));
             Assert.Contains("洗车液" + u, Callback("goods/chargeitem_editlist.aspx?range=1", "PageTo||1"));
 
             Assert.Equal("ok", Act("goods/supplier_edit.aspx?act=add", new Dictionary<string, string> { { "hfKey", "" }, { "txtName", "供应商" + u }, { "txtInputCode", "gys" } }));
             string supplier = Regex.Match(Callback("goods/supplier_editlist.aspx", "PageTo||1"), "<tr><td>(\\d+)</td><td>供应商" + u + "</td>").Groups[1].Value;
             var bill = new Dictionary<string, string> {
-                { "hfItemType", "2" }, { "hfItemCategory", "C" + code }, { "hfItemName", "洗车液" + u }, { "hfItemCode", "P" + u }, { "hfUnit", "瓶" },
+                { "hfItemType", "2" }, { "hfItemCategory", "C" + code }, { "hfItemName", "洗车液" + u }, { "hfItemCode", Code("41") }, { "hfUnit", "瓶" },
                 { "txtPrice", "10" }, { "txtQuantity", "5" }, { "hfAmount", "50" }, { "hfTotalAmount", "50" }, { "txtRemark", "" },
                 { "txtInClass", "采购入库" }, { "txtInClass_hiddenValue", "02" }, { "txtSupplier", "供应商" + u }, { "txtSupplier_hiddenValue", "-9999" } };
             Assert.Equal("01|当入库类型为‘采购入库’时，供货对象不能为空并且必须从列表中选择!", Act("goods/chargeitem_in.aspx?act=add", bill));
