@@ -249,5 +249,27 @@ namespace PRINENOR.Modules.ObneVel.Tests
             Assert.Equal("error", site.Get(M + "datasrc/get_memberinfo.aspx?key=x&keytype=email"));
             Assert.Contains("系统管理员", Callback("datasrc/get_employee_list.aspx", "PageTo||1"));
         }
+
+        [Fact]
+        public void DonatedItems_AreConsumedByCountAndListedAsPointConsumes()
+        {
+            string card, mobile;
+            string id = NewMember(out card, out mobile);
+            var member = new Dictionary<string, string> { { "hfCardNo", card }, { "hfMemberID", id }, { "hfMemberName", "会员" + u }, { "hfMobileNo", mobile }, { "txtRemark", "" } };
+            var item = new Dictionary<string, string>(member) { { "hfItemType", "1" }, { "hfItemName", "洗车" }, { "hfItemCode", "X01" }, { "hfUnit", "次" } };
+            Assert.StartsWith("ok|", Act("goods/chargeitem_donate.aspx?act=add", new Dictionary<string, string>(item) {
+                { "ddlDonateType", "1" }, { "txtBizNo", "" }, { "hfItemCategory", "01" }, { "hfPrice", "30" }, { "txtQuantity", "5" }, { "hfAmount", "150" } }));
+            member["txtDonatePoints"] = "300";
+            Assert.StartsWith("ok|", Act("sale/point_donate.aspx?act=add", member));
+
+            Func<string, string> use = q => Act("consume/normalpoint_charge.aspx?act=add", new Dictionary<string, string>(item) {
+                { "hfTotalAmount", "60" }, { "txtPrice", "30" }, { "txtQuantity", q }, { "hfAmount", "60" }, { "txtWaiterName", "" }, { "hfWaiterCode", "" } });
+            string bizNo = use("2");
+            Assert.StartsWith("ok|", bizNo);
+            Assert.Equal("[洗车]划次数量（9.00）不能大于该会员剩余可消费数量（3.00）！", use("9"));
+            Assert.Contains(bizNo.Substring(3), Callback("consume/normalpoint_chargebook_editlist.aspx", "PageTo||1"));
+            Assert.Contains(bizNo.Substring(3), Callback("member/memberinfo/member_pointcard_chargebook_list.aspx?memberid=" + id, "PageTo||1"));
+            Assert.DoesNotContain(bizNo.Substring(3), Callback("consume/chargebook_editlist.aspx", "PageTo||1"));
+        }
     }
 }

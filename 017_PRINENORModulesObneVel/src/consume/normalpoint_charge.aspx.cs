@@ -320,7 +320,7 @@ namespace PRINENOR.Modules.ObneVel.consume
             try
             {
                 //对charge.Charge_Biz_Type赋值为消费收费，表明此收费为消费收费类型
-                charge.Charge_Biz_Type = ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d");
+                charge.Charge_Biz_Type = ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.NormalPointConsumeCharge).ToString("d");
                 charge.Member_PointCardID = 0;
                 charge.PointCard_ID = "";
                 charge.PointCard_Name = "";

@@ -63,7 +63,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 #region 获取传递过来的查询参数
                 //构造查询条件及查询默认值
                 base.IfSearch = false;
-                base.SqlCondition = "Shop_Code='" + base.ShopCode + "' AND Charge_Biz_Type='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge).ToString("d") + "'";
+                base.SqlCondition = "Shop_Code='" + base.ShopCode + "' AND Charge_Biz_Type='" + ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.ChargeBizType.NormalPointConsumeCharge).ToString("d") + "'";
 
                 //判断是否搜索
                 if (Request.QueryString["issearch"] == null)  //默认情况
