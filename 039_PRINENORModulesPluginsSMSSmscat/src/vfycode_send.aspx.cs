@@ -9,7 +9,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat
     /// <summary>
     /// 发送会员注册短信验证码
     /// </summary>
-    public partial class vfycode_send : BasePage
+    public partial class vfycode_send : System.Web.UI.Page
     {
         private string mobileNos;
         private SettingInfo settingInfo;

@@ -98,6 +98,16 @@ namespace PRINENOR.Tests
             Assert.Empty(Outbox.To(""));
         }
 
+        [Fact]
+        public void SmscatStoresTheCodeAMemberAsksForWithNoOperatorSignedIn()
+        {
+            // the member pages post with no operator's session; the GSM device sends it, so nothing reaches the gateway
+            string mobile = Outbox.NewMobile();
+            AskForCode("smscat", mobile);
+            Assert.True(MobileVerificationCode.ExistsValidVerificationCode("0", mobile));
+            Assert.Empty(Outbox.To(mobile));
+        }
+
         class DataHelper
         {
             public string Code(string mobile)
@@ -255,6 +265,36 @@ namespace PRINENOR.Tests
             site.Get("/plugins/sms/yunsms/biztransaction_notify.aspx?biztype=membermanage&act=freeze&bizno=0");
             site.Get("/plugins/sms/yunsms/biztransaction_notify.aspx?biztype=unknown&bizno=" + logID);
             Assert.Single(Outbox.To(mobile));
+        }
+
+        [Fact]
+        public void AChargeAndAConsumeOnTheAdminPagesSendTheirNoticesThroughThePluginInUse()
+        {
+            const string M = "/modules/membershop";
+            string mobile = Outbox.NewMobile();
+            Assert.Equal("ok", site.Post("/bizcomponents/member/member_register_simple.aspx?act=add",
+                new Dictionary<string, string> { { "txtName", "赵六" }, { "txtMobileNo", mobile }, { "txtCardNo", "K" + mobile } }));
+            string id = Convert.ToString(SQLHelper.ExecuteScalar(PRINENOR.FX.Core.Config.DBConfig.ConnectionString, CommandType.Text,
+                "SELECT MemberID FROM va_Member_BasicInfo WHERE MobileNo=@MobileNo", SQLHelper.MakeInParam("@MobileNo", SqlDbType.VarChar, mobile)));
+            Func<Dictionary<string, string>> bill = () => new Dictionary<string, string> {
+                { "hfMemberName", "赵六" }, { "hfMemberID", id }, { "hfCardNo", "K" + mobile }, { "hfMobileNo", mobile }, { "ddlPayTypes", "3" },
+                { "txtRemark", "" }, { "hfPayonlineOrderNo", "" }, { "txtMerchant_hiddenValue", "" }, { "txtMerchant", "" }, { "hfStrategyCode", "" } };
+            var charge = bill();
+            charge["txtPayAmount"] = "100";
+            charge["txtDonateAmount"] = "10";
+            var consume = bill();
+            consume["txtTotalAmount"] = consume["txtChargeAmount"] = "25";
+
+            // with "notify the member" (ckbNotify) ticked, the notice page is opened with the bill's number
+            string bizNo = site.Post(M + "/charge/member_charge.aspx?act=add", charge);
+            site.Get(M + "/notification/biztransaction_notify.aspx?biztype=walletcharge&bizno=" + bizNo.Split('|')[1]);
+            bizNo = site.Post(M + "/consume/charge_by_simple.aspx?act=add", consume);
+            site.Get(M + "/notification/biztransaction_notify.aspx?biztype=consumecharge&bizno=" + bizNo.Split('|')[1]);
+
+            List<string> sent = Outbox.To(mobile);
+            Assert.Equal(2, sent.Count);
+            Assert.Matches("^yunsms\t【示例公司】尊敬的赵六，您于[-0-9: ]+在总店充值110.00元（实付100.00元，赠送10.00元），账户余额110.00元。示例公司$", sent[0]);
+            Assert.Matches("^yunsms\t【示例公司】尊敬的赵六，您于[-0-9: ]+在总店消费25.00元（现金），积分余额25，账户余额110.00元。示例公司$", sent[1]);
         }
 
         [Fact]
