@@ -27,7 +27,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.DayAccount
         public int Tx_Count { get; set; }
         public string Operator_Name { get; set; }
         public DateTime SettleAccount_DateTime { get; set; }
-        public string Cost_Points { get; set; }
+        public int Cost_Points { get; set; }
         public System.Collections.Generic.List<DayAccountItemInfo> Items { get; set; } = new System.Collections.Generic.List<DayAccountItemInfo>();
         public decimal Charge_Amount { get; set; }
         public decimal Refund_Amount { get; set; }
