@@ -212,6 +212,80 @@ namespace PRINENOR.Modules.ObneVel.Tests
             // 没有选好会员时（本会话的发送名单为空），发给所选会员被拒绝
             Assert.Equal("01|发送对象的数量不能为0!", Act("sms/sms_send.aspx?act=add", new Dictionary<string, string> {
                 { "txtContent", "会员日" }, { "ddlSendReason", "1" }, { "rbnSendOption", "1" }, { "txtPlanningSendDate", "" } }));
+
+            // 生日祝福发给生日（月、日）为所选日期的会员
+            string card, mobile;
+            NewMember(out card, out mobile);
+            Assert.Equal("ok", Act("sms/member_birthday_greet.aspx?act=add&birthdate=2026-01-02", new Dictionary<string, string> {
+                { "txtContent", "生日快乐" + u }, { "rbnSendOption", "1" }, { "txtPlanningSendDate", "" } }));
+            WebContext.Use();
+            Assert.Equal("生日快乐" + u, SQLHelper.ExecuteScalar(PRINENOR.FX.Core.Config.DBConfig.ConnectionString, CommandType.Text,
+                "SELECT M.SMS_Content FROM va_SMS_Send_Master M INNER JOIN va_SMS_Send_Items I ON I.MasterID=M.RID WHERE I.MobileNo=@m AND M.Send_Reason='3'",
+                SQLHelper.MakeInParam("@m", SqlDbType.VarChar, mobile)));
+        }
+
+        [Fact]
+        public void BasicData_MemberLevelsAndNoticeTemplates()
+        {
+            string code = "L" + u.Substring(5);
+            foreach (string c in new[] { code + "a", code + "b" })
+            {
+                Assert.Equal("ok", Act("basic/memberlevel_edit.aspx?act=add", new Dictionary<string, string> { { "txtLevelCode", c }, { "txtLevelName", "级别" + c }, { "txtLevelValue", "3" } }));
+            }
+            Assert.Equal("01|[级别名称]该项不能为空!", Act("basic/memberlevel_edit.aspx?act=add", new Dictionary<string, string> { { "txtLevelCode", code + "c" }, { "txtLevelName", "" }, { "txtLevelValue", "3" } }));
+            Assert.Equal("ok", Act("basic/memberlevel_edit.aspx?act=update", new Dictionary<string, string> { { "hfKey", code + "a" }, { "txtLevelName", "白银" + u }, { "txtLevelValue", "4" } }));
+            Assert.Equal("0|删除成功！", Callback("basic/memberlevel_editlist.aspx", "Del|" + code + "b$|1"));
+            Assert.Equal("0|删除失败：有会员属于该级别，不能删除！", Callback("basic/memberlevel_editlist.aspx", "Del|01$|1"));
+            string levels = Callback("basic/memberlevel_editlist.aspx", "PageTo||1");
+            Assert.Contains("<td>" + code + "a</td><td>白银" + u + "</td>", levels);
+            Assert.DoesNotContain(code + "b", levels);
+
+            // 业务通知模板：页面上的各模板连同改过的一条保存后，页面显示新文字
+            string page = M + "basic/system_biztransaction_notify_template_edit.aspx";
+            var templates = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(site.Get(page), "value=\"([^\"]*)\" name=\"(txt_[A-Z_]+)\""))
+            {
+                templates[m.Groups[2].Value] = System.Net.WebUtility.HtmlDecode(m.Groups[1].Value);
+            }
+            string gift = templates["txt_DONATE_GIFT_NOTIFICATION_MSG"];
+            templates["txt_DONATE_GIFT_NOTIFICATION_MSG"] = gift + u;
+            Assert.Equal("ok", Act("basic/system_biztransaction_notify_template_edit.aspx?act=save", templates));
+            Assert.Contains(gift + u, System.Net.WebUtility.HtmlDecode(site.Get(page)));
+            templates["txt_DONATE_GIFT_NOTIFICATION_MSG"] = gift;
+            Assert.Equal("ok", Act("basic/system_biztransaction_notify_template_edit.aspx?act=save", templates));
+        }
+
+        [Fact]
+        public void Members_LevelChangeAndAccountCorrection()
+        {
+            string card, mobile;
+            string id = NewMember(out card, out mobile);
+            Func<string, string, string> level = (from, to) => Act("member/member_change_level.aspx?act=save", new Dictionary<string, string> { { "hfMemberID", id }, { "hfLevelCode", from }, { "ddlMemberLevel", to } });
+            Assert.StartsWith("ok|", level("01", "02"));
+            Assert.Equal("01|新级别与老级别不能相同!", level("02", "02"));
+            Assert.Contains("<td>02</td><td>" + card + "</td>", Callback("member/member_editlist.aspx?issearch=1&searchfield=1&keywords=" + card, "PageTo||1"));
+
+            Charge(id, card, mobile, "30", "0");
+            Assert.Equal("该会员账户无异常，无须修正！", Act("member/member_account_correct.aspx?act=save", new Dictionary<string, string> { { "hfMemberID", id } }));
+            Assert.Equal("01|[会员ID]该项不能为空!", Act("member/member_account_correct.aspx?act=save", new Dictionary<string, string> { { "hfMemberID", "" } }));
+        }
+
+        [Fact]
+        public void DayAccount_SettlesTheOperatorsBillsAndTheNextDayStartsEmpty()
+        {
+            string card, mobile;
+            string id = NewMember(out card, out mobile);
+            Charge(id, card, mobile, "100", "0");
+            Assert.StartsWith("ok|", Consume(id, card, mobile, 30m, 1, "1"));
+            Assert.Matches("\"czskbs\":\"[1-9]\\d*\".*\"xfskbs\":\"[1-9]\\d*\".*\"cost_points\":\"\\d+\"", site.Get(M + "consume/get_dayaccount_statdata.aspx"));
+
+            // 日结（菜单“日结”）结清本操作员到此刻（精确到秒）为止的单据，此后的统计从零开始
+            System.Threading.Thread.Sleep(1000);
+            Assert.Equal("ok", Act("consume/_dayaccount.aspx?act=add", new Dictionary<string, string>()));
+            Assert.Contains(DateTime.Today.ToString("yyyy-MM-dd"), site.Get(M + "consume/_dayaccount.aspx"));
+            string empty = site.Get(M + "consume/get_dayaccount_statdata.aspx");
+            Assert.Contains("\"czskbs\":\"0\",\"cztkbs\":\"0\"", empty);
+            Assert.Contains("\"cost_points\":\"0\"", empty);
         }
 
         [Fact]
