@@ -457,6 +457,7 @@ namespace PRINENOR.Modules.Payonline.Core.Business
                     entPayonlineRefundInfo.Order_No = payonlineRefundTempInfo.Order_No;
                     entPayonlineRefundInfo.Factory_Code = payonlineRefundTempInfo.Factory_Code;
                     entPayonlineRefundInfo.Factory_Name = payonlineRefundTempInfo.Factory_Name;
+                    entPayonlineRefundInfo.Payment_Interface_ID = payonlineRefundTempInfo.Payment_Interface_ID;
                     entPayonlineRefundInfo.Payment_Interface_Name = payonlineRefundTempInfo.Payment_Interface_Name;
 
                     entPayonlineRefundInfo.Seller_ID = payonlineRefundTempInfo.Seller_ID;
