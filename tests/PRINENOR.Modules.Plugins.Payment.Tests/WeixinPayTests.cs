@@ -193,6 +193,12 @@ namespace PRINENOR.Modules.Plugins.Payment.Tests
             Assert.Contains(">3.00<", page);
             Assert.Matches("\"package\":\"prepay_id=wx\\d+", page);
             Assert.Contains("<openid><![CDATA[" + m.Groups[2].Value + "]]>", GatewayLog(m.Groups[1].Value));
+
+            // the page's script goes to return_url, which asks the gateway: unpaid until the buyer pays (the test's own call)
+            Assert.Contains("未查询到有效的微信支付订单", member.Get("/plugins/payment/weixin/jsapi/return_url.aspx?out_trade_no=" + m.Groups[1].Value));
+            gateway.PostAsync(Gateway + "/_test/paid?out_trade_no=" + m.Groups[1].Value, new StringContent("")).Wait();
+            Assert.Contains("支付成功", member.Get("/plugins/payment/weixin/jsapi/return_url.aspx?out_trade_no=" + m.Groups[1].Value));
+            Assert.Contains("3.00", member.Get("/plugins/payment/weixin/jsapi/return_url.aspx?out_trade_no=" + m.Groups[1].Value));
         }
 
         [Fact]
