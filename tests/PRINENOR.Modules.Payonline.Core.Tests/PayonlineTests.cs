@@ -74,5 +74,25 @@ namespace PRINENOR.Tests
             Assert.Contains("已经支付", paid.Remark);
             Assert.Equal(0, Payonline.GetTempOrderEntity("P" + orderNo).RID);
         }
+
+        [Fact]
+        public void ARefundNotifyRecordsTheRequestedRefundWithItsInterfaceOnce()
+        {
+            string refundNo = "R" + Guid.NewGuid().ToString("N").Substring(0, 16);
+            Assert.True(new PayonlineRefundTemp().Add(new PayonlineRefundTempInfo
+            {
+                Refund_Trade_No = refundNo, Order_No = "P" + refundNo, Factory_Code = "zhifubao", Payment_Interface_ID = "zhifubao_PC",
+                Payment_Interface_Name = "支付宝即时到账", Biz_Type = "1", Biz_No = refundNo, Request_Refund_Date = DateTime.Now, Request_Refund_Amount = 3m
+            }, out string error), error);
+            var notify = new Dictionary<string, object> { { "Notify_ID", "n1" }, { "Notify_Time", "" }, { "Notify_Type", "batch_refund_notify" } };
+
+            PayonlineRefund refund = new PayonlineRefund();
+            Assert.True(refund.RefundProcess(refundNo, "T" + refundNo + "^3.00^SUCCESS", notify, out error), error);
+            PayonlineRefundInfo done = refund.GetEntityByRefundTradeNo(refundNo);
+            Assert.Equal("zhifubao_PC", done.Payment_Interface_ID);
+            Assert.Equal(3.00m, done.Refund_Amount);
+            Assert.True(refund.CheckRefundStatus_IsFinished(refundNo));
+            Assert.False(refund.RefundProcess(refundNo, "T" + refundNo + "^3.00^SUCCESS", notify, out error));
+        }
     }
 }
