@@ -16,7 +16,7 @@
         <prn:TextBox ID="txtBeginDate" runat="server" />
         <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("SettleAccount_DateTime") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Czsk_Amount") %></td><td><%# Eval("Xfsk_Amount") %></td><td><%# Eval("Tx_Amount") %></td><td><%# Eval("Charge_Amount") %></td><td><%# Eval("Refund_Amount") %></td><td><%# ShowCXIcon(Eval("RID").ToString()) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
 </body>

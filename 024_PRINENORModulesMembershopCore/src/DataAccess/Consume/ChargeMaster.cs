@@ -71,8 +71,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
         /// </summary>
         private string SQL_GETLIST_CNT = "SELECT COUNT(*) FROM " + Tb_Prefix + "Charge_Master";
 
-        private string SQL_GET_PAYMENT_DATALIST = "SELECT m.Bill_Type,m.Bill_Status,p.PayType_Code,p.PayType_Name,p.PayAmount "
-            + "FROM " + Tb_Prefix + "Charge_Master m INNER JOIN " + Tb_Prefix + "Charge_Payments p on m.Charge_ID=p.MasterID";
+        // 读视图 Charge_Payments_View（支付明细连同其单据的列，如 018 的同名方法）：调用方的条件（门店、操作员、结账标志……）只指单据的列
+        private string SQL_GET_PAYMENT_DATALIST = "SELECT Bill_Type,Bill_Status,PayType_Code,PayType_Name,PayAmount "
+            + "FROM " + Tb_Prefix + "Charge_Payments_View";
 
         /// <summary>
         /// 获取总计记录的SQL
