@@ -5,6 +5,8 @@ using System.Text.RegularExpressions;
 using PRINENOR.BizComponents.Member.Core.Business;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.FX.Core.Config;
+using PRINENOR.Modules.Payonline.Core.Business;
+using PRINENOR.Modules.Payonline.Core.Models;
 using PRINENOR.Utils;
 using Xunit;
 using DBConfig = PRINENOR.BizComponents.Member.Core.Config.DBConfig;
@@ -210,13 +212,77 @@ namespace PRINENOR.Tests
         }
 
         [Theory]
-        [InlineData("/payment/payonline_editlist1.aspx")]
         [InlineData("/payment/payonline_editlist2.aspx")]
         [InlineData("/mycenter/mobile_uploadbanner.aspx")]
         public void PagesOpen(string page)
         {
             site.Get(M + page);
             Assert.Equal(System.Net.HttpStatusCode.OK, site.Status);
+        }
+
+        [Fact]
+        public void Members_RegisteredAtTheMemberAdmin_EditedAndListed_NamelessRefused()
+        {
+            string u = Unique("");
+            Func<string, string, string> register = (name, mobile) => site.Post("/bizcomponents/member/member_register.aspx?act=add&pwd=123456", new Dictionary<string, string>
+            {
+                { "txtName", name }, { "ddlSex", "1" }, { "txtBirthDate", "1990-01-02" }, { "txtAddress", "" }, { "txtMobileNo", mobile }, { "txtWeixinNo", "" },
+                { "txtEmail", "" }, { "txtLevel_hiddenValue", "01" }, { "txtCardNo", "K" + mobile }, { "txtIntroducerName", "" }, { "hfIntroducerID", "" },
+                { "txtSalesmanName", "" }, { "hfSalesmanCode", "" }, { "txtIDCardNo", "" }, { "txtPhoto", "" }, { "txtRemark", "" }
+            }).Trim();
+            Assert.Equal("ok", register("周一" + u, "132" + u));
+            Assert.Equal("ok", register("周二" + u, "131" + u));
+            Assert.Contains("[姓名]该项不能为空", register("", "130" + u));
+            string id = Convert.ToString(Scalar("SELECT MemberID FROM va_Member_BasicInfo WHERE MobileNo='131" + u + "'"));
+            Assert.Equal("ok", site.Post("/bizcomponents/member/member_modify.aspx?act=update", new Dictionary<string, string>
+            {
+                { "hfKey", id }, { "txtName", "周三" + u }, { "ddlSex", "2" }, { "txtBirthDate", "" }, { "txtAddress", "长江路8号" }, { "txtMobileNo", "131" + u },
+                { "txtWeixinNo", "" }, { "txtEmail", "" }, { "txtIDCardNo", "" }, { "txtPhoto", "" }, { "txtRemark", "" }
+            }).Trim());
+            string list = Callback("/bizcomponents/member/member_editlist.aspx?issearch=1&searchfield=3&keywords=" + u, "PageTo|$|1");
+            Assert.Contains("周一" + u, list);
+            Assert.Contains("周三" + u, list);
+        }
+
+        [Fact]
+        public void Payments_AMembersOnlineWalletChargeIsListed_ASecondPayOfTheOrderRefused()
+        {
+            string mobile = Unique("133");
+            string id = AddMember(mobile);
+            SystemConfig config;
+            SystemConfig.Load(out config);
+            string orderNo = "P" + Guid.NewGuid().ToString("N").Substring(0, 16), error;
+            // the order as the pay plugins create it, and their notify's call once the gateway reports it paid
+            Assert.True(Payonline.CreateOrder(new PayonlineTempOrderInfo
+            {
+                Order_No = orderNo, Factory_Code = "zhifubao", Payment_Interface_ID = "zhifubao_PC", Seller_ID = "seller1", Biz_Type = "1", Biz_No = "",
+                MemberID = id, Member_Name = "李四", MobileNo = mobile, Order_Charges = 20m, IsPayed = "0", Order_Create_Date = DateTime.Now,
+                Last_Pay_Date = DateTime.Now, BizTransaction_Type = "1"
+            }, out error), error);
+            Func<bool> pay = () => Payonline.OrderPay(orderNo, "zfb-" + orderNo, "zhifubao_PC", "30", "支付宝", "seller1", "20.00", new Dictionary<string, object>(), config, out error);
+            Assert.True(pay(), error);
+            Assert.False(pay());
+            Assert.Equal(20m, Convert.ToDecimal(Scalar("SELECT Account_Balance FROM va_Member_BasicInfo WHERE MemberID='" + id + "'")));
+            Assert.Contains(orderNo, Callback(M + "/payment/payonline_editlist1.aspx", "PageTo|$|1"));
+        }
+
+        [Fact]
+        public void Consume_TheDaySettlementTakesTheOperatorsUnsettledRecords_IsListedAndUndoneOneAtATime()
+        {
+            string mobile = Unique("134");
+            ChargedMember(mobile, "50");
+            Func<string> flag = () => Convert.ToString(Scalar("SELECT Settle_Account_Flag FROM va_Member_WalletCharges WHERE MobileNo='" + mobile + "'"));
+            Assert.Equal("1", flag());
+            System.Threading.Thread.Sleep(1100);   // the settlement takes the charges up to its own time, to the second
+            Assert.Equal("ok", Save("/consume/_dayaccount.aspx", "add", new Dictionary<string, string>()));
+            Assert.Equal("2", flag());
+            int rid = Convert.ToInt32(Scalar("SELECT Settle_Account_ID FROM va_Member_WalletCharges WHERE MobileNo='" + mobile + "'"));
+            Assert.True(Convert.ToDecimal(Scalar("SELECT Czsk_Amount FROM va_Charge_DayAccount_Master WHERE RID=" + rid)) >= 50m);
+            string page = M + "/consume/my_dayaccount_editlist.aspx";
+            Assert.Contains("scx('" + rid + "')", Callback(page, "PageTo|$|1"));
+            Assert.Contains("每次只能选中一项", Callback(page, "CX|" + rid + "," + rid + "$|1"));
+            Assert.Contains("撤销成功", Callback(page, "CX|" + rid + "$|1"));
+            Assert.Equal("1", flag());
         }
 
         /// <summary>A member with a charged wallet (member_charge.aspx), for the jobs that spend or withdraw it.</summary>
@@ -286,6 +352,7 @@ namespace PRINENOR.Tests
             Assert.Equal(60m, Convert.ToDecimal(Scalar("SELECT Account_Balance FROM va_Member_BasicInfo WHERE MemberID='" + id + "'")));
             Assert.Equal("1", Convert.ToString(Scalar("SELECT Status FROM va_Member_Withdraw_Requests WHERE RID=" + one)));
             Assert.Equal("2", Convert.ToString(Scalar("SELECT Status FROM va_Member_Withdraw_Requests WHERE RID=" + two)));
+            Assert.Contains(mobile, Callback(M + "/withdraw/withdrawrequest_editlist.aspx?issearch=1&status=", "PageTo|$|1"));
         }
 
         /// <summary>A member as the member admin adds one (the member core), with the site's account key.</summary>
