@@ -9,9 +9,9 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <asp:Repeater ID="rpRenewLogs" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpRenewLogs" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Renew_Date") %></td><td><%# Eval("Renew_Amount") %></td><td><%# Eval("Renew_Number") %><%# Eval("Renew_Unit") %></td><td><%# Eval("Service_EndDate") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:Label ID="lblHidden" runat="server" />
-        <asp:Repeater ID="rpOprLogs" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpOprLogs" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Opr_Date") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Opr_Desc") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:Label ID="Label1" runat="server" />
         <asp:DropDownList ID="ddlReason" runat="server" />
     </form>
