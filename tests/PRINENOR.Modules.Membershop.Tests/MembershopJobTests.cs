@@ -211,6 +211,18 @@ namespace PRINENOR.Tests
             Save(page, "save", before);
         }
 
+        [Fact]
+        public void Notices_AWalletChargesNoticeGoesThroughTheSmsPluginInUse()
+        {
+            string mobile = Unique("129");
+            string id = ChargedMember(mobile, "66");
+            string bizNo = Convert.ToString(Scalar("SELECT BizNo FROM va_Member_WalletCharges WHERE MemberID='" + id + "'"));
+            site.Get(M + "/notification/biztransaction_notify.aspx?biztype=walletcharge&bizno=" + bizNo);
+            string sent = Convert.ToString(Scalar("SELECT M.SMS_Content FROM va_SMS_Send_Master M INNER JOIN va_SMS_Send_Items I ON I.MasterID=M.RID WHERE I.MobileNo='" + mobile + "'"));
+            Assert.Contains("李四", sent);
+            Assert.Contains("66.00", sent);
+        }
+
         [Theory]
         [InlineData("/payment/payonline_editlist2.aspx")]
         [InlineData("/mycenter/mobile_uploadbanner.aspx")]
