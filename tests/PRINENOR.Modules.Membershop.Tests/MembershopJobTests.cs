@@ -223,9 +223,28 @@ namespace PRINENOR.Tests
             Assert.Contains("66.00", sent);
         }
 
+        [Fact]
+        public void MyCenter_BannersUploadedForPcAndMobile_OtherFileTypesRefused()
+        {
+            Func<string, string, string> upload = (type, fileName) =>
+            {
+                string path = M + "/mycenter/mobile_uploadbanner.aspx?type=" + type;
+                string html = site.Get(path);
+                var form = new System.Net.Http.MultipartFormDataContent();
+                foreach (string name in new[] { "__VIEWSTATE", "__VIEWSTATEGENERATOR" })
+                    form.Add(new System.Net.Http.StringContent(System.Net.WebUtility.HtmlDecode(Regex.Match(html, "id=\"" + name + "\" value=\"([^\"]*)\"").Groups[1].Value)), name);
+                form.Add(new System.Net.Http.StringContent(""), "Button1");
+                form.Add(new System.Net.Http.ByteArrayContent(new byte[] { 0x89, 0x50, 0x4E, 0x47 }), "upFileObj", fileName);
+                var http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { CookieContainer = site.Cookies });
+                return http.PostAsync(SiteClient.BaseUrl + path, form).Result.Content.ReadAsStringAsync().Result;
+            };
+            Assert.Matches("onUploaded\\(1,'\\d{14}\\.png'\\)", upload("1", "banner.png"));
+            Assert.Matches("onUploaded\\(2,'\\d{14}\\.jpg'\\)", upload("2", "banner.jpg"));
+            Assert.Contains("文件格式错误!", upload("2", "banner.txt"));
+        }
+
         [Theory]
         [InlineData("/payment/payonline_editlist2.aspx")]
-        [InlineData("/mycenter/mobile_uploadbanner.aspx")]
         public void PagesOpen(string page)
         {
             site.Get(M + page);
