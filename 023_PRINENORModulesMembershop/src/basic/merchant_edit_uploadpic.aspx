@@ -12,7 +12,7 @@
         <table><tr id="trEditResult" runat="server"><td></td></tr></table>
         <asp:Literal ID="litEditResult" runat="server" />
         <input type="file" id="upFileObj" runat="server" />
-        <asp:Button ID="Button1" runat="server" />
+        <asp:Button ID="Button1" runat="server" OnClick="UpLoad" />
         <asp:Label ID="lblUploadInfo" runat="server" />
     </form>
 </body>

@@ -10,7 +10,7 @@
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
         <input type="file" id="upFileObj" runat="server" />
-        <asp:Button ID="Button1" runat="server" />
+        <asp:Button ID="Button1" runat="server" OnClick="UpLoad" />
         <asp:Label ID="lblUploadInfo" runat="server" />
     </form>
 </body>
