@@ -11,7 +11,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <asp:DropDownList ID="ddlEntity" runat="server" OnSelectedIndexChanged="ddlEntity_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Col_Name") %></td><td><%# Eval("Col_Title") %></td><td><%# Eval("Col_DataType") %></td><td><%# Eval("Col_CanBeNull") %></td><td><%# Eval("Col_ShowInList") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
     </form>
 </body>
 </html>

@@ -15,7 +15,7 @@
         <asp:DropDownList ID="ddlMerchantStatus" runat="server" OnSelectedIndexChanged="ddlMerchantStatus_SelectedIndexChanged" AutoPostBack="true" />
         <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Merchant_Code") %>" /></td><td><%# Eval("Merchant_Code") %></td><td><%# Eval("Merchant_Name") %></td><td><%# Eval("Merchant_Manager") %></td><td><%# Eval("Merchant_Phone") %></td><td><%# Eval("Merchant_Address") %></td><td><%# Eval("Merchant_Status") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
 </body>

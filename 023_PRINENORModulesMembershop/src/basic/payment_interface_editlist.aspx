@@ -9,7 +9,7 @@
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Interface_ID") %>" /></td><td><%# Eval("Interface_ID") %></td><td><%# Eval("Interface_Name") %></td><td><%# Eval("Factory_Code") %></td><td><%# Eval("Interface_Status") %></td><td><%# Eval("Interface_Desc") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
     </form>
 </body>
 </html>

@@ -20,7 +20,7 @@
         <asp:DropDownList ID="ddlDayAccountFlag" runat="server" />
         <prn:TextBox ID="txtDayAccountID" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Charge_ID") %>" /></td><td><%# Eval("BizNo") %></td><td><%# Eval("Operate_Date") %></td><td><%# Eval("Name") %></td><td><%# Eval("CardNo") %></td><td><%# Eval("PointCard_Name") %></td><td><%# Eval("PointCard_ConsumeQuantity") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <asp:DropDownList ID="ddlCXReason" runat="server" />
         <asp:CheckBox ID="ckbNotify" runat="server" />
