@@ -181,6 +181,9 @@ namespace PRINENOR.Tests
             Assert.Equal(30m, Convert.ToDecimal(Scalar("SELECT SUM(Withdraw_Amount) FROM va_Member_WalletWithdraw WHERE MemberID='" + id + "'")));
             string withdrawNo = Convert.ToString(Scalar("SELECT BizNo FROM va_Member_WalletWithdraw WHERE MemberID='" + id + "'"));
             Assert.Contains(withdrawNo, Callback(M + "/member/memberinfo/member_walletwithdraw_list.aspx?memberid=" + id, "PageTo|$|1"));
+            // the charge can't be undone once the wallet holds less than it brought in
+            Assert.Contains("会员账户余额不足", Save("/charge/wallet_charge_cx.aspx", "transCX", new Dictionary<string, string> { { "transID", Convert.ToString(Scalar("SELECT RID FROM va_Member_WalletCharges WHERE BizNo='" + chargeNo + "'")) },
+                { "cxReason", "充错了" }, { "operatorCode", "0000" }, { "operatorName", "系统管理员" }, { "actType", "1" } }));
         }
 
         [Fact]
