@@ -21,7 +21,7 @@
         <asp:DropDownList ID="ddlNotifyTimesOperator" runat="server" />
         <prn:TextBox ID="txtNotifyTimes" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Name") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Service_EndDate") %></td><td><%# Eval("Last_Notify_Times") %></td><td><%# Eval("Last_Notify_Date") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <asp:RadioButtonList ID="rblRenewIntention" runat="server" />
     </form>

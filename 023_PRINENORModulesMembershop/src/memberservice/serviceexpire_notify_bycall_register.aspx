@@ -17,7 +17,7 @@
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <asp:Repeater ID="rpNotfyLogs" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpNotfyLogs" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Notify_Date") %></td><td><%# Eval("Notify_Way") %></td><td><%# Eval("Customer_Intention") %></td><td><%# Eval("Remark") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:Label ID="Label1" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
     </form>
