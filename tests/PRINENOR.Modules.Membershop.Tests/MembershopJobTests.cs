@@ -5,6 +5,8 @@ using System.Text.RegularExpressions;
 using PRINENOR.BizComponents.Member.Core.Business;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.FX.Core.Config;
+using PRINENOR.Modules.Payonline.Core.Business;
+using PRINENOR.Modules.Payonline.Core.Models;
 using PRINENOR.Utils;
 using Xunit;
 using DBConfig = PRINENOR.BizComponents.Member.Core.Config.DBConfig;
@@ -179,6 +181,9 @@ namespace PRINENOR.Tests
             Assert.Equal(30m, Convert.ToDecimal(Scalar("SELECT SUM(Withdraw_Amount) FROM va_Member_WalletWithdraw WHERE MemberID='" + id + "'")));
             string withdrawNo = Convert.ToString(Scalar("SELECT BizNo FROM va_Member_WalletWithdraw WHERE MemberID='" + id + "'"));
             Assert.Contains(withdrawNo, Callback(M + "/member/memberinfo/member_walletwithdraw_list.aspx?memberid=" + id, "PageTo|$|1"));
+            // the charge can't be undone once the wallet holds less than it brought in
+            Assert.Contains("会员账户余额不足", Save("/charge/wallet_charge_cx.aspx", "transCX", new Dictionary<string, string> { { "transID", Convert.ToString(Scalar("SELECT RID FROM va_Member_WalletCharges WHERE BizNo='" + chargeNo + "'")) },
+                { "cxReason", "充错了" }, { "operatorCode", "0000" }, { "operatorName", "系统管理员" }, { "actType", "1" } }));
         }
 
         [Fact]
@@ -209,14 +214,109 @@ namespace PRINENOR.Tests
             Save(page, "save", before);
         }
 
+        [Fact]
+        public void Notices_AWalletChargesNoticeGoesThroughTheSmsPluginInUse()
+        {
+            string mobile = Unique("129");
+            string id = ChargedMember(mobile, "66");
+            string bizNo = Convert.ToString(Scalar("SELECT BizNo FROM va_Member_WalletCharges WHERE MemberID='" + id + "'"));
+            site.Get(M + "/notification/biztransaction_notify.aspx?biztype=walletcharge&bizno=" + bizNo);
+            string sent = Convert.ToString(Scalar("SELECT M.SMS_Content FROM va_SMS_Send_Master M INNER JOIN va_SMS_Send_Items I ON I.MasterID=M.RID WHERE I.MobileNo='" + mobile + "'"));
+            Assert.Contains("李四", sent);
+            Assert.Contains("66.00", sent);
+        }
+
+        [Fact]
+        public void MyCenter_BannersUploadedForPcAndMobile_OtherFileTypesRefused()
+        {
+            Func<string, string, string> upload = (type, fileName) =>
+            {
+                string path = M + "/mycenter/mobile_uploadbanner.aspx?type=" + type;
+                string html = site.Get(path);
+                var form = new System.Net.Http.MultipartFormDataContent();
+                foreach (string name in new[] { "__VIEWSTATE", "__VIEWSTATEGENERATOR" })
+                    form.Add(new System.Net.Http.StringContent(System.Net.WebUtility.HtmlDecode(Regex.Match(html, "id=\"" + name + "\" value=\"([^\"]*)\"").Groups[1].Value)), name);
+                form.Add(new System.Net.Http.StringContent(""), "Button1");
+                form.Add(new System.Net.Http.ByteArrayContent(new byte[] { 0x89, 0x50, 0x4E, 0x47 }), "upFileObj", fileName);
+                var http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { CookieContainer = site.Cookies });
+                return http.PostAsync(SiteClient.BaseUrl + path, form).Result.Content.ReadAsStringAsync().Result;
+            };
+            Assert.Matches("onUploaded\\(1,'\\d{14}\\.png'\\)", upload("1", "banner.png"));
+            Assert.Matches("onUploaded\\(2,'\\d{14}\\.jpg'\\)", upload("2", "banner.jpg"));
+            Assert.Contains("文件格式错误!", upload("2", "banner.txt"));
+        }
+
         [Theory]
-        [InlineData("/payment/payonline_editlist1.aspx")]
         [InlineData("/payment/payonline_editlist2.aspx")]
-        [InlineData("/mycenter/mobile_uploadbanner.aspx")]
         public void PagesOpen(string page)
         {
             site.Get(M + page);
             Assert.Equal(System.Net.HttpStatusCode.OK, site.Status);
+        }
+
+        [Fact]
+        public void Members_RegisteredAtTheMemberAdmin_EditedAndListed_NamelessRefused()
+        {
+            string u = Unique("");
+            Func<string, string, string> register = (name, mobile) => site.Post("/bizcomponents/member/member_register.aspx?act=add&pwd=123456", new Dictionary<string, string>
+            {
+                { "txtName", name }, { "ddlSex", "1" }, { "txtBirthDate", "1990-01-02" }, { "txtAddress", "" }, { "txtMobileNo", mobile }, { "txtWeixinNo", "" },
+                { "txtEmail", "" }, { "txtLevel_hiddenValue", "01" }, { "txtCardNo", "K" + mobile }, { "txtIntroducerName", "" }, { "hfIntroducerID", "" },
+                { "txtSalesmanName", "" }, { "hfSalesmanCode", "" }, { "txtIDCardNo", "" }, { "txtPhoto", "" }, { "txtRemark", "" }
+            }).Trim();
+            Assert.Equal("ok", register("周一" + u, "132" + u));
+            Assert.Equal("ok", register("周二" + u, "131" + u));
+            Assert.Contains("[姓名]该项不能为空", register("", "130" + u));
+            string id = Convert.ToString(Scalar("SELECT MemberID FROM va_Member_BasicInfo WHERE MobileNo='131" + u + "'"));
+            Assert.Equal("ok", site.Post("/bizcomponents/member/member_modify.aspx?act=update", new Dictionary<string, string>
+            {
+                { "hfKey", id }, { "txtName", "周三" + u }, { "ddlSex", "2" }, { "txtBirthDate", "" }, { "txtAddress", "长江路8号" }, { "txtMobileNo", "131" + u },
+                { "txtWeixinNo", "" }, { "txtEmail", "" }, { "txtIDCardNo", "" }, { "txtPhoto", "" }, { "txtRemark", "" }
+            }).Trim());
+            string list = Callback("/bizcomponents/member/member_editlist.aspx?issearch=1&searchfield=3&keywords=" + u, "PageTo|$|1");
+            Assert.Contains("周一" + u, list);
+            Assert.Contains("周三" + u, list);
+        }
+
+        [Fact]
+        public void Payments_AMembersOnlineWalletChargeIsListed_ASecondPayOfTheOrderRefused()
+        {
+            string mobile = Unique("133");
+            string id = AddMember(mobile);
+            SystemConfig config;
+            SystemConfig.Load(out config);
+            string orderNo = "P" + Guid.NewGuid().ToString("N").Substring(0, 16), error;
+            // the order as the pay plugins create it, and their notify's call once the gateway reports it paid
+            Assert.True(Payonline.CreateOrder(new PayonlineTempOrderInfo
+            {
+                Order_No = orderNo, Factory_Code = "zhifubao", Payment_Interface_ID = "zhifubao_PC", Seller_ID = "seller1", Biz_Type = "1", Biz_No = "",
+                MemberID = id, Member_Name = "李四", MobileNo = mobile, Order_Charges = 20m, IsPayed = "0", Order_Create_Date = DateTime.Now,
+                Last_Pay_Date = DateTime.Now, BizTransaction_Type = "1"
+            }, out error), error);
+            Func<bool> pay = () => Payonline.OrderPay(orderNo, "zfb-" + orderNo, "zhifubao_PC", "30", "支付宝", "seller1", "20.00", new Dictionary<string, object>(), config, out error);
+            Assert.True(pay(), error);
+            Assert.False(pay());
+            Assert.Equal(20m, Convert.ToDecimal(Scalar("SELECT Account_Balance FROM va_Member_BasicInfo WHERE MemberID='" + id + "'")));
+            Assert.Contains(orderNo, Callback(M + "/payment/payonline_editlist1.aspx", "PageTo|$|1"));
+        }
+
+        [Fact]
+        public void Consume_TheDaySettlementTakesTheOperatorsUnsettledRecords_IsListedAndUndoneOneAtATime()
+        {
+            string mobile = Unique("134");
+            ChargedMember(mobile, "50");
+            Func<string> flag = () => Convert.ToString(Scalar("SELECT Settle_Account_Flag FROM va_Member_WalletCharges WHERE MobileNo='" + mobile + "'"));
+            Assert.Equal("1", flag());
+            System.Threading.Thread.Sleep(1100);   // the settlement takes the charges up to its own time, to the second
+            Assert.Equal("ok", Save("/consume/_dayaccount.aspx", "add", new Dictionary<string, string>()));
+            Assert.Equal("2", flag());
+            int rid = Convert.ToInt32(Scalar("SELECT Settle_Account_ID FROM va_Member_WalletCharges WHERE MobileNo='" + mobile + "'"));
+            Assert.True(Convert.ToDecimal(Scalar("SELECT Czsk_Amount FROM va_Charge_DayAccount_Master WHERE RID=" + rid)) >= 50m);
+            string page = M + "/consume/my_dayaccount_editlist.aspx";
+            Assert.Contains("scx('" + rid + "')", Callback(page, "PageTo|$|1"));
+            Assert.Contains("每次只能选中一项", Callback(page, "CX|" + rid + "," + rid + "$|1"));
+            Assert.Contains("撤销成功", Callback(page, "CX|" + rid + "$|1"));
+            Assert.Equal("1", flag());
         }
 
         /// <summary>A member with a charged wallet (member_charge.aspx), for the jobs that spend or withdraw it.</summary>
@@ -286,6 +386,7 @@ namespace PRINENOR.Tests
             Assert.Equal(60m, Convert.ToDecimal(Scalar("SELECT Account_Balance FROM va_Member_BasicInfo WHERE MemberID='" + id + "'")));
             Assert.Equal("1", Convert.ToString(Scalar("SELECT Status FROM va_Member_Withdraw_Requests WHERE RID=" + one)));
             Assert.Equal("2", Convert.ToString(Scalar("SELECT Status FROM va_Member_Withdraw_Requests WHERE RID=" + two)));
+            Assert.Contains(mobile, Callback(M + "/withdraw/withdrawrequest_editlist.aspx?issearch=1&status=", "PageTo|$|1"));
         }
 
         /// <summary>A member as the member admin adds one (the member core), with the site's account key.</summary>
