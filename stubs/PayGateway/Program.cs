@@ -105,10 +105,14 @@ namespace PayGatewayStandIn
             }
             catch (Exception ex) { status = 500; answer = ex.Message; }
             byte[] bytes = Encoding.UTF8.GetBytes(answer);
-            ctx.Response.StatusCode = status;
-            ctx.Response.ContentType = type;
-            ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            ctx.Response.Close();
+            try
+            {
+                ctx.Response.StatusCode = status;
+                ctx.Response.ContentType = type;
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+            catch (ObjectDisposedException) { } // the listener answered it already (411 to a POST without a length)
         }
 
         /// <summary>The test's own call: the order is paid now (the buyer paid at the gateway).</summary>
