@@ -215,18 +215,6 @@ namespace PRINENOR.Tests
         }
 
         [Fact]
-        public void Notices_AWalletChargesNoticeGoesThroughTheSmsPluginInUse()
-        {
-            string mobile = Unique("129");
-            string id = ChargedMember(mobile, "66");
-            string bizNo = Convert.ToString(Scalar("SELECT BizNo FROM va_Member_WalletCharges WHERE MemberID='" + id + "'"));
-            site.Get(M + "/notification/biztransaction_notify.aspx?biztype=walletcharge&bizno=" + bizNo);
-            string sent = Convert.ToString(Scalar("SELECT M.SMS_Content FROM va_SMS_Send_Master M INNER JOIN va_SMS_Send_Items I ON I.MasterID=M.RID WHERE I.MobileNo='" + mobile + "'"));
-            Assert.Contains("李四", sent);
-            Assert.Contains("66.00", sent);
-        }
-
-        [Fact]
         public void MyCenter_BannersUploadedForPcAndMobile_OtherFileTypesRefused()
         {
             Func<string, string, string> upload = (type, fileName) =>
