@@ -3,6 +3,7 @@
 set -e
 need=()
 command -v mono >/dev/null || need+=(mono-devel)
+command -v cc >/dev/null || need+=(gcc)
 command -v fastcgi-mono-server4 >/dev/null || need+=(mono-fastcgi-server4)
 command -v nginx >/dev/null || [ -x /usr/sbin/nginx ] || need+=(nginx-light)
 ls /usr/lib/postgresql/*/bin/initdb >/dev/null 2>&1 || need+=(postgresql)

@@ -43,8 +43,10 @@ sed -i -E "s#(http://127\.0\.0\.1:)[0-9]+(/aliyun/)#\1${SMS_PORT:-1880}\2#" "$SI
 if [ -x "$ROOT/scripts/db-start.sh" ]; then "$ROOT/scripts/db-start.sh"; fi
 
 # mono (fastcgi) and nginx, as root, pid/log/temp files in $RUN
+# the USB dongle's native library: its stand-in (stubs/ViKey) finds no dongle
+mkdir -p "$RUN/lib"; cc -shared -fPIC -o "$RUN/lib/libViKey.so" "$ROOT/stubs/ViKey/vikey.c"
 cd "$SITE"
-MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$SITE" /socket=tcp:127.0.0.1:"$FCGI" \
+LD_LIBRARY_PATH="$RUN/lib" MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$SITE" /socket=tcp:127.0.0.1:"$FCGI" \
   /logfile="$RUN/fastcgi.log" /loglevels=Error >"$RUN/fastcgi.out" 2>&1 &
 echo $! >"$RUN/fastcgi.pid"
 sed -e "s|@RUN@|$RUN|g" -e "s|@ROOT@|$SITE|g" -e "s|@PORT@|$PORT|g" -e "s|@FCGI@|$FCGI|g" \

@@ -1,0 +1,110 @@
+// The one script every view includes (/js/page.js): postAct for a page's act buttons, and the list
+// helpers around the base pages' doCallBack / receiveServerResult.
+
+// Shows an answer in the view's divResult (made at the end of the form where the view has none).
+function showResult(text) {
+    var box = document.getElementById('divResult');
+    if (!box) {
+        box = document.createElement('div');
+        box.id = 'divResult';
+        (document.forms[0] || document.body).appendChild(box);
+    }
+    box.innerHTML = text;
+}
+
+// Posts the form's fields to this page's ?act=NAME (its other query values kept) and shows the answer:
+// "ok..." as 操作成功 (or goes to next, where given), else the error text the page returns.
+function postAct(act, next) {
+    var form = document.forms[0], data = [], files = false;
+    for (var i = 0; i < form.elements.length; i++) {
+        var el = form.elements[i];
+        if (el.type == 'file' && el.files && el.files.length) files = true;
+    }
+    var body = files ? new FormData() : null;
+    for (var i = 0; i < form.elements.length; i++) {
+        var el = form.elements[i];
+        if (!el.name || el.name.indexOf('__') == 0 || el.disabled || el.type == 'button' || el.type == 'submit'
+            || ((el.type == 'checkbox' || el.type == 'radio') && !el.checked)) continue;
+        var values = [];
+        if (el.type == 'select-multiple') {
+            for (var j = 0; j < el.options.length; j++) if (el.options[j].selected) values.push(el.options[j].value);
+        } else if (el.type != 'file') values.push(el.value);
+        for (var j = 0; j < values.length; j++) {
+            if (files) body.append(el.name, values[j]);
+            else data.push(encodeURIComponent(el.name) + '=' + encodeURIComponent(values[j]));
+        }
+        if (files && el.type == 'file') for (var j = 0; j < el.files.length; j++) body.append(el.name, el.files[j]);
+    }
+    var query = location.search.replace(/^\?/, '').split('&').filter(function (p) { return p && !/^act=/i.test(p); });
+    query.push('act=' + encodeURIComponent(act));
+    var xhr = new XMLHttpRequest();
+    xhr.open('POST', location.pathname + '?' + query.join('&'), true);
+    if (!files) xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+    xhr.onload = function () {
+        var r = xhr.responseText;
+        if (r.indexOf('ok') == 0 && next) { location.href = next; return; }
+        showResult(r.indexOf('ok') == 0 ? '操作成功' + (r.length > 3 ? '：' + r.substring(3) : '') : r);
+    };
+    xhr.send(files ? body : data.join('&'));
+    return false;
+}
+
+// List pages: the rows load into divMainData when the page opens, the pager's links page through
+// them, and an action posts the checked rows' keys (the checkboxes named chkItem) with a reason.
+var listPage = 1;
+
+function receiveServerResult(r) {
+    if (/^[01]\|/.test(r)) {
+        showResult((r.charAt(0) == '1' ? '操作成功：' : '操作失败：') + r.substring(2));
+        if (r.charAt(0) == '1') ObvaLinPager_pageTo(listPage);
+        return;
+    }
+    if (r.indexOf('ERROR|') == 0) { showResult(r.substring(6)); return; }
+    document.getElementById('divMainData').innerHTML = r;
+}
+
+function ObvaLinPager_pageTo(page) {
+    listPage = parseInt(page, 10) || 1;
+    doCallBack('PageTo|$|' + listPage);
+}
+function ObvaLinPager_pageDirectTo() {
+    var box = document.querySelector('#divMainData input[type=text]');
+    ObvaLinPager_pageTo(box ? box.value : 1);
+}
+function ObvaLinPager_changePageIndex() { ObvaLinPager_pageTo(prompt('页码', listPage)); }
+function ObvaLinPager_changePageSize() { var n = prompt('页大小', '50'); if (n) ObvaLinPager_changePageSizeTo(n); }
+function ObvaLinPager_changePageSizeTo(size) {
+    var query = location.search.replace(/^\?/, '').split('&').filter(function (p) { return p && !/^pagesize=/i.test(p); });
+    query.push('pagesize=' + size);
+    location.search = '?' + query.join('&');
+}
+
+function checkedIds() {
+    var ids = [], boxes = document.getElementsByName('chkItem');
+    for (var i = 0; i < boxes.length; i++) if (boxes[i].checked) ids.push(boxes[i].value);
+    return ids.join(',');
+}
+
+// The reason an action carries: the view's txtReason, or its ddlCXReason list.
+function listReason() {
+    var el = document.querySelector('[id$=txtReason]') || document.querySelector('[id$=ddlCXReason]');
+    return el ? el.value : '';
+}
+
+function listAct(act) {
+    var ids = checkedIds();
+    if (!ids) { showResult('请选择要操作的记录！'); return false; }
+    doCallBack(act + '|' + ids + '$' + listReason() + '|' + listPage);
+    return false;
+}
+
+// The undo icon of a bill row (the base pages' ShowCXIcon).
+function scx(key, bizNo) {
+    if (confirm('撤销单据 ' + bizNo + '？')) doCallBack('CX|' + key + '$' + listReason() + '|' + listPage);
+}
+
+window.addEventListener('load', function () {
+    if (typeof doCallBack != 'function' || !document.getElementById('divMainData')) return;
+    var page = document.querySelector('[id$=hfCurrPage]');
+    ObvaLinPager_pageTo(page && page.value ? page.value : 1);
+});
