@@ -13,7 +13,7 @@ function showResult(text) {
 }
 
 // Posts the form's fields to this page's ?act=NAME (its other query values kept) and shows the answer:
-// "ok..." as 操作成功 (or goes to next, where given), else the error text the page returns.
+// "ok..." as 操作成功 (or goes to next, where given), else the error text the page returns (its "01|" code left off).
 function postAct(act, next) {
     var form = document.forms[0], data = [], files = false;
     for (var i = 0; i < form.elements.length; i++) {
@@ -43,7 +43,7 @@ function postAct(act, next) {
     xhr.onload = function () {
         var r = xhr.responseText;
         if (r.indexOf('ok') == 0 && next) { location.href = next; return; }
-        showResult(r.indexOf('ok') == 0 ? '操作成功' + (r.length > 3 ? '：' + r.substring(3) : '') : r);
+        showResult(r.indexOf('ok') == 0 ? '操作成功' + (r.length > 3 ? '：' + r.substring(3) : '') : r.replace(/^\d+\|/, ''));
     };
     xhr.send(files ? body : data.join('&'));
     return false;
