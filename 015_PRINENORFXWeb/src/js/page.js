@@ -51,20 +51,20 @@ function postAct(act, next) {
 
 // List pages: the rows load into divMainData when the page opens, the pager's links page through
 // them, and an action posts the checked rows' keys (the checkboxes named chkItem) with a reason.
-var listPage = 1;
+var listPage = 1, listPaging = false;
 
+// Rows (html) replace the list; any other answer (an action's "1|..."/"0|..." or plain text) is shown, and the rows reload.
 function receiveServerResult(r) {
-    if (/^[01]\|/.test(r)) {
-        showResult((r.charAt(0) == '1' ? '操作成功：' : '操作失败：') + r.substring(2));
-        if (r.charAt(0) == '1') ObvaLinPager_pageTo(listPage);
-        return;
-    }
-    if (r.indexOf('ERROR|') == 0) { showResult(r.substring(6)); return; }
-    document.getElementById('divMainData').innerHTML = r;
+    var paged = listPaging;
+    listPaging = false;
+    if (/^\s*</.test(r) || (paged && r === '')) { document.getElementById('divMainData').innerHTML = r; return; }
+    showResult(/^[01]\|/.test(r) ? (r.charAt(0) == '1' ? '操作成功：' : '操作失败：') + r.substring(2) : r.replace(/^(ERROR|\d+)\|/, ''));
+    if (!paged) ObvaLinPager_pageTo(listPage);
 }
 
 function ObvaLinPager_pageTo(page) {
     listPage = parseInt(page, 10) || 1;
+    listPaging = true;
     doCallBack('PageTo|$|' + listPage);
 }
 function ObvaLinPager_pageDirectTo() {
