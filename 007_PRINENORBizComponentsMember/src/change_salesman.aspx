@@ -5,34 +5,19 @@
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
     <title>更换客户经理</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Label ID="lblOldSalesmanName" runat="server" />
+        原客户经理 <asp:Label ID="lblOldSalesmanName" runat="server" />
         <asp:HiddenField ID="hfOldSalesmanCode" runat="server" />
-        <asp:TextBox ID="txtSalesmanName" runat="server" />
+        新客户经理 <asp:TextBox ID="txtSalesmanName" runat="server" />
         <asp:HiddenField ID="hfSalesmanCode" runat="server" />
         <asp:HiddenField ID="hfShopCode" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <input type="hidden" id="hfCardNo" name="hfCardNo" value="<%= HttpUtility.HtmlAttributeEncode(Request.QueryString["cardno"]) %>" />
         <input type="button" value="保存" onclick="return postAct('update')" />
         <div id="divResult"></div>
-        <script type="text/javascript">
-            function postAct(act) {
-                var form = document.getElementById('Form1'), data = [];
-                for (var i = 0; i < form.elements.length; i++) {
-                    var el = form.elements[i];
-                    if (!el.name || el.name.indexOf('__') == 0 || ((el.type == 'checkbox' || el.type == 'radio') && !el.checked)) continue;
-                    data.push(encodeURIComponent(el.name) + '=' + encodeURIComponent(el.value));
-                }
-                var xhr = new XMLHttpRequest();
-                xhr.open('POST', location.pathname + '?act=' + act, true);
-                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-                xhr.onload = function () { document.getElementById('divResult').innerHTML = xhr.responseText.indexOf('ok') == 0 ? '操作成功' : xhr.responseText; };
-                xhr.send(data.join('&'));
-                return false;
-            }
-        </script>
     </form>
 </body>
 </html>

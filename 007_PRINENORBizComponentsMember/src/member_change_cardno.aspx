@@ -6,33 +6,18 @@
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
     <title>更换会员卡号</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtNewCardNo" runat="server" />
-        <asp:CheckBox ID="ckbNotify" runat="server" />
+        新会员卡号 <prn:TextBox ID="txtNewCardNo" runat="server" />
+        <asp:CheckBox ID="ckbNotify" runat="server" Text="短信通知会员" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
         <input type="hidden" id="hfMemberID" name="hfMemberID" value="<%= HttpUtility.HtmlAttributeEncode(Request.QueryString["memberid"]) %>" />
         <input type="hidden" id="hfCardNo" name="hfCardNo" value="<%= HttpUtility.HtmlAttributeEncode(Request.QueryString["cardno"]) %>" />
         <input type="button" value="保存" onclick="return postAct('save')" />
         <div id="divResult"></div>
-        <script type="text/javascript">
-            function postAct(act) {
-                var form = document.getElementById('Form1'), data = [];
-                for (var i = 0; i < form.elements.length; i++) {
-                    var el = form.elements[i];
-                    if (!el.name || el.name.indexOf('__') == 0 || ((el.type == 'checkbox' || el.type == 'radio') && !el.checked)) continue;
-                    data.push(encodeURIComponent(el.name) + '=' + encodeURIComponent(el.value));
-                }
-                var xhr = new XMLHttpRequest();
-                xhr.open('POST', location.pathname + '?act=' + act, true);
-                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-                xhr.onload = function () { document.getElementById('divResult').innerHTML = xhr.responseText.indexOf('ok') == 0 ? '操作成功' : xhr.responseText; };
-                xhr.send(data.join('&'));
-                return false;
-            }
-        </script>
     </form>
 </body>
 </html>

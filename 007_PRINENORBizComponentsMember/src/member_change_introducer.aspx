@@ -5,33 +5,18 @@
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
     <title>更换推荐人</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Label ID="lblOldIntroducerName" runat="server" />
-        <asp:Label ID="lblOldIntroducerID" runat="server" />
+        原推荐人 <asp:Label ID="lblOldIntroducerName" runat="server" />
+        原推荐人ID <asp:Label ID="lblOldIntroducerID" runat="server" />
         <asp:HiddenField ID="hfOldIntroducerID" runat="server" />
-        <asp:TextBox ID="txtIntroducerName" runat="server" />
-        <asp:TextBox ID="txtIntroducerID" runat="server" />
+        新推荐人姓名 <asp:TextBox ID="txtIntroducerName" runat="server" />
+        新推荐人ID <asp:TextBox ID="txtIntroducerID" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <input type="button" value="保存" onclick="return postAct('update')" />
         <div id="divResult"></div>
-        <script type="text/javascript">
-            function postAct(act) {
-                var form = document.getElementById('Form1'), data = [];
-                for (var i = 0; i < form.elements.length; i++) {
-                    var el = form.elements[i];
-                    if (!el.name || el.name.indexOf('__') == 0 || ((el.type == 'checkbox' || el.type == 'radio') && !el.checked)) continue;
-                    data.push(encodeURIComponent(el.name) + '=' + encodeURIComponent(el.value));
-                }
-                var xhr = new XMLHttpRequest();
-                xhr.open('POST', location.pathname + '?act=' + act, true);
-                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-                xhr.onload = function () { document.getElementById('divResult').innerHTML = xhr.responseText.indexOf('ok') == 0 ? '操作成功' : xhr.responseText; };
-                xhr.send(data.join('&'));
-                return false;
-            }
-        </script>
     </form>
 </body>
 </html>

@@ -6,6 +6,7 @@
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
     <title>会员列表</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
@@ -17,10 +18,10 @@
         <asp:DropDownList ID="ddlMemberLevel" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlMemberLevel_SelectedIndexChanged" />
         <asp:DropDownList ID="ddlGotMemberCardFlag" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlGotMemberCardFlag_SelectedIndexChanged" />
         <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="会员卡号" /><asp:ListItem Value="2" Text="手机号" /><asp:ListItem Value="3" Text="会员姓名" /><asp:ListItem Value="4" Text="会员ID" /><asp:ListItem Value="5" Text="出生日期" /><asp:ListItem Value="6" Text="操作员" /><asp:ListItem Value="7" Text="推荐人ID" /><asp:ListItem Value="8" Text="客户经理" /><asp:ListItem Value="9" Text="办理门店" /></asp:DropDownList>
-        <asp:TextBox ID="txtKeyWords" runat="server" />
+        关键词 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="办卡日期" /></asp:DropDownList>
-        <prn:TextBox ID="txtBeginDate" runat="server" />
-        <prn:TextBox ID="txtEndDate" runat="server" />
+        开始日期 <prn:TextBox ID="txtBeginDate" runat="server" />
+        截止日期 <prn:TextBox ID="txtEndDate" runat="server" />
         账户余额 <asp:DropDownList ID="ddlAccountBalanceOperator" runat="server"><asp:ListItem Value="" Text="" /><asp:ListItem Value="=" Text="=" /><asp:ListItem Value="&gt;" Text="&gt;" /><asp:ListItem Value="&lt;" Text="&lt;" /><asp:ListItem Value="&gt;=" Text="&gt;=" /><asp:ListItem Value="&lt;=" Text="&lt;=" /><asp:ListItem Value="&lt;&gt;" Text="&lt;&gt;" /></asp:DropDownList><prn:TextBox ID="txtAccountBalance" runat="server" />
         积分 <asp:DropDownList ID="ddlPointOperator" runat="server"><asp:ListItem Value="" Text="" /><asp:ListItem Value="=" Text="=" /><asp:ListItem Value="&gt;" Text="&gt;" /><asp:ListItem Value="&lt;" Text="&lt;" /><asp:ListItem Value="&gt;=" Text="&gt;=" /><asp:ListItem Value="&lt;=" Text="&lt;=" /><asp:ListItem Value="&lt;&gt;" Text="&lt;&gt;" /></asp:DropDownList><prn:TextBox ID="txtPoints" runat="server" />
         累计消费 <asp:DropDownList ID="ddlTotalConsumeAmountOperator" runat="server"><asp:ListItem Value="" Text="" /><asp:ListItem Value="=" Text="=" /><asp:ListItem Value="&gt;" Text="&gt;" /><asp:ListItem Value="&lt;" Text="&lt;" /><asp:ListItem Value="&gt;=" Text="&gt;=" /><asp:ListItem Value="&lt;=" Text="&lt;=" /><asp:ListItem Value="&lt;&gt;" Text="&lt;&gt;" /></asp:DropDownList><prn:TextBox ID="txtTotalConsumeAmount" runat="server" />
@@ -41,11 +42,6 @@
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <a href="member_register.aspx">新会员登记</a> <a href="member_import.aspx">会员导入</a> <a href="member_upgradelog_list.aspx">升级记录</a> <a href="member_gotcardlog_list.aspx">领卡记录</a> <a href="member_managelog_editlist.aspx">会员管理日志</a>
-        <script type="text/javascript">
-            function receiveServerResult(result) { document.getElementById('divMainData').innerHTML = result; }
-            function ObvaLinPager_pageTo(page) { doCallBack('PageTo|$|' + page); }
-            window.onload = function () { ObvaLinPager_pageTo(document.getElementById('hfCurrPage').value); };
-        </script>
     </form>
 </body>
 </html>

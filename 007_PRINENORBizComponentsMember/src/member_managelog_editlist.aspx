@@ -6,6 +6,7 @@
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
     <title>会员管理日志</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
@@ -13,10 +14,10 @@
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="会员ID" /><asp:ListItem Value="2" Text="操作员" /><asp:ListItem Value="3" Text="说明" /></asp:DropDownList>
-        <asp:TextBox ID="txtKeyWords" runat="server" />
+        关键词 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="日期" /></asp:DropDownList>
-        <prn:TextBox ID="txtBeginDate" runat="server" />
-        <prn:TextBox ID="txtEndDate" runat="server" />
+        开始日期 <prn:TextBox ID="txtBeginDate" runat="server" />
+        截止日期 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
         <asp:Repeater ID="myRepeater" runat="server">
@@ -26,11 +27,6 @@
         </asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
-        <script type="text/javascript">
-            function receiveServerResult(result) { document.getElementById('divMainData').innerHTML = result; }
-            function ObvaLinPager_pageTo(page) { doCallBack('PageTo|$|' + page); }
-            window.onload = function () { ObvaLinPager_pageTo(document.getElementById('hfCurrPage').value); };
-        </script>
     </form>
 </body>
 </html>

@@ -6,19 +6,23 @@
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
     <title>修改会员资料</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtName" runat="server" />
-        <asp:DropDownList ID="ddlSex" runat="server"><asp:ListItem Value="男" Text="男" /><asp:ListItem Value="女" Text="女" /></asp:DropDownList>
-        <prn:TextBox ID="txtBirthDate" runat="server" />
-        <prn:TextBox ID="txtMobileNo" runat="server" />
-        <prn:TextBox ID="txtWeixinNo" runat="server" />
-        <prn:TextBox ID="txtEmail" runat="server" />
-        <prn:TextBox ID="txtIDCardNo" runat="server" />
-        <prn:TextBox ID="txtPhoto" runat="server" /> <a href="javascript:void(0);" onclick="window.open('member_uploadphoto.aspx', 'uploadphoto', 'width=420,height=240');">上传照片</a>
-        <prn:TextBox ID="txtAddress" runat="server" />
-        <prn:TextBox ID="txtRemark" runat="server" />
+        姓名 <prn:TextBox ID="txtName" runat="server" />
+        性别 <asp:DropDownList ID="ddlSex" runat="server"><asp:ListItem Value="男" Text="男" /><asp:ListItem Value="女" Text="女" /></asp:DropDownList>
+        出生日期 <prn:TextBox ID="txtBirthDate" runat="server" />
+        手机号 <prn:TextBox ID="txtMobileNo" runat="server" />
+        微信号 <prn:TextBox ID="txtWeixinNo" runat="server" />
+        邮箱 <prn:TextBox ID="txtEmail" runat="server" />
+        身份证号 <prn:TextBox ID="txtIDCardNo" runat="server" />
+        照片 <prn:TextBox ID="txtPhoto" runat="server" /> <a href="javascript:void(0);" onclick="window.open('member_uploadphoto.aspx', 'uploadphoto', 'width=420,height=240');">上传照片</a>
+        地区 <select name="province1"><option value="">省份</option><option value="110000|北京市">北京市</option><option value="310000|上海市">上海市</option><option value="440000|广东省">广东省</option></select>
+        <select name="city1"><option value="">城市</option><option value="110100|北京市">北京市</option><option value="310100|上海市">上海市</option><option value="440100|广州市">广州市</option></select>
+        <select name="zone1"><option value="">区/县</option><option value="110101|东城区">东城区</option><option value="310101|黄浦区">黄浦区</option><option value="440103|荔湾区">荔湾区</option></select>
+        联系地址 <prn:TextBox ID="txtAddress" runat="server" />
+        备注 <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
@@ -27,20 +31,6 @@
         <div id="divResult"></div>
         <script type="text/javascript">
             function setMemberPhoto(fileName) { document.getElementById('txtPhoto').value = fileName; }
-            function postAct(act) {
-                var form = document.getElementById('Form1'), data = [];
-                for (var i = 0; i < form.elements.length; i++) {
-                    var el = form.elements[i];
-                    if (!el.name || el.name.indexOf('__') == 0 || ((el.type == 'checkbox' || el.type == 'radio') && !el.checked)) continue;
-                    data.push(encodeURIComponent(el.name) + '=' + encodeURIComponent(el.value));
-                }
-                var xhr = new XMLHttpRequest();
-                xhr.open('POST', location.pathname + '?act=' + act, true);
-                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-                xhr.onload = function () { document.getElementById('divResult').innerHTML = xhr.responseText.indexOf('ok') == 0 ? '操作成功' : xhr.responseText; };
-                xhr.send(data.join('&'));
-                return false;
-            }
         </script>
     </form>
 </body>

@@ -6,34 +6,26 @@
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
     <title>新会员登记（简易）</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtCardNo" runat="server" />
-        <prn:TextBox ID="txtMobileNo" runat="server" />
-        <prn:TextBox ID="txtName" runat="server" />
+        会员卡号 <prn:TextBox ID="txtCardNo" runat="server" />
+        手机号 <prn:TextBox ID="txtMobileNo" runat="server" />
+        姓名 <prn:TextBox ID="txtName" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <asp:HiddenField ID="hfMustCreatePassword" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <prn:TextBox ID="txtPassword" runat="server" />
-        <prn:TextBox ID="txtPasswordConfirm" runat="server" />
-        <input type="button" value="登记" onclick="return postAct('add')" />
+        密码 <prn:TextBox ID="txtPassword" runat="server" TextMode="Password" />
+        确认密码 <prn:TextBox ID="txtPasswordConfirm" runat="server" TextMode="Password" />
+        <input type="button" value="登记" onclick="return register()" />
         <div id="divResult"></div>
         <script type="text/javascript">
-            function postAct(act) {
-                var form = document.getElementById('Form1'), data = [];
-                for (var i = 0; i < form.elements.length; i++) {
-                    var el = form.elements[i];
-                    if (!el.name || el.name.indexOf('__') == 0 || ((el.type == 'checkbox' || el.type == 'radio') && !el.checked)) continue;
-                    data.push(encodeURIComponent(el.name) + '=' + encodeURIComponent(el.value));
-                }
-                var xhr = new XMLHttpRequest();
-                xhr.open('POST', location.pathname + '?act=' + act, true);
-                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-                xhr.onload = function () { document.getElementById('divResult').innerHTML = xhr.responseText.indexOf('ok') == 0 ? '操作成功' : xhr.responseText; };
-                xhr.send(data.join('&'));
-                return false;
+            // the page reads the password from the query (pwd)
+            function register() {
+                history.replaceState(null, '', location.pathname + '?pwd=' + encodeURIComponent(document.getElementById('txtPassword').value));
+                return postAct('add');
             }
         </script>
     </form>

@@ -5,10 +5,11 @@
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
     <title>上传会员照片</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Label ID="lblFormTitle" runat="server" />
+        <asp:Label ID="lblFormTitle" runat="server" Text="上传会员照片（gif、jpg、jpeg、bmp、png）" />
         <input type="file" id="upFileObj" runat="server" />
         <asp:Button ID="Button1" runat="server" OnClick="UpLoad" Text="上传" />
         <asp:Label ID="lblUploadInfo" runat="server" />

@@ -5,6 +5,7 @@
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
     <title>选择会员</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
@@ -12,7 +13,7 @@
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <asp:DropDownList ID="ddlMemberStatus" runat="server" AutoPostBack="true" OnSelectedIndexChanged="ddlMemberStatus_SelectedIndexChanged" />
         <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="会员卡号" /><asp:ListItem Value="2" Text="手机号" /><asp:ListItem Value="3" Text="会员姓名" /></asp:DropDownList>
-        <asp:TextBox ID="txtKeyWords" runat="server" />
+        关键词 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
         <asp:Repeater ID="myRepeater" runat="server">
@@ -23,15 +24,12 @@
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <script type="text/javascript">
-            function receiveServerResult(result) { document.getElementById('divMainData').innerHTML = result; }
-            function ObvaLinPager_pageTo(page) { doCallBack('PageTo|$|' + page); }
             function selectMember(memberID, memberName, cardNo) {
                 var callback = '<%= HttpUtility.JavaScriptStringEncode(Request.QueryString["callback"]) %>';
                 var target = window.opener || window.parent;
                 if (callback && target && target[callback]) { target[callback](memberID, memberName, cardNo); }
                 if (window.opener) { window.close(); }
             }
-            window.onload = function () { ObvaLinPager_pageTo(document.getElementById('hfCurrPage').value); };
         </script>
     </form>
 </body>

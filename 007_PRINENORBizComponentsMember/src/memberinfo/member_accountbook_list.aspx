@@ -6,14 +6,15 @@
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
     <title>账户明细</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="日期" /></asp:DropDownList>
-        <prn:TextBox ID="txtBeginDate" runat="server" />
-        <prn:TextBox ID="txtEndDate" runat="server" />
+        开始日期 <prn:TextBox ID="txtBeginDate" runat="server" />
+        截止日期 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
         <asp:Repeater ID="myRepeater" runat="server">
@@ -23,11 +24,6 @@
         </asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
-        <script type="text/javascript">
-            function receiveServerResult(result) { document.getElementById('divMainData').innerHTML = result; }
-            function ObvaLinPager_pageTo(page) { doCallBack('PageTo|$|' + page); }
-            window.onload = function () { ObvaLinPager_pageTo(document.getElementById('hfCurrPage').value); };
-        </script>
     </form>
 </body>
 </html>

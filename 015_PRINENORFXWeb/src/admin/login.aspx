@@ -5,19 +5,20 @@
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
     <title></title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="form1" runat="server">
         <asp:Literal ID="ltNoteMsg" runat="server" />
         <asp:Label ID="lblCompanyName" runat="server" />
-        <asp:TextBox ID="txtUserID" runat="server" />
+        账号 <asp:TextBox ID="txtUserID" runat="server" />
         <asp:RequiredFieldValidator ID="rfvUserID" runat="server" ControlToValidate="txtUserID" ErrorMessage="请输入账号" />
         <asp:RegularExpressionValidator ID="revUserID" runat="server" ControlToValidate="txtUserID" ValidationExpression="^[A-Za-z0-9_@.\-]{1,50}$" ErrorMessage="账号格式不正确" />
-        <asp:TextBox ID="txtPassword" runat="server" TextMode="Password" />
+        密码 <asp:TextBox ID="txtPassword" runat="server" TextMode="Password" />
         <asp:RequiredFieldValidator ID="rfvPassword" runat="server" ControlToValidate="txtPassword" ErrorMessage="请输入密码" />
-        <asp:TextBox ID="txtVfyCode" runat="server" />
+        验证码 <asp:TextBox ID="txtVfyCode" runat="server" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txtVfyCode" ErrorMessage="请输入验证码" />
-        <asp:CheckBox ID="ckbKeepSession" runat="server" />
+        <asp:CheckBox ID="ckbKeepSession" runat="server" Text="保持登录" />
         <asp:Button ID="btnSubmit" runat="server" Text="登录" OnClick="btnSubmit_Click" />
         <asp:Label ID="lblLoginInfo" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />

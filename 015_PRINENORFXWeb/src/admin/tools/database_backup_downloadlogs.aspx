@@ -5,29 +5,28 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>下载日志</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="Operator_Code" /><asp:ListItem Value="2" Text="Operator_Name" /></asp:DropDownList>
-        <asp:TextBox ID="txtKeyWords" runat="server" />
-        <asp:DropDownList ID="ddlDateRule" runat="server" />
-        <prn:TextBox ID="txtBeginDate" runat="server" />
-        <prn:TextBox ID="txtEndDate" runat="server" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
+        <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="操作员编号" /><asp:ListItem Value="2" Text="操作员姓名" /></asp:DropDownList>
+        关键词 <asp:TextBox ID="txtKeyWords" runat="server" />
+        <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="下载日期" /></asp:DropDownList>
+        开始日期 <prn:TextBox ID="txtBeginDate" runat="server" />
+        截止日期 <prn:TextBox ID="txtEndDate" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
+        <div id="divMainData">
         <asp:Repeater ID="myRepeater" runat="server">
-            <HeaderTemplate><table class="listTable"></HeaderTemplate>
+            <HeaderTemplate><table class="listTable"><tr><td>ID</td><td>操作员</td><td>下载IP</td><td>下载日期</td></tr></HeaderTemplate>
             <ItemTemplate><tr><td><%# Eval("RID") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Download_IP") %></td><td><%# Eval("Download_Date") %></td></tr></ItemTemplate>
-            <FooterTemplate></table></FooterTemplate>
+            <FooterTemplate></table><%= pageInfo %></FooterTemplate>
         </asp:Repeater>
+        </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
-        <div id="divMainData"></div>
-        <script type="text/javascript">
-            function receiveServerResult(result) { document.getElementById('divMainData').innerHTML = result; }
-            window.onload = function () { doCallBack('PageTo||1'); };
-        </script>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>
