@@ -30,7 +30,7 @@
             // the Del answer is a message, not the rows: show it and load the rows again
             function receiveServerResult(r) {
                 if (/^\s*</.test(r) || r == '') { document.getElementById('divMainData').innerHTML = r; return; }
-                showResult(r); ObvaLinPager_pageTo(listPage);
+                showResult(r); doCallBack('CompletePageTo|$|' + listPage);
             }
         </script>
     </form>
