@@ -10,7 +10,7 @@
 <body>
     <form id="Form1" runat="server">
         会员ID <%= HttpUtility.HtmlEncode(Request.QueryString["memberid"]) %>
-        <asp:Repeater ID="rpMemberLevelUpgradeRules" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMemberLevelUpgradeRules" runat="server"><HeaderTemplate><table><tr><td>升级到级别</td><td>累计充值</td><td>累计消费</td><td>累计充次</td><td>条件关系</td></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Level_Code") %></td><td><%# Eval("Rule_Min_Charge_Amount") %></td><td><%# Eval("Rule_Min_Consume_Amount") %></td><td><%# Eval("Rule_Min_PointCardCharge_Amount") %></td><td><%# Eval("Rules_LogicalRelationship") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:Label ID="lblHidden" runat="server" />
         <asp:CheckBox ID="ckbNotify" runat="server" Text="短信通知会员" />
         <input type="hidden" id="hfMemberID" name="hfMemberID" value="<%= HttpUtility.HtmlAttributeEncode(Request.QueryString["memberid"]) %>" />
