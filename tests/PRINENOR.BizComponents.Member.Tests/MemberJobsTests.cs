@@ -52,6 +52,29 @@ namespace PRINENOR.BizComponents.Member.Tests
         }
 
         [Fact]
+        public void Register_TakesThePasswordFromTheQuery_RefusesAnEmptyName()
+        {
+            string no = System.DateTime.Now.ToString("HHmmssfff").Substring(0, 8);
+            Dictionary<string, string> Form(string name) => new Dictionary<string, string> {
+                { "txtName", name }, { "ddlSex", "女" }, { "txtBirthDate", "1990-05-06" }, { "txtMobileNo", "139" + no }, { "txtWeixinNo", "" }, { "txtEmail", "" },
+                { "txtLevel_hiddenValue", "01" }, { "txtCardNo", "" }, { "txtIntroducerName", "" }, { "hfIntroducerID", "" }, { "txtSalesmanName", "" }, { "hfSalesmanCode", "" },
+                { "txtIDCardNo", "" }, { "txtPhoto", "" }, { "province1", "440000|广东省" }, { "city1", "440100|广州市" }, { "zone1", "" }, { "txtAddress", "" }, { "txtRemark", "" } };
+            Assert.Equal("01|[姓名]该项不能为空!", site.Post(B + "member_register.aspx?pwd=abc123&act=add", Form("")));
+            Assert.StartsWith("ok", site.Post(B + "member_register.aspx?pwd=abc123&act=add", Form("吴九")));
+            string info = site.Get(B + "datasrc/get_memberinfo.aspx?key=139" + no + "&keytype=mobileno");
+            Assert.Contains("\"membername\":\"吴九\"", info);
+        }
+
+        [Fact]
+        public void MemberList_ExportsTheListedMembers()
+        {
+            string path = B + "member_editlist.aspx?issearch=1&searchfield=3&keywords=" + System.Uri.EscapeDataString("张三");
+            string xls = site.PostBack(path, site.Get(path), new Dictionary<string, string> { { "__EVENTTARGET", "lbnExportToExcel" }, { "__EVENTARGUMENT", "" } });
+            Assert.Contains("0070000001", xls);
+            Assert.DoesNotContain("0070000002", xls);
+        }
+
+        [Fact]
         public void UploadPhoto_SavesAPictureAndRefusesOtherFiles()
         {
             Assert.Matches("onUploaded\\('\\d{14}\\.png'\\)", Upload("photo.png", Png(200, 200)));

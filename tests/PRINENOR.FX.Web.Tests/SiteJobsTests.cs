@@ -107,7 +107,7 @@ namespace PRINENOR.FX.Web.Tests
             Assert.Equal("ok", PostForm(take, new Dictionary<string, string> { { "keyString", "102,105" } }));
 
             string rows = CallBack(list, "PageTo||1");
-            MatchCollection ids = Regex.Matches(rows, @"<tr><td>(\d+)</td><td>(备份记录|二维码生成)</td>");
+            MatchCollection ids = Regex.Matches(rows, @"<td>(\d+)</td><td>(备份记录|二维码生成)</td>");
             Assert.Equal(2, ids.Count);
 
             Assert.Contains("成功删除 2 条", CallBack(list, "Del|" + ids[0].Groups[1].Value + "," + ids[1].Groups[1].Value + "$RID|1"));
@@ -127,6 +127,49 @@ namespace PRINENOR.FX.Web.Tests
             HttpResponseMessage file = Post(download, Get(download, out s, out l), new Dictionary<string, string> { { "btnDownload", "下载" } });
             Assert.Contains("PostgreSQL database dump", file.Content.ReadAsStringAsync().Result);
             Assert.Contains("<td>127.0.0.1</td>", CallBack("/admin/tools/database_backup_downloadlogs.aspx?backupID=" + id, "PageTo||1"));
+        }
+
+        [Fact]
+        public void AdminLogin_OpensAndIsWhereASignedOutAdminPageLeads()
+        {
+            HttpStatusCode s; string l;
+            Get("/admin/tools/database_backup_config.aspx", out s, out l);
+            Assert.Equal(HttpStatusCode.Found, s);
+            Assert.Equal("/admin/login.aspx", l);
+            string page = Get(l, out s, out l);
+            Assert.Equal(HttpStatusCode.OK, s);
+            Assert.Contains("id=\"txtUserID\"", page);
+            // the service period (TECHNICALSERVICE_DATE_RANGE, none seeded) decides: the sign-in button stays disabled
+            Assert.Contains("解析“服务期限”日期字符串失败", page);
+        }
+
+        [Fact]
+        public void BackupConfig_SavesTheFolderAndChecksItsKind()
+        {
+            SignIn("123456");
+            string save = "/admin/tools/database_backup_config.aspx?act=save";
+            Assert.Equal("[备份目录]不能为空！", PostForm(save, new Dictionary<string, string> { { "rblBackupFolderType", "1" }, { "txtBackupFolder", "" } }));
+            Assert.Equal("[站内目录]必须以“/”开头！", PostForm(save, new Dictionary<string, string> { { "rblBackupFolderType", "1" }, { "txtBackupFolder", "App_Data/backup" } }));
+            Assert.Equal("[站外目录]不能以“/”开头！", PostForm(save, new Dictionary<string, string> { { "rblBackupFolderType", "2" }, { "txtBackupFolder", "/App_Data/backup" } }));
+            Assert.StartsWith("ok", PostForm(save, new Dictionary<string, string> { { "rblBackupFolderType", "1" }, { "txtBackupFolder", "/App_Data/backup" } }));
+            HttpStatusCode s; string l;
+            Assert.Contains("value=\"/App_Data/backup\"", Get("/admin/tools/database_backup_config.aspx", out s, out l));
+        }
+
+        [Fact]
+        public void BackupEditList_DeletesOneBackupAtATime()
+        {
+            SignIn("123456");
+            HttpStatusCode s; string l;
+            Assert.Equal("ok", Get("/admin/tools/database_backup.aspx?act=backupDatabase", out s, out l));
+            System.Threading.Thread.Sleep(1100);
+            Assert.Equal("ok", Get("/admin/tools/database_backup.aspx?act=backupDatabase", out s, out l));
+            string list = "/admin/tools/database_backup_editlist.aspx";
+            MatchCollection ids = Regex.Matches(CallBack(list, "PageTo|$|1"), "name=\"chkItem\" value=\"(\\d+)\"");
+            Assert.True(ids.Count >= 2);
+            Assert.EndsWith("每次只能选中一项进行删除！", CallBack(list, "Del|" + ids[0].Groups[1].Value + "," + ids[1].Groups[1].Value + "$|1"));
+            Assert.EndsWith("删除成功！", CallBack(list, "Del|" + ids[0].Groups[1].Value + "$|1"));
+            Assert.DoesNotContain("value=\"" + ids[0].Groups[1].Value + "\"", CallBack(list, "PageTo|$|1"));
         }
 
         [Fact]
