@@ -5,32 +5,18 @@
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
     <title>会员升级</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMemberLevelUpgradeRules" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        会员ID <%= HttpUtility.HtmlEncode(Request.QueryString["memberid"]) %>
+        <asp:Repeater ID="rpMemberLevelUpgradeRules" runat="server"><HeaderTemplate><table><tr><td>升级到级别</td><td>累计充值</td><td>累计消费</td><td>累计充次</td><td>条件关系</td></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Level_Code") %></td><td><%# Eval("Rule_Min_Charge_Amount") %></td><td><%# Eval("Rule_Min_Consume_Amount") %></td><td><%# Eval("Rule_Min_PointCardCharge_Amount") %></td><td><%# Eval("Rules_LogicalRelationship") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:Label ID="lblHidden" runat="server" />
-        <asp:CheckBox ID="ckbNotify" runat="server" />
+        <asp:CheckBox ID="ckbNotify" runat="server" Text="短信通知会员" />
         <input type="hidden" id="hfMemberID" name="hfMemberID" value="<%= HttpUtility.HtmlAttributeEncode(Request.QueryString["memberid"]) %>" />
         <input type="button" value="升级测试" onclick="return postAct('upgradetest')" />
         <input type="button" value="升级" onclick="return postAct('upgrade')" />
         <div id="divResult"></div>
-        <script type="text/javascript">
-            function postAct(act) {
-                var form = document.getElementById('Form1'), data = [];
-                for (var i = 0; i < form.elements.length; i++) {
-                    var el = form.elements[i];
-                    if (!el.name || el.name.indexOf('__') == 0 || ((el.type == 'checkbox' || el.type == 'radio') && !el.checked)) continue;
-                    data.push(encodeURIComponent(el.name) + '=' + encodeURIComponent(el.value));
-                }
-                var xhr = new XMLHttpRequest();
-                xhr.open('POST', location.pathname + '?act=' + act, true);
-                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-                xhr.onload = function () { document.getElementById('divResult').innerHTML = xhr.responseText.indexOf('ok') == 0 ? '操作成功' : xhr.responseText; };
-                xhr.send(data.join('&'));
-                return false;
-            }
-        </script>
     </form>
 </body>
 </html>
