@@ -24,7 +24,7 @@ INSERT INTO "va_Payment_Interface_Weixin_MICROPAY" VALUES
 INSERT INTO "va_Payment_Factories" ("Factory_Code", "Factory_Name") VALUES ('weixin', '微信支付') ON CONFLICT DO NOTHING;
 INSERT INTO "va_Payment_Interfaces" ("Interface_ID", "Factory_Code", "Interface_Name", "Interface_ConfigPage_URL",
     "Interface_OrderPay_URL", "Interface_Refund_URL", "Interface_Status", "Interface_Desc") VALUES
-  ('weixin_JSAPI', 'weixin', '微信公众号支付', '/plugins/payment/weixin/config.aspx', '/plugins/payment/weixin/jsapi/order_pay.aspx', '/plugins/payment/weixin/order_refund.aspx', '1', '微信内打开的网页中支付'),
-  ('weixin_NATIVE', 'weixin', '微信扫码支付', '/plugins/payment/weixin/config.aspx', '/plugins/payment/weixin/native/order_pay.aspx', '/plugins/payment/weixin/order_refund.aspx', '1', '电脑网页上扫二维码支付'),
+  ('weixin_JSAPI', 'weixin', '微信公众号支付', '/plugins/payment/weixin/jsapi/config.aspx', '/plugins/payment/weixin/jsapi/order_pay.aspx', '/plugins/payment/weixin/order_refund.aspx', '1', '微信内打开的网页中支付'),
+  ('weixin_NATIVE', 'weixin', '微信扫码支付', '/plugins/payment/weixin/native/config.aspx', '/plugins/payment/weixin/native/order_pay.aspx', '/plugins/payment/weixin/order_refund.aspx', '1', '电脑网页上扫二维码支付'),
   ('weixin_MICROPAY', 'weixin', '微信刷卡支付', '/plugins/payment/weixin/config.aspx', '/plugins/payment/weixin/micropay/order_pay.aspx', '/plugins/payment/weixin/order_refund.aspx', '1', '门店扫顾客的付款码')
 ON CONFLICT DO NOTHING;

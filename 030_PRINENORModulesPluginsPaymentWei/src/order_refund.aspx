@@ -5,11 +5,12 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
+    <script type="text/javascript" src="/js/page.js"></script>
     <title></title>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtRefundFee" runat="server" />
+        退款金额：<prn:TextBox ID="txtRefundFee" runat="server" />
         <asp:HiddenField ID="hfTotalFee" runat="server" />
         <asp:HiddenField ID="hfChargeID" runat="server" />
         <asp:HiddenField ID="hfBizType" runat="server" />
@@ -17,25 +18,8 @@
         <asp:HiddenField ID="hfPaymentPlatTradeNo" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" id="btnSave" value="提交退款" onclick="saveForm()" />
-        <span id="saveResult"></span>
-        <script type="text/javascript">
-            // 表单以 ?act=save 提交，页面回答 ok（或 ok|单号）或错误信息
-            function saveForm() {
-                var form = document.getElementById("Form1"), data = [];
-                for (var i = 0; i < form.elements.length; i++) {
-                    var el = form.elements[i];
-                    if (el.name && el.name.indexOf("__") != 0 && el.type != "button") data.push(encodeURIComponent(el.name) + "=" + encodeURIComponent(el.value));
-                }
-                var xhr = new XMLHttpRequest();
-                xhr.open("POST", window.location.pathname + "?act=save" + (window.location.search ? "&" + window.location.search.substring(1) : ""), true);
-                xhr.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
-                xhr.onreadystatechange = function () {
-                    if (xhr.readyState == 4) document.getElementById("saveResult").innerHTML = xhr.responseText.indexOf("ok") == 0 ? "退款申请已提交" : xhr.responseText.replace(/^01\|/, "");
-                };
-                xhr.send(data.join("&"));
-            }
-        </script>
+        <input type="button" id="btnSave" value="提交退款" onclick="return postAct('save')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -16,6 +16,6 @@
     <% } else { %>
     <h3>未找到该支付订单</h3>
     <% } %>
-    <a href="/mycenter/">返回会员中心</a>
+    <a href="/mycenter/mobile/">返回会员中心</a>
 </body>
 </html>

@@ -225,7 +225,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_PC
             }
             catch (System.Threading.ThreadAbortException)
             {
-                //什么都不做，
+                throw; // Response.End's normal end, passed on (Mono does not re-raise it by itself)
             }
             catch (System.Exception ex)
             {

@@ -213,6 +213,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_WAP
             catch (System.Threading.ThreadAbortException)
             {
                 //此处异常为正常响应结束 不能当成异常处理
+                throw; // passed on: Mono does not re-raise it by itself
             }
             catch (Exception ex)
             {

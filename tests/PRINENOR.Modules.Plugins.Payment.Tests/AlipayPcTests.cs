@@ -15,7 +15,6 @@ namespace PRINENOR.Modules.Plugins.Payment.Tests
     /// Alipay instant pay (035) on the running site with the gateway stand-in and the merchant account that
     /// db/035_payment_zhifubao.sql and the stand-in share (MD5 key).
     /// </summary>
-    // "success" first: under Mono, Response.End does not always end the page, so the notify page's closing "fail" may follow it.
     [Collection("payment")]
     public class AlipayPcTests
     {
@@ -108,7 +107,9 @@ namespace PRINENOR.Modules.Plugins.Payment.Tests
             // a notify id the gateway never sent is refused too
             Dictionary<string, string> forged = new Dictionary<string, string>(notice) { ["notify_id"] = "forged" };
             Assert.Equal("fail", member.Post("/plugins/payment/zhifubao/pc/notify_url.aspx", Signed(forged, Key)));
-            Assert.StartsWith("success", member.Post("/plugins/payment/zhifubao/pc/notify_url.aspx", Signed(new Dictionary<string, string>(notice), Key)));
+            Assert.Equal("success", member.Post("/plugins/payment/zhifubao/pc/notify_url.aspx", Signed(new Dictionary<string, string>(notice), Key)));
+            // the gateway repeats its notify: the order is already paid, and the answer is still "success" alone
+            Assert.Equal("success", member.Post("/plugins/payment/zhifubao/pc/notify_url.aspx", Signed(new Dictionary<string, string>(notice), Key)));
 
             // the buyer's browser comes back with the same signed result: the page shows the paid order
             string query = new FormUrlEncodedContent(Signed(new Dictionary<string, string>(notice), Key)).ReadAsStringAsync().Result;

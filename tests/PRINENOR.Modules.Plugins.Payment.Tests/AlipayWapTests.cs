@@ -44,7 +44,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Tests
 
             Dictionary<string, string> notice = AlipayPcTests.PaidNotice(orderNo, "5.50");
             Assert.Equal("fail", member.Post("/plugins/payment/zhifubao/wap/notify_url.aspx", AlipayPcTests.Signed(new Dictionary<string, string>(notice), "wrongkey")));
-            Assert.StartsWith("success", member.Post("/plugins/payment/zhifubao/wap/notify_url.aspx", AlipayPcTests.Signed(new Dictionary<string, string>(notice), Key)));
+            Assert.Equal("success", member.Post("/plugins/payment/zhifubao/wap/notify_url.aspx", AlipayPcTests.Signed(new Dictionary<string, string>(notice), Key)));
 
             string query = new System.Net.Http.FormUrlEncodedContent(AlipayPcTests.Signed(new Dictionary<string, string>(notice), Key)).ReadAsStringAsync().Result;
             string result = member.Get("/plugins/payment/zhifubao/wap/return_url.aspx?" + query);
