@@ -95,7 +95,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_MICROPAY
             //检查bizType参数值有效性
             if (string.IsNullOrEmpty(bizType)
                 || (bizType != OrderBizType.ProductOrder.ToString("d")
-                    && bizType != OrderBizType.ProductOrder.ToString("d")))
+                    && bizType != OrderBizType.WalletCharge.ToString("d")))
             {
                 Response.Write("参数[biztype]的值无效！");
                 Response.End();
@@ -150,7 +150,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_MICROPAY
             //检查bizType参数值有效性
             if (string.IsNullOrEmpty(query_Form_BizType)
                 || (query_Form_BizType != OrderBizType.ProductOrder.ToString("d")
-                    && query_Form_BizType != OrderBizType.ProductOrder.ToString("d")))
+                    && query_Form_BizType != OrderBizType.WalletCharge.ToString("d")))
             {
                 errorInfo = "参数[biztype]的值无效！";
                 return false;

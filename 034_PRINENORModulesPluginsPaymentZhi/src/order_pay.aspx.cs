@@ -79,7 +79,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_F2FTM
             //订单标记
             if (string.IsNullOrEmpty(bizType)
                 || (bizType != PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder.ToString("d")
-                    && bizType != PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder.ToString("d")))
+                    && bizType != PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.WalletCharge.ToString("d")))
             {
                 Response.Write("参数[biztype]的值无效！");
                 Response.End();
@@ -378,7 +378,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_F2FTM
         {
             return !string.IsNullOrEmpty(value)
                 && (value == PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder.ToString("d")
-                    || value == PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.ProductOrder.ToString("d"));
+                    || value == PRINENOR.Modules.Payonline.Core.Enums.Payonline.OrderBizType.WalletCharge.ToString("d"));
         }
 
         private bool BuildPayContent2(out AlipayTradePayContentBuilder builder, out string errorInfo)
