@@ -149,7 +149,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     {
                         dayAccountInfo.Xftk_Amount += payAmount * -1;
                     }
-                    DayAccountItemInfo findItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.JCKXSSK.ToString("d"));
+                    DayAccountItemInfo findItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.XFSK.ToString("d"));
 
                     if (findItem == null)
                     {
@@ -159,7 +159,7 @@ namespace PRINENOR.Modules.Membershop.consume
                         // by code only and keep an empty name.
                         yjDayAccountItem.PayType_Name = "";
                         yjDayAccountItem.Yj_Amount = payAmount;
-                        yjDayAccountItem.Biz_Type = DayAccountItemBizType.JCKXSSK.ToString("d");
+                        yjDayAccountItem.Biz_Type = DayAccountItemBizType.XFSK.ToString("d");
                         dayAccountInfo.Items.Add(yjDayAccountItem);
                     }
                     else
@@ -305,7 +305,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     {
                         dayAccountInfo.Yj_Weixin -= item.Yj_Amount;
                     }
-                    else if (item.PayType_Code == PayType.Wallet.ToString("d"))
+                    else if (item.PayType_Code == PayType.PointCard.ToString("d"))
                     {
                         dayAccountInfo.Yj_PointCard -= item.Yj_Amount;
                     }
@@ -342,7 +342,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     {
                         dayAccountInfo.Yj_Weixin += item.Yj_Amount;
                     }
-                    else if (item.PayType_Code == PayType.Wallet.ToString("d"))
+                    else if (item.PayType_Code == PayType.PointCard.ToString("d"))
                     {
                         dayAccountInfo.Yj_PointCard += item.Yj_Amount;
                     }
@@ -400,9 +400,9 @@ namespace PRINENOR.Modules.Membershop.consume
             // "0.00".
             string cz_wallet = Get_Cz_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
             string cz_qianfeijizhang = Get_Cz_MX(PayType.Qianfeijizhang.ToString("d"), dayAccountInfo);
-            // The jck column reads WalletPay items, which the totals loop above files under
+            // The jck column reads PointCard items, which the totals loop above files under
             // Yj_PointCard.
-            string cz_jck = Get_Cz_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
+            string cz_jck = Get_Cz_MX(PayType.PointCard.ToString("d"), dayAccountInfo);
             string cz_voucher = Get_Cz_MX(PayType.Voucher.ToString("d"), dayAccountInfo);
             string xf_cash = Get_Xf_MX(PayType.Cash.ToString("d"), dayAccountInfo);
             string xf_mastercard = Get_Xf_MX(PayType.MasterCard.ToString("d"), dayAccountInfo);
@@ -411,7 +411,7 @@ namespace PRINENOR.Modules.Membershop.consume
             string xf_weixin = (decimal.Parse(Get_Xf_MX(PayType.Weixin_Offline.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Xf_MX(PayType.Weixin_MICROPAY.ToString("d"), dayAccountInfo))).ToString("F2");
             string xf_wallet = Get_Xf_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
             string xf_qianfeijizhang = Get_Xf_MX(PayType.Qianfeijizhang.ToString("d"), dayAccountInfo);
-            string xf_jck = Get_Xf_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
+            string xf_jck = Get_Xf_MX(PayType.PointCard.ToString("d"), dayAccountInfo);
             string xf_voucher = Get_Xf_MX(PayType.Voucher.ToString("d"), dayAccountInfo);
             string xf_point = Get_Xf_MX(PayType.Point.ToString("d"), dayAccountInfo);
             string jck_cash = Get_Jck_MX(PayType.Cash.ToString("d"), dayAccountInfo);
@@ -421,7 +421,7 @@ namespace PRINENOR.Modules.Membershop.consume
             string jck_weixin = (decimal.Parse(Get_Jck_MX(PayType.Weixin_Offline.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Jck_MX(PayType.Weixin_MICROPAY.ToString("d"), dayAccountInfo))).ToString("F2");
             string jck_wallet = Get_Jck_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
             string jck_qianfeijizhang = Get_Jck_MX(PayType.Qianfeijizhang.ToString("d"), dayAccountInfo);
-            string jck_jck = Get_Jck_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
+            string jck_jck = Get_Jck_MX(PayType.PointCard.ToString("d"), dayAccountInfo);
             string jck_voucher = Get_Jck_MX(PayType.Voucher.ToString("d"), dayAccountInfo);
             string tx_cash = Get_Tx_MX(PayType.Cash.ToString("d"), dayAccountInfo);
             string tx_mastercard = Get_Tx_MX(PayType.MasterCard.ToString("d"), dayAccountInfo);
@@ -430,7 +430,7 @@ namespace PRINENOR.Modules.Membershop.consume
             string tx_weixin = (decimal.Parse(Get_Tx_MX(PayType.Weixin_Offline.ToString("d"), dayAccountInfo)) + decimal.Parse(Get_Tx_MX(PayType.Weixin_MICROPAY.ToString("d"), dayAccountInfo))).ToString("F2");
             string tx_wallet = Get_Tx_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
             string tx_qianfeijizhang = Get_Tx_MX(PayType.Qianfeijizhang.ToString("d"), dayAccountInfo);
-            string tx_jck = Get_Tx_MX(PayType.Wallet.ToString("d"), dayAccountInfo);
+            string tx_jck = Get_Tx_MX(PayType.PointCard.ToString("d"), dayAccountInfo);
             string tx_voucher = Get_Tx_MX(PayType.Voucher.ToString("d"), dayAccountInfo);
 
             // Net cash is top-ups plus consumption plus prepaid-card sales minus withdrawals. For
@@ -576,7 +576,7 @@ namespace PRINENOR.Modules.Membershop.consume
         /// </summary>
         private string Get_Xf_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
         {
-            DayAccountItemInfo getItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.JCKXSSK.ToString("d"));
+            DayAccountItemInfo getItem = dayAccountInfo.Items.Find(arg => arg.PayType_Code == payTypeCode && arg.Biz_Type == DayAccountItemBizType.XFSK.ToString("d"));
             if (getItem == null)
             {
                 return "0.00";

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using PRINENOR.Utils;
+using Xunit;
+using DBConfig = PRINENOR.BizComponents.Member.Core.Config.DBConfig;
+
+// The day settlement takes every unsettled record of the signed-in operator: no other test may add one meanwhile.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PRINENOR.Tests
+{
+    /// <summary>023's day settlement (consume/_dayaccount.aspx) over HTTP: its figures are those of the bills it flags.</summary>
+    public class MembershopDayAccountTests
+    {
+        private const string M = "/modules/membershop";
+        private readonly SiteClient site = new SiteClient();
+
+        public MembershopDayAccountTests()
+        {
+            WebContext.Use();
+            Assert.True(site.SignIn());
+        }
+
+        private static object Scalar(string sql)
+        {
+            return SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, sql);
+        }
+
+        private string Save(string page, string act, Dictionary<string, string> form)
+        {
+            return site.Post(M + page + "?act=" + act, form).Trim();
+        }
+
+        [Fact]
+        public void DayAccount_QuickConsumesAreCounted_TheFiguresEqualTheBillsItSettles()
+        {
+            if (Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Payments WHERE PayType_Code='3'")) == 0)
+            {
+                Assert.Equal("ok", Save("/basic/payment_edit.aspx", "add", new Dictionary<string, string> { { "txtPayTypeCode", "3" }, { "txtPayTypeName", "现金" }, { "ddlPaymentInterfaces", "" } }));
+            }
+            string mobile = "139" + (DateTime.Now.Ticks % 100000000).ToString("D8");
+            string id = MembershopJobTests.AddMember(mobile);
+            foreach (string total in new[] { "25", "12.5" })
+            {
+                Assert.StartsWith("ok|", Save("/consume/charge_by_simple.aspx", "add", new Dictionary<string, string>
+                {
+                    { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile },
+                    { "txtMerchant_hiddenValue", "" }, { "txtMerchant", "" }, { "txtRemark", "" }, { "hfStrategyCode", "" }, { "hfPayonlineOrderNo", "" },
+                    { "ddlPayTypes", "3" }, { "txtTotalAmount", total }, { "txtChargeAmount", total }
+                }));
+            }
+            System.Threading.Thread.Sleep(1100);   // the settlement takes the bills up to its own time, to the second
+            Assert.Equal("ok", Save("/consume/_dayaccount.aspx", "add", new Dictionary<string, string>()));
+
+            int rid = Convert.ToInt32(Scalar("SELECT MAX(Settle_Account_ID) FROM va_Charge_Master WHERE MobileNo='" + mobile + "'"));
+            Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Charge_Master WHERE MobileNo='" + mobile + "' AND Settle_Account_ID<>" + rid)));
+            decimal paid = Convert.ToDecimal(Scalar("SELECT COALESCE(SUM(P.PayAmount),0) FROM va_Charge_Payments P INNER JOIN va_Charge_Master C ON P.MasterID=C.Charge_ID WHERE C.Settle_Account_ID=" + rid));
+            int bills = Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Charge_Master WHERE Settle_Account_ID=" + rid));
+            Assert.True(paid >= 37.5m);
+            Assert.Equal(paid, Convert.ToDecimal(Scalar("SELECT Xfsk_Amount - Xftk_Amount FROM va_Charge_DayAccount_Master WHERE RID=" + rid)));
+            Assert.Equal(bills, Convert.ToInt32(Scalar("SELECT Xfsk_Count + Xftk_Count FROM va_Charge_DayAccount_Master WHERE RID=" + rid)));
+        }
+    }
+}
