@@ -5,15 +5,18 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>职务</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtDutyName" runat="server" />
-        <prn:TextBox ID="txtInputCode" runat="server" />
+        职务名称 <prn:TextBox ID="txtDutyName" runat="server" />
+        助记码 <prn:TextBox ID="txtInputCode" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="保存" onclick="return postAct(document.getElementById('hfKey').value ? 'update' : 'add')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

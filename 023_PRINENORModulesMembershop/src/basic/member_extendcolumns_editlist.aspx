@@ -4,14 +4,19 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>会员扩展字段</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:DropDownList ID="ddlEntity" runat="server" OnSelectedIndexChanged="ddlEntity_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Col_Name") %></td><td><%# Eval("Col_Title") %></td><td><%# Eval("Col_DataType") %></td><td><%# Eval("Col_CanBeNull") %></td><td><%# Eval("Col_ShowInList") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        业务对象 <asp:DropDownList ID="ddlEntity" runat="server" OnSelectedIndexChanged="ddlEntity_SelectedIndexChanged" AutoPostBack="true" />
+        <div id="divMainData">
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Col_Name") %></td><td><%# Eval("Col_Title") %></td><td><%# Eval("Col_DataType") %></td><td><%# Eval("Col_CanBeNull") %></td><td><%# Eval("Col_ShowInList") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        </div>
+        <input type="button" value="删除" onclick="return listAct('Del')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

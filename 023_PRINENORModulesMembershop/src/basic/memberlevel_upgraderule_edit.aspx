@@ -5,17 +5,19 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>会员升级规则</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtMinChargeAmount" runat="server" />
-        <prn:TextBox ID="txtMinConsumeAmount" runat="server" />
-        <prn:TextBox ID="txtMinPointCardChargeAmount" runat="server" />
-        <asp:RadioButtonList ID="rblRulesRelationShip" runat="server" />
+        最低充值 <prn:TextBox ID="txtMinChargeAmount" runat="server" />
+        最低消费 <prn:TextBox ID="txtMinConsumeAmount" runat="server" />
+        最低计次卡充值 <prn:TextBox ID="txtMinPointCardChargeAmount" runat="server" />
+        规则关系 <asp:RadioButtonList ID="rblRulesRelationShip" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

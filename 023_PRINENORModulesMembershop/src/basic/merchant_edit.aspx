@@ -5,28 +5,31 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>商户</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <prn:TextBox ID="txtMerchantCode" runat="server" />
-        <prn:TextBox ID="txtMerchantName" runat="server" />
-        <prn:TextBox ID="txtInputCode" runat="server" />
-        <asp:DropDownList ID="ddlCategory" runat="server" />
-        <prn:TextBox ID="txtMerchantAddress" runat="server" />
-        <prn:TextBox ID="txtMerchantManager" runat="server" />
-        <prn:TextBox ID="txtMerchantPhone" runat="server" />
-        <prn:TextBox ID="txtBusinessHours" runat="server" />
-        <prn:TextBox ID="txtShopPhoto" runat="server" />
-        <prn:TextBox ID="txtAPIKey" runat="server" />
-        <asp:CheckBox ID="ckbPrivRead" runat="server" />
-        <asp:CheckBox ID="ckbPrivWrite" runat="server" />
-        <asp:RadioButtonList ID="rblAPIStatus" runat="server" />
-        <prn:TextBox ID="txtRemark" runat="server" />
+        商户编码 <prn:TextBox ID="txtMerchantCode" runat="server" />
+        商户名称 <prn:TextBox ID="txtMerchantName" runat="server" />
+        助记码 <prn:TextBox ID="txtInputCode" runat="server" />
+        分类 <asp:DropDownList ID="ddlCategory" runat="server" />
+        地址 <prn:TextBox ID="txtMerchantAddress" runat="server" />
+        负责人 <prn:TextBox ID="txtMerchantManager" runat="server" />
+        电话 <prn:TextBox ID="txtMerchantPhone" runat="server" />
+        营业时间 <prn:TextBox ID="txtBusinessHours" runat="server" />
+        门店图片 <prn:TextBox ID="txtShopPhoto" runat="server" />
+        API密钥 <prn:TextBox ID="txtAPIKey" runat="server" />
+        可读 <asp:CheckBox ID="ckbPrivRead" runat="server" />
+        可写 <asp:CheckBox ID="ckbPrivWrite" runat="server" />
+        接口状态 <asp:RadioButtonList ID="rblAPIStatus" runat="server" />
+        备注 <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="保存" onclick="return postAct(document.getElementById('hfKey').value ? 'update' : 'add')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -5,18 +5,21 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>配送方式</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <prn:TextBox ID="txtWayName" runat="server" />
-        <asp:DropDownList ID="ddlExpressCompanies" runat="server" />
-        <asp:DropDownList ID="ddlShippingFeeTemplates" runat="server" />
-        <prn:TextBox ID="txtWayRemark" runat="server" />
+        配送方式名称 <prn:TextBox ID="txtWayName" runat="server" />
+        快递公司 <asp:DropDownList ID="ddlExpressCompanies" runat="server" />
+        运费模板 <asp:DropDownList ID="ddlShippingFeeTemplates" runat="server" />
+        说明 <prn:TextBox ID="txtWayRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="保存" onclick="return postAct(document.getElementById('hfKey').value ? 'update' : 'add')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -5,7 +5,8 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>业务通知模板</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
@@ -25,6 +26,8 @@
         <prn:TextBox ID="txt_DONATE_POINT_NOTIFICATION_MSG" runat="server" />
         <prn:TextBox ID="txt_DONATE_VOUCHER_NOTIFICATION_MSG" runat="server" />
         <prn:TextBox ID="txt_GIFTEXCHANGE_NOTIFICATION_MSG" runat="server" />
+        <input type="button" value="保存" onclick="return postAct('save')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -4,14 +4,16 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>更换手机端Logo</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <input type="file" id="upFileObj" runat="server" />
-        <asp:Button ID="Button1" runat="server" OnClick="UpLoad" />
+        文件 <input type="file" id="upFileObj" runat="server" />
+        <asp:Button ID="Button1" runat="server" OnClick="UpLoad" Text="上传" />
         <asp:Label ID="lblUploadInfo" runat="server" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -4,7 +4,8 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>dayaccountinfo</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
@@ -83,6 +84,7 @@
         <span id="span_hj_point" runat="server"></span>
         <input type="hidden" id="hf_hj_point" runat="server" />
         <span id="span_cost_points" runat="server"></span>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -5,24 +5,29 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>normalpoint_chargebook_editlist</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:DropDownList ID="ddlSearchField" runat="server" />
-        <asp:TextBox ID="txtKeyWords" runat="server" />
-        <asp:DropDownList ID="ddlDateRule" runat="server" />
-        <prn:TextBox ID="txtBeginDate" runat="server" />
-        <prn:TextBox ID="txtEndDate" runat="server" />
-        <asp:DropDownList ID="ddlDayAccountFlag" runat="server" />
-        <prn:TextBox ID="txtDayAccountID" runat="server" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Charge_ID") %>" /></td><td><%# Eval("BizNo") %></td><td><%# Eval("Operate_Date") %></td><td><%# Eval("Name") %></td><td><%# Eval("CardNo") %></td><td><%# Eval("Cost_Points") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server" />
+        关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
+        日期 <asp:DropDownList ID="ddlDateRule" runat="server" />
+        开始日期 <prn:TextBox ID="txtBeginDate" runat="server" />
+        结束日期 <prn:TextBox ID="txtEndDate" runat="server" />
+        结账状态 <asp:DropDownList ID="ddlDayAccountFlag" runat="server" />
+        结账ID <prn:TextBox ID="txtDayAccountID" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
+        <div id="divMainData">
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Charge_ID") %>" /></td><td><%# Eval("BizNo") %></td><td><%# Eval("Operate_Date") %></td><td><%# Eval("Name") %></td><td><%# Eval("CardNo") %></td><td><%# Eval("Cost_Points") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
-        <asp:DropDownList ID="ddlCXReason" runat="server" />
-        <asp:CheckBox ID="ckbNotify" runat="server" />
+        撤销原因 <asp:DropDownList ID="ddlCXReason" runat="server" />
+        发送通知 <asp:CheckBox ID="ckbNotify" runat="server" />
+        <input type="button" value="撤销" onclick="return listAct('CX')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

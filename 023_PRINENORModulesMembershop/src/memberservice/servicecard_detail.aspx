@@ -4,7 +4,8 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>服务卡详情</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
@@ -13,7 +14,9 @@
         <asp:Label ID="lblHidden" runat="server" />
         <asp:Repeater ID="rpOprLogs" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Opr_Date") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Opr_Desc") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:Label ID="Label1" runat="server" />
-        <asp:DropDownList ID="ddlReason" runat="server" />
+        原因 <asp:DropDownList ID="ddlReason" runat="server" />
+        <input type="button" value="撤销续期" onclick="return postAct('cxrenew')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

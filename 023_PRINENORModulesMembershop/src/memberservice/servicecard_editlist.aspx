@@ -5,27 +5,33 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>服务卡</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" />
+        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:DropDownList ID="ddlStatus" runat="server" OnSelectedIndexChanged="ddlStatus_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:DropDownList ID="ddlSearchField" runat="server" />
-        <asp:TextBox ID="txtKeyWords" runat="server" />
-        <asp:DropDownList ID="ddlDateRule" runat="server" />
-        <prn:TextBox ID="txtBeginDate" runat="server" />
-        <prn:TextBox ID="txtEndDate" runat="server" />
-        <asp:DropDownList ID="ddlServiceExpireDate" runat="server" />
-        <prn:TextBox ID="txtServiceExpireBeginDate" runat="server" />
-        <prn:TextBox ID="txtServiceExpireEndDate" runat="server" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Name") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Charges") %></td><td><%# Eval("Service_EndDate") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        状态 <asp:DropDownList ID="ddlStatus" runat="server" OnSelectedIndexChanged="ddlStatus_SelectedIndexChanged" AutoPostBack="true" />
+        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server" />
+        关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
+        日期 <asp:DropDownList ID="ddlDateRule" runat="server" />
+        开始日期 <prn:TextBox ID="txtBeginDate" runat="server" />
+        结束日期 <prn:TextBox ID="txtEndDate" runat="server" />
+        到期日期 <asp:DropDownList ID="ddlServiceExpireDate" runat="server" />
+        到期日从 <prn:TextBox ID="txtServiceExpireBeginDate" runat="server" />
+        到 <prn:TextBox ID="txtServiceExpireEndDate" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
+        <div id="divMainData">
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Name") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Charges") %></td><td><%# Eval("Service_EndDate") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
-        <asp:DropDownList ID="ddlCXReason" runat="server" />
-        <asp:RadioButtonList ID="rblRenewIntention" runat="server" />
+        撤销原因 <asp:DropDownList ID="ddlCXReason" runat="server" />
+        续期意向 <asp:RadioButtonList ID="rblRenewIntention" runat="server" />
+        <input type="button" value="撤销" onclick="return listAct('CX')" />
+        <input type="button" value="改续期意向" onclick="return listAct('ChangeRenewIntention')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

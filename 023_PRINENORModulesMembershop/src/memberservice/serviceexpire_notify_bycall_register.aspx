@@ -5,21 +5,24 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>登记电话提醒</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <prn:TextBox ID="txtOperator" runat="server" />
+        操作员 <prn:TextBox ID="txtOperator" runat="server" />
         <asp:HiddenField ID="txtOperator_hiddenValue" runat="server" />
-        <asp:RadioButtonList ID="rblRenewIntention" runat="server" />
-        <prn:TextBox ID="txtRemark" runat="server" />
+        续期意向 <asp:RadioButtonList ID="rblRenewIntention" runat="server" />
+        备注 <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         <asp:Repeater ID="rpNotfyLogs" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Notify_Date") %></td><td><%# Eval("Notify_Way") %></td><td><%# Eval("Customer_Intention") %></td><td><%# Eval("Remark") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:Label ID="Label1" runat="server" />
-        <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
+        选择 <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
+        <input type="button" value="保存" onclick="return postAct('add')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

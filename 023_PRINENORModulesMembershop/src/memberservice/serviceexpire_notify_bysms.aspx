@@ -5,20 +5,21 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>短信提醒</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:DropDownList ID="ddlServiceExpireDate" runat="server" />
-        <prn:TextBox ID="txtServiceExpireBeginDate" runat="server" />
-        <prn:TextBox ID="txtServiceExpireEndDate" runat="server" />
-        <asp:DropDownList ID="ddlNotifyTimesOperator" runat="server" />
-        <prn:TextBox ID="txtNotifyTimes" runat="server" />
-        <prn:TextBox ID="txtContent" runat="server" />
+        到期日期 <asp:DropDownList ID="ddlServiceExpireDate" runat="server" />
+        到期日从 <prn:TextBox ID="txtServiceExpireBeginDate" runat="server" />
+        到 <prn:TextBox ID="txtServiceExpireEndDate" runat="server" />
+        提醒次数 <asp:DropDownList ID="ddlNotifyTimesOperator" runat="server" />
+        提醒次数 <prn:TextBox ID="txtNotifyTimes" runat="server" />
+        内容 <prn:TextBox ID="txtContent" runat="server" />
         <asp:Label ID="lblContentLength" runat="server" />
-        <asp:RadioButtonList ID="rbnSendOption" runat="server" />
-        <prn:TextBox ID="txtPlanningSendDate" runat="server" />
-        <asp:CheckBox ID="ckbSaveTemplate" runat="server" />
+        发送选项 <asp:RadioButtonList ID="rbnSendOption" runat="server" />
+        计划发送时间 <prn:TextBox ID="txtPlanningSendDate" runat="server" />
+        保存为模板 <asp:CheckBox ID="ckbSaveTemplate" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <asp:HiddenField ID="hfSMSInterfaceID" runat="server" />
         <asp:HiddenField ID="hfSMSInterfaceName" runat="server" />
@@ -29,6 +30,8 @@
         <asp:HiddenField ID="hfTemplateID" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="保存" onclick="return postAct('add')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -5,19 +5,22 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>服务续期</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <prn:TextBox ID="txtRenewNumber" runat="server" />
-        <asp:DropDownList ID="ddlRenewUnit" runat="server" />
-        <prn:TextBox ID="txtRenewAmount" runat="server" />
-        <asp:DropDownList ID="ddlPayTypes" runat="server" />
-        <prn:TextBox ID="txtRemark" runat="server" />
+        续期数量 <prn:TextBox ID="txtRenewNumber" runat="server" />
+        续期单位 <asp:DropDownList ID="ddlRenewUnit" runat="server" />
+        续期金额 <prn:TextBox ID="txtRenewAmount" runat="server" />
+        支付方式 <asp:DropDownList ID="ddlPayTypes" runat="server" />
+        备注 <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="保存" onclick="return postAct('add')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -5,18 +5,22 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>sms_send_editlist</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:DropDownList ID="ddlSearchField" runat="server" />
-        <asp:TextBox ID="txtKeyWords" runat="server" />
-        <asp:DropDownList ID="ddlSMSSendReason" runat="server" OnSelectedIndexChanged="ddlSMSSendReason_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:DropDownList ID="ddlDateRule" runat="server" />
-        <prn:TextBox ID="txtBeginDate" runat="server" />
-        <prn:TextBox ID="txtEndDate" runat="server" />
+        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server" />
+        关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
+        发送原因 <asp:DropDownList ID="ddlSMSSendReason" runat="server" OnSelectedIndexChanged="ddlSMSSendReason_SelectedIndexChanged" AutoPostBack="true" />
+        日期 <asp:DropDownList ID="ddlDateRule" runat="server" />
+        开始日期 <prn:TextBox ID="txtBeginDate" runat="server" />
+        结束日期 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:HiddenField ID="hfCurrPage" runat="server" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Operate_Date") %></td><td><%# Eval("Send_Reason") %></td><td><%# Eval("SMS_Content") %></td><td><%# Eval("Send_Count") %></td><td><%# Eval("SMS_Interface_Name") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <div id="divMainData">
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Operate_Date") %></td><td><%# Eval("Send_Reason") %></td><td><%# Eval("SMS_Content") %></td><td><%# Eval("Send_Count") %></td><td><%# Eval("SMS_Interface_Name") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        </div>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -5,18 +5,19 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>sms_send_free</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtMobileNo" runat="server" />
-        <prn:TextBox ID="txtTemplateID" runat="server" />
-        <asp:DropDownList ID="ddlSendReason" runat="server" />
-        <prn:TextBox ID="txtContent" runat="server" />
+        手机号 <prn:TextBox ID="txtMobileNo" runat="server" />
+        模板ID <prn:TextBox ID="txtTemplateID" runat="server" />
+        发送原因 <asp:DropDownList ID="ddlSendReason" runat="server" />
+        内容 <prn:TextBox ID="txtContent" runat="server" />
         <asp:Label ID="lblContentLength" runat="server" />
-        <asp:RadioButtonList ID="rbnSendOption" runat="server" />
-        <prn:TextBox ID="txtPlanningSendDate" runat="server" />
-        <asp:CheckBox ID="ckbSaveTemplate" runat="server" />
+        发送选项 <asp:RadioButtonList ID="rbnSendOption" runat="server" />
+        计划发送时间 <prn:TextBox ID="txtPlanningSendDate" runat="server" />
+        保存为模板 <asp:CheckBox ID="ckbSaveTemplate" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <asp:HiddenField ID="hfSMSInterfaceID" runat="server" />
         <asp:HiddenField ID="hfSMSInterfaceName" runat="server" />
@@ -24,6 +25,8 @@
         <asp:HiddenField ID="hfSMSInterfaceSendType" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="保存" onclick="return postAct('add')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

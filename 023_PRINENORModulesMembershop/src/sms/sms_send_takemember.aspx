@@ -5,40 +5,44 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>sms_send_takemember</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:DropDownList ID="ddlMemberStatus" runat="server" OnSelectedIndexChanged="ddlMemberStatus_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:DropDownList ID="ddlMemberLevel" runat="server" OnSelectedIndexChanged="ddlMemberLevel_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:DropDownList ID="ddlSearchField" runat="server" />
-        <asp:TextBox ID="txtKeyWords" runat="server" />
-        <asp:DropDownList ID="ddlDateRule" runat="server" />
-        <prn:TextBox ID="txtBeginDate" runat="server" />
-        <prn:TextBox ID="txtEndDate" runat="server" />
-        <asp:DropDownList ID="ddlAccountBalanceOperator" runat="server" />
-        <prn:TextBox ID="txtAccountBalance" runat="server" />
-        <asp:DropDownList ID="ddlPointOperator" runat="server" />
-        <prn:TextBox ID="txtPoints" runat="server" />
-        <asp:DropDownList ID="ddlTotalConsumeAmountOperator" runat="server" />
+        会员状态 <asp:DropDownList ID="ddlMemberStatus" runat="server" OnSelectedIndexChanged="ddlMemberStatus_SelectedIndexChanged" AutoPostBack="true" />
+        会员级别 <asp:DropDownList ID="ddlMemberLevel" runat="server" OnSelectedIndexChanged="ddlMemberLevel_SelectedIndexChanged" AutoPostBack="true" />
+        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server" />
+        关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
+        日期 <asp:DropDownList ID="ddlDateRule" runat="server" />
+        开始日期 <prn:TextBox ID="txtBeginDate" runat="server" />
+        结束日期 <prn:TextBox ID="txtEndDate" runat="server" />
+        账户余额 <asp:DropDownList ID="ddlAccountBalanceOperator" runat="server" />
+        账户余额 <prn:TextBox ID="txtAccountBalance" runat="server" />
+        积分 <asp:DropDownList ID="ddlPointOperator" runat="server" />
+        积分 <prn:TextBox ID="txtPoints" runat="server" />
+        累计消费 <asp:DropDownList ID="ddlTotalConsumeAmountOperator" runat="server" />
         <prn:TextBox ID="txtTotalConsumeAmount" runat="server" />
-        <asp:DropDownList ID="ddlTotalChargeAmountOperator" runat="server" />
+        累计充值 <asp:DropDownList ID="ddlTotalChargeAmountOperator" runat="server" />
         <prn:TextBox ID="txtTotalChargeAmount" runat="server" />
-        <asp:DropDownList ID="ddlTotalPointCardChargeAmountOperator" runat="server" />
+        累计充次 <asp:DropDownList ID="ddlTotalPointCardChargeAmountOperator" runat="server" />
         <prn:TextBox ID="txtTotalPointCardChargeAmount" runat="server" />
-        <asp:DropDownList ID="ddlTotalChargeCountOperator" runat="server" />
+        充值次数 <asp:DropDownList ID="ddlTotalChargeCountOperator" runat="server" />
         <prn:TextBox ID="txtTotalChargeCount" runat="server" />
-        <asp:DropDownList ID="ddlTotalConsumeCountOperator" runat="server" />
+        消费次数 <asp:DropDownList ID="ddlTotalConsumeCountOperator" runat="server" />
         <prn:TextBox ID="txtTotalConsumeCount" runat="server" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("MemberID") %>" /></td><td><%# Eval("MemberID") %></td><td><%# Eval("Member_Name") %></td><td><%# Eval("Sex") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("CardNo") %></td><td><%# Eval("Level_Name") %></td><td><%# Eval("Account_Balance") %></td><td><%# Eval("Account_Points") %></td><td><%# Eval("Create_Date") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
-        <asp:RadioButtonList ID="rbnTakeOption" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
+        <div id="divMainData">
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("MemberID") %>" /></td><td><%# Eval("MemberID") %></td><td><%# Eval("Member_Name") %></td><td><%# Eval("Sex") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("CardNo") %></td><td><%# Eval("Level_Name") %></td><td><%# Eval("Account_Balance") %></td><td><%# Eval("Account_Points") %></td><td><%# Eval("Create_Date") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        </div>
+        选取方式 <asp:RadioButtonList ID="rbnTakeOption" runat="server" />
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <asp:HiddenField ID="hfOrderBy" runat="server" />
         <asp:HiddenField ID="hfSQLCondition" runat="server" />
         <asp:HiddenField ID="hfMemberIDStorage" runat="server" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -5,20 +5,23 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>sms_telbookcontact_edit</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <table><tr id="trEditResult" runat="server"><td></td></tr></table>
         <asp:Literal ID="litEditResult" runat="server" />
-        <asp:DropDownList ID="ddlCategory" runat="server" />
-        <prn:TextBox ID="txtContactName" runat="server" />
-        <prn:TextBox ID="txtInputCode" runat="server" />
-        <prn:TextBox ID="txtMobileNo" runat="server" />
-        <prn:TextBox ID="txtRemark" runat="server" />
+        分类 <asp:DropDownList ID="ddlCategory" runat="server" />
+        联系人姓名 <prn:TextBox ID="txtContactName" runat="server" />
+        助记码 <prn:TextBox ID="txtInputCode" runat="server" />
+        手机号 <prn:TextBox ID="txtMobileNo" runat="server" />
+        备注 <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="保存" onclick="return postAct(document.getElementById('hfKey').value ? 'update' : 'add')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>
