@@ -129,3 +129,10 @@ INSERT INTO "va_SMS_Notification_Templates" ("Template_Key", "Template_Value", "
   ('DONATE_VOUCHER_NOTIFICATION_MSG', '', '赠送代金券通知短信'),
   ('GIFTEXCHANGE_NOTIFICATION_MSG', '', '积分兑换礼品通知短信')
 ON CONFLICT DO NOTHING;
+
+-- 支付场合 (basic/payoccasion_editlist.aspx lists va_PayOccasions, each row leading to the pay types offered there,
+-- payoccasion_payment_config.aspx?payoccasioncode=): the occasions the pages read, PayOccasion's codes 01 到店充值,
+-- 02 到店消费, 03 到店购卡, 50 会员提现 (their pay types stand in va_ThePayments)
+INSERT INTO "va_PayOccasions" ("PayOccasion_Code", "PayType_Code")
+SELECT v.c, '' FROM (VALUES ('01'), ('02'), ('03'), ('50')) AS v(c)
+WHERE NOT EXISTS (SELECT 1 FROM "va_PayOccasions" o WHERE o."PayOccasion_Code" = v.c);

@@ -9,6 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <input type="button" value="刷新地区" onclick="return postAct('refreshAreas')" />
         <div id="divResult"></div>
     </form>
 </body>

@@ -17,11 +17,12 @@
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Employee_Code") %>" /></td><td><%# Eval("Employee_Code") %></td><td><%# Eval("Employee_Name") %></td><td><%# Eval("MobileNo") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Employee_Code") %>" /></td><td><%# Eval("Employee_Code") %></td><td><%# Eval("Employee_Name") %></td><td><%# Eval("MobileNo") %></td><td><a href="employee_edit.aspx?employeecode=<%# Eval("Employee_Code") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <input type="button" value="设为在职" onclick="return listAct('SetOnTheJob')" />
         <input type="button" value="设为离职" onclick="return listAct('SetDimission')" />
+        <a href="employee_edit.aspx">添加员工</a> <a href="employee_import.aspx">员工导入</a> <a href="employee_importlog.aspx">导入记录</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -10,8 +10,8 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        是否启用分佣 <asp:DropDownList ID="ddlMemberCommissionEnabled" runat="server" />
-        分佣最大层级 <asp:DropDownList ID="ddlMemberCommissionMaxLevel" runat="server" />
+        是否启用分佣 <asp:DropDownList ID="ddlMemberCommissionEnabled" runat="server"><asp:ListItem Value="1" Text="是" /><asp:ListItem Value="0" Text="否" /></asp:DropDownList>
+        分佣最大层级 <asp:DropDownList ID="ddlMemberCommissionMaxLevel" runat="server"><asp:ListItem Value="1" Text="1" /><asp:ListItem Value="2" Text="2" /><asp:ListItem Value="3" Text="3" /></asp:DropDownList>
         一级比例 <prn:TextBox ID="txtLevel1Percentage" runat="server" />
         二级比例 <prn:TextBox ID="txtLevel2Percentage" runat="server" />
         三级比例 <prn:TextBox ID="txtLevel3Percentage" runat="server" />

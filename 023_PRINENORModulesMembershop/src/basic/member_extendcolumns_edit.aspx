@@ -10,7 +10,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        业务对象 <asp:DropDownList ID="ddlEntity" runat="server" />
+        业务对象 <asp:DropDownList ID="ddlEntity" runat="server"><asp:ListItem Value="MemberBasicInfo|va_Member_BasicInfo" Text="会员" /></asp:DropDownList>
         字段标题 <prn:TextBox ID="txtColTitle" runat="server" />
         字段名 <prn:TextBox ID="txtColName" runat="server" />
         说明 <prn:TextBox ID="txtColDesc" runat="server" />
@@ -19,10 +19,10 @@
         默认值 <prn:TextBox ID="txtColDefaultValue" runat="server" />
         选项 <prn:TextBox ID="txtOptions" runat="server" />
         数据源SQL <prn:TextBox ID="txtColDataSourceSQL" runat="server" />
-        可为空 <asp:DropDownList ID="ddlColCanBeNull" runat="server" />
-        列表中显示 <asp:DropDownList ID="ddlColShowInList" runat="server" />
+        可为空 <asp:DropDownList ID="ddlColCanBeNull" runat="server"><asp:ListItem Value="1" Text="是" /><asp:ListItem Value="0" Text="否" /></asp:DropDownList>
+        列表中显示 <asp:DropDownList ID="ddlColShowInList" runat="server"><asp:ListItem Value="1" Text="是" /><asp:ListItem Value="0" Text="否" /></asp:DropDownList>
         列宽 <prn:TextBox ID="txtColWidth" runat="server" />
-        对齐 <asp:DropDownList ID="ddlColDataTextAlign" runat="server" />
+        对齐 <asp:DropDownList ID="ddlColDataTextAlign" runat="server"><asp:ListItem Value="left" Text="左" /><asp:ListItem Value="center" Text="中" /><asp:ListItem Value="right" Text="右" /></asp:DropDownList>
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />

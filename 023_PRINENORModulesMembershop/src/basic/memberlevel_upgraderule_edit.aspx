@@ -13,10 +13,11 @@
         最低充值 <prn:TextBox ID="txtMinChargeAmount" runat="server" />
         最低消费 <prn:TextBox ID="txtMinConsumeAmount" runat="server" />
         最低计次卡充值 <prn:TextBox ID="txtMinPointCardChargeAmount" runat="server" />
-        规则关系 <asp:RadioButtonList ID="rblRulesRelationShip" runat="server" />
+        规则关系 <asp:RadioButtonList ID="rblRulesRelationShip" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="并且" /><asp:ListItem Value="2" Text="或者" /></asp:RadioButtonList>
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="保存" onclick="return postAct('update')" />
         <div id="divResult"></div>
     </form>
 </body>

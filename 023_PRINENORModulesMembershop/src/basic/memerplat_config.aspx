@@ -10,15 +10,16 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:DropDownList ID="ddlMyCenterEnabled" runat="server" />
-        <prn:TextBox ID="txtCustomBanner" runat="server" />
-        <prn:TextBox ID="txtCustomBannerLink" runat="server" />
-        <prn:TextBox ID="txtCustomBannerMobile" runat="server" />
-        <prn:TextBox ID="txtCustomBannerMobileLink" runat="server" />
+        是否启用会员中心 <asp:DropDownList ID="ddlMyCenterEnabled" runat="server"><asp:ListItem Value="1" Text="是" /><asp:ListItem Value="0" Text="否" /></asp:DropDownList>
+        PC端横幅 <prn:TextBox ID="txtCustomBanner" runat="server" /> <a href="#" onclick="window.open('../mycenter/mobile_uploadbanner.aspx?type=1'); return false;">上传</a>
+        链接 <prn:TextBox ID="txtCustomBannerLink" runat="server" />
+        手机端横幅 <prn:TextBox ID="txtCustomBannerMobile" runat="server" /> <a href="#" onclick="window.open('../mycenter/mobile_uploadbanner.aspx?type=2'); return false;">上传</a>
+        链接 <prn:TextBox ID="txtCustomBannerMobileLink" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         <input type="button" value="保存" onclick="return postAct('save')" />
+        <a href="system_logo_change.aspx">更换Logo</a> <a href="system_logo_change_mobile.aspx">更换手机端Logo</a> <a href="member_commission_config.aspx">会员分佣设置</a> <a href="system_iplimit_config.aspx">IP访问限制</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -17,12 +17,13 @@
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Merchant_Code") %>" /></td><td><%# Eval("Merchant_Code") %></td><td><%# Eval("Merchant_Name") %></td><td><%# Eval("Merchant_Manager") %></td><td><%# Eval("Merchant_Phone") %></td><td><%# Eval("Merchant_Address") %></td><td><%# Eval("Merchant_Status") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Merchant_Code") %>" /></td><td><%# Eval("Merchant_Code") %></td><td><%# Eval("Merchant_Name") %></td><td><%# Eval("Merchant_Manager") %></td><td><%# Eval("Merchant_Phone") %></td><td><%# Eval("Merchant_Address") %></td><td><%# Eval("Merchant_Status") %></td><td><a href="merchant_edit.aspx?merchantCode=<%# Eval("Merchant_Code") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <input type="button" value="删除" onclick="return listAct('Del')" />
         <input type="button" value="启用" onclick="return listAct('Enable')" />
         <input type="button" value="停用" onclick="return listAct('Disable')" />
+        <a href="merchant_edit.aspx">添加商户</a> <a href="merchant_import.aspx">商户导入</a> <a href="supplier_import.aspx">供应商导入</a>
         <div id="divResult"></div>
     </form>
 </body>

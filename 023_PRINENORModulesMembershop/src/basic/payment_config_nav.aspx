@@ -9,6 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <a href="payment_editlist.aspx">支付方式</a> <a href="payoccasion_editlist.aspx">支付场合</a> <a href="payment_factory_editlist.aspx">支付平台</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -9,9 +9,24 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Spec_ID") %>" /></td><td><%# Eval("Spec_Name") %></td><td><%# Eval("Spec_Values") %></td><td><%# Eval("Order_Index") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <div id="divSpecs">
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Spec_ID") %>" /></td><td><%# Eval("Spec_Name") %></td><td><%# Eval("Spec_Values") %></td><td><%# Eval("Order_Index") %></td><td><a href="producttype_spec_edit.aspx?typeID=<%# Request.QueryString["typeID"] %>&amp;specID=<%# Eval("Spec_ID") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        </div>
         <asp:HiddenField ID="hfProductTypeID" runat="server" />
-        <input type="button" value="删除" onclick="return postAct('del')" />
+        <input type="hidden" id="specID" name="specID" />
+        <input type="button" value="删除" onclick="document.getElementById('specID').value = checkedIds(); postAct('del'); setTimeout(loadSpecs, 500); return false;" />
+        <a href="producttype_spec_edit.aspx?typeID=<%= HttpUtility.UrlEncode(Request.QueryString["typeID"]) %>">添加规格</a>
+        <script type="text/javascript">
+            // the type's specs (act loadData, the rows of rpMain)
+            function loadSpecs() {
+                var xhr = new XMLHttpRequest();
+                xhr.open('POST', location.pathname + location.search.replace(/&?act=[^&]*/, '') + (location.search ? '&' : '?') + 'act=loadData', true);
+                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                xhr.onload = function () { document.getElementById('divSpecs').innerHTML = xhr.responseText; };
+                xhr.send('hfProductTypeID=' + encodeURIComponent(document.getElementById('hfProductTypeID').value));
+            }
+            window.addEventListener('load', loadSpecs);
+        </script>
         <div id="divResult"></div>
     </form>
 </body>

@@ -15,6 +15,14 @@
         文件 <input type="file" id="upFileObj" runat="server" />
         <asp:Button ID="Button1" runat="server" OnClick="UpLoad" Text="上传" />
         <asp:Label ID="lblUploadInfo" runat="server" />
+                <script type="text/javascript">
+            // The code-behind's call back after a saved upload: the file name goes to the opener's shop_edit.aspx txtShopPhoto field.
+            function onUploaded(fileName) {
+                var opener = window.opener, box = opener && !opener.closed ? opener.document.getElementById('txtShopPhoto') : null;
+                if (box) { box.value = fileName; window.close(); } else showResult('上传成功：' + fileName);
+            }
+        </script>
+
         <div id="divResult"></div>
     </form>
 </body>

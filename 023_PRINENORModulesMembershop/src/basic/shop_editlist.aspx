@@ -15,11 +15,12 @@
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Shop_Code") %>" /></td><td><%# Eval("Shop_Code") %></td><td><%# Eval("Shop_Name") %></td><td><%# Eval("Shop_Address") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Shop_Code") %>" /></td><td><%# Eval("Shop_Code") %></td><td><%# Eval("Shop_Name") %></td><td><%# Eval("Shop_Address") %></td><td><a href="shop_edit.aspx?shopcode=<%# Eval("Shop_Code") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <input type="button" value="启用" onclick="return listAct('Enable')" />
         <input type="button" value="停用" onclick="return listAct('Disable')" />
+        <a href="shop_edit.aspx">添加门店</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -9,8 +9,17 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        接口 <asp:DropDownList ID="ddlInterfaces" runat="server" />
-        <input type="button" value="保存" onclick="return postAct('save')" />
+        接口 <asp:DropDownList ID="ddlInterfaces" runat="server" onchange="document.getElementById('hfInterfaceID').value = this.value" />
+        <input type="hidden" id="hfInterfaceID" name="hfInterfaceID" value="<%= HttpUtility.HtmlAttributeEncode(SMSInterfaceInfo.Interface_ID) %>" />
+        <input type="button" value="保存" onclick="return postAct('save', location.href)" />
+        <div>在用接口：<%= SMSInterfaceInfo.Interface_Name %></div>
+        <% System.Data.DataTable interfaces = ddlInterfaces.DataSource as System.Data.DataTable; if (interfaces != null) foreach (System.Data.DataRow r in interfaces.Rows) if (r["Interface_ConfigPage_URL"].ToString() != "") { %>
+        <div><a href="<%= r["Interface_ConfigPage_URL"] %>"><%= r["Interface_Name"] %> 设置</a></div>
+        <% } %>
+        <script type="text/javascript">
+            // the plugin in use shown as chosen
+            window.addEventListener('load', function () { var v = document.getElementById('hfInterfaceID').value; if (v) document.getElementById('ddlInterfaces').value = v; });
+        </script>
         <div id="divResult"></div>
     </form>
 </body>

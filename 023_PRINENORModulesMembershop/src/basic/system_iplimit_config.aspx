@@ -10,8 +10,8 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        按IP限制访问 <asp:RadioButtonList ID="rbnVisitLimitByIP" runat="server" />
-        限制方式 <asp:RadioButtonList ID="rbnVisitIPLimitMode" runat="server" />
+        按IP限制访问 <asp:RadioButtonList ID="rbnVisitLimitByIP" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="是" /><asp:ListItem Value="0" Text="否" /></asp:RadioButtonList>
+        限制方式 <asp:RadioButtonList ID="rbnVisitIPLimitMode" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="只允许清单中的IP" /><asp:ListItem Value="2" Text="禁止清单中的IP" /></asp:RadioButtonList>
         IP列表 <asp:TextBox ID="txtVisitIPLimitList" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />

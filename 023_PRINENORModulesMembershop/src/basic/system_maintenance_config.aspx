@@ -10,7 +10,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        系统运行模式 <asp:RadioButtonList ID="rblSystemRunMode" runat="server" />
+        系统运行模式 <asp:RadioButtonList ID="rblSystemRunMode" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="正常运行" /><asp:ListItem Value="4" Text="系统维护" /></asp:RadioButtonList>
         系统维护密码 <prn:TextBox ID="txtSystemMaintenancePwd" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
