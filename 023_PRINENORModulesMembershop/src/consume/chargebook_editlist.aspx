@@ -15,14 +15,14 @@
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         操作员 <asp:DropDownList ID="ddlOperators" runat="server" OnSelectedIndexChanged="ddlOperators_SelectedIndexChanged" AutoPostBack="true" />
         顾客类型 <asp:DropDownList ID="ddlCustomerType" runat="server" OnSelectedIndexChanged="ddlCustomerType_SelectedIndexChanged" AutoPostBack="true" />
-        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server" />
+        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="姓名" /><asp:ListItem Value="2" Text="卡号" /><asp:ListItem Value="3" Text="操作员" /><asp:ListItem Value="4" Text="单号" /><asp:ListItem Value="5" Text="支付方式" /><asp:ListItem Value="6" Text="商户编码" /><asp:ListItem Value="7" Text="商户" /></asp:DropDownList>
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
-        日期 <asp:DropDownList ID="ddlDateRule" runat="server" />
+        日期 <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="按日期" /></asp:DropDownList>
         开始日期 <prn:TextBox ID="txtBeginDate" runat="server" />
         结束日期 <prn:TextBox ID="txtEndDate" runat="server" />
-        结账状态 <asp:DropDownList ID="ddlDayAccountFlag" runat="server" />
+        结账状态 <asp:DropDownList ID="ddlDayAccountFlag" runat="server"><asp:ListItem Value="" Text="全部" /><asp:ListItem Value="1" Text="未结账" /><asp:ListItem Value="2" Text="已结账" /></asp:DropDownList>
         结账ID <prn:TextBox ID="txtDayAccountID" runat="server" />
-        排序 <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true" />
+        排序 <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true"><asp:ListItem Value="RID|DESC" Text="新→旧" /><asp:ListItem Value="RID|ASC" Text="旧→新" /></asp:DropDownList>
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
         <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("BizNo") %>" /></td><td><%# Eval("BizNo") %></td><td><%# Eval("Name") %></td><td><%# Eval("Charges") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>

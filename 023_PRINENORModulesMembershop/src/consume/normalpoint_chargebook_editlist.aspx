@@ -14,10 +14,10 @@
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         查询字段 <asp:DropDownList ID="ddlSearchField" runat="server" />
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
-        日期 <asp:DropDownList ID="ddlDateRule" runat="server" />
+        日期 <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="按日期" /></asp:DropDownList>
         开始日期 <prn:TextBox ID="txtBeginDate" runat="server" />
         结束日期 <prn:TextBox ID="txtEndDate" runat="server" />
-        结账状态 <asp:DropDownList ID="ddlDayAccountFlag" runat="server" />
+        结账状态 <asp:DropDownList ID="ddlDayAccountFlag" runat="server"><asp:ListItem Value="" Text="全部" /><asp:ListItem Value="1" Text="未结账" /><asp:ListItem Value="2" Text="已结账" /></asp:DropDownList>
         结账ID <prn:TextBox ID="txtDayAccountID" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">

@@ -13,7 +13,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server" />
+        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="姓名" /><asp:ListItem Value="2" Text="卡号" /><asp:ListItem Value="3" Text="手机号" /><asp:ListItem Value="4" Text="操作员" /><asp:ListItem Value="5" Text="UID" /><asp:ListItem Value="6" Text="项目名称" /><asp:ListItem Value="7" Text="门店" /></asp:DropDownList>
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         到期日期 <asp:DropDownList ID="ddlServiceExpireDate" runat="server" />
         到期日从 <prn:TextBox ID="txtServiceExpireBeginDate" runat="server" />

@@ -13,9 +13,9 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         续期意向 <asp:DropDownList ID="ddlRenewIntention" runat="server" OnSelectedIndexChanged="ddlRenewIntention_SelectedIndexChanged" AutoPostBack="true" />
-        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server" />
+        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="会员ID" /><asp:ListItem Value="2" Text="卡号" /><asp:ListItem Value="3" Text="姓名" /><asp:ListItem Value="4" Text="手机号" /><asp:ListItem Value="5" Text="操作员" /></asp:DropDownList>
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
-        日期 <asp:DropDownList ID="ddlDateRule" runat="server" />
+        日期 <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="按日期" /></asp:DropDownList>
         开始日期 <prn:TextBox ID="txtBeginDate" runat="server" />
         结束日期 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />

@@ -16,12 +16,12 @@
         支付平台 <asp:DropDownList ID="ddlPaymentFactories" runat="server" OnSelectedIndexChanged="ddlPaymentFactories_SelectedIndexChanged" AutoPostBack="true" />
         支付接口 <asp:DropDownList ID="ddlPaymentInterfaces" runat="server" OnSelectedIndexChanged="ddlPaymentInterfaces_SelectedIndexChanged" AutoPostBack="true" />
         业务类型 <asp:DropDownList ID="ddlBizType" runat="server" OnSelectedIndexChanged="ddlBizType_SelectedIndexChanged" AutoPostBack="true" />
-        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server" />
+        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="会员姓名" /><asp:ListItem Value="2" Text="会员卡号" /><asp:ListItem Value="3" Text="手机号" /><asp:ListItem Value="4" Text="交易平台订单号" /><asp:ListItem Value="5" Text="支付平台交易号" /></asp:DropDownList>
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
-        日期 <asp:DropDownList ID="ddlDateRule" runat="server" />
+        日期 <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="按日期" /></asp:DropDownList>
         开始日期 <prn:TextBox ID="txtBeginDate" runat="server" />
         结束日期 <prn:TextBox ID="txtEndDate" runat="server" />
-        排序 <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true" />
+        排序 <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true"><asp:ListItem Value="RID|DESC" Text="新→旧" /><asp:ListItem Value="RID|ASC" Text="旧→新" /></asp:DropDownList>
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
         <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Order_No") %></td><td><%# Eval("Biz_No") %></td><td><%# Eval("Member_Name") %></td><td><%# Eval("Payment_Interface_Name") %></td><td><%# Eval("Payed_Amount") %></td><td><%# Eval("Payed_Date") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>

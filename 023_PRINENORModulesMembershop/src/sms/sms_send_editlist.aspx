@@ -10,10 +10,10 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server" />
+        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="短信内容" /><asp:ListItem Value="2" Text="操作员姓名" /><asp:ListItem Value="3" Text="短信接口名称" /></asp:DropDownList>
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         发送原因 <asp:DropDownList ID="ddlSMSSendReason" runat="server" OnSelectedIndexChanged="ddlSMSSendReason_SelectedIndexChanged" AutoPostBack="true" />
-        日期 <asp:DropDownList ID="ddlDateRule" runat="server" />
+        日期 <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="按日期" /></asp:DropDownList>
         开始日期 <prn:TextBox ID="txtBeginDate" runat="server" />
         结束日期 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:HiddenField ID="hfCurrPage" runat="server" />
