@@ -141,6 +141,7 @@
                 return saveWithPassword('add');
             }
         </script>
+        <a href="charge_by_simple.aspx">快速消费</a> <a href="pc_charge_edit.aspx">计次消费</a> <a href="charge_by_point.aspx">积分消费</a> <a href="chargebook_editlist.aspx">消费单据</a> <a href="charge_cx.aspx">消费撤销</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -92,6 +92,7 @@
             document.getElementById('txtTotalAmount').onchange = calcCharge;
             document.getElementById('txtDiscountAmount').onchange = calcCharge;
         </script>
+        <a href="chargebook_editlist.aspx">消费单据</a> <a href="charge_cx.aspx">消费撤销</a>
         <div id="divResult"></div>
     </form>
 </body>

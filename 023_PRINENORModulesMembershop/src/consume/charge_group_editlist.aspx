@@ -14,12 +14,13 @@
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Group_Name") %></td><td><%# Eval("Input_Code") %></td><td><%# Eval("Costs") %></td><td><%# Eval("Remark") %></td><td><%# Eval("Create_Date") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Status") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Group_Name") %></td><td><%# Eval("Input_Code") %></td><td><%# Eval("Costs") %></td><td><%# Eval("Remark") %></td><td><%# Eval("Create_Date") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Status") %></td><td><a href="charge_group_edit.aspx?rid=<%# Eval("RID") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <input type="button" value="删除" onclick="return listAct('Del')" />
         <input type="button" value="启用" onclick="return listAct('Enable')" />
         <input type="button" value="停用" onclick="return listAct('Disable')" />
+        <a href="charge_group_edit.aspx">添加组套</a> <a href="charge_group_sort.aspx">排序</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -18,10 +18,11 @@
         结束日期 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("SettleAccount_DateTime") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Czsk_Amount") %></td><td><%# Eval("Xfsk_Amount") %></td><td><%# Eval("Tx_Amount") %></td><td><%# Eval("Charge_Amount") %></td><td><%# Eval("Refund_Amount") %></td><td><%# ShowCXIcon(Eval("RID").ToString()) %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("SettleAccount_DateTime") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Czsk_Amount") %></td><td><%# Eval("Xfsk_Amount") %></td><td><%# Eval("Tx_Amount") %></td><td><%# Eval("Charge_Amount") %></td><td><%# Eval("Refund_Amount") %></td><td><%# ShowCXIcon(Eval("RID").ToString()) %></td><td><a href="dayaccountinfo.aspx?rid=<%# Eval("RID") %>">查看</a> <a href="dayaccount_cx.aspx?bizNo=<%# Eval("RID") %>">撤销</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <input type="button" value="撤销" onclick="return listAct('CX')" />
+        <a href="_dayaccount.aspx">日结</a> <a href="dayaccount_cx.aspx">日结撤销</a> <a href="master_dayreport.aspx">日报</a>
         <div id="divResult"></div>
     </form>
 </body>
