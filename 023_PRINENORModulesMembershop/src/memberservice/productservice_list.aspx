@@ -13,22 +13,23 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        到期日期 <asp:DropDownList ID="ddlServiceExpireDate" runat="server" />
+        到期日期 <asp:DropDownList ID="ddlServiceExpireDate" runat="server"><asp:ListItem Value="" Text="到期日期" /></asp:DropDownList>
         到期日从 <prn:TextBox ID="txtServiceExpireBeginDate" runat="server" />
         到 <prn:TextBox ID="txtServiceExpireEndDate" runat="server" />
         续期意向 <asp:DropDownList ID="ddlRenewIntention" runat="server" OnSelectedIndexChanged="ddlRenewIntention_SelectedIndexChanged" AutoPostBack="true" />
-        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server" />
+        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="姓名" /><asp:ListItem Value="2" Text="卡号" /><asp:ListItem Value="3" Text="手机号" /><asp:ListItem Value="4" Text="项目名称" /></asp:DropDownList>
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
-        提醒次数 <asp:DropDownList ID="ddlNotifyTimesOperator" runat="server" />
+        提醒次数 <asp:DropDownList ID="ddlNotifyTimesOperator" runat="server"><asp:ListItem Value="" Text="" /><asp:ListItem Value="$" Text="=" /><asp:ListItem Value=">" Text="&gt;" /><asp:ListItem Value="<" Text="&lt;" /><asp:ListItem Value=">$" Text="&gt;$" /><asp:ListItem Value="<$" Text="&lt;$" /><asp:ListItem Value="<>" Text="&lt;&gt;" /></asp:DropDownList>
         提醒次数 <prn:TextBox ID="txtNotifyTimes" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Name") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Charges") %></td><td><%# Eval("Service_EndDate") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Name") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Charges") %></td><td><%# Eval("Service_EndDate") %></td><td><a href="servicecard_detail.aspx?rid=<%# Eval("RID") %>">详情</a> <a href="usercenter_servicecard_renew.aspx?rid=<%# Eval("RID") %>">续期</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         续期意向 <asp:RadioButtonList ID="rblRenewIntention" runat="server" />
         <input type="button" value="撤销" onclick="return listAct('CX')" />
-        <input type="button" value="改续期意向" onclick="return listAct('ChangeRenewIntention')" />
+        <input type="button" value="改续期意向" onclick="var r = document.querySelector('[name=rblRenewIntention]:checked'); if (!r) { showResult('请选择续期意向'); return false; } var ids = checkedIds(); if (!ids) { showResult('请选择要操作的记录！'); return false; } doCallBack('ChangeRenewIntention|' + ids + '$' + r.value + '|' + listPage); return false;" />
+        <a href="servicecard_add.aspx">添加服务卡</a>
         <div id="divResult"></div>
     </form>
 </body>

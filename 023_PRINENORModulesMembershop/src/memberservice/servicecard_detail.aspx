@@ -14,8 +14,10 @@
         <asp:Label ID="lblHidden" runat="server" />
         <asp:Repeater ID="rpOprLogs" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Opr_Date") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Opr_Desc") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:Label ID="Label1" runat="server" />
-        原因 <asp:DropDownList ID="ddlReason" runat="server" />
-        <input type="button" value="撤销续期" onclick="return postAct('cxrenew')" />
+        原因 <asp:DropDownList ID="ddlReason" runat="server"><asp:ListItem Value="顾客退货" Text="顾客退货" /><asp:ListItem Value="操作失误" Text="操作失误" /><asp:ListItem Value="其他原因" Text="其他原因" /></asp:DropDownList>
+        <input type="hidden" name="hfKey" value="<%= HttpUtility.HtmlAttributeEncode(Request.QueryString["rid"]) %>" /><input type="hidden" id="reason" name="reason" />
+        <input type="button" value="撤销续期" onclick="document.getElementById('reason').value = document.getElementById('ddlReason').value; return postAct('cxrenew')" />
+        <a href="usercenter_servicecard_renew.aspx?rid=<%= HttpUtility.UrlEncode(Request.QueryString["rid"]) %>">续期</a> <a href="servicecard_edit.aspx?rid=<%= HttpUtility.UrlEncode(Request.QueryString["rid"]) %>">修改</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -17,10 +17,11 @@
         用户ID <prn:TextBox ID="txtUID" runat="server" />
         服务说明 <prn:TextBox ID="txtServiceDesc" runat="server" />
         备注 <prn:TextBox ID="txtRemark" runat="server" />
-        续期意向 <asp:RadioButtonList ID="rblRenewIntention" runat="server" />
+        续期意向 <asp:RadioButtonList ID="rblRenewIntention" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="保存" onclick="return postAct('update')" />
         <div id="divResult"></div>
     </form>
 </body>

@@ -19,18 +19,19 @@
         日期 <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="按日期" /></asp:DropDownList>
         开始日期 <prn:TextBox ID="txtBeginDate" runat="server" />
         结束日期 <prn:TextBox ID="txtEndDate" runat="server" />
-        到期日期 <asp:DropDownList ID="ddlServiceExpireDate" runat="server" />
+        到期日期 <asp:DropDownList ID="ddlServiceExpireDate" runat="server"><asp:ListItem Value="" Text="到期日期" /></asp:DropDownList>
         到期日从 <prn:TextBox ID="txtServiceExpireBeginDate" runat="server" />
         到 <prn:TextBox ID="txtServiceExpireEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Name") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Charges") %></td><td><%# Eval("Service_EndDate") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Name") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Charges") %></td><td><%# Eval("Service_EndDate") %></td><td><a href="servicecard_detail.aspx?rid=<%# Eval("RID") %>">详情</a> <a href="servicecard_edit.aspx?rid=<%# Eval("RID") %>">修改</a> <a href="usercenter_servicecard_renew.aspx?rid=<%# Eval("RID") %>">续期</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
-        撤销原因 <asp:DropDownList ID="ddlCXReason" runat="server" />
-        续期意向 <asp:RadioButtonList ID="rblRenewIntention" runat="server" />
+        撤销原因 <asp:DropDownList ID="ddlCXReason" runat="server"><asp:ListItem Value="顾客退货" Text="顾客退货" /><asp:ListItem Value="操作失误" Text="操作失误" /><asp:ListItem Value="其他原因" Text="其他原因" /></asp:DropDownList>
+        续期意向 <asp:RadioButtonList ID="rblRenewIntention" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="不确定" /><asp:ListItem Value="2" Text="不续期" /><asp:ListItem Value="3" Text="续期" /></asp:RadioButtonList>
         <input type="button" value="撤销" onclick="return listAct('CX')" />
-        <input type="button" value="改续期意向" onclick="return listAct('ChangeRenewIntention')" />
+        <input type="button" value="改续期意向" onclick="var r = document.querySelector('[name=rblRenewIntention]:checked'); if (!r) { showResult('请选择续期意向'); return false; } var ids = checkedIds(); if (!ids) { showResult('请选择要操作的记录！'); return false; } doCallBack('ChangeRenewIntention|' + ids + '$' + r.value + '|' + listPage); return false;" />
+        <a href="servicecard_add.aspx">添加服务卡</a> <a href="servicecard_renew_logs.aspx">续期记录</a> <a href="serviceexpire_notify_nav.aspx">到期提醒</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -12,14 +12,14 @@
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
         续期数量 <prn:TextBox ID="txtRenewNumber" runat="server" />
-        续期单位 <asp:DropDownList ID="ddlRenewUnit" runat="server" />
+        续期单位 <asp:DropDownList ID="ddlRenewUnit" runat="server"><asp:ListItem Value="年" Text="年" /><asp:ListItem Value="月" Text="月" /><asp:ListItem Value="天" Text="天" /></asp:DropDownList>
         续期金额 <prn:TextBox ID="txtRenewAmount" runat="server" />
         支付方式 <asp:DropDownList ID="ddlPayTypes" runat="server" />
         备注 <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="return postAct('add')" />
+        <input type="button" value="续期" onclick="return postAct('add')" />
         <div id="divResult"></div>
     </form>
 </body>
