@@ -11,9 +11,9 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        操作员 <prn:TextBox ID="txtOperator" runat="server" />
-        <asp:HiddenField ID="txtOperator_hiddenValue" runat="server" />
-        续期意向 <asp:RadioButtonList ID="rblRenewIntention" runat="server" />
+        操作员 <prn:TextBox ID="txtOperator" runat="server" /> 操作员编码
+        <asp:HiddenField ID="txtOperator_hiddenValue" runat="server" /><input type="text" onchange="document.getElementById('txtOperator_hiddenValue').value = this.value" value="<%= HttpUtility.HtmlAttributeEncode(EmployeeID) %>" /><script type="text/javascript">window.addEventListener('load', function () { var h = document.getElementById('txtOperator_hiddenValue'), t = document.getElementById('txtOperator'); if (!h.value) h.value = '<%= HttpUtility.JavaScriptStringEncode(EmployeeID) %>'; if (!t.value) t.value = '<%= HttpUtility.JavaScriptStringEncode(EmployeeName) %>'; });</script>
+        续期意向 <asp:RadioButtonList ID="rblRenewIntention" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal" />
         备注 <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />

@@ -16,6 +16,7 @@
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <input type="button" value="移除" onclick="return listAct('Remove')" />
+        <a href="serviceexpire_notify_bycall.aspx">电话提醒</a> <a href="serviceexpire_notify_bysms.aspx">短信提醒</a> <a href="serviceexpire_notify_nav.aspx">到期提醒</a>
         <div id="divResult"></div>
     </form>
 </body>

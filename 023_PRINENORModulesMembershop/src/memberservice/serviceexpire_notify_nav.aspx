@@ -9,6 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <a href="serviceexpire_notify_list_preview.aspx">到期服务卡</a> <a href="serviceexpire_notify_bycall.aspx">电话提醒</a> <a href="serviceexpire_notify_bysms.aspx">短信提醒</a> <a href="serviceexpire_notify_bycall_logs.aspx">电话提醒记录</a> <a href="serviceexpire_notify_bysms_logs.aspx">短信提醒记录</a> <a href="valexpire_notify_logs.aspx">提醒记录</a>
         <div id="divResult"></div>
     </form>
 </body>

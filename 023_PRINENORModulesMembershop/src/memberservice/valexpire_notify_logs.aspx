@@ -13,7 +13,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        提醒方式 <asp:DropDownList ID="ddlNotifyWay" runat="server" OnSelectedIndexChanged="ddlNotifyWay_SelectedIndexChanged" AutoPostBack="true" />
+        提醒方式 <asp:DropDownList ID="ddlNotifyWay" runat="server" OnSelectedIndexChanged="ddlNotifyWay_SelectedIndexChanged" AutoPostBack="true"><asp:ListItem Value="" Text="提醒方式" /><asp:ListItem Value="电话" Text="电话" /><asp:ListItem Value="短信" Text="短信" /></asp:DropDownList>
         续期意向 <asp:DropDownList ID="ddlRenewIntention" runat="server" OnSelectedIndexChanged="ddlRenewIntention_SelectedIndexChanged" AutoPostBack="true" />
         查询字段 <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="会员ID" /><asp:ListItem Value="2" Text="卡号" /><asp:ListItem Value="3" Text="姓名" /><asp:ListItem Value="4" Text="手机号" /><asp:ListItem Value="5" Text="操作员" /></asp:DropDownList>
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
