@@ -10,13 +10,13 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        生日 <asp:RadioButtonList ID="rbnBirthDate" runat="server" />
+        生日 <asp:RadioButtonList ID="rbnBirthDate" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="今天" /><asp:ListItem Value="2" Text="指定日期" /></asp:RadioButtonList>
         <asp:HiddenField ID="hfTodayValue" runat="server" />
         出生日期 <prn:TextBox ID="txtBirthDate" runat="server" />
         模板ID <prn:TextBox ID="txtTemplateID" runat="server" />
-        内容 <prn:TextBox ID="txtContent" runat="server" />
+        内容 <prn:TextBox ID="txtContent" runat="server" TextMode="MultiLine" Columns="60" Rows="4" />
         <asp:Label ID="lblContentLength" runat="server" />
-        发送选项 <asp:RadioButtonList ID="rbnSendOption" runat="server" />
+        发送选项 <asp:RadioButtonList ID="rbnSendOption" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="立即发送" Selected="True" /><asp:ListItem Value="2" Text="定时发送" /></asp:RadioButtonList>
         计划发送时间 <prn:TextBox ID="txtPlanningSendDate" runat="server" />
         保存为模板 <asp:CheckBox ID="ckbSaveTemplate" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
@@ -26,7 +26,20 @@
         <asp:HiddenField ID="hfSMSInterfaceSendType" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="return postAct('add')" />
+        <input type="button" value="统计人数" onclick="return greetAct('getmembercount')" /> <input type="button" value="发送" onclick="return greetAct('add')" />
+        <script type="text/javascript">
+            // the birth date (today, or the one given) goes in the query, where the code reads it
+            function greetAct(act) {
+                var today = document.querySelector('[name=rbnBirthDate]:checked'), d = today && today.value == '2' ? document.getElementById('txtBirthDate').value : document.getElementById('hfTodayValue').value;
+                history.replaceState(null, '', location.pathname + '?birthdate=' + encodeURIComponent(d));
+                if (act == 'add') return postAct(act);
+                var xhr = new XMLHttpRequest();
+                xhr.open('POST', location.pathname + location.search + '&act=' + act, true);
+                xhr.onload = function () { showResult(/^\d+$/.test(xhr.responseText) ? '共 ' + xhr.responseText + ' 位会员' : xhr.responseText); };
+                xhr.send();
+                return false;
+            }
+        </script>
         <div id="divResult"></div>
     </form>
 </body>

@@ -12,9 +12,9 @@
     <form id="Form1" runat="server">
         模板ID <prn:TextBox ID="txtTemplateID" runat="server" />
         发送原因 <asp:DropDownList ID="ddlSendReason" runat="server" />
-        内容 <prn:TextBox ID="txtContent" runat="server" />
+        内容 <prn:TextBox ID="txtContent" runat="server" TextMode="MultiLine" Columns="60" Rows="4" />
         <asp:Label ID="lblContentLength" runat="server" />
-        发送选项 <asp:RadioButtonList ID="rbnSendOption" runat="server" />
+        发送选项 <asp:RadioButtonList ID="rbnSendOption" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="立即发送" Selected="True" /><asp:ListItem Value="2" Text="定时发送" /></asp:RadioButtonList>
         计划发送时间 <prn:TextBox ID="txtPlanningSendDate" runat="server" />
         保存为模板 <asp:CheckBox ID="ckbSaveTemplate" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
@@ -24,7 +24,8 @@
         <asp:HiddenField ID="hfSMSInterfaceSendType" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="return postAct('add')" />
+        <input type="button" value="发送" onclick="return postAct('add')" />
+        <a href="#" onclick="window.open('sms_send_takemember.aspx'); return false;">选取会员</a> <a href="sms_send_free.aspx">发送给手机号</a> <a href="sms_send_editlist.aspx">短信发送记录</a>
         <div id="divResult"></div>
     </form>
 </body>

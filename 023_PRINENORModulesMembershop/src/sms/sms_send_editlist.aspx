@@ -20,6 +20,7 @@
         <div id="divMainData">
         <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Operate_Date") %></td><td><%# Eval("Send_Reason") %></td><td><%# Eval("SMS_Content") %></td><td><%# Eval("Send_Count") %></td><td><%# Eval("SMS_Interface_Name") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
+        <a href="sms_send.aspx">发送短信</a> <a href="sms_send_free.aspx">发送给手机号</a> <a href="sms_sendfailedlog_list.aspx">发送失败记录</a> <a href="sms_telbookcontactcategory_editlist.aspx">通讯录</a>
         <div id="divResult"></div>
     </form>
 </body>

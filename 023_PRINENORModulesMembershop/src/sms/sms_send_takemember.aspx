@@ -19,29 +19,30 @@
         日期 <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="按日期" /></asp:DropDownList>
         开始日期 <prn:TextBox ID="txtBeginDate" runat="server" />
         结束日期 <prn:TextBox ID="txtEndDate" runat="server" />
-        账户余额 <asp:DropDownList ID="ddlAccountBalanceOperator" runat="server" />
+        账户余额 <asp:DropDownList ID="ddlAccountBalanceOperator" runat="server"><asp:ListItem Value="" Text="" /><asp:ListItem Value="$" Text="=" /><asp:ListItem Value="&gt;" Text="&gt;" /><asp:ListItem Value="&lt;" Text="&lt;" /><asp:ListItem Value="&gt;$" Text="&gt;=" /><asp:ListItem Value="&lt;$" Text="&lt;=" /></asp:DropDownList>
         账户余额 <prn:TextBox ID="txtAccountBalance" runat="server" />
-        积分 <asp:DropDownList ID="ddlPointOperator" runat="server" />
+        积分 <asp:DropDownList ID="ddlPointOperator" runat="server"><asp:ListItem Value="" Text="" /><asp:ListItem Value="$" Text="=" /><asp:ListItem Value="&gt;" Text="&gt;" /><asp:ListItem Value="&lt;" Text="&lt;" /><asp:ListItem Value="&gt;$" Text="&gt;=" /><asp:ListItem Value="&lt;$" Text="&lt;=" /></asp:DropDownList>
         积分 <prn:TextBox ID="txtPoints" runat="server" />
-        累计消费 <asp:DropDownList ID="ddlTotalConsumeAmountOperator" runat="server" />
+        累计消费 <asp:DropDownList ID="ddlTotalConsumeAmountOperator" runat="server"><asp:ListItem Value="" Text="" /><asp:ListItem Value="$" Text="=" /><asp:ListItem Value="&gt;" Text="&gt;" /><asp:ListItem Value="&lt;" Text="&lt;" /><asp:ListItem Value="&gt;$" Text="&gt;=" /><asp:ListItem Value="&lt;$" Text="&lt;=" /></asp:DropDownList>
         <prn:TextBox ID="txtTotalConsumeAmount" runat="server" />
-        累计充值 <asp:DropDownList ID="ddlTotalChargeAmountOperator" runat="server" />
+        累计充值 <asp:DropDownList ID="ddlTotalChargeAmountOperator" runat="server"><asp:ListItem Value="" Text="" /><asp:ListItem Value="$" Text="=" /><asp:ListItem Value="&gt;" Text="&gt;" /><asp:ListItem Value="&lt;" Text="&lt;" /><asp:ListItem Value="&gt;$" Text="&gt;=" /><asp:ListItem Value="&lt;$" Text="&lt;=" /></asp:DropDownList>
         <prn:TextBox ID="txtTotalChargeAmount" runat="server" />
-        累计充次 <asp:DropDownList ID="ddlTotalPointCardChargeAmountOperator" runat="server" />
+        累计充次 <asp:DropDownList ID="ddlTotalPointCardChargeAmountOperator" runat="server"><asp:ListItem Value="" Text="" /><asp:ListItem Value="$" Text="=" /><asp:ListItem Value="&gt;" Text="&gt;" /><asp:ListItem Value="&lt;" Text="&lt;" /><asp:ListItem Value="&gt;$" Text="&gt;=" /><asp:ListItem Value="&lt;$" Text="&lt;=" /></asp:DropDownList>
         <prn:TextBox ID="txtTotalPointCardChargeAmount" runat="server" />
-        充值次数 <asp:DropDownList ID="ddlTotalChargeCountOperator" runat="server" />
+        充值次数 <asp:DropDownList ID="ddlTotalChargeCountOperator" runat="server"><asp:ListItem Value="" Text="" /><asp:ListItem Value="$" Text="=" /><asp:ListItem Value="&gt;" Text="&gt;" /><asp:ListItem Value="&lt;" Text="&lt;" /><asp:ListItem Value="&gt;$" Text="&gt;=" /><asp:ListItem Value="&lt;$" Text="&lt;=" /></asp:DropDownList>
         <prn:TextBox ID="txtTotalChargeCount" runat="server" />
-        消费次数 <asp:DropDownList ID="ddlTotalConsumeCountOperator" runat="server" />
+        消费次数 <asp:DropDownList ID="ddlTotalConsumeCountOperator" runat="server"><asp:ListItem Value="" Text="" /><asp:ListItem Value="$" Text="=" /><asp:ListItem Value="&gt;" Text="&gt;" /><asp:ListItem Value="&lt;" Text="&lt;" /><asp:ListItem Value="&gt;$" Text="&gt;=" /><asp:ListItem Value="&lt;$" Text="&lt;=" /></asp:DropDownList>
         <prn:TextBox ID="txtTotalConsumeCount" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
         <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("MemberID") %>" /></td><td><%# Eval("MemberID") %></td><td><%# Eval("Member_Name") %></td><td><%# Eval("Sex") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("CardNo") %></td><td><%# Eval("Level_Name") %></td><td><%# Eval("Account_Balance") %></td><td><%# Eval("Account_Points") %></td><td><%# Eval("Create_Date") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
-        选取方式 <asp:RadioButtonList ID="rbnTakeOption" runat="server" />
+        选取方式 <asp:RadioButtonList ID="rbnTakeOption" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="选中的会员" Selected="True" /><asp:ListItem Value="2" Text="查询到的全部会员" /></asp:RadioButtonList>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <asp:HiddenField ID="hfOrderBy" runat="server" />
         <asp:HiddenField ID="hfSQLCondition" runat="server" />
         <asp:HiddenField ID="hfMemberIDStorage" runat="server" />
+        <input type="button" value="添加到发送名单" onclick="document.getElementById('hfMemberIDStorage').value = checkedIds(); return postAct('add')" /> <a href="sms_send.aspx">发送短信</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -14,6 +14,7 @@
         <asp:Label ID="lblNote" runat="server" />
         <asp:Button ID="btnCheckData" runat="server" OnClick="btnCheckData_Click" Text="检查数据" />
         <asp:Button ID="btnSubmit" runat="server" OnClick="btnSubmit_Click" Text="提交" />
+        <a href="sms_telbookcontact_importerrors.aspx">导入错误</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -19,6 +19,7 @@
         原因 <prn:TextBox ID="txtReason" runat="server" />
         <input type="button" value="通过" onclick="return postAct('approve')" />
         <input type="button" value="拒绝" onclick="return postAct('refuse')" />
+        <a href="withdrawrequest_editlist.aspx">提现申请</a>
         <div id="divResult"></div>
     </form>
 </body>
