@@ -9,6 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        公告 <textarea name="txtContent" rows="6" cols="60"><%= HttpUtility.HtmlEncode(content) %></textarea>
         <input type="button" value="保存" onclick="return postAct('save')" />
         <div id="divResult"></div>
     </form>

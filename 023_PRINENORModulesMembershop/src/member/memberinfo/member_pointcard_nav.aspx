@@ -9,6 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <a href="member_pointcard_list.aspx?memberid=<%= HttpUtility.UrlEncode(Request.QueryString["memberid"]) %>">计次卡</a> <a href="member_pointcardcharge_list.aspx?memberid=<%= HttpUtility.UrlEncode(Request.QueryString["memberid"]) %>">计次卡充值</a>
         <div id="divResult"></div>
     </form>
 </body>
