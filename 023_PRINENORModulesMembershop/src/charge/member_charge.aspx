@@ -46,7 +46,7 @@
         选择 <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
         打印小票 <asp:CheckBox ID="ckbPrintBill" runat="server" />
         发送通知 <asp:CheckBox ID="ckbNotify" runat="server" />
-        密码 <prn:TextBox ID="txtPassword" runat="server" />
+        密码 <prn:TextBox ID="txtPassword" runat="server" TextMode="Password" />
         <input type="button" value="充值" onclick="return saveWithPassword('add')" />
         <script type="text/javascript">
             // the member's password checked (act verifyPassword) where hfVerifyPassword asks for it, then the save

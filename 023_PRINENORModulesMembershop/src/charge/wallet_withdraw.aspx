@@ -43,7 +43,7 @@
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         发送通知 <asp:CheckBox ID="ckbNotify" runat="server" />
-        密码 <prn:TextBox ID="txtPassword" runat="server" />
+        密码 <prn:TextBox ID="txtPassword" runat="server" TextMode="Password" />
         <input type="button" value="提现" onclick="return saveWithPassword('add')" />
         <script type="text/javascript">
             // the member's password checked (act verifyPassword) where hfVerifyPassword asks for it, then the save

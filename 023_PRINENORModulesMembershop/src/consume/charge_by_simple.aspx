@@ -50,7 +50,7 @@
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         发送通知 <asp:CheckBox ID="ckbNotify" runat="server" />
-        密码 <prn:TextBox ID="txtPassword" runat="server" />
+        密码 <prn:TextBox ID="txtPassword" runat="server" TextMode="Password" />
         <div>在线支付单号 <input type="text" id="hfPayonlineOrderNo" name="hfPayonlineOrderNo" /> <input type="button" value="在线收款" onclick="payOnline()" /></div>
         <script type="text/javascript">
             // a pay type with a payment interface (datasrc/get_paymentinfo_json, get_paymentinterfaceinfo_json) is taken on the plugin's

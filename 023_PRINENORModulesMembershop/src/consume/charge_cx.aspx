@@ -35,8 +35,8 @@
         <asp:HiddenField ID="hfOperatorName" runat="server" />
         <asp:HiddenField ID="hfActType" runat="server" />
         操作员 <asp:DropDownList ID="ddlOperators" runat="server" />
-        操作员密码 <prn:TextBox ID="txtOperatorPassword" runat="server" />
-        密码 <prn:TextBox ID="txtPassword" runat="server" />
+        操作员密码 <prn:TextBox ID="txtOperatorPassword" runat="server" TextMode="Password" />
+        密码 <prn:TextBox ID="txtPassword" runat="server" TextMode="Password" />
         退款方式：<asp:Label ID="lblRefundPayTypeName" runat="server" />
         <input type="button" value="撤销" onclick="return submitCX()" />
         <input type="hidden" id="transID" name="transID" /><input type="hidden" id="cxReason" name="cxReason" /><input type="hidden" id="operatorCode" name="operatorCode" /><input type="hidden" id="operatorName" name="operatorName" /><input type="hidden" id="actType" name="actType" value="1" />

@@ -21,7 +21,7 @@
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <asp:HiddenField ID="hfSQLCondition" runat="server" />
-        <input type="button" value="保存" onclick="return postAct('add')" />
+        <input type="hidden" id="keyString" name="keyString" /><input type="button" value="添加为常用项目" onclick="document.getElementById('keyString').value = checkedIds(); return postAct('add')" /> <a href="favitem_editlist.aspx">常用项目</a>
         <input type="button" value="删除" onclick="return listAct('Del')" />
         <input type="button" value="启用" onclick="return listAct('Enable')" />
         <input type="button" value="停用" onclick="return listAct('Disable')" />

@@ -28,7 +28,7 @@
         <asp:HiddenField ID="hfOperatorName" runat="server" />
         <asp:HiddenField ID="hfActType" runat="server" />
         操作员 <asp:DropDownList ID="ddlOperators" runat="server" />
-        操作员密码 <prn:TextBox ID="txtOperatorPassword" runat="server" />
+        操作员密码 <prn:TextBox ID="txtOperatorPassword" runat="server" TextMode="Password" />
         <input type="button" value="撤销" onclick="return submitCX()" />
         <input type="hidden" id="transID" name="transID" /><input type="hidden" id="cxReason" name="cxReason" /><input type="hidden" id="operatorCode" name="operatorCode" /><input type="hidden" id="operatorName" name="operatorName" /><input type="hidden" id="actType" name="actType" value="1" />
         <div>撤销人 <label><input type="radio" name="rbActType" value="1" checked="checked" onclick="document.getElementById('actType').value = 1" />本人</label> <label><input type="radio" name="rbActType" value="2" onclick="document.getElementById('actType').value = 2" />原交易的操作员（选操作员、填其密码）</label></div>

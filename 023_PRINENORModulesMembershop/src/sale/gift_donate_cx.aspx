@@ -25,7 +25,7 @@
         <asp:HiddenField ID="hfOperatorName" runat="server" />
         <asp:HiddenField ID="hfActType" runat="server" />
         <asp:DropDownList ID="ddlOperators" runat="server" />
-        <prn:TextBox ID="txtOperatorPassword" runat="server" />
+        <prn:TextBox ID="txtOperatorPassword" runat="server" TextMode="Password" />
     </form>
 </body>
 </html>
