@@ -37,6 +37,7 @@
         消费金额 <prn:TextBox ID="txtTotalAmount" runat="server" />
         <asp:HiddenField ID="hfStrategyCode" runat="server" />
         <asp:HiddenField ID="hfStrategyName" runat="server" />
+        <input type="button" value="适用促销活动" onclick="applySaleActivity()" /> <span id="spanActivity"></span>
         优惠金额 <prn:TextBox ID="txtDiscountAmount" runat="server" />
         实收金额 <prn:TextBox ID="txtChargeAmount" runat="server" />
         支付方式 <asp:DropDownList ID="ddlPayTypes" runat="server" />
@@ -88,6 +89,19 @@
             function calcCharge() {
                 var t = parseFloat(document.getElementById('txtTotalAmount').value) || 0, d = parseFloat(document.getElementById('txtDiscountAmount').value) || 0;
                 document.getElementById('txtChargeAmount').value = (t - d).toFixed(2);
+            }
+            // the sale activity that applies to the amount (apply_consume_saleactivity.aspx): its code and name kept, its discount filled in
+            function applySaleActivity() {
+                var free = document.getElementById('ckbIsFreeCustomer'), xhr = new XMLHttpRequest();
+                xhr.open('GET', 'apply_consume_saleactivity.aspx?customerType=' + (free && free.checked ? 2 : 1) + '&memberID=' + encodeURIComponent(document.getElementById('hfMemberID').value) + '&consumeAmount=' + encodeURIComponent(document.getElementById('txtTotalAmount').value), true);
+                xhr.onload = function () {
+                    var a = null; try { a = JSON.parse(xhr.responseText); } catch (e) { }
+                    document.getElementById('hfStrategyCode').value = a ? a.activityCode : '';
+                    document.getElementById('hfStrategyName').value = a ? a.activityName : '';
+                    if (a) { document.getElementById('txtDiscountAmount').value = a.discountAmount; calcCharge(); }
+                    document.getElementById('spanActivity').innerHTML = a && a.activityCode ? a.activityName : '没有适用的促销活动';
+                };
+                xhr.send();
             }
             document.getElementById('txtTotalAmount').onchange = calcCharge;
             document.getElementById('txtDiscountAmount').onchange = calcCharge;
