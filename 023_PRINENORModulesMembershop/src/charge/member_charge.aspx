@@ -76,6 +76,7 @@
                 xhr.send();
             }
         </script>
+        <a href="walletcharge_editlist.aspx">充值记录</a> <a href="wallet_charge_cx.aspx">充值撤销</a>
         <div id="divResult"></div>
     </form>
 </body>

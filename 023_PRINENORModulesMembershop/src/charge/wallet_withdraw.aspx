@@ -58,6 +58,7 @@
                 return false;
             }
         </script>
+        <a href="wallet_withdraw_editlist.aspx">提现记录</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -27,6 +27,7 @@
         <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("BizNo") %></td><td><%# Eval("Member_Name") %></td><td><%# Eval("Withdraw_Amount") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <a href="wallet_withdraw.aspx">会员提现</a> <a href="../withdraw/withdrawrequest_editlist.aspx">提现申请</a>
         <div id="divResult"></div>
     </form>
 </body>
