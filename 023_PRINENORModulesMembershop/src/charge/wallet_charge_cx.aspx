@@ -75,7 +75,8 @@
                 var reason = document.getElementById('ddlCXReason');
                 document.getElementById('cxReason').value = reason ? reason.value : '';
                 var ops = document.getElementById('ddlOperators'), type = document.getElementById('actType').value;
-                if (type == '2' && ops && ops.value) {
+                if (type == '2') {
+                    if (!ops || !ops.value) { showResult('请选择原交易的操作员'); return false; }
                     var v = ops.value.split('|');
                     document.getElementById('operatorCode').value = v[0];
                     document.getElementById('operatorName').value = ops.options[ops.selectedIndex].text;
