@@ -47,7 +47,7 @@
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         选择 <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
-        <input type="button" value="保存" onclick="return postAct('add')" />
+        <input type="button" value="保存" onclick="return postActState('add')" />
         <script type="text/javascript">
             // the item list that the code's onfocus names (its rows call the DataItem handlers); a row picked fills the item's fields
             var pickInput = null, pickUrl = null;
@@ -72,6 +72,18 @@
                 var price = cells[cells.length - 1].innerText.replace(/^\s+|\s+$/g, ''), box = document.getElementById('txtItemCharges');
                 if (box && !box.value) box.value = price;
                 document.getElementById('divItemPick').innerHTML = '';
+            }
+        </script>
+        <script type="text/javascript">
+            // This page's code reads its server controls (.Text, .Checked) when it saves, which it gets only on a postback:
+            // the whole form goes, the page's own state fields too (page.js's postAct leaves those out).
+            function postActState(act) {
+                var xhr = new XMLHttpRequest(), q = location.search.replace(/^\?/, '').split('&').filter(function (p) { return p && !/^act=/i.test(p); });
+                q.push('act=' + act);
+                xhr.open('POST', location.pathname + '?' + q.join('&'), true);
+                xhr.onload = function () { var r = xhr.responseText; showResult(r.indexOf('ok') == 0 ? '操作成功' + (r.length > 3 ? '：' + r.substring(3) : '') : r); };
+                xhr.send(new FormData(document.forms[0]));
+                return false;
             }
         </script>
         <div id="divResult"></div>
