@@ -10,13 +10,13 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <asp:Repeater ID="rpRenewLogs" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Renew_Date") %></td><td><%# Eval("Renew_Amount") %></td><td><%# Eval("Renew_Number") %><%# Eval("Renew_Unit") %></td><td><%# Eval("Service_EndDate") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpRenewLogs" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="radio" name="rbRenewLog" value="<%# Eval("RID") %>" onclick="document.getElementById('hfKey').value = this.value" /></td><td><%# Eval("Renew_Date") %></td><td><%# Eval("Renew_Amount") %></td><td><%# Eval("Renew_Number") %><%# Eval("Renew_Unit") %></td><td><%# Eval("Service_EndDate") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:Label ID="lblHidden" runat="server" />
         <asp:Repeater ID="rpOprLogs" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Opr_Date") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Opr_Desc") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:Label ID="Label1" runat="server" />
         原因 <asp:DropDownList ID="ddlReason" runat="server"><asp:ListItem Value="顾客退货" Text="顾客退货" /><asp:ListItem Value="操作失误" Text="操作失误" /><asp:ListItem Value="其他原因" Text="其他原因" /></asp:DropDownList>
-        <input type="hidden" name="hfKey" value="<%= HttpUtility.HtmlAttributeEncode(Request.QueryString["rid"]) %>" /><input type="hidden" id="reason" name="reason" />
-        <input type="button" value="撤销续期" onclick="document.getElementById('reason').value = document.getElementById('ddlReason').value; return postAct('cxrenew')" />
+        <input type="hidden" id="hfKey" name="hfKey" /><input type="hidden" id="reason" name="reason" />
+        <input type="button" value="撤销选中的续期" onclick="if (!document.getElementById('hfKey').value) { showResult('请选择要撤销的续期记录'); return false; } document.getElementById('reason').value = document.getElementById('ddlReason').value; return postAct('cxrenew')" />
         <a href="usercenter_servicecard_renew.aspx?rid=<%= HttpUtility.UrlEncode(Request.QueryString["rid"]) %>">续期</a> <a href="servicecard_edit.aspx?rid=<%= HttpUtility.UrlEncode(Request.QueryString["rid"]) %>">修改</a>
         <div id="divResult"></div>
     </form>
