@@ -828,7 +828,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
 
                 //如果不是从最近一次的续期开始撤销，则提示错误
                 if (renewLogObj.GetDataListCnt("ProductService_ID=" + serviceInfo.RID.ToString() 
-                    + "AND RID>" + renewLogID.ToString() 
+                    + " AND RID>" + renewLogID.ToString() 
                     + " AND Status='" + ((int)Status.Normal).ToString("d") + "'") > 0)
                 {
                     errorMsg = "必须从最后一条续期记录依次撤销！";
