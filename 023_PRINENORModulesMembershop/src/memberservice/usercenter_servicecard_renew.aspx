@@ -5,19 +5,34 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>服务续期</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <prn:TextBox ID="txtRenewNumber" runat="server" />
-        <asp:DropDownList ID="ddlRenewUnit" runat="server" />
-        <prn:TextBox ID="txtRenewAmount" runat="server" />
-        <asp:DropDownList ID="ddlPayTypes" runat="server" />
-        <prn:TextBox ID="txtRemark" runat="server" />
+        续期数量 <prn:TextBox ID="txtRenewNumber" runat="server" />
+        续期单位 <asp:DropDownList ID="ddlRenewUnit" runat="server"><asp:ListItem Value="年" Text="年" /><asp:ListItem Value="月" Text="月" /><asp:ListItem Value="天" Text="天" /></asp:DropDownList>
+        续期金额 <prn:TextBox ID="txtRenewAmount" runat="server" />
+        支付方式 <asp:DropDownList ID="ddlPayTypes" runat="server" />
+        备注 <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="续期" onclick="return postActState('add')" />
+        <script type="text/javascript">
+            // This page's code reads its server controls (.Text, .Checked) when it saves, which it gets only on a postback:
+            // the whole form goes, the page's own state fields too (page.js's postAct leaves those out).
+            function postActState(act) {
+                var xhr = new XMLHttpRequest(), q = location.search.replace(/^\?/, '').split('&').filter(function (p) { return p && !/^act=/i.test(p); });
+                q.push('act=' + act);
+                xhr.open('POST', location.pathname + '?' + q.join('&'), true);
+                xhr.onload = function () { var r = xhr.responseText; showResult(r.indexOf('ok') == 0 ? '操作成功' + (r.length > 3 ? '：' + r.substring(3) : '') : r); };
+                xhr.send(new FormData(document.forms[0]));
+                return false;
+            }
+        </script>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

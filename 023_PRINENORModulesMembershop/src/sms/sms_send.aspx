@@ -5,17 +5,18 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>sms_send</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtTemplateID" runat="server" />
-        <asp:DropDownList ID="ddlSendReason" runat="server" />
-        <prn:TextBox ID="txtContent" runat="server" />
+        模板ID <prn:TextBox ID="txtTemplateID" runat="server" />
+        发送原因 <asp:DropDownList ID="ddlSendReason" runat="server" />
+        内容 <prn:TextBox ID="txtContent" runat="server" TextMode="MultiLine" Columns="60" Rows="4" />
         <asp:Label ID="lblContentLength" runat="server" />
-        <asp:RadioButtonList ID="rbnSendOption" runat="server" />
-        <prn:TextBox ID="txtPlanningSendDate" runat="server" />
-        <asp:CheckBox ID="ckbSaveTemplate" runat="server" />
+        发送选项 <asp:RadioButtonList ID="rbnSendOption" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="立即发送" Selected="True" /><asp:ListItem Value="2" Text="定时发送" /></asp:RadioButtonList>
+        计划发送时间 <prn:TextBox ID="txtPlanningSendDate" runat="server" />
+        保存为模板 <asp:CheckBox ID="ckbSaveTemplate" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <asp:HiddenField ID="hfSMSInterfaceID" runat="server" />
         <asp:HiddenField ID="hfSMSInterfaceName" runat="server" />
@@ -23,6 +24,36 @@
         <asp:HiddenField ID="hfSMSInterfaceSendType" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="发送" onclick="return smsAct('add')" />
+        <a href="#" onclick="window.open('sms_send_takemember.aspx'); return false;">选取会员</a> <a href="sms_send_free.aspx">发送给手机号</a> <a href="sms_send_editlist.aspx">短信发送记录</a>
+        <script type="text/javascript">
+            // after the send is saved, the SMS plugin in use sends it: its send page (hfSMSInterfaceSendPageURL) with the content
+            function smsAct(act, post) {
+                var page = document.getElementById('hfSMSInterfaceSendPageURL').value, content = document.getElementById('txtContent').value;
+                var xhr = new XMLHttpRequest(), q = location.search.replace(/^\?/, '').split('&').filter(function (p) { return p && !/^act=/i.test(p); });
+                q.push('act=' + act);
+                var form = document.forms[0], data = [];
+                for (var i = 0; i < form.elements.length; i++) {
+                    var el = form.elements[i];
+                    if (!el.name || el.name.indexOf('__') == 0 || el.type == 'button' || el.type == 'submit' || ((el.type == 'checkbox' || el.type == 'radio') && !el.checked)) continue;
+                    data.push(encodeURIComponent(el.name) + '=' + encodeURIComponent(el.value));
+                }
+                xhr.open('POST', location.pathname + '?' + q.join('&'), true);
+                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                xhr.onload = function () {
+                    var r = xhr.responseText;
+                    if (r.indexOf('ok') != 0) { showResult(r); return; }
+                    if (!page) { showResult('操作成功'); return; }
+                    var s = new XMLHttpRequest();
+                    s.open('GET', page + '?content=' + encodeURIComponent(content), true);
+                    s.onload = function () { var t = s.responseText.replace(/<[^>]*>/g, '').replace(/^\s+|\s+$/g, ''); showResult('操作成功' + (t ? '：' + t.substring(0, 200) : '')); };
+                    s.send();
+                };
+                xhr.send(data.join('&'));
+                return false;
+            }
+        </script>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>
