@@ -133,7 +133,7 @@ namespace PRINENOR.Tests
         public void InternalNotices_AReleasedOneIsNewUntilRead_ItsReaderListed()
         {
             string title = "盘点通知" + u;
-            Assert.Equal("ok", Save("/activity/announcement_edit.aspx", "add", new Dictionary<string, string> { { "txtTitle", title }, { "txtContent", "周日盘点" }, { "rblStatus", "2" } }));
+            Assert.Equal("ok", Save("/corporateaffairs/announcement_edit.aspx", "add", new Dictionary<string, string> { { "txtTitle", title }, { "txtContent", "周日盘点" }, { "rblStatus", "2" } }));
             string rid = Scalar("SELECT RID FROM va_Announcements WHERE Title='" + title + "'").ToString();
             Assert.Contains("\"rid\":\"" + rid + "\"", site.Get(M + "/corporateaffairs/get_new_announcements_json.aspx"));
             Assert.Contains(title, Callback(M + "/corporateaffairs/announcement_list.aspx", "PageTo|$|1"));

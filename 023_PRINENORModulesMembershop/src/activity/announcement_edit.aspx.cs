@@ -178,7 +178,7 @@ namespace PRINENOR.Modules.Membershop.activity
                 announcementInfo.Release_Shop_Code = ShopCode;
                 announcementInfo.Release_Shop_Name = ShopName;
                 announcementInfo.Row_State = ((int)Enums.Announcement.RowState.Normal).ToString("d");
-                announcementInfo.Announcement_Type = ((int)Enums.Announcement.AnnoucementType.Neibutongzhi).ToString("d");
+                announcementInfo.Announcement_Type = ((int)Enums.Announcement.AnnoucementType.Huiyuantongzhi).ToString("d");
                 string error = null;
                 bool isSucceed = announcement.Add(announcementInfo, out error);
                 if (isSucceed)

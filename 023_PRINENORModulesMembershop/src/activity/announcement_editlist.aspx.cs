@@ -35,7 +35,7 @@ namespace PRINENOR.Modules.Membershop.activity
                 #region 准备查询主数据所需的3个基本条件：查询条件、排序字段、记录总数
 
                 IfSearch = false;
-                SqlCondition = "Release_Shop_Code='" + ShopCode + "' AND Row_State='" + ((int)Enums.Announcement.RowState.Normal).ToString("d") + "' AND Announcement_Type='" + ((int)Enums.Announcement.AnnoucementType.Neibutongzhi).ToString("d") + "'";
+                SqlCondition = "Release_Shop_Code='" + ShopCode + "' AND Row_State='" + ((int)Enums.Announcement.RowState.Normal).ToString("d") + "' AND Announcement_Type='" + ((int)Enums.Announcement.AnnoucementType.Huiyuantongzhi).ToString("d") + "'";
                 OrderBy = "RID DESC";
 
                 //如果有查询操作，则查询条件需要重新拼接

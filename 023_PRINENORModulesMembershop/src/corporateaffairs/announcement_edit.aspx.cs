@@ -185,7 +185,7 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                 announcementInfo.Release_Shop_Code = this.ShopCode;
                 announcementInfo.Release_Shop_Name = this.ShopName;
                 announcementInfo.Row_State = ((int)RowState.Normal).ToString("d");
-                announcementInfo.Announcement_Type = ((int)AnnoucementType.Huiyuantongzhi).ToString("d");
+                announcementInfo.Announcement_Type = ((int)AnnoucementType.Neibutongzhi).ToString("d");
                 string errorInfo1 = null;
                 bool isSucccess = announcement.Add(announcementInfo, out errorInfo1);
                 if (isSucccess)

@@ -34,7 +34,7 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                 SaveCurrentPageIndex(hfCurrPage);
 
                 this.IfSearch = false;
-                SqlCondition = "Release_Shop_Code='" + this.ShopCode + "' AND Row_State='" + ((int)RowState.Normal).ToString("d") + "' AND Announcement_Type='" + ((int)AnnoucementType.Huiyuantongzhi).ToString("d") + "'";
+                SqlCondition = "Release_Shop_Code='" + this.ShopCode + "' AND Row_State='" + ((int)RowState.Normal).ToString("d") + "' AND Announcement_Type='" + ((int)AnnoucementType.Neibutongzhi).ToString("d") + "'";
 
                 string keywords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
                 if (!string.IsNullOrEmpty(keywords))

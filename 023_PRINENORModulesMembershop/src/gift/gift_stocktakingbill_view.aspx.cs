@@ -42,7 +42,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     Response.Redirect("gift_stocktaking_step2.aspx?rid=" + this.RID.ToString());
                     return;
                 }
-                if (this.billInfo.Status == ((int)Core.Enums.StockManage.StocktakingBillStatus.Finished).ToString("d"))
+                if (this.billInfo.Status == ((int)Core.Enums.StockManage.StocktakingBillStatus.Taking).ToString("d"))
                 {
                     Response.Redirect("gift_stocktaking_step3.aspx?rid=" + this.RID.ToString());
                     return;

@@ -41,12 +41,12 @@ namespace PRINENOR.Modules.Membershop.goods
                     Response.End();
                 }
 
-                if (billInfo.Status == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.StocktakingBillStatus.Taking).ToString())
+                if (billInfo.Status == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.StocktakingBillStatus.NotBegin).ToString())
                 {
                     Response.Redirect("chargeitem_stocktaking_step2.aspx?rid=" + RID);
                     return;
                 }
-                if (billInfo.Status == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.StocktakingBillStatus.Finished).ToString())
+                if (billInfo.Status == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.StocktakingBillStatus.Taking).ToString())
                 {
                     Response.Redirect("chargeitem_stocktaking_step3.aspx?rid=" + RID);
                     return;
