@@ -5,16 +5,19 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>礼品分类</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <table><tr id="trEditResult" runat="server"><td></td></tr></table>
         <asp:Literal ID="litEditResult" runat="server" />
-        <prn:TextBox ID="txtCategoryName" runat="server" />
+        分类名称 <prn:TextBox ID="txtCategoryName" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="保存" onclick="return postAct('<%= string.IsNullOrEmpty(Request.QueryString["categoryCode"]) ? "add" : "update" %>')" /> <a href="gift_category_editlist.aspx">分类列表</a>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>
