@@ -25,7 +25,7 @@
         <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("BizNo") %></td><td><%# Eval("MemberID") %></td><td><%# Eval("Name") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("Operate_Date") %></td><td><%# Eval("Operator_Name") %></td><td><a href="gift_donate_detail.aspx?rid=<%# Eval("RID") %>">明细</a> <a href="../sale/gift_donate_cx.aspx?bizNo=<%# Eval("BizNo") %>">撤销</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
-        撤销原因 <asp:DropDownList ID="ddlCXReason" runat="server" />
+        撤销原因 <asp:DropDownList ID="ddlCXReason" runat="server"><asp:ListItem Value="操作失误" Text="操作失误" /><asp:ListItem Value="客户要求" Text="客户要求" /><asp:ListItem Value="其他原因" Text="其他原因" /></asp:DropDownList>
         短信通知 <asp:CheckBox ID="ckbNotify" runat="server" />
         <a href="../sale/gift_donate.aspx">赠送礼品</a>
         <input type="button" value="撤销选中的赠送单" onclick="return listAct('CX')" />

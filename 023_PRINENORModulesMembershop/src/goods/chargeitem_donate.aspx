@@ -66,7 +66,7 @@
             function ObvaLinSmartDropDownList_DataItem_MouseDownHandler(tr) {
                 var v = function (n) { var el = tr.querySelector('input[name=' + n + ']'); return el ? el.value : ''; };
                 var c = function (i) { return tr.cells[i] ? tr.cells[i].innerText.replace(/^\s+|\s+$/g, '') : ''; };
-                picked = { type: v('hfItemType'), category: v('hfItemCategory'), stockId: v('hfStockID'), code: c(CODE_CELL), name: c(CODE_CELL + 1), unit: c(CODE_CELL + 2), price: CODE_CELL ? c(4) : '' };
+                picked = { type: v('hfItemType'), category: v('hfItemCategory'), stockId: v('hfStockID'), code: c(CODE_CELL), name: c(CODE_CELL + 1), unit: c(CODE_CELL + 2), price: window.PRICE_CELL ? c(PRICE_CELL) : (CODE_CELL ? c(4) : '') };
                 document.getElementById('txtItemName').value = picked.code + ' ' + picked.name;
                 document.getElementById('txtPrice').value = picked.price;
                 document.getElementById('divPick').innerHTML = '';
@@ -115,7 +115,7 @@
                     rows[i].querySelector('input[name=hfAmount]').value = (p * q).toFixed(2);
                     total += p * q;
                 }
-                document.getElementById('hfTotalAmount').value = total.toFixed(2);
+                document.getElementById('hfTotalAmount').value = total.toFixed(window.TOTAL_DIGITS != null ? TOTAL_DIGITS : 2);
                 var entry = document.getElementById('entry').querySelectorAll('input,select');
                 for (var i = 0; i < entry.length; i++) entry[i].disabled = true;
                 postAct(act);
