@@ -8,6 +8,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <a href="gift_editlist.aspx">商城礼品</a> <a href="order_editlist.aspx">商城订单</a> <a href="gift_orderstat_list.aspx">礼品订购统计</a>
     </form>
 </body>
 </html>
