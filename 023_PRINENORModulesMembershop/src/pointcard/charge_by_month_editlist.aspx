@@ -5,26 +5,32 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>包月卡充值记录</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" />
+        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:DropDownList ID="ddlOperators" runat="server" OnSelectedIndexChanged="ddlOperators_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:DropDownList ID="ddlPointCards" runat="server" OnSelectedIndexChanged="ddlPointCards_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:DropDownList ID="ddlSearchField" runat="server" />
-        <asp:TextBox ID="txtKeyWords" runat="server" />
-        <asp:DropDownList ID="ddlDateRule" runat="server" />
-        <prn:TextBox ID="txtBeginDate" runat="server" />
-        <prn:TextBox ID="txtEndDate" runat="server" />
-        <asp:DropDownList ID="ddlDayAccountFlag" runat="server" />
-        <prn:TextBox ID="txtDayAccountID" runat="server" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Charge_Date") %></td><td><%# Eval("BizNo") %></td><td><%# Eval("PointCard_ID") %></td><td><%# Eval("PointCard_Name") %></td><td><%# Eval("PointCard_Term") %></td><td><%# Eval("Pay_Amount") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("CardNo") %></td><td><%# Eval("Name") %></td><td><%# Eval("Remark") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        操作员 <asp:DropDownList ID="ddlOperators" runat="server" OnSelectedIndexChanged="ddlOperators_SelectedIndexChanged" AutoPostBack="true" />
+        计次卡 <asp:DropDownList ID="ddlPointCards" runat="server" OnSelectedIndexChanged="ddlPointCards_SelectedIndexChanged" AutoPostBack="true" />
+        查询项 <asp:DropDownList ID="ddlSearchField" runat="server" ><asp:ListItem Value="1" Text="会员姓名" /><asp:ListItem Value="2" Text="卡号" /><asp:ListItem Value="3" Text="计次卡" /><asp:ListItem Value="4" Text="操作员" /><asp:ListItem Value="5" Text="单号" /><asp:ListItem Value="6" Text="付款方式" /><asp:ListItem Value="7" Text="包月月份" /></asp:DropDownList>
+        关键词 <asp:TextBox ID="txtKeyWords" runat="server" />
+        日期 <asp:DropDownList ID="ddlDateRule" runat="server" ><asp:ListItem Value="1" Text="充值日期" /></asp:DropDownList>
+        从 <prn:TextBox ID="txtBeginDate" runat="server" />
+        到 <prn:TextBox ID="txtEndDate" runat="server" />
+        日结 <asp:DropDownList ID="ddlDayAccountFlag" runat="server" ><asp:ListItem Value="" Text="日结" /><asp:ListItem Value="0" Text="未日结" /><asp:ListItem Value="1" Text="已日结" /></asp:DropDownList>
+        日结ID <prn:TextBox ID="txtDayAccountID" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
+        <div id="divMainData">
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Charge_Date") %></td><td><%# Eval("BizNo") %></td><td><%# Eval("PointCard_ID") %></td><td><%# Eval("PointCard_Name") %></td><td><%# Eval("PointCard_Term") %></td><td><%# Eval("Pay_Amount") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("CardNo") %></td><td><%# Eval("Name") %></td><td><%# Eval("Remark") %></td><td><%# Eval("Operator_Name") %></td><td><a href="charge_cx.aspx?bizNo=<%# Eval("BizNo") %>">撤销</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
-        <asp:DropDownList ID="ddlCXReason" runat="server" />
+        撤销原因 <asp:DropDownList ID="ddlCXReason" runat="server" ><asp:ListItem Value="操作失误" Text="操作失误" /><asp:ListItem Value="客户要求" Text="客户要求" /><asp:ListItem Value="其他原因" Text="其他原因" /></asp:DropDownList>
+        <a href="charge_by_month.aspx">充值</a>
+        <input type="button" value="撤销选中的充值" onclick="return listAct('CX')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -5,19 +5,23 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>分配代金券到门店</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <prn:TextBox ID="txtBeginNumber" runat="server" />
-        <prn:TextBox ID="txtEndNumber" runat="server" />
-        <prn:TextBox ID="txtShop" runat="server" />
+        起始券号 <prn:TextBox ID="txtBeginNumber" runat="server" />
+        截止券号 <prn:TextBox ID="txtEndNumber" runat="server" />
+        门店 <prn:TextBox ID="txtShop" runat="server" />
         <asp:HiddenField ID="txtShop_hiddenValue" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
+        门店编码 <input type="text" onchange="document.getElementById('txtShop_hiddenValue').value = this.value" />
+        <input type="button" value="分配" onclick="return postAct('add')" /> <a href="voucher_instances.aspx?vouchercode=<%= Request.QueryString["vouchercode"] %>">券列表</a>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>
