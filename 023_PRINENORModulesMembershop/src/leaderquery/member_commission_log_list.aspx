@@ -4,14 +4,18 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>会员推荐提成</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("ConsumerID") %></td><td><%# Eval("Consumer_Life_Level") %></td><td><%# Eval("Transaction_Type") %></td><td><%# Eval("Transaction_Amount") %></td><td><%# Eval("Transaction_Date") %></td><td><%# Eval("Commissions") %></td><td><%# Eval("MemberID") %></td><td><%# Eval("Transaction_ReceiptNo") %></td><td><%# Eval("Transaction_Shop_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
+        <div id="divMainData">
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("ConsumerID") %></td><td><%# Eval("Consumer_Life_Level") %></td><td><%# Eval("Transaction_Type") %></td><td><%# Eval("Transaction_Amount") %></td><td><%# Eval("Transaction_Date") %></td><td><%# Eval("Commissions") %></td><td><%# Eval("MemberID") %></td><td><%# Eval("Transaction_ReceiptNo") %></td><td><%# Eval("Transaction_Shop_Name") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

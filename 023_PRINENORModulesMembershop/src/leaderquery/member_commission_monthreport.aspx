@@ -4,16 +4,20 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>会员推荐提成月报</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" />
+        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:DropDownList ID="ddlMonthStr" runat="server" OnSelectedIndexChanged="ddlMonthStr_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("MemberID") %></td><td><%# Eval("Member_Name") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("IDCardNo") %></td><td><%# Eval("Commissions") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        月份 <asp:DropDownList ID="ddlMonthStr" runat="server" OnSelectedIndexChanged="ddlMonthStr_SelectedIndexChanged" AutoPostBack="true" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
+        <div id="divMainData">
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("MemberID") %></td><td><%# Eval("Member_Name") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("IDCardNo") %></td><td><%# Eval("Commissions") %></td><td><a href="member_commission_log_list.aspx?memberid=<%# Eval("MemberID") %>">明细</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        </div>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>
