@@ -4,21 +4,27 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>项目库存</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" />
+        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:DropDownList ID="ddlCategory" runat="server" OnSelectedIndexChanged="ddlCategory_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:DropDownList ID="ddlSearchField" runat="server" />
-        <asp:TextBox ID="txtKeyWords" runat="server" />
-        <asp:CheckBox ID="ckbViewExistsOnly" runat="server" OnCheckedChanged="ckbViewExistsOnly_CheckedChanged" AutoPostBack="true" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Stock_ID") %>" /></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Stock_Count") %></td><td><%# Eval("Stock_Amount") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        分类 <asp:DropDownList ID="ddlCategory" runat="server" OnSelectedIndexChanged="ddlCategory_SelectedIndexChanged" AutoPostBack="true" />
+        查询项 <asp:DropDownList ID="ddlSearchField" runat="server" ><asp:ListItem Value="1" Text="项目名称" /><asp:ListItem Value="2" Text="项目编码" /></asp:DropDownList>
+        关键词 <asp:TextBox ID="txtKeyWords" runat="server" />
+        只看有库存的 <asp:CheckBox ID="ckbViewExistsOnly" runat="server" OnCheckedChanged="ckbViewExistsOnly_CheckedChanged" AutoPostBack="true" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
+        <div id="divMainData">
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Stock_ID") %>" /></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Stock_Count") %></td><td><%# Eval("Stock_Amount") %></td><td><a href="chargeitem_stockdetail_list.aspx?masterstockID=<%# Eval("Stock_ID") %>">规格库存</a> <a href="chargeitem_stockdeviceID_list.aspx?stockid=<%# Eval("Stock_ID") %>">设备ID</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <asp:HiddenField ID="hfSQLCondition" runat="server" />
+        <a href="chargeitem_in_editlist.aspx">入库单</a> <a href="chargeitem_out_editlist.aspx">出库单</a> <a href="chargeitem_stocktakingbill_editlist.aspx">盘点单</a>
+        <input type="hidden" name="sqlCondition" value="<%= hfSQLCondition.Value %>" /><input type="button" value="刷新全部库存金额" onclick="return postAct('refreshAllStockAmount')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>
