@@ -4,15 +4,15 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>上传图片</title>
 </head>
 <body>
-    <form id="Form1" runat="server">
+    <form id="Form1" runat="server" enctype="multipart/form-data">
         <asp:Label ID="lblFormTitle" runat="server" />
         <table><tr id="trEditResult" runat="server"><td></td></tr></table>
         <asp:Literal ID="litEditResult" runat="server" />
-        <input type="file" id="upFileObj" runat="server" />
-        <asp:Button ID="Button1" runat="server" />
+        图片文件 <input type="file" id="upFileObj" runat="server" />
+        <asp:Button ID="Button1" runat="server" Text="上传" OnClick="UpLoad" /> <a href="chargeitem_editlist.aspx">返回列表</a>
         <asp:Label ID="lblUploadInfo" runat="server" />
     </form>
 </body>
