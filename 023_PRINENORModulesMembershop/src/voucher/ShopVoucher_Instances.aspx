@@ -4,22 +4,26 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>本店代金券券号</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" />
+        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <asp:DropDownList ID="ddlDistributeFlag" runat="server" OnSelectedIndexChanged="ddlDistributeFlag_SelectedIndexChanged" AutoPostBack="true" />
         <asp:DropDownList ID="ddlUsingFlag" runat="server" OnSelectedIndexChanged="ddlUsingFlag_SelectedIndexChanged" AutoPostBack="true" />
         <asp:DropDownList ID="ddlExpiredFlag" runat="server" OnSelectedIndexChanged="ddlExpiredFlag_SelectedIndexChanged" AutoPostBack="true" />
         <asp:DropDownList ID="ddlCustomerType" runat="server" OnSelectedIndexChanged="ddlCustomerType_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:DropDownList ID="ddlSearchField" runat="server" />
-        <asp:TextBox ID="txtKeyWords" runat="server" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("VoucherNo") %>" /></td><td><%# Eval("VoucherNo") %></td><td><%# Eval("Voucher_TakeEffect_Date") %></td><td><%# Eval("Voucher_Expire_Date") %></td><td><%# Eval("Customer_Type") %></td><td><%# Eval("MemberID") %></td><td><%# Eval("Using_Flag") %></td><td><%# Eval("Used_Date") %></td><td><%# Eval("Used_Shop_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        查询项 <asp:DropDownList ID="ddlSearchField" runat="server" />
+        关键词 <asp:TextBox ID="txtKeyWords" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
+        <div id="divMainData">
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("VoucherNo") %>" /></td><td><%# Eval("VoucherNo") %></td><td><%# Eval("Voucher_TakeEffect_Date") %></td><td><%# Eval("Voucher_Expire_Date") %></td><td><%# Eval("Customer_Type") %></td><td><%# Eval("MemberID") %></td><td><%# Eval("Using_Flag") %></td><td><%# Eval("Used_Date") %></td><td><%# Eval("Used_Shop_Name") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>
