@@ -4,10 +4,11 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>会员折扣</title>
 </head>
 <body>
     <form id="Form1" runat="server">
+        <a href="chargeitem_discountsetting_itemlist.aspx">按项目设置会员级别折扣</a>
     </form>
 </body>
 </html>
