@@ -22,11 +22,9 @@
         <span style="display:none">
         <asp:HiddenField ID="hfUnit" runat="server" />
         <prn:TextBox ID="txtAmount" runat="server" />
-        <div id="divActBar" runat="server"></div>
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <asp:Label ID="lblNote" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
         <prn:TextBox ID="txtQuantity2" runat="server" />
         <prn:TextBox ID="txtPrice2" runat="server" />
@@ -36,8 +34,9 @@
         <div id="divPick"></div>
         <table id="tbItems"><tr><td>项目</td><td>规格</td><td>单价</td><td>数量</td><td></td></tr></table>
         <input type="hidden" name="hfTotalAmount" id="hfTotalAmount" />
-        <input type="button" value="保存入库单" onclick="return saveBill('add')" />
+        <div id="divActBar" runat="server"><input type="button" value="保存入库单" onclick="return saveBill('add')" /></div>
         <a href="gift_in_editlist.aspx">入库单列表</a> <a href="gift_initin.aspx">库存初始化</a>
+        <asp:Label ID="lblNote" runat="server" />
         <div id="divResult"></div>
         <script type="text/javascript">
             var PICK_URL = 'get_gift_forstockin.aspx?keywords=', SPECS_ARG = '', CODE_CELL = 0;

@@ -20,11 +20,9 @@
         <span style="display:none">
         <asp:HiddenField ID="hfUnit" runat="server" />
         <prn:TextBox ID="txtAmount" runat="server" />
-        <div id="divActBar" runat="server"></div>
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <asp:Label ID="lblNote" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
         <prn:TextBox ID="txtQuantity2" runat="server" />
         <prn:TextBox ID="txtPrice2" runat="server" />
@@ -34,8 +32,9 @@
         <div id="divPick"></div>
         <table id="tbItems"><tr><td>项目</td><td>规格</td><td>单价</td><td>数量</td><td></td></tr></table>
         <input type="hidden" name="hfTotalAmount" id="hfTotalAmount" />
-        <input type="button" value="保存初始入库" onclick="return saveBill('add')" /> <input type="button" value="完成库存初始化" onclick="return postAct('fininshInit')" />
+        <div id="divActBar" runat="server"><input type="button" value="保存初始入库" onclick="return saveBill('add')" /> <input type="button" value="完成库存初始化" onclick="return postAct('fininshInit')" /></div>
         <a href="gift_in.aspx">礼品入库</a>
+        <asp:Label ID="lblNote" runat="server" />
         <div id="divResult"></div>
         <script type="text/javascript">
             var PICK_URL = 'get_gift_forstockin.aspx?keywords=', SPECS_ARG = '', CODE_CELL = 0;

@@ -26,11 +26,9 @@
         <asp:HiddenField ID="hfItemType" runat="server" />
         <asp:HiddenField ID="hfItemCategory" runat="server" />
         <prn:TextBox ID="txtAmount" runat="server" />
-        <div id="divActBar" runat="server"></div>
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <asp:Label ID="lblNote" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
         <prn:TextBox ID="txtQuantity2" runat="server" />
         <prn:TextBox ID="txtPrice2" runat="server" />
@@ -40,8 +38,9 @@
         <div id="divPick"></div>
         <table id="tbItems"><tr><td>项目</td><td>规格</td><td>单价</td><td>数量</td><td></td></tr></table>
         <input type="hidden" name="hfTotalAmount" id="hfTotalAmount" />
-        <input type="button" value="保存入库单" onclick="return saveBill('add')" />
+        <div id="divActBar" runat="server"><input type="button" value="保存入库单" onclick="return saveBill('add')" /></div>
         <a href="chargeitem_in_editlist.aspx">入库单列表</a> <a href="chargeitem_initin.aspx">库存初始化</a>
+        <asp:Label ID="lblNote" runat="server" />
         <div id="divResult"></div>
         <script type="text/javascript">
             var PICK_URL = '/modules/membershop/smartdropdownlist_datasrc/get_chargeitems.aspx?itemType=2,3&keywords=', SPECS_ARG = 'itemCode', CODE_CELL = 1;

@@ -24,11 +24,9 @@
         <asp:HiddenField ID="hfItemType" runat="server" />
         <asp:HiddenField ID="hfItemCategory" runat="server" />
         <prn:TextBox ID="txtAmount" runat="server" />
-        <div id="divActBar" runat="server"></div>
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <asp:Label ID="lblNote" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
         <prn:TextBox ID="txtQuantity2" runat="server" />
         <prn:TextBox ID="txtPrice2" runat="server" />
@@ -38,8 +36,9 @@
         <div id="divPick"></div>
         <table id="tbItems"><tr><td>项目</td><td>规格</td><td>单价</td><td>数量</td><td></td></tr></table>
         <input type="hidden" name="hfTotalAmount" id="hfTotalAmount" />
-        <input type="button" value="保存初始入库" onclick="return saveBill('add')" /> <input type="button" value="完成库存初始化" onclick="return postAct('fininshInit')" />
+        <div id="divActBar" runat="server"><input type="button" value="保存初始入库" onclick="return saveBill('add')" /> <input type="button" value="完成库存初始化" onclick="return postAct('fininshInit')" /></div>
         <a href="chargeitem_in.aspx">项目入库</a>
+        <asp:Label ID="lblNote" runat="server" />
         <div id="divResult"></div>
         <script type="text/javascript">
             var PICK_URL = '/modules/membershop/smartdropdownlist_datasrc/get_chargeitems.aspx?itemType=2,3&keywords=', SPECS_ARG = 'itemCode', CODE_CELL = 1;
