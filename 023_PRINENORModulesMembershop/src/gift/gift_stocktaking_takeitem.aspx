@@ -18,7 +18,7 @@
         <div id="divMainData">
         <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Item_Code") %>" /></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Stock_Count") %></td><td><%# Eval("Stock_Status") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
-        <asp:RadioButtonList ID="rbnTakeOption" runat="server" />
+        添加方式 <asp:RadioButtonList ID="rbnTakeOption" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="选中的礼品" Selected="True" /><asp:ListItem Value="2" Text="查询到的全部礼品" /></asp:RadioButtonList>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <asp:HiddenField ID="hfShopCode" runat="server" />
         <asp:HiddenField ID="hfStockBillID" runat="server" />
