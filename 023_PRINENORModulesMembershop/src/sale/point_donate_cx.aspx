@@ -63,7 +63,7 @@
             function transCX() {
                 if (!trans) { showResult('请先查找要撤销的业务单'); return false; }
                 var actType = document.querySelector('input[name=rbnActType]:checked').value;
-                var data = { transID: trans.RID, cxReason: document.getElementById('ddlCXReason').value, actType: actType, operatorCode: document.getElementById('hfOperatorCode').value, operatorName: document.getElementById('hfOperatorName').value, ckbNotify: document.getElementById('ckbNotify').checked ? 'on' : '' };
+                var data = { transID: trans.RID, cxReason: document.getElementById('ddlCXReason').value, actType: actType, operatorCode: document.getElementById('hfOperatorCode').value, operatorName: document.getElementById('hfOperatorName').value, ckbNotify: document.getElementById('ckbNotify') && document.getElementById('ckbNotify').checked ? 'on' : '' };
                 if (actType == '2') {
                     var op = document.getElementById('ddlOperators'), v = op.value.split('|');
                     if (!op.value) { showResult('请选择授权操作员'); return false; }
