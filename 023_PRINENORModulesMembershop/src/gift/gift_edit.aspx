@@ -21,7 +21,7 @@
         单位 <prn:TextBox ID="txtUnit" runat="server" />
         <asp:HiddenField ID="txtUnit_hiddenValue" runat="server" />
         兑换积分 <prn:TextBox ID="txtCostPoints" runat="server" />
-        图片 <prn:TextBox ID="txtItemImage" runat="server" />
+        图片 <prn:TextBox ID="txtItemImage" runat="server" /> <a href="gift_edit_uploadpic.aspx<%= Request.QueryString["RID"] == null ? "" : "?RID=" + Request.QueryString["RID"] %>" onclick="window.open(this.href, 'upload', 'width=600,height=300'); return false;">上传图片</a>
         库存管理 <asp:DropDownList ID="ddlAutoStockManage" runat="server"><asp:ListItem Value="1">是</asp:ListItem><asp:ListItem Value="0">否</asp:ListItem></asp:DropDownList>
         <asp:RequiredFieldValidator ID="RequiredFieldValidator5" runat="server" ControlToValidate="ddlAutoStockManage" />
         备注 <prn:TextBox ID="txtRemark" runat="server" />

@@ -14,6 +14,14 @@
         图片文件 <input type="file" id="upFileObj" runat="server" />
         <asp:Button ID="Button1" runat="server" Text="上传" OnClick="UpLoad" /> <a href="gift_editlist.aspx">返回列表</a>
         <asp:Label ID="lblUploadInfo" runat="server" />
+        <script type="text/javascript">
+            // the upload's start script hands the saved picture's name back: into the edit page that opened this one
+            function onUploaded(name) {
+                var box = window.opener && window.opener.document.getElementById('txtItemImage');
+                if (box) box.value = name;
+                document.getElementById('lblUploadInfo').innerHTML = '上传成功：' + name + (box ? '（已填入编辑页的图片，请在编辑页保存）' : '');
+            }
+        </script>
     </form>
 </body>
 </html>

@@ -18,7 +18,7 @@
         项目编码 <prn:TextBox ID="txtItemCode" runat="server" />
         项目名称 <prn:TextBox ID="txtItemName" runat="server" />
         输入码 <prn:TextBox ID="txtInputCode" runat="server" />
-        图片 <prn:TextBox ID="txtItemImage" runat="server" />
+        图片 <prn:TextBox ID="txtItemImage" runat="server" /> <a href="chargeitem_edit_uploadpic.aspx<%= Request.QueryString["RID"] == null ? "" : "?RID=" + Request.QueryString["RID"] %>" onclick="window.open(this.href, 'upload', 'width=600,height=300'); return false;">上传图片</a>
         单位 <prn:TextBox ID="txtUnit" runat="server" />
         <asp:HiddenField ID="txtUnit_hiddenValue" runat="server" />
         单价 <prn:TextBox ID="txtPrice" runat="server" />
@@ -52,7 +52,7 @@
         规格项 <input type="text" name="txt_SKU_Items" /> 规格编号 <input type="text" name="txt_SKU_No" /> 规格价格 <input type="text" name="txt_SKU_Price" />
         说明 <textarea name="txtContent" rows="4" cols="60"></textarea>
         <input type="button" value="保存" onclick="return postAct('<%= flag == 0 ? "add" : "update" %>')" />
-        <% if (flag == 1) { %><input type="button" value="删除图片" onclick="return postAct('deleteImage')" /> <a href="chargeitem_edit_uploadpic.aspx?RID=<%= Request.QueryString["RID"] %>">上传图片</a> <a href="chargeitem_spec_editlist.aspx?itemID=<%= Request.QueryString["RID"] %>">规格</a><% } %>
+        <% if (flag == 1) { %><input type="button" value="删除图片" onclick="return postAct('deleteImage')" /> <a href="chargeitem_spec_editlist.aspx?itemID=<%= Request.QueryString["RID"] %>">规格</a><% } %>
         <a href="chargeitem_editlist.aspx">返回列表</a>
         <div id="divResult"></div>
         <script type="text/javascript">
