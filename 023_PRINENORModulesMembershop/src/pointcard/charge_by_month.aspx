@@ -41,7 +41,7 @@
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
-        包月月份（yyyy-MM，多个用逗号分隔） <input type="text" name="terms" />
+        购买期间（年月，如 202701，多个用逗号分隔） <input type="text" name="terms" />
         <input type="button" value="充值" onclick="return postAct('add')" /> <a href="charge_by_month_editlist.aspx">充值记录</a>
         <div id="divResult"></div>
     </form>
