@@ -33,7 +33,7 @@
         赠送类型 <asp:DropDownList ID="ddlDonateType" runat="server" />
         业务单号（按业务单赠送时） <prn:TextBox ID="txtBizNo" runat="server" />
         散客 <asp:CheckBox ID="ckbIsFreeCustomer" runat="server" />
-        代金券号 <prn:TextBox ID="txtVoucherNo" runat="server" />
+        代金券号 <prn:TextBox ID="txtVoucherNo" runat="server" /> <a href="voucher_selectvoucher_step1.aspx" onclick="window.open(this.href, 'voucher', 'width=900,height=500'); return false;">选择代金券</a>
         备注 <prn:TextBox ID="txtRemark" runat="server" />
         短信通知 <asp:CheckBox ID="ckbNotify" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
