@@ -12,10 +12,12 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        查询项 <asp:DropDownList ID="ddlSearchField" runat="server" />
+        查询项 <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="设备ID" /></asp:DropDownList>
         关键词 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
-        <asp:Repeater ID="myRepeater" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        <div id="divMainData">
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table class="list"><tr><td>设备ID</td></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("DeviceID") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divResult"></div>
     </form>
