@@ -38,7 +38,8 @@
         </span></span>
         <asp:HiddenField ID="hfKey" runat="server" />
         <div id="divPick"></div>
-        <table id="tbItems"><tr><td>项目</td><td>规格</td><td>单价</td><td>数量</td><td></td></tr></table>
+        <table id="tbItems"><tr><td>项目</td><td>规格</td><td>卡内单价</td><td>次数</td><td></td></tr>
+        <% if (cardInfo.ChargeItems != null) foreach (var it in cardInfo.ChargeItems) { %><tr><td><%= HttpUtility.HtmlEncode(it.Item_Code + " " + it.Item_Name) %><input type="hidden" name="hfItemType" value="<%= it.Item_Type %>" /><input type="hidden" name="hfItemName" value="<%= HttpUtility.HtmlAttributeEncode(it.Item_Name) %>" /><input type="hidden" name="hfItemCode" value="<%= it.Item_Code %>" /><input type="hidden" name="hfUnit" value="<%= HttpUtility.HtmlAttributeEncode(it.Unit) %>" /><input type="hidden" name="hfPrice" value="<%= it.Price %>" /><input type="hidden" name="hfAmount" value="0" /></td><td></td><td><input type="text" name="txtDiscountedPrice" size="6" value="<%= it.Discounted_Price %>" /></td><td><input type="text" name="txtQuantity" size="6" value="<%= it.Quantity %>" /></td><td><input type="button" value="移除" onclick="this.parentNode.parentNode.parentNode.removeChild(this.parentNode.parentNode)" /></td></tr><% } %></table>
         <input type="hidden" name="hfTotalAmount" id="hfTotalAmount" />
         <input type="button" id="btnUpdate" runat="server" value="保存" onclick="return saveCard()" />
         
