@@ -21,7 +21,7 @@
         <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Stock_ID") %>" /></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Stock_Count") %></td><td><a href="gift_stockbook.aspx?itemcode=<%# Eval("Item_Code") %>">台账</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
-        <a href="gift_in_editlist.aspx">入库单</a> <a href="gift_out_editlist.aspx">出库单</a> <a href="gift_stocktakingbill_editlist.aspx">盘点单</a>
+        <a href="gift_in_editlist.aspx">入库单</a> <a href="gift_out_editlist.aspx">出库单</a> <a href="gift_stocktakingbill_editlist.aspx">盘点单</a> <a href="gift_stock_import.aspx">库存导入</a>
         <div id="divResult"></div>
     </form>
 </body>

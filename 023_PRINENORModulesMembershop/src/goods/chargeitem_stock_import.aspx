@@ -4,15 +4,15 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>库存导入</title>
 </head>
 <body>
-    <form id="form1" runat="server">
-        <asp:FileUpload ID="fuFile" runat="server" />
-        <asp:Button ID="btnCheckData" runat="server" OnClick="btnCheckData_Click" />
-        <asp:Button ID="btnSubmit" runat="server" OnClick="btnSubmit_Click" />
+    <form id="form1" runat="server" enctype="multipart/form-data">
+        Excel文件 <asp:FileUpload ID="fuFile" runat="server" />
+        <asp:Button ID="btnCheckData" runat="server" OnClick="btnCheckData_Click" Text="检查数据" />
+        <asp:Button ID="btnSubmit" runat="server" OnClick="btnSubmit_Click" Text="导入" /> <a href="chargeitem_stocklist.aspx">库存</a>
         <table><tr id="tr_note" runat="server"><td></td></tr></table>
-        <asp:Label ID="lblNote" runat="server" />
+        <asp:Label ID="lblNote" runat="server" /> <a href="chargeitem_stock_importerrors.aspx">导入失败的记录</a>
     </form>
 </body>
 </html>

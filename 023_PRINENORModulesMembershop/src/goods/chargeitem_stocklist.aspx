@@ -22,7 +22,7 @@
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <asp:HiddenField ID="hfSQLCondition" runat="server" />
-        <a href="chargeitem_in_editlist.aspx">入库单</a> <a href="chargeitem_out_editlist.aspx">出库单</a> <a href="chargeitem_stocktakingbill_editlist.aspx">盘点单</a>
+        <a href="chargeitem_in_editlist.aspx">入库单</a> <a href="chargeitem_out_editlist.aspx">出库单</a> <a href="chargeitem_stocktakingbill_editlist.aspx">盘点单</a> <a href="chargeitem_stock_import.aspx">库存导入</a>
         <input type="hidden" name="sqlCondition" value="<%= hfSQLCondition.Value %>" /><input type="button" value="刷新全部库存金额" onclick="return postAct('refreshAllStockAmount')" />
         <div id="divResult"></div>
     </form>
