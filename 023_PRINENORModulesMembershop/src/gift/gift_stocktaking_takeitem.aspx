@@ -4,23 +4,46 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>添加盘点礼品</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:DropDownList ID="ddlCategory" runat="server" OnSelectedIndexChanged="ddlCategory_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:DropDownList ID="ddlSearchField" runat="server" />
-        <asp:TextBox ID="txtKeyWords" runat="server" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Item_Code") %>" /></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Stock_Count") %></td><td><%# Eval("Stock_Status") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
-        <asp:RadioButtonList ID="rbnTakeOption" runat="server" />
+        分类 <asp:DropDownList ID="ddlCategory" runat="server" OnSelectedIndexChanged="ddlCategory_SelectedIndexChanged" AutoPostBack="true" />
+        查询项 <asp:DropDownList ID="ddlSearchField" runat="server" ><asp:ListItem Value="1" Text="礼品名称" /><asp:ListItem Value="2" Text="礼品编码" /></asp:DropDownList>
+        关键词 <asp:TextBox ID="txtKeyWords" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
+        <div id="divMainData">
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Item_Code") %>" /></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Stock_Count") %></td><td><%# Eval("Stock_Status") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        </div>
+        添加方式 <asp:RadioButtonList ID="rbnTakeOption" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="选中的礼品" Selected="True" /><asp:ListItem Value="2" Text="查询到的全部礼品" /></asp:RadioButtonList>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <asp:HiddenField ID="hfShopCode" runat="server" />
         <asp:HiddenField ID="hfStockBillID" runat="server" />
         <asp:HiddenField ID="hfSQLCondition" runat="server" />
         <asp:HiddenField ID="hfKeyIDStorage" runat="server" />
+        <input type="button" value="添加到盘点单" onclick="return addTaken()" /> <a href="gift_stocktaking_step2.aspx?rid=<%= hfStockBillID.Value %>">返回</a>
+        <div id="divResult"></div>
+        <script type="text/javascript">
+            // add reads the list's condition from the page's view state, so this post carries the whole form (its __ fields too)
+            function addTaken() {
+                document.getElementById('hfKeyIDStorage').value = checkedIds();
+                var form = document.forms[0], data = [];
+                for (var i = 0; i < form.elements.length; i++) {
+                    var el = form.elements[i];
+                    if (!el.name || el.type == 'button' || el.type == 'submit' || ((el.type == 'checkbox' || el.type == 'radio') && !el.checked)) continue;
+                    data.push(encodeURIComponent(el.name) + '=' + encodeURIComponent(el.value));
+                }
+                var xhr = new XMLHttpRequest();
+                xhr.open('POST', location.pathname + location.search + '&act=add', true);
+                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                xhr.onload = function () { showResult(xhr.responseText.indexOf('ok') == 0 ? '操作成功' : xhr.responseText); };
+                xhr.send(data.join('&'));
+                return false;
+            }
+        </script>
     </form>
 </body>
 </html>
