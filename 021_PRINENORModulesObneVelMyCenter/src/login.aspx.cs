@@ -105,7 +105,11 @@ namespace PRINENOR.Modules.ObneVel.MyCenter
 
                 Session["MemberInfo"] = myMemberInfo;
 
-                Response.Redirect("/modules/mycenter/default.aspx", true);
+                // 手机版登录页（/modules/mycentermobile/login.aspx，即本页）登录后进入手机版的账户信息页
+                if (Request.Path.ToLower().StartsWith("/modules/mycentermobile/"))
+                    Response.Redirect("/modules/mycentermobile/mainbiz/config.aspx", true);
+                else
+                    Response.Redirect("/modules/mycenter/default.aspx", true);
             }
             catch (Exception Exp)
             {

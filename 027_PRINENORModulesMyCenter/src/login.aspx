@@ -5,6 +5,7 @@
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
     <title>会员登录</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="form1" runat="server">
@@ -19,7 +20,7 @@
         <asp:Button ID="btnSubmit" runat="server" Text="登录" OnClick="btnSubmit_Click" />
         <asp:Label ID="lblLoginInfo" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <a href="login_by_vfycode.aspx">短信验证码登录</a> <a href="member_reg.aspx">注册</a>
+        <a href="login_by_vfycode.aspx">短信验证码登录</a> <a href="member_reg.aspx">注册</a> <a href="findpwd_step1.aspx">找回密码</a>
         <asp:Image ID="imgQRCode" runat="server" />
         <asp:Repeater ID="rpNotivications" runat="server"><ItemTemplate><div class="notice"><a href="/mycenter/activity/announcement_view.aspx?id=<%# Eval("RID") %>"><%# Eval("Title") %></a></div></ItemTemplate></asp:Repeater>
     </form>

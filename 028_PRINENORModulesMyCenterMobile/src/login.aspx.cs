@@ -154,6 +154,12 @@ namespace PRINENOR.Modules.MyCenterMobile
                 catch
                 { 
                 }
+                // 会员中心（005 的 BasePage，支付插件的页面）凭 Cookie 识别会员，与桌面版登录页写法相同
+                string pwdInDB = string.IsNullOrEmpty(memberInfo.Password) ? SecurityHelper.Encrypt(memberInfo.MobileNo.Remove(0, Math.Max(0, memberInfo.MobileNo.Length - 6)), CryptProvider.MD5) : memberInfo.Password;
+                HttpCookie cookie = new HttpCookie("YINGSMMS_MYCENTER");
+                cookie.Value = memberInfo.MemberID + "|" + SecurityHelper.Encrypt(pwdInDB + "|www.dalrora.com", CryptProvider.MD5);
+                cookie.Expires = new DateTime(9999, 12, 31);
+                Response.Cookies.Add(cookie);
                 Session["MEMBER_LOGININFO"] = memberInfo;
 
                 string retUrl = Request.QueryString["returnurl"];

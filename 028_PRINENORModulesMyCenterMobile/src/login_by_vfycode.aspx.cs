@@ -193,7 +193,8 @@ namespace PRINENOR.Modules.MyCenterMobile
                         phoneNo = txtUserID.Remove(0, txtUserID.Length - 6);
                     memberPwd = SecurityHelper.Encrypt(phoneNo, CryptProvider.MD5);
                 }
-                memberPwd = memberInfo.Password;
+                else
+                    memberPwd = memberInfo.Password;
 
                 //冻结账号无权限登录；
                 if (memberInfo.Status == ((int)MemberStatus.Freezed).ToString("d"))
@@ -239,7 +240,7 @@ namespace PRINENOR.Modules.MyCenterMobile
                 string cookiesValueText = memberPwd + "|" + "www.dalrora.com";
                 string cookieValue = SecurityHelper.Encrypt(cookiesValueText, CryptProvider.MD5);
 
-                HttpCookie myCookies = new HttpCookie("SELVIVAN_MYCENTER");
+                HttpCookie myCookies = new HttpCookie("YINGSMMS_MYCENTER");
                 myCookies.Value = memberInfo.MemberID + "|" + cookieValue;
                 myCookies.Expires = new DateTime(9999, 12, 31);
                 Response.Cookies.Add(myCookies);

@@ -10,6 +10,9 @@ namespace PRINENOR.Modules.MyCenterMobile
         protected void Page_Load(object sender, EventArgs e)
         {
             Session["MEMBER_LOGININFO"] = null;
+            HttpCookie cookie = new HttpCookie("YINGSMMS_MYCENTER");
+            cookie.Expires = DateTime.Now.AddDays(-1);
+            Response.Cookies.Add(cookie);
             Response.Redirect("login.aspx", true);
         }
 

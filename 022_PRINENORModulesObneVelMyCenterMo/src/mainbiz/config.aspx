@@ -4,7 +4,8 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>账户信息</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
@@ -17,6 +18,8 @@
             <li><a href="memberinfo/member_pointbook_list.aspx">积分记录</a> <a href="memberinfo/member_consume_list.aspx">消费记录</a> <a href="memberinfo/member_pointcard_list.aspx">计次卡</a></li>
             <li><a href="memberinfo/member_chargeitem_list.aspx">受赠项目</a> <a href="memberinfo/member_chargeitem_bedonated_list.aspx">受赠记录</a> <a href="memberinfo/member_voucher_list.aspx">优惠券</a></li>
             <li><a href="../activity/announcement_list.aspx">会员活动</a></li>
+            <li><a href="/modules/mycenter/giftshop/gift_list.aspx">礼品商城</a> <a href="../giftshop/shoppingcart.aspx">购物车</a> <a href="/modules/mycenter/giftshop/myorder_list.aspx">我的订单</a></li>
+            <li><a href="../logout.aspx">退出</a></li>
         </ul>
     </form>
 </body>

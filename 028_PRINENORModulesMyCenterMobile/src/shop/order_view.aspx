@@ -5,6 +5,7 @@
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
     <title>订单详情</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
@@ -13,7 +14,7 @@
             物流：<%= orderInfo.Express_Company_Name %> <%= orderInfo.Express_TrackingNo %></div>
         <div>收货人：<%= orderInfo.ShipTo_Customer_Name %> <%= orderInfo.ShipTo_Customer_Mobile %> <%= orderInfo.ShipTo_Address %></div>
         <asp:Repeater ID="rpOrderItems" runat="server"><ItemTemplate><div class="item"><%# Eval("Product_Name") %> <%# Eval("SKU_Content") %> ￥<%# Eval("Price", "{0:F2}") %> × <%# Eval("Quantity", "{0:0.##}") %>
-            <a href="product_review.aspx?orderID=<%# Eval("Order_ID") %>&productID=<%# Eval("Product_ID") %>">评论</a></div></ItemTemplate></asp:Repeater>
+            <a href="/mycenter/shop/product_review.aspx?orderID=<%# Eval("Order_ID") %>&productID=<%# Eval("Product_ID") %>">评论</a></div></ItemTemplate></asp:Repeater>
         <asp:HiddenField ID="hfKey" runat="server" />
         <asp:DropDownList ID="ddlReason" runat="server"><asp:ListItem>不想买了</asp:ListItem><asp:ListItem>信息填写错误</asp:ListItem></asp:DropDownList>
         <% if (orderInfo.Order_Status == "103" || orderInfo.Order_Status == "107") { %><input type="button" value="取消订单" onclick="cancelOrder()" /><% } %>
