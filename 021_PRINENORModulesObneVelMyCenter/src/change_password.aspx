@@ -5,7 +5,7 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>修改密码</title>
     <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
@@ -13,12 +13,14 @@
         <p><%= memberInfo == null ? "" : memberInfo.MemberName %> (<%= memberLevelName %>)</p>
         <table><tr id="trEditResult" runat="server"><td></td></tr></table>
         <asp:Literal ID="litEditResult" runat="server" />
-        <prn:TextBox ID="txtOldPassword" runat="server" />
-        <prn:TextBox ID="txtNewPassword" runat="server" />
-        <prn:TextBox ID="txtNewPasswordConfirm" runat="server" />
+        旧密码：<prn:TextBox ID="txtOldPassword" runat="server" TextMode="Password" /><br />
+        新密码：<prn:TextBox ID="txtNewPassword" runat="server" TextMode="Password" /><br />
+        确认新密码：<prn:TextBox ID="txtNewPasswordConfirm" runat="server" TextMode="Password" /><br />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="修改密码" onclick="return postAct('changepwd')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -4,7 +4,7 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>订单详情</title>
     <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
@@ -15,7 +15,11 @@
         <asp:Repeater ID="rpPayLogs" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Pay_Date") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("Pay_Amount") %></td><td><%# Eval("Remark") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:Repeater ID="rpOprLogs" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Opr_Date") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Opr_Desc") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfKey" runat="server" />
-        <asp:DropDownList ID="ddlReason" runat="server" />
+        取消原因：<asp:DropDownList ID="ddlReason" runat="server" onchange="document.getElementById('reason').value = this.value"><asp:ListItem>不想要了</asp:ListItem><asp:ListItem>收货信息填写错误</asp:ListItem><asp:ListItem>其他原因</asp:ListItem></asp:DropDownList>
+        <input type="hidden" id="reason" name="reason" value="不想要了" />
+        <input type="button" value="取消订单" onclick="return postAct('orderCancel')" /> <input type="button" value="确认收货" onclick="return postAct('orderTake')" />
+        <a href="myorder_list.aspx">我的订单</a>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -10,28 +10,18 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtName" runat="server" />
-        <prn:TextBox ID="txtMobileNo" runat="server" />
-        <prn:TextBox ID="txtAddress" runat="server" />
+        收货人：<prn:TextBox ID="txtName" runat="server" /><br />
+        手机号：<prn:TextBox ID="txtMobileNo" runat="server" /><br />
+        所属地区：<select name="province1"><option value="">省份</option><option value="110000|北京市">北京市</option><option value="310000|上海市">上海市</option><option value="320000|江苏省">江苏省</option><option value="440000|广东省">广东省</option></select>
+        <select name="city1"><option value="">城市</option><option value="110100|北京市">北京市</option><option value="310100|上海市">上海市</option><option value="320100|南京市">南京市</option><option value="440100|广州市">广州市</option></select>
+        <select name="zone1"><option value="">区/县</option><option value="110101|东城区">东城区</option><option value="310101|黄浦区">黄浦区</option><option value="320102|玄武区">玄武区</option><option value="440103|荔湾区">荔湾区</option></select><br />
+        详细地址：<prn:TextBox ID="txtAddress" runat="server" /><br />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="postAct(keyAct())" />
-        <span id="actmsg"></span>
+        <input type="button" value="保存" onclick="return postAct(keyAct())" />
+        <div id="divResult"></div>
         <script type="text/javascript">
-            function postAct(a) {
-                var f = document.forms[0], d = [];
-                for (var i = 0; i < f.elements.length; i++) {
-                    var e = f.elements[i];
-                    if (!e.name || e.name.indexOf('__') == 0 || ((e.type == 'checkbox' || e.type == 'radio') && !e.checked)) continue;
-                    d.push(encodeURIComponent(e.name) + '=' + encodeURIComponent(e.value));
-                }
-                var x = new XMLHttpRequest();
-                x.open('POST', pageName + '?act=' + a + location.search.replace('?', '&'), true);
-                x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-                x.onload = function () { document.getElementById('actmsg').innerHTML = x.responseText.indexOf('ok') == 0 ? '已提交' : x.responseText.replace(/^01\|/, ''); };
-                x.send(d.join('&'));
-            }
             function keyAct() { var k = document.getElementById('hfKey'); return k && k.value ? 'update' : 'add'; }
         </script>
     </form>

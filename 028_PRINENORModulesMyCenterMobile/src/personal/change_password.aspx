@@ -18,23 +18,10 @@
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="获取短信验证码" onclick="postAct('sendmobilevfycode')" />
-        <input type="button" value="修改密码" onclick="postAct('changepwd')" />
-        <span id="actmsg"></span>
+        <input type="button" value="获取短信验证码" onclick="return postAct('sendmobilevfycode')" />
+        <input type="button" value="修改密码" onclick="return postAct('changepwd')" />
+        <div id="divResult"></div>
         <script type="text/javascript">
-            function postAct(a) {
-                var f = document.forms[0], d = [];
-                for (var i = 0; i < f.elements.length; i++) {
-                    var e = f.elements[i];
-                    if (!e.name || e.name.indexOf('__') == 0 || ((e.type == 'checkbox' || e.type == 'radio') && !e.checked)) continue;
-                    d.push(encodeURIComponent(e.name) + '=' + encodeURIComponent(e.value));
-                }
-                var x = new XMLHttpRequest();
-                x.open('POST', pageName + '?act=' + a + location.search.replace('?', '&'), true);
-                x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-                x.onload = function () { document.getElementById('actmsg').innerHTML = x.responseText.indexOf('ok') == 0 ? '已提交' : x.responseText.replace(/^01\|/, ''); };
-                x.send(d.join('&'));
-            }
             function keyAct() { var k = document.getElementById('hfKey'); return k && k.value ? 'update' : 'add'; }
         </script>
     </form>
