@@ -4,7 +4,7 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>会员升级</title>
     <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
@@ -12,6 +12,8 @@
         <asp:Label ID="lblFormTitle" runat="server" />
         <asp:Repeater ID="rpMemberLevelUpgradeRules" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
         <asp:Label ID="lblHidden" runat="server" />
+        <input type="button" value="检测可否升级" onclick="return postAct('upgradetest')" /> <input type="button" value="升级" onclick="return postAct('upgrade')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -28,7 +28,15 @@
                     var j = JSON.parse(r); if (j.result_code != "ok") { alert(j.result_msg); return; }
                     var hf = document.getElementById("hfImage"); hf.value += (hf.value ? "," : "") + j.file_name;
                     var f = document.getElementById("hfImageFlag"); if (f) f.value += (f.value ? "," : "") + "2";
-                    document.getElementById("images").innerHTML += "<span>" + j.file_name + "</span> ";
+                    document.getElementById("images").innerHTML += "<span>" + j.file_name + " <a href=\"javascript:void(0)\" onclick=\"delImage('" + j.file_name + "', this)\">删除</a></span> ";
+                });
+            }
+            function delImage(name, link) {
+                var fd = new FormData(); fd.append("filename", name);
+                post(location.pathname + "?act=delImage", fd, function (r) {
+                    if (r.indexOf("ok") != 0) { alert(r); return; }
+                    var hf = document.getElementById("hfImage"); hf.value = hf.value.split(",").filter(function (n) { return n && n != name; }).join(",");
+                    link.parentNode.parentNode.removeChild(link.parentNode);
                 });
             }
             function save() { post(location.pathname + "?act=save", new FormData(document.forms[0]), function (r) { alert(r); }); }

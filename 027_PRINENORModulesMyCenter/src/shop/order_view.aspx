@@ -18,6 +18,8 @@
         <input type="hidden" id="hfKey" name="hfKey" value="<%= orderInfo.Order_ID %>" />
         <% if (orderInfo.Is_Refund_Post == "1") { %><a href="orderrefund_view.aspx?refundNo=<%= orderInfo.Refund_No %>">查看退单申请</a>
         <% } else if (orderInfo.Order_Status != "203") { %><a href="order_refund_post.aspx?orderID=<%= orderInfo.Order_ID %>">退款/退货</a><% } %>
+        <% if (orderInfo.Order_Status == "103" || orderInfo.Order_Status == "107") { %>取消原因：<select name="reason"><option>不想买了</option><option>信息填写错误</option></select> <input type="button" value="取消订单" onclick="act('orderCancel')" /><% } %>
+        <a href="myorder_list.aspx">我的订单</a>
         <% if (orderInfo.Order_Status == "113") { %><input type="button" value="确认收货" onclick="act('orderFinish')" /><% } %>
     </form>
     <script type="text/javascript">

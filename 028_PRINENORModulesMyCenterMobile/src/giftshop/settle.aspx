@@ -5,14 +5,14 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>礼品结算</title>
     <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Eval("Item_Name") %> <%# Eval("Price", "{0:0}") %>积分 × <%# Eval("Quantity", "{0:0}") %> = <%# Eval("Amount", "{0:0}") %>积分</div></ItemTemplate></asp:Repeater>
         <div class="total">合计：<%= orderPrepayInfo == null ? "" : orderPrepayInfo.OrderCharges.ToString("0") %> 积分</div>
-        <asp:DropDownList ID="ddlAddrList" runat="server" /><br />
+        <asp:DropDownList ID="ddlAddrList" runat="server" onchange="loadAddr(this.value)" /><br />
         收货人：<prn:TextBox ID="txtName" runat="server" /><br />
         手机：<prn:TextBox ID="txtMobileNo" runat="server" /><br />
         电话：<prn:TextBox ID="txtPhone" runat="server" /><br />
@@ -37,6 +37,19 @@
                 x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
                 x.onload = function () { if (x.responseText.indexOf('ok') == 0) location.href = 'settle_suc.aspx?orderID=' + x.responseText.split('|')[1]; else document.getElementById('actmsg').innerHTML = x.responseText.replace(/^01\|/, ''); };
                 x.send(d.join('&'));
+            }
+            function loadAddr(id) {
+                if (!id) return;
+                var x = new XMLHttpRequest();
+                x.open('POST', location.pathname + '?act=getAddrInfo', true);
+                x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                x.onload = function () {
+                    var a = JSON.parse(x.responseText), f = document.forms[0];
+                    f.txtName.value = a.Customer_Name || ''; f.txtMobileNo.value = a.Customer_Mobile || ''; f.txtPhone.value = a.Customer_Phone || ''; f.txtAddress.value = a.Address || '';
+                    var set = function (n, v) { var sel = f[n]; for (var i = 0; i < sel.options.length; i++) if (sel.options[i].value == v) sel.selectedIndex = i; };
+                    set('province1', a.Province_Code + '|' + a.Province_Name); set('city1', a.City_Code + '|' + a.City_Name); set('zone1', a.District_Code + '|' + a.District_Name);
+                };
+                x.send('addrID=' + id);
             }
             function keyAct() { var k = document.getElementById('hfKey'); return k && k.value ? 'update' : 'add'; }
         </script>
