@@ -4,17 +4,17 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>会员登录</title>
     <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="form1" runat="server">
         <asp:Label ID="lblCompanyName" runat="server" />
-        <asp:TextBox ID="txtMobileNo" runat="server" />
-        <asp:RequiredFieldValidator ID="rfvUserID" runat="server" ControlToValidate="txtMobileNo" />
-        <asp:TextBox ID="txtPassword" runat="server" />
-        <asp:RequiredFieldValidator ID="rfvPassword" runat="server" ControlToValidate="txtPassword" />
-        <asp:Button ID="btnSubmit" runat="server" OnClick="btnSubmit_Click" />
+        手机号：<asp:TextBox ID="txtMobileNo" runat="server" />
+        <asp:RequiredFieldValidator ID="rfvUserID" runat="server" ControlToValidate="txtMobileNo" ErrorMessage="请输入手机号" />
+        密码：<asp:TextBox ID="txtPassword" runat="server" TextMode="Password" />
+        <asp:RequiredFieldValidator ID="rfvPassword" runat="server" ControlToValidate="txtPassword" ErrorMessage="请输入密码" />
+        <asp:Button ID="btnSubmit" runat="server" Text="登录" OnClick="btnSubmit_Click" />
         <asp:Label ID="lblLoginInfo" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         <asp:Image ID="imgQRCode" runat="server" />

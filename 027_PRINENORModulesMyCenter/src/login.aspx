@@ -10,11 +10,11 @@
 <body>
     <form id="form1" runat="server">
         <asp:Label ID="lblCompanyName" runat="server" />
-        <asp:TextBox ID="txtMobileNo" runat="server" />
+        手机号：<asp:TextBox ID="txtMobileNo" runat="server" />
         <asp:RequiredFieldValidator ID="rfvUserID" runat="server" ControlToValidate="txtMobileNo" ErrorMessage="请输入手机号" />
-        <asp:TextBox ID="txtPassword" runat="server" TextMode="Password" />
+        密码：<asp:TextBox ID="txtPassword" runat="server" TextMode="Password" />
         <asp:RequiredFieldValidator ID="rfvPassword" runat="server" ControlToValidate="txtPassword" ErrorMessage="请输入密码" />
-        <asp:TextBox ID="txtVfyCode" runat="server" />
+        验证码：<asp:TextBox ID="txtVfyCode" runat="server" />
         <img src="login_vfyimage.aspx" alt="验证码" onclick="this.src='login_vfyimage.aspx?'+Math.random()" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txtVfyCode" ErrorMessage="请输入验证码" />
         <asp:Button ID="btnSubmit" runat="server" Text="登录" OnClick="btnSubmit_Click" />

@@ -10,20 +10,20 @@
 <body>
     <form id="Form1" runat="server">
         <input type="hidden" id="hfMemberCreateType" name="hfMemberCreateType" value="3" />
-        <asp:TextBox ID="txtMemberName" runat="server" />
+        姓名：<asp:TextBox ID="txtMemberName" runat="server" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="txtMemberName" ErrorMessage="姓名不能为空" />
-        <asp:TextBox ID="txtPassword" runat="server" TextMode="Password" />
+        密码：<asp:TextBox ID="txtPassword" runat="server" TextMode="Password" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txtPassword" ErrorMessage="登录密码不能为空" />
         <asp:RegularExpressionValidator ID="RegularExpressionValidator4" runat="server" ControlToValidate="txtPassword" ValidationExpression="^\S{6,20}$" ErrorMessage="登录密码不符合要求" />
-        <asp:TextBox ID="txtPasswordConfirm" runat="server" TextMode="Password" />
+        确认密码：<asp:TextBox ID="txtPasswordConfirm" runat="server" TextMode="Password" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="txtPasswordConfirm" ErrorMessage="请再次输入密码" />
         <asp:CompareValidator ID="CompareValidator1" runat="server" ControlToValidate="txtPasswordConfirm" ControlToCompare="txtPassword" ErrorMessage="两次输入的密码不一致" />
-        <asp:TextBox ID="txtMobileNo" runat="server" />
+        手机号：<asp:TextBox ID="txtMobileNo" runat="server" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator4" runat="server" ControlToValidate="txtMobileNo" ErrorMessage="手机号不能为空" />
         <asp:RegularExpressionValidator ID="RegularExpressionValidator2" runat="server" ControlToValidate="txtMobileNo" ValidationExpression="^1\d{10}$" ErrorMessage="手机号格式错误" />
         <input type="button" id="btnSendVfyCode" value="获取短信验证码" onclick="post('sendMobileVfyCode')" />
-        <asp:TextBox ID="txtMobileVerificationCode" runat="server" />
-        <asp:CheckBox ID="ckbAgreement" runat="server" Checked="true" />
+        短信验证码：<asp:TextBox ID="txtMobileVerificationCode" runat="server" />
+        <asp:CheckBox ID="ckbAgreement" runat="server" Checked="true" Text="同意会员协议" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         <input type="button" id="btnReg" value="注册" onclick="post('reg')" />
         <div id="msg"></div>

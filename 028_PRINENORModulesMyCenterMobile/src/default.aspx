@@ -18,7 +18,7 @@
         <div class="nav">
             <a href="/mycenter/mobile/account/accountbook_list.aspx">账户流水</a> <a href="/mycenter/mobile/account/pointbook_list.aspx">积分流水</a>
             <a href="/mycenter/mobile/account/walletcharge_list.aspx">充值<%= GetWalletChargeData() %></a> <a href="/mycenter/mobile/entityshop/member_consume_list.aspx">消费<%= GetConsumeData() %></a>
-            <a href="/mycenter/mobile/account/withdraw_list.aspx">提现<%= GetWithdrawData() %></a> <a href="/mycenter/mobile/account/pointcard_list.aspx">计次卡<%= GetPointCardData() %></a>
+            <a href="/mycenter/mobile/account/withdraw_list.aspx">提现<%= GetWithdrawData() %></a> <a href="/mycenter/mobile/account/withdraw_request.aspx">申请提现</a> <a href="/mycenter/mobile/account/withdrawrequest_list.aspx">提现申请记录</a> <a href="/mycenter/mobile/account/pointcard_list.aspx">计次卡<%= GetPointCardData() %></a>
             <a href="/mycenter/mobile/account/voucher_list.aspx">优惠券<%= GetVoucherData() %></a>
             <a href="/mycenter/mobile/personal/personalinfo.aspx">个人资料</a> <a href="/mycenter/mobile/personal/addr_editlist.aspx">收货地址</a>
             <a href="/mycenter/mobile/personal/change_password.aspx">修改密码</a> <a href="/mycenter/mobile/mainbiz/giftshop/gift_list.aspx">礼品商城</a>
