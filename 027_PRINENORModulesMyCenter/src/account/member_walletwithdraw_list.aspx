@@ -12,18 +12,14 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:DropDownList ID="ddlDateRule" runat="server" />
-        <prn:TextBox ID="txtBeginDate" runat="server" />
-        <prn:TextBox ID="txtEndDate" runat="server" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+        <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="日期" /></asp:DropDownList>
+        从<prn:TextBox ID="txtBeginDate" runat="server" />
+        到<prn:TextBox ID="txtEndDate" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
+        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate><FooterTemplate><%= pageInfo %></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
-        <div id="list"></div>
-        <script type="text/javascript">
-            function receiveServerResult(r) { if (r.indexOf('1|') == 0 || r.indexOf('0|') == 0) { alert(r.substring(2)); doCallBack('PageTo|$|1'); } else document.getElementById('list').innerHTML = r; }
-            function act(name, id) { doCallBack(name + '|' + id + '$|1'); }
-            window.onload = function () { doCallBack('PageTo|$|1'); };
-        </script>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>
