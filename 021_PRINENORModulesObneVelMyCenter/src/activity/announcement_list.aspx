@@ -14,14 +14,10 @@
         <div id="searchBar" runat="server"></div>
         <asp:DropDownList ID="ddlStatus" runat="server" OnSelectedIndexChanged="ddlStatus_SelectedIndexChanged" AutoPostBack="true" />
         <asp:TextBox ID="txtKeyWords" runat="server" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><a href="announcement_view.aspx?RID=<%# Eval("RID") %>"><%# Eval("Title") %></a></td><td><%# Eval("Release_Date") %></td><td><%# Eval("Hits") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
+        <div id="divMainData"><asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><a href="announcement_view.aspx?RID=<%# Eval("RID") %>"><%# Eval("Title") %></a></td><td><%# Eval("Release_Date") %></td><td><%# Eval("Hits") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <div id="divResult"></div>
     </form>
-    <div id="divList"></div>
-    <script type="text/javascript">
-        function receiveServerResult(result) { document.getElementById('divList').innerHTML = result; }
-        window.onload = function () { doCallBack('PageTo||' + document.getElementById('hfCurrPage').value); };
-    </script>
 </body>
 </html>

@@ -10,12 +10,8 @@
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Price") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("ItemDiscounts") %></td><td><%# Eval("ItemCharges") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <div id="divMainData"><asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Price") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("ItemDiscounts") %></td><td><%# Eval("ItemCharges") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
+        <div id="divResult"></div>
     </form>
-    <div id="divList"></div>
-    <script type="text/javascript">
-        function receiveServerResult(result) { document.getElementById('divList').innerHTML = result; }
-        window.onload = function () { doCallBack('PageTo||' + document.getElementById('hfCurrPage').value); };
-    </script>
 </body>
 </html>

@@ -10,16 +10,12 @@
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" />
+        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <asp:CheckBox ID="ckbViewAvaiable" runat="server" OnCheckedChanged="ckbViewAvaiable_CheckedChanged" AutoPostBack="true" />
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Type") %></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("Consumed_Quantity") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <div id="divMainData"><asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Type") %></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("Consumed_Quantity") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <div id="divResult"></div>
     </form>
-    <div id="divList"></div>
-    <script type="text/javascript">
-        function receiveServerResult(result) { document.getElementById('divList').innerHTML = result; }
-        window.onload = function () { doCallBack('PageTo||' + document.getElementById('hfCurrPage').value); };
-    </script>
 </body>
 </html>

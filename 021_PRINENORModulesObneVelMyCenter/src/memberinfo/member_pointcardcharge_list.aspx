@@ -12,16 +12,12 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <prn:TextBox ID="txtBeginDate" runat="server" />
-        <prn:TextBox ID="txtEndDate" runat="server" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Charge_Date") %></td><td><%# Eval("PointCard_Name") %></td><td><%# Eval("PointCard_Type") %></td><td><%# Eval("PointCard_SrvCount") %></td><td><%# Eval("Pay_Amount") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("PointCard_End_Date") %></td><td><%# Eval("Operator_Code") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        从<prn:TextBox ID="txtBeginDate" runat="server" />
+        到<prn:TextBox ID="txtEndDate" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
+        <div id="divMainData"><asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Charge_Date") %></td><td><%# Eval("PointCard_Name") %></td><td><%# Eval("PointCard_Type") %></td><td><%# Eval("PointCard_SrvCount") %></td><td><%# Eval("Pay_Amount") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("PointCard_End_Date") %></td><td><%# Eval("Operator_Code") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <div id="divResult"></div>
     </form>
-    <div id="divList"></div>
-    <script type="text/javascript">
-        function receiveServerResult(result) { document.getElementById('divList').innerHTML = result; }
-        window.onload = function () { doCallBack('PageTo||' + document.getElementById('hfCurrPage').value); };
-    </script>
 </body>
 </html>
