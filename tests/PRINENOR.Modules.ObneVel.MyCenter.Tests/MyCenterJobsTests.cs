@@ -223,6 +223,13 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.Tests
             Assert.Equal(Desk + "login.aspx", c.Location);
             c.Get(Mobile + "mainbiz/config.aspx");
             Assert.Equal(Mobile + "login.aspx", c.Location);
+            // the mobile centre's 退出 ends it too, back at the mobile sign-in
+            string mobile = NewMember(0, out member);
+            Login(c, mobile, mobile.Substring(5), Mobile + "login.aspx");
+            c.Get(Mobile + "logout.aspx");
+            Assert.Equal(Mobile + "login.aspx", c.Location);
+            c.Get(Mobile + "mainbiz/config.aspx");
+            Assert.Equal(Mobile + "login.aspx", c.Location);
         }
 
         [Fact]
@@ -232,8 +239,10 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.Tests
             string member, mobile = NewMember(40, out member);
             Assert.Contains("txtMobileNo", c.Get(Mobile + "login.aspx"));
             Login(c, mobile, mobile.Substring(5), Mobile + "login.aspx");
-            Assert.True(LoggedIn(c));
-            Assert.Contains("余额：100.00 积分：40", c.Get(Mobile + "mainbiz/config.aspx"));
+            Assert.Equal(Mobile + "mainbiz/config.aspx", c.Location);   // the mobile sign-in lands on the mobile centre
+            string config = c.Get(Mobile + "mainbiz/config.aspx");
+            Assert.Contains("余额：100.00 积分：40", config);
+            Assert.Contains("giftshop/gift_list.aspx", config);
             Sql("INSERT INTO va_Member_Point_Book(MemberID,This_Quantity,Pre_Quantity,After_Quantity,Operate_Date,Operator_Code,Shop_Name,Remark) VALUES(@m,40,0,40,@d,'admin','总店','手机可见')", "@m", member, "@d", DateTime.Now);
             Assert.Contains("手机可见", MobileRows(c, Mobile + "mainbiz/memberinfo/member_pointbook_list.aspx"));
             Assert.Contains(mobile, c.Get(Mobile + "mainbiz/memberinfo/member_basicinfo.aspx"));

@@ -5,12 +5,12 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>我的预约</title>
     <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %> <a href="javascript:cxAppointment(<%# Eval("RID") %>)">取消预约</a></div></ItemTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />
@@ -18,11 +18,18 @@
         <asp:HiddenField ID="hfSQLCondition" runat="server" />
         <asp:HiddenField ID="hfCustomArgs" runat="server" />
         <asp:Literal ID="ltStatDateRange" runat="server" />
-        <prn:TextBox ID="txtBeginDate" runat="server" />
-        <prn:TextBox ID="txtEndDate" runat="server" />
+        从<prn:TextBox ID="txtBeginDate" runat="server" />
+        到<prn:TextBox ID="txtEndDate" runat="server" />
         <div id="list"></div>
         <script type="text/javascript">
             function hv(id) { var e = document.getElementById(id); return e ? e.value : ''; }
+            function cxAppointment(id) {
+                var x = new XMLHttpRequest();
+                x.open('POST', pageName + '?act=CX', true);
+                x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                x.onload = function () { showResult(x.responseText.substring(2)); window.onload(); };
+                x.send('keyValue=' + id);
+            }
             window.onload = function () {
                 var x = new XMLHttpRequest();
                 x.open('POST', pageName + '?act=PageTo', true);
