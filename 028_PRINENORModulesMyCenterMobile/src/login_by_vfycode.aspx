@@ -12,7 +12,7 @@
         <asp:Label ID="lblCompanyName" runat="server" />
         手机号：<asp:TextBox ID="txtMobileNo" runat="server" />
         <asp:RequiredFieldValidator ID="rfvUserID" runat="server" ControlToValidate="txtMobileNo" ErrorMessage="请输入手机号" />
-        <input type="button" value="获取短信验证码" onclick="var x=new XMLHttpRequest();x.open('POST',pageName+'?act=sendMobileVfyCode',true);x.setRequestHeader('Content-Type','application/x-www-form-urlencoded');x.onload=function(){{document.getElementById('vfymsg').innerHTML=x.responseText=='ok'?'验证码已发送':x.responseText;}};x.send('txtMobileNo='+encodeURIComponent(document.getElementById('txtMobileNo').value));" />
+        <input type="button" value="获取短信验证码" onclick="var x=new XMLHttpRequest();x.open('POST',location.pathname+'?act=sendMobileVfyCode',true);x.setRequestHeader('Content-Type','application/x-www-form-urlencoded');x.onload=function(){{document.getElementById('vfymsg').innerHTML=x.responseText=='ok'?'验证码已发送':x.responseText;}};x.send('txtMobileNo='+encodeURIComponent(document.getElementById('txtMobileNo').value));" />
         <span id="vfymsg"></span>
         短信验证码：<asp:TextBox ID="txtMobileVerificationCode" runat="server" />
         <asp:RequiredFieldValidator ID="rfvVfyCode" runat="server" ControlToValidate="txtMobileVerificationCode" ErrorMessage="请输入短信验证码" />
