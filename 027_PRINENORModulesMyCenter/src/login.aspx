@@ -22,7 +22,7 @@
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         <a href="login_by_vfycode.aspx">短信验证码登录</a> <a href="member_reg.aspx">注册</a> <a href="findpwd_step1.aspx">找回密码</a>
         <asp:Image ID="imgQRCode" runat="server" />
-        <asp:Repeater ID="rpNotivications" runat="server"><ItemTemplate><div class="notice"><a href="/mycenter/activity/announcement_view.aspx?id=<%# Eval("RID") %>"><%# Eval("Title") %></a></div></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpNotivications" runat="server"><ItemTemplate><div class="notice"><a href="/mycenter/activity/announcement_view.aspx?RID=<%# Eval("RID") %>"><%# Eval("Title") %></a></div></ItemTemplate></asp:Repeater>
     </form>
 </body>
 </html>

@@ -21,7 +21,7 @@
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         <a href="login.aspx">密码登录</a>
         <asp:Image ID="imgQRCode" runat="server" />
-        <asp:Repeater ID="rpNotivications" runat="server"><ItemTemplate><div class="notice"><a href="/mycenter/activity/announcement_view.aspx?id=<%# Eval("RID") %>"><%# Eval("Title") %></a></div></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpNotivications" runat="server"><ItemTemplate><div class="notice"><a href="/mycenter/activity/announcement_view.aspx?RID=<%# Eval("RID") %>"><%# Eval("Title") %></a></div></ItemTemplate></asp:Repeater>
     </form>
 </body>
 </html>
