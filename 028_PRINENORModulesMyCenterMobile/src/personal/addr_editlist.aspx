@@ -4,12 +4,13 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>收货地址</title>
     <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Eval("Customer_Name") %> <%# Eval("Customer_Mobile") %> <%# Eval("Province_Name") %><%# Eval("City_Name") %><%# Eval("District_Name") %><%# Eval("Address") %> <a href="addr_edit.aspx?rid=<%# Eval("RID") %>">修改</a> <a href="javascript:delAddr(<%# Eval("RID") %>)">删除</a></div></ItemTemplate></asp:Repeater>
+        <a href="addr_edit.aspx">新增收货地址</a>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />
@@ -19,6 +20,13 @@
         <div id="list"></div>
         <script type="text/javascript">
             function hv(id) { var e = document.getElementById(id); return e ? e.value : ''; }
+            function delAddr(id) {
+                var x = new XMLHttpRequest();
+                x.open('POST', pageName + '?act=Del', true);
+                x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                x.onload = function () { showResult(x.responseText.substring(2)); window.onload(); };
+                x.send('keyValue=' + id);
+            }
             window.onload = function () {
                 var x = new XMLHttpRequest();
                 x.open('POST', pageName + '?act=PageTo', true);
