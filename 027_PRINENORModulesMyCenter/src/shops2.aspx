@@ -9,7 +9,18 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        城市：<input type="text" id="city" name="city" /> <input type="button" value="查找门店" onclick="loadShops()" />
+        <div id="divShops"></div>
         <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+        <script type="text/javascript">
+            function loadShops() {
+                var x = new XMLHttpRequest();
+                x.open('POST', location.pathname + '?act=loadShops', true);
+                x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                x.onload = function () { document.getElementById('divShops').innerHTML = x.responseText; };
+                x.send('city=' + encodeURIComponent(document.getElementById('city').value));
+            }
+        </script>
     </form>
 </body>
 </html>

@@ -17,7 +17,7 @@
         <asp:DropDownList ID="ddlGiftStatus" runat="server" OnSelectedIndexChanged="ddlGiftStatus_SelectedIndexChanged" AutoPostBack="true" />
         <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="名称" /><asp:ListItem Value="2" Text="编码" /></asp:DropDownList>
         <asp:TextBox ID="txtKeyWords" runat="server" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" /> <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <div id="divMainData">
         <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><td>礼品</td><td>编码</td><td>单位</td><td>兑换分值</td><td>库存</td></tr></HeaderTemplate><ItemTemplate><tr><td><a href="gift_view.aspx?shopgiftid=<%# Eval("ShopGiftID") %>"><%# Eval("Item_Name") %></a></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Cost_Points_OnShop") %></td><td><%# Eval("Stock_Count") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
