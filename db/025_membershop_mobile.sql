@@ -30,12 +30,13 @@ INSERT INTO "va_ChargeItem_Out_Class" ("Class_Code", "Class_Name", "Is_SysDefine
 SELECT v.* FROM (VALUES ('03', '报损出库', '1', '1', 'BSCK', '1', '4'), ('99', '其它出库', '1', '1', 'QTCK', '9', '9')) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_ChargeItem_Out_Class" c WHERE c."Class_Code" = v.column1);
 
--- pay types (PayType: 2 钱包, 3 现金) and where they are offered: 0102 充值, 0202 消费, 0302 计次/期限卡
+-- pay types (PayType: 2 钱包, 3 现金) and where they are offered: 0102 充值, 0202 消费, 0302 计次/期限卡 (cash only: the card sale,
+-- 024's PointCardCharge.AddBatchlly, takes nothing from the wallet)
 INSERT INTO "va_Payments" ("PayType_Code", "PayType_Name", "Payment_Interface_ID", "Is_SysDefine", "Is_Show", "Status")
 SELECT v.* FROM (VALUES ('2', '钱包', '', '1', '1', '1'), ('3', '现金', '', '1', '1', '1')) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_Payments" p WHERE p."PayType_Code" = v.column1);
 INSERT INTO "va_ThePayments" ("PayOccasion_Code", "PayType_Code")
-SELECT v.* FROM (VALUES ('0102', '3'), ('0202', '3'), ('0202', '2'), ('0302', '3'), ('0302', '2')) v
+SELECT v.* FROM (VALUES ('0102', '3'), ('0202', '3'), ('0202', '2'), ('0302', '3')) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_ThePayments" t WHERE t."PayOccasion_Code" = v.column1 AND t."PayType_Code" = v.column2);
 
 -- a technician to serve (the consume page's waiters are the shop's shown employees other than 0000), a supplier

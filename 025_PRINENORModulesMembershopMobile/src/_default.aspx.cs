@@ -164,6 +164,13 @@ namespace PRINENOR.Modules.MembershopMobile
                 }
             }
 
+            // 计次卡/期限卡收款
+            foreach (System.Data.DataRow r in pointCardCharge.GetDataList("Shop_Code='" + ShopCode + "' AND Charge_Date>='" + beginTime + "' AND Charge_Date<'" + endTime + "'", "RID ASC").Rows)
+            {
+                statInfo_jr.PointCardChargeAmount += Convert.ToDecimal(r["Pay_Amount"]);
+                if (r["PayType_Code"].ToString() == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d")) statInfo_jr.CashAmount += Convert.ToDecimal(r["Pay_Amount"]);
+            }
+
             #endregion  今日 结束
 
             #region 前日
@@ -210,6 +217,13 @@ namespace PRINENOR.Modules.MembershopMobile
                 }
             }
 
+            // 计次卡/期限卡收款
+            foreach (System.Data.DataRow r in pointCardCharge.GetDataList("Shop_Code='" + ShopCode + "' AND Charge_Date>='" + beginTime + "' AND Charge_Date<'" + endTime + "'", "RID ASC").Rows)
+            {
+                statInfo_qr.PointCardChargeAmount += Convert.ToDecimal(r["Pay_Amount"]);
+                if (r["PayType_Code"].ToString() == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d")) statInfo_qr.CashAmount += Convert.ToDecimal(r["Pay_Amount"]);
+            }
+
             #endregion 前日 结束
 
             #region 昨日
@@ -254,6 +268,13 @@ namespace PRINENOR.Modules.MembershopMobile
                 {
                     statInfo_zr.CashAmount += payAmount;
                 }
+            }
+
+            // 计次卡/期限卡收款
+            foreach (System.Data.DataRow r in pointCardCharge.GetDataList("Shop_Code='" + ShopCode + "' AND Charge_Date>='" + beginTime + "' AND Charge_Date<'" + endTime + "'", "RID ASC").Rows)
+            {
+                statInfo_zr.PointCardChargeAmount += Convert.ToDecimal(r["Pay_Amount"]);
+                if (r["PayType_Code"].ToString() == ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d")) statInfo_zr.CashAmount += Convert.ToDecimal(r["Pay_Amount"]);
             }
             #endregion 昨日 结束
 
