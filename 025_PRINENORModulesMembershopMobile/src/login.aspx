@@ -4,20 +4,20 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>操作员登录</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:Label ID="lblCompanyName" runat="server" />
-        <img src="login_vfyimage.aspx" alt="" />
-        <asp:TextBox ID="txtUserID" runat="server" />
-        <asp:RequiredFieldValidator ID="rfvUserID" runat="server" ControlToValidate="txtUserID" />
-        <asp:TextBox ID="txtPassword" runat="server" TextMode="Password" />
-        <asp:RequiredFieldValidator ID="rfvPassword" runat="server" ControlToValidate="txtPassword" />
-        <asp:TextBox ID="txtVfyCode" runat="server" />
-        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txtVfyCode" />
-        <asp:CheckBox ID="ckbKeepSession" runat="server" />
-        <asp:Button ID="btnSubmit" runat="server" OnClick="btnSubmit_Click" />
+        <asp:Label ID="lblCompanyName" runat="server" /><br />
+        账号 <asp:TextBox ID="txtUserID" runat="server" />
+        <asp:RequiredFieldValidator ID="rfvUserID" runat="server" ControlToValidate="txtUserID" ErrorMessage="请输入账号" /><br />
+        密码 <asp:TextBox ID="txtPassword" runat="server" TextMode="Password" />
+        <asp:RequiredFieldValidator ID="rfvPassword" runat="server" ControlToValidate="txtPassword" ErrorMessage="请输入密码" /><br />
+        验证码 <asp:TextBox ID="txtVfyCode" runat="server" /> <img src="login_vfyimage.aspx" alt="验证码" />
+        <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txtVfyCode" ErrorMessage="请输入验证码" /><br />
+        <asp:CheckBox ID="ckbKeepSession" runat="server" Text="保持登录" /><br />
+        <asp:Button ID="btnSubmit" runat="server" Text="登录" OnClick="btnSubmit_Click" />
         <asp:Label ID="lblLoginInfo" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
     </form>

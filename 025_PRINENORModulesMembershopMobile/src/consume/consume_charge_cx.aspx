@@ -5,22 +5,41 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>消费撤销</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
-        <asp:DropDownList ID="ddlCXReason" runat="server" />
+        单号 <%= chargeInfo.BizNo %><br />
+        会员 <%= chargeInfo.Name %> <%= chargeInfo.MemberID %><br />
+        消费金额 <%= chargeInfo.Costs.ToString("F2") %>，实收 <%= chargeInfo.Charges.ToString("F2") %>，支付 <%= chargeInfo.PayType_Desc %><br />
+        日期 <%= chargeInfo.Operate_Date.ToString("yyyy-MM-dd HH:mm") %>，收银员 <%= chargeInfo.Operator_Name %><br />
+        备注 <%= chargeInfo.Remark %>
+        <table><tr><th>代码</th><th>项目</th><th>规格</th><th>单位</th><th>单价</th><th>数量</th><th>金额</th><th>服务人员</th></tr><asp:Repeater ID="rpMain" runat="server"><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Item_Spec") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Price") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("Charges") %></td><td><%# Eval("Waiter_Name") %></td></tr></ItemTemplate></asp:Repeater></table>
+        撤销消费单 <%= HttpUtility.HtmlEncode(Request.QueryString["bizNo"]) %><br />
+        撤销原因 <asp:DropDownList ID="ddlCXReason" runat="server"><asp:ListItem Value="">请选择</asp:ListItem><asp:ListItem>操作错误</asp:ListItem><asp:ListItem>会员要求撤销</asp:ListItem><asp:ListItem>其它</asp:ListItem></asp:DropDownList><br />
         <asp:HiddenField ID="hfKey" runat="server" />
-        <asp:HiddenField ID="hfBizNo" runat="server" />
         <asp:HiddenField ID="hfMemberID" runat="server" />
+        <asp:HiddenField ID="hfBizNo" runat="server" />
+        <input type="hidden" name="bizNo" value="<%= HttpUtility.HtmlAttributeEncode(hfBizNo.Value) %>" />
         <asp:HiddenField ID="hfPayTypeCode" runat="server" />
         <asp:HiddenField ID="hfPayTypeName" runat="server" />
         <asp:HiddenField ID="hfVerifyPassword" runat="server" />
         <asp:HiddenField ID="hfOperatorCode" runat="server" />
         <asp:HiddenField ID="hfOperatorName" runat="server" />
         <asp:HiddenField ID="hfActType" runat="server" />
-        <prn:TextBox ID="txtPassword" runat="server" />
+        <input type="hidden" name="transID" value="<%= hfKey.Value %>" />
+        <input type="hidden" name="operatorCode" value="<%= HttpUtility.HtmlAttributeEncode(hfOperatorCode.Value) %>" />
+        <input type="hidden" name="operatorName" value="<%= HttpUtility.HtmlAttributeEncode(hfOperatorName.Value) %>" />
+        <input type="hidden" name="actType" value="<%= hfActType.Value %>" />
+        <input type="hidden" name="cxReason" id="cxReason" />
+        会员密码 <prn:TextBox ID="txtPassword" runat="server" TextMode="Password" />
+        <input type="hidden" name="memberID" value="<%= HttpUtility.HtmlAttributeEncode(hfMemberID.Value) %>" />
+        <input type="hidden" name="password" id="password" />
+        <input type="button" value="验证密码" onclick="document.getElementById('password').value = document.getElementById('txtPassword').value; return postAct('verifyPassword')" /><br />
+        <input type="button" value="撤销" onclick="document.getElementById('cxReason').value = document.getElementById('ddlCXReason').value; return postAct('transCX')" />
+        <a href="consume_charge_editlist.aspx">消费记录</a> <a href="../default.aspx">首页</a>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -5,13 +5,34 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>计次卡/期限卡办理</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:RadioButtonList ID="rblChargeType" runat="server" />
-        <prn:TextBox ID="txtMobileNo2" runat="server" />
+        会员卡号 <input type="text" name="cardNo" id="cardNo" /><br />
+        或 手机号 <prn:TextBox ID="txtMobileNo2" runat="server" /><br />
+        办理 <asp:RadioButtonList ID="rblChargeType" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="charge_by_free.aspx" Selected="True">计次卡</asp:ListItem><asp:ListItem Value="charge_by_month.aspx">期限卡</asp:ListItem></asp:RadioButtonList><br />
+        <input type="button" value="下一步" onclick="return checkMember()" />
+        <a href="../default.aspx">首页</a>
+        <div id="divResult"></div>
+        <script type="text/javascript">
+            // ?act=checkMember 答会员号（或 error|原因）；找到后带 MemberID 到所选的下一步
+            function checkMember() {
+                var next = document.querySelector('input[name=rblChargeType]:checked'), xhr = new XMLHttpRequest();
+                xhr.open('POST', location.pathname + '?act=checkMember', true);
+                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                xhr.onload = function () {
+                    var r = xhr.responseText;
+                    if (r.indexOf('error|') == 0) showResult(r.substring(6));
+                    else location.href = (next ? next.value : 'charge_by_free.aspx') + '?MemberID=' + encodeURIComponent(r);
+                };
+                xhr.send('cardNo=' + encodeURIComponent(document.getElementById('cardNo').value) + '&mobileNo=' + encodeURIComponent(document.getElementById('txtMobileNo2').value));
+                return false;
+            }
+        </script>
         <script type="text/javascript">var wxConfig = <%= configString %>;</script>
+        <a href="charge_by_free_editlist.aspx">计次卡办理记录（撤销）</a> <a href="charge_by_month_editlist.aspx">期限卡办理记录（撤销）</a>
     </form>
 </body>
 </html>

@@ -4,11 +4,17 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>消费单</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
+        单号 <%= transInfo.BizNo %><br />
+        会员 <%= transInfo.Member_Name %> <%= transInfo.MemberID %><br />
+        消费金额 <%= transInfo.Consume_Amount.ToString("F2") %>，实付 <%= transInfo.Pay_Amount.ToString("F2") %>，支付 <%= transInfo.PayType_Desc %><br />
+        日期 <%= transInfo.Consume_Date.ToString("yyyy-MM-dd HH:mm") %>，收银员 <%= transInfo.Operator_Name %>
+        <table><tr><th>代码</th><th>项目</th><th>规格</th><th>单位</th><th>单价</th><th>数量</th><th>金额</th><th>服务人员</th></tr><asp:Repeater ID="rpMain" runat="server"><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Item_Spec") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Price") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("Charges") %></td><td><%# Eval("Waiter_Name") %></td></tr></ItemTemplate></asp:Repeater></table>
+        <a href="member_consume_list.aspx?memberid=<%= HttpUtility.UrlEncode(transInfo.MemberID) %>">消费记录</a>
     </form>
 </body>
 </html>
