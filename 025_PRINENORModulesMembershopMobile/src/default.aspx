@@ -25,9 +25,13 @@
             <li><a href="appointment/service-appointment-editlist.aspx">服务预约</a></li>
             <li><a href="shop/order_editlist.aspx">商城订单</a></li>
             <li><a href="shop/list.aspx">退单申请</a></li>
-            <li><a href="query/bizlog/consume_charge_list.aspx">消费记录</a></li>
-            <li><a href="query/bizlog/wallet_charge_editlist.aspx">充值记录</a></li>
+                        <li><a href="query/bizlog/wallet_charge_editlist.aspx">充值记录</a></li>
             <li><a href="query/stat/sale_analysis_jingyingqushi_byday.aspx">经营趋势</a></li>
+            <li><a href="query/bizlog/consume_charge_list.aspx">消费记录</a>、<a href="pointcard/charge_by_free_editlist.aspx">计次卡办理记录</a>、<a href="pointcard/charge_by_month_editlist.aspx">期限卡办理记录</a></li>
+            <li><a href="gift/gift_in_editlist.aspx">礼品入库单</a>、<a href="gift/gift_out_editlist.aspx">礼品出库单</a>、<a href="goods/chargeitem_in_editlist.aspx">商品入库单</a>、<a href="goods/chargeitem_out_editlist.aspx">商品出库单</a>、<a href="goods/chargeitem_stock_list.aspx">商品库存</a></li>
+            <li>查询：<a href="query/stat/sale_analysis_chongzhiqushi_byday.aspx">充值趋势</a>、<a href="query/stat/sale_analysis_huiyuanbanli_byday.aspx">会员办理</a>、<a href="query/stat/member_createtype_stat.aspx">会员办理方式</a>、<a href="query/stat/sale_analysis_xiaofeiqunti.aspx">消费群体</a>、<a href="query/stat/sale_analysis_xiaofeidangci.aspx">消费档次</a>、<a href="query/stat/sale_analysis_fenleixiaoshou.aspx">分类销售</a>、<a href="query/stat/sale_analysis_fukuanfangshi.aspx">消费付款方式</a>、<a href="query/stat/walletcharge_analysis_fukuanfangshi.aspx">充值付款方式</a>、<a href="query/stat/sale_analysis_itemsale_selectitem.aspx">项目销售</a>、<a href="query/stat/chargeitem_salerank_list.aspx">商品销售排行</a>、<a href="query/stat/chargeitem_stockinsum_list.aspx">入库汇总</a>、<a href="query/stat/chargeitem_stockoutsum_list.aspx">出库汇总</a>、<a href="query/stat/chargeitem_stockinsufficient_list.aspx">库存不足</a>、<a href="query/stat/chargeitem_supplier_providesummary.aspx">供应商供货汇总</a>、<a href="query/stat/chargeitem_supplier_provideitemsstat_step1.aspx">供应商供货统计</a>、<a href="query/stat/chargeitem_supplysource_selectitem.aspx">商品供货来源</a>、<a href="query/stock/chargeitem_stock_list.aspx">库存查询</a>、<a href="appointment/service-appointment-stat.aspx">预约统计</a></li>
+            <li>商城查询：<a href="query/shop/ordercharges_stat_byday.aspx">订单金额</a>、<a href="query/shop/ordercount_stat_byday.aspx">订单数</a>、<a href="query/shop/product_salerank_list.aspx">商品销售排行</a></li>
+            <li><a href="member/default.aspx">微信扫码</a></li>
             <li><a href="change_password.aspx">修改密码</a></li>
             <li><a href="logout.aspx">退出</a></li>
         </ul>

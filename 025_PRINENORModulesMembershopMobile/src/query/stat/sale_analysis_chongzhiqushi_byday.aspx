@@ -5,16 +5,19 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>充值趋势（按日）</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:Literal ID="ltStatDateRange" runat="server" />
-        <asp:RadioButtonList ID="rblChargeType" runat="server" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><tr><td><%# Eval("ChargeDate") %></td><td><%# Eval("TotalCharges") %></td></tr></ItemTemplate></asp:Repeater>
+        充值类型 <asp:RadioButtonList ID="rblChargeType" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal" />
+        <table><tr><th>日期</th><th>充值金额</th></tr><asp:Repeater ID="rpMain" runat="server"><ItemTemplate><tr><td><%# Eval("ChargeDate") %></td><td><%# Eval("TotalCharges") %></td></tr></ItemTemplate></asp:Repeater></table>
         <asp:Label ID="lblHidden" runat="server" />
-        <prn:TextBox ID="txtBeginDate" runat="server" />
+        日期 <prn:TextBox ID="txtBeginDate" runat="server" /> ~
         <prn:TextBox ID="txtEndDate" runat="server" />
+        <input type="button" value="查询" onclick="location.href = '?issearch=1' + '&chargeType=' + ((document.querySelector('input[name=rblChargeType]:checked') || {}).value || '') + '&begindate=' + txtBeginDate.value + '&enddate=' + txtEndDate.value" />
+        <a href="sale_analysis_chongzhiqushi_bymonth.aspx">按月</a> <a href="../../default.aspx">首页</a>
     </form>
 </body>
 </html>

@@ -5,15 +5,18 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>项目销售（按月）</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:Literal ID="ltStatDateRange" runat="server" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><tr><td><%# Eval("ChargeDate") %></td><td><%# Eval("TotalCharges") %></td></tr></ItemTemplate></asp:Repeater>
+        <table><tr><th>月份</th><th>金额</th></tr><asp:Repeater ID="rpMain" runat="server"><ItemTemplate><tr><td><%# Eval("ChargeDate") %></td><td><%# Eval("TotalCharges") %></td></tr></ItemTemplate></asp:Repeater></table>
         <asp:Label ID="lblHidden" runat="server" />
-        <prn:TextBox ID="txtBeginDate" runat="server" />
+        日期 <prn:TextBox ID="txtBeginDate" runat="server" /> ~
         <prn:TextBox ID="txtEndDate" runat="server" />
+        <input type="button" value="查询" onclick="location.href = '?issearch=1' + '&itemcode=<%= HttpUtility.UrlEncode(Request.QueryString["itemcode"]) %>' + '&begindate=' + txtBeginDate.value + '&enddate=' + txtEndDate.value" />
+        <a href="sale_analysis_itemsale_selectitem.aspx">选择项目</a> <a href="../../default.aspx">首页</a>
     </form>
 </body>
 </html>
