@@ -5,21 +5,29 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>快速收银</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtTotalAmount" runat="server" />
-        <prn:TextBox ID="txtChargeAmount" runat="server" />
-        <prn:TextBox ID="txtDiscountAmount" runat="server" />
-        <asp:DropDownList ID="ddlWaiters" runat="server" />
-        <asp:DropDownList ID="ddlPayTypes" runat="server" />
-        <prn:TextBox ID="txtRemark" runat="server" />
+        消费金额 <prn:TextBox ID="txtTotalAmount" runat="server" /><br />
+        实收金额 <prn:TextBox ID="txtChargeAmount" runat="server" /><br />
+        优惠金额 <prn:TextBox ID="txtDiscountAmount" runat="server" /><br />
+        服务人员 <asp:DropDownList ID="ddlWaiters" runat="server" /><br />
+        支付方式 <asp:DropDownList ID="ddlPayTypes" runat="server" /><br />
+        备注 <prn:TextBox ID="txtRemark" runat="server" /><br />
+        <input type="hidden" name="txtMerchant" value="" /><input type="hidden" name="txtMerchant_hiddenValue" value="" />
+        <asp:CheckBox ID="ckbNotify" runat="server" Text="短信通知会员" /><br />
         <asp:HiddenField ID="hfMemberID" runat="server" />
         <asp:HiddenField ID="hfVerifyPassword" runat="server" />
         <asp:HiddenField ID="hfCustomerType" runat="server" />
-        <prn:TextBox ID="txtPassword" runat="server" />
-        <asp:CheckBox ID="ckbNotify" runat="server" />
+        会员密码 <prn:TextBox ID="txtPassword" runat="server" TextMode="Password" />
+        <input type="hidden" name="memberID" value="<%= HttpUtility.HtmlAttributeEncode(hfMemberID.Value) %>" />
+        <input type="hidden" name="password" id="password" />
+        <input type="button" value="验证密码" onclick="document.getElementById('password').value = document.getElementById('txtPassword').value; return postAct('verifyPassword')" /><br />
+        <input type="button" value="收银" onclick="return postAct('charge', 'consume_charge_suc.aspx')" />
+        <a href="consume_charge_step1.aspx">上一步</a>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -5,11 +5,12 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
+    <script type="text/javascript" src="/js/page.js"></script>
     <title>商城订单</title>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtKeywords" runat="server" />
+        关键词 <prn:TextBox ID="txtKeywords" runat="server" />
         <asp:Repeater ID="rpMain" runat="server" OnItemDataBound="rpMain_ItemDataBound"><ItemTemplate>
             <div class="order"><a href="order_view.aspx?orderID=<%# Eval("Order_ID") %>"><%# Eval("Order_No") %></a> <%# Eval("Member_Name") %>
                 <%# Eval("Create_Date", "{0:yyyy-MM-dd HH:mm}") %> ￥<%# Eval("Order_Charges", "{0:F2}") %>
@@ -24,20 +25,19 @@
         <asp:HiddenField ID="hfCustomArgs" runat="server" />
         <div id="noteBar" runat="server"></div>
         <asp:Literal ID="ltStatDateRange" runat="server" />
-        <prn:TextBox ID="txtBeginDate" runat="server" />
-        <prn:TextBox ID="txtEndDate" runat="server" />
-        <prn:TextBox ID="txtKeywords2" runat="server" />
-        <div id="list"></div>
-        <script type="text/javascript">
-            function hv(id) { var e = document.getElementById(id); return e ? e.value : ""; }
-            window.onload = function () {
-                var x = new XMLHttpRequest();
-                x.open("POST", location.pathname + "?act=PageTo", true);
-                x.setRequestHeader("Content-Type", "application/x-www-form-urlencoded");
-                x.onload = function () { document.getElementById("list").innerHTML = x.responseText; };
-                x.send("pageIndex=1&rdCnt=" + hv("hfRdCnt") + "&pageSize=" + hv("hfPageSize") + "&sqlCondition=" + encodeURIComponent(hv("hfSQLCondition")) + "&customArgs=" + encodeURIComponent(hv("hfCustomArgs")));
-            };
-        </script>
+        日期 <prn:TextBox ID="txtBeginDate" runat="server" />
+        ~ <prn:TextBox ID="txtEndDate" runat="server" />
+        <prn:TextBox ID="txtKeywords2" runat="server" Visible="false" />
+        <input type="button" value="查询" onclick="location.href = '?issearch=1' + '&keywords=' + encodeURIComponent(txtKeywords.value) + '&begindate=' + txtBeginDate.value + '&enddate=' + txtEndDate.value" />
+        <input type="hidden" name="rdCnt" value="<%= hfRdCnt.Value %>" />
+        <input type="hidden" name="pageSize" value="<%= hfPageSize.Value %>" />
+        <input type="hidden" name="sqlCondition" value="<%= HttpUtility.HtmlAttributeEncode(hfSQLCondition.Value) %>" />
+        <input type="hidden" name="customArgs" value="<%= HttpUtility.HtmlAttributeEncode(hfCustomArgs.Value) %>" />
+        共 <%= hfRdCnt.Value %> 条，<%= hfPageCnt.Value %> 页　第 <input type="text" name="pageIndex" value="1" size="3" /> 页
+        <input type="button" value="翻页" onclick="return postAct('PageTo')" />
+        <div id="divResult"></div>
+        <script type="text/javascript">postAct('PageTo');</script>
+        <a href="../default.aspx">首页</a>
     </form>
 </body>
 </html>
