@@ -30,6 +30,16 @@ INSERT INTO "va_ChargeItem_Out_Class" ("Class_Code", "Class_Name", "Is_SysDefine
 SELECT v.* FROM (VALUES ('03', '报损出库', '1', '1', 'BSCK', '1', '4'), ('99', '其它出库', '1', '1', 'QTCK', '9', '9')) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_ChargeItem_Out_Class" c WHERE c."Class_Code" = v.column1);
 
+-- 024 brings the same classes first (from 018's dictionaries) without owner or trading object: give them the ones above
+UPDATE "va_Gift_In_Class" c SET "Owner" = v.column2, "TradingObject_Type" = v.column3 FROM (VALUES ('02', '1', '1'), ('99', '9', '9')) v
+WHERE c."Class_Code" = v.column1 AND c."Owner" IS NULL;
+UPDATE "va_ChargeItem_In_Class" c SET "Owner" = v.column2, "TradingObject_Type" = v.column3 FROM (VALUES ('02', '1', '1'), ('99', '9', '9')) v
+WHERE c."Class_Code" = v.column1 AND c."Owner" IS NULL;
+UPDATE "va_Gift_Out_Class" c SET "Owner" = v.column2, "TradingObject_Type" = v.column3 FROM (VALUES ('03', '1', '4'), ('99', '9', '9')) v
+WHERE c."Class_Code" = v.column1 AND c."Owner" IS NULL;
+UPDATE "va_ChargeItem_Out_Class" c SET "Owner" = v.column2, "TradingObject_Type" = v.column3 FROM (VALUES ('03', '1', '4'), ('99', '9', '9')) v
+WHERE c."Class_Code" = v.column1 AND c."Owner" IS NULL;
+
 -- pay types (PayType: 2 钱包, 3 现金) and where they are offered: 0102 充值, 0202 消费, 0302 计次/期限卡 (cash only: the card sale,
 -- 024's PointCardCharge.AddBatchlly, takes nothing from the wallet)
 INSERT INTO "va_Payments" ("PayType_Code", "PayType_Name", "Payment_Interface_ID", "Is_SysDefine", "Is_Show", "Status")

@@ -14,6 +14,7 @@
         <input type="hidden" id="hfTradingObjectType" runat="server" />
         往来对象 <asp:DropDownList ID="ddlTradingObject" runat="server" /> <prn:TextBox ID="txtTradingObject" runat="server" />
         <asp:HiddenField ID="txtTradingObject_hiddenValue" runat="server" /><br />
+        <% if (!ddlInClass.Visible) { %><input type="hidden" name="ddlTradingObject" value="<%= txtTradingObject_hiddenValue.Value %>" /><% } %>
         <input type="hidden" name="hfInClassName" id="hfInClassName" />
         <script type="text/javascript">
             // 类别的值为“类别代码|往来对象类型”：供应商(1)、门店(2)、员工(5) 从 ../datasrc 列出，其它填名称

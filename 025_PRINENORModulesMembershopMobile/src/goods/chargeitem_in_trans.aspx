@@ -8,5 +8,11 @@
     <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
+    <form id="Form1" runat="server">
+        本店商品库存尚未初始化：初始入库的单据都入好后，完成初始入库，之后按入库类别入库。
+        <input type="button" value="完成初始入库" onclick="return postAct('fininshInit', 'chargeitem_in.aspx')" />
+        <a href="chargeitem_in.aspx">商品入库</a>
+        <div id="divResult"></div>
+    </form>
 </body>
 </html>
