@@ -77,7 +77,7 @@ namespace PRINENOR.Modules.MembershopMobile.pointcard
                 this.SaveCurrentPageIndex(hfCurrPage);
 
                 this.IfSearch = false;//是否执行了搜索逻辑
-                this.SqlCondition = "Shop_Code='"+ShopCode+"' AND PointCard_Type='"+((int)PRINENOR.Modules.Membershop.Core.Enums.PointCard.PointCardType.FreeConsume).ToString("d")+"'"; //sql条件
+                this.SqlCondition = "Shop_Code='"+ShopCode+"' AND PointCard_Type='"+((int)PRINENOR.Modules.Membershop.Core.Enums.PointCard.PointCardType.FixedConsume).ToString("d")+"'"; //sql条件
 
                 if (Request.QueryString["issearch"] == null)
                 {
@@ -185,7 +185,7 @@ namespace PRINENOR.Modules.MembershopMobile.pointcard
         {
             this.ddlPointCards.Items.Clear();
 
-            string temp = " AND PointCard_Type='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.PointCard.PointCardType.FreeConsume).ToString("d") + "'";
+            string temp = " AND PointCard_Type='" + ((int)PRINENOR.Modules.Membershop.Core.Enums.PointCard.PointCardType.FixedConsume).ToString("d") + "'";
             var dt = new PointCard().GetDataList("Status='" + ((int)BizComponents.CommonEntities.Enums.DictDataStatus.Enabled).ToString("d") + "'" + temp, "PointCard_Type,PointCard_ID ASC");
             this.ddlPointCards.DataSource = dt;
             this.ddlPointCards.DataTextField = "PointCard_Name";
