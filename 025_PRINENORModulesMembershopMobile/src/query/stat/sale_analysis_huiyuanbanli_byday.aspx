@@ -11,7 +11,7 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Literal ID="ltStatDateRange" runat="server" />
-        办理方式 <asp:RadioButtonList ID="rblCreateType" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="" Selected="True">全部</asp:ListItem><asp:ListItem Value="1">店内办理</asp:ListItem><asp:ListItem Value="2">网站注册</asp:ListItem><asp:ListItem Value="3">自助办理</asp:ListItem></asp:RadioButtonList>
+        办理方式 <asp:RadioButtonList ID="rblCreateType" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal" />
         <table><tr><th>日期</th><th>会员数</th></tr><asp:Repeater ID="rpMain" runat="server"><ItemTemplate><tr><td><%# Eval("Create_Date") %></td><td><%# Eval("TotalMemberCount") %></td></tr></ItemTemplate></asp:Repeater></table>
         <asp:Label ID="lblHidden" runat="server" />
         日期 <prn:TextBox ID="txtBeginDate" runat="server" /> ~
