@@ -94,6 +94,12 @@ SELECT v.column1, v.column2, v.column3, v.column4, v.column5, '1', '9251', '精�
 FROM (VALUES ('1', '洗车十次卡', 250.00, 10, '9271', 25.00, 12, '月'), ('2', '洗车月卡', 200.00, 30, '9272', 20.00, 1, '月')) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_PointCards" c WHERE c."PointCard_ID" = v.column5);
 
+-- each card's service (the card's items: what a point-card consume takes off), as the card editor saves them
+INSERT INTO "va_PointCard_ChargeItems" ("PointCard_ID", "Item_Type", "Item_Code", "Item_Name", "Unit", "Price", "Discounted_Price", "Quantity")
+SELECT v.column1, '1', '9251', '精致洗车', '次', 30.00, v.column2, v.column3
+FROM (VALUES ('9271', 25.00, 10), ('9272', 20.00, 30)) v
+WHERE NOT EXISTS (SELECT 1 FROM "va_PointCard_ChargeItems" i WHERE i."PointCard_ID" = v.column1);
+
 -- two service appointments at 总店 (AppointmentStatus: 1 新预约, 2 已确认, 3 已取消), as members book them in the member centre
 INSERT INTO "va_Service_Appointments" ("Shop_Code", "Shop_Name", "CardNo", "MemberID", "Member_Name", "Sex", "MobileNo", "Item_Type", "Item_Category",
   "Item_Code", "Item_Name", "Appointment_Date", "PayType_Code", "PayType_Name", "PayAmount", "Order_Date", "OrderMan_Code", "OrderMan_Name",

@@ -11,7 +11,7 @@
 <body>
     <form id="Form1" runat="server">
         关键词 <prn:TextBox ID="txtKeywords" runat="server" />
-        <asp:Repeater ID="myRepeater" runat="server"><ItemTemplate><tr><td><a href="member_consume_detail.aspx?bizNo=<%# Eval("BizNo") %>"><%# Eval("BizNo") %></a></td><td><%# Eval("Charges") %></td><td><%# Eval("PayType_Desc") %></td><td><%# Eval("Operate_Date") %></td></tr></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><ItemTemplate><tr><td><a href="member_consume_detail.aspx?bizNo=<%# Eval("BizNo") %>"><%# Eval("BizNo") %></a></td><td><%# Eval("Consume_Amount") %></td><td><%# Eval("Pay_Amount") %></td><td><%# Eval("PayType_Desc") %></td><td><%# Eval("Consume_Date") %></td></tr></ItemTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />
@@ -29,7 +29,7 @@
         <input type="hidden" name="customArgs" value="<%= HttpUtility.HtmlAttributeEncode(hfCustomArgs.Value) %>" />
         共 <%= hfRdCnt.Value %> 条，<%= hfPageCnt.Value %> 页　第 <input type="text" name="pageIndex" value="1" size="3" /> 页
         <input type="button" value="翻页" onclick="return postAct('PageTo')" />
-        <table><thead><tr><th>单号</th><th>金额</th><th>支付方式</th><th>日期</th></tr></thead><tbody id="divResult"></tbody></table>
+        <table><thead><tr><th>单号</th><th>消费金额</th><th>实付</th><th>支付方式</th><th>日期</th></tr></thead><tbody id="divResult"></tbody></table>
         <script type="text/javascript">postAct('PageTo');</script>
         <a href="../member_info.aspx?memberID=<%= HttpUtility.UrlEncode(Request.QueryString["memberid"]) %>">会员信息</a>
     </form>
