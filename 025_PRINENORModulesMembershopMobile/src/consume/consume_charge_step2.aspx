@@ -16,7 +16,8 @@
         <asp:HiddenField ID="hfVerifyPassword" runat="server" />
         服务人员 <asp:DropDownList ID="ddlWaiters" runat="server" /><br />
         项目 <input type="text" id="curName" readonly="readonly" /> <input type="hidden" id="curItem" />
-        单价 <prn:TextBox ID="txtPrice2" runat="server" Size="6" /> 数量 <prn:TextBox ID="txtQuantity2" runat="server" Size="4" Text="1" />
+        规格 <asp:DropDownList ID="ddlSpecs" runat="server" onchange="specChanged()" />
+        单价 <prn:TextBox ID="txtPrice2" runat="server" Size="6" /> 会员价 <input type="text" id="curFinal" size="6" /> 数量 <prn:TextBox ID="txtQuantity2" runat="server" Size="4" Text="1" />
         <input type="button" value="加入" onclick="return addLine()" /><br />
         <table id="tblLines"><tr><th>项目</th><th>单价</th><th>数量</th><th>金额</th></tr></table>
         <input type="hidden" name="hfItemType" value="" />
@@ -45,20 +46,55 @@
                 document.getElementById('curName').value = item.hfItemName;
                 document.getElementById('txtPrice2').value = item.hfPrice;
                 document.getElementById('txtQuantity2').value = 1;
+                document.getElementById('curFinal').value = item.hfPrice;
+                var specs = document.getElementById('ddlSpecs'), level = document.getElementById('hfMemberLevelCode').value;
+                specs.innerHTML = '';
+                ask('loadSpecs', 'itemCode=' + encodeURIComponent(item.hfItemCode), function (r) {
+                    if (!r) return;
+                    var list = JSON.parse(r);
+                    specs.options.add(new Option('', ''));
+                    for (var i = 0; i < list.length; i++) specs.options.add(new Option(list[i].specValue, list[i].specCode));
+                });
+                if (level) memberPrice();
+            }
+            // 页面的其它 act：规格（loadSpecs）、规格的价格（getItemPrice）、会员的折扣或会员价（getItemDiscount，“1|折扣”或“2|会员价”）
+            function ask(act, body, done, query) {
+                var xhr = new XMLHttpRequest();
+                xhr.open(body == null ? 'GET' : 'POST', location.pathname + '?act=' + act + (query || ''), true);
+                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                xhr.onload = function () { done(xhr.responseText); };
+                xhr.send(body);
+            }
+            function specChanged() {
+                var specs = document.getElementById('ddlSpecs'), item = JSON.parse(document.getElementById('curItem').value);
+                item.hfItemSpecCode = specs.value;
+                item.hfItemSpecValue = specs.value ? specs.options[specs.selectedIndex].text : '';
+                document.getElementById('curItem').value = JSON.stringify(item);
+                if (specs.value) ask('getItemPrice', 'itemSpecCode=' + encodeURIComponent(specs.value), function (r) { document.getElementById('txtPrice2').value = r; memberPrice(); });
+            }
+            function memberPrice() {
+                var item = JSON.parse(document.getElementById('curItem').value), level = document.getElementById('hfMemberLevelCode').value;
+                if (!level) return;
+                ask('getItemDiscount', null, function (r) {
+                    var v = r.split('|'), p = parseFloat(document.getElementById('txtPrice2').value);
+                    if (v.length == 2) document.getElementById('curFinal').value = v[0] == '2' ? v[1] : (p * parseFloat(v[1])).toFixed(2);
+                }, '&itemcode=' + encodeURIComponent(item.hfItemCode) + '&levelcode=' + encodeURIComponent(level));
             }
             // 把当前项目加入本单：各字段的值逗号相连
             function addLine() {
                 var item = document.getElementById('curItem').value, q = parseFloat(document.getElementById('txtQuantity2').value), p = parseFloat(document.getElementById('txtPrice2').value);
                 if (!item) { showResult('请先在下面的列表里选择项目'); return false; }
                 item = JSON.parse(item);
-                item.hfPrice = item.hfFinalPrice = p; item.txtQuantity = q; item.hfAmount = (p * q).toFixed(2);
+                var f = parseFloat(document.getElementById('curFinal').value) || p;
+                item.hfPrice = p; item.hfFinalPrice = f; item.txtQuantity = q; item.hfAmount = (f * q).toFixed(2);
                 var w = document.getElementById('ddlWaiters'); item.hfWaiterCode = w.value; item.hfWaiterName = w.selectedIndex < 0 ? '' : w.options[w.selectedIndex].text;
                 var first = !document.getElementsByName('hfItemCode')[0].value;
                 for (var k in item) { var el = document.getElementsByName(k)[0]; if (el) el.value = first ? item[k] : el.value + ',' + item[k]; }
                 var total = 0, amounts = document.getElementsByName('hfAmount')[0].value.split(',');
                 for (var i = 0; i < amounts.length; i++) total += parseFloat(amounts[i]);
-                var names = 'hfTotalCosts,hfTotalCharges'.split(',');
-                for (var i = 0; i < names.length; i++) if (names[i]) document.getElementsByName(names[i])[0].value = total.toFixed(2);
+                document.getElementsByName('hfTotalCharges')[0].value = total.toFixed(2);
+                var costs = document.getElementsByName('hfTotalCosts')[0];
+                costs.value = ((parseFloat(costs.value) || 0) + p * q).toFixed(2);
                 document.getElementById('tblLines').insertRow(-1).innerHTML = '<td>' + item.hfItemName + '</td><td>' + p + '</td><td>' + q + '</td><td>' + item.hfAmount + '</td>';
                 return false;
             }
@@ -78,7 +114,6 @@
         <asp:Repeater ID="rpCategories" runat="server" Visible="false"><ItemTemplate><tr><td><%# Eval("Category_Code") %></td><td><%# Eval("Category_Name") %></td></tr></ItemTemplate></asp:Repeater>
         <prn:TextBox ID="txtQuantity3" runat="server" Visible="false" />
         <prn:TextBox ID="txtPrice3" runat="server" Visible="false" />
-        <asp:DropDownList ID="ddlSpecs" runat="server" Visible="false" />
         <prn:TextBox ID="txtPriceEditor" runat="server" Visible="false" />
         <prn:TextBox ID="txtQuantityEditor" runat="server" Visible="false" />
     </form>
