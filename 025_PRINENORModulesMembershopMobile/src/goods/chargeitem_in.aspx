@@ -38,6 +38,7 @@
         </script>
         备注 <prn:TextBox ID="txtRemark" runat="server" /><br />
         项目 <input type="text" id="curName" readonly="readonly" /> <input type="hidden" id="curItem" />
+        规格 <asp:DropDownList ID="ddlSpecs" runat="server" onchange="specChanged()" />
         单价 <prn:TextBox ID="txtPrice2" runat="server" Size="6" /> 数量 <prn:TextBox ID="txtQuantity2" runat="server" Size="4" Text="1" />
         <input type="button" value="加入" onclick="return addLine()" /><br />
         <table id="tblLines"><tr><th>项目</th><th>单价</th><th>数量</th><th>金额</th></tr></table>
@@ -61,6 +62,28 @@
                 document.getElementById('curName').value = item.hfItemName;
                 document.getElementById('txtPrice2').value = item.hfPrice;
                 document.getElementById('txtQuantity2').value = 1;
+                var specs = document.getElementById('ddlSpecs');
+                specs.innerHTML = '';
+                ask('loadSpecs', 'itemCode=' + encodeURIComponent(item.hfItemCode), function (r) {
+                    if (!r) return;
+                    var list = JSON.parse(r);
+                    specs.options.add(new Option('', ''));
+                    for (var i = 0; i < list.length; i++) specs.options.add(new Option(list[i].specValue, list[i].specCode));
+                });
+            }
+            // 页面的其它 act：商品的规格（loadSpecs）
+            function ask(act, body, done) {
+                var xhr = new XMLHttpRequest();
+                xhr.open('POST', location.pathname + '?act=' + act, true);
+                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                xhr.onload = function () { done(xhr.responseText); };
+                xhr.send(body);
+            }
+            function specChanged() {
+                var specs = document.getElementById('ddlSpecs'), item = JSON.parse(document.getElementById('curItem').value);
+                item.hfItemSpecCode = specs.value;
+                item.hfItemSpecValue = specs.value ? specs.options[specs.selectedIndex].text : '';
+                document.getElementById('curItem').value = JSON.stringify(item);
             }
             // 把当前项目加入本单：各字段的值逗号相连
             function addLine() {
@@ -82,7 +105,6 @@
         <a href="chargeitem_in_editlist.aspx">入库单</a> <a href="chargeitem_stock_list.aspx">商品库存</a> <a href="../default.aspx">首页</a>
         <div id="divResult"></div>
         <asp:Repeater ID="rpCategories" runat="server" Visible="false"><ItemTemplate><tr><td><%# Eval("Category_Code") %></td><td><%# Eval("Category_Name") %></td></tr></ItemTemplate></asp:Repeater>
-        <asp:DropDownList ID="ddlSpecs" runat="server" Visible="false" />
         <prn:TextBox ID="txtQuantity3" runat="server" Visible="false" />
         <prn:TextBox ID="txtPrice3" runat="server" Visible="false" />
         <prn:TextBox ID="txtPriceEditor" runat="server" Visible="false" />

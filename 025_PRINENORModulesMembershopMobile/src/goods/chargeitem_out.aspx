@@ -36,6 +36,7 @@
         </script>
         备注 <input type="text" name="txtRemark" /><br />
         项目 <input type="text" id="curName" readonly="readonly" /> <input type="hidden" id="curItem" />
+        规格 <select id="ddlSpecs" onchange="specChanged()"></select>
         单价 <input type="text" id="txtPrice2" size="6" /> 数量 <input type="text" id="txtQuantity2" size="4" value="1" />
         <input type="button" value="加入" onclick="return addLine()" /><br />
         <table id="tblLines"><tr><th>项目</th><th>单价</th><th>数量</th><th>金额</th></tr></table>
@@ -59,6 +60,29 @@
                 document.getElementById('curName').value = item.hfItemName;
                 document.getElementById('txtPrice2').value = item.hfPrice;
                 document.getElementById('txtQuantity2').value = 1;
+                var specs = document.getElementById('ddlSpecs');
+                specs.innerHTML = '';
+                ask('loadSpecs', 'masterStockID=' + item.stockID, function (r) {
+                    if (!r) return;
+                    var list = JSON.parse(r);
+                    specs.options.add(new Option('', ''));
+                    for (var i = 0; i < list.length; i++) specs.options.add(new Option(list[i].specValue, list[i].specCode));
+                });
+            }
+            // 页面的其它 act：商品的规格（loadSpecs）、规格的价格（getItemPrice）
+            function ask(act, body, done) {
+                var xhr = new XMLHttpRequest();
+                xhr.open('POST', location.pathname + '?act=' + act, true);
+                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+                xhr.onload = function () { done(xhr.responseText); };
+                xhr.send(body);
+            }
+            function specChanged() {
+                var specs = document.getElementById('ddlSpecs'), item = JSON.parse(document.getElementById('curItem').value);
+                item.hfItemSpecCode = specs.value;
+                item.hfItemSpecValue = specs.value ? specs.options[specs.selectedIndex].text : '';
+                document.getElementById('curItem').value = JSON.stringify(item);
+                if (specs.value) ask('getItemPrice', 'itemSpecCode=' + encodeURIComponent(specs.value), function (r) { document.getElementById('txtPrice2').value = r; });
             }
             // 把当前项目加入本单：各字段的值逗号相连
             function addLine() {

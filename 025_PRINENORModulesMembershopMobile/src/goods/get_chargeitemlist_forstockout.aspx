@@ -10,7 +10,7 @@
 <body>
     <form id="Form1" runat="server">
         关键词 <input type="text" id="kw" /> <input type="button" value="查找" onclick="location.href = '?keywords=' + encodeURIComponent(kw.value) + '&searchfield=1&searchtype=1'" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Price") %></td><td><input type="button" value="选择" onclick="parent.pickItem({ hfItemType: '<%# Eval("Item_Type") %>', hfItemCategory: '<%# Eval("Category_Code") %>', hfItemName: '<%# Eval("Item_Name") %>', hfItemCode: '<%# Eval("Item_Code") %>', hfItemSpecCode: '', hfItemSpecValue: '', hfUnit: '<%# Eval("Unit") %>', hfPrice: '<%# Eval("Price") %>' })" /></td></tr></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Price") %></td><td><input type="button" value="选择" onclick="parent.pickItem({ hfItemType: '<%# Eval("Item_Type") %>', hfItemCategory: '<%# Eval("Category_Code") %>', hfItemName: '<%# Eval("Item_Name") %>', hfItemCode: '<%# Eval("Item_Code") %>', hfItemSpecCode: '', hfItemSpecValue: '', stockID: '<%# Eval("Stock_ID") %>', hfUnit: '<%# Eval("Unit") %>', hfPrice: '<%# Eval("Price") %>' })" /></td></tr></ItemTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />
