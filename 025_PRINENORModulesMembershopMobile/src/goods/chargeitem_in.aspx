@@ -10,7 +10,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        入库类别 <asp:DropDownList ID="ddlInClass" runat="server" onchange="classChanged()" /> <asp:Label ID="lblInitText" runat="server" /> <a href="chargeitem_in_trans.aspx">完成初始入库</a><br />
+        入库类别 <asp:DropDownList ID="ddlInClass" runat="server" onchange="classChanged()" /> <asp:Label ID="lblInitText" runat="server" /> <% if (lblInitText.Visible) { %><a href="chargeitem_in_trans.aspx">完成初始入库</a><% } %><br />
         <input type="hidden" id="hfTradingObjectType" runat="server" />
         往来对象 <asp:DropDownList ID="ddlTradingObject" runat="server" /> <prn:TextBox ID="txtTradingObject" runat="server" />
         <asp:HiddenField ID="txtTradingObject_hiddenValue" runat="server" /><br />
