@@ -94,10 +94,10 @@ SELECT v.column1, v.column2, v.column3, v.column4, v.column5, '1', '9251', '精�
 FROM (VALUES ('1', '洗车十次卡', 250.00, 10, '9271', 25.00, 12, '月'), ('2', '洗车月卡', 200.00, 30, '9272', 20.00, 1, '月')) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_PointCards" c WHERE c."PointCard_ID" = v.column5);
 
--- each card's service (the card's items: what a point-card consume takes off), as the card editor saves them
+-- each card's service, one per use of the card (a point-card consume takes that many times the uses), as the card editor saves them
 INSERT INTO "va_PointCard_ChargeItems" ("PointCard_ID", "Item_Type", "Item_Code", "Item_Name", "Unit", "Price", "Discounted_Price", "Quantity")
-SELECT v.column1, '1', '9251', '精致洗车', '次', 30.00, v.column2, v.column3
-FROM (VALUES ('9271', 25.00, 10), ('9272', 20.00, 30)) v
+SELECT v.column1, '1', '9251', '精致洗车', '次', 30.00, v.column2, 1
+FROM (VALUES ('9271', 25.00), ('9272', 20.00)) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_PointCard_ChargeItems" i WHERE i."PointCard_ID" = v.column1);
 
 -- two service appointments at 总店 (AppointmentStatus: 1 新预约, 2 已确认, 3 已取消), as members book them in the member centre

@@ -304,7 +304,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 payInfo = new ChargePaymentInfo();
                 payInfo.PayAmount = masterInfo.PayAmount;
                 //[2.2.4]计算【划次消费】的付款方式编码、付款方式名称
-                payInfo.PayType_Code = ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d");                
+                payInfo.PayType_Code = ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.PointCard).ToString("d");                
                 payInfo.PayType_Name = PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayTypeConverter.Convert_Value_ToText(payInfo.PayType_Code);
                 //[2.2.5]其它辅助信息
                 payInfo.Certificate_No = "";
