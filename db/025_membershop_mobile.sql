@@ -30,12 +30,23 @@ INSERT INTO "va_ChargeItem_Out_Class" ("Class_Code", "Class_Name", "Is_SysDefine
 SELECT v.* FROM (VALUES ('03', '报损出库', '1', '1', 'BSCK', '1', '4'), ('99', '其它出库', '1', '1', 'QTCK', '9', '9')) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_ChargeItem_Out_Class" c WHERE c."Class_Code" = v.column1);
 
--- pay types (PayType: 2 钱包, 3 现金) and where they are offered: 0102 充值, 0202 消费, 0302 计次/期限卡
+-- 024 brings the same classes first (from 018's dictionaries) without owner or trading object: give them the ones above
+UPDATE "va_Gift_In_Class" c SET "Owner" = v.column2, "TradingObject_Type" = v.column3 FROM (VALUES ('02', '1', '1'), ('99', '9', '9')) v
+WHERE c."Class_Code" = v.column1 AND c."Owner" IS NULL;
+UPDATE "va_ChargeItem_In_Class" c SET "Owner" = v.column2, "TradingObject_Type" = v.column3 FROM (VALUES ('02', '1', '1'), ('99', '9', '9')) v
+WHERE c."Class_Code" = v.column1 AND c."Owner" IS NULL;
+UPDATE "va_Gift_Out_Class" c SET "Owner" = v.column2, "TradingObject_Type" = v.column3 FROM (VALUES ('03', '1', '4'), ('99', '9', '9')) v
+WHERE c."Class_Code" = v.column1 AND c."Owner" IS NULL;
+UPDATE "va_ChargeItem_Out_Class" c SET "Owner" = v.column2, "TradingObject_Type" = v.column3 FROM (VALUES ('03', '1', '4'), ('99', '9', '9')) v
+WHERE c."Class_Code" = v.column1 AND c."Owner" IS NULL;
+
+-- pay types (PayType: 2 钱包, 3 现金) and where they are offered: 0102 充值, 0202 消费, 0302 计次/期限卡 (cash only: the card sale,
+-- 024's PointCardCharge.AddBatchlly, takes nothing from the wallet)
 INSERT INTO "va_Payments" ("PayType_Code", "PayType_Name", "Payment_Interface_ID", "Is_SysDefine", "Is_Show", "Status")
 SELECT v.* FROM (VALUES ('2', '钱包', '', '1', '1', '1'), ('3', '现金', '', '1', '1', '1')) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_Payments" p WHERE p."PayType_Code" = v.column1);
 INSERT INTO "va_ThePayments" ("PayOccasion_Code", "PayType_Code")
-SELECT v.* FROM (VALUES ('0102', '3'), ('0202', '3'), ('0202', '2'), ('0302', '3'), ('0302', '2')) v
+SELECT v.* FROM (VALUES ('0102', '3'), ('0202', '3'), ('0202', '2'), ('0302', '3')) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_ThePayments" t WHERE t."PayOccasion_Code" = v.column1 AND t."PayType_Code" = v.column2);
 
 -- a technician to serve (the consume page's waiters are the shop's shown employees other than 0000), a supplier
@@ -82,6 +93,12 @@ SELECT v.column1, v.column2, v.column3, v.column4, v.column5, '1', '9251', '精�
   now(), '0000', '系统管理员', '总店', '001', '1', '1'
 FROM (VALUES ('1', '洗车十次卡', 250.00, 10, '9271', 25.00, 12, '月'), ('2', '洗车月卡', 200.00, 30, '9272', 20.00, 1, '月')) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_PointCards" c WHERE c."PointCard_ID" = v.column5);
+
+-- each card's service, one per use of the card (a point-card consume takes that many times the uses), as the card editor saves them
+INSERT INTO "va_PointCard_ChargeItems" ("PointCard_ID", "Item_Type", "Item_Code", "Item_Name", "Unit", "Price", "Discounted_Price", "Quantity")
+SELECT v.column1, '1', '9251', '精致洗车', '次', 30.00, v.column2, 1
+FROM (VALUES ('9271', 25.00), ('9272', 20.00)) v
+WHERE NOT EXISTS (SELECT 1 FROM "va_PointCard_ChargeItems" i WHERE i."PointCard_ID" = v.column1);
 
 -- two service appointments at 总店 (AppointmentStatus: 1 新预约, 2 已确认, 3 已取消), as members book them in the member centre
 INSERT INTO "va_Service_Appointments" ("Shop_Code", "Shop_Name", "CardNo", "MemberID", "Member_Name", "Sex", "MobileNo", "Item_Type", "Item_Category",
