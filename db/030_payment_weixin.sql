@@ -28,3 +28,10 @@ INSERT INTO "va_Payment_Interfaces" ("Interface_ID", "Factory_Code", "Interface_
   ('weixin_NATIVE', 'weixin', '微信扫码支付', '/plugins/payment/weixin/native/config.aspx', '/plugins/payment/weixin/native/order_pay.aspx', '/plugins/payment/weixin/order_refund.aspx', '1', '电脑网页上扫二维码支付'),
   ('weixin_MICROPAY', 'weixin', '微信刷卡支付', '/plugins/payment/weixin/config.aspx', '/plugins/payment/weixin/micropay/order_pay.aspx', '/plugins/payment/weixin/order_refund.aspx', '1', '门店扫顾客的付款码')
 ON CONFLICT DO NOTHING;
+
+-- 032 at the counter: the pay type 微信刷卡支付 (PayType 42 on weixin_MICROPAY), offered for a wallet charge (01) and a consume (02)
+INSERT INTO "va_Payments" ("PayType_Code", "PayType_Name", "Payment_Interface_ID", "Is_SysDefine", "Is_Show", "Status")
+SELECT '42', '微信刷卡支付', 'weixin_MICROPAY', '1', '1', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Payments" WHERE "PayType_Code" = '42');
+INSERT INTO "va_ThePayments" ("PayOccasion_Code", "PayType_Code")
+SELECT v.* FROM (VALUES ('01', '42'), ('02', '42')) v
+WHERE NOT EXISTS (SELECT 1 FROM "va_ThePayments" t WHERE t."PayOccasion_Code" = v.column1 AND t."PayType_Code" = v.column2);

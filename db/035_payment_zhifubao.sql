@@ -32,3 +32,11 @@ INSERT INTO "va_Payment_Interfaces" ("Interface_ID", "Factory_Code", "Interface_
     "Interface_OrderPay_URL", "Interface_Refund_URL", "Interface_Status", "Interface_Desc") VALUES
   ('zhifubao_F2FTM', 'zhifubao', '支付宝当面付', '', '/plugins/payment/zhifubao/f2ftm/order_pay.aspx', '/plugins/payment/zhifubao/f2ftm/order_refund.aspx', '1', '门店扫顾客的支付宝付款码')
 ON CONFLICT DO NOTHING;
+
+-- 034 at the counter: the pay type 支付宝当面付 (PayType 32 on zhifubao_F2FTM), offered for a wallet charge (01) and a consume (02),
+-- so 023's pages open its order_pay page and the undo pages its refund page
+INSERT INTO "va_Payments" ("PayType_Code", "PayType_Name", "Payment_Interface_ID", "Is_SysDefine", "Is_Show", "Status")
+SELECT '32', '支付宝当面付', 'zhifubao_F2FTM', '1', '1', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Payments" WHERE "PayType_Code" = '32');
+INSERT INTO "va_ThePayments" ("PayOccasion_Code", "PayType_Code")
+SELECT v.* FROM (VALUES ('01', '32'), ('02', '32')) v
+WHERE NOT EXISTS (SELECT 1 FROM "va_ThePayments" t WHERE t."PayOccasion_Code" = v.column1 AND t."PayType_Code" = v.column2);

@@ -16,7 +16,7 @@
         <asp:HiddenField ID="hfPayonlineOrderNo" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" id="btnSave" value="提交退款" onclick="return postAct('save')" />
+        <input type="button" id="btnSave" value="提交退款" onclick="return postActState('save')" />
         <div id="divResult"></div>
     </form>
 </body>

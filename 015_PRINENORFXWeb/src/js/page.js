@@ -14,7 +14,8 @@ function showResult(text) {
 
 // Posts the form's fields to this page's ?act=NAME (its other query values kept) and shows the answer:
 // "ok..." as 操作成功 (or goes to next, where given), else the error text the page returns (its "01|" code left off).
-function postAct(act, next) {
+// With state, the page's own state (__VIEWSTATE, ...) goes too: a postback, for code that reads its server controls.
+function postAct(act, next, state) {
     var form = document.forms[0], data = [], files = false;
     for (var i = 0; i < form.elements.length; i++) {
         var el = form.elements[i];
@@ -23,7 +24,7 @@ function postAct(act, next) {
     var body = files ? new FormData() : null;
     for (var i = 0; i < form.elements.length; i++) {
         var el = form.elements[i];
-        if (!el.name || el.name.indexOf('__') == 0 || el.disabled || el.type == 'button' || el.type == 'submit'
+        if (!el.name || (!state && el.name.indexOf('__') == 0) || el.disabled || el.type == 'button' || el.type == 'submit'
             || ((el.type == 'checkbox' || el.type == 'radio') && !el.checked)) continue;
         var values = [];
         if (el.type == 'select-multiple') {
@@ -48,6 +49,8 @@ function postAct(act, next) {
     xhr.send(files ? body : data.join('&'));
     return false;
 }
+
+function postActState(act, next) { return postAct(act, next, true); }
 
 // List pages: the rows load into divMainData when the page opens, the pager's links page through
 // them, and an action posts the checked rows' keys (the checkboxes named chkItem) with a reason.

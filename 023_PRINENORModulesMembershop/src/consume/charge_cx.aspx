@@ -68,6 +68,7 @@
                     var rows = [];
                     for (var n in d) if (typeof d[n] == 'object' && d[n] && d[n].length) for (var i = 0; i < d[n].length; i++) { var cells = []; for (var c in d[n][i]) cells.push(d[n][i][c]); rows.push('<tr><td>' + cells.join('</td><td>') + '</td></tr>'); }
                     document.getElementById('divInfo').innerHTML = rows.length ? '<table>' + rows.join('') + '</table>' : '';
+                    showRefundLink(d, (d.Payments || []).map(function (x) { return x.PayType_Code; }), key, 2);
                     showResult('');
                 });
             }
@@ -90,6 +91,21 @@
                 document.getElementById('operatorCode').value = oc ? oc.value : '';
                 document.getElementById('operatorName').value = on ? on.value : '';
                 return postAct('transCX');
+            }
+        </script>
+        <div id="divRefund"></div>
+        <script type="text/javascript">
+            // a bill paid online (its Payonline_OrderNo) is refunded on its pay type's plugin page (Interface_Refund_URL), which reads the bill's key and business type
+            function showRefundLink(d, payTypeCodes, key, bizType) {
+                var box = document.getElementById('divRefund');
+                box.innerHTML = '';
+                if (!d.Payonline_OrderNo) return;
+                var get = function (url, done) { var xhr = new XMLHttpRequest(); xhr.open('GET', url, true); xhr.onload = function () { var o = null; try { o = JSON.parse(xhr.responseText); } catch (e) { } done(o); }; xhr.send(); };
+                for (var n = 0; n < payTypeCodes.length; n++) get('/modules/membershop/datasrc/get_paymentinfo_json.aspx?paytypeCode=' + encodeURIComponent(payTypeCodes[n]), function (p) {
+                    if (p && p.Payment_Interface_ID) get('/modules/membershop/datasrc/get_paymentinterfaceinfo_json.aspx?interfaceID=' + encodeURIComponent(p.Payment_Interface_ID), function (i) {
+                        if (i && i.Interface_Refund_URL) box.innerHTML = '<a target="_blank" href="' + i.Interface_Refund_URL + '?chargeID=' + key + '&biztype=' + bizType + '">原路退款（' + i.Interface_Name + '）</a>';
+                    });
+                });
             }
         </script>
         <div id="divResult"></div>

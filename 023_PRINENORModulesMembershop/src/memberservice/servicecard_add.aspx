@@ -74,18 +74,6 @@
                 document.getElementById('divItemPick').innerHTML = '';
             }
         </script>
-        <script type="text/javascript">
-            // This page's code reads its server controls (.Text, .Checked) when it saves, which it gets only on a postback:
-            // the whole form goes, the page's own state fields too (page.js's postAct leaves those out).
-            function postActState(act) {
-                var xhr = new XMLHttpRequest(), q = location.search.replace(/^\?/, '').split('&').filter(function (p) { return p && !/^act=/i.test(p); });
-                q.push('act=' + act);
-                xhr.open('POST', location.pathname + '?' + q.join('&'), true);
-                xhr.onload = function () { var r = xhr.responseText; showResult(r.indexOf('ok') == 0 ? '操作成功' + (r.length > 3 ? '：' + r.substring(3) : '') : r); };
-                xhr.send(new FormData(document.forms[0]));
-                return false;
-            }
-        </script>
         <div id="divResult"></div>
     </form>
 </body>
