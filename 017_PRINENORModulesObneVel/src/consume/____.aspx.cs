@@ -168,7 +168,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                     // Purchase payments have no date cutoff either; the three business types must
                     // stay the same as in the bill-count query below, or amounts and counts would
                     // cover different sets of bills.
-                    sqlWhere = "Shop_Code='" + SqlText(base.ShopCode) + "' AND Operator_Code='" + SqlText(base.EmployeeID) + "' AND (Charge_Biz_Type='" + ChargeBizType.NormalConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.NormalConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.NormalConsumeCharge.ToString("d") + "') AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
+                    sqlWhere = "Shop_Code='" + SqlText(base.ShopCode) + "' AND Operator_Code='" + SqlText(base.EmployeeID) + "' AND (Charge_Biz_Type='" + ChargeBizType.NormalConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.PointCardConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.NormalPointConsumeCharge.ToString("d") + "') AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
                     DataTable tblPmt = consume.GetPaymentDataList(sqlWhere, "Charge_ID ASC");
                     foreach (DataRow row in tblPmt.Rows)
                     {
@@ -213,7 +213,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                     // This filter must match the payment query above. Payments are per payment
                     // line, and a bill can have several, so counts and discounts are taken from
                     // bill rows here, not from payment rows.
-                    sqlWhere = "Shop_Code='" + SqlText(base.ShopCode) + "' AND Operator_Code='" + SqlText(base.EmployeeID) + "' AND (Charge_Biz_Type='" + ChargeBizType.NormalConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.NormalConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.NormalConsumeCharge.ToString("d") + "') AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
+                    sqlWhere = "Shop_Code='" + SqlText(base.ShopCode) + "' AND Operator_Code='" + SqlText(base.EmployeeID) + "' AND (Charge_Biz_Type='" + ChargeBizType.NormalConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.PointCardConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.NormalPointConsumeCharge.ToString("d") + "') AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
 
                     DataTable tblBill = consume.GetDataList(sqlWhere, "Charge_ID ASC");
                     foreach (DataRow row in tblBill.Rows)

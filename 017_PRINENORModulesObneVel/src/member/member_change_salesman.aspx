@@ -4,16 +4,21 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>变更客户经理</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Label ID="lblOldSalesmanName" runat="server" />
+        原客户经理 <asp:Label ID="lblOldSalesmanName" runat="server" />
         <asp:HiddenField ID="hfOldSalesmanCode" runat="server" />
-        <asp:TextBox ID="txtSalesmanName" runat="server" />
+        <br />新客户经理 <asp:TextBox ID="txtSalesmanName" runat="server" />
         <asp:HiddenField ID="hfSalesmanCode" runat="server" />
         <asp:HiddenField ID="hfShopCode" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
+        新客户经理代码 <input type="text" onchange="document.getElementById('hfSalesmanCode').value=this.value" />
+        <input type="hidden" name="hfCardNo" value="<%= HttpUtility.HtmlAttributeEncode(Request.QueryString["cardno"]) %>" />
+        <br /><input type="button" value="保存" onclick="return postAct('update')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -4,11 +4,16 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>会员挂失</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:CheckBox ID="ckbNotify" runat="server" />
+        <input type="hidden" name="hfMemberID" value="<%= HttpUtility.HtmlAttributeEncode(Request.QueryString["memberid"]) %>" />
+        通知会员 <asp:CheckBox ID="ckbNotify" runat="server" />
+        <input type="button" value="挂失" onclick="return postAct('save')" />
+        <a href="member_editlist.aspx">会员列表</a>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

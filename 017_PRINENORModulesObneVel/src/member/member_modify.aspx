@@ -5,24 +5,30 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>修改会员资料</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtName" runat="server" />
-        <asp:DropDownList ID="ddlSex" runat="server" />
-        <prn:TextBox ID="txtBirthDate" runat="server" />
-        <prn:TextBox ID="txtMobileNo" runat="server" />
-        <prn:TextBox ID="txtWeixinNo" runat="server" />
-        <prn:TextBox ID="txtEmail" runat="server" />
-        <prn:TextBox ID="txtIDCardNo" runat="server" />
-        <prn:TextBox ID="txtPhoto" runat="server" />
-        <prn:TextBox ID="txtAddress" runat="server" />
-        <prn:TextBox ID="txtRemark" runat="server" />
+        <br />姓名 <prn:TextBox ID="txtName" runat="server" />
+        <br />性别 <asp:DropDownList ID="ddlSex" runat="server"><asp:ListItem Value="男" Text="男" /><asp:ListItem Value="女" Text="女" /></asp:DropDownList>
+        <br />出生日期 <prn:TextBox ID="txtBirthDate" runat="server" />
+        <br />手机号 <prn:TextBox ID="txtMobileNo" runat="server" />
+        <br />微信号 <prn:TextBox ID="txtWeixinNo" runat="server" />
+        <br />电子邮件 <prn:TextBox ID="txtEmail" runat="server" />
+        <br />身份证号 <prn:TextBox ID="txtIDCardNo" runat="server" />
+        <br />照片 <prn:TextBox ID="txtPhoto" runat="server" />
+        <br />联系地址 <prn:TextBox ID="txtAddress" runat="server" />
+        <br />备注 <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
+        <br />省（代码|名称） <input type="text" name="province1" /> 市 <input type="text" name="city1" /> 区 <input type="text" name="zone1" />
+        <br /><input type="button" value="保存" onclick="return postAct('update')" />
+        <a href="#" onclick="window.open('member_uploadphoto.aspx');return false;">上传照片</a>
+        <a href="member_editlist.aspx">会员列表</a>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

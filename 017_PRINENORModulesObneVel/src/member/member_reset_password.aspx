@@ -5,14 +5,19 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>重置密码</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtNewPassword" runat="server" />
-        <asp:CheckBox ID="ckbNotify" runat="server" />
+        <input type="hidden" name="hfMemberID" value="<%= HttpUtility.HtmlAttributeEncode(Request.QueryString["memberid"]) %>" />
+        新密码 <prn:TextBox ID="txtNewPassword" runat="server" />
+        通知会员 <asp:CheckBox ID="ckbNotify" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="重置密码" onclick="return postAct('save')" />
+        <a href="member_editlist.aspx">会员列表</a>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>
