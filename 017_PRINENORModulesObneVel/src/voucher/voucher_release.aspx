@@ -5,18 +5,22 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>发行代金券</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <prn:TextBox ID="txtReleaseQuantity" runat="server" />
-        <asp:RadioButtonList ID="rbnYxqOptions" runat="server" />
-        <prn:TextBox ID="txtTakeEffectDate" runat="server" />
-        <prn:TextBox ID="txtExpireDate" runat="server" />
+        <br />发行数量 <prn:TextBox ID="txtReleaseQuantity" runat="server" />
+        <br />有效期 <asp:RadioButtonList ID="rbnYxqOptions" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="长期有效" Selected="True" /><asp:ListItem Value="2" Text="指定有效期" /></asp:RadioButtonList>
+        <br />有效期-起始日期 <prn:TextBox ID="txtTakeEffectDate" runat="server" />
+        截止日期 <prn:TextBox ID="txtExpireDate" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <br /><input type="button" value="发行" onclick="return postAct('add')" />
+        <a href="voucher_editlist.aspx">代金券列表</a> <a href="voucher_instances.aspx?vouchercode=<%= HttpUtility.UrlEncode(Request.QueryString["vouchercode"]) %>">券号列表</a>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>
