@@ -5,20 +5,24 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>通讯录联系人</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <table><tr id="trEditResult" runat="server"><td></td></tr></table>
         <asp:Literal ID="litEditResult" runat="server" />
-        <asp:DropDownList ID="ddlCategory" runat="server" />
-        <prn:TextBox ID="txtContactName" runat="server" />
-        <prn:TextBox ID="txtInputCode" runat="server" />
-        <prn:TextBox ID="txtMobileNo" runat="server" />
-        <prn:TextBox ID="txtRemark" runat="server" />
+        <br />分类 <asp:DropDownList ID="ddlCategory" runat="server" />
+        <br />姓名 <prn:TextBox ID="txtContactName" runat="server" />
+        <br />输入码 <prn:TextBox ID="txtInputCode" runat="server" />
+        <br />手机号 <prn:TextBox ID="txtMobileNo" runat="server" />
+        <br />备注 <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <br /><input type="button" value="保存" onclick="return postAct('<%= string.IsNullOrEmpty(Request.QueryString["rid"]) ? "add" : "update" %>')" />
+        <a href="sms_telbookcontactcategory_editlist.aspx">通讯录分类</a>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -4,12 +4,20 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head id="Head1" runat="server">
-    <title></title>
+    <title>通讯录分类</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <a href="sms_telbookcontactcategory_edit.aspx">新增分类</a> <a href="sms_telbookcontact_edit.aspx">新增联系人</a> <a href="sms_send_free.aspx">自由发送短信</a>
+        <div id="divMainData">
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td><td><input type="checkbox" name="chkItem" value="<%# Eval("Category_Code") %>" /> <a href="sms_telbookcontactcategory_edit.aspx?categoryCode=<%# Eval("Category_Code") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        </div>
+        <input type="button" value="启用" onclick="return listAct('Enable')" />
+        <input type="button" value="停用" onclick="return listAct('Disable')" />
+        <input type="button" value="删除" onclick="return listAct('Del')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

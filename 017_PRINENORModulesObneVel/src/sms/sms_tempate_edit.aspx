@@ -5,19 +5,22 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>短信模板</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <table><tr id="trEditResult" runat="server"><td></td></tr></table>
         <asp:Literal ID="litEditResult" runat="server" />
-        <prn:TextBox ID="txtTitle" runat="server" />
-        <asp:DropDownList ID="ddlCategory" runat="server" />
-        <prn:TextBox ID="txtContent" runat="server" />
+        <br />标题 <prn:TextBox ID="txtTitle" runat="server" />
+        <br />分类 <asp:DropDownList ID="ddlCategory" runat="server" />
+        <br />内容 <prn:TextBox ID="txtContent" runat="server" />
         <asp:Label ID="lblContentLength" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <br /><input type="button" value="保存" onclick="return postAct('<%= string.IsNullOrEmpty(Request.QueryString["rid"]) ? "add" : "update" %>')" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>
