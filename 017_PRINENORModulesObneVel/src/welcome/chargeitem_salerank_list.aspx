@@ -5,24 +5,28 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>项目销售排行</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <div id="toolBar" runat="server"></div>
-        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" />
+        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" /><br />
         <div id="searchBar" runat="server"></div>
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <asp:DropDownList ID="ddlCategory" runat="server" OnSelectedIndexChanged="ddlCategory_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:DropDownList ID="ddlDateRule" runat="server" />
-        <prn:TextBox ID="txtBeginDate" runat="server" />
-        <prn:TextBox ID="txtEndDate" runat="server" />
-        <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
+        <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="1" Text="消费日期" /></asp:DropDownList>
+        从 <prn:TextBox ID="txtBeginDate" runat="server" />
+        到 <prn:TextBox ID="txtEndDate" runat="server" />
+        <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true"><asp:ListItem Value="TotalCharges|DESC" Text="按销售金额" /><asp:ListItem Value="TotalQuantity|DESC" Text="按销售数量" /></asp:DropDownList>
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <asp:HiddenField ID="hfBeginDate" runat="server" />
         <asp:HiddenField ID="hfEndDate" runat="server" />
+        <div id="divMainData">
         <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        </div>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>
