@@ -5,26 +5,30 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>消费项目明细</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" />
+        <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" /> <a href="chargebook_editlist.aspx">消费记录</a><br />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:DropDownList ID="ddlChargeBizType" runat="server" OnSelectedIndexChanged="ddlChargeBizType_SelectedIndexChanged" AutoPostBack="true" />
+        收银方式 <asp:DropDownList ID="ddlChargeBizType" runat="server" OnSelectedIndexChanged="ddlChargeBizType_SelectedIndexChanged" AutoPostBack="true" />
         <asp:DropDownList ID="ddlCustomerType" runat="server" OnSelectedIndexChanged="ddlCustomerType_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:DropDownList ID="ddlSearchField" runat="server" />
-        <asp:TextBox ID="txtKeyWords" runat="server" />
-        <asp:DropDownList ID="ddlDateRule" runat="server" />
-        <prn:TextBox ID="txtBeginDate" runat="server" />
-        <prn:TextBox ID="txtEndDate" runat="server" />
-        <asp:DropDownList ID="ddlDayAccountFlag" runat="server" />
-        <prn:TextBox ID="txtDayAccountID" runat="server" />
-        <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="项目代码" /><asp:ListItem Value="2" Text="项目名称" /><asp:ListItem Value="3" Text="会员姓名" /><asp:ListItem Value="4" Text="会员卡号" /><asp:ListItem Value="5" Text="操作员" /><asp:ListItem Value="6" Text="单号" /><asp:ListItem Value="7" Text="服务人员代码" /><asp:ListItem Value="8" Text="服务人员" /></asp:DropDownList>
+        关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
+        <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="1" Text="消费日期" /></asp:DropDownList>
+        从 <prn:TextBox ID="txtBeginDate" runat="server" />
+        到 <prn:TextBox ID="txtEndDate" runat="server" />
+        日结 <asp:DropDownList ID="ddlDayAccountFlag" runat="server"><asp:ListItem Value="" Text="全部" /><asp:ListItem Value="1" Text="未结账" /><asp:ListItem Value="2" Text="已结账" /></asp:DropDownList>
+        结账ID <prn:TextBox ID="txtDayAccountID" runat="server" />
+        <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true"><asp:ListItem Value="RID|DESC" Text="按时间（新→旧）" /><asp:ListItem Value="RID|ASC" Text="按时间（旧→新）" /></asp:DropDownList>
+        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
+        <div id="divMainData">
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -4,19 +4,20 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>结账单</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <span id="span_operatorName" runat="server"></span>
-        <span id="span_settleAccountDateTime" runat="server"></span>
-        <span id="span_RID" runat="server"></span>
-        <span id="span_cztotal" runat="server"></span>
-        <span id="span_czzstotal" runat="server"></span>
-        <span id="span_xftotal" runat="server"></span>
-        <span id="span_xfyhtotal" runat="server"></span>
-        <span id="span_jcktotal" runat="server"></span>
-        <span id="span_txtotal" runat="server"></span>
+        操作员 <span id="span_operatorName" runat="server"></span>
+        <br />结账时间 <span id="span_settleAccountDateTime" runat="server"></span>
+        <br />结账ID <span id="span_RID" runat="server"></span>
+        <br />充值合计 <span id="span_cztotal" runat="server"></span>
+        充值赠送 <span id="span_czzstotal" runat="server"></span>
+        <br />消费合计 <span id="span_xftotal" runat="server"></span>
+        消费优惠 <span id="span_xfyhtotal" runat="server"></span>
+        <br />计次卡销售合计 <span id="span_jcktotal" runat="server"></span>
+        <br />提现合计 <span id="span_txtotal" runat="server"></span>
         <span id="span_cz_cash" runat="server"></span>
         <span id="span_cz_mastercard" runat="server"></span>
         <span id="span_cz_debitcard" runat="server"></span>
@@ -62,27 +63,27 @@
         <span id="span_skhj_wallet" runat="server"></span>
         <span id="span_skhj_jck" runat="server"></span>
         <span id="span_skhj_voucher" runat="server"></span>
-        <span id="span_yjxxdx" runat="server"></span>
-        <span id="span_czskbs" runat="server"></span>
-        <span id="span_czsk" runat="server"></span>
-        <span id="span_cztkbs" runat="server"></span>
-        <span id="span_cztk" runat="server"></span>
-        <span id="span_czhj" runat="server"></span>
-        <span id="span_xfskbs" runat="server"></span>
-        <span id="span_xfsk" runat="server"></span>
-        <span id="span_xftkbs" runat="server"></span>
-        <span id="span_xftk" runat="server"></span>
-        <span id="span_xfhj" runat="server"></span>
-        <span id="span_jckskbs" runat="server"></span>
-        <span id="span_jcksk" runat="server"></span>
-        <span id="span_jcktkbs" runat="server"></span>
-        <span id="span_jcktk" runat="server"></span>
-        <span id="span_jckhj" runat="server"></span>
-        <span id="span_txbs" runat="server"></span>
-        <span id="span_txhj" runat="server"></span>
-        <span id="span_hj_point" runat="server"></span>
+        <br />应交现金大写 <span id="span_yjxxdx" runat="server"></span>
+        <br />充值收款笔数 <span id="span_czskbs" runat="server"></span>
+        充值收款 <span id="span_czsk" runat="server"></span>
+        充值退款笔数 <span id="span_cztkbs" runat="server"></span>
+        充值退款 <span id="span_cztk" runat="server"></span>
+        充值合计 <span id="span_czhj" runat="server"></span>
+        <br />消费收款笔数 <span id="span_xfskbs" runat="server"></span>
+        消费收款 <span id="span_xfsk" runat="server"></span>
+        消费退款笔数 <span id="span_xftkbs" runat="server"></span>
+        消费退款 <span id="span_xftk" runat="server"></span>
+        消费合计 <span id="span_xfhj" runat="server"></span>
+        <br />计次卡销售笔数 <span id="span_jckskbs" runat="server"></span>
+        计次卡销售收款 <span id="span_jcksk" runat="server"></span>
+        计次卡退款笔数 <span id="span_jcktkbs" runat="server"></span>
+        计次卡退款 <span id="span_jcktk" runat="server"></span>
+        计次卡销售合计 <span id="span_jckhj" runat="server"></span>
+        <br />提现笔数 <span id="span_txbs" runat="server"></span>
+        提现合计 <span id="span_txhj" runat="server"></span>
+        <br />积分合计 <span id="span_hj_point" runat="server"></span>
         <input type="hidden" id="hf_hj_point" runat="server" />
-        <span id="span_cost_points" runat="server"></span>
+        消耗积分 <span id="span_cost_points" runat="server"></span>
     </form>
 </body>
 </html>
