@@ -27,7 +27,7 @@
                 if (typeof onMemberRead == 'function') onMemberRead(m);
             }
         </script>
-        <br />充值金额 <prn:TextBox ID="txtPayAmount" runat="server" />
+        <br />充值金额 <prn:TextBox ID="txtPayAmount" runat="server" /> <input type="button" value="应用营销策略" onclick="applyStrategy()" /> <span id="spanStrategy"></span>
         <asp:HiddenField ID="hfStrategyCode" runat="server" />
         <asp:HiddenField ID="hfStrategyName" runat="server" />
         <br />赠送金额 <prn:TextBox ID="txtDonateAmount" runat="server" />
@@ -43,6 +43,18 @@
         <br /><input type="button" value="充值" onclick="return postAct('add')" />
         <a href="walletcharge.editlist.aspx">充值记录（撤单）</a>
         <div id="divResult"></div>
+        <script type="text/javascript">
+            // The shop's charge strategy for this member and amount (ajax.apply_charge_salestrategy.aspx): its donation goes in 赠送金额.
+            function applyStrategy() {
+                var el = function (id) { return document.getElementById(id); }, xhr = new XMLHttpRequest(), r = null;
+                xhr.open('GET', 'ajax.apply_charge_salestrategy.aspx?memberID=' + encodeURIComponent(el('hfMemberID').value) + '&chargeAmount=' + encodeURIComponent(el('txtPayAmount').value), false);
+                xhr.send();
+                try { r = JSON.parse(xhr.responseText); } catch (e) { }
+                el('hfStrategyCode').value = r ? r.strategyCode : ''; el('hfStrategyName').value = r ? r.strategyName : '';
+                el('spanStrategy').innerHTML = r ? r.strategyName + ' 赠送 ' + r.donateAmount : '没有适用的营销策略';
+                if (r) el('txtDonateAmount').value = r.donateAmount;
+            }
+        </script>
     </form>
 </body>
 </html>

@@ -34,6 +34,7 @@
         <asp:HiddenField ID="txtItemName_hiddenValue" runat="server" />
         <br />服务人员 <prn:TextBox ID="txtWaiter" runat="server" />
         <asp:HiddenField ID="txtWaiter_hiddenValue" runat="server" />
+        <input type="button" value="应用营销策略" onclick="applyStrategy()" /> <span id="spanStrategy"></span>
         <br />原价合计 <prn:TextBox ID="txtTotalAmount" runat="server" />
         <asp:HiddenField ID="hfTotalAmount" runat="server" />
         <asp:HiddenField ID="hfStrategyCode" runat="server" />
@@ -116,6 +117,21 @@
                 el('hfVoucherNo').value = v ? v.VoucherNo : ''; el('hfVoucherName').value = v ? v.Voucher_Name : ''; el('hfVoucherFaceValue').value = v ? v.Face_Value : '0';
                 el('spanVoucher').innerHTML = v ? v.Voucher_Name + ' 面值 ' + v.Face_Value + ' 有效期至 ' + v.Voucher_Expire_Date : '没有找到该会员的这张代金券';
                 recalc();
+            }
+            // The shop's consume strategy for this customer and amount (apply_consume_salestategy.aspx): its discount is taken off what is paid.
+            function applyStrategy() {
+                recalc();
+                var xhr = new XMLHttpRequest(), r = null;
+                xhr.open('GET', 'apply_consume_salestategy.aspx?customerType=' + (el('ckbIsFreeCustomer').checked ? '1' : '2') + '&memberID=' + encodeURIComponent(el('hfMemberID').value) + '&consumeAmount=' + el('hfTotalCharges').value, false);
+                xhr.send();
+                try { r = JSON.parse(xhr.responseText); } catch (e) { }
+                el('hfStrategyCode').value = r ? r.strategyCode : ''; el('hfStrategyName').value = r ? r.strategyName : '';
+                el('spanStrategy').innerHTML = r ? r.strategyName + ' 优惠 ' + r.discountAmount : '没有适用的营销策略';
+                if (r) {
+                    el('hfTotalCharges').value = el('txtChargeAmount').value = (parseFloat(el('hfTotalCharges').value) - parseFloat(r.discountAmount)).toFixed(2);
+                    el('hfPayAmount').value = el('txtRealChargeAmount').value = Math.max(parseFloat(el('hfPayAmount').value) - parseFloat(r.discountAmount), 0).toFixed(2);
+                    el('txtDiscountAmount').value = (parseFloat(el('hfTotalAmount').value) - parseFloat(el('hfTotalCharges').value)).toFixed(2);
+                }
             }
             // 收款 and 找零 go in the query (sk, zl), as the code-behind reads them.
             function settle() {
