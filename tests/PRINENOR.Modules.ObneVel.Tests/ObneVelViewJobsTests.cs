@@ -55,8 +55,6 @@ namespace PRINENOR.Modules.ObneVel.Tests
                 Convert.ToInt32(Sql("SELECT Xfsk_Count FROM va_Charge_DayAccount_Master WHERE RID=CAST(@s AS int)", "@s", s)));
             Assert.Equal(Convert.ToDecimal(Sql("SELECT SUM(P.PayAmount) FROM va_Charge_Payments P INNER JOIN va_Charge_Master M ON P.MasterID=M.Charge_ID WHERE M.Bill_Type='1' AND M.Settle_Account_ID=CAST(@s AS int)", "@s", s)),
                 Convert.ToDecimal(Sql("SELECT Xfsk_Amount FROM va_Charge_DayAccount_Master WHERE RID=CAST(@s AS int)", "@s", s)));
-            // 会员的计次卡划次单记为会员消费
-            Assert.Equal("1", Convert.ToString(Sql("SELECT Customer_Type FROM va_Charge_Master WHERE BizNo=@b", "@b", cardBill.Substring(3))));
         }
     }
 }

@@ -18,7 +18,7 @@
         <asp:HiddenField ID="txtItemName_hiddenValue" runat="server" />
         <asp:HiddenField ID="txtItemName_CustomParms" runat="server" />
         <br />备注 <prn:TextBox ID="txtRemark" runat="server" />
-        <input type="button" id="btnUpdate" runat="server" value="保存" onclick="document.getElementById('divItemPicker').innerHTML='';return postAct('<%= string.IsNullOrEmpty(Request.QueryString["rid"]) ? "add" : "update" %>')" />
+        <input type="button" id="btnUpdate" runat="server" value="保存" onclick="document.getElementById('divItemPicker').innerHTML='';return postAct(/[?&]rid=/i.test(location.search) ? 'update' : 'add')" />
         <asp:Label ID="lblNote" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />

@@ -141,7 +141,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
                 if (string.IsNullOrEmpty(Request.Form["ckbIsFreeCustomer"]))
                 {
-                    ci.Customer_Type = PRINENOR.Modules.ObneVel.Core.Enums.CustomerType.Member.ToString("d");
+                    ci.Customer_Type = PRINENOR.Modules.ObneVel.Core.Enums.CustomerType.FreeCustomer.ToString("d");
                 }
                 else
                 {

@@ -28,7 +28,7 @@
         <asp:HiddenField ID="hfCardPrice" runat="server" />
         <br />备注 <prn:TextBox ID="txtRemark" runat="server" />
         <br />状态 <asp:RadioButtonList ID="rbnStatus" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="启用" Selected="True" /><asp:ListItem Value="2" Text="停用" /></asp:RadioButtonList>
-        <input type="button" id="btnUpdate" runat="server" value="保存" onclick="document.getElementById('divItemPicker').innerHTML='';return postAct('<%= string.IsNullOrEmpty(Request.QueryString["cardid"]) ? "add" : "update" %>')" />
+        <input type="button" id="btnUpdate" runat="server" value="保存" onclick="document.getElementById('divItemPicker').innerHTML='';return postAct(/[?&]cardid=/i.test(location.search) ? 'update' : 'add')" />
         <asp:Label ID="lblNote" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
