@@ -1394,3 +1394,9 @@ INSERT INTO "va_SMS_SendReason_Dict" ("Reason_Code", "Reason_Name", "Status")
 SELECT v.c, v.n, '1' FROM (VALUES ('1', '活动通知'), ('2', '产品推介'), ('3', '生日祝福'), ('4', '节日祝福'), ('5', '会员关怀'),
   ('7', '业务通知'), ('9', '其他目的')) AS v(c, n)
 WHERE NOT EXISTS (SELECT 1 FROM "va_SMS_SendReason_Dict" r WHERE r."Reason_Code" = v.c);
+
+-- express companies: the points-shop order page (giftshop/order_view) lists the enabled rows of va_ExpressCompany_Dict;
+-- the same companies as va_ExpressCompanies (z043), once each
+INSERT INTO "va_ExpressCompany_Dict" ("Company_Code", "Company_Name", "Input_Code", "Status")
+  SELECT v.code, v.name, v.input, '1' FROM (VALUES ('SF', '顺丰速运', 'sfsy'), ('YTO', '圆通速递', 'ytsd')) AS v(code, name, input)
+  WHERE NOT EXISTS (SELECT 1 FROM "va_ExpressCompany_Dict" e WHERE e."Company_Code" = v.code);

@@ -5,17 +5,21 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>项目分类</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <table><tr id="trEditResult" runat="server"><td></td></tr></table>
         <asp:Literal ID="litEditResult" runat="server" />
-        <prn:TextBox ID="txtCategoryCode" runat="server" />
-        <prn:TextBox ID="txtCategoryName" runat="server" />
+        分类代码 <prn:TextBox ID="txtCategoryCode" runat="server" />
+        分类名称 <prn:TextBox ID="txtCategoryName" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="保存" onclick="return postAct(document.getElementById('hfKey').value ? 'update' : 'add')" />
+        <div id="divResult"></div>
+        <a href="chargeitem_category_editlist.aspx">返回列表</a>
     </form>
 </body>
 </html>
