@@ -4,13 +4,15 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>公告</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <h1><%= Server.HtmlEncode(announcementInfo.Title) %></h1>
         <div><%= announcementInfo.Content %></div>
         <asp:HiddenField ID="hfKey" runat="server" />
+        <a href="announcement_list.aspx">公告阅读</a>
     </form>
 </body>
 </html>

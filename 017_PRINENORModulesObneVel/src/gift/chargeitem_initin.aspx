@@ -32,6 +32,9 @@
                 return false;
             }
             function ObvaLinSmartDropDownList_DataItem_MouseOverHandler(tr) { }
+            function JTongSmartDropDownList_DataItem_MouseOverHandler(tr) { }
+            function JTongSmartDropDownList_DataItem_MouseOutHandler(tr) { }
+            function JTongSmartDropDownList_DataItem_MouseDownHandler(tr) { ObvaLinSmartDropDownList_DataItem_MouseDownHandler(tr); }
             function ObvaLinSmartDropDownList_DataItem_MouseOutHandler(tr) { }
             function ObvaLinSmartDropDownList_DataItem_MouseDownHandler(tr) {
                 var c = tr.cells, carry = [];
@@ -50,15 +53,16 @@
                     + '<td>' + el('hfUnit').value + '<input type="hidden" name="hfUnit" value="' + el('hfUnit').value + '" /></td>'
                     + '<td><input type="text" name="txtPrice" value="' + price + '" readonly="readonly" /></td>'
                     + '<td><input type="text" name="txtQuantity" value="' + qty + '" readonly="readonly" /></td>'
-                    + '<td>' + amount.toFixed(2) + '<input type="hidden" name="hfAmount" value="' + amount.toFixed(2) + '" /></td>'
+                    + '<td>' + fmt(amount) + '<input type="hidden" name="hfAmount" value="' + fmt(amount) + '" /></td>'
                     + '<td><a href="#" onclick="this.parentNode.parentNode.parentNode.removeChild(this.parentNode.parentNode); total(); return false;">删除</a></td>';
                 total();
                 return false;
             }
+            function fmt(n) { return n % 1 == 0 ? String(n) : n.toFixed(2); }
             function total() {
                 var t = 0, a = document.getElementsByName('hfAmount');
                 for (var i = 0; i < a.length; i++) t += parseFloat(a[i].value) || 0;
-                set('hfTotalAmount', t.toFixed(2));
+                set('hfTotalAmount', fmt(t));
             }
             function saveBill(act) {
                 var entry = ['txtItemName','txtItemName_hiddenValue','hfUnit','txtPrice','txtQuantity','txtAmount','txtPrice2','txtQuantity2'];
