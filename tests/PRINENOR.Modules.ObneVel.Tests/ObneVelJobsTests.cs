@@ -335,7 +335,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
             Assert.Contains("洗车液" + u, Callback("goods/chargeitem_editlist.aspx?range=1", "PageTo||1"));
 
             Assert.Equal("ok", Act("goods/supplier_edit.aspx?act=add", new Dictionary<string, string> { { "hfKey", "" }, { "txtName", "供应商" + u }, { "txtInputCode", "gys" } }));
-            string supplier = Regex.Match(Callback("goods/supplier_editlist.aspx", "PageTo||1"), "<tr><td>(\\d+)</td><td>供应商" + u + "</td>").Groups[1].Value;
+            string supplier = Regex.Match(Callback("goods/supplier_editlist.aspx", "PageTo||1"), "<td>(\\d+)</td><td>供应商" + u + "</td>").Groups[1].Value;
             var bill = new Dictionary<string, string> {
                 { "hfItemType", "2" }, { "hfItemCategory", "C" + code }, { "hfItemName", "洗车液" + u }, { "hfItemCode", Code("41") }, { "hfUnit", "瓶" },
                 { "txtPrice", "10" }, { "txtQuantity", "5" }, { "hfAmount", "50" }, { "hfTotalAmount", "50" }, { "txtRemark", "" },

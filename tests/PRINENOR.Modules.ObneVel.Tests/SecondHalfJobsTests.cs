@@ -54,7 +54,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
             Assert.Equal("01|收货对象不能为空!", Act("gift/chargeitem_out.aspx?act=add", outBill));
             Assert.Contains(code, Callback("gift/chargeitem_out_editlist.aspx", "PageTo||1"));
             // 实物礼品的库存：5 入 2 出
-            Assert.Matches("<td>3\\.00</td>(<td>[^<]*</td>){3}<td>" + code + "</td>", Callback("gift/chargeitem_stocklist.aspx", "PageTo||1"));
+            Assert.Contains("<td>" + code + "</td><td>水杯" + u + "</td><td>3.00</td>", Callback("gift/chargeitem_stocklist.aspx", "PageTo||1"));
             Assert.Contains(code, site.Get(M + "gift/get_chargeitem_forstockin.aspx?keywords=" + code));
         }
 
@@ -73,7 +73,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
             Assert.Equal("01|出库分类不能为空，并且必须从列表中选择!", Act("goods/chargeitem_out.aspx?act=add", outBill));
             outBill["txtOutClass_hiddenValue"] = "03";
             Assert.Equal("ok", Act("goods/chargeitem_out.aspx?act=add", outBill));
-            Assert.Matches("<td>4\\.00</td>(<td>[^<]*</td>){4}<td>" + code + "</td>", Callback("goods/chargeitem_stocklist.aspx", "PageTo||1"));
+            Assert.Contains("<td>" + code + "</td><td>玻璃水" + u + "</td><td>4.00</td>", Callback("goods/chargeitem_stocklist.aspx", "PageTo||1"));
 
             Assert.Contains("<td>" + code + "</td><td>玻璃水" + u + "</td><td>个</td><td>2.00</td>", Callback("leaderquery/chargeitem_stockoutsum_list.aspx", "PageTo||1"));
             Assert.DoesNotContain(code, Callback("leaderquery/chargeitem_stockoutsum_list.aspx?issearch=1&begindate=2099-01-01", "PageTo||1"));
@@ -105,7 +105,9 @@ namespace PRINENOR.Modules.ObneVel.Tests
             Assert.StartsWith("ok|", order);
             var key = new Dictionary<string, string> { { "hfKey", order.Substring(3) }, { "expressCompanyCode", "" }, { "trackingNo", "SF" + u }, { "reason", "" } };
             Assert.Contains("会员" + u, Callback("giftshop/order_editlist.aspx", "PageTo||1"));
-            Assert.Contains("<td>" + code + "</td><td>毛巾" + u + "</td><td>个</td><td>50.00</td><td>2.00</td>", site.Get(M + "giftshop/order_view.aspx?RID=" + order.Substring(3)));
+            string view = site.Get(M + "giftshop/order_view.aspx?RID=" + order.Substring(3));
+            Assert.Contains("<td>" + code + "</td><td>毛巾" + u + "</td><td>个</td><td>50.00</td><td>2.00</td>", view);
+            Assert.Single(Regex.Matches(view, "<option value=\"SF\">顺丰速运</option>"));
             Assert.Equal("ok", Act("giftshop/order_view.aspx?act=orderConfirm", key));
             Assert.Equal("ok", Act("giftshop/order_view.aspx?act=orderShip", key));
             Assert.Equal("ok", Act("giftshop/order_view.aspx?act=orderTake", key));
@@ -128,9 +130,9 @@ namespace PRINENOR.Modules.ObneVel.Tests
             string bizNo = Act("sale/gift_exchange.aspx?act=add", exchange).Substring(3);
             Assert.StartsWith("ok|", Act("sale/gift_exchange.aspx?act=add", exchange));
 
-            // 兑换单列表的行：主单列之后是明细的 RID 与 MasterID
+            // 兑换单列表的行：单号链到其主单的明细（masterid）
             string list = Callback("sale/gift_exchange_editlist.aspx?issearch=1&searchfield=6&keywords=" + bizNo, "PageTo||1");
-            string master = Regex.Match(list, "<td>" + bizNo + "</td>(?:<td>[^<]*</td>){11}<td>\\d+</td><td>(\\d+)</td>").Groups[1].Value;
+            string master = Regex.Match(list, "masterid=(\\d+)\">" + bizNo + "<").Groups[1].Value;
             Assert.Equal("0|0|每次只能选中一项进行处理！", Callback("sale/gift_exchange_editlist.aspx", "CX|" + master + "," + master + "$误操作|1"));
             string html = site.Get(M + "sale/gift_exchange_editlist.aspx");
             string cx = site.PostBack(M + "sale/gift_exchange_editlist.aspx", html, new Dictionary<string, string> {
@@ -176,10 +178,10 @@ namespace PRINENOR.Modules.ObneVel.Tests
             bill["txtDebtMobileNo"] = mobile;
             bizNo = Act("consume/charge_v2.aspx?act=add&sk=0&zl=0", bill).Substring(3);
             string debts = Callback("customer/debt_editlist.aspx?issearch=1&searchfield=3&keywords=" + bizNo, "PageTo||1");
-            string debt = Regex.Match(debts, "<tr><td>(\\d+)</td><td>001</td><td>[^<]*</td><td>挂账人" + u + "</td>").Groups[1].Value;
+            string debt = Regex.Match(debts, "value=\"(\\d+)\" /></td><td>" + bizNo + "</td><td>挂账人" + u + "</td>").Groups[1].Value;
             Assert.Equal("0|1|结账成功！", Callback("customer/debt_editlist.aspx", "JZ|" + debt + "$|1"));
             Assert.Equal("0|0|每次只能选中一项进行处理！", Callback("customer/debt_editlist.aspx", "JZ|" + debt + "," + debt + "$|1"));
-            Assert.Contains("<td>140.00</td><td>1</td>", Callback("customer/debt_editlist.aspx?issearch=1&isrepaied=1&searchfield=3&keywords=" + bizNo, "PageTo||1"));
+            Assert.Contains("<td>挂账人" + u + "</td><td>" + mobile + "</td><td>140.00</td>", Callback("customer/debt_editlist.aspx?issearch=1&isrepaied=1&searchfield=3&keywords=" + bizNo, "PageTo||1"));
         }
 
         [Fact]
@@ -203,7 +205,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
                 { "hfKey", "" }, { "txtTitle", title }, { "txtContent", content }, { "ckbHighlight", "" }, { "ckbSetTop", "" }, { "rblStatus", "1" } });
             Assert.Equal("ok", add("corporateaffairs", "盘点" + u, "明天盘点库存"));
             Assert.Equal("01|[公告标题]该项不能为空!", add("corporateaffairs", "", "x"));
-            string rid = Regex.Match(Callback("corporateaffairs/announcement_editlist.aspx", "PageTo||1"), "<tr><td>(\\d+)</td><td>盘点" + u + "</td>").Groups[1].Value;
+            string rid = Regex.Match(Callback("corporateaffairs/announcement_editlist.aspx", "PageTo||1"), "value=\"(\\d+)\" /></td><td>盘点" + u + "</td>").Groups[1].Value;
             Assert.StartsWith("0|操作完毕！共选中 1 条记录，更新成功 1 条", Callback("corporateaffairs/announcement_editlist.aspx", "Release|" + rid + "$|1"));
             Assert.Contains("盘点" + u, Callback("corporateaffairs/announcement_list.aspx", "PageTo||1"));
             Assert.Contains("明天盘点库存", site.Get(M + "corporateaffairs/announcement_view.aspx?RID=" + rid));
