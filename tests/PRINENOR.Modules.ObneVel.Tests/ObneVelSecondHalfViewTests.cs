@@ -35,22 +35,47 @@ namespace PRINENOR.Modules.ObneVel.Tests
         public void GiftPicture_UploadWritesThePictureAndHandsItsName()
         {
             string page = M + "gift/gift_edit_uploadpic.aspx";
-            string html = site.Get(page);
-            var form = new MultipartFormDataContent();
-            foreach (string name in new[] { "__VIEWSTATE", "__VIEWSTATEGENERATOR", "__EVENTVALIDATION" })
-            {
-                Match m = Regex.Match(html, "id=\"" + name + "\" value=\"([^\"]*)\"");
-                if (m.Success) form.Add(new StringContent(System.Net.WebUtility.HtmlDecode(m.Groups[1].Value)), name);
-            }
-            form.Add(new StringContent("上传"), "Button1");
-            // an 8x8 PNG
-            form.Add(new ByteArrayContent(System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAIAAABLbSncAAAAFUlEQVR4nGP8z8DAwMDAxMDAwMAAAB0AAv8V0Q8AAAAASUVORK5CYII=")), "upFileObj", "cup.png");
             var http = new HttpClient(new HttpClientHandler { CookieContainer = site.Cookies });
-            string answer = http.PostAsync(SiteClient.BaseUrl + page, form).Result.Content.ReadAsStringAsync().Result;
+            // the form as a browser posts it: the page's view state, the button and the file field
+            System.Func<byte[], string, string> upload = (bytes, fileName) =>
+            {
+                string html = site.Get(page);
+                var form = new MultipartFormDataContent();
+                foreach (string name in new[] { "__VIEWSTATE", "__VIEWSTATEGENERATOR", "__EVENTVALIDATION" })
+                {
+                    Match m = Regex.Match(html, "id=\"" + name + "\" value=\"([^\"]*)\"");
+                    if (m.Success) form.Add(new StringContent(System.Net.WebUtility.HtmlDecode(m.Groups[1].Value)), name);
+                }
+                form.Add(new StringContent("上传"), "Button1");
+                form.Add(new ByteArrayContent(bytes), "upFileObj", fileName);
+                return http.PostAsync(SiteClient.BaseUrl + page, form).Result.Content.ReadAsStringAsync().Result;
+            };
+            // a 40x40 PNG
+            string answer = upload(System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAACgAAAAoCAIAAAADnC86AAAAMElEQVR4nO3NQQkAAAgEsMtkJsMayxKCn8H+y3S9iFgsFovFYrFYLBaLxWKxWHxnAS6Ji/n+6k7FAAAAAElFTkSuQmCC"), "cup.png");
             string file = Regex.Match(answer, "onUploaded\\('(\\d+\\.png)'\\)").Groups[1].Value;
             Assert.NotEqual("", file);
             Assert.Equal(System.Net.HttpStatusCode.OK, http.GetAsync(SiteClient.BaseUrl + "/resources/pics/gift/m/" + file).Result.StatusCode);
-            Assert.Contains("请指定要上传的文件", site.PostBack(page, html, new Dictionary<string, string> { { "Button1", "上传" } }));
+            Assert.Contains("文件格式错误", upload(new byte[] { 1, 2 }, "cup.txt"));
+        }
+
+        [Fact]
+        public void GiftDonation_CancelPutsTheStockBackWhenLittleIsLeft()
+        {
+            string card, mobile, code = Code("41");
+            string id = NewMember(out card, out mobile);
+            Assert.Equal("ok", Act("gift/gift_edit.aspx?act=add", new Dictionary<string, string> {
+                { "ddlAutoStockManage", "1" }, { "ddlCategory", "" }, { "hfKey", "" }, { "hfShopCode", "001" }, { "rbnItemType", "2" }, { "txtContent", "" },
+                { "txtCostPoints", "10" }, { "txtInputCode", "xz" }, { "txtItemCode", code }, { "txtItemName", "香皂" + u }, { "txtItemImage", "" }, { "txtRemark", "" }, { "txtUnit", "个" } }));
+            Act("gift/chargeitem_initin.aspx?act=fininshinit", new Dictionary<string, string>());
+            Assert.StartsWith("ok|", Act("gift/chargeitem_in.aspx?act=add", Bill("txtInClass", "04", "厂家", code, "香皂" + u, "3")));
+            string bizNo = Act("gift/gift_donate.aspx?act=add", new Dictionary<string, string> {
+                { "ddlDonateType", "1" }, { "txtBizNo", "" }, { "hfMemberID", id }, { "hfCardNo", card }, { "hfMobileNo", mobile }, { "hfMemberName", "会员" + u },
+                { "hfItemCode", code }, { "hfItemName", "香皂" + u }, { "hfUnit", "个" }, { "hfPrice", "10" }, { "txtQuantity", "2" }, { "hfAmount", "20" }, { "txtRemark", "" } }).Substring(3);
+            Assert.Contains("<td>" + code + "</td><td>香皂" + u + "</td><td>1.00</td>", Callback("gift/chargeitem_stocklist.aspx", "PageTo||1"));
+            // the cancel's lines go back into a stock of 1, below the 2 given
+            string master = Regex.Match(Callback("gift/giftdonate_editlist.aspx?issearch=1&searchfield=6&keywords=" + bizNo, "PageTo||1"), "scx\\('(\\d+)','" + bizNo + "'\\)").Groups[1].Value;
+            Assert.StartsWith("0|1|撤单成功！", Callback("gift/giftdonate_editlist.aspx", "CX|" + master + "$误操作|1"));
+            Assert.Contains("<td>" + code + "</td><td>香皂" + u + "</td><td>3.00</td>", Callback("gift/chargeitem_stocklist.aspx", "PageTo||1"));
         }
     }
 }

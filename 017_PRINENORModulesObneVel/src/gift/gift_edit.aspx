@@ -21,7 +21,7 @@
         计量单位 <prn:TextBox ID="txtUnit" runat="server" />
         <asp:HiddenField ID="txtUnit_hiddenValue" runat="server" />
         店内兑换分值 <prn:TextBox ID="txtCostPoints" runat="server" />
-        图片 <prn:TextBox ID="txtItemImage" runat="server" /> <a href="gift_edit_uploadpic.aspx" target="_blank">上传图片</a>
+        图片 <prn:TextBox ID="txtItemImage" runat="server" /> <a href="gift_edit_uploadpic.aspx" onclick="window.open(this.href); return false;">上传图片</a>
         自动库存管理 <asp:DropDownList ID="ddlAutoStockManage" runat="server"><asp:ListItem Value="1" Text="是" /><asp:ListItem Value="0" Text="否" /></asp:DropDownList>
         <asp:RequiredFieldValidator ID="RequiredFieldValidator5" runat="server" ControlToValidate="ddlAutoStockManage" />
         备注 <prn:TextBox ID="txtRemark" runat="server" />

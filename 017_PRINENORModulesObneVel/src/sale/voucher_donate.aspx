@@ -31,7 +31,7 @@
         赠送类型 <asp:DropDownList ID="ddlDonateType" runat="server" />
         业务单号（充值/消费赠送） <prn:TextBox ID="txtBizNo" runat="server" />
         散客 <asp:CheckBox ID="ckbIsFreeCustomer" runat="server" />
-        代金券编号 <prn:TextBox ID="txtVoucherNo" runat="server" /><input type="hidden" id="hfVoucherNo" name="hfVoucherNo" /> <a href="voucher_selectvoucher_step1.aspx" target="_blank">选择代金券</a>
+        代金券编号 <prn:TextBox ID="txtVoucherNo" runat="server" /><input type="hidden" id="hfVoucherNo" name="hfVoucherNo" /> <a href="voucher_selectvoucher_step1.aspx" onclick="window.open(this.href); return false;">选择代金券</a>
         备注 <prn:TextBox ID="txtRemark" runat="server" />
         短信通知 <asp:CheckBox ID="ckbNotify" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />

@@ -243,8 +243,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
                     {
                         // Items are checked and updated one at a time. Earlier items in the bill
                         // are already lowered when a later one runs short, so the caller has to
-                        // roll back.
-                        if (Math.Abs(item.Quantity) > stockInfoModel.Stock_Count)
+                        // roll back. A cancelling bill's line (positive here) puts stock back.
+                        if (-item.Quantity > stockInfoModel.Stock_Count)
                         {
                             // Stock is shown with two decimals in the message, for example 3.00.
                             errorMsg = "“" + item.Item_Name + "”库存不足，当前库存为：" + stockInfoModel.Stock_Count.ToString("F2");

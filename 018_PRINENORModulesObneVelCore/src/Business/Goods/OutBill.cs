@@ -243,8 +243,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                     }
 
                     // Issuing exactly the stock on hand is allowed and leaves 0. For example, a
-                    // stock of 5 with a line of 5 passes, but a line of 5.5 fails.
-                    if (Math.Abs(item.Quantity) > stockInfo.Stock_Count)
+                    // stock of 5 with a line of 5 passes, but a line of 5.5 fails. A cancelling
+                    // bill's line (positive here) puts stock back.
+                    if (-item.Quantity > stockInfo.Stock_Count)
                     {
                         errorMsg = "“" + item.Item_Name + "”库存不足，当前库存为：" + stockInfo.Stock_Count.ToString("F2");
                         return false;
