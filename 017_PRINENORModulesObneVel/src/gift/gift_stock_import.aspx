@@ -4,15 +4,16 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
-    <title></title>
+    <title>礼品库存导入</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:FileUpload ID="fuFile" runat="server" />
+        Excel 文件 <asp:FileUpload ID="fuFile" runat="server" />
         <table><tr id="tr_note" runat="server"><td></td></tr></table>
         <asp:Label ID="lblNote" runat="server" />
-        <asp:Button ID="btnCheckData" runat="server" OnClick="btnCheckData_Click" />
-        <asp:Button ID="btnSubmit" runat="server" OnClick="btnSubmit_Click" />
+        <asp:Button ID="btnCheckData" runat="server" OnClick="btnCheckData_Click" Text="检查数据" />
+        <asp:Button ID="btnSubmit" runat="server" OnClick="btnSubmit_Click" Text="导入" />
     </form>
 </body>
 </html>

@@ -11,7 +11,7 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
-        <div id="divMainData"><asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><td><%# string.Join("</td><td>", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<System.Data.DataColumn>(((((System.Web.UI.WebControls.Repeater)Container.Parent).DataSource as System.Data.DataTable) ?? ((System.Data.DataView)((System.Web.UI.WebControls.Repeater)Container.Parent).DataSource).Table).Columns), c => c.ColumnName))) %></td></tr></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td></tr></ItemTemplate><FooterTemplate></table><%= ShowNoRecordInfo() %></FooterTemplate></asp:Repeater></div>
+        <div id="divMainData"><asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><td>计次卡</td><td>类型</td><td>名称</td><td>价格</td><td>余次</td><td>余额</td><td></td></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("PointCard_ID") %></td><td><%# Eval("PointCard_Type") %></td><td><%# Eval("PointCard_Name") %></td><td><%# Eval("PointCard_Price", "{0:F2}") %></td><td><%# Eval("PointCard_RemainingCount") %></td><td><%# Eval("PointCard_RemainingAmount", "{0:F2}") %></td><td><a href="memberpointcard_remaining_detail_list.aspx?pointcardID=<%# Eval("PointCard_ID") %>">明细</a></td></tr></ItemTemplate><FooterTemplate></table><%= ShowNoRecordInfo() %></FooterTemplate></asp:Repeater></div>
     </form>
 </body>
 </html>
