@@ -113,7 +113,7 @@ CREATE TABLE IF NOT EXISTS "va_Shop_Payments" (
   "RID" serial PRIMARY KEY, "PayType_Code" varchar(50), "PayType_Name" varchar(100), "Transaction_Type" varchar(10),
   "Support_Device_Type" varchar(10), "Shop_Payment_Status" varchar(10), "Order_Index" int DEFAULT 0, "Status" varchar(10));
 CREATE TABLE IF NOT EXISTS "va_Shop_NavMenuItems" (
-  "RID" serial PRIMARY KEY, "Item_Name" varchar(100), "Item_Link" varchar(300), "Item_Type" varchar(10), "Open_Type" varchar(10),
+  "RID" serial PRIMARY KEY, "Site_Type" varchar(20), "Item_Name" varchar(100), "Item_Link" varchar(300), "Item_Type" varchar(10), "Open_Type" varchar(10),
   "Order_Index" int DEFAULT 0, "Status" varchar(10));
 CREATE TABLE IF NOT EXISTS "va_Shop_System_Params" ("ConfigKey" varchar(100) PRIMARY KEY, "ConfigValue" text);
 

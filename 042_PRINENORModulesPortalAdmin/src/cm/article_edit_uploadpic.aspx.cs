@@ -67,7 +67,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
             try
             {
                 string resFolder = ResourceConfig.GetArticleImagesPhyRootFolder();
-                string srcFolder = resFolder + @"\src";
+                string srcFolder = resFolder + @"/src";
                 string srcFile = srcFolder + @"\" + filename;
                 string sFolder = resFolder + "\\s";
                 string mFolder = resFolder + "\\m";
@@ -78,8 +78,8 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                 // The unwatermarked medium and large copies are parked in src under a prefixed
                 // name so the watermarked result can be written back to the original m and l
                 // paths.
-                string mWatermarkFile = srcFolder + "\\watermark_m_" + newfile;
-                string lWatermarkFile = srcFolder + "\\watermark_l_" + newfile;
+                string mWatermarkFile = srcFolder + "/watermark_m_" + newfile;
+                string lWatermarkFile = srcFolder + "/watermark_l_" + newfile;
 
                 if (!System.IO.Directory.Exists(srcFolder))
                 {

@@ -66,7 +66,7 @@ namespace PRINENOR.Modules.Portal.Admin.commodity
                 string phyFolder = ResourceConfig.GetProductPhyRootFolder();
                 string phyFolderSrcRootWithFile = phyFolder + "\\src" + "\\" + fileName;
                 // 原文件目录
-                string srcDir = phyFolder + "\\src";
+                string srcDir = phyFolder + "/src";
                 string sDir = phyFolder + "\\s";
                 string mDir = phyFolder + "\\m";
                 string lDir = phyFolder + "\\l";
@@ -74,8 +74,8 @@ namespace PRINENOR.Modules.Portal.Admin.commodity
                 string mDirFile = mDir + "\\" + newFileName;
                 string lDirFile = lDir + "\\" + newFileName;
                 // 水印文件目录
-                string mDirFileWatermark = srcDir + "\\watermark_m_" + newFileName;
-                string lDirFileWatermark = srcDir + "\\watermark_l_" + newFileName;
+                string mDirFileWatermark = srcDir + "/watermark_m_" + newFileName;
+                string lDirFileWatermark = srcDir + "/watermark_l_" + newFileName;
 
                 if (!Directory.Exists(srcDir))
                 {

@@ -94,8 +94,8 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                 string mThumpicPath_new = mThumpicPath + "\\" + picname;
                 string lThumpicPath_new = lThumpicPath + "\\" + picname;
 
-                string mThumpicPath_Temp = basePhyPath + "\\src" + "\\" + "watermark_m_" + picname;
-                string lThumpicPath_Temp = basePhyPath + "\\src" + "\\" + "watermark_l_" + picname;
+                string mThumpicPath_Temp = basePhyPath + "/src" + "/" + "watermark_m_" + picname;
+                string lThumpicPath_Temp = basePhyPath + "/src" + "/" + "watermark_l_" + picname;
 
                 if (!System.IO.Directory.Exists(basePhyPath + "\\src"))
                 {

@@ -56,6 +56,12 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
                         orderItems.Insert(item, trans.Transaction);
                     }
                     dalObj.InsertOprLog(orderID, OPERATOR_MEMBER, model.MemberID, model.Member_Name, model.Create_Date, "会员提交订单", trans.Transaction);
+                    if (model.Order_Type == "2" && model.Activity_ID > 0)   // 抢购订单：活动的已抢购量加上本单数量
+                    {
+                        int quantity = 0;
+                        foreach (OrderItemInfo item in model.Items) quantity += (int)item.Quantity;
+                        Operation.Flashsale.Activity.AddOrderedQuantity(model.Activity_ID, quantity, trans.Transaction);
+                    }
 
                     string cartError;
                     ShoppingCart cart = ShoppingCart.TakeCart(model.MemberID, null, out cartError);

@@ -69,6 +69,16 @@ namespace PRINENOR.Modules.Shop.Core.Business.Operation.Flashsale
             return activities.Delete(activityID);
         }
 
+        /// <summary>
+        /// 抢购下单：已抢购量加上下单数量，记下最后抢购时间
+        /// </summary>
+        public static void AddOrderedQuantity(int activityID, int quantity, System.Data.SqlClient.SqlTransaction trans)
+        {
+            activities.UpdateFields("Ordered_Quantity=Ordered_Quantity+@Quantity,Last_Ordered_Date=@Date", "Activity_ID=@ID", trans,
+                TableGateway<ActivityInfo>.MakeParam("@Quantity", quantity), TableGateway<ActivityInfo>.MakeParam("@Date", DateTime.Now),
+                TableGateway<ActivityInfo>.MakeParam("@ID", activityID));
+        }
+
         public bool UpdateStatus(string activityID, string status)
         {
             return activities.UpdateFields("Activity_Status=@Status", "Activity_ID=@ID", null,
