@@ -5,6 +5,7 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
+    <script type="text/javascript" src="/js/page.js"></script>
     <title></title>
 </head>
 <body>
@@ -23,15 +24,7 @@
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="save('<%= "save" %>')" />
-        <script type="text/javascript">
-            function save(act) {
-                var x = new XMLHttpRequest();
-                x.open('POST', location.pathname + location.search + (location.search ? '&' : '?') + 'act=' + act);
-                x.onload = function () { alert(x.responseText == 'ok' ? '保存成功！' : x.responseText); };
-                x.send(new FormData(document.getElementById('Form1')));
-            }
-        </script>
+        <input type="button" value="保存" onclick="return postAct('<%= "save" %>')" />
     </form>
 </body>
 </html>

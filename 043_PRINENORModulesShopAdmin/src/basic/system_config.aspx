@@ -5,6 +5,7 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
+    <script type="text/javascript" src="/js/page.js"></script>
     <title></title>
 </head>
 <body>
@@ -26,21 +27,8 @@
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
         <input type="button" value="保存" onclick="savePage('save')" />
         <script type="text/javascript">
-            function savePage(act) {
-                var f = document.forms[0], parts = [];
-                for (var i = 0; i < f.elements.length; i++) {
-                    var e = f.elements[i];
-                    if (!e.name || e.name.indexOf('__') == 0 || ((e.type == 'radio' || e.type == 'checkbox') && !e.checked)) continue;
-                    parts.push(encodeURIComponent(e.name) + '=' + encodeURIComponent(e.value));
-                }
-                var key = document.getElementById('hfKey');
-                if (!act) act = key && key.value ? 'update' : 'add';
-                var xhr = new XMLHttpRequest();
-                xhr.open('POST', location.pathname + '?act=' + act, false);
-                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-                xhr.send(parts.join('&'));
-                alert(xhr.responseText == 'ok' || xhr.responseText.indexOf('ok|') == 0 ? '保存成功' : xhr.responseText);
-            }
+            // add or update by whether the page holds a key (hfKey)
+            function savePage(act) { var key = document.getElementById('hfKey'); return postAct(act || (key && key.value ? 'update' : 'add')); }
         </script>
     </form>
 </body>

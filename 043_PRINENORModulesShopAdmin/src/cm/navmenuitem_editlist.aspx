@@ -4,6 +4,7 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
+    <script type="text/javascript" src="/js/page.js"></script>
     <title></title>
 </head>
 <body>
@@ -14,12 +15,7 @@
         <asp:DropDownList ID="ddlItemStatus" runat="server" OnSelectedIndexChanged="ddlItemStatus_SelectedIndexChanged" AutoPostBack="true" />
         <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" Text="查询" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><a href="../basic/navmenuitem_edit.aspx?RID=<%# Eval("RID") %>"><%# Eval("Item_Name") %></a></td><td><%# Eval("Item_Link") %></td><td><%# PRINENOR.Modules.Shop.Core.Enums.DictDataStatus.Converter.Convert_Value_ToText(Eval("Status").ToString()) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
-        <div id="divMainData"></div>
-        <script type="text/javascript">
-            function receiveServerResult(result) { document.getElementById('divMainData').innerHTML = result; }
-            window.onload = function () { doCallBack('PageTo||1'); };
-        </script>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><a href="../basic/navmenuitem_edit.aspx?RID=<%# Eval("RID") %>"><%# Eval("Item_Name") %></a></td><td><%# Eval("Item_Link") %></td><td><%# PRINENOR.Modules.Shop.Core.Enums.DictDataStatus.Converter.Convert_Value_ToText(Eval("Status").ToString()) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
 </body>

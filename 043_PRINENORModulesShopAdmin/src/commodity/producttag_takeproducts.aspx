@@ -4,6 +4,7 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
+    <script type="text/javascript" src="/js/page.js"></script>
     <title></title>
 </head>
 <body>
@@ -15,8 +16,7 @@
         <asp:DropDownList ID="ddlStatus" runat="server" OnSelectedIndexChanged="ddlStatus_SelectedIndexChanged" AutoPostBack="true" />
         <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" Text="查询" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="ckb_dataItem" value="<%# Eval("Product_ID") %>" /></td><td><%# Eval("Product_Name") %></td><td><%# PRINENOR.Modules.Shop.Core.Enums.Product.Converter.StatusConverter.Convert_Value_ToText(Eval("Status").ToString(), true) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
-        <div id="divMainData"></div>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="ckb_dataItem" value="<%# Eval("Product_ID") %>" /></td><td><%# Eval("Product_Name") %></td><td><%# PRINENOR.Modules.Shop.Core.Enums.Product.Converter.StatusConverter.Convert_Value_ToText(Eval("Status").ToString(), true) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
         <input type="button" value="加入标签" onclick="addProducts(checkedIDs())" />
         <input type="button" value="全部加入标签" onclick="addAll()" />
         <input type="button" value="移出标签" onclick="doCallBack('Remove|' + checkedIDs() + '$|1')" />
@@ -53,7 +53,6 @@
                 if (ids.indexOf('01|') == 0) { alert(ids); return; }
                 addProducts(ids);
             }
-            window.onload = function () { doCallBack('PageTo||1'); };
         </script>
     </form>
 </body>

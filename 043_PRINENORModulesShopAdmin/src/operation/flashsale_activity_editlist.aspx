@@ -4,6 +4,7 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
+    <script type="text/javascript" src="/js/page.js"></script>
     <title></title>
 </head>
 <body>
@@ -13,12 +14,7 @@
         <asp:DropDownList ID="ddlStatus" runat="server" OnSelectedIndexChanged="ddlStatus_SelectedIndexChanged" AutoPostBack="true" />
         <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" Text="查询" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><a href="flash_activity_edit.aspx?activityID=<%# Eval("Activity_ID") %>"><%# Eval("Activity_ID") %></a></td><td><%# Eval("Price", "{0:F2}") %></td><td><%# Eval("Total_Quantity") %>/<%# Eval("Ordered_Quantity") %></td><td><%# Eval("Activity_Begin_Date") %> - <%# Eval("Activity_End_Date") %></td><td><%# PRINENOR.Modules.Shop.Core.Enums.Activity.Converter.ActivityStatusConverter.Convert_Value_ToText(Eval("Activity_Status").ToString(), true) %></td><td><a href="flashsale_activity_participants.aspx?activityID=<%# Eval("Activity_ID") %>">参与者</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
-        <div id="divMainData"></div>
-        <script type="text/javascript">
-            function receiveServerResult(result) { document.getElementById('divMainData').innerHTML = result; }
-            window.onload = function () { doCallBack('PageTo||1'); };
-        </script>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><a href="flash_activity_edit.aspx?activityID=<%# Eval("Activity_ID") %>"><%# Eval("Activity_ID") %></a></td><td><%# Eval("Price", "{0:F2}") %></td><td><%# Eval("Total_Quantity") %>/<%# Eval("Ordered_Quantity") %></td><td><%# Eval("Activity_Begin_Date") %> - <%# Eval("Activity_End_Date") %></td><td><%# PRINENOR.Modules.Shop.Core.Enums.Activity.Converter.ActivityStatusConverter.Convert_Value_ToText(Eval("Activity_Status").ToString(), true) %></td><td><a href="flashsale_activity_participants.aspx?activityID=<%# Eval("Activity_ID") %>">参与者</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
 </body>

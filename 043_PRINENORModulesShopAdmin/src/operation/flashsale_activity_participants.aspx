@@ -4,17 +4,13 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
+    <script type="text/javascript" src="/js/page.js"></script>
     <title></title>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Order_No") %></td><td><%# Eval("Member_Name") %></td><td><%# Eval("Order_Charges", "{0:F2}") %></td><td><%# Eval("Create_Date") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
-        <div id="divMainData"></div>
-        <script type="text/javascript">
-            function receiveServerResult(result) { document.getElementById('divMainData').innerHTML = result; }
-            window.onload = function () { doCallBack('PageTo||1'); };
-        </script>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Order_No") %></td><td><%# Eval("Member_Name") %></td><td><%# Eval("Order_Charges", "{0:F2}") %></td><td><%# Eval("Create_Date") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
 </body>

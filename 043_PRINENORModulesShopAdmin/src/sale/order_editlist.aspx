@@ -5,6 +5,7 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
+    <script type="text/javascript" src="/js/page.js"></script>
     <title></title>
 </head>
 <body>
@@ -19,12 +20,7 @@
         <prn:TextBox ID="txtBeginDate" runat="server" />
         <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" Text="查询" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"><tr><th>订单号</th><th>会员</th><th>金额</th><th>状态</th><th>支付</th><th>下单时间</th></tr></HeaderTemplate><ItemTemplate><tr><td><a href="order_view.aspx?orderID=<%# Eval("Order_ID") %>"><%# Eval("Order_No") %></a></td><td><%# Eval("Member_Name") %></td><td><%# Eval("Order_Charges", "{0:F2}") %></td><td><%# PRINENOR.Modules.Shop.Core.Enums.Order.Converter.StatusConverter.Convert_Value_ToText(Eval("Order_Status").ToString(), true) %></td><td><%# Eval("Is_Payed").ToString() == "1" ? "已支付" : "未支付" %></td><td><%# Eval("Create_Date") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
-        <div id="divMainData"></div>
-        <script type="text/javascript">
-            function receiveServerResult(result) { document.getElementById('divMainData').innerHTML = result; }
-            window.onload = function () { doCallBack('PageTo||1'); };
-        </script>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"><tr><th>订单号</th><th>会员</th><th>金额</th><th>状态</th><th>支付</th><th>下单时间</th></tr></HeaderTemplate><ItemTemplate><tr><td><a href="order_view.aspx?orderID=<%# Eval("Order_ID") %>"><%# Eval("Order_No") %></a></td><td><%# Eval("Member_Name") %></td><td><%# Eval("Order_Charges", "{0:F2}") %></td><td><%# PRINENOR.Modules.Shop.Core.Enums.Order.Converter.StatusConverter.Convert_Value_ToText(Eval("Order_Status").ToString(), true) %></td><td><%# Eval("Is_Payed").ToString() == "1" ? "已支付" : "未支付" %></td><td><%# Eval("Create_Date") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
 </body>

@@ -4,6 +4,7 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
+    <script type="text/javascript" src="/js/page.js"></script>
     <title></title>
 </head>
 <body>
@@ -13,8 +14,7 @@
         <a href="payment_edit.aspx">添加支付方式</a>
         <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" Text="查询" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><a href="payment_edit.aspx?paytypeCode=<%# Eval("PayType_Code") %>"><%# Eval("PayType_Name") %></a></td><td><%# PRINENOR.Modules.Shop.Core.Enums.Order.Converter.TransactionTypeConverter.Convert_Value_ToText(Eval("Transaction_Type").ToString(), true) %></td><td><input type="hidden" name="txtPayTypeCode" value="<%# Eval("PayType_Code") %>" /><input type="text" name="txtOrderIndex" size="4" value="<%# Eval("Order_Index") %>" /></td><td><a href="javascript:doCallBack('Del|<%# Eval("PayType_Code") %>$|1')">删除</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
-        <div id="divMainData"></div>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><a href="payment_edit.aspx?paytypeCode=<%# Eval("PayType_Code") %>"><%# Eval("PayType_Name") %></a></td><td><%# PRINENOR.Modules.Shop.Core.Enums.Order.Converter.TransactionTypeConverter.Convert_Value_ToText(Eval("Transaction_Type").ToString(), true) %></td><td><input type="hidden" name="txtPayTypeCode" value="<%# Eval("PayType_Code") %>" /><input type="text" name="txtOrderIndex" size="4" value="<%# Eval("Order_Index") %>" /></td><td><a href="javascript:doCallBack('Del|<%# Eval("PayType_Code") %>$|1')">删除</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
         <input type="button" value="保存排序" onclick="saveOrderIndex()" />
         <script type="text/javascript">
             function receiveServerResult(result) {
@@ -31,7 +31,6 @@
                 alert(xhr.responseText == 'ok' ? '保存成功' : xhr.responseText);
                 doCallBack('CompletePageTo||1');
             }
-            window.onload = function () { doCallBack('PageTo||1'); };
         </script>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
