@@ -9,10 +9,11 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:TextBox ID="txtAttributeName" runat="server" />
+        属性名称：<asp:TextBox ID="txtAttributeName" runat="server" /><br />
         <asp:HiddenField ID="hfProductTypeID" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
-        <input type="button" value="保存" onclick="savePage('')" />
+        <input type="button" value="保存" onclick="savePage('')" /> <a href="javascript:history.back()">返回</a>
+        <div id="divResult"></div>
         <script type="text/javascript">
             // add or update by whether the page holds a key (hfKey)
             function savePage(act) { var key = document.getElementById('hfKey'); return postAct(act || (key && key.value ? 'update' : 'add')); }

@@ -9,9 +9,19 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:TextBox ID="txtKeyWords" runat="server" />
-        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><a href="producttype_edit.aspx?typeID=<%# Eval("Type_ID") %>"><%# Eval("Type_Name") %></a></td><td><a href="producttype_attribute_manage.aspx?typeID=<%# Eval("Type_ID") %>">属性与规格</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
+        关键字：<asp:TextBox ID="txtKeyWords" runat="server" /> <asp:Button ID="btnSearch" runat="server" Text="查询" OnClick="btnSearch_Click" />
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Type_ID") %>" /></td><td><a href="producttype_edit.aspx?typeID=<%# Eval("Type_ID") %>"><%# Eval("Type_Name") %></a></td><td><a href="producttype_attribute_manage.aspx?typeID=<%# Eval("Type_ID") %>">属性与规格</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
+        <input type="button" value="删除" onclick="return listAct('Del')" /> <a href="producttype_edit.aspx">添加商品类型</a>
+        <div id="divResult"></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <script type="text/javascript">
+            // Act answers its actions in plain words (删除成功！...): shown, then the rows reloaded
+            function receiveServerResult(r) {
+                if (r.indexOf('ERROR|') == 0) { showResult(r.substring(6)); return; }
+                if (r.charAt(0) == '<' || r == '') { document.getElementById('divMainData').innerHTML = r; return; }
+                showResult(r); ObvaLinPager_pageTo(listPage);
+            }
+        </script>
     </form>
 </body>
 </html>

@@ -9,12 +9,10 @@
 </head>
 <body>
     <form id="form1" runat="server">
+        规格值：<input type="text" name="txtValueText" />
         <asp:HiddenField ID="hfAttributeID" runat="server" />
-        <input type="button" value="保存" onclick="savePage('')" />
-        <script type="text/javascript">
-            // add or update by whether the page holds a key (hfKey)
-            function savePage(act) { var key = document.getElementById('hfKey'); return postAct(act || (key && key.value ? 'update' : 'add')); }
-        </script>
+        <input type="button" value="保存" onclick="return postAct('add')" /> <a href="producttype_specvalue_editlist.aspx?attributeID=<%= Request.QueryString["attributeID"] %>">返回规格值列表</a>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -10,7 +10,18 @@
 <body>
     <form id="form1" runat="server">
         <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Value_ID") %>" /></td><td><%# Eval("Value_Text") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
+        <input type="button" value="删除" onclick="return listAct('Del')" /> <a href="producttype_specvalue_add.aspx?attributeID=<%= Request.QueryString["attributeID"] %>">添加规格值</a>
+        <div id="divResult"></div>
         <asp:HiddenField ID="hfAttributeID" runat="server" />
+        <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <script type="text/javascript">
+            // Act answers its actions in plain words (删除成功！...): shown, then the rows reloaded
+            function receiveServerResult(r) {
+                if (r.indexOf('ERROR|') == 0) { showResult(r.substring(6)); return; }
+                if (r.charAt(0) == '<' || r == '') { document.getElementById('divMainData').innerHTML = r; return; }
+                showResult(r); ObvaLinPager_pageTo(listPage);
+            }
+        </script>
     </form>
 </body>
 </html>

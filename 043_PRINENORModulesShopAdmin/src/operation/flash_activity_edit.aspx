@@ -10,23 +10,23 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtActivityName" runat="server" />
+        活动名称：<prn:TextBox ID="txtActivityName" runat="server" /><br />
         商品ID：<prn:TextBox ID="txtProduct" runat="server" onchange="document.getElementById('txtProduct_hiddenValue').value = this.value;" />
         <asp:HiddenField ID="txtProduct_hiddenValue" runat="server" />
         <asp:HiddenField ID="txtProduct_CustomParms" runat="server" />
-        <prn:TextBox ID="txtTotalQuantity" runat="server" />
-        <prn:TextBox ID="txtPrice" runat="server" />
-        <prn:TextBox ID="txtLimitQuantity" runat="server" />
-        <prn:TextBox ID="txtActivityDesc" runat="server" />
-        <prn:TextBox ID="txtActivityBeginDate" runat="server" />
-        <prn:TextBox ID="txtActivityEndDate" runat="server" />
-        <table><tr id="trStatus" runat="server"><td></td></tr></table>
-        <asp:RadioButtonList ID="rblActivityStatus" runat="server" />
+        <br />开售数量：<prn:TextBox ID="txtTotalQuantity" runat="server" />
+        抢购价格：<prn:TextBox ID="txtPrice" runat="server" />
+        单人限购数量：<prn:TextBox ID="txtLimitQuantity" runat="server" /><br />
+        活动说明：<prn:TextBox ID="txtActivityDesc" runat="server" /><br />
+        开抢时间：<prn:TextBox ID="txtActivityBeginDate" runat="server" />
+        结束时间：<prn:TextBox ID="txtActivityEndDate" runat="server" />
+        <table><tr id="trStatus" runat="server"><td>状态</td><td><asp:RadioButtonList ID="rblActivityStatus" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="启用" Selected="True" /><asp:ListItem Value="0" Text="停用" /></asp:RadioButtonList></td></tr></table>
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
-        <input type="button" value="保存" onclick="savePage('')" />
+        <input type="button" value="保存" onclick="savePage('')" /> <a href="flashsale_activity_editlist.aspx">返回列表</a>
+        <div id="divResult"></div>
         <script type="text/javascript">
             // add or update by whether the page holds a key (hfKey)
             function savePage(act) { var key = document.getElementById('hfKey'); return postAct(act || (key && key.value ? 'update' : 'add')); }

@@ -10,14 +10,13 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Label ID="lblActivityType" runat="server" />
-        <prn:TextBox ID="txtActivityName" runat="server" />
-        <prn:TextBox ID="txtLimitMinOrderAmount" runat="server" />
-        <prn:TextBox ID="txtActivityDesc" runat="server" />
-        <prn:TextBox ID="txtActivityBeginDate" runat="server" />
-        <prn:TextBox ID="txtActivityEndDate" runat="server" />
-        <table><tr id="trStatus" runat="server"><td></td></tr></table>
-        <asp:RadioButtonList ID="rblActivityStatus" runat="server" />
+        活动类型：<asp:Label ID="lblActivityType" runat="server" /><br />
+        活动名称：<prn:TextBox ID="txtActivityName" runat="server" /><br />
+        订单满（元）免运费：<prn:TextBox ID="txtLimitMinOrderAmount" runat="server" /><br />
+        活动说明：<prn:TextBox ID="txtActivityDesc" runat="server" /><br />
+        活动开始时间：<prn:TextBox ID="txtActivityBeginDate" runat="server" />
+        活动结束时间：<prn:TextBox ID="txtActivityEndDate" runat="server" />
+        <table><tr id="trStatus" runat="server"><td>状态</td><td><asp:RadioButtonList ID="rblActivityStatus" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="启用" Selected="True" /><asp:ListItem Value="0" Text="停用" /></asp:RadioButtonList></td></tr></table>
         <asp:HiddenField ID="hfKey" runat="server" />
         <asp:HiddenField ID="hfActivityType" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
