@@ -13,7 +13,7 @@
         <asp:Repeater ID="rpMain" runat="server">
             <HeaderTemplate><table class="listTable"></HeaderTemplate>
             <ItemTemplate><tr><td><%# Eval("Ad_ID") %></td><td><%# Eval("Ad_Name") %></td><td><%# Eval("Ad_FilePath") %></td><td><%# Eval("Order_Index") %></td></tr></ItemTemplate>
-            <FooterTemplate></table></FooterTemplate>
+            <FooterTemplate></table><%= pageInfo %></FooterTemplate>
         </asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divMainData"></div>

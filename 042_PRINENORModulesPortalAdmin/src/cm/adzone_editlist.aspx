@@ -17,7 +17,7 @@
         <asp:Repeater ID="rpMain" runat="server">
             <HeaderTemplate><table class="listTable"></HeaderTemplate>
             <ItemTemplate><tr><td><%# Eval("Zone_ID") %></td><td><%# Eval("Zone_Name") %></td></tr></ItemTemplate>
-            <FooterTemplate></table></FooterTemplate>
+            <FooterTemplate></table><%= pageInfo %></FooterTemplate>
         </asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divMainData"></div>

@@ -18,7 +18,7 @@
         <asp:Repeater ID="rpMain" runat="server">
             <HeaderTemplate><table class="listTable"></HeaderTemplate>
             <ItemTemplate><tr><td><%# Eval("Article_ID") %></td><td><%# Eval("Title") %></td><td><%# Eval("Category_ID") %></td><td><%# Eval("Status") %></td><td><%# Eval("Create_Date") %></td></tr></ItemTemplate>
-            <FooterTemplate></table></FooterTemplate>
+            <FooterTemplate></table><%= pageInfo %></FooterTemplate>
         </asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divMainData"></div>

@@ -18,7 +18,7 @@
         <asp:Repeater ID="rpMain" runat="server">
             <HeaderTemplate><table class="listTable"></HeaderTemplate>
             <ItemTemplate><tr><td><%# Eval("LinkItem_ID") %></td><td><%# Eval("LinkItem_Name") %></td><td><%# Eval("LinkItem_Url") %></td><td><%# Eval("Status") %></td></tr></ItemTemplate>
-            <FooterTemplate></table></FooterTemplate>
+            <FooterTemplate></table><%= pageInfo %></FooterTemplate>
         </asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divMainData"></div>

@@ -18,7 +18,7 @@
         <asp:Repeater ID="rpMain" runat="server">
             <HeaderTemplate><table class="listTable"></HeaderTemplate>
             <ItemTemplate><tr><td><%# Eval("RID") %></td><td><%# Eval("Teacher_Name") %></td><td><%# Eval("Status") %></td></tr></ItemTemplate>
-            <FooterTemplate></table></FooterTemplate>
+            <FooterTemplate></table><%= pageInfo %></FooterTemplate>
         </asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divMainData"></div>

@@ -11,16 +11,17 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <asp:DropDownList ID="ddlItemType" runat="server" />
+        <br />菜单类型：<asp:DropDownList ID="ddlItemType" runat="server" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="txtMenuItemName" ErrorMessage="请输入菜单名称" />
-        <prn:TextBox ID="txtMenuItemName" runat="server" />
-        <prn:TextBox ID="txtMenuItemLink" runat="server" />
-        <asp:DropDownList ID="ddlOpenType" runat="server" />
+        菜单名称：<prn:TextBox ID="txtMenuItemName" runat="server" />
+        链接网址：<prn:TextBox ID="txtMenuItemLink" runat="server" />
+        打开方式：<asp:DropDownList ID="ddlOpenType" runat="server" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txtMenuItemLink" ErrorMessage="请输入链接" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="savePage('')" />
+        <input type="button" value="保存" onclick="savePage('')" /> <a href="../cm/navmenuitem_editlist.aspx">返回列表</a>
+        <div id="divResult"></div>
         <script type="text/javascript">
             // add or update by whether the page holds a key (hfKey)
             function savePage(act) { var key = document.getElementById('hfKey'); return postAct(act || (key && key.value ? 'update' : 'add')); }

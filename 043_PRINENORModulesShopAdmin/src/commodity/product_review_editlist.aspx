@@ -17,7 +17,7 @@
         </asp:DropDownList>
         <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" Text="查询" OnClick="btnSearch_Click" />
-        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"><tr><th></th><th>会员</th><th>评分</th><th>评论内容</th><th>评论时间</th><th>状态</th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="ckbItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Member_Name") %></td><td><%# Eval("Product_Stars") %></td><td><%# Eval("Reviewed_Content") %></td><td><%# Eval("Reviewed_Date") %></td><td><%# Eval("Status") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"><tr><th></th><th>会员</th><th>评分</th><th>评论内容</th><th>评论时间</th><th>状态</th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="ckbItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Member_Name") %></td><td><%# Eval("Product_Stars") %></td><td><%# Eval("Reviewed_Content") %></td><td><%# Eval("Reviewed_Date") %></td><td><%# Eval("Status") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
 </body>
