@@ -11,6 +11,32 @@
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
+        图片：<input type="file" id="fileImage" accept="image/*" /> <input type="button" value="上传" onclick="uploadImage()" />
+        <div id="divFiles"></div>
+        <input type="hidden" id="hfUploadedFiles" name="hfUploadedFiles" />
+        <input type="button" value="保存" onclick="return postAct('add', 'product_image_editlist.aspx?productID=' + document.getElementById('hfKey').value)" />
+        <a href="product_image_editlist.aspx?productID=<%= Request.QueryString["productID"] %>">返回商品图片</a>
+        <div id="divResult"></div>
+        <script type="text/javascript">
+            // each picture goes to the upload handler first (its answer names the file); 保存 adds them (hfUploadedFiles, | between)
+            function uploadImage() {
+                var file = document.getElementById('fileImage').files[0];
+                if (!file) { showResult('请指定要上传的图片！'); return; }
+                var data = new FormData();
+                data.append('name', file.name);
+                data.append('file', file);
+                var xhr = new XMLHttpRequest();
+                xhr.open('POST', 'product_edit_uploadimage.ashx', true);
+                xhr.onload = function () {
+                    var r;
+                    try { r = JSON.parse(xhr.responseText); } catch (e) { showResult(xhr.responseText); return; }
+                    var hf = document.getElementById('hfUploadedFiles');
+                    hf.value = hf.value ? hf.value + '|' + r.fileName : r.fileName;
+                    document.getElementById('divFiles').innerHTML += '<div>' + file.name + ' 已上传：' + r.fileName + '</div>';
+                };
+                xhr.send(data);
+            }
+        </script>
     </form>
 </body>
 </html>

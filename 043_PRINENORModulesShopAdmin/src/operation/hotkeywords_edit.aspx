@@ -12,11 +12,12 @@
     <form id="Form1" runat="server">
         <table><tr id="trEditResult" runat="server"><td></td></tr></table>
         <asp:Literal ID="litEditResult" runat="server" />
-        <prn:TextBox ID="txtKeywordsContent" runat="server" />
+        关键词：<prn:TextBox ID="txtKeywordsContent" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="savePage('')" />
+        <input type="button" value="保存" onclick="savePage('')" /> <a href="hotkeywords_editlist.aspx">返回列表</a>
+        <div id="divResult"></div>
         <script type="text/javascript">
             // add or update by whether the page holds a key (hfKey)
             function savePage(act) { var key = document.getElementById('hfKey'); return postAct(act || (key && key.value ? 'update' : 'add')); }

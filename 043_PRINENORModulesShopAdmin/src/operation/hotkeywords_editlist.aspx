@@ -10,8 +10,18 @@
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><a href="hotkeywords_edit.aspx?RID=<%# Eval("RID") %>"><%# Eval("Keywords_Content") %></a></td><td><%# Eval("Keywords_SearchCnt") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"><tr><th></th><th>关键词</th><th>搜索次数</th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><a href="hotkeywords_edit.aspx?RID=<%# Eval("RID") %>"><%# Eval("Keywords_Content") %></a></td><td><%# Eval("Keywords_SearchCnt") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <input type="button" value="删除" onclick="return listAct('Del')" /> <a href="hotkeywords_edit.aspx">添加热门搜索词</a>
+        <div id="divResult"></div>
+        <script type="text/javascript">
+            // Act answers its actions in plain words (删除成功！, 操作完毕！...): shown, then the rows reloaded
+            function receiveServerResult(r) {
+                if (r.indexOf('ERROR|') == 0) { showResult(r.substring(6)); return; }
+                if (r.charAt(0) == '<' || r == '') { document.getElementById('divMainData').innerHTML = r; return; }
+                showResult(r); ObvaLinPager_pageTo(listPage);
+            }
+        </script>
     </form>
 </body>
 </html>

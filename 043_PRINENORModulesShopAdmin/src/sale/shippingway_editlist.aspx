@@ -11,10 +11,20 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:TextBox ID="txtKeyWords" runat="server" />
+        关键字：<asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" Text="查询" OnClick="btnSearch_Click" />
-        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><a href="shippingway_edit.aspx?wayID=<%# Eval("Way_ID") %>"><%# Eval("Way_Name") %></a></td><td><%# Eval("Way_Remark") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"><tr><th></th><th>配送方式</th><th>说明</th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Way_ID") %>" /></td><td><a href="shippingway_edit.aspx?wayID=<%# Eval("Way_ID") %>"><%# Eval("Way_Name") %></a></td><td><%# Eval("Way_Remark") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
+        <input type="button" value="删除" onclick="return listAct('Del')" /> <a href="shippingway_edit.aspx">添加配送方式</a>
+        <div id="divResult"></div>
+        <script type="text/javascript">
+            // Act answers its actions in plain words (删除成功！, 操作完毕！...): shown, then the rows reloaded
+            function receiveServerResult(r) {
+                if (r.indexOf('ERROR|') == 0) { showResult(r.substring(6)); return; }
+                if (r.charAt(0) == '<' || r == '') { document.getElementById('divMainData').innerHTML = r; return; }
+                showResult(r); ObvaLinPager_pageTo(listPage);
+            }
+        </script>
     </form>
 </body>
 </html>
