@@ -10,13 +10,14 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:DropDownList ID="ddlCategories" runat="server" />
+        上级栏目：<asp:DropDownList ID="ddlCategories" runat="server" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="txtCategoryName" />
-        <prn:TextBox ID="txtCategoryName" runat="server" />
+        栏目名称：<prn:TextBox ID="txtCategoryName" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="return postAct('<%= flag == 1 ? "update" : "add" %>')" />
+        <input type="button" value="保存" onclick="return postAct('<%= flag == 1 ? "update" : "add" %>')" /> <a href="ArticleCategory_EditList.aspx">返回栏目列表</a>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>
