@@ -11,19 +11,20 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <asp:DropDownList ID="ddlSiteType" runat="server" />
+        站点：<asp:DropDownList ID="ddlSiteType" runat="server" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="ddlItemType" />
-        <asp:DropDownList ID="ddlItemType" runat="server" />
+        菜单类型：<asp:DropDownList ID="ddlItemType" runat="server" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="txtMenuItemName" />
-        <prn:TextBox ID="txtMenuItemName" runat="server" />
-        <prn:TextBox ID="txtMenuItemLink" runat="server" />
-        <prn:TextBox ID="txtMenuItemIcon" runat="server" />
-        <asp:DropDownList ID="ddlOpenType" runat="server" />
+        菜单名称：<prn:TextBox ID="txtMenuItemName" runat="server" />
+        链接网址：<prn:TextBox ID="txtMenuItemLink" runat="server" />
+        图标：<prn:TextBox ID="txtMenuItemIcon" runat="server" />
+        打开方式：<asp:DropDownList ID="ddlOpenType" runat="server" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txtMenuItemLink" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="return postAct('<%= flag == 1 ? "update" : "add" %>')" />
+        <input type="button" value="保存" onclick="return postAct('<%= flag == 1 ? "update" : "add" %>')" /> <a href="../cm/navmenuitem_editlist.aspx">返回列表</a>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -9,12 +9,15 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <div>当前模板：<%= PortalConfig.BizConfigInfo.Current_Template %></div>
         <asp:Repeater ID="rpMain" runat="server">
             <HeaderTemplate><table class="listTable"></HeaderTemplate>
-            <ItemTemplate><tr><td><%# Eval("Template_Code") %></td><td><%# Eval("Template_Name") %></td></tr></ItemTemplate>
+            <ItemTemplate><tr><td><input type="radio" name="template" value="<%# Eval("Template_Code") %>" /></td><td><%# Eval("Template_Code") %></td><td><%# Eval("Template_Name") %></td></tr></ItemTemplate>
             <FooterTemplate></table></FooterTemplate>
         </asp:Repeater>
         <asp:Label ID="lblHidden" runat="server" />
+        <input type="button" value="应用模板" onclick="return postAct('apply', location.href)" />
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

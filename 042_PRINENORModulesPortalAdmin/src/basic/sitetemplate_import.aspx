@@ -9,12 +9,15 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <div>可导入的模板（/portal/temptemplates 下的目录）：</div>
         <asp:Repeater ID="rpMain" runat="server">
             <HeaderTemplate><table class="listTable"></HeaderTemplate>
-            <ItemTemplate><tr><td><%# Eval("Template_Code") %></td></tr></ItemTemplate>
+            <ItemTemplate><tr><td><input type="checkbox" name="ckb_dataItem" value="<%# Eval("Template_Code") %>" /></td><td><%# Eval("Template_Code") %></td></tr></ItemTemplate>
             <FooterTemplate></table></FooterTemplate>
         </asp:Repeater>
         <asp:Label ID="lblHidden" runat="server" />
+        <input type="button" value="校验" onclick="return postAct('check')" /> <input type="button" value="导入" onclick="return postAct('import')" /> <a href="sitetemplate_importlog.aspx">导入记录</a>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

@@ -11,6 +11,8 @@
     <form id="Form1" runat="server">
         <asp:Repeater ID="rpHeaderNavMenuItems" runat="server"><ItemTemplate><li><a href="<%# Eval("Item_Link") %>"><%# Eval("Item_Name") %></a></li></ItemTemplate></asp:Repeater>
         <asp:Label ID="lblHidden" runat="server" />
+        <input type="button" value="更新导航" onclick="return postAct('update')" />
+        <div id="divResult"></div>
         <asp:Repeater ID="rpFooterNavMenuItems" runat="server" OnItemDataBound="rpFooterNavMenuItems_ItemDataBound"><ItemTemplate><li><a href="<%# Eval("Item_Link") %>"><%# Eval("Item_Name") %></a></li></ItemTemplate></asp:Repeater>
         <asp:Repeater ID="rpMobileHeaderNavMenuItems" runat="server"><ItemTemplate><li><a href="<%# Eval("Item_Link") %>"><%# Eval("Item_Name") %></a></li></ItemTemplate></asp:Repeater>
         <asp:Repeater ID="rpMobileFooterNavMenuItems" runat="server"><ItemTemplate><li><a href="<%# Eval("Item_Link") %>"><%# Eval("Item_Name") %></a></li></ItemTemplate></asp:Repeater>
