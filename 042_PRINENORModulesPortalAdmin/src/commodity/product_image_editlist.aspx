@@ -11,11 +11,14 @@
     <form id="Form1" runat="server">
         <asp:Repeater ID="rpMain" runat="server">
             <HeaderTemplate><table class="listTable"></HeaderTemplate>
-            <ItemTemplate><tr><td><%# Eval("Image_ID") %></td><td><%# Eval("Product_Image") %></td><td><%# Eval("Is_Cover") %></td></tr></ItemTemplate>
+            <ItemTemplate><tr><td><input type="checkbox" name="ckbImage" value="<%# Eval("Image_ID") %>" /></td><td><img src="<%# PRINENOR.Modules.Portal.Core.Config.ResourceConfig.GetProductRootFolder() %>/s/<%# Eval("Product_Image") %>" alt="<%# Eval("Product_Image") %>" /></td><td><%# Eval("Is_Cover").ToString() == "1" ? "封面" : "" %></td></tr></ItemTemplate>
             <FooterTemplate></table></FooterTemplate>
         </asp:Repeater>
         <asp:Label ID="lblHidden" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
+        <input type="button" value="删除" onclick="return postAct('deleteImage', location.href)" /> <input type="button" value="设为封面" onclick="return postAct('setCover', location.href)" />
+        <a href="product_edit_uploadimage.aspx?productID=<%= Request.QueryString["productID"] %>">上传图片</a> <a href="product_import1.aspx">返回</a>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>
