@@ -11,17 +11,18 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <asp:DropDownList ID="ddlCategories" runat="server" />
+        上级分类：<asp:DropDownList ID="ddlCategories" runat="server" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="txtCategoryName" />
-        <prn:TextBox ID="txtCategoryName" runat="server" />
-        <prn:TextBox ID="txtCategoryImage" runat="server" />
-        <prn:TextBox ID="txtSEOTitle" runat="server" />
-        <prn:TextBox ID="txtSEOKeywords" runat="server" />
-        <prn:TextBox ID="txtSEODescription" runat="server" />
+        分类名称：<prn:TextBox ID="txtCategoryName" runat="server" />
+        分类图片：<prn:TextBox ID="txtCategoryImage" runat="server" /> <a href="ProductCategory_Edit_UploadPic.aspx" target="_blank">上传图片</a>
+        SEO标题：<prn:TextBox ID="txtSEOTitle" runat="server" />
+        SEO关键字：<prn:TextBox ID="txtSEOKeywords" runat="server" />
+        SEO描述：<prn:TextBox ID="txtSEODescription" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="return postAct('<%= flag == 1 ? "update" : "add" %>')" />
+        <input type="button" value="保存" onclick="return postAct('<%= flag == 1 ? "update" : "add" %>')" /> <a href="ProductCategory_EditList.aspx">返回分类列表</a>
+        <div id="divResult"></div>
     </form>
 </body>
 </html>

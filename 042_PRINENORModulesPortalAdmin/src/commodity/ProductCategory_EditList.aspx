@@ -10,12 +10,21 @@
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Repeater ID="rpMain" runat="server">
-            <HeaderTemplate><table class="listTable"></HeaderTemplate>
-            <ItemTemplate><tr><td><%# Eval("Category_ID") %></td><td><%# Eval("Category_Name") %></td><td><%# Eval("Parent_ID") %></td><td><%# Eval("Order_Index") %></td></tr></ItemTemplate>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server">
+            <HeaderTemplate><table class="listTable"><tr><th></th><th>ID</th><th>名称</th><th>状态</th><th>排序</th></tr></HeaderTemplate>
+            <ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Category_ID") %>" /></td><td><%# Eval("Category_ID") %></td><td><a href="ProductCategory_Edit.aspx?categoryID=<%# Eval("Category_ID") %>"><%# Eval("Category_Name") %></a></td><td><%# PRINENOR.Modules.Portal.Core.Enums.DictDataStatus.Converter.Convert_Value_ToText(Eval("Status").ToString()) %></td><td><input type="hidden" name="txtCategoryID" value="<%# Eval("Category_ID") %>" /><input type="text" name="txtOrderIndex" size="3" value="<%# Eval("Order_Index") %>" /></td></tr></ItemTemplate>
             <FooterTemplate></table></FooterTemplate>
-        </asp:Repeater>
-        <div id="divMainData"></div>
+        </asp:Repeater></div>
+        <input type="button" value="启用" onclick="return listAct('Enable')" /> <input type="button" value="停用" onclick="return listAct('Disable')" /> <input type="button" value="删除" onclick="return listAct('Del')" /> <input type="button" value="保存排序" onclick="return postAct('updateorderindex')" /> <a href="ProductCategory_Edit.aspx">添加</a>
+        <div id="divResult"></div>
+        <script type="text/javascript">
+            // Act answers its actions in plain words (删除成功！, 操作完毕！...): shown, then the rows reloaded
+            function receiveServerResult(r) {
+                if (r.indexOf('ERROR|') == 0) { showResult(r.substring(6)); return; }
+                if (r.charAt(0) == '<' || r == '') { document.getElementById('divMainData').innerHTML = r; return; }
+                showResult(r); ObvaLinPager_pageTo(listPage);
+            }
+        </script>
     </form>
 </body>
 </html>
