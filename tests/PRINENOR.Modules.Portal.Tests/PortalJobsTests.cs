@@ -42,10 +42,10 @@ namespace PRINENOR.Modules.Portal.Tests
             return site.PostBack(path, page, Form("__CALLBACKID", "__Page", "__CALLBACKPARAM", arg));
         }
 
-        // 列表中名称为 name 的行的ID（第一列）
+        // 列表中名称为 name 的行的ID（名称前一列；名称可带编辑链接）
         private static string IdOf(string list, string name)
         {
-            Match m = Regex.Match(list, "<td>(\\d+)</td><td>" + Regex.Escape(name) + "</td>");
+            Match m = Regex.Match(list, "<td>(\\d+)</td><td>(?:<a [^>]*>)?" + Regex.Escape(name) + "(?:</a>)?</td>");
             Assert.True(m.Success, name + " not in " + list);
             return m.Groups[1].Value;
         }
@@ -139,6 +139,27 @@ namespace PRINENOR.Modules.Portal.Tests
             Assert.Contains("删除成功 2 条", Callback(CM + "article_editlist.aspx", "Del|" + first + "," + second + "$0|1"));
             Assert.Contains("删除成功", Callback(CM + "ArticleCategory_EditList.aspx", "Del|" + sub + "$0|1"));
             Assert.DoesNotContain("行业" + tag, Callback(CM + "ArticleCategory_EditList.aspx", "PageTo||1"));
+        }
+
+        [Fact]
+        public void Content_PictureWatermarkedWithText()
+        {
+            string images = "/portal/admin/basic/articleimage_config.aspx?act=save";
+            var config = Form("txtArticleImageSSize", "120×90", "txtArticleImageMSize", "400×300", "txtArticleImageLSize", "800×600",
+                "ddlArticleImageWatermarkEnabled", "1", "ddlArticleImageWatermarkType", "1", "txtArticleImageWatermarkText", "PRN", "ddlArticleImageWatermarkTextSize", "14",
+                "txtArticleImageWatermarkTextColor", "#ffffff", "ddlArticleImageWatermarkFontFamily", "sans-serif", "ddlArticleImageWatermarkPosition", "5", "ddlArticleImageWatermarkOpacity", "50");
+            Assert.Equal("ok", site.Post(images, config));
+            try
+            {
+                // the watermarked copies are read back from the src folder (libgdiplus takes the path as joined)
+                string answer = UploadPage(CM + "article_edit_uploadpic.aspx", "w.png", Png());
+                Assert.Matches("onUploaded\\('[^']+\\.png'\\)", answer);
+            }
+            finally
+            {
+                config["ddlArticleImageWatermarkEnabled"] = "0";
+                Assert.Equal("ok", site.Post(images, config));
+            }
         }
 
         [Fact]

@@ -1,5 +1,6 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
 using PRINENOR.Tests;
@@ -113,6 +114,35 @@ namespace PRINENOR.Modules.Shop.Tests
             Assert.Equal("ok", c.Post("/shop/admin/operation/flash_activity_edit.aspx?act=add", flash));
             Assert.Contains("该商品在这段时间内已有抢购活动", c.Post("/shop/admin/operation/flash_activity_edit.aspx?act=add", flash));
             Assert.Contains("19.90", Callback(c, "/shop/admin/operation/flashsale_activity_editlist.aspx"));
+        }
+
+        [Fact]
+        public void Navigation_menu_items_are_listed()
+        {
+            // the list sorts by Site_Type, a column the nav items' table must hold
+            Assert.Contains("/shop/default.aspx", Callback(Admin(), "/shop/admin/cm/navmenuitem_editlist.aspx"));
+        }
+
+        [Fact]
+        public void A_flash_sale_order_counts_toward_the_activitys_total()
+        {
+            var c = Admin();
+            // a sale open now on product 1 (with specs): 3 in all, 2 a member
+            var flash = new Dictionary<string, string> { { "txtProduct_hiddenValue", "1" }, { "txtTotalQuantity", "3" }, { "txtPrice", "9.90" }, { "txtLimitQuantity", "2" },
+                { "txtActivityBeginDate", DateTime.Now.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm") }, { "txtActivityEndDate", DateTime.Now.AddMinutes(3).ToString("yyyy-MM-dd HH:mm") },
+                { "txtActivityDesc", "" }, { "rblActivityStatus", "1" } };
+            Assert.Equal("ok", c.Post("/shop/admin/operation/flash_activity_edit.aspx?act=add", flash));
+            string id = Regex.Matches(Callback(c, "/shop/admin/operation/flashsale_activity_editlist.aspx"), @"activityID=(\d+)").Cast<Match>()
+                .Select(m => int.Parse(m.Groups[1].Value)).Max().ToString();
+
+            var member = ShopFrontTests.Member();
+            string settle = "/shop/flashsale_settle.aspx?activityID=" + id + "&quantity=2";
+            Assert.Contains("9.90", member.Post(settle, new Dictionary<string, string> { { "SKUID", "1_1" } }));
+            var order = ShopFrontTests.Address(new Dictionary<string, string> { { "hfActivityID", id }, { "hfActivityName", "" } });
+            Assert.StartsWith("ok|", member.Post(settle + "&act=save", order));
+            Assert.Contains("已抢：2", new SiteClient().Get("/shop/flashsale_view.aspx?activityID=" + id));
+            // one left of three: two more are refused
+            Assert.Contains("商品剩余数量不足！", member.Post(settle, new Dictionary<string, string> { { "SKUID", "1_1" } }));
         }
 
         [Fact]

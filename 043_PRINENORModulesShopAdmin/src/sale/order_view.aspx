@@ -31,7 +31,7 @@
             <input type="button" value="保存快递单号" onclick="return orderAct('updateExpressTrackingNo', 'ddlExpressCompany2', 'txtTrackingNo2')" /></div>
         <div><input type="button" value="签收（完成）" onclick="return postAct('orderFinish')" /></div>
         <div>关闭原因 <asp:DropDownList ID="ddlReason" runat="server"><asp:ListItem Value="" Text="" /><asp:ListItem Value="买家要求取消" Text="买家要求取消" /><asp:ListItem Value="商品缺货" Text="商品缺货" /><asp:ListItem Value="其他原因" Text="其他原因" /></asp:DropDownList>
-            <input type="button" value="关闭订单" onclick="document.getElementById('reason').value = document.getElementById('ddlReason').value; return postAct('orderClose')" /></div>
+            <input type="button" value="关闭" onclick="document.getElementById('reason').value = document.getElementById('ddlReason').value; return postAct('orderClose')" /></div>
         <div id="divResult"></div>
         <a href="order_editlist.aspx">返回订单列表</a>
         <script type="text/javascript">
