@@ -9,11 +9,15 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <div>从Excel导入商品（列：所属分类、产品名称、产品编码）</div>
         <asp:FileUpload ID="fuFile" runat="server" />
-        <table><tr id="tr_note" runat="server"><td></td></tr></table>
-        <asp:Label ID="lblNote" runat="server" />
-        <asp:Button ID="btnCheckData" runat="server" OnClick="btnCheckData_Click" />
-        <asp:Button ID="btnSubmit" runat="server" OnClick="btnSubmit_Click" />
+        <asp:Button ID="btnCheckData" runat="server" Text="校验数据" OnClick="btnCheckData_Click" />
+        <asp:Button ID="btnSubmit" runat="server" Text="导入" OnClick="btnSubmit_Click" />
+        <table><tr id="tr_note" runat="server"><td><asp:Label ID="lblNote" runat="server" /></td></tr></table>
+        <script type="text/javascript">
+            // the import's note links here: the failed rows' log
+            function viewImportLog() { window.open('product_importlog2.aspx'); }
+        </script>
     </form>
 </body>
 </html>
