@@ -21,9 +21,9 @@
         自定义信息：<prn:TextBox ID="txtPortalCustomInfo" runat="server" /><br />
         商品数据来源：<asp:DropDownList ID="ddlProductDataFrom" runat="server"><asp:ListItem Value="1" Text="收费项目" /><asp:ListItem Value="2" Text="Excel导入" /></asp:DropDownList><br />
         会员功能：<asp:DropDownList ID="ddlMemberEnabled" runat="server"><asp:ListItem Value="1" Text="启用" /><asp:ListItem Value="0" Text="不启用" /></asp:DropDownList><br />
-        <asp:HiddenField ID="hfKey" runat="server" /><br />
-        <prn:Hint ID="Hint1" runat="server" /><br />
-        <prn:ValidationSummary ID="ValidationSummary1" runat="server" /><br />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <prn:Hint ID="Hint1" runat="server" />
+        <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
         <input type="button" value="保存" onclick="return postAct('<%= "save" %>')" />
         <div id="divResult"></div>
     </form>
