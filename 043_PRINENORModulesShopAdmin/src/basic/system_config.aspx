@@ -22,9 +22,9 @@
         系统授权码：<prn:TextBox ID="txtSystemAuthCode" runat="server" /><br />
         客服热线：<prn:TextBox ID="txtCustomerServiceHotline" runat="server" /><br />
         客服工作时间：<prn:TextBox ID="txtCustomerServiceWorkingHours" runat="server" /><br />
-        <asp:HiddenField ID="hfKey" runat="server" /><br />
-        <prn:Hint ID="Hint1" runat="server" /><br />
-        <prn:ValidationSummary ID="ValidationSummary1" runat="server" /><br />
+        <asp:HiddenField ID="hfKey" runat="server" />
+        <prn:Hint ID="Hint1" runat="server" />
+        <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
         <input type="button" value="保存" onclick="savePage('save')" />
         <div id="divResult"></div>
         <script type="text/javascript">
