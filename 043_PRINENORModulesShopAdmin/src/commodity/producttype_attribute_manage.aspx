@@ -29,6 +29,7 @@
                 xhr.onload = function () { document.getElementById('divAttributes').innerHTML = xhr.responseText; };
                 xhr.send('hfProductTypeID=' + encodeURIComponent(document.getElementById('hfProductTypeID').value));
             }
+            window.addEventListener('load', loadAttributes);
             function delAttribute(id) {
                 if (!confirm('删除？')) return false;
                 document.getElementById('attributeID').value = id;
