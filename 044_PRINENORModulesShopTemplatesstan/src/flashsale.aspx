@@ -12,7 +12,7 @@
     <form id="form1" runat="server">
         <uc:Ads_TopX_List ID="ads_mainBanner" runat="server" />
         <asp:Repeater ID="rpActivities" runat="server"><ItemTemplate>
-                <div class="activity"><a href="flashsale_view.aspx?activityID=<%# Eval("Activity_ID") %>"><%# Eval("Activity_Name") %></a>
+                <div class="activity"><a href="flashsale_view.aspx?activityID=<%# Eval("Activity_ID") %>"><%# Eval("Activity_Name").ToString() == "" ? "限时抢购" : Eval("Activity_Name") %></a>
                     <span class="price">￥<%# Eval("Price", "{0:F2}") %></span>
                     <span><%# Eval("Activity_Begin_Date", "{0:yyyy-MM-dd HH:mm}") %> - <%# Eval("Activity_End_Date", "{0:yyyy-MM-dd HH:mm}") %></span></div>
             </ItemTemplate></asp:Repeater>

@@ -12,7 +12,7 @@
         <HeaderTemplate><table width="100%"><tr><th>活动</th><th>抢购价</th><th>开始</th><th>结束</th><th>已抢</th></tr></HeaderTemplate>
         <ItemTemplate>
             <tr>
-                <td><a href="flashsale_view.aspx?activityID=<%# Eval("Activity_ID") %>"><%# Eval("Activity_Name") %></a></td>
+                <td><a href="flashsale_view.aspx?activityID=<%# Eval("Activity_ID") %>"><%# Eval("Activity_Name").ToString() == "" ? "限时抢购" : Eval("Activity_Name") %></a></td>
                 <td><%# Eval("Price") %></td>
                 <td><%# Eval("Activity_Begin_Date", "{0:yyyy-MM-dd HH:mm}") %></td>
                 <td><%# Eval("Activity_End_Date", "{0:yyyy-MM-dd HH:mm}") %></td>

@@ -12,7 +12,7 @@
     <form id="Form1" runat="server">
         <div id="divNote" runat="server"></div>
         <div id="divMain" runat="server">
-        <h3>抢购：<%= activityInfo.Activity_Name %></h3>
+        <h3>抢购：<%= activityInfo.Activity_Name %> ￥<%= activityInfo.Price.ToString("F2") %> 每人限购 <%= activityInfo.Limit_Quantity %> 件</h3>
         <input type="hidden" name="hfActivityID" value="<%= activityInfo.Activity_ID %>" />
         <input type="hidden" name="hfActivityName" value="<%= HttpUtility.HtmlAttributeEncode(activityInfo.Activity_Name) %>" />
         <h3>收货地址</h3>
