@@ -23,7 +23,7 @@
             // Act answers its actions in plain words (操作完毕！..., 删除成功！): shown, then the rows reloaded
             function receiveServerResult(r) {
                 if (r.indexOf('ERROR|') == 0) { showResult(r.substring(6)); return; }
-                if (r.charAt(0) == '<' || r == '') { document.getElementById('divMainData').innerHTML = r; return; }
+                if (r == '' || r.indexOf('<') >= 0) { document.getElementById('divMainData').innerHTML = r; return; }
                 showResult(r); ObvaLinPager_pageTo(listPage);
             }
         </script>
