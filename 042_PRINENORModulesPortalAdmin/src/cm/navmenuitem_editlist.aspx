@@ -27,10 +27,12 @@
         <div id="divResult"></div>
         <script type="text/javascript">
             // Act answers its actions in plain words (删除成功！, 操作完毕！...): shown, then the rows reloaded
+            var listReloading = false;
             function receiveServerResult(r) {
                 if (r.indexOf('ERROR|') == 0) { showResult(r.substring(6)); return; }
-                if (r == '' || r.indexOf('<') >= 0) { document.getElementById('divMainData').innerHTML = r; return; }
-                showResult(r); ObvaLinPager_pageTo(listPage);
+                var rows = r == '' || r.indexOf('<') >= 0;
+                if (rows) document.getElementById('divMainData').innerHTML = r; else showResult(r);
+                if (!rows && !listReloading) { listReloading = true; ObvaLinPager_pageTo(listPage); } else listReloading = false;
             }
         </script>
     </form>

@@ -22,10 +22,12 @@
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <script type="text/javascript">
             // Act answers its actions in plain words (操作完毕！...): shown, then the rows reloaded
+            var listReloading = false;
             function receiveServerResult(r) {
                 if (r.indexOf('ERROR|') == 0) { showResult(r.substring(6)); return; }
-                if (r == '' || r.indexOf('<') >= 0) { document.getElementById('divMainData').innerHTML = r; return; }
-                showResult(r); ObvaLinPager_pageTo(listPage);
+                var rows = r == '' || r.indexOf('<') >= 0;
+                if (rows) document.getElementById('divMainData').innerHTML = r; else showResult(r);
+                if (!rows && !listReloading) { listReloading = true; ObvaLinPager_pageTo(listPage); } else listReloading = false;
             }
         </script>
     </form>
