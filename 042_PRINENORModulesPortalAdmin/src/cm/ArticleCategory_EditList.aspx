@@ -11,8 +11,8 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <div id="divMainData"><asp:Repeater ID="rpMain" runat="server">
-            <HeaderTemplate><table class="listTable"><tr><th></th><th>ID</th><th>名称</th><th>状态</th><th>排序</th></tr></HeaderTemplate>
-            <ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Category_ID") %>" /></td><td><%# Eval("Category_ID") %></td><td><a href="ArticleCategory_Edit.aspx?categoryID=<%# Eval("Category_ID") %>"><%# Eval("Category_Name") %></a></td><td><%# PRINENOR.Modules.Portal.Core.Enums.DictDataStatus.Converter.Convert_Value_ToText(Eval("Status").ToString()) %></td><td><input type="hidden" name="txtCategoryID" value="<%# Eval("Category_ID") %>" /><input type="text" name="txtOrderIndex" size="3" value="<%# Eval("Order_Index") %>" /></td></tr></ItemTemplate>
+            <HeaderTemplate><table class="listTable"><tr><th></th><th>ID</th><th>名称</th><th>排序</th></tr></HeaderTemplate>
+            <ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Category_ID") %>" /></td><td><%# Eval("Category_ID") %></td><td><a href="ArticleCategory_Edit.aspx?categoryID=<%# Eval("Category_ID") %>"><%# Eval("Category_Name") %></a></td><td><input type="hidden" name="txtCategoryID" value="<%# Eval("Category_ID") %>" /><input type="text" name="txtOrderIndex" size="3" value="<%# Eval("Order_Index") %>" /></td></tr></ItemTemplate>
             <FooterTemplate></table></FooterTemplate>
         </asp:Repeater></div>
         <input type="button" value="启用" onclick="return listAct('Enable')" /> <input type="button" value="停用" onclick="return listAct('Disable')" /> <input type="button" value="删除" onclick="return listAct('Del')" /> <input type="button" value="保存排序" onclick="return postAct('updateorderindex')" /> <a href="ArticleCategory_Edit.aspx">添加</a>
