@@ -16,7 +16,7 @@
         图片水印：<asp:DropDownList ID="ddlProductImageWatermarkEnabled" runat="server"><asp:ListItem Value="0" Text="不加水印" /><asp:ListItem Value="1" Text="加水印" /></asp:DropDownList><br />
         水印类型：<asp:DropDownList ID="ddlProductImageWatermarkType" runat="server"><asp:ListItem Value="1" Text="文字水印" /><asp:ListItem Value="2" Text="图片水印" /></asp:DropDownList><br />
         水印文字：<prn:TextBox ID="txtProductImageWatermarkText" runat="server" /><br />
-        水印图片：<prn:TextBox ID="txtProductImageWatermarkSrcImage" runat="server" /> <a href="productimage_config_uploadwatermarkimage.aspx" target="_blank">上传水印图片</a><br />
+        水印图片：<prn:TextBox ID="txtProductImageWatermarkSrcImage" runat="server" /> <a href="productimage_config_uploadwatermarkimage.aspx" target="_blank" rel="opener">上传水印图片</a><br />
         文字大小：<asp:DropDownList ID="ddlProductImageWatermarkTextSize" runat="server"><asp:ListItem Value="12" Text="12" /><asp:ListItem Value="14" Text="14" /><asp:ListItem Value="16" Text="16" /><asp:ListItem Value="18" Text="18" /><asp:ListItem Value="20" Text="20" /><asp:ListItem Value="24" Text="24" /><asp:ListItem Value="28" Text="28" /><asp:ListItem Value="32" Text="32" /></asp:DropDownList><br />
         文字颜色：<prn:TextBox ID="txtProductImageWatermarkTextColor" runat="server" /><br />
         字体：<asp:DropDownList ID="ddlProductImageWatermarkFontFamily" runat="server"><asp:ListItem Value="sans-serif" Text="sans-serif" /><asp:ListItem Value="serif" Text="serif" /><asp:ListItem Value="monospace" Text="monospace" /></asp:DropDownList><br />

@@ -14,7 +14,7 @@
         上级分类：<asp:DropDownList ID="ddlCategories" runat="server" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="txtCategoryName" />
         分类名称：<prn:TextBox ID="txtCategoryName" runat="server" />
-        分类图片：<prn:TextBox ID="txtCategoryImage" runat="server" /> <a href="ProductCategory_Edit_UploadPic.aspx" target="_blank">上传图片</a>
+        分类图片：<prn:TextBox ID="txtCategoryImage" runat="server" /> <a href="ProductCategory_Edit_UploadPic.aspx" target="_blank" rel="opener">上传图片</a>
         SEO标题：<prn:TextBox ID="txtSEOTitle" runat="server" />
         SEO关键字：<prn:TextBox ID="txtSEOKeywords" runat="server" />
         SEO描述：<prn:TextBox ID="txtSEODescription" runat="server" />

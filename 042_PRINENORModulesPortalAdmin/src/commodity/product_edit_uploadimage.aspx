@@ -11,7 +11,7 @@
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
-        <a href="product_edit_upload_image.aspx" target="_blank">选择并上传图片</a>
+        <a href="product_edit_upload_image.aspx" target="_blank" rel="opener">选择并上传图片</a>
         <div id="divFiles"></div>
         <input type="hidden" id="hfUploadedFiles" name="hfUploadedFiles" />
         <input type="button" value="保存" onclick="return postAct('<%= "add" %>', 'product_image_editlist.aspx?productID=' + document.getElementById('hfKey').value)" />

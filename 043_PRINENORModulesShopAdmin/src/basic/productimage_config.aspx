@@ -17,7 +17,7 @@
             <tr><td>图片水印：</td><td><asp:DropDownList ID="ddlProductImageWatermarkEnabled" runat="server"><asp:ListItem Value="1" Text="启用" /><asp:ListItem Value="0" Text="不启用" /></asp:DropDownList></td></tr>
             <tr><td>水印类型：</td><td><asp:DropDownList ID="ddlProductImageWatermarkType" runat="server"><asp:ListItem Value="1" Text="文字" /><asp:ListItem Value="2" Text="图片" /></asp:DropDownList></td></tr>
             <tr><td>水印文字：</td><td><prn:TextBox ID="txtProductImageWatermarkText" runat="server" /></td></tr>
-            <tr><td>水印图片：</td><td><prn:TextBox ID="txtProductImageWatermarkSrcImage" runat="server" /> <a href="productimage_config_uploadwatermarkimage.aspx" target="_blank">上传</a></td></tr>
+            <tr><td>水印图片：</td><td><prn:TextBox ID="txtProductImageWatermarkSrcImage" runat="server" /> <a href="productimage_config_uploadwatermarkimage.aspx" target="_blank" rel="opener">上传</a></td></tr>
             <tr><td>文字大小：</td><td><asp:DropDownList ID="ddlProductImageWatermarkTextSize" runat="server"><asp:ListItem Value="12" Text="12" /><asp:ListItem Value="14" Text="14" /><asp:ListItem Value="16" Text="16" /><asp:ListItem Value="18" Text="18" /><asp:ListItem Value="20" Text="20" /><asp:ListItem Value="24" Text="24" /><asp:ListItem Value="28" Text="28" /><asp:ListItem Value="32" Text="32" /></asp:DropDownList></td></tr>
             <tr><td>文字颜色：</td><td><prn:TextBox ID="txtProductImageWatermarkTextColor" runat="server" /></td></tr>
             <tr><td>文字字体：</td><td><asp:DropDownList ID="ddlProductImageWatermarkFontFamily" runat="server"><asp:ListItem Value="Arial" Text="Arial" /><asp:ListItem Value="宋体" Text="宋体" /><asp:ListItem Value="黑体" Text="黑体" /><asp:ListItem Value="微软雅黑" Text="微软雅黑" /></asp:DropDownList></td></tr>
