@@ -50,6 +50,14 @@ namespace PRINENOR.Modules.Portal.Tests
             return m.Groups[1].Value;
         }
 
+        // 商品图片列表中文件名为 name 的图片的ID（其勾选框 ckbImage 的值）
+        private static string ImageIdOf(string list, string name)
+        {
+            Match m = Regex.Match(list, "value=\"(\\d+)\" /></td><td><img [^>]*alt=\"" + Regex.Escape(name) + "\"");
+            Assert.True(m.Success, name + " not in " + list);
+            return m.Groups[1].Value;
+        }
+
         private string AddChannel(string name, string parentID)
         {
             Assert.Equal("ok", site.Post(CM + "ArticleCategory_Edit.aspx?act=add", Form("txtCategoryName", name, "ddlCategories", parentID)));
@@ -202,8 +210,8 @@ namespace PRINENOR.Modules.Portal.Tests
 
             string images = Commodity + "product_image_editlist.aspx?productID=" + product;
             string list = site.Get(images);
-            string cover = IdOf(list, files[0]), other = IdOf(list, files[1]);
-            Assert.Contains("<td>" + files[0] + "</td><td>1</td>", list);
+            string cover = ImageIdOf(list, files[0]), other = ImageIdOf(list, files[1]);
+            Assert.Contains("alt=\"" + files[0] + "\" /></td><td>封面</td>", list);
             Assert.Equal("ok", site.Post(images + "&act=setCover", Form("ckbImage", other)));
             Assert.Equal(files[1], Scalar("SELECT Product_Image1 FROM va_Portal_Product WHERE Product_ID=" + int.Parse(product)));
             Assert.Equal("ok", site.Post(images + "&act=deleteImage", Form("ckbImage", cover)));

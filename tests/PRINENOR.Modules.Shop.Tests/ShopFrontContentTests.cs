@@ -57,11 +57,11 @@ namespace PRINENOR.Modules.Shop.Tests
             var admin = Admin();
             const string CM = "/portal/admin/cm/";
             Assert.Equal("ok", admin.Post(CM + "ArticleCategory_Edit.aspx?act=add", Form("txtCategoryName", "购物指南" + tag, "ddlCategories", "0")));
-            string channel = Regex.Match(Callback(admin, CM + "ArticleCategory_EditList.aspx"), "<td>(\\d+)</td><td>购物指南" + tag + "</td>").Groups[1].Value;
+            string channel = Regex.Match(Callback(admin, CM + "ArticleCategory_EditList.aspx"), "<td>(\\d+)</td><td>(?:<a [^>]*>)?购物指南" + tag + "(?:</a>)?</td>").Groups[1].Value;
             Assert.Equal("ok", admin.Post(CM + "article_edit.aspx?act=add", Form("ddlCategories", channel, "txtTitle", "如何下单" + tag, "txtContent", "<p>先加入购物车" + tag + "</p>", "rblStatus", "1")));
             Assert.Equal("ok", admin.Post(CM + "article_edit.aspx?act=add", Form("ddlCategories", channel, "txtTitle", "草稿" + tag, "rblStatus", "1")));
             string list = Callback(admin, CM + "article_editlist.aspx?categoryID=" + channel);
-            string id = Regex.Match(list, "<td>(\\d+)</td><td>如何下单" + tag + "</td>").Groups[1].Value;
+            string id = Regex.Match(list, "<td>(\\d+)</td><td>(?:<a [^>]*>)?如何下单" + tag + "(?:</a>)?</td>").Groups[1].Value;
             Assert.Contains("更新成功 1 条", Callback(admin, CM + "article_editlist.aspx", "Release|" + id + "$0|1"));
 
             var visitor = new SiteClient();
