@@ -174,6 +174,7 @@ INSERT INTO "va_Member_BasicInfo" ("MemberID", "Member_Name", "MobileNo", "Passw
 INSERT INTO "va_UPMS_Modules" ("ModuleID", "ModuleName", "SortIndex") VALUES (43, '商城', 43) ON CONFLICT DO NOTHING;
 INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "PrivilegeName", "PrivilegeDesc", "DefaultPageURL", "Icon", "GroupNum", "SortIndex") VALUES
   (4300, 0, 43, '商城首页', '商城-首页', '/shop/admin/welcome_v2.aspx', 'icon-home', '1', 1),
+  (4301, 4300, 43, '首页数据', '商城-首页数据', '/shop/admin/welcome_v2.aspx', '', '1', 1),
   (4310, 0, 43, '商品', '商城-商品', '', 'icon-list', '1', 2),
   (4311, 4310, 43, '商品类型', '商城-商品类型', '/shop/admin/commodity/producttype_editlist.aspx', '', '1', 1),
   (4320, 0, 43, '营销', '商城-营销', '', 'icon-list', '1', 3),
