@@ -16,16 +16,7 @@
         <asp:Button ID="Button1" runat="server" Text="上传" OnClick="UpLoad" />
         <asp:Label ID="lblUploadInfo" runat="server" />
         <div id="uploaded"></div>
-        <script type="text/javascript">
-            // each uploaded picture is added to the opener's list (hfUploadedFiles, | between), which its 保存 adds to the product
-            function onUploaded(fileName) {
-                document.getElementById('uploaded').innerHTML = '已上传：' + fileName;
-                var hf = window.opener && window.opener.document.getElementById('hfUploadedFiles');
-                if (!hf) return;
-                hf.value = hf.value ? hf.value + '|' + fileName : fileName;
-                window.opener.document.getElementById('divFiles').innerHTML += '<div>' + fileName + '</div>';
-            }
-        </script>
+        <script type="text/javascript">function onUploaded(fileName) { document.getElementById('uploaded').innerHTML = fileName; }</script>
     </form>
 </body>
 </html>

@@ -11,8 +11,28 @@
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
-        <a href="product_edit_upload_image.aspx" target="_blank" rel="opener">选择并上传图片</a>
+        图片：<input type="file" id="fileImage" accept="image/*" /> <input type="button" value="上传" onclick="uploadImage()" />
         <div id="divFiles"></div>
+        <script type="text/javascript">
+            // each picture goes to the upload handler first (its answer names the file); 保存 adds them (hfUploadedFiles, | between)
+            function uploadImage() {
+                var file = document.getElementById('fileImage').files[0];
+                if (!file) { showResult('请指定要上传的图片！'); return; }
+                var data = new FormData();
+                data.append('name', file.name);
+                data.append('file', file);
+                var xhr = new XMLHttpRequest();
+                xhr.open('POST', 'image_upload/upload.ashx', true);
+                xhr.onload = function () {
+                    var r;
+                    try { r = JSON.parse(xhr.responseText); } catch (e) { showResult(xhr.responseText); return; }
+                    var hf = document.getElementById('hfUploadedFiles');
+                    hf.value = hf.value ? hf.value + '|' + r.fileName : r.fileName;
+                    document.getElementById('divFiles').innerHTML += '<div>' + file.name + ' 已上传：' + r.fileName + '</div>';
+                };
+                xhr.send(data);
+            }
+        </script>
         <input type="hidden" id="hfUploadedFiles" name="hfUploadedFiles" />
         <input type="button" value="保存" onclick="return postAct('<%= "add" %>', 'product_image_editlist.aspx?productID=' + document.getElementById('hfKey').value)" />
         <div id="divResult"></div>
