@@ -113,7 +113,7 @@ CREATE TABLE IF NOT EXISTS "va_Shop_Payments" (
   "RID" serial PRIMARY KEY, "PayType_Code" varchar(50), "PayType_Name" varchar(100), "Transaction_Type" varchar(10),
   "Support_Device_Type" varchar(10), "Shop_Payment_Status" varchar(10), "Order_Index" int DEFAULT 0, "Status" varchar(10));
 CREATE TABLE IF NOT EXISTS "va_Shop_NavMenuItems" (
-  "RID" serial PRIMARY KEY, "Item_Name" varchar(100), "Item_Link" varchar(300), "Item_Type" varchar(10), "Open_Type" varchar(10),
+  "RID" serial PRIMARY KEY, "Site_Type" varchar(20), "Item_Name" varchar(100), "Item_Link" varchar(300), "Item_Type" varchar(10), "Open_Type" varchar(10),
   "Order_Index" int DEFAULT 0, "Status" varchar(10));
 CREATE TABLE IF NOT EXISTS "va_Shop_System_Params" ("ConfigKey" varchar(100) PRIMARY KEY, "ConfigValue" text);
 
@@ -174,6 +174,7 @@ INSERT INTO "va_Member_BasicInfo" ("MemberID", "Member_Name", "MobileNo", "Passw
 INSERT INTO "va_UPMS_Modules" ("ModuleID", "ModuleName", "SortIndex") VALUES (43, '商城', 43) ON CONFLICT DO NOTHING;
 INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "PrivilegeName", "PrivilegeDesc", "DefaultPageURL", "Icon", "GroupNum", "SortIndex") VALUES
   (4300, 0, 43, '商城首页', '商城-首页', '/shop/admin/welcome_v2.aspx', 'icon-home', '1', 1),
+  (4301, 4300, 43, '首页数据', '商城-首页数据', '/shop/admin/welcome_v2.aspx', '', '1', 1),
   (4310, 0, 43, '商品', '商城-商品', '', 'icon-list', '1', 2),
   (4311, 4310, 43, '商品类型', '商城-商品类型', '/shop/admin/commodity/producttype_editlist.aspx', '', '1', 1),
   (4320, 0, 43, '营销', '商城-营销', '', 'icon-list', '1', 3),

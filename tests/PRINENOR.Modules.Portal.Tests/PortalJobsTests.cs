@@ -42,10 +42,18 @@ namespace PRINENOR.Modules.Portal.Tests
             return site.PostBack(path, page, Form("__CALLBACKID", "__Page", "__CALLBACKPARAM", arg));
         }
 
-        // 列表中名称为 name 的行的ID（第一列）
+        // 列表中名称为 name 的行的ID（名称前一列；名称可带编辑链接）
         private static string IdOf(string list, string name)
         {
-            Match m = Regex.Match(list, "<td>(\\d+)</td><td>" + Regex.Escape(name) + "</td>");
+            Match m = Regex.Match(list, "<td>(\\d+)</td><td>(?:<a [^>]*>)?" + Regex.Escape(name) + "(?:</a>)?</td>");
+            Assert.True(m.Success, name + " not in " + list);
+            return m.Groups[1].Value;
+        }
+
+        // 商品图片列表中文件名为 name 的图片的ID（其勾选框 ckbImage 的值）
+        private static string ImageIdOf(string list, string name)
+        {
+            Match m = Regex.Match(list, "value=\"(\\d+)\" /></td><td><img [^>]*alt=\"" + Regex.Escape(name) + "\"");
             Assert.True(m.Success, name + " not in " + list);
             return m.Groups[1].Value;
         }
@@ -142,6 +150,27 @@ namespace PRINENOR.Modules.Portal.Tests
         }
 
         [Fact]
+        public void Content_PictureWatermarkedWithText()
+        {
+            string images = "/portal/admin/basic/articleimage_config.aspx?act=save";
+            var config = Form("txtArticleImageSSize", "120×90", "txtArticleImageMSize", "400×300", "txtArticleImageLSize", "800×600",
+                "ddlArticleImageWatermarkEnabled", "1", "ddlArticleImageWatermarkType", "1", "txtArticleImageWatermarkText", "PRN", "ddlArticleImageWatermarkTextSize", "14",
+                "txtArticleImageWatermarkTextColor", "#ffffff", "ddlArticleImageWatermarkFontFamily", "sans-serif", "ddlArticleImageWatermarkPosition", "5", "ddlArticleImageWatermarkOpacity", "50");
+            Assert.Equal("ok", site.Post(images, config));
+            try
+            {
+                // the watermarked copies are read back from the src folder (libgdiplus takes the path as joined)
+                string answer = UploadPage(CM + "article_edit_uploadpic.aspx", "w.png", Png());
+                Assert.Matches("onUploaded\\('[^']+\\.png'\\)", answer);
+            }
+            finally
+            {
+                config["ddlArticleImageWatermarkEnabled"] = "0";
+                Assert.Equal("ok", site.Post(images, config));
+            }
+        }
+
+        [Fact]
         public void BasicData_SettingsSavedAndShown()
         {
             string config = "/portal/admin/basic/system_config.aspx";
@@ -181,8 +210,8 @@ namespace PRINENOR.Modules.Portal.Tests
 
             string images = Commodity + "product_image_editlist.aspx?productID=" + product;
             string list = site.Get(images);
-            string cover = IdOf(list, files[0]), other = IdOf(list, files[1]);
-            Assert.Contains("<td>" + files[0] + "</td><td>1</td>", list);
+            string cover = ImageIdOf(list, files[0]), other = ImageIdOf(list, files[1]);
+            Assert.Contains("alt=\"" + files[0] + "\" /></td><td>封面</td>", list);
             Assert.Equal("ok", site.Post(images + "&act=setCover", Form("ckbImage", other)));
             Assert.Equal(files[1], Scalar("SELECT Product_Image1 FROM va_Portal_Product WHERE Product_ID=" + int.Parse(product)));
             Assert.Equal("ok", site.Post(images + "&act=deleteImage", Form("ckbImage", cover)));

@@ -4,6 +4,7 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
+    <script type="text/javascript" src="/js/page.js"></script>
     <title></title>
 </head>
 <body>
@@ -15,7 +16,14 @@
         <asp:Button ID="Button1" runat="server" Text="上传" OnClick="UpLoad" />
         <asp:Label ID="lblUploadInfo" runat="server" />
         <div id="uploaded"></div>
-        <script type="text/javascript">function onUploaded(fileName) { document.getElementById('uploaded').innerHTML = fileName; }</script>
+        <script type="text/javascript">
+            // the uploaded file's name goes into the article page that opened this one (txtAttachment)
+            function onUploaded(fileName) {
+                document.getElementById('uploaded').innerHTML = '已上传：' + fileName;
+                var box = window.opener && window.opener.document.getElementById('txtAttachment');
+                if (box) box.value = fileName;
+            }
+        </script>
     </form>
 </body>
 </html>

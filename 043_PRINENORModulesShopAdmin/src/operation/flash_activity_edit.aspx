@@ -5,43 +5,31 @@
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
+    <script type="text/javascript" src="/js/page.js"></script>
     <title></title>
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtActivityName" runat="server" />
+        活动名称：<prn:TextBox ID="txtActivityName" runat="server" /><br />
         商品ID：<prn:TextBox ID="txtProduct" runat="server" onchange="document.getElementById('txtProduct_hiddenValue').value = this.value;" />
         <asp:HiddenField ID="txtProduct_hiddenValue" runat="server" />
         <asp:HiddenField ID="txtProduct_CustomParms" runat="server" />
-        <prn:TextBox ID="txtTotalQuantity" runat="server" />
-        <prn:TextBox ID="txtPrice" runat="server" />
-        <prn:TextBox ID="txtLimitQuantity" runat="server" />
-        <prn:TextBox ID="txtActivityDesc" runat="server" />
-        <prn:TextBox ID="txtActivityBeginDate" runat="server" />
-        <prn:TextBox ID="txtActivityEndDate" runat="server" />
-        <table><tr id="trStatus" runat="server"><td></td></tr></table>
-        <asp:RadioButtonList ID="rblActivityStatus" runat="server" />
+        <br />开售数量：<prn:TextBox ID="txtTotalQuantity" runat="server" />
+        抢购价格：<prn:TextBox ID="txtPrice" runat="server" />
+        单人限购数量：<prn:TextBox ID="txtLimitQuantity" runat="server" /><br />
+        活动说明：<prn:TextBox ID="txtActivityDesc" runat="server" /><br />
+        开抢时间：<prn:TextBox ID="txtActivityBeginDate" runat="server" />
+        结束时间：<prn:TextBox ID="txtActivityEndDate" runat="server" />
+        <table><tr id="trStatus" runat="server"><td>状态</td><td><asp:RadioButtonList ID="rblActivityStatus" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="启用" Selected="True" /><asp:ListItem Value="0" Text="停用" /></asp:RadioButtonList></td></tr></table>
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
-        <input type="button" value="保存" onclick="savePage('')" />
+        <input type="button" value="保存" onclick="savePage('')" /> <a href="flashsale_activity_editlist.aspx">返回列表</a>
+        <div id="divResult"></div>
         <script type="text/javascript">
-            function savePage(act) {
-                var f = document.forms[0], parts = [];
-                for (var i = 0; i < f.elements.length; i++) {
-                    var e = f.elements[i];
-                    if (!e.name || e.name.indexOf('__') == 0 || ((e.type == 'radio' || e.type == 'checkbox') && !e.checked)) continue;
-                    parts.push(encodeURIComponent(e.name) + '=' + encodeURIComponent(e.value));
-                }
-                var key = document.getElementById('hfKey');
-                if (!act) act = key && key.value ? 'update' : 'add';
-                var xhr = new XMLHttpRequest();
-                xhr.open('POST', location.pathname + '?act=' + act, false);
-                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-                xhr.send(parts.join('&'));
-                alert(xhr.responseText == 'ok' || xhr.responseText.indexOf('ok|') == 0 ? '保存成功' : xhr.responseText);
-            }
+            // add or update by whether the page holds a key (hfKey)
+            function savePage(act) { var key = document.getElementById('hfKey'); return postAct(act || (key && key.value ? 'update' : 'add')); }
         </script>
     </form>
 </body>
