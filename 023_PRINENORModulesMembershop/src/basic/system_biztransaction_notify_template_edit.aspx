@@ -10,22 +10,22 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <div>会员补卡通知短信 <prn:TextBox ID="txt_MEMBER_CHANGECARD_NOTIFICATION_MSG" runat="server" TextMode="MultiLine" Columns="60" /></div>
-        <div>会员级别变更通知短信 <prn:TextBox ID="txt_MEMBER_CHANGELEVEL_NOTIFICATION_MSG" runat="server" TextMode="MultiLine" Columns="60" /></div>
-        <div>会员升级通知短信 <prn:TextBox ID="txt_MEMBER_LEVELUPGRADE_NOTIFICATION_MSG" runat="server" TextMode="MultiLine" Columns="60" /></div>
-        <div>会员卡挂失通知短信 <prn:TextBox ID="txt_MEMBER_FREEZE_NOTIFICATION_MSG" runat="server" TextMode="MultiLine" Columns="60" /></div>
-        <div>会员卡取消挂失通知短信 <prn:TextBox ID="txt_MEMBER_UNFREEZE_NOTIFICATION_MSG" runat="server" TextMode="MultiLine" Columns="60" /></div>
-        <div>会员充值通知短信 <prn:TextBox ID="txt_WALLETCHARGE_NOTIFICATION_MSG" runat="server" TextMode="MultiLine" Columns="60" /></div>
-        <div>会员提现通知短信 <prn:TextBox ID="txt_WALLETWITHDRAW_NOTIFICATION_MSG" runat="server" TextMode="MultiLine" Columns="60" /></div>
-        <div>普通消费通知短信 <prn:TextBox ID="txt_CONSUMECHARGE_NOTIFICATION_MSG" runat="server" TextMode="MultiLine" Columns="60" /></div>
-        <div>计次消费通知短信 <prn:TextBox ID="txt_CONSUME_POINTCARD_CHARGE_NOTIFICATION_MSG" runat="server" TextMode="MultiLine" Columns="60" /></div>
-        <div>积分消费通知短信 <prn:TextBox ID="txt_CONSUME_POINT_CHARGE_NOTIFICATION_MSG" runat="server" TextMode="MultiLine" Columns="60" /></div>
-        <div>快速消费通知短信 <prn:TextBox ID="txt_CONSUME_SIMPLE_CHARGE_NOTIFICATION_MSG" runat="server" TextMode="MultiLine" Columns="60" /></div>
-        <div>赠送项目通知短信 <prn:TextBox ID="txt_DONATE_CHARGEITEM_NOTIFICATION_MSG" runat="server" TextMode="MultiLine" Columns="60" /></div>
-        <div>赠送礼品通知短信 <prn:TextBox ID="txt_DONATE_GIFT_NOTIFICATION_MSG" runat="server" TextMode="MultiLine" Columns="60" /></div>
-        <div>赠送积分通知短信 <prn:TextBox ID="txt_DONATE_POINT_NOTIFICATION_MSG" runat="server" TextMode="MultiLine" Columns="60" /></div>
-        <div>赠送代金券通知短信 <prn:TextBox ID="txt_DONATE_VOUCHER_NOTIFICATION_MSG" runat="server" TextMode="MultiLine" Columns="60" /></div>
-        <div>积分兑换礼品通知短信 <prn:TextBox ID="txt_GIFTEXCHANGE_NOTIFICATION_MSG" runat="server" TextMode="MultiLine" Columns="60" /></div>
+        <div>会员补卡通知短信 <prn:TextBox ID="txt_MEMBER_CHANGECARD_NOTIFICATION_MSG" runat="server" /></div>
+        <div>会员级别变更通知短信 <prn:TextBox ID="txt_MEMBER_CHANGELEVEL_NOTIFICATION_MSG" runat="server" /></div>
+        <div>会员升级通知短信 <prn:TextBox ID="txt_MEMBER_LEVELUPGRADE_NOTIFICATION_MSG" runat="server" /></div>
+        <div>会员卡挂失通知短信 <prn:TextBox ID="txt_MEMBER_FREEZE_NOTIFICATION_MSG" runat="server" /></div>
+        <div>会员卡取消挂失通知短信 <prn:TextBox ID="txt_MEMBER_UNFREEZE_NOTIFICATION_MSG" runat="server" /></div>
+        <div>会员充值通知短信 <prn:TextBox ID="txt_WALLETCHARGE_NOTIFICATION_MSG" runat="server" /></div>
+        <div>会员提现通知短信 <prn:TextBox ID="txt_WALLETWITHDRAW_NOTIFICATION_MSG" runat="server" /></div>
+        <div>普通消费通知短信 <prn:TextBox ID="txt_CONSUMECHARGE_NOTIFICATION_MSG" runat="server" /></div>
+        <div>计次消费通知短信 <prn:TextBox ID="txt_CONSUME_POINTCARD_CHARGE_NOTIFICATION_MSG" runat="server" /></div>
+        <div>积分消费通知短信 <prn:TextBox ID="txt_CONSUME_POINT_CHARGE_NOTIFICATION_MSG" runat="server" /></div>
+        <div>快速消费通知短信 <prn:TextBox ID="txt_CONSUME_SIMPLE_CHARGE_NOTIFICATION_MSG" runat="server" /></div>
+        <div>赠送项目通知短信 <prn:TextBox ID="txt_DONATE_CHARGEITEM_NOTIFICATION_MSG" runat="server" /></div>
+        <div>赠送礼品通知短信 <prn:TextBox ID="txt_DONATE_GIFT_NOTIFICATION_MSG" runat="server" /></div>
+        <div>赠送积分通知短信 <prn:TextBox ID="txt_DONATE_POINT_NOTIFICATION_MSG" runat="server" /></div>
+        <div>赠送代金券通知短信 <prn:TextBox ID="txt_DONATE_VOUCHER_NOTIFICATION_MSG" runat="server" /></div>
+        <div>积分兑换礼品通知短信 <prn:TextBox ID="txt_GIFTEXCHANGE_NOTIFICATION_MSG" runat="server" /></div>
         <input type="button" value="保存" onclick="return postAct('save')" />
         <div id="divResult"></div>
     </form>
