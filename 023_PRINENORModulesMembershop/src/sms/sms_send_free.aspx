@@ -10,7 +10,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        手机号 <prn:TextBox ID="txtMobileNo" runat="server" />
+        手机号（多个用 | 分隔） <prn:TextBox ID="txtMobileNo" runat="server" />
         模板ID <prn:TextBox ID="txtTemplateID" runat="server" />
         发送原因 <asp:DropDownList ID="ddlSendReason" runat="server" />
         内容 <prn:TextBox ID="txtContent" runat="server" TextMode="MultiLine" Columns="60" Rows="4" />
