@@ -246,9 +246,9 @@ namespace PRINENOR.Tests
             string mobile = Outbox.NewMobile(), memberID = "M" + mobile;
             string cs = PRINENOR.FX.Core.Config.DBConfig.ConnectionString;
             SQLHelper.ExecuteNonQuery(cs, CommandType.Text,
-                "INSERT INTO va_Member_BasicInfo(MemberID,Member_Name,MobileNo,CardNo,Account_Balance,Account_Points,BirthDate,Create_Date,Operate_Date," +
+                "INSERT INTO va_Member_BasicInfo(MemberID,Member_Name,MobileNo,CardNo,Status,Account_Balance,Account_Points,BirthDate,Create_Date,Operate_Date," +
                 "Got_MemberCard_Date,Last_Charge_Date,Last_Consume_Date,Last_Login_Date,Membership_ExpirationDate)" +
-                "VALUES(@MemberID,'张三',@MobileNo,@MemberID,0,0,GETDATE(),GETDATE(),GETDATE(),GETDATE(),GETDATE(),GETDATE(),GETDATE(),GETDATE())",
+                "VALUES(@MemberID,'张三',@MobileNo,@MemberID,'1',0,0,GETDATE(),GETDATE(),GETDATE(),GETDATE(),GETDATE(),GETDATE(),GETDATE(),GETDATE())",
                 SQLHelper.MakeInParam("@MemberID", SqlDbType.VarChar, memberID), SQLHelper.MakeInParam("@MobileNo", SqlDbType.VarChar, mobile));
             object logID = SQLHelper.ExecuteScalar(cs, CommandType.Text,
                 "INSERT INTO va_Member_KeyInfo_Histories(MemberID,Member_Name,Old_Value,New_Value,Operate_Date,Shop_Code,Shop_Name,Info_Type)" +
