@@ -13,7 +13,7 @@ function showResult(text) {
 }
 
 // Posts the form's fields to this page's ?act=NAME (its other query values kept) and shows the answer:
-// "ok..." as 操作成功 (or goes to next, where given), else the error text the page returns (its "01|" code left off).
+// "ok..." as 操作成功 (or goes to next, a page or a function given the answer), else the error text the page returns (its "01|" code left off).
 // With state, the page's own state (__VIEWSTATE, ...) goes too: a postback, for code that reads its server controls.
 function postAct(act, next, state) {
     var form = document.forms[0], data = [], files = false;
@@ -43,7 +43,7 @@ function postAct(act, next, state) {
     if (!files) xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
     xhr.onload = function () {
         var r = xhr.responseText;
-        if (r.indexOf('ok') == 0 && next) { location.href = next; return; }
+        if (r.indexOf('ok') == 0 && next) { if (typeof next == 'function') next(r); else location.href = next; return; }
         showResult(r.indexOf('ok') == 0 ? '操作成功' + (r.length > 3 ? '：' + r.substring(3) : '') : r.replace(/^\d+\|/, ''));
     };
     xhr.send(files ? body : data.join('&'));

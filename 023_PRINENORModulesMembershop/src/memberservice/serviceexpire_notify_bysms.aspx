@@ -46,29 +46,15 @@
         </script>
         <script type="text/javascript">
             // after the send is saved, the SMS plugin in use sends it: its send page (hfSMSInterfaceSendPageURL) with the content
-            function smsAct(act, post) {
+            function smsAct(act) {
                 var page = document.getElementById('hfSMSInterfaceSendPageURL').value, content = document.getElementById('txtContent').value;
-                var xhr = new XMLHttpRequest(), q = location.search.replace(/^\?/, '').split('&').filter(function (p) { return p && !/^act=/i.test(p); });
-                q.push('act=' + act);
-                var form = document.forms[0], data = [];
-                for (var i = 0; i < form.elements.length; i++) {
-                    var el = form.elements[i];
-                    if (!el.name || el.name.indexOf('__') == 0 || el.type == 'button' || el.type == 'submit' || ((el.type == 'checkbox' || el.type == 'radio') && !el.checked)) continue;
-                    data.push(encodeURIComponent(el.name) + '=' + encodeURIComponent(el.value));
-                }
-                xhr.open('POST', location.pathname + '?' + q.join('&'), true);
-                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-                xhr.onload = function () {
-                    var r = xhr.responseText;
-                    if (r.indexOf('ok') != 0) { showResult(r); return; }
+                return postAct(act, function () {
                     if (!page) { showResult('操作成功'); return; }
                     var s = new XMLHttpRequest();
                     s.open('GET', page + '?content=' + encodeURIComponent(content), true);
                     s.onload = function () { var t = s.responseText.replace(/<[^>]*>/g, '').replace(/^\s+|\s+$/g, ''); showResult('操作成功' + (t ? '：' + t.substring(0, 200) : '')); };
                     s.send();
-                };
-                xhr.send(data.join('&'));
-                return false;
+                });
             }
         </script>
         <div id="divResult"></div>
