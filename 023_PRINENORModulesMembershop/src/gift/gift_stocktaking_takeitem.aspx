@@ -27,21 +27,10 @@
         <input type="button" value="添加到盘点单" onclick="return addTaken()" /> <a href="gift_stocktaking_step2.aspx?rid=<%= hfStockBillID.Value %>">返回</a>
         <div id="divResult"></div>
         <script type="text/javascript">
-            // add reads the list's condition from the page's view state, so this post carries the whole form (its __ fields too)
+            // add reads the list's condition from the page's view state, so this post carries the page's state too (postActState)
             function addTaken() {
                 document.getElementById('hfKeyIDStorage').value = checkedIds();
-                var form = document.forms[0], data = [];
-                for (var i = 0; i < form.elements.length; i++) {
-                    var el = form.elements[i];
-                    if (!el.name || el.type == 'button' || el.type == 'submit' || ((el.type == 'checkbox' || el.type == 'radio') && !el.checked)) continue;
-                    data.push(encodeURIComponent(el.name) + '=' + encodeURIComponent(el.value));
-                }
-                var xhr = new XMLHttpRequest();
-                xhr.open('POST', location.pathname + location.search + '&act=add', true);
-                xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-                xhr.onload = function () { showResult(xhr.responseText.indexOf('ok') == 0 ? '操作成功' : xhr.responseText); };
-                xhr.send(data.join('&'));
-                return false;
+                return postActState('add');
             }
         </script>
     </form>
