@@ -111,6 +111,9 @@ namespace PRINENOR.Modules.Shop.Tests
             DateTime slot = new DateTime(2030, 1, 1).AddHours(DateTime.Now.Ticks / TimeSpan.TicksPerSecond % 1000000);
             var flash = new Dictionary<string, string> { { "txtProduct_hiddenValue", "2" }, { "txtTotalQuantity", "10" }, { "txtPrice", "19.90" }, { "txtLimitQuantity", "1" },
                 { "txtActivityBeginDate", slot.ToString("yyyy-MM-dd HH:mm") }, { "txtActivityEndDate", slot.AddMinutes(30).ToString("yyyy-MM-dd HH:mm") }, { "txtActivityDesc", "" }, { "rblActivityStatus", "1" } };
+            // the view picks the product from its ?act=getProduct rows (the ID goes into txtProduct_hiddenValue)
+            Assert.Contains("?act=getProduct", c.Get("/shop/admin/operation/flash_activity_edit.aspx"));
+            Assert.Contains("name='hfProductID' value='2'", c.Get("/shop/admin/operation/flash_activity_edit.aspx?act=getProduct&keywords=FBD"));
             Assert.Equal("ok", c.Post("/shop/admin/operation/flash_activity_edit.aspx?act=add", flash));
             Assert.Contains("该商品在这段时间内已有抢购活动", c.Post("/shop/admin/operation/flash_activity_edit.aspx?act=add", flash));
             Assert.Contains("19.90", Callback(c, "/shop/admin/operation/flashsale_activity_editlist.aspx"));

@@ -11,7 +11,8 @@
 <body>
     <form id="Form1" runat="server">
         活动名称：<prn:TextBox ID="txtActivityName" runat="server" /><br />
-        商品ID：<prn:TextBox ID="txtProduct" runat="server" onchange="document.getElementById('txtProduct_hiddenValue').value = this.value;" />
+        抢购商品（名称或输入码）：<prn:TextBox ID="txtProduct" runat="server" /> <input type="button" value="查找" onclick="return pickProducts()" />
+        <div id="divPick"></div>
         <asp:HiddenField ID="txtProduct_hiddenValue" runat="server" />
         <asp:HiddenField ID="txtProduct_CustomParms" runat="server" />
         <br />开售数量：<prn:TextBox ID="txtTotalQuantity" runat="server" />
@@ -30,6 +31,21 @@
         <script type="text/javascript">
             // add or update by whether the page holds a key (hfKey)
             function savePage(act) { var key = document.getElementById('hfKey'); return postAct(act || (key && key.value ? 'update' : 'add')); }
+            // the products to pick from (?act=getProduct): its rows call these on mouse events; a pick fills the product and its ID
+            function pickProducts() {
+                var x = new XMLHttpRequest();
+                x.open('GET', location.pathname + '?act=getProduct&keywords=' + encodeURIComponent(document.getElementById('txtProduct').value), true);
+                x.onload = function () { var p = x.responseText.split('|'); document.getElementById('divPick').innerHTML = p[0] == '0' ? '没有找到' : p[1] + p[2]; };
+                x.send();
+                return false;
+            }
+            function ObvaLinSmartDropDownList_DataItem_MouseOverHandler(tr) { }
+            function ObvaLinSmartDropDownList_DataItem_MouseOutHandler(tr) { }
+            function ObvaLinSmartDropDownList_DataItem_MouseDownHandler(tr) {
+                document.getElementById('txtProduct_hiddenValue').value = tr.querySelector('input[name=hfProductID]').value;
+                document.getElementById('txtProduct').value = tr.cells[1].innerText.replace(/^\s+|\s+$/g, '');
+                document.getElementById('divPick').innerHTML = '';
+            }
         </script>
     </form>
 </body>
