@@ -105,6 +105,7 @@ namespace PRINENOR.Modules.MyCenter.Tests
             Assert.Contains("待审核", view);
             Assert.Contains("/shop/images/orderrefund/s/" + file, view);
             string rid = RefundID(view);
+            Assert.Contains("/shop/images/orderrefund/s/" + file, m.Site.Get("/mycenter/mobile/shop/orderrefund_view.aspx?rid=" + rid));   // 028's view too
 
             Assert.Contains("R" + Regex.Match(view, "订单：(\\d+)").Groups[1].Value, OpRows("list.aspx"));
             Assert.Equal("请填写拒绝的原因！", Act(op, Op + "orderrefund_view.aspx", "refuse", "hfKey", rid, "reason", ""));

@@ -140,6 +140,8 @@ namespace PRINENOR.Modules.MyCenterMobile.shop
 
                 rpOprLogs.DataSource = orderRefundInfo.OprLogs;
                 rpOprLogs.DataBind();
+                rpOrderRefundImages.DataSource = orderRefundInfo.Images;
+                rpOrderRefundImages.DataBind();
                 #endregion
 
                 LoadExpressCompanies();
