@@ -51,6 +51,8 @@
                 };
                 x.send('addrID=' + id);
             }
+            // the saved address the page opens with (the code fills its name, mobile and address): its region too
+            <% if (defaultAddrInfo != null && defaultAddrInfo.RID != 0) { %>loadAddr('<%= defaultAddrInfo.RID %>');<% } %>
             function keyAct() { var k = document.getElementById('hfKey'); return k && k.value ? 'update' : 'add'; }
         </script>
     </form>
