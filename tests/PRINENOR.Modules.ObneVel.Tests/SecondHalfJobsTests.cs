@@ -116,6 +116,22 @@ namespace PRINENOR.Modules.ObneVel.Tests
         }
 
         [Fact]
+        public void GiftShop_ListRowCarriesTheShopGiftsKeyAndPoints()
+        {
+            string code = Code("63");
+            Assert.Equal("ok", NewGift(Code("64"), "围巾" + u, ""));
+            Assert.Equal("ok", NewGift(code, "手套" + u, "/upload/glove.jpg"));
+            Assert.Equal("ok", Act("giftshop/gift_edit.aspx?act=add", new Dictionary<string, string> {
+                { "hfKey", "" }, { "txtItemName_hiddenValue", code }, { "txtCostPoints", "25" }, { "txtStockCount", "3" }, { "rblIsReleased", "1" } }));
+            // 行显示商城的分值（字典为 100），复选框与修改链接带商城礼品的键
+            Match row = Regex.Match(Callback("giftshop/gift_editlist.aspx?searchfield=2&keywords=" + code, "PageTo||1"),
+                "value=\"(\\d+)\" /></td><td>" + code + "</td><td>手套" + u + "</td><td>25</td>.*?gift_edit.aspx\\?RID=(\\d+)\"");
+            Assert.True(row.Success);
+            Assert.Equal(row.Groups[1].Value, row.Groups[2].Value);
+            Assert.Contains("value=\"" + code + "\"", site.Get(M + "giftshop/gift_edit.aspx?RID=" + row.Groups[1].Value));
+        }
+
+        [Fact]
         public void GiftExchangeOrders_CancelReturnsThePointsAndQueuesTheNotice()
         {
             string card, mobile, code = Code("71");
