@@ -13,8 +13,3 @@ ON CONFLICT DO NOTHING;
 INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "PrivilegeName", "PrivilegeDesc", "DefaultPageURL", "Icon", "GroupNum", "SortIndex") VALUES
   (1812, 1800, 17, '项目赠送单', '商品服务-项目赠送单', '/modules/member/goods/chargeitem_donate_editlist.aspx', '', '2', 6)
 ON CONFLICT DO NOTHING;
-
--- activity/announcement_editlist (the members' activity notices, Announcement_Type 2) in the 营销 menu
-INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "PrivilegeName", "PrivilegeDesc", "DefaultPageURL", "Icon", "GroupNum", "SortIndex") VALUES
-  (1859, 1850, 17, '活动公告', '营销-活动公告', '/modules/member/activity/announcement_editlist.aspx', '', '2', 3)
-ON CONFLICT DO NOTHING;
