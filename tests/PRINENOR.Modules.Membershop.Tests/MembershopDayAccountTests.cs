@@ -33,7 +33,7 @@ namespace PRINENOR.Tests
         }
 
         [Fact]
-        public void DayAccount_QuickConsumesAreCounted_TheFiguresEqualTheBillsItSettles()
+        public void DayAccount_QuickConsumesAndRenewalsAreCounted_TheFiguresEqualTheBillsItSettles()
         {
             if (Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Payments WHERE PayType_Code='3'")) == 0)
             {
@@ -50,6 +50,20 @@ namespace PRINENOR.Tests
                     { "ddlPayTypes", "3" }, { "txtTotalAmount", total }, { "txtChargeAmount", total }
                 }));
             }
+            // a service card of the member renewed in cash: a bill of business type 5, which the settlement flags too
+            string card = M + "/memberservice/servicecard_add.aspx";
+            Assert.StartsWith("ok", site.PostBack(card + "?act=add", site.Get(card), new Dictionary<string, string>
+            {
+                { "hfMemberID", id }, { "hfMemberName", "李四" }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile }, { "hfConsumeID", "" },
+                { "hfItemCategory", "0001" }, { "hfItemType", "1" }, { "rblRenewIntention", "3" }, { "txtBizNo", "" }, { "txtItemCharges", "199" },
+                { "txtItemName", "年卡护理" }, { "txtItemName_hiddenValue", "S01" }, { "txtBeginDate", "2026-12-01" }, { "txtEndDate", "2027-11-30" }
+            }).Trim());
+            string renew = M + "/memberservice/usercenter_servicecard_renew.aspx";
+            string rid0 = Convert.ToString(Scalar("SELECT MAX(RID) FROM va_Member_ProductService WHERE MemberID='" + id + "'"));
+            Assert.Equal("ok", site.PostBack(renew + "?act=add", site.Get(renew + "?rid=" + rid0), new Dictionary<string, string>
+            {
+                { "hfKey", rid0 }, { "txtRenewNumber", "1" }, { "ddlRenewUnit", "月" }, { "txtRenewAmount", "80" }, { "ddlPayTypes", "3" }, { "txtRemark", "" }
+            }).Trim());
             System.Threading.Thread.Sleep(1100);   // the settlement takes the bills up to its own time, to the second
             Assert.Equal("ok", Save("/consume/_dayaccount.aspx", "add", new Dictionary<string, string>()));
 
@@ -57,7 +71,7 @@ namespace PRINENOR.Tests
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Charge_Master WHERE MobileNo='" + mobile + "' AND Settle_Account_ID<>" + rid)));
             decimal paid = Convert.ToDecimal(Scalar("SELECT COALESCE(SUM(P.PayAmount),0) FROM va_Charge_Payments P INNER JOIN va_Charge_Master C ON P.MasterID=C.Charge_ID WHERE C.Settle_Account_ID=" + rid));
             int bills = Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Charge_Master WHERE Settle_Account_ID=" + rid));
-            Assert.True(paid >= 37.5m);
+            Assert.True(paid >= 117.5m);
             Assert.Equal(paid, Convert.ToDecimal(Scalar("SELECT Xfsk_Amount - Xftk_Amount FROM va_Charge_DayAccount_Master WHERE RID=" + rid)));
             Assert.Equal(bills, Convert.ToInt32(Scalar("SELECT Xfsk_Count + Xftk_Count FROM va_Charge_DayAccount_Master WHERE RID=" + rid)));
         }
