@@ -1398,5 +1398,5 @@ WHERE NOT EXISTS (SELECT 1 FROM "va_SMS_SendReason_Dict" r WHERE r."Reason_Code"
 -- express companies: the points-shop order page (giftshop/order_view) lists the enabled rows of va_ExpressCompany_Dict;
 -- the same companies as va_ExpressCompanies (z043), once each
 INSERT INTO "va_ExpressCompany_Dict" ("Company_Code", "Company_Name", "Input_Code", "Status")
-  SELECT v.code, v.name, v.input, '1' FROM (VALUES ('SF', '顺丰速运', 'sfsy'), ('YTO', '圆通速递', 'ytsd')) AS v(code, name, input)
+  SELECT v.code, v.name, v.input, '1' FROM (VALUES ('1001', '顺丰速运', 'sfsy'), ('1002', '圆通速递', 'ytsd')) AS v(code, name, input)
   WHERE NOT EXISTS (SELECT 1 FROM "va_ExpressCompany_Dict" e WHERE e."Company_Code" = v.code);

@@ -22,7 +22,7 @@ CREATE TABLE IF NOT EXISTS "va_Shop_ProductReviews" (
 
 -- express companies the member picks from when sending returned goods back (and the operator when shipping an order)
 INSERT INTO "va_ExpressCompanies" ("Company_Code", "Company_Name", "Input_Code", "Status")
-  SELECT v.code, v.name, v.input, '1' FROM (VALUES ('SF', '顺丰速运', 'sfsy'), ('YTO', '圆通速递', 'ytsd')) AS v(code, name, input)
+  SELECT v.code, v.name, v.input, '1' FROM (VALUES ('1001', '顺丰速运', 'sfsy'), ('1002', '圆通速递', 'ytsd')) AS v(code, name, input)
   WHERE NOT EXISTS (SELECT 1 FROM "va_ExpressCompanies" e WHERE e."Company_Code" = v.code);
 
 -- the shop's member (PRINENOR.Modules.Shop.Core.sql) gets its account's check codes, as z007's members do, so that a refund

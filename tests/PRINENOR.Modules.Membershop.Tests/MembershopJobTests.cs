@@ -153,6 +153,17 @@ namespace PRINENOR.Tests
         }
 
         [Fact]
+        public void BasicData_ExpressCompanies_AddTwoAfterTheSeededOnes_EmptyNameRefused()
+        {
+            string u = Unique("");
+            Func<string, Dictionary<string, string>> company = name => new Dictionary<string, string> { { "hfKey", "" }, { "txtName", name }, { "txtInputCode", "kd" } };
+            Assert.Equal("ok", Save("/basic/expresscompany_edit.aspx", "add", company("中通" + u)));
+            Assert.Equal("ok", Save("/basic/expresscompany_edit.aspx", "add", company("韵达" + u)));
+            Assert.Contains("不能为空", Save("/basic/expresscompany_edit.aspx", "add", company("")));
+            Assert.Contains("韵达" + u, Callback(M + "/basic/expresscompany_editlist.aspx", "PageTo|$|1"));
+        }
+
+        [Fact]
         public void Charge_ChargesTheWalletAndWithdraws_ZeroAmountAndOverdrawRefused()
         {
             string pay = CashPayType();

@@ -43,7 +43,7 @@ namespace PRINENOR.Modules.MyCenter.Tests
             Assert.StartsWith("ok|", saved);
             string orderID = saved.Substring(3).Trim();
             Assert.Equal("ok", Act(op, Op + "order_view.aspx", "orderPrepare", "hfKey", orderID));
-            Assert.Equal("ok", Act(op, Op + "order_view.aspx", "orderShip", "hfKey", orderID, "expressCompanyCode", "SF", "trackingNo", "SF100"));
+            Assert.Equal("ok", Act(op, Op + "order_view.aspx", "orderShip", "hfKey", orderID, "expressCompanyCode", "1001", "trackingNo", "SF100"));
             return orderID;
         }
 
@@ -117,8 +117,8 @@ namespace PRINENOR.Modules.MyCenter.Tests
 
             Assert.Equal("ok", Act(op, Op + "orderrefund_view.aspx", "approve", "hfKey", rid, "refundType", "2"));
             const string mview = "/mycenter/shop/orderrefund_view.aspx";
-            Assert.Equal("请填写快递单号！", Act(m.Site, mview, "ship", "hfKey", rid, "expressCompanyCode", "SF", "trackingNo", ""));
-            Assert.Equal("ok", Act(m.Site, mview, "ship", "hfKey", rid, "expressCompanyCode", "SF", "trackingNo", "SF200"));
+            Assert.Equal("请填写快递单号！", Act(m.Site, mview, "ship", "hfKey", rid, "expressCompanyCode", "1001", "trackingNo", ""));
+            Assert.Equal("ok", Act(m.Site, mview, "ship", "hfKey", rid, "expressCompanyCode", "1001", "trackingNo", "SF200"));
             Assert.Equal("ok", Act(op, Op + "orderrefund_view.aspx", "takeProducts", "hfKey", rid));
             Assert.Equal("原订单未使用支付平台的支付接口付款，不能原路退回！", Act(op, Op + "orderrefund_view.aspx", "refundPost", "refundID", rid, "refundPath", "2", "refundRemark", ""));
             Assert.Equal("ok", Act(op, Op + "orderrefund_view.aspx", "refundPost", "refundID", rid, "refundPath", "1", "refundRemark", ""));

@@ -100,6 +100,17 @@ namespace PRINENOR.Modules.ObneVel.Tests
         }
 
         [Fact]
+        public void BasicData_ExpressCompanies_AddTwoAfterTheSeededOnes_EmptyNameRefused()
+        {
+            foreach (string name in new[] { "中通" + u, "韵达" + u })
+            {
+                Assert.Equal("ok", Act("basic/expresscompany_edit.aspx?act=add", new Dictionary<string, string> { { "hfKey", "" }, { "txtName", name }, { "txtInputCode", "kd" } }));
+            }
+            Assert.Contains("不能为空", Act("basic/expresscompany_edit.aspx?act=add", new Dictionary<string, string> { { "hfKey", "" }, { "txtName", "" }, { "txtInputCode", "" } }));
+            Assert.Contains("韵达" + u, Callback("basic/expresscompany_editlist.aspx", "PageTo||1"));
+        }
+
+        [Fact]
         public void Members_RegisterEditFreezeChangeCard()
         {
             string card, mobile;

@@ -107,7 +107,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
             Assert.Contains("会员" + u, Callback("giftshop/order_editlist.aspx", "PageTo||1"));
             string view = site.Get(M + "giftshop/order_view.aspx?RID=" + order.Substring(3));
             Assert.Contains("<td>" + code + "</td><td>毛巾" + u + "</td><td>个</td><td>50.00</td><td>2.00</td>", view);
-            Assert.Single(Regex.Matches(view, "<option value=\"SF\">顺丰速运</option>"));
+            Assert.Single(Regex.Matches(view, "<option value=\"1001\">顺丰速运</option>"));
             Assert.Equal("ok", Act("giftshop/order_view.aspx?act=orderConfirm", key));
             Assert.Equal("ok", Act("giftshop/order_view.aspx?act=orderShip", key));
             Assert.Equal("ok", Act("giftshop/order_view.aspx?act=orderTake", key));
