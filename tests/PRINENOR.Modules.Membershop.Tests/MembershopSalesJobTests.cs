@@ -130,6 +130,21 @@ namespace PRINENOR.Tests
         }
 
         [Fact]
+        public void SaleActivity_SavedDonateAmountRulesShowAgain()
+        {
+            string added = Save("/sale/saleactivity_edit.aspx", "add", new Dictionary<string, string> {
+                { "hfShopCode", "001" }, { "txtActivityName", "充值送钱" + u }, { "txtActivityDesc", "" }, { "ddlBizType", "1" }, { "ddlLimitCustomerType", "3" },
+                { "ckbMemberLevel", "" }, { "txtBeginDate", DateTime.Today.ToString("yyyy-MM-dd") }, { "txtEndDate", DateTime.Today.AddDays(7).ToString("yyyy-MM-dd") } });
+            Assert.StartsWith("ok|", added);
+            string page = "/sale/SaleActivity_Config_SetDonateAmountRule.aspx";
+            Assert.Equal("ok", Save(page, "update", new Dictionary<string, string> {
+                { "hfKey", added.Substring(3) }, { "rbnEnableRule", "1" }, { "txtChargeAmount", "100,200" }, { "txtDonateAmount", "10,30" } }));
+            string view = site.Get(M + page + "?activitycode=" + added.Substring(3));
+            Assert.Matches("name=\"txtChargeAmount\" value=\"100(\\.00)?\" /></td><td><input type=\"text\" name=\"txtDonateAmount\" value=\"10(\\.00)?\"", view);
+            Assert.Matches("name=\"txtChargeAmount\" value=\"200(\\.00)?\" /></td><td><input type=\"text\" name=\"txtDonateAmount\" value=\"30(\\.00)?\"", view);
+        }
+
+        [Fact]
         public void InternalNotices_AReleasedOneIsNewUntilRead_ItsReaderListed()
         {
             string title = "盘点通知" + u;
