@@ -53,6 +53,8 @@
                 xhr.onload = function () { done(xhr.responseText); };
                 xhr.send(body);
             }
+            // a JSON date ("/Date(ms)/", as JSONHelper.ToJson writes it) shown as yyyy-MM-dd HH:mm, as the other undo pages show theirs
+            function dateText(v) { var m = /^\/Date\((-?\d+)\)\/$/.exec(v), t = m && new Date(+m[1]), p = function (n) { return (n < 10 ? '0' : '') + n; }; return m ? t.getFullYear() + '-' + p(t.getMonth() + 1) + '-' + p(t.getDate()) + ' ' + p(t.getHours()) + ':' + p(t.getMinutes()) : v; }
             // the bill (act getInfo): its figures shown, its key kept for the undo
             function loadBizTransactionInfo() {
                 var box = document.getElementById('txtBizNo') || document.getElementById('hfBizNo');
@@ -60,7 +62,7 @@
                     var d = null;
                     try { d = JSON.parse(r); } catch (e) { try { d = (new Function('return ' + r))(); } catch (e2) { } }
                     if (!d || typeof d != 'object') { showResult(r.replace(/^error\|/, '') || '交易不存在！'); return; }
-                    for (var id in cxLabels) { var el = document.getElementById(id); if (el && d[cxLabels[id]] !== undefined) el.innerHTML = d[cxLabels[id]]; }
+                    for (var id in cxLabels) { var el = document.getElementById(id); if (el && d[cxLabels[id]] !== undefined) el.innerHTML = dateText(d[cxLabels[id]]); }
                     var key = d['RID'], t = document.getElementById('transID'); if (t) t.value = key;
                     var k = document.getElementById('hfKey'); if (k) k.value = key;
                     var m = document.getElementById('hfMemberID'); if (m && d.MemberID !== undefined) m.value = d.MemberID;

@@ -49,7 +49,9 @@
                 xhr.onload = function () { done(xhr.responseText); };
                 xhr.send(body.join('&'));
             }
-            function text(id, v) { var el = document.getElementById(id); if (el) el.innerHTML = v == null ? '' : v; }
+            function text(id, v) { var el = document.getElementById(id); if (el) el.innerHTML = v == null ? '' : dateText(v); }
+            // a JSON date ("/Date(ms)/", as JSONHelper.ToJson writes it) shown as yyyy-MM-dd HH:mm, as the other undo pages show theirs
+            function dateText(v) { var m = /^\/Date\((-?\d+)\)\/$/.exec(v), t = m && new Date(+m[1]), p = function (n) { return (n < 10 ? '0' : '') + n; }; return m ? t.getFullYear() + '-' + p(t.getMonth() + 1) + '-' + p(t.getDate()) + ' ' + p(t.getHours()) + ':' + p(t.getMinutes()) : v; }
             function loadBizTransactionInfo() {
                 send('getInfo', { bizNo: document.getElementById('txtBizNo').value }, function (r) {
                     if (!/^\{/.test(r)) { trans = null; showResult(r.replace(/^error\|/, '')); return; }
@@ -59,7 +61,7 @@
                     text('lblOperateDate', trans.Operate_Date); text('lblChargeDate', trans.Charge_Date); text('lblPointCardName', trans.PointCard_Name); text('lblPayTypeName', trans.PayType_Name); text('lblPayAmount', trans.Pay_Amount); text('lblOperatorName', trans.Operator_Name); text('lblRemark', trans.Remark);
                     var rows = '';
                     for (var i = 0; trans.Items && i < trans.Items.length; i++) { var it = trans.Items[i]; rows += '<tr><td>' + (it.Item_Name || it.Gift_Name || '') + '</td><td>' + (it.Item_Spec || '') + '</td><td>' + (it.Price || '') + '</td><td>' + (it.Quantity || '') + '</td><td>' + (it.Amount || '') + '</td></tr>'; }
-                    var extra = ''; for (var k in trans) if (k != 'Items') extra += k + '：' + trans[k] + ' ';
+                    var extra = ''; for (var k in trans) if (k != 'Items') extra += k + '：' + dateText(trans[k]) + ' ';
                     document.getElementById('divItems').innerHTML = (rows ? '<table>' + rows + '</table>' : '') + extra;
                 });
                 return false;
