@@ -18,7 +18,9 @@
         规则 <asp:RadioButtonList ID="rbnEnableRule" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="启用" /><asp:ListItem Value="0" Text="不启用" /></asp:RadioButtonList><br />
         <span id="entry">满（金额） <prn:TextBox ID="txtCharges" runat="server" />
         优惠金额 <prn:TextBox ID="txtDiscountAmount" runat="server" /></span>
-        <table id="tbRules"><tr><td>满（金额）</td><td>优惠金额</td><td></td></tr></table>
+        <table id="tbRules"><tr><td>满（金额）</td><td>优惠金额</td><td></td></tr>
+        <% if (!string.IsNullOrEmpty(activityCode)) foreach (var r in activity.GetDiscountAmountRules(activityCode)) { %><tr><td><input type="text" name="txtChargeAmount" value="<%= r.Charges %>" /></td><td><input type="text" name="txtDiscountAmount" value="<%= r.Discount_Amount %>" /></td><td><input type="button" value="移除" onclick="this.parentNode.parentNode.parentNode.removeChild(this.parentNode.parentNode)" /></td></tr><% } %>
+        </table>
         <input type="button" id="Button1" runat="server" value="加入规则" onclick="return addRule()" />
         <input type="button" id="btnUpdate" runat="server" value="保存" onclick="return saveRules()" />
         <asp:Label ID="lblNote" runat="server" />
