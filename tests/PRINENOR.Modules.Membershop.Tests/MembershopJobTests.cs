@@ -307,6 +307,33 @@ namespace PRINENOR.Tests
             Assert.Equal("1", flag());
         }
 
+        [Fact]
+        public void Refund_TheUndoPagesLinkOpensTheRefundPageOfEachCounterPayPlugin_WithTheAmountPaidOnline()
+        {
+            string mobile = Unique("132");
+            string id = AddMember(mobile);
+            // a bill of the counter taken with its pay type's online payment (as 034's and 032's order_pay record it); its undo page's
+            // link (the interface's refund URL, the bill's key and business type, its Refund_Query) opens that plugin's refund page
+            Action<string, string, string, string, Dictionary<string, string>> refund = (payType, bizType, page, undoPage, form) =>
+            {
+                string orderNo = Guid.NewGuid().ToString("N"), error;
+                Assert.True(Payonline.CreateSucOrder(new PayonlineSucOrderInfo { Order_No = orderNo, Payment_Interface_ID = Convert.ToString(Scalar("SELECT Payment_Interface_ID FROM va_Payments WHERE PayType_Code='" + payType + "'")),
+                    PaymentPlat_Trade_No = "T" + orderNo.Substring(0, 10), Biz_Type = bizType, MemberID = id, Payed_Amount = 33m, Payed_Date = DateTime.Now, Order_Create_Date = DateTime.Now,
+                    BizTransaction_Type = "2", Shop_Code = "001" }, out error), error);
+                form["hfPayonlineOrderNo"] = orderNo;
+                form["ddlPayTypes"] = payType;
+                string info = site.Post(M + undoPage + "?act=getInfo", new Dictionary<string, string> { { "bizNo", Save(page, "add", form).Split('|')[1] } });
+                string url = Convert.ToString(Scalar("SELECT Interface_Refund_URL FROM va_Payment_Interfaces i JOIN va_Payments p ON p.Payment_Interface_ID=i.Interface_ID WHERE p.PayType_Code='" + payType + "'"))
+                    + "?chargeID=" + Regex.Match(info, "\"(?:RID|Charge_ID)\":\"?(\\d+)").Groups[1].Value + "&biztype=" + bizType + "&" + Regex.Unescape(Regex.Match(info, "\"Refund_Query\":\"([^\"]+)\"").Groups[1].Value);
+                Assert.Contains("value=\"33.00\"", site.Get(url));
+            };
+            refund("32", "1", "/charge/member_charge.aspx", "/charge/wallet_charge_cx.aspx", new Dictionary<string, string> { { "hfMemberName", "李四" }, { "hfMemberID", id },
+                { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile }, { "txtPayAmount", "33" }, { "txtDonateAmount", "0" }, { "txtRemark", "" } });
+            refund("42", "2", "/consume/charge_by_simple.aspx", "/consume/charge_cx.aspx", new Dictionary<string, string> { { "hfMemberName", "李四" }, { "hfMemberID", id },
+                { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile }, { "txtMerchant_hiddenValue", "" }, { "txtMerchant", "" }, { "txtRemark", "" }, { "hfStrategyCode", "" },
+                { "txtTotalAmount", "33" }, { "txtChargeAmount", "33" } });
+        }
+
         /// <summary>A member with a charged wallet (member_charge.aspx), for the jobs that spend or withdraw it.</summary>
         private string ChargedMember(string mobile, string amount)
         {

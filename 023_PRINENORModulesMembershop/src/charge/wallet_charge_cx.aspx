@@ -94,7 +94,8 @@
         </script>
         <div id="divRefund"></div>
         <script type="text/javascript">
-            // a bill paid online (its Payonline_OrderNo) is refunded on its pay type's plugin page (Interface_Refund_URL), which reads the bill's key and business type
+            // a bill paid online (its Payonline_OrderNo) is refunded on its pay type's plugin page (Interface_Refund_URL), which reads the bill's key and business type (034)
+            // or its online payment's order number, refund batch and detail (030: the bill's Refund_Query)
             function showRefundLink(d, payTypeCodes, key, bizType) {
                 var box = document.getElementById('divRefund');
                 box.innerHTML = '';
@@ -102,7 +103,7 @@
                 var get = function (url, done) { var xhr = new XMLHttpRequest(); xhr.open('GET', url, true); xhr.onload = function () { var o = null; try { o = JSON.parse(xhr.responseText); } catch (e) { } done(o); }; xhr.send(); };
                 for (var n = 0; n < payTypeCodes.length; n++) get('/modules/membershop/datasrc/get_paymentinfo_json.aspx?paytypeCode=' + encodeURIComponent(payTypeCodes[n]), function (p) {
                     if (p && p.Payment_Interface_ID) get('/modules/membershop/datasrc/get_paymentinterfaceinfo_json.aspx?interfaceID=' + encodeURIComponent(p.Payment_Interface_ID), function (i) {
-                        if (i && i.Interface_Refund_URL) box.innerHTML = '<a target="_blank" href="' + i.Interface_Refund_URL + '?chargeID=' + key + '&biztype=' + bizType + '">原路退款（' + i.Interface_Name + '）</a>';
+                        if (i && i.Interface_Refund_URL) box.innerHTML = '<a target="_blank" href="' + i.Interface_Refund_URL + '?chargeID=' + key + '&biztype=' + bizType + '&' + d.Refund_Query + '">原路退款（' + i.Interface_Name + '）</a>';
                     });
                 });
             }

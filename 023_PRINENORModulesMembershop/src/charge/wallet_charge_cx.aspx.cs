@@ -56,6 +56,9 @@ namespace PRINENOR.Modules.Membershop.charge
                             else
                             {
                                 string dataJson = JSONHelper.ToJson(chargeInfo);
+                                // with what the payment plugins' refund pages read besides chargeID and biztype (030's order_refund): the bill's online payment, as 043's sale/refund_money builds it
+                                PRINENOR.Modules.Payonline.Core.Models.PayonlineSucOrderInfo payonline = PRINENOR.Modules.Payonline.Core.Business.Payonline.GetEntityByOrderNo(chargeInfo.Payonline_OrderNo);
+                                dataJson = dataJson.Substring(0, dataJson.Length - 1) + ",\"Refund_Query\":" + JSONHelper.ToJson("unified_order_no=" + payonline.Order_No + "&batch_no=" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "&batch_num=1&detail_data=" + payonline.PaymentPlat_Trade_No + "^" + payonline.Payed_Amount.ToString("F2") + "^") + "}";
                                 Response.Write(dataJson);
                             }
                         }

@@ -176,6 +176,9 @@ namespace PRINENOR.Modules.Membershop.consume
             dictMain.Add("PointCard_ConsumeQuantity", chargeInfo.PointCard_ConsumeQuantity.ToString());
             dictMain.Add("Remark", chargeInfo.Remark);
             dictMain.Add("Payonline_OrderNo", chargeInfo.Payonline_OrderNo);
+            // what the payment plugins' refund pages read besides chargeID and biztype (030's order_refund): the bill's online payment, as 043's sale/refund_money builds it
+            PRINENOR.Modules.Payonline.Core.Models.PayonlineSucOrderInfo payonline = PRINENOR.Modules.Payonline.Core.Business.Payonline.GetEntityByOrderNo(chargeInfo.Payonline_OrderNo);
+            dictMain.Add("Refund_Query", "unified_order_no=" + payonline.Order_No + "&batch_no=" + DateTime.Now.ToString("yyyyMMddHHmmssfff") + "&batch_num=1&detail_data=" + payonline.PaymentPlat_Trade_No + "^" + payonline.Payed_Amount.ToString("F2") + "^");
 
             List<string> listMain = new List<string>();
             foreach (string key in dictMain.Keys)
