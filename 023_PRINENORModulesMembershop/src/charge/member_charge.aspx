@@ -39,17 +39,19 @@
         支付方式 <asp:DropDownList ID="ddlPayTypes" runat="server" />
         <div>在线支付单号 <input type="text" id="hfPayonlineOrderNo" name="hfPayonlineOrderNo" /> <input type="button" value="在线收款" onclick="payOnline()" /></div>
         <script type="text/javascript">
-            // as on the consume pages: a pay type with a payment interface is taken on the plugin's order_pay page, for a wallet charge (business type 1)
+            // as on the consume pages: a pay type with a payment interface is taken on the plugin's order_pay page, with the amount paid (充值金额), for a wallet charge (business type 1)
             function payOnline() {
                 var get = function (url, done) { var xhr = new XMLHttpRequest(); xhr.open('GET', url, true); xhr.onload = function () { var o = null; try { o = JSON.parse(xhr.responseText); } catch (e) { } done(o); }; xhr.send(); };
                 get('/modules/membershop/datasrc/get_paymentinfo_json.aspx?paytypeCode=' + encodeURIComponent(document.getElementById('ddlPayTypes').value), function (p) {
                     if (!p || !p.Payment_Interface_ID) { showResult('该支付方式不是在线支付'); return; }
                     get('/modules/membershop/datasrc/get_paymentinterfaceinfo_json.aspx?interfaceID=' + encodeURIComponent(p.Payment_Interface_ID), function (i) {
                         if (!i || !i.Interface_OrderPay_URL) { showResult('该支付接口没有支付页面'); return; }
-                        window.open(i.Interface_OrderPay_URL + '?total_fee=' + encodeURIComponent(document.getElementById('txtChargeAmount').value) + '&memberID=' + encodeURIComponent(document.getElementById('hfMemberID').value) + '&biztype=1');
+                        window.open(i.Interface_OrderPay_URL + '?total_fee=' + encodeURIComponent(document.getElementById('txtPayAmount').value) + '&memberID=' + encodeURIComponent(document.getElementById('hfMemberID').value) + '&biztype=1');
                     });
                 });
             }
+            // the plugin's page hands back the paid order's number
+            function setPayonlineOrderNo(orderNo) { document.getElementById('hfPayonlineOrderNo').value = orderNo; }
         </script>
         备注 <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
