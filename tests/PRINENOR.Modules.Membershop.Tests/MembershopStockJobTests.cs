@@ -315,6 +315,10 @@ namespace PRINENOR.Tests
             Assert.StartsWith("ok", Save("/appointment/service_appointment_add.aspx", "add", book(day, "洗发" + u)));
             Assert.StartsWith("ok", Save("/appointment/service_appointment_add.aspx", "add", book(DateTime.Today.AddDays(3).ToString("yyyy-MM-dd"), "护理" + u)));
             Assert.Contains("不能小于当前日期", Save("/appointment/service_appointment_add.aspx", "add", book("2020-01-01", "洗发" + u)));
+            // no service picked: the view posts none of an item's fields
+            Dictionary<string, string> none = book(day, "");
+            foreach (string f in new[] { "hfItemType", "hfItemCategory", "hfItemName", "hfItemCode" }) none.Remove(f);
+            Assert.Contains("请选择预约项目", Save("/appointment/service_appointment_add.aspx", "add", none));
             Assert.Contains("护理" + u, Callback(M + "/appointment/service_appointment_editlist.aspx", "PageTo|$|1"));
 
             int rid = Convert.ToInt32(Scalar("SELECT RID FROM va_Service_Appointments WHERE Item_Name='洗发" + u + "'"));

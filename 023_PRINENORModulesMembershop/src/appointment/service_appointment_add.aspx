@@ -38,18 +38,21 @@
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
         <div id="divPick"></div>
-        <input type="hidden" name="hfItemType" id="hfItemType" /><input type="hidden" name="hfItemCategory" id="hfItemCategory" /><input type="hidden" name="hfItemName" id="hfItemName" /><input type="hidden" name="hfItemCode" id="hfItemCode" />
+        <div id="divItems"></div>
         <input type="button" value="预约" onclick="return postAct('add')" /> <a href="service_appointment_editlist.aspx">预约列表</a>
         <script type="text/javascript">
-            // the service lookup (this page's act=getItems): its rows call these on mouse events; a pick keeps the service's type, category, name and code
+            // the service lookup (this page's act=getItems): its rows call these on mouse events; each pick adds a row (divItems) with the
+            // service's type, category, name and code, the fields the save reads (none posted while no service is picked)
             function ObvaLinSmartDropDownList_DataItem_MouseOverHandler(tr) { }
             function ObvaLinSmartDropDownList_DataItem_MouseOutHandler(tr) { }
             function ObvaLinSmartDropDownList_DataItem_MouseDownHandler(tr) {
-                document.getElementById('hfItemType').value = tr.querySelector('input[name=hfItemType]').value;
-                document.getElementById('hfItemCategory').value = tr.querySelector('input[name=hfItemCategory]').value;
-                document.getElementById('hfItemCode').value = tr.cells[1].innerText.replace(/^\s+|\s+$/g, '');
-                document.getElementById('hfItemName').value = tr.cells[2].innerText.replace(/^\s+|\s+$/g, '');
-                document.getElementById('txtItemName').value = document.getElementById('hfItemCode').value + ' ' + document.getElementById('hfItemName').value;
+                var row = document.createElement('div'), code = tr.cells[1].innerText.replace(/^\s+|\s+$/g, ''), name = tr.cells[2].innerText.replace(/^\s+|\s+$/g, '');
+                var hidden = function (n, v) { var el = document.createElement('input'); el.type = 'hidden'; el.name = n; el.value = v; row.appendChild(el); };
+                row.appendChild(document.createTextNode(code + ' ' + name + ' '));
+                hidden('hfItemType', tr.querySelector('input[name=hfItemType]').value); hidden('hfItemCategory', tr.querySelector('input[name=hfItemCategory]').value);
+                hidden('hfItemName', name); hidden('hfItemCode', code);
+                row.insertAdjacentHTML('beforeend', '<input type="button" value="删除" onclick="this.parentNode.parentNode.removeChild(this.parentNode)" />');
+                document.getElementById('divItems').appendChild(row);
                 document.getElementById('divPick').innerHTML = '';
             }
             function findItems() {

@@ -142,13 +142,14 @@ namespace PRINENOR.Modules.Membershop.appointment
 
                 #region 明细数据校验
 
-                string sItemType = Request.Form["hfItemType"];
-                string sItemCategory = Request.Form["hfItemCategory"];
-                string sItemName = Request.Form["hfItemName"];
-                string sItemCode = Request.Form["hfItemCode"];
+                //no item picked: none of its fields is posted
+                string sItemType = Request.Form["hfItemType"] ?? string.Empty;
+                string sItemCategory = Request.Form["hfItemCategory"] ?? string.Empty;
+                string sItemName = Request.Form["hfItemName"] ?? string.Empty;
+                string sItemCode = Request.Form["hfItemCode"] ?? string.Empty;
                 string[] arrItemTypes = sItemType.Split(',');       //项目类型数组
                 string[] arrItemCategorys = sItemCategory.Split(',');//项目类别
-                string[] arrItemNames = sItemName.Split(',');       //项目名称数组
+                string[] arrItemNames = sItemName.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);       //项目名称数组
                 string[] arrItemCodes = sItemCode.Split(',');       //项目编码数组
                 bizModels.ChargeItemInfo item = null;
 
@@ -187,7 +188,7 @@ namespace PRINENOR.Modules.Membershop.appointment
                     return false;
                 }
 
-                if (items.Count.Equals(0))
+                if (items == null || items.Count.Equals(0))
                 {
                     errorInfo = "01|请选择预约项目!";
                     return false;
