@@ -23,7 +23,7 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
         }
 
         /// <summary>
-        /// 订单支付：置为已支付并记录操作日志；已支付或不存在的订单返回false
+        /// 订单支付：置为已支付，记录支付记录与操作日志；已支付或不存在的订单返回false
         /// </summary>
         public bool Pay(int orderID, string operatorType, string operatorCode, string operatorName, string payTypeCode, string payTypeName, string paymentInterfaceID, ref string errorMsg)
         {
@@ -39,6 +39,7 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
                         errorMsg = "订单（ID：" + orderID + "）不存在或已经支付！";
                         return false;
                     }
+                    dalObj.InsertPayLog(orderID, payDate, payTypeCode, payTypeName, trans.Transaction);
                     dalObj.InsertOprLog(orderID, operatorType, operatorCode, operatorName, payDate, "订单支付成功，支付方式：" + payTypeName, trans.Transaction);
                     trans.Complete();
                     return true;

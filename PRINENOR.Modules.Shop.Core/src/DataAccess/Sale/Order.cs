@@ -20,6 +20,10 @@ namespace PRINENOR.Modules.Shop.Core.DataAccess.Sale
         private string SQL_PAY = "UPDATE " + Tb_Prefix + "Shop_Orders SET Is_Payed='1',Payed_Date=@Pay_Date,PayType_Code=@PayType_Code,PayType_Name=@PayType_Name,Payment_Interface_ID=@Payment_Interface_ID"
             + " WHERE Order_ID=@Order_ID AND Is_Payed='0'";
 
+        // 支付记录：金额为订单的应付金额
+        private string SQL_INSERT_PAYLOG = "INSERT INTO " + Tb_Prefix + "Shop_Order_PayLogs(Order_ID,PayType_Code,PayType_Name,Pay_Amount,Pay_Date)"
+            + " SELECT Order_ID,@PayType_Code,@PayType_Name,Order_Charges,@Pay_Date FROM " + Tb_Prefix + "Shop_Orders WHERE Order_ID=@Order_ID";
+
         private string SQL_INSERT_OPRLOG = "INSERT INTO " + Tb_Prefix + "Shop_OrderOprLogs(Order_ID,Operator_Type,Operator_Code,Operator_Name,Opr_Date,Opr_Desc)"
             + "VALUES(@Order_ID,@Operator_Type,@Operator_Code,@Operator_Name,@Opr_Date,@Opr_Desc)";
 
@@ -48,6 +52,15 @@ namespace PRINENOR.Modules.Shop.Core.DataAccess.Sale
                 SQLHelper.MakeInParam("@PayType_Code", SqlDbType.VarChar, payTypeCode),
                 SQLHelper.MakeInParam("@PayType_Name", SqlDbType.VarChar, payTypeName),
                 SQLHelper.MakeInParam("@Payment_Interface_ID", SqlDbType.VarChar, paymentInterfaceID)) > 0;
+        }
+
+        public bool InsertPayLog(int orderID, DateTime payDate, string payTypeCode, string payTypeName, SqlTransaction trans)
+        {
+            return SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_PAYLOG,
+                SQLHelper.MakeInParam("@Order_ID", SqlDbType.Int, orderID),
+                SQLHelper.MakeInParam("@PayType_Code", SqlDbType.VarChar, payTypeCode),
+                SQLHelper.MakeInParam("@PayType_Name", SqlDbType.VarChar, payTypeName),
+                SQLHelper.MakeInParam("@Pay_Date", SqlDbType.DateTime, payDate)) > 0;
         }
 
         public bool InsertOprLog(int orderID, string operatorType, string operatorCode, string operatorName, DateTime oprDate, string oprDesc, SqlTransaction trans)
