@@ -103,6 +103,11 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                 catch
                 { }
 
+                // 会员中心与支付插件的页面（005 的 BasePage）凭 Cookie 识别会员，与 027、028 的登录页写法相同
+                HttpCookie cookie = new HttpCookie("YINGSMMS_MYCENTER");
+                cookie.Value = memberInfo.MemberID + "|" + SecurityHelper.Encrypt(SecurityHelper.Encrypt(password, CryptProvider.MD5) + "|www.dalrora.com", CryptProvider.MD5);
+                cookie.Expires = new DateTime(9999, 12, 31);
+                Response.Cookies.Add(cookie);
                 Session["MEMBER_LOGININFO"] = memberInfo;
                 string returnurl = Request.QueryString["returnurl"];
                 if (!string.IsNullOrEmpty(returnurl) && IsLocalUrl(returnurl))

@@ -14,6 +14,9 @@ namespace PRINENOR.Modules.Shop.Templates.standard
         protected void Page_Load(object sender, EventArgs e)
         {          
             Session["MEMBER_LOGININFO"] = null ;
+            HttpCookie cookie = new HttpCookie("YINGSMMS_MYCENTER");
+            cookie.Expires = DateTime.Now.AddDays(-1);
+            Response.Cookies.Add(cookie);
             Response.Redirect("member_login.aspx", true);
         }
     }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Net;
 using System.Text.RegularExpressions;
+using PRINENOR.Modules.MyCenter.Tests;
 using PRINENOR.Tests;
 using Xunit;
 
@@ -80,6 +81,29 @@ namespace PRINENOR.Modules.Shop.Tests
             Assert.Contains("未支付", suc);
             Assert.Contains("￥125.00", suc);
             Assert.Contains("\"itemCount\":0", c.Get("/shop/get_shoppingcartInfo.aspx"));
+        }
+
+        [Fact]
+        public void Paid_online_with_no_second_sign_in_and_the_order_view_shows_the_payment()
+        {
+            var c = Member();
+            c.Get("/shop/shoppingcart.aspx?act=clearCart");
+            c.Post("/shop/product_addtocart.aspx", new Dictionary<string, string> { { "productID", "2" }, { "quantity", "1" }, { "SKUID", "" } });
+            c.Get("/shop/settle.aspx");
+            var form = Address(new Dictionary<string, string>());
+            form["payment"] = "30";   // 支付宝 (035's pay page, on 005's BasePage)
+            string orderID = c.Post("/shop/settle.aspx?act=save", form).Substring(3).Trim();
+            string suc = "/shop/settle_suc.aspx?orderID=" + orderID;
+            c.PostBack(suc, c.Get(suc), new Dictionary<string, string> { { "btnPay", "立即支付" } });
+            c.Get(c.Location);
+            Assert.Contains("/plugins/payment/zhifubao/pc/order_pay.aspx", c.Location);
+            var request = Alipay.Submit(c.Get(c.Location));   // the pay page knows the buyer: no /mycenter/login.aspx
+            Assert.Equal("25.00", request["total_fee"]);
+            Assert.Contains("未支付", c.Get(suc));
+            Assert.StartsWith("success", c.Post("/plugins/payment/zhifubao/pc/notify_url.aspx", Alipay.Paid(request)));
+            var admin = new SiteClient();
+            Assert.True(admin.SignIn());
+            Assert.Contains("<td>支付宝(网站在线支付)</td><td>25.00</td>", admin.Get("/shop/admin/sale/order_view.aspx?orderID=" + orderID));
         }
 
         [Fact]
