@@ -162,7 +162,10 @@ SELECT setval(pg_get_serial_sequence('"va_Shop_Brands"', 'Brand_ID'), greatest(1
 SELECT setval(pg_get_serial_sequence('"va_Shop_ProductCategories"', 'Category_ID'), greatest(1, (SELECT max("Category_ID") FROM "va_Shop_ProductCategories")));
 SELECT setval(pg_get_serial_sequence('"va_Shop_Products"', 'Product_ID'), greatest(1, (SELECT max("Product_ID") FROM "va_Shop_Products")));
 INSERT INTO "va_Shop_NavMenuItems" ("Item_Name", "Item_Link", "Item_Type", "Open_Type", "Order_Index", "Status")
-  SELECT '首页', '/shop/default.aspx', '1', '0', 0, '1' WHERE NOT EXISTS (SELECT 1 FROM "va_Shop_NavMenuItems");
+  SELECT v.* FROM (VALUES ('首页', '/shop/default.aspx', '1', '0', 0, '1'), ('门店', '/shop/shops.aspx', '1', '0', 1, '1'),
+    ('购物车', '/shop/shoppingcart.aspx', '1', '0', 2, '1'), ('限时抢购', '/shop/flashsale.aspx', '1', '0', 3, '1'),
+    ('预约', '/shop/appointment_select_city.aspx', '1', '0', 4, '1'), ('资讯', '/shop/article_list.aspx', '1', '0', 5, '1'),
+    ('帮助中心', '/shop/help.aspx?parentID=0', '1', '0', 6, '1')) v WHERE NOT EXISTS (SELECT 1 FROM "va_Shop_NavMenuItems");
 -- a member to shop with: mobile 13800000000 (card 20000001: an empty card would be found as the introducer of every member added without one), password 123456 (MD5, upper-case hex as SecurityHelper writes it)
 INSERT INTO "va_Member_BasicInfo" ("MemberID", "Member_Name", "MobileNo", "Password", "Level_Code", "CardNo", "Shop_Code", "Shop_Name",
   "BirthDate", "Create_Date", "Got_MemberCard_Date", "Last_Charge_Date", "Last_Consume_Date", "Last_Login_Date", "Membership_ExpirationDate",

@@ -33,6 +33,8 @@ grep -vE '^\s*(#|$)' "$ROOT/scripts/site-map.txt" | while read -r url src; do
 done
 # folders the portal and shop admins write their templates, pictures and include files into
 mkdir -p "$SITE/portal/templates" "$SITE/portal/temptemplates" "$SITE/portal/images" "$SITE/shop/include" "$SITE/shop/images" "$SITE/shop/temptemplates"
+# the shop's main navigation that 043's 刷新网站 writes and 044's default.aspx includes: empty until the first refresh
+[ -e "$SITE/shop/include/mainnav_items.aspx" ] || : >"$SITE/shop/include/mainnav_items.aspx"
 
 # database; the site's connection string names the stand-in's port (TDS_PORT, default 1433)
 sed -i -E "s/(Data Source=[^,;]+,)[0-9]+/\1${TDS_PORT:-1433}/" "$SITE/yingsmember.config" "$SITE/web.config"

@@ -16,7 +16,8 @@
 <body>
     <form id="form1" runat="server">
     <div class="header">
-        <a href="default.aspx">首页</a> | <a href="shops.aspx">门店</a> | <a href="shoppingcart.aspx">购物车</a> | <a href="flashsale.aspx">限时抢购</a> | <a href="appointment_select_city.aspx">预约</a> | <a href="article_list.aspx">资讯</a> | <a href="help.aspx?parentID=0">帮助中心</a>
+        <%-- the main navigation that 043's 刷新网站 writes, read on each request (Mono does not recompile a page whose #include file changed) --%>
+        <%= System.IO.File.ReadAllText(Server.MapPath("/shop/include/mainnav_items.aspx")) %>
         <uc:Current_MemberInfo ID="current_memberinfo1" runat="server" />
         <input type="text" id="keywords" /> <a href="javascript:location.href='product_searchtrans.aspx?keywords='+encodeURIComponent(document.getElementById('keywords').value);">搜索</a>
         <uc:Product_HotKeywords ID="product_hotkeywords1" runat="server" />

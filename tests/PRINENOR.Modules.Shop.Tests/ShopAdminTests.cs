@@ -194,7 +194,9 @@ namespace PRINENOR.Modules.Shop.Tests
             Assert.Contains("刷新网站主导航成功", done);
             Assert.Contains("刷新商品主菜单成功", done);
             Assert.Contains("刷新网站首页成功", done);
-            Assert.Contains("纯棉T恤", new SiteClient().Get("/shop/default.html"));
+            string home = new SiteClient().Get("/shop/default.html");
+            Assert.Contains("纯棉T恤", home);
+            Assert.Contains("<li><a href=\"/shop/default.aspx\">首页</a></li>", home);   // the navigation it wrote, on the front
         }
     }
 }
