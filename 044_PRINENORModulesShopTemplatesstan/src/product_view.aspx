@@ -29,7 +29,7 @@
         <asp:Label ID="lblHidden" runat="server" />
     </form>
     <% if (productInfo.Product_ID != 0) { %>
-    <form id="formAddToCart" method="post" action="product_addtocart.aspx">
+    <form id="formAddToCart" onsubmit="return addToCart(this)">
         <input type="hidden" name="productID" value="<%= productInfo.Product_ID %>" />
         <% if (productInfo.Is_Has_SKU == "1") { %>
         规格：<select name="SKUID"><% foreach (var sku in productInfo.SKUList) { %><option value="<%= sku.SKU_ID %>"><%= sku.SKU_Content %> ￥<%= sku.Sale_Price.ToString("F2") %></option><% } %></select>
@@ -37,6 +37,22 @@
         数量：<input type="text" name="quantity" value="1" size="4" />
         <input type="submit" value="加入购物车" /> <a href="shoppingcart.aspx">去购物车结算</a>
     </form>
+    <script type="text/javascript">
+        // 加入购物车：product_addtocart.aspx 答 ok|件数|金额（去购物车）、NOTLOGIN（去登录）或错误文字
+        function addToCart(f) {
+            var parts = [];
+            for (var i = 0; i < f.elements.length; i++) if (f.elements[i].name) parts.push(encodeURIComponent(f.elements[i].name) + '=' + encodeURIComponent(f.elements[i].value));
+            var xhr = new XMLHttpRequest();
+            xhr.open('POST', 'product_addtocart.aspx', false);
+            xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+            xhr.send(parts.join('&'));
+            var r = xhr.responseText;
+            if (r.indexOf('ok|') == 0) location.href = 'shoppingcart.aspx';
+            else if (r == 'NOTLOGIN') location.href = 'member_login.aspx?returnurl=' + encodeURIComponent(location.pathname + location.search);
+            else showResult(r);
+            return false;
+        }
+    </script>
     <% } %>
 </body>
 </html>
