@@ -69,11 +69,21 @@ INSERT INTO "va_Member_Consume_Items" ("MasterID", "Item_Type", "Item_Code", "It
   SELECT t."RID", '1', 'I01', CASE t."BizNo" WHEN 'XF0070000001' THEN '洗车' ELSE '打蜡' END, '', '次', t."Consume_Amount", 1, 0, t."Consume_Amount", 0
   FROM "va_Member_Consume_Transactions" t
   WHERE t."BizNo" IN ('XF0070000001', 'XF0070000002') AND NOT EXISTS (SELECT 1 FROM "va_Member_Consume_Items" i WHERE i."MasterID" = t."RID");
-INSERT INTO "va_Shop_Orders" ("Order_No", "Order_Status", "Is_Payed", "MemberID", "Create_Date", "Order_Amount")
-  SELECT 'DD0070000001', '1', '1', '0070000002', now() - interval '3 day', 88 WHERE NOT EXISTS (SELECT 1 FROM "va_Shop_Orders" WHERE "Order_No" = 'DD0070000001');
-INSERT INTO "va_Shop_Order_Items" ("Order_ID", "Item_Type", "Item_Code", "Item_Name", "Unit", "Price", "Quantity", "Amount")
-  SELECT o."Order_ID", '1', 'P01', '车载香薰', '个', 88, 1, 88 FROM "va_Shop_Orders" o
+-- 商城订单以商城下单、支付宝支付、发货签收后的样子（已完成），订单项带商品的列；Order_Amount、Item_*、Amount 为 007 的订单列表所读
+INSERT INTO "va_Shop_Orders" ("Order_No", "Order_Type", "Order_Status", "Is_Payed", "MemberID", "Member_Name", "Create_Date", "Order_Amount",
+  "Order_Charges", "Product_Costs", "PayType_Code", "PayType_Name", "Payment_Interface_ID", "OrderTransaction_Type", "Payed_Date",
+  "ShippingWay_ID", "ShippingWay_Name", "ShipTo_Customer_Name", "ShipTo_Customer_Mobile", "ShipTo_Province_Code", "ShipTo_Province_Name",
+  "ShipTo_City_Code", "ShipTo_City_Name", "ShipTo_District_Code", "ShipTo_District_Name", "ShipTo_Address", "Is_Shipped", "Shipped_Date", "Is_Need_Invoice")
+  SELECT 'DD0070000001', '1', '116', '1', '0070000002', '李四', now() - interval '3 day', 88, 88, 88, '30', '支付宝', 'zhifubao_PC', '2', now() - interval '3 day',
+  '1', '快递', '李四', '13800070002', '110000', '北京市', '110100', '北京市', '110101', '东城区', '中山路2号', '1', now() - interval '2 day', '0'
+  WHERE NOT EXISTS (SELECT 1 FROM "va_Shop_Orders" WHERE "Order_No" = 'DD0070000001');
+INSERT INTO "va_Shop_Order_Items" ("Order_ID", "Product_ID", "Product_Code", "Product_Name", "Unit", "Price", "Quantity", "Costs", "Discounts", "Charges",
+  "Item_Type", "Item_Code", "Item_Name", "Amount")
+  SELECT o."Order_ID", 0, 'P01', '车载香薰', '个', 88, 1, 88, 0, 88, '1', 'P01', '车载香薰', 88 FROM "va_Shop_Orders" o
   WHERE o."Order_No" = 'DD0070000001' AND NOT EXISTS (SELECT 1 FROM "va_Shop_Order_Items" i WHERE i."Order_ID" = o."Order_ID");
+INSERT INTO "va_Shop_Order_PayLogs" ("Order_ID", "PayType_Code", "PayType_Name", "Pay_Amount", "Pay_Date")
+  SELECT o."Order_ID", '30', '支付宝', 88, o."Payed_Date" FROM "va_Shop_Orders" o
+  WHERE o."Order_No" = 'DD0070000001' AND NOT EXISTS (SELECT 1 FROM "va_Shop_Order_PayLogs" l WHERE l."Order_ID" = o."Order_ID");
 
 -- 菜单与权限：会员管理
 INSERT INTO "va_UPMS_Modules" ("ModuleID", "ModuleName", "SortIndex") VALUES
