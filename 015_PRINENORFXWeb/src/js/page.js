@@ -62,7 +62,7 @@ function receiveServerResult(r) {
     listPaging = false;
     if (/^\s*</.test(r) || (paged && r === '')) { document.getElementById('divMainData').innerHTML = r; return; }
     showResult(/^[01]\|/.test(r) ? (r.charAt(0) == '1' ? '操作成功：' : '操作失败：') + r.substring(2) : r.replace(/^(ERROR|\d+)\|/, ''));
-    if (!paged) ObvaLinPager_pageTo(listPage);
+    if (!paged) setTimeout(function () { ObvaLinPager_pageTo(listPage); }, 0);
 }
 
 function ObvaLinPager_pageTo(page) {

@@ -30,7 +30,7 @@
             // the Del answer is a message, not the rows: show it and load the rows again
             function receiveServerResult(r) {
                 if (/^\s*</.test(r) || r == '') { document.getElementById('divMainData').innerHTML = r; return; }
-                showResult(r); doCallBack('CompletePageTo|$|' + listPage);
+                showResult(r); setTimeout(function () { doCallBack('CompletePageTo|$|' + listPage); }, 0);
             }
         </script>
     </form>

@@ -32,7 +32,7 @@
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="list"></div>
         <script type="text/javascript">
-            function receiveServerResult(r) { if (r.indexOf('1|') == 0 || r.indexOf('0|') == 0) { alert(r.substring(2)); doCallBack('PageTo|$|1'); } else document.getElementById('list').innerHTML = r; }
+            function receiveServerResult(r) { if (r.indexOf('1|') == 0 || r.indexOf('0|') == 0) { alert(r.substring(2)); setTimeout(function () { doCallBack('PageTo|$|1'); }, 0); } else document.getElementById('list').innerHTML = r; }
             function refundPost(orderID) { location.href = 'order_refund_post.aspx?orderID=' + orderID; }
             function orderCancel(orderID, orderNo) {
                 var fd = new FormData(); fd.append('hfKey', orderID); fd.append('reason', document.getElementById('ddlReason').value);

@@ -24,7 +24,7 @@
                 if (r.indexOf('ERROR|') == 0) { showResult(r.substring(6)); return; }
                 var rows = r == '' || r.indexOf('<') >= 0;
                 if (rows) document.getElementById('divMainData').innerHTML = r; else showResult(r);
-                if (!rows && !listReloading) { listReloading = true; ObvaLinPager_pageTo(listPage); } else listReloading = false;
+                if (!rows && !listReloading) { listReloading = true; setTimeout(function () { ObvaLinPager_pageTo(listPage); }, 0); } else listReloading = false;
             }
         </script>
     </form>

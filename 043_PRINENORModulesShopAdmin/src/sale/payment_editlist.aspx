@@ -19,7 +19,7 @@
         <script type="text/javascript">
             function receiveServerResult(result) {
                 if (result.indexOf('<table') >= 0) { document.getElementById('divMainData').innerHTML = result; }
-                else { alert(result); doCallBack('CompletePageTo||1'); }
+                else { alert(result); setTimeout(function () { doCallBack('CompletePageTo||1'); }, 0); }
             }
             function saveOrderIndex() {
                 var codes = document.getElementsByName('txtPayTypeCode'), indexes = document.getElementsByName('txtOrderIndex'), a = [], b = [];
