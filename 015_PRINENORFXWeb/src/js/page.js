@@ -12,6 +12,12 @@ function showResult(text) {
     box.innerHTML = text;
 }
 
+// A picker's lookup answer "count|table|note" (the pickers' data pages): the table and its note, or 没有找到.
+function pickAnswer(text) {
+    var p = text.split('|');
+    return p.length < 3 ? (text || '没有找到') : (p[0] == '0' ? '没有找到' : p.slice(1, -1).join('|') + p[p.length - 1]);
+}
+
 // Posts the form's fields to this page's ?act=NAME (its other query values kept) and shows the answer:
 // "ok..." as 操作成功 (or goes to next, a page or a function given the answer), else the error text the page returns (its "01|" code left off).
 // With state, the page's own state (__VIEWSTATE, ...) goes too: a postback, for code that reads its server controls.

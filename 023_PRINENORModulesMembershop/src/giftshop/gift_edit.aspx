@@ -42,8 +42,7 @@
             function findGifts() {
                 var xhr = new XMLHttpRequest();
                 xhr.open('GET', 'get_gifts.aspx?keywords=' + encodeURIComponent(document.getElementById('txtItemName').value), true);
-                // the answer: count|table|note
-                xhr.onload = function () { var p = xhr.responseText.split('|'); document.getElementById('divPick').innerHTML = p.length < 3 ? xhr.responseText : (p[0] == '0' ? '没有找到' : p.slice(1, -1).join('|') + p[p.length - 1]); };
+                xhr.onload = function () { document.getElementById('divPick').innerHTML = pickAnswer(xhr.responseText); };
                 xhr.send();
                 return false;
             }

@@ -62,7 +62,7 @@
             function findItems() {
                 var xhr = new XMLHttpRequest();
                 xhr.open('GET', PICK_URL + encodeURIComponent(document.getElementById('txtItemName').value), true);
-                xhr.onload = function () { document.getElementById('divPick').innerHTML = xhr.responseText || '没有找到'; };
+                xhr.onload = function () { document.getElementById('divPick').innerHTML = pickAnswer(xhr.responseText); };
                 xhr.send();
                 return false;
             }

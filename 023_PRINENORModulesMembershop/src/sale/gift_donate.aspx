@@ -71,8 +71,7 @@
             function findItems() {
                 var xhr = new XMLHttpRequest();
                 xhr.open('GET', PICK_URL + encodeURIComponent(document.getElementById('txtItemName').value), true);
-                // the answer: count|table|note
-                xhr.onload = function () { var p = xhr.responseText.split('|'); document.getElementById('divPick').innerHTML = p.length < 3 ? xhr.responseText : (p[0] == '0' ? '没有找到' : p.slice(1, -1).join('|') + p[p.length - 1]); };
+                xhr.onload = function () { document.getElementById('divPick').innerHTML = pickAnswer(xhr.responseText); };
                 xhr.send();
                 return false;
             }
