@@ -108,6 +108,7 @@ namespace PRINENOR.Tests
             string code = added.Substring(3);
             Assert.Equal("ok", Save("/sale/SaleActivity_Config_SetDiscountAmountRule.aspx", "update", new Dictionary<string, string> {
                 { "hfKey", code }, { "rbnEnableRule", "1" }, { "txtChargeAmount", "100,200" }, { "txtDiscountAmount", "10,30" } }));
+            Assert.Matches("name=\"txtChargeAmount\" value=\"200(\\.00)?\" /></td><td><input type=\"text\" name=\"txtDiscountAmount\" value=\"30(\\.00)?\"", site.Get(M + "/sale/SaleActivity_Config_SetDiscountAmountRule.aspx?activitycode=" + code));
             Assert.Contains("更新成功 1 条", Callback(M + "/sale/SaleActivity_EditList.aspx", "Enable|" + code + "$|1"));
 
             string mobile = "133" + u, id = MembershopJobTests.AddMember(mobile);
