@@ -16,15 +16,7 @@
         <asp:HiddenField ID="hfBizType" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" id="btnSave" value="确认收款" onclick="return postAct('save', paid)" />
-        <script type="text/javascript">
-            // the paid order's number handed back to the counter page that opened this one (its setPayonlineOrderNo: 在线支付单号)
-            function paid(r) {
-                var no = r.substring(3), w = window.opener, back = w && !w.closed && w.setPayonlineOrderNo;
-                if (back) w.setPayonlineOrderNo(no);
-                showResult('操作成功：' + no + (back ? '（已填入收银页的在线支付单号）' : ''));
-            }
-        </script>
+        <input type="button" id="btnSave" value="确认收款" onclick="return postAct('save', payonlineBack)" />
         <div id="divResult"></div>
     </form>
 </body>

@@ -18,6 +18,16 @@ function pickAnswer(text) {
     return p.length < 3 ? (text || '没有找到') : (p[0] == '0' ? '没有找到' : p.slice(1, -1).join('|') + p[p.length - 1]);
 }
 
+// A JSON date ("/Date(ms)/", as JSONHelper.ToJson writes it) shown as yyyy-MM-dd HH:mm; any other value as it is.
+function dateText(v) { var m = /^\/Date\((-?\d+)\)\/$/.exec(v), t = m && new Date(+m[1]), p = function (n) { return (n < 10 ? '0' : '') + n; }; return m ? t.getFullYear() + '-' + p(t.getMonth() + 1) + '-' + p(t.getDate()) + ' ' + p(t.getHours()) + ':' + p(t.getMinutes()) : v; }
+
+// A payment plugin's ok answer ("ok|order number"): the number handed back to the counter page that opened it (its setPayonlineOrderNo: 在线支付单号).
+function payonlineBack(r) {
+    var no = r.substring(3), w = window.opener, back = w && !w.closed && w.setPayonlineOrderNo;
+    if (back) w.setPayonlineOrderNo(no);
+    showResult('操作成功：' + no + (back ? '（已填入收银页的在线支付单号）' : ''));
+}
+
 // Posts the form's fields to this page's ?act=NAME (its other query values kept) and shows the answer:
 // "ok..." as 操作成功 (or goes to next, a page or a function given the answer), else the error text the page returns (its "01|" code left off).
 // With state, the page's own state (__VIEWSTATE, ...) goes too: a postback, for code that reads its server controls.

@@ -53,8 +53,6 @@
                 xhr.onload = function () { done(xhr.responseText); };
                 xhr.send(body);
             }
-            // a JSON date ("/Date(ms)/", as JSONHelper.ToJson writes it) shown as yyyy-MM-dd HH:mm, as the other undo pages show theirs
-            function dateText(v) { var m = /^\/Date\((-?\d+)\)\/$/.exec(v), t = m && new Date(+m[1]), p = function (n) { return (n < 10 ? '0' : '') + n; }; return m ? t.getFullYear() + '-' + p(t.getMonth() + 1) + '-' + p(t.getDate()) + ' ' + p(t.getHours()) + ':' + p(t.getMinutes()) : v; }
             // the bill (act getInfo): its figures shown, its key kept for the undo
             function loadBizTransactionInfo() {
                 var box = document.getElementById('txtBizNo') || document.getElementById('hfBizNo');

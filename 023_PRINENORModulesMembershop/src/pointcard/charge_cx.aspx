@@ -50,8 +50,6 @@
                 xhr.send(body.join('&'));
             }
             function text(id, v) { var el = document.getElementById(id); if (el) el.innerHTML = v == null ? '' : dateText(v); }
-            // a JSON date ("/Date(ms)/", as JSONHelper.ToJson writes it) shown as yyyy-MM-dd HH:mm, as the other undo pages show theirs
-            function dateText(v) { var m = /^\/Date\((-?\d+)\)\/$/.exec(v), t = m && new Date(+m[1]), p = function (n) { return (n < 10 ? '0' : '') + n; }; return m ? t.getFullYear() + '-' + p(t.getMonth() + 1) + '-' + p(t.getDate()) + ' ' + p(t.getHours()) + ':' + p(t.getMinutes()) : v; }
             function loadBizTransactionInfo() {
                 send('getInfo', { bizNo: document.getElementById('txtBizNo').value }, function (r) {
                     if (!/^\{/.test(r)) { trans = null; showResult(r.replace(/^error\|/, '')); return; }
