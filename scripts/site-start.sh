@@ -35,6 +35,8 @@ done
 mkdir -p "$SITE/portal/templates" "$SITE/portal/temptemplates" "$SITE/portal/images" "$SITE/shop/include" "$SITE/shop/images" "$SITE/shop/temptemplates"
 # the shop's main navigation that 043's 刷新网站 writes and 044's default.aspx includes: empty until the first refresh
 [ -e "$SITE/shop/include/mainnav_items.aspx" ] || : >"$SITE/shop/include/mainnav_items.aspx"
+# the regions that 023's 刷新地区 writes from va_Areas and the address pages' lists read: empty until the first refresh
+mkdir -p "$SITE/scripts/utils"; [ -e "$SITE/scripts/utils/citys.js" ] || : >"$SITE/scripts/utils/citys.js"
 
 # database; the site's connection string names the stand-in's port (TDS_PORT, default 1433)
 sed -i -E "s/(Data Source=[^,;]+,)[0-9]+/\1${TDS_PORT:-1433}/" "$SITE/yingsmember.config" "$SITE/web.config"

@@ -28,6 +28,24 @@ function payonlineBack(r) {
     showResult('操作成功：' + no + (back ? '（已填入收银页的在线支付单号）' : ''));
 }
 
+// The form's province/city/district lists (province1, city1, zone1: "code|name") filled from /scripts/utils/citys.js, which
+// 023's 刷新地区 writes; a city list follows its province, a district list its city. The values given ("code|name") are picked.
+function areaLists(province, city, zone) {
+    var f = document.forms[0], ps = f.province1, cs = f.city1, zs = f.zone1;
+    if (typeof provinceArray == 'undefined') return;
+    var fill = function (sel, list, v) {
+        sel.options.length = 1;
+        for (var i = 0; i < list.length; i++) {
+            sel.options.add(new Option(list[i].split('|')[1], list[i]));
+            if (v && list[i].split('|')[0] == v.split('|')[0]) sel.selectedIndex = i + 1;
+        }
+    };
+    var under = function (arr, v) { for (var i = 0; i < arr.length; i++) if (v && arr[i][0] == v.split('|')[0]) return arr[i].slice(1); return []; };
+    ps.onchange = function () { fill(cs, under(cityArray, ps.value)); cs.onchange(); };
+    cs.onchange = function () { fill(zs, under(zoneArray, cs.value)); };
+    fill(ps, provinceArray, province); fill(cs, under(cityArray, ps.value), city); fill(zs, under(zoneArray, cs.value), zone);
+}
+
 // Posts the form's fields to this page's ?act=NAME (its other query values kept) and shows the answer:
 // "ok..." as 操作成功 (or goes to next, a page or a function given the answer), else the error text the page returns (its "01|" code left off).
 // With state, the page's own state (__VIEWSTATE, ...) goes too: a postback, for code that reads its server controls.
