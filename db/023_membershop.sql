@@ -39,6 +39,7 @@ INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "Privil
   (2317, 2300, 23, '短信接口', '基础资料-短信接口', '/modules/membershop/basic/sms_interface_config.aspx', '', '6', 2),
   (2318, 2300, 23, '系统维护', '基础资料-系统维护', '/modules/membershop/basic/system_maintenance_config.aspx', '', '6', 3),
   (2319, 2300, 23, '会员平台设置', '基础资料-会员平台设置', '/modules/membershop/basic/memerplat_config.aspx', '', '6', 4),
+  (2320, 2300, 23, '刷新地区', '基础资料-刷新地区', '/modules/membershop/basic/areas_refresh.aspx', '', '6', 5),
   (2330, 0, 23, '会员服务', '会员服务', '', 'icon-user', '1', 2),
   (2331, 2330, 23, '服务卡', '会员服务-服务卡', '/modules/membershop/memberservice/servicecard_editlist.aspx', '', '1', 1),
   (2332, 2330, 23, '会员服务', '会员服务-会员服务', '/modules/membershop/memberservice/productservice_list.aspx', '', '1', 2),
@@ -102,6 +103,16 @@ INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "Privil
   (2444, 2440, 23, '出库分析', '经营分析-出库分析', '/modules/membershop/leaderquery/chargeitem_stockout_analysis_nav.aspx', '', '1', 4),
   (2445, 2440, 23, '库存不足', '经营分析-库存不足', '/modules/membershop/leaderquery/chargeitem_stockinsufficient_list.aspx', '', '1', 5)
 ON CONFLICT DO NOTHING;
+
+-- regions (levels 1-3, "code|name" as the address pages post them): 刷新地区 writes them to /scripts/utils/citys.js
+INSERT INTO "va_Areas" ("Area_Code", "Parent_Code", "Area_Name", "Short_Name", "Area_Level", "Order_Index", "Status")
+SELECT * FROM (VALUES
+  ('110000', '0', '北京市', '北京', 1, 1, '1'), ('110100', '110000', '北京市', '北京', 2, 1, '1'), ('110101', '110100', '东城区', '东城', 3, 1, '1'),
+  ('310000', '0', '上海市', '上海', 1, 2, '1'), ('310100', '310000', '上海市', '上海', 2, 1, '1'), ('310101', '310100', '黄浦区', '黄浦', 3, 1, '1'),
+  ('320000', '0', '江苏省', '江苏', 1, 3, '1'), ('320100', '320000', '南京市', '南京', 2, 1, '1'), ('320102', '320100', '玄武区', '玄武', 3, 1, '1'),
+  ('440000', '0', '广东省', '广东', 1, 4, '1'), ('440100', '440000', '广州市', '广州', 2, 1, '1'), ('440103', '440100', '荔湾区', '荔湾', 3, 1, '1')
+) AS a (c, p, n, s, l, o, st)
+WHERE NOT EXISTS (SELECT 1 FROM "va_Areas");
 
 -- 操作员角色：收银与充值
 INSERT INTO "va_UPMS_RolePrivileges" ("RoleID", "PrivilegeID") VALUES
