@@ -29,19 +29,42 @@
             }
         </script>
         <input type="hidden" name="hfMemberID" /><input type="hidden" name="hfMemberName" /><input type="hidden" name="hfCardNo" /><input type="hidden" name="hfMobileNo" />
-        计次卡 <asp:DropDownList ID="ddlPointCards" runat="server" />
+        计次卡 <asp:DropDownList ID="ddlPointCards" runat="server" onchange="showPointCard()" />
         售价 <asp:Label ID="lblPointCardPrice" runat="server" />
         类型 <asp:Label ID="lblPointCardType" runat="server" />
         有效期 <asp:Label ID="lblPointCardValidTerm" runat="server" />
         生效规则 <asp:Label ID="lblPointCardEnableRule" runat="server" />
         应付 <asp:Label ID="lblTotalAmount" runat="server" />
+        <script type="text/javascript">
+            // the chosen card (datasrc/get_pointcardinfo_json) as charge_by_free shows it, with its valid term; the sale saves a bill
+            // a term at the card's price, so 应付 is the price times the terms chosen
+            var cardPrice = null;
+            function showPointCard() {
+                var id = document.getElementById('ddlPointCards').value, xhr = new XMLHttpRequest();
+                xhr.open('GET', '/modules/membershop/datasrc/get_pointcardinfo_json.aspx?cardid=' + encodeURIComponent(id), true);
+                xhr.onload = function () {
+                    var c = null; try { c = JSON.parse(xhr.responseText); } catch (e) { }
+                    document.getElementById('lblPointCardPrice').innerHTML = c ? c.cardPrice : '';
+                    document.getElementById('lblPointCardType').innerHTML = c ? c.cardTypeName : '';
+                    document.getElementById('lblPointCardValidTerm').innerHTML = c ? c.validTermNumber + c.validTermUnit : '';
+                    document.getElementById('lblPointCardEnableRule').innerHTML = c ? { '1': '即时生效', '2': '月初生效' }[c.enableRule] || c.enableRule : '';
+                    cardPrice = c ? c.cardPrice : null; showTotal();
+                };
+                if (id) xhr.send();
+            }
+            function showTotal() {
+                var t = document.getElementsByName('terms')[0].value;
+                document.getElementById('lblTotalAmount').innerHTML = cardPrice == null ? '' : (cardPrice * (t ? t.split(',').length : 0)).toFixed(2);
+            }
+            window.addEventListener('load', showPointCard);
+        </script>
         付款方式 <asp:DropDownList ID="ddlPayTypes" runat="server" />
         备注 <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
-        购买期间（年月，如 202701，多个用逗号分隔） <input type="text" name="terms" />
+        购买期间（年月，如 202701，多个用逗号分隔） <input type="text" name="terms" oninput="showTotal()" />
         <input type="button" value="充值" onclick="return postAct('add')" /> <a href="charge_by_month_editlist.aspx">充值记录</a>
         <div id="divResult"></div>
     </form>
