@@ -57,10 +57,10 @@
                     document.getElementById('hfKey').value = trans.RID;
                     text('lblMemberName', trans.Name || trans.Member_Name); text('lblCardNo', trans.CardNo); text('lblMobileNo', trans.MobileNo); text('lblMemberID', trans.MemberID);
                     text('lblOperateDate', trans.Operate_Date); text('lblChargeDate', trans.Charge_Date); text('lblPointCardName', trans.PointCard_Name); text('lblPayTypeName', trans.PayType_Name); text('lblPayAmount', trans.Pay_Amount); text('lblOperatorName', trans.Operator_Name); text('lblRemark', trans.Remark);
+                    text('lblPointCardDateRange', dateText(trans.PointCard_Begin_Date).substring(0, 10) + ' ~ ' + dateText(trans.PointCard_End_Date).substring(0, 10));
                     var rows = '';
                     for (var i = 0; trans.Items && i < trans.Items.length; i++) { var it = trans.Items[i]; rows += '<tr><td>' + (it.Item_Name || it.Gift_Name || '') + '</td><td>' + (it.Item_Spec || '') + '</td><td>' + (it.Price || '') + '</td><td>' + (it.Quantity || '') + '</td><td>' + (it.Amount || '') + '</td></tr>'; }
-                    var extra = ''; for (var k in trans) if (k != 'Items') extra += k + '：' + dateText(trans[k]) + ' ';
-                    document.getElementById('divItems').innerHTML = (rows ? '<table>' + rows + '</table>' : '') + extra;
+                    document.getElementById('divItems').innerHTML = rows ? '<table>' + rows + '</table>' : '';
                 });
                 return false;
             }
