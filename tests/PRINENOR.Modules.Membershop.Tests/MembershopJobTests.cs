@@ -370,7 +370,8 @@ namespace PRINENOR.Tests
             };
             string first = Save("/consume/charge_by_simple.aspx", "add", consume("25"));
             Assert.StartsWith("ok|", first);
-            Assert.StartsWith("ok|", Save("/consume/charge_by_simple.aspx", "add", consume("12.5")));
+            string second = Save("/consume/charge_by_simple.aspx", "add", consume("12.5"));
+            Assert.StartsWith("ok|", second);
             Assert.Contains("必须为大于0", Save("/consume/charge_by_simple.aspx", "add", consume("0")));
             Assert.Contains("数字无效", Save("/consume/charge_by_simple.aspx", "add", consume("abc")));
             string bizNo = first.Split('|')[1];
@@ -384,6 +385,12 @@ namespace PRINENOR.Tests
             Assert.StartsWith("ok|", cx);
             Assert.Equal(-25m, Convert.ToDecimal(Scalar("SELECT Charges FROM va_Charge_Master WHERE BizNo='" + cx.Split('|')[1] + "'")));
             Assert.Equal("2", Convert.ToString(Scalar("SELECT Bill_Status FROM va_Charge_Master WHERE BizNo='" + bizNo + "'")));
+
+            // the second undone from the list, by its row's checkbox with a reason from the list: the undo bill records the reason
+            string box = Regex.Match(Callback(M + "/consume/chargebook_editlist.aspx", "PageTo|$|1"), "value=\"([^\"]*)\" /></td><td>" + second.Split('|')[1]).Groups[1].Value;
+            string listCx = Callback(M + "/consume/chargebook_editlist.aspx", "CX|" + box + "$会员要求|1");
+            Assert.Contains("撤单成功", listCx);
+            Assert.Equal("撤单原因：会员要求", Scalar("SELECT Remark FROM va_Charge_Master WHERE BizNo='" + listCx.Substring(listCx.LastIndexOf('|') + 1) + "'"));
         }
 
         [Fact]

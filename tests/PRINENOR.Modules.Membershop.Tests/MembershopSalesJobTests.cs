@@ -172,6 +172,13 @@ namespace PRINENOR.Tests
             Assert.Contains("\"cardPrice\":\"" + Convert.ToDecimal(Scalar("SELECT Pay_Amount FROM va_Member_PointCardCharges WHERE MobileNo='" + mobile + "'")).ToString("F2") + "\"",
                 site.Get(M + "/datasrc/get_pointcardinfo_json.aspx?cardid=9271"));
             Assert.Contains("C" + mobile, Callback(M + "/pointcard/charge_by_free_editlist.aspx", "PageTo|$|1"));
+            // the month card (9272) for two terms paid 5 信用卡: a bill a term, each naming the pay type
+            Dictionary<string, string> month = sell("9272");
+            month["ddlPayTypes"] = "5"; month["terms"] = "203001,203002";
+            Assert.Equal("ok", Save("/pointcard/charge_by_month.aspx", "add", month));
+            string bills = " FROM va_Member_PointCardCharges WHERE MobileNo='" + mobile + "' AND PointCard_ID='9272'";
+            Assert.Equal(2, Convert.ToInt32(Scalar("SELECT COUNT(*)" + bills)));
+            Assert.Equal("信用卡", Convert.ToString(Scalar("SELECT MIN(PayType_Name)" + bills)));
         }
 
         [Fact]
