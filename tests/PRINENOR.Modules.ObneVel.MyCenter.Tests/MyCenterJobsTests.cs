@@ -191,7 +191,9 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.Tests
             string reply = c.Post(Desk + "giftshop/settle.aspx?act=save", Order("中山路1号", a + ":100:2", b + ":150:1"));
             Assert.StartsWith("ok|", reply);
             Assert.Equal(150, Points(member));
-            Assert.Contains("350.00", Rows(c, Desk + "giftshop/myorder_list.aspx"));
+            string rows = Rows(c, Desk + "giftshop/myorder_list.aspx");
+            Assert.Contains("350.00", rows);
+            Assert.Contains("<td>待确认</td>", rows);
             string view = c.Get(Desk + "giftshop/order_view.aspx?RID=" + reply.Substring(3));
             Assert.Contains(a, view);
             Assert.Contains(b, view);

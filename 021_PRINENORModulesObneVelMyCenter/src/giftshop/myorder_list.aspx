@@ -19,7 +19,7 @@
         从<prn:TextBox ID="txtBeginDate" runat="server" />
         到<prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
-        <div id="divMainData"><asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><a href="order_view.aspx?RID=<%# Eval("RID") %>"><%# Eval("Order_No") %></a></td><td><%# Eval("Order_Costs") %></td><td><%# Eval("Order_Status") %></td><td><%# Eval("Create_Date") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
+        <div id="divMainData"><asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><a href="order_view.aspx?RID=<%# Eval("RID") %>"><%# Eval("Order_No") %></a></td><td><%# Eval("Order_Costs") %></td><td><%# PRINENOR.Modules.ObneVel.Core.Enums.GiftShop.OrderStatusConverter.Convert_Value_ToText(Eval("Order_Status").ToString()) %></td><td><%# Eval("Create_Date") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         取消原因：<asp:DropDownList ID="ddlCXReason" runat="server"><asp:ListItem>不想要了</asp:ListItem><asp:ListItem>收货信息填写错误</asp:ListItem><asp:ListItem>其他原因</asp:ListItem></asp:DropDownList> <input type="button" value="取消订单" onclick="return listAct('CX')" />
         <a href="gift_list.aspx">礼品商城</a> <a href="../default.aspx">会员中心</a>
