@@ -68,7 +68,7 @@
             }
             var r = post('settle.aspx?act=save', parts.join('&'));
             if (r.indexOf('ok|') == 0) location.href = 'settle_suc.aspx?orderID=' + r.substring(3);
-            else alert(r);
+            else showResult(r.replace(/^\d+\|/, ''));
         }
     </script>
 </body>

@@ -90,12 +90,14 @@ function postActState(act, next) { return postAct(act, next, true); }
 // them, and an action posts the checked rows' keys (the checkboxes named chkItem) with a reason.
 var listPage = 1, listPaging = false;
 
-// Rows (html) replace the list; any other answer (an action's "1|..."/"0|..." or plain text) is shown, and the rows reload.
+// Rows (html) replace the list; any other answer (an action's "1|desc|arg"/"0|desc", the arg such as an undo's bill number
+// shown after the text, or plain text) is shown, and the rows reload.
 function receiveServerResult(r) {
     var paged = listPaging;
     listPaging = false;
     if (/^\s*</.test(r) || (paged && r === '')) { document.getElementById('divMainData').innerHTML = r; return; }
-    showResult(/^[01]\|/.test(r) ? (r.charAt(0) == '1' ? '操作成功：' : '操作失败：') + r.substring(2) : r.replace(/^(ERROR|\d+)\|/, ''));
+    showResult(/^[01]\|/.test(r) ? (r.charAt(0) == '1' ? '操作成功：' : '操作失败：') + r.substring(2).replace(/\|([\s\S]*)$/, function (s, a) { return a ? '（' + a + '）' : ''; })
+        : r.replace(/^(ERROR|\d+)\|/, ''));
     if (!paged) setTimeout(function () { ObvaLinPager_pageTo(listPage); }, 0);
 }
 

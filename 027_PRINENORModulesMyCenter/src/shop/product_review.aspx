@@ -21,11 +21,8 @@
         <% } else { %>
         <div>综合评分：<select name="ddlStars"><option value="5">5星</option><option value="4">4星</option><option value="3">3星</option><option value="2">2星</option><option value="1">1星</option></select></div>
         <div>评论内容：<textarea name="txtReviewContent" rows="4" cols="60"></textarea></div>
-        <input type="button" value="提交评论" onclick="add()" />
+        <input type="button" value="提交评论" onclick="postAct('add', location.href)" />
         <% } %>
     </form>
-    <script type="text/javascript">
-        function add() { var x = new XMLHttpRequest(); x.open('POST', location.pathname + '?act=add'); x.onload = function () { alert(x.responseText); location.reload(); }; x.send(new FormData(document.forms[0])); }
-    </script>
 </body>
 </html>
