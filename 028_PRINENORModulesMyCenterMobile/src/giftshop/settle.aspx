@@ -7,6 +7,7 @@
 <head runat="server">
     <title>礼品结算</title>
     <script type="text/javascript" src="/js/page.js"></script>
+    <script type="text/javascript" src="/scripts/utils/citys.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
@@ -16,9 +17,10 @@
         收货人：<prn:TextBox ID="txtName" runat="server" /><br />
         手机：<prn:TextBox ID="txtMobileNo" runat="server" /><br />
         电话：<prn:TextBox ID="txtPhone" runat="server" /><br />
-        地区：<select name="province1"><option value="">省份</option><option value="110000|北京市">北京市</option><option value="310000|上海市">上海市</option><option value="440000|广东省">广东省</option></select>
-        <select name="city1"><option value="">城市</option><option value="110100|北京市">北京市</option><option value="310100|上海市">上海市</option><option value="440100|广州市">广州市</option></select>
-        <select name="zone1"><option value="">区/县</option><option value="110101|东城区">东城区</option><option value="310101|黄浦区">黄浦区</option><option value="440103|荔湾区">荔湾区</option></select><br />
+        地区：<select name="province1"><option value="">省份</option></select>
+        <select name="city1"><option value="">城市</option></select>
+        <select name="zone1"><option value="">区县</option></select><br />
+        <script type="text/javascript">areaLists();</script>
         详细地址：<prn:TextBox ID="txtAddress" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
@@ -46,8 +48,7 @@
                 x.onload = function () {
                     var a = JSON.parse(x.responseText), f = document.forms[0];
                     f.txtName.value = a.Customer_Name || ''; f.txtMobileNo.value = a.Customer_Mobile || ''; f.txtPhone.value = a.Customer_Phone || ''; f.txtAddress.value = a.Address || '';
-                    var set = function (n, v) { var sel = f[n]; for (var i = 0; i < sel.options.length; i++) if (sel.options[i].value == v) sel.selectedIndex = i; };
-                    set('province1', a.Province_Code + '|' + a.Province_Name); set('city1', a.City_Code + '|' + a.City_Name); set('zone1', a.District_Code + '|' + a.District_Name);
+                    areaLists(a.Province_Code + '|' + a.Province_Name, a.City_Code + '|' + a.City_Name, a.District_Code + '|' + a.District_Name);
                 };
                 x.send('addrID=' + id);
             }

@@ -7,14 +7,16 @@
 <head runat="server">
     <title></title>
     <script type="text/javascript" src="/js/page.js"></script>
+    <script type="text/javascript" src="/scripts/utils/citys.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         收货人：<prn:TextBox ID="txtName" runat="server" /><br />
         手机号：<prn:TextBox ID="txtMobileNo" runat="server" /><br />
-        所属地区：<select name="province1"><option value="">省份</option><option value="110000|北京市">北京市</option><option value="310000|上海市">上海市</option><option value="320000|江苏省">江苏省</option><option value="440000|广东省">广东省</option></select>
-        <select name="city1"><option value="">城市</option><option value="110100|北京市">北京市</option><option value="310100|上海市">上海市</option><option value="320100|南京市">南京市</option><option value="440100|广州市">广州市</option></select>
-        <select name="zone1"><option value="">区/县</option><option value="110101|东城区">东城区</option><option value="310101|黄浦区">黄浦区</option><option value="320102|玄武区">玄武区</option><option value="440103|荔湾区">荔湾区</option></select><br />
+        所属地区：<select name="province1"><option value="">省份</option></select>
+        <select name="city1"><option value="">城市</option></select>
+        <select name="zone1"><option value="">区县</option></select><br />
+        <script type="text/javascript">areaLists('<%= addrInfo == null ? "" : addrInfo.Province_Code + "|" + addrInfo.Province_Name %>', '<%= addrInfo == null ? "" : addrInfo.City_Code + "|" + addrInfo.City_Name %>', '<%= addrInfo == null ? "" : addrInfo.District_Code + "|" + addrInfo.District_Name %>');</script>
         详细地址：<prn:TextBox ID="txtAddress" runat="server" /><br />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
