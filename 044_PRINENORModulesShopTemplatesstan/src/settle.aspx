@@ -6,6 +6,7 @@
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
     <script type="text/javascript" src="/js/page.js"></script>
+    <script type="text/javascript" src="/scripts/utils/citys.js"></script>
     <title>结算</title>
 </head>
 <body>
@@ -17,9 +18,10 @@
         收货人：<prn:TextBox ID="txtName" runat="server" />
         手机：<prn:TextBox ID="txtMobileNo" runat="server" />
         电话：<prn:TextBox ID="txtPhone" runat="server" /><br />
-        地区：<select name="province1"><option value="">省份</option><option value="110000|北京市">北京市</option><option value="310000|上海市">上海市</option><option value="440000|广东省">广东省</option></select>
-        <select name="city1"><option value="">城市</option><option value="110100|北京市">北京市</option><option value="310100|上海市">上海市</option><option value="440100|广州市">广州市</option></select>
-        <select name="zone1"><option value="">区/县</option><option value="110101|东城区">东城区</option><option value="310101|黄浦区">黄浦区</option><option value="440103|荔湾区">荔湾区</option></select><br />
+        地区：<select name="province1"><option value="">省份</option></select>
+        <select name="city1"><option value="">城市</option></select>
+        <select name="zone1"><option value="">区县</option></select><br />
+        <script type="text/javascript">areaLists('<%= defaultAddrInfo == null ? "" : defaultAddrInfo.Province_Code + "|" + defaultAddrInfo.Province_Name %>', '<%= defaultAddrInfo == null ? "" : defaultAddrInfo.City_Code + "|" + defaultAddrInfo.City_Name %>', '<%= defaultAddrInfo == null ? "" : defaultAddrInfo.District_Code + "|" + defaultAddrInfo.District_Name %>');</script>
         详细地址：<prn:TextBox ID="txtAddress" runat="server" />
         <h3>配送方式</h3>
         <asp:Repeater ID="rpShippingWay" runat="server">
