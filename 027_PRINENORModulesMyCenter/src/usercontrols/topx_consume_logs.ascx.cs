@@ -54,7 +54,7 @@ namespace PRINENOR.Modules.MyCenter.usercontrols
         protected void Page_Load(object sender, EventArgs e)
         {
             string sqlCondition = "MemberID='" + this.MemberID + "'"
-                + " AND Consume_Type='" + ((int)MemberConsumeTransaction.ConsumeType.ConsumeOnShop).ToString() + "'";
+                + " AND Consume_Type='" + ((int)MemberConsumeTransaction.ConsumeType.ConsumeInMemberShop).ToString() + "'";
 
 
             string orderBy = "RID DESC";

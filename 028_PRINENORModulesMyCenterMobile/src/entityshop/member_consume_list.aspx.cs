@@ -64,7 +64,7 @@ namespace PRINENOR.Modules.MyCenterMobile.entityshop
             {
                 this.SaveCurrentPageIndex(hfCurrPage);
                 this.IfSearch = false;
-                this.SqlCondition = "MemberID='" + memberID + "' AND Consume_Type='" + ((int)MemberConsumeTransaction.ConsumeType.ConsumeOnShop).ToString("d") + "'";
+                this.SqlCondition = "MemberID='" + memberID + "' AND Consume_Type='" + ((int)MemberConsumeTransaction.ConsumeType.ConsumeInMemberShop).ToString("d") + "'";
 
                 //日期筛选、路由统计菜单
                 if (Request.QueryString["issearch"] == null)

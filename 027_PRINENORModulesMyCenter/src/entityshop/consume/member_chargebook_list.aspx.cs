@@ -59,7 +59,7 @@ namespace PRINENOR.Modules.MyCenter.entityshop.consume
             {
                 this.SaveCurrentPageIndex(hfCurrPage);
                 this.IfSearch = false;
-                this.SqlCondition = "MemberID='" + memberID + "' AND Consume_Type='" + MemberConsumeTransaction.ConsumeType.ConsumeOnShop.ToString("d") + "'";
+                this.SqlCondition = "MemberID='" + memberID + "' AND Consume_Type='" + MemberConsumeTransaction.ConsumeType.ConsumeInMemberShop.ToString("d") + "'";
                 if (Request.QueryString["issearch"] == null)//进入页面时默认显示最近六个月的数据 
                 {
                     txtBeginDate.Text = DateTime.Now.AddMonths(-6).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
