@@ -17,7 +17,7 @@
         <input type="hidden" name="hfActivityID" value="<%= activityInfo.Activity_ID %>" />
         <input type="hidden" name="hfActivityName" value="<%= HttpUtility.HtmlAttributeEncode(activityInfo.Activity_Name) %>" />
         <h3>收货地址</h3>
-        <asp:Repeater ID="rpAddr" runat="server"><ItemTemplate><div class="addr"><%# Eval("Customer_Name") %> <%# Eval("Customer_Mobile") %> <%# Eval("Province_Name") %><%# Eval("City_Name") %><%# Eval("District_Name") %><%# Eval("Address") %></div></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpAddr" runat="server"><ItemTemplate><div class="addr"><a href="javascript:loadAddr(<%# Eval("RID") %>)">选用</a> <%# Eval("Customer_Name") %> <%# Eval("Customer_Mobile") %> <%# Eval("Province_Name") %><%# Eval("City_Name") %><%# Eval("District_Name") %><%# Eval("Address") %></div></ItemTemplate></asp:Repeater>
         收货人：<prn:TextBox ID="txtName" runat="server" />
         手机：<prn:TextBox ID="txtMobileNo" runat="server" />
         电话：<prn:TextBox ID="txtPhone" runat="server" /><br />

@@ -13,7 +13,7 @@
     <form id="Form1" runat="server">
         <h3>收货地址</h3>
         <asp:Repeater ID="rpAddr" runat="server">
-            <ItemTemplate><div class="addr"><%# Eval("Customer_Name") %> <%# Eval("Customer_Mobile") %> <%# Eval("Province_Name") %><%# Eval("City_Name") %><%# Eval("District_Name") %><%# Eval("Address") %></div></ItemTemplate>
+            <ItemTemplate><div class="addr"><a href="javascript:loadAddr(<%# Eval("RID") %>)">选用</a> <%# Eval("Customer_Name") %> <%# Eval("Customer_Mobile") %> <%# Eval("Province_Name") %><%# Eval("City_Name") %><%# Eval("District_Name") %><%# Eval("Address") %></div></ItemTemplate>
         </asp:Repeater>
         收货人：<prn:TextBox ID="txtName" runat="server" />
         手机：<prn:TextBox ID="txtMobileNo" runat="server" />

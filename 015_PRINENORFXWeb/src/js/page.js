@@ -46,6 +46,21 @@ function areaLists(province, city, zone) {
     fill(ps, provinceArray, province); fill(cs, under(cityArray, ps.value), city); fill(zs, under(zoneArray, cs.value), zone);
 }
 
+// A settle page's saved address (its ?act=getAddrInfo answer, the address as JSON) filled into the receiver's fields and region lists.
+function loadAddr(id) {
+    if (!id) return;
+    var x = new XMLHttpRequest();
+    x.open('POST', location.pathname + '?act=getAddrInfo', true);
+    x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+    x.onload = function () {
+        if (!x.responseText) return;
+        var a = JSON.parse(x.responseText), f = document.forms[0];
+        f.txtName.value = a.Customer_Name || ''; f.txtMobileNo.value = a.Customer_Mobile || ''; f.txtPhone.value = a.Customer_Phone || ''; f.txtAddress.value = a.Address || '';
+        areaLists(a.Province_Code + '|' + a.Province_Name, a.City_Code + '|' + a.City_Name, a.District_Code + '|' + a.District_Name);
+    };
+    x.send('addrID=' + id);
+}
+
 // Posts the form's fields to this page's ?act=NAME (its other query values kept) and shows the answer:
 // "ok..." as 操作成功 (or goes to next, a page or a function given the answer), else the error text the page returns (its "01|" code left off).
 // With state, the page's own state (__VIEWSTATE, ...) goes too: a postback, for code that reads its server controls.

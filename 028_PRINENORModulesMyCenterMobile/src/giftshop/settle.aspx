@@ -40,18 +40,6 @@
                 x.onload = function () { if (x.responseText.indexOf('ok') == 0) location.href = 'settle_suc.aspx?orderID=' + x.responseText.split('|')[1]; else document.getElementById('actmsg').innerHTML = x.responseText.replace(/^01\|/, ''); };
                 x.send(d.join('&'));
             }
-            function loadAddr(id) {
-                if (!id) return;
-                var x = new XMLHttpRequest();
-                x.open('POST', location.pathname + '?act=getAddrInfo', true);
-                x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-                x.onload = function () {
-                    var a = JSON.parse(x.responseText), f = document.forms[0];
-                    f.txtName.value = a.Customer_Name || ''; f.txtMobileNo.value = a.Customer_Mobile || ''; f.txtPhone.value = a.Customer_Phone || ''; f.txtAddress.value = a.Address || '';
-                    areaLists(a.Province_Code + '|' + a.Province_Name, a.City_Code + '|' + a.City_Name, a.District_Code + '|' + a.District_Name);
-                };
-                x.send('addrID=' + id);
-            }
             // the saved address the page opens with (the code fills its name, mobile and address): its region too
             <% if (defaultAddrInfo != null && defaultAddrInfo.RID != 0) { %>loadAddr('<%= defaultAddrInfo.RID %>');<% } %>
             function keyAct() { var k = document.getElementById('hfKey'); return k && k.value ? 'update' : 'add'; }

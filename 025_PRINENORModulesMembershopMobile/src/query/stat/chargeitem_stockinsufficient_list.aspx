@@ -12,7 +12,7 @@
     <form id="Form1" runat="server">
         关键词 <prn:TextBox ID="txtKeywords" runat="server" />
         <input type="button" value="查询" onclick="location.href = '?issearch=1' + '&keywords=' + encodeURIComponent(txtKeywords.value)" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Category_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Stock_Count") %></td><td><%# Eval("Min_Level_Number") %></td></tr></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Category_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Stock_Count") %></td><td><%# Eval("Min_Level_Number") %></td></tr></ItemTemplate><FooterTemplate><tr><td colspan="6">共 <%# chkNum %> 条</td></tr></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />
@@ -23,7 +23,7 @@
         <input type="hidden" name="pageSize" value="<%= hfPageSize.Value %>" />
         <input type="hidden" name="sqlCondition" value="<%= HttpUtility.HtmlAttributeEncode(hfSQLCondition.Value) %>" />
         <input type="hidden" name="customArgs" value="<%= HttpUtility.HtmlAttributeEncode(hfCustomArgs.Value) %>" />
-        共 <%= hfRdCnt.Value %> 条，<%= hfPageCnt.Value %> 页　第 <input type="text" name="pageIndex" value="1" size="3" /> 页
+        <%= hfPageCnt.Value %> 页　第 <input type="text" name="pageIndex" value="1" size="3" /> 页
         <input type="button" value="翻页" onclick="return postAct('PageTo')" />
         <table><thead><tr><th>代码</th><th>名称</th><th>类别</th><th>单位</th><th>库存</th><th>下限</th></tr></thead><tbody id="divResult"></tbody></table>
         <script type="text/javascript">postAct('PageTo');</script>
