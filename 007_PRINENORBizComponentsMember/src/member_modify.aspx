@@ -18,9 +18,8 @@
         邮箱 <prn:TextBox ID="txtEmail" runat="server" />
         身份证号 <prn:TextBox ID="txtIDCardNo" runat="server" />
         照片 <prn:TextBox ID="txtPhoto" runat="server" /> <a href="javascript:void(0);" onclick="window.open('member_uploadphoto.aspx', 'uploadphoto', 'width=420,height=240');">上传照片</a>
-        地区 <select name="province1"><option value="">省份</option><option value="110000|北京市">北京市</option><option value="310000|上海市">上海市</option><option value="440000|广东省">广东省</option></select>
-        <select name="city1"><option value="">城市</option><option value="110100|北京市">北京市</option><option value="310100|上海市">上海市</option><option value="440100|广州市">广州市</option></select>
-        <select name="zone1"><option value="">区/县</option><option value="110101|东城区">东城区</option><option value="310101|黄浦区">黄浦区</option><option value="440103|荔湾区">荔湾区</option></select>
+        地区 <select name="province1"><option value="">省份</option></select> <select name="city1"><option value="">城市</option></select> <select name="zone1"><option value="">区县</option></select>
+        <script type="text/javascript" src="/scripts/utils/citys.js"></script><script type="text/javascript">areaLists('<%= HttpUtility.JavaScriptStringEncode(memberInfo.Province_Code + "|" + memberInfo.Province_Name) %>', '<%= HttpUtility.JavaScriptStringEncode(memberInfo.City_Code + "|" + memberInfo.City_Name) %>', '<%= HttpUtility.JavaScriptStringEncode(memberInfo.District_Code + "|" + memberInfo.District_Name) %>');</script>
         联系地址 <prn:TextBox ID="txtAddress" runat="server" />
         备注 <prn:TextBox ID="txtRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />

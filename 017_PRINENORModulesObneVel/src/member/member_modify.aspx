@@ -24,7 +24,8 @@
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
-        <br />省（代码|名称） <input type="text" name="province1" /> 市 <input type="text" name="city1" /> 区 <input type="text" name="zone1" />
+        <br />地区 <select name="province1"><option value="">省份</option></select> <select name="city1"><option value="">城市</option></select> <select name="zone1"><option value="">区县</option></select>
+        <script type="text/javascript" src="/scripts/utils/citys.js"></script><script type="text/javascript">areaLists('<%= HttpUtility.JavaScriptStringEncode(memberInfo.Province_Code + "|" + memberInfo.Province_Name) %>', '<%= HttpUtility.JavaScriptStringEncode(memberInfo.City_Code + "|" + memberInfo.City_Name) %>', '<%= HttpUtility.JavaScriptStringEncode(memberInfo.District_Code + "|" + memberInfo.District_Name) %>');</script>
         <br /><input type="button" value="保存" onclick="return postAct('update')" />
         <a href="#" onclick="window.open('member_uploadphoto.aspx');return false;">上传照片</a>
         <a href="member_editlist.aspx">会员列表</a>

@@ -35,7 +35,8 @@
         <asp:HiddenField ID="hfIntroducerID" runat="server" />
         推荐人ID <input type="text" onchange="document.getElementById('hfIntroducerID').value=this.value" />
         客户经理代码 <input type="text" onchange="document.getElementById('hfSalesmanCode').value=this.value" />
-        <br />省（代码|名称） <input type="text" name="province1" /> 市 <input type="text" name="city1" /> 区 <input type="text" name="zone1" />
+        <br />地区 <select name="province1"><option value="">省份</option></select> <select name="city1"><option value="">城市</option></select> <select name="zone1"><option value="">区县</option></select>
+        <script type="text/javascript" src="/scripts/utils/citys.js"></script><script type="text/javascript">areaLists();</script>
         <br /><input type="button" value="登记" onclick="return postAct('add')" />
         <a href="member_editlist.aspx">会员列表</a>
         <div id="divResult"></div>

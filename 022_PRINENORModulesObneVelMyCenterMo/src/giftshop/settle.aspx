@@ -15,9 +15,8 @@
         <div id="divCart"></div>
         收货人：<prn:TextBox ID="txtName" runat="server" /><br />
         手机号：<prn:TextBox ID="txtMobileNo" runat="server" /> 固定电话：<prn:TextBox ID="txtPhone" runat="server" /><br />
-        所属地区：<select name="province1"><option value="">省份</option><option value="110000|北京市">北京市</option><option value="310000|上海市">上海市</option><option value="320000|江苏省">江苏省</option><option value="440000|广东省">广东省</option></select>
-        <select name="city1"><option value="">城市</option><option value="110100|北京市">北京市</option><option value="310100|上海市">上海市</option><option value="320100|南京市">南京市</option><option value="440100|广州市">广州市</option></select>
-        <select name="zone1"><option value="">区/县</option><option value="110101|东城区">东城区</option><option value="310101|黄浦区">黄浦区</option><option value="320102|玄武区">玄武区</option><option value="440103|荔湾区">荔湾区</option></select><br />
+        所属地区：<select name="province1"><option value="">省份</option></select> <select name="city1"><option value="">城市</option></select> <select name="zone1"><option value="">区县</option></select>
+        <script type="text/javascript" src="/scripts/utils/citys.js"></script><script type="text/javascript">areaLists('<%= HttpUtility.JavaScriptStringEncode(memberInfo.Province_Code + "|" + memberInfo.Province_Name) %>', '<%= HttpUtility.JavaScriptStringEncode(memberInfo.City_Code + "|" + memberInfo.City_Name) %>', '<%= HttpUtility.JavaScriptStringEncode(memberInfo.District_Code + "|" + memberInfo.District_Name) %>');</script><br />
         详细地址：<prn:TextBox ID="txtAddress" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />

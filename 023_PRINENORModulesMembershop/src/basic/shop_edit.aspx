@@ -18,7 +18,8 @@
         地址 <prn:TextBox ID="txtShopAddress" runat="server" />
         营业时间 <prn:TextBox ID="txtBusinessHours" runat="server" />
         门店图片 <prn:TextBox ID="txtShopPhoto" runat="server" /> <a href="#" onclick="window.open('shop_edit_uploadpic.aspx'); return false;">上传图片</a> <a href="shop_edit.aspx?act=deleteImage&amp;shopcode=<%= HttpUtility.UrlEncode(Request.QueryString["shopcode"]) %>">删除图片</a>
-        省份(编码|名称) <input type="text" name="province1" /> 城市(编码|名称) <input type="text" name="city1" /> 区县(编码|名称) <input type="text" name="zone1" />
+        地区 <select name="province1"><option value="">省份</option></select> <select name="city1"><option value="">城市</option></select> <select name="zone1"><option value="">区县</option></select>
+        <script type="text/javascript" src="/scripts/utils/citys.js"></script><script type="text/javascript">areaLists('<%= HttpUtility.JavaScriptStringEncode(shopInfo.Province_Code + "|" + shopInfo.Province_Name) %>', '<%= HttpUtility.JavaScriptStringEncode(shopInfo.City_Code + "|" + shopInfo.City_Name) %>', '<%= HttpUtility.JavaScriptStringEncode(shopInfo.District_Code + "|" + shopInfo.District_Name) %>');</script>
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />

@@ -17,6 +17,8 @@
         微信号 <prn:TextBox ID="txtWeixinNo" runat="server" /><br />
         邮箱 <prn:TextBox ID="txtEmail" runat="server" /><br />
         身份证号 <prn:TextBox ID="txtIDCardNo" runat="server" /><br />
+        地区 <select name="province1"><option value="">省份</option></select> <select name="city1"><option value="">城市</option></select> <select name="zone1"><option value="">区县</option></select>
+        <script type="text/javascript" src="/scripts/utils/citys.js"></script><script type="text/javascript">areaLists('<%= memberInfo == null ? "" : HttpUtility.JavaScriptStringEncode(memberInfo.Province_Code + "|" + memberInfo.Province_Name) %>', '<%= memberInfo == null ? "" : HttpUtility.JavaScriptStringEncode(memberInfo.City_Code + "|" + memberInfo.City_Name) %>', '<%= memberInfo == null ? "" : HttpUtility.JavaScriptStringEncode(memberInfo.District_Code + "|" + memberInfo.District_Name) %>');</script><br />
         地址 <prn:TextBox ID="txtAddress" runat="server" /><br />
         备注 <prn:TextBox ID="txtRemark" runat="server" /><br />
         <asp:HiddenField ID="hfKey" runat="server" />
