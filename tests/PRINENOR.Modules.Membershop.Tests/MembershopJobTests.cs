@@ -124,6 +124,16 @@ namespace PRINENOR.Tests
         }
 
         [Fact]
+        public void BasicData_AreasRefreshed_TheScriptListsTheProvincesCitiesAndDistrictsOfVaAreas()
+        {
+            Assert.Equal("ok", Save("/basic/areas_refresh.aspx", "refreshAreas", new Dictionary<string, string>()));
+            string js = site.Get("/scripts/utils/citys.js");
+            Assert.Matches(@"provinceArray\[\d+\] = ""320000\|江苏省"";", js);
+            Assert.Contains("[\"320000\",\"320100|南京市\"]", js);
+            Assert.Contains("[\"320100\",\"320102|玄武区\"]", js);
+        }
+
+        [Fact]
         public void MemberServices_CardsAddedForAMemberAndListed_NoItemNameRefused()
         {
             string mobile = Unique("135");
