@@ -30,7 +30,7 @@
         <br />充值金额 <prn:TextBox ID="txtPayAmount" runat="server" /> <input type="button" value="应用营销策略" onclick="applyStrategy()" /> <span id="spanStrategy"></span>
         <asp:HiddenField ID="hfStrategyCode" runat="server" />
         <asp:HiddenField ID="hfStrategyName" runat="server" />
-        <br />赠送金额 <prn:TextBox ID="txtDonateAmount" runat="server" />
+        <br />赠送金额 <prn:TextBox ID="txtDonateAmount" runat="server" Text="0" />
         <br />到账金额 <prn:TextBox ID="txtChargeAmount" runat="server" />
         <br />支付方式 <asp:DropDownList ID="ddlPayTypes" runat="server" />
         <br />备注 <prn:TextBox ID="txtRemark" runat="server" />

@@ -34,7 +34,7 @@
         充值金额 <prn:TextBox ID="txtPayAmount" runat="server" /> <input type="button" value="适用充值活动" onclick="applySaleActivity()" /> <span id="spanActivity"></span>
         <asp:HiddenField ID="hfStrategyCode" runat="server" />
         <asp:HiddenField ID="hfStrategyName" runat="server" />
-        赠送金额 <prn:TextBox ID="txtDonateAmount" runat="server" />
+        赠送金额 <prn:TextBox ID="txtDonateAmount" runat="server" Text="0" />
         实收金额 <prn:TextBox ID="txtChargeAmount" runat="server" />
         支付方式 <asp:DropDownList ID="ddlPayTypes" runat="server" />
         <div>在线支付单号 <input type="text" id="hfPayonlineOrderNo" name="hfPayonlineOrderNo" /> <input type="button" value="在线收款" onclick="payOnline()" /></div>
