@@ -349,10 +349,12 @@ namespace PRINENOR.Tests
         private string ChargedMember(string mobile, string amount)
         {
             string id = AddMember(mobile);
+            // no bonus: 赠送金额 as the page opens
+            string donate = Regex.Match(site.Get(M + "/charge/member_charge.aspx"), "value=\"([^\"]*)\" name=\"txtDonateAmount\"").Groups[1].Value;
             Assert.StartsWith("ok", Save("/charge/member_charge.aspx", "add", new Dictionary<string, string>
             {
                 { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile },
-                { "txtPayAmount", amount }, { "txtDonateAmount", "0" }, { "ddlPayTypes", CashPayType() }, { "txtRemark", "" }, { "hfPayonlineOrderNo", "" }
+                { "txtPayAmount", amount }, { "txtDonateAmount", donate }, { "ddlPayTypes", CashPayType() }, { "txtRemark", "" }, { "hfPayonlineOrderNo", "" }
             }));
             return id;
         }

@@ -150,7 +150,8 @@ namespace PRINENOR.Modules.ObneVel.Tests
         {
             string card, mobile;
             string id = NewMember(out card, out mobile);
-            Charge(id, card, mobile, "100", "0");
+            // no bonus: 赠送金额 as the charge page opens
+            Assert.StartsWith("ok|", Charge(id, card, mobile, "100", Regex.Match(site.Get(M + "charge/member_charge.aspx"), "value=\"([^\"]*)\" name=\"txtDonateAmount\"").Groups[1].Value));
             string bizNo = Consume(id, card, mobile, 30m, 2, "2");
             Assert.StartsWith("ok|", bizNo);
             Assert.Equal("会员账户余额（40.00）不足！", Consume(id, card, mobile, 500m, 1, "2"));
