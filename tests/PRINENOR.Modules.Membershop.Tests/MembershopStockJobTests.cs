@@ -170,6 +170,10 @@ namespace PRINENOR.Tests
                 { "txtPrice", points }, { "txtQuantity", "1" }, { "hfAmount", points } };
             int before = Convert.ToInt32(Scalar("SELECT Account_Points FROM va_Member_BasicInfo WHERE MemberID='" + mid + "'"));
             Assert.Contains("积分不足", Save("/sale/gift_exchange.aspx", "add", exchange((before + 1).ToString())));
+            // no gift picked: the view posts none of a row's fields
+            Dictionary<string, string> none = exchange("0");
+            foreach (string f in new[] { "hfItemType", "hfItemName", "hfItemCode", "hfUnit", "txtPrice", "txtQuantity", "hfAmount" }) none.Remove(f);
+            Assert.Contains("兑换礼品清单不能为空", Save("/sale/gift_exchange.aspx", "add", none));
             Assert.StartsWith("ok|", Save("/sale/point_donate.aspx", "add", new Dictionary<string, string> {
                 { "hfMemberID", mid }, { "hfCardNo", "C0070002" }, { "hfMobileNo", "13800070002" }, { "hfMemberName", "李四" }, { "txtDonatePoints", "150" }, { "txtRemark", "" } }));
             Assert.StartsWith("ok|", Save("/sale/gift_exchange.aspx", "add", exchange("150")));

@@ -317,27 +317,28 @@ namespace PRINENOR.Modules.Membershop.consume
                 #endregion
 
                 #region 消费项目信息
-                string itemTypes = Request.Form["hfItemType"];
-                string itemCategorys = Request.Form["hfItemCategory"];
-                string itemNames = Request.Form["hfItemName"];
-                string itemCodes = Request.Form["hfItemCode"];
-                string itemSpecCodes = Request.Form["hfItemSpecCode"];
-                string itemSpecs = Request.Form["hfItemSpecValue"];
+                //no item picked: none of its fields is posted
+                string itemTypes = Request.Form["hfItemType"] ?? string.Empty;
+                string itemCategorys = Request.Form["hfItemCategory"] ?? string.Empty;
+                string itemNames = Request.Form["hfItemName"] ?? string.Empty;
+                string itemCodes = Request.Form["hfItemCode"] ?? string.Empty;
+                string itemSpecCodes = Request.Form["hfItemSpecCode"] ?? string.Empty;
+                string itemSpecs = Request.Form["hfItemSpecValue"] ?? string.Empty;
                 string itemDeviceIdsFromHiddenValue = Request.Form["hfItemDeviceIDs"];
-                string itemUnits = Request.Form["hfUnit"];
-                string itemPrices = Request.Form["hfPrice"];
-                string itemFinalPrices = Request.Form["txtFinalPrice"];
-                string itemQuantitys = Request.Form["txtQuantity"];
-                string itemChargeTotals = Request.Form["hfAmount"];
-                string waiterNames = Request.Form["txtWaiterName"];
-                string waiterCodes = Request.Form["hfWaiterCode"];
+                string itemUnits = Request.Form["hfUnit"] ?? string.Empty;
+                string itemPrices = Request.Form["hfPrice"] ?? string.Empty;
+                string itemFinalPrices = Request.Form["txtFinalPrice"] ?? string.Empty;
+                string itemQuantitys = Request.Form["txtQuantity"] ?? string.Empty;
+                string itemChargeTotals = Request.Form["hfAmount"] ?? string.Empty;
+                string waiterNames = Request.Form["txtWaiterName"] ?? string.Empty;
+                string waiterCodes = Request.Form["hfWaiterCode"] ?? string.Empty;
                 string totalAmount = Request.Form["hfTotalAmount"];
                 string totalCharges = Request.Form["hfTotalCharges"];
-                string extendKeyValues = Request.Form["hfExtendKeyValues"];
+                string extendKeyValues = Request.Form["hfExtendKeyValues"] ?? string.Empty;
 
                 string[] itemTypeArray = itemTypes.Split(',');
                 string[] itemCategoryArray = itemCategorys.Split(',');
-                string[] itemNameArray = itemNames.Split(',');
+                string[] itemNameArray = itemNames.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] itemCodeArray = itemCodes.Split(',');
                 string[] itemSpecCodeArray = itemSpecCodes.Split(',');
                 string[] itemSpecArray = itemSpecs.Split(',');

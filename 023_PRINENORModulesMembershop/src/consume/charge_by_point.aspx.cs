@@ -84,22 +84,23 @@ namespace PRINENOR.Modules.Membershop.consume
                 masterInfo.Remark = PRINENOR.Utils.StringHelper.HtmlEncode(Request.Form["txtRemark"]);
                 masterInfo.Customer_Type = ConsumeChargeEnums.CustomerType.Member.ToString("d");
 
-                string itemTypeAll = Request.Form["hfItemType"];
-                string itemCagegoryAll = Request.Form["hfItemCategory"];
-                string itemNameAll = Request.Form["hfItemName"];
-                string itemCodeAll = Request.Form["hfItemCode"];
-                string unitAll = Request.Form["hfUnit"];
-                string priceAll = Request.Form["txtPrice"];
-                string quantityAll = Request.Form["txtQuantity"];
+                //no item picked: none of its fields is posted
+                string itemTypeAll = Request.Form["hfItemType"] ?? string.Empty;
+                string itemCagegoryAll = Request.Form["hfItemCategory"] ?? string.Empty;
+                string itemNameAll = Request.Form["hfItemName"] ?? string.Empty;
+                string itemCodeAll = Request.Form["hfItemCode"] ?? string.Empty;
+                string unitAll = Request.Form["hfUnit"] ?? string.Empty;
+                string priceAll = Request.Form["txtPrice"] ?? string.Empty;
+                string quantityAll = Request.Form["txtQuantity"] ?? string.Empty;
 
-                string hfAmount = Request.Form["hfAmount"];
+                string hfAmount = Request.Form["hfAmount"] ?? string.Empty;
 
-                string waiterNameAll = Request.Form["txtWaiterName"];//6. 服务人员姓名
-                string waiterCodeAll = Request.Form["hfWaiterCode"];//7. 服务人员编号
+                string waiterNameAll = Request.Form["txtWaiterName"] ?? string.Empty;//6. 服务人员姓名
+                string waiterCodeAll = Request.Form["hfWaiterCode"] ?? string.Empty;//7. 服务人员编号
 
                 string[] itemTypeArr = itemTypeAll.Split(new char[] { ',' });
                 string[] itemCategoryArr = itemCagegoryAll.Split(new char[] { ',' });
-                string[] itemNameArr = itemNameAll.Split(new char[] { ',' });
+                string[] itemNameArr = itemNameAll.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] itemCodeArr = itemCodeAll.Split(new char[] { ',' });
                 string[] unitArr = unitAll.Split(new char[] { ',' });
                 string[] priceArr = priceAll.Split(new char[] { ',' });

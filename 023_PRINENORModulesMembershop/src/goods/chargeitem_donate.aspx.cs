@@ -208,22 +208,23 @@ namespace PRINENOR.Modules.Membershop.goods
                 }
                 #region 获取明细数据
                 //遍历赋值USID明细集
-                string itemTypes =Request.Form["hfItemType"];
-                string itemCategorys = Request.Form["hfItemCategory"];
-                string itemNames = Request.Form["hfItemName"];
-                string itemCodes = Request.Form["hfItemCode"];
-                string specCodes = Request.Form["hfItemSpecCode"];
-                string specValues = Request.Form["hfItemSpecValue"];
+                //no item picked: none of its fields is posted
+                string itemTypes =Request.Form["hfItemType"] ?? string.Empty;
+                string itemCategorys = Request.Form["hfItemCategory"] ?? string.Empty;
+                string itemNames = Request.Form["hfItemName"] ?? string.Empty;
+                string itemCodes = Request.Form["hfItemCode"] ?? string.Empty;
+                string specCodes = Request.Form["hfItemSpecCode"] ?? string.Empty;
+                string specValues = Request.Form["hfItemSpecValue"] ?? string.Empty;
                 string itemDeviceids = Request.Form["hfItemDeviceIDs"];
 
-                string units = Request.Form["hfUnit"];
-                string prices = Request.Form["hfPrice"];
-                string quantitys= Request.Form["txtQuantity"];
-                string amounts = Request.Form["hfAmount"];
+                string units = Request.Form["hfUnit"] ?? string.Empty;
+                string prices = Request.Form["hfPrice"] ?? string.Empty;
+                string quantitys= Request.Form["txtQuantity"] ?? string.Empty;
+                string amounts = Request.Form["hfAmount"] ?? string.Empty;
 
                 var arry_itemTypes = itemTypes.Split(',');
                 var arry_itemCategorys = itemCategorys.Split(',');
-                var arry_itemNames = itemNames.Split(',');
+                var arry_itemNames = itemNames.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 var arry_itemCodes = itemCodes.Split(',');
                 var arry_specCodes = specCodes.Split(',');
                 var arry_specValues = specValues.Split(',');

@@ -192,14 +192,15 @@ namespace PRINENOR.Modules.Membershop.sale
 
                 //Step 2.02 赋值赠送礼品
                 ///1.赋值项目
-                string itemNames = Request.Form["hfItemName"];
-                string itemCodes = Request.Form["hfItemCode"];
-                string itemUnits = Request.Form["hfUnit"];
-                string itemPrices = Request.Form["hfPrice"];
-                string itemQuantitys = Request.Form["txtQuantity"];
-                string itemAmounts = Request.Form["hfAmount"];
+                //no item picked: none of its fields is posted
+                string itemNames = Request.Form["hfItemName"] ?? string.Empty;
+                string itemCodes = Request.Form["hfItemCode"] ?? string.Empty;
+                string itemUnits = Request.Form["hfUnit"] ?? string.Empty;
+                string itemPrices = Request.Form["hfPrice"] ?? string.Empty;
+                string itemQuantitys = Request.Form["txtQuantity"] ?? string.Empty;
+                string itemAmounts = Request.Form["hfAmount"] ?? string.Empty;
 
-                string[] itemNameArr = itemNames.Split(',');
+                string[] itemNameArr = itemNames.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] itemCodeArr = itemCodes.Split(',');
                 string[] itemUnitArr = itemUnits.Split(',');
                 string[] itemPriceArr = itemPrices.Split(',');

@@ -60,13 +60,14 @@ namespace PRINENOR.Modules.Membershop.sale
                 bizInfo.Cost_Points = Int32.Parse(Request.Form["hfTotalAmount"]);
                 bizInfo.Remark = PRINENOR.Utils.StringHelper.HtmlEncode(Request.Form["txtRemark"]);
 
-                string[] item_types = Request.Form["hfItemType"].Split(new char[] { ','});
-                string[] item_names = Request.Form["hfItemName"].Split(new char[] { ',' });
-                string[] item_codes = Request.Form["hfItemCode"].Split(new char[] { ',' });
-                string[] units = Request.Form["hfUnit"].Split(new char[] { ',' });
-                string[] prices = Request.Form["txtPrice"].Split(new char[] { ',' });
-                string[] quantitys = Request.Form["txtQuantity"].Split(new char[] { ',' });
-                string[] amounts = Request.Form["hfAmount"].Split(new char[] { ',' });
+                //no item picked: none of its fields is posted
+                string[] item_types = (Request.Form["hfItemType"] ?? string.Empty).Split(new char[] { ','});
+                string[] item_names = (Request.Form["hfItemName"] ?? string.Empty).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] item_codes = (Request.Form["hfItemCode"] ?? string.Empty).Split(new char[] { ',' });
+                string[] units = (Request.Form["hfUnit"] ?? string.Empty).Split(new char[] { ',' });
+                string[] prices = (Request.Form["txtPrice"] ?? string.Empty).Split(new char[] { ',' });
+                string[] quantitys = (Request.Form["txtQuantity"] ?? string.Empty).Split(new char[] { ',' });
+                string[] amounts = (Request.Form["hfAmount"] ?? string.Empty).Split(new char[] { ',' });
                 string totalAmount = Request.Form["hfTotalAmount"];
                 List<GiftExchangeItemInfo> lstItems = new List<GiftExchangeItemInfo>();
                 GiftExchangeItemInfo itemInfo = null;
