@@ -379,6 +379,10 @@ namespace PRINENOR.Modules.ObneVel.Tests
                 { "txtQuantity", "2" }, { "hfAmount", "200" }, { "hfTotalAmount", "200" } };
             Assert.StartsWith("ok|", Act("sale/gift_exchange.aspx?act=add", exchange));
             Assert.Equal("该会员账户积分不足，暂时不能进行礼品兑换！", Act("sale/gift_exchange.aspx?act=add", exchange));
+            // no gift picked: the view posts none of a row's fields
+            var none = new Dictionary<string, string>(exchange) { ["hfTotalAmount"] = "0" };
+            foreach (string f in new[] { "hfItemCode", "hfItemName", "hfItemType", "hfUnit", "txtPrice", "txtQuantity", "hfAmount" }) none.Remove(f);
+            Assert.Contains("兑换礼品清单不能为空", Act("sale/gift_exchange.aspx?act=add", none));
             Assert.Contains("雨伞" + u, Callback("query/gift_exchange_list.aspx", "PageTo||1"));
 
             var strategy = new Dictionary<string, string> {

@@ -36,7 +36,7 @@
         <asp:HiddenField ID="txtWaiter_hiddenValue" runat="server" />
         <input type="button" value="应用营销策略" onclick="applyStrategy()" /> <span id="spanStrategy"></span>
         <br />原价合计 <prn:TextBox ID="txtTotalAmount" runat="server" />
-        <asp:HiddenField ID="hfTotalAmount" runat="server" />
+        <asp:HiddenField ID="hfTotalAmount" runat="server" Value="0" />
         <asp:HiddenField ID="hfStrategyCode" runat="server" />
         <asp:HiddenField ID="hfStrategyName" runat="server" />
         优惠 <prn:TextBox ID="txtDiscountAmount" runat="server" />
@@ -44,7 +44,7 @@
         应收 <prn:TextBox ID="txtChargeAmount" runat="server" />
         <asp:HiddenField ID="hfChargeAmount" runat="server" />
         <br />支付方式 <asp:DropDownList ID="ddlPayTypes" runat="server" />
-        <asp:HiddenField ID="hfPayAmount" runat="server" />
+        <asp:HiddenField ID="hfPayAmount" runat="server" Value="0" />
         <br />使用代金券 <asp:CheckBox ID="ckbUseVoucher" runat="server" />
         券号 <prn:TextBox ID="txtVoucherNo" runat="server" /> <input type="button" value="读取代金券" onclick="readVoucher()" /> <span id="spanVoucher"></span>
         <asp:HiddenField ID="hfVoucherNo" runat="server" />
@@ -140,7 +140,7 @@
                 return postAct('add');
             }
         </script>
-        <input type="hidden" name="hfTotalCharges" id="hfTotalCharges" />
+        <input type="hidden" name="hfTotalCharges" id="hfTotalCharges" value="0" />
     </form>
 </body>
 </html>

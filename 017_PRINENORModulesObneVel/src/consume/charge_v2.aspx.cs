@@ -268,17 +268,18 @@ namespace PRINENOR.Modules.ObneVel.consume
                 newModel.Discounts = newModel.Costs - newModel.PayAmount;
                 
                 
-                string[] itemTypes = Request.Form["hfItemType"].Split(',');
-                string[] itemCategories = Request.Form["hfItemCategory"].Split(',');
-                string[] itemNames = Request.Form["hfItemName"].Split(',');
-                string[] itemCodes = Request.Form["hfItemCode"].Split(',');
-                string[] units = Request.Form["hfUnit"].Split(',');
-                string[] prices = Request.Form["hfPrice"].Split(',');
-                string[] finalPrices = Request.Form["txtFinalPrice"].Split(',');
-                string[] quntities = Request.Form["txtQuantity"].Split(',');
-                string[] amounts = Request.Form["hfAmount"].Split(',');
-                string[] waiteres = Request.Form["txtWaiterName"].Split(',');
-                string[] waiterCodeses = Request.Form["hfWaiterCode"].Split(',');
+                //no item picked: none of its fields is posted
+                string[] itemTypes = (Request.Form["hfItemType"] ?? string.Empty).Split(',');
+                string[] itemCategories = (Request.Form["hfItemCategory"] ?? string.Empty).Split(',');
+                string[] itemNames = (Request.Form["hfItemName"] ?? string.Empty).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] itemCodes = (Request.Form["hfItemCode"] ?? string.Empty).Split(',');
+                string[] units = (Request.Form["hfUnit"] ?? string.Empty).Split(',');
+                string[] prices = (Request.Form["hfPrice"] ?? string.Empty).Split(',');
+                string[] finalPrices = (Request.Form["txtFinalPrice"] ?? string.Empty).Split(',');
+                string[] quntities = (Request.Form["txtQuantity"] ?? string.Empty).Split(',');
+                string[] amounts = (Request.Form["hfAmount"] ?? string.Empty).Split(',');
+                string[] waiteres = (Request.Form["txtWaiterName"] ?? string.Empty).Split(',');
+                string[] waiterCodeses = (Request.Form["hfWaiterCode"] ?? string.Empty).Split(',');
 
                 List<ChargeItemInfo> chargeItems = new List<ChargeItemInfo>();
                 ChargeItemInfo chargeItem = null;

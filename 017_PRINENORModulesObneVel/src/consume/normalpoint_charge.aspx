@@ -38,7 +38,7 @@
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
         <br />通知会员 <asp:CheckBox ID="ckbNotify" runat="server" />
-        <input type="hidden" name="hfTotalAmount" id="hfTotalAmount" />
+        <input type="hidden" name="hfTotalAmount" id="hfTotalAmount" value="0" />
         <br /><input type="button" value="划次" onclick="document.getElementById('divItemPicker').innerHTML='';return postAct('add')" />
         <a href="normalpoint_chargebook_editlist.aspx">赠品划次记录（撤单）</a>
         <div id="divResult"></div>

@@ -103,18 +103,19 @@ namespace PRINENOR.Modules.ObneVel.consume
                 charge.Remark = Utils.StringHelper.HtmlEncode(Request.Form["txtRemark"]);
                 charge.Customer_Type = ((int)PRINENOR.Modules.ObneVel.Core.Enums.ConsumeCharge.CustomerType.Member).ToString("d");
 
-                string hfItemType = Request.Form["hfItemType"];
-                string hfItemName = Request.Form["hfItemName"];
-                string hfItemCode = Request.Form["hfItemCode"];
-                string hfUnit = Request.Form["hfUnit"];
-                string txtPrice = Request.Form["txtPrice"];
-                string txtQuantity = Request.Form["txtQuantity"];
-                string hfAmount = Request.Form["hfAmount"];
-                string txtWaiterName = Request.Form["txtWaiterName"];
-                string hfWaiterCode = Request.Form["hfWaiterCode"];
+                //no item picked: none of its fields is posted
+                string hfItemType = Request.Form["hfItemType"] ?? string.Empty;
+                string hfItemName = Request.Form["hfItemName"] ?? string.Empty;
+                string hfItemCode = Request.Form["hfItemCode"] ?? string.Empty;
+                string hfUnit = Request.Form["hfUnit"] ?? string.Empty;
+                string txtPrice = Request.Form["txtPrice"] ?? string.Empty;
+                string txtQuantity = Request.Form["txtQuantity"] ?? string.Empty;
+                string hfAmount = Request.Form["hfAmount"] ?? string.Empty;
+                string txtWaiterName = Request.Form["txtWaiterName"] ?? string.Empty;
+                string hfWaiterCode = Request.Form["hfWaiterCode"] ?? string.Empty;
 
                 string[] arr_hfItemType = hfItemType.Split(',');
-                string[] arr_hfItemName = hfItemName.Split(',');
+                string[] arr_hfItemName = hfItemName.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] arr_hfItemCode = hfItemCode.Split(',');
                 string[] arr_hfUnit = hfUnit.Split(',');
                 string[] arr_txtPrice = txtPrice.Split(',');

@@ -272,15 +272,16 @@ namespace PRINENOR.Modules.ObneVel.gift
                 // is driven by the item-name count, so a shorter list in another field raises an
                 // index error, which the catch below reports. A missing field gives null, and
                 // Split on it throws.
-                string itemName = Request.Form["hfItemName"];
-                string itemCode = Request.Form["hfItemCode"];
-                string unit = Request.Form["hfUnit"];
-                string price = Request.Form["hfPrice"];
-                string quantity = Request.Form["txtQuantity"];
-                string amount = Request.Form["hfAmount"];
+                //no item picked: none of its fields is posted
+                string itemName = Request.Form["hfItemName"] ?? string.Empty;
+                string itemCode = Request.Form["hfItemCode"] ?? string.Empty;
+                string unit = Request.Form["hfUnit"] ?? string.Empty;
+                string price = Request.Form["hfPrice"] ?? string.Empty;
+                string quantity = Request.Form["txtQuantity"] ?? string.Empty;
+                string amount = Request.Form["hfAmount"] ?? string.Empty;
                 // An item name or code that itself contains a comma would shift every later column
                 // out of line.
-                string[] itemNameArray = itemName.Split(new char[] { ',' });
+                string[] itemNameArray = itemName.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] itemCodeArray = itemCode.Split(new char[] { ',' });
                 string[] unitArray = unit.Split(new char[] { ',' });
                 string[] priceArray = price.Split(new char[] { ',' });

@@ -178,18 +178,19 @@ namespace PRINENOR.Modules.ObneVel.goods
                     donateInfo.Customer_Type = tempChargeMasterInfo.Customer_Type;
                 }
 
-                string itemTypeValue = Request.Form["hfItemType"];
-                string itemCategoryValue = Request.Form["hfItemCategory"];
-                string itemNameValue = Request.Form["hfItemName"];
-                string itemCodeValue = Request.Form["hfItemCode"];
-                string unitValue = Request.Form["hfUnit"];
-                string priceValue = Request.Form["hfPrice"];
-                string quantityValue = Request.Form["txtQuantity"];
-                string amountValue = Request.Form["hfAmount"];
+                //no item picked: none of its fields is posted
+                string itemTypeValue = Request.Form["hfItemType"] ?? string.Empty;
+                string itemCategoryValue = Request.Form["hfItemCategory"] ?? string.Empty;
+                string itemNameValue = Request.Form["hfItemName"] ?? string.Empty;
+                string itemCodeValue = Request.Form["hfItemCode"] ?? string.Empty;
+                string unitValue = Request.Form["hfUnit"] ?? string.Empty;
+                string priceValue = Request.Form["hfPrice"] ?? string.Empty;
+                string quantityValue = Request.Form["txtQuantity"] ?? string.Empty;
+                string amountValue = Request.Form["hfAmount"] ?? string.Empty;
 
                 string[] itemType_Values = itemTypeValue.Split(new char[] { ',' });
                 string[] itemCategory_Values = itemCategoryValue.Split(new char[] { ',' });
-                string[] itemName_Values = itemNameValue.Split(new char[] { ',' });
+                string[] itemName_Values = itemNameValue.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] itemCode_Values = itemCodeValue.Split(new char[] { ',' });
                 string[] unit_Values = unitValue.Split(new char[] { ',' });
                 string[] price_Values = priceValue.Split(new char[] { ',' });

@@ -75,17 +75,18 @@ namespace PRINENOR.Modules.ObneVel.sale
                 entity.Cost_Points = int.Parse(Request.Form["hfTotalAmount"]);
                 entity.Remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
 
-                string Item_Types = Request.Form["hfItemType"];
-                string Item_Names = Request.Form["hfItemName"];
-                string Item_Codes = Request.Form["hfItemCode"];
-                string Units = Request.Form["hfUnit"];
-                string Prices = Request.Form["txtPrice"];
-                string Quantitys = Request.Form["txtQuantity"];
-                string Amounts = Request.Form["hfAmount"];
+                //no item picked: none of its fields is posted
+                string Item_Types = Request.Form["hfItemType"] ?? string.Empty;
+                string Item_Names = Request.Form["hfItemName"] ?? string.Empty;
+                string Item_Codes = Request.Form["hfItemCode"] ?? string.Empty;
+                string Units = Request.Form["hfUnit"] ?? string.Empty;
+                string Prices = Request.Form["txtPrice"] ?? string.Empty;
+                string Quantitys = Request.Form["txtQuantity"] ?? string.Empty;
+                string Amounts = Request.Form["hfAmount"] ?? string.Empty;
                 string TotalAmount = Request.Form["hfTotalAmount"];
 
                 string[] str_Item_Types = Item_Types.Split(',');
-                string[] str_Item_Names = Item_Names.Split(',');
+                string[] str_Item_Names = Item_Names.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] str_Item_Codes = Item_Codes.Split(',');
                 string[] str_Units = Units.Split(',');
                 string[] str_Prices = Prices.Split(',');
