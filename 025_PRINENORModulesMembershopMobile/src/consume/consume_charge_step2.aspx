@@ -35,8 +35,8 @@
         <input type="hidden" name="hfWaiterName" value="" />
         <input type="hidden" name="hfWaiterCode" value="" />
         <input type="hidden" name="hfExtendKeyValues" value="" />
-        <input type="hidden" name="hfTotalCosts" value="" />
-        <input type="hidden" name="hfTotalCharges" value="" />
+        <input type="hidden" name="hfTotalCosts" value="0" />
+        <input type="hidden" name="hfTotalCharges" value="0" />
         <input type="hidden" name="hfStrategyCode" value="" />
         <iframe src="consume_charge_itemlist.aspx" width="100%" height="240"></iframe>
         <script type="text/javascript">

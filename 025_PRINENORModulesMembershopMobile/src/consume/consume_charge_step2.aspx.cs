@@ -456,7 +456,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
 
                 string[] itemTypes = itemTypeStr.Split(',');
                 string[] itemCategories = itemCategoryStr.Split(',');
-                string[] itemNames = itemNameStr.Split(',');
+                string[] itemNames = itemNameStr.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries); //no item picked: its fields are posted empty
                 string[] itemCodes = itemCodeStr.Split(',');
                 string[] itemSpecs = itemSpecStr.Split(',');
                 string[] itemSpecValues = itemSpecValueStr.Split(',');
