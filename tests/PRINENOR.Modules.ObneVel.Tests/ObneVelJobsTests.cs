@@ -150,7 +150,8 @@ namespace PRINENOR.Modules.ObneVel.Tests
         {
             string card, mobile;
             string id = NewMember(out card, out mobile);
-            Charge(id, card, mobile, "100", "0");
+            // no bonus: 赠送金额 as the charge page opens
+            Assert.StartsWith("ok|", Charge(id, card, mobile, "100", Regex.Match(site.Get(M + "charge/member_charge.aspx"), "value=\"([^\"]*)\" name=\"txtDonateAmount\"").Groups[1].Value));
             string bizNo = Consume(id, card, mobile, 30m, 2, "2");
             Assert.StartsWith("ok|", bizNo);
             Assert.Equal("会员账户余额（40.00）不足！", Consume(id, card, mobile, 500m, 1, "2"));
@@ -378,6 +379,10 @@ namespace PRINENOR.Modules.ObneVel.Tests
                 { "txtQuantity", "2" }, { "hfAmount", "200" }, { "hfTotalAmount", "200" } };
             Assert.StartsWith("ok|", Act("sale/gift_exchange.aspx?act=add", exchange));
             Assert.Equal("该会员账户积分不足，暂时不能进行礼品兑换！", Act("sale/gift_exchange.aspx?act=add", exchange));
+            // no gift picked: the view posts none of a row's fields
+            var none = new Dictionary<string, string>(exchange) { ["hfTotalAmount"] = "0" };
+            foreach (string f in new[] { "hfItemCode", "hfItemName", "hfItemType", "hfUnit", "txtPrice", "txtQuantity", "hfAmount" }) none.Remove(f);
+            Assert.Contains("兑换礼品清单不能为空", Act("sale/gift_exchange.aspx?act=add", none));
             Assert.Contains("雨伞" + u, Callback("query/gift_exchange_list.aspx", "PageTo||1"));
 
             var strategy = new Dictionary<string, string> {
