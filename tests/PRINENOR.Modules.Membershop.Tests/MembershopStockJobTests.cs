@@ -103,6 +103,15 @@ namespace PRINENOR.Tests
             Assert.StartsWith("ok|", Save("/goods/chargeitem_donate.aspx", "add", give));
             Assert.Equal(6m, Convert.ToDecimal(Scalar("SELECT SUM(Stock_Count) FROM va_ChargeItem_Stock WHERE Item_Code='A" + u + "'")));
             Assert.Contains("牙膏" + u, Callback(M + "/goods/chargeitem_donate_editlist.aspx", "PageTo|$|1"));
+            // the given product consumed at 积分消费 (charge_by_point): one of its count used, the bill in 积分消费单据
+            var use = new Dictionary<string, string> { { "hfMemberName", "李四" }, { "hfMemberID", "0070000002" }, { "hfCardNo", "C0070002" },
+                { "hfMobileNo", "13800070002" }, { "txtRemark", "" }, { "hfItemType", "2" }, { "hfItemCategory", leaf }, { "hfItemName", "牙膏" + u },
+                { "hfItemCode", "A" + u }, { "hfUnit", "个" }, { "txtPrice", "0" }, { "txtQuantity", "1" }, { "hfAmount", "0" }, { "txtWaiterName", "" },
+                { "hfWaiterCode", "" }, { "hfTotalAmount", "0" } };
+            string used = Save("/consume/charge_by_point.aspx", "add", use);
+            Assert.StartsWith("ok|", used);
+            Assert.Equal(1m, Convert.ToDecimal(Scalar("SELECT SUM(Consumed_Quantity) FROM va_Member_ChargeItems WHERE Item_Code='A" + u + "'")));
+            Assert.Contains(used.Substring(3), Callback(M + "/consume/normalpoint_chargebook_editlist.aspx", "PageTo|$|1"));
 
             Assert.Contains("牙刷" + u, Callback(M + "/goods/chargeitem_in_editlist.aspx", "PageTo|$|1"));
             Assert.Contains("牙刷" + u, Callback(M + "/goods/chargeitem_stocklist.aspx?issearch=1&keywords=" + u + "&searchfield=2", "PageTo|$|1"));

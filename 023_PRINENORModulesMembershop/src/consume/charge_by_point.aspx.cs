@@ -273,7 +273,7 @@ namespace PRINENOR.Modules.Membershop.consume
 
             try
             {
-                masterInfo.Charge_Biz_Type = ConsumeChargeEnums.ChargeBizType.PointCardConsumeCharge.ToString("d");
+                masterInfo.Charge_Biz_Type = ConsumeChargeEnums.ChargeBizType.NormalPointConsumeCharge.ToString("d");
                 masterInfo.Member_PointCardID = 0;
                 masterInfo.PointCard_ID = "";
                 masterInfo.PointCard_Name = "";

@@ -68,7 +68,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 base.IfSearch = false;
 
                 //构建查询条件
-                base.SqlCondition = "Shop_Code='" + base.ShopCode + "' AND Charge_Biz_Type='" + ConsumeChargeEnums.ChargeBizType.PointCardConsumeCharge.ToString("d") + "'";
+                base.SqlCondition = "Shop_Code='" + base.ShopCode + "' AND Charge_Biz_Type='" + ConsumeChargeEnums.ChargeBizType.NormalPointConsumeCharge.ToString("d") + "'";
                 base.OrderBy = "Charge_ID DESC";
 
                 string keywords = null;
