@@ -30,8 +30,8 @@
             xhr.open('POST', 'shoppingcart.aspx?act=' + act, false);
             xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
             xhr.send('carItemID=' + id + '&quantity=' + encodeURIComponent(quantity || ''));
-            if (xhr.responseText != 'ok') alert(xhr.responseText);
-            location.reload();
+            if (xhr.responseText == 'ok') location.reload();
+            else showResult(xhr.responseText);
         }
     </script>
 </body>

@@ -30,15 +30,13 @@
                 <a href="product_review.aspx?orderID=<%# Eval("Order_ID") %>&productID=<%# Eval("Product_ID") %>">评论</a></div></ItemTemplate></asp:Repeater></div>
         </ItemTemplate></asp:Repeater>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
-        <div id="list"></div>
+        <div id="divMainData"></div>
         <script type="text/javascript">
-            function receiveServerResult(r) { if (r.indexOf('1|') == 0 || r.indexOf('0|') == 0) { alert(r.substring(2)); setTimeout(function () { doCallBack('PageTo|$|1'); }, 0); } else document.getElementById('list').innerHTML = r; }
             function refundPost(orderID) { location.href = 'order_refund_post.aspx?orderID=' + orderID; }
             function orderCancel(orderID, orderNo) {
                 var fd = new FormData(); fd.append('hfKey', orderID); fd.append('reason', document.getElementById('ddlReason').value);
-                var x = new XMLHttpRequest(); x.open('POST', location.pathname + '?act=orderCancel'); x.onload = function () { alert(x.responseText); doCallBack('PageTo|$|1'); }; x.send(fd);
+                var x = new XMLHttpRequest(); x.open('POST', location.pathname + '?act=orderCancel'); x.onload = function () { if (x.responseText != 'ok') showResult(x.responseText); ObvaLinPager_pageTo(listPage); }; x.send(fd);
             }
-            window.onload = function () { doCallBack('PageTo|$|1'); };
         </script>
     </form>
 </body>

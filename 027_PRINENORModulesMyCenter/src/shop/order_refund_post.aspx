@@ -19,7 +19,7 @@
         <div>凭证图片：<input type="file" id="file" /> <input type="button" value="上传" onclick="uploadImage()" /> <span id="images"></span>
             <input type="hidden" id="hfImage" name="hfImage" /></div>
         <asp:HiddenField ID="hfKey" runat="server" />
-        <input type="button" value="提交申请" onclick="save()" />
+        <input type="button" value="提交申请" onclick="postAct('save')" />
         <script type="text/javascript">
             function post(url, data, done) { var x = new XMLHttpRequest(); x.open("POST", url); x.onload = function () { done(x.responseText); }; x.send(data); }
             function uploadImage() {
@@ -34,12 +34,11 @@
             function delImage(name, link) {
                 var fd = new FormData(); fd.append("filename", name);
                 post(location.pathname + "?act=delImage", fd, function (r) {
-                    if (r.indexOf("ok") != 0) { alert(r); return; }
+                    if (r.indexOf("ok") != 0) { showResult(r.replace(/^\d+\|/, "")); return; }
                     var hf = document.getElementById("hfImage"); hf.value = hf.value.split(",").filter(function (n) { return n && n != name; }).join(",");
                     link.parentNode.parentNode.removeChild(link.parentNode);
                 });
             }
-            function save() { post(location.pathname + "?act=save", new FormData(document.forms[0]), function (r) { alert(r); }); }
         </script>
     </form>
 </body>

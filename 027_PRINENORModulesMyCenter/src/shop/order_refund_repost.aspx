@@ -20,7 +20,7 @@
             <input type="hidden" id="hfImage" name="hfImage" value="<%= orderRefundInfo == null ? "" : string.Join(",", orderRefundInfo.Images.ConvertAll(i => i.Image_URL).ToArray()) %>" />
             <input type="hidden" id="hfImageFlag" name="hfImageFlag" value="<%= orderRefundInfo == null ? "" : string.Join(",", orderRefundInfo.Images.ConvertAll(i => "1").ToArray()) %>" /></div>
         <asp:HiddenField ID="hfKey" runat="server" />
-        <input type="button" value="重新提交" onclick="save()" />
+        <input type="button" value="重新提交" onclick="postAct('save')" />
         <script type="text/javascript">
             function post(url, data, done) { var x = new XMLHttpRequest(); x.open("POST", url); x.onload = function () { done(x.responseText); }; x.send(data); }
             function uploadImage() {
@@ -32,10 +32,9 @@
                     document.getElementById("images").innerHTML += "<span>" + j.file_name + "</span> ";
                 });
             }
-            function save() { post(location.pathname + "?act=save", new FormData(document.forms[0]), function (r) { alert(r); }); }
         </script>
         <script type="text/javascript">
-            function delImage(rid) { var fd = new FormData(); fd.append("RID", rid); fd.append("filename", rid); post(location.pathname + "?act=delImage", fd, function (r) { alert(r); location.reload(); }); }
+            function delImage(rid) { var fd = new FormData(); fd.append("RID", rid); fd.append("filename", rid); post(location.pathname + "?act=delImage", fd, function (r) { if (r == "ok") location.reload(); else showResult(r.replace(/^\d+\|/, "")); }); }
         </script>
     </form>
 </body>

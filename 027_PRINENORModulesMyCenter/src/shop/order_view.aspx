@@ -18,12 +18,9 @@
         <input type="hidden" id="hfKey" name="hfKey" value="<%= orderInfo.Order_ID %>" />
         <% if (orderInfo.Is_Refund_Post == "1") { %><a href="orderrefund_view.aspx?refundNo=<%= orderInfo.Refund_No %>">查看退单申请</a>
         <% } else if (orderInfo.Order_Status != "203") { %><a href="order_refund_post.aspx?orderID=<%= orderInfo.Order_ID %>">退款/退货</a><% } %>
-        <% if (orderInfo.Order_Status == "103" || orderInfo.Order_Status == "107") { %>取消原因：<select name="reason"><option>不想买了</option><option>信息填写错误</option></select> <input type="button" value="取消订单" onclick="act('orderCancel')" /><% } %>
+        <% if (orderInfo.Order_Status == "103" || orderInfo.Order_Status == "107") { %>取消原因：<select name="reason"><option>不想买了</option><option>信息填写错误</option></select> <input type="button" value="取消订单" onclick="postAct('orderCancel', location.href)" /><% } %>
         <a href="myorder_list.aspx">我的订单</a>
-        <% if (orderInfo.Order_Status == "113") { %><input type="button" value="确认收货" onclick="act('orderFinish')" /><% } %>
+        <% if (orderInfo.Order_Status == "113") { %><input type="button" value="确认收货" onclick="postAct('orderFinish', location.href)" /><% } %>
     </form>
-    <script type="text/javascript">
-        function act(name) { var x = new XMLHttpRequest(); x.open('POST', location.pathname + '?act=' + name); x.onload = function () { alert(x.responseText); location.reload(); }; x.send(new FormData(document.forms[0])); }
-    </script>
 </body>
 </html>

@@ -17,7 +17,7 @@
                 var x = new XMLHttpRequest();
                 x.open('POST', 'shoppingcart.aspx?act=' + a, true);
                 x.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
-                x.onload = function () { if (x.responseText == 'ok') location.reload(); else alert(x.responseText); };
+                x.onload = function () { if (x.responseText == 'ok') location.reload(); else showResult(x.responseText); };
                 x.send('carItemID=' + id + (quantity == null ? '' : '&quantity=' + encodeURIComponent(quantity)));
             }
         </script>

@@ -17,11 +17,7 @@
         <div>退单原因：<prn:TextBox ID="txtRefundReason" runat="server" TextMode="MultiLine" /></div>
         <div>申退金额：<prn:TextBox ID="txtExpectRefundAmount" runat="server" /></div>
         <asp:HiddenField ID="hfKey" runat="server" />
-        <input type="button" value="重新提交" onclick="save()" />
-        <script type="text/javascript">
-            function post(url, data, done) { var x = new XMLHttpRequest(); x.open("POST", url); x.onload = function () { done(x.responseText); }; x.send(data); }
-            function save() { post(location.pathname + "?act=save", new FormData(document.forms[0]), function (r) { alert(r); }); }
-        </script>
+        <input type="button" value="重新提交" onclick="postAct('save')" />
     </form>
 </body>
 </html>

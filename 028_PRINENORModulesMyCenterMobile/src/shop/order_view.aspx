@@ -20,11 +20,10 @@
         <% if (orderInfo.Order_Status == "103" || orderInfo.Order_Status == "107") { %><input type="button" value="取消订单" onclick="cancelOrder()" /><% } %>
         <% if (orderInfo.Is_Refund_Post == "1") { %><a href="orderrefund_view.aspx?refundNo=<%= orderInfo.Refund_No %>">查看退单申请</a>
         <% } else if (orderInfo.Order_Status != "203") { %><a href="order_refund_post.aspx?orderID=<%= orderInfo.Order_ID %>">退款/退货</a><% } %>
-        <% if (orderInfo.Order_Status == "113") { %><input type="button" value="确认收货" onclick="act('orderFinish')" /><% } %>
+        <% if (orderInfo.Order_Status == "113") { %><input type="button" value="确认收货" onclick="postAct('orderFinish', location.href)" /><% } %>
     </form>
     <script type="text/javascript">
-        function cancelOrder() { var fd = new FormData(document.forms[0]); fd.append('reason', document.getElementById('ddlReason').value); var x = new XMLHttpRequest(); x.open('POST', location.pathname + '?act=orderCancel'); x.onload = function () { alert(x.responseText); location.reload(); }; x.send(fd); }
-        function act(name) { var x = new XMLHttpRequest(); x.open('POST', location.pathname + '?act=' + name); x.onload = function () { alert(x.responseText); location.reload(); }; x.send(new FormData(document.forms[0])); }
+        function cancelOrder() { var fd = new FormData(document.forms[0]); fd.append('reason', document.getElementById('ddlReason').value); var x = new XMLHttpRequest(); x.open('POST', location.pathname + '?act=orderCancel'); x.onload = function () { if (x.responseText == 'ok') location.reload(); else showResult(x.responseText); }; x.send(fd); }
     </script>
 </body>
 </html>

@@ -27,7 +27,7 @@
             function act(name) {
                 var fd = new FormData(document.forms[0]);
                 var e = document.getElementById("ddlExpressCompany"); if (e) { fd.append("expressCompanyCode", e.value); fd.append("trackingNo", document.getElementById("txtTrackingNo").value); }
-                var x = new XMLHttpRequest(); x.open("POST", location.pathname + "?act=" + name); x.onload = function () { alert(x.responseText); location.reload(); }; x.send(fd);
+                var x = new XMLHttpRequest(); x.open("POST", location.pathname + "?act=" + name); x.onload = function () { if (x.responseText == "ok") location.reload(); else showResult(x.responseText); }; x.send(fd);
             }
         </script>
     </form>
