@@ -61,6 +61,22 @@ function loadAddr(id) {
     x.send('addrID=' + id);
 }
 
+// A point-card sale's chosen card (ddlPointCards; 023's datasrc/get_pointcardinfo_json): its price, type, valid term and enable rule
+// (024's PointCardEnableRuleConverter words) in the view's labels, and 应付 (lblTotalAmount) as total(card) gives it.
+function showPointCard(total) {
+    var id = document.getElementById('ddlPointCards').value, xhr = new XMLHttpRequest();
+    var set = function (label, v) { var el = document.getElementById(label); if (el) el.innerHTML = v; };
+    xhr.open('GET', '/modules/membershop/datasrc/get_pointcardinfo_json.aspx?cardid=' + encodeURIComponent(id), true);
+    xhr.onload = function () {
+        var c = null; try { c = JSON.parse(xhr.responseText); } catch (e) { }
+        set('lblPointCardPrice', c ? c.cardPrice : ''); set('lblPointCardType', c ? c.cardTypeName : '');
+        set('lblPointCardValidTerm', c ? c.validTermNumber + c.validTermUnit : '');
+        set('lblPointCardEnableRule', c ? { '1': '即时生效', '2': '月初生效' }[c.enableRule] || c.enableRule : '');
+        set('lblTotalAmount', total(c));
+    };
+    if (id) xhr.send();
+}
+
 // Posts the form's fields to this page's ?act=NAME (its other query values kept) and shows the answer:
 // "ok..." as 操作成功 (or goes to next, a page or a function given the answer), else the error text the page returns (its "01|" code left off).
 // With state, the page's own state (__VIEWSTATE, ...) goes too: a postback, for code that reads its server controls.

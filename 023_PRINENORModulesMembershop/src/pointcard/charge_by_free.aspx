@@ -29,26 +29,15 @@
             }
         </script>
         <input type="hidden" name="hfMemberID" /><input type="hidden" name="hfMemberName" /><input type="hidden" name="hfCardNo" /><input type="hidden" name="hfMobileNo" /><input type="hidden" name="hfPayonlineOrderNo" />
-        计次卡 <asp:DropDownList ID="ddlPointCards" runat="server" onchange="showPointCard()" />
+        计次卡 <asp:DropDownList ID="ddlPointCards" runat="server" onchange="showPointCard(cardTotal)" />
         售价 <asp:Label ID="lblPointCardPrice" runat="server" />
         类型 <asp:Label ID="lblPointCardType" runat="server" />
         生效规则 <asp:Label ID="lblPointCardEnableRule" runat="server" />
         应付 <asp:Label ID="lblTotalAmount" runat="server" />
         <script type="text/javascript">
-            // the chosen card (datasrc/get_pointcardinfo_json): its price, type and enable rule (024's PointCardEnableRuleConverter words); the sale pays its price
-            function showPointCard() {
-                var id = document.getElementById('ddlPointCards').value, xhr = new XMLHttpRequest();
-                xhr.open('GET', '/modules/membershop/datasrc/get_pointcardinfo_json.aspx?cardid=' + encodeURIComponent(id), true);
-                xhr.onload = function () {
-                    var c = null; try { c = JSON.parse(xhr.responseText); } catch (e) { }
-                    document.getElementById('lblPointCardPrice').innerHTML = c ? c.cardPrice : '';
-                    document.getElementById('lblPointCardType').innerHTML = c ? c.cardTypeName : '';
-                    document.getElementById('lblPointCardEnableRule').innerHTML = c ? { '1': '即时生效', '2': '月初生效' }[c.enableRule] || c.enableRule : '';
-                    document.getElementById('lblTotalAmount').innerHTML = c ? c.cardPrice : '';
-                };
-                if (id) xhr.send();
-            }
-            window.addEventListener('load', showPointCard);
+            // the chosen card (page.js showPointCard); the sale pays its price
+            function cardTotal(c) { return c ? c.cardPrice : ''; }
+            window.addEventListener('load', function () { showPointCard(cardTotal); });
         </script>
         付款方式 <asp:DropDownList ID="ddlPayTypes" runat="server" />
         备注 <prn:TextBox ID="txtRemark" runat="server" />

@@ -29,34 +29,21 @@
             }
         </script>
         <input type="hidden" name="hfMemberID" /><input type="hidden" name="hfMemberName" /><input type="hidden" name="hfCardNo" /><input type="hidden" name="hfMobileNo" />
-        计次卡 <asp:DropDownList ID="ddlPointCards" runat="server" onchange="showPointCard()" />
+        计次卡 <asp:DropDownList ID="ddlPointCards" runat="server" onchange="showPointCard(cardTotal)" />
         售价 <asp:Label ID="lblPointCardPrice" runat="server" />
         类型 <asp:Label ID="lblPointCardType" runat="server" />
         有效期 <asp:Label ID="lblPointCardValidTerm" runat="server" />
         生效规则 <asp:Label ID="lblPointCardEnableRule" runat="server" />
         应付 <asp:Label ID="lblTotalAmount" runat="server" />
         <script type="text/javascript">
-            // the chosen card (datasrc/get_pointcardinfo_json) as charge_by_free shows it, with its valid term; the sale saves a bill
-            // a term at the card's price, so 应付 is the price times the terms chosen
+            // the chosen card (page.js showPointCard); the sale saves a bill a term at the card's price, so 应付 is the price times the terms chosen
             var cardPrice = null;
-            function showPointCard() {
-                var id = document.getElementById('ddlPointCards').value, xhr = new XMLHttpRequest();
-                xhr.open('GET', '/modules/membershop/datasrc/get_pointcardinfo_json.aspx?cardid=' + encodeURIComponent(id), true);
-                xhr.onload = function () {
-                    var c = null; try { c = JSON.parse(xhr.responseText); } catch (e) { }
-                    document.getElementById('lblPointCardPrice').innerHTML = c ? c.cardPrice : '';
-                    document.getElementById('lblPointCardType').innerHTML = c ? c.cardTypeName : '';
-                    document.getElementById('lblPointCardValidTerm').innerHTML = c ? c.validTermNumber + c.validTermUnit : '';
-                    document.getElementById('lblPointCardEnableRule').innerHTML = c ? { '1': '即时生效', '2': '月初生效' }[c.enableRule] || c.enableRule : '';
-                    cardPrice = c ? c.cardPrice : null; showTotal();
-                };
-                if (id) xhr.send();
-            }
+            function cardTotal(c) { cardPrice = c ? c.cardPrice : null; return showTotal(); }
             function showTotal() {
                 var t = document.getElementsByName('terms')[0].value;
-                document.getElementById('lblTotalAmount').innerHTML = cardPrice == null ? '' : (cardPrice * (t ? t.split(',').length : 0)).toFixed(2);
+                return document.getElementById('lblTotalAmount').innerHTML = cardPrice == null ? '' : (cardPrice * (t ? t.split(',').length : 0)).toFixed(2);
             }
-            window.addEventListener('load', showPointCard);
+            window.addEventListener('load', function () { showPointCard(cardTotal); });
         </script>
         付款方式 <asp:DropDownList ID="ddlPayTypes" runat="server" />
         备注 <prn:TextBox ID="txtRemark" runat="server" />
