@@ -70,7 +70,8 @@ namespace PRINENOR.Tests
             int rid = Convert.ToInt32(Scalar("SELECT MAX(Settle_Account_ID) FROM va_Charge_Master WHERE MobileNo='" + mobile + "'"));
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Charge_Master WHERE MobileNo='" + mobile + "' AND Settle_Account_ID<>" + rid)));
             decimal paid = Convert.ToDecimal(Scalar("SELECT COALESCE(SUM(P.PayAmount),0) FROM va_Charge_Payments P INNER JOIN va_Charge_Master C ON P.MasterID=C.Charge_ID WHERE C.Settle_Account_ID=" + rid));
-            int bills = Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Charge_Master WHERE Settle_Account_ID=" + rid));
+            // a consume of given counts (赠品划次, type 3) takes no money: the settlement flags it but counts it under no figure
+            int bills = Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Charge_Master WHERE Charge_Biz_Type<>'3' AND Settle_Account_ID=" + rid));
             Assert.True(paid >= 117.5m);
             Assert.Equal(paid, Convert.ToDecimal(Scalar("SELECT Xfsk_Amount - Xftk_Amount FROM va_Charge_DayAccount_Master WHERE RID=" + rid)));
             Assert.Equal(bills, Convert.ToInt32(Scalar("SELECT Xfsk_Count + Xftk_Count FROM va_Charge_DayAccount_Master WHERE RID=" + rid)));

@@ -167,8 +167,8 @@ namespace PRINENOR.Tests
                 { "terms", "" }, { "txtRemark", "" } };
             Assert.Contains("充值金额", Save("/pointcard/charge_by_free.aspx", "add", sell("")));
             Assert.Equal("ok", Save("/pointcard/charge_by_free.aspx", "add", sell("9271")));   // a count card db/025_membershop_mobile.sql seeds
-            // the card chosen on the view shows the price the sale takes (its datasrc call)
-            Assert.Contains("get_pointcardinfo_json.aspx?cardid=", site.Get(M + "/pointcard/charge_by_free.aspx"));
+            // the card chosen on the view shows the price the sale takes (page.js showPointCard's datasrc call)
+            Assert.Contains("showPointCard(", site.Get(M + "/pointcard/charge_by_free.aspx"));
             Assert.Contains("\"cardPrice\":\"" + Convert.ToDecimal(Scalar("SELECT Pay_Amount FROM va_Member_PointCardCharges WHERE MobileNo='" + mobile + "'")).ToString("F2") + "\"",
                 site.Get(M + "/datasrc/get_pointcardinfo_json.aspx?cardid=9271"));
             Assert.Contains("C" + mobile, Callback(M + "/pointcard/charge_by_free_editlist.aspx", "PageTo|$|1"));
