@@ -79,6 +79,7 @@ function showPointCard(total) {
 
 // Posts the form's fields to this page's ?act=NAME (its other query values kept) and shows the answer:
 // "ok..." as 操作成功 (or goes to next, a page or a function given the answer), else the error text the page returns (its "01|" code left off).
+// An upgrade test's "S:code|name" reads as the level it can go to; its "F:"/"E:" refusals as their text.
 // With state, the page's own state (__VIEWSTATE, ...) goes too: a postback, for code that reads its server controls.
 function postAct(act, next, state) {
     var form = document.forms[0], data = [], files = false;
@@ -109,7 +110,8 @@ function postAct(act, next, state) {
     xhr.onload = function () {
         var r = xhr.responseText;
         if (r.indexOf('ok') == 0 && next) { if (typeof next == 'function') next(r); else location.href = next; return; }
-        showResult(r.indexOf('ok') == 0 ? '操作成功' + (r.length > 3 ? '：' + r.substring(3) : '') : r.replace(/^\d+\|/, ''));
+        showResult(r.indexOf('ok') == 0 ? '操作成功' + (r.length > 3 ? '：' + r.substring(3) : '')
+            : /^S:/.test(r) ? '可以升级到：' + r.substring(r.indexOf('|') + 1) : r.replace(/^(\d+\||[FE]:)/, ''));
     };
     xhr.send(files ? body : data.join('&'));
     return false;
