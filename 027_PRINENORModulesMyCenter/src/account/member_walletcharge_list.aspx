@@ -17,7 +17,7 @@
         到<prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
-        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate><FooterTemplate><%= pageInfo %></FooterTemplate></asp:Repeater></div>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table><tr><th>充值时间</th><th>充值单号</th><th>充值金额</th><th>赠送金额</th><th>充值合计</th><th>支付方式</th><th>充值门店</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Charge_Date", "{0:yyyy-MM-dd HH:mm}") %></td><td><%# Eval("BizNo") %></td><td><%# Eval("Pay_Amount", "{0:F2}") %></td><td><%# Eval("Donate_Amount", "{0:F2}") %></td><td><%# Eval("Charge_Amount", "{0:F2}") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("Shop_Name") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divResult"></div>
     </form>

@@ -15,7 +15,7 @@
         <asp:DropDownList ID="ddlStatus" runat="server" OnSelectedIndexChanged="ddlStatus_SelectedIndexChanged" AutoPostBack="true" />
         <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
-        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><a href="announcement_view.aspx?RID=<%# Eval("RID") %>"><%# Eval("Title") %></a> <%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate><FooterTemplate><%= pageInfo %></FooterTemplate></asp:Repeater></div>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table><tr><th>公告</th><th>发布日期</th><th>发布门店</th><th>浏览次数</th><th>状态</th></tr></HeaderTemplate><ItemTemplate><tr><td><a href="announcement_view.aspx?RID=<%# Eval("RID") %>"><%# Eval("Title") %></a></td><td><%# Eval("Release_Date", "{0:yyyy-MM-dd HH:mm}") %></td><td><%# Eval("Release_Shop_Name") %></td><td><%# Eval("Hits") %></td><td><%# PRINENOR.Modules.Membershop.Core.Enums.AnnouncementConverter.StatusConverter.Convert_Value_ToText(Eval("Status").ToString()) %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divResult"></div>
     </form>

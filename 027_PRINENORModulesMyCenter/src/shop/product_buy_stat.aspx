@@ -18,7 +18,7 @@
         <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" /> <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) %></div></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table><tr><th>商品编码</th><th>商品名称</th><th>销售数量</th><th>销售金额</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Product_Code") %></td><td><%# Eval("Product_Name") %></td><td><%# Eval("TotalQuantity", "{0:0.##}") %></td><td><%# Eval("TotalCharges", "{0:F2}") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <div id="list"></div>
         <script type="text/javascript">
             function receiveServerResult(r) { document.getElementById('list').innerHTML = r; }
