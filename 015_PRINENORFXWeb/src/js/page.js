@@ -172,7 +172,7 @@ function listAct(act) {
 
 // The undo icon of a bill row (the base pages' ShowCXIcon).
 function scx(key, bizNo) {
-    if (confirm('撤销单据 ' + bizNo + '？')) doCallBack('CX|' + key + '$' + listReason() + '|' + listPage);
+    if (confirm('撤销单据 ' + (bizNo || '') + '？')) doCallBack('CX|' + key + '$' + listReason() + '|' + listPage);
 }
 
 window.addEventListener('load', function () {
