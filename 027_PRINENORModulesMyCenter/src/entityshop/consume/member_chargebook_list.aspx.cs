@@ -199,9 +199,9 @@ namespace PRINENOR.Modules.MyCenter.entityshop.consume
             DataTable dt = new DataTable();
             dt.TableName = "会员消费记录";
             List<DataColumn> cols = new List<DataColumn>() {
-                  new DataColumn(){ ColumnName="Operate_Date", Caption="消费日期"}
-                , new DataColumn(){ ColumnName="Charge_Biz_Type", Caption="消费方式"}
-                , new DataColumn(){ ColumnName="Charges", Caption="消费金额"}
+                  new DataColumn(){ ColumnName="Consume_Date", Caption="消费日期"}
+                , new DataColumn(){ ColumnName="Settle_Type", Caption="消费方式"}
+                , new DataColumn(){ ColumnName="Pay_Amount", Caption="消费金额"}
                 , new DataColumn(){ ColumnName="PayType_Desc", Caption="付款方式"}
                 , new DataColumn(){ ColumnName="PointCard_Name", Caption="计次卡名称"}
                 , new DataColumn(){ ColumnName="PointCard_ConsumeQuantity", Caption="划次数量"}
@@ -223,7 +223,7 @@ namespace PRINENOR.Modules.MyCenter.entityshop.consume
                 foreach (DataColumn col in dt.Columns)
                 {
                     drVH[col.ColumnName] = dr[col.ColumnName];
-                    if (col.ColumnName == "Charge_Biz_Type")
+                    if (col.ColumnName == "Settle_Type")
                     {
                         drVH[col.ColumnName] = ConsumeBizTypeConverter.Convert_Value_ToText(dr[col.ColumnName].ToString());
                     }
