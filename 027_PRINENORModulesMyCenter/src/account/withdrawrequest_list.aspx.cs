@@ -36,7 +36,7 @@ namespace PRINENOR.Modules.MyCenter.account
                 SaveCurrentPageIndex(hfCurrPage);
                 base.IfSearch = false;
                 //搜索条件
-                base.SqlCondition = "1>0";
+                base.SqlCondition = "MemberID='" + MemberID + "'";
 
                 //排序规则
                 base.OrderBy = "RID DESC";

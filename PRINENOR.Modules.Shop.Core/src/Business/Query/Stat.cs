@@ -62,7 +62,7 @@ namespace PRINENOR.Modules.Shop.Core.Business.Query
 
         public DataTable Get_Product_SaleRank_DataList(string sqlFilter, string orderBy)
         {
-            return Query("SELECT Product_ID, Product_Code, Product_Name, SUM(Quantity) AS TotalQuantity, SUM(Charges) AS TotalCharges FROM " + OrderItems
+            return Query("SELECT Product_ID, Product_Code, Product_Name, MAX(Unit) AS Unit, SUM(Quantity) AS TotalQuantity, SUM(Charges) AS TotalCharges FROM " + OrderItems
                 + Where(sqlFilter) + " GROUP BY Product_ID, Product_Code, Product_Name ORDER BY " + (string.IsNullOrEmpty(orderBy) ? "TotalCharges DESC" : orderBy));
         }
 
