@@ -9,7 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <p><%= orderInfo == null ? "" : orderInfo.Order_No %> <%= orderInfo == null ? "" : orderInfo.Order_Costs.ToString("0") %>积分 <%= orderInfo == null ? "" : orderInfo.Order_Status %></p>
+        <p><%= orderInfo == null ? "" : orderInfo.Order_No %> <%= orderInfo == null ? "" : orderInfo.Order_Costs.ToString("0") %>积分 <%= orderInfo == null ? "" : PRINENOR.Modules.Membershop.Core.Enums.GiftShop.OrderStatusConverter.Convert_Value_ToText(orderInfo.Order_Status) %></p>
         <p><%= orderInfo == null ? "" : orderInfo.Customer_Name + " " + orderInfo.Customer_Mobile + " " + orderInfo.Province_Name + orderInfo.City_Name + orderInfo.District_Name + orderInfo.Address %></p>
         <asp:Repeater ID="rpOrderItems" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Price") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("Amount") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfKey" runat="server" />

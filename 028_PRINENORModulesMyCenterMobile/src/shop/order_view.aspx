@@ -12,7 +12,7 @@
         <div>订单号：<%= orderInfo.Order_No %> 状态：<%= PRINENOR.Modules.Shop.Core.Enums.Order.Converter.StatusConverter.Convert_Value_ToText(orderInfo.Order_Status, true) %>
             金额：<%= orderInfo.Order_Charges.ToString("F2") %> 支付：<%= orderInfo.PayType_Name %> <%= orderInfo.Is_Payed == "1" ? "已付款" : "未付款" %>
             物流：<%= orderInfo.Express_Company_Name %> <%= orderInfo.Express_TrackingNo %></div>
-        <div>收货人：<%= orderInfo.ShipTo_Customer_Name %> <%= orderInfo.ShipTo_Customer_Mobile %> <%= orderInfo.ShipTo_Address %></div>
+        <div>收货人：<%= orderInfo.ShipTo_Customer_Name %> <%= orderInfo.ShipTo_Customer_Mobile %> <%= orderInfo.ShipTo_Province_Name %><%= orderInfo.ShipTo_City_Name %><%= orderInfo.ShipTo_District_Name %><%= orderInfo.ShipTo_Address %></div>
         <asp:Repeater ID="rpOrderItems" runat="server"><ItemTemplate><div class="item"><%# Eval("Product_Name") %> <%# Eval("SKU_Content") %> ￥<%# Eval("Price", "{0:F2}") %> × <%# Eval("Quantity", "{0:0.##}") %>
             <a href="/mycenter/shop/product_review.aspx?orderID=<%# Eval("Order_ID") %>&productID=<%# Eval("Product_ID") %>">评论</a></div></ItemTemplate></asp:Repeater>
         <asp:HiddenField ID="hfKey" runat="server" />
