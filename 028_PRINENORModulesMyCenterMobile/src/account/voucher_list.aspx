@@ -9,7 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table><tr><th>券号</th><th>名称</th><th>面值</th><th>生效日期</th><th>到期日期</th><th>状态</th><th>使用日期</th><th>使用门店</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("VoucherNo") %></td><td><%# Eval("Voucher_Name") %></td><td><%# Eval("Face_Value", "{0:F2}") %></td><td><%# Eval("Voucher_TakeEffect_Date", "{0:yyyy-MM-dd HH:mm}") %></td><td><%# Eval("Voucher_Expire_Date", "{0:yyyy-MM-dd HH:mm}") %></td><td><%# PRINENOR.Modules.Membershop.Core.Enums.VoucherConverter.VoucherUsingFlagConverter.Convert_Value_ToText(Eval("Using_Flag").ToString()) %></td><td><%# PRINENOR.Utils.DateHelper.GetDateStringFormatNullDate(Eval("Used_Date", "{0:yyyy-MM-dd HH:mm}")) %></td><td><%# Eval("Used_Shop_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />

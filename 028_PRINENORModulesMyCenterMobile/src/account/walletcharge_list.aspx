@@ -10,7 +10,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table><tr><th>充值日期</th><th>单号</th><th>充值方式</th><th>支付金额</th><th>赠送金额</th><th>充值金额</th><th>支付方式</th><th>门店</th><th>状态</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Charge_Date", "{0:yyyy-MM-dd HH:mm}") %></td><td><%# Eval("BizNo") %></td><td><%# PRINENOR.Modules.Membershop.Core.Enums.WalletChargeConverter.ChargeTypeConverter.Convert_Value_ToText(Eval("Charge_Type").ToString()) %></td><td><%# Eval("Pay_Amount", "{0:F2}") %></td><td><%# Eval("Donate_Amount", "{0:F2}") %></td><td><%# Eval("Charge_Amount", "{0:F2}") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("Shop_Name") %></td><td><%# PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillStatusConverter.Convert_Value_ToText(Eval("Bill_Status").ToString()) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />

@@ -10,7 +10,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table><tr><th>提现日期</th><th>单号</th><th>提现金额</th><th>支付方式</th><th>提现账号</th><th>门店</th><th>备注</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Withdraw_Date", "{0:yyyy-MM-dd HH:mm}") %></td><td><%# Eval("BizNo") %></td><td><%# Eval("Withdraw_Amount", "{0:F2}") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("Member_Account_No") %></td><td><%# Eval("Shop_Name") %></td><td><%# Eval("Remark") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />

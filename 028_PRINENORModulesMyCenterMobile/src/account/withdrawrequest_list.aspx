@@ -10,7 +10,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table><tr><th>申请日期</th><th>提现金额</th><th>账户类型</th><th>账号</th><th>户名</th><th>开户银行</th><th>状态</th><th>处理说明</th><th>处理日期</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Request_Date", "{0:yyyy-MM-dd HH:mm}") %></td><td><%# Eval("Withdraw_Amount", "{0:F2}") %></td><td><%# PRINENOR.Modules.Membershop.Core.Enums.Withdraw.AccountTypeConverter.Convert_Value_ToText(Eval("Account_Type").ToString(), false) %></td><td><%# Eval("Account_No") %></td><td><%# Eval("Account_Name") %></td><td><%# Eval("Bank_Name") %></td><td><%# PRINENOR.Modules.Membershop.Core.Enums.Withdraw.StatusConverter.Convert_Value_ToText(Eval("Status").ToString(), false) %></td><td><%# Eval("Process_Desc") %></td><td><%# PRINENOR.Utils.DateHelper.GetDateStringFormatNullDate(Eval("Process_Date", "{0:yyyy-MM-dd HH:mm}")) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />

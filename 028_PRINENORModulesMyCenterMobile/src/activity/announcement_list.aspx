@@ -9,7 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><a href="announcement_view.aspx?RID=<%# Eval("RID") %>"><%# Eval("Title") %></a> <%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table><tr><th>标题</th><th>发布日期</th><th>发布门店</th><th>浏览次数</th></tr></HeaderTemplate><ItemTemplate><tr><td><a href="announcement_view.aspx?RID=<%# Eval("RID") %>"><%# Eval("Title") %></a></td><td><%# Eval("Release_Date", "{0:yyyy-MM-dd HH:mm}") %></td><td><%# Eval("Release_Shop_Name") %></td><td><%# Eval("Hits") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />

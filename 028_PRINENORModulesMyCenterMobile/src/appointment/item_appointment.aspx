@@ -9,7 +9,7 @@
 </head>
 <body>
     <form id="Form2" runat="server">
-        <asp:Repeater ID="rpCategories" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %></div></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpCategories" runat="server"><HeaderTemplate><table><tr><th>分类编码</th><th>分类名称</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Category_Code") %></td><td><%# Eval("Category_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
     </form>
 </body>
 </html>

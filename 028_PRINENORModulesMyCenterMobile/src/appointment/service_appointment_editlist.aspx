@@ -10,7 +10,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><div class="row"><%# Container.DataItem is System.Data.DataRowView ? string.Join(" | ", ((System.Data.DataRowView)Container.DataItem).Row.ItemArray) : Container.DataItem.ToString() %> <a href="javascript:cxAppointment(<%# Eval("RID") %>)">取消预约</a></div></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table><tr><th>预约日期</th><th>门店</th><th>项目编码</th><th>项目</th><th>状态</th><th>备注</th><th>下单日期</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Appointment_Date", "{0:yyyy-MM-dd HH:mm}") %></td><td><%# Eval("Shop_Name") %></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointmentConverter.AppointmentStatusConverter.Convert_Value_ToText(Eval("Status").ToString(), false) %></td><td><%# Eval("Customer_Remark") %></td><td><%# Eval("Order_Date", "{0:yyyy-MM-dd HH:mm}") %></td><td><a href="javascript:cxAppointment(<%# Eval("RID") %>)">取消预约</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />
