@@ -16,7 +16,7 @@
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td><td><input type="checkbox" name="chkItem" value="<%# Eval("Company_Code") %>" /> <a href="expresscompany_edit.aspx?companycode=<%# Eval("Company_Code") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>公司代码</th><th>公司名称</th><th>输入码</th><th>状态</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# HttpUtility.HtmlEncode(Eval("Company_Code")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Company_Name")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Input_Code")) %></td><td><%# PRINENOR.Modules.ObneVel.Core.Enums.DictDataStatusConverter.Convert_Value_ToText(Eval("Status").ToString()) %></td><td><input type="checkbox" name="chkItem" value="<%# Eval("Company_Code") %>" /> <a href="expresscompany_edit.aspx?companycode=<%# Eval("Company_Code") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <input type="button" value="删除" onclick="return listAct('Del')" />

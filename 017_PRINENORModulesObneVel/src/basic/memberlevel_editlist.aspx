@@ -12,7 +12,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <a href="memberlevel_edit.aspx">新增级别</a>
         <div id="divMainData">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td><td><input type="checkbox" name="chkItem" value="<%# Eval("Level_Code") %>" /> <a href="memberlevel_edit.aspx?levelCode=<%# Eval("Level_Code") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>级别代码</th><th>级别名称</th><th>级别值</th><th>默认级别</th><th>状态</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# HttpUtility.HtmlEncode(Eval("Level_Code")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Level_Name")) %></td><td><%# Eval("Level_Value") %></td><td><%# PRINENOR.Modules.ObneVel.Core.Enums.MemberLevelConverter.IsDefaultConverter.Convert_Value_ToText(Eval("Is_Default").ToString()) %></td><td><%# PRINENOR.Modules.ObneVel.Core.Enums.MemberLevelConverter.StatusConverter.Convert_Value_ToText(Eval("Status").ToString()) %></td><td><input type="checkbox" name="chkItem" value="<%# Eval("Level_Code") %>" /> <a href="memberlevel_edit.aspx?levelCode=<%# Eval("Level_Code") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <input type="button" value="启用" onclick="return listAct('Enable')" />
         <input type="button" value="停用" onclick="return listAct('Disable')" />

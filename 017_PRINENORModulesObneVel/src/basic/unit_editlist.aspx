@@ -15,7 +15,7 @@
         关键字 关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /> <a href="unit_edit.aspx?rid=<%# Eval("RID") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>编号</th><th>单位名称</th><th>输入码</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("RID") %></td><td><%# HttpUtility.HtmlEncode(Eval("Unit_Name")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Input_Code")) %></td><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /> <a href="unit_edit.aspx?rid=<%# Eval("RID") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <input type="button" value="删除" onclick="return listAct('Del')" />

@@ -14,7 +14,7 @@
         关键字 菜单名称 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /> <input type="hidden" name="txtRID" value="<%# Eval("RID") %>" />排序 <input type="text" name="txtSortIndex" value="<%# Eval("SortIndex") %>" /> 分组 <input type="text" name="txtGroupNum" value="<%# Eval("GroupNum") %>" /> <a href="<%# Eval("DefaultPageURL") %>"><%# Eval("MenuName") %></a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>菜单全称</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# HttpUtility.HtmlEncode(Eval("MenuFullName")) %></td><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /> <input type="hidden" name="txtRID" value="<%# Eval("RID") %>" />排序 <input type="text" name="txtSortIndex" value="<%# Eval("SortIndex") %>" /> 分组 <input type="text" name="txtGroupNum" value="<%# Eval("GroupNum") %>" /> <a href="<%# Eval("DefaultPageURL") %>"><%# Eval("MenuName") %></a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <input type="button" value="保存排序" onclick="return postAct('save')" />
         <input type="button" value="删除" onclick="return listAct('Del')" />

@@ -15,7 +15,7 @@
         关键字 菜单名称 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td><td><input type="checkbox" name="chkItem" value="<%# Eval("PrivilegeID") %>" /></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>菜单名称</th><th>菜单全称</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# HttpUtility.HtmlEncode(Eval("PrivilegeName")) %></td><td><%# HttpUtility.HtmlEncode(Eval("PrivilegeDesc")) %></td><td><input type="checkbox" name="chkItem" value="<%# Eval("PrivilegeID") %>" /></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <input type="hidden" name="keyString" id="keyString" />
         <input type="button" value="添加到常用菜单" onclick="document.getElementById('keyString').value = checkedIds(); return postAct('add')" />

@@ -19,7 +19,7 @@
         到 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td><td><a href="shopvoucher_instances.aspx?vouchercode=<%# Eval("Voucher_Code") %>">券号列表</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>代码</th><th>代金券名称</th><th>面值</th><th>每日限使用次数</th><th>限最低消费金额</th><th>领取数量</th><th>分发数量</th><th>使用数量</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# HttpUtility.HtmlEncode(Eval("Voucher_Code")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Voucher_Name")) %></td><td><%# Eval("Face_Value", "{0:F2}") %></td><td><%# Eval("Limit_MaxUseTimes_PerDay") %></td><td><%# Eval("Limit_MinConsumeAmount_PerBill", "{0:F2}") %></td><td><%# Eval("Got_Quantity") %></td><td><%# Eval("Distributed_Quantity") %></td><td><%# Eval("Used_Quantity") %></td><td><a href="shopvoucher_instances.aspx?vouchercode=<%# Eval("Voucher_Code") %>">券号列表</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divResult"></div>

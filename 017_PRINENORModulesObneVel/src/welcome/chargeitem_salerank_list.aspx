@@ -24,7 +24,7 @@
         <asp:HiddenField ID="hfBeginDate" runat="server" />
         <asp:HiddenField ID="hfEndDate" runat="server" />
         <div id="divMainData">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>项目代码</th><th>项目名称</th><th>单位</th><th>销售金额</th><th>销售数量</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# HttpUtility.HtmlEncode(Eval("Item_Code")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Item_Name")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Unit")) %></td><td><%# Eval("TotalCharges", "{0:F2}") %></td><td><%# Eval("TotalQuantity") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <div id="divResult"></div>
     </form>
