@@ -49,7 +49,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
         private string[] MemberRow(string card)
         {
             Match m = Regex.Match(Callback("member/member_editlist.aspx?issearch=1&searchfield=1&keywords=" + card, "PageTo||1"),
-                "<tr><td>(\\d+)</td>(?:<td>[^<]*</td>){17}<td>" + card + "</td><td>[^<]*</td><td>[^<]*</td><td>([\\d.]+)</td>");
+                "<tr><td>(\\d+)</td><td>" + card + "</td>(?:<td>[^<]*</td>){3}<td>([\\d.]+)</td>");
             Assert.True(m.Success, "member " + card + " not in the list");
             return new[] { m.Groups[1].Value, m.Groups[2].Value };
         }
@@ -275,7 +275,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
             Func<string, string, string> level = (from, to) => Act("member/member_change_level.aspx?act=save", new Dictionary<string, string> { { "hfMemberID", id }, { "hfLevelCode", from }, { "ddlMemberLevel", to } });
             Assert.StartsWith("ok|", level("01", "02"));
             Assert.Equal("01|新级别与老级别不能相同!", level("02", "02"));
-            Assert.Contains("<td>02</td><td>" + card + "</td>", Callback("member/member_editlist.aspx?issearch=1&searchfield=1&keywords=" + card, "PageTo||1"));
+            Assert.Matches("<td>" + card + "</td>(?:<td>[^<]*</td>){2}<td>银卡会员</td>", Callback("member/member_editlist.aspx?issearch=1&searchfield=1&keywords=" + card, "PageTo||1"));
 
             Charge(id, card, mobile, "30", "0");
             Assert.Equal("该会员账户无异常，无须修正！", Act("member/member_account_correct.aspx?act=save", new Dictionary<string, string> { { "hfMemberID", id } }));

@@ -10,7 +10,7 @@
 <body>
     <form id="Form1" runat="server">
         <div id="divMainData">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>会员姓名</th><th>会员卡号</th><th>手机号</th><th>身份证号</th><th>导入失败原因</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# HttpUtility.HtmlEncode(Eval("会员姓名")) %></td><td><%# HttpUtility.HtmlEncode(Eval("会员卡号")) %></td><td><%# HttpUtility.HtmlEncode(Eval("手机号")) %></td><td><%# HttpUtility.HtmlEncode(Eval("身份证号")) %></td><td><%# HttpUtility.HtmlEncode(Eval("导入失败原因")) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <div id="divResult"></div>
     </form>

@@ -20,7 +20,7 @@
         到 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>操作时间</th><th>会员ID</th><th>会员姓名</th><th>修改内容</th><th>原值</th><th>新值</th><th>操作员</th><th>门店</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Operate_Date") %></td><td><%# HttpUtility.HtmlEncode(Eval("MemberID")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Member_Name")) %></td><td><%# PRINENOR.Modules.ObneVel.Core.Enums.MemberKeyInfoTypeConverter.Convert_Value_ToText(Eval("Info_Type").ToString()) %></td><td><%# Eval("Info_Type").ToString() == ((int)PRINENOR.Modules.ObneVel.Core.Enums.MemberKeyInfoType.Password).ToString() ? "******" : HttpUtility.HtmlEncode(Eval("Old_Value")) %></td><td><%# Eval("Info_Type").ToString() == ((int)PRINENOR.Modules.ObneVel.Core.Enums.MemberKeyInfoType.Password).ToString() ? "******" : HttpUtility.HtmlEncode(Eval("New_Value")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Operator_Name")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Shop_Name")) %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divResult"></div>

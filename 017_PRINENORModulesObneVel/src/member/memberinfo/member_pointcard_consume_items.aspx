@@ -18,7 +18,7 @@
         到 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>日期</th><th>单号</th><th>计次卡</th><th>划次数量</th><th>实收</th><th>备注</th><th>操作员</th><th>门店</th><th>单据状态</th><th>单据类型</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Operate_Date") %></td><td><%# HttpUtility.HtmlEncode(Eval("BizNo")) %></td><td><%# HttpUtility.HtmlEncode(Eval("PointCard_Name")) %></td><td><%# Eval("PointCard_ConsumeQuantity") %></td><td><%# Eval("Charges") %></td><td><%# HttpUtility.HtmlEncode(Eval("Remark")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Operator_Name")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Shop_Name")) %></td><td><%# PRINENOR.Modules.ObneVel.Core.Enums.ConsumeChargeConverter.BillStatusConverter.Convert_Value_ToText(Eval("Bill_Status").ToString()) %></td><td><%# PRINENOR.Modules.ObneVel.Core.Enums.BillTypeConverter.Convert_Value_ToText(Eval("Bill_Type").ToString()) %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divResult"></div>
