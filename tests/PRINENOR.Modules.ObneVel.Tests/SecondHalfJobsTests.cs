@@ -185,7 +185,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
                 { "hfVoucherFaceValue", "0" }, { "ddlPayTypes", "3" }, { "hfItemType", "1" }, { "hfItemCategory", "01" }, { "hfItemName", "洗车" }, { "hfItemCode", "X01" },
                 { "hfUnit", "次" }, { "hfPrice", "150.00" }, { "txtFinalPrice", "150.00" }, { "txtQuantity", "1" }, { "hfAmount", "150.00" }, { "txtWaiterName", "" }, { "hfWaiterCode", "" } };
             string bizNo = Act("consume/charge_v2.aspx?act=add&sk=0&zl=0", bill).Substring(3);
-            Assert.Matches("<td>" + bizNo + "</td>.*" + Regex.Escape("<td>应用了营销策略（策略代码：" + code + ")</td><td>1</td><td>150.00</td><td>10.00</td><td>140.00</td>"),
+            Assert.Matches("<td>" + bizNo + "</td>.*<td>150.00</td><td>10.00</td><td>140.00</td><td>现金</td>" + Regex.Escape("<td>应用了营销策略（策略代码：" + code + ")</td>"),
                 Callback("query/chargebook_list.aspx?issearch=1&searchfield=4&keywords=" + bizNo, "PageTo||1"));
 
             // 挂账（欠费记账）付款的消费记入挂账单，结账一次
