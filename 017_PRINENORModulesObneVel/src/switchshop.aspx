@@ -8,7 +8,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>门店代码</th><th>门店名称</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# HttpUtility.HtmlEncode(Eval("Shop_Code")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Shop_Name")) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>门店代码</th><th>门店名称</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# HttpUtility.HtmlEncode(Eval("Shop_Code")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Shop_Name")) %></td><td><a href="switchshop.aspx?act=switchshop&amp;shopcode=<%# HttpUtility.UrlEncode(System.Convert.ToString(Eval("Shop_Code"))) %>">切换到此门店</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
     </form>
 </body>
 </html>

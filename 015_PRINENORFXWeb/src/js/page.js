@@ -170,6 +170,9 @@ function listAct(act) {
     return false;
 }
 
+// An import page's note link 点此查看失败明细: the page's own list of the refused rows (its *_importerrors link).
+function viewerrors() { var a = document.querySelector('a[href*="importerrors"]'); if (a) location.href = a.href; }
+
 // The undo icon of a bill row (the base pages' ShowCXIcon).
 function scx(key, bizNo) {
     if (confirm('撤销单据 ' + (bizNo || '') + '？')) doCallBack('CX|' + key + '$' + listReason() + '|' + listPage);

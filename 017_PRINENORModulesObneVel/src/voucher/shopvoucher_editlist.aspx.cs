@@ -183,7 +183,7 @@ namespace PRINENOR.Modules.ObneVel.voucher
                 new DataColumn() { ColumnName = "Face_Value", Caption = "代金券面值" } ,
                 new DataColumn() { ColumnName = "Limit_MaxUseTimes_PerDay", Caption = "每日限使用次数" } ,
                 new DataColumn() { ColumnName = "Limit_MinConsumeAmount_PerBill", Caption = "限最低消费金额" } ,
-                new DataColumn() { ColumnName = "Voucher_Quantity", Caption = "使用数量" }
+                new DataColumn() { ColumnName = "Used_Quantity", Caption = "使用数量" }
             };
             foreach (DataColumn columnX in dcList)
             {
