@@ -139,7 +139,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
             Assert.Equal("01|[充值金额]该项必须为大于0的数字!", Charge(id, card, mobile, "0", "0"));
             Assert.Equal("110.00", MemberRow(card)[1]);
 
-            string charge = Regex.Match(Callback("charge/walletcharge.editlist.aspx", "PageTo||1"), "<tr><td>(\\d+)</td>(?:<td>[^<]*</td>){3}<td>" + card + "</td>").Groups[1].Value;
+            string charge = Regex.Match(Callback("charge/walletcharge.editlist.aspx", "PageTo||1"), "<td>" + card + "</td>(?:<td>[^<]*</td>)*<td><input type=\"checkbox\" name=\"chkItem\" value=\"(\\d+)\"").Groups[1].Value;
             Assert.StartsWith("0|1|撤单成功！", Callback("charge/walletcharge.editlist.aspx", "CX|" + charge + "$误充|1"));
             Assert.Equal("0|0|撤单失败：该单已经撤销过，不能再次撤销！", Callback("charge/walletcharge.editlist.aspx", "CX|" + charge + "$误充|1"));
             Assert.Equal("0.00", MemberRow(card)[1]);
@@ -157,8 +157,8 @@ namespace PRINENOR.Modules.ObneVel.Tests
             Assert.Equal("会员账户余额（40.00）不足！", Consume(id, card, mobile, 500m, 1, "2"));
             Assert.Equal("40.00", MemberRow(card)[1]);
 
-            // 消费单的列依次为单号、会员……，单据ID（Charge_ID）在第36列
-            string charge = Regex.Match(Callback("consume/chargebook_editlist.aspx", "PageTo||1"), "<tr><td>" + bizNo.Substring(3) + "</td>(?:<td>[^<]*</td>){34}<td>(\\d+)</td>").Groups[1].Value;
+            // 单据ID（Charge_ID）是该行勾选框的值
+            string charge = Regex.Match(Callback("consume/chargebook_editlist.aspx", "PageTo||1"), "<tr><td>" + bizNo.Substring(3) + "</td>(?:<td>[^<]*</td>)*<td><input type=\"checkbox\" name=\"chkItem\" value=\"(\\d+)\"").Groups[1].Value;
             Assert.StartsWith("0|1|撤单成功！", Callback("consume/chargebook_editlist.aspx", "CX|" + charge + "$退货|1"));
             Assert.Equal("100.00", MemberRow(card)[1]);
             Assert.Contains("<td>" + bizNo.Substring(3) + "</td>", Callback("consume/charge_item_editlist.aspx", "PageTo||1"));
@@ -188,7 +188,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
 
             string sales = Callback("pointcard/pointcard_sale_editlist.aspx", "PageTo||1");
             string memberCard = Regex.Match(site.Get(M + "consume/get_member_pointcardlist.aspx?memberid=" + id),
-                "<tr><td>(\\d+)</td><td>\\d+</td><td>" + id + "</td><td>\\d+</td><td>\\d</td><td>次卡" + u + "</td>").Groups[1].Value;
+                "<td>次卡" + u + "</td>.*?name=\"pointCard\" value=\"(\\d+)\"").Groups[1].Value;
             Assert.Contains("次卡" + u, sales);
             Func<string, string> use = q => Act("consume/pointcard_charge.aspx?act=add", new Dictionary<string, string> {
                 { "hfMemberName", "会员" + u }, { "hfMemberID", id }, { "hfCardNo", card }, { "hfMobileNo", mobile }, { "pointCard", memberCard },

@@ -27,7 +27,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
                 { "hfPrice", "30" }, { "txtDiscountedPrice", "20" }, { "txtQuantity", "5" }, { "hfAmount", "100" }, { "hfTotalAmount", "100" } }));
             string cardID = Regex.Match(site.Get(M + "pointcard/pointcard_sale.aspx"), "value=\"(\\d+)\">日结卡" + u + "<").Groups[1].Value;
             Assert.Equal("ok", Act("pointcard/pointcard_sale.aspx?act=add", new Dictionary<string, string>(member) { { "ddlPointCards", cardID }, { "terms", "" }, { "ddlPayTypes", "3" } }));
-            string memberCard = Regex.Match(site.Get(M + "consume/get_member_pointcardlist.aspx?memberid=" + id), "<tr><td>(\\d+)</td>").Groups[1].Value;
+            string memberCard = Regex.Match(site.Get(M + "consume/get_member_pointcardlist.aspx?memberid=" + id), "name=\"pointCard\" value=\"(\\d+)\"").Groups[1].Value;
             string cardBill = Act("consume/pointcard_charge.aspx?act=add", new Dictionary<string, string>(member) {
                 { "pointCard", memberCard }, { "txtConsumeQuantity", "2" }, { "txtWaiter", "" }, { "txtWaiter_hiddenValue", "" } });
             Assert.StartsWith("ok|", cardBill);

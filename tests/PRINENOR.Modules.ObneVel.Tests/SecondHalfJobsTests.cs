@@ -265,7 +265,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
             Assert.Matches("^0\\|", site.Get(M + "smartdropdownlist_datasrc/get_gifts.aspx?keywords=nothing" + u));
             Assert.Contains(mobile, site.Get(M + "datasrc/get_memberinfo.aspx?key=" + card + "&keytype=cardno"));
             Assert.Equal("error", site.Get(M + "datasrc/get_memberinfo.aspx?key=x&keytype=email"));
-            Assert.Contains("系统管理员", Callback("datasrc/get_employee_list.aspx", "PageTo||1"));
+            Assert.Contains("<td>技师小王</td>", Callback("datasrc/get_employee_list.aspx", "PageTo||1"));
         }
 
         [Fact]

@@ -14,7 +14,7 @@
         关键字 组合名称 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td><td><input type="hidden" name="txtRID" value="<%# Eval("RID") %>" />排序 <input type="text" name="txtSortIndex" value="<%# Eval("Sort_Index") %>" /></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>组合名称</th><th>金额</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# HttpUtility.HtmlEncode(Eval("Group_Name")) %></td><td><%# Eval("Costs", "{0:F2}") %></td><td><input type="hidden" name="txtRID" value="<%# Eval("RID") %>" />排序 <input type="text" name="txtSortIndex" value="<%# Eval("Sort_Index") %>" /></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <input type="button" value="保存排序" onclick="return postAct('save')" />
         <a href="charge_group_editlist.aspx">项目组合</a>

@@ -11,7 +11,7 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <div id="divMainData">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>项目类型</th><th>项目代码</th><th>项目名称</th><th>单位</th><th>单价</th><th>数量</th><th>优惠金额</th><th>优惠后金额</th><th>服务人员</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemTypeConverter.Convert_Value_ToText(Eval("Item_Type").ToString()) %></td><td><%# HttpUtility.HtmlEncode(Eval("Item_Code")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Item_Name")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Unit")) %></td><td><%# Eval("Price", "{0:F2}") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("ItemDiscounts", "{0:F2}") %></td><td><%# Eval("ItemCharges", "{0:F2}") %></td><td><%# HttpUtility.HtmlEncode(Eval("Waiter_Name")) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <div id="divResult"></div>
     </form>

@@ -16,7 +16,7 @@
         关键字 关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td><td><input type="checkbox" name="chkItem" value="<%# Eval("MemberID") %>" /></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>会员卡号</th><th>会员姓名</th><th>性别</th><th>手机号</th><th>会员级别</th><th>余额</th><th>积分</th><th>状态</th><th>门店</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# HttpUtility.HtmlEncode(Eval("CardNo")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Member_Name")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Sex")) %></td><td><%# HttpUtility.HtmlEncode(Eval("MobileNo")) %></td><td><%# HttpUtility.HtmlEncode(Eval("Level_Name")) %></td><td><%# Eval("Account_Balance", "{0:F2}") %></td><td><%# Eval("Account_Points") %></td><td><%# PRINENOR.Modules.ObneVel.Core.Enums.MemberStatusConverter.Convert_Value_ToText(Eval("Status").ToString()) %></td><td><%# HttpUtility.HtmlEncode(Eval("Shop_Name")) %></td><td><input type="checkbox" name="chkItem" value="<%# Eval("MemberID") %>" /></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divResult"></div>

@@ -16,7 +16,7 @@
         从 <prn:TextBox ID="txtBeginDate" runat="server" />
         到 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><td><%# string.Join("</td><td>", System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<System.Data.DataColumn>(((((System.Web.UI.WebControls.Repeater)Container.Parent).DataSource as System.Data.DataTable) ?? ((System.Data.DataView)((System.Web.UI.WebControls.Repeater)Container.Parent).DataSource).Table).Columns), c => c.ColumnName))) %></td></tr></HeaderTemplate><ItemTemplate><tr><td><%# string.Join("</td><td>", System.Array.ConvertAll(((System.Data.DataRowView)Container.DataItem).Row.ItemArray, v => HttpUtility.HtmlEncode(System.Convert.ToString(v)))) %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>月份</th><th>充值金额</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("ChargeDate") %></td><td><%# Eval("TotalCharges") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:Label ID="lblHidden" runat="server" />
     </form>
 </body>
