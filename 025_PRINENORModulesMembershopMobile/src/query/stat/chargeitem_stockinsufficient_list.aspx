@@ -11,7 +11,7 @@
 <body>
     <form id="Form1" runat="server">
         关键词 <prn:TextBox ID="txtKeywords" runat="server" />
-        <input type="button" value="查询" onclick="location.href = '?issearch=1' + '&keywords=' + encodeURIComponent(txtKeywords.value)" />
+        <input type="button" value="查询" onclick="location.href = '?issearch=1' + '&keywords=' + encodeURIComponent(txtKeywords.value) + '&searchfield=1'" />
         <asp:Repeater ID="rpMain" runat="server"><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Category_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Stock_Count") %></td><td><%# Eval("Min_Level_Number") %></td></tr></ItemTemplate><FooterTemplate><tr><td colspan="6">共 <%# chkNum %> 条</td></tr></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
