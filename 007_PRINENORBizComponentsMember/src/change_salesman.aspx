@@ -13,6 +13,7 @@
         <asp:HiddenField ID="hfOldSalesmanCode" runat="server" />
         新客户经理 <asp:TextBox ID="txtSalesmanName" runat="server" />
         <asp:HiddenField ID="hfSalesmanCode" runat="server" />
+        新客户经理代码 <input type="text" onchange="document.getElementById('hfSalesmanCode').value=this.value" />
         <asp:HiddenField ID="hfShopCode" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <input type="hidden" id="hfCardNo" name="hfCardNo" value="<%= HttpUtility.HtmlAttributeEncode(Request.QueryString["cardno"]) %>" />
