@@ -15,7 +15,7 @@
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <asp:DropDownList ID="ddlChargeBizType" runat="server" OnSelectedIndexChanged="ddlChargeBizType_SelectedIndexChanged" AutoPostBack="true" />
         <asp:DropDownList ID="ddlCustomerType" runat="server" OnSelectedIndexChanged="ddlCustomerType_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:DropDownList ID="ddlSearchField" runat="server" />
+        <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="项目编码" /><asp:ListItem Value="2" Text="项目名称" /><asp:ListItem Value="3" Text="单号" /></asp:DropDownList>
         <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="日期" /></asp:DropDownList>
         从<prn:TextBox ID="txtBeginDate" runat="server" />

@@ -13,7 +13,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        <asp:DropDownList ID="ddlSearchField" runat="server" />
+        <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="计次卡名称" /></asp:DropDownList>
         <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="日期" /></asp:DropDownList>
         从<prn:TextBox ID="txtBeginDate" runat="server" />

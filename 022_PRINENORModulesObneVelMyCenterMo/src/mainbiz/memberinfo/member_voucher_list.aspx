@@ -16,12 +16,13 @@
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <asp:HiddenField ID="hfSQLCondition" runat="server" />
         <asp:HiddenField ID="hfCustomArgs" runat="server" />
-        <asp:DropDownList ID="ddlUsingFlag" runat="server" />
-        <asp:DropDownList ID="ddlExpiredFlag" runat="server" />
+        <asp:DropDownList ID="ddlUsingFlag" runat="server" onchange="filterList()" />
+        <asp:DropDownList ID="ddlExpiredFlag" runat="server" onchange="filterList()"><asp:ListItem Value="" Text="过期" /><asp:ListItem Value="0" Text="未过期" /><asp:ListItem Value="1" Text="已过期" /></asp:DropDownList>
     </form>
     <div id="divList"></div>
     <script type="text/javascript">
         function v(id) { var e = document.getElementById(id); return e ? e.value : ''; }
+        function filterList() { location.search = '?usingflag=' + v('ddlUsingFlag') + '&expiredflag=' + v('ddlExpiredFlag'); }
         window.onload = function () {
             var x = new XMLHttpRequest();
             x.open('POST', '?act=PageTo');
