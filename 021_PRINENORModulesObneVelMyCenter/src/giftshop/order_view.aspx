@@ -9,7 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <p><%= orderInfo == null ? "" : orderInfo.Order_No %> <%= orderInfo == null ? "" : orderInfo.Order_Costs.ToString() %> <%= orderInfo == null ? "" : orderInfo.Order_Status %></p>
+        <p><%= orderInfo == null ? "" : orderInfo.Order_No %> <%= orderInfo == null ? "" : orderInfo.Order_Costs.ToString() %> <%= orderInfo == null ? "" : PRINENOR.Modules.ObneVel.Core.Enums.GiftShop.OrderStatusConverter.Convert_Value_ToText(orderInfo.Order_Status) %></p>
         <asp:Label ID="lblFormTitle" runat="server" />
         <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Price") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("Amount") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:Repeater ID="rpPayLogs" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Pay_Date") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("Pay_Amount") %></td><td><%# Eval("Remark") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
