@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Text.RegularExpressions;
 using PRINENOR.Utils;
 using Xunit;
 using DBConfig = PRINENOR.BizComponents.Member.Core.Config.DBConfig;
@@ -64,17 +65,59 @@ namespace PRINENOR.Tests
             {
                 { "hfKey", rid0 }, { "txtRenewNumber", "1" }, { "ddlRenewUnit", "月" }, { "txtRenewAmount", "80" }, { "ddlPayTypes", "3" }, { "txtRemark", "" }
             }).Trim());
+            // the seeded service 精致洗车 given (项目赠送) and used at 积分消费: a bill of business type 3, which the settlement flags too
+            var item = new Dictionary<string, string> { { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile },
+                { "txtRemark", "" }, { "hfItemType", "1" }, { "hfItemCategory", "251" }, { "hfItemCode", "9251" }, { "hfItemName", "精致洗车" }, { "hfUnit", "次" },
+                { "txtQuantity", "1" }, { "ddlDonateType", "1" }, { "txtBizNo", "" }, { "hfItemSpecCode", "" }, { "hfItemSpecValue", "" }, { "hfItemDeviceIDs", "" },
+                { "hfPrice", "30" }, { "hfAmount", "30" }, { "txtExpireDate", DateTime.Today.AddMonths(6).ToString("yyyy-MM-dd") } };
+            Assert.StartsWith("ok|", Save("/goods/chargeitem_donate.aspx", "add", item));
+            item["txtPrice"] = "0"; item["hfAmount"] = "0"; item["txtWaiterName"] = ""; item["hfWaiterCode"] = ""; item["hfTotalAmount"] = "0";
+            Assert.StartsWith("ok|", Save("/consume/charge_by_point.aspx", "add", item));
             System.Threading.Thread.Sleep(1100);   // the settlement takes the bills up to its own time, to the second
             Assert.Equal("ok", Save("/consume/_dayaccount.aspx", "add", new Dictionary<string, string>()));
 
             int rid = Convert.ToInt32(Scalar("SELECT MAX(Settle_Account_ID) FROM va_Charge_Master WHERE MobileNo='" + mobile + "'"));
             Assert.Equal(0, Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Charge_Master WHERE MobileNo='" + mobile + "' AND Settle_Account_ID<>" + rid)));
             decimal paid = Convert.ToDecimal(Scalar("SELECT COALESCE(SUM(P.PayAmount),0) FROM va_Charge_Payments P INNER JOIN va_Charge_Master C ON P.MasterID=C.Charge_ID WHERE C.Settle_Account_ID=" + rid));
-            // a consume of given counts (赠品划次, type 3) takes no money: the settlement flags it but counts it under no figure
-            int bills = Convert.ToInt32(Scalar("SELECT COUNT(*) FROM va_Charge_Master WHERE Charge_Biz_Type<>'3' AND Settle_Account_ID=" + rid));
+            string bills = " FROM va_Charge_Master WHERE Settle_Account_ID=" + rid, saved = " FROM va_Charge_DayAccount_Master WHERE RID=" + rid;
             Assert.True(paid >= 117.5m);
-            Assert.Equal(paid, Convert.ToDecimal(Scalar("SELECT Xfsk_Amount - Xftk_Amount FROM va_Charge_DayAccount_Master WHERE RID=" + rid)));
-            Assert.Equal(bills, Convert.ToInt32(Scalar("SELECT Xfsk_Count + Xftk_Count FROM va_Charge_DayAccount_Master WHERE RID=" + rid)));
+            Assert.Equal(paid, Convert.ToDecimal(Scalar("SELECT Xfsk_Amount - Xftk_Amount" + saved)));
+            Assert.Equal(Convert.ToInt32(Scalar("SELECT COUNT(*)" + bills)), Convert.ToInt32(Scalar("SELECT Xfsk_Count + Xftk_Count" + saved)));
+            Assert.Equal(Convert.ToDecimal(Scalar("SELECT SUM(Discounts)" + bills)), Convert.ToDecimal(Scalar("SELECT Discount_Amount" + saved)));
+            Assert.Equal(Convert.ToInt32(Scalar("SELECT SUM(Cost_Points)" + bills)), Convert.ToInt32(Scalar("SELECT Cost_Points" + saved)));
+        }
+
+        [Fact]
+        public void DayAccountInfo_ShowsTheSavedItems_CardSalesAndOnAccountInTheirOwnRows()
+        {
+            string mobile = "139" + (DateTime.Now.Ticks % 100000000).ToString("D8");
+            string id = MembershopJobTests.AddMember(mobile);
+            // a count card sold in cash, a wallet charged in cash, quick consumes in cash and from the wallet (储值)
+            var member = new Dictionary<string, string> { { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile },
+                { "ddlPayTypes", "3" }, { "ddlPointCards", "9271" }, { "hfPayonlineOrderNo", "" }, { "terms", "" }, { "txtRemark", "" }, { "txtPayAmount", "50" },
+                { "txtDonateAmount", "0" }, { "txtMerchant_hiddenValue", "" }, { "txtMerchant", "" }, { "hfStrategyCode", "" } };
+            Assert.Equal("ok", Save("/pointcard/charge_by_free.aspx", "add", member));
+            Assert.StartsWith("ok", Save("/charge/member_charge.aspx", "add", member));
+            foreach (string pay in new[] { "3", "2" })
+            {
+                member["ddlPayTypes"] = pay; member["txtTotalAmount"] = member["txtChargeAmount"] = "25";
+                Assert.StartsWith("ok|", Save("/consume/charge_by_simple.aspx", "add", member));
+            }
+            System.Threading.Thread.Sleep(1100);
+            Assert.Equal("ok", Save("/consume/_dayaccount.aspx", "add", new Dictionary<string, string>()));
+
+            int rid = Convert.ToInt32(Scalar("SELECT MAX(Settle_Account_ID) FROM va_Charge_Master WHERE MobileNo='" + mobile + "'"));
+            string view = site.Get(M + "/consume/dayaccountinfo.aspx?rid=" + rid);
+            Func<string, decimal> cell = name => decimal.Parse(Regex.Match(view, "id=\"span_" + name + "\">([^<]*)<").Groups[1].Value);
+            Func<string, string, decimal> item = (biz, pay) => Convert.ToDecimal(Scalar("SELECT COALESCE(SUM(Yj_Amount),0) FROM va_Charge_DayAccount_Items WHERE MasterID=" + rid
+                + " AND Biz_Type='" + biz + "' AND PayType_Code='" + pay + "'"));
+            Assert.True(item("3", "3") >= 250m);
+            Assert.Equal(item("3", "3"), cell("jck_cash"));
+            Assert.Equal(item("2", "3"), cell("xf_cash"));
+            Assert.Equal(item("1", "3") + item("2", "3") + item("3", "3") - item("4", "3"), cell("skhj_cash"));
+            Assert.Equal(item("2", "98"), cell("xf_qiafeijizhang"));
+            Assert.True(item("2", "2") >= 25m);
+            Assert.Equal(item("2", "2"), cell("xf_wallet"));
         }
     }
 }

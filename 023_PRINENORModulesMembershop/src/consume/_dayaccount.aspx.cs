@@ -148,7 +148,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 dayAccountEntity.Donate_Amount = dayAccountEntity.Donate_Amount + donateAmount;
             }
 
-            string chargesWhere = "Shop_Code='" + ShopCode + "' AND Operator_Code='" + EmployeeID + "' AND (Charge_Biz_Type='" + ChargeBizType.NormalConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.PointCardConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.SimpleConsumeCharge.ToString("d") + "' OR Charge_Biz_Type='" + ChargeBizType.ServiceRenewCharge.ToString("d") + "') AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
+            string chargesWhere = "Shop_Code='" + ShopCode + "' AND Operator_Code='" + EmployeeID + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
             // Payment rows give the amount per pay type. A bill paid by several methods appears
             // here once per method, so bill counts are not taken from this table.
             DataTable consumeDataPayTable = chargeService.GetPaymentDataList(chargesWhere, "Charge_ID ASC");

@@ -81,7 +81,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 string cz_zhifubao = (Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online_WAP).ToString("d"), dayAccountInfo))).ToString("F2");
                 // WeiXin and WeiXinWap are merged the same way as the two Alipay codes.
                 string cz_weixin = (Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_NATIVE).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_H5).ToString("d"), dayAccountInfo))).ToString("F2");
-                string cz_qiafeijizhang = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
+                string cz_qiafeijizhang = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Qianfeijizhang).ToString("d"), dayAccountInfo);
                 string cz_wallet = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
                 string cz_jck = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.PointCard).ToString("d"), dayAccountInfo);
                 string cz_voucher = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Voucher).ToString("d"), dayAccountInfo);
@@ -92,7 +92,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 string xf_debitcard = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.DebitCard).ToString("d"), dayAccountInfo);
                 string xf_zhifubao = (Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online_WAP).ToString("d"), dayAccountInfo))).ToString("F2");
                 string xf_weixin = (Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_NATIVE).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_H5).ToString("d"), dayAccountInfo))).ToString("F2");
-                string xf_qiafeijizhang = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
+                string xf_qiafeijizhang = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Qianfeijizhang).ToString("d"), dayAccountInfo);
                 string xf_wallet = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
                 string xf_jck = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.PointCard).ToString("d"), dayAccountInfo);
                 string xf_voucher = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Voucher).ToString("d"), dayAccountInfo);
@@ -104,7 +104,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 string jck_debitcard = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.DebitCard).ToString("d"), dayAccountInfo);
                 string jck_zhifubao = (Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online_WAP).ToString("d"), dayAccountInfo))).ToString("F2");
                 string jck_weixin = (Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_NATIVE).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_H5).ToString("d"), dayAccountInfo))).ToString("F2");
-                string jck_qiafeijizhang = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
+                string jck_qiafeijizhang = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Qianfeijizhang).ToString("d"), dayAccountInfo);
                 string jck_wallet = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
                 string jck_jck = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.PointCard).ToString("d"), dayAccountInfo);
                 string jck_voucher = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Voucher).ToString("d"), dayAccountInfo);
@@ -115,7 +115,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 string tx_debitcard = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.DebitCard).ToString("d"), dayAccountInfo);
                 string tx_zhifubao = (Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online_WAP).ToString("d"), dayAccountInfo))).ToString("F2");
                 string tx_weixin = (Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_NATIVE).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_H5).ToString("d"), dayAccountInfo))).ToString("F2");
-                string tx_qiafeijizhang = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
+                string tx_qiafeijizhang = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Qianfeijizhang).ToString("d"), dayAccountInfo);
                 string tx_wallet = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
                 string tx_jck = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.PointCard).ToString("d"), dayAccountInfo);
                 string tx_voucher = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Voucher).ToString("d"), dayAccountInfo);
@@ -289,7 +289,7 @@ namespace PRINENOR.Modules.Membershop.consume
         /// <returns></returns>
         private string Get_Jck_MX(string payTypeCode, PRINENOR.Modules.Membershop.Core.Models.DayAccount.DayAccountInfo dayAccountInfo)
         {
-            PRINENOR.Modules.Membershop.Core.Models.DayAccount.DayAccountItemInfo dayAccountItemInfo = dayAccountInfo.Items.Find(item => item.PayType_Code == payTypeCode && item.Biz_Type == ((int)DayAccountItemBizType.XFSK).ToString("d"));
+            PRINENOR.Modules.Membershop.Core.Models.DayAccount.DayAccountItemInfo dayAccountItemInfo = dayAccountInfo.Items.Find(item => item.PayType_Code == payTypeCode && item.Biz_Type == ((int)DayAccountItemBizType.JCKXSSK).ToString("d"));
             if (dayAccountItemInfo == null)
             {
                 return ("0.00");
