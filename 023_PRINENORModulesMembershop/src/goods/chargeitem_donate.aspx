@@ -66,7 +66,10 @@
             function ObvaLinSmartDropDownList_DataItem_MouseDownHandler(tr) {
                 var v = function (n) { var el = tr.querySelector('input[name=' + n + ']'); return el ? el.value : ''; };
                 var c = function (i) { return tr.cells[i] ? tr.cells[i].innerText.replace(/^\s+|\s+$/g, '') : ''; };
-                picked = { type: v('hfItemType'), category: v('hfItemCategory'), stockId: v('hfStockID'), code: c(CODE_CELL), name: c(CODE_CELL + 1), unit: c(CODE_CELL + 2), price: window.PRICE_CELL ? c(PRICE_CELL) : (CODE_CELL ? c(4) : '') };
+                return pick({ type: v('hfItemType'), category: v('hfItemCategory'), stockId: v('hfStockID'), code: c(CODE_CELL), name: c(CODE_CELL + 1), unit: c(CODE_CELL + 2), price: window.PRICE_CELL ? c(PRICE_CELL) : (CODE_CELL ? c(4) : '') });
+            }
+            function pick(item) {
+                picked = item;
                 document.getElementById('txtItemName').value = picked.code + ' ' + picked.name;
                 document.getElementById('txtPrice').value = picked.price;
                 document.getElementById('divPick').innerHTML = '';
@@ -74,10 +77,18 @@
                 if (specs) { specs.innerHTML = '<option value="">（默认规格）</option>'; if (SPECS_ARG) loadSpecs(); }
                 return false;
             }
+            // an item by its code as 项目收银 adds it (datasrc/get_chargeiteminfo_json, services too), else the list (products and materials)
             function findItems() {
-                var xhr = new XMLHttpRequest();
-                xhr.open('GET', PICK_URL + encodeURIComponent(document.getElementById('txtItemName').value), true);
-                xhr.onload = function () { document.getElementById('divPick').innerHTML = pickAnswer(xhr.responseText); };
+                var key = encodeURIComponent(document.getElementById('txtItemName').value), xhr = new XMLHttpRequest();
+                xhr.open('GET', '/modules/membershop/datasrc/get_chargeiteminfo_json.aspx?itemcode=' + key, true);
+                xhr.onload = function () {
+                    var it = null; try { it = JSON.parse(xhr.responseText); } catch (e) { }
+                    if (it && it.Item_Code) return pick({ type: it.Item_Type, category: it.Category_Code, stockId: '', code: it.Item_Code, name: it.Item_Name, unit: it.Unit, price: it.Price });
+                    var x = new XMLHttpRequest();
+                    x.open('GET', PICK_URL + key, true);
+                    x.onload = function () { document.getElementById('divPick').innerHTML = pickAnswer(x.responseText); };
+                    x.send();
+                };
                 xhr.send();
                 return false;
             }
