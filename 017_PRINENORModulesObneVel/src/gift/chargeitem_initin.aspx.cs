@@ -116,25 +116,26 @@ namespace PRINENOR.Modules.ObneVel.gift
 
 				#region 入库清单数据校验和赋值
 
+				//no row listed: none of its fields is posted
 				//商品名称
-				String itemNames = Request.Form["hfItemName"];
+				String itemNames = Request.Form["hfItemName"] ?? string.Empty;
 				//商品代码
-				String itemCodes = Request.Form["hfItemCode"];
+				String itemCodes = Request.Form["hfItemCode"] ?? string.Empty;
 				//单位
-				String units = Request.Form["hfUnit"];
+				String units = Request.Form["hfUnit"] ?? string.Empty;
 				//入库价
-				String prices = Request.Form["txtPrice"];
+				String prices = Request.Form["txtPrice"] ?? string.Empty;
 				//入库量
-				String quantitys = Request.Form["txtQuantity"];
+				String quantitys = Request.Form["txtQuantity"] ?? string.Empty;
 				//入库金额
-				String amounts = Request.Form["hfAmount"];
+				String amounts = Request.Form["hfAmount"] ?? string.Empty;
 
 				//入库金额合计
 				string strTotalAmount = Request.Form["hfTotalAmount"];
 
 				// Parallel comma-separated lists must have equal lengths; a short list throws and
 				// is reported as an assignment failure.
-				string[] itemNameArr = itemNames.Split(',');
+				string[] itemNameArr = itemNames.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 				string[] itemCodeArr = itemCodes.Split(',');
 				string[] unitArr = units.Split(',');
 				string[] priceArr = prices.Split(',');

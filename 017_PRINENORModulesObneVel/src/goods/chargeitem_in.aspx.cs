@@ -134,21 +134,22 @@ namespace PRINENOR.Modules.ObneVel.goods
                 else
                 { supplierType = ChargeItemSupplierType.Other.ToString("d"); }
 
-                string itemTypeArr = Request.Form["hfItemType"];
-                string itemCategoryArr = Request.Form["hfItemCategory"];
-                string itemNameArr = Request.Form["hfItemName"];
-                string itemCodeArr = Request.Form["hfItemCode"];
+                //no row listed: none of its fields is posted
+                string itemTypeArr = Request.Form["hfItemType"] ?? string.Empty;
+                string itemCategoryArr = Request.Form["hfItemCategory"] ?? string.Empty;
+                string itemNameArr = Request.Form["hfItemName"] ?? string.Empty;
+                string itemCodeArr = Request.Form["hfItemCode"] ?? string.Empty;
 
-                string unitArr = Request.Form["hfUnit"];
-                string priceArr = Request.Form["txtPrice"];
-                string quantityArr = Request.Form["txtQuantity"];
-                string amountArr = Request.Form["hfAmount"];
+                string unitArr = Request.Form["hfUnit"] ?? string.Empty;
+                string priceArr = Request.Form["txtPrice"] ?? string.Empty;
+                string quantityArr = Request.Form["txtQuantity"] ?? string.Empty;
+                string amountArr = Request.Form["hfAmount"] ?? string.Empty;
 
                 string totalAmountValue = Request.Form["hfTotalAmount"];
 
                 string[] itemType = itemTypeArr.Split(',');
                 string[] itemCategory = itemCategoryArr.Split(',');
-                string[] itemName = itemNameArr.Split(',');
+                string[] itemName = itemNameArr.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] itemCode = itemCodeArr.Split(',');
 
                 string[] unit = unitArr.Split(',');

@@ -134,19 +134,20 @@ namespace PRINENOR.Modules.ObneVel.goods
                 
                 //每行商品
                 #region 每条商品记录
-                string itemTypes = Request.Form["hfItemType"] as string;  // 商品类型
-                string itemCategorys = Request.Form["hfItemCategory"] as string;  // 商品分类
-                string itemNames = Request.Form["hfItemName"] as string;  // 商品名称
-                string itemCodes = Request.Form["hfItemCode"] as string;  // 商品代码
-                string unitArray = Request.Form["hfUnit"] as string;  // 单位
-                string priceArray = Request.Form["txtPrice"] as string;  // 价格
-                string quantityArray = Request.Form["txtQuantity"] as string; // 数量
-                string amountArray = Request.Form["hfAmount"] as string; // 每行合计金额
+                //no row listed: none of its fields is posted
+                string itemTypes = Request.Form["hfItemType"] ?? string.Empty;  // 商品类型
+                string itemCategorys = Request.Form["hfItemCategory"] ?? string.Empty;  // 商品分类
+                string itemNames = Request.Form["hfItemName"] ?? string.Empty;  // 商品名称
+                string itemCodes = Request.Form["hfItemCode"] ?? string.Empty;  // 商品代码
+                string unitArray = Request.Form["hfUnit"] ?? string.Empty;  // 单位
+                string priceArray = Request.Form["txtPrice"] ?? string.Empty;  // 价格
+                string quantityArray = Request.Form["txtQuantity"] ?? string.Empty; // 数量
+                string amountArray = Request.Form["hfAmount"] ?? string.Empty; // 每行合计金额
                 #endregion
 
                 string[] typeArray = itemTypes.Split(',');
                 string[] categoryArray = itemCategorys.Split(',');
-                string[] nameArray = itemNames.Split(',');
+                string[] nameArray = itemNames.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] codeArray = itemCodes.Split(',');
                 string[] unitArray_temp = unitArray.Split(',');
                 string[] priceArray_temp = priceArray.Split(',');

@@ -106,16 +106,17 @@ namespace PRINENOR.Modules.Membershop.gift
                 string Supplier_Type = Request.Form["hfTradingObjectType"];
 
                 //入库项目信息
-                string ItemNames = Request.Form["hfItemName"];
-                string ItemCodes = Request.Form["hfItemCode"];
-                string ItemUnits = Request.Form["hfUnit"];
-                string ItemPrices = Request.Form["txtPrice"];
-                string ItemQuantities = Request.Form["txtQuantity"];
-                string ItemAmounts = Request.Form["hfAmount"];
+                //no row listed: none of its fields is posted
+                string ItemNames = Request.Form["hfItemName"] ?? string.Empty;
+                string ItemCodes = Request.Form["hfItemCode"] ?? string.Empty;
+                string ItemUnits = Request.Form["hfUnit"] ?? string.Empty;
+                string ItemPrices = Request.Form["txtPrice"] ?? string.Empty;
+                string ItemQuantities = Request.Form["txtQuantity"] ?? string.Empty;
+                string ItemAmounts = Request.Form["hfAmount"] ?? string.Empty;
                 string AmountTotals = Request.Form["hfTotalAmount"]; //总计金额
 
 
-                string[] ItemNameList = ItemNames.Split(',');
+                string[] ItemNameList = ItemNames.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] ItemCodeList = ItemCodes.Split(',');
                 string[] ItemUnitList = ItemUnits.Split(',');
                 string[] ItemPriceList = ItemPrices.Split(',');

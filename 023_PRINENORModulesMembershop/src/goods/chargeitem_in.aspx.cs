@@ -125,22 +125,23 @@ namespace PRINENOR.Modules.Membershop.goods
                 string hfTradingObjectType = Request.Form["hfTradingObjectType"];
 
                 //清单列表
-                string itemType_value = Request.Form["hfItemType"];
-                string itemCategory_value = Request.Form["hfItemCategory"];
-                string itemName_value = Request.Form["hfItemName"];
-                string itemCode_value = Request.Form["hfItemCode"];
-                string itemSpecCode_value = Request.Form["hfItemSpecCode"];
-                string itemSpecValue_value = Request.Form["hfItemSpecValue"];
+                //no row listed: none of its fields is posted
+                string itemType_value = Request.Form["hfItemType"] ?? string.Empty;
+                string itemCategory_value = Request.Form["hfItemCategory"] ?? string.Empty;
+                string itemName_value = Request.Form["hfItemName"] ?? string.Empty;
+                string itemCode_value = Request.Form["hfItemCode"] ?? string.Empty;
+                string itemSpecCode_value = Request.Form["hfItemSpecCode"] ?? string.Empty;
+                string itemSpecValue_value = Request.Form["hfItemSpecValue"] ?? string.Empty;
                 string itemDeviceIDs_value = Request.Form["hfItemDeviceIDs"];
-                string unit_value = Request.Form["hfUnit"];
-                string txtPrice_value = Request.Form["txtPrice"];
-                string txtQuantity_value = Request.Form["txtQuantity"];
-                string amount_value = Request.Form["hfAmount"];
+                string unit_value = Request.Form["hfUnit"] ?? string.Empty;
+                string txtPrice_value = Request.Form["txtPrice"] ?? string.Empty;
+                string txtQuantity_value = Request.Form["txtQuantity"] ?? string.Empty;
+                string amount_value = Request.Form["hfAmount"] ?? string.Empty;
                 string totalAmount_value = Request.Form["hfTotalAmount"];
 
                 string[] itemTypeArray = itemType_value.Split(',');
                 string[] itemCategoryArray = itemCategory_value.Split(',');
-                string[] itemNameArray = itemName_value.Split(',');
+                string[] itemNameArray = itemName_value.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] itemCodeArray = itemCode_value.Split(',');
                 string[] itemSpecCodeArray = itemSpecCode_value.Split(',');
                 string[] itemSpecValueArray = itemSpecValue_value.Split(',');

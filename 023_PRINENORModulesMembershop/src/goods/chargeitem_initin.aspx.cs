@@ -157,21 +157,22 @@ namespace PRINENOR.Modules.Membershop.goods
 
                 string receiverType = TradingObjectType.Self.ToString("d");
 
-                itemTypeStr = Request.Form["hfItemType"];
-                itemCategoryStr = Request.Form["hfItemCategory"];
-                itemNameStr = Request.Form["hfItemName"];
-                itemCodeStr = Request.Form["hfItemCode"];
-                itemSpecCodeStr = Request.Form["hfItemSpecCode"];
-                itemSpecValueStr = Request.Form["hfItemSpecValue"];
+                //no row listed: none of its fields is posted
+                itemTypeStr = Request.Form["hfItemType"] ?? string.Empty;
+                itemCategoryStr = Request.Form["hfItemCategory"] ?? string.Empty;
+                itemNameStr = Request.Form["hfItemName"] ?? string.Empty;
+                itemCodeStr = Request.Form["hfItemCode"] ?? string.Empty;
+                itemSpecCodeStr = Request.Form["hfItemSpecCode"] ?? string.Empty;
+                itemSpecValueStr = Request.Form["hfItemSpecValue"] ?? string.Empty;
                 itemDeviceIDsStr = Request.Form["hfItemDeviceIDs"];
-                unitStr = Request.Form["hfUnit"];
-                priceStr = Request.Form["txtPrice"];
-                quantityStr = Request.Form["txtQuantity"];
-                amountStr = Request.Form["hfAmount"];
+                unitStr = Request.Form["hfUnit"] ?? string.Empty;
+                priceStr = Request.Form["txtPrice"] ?? string.Empty;
+                quantityStr = Request.Form["txtQuantity"] ?? string.Empty;
+                amountStr = Request.Form["hfAmount"] ?? string.Empty;
                 string totalAmountStr2 = Request.Form["hfTotalAmount"];
                 itemTypeList = itemTypeStr.Split(',');
                 itemCategoryList = itemCategoryStr.Split(',');
-                itemNameList = itemNameStr.Split(',');
+                itemNameList = itemNameStr.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 itemCodeList = itemCodeStr.Split(',');
                 itemSpecCodeList = itemSpecCodeStr.Split(',');
                 itemSpecValueList = itemSpecValueStr.Split(',');

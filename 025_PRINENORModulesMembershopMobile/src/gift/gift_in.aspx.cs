@@ -201,7 +201,7 @@ namespace PRINENOR.Modules.MembershopMobile.gift
                 string quantity2 = Request.Form["txtQuantity"];
                 string amount2 = Request.Form["hfAmount"];
                 string totalAmount2 = Request.Form["hfTotalAmount"];
-                string[] itemNameArr = itemName.Split(',');
+                string[] itemNameArr = itemName.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries); //no line added: its fields are posted empty
                 string[] itemCodeArr = itemCode.Split(',');
                 string[] unitArr = unit2.Split(',');
                 string[] priceArr = price2.Split(',');

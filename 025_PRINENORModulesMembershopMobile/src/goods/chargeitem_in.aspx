@@ -53,7 +53,7 @@
         <input type="hidden" name="hfPrice" value="" />
         <input type="hidden" name="txtQuantity" value="" />
         <input type="hidden" name="hfAmount" value="" />
-        <input type="hidden" name="hfTotalAmount" value="" />
+        <input type="hidden" name="hfTotalAmount" value="0" />
         <iframe src="get_chargeitemlist_forstockin.aspx" width="100%" height="240"></iframe>
         <script type="text/javascript">
             // 列表里“选择”的项目

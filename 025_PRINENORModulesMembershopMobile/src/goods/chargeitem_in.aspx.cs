@@ -213,7 +213,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
 
                 string[] arrItemTypes = itemTypes.Split(',');
                 string[] arrItemCategories = itemCategories.Split(',');
-                string[] arrItemNames = itemNames.Split(',');
+                string[] arrItemNames = itemNames.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries); //no line added: its fields are posted empty
                 string[] arrItemCodes = itemCodes.Split(',');
                 string[] arrItemSpecCodes = itemSpecCodes.Split(',');
                 string[] arrItemSpecValues = itemSpecValues.Split(',');
