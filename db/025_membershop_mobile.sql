@@ -80,7 +80,7 @@ INSERT INTO "va_GiftCategories" ("Category_Code", "Category_Name", "Status")
 SELECT '251', '生活用品', '1' WHERE NOT EXISTS (SELECT 1 FROM "va_GiftCategories" WHERE "Category_Code" = '251');
 INSERT INTO "va_Gifts" ("Item_Code", "Item_Name", "Item_Type", "Input_Code", "Unit", "Purchase_Price", "Create_Date", "Operator_Code", "Operator_Name",
   "Category_Code", "Cost_Points", "Item_Image", "Is_Auto_StockManage", "Remark", "Status", "Item_Desc", "Shop_Code")
-SELECT v.column1, v.column2, '1', v.column3, v.column4, v.column5, now(), '0000', '系统管理员', '251', v.column6, '', '1', '', '1', '', '001'
+SELECT v.column1, v.column2, '2', v.column3, v.column4, v.column5, now(), '0000', '系统管理员', '251', v.column6, '', '1', '', '1', '', '001'
 FROM (VALUES ('9261', '保温杯', 'BWB', '个', 35.00, 500), ('9262', '雨伞', 'YS', '把', 20.00, 300)) v
 WHERE NOT EXISTS (SELECT 1 FROM "va_Gifts" g WHERE g."Item_Code" = v.column1);
 
