@@ -131,6 +131,19 @@ namespace PRINENOR.Modules.ObneVel.Tests
         }
 
         [Fact]
+        public void Members_ARegisteredMemberOpensInTheOtherPartsMemberPages()
+        {
+            string card, mobile;
+            string id = NewMember(out card, out mobile);
+            // 007's and 025's member_modify, and 007's member lookup that 023's counter pages call
+            Assert.Contains("会员" + u, site.Get("/bizcomponents/member/member_modify.aspx?MemberID=" + id));
+            Assert.Equal(System.Net.HttpStatusCode.OK, site.Status);
+            Assert.Contains("会员" + u, site.Get("/modules/membershop/mobile/member/member_modify.aspx?MemberID=" + id));
+            Assert.Equal(System.Net.HttpStatusCode.OK, site.Status);
+            Assert.Contains("\"memberID\":\"" + id + "\"", site.Get("/bizcomponents/member/datasrc/get_memberinfo.aspx?keytype=mobileno&key=" + mobile));
+        }
+
+        [Fact]
         public void Charge_ChargesTheAccountAndCancelsTheBillOnce()
         {
             string card, mobile;
