@@ -398,11 +398,36 @@ namespace PRINENOR.Tests
             Assert.Equal(-25m, Convert.ToDecimal(Scalar("SELECT Charges FROM va_Charge_Master WHERE BizNo='" + cx.Split('|')[1] + "'")));
             Assert.Equal("2", Convert.ToString(Scalar("SELECT Bill_Status FROM va_Charge_Master WHERE BizNo='" + bizNo + "'")));
 
-            // the second undone from the list, by its row's checkbox with a reason from the list: the undo bill records the reason
-            string box = Regex.Match(Callback(M + "/consume/chargebook_editlist.aspx", "PageTo|$|1"), "value=\"([^\"]*)\" /></td><td>" + second.Split('|')[1]).Groups[1].Value;
+            // the second undone from the list, by its row's undo with a reason from the list: the undo bill records the reason
+            string box = Regex.Match(Callback(M + "/consume/chargebook_editlist.aspx", "PageTo|$|1"), "scx\\('([^']*)','" + second.Split('|')[1]).Groups[1].Value;
             string listCx = Callback(M + "/consume/chargebook_editlist.aspx", "CX|" + box + "$会员要求|1");
             Assert.Contains("撤单成功", listCx);
             Assert.Equal("撤单原因：会员要求", Scalar("SELECT Remark FROM va_Charge_Master WHERE BizNo='" + listCx.Substring(listCx.LastIndexOf('|') + 1) + "'"));
+        }
+
+        [Fact]
+        public void UndoBills_TheChargeAndConsumeListsOfferNoUndoOfAnUndoBill()
+        {
+            string mobile = Unique("135");
+            string id = ChargedMember(mobile, "100");
+            Assert.StartsWith("ok|", Save("/consume/charge_by_simple.aspx", "add", new Dictionary<string, string>
+            {
+                { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile },
+                { "txtMerchant_hiddenValue", "" }, { "txtMerchant", "" }, { "txtRemark", "" }, { "hfStrategyCode", "" }, { "hfPayonlineOrderNo", "" },
+                { "ddlPayTypes", CashPayType() }, { "txtTotalAmount", "18" }, { "txtChargeAmount", "18" }
+            }));
+            foreach (string[] list in new[] { new[] { "/charge/walletcharge_editlist.aspx", "va_Member_WalletCharges", "RID" }, new[] { "/consume/chargebook_editlist.aspx", "va_Charge_Master", "Charge_ID" } })
+            {
+                string bills = " FROM " + list[1] + " WHERE MobileNo='" + mobile + "'";
+                string bizNo = Convert.ToString(Scalar("SELECT BizNo" + bills)), key = Convert.ToString(Scalar("SELECT " + list[2] + bills));
+                Assert.Contains("scx('" + key + "','" + bizNo + "')", Callback(M + list[0], "PageTo|$|1"));
+                string cx = Callback(M + list[0], "CX|" + key + "$会员要求|1"), cxNo = cx.Substring(cx.LastIndexOf('|') + 1);
+                Assert.Contains("撤单成功", cx);
+                // the undone bill and its undo bill listed, neither with an undo
+                string rows = Callback(M + list[0], "PageTo|$|1");
+                Assert.Contains(cxNo, rows);
+                Assert.DoesNotMatch("scx\\('[^']*','(" + bizNo + "|" + cxNo + ")'", rows);
+            }
         }
 
         [Fact]

@@ -25,13 +25,12 @@
         排序 <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true"><asp:ListItem Value="RID|DESC" Text="新→旧" /><asp:ListItem Value="RID|ASC" Text="旧→新" /></asp:DropDownList>
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Charge_ID") %>" /></td><td><%# Eval("BizNo") %></td><td><%# Eval("Name") %></td><td><%# Eval("Charges") %></td><td><a href="charge_view.aspx?bizNo=<%# Eval("BizNo") %>">查看</a> <a href="chargebookitem_editlist.aspx?masterid=<%# Eval("Charge_ID") %>">明细</a> <a href="charge_cx.aspx?bizNo=<%# Eval("BizNo") %>">撤销</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# ShowCXIcon(Eval("Charge_ID").ToString(), Eval("BizNo").ToString(), Eval("Bill_Status").ToString(), Eval("Bill_Type").ToString()) %></td><td><%# Eval("BizNo") %></td><td><%# Eval("Name") %></td><td><%# Eval("Charges") %></td><td><a href="charge_view.aspx?bizNo=<%# Eval("BizNo") %>">查看</a> <a href="chargebookitem_editlist.aspx?masterid=<%# Eval("Charge_ID") %>">明细</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         撤销原因 <asp:DropDownList ID="ddlCXReason" runat="server"><asp:ListItem Value="录入错误" Text="录入错误" /><asp:ListItem Value="会员要求" Text="会员要求" /><asp:ListItem Value="其它" Text="其它" /></asp:DropDownList>
         打印小票 <asp:CheckBox ID="ckbPrintBill" runat="server" />
         发送通知 <asp:CheckBox ID="ckbNotify" runat="server" />
-        <input type="button" value="撤销" onclick="return listAct('CX')" />
         <a href="charge_cx.aspx">消费撤销</a> <a href="normalpoint_chargebook_editlist.aspx">积分消费单据</a> <a href="pc_charge_list.aspx">计次消费单据</a>
         <div id="divResult"></div>
     </form>
