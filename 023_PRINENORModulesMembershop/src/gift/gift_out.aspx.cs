@@ -93,13 +93,13 @@ namespace PRINENOR.Modules.Membershop.gift
                 string txtRemark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
                 string hfTotalAmount = Request.Form["hfTotalAmount"];
 
-                //items
-                string hfItemName = Request.Form["hfItemName"];
-                string hfItemCode = Request.Form["hfItemCode"];
-                string hfUnit = Request.Form["hfUnit"];
-                string txtPrice = Request.Form["txtPrice"];
-                string txtQuantity = Request.Form["txtQuantity"];
-                string hfAmount = Request.Form["hfAmount"];
+                //items (no row listed: none of its fields is posted)
+                string hfItemName = Request.Form["hfItemName"] ?? string.Empty;
+                string hfItemCode = Request.Form["hfItemCode"] ?? string.Empty;
+                string hfUnit = Request.Form["hfUnit"] ?? string.Empty;
+                string txtPrice = Request.Form["txtPrice"] ?? string.Empty;
+                string txtQuantity = Request.Form["txtQuantity"] ?? string.Empty;
+                string hfAmount = Request.Form["hfAmount"] ?? string.Empty;
 
 
                 //特殊赋值 begin
@@ -114,7 +114,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 }
                 //特殊赋值 end
 
-                string[] hfItemName_array = hfItemName.Split(',');
+                string[] hfItemName_array = hfItemName.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] hfItemCode_array = hfItemCode.Split(',');
                 string[] hfUnit_array = hfUnit.Split(',');
                 string[] txtPrice_array = txtPrice.Split(',');

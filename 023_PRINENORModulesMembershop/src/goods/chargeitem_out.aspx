@@ -38,7 +38,7 @@
         </span></span>
         <div id="divPick"></div>
         <table id="tbItems"><tr><td>项目</td><td>规格</td><td>单价</td><td>数量</td><td></td></tr></table>
-        <input type="hidden" name="hfTotalAmount" id="hfTotalAmount" />
+        <input type="hidden" name="hfTotalAmount" id="hfTotalAmount" value="0" />
         <input type="button" value="保存出库单" onclick="return saveBill('add')" />
         <a href="chargeitem_out_editlist.aspx">出库单列表</a>
         <div id="divResult"></div>

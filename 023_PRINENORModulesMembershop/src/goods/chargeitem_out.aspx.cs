@@ -182,26 +182,27 @@ namespace PRINENOR.Modules.Membershop.goods
                     receiverType = Core.Enums.StockManage.Product.SupplierType.Other.ToString("d");
                 }
 
-                string itemType = this.Request.Form["hfItemType"];
-                string itemCategory = this.Request.Form["hfItemCategory"];
+                //no row listed: none of its fields is posted
+                string itemType = this.Request.Form["hfItemType"] ?? string.Empty;
+                string itemCategory = this.Request.Form["hfItemCategory"] ?? string.Empty;
 
-                string itemName = this.Request.Form["hfItemName"];
-                string itemCode = this.Request.Form["hfItemCode"];
-                string itemSpecCode = this.Request.Form["hfItemSpecCode"];
-                string itemSpecValue = this.Request.Form["hfItemSpecValue"];
+                string itemName = this.Request.Form["hfItemName"] ?? string.Empty;
+                string itemCode = this.Request.Form["hfItemCode"] ?? string.Empty;
+                string itemSpecCode = this.Request.Form["hfItemSpecCode"] ?? string.Empty;
+                string itemSpecValue = this.Request.Form["hfItemSpecValue"] ?? string.Empty;
                 string itemDeviceIDs = this.Request.Form["hfItemDeviceIDs"];
-                string unit = this.Request.Form["hfUnit"];
+                string unit = this.Request.Form["hfUnit"] ?? string.Empty;
 
-                string price = this.Request.Form["txtPrice"];
-                string quantity = this.Request.Form["txtQuantity"];
+                string price = this.Request.Form["txtPrice"] ?? string.Empty;
+                string quantity = this.Request.Form["txtQuantity"] ?? string.Empty;
 
-                string amount = this.Request.Form["hfAmount"];
+                string amount = this.Request.Form["hfAmount"] ?? string.Empty;
                 string totalquantity = this.Request.Form["hfTotalAmount"];
 
                 string[] arry_Item_Type = itemType.Split(',');
                 string[] arry_Item_Category = itemCategory.Split(',');
 
-                string[] arry_Item_Name = itemName.Split(',');
+                string[] arry_Item_Name = itemName.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] arry_Item_Code = itemCode.Split(',');
                 string[] arry_Item_SpecCode = itemSpecCode.Split(',');
                 string[] arry_Item_SpecValue = itemSpecValue.Split(',');
