@@ -68,7 +68,7 @@
             }
             var r = post('flashsale_settle.aspx?act=save', parts.join('&'));
             if (r.indexOf('ok|') == 0) location.href = 'settle_suc.aspx?orderID=' + r.substring(3);
-            else showResult(r);
+            else showResult(r.replace(/^\d+\|/, ''));
         }
     </script>
 </body>
