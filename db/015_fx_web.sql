@@ -40,7 +40,7 @@ ON CONFLICT DO NOTHING;
 
 -- 操作员角色：二维码生成与个人设置
 INSERT INTO "va_UPMS_RolePrivileges" ("RoleID", "PrivilegeID") VALUES
-  (2, 105), (2, 110), (2, 111), (2, 112)
+  (2, 100), (2, 105), (2, 110), (2, 111), (2, 112)
 ON CONFLICT DO NOTHING;
 
 -- 可登录的操作员：admin / 123456，对应员工 0000（db/013_fx_core.sql）

@@ -170,7 +170,7 @@ INSERT INTO "va_Shop_NavMenuItems" ("Item_Name", "Item_Link", "Item_Type", "Open
 INSERT INTO "va_Member_BasicInfo" ("MemberID", "Member_Name", "MobileNo", "Password", "Level_Code", "CardNo", "Shop_Code", "Shop_Name",
   "BirthDate", "Create_Date", "Got_MemberCard_Date", "Last_Charge_Date", "Last_Consume_Date", "Last_Login_Date", "Membership_ExpirationDate",
   "Operate_Date", "Account_Balance", "Account_Points", "Status")
-  VALUES ('M0000001', '商城会员', '13800000000', upper(md5('123456')), '', '20000001', '001', '总店',
+  VALUES ('M0000001', '商城会员', '13800000000', upper(md5('123456')), '01', '20000001', '001', '总店',
   '1900-01-01', now(), '1900-01-01', '1900-01-01', '1900-01-01', '1900-01-01', '2099-12-31', now(), 0, 0, '1') ON CONFLICT DO NOTHING;
 
 -- 商城后台（043，/shop/admin）的菜单与权限
