@@ -33,8 +33,8 @@ grep -vE '^\s*(#|$)' "$ROOT/scripts/site-map.txt" | while read -r url src; do
 done
 # folders the portal and shop admins write their templates, pictures and include files into
 mkdir -p "$SITE/portal/templates" "$SITE/portal/temptemplates" "$SITE/portal/images" "$SITE/shop/include" "$SITE/shop/images" "$SITE/shop/temptemplates"
-# the shop's main navigation that 043's 刷新网站 writes and 044's default.aspx includes: empty until the first refresh
-[ -e "$SITE/shop/include/mainnav_items.aspx" ] || : >"$SITE/shop/include/mainnav_items.aspx"
+# the shop's main navigation and product menu that 043's 刷新网站 writes and 044's default.aspx includes: empty until the first refresh
+for f in mainnav_items main_product_menu; do [ -e "$SITE/shop/include/$f.aspx" ] || : >"$SITE/shop/include/$f.aspx"; done
 # the regions that 023's 刷新地区 writes from va_Areas and the address pages' lists read: empty until the first refresh
 mkdir -p "$SITE/scripts/utils"; [ -e "$SITE/scripts/utils/citys.js" ] || : >"$SITE/scripts/utils/citys.js"
 

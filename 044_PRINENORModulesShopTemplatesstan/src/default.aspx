@@ -1,5 +1,4 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.Shop.Templates.standard.ClassLibrary.BasePage" %>
-<%@ Register TagPrefix="uc" TagName="ProductCategory_TopX_List" Src="usercontrols/library/ControlBase/ProductCategory_TopX_List.ascx" %>
 <%@ Register TagPrefix="uc" TagName="Product_TopX_List" Src="usercontrols/library/ControlBase/Product_TopX_List.ascx" %>
 <%@ Register TagPrefix="uc" TagName="Product_HotKeywords" Src="usercontrols/library/ControlBase/Product_HotKeywords.ascx" %>
 <%@ Register TagPrefix="uc" TagName="Current_MemberInfo" Src="usercontrols/library/ControlBase/Current_MemberInfo.ascx" %>
@@ -16,14 +15,14 @@
 <body>
     <form id="form1" runat="server">
     <div class="header">
-        <%-- the main navigation that 043's 刷新网站 writes, read on each request (Mono does not recompile a page whose #include file changed) --%>
+        <%-- the main navigation and the product menu that 043's 刷新网站 writes, read on each request (Mono does not recompile a page whose #include file changed) --%>
         <%= System.IO.File.ReadAllText(Server.MapPath("/shop/include/mainnav_items.aspx")) %>
         <uc:Current_MemberInfo ID="current_memberinfo1" runat="server" />
         <input type="text" id="keywords" /> <a href="javascript:location.href='product_searchtrans.aspx?keywords='+encodeURIComponent(document.getElementById('keywords').value);">搜索</a>
         <uc:Product_HotKeywords ID="product_hotkeywords1" runat="server" />
     </div>
     <div class="categories">
-        <uc:ProductCategory_TopX_List ID="productCategory_topx_list1" runat="server" />
+        <%= System.IO.File.ReadAllText(Server.MapPath("/shop/include/main_product_menu.aspx")) %>
     </div>
     <div class="products">
         <uc:Product_TopX_List ID="product_topx_list1" runat="server" />
