@@ -12,15 +12,15 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <asp:DropDownList ID="ddlCategories" runat="server" OnSelectedIndexChanged="ddlCategories_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:TextBox ID="txtKeyWords" runat="server" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server">
-            <HeaderTemplate><table class="listTable"></HeaderTemplate>
-            <ItemTemplate><tr><td><%# Eval("Zone_ID") %></td><td><%# Eval("Zone_Name") %></td></tr></ItemTemplate>
+        关键字：<asp:TextBox ID="txtKeyWords" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" Text="查询" OnClick="btnSearch_Click" />
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server">
+            <HeaderTemplate><table class="listTable"><tr><th></th><th>ID</th><th>广告位名称</th><th>分类</th></tr></HeaderTemplate>
+            <ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Zone_ID") %>" /></td><td><%# Eval("Zone_ID") %></td><td><a href="adzone_edit.aspx?zoneID=<%# Eval("Zone_ID") %>"><%# Eval("Zone_Name") %></a></td><td><%# Eval("Category_ID") %></td></tr></ItemTemplate>
             <FooterTemplate></table><%= pageInfo %></FooterTemplate>
-        </asp:Repeater>
+        </asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
-        <div id="divMainData"></div>
+        <input type="button" value="删除" onclick="return listAct('Del')" /> <a href="adzone_edit.aspx">添加广告位</a>
     </form>
 </body>
 </html>

@@ -13,15 +13,15 @@
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <asp:DropDownList ID="ddlCategories" runat="server" OnSelectedIndexChanged="ddlCategories_SelectedIndexChanged" AutoPostBack="true" />
         <asp:DropDownList ID="ddlStatus" runat="server" OnSelectedIndexChanged="ddlStatus_SelectedIndexChanged" AutoPostBack="true" />
-        <asp:TextBox ID="txtKeyWords" runat="server" />
-        <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
-        <asp:Repeater ID="rpMain" runat="server">
-            <HeaderTemplate><table class="listTable"></HeaderTemplate>
-            <ItemTemplate><tr><td><%# Eval("RID") %></td><td><%# Eval("Teacher_Name") %></td><td><%# Eval("Status") %></td></tr></ItemTemplate>
+        关键字：<asp:TextBox ID="txtKeyWords" runat="server" />
+        <asp:Button ID="btnSearch" runat="server" Text="查询" OnClick="btnSearch_Click" />
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server">
+            <HeaderTemplate><table class="listTable"><tr><th></th><th>ID</th><th>姓名</th><th>分类</th><th>状态</th></tr></HeaderTemplate>
+            <ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("RID") %></td><td><a href="teacher_edit.aspx?teacherID=<%# Eval("RID") %>"><%# Eval("Teacher_Name") %></a></td><td><%# Eval("Category_ID") %></td><td><%# PRINENOR.Modules.Portal.Core.Enums.Teacher.Converter.StatusConverter.Convert_Value_ToText(Eval("Status").ToString(), true) %></td></tr></ItemTemplate>
             <FooterTemplate></table><%= pageInfo %></FooterTemplate>
-        </asp:Repeater>
+        </asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
-        <div id="divMainData"></div>
+        <input type="button" value="发布" onclick="return listAct('Release')" /> <input type="button" value="关闭" onclick="return listAct('Close')" /> <input type="button" value="删除" onclick="return listAct('Del')" /> <a href="teacher_edit.aspx">添加教师</a>
     </form>
 </body>
 </html>

@@ -10,12 +10,12 @@
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <asp:Repeater ID="rpMain" runat="server">
-            <HeaderTemplate><table class="listTable"></HeaderTemplate>
-            <ItemTemplate><tr><td><%# Eval("Category_ID") %></td><td><%# Eval("Category_Name") %></td></tr></ItemTemplate>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server">
+            <HeaderTemplate><table class="listTable"><tr><th></th><th>ID</th><th>名称</th></tr></HeaderTemplate>
+            <ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Category_ID") %>" /></td><td><%# Eval("Category_ID") %></td><td><a href="teachercategory_edit.aspx?categoryID=<%# Eval("Category_ID") %>"><%# Eval("Category_Name") %></a></td></tr></ItemTemplate>
             <FooterTemplate></table></FooterTemplate>
-        </asp:Repeater>
-        <div id="divMainData"></div>
+        </asp:Repeater></div>
+        <input type="button" value="删除" onclick="return listAct('Del')" /> <a href="teachercategory_edit.aspx">添加分类</a>
     </form>
 </body>
 </html>
