@@ -73,6 +73,9 @@ namespace Dalrora.UPMS.API
 
             DataRow row = User.GetUserRow(ticket.Name);
             if (row == null || row["State"].ToString() != UserAccountState.Active.ToString("d")) return false;
+            // 滑动过期（如 forms 验证）：过了有效期的一半，换发新的凭证
+            FormsAuthenticationTicket renewed = FormsAuthentication.RenewTicketIfOld(ticket);
+            if (renewed != ticket) Save((AuthType)int.Parse(ticket.UserData), ticket.Name, renewed.Expiration, ticket.IsPersistent);
 
             userID = ticket.Name;
             employeeNo = row["EmployeeNo"].ToString();

@@ -42,5 +42,17 @@ namespace PRINENOR.FX.Web.Tests
             Assert.True(Passport.Authenticate(ref uid, ref emp, ref role));
             Assert.Equal("0000", emp);
         }
+
+        [Fact]
+        public void Ticket_PastHalfItsLife_RenewedWhileWorking()
+        {
+            string uid = null, emp = null, role = null;
+            FormsAuthenticationTicket old = new FormsAuthenticationTicket(1, "admin", DateTime.Now.AddMinutes(-20), DateTime.Now.AddMinutes(10), false, "0");
+            HttpContext.Current.Request.Cookies.Set(new HttpCookie("UPMS_PASSPORT", FormsAuthentication.Encrypt(old)));
+            Assert.True(Passport.Authenticate(ref uid, ref emp, ref role));
+            FormsAuthenticationTicket renewed = FormsAuthentication.Decrypt(HttpContext.Current.Response.Cookies["UPMS_PASSPORT"].Value);
+            Assert.True(renewed.Expiration > DateTime.Now.AddMinutes(29), renewed.Expiration.ToString());
+            Assert.Equal("admin", renewed.Name);
+        }
     }
 }
