@@ -150,6 +150,29 @@ namespace PRINENOR.Modules.Portal.Tests
         }
 
         [Fact]
+        public void CmLists_AddTwoOpenOneDeleteOne()
+        {
+            // 列表、其编辑页读的主键、名称字段；分类下的一项放在上一个列表留下的分类里
+            string[][] lists = { new[] { "adzonecategory", "categoryID", "txtCategoryName" }, new[] { "adzone", "zoneID", "txtAdZoneName" },
+                new[] { "friendlinkcategory", "categoryID", "txtCategoryName" }, new[] { "friendlinkitem", "linkItemID", "txtLinkItemName" },
+                new[] { "teachercategory", "categoryID", "txtCategoryName" }, new[] { "teacher", "teacherID", "txtTeacherName" } };
+            string category = null;
+            foreach (string[] l in lists)
+            {
+                string list = CM + l[0] + "_editlist.aspx", edit = l[0] + "_edit.aspx", first = l[0] + "一" + tag, second = l[0] + "二" + tag;
+                foreach (string name in new[] { first, second })
+                    Assert.Equal("ok", site.Post(CM + edit + "?act=add", Form(l[2], name, "ddlCategories", category, "txtLinkItemURL", "http://example.com/")));
+                string rows = Callback(list, "PageTo||1");
+                string kept = IdOf(rows, first), gone = IdOf(rows, second);
+                Assert.Contains("<a href=\"" + edit + "?" + l[1] + "=" + kept + "\">" + first + "</a>", rows);
+                Assert.Contains("value=\"" + first + "\"", site.Get(CM + edit + "?" + l[1] + "=" + kept));
+                Assert.Contains("删除成功", Callback(list, "Del|" + gone + "$0|1"));
+                Assert.DoesNotContain(second, Callback(list, "PageTo||1"));
+                category = kept;
+            }
+        }
+
+        [Fact]
         public void Content_PictureWatermarkedWithText()
         {
             string images = "/portal/admin/basic/articleimage_config.aspx?act=save";

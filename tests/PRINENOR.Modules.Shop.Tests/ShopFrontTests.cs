@@ -59,6 +59,21 @@ namespace PRINENOR.Modules.Shop.Tests
         }
 
         [Fact]
+        public void Home_links_each_category_and_a_click_lists_its_products()
+        {
+            var admin = new SiteClient();
+            Assert.True(admin.SignIn());
+            string refresh = "/shop/admin/sysmanage/refresh_site.aspx";
+            Assert.Contains("刷新商品主菜单成功", admin.PostBack(refresh, admin.Get(refresh), new Dictionary<string, string> { { "btnRefreshSite", "刷新网站" } }));
+            var c = new SiteClient();
+            string home = c.Get("/shop/default.aspx");
+            Assert.Matches("<a href=\"/shop/product_list\\.aspx\\?categoryID=\\d+\">T恤</a>", home);
+            Match clothes = Regex.Match(home, "<a href=\"(/shop/product_list\\.aspx\\?categoryID=\\d+)\">服装</a>");
+            Assert.True(clothes.Success, home);
+            Assert.Contains("纯棉T恤", c.Get(clothes.Groups[1].Value));
+        }
+
+        [Fact]
         public void Two_items_in_the_cart_then_settle_refused_without_address_then_placed_unpaid()
         {
             var c = Member();
