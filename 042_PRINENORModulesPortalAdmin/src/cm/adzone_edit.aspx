@@ -11,12 +11,12 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <asp:DropDownList ID="ddlCategories" runat="server" />
+        分类：<asp:DropDownList ID="ddlCategories" runat="server" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="txtAdZoneName" />
-        <prn:TextBox ID="txtAdZoneName" runat="server" />
-        <prn:TextBox ID="txtAdZoneDesc" runat="server" />
-        <prn:TextBox ID="txtDefaultAd" runat="server" />
-        <prn:TextBox ID="txtDefaultAdLink" runat="server" />
+        广告位名称：<prn:TextBox ID="txtAdZoneName" runat="server" />
+        广告位描述：<prn:TextBox ID="txtAdZoneDesc" runat="server" />
+        默认广告图片：<prn:TextBox ID="txtDefaultAd" runat="server" />
+        默认广告链接：<prn:TextBox ID="txtDefaultAdLink" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />

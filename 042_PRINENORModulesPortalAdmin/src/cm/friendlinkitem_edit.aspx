@@ -11,11 +11,11 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <asp:DropDownList ID="ddlCategories" runat="server" />
+        分类：<asp:DropDownList ID="ddlCategories" runat="server" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="txtLinkItemName" />
-        <prn:TextBox ID="txtLinkItemName" runat="server" />
-        <prn:TextBox ID="txtLinkItemURL" runat="server" />
-        <prn:TextBox ID="txtLinkItemImage" runat="server" />
+        链接名称：<prn:TextBox ID="txtLinkItemName" runat="server" />
+        链接网址：<prn:TextBox ID="txtLinkItemURL" runat="server" />
+        链接图片：<prn:TextBox ID="txtLinkItemImage" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />

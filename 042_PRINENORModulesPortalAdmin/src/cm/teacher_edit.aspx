@@ -11,13 +11,13 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <asp:DropDownList ID="ddlCategories" runat="server" />
+        分类：<asp:DropDownList ID="ddlCategories" runat="server" />
         <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="txtTeacherName" />
-        <prn:TextBox ID="txtTeacherName" runat="server" />
-        <asp:DropDownList ID="ddlSex" runat="server" />
-        <prn:TextBox ID="txtTeacherAge" runat="server" />
-        <prn:TextBox ID="txtBeGoodAt" runat="server" />
-        <prn:TextBox ID="txtTeacherPhoto" runat="server" />
+        姓名：<prn:TextBox ID="txtTeacherName" runat="server" />
+        性别：<asp:DropDownList ID="ddlSex" runat="server"><asp:ListItem Value="男" Text="男" /><asp:ListItem Value="女" Text="女" /></asp:DropDownList>
+        年龄：<prn:TextBox ID="txtTeacherAge" runat="server" />
+        擅长：<prn:TextBox ID="txtBeGoodAt" runat="server" />
+        照片：<prn:TextBox ID="txtTeacherPhoto" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />

@@ -10,7 +10,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtCategoryName" runat="server" />
+        分类名称：<prn:TextBox ID="txtCategoryName" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
