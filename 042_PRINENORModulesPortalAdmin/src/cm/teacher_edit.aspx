@@ -18,6 +18,7 @@
         年龄：<prn:TextBox ID="txtTeacherAge" runat="server" />
         擅长：<prn:TextBox ID="txtBeGoodAt" runat="server" />
         照片：<prn:TextBox ID="txtTeacherPhoto" runat="server" />
+        <br />简介：<textarea name="txtContent" rows="5" cols="60"><%= Server.HtmlEncode(teacherInfo.Teacher_Intro ?? "") %></textarea>
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
