@@ -22,6 +22,8 @@
             <a href="/mycenter/mobile/account/voucher_list.aspx">优惠券<%= GetVoucherData() %></a>
             <a href="/mycenter/mobile/personal/personalinfo.aspx">个人资料</a> <a href="/mycenter/mobile/personal/addr_editlist.aspx">收货地址</a>
             <a href="/mycenter/mobile/personal/change_password.aspx">修改密码</a> <a href="/mycenter/mobile/mainbiz/giftshop/gift_list.aspx">礼品商城</a>
+            <a href="/mycenter/mobile/appointment/service_appointment_editlist.aspx">我的预约</a>
+            <a href="/mycenter/mobile/account/chargeitem_list.aspx">我的项目</a>
             <a href="/mycenter/mobile/appointment/item_list.aspx">服务预约</a> <a href="/mycenter/mobile/shop/myorder_list.aspx">商城订单</a> <a href="/mycenter/mobile/activity/announcement_list.aspx">活动公告</a>
             <a href="/mycenter/mobile/contact/default.aspx">联系我们</a> <a href="/mycenter/mobile/logout.aspx">退出</a>
         </div>
