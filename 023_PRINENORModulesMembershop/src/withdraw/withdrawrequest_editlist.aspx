@@ -21,7 +21,7 @@
         结束日期 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Member_Name") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("Withdraw_Amount") %></td><td><%# Eval("Request_Date") %></td><td><%# Eval("Account_No") %></td><td><%# Eval("Status") %></td><td><a href="withdrawrequest_process.aspx?rid=<%# Eval("RID") %>">处理</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>会员</th><th>手机号</th><th>提现金额</th><th>申请时间</th><th>账号</th><th>状态</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Member_Name") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("Withdraw_Amount", "{0:F2}") %></td><td><%# Eval("Request_Date", "{0:yyyy-MM-dd HH:mm}") %></td><td><%# Eval("Account_No") %></td><td><%# PRINENOR.Modules.Membershop.Core.Enums.Withdraw.StatusConverter.Convert_Value_ToText(Eval("Status").ToString(), false) %></td><td><a href="withdrawrequest_process.aspx?rid=<%# Eval("RID") %>">处理</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divResult"></div>

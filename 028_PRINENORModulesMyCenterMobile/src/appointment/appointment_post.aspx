@@ -10,10 +10,10 @@
 </head>
 <body>
     <form id="Form2" runat="server">
-        <asp:DropDownList ID="ddlShops" runat="server" />
-        <prn:TextBox ID="txtAppointmentDate" runat="server" />
-        <prn:TextBox ID="txtMobileNo" runat="server" />
-        <prn:TextBox ID="txtCustomerRemark" runat="server" />
+        门店：<asp:DropDownList ID="ddlShops" runat="server" />
+        预约日期：<prn:TextBox ID="txtAppointmentDate" runat="server" />
+        手机号：<prn:TextBox ID="txtMobileNo" runat="server" />
+        备注：<prn:TextBox ID="txtCustomerRemark" runat="server" />
         <asp:HiddenField ID="hfItemID" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
