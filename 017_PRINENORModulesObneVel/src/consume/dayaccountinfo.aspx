@@ -18,51 +18,12 @@
         消费优惠 <span id="span_xfyhtotal" runat="server"></span>
         <br />计次卡销售合计 <span id="span_jcktotal" runat="server"></span>
         <br />提现合计 <span id="span_txtotal" runat="server"></span>
-        <span id="span_cz_cash" runat="server"></span>
-        <span id="span_cz_mastercard" runat="server"></span>
-        <span id="span_cz_debitcard" runat="server"></span>
-        <span id="span_cz_zhifubao" runat="server"></span>
-        <span id="span_cz_weixin" runat="server"></span>
-        <span id="span_cz_qiafeijizhang" runat="server"></span>
-        <span id="span_cz_wallet" runat="server"></span>
-        <span id="span_cz_jck" runat="server"></span>
-        <span id="span_cz_voucher" runat="server"></span>
-        <span id="span_xf_cash" runat="server"></span>
-        <span id="span_xf_mastercard" runat="server"></span>
-        <span id="span_xf_debitcard" runat="server"></span>
-        <span id="span_xf_zhifubao" runat="server"></span>
-        <span id="span_xf_weixin" runat="server"></span>
-        <span id="span_xf_qiafeijizhang" runat="server"></span>
-        <span id="span_xf_wallet" runat="server"></span>
-        <span id="span_xf_jck" runat="server"></span>
-        <span id="span_xf_voucher" runat="server"></span>
-        <span id="span_jck_cash" runat="server"></span>
-        <span id="span_jck_mastercard" runat="server"></span>
-        <span id="span_jck_debitcard" runat="server"></span>
-        <span id="span_jck_zhifubao" runat="server"></span>
-        <span id="span_jck_weixin" runat="server"></span>
-        <span id="span_jck_qiafeijizhang" runat="server"></span>
-        <span id="span_jck_wallet" runat="server"></span>
-        <span id="span_jck_jck" runat="server"></span>
-        <span id="span_jck_voucher" runat="server"></span>
-        <span id="span_tx_cash" runat="server"></span>
-        <span id="span_tx_mastercard" runat="server"></span>
-        <span id="span_tx_debitcard" runat="server"></span>
-        <span id="span_tx_zhifubao" runat="server"></span>
-        <span id="span_tx_weixin" runat="server"></span>
-        <span id="span_tx_qiafeijizhang" runat="server"></span>
-        <span id="span_tx_wallet" runat="server"></span>
-        <span id="span_tx_jck" runat="server"></span>
-        <span id="span_tx_voucher" runat="server"></span>
-        <span id="span_skhj_cash" runat="server"></span>
-        <span id="span_skhj_mastercard" runat="server"></span>
-        <span id="span_skhj_debitcard" runat="server"></span>
-        <span id="span_skhj_zhifubao" runat="server"></span>
-        <span id="span_skhj_weixin" runat="server"></span>
-        <span id="span_skhj_qianfeijizhang" runat="server"></span>
-        <span id="span_skhj_wallet" runat="server"></span>
-        <span id="span_skhj_jck" runat="server"></span>
-        <span id="span_skhj_voucher" runat="server"></span>
+        <table><tr><td></td><td>现金</td><td>信用卡</td><td>储蓄卡</td><td>支付宝</td><td>微信</td><td>欠费记账</td><td>会员账户</td><td>计次卡</td><td>代金券</td></tr>
+            <tr><td>充值</td><td><span id="span_cz_cash" runat="server"></span></td><td><span id="span_cz_mastercard" runat="server"></span></td><td><span id="span_cz_debitcard" runat="server"></span></td><td><span id="span_cz_zhifubao" runat="server"></span></td><td><span id="span_cz_weixin" runat="server"></span></td><td><span id="span_cz_qiafeijizhang" runat="server"></span></td><td><span id="span_cz_wallet" runat="server"></span></td><td><span id="span_cz_jck" runat="server"></span></td><td><span id="span_cz_voucher" runat="server"></span></td></tr>
+            <tr><td>消费</td><td><span id="span_xf_cash" runat="server"></span></td><td><span id="span_xf_mastercard" runat="server"></span></td><td><span id="span_xf_debitcard" runat="server"></span></td><td><span id="span_xf_zhifubao" runat="server"></span></td><td><span id="span_xf_weixin" runat="server"></span></td><td><span id="span_xf_qiafeijizhang" runat="server"></span></td><td><span id="span_xf_wallet" runat="server"></span></td><td><span id="span_xf_jck" runat="server"></span></td><td><span id="span_xf_voucher" runat="server"></span></td></tr>
+            <tr><td>计次卡销售</td><td><span id="span_jck_cash" runat="server"></span></td><td><span id="span_jck_mastercard" runat="server"></span></td><td><span id="span_jck_debitcard" runat="server"></span></td><td><span id="span_jck_zhifubao" runat="server"></span></td><td><span id="span_jck_weixin" runat="server"></span></td><td><span id="span_jck_qiafeijizhang" runat="server"></span></td><td><span id="span_jck_wallet" runat="server"></span></td><td><span id="span_jck_jck" runat="server"></span></td><td><span id="span_jck_voucher" runat="server"></span></td></tr>
+            <tr><td>提现</td><td><span id="span_tx_cash" runat="server"></span></td><td><span id="span_tx_mastercard" runat="server"></span></td><td><span id="span_tx_debitcard" runat="server"></span></td><td><span id="span_tx_zhifubao" runat="server"></span></td><td><span id="span_tx_weixin" runat="server"></span></td><td><span id="span_tx_qiafeijizhang" runat="server"></span></td><td><span id="span_tx_wallet" runat="server"></span></td><td><span id="span_tx_jck" runat="server"></span></td><td><span id="span_tx_voucher" runat="server"></span></td></tr>
+            <tr><td>合计</td><td><span id="span_skhj_cash" runat="server"></span></td><td><span id="span_skhj_mastercard" runat="server"></span></td><td><span id="span_skhj_debitcard" runat="server"></span></td><td><span id="span_skhj_zhifubao" runat="server"></span></td><td><span id="span_skhj_weixin" runat="server"></span></td><td><span id="span_skhj_qianfeijizhang" runat="server"></span></td><td><span id="span_skhj_wallet" runat="server"></span></td><td><span id="span_skhj_jck" runat="server"></span></td><td><span id="span_skhj_voucher" runat="server"></span></td></tr></table>
         <br />应交现金大写 <span id="span_yjxxdx" runat="server"></span>
         <br />充值收款笔数 <span id="span_czskbs" runat="server"></span>
         充值收款 <span id="span_czsk" runat="server"></span>

@@ -301,7 +301,7 @@ namespace PRINENOR.Modules.ObneVel.consume
             {
                 // The Biz_Type value on an item is the enum's integer written as text, so the two
                 // values are compared as strings.
-                return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.XFSK).ToString("d");
+                return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.CZSK).ToString("d");
             });
             if (itemInfo == null)
                 return "0.00";
