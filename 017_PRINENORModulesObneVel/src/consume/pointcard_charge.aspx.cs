@@ -141,7 +141,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
                 if (string.IsNullOrEmpty(Request.Form["ckbIsFreeCustomer"]))
                 {
-                    ci.Customer_Type = PRINENOR.Modules.ObneVel.Core.Enums.CustomerType.FreeCustomer.ToString("d");
+                    ci.Customer_Type = PRINENOR.Modules.ObneVel.Core.Enums.CustomerType.Member.ToString("d");
                 }
                 else
                 {
@@ -224,7 +224,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 ChargePaymentInfo payment = null;
                 payment = new ChargePaymentInfo();
                 payment.PayAmount = ci.PayAmount;
-                payment.PayType_Code = PayType.Wallet.ToString("d");
+                payment.PayType_Code = PayType.PointCard.ToString("d");
                 payment.PayType_Name = PayTypeConverter.Convert_Value_ToText(payment.PayType_Code);
                 payment.Certificate_No = "";
                 payments.Add(payment);
