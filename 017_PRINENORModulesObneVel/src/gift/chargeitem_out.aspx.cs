@@ -98,15 +98,15 @@ namespace PRINENOR.Modules.ObneVel.gift {
 				#endregion
 
 				#region 解析礼品清单
-				string itemName = Request.Form["hfItemName"];		//礼品名称
-				string itemCode = Request.Form["hfItemCode"];		//礼品代码
-				string unit = Request.Form["hfUnit"];	            //单位
-				string price = Request.Form["txtPrice"];			//单价
-				string quantity = Request.Form["txtQuantity"];		//出库数量
-				string amount = Request.Form["hfAmount"];					//总金额
+				string itemName = Request.Form["hfItemName"] ?? string.Empty;		//礼品名称
+				string itemCode = Request.Form["hfItemCode"] ?? string.Empty;		//礼品代码
+				string unit = Request.Form["hfUnit"] ?? string.Empty;	            //单位
+				string price = Request.Form["txtPrice"] ?? string.Empty;			//单价
+				string quantity = Request.Form["txtQuantity"] ?? string.Empty;		//出库数量
+				string amount = Request.Form["hfAmount"] ?? string.Empty;					//总金额
 				string groupAmt = Request.Form["hfTotalAmount"];	//出库总金额
 
-				string[] itemNameArr = itemName.Split(',');
+				string[] itemNameArr = itemName.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 				string[] itemCodeArr = itemCode.Split(',');
 				string[] unitArr = unit.Split(',');
 				string[] priceArr = price.Split(',');

@@ -99,14 +99,14 @@ namespace PRINENOR.Modules.ObneVel.goods
                     ReceiverType = ((int)(Core.Enums.ChargeItemSupplierType.Other)).ToString("d");
                 }
 
-                string[] item_Type = Request.Form["hfItemType"].Split(',');
-                string[] item_Category = Request.Form["hfItemCategory"].Split(',');
-                string[] item_Name = Request.Form["hfItemName"].Split(',');
-                string[] item_Code = Request.Form["hfItemCode"].Split(',');
-                string[] item_Unit = Request.Form["hfUnit"].Split(',');
-                string[] item_Price = Request.Form["txtPrice"].Split(',');
-                string[] item_Quantity = Request.Form["txtQuantity"].Split(',');
-                string[] item_Amount = Request.Form["hfAmount"].Split(',');
+                string[] item_Type = (Request.Form["hfItemType"] ?? string.Empty).Split(',');
+                string[] item_Category = (Request.Form["hfItemCategory"] ?? string.Empty).Split(',');
+                string[] item_Name = (Request.Form["hfItemName"] ?? string.Empty).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                string[] item_Code = (Request.Form["hfItemCode"] ?? string.Empty).Split(',');
+                string[] item_Unit = (Request.Form["hfUnit"] ?? string.Empty).Split(',');
+                string[] item_Price = (Request.Form["txtPrice"] ?? string.Empty).Split(',');
+                string[] item_Quantity = (Request.Form["txtQuantity"] ?? string.Empty).Split(',');
+                string[] item_Amount = (Request.Form["hfAmount"] ?? string.Empty).Split(',');
                 string totalAmountCheck = Request.Form["hfTotalAmount"];
 
                 List<Core.Model.Goods.BillItemInfo> itemList = new List<Core.Model.Goods.BillItemInfo>();
