@@ -13,7 +13,6 @@
         <asp:Label ID="lblFormTitle" runat="server" />
         <br />代金券名称 <prn:TextBox ID="txtVoucherName" runat="server" />
         <br />面值 <prn:TextBox ID="txtFaceValue" runat="server" />
-        <br />每日最多使用次数 <prn:TextBox ID="txtLimitMaxUseTimesPerDay" runat="server" />
         <br />单笔最低消费金额 <prn:TextBox ID="txtLimitMinConsumeAmountPerBill" runat="server" />
         <br />发行数量 <prn:TextBox ID="txtReleaseQuantity" runat="server" />
         <br />有效期 <asp:RadioButtonList ID="rbnYxqOptions" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="长期有效" Selected="True" /><asp:ListItem Value="2" Text="指定有效期" /></asp:RadioButtonList>
