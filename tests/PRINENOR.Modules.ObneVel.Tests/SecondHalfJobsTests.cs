@@ -35,6 +35,14 @@ namespace PRINENOR.Modules.ObneVel.Tests
                 { classField, "" }, { classField + "_hiddenValue", classCode }, { "txtSupplier", party }, { "txtSupplier_hiddenValue", "" } };
         }
 
+        // 出库单未列一行：视图不发任何一行的字段
+        private static Dictionary<string, string> NoRow(Dictionary<string, string> bill)
+        {
+            var none = new Dictionary<string, string>(bill);
+            foreach (string f in new[] { "hfItemType", "hfItemCategory", "hfItemName", "hfItemCode", "hfUnit", "txtPrice", "txtQuantity", "hfAmount" }) none.Remove(f);
+            return none;
+        }
+
         private object Sql(string sql, string name, string value)
         {
             WebContext.Use();
@@ -49,6 +57,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
             Act("gift/chargeitem_initin.aspx?act=fininshinit", new Dictionary<string, string>());
             Assert.StartsWith("ok|", Act("gift/chargeitem_in.aspx?act=add", Bill("txtInClass", "04", "厂家", code, "水杯" + u, "5")));
             var outBill = Bill("txtOutClass", "03", "仓库", code, "水杯" + u, "2");
+            Assert.Equal("01|出库礼品清单不能为空!", Act("gift/chargeitem_out.aspx?act=add", NoRow(outBill)));
             Assert.StartsWith("ok|", Act("gift/chargeitem_out.aspx?act=add", outBill));
             outBill["txtSupplier"] = "";
             Assert.Equal("01|收货对象不能为空!", Act("gift/chargeitem_out.aspx?act=add", outBill));
@@ -72,6 +81,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
             var outBill = Bill("txtOutClass", "", "仓库", code, "玻璃水" + u, "2");
             Assert.Equal("01|出库分类不能为空，并且必须从列表中选择!", Act("goods/chargeitem_out.aspx?act=add", outBill));
             outBill["txtOutClass_hiddenValue"] = "03";
+            Assert.Equal("01|出库商品清单不能为空!", Act("goods/chargeitem_out.aspx?act=add", NoRow(outBill)));
             Assert.Equal("ok", Act("goods/chargeitem_out.aspx?act=add", outBill));
             Assert.Contains("<td>" + code + "</td><td>玻璃水" + u + "</td><td>4.00</td>", Callback("goods/chargeitem_stocklist.aspx", "PageTo||1"));
 
