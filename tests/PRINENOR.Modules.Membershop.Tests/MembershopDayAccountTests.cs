@@ -119,5 +119,34 @@ namespace PRINENOR.Tests
             Assert.True(item("2", "2") >= 25m);
             Assert.Equal(item("2", "2"), cell("xf_wallet"));
         }
+
+        [Fact]
+        public void DayAccountInfo_MonthCardsPaidByZhifubaoAndWeixinOffline_ShownInTheirColumnsAndTotalsAsSaved()
+        {
+            string mobile = "139" + (DateTime.Now.Ticks % 100000000).ToString("D8");
+            string id = MembershopJobTests.AddMember(mobile);
+            // the month card (9272) sold for one term paid 7 支付宝(线下) and for another paid 8 微信(线下)
+            var month = new Dictionary<string, string> { { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile },
+                { "ddlPointCards", "9272" }, { "txtRemark", "" } };
+            foreach (var sale in new[] { new[] { "7", "203101" }, new[] { "8", "203102" } })
+            {
+                month["ddlPayTypes"] = sale[0]; month["terms"] = sale[1];
+                Assert.Equal("ok", Save("/pointcard/charge_by_month.aspx", "add", month));
+            }
+            System.Threading.Thread.Sleep(1100);
+            Assert.Equal("ok", Save("/consume/_dayaccount.aspx", "add", new Dictionary<string, string>()));
+
+            int rid = Convert.ToInt32(Scalar("SELECT MAX(Settle_Account_ID) FROM va_Member_PointCardCharges WHERE MobileNo='" + mobile + "'"));
+            string view = site.Get(M + "/consume/dayaccountinfo.aspx?rid=" + rid);
+            Func<string, decimal> cell = name => decimal.Parse(Regex.Match(view, "id=\"span_" + name + "\">([^<]*)<").Groups[1].Value);
+            Func<string, decimal> saved = column => Convert.ToDecimal(Scalar("SELECT " + column + " FROM va_Charge_DayAccount_Master WHERE RID=" + rid));
+            Func<string, decimal> item = pay => Convert.ToDecimal(Scalar("SELECT COALESCE(SUM(Yj_Amount),0) FROM va_Charge_DayAccount_Items WHERE MasterID=" + rid
+                + " AND Biz_Type='3' AND PayType_Code='" + pay + "'"));
+            Assert.True(item("7") >= 200m && item("8") >= 200m);
+            Assert.Equal(item("7") + item("32"), cell("jck_zhifubao"));
+            Assert.Equal(item("8") + item("42"), cell("jck_weixin"));
+            Assert.Equal(saved("Yj_Zhifubao"), cell("skhj_zhifubao"));
+            Assert.Equal(saved("Yj_Weixin"), cell("skhj_weixin"));
+        }
     }
 }

@@ -75,12 +75,12 @@ namespace PRINENOR.Modules.Membershop.consume
                 string cz_cash = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d"), dayAccountInfo);
                 string cz_mostercard = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.MasterCard).ToString("d"), dayAccountInfo);
                 string cz_debitcard = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.DebitCard).ToString("d"), dayAccountInfo);
-                // Alipay and AlipayWap are stored as separate detail rows but shown as one figure.
+                // Zhifubao_Offline and Zhifubao_F2FTM are stored as separate detail rows but shown as one figure.
                 // Each half is parsed back from its "F2" string before adding, so a missing half
                 // counts as 0.00. For example, 120.00 + 30.50 shows as 150.50.
-                string cz_zhifubao = (Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online_WAP).ToString("d"), dayAccountInfo))).ToString("F2");
-                // WeiXin and WeiXinWap are merged the same way as the two Alipay codes.
-                string cz_weixin = (Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_NATIVE).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_H5).ToString("d"), dayAccountInfo))).ToString("F2");
+                string cz_zhifubao = (Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Offline).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_F2FTM).ToString("d"), dayAccountInfo))).ToString("F2");
+                // Weixin_Offline and Weixin_MICROPAY are merged the same way as the two Zhifubao codes.
+                string cz_weixin = (Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_Offline).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_MICROPAY).ToString("d"), dayAccountInfo))).ToString("F2");
                 string cz_qiafeijizhang = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Qianfeijizhang).ToString("d"), dayAccountInfo);
                 string cz_wallet = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
                 string cz_jck = Get_Cz_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.PointCard).ToString("d"), dayAccountInfo);
@@ -90,20 +90,20 @@ namespace PRINENOR.Modules.Membershop.consume
                 string xf_cash = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d"), dayAccountInfo);
                 string xf_mostercard = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.MasterCard).ToString("d"), dayAccountInfo);
                 string xf_debitcard = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.DebitCard).ToString("d"), dayAccountInfo);
-                string xf_zhifubao = (Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online_WAP).ToString("d"), dayAccountInfo))).ToString("F2");
-                string xf_weixin = (Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_NATIVE).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_H5).ToString("d"), dayAccountInfo))).ToString("F2");
+                string xf_zhifubao = (Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Offline).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_F2FTM).ToString("d"), dayAccountInfo))).ToString("F2");
+                string xf_weixin = (Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_Offline).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_MICROPAY).ToString("d"), dayAccountInfo))).ToString("F2");
                 string xf_qiafeijizhang = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Qianfeijizhang).ToString("d"), dayAccountInfo);
                 string xf_wallet = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
                 string xf_jck = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.PointCard).ToString("d"), dayAccountInfo);
                 string xf_voucher = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Voucher).ToString("d"), dayAccountInfo);
-                string xf_hunan = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Huodaofukuan).ToString("d"), dayAccountInfo);
+                string xf_hunan = Get_Xf_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Point).ToString("d"), dayAccountInfo);
 
                 //进出口明细
                 string jck_cash = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d"), dayAccountInfo);
                 string jck_mostercard = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.MasterCard).ToString("d"), dayAccountInfo);
                 string jck_debitcard = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.DebitCard).ToString("d"), dayAccountInfo);
-                string jck_zhifubao = (Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online_WAP).ToString("d"), dayAccountInfo))).ToString("F2");
-                string jck_weixin = (Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_NATIVE).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_H5).ToString("d"), dayAccountInfo))).ToString("F2");
+                string jck_zhifubao = (Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Offline).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_F2FTM).ToString("d"), dayAccountInfo))).ToString("F2");
+                string jck_weixin = (Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_Offline).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_MICROPAY).ToString("d"), dayAccountInfo))).ToString("F2");
                 string jck_qiafeijizhang = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Qianfeijizhang).ToString("d"), dayAccountInfo);
                 string jck_wallet = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
                 string jck_jck = Get_Jck_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.PointCard).ToString("d"), dayAccountInfo);
@@ -113,8 +113,8 @@ namespace PRINENOR.Modules.Membershop.consume
                 string tx_cash = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d"), dayAccountInfo);
                 string tx_mostercard = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.MasterCard).ToString("d"), dayAccountInfo);
                 string tx_debitcard = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.DebitCard).ToString("d"), dayAccountInfo);
-                string tx_zhifubao = (Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Online_WAP).ToString("d"), dayAccountInfo))).ToString("F2");
-                string tx_weixin = (Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_NATIVE).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_H5).ToString("d"), dayAccountInfo))).ToString("F2");
+                string tx_zhifubao = (Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_Offline).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Zhifubao_F2FTM).ToString("d"), dayAccountInfo))).ToString("F2");
+                string tx_weixin = (Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_Offline).ToString("d"), dayAccountInfo)) + Decimal.Parse(Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Weixin_MICROPAY).ToString("d"), dayAccountInfo))).ToString("F2");
                 string tx_qiafeijizhang = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Qianfeijizhang).ToString("d"), dayAccountInfo);
                 string tx_wallet = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Wallet).ToString("d"), dayAccountInfo);
                 string tx_jck = Get_Tx_MX(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.PointCard).ToString("d"), dayAccountInfo);
@@ -183,7 +183,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 decimal skhj_jck = Decimal.Parse(cz_jck) + Decimal.Parse(xf_jck) + Decimal.Parse(jck_jck) - Decimal.Parse(tx_jck);
                 decimal skhj_voucher = Decimal.Parse(cz_voucher) + Decimal.Parse(xf_voucher) + Decimal.Parse(jck_voucher) - Decimal.Parse(tx_voucher);
 
-                // The points total comes from the GroupBuy purchase detail alone. GroupBuy is
+                // The points total comes from the Point purchase detail alone. Point is
                 // never looked up for top-ups, trade sales or withdrawals, and it is not part of
                 // any net-takings line.
                 decimal hj_point = Decimal.Parse(xf_hunan);
