@@ -20,7 +20,7 @@
         日期 <asp:DropDownList ID="ddlDateRule" runat="server" ><asp:ListItem Value="1" Text="充值日期" /></asp:DropDownList>
         从 <prn:TextBox ID="txtBeginDate" runat="server" />
         到 <prn:TextBox ID="txtEndDate" runat="server" />
-        日结 <asp:DropDownList ID="ddlDayAccountFlag" runat="server" ><asp:ListItem Value="" Text="日结" /><asp:ListItem Value="0" Text="未日结" /><asp:ListItem Value="1" Text="已日结" /></asp:DropDownList>
+        日结 <asp:DropDownList ID="ddlDayAccountFlag" runat="server" ><asp:ListItem Value="" Text="日结" /><asp:ListItem Value="1" Text="未日结" /><asp:ListItem Value="2" Text="已日结" /></asp:DropDownList>
         日结ID <prn:TextBox ID="txtDayAccountID" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
