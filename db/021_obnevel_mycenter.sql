@@ -8,12 +8,13 @@ UPDATE "va_System_Params" SET "ConfigValue" = '1' WHERE "ConfigKey" = 'MYCENTER_
 
 -- A member to sign in with (no page in the build registers members yet): mobile 13800000001, no password stored,
 -- so the login takes the mobile number's last six digits (000001). Balance and points 0, with their check codes
--- (MemberAccountGuard: MD5 of "MemberID|amount|key", upper-case hex).
+-- (MemberAccountGuard: SHA256 of "MemberID|amount|key", upper-case hex).
 INSERT INTO "va_Member_BasicInfo" ("MemberID", "Member_Name", "Sex", "BirthDate", "MobileNo", "CardNo", "Level_Code",
     "Account_Balance", "Account_Points", "Create_Date", "Operate_Date", "Shop_Code", "Shop_Name", "Status", "Remark",
     "AccountBalance_Verification_Code", "AccountPoints_Verification_Code", "Got_MemberCard_Date", "Last_Charge_Date",
     "Last_Consume_Date", "Last_Login_Date", "Membership_ExpirationDate")
   SELECT '10000001', '会员一', '男', '1900-01-01', '13800000001', '10000001', '01', 0, 0, now(), now(), '001', '总店', '1', '',
-    upper(md5('10000001|0.00|YOUR_MEMBER_ACCOUNT_VERIFICATION_KEY')), upper(md5('10000001|0|YOUR_MEMBER_ACCOUNT_VERIFICATION_KEY')),
+    upper(encode(sha256(convert_to('10000001|0.00|YOUR_MEMBER_ACCOUNT_VERIFICATION_KEY', 'UTF8')), 'hex')),
+    upper(encode(sha256(convert_to('10000001|0|YOUR_MEMBER_ACCOUNT_VERIFICATION_KEY', 'UTF8')), 'hex')),
     now(), '1900-01-01', '1900-01-01', '1900-01-01', '9999-12-31'
   WHERE NOT EXISTS (SELECT 1 FROM "va_Member_BasicInfo" WHERE "MemberID" = '10000001');

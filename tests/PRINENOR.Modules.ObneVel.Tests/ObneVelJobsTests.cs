@@ -144,6 +144,19 @@ namespace PRINENOR.Modules.ObneVel.Tests
         }
 
         [Fact]
+        public void Charge_AMemberRegisteredHereIsChargedIn023AndAgainHere()
+        {
+            string card, mobile;
+            string id = NewMember(out card, out mobile);
+            // 023 checks the codes 017 wrote, and 017 then the ones 023 wrote
+            Assert.StartsWith("ok", site.Post("/modules/membershop/charge/member_charge.aspx?act=add", new Dictionary<string, string> {
+                { "hfMemberName", "会员" + u }, { "hfMemberID", id }, { "hfCardNo", card }, { "hfMobileNo", mobile },
+                { "txtPayAmount", "100" }, { "txtDonateAmount", "0" }, { "ddlPayTypes", "3" }, { "txtRemark", "" }, { "hfPayonlineOrderNo", "" } }));
+            Assert.StartsWith("ok|", Charge(id, card, mobile, "10", "0"));
+            Assert.Equal("110.00", MemberRow(card)[1]);
+        }
+
+        [Fact]
         public void Charge_ChargesTheAccountAndCancelsTheBillOnce()
         {
             string card, mobile;

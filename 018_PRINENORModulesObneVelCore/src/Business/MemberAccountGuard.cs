@@ -183,12 +183,12 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
         public string CreateAccountBalanceVerificationCode(string memberID, decimal accountBalance, SystemConfig systemConfig)
         {
             // Worked example: member "M001" with balance 12.5 gives "M001|12.50|" followed by the
-            // key, and that string is hashed with MD5. F2 uses the current culture's number
+            // key, and that string is hashed with SHA256bit (as 009's guard does). F2 uses the current culture's number
             // format, so codes must be created and checked under the same culture. Changing
             // MemberAccountVerificationKey makes every stored code fail its check until the code
             // is regenerated.
             string mixStr = memberID + "|" + accountBalance.ToString("F2") + "|" + systemConfig.BizConfigInfo.MemberAccountVerificationKey;
-            string secStr = SecurityHelper.Encrypt(mixStr, CryptProvider.MD5);
+            string secStr = SecurityHelper.Encrypt(mixStr, CryptProvider.SHA256bit);
             return secStr;
         }
         /// <summary>
@@ -203,7 +203,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
             // Same form as the balance code, with the points as a plain integer, for example
             // "M001|300|" followed by the key.
             string mixStr = memberID + "|" + accountPoints.ToString() + "|" + systemConfig.BizConfigInfo.MemberAccountVerificationKey;
-            string secStr = SecurityHelper.Encrypt(mixStr, CryptProvider.MD5);
+            string secStr = SecurityHelper.Encrypt(mixStr, CryptProvider.SHA256bit);
             return secStr;
         }
         /// <summary>
