@@ -10,7 +10,7 @@ namespace PRINENOR.BizComponents.CommonEntities.Enums.BasicData
         /// </summary>
         public static string Convert_Value_ToText(string value)
         {
-            OperatorType vc = (OperatorType)(System.Enum.Parse(typeof(OperatorType), value.ToString(), true));
+            if (!System.Enum.TryParse(value, true, out OperatorType vc)) return value;
             switch (vc)
             {
                 case OperatorType.Member:
