@@ -28,8 +28,8 @@ UPDATE "va_Member_BasicInfo" SET
   "AccountPoints_Verification_Code" = upper(encode(sha256(convert_to("MemberID" || '|' || "Account_Points" || '|YOUR_MEMBER_ACCOUNT_VERIFICATION_KEY', 'UTF8')), 'hex'))
 WHERE "MemberID" IN ('0070000001', '0070000002') AND "AccountBalance_Verification_Code" IS NULL;
 INSERT INTO "va_Member_Relationship" ("MemberID", "ParentID", "Life_Line", "Life_Level", "HasChildren") VALUES
-  ('0070000001', '', '0070000001', 1, '1'),
-  ('0070000002', '0070000001', '0070000001,0070000002', 2, '0')
+  ('0070000001', '', '', 0, '1'),
+  ('0070000002', '0070000001', '|0070000001|', 1, '0')
 ON CONFLICT DO NOTHING;
 
 -- 会员表的流水号：会员列表按它排序（RID ASC/DESC）、分页
