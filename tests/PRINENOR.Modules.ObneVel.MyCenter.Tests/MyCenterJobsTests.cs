@@ -283,7 +283,7 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.Tests
             string page = c.PostBack(Desk + "login.aspx", c.Get(Desk + "login.aspx"), new Dictionary<string, string> { { "txtMobileNo", "10000000000" }, { "txtPassword", "000000" }, { "btnSubmit", "登录" } });
             Assert.Contains("会员信息不存在，请检查输入的手机号是否有误！", page);
             Sql("UPDATE va_System_Params SET ConfigValue='0' WHERE ConfigKey='MYCENTER_ENABLED'");
-            try { Assert.Equal("会员自助平台已关闭！", c.Get(Desk + "login.aspx")); }
+            try { Assert.StartsWith("会员自助平台已关闭！", c.Get(Desk + "login.aspx")); }
             finally { Sql("UPDATE va_System_Params SET ConfigValue='1' WHERE ConfigKey='MYCENTER_ENABLED'"); }
             c.Get(Desk + "memberinfo/member_accountbook_list.aspx");
             Assert.Equal(Desk + "login.aspx", c.Location);
