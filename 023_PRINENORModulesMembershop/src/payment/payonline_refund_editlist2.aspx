@@ -24,7 +24,7 @@
         排序 <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true"><asp:ListItem Value="RID|DESC" Text="新→旧" /><asp:ListItem Value="RID|ASC" Text="旧→新" /></asp:DropDownList>
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Refund_Trade_No") %></td><td><%# Eval("Order_No") %></td><td><%# Eval("Member_Name") %></td><td><%# Eval("Request_Refund_Amount") %></td><td><%# Eval("Request_Refund_Date") %></td><td><%# Eval("Refund_Status") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>商户系统退款交易号</th><th>商户系统统一支付订单号</th><th>会员姓名</th><th>退款金额</th><th>申请退款日期</th><th>退款状态</th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Refund_Trade_No") %></td><td><%# Eval("Order_No") %></td><td><%# Eval("Member_Name") %></td><td><%# Eval("Request_Refund_Amount") %></td><td><%# Eval("Request_Refund_Date") %></td><td><%# PRINENOR.Modules.Payonline.Core.Enums.PayonlineRefundConverter.RefundStatusConverter.Convert_Value_ToText(Eval("Refund_Status").ToString()) %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divResult"></div>
