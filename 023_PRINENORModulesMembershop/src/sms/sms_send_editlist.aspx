@@ -18,7 +18,7 @@
         结束日期 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Operate_Date") %></td><td><%# Eval("Send_Reason") %></td><td><%# Eval("SMS_Content") %></td><td><%# Eval("Send_Count") %></td><td><%# Eval("SMS_Interface_Name") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>发送时间</th><th>发送原因</th><th>短信内容</th><th>发送数量</th><th>短信接口名称</th><th>操作员</th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Operate_Date") %></td><td><%# Eval("Send_Reason") %></td><td><%# Eval("SMS_Content") %></td><td><%# Eval("Send_Count") %></td><td><%# Eval("SMS_Interface_Name") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <a href="sms_send.aspx">发送短信</a> <a href="sms_send_free.aspx">发送给手机号</a> <a href="sms_sendfailedlog_list.aspx">发送失败记录</a> <a href="sms_telbookcontactcategory_editlist.aspx">通讯录</a>
         <div id="divResult"></div>
