@@ -15,7 +15,7 @@
         标题 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Title") %></td><td><%# Eval("Release_Shop_Name") %></td><td><%# Eval("Release_Date") %></td><td><%# Eval("Status") %></td><td><%# Eval("Hits") %></td><td><a href="announcement_edit.aspx?RID=<%# Eval("RID") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>标题</th><th>门店</th><th>发布日期</th><th>状态</th><th>阅读</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Title") %></td><td><%# Eval("Release_Shop_Name") %></td><td><%# Eval("Release_Date") %></td><td><%# PRINENOR.Modules.Membershop.Core.Enums.AnnouncementConverter.StatusConverter.Convert_Value_ToText(Eval("Status").ToString()) %></td><td><%# Eval("Hits") %></td><td><a href="announcement_edit.aspx?RID=<%# Eval("RID") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <a href="announcement_edit.aspx">新公告</a>

@@ -19,7 +19,7 @@
         到 <prn:TextBox ID="txtAppointmentDateEnd" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Appointment_Date") %></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Appointment_Count") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>预约日期</th><th>项目编码</th><th>项目名称</th><th>预约数量</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Appointment_Date") %></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Appointment_Count") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <a href="service_appointment_editlist.aspx">预约列表</a>
         <div id="divResult"></div>

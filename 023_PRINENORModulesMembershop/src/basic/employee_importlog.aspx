@@ -9,7 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("模板") %></td><td><%# Eval("导入结果") %></td><td><%# Eval("导入日志") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>模板</th><th>导入结果</th><th>导入日志</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("模板") %></td><td><%# Eval("导入结果") %></td><td><%# Eval("导入日志") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <div id="divResult"></div>
     </form>
 </body>

@@ -16,7 +16,7 @@
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Company_Code") %>" /></td><td><%# Eval("Company_Code") %></td><td><%# Eval("Company_Name") %></td><td><%# Eval("Input_Code") %></td><td><%# Eval("Status") %></td><td><a href="expresscompany_edit.aspx?companycode=<%# Eval("Company_Code") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>物流公司编码</th><th>物流公司名称</th><th>输入码</th><th>状态</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Company_Code") %>" /></td><td><%# Eval("Company_Code") %></td><td><%# Eval("Company_Name") %></td><td><%# Eval("Input_Code") %></td><td><%# Eval("Status") %></td><td><a href="expresscompany_edit.aspx?companycode=<%# Eval("Company_Code") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <input type="button" value="删除" onclick="return listAct('Del')" />

@@ -13,7 +13,7 @@
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         业务对象 <asp:DropDownList ID="ddlEntity" runat="server" OnSelectedIndexChanged="ddlEntity_SelectedIndexChanged" AutoPostBack="true"><asp:ListItem Value="" Text="全部" /><asp:ListItem Value="MemberBasicInfo|va_Member_BasicInfo" Text="会员" /></asp:DropDownList>
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Col_Name") %></td><td><%# Eval("Col_Title") %></td><td><%# Eval("Col_DataType") %></td><td><%# Eval("Col_CanBeNull") %></td><td><%# Eval("Col_ShowInList") %></td><td><a href="member_extendcolumns_edit.aspx?rid=<%# Eval("RID") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>字段名</th><th>字段标题</th><th>数据类型</th><th>可为空</th><th>列表中显示</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Col_Name") %></td><td><%# Eval("Col_Title") %></td><td><%# Eval("Col_DataType") %></td><td><%# Eval("Col_CanBeNull") %></td><td><%# Eval("Col_ShowInList") %></td><td><a href="member_extendcolumns_edit.aspx?rid=<%# Eval("RID") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <input type="button" value="删除" onclick="return listAct('Del')" />
         <a href="member_extendcolumns_edit.aspx">添加字段</a>

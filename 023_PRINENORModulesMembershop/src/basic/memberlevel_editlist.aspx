@@ -11,7 +11,7 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Level_Code") %>" /></td><td><%# Eval("Level_Code") %></td><td><%# Eval("Level_Name") %></td><td><%# Eval("Level_Value") %></td><td><a href="memberlevel_edit.aspx?levelCode=<%# Eval("Level_Code") %>">修改</a> <a href="memberlevel_upgraderule_edit.aspx?levelCode=<%# Eval("Level_Code") %>">升级规则</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>级别代码</th><th>级别名称</th><th>级别值</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Level_Code") %>" /></td><td><%# Eval("Level_Code") %></td><td><%# Eval("Level_Name") %></td><td><%# Eval("Level_Value") %></td><td><a href="memberlevel_edit.aspx?levelCode=<%# Eval("Level_Code") %>">修改</a> <a href="memberlevel_upgraderule_edit.aspx?levelCode=<%# Eval("Level_Code") %>">升级规则</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <input type="button" value="删除" onclick="return listAct('Del')" />
         <input type="button" value="启用" onclick="return listAct('Enable')" />

@@ -17,7 +17,7 @@
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Merchant_Code") %>" /></td><td><%# Eval("Merchant_Code") %></td><td><%# Eval("Merchant_Name") %></td><td><%# Eval("Merchant_Manager") %></td><td><%# Eval("Merchant_Phone") %></td><td><%# Eval("Merchant_Address") %></td><td><%# Eval("Merchant_Status") %></td><td><a href="merchant_edit.aspx?merchantCode=<%# Eval("Merchant_Code") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>商户编号</th><th>商户名称</th><th>负责人</th><th>联系电话</th><th>店铺位置</th><th>状态</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Merchant_Code") %>" /></td><td><%# Eval("Merchant_Code") %></td><td><%# Eval("Merchant_Name") %></td><td><%# Eval("Merchant_Manager") %></td><td><%# Eval("Merchant_Phone") %></td><td><%# Eval("Merchant_Address") %></td><td><%# PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatusConverter.Convert_Value_ToText(Eval("Merchant_Status").ToString()) %></td><td><a href="merchant_edit.aspx?merchantCode=<%# Eval("Merchant_Code") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <input type="button" value="删除" onclick="return listAct('Del')" />

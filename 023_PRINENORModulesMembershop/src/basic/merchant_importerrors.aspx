@@ -9,7 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("商户名称") %></td><td><%# Eval("导入失败原因") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>商户名称</th><th>导入失败原因</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("商户名称") %></td><td><%# Eval("导入失败原因") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <div id="divResult"></div>
     </form>
 </body>

@@ -11,7 +11,7 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Factory_Code") %>" /></td><td><%# Eval("Factory_Code") %></td><td><%# Eval("Factory_Name") %></td><td><a href="payment_interface_editlist.aspx?factoryCode=<%# Eval("Factory_Code") %>">支付接口</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>平台编码</th><th>平台名称</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Factory_Code") %>" /></td><td><%# Eval("Factory_Code") %></td><td><%# Eval("Factory_Name") %></td><td><a href="payment_interface_editlist.aspx?factoryCode=<%# Eval("Factory_Code") %>">支付接口</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <div id="divResult"></div>
     </form>

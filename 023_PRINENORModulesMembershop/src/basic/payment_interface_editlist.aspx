@@ -11,7 +11,7 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Interface_ID") %>" /></td><td><%# Eval("Interface_ID") %></td><td><%# Eval("Interface_Name") %></td><td><%# Eval("Factory_Code") %></td><td><%# Eval("Interface_Status") %></td><td><%# Eval("Interface_Desc") %></td><td><%# Convert.ToString(Eval("Interface_ConfigPage_URL")) == "" ? "" : "<a href=\"" + Eval("Interface_ConfigPage_URL") + "\">配置</a>" %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>接口编号</th><th>接口名称</th><th>支付平台</th><th>状态</th><th>说明</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Interface_ID") %>" /></td><td><%# Eval("Interface_ID") %></td><td><%# Eval("Interface_Name") %></td><td><%# Eval("Factory_Code") %></td><td><%# Eval("Interface_Status") %></td><td><%# Eval("Interface_Desc") %></td><td><%# Convert.ToString(Eval("Interface_ConfigPage_URL")) == "" ? "" : "<a href=\"" + Eval("Interface_ConfigPage_URL") + "\">配置</a>" %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <input type="button" value="删除" onclick="return listAct('Del')" />
         <input type="button" value="启用" onclick="return listAct('Enable')" />

@@ -10,7 +10,7 @@
 <body>
     <form id="Form1" runat="server">
         <div id="divSpecs">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Spec_ID") %>" /></td><td><%# Eval("Spec_Name") %></td><td><%# Eval("Spec_Values") %></td><td><%# Eval("Order_Index") %></td><td><a href="producttype_spec_edit.aspx?typeID=<%# Request.QueryString["typeID"] %>&amp;specID=<%# Eval("Spec_ID") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>规格名称</th><th>可选值</th><th>排序</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Spec_ID") %>" /></td><td><%# Eval("Spec_Name") %></td><td><%# Eval("Spec_Values") %></td><td><%# Eval("Order_Index") %></td><td><a href="producttype_spec_edit.aspx?typeID=<%# Request.QueryString["typeID"] %>&amp;specID=<%# Eval("Spec_ID") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfProductTypeID" runat="server" />
         <input type="hidden" id="specID" name="specID" />

@@ -15,7 +15,7 @@
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Shop_Code") %>" /></td><td><%# Eval("Shop_Code") %></td><td><%# Eval("Shop_Name") %></td><td><%# Eval("Shop_Address") %></td><td><a href="shop_edit.aspx?shopcode=<%# Eval("Shop_Code") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>门店代码</th><th>门店名称</th><th>地址</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Shop_Code") %>" /></td><td><%# Eval("Shop_Code") %></td><td><%# Eval("Shop_Name") %></td><td><%# Eval("Shop_Address") %></td><td><a href="shop_edit.aspx?shopcode=<%# Eval("Shop_Code") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <input type="button" value="启用" onclick="return listAct('Enable')" />

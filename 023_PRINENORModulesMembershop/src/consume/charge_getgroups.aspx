@@ -8,7 +8,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("RID") %></td><td><%# Eval("Group_Name") %></td><td><%# Eval("Costs") %></td><td><%# Eval("Remark") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>编号</th><th>组合名称</th><th>金额</th><th>备注</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("RID") %></td><td><%# Eval("Group_Name") %></td><td><%# Eval("Costs") %></td><td><%# Eval("Remark") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
     </form>
 </body>
 </html>

@@ -14,7 +14,7 @@
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Group_Name") %></td><td><%# Eval("Input_Code") %></td><td><%# Eval("Costs") %></td><td><%# Eval("Remark") %></td><td><%# Eval("Create_Date") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Status") %></td><td><a href="charge_group_edit.aspx?rid=<%# Eval("RID") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>组合名称</th><th>助记码</th><th>金额</th><th>备注</th><th>创建日期</th><th>操作员</th><th>状态</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Group_Name") %></td><td><%# Eval("Input_Code") %></td><td><%# Eval("Costs") %></td><td><%# Eval("Remark") %></td><td><%# Eval("Create_Date") %></td><td><%# Eval("Operator_Name") %></td><td><%# Eval("Status") %></td><td><a href="charge_group_edit.aspx?rid=<%# Eval("RID") %>">修改</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <input type="button" value="删除" onclick="return listAct('Del')" />

@@ -14,7 +14,7 @@
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Group_Name") %></td><td><input type="hidden" name="txtRID" value="<%# Eval("RID") %>" />排序 <input type="text" name="txtSortIndex" size="4" value="<%# Eval("Sort_Index") %>" /></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>组合名称</th><th>排序</th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Group_Name") %></td><td><input type="hidden" name="txtRID" value="<%# Eval("RID") %>" />排序 <input type="text" name="txtSortIndex" size="4" value="<%# Eval("Sort_Index") %>" /></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <input type="button" value="保存排序" onclick="return postAct('save')" />
         <div id="divResult"></div>

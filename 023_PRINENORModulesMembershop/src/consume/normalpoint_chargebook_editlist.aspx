@@ -12,7 +12,7 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server" />
+        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="会员姓名" /><asp:ListItem Value="2" Text="会员卡号" /><asp:ListItem Value="3" Text="操作员" /><asp:ListItem Value="4" Text="单号" /></asp:DropDownList>
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         日期 <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="" Text="按日期" /></asp:DropDownList>
         开始日期 <prn:TextBox ID="txtBeginDate" runat="server" />
@@ -21,7 +21,7 @@
         结账ID <prn:TextBox ID="txtDayAccountID" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# ShowCXIcon(Eval("Charge_ID").ToString(), Eval("BizNo").ToString(), Eval("Bill_Status").ToString(), Eval("Bill_Type").ToString()) %></td><td><%# Eval("BizNo") %></td><td><%# Eval("Operate_Date") %></td><td><%# Eval("Name") %></td><td><%# Eval("CardNo") %></td><td><%# Eval("Cost_Points") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>收银单号</th><th>收银日期</th><th>会员姓名</th><th>会员卡号</th><th>消费积分</th><th>操作员</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# ShowCXIcon(Eval("Charge_ID").ToString(), Eval("BizNo").ToString(), Eval("Bill_Status").ToString(), Eval("Bill_Type").ToString()) %></td><td><%# Eval("BizNo") %></td><td><%# Eval("Operate_Date") %></td><td><%# Eval("Name") %></td><td><%# Eval("CardNo") %></td><td><%# Eval("Cost_Points") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         撤销原因 <asp:DropDownList ID="ddlCXReason" runat="server"><asp:ListItem Value="录入错误" Text="录入错误" /><asp:ListItem Value="会员要求" Text="会员要求" /><asp:ListItem Value="其它" Text="其它" /></asp:DropDownList>
