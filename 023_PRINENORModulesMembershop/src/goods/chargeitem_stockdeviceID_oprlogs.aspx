@@ -13,7 +13,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
-        查询项 <asp:DropDownList ID="ddlSearchField" runat="server" />
+        查询项 <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="设备ID" /><asp:ListItem Value="2" Text="操作员编码" /><asp:ListItem Value="3" Text="操作员姓名" /><asp:ListItem Value="4" Text="操作描述" /></asp:DropDownList>
         关键词 <asp:TextBox ID="txtKeyWords" runat="server" />
         日期 <asp:DropDownList ID="ddlDateRule" runat="server" />
         从 <prn:TextBox ID="txtBeginDate" runat="server" />

@@ -18,7 +18,7 @@
         <asp:DropDownList ID="ddlDateRule" runat="server" />
         <prn:TextBox ID="txtBeginDate" runat="server" />
         <prn:TextBox ID="txtEndDate" runat="server" />
-        <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true" />
+        <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true"><asp:ListItem Value="TotalAmount|DESC" Text="供货金额 高→低" /><asp:ListItem Value="TotalAmount|ASC" Text="供货金额 低→高" /><asp:ListItem Value="TotalQuantity|DESC" Text="供货数量 多→少" /><asp:ListItem Value="TotalQuantity|ASC" Text="供货数量 少→多" /></asp:DropDownList>
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" />
         <asp:Repeater ID="rpMain" runat="server"><ItemTemplate></ItemTemplate></asp:Repeater>
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
