@@ -18,7 +18,7 @@
         只看有库存的 <asp:CheckBox ID="ckbViewExistsOnly" runat="server" OnCheckedChanged="ckbViewExistsOnly_CheckedChanged" AutoPostBack="true" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Stock_ID") %>" /></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Stock_Count") %></td><td><a href="gift_stockbook.aspx?itemcode=<%# Eval("Item_Code") %>">台账</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>礼品编码</th><th>礼品名称</th><th>库存单位</th><th>库存数量</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Stock_ID") %>" /></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Stock_Count") %></td><td><a href="gift_stockbook.aspx?itemcode=<%# Eval("Item_Code") %>">台账</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <a href="gift_in_editlist.aspx">入库单</a> <a href="gift_out_editlist.aspx">出库单</a> <a href="gift_stocktakingbill_editlist.aspx">盘点单</a> <a href="gift_stock_import.aspx">库存导入</a>
