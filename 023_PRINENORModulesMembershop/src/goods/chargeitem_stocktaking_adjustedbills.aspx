@@ -12,7 +12,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><td>单号</td><td>类型</td><td></td></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Bill_No") %></td><td><%# Eval("Bill_Type") %></td><td><a href="chargeitem_inbill_view.aspx?billNo=<%# Eval("Bill_No") %>">入库单</a> <a href="chargeitem_outbill_view.aspx?billNo=<%# Eval("Bill_No") %>">出库单</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><td>单号</td><td>类型</td><td></td></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Bill_No") %></td><td><%# PRINENOR.Modules.Membershop.Core.Enums.StockManage.StockAdjustedBillTypeConverter.Convert_Value_ToText(Eval("Bill_Type").ToString(), false) %></td><td><a href="chargeitem_inbill_view.aspx?billNo=<%# Eval("Bill_No") %>">入库单</a> <a href="chargeitem_outbill_view.aspx?billNo=<%# Eval("Bill_No") %>">出库单</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <div id="divResult"></div>
     </form>
