@@ -17,7 +17,7 @@
         关键词 <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>编码</th><th>名称</th><th>规格</th><th>单位</th><th>库存数量</th><th>库存状态</th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Item_Code") %>" /></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Item_Spec") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Stock_Count") %></td><td><%# Eval("Stock_Status") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>编码</th><th>名称</th><th>规格</th><th>单位</th><th>库存数量</th><th>库存状态</th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Item_Code") %>" /></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Item_Spec") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Stock_Count") %></td><td><%# PRINENOR.Modules.Membershop.Core.Enums.StockManage.StockStatusConverter.Convert_Value_ToText(Eval("Stock_Status").ToString(), true) %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         添加方式 <asp:RadioButtonList ID="rbnTakeOption" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal"><asp:ListItem Value="1" Text="选中的项目" Selected="True" /><asp:ListItem Value="2" Text="查询到的全部项目" /></asp:RadioButtonList>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
