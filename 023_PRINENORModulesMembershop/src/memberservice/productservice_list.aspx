@@ -17,7 +17,7 @@
         到期日从 <prn:TextBox ID="txtServiceExpireBeginDate" runat="server" />
         到 <prn:TextBox ID="txtServiceExpireEndDate" runat="server" />
         续期意向 <asp:DropDownList ID="ddlRenewIntention" runat="server" OnSelectedIndexChanged="ddlRenewIntention_SelectedIndexChanged" AutoPostBack="true" />
-        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="姓名" /><asp:ListItem Value="2" Text="卡号" /><asp:ListItem Value="3" Text="手机号" /><asp:ListItem Value="4" Text="项目名称" /></asp:DropDownList>
+        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="姓名" /><asp:ListItem Value="2" Text="卡号" /><asp:ListItem Value="3" Text="手机号" /><asp:ListItem Value="7" Text="项目名称" /><asp:ListItem Value="4" Text="会员ID" /><asp:ListItem Value="5" Text="创建人" /><asp:ListItem Value="6" Text="商品唯一识别码" /><asp:ListItem Value="8" Text="创建门店" /></asp:DropDownList>
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         提醒次数 <asp:DropDownList ID="ddlNotifyTimesOperator" runat="server"><asp:ListItem Value="" Text="" /><asp:ListItem Value="$" Text="=" /><asp:ListItem Value=">" Text="&gt;" /><asp:ListItem Value="<" Text="&lt;" /><asp:ListItem Value=">$" Text="&gt;$" /><asp:ListItem Value="<$" Text="&lt;$" /><asp:ListItem Value="<>" Text="&lt;&gt;" /></asp:DropDownList>
         提醒次数 <prn:TextBox ID="txtNotifyTimes" runat="server" />
