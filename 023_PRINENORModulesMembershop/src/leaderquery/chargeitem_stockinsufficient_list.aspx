@@ -14,7 +14,7 @@
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         分类 <asp:DropDownList ID="ddlCategory" runat="server" OnSelectedIndexChanged="ddlCategory_SelectedIndexChanged" AutoPostBack="true" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Category_Name") %></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Stock_Count") %></td><td><%# Eval("Min_Level_Number") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>所属分类</th><th>项目编码</th><th>项目名称</th><th>当前库存</th><th>低位警戒线</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Category_Name") %></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Stock_Count") %></td><td><%# Eval("Min_Level_Number") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <div id="divResult"></div>
     </form>

@@ -19,7 +19,7 @@
         到 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("入库合计_数量") %></td><td><%# Eval("入库合计_金额") %></td><td><%# Eval("采购入库_数量") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>商品代码</th><th>商品名称</th><th>入库合计_数量</th><th>入库合计_金额</th><th>采购入库_数量</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("入库合计_数量") %></td><td><%# Eval("入库合计_金额") %></td><td><%# Eval("采购入库_数量") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <a href="chargeitem_stockin_analysis_nav.aspx">入库分析</a>
         <div id="divResult"></div>

@@ -19,7 +19,7 @@
         排序 <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true" ><asp:ListItem Value="Employee_Code|ASC" Text="按员工编号" /><asp:ListItem Value="Total_Consume_Amount|DESC" Text="按消费额" /><asp:ListItem Value="Total_Commision_Amount|DESC" Text="按提成额" /></asp:DropDownList>
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Employee_Code") %></td><td><%# Eval("Employee_Name") %></td><td><%# Eval("Total_Consume_Amount") %></td><td><%# Eval("Total_Commision_Amount") %></td><td><a href="employee_commision_detail_list.aspx?employeecode=<%# Eval("Employee_Code") %>">明细</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>员工编号</th><th>员工姓名</th><th>顾客消费总额</th><th>提成总额</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Employee_Code") %></td><td><%# Eval("Employee_Name") %></td><td><%# Eval("Total_Consume_Amount") %></td><td><%# Eval("Total_Commision_Amount") %></td><td><a href="employee_commision_detail_list.aspx?employeecode=<%# Eval("Employee_Code") %>">明细</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <div id="divResult"></div>
     </form>

@@ -19,7 +19,7 @@
         排序 <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true" ><asp:ListItem Value="Salesman_Code|ASC" Text="按员工编号" /><asp:ListItem Value="MemberCount|DESC" Text="按会员数" /></asp:DropDownList>
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Salesman_Code") %></td><td><%# Eval("Salesman_Name") %></td><td><%# Eval("MemberCount") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>员工编号</th><th>员工姓名</th><th>发展会员数量</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Salesman_Code") %></td><td><%# Eval("Salesman_Name") %></td><td><%# Eval("MemberCount") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <div id="divResult"></div>
     </form>

@@ -17,7 +17,7 @@
         到 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Create_Type") %></td><td><%# Eval("MemberCount") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>办理方式</th><th>会员数</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Create_Type") %></td><td><%# Eval("MemberCount") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <asp:Label ID="lblHidden" runat="server" />
         <div id="divResult"></div>

@@ -19,7 +19,7 @@
         排序 <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true" ><asp:ListItem Value="Merchant_Code|ASC" Text="按商户编号" /><asp:ListItem Value="Transaction_Amount|DESC" Text="按交易额" /></asp:DropDownList>
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Merchant_Code") %></td><td><%# Eval("Merchant_Name") %></td><td><%# Eval("Transaction_Amount") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>商户代码</th><th>商户名称</th><th>营业金额</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Merchant_Code") %></td><td><%# Eval("Merchant_Name") %></td><td><%# Eval("Transaction_Amount") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divResult"></div>

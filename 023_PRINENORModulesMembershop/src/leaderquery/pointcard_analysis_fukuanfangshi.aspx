@@ -17,7 +17,7 @@
         到 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("PayType_Name") %></td><td><%# Eval("TotalCharges") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>付款方式</th><th>金额</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("PayType_Name") %></td><td><%# Eval("TotalCharges") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <asp:Label ID="lblHidden" runat="server" />
         <a href="pointcard_analysis_nav.aspx">计次卡分析</a>

@@ -18,7 +18,7 @@
         到 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("PointCard_ID") %></td><td><%# Eval("PointCard_Name") %></td><td><%# Eval("TotalCharges") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>计次卡ID</th><th>计次卡名称</th><th>销售金额</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("PointCard_ID") %></td><td><%# Eval("PointCard_Name") %></td><td><%# Eval("TotalCharges") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <a href="pointcard_analysis_nav.aspx">计次卡分析</a>
         <div id="divResult"></div>

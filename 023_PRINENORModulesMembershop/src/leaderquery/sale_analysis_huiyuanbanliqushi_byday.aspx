@@ -18,7 +18,7 @@
         到 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Create_Date") %></td><td><%# Eval("TotalMemberCount") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>日期</th><th>办理会员数</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Create_Date") %></td><td><%# Eval("TotalMemberCount") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <asp:Label ID="lblHidden" runat="server" />
         <a href="sale_analysis_nav.aspx">销售分析</a>

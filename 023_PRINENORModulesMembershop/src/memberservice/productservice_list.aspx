@@ -23,7 +23,7 @@
         提醒次数 <prn:TextBox ID="txtNotifyTimes" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Name") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Charges") %></td><td><%# Eval("Service_EndDate") %></td><td><a href="servicecard_detail.aspx?rid=<%# Eval("RID") %>">详情</a> <a href="usercenter_servicecard_renew.aspx?rid=<%# Eval("RID") %>">续期</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>会员姓名</th><th>商品名称</th><th>商品金额</th><th>服务到期日期</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Name") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Charges") %></td><td><%# Eval("Service_EndDate") %></td><td><a href="servicecard_detail.aspx?rid=<%# Eval("RID") %>">详情</a> <a href="usercenter_servicecard_renew.aspx?rid=<%# Eval("RID") %>">续期</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         续期意向 <asp:RadioButtonList ID="rblRenewIntention" runat="server" />

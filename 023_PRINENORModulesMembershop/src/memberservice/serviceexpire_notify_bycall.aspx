@@ -23,7 +23,7 @@
         提醒次数 <prn:TextBox ID="txtNotifyTimes" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Name") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Service_EndDate") %></td><td><%# Eval("Last_Notify_Times") %></td><td><%# Eval("Last_Notify_Date") %></td><td><a href="serviceexpire_notify_bycall_register.aspx?rid=<%# Eval("RID") %>">登记电话提醒</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>会员姓名</th><th>手机号</th><th>商品名称</th><th>服务到期日期</th><th>续期通知次数</th><th>最近一次通时间</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Name") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Service_EndDate") %></td><td><%# Eval("Last_Notify_Times") %></td><td><%# Eval("Last_Notify_Date") %></td><td><a href="serviceexpire_notify_bycall_register.aspx?rid=<%# Eval("RID") %>">登记电话提醒</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         续期意向 <asp:RadioButtonList ID="rblRenewIntention" runat="server" RepeatLayout="Flow" RepeatDirection="Horizontal" />

@@ -19,7 +19,7 @@
         结束日期 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Notify_Date") %></td><td><%# Eval("Notify_Count") %></td><td><%# Eval("ServiceExpire_BeginDate") %></td><td><%# Eval("ServiceExpire_EndDate") %></td><td><%# Eval("Notify_Content") %></td><td><%# Eval("Operator_Name") %></td><td><a href="serviceexpire_notify_bysms_details.aspx?rid=<%# Eval("RID") %>">明细</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>提醒日期</th><th>提醒人数</th><th>到期日从</th><th>到期日至</th><th>提醒内容</th><th>操作员</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Notify_Date") %></td><td><%# Eval("Notify_Count") %></td><td><%# Eval("ServiceExpire_BeginDate") %></td><td><%# Eval("ServiceExpire_EndDate") %></td><td><%# Eval("Notify_Content") %></td><td><%# Eval("Operator_Name") %></td><td><a href="serviceexpire_notify_bysms_details.aspx?rid=<%# Eval("RID") %>">明细</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divResult"></div>

@@ -17,7 +17,7 @@
         结束日期 <prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Charge_ID") %>" /></td><td><%# Eval("BizNo") %></td><td><%# Eval("Operate_Date") %></td><td><%# Eval("Costs") %></td><td><%# Eval("Discounts") %></td><td><%# Eval("Charges") %></td><td><%# Eval("PayType_Desc") %></td><td><a href="member_chargebookitem_list.aspx?masterid=<%# Eval("Charge_ID") %>">明细</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>单号</th><th>日期</th><th>原价</th><th>优惠</th><th>实收</th><th>付款方式</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Charge_ID") %>" /></td><td><%# Eval("BizNo") %></td><td><%# Eval("Operate_Date") %></td><td><%# Eval("Costs") %></td><td><%# Eval("Discounts") %></td><td><%# Eval("Charges") %></td><td><%# Eval("PayType_Desc") %></td><td><a href="member_chargebookitem_list.aspx?masterid=<%# Eval("Charge_ID") %>">明细</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divResult"></div>
