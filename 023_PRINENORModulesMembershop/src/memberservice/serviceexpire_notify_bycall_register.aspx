@@ -18,7 +18,7 @@
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <asp:Repeater ID="rpNotfyLogs" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Notify_Date") %></td><td><%# Eval("Notify_Way") %></td><td><%# Eval("Customer_Intention") %></td><td><%# Eval("Remark") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpNotfyLogs" runat="server"><HeaderTemplate><table class="list"><tr><th>通知时间</th><th>通知方式</th><th>续期意向</th><th>备注</th><th>通知人</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Notify_Date") %></td><td><%# Eval("Notify_Way") %></td><td><%# PRINENOR.Modules.Membershop.Core.Enums.MemberService.ProductServiceConverter.RenewIntentionConverter.Convert_Value_ToText(Eval("Customer_Intention").ToString()) %></td><td><%# Eval("Remark") %></td><td><%# Eval("Operator_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:Label ID="Label1" runat="server" />
         选择 <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
         <input type="button" value="保存" onclick="return postAct('add')" />
