@@ -17,13 +17,13 @@
         到期日从 <prn:TextBox ID="txtServiceExpireBeginDate" runat="server" />
         到 <prn:TextBox ID="txtServiceExpireEndDate" runat="server" />
         续期意向 <asp:DropDownList ID="ddlRenewIntention" runat="server" OnSelectedIndexChanged="ddlRenewIntention_SelectedIndexChanged" AutoPostBack="true" />
-        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="姓名" /><asp:ListItem Value="2" Text="卡号" /><asp:ListItem Value="3" Text="手机号" /><asp:ListItem Value="4" Text="项目名称" /></asp:DropDownList>
+        查询字段 <asp:DropDownList ID="ddlSearchField" runat="server"><asp:ListItem Value="1" Text="姓名" /><asp:ListItem Value="2" Text="卡号" /><asp:ListItem Value="3" Text="手机号" /><asp:ListItem Value="7" Text="项目名称" /><asp:ListItem Value="4" Text="会员ID" /><asp:ListItem Value="5" Text="创建人" /><asp:ListItem Value="6" Text="商品唯一识别码" /><asp:ListItem Value="8" Text="创建门店" /></asp:DropDownList>
         关键字 <asp:TextBox ID="txtKeyWords" runat="server" />
         提醒次数 <asp:DropDownList ID="ddlNotifyTimesOperator" runat="server"><asp:ListItem Value="" Text="" /><asp:ListItem Value="$" Text="=" /><asp:ListItem Value=">" Text="&gt;" /><asp:ListItem Value="<" Text="&lt;" /><asp:ListItem Value=">$" Text="&gt;$" /><asp:ListItem Value="<$" Text="&lt;$" /><asp:ListItem Value="<>" Text="&lt;&gt;" /></asp:DropDownList>
         提醒次数 <prn:TextBox ID="txtNotifyTimes" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Name") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Charges") %></td><td><%# Eval("Service_EndDate") %></td><td><a href="servicecard_detail.aspx?rid=<%# Eval("RID") %>">详情</a> <a href="usercenter_servicecard_renew.aspx?rid=<%# Eval("RID") %>">续期</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>会员姓名</th><th>商品名称</th><th>商品金额</th><th>服务到期日期</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Name") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Charges") %></td><td><%# Eval("Service_EndDate") %></td><td><a href="servicecard_detail.aspx?rid=<%# Eval("RID") %>">详情</a> <a href="usercenter_servicecard_renew.aspx?rid=<%# Eval("RID") %>">续期</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         续期意向 <asp:RadioButtonList ID="rblRenewIntention" runat="server" />
