@@ -34,7 +34,7 @@
         <label><input type="radio" name="invoice" value="0" checked="checked" />不需要</label> <label><input type="radio" name="invoice" value="1" />需要</label>
         抬头：<input type="text" name="txtInvoiceInfo" />
         <h3>商品清单</h3>
-        <asp:Repeater ID="rpProducts" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Product_Name") %></td><td><%# Eval("SKU_Content") %></td><td>￥<%# Eval("Price", "{0:F2}") %></td><td><%# Eval("Quantity", "{0:0.##}") %></td><td>￥<%# Eval("Charges", "{0:F2}") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpProducts" runat="server"><HeaderTemplate><table><tr><th>商品</th><th>规格</th><th>单价</th><th>数量</th><th>小计</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Product_Name") %></td><td><%# Eval("SKU_Content") %></td><td>￥<%# Eval("Price", "{0:F2}") %></td><td><%# Eval("Quantity", "{0:0.##}") %></td><td>￥<%# Eval("Charges", "{0:F2}") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         留言：<input type="text" name="txtCustomerMsg" />
         <% if (orderPrepayInfo != null) { %>
         <div>商品金额：￥<%= orderPrepayInfo.ProductCosts.ToString("F2") %> 运费：￥<span id="shippingCosts"><%= orderPrepayInfo.ShippingCosts.ToString("F2") %></span>

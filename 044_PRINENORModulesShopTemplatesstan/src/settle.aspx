@@ -36,6 +36,7 @@
         抬头：<input type="text" name="txtInvoiceInfo" />
         <h3>商品清单</h3>
         <table>
+            <tr><th>商品</th><th>规格</th><th>单价</th><th>数量</th><th>小计</th></tr>
             <asp:Repeater ID="rpProducts" runat="server">
                 <ItemTemplate><tr><td><%# Eval("Product_Name") %></td><td><%# Eval("SKU_Content") %></td><td>￥<%# Eval("Price", "{0:F2}") %></td><td><%# Eval("Quantity", "{0:0.##}") %></td><td>￥<%# Eval("Charges", "{0:F2}") %></td></tr></ItemTemplate>
             </asp:Repeater>

@@ -11,7 +11,7 @@
     <form id="Form1" runat="server">
         <div>当前模板：<%= PortalConfig.BizConfigInfo.Current_Template %></div>
         <asp:Repeater ID="rpMain" runat="server">
-            <HeaderTemplate><table class="listTable"></HeaderTemplate>
+            <HeaderTemplate><table class="listTable"><tr><th></th><th>模板代码</th><th>模板名称</th></tr></HeaderTemplate>
             <ItemTemplate><tr><td><input type="radio" name="template" value="<%# Eval("Template_Code") %>" /></td><td><%# Eval("Template_Code") %></td><td><%# Eval("Template_Name") %></td></tr></ItemTemplate>
             <FooterTemplate></table></FooterTemplate>
         </asp:Repeater>

@@ -11,7 +11,7 @@
     <form id="Form1" runat="server">
         <div>可导入的模板（/portal/temptemplates 下的目录）：</div>
         <asp:Repeater ID="rpMain" runat="server">
-            <HeaderTemplate><table class="listTable"></HeaderTemplate>
+            <HeaderTemplate><table class="listTable"><tr><th></th><th>模板</th></tr></HeaderTemplate>
             <ItemTemplate><tr><td><input type="checkbox" name="ckb_dataItem" value="<%# Eval("Template_Code") %>" /></td><td><%# Eval("Template_Code") %></td></tr></ItemTemplate>
             <FooterTemplate></table></FooterTemplate>
         </asp:Repeater>

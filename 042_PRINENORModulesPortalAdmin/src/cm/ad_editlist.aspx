@@ -11,7 +11,7 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:Repeater ID="rpMain" runat="server">
-            <HeaderTemplate><table class="listTable"></HeaderTemplate>
+            <HeaderTemplate><table class="listTable"><tr><th>ID</th><th>广告名称</th><th>广告图片</th><th>排序</th></tr></HeaderTemplate>
             <ItemTemplate><tr><td><%# Eval("Ad_ID") %></td><td><%# Eval("Ad_Name") %></td><td><%# Eval("Ad_FilePath") %></td><td><%# Eval("Order_Index") %></td></tr></ItemTemplate>
             <FooterTemplate></table><%= pageInfo %></FooterTemplate>
         </asp:Repeater>

@@ -10,7 +10,7 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Repeater ID="rpMain" runat="server">
-            <HeaderTemplate><table class="listTable"></HeaderTemplate>
+            <HeaderTemplate><table class="listTable"><tr><th></th><th>图片</th><th>封面</th></tr></HeaderTemplate>
             <ItemTemplate><tr><td><input type="checkbox" name="ckbImage" value="<%# Eval("Image_ID") %>" /></td><td><img src="<%# PRINENOR.Modules.Portal.Core.Config.ResourceConfig.GetProductRootFolder() %>/s/<%# Eval("Product_Image") %>" alt="<%# Eval("Product_Image") %>" /></td><td><%# Eval("Is_Cover").ToString() == "1" ? "封面" : "" %></td></tr></ItemTemplate>
             <FooterTemplate></table></FooterTemplate>
         </asp:Repeater>

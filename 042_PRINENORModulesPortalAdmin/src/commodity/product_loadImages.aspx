@@ -10,7 +10,7 @@
 <body>
     <form id="form1" runat="server">
         <asp:Repeater ID="rpMain" runat="server">
-            <HeaderTemplate><table class="listTable"></HeaderTemplate>
+            <HeaderTemplate><table class="listTable"><tr><th>ID</th><th>图片</th><th>封面</th></tr></HeaderTemplate>
             <ItemTemplate><tr><td><%# Eval("Image_ID") %></td><td><%# Eval("Product_Image") %></td><td><%# Eval("Is_Cover") %></td></tr></ItemTemplate>
             <FooterTemplate></table></FooterTemplate>
         </asp:Repeater>

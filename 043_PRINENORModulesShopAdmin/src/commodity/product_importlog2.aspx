@@ -10,7 +10,7 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Repeater ID="rpMain" runat="server">
-            <HeaderTemplate><table class="listTable"></HeaderTemplate>
+            <HeaderTemplate><table class="listTable"><tr><th>项目名称</th><th>导入结果</th><th>导入失败原因</th></tr></HeaderTemplate>
             <ItemTemplate><tr><td><%# Eval("项目名称") %></td><td><%# Eval("导入结果") %></td><td><%# Eval("导入失败原因") %></td></tr></ItemTemplate>
             <FooterTemplate></table></FooterTemplate>
         </asp:Repeater>

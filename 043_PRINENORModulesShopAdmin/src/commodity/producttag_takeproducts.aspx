@@ -16,7 +16,7 @@
         <asp:DropDownList ID="ddlStatus" runat="server" OnSelectedIndexChanged="ddlStatus_SelectedIndexChanged" AutoPostBack="true" />
         <asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" Text="查询" OnClick="btnSearch_Click" />
-        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="ckb_dataItem" value="<%# Eval("Product_ID") %>" /></td><td><%# Eval("Product_Name") %></td><td><%# PRINENOR.Modules.Shop.Core.Enums.Product.Converter.StatusConverter.Convert_Value_ToText(Eval("Status").ToString(), true) %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"><tr><th></th><th>商品名称</th><th>商品状态</th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="ckb_dataItem" value="<%# Eval("Product_ID") %>" /></td><td><%# Eval("Product_Name") %></td><td><%# PRINENOR.Modules.Shop.Core.Enums.Product.Converter.StatusConverter.Convert_Value_ToText(Eval("Status").ToString(), true) %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
         <input type="button" value="加入标签" onclick="addProducts(checkedIDs())" />
         <input type="button" value="全部加入标签" onclick="addAll()" />
         <input type="button" value="移出标签" onclick="doCallBack('Remove|' + checkedIDs() + '$|1')" />

@@ -10,7 +10,7 @@
 <body>
     <form id="Form1" runat="server">
         <h4>商品类型“<%= productTypeInfo.Type_Name %>”的属性</h4>
-        <div id="divAttributes"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Attribute_Name") %></td><td><%# GetValueString(Convert.ToInt32(Eval("Attribute_ID"))) %></td><td><a href="producttype_attribute_edit.aspx?attributeID=<%# Eval("Attribute_ID") %>">修改</a> <a href="producttype_attributevalue_editlist.aspx?attributeID=<%# Eval("Attribute_ID") %>">属性值</a> <a href="#" onclick="return delAttribute(<%# Eval("Attribute_ID") %>)">删除</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
+        <div id="divAttributes"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"><tr><th>属性名称</th><th>属性值</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Attribute_Name") %></td><td><%# GetValueString(Convert.ToInt32(Eval("Attribute_ID"))) %></td><td><a href="producttype_attribute_edit.aspx?attributeID=<%# Eval("Attribute_ID") %>">修改</a> <a href="producttype_attributevalue_editlist.aspx?attributeID=<%# Eval("Attribute_ID") %>">属性值</a> <a href="#" onclick="return delAttribute(<%# Eval("Attribute_ID") %>)">删除</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
         <a href="producttype_attribute_add.aspx?productTypeID=<%= typeID %>">添加属性</a>
         <h4>规格</h4>
         <table class="listTable"><% foreach (System.Data.DataRow r in new PRINENOR.Modules.Shop.Core.Business.Commodity.ProductType().GetAttributeList(typeID, "UsageMode='2'", "Attribute_ID ASC").Rows) { %>

@@ -10,7 +10,7 @@
 <body>
     <form id="form1" runat="server">
         关键字：<asp:TextBox ID="txtKeyWords" runat="server" /> <asp:Button ID="btnSearch" runat="server" Text="查询" OnClick="btnSearch_Click" />
-        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Type_ID") %>" /></td><td><a href="producttype_edit.aspx?typeID=<%# Eval("Type_ID") %>"><%# Eval("Type_Name") %></a></td><td><a href="producttype_attribute_manage.aspx?typeID=<%# Eval("Type_ID") %>">属性与规格</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"><tr><th></th><th>类型名称</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Type_ID") %>" /></td><td><a href="producttype_edit.aspx?typeID=<%# Eval("Type_ID") %>"><%# Eval("Type_Name") %></a></td><td><a href="producttype_attribute_manage.aspx?typeID=<%# Eval("Type_ID") %>">属性与规格</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
         <input type="button" value="删除" onclick="return listAct('Del')" /> <a href="producttype_edit.aspx">添加商品类型</a>
         <div id="divResult"></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />

@@ -9,7 +9,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Value_ID") %>" /></td><td><%# Eval("Value_Text") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"><tr><th></th><th>规格值</th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Value_ID") %>" /></td><td><%# Eval("Value_Text") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater></div>
         <input type="button" value="删除" onclick="return listAct('Del')" /> <a href="producttype_specvalue_add.aspx?attributeID=<%= Request.QueryString["attributeID"] %>">添加规格值</a>
         <div id="divResult"></div>
         <asp:HiddenField ID="hfAttributeID" runat="server" />

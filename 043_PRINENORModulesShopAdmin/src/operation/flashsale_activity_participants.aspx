@@ -10,7 +10,7 @@
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
-        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Order_No") %></td><td><%# Eval("Member_Name") %></td><td><%# Eval("Order_Charges", "{0:F2}") %></td><td><%# Eval("Create_Date") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
+        <div id="divMainData"><asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="listTable"><tr><th>订单号</th><th>会员</th><th>金额</th><th>下单时间</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Order_No") %></td><td><%# Eval("Member_Name") %></td><td><%# Eval("Order_Charges", "{0:F2}") %></td><td><%# Eval("Create_Date") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
     </form>
 </body>
