@@ -10,10 +10,16 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <prn:TextBox ID="txtTagName" runat="server" />
+        标签名称：<prn:TextBox ID="txtTagName" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
+        <input type="button" value="保存" onclick="savePage('')" /> <a href="producttag_editlist.aspx">返回列表</a>
+        <div id="divResult"></div>
+        <script type="text/javascript">
+            // add or update by whether the page holds a key (hfKey)
+            function savePage(act) { var key = document.getElementById('hfKey'); return postAct(act || (key && key.value ? 'update' : 'add')); }
+        </script>
     </form>
 </body>
 </html>
