@@ -15,8 +15,8 @@
         关键字：<asp:TextBox ID="txtKeyWords" runat="server" />
         <asp:Button ID="btnSearch" runat="server" Text="查询" OnClick="btnSearch_Click" />
         <div id="divMainData"><asp:Repeater ID="rpMain" runat="server">
-            <HeaderTemplate><table class="listTable"><tr><th></th><th>ID</th><th>广告位名称</th><th>分类</th></tr></HeaderTemplate>
-            <ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Zone_ID") %>" /></td><td><%# Eval("Zone_ID") %></td><td><a href="adzone_edit.aspx?zoneID=<%# Eval("Zone_ID") %>"><%# Eval("Zone_Name") %></a></td><td><%# Eval("Category_ID") %></td></tr></ItemTemplate>
+            <HeaderTemplate><table class="listTable"><tr><th></th><th>ID</th><th>广告位名称</th><th>分类</th><th></th></tr></HeaderTemplate>
+            <ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("Zone_ID") %>" /></td><td><%# Eval("Zone_ID") %></td><td><a href="adzone_edit.aspx?zoneID=<%# Eval("Zone_ID") %>"><%# Eval("Zone_Name") %></a></td><td><%# Eval("Category_ID") %></td><td><a href="ad_editlist.aspx?zoneID=<%# Eval("Zone_ID") %>">广告</a></td></tr></ItemTemplate>
             <FooterTemplate></table><%= pageInfo %></FooterTemplate>
         </asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
