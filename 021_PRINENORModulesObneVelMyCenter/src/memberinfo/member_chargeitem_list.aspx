@@ -13,7 +13,7 @@
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <asp:CheckBox ID="ckbViewAvaiable" runat="server" OnCheckedChanged="ckbViewAvaiable_CheckedChanged" AutoPostBack="true" Text="只看可用的" /> <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
-        <div id="divMainData"><asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Type") %></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("Consumed_Quantity") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
+        <div id="divMainData"><asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>项目类型</th><th>项目代码</th><th>项目名称</th><th>单位</th><th>受赠数量</th><th>已消费数量</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemTypeConverter.Convert_Value_ToText(Eval("Item_Type").ToString()) %></td><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("Consumed_Quantity") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divResult"></div>
     </form>

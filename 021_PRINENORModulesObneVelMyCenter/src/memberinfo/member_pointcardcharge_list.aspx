@@ -15,7 +15,7 @@
         从<prn:TextBox ID="txtBeginDate" runat="server" />
         到<prn:TextBox ID="txtEndDate" runat="server" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
-        <div id="divMainData"><asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Charge_Date") %></td><td><%# Eval("PointCard_Name") %></td><td><%# Eval("PointCard_Type") %></td><td><%# Eval("PointCard_SrvCount") %></td><td><%# Eval("Pay_Amount") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("PointCard_End_Date") %></td><td><%# Eval("Operator_Code") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
+        <div id="divMainData"><asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>购卡日期</th><th>计次卡</th><th>卡类型</th><th>次数</th><th>金额</th><th>支付方式</th><th>过期日期</th><th>操作员</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Charge_Date") %></td><td><%# Eval("PointCard_Name") %></td><td><%# PRINENOR.Modules.ObneVel.Core.Enums.PointCardTypeConverter.Convert_Value_ToText(Eval("PointCard_Type").ToString()) %></td><td><%# Eval("PointCard_SrvCount") %></td><td><%# Eval("Pay_Amount") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("PointCard_End_Date") %></td><td><%# Eval("Operator_Code") %></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <div id="divResult"></div>
     </form>
