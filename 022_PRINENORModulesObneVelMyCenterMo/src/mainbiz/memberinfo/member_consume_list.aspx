@@ -9,7 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Operate_Date") %></td><td><%# Eval("BizNo") %></td><td><%# Eval("Costs") %></td><td><%# Eval("Discounts") %></td><td><%# Eval("Charges") %></td><td><%# Eval("PayType_Desc") %></td><td><%# Eval("Operator_Code") %></td><td><%# Eval("Shop_Name") %></td><td><a href="member_consume_detail.aspx?masterid=<%# Eval("Charge_ID") %>">明细</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>消费时间</th><th>消费单号</th><th>本单金额</th><th>优惠金额</th><th>优惠后金额</th><th>付款方式</th><th>操作员</th><th>门店</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Operate_Date") %></td><td><%# Eval("BizNo") %></td><td><%# Eval("Costs") %></td><td><%# Eval("Discounts") %></td><td><%# Eval("Charges") %></td><td><%# Eval("PayType_Desc") %></td><td><%# Eval("Operator_Code") %></td><td><%# Eval("Shop_Name") %></td><td><a href="member_consume_detail.aspx?masterid=<%# Eval("Charge_ID") %>">明细</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />

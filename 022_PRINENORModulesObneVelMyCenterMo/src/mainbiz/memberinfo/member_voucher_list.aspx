@@ -9,7 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Using_Flag") %></td><td><%# Eval("VoucherNo") %></td><td><%# Eval("Voucher_Name") %></td><td><%# Eval("Face_Value") %></td><td><%# Eval("Voucher_TakeEffect_Date") %></td><td><%# Eval("Voucher_Expire_Date") %></td><td><%# Eval("Used_Date") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>使用标志</th><th>代金券编号</th><th>代金券名称</th><th>代金券面值</th><th>有效期-起始日期</th><th>有效期-过期日期</th><th>使用时间</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# PRINENOR.Modules.ObneVel.Core.Enums.VoucherConverter.VoucherUsingFlagConverter.Convert_Value_ToText(Eval("Using_Flag").ToString()) %></td><td><%# Eval("VoucherNo") %></td><td><%# Eval("Voucher_Name") %></td><td><%# Eval("Face_Value") %></td><td><%# Eval("Voucher_TakeEffect_Date") %></td><td><%# Eval("Voucher_Expire_Date") %></td><td><%# Eval("Used_Date") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />

@@ -9,7 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("BizNo") %></td><td><%# Eval("Pay_Amount") %></td><td><%# Eval("Donate_Amount") %></td><td><%# Eval("Charge_Amount") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("Charge_Date") %></td><td><%# Eval("Operator_Code") %></td><td><%# Eval("Shop_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><th>充值单号</th><th>充值金额</th><th>赠送金额</th><th>充值合计</th><th>支付方式</th><th>充值日期</th><th>操作员</th><th>门店</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("BizNo") %></td><td><%# Eval("Pay_Amount") %></td><td><%# Eval("Donate_Amount") %></td><td><%# Eval("Charge_Amount") %></td><td><%# Eval("PayType_Name") %></td><td><%# Eval("Charge_Date") %></td><td><%# Eval("Operator_Code") %></td><td><%# Eval("Shop_Name") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfRdCnt" runat="server" />
         <asp:HiddenField ID="hfPageSize" runat="server" />
         <asp:HiddenField ID="hfPageCnt" runat="server" />
