@@ -11,7 +11,7 @@
     <form id="form1" runat="server">
         <p><%= orderInfo == null ? "" : orderInfo.Order_No %> <%= orderInfo == null ? "" : orderInfo.Order_Costs.ToString("0") %>积分 <%= orderInfo == null ? "" : PRINENOR.Modules.Membershop.Core.Enums.GiftShop.OrderStatusConverter.Convert_Value_ToText(orderInfo.Order_Status) %></p>
         <p><%= orderInfo == null ? "" : orderInfo.Customer_Name + " " + orderInfo.Customer_Mobile + " " + orderInfo.Province_Name + orderInfo.City_Name + orderInfo.District_Name + orderInfo.Address %></p>
-        <asp:Repeater ID="rpOrderItems" runat="server"><HeaderTemplate><table></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Price") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("Amount") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpOrderItems" runat="server"><HeaderTemplate><table><tr><th>代码</th><th>礼品</th><th>单位</th><th>分值</th><th>数量</th><th>积分</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("Price") %></td><td><%# Eval("Quantity") %></td><td><%# Eval("Amount") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         <asp:HiddenField ID="hfKey" runat="server" />
         <asp:DropDownList ID="ddlReason" runat="server">
             <asp:ListItem>不想要了</asp:ListItem>
