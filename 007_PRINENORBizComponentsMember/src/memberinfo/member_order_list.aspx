@@ -19,7 +19,7 @@
         <div id="divMainData">
         <asp:Repeater ID="rpMain" runat="server" OnItemDataBound="rpMain_ItemDataBound">
             <HeaderTemplate><table class="listTable"><tr><td>订单号</td><td>下单日期</td><td>订单金额</td><td>状态</td><td>已支付</td></tr></HeaderTemplate>
-            <ItemTemplate><tr><td><%# Eval("Order_No") %></td><td><%# Eval("Create_Date", "{0:yyyy-MM-dd HH:mm}") %></td><td><%# Eval("Order_Amount", "{0:F2}") %></td><td><%# Eval("Order_Status") %></td><td><%# Eval("Is_Payed") %></td></tr><asp:Repeater ID="rpItems" runat="server"><ItemTemplate><tr><td></td><td colspan="4"><%# Eval("Item_Name") %> <%# Eval("Price", "{0:F2}") %> × <%# Eval("Quantity") %> = <%# Eval("Amount", "{0:F2}") %></td></tr></ItemTemplate></asp:Repeater></ItemTemplate>
+            <ItemTemplate><tr><td><%# Eval("Order_No") %></td><td><%# Eval("Create_Date", "{0:yyyy-MM-dd HH:mm}") %></td><td><%# Eval("Order_Amount", "{0:F2}") %></td><td><%# PRINENOR.Modules.Shop.Core.Enums.Order.Converter.StatusConverter.Convert_Value_ToText(Eval("Order_Status").ToString(), false) %></td><td><%# Eval("Is_Payed") %></td></tr><asp:Repeater ID="rpItems" runat="server"><ItemTemplate><tr><td></td><td colspan="4"><%# Eval("Item_Name") %> <%# Eval("Price", "{0:F2}") %> × <%# Eval("Quantity") %> = <%# Eval("Amount", "{0:F2}") %></td></tr></ItemTemplate></asp:Repeater></ItemTemplate>
             <FooterTemplate></table><%= pageInfo %></FooterTemplate>
         </asp:Repeater>
         </div>

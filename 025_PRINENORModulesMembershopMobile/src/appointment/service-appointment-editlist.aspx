@@ -10,7 +10,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
-        <asp:Repeater ID="myRepeater" runat="server"><ItemTemplate><tr><td><%# Eval("Member_Name") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Appointment_Date") %></td><td><%# Eval("Status") %></td><td><%# Eval("Shop_Name") %></td></tr></ItemTemplate></asp:Repeater>
+        <asp:Repeater ID="myRepeater" runat="server"><ItemTemplate><tr><td><%# Eval("Member_Name") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Appointment_Date") %></td><td><%# PRINENOR.Modules.Membershop.Core.Enums.ServiceAppointmentConverter.AppointmentStatusConverter.Convert_Value_ToText(Eval("Status").ToString(), false) %></td><td><%# Eval("Shop_Name") %></td></tr></ItemTemplate></asp:Repeater>
         关键词 <prn:TextBox ID="txtKeywords" runat="server" />
         至 <prn:TextBox ID="txtEndDate" runat="server" />
         <input type="button" value="查询" onclick="location.href = '?issearch=1' + '&keywords=' + encodeURIComponent(txtKeywords.value) + '&enddate=' + txtEndDate.value + '&begindate=' + txtBeginDate.value" />
