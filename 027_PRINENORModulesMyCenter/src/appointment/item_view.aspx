@@ -11,10 +11,11 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <asp:DropDownList ID="ddlShops" runat="server" />
-        <prn:TextBox ID="txtAppointmentDate" runat="server" />
-        <prn:TextBox ID="txtMobileNo" runat="server" />
-        <prn:TextBox ID="txtCustomerRemark" runat="server" />
+        项目：<%= HttpUtility.HtmlEncode(hfItemName.Value) %>
+        门店：<asp:DropDownList ID="ddlShops" runat="server" />
+        预约日期：<prn:TextBox ID="txtAppointmentDate" runat="server" />
+        手机号：<prn:TextBox ID="txtMobileNo" runat="server" />
+        备注：<prn:TextBox ID="txtCustomerRemark" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <asp:HiddenField ID="hfItemName" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
