@@ -456,7 +456,11 @@ namespace PRINENOR.Tests
             Assert.Equal(60m, Convert.ToDecimal(Scalar("SELECT Account_Balance FROM va_Member_BasicInfo WHERE MemberID='" + id + "'")));
             Assert.Equal("1", Convert.ToString(Scalar("SELECT Status FROM va_Member_Withdraw_Requests WHERE RID=" + one)));
             Assert.Equal("2", Convert.ToString(Scalar("SELECT Status FROM va_Member_Withdraw_Requests WHERE RID=" + two)));
-            Assert.Contains(mobile, Callback(M + "/withdraw/withdrawrequest_editlist.aspx?issearch=1&status=", "PageTo|$|1"));
+            // searched as a person does it: the list's 手机号 field and a keyword
+            string list = M + "/withdraw/withdrawrequest_editlist.aspx";
+            string field = Regex.Match(site.Get(list), "<option value=\"(\\d+)\">手机号</option>").Groups[1].Value;
+            Assert.Contains(mobile, Callback(list + "?issearch=1&status=&searchfield=" + field + "&keywords=" + mobile, "PageTo|$|1"));
+            Assert.DoesNotContain(mobile, Callback(list + "?issearch=1&status=&searchfield=" + field + "&keywords=" + Unique("139"), "PageTo|$|1"));
         }
 
         /// <summary>A member as the member admin adds one (the member core), with the site's account key.</summary>
