@@ -11,21 +11,21 @@
 <body>
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
-        <prn:TextBox ID="txtAdName" runat="server" />
-        <prn:TextBox ID="txtAdImage" runat="server" />
-        <prn:TextBox ID="txtAdBgImage" runat="server" />
-        <prn:TextBox ID="txtAdBgColor" runat="server" />
-        <prn:TextBox ID="txtAdLink" runat="server" />
-        <asp:DropDownList ID="ddlOpenType" runat="server" />
-        <prn:TextBox ID="txtAdWidth" runat="server" />
-        <prn:TextBox ID="txtAdHeight" runat="server" />
-        <prn:TextBox ID="txtAdBeginTime" runat="server" />
-        <prn:TextBox ID="txtAdEndTime" runat="server" />
+        广告名称：<prn:TextBox ID="txtAdName" runat="server" />
+        广告图片：<prn:TextBox ID="txtAdImage" runat="server" />
+        背景图片：<prn:TextBox ID="txtAdBgImage" runat="server" />
+        背景颜色：<prn:TextBox ID="txtAdBgColor" runat="server" />
+        广告链接：<prn:TextBox ID="txtAdLink" runat="server" />
+        打开方式：<asp:DropDownList ID="ddlOpenType" runat="server" />
+        宽度：<prn:TextBox ID="txtAdWidth" runat="server" />
+        高度：<prn:TextBox ID="txtAdHeight" runat="server" />
+        生效时间：<prn:TextBox ID="txtAdBeginTime" runat="server" />
+        过期时间：<prn:TextBox ID="txtAdEndTime" runat="server" />
         <asp:HiddenField ID="hfKey" runat="server" />
         <asp:HiddenField ID="hfZoneID" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="return postAct('<%= flag == 1 ? "update" : "add" %>')" />
+        <input type="button" value="保存" onclick="return postAct('<%= flag == 1 ? "update" : "add" %>')" /> <a href="ad_editlist.aspx?zoneID=<%= hfZoneID.Value %>">广告列表</a>
     </form>
 </body>
 </html>
