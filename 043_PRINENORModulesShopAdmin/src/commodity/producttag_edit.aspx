@@ -14,12 +14,8 @@
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="savePage('')" /> <a href="producttag_editlist.aspx">返回列表</a>
+        <input type="button" value="保存" onclick="return postAct('<%= flag == 1 ? "update" : "add" %>')" /> <a href="producttag_editlist.aspx">返回列表</a>
         <div id="divResult"></div>
-        <script type="text/javascript">
-            // add or update by whether the page holds a key (hfKey)
-            function savePage(act) { var key = document.getElementById('hfKey'); return postAct(act || (key && key.value ? 'update' : 'add')); }
-        </script>
     </form>
 </body>
 </html>
