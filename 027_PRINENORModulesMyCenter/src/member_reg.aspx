@@ -23,7 +23,7 @@
         <asp:RegularExpressionValidator ID="RegularExpressionValidator2" runat="server" ControlToValidate="txtMobileNo" ValidationExpression="^1\d{10}$" ErrorMessage="手机号格式错误" />
         <input type="button" id="btnSendVfyCode" value="获取短信验证码" onclick="post('sendMobileVfyCode')" />
         短信验证码：<asp:TextBox ID="txtMobileVerificationCode" runat="server" />
-        <asp:CheckBox ID="ckbAgreement" runat="server" Checked="true" Text="同意会员协议" />
+        <asp:CheckBox ID="ckbAgreement" runat="server" Checked="true" Text="同意会员协议" /> <a href="/shop/member_agreement.aspx" target="_blank">会员协议</a>
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         <input type="button" id="btnReg" value="注册" onclick="post('reg')" />
         <div id="msg"></div>

@@ -16,6 +16,7 @@
                     <span class="price">￥<%# Eval("Price", "{0:F2}") %></span>
                     <span><%# Eval("Activity_Begin_Date", "{0:yyyy-MM-dd HH:mm}") %> - <%# Eval("Activity_End_Date", "{0:yyyy-MM-dd HH:mm}") %></span></div>
             </ItemTemplate></asp:Repeater>
+        <a href="flashsale_history.aspx">往期抢购</a>
         <asp:Label ID="lblHidden" runat="server" />
     </form>
 </body>

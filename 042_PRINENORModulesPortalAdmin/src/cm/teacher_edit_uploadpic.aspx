@@ -16,7 +16,7 @@
         <asp:Button ID="Button1" runat="server" Text="上传" OnClick="UpLoad" />
         <asp:Label ID="lblUploadInfo" runat="server" />
         <div id="uploaded"></div>
-        <script type="text/javascript">function onUploaded(fileName) { document.getElementById('uploaded').innerHTML = fileName; }</script>
+        <script type="text/javascript">function onUploaded(fileName) { document.getElementById('uploaded').innerHTML = fileName; var box = window.opener && window.opener.document.getElementById('txtTeacherPhoto'); if (box) box.value = fileName; }</script>
     </form>
 </body>
 </html>
