@@ -17,6 +17,8 @@
         <a href="memberinfo/member_consume_item_list.aspx?memberid=<%= memberID %>" target="ifrDetail">消费明细</a>
         <a href="memberinfo/member_order_list.aspx?memberid=<%= memberID %>" target="ifrDetail">商城订单</a>
         <a href="member_relationship_tree.aspx?memberid=<%= memberID %>" target="ifrDetail">关系树</a>
+        <a href="/modules/membershop/member/memberinfo/member_consume_nav.aspx?memberid=<%= memberID %>" target="ifrDetail">消费充值</a>
+        <a href="/modules/membershop/member/memberinfo/member_pointcard_nav.aspx?memberid=<%= memberID %>" target="ifrDetail">计次卡</a>
         <iframe name="ifrDetail" src="memberinfo/member_basicinfo.aspx?memberid=<%= memberID %>" style="width:100%;height:600px;border:0;"></iframe>
     </form>
 </body>

@@ -18,7 +18,7 @@
         <asp:HiddenField ID="hfItemID" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="return postAct(document.getElementById('hfKey').value ? 'update' : 'add')" />
+        <input type="button" value="保存" onclick="return postAct(document.getElementById('hfKey').value ? 'update' : 'add')" /> <a href="../goods/chargeitem_spec_editlist.aspx?itemID=<%= hfItemID.Value %>">规格列表</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -23,7 +23,7 @@
         </div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
         <asp:HiddenField ID="hfShopCode" runat="server" />
-        <a href="gift_edit.aspx">添加商城礼品</a> <a href="order_editlist.aspx">商城订单</a> <a href="gift_orderstat_list.aspx">礼品订购统计</a>
+        <a href="gift_edit.aspx">添加商城礼品</a> <a href="order_editlist.aspx">商城订单</a> <a href="../member/giftshop/notice.aspx">商城公告</a> <a href="gift_orderstat_list.aspx">礼品订购统计</a>
         <input type="button" value="发布" onclick="return listAct('Release')" /> <input type="button" value="取消发布" onclick="return listAct('UnRelease')" /> <input type="button" value="删除" onclick="return listAct('Del')" />
         <div id="divResult"></div>
     </form>

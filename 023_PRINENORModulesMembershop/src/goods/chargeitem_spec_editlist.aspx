@@ -11,10 +11,10 @@
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>规格编号</th><th>规格项</th><th>规格价格</th><th>排序</th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Spec_Code") %></td><td><%# Eval("Spec_Value") %></td><td><%# Eval("Spec_Price") %></td><td><%# Eval("Order_Index") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th></th><th>规格编号</th><th>规格项</th><th>规格价格</th><th>排序</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><input type="checkbox" name="chkItem" value="<%# Eval("RID") %>" /></td><td><%# Eval("Spec_Code") %></td><td><%# Eval("Spec_Value") %></td><td><%# Eval("Spec_Price") %></td><td><%# Eval("Order_Index") %></td><td><a href="../basic/chargeitem_spec_edit.aspx?itemID=<%# Eval("ItemID") %>&amp;RID=<%# Eval("RID") %>">编辑</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <asp:HiddenField ID="hfItemID" runat="server" />
-        <input type="button" value="删除选中规格" onclick="return listAct('Del')" /> <a href="chargeitem_edit.aspx?RID=<%= hfItemID.Value %>">返回项目</a>
+        <input type="button" value="删除选中规格" onclick="return listAct('Del')" /> <a href="../basic/chargeitem_spec_edit.aspx?itemID=<%= hfItemID.Value %>">新增规格</a> <a href="chargeitem_edit.aspx?RID=<%= hfItemID.Value %>">返回项目</a>
         <div id="divResult"></div>
     </form>
 </body>

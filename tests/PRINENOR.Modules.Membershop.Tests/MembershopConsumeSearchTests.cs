@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace PRINENOR.Tests
+{
+    /// <summary>
+    /// 023's 消费明细 (consume/charge_item_editlist) searched as a person does it: a 查询字段 its view offers and a keyword.
+    /// </summary>
+    public class MembershopConsumeSearchTests
+    {
+        private const string M = "/modules/membershop";
+        private readonly SiteClient site = new SiteClient();
+        private readonly string u = (DateTime.Now.Ticks % 100000000).ToString("D8");
+
+        public MembershopConsumeSearchTests()
+        {
+            WebContext.Use();
+            Assert.True(site.SignIn());
+        }
+
+        private string Callback(string page, string arg)
+        {
+            string reply = site.PostBack(page, site.Get(page), new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", arg } });
+            return reply.Substring(reply.IndexOf('|') + 1);
+        }
+
+        private string Save(string page, string act, Dictionary<string, string> form)
+        {
+            return site.Post(M + page + "?act=" + act, form).Trim();
+        }
+
+        /// <summary>A 项目收银 of one service line paid in cash; the bill's number.</summary>
+        private string Consume(string memberID, string name, string cardNo, string mobile, string itemCode, string itemName)
+        {
+            string reply = Save("/consume/charge_by_item.aspx", "add", new Dictionary<string, string> {
+                { "hfMemberName", name }, { "hfMemberID", memberID }, { "hfCardNo", cardNo }, { "hfMobileNo", mobile }, { "txtMerchant_hiddenValue", "" },
+                { "txtMerchant", "" }, { "txtRemark", "" }, { "hfStrategyCode", "" }, { "hfPayonlineOrderNo", "" }, { "txtDebtCustomerName", "" },
+                { "txtDebtMobileNo", "" }, { "hfPayAmount", "30" }, { "hfVoucherNo", "" }, { "hfVoucherFaceValue", "" }, { "ddlPayTypes", "3" },
+                { "hfItemType", "1" }, { "hfItemCategory", "251" }, { "hfItemName", itemName }, { "hfItemCode", itemCode }, { "hfItemSpecCode", "" },
+                { "hfItemSpecValue", "" }, { "hfItemDeviceIDs", "" }, { "hfUnit", "次" }, { "hfPrice", "30" }, { "txtFinalPrice", "30" },
+                { "txtQuantity", "1" }, { "hfAmount", "30" }, { "txtWaiterName", "" }, { "hfWaiterCode", "" }, { "hfTotalAmount", "30" },
+                { "hfTotalCharges", "30" }, { "hfExtendKeyValues", "" } });
+            Assert.StartsWith("ok|", reply);
+            return reply.Substring(3);
+        }
+
+        [Fact]
+        public void ConsumeLines_SearchedByItemNameOrMemberName_ListOnlyThatItemsOrMembersLines()
+        {
+            // a second service of 洗护服务 (db/025_membershop_mobile.sql's category 251), added as the item form adds one
+            Assert.Equal("ok", Save("/goods/chargeitem_edit.aspx", "add", new Dictionary<string, string> {
+                { "hfShopCode", "000" }, { "txtItemCode", "J" + u }, { "txtItemName", "剪发" + u }, { "txtInputCode", "x" }, { "txtItemImage", "" },
+                { "txtUnit", "次" }, { "ddlCategory", "251|1" }, { "txtPrice", "30" }, { "txtPurchasePrice", "0" }, { "ddlCommisionType", "0" },
+                { "txtCommisionXS", "0" }, { "ddlStockManage", "0" }, { "txtMinLevelNumber", "0" }, { "ddlIsDeviceIDEnabled", "0" },
+                { "ddlIsSupportSaleActivity", "1" }, { "ddlIsSupportAppointment", "0" }, { "txtMemberDiscount", "1" }, { "txtMemberPrice", "30" },
+                { "ddlIsReleasedToPortal", "0" }, { "txtRemark", "" }, { "txtContent", "" } }));
+            string mobile = "137" + u, lisi = MembershopJobTests.AddMember(mobile);
+            string wash = Consume(lisi, "李四", "C" + mobile, mobile, "9251", "精致洗车");
+            string cut = Consume("0070000001", "张三", "C0070001", "13800070001", "J" + u, "剪发" + u);   // a member db/z007_member.sql seeds
+
+            string list = M + "/consume/charge_item_editlist.aspx", view = site.Get(list);
+            Func<string, string, string> search = (field, keywords) => Callback(list + "?issearch=1&searchfield="
+                + Regex.Match(view, "<option value=\"(\\d+)\">" + field + "</option>").Groups[1].Value + "&keywords=" + Uri.EscapeDataString(keywords), "PageTo|$|1");
+            string byItem = search("项目名称", "洗车"), byName = search("会员姓名", "张三");
+            Assert.Contains(wash, byItem);
+            Assert.DoesNotContain(cut, byItem);
+            Assert.Contains(cut, byName);
+            Assert.DoesNotContain(wash, byName);
+        }
+    }
+}
