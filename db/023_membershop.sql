@@ -101,7 +101,11 @@ INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "Privil
   (2442, 2440, 23, '项目销售排行', '经营分析-项目销售排行', '/modules/membershop/leaderquery/chargeitem_salerank_list.aspx', '', '1', 2),
   (2443, 2440, 23, '入库分析', '经营分析-入库分析', '/modules/membershop/leaderquery/chargeitem_stockin_analysis_nav.aspx', '', '1', 3),
   (2444, 2440, 23, '出库分析', '经营分析-出库分析', '/modules/membershop/leaderquery/chargeitem_stockout_analysis_nav.aspx', '', '1', 4),
-  (2445, 2440, 23, '库存不足', '经营分析-库存不足', '/modules/membershop/leaderquery/chargeitem_stockinsufficient_list.aspx', '', '1', 5)
+  (2445, 2440, 23, '库存不足', '经营分析-库存不足', '/modules/membershop/leaderquery/chargeitem_stockinsufficient_list.aspx', '', '1', 5),
+  (2446, 2440, 23, '销售分析', '经营分析-销售分析', '/modules/membershop/leaderquery/sale_analysis_nav.aspx', '', '2', 1),
+  (2447, 2440, 23, '充值分析', '经营分析-充值分析', '/modules/membershop/leaderquery/walletcharge_analysis_nav.aspx', '', '2', 2),
+  (2448, 2440, 23, '计次卡分析', '经营分析-计次卡分析', '/modules/membershop/leaderquery/pointcard_analysis_nav.aspx', '', '2', 3),
+  (2449, 2440, 23, '会员分析', '经营分析-会员分析', '/modules/membershop/leaderquery/membercreate_analysis_nav.aspx', '', '2', 4)
 ON CONFLICT DO NOTHING;
 
 -- regions (levels 1-3, "code|name" as the address pages post them): 刷新地区 writes them to /scripts/utils/citys.js

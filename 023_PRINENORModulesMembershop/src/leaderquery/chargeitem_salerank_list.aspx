@@ -19,7 +19,7 @@
         排序 <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true" ><asp:ListItem Value="TotalCharges|DESC" Text="按销售额" /><asp:ListItem Value="TotalQuantity|DESC" Text="按销售数量" /></asp:DropDownList>
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>项目编码</th><th>项目名称</th><th>单位</th><th>销售金额</th><th>销售数量</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("TotalCharges") %></td><td><%# Eval("TotalQuantity") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>项目编码</th><th>项目名称</th><th>单位</th><th>销售金额</th><th>销售数量</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Unit") %></td><td><%# Eval("TotalCharges") %></td><td><%# Eval("TotalQuantity") %></td><td><a href="stat/sale_analysis_itemsale_byday.aspx?issearch=1&itemcode=<%# Eval("Item_Code") %>&begindate=<%# BeginDate %>&enddate=<%# EndDate %>">按日</a> <a href="stat/sale_analysis_itemsale_bymonth.aspx?issearch=1&itemcode=<%# Eval("Item_Code") %>&begindate=<%# BeginDate %>&enddate=<%# EndDate %>">按月</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <div id="divResult"></div>
     </form>

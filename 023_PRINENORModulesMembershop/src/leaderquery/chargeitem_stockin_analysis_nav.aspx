@@ -10,6 +10,8 @@
     <form id="Form1" runat="server">
         <a href="chargeitem_stockinsum_list.aspx">入库汇总（按项目）</a>
         <a href="chargeitem_stockinsum_byclass_list.aspx">入库汇总（按入库类型）</a>
+        <a href="../goods/query/chargeitem_supplier_providesummary.aspx">供应商供货汇总</a>
+        <a href="../goods/query/chargeitem_supplysource_analysis.aspx">商品供货渠道分析</a>
     </form>
 </body>
 </html>

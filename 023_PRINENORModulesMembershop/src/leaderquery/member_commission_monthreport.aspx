@@ -15,7 +15,7 @@
         月份 <asp:DropDownList ID="ddlMonthStr" runat="server" OnSelectedIndexChanged="ddlMonthStr_SelectedIndexChanged" AutoPostBack="true" />
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>会员ID</th><th>会员姓名</th><th>手机号</th><th>身份证号</th><th>提成金额</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("MemberID") %></td><td><%# Eval("Member_Name") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("IDCardNo") %></td><td><%# Eval("Commissions") %></td><td><a href="member_commission_log_list.aspx?memberid=<%# Eval("MemberID") %>">明细</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>会员ID</th><th>会员姓名</th><th>手机号</th><th>身份证号</th><th>提成金额</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("MemberID") %></td><td><%# Eval("Member_Name") %></td><td><%# Eval("MobileNo") %></td><td><%# Eval("IDCardNo") %></td><td><%# Eval("Commissions") %></td><td><a href="member_commission_log_list_trans.aspx?memberid=<%# Eval("MemberID") %>&membername=<%# Server.UrlEncode(Convert.ToString(Eval("Member_Name"))) %>&monthstr=<%# MonthStr %>">明细</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
         <div id="divResult"></div>
     </form>

@@ -19,7 +19,7 @@
         排序 <asp:DropDownList ID="ddlOrderBy" runat="server" OnSelectedIndexChanged="ddlOrderBy_SelectedIndexChanged" AutoPostBack="true"><asp:ListItem Value="TotalAmount|DESC" Text="供货金额 高→低" /><asp:ListItem Value="TotalAmount|ASC" Text="供货金额 低→高" /><asp:ListItem Value="TotalQuantity|DESC" Text="供货数量 多→少" /><asp:ListItem Value="TotalQuantity|ASC" Text="供货数量 少→多" /></asp:DropDownList>
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData">
-        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>供应商代码</th><th>供应商名称</th><th>供货数量</th><th>供货金额</th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Supplier_Code") %></td><td><%# Eval("Supplier_Name") %></td><td><%# Eval("TotalQuantity") %></td><td><%# Eval("TotalAmount") %></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
+        <asp:Repeater ID="rpMain" runat="server"><HeaderTemplate><table class="list"><tr><th>供应商代码</th><th>供应商名称</th><th>供货数量</th><th>供货金额</th><th></th></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Supplier_Code") %></td><td><%# Eval("Supplier_Name") %></td><td><%# Eval("TotalQuantity") %></td><td><%# Eval("TotalAmount") %></td><td><a href="chargeitem_supplier_provideitems.aspx?issearch=1&supplierCode=<%# Eval("Supplier_Code") %>">供货商品</a></td></tr></ItemTemplate><FooterTemplate></table></FooterTemplate></asp:Repeater>
         </div>
     </form>
 </body>
