@@ -9,7 +9,7 @@
 </head>
 <body>
     <form id="form1" runat="server">
-        <a href="Logout.aspx">退出</a>
+        <a href="/modules/member/switchshop.aspx">切换门店</a> <a href="Logout.aspx">退出</a>
         <asp:Repeater ID="rpPrivsLevel0" runat="server">
             <ItemTemplate>
                 <div class="menu<%# SetPriv0Class(Container.ItemIndex) %>">

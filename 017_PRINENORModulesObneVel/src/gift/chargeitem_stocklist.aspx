@@ -17,7 +17,7 @@
         <asp:Button ID="btnSearch" runat="server" OnClick="btnSearch_Click" Text="查询" />
         <div id="divMainData"><asp:Repeater ID="myRepeater" runat="server"><HeaderTemplate><table><tr><td>礼品代码</td><td>礼品名称</td><td>库存数量</td><td></td></tr></HeaderTemplate><ItemTemplate><tr><td><%# Eval("Item_Code") %></td><td><%# Eval("Item_Name") %></td><td><%# Eval("Stock_Count") %></td><td><a href="chargeitem_stockbook.aspx?itemcode=<%# Eval("Item_Code") %>&issearch=1">台账</a></td></tr></ItemTemplate><FooterTemplate></table><%= pageInfo %><%= ShowNoRecordInfo() %></FooterTemplate></asp:Repeater></div>
         <asp:HiddenField ID="hfCurrPage" runat="server" />
-        <a href="chargeitem_initin.aspx">库存初始化</a> <a href="chargeitem_in.aspx">礼品入库</a> <a href="chargeitem_out.aspx">礼品出库</a>
+        <a href="chargeitem_initin.aspx">库存初始化</a> <a href="chargeitem_in.aspx">礼品入库</a> <a href="chargeitem_out.aspx">礼品出库</a> <a href="gift_stock_import.aspx">库存导入</a>
     </form>
 </body>
 </html>

@@ -12,7 +12,7 @@
         Excel 文件 <asp:FileUpload ID="fuFile" runat="server" />
         导入到 <asp:DropDownList ID="ddlImportOption" runat="server"><asp:ListItem Value="1" Text="全局字典" /><asp:ListItem Value="2" Text="本店字典" /></asp:DropDownList>
         <table><tr id="tr_note" runat="server"><td></td></tr></table>
-        <asp:Label ID="lblNote" runat="server" />
+        <asp:Label ID="lblNote" runat="server" /> <a href="gift_importerrors.aspx">导入失败的记录</a>
         <asp:Button ID="btnCheckData" runat="server" OnClick="btnCheckData_Click" Text="检查数据" />
         <asp:Button ID="btnSubmit" runat="server" OnClick="btnSubmit_Click" Text="导入" />
     </form>

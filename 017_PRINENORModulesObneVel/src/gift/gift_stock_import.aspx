@@ -11,7 +11,7 @@
     <form id="Form1" runat="server">
         Excel 文件 <asp:FileUpload ID="fuFile" runat="server" />
         <table><tr id="tr_note" runat="server"><td></td></tr></table>
-        <asp:Label ID="lblNote" runat="server" />
+        <asp:Label ID="lblNote" runat="server" /> <a href="gift_stock_importerrors.aspx">导入失败的记录</a>
         <asp:Button ID="btnCheckData" runat="server" OnClick="btnCheckData_Click" Text="检查数据" />
         <asp:Button ID="btnSubmit" runat="server" OnClick="btnSubmit_Click" Text="导入" />
     </form>

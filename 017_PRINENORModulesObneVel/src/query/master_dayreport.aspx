@@ -15,9 +15,25 @@
         <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="1" Text="日期" /></asp:DropDownList>
         从 <prn:TextBox ID="txtBeginDate" runat="server" />
         到 <prn:TextBox ID="txtEndDate" runat="server" />
-        <span id="span_czzstotal" runat="server"></span>
-        <span id="span_xfyhtotal" runat="server"></span>
+        充值赠送合计 <span id="span_czzstotal" runat="server"></span>
+        消费优惠合计 <span id="span_xfyhtotal" runat="server"></span>
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
+        <input type="button" value="查询" onclick="loadReport()" />
+        <table id="tbReport"></table>
+        <script type="text/javascript">
+            // The report's figures (consume/master_dayreport_getstatdata.aspx) for the shop and dates chosen, one row a figure.
+            function loadReport() {
+                var xhr = new XMLHttpRequest(), d = null, el = function (id) { return document.getElementById(id); };
+                xhr.open('GET', '../consume/master_dayreport_getstatdata.aspx?shopcode=' + encodeURIComponent(el('txtShop_hiddenValue').value) + '&begindate=' + encodeURIComponent(el('txtBeginDate').value) + '&enddate=' + encodeURIComponent(el('txtEndDate').value), false);
+                xhr.send();
+                try { d = JSON.parse(xhr.responseText); } catch (e) { el('tbReport').innerHTML = '<tr><td>' + xhr.responseText + '</td></tr>'; return; }
+                var html = '';
+                for (var k in d) html += '<tr><td>' + k + '</td><td>' + d[k] + '</td></tr>';
+                el('tbReport').innerHTML = html;
+                if (d.czzshj !== undefined) el('span_czzstotal').innerHTML = d.czzshj;
+                if (d.xfyhhj !== undefined) el('span_xfyhtotal').innerHTML = d.xfyhhj;
+            }
+        </script>
     </form>
 </body>
 </html>
