@@ -77,25 +77,10 @@ namespace PRINENOR.BizComponents.Member.Tests
         [Fact]
         public void UploadPhoto_SavesAPictureAndRefusesOtherFiles()
         {
-            Assert.Matches("onUploaded\\('\\d{14}\\.png'\\)", Upload("photo.png", Png(200, 200)));
-            Assert.Contains("文件格式错误!", Upload("photo.txt", System.Text.Encoding.ASCII.GetBytes("not a picture")));
-            Assert.Contains("图片尺寸不在要求的范围内", Upload("small.png", Png(50, 50)));
-        }
-
-        private string Upload(string fileName, byte[] content)
-        {
             string path = B + "member_uploadphoto.aspx?memberid=0070000002";
-            string html = site.Get(path);
-            var form = new MultipartFormDataContent();
-            foreach (string name in new[] { "__VIEWSTATE", "__VIEWSTATEGENERATOR", "__EVENTVALIDATION" })
-            {
-                Match m = Regex.Match(html, "id=\"" + name + "\" value=\"([^\"]*)\"");
-                if (m.Success) form.Add(new StringContent(System.Net.WebUtility.HtmlDecode(m.Groups[1].Value)), name);
-            }
-            form.Add(new StringContent("上传"), "Button1");
-            form.Add(new ByteArrayContent(content), "upFileObj", fileName);
-            var http = new HttpClient(new HttpClientHandler { CookieContainer = site.Cookies });
-            return http.PostAsync(SiteClient.BaseUrl + path, form).Result.Content.ReadAsStringAsync().Result;
+            Assert.Matches("onUploaded\\('\\d{14}\\.png'\\)", site.Upload(path, "Button1", "upFileObj", "photo.png", Png(200, 200)));
+            Assert.Contains("文件格式错误!", site.Upload(path, "Button1", "upFileObj", "photo.txt", System.Text.Encoding.ASCII.GetBytes("not a picture")));
+            Assert.Contains("图片尺寸不在要求的范围内", site.Upload(path, "Button1", "upFileObj", "small.png", Png(50, 50)));
         }
 
         private static byte[] Png(int width, int height)
@@ -112,55 +97,19 @@ namespace PRINENOR.BizComponents.Member.Tests
         public void Import_ChecksTheWorkbookThenImportsIt()
         {
             string no = System.DateTime.Now.ToString("HHmmssfff");
-            Assert.Contains("校验未通过：第 2 行：会员姓名不能为空！", ImportPost("btnCheckData", Workbook("", "C" + no, "137" + no.Substring(0, 8))));
-            string checkedPage = ImportPost("btnCheckData", Workbook("孙八", "C" + no, "137" + no.Substring(0, 8)));
+            Assert.Contains("校验未通过：第 2 行：会员姓名不能为空！", site.Upload(B + "member_import.aspx", "btnCheckData", "fuFile", "members.xlsx", Workbook("", "C" + no, "137" + no.Substring(0, 8))));
+            string checkedPage = site.Upload(B + "member_import.aspx", "btnCheckData", "fuFile", "members.xlsx", Workbook("孙八", "C" + no, "137" + no.Substring(0, 8)));
             Assert.Contains("数据校验通过！", checkedPage);
             string done = site.PostBack(B + "member_import.aspx", checkedPage, new Dictionary<string, string> { { "btnSubmit", "导入" } });
             Assert.Contains("全部导入成功", done);
             Assert.Contains("\"membername\":\"孙八\"", site.Get(B + "datasrc/get_memberinfo.aspx?key=C" + no + "&keytype=cardno"));
         }
 
-        private string ImportPost(string button, byte[] workbook)
-        {
-            string path = B + "member_import.aspx", html = site.Get(path);
-            var form = new MultipartFormDataContent();
-            foreach (string name in new[] { "__VIEWSTATE", "__VIEWSTATEGENERATOR", "__EVENTVALIDATION" })
-            {
-                Match m = Regex.Match(html, "id=\"" + name + "\" value=\"([^\"]*)\"");
-                if (m.Success) form.Add(new StringContent(System.Net.WebUtility.HtmlDecode(m.Groups[1].Value)), name);
-            }
-            form.Add(new StringContent("x"), button);
-            form.Add(new ByteArrayContent(workbook), "fuFile", "members.xlsx");
-            return new HttpClient(new HttpClientHandler { CookieContainer = site.Cookies }).PostAsync(SiteClient.BaseUrl + path, form).Result.Content.ReadAsStringAsync().Result;
-        }
-
         // 一个工作表的 .xlsx：导入页读的列名一行，一个会员一行
         private static byte[] Workbook(string name, string cardNo, string mobileNo)
         {
-            string[][] rows = { new[] { "办理类型", "会员姓名", "性别", "出生日期", "身份证号", "联系地址-省", "联系地址-市", "联系地址-区/县", "联系地址-街道/乡镇村门牌号", "会员卡号", "手机号", "会员密码", "微信", "Email", "账户余额", "会员级别", "账户积分", "办卡日期", "推荐人卡号", "客户经理", "会员状态", "备注" },
-                new[] { "1", name, "男", "1988-03-03", "", "", "", "", "", cardNo, mobileNo, "123456", "", "", "0", "普通会员", "0", "2026-01-01", "", "", "正常", "" } };
-            var sheet = new System.Text.StringBuilder("<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>");
-            for (int r = 0; r < rows.Length; r++)
-            {
-                sheet.Append("<row r=\"" + (r + 1) + "\">");
-                for (int c = 0; c < rows[r].Length; c++)
-                    sheet.Append("<c r=\"" + (c < 26 ? "" : "A") + (char)('A' + c % 26) + (r + 1) + "\" t=\"inlineStr\"><is><t>" + rows[r][c] + "</t></is></c>");
-                sheet.Append("</row>");
-            }
-            const string rel = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
-            var parts = new Dictionary<string, string> {
-                { "[Content_Types].xml", "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/><Override PartName=\"/xl/workbook.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml\"/><Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/></Types>" },
-                { "_rels/.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"" + rel + "/officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>" },
-                { "xl/workbook.xml", "<workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"" + rel + "\"><sheets><sheet name=\"会员\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>" },
-                { "xl/_rels/workbook.xml.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"" + rel + "/worksheet\" Target=\"worksheets/sheet1.xml\"/></Relationships>" },
-                { "xl/worksheets/sheet1.xml", sheet.Append("</sheetData></worksheet>").ToString() } };
-            using (var ms = new System.IO.MemoryStream())
-            {
-                using (var zip = new System.IO.Compression.ZipArchive(ms, System.IO.Compression.ZipArchiveMode.Create))
-                    foreach (var part in parts)
-                        using (var w = new System.IO.StreamWriter(zip.CreateEntry(part.Key).Open())) w.Write(part.Value);
-                return ms.ToArray();
-            }
+            return SiteClient.Xlsx(new[] { "办理类型", "会员姓名", "性别", "出生日期", "身份证号", "联系地址-省", "联系地址-市", "联系地址-区/县", "联系地址-街道/乡镇村门牌号", "会员卡号", "手机号", "会员密码", "微信", "Email", "账户余额", "会员级别", "账户积分", "办卡日期", "推荐人卡号", "客户经理", "会员状态", "备注" },
+                new[] { "1", name, "男", "1988-03-03", "", "", "", "", "", cardNo, mobileNo, "123456", "", "", "0", "普通会员", "0", "2026-01-01", "", "", "正常", "" });
         }
 
         [Fact]

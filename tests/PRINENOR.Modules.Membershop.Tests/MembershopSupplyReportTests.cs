@@ -75,7 +75,7 @@ namespace PRINENOR.Tests
         {
             // the shop's suppliers are imported (basic/supplier_import, 检查数据 then 提交)
             string import = M + "/basic/supplier_import.aspx";
-            string checkedPage = Upload(import, "btnCheckData", Xlsx(new[] { "供应商名称" }, new[] { "甲供" + u }, new[] { "乙供" + u }));
+            string checkedPage = site.Upload(import, "btnCheckData", "fuFile", "suppliers.xlsx", SiteClient.Xlsx(new[] { "供应商名称" }, new[] { "甲供" + u }, new[] { "乙供" + u }));
             Assert.Contains("数据校验通过", checkedPage);
             Assert.Contains("全部导入成功", site.PostBack(import, checkedPage, new Dictionary<string, string> { { "btnSubmit", "提交" } }));
 
@@ -122,48 +122,5 @@ namespace PRINENOR.Tests
             }
         }
 
-        /// <summary>Posts the page back with the button and the workbook in its file input.</summary>
-        private string Upload(string path, string button, byte[] workbook)
-        {
-            string page = site.Get(path);
-            var form = new MultipartFormDataContent();
-            foreach (string name in new[] { "__VIEWSTATE", "__VIEWSTATEGENERATOR", "__EVENTVALIDATION" })
-            {
-                Match m = Regex.Match(page, "id=\"" + name + "\" value=\"([^\"]*)\"");
-                if (m.Success) form.Add(new StringContent(WebUtility.HtmlDecode(m.Groups[1].Value)), name);
-            }
-            form.Add(new StringContent("x"), button);
-            form.Add(new ByteArrayContent(workbook), "fuFile", "suppliers.xlsx");
-            return new HttpClient(new HttpClientHandler { CookieContainer = site.Cookies }).PostAsync(SiteClient.BaseUrl + path, form).Result.Content.ReadAsStringAsync().Result;
-        }
-
-        /// <summary>An .xlsx with one sheet: the header row and the rows, every cell an inline string.</summary>
-        private static byte[] Xlsx(string[] header, params string[][] rows)
-        {
-            var all = new List<string[]> { header };
-            all.AddRange(rows);
-            var sheet = new System.Text.StringBuilder("<worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>");
-            for (int r = 0; r < all.Count; r++)
-            {
-                sheet.Append("<row r=\"" + (r + 1) + "\">");
-                for (int c = 0; c < all[r].Length; c++)
-                    sheet.Append("<c r=\"" + (char)('A' + c) + (r + 1) + "\" t=\"inlineStr\"><is><t>" + WebUtility.HtmlEncode(all[r][c]) + "</t></is></c>");
-                sheet.Append("</row>");
-            }
-            const string rel = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
-            var parts = new Dictionary<string, string> {
-                { "[Content_Types].xml", "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/><Override PartName=\"/xl/workbook.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml\"/><Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/></Types>" },
-                { "_rels/.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"" + rel + "/officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>" },
-                { "xl/workbook.xml", "<workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"" + rel + "\"><sheets><sheet name=\"Sheet1\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>" },
-                { "xl/_rels/workbook.xml.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"" + rel + "/worksheet\" Target=\"worksheets/sheet1.xml\"/></Relationships>" },
-                { "xl/worksheets/sheet1.xml", sheet.Append("</sheetData></worksheet>").ToString() } };
-            using (var ms = new System.IO.MemoryStream())
-            {
-                using (var zip = new System.IO.Compression.ZipArchive(ms, System.IO.Compression.ZipArchiveMode.Create))
-                    foreach (var part in parts)
-                        using (var w = new System.IO.StreamWriter(zip.CreateEntry(part.Key).Open())) w.Write(part.Value);
-                return ms.ToArray();
-            }
-        }
     }
 }

@@ -93,8 +93,8 @@ namespace PRINENOR.Modules.Shop.Tests
         {
             var c = Admin();
             string path = "/shop/admin/basic/microshop_qrcode_config.aspx";
-            Assert.Contains("文件格式无效！", Upload(c, path, "Button1", "upFileObj", "qr.txt", new byte[] { 65 }));
-            Assert.Contains("二维码设置成功", Upload(c, path, "Button1", "upFileObj", "qr.png", Png()));
+            Assert.Contains("文件格式无效！", c.Upload(path, "Button1", "upFileObj", "qr.txt", new byte[] { 65 }));
+            Assert.Contains("二维码设置成功", c.Upload(path, "Button1", "upFileObj", "qr.png", Png()));
             Assert.Contains("/shop/images/microshop_qrcode_image.png", c.Get(path));
             c.Get("/shop/images/microshop_qrcode_image.png");
             Assert.Equal(HttpStatusCode.OK, c.Status);
@@ -135,12 +135,12 @@ namespace PRINENOR.Modules.Shop.Tests
             var c = Admin();
             string path = "/shop/admin/commodity/product_import2.aspx", n = DateTime.Now.Ticks.ToString();
             string[] header = { "所属分类", "商品品牌", "商品名称", "售价", "重量", "库存数量", "起售数量" };
-            Assert.Contains("文件格式错误", Upload(c, path, "btnCheckData", "fuFile", "goods.txt", new byte[] { 65 }));
-            Assert.Contains("校验未通过：第 2 行：系统中不存在分类“无此分类”", Upload(c, path, "btnCheckData", "fuFile", "goods.xlsx",
-                Xlsx(header, new[] { "无此分类", "品牌" + n, "毛巾" + n, "9.9", "100", "10", "1" }, new[] { "T恤", "品牌" + n, "浴巾" + n, "19.9", "300", "5", "1" })));
+            Assert.Contains("文件格式错误", c.Upload(path, "btnCheckData", "fuFile", "goods.txt", new byte[] { 65 }));
+            Assert.Contains("校验未通过：第 2 行：系统中不存在分类“无此分类”", c.Upload(path, "btnCheckData", "fuFile", "goods.xlsx",
+                SiteClient.Xlsx(header, new[] { "无此分类", "品牌" + n, "毛巾" + n, "9.9", "100", "10", "1" }, new[] { "T恤", "品牌" + n, "浴巾" + n, "19.9", "300", "5", "1" })));
 
-            string checkedPage = Upload(c, path, "btnCheckData", "fuFile", "goods.xlsx",
-                Xlsx(header, new[] { "T恤", "品牌" + n, "毛巾" + n, "9.9", "100", "10", "1" }, new[] { "T恤", "品牌" + n, "浴巾" + n, "19.9", "300", "5", "" }));
+            string checkedPage = c.Upload(path, "btnCheckData", "fuFile", "goods.xlsx",
+                SiteClient.Xlsx(header, new[] { "T恤", "品牌" + n, "毛巾" + n, "9.9", "100", "10", "1" }, new[] { "T恤", "品牌" + n, "浴巾" + n, "19.9", "300", "5", "" }));
             Assert.Contains("数据校验通过！", checkedPage);
             string imported = c.PostBack(path, checkedPage, Form("btnSubmit", "导入"));
             Assert.Contains("导入完毕！共 2 条记录， 成功导入 1 条，失败 1 条", imported);
@@ -168,8 +168,8 @@ namespace PRINENOR.Modules.Shop.Tests
         {
             var c = Admin();
             string path = "/shop/admin/commodity/product_edit_upload_saleimage.aspx";
-            Assert.Contains("文件格式错误!", Upload(c, path, "btnUpload", "upFileObj", "sale.txt", new byte[] { 65 }));
-            string page = Upload(c, path, "btnUpload", "upFileObj", "sale.png", Png());
+            Assert.Contains("文件格式错误!", c.Upload(path, "btnUpload", "upFileObj", "sale.txt", new byte[] { 65 }));
+            string page = c.Upload(path, "btnUpload", "upFileObj", "sale.png", Png());
             string file = Regex.Match(page, @"onUploaded\('([0-9]+\.png)'\)").Groups[1].Value;
             Assert.NotEqual("", file);
             c.Get("/shop/images/product/promotionImages/" + file);
@@ -177,59 +177,9 @@ namespace PRINENOR.Modules.Shop.Tests
         }
 
 
-        /// <summary>Posts the page back with the button and the file in the file input.</summary>
-        static string Upload(SiteClient c, string path, string button, string input, string fileName, byte[] content)
-        {
-            string page = c.Get(path);
-            using (var http = new HttpClient(new HttpClientHandler { CookieContainer = c.Cookies }))
-            using (var form = new MultipartFormDataContent())
-            {
-                foreach (string name in new[] { "__VIEWSTATE", "__VIEWSTATEGENERATOR", "__EVENTVALIDATION" })
-                {
-                    Match m = Regex.Match(page, "id=\"" + name + "\" value=\"([^\"]*)\"");
-                    if (m.Success) form.Add(new StringContent(WebUtility.HtmlDecode(m.Groups[1].Value)), name);
-                }
-                form.Add(new StringContent("x"), button);
-                form.Add(new ByteArrayContent(content), input, fileName);
-                return http.PostAsync(SiteClient.BaseUrl + path, form).Result.Content.ReadAsStringAsync().Result;
-            }
-        }
-
         static byte[] Png()
         {
             return Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNgAAIAAAUAAen63NgAAAAASUVORK5CYII=");
-        }
-
-        /// <summary>An .xlsx with one sheet: the header row and the rows, every cell an inline string.</summary>
-        static byte[] Xlsx(string[] header, params string[][] rows)
-        {
-            var sheet = new StringBuilder("<?xml version=\"1.0\" encoding=\"UTF-8\"?><worksheet xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\"><sheetData>");
-            var all = new List<string[]> { header };
-            all.AddRange(rows);
-            for (int r = 0; r < all.Count; r++)
-            {
-                sheet.Append("<row r=\"" + (r + 1) + "\">");
-                for (int i = 0; i < all[r].Length; i++)
-                    sheet.Append("<c r=\"" + (char)('A' + i) + (r + 1) + "\" t=\"inlineStr\"><is><t>" + WebUtility.HtmlEncode(all[r][i]) + "</t></is></c>");
-                sheet.Append("</row>");
-            }
-            sheet.Append("</sheetData></worksheet>");
-            var parts = new Dictionary<string, string>
-            {
-                { "[Content_Types].xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/><Default Extension=\"xml\" ContentType=\"application/xml\"/><Override PartName=\"/xl/workbook.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.sheet.main+xml\"/><Override PartName=\"/xl/worksheets/sheet1.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.spreadsheetml.worksheet+xml\"/></Types>" },
-                { "_rels/.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument\" Target=\"xl/workbook.xml\"/></Relationships>" },
-                { "xl/workbook.xml", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><workbook xmlns=\"http://schemas.openxmlformats.org/spreadsheetml/2006/main\" xmlns:r=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships\"><sheets><sheet name=\"Sheet1\" sheetId=\"1\" r:id=\"rId1\"/></sheets></workbook>" },
-                { "xl/_rels/workbook.xml.rels", "<?xml version=\"1.0\" encoding=\"UTF-8\"?><Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"rId1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/worksheet\" Target=\"worksheets/sheet1.xml\"/></Relationships>" },
-                { "xl/worksheets/sheet1.xml", sheet.ToString() }
-            };
-            using (var ms = new MemoryStream())
-            {
-                using (var zip = new ZipArchive(ms, ZipArchiveMode.Create, true))
-                    foreach (var p in parts)
-                        using (var w = new StreamWriter(zip.CreateEntry(p.Key).Open(), new UTF8Encoding(false)))
-                            w.Write(p.Value);
-                return ms.ToArray();
-            }
         }
 
         /// <summary>The running site's root: site/ of the repository the tests are built in.</summary>

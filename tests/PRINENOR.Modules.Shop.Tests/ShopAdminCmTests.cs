@@ -49,9 +49,9 @@ namespace PRINENOR.Modules.Shop.Tests
         {
             var c = Admin();
             string path = "/shop/admin/basic/system_logo_change.aspx";
-            Assert.Contains("系统Logo更换成功", Upload(c, path, "logo.png", Convert.FromBase64String(
+            Assert.Contains("系统Logo更换成功", c.Upload(path, "Button1", "upFileObj", "logo.png", Convert.FromBase64String(
                 "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNgAAIAAAUAAen63NgAAAAASUVORK5CYII=")));
-            Assert.Contains("logo格式无效！", Upload(c, path, "logo.txt", new byte[] { 65 }));
+            Assert.Contains("logo格式无效！", c.Upload(path, "Button1", "upFileObj", "logo.txt", new byte[] { 65 }));
             Assert.Equal(System.Net.HttpStatusCode.OK, StatusOf(c, "/shop/images/logo.png"));
         }
 
@@ -61,22 +61,5 @@ namespace PRINENOR.Modules.Shop.Tests
             return c.Status;
         }
 
-        /// <summary>Posts the page back with its Button1 and the file in upFileObj.</summary>
-        static string Upload(SiteClient c, string path, string fileName, byte[] content)
-        {
-            string page = c.Get(path);
-            using (var http = new HttpClient(new HttpClientHandler { CookieContainer = c.Cookies }))
-            using (var form = new MultipartFormDataContent())
-            {
-                foreach (string name in new[] { "__VIEWSTATE", "__VIEWSTATEGENERATOR", "__EVENTVALIDATION" })
-                {
-                    Match m = Regex.Match(page, "id=\"" + name + "\" value=\"([^\"]*)\"");
-                    if (m.Success) form.Add(new StringContent(System.Net.WebUtility.HtmlDecode(m.Groups[1].Value)), name);
-                }
-                form.Add(new StringContent("上传"), "Button1");
-                form.Add(new ByteArrayContent(content), "upFileObj", fileName);
-                return http.PostAsync(SiteClient.BaseUrl + path, form).Result.Content.ReadAsStringAsync().Result;
-            }
-        }
     }
 }
