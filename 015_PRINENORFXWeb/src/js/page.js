@@ -18,6 +18,13 @@ function pickAnswer(text) {
     return p.length < 3 ? (text || '没有找到') : (p[0] == '0' ? '没有找到' : p.slice(1, -1).join('|') + p[p.length - 1]);
 }
 
+// A list picked into a SmartDropDownList's pair of boxes: the option's text into BOX (none for the empty option) and its
+// value, the code the page reads, into BOX_hiddenValue.
+function pickInto(select, box) {
+    document.getElementById(box).value = select.value ? select.options[select.selectedIndex].text : '';
+    document.getElementById(box + '_hiddenValue').value = select.value;
+}
+
 // A JSON date ("/Date(ms)/", as JSONHelper.ToJson writes it) shown as yyyy-MM-dd HH:mm; any other value as it is.
 function dateText(v) { var m = /^\/Date\((-?\d+)\)\/$/.exec(v), t = m && new Date(+m[1]), p = function (n) { return (n < 10 ? '0' : '') + n; }; return m ? t.getFullYear() + '-' + p(t.getMonth() + 1) + '-' + p(t.getDate()) + ' ' + p(t.getHours()) + ':' + p(t.getMinutes()) : v; }
 
@@ -75,6 +82,20 @@ function showPointCard(total) {
         set('lblTotalAmount', total(c));
     };
     if (id) xhr.send();
+}
+
+// 017's day report: the figures (consume/master_dayreport_getstatdata.aspx at URL) for the shop given and the dates in
+// txtBeginDate / txtEndDate, one row a figure in tbReport, and its two totals in span_czzstotal and span_xfyhtotal.
+function loadDayReport(url, shopCode) {
+    var xhr = new XMLHttpRequest(), d = null, el = function (id) { return document.getElementById(id); };
+    xhr.open('GET', url + '?shopcode=' + encodeURIComponent(shopCode) + '&begindate=' + encodeURIComponent(el('txtBeginDate').value) + '&enddate=' + encodeURIComponent(el('txtEndDate').value), false);
+    xhr.send();
+    try { d = JSON.parse(xhr.responseText); } catch (e) { el('tbReport').innerHTML = '<tr><td>' + xhr.responseText + '</td></tr>'; return; }
+    var html = '';
+    for (var k in d) html += '<tr><td>' + k + '</td><td>' + d[k] + '</td></tr>';
+    el('tbReport').innerHTML = html;
+    if (d.czzshj !== undefined) el('span_czzstotal').innerHTML = d.czzshj;
+    if (d.xfyhhj !== undefined) el('span_xfyhtotal').innerHTML = d.xfyhhj;
 }
 
 // Posts the form's fields to this page's ?act=NAME (its other query values kept) and shows the answer:

@@ -16,22 +16,8 @@
         <br />充值赠送合计 <span id="span_czzstotal" runat="server"></span>
         消费优惠合计 <span id="span_xfyhtotal" runat="server"></span>
         <asp:HiddenField ID="hfShopCode" runat="server" />
-        <input type="button" value="查询" onclick="loadReport()" />
+        <input type="button" value="查询" onclick="loadDayReport('master_dayreport_getstatdata.aspx', document.getElementById('hfShopCode').value)" />
         <table id="tbReport"></table>
-        <script type="text/javascript">
-            // The report's figures (master_dayreport_getstatdata.aspx) for the shop and dates chosen, one row a figure.
-            function loadReport() {
-                var xhr = new XMLHttpRequest(), d = null, el = function (id) { return document.getElementById(id); };
-                xhr.open('GET', 'master_dayreport_getstatdata.aspx?shopcode=' + encodeURIComponent(el('hfShopCode').value) + '&begindate=' + encodeURIComponent(el('txtBeginDate').value) + '&enddate=' + encodeURIComponent(el('txtEndDate').value), false);
-                xhr.send();
-                try { d = JSON.parse(xhr.responseText); } catch (e) { el('tbReport').innerHTML = '<tr><td>' + xhr.responseText + '</td></tr>'; return; }
-                var html = '';
-                for (var k in d) html += '<tr><td>' + k + '</td><td>' + d[k] + '</td></tr>';
-                el('tbReport').innerHTML = html;
-                if (d.czzshj !== undefined) el('span_czzstotal').innerHTML = d.czzshj;
-                if (d.xfyhhj !== undefined) el('span_xfyhtotal').innerHTML = d.xfyhhj;
-            }
-        </script>
     </form>
 </body>
 </html>

@@ -13,9 +13,9 @@
     <form id="Form1" runat="server">
         单号 <asp:Label ID="lblBillNo" runat="server" />
         入库分类 <prn:TextBox ID="txtInClass" runat="server" />
-        <asp:HiddenField ID="txtInClass_hiddenValue" runat="server" /> <select onchange="set('txtInClass', this.value ? this.options[this.selectedIndex].text : ''); set('txtInClass_hiddenValue', this.value);"><option value=""></option><option value="02">采购入库</option><option value="04">赠送入库</option><option value="05">盘盈入库</option><option value="06">校正入库</option><option value="99">其它入库</option></select>
+        <asp:HiddenField ID="txtInClass_hiddenValue" runat="server" /> <select onchange="pickInto(this, 'txtInClass')"><option value=""></option><option value="02">采购入库</option><option value="04">赠送入库</option><option value="05">盘盈入库</option><option value="06">校正入库</option><option value="99">其它入库</option></select>
         供货对象 <prn:TextBox ID="txtSupplier" runat="server" />
-        <asp:HiddenField ID="txtSupplier_hiddenValue" runat="server" /> 供应商 <select onchange="set('txtSupplier', this.value ? this.options[this.selectedIndex].text : ''); set('txtSupplier_hiddenValue', this.value);"><option value=""></option><% foreach (System.Data.DataRow r in new PRINENOR.Modules.ObneVel.Core.Business.Gift.Supplier().GetDataList("Status='1'", "Supplier_Code ASC").Rows) { %><option value="<%= r["Supplier_Code"] %>"><%= r["Supplier_Name"] %></option><% } %></select>
+        <asp:HiddenField ID="txtSupplier_hiddenValue" runat="server" /> 供应商 <select onchange="pickInto(this, 'txtSupplier')"><option value=""></option><% foreach (System.Data.DataRow r in new PRINENOR.Modules.ObneVel.Core.Business.Gift.Supplier().GetDataList("Status='1'", "Supplier_Code ASC").Rows) { %><option value="<%= r["Supplier_Code"] %>"><%= r["Supplier_Name"] %></option><% } %></select>
         备注 <prn:TextBox ID="txtRemark" runat="server" />
         礼品 <prn:TextBox ID="txtItemName" runat="server" />
         <asp:HiddenField ID="txtItemName_hiddenValue" runat="server" />

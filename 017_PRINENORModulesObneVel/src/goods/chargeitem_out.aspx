@@ -12,9 +12,9 @@
     <form id="Form1" runat="server">
         单号 <asp:Label ID="lblBillNo" runat="server" />
         出库分类 <prn:TextBox ID="txtOutClass" runat="server" />
-        <asp:HiddenField ID="txtOutClass_hiddenValue" runat="server" /> <select onchange="set('txtOutClass', this.value ? this.options[this.selectedIndex].text : ''); set('txtOutClass_hiddenValue', this.value);"><option value=""></option><option value="02">返厂出库</option><option value="03">报损出库</option><option value="04">盘亏出库</option><option value="05">赠送出库</option><option value="99">其它出库</option></select>
+        <asp:HiddenField ID="txtOutClass_hiddenValue" runat="server" /> <select onchange="pickInto(this, 'txtOutClass')"><option value=""></option><option value="02">返厂出库</option><option value="03">报损出库</option><option value="04">盘亏出库</option><option value="05">赠送出库</option><option value="99">其它出库</option></select>
         收货对象 <prn:TextBox ID="txtSupplier" runat="server" />
-        <asp:HiddenField ID="txtSupplier_hiddenValue" runat="server" /> 供应商 <select onchange="set('txtSupplier', this.value ? this.options[this.selectedIndex].text : ''); set('txtSupplier_hiddenValue', this.value);"><option value=""></option><% foreach (System.Data.DataRow r in new PRINENOR.Modules.ObneVel.Core.Business.Goods.Supplier().GetDataList("Status='1'", "Supplier_Code ASC").Rows) { %><option value="<%= r["Supplier_Code"] %>"><%= r["Supplier_Name"] %></option><% } %></select>
+        <asp:HiddenField ID="txtSupplier_hiddenValue" runat="server" /> 供应商 <select onchange="pickInto(this, 'txtSupplier')"><option value=""></option><% foreach (System.Data.DataRow r in new PRINENOR.Modules.ObneVel.Core.Business.Goods.Supplier().GetDataList("Status='1'", "Supplier_Code ASC").Rows) { %><option value="<%= r["Supplier_Code"] %>"><%= r["Supplier_Name"] %></option><% } %></select>
         备注 <prn:TextBox ID="txtRemark" runat="server" />
         项目 <prn:TextBox ID="txtItemName" runat="server" />
         <asp:HiddenField ID="txtItemName_hiddenValue" runat="server" />

@@ -13,7 +13,7 @@
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         门店 <prn:TextBox ID="txtShop" runat="server" />
-        <asp:HiddenField ID="txtShop_hiddenValue" runat="server" /> <select onchange="document.getElementById('txtShop').value = this.value ? this.options[this.selectedIndex].text : ''; document.getElementById('txtShop_hiddenValue').value = this.value;"><option value="">门店</option><% foreach (System.Data.DataRow r in new PRINENOR.Modules.ObneVel.Core.Business.Basic.ShopDict().GetDataList("", "Shop_Code ASC").Rows) { %><option value="<%= r["Shop_Code"] %>"><%= r["Shop_Name"] %></option><% } %></select>
+        <asp:HiddenField ID="txtShop_hiddenValue" runat="server" /> <select onchange="pickInto(this, 'txtShop')"><option value="">门店</option><% foreach (System.Data.DataRow r in new PRINENOR.Modules.ObneVel.Core.Business.Basic.ShopDict().GetDataList("", "Shop_Code ASC").Rows) { %><option value="<%= r["Shop_Code"] %>"><%= r["Shop_Name"] %></option><% } %></select>
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         <asp:DropDownList ID="ddlDateRule" runat="server"><asp:ListItem Value="1" Text="日期" /></asp:DropDownList>
         从 <prn:TextBox ID="txtBeginDate" runat="server" />

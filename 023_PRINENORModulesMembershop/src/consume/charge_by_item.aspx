@@ -30,7 +30,7 @@
                 if (m && typeof onMemberFound == 'function') onMemberFound(m);
             }
         </script>
-        <div>散客 <input type="checkbox" name="ckbIsFreeCustomer" value="1" /> 商户 <input type="text" name="txtMerchant" /><input type="hidden" name="txtMerchant_hiddenValue" /> <select onchange="var o=this.options[this.selectedIndex];this.form.txtMerchant.value=o.value?o.text:'';this.form.txtMerchant_hiddenValue.value=o.value"><option value="">请选择</option><% foreach (System.Data.DataRow r in PRINENOR.BizComponents.SystemBasic.DataInterface.Merchant.GetDataList("Merchant_Status='1'", "Merchant_Code ASC").Rows) { %><option value="<%= r["Merchant_Code"] %>"><%= HttpUtility.HtmlEncode(r["Merchant_Name"]) %></option><% } %></select></div>
+        <div>散客 <input type="checkbox" name="ckbIsFreeCustomer" value="1" /> 商户 <input type="text" id="txtMerchant" name="txtMerchant" /><input type="hidden" id="txtMerchant_hiddenValue" name="txtMerchant_hiddenValue" /> <select onchange="pickInto(this, 'txtMerchant')"><option value="">请选择</option><% foreach (System.Data.DataRow r in PRINENOR.BizComponents.SystemBasic.DataInterface.Merchant.GetDataList("Merchant_Status='1'", "Merchant_Code ASC").Rows) { %><option value="<%= r["Merchant_Code"] %>"><%= HttpUtility.HtmlEncode(r["Merchant_Name"]) %></option><% } %></select></div>
         <div>项目编码 <input type="text" id="txtItemCode" /> <input type="button" value="添加项目" onclick="addItem()" /> <a href="get_chargeitem_list.aspx" target="_blank">项目列表</a></div>
         <table id="tbItems"><tr><td>项目</td><td>规格</td><td>单位</td><td>单价</td><td>成交价</td><td>数量</td><td>服务人员</td><td>设备ID（以|分隔）</td><td></td></tr></table>
         <div>合计 <span id="spanTotal">0.00</span> 应收 <span id="spanCharges">0.00</span></div>

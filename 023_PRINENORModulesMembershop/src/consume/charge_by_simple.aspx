@@ -33,7 +33,7 @@
         </script>
         散客 <asp:CheckBox ID="ckbIsFreeCustomer" runat="server" />
         商户 <prn:TextBox ID="txtMerchant" runat="server" />
-        <asp:HiddenField ID="txtMerchant_hiddenValue" runat="server" /> <select onchange="var o=this.options[this.selectedIndex];document.getElementById('txtMerchant').value=o.value?o.text:'';document.getElementById('txtMerchant_hiddenValue').value=o.value"><option value="">请选择</option><% foreach (System.Data.DataRow r in PRINENOR.BizComponents.SystemBasic.DataInterface.Merchant.GetDataList("Merchant_Status='1'", "Merchant_Code ASC").Rows) { %><option value="<%= r["Merchant_Code"] %>"><%= HttpUtility.HtmlEncode(r["Merchant_Name"]) %></option><% } %></select>
+        <asp:HiddenField ID="txtMerchant_hiddenValue" runat="server" /> <select onchange="pickInto(this, 'txtMerchant')"><option value="">请选择</option><% foreach (System.Data.DataRow r in PRINENOR.BizComponents.SystemBasic.DataInterface.Merchant.GetDataList("Merchant_Status='1'", "Merchant_Code ASC").Rows) { %><option value="<%= r["Merchant_Code"] %>"><%= HttpUtility.HtmlEncode(r["Merchant_Name"]) %></option><% } %></select>
         消费金额 <prn:TextBox ID="txtTotalAmount" runat="server" />
         <asp:HiddenField ID="hfStrategyCode" runat="server" />
         <asp:HiddenField ID="hfStrategyName" runat="server" />

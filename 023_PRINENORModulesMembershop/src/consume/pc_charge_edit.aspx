@@ -52,7 +52,7 @@
         </script>
         消费次数 <prn:TextBox ID="txtConsumeQuantity" runat="server" />
         服务人员 <prn:TextBox ID="txtWaiter" runat="server" />
-        <asp:HiddenField ID="txtWaiter_hiddenValue" runat="server" /> <select onchange="var o=this.options[this.selectedIndex];document.getElementById('txtWaiter').value=o.value?o.text:'';document.getElementById('txtWaiter_hiddenValue').value=o.value"><option value="">请选择</option><% foreach (System.Data.DataRow r in PRINENOR.BizComponents.SystemBasic.DataInterface.Employee.GetDataList("Is_Show='1' AND Employee_Code<>'0000' AND Status='1'", "Employee_Code ASC").Rows) if (r["Shop_Code"].ToString() == ShopCode) { %><option value="<%= r["Employee_Code"] %>"><%= HttpUtility.HtmlEncode(r["Employee_Name"]) %></option><% } %></select>
+        <asp:HiddenField ID="txtWaiter_hiddenValue" runat="server" /> <select onchange="pickInto(this, 'txtWaiter')"><option value="">请选择</option><% foreach (System.Data.DataRow r in PRINENOR.BizComponents.SystemBasic.DataInterface.Employee.GetDataList("Is_Show='1' AND Employee_Code<>'0000' AND Status='1'", "Employee_Code ASC").Rows) if (r["Shop_Code"].ToString() == ShopCode) { %><option value="<%= r["Employee_Code"] %>"><%= HttpUtility.HtmlEncode(r["Employee_Name"]) %></option><% } %></select>
         <asp:HiddenField ID="hfVerifyPassword" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />

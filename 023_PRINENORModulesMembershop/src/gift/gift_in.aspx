@@ -11,7 +11,7 @@
 <body>
     <form id="Form1" runat="server">
         入库单号 <asp:Label ID="lblBillNo" runat="server" /><br />
-        入库分类 <prn:TextBox ID="txtInClass" runat="server" /> <asp:HiddenField ID="txtInClass_hiddenValue" runat="server" /> <select onchange="var o=this.options[this.selectedIndex];document.getElementById('txtInClass').value=o.value?o.text:'';document.getElementById('txtInClass_hiddenValue').value=o.value"><option value="">请选择</option><option value="02">采购入库</option><option value="04">赠送入库</option><option value="05">盘盈入库</option><option value="06">校正入库</option><option value="99">其它入库</option></select><br />
+        入库分类 <prn:TextBox ID="txtInClass" runat="server" /> <asp:HiddenField ID="txtInClass_hiddenValue" runat="server" /> <select onchange="pickInto(this, 'txtInClass')"><option value="">请选择</option><option value="02">采购入库</option><option value="04">赠送入库</option><option value="05">盘盈入库</option><option value="06">校正入库</option><option value="99">其它入库</option></select><br />
         往来单位 <prn:TextBox ID="txtTradingObject" runat="server" /> <asp:HiddenField ID="txtTradingObject_hiddenValue" runat="server" /> 往来单位编码 <input type="text" onchange="document.getElementById('txtTradingObject_hiddenValue').value=this.value;document.getElementById('hfTradingObjectType').value=this.value?'1':''" /><input type="hidden" name="hfTradingObjectType" id="hfTradingObjectType" />（采购入库时）<br />
         备注 <prn:TextBox ID="txtRemark" runat="server" /><br />
         <span id="entry">

@@ -11,7 +11,7 @@
 <body>
     <form id="Form1" runat="server">
         出库单号 <asp:Label ID="lblBillNo" runat="server" /><br />
-        出库分类 <prn:TextBox ID="txtOutClass" runat="server" /> <asp:HiddenField ID="txtOutClass_hiddenValue" runat="server" /> <select onchange="var o=this.options[this.selectedIndex];document.getElementById('txtOutClass').value=o.value?o.text:'';document.getElementById('txtOutClass_hiddenValue').value=o.value"><option value="">请选择</option><option value="02">返厂出库</option><option value="03">报损出库</option><option value="04">盘亏出库</option><option value="05">赠送出库</option><option value="99">其它出库</option></select><br />
+        出库分类 <prn:TextBox ID="txtOutClass" runat="server" /> <asp:HiddenField ID="txtOutClass_hiddenValue" runat="server" /> <select onchange="pickInto(this, 'txtOutClass')"><option value="">请选择</option><option value="02">返厂出库</option><option value="03">报损出库</option><option value="04">盘亏出库</option><option value="05">赠送出库</option><option value="99">其它出库</option></select><br />
         往来单位 <prn:TextBox ID="txtTradingObject" runat="server" /> <asp:HiddenField ID="txtTradingObject_hiddenValue" runat="server" /> 往来单位编码 <input type="text" onchange="document.getElementById('txtTradingObject_hiddenValue').value=this.value" />（返厂出库时）<br />
         备注 <prn:TextBox ID="txtRemark" runat="server" /><br />
         <span id="entry">

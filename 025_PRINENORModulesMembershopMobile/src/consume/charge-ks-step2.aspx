@@ -16,7 +16,7 @@
         服务人员 <asp:DropDownList ID="ddlWaiters" runat="server" /><br />
         支付方式 <asp:DropDownList ID="ddlPayTypes" runat="server" /><br />
         备注 <prn:TextBox ID="txtRemark" runat="server" /><br />
-        商户 <select onchange="var o=this.options[this.selectedIndex];this.form.txtMerchant.value=o.value?o.text:'';this.form.txtMerchant_hiddenValue.value=o.value"><option value="">请选择</option><% foreach (System.Data.DataRow r in PRINENOR.BizComponents.SystemBasic.DataInterface.Merchant.GetDataList("Merchant_Status='1'", "Merchant_Code ASC").Rows) { %><option value="<%= r["Merchant_Code"] %>"><%= HttpUtility.HtmlEncode(r["Merchant_Name"]) %></option><% } %></select><input type="hidden" name="txtMerchant" value="" /><input type="hidden" name="txtMerchant_hiddenValue" value="" /><br />
+        商户 <select onchange="pickInto(this, 'txtMerchant')"><option value="">请选择</option><% foreach (System.Data.DataRow r in PRINENOR.BizComponents.SystemBasic.DataInterface.Merchant.GetDataList("Merchant_Status='1'", "Merchant_Code ASC").Rows) { %><option value="<%= r["Merchant_Code"] %>"><%= HttpUtility.HtmlEncode(r["Merchant_Name"]) %></option><% } %></select><input type="hidden" id="txtMerchant" name="txtMerchant" value="" /><input type="hidden" id="txtMerchant_hiddenValue" name="txtMerchant_hiddenValue" value="" /><br />
         <asp:CheckBox ID="ckbNotify" runat="server" Text="短信通知会员" /><br />
         <asp:HiddenField ID="hfMemberID" runat="server" />
         <asp:HiddenField ID="hfVerifyPassword" runat="server" />

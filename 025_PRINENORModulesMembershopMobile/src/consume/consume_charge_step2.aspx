@@ -101,7 +101,7 @@
         </script>
         支付方式 <asp:DropDownList ID="ddlPayTypes" runat="server" /><br />
         商户 <prn:TextBox ID="txtMerchant" runat="server" />
-        <asp:HiddenField ID="txtMerchant_hiddenValue" runat="server" /> <select onchange="var o=this.options[this.selectedIndex];document.getElementById('txtMerchant').value=o.value?o.text:'';document.getElementById('txtMerchant_hiddenValue').value=o.value"><option value="">请选择</option><% foreach (System.Data.DataRow r in PRINENOR.BizComponents.SystemBasic.DataInterface.Merchant.GetDataList("Merchant_Status='1'", "Merchant_Code ASC").Rows) { %><option value="<%= r["Merchant_Code"] %>"><%= HttpUtility.HtmlEncode(r["Merchant_Name"]) %></option><% } %></select><br />
+        <asp:HiddenField ID="txtMerchant_hiddenValue" runat="server" /> <select onchange="pickInto(this, 'txtMerchant')"><option value="">请选择</option><% foreach (System.Data.DataRow r in PRINENOR.BizComponents.SystemBasic.DataInterface.Merchant.GetDataList("Merchant_Status='1'", "Merchant_Code ASC").Rows) { %><option value="<%= r["Merchant_Code"] %>"><%= HttpUtility.HtmlEncode(r["Merchant_Name"]) %></option><% } %></select><br />
         备注 <prn:TextBox ID="txtRemark" runat="server" /><br />
         <asp:CheckBox ID="ckbNotify" runat="server" Text="短信通知会员" /><br />
         会员密码 <prn:TextBox ID="txtPassword" runat="server" TextMode="Password" />

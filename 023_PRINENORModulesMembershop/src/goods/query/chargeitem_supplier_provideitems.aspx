@@ -14,7 +14,7 @@
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         供应商 <prn:TextBox ID="txtSupplierName" runat="server" />
-        <asp:HiddenField ID="txtSupplierName_hiddenValue" runat="server" /> <select onchange="document.getElementById('txtSupplierName').value = this.value ? this.options[this.selectedIndex].text : ''; document.getElementById('txtSupplierName_hiddenValue').value = this.value;"><option value="">供应商</option><% foreach (System.Data.DataRow r in new PRINENOR.Modules.Membershop.Core.Business.Basic.Supplier().GetDataList("Status='1'", "Supplier_Code ASC").Rows) if (r["Shop_Code"].ToString() == ShopCode) { %><option value="<%= r["Supplier_Code"] %>"><%= r["Supplier_Name"] %></option><% } %></select>
+        <asp:HiddenField ID="txtSupplierName_hiddenValue" runat="server" /> <select onchange="pickInto(this, 'txtSupplierName')"><option value="">供应商</option><% foreach (System.Data.DataRow r in new PRINENOR.Modules.Membershop.Core.Business.Basic.Supplier().GetDataList("Status='1'", "Supplier_Code ASC").Rows) if (r["Shop_Code"].ToString() == ShopCode) { %><option value="<%= r["Supplier_Code"] %>"><%= r["Supplier_Name"] %></option><% } %></select>
         日期 <asp:DropDownList ID="ddlDateRule" runat="server" />
         从 <prn:TextBox ID="txtBeginDate" runat="server" />
         到 <prn:TextBox ID="txtEndDate" runat="server" />

@@ -14,7 +14,7 @@
         <asp:LinkButton ID="lbnExportToExcel" runat="server" OnClick="lbnExportToExcel_Click" Text="导出Excel" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         商品 <prn:TextBox ID="txtItemName" runat="server" />
-        <asp:HiddenField ID="txtItemName_hiddenValue" runat="server" /> <select onchange="document.getElementById('txtItemName').value = this.value ? this.options[this.selectedIndex].text : ''; document.getElementById('txtItemName_hiddenValue').value = this.value;"><option value="">商品</option><% foreach (System.Data.DataRow r in PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItem.GetDataList("Item_Code NOT IN ('00000','00001','00002')", "Item_Code ASC").Rows) if ((r["Item_Type"].ToString() == "2" || r["Item_Type"].ToString() == "3") && (r["Shop_Code"].ToString() == "000" || r["Shop_Code"].ToString() == ShopCode)) { %><option value="<%= r["Item_Code"] %>"><%= r["Item_Name"] %></option><% } %></select>
+        <asp:HiddenField ID="txtItemName_hiddenValue" runat="server" /> <select onchange="pickInto(this, 'txtItemName')"><option value="">商品</option><% foreach (System.Data.DataRow r in PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItem.GetDataList("Item_Code NOT IN ('00000','00001','00002')", "Item_Code ASC").Rows) if ((r["Item_Type"].ToString() == "2" || r["Item_Type"].ToString() == "3") && (r["Shop_Code"].ToString() == "000" || r["Shop_Code"].ToString() == ShopCode)) { %><option value="<%= r["Item_Code"] %>"><%= r["Item_Name"] %></option><% } %></select>
         <asp:HiddenField ID="txtItemName_CustomParms" runat="server" />
         日期 <asp:DropDownList ID="ddlDateRule" runat="server" />
         从 <prn:TextBox ID="txtBeginDate" runat="server" />

@@ -6,13 +6,14 @@
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head runat="server">
     <title>项目销售（按日）</title>
+    <script type="text/javascript" src="/js/page.js"></script>
 </head>
 <body>
     <form id="Form1" runat="server">
         <asp:ScriptManager ID="ScriptManager1" runat="server" />
         <asp:UpdatePanel ID="UpdatePanel1" runat="server"><ContentTemplate></ContentTemplate></asp:UpdatePanel>
         项目 <prn:TextBox ID="txtItemName" runat="server" />
-        <asp:HiddenField ID="txtItemName_hiddenValue" runat="server" /> <select onchange="document.getElementById('txtItemName').value = this.value ? this.options[this.selectedIndex].text : ''; document.getElementById('txtItemName_hiddenValue').value = this.value;"><option value="">项目</option><% foreach (System.Data.DataRow r in PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItem.GetDataList("Item_Code NOT IN ('00000','00001','00002')", "Item_Code ASC").Rows) if (r["Shop_Code"].ToString() == "000" || r["Shop_Code"].ToString() == ShopCode) { %><option value="<%= r["Item_Code"] %>"><%= r["Item_Name"] %></option><% } %></select>
+        <asp:HiddenField ID="txtItemName_hiddenValue" runat="server" /> <select onchange="pickInto(this, 'txtItemName')"><option value="">项目</option><% foreach (System.Data.DataRow r in PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItem.GetDataList("Item_Code NOT IN ('00000','00001','00002')", "Item_Code ASC").Rows) if (r["Shop_Code"].ToString() == "000" || r["Shop_Code"].ToString() == ShopCode) { %><option value="<%= r["Item_Code"] %>"><%= r["Item_Name"] %></option><% } %></select>
         日期 <asp:DropDownList ID="ddlDateRule" runat="server" />
         从 <prn:TextBox ID="txtBeginDate" runat="server" />
         到 <prn:TextBox ID="txtEndDate" runat="server" />
