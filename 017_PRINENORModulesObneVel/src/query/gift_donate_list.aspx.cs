@@ -357,7 +357,7 @@ namespace PRINENOR.Modules.ObneVel.query
             string strBeginDate = this.txtBeginDate.Text.Trim();
             string strEndDate = this.txtEndDate.Text.Trim();
 
-            string queryString = "donatetype=" + donatetype + "&keywords=" + Server.UrlEncode(keywords) + "&searchfield=" + searchfield + "&seachtype=" + seachtype + "&begindate=" + strBeginDate + "&enddate=" + strEndDate + "&daterule=" + daterule + "&issearch=1";
+            string queryString = "shopCode=" + this.txtShop_hiddenValue.Value + "&donatetype=" + donatetype + "&keywords=" + Server.UrlEncode(keywords) + "&searchfield=" + searchfield + "&seachtype=" + seachtype + "&begindate=" + strBeginDate + "&enddate=" + strEndDate + "&daterule=" + daterule + "&issearch=1";
             if (!string.IsNullOrEmpty(Request.QueryString["pagesize"]))
             {
                 queryString = queryString + "&pagesize=" + Request.QueryString["pagesize"];
