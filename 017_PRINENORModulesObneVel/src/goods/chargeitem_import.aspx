@@ -9,6 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <div>从Excel导入项目（第一行为列名：类型、名称、单位、单价、提成类型、提成系数/金额、会员折扣；类型、名称、单位、单价不能为空）</div>
         Excel 文件 <asp:FileUpload ID="fuFile" runat="server" />
         导入到 <asp:DropDownList ID="ddlImportOption" runat="server"><asp:ListItem Value="1" Text="全局字典" /><asp:ListItem Value="2" Text="本店字典" /></asp:DropDownList>
         <table><tr id="tr_note" runat="server"><td></td></tr></table>

@@ -9,6 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <div>从Excel导入会员（第一行为列名：会员姓名、性别、出生日期、身份证号、联系地址、会员卡号、手机号、Email、账户余额、会员级别、当前积分、办卡日期、推荐人卡号、客户经理、会员状态、备注；会员姓名、会员卡号不能为空）</div>
         Excel文件 <asp:FileUpload ID="fuFile" runat="server" />
         <table><tr id="tr_note" runat="server"><td></td></tr></table>
         <asp:Label ID="lblNote" runat="server" />

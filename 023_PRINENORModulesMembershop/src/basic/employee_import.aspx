@@ -9,6 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <div>从Excel导入员工（第一行为列名：姓名、手机号、员工类型、职务、备注；姓名、员工类型、职务不能为空）</div>
         文件 <asp:FileUpload ID="fuFile" runat="server" />
         <table><tr id="tr_note" runat="server"><td></td></tr></table>
         <asp:Label ID="lblNote" runat="server" />

@@ -9,6 +9,7 @@
 </head>
 <body>
     <form id="Form1" runat="server">
+        <div>从Excel导入商户（第一行为列名：所属分类、商户编号、商户名称、店铺位置、负责人、联系电话、备注信息；商户编号、商户名称不能为空）</div>
         文件 <asp:FileUpload ID="fuFile" runat="server" />
         <table><tr id="tr_note" runat="server"><td></td></tr></table>
         <asp:Label ID="lblNote" runat="server" />

@@ -8,6 +8,7 @@
 </head>
 <body>
     <form id="Form1" runat="server" enctype="multipart/form-data">
+        <div>从Excel导入礼品库存（第一行为列名：品名、库存数量；均不能为空）</div>
         Excel文件 <asp:FileUpload ID="fuFile" runat="server" />
         <table><tr id="tr_note" runat="server"><td></td></tr></table>
         <asp:Label ID="lblNote" runat="server" /> <a href="gift_stock_importerrors.aspx">导入失败的记录</a>

@@ -8,6 +8,7 @@
 </head>
 <body>
     <form id="form1" runat="server" enctype="multipart/form-data">
+        <div>从Excel导入项目库存（第一行为列名：品名、库存数量；均不能为空）</div>
         Excel文件 <asp:FileUpload ID="fuFile" runat="server" />
         <asp:Button ID="btnCheckData" runat="server" OnClick="btnCheckData_Click" Text="检查数据" />
         <asp:Button ID="btnSubmit" runat="server" OnClick="btnSubmit_Click" Text="导入" /> <a href="chargeitem_stocklist.aspx">库存</a>
