@@ -12,7 +12,7 @@
     <form id="Form1" runat="server">
         入库单号 <asp:Label ID="lblBillNo" runat="server" /><br />
         入库分类 <prn:TextBox ID="txtInClass" runat="server" /> <asp:HiddenField ID="txtInClass_hiddenValue" runat="server" /> <select onchange="pickInto(this, 'txtInClass')"><option value="">请选择</option><option value="02">采购入库</option><option value="04">赠送入库</option><option value="05">盘盈入库</option><option value="06">校正入库</option><option value="99">其它入库</option></select><br />
-        往来单位 <prn:TextBox ID="txtTradingObject" runat="server" /> <asp:HiddenField ID="txtTradingObject_hiddenValue" runat="server" /> 往来单位编码 <input type="text" onchange="document.getElementById('txtTradingObject_hiddenValue').value=this.value;document.getElementById('hfTradingObjectType').value=this.value?'1':''" /><input type="hidden" name="hfTradingObjectType" id="hfTradingObjectType" />（采购入库时）<br />
+        往来单位 <prn:TextBox ID="txtTradingObject" runat="server" /> <asp:HiddenField ID="txtTradingObject_hiddenValue" runat="server" /> <select onchange="pickInto(this, 'txtTradingObject');document.getElementById('hfTradingObjectType').value=this.value?'1':''"><option value="">供应商</option><% foreach (System.Data.DataRow r in new PRINENOR.Modules.Membershop.Core.Business.Basic.Supplier().GetDataList("Status='1'", "Supplier_Code ASC").Rows) if (r["Shop_Code"].ToString() == ShopCode) { %><option value="<%= r["Supplier_Code"] %>"><%= r["Supplier_Name"] %></option><% } %></select><input type="hidden" name="hfTradingObjectType" id="hfTradingObjectType" />（采购入库时）<br />
         备注 <prn:TextBox ID="txtRemark" runat="server" /><br />
         <span id="entry">
         项目（编码或名称） <prn:TextBox ID="txtItemName" runat="server" /> <input type="button" value="查找" onclick="return findItems()" />
