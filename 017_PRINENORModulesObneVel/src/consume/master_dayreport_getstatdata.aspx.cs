@@ -385,6 +385,8 @@ namespace PRINENOR.Modules.ObneVel.consume
             resultDic.Add("jckskbs", dayAccountInfo.Jckxssk_Count.ToString());
             resultDic.Add("txhj", dayAccountInfo.Tx_Amount.ToString("F2"));
             resultDic.Add("txbs", dayAccountInfo.Tx_Count.ToString());
+            resultDic.Add("czzshj", dayAccountInfo.Donate_Amount.ToString("F2"));
+            resultDic.Add("xfyhhj", dayAccountInfo.Discount_Amount.ToString("F2"));
             string[] payTypes = { "cash", "mastercard", "debitcard", "zhifubao", "weixin", "wallet", "qianfeijizhang", "jck", "voucher" };
             Core.Enums.PayType[] codes = { Core.Enums.PayType.Cash, Core.Enums.PayType.MasterCard, Core.Enums.PayType.DebitCard, Core.Enums.PayType.Zhifubao,
                 Core.Enums.PayType.Weixin, Core.Enums.PayType.Wallet, Core.Enums.PayType.Qianfeijizhang, Core.Enums.PayType.PointCard, Core.Enums.PayType.Voucher };

@@ -23,6 +23,8 @@ namespace PRINENOR.Modules.Membershop.consume
 			resultDic.Add("jckskbs", dayAccountInfo.Jckxssk_Count.ToString());
 			resultDic.Add("txhj", dayAccountInfo.Tx_Amount.ToString("F2"));
 			resultDic.Add("txbs", dayAccountInfo.Tx_Count.ToString());
+			resultDic.Add("czzshj", dayAccountInfo.Donate_Amount.ToString("F2"));
+			resultDic.Add("xfyhhj", dayAccountInfo.Discount_Amount.ToString("F2"));
 			string[] payTypes = { "cash", "mastercard", "debitcard", "zhifubao", "weixin", "jck", "voucher" };
 			PayType[] codes = { PayType.Cash, PayType.MasterCard, PayType.DebitCard, PayType.Zhifubao_Offline, PayType.Weixin_Offline, PayType.PointCard, PayType.Voucher };
 			for (int i = 0; i < payTypes.Length; i++)
