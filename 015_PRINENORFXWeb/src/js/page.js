@@ -84,18 +84,18 @@ function showPointCard(total) {
     if (id) xhr.send();
 }
 
-// 017's day report: the figures (consume/master_dayreport_getstatdata.aspx at URL) for the shop given and the dates in
-// txtBeginDate / txtEndDate, one row a figure in tbReport, and its two totals in span_czzstotal and span_xfyhtotal.
+// The day reports (017's 营业日报 and 查询-日报, 023's 日报): the figures (master_dayreport_getstatdata.aspx at URL) for the shop
+// given and the dates in txtBeginDate / txtEndDate into the view's [data-key] spans, as the 日结 pages fill theirs, and
+// 分类销售 (fenleixiaoshou) one row a category with its amount in tbReport; else the page's answer (error) is shown.
 function loadDayReport(url, shopCode) {
-    var xhr = new XMLHttpRequest(), d = null, el = function (id) { return document.getElementById(id); };
+    var xhr = new XMLHttpRequest(), d = null, el = function (id) { return document.getElementById(id); }, html = '';
     xhr.open('GET', url + '?shopcode=' + encodeURIComponent(shopCode) + '&begindate=' + encodeURIComponent(el('txtBeginDate').value) + '&enddate=' + encodeURIComponent(el('txtEndDate').value), false);
     xhr.send();
-    try { d = JSON.parse(xhr.responseText); } catch (e) { el('tbReport').innerHTML = '<tr><td>' + xhr.responseText + '</td></tr>'; return; }
-    var html = '';
-    for (var k in d) html += '<tr><td>' + k + '</td><td>' + d[k] + '</td></tr>';
+    try { d = JSON.parse(xhr.responseText); showResult(''); } catch (e) { d = { fenleixiaoshou: [] }; showResult(xhr.responseText); }
+    var spans = document.querySelectorAll('[data-key]');
+    for (var i = 0; i < spans.length; i++) spans[i].innerHTML = d[spans[i].getAttribute('data-key')] || '';
+    for (var i = 0; i < d.fenleixiaoshou.length; i++) html += '<tr><td>' + d.fenleixiaoshou[i].name + '</td><td>' + d.fenleixiaoshou[i].value + '</td></tr>';
     el('tbReport').innerHTML = html;
-    if (d.czzshj !== undefined) el('span_czzstotal').innerHTML = d.czzshj;
-    if (d.xfyhhj !== undefined) el('span_xfyhtotal').innerHTML = d.xfyhhj;
 }
 
 // Posts the form's fields to this page's ?act=NAME (its other query values kept) and shows the answer:
