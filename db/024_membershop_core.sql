@@ -1287,3 +1287,8 @@ INSERT INTO "va_Gift_In_Class" ("Class_Code", "Class_Name", "Is_SysDefine", "Is_
 INSERT INTO "va_Gift_Out_Class" ("Class_Code", "Class_Name", "Is_SysDefine", "Is_Show", "Input_Code")
   SELECT d."Class_Code", d."Class_Name", d."Is_SysDefine", d."Is_Show", d."Input_Code" FROM "va_Gift_Out_Class_Dict" d
   WHERE NOT EXISTS (SELECT 1 FROM "va_Gift_Out_Class" c WHERE c."Class_Code" = d."Class_Code");
+
+-- 会员分佣设置（023 basic/member_commission_config.aspx）只改 va_Member_Commission_Settings 中 Level 1-3 的三行，无页面新增：预置三行，比例 0
+INSERT INTO "va_Member_Commission_Settings" ("Level", "Percentage")
+  SELECT v.l, 0 FROM (VALUES (1), (2), (3)) AS v(l)
+  WHERE NOT EXISTS (SELECT 1 FROM "va_Member_Commission_Settings" s WHERE s."Level" = v.l);
