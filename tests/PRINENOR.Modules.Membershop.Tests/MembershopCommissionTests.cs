@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Text.RegularExpressions;
+using PRINENOR.Utils;
+using Xunit;
+using DBConfig = PRINENOR.BizComponents.Member.Core.Config.DBConfig;
+
+namespace PRINENOR.Tests
+{
+    /// <summary>
+    /// 023's 会员分佣设置 and what a consume then pays the introducer (会员推荐提成); the pay types 计次卡充值 offers.
+    /// </summary>
+    public class MembershopCommissionTests
+    {
+        private const string M = "/modules/membershop";
+        private readonly SiteClient site = new SiteClient();
+        private readonly string u = (DateTime.Now.Ticks % 100000000).ToString("D8");
+
+        public MembershopCommissionTests()
+        {
+            WebContext.Use();
+            Assert.True(site.SignIn());
+        }
+
+        private string Save(string page, string act, Dictionary<string, string> form)
+        {
+            return site.Post(M + page + "?act=" + act, form).Trim();
+        }
+
+        /// <summary>A member registered at 新会员登记, with the introducer's ID in 推荐人; its MemberID.</summary>
+        private string Register(string mobile, string introducerID)
+        {
+            Assert.Equal("ok", site.Post("/bizcomponents/member/member_register.aspx?act=add&pwd=123456", new Dictionary<string, string>
+            {
+                { "txtName", "推荐" + mobile }, { "ddlSex", "男" }, { "txtBirthDate", "1990-01-02" }, { "txtAddress", "" }, { "txtMobileNo", mobile }, { "txtWeixinNo", "" },
+                { "txtEmail", "" }, { "txtLevel_hiddenValue", "01" }, { "txtCardNo", "K" + mobile }, { "txtIntroducerName", "" }, { "hfIntroducerID", introducerID },
+                { "txtSalesmanName", "" }, { "hfSalesmanCode", "" }, { "txtIDCardNo", "" }, { "txtPhoto", "" }, { "txtRemark", "" }
+            }).Trim());
+            return Convert.ToString(SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, "SELECT MemberID FROM va_Member_BasicInfo WHERE MobileNo='" + mobile + "'"));
+        }
+
+        [Fact]
+        public void CommissionConfig_FivePercentSavedAndShown_AConsumeByAnIntroducedMemberPaysTheIntroducerFivePercent()
+        {
+            string page = "/basic/member_commission_config.aspx";
+            Func<string, string, string> save = (enabled, level1) => Save(page, "save", new Dictionary<string, string> { { "ddlMemberCommissionEnabled", enabled },
+                { "ddlMemberCommissionMaxLevel", "1" }, { "txtLevel1Percentage", level1 }, { "txtLevel2Percentage", "0" }, { "txtLevel3Percentage", "0" } });
+            try
+            {
+                Assert.Equal("ok", save("1", "5"));
+                Assert.Matches("value=\"5(\\.0+)?\" name=\"txtLevel1Percentage\"", site.Get(M + page));
+                string introducer = Register("135" + u, ""), mobile = "136" + u, member = Register(mobile, introducer);
+                Assert.StartsWith("ok|", Save("/consume/charge_by_simple.aspx", "add", new Dictionary<string, string> {
+                    { "hfMemberName", "推荐" + mobile }, { "hfMemberID", member }, { "hfCardNo", "K" + mobile }, { "hfMobileNo", mobile }, { "txtMerchant_hiddenValue", "" },
+                    { "txtMerchant", "" }, { "txtRemark", "" }, { "hfStrategyCode", "" }, { "hfPayonlineOrderNo", "" }, { "ddlPayTypes", "3" },
+                    { "txtTotalAmount", "200" }, { "txtChargeAmount", "200" } }));
+                string list = M + "/leaderquery/member_commission_log_list.aspx?memberid=" + introducer;
+                string reply = site.PostBack(list, site.Get(list), new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", "PageTo|$|1" } });
+                Assert.Contains("<td>10.00</td><td>" + introducer + "</td>", reply);
+            }
+            finally
+            {
+                save("0", "0");
+            }
+        }
+
+        [Fact]
+        public void PointCardSale_OffersNoWallet_OnlyThePayTypesTheSaleTakes()
+        {
+            string payTypes = Regex.Match(site.Get(M + "/pointcard/charge_by_free.aspx"), "<select name=\"ddlPayTypes\"[\\s\\S]*?</select>").Value;
+            Assert.Contains("value=\"3\"", payTypes);
+            Assert.DoesNotContain("value=\"2\"", payTypes);
+        }
+    }
+}
