@@ -21,6 +21,7 @@
         <asp:HiddenField ID="txtLevel_hiddenValue" runat="server" />
         推荐人 <asp:TextBox ID="txtIntroducerName" runat="server" />
         <asp:HiddenField ID="hfIntroducerID" runat="server" />
+        推荐人ID <input type="text" onchange="document.getElementById('hfIntroducerID').value=this.value" />
         客户经理 <asp:TextBox ID="txtSalesmanName" runat="server" />
         <asp:HiddenField ID="hfSalesmanCode" runat="server" />
         身份证号 <prn:TextBox ID="txtIDCardNo" runat="server" />
