@@ -84,7 +84,7 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.Tests
 
         private static string NewGift(int points, int stock, string released = "1")
         {
-            string code = "G" + Guid.NewGuid().ToString("N").Substring(0, 7);
+            string code = "9" + (Guid.NewGuid().GetHashCode() & 0x3FFFFFF).ToString("D8");
             Sql("INSERT INTO va_Gift_Dict(Item_Type,Item_Code,Item_Name,Unit,Cost_Points,Status,Category_Code) VALUES('1',@c,@c,'个',@p,'1','01')", "@c", code, "@p", points);
             Sql("INSERT INTO va_GiftShop_Gifts(Item_Code,Cost_Points,Stock_Count,Is_Released,Add_Date,Total_Order_Times,Total_Order_Count) VALUES(@c,@p,@s,@r,@d,0,0)",
                 "@c", code, "@p", points, "@s", stock, "@r", released, "@d", DateTime.Now);
