@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Text.RegularExpressions;
-using PRINENOR.Utils;
 using Xunit;
-using DBConfig = PRINENOR.BizComponents.Member.Core.Config.DBConfig;
 
 namespace PRINENOR.Tests
 {
@@ -28,18 +25,6 @@ namespace PRINENOR.Tests
             return site.Post(M + page + "?act=" + act, form).Trim();
         }
 
-        /// <summary>A member registered at 新会员登记, with the introducer's ID in 推荐人; its MemberID.</summary>
-        private string Register(string mobile, string introducerID)
-        {
-            Assert.Equal("ok", site.Post("/bizcomponents/member/member_register.aspx?act=add&pwd=123456", new Dictionary<string, string>
-            {
-                { "txtName", "推荐" + mobile }, { "ddlSex", "男" }, { "txtBirthDate", "1990-01-02" }, { "txtAddress", "" }, { "txtMobileNo", mobile }, { "txtWeixinNo", "" },
-                { "txtEmail", "" }, { "txtLevel_hiddenValue", "01" }, { "txtCardNo", "K" + mobile }, { "txtIntroducerName", "" }, { "hfIntroducerID", introducerID },
-                { "txtSalesmanName", "" }, { "hfSalesmanCode", "" }, { "txtIDCardNo", "" }, { "txtPhoto", "" }, { "txtRemark", "" }
-            }).Trim());
-            return Convert.ToString(SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, "SELECT MemberID FROM va_Member_BasicInfo WHERE MobileNo='" + mobile + "'"));
-        }
-
         [Fact]
         public void CommissionConfig_FivePercentSavedAndShown_AConsumeByAnIntroducedMemberPaysTheIntroducerFivePercent()
         {
@@ -50,7 +35,8 @@ namespace PRINENOR.Tests
             {
                 Assert.Equal("ok", save("1", "5"));
                 Assert.Matches("value=\"5(\\.0+)?\" name=\"txtLevel1Percentage\"", site.Get(M + page));
-                string introducer = Register("135" + u, ""), mobile = "136" + u, member = Register(mobile, introducer);
+                string introducer = MembershopPickListTests.Register(site, "推荐135" + u, "135" + u), mobile = "136" + u,
+                    member = MembershopPickListTests.Register(site, "推荐" + mobile, mobile, introducer);
                 Assert.StartsWith("ok|", Save("/consume/charge_by_simple.aspx", "add", new Dictionary<string, string> {
                     { "hfMemberName", "推荐" + mobile }, { "hfMemberID", member }, { "hfCardNo", "K" + mobile }, { "hfMobileNo", mobile }, { "txtMerchant_hiddenValue", "" },
                     { "txtMerchant", "" }, { "txtRemark", "" }, { "hfStrategyCode", "" }, { "hfPayonlineOrderNo", "" }, { "ddlPayTypes", "3" },

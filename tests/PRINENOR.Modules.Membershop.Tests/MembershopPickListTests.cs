@@ -42,12 +42,13 @@ namespace PRINENOR.Tests
             return Regex.Match(html, "<option value=\"([^\"]*)\">" + Regex.Escape(text) + "</option>").Groups[1].Value;
         }
 
-        private string Register(string name, string mobile)
+        /// <summary>A member registered at 新会员登记 (with the introducer's ID in 推荐人, if any); its MemberID.</summary>
+        internal static string Register(SiteClient site, string name, string mobile, string introducerID = "")
         {
             Assert.Equal("ok", site.Post("/bizcomponents/member/member_register.aspx?act=add&pwd=123456", new Dictionary<string, string>
             {
                 { "txtName", name }, { "ddlSex", "1" }, { "txtBirthDate", "1990-01-02" }, { "txtAddress", "" }, { "txtMobileNo", mobile }, { "txtWeixinNo", "" },
-                { "txtEmail", "" }, { "txtLevel_hiddenValue", "01" }, { "txtCardNo", "K" + mobile }, { "txtIntroducerName", "" }, { "hfIntroducerID", "" },
+                { "txtEmail", "" }, { "txtLevel_hiddenValue", "01" }, { "txtCardNo", "K" + mobile }, { "txtIntroducerName", "" }, { "hfIntroducerID", introducerID },
                 { "txtSalesmanName", "" }, { "hfSalesmanCode", "" }, { "txtIDCardNo", "" }, { "txtPhoto", "" }, { "txtRemark", "" }
             }).Trim());
             return Convert.ToString(Scalar("SELECT MemberID FROM va_Member_BasicInfo WHERE MobileNo=@m", "@m", mobile));
@@ -56,8 +57,8 @@ namespace PRINENOR.Tests
         [Fact]
         public void SmsTakeMember_SearchedByMobile_FindsOneOfTwoMembers()
         {
-            Register("周一" + u, "133" + u);
-            Register("周二" + u, "134" + u);
+            Register(site, "周一" + u, "133" + u);
+            Register(site, "周二" + u, "134" + u);
             string page = M + "/sms/sms_send_takemember.aspx";
             site.PostBack(page, site.Get(page), new Dictionary<string, string> { { "ddlSearchField", "2" }, { "txtKeyWords", "133" + u }, { "btnSearch", "查询" } });
             Assert.Contains("searchfield=2", site.Location);
@@ -114,7 +115,7 @@ namespace PRINENOR.Tests
             // the 服务人员 list of 计次消费 gives the employee's code with the name
             string code = Option(site.Get(M + "/consume/pc_charge_edit.aspx"), waiter);
             Assert.NotEqual("", code);
-            string id = Register("周三" + u, mobile);
+            string id = Register(site, "周三" + u, mobile);
             Assert.Equal("ok", Save("/pointcard/charge_by_free.aspx", "add", new Dictionary<string, string> { { "hfMemberName", "周三" + u }, { "hfMemberID", id },
                 { "hfCardNo", "K" + mobile }, { "hfMobileNo", mobile }, { "ddlPayTypes", "3" }, { "ddlPointCards", "9271" }, { "hfPayonlineOrderNo", "" },
                 { "terms", "" }, { "txtRemark", "" } }));   // a count card db/025_membershop_mobile.sql seeds
