@@ -6,7 +6,8 @@ using Xunit;
 namespace PRINENOR.Tests
 {
     /// <summary>
-    /// 023's 消费明细 (consume/charge_item_editlist) searched as a person does it: a 查询字段 its view offers and a keyword.
+    /// 023's 消费明细 (consume/charge_item_editlist) searched as a person does it: a 查询字段 its view offers and a keyword;
+    /// the member price 项目收银 offers a member.
     /// </summary>
     public class MembershopConsumeSearchTests
     {
@@ -68,6 +69,27 @@ namespace PRINENOR.Tests
             Assert.DoesNotContain(cut, byItem);
             Assert.Contains(cut, byName);
             Assert.DoesNotContain(wash, byName);
+        }
+
+        [Fact]
+        public void ItemCashier_AMembersLineTakesTheItemsMemberPriceOrTheLevelsRate()
+        {
+            // 单价 120: one item with 会员价 100, one with none whose level 01 has the rate 0.9 (项目折扣设置-会员等级)
+            Func<string, string, string> item = (itemCode, memberPrice) => Save("/goods/chargeitem_edit.aspx", "add", new Dictionary<string, string> {
+                { "hfShopCode", "000" }, { "txtItemCode", itemCode }, { "txtItemName", "洗车" + itemCode }, { "txtInputCode", "x" }, { "txtItemImage", "" },
+                { "txtUnit", "次" }, { "ddlCategory", "251|1" }, { "txtPrice", "120" }, { "txtPurchasePrice", "0" }, { "ddlCommisionType", "0" },
+                { "txtCommisionXS", "0" }, { "ddlStockManage", "0" }, { "txtMinLevelNumber", "0" }, { "ddlIsDeviceIDEnabled", "0" },
+                { "ddlIsSupportSaleActivity", "1" }, { "ddlIsSupportAppointment", "0" }, { "txtMemberDiscount", "1" }, { "txtMemberPrice", memberPrice },
+                { "ddlIsReleasedToPortal", "0" }, { "txtRemark", "" }, { "txtContent", "" } });
+            Assert.Equal("ok", item("8" + u, "100"));
+            Assert.Equal("ok", item("7" + u, "0"));
+            Assert.Equal("ok", Save("/goods/chargeitem_discountsetting_memberlevel.aspx", "update", new Dictionary<string, string> {
+                { "hfKey", "7" + u }, { "hfItemPrice", "120" }, { "hfMemberLevelCode", "01" }, { "txtDiscount", "0.9" }, { "txtPrice", "0" } }));
+            Func<string, string> discount = itemCode => site.Get(M + "/consume/get_chargeitem_discount.aspx?itemcode=" + itemCode + "&levelcode=01");
+            Assert.Equal("2|100.00", discount("8" + u));
+            Assert.Equal("1|0.90", discount("7" + u));
+            // 项目收银 asks it for each line added while a member is found
+            Assert.Contains("get_chargeitem_discount.aspx?itemcode=", site.Get(M + "/consume/charge_by_item.aspx"));
         }
     }
 }

@@ -386,6 +386,27 @@ namespace PRINENOR.Modules.ObneVel.Tests
         }
 
         [Fact]
+        public void Goods_AMembersLineTakesTheItemsMemberPriceOrTheLevelsRate()
+        {
+            // 单价 120: one item with 会员价 100, one with none whose level 01 has the rate 0.9 (项目折扣设置-会员等级)
+            string code = u.Substring(u.Length - 4);
+            Assert.Equal("ok", Act("goods/chargeitem_category_edit.aspx?act=add", new Dictionary<string, string> { { "txtCategoryCode", "D" + code }, { "txtCategoryName", "分类" + u } }));
+            Func<string, string, string> item = (itemCode, memberPrice) => Act("goods/chargeitem_edit.aspx?act=add", new Dictionary<string, string> {
+                { "ddlCategory", "D" + code }, { "ddlCommisionType", "0" }, { "ddlStockManage", "0" }, { "hfKey", "" }, { "hfShopCode", "001" }, { "rbnItemType", "1" },
+                { "txtCommisionXS", "0" }, { "txtInputCode", "xc" }, { "txtItemCode", itemCode }, { "txtItemName", "洗车" + itemCode }, { "txtMemberDiscount", "1" },
+                { "txtMemberPrice", memberPrice }, { "txtMinLevelNumber", "0" }, { "txtPrice", "120" }, { "txtRemark", "" }, { "txtUnit", "次" } });
+            Assert.Equal("ok", item(Code("43"), "100"));
+            Assert.Equal("ok", item(Code("44"), "0"));
+            Assert.Equal("ok", Act("goods/chargeitem_discountsetting_memberlevel.aspx?act=update", new Dictionary<string, string> {
+                { "hfKey", Code("44") }, { "hfItemPrice", "120" }, { "hfMemberLevelCode", "01" }, { "txtDiscount", "0.9" }, { "txtPrice", "0" } }));
+            Func<string, string> discount = itemCode => site.Get(M + "consume/get_chargeitem_discount.aspx?itemcode=" + itemCode + "&levelcode=01");
+            Assert.Equal("2|100.00", discount(Code("43")));
+            Assert.Equal("1|0.90", discount(Code("44")));
+            // 消费结算 asks it for each line added while a member is read
+            Assert.Contains("get_chargeitem_discount.aspx?itemcode=", site.Get(M + "consume/charge_v2.aspx"));
+        }
+
+        [Fact]
         public void Marketing_PointsGiftExchangeVoucherAndStrategy()
         {
             string card, mobile;

@@ -12,7 +12,7 @@
     <form id="Form1" runat="server">
         会员（卡号或手机号） <input type="text" id="txtFindKey" /> <select id="ddlFindType"><option value="cardno">卡号</option><option value="mobileno">手机号</option></select>
         <input type="button" value="读取会员" onclick="readMember()" /> <span id="spanMember"></span>
-        <input type="hidden" name="hfMemberID" id="hfMemberID" /><input type="hidden" name="hfMemberName" id="hfMemberName" /><input type="hidden" name="hfCardNo" id="hfCardNo" /><input type="hidden" name="hfMobileNo" id="hfMobileNo" />
+        <input type="hidden" name="hfMemberID" id="hfMemberID" /><input type="hidden" name="hfMemberName" id="hfMemberName" /><input type="hidden" name="hfCardNo" id="hfCardNo" /><input type="hidden" name="hfMobileNo" id="hfMobileNo" /><input type="hidden" id="hfMemberLevelCode" />
         <script type="text/javascript">
             // The member the job is for, read by card or mobile number (datasrc/get_memberinfo.aspx).
             function readMember() {
@@ -22,7 +22,7 @@
                 try { m = JSON.parse(xhr.responseText); } catch (e) { }
                 if (!m) { document.getElementById('spanMember').innerHTML = xhr.responseText == 'MANYROWS' ? '找到多个会员，请输入完整的号码' : '没有找到该会员'; return; }
                 document.getElementById('hfMemberID').value = m.memberID; document.getElementById('hfMemberName').value = m.membername;
-                document.getElementById('hfCardNo').value = m.cardno; document.getElementById('hfMobileNo').value = m.mobileno;
+                document.getElementById('hfCardNo').value = m.cardno; document.getElementById('hfMobileNo').value = m.mobileno; document.getElementById('hfMemberLevelCode').value = m.levelcode;
                 document.getElementById('spanMember').innerHTML = m.membername + ' 卡号 ' + m.cardno + ' 余额 ' + m.accountbalance + ' 积分 ' + m.accountpoints + ' ' + m.statusname;
                 if (typeof onMemberRead == 'function') onMemberRead(m);
             }
@@ -87,11 +87,20 @@
                 var row = el('tbItems').insertRow(-1), price = c[4].innerText;
                 row.innerHTML = '<td>' + c[2].innerText + '<input type="hidden" name="hfItemType" value="' + v('hfItemType') + '" /><input type="hidden" name="hfItemCategory" value="' + v('hfItemCategory') + '" />'
                     + '<input type="hidden" name="hfItemName" value="' + c[2].innerText + '" /><input type="hidden" name="hfItemCode" value="' + c[1].innerText + '" /><input type="hidden" name="hfUnit" value="' + c[3].innerText + '" /></td>'
-                    + '<td>' + price + '<input type="hidden" name="hfPrice" value="' + price + '" /></td><td><input type="text" name="txtFinalPrice" value="' + price + '" onchange="recalc()" /></td>'
+                    + '<td>' + price + '<input type="hidden" name="hfPrice" value="' + price + '" /></td><td><input type="text" name="txtFinalPrice" value="' + memberPrice(c[1].innerText, price) + '" onchange="recalc()" /></td>'
                     + '<td><input type="text" name="txtQuantity" value="1" onchange="recalc()" /><input type="hidden" name="hfAmount" /></td>'
                     + '<td><input type="text" name="txtWaiterName" /><input type="hidden" name="hfWaiterCode" /></td><td><a href="#" onclick="this.parentNode.parentNode.remove();recalc();return false;">删除</a></td>';
                 el('divItemPicker').innerHTML = '';
                 recalc();
+            }
+            // A member's price of the item (get_chargeitem_discount.aspx: "2|会员价" or "1|折扣"); 散客 pay the price.
+            function memberPrice(itemCode, price) {
+                if (!el('hfMemberLevelCode').value || el('ckbIsFreeCustomer').checked) return price;
+                var xhr = new XMLHttpRequest();
+                xhr.open('GET', 'get_chargeitem_discount.aspx?itemcode=' + encodeURIComponent(itemCode) + '&levelcode=' + encodeURIComponent(el('hfMemberLevelCode').value), false);
+                xhr.send();
+                var v = xhr.responseText.split('|');
+                return v.length != 2 ? price : v[0] == '2' ? v[1] : (parseFloat(price) * parseFloat(v[1])).toFixed(2);
             }
             // Totals of the bill's rows: the original price, what is charged, and what is paid besides the voucher.
             function recalc() {

@@ -10,7 +10,7 @@
 <body>
     <form id="form1" runat="server">
         <div>会员（手机号或卡号） <input type="text" id="txtMemberKey" onkeydown="if (event.keyCode == 13) { findMember(); return false; }" /> <input type="button" value="查找会员" onclick="findMember()" /> <span id="spanMember"></span></div>
-        <input type="hidden" id="hfMemberID" name="hfMemberID" /><input type="hidden" id="hfMemberName" name="hfMemberName" /><input type="hidden" id="hfCardNo" name="hfCardNo" /><input type="hidden" id="hfMobileNo" name="hfMobileNo" />
+        <input type="hidden" id="hfMemberID" name="hfMemberID" /><input type="hidden" id="hfMemberName" name="hfMemberName" /><input type="hidden" id="hfCardNo" name="hfCardNo" /><input type="hidden" id="hfMobileNo" name="hfMobileNo" /><input type="hidden" id="hfMemberLevelCode" />
         <script type="text/javascript">
             // the member (007's datasrc/get_memberinfo.aspx, by mobile number, else by card number) into the hf fields the code reads
             function findMember() {
@@ -25,7 +25,7 @@
             }
             function showMember(m) {
                 var set = function (id, v) { var el = document.getElementById(id); if (el) el.value = v; };
-                set('hfMemberID', m ? m.memberID : ''); set('hfMemberName', m ? m.membername : ''); set('hfCardNo', m ? m.cardno : ''); set('hfMobileNo', m ? m.mobileno : '');
+                set('hfMemberID', m ? m.memberID : ''); set('hfMemberName', m ? m.membername : ''); set('hfCardNo', m ? m.cardno : ''); set('hfMobileNo', m ? m.mobileno : ''); set('hfMemberLevelCode', m ? m.levelcode : '');
                 document.getElementById('spanMember').innerHTML = m ? m.membername + ' 卡号 ' + m.cardno + ' 手机 ' + m.mobileno + ' 余额 ' + m.accountbalance + ' 积分 ' + m.accountpoints + ' ' + m.levelname : '没有找到该会员';
                 if (m && typeof onMemberFound == 'function') onMemberFound(m);
             }
@@ -108,6 +108,21 @@
                         var specs = []; try { specs = JSON.parse(r); } catch (e) { }
                         for (var i = 0; i < specs.length; i++) select.options.add(new Option(specs[i].specValue, specs[i].specCode));
                     });
+                    memberPrice(row, it);
+                    calc();
+                };
+                xhr.send();
+            }
+            // a member's 成交价 (get_chargeitem_discount: "2|会员价" or "1|折扣"); 散客 pay the price
+            function memberPrice(row, it) {
+                var level = document.getElementById('hfMemberLevelCode').value;
+                if (!level || document.getElementsByName('ckbIsFreeCustomer')[0].checked) return;
+                var xhr = new XMLHttpRequest();
+                xhr.open('GET', 'get_chargeitem_discount.aspx?itemcode=' + encodeURIComponent(it.Item_Code) + '&levelcode=' + encodeURIComponent(level), true);
+                xhr.onload = function () {
+                    var v = xhr.responseText.split('|');
+                    if (v.length != 2) return;
+                    row.querySelector('[name=txtFinalPrice]').value = v[0] == '2' ? v[1] : (parseFloat(it.Price) * parseFloat(v[1])).toFixed(2);
                     calc();
                 };
                 xhr.send();
