@@ -32,6 +32,17 @@ namespace PRINENOR.Tests
             return site.Post(M + page + "?act=" + act, form).Trim();
         }
 
+        /// <summary>A service of 洗护服务 (db/025_membershop_mobile.sql's category 251), added as the item form adds one.</summary>
+        private string NewService(string itemCode, string name, string price, string memberPrice)
+        {
+            return Save("/goods/chargeitem_edit.aspx", "add", new Dictionary<string, string> {
+                { "hfShopCode", "000" }, { "txtItemCode", itemCode }, { "txtItemName", name }, { "txtInputCode", "x" }, { "txtItemImage", "" },
+                { "txtUnit", "次" }, { "ddlCategory", "251|1" }, { "txtPrice", price }, { "txtPurchasePrice", "0" }, { "ddlCommisionType", "0" },
+                { "txtCommisionXS", "0" }, { "ddlStockManage", "0" }, { "txtMinLevelNumber", "0" }, { "ddlIsDeviceIDEnabled", "0" },
+                { "ddlIsSupportSaleActivity", "1" }, { "ddlIsSupportAppointment", "0" }, { "txtMemberDiscount", "1" }, { "txtMemberPrice", memberPrice },
+                { "ddlIsReleasedToPortal", "0" }, { "txtRemark", "" }, { "txtContent", "" } });
+        }
+
         /// <summary>A 项目收银 of one service line paid in cash; the bill's number.</summary>
         private string Consume(string memberID, string name, string cardNo, string mobile, string itemCode, string itemName)
         {
@@ -50,13 +61,8 @@ namespace PRINENOR.Tests
         [Fact]
         public void ConsumeLines_SearchedByItemNameOrMemberName_ListOnlyThatItemsOrMembersLines()
         {
-            // a second service of 洗护服务 (db/025_membershop_mobile.sql's category 251), added as the item form adds one
-            Assert.Equal("ok", Save("/goods/chargeitem_edit.aspx", "add", new Dictionary<string, string> {
-                { "hfShopCode", "000" }, { "txtItemCode", "J" + u }, { "txtItemName", "剪发" + u }, { "txtInputCode", "x" }, { "txtItemImage", "" },
-                { "txtUnit", "次" }, { "ddlCategory", "251|1" }, { "txtPrice", "30" }, { "txtPurchasePrice", "0" }, { "ddlCommisionType", "0" },
-                { "txtCommisionXS", "0" }, { "ddlStockManage", "0" }, { "txtMinLevelNumber", "0" }, { "ddlIsDeviceIDEnabled", "0" },
-                { "ddlIsSupportSaleActivity", "1" }, { "ddlIsSupportAppointment", "0" }, { "txtMemberDiscount", "1" }, { "txtMemberPrice", "30" },
-                { "ddlIsReleasedToPortal", "0" }, { "txtRemark", "" }, { "txtContent", "" } }));
+            // a second service of 洗护服务
+            Assert.Equal("ok", NewService("J" + u, "剪发" + u, "30", "30"));
             string mobile = "137" + u, lisi = MembershopJobTests.AddMember(mobile);
             string wash = Consume(lisi, "李四", "C" + mobile, mobile, "9251", "精致洗车");
             string cut = Consume("0070000001", "张三", "C0070001", "13800070001", "J" + u, "剪发" + u);   // a member db/z007_member.sql seeds
@@ -75,14 +81,8 @@ namespace PRINENOR.Tests
         public void ItemCashier_AMembersLineTakesTheItemsMemberPriceOrTheLevelsRate()
         {
             // 单价 120: one item with 会员价 100, one with none whose level 01 has the rate 0.9 (项目折扣设置-会员等级)
-            Func<string, string, string> item = (itemCode, memberPrice) => Save("/goods/chargeitem_edit.aspx", "add", new Dictionary<string, string> {
-                { "hfShopCode", "000" }, { "txtItemCode", itemCode }, { "txtItemName", "洗车" + itemCode }, { "txtInputCode", "x" }, { "txtItemImage", "" },
-                { "txtUnit", "次" }, { "ddlCategory", "251|1" }, { "txtPrice", "120" }, { "txtPurchasePrice", "0" }, { "ddlCommisionType", "0" },
-                { "txtCommisionXS", "0" }, { "ddlStockManage", "0" }, { "txtMinLevelNumber", "0" }, { "ddlIsDeviceIDEnabled", "0" },
-                { "ddlIsSupportSaleActivity", "1" }, { "ddlIsSupportAppointment", "0" }, { "txtMemberDiscount", "1" }, { "txtMemberPrice", memberPrice },
-                { "ddlIsReleasedToPortal", "0" }, { "txtRemark", "" }, { "txtContent", "" } });
-            Assert.Equal("ok", item("8" + u, "100"));
-            Assert.Equal("ok", item("7" + u, "0"));
+            Assert.Equal("ok", NewService("8" + u, "洗车" + u, "120", "100"));
+            Assert.Equal("ok", NewService("7" + u, "打蜡" + u, "120", "0"));
             Assert.Equal("ok", Save("/goods/chargeitem_discountsetting_memberlevel.aspx", "update", new Dictionary<string, string> {
                 { "hfKey", "7" + u }, { "hfItemPrice", "120" }, { "hfMemberLevelCode", "01" }, { "txtDiscount", "0.9" }, { "txtPrice", "0" } }));
             Func<string, string> discount = itemCode => site.Get(M + "/consume/get_chargeitem_discount.aspx?itemcode=" + itemCode + "&levelcode=01");

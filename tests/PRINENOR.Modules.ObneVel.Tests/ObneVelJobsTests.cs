@@ -54,6 +54,15 @@ namespace PRINENOR.Modules.ObneVel.Tests
             return new[] { m.Groups[1].Value, m.Groups[2].Value };
         }
 
+        // 项目字典新增一个库存管理的商品
+        private string NewItem(string category, string itemCode, string name, string price, string memberPrice)
+        {
+            return Act("goods/chargeitem_edit.aspx?act=add", new Dictionary<string, string> {
+                { "ddlCategory", category }, { "ddlCommisionType", "0" }, { "ddlStockManage", "1" }, { "hfKey", "" }, { "hfShopCode", "001" }, { "rbnItemType", "2" },
+                { "txtCommisionXS", "0" }, { "txtInputCode", "sp" }, { "txtItemCode", itemCode }, { "txtItemName", name }, { "txtMemberDiscount", "1" },
+                { "txtMemberPrice", memberPrice }, { "txtMinLevelNumber", "0" }, { "txtPrice", price }, { "txtRemark", "" }, { "txtUnit", "瓶" } });
+        }
+
         private string NewMember(out string card, out string mobile)
         {
             card = "T" + u;
@@ -362,10 +371,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
             string code = u.Substring(u.Length - 4);
             Assert.Equal("ok", Act("goods/chargeitem_category_edit.aspx?act=add", new Dictionary<string, string> { { "txtCategoryCode", "C" + code }, { "txtCategoryName", "分类" + u } }));
             Assert.Equal("01|[分类代码]该项不能为空!", Act("goods/chargeitem_category_edit.aspx?act=add", new Dictionary<string, string> { { "txtCategoryCode", "" }, { "txtCategoryName", "x" } }));
-            Func<string, string, string> item = (itemCode, name) => Act("goods/chargeitem_edit.aspx?act=add", new Dictionary<string, string> {
-                { "ddlCategory", "C" + code }, { "ddlCommisionType", "0" }, { "ddlStockManage", "1" }, { "hfKey", "" }, { "hfShopCode", "001" }, { "rbnItemType", "2" },
-                { "txtCommisionXS", "0" }, { "txtInputCode", "sp" }, { "txtItemCode", itemCode }, { "txtItemName", name }, { "txtMemberDiscount", "1" },
-                { "txtMemberPrice", "30" }, { "txtMinLevelNumber", "0" }, { "txtPrice", "30" }, { "txtRemark", "" }, { "txtUnit", "瓶" } });
+            Func<string, string, string> item = (itemCode, name) => NewItem("C" + code, itemCode, name, "30", "30");
             Assert.Equal("ok", item(Code("41"), "洗车液" + u));
             // 项目代码为数字：新增页的代码取 MAX(CAST(Item_Code AS INT))+1
             Assert.Matches("value=\"\\d+\" name=\"txtItemCode\"", site.Get(M + "goods/chargeitem_edit.aspx"));
@@ -391,12 +397,8 @@ namespace PRINENOR.Modules.ObneVel.Tests
             // 单价 120: one item with 会员价 100, one with none whose level 01 has the rate 0.9 (项目折扣设置-会员等级)
             string code = u.Substring(u.Length - 4);
             Assert.Equal("ok", Act("goods/chargeitem_category_edit.aspx?act=add", new Dictionary<string, string> { { "txtCategoryCode", "D" + code }, { "txtCategoryName", "分类" + u } }));
-            Func<string, string, string> item = (itemCode, memberPrice) => Act("goods/chargeitem_edit.aspx?act=add", new Dictionary<string, string> {
-                { "ddlCategory", "D" + code }, { "ddlCommisionType", "0" }, { "ddlStockManage", "0" }, { "hfKey", "" }, { "hfShopCode", "001" }, { "rbnItemType", "1" },
-                { "txtCommisionXS", "0" }, { "txtInputCode", "xc" }, { "txtItemCode", itemCode }, { "txtItemName", "洗车" + itemCode }, { "txtMemberDiscount", "1" },
-                { "txtMemberPrice", memberPrice }, { "txtMinLevelNumber", "0" }, { "txtPrice", "120" }, { "txtRemark", "" }, { "txtUnit", "次" } });
-            Assert.Equal("ok", item(Code("43"), "100"));
-            Assert.Equal("ok", item(Code("44"), "0"));
+            Assert.Equal("ok", NewItem("D" + code, Code("43"), "洗车液" + Code("43"), "120", "100"));
+            Assert.Equal("ok", NewItem("D" + code, Code("44"), "洗车液" + Code("44"), "120", "0"));
             Assert.Equal("ok", Act("goods/chargeitem_discountsetting_memberlevel.aspx?act=update", new Dictionary<string, string> {
                 { "hfKey", Code("44") }, { "hfItemPrice", "120" }, { "hfMemberLevelCode", "01" }, { "txtDiscount", "0.9" }, { "txtPrice", "0" } }));
             Func<string, string> discount = itemCode => site.Get(M + "consume/get_chargeitem_discount.aspx?itemcode=" + itemCode + "&levelcode=01");
