@@ -6,13 +6,14 @@ dotnet build PRINENOR.slnx -nologo -v q -clp:ErrorsOnly || exit 1
 runner=$(find ~/.nuget/packages/xunit.runner.console/2.9.3 -path '*net472*' -name xunit.console.exe | head -1)
 passed=0; failed=0
 export MONO_IOMAP=all
+run() { timeout -k 30 900 mono "$runner" "$1" -noshadow 2>&1; }
 for proj in $(grep -oE "tests/[^\"]+\.Tests\.csproj" PRINENOR.slnx); do
   name=$(basename "$proj" .csproj)
   dll=$(dirname "$proj")/bin/Debug/$name.dll
   [ -f "$dll" ] || { echo "missing $dll"; failed=$((failed+1)); continue; }
   # a runner with no summary after 15 minutes (one hung in CI) is stopped and run once more
-  out=$(timeout -k 30 900 mono "$runner" "$dll" -noshadow 2>&1); rc=$?
-  if { [ $rc -eq 124 ] || [ $rc -eq 137 ]; } && ! echo "$out" | grep -q "Total: "; then echo "$name: no result in 900 s, run again"; out=$(timeout -k 30 900 mono "$runner" "$dll" -noshadow 2>&1); fi
+  out=$(run "$dll"); rc=$?
+  if { [ $rc -eq 124 ] || [ $rc -eq 137 ]; } && ! echo "$out" | grep -q "Total: "; then echo "$name: no result in 900 s, run again"; out=$(run "$dll"); fi
   echo "$out" | grep -vE "^\s+at |^\s*$" | tail -40
   line=$(echo "$out" | grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+, Skipped: [0-9]+" | tail -1)
   if [ -z "$line" ]; then failed=$((failed+1)); continue; fi
