@@ -72,7 +72,7 @@ namespace PRINENOR.Controls
             {
                 // With no device or data source the message also reports a user level too low,
                 // even though the level was not checked.
-                VAMessageBox.Show(AppLocalizationConverter.AppResourceProvider, Device.ResourceProvider.GetString("res_UserLevelLowMsgForActuatorReset"), "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
+                VAMessageBox.Show(AppLocalizationConverter.AppResourceProvider, AppLocalizationConverter.AppResourceProvider.GetString("res_UserLevelLowMsgForActuatorReset"), "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
             }
             // Only a good reset write returns true; every refusal path leaves the result Bad.
             return StatusCode.IsGood(commandResult) ? true : false;
