@@ -38,7 +38,7 @@ namespace PRINENOR.Controls
                     {
                         // The caption is set to "Stop" so the read toggle matches the live polling
                         // restarted after a successful write.
-                        readButton.btnControl.Content = this.Device.ResourceProvider.GetString("res_Stop");
+                        readButton.Dispatcher.Invoke(new Action(() => readButton.btnControl.Content = this.Device.ResourceProvider.GetString("res_Stop")));
                     }
                 }
 
@@ -95,7 +95,17 @@ namespace PRINENOR.Controls
                         // Clears the edited flag only after a successful write, so failed items
                         // can be retried.
                         this._WidgetController.ClearHotItem(item.Name);
-                        progress.prgControl.Value = 100;
+                        if (progress.txtProgress.Dispatcher.CheckAccess())
+                        {
+                            progress.prgControl.Value = 100;
+                        }
+                        else
+                        {
+                            progress.txtProgress.Dispatcher.BeginInvoke(new Action(() =>
+                            {
+                                progress.prgControl.Value = 100;
+                            }));
+                        }
                         // Short pause between writes so each progress message can be seen.
                         Thread.Sleep(100);
                     }
