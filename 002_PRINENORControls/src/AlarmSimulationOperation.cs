@@ -54,9 +54,12 @@ namespace PRINENOR.Controls
                         status = this.Device.Write("VA_SimulateAlarmEnabledStatus", true);
 
                     }
-                    // Setup mode is left after the toggle either way; only this last write decides
-                    // the returned result.
+                    var toggleStatus = status;
+                    // Setup mode is left after the toggle either way; a failed toggle still
+                    // decides the returned result.
                     status = this.Device.Write("VA_SetupMode", false);
+                    if (!StatusCode.IsGood(toggleStatus))
+                        status = toggleStatus;
                 }
             }
             catch (Exception ex)
