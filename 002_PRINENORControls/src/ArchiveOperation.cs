@@ -163,7 +163,7 @@ namespace PRINENOR.Controls
             {
                 // Only a Good StatusCode counts as success. A null or non-StatusCode result counts
                 // as failure.
-                if (e.Result != null && e.Result is StatusCode && StatusCode.IsGood((e.Result as StatusCode)))
+                if (e.Error == null && e.Result != null && e.Result is StatusCode && StatusCode.IsGood((e.Result as StatusCode)))
                 {
                     this._Result = true;
                 }
