@@ -2115,7 +2115,8 @@ namespace PRINENOR.Controls
                 // general length and range check.
                 if (pollingRange.Length == 1 || pollingRange.Length == 2)
                 {
-                    if (Convert.ToInt16(pollingRange) > minValue && Convert.ToInt16(pollingRange) < maxValue)
+                    short shortPollingValue;
+                    if (short.TryParse(pollingRange, out shortPollingValue) && shortPollingValue > minValue && shortPollingValue < maxValue)
                         return true;
                 }
             }
@@ -2482,8 +2483,7 @@ namespace PRINENOR.Controls
             return true;
         }
         /// <summary>
-        /// This overload does not reset _CurrentPageIndex or check _Streams. It relies on a fresh
-        /// render, or on an index still at 0.
+        /// This overload does not check _Streams. It relies on a prior render.
         /// </summary>
         public bool PrintReportDocument(PrintConfigData printConfigData)
         {
@@ -2495,6 +2495,7 @@ namespace PRINENOR.Controls
             pd.DefaultPageSettings.PaperSize = GetPrinterSetting(Preference.ReportSetting.PaperSize);
             pd.PrinterSettings.PrinterName = printConfigData.Printer;
             pd.PrintPage += new PrintPageEventHandler(OnPrintPage);
+            _CurrentPageIndex = 0;
 
             pd.Print();
             return true;
