@@ -222,7 +222,7 @@ namespace PRINENOR.Controls
                 string[] parms = _Parameter.Split(new Char[] { ',' });
                 _PrintConfigData.IsPrintTo = !string.IsNullOrEmpty(parms[0].Trim()) ? true : false;
 
-                if (!_PrintConfigData.IsPrintTo)
+                if (parms.Length >= 5)
                 {
                     _PrintConfigData.IsSaveAs = !string.IsNullOrEmpty(parms[1].Trim()) ? true : false;
                     _PrintConfigData.FileName = parms[2].Trim();
