@@ -120,7 +120,7 @@ namespace PRINENOR.Controls
 
                 // Convert.ToBoolean(null) gives false, so a missing result is reported as a
                 // failure.
-                if (Convert.ToBoolean(e.Result))
+                if (e.Error == null && Convert.ToBoolean(e.Result))
                 {
                     VAMessageBox.Show(Device.ResourceProvider, Device.ResourceProvider.GetString("res_Port5CalibrationSuccess"), "res_ApplicationTitle", MessageIcon.InformationIcon, true);
                 }
