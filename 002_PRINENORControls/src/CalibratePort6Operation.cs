@@ -133,7 +133,7 @@ namespace PRINENOR.Controls
 
             // A null Result converts to false and shows the failure message; when the worker
             // threw, Result is not read by the conversion shown here.
-            if (Convert.ToBoolean(e.Result))
+            if (e.Error == null && Convert.ToBoolean(e.Result))
             {
                VAMessageBox.Show(Device.ResourceProvider, Device.ResourceProvider.GetString("res_Port6CalibrationSuccess"), "res_ApplicationTitle", MessageIcon.InformationIcon);
             }
