@@ -375,7 +375,7 @@ namespace PRINENOR.Controls
                         {
                             DCMlinkUpdater.StartInfo.Arguments = ApplicationType.Measurement_Assistant_X.ToString() + " \"" + Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\" " + UpdateSource + " \"" + RemoveableDiskLocation + "\" \"" + strCulture + "\"";
                         }
-                        else if (IsOfflineUpdateForSelf && !CurrentApplicationType.ISSNAPON)
+                        else if (IsOfflineUpdateForSelf && !CurrentApplicationType.ISSNAPON && !CurrentApplicationType.ISDTM)
                         {
                             DCMlinkUpdater.StartInfo.Arguments = ApplicationType.Offline_Measurement_Assistant_X.ToString() + " \"" + Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\" " + UpdateSource + " \"" + RemoveableDiskLocation + "\" \"" + strCulture + "\"";
                         }
