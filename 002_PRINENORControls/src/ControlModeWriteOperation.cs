@@ -36,8 +36,10 @@ namespace PRINENOR.Controls
             if (_WidgetController == null)
                 return false;
 
-            // The confirmation result is not checked, so answering No still goes on to the write.
-            ConfirmValueToWrite();
+            // Answering No, cancelling or closing the confirmation stops before the write.
+            commandResult = ConfirmValueToWrite();
+            if (!StatusCode.IsGood(commandResult))
+                return false;
 
             var obj = GetEnumItem(ControlDefinition.Name);
             // Nothing is written unless the matching control is a select control with an EnumItem
