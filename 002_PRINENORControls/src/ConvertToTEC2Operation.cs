@@ -47,7 +47,7 @@ namespace PRINENOR.Controls
             if (status == StatusCode.Good.Code)
             {
 
-                // Setup mode is left only after a good conversion write.
+                // Setup mode is left after a good conversion write.
                 status = this.Device.Write("VA_SetupMode", false);
                 if (StatusCode.IsError(status))
                 {
@@ -61,8 +61,9 @@ namespace PRINENOR.Controls
             }
             else
             {
-                // After a failed conversion write, setup mode is not left; the device stays in
-                // setup mode.
+                // After a failed conversion write, setup mode is still left; the conversion
+                // status is kept as the result.
+                this.Device.Write("VA_SetupMode", false);
                 VAMessageBox.Show(this.Device.ResourceProvider, this.Device.ResourceProvider.GetString("res_ConvertToTEC2NotSuccessful"), "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
             }
            
