@@ -501,8 +501,8 @@ namespace PRINENOR.Controls
             }
 
             // CheckNodeExist only counts Dataable children with the same Guid. Live devices are
-            // therefore never deduplicated here, and RebuildNavigationTree depends on its pruning
-            // step to avoid duplicates.
+            // therefore never deduplicated here; RebuildNavigationTree skips devices already under
+            // their COM node.
             if (!CheckNodeExist(deviceNode, parentNode.Childrens))
             {
                 // Each CommunicationReference is recorded at most once, and empty references are
@@ -989,16 +989,17 @@ namespace PRINENOR.Controls
                         {
                             foreach (var childNode in D.Childrens)
                             {
-                                foreach (var innerChildNode in childNode.Childrens)
+                                foreach (var innerChildNode in childNode is DeviceNode ? new List<INode> { childNode } : childNode.Childrens)
                                 {
-                                    foreach (DeviceNode deviceNode in innerChildNode.Childrens)
-                                    {
-                                        NamedProperties deviceProp = deviceNode.DeviceInfo;
+                                    DeviceNode deviceNode = innerChildNode as DeviceNode;
 
-                                        if (deviceProp != null && deviceProp["UID"] == namedProperties["UID"])
-                                        {
-                                            deviceNode.DeviceInfo.DeviceTag = deviceNode.DisplayString = widgetInfo.ObjectInfo;
-                                        }
+                                    if (deviceNode == null) continue;
+
+                                    NamedProperties deviceProp = deviceNode.DeviceInfo;
+
+                                    if (deviceProp != null && deviceProp["UID"] == namedProperties["UID"])
+                                    {
+                                        deviceNode.DeviceInfo.DeviceTag = deviceNode.DisplayString = widgetInfo.ObjectInfo;
                                     }
                                 }
                             }
@@ -1380,9 +1381,8 @@ namespace PRINENOR.Controls
         {
             ComputerNode computerNode = Root.FirstOrDefault() as ComputerNode;
 
-            // Stale COM and device nodes are pruned before new ones are added. Entries that still
-            // exist are then merged: AddChildNode skips nothing by Guid for live nodes, and new
-            // COM nodes are built whole.
+            // Stale COM and device nodes are pruned before new ones are added. Devices that still
+            // exist under a COM node are skipped by Name, and new COM nodes are built whole.
             RemoveComAndDeviceDTM(computerNode);
 
             foreach (var comDTM in GenericDeviceDTM.NavigationData.ComDTMCollection)
@@ -1418,6 +1418,8 @@ namespace PRINENOR.Controls
                         {
                             foreach (var deviceDTM in comDTM.DeviceDTMCollection)
                             {
+                                if (comportNode.Childrens.Any(dn => string.Equals(dn.Name, deviceDTM.CommunicationReference))) continue;
+
                                 AddChildNode(comportNode, CreateDeviceNode(deviceDTM, mode, comDTM.ParentTag, comDTM.UserLevel));
                             }
                         }
