@@ -77,7 +77,10 @@ namespace PRINENOR.Controls
 
             if (this.Device.Identity.ConnectionType == "dpi.modbus.serial.rtuSlave")
             {
-               PutActuatorInStopMode();
+               if (!PutActuatorInStopMode())
+               {
+                  return;
+               }
 
                // Each clear below runs only if the write before it succeeded. The first failure
                // skips the rest and the data map resend.
@@ -258,8 +261,8 @@ namespace PRINENOR.Controls
                    ex.Message);
       }
     
-         // The return value is ignored in OnDoWork, so a failure to enter stop mode does not stop
-         // the clear-limits and log writes that follow.
+         // OnDoWork checks the return value, so a failure to enter stop mode skips the
+         // clear-limits and log writes that follow.
          return StatusCode.IsGood(status) ? true : false;
       }
    }
