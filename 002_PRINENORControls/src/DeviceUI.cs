@@ -2779,6 +2779,10 @@ namespace PRINENOR.Controls
                         dataItem.SetDeviceValueInternal(itemValueResult.Value);
                     }
                 }
+                else
+                {
+                    currentPressureUnit = Convert.ToInt16(dataItem.DeviceValue);
+                }
             }
             else
             {
