@@ -178,8 +178,8 @@ namespace PRINENOR.Controls
         /// <param name="e">Argument holds the target file path.</param>
         private void DoWork(object sender, DoWorkEventArgs e)
         {
-            // If the task cannot be started, this method returns early and e.Result is left null.
-            // WorkerCompleted then shows no message, and Execute returns its stored _Result.
+            // If the task cannot be started, this method returns early with e.Result set to false.
+            // WorkerCompleted then shows the failure message, and Execute returns false.
             Boolean result = true;
             try
             {
@@ -196,6 +196,7 @@ namespace PRINENOR.Controls
                 if (diagInfo == null || StatusCode.IsError(diagInfo.StatusCode) || diagInfo.Data == null ||
                     string.IsNullOrEmpty(diagInfo.Data.ToString()))
                 {
+                    e.Result = false;
                     return;
                 }
 
@@ -207,8 +208,10 @@ namespace PRINENOR.Controls
                 }
                 else
                 {                    
-                    // This runs on the worker thread, not the UI thread.
-                    VAMessageBox.Show(base.Device.ResourceProvider, diagInfo.AdditionalInfo, "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
+                    // This runs on the worker thread, so the message box is shown on the UI thread.
+                    result = false;
+                    Application.Current.Dispatcher.Invoke(new Action(() =>
+                        VAMessageBox.Show(base.Device.ResourceProvider, diagInfo.AdditionalInfo, "res_ApplicationTitle", MessageIcon.ErrorIcon, true)));
                 }
             }
             catch (System.Exception exception)
@@ -218,6 +221,7 @@ namespace PRINENOR.Controls
                 DPI.Log.ErrorException(Thread.CurrentThread.ManagedThreadId, 
                     Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                     "Exception occurred while reading values from offline datasource", exception);
+                result = false;
             }
             // Return value of the Thread.
             e.Result = result;
@@ -304,6 +308,7 @@ namespace PRINENOR.Controls
             {
                 DPI.Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                     "Exception occurred while reading data from task", exception);
+                result = false;
             }
             return result;
         }
@@ -364,7 +369,7 @@ namespace PRINENOR.Controls
                 // Closing the window releases the ShowDialog call in Execute.
                 _ProgressWindow.CloseWindow();
             }
-            // A null result means DoWork returned early. No message is shown in that case, and
+            // A null result means the worker left no result. No message is shown in that case, and
             // _Result is left unchanged.
             if (e.Result != null)
             {
