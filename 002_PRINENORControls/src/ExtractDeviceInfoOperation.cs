@@ -43,7 +43,7 @@ namespace PRINENOR.Controls
         
         public ExtractDeviceInfoOperation(IWidgetController deviceDataConfiguration) : base(deviceDataConfiguration) {
             // The worker is created once per instance. Calling Execute again while it is still
-            // busy makes RunWorkerAsync throw, which the catch logs before returning true.
+            // busy makes RunWorkerAsync throw, which the catch logs before returning false.
             _WorkerThread = new BackgroundWorker();
 
             _WorkerThread.WorkerSupportsCancellation = true;
@@ -106,9 +106,8 @@ namespace PRINENOR.Controls
                                 Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                                 "Exception occurred while ExtractDeviceInfoOperation", ex);
             }
-            // Reached only after an exception. result is never changed from Good, so this path
-            // returns true.
-            return StatusCode.IsGood(result) ? true : false;
+            // Reached only after an exception, so this path returns false.
+            return false;
         }
 
         /// <summary>
@@ -340,9 +339,9 @@ namespace PRINENOR.Controls
                     }
 
                     TimeSpan timespan = DateTime.Now.Subtract(eventTime);
-                    // Stops waiting after 120 minutes. The task itself is stopped in the
-                    // completion handler.
-                    if (timespan.TotalMinutes > 120)
+                    // Stops waiting after 120 minutes or on a cancel request. The task itself is
+                    // stopped in the completion handler.
+                    if (timespan.TotalMinutes > 120 || _WorkerThread.CancellationPending)
                     {
                         status = DPITaskStatus.Aborted;
                     }
@@ -404,6 +403,7 @@ namespace PRINENOR.Controls
                 Log.ErrorException(Thread.CurrentThread.ManagedThreadId,
                                     Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                                     "Exception occurred while reading values from offline datasource. Message: " + ex.Message, ex);
+                result = false;
             }
             e.Result = result;
         }
