@@ -115,8 +115,8 @@ namespace PRINENOR.Controls
             {
                 Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception occurred while ExtractDeviceInfoOperation", ex);
             }
-            // oStatusCode is never changed, so after an exception this returns true.
-            return StatusCode.IsGood(oStatusCode) ? true : false;
+            // Reached only after an exception, so this path returns false.
+            return false;
         }
 
         private bool SaveDiaLog()
@@ -172,9 +172,8 @@ namespace PRINENOR.Controls
 
             fdaConfigurator.Load(dsInstance.ConfigurationPath);
             Section TaskSection = fdaConfigurator.GetSection("taskSection");
-            // Count() > 0 does not ensure a second child exists, so Children[1] throws when there
-            // is only one. That exception is caught by the worker.
-            if (TaskSection != null && TaskSection.Children.Count() > 0 && TaskSection.Children[1].Children.Count > 0)
+            // Count() > 1 ensures a second child exists before Children[1] is read.
+            if (TaskSection != null && TaskSection.Children.Count() > 1 && TaskSection.Children[1].Children.Count > 0)
             {
                 numberOfTransactions = GetNumberOfTransactions(TaskSection);
                 if (numberOfTransactions > 0)
@@ -245,7 +244,7 @@ namespace PRINENOR.Controls
                 DPITaskStatus status = 0;
                 DateTime executionStartedTime = DateTime.Now;
                 // Busy-polls without delay until the task completes or aborts. It gives up after
-                // 120 minutes by forcing Aborted, which produces a false result.
+                // 120 minutes or on a cancel request by forcing Aborted, which produces a false result.
                 while (status != DPITaskStatus.Completed && status != DPITaskStatus.Aborted)
                 {
                     _Task = Device.DataSource.GetTask(response.Data.ToString());
@@ -270,7 +269,7 @@ namespace PRINENOR.Controls
                         }
                     }
                     TimeSpan diff = DateTime.Now.Subtract(executionStartedTime);
-                    if (diff.TotalMinutes > 120)
+                    if (diff.TotalMinutes > 120 || _WorkerThread.CancellationPending)
                     {
                         status = DPITaskStatus.Aborted;
                     }
