@@ -122,6 +122,7 @@ namespace PRINENOR.Controls
 			}
 			catch (Exception ex)
 			{
+				_Result = false;
 				Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception raised:" + ex.Message, ex);
 			}
 
@@ -786,12 +787,14 @@ namespace PRINENOR.Controls
 						VAMessageBox.Show(Device.ResourceProvider, Device.ResourceProvider.GetString("res_LoadConfigIsNotCompleted"), "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
 					}
 				}
-
-				Dispose(true);
 			}
 			catch (Exception ex)
 			{
 				Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception raised:" + ex.Message, ex);
+			}
+			finally
+			{
+				Dispose(true);
 			}
 		}
 		#endregion
