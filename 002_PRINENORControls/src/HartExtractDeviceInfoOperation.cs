@@ -27,8 +27,8 @@ namespace PRINENOR.Controls
         #region "Variables"
 
         /// <summary>
-        /// Cancellation is enabled, but the work loop never checks CancellationPending, so a cancel
-        /// request does not stop the polling.
+        /// Cancellation is enabled; the work loop checks CancellationPending, so a cancel request
+        /// stops the polling.
         /// </summary>
         private BackgroundWorker _WorkerThread;
         private VAProgressWindow _ProgressWindow;
@@ -67,8 +67,7 @@ namespace PRINENOR.Controls
         #region IOperation
         /// <summary>
         /// Returns false when the user cancels the dialog, the file name is empty or the first
-        /// widget has no content or container. Returns true when an exception is caught, because
-        /// status is never changed from Good.
+        /// widget has no content or container. Returns false when an exception is caught.
         /// </summary>
         public bool Execute()
         {
@@ -138,6 +137,7 @@ namespace PRINENOR.Controls
                     MethodInfo.GetCurrentMethod().DeclaringType.Name,
                     ".",
                     MethodInfo.GetCurrentMethod().Name), "Exception occurred while ExtractDeviceInfoOperation", exception);
+                return false;
             }
 
             return StatusCode.IsGood(status) ? true : false;
@@ -323,9 +323,9 @@ namespace PRINENOR.Controls
                     }
 
                     TimeSpan _Timespan = DateTime.Now.Subtract(curentdate);
-                    // Gives up after 120 minutes and treats the task as cancelled, which makes the
-                    // run report false.
-                    if(_Timespan.TotalMinutes > 120)
+                    // Gives up after 120 minutes or on a cancel request and treats the task as
+                    // cancelled, which makes the run report false.
+                    if(_Timespan.TotalMinutes > 120 || this._WorkerThread.CancellationPending)
                     {
                         status = DPITaskStatus.Cancelled;
                     }
@@ -406,9 +406,9 @@ namespace PRINENOR.Controls
                     MethodInfo.GetCurrentMethod().DeclaringType.Name,
                     ".",
                     MethodInfo.GetCurrentMethod().Name), "Exception occurred while reading values from offline datasource", exception);
+                retVal = false;
             }
-            // Stays true if an exception is caught after retVal was last set, so a failure after a
-            // successful write is still reported as success.
+            // Set to false when an exception is caught, so a failure is reported as false.
             e.Result = retVal;
         }
 
