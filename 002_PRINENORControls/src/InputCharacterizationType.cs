@@ -263,17 +263,19 @@ namespace PRINENOR.Controls
                             return;
                         }
                     });
-
-                // The progress thread is ended once the points are filled; after a read the field
+            }
+            catch (Exception ex)
+            {
+                DPI.Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception raised:" + ex.Message, ex);
+            }
+            finally
+            {
+                // The progress thread is ended once the points are filled or the fill fails; after a read the field
                 // may still hold a thread from an earlier write.
                 if (_WorkerThread != null)
                 {
                     _WorkerThread.Abort();
                 }
-            }
-            catch (Exception ex)
-            {
-                DPI.Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception raised:" + ex.Message, ex);
             }
         }
 
