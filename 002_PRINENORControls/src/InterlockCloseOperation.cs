@@ -49,14 +49,15 @@ namespace PRINENOR.Controls
 
                         ushort valueOfVAACTUATORCOMMAND;
                         // If the read fails or its value does not parse as ushort, nothing is
-                        // written. A good read status can still be reported as success, even
-                        // though no write was sent.
+                        // written and the operation is reported as failed.
                         if (StatusCode.IsGood(result) && itemValueResult != null && ushort.TryParse(Convert.ToString(itemValueResult.Value), out valueOfVAACTUATORCOMMAND))
                         {
                             // Sets bit 6 (0x40). For example, 0x0005 becomes 0x0045.
                             valueOfVAACTUATORCOMMAND = (ushort)(valueOfVAACTUATORCOMMAND | (1 << 6));
                             result = Device.Write(ValveControlConstant.VA_ACTUATOR_COMMAND, valueOfVAACTUATORCOMMAND);
                         }
+                        else
+                            result = StatusCode.Bad;
                     }
                     else
                     {
@@ -90,6 +91,8 @@ namespace PRINENOR.Controls
                             valueOfVAACTUATORCOMMAND = (ushort)(valueOfVAACTUATORCOMMAND & ~(1 << 6));
                             result = Device.Write(ValveControlConstant.VA_ACTUATOR_COMMAND, valueOfVAACTUATORCOMMAND);
                         }
+                        else
+                            result = StatusCode.Bad;
                     }
                     else
                     {
