@@ -49,14 +49,15 @@ namespace PRINENOR.Controls
 
                         ushort valueOfVAACTUATORCOMMAND;
                         // If the read fails or its value does not parse as ushort, nothing is
-                        // written. A good read status can still be shown as success, even though
-                        // no write was sent.
+                        // written and the result is treated as Bad.
                         if (StatusCode.IsGood(result) && itemValueResult != null && ushort.TryParse(Convert.ToString(itemValueResult.Value), out valueOfVAACTUATORCOMMAND))
                         {
                             // Sets bit 7 (0x80). For example, 0x0005 becomes 0x0085.
                             valueOfVAACTUATORCOMMAND = (ushort)(valueOfVAACTUATORCOMMAND | (1 << 7));
                             result = Device.Write(ValveControlConstant.VA_ACTUATOR_COMMAND, valueOfVAACTUATORCOMMAND);
                         }
+                        else
+                            result = StatusCode.Bad;
                     }
                     else
                     {
@@ -92,6 +93,8 @@ namespace PRINENOR.Controls
                             valueOfVAACTUATORCOMMAND = (ushort)(valueOfVAACTUATORCOMMAND & ~(1 << 7));
                             result = Device.Write(ValveControlConstant.VA_ACTUATOR_COMMAND, valueOfVAACTUATORCOMMAND);
                         }
+                        else
+                            result = StatusCode.Bad;
                     }
                     else
                     {
