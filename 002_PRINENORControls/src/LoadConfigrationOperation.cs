@@ -119,6 +119,7 @@ namespace PRINENOR.Controls
             }
             catch (Exception ex)
             {
+                _Result = false;
                 Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception raised:" + ex.Message, ex);
             }
             return _Result;
@@ -228,6 +229,7 @@ namespace PRINENOR.Controls
                     FileDialog.FileName.ToLower().EndsWith(".tec2") ||
                     FileDialog.FileName.ToLower().EndsWith(".320ab") ||
                     FileDialog.FileName.ToLower().EndsWith(".mpa") ||
+                    FileDialog.FileName.ToLower().EndsWith(".hqdcm32") ||
                     FileDialog.FileName.ToLower().EndsWith(".hqdcm33") ||
                     FileDialog.FileName.ToLower().EndsWith(".rts") ||
                     FileDialog.FileName.ToLower().EndsWith(".dxf")) 
@@ -651,14 +653,17 @@ namespace PRINENOR.Controls
                         VAMessageBox.Show(Device.ResourceProvider, Device.ResourceProvider.GetString("res_LoadConfigIsNotCompleted"), "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
                     }
                 }
-                // The worker, the progress window, the controller list and the offline channel are
-                // released here, after the messages, so the modal window in Execute closes only
-                // now.
-                Dispose(true);
             }
             catch (Exception ex)
             {
                 Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception raised:" + ex.Message, ex);
+            }
+            finally
+            {
+                // The worker, the progress window, the controller list and the offline channel are
+                // released here, after the messages, so the modal window in Execute closes only
+                // now.
+                Dispose(true);
             }
         }
 
