@@ -219,8 +219,8 @@ namespace PRINENOR.Controls
             if (widgetName.Equals("EFSCurveWidget"))
             {
                 partSuffix = "VA_EFSCurve1Part";
-                bindableCollectionPrefix = "VA_PSTCurve";
-                bindableCollection = "VA_PSTCurve1";
+                bindableCollectionPrefix = "VA_EFSCurve";
+                bindableCollection = "VA_EFSCurve1";
             }
             foreach (DataItem item in _BindableCollection)
             {
