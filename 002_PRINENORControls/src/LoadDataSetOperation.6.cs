@@ -511,10 +511,10 @@ namespace PRINENOR.Controls
             DataItem dataItem = GetDataItem("VA_GlobalStatus");
             if (dataItem != null && dataItem.Definition != null && !string.IsNullOrWhiteSpace(dataItem.Definition.TableName) && !string.IsNullOrWhiteSpace(dataItem.Definition.TableColumnName))
             {
-                // A DBNull here is not null, so Convert.ToInt16 throws on it.
+                // A DBNull here is treated like a missing value.
                 value = tableRow[dataItem.Definition.TableColumnName];
             }
-            if (value != null)
+            if (value != null && !DBNull.Value.Equals(value))
             {
                 result = Convert.ToInt16(value);
             }
