@@ -178,6 +178,7 @@ namespace PRINENOR.Controls
                 {
                     
                     UpdateBindableCollectionforTorqueCurve();
+                    _TableRow = _Database.GetRowbyDataSetID("TagProfile", "DatasetID", _SelectedDataSetID);
                     
                     RegisterTorqueCurveToDataChangedEvent(_TableRow);
                 }
@@ -423,10 +424,9 @@ namespace PRINENOR.Controls
                     {
                         TabControlLayout maxProfileWidget = null;
                         maxProfileWidget = maxWidget.ControlList.Where(T => T is TabControlLayout).FirstOrDefault() as TabControlLayout;
-                        // This lookup uses selectedDataSetItem.ActualValue rather than the
-                        // normalized _SelectedDataSetID. If ProfileType is missing,
-                        // Convert.ToInt32 of null gives 0.
-                        if (maxProfileWidget != null && maxProfileWidget.Items != null && Convert.ToInt32(_Database.ReadColumnbyValue("TagProfile", "ProfileType", "DatasetID", selectedDataSetItem.ActualValue).FirstOrDefault()) == Convert.ToInt16(ProfileType.MaxTorqueProfileType))
+                        // This lookup uses the normalized _SelectedDataSetID. If ProfileType is
+                        // missing, Convert.ToInt32 of null gives 0.
+                        if (maxProfileWidget != null && maxProfileWidget.Items != null && Convert.ToInt32(_Database.ReadColumnbyValue("TagProfile", "ProfileType", "DatasetID", _SelectedDataSetID).FirstOrDefault()) == Convert.ToInt16(ProfileType.MaxTorqueProfileType))
                         {
                             ((maxProfileWidget as TabControlLayout).Controller as VATorqueProfileWidgetController).IsMaxProfileType = true;
                             ((maxProfileWidget as TabControlLayout).Controller as VATorqueProfileWidgetController).IsArchiveProfileType = false;
@@ -487,7 +487,7 @@ namespace PRINENOR.Controls
                             m2cpProfileWidget = m2cpWidget.ControlList.Where(T => T is TabControlLayout).FirstOrDefault() as TabControlLayout;
                             if (m2cpProfileWidget != null && m2cpProfileWidget.Items != null)
                             {
-                                int m2cpProfileType = Convert.ToInt32(_Database.ReadColumnbyValue("TagProfile", "ProfileType", "DatasetID", selectedDataSetItem.ActualValue).FirstOrDefault());
+                                int m2cpProfileType = Convert.ToInt32(_Database.ReadColumnbyValue("TagProfile", "ProfileType", "DatasetID", _SelectedDataSetID).FirstOrDefault());
                                 // For these models, an archive profile selects tab 1 and a live
                                 // torque profile selects tab 0. Any other type leaves both the
                                 // flags and the selection unchanged.
