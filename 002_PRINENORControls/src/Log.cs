@@ -859,7 +859,7 @@ namespace PRINENOR.Controls
                     MinutesToRetry = 20;
                     VAMessageBox.Show(ResourceProvider, "res_PleaseEnterValueBetween0and20", "res_ApplicationTitle", MessageIcon.None, true);
                 }
-                OnPropertyChanged("IsRetryForever");
+                OnPropertyChanged("MinutesToRetry");
             }
         }
 
