@@ -139,6 +139,7 @@ namespace PRINENOR.Controls
             }
             catch (Exception ex)
             {
+                _Result = false;
                 Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." +
                                     MethodBase.GetCurrentMethod().Name, "Exception raised:" + ex.Message, ex);
             }
@@ -448,7 +449,7 @@ namespace PRINENOR.Controls
                         if (_Loadmpafile.btnControl.Content.Equals(Device.ResourceProvider.GetString("res_ShowLiveEncoder")))
                         {
 
-                            control.UpdateDataSetValue(results[0].Value);
+                            control.UpdateDataSetValue(result.Value);
 
                         }
                         else if (_Loadmpafile.btnControl.Content.Equals(Device.ResourceProvider.GetString("res_Loadmpafile")))
@@ -486,6 +487,7 @@ namespace PRINENOR.Controls
         {
             bool result = false;
             bool missingRegisterInFile = false;
+            bool fileInvalid = false;
             Dictionary<short, String> _addressValueMapAsInFile = null;
             try
             {
@@ -512,6 +514,7 @@ namespace PRINENOR.Controls
                                 {
                                     VAMessageBox.Show(Device.ResourceProvider, "res_Selectedconfigurationfileisinvalid",
                                     "res_ApplicationTitle", MessageIcon.StopIcon, true);
+                                    fileInvalid = true;
                                     e.Result = result;
                                     // This return leaves only the dispatcher lambda. The worker
                                     // then continues to the steps below.
@@ -522,9 +525,9 @@ namespace PRINENOR.Controls
                     }
 
                     (Device as DeviceUI).IsOperationCompleted = true;
-                    // User values are refreshed only when no database node is selected. Otherwise
-                    // result stays as the parse left it.
-                    if (!(Device as DeviceUI).IsDataBaseNodeSelected)
+                    // User values are refreshed only when the file parsed and no database node is
+                    // selected. Otherwise result stays as the parse left it.
+                    if (!fileInvalid && !(Device as DeviceUI).IsDataBaseNodeSelected)
                     {
                         System.Windows.Application.Current.Dispatcher.Invoke(new System.Action(() =>
                         {
