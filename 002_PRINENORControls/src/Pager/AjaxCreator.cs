@@ -127,7 +127,7 @@ namespace PRINENOR.Controls.Pager {
                 // The totals text reuses pageCount, which equals pgMax here.
                 strPageNav.Append("<span class=\"text\" style=\"padding-left:5px;\">共 <span class=\"totalRecord\">" + rdCnt.ToString() + "</span> "+dataUnitName+dataEntityName+"，分 <span class=\"pageCount\">" + pageCount.ToString() + "</span> 页显示</span>");
                 strPageNav.Append("<span class=\"text\">页大小："+pageSize.ToString()+"(<a style=\"cursor:pointer;\" onclick=\"ObvaLinPager_changePageSize(this)\">改</a>)</span>");
-                strPageNav.Append(@"<a href=""javascript:ObvaLinPager_pageTo(1);"" class=""pageLink firstPage"">首页</a><a href=""javascript:ObvaLinPager_pageTo(" + prevPage.ToString() + @");"" class=""pageLink prevPage"">上页</a>");
+                strPageNav.Append(@"<a href=""javascript:ObvaLinPager_pageTo(1);"" class=""pageLink firstPage"">" + this.firstPage + @"</a><a href=""javascript:ObvaLinPager_pageTo(" + prevPage.ToString() + @");"" class=""pageLink prevPage"">上页</a>");
                 // Page-number window. If every page fits within showPageNum, all pages are listed.
                 if (pgMax >= 1) {
                     if (pgMax <= showPageNum) {
@@ -172,9 +172,9 @@ namespace PRINENOR.Controls.Pager {
                         }
                     }
                 }
-                strPageNav.Append(@"<a href=""javascript:ObvaLinPager_pageTo(" + nextPage.ToString() + @");"" class=""pageLink nextPage"">下页</a><a href=""javascript:ObvaLinPager_pageTo(" + pgMax.ToString() + @");"" class=""pageLink lastPage"">末页</a>");
+                strPageNav.Append(@"<a href=""javascript:ObvaLinPager_pageTo(" + nextPage.ToString() + @");"" class=""pageLink nextPage"">下页</a><a href=""javascript:ObvaLinPager_pageTo(" + pgMax.ToString() + @");"" class=""pageLink lastPage"">" + this.lastPage + @"</a>");
 
-                strPageNav.Append(@"<a style=""cursor:pointer;"" onclick=""ObvaLinPager_changePageIndex(this)"" class=""pageLink pageGoto"">转到</a>");
+                strPageNav.Append(@"<a style=""cursor:pointer;"" onclick=""ObvaLinPager_changePageIndex(this)"" class=""pageLink pageGoto"">" + this.pageTo + @"</a>");
                 // The page-size list and the go-to box are emitted hidden. The client functions
                 // named in the onclick and mouse handlers show them and act on them.
                 strPageNav.Append(@"<div class=""pageSizeListPanel"" style=""display:none;""  onmouseover=""ObvaLinPager_showPageSizeListPanel(this)"" onmouseout=""ObvaLinPager_hidePageSizeListPanel(this)"">");
@@ -223,11 +223,11 @@ namespace PRINENOR.Controls.Pager {
                 // Shows page count and current page as "count/current" after the clamp above.
                 strPageNav.Append("<span class=\"text\">"+dataEntityName+"总数：<span class=\"totalRecord\">" + rdCnt.ToString() + "</span>，分页：<span class=\"pageCount\">" + pageCount.ToString() + "</span>/<b>" + currPage.ToString() + "</b></span>");
                 strPageNav.Append("<span class=\"text\">页大小：" + pageSize.ToString() + "(<a style=\"cursor:pointer;\" onclick=\"ObvaLinPager_changePageSize(this)\">改</a>)</span>");
-                strPageNav.Append(@"<a href=""javascript:ObvaLinPager_pageTo(1);"" class=""pageLink firstPage"">首页</a><a href=""javascript:ObvaLinPager_pageTo(" + prevPage.ToString() + @");"" class=""pageLink prevPage"">上页</a>");
+                strPageNav.Append(@"<a href=""javascript:ObvaLinPager_pageTo(1);"" class=""pageLink firstPage"">" + this.firstPage + @"</a><a href=""javascript:ObvaLinPager_pageTo(" + prevPage.ToString() + @");"" class=""pageLink prevPage"">上页</a>");
 
-                strPageNav.Append(@"<a href=""javascript:ObvaLinPager_pageTo(" + nextPage.ToString() + @");"" class=""pageLink nextPage"">下页</a><a href=""javascript:ObvaLinPager_pageTo(" + pgMax.ToString() + @");"" class=""pageLink lastPage"">末页</a>");
+                strPageNav.Append(@"<a href=""javascript:ObvaLinPager_pageTo(" + nextPage.ToString() + @");"" class=""pageLink nextPage"">下页</a><a href=""javascript:ObvaLinPager_pageTo(" + pgMax.ToString() + @");"" class=""pageLink lastPage"">" + this.lastPage + @"</a>");
 
-                strPageNav.Append(@"<a style=""cursor:pointer;"" onclick=""ObvaLinPager_changePageIndex(this)"" class=""pageLink pageGoto"">转到</a>");
+                strPageNav.Append(@"<a style=""cursor:pointer;"" onclick=""ObvaLinPager_changePageIndex(this)"" class=""pageLink pageGoto"">" + this.pageTo + @"</a>");
                 strPageNav.Append(@"<div class=""pageSizeListPanel"" style=""display:none;""  onmouseover=""ObvaLinPager_showPageSizeListPanel(this)"" onmouseout=""ObvaLinPager_hidePageSizeListPanel(this)"">");
                 strPageNav.Append("<ul>");
                 strPageNav.Append(@"<li onclick=""ObvaLinPager_changePageSizeTo(10)"">10</li>");
@@ -394,11 +394,10 @@ namespace PRINENOR.Controls.Pager {
             sbScript.Append("var theChar=obj.charAt(i);");
             sbScript.Append("if(theChar<'0'||theChar>'9')");
             sbScript.Append("{");
-            sbScript.Append("alert('请输入正确的页码!');break;");
+            sbScript.Append("alert('请输入正确的页码!');return;");
             sbScript.Append("}");
-            sbScript.Append("else{");
-            sbScript.Append("PageTo(obj);}");
             sbScript.Append("}");
+            sbScript.Append("PageTo(obj);");
             sbScript.Append("}");
             sbScript.AppendLine("//-->");
             sbScript.AppendLine("</script>");
@@ -466,11 +465,10 @@ namespace PRINENOR.Controls.Pager {
             sbScript.Append("var theChar=obj.charAt(i);");
             sbScript.Append("if(theChar<'0'||theChar>'9')");
             sbScript.Append("{");
-            sbScript.Append("alert('请输入正确的页码!');break;");
+            sbScript.Append("alert('请输入正确的页码!');return;");
             sbScript.Append("}");
-            sbScript.Append("else{");
-            sbScript.Append("PageTo(obj);}");
             sbScript.Append("}");
+            sbScript.Append("PageTo(obj);");
             sbScript.Append("}");
             sbScript.AppendLine("//-->");
             sbScript.AppendLine("</script>");
