@@ -88,7 +88,7 @@ namespace PRINENOR.Controls.Pager {
                 // Header shows the current page in red over the total, e.g. "分页：2/3", followed by
                 // the caller's first-page caption.
                 strPageNav.Append(this.pageNav + "<font color=\"red\">" + currPage + "</font>" + "/" + pgMax + "&nbsp;&nbsp;");
-                strPageNav.Append(@"<a href=""Javascript:pageTo(1);"">" + firstPage + @"</a> ");
+                strPageNav.Append(@"<a href=""Javascript:PageTo(1);"">" + firstPage + @"</a> ");
                 if (pgMax >= 1) {
                     if (pgMax <= showPageNum) {
                         for (int i = 1; i <= pgMax; i++) {
@@ -130,7 +130,7 @@ namespace PRINENOR.Controls.Pager {
                     }
                 }
                 // Last-page link uses the caller's caption and always points at pgMax.
-                strPageNav.Append("<a href=\"Javascript:pageTo(" + pgMax.ToString() + ");\">" + lastPage + "</a>");
+                strPageNav.Append("<a href=\"Javascript:PageTo(" + pgMax.ToString() + ");\">" + lastPage + "</a>");
 
                 // The go-to box and button rely on a client pageGoTo function, which
                 // RegisterClientScript in this class does not define.
@@ -213,10 +213,10 @@ namespace PRINENOR.Controls.Pager {
         }
 
         /// <summary>
-        /// Numbered link in brackets with a trailing space, calling the lower-case client pageTo.
+        /// Numbered link in brackets with a trailing space, calling the client PageTo.
         /// </summary>
         private string ALink(int i) {
-            return "<a href=\"Javascript:pageTo(" + i.ToString() + ");\" >[" + i.ToString() + "]</a> ";
+            return "<a href=\"Javascript:PageTo(" + i.ToString() + ");\" >[" + i.ToString() + "]</a> ";
         }
 
 
@@ -263,11 +263,10 @@ namespace PRINENOR.Controls.Pager {
             sbScript.Append("var theChar=obj.charAt(i);");
             sbScript.Append("if(theChar<'0'||theChar>'9')");
             sbScript.Append("{");
-            sbScript.Append("alert('请输入正确的页码!');break;");
+            sbScript.Append("alert('请输入正确的页码!');return;");
             sbScript.Append("}");
-            sbScript.Append("else{");
-            sbScript.Append("PageTo(obj);}");
             sbScript.Append("}");
+            sbScript.Append("PageTo(obj);");
             sbScript.Append("}");
             sbScript.AppendLine("//-->");
             sbScript.AppendLine("</script>");
@@ -332,11 +331,10 @@ namespace PRINENOR.Controls.Pager {
             sbScript.Append("var theChar=obj.charAt(i);");
             sbScript.Append("if(theChar<'0'||theChar>'9')");
             sbScript.Append("{");
-            sbScript.Append("alert('请输入正确的页码!');break;");
+            sbScript.Append("alert('请输入正确的页码!');return;");
             sbScript.Append("}");
-            sbScript.Append("else{");
-            sbScript.Append("PageTo(obj);}");
             sbScript.Append("}");
+            sbScript.Append("PageTo(obj);");
             sbScript.Append("}");
             sbScript.AppendLine("//-->");
             sbScript.AppendLine("</script>");
