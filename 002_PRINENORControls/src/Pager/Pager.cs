@@ -178,7 +178,7 @@ namespace Pager
 			pageNavigation.Append("alert('请输入要转到的页码!');");
 			pageNavigation.Append("return;");
 			pageNavigation.Append("}");
-			// Navigation fires on the first digit character inside the loop.
+			// Navigation fires inside the loop only after the last character has been checked as a digit.
 			pageNavigation.Append("for(var i=0;i<obj.length;i++)");
 			pageNavigation.Append("{");
 			pageNavigation.Append("var theChar=obj.charAt(i);");
@@ -187,7 +187,7 @@ namespace Pager
 			pageNavigation.Append("alert('请输入正确的页码!');break;");
 			pageNavigation.Append("}");
 			pageNavigation.Append("else");
-			pageNavigation.Append("{window.location.href='" + pageName + "Page='+obj;}");
+			pageNavigation.Append("{if(i==obj.length-1){window.location.href='" + pageName + "Page='+obj;}}");
 			pageNavigation.Append("}");
 			pageNavigation.Append("}");
 			pageNavigation.Append("//-->\n");
