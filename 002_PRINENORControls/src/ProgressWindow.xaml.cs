@@ -63,11 +63,10 @@ namespace PRINENOR.Controls
                 // through Dispatcher.Invoke, which blocks the caller until the window has closed.
                 if (this.Dispatcher.CheckAccess())
                 {
-                    if (_WorkerThread != null)
+                    if (_WorkerThread != null && _WorkerThread.WorkerSupportsCancellation)
                     {
-                        // CancelAsync only requests cancellation. It throws
-                        // InvalidOperationException when the worker does not support cancellation,
-                        // and that lands in the catch below, so the window stays open.
+                        // CancelAsync only requests cancellation, and is only called when the
+                        // worker supports cancellation.
                         _WorkerThread.CancelAsync();
                     }
                     this.Close();
@@ -77,7 +76,7 @@ namespace PRINENOR.Controls
                 {
                     this.Dispatcher.Invoke(new Action(() =>
                     {
-                        if (_WorkerThread != null)
+                        if (_WorkerThread != null && _WorkerThread.WorkerSupportsCancellation)
                         {
                             _WorkerThread.CancelAsync();
                         }
