@@ -223,9 +223,9 @@ namespace PRINENOR.Controls
             catch (Exception exp)
             {
                 Log.ErrorException("Exception occurred while reading values ", exp);
+                result = false;
             }
-            // If an exception is thrown, result keeps its last value, so the operation can still
-            // report true.
+            // If an exception is thrown, result is set to false, so the operation reports failure.
             e.Result = result;
         }
 
