@@ -52,6 +52,10 @@ namespace PRINENOR.Controls.Reports
                     // names after the worker has already moved on.
                     _ProgressView.Dispatcher.BeginInvoke(new Action(() =>
                     {
+                        if (_ProgressView == null || _ProgressView.ViewModel == null)
+                        {
+                            return;
+                        }
                         if (!string.IsNullOrEmpty(fileName))
                         {
                             _ProgressView.ViewModel.FileName = fileName;
@@ -87,7 +91,7 @@ namespace PRINENOR.Controls.Reports
                         // This runs later on the dispatcher, so the progress value is read when
                         // the lambda executes, not when it was queued. That keeps queued
                         // increments from overwriting each other.
-                        if (_ProgressView.ViewModel != null && _ProgressView.ViewModel.ProgressValue < 100)
+                        if (_ProgressView != null && _ProgressView.ViewModel != null && _ProgressView.ViewModel.ProgressValue < 100)
                         {
                             _ProgressView.ViewModel.ProgressValue = !_IsCustomReport ? _ProgressView.ViewModel.ProgressValue + progressValue : _ProgressView.ViewModel.ProgressValue + (progressValue * 2);
                         }
