@@ -140,7 +140,8 @@ namespace PRINENOR.Controls.Reports
                 this.LoadInputOutputDataItemValues(control, datasetID);
                 result = true;
             }
-            if ((this._Device.Identity.DeviceModel != "M2CP" || (this._Device.Identity.DeviceModel != "MPA")))
+            // MPA is not excluded: LoadDeviceDataItemValues has its own MPA motor information branch.
+            if (this._Device.Identity.DeviceModel != "M2CP")
             {
                 if ((control.Definition.ParentName == "Device"))
                 {
@@ -363,11 +364,11 @@ namespace PRINENOR.Controls.Reports
             }
 
             char[] chars = stringValue.ToString().ToCharArray();
-            for (int i = 0; i <= chars.Length; i++)
+            for (int i = 0; i < chars.Length; i++)
             {
                 if (i > 1)
                 {
-                    char[] copyArray = new char[chars.Length - (i + 1)];
+                    char[] copyArray = new char[chars.Length - i];
                     Array.Copy(chars, i, copyArray, 0, copyArray.Length);
                     dotFormattedValue += string.Join("", copyArray);
                     break;
@@ -378,7 +379,7 @@ namespace PRINENOR.Controls.Reports
 
             if (!string.IsNullOrEmpty(dotFormattedValue))
             {
-                return dotFormattedValue.Trim();
+                return dotFormattedValue.Trim().TrimEnd('.');
             }
 
             return dotFormattedValue;
