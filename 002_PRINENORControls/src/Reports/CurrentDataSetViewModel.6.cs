@@ -134,6 +134,7 @@ namespace PRINENOR.Controls.Reports
                     // Slots are reused for the next row, so the index must restart at the name
                     // slot.
                     columnIdx = 0;
+                    Array.Clear(headerData, 0, headerData.Length);
                 }
             }           
         }
