@@ -274,7 +274,7 @@ namespace PRINENOR.Controls.Reports
                                         }
                                         else if (string.IsNullOrEmpty(clearTimeStamp))
                                         {
-                                            clearTimeStamp = GetDataItemRowValue(dataItem, dataSetId).ToString();
+                                            clearTimeStamp = Convert.ToString(GetDataItemRowValue(dataItem, dataSetId));
                                             if (dataItem.Definition != null && !string.IsNullOrEmpty(dataItem.Definition.Unit))
                                             {
                                                 DataItem unit = GetDataItem(dataItem.Definition.Unit);
@@ -411,7 +411,7 @@ namespace PRINENOR.Controls.Reports
                                         }
                                         else if (string.IsNullOrEmpty(property6))
                                         {
-                                            property6 = GetDataItemRowValue(dataItem, dataSetId).ToString();
+                                            property6 = Convert.ToString(GetDataItemRowValue(dataItem, dataSetId));
                                             if (dataItem.Definition != null && !string.IsNullOrEmpty(dataItem.Definition.Unit))
                                             {
                                                 DataItem unit = GetDataItem(dataItem.Definition.Unit);
@@ -542,7 +542,7 @@ namespace PRINENOR.Controls.Reports
                                         }
                                         else if (string.IsNullOrEmpty(clearTimeStamp))
                                         {
-                                            clearTimeStamp = GetDataItemRowValue(dataItem, dataSetId).ToString();
+                                            clearTimeStamp = Convert.ToString(GetDataItemRowValue(dataItem, dataSetId));
                                             if (dataItem.Definition != null && !string.IsNullOrEmpty(dataItem.Definition.Unit))
                                             {
                                                 DataItem unit = GetDataItem(dataItem.Definition.Unit);
