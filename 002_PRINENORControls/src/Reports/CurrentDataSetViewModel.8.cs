@@ -310,7 +310,6 @@ namespace PRINENOR.Controls.Reports
                                 // uses the stored row value.
                                 string unit = unitDataItem == null ? string.Empty : this.ResourceProvider.GetString(unitDataItem.Text);
                                 deviceInfoValue = deviceInfoValue?.ToString() + " " + unit;
-                                continue;
                             }
                         }
                         if (controlDef.Name == "VoltageLayout")
@@ -652,7 +651,7 @@ namespace PRINENOR.Controls.Reports
                                             {
                                                 // The minimum value is taken from the stored row
                                                 // value, not from the display text.
-                                                logInfoMinValue = GetDataItemRowValue(dataItem, dataSetId).ToString();
+                                                logInfoMinValue = GetDataItemRowValue(dataItem, dataSetId)?.ToString() ?? string.Empty;
                                             }
                                         }
                                     }
