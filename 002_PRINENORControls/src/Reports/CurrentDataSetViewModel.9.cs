@@ -88,7 +88,7 @@ namespace PRINENOR.Controls.Reports
                                 continue;
                             }
                             DataItem dataItem = GetDataItem(controlDefinition.Name);
-                            if (!string.IsNullOrEmpty(dataItem.Definition.TableColumnName) && _Device.GetOrCreateVariable(dataItem.Name) != null)
+                            if (dataItem != null && !string.IsNullOrEmpty(dataItem.Definition.TableColumnName) && _Device.GetOrCreateVariable(dataItem.Name) != null)
                             {
                                 // At most four items per row are counted, so any value cells
                                 // beyond that do not consume a profile index.
