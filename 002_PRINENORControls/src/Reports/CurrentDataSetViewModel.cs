@@ -260,11 +260,11 @@ namespace PRINENOR.Controls.Reports
                     };
                 }
                 _ReportViewer.LocalReport.DataSources.Add(new ReportDataSource("DataSetList", sortedCollection));
-                result = Convert.ToString(GenerateReportForDataset(printConfigData, _customreportFilePath));
+                string datasetResult = Convert.ToString(GenerateReportForDataset(printConfigData, _customreportFilePath));
                 _ReportViewer.LocalReport.ReleaseSandboxAppDomain();
                 // GenerateReportForDataset's result is converted to a string and compared with
-                // "False". The status is appended to that text rather than replacing it.
-                result += result.Equals(false.ToString()) ? TaskStatus.Failed.ToString() : TaskStatus.Successful.ToString();
+                // "False". The status is appended to the per-tag results.
+                result += datasetResult.Equals(false.ToString()) ? TaskStatus.Failed.ToString() : TaskStatus.Successful.ToString();
             }
             // Saved graph images are deleted only after every report has been generated.
             DeleteSavedImages();
@@ -544,9 +544,9 @@ namespace PRINENOR.Controls.Reports
             {
                 // The standard report is rendered once per tag after all its entries are added.
                 // The sandbox is then released after the render.
-                GenerateReportForDataset(printConfigData, _reportFilePath);
+                string reportResult = Convert.ToString(GenerateReportForDataset(printConfigData, _reportFilePath));
                 _ReportViewer.LocalReport.ReleaseSandboxAppDomain();
-                tagResult = tagResult + TaskStatus.Successful.ToString() + ",";
+                tagResult = tagResult + (reportResult.Equals(false.ToString()) ? TaskStatus.FailedSavingReports.ToString() : TaskStatus.Successful.ToString()) + ",";
                 // The trailing comma is removed here; LoadReport adds its own separator.
                 tagResult = tagResult.Trim(',');
             }
