@@ -203,7 +203,7 @@ namespace PRINENOR.Controls.Reports
                             item.DataSetCollection.Add(new DataSetValue()
                             {
                                 OverlayDataSetValue = outerItem.Key,
-                                ActuatorModel = ResourceProvider.GetString(outerItem.Value),
+                                ActuatorModel = outerItem.Value,
                                 DataSetValues = innerItem.DisplayValue,
                                 DisplayValue = innerItem.ActualValue,
                                 Guid = Guid.NewGuid()
