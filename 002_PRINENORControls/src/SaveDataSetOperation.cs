@@ -198,7 +198,7 @@ namespace PRINENOR.Controls
             if (_IsScheduledTask)
             {
                 _schedulerDescription = ControlDefinition.Value;
-                SaveCurrentViewDataSet();
+                _Result = SaveCurrentViewDataSet();
             }
             else
             {
