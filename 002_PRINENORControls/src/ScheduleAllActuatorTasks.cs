@@ -42,6 +42,7 @@ namespace PRINENOR.Controls
     {
         private static ScheduleAllActuatorTasks _instance = null;
         private static object _syncRoot = new object();
+        private static volatile bool _loaded = false;
 
         /// <summary>
         /// Static and never cleared, so each call to LoadSchedulerTasks adds its entries to the
@@ -57,7 +58,7 @@ namespace PRINENOR.Controls
         {
             // Double-checked lock so that the configuration is loaded only once, on the first
             // call.
-            if (_instance == null)
+            if (!_loaded)
             {
                 lock (_syncRoot)
                 {
@@ -66,6 +67,7 @@ namespace PRINENOR.Controls
                         _instance = new ScheduleAllActuatorTasks();
                         LoadSchedulerTasks();
                     }
+                    _loaded = true;
                 }
             }
             return _taskList;
