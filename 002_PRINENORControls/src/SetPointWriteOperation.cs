@@ -115,9 +115,10 @@ namespace PRINENOR.Controls
             // VA_PositionerOnOff failed.
             this.Device.Write("VA_PositionerOnOff", 0);
 
-            // int.Parse throws FormatException on empty or non-numeric text, and Execute does not
-            // catch it.
-            int setValue = int.Parse(((VATextRangeControl)control).txtDatasetValue.Text);
+            // The setpoint text must parse as an integer, otherwise nothing is written.
+            int setValue;
+            if (!int.TryParse(((VATextRangeControl)control).txtDatasetValue.Text, out setValue))
+                return Status;
 
             result = this.Device.Write(dataItem.Name, setValue);
             if (StatusCode.IsGood(result))
@@ -141,7 +142,9 @@ namespace PRINENOR.Controls
             // The result of VA_ClearAll is ignored, as above.
             this.Device.Write("VA_ClearAll", 0);
 
-            int setValue = int.Parse(((VATextRangeControl)control).txtDatasetValue.Text);
+            int setValue;
+            if (!int.TryParse(((VATextRangeControl)control).txtDatasetValue.Text, out setValue))
+                return Status;
             // The percentage is scaled by 10.23 before it is written as a double. For example, 50
             // % becomes 511.5 and 100 % becomes 1023.
             result = this.Device.Write(dataItem.Name, (setValue * 10.23));
@@ -236,11 +239,10 @@ namespace PRINENOR.Controls
             // to the device in that case.
             if (ValveControlActuatorMessage())
             {
-                StatusCode result = StatusCode.Bad;
+                StatusCode result = StatusCode.Good;
                 Object value = null;
 
-                // MPA skips every mode check. Because result starts as Bad, the guard below then
-                // blocks its write.
+                // MPA skips every mode check and goes straight to the write below.
                 if (!((Dictionary<string, string>)this.Device.Identity)["DeviceModel"].Equals("MPA"))
                 {
                     if (((Dictionary<string, string>)this.Device.Identity)["DeviceModel"].Equals("XTE3000") ||
