@@ -36,7 +36,7 @@ namespace PRINENOR.Controls
             if (_WidgetController == null || Device == null)
                 return false;
 
-            bool isSuccess = true;
+            bool isSuccess = false;
 
             // The event aggregator comes from the device's Unity container, so it is null when
             // that container is null.
@@ -89,7 +89,8 @@ namespace PRINENOR.Controls
 
                             // IsHot is cleared only after a good write status, so a value whose
                             // write failed stays marked as pending.
-                            if (StatusCode.IsGood(Device.Write(itemSetPointPort.Name, definition.Value)))
+                            isSuccess = StatusCode.IsGood(Device.Write(itemSetPointPort.Name, definition.Value));
+                            if (isSuccess)
                                 itemSetPointPort.IsHot = false;
                         }
                     }
@@ -97,8 +98,7 @@ namespace PRINENOR.Controls
 
             }
 
-            // This returns true whenever the checks above passed, even if the mode check or the
-            // write held back or failed.
+            // This returns true only when the write was made and its status was good.
             return isSuccess;
         }
 
