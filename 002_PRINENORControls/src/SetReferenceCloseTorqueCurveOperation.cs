@@ -129,17 +129,17 @@ namespace PRINENOR.Controls
 
                 message = string.Format(Device.ResourceProvider.GetString("res_SetCloseTorqueCurveReferenceFailed"));
 
-                // A bad link or stopped service shows the failure text and returns before Dispose
-                // runs.
+                // A bad link or stopped service shows the failure text, disposes and returns.
                 if (!Convert.ToBoolean(GlobalSetting.GetSetting("IsServiceRunning")) || ((DeviceUI)(Device)).DataSource.GetCommunicationStatus() != StatusCode.Good)
                 {
                     VAMessageBox.Show(Device.ResourceProvider, message, "res_ApplicationTitle", messageIcon);
+                    Dispose(true);
                     return;
                 }
                 else
                 {
                     // Only a Good StatusCode counts as success.
-                    if (e.Result != null && e.Result is StatusCode && StatusCode.IsGood((e.Result as StatusCode)))
+                    if (e.Error == null && !e.Cancelled && e.Result != null && e.Result is StatusCode && StatusCode.IsGood((e.Result as StatusCode)))
                     {
                         _Result = true;
                     }
