@@ -127,18 +127,19 @@ namespace PRINENOR.Controls
 
 				message = string.Format(Device.ResourceProvider.GetString("res_SetOpenTorqueCurveReferenceFailed"));
 
-				// A bad link or stopped service is reported as failure; the early return also
-				// skips Dispose.
+				// A bad link or stopped service is reported as failure; the early return disposes
+				// first.
 				if (!Convert.ToBoolean(GlobalSetting.GetSetting("IsServiceRunning")) || ((DeviceUI)(Device)).DataSource.GetCommunicationStatus() != StatusCode.Good)
 				{
 					VAMessageBox.Show(Device.ResourceProvider, message, "res_ApplicationTitle", messageIcon);
+					Dispose(true);
 					return;
 				}
 				else
 				{
 					// Only a Good StatusCode counts; a null result from an early exit in DoWork is
 					// failure.
-					if (e.Result != null && e.Result is StatusCode && StatusCode.IsGood((e.Result as StatusCode)))
+					if (e.Error == null && e.Result != null && e.Result is StatusCode && StatusCode.IsGood((e.Result as StatusCode)))
 					{
 						_Result = true;
 					}
