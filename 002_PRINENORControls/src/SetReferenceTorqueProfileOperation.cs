@@ -82,12 +82,13 @@ namespace PRINENOR.Controls
                 {
                     VAMessageBox.Show(this.Device.ResourceProvider, message, "res_ApplicationTitle", image, true);
                     // On that path _Result keeps its prior value, false unless set earlier.
+                    Dispose(true);
                     return;
                 }
 
                 // Success requires a StatusCode result that IsGood accepts; a null result or any
                 // other type counts as failure.
-                if (e.Result != null && e.Result is StatusCode == true && StatusCode.IsGood((StatusCode)e.Result))
+                if (e.Error == null && e.Result != null && e.Result is StatusCode == true && StatusCode.IsGood((StatusCode)e.Result))
                 {
                     _Result = true;
                 }
