@@ -93,7 +93,7 @@ namespace PRINENOR.Controls
         {
             if (this.Device != null && this.Device.ResourceProvider != null)
             {
-                if (e.Result != null && e.Result is StatusCode == true && StatusCode.IsGood((StatusCode)e.Result))
+                if (e.Error == null && e.Result != null && e.Result is StatusCode == true && StatusCode.IsGood((StatusCode)e.Result))
                 {
                     _Result = true;
                 }
