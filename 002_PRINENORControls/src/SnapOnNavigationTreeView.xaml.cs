@@ -64,6 +64,10 @@ namespace PRINENOR.Controls
             // queued.
             Dispatcher.BeginInvoke(new Action(() =>
             {
+                if (ViewModel == null)
+                {
+                    return;
+                }
                 this.ItemsSource = ViewModel.Root;
                 // This forces the items to be regenerated even when Root is the same instance,
                 // because assigning an unchanged ItemsSource does not reload it.
