@@ -313,6 +313,15 @@ namespace PRINENOR.Controls
                                         }
                                     }
                                 }
+                                else if (deviceNode is DeviceNode)
+                                {
+                                    var node = deviceNode as DeviceNode;
+                                    var uidProperty = node.DeviceInfo;
+                                    if (uidProperty != null && uidProperty[AppConstants.UID] == nameProperties[AppConstants.UID])
+                                    {
+                                        node.DeviceInfo.DeviceTag = node.DisplayString = widgetInfo.ObjectInfo;
+                                    }
+                                }
                                 else
                                 {
                                     foreach (DeviceNode node in deviceNode.Childrens)
@@ -487,7 +496,10 @@ namespace PRINENOR.Controls
                         hartNode.AddChild(node);
                     }
                     //Adding the node in the chassis
-                    computerNode.AddChild(hartNode);
+                    if (computerNode.Childrens == null || !computerNode.Childrens.Contains(hartNode))
+                    {
+                        computerNode.AddChild(hartNode);
+                    }
                 }
                 else
                 {
@@ -514,7 +526,10 @@ namespace PRINENOR.Controls
                         fieldbusNode.AddChild(node);
                     }
                     //Adding the node in the chassis
-                    computerNode.AddChild(fieldbusNode);
+                    if (computerNode.Childrens == null || !computerNode.Childrens.Contains(fieldbusNode))
+                    {
+                        computerNode.AddChild(fieldbusNode);
+                    }
                 }
                 else
                 {
@@ -1741,6 +1756,11 @@ namespace PRINENOR.Controls
                     case Constants.QuickReport:
                         {
                             List<string> widgetList = new List<string>() { "StatusMonitorWidget", "DetailedSetUpWidget", "TorqueProfileWidget", "MaxTorqueProfileWidget", "PSTFSTTorqueProfileWidget", "TorqueCurveWidget", "XTERS232TorqueCurveWidget", "PSTCurveWidget", "EFSCurveWidget", "PressureProfileWidget", "SelfCalibrationPressureProfileWidget", "FactorySettingWidget" };
+                            if (_Device == null)
+                            {
+                                VAMessageBox.Show(ResourceProvider, "res_NoSaveDatasetIsCurrentlyOpen", "res_ApplicationTitle", MessageIcon.WarningIcon);
+                                break;
+                            }
                             var reportDataCollection = GetReportDataCollection(_Device.Identity.DeviceTag, widgetList, _Device.Identity.DeviceModel);
                             // A quick report is built only if at least one widget has a saved
                             // dataset id.
@@ -1840,6 +1860,14 @@ namespace PRINENOR.Controls
                                                 _UpdateControlEvent.Publish(new WidgetInfo() { EventName = AppCommands.UpdateTagInfo, ObjectNode = innerDeviceNode });
                                             }
                                         }
+                                    }
+                                }
+                                else if (node is DeviceNode)
+                                {
+                                    if (node.Guid.Equals(deviceNode.Guid))
+                                    {
+                                        UpdateDeviceNode(node as DeviceNode, deviceNode, isModified);
+                                        _UpdateControlEvent.Publish(new WidgetInfo() { EventName = AppCommands.UpdateTagInfo, ObjectNode = node as DeviceNode });
                                     }
                                 }
                                 else
@@ -2010,6 +2038,10 @@ namespace PRINENOR.Controls
                                                     }
                                                 }
                                             }
+                                            if (node != null)
+                                            {
+                                                break;
+                                            }
                                         }
                                     }
                                     else
@@ -2028,6 +2060,10 @@ namespace PRINENOR.Controls
                                 {
                                     break;
                                 }
+                            }
+                            if (node != null)
+                            {
+                                break;
                             }
                         }
                     }
@@ -2303,6 +2339,10 @@ namespace PRINENOR.Controls
                                 {
                                     break;
                                 }
+                            }
+                            if (node != null)
+                            {
+                                break;
                             }
                         }
                     }
