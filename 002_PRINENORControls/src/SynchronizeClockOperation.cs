@@ -88,6 +88,7 @@ namespace PRINENOR.Controls
             DiagnosticInfoCollection diagnosticInfo = null;
             _Result = false;
             bool setupMode = false;
+            bool enteredSetupMode = false;
 
             try
             {
@@ -144,6 +145,7 @@ namespace PRINENOR.Controls
                             _Result = false;
                             return;
                         }
+                        enteredSetupMode = true;
                         (Device as DeviceUI).UpdateActuatorMode((Device as DeviceUI).GetActutorMode());
                     }
                 }
@@ -186,6 +188,7 @@ namespace PRINENOR.Controls
                 // This branch leaves setup mode only if this method was the one that entered it.
                 if (!Device.Identity.DeviceModel.Equals("M2CP") && !setupMode)
                 {
+                    enteredSetupMode = false;
                     statusCode = StatusCode.Bad;
                     if (Device.Identity.ProtocolType == "Fieldbus" && Device.Identity.DeviceModel == "EHO")
                         statusCode = Device.Write("VA_SetupMode", 0);
@@ -216,6 +219,22 @@ namespace PRINENOR.Controls
             }
             finally
             {
+                if (enteredSetupMode)
+                {
+                    try
+                    {
+                        if (Device.Identity.ProtocolType == "Fieldbus" && Device.Identity.DeviceModel == "EHO")
+                            Device.Write("VA_SetupMode", 0);
+                        else
+                            Device.Write("VA_SetupMode", false);
+                        (Device as DeviceUI).UpdateActuatorMode((Device as DeviceUI).GetActutorMode());
+                    }
+                    catch (Exception ex)
+                    {
+                        DPI.Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodInfo.GetCurrentMethod().DeclaringType.Name + "." + MethodInfo.GetCurrentMethod().Name,
+                                                   "Error while exiting setup mode: " + ex.Message, ex);
+                    }
+                }
                 itemValues = null;
                 itemResults = null;
                 diagnosticInfo = null;
