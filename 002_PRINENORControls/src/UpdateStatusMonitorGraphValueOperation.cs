@@ -199,7 +199,9 @@ namespace PRINENOR.Controls
 
                 for (int i = 0; i < paramValues.Length; i++)
                 {
-                    // Slots left null by an early break are still passed as X values here.
+                    // Slots left null by an early break are skipped.
+                    if (tickValues[i] == null)
+                        continue;
                     vAGraphControl.AddNewDataPoint(variableDefinition.Name, yValues[i], tickValues[i], true);
                 }
             }
