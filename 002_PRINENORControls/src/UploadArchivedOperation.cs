@@ -199,6 +199,7 @@ namespace PRINENOR.Controls
             catch (Exception ex)
             {
                 Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception raised:" + ex.Message, ex);
+                return false;
             }
             // The result is the device communication status, not the worker's result, so a failed
             // read that leaves the status Good still returns true.
@@ -268,11 +269,12 @@ namespace PRINENOR.Controls
                     bool isFailed = true;
                     string resultMesssge = Device.ResourceProvider.GetString("res_ArchivedTorqueLoadingNotSuccessfully");
                     // When the service is not running, only the failure message is shown and the
-                    // method returns early. That early return skips UpdateDataSet and Dispose, so
-                    // the progress window and worker stay alive.
+                    // method returns early. That early return skips UpdateDataSet, but the
+                    // operation is still disposed, which closes the progress window.
                     if (!Convert.ToBoolean(GlobalSetting.GetSetting("IsServiceRunning")))
                     {
                         VAMessageBox.Show(Device.ResourceProvider, resultMesssge, "res_ApplicationTitle", messageIcon, true);
+                        Dispose(true);
                         return;
                     }
                     else
@@ -288,7 +290,10 @@ namespace PRINENOR.Controls
 
                         VAMessageBox.Show(Device.ResourceProvider, resultMesssge, "res_ApplicationTitle", messageIcon, true);
                         if (isFailed)
+                        {
+                            Dispose(true);
                             return;
+                        }
                         // Only models with separate PST and FST archives read the archive header
                         // time and date. The result is stored for display.
                         if (Device.Identity.DeviceModel.Equals("TEC2") ||
