@@ -132,6 +132,7 @@ namespace PRINENOR.Controls
             catch (Exception ex)
             {
                 DPI.Log.ErrorException(Thread.CurrentThread.ManagedThreadId, String.Concat(System.Reflection.Assembly.GetExecutingAssembly().GetName().Name, ".", MethodBase.GetCurrentMethod().DeclaringType.Name, ".", MethodBase.GetCurrentMethod().Name), "Exception raised:" + ex.Message, ex);
+                return false;
             }
             // Unlike the RS232 operation, this reads the device's own DeviceCommunicationStatus,
             // not the data source's status.
@@ -250,7 +251,7 @@ namespace PRINENOR.Controls
 
         /// <summary>
         /// Runs on the UI thread. It reports the result and, for the listed models, handles
-        /// archiving. Then it always disposes the operation except on the early return.
+        /// archiving. Then it always disposes the operation.
         /// </summary>
         private void OnTorqueProfileWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {           
@@ -265,10 +266,11 @@ namespace PRINENOR.Controls
                 string msg = string.Empty;
                 msg = string.Format(Device.ResourceProvider.GetString("res_TorqueLoadingNotSuccessfully"), _TorqueText);
                 // With the service not running, only the failure message is shown and the method
-                // returns without UpdateDataSet or Dispose.
+                // disposes the operation and returns without UpdateDataSet.
                 if (!Convert.ToBoolean(GlobalSetting.GetSetting("IsServiceRunning")))
                 {
                     VAMessageBox.Show(Device.ResourceProvider, msg, "res_ApplicationTitle", iconStatus, true);
+                    Dispose(true);
                     return;
                 }
                 else
