@@ -115,6 +115,7 @@ namespace PRINENOR.Controls
                 Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "."
                     + MethodBase.GetCurrentMethod().DeclaringType.Name + "."
                     + System.Reflection.MethodBase.GetCurrentMethod().Name, "Exception raised:" + exception.Message, exception);
+                return false;
             }
             // Success is judged only by the device communication status, which is reset to Good at
             // the start and can be changed by the load.
@@ -183,11 +184,12 @@ namespace PRINENOR.Controls
                     MessageIcon iconType = MessageIcon.ErrorIcon;
                     string Message = Device.ResourceProvider.GetString("res_MaxTorqueLoadingNotSuccessfully");
                     // When the service setting is off, the failure text is always shown and the
-                    // method returns, skipping the header read; UpdateDataSet and Dispose then do
-                    // not run on this path.
+                    // method returns, skipping the header read and UpdateDataSet; the operation is
+                    // still disposed, which closes the progress window.
                     if (!Convert.ToBoolean(GlobalSetting.GetSetting("IsServiceRunning")))
                     {
                         VAMessageBox.Show(Device.ResourceProvider, Message, "res_ApplicationTitle", iconType, true);
+                        Dispose(true);
                         return;
                     }
 
@@ -321,7 +323,7 @@ namespace PRINENOR.Controls
                 _TabControlLayout.Controller.IsSubscribable = true;
                 (_TabControlLayout.Controller as VATorqueProfileWidgetController).IsAutoStopAfterOneCompleRead = true;
                 (_TabControlLayout.Controller as VATorqueProfileWidgetController).UnSubscribe(_UnSubscribeIndex);
-                if ((ControlDefinition != null) && ControlDefinition.Value.Equals(@"LoadMaxTorqueProfile"))
+                if ((ControlDefinition != null) && @"LoadMaxTorqueProfile".Equals(ControlDefinition.Value))
                 {
                     _SubscribeIndex = 0;
                     _SubscribeIndex = 0;
