@@ -231,6 +231,8 @@ namespace PRINENOR.Controls
                 if (!Convert.ToBoolean(DPI.Core.GlobalSetting.GetSetting("IsServiceRunning")))
                 {
                     VAMessageBox.Show(Device.ResourceProvider, messageText.ToString(), "res_ApplicationTitle", messageIcon, true);
+                    UpdateDataSet();
+                    Dispose(true);
                     return;
                 }
 
