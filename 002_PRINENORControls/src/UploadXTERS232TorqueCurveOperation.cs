@@ -116,9 +116,9 @@ namespace PRINENOR.Controls
             }
             catch (Exception ex)
             {
-                // Exceptions are logged and not rethrown; the caller sees the outcome only through
-                // the communication status.
+                // Exceptions are logged and not rethrown; the caller sees them as a false return.
                 DPI.Log.ErrorException(Thread.CurrentThread.ManagedThreadId, String.Concat(System.Reflection.Assembly.GetExecutingAssembly().GetName().Name, ".", MethodBase.GetCurrentMethod().DeclaringType.Name, ".", MethodBase.GetCurrentMethod().Name), "Exception raised:" + ex.Message, ex);
+                return false;
             }
             // The outcome is the data source's communication status when the dialog closes, not
             // the worker's e.Result.
@@ -174,7 +174,7 @@ namespace PRINENOR.Controls
 
         /// <summary>
         /// Runs on the UI thread after DoWork. It ends monitoring, shows the result and always
-        /// finishes by disposing this operation, except on the early return below.
+        /// finishes by disposing this operation.
         /// </summary>
         private void OnTorqueCurveWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -189,10 +189,11 @@ namespace PRINENOR.Controls
                 string msg = string.Empty;
                 msg = string.Format(Device.ResourceProvider.GetString("res_TorqueLoadingNotSuccessfully"), _TorqueText);
                 // When the service is not running the failure message is always shown and the
-                // method returns, so UpdateDataSet and Dispose are skipped on that path.
+                // method disposes and returns, so UpdateDataSet is skipped on that path.
                 if (!Convert.ToBoolean(GlobalSetting.GetSetting("IsServiceRunning")))
                 {
                     VAMessageBox.Show(Device.ResourceProvider, msg, "res_ApplicationTitle", iconStatus, true);
+                    Dispose(true);
                     return;
                 }
                 else
