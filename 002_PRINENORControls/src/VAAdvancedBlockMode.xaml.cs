@@ -678,11 +678,11 @@ namespace PRINENOR.Controls
             {
                 Device.LaunchUseCase(BlockDefinition.Action);
             }
-            else if (BlockDefinition.ActionType.Equals("Event"))
+            else if ("Event".Equals(BlockDefinition.ActionType))
             {
                 Controller.ExecuteEvent(BlockDefinition);
             }
-            else if (BlockDefinition.ActionType.Equals("Operation"))
+            else if ("Operation".Equals(BlockDefinition.ActionType))
             {
                 Controller.ExecuteOperation(BlockDefinition);
             }
