@@ -64,8 +64,8 @@ namespace PRINENOR.Controls
                     Margin = new Thickness(Convert.ToDouble(margin[0]), Convert.ToDouble(margin[1]),
                         Convert.ToDouble(margin[2]), Convert.ToDouble(margin[3]));
                 }
-                if (!string.IsNullOrWhiteSpace(cDefinition.IncludeIf) ||
-                    Device.IsFeatureSetMatch(cDefinition.IncludeIf)) {
+                if (!string.IsNullOrWhiteSpace(cDefinition.IncludeIf) &&
+                    !Device.IsFeatureSetMatch(cDefinition.IncludeIf)) {
                     IsEnabled = false;
                     chkControl.IsEnabled = false;
                 }
