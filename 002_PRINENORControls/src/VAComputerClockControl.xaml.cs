@@ -18,6 +18,8 @@ namespace PRINENOR.Controls
         public VAComputerClockControl()
         {
             InitializeComponent();
+            Unloaded += (s, e) => { if (_Timer != null) _Timer.Stop(); };
+            Loaded += (s, e) => { if (_Timer != null) _Timer.Start(); };
         }
 
         /// <summary>
@@ -86,12 +88,15 @@ namespace PRINENOR.Controls
                 txtComputerClock.Width = Definition.Width;
             }
             if (!string.IsNullOrWhiteSpace(Definition.Margin)) {
-                var margin = Definition.Margin.Split(',');
+                var margin = Definition.Margin.Split(new[] { ",", }, StringSplitOptions.RemoveEmptyEntries);
                 Margin = new Thickness(Convert.ToDouble(margin[0]), Convert.ToDouble(margin[1]),
                     Convert.ToDouble(margin[2]), Convert.ToDouble(margin[3]));
             }
             ApplyControlState();
             DataContext = this;
+            if (_Timer != null) {
+                _Timer.Stop();
+            }
             // This constructor starts the timer at once, ticking every second on this control's
             // Dispatcher, so the text stays blank until the first tick.
             _Timer = new DispatcherTimer(new TimeSpan(0, 0, 1), DispatcherPriority.Normal,
