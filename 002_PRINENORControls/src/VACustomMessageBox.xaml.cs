@@ -95,6 +95,11 @@ namespace PRINENOR.Controls
             // _Result defaults to false when the window is closed without a click.
             this.btnNo_Cancel.Visibility = Visibility.Collapsed;
             this.ShowDialog();
+            if (this._Result == true)
+            {
+                return MessageBoxResult.OK;
+            }
+
             return this.ReturnYesNoCancelResult();
         }
 
@@ -147,9 +152,10 @@ namespace PRINENOR.Controls
             this.btnNo_Cancel.Visibility = Visibility.Visible;
             this.btn_Cancel.Visibility = Visibility.Visible;
             this.ShowDialog();
-            // The Cancel button leaves _Result at its initial false, so choosing Cancel returns
-            // No, the same as choosing No.
-            return this.ReturnYesNoCancelResult();
+            // The Cancel button leaves no result, and closing clears _Result to null, so an
+            // empty result is reported as Cancel.
+            MessageBoxResult result = this.ReturnYesNoCancelResult();
+            return result == MessageBoxResult.None ? MessageBoxResult.Cancel : result;
         }
 
         /// <summary>
