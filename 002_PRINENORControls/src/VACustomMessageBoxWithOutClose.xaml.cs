@@ -81,6 +81,9 @@ namespace PRINENOR.Controls
 
             ShowDialog();
 
+            if (_Result == true)
+                return MessageBoxResult.OK;
+
             return ReturnYesNoCancelResult();
         }
 
