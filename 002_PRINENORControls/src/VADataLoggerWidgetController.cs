@@ -151,7 +151,7 @@ namespace PRINENOR.Controls
 				IDeviceDataSubscription subscription = sender as IDeviceDataSubscription;
 				if (subscription != null)
 				{
-					if (this._Subscriptions.Where((IDeviceDataSubscription S) => S.Name == subscription.Name).FirstOrDefault() != null || this._Subscriptions.Where((IDeviceDataSubscription S) => S.Name == subscription.Name).FirstOrDefault().IsUpdatedOnce)
+					if (this._Subscriptions.Where((IDeviceDataSubscription S) => S.Name == subscription.Name).FirstOrDefault() != null && this._Subscriptions.Where((IDeviceDataSubscription S) => S.Name == subscription.Name).FirstOrDefault().IsUpdatedOnce)
 					{
                         this._Subscriptions.Where((IDeviceDataSubscription S) => S.Name == subscription.Name).FirstOrDefault().IsActive = false;
 					}
@@ -163,6 +163,7 @@ namespace PRINENOR.Controls
 					if (this._Subscriptions.Where((IDeviceDataSubscription S) => S.IsActive).FirstOrDefault() == null)
 					{
 						base.IsSubscribable = false;
+						if (this._UpdateControlEvent != null)
 						this._UpdateControlEvent.Publish(new WidgetInfo
 						{
 							EventName = "OnSubscribtionEvent"
