@@ -67,7 +67,7 @@ namespace PRINENOR.Controls
                 }
                 // Picks the child image whose Value equals DefaultState, so the control shows that
                 // image before the first data update.
-                if (!(string.IsNullOrEmpty(imageStateDefinition.DefaultState)) && imageStateDefinition.Children.Count > 0 && imageStateDefinition.Children != null)
+                if (!(string.IsNullOrEmpty(imageStateDefinition.DefaultState)) && imageStateDefinition.Children != null && imageStateDefinition.Children.Count > 0)
                 {
                     ImageDefinition imageDefinition = imageStateDefinition.Children.Where(s => (s is ImageDefinition) && (s as ImageDefinition).Value == imageStateDefinition.DefaultState).FirstOrDefault() as ImageDefinition;
                     if (imageDefinition != null && !string.IsNullOrEmpty(imageDefinition.ImageSource))
