@@ -94,9 +94,9 @@ namespace PRINENOR.Controls
 
             if (!string.IsNullOrWhiteSpace(vaEnumLabelDefinition.Margin))
             {
-                // The margin is parsed again without dropping empty entries, so this result
-                // overrides the one above and an empty part throws here.
-                string[] thickness = vaEnumLabelDefinition.Margin.Split(',');
+                // The margin is parsed again, dropping empty entries, so this result
+                // overrides the one above with the same values.
+                string[] thickness = vaEnumLabelDefinition.Margin.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
                 this.Margin = new Thickness(Convert.ToDouble(thickness[0]), Convert.ToDouble(thickness[1]), Convert.ToDouble(thickness[2]), Convert.ToDouble(thickness[3]));
             }
 
