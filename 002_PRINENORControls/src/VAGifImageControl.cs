@@ -15,7 +15,7 @@ namespace PRINENOR.Controls
     {
         // Gif File Source
         public static readonly DependencyProperty GifSourceProperty =
-            DependencyProperty.Register("GifImageControl", typeof(string), typeof(VAGifImageControl),
+            DependencyProperty.Register("GifSource", typeof(string), typeof(VAGifImageControl),
                                         new UIPropertyMetadata(string.Empty,
                                                                new PropertyChangedCallback(GifSourceChanged)));
         public string GifSource
@@ -91,6 +91,7 @@ namespace PRINENOR.Controls
         #endregion
         public void Dispose()
         {
+            BeginAnimation(FrameIndexProperty, null);
             _Decoder = null;
             _Animation = null;
             System.GC.SuppressFinalize(this);
