@@ -631,7 +631,7 @@ namespace PRINENOR.Controls
                 if (TimeSimpleDataSet[i] != null && TimeSimpleDataSet[i].NumberDatapoints > 1)
                 {
 
-                    for (int j = TimeSimpleDataSet[i].NumberDatapoints; j > 0; j--)
+                    for (int j = TimeSimpleDataSet[i].NumberDatapoints - 2; j >= 0; j--)
                     {
                         TimeSimpleDataSet[i].DeleteDataPoint(j);
                     }
@@ -646,7 +646,7 @@ namespace PRINENOR.Controls
             {
                 if (TimeSimpleDataSet[i] != null && TimeSimpleDataSet[i].NumberDatapoints >= 0)
                 {
-                    for (int j = TimeSimpleDataSet[i].NumberDatapoints; j >= 0; j--)
+                    for (int j = TimeSimpleDataSet[i].NumberDatapoints - 1; j >= 0; j--)
                     {
                         TimeSimpleDataSet[i].DeleteDataPoint(j);
                     }
