@@ -55,10 +55,12 @@ namespace PRINENOR.Controls
             set { SetValue(MaximumValueProperty, value); }
         }
 
+        private Boolean _IsActive;
+
         public Boolean IsActive
         {
-            get { return Convert.ToBoolean(GetValue(MaximumValueProperty)); }
-            set { SetValue(MaximumValueProperty, value); }
+            get { return _IsActive; }
+            set { _IsActive = value; }
         }
 
 
@@ -402,6 +404,8 @@ namespace PRINENOR.Controls
                 {
                     // The dependent item is taken from the first widget in the device's collection
                     // and is looked up by the name given in the definition.
+                    if (_DependentDataItem != null)
+                        _DependentDataItem.PropertyChanged -= OnDependentDataItemPropertyChanged;
                     _DependentDataItem = widget.BindableItemCollection[guageDefinition.RangeDependantEnumItem] as DataItem;
                     _DependentDataItem.PropertyChanged += OnDependentDataItemPropertyChanged;
                 }
@@ -698,12 +702,12 @@ namespace PRINENOR.Controls
         {
             if (isDisposable)
             {
-                // The handler is detached before the item is disposed, so the item can no longer
+                // The handler is detached and the reference released, so the item can no longer
                 // call back into this control.
                 if (_DependentDataItem != null)
                 {
                     _DependentDataItem.PropertyChanged -= OnDependentDataItemPropertyChanged;
-                    _DependentDataItem.Dispose();
+                    _DependentDataItem = null;
                 }
 
                 if (_UpdateControlEvent != null)
