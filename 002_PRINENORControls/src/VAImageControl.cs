@@ -210,10 +210,14 @@ namespace PRINENOR.Controls
             System.Data.DataRow drRow = Database.GetRow("Tag", "Tag", Device.Identity.DeviceTag, "");
             // The icon stored in the row is used only when UseDefaultActuatorIcon is 1. A DBNull
             // CustomIconNumber passes the null test, and GetIconFromByteArray then returns null
-            // for it because DBNull's string form is empty.
+            // for it because DBNull's string form is empty, so the default image is used.
             if (drRow != null && drRow["UseDefaultActuatorIcon"] != DBNull.Value && Convert.ToInt32(drRow["UseDefaultActuatorIcon"]) == 1 && drRow["CustomIconNumber"] != null)
             {
-                return GetIconFromByteArray(drRow["CustomIconNumber"]);
+                ImageSource customIcon = GetIconFromByteArray(drRow["CustomIconNumber"]);
+                if (customIcon != null)
+                {
+                    return customIcon;
+                }
             }
             BitmapImage bImage = new BitmapImage();
             bImage.BeginInit();
