@@ -21,7 +21,7 @@ namespace PRINENOR.Controls
             // below then throw.
             switch (ControlType) {
             case ControlStyle.LineStyleControl:
-                labelDefinition = new LineTextDefinition();
+                labelDefinition = new LineLabelDefinition();
                 break;
             case ControlStyle.WaveStyleControl:
                 labelDefinition = new WaveLabelDefinition();

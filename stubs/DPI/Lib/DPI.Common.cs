@@ -568,7 +568,7 @@ namespace DPI.Common
         public virtual string Margin { get; set; }
         public virtual string ParentName { get; set; }
     }
-    public partial class LineLabelDefinition
+    public partial class LineLabelDefinition : global::DPI.Common.ControlDefinition
     {
         public LineLabelDefinition() { }
     }
