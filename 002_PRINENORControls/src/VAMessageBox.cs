@@ -227,9 +227,14 @@ namespace PRINENOR.Controls
             {
                 KillProgressBar();
 
-                // There is no branch for isWindowCloseReq false: no dialog appears and the default
-                // OK is returned, while the progress window has still been closed.
+                // With isWindowCloseReq false the closable box is still used, as the variant
+                // without close offers no Yes/No/Cancel dialog.
                 if (isWindowCloseReq == true)
+                {
+                    VACustomMessageBox customMsgBox = new VACustomMessageBox(resourceProvider);
+                    messageBoxResult = customMsgBox.Show_YesNoCancel(messageText, title, iconName);
+                }
+                else
                 {
                     VACustomMessageBox customMsgBox = new VACustomMessageBox(resourceProvider);
                     messageBoxResult = customMsgBox.Show_YesNoCancel(messageText, title, iconName);
