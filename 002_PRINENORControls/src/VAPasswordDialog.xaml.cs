@@ -86,9 +86,10 @@ namespace PRINENOR.Controls
 				}
 				else
 				{
-					// With two or fewer open windows the first application window is taken as
-					// owner without any of these exclusions.
-					owner = Application.Current.Windows[0];
+					// With two or fewer open windows the first application window, unless it is this
+					// dialog itself, is taken as owner without any of these exclusions.
+					if (Application.Current.Windows[0] != this)
+						owner = Application.Current.Windows[0];
 				}
 			}
 			catch (Exception exception)
