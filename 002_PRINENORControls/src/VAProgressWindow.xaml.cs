@@ -110,7 +110,7 @@ namespace PRINENOR.Controls
                 // until the window is closed.
                 if (this.Dispatcher.CheckAccess())
                 {
-                    if (this._WorkerThread != null)
+                    if (this._WorkerThread != null && this._WorkerThread.WorkerSupportsCancellation)
                     {
                         this._WorkerThread.CancelAsync();
                     }
@@ -123,7 +123,7 @@ namespace PRINENOR.Controls
                 {
                     this.Dispatcher.Invoke((System.Action)(() =>
                     {
-                        if (this._WorkerThread != null)
+                        if (this._WorkerThread != null && this._WorkerThread.WorkerSupportsCancellation)
                         {
                             this._WorkerThread.CancelAsync();
                         }
@@ -151,7 +151,7 @@ namespace PRINENOR.Controls
             {
                 // With more than two windows open, the newest loaded window that is neither a
                 // LiveCommunicationProtocolView nor a DockUndockWindow becomes the owner. If none
-                // qualifies, the owner is null. Otherwise the first window is used.
+                // qualifies, the owner is null. Otherwise the first window is used, unless it is this one.
                 if (Application.Current.Windows.Count > 2)
                 {
                     for (int index = Application.Current.Windows.Count - 1; index >= 0; index--)
@@ -176,7 +176,7 @@ namespace PRINENOR.Controls
                 }
                 else
                 {
-                    window = Application.Current.Windows[0];
+                    window = Application.Current.Windows[0] != this ? Application.Current.Windows[0] : null;
                 }
                 
             }
