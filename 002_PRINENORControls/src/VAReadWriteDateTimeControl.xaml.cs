@@ -286,9 +286,9 @@ namespace PRINENOR.Controls
             if (DataItem.UserValue != null)
             {
                 DateTime actuatorDate;
-                // If DataItem.Value does not parse, actuatorDate stays at DateTime.MinValue.
-                DateTime.TryParse(DataItem.Value.ToString(), CultureInfo.InvariantCulture, DateTimeStyles.None, out actuatorDate);
-                if (StatusCode.IsGood(this.Device.Write(DataItem.Name, actuatorDate)))
+                // If DataItem.Value does not parse, nothing is written to the device or the dataset.
+                if (DateTime.TryParse(DataItem.Value.ToString(), CultureInfo.InvariantCulture, DateTimeStyles.None, out actuatorDate)
+                    && StatusCode.IsGood(this.Device.Write(DataItem.Name, actuatorDate)))
                 {
                         // On a good status, the device value and the dataset value both get the
                         // written date in the same format. CompareDates then sees them as equal
