@@ -405,8 +405,9 @@ namespace PRINENOR.Controls
             if (!string.IsNullOrEmpty(widgetName))
             {
                 // This publishes through _UpdateControlEvent, which is set only when Initialize
-                // found a container and an event aggregator.
-                _UpdateControlEvent.Publish(new WidgetInfo { EventName = "OnWriteToActuatorEvent", WidgetName = widgetName });
+                // found a container and an event aggregator; without it nothing is published.
+                if (_UpdateControlEvent != null)
+                    _UpdateControlEvent.Publish(new WidgetInfo { EventName = "OnWriteToActuatorEvent", WidgetName = widgetName });
             }
         }
 
@@ -459,10 +460,10 @@ namespace PRINENOR.Controls
                             var temp = CItem as VAValueTextBoxControl;
 
 
-                            // The text-to-UserValue copy is queued on the UI thread and is not
-                            // awaited. GetWritableValue below runs on the worker thread and may
-                            // read the DataItem before this update has run.
-                            Application.Current.Dispatcher.BeginInvoke(
+                            // The text-to-UserValue copy runs on the UI thread and is awaited,
+                            // so GetWritableValue below runs on the worker thread only after
+                            // this update has run.
+                            Application.Current.Dispatcher.Invoke(
                                 System.Windows.Threading.DispatcherPriority.Normal,
                                new Action(() =>
                                {
