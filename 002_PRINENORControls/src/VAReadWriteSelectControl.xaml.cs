@@ -492,12 +492,12 @@ namespace PRINENOR.Controls
                         if (DataItem.UserValue == null)
                         {
                             ObservableCollectionEx<EnumItem> enumItemCollection = cmbDatasetValue.ItemsSource as ObservableCollectionEx<EnumItem>;
-                            if (enumItemCollection == null) return;
+                            if (enumItemCollection == null) { (this.Device as DeviceUI).IsDataSetValueLoaded = true; return; }
 
                             // Every item's Value must convert to an int. A value that does not
                             // convert throws, and the catch logs it.
                             EnumItem item = enumItemCollection.ToList().Where(EI => Convert.ToInt32(EI.Value) == this._DefaultValue).FirstOrDefault();
-                            if (item == null) return;
+                            if (item == null) { (this.Device as DeviceUI).IsDataSetValueLoaded = true; return; }
 
                             // The default is only pushed when nothing is selected yet and a
                             // default is configured. This stops a configured 0 from overwriting a
