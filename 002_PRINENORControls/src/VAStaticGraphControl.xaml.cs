@@ -926,7 +926,8 @@ namespace PRINENOR.Controls
                 this._LinearXAxis.SetAxisTickSpace(Convert.ToDouble(10 * Convert.ToInt16(_DataLoggerSampleInterval)));
                 this._LinearXAxis.SetAxisMinorTicksPerMajor(5);
             }
-            else if ((this.Device.Identity.DeviceModel.Equals("XTE3000") || this.Device.Identity.DeviceModel.Equals("ICON3000") || this.Device.Identity.DeviceModel.Equals("ICON2000"))
+            else if ((this.Device.Identity.DeviceModel.Equals("XTE3000") || this.Device.Identity.DeviceModel.Equals("ICON3000") || this.Device.Identity.DeviceModel.Equals("ICON2000")
+                || this.Device.Identity.DeviceModel.Equals("EFS") || this.Device.Identity.DeviceModel.Equals("F01"))
                 && ((this.Device as DeviceUI).WidgetSetName.Equals("PSTCurveWidget") || (Device as DeviceUI).WidgetSetName.Equals("EFSCurveWidget")))
             {
                 this._LinearXAxis.SetAxisTickSpace(this._PSTAxisTickSpace);
@@ -1135,7 +1136,8 @@ namespace PRINENOR.Controls
                 this._LinearXAxis.SetAxisTickSpace(Convert.ToDouble(10*Convert.ToInt16(_DataLoggerSampleInterval)));
                 this._LinearXAxis.SetAxisMinorTicksPerMajor(5);
             }
-            else if ((this.Device.Identity.DeviceModel.Equals("XTE3000") || this.Device.Identity.DeviceModel.Equals("ICON3000") || this.Device.Identity.DeviceModel.Equals("ICON2000"))
+            else if ((this.Device.Identity.DeviceModel.Equals("XTE3000") || this.Device.Identity.DeviceModel.Equals("ICON3000") || this.Device.Identity.DeviceModel.Equals("ICON2000")
+                || this.Device.Identity.DeviceModel.Equals("EFS") || this.Device.Identity.DeviceModel.Equals("F01"))
                 && ((this.Device as DeviceUI).WidgetSetName.Equals("PSTCurveWidget") || (Device as DeviceUI).WidgetSetName.Equals("EFSCurveWidget"))
                 && (this.Device.Identity.ProtocolType.Equals("HART") || this.Device.Identity.ProtocolType.Equals("Modbus")
                 || this.Device.Identity.ProtocolType.Equals("RS232") || this.Device.Identity.ConnectionType.Equals("dpi.xters232.serial.bluetooth")))
@@ -1667,7 +1669,7 @@ namespace PRINENOR.Controls
             // The first child's label key decides the writer. PST labels on EHO, M2CP, TEC2 and
             // Model500, and the EHO self-calibration pressure widget, use the PST writer;
             // everything else uses the general one.
-            if (((graphControlDefinition.Children[0] as ChartItemDefinition).Label).Contains("PST"))
+            if (!string.IsNullOrEmpty((graphControlDefinition.Children[0] as ChartItemDefinition).Label) && ((graphControlDefinition.Children[0] as ChartItemDefinition).Label).Contains("PST"))
             {
                 if (Device.Identity.DeviceModel.Equals("EHO") || Device.Identity.DeviceModel.Equals("M2CP") ||
                     Device.Identity.DeviceModel.Equals("TEC2") || Device.Identity.DeviceModel.Equals("Model500"))
