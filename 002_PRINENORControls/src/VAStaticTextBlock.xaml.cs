@@ -63,9 +63,9 @@ namespace PRINENOR.Controls
                     txtLabel.TextWrapping = TextWrapping.NoWrap;
                 }
 
-                // FontWeight is assumed to be non-null, since ToLower would throw. Normal or
+                // A missing FontWeight, Normal or
                 // unknown values keep the inherited weight.
-                switch (staticTextBlockDefinition.FontWeight.ToLower())
+                switch (staticTextBlockDefinition.FontWeight?.ToLower())
                 {
                     case "semibold":
                         this.FontWeight = FontWeights.SemiBold;
