@@ -256,12 +256,13 @@ namespace PRINENOR.Controls
                     completedSubscription.Unsubscribe();
 
                     // Once no subscription in the list is active, further subscribing is blocked
-                    // and the screen is told that reading is complete. This needs the update
-                    // event, which exists only when an event aggregator was resolved.
+                    // and the screen is told that reading is complete. Telling the screen needs the
+                    // update event, which exists only when an event aggregator was resolved.
                     if (_Subscriptions.Where(S => S.IsActive).FirstOrDefault() == null)
                     {
                         IsSubscribable = false;
-                        _UpdateControlEvent.Publish(new WidgetInfo { EventName = "OnSubscribtionEvent" });
+                        if (_UpdateControlEvent != null)
+                            _UpdateControlEvent.Publish(new WidgetInfo { EventName = "OnSubscribtionEvent" });
                     }
                 }
             }
