@@ -110,17 +110,17 @@ namespace PRINENOR.Controls
                     return;
                 }
             }
-            // ActionType is matched case-sensitively. A null ActionType throws on the Event
-            // comparison, and an unknown value does nothing.
+            // ActionType is matched case-sensitively. A null ActionType or an unknown value
+            // does nothing.
             if (!string.IsNullOrEmpty(buttonDefinition.ActionType) && buttonDefinition.ActionType.Equals("UseCase"))
             {
                 Device.LaunchUseCase(buttonDefinition.Action);
             }
-            else if (buttonDefinition.ActionType.Equals("Event"))
+            else if ("Event".Equals(buttonDefinition.ActionType))
             {
                 Controller.ExecuteEvent(buttonDefinition);
             }
-            else if (buttonDefinition.ActionType.Equals("Operation"))
+            else if ("Operation".Equals(buttonDefinition.ActionType))
             {
                 Controller.ExecuteOperation(buttonDefinition);
             }
