@@ -520,7 +520,7 @@ namespace PRINENOR.Controls
 				else
 				{
 					byte num = 7;
-					result2 = (ushort)(result2 & (byte)~num);
+					result2 = (ushort)(result2 & ~num);
 					// Only the low three bits of the command value are merged in. Example: Stop
 					// maps to 4, so only bit 2 is set.
 					result2 = (ushort)(result2 | (byte)(int.Parse(Convert.ToString(GetXTE3000HARTRevampValueToWrite(base.ControlDefinition.Name))) & num));
@@ -947,8 +947,9 @@ namespace PRINENOR.Controls
 					WidgetName = "ActuatorModeWindow"
 				};
 				// _UpdateControlEvent is assigned in Execute, and only when the device's Unity
-				// container resolves an event aggregator.
-				_UpdateControlEvent.Publish(payload);
+				// container resolves an event aggregator; without it no window is launched.
+				if (_UpdateControlEvent != null)
+					_UpdateControlEvent.Publish(payload);
 				if ((base.Device as DeviceUI).GetActutorMode() == "VA_LocalMode")
 				{
 					return true;
