@@ -40,7 +40,7 @@ namespace PRINENOR.Controls.ViewModels
         public override void Cancel(object parameter)
         {
             SelectedGroup = string.Empty;
-            Close.Invoke();
+            Close?.Invoke();
             Dispose(true);
         }
 
