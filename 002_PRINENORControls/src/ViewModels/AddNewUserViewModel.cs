@@ -123,6 +123,7 @@ namespace PRINENOR.Controls.ViewModels
                     {
                         CloseView(string.Empty);
                     }
+                    return;
                 }
                 else if (_Password != _VerifyPassword)
                 {
@@ -130,6 +131,7 @@ namespace PRINENOR.Controls.ViewModels
                     {
                         CloseView(string.Empty);
                     }
+                    return;
                 }
                 else if (IsUpdateUser)
                 {
