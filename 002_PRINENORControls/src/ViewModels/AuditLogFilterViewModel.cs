@@ -150,9 +150,9 @@ namespace PRINENOR.Controls.ViewModels
             set
             {
                 _ToDate = value;
-                // Setting the end date also moves the end time to the same instant, so a date
-                // picked after a time was chosen resets that time.
-                ToTime = value;
+                // Setting the end date also moves the end time onto the same day, keeping the
+                // time of day already chosen.
+                ToTime = value.Date + ToTime.TimeOfDay;
                 OnPropertyChanged("ToDate");
             }
         }
