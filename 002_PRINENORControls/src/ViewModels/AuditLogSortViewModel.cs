@@ -224,10 +224,10 @@ namespace PRINENOR.Controls.ViewModels
 
                 List<AuditLogItem> sortedList;
                 sortedList = AuditLogItems.ToList();                
-                // Dictionary enumeration is relied on to keep insertion order, so the keys are
-                // applied first to fourth. The order is only kept if the list is re-sorted by
+                // Dictionary enumeration is relied on to keep insertion order. Reversed, the keys are
+                // applied fourth to first. The order is only kept if the list is re-sorted by
                 // every key.
-                foreach (var eachSort in sortItems)
+                foreach (var eachSort in sortItems.Reverse())
                 {
                     if (eachSort.Value != "None")
                     {
