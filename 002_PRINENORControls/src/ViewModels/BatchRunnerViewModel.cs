@@ -510,7 +510,8 @@ namespace PRINENOR.Controls.ViewModels
                     _ExecuteTaskModel.Status = TaskStatus.Cancelled;
                 }
 
-                _Timer.Enabled = false;
+                if (_Timer != null)
+                    _Timer.Enabled = false;
                 // True unless the selected, running step is the last one.
                 if (_BatchItems.Count() - 1 != _BatchItems.IndexOf(_SelectedBatchItem))
                 {
@@ -973,7 +974,7 @@ namespace PRINENOR.Controls.ViewModels
             ReIntializeBatchItems(false);
             CloseorLogoutText = ResourceProvider.GetString("res_Close");
             IsCancelEnabled = false;
-            IsEnable = IsInsertEnabled = IsOpenorNewEnabled = true;
+            IsCloseorLogoutEnabled = IsEnable = IsInsertEnabled = IsOpenorNewEnabled = true;
             IsPasteEnabled = _ClipBoardItems.Count > 0;
             GC.Collect();
         }
