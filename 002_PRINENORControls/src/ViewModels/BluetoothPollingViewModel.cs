@@ -218,6 +218,7 @@ namespace PRINENOR.Controls.ViewModels
         }
         public override void Save(object parameter)
         {
+            if (!(parameter is BluetoothDevice)) return;
             TextEnable = false;
 
             // TextEnable is switched off before these early returns, so it stays off even when
