@@ -393,9 +393,13 @@ namespace PRINENOR.Controls.ViewModels.Common
                 else
                 {
                     // Any final status (pass, fail, aborted or an unlisted value) ends the run.
-                    // The timer is stopped below, so the message box for that status appears only
-                    // once.
+                    // The timer is stopped before any message box, so the message box for that
+                    // status appears only once.
                     IsCloseEnable = true;
+                    if (_DispatcherTimer != null && _DispatcherTimer.IsEnabled)
+                    {
+                        this._DispatcherTimer.Stop();
+                    }
 
                     if (_StatusValue == Fail)
                     {
@@ -405,10 +409,10 @@ namespace PRINENOR.Controls.ViewModels.Common
                         }
                         PrograssBarColor = Brushes.Red;
                         ProgressBarValue = HundredPercent;
-                        // This assumes the failure code has an entry in the enumeration. If no
-                        // entry matches, FirstOrDefault returns null and calling ToString on it
-                        // throws.
-                        string value = (from E in StrokeTestFailureCode where E.Value.ToString() == _FailurecodeValue.ToString() select E).FirstOrDefault().ToString();
+                        // If the failure code has no entry in the enumeration, the raw code is
+                        // shown instead.
+                        var failureEntry = (from E in StrokeTestFailureCode where E.Value.ToString() == _FailurecodeValue.ToString() select E).FirstOrDefault();
+                        string value = failureEntry != null ? failureEntry.ToString() : _FailurecodeValue.ToString();
                         value = String.Format("{0} \n\n{1}", ResourceProvider.GetString("res_TestFailedMessage"), value);
                         VAMessageBox.Show(_Device.ResourceProvider, value, "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
                     }
@@ -551,11 +555,20 @@ namespace PRINENOR.Controls.ViewModels.Common
 
         void ReadCallback(ReadResponse readResponse)
         {
-            // A missing or error response shows a disconnect message but leaves the timer running.
-            // The same message can therefore appear again on every tick until the device answers.
+            // A missing or error response shows a disconnect message. Polling pauses while the
+            // message is open and resumes once it is closed.
             if (readResponse == null || null == readResponse.ResultCollection || DPI.Common.StatusCode.IsError(readResponse.Status))
             {
+                bool wasPolling = _DispatcherTimer != null && _DispatcherTimer.IsEnabled;
+                if (wasPolling)
+                {
+                    _DispatcherTimer.Stop();
+                }
                 VAMessageBox.Show(_Device.ResourceProvider, "res_DeviceDisconnected", "res_ApplicationTitle", MessageIcon.InformationIcon, true);
+                if (wasPolling)
+                {
+                    _DispatcherTimer.Start();
+                }
                 return;
             }
             if (StatusCode.IsGood(readResponse.Status.Code) && (readResponse.ResultCollection.Count > 0))
