@@ -289,7 +289,7 @@ namespace PRINENOR.Controls.ViewModels.Common
                     // Completion needs two things: the device reports no active PST command, and
                     // progress has reached 100. A test that stops before 100 % never reaches this
                     // branch.
-                    if (PSTStatus.Equals(_device.ResourceProvider.GetString("res_PSTPassed")))
+                    if (string.Equals(PSTStatus, _device.ResourceProvider.GetString("res_PSTPassed")))
                     {
                         if (_dispatcherTimer != null && _dispatcherTimer.IsEnabled)
                         {
