@@ -76,11 +76,11 @@ namespace PRINENOR.Controls.ViewModels.Common
         private int _WarningstatusValue { get; set; }
 
         /// <summary>
-        /// Holds the enumeration used to turn status codes into display text; the second assignment
-        /// in GetItemsToRead replaces the first, so both status reads are looked up in the
-        /// warning-status list.
+        /// Holds the enumeration used to turn start status codes into display text; warning status
+        /// codes are looked up in warningStatus.
         /// </summary>
         private Enumeration strokeTestStatus { get; set; }
+        private Enumeration warningStatus { get; set; }
         private bool _IsCloseEnable;
 
         #endregion variables
@@ -341,7 +341,7 @@ namespace PRINENOR.Controls.ViewModels.Common
             strokeTestStatus = _device.GetEnumList(Constants.VA_PSTStartStatus);
 
             _itemCollection.Add(new Item(Constants.VA_PSTWarningStatus));
-            strokeTestStatus = _device.GetEnumList(Constants.VA_PSTWarningStatus);
+            warningStatus = _device.GetEnumList(Constants.VA_PSTWarningStatus);
 
             _itemCollection.Add(new Item(Constants.VA_TorquePercentage));
             _itemCollection.Add(new Item(Constants.VA_PositionPercentage));
@@ -368,7 +368,13 @@ namespace PRINENOR.Controls.ViewModels.Common
             else if (_statusValue == _unknown)
             {
                 // With the start status unknown, the warning flags decide the outcome; if the user
-                // confirms the error with OK, the dialog closes.
+                // confirms the error with OK, the dialog closes. Polling pauses while a box is
+                // open, so the box is not opened again on every tick.
+                bool wasPolling = _dispatcherTimer != null && _dispatcherTimer.IsEnabled;
+                if (wasPolling)
+                {
+                    _dispatcherTimer.Stop();
+                }
                 if (_WarningstatusValue == PSTErrorMaxT1)
                 {
                     status = VAMessageBox.Show(_device.ResourceProvider, "res_PSTErrorMaxT1", Constants.Res_ApplicationTitle, MessageIcon.ErrorIcon);
@@ -402,13 +408,21 @@ namespace PRINENOR.Controls.ViewModels.Common
                 else
                 {
                     ProfileStatus = _device.ResourceProvider.GetString("res_PleaseWait");
+                    if (wasPolling)
+                    {
+                        _dispatcherTimer.Start();
+                    }
                 }
             }
             else
             {
                 // Any start status other than in progress, unknown, 3 or 5 ends the test: polling
-                // stops after the message, and Close is enabled.
+                // stops before the message, and Close is enabled.
                 IsCloseEnable = true;
+                if (_dispatcherTimer != null && _dispatcherTimer.IsEnabled)
+                {
+                    _dispatcherTimer.Stop();
+                }
 
                 if (_statusValue == _pass)
                 {
@@ -462,11 +476,20 @@ namespace PRINENOR.Controls.ViewModels.Common
                     // used by the next tick, so the UI lags the device by up to one interval.
                     _device.ReadAsync(new OperationContext() { Priority = 1 }, _itemCollection, readResponse =>
                     {
-                        // A failed or empty read shows the disconnected message on every tick
-                        // until the device answers again.
+                        // A failed or empty read shows the disconnected message. Polling pauses
+                        // while the message is open and resumes once it is closed.
                         if (readResponse == null || readResponse.ResultCollection == null || StatusCode.IsError(readResponse.Status))
                         {
+                            bool wasPolling = _dispatcherTimer != null && _dispatcherTimer.IsEnabled;
+                            if (wasPolling)
+                            {
+                                _dispatcherTimer.Stop();
+                            }
                             VAMessageBox.Show(_device.ResourceProvider, "res_DeviceDisconnected", Constants.Res_ApplicationTitle, MessageIcon.InformationIcon);
+                            if (wasPolling)
+                            {
+                                _dispatcherTimer.Start();
+                            }
                             return;
                         }
 
@@ -496,7 +519,7 @@ namespace PRINENOR.Controls.ViewModels.Common
                                         case Constants.VA_PSTWarningStatus:
 
                                             _WarningstatusValue = Convert.ToInt32(readResponse.ResultCollection[Constants.VA_PSTWarningStatus].Value);
-                                            enumValue = strokeTestStatus.Where(E => E.Value.ToString() == _WarningstatusValue.ToString()).FirstOrDefault();
+                                            enumValue = warningStatus.Where(E => E.Value.ToString() == _WarningstatusValue.ToString()).FirstOrDefault();
                                             if (enumValue != null)
                                             {
                                                 // Both status reads write to the same property, so
