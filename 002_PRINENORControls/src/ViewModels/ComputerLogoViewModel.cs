@@ -357,6 +357,7 @@ namespace PRINENOR.Controls.ViewModels
             _TotalModbusTCPDevices = 0;
             _TotalRDMSlaves = 0;
             _TotalModbusRTUDevices = 0;
+            _LogoViewDataCollection.Clear();
             if (!CurrentApplicationType.ISSNAPON && !CurrentApplicationType.ISDTM)
             {
                 // Outside plug-in and DTM modes, a node with no children, or whose first child is
@@ -542,32 +543,32 @@ namespace PRINENOR.Controls.ViewModels
                 {
                     _TotalHARTDevices += 1;
                 }
-                else if (deviceNode.DeviceInfo.ConnectionType.Equals("dpi.modbus.serial.rtu"))
+                else if (string.Equals(deviceNode.DeviceInfo.ConnectionType, "dpi.modbus.serial.rtu"))
                 {
                     _TotalModbusRTUDevices += 1;
                     _TotalModbusDevices += 1;
                 }
-                else if (deviceNode.DeviceInfo.ConnectionType.Equals("dpi.modbus.serial.tcp"))
+                else if (string.Equals(deviceNode.DeviceInfo.ConnectionType, "dpi.modbus.serial.tcp"))
                 {
                     _TotalModbusTCPDevices += 1;
                     _TotalModbusDevices += 1;
                 }
-                else if (deviceNode.DeviceInfo.ConnectionType.Equals("dpi.modbus.serial.rtuSlave"))
+                else if (string.Equals(deviceNode.DeviceInfo.ConnectionType, "dpi.modbus.serial.rtuSlave"))
                 {
                     _TotalRDMSlaves += 1;
                     _TotalModbusDevices += 1;
                 }
-                else if (deviceNode.DeviceInfo.ConnectionType.Equals("dpi.xters232.serial.rs232"))
+                else if (string.Equals(deviceNode.DeviceInfo.ConnectionType, "dpi.xters232.serial.rs232"))
                 {
                     _TotalXTERS232Devices += 1;
                 }
-                else if (deviceNode.DeviceInfo.ConnectionType.Equals("dpi.rtsacp.serial.rtsacp"))
+                else if (string.Equals(deviceNode.DeviceInfo.ConnectionType, "dpi.rtsacp.serial.rtsacp"))
                 {
                     _TotalRTSACPDevices += 1;
                 }
-                else if (deviceNode.DeviceInfo.ConnectionType.Equals("dpi.xters232.serial.bluetooth") ||
-                         deviceNode.DeviceInfo.ConnectionType.Equals("dpi.modbus.serial.bluetooth") ||
-                         deviceNode.DeviceInfo.ConnectionType.Equals("dpi.rtsacp.serial.bluetooth")
+                else if (string.Equals(deviceNode.DeviceInfo.ConnectionType, "dpi.xters232.serial.bluetooth") ||
+                         string.Equals(deviceNode.DeviceInfo.ConnectionType, "dpi.modbus.serial.bluetooth") ||
+                         string.Equals(deviceNode.DeviceInfo.ConnectionType, "dpi.rtsacp.serial.bluetooth")
                          )
                 {
                     _TotalBluetoothDevices += 1;
