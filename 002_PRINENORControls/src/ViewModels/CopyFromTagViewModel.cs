@@ -205,6 +205,11 @@ namespace PRINENOR.Controls.ViewModels
         /// <param name="parameter"></param>
         public override void Save(object parameter)
         {
+            if (this._SelectedTagItem == null)
+            {
+                return;
+            }
+
             if(this._ActuatorModel != this._SelectedTagItem.ActuatorModel)
             {
 				if(1 != this._ActuatorModel || 2 != this.SelectedTagItem.ActuatorModel) 
