@@ -33,6 +33,7 @@ namespace PRINENOR.Controls.ViewModels
 
         private SQLDatabase _Database;
         private DeviceNode _DeviceNode;
+        private string _ActuatorStyleKey;
         private ImageSource _ActuatorIcon;
         public ImageSource ActuatorIcon
         {
@@ -294,10 +295,12 @@ namespace PRINENOR.Controls.ViewModels
                     case "EHO":
                         ActuatorIcon = System.Windows.Application.Current.FindResource("EHOLargeIcon") as ImageSource;
                         actuatorStyle = ResourceProvider.GetString("res_QuarterTurn");
+                        _ActuatorStyleKey = "res_QuarterTurn";
                         break;
                     case "MPA":
                         ActuatorIcon = System.Windows.Application.Current.FindResource("MPALargeIcon") as ImageSource;
                         actuatorStyle = ResourceProvider.GetString("res_Multiport");
+                        _ActuatorStyleKey = "res_Multiport";
                         break;
                     case "M2CP":
                         ActuatorIcon = System.Windows.Application.Current.FindResource("M2CPLargeIcon") as ImageSource;
@@ -311,10 +314,12 @@ namespace PRINENOR.Controls.ViewModels
                     case "HQDCM33":
                         ActuatorIcon = System.Windows.Application.Current.FindResource("HQDCM33LargeIcon") as ImageSource;
                         actuatorStyle = ResourceProvider.GetString("res_QuarterTurn");
+                        _ActuatorStyleKey = "res_QuarterTurn";
                         break;
                     case "HQDCM32":
                         ActuatorIcon = System.Windows.Application.Current.FindResource("HQDCM32LargeIcon") as ImageSource;
                         actuatorStyle = ResourceProvider.GetString("res_QuarterTurn");
+                        _ActuatorStyleKey = "res_QuarterTurn";
                         break;
                     case "AMSUNKNOWN":
                         // Which icon is used depends on DeviceTypeCode. A code not listed leaves
@@ -335,6 +340,7 @@ namespace PRINENOR.Controls.ViewModels
                         {
                             ActuatorIcon = System.Windows.Application.Current.FindResource("EHOLargeIcon") as ImageSource;
                             actuatorStyle = ResourceProvider.GetString("res_QuarterTurn");
+                            _ActuatorStyleKey = "res_QuarterTurn";
                             // Rewrites the node's DeviceModel, so later EHO checks,
                             // GetFirmwareRevision and OnLanguageChanged all treat this device as
                             // EHO.
@@ -586,11 +592,13 @@ namespace PRINENOR.Controls.ViewModels
 
             if (dataRow["ActuatorType"].ToString() == "1")
             {
+                _ActuatorStyleKey = "res_MultiTurn";
                 return ResourceProvider.GetString("res_MultiTurn");
             }
 
             else if (dataRow["ActuatorType"].ToString() == "0")
             {
+                _ActuatorStyleKey = "res_QuarterTurn";
                 return ResourceProvider.GetString("res_QuarterTurn");
             }
             return string.Empty;
@@ -603,13 +611,13 @@ namespace PRINENOR.Controls.ViewModels
         {
 
             // Worked out once before the loop, because every style row gets the same text.
-            string actuatorStyle = _DeviceNode.DeviceInfo.DeviceModel.Equals("EHO") ? ResourceProvider.GetString("res_QuarterTurn") : ResourceProvider.GetString("res_Multiport");
+            string actuatorStyle = _ActuatorStyleKey != null ? ResourceProvider.GetString(_ActuatorStyleKey) : null;
             LogoViewDataCollection.ForEach(LVDC =>
             {
                 // Each row resolves its label through its own provider, keyed by the resource ID
                 // it was created with.
                 LVDC.Label = LVDC.ResourceProvider.GetString(LVDC.LabelID);
-                if (LVDC.LabelID.Equals("res_ActuatorStyle"))
+                if (LVDC.LabelID.Equals("res_ActuatorStyle") && actuatorStyle != null)
                 {
                     LVDC.Data = actuatorStyle;
                 }
