@@ -555,7 +555,7 @@ namespace PRINENOR.Controls.ViewModels
                 if (C.Childrens != null && C.Childrens.Count > 0 && C.Name != "Database")
                 {
                     /* Remove the device node from the Navigation tree */
-                    C.Childrens.ForEach(P =>
+                    new List<INode>(C.Childrens).ForEach(P =>
                     {
                         bool isRemoved = false;
                         if (P.ComPort == comPort)
@@ -593,9 +593,9 @@ namespace PRINENOR.Controls.ViewModels
                                         }
                                     }
                                 });
-                                // The peripheral is dropped once it is empty. Removing it from
-                                // C.Childrens while C.Childrens.ForEach runs can throw, since
-                                // List.ForEach rejects changes to the list.
+                                // The peripheral is dropped once it is empty. A copy of
+                                // C.Childrens is walked, so removing it from C.Childrens here
+                                // does not disturb the loop.
                                 if (P.Childrens == null || P.Childrens.Count <= 0)
                                 {
                                     C.RemoveChild(P);
@@ -661,9 +661,9 @@ namespace PRINENOR.Controls.ViewModels
             {
                 if (C.Childrens != null && C.Childrens.Count > 0)
                 {
-                    C.Childrens.ForEach(P =>
+                    new List<INode>(C.Childrens).ForEach(P =>
                     {
-                        P.Childrens.ForEach(D =>
+                        new List<INode>(P.Childrens).ForEach(D =>
                         {
                             if (D.ComPort == Setting.ComPort)
                             {
