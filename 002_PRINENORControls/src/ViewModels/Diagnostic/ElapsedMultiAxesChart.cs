@@ -105,7 +105,7 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
             // Items whose IncludeIf feature set does not match the device are removed from the
             // shared definition before anything is built from it. Axes, check boxes and read items
             // therefore only cover supported items.
-            foreach (ChartItemDefinition item in graphControlDefinition.Children)
+            foreach (ChartItemDefinition item in graphControlDefinition.Children.ToList())
             {
                 if (!string.IsNullOrWhiteSpace(item.IncludeIf))
                 {
@@ -1368,6 +1368,10 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
                 chartAttributePoint.SetSymbolSize(2.0);
                 // An unknown parameter gives a default pair with a null coordinate system.
                 var tupleValue = _cartesianCordinateDictionary.Where(keyPair => keyPair.Key.Equals(ParameterName)).FirstOrDefault();
+                if (tupleValue.Value == null)
+                {
+                    continue;
+                }
                 SimpleLineMarkerPlot simpleLineMarkerPlot = new SimpleLineMarkerPlot(tupleValue.Value, overlaySimpleDataset, 0, chartAttributePoint, chartAttributePoint, 0, 1);
                 simpleLineMarkerPlot.FastClipMode = 0;
 
@@ -1396,9 +1400,8 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
         }
         public DataTable GetDataTable()
         {
-            // The elapsed-time column comes from the first non-empty dataset. Every other column
-            // is indexed by the same row number, so all datasets are expected to have the same
-            // length.
+            // The elapsed-time column comes from the first non-empty dataset. A shorter dataset
+            // leaves its cells empty past its last point.
             if (_garphControlDefinition.Children.Count > 0)
             {
                 DataTable dataTable = new DataTable();
@@ -1442,7 +1445,10 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
 
                     foreach (var valuePair in columnData)
                     {
-                        row[valuePair.Key] = valuePair.Value[i];
+                        if (i < valuePair.Value.Length)
+                        {
+                            row[valuePair.Key] = valuePair.Value[i];
+                        }
                     }
 
                     dataTable.Rows.Add(row);
@@ -1605,10 +1611,9 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
                         }
                     }
 
-                    // The tooltip reads x from the first live dataset at the nearest index of the
-                    // clicked plot. This relies on every live dataset holding the same number of
-                    // points at the same times.
-                    double actualXDataValue = _currentInstance._simpleDatasetDictionary.FirstOrDefault().Value.GetXDataValue(nearestPointIndex);
+                    // The tooltip reads x from the clicked dataset at its nearest index. Series
+                    // shorter than that index are left out of the tooltip.
+                    double actualXDataValue = simpleDataset.GetXDataValue(nearestPointIndex);
 
                     // The vertical marker is drawn at the tooltip's x value in the first item's
                     // coordinate system.
@@ -1624,7 +1629,7 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
                         if (_currentInstance._yAxises.TryGetValue(keyValuePair.Key, out yAxis))
                         {
                             // Hidden axes are left out of the tooltip.
-                            if (yAxis.ChartObjEnable == 1)
+                            if (yAxis.ChartObjEnable == 1 && nearestPointIndex < keyValuePair.Value.NumberDatapoints)
                             {
                                 var dataValue = keyValuePair.Value[nearestPointIndex];
 
