@@ -97,7 +97,7 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
 
             // Removes children whose IncludeIf does not match the device's feature set. Child [0]
             // must survive, because it is then taken as the X axis.
-            foreach (ChartItemDefinition chartDefinition in graphControlDefinition.Children)
+            foreach (ChartItemDefinition chartDefinition in graphControlDefinition.Children.ToList())
             {
                 if (!string.IsNullOrWhiteSpace(chartDefinition.IncludeIf) && !device.IsFeatureSetMatch(chartDefinition.IncludeIf))
                 {
@@ -1647,8 +1647,12 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
                 pListAttribute.SetSymbolSize(2);
 
                 // If no transform exists for the name, FirstOrDefault returns a default pair with
-                // a null transform. The plot is then built on null.
+                // a null transform. Such data is not plotted.
                 KeyValuePair<string, CartesianCoordinates> transformKeyPair = _cartesianCordinateDictionary.Where(keyPair => keyPair.Key.Equals(ParameterName)).FirstOrDefault();
+                if (transformKeyPair.Value == null)
+                {
+                    continue;
+                }
 
                 SimpleLineMarkerPlot slmp = new SimpleLineMarkerPlot(transformKeyPair.Value, timeSimpleDataset, 0, pListAttribute, pListAttribute, 0, SimpleLineMarkerPlot.LINE_MARKER);
                 slmp.FastClipMode = GraphObj.CLIPMODE_DEEP_CLIP;
@@ -1707,8 +1711,7 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
                         dataTable.Columns.Add(chartItemParameterName, typeof(System.String));
 
                         // The X column and row count come from the first dataset that has points.
-                        // Every Y dataset is indexed with the same row number, so all datasets are
-                        // expected to share that length.
+                        // A shorter Y dataset leaves its cells empty past its last point.
                         if(isFirstTimeCalling == 0 && simpleDataset.NumberDatapoints > 0)
                         {
                             xAxisPair = simpleDataset.GetXData();
@@ -1724,7 +1727,10 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
                     dataRow[xAxisParameterName] = xAxisPair[counter];
                     foreach (KeyValuePair<string, double[]> values in yValuePair)
                     {
-                        dataRow[values.Key] = values.Value[counter];
+                        if (counter < values.Value.Length)
+                        {
+                            dataRow[values.Key] = values.Value[counter];
+                        }
                     }
 
                     dataTable.Rows.Add(dataRow);
@@ -1914,10 +1920,9 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
                         }
                     }
 
-                    // The X value shown comes from the first live dataset at the nearest point
-                    // index. Live datasets get their points together on each tick, so the same
-                    // index lines up across series.
-                    double xValue = _currentInstance._simpleDatasetDictionary.FirstOrDefault().Value.GetXDataValue(dataPointIndex);
+                    // The X value shown comes from the clicked dataset at the nearest point
+                    // index. Series shorter than that index are left out of the tooltip.
+                    double xValue = simpleDataset.GetXDataValue(dataPointIndex);
 
                     _marker = new Marker(_currentInstance._cartesianCordinateDictionary.FirstOrDefault().Value, Marker.TRACKING, xValue, 0.0, 0.5, Marker.UP);
 
@@ -1929,7 +1934,7 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
                     foreach (KeyValuePair<string, SimpleDataset> keyValuePair in _currentInstance._simpleDatasetDictionary)
                     {
                         LinearAxis axis = null;
-                        if (_currentInstance._yAxises.TryGetValue(keyValuePair.Key, out axis) && axis.ChartObjEnable == GraphObj.CHARTOBJENABLE_YES)
+                        if (_currentInstance._yAxises.TryGetValue(keyValuePair.Key, out axis) && axis.ChartObjEnable == GraphObj.CHARTOBJENABLE_YES && dataPointIndex < keyValuePair.Value.NumberDatapoints)
                         {
                             string strValue = ChartSupport.NumToString(keyValuePair.Value[dataPointIndex].Y, 1, 1, "");
 
