@@ -88,10 +88,9 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
             {
                 return;
             }
-            // Removing from Children while enumerating it only works if RemoveElement does not
-            // invalidate this enumerator; the loop drops every item whose IncludeIf feature set
-            // does not match the device.
-            foreach (ChartItemDefinition chartItemDefinition in graphControlDefinition.Children)
+            // The loop runs over a copy, so RemoveElement does not invalidate its enumerator; it
+            // drops every item whose IncludeIf feature set does not match the device.
+            foreach (ChartItemDefinition chartItemDefinition in graphControlDefinition.Children.ToList())
             {
                 if (!string.IsNullOrWhiteSpace(chartItemDefinition.IncludeIf))
                 {
@@ -228,6 +227,11 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
         /// </summary>
         private void OnWorkCompleted_ReadExtraParameters(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (!_isActuatorOperationAllowed)
+            {
+                _viewModel.IsOpenBtnEnable = false;
+                _viewModel.IsCloseBtnEnable = false;
+            }
             if (_bgThread != null)
             {
                 _bgThread.DoWork -= OnDoWork_ReadExtraParameters;
@@ -478,11 +482,10 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
 
             foreach (ChartItemDefinition childItem in _garphControlDefinition.Children)
             {
-                // A null child or a child with no DataItem ends setup at once, leaving later items
-                // without axes and skipping the x-axis title, tooltip and zoom setup below.
+                // A null child or a child with no DataItem is skipped and gets no axis.
                 if ((childItem == null) || (childItem.DataItem == null))
                 {
-                    return;
+                    continue;
                 }
 
                 if ((!_yAxises.ContainsKey(childItem.Name)) && (!_yAxiseLabels.ContainsKey(childItem.Name)) && (!_timeCordinateDictionary.ContainsKey(childItem.Name)) && (!_simpleLineMarkerPlotDictionary.ContainsKey(childItem.Name)) && (!_yAxisTitleDictionary.ContainsKey(childItem.Name)))
@@ -1010,9 +1013,13 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
             }
             if (_timeSimpleDatasetDictionary != null)
             {
-                // After clearing, the next PlotNewDataPoint that is not collapsed would throw, so
-                // polling has to restart through StartPolling to rebuild the datasets.
+                // After clearing, every item is marked collapsed so the next PlotNewDataPoint
+                // rebuilds its dataset.
                 _timeSimpleDatasetDictionary.Clear();
+                foreach (ChartItemDefinition childItem in _garphControlDefinition.Children)
+                {
+                    childItem.IsCollapsed = true;
+                }
             }
             _chartVu.UpdateDraw();
         }
@@ -1216,12 +1223,15 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
                 for (int i = 0; i < chartCount; i++)
                 {
                     DataRow dr = dt.NewRow();
-                    // Rows follow the first series with data; a shorter series throws
-                    // IndexOutOfRange at item.Value[i].
+                    // Rows follow the first series with data; a shorter series leaves its cells
+                    // empty past its last sample.
                     dr[timestamp] = xData[i].DateTimeValue;
                     foreach (KeyValuePair<string, double[]> item in valueCollection)
                     {
-                        dr[item.Key] = item.Value[i];
+                        if (i < item.Value.Length)
+                        {
+                            dr[item.Key] = item.Value[i];
+                        }
                     }
                     dt.Rows.Add(dr);
                 }
@@ -1278,11 +1288,11 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
                         {
                             // The nearest index comes from the clicked plot and is applied to
                             // every series, which assumes all datasets share the same sample
-                            // timestamps.
+                            // timestamps; series shorter than the index are left out.
                             int nearestIndex = GetNearestPoint().GetNearestPointIndex();
                             // Get the Physical Coordinates of the Selected Chart Object.
                             PhysicalCoordinates pcoord = GetSelectedCoordinateSystem();
-                            ChartCalendar timeScale = _currentInstance._timeSimpleDatasetDictionary.FirstOrDefault().Value.GetTimeXDataValue(nearestIndex);
+                            ChartCalendar timeScale = ((TimeSimpleDataset)GetSelectedPlotObj().GetDataset()).GetTimeXDataValue(nearestIndex);
                             _marker = new Marker(_currentInstance._timeCordinateDictionary.FirstOrDefault().Value, 4, timeScale.GetCalendarMsecs(), 0.0, 0.5, 1);
                             TimeLabel tmlabel = new TimeLabel(pcoord, timeScale, 5);
                             int datasetCount = 0;
@@ -1298,7 +1308,7 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
                                 LinearAxis LinearAxis = null;
                                 if (_currentInstance._yAxises.TryGetValue(item.Key, out LinearAxis))
                                 {
-                                    if (LinearAxis.ChartObjEnable == 1)
+                                    if (LinearAxis.ChartObjEnable == 1 && nearestIndex < item.Value.NumberDatapoints)
                                     {
                                         string dataStr = ChartSupport.NumToString(item.Value[nearestIndex].Y, 1, 1, "");
                                         if (datasetCount == 0)
