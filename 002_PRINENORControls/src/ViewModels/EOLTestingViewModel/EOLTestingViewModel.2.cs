@@ -328,11 +328,10 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
                                 //In case of "Fast read" operation perform read only for those objects for which we defeind attribute in CFG file.
                                 if (isFastReadOperation)
                                 {
-                                    // Only an explicit "false" skips the object here. Any other
-                                    // FAST_READ text is read. The progress count only includes
-                                    // objects whose FAST_READ is exactly "true", so the two can
-                                    // differ.
-                                    if (objInfo.FAST_READ.Equals(false.ToString(),
+                                    // Any FAST_READ text other than "true" skips the object here,
+                                    // matching the progress count, which only includes objects
+                                    // whose FAST_READ is exactly "true".
+                                    if (!objInfo.FAST_READ.Equals(true.ToString(),
                                         StringComparison.InvariantCultureIgnoreCase))
                                     {
                                         continue;
