@@ -376,7 +376,7 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
                 // the later CurrentCulture parse reads it correctly. For example, "1.5" becomes
                 // "1,5" under a comma-decimal culture.
                 if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator != CultureInfo.GetCultureInfo("en-US").NumberFormat.NumberDecimalSeparator && int.TryParse(objInfo.SCALING_FACTOR, out int wrfScalingFactor) && wrfScalingFactor > 0 && double.TryParse(objInfo.DEFAULT_VALUE, NumberStyles.Any, CultureInfo.GetCultureInfo("en-US"), out double doubleValueInEnUS) &&
-                    double.TryParse(doubleValueInEnUS.ToString("N", CultureInfo.CurrentCulture), NumberStyles.Any, CultureInfo.CurrentCulture, out double doubleValueInCurrentCulture))
+                    double.TryParse(doubleValueInEnUS.ToString("R", CultureInfo.CurrentCulture), NumberStyles.Any, CultureInfo.CurrentCulture, out double doubleValueInCurrentCulture))
                 {
                     objInfo.VALUE = Convert.ToString(doubleValueInCurrentCulture);
                 }
@@ -395,7 +395,7 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
             {
                 // A scaled value is sent as value times SCALING_FACTOR. For example, 1.5 with
                 // factor 10 sends 15. When either parse fails, the raw text is sent unchanged.
-                if (int.TryParse(objInfo.SCALING_FACTOR, out int scalingFactor) && double.TryParse(objInfo.VALUE, NumberStyles.Any, CultureInfo.CurrentCulture, out double wrfValue))
+                if (int.TryParse(objInfo.SCALING_FACTOR, out int scalingFactor) && scalingFactor > 0 && double.TryParse(objInfo.VALUE, NumberStyles.Any, CultureInfo.CurrentCulture, out double wrfValue))
                 {
                     objW.ScalingFactor = scalingFactor;
                     objW.Value = wrfValue * scalingFactor;
@@ -446,7 +446,7 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
                     if (objInfo.VALUE == null)
                     {
                         if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator != CultureInfo.GetCultureInfo("en-US").NumberFormat.NumberDecimalSeparator && int.TryParse(objInfo.SCALING_FACTOR, out int wrfScalingFactor) && wrfScalingFactor > 0 && double.TryParse(objInfo.DEFAULT_VALUE, NumberStyles.Any, CultureInfo.GetCultureInfo("en-US"), out double doubleValueInEnUS) &&
-                            double.TryParse(doubleValueInEnUS.ToString("N", CultureInfo.CurrentCulture), NumberStyles.Any, CultureInfo.CurrentCulture, out double doubleValueInCurrentCulture))
+                            double.TryParse(doubleValueInEnUS.ToString("R", CultureInfo.CurrentCulture), NumberStyles.Any, CultureInfo.CurrentCulture, out double doubleValueInCurrentCulture))
                         {
                             objInfo.VALUE = Convert.ToString(doubleValueInCurrentCulture);
                         }
@@ -472,7 +472,7 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
                         {
                             double wrfValue = 0;
                             MemoryStream stream = new MemoryStream();
-                            if (int.TryParse(objInfo.SCALING_FACTOR, out int scalingFactor) && double.TryParse(objInfo.VALUE, NumberStyles.Any, CultureInfo.CurrentCulture, out double value))
+                            if (int.TryParse(objInfo.SCALING_FACTOR, out int scalingFactor) && scalingFactor > 0 && double.TryParse(objInfo.VALUE, NumberStyles.Any, CultureInfo.CurrentCulture, out double value))
                             {
                                 wrfValue = value * scalingFactor;
                             }
@@ -484,10 +484,9 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
                             {
                                 // The 8-bit path parses the double's text, so a fractional or
                                 // out-of-range scaled value such as 2.5 or 300 fails to parse and
-                                // writes 0. Negative INT8 values also fail byte.TryParse and write
-                                // 0.
-                                byte.TryParse(wrfValue.ToString(), out byte highByte);
-                                stream.WriteByte(highByte);
+                                // writes 0. Negative INT8 values are written as two's complement.
+                                sbyte.TryParse(wrfValue.ToString(), out sbyte highByte);
+                                stream.WriteByte((byte)highByte);
                             }
                             else if (objInfo.TYPE == EOL_SupportedDataTypes.UINT8.ToString())
                             {
