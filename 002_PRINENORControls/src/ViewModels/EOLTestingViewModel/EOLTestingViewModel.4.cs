@@ -689,7 +689,7 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
             if (_device != null)
                 _device.IsDataMonitoring = false;
 
-            if (Convert.ToBoolean(e.Result) == true)
+            if (e.Error == null && Convert.ToBoolean(e.Result) == true)
             {
                 VAMessageBox.Show(_device.ResourceProvider, "res_ExportSuccessfullMessage", "res_ApplicationTitle", MessageIcon.InformationIcon, true);
             }
