@@ -67,7 +67,7 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
             worKsheeT.Cells[rowNumber, 12] = uploaderObject.VALUE;            
             // BGCOLOR must be an HTML colour string such as "#FF0000"; an unparsable value throws
             // and stops the row.
-            worKsheeT.Cells[rowNumber, 13].Interior.Color = System.Drawing.ColorTranslator.FromHtml(uploaderObject.BGCOLOR);
+            worKsheeT.Cells[rowNumber, 13].Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.ColorTranslator.FromHtml(uploaderObject.BGCOLOR));
         }
         private void OnWorkCompleted_ExportExcelFile(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -130,9 +130,9 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
                 && fileSelectionViewModel.Preference.DefaultFilePathSetting != null
                 && !String.IsNullOrEmpty(fileSelectionViewModel.Preference.DefaultFilePathSetting.DefaultExportINIFolderPath))
             {                
-                // The preference holds a folder-named path but is tested as a file:
-                // FileInfo.Exists is false for a directory, so an existing workbook at that path
-                // is appended to and any other path gets a new workbook.
+                // Despite its name, the preference holds the report file path chosen in a save
+                // dialog: an existing workbook at that path is appended to and any other path
+                // gets a new workbook.
                 if (new FileInfo(fileSelectionViewModel.Preference.DefaultFilePathSetting.DefaultExportINIFolderPath).Exists)
                 {
                     result = AppendRowInExcel(fileSelectionViewModel.Preference.DefaultFilePathSetting.DefaultExportINIFolderPath, _errorReportParameterList, _configurationReportParameterList);
