@@ -89,7 +89,7 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
             worksheet.Cells[1, 1].EntireRow.Font.Bold = true;
 
             //BG Color
-            worksheet.Range[worksheet.Cells[1, 1], worksheet.Cells[1, 19]].Interior.Color = System.Drawing.ColorTranslator.FromHtml("#B6A2Fe");
+            worksheet.Range[worksheet.Cells[1, 1], worksheet.Cells[1, 19]].Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.ColorTranslator.FromHtml("#B6A2Fe"));
 
             // Data rows begin on row 2, directly under the header.
             rowIndex++;
@@ -141,9 +141,8 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
                 excelInstance = GetExcelInstanceIfOpen(reportFilePath);
                 if (excelInstance != null)
                 {
-                    // Relies on the file found by GetExcelInstanceIfOpen being the active workbook
-                    // of that instance; if another workbook is active, the rows go to that one
-                    // instead.
+                    // Not reached: GetExcelInstanceIfOpen always returns null (it only kills an
+                    // Excel process showing the report), so a new instance is always started below.
                     workbook = excelInstance.ActiveWorkbook;
                 }
                 else
@@ -205,8 +204,8 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
 
                 if (excelInstance != null)
                 {
-                    // Quit runs even when an already-open instance was reused, so a user's open
-                    // Excel session is closed too.
+                    // The instance is always the one started above, so quitting it closes no
+                    // user session.
                     excelInstance.Quit();
                     Marshal.ReleaseComObject(excelInstance);
                 }
