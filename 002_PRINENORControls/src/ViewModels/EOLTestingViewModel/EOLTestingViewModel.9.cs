@@ -150,7 +150,7 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
                 {
                     _device = SetupDevice(_device.Identity, PreferenceSettingBaudRate) as DeviceUI;
                     baudRateSet = PreferenceSettingBaudRate;
-                    status = true;
+                    status = _device != null;
                 }
             }
             else if (isAutoBaudRate)
@@ -160,11 +160,12 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
             else
             {
                 _device = SetupDevice(_device.Identity, baudRateSet) as DeviceUI;
-                status = true;
+                status = _device != null;
             }
-            // A result is set only on success. With no result, the completion handler shows no
-            // message, so a failed preference or auto attempt reports nothing there.
-            if (status)
+            // A result is set on success and when the switch left no device. With no result, the
+            // completion handler shows no message, so an empty preference or a failed auto
+            // attempt reports nothing there.
+            if (status || _device == null)
             {
                 e.Result = new List<string>() { Convert.ToString(status), baudRateSet };
             }
@@ -428,8 +429,12 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
             {
                 DPI.Log.Fatal(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, e.Error.Message);
 
-                VAMessageBox.Show(_device.ResourceProvider, "res_FailedToSwitchBaudRate", "res_ApplicationTitle",
-                    MessageIcon.ErrorIcon, true);
+                if (_device != null)
+                    VAMessageBox.Show(_device.ResourceProvider, "res_FailedToSwitchBaudRate", "res_ApplicationTitle",
+                        MessageIcon.ErrorIcon, true);
+                else
+                    VAMessageBox.Show(AppLocalizationConverter.AppResourceProvider, "res_FailedToSwitchBaudRate", "res_ApplicationTitle",
+                        MessageIcon.ErrorIcon, true);
             }
             else
             {
@@ -440,7 +445,7 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
                     string baudRateSet = Convert.ToString(workerresults[1]);
                     if (!status)
                     {
-                        VAMessageBox.Show(_device.ResourceProvider, "res_FailedToSwitchBaudRate", "res_ApplicationTitle",
+                        VAMessageBox.Show(_device != null ? _device.ResourceProvider : AppLocalizationConverter.AppResourceProvider, "res_FailedToSwitchBaudRate", "res_ApplicationTitle",
                             MessageIcon.ErrorIcon, true);
                     }
                 }
