@@ -358,8 +358,8 @@ namespace PRINENOR.Controls.ViewModels
                         }
                     }));
 
-                // The status is captured once before any retry. The DeviceNotConnected override at
-                // the end uses this first value, even if HandleRetry later reconnected.
+                // The status is captured before any retry and read again after a successful
+                // retry. The DeviceNotConnected override at the end uses this value.
                 int status = this._Device.GetCommunicationStatus();
                 if (status != (int)CommunicationStatusValues.Good)
                 {
@@ -372,6 +372,7 @@ namespace PRINENOR.Controls.ViewModels
                             this.DisconnectAndDisposeDevice();
                             return;
                         }
+                        status = this._Device.GetCommunicationStatus();
                     }
                 }
                 if (this._SchedulerTask != null)
@@ -402,8 +403,8 @@ namespace PRINENOR.Controls.ViewModels
                     this.Status = TaskStatus.Failed;
                 }
 
-                // This uses the status read before the retry. A task that was disconnected at the
-                // start ends as DeviceNotConnected even after a successful save.
+                // This uses the status read before the operation, refreshed after any successful
+                // retry.
                 if (status != (int)CommunicationStatusValues.Good)
                 {
                     this.Status = TaskStatus.DeviceNotConnected;
@@ -443,11 +444,12 @@ namespace PRINENOR.Controls.ViewModels
                             this.DisconnectAndDisposeDevice();
                             return;
                         }
+                        status = this._Device.GetCommunicationStatus();
                     }
                 }
 
-                // This re-tests the first poll result, so even after a successful HandleRetry,
-                // which polls again, the task still ends as DeviceNotConnected.
+                // This tests the poll result, or the status read after a successful HandleRetry,
+                // which polls again.
                 if (status != (int)CommunicationStatusValues.Good)
                 {
                     this.Status = TaskStatus.DeviceNotConnected;
