@@ -392,7 +392,11 @@ namespace PRINENOR.Controls.ViewModels
 
             // e.Result holds a boxed bool, so Equals(true) compares values. A false result shows
             // nothing here because the failure message was already shown in the worker.
-            if (e.Result.Equals(true))
+            if (e.Error != null)
+            {
+                Log.ErrorException(e.Error.Message, e.Error);
+            }
+            else if (e.Result.Equals(true))
             {
                 VAMessageBox.Show(this.ResourceProvider, "res_SelectedTagsExportedSuccessfully", "res_ApplicationTitle", MessageIcon.InformationIcon, true);
             }
