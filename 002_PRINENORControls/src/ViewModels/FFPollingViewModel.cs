@@ -465,9 +465,10 @@ namespace PRINENOR.Controls.ViewModels
                     _PollingThread.CancelAsync();
                 }
 
-                // RunWorkerCompleted stays attached, so a worker cancelled here still reports its
+                // Both handlers are detached, so a worker cancelled here no longer reports its
                 // completion afterwards.
                 _PollingThread.DoWork -= OnPollingThreadWork;
+                _PollingThread.RunWorkerCompleted -= OnPollingThreadWorkCompleted;
                 _PollingThread.Dispose();
                 _PollingThread = null;
             }
