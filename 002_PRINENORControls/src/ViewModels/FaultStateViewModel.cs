@@ -92,8 +92,7 @@ namespace PRINENOR.Controls.ViewModels
         /// </summary>
         private void ReadFaultState()
         {
-            // The device shows as busy until the read callback resets it or the dialog writes a
-            // value.
+            // The device shows as busy until the read callback resets it.
             _Device.SetCommunicationStatus(CommunicationStatus.DeviceNotConnected);
             FaultState = ResourceProvider.GetString("res_ActivateFaultState");
             ItemCollection items = new ItemCollection();
@@ -112,6 +111,7 @@ namespace PRINENOR.Controls.ViewModels
                     EnableOrDisable = false;
                     return;
                 }
+                _Device.SetCommunicationStatus(CommunicationStatus.DeviceConnected);
                 if (StatusCode.IsGood(readResponse.Status.Code) && readResponse.ResultCollection.FirstOrDefault() != null && ResourceProvider != null)
                 {
                     _FaultStateValue = readResponse.ResultCollection["VA_FaultState"].Value;
@@ -168,6 +168,7 @@ namespace PRINENOR.Controls.ViewModels
                         VAMessageBox.Show(ResourceProvider, ResourceProvider.GetString("res_FaultStateFailMsg"), "res_ApplicationTitle", MessageIcon.InformationIcon, true);
                     }
                 }
+                _Device.SetCommunicationStatus(CommunicationStatus.DeviceConnected);
             }
             else
             {
@@ -183,6 +184,8 @@ namespace PRINENOR.Controls.ViewModels
                 {
                     VAMessageBox.Show(ResourceProvider, ResourceProvider.GetString("res_FaultStateFailMsg"), "res_ApplicationTitle", MessageIcon.InformationIcon, true);
                 }
+
+                _Device.SetCommunicationStatus(CommunicationStatus.DeviceConnected);
 
                 // Only the clear path closes the dialog. The activate path leaves it open whether
                 // the user confirms or declines.
