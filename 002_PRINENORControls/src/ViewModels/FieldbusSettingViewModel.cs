@@ -93,9 +93,7 @@ namespace PRINENOR.Controls.ViewModels
             set
             {
                 _VelledexfieldbusEnabled = value;
-                // The event name has a trailing space, so it does not match the property name
-                // VelledexfieldbusEnabled.
-                OnPropertyChanged("VelledexfieldbusEnabled ");
+                OnPropertyChanged("VelledexfieldbusEnabled");
             }
         }
 
@@ -111,9 +109,7 @@ namespace PRINENOR.Controls.ViewModels
             set
             {
                 _AllowPoweredMode = value;
-                // The event name has a trailing space, so it does not match the property name
-                // AllowPoweredMode.
-                OnPropertyChanged("AllowPoweredMode ");
+                OnPropertyChanged("AllowPoweredMode");
             }
         }
 
@@ -176,11 +172,11 @@ namespace PRINENOR.Controls.ViewModels
             {
                 if (VelledexfieldbusEnabled)
                 {
-                    // When both kinds are saved, DI holds only the NI card result, which decides
-                    // what happens next.
+                    // When both kinds are saved, the NI card is saved only after the Velledex save
+                    // succeeds, and DI holds the result that decides what happens next.
                     DI = PreferenceSettingModel.SaveVelledexFieldbusCommunicationSetting(tempVelledexFieldbus);
                 }
-                if (NICardEnabled && tempnicardsetting != null)
+                if (NICardEnabled && tempnicardsetting != null && (!VelledexfieldbusEnabled || (DI != null && StatusCode.IsGood(DI.StatusCode))))
                 {
                     DI = PreferenceSettingModel.SaveNICardCommunicationSetting(tempnicardsetting);
                 }
