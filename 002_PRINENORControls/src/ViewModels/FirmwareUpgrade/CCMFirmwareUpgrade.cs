@@ -860,6 +860,8 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                                         ObjectInfo = fwdResult.OperationStatusLog
                                     });
                                 }
+
+                                fwdResult.ResultPass = true;
                             }
                             else
                             {
@@ -884,8 +886,8 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                         }
                     
                         // After the loop, startAddress is 4096, so completion is reported only
-                        // when FinalAddress is exactly 0xFFF. Otherwise ResultPass is never set to
-                        // true on this path.
+                        // when FinalAddress is exactly 0xFFF. Otherwise ResultPass keeps the value
+                        // set by the last block.
                         if (startAddress > ResponseResult.FinalAddress)
                         {
                             fwdResult.OperationStatusLog = "res_BootloaderWriteiscompleted";
