@@ -223,6 +223,7 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                                 if (progressInitValue == 0)
                                 {
                                     CalculateInitialLDMProgramAddress(textLine);
+                                    m1 = UnsignedIntToSignedShort(ref programAddress);
                                     if (programAddress == 2048)
                                     {
                                         progressInitValue = 1;
@@ -375,8 +376,8 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                                                 else
                                                 {
                                                     // When the hex file ends mid-block, the language
-                                                    // file is written next if one was chosen. The partly
-                                                    // filled block is still sent afterward.
+                                                    // file is written next if one was chosen, and the run
+                                                    // ends there without sending the partly filled block.
                                                     if (!String.IsNullOrEmpty(LanguageFileName))
                                                     {
                                                         result = (FWD_RESULT)UpgradeLanguage(LanguageFileName);
@@ -391,6 +392,7 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                                                             result.OperationStatusLog = InformationMessageConstants.LDMUpgradeSuccessNotLang;
                                                             result.MessageBoxInfo = new MessageBoxInfo(InformationMessageConstants.LDMUpgradeSuccessNotLang, ErrorMessageConstants.ApplicationTitle, MessageIcon.ErrorIcon);
                                                         }
+                                                        return result;
                                                     }
                                                     else
                                                     {
