@@ -34,6 +34,8 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                     itemCollection.Add(new SOLRELIO.Data.Item() { Name = "VA_RDM2Revision2" });
                     itemCollection.Add(new SOLRELIO.Data.Item() { Name = "VA_RDM2Revision3" });
                     itemCollection.Add(new SOLRELIO.Data.Item() { Name = "VA_RDM2Date" });
+                    try
+                    {
                     this.DeviceObject.Read(new SOLRELIO.Common.OperationContext(), itemCollection, out itemValueResultCollection, out diagnosticInfoCollection);
                     // Anything other than exactly four values counts as a failed read.
                     if (itemValueResultCollection != null && itemValueResultCollection.Count == 4)
@@ -54,6 +56,16 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                         result.ResultPass = false;
                         result.CommunicationStatus = SOLRELIO.Common.StatusCode.Bad;
                         result.OperationStatusLog = "res_RDM2ReadFail";
+                    }
+                    }
+                    catch (Exception ex)
+                    {
+                        version = string.Empty;
+                        firmwareDate = string.Empty;
+                        result.ResultPass = false;
+                        result.CommunicationStatus = SOLRELIO.Common.StatusCode.Bad;
+                        result.OperationStatusLog = "res_RDM2ReadFail";
+                        SOLRELIO.Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception occurred while reading RDM2 firmware version.", ex);
                     }
                 }
                 return result;
