@@ -625,8 +625,8 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                     // The old CCM version is saved before it is overwritten, for the check after a
                     // download.
                     CCMVersionBeforeDwonload = currentCCMVersion;
-                    // Version.Parse throws on malformed text. The catch below then returns the
-                    // last result, which still has ResultPass true.
+                    // Version.Parse throws on malformed text. The catch below then returns a
+                    // result with ResultPass false.
                     currentCCMVersion = Version.Parse(CurrentCCMVersionString);
                     if (currentCCMVersion == null || CurrentCCMFirmwareDate == null)
                     {
@@ -697,6 +697,8 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
             catch (Exception ex)
             {
                 Log.ErrorException("Exception raised while reading current firmware versions", ex);
+                result.ResultPass = false;
+                result.OperationStatusLog = "res_FailedToReadCurrentVersions";
             }
 
             return result;
