@@ -518,6 +518,7 @@ namespace PRINENOR.Controls.ViewModels
                     {
                         // The matched setting object from the loaded preferences is changed in
                         // place and marked Modified before being handed to the save call.
+                        hartModemSetting.ComPort = _IOPeriPheralNode.ComPort;
                         hartModemSetting.PollingRange = PollingRange;
                         hartModemSetting.State = DPI.Data.State.Modified;
                     }
@@ -562,6 +563,7 @@ namespace PRINENOR.Controls.ViewModels
                     {
                         // Same in-place update as for the modem, for the entry matching this COM
                         // port.
+                        hartMuxSetting.ComPort = _IOPeriPheralNode.ComPort;
                         hartMuxSetting.PollingRange = PollingRange;
                         hartMuxSetting.State = DPI.Data.State.Modified;
                     }
@@ -649,8 +651,8 @@ namespace PRINENOR.Controls.ViewModels
         public override void Cancel(object parameter)
         {
             Thread.Sleep(300);
-            // The flag must be set before the worker finishes, or its completed handler would call
-            // PollDevice and start another pass.
+            // The flag stops the worker loop; StopThreading then detaches the completed handler,
+            // so no further pass starts.
             _StoppedManually = true;
             StopPolling();
             StopThreading();
@@ -668,9 +670,9 @@ namespace PRINENOR.Controls.ViewModels
                 {
                     _PollingThread.CancelAsync();
                 }
-                // Only DoWork is detached here. RunWorkerCompleted stays attached on the disposed
-                // worker.
+                // Both DoWork and RunWorkerCompleted are detached here.
                 _PollingThread.DoWork -= OnPollingThreadWork;
+                _PollingThread.RunWorkerCompleted -= OnPollingThreadWorkCompleted;
                 _PollingThread.Dispose();
                 _PollingThread = null;
             }
