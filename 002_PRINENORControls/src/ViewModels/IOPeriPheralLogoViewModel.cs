@@ -355,9 +355,12 @@ namespace PRINENOR.Controls.ViewModels
                     LogoViewDataCollection.Add(new LogoViewData(ResourceProvider, "res_ScanAddresses", iOPeriPheralNode.ConnectionProperties["ADDRESSSET"].ToString()));
                 }
                 LogoViewDataCollection.Add(new LogoViewData(ResourceProvider, "res_Protocol", "HART"));
-                // Childrens is used without a null check here, unlike the other branches, so a
-                // null child list throws NullReferenceException from the constructor.
-                LogoViewDataCollection.Add(new LogoViewData(ResourceProvider, "res_DevicesAttached", iOPeriPheralNode.Childrens.Count.ToString()));
+                // As in the other branches, the attached-devices row appears only when a child
+                // list exists.
+                if (iOPeriPheralNode.Childrens != null)
+                {
+                    LogoViewDataCollection.Add(new LogoViewData(ResourceProvider, "res_DevicesAttached", iOPeriPheralNode.Childrens.Count.ToString()));
+                }
             }
             else if (iOPeriPheralNode.ConnectionProperties.Count > 0 && iOPeriPheralNode.ConnectionProperties.ContainsKey("CONNECTIONTYPE") &&
                 iOPeriPheralNode.ConnectionProperties["CONNECTIONTYPE"] == "dpi.multiplexer.rs485")
