@@ -61,10 +61,10 @@ namespace PRINENOR.Controls.ViewModels
         fileContentValid = false;
         return false; }
       if (!UpdateImportItemsData(masterTagDataCollection)) { fileSelectionSuccess = false; return false; }
-      // Only NONE (tags that are new in the database) counts here, so a file whose tags all exist
-      // reports fileSelectionSuccess = false and writes nothing, even if some were marked REPLACE
-      // or MERGE.
-      var revalidatedDBOperations = masterTagDataCollection.Where(MTD => MTD.DBOperation != DBOperation.NONE).FirstOrDefault();
+      // Any tag that needs a write (NONE for new tags, REPLACE, MERGE or CHANGE) counts here, so
+      // only a file where every tag was skipped reports fileSelectionSuccess = false and writes
+      // nothing.
+      var revalidatedDBOperations = masterTagDataCollection.Where(MTD => MTD.DBOperation == DBOperation.NONE || MTD.DBOperation == DBOperation.REPLACE || MTD.DBOperation == DBOperation.MERGE || MTD.DBOperation == DBOperation.CHANGE).FirstOrDefault();
       if (revalidatedDBOperations != null)
       {
         fileSelectionSuccess = true;
@@ -326,8 +326,8 @@ namespace PRINENOR.Controls.ViewModels
     }
 
     /// <summary>
-    /// Every tag is processed even after a failure, but each flag only keeps the result of the last
-    /// tag with that operation. An exception stops the loop, yet retVal is then recalculated from
+    /// Every tag is processed even after a failure, and each flag stays false once any tag with
+    /// that operation fails. An exception stops the loop, yet retVal is then recalculated from
     /// the flags alone. SKIP writes nothing. CHANGE with an empty name is skipped and counted as
     /// success.
     /// </summary>
@@ -341,17 +341,17 @@ namespace PRINENOR.Controls.ViewModels
           switch (masterTagData.DBOperation)
           {
             case DBOperation.REPLACE:
-              replaceTagDataletVal = ReplaceTagDataset(masterTagData);
+              replaceTagDataletVal &= ReplaceTagDataset(masterTagData);
               break;
             case  DBOperation.MERGE:
-              mergeTagDataletVal = MergeTagDataset(masterTagData);
+              mergeTagDataletVal &= MergeTagDataset(masterTagData);
               break;
             case DBOperation.CHANGE:
               if (!string.IsNullOrEmpty(masterTagData.NewTagName))
-                changeTagDataletVal = ChangedTagDataset(masterTagData);
+                changeTagDataletVal &= ChangedTagDataset(masterTagData);
               break;
             case DBOperation.NONE:
-              retnewValVal = InsertTagDataset(masterTagData);
+              retnewValVal &= InsertTagDataset(masterTagData);
               break;
           }
         }
@@ -381,8 +381,8 @@ namespace PRINENOR.Controls.ViewModels
           Database.DeleteReferencedTag(masterTagData.PrimaryKey.ToString(), "TagKey", tableNames);
           // Publish the tag deletion
           _UpdateControlEvent.Publish(new WidgetInfo() { EventName = "OnDeleteTagEvent", ObjectInfo = (masterTagData.TableValue) });
-          // The result is ignored, so a failed insert still counts as a successful replace.
-          InsertTagDataset(masterTagData);
+          // A failed insert makes the replace report failure.
+          retVal = InsertTagDataset(masterTagData);
         }
       }
       catch (Exception ex)
