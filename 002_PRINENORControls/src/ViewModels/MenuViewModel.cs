@@ -220,7 +220,7 @@ namespace PRINENOR.Controls.ViewModels
                             {
                                 deviceMenuGroup = "XTE3000DeviceMenuGroup";
                             }
-                            else if (deviceNode.DeviceInfo.DeviceCode.Equals(36864))
+                            else if (deviceNode.DeviceInfo.SoftwareRevision == 36864)
                             {
                                 deviceMenuGroup = "XTE3000LegacyDeviceMenuGroup";
                             }
@@ -1159,13 +1159,16 @@ namespace PRINENOR.Controls.ViewModels
         /// </summary>
         public override void OnLanguageChanged(string culture)
         {
-            LocalizMenuItemLabel(_InitialMenuItems, _MenuList);
+            if (_InitialMenuItems != null && _MenuList != null)
+            {
+                LocalizMenuItemLabel(_InitialMenuItems, _MenuList);
+            }
         }
 
         private void LocalizMenuItemLabel(ReadOnlyObservableConfigurationElementCollection initialMenuItems, List<ControlDefinitionData> loadedMenuItems)
         {
-            // Throws if no menu has been loaded yet, since _InitialMenuItems is then null; there
-            // is no catch on this path.
+            // The caller skips this when no menu has been loaded, since _InitialMenuItems is then
+            // null; there is no catch on this path.
             initialMenuItems.ToList().ForEach(MC =>
             {
                 // Items are matched by name at each level, so a name that is hidden from the list
