@@ -745,6 +745,7 @@ namespace PRINENOR.Controls.ViewModels
                 System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." +
                 System.Reflection.MethodBase.GetCurrentMethod().Name,
                "Exception raised:" + ex.Message, ex);
+                return false;
             }
             return true;
         }
@@ -952,8 +953,8 @@ namespace PRINENOR.Controls.ViewModels
         /// </summary>
         public void PollDevice()
         {
-            // Any earlier worker is cancelled, unhooked from DoWork and dropped before a new one
-            // is created, so only one worker is referenced at a time.
+            // Any earlier worker is cancelled, unhooked from both handlers and dropped before a
+            // new one is created, so only one worker is referenced at a time.
             StopThreading();
 
             if (_PollingThread != null && _PollingThread.IsBusy && IOPeriPheralNode == null)
@@ -1137,8 +1138,8 @@ namespace PRINENOR.Controls.ViewModels
         /// </summary>
         public override void Cancel(object parameter)
         {
-           // The flag is set before StopPolling and StopThreading, so the worker loop and the
-           // completion handler both see the stop request and do not start another pass.
+           // The flag is set before StopPolling and StopThreading, so the worker loop sees the
+           // stop request; StopThreading unhooks the completion handler, so no pass follows.
            Thread.Sleep(300);
            _StoppedManually = true;
            StopPolling();
@@ -1149,9 +1150,8 @@ namespace PRINENOR.Controls.ViewModels
         }
 
         /// <summary>
-        /// Only DoWork is unhooked here. RunWorkerCompleted stays attached, so a cancelled worker
-        /// can still run the completion handler when it finishes. Only Dispose removes that
-        /// handler.
+        /// Both DoWork and RunWorkerCompleted are unhooked here, so a cancelled worker cannot run
+        /// the completion handler and start another pass.
         /// </summary>
         void StopThreading()
         {
@@ -1162,6 +1162,7 @@ namespace PRINENOR.Controls.ViewModels
                     _PollingThread.CancelAsync();
                 }
                 _PollingThread.DoWork -= OnPollingThreadWork;
+                _PollingThread.RunWorkerCompleted -= OnPollingThreadWorkCompleted;
                 _PollingThread.Dispose();
                 _PollingThread = null;
             }
