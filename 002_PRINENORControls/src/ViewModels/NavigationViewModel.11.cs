@@ -314,8 +314,13 @@ namespace PRINENOR.Controls.ViewModels
                 foreach (var rootNode in this.Root)
                 {
                     // Only the first DataBaseNode under each root is searched. A root without one
-                    // throws, and that is logged by the catch below.
-                    foreach (var dbNode in rootNode.Childrens.Where(N => N is DataBaseNode).FirstOrDefault().Childrens)
+                    // is skipped.
+                    var databaseNode = rootNode.Childrens.Where(N => N is DataBaseNode).FirstOrDefault();
+                    if (databaseNode == null)
+                    {
+                        continue;
+                    }
+                    foreach (var dbNode in databaseNode.Childrens)
                     {
                         // Every child is cast to DeviceNode; a child of another type throws and
                         // ends the whole walk.
