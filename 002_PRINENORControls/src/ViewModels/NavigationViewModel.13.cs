@@ -58,7 +58,7 @@ namespace PRINENOR.Controls.ViewModels
                     if (dbNode != null)
                     {
                         ((DeviceNode)dbNode).DeviceInfo.ActuatorType = actuatorType;
-                        string query = string.Format("UPDATE {0} SET {1}='{2}' WHERE {3}='{4}'", new object[] { "Tag", "ActuatorType", !(widgetInfo.ObjectNode == false.ToString()) ? 1 : 0, "TagKey", dbNode.PrimaryKey });
+                        string query = string.Format("UPDATE {0} SET {1}='{2}' WHERE {3}='{4}'", new object[] { "Tag", "ActuatorType", (widgetInfo.ObjectNode.ToString().Equals("0") || widgetInfo.ObjectNode == false.ToString()) ? 0 : 1, "TagKey", dbNode.PrimaryKey });
                         Database.ExecuteQuery(query, "~");
                     }
                 }
