@@ -227,8 +227,16 @@ namespace PRINENOR.Controls.ViewModels
                 {
                     CloseWidgetStatus.IsWidgetCloseAttempted = false;
                     CloseWidgetStatus.MessageBoxResult = MessageBoxResult.Yes;
-                    this.CloseTag();
-                    diagInfo = LoadDevice(deviceNode, out _DataSourceConnector);
+                    Application.Current.Dispatcher.Invoke((Action)(() => this.CloseTag()));
+                    try
+                    {
+                        diagInfo = LoadDevice(deviceNode, out _DataSourceConnector);
+                    }
+                    catch (Exception ex)
+                    {
+                        diagInfo = new DiagnosticInfo(StatusCode.Bad);
+                        Log.ErrorException("Exception occurred while loading device.:: LoadDevice(deviceNode, out _DataSourceConnector) ", ex);
+                    }
                 }
             }
 
