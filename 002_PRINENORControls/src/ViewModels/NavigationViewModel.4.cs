@@ -320,6 +320,8 @@ namespace PRINENOR.Controls.ViewModels
                             // connected event is still published.
                             if (StatusCode.IsGood(dataSourceConnector.DataSource.Read(new OperationContext(), new Item("VA_UserLevelLogged"), out userLevelItemValue, out diagnosticInfo)) && userLevelItemValue != null && int.TryParse(Convert.ToString(userLevelItemValue.Value), out level))
                             {
+                                NetworkService.DisconnectDevice(connectionProperties.ToString());
+                                dataSourceConnector.DataSource.Disconnect();
                                 deviceNode.DeviceInfo["USER_LEVEL"] = Convert.ToString(level);
                                 diagnosticInfo = NetworkService.ConnectDevice(connectionProperties.ToString(), ref dataSourceConnector);
                             }
@@ -356,7 +358,7 @@ namespace PRINENOR.Controls.ViewModels
                                     // On a mismatch the tag is closed and the connector is
                                     // disconnected and set to null, so the caller gets no live
                                     // connection.
-                                    CloseTag();
+                                    Application.Current.Dispatcher.Invoke((Action)(() => CloseTag()));
 
                                     dataSourceConnector.DataSource.Disconnect();
                                     dataSourceConnector = null;
@@ -381,6 +383,12 @@ namespace PRINENOR.Controls.ViewModels
 
                 // Every hardware path that does not return early ends here, using whatever
                 // connector the last ConnectDevice call left.
+                if (dataSourceConnector == null || dataSourceConnector.DataSource == null)
+                {
+                    diagnosticInfo.StatusCode = StatusCode.Bad;
+                    return diagnosticInfo;
+                }
+
                 _Device = SetupDevice(dataSourceConnector.DataSource) as DeviceUI;
 
                 if (_Device == null)
