@@ -104,9 +104,9 @@ namespace PRINENOR.Controls.ViewModels
         portNode.ConnectionProperties["IPADDRESS"] = portNode.IPAddress;
         portNode.ConnectionProperties["TCPPORT"] = portNode.IPPort;
         portNode.ConnectionProperties["DELAY"] = portNode.Delay;
-        // This assignment leaves the value as it was and writes no ISENCRYPTED key, so a stale
-        // value from a previous mode can remain.
-        portNode.IsEncrypted = portNode.IsEncrypted;
+        // The ISENCRYPTED key is written here as well, so no value from a previous mode remains
+        // under it.
+        portNode.ConnectionProperties["ISENCRYPTED"] = Convert.ToString(portNode.IsEncrypted);
       }
       else if (portNode.Mode == (int)FieldConnectionType.ModbusBluetooth)
       {
