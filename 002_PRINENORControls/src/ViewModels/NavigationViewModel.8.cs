@@ -180,13 +180,12 @@ namespace PRINENOR.Controls.ViewModels
                     if (node1 != null)
                     {
                         string deviceModel = node1.DeviceInfo.DeviceModel;
-                        // The model is read from the selected node for the first two checks and
-                        // from the connected _Device for the rest.
+                        // The model is read from the selected node for every check.
                         if (deviceModel == ActuatorModelType.REXA3.ToString()
                             || node1.DeviceInfo.DeviceModel == ActuatorModelType.EHO.ToString()
-                            || _Device.Identity.DeviceModel == ActuatorModelType.EHO2.ToString()
-                            || _Device.Identity.DeviceModel == ActuatorModelType.ESR.ToString()
-                            || _Device.Identity.DeviceModel == ActuatorModelType.MSR.ToString())
+                            || deviceModel == ActuatorModelType.EHO2.ToString()
+                            || deviceModel == ActuatorModelType.ESR.ToString()
+                            || deviceModel == ActuatorModelType.MSR.ToString())
                         {
 
                             var protocol_type = node1.DeviceInfo.ProtocolType;
@@ -195,15 +194,15 @@ namespace PRINENOR.Controls.ViewModels
                             // connected _Device, not on node1.
                             if (protocol_type.Equals(ProtocolType.XTERS232.ToString()) || node1.DeviceInfo.ConnectionType.Equals("dpi.xters232.serial.bluetooth"))
                             {
-                                // This branch has no break, so once this dialog returns, execution
-                                // continues to the RTS check and then to the generic upgrade view
-                                // below.
+                                // Leaving the switch once this dialog returns keeps the unit from
+                                // also getting the generic upgrade view below.
                                 var view = new XTERS232UpgradeFirmwareView(this.UnityContainer, this.EventAggregator, this.ResourceProvider, _Device);
                                 if (view.IsShowDialog)
                                 {
                                     view.ShowDialog();
                                 }
                                 view = null;
+                                break;
                             }
                         }
 
@@ -356,18 +355,20 @@ namespace PRINENOR.Controls.ViewModels
             catch (System.InvalidOperationException ex)
             {
                 Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "InvalidOperationException occurred while starting service ", ex);
+                throw;
             }
             
             catch (Exception ex)
             {
                 Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception occurred while starting service ", ex);
+                throw;
             }
         }
         
 
         /// <summary>
-        /// Only the M2CP branches can set the result to true. Every other model, and a null device
-        /// or identity, returns false.
+        /// The result is true only when a listed model reports an analog control mode. Every other
+        /// model, and a null device or identity, returns false.
         /// </summary>
         private bool IsControlModeAnalog()
         {
@@ -379,13 +380,13 @@ namespace PRINENOR.Controls.ViewModels
                     || _Device.Identity.DeviceModel == "Model500"
                     || _Device.Identity.DeviceModel == "EHO")
                 {
-                    if (_Device.GetControlMode() != (int)FFBasicDefinitions.ControlModes.Analog)
-                        IsAnalogMode = false;
+                    if (_Device.GetControlMode() == (int)FFBasicDefinitions.ControlModes.Analog)
+                        IsAnalogMode = true;
                 }
                 else if (_Device.Identity.DeviceModel == "HQDCM32")
                 {
-                    if (_Device.GetControlMode() != (int)HartBasicDefinitions.ControlModes.Analog_Mode)
-                        IsAnalogMode = false;
+                    if (_Device.GetControlMode() == (int)HartBasicDefinitions.ControlModes.Analog_Mode)
+                        IsAnalogMode = true;
                 }
                 else if (_Device.Identity.DeviceModel == "M2CP")
                 {
