@@ -467,7 +467,12 @@ namespace PRINENOR.Controls.ViewModels
                     case "CurrentDataSet":
                         {
                             // A report needs a saved dataset open for the current widget set.
-                            if (_Device == null || string.IsNullOrEmpty(_Device.GetSelectedDataSetId()))
+                            if (_Device == null)
+                            {
+                                VAMessageBox.Show(AppLocalizeResources.AppResourceProvider, "res_NoSaveDatasetIsCurrentlyOpen", "res_ApplicationTitle", MessageIcon.WarningIcon);
+                                break;
+                            }
+                            if (string.IsNullOrEmpty(_Device.GetSelectedDataSetId()))
                             {
                                 VAMessageBox.Show(_Device.ResourceProvider, "res_NoSaveDatasetIsCurrentlyOpen", "res_ApplicationTitle", MessageIcon.WarningIcon);
                                 break;
@@ -493,6 +498,11 @@ namespace PRINENOR.Controls.ViewModels
                         break;
                     case "QuickReport":
                         {
+                            if (_Device == null)
+                            {
+                                VAMessageBox.Show(AppLocalizeResources.AppResourceProvider, "res_NoSaveDatasetIsCurrentlyOpen", "res_ApplicationTitle", MessageIcon.WarningIcon);
+                                break;
+                            }
                             // Widget sets that can go into a quick report. A widget set not listed
                             // here is never included, even if it has saved data.
                             List<string> widgetsLists = new List<string> { "StatusMonitorWidget", "DetailedSetUpWidget", "TorqueProfileWidget", "MaxTorqueProfileWidget", "PSTFSTTorqueProfileWidget", "TorqueCurveWidget", "XTERS232TorqueCurveWidget", "PSTCurveWidget", "EFSCurveWidget", "PressureProfileWidget", "SelfCalibrationPressureProfileWidget", "FactorySettingWidget" };
