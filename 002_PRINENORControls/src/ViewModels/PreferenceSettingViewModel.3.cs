@@ -394,7 +394,7 @@ namespace PRINENOR.Controls.ViewModels
                     PurgeLog = Convert.ToInt32(PurgeLog),
                     EnableScheduler = Preference.SchedulerSetting.EnableScheduler,
                     MaximumNumOfTasks = Preference.SchedulerSetting.MaximumNumOfTasks == 0 ? -1 : Preference.SchedulerSetting.MaximumNumOfTasks,
-                    EnableAllTaskType = Preference.SchedulerSetting.EnableAllTaskType
+                    EnableAllTaskType = this.EnableAllTaskType
                 };
             }
 
@@ -428,7 +428,7 @@ namespace PRINENOR.Controls.ViewModels
             {
                 AuditLogEntry("Did not save Preferences changes", 0, "", "");
 
-                VAMessageBox.Show(ResourceProvider, diagnosticInfo.AdditionalInfo, "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
+                VAMessageBox.Show(ResourceProvider, diagnosticInfo != null ? diagnosticInfo.AdditionalInfo : string.Empty, "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
             }
 
             // This notification is published after both success and failure, so listeners must not
