@@ -76,6 +76,10 @@ namespace PRINENOR.Controls.ViewModels
                 {
                     Preference.CommunicationSetting.XTERS232Settings.Remove(protocolSetting);
                 }
+                else if (protocolSetting is RTSACPSetting)
+                {
+                    Preference.CommunicationSetting.RTSACPSettings.Remove(protocolSetting);
+                }
                 else if (protocolSetting is HartModemSetting)
                 {
                     Preference.CommunicationSetting.HartModemSettings.Remove(protocolSetting);
@@ -93,7 +97,7 @@ namespace PRINENOR.Controls.ViewModels
             else
             {
                 Log.Error(string.Format("Failed to Delete the Modbus Communication Setting for {0}", protocolSetting));
-                _ = VAMessageBox.Show(ResourceProvider, diagnostic.AdditionalInfo, "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
+                _ = VAMessageBox.Show(ResourceProvider, diagnostic != null ? diagnostic.AdditionalInfo : string.Empty, "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
             }
         }
 
