@@ -36,7 +36,7 @@ namespace PRINENOR.Controls.ViewModels
                             {
                                 // The return only leaves this lambda, so ForEach still visits the
                                 // remaining sibling nodes.
-                                if (PC.ComPort == protocolSetting.ComPort)
+                                if (PC.ComPort != null && PC.ComPort == protocolSetting.ComPort)
                                 {
                                     UpdateConnectionProperties(protocolSetting, PC as IOPeriPheralNode);
                                     return;
