@@ -667,7 +667,7 @@ namespace PRINENOR.Controls.ViewModels
             Root.ForEach(
                 delegate (INode C) //Gets all the device node and devices
                 {
-                    if (C.Childrens != null && C.Childrens.Count > 0)
+                    if (node == null && C.Childrens != null && C.Childrens.Count > 0)
                     {
                         foreach (INode P in C.Childrens)
                         {
@@ -696,6 +696,10 @@ namespace PRINENOR.Controls.ViewModels
                                                 break;
                                             }
                                         }
+                                        if (node != null)
+                                        {
+                                            break;
+                                        }
                                     }
                                 }
                                 else
@@ -721,11 +725,10 @@ namespace PRINENOR.Controls.ViewModels
                                             {
                                                 if (ioN.ComPort != null && IsDeviceConnected(ioN))
                                                 {
-                                                    // This compares against Per, the non-device
-                                                    // container, so the cast yields null for
-                                                    // CompareNodes.
-                                                    node = dbDeviceNode.DisplayString == Per.DisplayString
-                                                        ? CompareNodes(Per as DeviceNode, dbDeviceNode, isCompareOnlyTag)
+                                                    // The child device is compared, as the
+                                                    // container itself is not a device.
+                                                    node = dbDeviceNode.DisplayString == ioN.DisplayString
+                                                        ? CompareNodes(ioN, dbDeviceNode, isCompareOnlyTag)
                                                         : null;
                                                     if (node != null)
                                                     {
@@ -734,14 +737,22 @@ namespace PRINENOR.Controls.ViewModels
                                                 }
                                             }
                                         }
+                                        if (node != null)
+                                        {
+                                            break;
+                                        }
                                     }
                                 }
-                                // This break ends the IO-node loop, but later protocol nodes and
-                                // roots keep searching and can reset node to null.
+                                // This break ends the IO-node loop. The checks below keep later
+                                // protocol nodes and roots from resetting node.
                                 if (node != null)
                                 {
                                     break;
                                 }
+                            }
+                            if (node != null)
+                            {
+                                return;
                             }
                         }
                     }
@@ -760,7 +771,7 @@ namespace PRINENOR.Controls.ViewModels
             Root.ForEach(
                 delegate (INode C) //Gets all the device node and devices
                 {
-                    if (C.Childrens != null && C.Childrens.Count > 0)
+                    if (node == null && C.Childrens != null && C.Childrens.Count > 0)
                     {
                         foreach (INode P in C.Childrens)
                         {
@@ -807,6 +818,10 @@ namespace PRINENOR.Controls.ViewModels
                                             break;
                                         }
                                     }
+                                }
+                                if (node != null)
+                                {
+                                    break;
                                 }
                             }
                             if (node != null)
