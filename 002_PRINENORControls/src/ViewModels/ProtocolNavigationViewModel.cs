@@ -50,8 +50,8 @@ namespace PRINENOR.Controls.ViewModels
 
             _StatusUpdateEvent = EventAggregator.GetEvent<StatusUpdateEvent>();
 
-            // Root[0] is the computer node added by BuildNavigationTree. If that method logged an
-            // exception before adding it, Root is empty and this index throws.
+            // Root[0] is the computer node added by BuildNavigationTree, also when that method
+            // logged an exception after creating it.
             UnityContainer.RegisterInstance<INode>(Root[0]);
         }
 
@@ -144,7 +144,7 @@ namespace PRINENOR.Controls.ViewModels
         /// <param name="preference"></param>
         protected override void BuildNavigationTree(Preference preference)
         {
-            ComputerNode rootNode;
+            ComputerNode rootNode = null;
 
             try
             {
@@ -359,6 +359,8 @@ namespace PRINENOR.Controls.ViewModels
             {
                 Log.ErrorException(Thread.CurrentThread.ManagedThreadId,
                     Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception raised:" + ex.Message, ex);
+                if (Root != null && rootNode != null && !Root.Contains(rootNode))
+                    Root.Add(rootNode);
             }
 
             
