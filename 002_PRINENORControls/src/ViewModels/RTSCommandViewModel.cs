@@ -300,12 +300,16 @@ namespace PRINENOR.Controls.ViewModels
             {
                 if (i < tmpEntry.Length)
                 {
-                    // Bytes in the range 47 to 57 and all other bytes are shifted by different
-                    // offsets, so each symbol becomes a small number for the base-37 packing
-                    // below.
+                    // Bytes in the range 47 to 57 and all other bytes up to 90 ('Z') are shifted
+                    // by different offsets, and a byte below 47 or above 90 becomes 0 as a blank,
+                    // so each symbol becomes a number from 0 to 36 for the base-37 packing below.
                     if (tmpEntry[i] >= 47 && tmpEntry[i] <= 57)
                     {
                         kksArray[i] = (byte)(tmpEntry[i] - 47);
+                    }
+                    else if (tmpEntry[i] < 47 || tmpEntry[i] > 90)
+                    {
+                        kksArray[i] = 0;
                     }
                     else
                     {
