@@ -665,7 +665,7 @@ namespace PRINENOR.Controls.ViewModels
                 {
                     var writeAccess = (Parameter.EnableChangeWriteUserLevel ? Parameter.ChangeWriteUserLevelTo : Parameter.CurrentWriteAccessToUser);
                     visibility = (Parameter.EnableChangeVisibilityUserLevel ? Parameter.ChangeVisibilityToUserLevel : Parameter.CurrentVisibleToUserLevel);
-                    ushort iObjValue = (ushort)((writeAccess & (15)) | ((Convert.ToInt32(Parameter.IsSmartCodeApplicable) & (15)) << 3) | ((visibility & (15)) << 4) | ((Parameter.ReservedBit7 & (15)) << 7) | 0);
+                    ushort iObjValue = (ushort)((writeAccess & (15)) | ((Convert.ToInt32(Parameter.IsSmartCodeApplicable) & (15)) << 3) | ((visibility & (15)) << 4) | ((Parameter.ReservedBit7 & (15)) << 7) | ((Parameter.MSBValue & (255)) << 8));
                     lstWriteParms.Add(new ItemValue { Name = Parameter.ParameterName, Value = iObjValue });
                 }
             }
