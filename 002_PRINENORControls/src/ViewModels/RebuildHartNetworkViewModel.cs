@@ -372,7 +372,7 @@ namespace PRINENOR.Controls.ViewModels
         {
             // Finder errors are checked here only for the RS485 multiplexer connection type; the
             // colour loop checks errors for every type.
-            if (_IOPeriPheralNode != null &&
+            if (_IOPeriPheralNode != null && _DeviceFinder != null &&
             _IOPeriPheralNode.ConnectionProperties["CONNECTIONTYPE"].Equals("dpi.multiplexer.rs485"))
             {
                 DiagnosticInfoCollection errors = _DeviceFinder.GetErrors();
