@@ -64,8 +64,7 @@ namespace PRINENOR.Controls.ViewModels
         public RestartOptionsViewModel(IDPIContainer unityContainer, IEventAggregator eventAggregator, DeviceUI device, string widgetName)
             : base(unityContainer, eventAggregator, device.ResourceProvider)
         {
-            // The device is marked busy until the read callback resets it. On a successful read it
-            // stays busy.
+            // The device is marked busy until the read callback resets it.
             _Device = device;
             _Device.SetCommunicationStatus(CommunicationStatus.DeviceNotConnected);
             _RestartItem = new Item("VA_Restart");
@@ -103,6 +102,7 @@ namespace PRINENOR.Controls.ViewModels
                     _Device.SetCommunicationStatus(CommunicationStatus.DeviceConnected);
                     return;
                 }
+                _Device.SetCommunicationStatus(CommunicationStatus.DeviceConnected);
                 if (StatusCode.IsGood(readResponse.Status.Code) && readResponse.ResultCollection.FirstOrDefault() != null)
                 {
                     // Restart is offered only when the device reports "1". Any other value leaves
