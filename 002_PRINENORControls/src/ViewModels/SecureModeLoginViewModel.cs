@@ -63,6 +63,7 @@ namespace PRINENOR.Controls.ViewModels
                                         else if (window is LiveCommunicationProtocolView && !isMinimize)
                                         {
                                             ((LiveCommunicationProtocolView)window).WindowState = WindowState.Normal;
+                                            ((LiveCommunicationProtocolView)window).IsEnabled = isEnabled;
                                         }
                                         else if (!(window is SecureModeLoginView))
                                         {
