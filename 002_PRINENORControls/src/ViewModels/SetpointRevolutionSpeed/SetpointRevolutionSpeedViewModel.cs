@@ -118,13 +118,15 @@ namespace PRINENOR.Controls.ViewModels.SetpointRevolutionSpeed
                     SetpointRevolutionSpeed = (int)output & 0x7F;
 
                     // Bit 7 set (above 127) means the open direction, clear means close. Only one
-                    // flag is set here; the other keeps its earlier value.
+                    // flag is set here; the other is cleared.
                     if ((int)output > 127)
                     {
                         OpenDirection = true;
+                        CloseDirection = false;
                     }
                     else
                     {
+                        OpenDirection = false;
                         CloseDirection = true;
                     }
                 }
