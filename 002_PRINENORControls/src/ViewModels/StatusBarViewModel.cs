@@ -534,14 +534,14 @@ namespace PRINENOR.Controls.ViewModels
                 }
 
                 // Reached when the service stops or was not running at start; the user is told
-                // once, and a later ServiceStatus event starts a new polling thread.
+                // once, and a later ServiceStatus event starts a new polling thread. The field is
+                // cleared before the message, so an event raised while it shows is not skipped.
                 this.IsServiceRunning = false;
-                VAMessageBox.Show(this.ResourceProvider, "res_ServiceIsNotRunning", "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
-                if (this._ServiceThread != null)
+                if (this._ServiceThread != null && this._ServiceThread == Thread.CurrentThread)
                 {
-                    this._ServiceThread.Interrupt();
                     this._ServiceThread = null;
                 }
+                VAMessageBox.Show(this.ResourceProvider, "res_ServiceIsNotRunning", "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
             }
             catch (System.Exception ex)
             {
@@ -660,7 +660,7 @@ namespace PRINENOR.Controls.ViewModels
                     string ffActType = string.IsNullOrEmpty(statusInfo.Value) ? statusInfo.Value : statusInfo.Value.ToLower();
                     // Only the value "0" maps to quarterturn ("false"); any other value, including
                     // empty, maps to multiturn ("true").
-                    this.ActuatorType = ffActType.ToString().Equals("0") ? "false" : "true";
+                    this.ActuatorType = "0".Equals(ffActType) ? "false" : "true";
                     break;
 
                 case EventType.VA_ActuatorModeState:
@@ -795,12 +795,15 @@ namespace PRINENOR.Controls.ViewModels
                     AutoStopPopup();
                     break;
                 case EventType.ServiceStatus:
-                    // Each ServiceStatus event starts a new polling thread and replaces the stored
-                    // reference; any previous thread keeps running until its service loop ends.
+                    // A ServiceStatus event starts a new polling thread only when no previous
+                    // polling thread is still running.
                     IsServiceRunning = Convert.ToBoolean(statusInfo.ObjectValue);
-                    this._ServiceThread = new Thread(new ThreadStart(this.CheckServiceExist));
-                    this._ServiceThread.IsBackground = true;
-                    this._ServiceThread.Start();
+                    if (this._ServiceThread == null || !this._ServiceThread.IsAlive)
+                    {
+                        this._ServiceThread = new Thread(new ThreadStart(this.CheckServiceExist));
+                        this._ServiceThread.IsBackground = true;
+                        this._ServiceThread.Start();
+                    }
                     break;
             }
         }
