@@ -254,17 +254,24 @@ namespace PRINENOR.Controls.ViewModels
                     }
                 }
 
-                // Every dependent table has TagKey rewritten from old to new value. Pairs are
-                // applied one by one, so if an old key equals a new key written earlier, those
-                // rows can be rewritten twice; for example with map {1→2, 2→1}, rows with key 1
-                // become 2, and then all rows with key 2 become 1.
+                // Every dependent table has TagKey rewritten from old to new value. Each old key
+                // is first set to its negated new key and then flipped to the new key, so rows
+                // already rewritten are not matched again by a later pair.
                 if (gui.Keys.Count > 0)
                 {
                     foreach (string item in "TagConfigurationParams,TagIOParams,TagStatusConfigParams,TagSMTrendParams,TagStatusMonitorParams,TagAlarmLogsParams,TagWarningLogsParams,TagProfile,SchedulerTask,SchedulerHistory,Notes,Description".Split(new char[] { ',' }))
                     {
                         foreach (var item1 in gui.Keys)
                         {
-                            using (SqlCeCommand sqlCeComand = new SqlCeCommand(string.Format(" UPDATE {0} SET TagKey = {1} where TagKey = {2}", item, item1, gui[item1])))
+                            using (SqlCeCommand sqlCeComand = new SqlCeCommand(string.Format(" UPDATE {0} SET TagKey = -{1} where TagKey = {2}", item, item1, gui[item1])))
+                            {
+                                sqlCeComand.Connection = Database.SqlCeConnection;
+                                sqlCeComand.ExecuteNonQuery();
+                            }
+                        }
+                        foreach (var item1 in gui.Keys)
+                        {
+                            using (SqlCeCommand sqlCeComand = new SqlCeCommand(string.Format(" UPDATE {0} SET TagKey = {1} where TagKey = -{1}", item, item1)))
                             {
                                 sqlCeComand.Connection = Database.SqlCeConnection;
                                 sqlCeComand.ExecuteNonQuery();
