@@ -313,7 +313,7 @@ namespace PRINENOR.Controls.ViewModels
             string value = "Switch to SQL Server is not successful";
 
             // The result is boxed, so it is compared by value with true.
-            if (e.Result.Equals(true))
+            if (e.Error == null && e.Result.Equals(true))
             {
                 value = "Switch to SQL Server is successful";
 
@@ -427,14 +427,23 @@ namespace PRINENOR.Controls.ViewModels
                 }
 
                 // The dependent tables were copied with their embedded TagKey values. Each pair is
-                // now applied as UPDATE ... SET TagKey = position WHERE TagKey = embedded key.
+                // now applied as UPDATE ... SET TagKey = -position WHERE TagKey = embedded key and
+                // then flipped to the position, so rows already rewritten are not matched again.
                 if (_TagData.Keys.Count > 0)
                 {
                     foreach (string tabName in "TagConfigurationParams,TagIOParams,TagStatusConfigParams,TagSMTrendParams,TagStatusMonitorParams,TagAlarmLogsParams,TagWarningLogsParams,TagProfile,SchedulerTask,SchedulerHistory,Notes,Description".Split(','))
                     {
                         foreach (int key in _TagData.Keys)
                         {
-                            using (SqlCommand sqlcmd = new SqlCommand(" UPDATE " + tabName + " SET TagKey" + " = " + key.ToString() + " where TagKey = " + _TagData[key].ToString()))
+                            using (SqlCommand sqlcmd = new SqlCommand(" UPDATE " + tabName + " SET TagKey" + " = -" + key.ToString() + " where TagKey = " + _TagData[key].ToString()))
+                            {
+                                sqlcmd.Connection = Database.SqlServerConnection;
+                                sqlcmd.ExecuteNonQuery();
+                            }
+                        }
+                        foreach (int key in _TagData.Keys)
+                        {
+                            using (SqlCommand sqlcmd = new SqlCommand(" UPDATE " + tabName + " SET TagKey" + " = " + key.ToString() + " where TagKey = -" + key.ToString()))
                             {
                                 sqlcmd.Connection = Database.SqlServerConnection;
                                 sqlcmd.ExecuteNonQuery();
@@ -785,14 +794,14 @@ namespace PRINENOR.Controls.ViewModels
                             {
                                 adapter.Fill(sqlds);
                                 DataTable dtToReplace = sqlds.Tables[0];
-                                // When the server Tag table is empty, this branch is skipped and
-                                // tags go through the generic loop below. No map entries are
-                                // recorded then, so the dependent tables are not merged.
-                                if (tablename == "Tag" && dtToReplace.Rows.Count > 0)
+                                // Tags are always merged here, also when the server Tag table is
+                                // empty, so that the map for the dependent tables is recorded.
+                                if (tablename == "Tag")
                                 {
-                                    // New tags are numbered from the current largest server key.
+                                    // New tags are numbered from the current largest server key,
+                                    // or from zero when the server table is empty.
                                     // For example, a maximum of 40 gives the first new tag 41.
-                                    int seed = Convert.ToInt16(dtToReplace.Select().Max(res => res.ItemArray[0]));
+                                    int seed = dtToReplace.Rows.Count > 0 ? Convert.ToInt16(dtToReplace.Select().Max(res => res.ItemArray[0])) : 0;
 
                                     List<object> columnValues = null;
                                     foreach (DataRow dr in sqlceDataTable.Rows)
