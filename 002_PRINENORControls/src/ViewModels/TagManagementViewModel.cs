@@ -354,8 +354,8 @@ namespace PRINENOR.Controls.ViewModels
             else
             {
                 // With no ActuatorType, the type is inferred from the model. If ActuatorModel is
-                // also DBNull, Convert.ToByte returns 0 and that value is used for the switch.
-                switch ((ActuatorModelType)Convert.ToByte(dataRow["ActuatorModel"]))
+                // also DBNull, the value 0 is used for the switch.
+                switch ((ActuatorModelType)(dataRow["ActuatorModel"] == DBNull.Value ? (byte)0 : Convert.ToByte(dataRow["ActuatorModel"])))
                 {
                     case ActuatorModelType.RTSL:
                         this.ActuatorType = ActuatorTypeEnum.Linear.ToString();
