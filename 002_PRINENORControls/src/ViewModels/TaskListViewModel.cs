@@ -553,7 +553,8 @@ namespace PRINENOR.Controls.ViewModels
                     if (_Task != null)
                     {
                         _Task.CancelTask();
-                        TaskBarTasks.Remove(_Task);
+                        var failedTask = _Task;
+                        Application.Current.Dispatcher.Invoke(DispatcherPriority.Normal, new Action(() => TaskBarTasks.Remove(failedTask)));
                     }
                     SOLRELIO.Log.Error("TaskListViewModel:: RunTask() Exception occurred while executing task " + ex.Message);
                 }
@@ -701,8 +702,8 @@ namespace PRINENOR.Controls.ViewModels
                             eventId = ((int)VAEvents.RetreivedDiagnosticData);
                         else if (tasktypeNo == (Int16)TaskTypes.Histogram)
                             eventId = ((int)VAEvents.RetrievedDeviceHistogram);
-
-                        eventId = ((int)VAEvents.ScheduledJobStopped);
+                        else
+                            eventId = ((int)VAEvents.ScheduledJobStopped);
                     }
                     break;
 
@@ -865,9 +866,9 @@ namespace PRINENOR.Controls.ViewModels
                     _Task.Status = GetStatusTextbyStatusID((int)_Status, _Task.Tag);
                     _Task.IsTaskRetried = isTaskRetried;
 
-                    // The list entry is matched on Tag and TagKey and replaced with the running
-                    // instance, which carries the new time.
-                    var taskFind = CurrentTaskList.Where(_task => _task.Tag.Equals(_Task.Tag) && _task.TagKey == _Task.TagKey).FirstOrDefault();
+                    // The list entry is matched on Tag, TagKey and task type and replaced with the
+                    // running instance, which carries the new time.
+                    var taskFind = CurrentTaskList.Where(_task => _task.Tag.Equals(_Task.Tag) && _task.TagKey == _Task.TagKey && _task.TaskTypeNO == _Task.TaskTypeNO).FirstOrDefault();
                    
                     CurrentTaskList.Remove(taskFind);
                     CurrentTaskList.Add(_Task);
