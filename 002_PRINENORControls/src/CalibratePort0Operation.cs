@@ -157,9 +157,8 @@ namespace PRINENOR.Controls
                 {
                     _ProgressWindow.CloseWindow();
                 }
-                // If DoWork threw, reading e.Result rethrows. The catch below then logs it and no
-                // result message is shown.
-                if (Convert.ToBoolean(e.Result))
+                // If DoWork threw, e.Result is not read and the failure message is shown.
+                if (e.Error == null && Convert.ToBoolean(e.Result))
                 {
                     VAMessageBox.Show(Device.ResourceProvider, Device.ResourceProvider.GetString("res_Port0CalibrationSuccess"), "res_ApplicationTitle", MessageIcon.InformationIcon, true);
                 }
