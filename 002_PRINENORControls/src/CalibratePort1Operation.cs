@@ -116,8 +116,8 @@ namespace PRINENOR.Controls
             _ProgressWindow.ShowProgress(ProgressType.SmallWithStop);
         }
         /// <summary>
-        /// Closes the progress window before showing the result box. If DoWork threw, reading
-        /// e.Result rethrows, and the catch logs it instead of showing a result.
+        /// Closes the progress window before showing the result box. If DoWork threw, the
+        /// failure message is shown.
         /// </summary>
         private void OnWorkCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -133,7 +133,7 @@ namespace PRINENOR.Controls
                 {
                     _ProgressWindow.CloseWindow();
                 }
-                if (Convert.ToBoolean(e.Result))
+                if (e.Error == null && Convert.ToBoolean(e.Result))
                 {
                     VAMessageBox.Show(Device.ResourceProvider, Device.ResourceProvider.GetString("res_Port1CalibrationSuccess"), "res_ApplicationTitle", MessageIcon.InformationIcon, true);
                 }
