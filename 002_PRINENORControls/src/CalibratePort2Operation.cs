@@ -115,8 +115,8 @@ namespace PRINENOR.Controls
             _ProgressWindow.ShowProgress(ProgressType.SmallWithStop);
         }
         /// <summary>
-        /// Closes the progress window first, then reports the result. If DoWork threw, reading
-        /// e.Result rethrows into the catch, so only a log entry remains.
+        /// Closes the progress window first, then reports the result. If DoWork threw, the
+        /// failure message is shown.
         /// </summary>
         private void OnWorkCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -132,7 +132,7 @@ namespace PRINENOR.Controls
                 {
                     _ProgressWindow.CloseWindow();
                 }
-                if (Convert.ToBoolean(e.Result))
+                if (e.Error == null && Convert.ToBoolean(e.Result))
                 {
                     VAMessageBox.Show(Device.ResourceProvider, Device.ResourceProvider.GetString("res_Port2CalibrationSuccess"), "res_ApplicationTitle", MessageIcon.InformationIcon, true);
                 }
