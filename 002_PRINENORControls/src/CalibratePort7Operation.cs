@@ -132,7 +132,7 @@ namespace PRINENOR.Controls
             }
 
             // A null Result converts to false and shows the failure message.
-            if (Convert.ToBoolean(e.Result))
+            if (e.Error == null && Convert.ToBoolean(e.Result))
             {
                VAMessageBox.Show(Device.ResourceProvider, Device.ResourceProvider.GetString("res_Port7CalibrationSuccess"), "res_ApplicationTitle", MessageIcon.InformationIcon);
             }
