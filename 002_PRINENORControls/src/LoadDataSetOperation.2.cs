@@ -350,6 +350,8 @@ namespace PRINENOR.Controls
 
                         for (int index = 0; index < rawPoints.Length; index++)
                         {
+                            if (cTime[index] == null)
+                                continue;
                             graphCtrl.AddNewDataPoint(itemDef.Name, points[index], cTime[index], isDataset: true);
                         }
                     }
@@ -487,6 +489,8 @@ namespace PRINENOR.Controls
                     // Add Data Points
                     for (int index = 0; index < rawPoints.Length; index++)
                     {
+                        if (cTime[index] == null)
+                            continue;
                         // The first timestamp is passed with every point, so the chart receives
                         // the trend's start with each point as well as the point's own time.
                         objTimeMultiAxesChart.PlotNewDataPoint(cTime[0], item.Name, cTime[index], points[index]);
