@@ -446,7 +446,7 @@ namespace PRINENOR.Controls
             if (this.DataItem.UserValue == null)
             {
                 // Device must be a DeviceUI. IsDataSetValueLoaded is cleared next and set true
-                // only at the end, so every early return below leaves it false.
+                // again on every exit below.
                 int deviceValue;
 
                 (this.Device as DeviceUI).IsDataSetValueLoaded = false;
@@ -454,6 +454,7 @@ namespace PRINENOR.Controls
                 var enumList = this.cmbDatasetValue.ItemsSource as ObservableCollectionEx<EnumItem>;
                 if (enumList == null)
                 {
+                    (this.Device as DeviceUI).IsDataSetValueLoaded = true;
                     return;
                 }
 
@@ -470,6 +471,7 @@ namespace PRINENOR.Controls
 
                 if (itemSelected == null)
                 {
+                    (this.Device as DeviceUI).IsDataSetValueLoaded = true;
                     return;
                 }
 
