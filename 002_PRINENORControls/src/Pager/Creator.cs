@@ -154,8 +154,7 @@ namespace PRINENOR.Controls.Pager
 				pageNavigation.Append("alert('Please fill in the PagerBox!');");
 				pageNavigation.Append("return;");
 				pageNavigation.Append("}");
-				// The loop checks each character but navigates inside the loop's else, so "12"
-				// redirects on the first digit already.
+				// Navigation fires inside the loop only after the last character has been checked as a digit.
 				pageNavigation.Append("for(var i=0;i<obj.length;i++)");
 				pageNavigation.Append("{");
 				pageNavigation.Append("var theChar=obj.charAt(i);");
@@ -164,7 +163,7 @@ namespace PRINENOR.Controls.Pager
 				pageNavigation.Append("alert('Please fill in a valid page number!');break;");
 				pageNavigation.Append("}");
 				pageNavigation.Append("else");
-				pageNavigation.Append("{window.location.href='" + pageName + "Page='+obj;}");
+				pageNavigation.Append("{if(i==obj.length-1){window.location.href='" + pageName + "Page='+obj;}}");
 				pageNavigation.Append("}");
 				pageNavigation.Append("}");
 				pageNavigation.Append("//-->\n");
@@ -236,7 +235,7 @@ namespace PRINENOR.Controls.Pager
 				pageNavigation.Append("alert('Please fill in a valid page number!');break;");
 				pageNavigation.Append("}");
 				pageNavigation.Append("else");
-				pageNavigation.Append("{window.location.href='" + pageName + "Page='+obj;}");
+				pageNavigation.Append("{if(i==obj.length-1){window.location.href='" + pageName + "Page='+obj;}}");
 				pageNavigation.Append("}");
 				pageNavigation.Append("}");
 				pageNavigation.Append("//-->\n");
