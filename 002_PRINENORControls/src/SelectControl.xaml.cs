@@ -381,6 +381,7 @@ namespace PRINENOR.Controls
                 var dataSource = cmbDatasetValue.ItemsSource as ObservableCollectionEx<EnumItem>;
                 if (dataSource == null)
                 {
+                    (Device as DeviceUI).IsDataSetValueLoaded = true;
                     return;
                 }
                 EnumItem selectedEnumItem = null;
@@ -397,6 +398,7 @@ namespace PRINENOR.Controls
 
                 if (selectedEnumItem == null)
                 {
+                    (Device as DeviceUI).IsDataSetValueLoaded = true;
                     return;
                 }
 
