@@ -177,6 +177,7 @@ namespace PRINENOR.Controls
 			catch (Exception ex)
 			{
 				Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception raised:" + ex.Message, ex);
+				return false;
 			}
 
 			// Success is read from the device status after the dialog closes, not from the worker
@@ -264,19 +265,20 @@ namespace PRINENOR.Controls
 
 
 
-				// With the service not running, the failure text is shown and Dispose is skipped,
-				// so the progress window is not closed here.
+				// With the service not running, the failure text is shown and the operation is
+				// disposed, which closes the progress window.
 				if (!Convert.ToBoolean(GlobalSetting.GetSetting("IsServiceRunning")))
 				{
 					VAMessageBox.Show(Device.ResourceProvider, message, "res_ApplicationTitle", messageIcon);
+					Dispose(true);
 					return;
 				}
 				else
 				{
 					if (e.Result != null && e.Result is bool && (bool)e.Result)
 					{
-						// result is inverted: false means success, letting the code fall through
-						// to Dispose; true means return early.
+						// result is inverted: false means success; true means dispose and return
+						// early.
 						result = false;
 						message = string.Format(Device.ResourceProvider.GetString("res_DataLoggerUploadingSuccessfull"),(_DataLoggerModeText));
 						messageIcon = MessageIcon.InformationIcon;
@@ -286,6 +288,7 @@ namespace PRINENOR.Controls
                
 					if (result)
 					{
+						Dispose(true);
 						return;
 					}
 				}
