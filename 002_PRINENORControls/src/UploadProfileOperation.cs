@@ -274,11 +274,11 @@ namespace PRINENOR.Controls
             catch (Exception Ex)
             {
                 DPI.Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception raised:" + Ex.Message, Ex);
+                return false;
             }
             // The return value comes from the device's communication status, not from the worker's
             // result. ShowDialog above blocks until the progress window closes, so by this point
-            // the read and the completion handler have normally run. If an exception skipped the
-            // dialog, the status is still the CommunicationOK value set at the start.
+            // the read and the completion handler have normally run. An exception returns false.
             return (Device as DeviceUI).DeviceCommunicationStatus == (int)CommunicationStatus.CommunicationOK;
         }
 
@@ -476,11 +476,12 @@ namespace PRINENOR.Controls
                         }
                     }
                     // When the IsServiceRunning setting is false, the failure text chosen above is
-                    // shown whatever the result was. The handler then returns here, before the
-                    // graph update and disposal at the end.
+                    // shown whatever the result was. The handler then disposes and returns here,
+                    // before the graph update at the end.
                     if (!Convert.ToBoolean(GlobalSetting.GetSetting("IsServiceRunning")))
                     {
                         VAMessageBox.Show(Device.ResourceProvider, message, "res_ApplicationTitle", messageIcon, true);
+                        Dispose(true);
                         return;
                     }
                     // Only a boxed true counts as success. A null or non-bool result from a caught
@@ -522,10 +523,11 @@ namespace PRINENOR.Controls
                     }
                     VAMessageBox.Show(Device.ResourceProvider, message, "res_ApplicationTitle", messageIcon, true);
 
-                    // On this path the method returns before LoadArchiveProfile, UpdateDataSet and
-                    // Dispose(true).
+                    // On this path the method disposes and returns before LoadArchiveProfile and
+                    // UpdateDataSet.
                     if (isLoadingSuccess)
                     {
+                        Dispose(true);
                         return;
                     }
 
