@@ -31,7 +31,8 @@ namespace PRINENOR.Controls
         /// <summary>
         /// With more than two open windows, picks the most recent loaded window that is not a
         /// progress, protocol or dock/undock window, or null if none qualifies. With two or fewer,
-        /// the first window is used, and an empty list is caught and returns null.
+        /// the first window is used unless it is this one, and an empty list is caught and returns
+        /// null.
         /// </summary>
         private Window GetOwner()
         {
@@ -52,7 +53,7 @@ namespace PRINENOR.Controls
                 }
                 else
                 {
-                    result = Application.Current.Windows[0];
+                    result = Application.Current.Windows[0] != this ? Application.Current.Windows[0] : null;
                 }
             }
             catch (Exception exception)
