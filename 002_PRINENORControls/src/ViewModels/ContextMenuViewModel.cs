@@ -278,11 +278,9 @@ namespace PRINENOR.Controls.ViewModels
                         }
                         else if (protocolType.Equals("Modbus"))
                         {
-                            // The Modbus branch tests SoftwareRevision for the current group but
-                            // DeviceCode for the legacy group.
                             if (devicenode.DeviceInfo.SoftwareRevision == 0x9002)
                                 deviceGroup = "XTE3000DeviceContextMenuGroup";
-                            else if (devicenode.DeviceInfo.DeviceCode.Equals(0x9000))
+                            else if (devicenode.DeviceInfo.SoftwareRevision == 0x9000)
                                 deviceGroup = "XTE3000LegacyDeviceContextMenuGroup";
                         }
                         else if (protocolType.Equals("RS232"))
