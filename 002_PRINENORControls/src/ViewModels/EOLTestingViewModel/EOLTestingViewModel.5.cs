@@ -79,7 +79,7 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
             excelWorkSheet.Cells[1, 12] = _device.ResourceProvider.GetString("res_BackgroundColor");
 
             excelWorkSheet.Cells[1, 1].EntireRow.Font.Bold = true;
-            excelWorkSheet.Range[excelWorkSheet.Cells[1, 1], excelWorkSheet.Cells[1, 12]].Interior.Color = System.Drawing.ColorTranslator.FromHtml("#B6A2Fe");
+            excelWorkSheet.Range[excelWorkSheet.Cells[1, 1], excelWorkSheet.Cells[1, 12]].Interior.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.ColorTranslator.FromHtml("#B6A2Fe"));
             // Row 1 holds the headers, so data starts at row 2. Every object in every group of
             // every valid file takes one row, in file order and then group order.
             int row = 2;
