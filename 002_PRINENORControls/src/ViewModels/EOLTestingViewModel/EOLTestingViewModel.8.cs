@@ -196,7 +196,7 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
 
             // BGCOLOR must be an HTML colour string such as "#E8F0FF"; an invalid one makes
             // ColorTranslator throw.
-            worKsheeT.Cells[rowNumber, 16].Interior.Color = ColorTranslator.FromHtml(parameterInfo.BGCOLOR); //Cell highlight color
+            worKsheeT.Cells[rowNumber, 16].Interior.Color = ColorTranslator.ToOle(ColorTranslator.FromHtml(parameterInfo.BGCOLOR)); //Cell highlight color
             worKsheeT.Cells[rowNumber, 17] = parameterInfo.WriteOperationResult;       //Pass or Fail
             worKsheeT.Cells[rowNumber, 18] = parameterInfo.ReportEvent;                          //Report event
             worKsheeT.Cells[rowNumber, 19] = parameterInfo.ReportNotes;                        //Report notes
@@ -334,7 +334,7 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
             {
                 Log.Fatal(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, e.Error.Message);
             }
-            if (!string.IsNullOrEmpty(Convert.ToString(e.Result)))
+            else if (!string.IsNullOrEmpty(Convert.ToString(e.Result)))
             {
                 VAMessageBox.Show(_device.ResourceProvider, string.Format(_device.ResourceProvider.GetString("res_ReportDoesNotExist"), Convert.ToString(e.Result)), "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
             }
