@@ -316,13 +316,13 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
                                                 _isConfigFileObjValueOutOfRange = true;
                                                 double defaultValue, formattedvalue;
                                                 var doubleDefaultValue = double.TryParse(selectedObject.DEFAULT_VALUE, NumberStyles.Any, CultureInfo.GetCultureInfo("en-US"), out defaultValue);
-                                                // The default is parsed as en-US, formatted with "N"
+                                                // The default is parsed as en-US, formatted with "R"
                                                 // in the current culture, then parsed back. For
                                                 // example, under a comma-decimal culture "12.5"
                                                 // becomes 12.5, and VALUE then holds "12,5". The raw
                                                 // DEFAULT_VALUE text is kept only when the
                                                 // separators match or a parse fails.
-                                                var doubleFormattedDefaultValue = double.TryParse(defaultValue.ToString("N", CultureInfo.CurrentCulture), NumberStyles.Any, CultureInfo.CurrentCulture, out formattedvalue);
+                                                var doubleFormattedDefaultValue = double.TryParse(defaultValue.ToString("R", CultureInfo.CurrentCulture), NumberStyles.Any, CultureInfo.CurrentCulture, out formattedvalue);
 
                                                 if (CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator != CultureInfo.GetCultureInfo("en-US").NumberFormat.NumberDecimalSeparator
                                                     && doubleDefaultValue && doubleFormattedDefaultValue)
