@@ -103,9 +103,7 @@ namespace PRINENOR.Controls.ViewModels
                     MinutesToRetry = 20;
                     VAMessageBox.Show(ResourceProvider, "res_PleaseEnterValueBetween0and20", "res_Scheduler");
                 }
-                // This raises a change for IsRetryForever rather than MinutesToRetry, so bindings
-                // on MinutesToRetry are not refreshed by this setter.
-                OnPropertyChanged("IsRetryForever");
+                OnPropertyChanged("MinutesToRetry");
             }
         }
 
