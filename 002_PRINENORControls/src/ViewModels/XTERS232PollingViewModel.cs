@@ -367,9 +367,8 @@ namespace PRINENOR.Controls.ViewModels
         }
         public void PollDevice()
         {
-            // Any earlier worker is cancelled and detached from DoWork before a new one is
-            // created. Its RunWorkerCompleted handler stays attached, so a late completion of the
-            // old worker can still reach OnPollingThreadWorkCompleted.
+            // Any earlier worker is cancelled and detached from both handlers before a new one
+            // is created.
             StopThreading();
             if ((_PollingThread != null) && _PollingThread.IsBusy && _IOPeriPheralNode == null)
             {
@@ -568,8 +567,8 @@ namespace PRINENOR.Controls.ViewModels
         /// <param name="parameter">object</param>
         public override void Cancel(object parameter)
         {
-            // Setting the flag first means the worker loop and the completion handler see the stop
-            // before the worker is detached.
+            // The flag is set first; StopThreading then detaches the completion handler, so no
+            // further poll starts.
             System.Threading.Thread.Sleep(300);
             _StoppedManually = true;
             StopPolling();
@@ -590,6 +589,7 @@ namespace PRINENOR.Controls.ViewModels
                     _PollingThread.CancelAsync();
                 }
                 _PollingThread.DoWork -= OnPollingThreadWork;
+                _PollingThread.RunWorkerCompleted -= OnPollingThreadWorkCompleted;
                 _PollingThread.Dispose();
                 _PollingThread = null;
             }
