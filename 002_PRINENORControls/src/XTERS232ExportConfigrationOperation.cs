@@ -185,8 +185,7 @@ namespace PRINENOR.Controls
         /// <param name="e">Argument holds the target file path.</param>
         private void DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
-            // The result stays true unless ProcessCollectionData says otherwise. An early return
-            // leaves e.Result unset.
+            // The result stays true unless a step fails. An early return sets e.Result to false.
             Boolean result = true;
             try
             {               
@@ -196,6 +195,7 @@ namespace PRINENOR.Controls
                 if (diagInfo == null || StatusCode.IsError(diagInfo.StatusCode) || diagInfo.Data == null ||
                     string.IsNullOrEmpty(diagInfo.Data.ToString()))
                 {
+                    e.Result = false;
                     return;
                 }
 
@@ -207,8 +207,10 @@ namespace PRINENOR.Controls
                 }
                 else
                 {                    
-                    // Shown from the worker thread when the task lookup returns nothing usable.
-                    VAMessageBox.Show(base.Device.ResourceProvider, diagInfo.AdditionalInfo, "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
+                    // Shown on the UI thread when the task lookup returns nothing usable.
+                    result = false;
+                    Application.Current.Dispatcher.Invoke(new Action(() =>
+                        VAMessageBox.Show(base.Device.ResourceProvider, diagInfo.AdditionalInfo, "res_ApplicationTitle", MessageIcon.ErrorIcon, true)));
                 }
             }
             catch (System.Exception exception)
@@ -217,6 +219,7 @@ namespace PRINENOR.Controls
                 DPI.Log.ErrorException(Thread.CurrentThread.ManagedThreadId, 
                     Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                     "Exception occurred while reading values from offline datasource", exception);
+                result = false;
             }
             // Return value of the Thread.
             e.Result = result;
@@ -235,7 +238,7 @@ namespace PRINENOR.Controls
                 DPITaskStatus eStatus = DPITaskStatus.None;
                 // The device definition and data source type are looked up from a copy of the
                 // identity. If the lookup fails, it throws into the catch below and the method
-                // returns its current result.
+                // returns false.
                 DeviceIdentity identity = new DeviceIdentity(base.Device.Identity);
                 DeviceDefinition deviceDef = DeviceRegistry.Configuration.GetDeviceDefinition(identity);
                 DataSourceDefinition dataSourceDef = deviceDef.GetDataSource(identity.ConnectionType);
@@ -308,6 +311,7 @@ namespace PRINENOR.Controls
             {
                 DPI.Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                     "Exception occurred while reading data from task", exception);
+                result = false;
             }
             return result;
         }
