@@ -159,9 +159,8 @@ namespace PRINENOR.Controls
                 Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                     "Exception occurred while ExtractDeviceInfoOperation", ex);
             }
-            // Reached only after an exception; status is never changed from Good, so this returns
-            // true.
-            return StatusCode.IsGood(status) ? true : false;
+            // Reached only after an exception, so this path returns false.
+            return false;
         }
 
         /// <summary>
