@@ -432,12 +432,14 @@ namespace PRINENOR.Controls
                         VAMessageBox.Show(this.Device.ResourceProvider, this.Device.ResourceProvider.GetString("res_LoadConfigIsNotCompleted"), "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
                     }
                 }
-                this.Dispose(true);
-
             }
             catch (Exception ex)
             {
                 Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception raised:" + ex.Message, ex);
+            }
+            finally
+            {
+                this.Dispose(true);
             }
         }
 
