@@ -84,6 +84,8 @@ namespace PRINENOR.Controls
                                 onOff = this.Device.ResourceProvider.GetString("res_TurnedOFF");
                             }
                         }
+                        else
+                            result = StatusCode.Bad;
 
                         if (result == StatusCode.Good.Code)
                         {
