@@ -227,18 +227,10 @@ namespace PRINENOR.Controls
             {
                 KillProgressBar();
 
-                // With isWindowCloseReq false the closable box is still used, as the variant
+                // The closable box is used whatever isWindowCloseReq says, as the variant
                 // without close offers no Yes/No/Cancel dialog.
-                if (isWindowCloseReq == true)
-                {
-                    VACustomMessageBox customMsgBox = new VACustomMessageBox(resourceProvider);
-                    messageBoxResult = customMsgBox.Show_YesNoCancel(messageText, title, iconName);
-                }
-                else
-                {
-                    VACustomMessageBox customMsgBox = new VACustomMessageBox(resourceProvider);
-                    messageBoxResult = customMsgBox.Show_YesNoCancel(messageText, title, iconName);
-                }
+                VACustomMessageBox customMsgBox = new VACustomMessageBox(resourceProvider);
+                messageBoxResult = customMsgBox.Show_YesNoCancel(messageText, title, iconName);
             }));
 
             return messageBoxResult;

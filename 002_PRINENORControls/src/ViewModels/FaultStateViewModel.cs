@@ -102,16 +102,15 @@ namespace PRINENOR.Controls.ViewModels
 
             _Device.ReadAsync(new OperationContext(), items, new DeviceReadCallback((ReadResponse readResponse) =>
             {
+                _Device.SetCommunicationStatus(CommunicationStatus.DeviceConnected);
                 // On any failed or empty read the status is restored and the command stays
                 // disabled, so Save does nothing because _FaultStateValue is still null.
                 if (readResponse == null || readResponse.ResultCollection == null || readResponse.ResultCollection["VA_FaultState"].Value == null
                     || StatusCode.IsError(readResponse.Status))
                 {
-                    _Device.SetCommunicationStatus(CommunicationStatus.DeviceConnected);
                     EnableOrDisable = false;
                     return;
                 }
-                _Device.SetCommunicationStatus(CommunicationStatus.DeviceConnected);
                 if (StatusCode.IsGood(readResponse.Status.Code) && readResponse.ResultCollection.FirstOrDefault() != null && ResourceProvider != null)
                 {
                     _FaultStateValue = readResponse.ResultCollection["VA_FaultState"].Value;

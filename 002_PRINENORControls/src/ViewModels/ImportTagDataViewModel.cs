@@ -64,7 +64,7 @@ namespace PRINENOR.Controls.ViewModels
       // Any tag that needs a write (NONE for new tags, REPLACE, MERGE or CHANGE) counts here, so
       // only a file where every tag was skipped reports fileSelectionSuccess = false and writes
       // nothing.
-      var revalidatedDBOperations = masterTagDataCollection.Where(MTD => MTD.DBOperation == DBOperation.NONE || MTD.DBOperation == DBOperation.REPLACE || MTD.DBOperation == DBOperation.MERGE || MTD.DBOperation == DBOperation.CHANGE).FirstOrDefault();
+      var revalidatedDBOperations = masterTagDataCollection.Where(MTD => MTD.DBOperation != DBOperation.SKIP).FirstOrDefault();
       if (revalidatedDBOperations != null)
       {
         fileSelectionSuccess = true;

@@ -96,13 +96,12 @@ namespace PRINENOR.Controls.ViewModels
 
             _Device.ReadAsync(new OperationContext(), items, new DeviceReadCallback((ReadResponse readResponse) =>
             {
+                _Device.SetCommunicationStatus(CommunicationStatus.DeviceConnected);
                 if (readResponse == null || readResponse.ResultCollection == null || readResponse.ResultCollection["VA_Restart"].Value == null
                     || StatusCode.IsError(readResponse.Status))
                 {
-                    _Device.SetCommunicationStatus(CommunicationStatus.DeviceConnected);
                     return;
                 }
-                _Device.SetCommunicationStatus(CommunicationStatus.DeviceConnected);
                 if (StatusCode.IsGood(readResponse.Status.Code) && readResponse.ResultCollection.FirstOrDefault() != null)
                 {
                     // Restart is offered only when the device reports "1". Any other value leaves

@@ -429,12 +429,8 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
             {
                 DPI.Log.Fatal(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, e.Error.Message);
 
-                if (_device != null)
-                    VAMessageBox.Show(_device.ResourceProvider, "res_FailedToSwitchBaudRate", "res_ApplicationTitle",
-                        MessageIcon.ErrorIcon, true);
-                else
-                    VAMessageBox.Show(AppLocalizationConverter.AppResourceProvider, "res_FailedToSwitchBaudRate", "res_ApplicationTitle",
-                        MessageIcon.ErrorIcon, true);
+                VAMessageBox.Show(_device != null ? _device.ResourceProvider : AppLocalizationConverter.AppResourceProvider, "res_FailedToSwitchBaudRate", "res_ApplicationTitle",
+                    MessageIcon.ErrorIcon, true);
             }
             else
             {
