@@ -444,8 +444,9 @@ namespace PRINENOR.Controls.ViewModels
             if (Preference != null)
             {
                 // PurgeLog and EnableAllTaskType are read from the old setting before it is
-                // replaced. The old setting must not be null here.
-                Preference.SchedulerSetting = new SchedulerSetting() { PurgeLog = Preference.SchedulerSetting.PurgeLog, EnableScheduler = this._IsSchedulerEnabled, EnableAllTaskType = Preference.SchedulerSetting.EnableAllTaskType };
+                // replaced. When there is no old setting, the defaults of a new setting are used.
+                SchedulerSetting oldSetting = Preference.SchedulerSetting ?? new SchedulerSetting();
+                Preference.SchedulerSetting = new SchedulerSetting() { PurgeLog = oldSetting.PurgeLog, EnableScheduler = this._IsSchedulerEnabled, EnableAllTaskType = oldSetting.EnableAllTaskType };
                 PreferenceSettingModel.SavePreferenceSetting(Preference);
                 // The status is "True" only when the scheduler is enabled and at least one task
                 // exists.
