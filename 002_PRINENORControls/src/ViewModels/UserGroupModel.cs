@@ -122,7 +122,7 @@ namespace PRINENOR.Controls.ViewModels
         {
             // Matches by Name and removes the first user found. Remove(null) leaves the list
             // unchanged when no name matches.
-            if (!_UserGroup.UserGroupAccess.Contains(user))
+            if (_UserGroup.UserGroupAccess.Any(usr => usr.Name == user.Name))
             {
                 _UserGroup.UserGroupAccess.Remove(_UserGroup.UserGroupAccess.Where(usr => usr.Name == user.Name).FirstOrDefault());
                 SerializeUserGroup();
