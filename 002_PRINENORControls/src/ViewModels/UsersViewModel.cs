@@ -392,6 +392,9 @@ namespace PRINENOR.Controls.ViewModels
 
         public override void Update(object parameter)
         {
+            if (_SelectedUser == null)
+                return;
+
             AddNewUserView addUserView = new AddNewUserView(UnityContainer, EventAggregator, ResourceProvider, _SelectedUser.UserName);
             addUserView.Dispose();
         }
@@ -440,6 +443,9 @@ namespace PRINENOR.Controls.ViewModels
         /// </summary>
         public override void Browse(object parameter)
         {
+            if (SelectedUser == null)
+                return;
+
             string msg = string.Format(ResourceProvider.GetString("res_DeleteUserConfirmMsg"), SelectedUser.UserName);
             MessageBoxResult result = VAMessageBox.Show_YesNo(ResourceProvider, msg, "res_ApplicationTitle", MessageIcon.InformationIcon, true);
             if (result == MessageBoxResult.Yes)
