@@ -298,9 +298,8 @@ namespace PRINENOR.Controls.ViewModels.XTERS232FirmwareUpgrade
         {
             bool commandStatus = false;
 
-            // Jobs run in list order, and commandStatus only keeps the result of the last job. An
-            // earlier failed job does not stop later ones, and it is hidden if the last job
-            // passes.
+            // Jobs run in list order. The first failed job stops the loop and leaves
+            // commandStatus false, so later jobs cannot hide it.
             foreach (ProgramFilesData programFile in ProgramFileList)
             {
                 if (programFile.Operation.Equals("Read"))
@@ -308,14 +307,20 @@ namespace PRINENOR.Controls.ViewModels.XTERS232FirmwareUpgrade
                     if (ReadFirmwareData(programFile.Program, programFile.Operation, programFile.FilePath))
                         commandStatus = true;
                     else
+                    {
                         commandStatus = false;
+                        break;
+                    }
                 }
                 else
                 {
                     if (WriteFirmwareData(programFile.Program, programFile.Operation, programFile.FilePath))
                         commandStatus = true;
                     else
+                    {
                         commandStatus = false;
+                        break;
+                    }
                 }
             }
 
@@ -398,9 +403,9 @@ namespace PRINENOR.Controls.ViewModels.XTERS232FirmwareUpgrade
                     StatusLogs.Add("res_FWDReadWriteOperationFailed");
                 }
 
-                // Reading e.Result rethrows when e.Error is set. The finally block still
-                // re-enables the controls in that case.
-                if (e.Result != null)
+                // Reading e.Result rethrows when e.Error is set, so it is only read when there
+                // is no error. The finally block re-enables the controls in either case.
+                if (e.Error == null && e.Result != null)
                 {
                     if ((bool)e.Result)
                     {
