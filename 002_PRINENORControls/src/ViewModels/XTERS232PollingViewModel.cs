@@ -301,6 +301,7 @@ namespace PRINENOR.Controls.ViewModels
                     if ((!Convert.ToBoolean(GlobalSetting.GetSetting("IsServiceRunning"))) || (_PreferenceSettingModel == null) || (_Preference == null))
                     {
                         VAMessageBox.Show(ResourceProvider, "res_ServiceIsNotRunning", "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
+                        TextEnable = true;
                         return;
                     }
                     // The guard checks ModbusSettings but then iterates XTERS232Settings.
