@@ -141,19 +141,19 @@ namespace PRINENOR.Controls.Views
                     {
                         double min;
                         // MIN is stored with a "." separator, so it is parsed as en-US first. When
-                        // the current culture uses another separator, it is formatted with "N" in
-                        // that culture and parsed back, e.g. "1.5" becomes "1,50" and then 1.5
+                        // the current culture uses another separator, it is formatted with "R" in
+                        // that culture and parsed back, e.g. "1.5" becomes "1,5" and then 1.5
                         // again.
                         if (double.TryParse(groupObj.MIN, NumberStyles.Any, CultureInfo.GetCultureInfo("en-US"), out min) && CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator !=
                             CultureInfo.GetCultureInfo("en-US").NumberFormat.NumberDecimalSeparator)                         
                         {
-                            double.TryParse(min.ToString("N", CultureInfo.CurrentCulture), NumberStyles.Any, CultureInfo.CurrentCulture, out min);
+                            double.TryParse(min.ToString("R", CultureInfo.CurrentCulture), NumberStyles.Any, CultureInfo.CurrentCulture, out min);
                         }
                         double max;
                         if (double.TryParse(groupObj.MAX, NumberStyles.Any, CultureInfo.GetCultureInfo("en-US"), out max) && CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator !=
                             CultureInfo.GetCultureInfo("en-US").NumberFormat.NumberDecimalSeparator)
                         {
-                            double.TryParse(max.ToString("N", CultureInfo.CurrentCulture), NumberStyles.Any, CultureInfo.CurrentCulture, out max);
+                            double.TryParse(max.ToString("R", CultureInfo.CurrentCulture), NumberStyles.Any, CultureInfo.CurrentCulture, out max);
                         }
                         double validValue = 0;
                         bool bValueParsed = false;
