@@ -598,8 +598,11 @@ namespace PRINENOR.Controls.Views
             {
                 // Placing the menu on the widget instead of the button controls where the popup
                 // opens when it is shown on a left click.
-                Btn_PST.ContextMenu.PlacementTarget = this;
-                Btn_PST.ContextMenu.IsOpen = true;
+                if (Btn_PST.ContextMenu != null)
+                {
+                    Btn_PST.ContextMenu.PlacementTarget = this;
+                    Btn_PST.ContextMenu.IsOpen = true;
+                }
             }
         }
 
