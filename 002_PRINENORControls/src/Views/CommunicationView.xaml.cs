@@ -36,6 +36,8 @@ namespace PRINENOR.Controls.Views
         /// <param name="e"></param>
         private void OnSelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
+            if (this.ViewModel == null) return;
+
             // A selection that is not an INode clears SelectedNode rather than keeping the
             // previous one.
             this.ViewModel.SelectedNode = this.treeView.SelectedItem as INode;
