@@ -253,12 +253,17 @@ namespace PRINENOR.Controls.Views
 
         /// <summary>
         /// Every filter starts from _configurationItemList, the full tree, so filters never stack.
-        /// When either box has text, the list must already be loaded, its first element must be a
+        /// If no list is loaded, or it is empty, nothing happens. When either box has text, its first element must be a
         /// DirectoryItem root, and its children and grandchildren must all be DirectoryItems;
         /// otherwise the casts throw.
         /// </summary>
         private void Btn_ApplyFilter_Click(object sender, RoutedEventArgs e)
         {
+            if (_configurationItemList == null || _configurationItemList.Count == 0)
+            {
+                return;
+            }
+
             List<ConfigItem> _filteredItemList = new List<ConfigItem>();
 
             if (DG_Position != null && DG_Position.ItemsSource != null)
