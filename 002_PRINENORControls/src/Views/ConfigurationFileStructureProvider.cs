@@ -98,9 +98,9 @@ namespace PRINENOR.Controls.Views
                 }
                 else if (configurationRegionCode == 1)
                 {
-                    // New format is a two-digit year, an underscore, then at least two
-                    // dot-terminated digit runs, for example "24_5000123.0010-2.cfg".
-                    var newCfgFormatFiles = configFiles.Where(fileInfo => Regex.IsMatch(fileInfo.Name, @"^(\d{2}_)(\d+\.)(\d+\.).*$")).ToList();
+                    // New format is a two-digit year, an underscore, a dot-terminated digit run,
+                    // then a digit run ended by a dot or dash, for example "24_5000123.0010-2.cfg".
+                    var newCfgFormatFiles = configFiles.Where(fileInfo => Regex.IsMatch(fileInfo.Name, @"^(\d{2}_)(\d+\.)(\d+[.-]).*$")).ToList();
                     if (newCfgFormatFiles != null && newCfgFormatFiles.Count > 0)
                     {
                         configurationRegionCode = 1;
