@@ -609,7 +609,7 @@ namespace PRINENOR.Controls.Views
                         // This final gate repeats the earlier checks. If it does not pass,
                         // e.Result stays null, and the completed handler treats null as not
                         // started.
-                        if (Convert.ToBoolean(pstEnabled) && Convert.ToString(actuatorMode).Equals("VA_RemoteMode") && (Convert.ToInt64(currPosn) == 100 || Convert.ToInt64(currPosn) == 0)
+                        if (Convert.ToBoolean(pstEnabled) && Convert.ToString(actuatorMode).Equals("VA_RemoteMode") && Convert.ToInt32(currPosn) == Convert.ToInt32(pstPosn)
                             && !activeAlarmFlag)
                         {
                             e.Result = true;
