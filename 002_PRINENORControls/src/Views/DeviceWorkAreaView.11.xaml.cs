@@ -365,8 +365,13 @@ namespace PRINENOR.Controls.Views
                             return;
                         }
 
-                        // A curve must be selected in cmbCurveList; SelectedValue.ToString()
-                        // throws on a null selection.
+                        // A curve must be selected in cmbCurveList; with no selection the
+                        // operation is not sent and the failure message is shown.
+                        if (null == cmbCurveList.SelectedValue)
+                        {
+                            VAMessageBox.Show(Device.ResourceProvider, "res_SetReferencePSTCurveFailed", "res_ApplicationTitle", MessageIcon.InformationIcon);
+                            return;
+                        }
                         if (_WidgetController.ExecuteOperation(new ControlDefinition { Name = OperationId.SetReferenceXTERS232PSTCurveOperation.ToString(), Value = cmbCurveList.SelectedValue.ToString() }))
                         {
                             if (VAMessageBox.Show_YesNo(Device.ResourceProvider, "res_SetReferencePSTCurveSuccessful", "res_ApplicationTitle", MessageIcon.QuestionIcon) == MessageBoxResult.Yes)
