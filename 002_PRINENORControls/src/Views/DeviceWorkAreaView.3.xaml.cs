@@ -134,9 +134,8 @@ namespace PRINENOR.Controls.Views
                         }
                     }
 
-                    // Interlock status maps to captions: 1 sets both the open and close buttons.
-                    // Statuses 2 and 3 write only to the open button, so in those cases its text
-                    // comes from the second assignment in each branch.
+                    // Interlock status maps to captions: 1, 2 and 3 each set both the open and
+                    // close buttons.
                     if(Device.Identity.DeviceModel.Equals("XTE3000") || Device.Identity.DeviceModel.Equals("ICON3000")) // PRQA S 3358 // operator ok.
                     {
                         if (LoadedWidgetSetName == "ValveControlWidget")
@@ -159,12 +158,12 @@ namespace PRINENOR.Controls.Views
                                         }
                                         else if (Convert.ToInt16(data) == 2)
                                         {
-                                            vAInterlockOpenCommand.btnWrite.Content = Device.ResourceProvider.GetString(CommonConstants.CloseOFF); // PRQA S 3493,4130
+                                            vAInterlockCloseCommand.btnWrite.Content = Device.ResourceProvider.GetString(CommonConstants.CloseOFF); // PRQA S 3493,4130
                                             vAInterlockOpenCommand.btnWrite.Content = Device.ResourceProvider.GetString(CommonConstants.OpenON);
                                         }
                                         else if (Convert.ToInt16(data) == 3)
                                         {
-                                            vAInterlockOpenCommand.btnWrite.Content = Device.ResourceProvider.GetString(CommonConstants.CloseOFF); // PRQA S 3493,4130
+                                            vAInterlockCloseCommand.btnWrite.Content = Device.ResourceProvider.GetString(CommonConstants.CloseOFF); // PRQA S 3493,4130
                                             vAInterlockOpenCommand.btnWrite.Content = Device.ResourceProvider.GetString(CommonConstants.OpenOFF); // PRQA S 3493,4130
                                         }
                                     }
@@ -206,9 +205,9 @@ namespace PRINENOR.Controls.Views
                 // source, so that completion of the next full read can be detected again.
                 Device.IsOneTimeReadCompleted = false;
                 Device.DataSource.UpdateOneTimeReadStatus(false);
-                // The progress dialog is shown only on the first start after load. ShowDialog
-                // blocks until ProgressbarStopAfterOneCompleteRead closes it.
-                if(!Device.IsOneTimeReadCompleted && _IsFirstTimeLoaded)
+                // The progress dialog is shown only on the first successful start after load.
+                // ShowDialog blocks until ProgressbarStopAfterOneCompleteRead closes it.
+                if(!Device.IsOneTimeReadCompleted && _IsFirstTimeLoaded && StartMonitorButton.Tag.ToString() == "false")
                 {
                     _IsFirstTimeLoaded = false;
                     _ProgressWindow = new VAProgressWindow(Device.UnityContainer);
@@ -280,7 +279,7 @@ namespace PRINENOR.Controls.Views
                     // for it. Other widgets may save once the one-time read has finished.
                     if (LoadedWidgetSetName != "ValveControlWidget")
                     {
-                        SaveDataSetButton.IsEnabled = Device.IsSaveDatasetButtonEnabled = true;
+                        SaveDataSetButton.IsEnabled = Device.IsSaveDatasetButtonEnabled = Device.IsOneTimeReadCompleted;
                         HandleControlEnableDisable();
                     }
 
