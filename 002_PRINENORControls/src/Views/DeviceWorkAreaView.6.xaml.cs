@@ -351,9 +351,17 @@ namespace PRINENOR.Controls.Views
                 }
                 else
                 {
-                    _HandleSelection = false;
-                    IsResetOperation = false;
-                    (sender as ComboBox).SelectedItem = e.RemovedItems[0];
+                    if (e.RemovedItems.Count > 0)
+                    {
+                        _HandleSelection = false;
+                        IsResetOperation = false;
+                        (sender as ComboBox).SelectedItem = e.RemovedItems[0];
+                    }
+                    else
+                    {
+                        IsResetOperation = false;
+                        (sender as ComboBox).SelectedItem = null;
+                    }
                     return;
                 }
                 // Choosing the NewTag entry clears the notes and unmarks the dataset. It enables
