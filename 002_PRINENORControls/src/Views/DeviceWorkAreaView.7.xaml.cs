@@ -588,11 +588,14 @@ namespace PRINENOR.Controls.Views
                     //Update tag subscription
                     if (ListOfGraphParameter.Count > 0)
                     {
-                        // Names are copied back by position from the renamed list. Each point is
-                        // then registered for data-change events under its new tag.
+                        // Names are copied back in order from the renamed list to the live curve
+                        // points only. Each point is then registered for data-change events under
+                        // its tag.
+                        int j = 0;
                         for (int k = 0; k < chartItem.DataPoints.Count; k++)
                         {
-                          chartItem.DataPoints[k].Name = ListOfGraphParameter[k];
+                          if (chartItem.DataPoints[k].Name.Contains("Curve") && !chartItem.DataPoints[k].Name.Contains("Reference") && j < ListOfGraphParameter.Count)
+                              chartItem.DataPoints[k].Name = ListOfGraphParameter[j++];
                           chartItem.RegisterDataChangedEvent(chartItem.DataPoints[k]);
                         }
                         // The list is cleared so that each chart item starts with only its own
