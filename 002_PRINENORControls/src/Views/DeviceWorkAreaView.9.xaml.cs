@@ -606,9 +606,17 @@ namespace PRINENOR.Controls.Views
                         List<DataPoint> Part1Part2DataPoint = new List<DataPoint>();
                         if (graphControl != null && graphControl.ChartItems.Count > 0)
                         {
-                            // This always reads the first two chart items, so a graph with a
-                            // single chart item throws here and the exception is logged.
-                            Part1Part2DataPoint = graphControl.ChartItems[0].DataPoints.Union(graphControl.ChartItems[1].DataPoints).ToList();
+                            // HART and Bluetooth profiles carry a single part, drawn by the first
+                            // chart item only; the other connections merge the first two chart items.
+                            if (Device.Identity.ProtocolType.Equals(ProtocolType.Hart.ToString())
+                                || Device.Identity.ConnectionType == "dpi.xters232.serial.bluetooth")
+                            {
+                                Part1Part2DataPoint = graphControl.ChartItems[0].DataPoints.ToList();
+                            }
+                            else
+                            {
+                                Part1Part2DataPoint = graphControl.ChartItems[0].DataPoints.Union(graphControl.ChartItems[1].DataPoints).ToList();
+                            }
                         }
                         if (Part1Part2DataPoint != null && Part1Part2DataPoint.Count > 0)
                         {
