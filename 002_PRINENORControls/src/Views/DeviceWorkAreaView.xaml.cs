@@ -61,6 +61,7 @@ namespace PRINENOR.Controls.Views
         private DataItemCollection _BindableCollection;
         private int _IndexOfAt;
         private int _IndexOfCurve;
+        private EventHandler _DisplaySettingsChangedHandler;
         #endregion
 
         #region Constructor
@@ -93,7 +94,7 @@ namespace PRINENOR.Controls.Views
             _Database = unityContainer.Resolve<SQLDatabase>();
             // Effects devices when their resolution changes:
 
-            SystemEvents.DisplaySettingsChanged += (o, e) =>
+            _DisplaySettingsChangedHandler = (o, e) =>
             {
                 // This check skips views that have not been laid out yet, since an unmeasured
                 // panel would give a zero width.
@@ -102,6 +103,12 @@ namespace PRINENOR.Controls.Views
                     WidgetHolder.Width = dckPanel.ActualWidth;
                 }
             };
+            Loaded += (o, e) =>
+            {
+                SystemEvents.DisplaySettingsChanged -= _DisplaySettingsChangedHandler;
+                SystemEvents.DisplaySettingsChanged += _DisplaySettingsChangedHandler;
+            };
+            Unloaded += (o, e) => SystemEvents.DisplaySettingsChanged -= _DisplaySettingsChangedHandler;
         }
 
         #endregion Constructor
