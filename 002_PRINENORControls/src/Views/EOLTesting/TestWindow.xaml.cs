@@ -323,7 +323,7 @@ namespace PRINENOR.Controls.Views.EOLTesting
             _bgThread.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(OnWorkCompleted_Polling);
 
             // Windows is not closed by user
-            if (_cancelPollingThread && this.IsWindowClosing == false)
+            if ((_cancelPollingThread || e.Error != null) && this.IsWindowClosing == false)
             {
                 // Reached only when polling stopped on its own. A user close sets IsWindowClosing
                 // first, so no message appears in that case.
