@@ -100,8 +100,16 @@ namespace PRINENOR.Controls.Views
             txtBlkErrorLog.Text = this.ResourceProvider.GetString("res_ErrorLog");
             // The localized placeholders are stored in these fields because the focus handlers and
             // validation compare the box text against them.
-            txtErrorDescription.Text = DefaultErrorDesc = this.ResourceProvider.GetString("res_EnterErrorDescription");
-            txtErrorTitle.Text = DefaultErrorTitle = this.ResourceProvider.GetString("res_EnterErrorTitle");
+            DefaultErrorDesc = this.ResourceProvider.GetString("res_EnterErrorDescription");
+            DefaultErrorTitle = this.ResourceProvider.GetString("res_EnterErrorTitle");
+            if (string.IsNullOrWhiteSpace(strErrorDescription))
+            {
+                txtErrorDescription.Text = DefaultErrorDesc;
+            }
+            if (string.IsNullOrWhiteSpace(strErrorTitle))
+            {
+                txtErrorTitle.Text = DefaultErrorTitle;
+            }
             btnSend.Content = this.ResourceProvider.GetString("res_Send");
             btnHelp.Content = this.ResourceProvider.GetString("res_Help");
         }
@@ -168,6 +176,8 @@ namespace PRINENOR.Controls.Views
             _bgWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgWorker_RunWorkerCompleted);
             Brd_ProgressStatus.Visibility = System.Windows.Visibility.Visible;           
             Brd_Container.IsEnabled = false;
+            IsPageLoadedCompleted = false;
+            IsLoggingSuccessful = false;
             _bgWorker.RunWorkerAsync();
         }
 
