@@ -251,7 +251,8 @@ namespace PRINENOR.Controls.Views.FirmwareUpgrade
 
             if (e.Error != null)
             {
-                _Device.UpdateControlEvent.Publish(new WidgetInfo() { EventName = "OnUpdateFWDStatusLogEvent", ObjectInfo = "res_FWVersionReadSuccess" });
+                Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception raised:" + e.Error.Message, e.Error);
+                _Device.UpdateControlEvent.Publish(new WidgetInfo() { EventName = "OnUpdateFWDStatusLogEvent", ObjectInfo = "res_FWVersionReadFail" });
             }
             else if (e.Result != null && Convert.ToBoolean(e.Result))
             {
