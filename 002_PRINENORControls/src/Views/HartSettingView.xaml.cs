@@ -81,10 +81,13 @@ namespace PRINENOR.Controls.Views
 
         void OnPreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            char instr = Convert.ToChar(e.Text);
-            // char.IsNumber accepts any Unicode numeric character, a wider set than the 0-9
-            // pattern in TextBox_PreviewTextInput.
-            e.Handled = !(char.IsNumber(instr));
+            e.Handled = false;
+            foreach (char instr in e.Text)
+            {
+                // char.IsNumber accepts any Unicode numeric character, a wider set than the 0-9
+                // pattern in TextBox_PreviewTextInput.
+                if (!char.IsNumber(instr)) e.Handled = true;
+            }
         }
 
         private void TextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)
