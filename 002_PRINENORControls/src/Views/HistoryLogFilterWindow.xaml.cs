@@ -58,6 +58,8 @@ namespace PRINENOR.Controls.Views
             if (HistoryLogItems == null || device == null)
                 return;
 
+            EventNameCatagories = new ObservableCollection<HistoryLogInfo>();
+
             if (HistoryLogItems != null && HistoryLogItems.Count > 0)
             {
                 MaxDateTime = HistoryLogItems.Select(x => x.EventTimeStamp).Max();
@@ -196,10 +198,10 @@ namespace PRINENOR.Controls.Views
         #region Event Handlers
         void OnApplyClick(object sender, RoutedEventArgs e)
         {
-            _Result = true;
             if (ValidateFilters())
             {
                 SetFilterCriteriaVariables();
+                _Result = true;
             }
             else
             {
