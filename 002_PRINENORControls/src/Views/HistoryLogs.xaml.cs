@@ -479,8 +479,8 @@ namespace PRINENOR.Controls.Views
                     // ask whether to keep filters.
                     _showFilteredEvents = false;
 
-                    // Yes re-reads the now-cleared history from the device; No only empties the
-                    // local list.
+                    // Yes re-reads the now-cleared history from the device; No empties the
+                    // local list and the grid.
                     if (messageBoxResult == MessageBoxResult.Yes)
                     {
                         ReadHistoryLogs();
@@ -488,6 +488,7 @@ namespace PRINENOR.Controls.Views
                     else if (ViewModel != null && ViewModel.HistoryLogs != null && ViewModel.HistoryLogs.Count > 0)
                     {
                         ViewModel.HistoryLogs.Clear();
+                        RefreshDataGrid();
                     }
                 }
                 else
