@@ -348,7 +348,7 @@ namespace PRINENOR.Controls.Views
             }
             // Each hex pair is parsed and padded to three digits, so "0A FF 10" becomes " 010 255
             // 016", with a leading space.
-            string[] arrayString = communicationMessage.Split(new[] { ' ' });
+            string[] arrayString = communicationMessage.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (arrayString != null)
             {
                 foreach (var a in arrayString)
