@@ -1,6 +1,7 @@
 namespace PRINENOR.Controls.Views
 {
     using System;
+    using System.Linq;
     using System.Net;
     using System.Text.RegularExpressions;
     using System.Windows;
@@ -105,7 +106,7 @@ namespace PRINENOR.Controls.Views
         {
             // Rejects any typed character that is not numeric, so the port box only accepts digits
             // from the keyboard.
-            e.Handled = !char.IsNumber(Convert.ToChar(e.Text));
+            e.Handled = !e.Text.All(char.IsNumber);
         }
 
         private void OnEncryptionChecked(object sender, RoutedEventArgs e)
