@@ -80,7 +80,7 @@ namespace PRINENOR.Controls.Views
         /// </summary>
         private void BgThreadWorker_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
-            _pairedDeviceList = new ObservableCollection<Controls.ViewModels.BluetoothDevice>();
+            ObservableCollection<Controls.ViewModels.BluetoothDevice> deviceList = new ObservableCollection<Controls.ViewModels.BluetoothDevice>();
             Runspace runSpace = RunspaceFactory.CreateRunspace();
             try
             {
@@ -126,11 +126,12 @@ namespace PRINENOR.Controls.Views
                             // every named device unless the user unticks it.
                             bleDevice.IsSelected = true;
                         }
-                        _pairedDeviceList.Add(bleDevice);
+                        deviceList.Add(bleDevice);
                     }
                 }
                 // The completed handler only rebinds the list when this is true. On failure the
                 // list view keeps whatever it showed before.
+                _pairedDeviceList = deviceList;
                 e.Result = true;
             }
             catch (Exception ex)
