@@ -144,9 +144,13 @@ namespace PRINENOR.Controls.Views
         {
             if (ViewModel != null)
             {
-                // SelectedValue is cast without a null check, so pressing Connect with no user
-                // level selected throws here.
-                ViewModel.RTSACPUserLevel = (CMB_UserLevel.SelectedValue as DPI.Data.RTSACPUserLevel).LEVEL.ToString();
+                // Nothing is saved while no user level is selected.
+                var selectedUserLevel = CMB_UserLevel.SelectedValue as DPI.Data.RTSACPUserLevel;
+                if (null == selectedUserLevel)
+                {
+                    return;
+                }
+                ViewModel.RTSACPUserLevel = selectedUserLevel.LEVEL.ToString();
                 // Which box is visible decides the source: while shown as plain text the
                 // PasswordBox is collapsed and passwordTxtBox holds the current value, because
                 // edits made there reach UserPassword only on uncheck.
