@@ -158,7 +158,7 @@ namespace PRINENOR.Controls.Views
                 // the machine culture; the time is written in 24-hour form even though custom
                 // entry is 12-hour with AM/PM.
                 this._viewModel.Uploaderobj.SET_DATETIME.OBJECT_LIST[0].VALUE = setDateTime.ToString("dd-MMM-yyyy", CultureInfo.GetCultureInfo("en-US"));
-                this._viewModel.Uploaderobj.SET_DATETIME.OBJECT_LIST[1].VALUE = setDateTime.ToString("HH: mm: ss");
+                this._viewModel.Uploaderobj.SET_DATETIME.OBJECT_LIST[1].VALUE = setDateTime.ToString("HH:mm:ss");
             }
             else
             {
