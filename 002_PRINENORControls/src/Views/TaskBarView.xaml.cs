@@ -171,6 +171,7 @@ namespace PRINENOR.Controls.Views {
 				// switch to Star.
 				this.Visibility = Visibility.Hidden;
 				HandleParentWidth(false);
+				this.Content = null;
 			}
 
 			#endregion
@@ -356,6 +357,7 @@ namespace PRINENOR.Controls.Views {
 				_Content = this.Content as UIElement;
 				this.Visibility = Visibility.Hidden;
 				HandleParentWidth(false);
+				this.Content = null;
 			}
 
 			imgCollapse.ToolTip = ViewModel.ResourceProvider.GetString("res_Minimize");
