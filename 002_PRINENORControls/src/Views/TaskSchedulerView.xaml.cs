@@ -73,7 +73,7 @@ namespace PRINENOR.Controls.Views
                 // changes if the columns are reordered.
                 if (sc.TaskTypeNO == 9 || sc.TaskTypeNO == 1)
                 {
-                    if (datagrid.CurrentColumn.DisplayIndex == 3)
+                    if (datagrid.CurrentColumn != null && datagrid.CurrentColumn.DisplayIndex == 3)
                     {
                         this.ViewModel.HandleParameter(sc.TaskTypeNO);
                     }
