@@ -1277,7 +1277,7 @@ namespace PRINENOR.Controls.Views
                         case 20:
                             byte data20Byte7 = Convert.ToByte(byte7 & 0xFF);
                             int tempByteValue;
-                            for (int i = 0; i < 7; i++)
+                            for (int i = 1; i < 7; i++)
                             {
                                 tempByteValue = GetBitValue(data20Byte7, i);
                                 tempEnumItem = GetEnumItem("VA_DiscreteInputSetting_Enumeration", tempByteValue, device);
