@@ -1394,7 +1394,7 @@ namespace PRINENOR.Controls.Views
                             int bitValue = 0;
                             // The check bitNumber uses 1-based numbering, so Count 1..6 test the
                             // bits 0x01..0x20.
-                            for (int Count = 0; Count < 7; Count++)
+                            for (int Count = 1; Count < 7; Count++)
                             {
                                 bitValue = GetBitValue(DiscreteValue, Count);
 
