@@ -10,6 +10,7 @@ using System.ComponentModel;
 using DPI.UI;
 using System.Windows.Input;
 using System.Text.RegularExpressions;
+using System.Linq;
 namespace PRINENOR.Controls.Views
 {
     /// <summary>
@@ -83,7 +84,7 @@ namespace PRINENOR.Controls.Views
         {
             // Char.IsNumber also accepts non-ASCII numeric characters, unlike the 0-9 pattern used
             // below.
-            e.Handled = !Char.IsNumber(Convert.ToChar(e.Text));
+            e.Handled = !e.Text.All(Char.IsNumber);
         }
 
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
