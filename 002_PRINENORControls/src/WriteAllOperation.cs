@@ -30,6 +30,7 @@ namespace PRINENOR.Controls
         private List<WidgetController> _Controllers;
         UpdateControlEvent _UpdateControlEvent;
         IEventAggregator _EventAggregator;
+        private bool _RDMMapPending;
         #endregion
 
 
@@ -172,8 +173,8 @@ namespace PRINENOR.Controls
             return isInStopSetupMode;
         }
         /// <summary>
-        /// Writes hot items one at a time, each in its own collection, then pushes the whole
-        /// register map to the device in one step.
+        /// Writes hot items one at a time, each in its own collection; the whole register map is
+        /// pushed to the device in one step after every controller has been written.
         /// </summary>
         private void RDMModelWriteUserValues(WidgetController controller)
         {
@@ -194,31 +195,7 @@ namespace PRINENOR.Controls
                         controller.WriteHotItems(itemValueCollection);
                         controller.RefreshAsync();
                     }
-                    Device.DataSource.WriteRDMMapToDevice();
-                    // Waits 20 seconds after the map push before the connection is dropped or the
-                    // application exits.
-                    System.Threading.Thread.Sleep(20000);
-
-                    // If the shutdown setting is true the process exits here and nothing after
-                    // this line runs; otherwise the device is marked disconnected.
-                    if (Convert.ToBoolean(GlobalSetting.GetSetting("VAApplication_SHUTDOWN")) == true)
-                        Environment.Exit(System.Environment.ExitCode);
-                    else
-                        Device.SetCommunicationStatus(0);//Disconnected
-
-                    if ((Device as DeviceUI).UnityContainer != null)
-                    {
-                        _EventAggregator = (Device as DeviceUI).UnityContainer.Resolve<IEventAggregator>();
-                    }
-                    if (_EventAggregator != null)
-                        _UpdateControlEvent = _EventAggregator.GetEvent<UpdateControlEvent>();
-
-                    // The event is published on the UI thread because this method runs on the
-                    // background worker.
-                    Application.Current.Dispatcher.Invoke((Action)(() =>
-                    {
-                        _UpdateControlEvent.Publish(new WidgetInfo { EventName = "OnControlValueChangedNoWidgetNameEvent" });
-                    }));
+                    _RDMMapPending = true;
                 }
             }
             catch (Exception exp)
@@ -367,10 +344,39 @@ namespace PRINENOR.Controls
         {
             try
             {
+                _RDMMapPending = false;
                 _Controllers.ForEach((Action<WidgetController>)((WidgetController C) =>
                 {
                     RDMModelWriteUserValues(C);
                 }));
+                if (_RDMMapPending)
+                {
+                    Device.DataSource.WriteRDMMapToDevice();
+                    // Waits 20 seconds after the map push before the connection is dropped or the
+                    // application exits.
+                    System.Threading.Thread.Sleep(20000);
+
+                    // If the shutdown setting is true the process exits here and nothing after
+                    // this line runs; otherwise the device is marked disconnected.
+                    if (Convert.ToBoolean(GlobalSetting.GetSetting("VAApplication_SHUTDOWN")) == true)
+                        Environment.Exit(System.Environment.ExitCode);
+                    else
+                        Device.SetCommunicationStatus(0);//Disconnected
+
+                    if ((Device as DeviceUI).UnityContainer != null)
+                    {
+                        _EventAggregator = (Device as DeviceUI).UnityContainer.Resolve<IEventAggregator>();
+                    }
+                    if (_EventAggregator != null)
+                        _UpdateControlEvent = _EventAggregator.GetEvent<UpdateControlEvent>();
+
+                    // The event is published on the UI thread because this method runs on the
+                    // background worker.
+                    Application.Current.Dispatcher.Invoke((Action)(() =>
+                    {
+                        _UpdateControlEvent.Publish(new WidgetInfo { EventName = "OnControlValueChangedNoWidgetNameEvent" });
+                    }));
+                }
             }
             catch (Exception exp)
             {
