@@ -25,6 +25,7 @@ namespace PRINENOR.Controls
         private VAProgressWindow _ProgressWindow;
         private List<WidgetController> _Controllers;
         private WidgetControl widgetControl;
+        private bool _SaveFailed;
         #endregion
 
 
@@ -61,13 +62,14 @@ namespace PRINENOR.Controls
             _ProgressWindow = new VAProgressWindow(widgetControl.Container);
             _ProgressWindow.Information = Device.ResourceProvider.GetString("res_SavingConfiguration");
             _ProgressWindow.AttachWorker(_WorkerThread);
+            _SaveFailed = false;
             _WorkerThread.RunWorkerAsync();
             // Blocks until WorkerCompleted closes the window, so Execute returns only after the
             // worker has ended.
             _ProgressWindow.ShowDialog();
 
-            // Returns true even when a point failed to write; the failure stays inside DoWork.
-            return true;
+            // Returns true even when a point write returned a bad status; an exception during the save returns false.
+            return !_SaveFailed;
         }
 
         /// <summary>
@@ -180,6 +182,7 @@ namespace PRINENOR.Controls
             }
             catch (Exception exp)
             {
+                _SaveFailed = true;
                 Log.ErrorException(System.Threading.Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Exceptionoccurred while reading values", exp);
             }
         }
