@@ -279,7 +279,8 @@ namespace PRINENOR.Controls
         /// <param name="e"></param>
         private void OnDoWork_Export(object sender, DoWorkEventArgs e)
         {
-            // This runs on the worker thread and reads WPF controls and their items from there.
+            // This runs on the worker thread and reads WPF controls and their items through the
+            // controls' dispatcher.
             // Any exception is logged and reported as a failed export through e.Result.
             try
             {
@@ -296,6 +297,8 @@ namespace PRINENOR.Controls
                     TableLayoutControl closeProfileDataPointsTableLayout = _CurrentController.GetControl(CloseDataPointTableLayoutName) as TableLayoutControl;
 
                     string text = string.Empty;
+                    openProfileDataPointsTableLayout.Dispatcher.Invoke(new Action(() =>
+                    {
                     // The header is the open table's column labels followed by the close table's,
                     // all on one tab-separated line.
                     text = GetTableHeader(openProfileDataPointsTableLayout);
@@ -412,6 +415,8 @@ namespace PRINENOR.Controls
                             }
                         }
                     }
+
+                    }));
 
                     // The text is encoded with code page 1254 with no byte order mark. Characters
                     // that code page cannot represent are replaced during encoding.
