@@ -58,10 +58,10 @@ namespace PRINENOR.Controls
             // Apply button stays enabled.
             if (null != actuatorModeEnumItem && null != actuatorModeEnumItem.EnumItemDefinition)
             {
-                WriteActuatorModeOfMaster(actuatorModeEnumItem);
+                result = WriteActuatorModeOfMaster(actuatorModeEnumItem);
             }
-            // Execute always returns false here, because the outcome of WriteActuatorModeOfMaster
-            // is not stored in result.
+            // Execute returns the outcome of WriteActuatorModeOfMaster, or false when nothing
+            // was written.
             return result;
         }
 
