@@ -76,7 +76,7 @@ namespace PRINENOR.Controls
                 }
 
                 // Assumes WidgetCollection has at least one entry. An empty collection throws, and
-                // the catch below logs it and returns the last _Result.
+                // the catch below logs it and returns false.
                 _WidgetControl = (this.Device.WidgetCollection[0] as IWidgetController).Widget as DPI.Controls.WidgetControl;
                 if (_WidgetControl == null || _WidgetControl.Content == null || _WidgetControl.Container == null)
                 {
@@ -117,6 +117,7 @@ namespace PRINENOR.Controls
             catch (Exception ex)
             {
                 Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception raised:" + ex.Message, ex);
+                _Result = false;
             }
             return _Result;
         }
@@ -349,14 +350,13 @@ namespace PRINENOR.Controls
                     {
                         _Controllers.ForEach(C =>
                         {
-                            // Once one read fails, result stays false for the remaining tabs. Each
-                            // of them then copies its IsReadOnce flag instead, so the last
-                            // controller decides the value.
+                            // Once one read fails, result stays false for the remaining tabs,
+                            // which are then skipped.
                             if (result && C != null && !C.Widget.IsReadOnce)
                             {
                                 result = ReadTabItemValues(C);
                             }
-                            else if (C != null && C.Widget != null)
+                            else if (result && C != null && C.Widget != null)
                             {
                                 result = C.Widget.IsReadOnce;
                             }
