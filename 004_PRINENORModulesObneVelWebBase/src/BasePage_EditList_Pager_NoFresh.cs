@@ -1,4 +1,5 @@
 using System;
+using System.Web;
 using System.Web.UI.WebControls;
 using PRINENOR.Modules.ObneVel.Core.Enums;
 
@@ -298,9 +299,9 @@ namespace PRINENOR.Modules.ObneVel.WebBase
             {
                 return "";
             }
-            // key and bizNo go into a single-quoted JavaScript call unescaped, so a value holding
-            // a quote breaks the onclick.
-            return "<a href=\"#\" onclick=\"javascript:scx('" + key + "','" + bizNo + "');\"><img src=\"/admin/icons/undo.png\" alt=\"撤单\"/></a>";
+            // key and bizNo go into a single-quoted JavaScript call, so they are encoded for the
+            // script string and the attribute.
+            return "<a href=\"#\" onclick=\"javascript:scx('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(key)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(bizNo)) + "');\"><img src=\"/admin/icons/undo.png\" alt=\"撤单\"/></a>";
         }
         /// <summary>
         /// 生成打票标签
@@ -310,7 +311,7 @@ namespace PRINENOR.Modules.ObneVel.WebBase
         /// <returns></returns>
         protected string ShowPrintBillIcon(string billType, string bizNo)
         {
-            return "<a href=\"#\" onclick=\"javascript:printBill('" + billType + "','" + bizNo + "');\"><img src=\"/admin/icons/print.png\" alt=\"打票\"/></a>";
+            return "<a href=\"#\" onclick=\"javascript:printBill('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(billType)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(bizNo)) + "');\"><img src=\"/admin/icons/print.png\" alt=\"打票\"/></a>";
         }
         protected virtual void ResponseOk()
         {
