@@ -53,7 +53,16 @@ namespace PRINENOR.Modules.MyCenter.WebBase
 		public string SqlCondition
 		{
 			get{ return this.ViewState["SqlCondition"].ToString(); }
-			set{ this.ViewState["SqlCondition"] = value; }
+			set
+			{
+				this.ViewState["SqlCondition"] = value;
+				this.Session[this.SqlConditionSessionKey] = value;
+			}
+		}
+
+		private string SqlConditionSessionKey
+		{
+			get{ return "SqlCondition_" + this.GetType().FullName; }
 		}
 
 		public bool IfSearch
@@ -115,7 +124,10 @@ namespace PRINENOR.Modules.MyCenter.WebBase
 
 			this.RdCnt = int.Parse(Request["rdCnt"]) ;
             this.PageSize = int.Parse(Request["pageSize"]);
-			this.SqlCondition = Request["sqlCondition"];
+			string sqlCondition = this.Session[this.SqlConditionSessionKey] as string;
+			if(sqlCondition == null)
+				return null;
+			this.SqlCondition = sqlCondition;
 
 			string result = null;
 			this.LoadMainData(pageNum,PageSize,this.SqlCondition,out result);
