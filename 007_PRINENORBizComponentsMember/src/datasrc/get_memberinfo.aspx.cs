@@ -153,12 +153,43 @@ namespace PRINENOR.BizComponents.Member.datasrc
                 levelName = "读取失败……";
             }
 
-            string result = "{\"memberID\":\"" + memberID + "\",\"membername\":\"" + memberName + "\",\"cardno\":\"" + cardNo + "\",\"weixinNo\":\"" + weixinNo + "\",\"mobileno\":\"" + mobileNo + "\",\"photo\":\"" + photo + "\",\"accountbalance\":\"" + accountBalance + "\",\"levelcode\":\"" + levelCode + "\",\"levelname\":\"" + levelName + "\",\"createdate\":\"" + createDate + "\",\"status\":\"" + status + "\",\"statusname\":\"" + statusName + "\",\"accountpoints\":\"" + accountPoints + "\"";
+            string result = "{\"memberID\":\"" + JsonEscape(memberID) + "\",\"membername\":\"" + JsonEscape(memberName) + "\",\"cardno\":\"" + JsonEscape(cardNo) + "\",\"weixinNo\":\"" + JsonEscape(weixinNo) + "\",\"mobileno\":\"" + JsonEscape(mobileNo) + "\",\"photo\":\"" + JsonEscape(photo) + "\",\"accountbalance\":\"" + JsonEscape(accountBalance) + "\",\"levelcode\":\"" + JsonEscape(levelCode) + "\",\"levelname\":\"" + JsonEscape(levelName) + "\",\"createdate\":\"" + JsonEscape(createDate) + "\",\"status\":\"" + JsonEscape(status) + "\",\"statusname\":\"" + JsonEscape(statusName) + "\",\"accountpoints\":\"" + JsonEscape(accountPoints) + "\"";
 
-            result += ",\"sex\":\"" + sex + "\",\"birthdate\":\"" + birthDate + "\",\"email\":\"" + email + "\",\"contactaddress\":\"" + contactAddress + "\",\"introducerid\":\"" + introducerID + "\",\"introducername\":\"" + introducerName + "\",\"salesmancode\":\"" + salesManCode + "\",\"salesmanname\":\"" + salesManName + "\",\"idcardno\":\"" + idCardNo + "\",\"remark\":\"" + remark + "\",\"provinceCode\":\"" + provinceCode + "\",\"provinceName\":\"" + provinceName + "\",\"cityCode\":\"" + cityCode + "\",\"cityName\":\"" + cityName + "\",\"districtCode\":\"" + districtCode + "\",\"districtName\":\"" + districtName + "\"}";
+            result += ",\"sex\":\"" + JsonEscape(sex) + "\",\"birthdate\":\"" + JsonEscape(birthDate) + "\",\"email\":\"" + JsonEscape(email) + "\",\"contactaddress\":\"" + JsonEscape(contactAddress) + "\",\"introducerid\":\"" + JsonEscape(introducerID) + "\",\"introducername\":\"" + JsonEscape(introducerName) + "\",\"salesmancode\":\"" + JsonEscape(salesManCode) + "\",\"salesmanname\":\"" + JsonEscape(salesManName) + "\",\"idcardno\":\"" + JsonEscape(idCardNo) + "\",\"remark\":\"" + JsonEscape(remark) + "\",\"provinceCode\":\"" + JsonEscape(provinceCode) + "\",\"provinceName\":\"" + JsonEscape(provinceName) + "\",\"cityCode\":\"" + JsonEscape(cityCode) + "\",\"cityName\":\"" + JsonEscape(cityName) + "\",\"districtCode\":\"" + JsonEscape(districtCode) + "\",\"districtName\":\"" + JsonEscape(districtName) + "\"}";
 
 
             return result;
+        }
+
+        private static string JsonEscape(string value)
+        {
+            if (string.IsNullOrEmpty(value))
+            {
+                return value;
+            }
+            var sb = new System.Text.StringBuilder(value.Length);
+            foreach (char c in value)
+            {
+                switch (c)
+                {
+                    case '"': sb.Append("\\\""); break;
+                    case '\\': sb.Append("\\\\"); break;
+                    case '\n': sb.Append("\\n"); break;
+                    case '\r': sb.Append("\\r"); break;
+                    case '\t': sb.Append("\\t"); break;
+                    default:
+                        if (c < ' ')
+                        {
+                            sb.Append("\\u").Append(((int)c).ToString("x4"));
+                        }
+                        else
+                        {
+                            sb.Append(c);
+                        }
+                        break;
+                }
+            }
+            return sb.ToString();
         }
     }
 }
