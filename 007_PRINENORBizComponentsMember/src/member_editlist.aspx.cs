@@ -882,7 +882,7 @@ namespace PRINENOR.BizComponents.Member
                                 DateTime dt = Convert.ToDateTime(drv[extendcol.Col_Name]);
                                 fieldvalue = dt.ToString("yyyy-MM-dd");
                             }
-                            sb.Append("<td style=\"text-align:" + extendcol.Col_DataTextAlign + ";\">" + fieldvalue + "</td>");
+                            sb.Append("<td style=\"text-align:" + extendcol.Col_DataTextAlign + ";\">" + Server.HtmlEncode(fieldvalue) + "</td>");
                         }
                     }
                     ltExtendColumns.Text = sb.ToString();
