@@ -62,9 +62,9 @@ namespace PRINENOR.BizComponents.Member
 			string mFilePhyPath = "";
 			try
 			{
-				// The stored name is only the timestamp to the second plus the extension, for
-				// example "20240101093000.xlsx".
-				string uploadFileName = DateTime.Now.ToString( "yyyyMMddHHmmss", CultureInfo.InvariantCulture ) + "." + ext;
+				// The stored name is the timestamp to the second, a unique suffix and the extension,
+				// for example "20240101093000_<suffix>.xlsx".
+				string uploadFileName = DateTime.Now.ToString( "yyyyMMddHHmmss", CultureInfo.InvariantCulture ) + "_" + Guid.NewGuid().ToString( "N" ) + "." + ext;
 				
 				string resourceFolder = PRINENOR.FX.Core.Config.ResourceConfig.GetDataImportResourcePhyRootFolder();
 				if(!Directory.Exists( resourceFolder ))
@@ -100,7 +100,7 @@ namespace PRINENOR.BizComponents.Member
 
 			try
 			{
-				if( dt == null || dt.Rows.Count <= 1)
+				if( dt == null || dt.Rows.Count == 0)
 				{
 					tr_note.Visible = true;
 					lblNote.Text = "数据文件中内容为空！";
@@ -504,7 +504,7 @@ namespace PRINENOR.BizComponents.Member
 
 			try
 			{
-				if (dt == null || dt.Rows.Count <= 1)
+				if (dt == null || dt.Rows.Count == 0)
 				{
 					this.tr_note.Visible = true;
 					lblNote.Text = "Excel数据文件中内容为空！";
