@@ -112,7 +112,7 @@ namespace PRINENOR.BizComponents.Member
 
                 this.memberInfo.Remark = ""; //备注
 
-                pwd = Request.QueryString["pwd"]; //未使用密码框
+                pwd = Request.Form["pwd"] ?? Request.QueryString["pwd"]; //未使用密码框
                 this.memberInfo.Password = pwd;
 
                 //校验
