@@ -67,6 +67,7 @@ namespace PRINENOR.BizComponents.Member
             counter += 1;
             if (counter >= this.SystemConfig.BizConfigInfo.Member_Commission_MaxLevel + 1)
             {
+                counter -= 1;
                 return;
             }
 
@@ -99,6 +100,7 @@ namespace PRINENOR.BizComponents.Member
                     sb.AppendLine("</li>");
                 }
                 sb.AppendLine("</ul>");
+                counter -= 1;
             }
         }
 
