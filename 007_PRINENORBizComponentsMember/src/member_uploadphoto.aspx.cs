@@ -56,7 +56,16 @@ namespace PRINENOR.BizComponents.Member
                 int min_width = 150, min_height = 150;
                 int max_width = 300, max_height = 300;
 
-                System.Drawing.Image img = System.Drawing.Image.FromStream(this.upFileObj.PostedFile.InputStream);
+                System.Drawing.Image img;
+                try
+                {
+                    img = System.Drawing.Image.FromStream(this.upFileObj.PostedFile.InputStream);
+                }
+                catch (ArgumentException)
+                {
+                    this.lblUploadInfo.Text = "文件格式错误!";
+                    return;
+                }
                 if (img.Width < min_width || img.Width > max_width
                     || img.Height < min_height || img.Height > max_height)
                 {
@@ -66,9 +75,9 @@ namespace PRINENOR.BizComponents.Member
             }
 
 
-            // The stored name is a timestamp to the second, so two uploads in the same second get
-            // the same path.
-            fileName = DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "." + fileExtension;
+            // The stored name is a timestamp to the second followed by a unique suffix, so two
+            // uploads in the same second get different paths.
+            fileName = DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "_" + Guid.NewGuid().ToString("N") + "." + fileExtension;
             string fileNameOnly = fileName;
 
             try
