@@ -37,15 +37,15 @@ namespace PRINENOR.BizComponents.Member.memberinfo
                 this.memberInfo = this.member.GetEntity(this.memberID);
                 if (!string.IsNullOrEmpty(this.memberInfo.MemberID))
                 {
-                    lblName.Text = this.memberInfo.MemberName;
-                    lblSex.Text = this.memberInfo.Sex;
+                    lblName.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(this.memberInfo.MemberName));
+                    lblSex.Text = HttpUtility.HtmlEncode(this.memberInfo.Sex);
                     lblBirthDate.Text = DateHelper.GetDateStringFormatNullDate(this.memberInfo.BirthDate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture));
-                    lblIDCardNo.Text = this.memberInfo.IDCardNo;
-                    lblMobileNo.Text = this.memberInfo.MobileNo;
-                    lblWeixinNo.Text = this.memberInfo.WeixinNo;
-                    lblEmail.Text = this.memberInfo.Email;
+                    lblIDCardNo.Text = HttpUtility.HtmlEncode(this.memberInfo.IDCardNo);
+                    lblMobileNo.Text = HttpUtility.HtmlEncode(this.memberInfo.MobileNo);
+                    lblWeixinNo.Text = HttpUtility.HtmlEncode(this.memberInfo.WeixinNo);
+                    lblEmail.Text = HttpUtility.HtmlEncode(this.memberInfo.Email);
                     
-                    lblCardNo.Text = this.memberInfo.CardNo;
+                    lblCardNo.Text = HttpUtility.HtmlEncode(this.memberInfo.CardNo);
 
                     //会员等级
                     try
@@ -71,14 +71,14 @@ namespace PRINENOR.BizComponents.Member.memberinfo
                     lblTotalDonatedConsumeAmount.Text = this.memberInfo.Total_DonatedConsume_Amount.ToString("F2");
 
                     //备注信息
-                    lblOperatorName.Text = this.memberInfo.Operator_Name;
-                    lblIntroducerName.Text = this.memberInfo.Introducer_Name + "(ID：" + this.memberInfo.Introducer_ID + ")";
-                    lblSalesmanName.Text = this.memberInfo.Salesman_Name + "(编号：" + this.memberInfo.Salesman_Code + ")";
-                    lblShopName.Text = this.memberInfo.Shop_Name;
+                    lblOperatorName.Text = HttpUtility.HtmlEncode(this.memberInfo.Operator_Name);
+                    lblIntroducerName.Text = HttpUtility.HtmlEncode(this.memberInfo.Introducer_Name + "(ID：" + this.memberInfo.Introducer_ID + ")");
+                    lblSalesmanName.Text = HttpUtility.HtmlEncode(this.memberInfo.Salesman_Name + "(编号：" + this.memberInfo.Salesman_Code + ")");
+                    lblShopName.Text = HttpUtility.HtmlEncode(this.memberInfo.Shop_Name);
 
                     //其他资料
-                    lblContactAddress.Text = this.memberInfo.Contact_Address;
-                    lblRemark.Text = this.memberInfo.Remark;
+                    lblContactAddress.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(this.memberInfo.Contact_Address));
+                    lblRemark.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(this.memberInfo.Remark));
 
                     lblCreateDate.Text = this.memberInfo.Create_Date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                     lblStatus.Text = MemberStatusConverter.Convert_Value_ToText(this.memberInfo.Status, true);
