@@ -971,7 +971,7 @@ namespace PRINENOR.BizComponents.Member.API
             try
             {
                 PRINENOR.BizComponents.Member.Core.Business.Member member = PRINENOR.BizComponents.Member.Core.Business.Member.CreateInstance();
-                return ExistsByIDCardNo(IDCardNo);
+                return member.ExistsByIDCardNo(IDCardNo);
             }
             catch (Exception ex)
             {
