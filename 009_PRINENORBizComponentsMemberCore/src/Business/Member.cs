@@ -212,6 +212,10 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                                     {
                                         colDataType = ee.Col_DataType;
                                     }
+                                    else
+                                    {
+                                        throw new Exception("无效的扩展字段：" + columnName);
+                                    }
 
                                     //数据类型（1文本型,2整数型,3小数型,4日期型,5日期时间型）
                                     if (colDataType == "1" || colDataType == "4" || colDataType == "5")  //文本型、日期型、日期时间型
@@ -220,11 +224,15 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                                     }
                                     else if (colDataType == "2") //整数型
                                     {
-                                        //什么也不做
+                                        valueStr = long.Parse(valueStr, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     else if (colDataType == "3") //小数型
                                     {
-                                        //什么也不做
+                                        valueStr = decimal.Parse(valueStr, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                    }
+                                    else
+                                    {
+                                        valueStr = "'" + EscapeSqlValue(valueStr) + "'";
                                     }
                                 }
 
@@ -528,6 +536,10 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                                     {
                                         colDataType = ee.Col_DataType;
                                     }
+                                    else
+                                    {
+                                        throw new Exception("无效的扩展字段：" + columnName);
+                                    }
 
                                     //数据类型（1文本型,2整数型,3小数型,4日期型,5日期时间型）
                                     if (colDataType == "1" || colDataType == "4" || colDataType == "5")  //文本型、日期型、日期时间型
@@ -536,11 +548,15 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                                     }
                                     else if (colDataType == "2") //整数型
                                     {
-                                        //什么也不做
+                                        valueStr = long.Parse(valueStr, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     else if (colDataType == "3") //小数型
                                     {
-                                        //什么也不做
+                                        valueStr = decimal.Parse(valueStr, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                                    }
+                                    else
+                                    {
+                                        valueStr = "'" + EscapeSqlValue(valueStr) + "'";
                                     }
                                 }
 
