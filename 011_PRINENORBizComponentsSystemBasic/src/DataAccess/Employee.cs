@@ -39,7 +39,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
                     entity.Employee_Code = dr["Employee_Code"].ToString();
                     entity.Employee_Name = dr["Employee_Name"].ToString();
                     entity.Sex = dr["Sex"].ToString();
-                    entity.BirthDate = Convert.ToDateTime(dr["BirthDate"]);
+                    if (dr["BirthDate"] != DBNull.Value) entity.BirthDate = Convert.ToDateTime(dr["BirthDate"]);
                     entity.IDCardNo = dr["IDCardNo"].ToString();
                     entity.MobileNo = dr["MobileNo"].ToString();
                     entity.Contact_Address = dr["Contact_Address"].ToString();
@@ -49,7 +49,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
                     entity.Remark = dr["Remark"].ToString();
                     entity.Shop_Code = dr["Shop_Code"].ToString();
                     entity.Status = dr["Status"].ToString();
-                    entity.Create_Date = Convert.ToDateTime(dr["Create_Date"]);
+                    if (dr["Create_Date"] != DBNull.Value) entity.Create_Date = Convert.ToDateTime(dr["Create_Date"]);
                     entity.Operator_Code = dr["Operator_Code"].ToString();
                     entity.Operator_Name = dr["Operator_Name"].ToString();
                     entity.Is_SysDefine = dr["Is_SysDefine"].ToString();
