@@ -51,7 +51,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             SqlParameter[] parms={
                                     SQLHelper.MakeInParam("@TableName",SqlDbType.VarChar,Tb_Prefix+"PayOccasions"),
                                     SQLHelper.MakeInParam("@SqlFilter",SqlDbType.VarChar,sqlFilter),
-                                    SQLHelper.MakeInParam("@KeyFieldName",SqlDbType.VarChar,"PayType_Code"),
+                                    SQLHelper.MakeInParam("@KeyFieldName",SqlDbType.VarChar,"PayOccasion_Code"),
                                     SQLHelper.MakeInParam("@OrderBy",SqlDbType.VarChar,orderBy),
                                     SQLHelper.MakeInParam("@PageIndex",SqlDbType.Int,currPage),
                                     SQLHelper.MakeInParam("@PageSize",SqlDbType.Int,pageSize)
