@@ -926,7 +926,7 @@ namespace PRINENOR.FX.Core.Config
                 {
                     SqlParameter[] arrPara = 
                     {
-                        SQLHelper.MakeInParam("@ConfigKey", SqlDbType.Text, configKey)
+                        SQLHelper.MakeInParam("@ConfigKey", SqlDbType.VarChar, configKey)
                     };
 
                     string sql = "SELECT ConfigValue from " + DBConfig.Tb_Prefix + "System_Params2 WHERE ConfigKey=@ConfigKey";
