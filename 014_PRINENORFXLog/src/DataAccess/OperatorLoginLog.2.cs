@@ -18,7 +18,7 @@ namespace PRINENOR.FX.Log.DataAccess
         #region SQL定义
 		private string SQL_INSERT = string.Concat("INSERT INTO ", Tb_Prefix, "Operator_Login_Logs(Operator_Code,Operator_Name,Login_DateTime,Login_IP,Login_System,Login_Shop_Code,Login_Shop_Name)VALUES(@Operator_Code,@Operator_Name,@Login_DateTime,@Login_IP,@Login_System,@Login_Shop_Code,@Login_Shop_Name);SELECT SCOPE_IDENTITY() AS ID");
 		private string SQL_DELETE = string.Concat("DELETE FROM ", Tb_Prefix, "Operator_Login_Logs WHERE RID=@RID");
-		private string SQL_UPDATE = string.Concat("UPDATE ", Tb_Prefix, "Operator_Login_Logs SET RID=@RID,Operator_Code=@Operator_Code,Operator_Name=@Operator_Name,Login_DateTime=@Login_DateTime,Login_IP=@Login_IP,Login_System=@Login_System,Login_Shop_Code=@Login_Shop_Code,Login_Shop_Name=@Login_Shop_Name WHERE RID=@RID");
+		private string SQL_UPDATE = string.Concat("UPDATE ", Tb_Prefix, "Operator_Login_Logs SET Operator_Code=@Operator_Code,Operator_Name=@Operator_Name,Login_DateTime=@Login_DateTime,Login_IP=@Login_IP,Login_System=@Login_System,Login_Shop_Code=@Login_Shop_Code,Login_Shop_Name=@Login_Shop_Name WHERE RID=@RID");
 		private string SQL_GETENTITY = string.Concat("SELECT * FROM ", Tb_Prefix, "Operator_Login_Logs WHERE RID=@RID");
 		private string SQL_EXISTS_BY_ID = string.Concat("SELECT * FROM ", Tb_Prefix, "Operator_Login_Logs WHERE RID=@RID");
 		private string SQL_EXISTS_BY_NAME = string.Concat("SELECT * FROM ", Tb_Prefix, "Operator_Login_Logs WHERE Operator_Name=@Operator_Name");
