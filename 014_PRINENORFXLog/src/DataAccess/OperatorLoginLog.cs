@@ -79,6 +79,8 @@ namespace PRINENOR.FX.Log.DataAccess
             try
             {
                 parms = GetParameters(entity);
+                Array.Resize(ref parms, parms.Length + 1);
+                parms[parms.Length - 1] = SQLHelper.MakeInParam("@RID", System.Data.SqlDbType.Int, entity.RID);
                 int result = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, System.Data.CommandType.Text, SQL_UPDATE, parms);
                 return result > 0 ? true : false;
             }
@@ -99,7 +101,7 @@ namespace PRINENOR.FX.Log.DataAccess
             try
             {
                 SqlParameter[] parms = this.GetKeyParameter(rID);
-                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, System.Data.CommandType.Text, SQL_EXISTS_BY_NAME, parms);
+                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, System.Data.CommandType.Text, SQL_GETENTITY, parms);
                 if (dr.Read())
                     bResult = true;
                 dr.Close();
