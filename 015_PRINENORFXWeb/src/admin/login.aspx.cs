@@ -229,7 +229,9 @@ namespace PRINENOR.FX.Web.admin
 					this.lblLoginInfo.Text = "验证码已过期，请刷新后重试！";
 					return;
 				}
-				if (reqVerifyCode.ToLower() != this.Session[imgSessionKey].ToString().ToLower())
+				string sessionVerifyCode = this.Session[imgSessionKey].ToString();
+				this.Session.Remove(imgSessionKey);
+				if (reqVerifyCode.ToLower() != sessionVerifyCode.ToLower())
 				{
 					this.lblLoginInfo.Text = "验证码错误！";
 					return;
