@@ -139,7 +139,7 @@ namespace PRINENOR.FX.Web.admin.tools
                 }
                 else if (errList.Count > 0)
                 {
-                    // Flag "2" means a partial failure, but the method still returns true.
+                    // Flag "2" means a partial failure, and the method then returns false.
                     flag = "2";
 
                     foreach (string err in errList)
@@ -151,7 +151,7 @@ namespace PRINENOR.FX.Web.admin.tools
                 //重新加载系统企业配置
                 this.ReloadSystemConfig();
 
-                return true;
+                return errList.Count == 0;
             }
             catch (Exception ex)
             {
