@@ -103,10 +103,14 @@ namespace PRINENOR.FX.Web.admin.tools
             Response.ContentEncoding = System.Text.Encoding.UTF8; //自定义报头以防汉字名乱码
             Response.AppendHeader("Content-Disposition", "attachment;filename=" + Server.UrlPathEncode(model.Backup_Name));
             FileStream objFileStream = File.OpenRead(model.Backup_Path);
-            byte[] objByteStream = new byte[objFileStream.Length];
-            objFileStream.Read(objByteStream, 0, (int)objFileStream.Length);
+            Response.BufferOutput = false;
+            byte[] objByteStream = new byte[81920];
+            int bytesRead;
+            while ((bytesRead = objFileStream.Read(objByteStream, 0, objByteStream.Length)) > 0)
+            {
+                Response.OutputStream.Write(objByteStream, 0, bytesRead);
+            }
             objFileStream.Close();
-            Response.BinaryWrite(objByteStream);
 
             Response.End();
         }
