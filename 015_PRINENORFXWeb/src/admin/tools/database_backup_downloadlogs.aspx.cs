@@ -67,7 +67,7 @@ namespace PRINENOR.FX.Web.admin.tools
                 /*
                    数据列表默认查询过滤条件设置在此
                 */
-                this.SqlCondition = "1>0";
+                this.SqlCondition = "Backup_ID=" + backupID.ToString();
 
                 //-- 验证查询标志--
                 if (Request.QueryString["issearch"] == null)
