@@ -74,7 +74,7 @@ namespace PRINENOR.FX.WebBase
         /// </summary>
         protected virtual void PreventAccess()
         {
-            Response.Write("权限不足（页面地址：" + Request.Url.ToString() + "）！");
+            Response.Write("权限不足（页面地址：" + HttpUtility.HtmlEncode(Request.Url.ToString()) + "）！");
             Response.End();
         }
     }
