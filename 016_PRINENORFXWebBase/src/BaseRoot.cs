@@ -73,6 +73,7 @@ namespace PRINENOR.FX.WebBase
             {
                 ;
             }
+            base.OnPreRender(e);
         }
 
         private string _RootPath = "";
