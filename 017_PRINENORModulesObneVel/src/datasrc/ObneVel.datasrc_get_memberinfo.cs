@@ -181,37 +181,37 @@ namespace PRINENOR.Modules.ObneVel.datasrc
             }
 
             string json =
-                  "{\"memberID\":\"" + memberID + "\","
-                + "\"membername\":\"" + membername + "\","
-                + "\"cardno\":\"" + cardno + "\","
-                + "\"weixinNo\":\"" + weixinNo + "\","
-                + "\"mobileno\":\"" + mobileno + "\","
-                + "\"photo\":\"" + photo + "\","
+                  "{\"memberID\":\"" + HttpUtility.JavaScriptStringEncode(memberID) + "\","
+                + "\"membername\":\"" + HttpUtility.JavaScriptStringEncode(membername) + "\","
+                + "\"cardno\":\"" + HttpUtility.JavaScriptStringEncode(cardno) + "\","
+                + "\"weixinNo\":\"" + HttpUtility.JavaScriptStringEncode(weixinNo) + "\","
+                + "\"mobileno\":\"" + HttpUtility.JavaScriptStringEncode(mobileno) + "\","
+                + "\"photo\":\"" + HttpUtility.JavaScriptStringEncode(photo) + "\","
                 + "\"accountbalance\":\"" + accountbalance + "\","
-                + "\"levelcode\":\"" + levelcode + "\","
-                + "\"levelname\":\"" + levelname + "\","
+                + "\"levelcode\":\"" + HttpUtility.JavaScriptStringEncode(levelcode) + "\","
+                + "\"levelname\":\"" + HttpUtility.JavaScriptStringEncode(levelname) + "\","
                 + "\"createdate\":\"" + createdate + "\","
-                + "\"status\":\"" + status + "\","
-                + "\"statusname\":\"" + statusname + "\","
+                + "\"status\":\"" + HttpUtility.JavaScriptStringEncode(status) + "\","
+                + "\"statusname\":\"" + HttpUtility.JavaScriptStringEncode(statusname) + "\","
                 + "\"accountpoints\":\"" + accountpoints + "\"";
 
             json +=
-                  ",\"sex\":\"" + sex + "\","
+                  ",\"sex\":\"" + HttpUtility.JavaScriptStringEncode(sex) + "\","
                 + "\"birthdate\":\"" + birthdate + "\","
-                + "\"email\":\"" + email + "\","
-                + "\"contactaddress\":\"" + contactaddress + "\","
-                + "\"introducerid\":\"" + introducerid + "\","
-                + "\"introducername\":\"" + introducername + "\","
-                + "\"salesmancode\":\"" + salesmancode + "\","
-                + "\"salesmanname\":\"" + salesmanname + "\","
-                + "\"idcardno\":\"" + idcardno + "\","
-                + "\"remark\":\"" + remark + "\","
-                + "\"provinceCode\":\"" + provinceCode + "\","
-                + "\"provinceName\":\"" + provinceName + "\","
-                + "\"cityCode\":\"" + cityCode + "\","
-                + "\"cityName\":\"" + cityName + "\","
-                + "\"districtCode\":\"" + districtCode + "\","
-                + "\"districtName\":\"" + districtName + "\"}";
+                + "\"email\":\"" + HttpUtility.JavaScriptStringEncode(email) + "\","
+                + "\"contactaddress\":\"" + HttpUtility.JavaScriptStringEncode(contactaddress) + "\","
+                + "\"introducerid\":\"" + HttpUtility.JavaScriptStringEncode(introducerid) + "\","
+                + "\"introducername\":\"" + HttpUtility.JavaScriptStringEncode(introducername) + "\","
+                + "\"salesmancode\":\"" + HttpUtility.JavaScriptStringEncode(salesmancode) + "\","
+                + "\"salesmanname\":\"" + HttpUtility.JavaScriptStringEncode(salesmanname) + "\","
+                + "\"idcardno\":\"" + HttpUtility.JavaScriptStringEncode(idcardno) + "\","
+                + "\"remark\":\"" + HttpUtility.JavaScriptStringEncode(remark) + "\","
+                + "\"provinceCode\":\"" + HttpUtility.JavaScriptStringEncode(provinceCode) + "\","
+                + "\"provinceName\":\"" + HttpUtility.JavaScriptStringEncode(provinceName) + "\","
+                + "\"cityCode\":\"" + HttpUtility.JavaScriptStringEncode(cityCode) + "\","
+                + "\"cityName\":\"" + HttpUtility.JavaScriptStringEncode(cityName) + "\","
+                + "\"districtCode\":\"" + HttpUtility.JavaScriptStringEncode(districtCode) + "\","
+                + "\"districtName\":\"" + HttpUtility.JavaScriptStringEncode(districtName) + "\"}";
 
 
             return json;
