@@ -98,7 +98,7 @@ namespace PRINENOR.Modules.ObneVel.gift {
 
 					string classCode = SecurityHelper.FiltrateSqlInjectionCharacters(context.GetStringFromQueryString("classcode"));
 					if (!String.IsNullOrEmpty(classCode)) {
-						base.SqlCondition += " AND IN_Class_Code='" + classCode + "'";
+						base.SqlCondition += " AND Out_Class_Code='" + classCode + "'";
 						this.IfSearch = true;
 
 						#region 恢复查询条件的保存状态
