@@ -77,13 +77,13 @@ namespace PRINENOR.Modules.ObneVel.gift
 
                     responseMsg += "<tr onmouseover='ObvaLinSmartDropDownList_DataItem_MouseOverHandler(this);' onmouseout='ObvaLinSmartDropDownList_DataItem_MouseOutHandler(this);' onmousedown='ObvaLinSmartDropDownList_DataItem_MouseDownHandler(this);' >";
                     responseMsg += "<td align='center'>";
-                    responseMsg += id;
+                    responseMsg += HttpUtility.HtmlEncode(id);
                     responseMsg += "</td>";
                     responseMsg += "<td align='left'>";
-                    responseMsg += name;
+                    responseMsg += HttpUtility.HtmlEncode(name);
                     responseMsg += "</td>";
                     responseMsg += "<td align='center'>";
-                    responseMsg += unit;
+                    responseMsg += HttpUtility.HtmlEncode(unit);
                     responseMsg += "</td>";
                     responseMsg += "<td align='center'>";
                     responseMsg += stock_Count;
