@@ -303,6 +303,19 @@ public class gift_edit : PRINENOR.Modules.ObneVel.WebBase.BasePage_Edit
         }
         old_itemName = giftInfo.Item_Name;
         old_itemType = giftInfo.Item_Type;
+        string sShopCode = giftInfo.Shop_Code;
+        if (string.IsNullOrEmpty(sShopCode))
+            sShopCode = "000";
+        if (sShopCode != "000" && sShopCode != this.ShopCode)
+        {
+            errorInfo = "参数shopcode的值无效！";
+            return false;
+        }
+        if (sShopCode == "000" && !Privilege.HasGlobalDataPrivs(this.UserID))
+        {
+            errorInfo = "您没有管理全局礼品字典的权限！";
+            return false;
+        }
         //give it value and validate
         try
         {
