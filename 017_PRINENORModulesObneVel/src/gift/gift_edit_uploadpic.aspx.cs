@@ -47,7 +47,7 @@ namespace PRINENOR.Modules.ObneVel.gift
                 return;
             }
 
-            string newFileName = DateTime.Now.ToString("yyyyMMddhhmmss", System.Globalization.CultureInfo.InvariantCulture) + "." + origExtension;
+            string newFileName = DateTime.Now.ToString("yyyyMMddHHmmssfffffff", System.Globalization.CultureInfo.InvariantCulture) + "." + origExtension;
             string fileName = newFileName;
             
             int sMaxKb = 100;
