@@ -403,6 +403,9 @@ public class gift_editlist : PRINENOR.Modules.ObneVel.WebBase.BasePage_EditList_
             "&searchfield=" + field +
             "&seachtype=" + searchType +
             "&status=" + status;
+        string range = Request.QueryString["range"];
+        if (!string.IsNullOrEmpty(range))
+            urlParam += "&range=" + Server.UrlEncode(range);
         Response.Redirect(this.Request.CurrentExecutionFilePath + "?" + urlParam, true);
     }
 
