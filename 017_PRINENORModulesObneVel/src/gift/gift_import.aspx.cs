@@ -137,7 +137,7 @@ namespace PRINENOR.Modules.ObneVel.gift
             #region 校验数据记录
             try
             {
-                if (dtExcelData == null || dtExcelData.Rows.Count <= 1)
+                if (dtExcelData == null || dtExcelData.Rows.Count == 0)
                 {
                     tr_note.Visible = true;
 
@@ -169,9 +169,9 @@ namespace PRINENOR.Modules.ObneVel.gift
 
                         return;
                     }
-                    // Limit is 250 by StringHelper.GetStrBytes, larger than the 25 Chinese or 50
-                    // English characters named in the message.
-                    if (StringHelper.GetStrBytes(strGiftName) > 250)
+                    // Limit is 50 by StringHelper.GetStrBytes, which the message reads as 25
+                    // Chinese or 50 English characters.
+                    if (StringHelper.GetStrBytes(strGiftName) > 50)
                     {
                         ShowCheckErrorInfo(iRowNo, "名称超长，不能超过25个汉字或50个英文字符！");
 
@@ -307,8 +307,8 @@ namespace PRINENOR.Modules.ObneVel.gift
             /*开始导入数据*/
             try
             {
-                // One data row or fewer is treated as empty, matching the check step.
-                if (dtExcelData == null || dtExcelData.Rows.Count <= 1)
+                // No data rows is treated as empty, matching the check step.
+                if (dtExcelData == null || dtExcelData.Rows.Count == 0)
                 {
                     tr_note.Visible = true;
 
