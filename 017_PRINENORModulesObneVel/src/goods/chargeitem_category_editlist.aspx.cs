@@ -167,9 +167,9 @@ namespace PRINENOR.Modules.ObneVel.goods
                 return "";
             }
 
-            // The key is inserted into the JavaScript call without escaping, so a quote in a code
-            // would break the link.
-            return "<a href=\"#\" onclick=\"javascript:smodify('" + key + "');\"><img src=\"/admin/icons/edit.png\" alt=\"修改\"/></a>";
+            // The key is escaped for the JavaScript string and the HTML attribute before it is
+            // inserted into the call.
+            return "<a href=\"#\" onclick=\"javascript:smodify('" + System.Web.HttpUtility.HtmlAttributeEncode(System.Web.HttpUtility.JavaScriptStringEncode(key)) + "');\"><img src=\"/admin/icons/edit.png\" alt=\"修改\"/></a>";
         }
 
         public string ShowDeleteIcon(string key, string isSysDefine)
@@ -180,7 +180,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 return "";
             }
 
-            return "<a href=\"#\" onclick=\"javascript:sdel('" + key + "');\"><img src=\"/admin/icons/delete.png\" alt=\"修改\"/></a>";
+            return "<a href=\"#\" onclick=\"javascript:sdel('" + System.Web.HttpUtility.HtmlAttributeEncode(System.Web.HttpUtility.JavaScriptStringEncode(key)) + "');\"><img src=\"/admin/icons/delete.png\" alt=\"修改\"/></a>";
         }
 
         /// <summary>
