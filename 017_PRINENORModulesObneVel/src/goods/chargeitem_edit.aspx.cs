@@ -404,6 +404,30 @@ namespace PRINENOR.Modules.ObneVel.goods
                 errorInfo = "获取源数据失败：" + ex.Message;
                 return false;
             }
+            if (chargeItemInfo == null || chargeItemInfo.RID == 0)
+            {
+                errorInfo = "该记录不存在或已经删除!";
+                return false;
+            }
+
+            if (chargeItemInfo.Item_Code == "00000")
+            {
+                errorInfo = "不允许在此处编辑快速收银项目!";
+                return false;
+            }
+
+            if (chargeItemInfo.Shop_Code != "000" && chargeItemInfo.Shop_Code != this.ShopCode)
+            {
+                errorInfo = "参数shopcode的值无效！";
+                return false;
+            }
+
+            if (chargeItemInfo.Shop_Code == "000" && !Privilege.HasGlobalDataPrivs(this.UserID))
+            {
+                errorInfo = "您没有管理全局商品/项目字典的权限！";
+                return false;
+            }
+
             pre_itemName = chargeItemInfo.Item_Name;
             pre_itemType = chargeItemInfo.Item_Type;
 
