@@ -133,9 +133,8 @@ namespace PRINENOR.Modules.ObneVel.goods
             string itemType, itemName, unit, price, commisionType, commisionXS, memberDiscount;  //定义临时变量
             try
             {
-                // A count of 0 or 1 is treated as empty. A file with only a single data row is
-                // rejected.
-                if (dtExcel == null || dtExcel.Rows.Count <= 1)
+                // The header row becomes the column names, so a count of 0 means no data rows.
+                if (dtExcel == null || dtExcel.Rows.Count == 0)
                 {
                     tr_note.Visible = true;
                     lblNote.Text = "数据文件中内容为空！";
@@ -360,8 +359,8 @@ namespace PRINENOR.Modules.ObneVel.goods
 
             try
             {
-                // The same rule as the check: two data rows at least.
-                if (dtExcel == null || dtExcel.Rows.Count <= 1)
+                // The same rule as the check: one data row at least.
+                if (dtExcel == null || dtExcel.Rows.Count == 0)
                 {
                     tr_note.Visible = true;
                     lblNote.Text = "Excel数据文件中内容为空！";
@@ -445,7 +444,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                         }
 
                         model.Commision_Type = commisionType;
-                        model.Commision_XS = decimal.Parse(commisionXS);
+                        model.Commision_XS = string.IsNullOrEmpty(commisionXS) ? 0M : decimal.Parse(commisionXS);
 
                         //默认为可参与销售策略
                         model.Is_Support_SaleStrategy = ((int)ChargeItemSaleSupport.Support).ToString("d");
@@ -505,6 +504,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 {
                     //部分成功
                     Session["GOODS_DICT_IMPORTERRORS"] = dtFailList;
+                    btnSubmit.Enabled = false;
 
                     ShowNoteInfo("导入完毕！共 " + totalCnt.ToString() + " 条记录， 成功导入 " + succCnt.ToString() + " 条，失败 " + failCnt.ToString() + " 条" + "(<a href='javascript:viewerrors();' class='error'>点此查看失败明细</a>)", System.Drawing.Color.Red);
                 }
