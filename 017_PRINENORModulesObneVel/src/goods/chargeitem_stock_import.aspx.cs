@@ -125,7 +125,7 @@ namespace PRINENOR.Modules.ObneVel.goods
             string itemName, quantity;
             try
             {
-                if (dtExcel == null || dtExcel.Rows.Count <= 1)
+                if (dtExcel == null || dtExcel.Rows.Count == 0)
                 {
                     tr_note.Visible = true;
                     lblNote.Text = "数据文件中内容为空！";
@@ -134,10 +134,9 @@ namespace PRINENOR.Modules.ObneVel.goods
 
                 //商品列表
                 ChargeItemDict bll = new ChargeItemDict();
-                // The name lookup here uses an empty filter, while the import pass limits items to
-                // shop "000" plus the current shop. A name that passes the check can still match
-                // nothing at import time.
-                DataTable dtItemList = bll.GetDataList("", "RID ASC");
+                // The name lookup here uses the same filter as the import pass: items of shop "000"
+                // plus the current shop.
+                DataTable dtItemList = bll.GetDataList("Shop_Code='000' OR Shop_Code='" + (base.ShopCode ?? "").Replace("'", "''") + "'", "RID ASC");
 
                 //数据验证
                 int rowNo = 1;
@@ -275,7 +274,7 @@ namespace PRINENOR.Modules.ObneVel.goods
 
             try
             {
-                if (dtExcel == null || dtExcel.Rows.Count <= 1)
+                if (dtExcel == null || dtExcel.Rows.Count == 0)
                 {
                     tr_note.Visible = true;
                     lblNote.Text = "Excel数据文件中内容为空！";
