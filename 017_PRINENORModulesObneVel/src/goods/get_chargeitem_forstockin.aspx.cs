@@ -80,17 +80,17 @@ namespace PRINENOR.Modules.ObneVel.goods
                     dropdownList += "<tr onmouseover='ObvaLinSmartDropDownList_DataItem_MouseOverHandler(this);' onmouseout='ObvaLinSmartDropDownList_DataItem_MouseOutHandler(this);' onmousedown='ObvaLinSmartDropDownList_DataItem_MouseDownHandler(this);' >";
                     dropdownList += "<td align='center'>";
                     dropdownList += Core.Enums.ChargeItemTypeConverter.Convert_Value_ToText(item_Type);
-                    dropdownList += "<input type='hidden' name='hfItemType' value='" + item_Type + "' />";
-                    dropdownList += "<input type='hidden' name='hfItemCategory' value='" + item_Category + "' />";
+                    dropdownList += "<input type='hidden' name='hfItemType' value='" + System.Web.HttpUtility.HtmlEncode(item_Type) + "' />";
+                    dropdownList += "<input type='hidden' name='hfItemCategory' value='" + System.Web.HttpUtility.HtmlEncode(item_Category) + "' />";
                     dropdownList += "</td>";
                     dropdownList += "<td align='center'>";
-                    dropdownList += item_Code;
+                    dropdownList += System.Web.HttpUtility.HtmlEncode(item_Code);
                     dropdownList += "</td>";
                     dropdownList += "<td align='left'>";
-                    dropdownList += item_Name;
+                    dropdownList += System.Web.HttpUtility.HtmlEncode(item_Name);
                     dropdownList += "</td>";
                     dropdownList += "<td align='center'>";
-                    dropdownList += item_Unit;
+                    dropdownList += System.Web.HttpUtility.HtmlEncode(item_Unit);
                     dropdownList += "</td>";
                     dropdownList += "</tr>";
                 }
