@@ -99,7 +99,11 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                 dtbData = tDt.Clone();
 
                 //初始化查询日期
-                DateTime beginD = DateTime.Parse(txtBeginDate.Text.Trim());
+                DateTime beginD;
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out beginD))
+                {
+                    beginD = DateTime.Today.AddDays(-6);
+                }
                 DateTime endD = beginD;
                 try
                 {
