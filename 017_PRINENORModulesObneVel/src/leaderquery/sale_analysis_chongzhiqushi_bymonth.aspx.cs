@@ -99,7 +99,11 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                 dtbData = tDt.Clone();
 
                 //初始化查询日期
-                DateTime beginD = DateTime.Parse(txtBeginDate.Text.Trim());
+                DateTime beginD;
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out beginD))
+                {
+                    beginD = new DateTime(DateTime.Today.Year, 1, 1);
+                }
                 DateTime endD = beginD;
                 try
                 {
@@ -111,7 +115,7 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                 }
 
                 //准备核对表格
-                for (DateTime currD = beginD; currD <= endD; currD = currD.AddMonths(1))
+                for (DateTime currD = new DateTime(beginD.Year, beginD.Month, 1); currD <= endD; currD = currD.AddMonths(1))
                 {
                     string tDate = currD.ToString("yyyy.MM",
                                                     System.Globalization.DateTimeFormatInfo.
