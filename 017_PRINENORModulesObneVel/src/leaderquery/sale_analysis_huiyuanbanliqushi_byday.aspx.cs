@@ -99,7 +99,15 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                 dtbData = tDt.Clone();
 
                 //初始化查询日期
-                DateTime beginD = DateTime.Parse(txtBeginDate.Text.Trim());
+                DateTime beginD;
+                try
+                {
+                    beginD = DateTime.Parse(txtBeginDate.Text.Trim());
+                }
+                catch
+                {
+                    beginD = DateTime.Today.AddDays(-6);
+                }
                 DateTime endD = beginD;
                 try
                 {
