@@ -77,7 +77,11 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                 //如果要处理月份未办理会员数，则添加如下
                 //篡改原有dt，将缺少的月份行添加->dt.NewRow();
                 this.dtbData = dt.Clone();
-                DateTime bdate = DateTime.Parse(this.txtBeginDate.Text.Trim());
+                DateTime bdate;
+                if (!DateTime.TryParse(this.txtBeginDate.Text.Trim(), out bdate))
+                {
+                    bdate = new DateTime(DateTime.Today.Year, 1, 1);
+                }
                 DateTime edate = bdate;
 
                 try
