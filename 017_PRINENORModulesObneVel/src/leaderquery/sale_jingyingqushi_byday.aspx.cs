@@ -102,9 +102,13 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                 dtbData = realData.Clone();
 
                 // This reads the textbox, not the query string, so it relies on the textbox
-                // holding a parsable date; an unparsable begindate in the URL leaves the textbox
-                // blank and this Parse throws.
-                DateTime BeginDt = DateTime.Parse(this.txtBeginDate.Text.Trim());
+                // holding a parsable date; an empty or unparsable begindate in the URL leaves the
+                // textbox blank and the begin date then falls back to the default start, today minus 6.
+                DateTime BeginDt;
+                if (!DateTime.TryParse(this.txtBeginDate.Text.Trim(), out BeginDt))
+                {
+                    BeginDt = DateTime.Today.AddDays(-6);
+                }
                 DateTime EndDt = BeginDt;
                 try
                 {
