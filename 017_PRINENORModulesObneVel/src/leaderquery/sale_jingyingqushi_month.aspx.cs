@@ -101,7 +101,11 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                 // Clone copies only the columns; the rows are built month by month below.
                 dtbData = realData.Clone();
 
-                DateTime BeginDt = DateTime.Parse(this.txtBeginDate.Text.Trim());
+                DateTime BeginDt;
+                if (!DateTime.TryParse(this.txtBeginDate.Text.Trim(), out BeginDt))
+                {
+                    BeginDt = new DateTime(DateTime.Today.Year, 1, 1);
+                }
                 DateTime EndDt = BeginDt;
                 try
                 {
