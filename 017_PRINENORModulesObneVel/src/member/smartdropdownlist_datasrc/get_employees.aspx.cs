@@ -48,7 +48,7 @@ namespace PRINENOR.Modules.ObneVel.member.smartdropdownlist_datasrc
 			string condition = "e.Shop_Code='" + this.ShopCode + "' AND e.Status='" + EmployeeStatus.OnTheJob.ToString("d") + "' AND e.Is_Show='1' AND e.Employee_Code<>'0000'";
 			if (!string.IsNullOrEmpty(keywords))
 			{
-				condition = "[Employee_Name] LIKE '%" + keywords + "%'";
+				condition += " AND [Employee_Name] LIKE '%" + keywords + "%'";
 			}
 			DataTable dt = business.GetDataList(condition, "Employee_Code ASC");
 			int rdCnt = dt.Rows.Count;
