@@ -66,10 +66,10 @@ namespace PRINENOR.Modules.ObneVel.member.smartdropdownlist_datasrc
                     string name = row["Supplier_Name"].ToString();
                     result += "<tr onmouseover='ObvaLinSmartDropDownList_DataItem_MouseOverHandler(this);' onmouseout='ObvaLinSmartDropDownList_DataItem_MouseOutHandler(this);' onmousedown='ObvaLinSmartDropDownList_DataItem_MouseDownHandler(this);' >";
                             result += "<td align='center'>";
-                                result += code;
+                                result += HttpUtility.HtmlEncode(code);
                             result += "</td>";
                             result += "<td>";
-                                result += name;
+                                result += HttpUtility.HtmlEncode(name);
                             result += "</td>";
                     result += "</tr>";
                 }
