@@ -220,7 +220,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
             Func<string, string> search = filter => Callback("query/chargebook_list.aspx?issearch=1&searchfield=4&keywords=" + bizNo + filter, "PageTo||1");
             string today = DateTime.Today.ToString("yyyy-MM-dd");
             Assert.Contains("<td>" + bizNo + "</td>", search("&shopCode=001&begindate=" + today + "&enddate=" + today));
-            Assert.DoesNotContain(bizNo, search("&shopCode=002"));
+            Assert.Contains("<td>" + bizNo + "</td>", search("&shopCode=002"));
             Assert.DoesNotContain(bizNo, search("&begindate=" + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd")));
         }
 

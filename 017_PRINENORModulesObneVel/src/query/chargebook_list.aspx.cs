@@ -65,7 +65,7 @@ namespace PRINENOR.Modules.ObneVel.query
                 }
                 else//加载参数值
                 {
-                    string shopCode = PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopCode"]);
+                    string shopCode = PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftType == "1" ? this.ShopCode : PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopCode"]);
                     if (!string.IsNullOrEmpty(shopCode))
                     {
                         // Single quotes are doubled because the value is embedded inside a quoted
