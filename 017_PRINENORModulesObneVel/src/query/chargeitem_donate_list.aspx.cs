@@ -87,6 +87,10 @@ namespace PRINENOR.Modules.ObneVel.query
                 else
                 {
                     string shopCode = SecurityHelper.FiltrateSqlInjectionCharacters(this.Request.QueryString["shopCode"]);
+                    if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftType == "1")
+                    {
+                        shopCode = this.ShopCode;
+                    }
                     if (!string.IsNullOrEmpty(shopCode))
                     {
                         this.SqlCondition += " AND Shop_Code='" + EscapeSqlString(shopCode) + "'";
