@@ -54,6 +54,10 @@ namespace PRINENOR.Modules.ObneVel.query
                 else
                 {
                     string shopCode = PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters(this.Request.QueryString["shopCode"]);
+                    if (PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftType == "1")
+                    {
+                        shopCode = this.ShopCode;
+                    }
                     if (!string.IsNullOrEmpty(shopCode))
                     {
                         this.SqlCondition += " AND Stock_Shop_Code='" + EscapeSqlString(shopCode) + "'";
