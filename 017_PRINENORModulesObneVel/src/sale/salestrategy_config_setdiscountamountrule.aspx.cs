@@ -70,9 +70,9 @@ namespace PRINENOR.Modules.ObneVel.sale
                 try
                 {
                     this.rbnEnableRule.ClearSelection();
-                    // The radio list is driven by Is_Donate_Amount; a value with no matching item
+                    // The radio list is driven by Is_Discount_Amount; a value with no matching item
                     // is ignored by the empty catch.
-                    this.rbnEnableRule.Items.FindByValue(strategyInfo.Is_Donate_Amount).Selected = true;
+                    this.rbnEnableRule.Items.FindByValue(strategyInfo.Is_Discount_Amount).Selected = true;
                 }
                 catch { }
 
@@ -105,8 +105,8 @@ namespace PRINENOR.Modules.ObneVel.sale
                 string chargesArray = Request.Form["txtChargeAmount"];
                 string amountArray = Request.Form["txtDiscountAmount"];
 
-                string[] chargesArr = chargesArray.Split(',');
-                string[] amountArr = amountArray.Split(',');
+                string[] chargesArr = string.IsNullOrEmpty(chargesArray) ? new string[0] : chargesArray.Split(',');
+                string[] amountArr = string.IsNullOrEmpty(amountArray) ? new string[0] : amountArray.Split(',');
 
                 SSDiscountAmountRuleInfo rule = null;
                 // Pairs are matched by index, so both lists must have the same length; a shorter
