@@ -109,8 +109,8 @@ namespace PRINENOR.Modules.ObneVel.sale
                 string charges = Request.Form["txtChargeAmount"];
                 string amounts = Request.Form["txtDonateAmount"];
 
-                string[] array_charges = charges.Split(',');
-                string[] array_amounts = amounts.Split(',');
+                string[] array_charges = string.IsNullOrEmpty(charges) ? new string[0] : charges.Split(',');
+                string[] array_amounts = string.IsNullOrEmpty(amounts) ? new string[0] : amounts.Split(',');
                 SSDonateAmountRuleInfo ssItem = null;
 
                 for (int i = 0; i < array_charges.Length; i++)
