@@ -97,14 +97,14 @@ namespace PRINENOR.Modules.ObneVel.sale
                 //--读取必填的表单项           
                 formIsRuleEnabled = Request.Form["rbnEnableRule"];
 
-                string charges = Request.Form["txtChargeAmount"];
-                string itemNames = Request.Form["hfItemName"];
-                string itemCodes = Request.Form["hfItemCode"];
-                string units = Request.Form["hfUnit"];
-                string quantitys = Request.Form["txtQuantity"];
+                string charges = Request.Form["txtChargeAmount"] ?? "";
+                string itemNames = Request.Form["hfItemName"] ?? "";
+                string itemCodes = Request.Form["hfItemCode"] ?? "";
+                string units = Request.Form["hfUnit"] ?? "";
+                string quantitys = Request.Form["txtQuantity"] ?? "";
 
                 string[] array_charges = charges.Split(',');
-                string[] array_itemNames = itemNames.Split(',');
+                string[] array_itemNames = itemNames.Length == 0 ? new string[0] : itemNames.Split(',');
                 string[] array_itemCodes = itemCodes.Split(',');
                 string[] array_units = units.Split(',');
                 string[] array_quantitys = quantitys.Split(',');
