@@ -98,8 +98,8 @@ namespace PRINENOR.Modules.ObneVel.sale
                 string charges = Request.Form["txtChargeAmount"];
                 string voucherables = Request.Form["txtDonateAmount"];
 
-                string[] array_charges = charges.Split(',');
-                string[] array_vouchers = voucherables.Split(',');
+                string[] array_charges = string.IsNullOrEmpty(charges) ? new string[0] : charges.Split(',');
+                string[] array_vouchers = string.IsNullOrEmpty(voucherables) ? new string[0] : voucherables.Split(',');
                 SSDonateVoucherRuleInfo ssItem = null;
 
                 for (int i = 0; i < array_charges.Length; i++)
