@@ -271,6 +271,11 @@ namespace PRINENOR.Modules.ObneVel.sale
                     Response.Write("01|shopCode的值(" + shopCode + ")无效！");
                     Response.End();
                 }
+                if (shopCode == "000" && !Privilege.HasGlobalDataPrivs(this.UserID))
+                {
+                    errorInfo = "01|您没有管理全局营销策略的权限！";
+                    return false;
+                }
 
                 if (string.IsNullOrEmpty(bizType))
                 {
@@ -415,6 +420,11 @@ namespace PRINENOR.Modules.ObneVel.sale
             if (strategyInfo == null || string.IsNullOrEmpty(strategyInfo.Strategy_Code))
             {
                 errorInfo = "该记录不存在或已经删除！";
+                return false;
+            }
+            if (strategyInfo.Shop_Code == "000" ? !Privilege.HasGlobalDataPrivs(this.UserID) : strategyInfo.Shop_Code != this.ShopCode)
+            {
+                errorInfo = "01|您没有管理该营销策略的权限！";
                 return false;
             }
             oldStrategyName = strategyInfo.Strategy_Name;
