@@ -77,7 +77,7 @@ namespace PRINENOR.Modules.ObneVel
                         }
                         else
                         {
-                            Response.Write("代码为 " + _ShopCode + " 的门店不存在！");
+                            Response.Write("代码为 " + HttpUtility.HtmlEncode(_ShopCode) + " 的门店不存在！");
                             Response.End();
                         }
 
