@@ -109,7 +109,8 @@ namespace PRINENOR.Modules.ObneVel.userpreferences
             {
                 dtbAllNodePrivs = Privilege.GetUserPrivilegesOfNode(this.UserID);
 
-                DataTable dtbMain = dtbAllNodePrivs.Select(this.SqlCondition, "ParentID ASC,GroupNum ASC,SortIndex ASC").CopyToDataTable();
+                DataRow[] mainRows = dtbAllNodePrivs.Select(this.SqlCondition, "ParentID ASC,GroupNum ASC,SortIndex ASC");
+                DataTable dtbMain = mainRows.Length > 0 ? mainRows.CopyToDataTable() : dtbAllNodePrivs.Clone();
 
                 this.BindData(dtbMain);
 
@@ -173,7 +174,8 @@ namespace PRINENOR.Modules.ObneVel.userpreferences
             this.ddlCategory.Items.Add(new ListItem("权限分类", ""));
 
             DataTable _dtbAllNodePrivs = Privilege.GetUserPrivilegesOfNode(this.UserID);
-            DataTable dtb = _dtbAllNodePrivs.Select("ParentID=0", "SortIndex ASC").CopyToDataTable();
+            DataRow[] categoryRows = _dtbAllNodePrivs.Select("ParentID=0", "SortIndex ASC");
+            DataTable dtb = categoryRows.Length > 0 ? categoryRows.CopyToDataTable() : _dtbAllNodePrivs.Clone();
 
             string _value, _text;
             foreach (DataRow dr in dtb.Rows)
