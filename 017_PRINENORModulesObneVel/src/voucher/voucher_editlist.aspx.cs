@@ -311,6 +311,7 @@ namespace PRINENOR.Modules.ObneVel.voucher
             string queryString =
                   "keywords=" + Server.UrlEncode(keywords)
                 + "&seachtype=" + seachtype
+                + "&searchfield=1"
                 + "&begindate=" + begindate
                 + "&enddate=" + enddate
                 + "&daterule=" + daterule
