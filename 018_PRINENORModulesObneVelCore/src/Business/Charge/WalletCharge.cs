@@ -173,11 +173,16 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Charge
                     errorMsg = "该记录不存在或已经删除！";
                     return false;
                 }
-                // Only a bill already marked Canceled is refused. A bill whose type is CXBill has
-                // normal status, so it is not blocked by this check.
+                // A bill already marked Canceled is refused. A bill whose type is CXBill has
+                // normal status, so it is refused by its type below.
                 if (walletChargeInfo.Bill_Status == Convert.ToInt32(BillStatus.Canceled).ToString("d"))
                 {
                     errorMsg = "该单已经撤销过，不能再次撤销！";
+                    return false;
+                }
+                if (walletChargeInfo.Bill_Type == Convert.ToInt32(BillType.CXBill).ToString("d"))
+                {
+                    errorMsg = "该单是撤销单，不能撤销！";
                     return false;
                 }
                 //判断是否是同店撤单
