@@ -38,9 +38,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             errorMsg = null;
             try
             {
-                // This passes Item_Code to ExistsByName, so the value checked is the code, not the
+                // This passes Item_Code to ExistsByCode, so the value checked is the code, not the
                 // name.
-                if (ExistsByName(entity.Item_Code))
+                if (ExistsByCode(entity.Item_Code))
                 {
                     errorMsg = "系统中已经存在代码为[" + entity.Item_Code + "]的礼品！";
                     return false;
