@@ -264,6 +264,11 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
                     errorMsg = "该单已经撤销过，不能再次撤销！";
                     return false;
                 }
+                if (donateEntity.Bill_Type == ((int)BillType.CXBill).ToString("d"))
+                {
+                    errorMsg = "撤销单不能进行撤销！";
+                    return false;
+                }
                 if (shopCode != donateEntity.Shop_Code)
                 {
                     errorMsg = "不能跨店撤单！";
