@@ -133,9 +133,6 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
         public bool Add(InBillInfo entity, SystemConfig systemConfig, out string errorMsg, params object[] args)
         {
             errorMsg = null;
-            // The bill number is read before the transaction starts and without it. The sequence
-            // is advanced later, inside the transaction, by ChargeItemIn.
-            entity.Bill_No = new BillNoHelper().GetNewBillNo(entity.Shop_Code, "1", systemConfig);//获取新单号
 
             try
             {
@@ -144,6 +141,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
                     try
                     {
                         transWrapper.BeginTrans();
+                        // The bill number is read inside the transaction. The sequence is advanced
+                        // later, in the same transaction, by ChargeItemIn.
+                        entity.Bill_No = new BillNoHelper().GetNewBillNo(entity.Shop_Code, "1", systemConfig, transWrapper.Transaction);//获取新单号
                         if (this.ChargeItemIn(entity, transWrapper.Transaction, out errorMsg))
                         {
                             transWrapper.Complete();
