@@ -423,8 +423,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
                         orderInfo.OprLogs.Add(new OrderOprLogInfo()
                         {
                             Order_ID = orderID,
-                            Operator_Code = orderInfo.MemberID,
-                            Operator_Name = memberInfo.MemberName,
+                            Operator_Code = operatorCode,
+                            Operator_Name = operatorName,
                             Operator_Type = operatorType,
                             Opr_Date = now,
                             Opr_Desc = "取消了该订单，原因为："+reason,
