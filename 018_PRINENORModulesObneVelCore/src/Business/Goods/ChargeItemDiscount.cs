@@ -69,7 +69,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                             wrapper.Complete();
                         }
 
-                        return true;
+                        return action;
                     }
                     catch (Exception)
                     {
