@@ -155,14 +155,6 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
         {
             errorMsg = null;
 
-            // The number is taken outside the transaction and before the try. The sequence is
-            // advanced later inside ChargeItemIn, so two concurrent Adds can read the same number.
-            // Errors here are also not wrapped with CODE_PATH.
-            entity.Bill_No = new BillNoHelper().GetNewBillNo(
-                                    entity.Shop_Code,
-                                    "1",
-                                    systemConfig);
-
             try
             {
                 using (TransactionWrapper tran = new TransactionWrapper())
@@ -170,6 +162,14 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                     try
                     {
                         tran.BeginTrans();
+
+                        // The number is drawn inside the same transaction that later advances the
+                        // sequence in ChargeItemIn.
+                        entity.Bill_No = new BillNoHelper().GetNewBillNo(
+                                    entity.Shop_Code,
+                                    "1",
+                                    systemConfig,
+                                    tran.Transaction);
 
                         if (ChargeItemIn(entity, tran.Transaction, out errorMsg))
                         {
