@@ -1230,7 +1230,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
             try
             {
                 Model.MemberBasicInfo entity = this.GetEntity(memberID);
-                if (entity == null && string.IsNullOrEmpty(entity.MemberID))
+                if (entity == null || string.IsNullOrEmpty(entity.MemberID))
                 {
                     throw new Exception("会员不存在！");
                 }
