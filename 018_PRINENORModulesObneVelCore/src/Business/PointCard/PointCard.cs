@@ -146,9 +146,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.PointCard
                         throw;
                     }
                 }
-                // This path returns true even when Complete was skipped, unlike Add and Update
-                // which return false.
-                return true;
+                // Reached when Complete was skipped; like Add and Update this path returns
+                // false.
+                return false;
             }
             catch (Exception ex)
             {
