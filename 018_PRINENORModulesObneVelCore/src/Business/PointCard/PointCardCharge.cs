@@ -92,7 +92,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.PointCard
                 else if (entity.PointCard_Type == PointCardType.FixedConsume.ToString("d"))
                 {
                     //查看是否已经购买过这个期次
-                    DataTable memCardDB = memPointCardObj.GetTopXDataList(100, "MemberID='" + SqlEscape(entity.MemberID) + "' AND PointCard_Type='" + SqlEscape(entity.PointCard_Type) + "' AND PointCard_ID='" + SqlEscape(entity.PointCard_ID) + "'", "RID DESC");
+                    DataTable memCardDB = memPointCardObj.GetTopXDataList(100, "MemberID='" + SqlEscape(entity.MemberID) + "' AND PointCard_Type='" + SqlEscape(entity.PointCard_Type) + "' AND PointCard_ID='" + SqlEscape(entity.PointCard_ID) + "' AND Status='" + MemberPointCardStatus.Normal.ToString("d") + "'", "RID DESC");
                     foreach (DataRow memPointCardItem in memCardDB.Rows)
                     {
                         string pointCardTerm = memPointCardItem["PointCard_Term"].ToString();
@@ -243,7 +243,11 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.PointCard
                     }
 
                     //得到截止日期
-                    if (cardInfo.PointCard_ValidTerm_Unit == "月")
+                    if (cardInfo.PointCard_ValidTerm_Unit == "周")
+                    {
+                        memPointCard.PointCard_End_Date = memPointCard.PointCard_Begin_Date.AddDays(cardInfo.PointCard_ValidTerm_Number * 7);
+                    }
+                    else if (cardInfo.PointCard_ValidTerm_Unit == "月")
                     {
                         memPointCard.PointCard_End_Date = memPointCard.PointCard_Begin_Date.AddMonths(cardInfo.PointCard_ValidTerm_Number);
                     }
