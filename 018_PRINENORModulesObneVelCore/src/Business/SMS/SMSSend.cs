@@ -104,7 +104,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
                         foreach (Model.SMS.SMSSendItemInfo item in entity.SendItems)
                         {
                             item.MasterID = masterID;
-                            sMSSendItemObj.Insert(item, tw.Transaction);
+                            isInsertOK = isInsertOK && sMSSendItemObj.Insert(item, tw.Transaction);
                         }
                         if (isDelOK && isInsertOK)
                         {
