@@ -333,6 +333,13 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
                     return false;
                 }
 
+                // A canceled exchange or a void bill cannot be voided again.
+                if (origEntity.Bill_Status == BillStatus.Canceled.ToString("d") || origEntity.Bill_Type == BillType.CXBill.ToString("d"))
+                {
+                    errorMsg = "该单据已撤单或为撤单单据，不能再次撤单！";
+                    return false;
+                }
+
                 // An exchange can only be voided from the shop that made it.
                 if (shopCode != origEntity.Shop_Code)
                 {
@@ -391,7 +398,10 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
                         foreach (GiftExchangeItemInfo _item in entity.Gifts)
                         {
                             _item.MasterID = lastInsertID;
-                            giftExchangeDetailObj.Insert(_item, transaction.Transaction);
+                            if (!giftExchangeDetailObj.Insert(_item, transaction.Transaction))
+                            {
+                                throw new Exception("插入明细记录失败！");
+                            }
                         }
 
                         // key and origRID both refer to the original record. It is marked Canceled
@@ -839,18 +849,17 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
                     }
                     if (dr["Price"] != DBNull.Value)
                     {
-                        // Price, Quantity and Amount go through Convert.ToInt32, which rounds
-                        // fractional values to the nearest integer, with halves going to the even
-                        // number.
-                        item.Price = Convert.ToInt32(dr["Price"]);
+                        // Price, Quantity and Amount go through Convert.ToDecimal, which keeps
+                        // fractional values as stored.
+                        item.Price = Convert.ToDecimal(dr["Price"]);
                     }
                     if (dr["Quantity"] != DBNull.Value)
                     {
-                        item.Quantity = Convert.ToInt32(dr["Quantity"]);
+                        item.Quantity = Convert.ToDecimal(dr["Quantity"]);
                     }
                     if (dr["Amount"] != DBNull.Value)
                     {
-                        item.Amount = Convert.ToInt32(dr["Amount"]);
+                        item.Amount = Convert.ToDecimal(dr["Amount"]);
                     }
                     items.Add(item);
                 }
