@@ -196,6 +196,12 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
                     return false;
                 }
 
+                if (pointDonateInfo.Bill_Type == BillType.CXBill.ToString("d"))
+                {
+                    errorMsg = "该单是撤销单，不能撤销！";
+                    return false;
+                }
+
                 // The comparison is exact and case-sensitive.
                 if (shopCode != pointDonateInfo.Shop_Code)
                 {
