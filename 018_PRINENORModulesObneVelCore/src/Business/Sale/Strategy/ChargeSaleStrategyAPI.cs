@@ -31,24 +31,31 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy
             Dictionary<string, List<SSDonateAmountRuleInfo>> donateAmountRules = null;
             // The cached rule map is stored under one shared key, not per shop, so another shop's
             // cached map may lack this shop's codes.
-            if (context.Cache[ChargeSaleStrategyCachePool.ChargeSaleStrategyCacheKey] != null)
+            Dictionary<string, List<SSDonateAmountRuleInfo>> cachedRules =
+                context.Cache[ChargeSaleStrategyCachePool.ChargeSaleStrategyCacheKey] as Dictionary<string, List<SSDonateAmountRuleInfo>>;
+            if (cachedRules != null && codes.TrueForAll(cachedRules.ContainsKey))
             {
-                donateAmountRules = (Dictionary<string, List<SSDonateAmountRuleInfo>>)
-                    context.Cache[ChargeSaleStrategyCachePool.ChargeSaleStrategyCacheKey];
+                donateAmountRules = cachedRules;
             }
             else
             {
                 SaleStrategy bll = new SaleStrategy();
-                donateAmountRules = new Dictionary<string, List<SSDonateAmountRuleInfo>>();
+                donateAmountRules = cachedRules != null
+                    ? new Dictionary<string, List<SSDonateAmountRuleInfo>>(cachedRules)
+                    : new Dictionary<string, List<SSDonateAmountRuleInfo>>();
                 foreach (string code in codes)
                 {
+                    if (donateAmountRules.ContainsKey(code))
+                    {
+                        continue;
+                    }
                     List<SSDonateAmountRuleInfo> rules = bll.GetDonateAmountRules(code);
 
                     donateAmountRules.Add(code, rules);
                 }
 
-                // Sliding expiration of 20 minutes: the map is rebuilt only after 20 minutes with
-                // no reads.
+                // Sliding expiration of 20 minutes: cached rules are reloaded only after 20 minutes
+                // with no reads.
                 context.Cache.Insert(ChargeSaleStrategyCachePool.ChargeSaleStrategyCacheKey, donateAmountRules, null, System.Web.Caching.Cache.NoAbsoluteExpiration,
                     new System.TimeSpan(0, 20, 0));
 
