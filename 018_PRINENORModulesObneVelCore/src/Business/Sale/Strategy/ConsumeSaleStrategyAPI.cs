@@ -22,11 +22,11 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy
             // 获取当前已设置促销策略组
             List<string> strategys = GetSystemSaleStrategyCodes(shopCode);
 
-            Dictionary<string, List<SSDiscountAmountRuleInfo>> ssRulesInfo = null;
+            Dictionary<string, List<SSDiscountAmountRuleInfo>> ssRulesInfo = context.Cache[ConsumeSaleStrategyCachePool.ConsumeSaleStrategyCacheKey] as Dictionary<string, List<SSDiscountAmountRuleInfo>>;
 
-            // On a cache hit, the rules are used as cached, even for codes that are not in the
-            // current strategy list.
-            if (context.Cache[ConsumeSaleStrategyCachePool.ConsumeSaleStrategyCacheKey] != null)
+            // The cached rules are used only when they hold every code in the current strategy
+            // list; otherwise the rules are reloaded for the current codes.
+            if (ssRulesInfo != null && strategys.TrueForAll(ssRulesInfo.ContainsKey))
             {
                 // 从缓存中获取
                 ssRulesInfo = (Dictionary<string, List<SSDiscountAmountRuleInfo>>)context.Cache[ConsumeSaleStrategyCachePool.ConsumeSaleStrategyCacheKey];
