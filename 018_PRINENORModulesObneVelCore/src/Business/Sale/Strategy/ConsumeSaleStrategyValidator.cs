@@ -64,10 +64,10 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy
             // This sorts the strategy's own rule list in place, into ascending Charges order.
             rules.Sort(new RuleCompare());
 
-            // After the ascending sort, the check is true whenever the first two thresholds
+            // After the ascending sort, the check is true whenever the lowest and highest thresholds
             // differ, so the list is flipped to descending. Then the first rule reached below is
-            // the highest qualifying tier. With one rule or equal thresholds, no flip is needed.
-            if (rules.Count > 1 && rules[0].Charges < rules[1].Charges)
+            // the highest qualifying tier. With one rule or all thresholds equal, no flip is needed.
+            if (rules.Count > 1 && rules[0].Charges < rules[rules.Count - 1].Charges)
             {
                 // 从大到小排列
                 rules.Reverse();
