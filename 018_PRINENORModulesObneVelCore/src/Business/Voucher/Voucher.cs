@@ -544,7 +544,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Voucher
         {
 			try
 			{
-                return voucherObj.GetVoucherDictDataList(sqlFilter, orderBy);
+                return voucherObj.GetVoucherDictDataList(currPage, pageSize, sqlFilter, orderBy);
             }
             catch (Exception ex)
             {
