@@ -34,7 +34,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
         /// 更新数据，AddParameter方法添加的参数。
         /// </summary>
         private string SQL_UPDATE = "UPDATE "+
-			Tb_Prefix+ @"Gift_Out_Items SET RID=@RID,MasterID=@MasterID,Item_Code=@Item_Code,Item_Name=@Item_Name,Input_Code=@Input_Code,Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount WHERE RID=@RID";
+			Tb_Prefix+ @"Gift_Out_Items SET MasterID=@MasterID,Item_Code=@Item_Code,Item_Name=@Item_Name,Input_Code=@Input_Code,Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount WHERE RID=@RID";
 
         /// <summary>
         /// 获取实体对像，SqlParameter[]参数。
