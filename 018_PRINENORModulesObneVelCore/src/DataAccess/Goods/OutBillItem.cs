@@ -17,7 +17,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods {
 
         private string SQL_DELETE = "DELETE FROM " + Tb_Prefix + "ChargeItem_Out_Items WHERE RID=@RID";
 
-        private string SQL_UPDATE = "UPDATE " + Tb_Prefix + "ChargeItem_Out_Items SET RID=@RID,MasterID=@MasterID,Item_Code=@Item_Code,Item_Name=@Item_Name,Input_Code=@Input_Code,"
+        private string SQL_UPDATE = "UPDATE " + Tb_Prefix + "ChargeItem_Out_Items SET MasterID=@MasterID,Item_Type=@Item_Type,Item_Category=@Item_Category,Item_Code=@Item_Code,Item_Name=@Item_Name,Input_Code=@Input_Code,"
                                                     + "Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount WHERE RID=@RID";
 
         private string SQL_GETENTITY = "SELECT * FROM " + Tb_Prefix + "ChargeItem_Out_Items WHERE RID=@RID";
