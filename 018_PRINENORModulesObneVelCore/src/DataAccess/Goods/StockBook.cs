@@ -73,7 +73,6 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         private string SQL_UPDATE = "UPDATE " +
                                     Tb_Prefix +
                                     "ChargeItem_Stock_Book SET " +
-                                    "RID=@RID," +
                                     "Stock_ID=@Stock_ID," +
                                     "Storage_Code=@Storage_Code," +
                                     "Storage_Name=@Storage_Name," +
