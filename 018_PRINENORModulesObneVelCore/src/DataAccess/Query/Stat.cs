@@ -119,7 +119,7 @@ mp.PointCard_Price,
 --(mp.PointCard_Price/mp.PointCard_SrvCount)*mp.PointCard_RemainingCount as  PointCard_UnitPrice,
 SUM(PointCard_RemainingCount) as PointCard_RemainingCount,
 --SUM(PointCard_RemainingCount) as PointCard_RemainingCount,
-cast(round(SUM((mp.PointCard_Price/mp.PointCard_SrvCount)*mp.PointCard_RemainingCount),2) as numeric(5,2))  as PointCard_RemainingAmount,
+cast(round(SUM((mp.PointCard_Price/mp.PointCard_SrvCount)*mp.PointCard_RemainingCount),2) as numeric(18,2))  as PointCard_RemainingAmount,
 mp.Member_Shop_Code 
 FROM va_Member_PointCards mp 
 Where Status='1' AND PointCard_End_Date>getdate() AND PointCard_RemainingCount>0
@@ -134,7 +134,7 @@ mp.PointCard_Price,
 --(mp.PointCard_Price/mp.PointCard_SrvCount)*mp.PointCard_RemainingCount as  PointCard_UnitPrice,
 SUM(PointCard_RemainingCount) as PointCard_RemainingCount,
 --SUM(PointCard_RemainingCount) as PointCard_RemainingCount,
-cast(round(SUM((mp.PointCard_Price/mp.PointCard_SrvCount)*mp.PointCard_RemainingCount),2) as numeric(5,2))  as PointCard_RemainingAmount
+cast(round(SUM((mp.PointCard_Price/mp.PointCard_SrvCount)*mp.PointCard_RemainingCount),2) as numeric(18,2))  as PointCard_RemainingAmount
 FROM va_Member_PointCards mp 
 Where Status='1' AND PointCard_End_Date>getdate() AND PointCard_RemainingCount>0
 GROUP BY PointCard_ID,PointCard_Type,PointCard_Name,PointCard_Price) AS T";
@@ -152,7 +152,7 @@ mp.PointCard_Begin_Date,
 mp.PointCard_End_Date,
 mp.PointCard_Term,
 mp.PointCard_RemainingCount,
-cast(round((mp.PointCard_Price/mp.PointCard_SrvCount)*mp.PointCard_RemainingCount,2) as numeric(5,2))  as PointCard_RemainingAmount,
+cast(round((mp.PointCard_Price/mp.PointCard_SrvCount)*mp.PointCard_RemainingCount,2) as numeric(18,2))  as PointCard_RemainingAmount,
 mp.Got_Date,
 mp.Member_Shop_Code,
 mp.Status,
