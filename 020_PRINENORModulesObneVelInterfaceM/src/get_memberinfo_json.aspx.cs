@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Web;
 using System.Web.UI.HtmlControls;
 using PRINENOR.Modules.ObneVel.Core.Business;
 using PRINENOR.Modules.ObneVel.Interface.MemberInfo.ClassLibrary;
@@ -159,11 +160,11 @@ namespace PRINENOR.Modules.ObneVel.Interface.MemberInfo
             }
 
             string result;
-            result = "{\"memberID\":\"" + memberID + "\",\"membername\":\"" + membername + "\",\"cardno\":\"" + cardno + "\",\"mobileno\":\"" + mobileno + "\",\"accountbalance\":\"" + accountbalance + "\",\"levelcode\":\"" + levelcode + "\",\"levelname\":\"" + levelname + "\",\"createdate\":\"" + createdate + "\",\"status\":\"" + status + "\",\"statusname\":\"" + statusname + "\",\"accountpoints\":\"" + accountpoints + "\"";
+            result = "{\"memberID\":\"" + HttpUtility.JavaScriptStringEncode(memberID) + "\",\"membername\":\"" + HttpUtility.JavaScriptStringEncode(membername) + "\",\"cardno\":\"" + HttpUtility.JavaScriptStringEncode(cardno) + "\",\"mobileno\":\"" + HttpUtility.JavaScriptStringEncode(mobileno) + "\",\"accountbalance\":\"" + accountbalance + "\",\"levelcode\":\"" + HttpUtility.JavaScriptStringEncode(levelcode) + "\",\"levelname\":\"" + HttpUtility.JavaScriptStringEncode(levelname) + "\",\"createdate\":\"" + createdate + "\",\"status\":\"" + HttpUtility.JavaScriptStringEncode(status) + "\",\"statusname\":\"" + HttpUtility.JavaScriptStringEncode(statusname) + "\",\"accountpoints\":\"" + accountpoints + "\"";
 
             string s = result;
-            s += ",\"sex\":\"" + sex + "\",\"birthdate\":\"" + birthdate + "\",\"email\":\"" + email + "\",\"contactaddress\":\"" + contactaddress + "\"";
-            s += ",\"introducerid\":\"" + introducerid + "\",\"introducername\":\"" + introducername + "\",\"salesmancode\":\"" + salesmancode + "\",\"salesmanname\":\"" + salesmanname + "\",\"idcardno\":\"" + idcardno + "\",\"remark\":\"" + remark + "\"}";
+            s += ",\"sex\":\"" + HttpUtility.JavaScriptStringEncode(sex) + "\",\"birthdate\":\"" + birthdate + "\",\"email\":\"" + HttpUtility.JavaScriptStringEncode(email) + "\",\"contactaddress\":\"" + HttpUtility.JavaScriptStringEncode(contactaddress) + "\"";
+            s += ",\"introducerid\":\"" + HttpUtility.JavaScriptStringEncode(introducerid) + "\",\"introducername\":\"" + HttpUtility.JavaScriptStringEncode(introducername) + "\",\"salesmancode\":\"" + HttpUtility.JavaScriptStringEncode(salesmancode) + "\",\"salesmanname\":\"" + HttpUtility.JavaScriptStringEncode(salesmanname) + "\",\"idcardno\":\"" + HttpUtility.JavaScriptStringEncode(idcardno) + "\",\"remark\":\"" + HttpUtility.JavaScriptStringEncode(remark) + "\"}";
 
 
             return s;
