@@ -161,6 +161,11 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.giftshop
                     calAmount += orderItem.Amount;
                     orderItems.Add(orderItem);
                 }
+                if (calAmount != itemTotalAmount)
+                {
+                    errorInfo = "订单总积分与礼品明细合计不一致！";
+                    return false;
+                }
                 orderInfo.Items = orderItems;
                 if (string.IsNullOrEmpty(orderInfo.Customer_Name))
                 {
