@@ -104,8 +104,6 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase
         /// <returns></returns>
         public virtual string PageTo()
         {
-            SqlCondition = Request["sqlCondition"];
-
             string tmpMsg = null;
 
             LoadMainData(SqlCondition, out tmpMsg);
