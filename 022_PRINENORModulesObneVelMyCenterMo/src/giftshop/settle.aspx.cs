@@ -181,6 +181,9 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.giftshop
                     List_OrderItem.Add(item);
                 }
 
+                if (decTotalAmount != decTotalAmount_Validate)
+                    throw new Exception("订单总额与明细合计不一致！");
+
                 order.Items = List_OrderItem;
                
 
