@@ -119,7 +119,7 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo
             result = null;
             try
             {
-                String memberID = Request["customArgs"];
+                String memberID = MemberID;
                 String orderByCondition = "RID DESC";
                 if (DBConfig.DBVersion == DBVersion.SQL2000)
                 {
