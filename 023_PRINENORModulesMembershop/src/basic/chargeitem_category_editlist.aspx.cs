@@ -350,12 +350,12 @@ namespace PRINENOR.Modules.Membershop.basic
 
             if (categoryLevel == 0)
             {
-                string strRet = "<a href=\"#\" onclick=\"javascript:smodify('" + key + "');\"><img src=\"/admin/icons/edit.png\" alt=\"修改\"/></a>";
+                string strRet = "<a href=\"#\" onclick=\"javascript:smodify('" + System.Web.HttpUtility.HtmlAttributeEncode(System.Web.HttpUtility.JavaScriptStringEncode(key)) + "');\"><img src=\"/admin/icons/edit.png\" alt=\"修改\"/></a>";
                 return strRet;  
             }
             else
             {
-                string strRet = "<a href=\"#\" onclick=\"javascript:smodifyChildCategory('" + key + "');\"><img src=\"/admin/icons/edit.png\" alt=\"修改\"/></a>";
+                string strRet = "<a href=\"#\" onclick=\"javascript:smodifyChildCategory('" + System.Web.HttpUtility.HtmlAttributeEncode(System.Web.HttpUtility.JavaScriptStringEncode(key)) + "');\"><img src=\"/admin/icons/edit.png\" alt=\"修改\"/></a>";
                 return strRet;
             }
         }
@@ -372,7 +372,7 @@ namespace PRINENOR.Modules.Membershop.basic
             if (isSysDefine == DictDataIsSysDefine.Yes.ToString("d"))
                 return "";
 
-            string strRet = "<a href=\"#\" onclick=\"javascript:sdel('" + key + "');\"><img src=\"/admin/icons/delete.png\" alt=\"修改\"/></a>";
+            string strRet = "<a href=\"#\" onclick=\"javascript:sdel('" + System.Web.HttpUtility.HtmlAttributeEncode(System.Web.HttpUtility.JavaScriptStringEncode(key)) + "');\"><img src=\"/admin/icons/delete.png\" alt=\"修改\"/></a>";
             return strRet;
         }
         #endregion
