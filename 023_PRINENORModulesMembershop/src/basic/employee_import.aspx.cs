@@ -108,7 +108,7 @@ namespace PRINENOR.Modules.Membershop.basic
 
             try
             {
-                if (dtExcelRecords == null || dtExcelRecords.Rows.Count <= 1)
+                if (dtExcelRecords == null || dtExcelRecords.Rows.Count == 0)
                 {
                     ShowNoteInfo("Excel数据文件中内容为空！", Color.Red);
                     return;
@@ -214,7 +214,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 ShowNoteInfo("加载Excel数据时发生异常：" + ex.Message, Color.Red);
                 return;
             }
-            if (dtExcelRecords == null || dtExcelRecords.Rows.Count <= 1)
+            if (dtExcelRecords == null || dtExcelRecords.Rows.Count == 0)
             {
                 ShowNoteInfo("Excel数据文件中内容为空！", Color.Red);
                 return;
