@@ -128,9 +128,9 @@ namespace PRINENOR.Modules.Membershop.basic
 
             try
             {
-                // A count of one is also treated as empty; a single data row is never accepted.
+                // A table with no data rows is treated as empty.
                 if (dtbDatas == null
-                    || dtbDatas.Rows.Count <= 1)
+                    || dtbDatas.Rows.Count == 0)
                 {
                     tr_note.Visible = true;
                     lblNote.Text = "数据文件中内容为空！";
@@ -290,7 +290,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 // Same emptiness rule as the check step, so a file that passed cannot be skipped
                 // here unless it changed on disk.
                 if (dtbDatas == null
-                    || dtbDatas.Rows.Count <= 1)
+                    || dtbDatas.Rows.Count == 0)
                 {
                     tr_note.Visible = true;
                     lblNote.Text = "Excel数据文件中内容为空！";
