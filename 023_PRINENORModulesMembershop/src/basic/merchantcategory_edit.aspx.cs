@@ -221,7 +221,7 @@ namespace PRINENOR.Modules.Membershop.basic
             {
 
                 categoryInfo.Category_Name = StringHelper.HtmlEncode(Request.Form["txtCategoryName"]);
-                categoryInfo.Parent_Code = string.Empty;
+                categoryInfo.Parent_Code = Request.Form["ddlCategories"];
 
                 if (string.IsNullOrEmpty(categoryInfo.Category_Name))
                 {
