@@ -336,10 +336,10 @@ namespace PRINENOR.Modules.Membershop.basic
             // output.
             if (categoryLevel == 0)
             {
-                return "<a href=\"#\" onclick=\"javascript:smodify('" + key + "');\"><img src=\"/admin/icons/edit.png\" alt=\"修改\"/></a>";
+                return "<a href=\"#\" onclick=\"javascript:smodify('" + System.Web.HttpUtility.HtmlAttributeEncode(System.Web.HttpUtility.JavaScriptStringEncode(key)) + "');\"><img src=\"/admin/icons/edit.png\" alt=\"修改\"/></a>";
             }
 
-            return "<a href=\"#\" onclick=\"javascript:smodify('" + key + "');\"><img src=\"/admin/icons/edit.png\" alt=\"修改\"/></a>";
+            return "<a href=\"#\" onclick=\"javascript:smodify('" + System.Web.HttpUtility.HtmlAttributeEncode(System.Web.HttpUtility.JavaScriptStringEncode(key)) + "');\"><img src=\"/admin/icons/edit.png\" alt=\"修改\"/></a>";
         }
 
 
@@ -358,7 +358,7 @@ namespace PRINENOR.Modules.Membershop.basic
             {
                 return "";
             }
-            return "<a href=\"#\" onclick=\"javascript:sdel('" + key + "');\"><img src=\"/admin/icons/delete.png\" alt=\"修改\"/></a>";
+            return "<a href=\"#\" onclick=\"javascript:sdel('" + System.Web.HttpUtility.HtmlAttributeEncode(System.Web.HttpUtility.JavaScriptStringEncode(key)) + "');\"><img src=\"/admin/icons/delete.png\" alt=\"修改\"/></a>";
         }
 
 
