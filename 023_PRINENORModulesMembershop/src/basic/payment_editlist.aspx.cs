@@ -41,11 +41,11 @@ namespace PRINENOR.Modules.Membershop.basic
                     {
                         if (searchField == "1")
                         {
-                            sqlField = "Payment_Name";
+                            sqlField = "PayType_Name";
                         }
                         else if (searchField == "2")
                         {
-                            sqlField = "Payment_Code";
+                            sqlField = "PayType_Code";
                         }
                         else
                         {
