@@ -333,10 +333,10 @@ namespace PRINENOR.Modules.Membershop.basic
                     Response.End();
                 }
 
-                string photoFile_s_Dest = ResourceConfig.GetShopPhotoPhyRootFolder() + "\\s\\" + shopModel.Shop_Photo;
-                string photoFile_m_Dest = ResourceConfig.GetShopPhotoPhyRootFolder() + "\\m\\" + shopModel.Shop_Photo;
-                string photoFile_l_Dest = ResourceConfig.GetShopPhotoPhyRootFolder() + "\\l\\" + shopModel.Shop_Photo;
-                string photoFile_src_Dest = ResourceConfig.GetShopPhotoPhyRootFolder() + "\\src\\" + shopModel.Shop_Photo;
+                string photoFile_s_Dest = ResourceConfig.GetShopPhotoPhyRootFolder() + "\\s\\" + Path.GetFileName(shopModel.Shop_Photo);
+                string photoFile_m_Dest = ResourceConfig.GetShopPhotoPhyRootFolder() + "\\m\\" + Path.GetFileName(shopModel.Shop_Photo);
+                string photoFile_l_Dest = ResourceConfig.GetShopPhotoPhyRootFolder() + "\\l\\" + Path.GetFileName(shopModel.Shop_Photo);
+                string photoFile_src_Dest = ResourceConfig.GetShopPhotoPhyRootFolder() + "\\src\\" + Path.GetFileName(shopModel.Shop_Photo);
 
                 if (File.Exists(photoFile_s_Dest))
                     FSHelper.DeleteFile(photoFile_s_Dest);
