@@ -114,9 +114,9 @@ namespace PRINENOR.Modules.Membershop.basic
             //校验数据
             try
             {
-                // A table of zero or one row counts as empty, so a sheet must hold at least two
-                // rows to continue.
-                if (dtExcel == null || dtExcel.Rows.Count <= 1)
+                // A table of zero rows counts as empty, so a sheet must hold at least one data
+                // row to continue.
+                if (dtExcel == null || dtExcel.Rows.Count == 0)
                 {
                     //文件中不存在数据
                     tr_note.Visible = true;
@@ -216,7 +216,7 @@ namespace PRINENOR.Modules.Membershop.basic
             {
                 // Same emptiness rule as the check, so a file that passed the check also passes
                 // here.
-                if (dtExcel == null || dtExcel.Rows.Count <= 1)
+                if (dtExcel == null || dtExcel.Rows.Count == 0)
                 {
                     //文件中不存在数据
                     tr_note.Visible = true;
