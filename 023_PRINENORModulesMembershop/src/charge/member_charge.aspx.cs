@@ -188,6 +188,7 @@ namespace PRINENOR.Modules.Membershop.charge
                 if (String.IsNullOrEmpty(this.chargeInfo.PayType_Code)) { errorInfo = "01|[支付方式]该项不能为空!"; return false; }
                 if (this.chargeInfo.Pay_Amount <= 0) { errorInfo = "01|[充值金额]该项必须为大于0的数字!"; return false; }
                 if (this.chargeInfo.Donate_Amount < 0) { errorInfo = "01|[充值金额]该项不能为小于0的数字!"; return false; }
+                if (this.SystemConfig.BizConfigInfo.VerifyPassword_When_WalletCharge && !Member.CheckPassword(this.chargeInfo.MemberID, Request.Form["txtPassword"])) { errorInfo = "01|密码错误！"; return false; }
             }
             catch (Exception ex)
             {
