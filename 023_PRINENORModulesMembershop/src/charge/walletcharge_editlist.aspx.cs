@@ -113,7 +113,7 @@ namespace PRINENOR.Modules.Membershop.charge
                     string chargeType = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["chargetype"]);
                     if (!string.IsNullOrEmpty(chargeType))
                     {
-                        SqlCondition = SqlCondition + " AND Charge_Type='" + EscapeSqlLiteral(chargeType) + "'";
+                        SqlCondition = SqlCondition.Replace("Charge_Type='" + (int)ChargeType.ChargeByOperator + "'", "Charge_Type='" + EscapeSqlLiteral(chargeType) + "'");
                         IfSearch = true;
 
                         try
