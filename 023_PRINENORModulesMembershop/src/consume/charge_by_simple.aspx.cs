@@ -187,11 +187,11 @@ namespace PRINENOR.Modules.Membershop.consume
                 {
                     if (string.IsNullOrEmpty(cm.Remark))
                     {
-                        cm.Remark = "应用了营销活动（策略编码：" + strategyCode + ")";
+                        cm.Remark = "应用了营销活动（策略编码：" + StringHelper.HtmlEncode(strategyCode) + ")";
                     }
                     else
                     {
-                        cm.Remark = cm.Remark + "；应用了营销活动（策略编码：" + strategyCode + ")";
+                        cm.Remark = cm.Remark + "；应用了营销活动（策略编码：" + StringHelper.HtmlEncode(strategyCode) + ")";
                     }
                 }
                 if (string.IsNullOrEmpty(Request.Form["ckbIsFreeCustomer"]))
