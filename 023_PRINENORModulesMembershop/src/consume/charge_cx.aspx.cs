@@ -190,7 +190,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 }
 
                 string jsonKey = "\"" + key + "\"";
-                string jsonValue = "\"" + tmpValue + "\"";
+                string jsonValue = "\"" + System.Web.HttpUtility.JavaScriptStringEncode(tmpValue) + "\"";
 
                 listMain.Add(jsonKey + ":" + jsonValue);
             }
@@ -231,18 +231,18 @@ namespace PRINENOR.Modules.Membershop.consume
                 listItems.Add(
                     "{\"ItemID\":\"" + info.RID.ToString() + 
                     "\",\"Item_Type\":" + info.Item_Type + 
-                    ",\"Item_Code\":\"" + info.Item_Code + 
-                    "\",\"Item_Name\":\"" + info.Item_Name + 
-                    "\",\"Unit\":\"" + info.Unit +
-                    "\",\"Item_SpecCode\":\"" + info.Item_SpecCode +
-                    "\",\"Item_Spec\":\"" + info.Item_Spec + 
+                    ",\"Item_Code\":\"" + System.Web.HttpUtility.JavaScriptStringEncode(info.Item_Code) + 
+                    "\",\"Item_Name\":\"" + System.Web.HttpUtility.JavaScriptStringEncode(info.Item_Name) + 
+                    "\",\"Unit\":\"" + System.Web.HttpUtility.JavaScriptStringEncode(info.Unit) +
+                    "\",\"Item_SpecCode\":\"" + System.Web.HttpUtility.JavaScriptStringEncode(info.Item_SpecCode) +
+                    "\",\"Item_Spec\":\"" + System.Web.HttpUtility.JavaScriptStringEncode(info.Item_Spec) + 
                     "\",\"Price\":\"" + info.Price.ToString("F2") + 
                     "\", \"Quantity\":\"" + info.Quantity.ToString("F2") + 
                     "\",\"Costs\":\"" + info.Costs.ToString("F2") + 
                     "\",\"Charges\":\"" + info.Charges.ToString() + 
                     "\",\"Discounts\":\"" + info.Discounts.ToString("F2") + 
-                    "\", \"Salesman_Code\":\"" + info.Waiter_Code + 
-                    "\",\"Salesman_Name\":\"" + info.Waiter_Name + 
+                    "\", \"Salesman_Code\":\"" + System.Web.HttpUtility.JavaScriptStringEncode(info.Waiter_Code) + 
+                    "\",\"Salesman_Name\":\"" + System.Web.HttpUtility.JavaScriptStringEncode(info.Waiter_Name) + 
                     "\", \"DeviceIDCount\":\"" + deviceIDCount.ToString() + 
                     "\", \"DeviceIDs\":\"" + deviceIDJoinStr + "\"}");
             }
