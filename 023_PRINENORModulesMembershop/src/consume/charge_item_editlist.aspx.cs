@@ -588,7 +588,7 @@ namespace PRINENOR.Modules.Membershop.consume
                                 myCellValue = temp.ToString("yyyy-MM-dd");
                             }
                             columns.Append("<td style=\"text-align:" + item.Col_DataTextAlign + ";\">"
-                                + myCellValue + "</td>");
+                                + HttpUtility.HtmlEncode(myCellValue) + "</td>");
                         }
                     }
                     litExtendColumns.Text = columns.ToString();
