@@ -98,7 +98,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 else
                 {
                     string keyStr = "\"" + key + "\"";
-                    string valueStr = "\"" + v + "\"";
+                    string valueStr = "\"" + HttpUtility.JavaScriptStringEncode(v) + "\"";
                     arrKV.Add(keyStr + ":" + valueStr);
                 }
             }
@@ -131,9 +131,9 @@ namespace PRINENOR.Modules.Membershop.consume
                     strDeviceIDs = string.Join(",", deviceIDs.ToArray());
                     deviceCount = deviceIDs.Count;
                 }
-                tempArr.Add("{\"ItemID\":\"" + item.RID + "\",\"Item_Type\":" + item.Item_Type + ",\"Item_Code\":\"" + item.Item_Code + "\",\"Item_Name\":\"" + item.Item_Name + "\""
-                    + ",\"Unit\":\"" + item.Unit + "\""
-                    + ",\"Item_SpecCode\":\"" + item.Item_SpecCode + "\",\"Item_Spec\":\"" + item.Item_Spec + "\""
+                tempArr.Add("{\"ItemID\":\"" + item.RID + "\",\"Item_Type\":" + item.Item_Type + ",\"Item_Code\":\"" + item.Item_Code + "\",\"Item_Name\":\"" + HttpUtility.JavaScriptStringEncode(item.Item_Name) + "\""
+                    + ",\"Unit\":\"" + HttpUtility.JavaScriptStringEncode(item.Unit) + "\""
+                    + ",\"Item_SpecCode\":\"" + item.Item_SpecCode + "\",\"Item_Spec\":\"" + HttpUtility.JavaScriptStringEncode(item.Item_Spec) + "\""
                     + ",\"Price\":\"" + item.Price.ToString("F2") + "\", \"Quantity\":\"" + item.Quantity.ToString("F2") + "\""
                     + ",\"Costs\":\"" + item.Costs.ToString("F2") + "\""
                     + ",\"Charges\":\"" + item.Charges.ToString() + "\""
