@@ -92,12 +92,12 @@ namespace PRINENOR.Controls
                 return false;
             }
             
-            // DeviceName is compared against several different literals joined with &&. Monitoring
+            // DeviceName is compared against several different literals. Monitoring
             // mode is switched on only when this whole condition holds, and it is switched off
             // under the matching condition in WorkerCompleted.
-            if (Device != null && Device.Identity != null && Device.Identity.DeviceName.Equals("XTE3000")
-                && Device.Identity.DeviceName.Equals("ICON3000") && Device.Identity.DeviceName.Equals("ICON2000")
-                && Device.Identity.DeviceName.Equals("EFS") && Device.Identity.DeviceName.Equals("F01") && (Device.Identity.ConnectionType.Equals("dpi.xters232.serial.bluetooth") || (Device.Identity.ConnectionType.Equals("dpi.xters232.serial.rs232") && Device.Identity.BluetoothCOMPort)))
+            if (Device != null && Device.Identity != null && (Device.Identity.DeviceName.Equals("XTE3000")
+                || Device.Identity.DeviceName.Equals("ICON3000") || Device.Identity.DeviceName.Equals("ICON2000")
+                || Device.Identity.DeviceName.Equals("EFS") || Device.Identity.DeviceName.Equals("F01")) && (Device.Identity.ConnectionType.Equals("dpi.xters232.serial.bluetooth") || (Device.Identity.ConnectionType.Equals("dpi.xters232.serial.rs232") && Device.Identity.BluetoothCOMPort)))
             {
                 if (Device is DeviceUI)
                 {
@@ -351,9 +351,9 @@ namespace PRINENOR.Controls
         /// <param name="e">Result of the worker.</param>
         private void WorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            if (Device != null && Device.Identity != null && Device.Identity.DeviceName.Equals("XTE3000")
-                && Device.Identity.DeviceName.Equals("ICON3000") && Device.Identity.DeviceName.Equals("ICON2000")
-                && Device.Identity.DeviceModel.Equals("EFS") && Device.Identity.DeviceModel.Equals("F01")
+            if (Device != null && Device.Identity != null && (Device.Identity.DeviceName.Equals("XTE3000")
+                || Device.Identity.DeviceName.Equals("ICON3000") || Device.Identity.DeviceName.Equals("ICON2000")
+                || Device.Identity.DeviceName.Equals("EFS") || Device.Identity.DeviceName.Equals("F01"))
                 && (Device.Identity.ConnectionType.Equals("dpi.xters232.serial.bluetooth") || (Device.Identity.ConnectionType.Equals("dpi.xters232.serial.rs232") && Device.Identity.BluetoothCOMPort)))
             {
                 if (Device is DeviceUI)
