@@ -114,7 +114,7 @@ namespace PRINENOR.Controls
 
                 if (!this._IsScheduledTask)
                 {
-                    if (this.Device != null && this.Device.Identity != null && this.Device.Identity.DeviceName.Equals("XTE3000")&& this.Device.Identity.DeviceName.Equals("ICON3000") && this.Device.Identity.DeviceName.Equals("ICON2000") && this.Device.Identity.DeviceModel.Equals("EFS") && this.Device.Identity.DeviceModel.Equals("F01"))
+                    if (this.Device != null && this.Device.Identity != null && (this.Device.Identity.DeviceName.Equals("XTE3000") || this.Device.Identity.DeviceName.Equals("ICON3000") || this.Device.Identity.DeviceName.Equals("ICON2000") || this.Device.Identity.DeviceModel.Equals("EFS") || this.Device.Identity.DeviceModel.Equals("F01")))
                     {
                         if (this.Device.Identity.ConnectionType.Equals("dpi.xters232.serial.bluetooth") || (this.Device.Identity.ConnectionType.Equals("dpi.xters232.serial.rs232") && this.Device.Identity.BluetoothCOMPort))
                         {
@@ -382,6 +382,7 @@ namespace PRINENOR.Controls
             {
                 Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name,
                     "Exception occurred while reading values from offline datasource", ex);
+                result = false;
             }
             // Handed to the completion handler, which copies it into _Result.
             e.Result = result;
@@ -396,7 +397,7 @@ namespace PRINENOR.Controls
             // Runs on the thread that started the worker, so it may touch the UI.
             try
             {
-                if (this.Device != null && this.Device.Identity != null && this.Device.Identity.DeviceName.Equals("XTE3000") && this.Device.Identity.DeviceName.Equals("ICON3000") && this.Device.Identity.DeviceName.Equals("ICON2000") && this.Device.Identity.DeviceModel.Equals("EFS") && this.Device.Identity.DeviceModel.Equals("F01"))
+                if (this.Device != null && this.Device.Identity != null && (this.Device.Identity.DeviceName.Equals("XTE3000") || this.Device.Identity.DeviceName.Equals("ICON3000") || this.Device.Identity.DeviceName.Equals("ICON2000") || this.Device.Identity.DeviceModel.Equals("EFS") || this.Device.Identity.DeviceModel.Equals("F01")))
                 {
                     if (this.Device.Identity.ConnectionType.Equals("dpi.xters232.serial.bluetooth") || (this.Device.Identity.ConnectionType.Equals("dpi.xters232.serial.rs232") && this.Device.Identity.BluetoothCOMPort))
                     {
