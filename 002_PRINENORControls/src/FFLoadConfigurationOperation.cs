@@ -678,15 +678,15 @@ namespace PRINENOR.Controls
 					if (!(Device as Controls.DeviceUI).IsDataBaseNodeSelected)
 					{
 						// Tabs that were already read contribute their IsReadOnce flag instead of
-						// being read again. After the loop, result reflects the last controller
-						// processed.
+						// being read again. Once one read fails, result stays false and the
+						// remaining tabs are skipped.
 						_Controllers.ForEach((C) =>
 						{
 							if (result && C != null && !C.Widget.IsReadOnce)
 							{
 								result = ReadTabItemValues(C);
 							}
-							else if (C != null && C.Widget != null)
+							else if (result && C != null && C.Widget != null)
 							{
 								result = C.Widget.IsReadOnce;
 							}
