@@ -504,17 +504,15 @@ namespace PRINENOR.Controls
                     if (!(Device as DeviceUI).IsDataBaseNodeSelected)
                     {
                         // A controller that has not been read yet is read from the device, but
-                        // only while every earlier read succeeded. After the first failure the
-                        // remaining controllers are not read, and result simply takes their
-                        // IsReadOnce flag, so the final value reflects the last controller
-                        // visited.
+                        // only while every earlier read succeeded. After the first failure result
+                        // stays false and the remaining controllers are skipped.
                         _Controllers.ForEach(C =>
                         {
                             if (result && C != null && !C.Widget.IsReadOnce)
                             {
                                 result = ReadTabItemValues(C);
                             }
-                            else if (C != null && C.Widget != null)
+                            else if (result && C != null && C.Widget != null)
                             {
                                 result = C.Widget.IsReadOnce;
                             }
