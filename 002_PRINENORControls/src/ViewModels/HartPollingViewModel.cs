@@ -455,6 +455,7 @@ namespace PRINENOR.Controls.ViewModels
                 if (!Convert.ToBoolean(DPI.Core.GlobalSetting.GetSetting("IsServiceRunning")) || _PreferenceSettingModel == null || _Preference == null)
                 {
                     VAMessageBox.Show(ResourceProvider, "res_ServiceIsNotRunning", "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
+                    TextEnable = true;
                     return;
                 }
 
