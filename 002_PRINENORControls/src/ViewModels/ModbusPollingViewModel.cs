@@ -563,6 +563,7 @@ namespace PRINENOR.Controls.ViewModels
                                                "res_ServiceIsNotRunning",
                                                "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
 
+                        TextEnable = true;
                         return;
                     }
                     
