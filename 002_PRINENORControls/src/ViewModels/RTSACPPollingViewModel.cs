@@ -256,6 +256,7 @@ namespace PRINENOR.Controls.ViewModels
                         if (!Convert.ToBoolean(GlobalSetting.GetSetting("IsServiceRunning")) || _PreferenceSettingModel == null || _Preference == null)
                         {
                             VAMessageBox.Show(ResourceProvider, "res_ServiceIsNotRunning", "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
+                            TextEnable = true;
                             return;
                         }
                         if (_Preference != null && _Preference.CommunicationSetting != null && _Preference.CommunicationSetting.ModbusSettings != null)
