@@ -1,4 +1,5 @@
 using System;
+using System.Web;
 using System.Data;
 using System.Web.UI.WebControls;
 using PRINENOR.Modules.ObneVel.Core.Enums;
@@ -222,12 +223,12 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.WebBase
             }
             // key and bizNo are inserted as single-quoted JavaScript strings inside the onclick
             // attribute.
-            return "<a href=\"#\" onclick=\"javascript:scx('" + key + "','" + bizNo + "');\"><img src=\"/app_themes/icons/undo.png\" alt=\"撤单\"/></a>";
+            return "<a href=\"#\" onclick=\"javascript:scx('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(key)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(bizNo)) + "');\"><img src=\"/app_themes/icons/undo.png\" alt=\"撤单\"/></a>";
         }
         protected string ShowPrintBillIcon(string billType, string bizNo)
         {
             // billType and bizNo are placed into the printBill call as single-quoted strings.
-            return "<a href=\"#\" onclick=\"javascript:printBill('" + billType + "','" + bizNo + "');\"><img src=\"/app_themes/icons/print.png\" alt=\"打票\"/></a>";
+            return "<a href=\"#\" onclick=\"javascript:printBill('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(billType)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(bizNo)) + "');\"><img src=\"/app_themes/icons/print.png\" alt=\"打票\"/></a>";
         }
         #region 响应处理
         /// <summary>
