@@ -59,7 +59,16 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase
         public string SqlCondition
         {
             get { return ViewState["SqlCondition"].ToString(); }
-            set { ViewState["SqlCondition"] = value; }
+            set
+            {
+                ViewState["SqlCondition"] = value;
+                Session[SqlConditionSessionKey] = value;
+            }
+        }
+
+        private string SqlConditionSessionKey
+        {
+            get { return "SqlCondition_" + GetType().FullName; }
         }
 
         /// <summary>
@@ -144,7 +153,10 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase
             currPage = pageIndex;
             RdCnt = int.Parse(Request["rdCnt"]);
             PageSize = int.Parse(Request["pageSize"]);
-            SqlCondition = Request["sqlCondition"];
+            string sqlCondition = Session[SqlConditionSessionKey] as string;
+            if (sqlCondition == null)
+                return null;
+            SqlCondition = sqlCondition;
 
             string tmpMsg = null;
 
@@ -294,13 +306,13 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase
             }
             else
             {
-                return "<a href=\"#\" onclick=\"javascript:scx('" + key + "','" + bizNo + "');\"><img src=\"/app_themes/icons/undo.png\" alt=\"撤单\"/></a>";
+                return "<a href=\"#\" onclick=\"javascript:scx('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(key)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(bizNo)) + "');\"><img src=\"/app_themes/icons/undo.png\" alt=\"撤单\"/></a>";
             }
         }
 
         protected string ShowPrintBillIcon(string billType, string bizNo)
         {
-            return "<a href=\"#\" onclick=\"javascript:printBill('" + billType + "','" + bizNo + "');\"><img src=\"/app_themes/icons/print.png\" alt=\"打票\"/></a>";
+            return "<a href=\"#\" onclick=\"javascript:printBill('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(billType)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(bizNo)) + "');\"><img src=\"/app_themes/icons/print.png\" alt=\"打票\"/></a>";
         }
 
 
