@@ -1,4 +1,5 @@
 using System;
+using System.Web;
 using System.Data;
 using System.Web.UI.WebControls;
 using PRINENOR.Modules.Membershop.Core.Enums;
@@ -48,7 +49,6 @@ namespace PRINENOR.Modules.MembershopMobile.WebBase
 
         public virtual string PageTo()
         {
-            SqlCondition = Request["sqlCondition"];
             string resultStr = null;
             LoadMainData(SqlCondition, out resultStr);
             return resultStr;
@@ -110,13 +110,13 @@ namespace PRINENOR.Modules.MembershopMobile.WebBase
             {
                 return "";
             }
-            return "<a href=\"#\" onclick=\"javascript:scx('" + key + "','" + bizNo
+            return "<a href=\"#\" onclick=\"javascript:scx('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(key)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(bizNo))
                 + "');\"><img src=\"/app_themes/icons/undo.png\" alt=\"撤单\"/></a>";
         }
 
         protected string ShowPrintBillIcon(string billType, string bizNo)
         {
-            return "<a href=\"#\" onclick=\"javascript:printBill('" + billType + "','" + bizNo
+            return "<a href=\"#\" onclick=\"javascript:printBill('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(billType)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(bizNo))
                 + "');\"><img src=\"/app_themes/icons/print.png\" alt=\"打票\"/></a>";
         }
 
