@@ -1,6 +1,7 @@
 namespace PRINENOR.Modules.MembershopMobile.WebBase
 {
     using System;
+    using System.Web;
     using System.Data;
     using System.Globalization;
     using System.Runtime.CompilerServices;
@@ -49,7 +50,10 @@ namespace PRINENOR.Modules.MembershopMobile.WebBase
             this.currPage = pageIndex;
             this.RdCnt = int.Parse(base.Request["rdCnt"]);
             this.PageSize = int.Parse(base.Request["pageSize"]);
-            this.SqlCondition = base.Request["sqlCondition"];
+            string sqlCondition = this.Session[this.SqlConditionSessionKey] as string;
+            if (sqlCondition == null)
+                return null;
+            this.SqlCondition = sqlCondition;
             string result = null;
             this.LoadMainData(pageIndex, this.PageSize, this.SqlCondition, out result);
             return result;
@@ -155,7 +159,7 @@ namespace PRINENOR.Modules.MembershopMobile.WebBase
             }
             StringBuilder builder = new StringBuilder();
             builder.AppendLine("<div class=\"actBar\">");
-            builder.AppendLine("    <a href=\"javascript:transCX('" + bizNo + "')\" class=\"btn\">撤销</a>");
+            builder.AppendLine("    <a href=\"javascript:transCX('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(bizNo)) + "')\" class=\"btn\">撤销</a>");
             builder.AppendLine("</div>");
             return builder.ToString();
         }
@@ -177,7 +181,7 @@ namespace PRINENOR.Modules.MembershopMobile.WebBase
 
         protected string ShowPrintBillIcon(string billType, string bizNo)
         {
-            return "<a href=\"#\" onclick=\"javascript:printBill('" + billType + "','" + bizNo + "');\"><img src=\"/app_themes/icons/print.png\" alt=\"打票\"/></a>";
+            return "<a href=\"#\" onclick=\"javascript:printBill('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(billType)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(bizNo)) + "');\"><img src=\"/app_themes/icons/print.png\" alt=\"打票\"/></a>";
         }
 
         protected virtual void ResponseOk()
@@ -233,6 +237,15 @@ namespace PRINENOR.Modules.MembershopMobile.WebBase
             set
             {
                 this.ViewState["SqlCondition"] = value;
+                this.Session[this.SqlConditionSessionKey] = value;
+            }
+        }
+
+        private string SqlConditionSessionKey
+        {
+            get
+            {
+                return "SqlCondition_" + base.GetType().FullName;
             }
         }
 
