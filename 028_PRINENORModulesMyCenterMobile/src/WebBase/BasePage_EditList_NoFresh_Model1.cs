@@ -1,4 +1,5 @@
 using System;
+using System.Web;
 using PRINENOR.FX.WebBase;
 using System.Data;
 using PRINENOR.BizComponents.CommonEntities.Enums;
@@ -75,7 +76,6 @@ namespace PRINENOR.Modules.MyCenterMobile.WebBase
         public virtual string PageTo()
         {
             //执行查询服务器端代码
-            SqlCondition = Request["sqlCondition"];
             string sretMsg = null;
             LoadMainData(SqlCondition, out sretMsg);
             return sretMsg; //返回服务端结果给客户端处理        
@@ -173,7 +173,7 @@ namespace PRINENOR.Modules.MyCenterMobile.WebBase
             }
             else
             {
-                return "<a href=\"#\" onclick=\"javascript:scx('" + key + "','" + bizNo + "');\"><img src=\"/app_themes/icons/undo.png\" alt=\"撤单\"/></a>";
+                return "<a href=\"#\" onclick=\"javascript:scx('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(key)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(bizNo)) + "');\"><img src=\"/app_themes/icons/undo.png\" alt=\"撤单\"/></a>";
             }
         }
         /// <summary>
@@ -184,7 +184,7 @@ namespace PRINENOR.Modules.MyCenterMobile.WebBase
         /// <returns></returns>
         protected string ShowPrintBillIcon(string billType, string bizNo)
         {
-            return "<a href=\"#\" onclick=\"javascript:printBill('" + billType + "','" + bizNo + "');\"><img src=\"/app_themes/icons/print.png\" alt=\"打票\"/></a>";
+            return "<a href=\"#\" onclick=\"javascript:printBill('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(billType)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(bizNo)) + "');\"><img src=\"/app_themes/icons/print.png\" alt=\"打票\"/></a>";
         }
 
 
