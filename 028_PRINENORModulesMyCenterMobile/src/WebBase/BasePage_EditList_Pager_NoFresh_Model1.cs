@@ -54,7 +54,16 @@ namespace PRINENOR.Modules.MyCenterMobile.WebBase
         public string SqlCondition
         {
             get { return ViewState["SqlCondition"].ToString(); }
-            set { ViewState["SqlCondition"] = value; }
+            set
+            {
+                ViewState["SqlCondition"] = value;
+                Session[SqlConditionSessionKey] = value;
+            }
+        }
+
+        private string SqlConditionSessionKey
+        {
+            get { return "SqlCondition_" + GetType().FullName; }
         }
         /// <summary>
         /// 是否搜索
@@ -85,7 +94,10 @@ namespace PRINENOR.Modules.MyCenterMobile.WebBase
             RdCnt = int.Parse(Request["rdCnt"]);
             PageSize = int.Parse(Request["pageSize"]);
 
-            SqlCondition = Request["sqlCondition"];
+            string sqlCondition = Session[SqlConditionSessionKey] as string;
+            if (sqlCondition == null)
+                return null;
+            SqlCondition = sqlCondition;
             string result = null;
             LoadMainData(currPage, PageSize, SqlCondition, out result);
 
@@ -235,7 +247,7 @@ namespace PRINENOR.Modules.MyCenterMobile.WebBase
             }
             else
             {
-                return "<a href=\"#\" onclick=\"javascript:scx('" + key + "','" + bizNo + "');\"><img src=\"/app_themes/icons/undo.png\" alt=\"撤单\"/></a>";
+                return "<a href=\"#\" onclick=\"javascript:scx('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(key)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(bizNo)) + "');\"><img src=\"/app_themes/icons/undo.png\" alt=\"撤单\"/></a>";
             }
         }
 
@@ -264,7 +276,7 @@ namespace PRINENOR.Modules.MyCenterMobile.WebBase
 
         protected string ShowPrintBillIcon(string billType, string bizNo)
         {
-            return "<a href=\"#\" onclick=\"javascript:printBill('" + billType + "','" + bizNo + "');\"><img src=\"/app_themes/icons/print.png\" alt=\"打票\"/></a>";
+            return "<a href=\"#\" onclick=\"javascript:printBill('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(billType)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(bizNo)) + "');\"><img src=\"/app_themes/icons/print.png\" alt=\"打票\"/></a>";
         }
 
         /// <summary>
