@@ -1,4 +1,5 @@
 using System;
+using System.Web;
 using System.Data;
 using PRINENOR.BizComponents.CommonEntities.Enums;
 using PRINENOR.Controls.Pager;
@@ -291,7 +292,7 @@ namespace PRINENOR.Modules.MyCenterMobile.WebBase
             }
             else
             {
-                return "<a href=\"#\" onclick=\"javascript:scx('" + key + "','" + bizNo + "');\"><img src=\"/app_themes/icons/undo.png\" alt=\"撤单\"/></a>";
+                return "<a href=\"#\" onclick=\"javascript:scx('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(key)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(bizNo)) + "');\"><img src=\"/app_themes/icons/undo.png\" alt=\"撤单\"/></a>";
             }
         }
         /// <summary>
@@ -302,7 +303,7 @@ namespace PRINENOR.Modules.MyCenterMobile.WebBase
         /// <returns></returns>
         protected string ShowPrintBillIcon(string billType, string bizNo)
         {
-            return "<a href=\"#\" onclick=\"javascript:printBill('" + billType + "','" + bizNo + "');\"><img src=\"/app_themes/icons/print.png\" alt=\"打票\"/></a>";
+            return "<a href=\"#\" onclick=\"javascript:printBill('" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(billType)) + "','" + HttpUtility.HtmlAttributeEncode(HttpUtility.JavaScriptStringEncode(bizNo)) + "');\"><img src=\"/app_themes/icons/print.png\" alt=\"打票\"/></a>";
         }
 
         public string dayAccountID_ToolTip = "结账ID";
