@@ -79,8 +79,6 @@ namespace PRINENOR.Modules.MyCenter.WebBase
 		/// <returns>返回数据结构</returns>
 		public virtual string PageTo()
 		{
-			this.SqlCondition = Request["sqlCondition"];
-
 			string result = null;
 			this.LoadMainData(this.SqlCondition,out result);
 			return result;
