@@ -147,7 +147,7 @@ namespace PRINENOR.BizComponents.Member
                 }
                 this.memberInfo.Remark = StringHelper.HtmlEncode(Request.Form["txtRemark"].Trim());
 
-                pwd = Request.QueryString["pwd"]; //未使用密码框
+                pwd = Request.Form["pwd"] ?? Request.QueryString["pwd"]; //未使用密码框
                 this.memberInfo.Password = pwd;
 
                 //扩展数据
