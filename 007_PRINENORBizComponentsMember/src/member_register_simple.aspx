@@ -20,11 +20,12 @@
         密码 <prn:TextBox ID="txtPassword" runat="server" TextMode="Password" />
         确认密码 <prn:TextBox ID="txtPasswordConfirm" runat="server" TextMode="Password" />
         <input type="button" value="登记" onclick="return register()" />
+        <input type="hidden" name="pwd" id="pwd" />
         <div id="divResult"></div>
         <script type="text/javascript">
-            // the page reads the password from the query (pwd)
+            // the page reads the password from the posted form (pwd)
             function register() {
-                history.replaceState(null, '', location.pathname + '?pwd=' + encodeURIComponent(document.getElementById('txtPassword').value));
+                document.getElementById('pwd').value = document.getElementById('txtPassword').value;
                 return postAct('add');
             }
         </script>
