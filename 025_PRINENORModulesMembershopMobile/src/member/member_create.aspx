@@ -22,13 +22,14 @@
         确认密码 <prn:TextBox ID="txtPasswordConfirm" runat="server" TextMode="Password" /><br />
         <input type="button" value="办理" onclick="return addMember()" />
         <a href="member_editlist.aspx">会员查询</a> <a href="../default.aspx">首页</a>
+        <input type="hidden" name="pwd" id="pwd" />
         <div id="divResult"></div>
         <script type="text/javascript">
-            // 密码随 ?pwd= 提交（页面从查询串读它）
+            // 密码随表单的 pwd 提交（页面从表单读它）
             function addMember() {
                 var pwd = document.getElementById('txtPassword').value;
                 if (pwd != document.getElementById('txtPasswordConfirm').value) { showResult('两次输入的密码不一致！'); return false; }
-                history.replaceState(null, '', '?pwd=' + encodeURIComponent(pwd));
+                document.getElementById('pwd').value = pwd;
                 return postAct('add', 'member_create_suc.aspx');
             }
         </script>
