@@ -146,7 +146,7 @@ namespace PRINENOR.Modules.MembershopMobile.member
                 memberInfo.IDCardNo = "";
                 memberInfo.Remark = Request.Form["txtRemark"].Trim();
 
-                inputPassword = Request.QueryString["pwd"];
+                inputPassword = Request.Form["pwd"] ?? Request.QueryString["pwd"];
                 memberInfo.Password = inputPassword;
 
                 if (string.IsNullOrEmpty(memberInfo.MemberName))
