@@ -38,16 +38,16 @@ namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
                 // An empty MemberID on the returned entity means no member was found.
                 if (!String.IsNullOrEmpty(memberInfo.MemberID))
                 {
-                    lblName.Text = memberInfo.MemberName;
-                    lblSex.Text = memberInfo.Sex;
+                    lblName.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.MemberName));
+                    lblSex.Text = HttpUtility.HtmlEncode(memberInfo.Sex);
                     // The date is formatted before the helper is called, so the helper receives a
                     // string rather than a DateTime.
                     lblBirthDate.Text = DateHelper.GetDateStringFormatNullDate(memberInfo.BirthDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
-                    lblIDCardNo.Text = memberInfo.IDCardNo;
-                    lblMobileNo.Text = memberInfo.MobileNo;
-                    lblWeixinNo.Text = memberInfo.WeixinNo;
-                    lblEmail.Text = memberInfo.Email;
-                    lblCardNo.Text = memberInfo.CardNo;
+                    lblIDCardNo.Text = HttpUtility.HtmlEncode(memberInfo.IDCardNo);
+                    lblMobileNo.Text = HttpUtility.HtmlEncode(memberInfo.MobileNo);
+                    lblWeixinNo.Text = HttpUtility.HtmlEncode(memberInfo.WeixinNo);
+                    lblEmail.Text = HttpUtility.HtmlEncode(memberInfo.Email);
+                    lblCardNo.Text = HttpUtility.HtmlEncode(memberInfo.CardNo);
 
                     //读取等级名称时可能会有异常
                     try
@@ -75,13 +75,13 @@ namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
                     lblTotalBeDonatedAmount.Text = memberInfo.Total_BeDonated_Amount.ToString("F2");
                     lblTotalDonatedConsumeAmount.Text = memberInfo.Total_DonatedConsume_Amount.ToString("F2");
 
-                    lblOperatorName.Text = memberInfo.Operator_Name;
+                    lblOperatorName.Text = HttpUtility.HtmlEncode(memberInfo.Operator_Name);
                     // The brackets are always appended, even when the name and ID are empty.
-                    lblIntroducerName.Text = memberInfo.Introducer_Name + "(ID：" + memberInfo.Introducer_ID + ")";
-                    lblSalesmanName.Text = memberInfo.Salesman_Name+ "(编号：" + memberInfo.Salesman_Code+ ")";
-                    lblShopName.Text = memberInfo.Shop_Name;
-                    lblContactAddress.Text = memberInfo.Contact_Address;
-                    lblRemark.Text = memberInfo.Remark;
+                    lblIntroducerName.Text = HttpUtility.HtmlEncode(memberInfo.Introducer_Name + "(ID：" + memberInfo.Introducer_ID + ")");
+                    lblSalesmanName.Text = HttpUtility.HtmlEncode(memberInfo.Salesman_Name+ "(编号：" + memberInfo.Salesman_Code+ ")");
+                    lblShopName.Text = HttpUtility.HtmlEncode(memberInfo.Shop_Name);
+                    lblContactAddress.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.Contact_Address));
+                    lblRemark.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.Remark));
 
                     lblCreateDate.Text = memberInfo.Create_Date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
 
