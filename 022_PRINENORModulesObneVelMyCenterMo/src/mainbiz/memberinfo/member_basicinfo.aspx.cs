@@ -58,15 +58,15 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo
 
                 if (!String.IsNullOrEmpty(memberInfo.MemberID))
                 {
-                    lblName.Text = memberInfo.MemberName;
-                    lblSex.Text = memberInfo.Sex;
+                    lblName.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.MemberName));
+                    lblSex.Text = HttpUtility.HtmlEncode(memberInfo.Sex);
                     string birthDate = DateHelper.GetDateStringFormatNullDate(memberInfo.BirthDate.ToString("yyyy-MM-dd",CultureInfo.InvariantCulture));
                     lblBirthDate.Text = birthDate;
-                    lblIDCardNo.Text = memberInfo.IDCardNo;
-                    lblMobileNo.Text = memberInfo.MobileNo;
+                    lblIDCardNo.Text = HttpUtility.HtmlEncode(memberInfo.IDCardNo);
+                    lblMobileNo.Text = HttpUtility.HtmlEncode(memberInfo.MobileNo);
                     lblWeixinNo.Text= memberInfo.WeixinNo;
-                    lblEmail.Text = memberInfo.Email;
-                    lblCardNo.Text = memberInfo.CardNo;
+                    lblEmail.Text = HttpUtility.HtmlEncode(memberInfo.Email);
+                    lblCardNo.Text = HttpUtility.HtmlEncode(memberInfo.CardNo);
                     try
                     {
                         MemberLevelDict levelDictObj = new MemberLevelDict();
@@ -86,12 +86,12 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo
                     lblTotalPointCardConsumeAmount.Text = memberInfo.Total_PointCardConsume_Amount.ToString("F2");
                     lblTotalBeDonatedAmount.Text = memberInfo.Total_BeDonated_Amount.ToString("F2");
                     lblTotalDonatedConsumeAmount.Text = memberInfo.Total_DonatedConsume_Amount.ToString("F2");
-                    lblOperatorName.Text = memberInfo.Operator_Name;
-                    lblIntroducerName.Text = memberInfo.Introducer_Name + "(ID：" + memberInfo.Introducer_ID + ")";
-                    lblSalesmanName.Text = memberInfo.Salesman_Name + "(编号：" + memberInfo.Salesman_Code + ")";
-                    lblShopName.Text = memberInfo.Shop_Name;
-                    lblContactAddress.Text = memberInfo.Contact_Address;
-                    lblRemark.Text = memberInfo.Remark;
+                    lblOperatorName.Text = HttpUtility.HtmlEncode(memberInfo.Operator_Name);
+                    lblIntroducerName.Text = HttpUtility.HtmlEncode(memberInfo.Introducer_Name + "(ID：" + memberInfo.Introducer_ID + ")");
+                    lblSalesmanName.Text = HttpUtility.HtmlEncode(memberInfo.Salesman_Name + "(编号：" + memberInfo.Salesman_Code + ")");
+                    lblShopName.Text = HttpUtility.HtmlEncode(memberInfo.Shop_Name);
+                    lblContactAddress.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.Contact_Address));
+                    lblRemark.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.Remark));
                     lblCreateDate.Text = memberInfo.Create_Date.ToString("yyyy-MM-dd HH:mm",CultureInfo.InvariantCulture);
                     lblStatus.Text = PRINENOR.Modules.ObneVel.Core.Enums.MemberStatusConverter.Convert_Value_ToText(memberInfo.Status, true);
                 }
