@@ -24,14 +24,14 @@ namespace PRINENOR.Modules.MyCenter.personal
                 memberInfo = Member.GetEntity(memberID);
                 if(!string.IsNullOrEmpty(memberInfo.MemberID))
                 {
-                    lblName.Text = memberInfo.MemberName;
-                    lblSex.Text = memberInfo.Sex;
+                    lblName.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.MemberName));
+                    lblSex.Text = HttpUtility.HtmlEncode(memberInfo.Sex);
                     lblBirthDate.Text = PRINENOR.Utils.DateHelper.GetDateStringFormatNullDate(memberInfo.BirthDate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture));
-                    lblIDCardNo.Text = memberInfo.IDCardNo;
-                    lblMobileNo.Text = memberInfo.MobileNo;
-                    lblWeixinNo.Text = memberInfo.WeixinNo;
-                    lblEmail.Text = memberInfo.Email;
-                    lblCardNo.Text = memberInfo.CardNo;
+                    lblIDCardNo.Text = HttpUtility.HtmlEncode(memberInfo.IDCardNo);
+                    lblMobileNo.Text = HttpUtility.HtmlEncode(memberInfo.MobileNo);
+                    lblWeixinNo.Text = HttpUtility.HtmlEncode(memberInfo.WeixinNo);
+                    lblEmail.Text = HttpUtility.HtmlEncode(memberInfo.Email);
+                    lblCardNo.Text = HttpUtility.HtmlEncode(memberInfo.CardNo);
                     try
                     {
                         MemberLevelDict mld = new MemberLevelDict();
@@ -50,11 +50,11 @@ namespace PRINENOR.Modules.MyCenter.personal
                     lblTotalPointCardConsumeAmount.Text = memberInfo.Total_PointCardConsume_Amount.ToString("F2");
                     lblTotalBeDonatedAmount.Text = memberInfo.Total_BeDonated_Amount.ToString("F2");
                     lblTotalDonatedConsumeAmount.Text = memberInfo.Total_DonatedConsume_Amount.ToString("F2");
-                    lblOperatorName.Text = memberInfo.Operator_Name;
-                    lblIntroducerName.Text = memberInfo.Introducer_Name + "(ID：" + memberInfo.Introducer_ID + ")";
-                    lblSalesmanName.Text = memberInfo.Salesman_Name + "(编号：" + memberInfo.Salesman_Code + ")";
-                    lblContactAddress.Text = memberInfo.Contact_Address;
-                    lblRemark.Text = memberInfo.Remark;
+                    lblOperatorName.Text = HttpUtility.HtmlEncode(memberInfo.Operator_Name);
+                    lblIntroducerName.Text = HttpUtility.HtmlEncode(memberInfo.Introducer_Name + "(ID：" + memberInfo.Introducer_ID + ")");
+                    lblSalesmanName.Text = HttpUtility.HtmlEncode(memberInfo.Salesman_Name + "(编号：" + memberInfo.Salesman_Code + ")");
+                    lblContactAddress.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.Contact_Address));
+                    lblRemark.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.Remark));
                     lblCreateDate.Text = memberInfo.Create_Date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                     lblStatus.Text = MemberStatusConverter.Convert_Value_ToText(memberInfo.Status, true);
                 }
