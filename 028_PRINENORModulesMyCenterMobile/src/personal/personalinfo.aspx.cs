@@ -1,4 +1,5 @@
 using System;
+using System.Web;
 using PRINENOR.Modules.MyCenterMobile.WebBase;
 using PRINENOR.BizComponents.Member.Entities.Models;
 using PRINENOR.BizComponents.Member.API;
@@ -19,14 +20,14 @@ namespace PRINENOR.Modules.MyCenterMobile.personal
                 memberInfo = PRINENOR.BizComponents.Member.API.Member.GetEntity(memberID);
                 if (!string.IsNullOrEmpty(memberInfo.MemberID))
                 {
-                    lblName.Text = memberInfo.MemberName;
-                    lblSex.Text = memberInfo.Sex;
+                    lblName.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.MemberName));
+                    lblSex.Text = HttpUtility.HtmlEncode(memberInfo.Sex);
                     lblBirthDate.Text = PRINENOR.Utils.DateHelper.GetDateStringFormatNullDate(memberInfo.BirthDate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture));
-                    lblIDCardNo.Text = memberInfo.IDCardNo;
-                    lblMobileNo.Text = memberInfo.MobileNo;
-                    lblWeixinNo.Text = memberInfo.WeixinNo;
-                    lblEmail.Text = memberInfo.Email;
-                    lblCardNo.Text = memberInfo.CardNo;
+                    lblIDCardNo.Text = HttpUtility.HtmlEncode(memberInfo.IDCardNo);
+                    lblMobileNo.Text = HttpUtility.HtmlEncode(memberInfo.MobileNo);
+                    lblWeixinNo.Text = HttpUtility.HtmlEncode(memberInfo.WeixinNo);
+                    lblEmail.Text = HttpUtility.HtmlEncode(memberInfo.Email);
+                    lblCardNo.Text = HttpUtility.HtmlEncode(memberInfo.CardNo);
                     try
                     {
                         lblLevelName.Text = new MemberLevelDict().GetEntity(memberInfo.Level_Code).Level_Name;
@@ -44,12 +45,12 @@ namespace PRINENOR.Modules.MyCenterMobile.personal
                     lblTotalPointCardConsumeAmount.Text = memberInfo.Total_PointCardConsume_Amount.ToString("F2");
                     lblTotalBeDonatedAmount.Text = memberInfo.Total_BeDonated_Amount.ToString("F2");
                     lblTotalDonatedConsumeAmount.Text = memberInfo.Total_DonatedConsume_Amount.ToString("F2");
-                    lblOperatorName.Text = memberInfo.Operator_Name;
-                    lblIntroducerName.Text = memberInfo.Introducer_Name + "(ID：" + memberInfo.Introducer_ID + ")";
-                    lblSalesmanName.Text = memberInfo.Salesman_Name + "(编号：" + memberInfo.Salesman_Code + ")";
-                    lblShopName.Text = memberInfo.Shop_Name;
-                    lblContactAddress.Text = memberInfo.Contact_Address;
-                    lblRemark.Text = memberInfo.Remark;
+                    lblOperatorName.Text = HttpUtility.HtmlEncode(memberInfo.Operator_Name);
+                    lblIntroducerName.Text = HttpUtility.HtmlEncode(memberInfo.Introducer_Name + "(ID：" + memberInfo.Introducer_ID + ")");
+                    lblSalesmanName.Text = HttpUtility.HtmlEncode(memberInfo.Salesman_Name + "(编号：" + memberInfo.Salesman_Code + ")");
+                    lblShopName.Text = HttpUtility.HtmlEncode(memberInfo.Shop_Name);
+                    lblContactAddress.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.Contact_Address));
+                    lblRemark.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.Remark));
                     lblCreateDate.Text = memberInfo.Create_Date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                     lblStatus.Text = MemberStatusConverter.Convert_Value_ToText(memberInfo.Status, true);
                 }
