@@ -51,7 +51,7 @@ namespace PRINENOR.Modules.ObneVel.member
             }
 
             //创建图片文件名
-            fileP = System.DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "." + suffix;
+            fileP = System.DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "_" + Guid.NewGuid().ToString("N") + "." + suffix;
             string photoFileName = fileP;
 
             int tw = 301, th = 301;
