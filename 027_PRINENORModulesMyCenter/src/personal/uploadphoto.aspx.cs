@@ -56,7 +56,16 @@ namespace PRINENOR.Modules.MyCenter.personal
                 int maxWidth = 300;
                 int maxHeight = 300;
 
-                System.Drawing.Image image = System.Drawing.Image.FromStream(upFileObj.PostedFile.InputStream);
+                System.Drawing.Image image;
+                try
+                {
+                    image = System.Drawing.Image.FromStream(upFileObj.PostedFile.InputStream);
+                }
+                catch (ArgumentException)
+                {
+                    lblUploadInfo.Text = "文件格式错误!";
+                    return;
+                }
                 if (image.Width < minWidth || image.Width > maxWidth || image.Height < minHeight || image.Height > maxHeight)
                 {
                     this.lblUploadInfo.Text = "图片尺寸不在要求的范围内（尺寸范围要求：" + minWidth + "×" + minHeight + " ~ " + maxWidth + "×" + maxHeight + " px）!";
@@ -66,7 +75,7 @@ namespace PRINENOR.Modules.MyCenter.personal
 
             #region 重命名文件
 
-            fileName = System.DateTime.Now.ToString("yyyyMMddhhmmss", System.Globalization.CultureInfo.InvariantCulture) + "." + baseFileName;
+            fileName = System.DateTime.Now.ToString("yyyyMMddhhmmss", System.Globalization.CultureInfo.InvariantCulture) + "_" + Guid.NewGuid().ToString("N") + "." + baseFileName;
 
             string oldFileName = fileName;
 
