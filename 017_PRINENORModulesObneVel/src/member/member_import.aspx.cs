@@ -68,9 +68,9 @@ namespace PRINENOR.Modules.ObneVel.member
                 return;
             }
 
-            // The saved name has one-second resolution, so two uploads in the same second map to
-            // the same file.
-            string newFileName = DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "." + extension;
+            // The saved name is the time to the second and a unique suffix, so two uploads in the
+            // same second map to different files.
+            string newFileName = DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "_" + Guid.NewGuid().ToString("N") + "." + extension;
             string physicalFilePath = "";
 
             // 上传文件
@@ -115,9 +115,9 @@ namespace PRINENOR.Modules.ObneVel.member
 
             try
             {
-                // The first row is taken to be the header, so a sheet with only that row counts as
-                // empty; the check shows a note but does not stop the loop below.
-                if (dt == null || dt.Rows.Count <= 1)// 第0行为标题行，因此判断总行数是否大于1
+                // The header row becomes the column names, so an empty sheet has no rows; the
+                // check shows a note but does not stop the loop below.
+                if (dt == null || dt.Rows.Count == 0)
                 {
                     this.tr_note.Visible = true;
                     this.lblNote.Text = "数据文件中内容为空！";
@@ -416,7 +416,7 @@ namespace PRINENOR.Modules.ObneVel.member
             {
                 // As in the check step, this only shows a note; processing continues below even
                 // when the sheet is empty.
-                if (dt == null || dt.Rows.Count <= 1)// 第0行为标题行，因此判断总行数是否大于1
+                if (dt == null || dt.Rows.Count == 0)
                 {
                     this.tr_note.Visible = true;
                     this.lblNote.Text = "Excel数据文件中内容为空！";
