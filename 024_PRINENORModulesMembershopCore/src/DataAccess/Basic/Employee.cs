@@ -202,7 +202,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
                     sp_entity.Employee_Code = dr["Employee_Code"].ToString();
                     sp_entity.Employee_Name = dr["Employee_Name"].ToString();
                     sp_entity.Sex = dr["Sex"].ToString();
-                    sp_entity.BirthDate = Convert.ToDateTime(dr["BirthDate"]);
+                    if (dr["BirthDate"] != DBNull.Value) sp_entity.BirthDate = Convert.ToDateTime(dr["BirthDate"]);
                     sp_entity.IDCardNo = dr["IDCardNo"].ToString();
                     sp_entity.MobileNo = dr["MobileNo"].ToString();
                     sp_entity.Contact_Address = dr["Contact_Address"].ToString();
@@ -212,7 +212,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
                     sp_entity.Remark = dr["Remark"].ToString();
                     sp_entity.Shop_Code = dr["Shop_Code"].ToString();
                     sp_entity.Status = dr["Status"].ToString();
-                    sp_entity.Create_Date = Convert.ToDateTime(dr["Create_Date"]);
+                    if (dr["Create_Date"] != DBNull.Value) sp_entity.Create_Date = Convert.ToDateTime(dr["Create_Date"]);
                     sp_entity.Operator_Code = dr["Operator_Code"].ToString();
                     sp_entity.Operator_Name = dr["Operator_Name"].ToString();
                     sp_entity.Is_SysDefine = dr["Is_SysDefine"].ToString();
