@@ -64,7 +64,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             {
                             SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, Tb_Prefix + "PayOccasions")
                             , SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, sqlFilter)
-                            , SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, "PayType_Code")
+                            , SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, "PayOccasion_Code")
                             , SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, orderBy)
                             , SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, currPage)
                             , SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, pageSize)
