@@ -157,7 +157,9 @@ namespace PRINENOR.Modules.MembershopMobile
                     lblLoginInfo.Text = "验证码已过期，请刷新后重试！";
                     return;
                 }
-                else if (verifycodeInput.ToLower() != this.Session[verifykeyname].ToString().ToLower())
+                string sessionVerifyCode = this.Session[verifykeyname].ToString();
+                this.Session.Remove(verifykeyname);
+                if (verifycodeInput.ToLower() != sessionVerifyCode.ToLower())
                 {
                     lblLoginInfo.Text = "验证码错误！";
                     return;
