@@ -89,7 +89,9 @@ namespace PRINENOR.Modules.MyCenter
                     lblLoginInfo.Text = "验证码已过期，请刷新后重试！";
                     return;
                 }
-                if (inputedVerifyCode.ToLower() != Session[imgVerifyCodeSessionKey].ToString().ToLower())
+                string sessionVerifyCode = Session[imgVerifyCodeSessionKey].ToString();
+                Session.Remove(imgVerifyCodeSessionKey);
+                if (inputedVerifyCode.ToLower() != sessionVerifyCode.ToLower())
                 {
                     lblLoginInfo.Text = "验证码错误！";
                     return;
