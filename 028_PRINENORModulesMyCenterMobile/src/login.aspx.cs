@@ -72,7 +72,9 @@ namespace PRINENOR.Modules.MyCenterMobile
                     return;
                 }
 
-                if (inputedImageVerifyCode.ToLower() != Session[imageVerifyKey].ToString().ToLower())
+                string sessionVerifyCode = Session[imageVerifyKey].ToString();
+                Session.Remove(imageVerifyKey);
+                if (inputedImageVerifyCode.ToLower() != sessionVerifyCode.ToLower())
                 {
                     lblLoginInfo.Text = "验证码错误！";
                     return;
