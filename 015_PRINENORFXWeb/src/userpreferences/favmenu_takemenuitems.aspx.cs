@@ -167,7 +167,8 @@ namespace PRINENOR.FX.Web.userpreferences
             DataTable dtbAllModules = Dalrora.UPMS.API.Privilege.GetUserModules(this.UserID);
 
             DataTable dtbAllNodePrivs = Dalrora.UPMS.API.Privilege.GetUserPrivilegesOfNode(this.UserID);
-            DataTable dtbAllFunctionPrivs = dtbAllNodePrivs.Select("ParentID=0", "SortIndex ASC").CopyToDataTable();
+            DataRow[] functionPrivRows = dtbAllNodePrivs.Select("ParentID=0", "SortIndex ASC");
+            DataTable dtbAllFunctionPrivs = functionPrivRows.Length > 0 ? functionPrivRows.CopyToDataTable() : dtbAllNodePrivs.Clone();
             foreach (DataRow module_Row in dtbAllModules.Rows)
             {
                 string moduleID = module_Row["ModuleID"].ToString();
