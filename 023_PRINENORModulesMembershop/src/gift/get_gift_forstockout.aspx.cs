@@ -76,9 +76,9 @@ namespace PRINENOR.Modules.Membershop.gift
                     DataRow dr = dtGifts.Rows[i];
 
                     string stockID = dr["Stock_ID"].ToString();
-                    string itemCode = dr["Item_Code"].ToString();
-                    string itemName = dr["Item_Name"].ToString();
-                    string unit = dr["Unit"].ToString();
+                    string itemCode = HttpUtility.HtmlEncode(dr["Item_Code"].ToString());
+                    string itemName = HttpUtility.HtmlEncode(dr["Item_Name"].ToString());
+                    string unit = HttpUtility.HtmlEncode(dr["Unit"].ToString());
                     decimal purchasePrice = Convert.ToDecimal(dr["Purchase_Price"]);
                     string price = purchasePrice.ToString("F2");//去掉货币符号后的价格
                     string stockCount = dr["Stock_Count"].ToString();
