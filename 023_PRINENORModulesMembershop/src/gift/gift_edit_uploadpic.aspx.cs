@@ -64,7 +64,7 @@ namespace PRINENOR.Modules.Membershop.gift
             }
 
             //文件重命名：年月日时分秒+文件扩展名
-            string serverFileName = System.DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.DateTimeFormatInfo.InvariantInfo) + "." + fileExtName;
+            string serverFileName = System.DateTime.Now.ToString("yyyyMMddHHmmssfffffff", System.Globalization.DateTimeFormatInfo.InvariantInfo) + "." + fileExtName;
            
             //拼成系统文件名(如20070702153015.jpg)
             string serverFileNameThumb = serverFileName;
