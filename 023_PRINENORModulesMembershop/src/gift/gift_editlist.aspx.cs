@@ -474,6 +474,9 @@ namespace PRINENOR.Modules.Membershop.gift
             string status = this.ddlGiftStatus.SelectedValue;
 
             string para = "itemtype=" + itemType + "&category=" + category + "&keywords=" + Server.UrlEncode(keywords) + "&searchfield=" + searchField + "&seachtype=" + searchType + "&status=" + status;
+            string range = Request.QueryString["range"];
+            if (!string.IsNullOrEmpty(range))
+                para += "&range=" + Server.UrlEncode(range);
 
             Response.Redirect(Request.CurrentExecutionFilePath + "?" + para, true);
         }
