@@ -435,6 +435,10 @@ namespace PRINENOR.Modules.ObneVel.goods
             {
                 retUrl = retUrl + "&pagesize=" + Request.QueryString["pagesize"];
             }
+            if (!string.IsNullOrEmpty(Request.QueryString["range"]))
+            {
+                retUrl = retUrl + "&range=" + Server.UrlEncode(Request.QueryString["range"]);
+            }
 
             this.Response.Redirect(this.Request.CurrentExecutionFilePath + "?" + retUrl, true);
         }
