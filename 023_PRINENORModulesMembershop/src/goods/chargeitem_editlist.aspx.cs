@@ -731,6 +731,10 @@ namespace PRINENOR.Modules.Membershop.goods
             {
                 searchCondition += "&pagesize=" + Request.QueryString["pagesize"];
             }
+            if (!string.IsNullOrEmpty(Request.QueryString["range"]))
+            {
+                searchCondition += "&range=" + Server.UrlEncode(Request.QueryString["range"]);
+            }
 
             Response.Redirect(Request.CurrentExecutionFilePath + "?" + searchCondition, true);
         }
