@@ -117,7 +117,7 @@ namespace PRINENOR.Modules.Membershop.gift
 
             try
             {
-                if (xdt == null || xdt.Rows.Count <= 1)
+                if (xdt == null || xdt.Rows.Count == 0)
                 {
                     tr_note.Visible = true;
                     lblNote.Text = "数据文件中内容为空！";
@@ -263,7 +263,7 @@ namespace PRINENOR.Modules.Membershop.gift
 
             try
             {
-                if (xdt == null || xdt.Rows.Count <= 1)
+                if (xdt == null || xdt.Rows.Count == 0)
                 {
                     tr_note.Visible = true;
                     lblNote.Text = "Excel数据文件中内容为空！";
