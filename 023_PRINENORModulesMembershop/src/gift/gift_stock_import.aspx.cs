@@ -125,9 +125,8 @@ namespace PRINENOR.Modules.Membershop.gift
 
             try
             {
-                // Counts of 0 or 1 are both treated as empty, so a sheet with a single data row is
-                // rejected.
-                if (xdt == null || xdt.Rows.Count <= 1)
+                // A table with no data rows is treated as empty.
+                if (xdt == null || xdt.Rows.Count == 0)
                 {
                     tr_note.Visible = true;
                     lblNote.Text = "数据文件中内容为空！";
@@ -256,7 +255,7 @@ namespace PRINENOR.Modules.Membershop.gift
             {
                 // On a load failure above, xdt stays null and execution continues; the Clone call
                 // below then throws and the outer catch reports it.
-                if (xdt == null || xdt.Rows.Count <= 1)
+                if (xdt == null || xdt.Rows.Count == 0)
                 {
                     tr_note.Visible = true;
                     lblNote.Text = "Excel数据文件中内容为空！";
