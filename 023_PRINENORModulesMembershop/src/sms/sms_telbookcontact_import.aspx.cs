@@ -117,7 +117,7 @@ namespace PRINENOR.Modules.Membershop.sms
             try
             {
 
-                if (dtXls == null || dtXls.Rows.Count <= 1)
+                if (dtXls == null || dtXls.Rows.Count == 0)
                 {
                     this.tr_note.Visible = true;
                     this.lblNote.Text = "数据文件中内容为空！";
@@ -233,7 +233,7 @@ namespace PRINENOR.Modules.Membershop.sms
             string shopCode = this.ShopCode;
             try
             {
-                if (dtXls == null || dtXls.Rows.Count <= 1)
+                if (dtXls == null || dtXls.Rows.Count == 0)
                 {
                     this.tr_note.Visible = true;
                     this.lblNote.Text = "Excel数据文件中内容为空！";
