@@ -101,9 +101,9 @@ namespace PRINENOR.Modules.Portal.Admin.commodity
 
             try
             {
-                // A sheet whose row count is 0 or 1 is treated as empty, and the same rule is
-                // applied again at import, so a one-row sheet is never validated or imported.
-                if (dtb == null || dtb.Rows.Count <= 1)
+                // A sheet with no data row is treated as empty, and the same rule is applied
+                // again at import.
+                if (dtb == null || dtb.Rows.Count == 0)
                 {
                     ShowNoteInfo("Excel数据文件中内容为空！", Color.Red);
                     return;
@@ -200,7 +200,7 @@ namespace PRINENOR.Modules.Portal.Admin.commodity
             //2 将数据导入到数据库
             try
             {
-                if (dtb == null || dtb.Rows.Count <= 1)
+                if (dtb == null || dtb.Rows.Count == 0)
                 {
                     ShowNoteInfo("Excel数据文件中内容为空！", Color.Red);
                     return;
