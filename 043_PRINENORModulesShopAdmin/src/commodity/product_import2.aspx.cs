@@ -99,7 +99,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
             try
             {
                 //2)数据校验
-                if(dtbExcel == null || dtbExcel.Rows.Count <= 1)
+                if(dtbExcel == null || dtbExcel.Rows.Count == 0)
                 {
                     ShowNoteInfo("Excel数据文件中内容为空！", Color.Red);
                     return;
@@ -298,7 +298,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
 
             try
             {
-                if(dtbExcel == null || dtbExcel.Rows.Count <= 1)
+                if(dtbExcel == null || dtbExcel.Rows.Count == 0)
                 {
                     ShowNoteInfo("Excel数据文件中内容为空！", Color.Red);
                     return;
