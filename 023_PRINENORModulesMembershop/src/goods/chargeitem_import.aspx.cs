@@ -132,9 +132,9 @@ namespace PRINENOR.Modules.Membershop.goods
             
             try
             {
-                // The count must exceed one, so a sheet with a single data row is reported as
-                // empty; the same limit is applied again at import.
-                if (dt == null || dt.Rows.Count <= 1)
+                // The header row becomes the column names, so a count of 0 means no data rows;
+                // the same limit is applied again at import.
+                if (dt == null || dt.Rows.Count == 0)
                 {
                     //给出上传数据文件的记忆提示
                     this.tr_note.Visible = true;
@@ -434,7 +434,7 @@ namespace PRINENOR.Modules.Membershop.goods
             // the earlier rows already saved.
             try
             {
-                if (dt == null || dt.Rows.Count <= 1)
+                if (dt == null || dt.Rows.Count == 0)
                 {
                     //给出上传数据文件的记忆提示
                     this.tr_note.Visible = true;
