@@ -105,7 +105,7 @@ namespace PRINENOR.Modules.Membershop.goods
             {
                 // An empty sheet is only reported as a warning and checking carries on. A null
                 // table then fails in the loop and lands in the outer catch.
-                if (dt == null || dt.Rows.Count <= 1)
+                if (dt == null || dt.Rows.Count == 0)
                 {
                     tr_note.Visible = true;
                     lblNote.Text = "数据文件中内容为空！";
@@ -114,10 +114,9 @@ namespace PRINENOR.Modules.Membershop.goods
 
                 //商品字典对象
                 PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem businessChargeItem = new Core.Business.Basic.ChargeItem();
-                // Checking matches names against every dictionary row with no shop filter. Import
-                // only uses shop "000" and the current shop, so a name can pass the check and
-                // still find no code at import time.
-                DataTable itemDict = businessChargeItem.GetDataList("", "RID ASC");
+                // Checking matches names against the same items as the import: shop "000" and the
+                // current shop.
+                DataTable itemDict = businessChargeItem.GetDataList(string.Format("Shop_Code='000' OR Shop_Code='{0}'", this.ShopCode), "RID ASC");
 
                 int rowNo = 1;//行号（从1开始）
                 // The first failing row stops the check, and only that row is reported. Import
@@ -256,7 +255,7 @@ namespace PRINENOR.Modules.Membershop.goods
 
             try
             {
-                if (dt == null || dt.Rows.Count <= 1)
+                if (dt == null || dt.Rows.Count == 0)
                 {
                     tr_note.Visible = true;
                     lblNote.Text = "Excel数据文件中内容为空！";
