@@ -111,9 +111,12 @@ namespace PRINENOR.Modules.Membershop.leaderquery
                 // appears once.
                 dtbData = origindt.Clone();
 
-                // The begin date is parsed without a fallback, so txtBeginDate must hold a
-                // parsable date by this point.
-                DateTime begin = DateTime.Parse(this.txtBeginDate.Text.Trim());
+                // An empty or unparsable begin date falls back to the start of the default range.
+                DateTime begin;
+                if (!DateTime.TryParse(this.txtBeginDate.Text.Trim(), out begin))
+                {
+                    begin = DateTime.Today.AddDays(-6);
+                }
                 DateTime end = begin;
                 try
                 {
