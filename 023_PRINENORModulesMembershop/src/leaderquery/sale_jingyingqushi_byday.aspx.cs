@@ -101,9 +101,13 @@ namespace PRINENOR.Modules.Membershop.leaderquery
                 // table with the same columns.
                 dtbData = dtbChargesList.Clone();
 
-                // The day loop is driven by the text boxes, not the filter. DateTime.Parse throws
-                // if the begin box does not hold a date.
-                DateTime begindate = DateTime.Parse(this.txtBeginDate.Text.Trim());
+                // The day loop is driven by the text boxes, not the filter. An empty or
+                // unparsable begin box falls back to the start of the default range.
+                DateTime begindate;
+                if (!DateTime.TryParse(this.txtBeginDate.Text.Trim(), out begindate))
+                {
+                    begindate = DateTime.Today.AddDays(-6);
+                }
                 DateTime enddate = begindate;
 
                 try
