@@ -81,7 +81,11 @@ namespace PRINENOR.Modules.Membershop.leaderquery
                 this.dtbData = dtbSource.Clone();
 
 
-                DateTime firstdate = DateTime.Parse(this.txtBeginDate.Text.Trim());  //首日
+                DateTime firstdate;  //首日
+                if (!DateTime.TryParse(this.txtBeginDate.Text.Trim(), out firstdate))
+                {
+                    firstdate = new DateTime(DateTime.Today.Year, 1, 1);
+                }
                 DateTime lastdate = firstdate;
                 try
                 {
