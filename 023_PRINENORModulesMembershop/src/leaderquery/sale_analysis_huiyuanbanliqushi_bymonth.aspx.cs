@@ -113,9 +113,12 @@ namespace PRINENOR.Modules.Membershop.leaderquery
                 // appears once.
                 dtbData = origindt.Clone();
 
-                // The begin date is parsed without a fallback, so txtBeginDate must hold a
-                // parsable date by this point.
-                DateTime begin = DateTime.Parse(this.txtBeginDate.Text.Trim());
+                // An empty or unparsable begin date falls back to the start of the default range.
+                DateTime begin;
+                if (!DateTime.TryParse(this.txtBeginDate.Text.Trim(), out begin))
+                {
+                    begin = new DateTime(DateTime.Today.Year, 1, 1);
+                }
                 DateTime end = begin;
                 try
                 {
@@ -126,9 +129,9 @@ namespace PRINENOR.Modules.Membershop.leaderquery
                     // An unparsable end date falls back to today.
                     end = DateTime.Today;
                 }
-                // Steps one month at a time from the begin date. If end is before begin, no rows
-                // are produced.
-                for (DateTime i = begin; i <= end; i = i.AddMonths(1))
+                // Steps one month at a time from the first of the begin month. If end is before
+                // begin, no rows are produced.
+                for (DateTime i = new DateTime(begin.Year, begin.Month, 1); i <= end; i = i.AddMonths(1))
                 {
                     // The "yyyy.MM" key is used both for matching and as the row label, unlike the
                     // top-up monthly page, which shows only "MM".
