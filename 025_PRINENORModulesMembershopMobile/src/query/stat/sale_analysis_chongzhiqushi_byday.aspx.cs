@@ -138,7 +138,11 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                 dtbData = currDataList.Clone();
                 // The filler loop runs over the text box dates, not the query string, so it covers
                 // the same range the SQL used whenever both dates were valid.
-                DateTime _BeginDate = DateTime.Parse(txtBeginDate.Text.Trim());
+                DateTime _BeginDate;
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out _BeginDate))
+                {
+                    _BeginDate = DateTime.Today.AddDays(-6);
+                }
                 DateTime _EndDate = _BeginDate;
                 //结束日期如果有的话 则为其赋值
                 try
