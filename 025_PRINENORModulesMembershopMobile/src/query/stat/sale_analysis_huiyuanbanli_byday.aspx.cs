@@ -132,7 +132,11 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                 DataTable currDataList = statObj.Get_Huiyuanbanliqushi_ByDay_DataList(sqlWhere);
                 #region 虚幻数据表 用于绑定 报表的数据
                 dtbData = currDataList.Clone();
-                DateTime _BeginDate = DateTime.Parse(txtBeginDate.Text.Trim());
+                DateTime _BeginDate;
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out _BeginDate))
+                {
+                    _BeginDate = DateTime.Today.AddDays(-6);
+                }
                 DateTime _EndDate = _BeginDate;
                 //结束日期如果有的话 则为其赋值
                 try
