@@ -102,7 +102,11 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                 //初始化新的datatable
                 this.dtbData = dtBefRecords.Clone();
 
-                DateTime sDate = DateTime.Parse(txtBeginDate.Text.Trim());
+                DateTime sDate;
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out sDate))
+                {
+                    sDate = DateTime.Today.AddDays(-6);
+                }
                 DateTime eDate = sDate;
                 try
                 {
