@@ -88,7 +88,11 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                 //初始化新的datatable
                 this.dtbData = dtBefRecords.Clone();
 
-                DateTime sDate = DateTime.Parse(txtBeginDate.Text.Trim());
+                DateTime sDate;
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out sDate))
+                {
+                    sDate = new DateTime(DateTime.Today.Year, 1, 1);
+                }
                 DateTime eDate = sDate;
                 try
                 {
