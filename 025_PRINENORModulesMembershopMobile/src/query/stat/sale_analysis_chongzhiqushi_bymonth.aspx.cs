@@ -131,7 +131,11 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                 DataTable currDataList = statObj.Get_Chongzhiqushi_ByMonth_DataList(sqlWhere);
                 #region 虚幻数据表 用于绑定 报表的数据
                 dtbData = currDataList.Clone();
-                DateTime _BeginDate = DateTime.Parse(txtBeginDate.Text.Trim());
+                DateTime _BeginDate;
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out _BeginDate))
+                {
+                    _BeginDate = new DateTime(DateTime.Today.Year, 1, 1);
+                }
                 DateTime _EndDate = _BeginDate;
                 //结束日期如果有的话 则为其赋值
                 try
@@ -143,10 +147,9 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                 {
                     _EndDate = System.DateTime.Today;
                 }
-                // AddMonths keeps the begin day of month, so a begin of 2024-01-31 steps to 02-29
-                // and then 03-29. A month is skipped when that day passes the end date, e.g. begin
-                // 01-31 with end 02-15 gives only January.
-                for (DateTime date = _BeginDate; date <= _EndDate; date = date.AddMonths(1))
+                // The loop starts on the first of the begin month, so every month up to the end
+                // date gets a row, e.g. begin 01-31 with end 02-15 gives January and February.
+                for (DateTime date = new DateTime(_BeginDate.Year, _BeginDate.Month, 1); date <= _EndDate; date = date.AddMonths(1))
                 {
                     // The key uses "yyyy.MM" to match the query's ChargeDate text, e.g. "2024.03";
                     // only the month "03" is shown, so a range across years shows repeated month
