@@ -117,7 +117,11 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                 DataTable currDataList = statObj.Get_Huiyuanbanliqushi_ByMonth_DataList(sqlWhere);
                 #region 虚幻数据表 用于绑定 报表的数据
                 dtbData = currDataList.Clone();
-                DateTime _BeginDate = DateTime.Parse(txtBeginDate.Text.Trim());
+                DateTime _BeginDate;
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out _BeginDate))
+                {
+                    _BeginDate = new DateTime(DateTime.Today.Year, 1, 1);
+                }
                 DateTime _EndDate = _BeginDate;
                 //结束日期如果有的话 则为其赋值
                 try
@@ -129,9 +133,9 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                 {
                     _EndDate = System.DateTime.Today;
                 }
-                // AddMonths keeps the begin day of month, clamped in short months, e.g. 01-31 then
-                // 02-29 then 03-29. A month is dropped when that day passes the end date.
-                for (DateTime date = _BeginDate; date <= _EndDate; date = date.AddMonths(1))
+                // The loop starts on the first of the begin month, so every month up to the end
+                // date gets a row.
+                for (DateTime date = new DateTime(_BeginDate.Year, _BeginDate.Month, 1); date <= _EndDate; date = date.AddMonths(1))
                 {
                     // The "yyyy.MM" key matches the query's Create_Date text, and only "MM" is
                     // shown, so a range across years repeats month labels.
