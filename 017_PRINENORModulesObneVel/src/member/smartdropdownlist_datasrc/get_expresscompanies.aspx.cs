@@ -55,7 +55,7 @@ namespace PRINENOR.Modules.ObneVel.member.smartdropdownlist_datasrc
             string _Term = "Status='" + Core.Enums.DictDataStatus.Enabled.ToString("d") + "'";
             if (!string.IsNullOrEmpty(keywords))
             {
-                _Term = "Company_Name LIKE '%" + keywords.Replace("'", "''") + "%'";
+                _Term += " AND Company_Name LIKE '%" + keywords.Replace("'", "''") + "%'";
             }
             DataTable _Dt = _ExpressCompanyDictObj.GetDataList(_Term, "Company_Code ASC");
             int _DtCount = _Dt.Rows.Count;
