@@ -41,7 +41,7 @@ namespace PRINENOR.Modules.ObneVel.member.smartdropdownlist_datasrc
             string strWhere = "Status='" + ((int)Core.Enums.MemberLevel.Status.Enabled).ToString("d") + "'";
             if (!string.IsNullOrEmpty(keywords))
             {
-                strWhere = "Level_Name LIKE '%" + keywords + "%'";
+                strWhere += " AND Level_Name LIKE '%" + keywords + "%'";
             }
             DataTable rst = dal.GetDataList(strWhere, "cast(Level_Code as int) ASC");
             int totalRecords = rst.Rows.Count;
