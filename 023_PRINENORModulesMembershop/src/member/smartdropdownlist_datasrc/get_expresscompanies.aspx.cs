@@ -51,7 +51,7 @@ namespace PRINENOR.Modules.Membershop.member.smartdropdownlist_datasrc
             //指定关键字
             if (!string.IsNullOrEmpty(keywords))
             {
-                sqlWhere = "Company_Name LIKE '%" + keywords + "%'";
+                sqlWhere += " AND Company_Name LIKE '%" + keywords + "%'";
             }
             string orderby = "Company_Code ASC";
 
