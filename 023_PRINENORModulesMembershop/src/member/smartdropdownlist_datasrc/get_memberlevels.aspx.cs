@@ -43,7 +43,7 @@ namespace PRINENOR.Modules.Membershop.member.smartdropdownlist_datasrc
             string sqlWhere = "Status='" + ((int)PRINENOR.BizComponents.Member.Entities.Enums.MemberLevel.Status.Enabled).ToString("d") + "'";
             if (!string.IsNullOrEmpty(keywords))
             {
-                sqlWhere = "Level_Name LIKE '%" + keywords + "%'";
+                sqlWhere += " AND Level_Name LIKE '%" + keywords + "%'";
             }
             DataTable dt = sysBiz.GetDataList(sqlWhere, "cast(Level_Code as int) ASC");
             int totalRCD = dt.Rows.Count;
