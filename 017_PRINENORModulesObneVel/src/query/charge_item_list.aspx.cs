@@ -115,7 +115,7 @@ namespace PRINENOR.Modules.ObneVel.query
                 else
                 {
                     #region 门店
-                    string shopCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopCode"]);
+                    string shopCode = SystemInfo.SoftInfo.SoftType == "1" ? this.ShopCode : SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopCode"]);
 
                     if (!string.IsNullOrEmpty(shopCode))
                     {
