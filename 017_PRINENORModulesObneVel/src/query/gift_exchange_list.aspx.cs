@@ -65,7 +65,7 @@ namespace PRINENOR.Modules.ObneVel.query
                 else //带查询条件
                 {
                     #region 查询条件确认
-                    string shopCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopCode"]);
+                    string shopCode = PRINENOR.FX.Core.SystemInfo.SoftInfo.SoftType == "1" ? this.ShopCode : SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopCode"]);
                     if (!string.IsNullOrEmpty(shopCode))
                     {
                         this.SqlCondition += " AND Shop_Code='" + shopCode + "'";
