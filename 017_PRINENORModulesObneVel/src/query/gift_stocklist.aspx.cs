@@ -53,7 +53,7 @@ namespace PRINENOR.Modules.ObneVel.query
                 }
                 else
                 { 
-                    string shopCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopCode"]);
+                    string shopCode = SoftInfo.SoftType == "1" ? this.ShopCode : SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopCode"]);
                     if (!string.IsNullOrEmpty(shopCode))
                     {
                         base.SqlCondition += " AND Stock_Shop_Code='" + shopCode + "'";
