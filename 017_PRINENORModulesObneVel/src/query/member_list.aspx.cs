@@ -83,7 +83,7 @@ namespace PRINENOR.Modules.ObneVel.query
                 }
                 else
                 {
-                    string shopCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopCode"]);
+                    string shopCode = SoftInfo.SoftType == "1" ? this.ShopCode : SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopCode"]);
                     if (!string.IsNullOrEmpty(shopCode))
                     {
                         base.SqlCondition += " AND Shop_Code='" + shopCode + "'";
