@@ -132,7 +132,7 @@ namespace PRINENOR.Modules.ObneVel.query
                 else
                 {
                     //Shop Code
-                    string shopCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopCode"]);
+                    string shopCode = SystemInfo.SoftInfo.SoftType == "1" ? this.ShopCode : SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopCode"]);
                     // The filter is keyed on the code from the query string. The shop lookup below
                     // only fills the display, so a failed lookup still leaves the filter in place.
                     if (!string.IsNullOrEmpty(shopCode))
