@@ -88,7 +88,7 @@ namespace PRINENOR.Modules.ObneVel.query
                     #region 获取传过来的参数值
 
                     //门店代码
-                    string shopCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopCode"]);
+                    string shopCode = SoftInfo.SoftType == "1" ? this.ShopCode : SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopCode"]);
                     if (!string.IsNullOrEmpty(shopCode))
                     {
                         this.SqlCondition += " AND Shop_Code='" + shopCode.Replace("'", "''") + "'";
