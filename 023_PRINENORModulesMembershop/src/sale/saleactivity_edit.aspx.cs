@@ -280,6 +280,10 @@ namespace PRINENOR.Modules.Membershop.sale
                     Response.Write("01|shopCode的值(" + shopCode + ")无效！");
                     Response.End();
                 }
+                if (shopCode == "000" && !Privilege.HasGlobalDataPrivs(base.UserID))
+                {
+                    errorInfo = "01|您没有管理全局营销活动的权限！"; return false;
+                }
 
                 if (string.IsNullOrEmpty(bizType))
                 {
@@ -430,6 +434,10 @@ namespace PRINENOR.Modules.Membershop.sale
             if (activityInfo == null || string.IsNullOrEmpty(activityInfo.Activity_Code))
             {
                 errorInfo = "该记录不存在或已经删除！"; return false;
+            }
+            if (activityInfo.Shop_Code == "000" ? !Privilege.HasGlobalDataPrivs(base.UserID) : activityInfo.Shop_Code != base.ShopCode)
+            {
+                errorInfo = "01|您没有管理该营销活动的权限！"; return false;
             }
 
             oActivityName = activityInfo.Activity_Name;//源数据：活动名称
