@@ -111,8 +111,8 @@ namespace PRINENOR.Modules.Membershop.sale
 
 
                 // 分离
-                string[] chargeList = chargeAmounts.Split(',');
-                string[] donateList = donateAmounts.Split(',');
+                string[] chargeList = string.IsNullOrEmpty(chargeAmounts) ? new string[0] : chargeAmounts.Split(',');
+                string[] donateList = string.IsNullOrEmpty(donateAmounts) ? new string[0] : donateAmounts.Split(',');
 
                 SADonateAmountRuleInfo rule = null;
                 for (int i = 0; i < chargeList.Length; i++)
