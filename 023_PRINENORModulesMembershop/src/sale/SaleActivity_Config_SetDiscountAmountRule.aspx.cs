@@ -73,7 +73,7 @@ namespace PRINENOR.Modules.Membershop.sale
                 try
                 {
                     this.rbnEnableRule.ClearSelection();
-                    this.rbnEnableRule.Items.FindByValue(activityInfo.Is_Donate_Amount).Selected = true;
+                    this.rbnEnableRule.Items.FindByValue(activityInfo.Is_Discount_Amount).Selected = true;
                 }
                 catch { }
 
@@ -111,8 +111,8 @@ namespace PRINENOR.Modules.Membershop.sale
 
 
                 // 分离
-                string[] chargeList = chargeAmounts.Split(',');
-                string[] donateList = donateAmounts.Split(',');
+                string[] chargeList = string.IsNullOrEmpty(chargeAmounts) ? new string[0] : chargeAmounts.Split(',');
+                string[] donateList = string.IsNullOrEmpty(donateAmounts) ? new string[0] : donateAmounts.Split(',');
 
                 SADiscountAmountRuleInfo rule = null;
                 for (int i = 0; i < chargeList.Length; i++)
