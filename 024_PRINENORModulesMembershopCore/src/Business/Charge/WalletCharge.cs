@@ -217,6 +217,11 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Charge
                     errorMsg = "该笔交易已经撤销过，不能再次撤销！";
                     return false;
                 }
+                if (entity.Bill_Type == ((int)BillType.CXBill).ToString("d"))
+                {
+                    errorMsg = "该笔交易是撤销单，不能撤销！";
+                    return false;
+                }
                 //检查：跨店撤销交易
                 if (shopCode != entity.Shop_Code)
                 {
