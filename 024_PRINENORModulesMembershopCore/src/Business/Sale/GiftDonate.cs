@@ -341,6 +341,11 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                     errorMsg = "该笔交易已经撤销过，不能再次撤销！";
                     return false;
                 }
+                if (origItem.Bill_Type == ((int)BillType.CXBill).ToString("d"))
+                {
+                    errorMsg = "撤销单不能进行撤销！";
+                    return false;
+                }
                 // The caller's shop must match the original's shop; reversals never cross shops.
                 if (shopCode != origItem.Shop_Code)
                 {
