@@ -160,9 +160,6 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
         {
             errorMsg = null;
 
-            //自动生成单据号
-            entity.Bill_No = new BillNoHelper().GetNewBillNo(entity.Shop_Code, "1", systemConfig);
-
             try
             {
                 // One receipt, one transaction: the header, items, stock, ledger and sequence
@@ -172,6 +169,9 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                     try
                     {
                         trans.BeginTrans();
+
+                        //自动生成单据号
+                        entity.Bill_No = new BillNoHelper().GetNewBillNo(entity.Shop_Code, "1", systemConfig, trans.Transaction);
 
                         //缓存单据
                         if (ChargeItemIn(entity, trans.Transaction, out errorMsg))
