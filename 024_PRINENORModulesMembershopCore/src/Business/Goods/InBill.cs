@@ -183,9 +183,6 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
         {
             errorMsg = null;
 
-            //1、填写入库单号(入库业务类型为1)
-            entity.Bill_No = new BillNoHelper().GetNewBillNo(entity.Shop_Code, "1", systemConfig);
-
             try
             {
                 using (TransactionWrapper transObj = new TransactionWrapper())
@@ -193,6 +190,9 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                     try
                     {
                         transObj.BeginTrans();
+
+                        //1、填写入库单号(入库业务类型为1)
+                        entity.Bill_No = new BillNoHelper().GetNewBillNo(entity.Shop_Code, "1", systemConfig, transObj.Transaction);
 
                         //2、更新数据库表，办理入库业务
                         if (this.ChargeItemIn(entity, transObj.Transaction, out errorMsg))
