@@ -392,8 +392,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                         entity.OprLogs.Add(new OrderOprLogInfo()
                         {
                             Order_ID = orderID,
-                            Operator_Code = entity.MemberID,
-                            Operator_Name = member.MemberName,
+                            Operator_Code = operatorCode,
+                            Operator_Name = operatorName,
                             Operator_Type = operatorType,
                             Opr_Date = currDateTime,
                             Opr_Desc = "取消了该订单，原因为：" + reason,
