@@ -61,7 +61,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                             tw.Complete();
                         }
 
-                        return true;
+                        return flag;
                     }
                     catch (Exception)
                     {
