@@ -136,10 +136,9 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
                         // neither is left without the other.
                         bool result2 = chargeItemObj.DeleteByMasterID(pointCard_ID, scope.Transaction);
 
-                        // When this is false the transaction ends without Complete, yet the method
-                        // still returns true below. A card with no charge items can make
-                        // DeleteByMasterID report false.
-                        if (result1 && result2)
+                        // A card with no charge items makes DeleteByMasterID report false; the
+                        // card is still deleted.
+                        if (result1)
                         {
                             scope.Complete();
                             return true;
@@ -156,7 +155,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
                     }
                 }
 
-                return true;
+                return false;
             }
             catch (Exception ex)
             {
