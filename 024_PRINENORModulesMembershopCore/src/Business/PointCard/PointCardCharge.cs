@@ -141,9 +141,9 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
                 else if (entity.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
                 {
                     // Duplicate check for fixed-period cards: the same member, card type and card
-                    // may hold each term only once. Only the 100 newest rows, by RID, are
-                    // examined.
-                    DataTable dtbData = memberPointCardObj.GetTopXDataList(100, "MemberID='" + EscapeSqlValue(entity.MemberID) + "' AND PointCard_Type='" + EscapeSqlValue(entity.PointCard_Type) + "' AND PointCard_ID='" + EscapeSqlValue(entity.PointCard_ID.ToString()) + "'", "RID DESC");
+                    // may hold each term only once while its card is in Normal status. Only the
+                    // 100 newest rows, by RID, are examined.
+                    DataTable dtbData = memberPointCardObj.GetTopXDataList(100, "MemberID='" + EscapeSqlValue(entity.MemberID) + "' AND PointCard_Type='" + EscapeSqlValue(entity.PointCard_Type) + "' AND PointCard_ID='" + EscapeSqlValue(entity.PointCard_ID.ToString()) + "' AND Status='" + MemberPointCardStatus.Normal.ToString("d") + "'", "RID DESC");
                     foreach (DataRow dr in dtbData.Rows)
                     {
                         string bcTerm = dr["PointCard_Term"].ToString();
@@ -334,7 +334,11 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
                         throw new Exception("未知的生效规则：" + cardInfo.PointCard_Enable_Rule);
                     }
 
-                    if (cardInfo.PointCard_ValidTerm_Unit == "月")
+                    if (cardInfo.PointCard_ValidTerm_Unit == "周")
+                    {
+                        memberPointCardModel.PointCard_End_Date = memberPointCardModel.PointCard_Begin_Date.AddDays(cardInfo.PointCard_ValidTerm_Number * 7);
+                    }
+                    else if (cardInfo.PointCard_ValidTerm_Unit == "月")
                     {
                         memberPointCardModel.PointCard_End_Date = memberPointCardModel.PointCard_Begin_Date.AddMonths(cardInfo.PointCard_ValidTerm_Number);
                     }
