@@ -100,7 +100,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
                         foreach (SMSSendItemInfo item in entity.SendItems)
                         {
                             item.MasterID = masterID;
-                            sMSSendItemObj.Insert(item, tw.Transaction);
+                            ok2 = ok2 && sMSSendItemObj.Insert(item, tw.Transaction);
                         }
 
                         if (ok1 && ok2)
