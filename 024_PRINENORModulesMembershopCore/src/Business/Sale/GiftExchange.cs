@@ -296,6 +296,11 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                 }
 
                 //2.0 验证数据合法性
+                if (billInfo.Bill_Status == ((int)Enums.Transaction.BillStatus.Canceled).ToString("d") || billInfo.Bill_Type == ((int)BillType.CXBill).ToString("d"))
+                {
+                    errorMsg = "该笔交易已撤销或为撤销交易，不能再次撤销！";
+                    return false;
+                }
                 //2.1 检查撤单的店铺编号一致性
                 if (shopCode != billInfo.Shop_Code)
                 {
@@ -357,7 +362,10 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                         foreach (GiftExchangeItemInfo item in billInfo.Gifts)
                         {
                             item.MasterID = masterID;
-                            this.giftExchangeDetailObj.Insert(item, trans.Transaction);
+                            if (!this.giftExchangeDetailObj.Insert(item, trans.Transaction))
+                            {
+                                throw new Exception("插入明细记录失败！");
+                            }
                         }
 
                         //更新原交易记录状态
@@ -811,15 +819,15 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                     }
                     if (dr["Price"] != DBNull.Value)
                     {
-                        model.Price = Convert.ToInt32(dr["Price"]);
+                        model.Price = Convert.ToDecimal(dr["Price"]);
                     }
                     if (dr["Quantity"] != DBNull.Value)
                     {
-                        model.Quantity = Convert.ToInt32(dr["Quantity"]);
+                        model.Quantity = Convert.ToDecimal(dr["Quantity"]);
                     }
                     if (dr["Amount"] != DBNull.Value)
                     {
-                        model.Amount = Convert.ToInt32(dr["Amount"]);
+                        model.Amount = Convert.ToDecimal(dr["Amount"]);
                     }
                     list.Add(model);
                 }
