@@ -169,6 +169,11 @@ using Member = PRINENOR.BizComponents.Member.API.Member;
                     errorMsg = "该笔交易已经撤销过，不能再次撤销！";
                     return false;
                 }
+                if (entity.Bill_Type == PRINENOR.Modules.Membershop.Core.Enums.Transaction.BillType.CXBill.ToString("d"))
+                {
+                    errorMsg = "该笔交易是撤销交易，不能撤销！";
+                    return false;
+                }
                 // A bill may only be reversed in the shop that issued it.
                 if (shopCode != entity.Shop_Code)
                 {
