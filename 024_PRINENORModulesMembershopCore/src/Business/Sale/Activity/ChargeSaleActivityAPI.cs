@@ -34,13 +34,13 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale.Activity
 
             // Maps an activity code to its donate rules; it is shared across requests through the
             // ASP.NET cache.
-            Dictionary<string, List<SADonateAmountRuleInfo>> ruleDict = null;
+            Dictionary<string, List<SADonateAmountRuleInfo>> ruleDict = context.Cache[ChargeSaleActivityCachePool.ChargeSaleActivityCacheKey] as Dictionary<string, List<SADonateAmountRuleInfo>>;
 
             // 从缓存获取全量规则
-            if (context.Cache[ChargeSaleActivityCachePool.ChargeSaleActivityCacheKey] != null)
+            if (ruleDict != null && chargeSaleActivityCodes.TrueForAll(ruleDict.ContainsKey))
             {
-                // A cached dictionary built earlier holds only the codes that were active then, so
-                // an activity that becomes active later has no rules until the entry expires.
+                // The cached dictionary is used only when it holds every code found now; otherwise
+                // the rules are reloaded for the current codes.
                 ruleDict = (Dictionary<string, List<SADonateAmountRuleInfo>>)context.Cache[ChargeSaleActivityCachePool.ChargeSaleActivityCacheKey];
             }
             // 获取不到缓存，获取一次，并存储回缓存
