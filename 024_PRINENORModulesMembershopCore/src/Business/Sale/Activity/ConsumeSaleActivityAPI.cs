@@ -23,11 +23,11 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale.Activity
             //中心可以设置消费促销活动,门店也可以独立设置消费促销活动
 
             List<string> saleActivityCodeList = GetSystemSaleActivityCodes(shopCode);
-            Dictionary<string, List<SADiscountAmountRuleInfo>> discountRules = null;
+            Dictionary<string, List<SADiscountAmountRuleInfo>> discountRules = context.Cache[ConsumeSaleActivityCachePool.ConsumeSaleActivityCacheKey] as Dictionary<string, List<SADiscountAmountRuleInfo>>;
 
-            // While the entry exists, the cached dictionary is used as is, and rules are not
-            // reloaded for the codes found now.
-            if (context.Cache[ConsumeSaleActivityCachePool.ConsumeSaleActivityCacheKey] != null)
+            // The cached dictionary is used only when it holds every code found now; otherwise
+            // the rules are reloaded for the current codes.
+            if (discountRules != null && saleActivityCodeList.TrueForAll(discountRules.ContainsKey))
             {
                 discountRules = (Dictionary<string, List<SADiscountAmountRuleInfo>>)context.Cache[ConsumeSaleActivityCachePool.ConsumeSaleActivityCacheKey];
             }
