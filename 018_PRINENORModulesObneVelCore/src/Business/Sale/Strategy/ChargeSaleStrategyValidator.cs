@@ -47,7 +47,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy
             // Sorts the strategy's shared rule list in place, ascending, then reverses it, so the
             // list order changes for every later caller.
             ranges.Sort(new RuleCompare());
-            if (ranges.Count > 1 && ranges[0].Charges < ranges[1].Charges)
+            if (ranges.Count > 1 && ranges[0].Charges < ranges[ranges.Count - 1].Charges)
             {
                 ranges.Reverse();
             }
