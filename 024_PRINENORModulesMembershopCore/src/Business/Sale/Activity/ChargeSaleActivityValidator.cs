@@ -67,7 +67,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale.Activity
             // RuleCompare sorts ascending, so the list is reversed to descending. This sorts the
             // strategy's own list in place.
             rules.Sort(new RuleCompare());
-            if (rules.Count > 1 && rules[0].Charges < rules[1].Charges)
+            if (rules.Count > 1 && rules[0].Charges < rules[rules.Count - 1].Charges)
             {
                 // This is skipped only when all the thresholds are equal or there is at most one
                 // rule.
