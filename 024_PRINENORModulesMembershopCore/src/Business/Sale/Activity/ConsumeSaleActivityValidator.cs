@@ -65,7 +65,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale.Activity
             // 100→10 and 200→30, a charge of 250 gives 30, 150 gives 10, and 50 gives 0.
             if (discountRules.Count > 1)
             {
-                if (discountRules[0].Charges < discountRules[1].Charges)
+                if (discountRules[0].Charges < discountRules[discountRules.Count - 1].Charges)
                     discountRules.Reverse();
             }
 
