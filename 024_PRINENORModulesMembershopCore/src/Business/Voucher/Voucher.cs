@@ -599,7 +599,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Voucher
         {
             try
             {
-                return voucherObj.GetVoucherDictDataList(sqlFilter, orderBy);
+                return voucherObj.GetVoucherDictDataList(currPage, pageSize, sqlFilter, orderBy);
             }
             catch (Exception ex)
             {
