@@ -1057,7 +1057,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
             SqlParameter[] parms ={
 								  SQLHelper.MakeInParam("@TableName",SqlDbType.VarChar,tbName),
 								  SQLHelper.MakeInParam("@SqlFilter",SqlDbType.VarChar,sqlFilter),
-								  SQLHelper.MakeInParam("@KeyFieldName",SqlDbType.VarChar,"VoucherCode"),
+								  SQLHelper.MakeInParam("@KeyFieldName",SqlDbType.VarChar,"Voucher_Code"),
 								  SQLHelper.MakeInParam("@OrderBy",SqlDbType.VarChar,orderBy),
 								  SQLHelper.MakeInParam("@PageIndex",SqlDbType.Int,currPage),
 								  SQLHelper.MakeInParam("@PageSize",SqlDbType.Int,pageSize)
