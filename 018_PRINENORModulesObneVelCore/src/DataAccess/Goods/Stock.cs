@@ -293,7 +293,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
             {
                 SQLHelper.MakeInParam("@TableName",SqlDbType.VarChar,tbName),
                 SQLHelper.MakeInParam("@SqlFilter",SqlDbType.VarChar, sqlFilter),
-                SQLHelper.MakeInParam("@KeyFieldName",SqlDbType.VarChar, "RID"),
+                SQLHelper.MakeInParam("@KeyFieldName",SqlDbType.VarChar, "Stock_ID"),
                 SQLHelper.MakeInParam("@OrderBy",SqlDbType.VarChar, orderBy),
                 SQLHelper.MakeInParam("@PageIndex",SqlDbType.Int, currPage),
                 SQLHelper.MakeInParam("@PageSize",SqlDbType.Int, pageSize),
