@@ -15,7 +15,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 		
 		private string SQL_INSERT    = $"INSERT INTO {Tb_Prefix}Gift_In_Items(MasterID,Item_Code,Item_Name,Input_Code,Unit,Price,Quantity,Amount)VALUES(@MasterID,@Item_Code,@Item_Name,@Input_Code,@Unit,@Price,@Quantity,@Amount)";
         private string SQL_DELETE    = $"DELETE FROM {Tb_Prefix}Gift_In_Items WHERE RID=@RID";
-        private string SQL_UPDATE    = $"UPDATE {Tb_Prefix}Gift_In_Items SET RID=@RID,MasterID=@MasterID,Item_Code=@Item_Code,Item_Name=@Item_Name,Input_Code=@Input_Code,Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount WHERE RID=@RID";
+        private string SQL_UPDATE    = $"UPDATE {Tb_Prefix}Gift_In_Items SET MasterID=@MasterID,Item_Code=@Item_Code,Item_Name=@Item_Name,Input_Code=@Input_Code,Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount WHERE RID=@RID";
         private string SQL_GETENTITY          = $"SELECT * FROM {Tb_Prefix}Gift_In_Items WHERE RID=@RID";
         private string SQL_EXISTS_BY_ID   = $"SELECT * FROM {Tb_Prefix}Gift_In_Items WHERE RID=@RID";
         private string SQL_EXISTS_BY_NAME = $"SELECT * FROM {Tb_Prefix}Gift_In_Items WHERE Item_Name=@Item_Name";
