@@ -25,7 +25,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 		//Delete|Query base 的SQL语句
 		private string SQL_DELETE = "DELETE FROM "+Tb_Prefix+"Gift_Out_Master WHERE RID=@RID";
 
-		private string SQL_UPDATE = "UPDATE "+Tb_Prefix+"Gift_Out_Master SET RID=@RID,Bill_No=@Bill_No,In_Bill_No=@In_Bill_No,Storage_Code=@Storage_Code,Storage_Name=@Storage_Name,Out_Class_Code=@Out_Class_Code,Out_Class_Name=@Out_Class_Name,Receiver_Code=@Receiver_Code,Receiver_Name=@Receiver_Name,Receiver_Type=@Receiver_Type,Register_Code=@Register_Code,Register_Name=@Register_Name,Register_Date=@Register_Date,Checker_Code=@Checker_Code,Checker_Name=@Checker_Name,Check_Date=@Check_Date,Bill_Amount=@Bill_Amount,Print_Count=@Print_Count,Last_Print_Date=@Last_Print_Date,Status=@Status,Remark=@Remark,Shop_Code=@Shop_Code,Shop_Name=@Shop_Name WHERE RID=@RID";
+		private string SQL_UPDATE = "UPDATE "+Tb_Prefix+"Gift_Out_Master SET Bill_No=@Bill_No,In_Bill_No=@In_Bill_No,Storage_Code=@Storage_Code,Storage_Name=@Storage_Name,Out_Class_Code=@Out_Class_Code,Out_Class_Name=@Out_Class_Name,Receiver_Code=@Receiver_Code,Receiver_Name=@Receiver_Name,Receiver_Type=@Receiver_Type,Register_Code=@Register_Code,Register_Name=@Register_Name,Register_Date=@Register_Date,Checker_Code=@Checker_Code,Checker_Name=@Checker_Name,Check_Date=@Check_Date,Bill_Amount=@Bill_Amount,Print_Count=@Print_Count,Last_Print_Date=@Last_Print_Date,Status=@Status,Remark=@Remark,Shop_Code=@Shop_Code,Shop_Name=@Shop_Name WHERE RID=@RID";
 
 		private string SQL_GETENTITY = "SELECT * FROM "+Tb_Prefix+"Gift_Out_Master WHERE RID=@RID";
 
