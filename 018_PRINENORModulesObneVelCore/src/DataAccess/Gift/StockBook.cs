@@ -26,7 +26,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 
 		private string SQL_UPDATE = 
 			"UPDATE " + Tb_Prefix + "Gift_Stock_Book SET " +
-			"RID=@RID,Stock_ID=@Stock_ID,Storage_Code=@Storage_Code,Storage_Name=@Storage_Name,Item_Code=@Item_Code,Item_Name=@Item_Name,Unit=@Unit,Price=@Price,This_Quantity=@This_Quantity,Pre_Quantity=@Pre_Quantity,After_Quantity=@After_Quantity,Amount=@Amount,Direction=@Direction,Class_Code=@Class_Code,Class_Name=@Class_Name,Biz_No=@Biz_No,Operate_Date=@Operate_Date,Operator_Code=@Operator_Code,Operator_Name=@Operator_Name,Shop_Code=@Shop_Code,Shop_Name=@Shop_Name,Remark=@Remark " +
+			"Stock_ID=@Stock_ID,Storage_Code=@Storage_Code,Storage_Name=@Storage_Name,Item_Code=@Item_Code,Item_Name=@Item_Name,Unit=@Unit,Price=@Price,This_Quantity=@This_Quantity,Pre_Quantity=@Pre_Quantity,After_Quantity=@After_Quantity,Amount=@Amount,Direction=@Direction,Class_Code=@Class_Code,Class_Name=@Class_Name,Biz_No=@Biz_No,Operate_Date=@Operate_Date,Operator_Code=@Operator_Code,Operator_Name=@Operator_Name,Shop_Code=@Shop_Code,Shop_Name=@Shop_Name,Remark=@Remark " +
 			"WHERE RID=@RID";
 
 
