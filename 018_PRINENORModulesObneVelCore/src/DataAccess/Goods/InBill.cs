@@ -31,7 +31,7 @@ SELECT SCOPE_IDENTITY() AS ID;";
 
 	    private string SQL_UPDATE = 
 @"UPDATE " + Tb_Prefix + @"ChargeItem_In_Master SET 
-                          RID=@RID,Bill_No=@Bill_No,Out_Bill_No=@Out_Bill_No,Invoice_No=@Invoice_No,Storage_Code=@Storage_Code,Storage_Name=@Storage_Name,In_Class_Code=@In_Class_Code,In_Class_Name=@In_Class_Name,Supplier_Code=@Supplier_Code,Supplier_Name=@Supplier_Name,Supplier_Type=@Supplier_Type,Register_Code=@Register_Code,Register_Name=@Register_Name,Register_Date=@Register_Date,Checker_Code=@Checker_Code,Checker_Name=@Checker_Name,Check_Date=@Check_Date,Bill_Amount=@Bill_Amount,Print_Count=@Print_Count,Last_Print_Date=@Last_Print_Date,Status=@Status,Remark=@Remark,Shop_Code=@Shop_Code,Shop_Name=@Shop_Name
+                          Bill_No=@Bill_No,Out_Bill_No=@Out_Bill_No,Invoice_No=@Invoice_No,Storage_Code=@Storage_Code,Storage_Name=@Storage_Name,In_Class_Code=@In_Class_Code,In_Class_Name=@In_Class_Name,Supplier_Code=@Supplier_Code,Supplier_Name=@Supplier_Name,Supplier_Type=@Supplier_Type,Register_Code=@Register_Code,Register_Name=@Register_Name,Register_Date=@Register_Date,Checker_Code=@Checker_Code,Checker_Name=@Checker_Name,Check_Date=@Check_Date,Bill_Amount=@Bill_Amount,Print_Count=@Print_Count,Last_Print_Date=@Last_Print_Date,Status=@Status,Remark=@Remark,Shop_Code=@Shop_Code,Shop_Name=@Shop_Name
 			WHERE RID=@RID";
 			
      	private string SQL_GETENTITY =
