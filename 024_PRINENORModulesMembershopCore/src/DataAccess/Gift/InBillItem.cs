@@ -28,7 +28,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
         private string SQL_DELETE = @"DELETE FROM " + Tb_Prefix + @"Gift_In_Items WHERE RID=@RID";
 
         private string SQL_UPDATE = @"UPDATE " + Tb_Prefix + @"Gift_In_Items SET
-										RID=@RID,MasterID=@MasterID,Item_Code=@Item_Code,Item_Name=@Item_Name,Input_Code=@Input_Code,
+										MasterID=@MasterID,Item_Code=@Item_Code,Item_Name=@Item_Name,Input_Code=@Input_Code,
 										Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount
 									WHERE RID=@RID";
 
