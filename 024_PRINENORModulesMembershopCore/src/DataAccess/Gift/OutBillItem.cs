@@ -21,8 +21,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
 			,"(@MasterID,@Item_Code,@Item_Name,@Input_Code,@Unit,@Price,@Quantity,@Amount)");
         private string SQL_DELETE = string.Concat("DELETE FROM ", Tb_Prefix, "Gift_Out_Items WHERE RID=@RID");
         private string SQL_UPDATE = string.Concat("UPDATE ", Tb_Prefix, "Gift_Out_Items SET "
-            , "RID=@RID"
-            , ",MasterID=@MasterID"
+            , "MasterID=@MasterID"
             , ",Item_Code=@Item_Code"
             , ",Item_Name=@Item_Name"
             , ",Input_Code=@Input_Code"
