@@ -20,7 +20,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             + "SELECT SCOPE_IDENTITY() AS ID";
         private string SQL_DELETE = "DELETE FROM " + Tb_Prefix + "ChargeItem_In_Master WHERE RID=@RID";
         private string SQL_UPDATE = "UPDATE " + Tb_Prefix
-            + "ChargeItem_In_Master SET RID=@RID,Bill_No=@Bill_No,Out_Bill_No=@Out_Bill_No,Invoice_No=@Invoice_No,Storage_Code=@Storage_Code,Storage_Name=@Storage_Name,In_Class_Code=@In_Class_Code,In_Class_Name=@In_Class_Name,Supplier_Code=@Supplier_Code,Supplier_Name=@Supplier_Name,Supplier_Type=@Supplier_Type,Register_Code=@Register_Code,Register_Name=@Register_Name,Register_Date=@Register_Date,Checker_Code=@Checker_Code,Checker_Name=@Checker_Name,Check_Date=@Check_Date,Bill_Amount=@Bill_Amount,Print_Count=@Print_Count,Last_Print_Date=@Last_Print_Date,Status=@Status,Remark=@Remark,Shop_Code=@Shop_Code,Shop_Name=@Shop_Name"
+            + "ChargeItem_In_Master SET Bill_No=@Bill_No,Out_Bill_No=@Out_Bill_No,Invoice_No=@Invoice_No,Storage_Code=@Storage_Code,Storage_Name=@Storage_Name,In_Class_Code=@In_Class_Code,In_Class_Name=@In_Class_Name,Supplier_Code=@Supplier_Code,Supplier_Name=@Supplier_Name,Supplier_Type=@Supplier_Type,Register_Code=@Register_Code,Register_Name=@Register_Name,Register_Date=@Register_Date,Checker_Code=@Checker_Code,Checker_Name=@Checker_Name,Check_Date=@Check_Date,Bill_Amount=@Bill_Amount,Print_Count=@Print_Count,Last_Print_Date=@Last_Print_Date,Status=@Status,Remark=@Remark,Shop_Code=@Shop_Code,Shop_Name=@Shop_Name"
             + " WHERE RID=@RID";
         private string SQL_UPDATE_PRINTINFO = "UPDATE " + Tb_Prefix
             + "ChargeItem_In_Master SET Last_Print_Date=@Last_Print_Date,Last_Print_Operator=@Last_Print_Operator,Print_Count=Print_Count+1"
