@@ -24,7 +24,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
         private string SQL_DELETE = @"DELETE FROM " + Tb_Prefix + "Gift_Donate_Items WHERE RID=@RID";
 
         private string SQL_UPDATE = @"UPDATE " + Tb_Prefix + "Gift_Donate_Items SET " +
-                    "RID=@RID,MasterID=@MasterID,Item_Code=@Item_Code,Item_Name=@Item_Name,Unit=@Unit,Price=@Price," +
+                    "MasterID=@MasterID,Item_Type=@Item_Type,Item_Code=@Item_Code,Item_Name=@Item_Name,Unit=@Unit,Price=@Price," +
                     "Quantity=@Quantity,Amount=@Amount WHERE RID=@RID";
 
         private string SQL_GETENTITY = @"SELECT * FROM " + Tb_Prefix + "Gift_Donate_Items WHERE RID=@RID";
