@@ -149,7 +149,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     {
                         if (item.Col_ShowInList == Convert.ToInt32(YesNo.Yes).ToString("d"))
                         {
-                            sb.Append("<td style=\"text-align:" + item.Col_DataTextAlign + ";\">"+drv[item.Col_Name].ToString()+"</td>");
+                            sb.Append("<td style=\"text-align:" + item.Col_DataTextAlign + ";\">"+System.Web.HttpUtility.HtmlEncode(drv[item.Col_Name].ToString())+"</td>");
                         }
                     }
 
