@@ -442,7 +442,7 @@ namespace PRINENOR.Modules.Membershop.member.memberinfo
                     {
                         if (originalColumn.Col_ShowInList == YesNo.Yes.ToString("d"))
                         {
-                            strHtmlColumns.Append("<td style=\"text-align:" + originalColumn.Col_DataTextAlign + ";\">" + drv[originalColumn.Col_Name].ToString() + "</td>");
+                            strHtmlColumns.Append("<td style=\"text-align:" + originalColumn.Col_DataTextAlign + ";\">" + HttpUtility.HtmlEncode(drv[originalColumn.Col_Name].ToString()) + "</td>");
                         }
                     }
                     ltExtendColumns.Text = strHtmlColumns.ToString();
