@@ -129,7 +129,7 @@ namespace PRINENOR.Modules.Membershop.member.memberinfo
                     {
                         if (eInfo.Col_ShowInList == ((int)YesNo.Yes).ToString("d"))//如果该扩展列需要在列表上显示
                         {
-                            sbColumns.Append("<td style=\"text-align:" + eInfo.Col_DataTextAlign + ";\">" + dr[eInfo.Col_Name].ToString() + "</td>");
+                            sbColumns.Append("<td style=\"text-align:" + eInfo.Col_DataTextAlign + ";\">" + HttpUtility.HtmlEncode(dr[eInfo.Col_Name].ToString()) + "</td>");
                         }
                     }
                     ltExtendColumns.Text = sbColumns.ToString();
