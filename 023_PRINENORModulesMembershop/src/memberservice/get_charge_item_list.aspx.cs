@@ -439,7 +439,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
                     {
                         if (column.Col_ShowInList == ((int)PRINENOR.BizComponents.CommonEntities.Enums.YesNo.Yes).ToString("d"))
                         {
-                            sb.Append("<td style=\"text-align:" + column.Col_DataTextAlign + ";\">" + drv[column.Col_Name].ToString() + "</td>");
+                            sb.Append("<td style=\"text-align:" + column.Col_DataTextAlign + ";\">" + HttpUtility.HtmlEncode(drv[column.Col_Name].ToString()) + "</td>");
                         }
                     }
                     ltExtendColumns.Text = sb.ToString();
