@@ -166,6 +166,11 @@ namespace PRINENOR.Modules.Membershop.charge
                         return false;
                     } 
                 }
+                if (SystemConfig.BizConfigInfo.VerifyPassword_When_Withdraw && !Member.CheckPassword(withdrawInfo.MemberID, Request.Form["txtPassword"]))
+                {
+                    errorInfo = "01|密码错误！";
+                    return false;
+                }
             }
             catch (Exception ee)
             {
