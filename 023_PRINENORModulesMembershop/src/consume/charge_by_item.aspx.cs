@@ -206,11 +206,11 @@ namespace PRINENOR.Modules.Membershop.consume
                 {
                     if (string.IsNullOrEmpty(entity.Remark))
                     {
-                        entity.Remark = "应用了营销活动（策略编码：" + strategyCode + ")";
+                        entity.Remark = "应用了营销活动（策略编码：" + StringHelper.HtmlEncode(strategyCode) + ")";
                     }
                     else
                     {
-                        entity.Remark += "；应用了营销活动（策略编码：" + strategyCode + ")";
+                        entity.Remark += "；应用了营销活动（策略编码：" + StringHelper.HtmlEncode(strategyCode) + ")";
                     }
                 }
                 if (string.IsNullOrEmpty(Request.Form["ckbIsFreeCustomer"]))
