@@ -168,7 +168,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     throw new Exception("没有找到" + key + "的值！");
                 }
                 string pairKey = "\"" + key + "\"";
-                string pairValue = "\"" + value + "\"";
+                string pairValue = "\"" + HttpUtility.JavaScriptStringEncode(value) + "\"";
                 pairs.Add(pairKey + ":" + pairValue);
             }
             string[] r_1 = pairs.ToArray();
@@ -179,7 +179,7 @@ namespace PRINENOR.Modules.Membershop.consume
             List<string> itemPairs_r_0 = new List<string>();
             foreach (ChargeItemInfo item in chargeItems)
             {
-                itemPairs_r_0.Add("{\"Item_Type\":" + item.Item_Type + ",\"Item_Code\":\"" + item.Item_Code + "\",\"Item_Name\":\"" + item.Item_Name + "\",\"Unit\":\"" + item.Unit + "\",\"Item_SpecCode\":\"" + item.Item_SpecCode + "\",\"Item_Spec\":\"" + item.Item_Spec + "\",\"Price\":\"" + item.Price.ToString("F2") + "\", \"Quantity\":\"" + item.Quantity.ToString("F2") + "\",\"Costs\":\"" + item.Costs.ToString("F2") + "\",\"Charges\":\"" + item.Charges.ToString() + "\",\"Discounts\":\"" + item.Discounts.ToString("F2") + "\", \"Salesman_Code\":\"" + item.Waiter_Code + "\",\"Salesman_Name\":\"" + item.Waiter_Name + "\"}");
+                itemPairs_r_0.Add("{\"Item_Type\":" + item.Item_Type + ",\"Item_Code\":\"" + HttpUtility.JavaScriptStringEncode(item.Item_Code) + "\",\"Item_Name\":\"" + HttpUtility.JavaScriptStringEncode(item.Item_Name) + "\",\"Unit\":\"" + HttpUtility.JavaScriptStringEncode(item.Unit) + "\",\"Item_SpecCode\":\"" + HttpUtility.JavaScriptStringEncode(item.Item_SpecCode) + "\",\"Item_Spec\":\"" + HttpUtility.JavaScriptStringEncode(item.Item_Spec) + "\",\"Price\":\"" + item.Price.ToString("F2") + "\", \"Quantity\":\"" + item.Quantity.ToString("F2") + "\",\"Costs\":\"" + item.Costs.ToString("F2") + "\",\"Charges\":\"" + item.Charges.ToString() + "\",\"Discounts\":\"" + item.Discounts.ToString("F2") + "\", \"Salesman_Code\":\"" + HttpUtility.JavaScriptStringEncode(item.Waiter_Code) + "\",\"Salesman_Name\":\"" + HttpUtility.JavaScriptStringEncode(item.Waiter_Name) + "\"}");
             }
             string[] itemPairs_r_1 = itemPairs_r_0.ToArray();
             string r_3 = "\"Items\" : [" + string.Join(",", itemPairs_r_1) + "]";
