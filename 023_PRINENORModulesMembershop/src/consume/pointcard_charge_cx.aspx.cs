@@ -146,7 +146,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 else
                 {
                     string keyStr = "\"" + key + "\"";
-                    string valueStr = "\"" + v + "\"";
+                    string valueStr = "\"" + HttpUtility.JavaScriptStringEncode(v) + "\"";
                     arrKV.Add(keyStr + ":" + valueStr);
                 }
             }
