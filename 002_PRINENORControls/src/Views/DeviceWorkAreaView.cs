@@ -531,9 +531,9 @@ namespace PRINENOR.Controls.Views
 
 
                                 DateTime curveSavedTimeInfo = new DateTime();
-                                // The fields are assembled as day/month/year but parsed with
-                                // "MM/dd/yyyy". The first field is therefore read as the month,
-                                // and a day above 12 fails the parse.
+                                // Byte 101 holds the month and byte 100 the day, as DeviceWorkAreaView.8
+                                // reads them, so receivedDay and receivedMonth (named the other way
+                                // round) give month/day/year for "MM/dd/yyyy".
                                 if (DateTime.TryParseExact(receivedDay + "/" + receivedMonth + "/" + receivedYear + " " + receivedHour + ":" + receivedMinutes
                                 + ":" + receivedSecUnit, timeFormat, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out curveSavedTimeInfo))
                                 {
