@@ -80,6 +80,7 @@ namespace PRINENOR.BizComponents.Member.Tests
             string path = B + "member_uploadphoto.aspx?memberid=0070000002";
             Assert.Matches("onUploaded\\('\\d{14}_[0-9a-f]{32}\\.png'\\)", site.Upload(path, "Button1", "upFileObj", "photo.png", Png(200, 200)));
             Assert.Contains("文件格式错误!", site.Upload(path, "Button1", "upFileObj", "photo.txt", System.Text.Encoding.ASCII.GetBytes("not a picture")));
+            Assert.Contains("文件格式错误!", site.Upload(path, "Button1", "upFileObj", "photo.png", System.Text.Encoding.ASCII.GetBytes("not a picture")));
             Assert.Contains("图片尺寸不在要求的范围内", site.Upload(path, "Button1", "upFileObj", "small.png", Png(50, 50)));
         }
 

@@ -127,6 +127,7 @@ namespace PRINENOR.FX.Web.Tests
             HttpResponseMessage file = Post(download, Get(download, out s, out l), new Dictionary<string, string> { { "btnDownload", "下载" } });
             Assert.Contains("PostgreSQL database dump", file.Content.ReadAsStringAsync().Result);
             Assert.Contains("<td>127.0.0.1</td>", CallBack("/admin/tools/database_backup_downloadlogs.aspx?backupID=" + id, "PageTo||1"));
+            Assert.DoesNotContain("<td>127.0.0.1</td>", CallBack("/admin/tools/database_backup_downloadlogs.aspx?backupID=0", "PageTo||1"));
         }
 
         [Fact]

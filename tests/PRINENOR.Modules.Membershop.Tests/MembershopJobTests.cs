@@ -160,6 +160,9 @@ namespace PRINENOR.Tests
             Assert.Equal("ok", Save("/basic/payment_edit.aspx", "add", new Dictionary<string, string> { { "txtPayTypeCode", code + "1" }, { "txtPayTypeName", "礼券" + code }, { "ddlPaymentInterfaces", "" } }));
             Assert.Contains("编码不能为空", Save("/basic/payment_edit.aspx", "add", new Dictionary<string, string> { { "txtPayTypeCode", "" }, { "txtPayTypeName", "x" }, { "ddlPaymentInterfaces", "" } }));
             Assert.Equal("礼券" + code, Scalar("SELECT PayType_Name FROM va_Payments WHERE PayType_Code='" + code + "1'"));
+            string found = Callback(M + "/basic/payment_editlist.aspx?searchfield=1&keywords=" + Uri.EscapeDataString("礼券" + code), "PageTo|$|1");
+            Assert.Contains("礼券" + code, found);
+            Assert.DoesNotContain("储值卡" + code, found);
         }
 
         [Fact]

@@ -29,6 +29,11 @@ namespace PRINENOR.Modules.ObneVel.Tests
             string list = M + "gift/gift_editlist.aspx?range=1&searchfield=1&keywords=" + u;
             string html = site.Get(list);
             Assert.Contains("<td>甲礼" + u + "</td><td>个</td>", site.PostBack(list, html, new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", "PageTo||1" } }));
+
+            // 只有一行数据的表也导入（表头已是列名）
+            checkedPage = site.Upload(import, "btnCheckData", "fuFile", "gift.xlsx", SiteClient.Xlsx(names, names.Select(n => n == "单位" ? "个" : "丙礼" + u).ToArray()));
+            Assert.Contains("数据校验通过", checkedPage);
+            Assert.Contains("全部导入成功", site.PostBack(import, checkedPage, new Dictionary<string, string> { { "ddlImportOption", "2" }, { "btnSubmit", "导入" } }));
         }
     }
 }

@@ -230,6 +230,9 @@ namespace PRINENOR.Modules.ObneVel.Tests
                 { "txtConsumeQuantity", q }, { "txtRemark", "" }, { "txtWaiter", "" }, { "txtWaiter_hiddenValue", "" } });
             Assert.StartsWith("ok|", use("3"));
             Assert.Equal("计次消费卡“次卡" + u + "”的可用次数不足！", use("8"));
+            // 计次卡余次：余额合计过千的卡也列出
+            for (int i = 0; i < 5; i++) Assert.Equal("ok", sell("次卡" + u, ""));
+            Assert.Contains("<td>次卡" + u + "</td>", Callback("query/memberpointcard_remaining_list.aspx", "PageTo||1"));
             Assert.Equal("01|划次数量不能为空!", use(""));
         }
 
@@ -242,6 +245,12 @@ namespace PRINENOR.Modules.ObneVel.Tests
             Assert.Equal("ok", create("券" + u));
             Assert.Equal("01|代金券名称不能为空!", create(""));
             string code = Regex.Match(Callback("voucher/voucher_editlist.aspx", "PageTo||1"), "<tr><td>(\\d+)</td><td>券" + u + "</td>").Groups[1].Value;
+            Assert.DoesNotContain("<td>券" + u + "</td>", Callback("voucher/voucher_editlist.aspx", "PageTo||2"));
+            // 按名称查询只列出该券
+            site.PostBack(M + "voucher/voucher_editlist.aspx", site.Get(M + "voucher/voucher_editlist.aspx"), new Dictionary<string, string> { { "txtKeyWords", "券" + u }, { "ddlDateRule", "1" }, { "btnSearch", "查询" } });
+            string found = Callback("voucher/" + site.Location.Substring(site.Location.LastIndexOf('/') + 1), "PageTo||1");
+            Assert.Contains("<td>券" + u + "</td>", found);
+            Assert.DoesNotContain("<td>20元券</td>", found);
             Assert.Equal("ok", Act("voucher/voucher_release.aspx?act=add", new Dictionary<string, string> {
                 { "hfKey", code }, { "rbnYxqOptions", "1" }, { "txtTakeEffectDate", "" }, { "txtExpireDate", "" }, { "txtReleaseQuantity", "2" } }));
             Assert.Equal(5, Regex.Matches(Callback("voucher/voucher_instances.aspx?vouchercode=" + code, "PageTo||1"), "<tr><td>" + code + "\\d+</td>").Count);

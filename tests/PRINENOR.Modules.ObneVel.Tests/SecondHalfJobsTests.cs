@@ -54,6 +54,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
         {
             string code = Code("81");
             Assert.Equal("ok", NewGift(code, "水杯" + u, ""));
+            Assert.Equal("系统中已经存在代码为[" + code + "]的礼品！", NewGift(code, "水壶" + u, ""));
             Act("gift/chargeitem_initin.aspx?act=fininshinit", new Dictionary<string, string>());
             Assert.StartsWith("ok|", Act("gift/chargeitem_in.aspx?act=add", Bill("txtInClass", "04", "厂家", code, "水杯" + u, "5")));
             var outBill = Bill("txtOutClass", "03", "仓库", code, "水杯" + u, "2");
@@ -164,6 +165,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
             string cx = site.PostBack(M + "sale/gift_exchange_editlist.aspx", html, new Dictionary<string, string> {
                 { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", "CX|" + master + "$误操作|1" }, { "ckbNotify", "on" } });
             Assert.StartsWith("0|1|撤单成功！|", cx);
+            Assert.Equal("0|0|撤单失败：该单据已撤单或为撤单单据，不能再次撤单！", Callback("sale/gift_exchange_editlist.aspx", "CX|" + master + "$误操作|1"));
             Assert.Equal("200", Convert.ToString(Sql("SELECT Account_Points FROM va_Member_BasicInfo WHERE MemberID=@m", "@m", id)));
             string notice = Convert.ToString(Sql("SELECT M.SMS_Content FROM va_SMS_Send_Master M INNER JOIN va_SMS_Send_Items I ON I.MasterID=M.RID WHERE I.MobileNo=@m AND M.Send_Reason='7'", "@m", mobile));
             Assert.Contains("雨伞" + u + "(-1.00)个", notice);
@@ -183,6 +185,7 @@ namespace PRINENOR.Modules.ObneVel.Tests
                 new Dictionary<string, string> { { "hfKey", code }, { "rbnEnableRule", enable }, { "txtChargeAmount", charges }, { "txtDiscountAmount", amounts } });
             Assert.Equal("必须明确指定是否启用规则！", rule("", "100", "10"));
             Assert.Equal("ok", rule("1", "100,200", "10,30"));
+            Assert.Contains("value=\"1\" checked=\"checked\"", site.Get(M + "sale/salestrategy_config_setdiscountamountrule.aspx?strategycode=" + code));
 
             Func<string, string> apply = amount => site.Get(M + "consume/apply_consume_salestategy.aspx?customerType=2&memberID=" + id + "&consumeAmount=" + amount);
             Assert.Equal("{\"strategyCode\":\"" + code + "\",\"strategyName\":\"满减" + u + "\",\"discountAmount\":\"10.00\"}", apply("150"));
@@ -208,6 +211,9 @@ namespace PRINENOR.Modules.ObneVel.Tests
             Assert.Equal("0|1|结账成功！", Callback("customer/debt_editlist.aspx", "JZ|" + debt + "$|1"));
             Assert.Equal("0|0|每次只能选中一项进行处理！", Callback("customer/debt_editlist.aspx", "JZ|" + debt + "," + debt + "$|1"));
             Assert.Contains("<td>挂账人" + u + "</td><td>" + mobile + "</td><td>140.00</td>", Callback("customer/debt_editlist.aspx?issearch=1&isrepaied=1&searchfield=3&keywords=" + bizNo, "PageTo||1"));
+
+            // 规则已无一行时停用（视图不发金额字段）
+            Assert.Equal("ok", Act("sale/salestrategy_config_setdiscountamountrule.aspx?act=update", new Dictionary<string, string> { { "hfKey", code }, { "rbnEnableRule", "0" } }));
         }
 
         [Fact]
@@ -222,6 +228,14 @@ namespace PRINENOR.Modules.ObneVel.Tests
             Assert.Contains("<td>" + bizNo + "</td>", search("&shopCode=001&begindate=" + today + "&enddate=" + today));
             Assert.Contains("<td>" + bizNo + "</td>", search("&shopCode=002"));
             Assert.DoesNotContain(bizNo, search("&begindate=" + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd")));
+        }
+
+        [Fact]
+        public void ChargeTrendByMonth_ListsEveryMonthOfTheRange_AnEmptyBeginDateTakesTheDefault()
+        {
+            string page = M + "leaderquery/sale_analysis_chongzhiqushi_bymonth.aspx?issearch=1";
+            Assert.Matches("(?s)<tr><td>01</td>.*<tr><td>02</td>.*<tr><td>03</td>", site.Get(page + "&begindate=2025-01-20&enddate=2025-03-10"));
+            Assert.Contains("<tr><td>" + DateTime.Today.ToString("MM") + "</td>", site.Get(page + "&begindate=&enddate=" + DateTime.Today.ToString("yyyy-MM-dd")));
         }
 
         [Fact]
