@@ -153,43 +153,12 @@ namespace PRINENOR.BizComponents.Member.datasrc
                 levelName = "读取失败……";
             }
 
-            string result = "{\"memberID\":\"" + JsonEscape(memberID) + "\",\"membername\":\"" + JsonEscape(memberName) + "\",\"cardno\":\"" + JsonEscape(cardNo) + "\",\"weixinNo\":\"" + JsonEscape(weixinNo) + "\",\"mobileno\":\"" + JsonEscape(mobileNo) + "\",\"photo\":\"" + JsonEscape(photo) + "\",\"accountbalance\":\"" + JsonEscape(accountBalance) + "\",\"levelcode\":\"" + JsonEscape(levelCode) + "\",\"levelname\":\"" + JsonEscape(levelName) + "\",\"createdate\":\"" + JsonEscape(createDate) + "\",\"status\":\"" + JsonEscape(status) + "\",\"statusname\":\"" + JsonEscape(statusName) + "\",\"accountpoints\":\"" + JsonEscape(accountPoints) + "\"";
+            string result = "{\"memberID\":\"" + HttpUtility.JavaScriptStringEncode(memberID) + "\",\"membername\":\"" + HttpUtility.JavaScriptStringEncode(memberName) + "\",\"cardno\":\"" + HttpUtility.JavaScriptStringEncode(cardNo) + "\",\"weixinNo\":\"" + HttpUtility.JavaScriptStringEncode(weixinNo) + "\",\"mobileno\":\"" + HttpUtility.JavaScriptStringEncode(mobileNo) + "\",\"photo\":\"" + HttpUtility.JavaScriptStringEncode(photo) + "\",\"accountbalance\":\"" + HttpUtility.JavaScriptStringEncode(accountBalance) + "\",\"levelcode\":\"" + HttpUtility.JavaScriptStringEncode(levelCode) + "\",\"levelname\":\"" + HttpUtility.JavaScriptStringEncode(levelName) + "\",\"createdate\":\"" + HttpUtility.JavaScriptStringEncode(createDate) + "\",\"status\":\"" + HttpUtility.JavaScriptStringEncode(status) + "\",\"statusname\":\"" + HttpUtility.JavaScriptStringEncode(statusName) + "\",\"accountpoints\":\"" + HttpUtility.JavaScriptStringEncode(accountPoints) + "\"";
 
-            result += ",\"sex\":\"" + JsonEscape(sex) + "\",\"birthdate\":\"" + JsonEscape(birthDate) + "\",\"email\":\"" + JsonEscape(email) + "\",\"contactaddress\":\"" + JsonEscape(contactAddress) + "\",\"introducerid\":\"" + JsonEscape(introducerID) + "\",\"introducername\":\"" + JsonEscape(introducerName) + "\",\"salesmancode\":\"" + JsonEscape(salesManCode) + "\",\"salesmanname\":\"" + JsonEscape(salesManName) + "\",\"idcardno\":\"" + JsonEscape(idCardNo) + "\",\"remark\":\"" + JsonEscape(remark) + "\",\"provinceCode\":\"" + JsonEscape(provinceCode) + "\",\"provinceName\":\"" + JsonEscape(provinceName) + "\",\"cityCode\":\"" + JsonEscape(cityCode) + "\",\"cityName\":\"" + JsonEscape(cityName) + "\",\"districtCode\":\"" + JsonEscape(districtCode) + "\",\"districtName\":\"" + JsonEscape(districtName) + "\"}";
+            result += ",\"sex\":\"" + HttpUtility.JavaScriptStringEncode(sex) + "\",\"birthdate\":\"" + HttpUtility.JavaScriptStringEncode(birthDate) + "\",\"email\":\"" + HttpUtility.JavaScriptStringEncode(email) + "\",\"contactaddress\":\"" + HttpUtility.JavaScriptStringEncode(contactAddress) + "\",\"introducerid\":\"" + HttpUtility.JavaScriptStringEncode(introducerID) + "\",\"introducername\":\"" + HttpUtility.JavaScriptStringEncode(introducerName) + "\",\"salesmancode\":\"" + HttpUtility.JavaScriptStringEncode(salesManCode) + "\",\"salesmanname\":\"" + HttpUtility.JavaScriptStringEncode(salesManName) + "\",\"idcardno\":\"" + HttpUtility.JavaScriptStringEncode(idCardNo) + "\",\"remark\":\"" + HttpUtility.JavaScriptStringEncode(remark) + "\",\"provinceCode\":\"" + HttpUtility.JavaScriptStringEncode(provinceCode) + "\",\"provinceName\":\"" + HttpUtility.JavaScriptStringEncode(provinceName) + "\",\"cityCode\":\"" + HttpUtility.JavaScriptStringEncode(cityCode) + "\",\"cityName\":\"" + HttpUtility.JavaScriptStringEncode(cityName) + "\",\"districtCode\":\"" + HttpUtility.JavaScriptStringEncode(districtCode) + "\",\"districtName\":\"" + HttpUtility.JavaScriptStringEncode(districtName) + "\"}";
 
 
             return result;
-        }
-
-        private static string JsonEscape(string value)
-        {
-            if (string.IsNullOrEmpty(value))
-            {
-                return value;
-            }
-            var sb = new System.Text.StringBuilder(value.Length);
-            foreach (char c in value)
-            {
-                switch (c)
-                {
-                    case '"': sb.Append("\\\""); break;
-                    case '\\': sb.Append("\\\\"); break;
-                    case '\n': sb.Append("\\n"); break;
-                    case '\r': sb.Append("\\r"); break;
-                    case '\t': sb.Append("\\t"); break;
-                    default:
-                        if (c < ' ')
-                        {
-                            sb.Append("\\u").Append(((int)c).ToString("x4"));
-                        }
-                        else
-                        {
-                            sb.Append(c);
-                        }
-                        break;
-                }
-            }
-            return sb.ToString();
         }
     }
 }
