@@ -26,12 +26,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy
 
             // The cached rules are used only when they hold every code in the current strategy
             // list; otherwise the rules are reloaded for the current codes.
-            if (ssRulesInfo != null && strategys.TrueForAll(ssRulesInfo.ContainsKey))
-            {
-                // 从缓存中获取
-                ssRulesInfo = (Dictionary<string, List<SSDiscountAmountRuleInfo>>)context.Cache[ConsumeSaleStrategyCachePool.ConsumeSaleStrategyCacheKey];
-            }
-            else
+            if (ssRulesInfo == null || !strategys.TrueForAll(ssRulesInfo.ContainsKey))
             {
                 SaleStrategy saleStrategyObj = new SaleStrategy();
                 ssRulesInfo = new Dictionary<string, List<SSDiscountAmountRuleInfo>>();

@@ -36,15 +36,10 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale.Activity
             // ASP.NET cache.
             Dictionary<string, List<SADonateAmountRuleInfo>> ruleDict = context.Cache[ChargeSaleActivityCachePool.ChargeSaleActivityCacheKey] as Dictionary<string, List<SADonateAmountRuleInfo>>;
 
-            // 从缓存获取全量规则
-            if (ruleDict != null && chargeSaleActivityCodes.TrueForAll(ruleDict.ContainsKey))
-            {
-                // The cached dictionary is used only when it holds every code found now; otherwise
-                // the rules are reloaded for the current codes.
-                ruleDict = (Dictionary<string, List<SADonateAmountRuleInfo>>)context.Cache[ChargeSaleActivityCachePool.ChargeSaleActivityCacheKey];
-            }
+            // The cached dictionary is used only when it holds every code found now; otherwise
+            // the rules are reloaded for the current codes.
             // 获取不到缓存，获取一次，并存储回缓存
-            else
+            if (ruleDict == null || !chargeSaleActivityCodes.TrueForAll(ruleDict.ContainsKey))
             {
                 SaleActivity saHandler = new SaleActivity();
 

@@ -27,11 +27,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale.Activity
 
             // The cached dictionary is used only when it holds every code found now; otherwise
             // the rules are reloaded for the current codes.
-            if (discountRules != null && saleActivityCodeList.TrueForAll(discountRules.ContainsKey))
-            {
-                discountRules = (Dictionary<string, List<SADiscountAmountRuleInfo>>)context.Cache[ConsumeSaleActivityCachePool.ConsumeSaleActivityCacheKey];
-            }
-            else
+            if (discountRules == null || !saleActivityCodeList.TrueForAll(discountRules.ContainsKey))
             {
                 SaleActivity saObj = new SaleActivity();
                 discountRules = new Dictionary<string, List<SADiscountAmountRuleInfo>>();
