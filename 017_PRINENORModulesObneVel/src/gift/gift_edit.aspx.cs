@@ -188,16 +188,8 @@ public class gift_edit : PRINENOR.Modules.ObneVel.WebBase.BasePage_Edit
             string sShopCode = this.Request.Form["hfShopCode"];
             if (string.IsNullOrEmpty(sShopCode))
                 sShopCode = "000";
-            if (sShopCode != "000" && sShopCode != this.ShopCode)
-            {
-                errorInfo = "参数shopcode的值无效！";
+            if (!CheckShopCode(sShopCode, out errorInfo))
                 return false;
-            }
-            if (sShopCode == "000" && !Privilege.HasGlobalDataPrivs(this.UserID))
-            {
-                errorInfo = "您没有管理全局礼品字典的权限！";
-                return false;
-            }
             giftInfo.Shop_Code = sShopCode;
             giftInfo.Item_Type = this.Request.Form["rbnItemType"];
             giftInfo.Item_Code = StringHelper.HtmlEncode(this.Request.Form["txtItemCode"]);
@@ -284,6 +276,24 @@ public class gift_edit : PRINENOR.Modules.ObneVel.WebBase.BasePage_Edit
         }
     }
 
+    // A gift belongs to the user's own shop, or to the global dictionary ("000") for a user
+    // with global rights.
+    private bool CheckShopCode(string sShopCode, out string errorInfo)
+    {
+        errorInfo = string.Empty;
+        if (sShopCode != "000" && sShopCode != this.ShopCode)
+        {
+            errorInfo = "参数shopcode的值无效！";
+            return false;
+        }
+        if (sShopCode == "000" && !Privilege.HasGlobalDataPrivs(this.UserID))
+        {
+            errorInfo = "您没有管理全局礼品字典的权限！";
+            return false;
+        }
+        return true;
+    }
+
     private bool Update(out string errorInfo)
     {
         errorInfo = string.Empty;
@@ -306,16 +316,8 @@ public class gift_edit : PRINENOR.Modules.ObneVel.WebBase.BasePage_Edit
         string sShopCode = giftInfo.Shop_Code;
         if (string.IsNullOrEmpty(sShopCode))
             sShopCode = "000";
-        if (sShopCode != "000" && sShopCode != this.ShopCode)
-        {
-            errorInfo = "参数shopcode的值无效！";
+        if (!CheckShopCode(sShopCode, out errorInfo))
             return false;
-        }
-        if (sShopCode == "000" && !Privilege.HasGlobalDataPrivs(this.UserID))
-        {
-            errorInfo = "您没有管理全局礼品字典的权限！";
-            return false;
-        }
         //give it value and validate
         try
         {

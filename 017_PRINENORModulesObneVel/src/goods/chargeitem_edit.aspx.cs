@@ -277,15 +277,8 @@ namespace PRINENOR.Modules.ObneVel.goods
                 chargeItemInfo.Remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
 
                 #region 执行合法性校验
-                if (chargeItemInfo.Shop_Code != "000" && chargeItemInfo.Shop_Code != this.ShopCode)
+                if (!CheckShopCode(chargeItemInfo.Shop_Code, out errorInfo))
                 {
-                    errorInfo = "参数shopcode的值无效！";
-                    return false;
-                }
-
-                if (chargeItemInfo.Shop_Code == "000" && !Privilege.HasGlobalDataPrivs(this.UserID))
-                {
-                    errorInfo = "您没有管理全局商品/项目字典的权限！";
                     return false;
                 }
 
@@ -386,6 +379,26 @@ namespace PRINENOR.Modules.ObneVel.goods
             }
         }
 
+        // An item belongs to the user's own shop, or to the global dictionary ("000") for a user
+        // with global rights.
+        private bool CheckShopCode(string shopCode, out string errorInfo)
+        {
+            errorInfo = string.Empty;
+            if (shopCode != "000" && shopCode != this.ShopCode)
+            {
+                errorInfo = "参数shopcode的值无效！";
+                return false;
+            }
+
+            if (shopCode == "000" && !Privilege.HasGlobalDataPrivs(this.UserID))
+            {
+                errorInfo = "您没有管理全局商品/项目字典的权限！";
+                return false;
+            }
+
+            return true;
+        }
+
         private bool Update(out string errorInfo)
         {
             errorInfo = string.Empty;
@@ -416,15 +429,8 @@ namespace PRINENOR.Modules.ObneVel.goods
                 return false;
             }
 
-            if (chargeItemInfo.Shop_Code != "000" && chargeItemInfo.Shop_Code != this.ShopCode)
+            if (!CheckShopCode(chargeItemInfo.Shop_Code, out errorInfo))
             {
-                errorInfo = "参数shopcode的值无效！";
-                return false;
-            }
-
-            if (chargeItemInfo.Shop_Code == "000" && !Privilege.HasGlobalDataPrivs(this.UserID))
-            {
-                errorInfo = "您没有管理全局商品/项目字典的权限！";
                 return false;
             }
 
