@@ -92,12 +92,8 @@ namespace PRINENOR.Controls
                 return false;
             }
             
-            // DeviceName is compared against several different literals. Monitoring
-            // mode is switched on only when this whole condition holds, and it is switched off
-            // under the matching condition in WorkerCompleted.
-            if (Device != null && Device.Identity != null && (Device.Identity.DeviceName.Equals("XTE3000")
-                || Device.Identity.DeviceName.Equals("ICON3000") || Device.Identity.DeviceName.Equals("ICON2000")
-                || Device.Identity.DeviceName.Equals("EFS") || Device.Identity.DeviceName.Equals("F01")) && (Device.Identity.ConnectionType.Equals("dpi.xters232.serial.bluetooth") || (Device.Identity.ConnectionType.Equals("dpi.xters232.serial.rs232") && Device.Identity.BluetoothCOMPort)))
+            // Monitoring mode is switched on here and off in WorkerCompleted under the same condition.
+            if (MonitorsOverBluetooth)
             {
                 if (Device is DeviceUI)
                 {
@@ -115,6 +111,20 @@ namespace PRINENOR.Controls
             // result.
             return _Result;
         }
+        /// <summary>
+        /// True for the monitored device names on a Bluetooth connection (or a Bluetooth COM port).
+        /// </summary>
+        private bool MonitorsOverBluetooth
+        {
+            get
+            {
+                return Device != null && Device.Identity != null && (Device.Identity.DeviceName.Equals("XTE3000")
+                    || Device.Identity.DeviceName.Equals("ICON3000") || Device.Identity.DeviceName.Equals("ICON2000")
+                    || Device.Identity.DeviceName.Equals("EFS") || Device.Identity.DeviceName.Equals("F01"))
+                    && (Device.Identity.ConnectionType.Equals("dpi.xters232.serial.bluetooth") || (Device.Identity.ConnectionType.Equals("dpi.xters232.serial.rs232") && Device.Identity.BluetoothCOMPort));
+            }
+        }
+
         /// <summary>
         /// Every character that is invalid in a file name is replaced with an underscore.
         /// </summary>
@@ -351,10 +361,7 @@ namespace PRINENOR.Controls
         /// <param name="e">Result of the worker.</param>
         private void WorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
-            if (Device != null && Device.Identity != null && (Device.Identity.DeviceName.Equals("XTE3000")
-                || Device.Identity.DeviceName.Equals("ICON3000") || Device.Identity.DeviceName.Equals("ICON2000")
-                || Device.Identity.DeviceName.Equals("EFS") || Device.Identity.DeviceName.Equals("F01"))
-                && (Device.Identity.ConnectionType.Equals("dpi.xters232.serial.bluetooth") || (Device.Identity.ConnectionType.Equals("dpi.xters232.serial.rs232") && Device.Identity.BluetoothCOMPort)))
+            if (MonitorsOverBluetooth)
             {
                 if (Device is DeviceUI)
                 {

@@ -114,15 +114,9 @@ namespace PRINENOR.Controls
 
                 if (!this._IsScheduledTask)
                 {
-                    if (this.Device != null && this.Device.Identity != null && (this.Device.Identity.DeviceName.Equals("XTE3000") || this.Device.Identity.DeviceName.Equals("ICON3000") || this.Device.Identity.DeviceName.Equals("ICON2000") || this.Device.Identity.DeviceModel.Equals("EFS") || this.Device.Identity.DeviceModel.Equals("F01")))
+                    if (MonitorsOverBluetooth && this.Device is DeviceUI)
                     {
-                        if (this.Device.Identity.ConnectionType.Equals("dpi.xters232.serial.bluetooth") || (this.Device.Identity.ConnectionType.Equals("dpi.xters232.serial.rs232") && this.Device.Identity.BluetoothCOMPort))
-                        {
-                            if (this.Device is DeviceUI)
-                            {
-                                (this.Device as DeviceUI).IsDataMonitoring = true;
-                            }
-                        }
+                        (this.Device as DeviceUI).IsDataMonitoring = true;
                     }
                     // The progress window is only used for interactive runs and is attached to the
                     // worker so it follows its progress and cancellation.
@@ -390,6 +384,18 @@ namespace PRINENOR.Controls
 
 
         /// <summary>
+        /// True for the monitored device names on a Bluetooth connection (or a Bluetooth COM port).
+        /// </summary>
+        private bool MonitorsOverBluetooth
+        {
+            get
+            {
+                return this.Device != null && this.Device.Identity != null && (this.Device.Identity.DeviceName.Equals("XTE3000") || this.Device.Identity.DeviceName.Equals("ICON3000") || this.Device.Identity.DeviceName.Equals("ICON2000") || this.Device.Identity.DeviceModel.Equals("EFS") || this.Device.Identity.DeviceModel.Equals("F01"))
+                    && (this.Device.Identity.ConnectionType.Equals("dpi.xters232.serial.bluetooth") || (this.Device.Identity.ConnectionType.Equals("dpi.xters232.serial.rs232") && this.Device.Identity.BluetoothCOMPort));
+            }
+        }
+
+        /// <summary>
         /// Method which executes once the worker thread completes execution
         /// </summary>
         private void WorkerCompletedExtractDeviceInfoOperation(object sender, RunWorkerCompletedEventArgs e)
@@ -397,15 +403,9 @@ namespace PRINENOR.Controls
             // Runs on the thread that started the worker, so it may touch the UI.
             try
             {
-                if (this.Device != null && this.Device.Identity != null && (this.Device.Identity.DeviceName.Equals("XTE3000") || this.Device.Identity.DeviceName.Equals("ICON3000") || this.Device.Identity.DeviceName.Equals("ICON2000") || this.Device.Identity.DeviceModel.Equals("EFS") || this.Device.Identity.DeviceModel.Equals("F01")))
+                if (MonitorsOverBluetooth && this.Device is DeviceUI && !this._IsScheduledTask)
                 {
-                    if (this.Device.Identity.ConnectionType.Equals("dpi.xters232.serial.bluetooth") || (this.Device.Identity.ConnectionType.Equals("dpi.xters232.serial.rs232") && this.Device.Identity.BluetoothCOMPort))
-                    {
-                        if (this.Device is DeviceUI && !this._IsScheduledTask)
-                        {
-                            (this.Device as DeviceUI).IsDataMonitoring = false;
-                        }
-                    }
+                    (this.Device as DeviceUI).IsDataMonitoring = false;
                 }
                 if (e.Error != null)
                 {
