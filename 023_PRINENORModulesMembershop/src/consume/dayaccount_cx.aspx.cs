@@ -84,7 +84,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 string bizNo = Request.QueryString["bizNo"];
                 if (!string.IsNullOrEmpty(bizNo))
                 {
-                    string js = "$(\"#txtBizNo\").val(\"" + bizNo + "\");loadBizTransactionInfo();";
+                    string js = "$(\"#txtBizNo\").val(\"" + HttpUtility.JavaScriptStringEncode(bizNo) + "\");loadBizTransactionInfo();";
                     this.Page.ClientScript.RegisterStartupScript(this.GetType(), Guid.NewGuid().ToString(), js, true);
                 }
             }
