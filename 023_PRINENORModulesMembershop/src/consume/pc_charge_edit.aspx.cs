@@ -333,6 +333,14 @@ namespace PRINENOR.Modules.Membershop.consume
                 #region 业务逻辑校验
                 try
                 {
+                    //开启消费密码验证时，校验会员密码
+                    if (base.SystemConfig.BizConfigInfo.VerifyPassword_When_Consume
+                        && !PRINENOR.BizComponents.Member.API.Member.CheckPassword(objInfo.MemberID, Request.Form["txtPassword"]))
+                    {
+                        errorInfo = "密码错误！";
+                        return false;
+                    }
+
                     //当前余额是否足够抵扣本次消费
                     if (memberPointCardInfo.PointCard_RemainingCount < objInfo.PointCard_ConsumeQuantity)
                     {
