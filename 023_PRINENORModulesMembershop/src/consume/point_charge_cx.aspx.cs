@@ -80,6 +80,7 @@ namespace PRINENOR.Modules.Membershop.consume
                             bool ifPass = Dalrora.UPMS.API.User.CheckUserIDAndPassword(userID, password);
                             if (ifPass)
                             {
+                                Session["cxVerifiedUserID"] = userID;
                                 Response.Write("ok");
                             }
                             else
@@ -202,6 +203,26 @@ namespace PRINENOR.Modules.Membershop.consume
             }
         }
 
+        //校验操作员是否已通过密码验证
+        private bool IsOperatorVerified(string operatorCode)
+        {
+            string verifiedUserID = Session["cxVerifiedUserID"] as string;
+            Session.Remove("cxVerifiedUserID");
+            if (string.IsNullOrEmpty(verifiedUserID))
+            {
+                return false;
+            }
+            DataTable dt = new Operator().GetOperators("Shop_Code='" + ShopCode + "'", "Employee_Code ASC");
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (dr["Employee_Code"].ToString() == operatorCode && dr["UserID"].ToString() == verifiedUserID)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         //执行撤销的逻辑
         private bool TransCX(out string cxBizNo, out string errorInfo)
         {
@@ -230,6 +251,11 @@ namespace PRINENOR.Modules.Membershop.consume
                 if (actType != "1" && actType != "2")
                 {
                     errorInfo = "01|未知的actType值：" + actType;
+                    return false;
+                }
+                if (operatorCode != this.EmployeeID && !IsOperatorVerified(operatorCode))
+                {
+                    errorInfo = "01|操作员密码未验证！";
                     return false;
                 }
             }
