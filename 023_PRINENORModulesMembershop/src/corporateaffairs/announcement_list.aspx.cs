@@ -124,6 +124,7 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
             switch (actName)
             {
                 case "PageTo":
+                case "CompletePageTo":
                     {
                         if (actName == "CompletePageTo")
                         {
