@@ -61,7 +61,7 @@ namespace PRINENOR.Modules.Membershop.datasrc
             objs.Add("Limit_MaxUseTimes_PerDay", entity.VoucherDictInfo.Limit_MaxUseTimes_PerDay.ToString());
             objs.Add("Limit_MinConsumeAmount_PerBill", entity.VoucherDictInfo.Limit_MinConsumeAmount_PerBill.ToString("F2"));
             objs.Add("Voucher_TakeEffect_Date", entity.Voucher_TakeEffect_Date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture));
-            objs.Add("Voucher_Expire_Date", entity.Voucher_TakeEffect_Date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture));
+            objs.Add("Voucher_Expire_Date", entity.Voucher_Expire_Date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture));
             objs.Add("BelongTo_Shop_Code", entity.BelongTo_Shop_Code);
             objs.Add("BelongTo_Shop_Name", entity.BelongTo_Shop_Name);
             objs.Add("Using_Flag", entity.Using_Flag);
