@@ -197,6 +197,11 @@ namespace PRINENOR.Modules.Membershop.gift
             try
             {
                 this.giftInfo.Shop_Code = this.Request.Form["hfShopCode"];
+                if (this.giftInfo.Shop_Code == "000" && !Privilege.HasGlobalDataPrivs(UserID))
+                {
+                    errorInfo = "您没有管理全局礼品字典的权限！";
+                    return false;
+                }
                 this.giftInfo.Item_Type = this.Request.Form["rbnItemType"];
                 this.giftInfo.Item_Code = StringHelper.HtmlEncode(this.Request.Form["txtItemCode"]);
                 this.giftInfo.Item_Name = StringHelper.HtmlEncode(this.Request.Form["txtItemName"]);
