@@ -209,7 +209,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 bill.Checker_Code = this.EmployeeID;
                 bill.Checker_Name = this.EmployeeName;
                 bill.Check_Date = DateTime.Now;
-                bill.Bill_Amount = Convert.ToDecimal(hfTotalAmount);
+                bill.Bill_Amount = tempTotalAmount;
                 bill.Print_Count = 0;
                 bill.Last_Print_Date = DateHelper.NULL_DATE;
                 bill.Status = PRINENOR.Modules.Membershop.Core.Enums.StockManage.BillStatus.Checked.ToString("d");
