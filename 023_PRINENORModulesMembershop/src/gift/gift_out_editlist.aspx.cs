@@ -176,7 +176,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     string queryOutClass = SecurityHelper.FiltrateSqlInjectionCharacters(context.GetStringFromQueryString("classcode"));
                     if (!string.IsNullOrEmpty(queryOutClass))
                     {
-                        this.SqlCondition += " AND IN_Class_Code='" + EscapeSqlString(queryOutClass) + "'";
+                        this.SqlCondition += " AND Out_Class_Code='" + EscapeSqlString(queryOutClass) + "'";
                         this.IfSearch = true;
 
                         #region 恢复查询条件
