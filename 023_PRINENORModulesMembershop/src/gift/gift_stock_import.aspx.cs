@@ -135,7 +135,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 }
 
                 //1、取礼品数据字典
-                DataTable dtGiftDict = new Core.Business.Basic.Gift().GetDataList("", "RID ASC");
+                DataTable dtGiftDict = new Core.Business.Basic.Gift().GetDataList("Shop_Code='000' OR Shop_Code='" + ShopCode.Replace("'", "''") + "'", "RID ASC");
 
                 //2、处理Excel中的数据
                 int rNo = 1;
@@ -297,8 +297,18 @@ namespace PRINENOR.Modules.Membershop.gift
                             break;
                         }
                     }
+                    if (itemCode == "")
+                    {
+                        errCnt++;
+                        DataRow errRow = dtErrors.NewRow();
+                        errRow["品名"] = itemName;
+                        errRow["导入失败原因"] = "系统中不存在该礼品名称，请先将其添加到礼品字典中！";
+                        dtErrors.Rows.Add(errRow);
+                        continue;
+                    }
                     //3.4、是否已录入库存
-                    if (stockBLL.GetDataListCnt("Stock_Shop_Code='" + ShopCode.Replace("'", "''") + "' AND Item_Code='" + itemCode.Replace("'", "''") + "' ") > 0)
+                    if (stockBLL.GetDataListCnt("Stock_Shop_Code='" + ShopCode.Replace("'", "''") + "' AND Item_Code='" + itemCode.Replace("'", "''") + "' ") > 0
+                        || listItems.Any(p => p.Item_Code == itemCode))
                     {
                         errCnt++;
                         DataRow errRow = dtErrors.NewRow();
