@@ -125,7 +125,10 @@ namespace PRINENOR.Modules.Membershop.gift
                             realQuantity = decimal.Parse(a_RealQuantitys[i]);
                         }
                         catch
-                        { }
+                        {
+                            errorInfo = "第 " + rowNo + " 行，实存数量格式不正确！";
+                            return false;
+                        }
 
                         this.stocktaking.UpdateStocktakingBillItemRealQuantity(int.Parse(id), realQuantity);
                     }
