@@ -266,6 +266,16 @@ namespace PRINENOR.Modules.Membershop.goods
             try
             {
                 this.chargeItemInfo.Shop_Code = Request.Form["hfShopCode"];
+                if (this.chargeItemInfo.Shop_Code != "000" && this.chargeItemInfo.Shop_Code != this.ShopCode)
+                {
+                    errorInfo = "01|参数shopcode的值无效！";
+                    return false;
+                }
+                if (this.chargeItemInfo.Shop_Code == "000" && !Privilege.HasGlobalDataPrivs(UserID))
+                {
+                    errorInfo = "01|您没有管理全局经营项目字典的权限！";
+                    return false;
+                }
                 this.chargeItemInfo.Item_Code = Request.Form["txtItemCode"];
                 this.chargeItemInfo.Item_Name = Request.Form["txtItemName"];
                 this.chargeItemInfo.Item_Name = this.chargeItemInfo.Item_Name.Replace(",", "，");
