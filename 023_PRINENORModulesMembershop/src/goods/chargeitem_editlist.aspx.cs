@@ -171,7 +171,7 @@ namespace PRINENOR.Modules.Membershop.goods
                         {
                             List<string> listSubNodeCondition = new List<string>();
 
-                            var subList = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + EscapeSqlLiteral(categoryCode) + "%|'", "Order_Index ASC");
+                            var subList = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList("Category_Path LIKE '%|" + EscapeSqlLiteral(categoryCode) + "|%'", "Order_Index ASC");
                             foreach (DataRow sub in subList.Rows)
                             {
                                 var code = sub["Category_Code"].ToString();
