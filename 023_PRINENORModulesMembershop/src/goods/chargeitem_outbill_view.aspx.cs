@@ -98,7 +98,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     {
                         deviceid = deviceid.Remove(0, 1);
                     }
-                    String jsoneMenu = "{\"ItemID\":" + itemid + ", \"ItemCount\":" + count + ", \"DeviceIDs\": \"" + deviceid + "\"}";
+                    String jsoneMenu = "{\"ItemID\":" + itemid + ", \"ItemCount\":" + count + ", \"DeviceIDs\": \"" + System.Web.HttpUtility.JavaScriptStringEncode(deviceid) + "\"}";
                     ary.Add(jsoneMenu);
                 }
 
