@@ -123,9 +123,18 @@ namespace PRINENOR.Modules.Membershop.goods
                         {
                             realQty = decimal.Parse(realQuantity[i]);
                         }
-                        catch { }
+                        catch
+                        {
+                            errorInfo = "第 " + rowno + " 行，实存数量格式不正确！";
+                            return false;
+                        }
 
                         bool _result = stocktaking.UpdateStocktakingBillItemRealQuantity(int.Parse(key), realQty);
+                        if (!_result)
+                        {
+                            errorInfo = "第 " + rowno + " 行，保存实存数量失败！";
+                            return false;
+                        }
                     }
                 }
 
