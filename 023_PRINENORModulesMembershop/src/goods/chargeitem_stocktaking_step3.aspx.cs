@@ -68,7 +68,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     Response.End();
                 }
                 // The page routes by bill status: a cancelled bill stops here, a new bill goes
-                // back to step 1, and a bill in 接收完成 goes to the view page. Any other status stays
+                // back to step 2, and a bill in 接收完成 goes to the view page. Any other status stays
                 // on this page.
                 if (billInfo.Status == ((int)StocktakingBillStatus.Canceled).ToString("d"))
                 {
@@ -77,7 +77,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 }
                 else if (billInfo.Status == ((int)StocktakingBillStatus.NotBegin).ToString("d"))
                 {
-                    Response.Redirect("chargeitem_stocktaking_step1.aspx?rid=" + RID);
+                    Response.Redirect("chargeitem_stocktaking_step2.aspx?rid=" + RID);
                     return;
                 }
                 else if (billInfo.Status == ((int)StocktakingBillStatus.Finished).ToString("d"))
