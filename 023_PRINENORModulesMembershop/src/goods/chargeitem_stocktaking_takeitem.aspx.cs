@@ -247,7 +247,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     else
                     {
                         List<string> cateogoryCodeList = new List<string>();
-                        DataTable dtCategorys = ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + categoryLiteral + "%|'", "Order_Index ASC");
+                        DataTable dtCategorys = ChargeItemCategory.GetDataList("Category_Path LIKE '%|" + categoryLiteral + "|%'", "Order_Index ASC");
                         foreach (DataRow dr in dtCategorys.Rows)
                         {
                             string categoryCode = dr["Category_Code"].ToString();
