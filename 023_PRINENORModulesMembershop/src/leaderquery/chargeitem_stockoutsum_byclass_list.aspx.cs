@@ -147,7 +147,7 @@ namespace PRINENOR.Modules.Membershop.leaderquery
                         //查询子孙
                         DataTable categories_postdtb = ChargeItemCategory.GetDataList
                             (
-                                  "Category_Path LIKE '|%" + categoryLiteral + "%|'"
+                                  "Category_Path LIKE '%|" + categoryLiteral + "|%'"
                                 , "Order_Index ASC"
                             );
 
