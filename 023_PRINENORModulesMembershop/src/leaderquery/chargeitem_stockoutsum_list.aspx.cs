@@ -143,7 +143,7 @@ namespace PRINENOR.Modules.Membershop.leaderquery
                         {
                             List<string> catelist = new List<string>();
 
-                            DataTable dataList = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + categoryCodeSql + "%|'", "Order_Index ASC");
+                            DataTable dataList = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList("Category_Path LIKE '%|" + categoryCodeSql + "|%'", "Order_Index ASC");
                             foreach (DataRow dr in dataList.Rows)
                             {
                                 string _code = dr["Category_Code"].ToString();
