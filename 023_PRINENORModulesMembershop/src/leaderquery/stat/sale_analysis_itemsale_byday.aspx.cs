@@ -99,7 +99,8 @@ namespace PRINENOR.Modules.Membershop.leaderquery.stat
 
                 DataTable dtb_data = statObj.Get_ItemSale_ByDay_DataList(SqlCondition);
                 dtbData = dtb_data.Clone();
-                DateTime begindate2 =DateTime.Parse(txtBeginDate.Text.Trim());
+                DateTime begindate2;
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out begindate2)) begindate2 = DateTime.Today.AddDays(-6);
                 DateTime enddate2 = begindate2;try{
                 enddate2 = DateTime.Parse(txtEndDate.Text.Trim());}catch{enddate2 = DateTime.Today;}
                 for (DateTime i = begindate2; i <= enddate2; i = i.AddDays(1))
