@@ -100,7 +100,9 @@ namespace PRINENOR.Modules.Membershop.leaderquery.stat
 
                 DataTable dtb_data = statObj.Get_ItemSale_ByMonth_DataList(SqlCondition);
                 dtbData = dtb_data.Clone();
-                DateTime begindate2 = DateTime.Parse(txtBeginDate.Text.Trim());
+                DateTime begindate2;
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out begindate2))
+                    begindate2 = new DateTime(DateTime.Today.Year, 1, 1);
                 DateTime enddate2 = begindate2;
                 try { enddate2 = DateTime.Parse(txtEndDate.Text.Trim()); }
                 catch { enddate2 = DateTime.Today; }
