@@ -65,8 +65,8 @@ namespace PRINENOR.Modules.Membershop.member.smartdropdownlist_datasrc
                     string Supplier_Code = dr["Supplier_Code"].ToString();
                     string Supplier_Name = dr["Supplier_Name"].ToString();
                     dataList += "<tr onmouseover='ObvaLinSmartDropDownList_DataItem_MouseOverHandler(this);' onmouseout='ObvaLinSmartDropDownList_DataItem_MouseOutHandler(this);' onmousedown='ObvaLinSmartDropDownList_DataItem_MouseDownHandler(this);' >";
-                    dataList += "<td align='center'>" + Supplier_Code + "</td>";
-                    dataList += "<td>" + Supplier_Name + "</td>";
+                    dataList += "<td align='center'>" + HttpUtility.HtmlEncode(Supplier_Code) + "</td>";
+                    dataList += "<td>" + HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(Supplier_Name)) + "</td>";
                     dataList += "</tr>";
                 }
 
