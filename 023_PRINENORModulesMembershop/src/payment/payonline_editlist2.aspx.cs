@@ -110,7 +110,7 @@ namespace PRINENOR.Modules.Membershop.payment
                         catch { }
                     }
 
-                    string keyWords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
+                    string keyWords = Request.QueryString["keywords"];
                     if (!String.IsNullOrEmpty(keyWords))
                     {
                         // A dash is swapped to "|" and back around the second filter, so dashes in
