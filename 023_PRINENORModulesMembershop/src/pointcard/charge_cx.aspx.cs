@@ -93,6 +93,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
 
                         if (Dalrora.UPMS.API.User.CheckUserIDAndPassword(userID, passWord))
                         {
+                            Session["CXVerifiedOperator"] = userID;
                             Response.Write("ok");
                         }
                         else
@@ -199,6 +200,17 @@ namespace PRINENOR.Modules.Membershop.pointcard
                 {
                     errorInfo = "01|未知的actType值：" + actType;
                     return false;
+                }
+
+                if (operatorCode != this.EmployeeID)
+                {
+                    string verifiedUserID = Session["CXVerifiedOperator"] as string;
+                    DataTable dtOptr = new Operator().GetOperators("Shop_Code='" + ShopCode + "' AND Employee_Code='" + SecurityHelper.FiltrateSqlInjectionCharacters(operatorCode) + "'", "Employee_Code ASC");
+                    if (string.IsNullOrEmpty(verifiedUserID) || dtOptr.Rows.Count == 0 || dtOptr.Rows[0]["UserID"].ToString() != verifiedUserID)
+                    {
+                        errorInfo = "01|操作员密码未验证！";
+                        return false;
+                    }
                 }
 
             }
