@@ -375,6 +375,11 @@ namespace PRINENOR.Modules.Membershop.pointcard
                     chargeItemInfo.Price = decimal.Parse(price);
                     chargeItemInfo.Discounted_Price = decimal.Parse(discounted_price);
                     chargeItemInfo.Quantity = decimal.Parse(quantity);
+                    if(chargeItemInfo.Discounted_Price < 0 || chargeItemInfo.Quantity < 0)
+                    {
+                        throw new Exception("单价和数量均不能为负数！");
+
+                    }
                     dRealAmount += chargeItemInfo.Discounted_Price * chargeItemInfo.Quantity;
 
                     lstChargeItems.Add(chargeItemInfo);
