@@ -127,7 +127,7 @@ namespace PRINENOR.Modules.Membershop.sale
                     throw new Exception("没有找到" + key + "的值！");
                 }
                 string keyName = "\"" + key + "\"";
-                string valueStr = "\"" + propertyValue + "\"";
+                string valueStr = "\"" + HttpUtility.JavaScriptStringEncode(propertyValue) + "\"";
                 keys.Add(keyName + ":" + valueStr);
             }
             string[] lista = keys.ToArray();
@@ -136,8 +136,8 @@ namespace PRINENOR.Modules.Membershop.sale
             List<string> itemJSONStr = new List<string>();
             foreach (var item in itemList)
             {
-                itemJSONStr.Add("{\"Item_Type\":" + item.Item_Type + ",\"Item_Code\":\"" + item.Item_Code +
-                    "\",\"Item_Name\":\"" + item.Item_Name + "\",\"Unit\":\"" + item.Unit +
+                itemJSONStr.Add("{\"Item_Type\":" + item.Item_Type + ",\"Item_Code\":\"" + HttpUtility.JavaScriptStringEncode(item.Item_Code) +
+                    "\",\"Item_Name\":\"" + HttpUtility.JavaScriptStringEncode(item.Item_Name) + "\",\"Unit\":\"" + HttpUtility.JavaScriptStringEncode(item.Unit) +
                      "\",\"Price\":\"" + item.Price.ToString("F2") +
                     "\", \"Quantity\":\"" + item.Quantity.ToString("F2") + "\",\"Amount\":\"" + item.Amount.ToString("F2") +
                       "\"}");
