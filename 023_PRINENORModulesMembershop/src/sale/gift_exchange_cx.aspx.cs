@@ -166,8 +166,8 @@ namespace PRINENOR.Modules.Membershop.sale
                 {
                     throw new Exception("没有找到" + key + "的值！");
                 }
-                string p = "\"" + key + "\"";
-                string v = "\"" + value + "\"";
+                string p = "\"" + HttpUtility.JavaScriptStringEncode(key) + "\"";
+                string v = "\"" + HttpUtility.JavaScriptStringEncode(value) + "\"";
                 props.Add(p + ":" + v);
             }
             string kev = string.Join(",", props.ToArray());
@@ -177,9 +177,9 @@ namespace PRINENOR.Modules.Membershop.sale
             List<string> items = new List<string>();
             foreach (GiftExchangeItemInfo giftItem in gifts)
             {
-                items.Add("{\"Item_Code\":\"" + giftItem.Item_Code
-                    + "\",\"Item_Name\":\"" + giftItem.Item_Name
-                    + "\",\"Unit\":\"" + giftItem.Unit
+                items.Add("{\"Item_Code\":\"" + HttpUtility.JavaScriptStringEncode(giftItem.Item_Code)
+                    + "\",\"Item_Name\":\"" + HttpUtility.JavaScriptStringEncode(giftItem.Item_Name)
+                    + "\",\"Unit\":\"" + HttpUtility.JavaScriptStringEncode(giftItem.Unit)
                     + "\",\"Price\":\"" + giftItem.Price.ToString("F2")
                     + "\", \"Quantity\":\"" + giftItem.Quantity.ToString("F2")
                     + "\",\"Amount\":\"" + giftItem.Amount.ToString("F2") + "\"}");
