@@ -213,7 +213,7 @@ namespace PRINENOR.Modules.Membershop.sale
                 #region 检索
                 if (actName == "CompletePageTo")
                 {
-                    RdCnt = voucher.GetVoucherInstanceDataListCnt(ShopCode, SqlCondition);
+                    RdCnt = voucher.GetVoucherInstanceDataListCnt(voucherCode, SqlCondition);
                 }
 
                 if (!LoadMainData(int.Parse(pageIndex)))
