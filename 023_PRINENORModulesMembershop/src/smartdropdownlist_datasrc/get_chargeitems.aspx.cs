@@ -55,6 +55,10 @@ namespace PRINENOR.Modules.Membershop.smartdropdownlist_datasrc
                     sqlWhere += " AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000')";
                 }
             }
+            else
+            {
+                sqlWhere += " AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000')";
+            }
             if (!string.IsNullOrEmpty(keywords))
             {
                 sqlWhere += " AND (Item_Name LIKE '%" + keywords + "%' OR Item_Code LIKE '%" + keywords + "%' OR Input_Code LIKE '%" + keywords + "%')";
