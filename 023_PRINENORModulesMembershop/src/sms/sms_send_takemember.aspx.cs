@@ -17,6 +17,7 @@ using PRINENOR.Modules.Membershop.Core.Business.SMS;
 using PRINENOR.Modules.Membershop.Core.Models.SMS;
 using System.Globalization;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web.Security;
 using PRINENOR.FX.Core.Config;
 using PRINENOR.Modules.Membershop.Core.Business.Basic;
@@ -191,6 +192,12 @@ namespace PRINENOR.Modules.Membershop.sms
                                 }
                                 else if (datatype == "2" || datatype == "3")
                                 {
+                                    if (!DataValidator.IsDecimal(keywords))
+                                    {
+                                        Response.Write("查询条件不是有效的数字格式！");
+                                        Response.End();
+                                    }
+
                                     SqlCondition += "=" + keywords;
                                 }
                                 else
@@ -243,7 +250,9 @@ namespace PRINENOR.Modules.Membershop.sms
 
                     string accopr = SecurityHelper.FiltrateSqlInjectionCharacters(this.context.GetStringFromQueryString("accopr"));
                     string accbalance = SecurityHelper.FiltrateSqlInjectionCharacters(this.context.GetStringFromQueryString("accbalance"));
-                    if (!string.IsNullOrEmpty(accopr) && !string.IsNullOrEmpty(accbalance))
+                    if (!string.IsNullOrEmpty(accopr) && !string.IsNullOrEmpty(accbalance)
+                        && ddlAccountBalanceOperator.Items.FindByValue(accopr) != null
+                        && DataValidator.IsDecimal(accbalance))
                     {
                         accopr = accopr.Replace("$", "=");
                         SqlCondition += " AND Account_Balance" + accopr + accbalance;
@@ -259,7 +268,9 @@ namespace PRINENOR.Modules.Membershop.sms
 
                     string pointopr = SecurityHelper.FiltrateSqlInjectionCharacters(this.context.GetStringFromQueryString("pointopr"));
                     string points = SecurityHelper.FiltrateSqlInjectionCharacters(this.context.GetStringFromQueryString("points"));
-                    if (!string.IsNullOrEmpty(pointopr) && !string.IsNullOrEmpty(points))
+                    if (!string.IsNullOrEmpty(pointopr) && !string.IsNullOrEmpty(points)
+                        && ddlPointOperator.Items.FindByValue(pointopr) != null
+                        && DataValidator.IsDecimal(points))
                     {
                         pointopr = pointopr.Replace("$", "=");
                         SqlCondition += " AND Account_Points" + pointopr + points;
@@ -275,7 +286,9 @@ namespace PRINENOR.Modules.Membershop.sms
 
                     string consumeopr = SecurityHelper.FiltrateSqlInjectionCharacters(this.context.GetStringFromQueryString("consumeopr"));
                     string totalconsumer = SecurityHelper.FiltrateSqlInjectionCharacters(this.context.GetStringFromQueryString("totalconsume"));
-                    if (!string.IsNullOrEmpty(consumeopr) && !string.IsNullOrEmpty(totalconsumer))
+                    if (!string.IsNullOrEmpty(consumeopr) && !string.IsNullOrEmpty(totalconsumer)
+                        && ddlTotalConsumeAmountOperator.Items.FindByValue(consumeopr) != null
+                        && DataValidator.IsDecimal(totalconsumer))
                     {
                         consumeopr = consumeopr.Replace("$", "=");
                         SqlCondition += " AND Total_Consume_Amount" + consumeopr + totalconsumer;
@@ -389,7 +402,7 @@ namespace PRINENOR.Modules.Membershop.sms
 
                     string orderby = this.context.GetStringFromQueryString("orderby");
                     orderby = SecurityHelper.FiltrateSqlInjectionCharacters(orderby);
-                    if (!string.IsNullOrEmpty(orderby))
+                    if (!string.IsNullOrEmpty(orderby) && Regex.IsMatch(orderby, @"^[A-Za-z_][A-Za-z0-9_]*(\|(ASC|DESC))?$", RegexOptions.IgnoreCase))
                     {
                         this.OrderBy = orderby.Replace("|", " ");
                     }
