@@ -181,6 +181,11 @@ namespace PRINENOR.Modules.Membershop.sms
                 errorInfo = "获取源数据失败：" + ex.Message;
                 return false;
             }
+            if (entity == null || entity.Shop_Code != base.ShopCode)
+            {
+                errorInfo = "该记录不存在或已经删除!";
+                return false;
+            }
             oldTitle = entity.Title;
             try
             {
