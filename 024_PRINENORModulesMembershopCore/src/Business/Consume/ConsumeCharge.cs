@@ -232,7 +232,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                         decimal totalQuantity = 0.0M;
                         // Availability for an item is summed over all of the member's unexpired
                         // rows with the same code. A repeated item code in the bill is checked
-                        // line by line against the full total.
+                        // against the full total together with earlier lines of the same code.
                         foreach (DataRow dr in memberChargeDT.Rows)
                         {
                             string mci_itemCode = dr["Item_Code"].ToString();
@@ -246,11 +246,20 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                             }
                         }
 
-                        // If any single line asks for more than its code's total, the whole
-                        // checkout is rejected before any write.
-                        if (quantity > totalQuantity)
+                        decimal requestedQuantity = 0.0M;
+                        for (int j = 0; j <= i; j++)
                         {
-                            errorMsg = "[" + itemName + "]划次数量（" + quantity.ToString("F2") + "）超过了该会员剩余可消费数量（" + totalQuantity.ToString("F2") + "）！";
+                            if (itemCode.Equals(chargeMasterInfo.ChargeItems[j].Item_Code))
+                            {
+                                requestedQuantity += chargeMasterInfo.ChargeItems[j].Quantity;
+                            }
+                        }
+
+                        // If this line and earlier lines of the same code together ask for more
+                        // than the code's total, the whole checkout is rejected before any write.
+                        if (requestedQuantity > totalQuantity)
+                        {
+                            errorMsg = "[" + itemName + "]划次数量（" + requestedQuantity.ToString("F2") + "）超过了该会员剩余可消费数量（" + totalQuantity.ToString("F2") + "）！";
                             return false;
                         }
                     }
@@ -471,6 +480,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                     else if (chargeMasterInfo.Charge_Biz_Type == ChargeBizType.NormalPointConsumeCharge.ToString("d"))
                     {
                         MemberChargeItem memberChargeObj = new MemberChargeItem();
+                        Dictionary<int, decimal> drawnQuantityDict = new Dictionary<int, decimal>();
                         foreach (ChargeItemInfo cii in chargeMasterInfo.ChargeItems)
                         {
                             // x1 is the quantity to consume and x2 the amount allocated so far.
@@ -490,6 +500,15 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                                     decimal mci_quantity = Convert.ToDecimal(dr["Quantity"]);
                                     decimal mic_consumedQuantity = Convert.ToDecimal(dr["Consumed_Quantity"]);
                                     decimal mici_availableQuantity = mci_quantity - mic_consumedQuantity;
+                                    decimal drawnQuantity = 0.0M;
+                                    if (drawnQuantityDict.TryGetValue(mci_RID, out drawnQuantity))
+                                    {
+                                        mici_availableQuantity -= drawnQuantity;
+                                    }
+                                    if (mici_availableQuantity <= 0)
+                                    {
+                                        continue;
+                                    }
 
                                     // Earliest-expiry-first allocation. The rows were read ordered
                                     // by Item_Code then Expire_Date, so the same code is drawn
@@ -505,6 +524,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                                         // step with that parsing.
                                         memberChargeDict.Add(mci_RID, mici_availableQuantity.ToString("F2") + "|" + ed.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture));
                                         x2 += mici_availableQuantity;
+                                        drawnQuantityDict[mci_RID] = drawnQuantity + mici_availableQuantity;
                                     }
                                     else
                                     {
@@ -512,6 +532,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                                         // is taken from it, which is never more than this row's
                                         // available quantity.
                                         memberChargeDict.Add(mci_RID, (x1 - x2).ToString() + "|" + ed.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture));
+                                        drawnQuantityDict[mci_RID] = drawnQuantity + (x1 - x2);
                                         break;
                                     }
                                 }
