@@ -484,9 +484,9 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                                 string unit = dr["Unit"].ToString();
                                 // Issue lines are priced at the gift's purchase price from the
                                 // left join; a stocktaking item with no matching gift has a null
-                                // price, and the conversion of its empty text throws, failing the
-                                // whole adjustment.
-                                decimal price = Convert.ToDecimal(dr["Price"].ToString());
+                                // price, which is taken as zero.
+                                string price_text = dr["Price"].ToString();
+                                decimal price = string.IsNullOrEmpty(price_text) ? 0.0m : Convert.ToDecimal(price_text);
                                 // Issue quantity is the shortfall, for example 10 on the books and
                                 // 7 counted gives 3.
                                 decimal qty = Convert.ToDecimal(dr["Account_Quantity"]) - Convert.ToDecimal(dr["Real_Quantity"]);
