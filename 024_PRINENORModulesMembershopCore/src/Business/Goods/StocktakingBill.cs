@@ -86,9 +86,12 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                             // Items take the new master key here, so any MasterID already set on
                             // the entity's items is overwritten.
                             item.MasterID = returnKeyID;
-                            // The result of each item insert is not checked; only an exception
-                            // stops the loop and rolls back the whole bill.
-                            stocktakingBillItemObj.Insert(item, trans.Transaction);                            
+                            // A false result or an exception stops the loop and rolls back the
+                            // whole bill.
+                            if (!stocktakingBillItemObj.Insert(item, trans.Transaction))
+                            {
+                                throw new Exception("插入明细记录失败！");
+                            }
                         }
 
                         //更新单据号
@@ -538,11 +541,6 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                     return false;
                 }
 
-                //更新单据状态为盘点完成，更新盘点完成日期
-                string sql = "UPDATE " + DBConfig.Tb_Prefix + "ChargeItem_Stocktaking_Master SET Status='" + ((int)StocktakingBillStatus.Finished).ToString()
-                            + "',Finish_Date=getdate() WHERE RID=" + keyID.ToString();
-                // The finish date is taken from the database clock, not the application server.
-                DBUtils.ExecuteNonQuery(sql);
                 //判断该盘点单是否盘平
                 int cnt = this.GetBillItemDataListCnt("MasterID=" + keyID.ToString() + " AND Account_Quantity<>Real_Quantity");
                 string stockTakingResult = "";
@@ -556,7 +554,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                     stockTakingResult = ((int)StocktakingResult.Zhangshixiangfu).ToString();                    
                 }
                 //更新盘点结果
-                sql = "UPDATE " + DBConfig.Tb_Prefix + "ChargeItem_Stocktaking_Master SET Stocktaking_Result='" + stockTakingResult 
+                string sql = "UPDATE " + DBConfig.Tb_Prefix + "ChargeItem_Stocktaking_Master SET Stocktaking_Result='" + stockTakingResult 
                     + "' WHERE RID=" + keyID.ToString();
                 DBUtils.ExecuteNonQuery(sql);
 
@@ -565,6 +563,12 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                             + "',Lock_Desc='' WHERE Shop_Code='"
                             + EscapeSql(entity.Shop_Code) + "' AND Item_Code IN(SELECT Item_Code FROM " + DBConfig.Tb_Prefix + "ChargeItem_Stocktaking_Items WHERE MasterID=" + keyID.ToString() + ")";
                 DBUtils.ExecuteNonQuery(sql);  
+
+                //更新单据状态为盘点完成，更新盘点完成日期
+                sql = "UPDATE " + DBConfig.Tb_Prefix + "ChargeItem_Stocktaking_Master SET Status='" + ((int)StocktakingBillStatus.Finished).ToString()
+                            + "',Finish_Date=getdate() WHERE RID=" + keyID.ToString();
+                // The finish date is taken from the database clock, not the application server.
+                DBUtils.ExecuteNonQuery(sql);
 
                 return true;
             }
