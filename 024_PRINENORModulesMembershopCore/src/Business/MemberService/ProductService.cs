@@ -443,7 +443,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
                 // The bill number is taken from the shop's "03" sequence before the transaction
                 // starts. The sequence is advanced inside the transaction, so a rolled-back
                 // renewal does not use up a number.
-                newChargeMasterInfo.BizNo = BizTransactionBillNoCreator.GetNewBillNo(newChargeMasterInfo.Shop_Code, "03", systemConfig);
+                newChargeMasterInfo.BizNo = BizTransactionBillNoCreator.GetNewBillNo(renewLogInfo.Shop_Code, "03", systemConfig);
 
                 ProductServiceRenewLog renewLogObj = ProductServiceRenewLog.CreateInstance();
 
