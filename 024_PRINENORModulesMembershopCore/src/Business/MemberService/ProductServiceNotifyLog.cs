@@ -53,7 +53,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
             try
             {
                 // The product service is only touched when the log row is inserted; if Insert
-                // returns false, nothing else changes and the method still returns true.
+                // returns false, nothing else changes and the method returns false.
                 if (productServiceNotifyLogObj.Insert(entity))
                 {
                     // A fresh ProductService is created per call; the insert and the two updates
@@ -81,11 +81,11 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
                     // Notify count, date and operator are written on every successful insert,
                     // whether or not an intention was given.
                     productService.UpdateLastNotifyInfo(entity.ProductService_ID, productServiceEntity.Last_Notify_Times, productServiceEntity.Last_Notify_Date, productServiceEntity.Last_Notify_OperatorCode, productServiceEntity.Last_Notify_OperatorName);
+                    return true;
                 }
 
-                // Returns true even when Insert returned false, so callers cannot tell from the
-                // result whether a row was saved.
-                return true;
+                // Reached only when Insert returned false, so no row was saved.
+                return false;
             }
             catch (Exception ex)
             {
