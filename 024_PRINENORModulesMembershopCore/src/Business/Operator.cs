@@ -27,6 +27,9 @@ namespace PRINENOR.Modules.Membershop.Core.Business
                 if (!string.IsNullOrEmpty(sqlFilter))
                     sqlFilter = " AND " + sqlFilter;
 
+                if (!string.IsNullOrEmpty(orderBy))
+                    sqlFilter = sqlFilter + " ORDER BY " + orderBy;
+
                 string sql = @"SELECT * FROM " + DBConfig.Tb_Prefix + "Employees employee INNER JOIN ys_UPMS_Users users ON employee.Employee_Code=EmployeeNo WHERE UserID<>'administrator' " + sqlFilter + " ";
 
                 DataTable dt = DBUtils.ExecuteDataSet(sql).Tables[0];
