@@ -106,9 +106,11 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale {
                             #region 插入赠送明细
 
                             int itemID = 0;
-                            // The return value is not checked, and only itemID is used, to link
-                            // the device rows.
-                            donateItemObj.Insert(childInfo, scopeWrapper.Transaction, out itemID);
+                            // Only itemID is used afterwards, to link the device rows, so a zero
+                            // id is treated as a failed insert too.
+                            if (!donateItemObj.Insert(childInfo, scopeWrapper.Transaction, out itemID) || itemID == 0) {
+                                throw new Exception("插入明细记录失败！");
+                            }
                             // DeviceIDs must not be null here, because Count is read without a
                             // check, unlike the null check in the stock-out block below.
                             if (childInfo.DeviceIDs.Count > 0) {
