@@ -42,7 +42,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
 
         private string SQL_EXISTS_BY_NAME = "SELECT * FROM "+Tb_Prefix+"Member_Level_UpgradeRules WHERE ";
 
-        private string SQL_GETLIST = "SELECT * FROM (SELECT levelDict.*,rules.Rule_Min_Charge_Amount,rules.Rule_Min_Consume_Amount,rules.Rule_Min_PointCardCharge_Amount,rules.Rules_LogicalRelationShip FROM va_Member_Level_Dict levelDict INNER JOIN va_Member_Level_UpgradeRules rules  ON levelDict.Level_Code=rules.Level_Code) AS T";
+        private string SQL_GETLIST = "SELECT * FROM (SELECT levelDict.*,rules.Rule_Min_Charge_Amount,rules.Rule_Min_Consume_Amount,rules.Rule_Min_PointCardCharge_Amount,rules.Rules_LogicalRelationShip FROM " + Tb_Prefix + "Member_Level_Dict levelDict INNER JOIN " + Tb_Prefix + "Member_Level_UpgradeRules rules  ON levelDict.Level_Code=rules.Level_Code) AS T";
 
         private string PRO_GETLIST = Tb_Prefix+"Pager201301";
 
