@@ -33,7 +33,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         /// <summary>
         /// update sql
         /// </summary>
-        private string SQL_UPDATE = "UPDATE va_MerchantCategories SET Category_Code=@Category_Code,Category_Name=@Category_Name,Parent_Code=@Parent_Code,Category_Path=@Category_Path,Category_Level=@Category_Level,IsLastNode=@IsLastNode,Order_Index=@Order_Index,Is_SysDefine=@Is_SysDefine,Status=@Status WHERE Category_Code=@Category_Code";
+        private string SQL_UPDATE = "UPDATE " + Tb_Prefix + "MerchantCategories SET Category_Code=@Category_Code,Category_Name=@Category_Name,Parent_Code=@Parent_Code,Category_Path=@Category_Path,Category_Level=@Category_Level,IsLastNode=@IsLastNode,Order_Index=@Order_Index,Is_SysDefine=@Is_SysDefine,Status=@Status WHERE Category_Code=@Category_Code";
 
         private string SQL_UPDATE_STATUS = "UPDATE " + Tb_Prefix + "MerchantCategories SET Status=@Status WHERE Category_Code=@Category_Code";
 
@@ -350,7 +350,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
             SqlParameter[] parms = new SqlParameter[]{	
-										SQLHelper.MakeInParam("@TableName",SqlDbType.VarChar,"va_MerchantCategories"),
+										SQLHelper.MakeInParam("@TableName",SqlDbType.VarChar,Tb_Prefix + "MerchantCategories"),
 										SQLHelper.MakeInParam("@SqlFilter",SqlDbType.VarChar,sqlFilter),
 										SQLHelper.MakeInParam("@KeyFieldName",SqlDbType.VarChar,"Category_Code"),
 										SQLHelper.MakeInParam("@OrderBy",SqlDbType.VarChar,orderBy),
