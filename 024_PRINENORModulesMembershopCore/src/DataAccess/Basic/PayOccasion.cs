@@ -28,7 +28,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         /// <summary>
         /// 查询支付列表SQL
         /// </summary>
-        private string SQL_GET_PAYMENTS_LIST = "SELECT * FROM(SELECT thePayments.RID,thePayments.PayOccasion_Code,payments.* FROM va_ThePayments thePayments INNER JOIN va_Payments payments on thePayments.PayType_Code=payments.PayType_Code) AS T";
+        private string SQL_GET_PAYMENTS_LIST = "SELECT * FROM(SELECT thePayments.RID,thePayments.PayOccasion_Code,payments.* FROM " + Tb_Prefix + "ThePayments thePayments INNER JOIN " + Tb_Prefix + "Payments payments on thePayments.PayType_Code=payments.PayType_Code) AS T";
         /// <summary>
         /// 插入支付表一列SQL
         /// </summary>
