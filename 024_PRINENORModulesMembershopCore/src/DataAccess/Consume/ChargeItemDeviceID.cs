@@ -16,7 +16,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
 		//  数据SQL语句
 		private string  SQL_INSERT   = @"INSERT INTO " + Tb_Prefix + @"Charge_Items_DeviceIDs(ItemID,DeviceID)VALUES(@ItemID,@DeviceID)";
 		private string	SQL_DELETE	= @"DELETE FROM " + Tb_Prefix + @"Charge_Items_DeviceIDs WHERE RID=@RID";
-		private string	SQL_UPDATE	= @"UPDATE " + Tb_Prefix + @"Charge_Items_DeviceIDs SET RID=@RID,ItemID=@ItemID,DeviceID=@DeviceID WHERE RID=@RID";
+		private string	SQL_UPDATE	= @"UPDATE " + Tb_Prefix + @"Charge_Items_DeviceIDs SET ItemID=@ItemID,DeviceID=@DeviceID WHERE RID=@RID";
 		private string	SQL_GETENTITY 	= @"SELECT * FROM " + Tb_Prefix + @"Charge_Items_DeviceIDs WHERE RID=@RID";
 		private string	SQL_EXISTS_BY_ID = @"SELECT * FROM " + Tb_Prefix + @"Charge_Items_DeviceIDs WHERE RID=@RID";
 		private string	SQL_EXISTS_BY_NAME = @"SELECT * FROM " + Tb_Prefix + @"Charge_Items_DeviceIDs WHERE ";
