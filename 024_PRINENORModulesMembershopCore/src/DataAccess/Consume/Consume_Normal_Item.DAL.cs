@@ -23,7 +23,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
 
         private string SQL_INSERT = @"INSERT INTO " + Tb_Prefix + @"Charge_Items(MasterID,Item_Type,Item_Category,Item_Code,Item_Name,Item_SpecCode,Item_Spec,Unit,Price,Quantity,Costs,Charges,Discounts,Discount_Desc,Waiter_Code,Waiter_Name)VALUES(@MasterID,@Item_Type,@Item_Category,@Item_Code,@Item_Name,@Item_SpecCode,@Item_Spec,@Unit,@Price,@Quantity,@Costs,@Charges,@Discounts,@Discount_Desc,@Waiter_Code,@Waiter_Name);SELECT SCOPE_IDENTITY() AS ID";
         private string SQL_DELETE = @"DELETE FROM " + Tb_Prefix + "Charge_Items WHERE RID=@RID";
-        private string SQL_UPDATE = @"UPDATE " + Tb_Prefix + @"Charge_Items SET MasterID=@MasterID,Item_Code=@Item_Code,Item_Name=@Item_Name,Unit=@Unit,Price=@Price,Quantity=@Quantity,Costs=@Costs,Charges=@Charges,Discounts=@Discounts,Discount_Desc=@Discount_Desc,Settle_Account_Flag=@Settle_Account_Flag WHERE RID=@RID";
+        private string SQL_UPDATE = @"UPDATE " + Tb_Prefix + @"Charge_Items SET MasterID=@MasterID,Item_Code=@Item_Code,Item_Name=@Item_Name,Unit=@Unit,Price=@Price,Quantity=@Quantity,Costs=@Costs,Charges=@Charges,Discounts=@Discounts,Discount_Desc=@Discount_Desc WHERE RID=@RID";
 
         private string SQL_GETENTITY = @"SELECT * FROM " + Tb_Prefix + "Charge_Items WHERE RID=@RID";
         private string SQL_EXISTS_BY_ID = @"SELECT * FROM " + Tb_Prefix + "Charge_Items WHERE RID=@RID";
