@@ -16,7 +16,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.DayAccount
         private string SQL_INSERT = @"INSERT INTO " + Tb_Prefix + "Charge_DayAccount_Items(MasterID,PayType_Code,PayType_Name,Yj_Amount,Biz_Type)" +
                                   @"VALUES(@MasterID,@PayType_Code,@PayType_Name,@Yj_Amount,@Biz_Type)";
         private string SQL_DELETE = @"DELETE FROM " + Tb_Prefix + "Charge_DayAccount_Items WHERE RID=@RID";
-        private string SQL_UPDATE = @"UPDATE " + Tb_Prefix + "Charge_DayAccount_Items SET RID=@RID,MasterID=@MasterID,PayType_Code=@PayType_Code,PayType_Name=@PayType_Name,Yj_Amount=@Yj_Amount,Biz_Type=@Biz_Type " + "WHERE RID=@RID";
+        private string SQL_UPDATE = @"UPDATE " + Tb_Prefix + "Charge_DayAccount_Items SET MasterID=@MasterID,PayType_Code=@PayType_Code,PayType_Name=@PayType_Name,Yj_Amount=@Yj_Amount,Biz_Type=@Biz_Type " + "WHERE RID=@RID";
         private string SQL_GETENTITY = @"SELECT * FROM " + Tb_Prefix + "Charge_DayAccount_Items WHERE RID=@RID";
         private string SQL_EXISTS_BY_ID = @"SELECT * FROM " + Tb_Prefix + "Charge_DayAccount_Items WHERE RID=@RID";
         private string SQL_EXISTS_BY_NAME = @"SELECT * FROM " + Tb_Prefix + "Charge_DayAccount_Items WHERE PayType_Name=@PayType_Name";
