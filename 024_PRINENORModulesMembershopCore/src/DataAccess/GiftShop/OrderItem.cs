@@ -19,7 +19,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
 		#region 定义基础SQL语句。
 		private string SQL_INSERT =string.Format("INSERT INTO {0}GiftShop_Order_Items(Order_ID,Item_ID,Item_Type,Item_Category,Item_Code,Item_Name,Unit,Price,Quantity,Amount,Item_Image)VALUES(@Order_ID,@Item_ID,@Item_Type,@Item_Category,@Item_Code,@Item_Name,@Unit,@Price,@Quantity,@Amount,@Item_Image)",Tb_Prefix);
 		private string SQL_DELETE =string.Format("DELETE FROM {0}GiftShop_Order_Items WHERE RID=@RID",Tb_Prefix);
-		private string SQL_UPDATE =string.Format("UPDATE {0}GiftShop_Order_Items SET RID=@RID,Order_ID=@Order_ID,Item_ID=@Item_ID,Item_Type=@Item_Type,Item_Category=@Item_Category,Item_Code=@Item_Code,Item_Name=@Item_Name,Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount WHERE RID=@RID",Tb_Prefix);
+		private string SQL_UPDATE =string.Format("UPDATE {0}GiftShop_Order_Items SET Order_ID=@Order_ID,Item_ID=@Item_ID,Item_Type=@Item_Type,Item_Category=@Item_Category,Item_Code=@Item_Code,Item_Name=@Item_Name,Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount WHERE RID=@RID",Tb_Prefix);
 		private string SQL_GETENTITY =string.Format("SELECT * FROM {0}GiftShop_Order_Items WHERE RID=@RID",Tb_Prefix);
 		private string SQL_EXISTS_BY_ID =string.Format("SELECT * FROM {0}GiftShop_Order_Items WHERE RID=@RID",Tb_Prefix);
 		private string SQL_EXISTS_BY_NAME =string.Format("SELECT * FROM {0}GiftShop_Order_Items WHERE Item_Name=@Item_Name",Tb_Prefix);
