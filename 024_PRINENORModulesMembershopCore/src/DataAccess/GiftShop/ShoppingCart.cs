@@ -18,7 +18,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
 
 		#region 定义基础SQL语句。
 		private string SQL_INSERT =string.Format("INSERT INTO {0}GiftShop_ShoppingCarts(MemberID,Customer_Type,Create_Date)VALUES(@MemberID,@Customer_Type,@Create_Date);SELECT SCOPE_IDENTITY() AS ID",Tb_Prefix);
-		private string SQL_UPDATE =string.Format("UPDATE {0}GiftShop_ShoppingCarts SET RID=@RID,MemberID=@MemberID,Customer_Type=@Customer_Type,Create_Date=@Create_Date WHERE RID=@RID",Tb_Prefix);
+		private string SQL_UPDATE =string.Format("UPDATE {0}GiftShop_ShoppingCarts SET MemberID=@MemberID,Customer_Type=@Customer_Type,Create_Date=@Create_Date WHERE RID=@RID",Tb_Prefix);
 		private string SQL_GETENTITY =string.Format("SELECT * FROM {0}GiftShop_ShoppingCarts WHERE RID=@RID",Tb_Prefix);
 		private string SQL_GETENTITY_BY_MEMBERID = string.Format("SELECT * FROM {0}GiftShop_ShoppingCarts WHERE MemberID=@MemberID", Tb_Prefix);
 		private string SQL_EXISTS_BY_MEMBERID = string.Format("SELECT * FROM {0}GiftShop_ShoppingCarts WHERE MemberID=@MemberID", Tb_Prefix);
