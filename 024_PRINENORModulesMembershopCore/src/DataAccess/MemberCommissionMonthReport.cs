@@ -19,7 +19,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
 		private static string Tb_Prefix=DBConfig.Tb_Prefix;
 		private string SQL_INSERT = "INSERT INTO " + Tb_Prefix + "Member_Commission_MonthReports(MemberID,MonthStr,Commissions)VALUES(@MemberID,@MonthStr,@Commissions)";
 		private string SQL_DELETE= "DELETE FROM " + Tb_Prefix + "Member_Commission_MonthReports WHERE MemberID=@MemberID";
-		private string SQL_UPDATE = "UPDATE " + Tb_Prefix + "Member_Commission_MonthReports SET MemberID=@MemberID,MonthStr=@MonthStr,Commissions=@Commissions WHERE MemberID=@MemberID";
+		private string SQL_UPDATE = "UPDATE " + Tb_Prefix + "Member_Commission_MonthReports SET MemberID=@MemberID,MonthStr=@MonthStr,Commissions=@Commissions WHERE MemberID=@MemberID AND MonthStr=@MonthStr";
 		private string SQL_GETENTITY = "SELECT * FROM " + Tb_Prefix + "Member_Commission_MonthReports WHERE MemberID=@MemberID AND MonthStr=@MonthStr";
 		private string SQL_EXISTS_BY_ID = "SELECT * FROM " + Tb_Prefix + "Member_Commission_MonthReports WHERE MemberID=@MemberID";
 		private string SQL_EXISTS_BY_NAME = "SELECT * FROM " + Tb_Prefix + "Member_Commission_MonthReports WHERE ";
