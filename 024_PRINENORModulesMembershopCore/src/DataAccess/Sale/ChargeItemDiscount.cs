@@ -19,6 +19,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
             "(Shop_Code,Item_Code,Level_Code,Member_Discount,Member_Price)" +
         "VALUES(@Shop_Code,@Item_Code,@Level_Code,@Member_Discount,@Member_Price)";
         private string SQL_DELETE = "DELETE FROM " + Tb_Prefix + "ChargeItem_Discount" + " WHERE Shop_Code=@Shop_Code AND Item_Code=@Item_Code";
+        private string SQL_UPDATE = "UPDATE " + Tb_Prefix + "ChargeItem_Discount" +
+            " SET Member_Discount=@Member_Discount,Member_Price=@Member_Price" +
+            " WHERE Shop_Code=@Shop_Code AND Item_Code=@Item_Code AND Level_Code=@Level_Code";
         private string SQL_GETLIST = "SELECT * FROM " + Tb_Prefix + "ChargeItem_Discount";
         private SqlParameter[] parms;
 
@@ -108,7 +111,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
 													             };
                 #endregion
 
-                var cnt = VU.SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, this.parms);
+                var cnt = VU.SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE, this.parms);
                 return cnt > 0;
             }
             catch (Exception ex)
