@@ -19,7 +19,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
         //创建表ChargeItem_Donate_Items删除命令
         private string SQL_DELETE = "DELETE FROM " + Tb_Prefix + "ChargeItem_Donate_Items WHERE RID=@RID";
         //创建表ChargeItem_Donate_Items更新命令
-        private string SQL_UPDATE = "UPDATE " + Tb_Prefix + "ChargeItem_Donate_Items SET RID=@RID,MasterID=@MasterID,Item_Code=@Item_Code,Item_Name=@Item_Name,Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount,Expire_Date=@Expire_Date WHERE RID=@RID";
+        private string SQL_UPDATE = "UPDATE " + Tb_Prefix + "ChargeItem_Donate_Items SET MasterID=@MasterID,Item_Code=@Item_Code,Item_Name=@Item_Name,Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount,Expire_Date=@Expire_Date WHERE RID=@RID";
         //创建表ChargeItem_Donate_Items获取记录实体命令
         private string SQL_GETENTITY = "SELECT * FROM " + Tb_Prefix + "ChargeItem_Donate_Items WHERE RID=@RID";
         //创建表ChargeItem_Donate_Items查询记录是否存在命令
