@@ -923,7 +923,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Consume
             clone.Discount_Desc = this.Discount_Desc;
             clone.Waiter_Code = this.Waiter_Code;
             clone.Waiter_Name = this.Waiter_Name;
-            clone.ExtendKeyValues = this.ExtendKeyValues;
+            clone.ExtendKeyValues = this.ExtendKeyValues == null ? null : new Dictionary<string, string>(this.ExtendKeyValues, this.ExtendKeyValues.Comparer);
 
             // A fresh list with each device row cloned, so the copy and the source can change
             // their device lists apart.
