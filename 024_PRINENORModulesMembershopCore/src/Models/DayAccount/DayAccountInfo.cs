@@ -449,6 +449,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.DayAccount
                 Xftk_Amount=this.Xftk_Amount,
                 Jckxssk_Amount=this.Jckxssk_Amount,
                 Jckxstk_Amount=this.Jckxstk_Amount,
+                Tx_Amount=this.Tx_Amount,
 
                 Czsk_Count = this.Czsk_Count,
                 Cztk_Count = this.Cztk_Count,
@@ -456,6 +457,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.DayAccount
                 Xftk_Count = this.Xftk_Count,
                 Jckxssk_Count = this.Jckxssk_Count,
                 Jckxstk_Count = this.Jckxstk_Count,
+                Tx_Count = this.Tx_Count,
 
                 Yj_Cash = this.Yj_Cash,
                 Yj_MasterCard = this.Yj_MasterCard,
