@@ -69,7 +69,7 @@ namespace DropDownFilter.demo.datasrc
                     outHtml += categoryID;
                     outHtml += "</td>";
                     outHtml += "<td>";
-                    outHtml += categoryName;
+                    outHtml += HttpUtility.HtmlEncode(categoryName);
                     outHtml += "</td>";
                     outHtml += "</tr>";
                 }
