@@ -60,9 +60,9 @@ namespace DropDownFilter.demo.datasrc
                 for (var i = 0; i < dt.Rows.Count; i++)
                 {
                     var dr = dt.Rows[i];
-                    var userID = dr["CompanyName"].ToString();
-                    var userName = dr["ContactName"].ToString();
-                    var address = dr["Address"].ToString();
+                    var userID = HttpUtility.HtmlEncode(dr["CompanyName"].ToString());
+                    var userName = HttpUtility.HtmlEncode(dr["ContactName"].ToString());
+                    var address = HttpUtility.HtmlEncode(dr["Address"].ToString());
 
 
                     outHtml += "<tr onmouseover='ObvaLinSmartDropDownList_DataItem_MouseOverHandler(this);' onmouseout='ObvaLinSmartDropDownList_DataItem_MouseOutHandler(this);' onmousedown='ObvaLinSmartDropDownList_DataItem_MouseDownHandler(this);' >";
