@@ -90,13 +90,13 @@ namespace DropDownFilter.demo.datasrc
 
                     outHtml += "<tr onmouseover='ObvaLinSmartDropDownList_DataItem_MouseOverHandler(this);' onmouseout='ObvaLinSmartDropDownList_DataItem_MouseOutHandler(this);' onmousedown='ObvaLinSmartDropDownList_DataItem_MouseDownHandler(this);' >";
                     outHtml += "<td>";
-                    outHtml += userID;
+                    outHtml += HttpUtility.HtmlEncode(userID);
                     outHtml += "</td>";
                     outHtml += "<td>";
-                    outHtml += userName;
+                    outHtml += HttpUtility.HtmlEncode(userName);
                     outHtml += "</td>";
                     outHtml += "<td>";
-                    outHtml += address;
+                    outHtml += HttpUtility.HtmlEncode(address);
                     outHtml += "</td>";
 
                     outHtml += "</tr>";
