@@ -4,6 +4,7 @@ namespace PRINENOR.Modules.MembershopMobile.appointment
     using System.Data;
     using System.Globalization;
     using System.Runtime.CompilerServices;
+    using System.Text.RegularExpressions;
     using System.Web.UI;
     using System.Web.UI.HtmlControls;
     using System.Web.UI.WebControls;
@@ -123,6 +124,10 @@ namespace PRINENOR.Modules.MembershopMobile.appointment
             try
             {
                 string queryString = Page.Request["customArgs"];
+                if (!string.IsNullOrEmpty(queryString) && !Regex.IsMatch(queryString, @"^\s*\w+(\.\w+)?(\s+(ASC|DESC))?(\s*,\s*\w+(\.\w+)?(\s+(ASC|DESC))?)*\s*$", RegexOptions.IgnoreCase))
+                {
+                    queryString = "Appointment_Date ASC";
+                }
                 DataTable dt=srvAppointment.GetAppointmentStatDataList(this.SqlCondition, queryString);
                 this.BindDataAndPager(currPage, dt);
                 result = new PRINENOR.Utils.Control().RenderControl(this.rpMain);
