@@ -141,6 +141,10 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 {
                     throw new Exception("交易不存在！");
                 }
+                if (chargeInfo.Charge_ID != transID)
+                {
+                    throw new Exception("交易不匹配！");
+                }
 
             }
             catch (Exception ex)
