@@ -144,8 +144,8 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                     {
                         //先传类型代码，把表项查出来，加入列表_categoryCodes
                         List<string> _categoryCodes = new List<string>();
-                        DataTable dtSearched = ChargeItemCategory.GetDataList("Category_Path LIKE '|%"
-                            + _category + "%|'", "Order_Index ASC");
+                        DataTable dtSearched = ChargeItemCategory.GetDataList("Category_Path LIKE '%|"
+                            + _category + "|%'", "Order_Index ASC");
                         foreach (DataRow dr in dtSearched.Rows)
                         {
                             string catCode = dr["Category_Code"].ToString();
