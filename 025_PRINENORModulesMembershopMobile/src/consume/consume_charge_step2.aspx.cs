@@ -723,7 +723,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                                 DataRow[] rows = null;
                                 foreach (var deviceInfo in item.DeviceIDs)
                                 {
-                                    rows = dt.Select("DeviceID='" + deviceInfo.DeviceID + "'");
+                                    rows = dt.Select("DeviceID='" + deviceInfo.DeviceID.Replace("'", "''") + "'");
                                     if (rows == null || rows.Length == 0)
                                     {
                                         errorInfo = "01|" + item.Item_Name + " 的设备ID：" + deviceInfo.DeviceID + " 无效！";
