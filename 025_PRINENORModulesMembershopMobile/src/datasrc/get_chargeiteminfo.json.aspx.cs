@@ -91,7 +91,7 @@ namespace PRINENOR.Modules.MembershopMobile.datasrc
                     }
 
                     fieldName = "\"" + key + "\"";
-                    fieldJsonValue = "\"" + fieldValue + "\"";
+                    fieldJsonValue = "\"" + HttpUtility.JavaScriptStringEncode(fieldValue) + "\"";
 
                     lines.Add(fieldName + ":" + fieldJsonValue);
                 }
