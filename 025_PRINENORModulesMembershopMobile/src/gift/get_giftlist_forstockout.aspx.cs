@@ -143,7 +143,7 @@ namespace PRINENOR.Modules.MembershopMobile.gift
 					{
 						List<string> codeList = new List<string>();
 
-						string sqlCondition2 = "Category_Path LIKE '|%" + categoryCode + "%|'";
+						string sqlCondition2 = "Category_Path LIKE '%|" + categoryCode + "|%'";
 						DataTable list = ChargeItemCategory.GetDataList(sqlCondition2, "Order_Index ASC");
 						foreach (DataRow row in list.Rows)
 						{
