@@ -91,7 +91,7 @@ namespace PRINENOR.Modules.MembershopMobile.gift
                             else
                             {
                                 var categoryCodes = new List<string>();
-                                var temp = GiftCategory.GetDataList("Category_Path LIKE '|%" + category + "%|'", "Order_Index ASC");
+                                var temp = GiftCategory.GetDataList("Category_Path LIKE '%|" + category + "|%'", "Order_Index ASC");
                                 foreach (System.Data.DataRow dr in temp.Rows)
                                 {
                                     string categoryCode = dr["Category_Code"].ToString();
