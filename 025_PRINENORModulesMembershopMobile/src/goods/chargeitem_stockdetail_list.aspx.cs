@@ -76,7 +76,8 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                 TotalCount = 0.0M;
                 TotalAmount = 0.0M;
 
-                RdCnt = stock.GetDataListCnt(SqlCondition);
+                DataTable dtDetail = stock.GetStockDetailDataList(MasterStockID);
+                RdCnt = dtDetail == null ? 0 : dtDetail.Rows.Count;
                 PageCnt = GetPageCount(RdCnt, PageSize);
 
                 hfSQLCondition.Value = SqlCondition;
