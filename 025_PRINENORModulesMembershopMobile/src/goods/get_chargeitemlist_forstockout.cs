@@ -139,7 +139,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                     else
                     {
                         var queryResult = new List<string>();
-                        DataTable dt1 = ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + category + "%|'", "Order_Index ASC");
+                        DataTable dt1 = ChargeItemCategory.GetDataList("Category_Path LIKE '%|" + category + "|%'", "Order_Index ASC");
                         foreach (DataRow dr in dt1.Rows)
                         {
                             var ca = dr["Category_Code"].ToString();
