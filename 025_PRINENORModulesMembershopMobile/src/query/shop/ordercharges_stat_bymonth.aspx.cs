@@ -92,9 +92,12 @@ namespace PRINENOR.Modules.MembershopMobile.query.shop
                 //根据显示的初始日期与结束日期，补足所有那些没有订单数的月份行（与空行）
                 //开始日期，要注意取值不要感受日文格式影响
                 DateTime dtStart;
-                // Month rows are built from the text boxes, not from the query string, so the
-                // boxes must hold dates that parse.
-                dtStart = DateTime.Parse(txtBeginDate.Text.Trim());
+                // Month rows are built from the text boxes, not from the query string; an empty or
+                // unparsable begin box falls back to the first day of this year.
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out dtStart))
+                {
+                    dtStart = new DateTime(DateTime.Today.Year, 1, 1);
+                }
 
                 //结束日期，要注意取值不要感受日文格式影响
                 DateTime dtEnd = dtStart;
@@ -107,10 +110,9 @@ namespace PRINENOR.Modules.MembershopMobile.query.shop
                     dtEnd = DateTime.Today;
                 }
 
-                // Adds one month at a time, starting from the begin day of month. A start on the
-                // 31st can clamp to a shorter month and move later days past the end, so the final
-                // month may be missing.
-                for (DateTime currentDay = dtStart; currentDay <= dtEnd; currentDay = currentDay.AddMonths(1))
+                // Adds one month at a time, starting from the first day of the begin month, so the
+                // end month is always included.
+                for (DateTime currentDay = new DateTime(dtStart.Year, dtStart.Month, 1); currentDay <= dtEnd; currentDay = currentDay.AddMonths(1))
                 {
                     string strYearMonth = currentDay.ToString("yyyy.MM", CultureInfo.InvariantCulture);
                     string strMonth = currentDay.ToString("MM", CultureInfo.InvariantCulture);
