@@ -96,7 +96,10 @@ namespace PRINENOR.Modules.MembershopMobile.query.shop
                 //定义
                 dtbData = dt.Clone();
                 //判断缺失的时间段
-                startDate = DateTime.Parse(txtBeginDate.Text.Trim());
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out startDate))
+                {
+                    startDate = DateTime.Today.AddDays(-6);
+                }
                 endDate = startDate;
                 try
                 {
