@@ -102,9 +102,12 @@ namespace PRINENOR.Modules.MembershopMobile.query.shop
                 //根据显示的初始日期与结束日期，补足所有那些没有订单数的月份行（与空行）
                 //开始日期，要注意取值不要感受日文格式影响
                 DateTime dtStart;
-                // If begindate was missing or invalid, this box still holds its markup value and
-                // the parse may throw.
-                dtStart = DateTime.Parse(txtBeginDate.Text.Trim());
+                // If begindate was missing or invalid, this box still holds its markup value; when
+                // that does not parse, the start falls back to the first day of this year.
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out dtStart))
+                {
+                    dtStart = new DateTime(DateTime.Today.Year, 1, 1);
+                }
 
                 //结束日期，要注意取值不要感受日文格式影响
                 DateTime dtEnd = dtStart;
@@ -119,10 +122,9 @@ namespace PRINENOR.Modules.MembershopMobile.query.shop
                     dtEnd = DateTime.Today;
                 }
 
-                // Steps from the begin date one month at a time, keeping its day of month.
-                // Example: 01-31 to 03-15 gives Jan and Feb; Feb 28 plus one month is Mar 28, past
-                // the end, so March is skipped.
-                for (DateTime currentDay = dtStart; currentDay <= dtEnd; currentDay = currentDay.AddMonths(1))
+                // Steps from the first day of the begin month one month at a time.
+                // Example: 01-31 to 03-15 gives Jan, Feb and Mar.
+                for (DateTime currentDay = new DateTime(dtStart.Year, dtStart.Month, 1); currentDay <= dtEnd; currentDay = currentDay.AddMonths(1))
                 {
                     string strYearMonth = currentDay.ToString("yyyy.MM", CultureInfo.InvariantCulture);
                     string strMonth = currentDay.ToString("MM", CultureInfo.InvariantCulture);
