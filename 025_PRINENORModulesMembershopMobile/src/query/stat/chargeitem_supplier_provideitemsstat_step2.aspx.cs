@@ -153,6 +153,10 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
             try
             {
                 string customArgs = Request["customArgs"];
+                if (!string.Equals(customArgs, "TotalAmount DESC", StringComparison.OrdinalIgnoreCase))
+                {
+                    customArgs = "TotalAmount DESC";
+                }
                 DataTable dt = statObj.GetChargeItemSupplierProvideItemsDataList(this.SqlCondition, customArgs);
                 if (dt != null && dt.Rows.Count > 0)
                 {
