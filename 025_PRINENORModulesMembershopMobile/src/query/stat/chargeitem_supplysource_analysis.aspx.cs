@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -153,6 +154,10 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
             try
             {
                 string customArgs = Request["customArgs"];
+                if (!string.IsNullOrEmpty(customArgs) && !Regex.IsMatch(customArgs, @"^\s*[\w\.\[\]]+(\s+(ASC|DESC))?(\s*,\s*[\w\.\[\]]+(\s+(ASC|DESC))?)*\s*$", RegexOptions.IgnoreCase))
+                {
+                    customArgs = "TotalAmount DESC";
+                }
                 DataTable dt = statObj.GetChargeItemSupplierSourceDataList(this.SqlCondition, customArgs);
                 if (dt != null && dt.Rows.Count > 0)
                 {
