@@ -135,7 +135,11 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                 DataTable dtb = statObj.Get_ItemSale_ByDay_DataList(sqlCondition);
                 //处理日期数据集
                 this.dtbData = dtb.Clone();
-                System.DateTime beginDate2 = DateTime.Parse(this.txtBeginDate.Text.Trim());
+                System.DateTime beginDate2;
+                if (!DateTime.TryParse(this.txtBeginDate.Text.Trim(), out beginDate2))
+                {
+                    beginDate2 = System.DateTime.Today.AddDays(-6);
+                }
                 System.DateTime endDate2 = beginDate2;
                 try
                 {
