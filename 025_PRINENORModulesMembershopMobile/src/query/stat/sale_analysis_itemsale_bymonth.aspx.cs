@@ -98,7 +98,11 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                 DataTable dt = statObj.Get_ItemSale_ByMonth_DataList(sqlCondition);
 
                 dtbData = dt.Clone();
-                DateTime beginDateTime = DateTime.Parse(txtBeginDate.Text.Trim());
+                DateTime beginDateTime;
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out beginDateTime))
+                {
+                    beginDateTime = new DateTime(DateTime.Today.Year, 1, 1);
+                }
                 DateTime endDateTime = beginDateTime;
                 try
                 {
