@@ -119,7 +119,8 @@ namespace PRINENOR.Modules.MembershopMobile.query.stock
                 TotalCount = 0.0M;
                 TotalAmount = 0.0M;
 
-                RdCnt = this.stock.GetDataListCnt(SqlCondition);
+                var dtDetail = this.stock.GetStockDetailDataList(MasterStockID);
+                RdCnt = dtDetail != null ? dtDetail.Rows.Count : 0;
                 PageCnt = this.GetPageCount(RdCnt, PageSize);
 
                 this.hfSQLCondition.Value = SqlCondition;
