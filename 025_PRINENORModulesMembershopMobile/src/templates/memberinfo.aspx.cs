@@ -42,16 +42,16 @@ namespace PRINENOR.Modules.MembershopMobile.templates
 
                 if (!string.IsNullOrEmpty(memberInfo.MemberID))
                 {
-                    this.lblName.Text = memberInfo.MemberName;
-                    this.lblSex.Text = memberInfo.Sex;
+                    this.lblName.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.MemberName));
+                    this.lblSex.Text = HttpUtility.HtmlEncode(memberInfo.Sex);
                     this.lblBirthDate.Text = DateHelper.GetDateStringFormatNullDate(memberInfo.BirthDate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture));
-                    this.lblIDCardNo.Text = memberInfo.IDCardNo;
+                    this.lblIDCardNo.Text = HttpUtility.HtmlEncode(memberInfo.IDCardNo);
 
-                    this.lblMobileNo.Text = memberInfo.MobileNo;
-                    this.lblWeixinNo.Text = memberInfo.WeixinNo;
-                    this.lblEmail.Text = memberInfo.Email;
+                    this.lblMobileNo.Text = HttpUtility.HtmlEncode(memberInfo.MobileNo);
+                    this.lblWeixinNo.Text = HttpUtility.HtmlEncode(memberInfo.WeixinNo);
+                    this.lblEmail.Text = HttpUtility.HtmlEncode(memberInfo.Email);
 
-                    this.lblCardNo.Text = memberInfo.CardNo;
+                    this.lblCardNo.Text = HttpUtility.HtmlEncode(memberInfo.CardNo);
 
                     try
                     {
@@ -73,11 +73,11 @@ namespace PRINENOR.Modules.MembershopMobile.templates
                     this.lblTotalDonatedConsumeAmount.Text = memberInfo.Total_DonatedConsume_Amount.ToString("F2");
 
                     this.lblOperatorName.Text = memberInfo.Operator_Name;
-                    this.lblIntroducerName.Text = memberInfo.Introducer_Name + "(ID：" + memberInfo.Introducer_ID + ")";
+                    this.lblIntroducerName.Text = HttpUtility.HtmlEncode(memberInfo.Introducer_Name + "(ID：" + memberInfo.Introducer_ID + ")");
                     this.lblSalesmanName.Text = memberInfo.Salesman_Name + "(编号：" + memberInfo.Salesman_Code + ")";
                     this.lblShopName.Text = memberInfo.Shop_Name;
-                    this.lblContactAddress.Text = memberInfo.Contact_Address;
-                    this.lblRemark.Text = memberInfo.Remark;
+                    this.lblContactAddress.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.Contact_Address));
+                    this.lblRemark.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.Remark));
                     this.lblCreateDate.Text = memberInfo.Create_Date.ToString("yyyy-MM-dd HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                     this.lblStatus.Text = MemberStatusConverter.Convert_Value_ToText(memberInfo.Status, true);
                 }
