@@ -198,6 +198,15 @@ namespace PRINENOR.Modules.MembershopMobile.walletcharge
                     errorInfo = "01|未知的actType值：" + actType;
                     return false;
                 }
+                if (SystemConfig.BizConfigInfo.VerifyPassword_When_WalletCharge)
+                {
+                    string verifiedMemberID = Session["WalletChargeCX_VerifiedMemberID"] as string;
+                    if (string.IsNullOrEmpty(verifiedMemberID) || verifiedMemberID != chargeInfo.MemberID)
+                    {
+                        errorInfo = "01|会员密码未验证！";
+                        return false;
+                    }
+                }
 
             }
             catch (Exception ex)
@@ -226,7 +235,10 @@ namespace PRINENOR.Modules.MembershopMobile.walletcharge
                 errorInfo = null;
                 bool result = charge.CXBill(transID, operatorCode, operatorName, verifier_OperatorCode, verifier_OperatorName,ShopCode, cxReason, actType, SystemConfig, out cxBizNo, out errorInfo);
                 if (result)
+                {
+                    Session.Remove("WalletChargeCX_VerifiedMemberID");
                     return true;
+                }
                 else
                 {
                    
@@ -271,7 +283,10 @@ namespace PRINENOR.Modules.MembershopMobile.walletcharge
                 
                 var result = PRINENOR.BizComponents.Member.API.Member.CheckPassword(memberId,password);
                 if (result)
+                {
+                    Session["WalletChargeCX_VerifiedMemberID"] = memberId;
                     return true;
+                }
                 else
                 {
                     errorInfo = "密码错误！";
