@@ -21,7 +21,7 @@ namespace PRINENOR.Modules.MyCenter
         {
             if (!Page.IsPostBack)
             {
-                string curPageFullUrl = Request.Url.ToString().ToLower().Replace(Request.CurrentExecutionFilePath, "");
+                string curPageFullUrl = Request.Url.GetLeftPart(UriPartial.Authority);
                 string QRCodeContent = curPageFullUrl + "/mycenter/mobile/default.aspx";
                 this.imgQRCode.ImageUrl = curPageFullUrl + "/admin/QRCodeCreator.aspx?content=" + QRCodeContent;
             }
