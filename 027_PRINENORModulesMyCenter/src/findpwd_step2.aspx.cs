@@ -41,7 +41,7 @@ namespace PRINENOR.Modules.MyCenter
                 {
                     if (act != "setPassword")
                     {
-                        errorInfo = "未知的参数值：act=" + act;
+                        errorInfo = "未知的参数值：act=" + HttpUtility.HtmlEncode(act);
                     }
                     Response.Write(errorInfo);
                     Response.End();
@@ -62,7 +62,7 @@ namespace PRINENOR.Modules.MyCenter
                 MemberBasicInfo memberEntity = PRINENOR.BizComponents.Member.API.Member.GetEntityByMobileNo(mobileNo);
                 if (memberEntity == null || string.IsNullOrEmpty(memberEntity.MemberID))
                 {
-                    Response.Write("参数系统中不存在手机号：" + mobileNo);   
+                    Response.Write("参数系统中不存在手机号：" + HttpUtility.HtmlEncode(mobileNo));   
                     Response.End();  
                 }
                 if (!MobileVerificationCode.ExistsValidVerificationCode("5", mobileNo))
@@ -116,7 +116,7 @@ namespace PRINENOR.Modules.MyCenter
                 memberInfo = PRINENOR.BizComponents.Member.API.Member.GetEntityByMobileNo(mobileNo);
                 if (memberInfo == null || string.IsNullOrEmpty(memberInfo.MemberID))
                 {
-                    errorInfo = "参数系统中不存在手机号：" + mobileNo;  
+                    errorInfo = "参数系统中不存在手机号：" + HttpUtility.HtmlEncode(mobileNo);  
                     return false;
                 }
                 if (!MobileVerificationCode.ExistsValidVerificationCode("5", mobileNo))
