@@ -268,6 +268,8 @@ namespace PRINENOR.Modules.MyCenter
                 HttpCookie cookie = new HttpCookie("YINGSMMS_MYCENTER");
                 cookie.Value = memberInfo.MemberID + "|" + password;
                 cookie.Expires = new DateTime(9999, 12, 31);
+                cookie.HttpOnly = true;
+                cookie.Secure = Request.IsSecureConnection;
                 Response.Cookies.Add(cookie);
 
                 Session["MEMBER_LOGININFO"] = memberInfo;
