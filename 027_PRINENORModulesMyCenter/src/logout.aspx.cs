@@ -19,7 +19,7 @@ namespace PRINENOR.Modules.MyCenter
             cookie.Expires = DateTime.Now.AddDays(-1);
             this.Response.Cookies.Add(cookie);
             string returnURL = this.Request.QueryString["returnurl"];
-            if (!string.IsNullOrEmpty(returnURL))
+            if (!string.IsNullOrEmpty(returnURL) && IsLocalUrl(returnURL))
             {
                 this.Response.Redirect(returnURL, true);
             }
@@ -27,6 +27,23 @@ namespace PRINENOR.Modules.MyCenter
             {
                 Response.Redirect("login.aspx", true);
             }
+        }
+
+        private static bool IsLocalUrl(string url)
+        {
+            if (url.StartsWith("//") || url.StartsWith("/\\") || url.StartsWith("\\"))
+            {
+                return false;
+            }
+            foreach (char c in url)
+            {
+                if (char.IsControl(c))
+                {
+                    return false;
+                }
+            }
+            Uri parsed;
+            return Uri.TryCreate(url, UriKind.Relative, out parsed);
         }
     }
 }
