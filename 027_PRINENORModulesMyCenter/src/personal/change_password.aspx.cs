@@ -107,7 +107,7 @@ namespace PRINENOR.Modules.MyCenter.personal
 
             try
             {
-                mobileNo = Request.Form[hfMobileNo.ClientID.Replace("_", "$")];
+                mobileNo = BizComponents.Member.API.Member.GetEntity(MemberID).MobileNo;
                 if (string.IsNullOrEmpty(mobileNo))
                 {
                     errorInfo = "01|手机号为空，不能发送短信验证码!";
@@ -172,7 +172,7 @@ namespace PRINENOR.Modules.MyCenter.personal
                 oldPassword = Request.Form[txtOldPassword.ClientID.Replace("_", "$")];
                 newPassword = Request.Form[txtNewPassword.ClientID.Replace("_", "$")];
                 newPasswordConfirm = Request.Form[txtNewPasswordConfirm.ClientID.Replace("_", "$")];
-                mobileNo = Request.Form[hfMobileNo.ClientID.Replace("_", "$")];
+                mobileNo = BizComponents.Member.API.Member.GetEntity(MemberID).MobileNo;
                 mobileVfyCode = Request.Form[txtMobileVerificationCode.ClientID.Replace("_", "$")];
                 if (string.IsNullOrEmpty(newPassword))
                 {
