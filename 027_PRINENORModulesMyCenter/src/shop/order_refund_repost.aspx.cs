@@ -239,7 +239,7 @@ namespace PRINENOR.Modules.MyCenter.shop
                             {
                                 try
                                 {
-                                    string fileName = Img.Image_URL;
+                                    string fileName = Path.GetFileName(Img.Image_URL);
                                     string extName = fileName.Remove(0, (fileName.LastIndexOf(".") + 1)).ToLower();
                                     string lgImgFolder = targetRootFolder + "\\l";
                                     string thumnailFolder = targetRootFolder + "\\s";
