@@ -106,7 +106,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
                         IfSearch = true;
                     }
 
-                    ltStatDateRange.Text = beginDate + " ~ " + (string.IsNullOrEmpty(endDate) ? "当前" : endDate);
+                    ltStatDateRange.Text = Server.HtmlEncode(beginDate) + " ~ " + (string.IsNullOrEmpty(endDate) ? "当前" : Server.HtmlEncode(endDate));
                 }
 
                 RdCnt = charge.GetDataListCnt(SqlCondition);
