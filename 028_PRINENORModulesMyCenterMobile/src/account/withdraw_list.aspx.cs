@@ -99,7 +99,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
                         this.IfSearch = true;
                     }
 
-                    ltStatDateRange.Text = begindate + " ~ " + (string.IsNullOrEmpty(enddate) ? "当前" : enddate);
+                    ltStatDateRange.Text = Server.HtmlEncode(begindate) + " ~ " + (string.IsNullOrEmpty(enddate) ? "当前" : Server.HtmlEncode(enddate));
                 }
 
                 RdCnt = walletWithdraw.GetDataListCnt(SqlCondition);
