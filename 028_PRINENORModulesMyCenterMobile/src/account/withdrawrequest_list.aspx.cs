@@ -86,7 +86,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
                         SqlCondition += " AND Request_Date<'" + queryEndDate + "'";
                         IfSearch = true;
                     }
-                    ltStatDateRange.Text = beginDate + " ~ " + (string.IsNullOrEmpty(endDate) ? "当前" : endDate);
+                    ltStatDateRange.Text = HttpUtility.HtmlEncode(beginDate) + " ~ " + (string.IsNullOrEmpty(endDate) ? "当前" : HttpUtility.HtmlEncode(endDate));
                 }
 
                 //数据初始化
