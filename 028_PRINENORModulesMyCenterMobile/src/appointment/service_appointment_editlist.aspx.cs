@@ -103,7 +103,7 @@ namespace PRINENOR.Modules.MyCenterMobile.appointment
                         SqlCondition += " AND Appointment_Date<'" + queryEndDate + "'";
                         IfSearch = true;
                     }
-                    ltStatDateRange.Text = beginDate + " ~ " + (string.IsNullOrEmpty(endDate) ? "当前" : endDate);
+                    ltStatDateRange.Text = HttpUtility.HtmlEncode(beginDate) + " ~ " + (string.IsNullOrEmpty(endDate) ? "当前" : HttpUtility.HtmlEncode(endDate));
                 }
 
                 //数据初始化
