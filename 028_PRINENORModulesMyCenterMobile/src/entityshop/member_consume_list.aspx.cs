@@ -96,7 +96,7 @@ namespace PRINENOR.Modules.MyCenterMobile.entityshop
                         this.IfSearch = true;
                     }
 
-                    ltStatDateRange.Text = begindate + " ~ " + (string.IsNullOrEmpty(enddate) ? "当前" : enddate);
+                    ltStatDateRange.Text = Server.HtmlEncode(begindate) + " ~ " + (string.IsNullOrEmpty(enddate) ? "当前" : Server.HtmlEncode(enddate));
                 }
 
                 RdCnt = M.GetConsumeDataListCnt(SqlCondition, memberID);
