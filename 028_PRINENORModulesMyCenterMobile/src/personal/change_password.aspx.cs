@@ -80,7 +80,7 @@ namespace PRINENOR.Modules.MyCenterMobile.personal
             string mobileNo = null;
             try
             {
-                mobileNo = Request.Form[hfMobileNo.ClientID.Replace("_", "$")];
+                mobileNo = Member.GetEntity(MemberID).MobileNo;
                 if (string.IsNullOrEmpty(mobileNo))
                 {
                     errorInfo = "01|手机号为空，不能发送短信验证码!";
@@ -142,7 +142,7 @@ namespace PRINENOR.Modules.MyCenterMobile.personal
                 oldPassword = Request.Form[txtOldPassword.ClientID.Replace("_", "$")];
                 newPassword = Request.Form[txtNewPassword.ClientID.Replace("_", "$")];
                 confirmPassword = Request.Form[txtNewPasswordConfirm.ClientID.Replace("_", "$")];
-                mobileNo = Request.Form[hfMobileNo.ClientID.Replace("_", "$")];
+                mobileNo = Member.GetEntity(MemberID).MobileNo;
                 mobileVerifyCode = Request.Form[txtMobileVerificationCode.ClientID.Replace("_", "$")];
                 if (string.IsNullOrEmpty(newPassword))
                 {
