@@ -146,7 +146,7 @@ namespace PRINENOR.Modules.MyCenterMobile.shop
                         IfSearch = true;
                     }
 
-                    ltStatDateRange.Text = beginDate + " ~ " + (string.IsNullOrEmpty(endDate) ? "当前" : endDate);
+                    ltStatDateRange.Text = HttpUtility.HtmlEncode(beginDate) + " ~ " + (string.IsNullOrEmpty(endDate) ? "当前" : HttpUtility.HtmlEncode(endDate));
                 }
 
                 RdCnt = order.GetDataListCnt(SqlCondition);
