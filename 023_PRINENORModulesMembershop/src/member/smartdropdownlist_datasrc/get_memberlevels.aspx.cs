@@ -63,10 +63,10 @@ namespace PRINENOR.Modules.Membershop.member.smartdropdownlist_datasrc
 
                     data += "<tr onmouseover='ObvaLinSmartDropDownList_DataItem_MouseOverHandler(this);' onmouseout='ObvaLinSmartDropDownList_DataItem_MouseOutHandler(this);' onmousedown='ObvaLinSmartDropDownList_DataItem_MouseDownHandler(this);' >";
                     data += "<td>";
-                    data += dtlCode;
+                    data += HttpUtility.HtmlEncode(dtlCode);
                     data += "</td>";
                     data += "<td>";
-                    data += dtlName;
+                    data += HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(dtlName));
                     data += "</td>";
                     data += "</tr>";
                 }
