@@ -22,7 +22,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
 
         private string SQL_INSERT = string.Concat("INSERT INTO ", Tb_Prefix, "ChargeItem_Out_Items(MasterID,Item_Type,Item_Category,Item_Code,Item_Name,Input_Code,Item_SpecCode,Item_Spec,Unit,Price,Quantity,Amount)VALUES(@MasterID,@Item_Type,@Item_Category,@Item_Code,@Item_Name,@Input_Code,@Item_SpecCode,@Item_Spec,@Unit,@Price,@Quantity,@Amount);SELECT SCOPE_IDENTITY() AS ID");
         private string SQL_DELETE = string.Concat("DELETE FROM ", Tb_Prefix, "ChargeItem_Out_Items WHERE RID=@RID");
-        private string SQL_UPDATE = string.Concat("UPDATE ", Tb_Prefix, "ChargeItem_Out_Items SET MasterID=@MasterID,Item_Type=@Item_Type,Item_Category=@Item_Category,Item_Code=@Item_Code,Item_Name=@Item_Name,Input_Code=@Input_Code,Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount WHERE RID=@RID");
+        private string SQL_UPDATE = string.Concat("UPDATE ", Tb_Prefix, "ChargeItem_Out_Items SET MasterID=@MasterID,Item_Type=@Item_Type,Item_Category=@Item_Category,Item_Code=@Item_Code,Item_Name=@Item_Name,Input_Code=@Input_Code,Item_SpecCode=@Item_SpecCode,Item_Spec=@Item_Spec,Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount WHERE RID=@RID");
         private string SQL_GETENTITY = string.Concat("SELECT * FROM ", Tb_Prefix, "ChargeItem_Out_Items WHERE RID=@RID");
         private string SQL_EXISTS_BY_ID = string.Concat("SELECT * FROM ", Tb_Prefix, "ChargeItem_Out_Items WHERE RID=@RID");
         private string SQL_EXISTS_BY_NAME = string.Concat("SELECT * FROM ", Tb_Prefix, "ChargeItem_Out_Items WHERE Item_Name=@Item_Name");
