@@ -161,11 +161,13 @@ namespace PRINENOR.Modules.MyCenterMobile
                 HttpCookie cookie = new HttpCookie("YINGSMMS_MYCENTER");
                 cookie.Value = memberInfo.MemberID + "|" + SecurityHelper.Encrypt(pwdInDB + "|www.dalrora.com", CryptProvider.MD5);
                 cookie.Expires = new DateTime(9999, 12, 31);
+                cookie.HttpOnly = true;
+                cookie.Secure = Request.IsSecureConnection;
                 Response.Cookies.Add(cookie);
                 Session["MEMBER_LOGININFO"] = memberInfo;
 
                 string retUrl = Request.QueryString["returnurl"];
-                if (!string.IsNullOrEmpty(retUrl))
+                if (!string.IsNullOrEmpty(retUrl) && IsSameSiteUrl(retUrl))
                 {
                     Response.Redirect(retUrl, true);
                 }
@@ -178,6 +180,20 @@ namespace PRINENOR.Modules.MyCenterMobile
             {
                 lblLoginInfo.Text = "出现异常：" + ex.Message;
             }
+        }
+
+        private bool IsSameSiteUrl(string url)
+        {
+            Uri target;
+            if (!Uri.TryCreate(this.Request.Url, url, out target))
+            {
+                return false;
+            }
+            if (target.Scheme != Uri.UriSchemeHttp && target.Scheme != Uri.UriSchemeHttps)
+            {
+                return false;
+            }
+            return string.Equals(target.Host, this.Request.Url.Host, StringComparison.OrdinalIgnoreCase);
         }
     }
 }
