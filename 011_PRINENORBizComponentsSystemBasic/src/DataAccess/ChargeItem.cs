@@ -489,7 +489,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             SqlParameter[] parms = new SqlParameter[] {
 				SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, tableName),
 				SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar , sqlFilter),
-				SQLHelper.MakeInParam("@KeyFieldName",SqlDbType.VarChar,"Spec_Code"),
+				SQLHelper.MakeInParam("@KeyFieldName",SqlDbType.VarChar,"Unique_Spec_Code"),
 				SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, orderBy),
 				SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, currPage),
 				SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, pageSize)
