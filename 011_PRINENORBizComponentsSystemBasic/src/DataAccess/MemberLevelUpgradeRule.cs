@@ -22,7 +22,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
 
         private string SQL_GETENTITY = @"SELECT * FROM " + Tb_Prefix + "Member_Level_UpgradeRules WHERE Level_Code=@Level_Code";
 
-        private string SQL_GETLIST = @"SELECT * FROM (SELECT levelDict.*,rules.Rule_Min_Charge_Amount,rules.Rule_Min_Consume_Amount,rules.Rule_Min_PointCardCharge_Amount,rules.Rules_LogicalRelationShip FROM va_Member_Level_Dict levelDict INNER JOIN va_Member_Level_UpgradeRules rules  ON levelDict.Level_Code=rules.Level_Code) AS T";
+        private string SQL_GETLIST = @"SELECT * FROM (SELECT levelDict.*,rules.Rule_Min_Charge_Amount,rules.Rule_Min_Consume_Amount,rules.Rule_Min_PointCardCharge_Amount,rules.Rules_LogicalRelationShip FROM " + Tb_Prefix + @"Member_Level_Dict levelDict INNER JOIN " + Tb_Prefix + @"Member_Level_UpgradeRules rules  ON levelDict.Level_Code=rules.Level_Code) AS T";
  
         private string PRO_GETLIST = Tb_Prefix + "Pager201301";
 
