@@ -142,7 +142,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
 
             SqlParameter[] parms =
             	{ 
-                    SQLHelper.MakeInParam("@TableName" , SqlDbType.VarChar , "va_MerchantCategories" ) ,
+                    SQLHelper.MakeInParam("@TableName" , SqlDbType.VarChar , Tb_Prefix + "MerchantCategories" ) ,
                     SQLHelper.MakeInParam("@SqlFilter" , SqlDbType.VarChar , sqlFilter ) ,
                     SQLHelper.MakeInParam("@KeyFieldName" , SqlDbType.VarChar , "Category_Code" ) ,
                     SQLHelper.MakeInParam("@OrderBy" , SqlDbType.VarChar , orderBy) ,
