@@ -16,7 +16,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         // 获取表里数据个数
         private string SQL_GETLIST_CNT = "SELECT COUNT(*) FROM " + Tb_Prefix + "PayOccasions";
 
-        private string SQL_GET_PAYMENTS_LIST = "SELECT * FROM(SELECT thePayments.RID,thePayments.PayOccasion_Code,payments.* FROM va_ThePayments thePayments INNER JOIN va_Payments payments on thePayments.PayType_Code=payments.PayType_Code) AS T";
+        private string SQL_GET_PAYMENTS_LIST = "SELECT * FROM(SELECT thePayments.RID,thePayments.PayOccasion_Code,payments.* FROM " + Tb_Prefix + "ThePayments thePayments INNER JOIN " + Tb_Prefix + "Payments payments on thePayments.PayType_Code=payments.PayType_Code) AS T";
 
         // 编号-增加
         private string SQL_ADD_PAYMENT = "INSERT INTO " + Tb_Prefix + "ThePayments(PayOccasion_Code,PayType_Code)VALUES(@PayOccasion_Code,@PayType_Code)";
