@@ -276,6 +276,11 @@ namespace PRINENOR.Modules.ObneVel.activity
                 errorInfo = "获取源数据失败：" + ex.Message;
                 return false;
             }
+            if (announcementInfo == null || announcementInfo.Release_Shop_Code != ShopCode)
+            {
+                errorInfo = "该记录不存在或已经删除!";
+                return false;
+            }
 
             status_Source = announcementInfo.Status;
 
