@@ -204,6 +204,11 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                 errorInfo = "获取源数据失败：" + ex.Message;
                 return false;
             }
+            if (announcementInfo == null || announcementInfo.Release_Shop_Code != this.ShopCode)
+            {
+                errorInfo = "该记录不存在或已经删除!";
+                return false;
+            }
             oldStatus = announcementInfo.Status;
             try
             {
