@@ -222,6 +222,11 @@ namespace PRINENOR.Modules.Membershop.activity
                 errorInfo = string.Concat("获取源数据失败：", ex.Message);
                 return false;
             }
+            if (announcementInfo == null || announcementInfo.Release_Shop_Code != ShopCode)
+            {
+                errorInfo = "该记录不存在或已经删除!";
+                return false;
+            }
             lastStatus = announcementInfo.Status;
 
             #endregion
