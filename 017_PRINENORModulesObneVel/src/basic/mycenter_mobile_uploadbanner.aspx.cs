@@ -34,7 +34,7 @@ namespace PRINENOR.Modules.ObneVel.basic
                 lblUploadInfo.Text = "文件格式错误!";
                 return;
             }
-            url = DateTime.Now.ToString("yyyyMMddhhmmss", CultureInfo.InvariantCulture) + "." + types;
+            url = DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "." + types;
 
             string address = url;
 
