@@ -124,10 +124,14 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
 
         protected override void Act(string actName, string customArg, string pageIndex)
         {
-            // For PageTo, the repeater is rendered to HTML and returned through result for the
-            // AJAX pager.
-            if (actName == "PageTo")
+            // For PageTo and CompletePageTo (which recounts first), the repeater is rendered to
+            // HTML and returned through result for the AJAX pager.
+            if (actName == "PageTo" || actName == "CompletePageTo")
             {
+                if (actName == "CompletePageTo")
+                {
+                    RdCnt = announcementAssistant.GetAllAnnouncementDataListCnt(EmployeeID, SqlCondition);
+                }
                 if (!LoadMainData(int.Parse(pageIndex))) return;
                 this.result = new PRINENOR.Utils.Control().RenderControl(myRepeater);
             }
