@@ -244,9 +244,7 @@ namespace PRINENOR.Modules.ObneVel.gift
 				newBill.Checker_Name = EmployeeName;
 				newBill.Check_Date = DateTime.Now;
 
-                // The bill total is taken from the posted total, not from sumAmount computed over
-                // the lines.
-                newBill.Bill_Amount = Convert.ToDecimal(TotalAmount);
+                newBill.Bill_Amount = sumAmount;
 				newBill.Print_Count = 0;
 				newBill.Last_Print_Date = DateHelper.NULL_DATE;
 				newBill.Status = ((int)ChargeItemBillStatus.NewBill).ToString("d");
