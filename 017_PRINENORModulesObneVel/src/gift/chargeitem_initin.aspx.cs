@@ -230,7 +230,7 @@ namespace PRINENOR.Modules.ObneVel.gift
 				newBill.Check_Date = DateTime.Now;
 
 				// The stored total is the posted value, independent of the per-line sum.
-				newBill.Bill_Amount = Convert.ToDecimal(TotalAmount);
+				newBill.Bill_Amount = sumAmount;
 				newBill.Print_Count = 0;
 				newBill.Last_Print_Date = DateHelper.NULL_DATE;
 				newBill.Status = ((int)ChargeItemBillStatus.NewBill).ToString("d");
