@@ -200,7 +200,7 @@ namespace PRINENOR.Modules.ObneVel.gift {
 				editEntity.Checker_Name = this.EmployeeName;
 				editEntity.Check_Date = DateTime.Now;
 
-				editEntity.Bill_Amount = Convert.ToDecimal(totalAmount);
+				editEntity.Bill_Amount = totalAmountCalculate;
 				editEntity.Print_Count = 0;
 				editEntity.Last_Print_Date = DateHelper.NULL_DATE;
 				editEntity.Status = ((int)ChargeItemBillStatus.Checked).ToString("d");
