@@ -232,7 +232,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 info.Checker_Code = base.EmployeeID;
                 info.Checker_Name = base.EmployeeName;
                 info.Check_Date = System.DateTime.Now;
-                info.Bill_Amount = Convert.ToDecimal(totalAmount);
+                info.Bill_Amount = totalPrice_temp;
                 info.Print_Count = 0;
                 info.Last_Print_Date = DateHelper.NULL_DATE;
                 info.Status = ((int) ChargeItemBillStatus.Checked).ToString("d");
