@@ -214,7 +214,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 Model_bill.Checker_Code = this.EmployeeID;
                 Model_bill.Checker_Name = this.EmployeeName;
                 Model_bill.Check_Date = DateTime.Now;
-                Model_bill.Bill_Amount = Convert.ToDecimal(TotalAmount);
+                Model_bill.Bill_Amount = decAmount;
                 Model_bill.Print_Count = 0;
                 Model_bill.Last_Print_Date = DateHelper.NULL_DATE;
                 Model_bill.Status = Convert.ToInt32(Core.Enums.StockManage.BillStatus.Checked).ToString("d");
