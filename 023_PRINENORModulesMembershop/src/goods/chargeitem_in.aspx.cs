@@ -374,7 +374,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 infoEntity.Checker_Code = base.EmployeeID;
                 infoEntity.Checker_Name = base.EmployeeName;
                 infoEntity.Check_Date = DateTime.Now;
-                infoEntity.Bill_Amount = Convert.ToDecimal(hfTotalAmount);
+                infoEntity.Bill_Amount = subAmount;
                 infoEntity.Print_Count = 0;
                 infoEntity.Last_Print_Date = DateHelper.NULL_DATE;
                 infoEntity.Last_Print_Operator = string.Empty;
