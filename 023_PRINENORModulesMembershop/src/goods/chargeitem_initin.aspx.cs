@@ -404,7 +404,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 model.Checker_Code = checkerID;
                 model.Checker_Name = checkerName;
                 model.Check_Date = DateTime.Now;
-                model.Bill_Amount =Convert.ToDecimal(totalAmountStr);
+                model.Bill_Amount = tempTotalAmount;
                 model.Print_Count = 0;
                 model.Last_Print_Date = DateHelper.NULL_DATE;
                 model.Status = BillStatus.Checked.ToString("d");
