@@ -260,7 +260,7 @@ namespace PRINENOR.Modules.MembershopMobile.gift
                 bill.Checker_Code = EmployeeID; //审核人编码
                 bill.Checker_Name = EmployeeName; //审核人姓名
                 bill.Check_Date = DateTime.Now; //审核日期
-                bill.Bill_Amount = Convert.ToDecimal(itemValue); //单据金额
+                bill.Bill_Amount = realTotalAmount; //单据金额
                 bill.Print_Count = 0; //打印次数
                 bill.Last_Print_Date = DateHelper.NULL_DATE; //最近一次打印日期
                 bill.Last_Print_Operator = string.Empty; //最近一次打印操作员ID
