@@ -270,7 +270,7 @@ namespace PRINENOR.Modules.MembershopMobile.gift
 				bill.Checker_Name = EmployeeName;
 				bill.Check_Date = DateTime.Now;
 
-				bill.Bill_Amount = Convert.ToDecimal(totalAmount);
+				bill.Bill_Amount = realTotalAmount;
 				bill.Print_Count = 0;
 				bill.Last_Print_Date = DateHelper.NULL_DATE;
 				bill.Last_Print_Operator = string.Empty;
