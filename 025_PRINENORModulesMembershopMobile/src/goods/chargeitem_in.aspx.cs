@@ -416,7 +416,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                 theBill.Checker_Code = EmployeeID;
                 theBill.Checker_Name = EmployeeName;
                 theBill.Check_Date = DateTime.Now;
-                theBill.Bill_Amount = Convert.ToDecimal(itemTotalAmount);
+                theBill.Bill_Amount = currBillItemAmountCounter;
                 theBill.Print_Count = 0;
                 theBill.Last_Print_Date = DateHelper.NULL_DATE;
                 theBill.Last_Print_Operator = string.Empty;
