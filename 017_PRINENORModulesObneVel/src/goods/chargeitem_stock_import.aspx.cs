@@ -322,7 +322,8 @@ namespace PRINENOR.Modules.ObneVel.goods
                     }
 
                     //如果库存中已存在该商品记录，那么不许重复导入
-                    if (bllStock.GetDataListCnt("Stock_Shop_Code='" + shopCodeSql + "' AND Item_Code='" + itemCode.Replace("'", "''") + "' ") > 0) //已存在库存记录，不能重复导入
+                    if (bllStock.GetDataListCnt("Stock_Shop_Code='" + shopCodeSql + "' AND Item_Code='" + itemCode.Replace("'", "''") + "' ") > 0 //已存在库存记录，不能重复导入
+                        || items.Any(p => p.Item_Code == itemCode))
                     {
                         failCnt++;
 
