@@ -296,7 +296,8 @@ namespace PRINENOR.Modules.Membershop.goods
                     }
 
                     //防止重复导入
-                    if (bStock.GetDataListCnt(string.Format("Stock_Shop_Code='{0}' AND Item_Code='{1}' ", this.ShopCode, itemCode)) > 0)
+                    if (bStock.GetDataListCnt(string.Format("Stock_Shop_Code='{0}' AND Item_Code='{1}' ", this.ShopCode, itemCode)) > 0
+                        || items.Any(p => p.Item_Code == itemCode))
                     {
                         //导入失败
                         importFailCnt++;
