@@ -60,10 +60,10 @@ namespace PRINENOR.Modules.ObneVel.member.smartdropdownlist_datasrc
                     string name = row["Level_Name"].ToString();
                     strHtml += "<tr onmouseover='ObvaLinSmartDropDownList_DataItem_MouseOverHandler(this);' onmouseout='ObvaLinSmartDropDownList_DataItem_MouseOutHandler(this);' onmousedown='ObvaLinSmartDropDownList_DataItem_MouseDownHandler(this);' >";
                         strHtml += "<td>";
-                            strHtml += code;
+                            strHtml += HttpUtility.HtmlEncode(code);
                         strHtml += "</td>";
                         strHtml += "<td>";
-                            strHtml += name;
+                            strHtml += HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(name));
                         strHtml += "</td>";
                     strHtml += "</tr>";
                 }
