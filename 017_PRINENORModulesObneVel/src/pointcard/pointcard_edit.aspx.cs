@@ -426,6 +426,10 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                     ChargeItemModel.Price = decimal.Parse(Price);
                     ChargeItemModel.Discounted_Price = decimal.Parse(DiscountedPrice);
                     ChargeItemModel.Quantity = decimal.Parse(Quantity);
+                    if (ChargeItemModel.Discounted_Price < 0 || ChargeItemModel.Quantity < 0)
+                    {
+                        throw new Exception("单价和数量均不能为负数！");
+                    }
                     TotalAmount_client += ChargeItemModel.Discounted_Price * ChargeItemModel.Quantity;
                     ChargeItems.Add(ChargeItemModel);
                 }
