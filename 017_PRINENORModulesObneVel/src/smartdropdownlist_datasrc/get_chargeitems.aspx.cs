@@ -41,7 +41,7 @@ namespace PRINENOR.Modules.ObneVel.smartdropdownlist_datasrc
 
             string condition = "Status='" + ((byte)ChargeItemStatus.Enabled).ToString("D") + "' AND Item_Code<>'00000' AND Item_Code<>'00001'";
             // range 1 means this shop only, 2 means shared '000' items only, and any other
-            // non-empty value means both. A missing range applies no shop filter at all.
+            // value (or none) means both.
             if (!string.IsNullOrEmpty(range))
             {
                 if (range == "1")
@@ -56,6 +56,10 @@ namespace PRINENOR.Modules.ObneVel.smartdropdownlist_datasrc
                 {
                     condition += " AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000')";
                 }
+            }
+            else
+            {
+                condition += " AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000')";
             }
 
             if (!string.IsNullOrEmpty(keywords))
