@@ -181,6 +181,11 @@ namespace PRINENOR.Modules.ObneVel.sms
                 errorInfo = "获取源数据失败：" + e.Message;
                 return false;
             }
+            if (this.entity == null || this.entity.Shop_Code != this.ShopCode)
+            {
+                errorInfo = "该记录不存在或已经删除!";
+                return false;
+            }
 
             entityTitle = this.entity.Title;
             try
