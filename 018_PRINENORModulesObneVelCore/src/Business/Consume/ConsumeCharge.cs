@@ -262,10 +262,16 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                     for (int i = 0; i < chargeMasterInfo.ChargeItems.Count; i++)
                     {
                         string cItemCode = chargeMasterInfo.ChargeItems[i].Item_Code;
-                        decimal cItemQuantity = chargeMasterInfo.ChargeItems[i].Quantity;
-                        // Each charge line is compared with every matching stored row on its own.
-                        // Two charge lines with the same item code are each checked against the
-                        // full remaining quantity, not against their sum.
+                        decimal cItemQuantity = 0.0M;
+                        for (int j = 0; j <= i; j++)
+                        {
+                            if (cItemCode.Equals(chargeMasterInfo.ChargeItems[j].Item_Code))
+                            {
+                                cItemQuantity += chargeMasterInfo.ChargeItems[j].Quantity;
+                            }
+                        }
+                        // Each charge line, together with earlier lines of the same item code, is
+                        // compared with every matching stored row.
                         foreach (DataRow row in memberChargeItemTable.Rows)
                         {
                             string sItemCode = row["Item_Code"].ToString();
