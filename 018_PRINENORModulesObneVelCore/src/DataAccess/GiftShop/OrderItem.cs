@@ -28,7 +28,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop
 
         // 更新sql模板
         private string SQL_UPDATE = string.Format(
-            @"UPDATE {0}GiftShop_Order_Items SET RID=@RID,Order_ID=@Order_ID,Item_Type=@Item_Type,Item_Category=@Item_Category,Item_Code=@Item_Code,Item_Name=@Item_Name,Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount WHERE RID=@RID",
+            @"UPDATE {0}GiftShop_Order_Items SET Order_ID=@Order_ID,Item_Type=@Item_Type,Item_Category=@Item_Category,Item_Code=@Item_Code,Item_Name=@Item_Name,Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount WHERE RID=@RID",
             Tb_Prefix);
 
         // 查询(得到一个实体对象)sql模板
