@@ -13,7 +13,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
     private const string CODE_PATH = "DAL.DonateItem.";
     private string SQL_INSERT = string.Concat("INSERT INTO ", DBConfig.Tb_Prefix, "ChargeItem_Donate_Items(MasterID,Item_Type,Item_Category,Item_Code,Item_Name,Unit,Price,Quantity,Amount)VALUES(@MasterID,@Item_Type,@Item_Category,@Item_Code,@Item_Name,@Unit,@Price,@Quantity,@Amount)");
     private string SQL_DELETE = string.Concat("DELETE FROM ", DBConfig.Tb_Prefix, "ChargeItem_Donate_Items WHERE RID=@RID");
-    private string SQL_UPDATE = string.Concat("UPDATE ", DBConfig.Tb_Prefix, "ChargeItem_Donate_Items SET RID=@RID,MasterID=@MasterID,Item_Code=@Item_Code,Item_Name=@Item_Name,Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount WHERE RID=@RID");
+    private string SQL_UPDATE = string.Concat("UPDATE ", DBConfig.Tb_Prefix, "ChargeItem_Donate_Items SET MasterID=@MasterID,Item_Code=@Item_Code,Item_Name=@Item_Name,Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount WHERE RID=@RID");
     private string SQL_GETENTITY = string.Concat("SELECT * FROM ", DBConfig.Tb_Prefix, "ChargeItem_Donate_Items WHERE RID=@RID");
     private string SQL_EXISTS_BY_ID = string.Concat("SELECT * FROM ", DBConfig.Tb_Prefix, "ChargeItem_Donate_Items WHERE RID=@RID");
     private string SQL_EXISTS_BY_NAME = string.Concat("SELECT * FROM ", DBConfig.Tb_Prefix, "ChargeItem_Donate_Items WHERE Item_Name=@Item_Name");
