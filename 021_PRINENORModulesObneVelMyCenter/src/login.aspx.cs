@@ -36,7 +36,7 @@ namespace PRINENOR.Modules.ObneVel.MyCenter
 
             if (!Page.IsPostBack)
             {
-                string uriBase = Request.Url.ToString().ToLower().Replace(Request.CurrentExecutionFilePath, "");
+                string uriBase = Request.Url.GetLeftPart(UriPartial.Authority);
                 string url = uriBase + "/modules/mycentermobile/login.aspx";
                 imgQRCode.ImageUrl = uriBase + "/admin/QRCodeCreator.aspx?content=" + url;
 
