@@ -73,6 +73,7 @@ namespace PRINENOR.Modules.Membershop.charge
                         string password = Request.Form["password"];
                         if (Dalrora.UPMS.API.User.CheckUserIDAndPassword(userID, password))
                         {
+                            Session["CXVerifiedOperator"] = userID;
                             Response.Write("ok");
                         }
                         else
@@ -206,6 +207,16 @@ namespace PRINENOR.Modules.Membershop.charge
                     return false;
                 }
 
+                if (operatorCode != base.EmployeeID)
+                {
+                    string verifiedUserID = Session["CXVerifiedOperator"] as string;
+                    DataTable dtOptr = new Operator().GetOperators("Shop_Code='" + ShopCode + "' AND Employee_Code='" + SecurityHelper.FiltrateSqlInjectionCharacters(operatorCode) + "'", "Employee_Code ASC");
+                    if (string.IsNullOrEmpty(verifiedUserID) || dtOptr.Rows.Count == 0 || dtOptr.Rows[0]["UserID"].ToString() != verifiedUserID)
+                    {
+                        errorInfo = "01|操作员密码未验证！";
+                        return false;
+                    }
+                }
             }
             catch (Exception ex)
             {
