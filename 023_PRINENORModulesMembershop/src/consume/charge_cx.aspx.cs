@@ -71,6 +71,7 @@ namespace PRINENOR.Modules.Membershop.consume
                             Response.End();
                             return;
                         }
+                        Session["CXVerifiedOperator"] = userID;
                         Response.Write("ok");
                         break;
                     case "verifyPassword":
@@ -244,7 +245,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     "\", \"Salesman_Code\":\"" + System.Web.HttpUtility.JavaScriptStringEncode(info.Waiter_Code) + 
                     "\",\"Salesman_Name\":\"" + System.Web.HttpUtility.JavaScriptStringEncode(info.Waiter_Name) + 
                     "\", \"DeviceIDCount\":\"" + deviceIDCount.ToString() + 
-                    "\", \"DeviceIDs\":\"" + deviceIDJoinStr + "\"}");
+                    "\", \"DeviceIDs\":\"" + System.Web.HttpUtility.JavaScriptStringEncode(deviceIDJoinStr) + "\"}");
             }
             string[] arrayItems = listItems.ToArray();
             string str_ItemsData = "\"Items\" : [" + string.Join(",", arrayItems) + "]";
@@ -306,6 +307,16 @@ namespace PRINENOR.Modules.Membershop.consume
             {
                 errorInfo = "01|未知的actType值："+actType;
                 return false;
+            }
+            if (operatorCode != this.EmployeeID)
+            {
+                string verifiedUserID = Session["CXVerifiedOperator"] as string;
+                DataTable dtOptr = new Operator().GetOperators("Shop_Code='" + this.ShopCode + "' AND Employee_Code='" + Utils.SecurityHelper.FiltrateSqlInjectionCharacters(operatorCode) + "'", "Employee_Code ASC");
+                if (string.IsNullOrEmpty(verifiedUserID) || dtOptr.Rows.Count == 0 || dtOptr.Rows[0]["UserID"].ToString() != verifiedUserID)
+                {
+                    errorInfo = "01|操作员密码未验证！";
+                    return false;
+                }
             }
 
             string authID = this.EmployeeID;
