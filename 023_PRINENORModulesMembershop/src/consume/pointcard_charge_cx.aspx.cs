@@ -67,6 +67,7 @@ namespace PRINENOR.Modules.Membershop.consume
                         bool verify = Dalrora.UPMS.API.User.CheckUserIDAndPassword(userID, password);
                         if (verify)
                         {
+                            Session["CXVerifiedOperator"] = userID;
                             Response.Write("ok");
                         }
                         else
@@ -215,6 +216,16 @@ namespace PRINENOR.Modules.Membershop.consume
                 {
                     errorInfo="01|未知的actType值："+actType;
                     return false;
+                }
+                if (operatorCode != EmployeeID)
+                {
+                    string verifiedUserID = Session["CXVerifiedOperator"] as string;
+                    DataTable dtOptr = new Core.Business.Operator().GetOperators("Shop_Code='" + ShopCode + "' AND Employee_Code='" + SecurityHelper.FiltrateSqlInjectionCharacters(operatorCode) + "'", "Employee_Code ASC");
+                    if (string.IsNullOrEmpty(verifiedUserID) || dtOptr.Rows.Count == 0 || dtOptr.Rows[0]["UserID"].ToString() != verifiedUserID)
+                    {
+                        errorInfo = "01|操作员密码未验证！";
+                        return false;
+                    }
                 }
             }
             catch (Exception e)
