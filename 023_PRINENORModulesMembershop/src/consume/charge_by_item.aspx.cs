@@ -555,6 +555,13 @@ namespace PRINENOR.Modules.Membershop.consume
                         errorInfo = "01|[手机号]该项不能为空!";
                         return false;
                     }
+                    //开启消费密码验证时，校验会员密码
+                    if (SystemConfig.BizConfigInfo.VerifyPassword_When_Consume
+                        && !PRINENOR.BizComponents.Member.API.Member.CheckPassword(entity.MemberID, Request.Form["txtPassword"]))
+                    {
+                        errorInfo = "密码错误！";
+                        return false;
+                    }
                 }
 
                 if (SystemConfig.BizConfigInfo.System_Apply_Mode == "2")
@@ -625,7 +632,7 @@ namespace PRINENOR.Modules.Membershop.consume
                                 DataRow[] deviceIdRows = null;
                                 foreach (var deviceId in item.DeviceIDs)
                                 {
-                                    deviceIdRows = deviceIdDt.Select("DeviceID='" + deviceId.DeviceID + "'");
+                                    deviceIdRows = deviceIdDt.Select("DeviceID='" + deviceId.DeviceID.Replace("'", "''") + "'");
                                     if (deviceIdRows == null || deviceIdRows.Length == 0)
                                     {
                                         errorInfo = "01|" + item.Item_Name + " 的设备ID：" + deviceId.DeviceID + " 无效！";
