@@ -210,6 +210,14 @@ namespace PRINENOR.Modules.Membershop.consume
                         errorInfo = "01|[手机号]该项不能为空!";
                         return false;
                     }
+
+                    //开启消费密码验证时，校验会员密码
+                    if (this.SystemConfig.BizConfigInfo.VerifyPassword_When_Consume
+                        && !PRINENOR.BizComponents.Member.API.Member.CheckPassword(masterInfo.MemberID, Request.Form["txtPassword"]))
+                    {
+                        errorInfo = "密码错误！";
+                        return false;
+                    }
                 }
 
                 if (string.IsNullOrEmpty(masterInfo.PayType_Desc))
