@@ -282,6 +282,13 @@ namespace PRINENOR.Modules.Membershop.consume
                         return false;
                     }
 
+                    //开启消费密码验证时，校验会员密码
+                    if (SystemConfig.BizConfigInfo.VerifyPassword_When_Consume
+                        && !PRINENOR.BizComponents.Member.API.Member.CheckPassword(cm.MemberID, Request.Form["txtPassword"]))
+                    {
+                        errorInfo = "密码错误！";
+                        return false;
+                    }
                 }
 
                 #region 基础校验
