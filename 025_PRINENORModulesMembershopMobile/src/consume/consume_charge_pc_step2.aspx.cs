@@ -390,6 +390,13 @@ namespace PRINENOR.Modules.MembershopMobile.consume
             //[3.1]业务校验
             try
             {
+                //开启消费密码验证时，校验会员密码
+                if (SystemConfig.BizConfigInfo.VerifyPassword_When_Consume
+                    && !PRINENOR.BizComponents.Member.API.Member.CheckPassword(memberInfo.MemberID, Request.Form["txtPassword"]))
+                {
+                    errorInfo = "密码错误！";
+                    return false;
+                }
                 //【合计部分】划次次数<=计次消费卡剩余次数-检查会员消费单划次消费
                 if (memberPointCard.PointCard_RemainingCount < masterInfo.PointCard_ConsumeQuantity)
                 {
