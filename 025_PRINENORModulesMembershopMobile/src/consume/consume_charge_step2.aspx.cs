@@ -650,6 +650,13 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                         errorInfo = "01|[手机号] 不能为空!";
                         return false;
                     }
+                    //开启消费密码验证时，校验会员密码
+                    if (SystemConfig.BizConfigInfo.VerifyPassword_When_Consume
+                        && !PRINENOR.BizComponents.Member.API.Member.CheckPassword(chargeInfo.MemberID, Request.Form["txtPassword"]))
+                    {
+                        errorInfo = "密码错误！";
+                        return false;
+                    }
                 }
 
                 //商户数据校验
