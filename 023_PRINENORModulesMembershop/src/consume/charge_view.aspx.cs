@@ -140,7 +140,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     + ",\"Discounts\":\"" + item.Discounts.ToString("F2") + "\""
                     + ", \"Salesman_Code\":\"" + item.Waiter_Code + "\",\"Salesman_Name\":\"" + item.Waiter_Name + "\"" 
                     + ", \"DeviceIDCount\":\"" + deviceCount + "\" "
-                    + ", \"DeviceIDs\":\"" + strDeviceIDs + "\"" 
+                    + ", \"DeviceIDs\":\"" + HttpUtility.JavaScriptStringEncode(strDeviceIDs) + "\"" 
                     + "}");
             }
 
