@@ -174,7 +174,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     else//如果不是，则依次查询它的所有子类
                     {
                         List<string> categoryList = new List<string>();
-                        DataTable categories = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + categoryCode + "%|'", "Order_Index ASC");
+                        DataTable categories = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList("Category_Path LIKE '%|" + categoryCode + "|%'", "Order_Index ASC");
                         foreach (DataRow row in categories.Rows)
                         {
                             string subCategoryCode = row["Category_Code"].ToString();
