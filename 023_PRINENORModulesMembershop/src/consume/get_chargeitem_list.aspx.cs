@@ -75,7 +75,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     else//如果是非最后一层节点，则按当前及所有子节点查询
                     {
                         List<string> listNodes = new List<string>();
-                        DataTable lastNodeTable = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + EscapeSqlLiteral(categoryCode) + "%|'", "Order_Index ASC");
+                        DataTable lastNodeTable = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList("Category_Path LIKE '%|" + EscapeSqlLiteral(categoryCode) + "|%'", "Order_Index ASC");
                         foreach (DataRow row in lastNodeTable.Rows)
                         {
                             string nodeCode = row["Category_Code"].ToString();
