@@ -127,7 +127,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     {
                         List<string> categroyTempList = new List<string>();
                         //查询所有下级分类
-                        DataTable dtCategory = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + categoryLiteral + "%|'", "Order_Index ASC");
+                        DataTable dtCategory = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList("Category_Path LIKE '%|" + categoryLiteral + "|%'", "Order_Index ASC");
                         foreach (DataRow dr in dtCategory.Rows)
                         {
                             string tempCategoryCode = dr["Category_Code"].ToString();
