@@ -196,7 +196,7 @@ namespace PRINENOR.Modules.Membershop.goods
                         else
                         {
                             List<string> categoryCodes = new List<string>();
-                            DataTable dtCategary = ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + category + "%|'", "Order_Index ASC");
+                            DataTable dtCategary = ChargeItemCategory.GetDataList("Category_Path LIKE '%|" + category + "|%'", "Order_Index ASC");
                             foreach (DataRow dr in dtCategary.Rows)
                             {
                                 string categoryCode = dr["Category_Code"].ToString();
