@@ -80,7 +80,7 @@ namespace PRINENOR.Modules.Membershop.goods {
                     }
                     else {
                         List<string> catSqlList = new List<string>();
-                        DataTable dtbCatList4SC = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + sqlCategory + "%|'", "Order_Index ASC");
+                        DataTable dtbCatList4SC = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList("Category_Path LIKE '%|" + sqlCategory + "|%'", "Order_Index ASC");
                         foreach (DataRow rowCat in dtbCatList4SC.Rows) {
                             string catCode = rowCat["Category_Code"].ToString();
                             catSqlList.Add("'" + catCode.Replace("'", "''") + "'");
