@@ -111,7 +111,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                         else
                         {
                             List<string> categories = new List<string>();
-                            DataTable dt2 = ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + category + "%|'", "Order_Index ASC");
+                            DataTable dt2 = ChargeItemCategory.GetDataList("Category_Path LIKE '%|" + category + "|%'", "Order_Index ASC");
                             foreach (DataRow dr in dt2.Rows)
                             {
                                 string categoryCode = dr["Category_Code"].ToString();
