@@ -153,7 +153,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stock
                             List<string> strList = new List<string>();
 
                             //根据路径查询所有的子类别
-                            var tmpSqlCondition = "Category_Path LIKE '|%" + categoryCode + "%|'";
+                            var tmpSqlCondition = "Category_Path LIKE '%|" + categoryCode + "|%'";
                             var dtTmp = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItemCategory.GetDataList(tmpSqlCondition,
                                 "Order_Index ASC");
 
