@@ -194,7 +194,7 @@ namespace PRINENOR.Modules.Portal.Admin.commodity
                         {
                             //获得其下的所有下级分类
                             List<string> list = new List<string>();
-                            DataTable dtbCategories = ChargeItemCategory.GetDataList("Category_Path LIKE '|%" + category + "%|'", "Order_Index ASC");
+                            DataTable dtbCategories = ChargeItemCategory.GetDataList("Category_Path LIKE '%|" + category + "|%'", "Order_Index ASC");
                             foreach (DataRow rdCategory in dtbCategories.Rows)
                             {
                                 string category_Code = rdCategory["Category_Code"].ToString();
