@@ -80,7 +80,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     Response.Write("该记录不存在或已删除！");
                     Response.End();
                 }
-                // Canceled sheets stop here. Create status goes back to step 1 and Finished goes
+                // Canceled sheets stop here. Create status goes back to step 2 and Finished goes
                 // to the bill view, so only other statuses reach the confirm form.
                 if (billInfo.Status == StocktakingBillStatus.Canceled.ToString("d"))
                 {
@@ -89,7 +89,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 }
                 if (billInfo.Status == StocktakingBillStatus.NotBegin.ToString("d"))
                 {
-                    Response.Redirect("gift_stocktaking_step1.aspx?rid=" + RID.ToString());
+                    Response.Redirect("gift_stocktaking_step2.aspx?rid=" + RID.ToString());
                     return;
                 }
                 if (billInfo.Status == StocktakingBillStatus.Finished.ToString("d"))
