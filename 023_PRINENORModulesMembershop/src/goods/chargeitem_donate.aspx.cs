@@ -435,7 +435,7 @@ namespace PRINENOR.Modules.Membershop.goods
                                 DataRow[] drs = null;
                                 foreach (BillItemDeviceIDInfo deviceid in item.DeviceIDs)
                                 {
-                                    drs = dt.Select("DeviceID='" + deviceid.DeviceID + "'");
+                                    drs = dt.Select("DeviceID='" + deviceid.DeviceID.Replace("'", "''") + "'");
                                     if (drs == null || drs.Length == 0)
                                     {
                                         errorInfo = "01|" + item.Item_Name + " 的设备ID：" + deviceid.DeviceID + " 无效！";
