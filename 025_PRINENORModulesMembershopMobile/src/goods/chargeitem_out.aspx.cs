@@ -445,7 +445,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
 
                             foreach (BillItemDeviceIDInfo deviceIDInfo in billItem.DeviceIDs)
                             {
-                                existRows = deviceIDs.Select("DeviceID='" + deviceIDInfo.DeviceID + "'");
+                                existRows = deviceIDs.Select("DeviceID='" + deviceIDInfo.DeviceID.Replace("'", "''") + "'");
 
                                 if (existRows == null || existRows.Length == 0)
                                 {
