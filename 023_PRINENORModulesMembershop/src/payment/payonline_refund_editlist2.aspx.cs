@@ -129,7 +129,7 @@ namespace PRINENOR.Modules.Membershop.payment
 
 
                     // 获取搜索条件
-                    string keywords = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["keywords"]);
+                    string keywords = Request.QueryString["keywords"];
                     if (!String.IsNullOrEmpty(keywords))
                     {
                         keywords = keywords.Replace("-", "|");
