@@ -68,7 +68,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                         foreach (StocktakingBillItemInfo itemInfo in entity.Items)
                         {
                             itemInfo.MasterID = rid;
-                            this.stocktakingBillItemObj.Insert(itemInfo, tran.Transaction);
+                            if (!this.stocktakingBillItemObj.Insert(itemInfo, tran.Transaction))
+                                throw new Exception("插入明细记录失败！");
                         }
 
                         if (!new BillNoHelper().UpdateSequenceNo(entity.Shop_Code, "3", tran.Transaction))
@@ -418,10 +419,6 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                     errorMsg = "该盘点单的当前状态不支持该操作！";
                     return false;
                 }
-                string SQL = "UPDATE " + DBConfig.Tb_Prefix + "Gift_Stocktaking_Master SET Status='" + ((int)StocktakingBillStatus.Finished).ToString() + "'" +
-                    ",Finish_Date=getdate()" +
-                    " WHERE RID=" + keyID.ToString();
-                DBUtils.ExecuteNonQuery(SQL);
                 int cnt = GetBillItemDataListCnt("MasterID=" + keyID.ToString() + " AND Account_Quantity<>Real_Quantity");
                 string result = "";
                 if (cnt > 0)
@@ -429,7 +426,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                 else
                     result = ((int)StocktakingResult.Zhangshixiangfu).ToString();
 
-                SQL = "UPDATE " + DBConfig.Tb_Prefix + "Gift_Stocktaking_Master SET Stocktaking_Result='" + result + "'" +
+                string SQL = "UPDATE " + DBConfig.Tb_Prefix + "Gift_Stocktaking_Master SET Stocktaking_Result='" + result + "'" +
                    " WHERE RID=" + keyID.ToString();
                 DBUtils.ExecuteNonQuery(SQL);
 
@@ -437,6 +434,11 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                     ",Lock_Desc=''" +
                     " WHERE Shop_Code='" + SqlText(entity.Shop_Code) + "' AND Item_Code IN" +
                     "(SELECT Item_Code FROM " + DBConfig.Tb_Prefix + "Gift_Stocktaking_Items WHERE MasterID=" + keyID.ToString() + ")";
+                DBUtils.ExecuteNonQuery(SQL);
+
+                SQL = "UPDATE " + DBConfig.Tb_Prefix + "Gift_Stocktaking_Master SET Status='" + ((int)StocktakingBillStatus.Finished).ToString() + "'" +
+                    ",Finish_Date=getdate()" +
+                    " WHERE RID=" + keyID.ToString();
                 DBUtils.ExecuteNonQuery(SQL);
                 return true;
             }
