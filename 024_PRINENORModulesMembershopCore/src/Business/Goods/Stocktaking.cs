@@ -526,10 +526,9 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                             string itemCategory = dr["Category_Code"].ToString();
                             string unit = dr["Unit"].ToString();
                             // Price comes from a LEFT JOIN on ChargeItems. If no dictionary row
-                            // matches, the column is DBNull, its ToString() is empty, and
-                            // Convert.ToDecimal throws a FormatException. That aborts the whole
-                            // correction before any transaction starts.
-                            decimal price = Convert.ToDecimal(dr["Price"].ToString());
+                            // matches, the column is DBNull and the price is taken as zero.
+                            string price_text = dr["Price"].ToString();
+                            decimal price = string.IsNullOrEmpty(price_text) ? 0.0m : Convert.ToDecimal(price_text);
                             //需要扣减的数量
                             decimal outNum = Convert.ToDecimal(dr["Account_Quantity"]) - Convert.ToDecimal(dr["Real_Quantity"]);
 
