@@ -83,14 +83,14 @@ namespace PRINENOR.Modules.MembershopMobile.member
                     #region  加载会员资料
                    
                     //会员基本数据
-                    lblName.Text = memberInfo.MemberName;
-                    lblSex.Text = memberInfo.Sex;
+                    lblName.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.MemberName));
+                    lblSex.Text = HttpUtility.HtmlEncode(memberInfo.Sex);
                     lblBirthDate.Text = DateHelper.GetDateStringFormatNullDate(memberInfo.BirthDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
-                    lblIDCardNo.Text = memberInfo.IDCardNo;
-                    lblMobileNo.Text = memberInfo.MobileNo;
-                    lblWeixinNo.Text = memberInfo.WeixinNo;
-                    lblEmail.Text = memberInfo.Email;
-                    lblCardNo.Text = memberInfo.CardNo;
+                    lblIDCardNo.Text = HttpUtility.HtmlEncode(memberInfo.IDCardNo);
+                    lblMobileNo.Text = HttpUtility.HtmlEncode(memberInfo.MobileNo);
+                    lblWeixinNo.Text = HttpUtility.HtmlEncode(memberInfo.WeixinNo);
+                    lblEmail.Text = HttpUtility.HtmlEncode(memberInfo.Email);
+                    lblCardNo.Text = HttpUtility.HtmlEncode(memberInfo.CardNo);
 
                     try
                     {
@@ -112,11 +112,11 @@ namespace PRINENOR.Modules.MembershopMobile.member
                     lblTotalDonatedConsumeAmount.Text = memberInfo.Total_DonatedConsume_Amount.ToString("F2");
 
                     lblOperatorName.Text = memberInfo.Operator_Name ;
-                    lblIntroducerName.Text = memberInfo.Introducer_Name + "(ID：" + memberInfo.Introducer_ID + ")";
+                    lblIntroducerName.Text = HttpUtility.HtmlEncode(memberInfo.Introducer_Name + "(ID：" + memberInfo.Introducer_ID + ")");
                     lblSalesmanName.Text = memberInfo.Salesman_Name + "(编号：" + memberInfo.Salesman_Code + ")";
                     lblShopName.Text = memberInfo.Shop_Name ;
-                    lblContactAddress.Text = memberInfo.Contact_Address;
-                    lblRemark.Text = memberInfo.Remark;
+                    lblContactAddress.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.Contact_Address));
+                    lblRemark.Text = HttpUtility.HtmlEncode(HttpUtility.HtmlDecode(memberInfo.Remark));
 
                     lblCreateDate.Text = memberInfo.Create_Date.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture);
                     lblStatus.Text = MemberStatusConverter.Convert_Value_ToText(memberInfo.Status, true);
