@@ -108,9 +108,12 @@ namespace PRINENOR.Modules.MembershopMobile.query.shop
                 //根据显示的初始日期与结束日期，补足所有那些没有订单数的日期行（与空行）
                 //开始日期，要注意取值不要感受日文格式影响
                 DateTime dtStart;
-                // The row-filling loop relies on the begin box parsing; if begindate was rejected,
-                // the box keeps its markup value.
-                dtStart = DateTime.Parse(txtBeginDate.Text.Trim());
+                // If begindate was rejected, the box stays empty; the start then falls back to the
+                // page's default, six days before today.
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out dtStart))
+                {
+                    dtStart = DateTime.Today.AddDays(-6);
+                }
 
                 //结束日期，要注意取值不要感受日文格式影响
                 DateTime dtEnd = dtStart;
