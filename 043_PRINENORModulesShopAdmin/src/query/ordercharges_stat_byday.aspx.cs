@@ -97,7 +97,10 @@ namespace PRINENOR.Modules.Shop.Admin.query
                 dtbData = tbl.Clone();
 
                 bool existFlag;
-                beginDate = DateTime.Parse(txtBeginDate.Text.Trim());
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out beginDate))
+                {
+                    beginDate = DateTime.Today.AddDays(-6);
+                }
                 endDate = beginDate;
                 try
                 {
