@@ -102,7 +102,10 @@ namespace PRINENOR.Modules.Shop.Admin.query
                 bool existFlag;
                 // Takes its range from the text boxes rather than the query string, so it matches
                 // whatever the filter showed.
-                beginDate = DateTime.Parse(txtBeginDate.Text.Trim());
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out beginDate))
+                {
+                    beginDate = DateTime.Today.AddDays(-6);
+                }
                 endDate = beginDate;
                 try
                 {
