@@ -78,9 +78,12 @@ namespace PRINENOR.Modules.Shop.Admin.query
                 dtbData = dtb.Clone();
 
 
-                // If the begin box was never filled, this Parse throws, because unlike the end
-                // date it has no fallback.
-                DateTime datetime_begin = DateTime.Parse(txtBeginDate.Text.Trim());
+                // If the begin box was never filled, the begin falls back to January 1 of this year.
+                DateTime datetime_begin;
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out datetime_begin))
+                {
+                    datetime_begin = new DateTime(DateTime.Today.Year, 1, 1);
+                }
                 DateTime datetime_end = datetime_begin;
                 try
                 {
@@ -91,10 +94,9 @@ namespace PRINENOR.Modules.Shop.Admin.query
                     datetime_end = DateTime.Today;
                 }
                 // One row is emitted per month from begin to end, so months with no orders still
-                // show as zero. The step keeps the begin day, so a begin of 01-31 gives 02-28,
-                // then 03-28, and a final month can be skipped when the end day is earlier in the
-                // month than that day.
-                for (DateTime cur_datetime = datetime_begin; cur_datetime <= datetime_end; cur_datetime = cur_datetime.AddMonths(1))
+                // show as zero. The step starts on the first of the begin month, so the end month
+                // is always included.
+                for (DateTime cur_datetime = new DateTime(datetime_begin.Year, datetime_begin.Month, 1); cur_datetime <= datetime_end; cur_datetime = cur_datetime.AddMonths(1))
                 {
                     // The key must match the "yyyy.MM" text the query returns for Create_Date,
                     // e.g. "2024.03".
