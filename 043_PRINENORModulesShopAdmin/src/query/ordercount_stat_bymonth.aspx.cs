@@ -99,10 +99,12 @@ namespace PRINENOR.Modules.Shop.Admin.query
                 dtbData = tbl.Clone();
 
                 bool existFlag;
-                // Months are stepped from the begin date's day of month. Starting on 01-31,
-                // AddMonths gives 02-28, then 03-28, and so on; each step stays in the intended
-                // month.
-                beginDate = DateTime.Parse(txtBeginDate.Text.Trim());
+                // Months are stepped from the first day of the begin month; an empty or
+                // unparsable begin falls back to January 1 of this year.
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out beginDate))
+                {
+                    beginDate = new DateTime(DateTime.Today.Year, 1, 1);
+                }
                 endDate = beginDate;
                 try
                 {
@@ -114,9 +116,9 @@ namespace PRINENOR.Modules.Shop.Admin.query
                     endDate = DateTime.Today;
                 }
 
-                // The last month is included only if its stepped date is still on or before the
-                // end date. For example, begin 01-20 and end 03-10 list January and February only.
-                for (DateTime tempDate = beginDate; tempDate <= endDate; tempDate = tempDate.AddMonths(1))
+                // Every month up to the end date's month is listed. For example, begin 01-20 and
+                // end 03-10 list January, February and March.
+                for (DateTime tempDate = new DateTime(beginDate.Year, beginDate.Month, 1); tempDate <= endDate; tempDate = tempDate.AddMonths(1))
                 {
                     // The key includes the year and must match the "yyyy.MM" text returned by the
                     // query, while only "MM" is displayed.
