@@ -197,6 +197,10 @@ namespace PRINENOR.Modules.MembershopMobile.query.shop
             try
             {
                 string customArgs = Request["customArgs"];
+                if (!string.IsNullOrEmpty(customArgs) && !System.Text.RegularExpressions.Regex.IsMatch(customArgs, @"^\s*[\w\.\[\]]+(\s+(ASC|DESC))?(\s*,\s*[\w\.\[\]]+(\s+(ASC|DESC))?)*\s*$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+                {
+                    customArgs = "TotalCharges DESC";
+                }
 
                 //获取数据
                 DataTable dt = this.statObj.Get_Product_SaleRank_DataList(sqlCondition, customArgs);
