@@ -243,6 +243,8 @@ namespace PRINENOR.Modules.MyCenterMobile
                 HttpCookie myCookies = new HttpCookie("YINGSMMS_MYCENTER");
                 myCookies.Value = memberInfo.MemberID + "|" + cookieValue;
                 myCookies.Expires = new DateTime(9999, 12, 31);
+                myCookies.HttpOnly = true;
+                myCookies.Secure = Request.IsSecureConnection;
                 Response.Cookies.Add(myCookies);
 
                 //存储会员登录后主信息供页面使用：
