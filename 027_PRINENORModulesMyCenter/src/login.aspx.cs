@@ -181,6 +181,8 @@ namespace PRINENOR.Modules.MyCenter
                 HttpCookie cookie = new HttpCookie("YINGSMMS_MYCENTER");
                 cookie.Value = memberInfo.MemberID + "|" + temp;
                 cookie.Expires = new DateTime(9999, 12, 31);
+                cookie.HttpOnly = true;
+                cookie.Secure = Request.IsSecureConnection;
 
                 // 写入Cookies
                 Response.Cookies.Add(cookie);
