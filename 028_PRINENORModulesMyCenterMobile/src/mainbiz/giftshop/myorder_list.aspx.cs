@@ -106,7 +106,7 @@ namespace PRINENOR.Modules.MyCenterMobile.mainbiz.giftshop
                         IfSearch = true;
                     }
 
-                    ltStatDateRange.Text = begindate + " ~ " + (string.IsNullOrEmpty(enddate) ? "当前" : enddate);
+                    ltStatDateRange.Text = Server.HtmlEncode(begindate) + " ~ " + (string.IsNullOrEmpty(enddate) ? "当前" : Server.HtmlEncode(enddate));
 
                 } 
                 RdCnt = order.GetDataListCnt(SqlCondition);
