@@ -130,7 +130,11 @@ namespace PRINENOR.Modules.Membershop.gift
                             return false;
                         }
 
-                        this.stocktaking.UpdateStocktakingBillItemRealQuantity(int.Parse(id), realQuantity);
+                        if (!this.stocktaking.UpdateStocktakingBillItemRealQuantity(int.Parse(id), realQuantity))
+                        {
+                            errorInfo = "第 " + rowNo + " 行，保存实存数量失败！";
+                            return false;
+                        }
                     }
                 }
                 return true;
