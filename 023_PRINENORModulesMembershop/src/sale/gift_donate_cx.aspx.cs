@@ -61,6 +61,7 @@ namespace PRINENOR.Modules.Membershop.sale
                         bool success = Dalrora.UPMS.API.User.CheckUserIDAndPassword(userID, password);
                         if (success)
                         {
+                            Session["gift_donate_cx_verified"] = userID;
                             Response.Write("ok");
                         }
                         else
@@ -167,6 +168,23 @@ namespace PRINENOR.Modules.Membershop.sale
         }
 
         /// <summary>
+        /// 判断指定操作员是否已通过密码校验。
+        /// </summary>
+        private bool IsOperatorVerified(string operatorCode)
+        {
+            string verifiedUserId = Session["gift_donate_cx_verified"] as string;
+            if (string.IsNullOrEmpty(verifiedUserId))
+            {
+                return false;
+            }
+            PRINENOR.Modules.Membershop.Core.Business.Operator operators = new PRINENOR.Modules.Membershop.Core.Business.Operator();
+            DataTable dt = operators.GetOperators("Shop_Code='" + ShopCode + "'"
+                + " AND Employee_Code='" + PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters(operatorCode) + "'"
+                + " AND UserID='" + PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters(verifiedUserId) + "'", "Employee_Code ASC");
+            return dt.Rows.Count > 0;
+        }
+
+        /// <summary>
         /// 交易撤销
         /// </summary>
         private bool TransCX(out string cxBizNo, out string errorInfo)
@@ -195,6 +213,11 @@ namespace PRINENOR.Modules.Membershop.sale
                 if (actType != "1" && actType != "2")
                 {
                     errorInfo = "01|未知的actType值：" + actType + "";
+                    return false;
+                }
+                if (operatorCode != EmployeeID && !IsOperatorVerified(operatorCode))
+                {
+                    errorInfo = "01|操作员密码未校验！";
                     return false;
                 }
             }
