@@ -98,7 +98,10 @@ namespace PRINENOR.Modules.Membershop.sale
                         string userId = Request.Form["userID"];
                         string password = Request.Form["password"];
                         if (Dalrora.UPMS.API.User.CheckUserIDAndPassword(userId, password))
+                        {
+                            Session["voucher_donate_cx_verified"] = userId;
                             Response.Write("ok");
+                        }
                         else
                             Response.Write("密码错误！");
                         break;
@@ -206,6 +209,23 @@ namespace PRINENOR.Modules.Membershop.sale
         }
 
         /// <summary>
+        /// 判断指定操作员是否已通过密码校验。
+        /// </summary>
+        private bool IsOperatorVerified(string operatorCode)
+        {
+            string verifiedUserId = Session["voucher_donate_cx_verified"] as string;
+            if (string.IsNullOrEmpty(verifiedUserId))
+            {
+                return false;
+            }
+            PRINENOR.Modules.Membershop.Core.Business.Operator operators = new PRINENOR.Modules.Membershop.Core.Business.Operator();
+            DataTable dt = operators.GetOperators("Shop_Code='" + ShopCode + "'"
+                + " AND Employee_Code='" + PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters(operatorCode) + "'"
+                + " AND UserID='" + PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters(verifiedUserId) + "'", "Employee_Code ASC");
+            return dt.Rows.Count > 0;
+        }
+
+        /// <summary>
         /// 进行撤单撤销交易处理。
         /// 所有数据均来源于Form表单
         /// </summary>
@@ -238,6 +258,11 @@ namespace PRINENOR.Modules.Membershop.sale
                 if (actType != "1" && actType != "2")
                 {
                     errorInfo = "01|未知的actType值：" + actType;
+                    return false;
+                }
+                if (operatorCode != EmployeeID && !IsOperatorVerified(operatorCode))
+                {
+                    errorInfo = "01|操作员密码未校验！";
                     return false;
                 }
             }
