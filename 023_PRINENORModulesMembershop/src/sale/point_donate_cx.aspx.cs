@@ -172,7 +172,7 @@ namespace PRINENOR.Modules.Membershop.sale
                     throw new Exception("没有找到" + key + "的值！");
                 }
                 string item = "\"" + key + "\"";
-                string jvalue = "\"" + value + "\"";
+                string jvalue = "\"" + HttpUtility.JavaScriptStringEncode(value) + "\"";
                 items.Add(item + ":" + jvalue);
             }
             string[] itemsArray = items.ToArray();
