@@ -218,7 +218,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
 			SqlParameter[] parms={
 									SQLHelper.MakeInParam("@TableName",SqlDbType.VarChar,Tb_Prefix + "Member_Commission_MonthReports"),
 									SQLHelper.MakeInParam("@SqlFilter",SqlDbType.VarChar,sqlFilter),
-									SQLHelper.MakeInParam("@KeyFieldName",SqlDbType.VarChar,"MemberID"),
+									SQLHelper.MakeInParam("@KeyFieldName",SqlDbType.VarChar,"RID"),
 									SQLHelper.MakeInParam("@OrderBy",SqlDbType.VarChar,orderBy),
 									SQLHelper.MakeInParam("@PageIndex",SqlDbType.Int,currPage),
 									SQLHelper.MakeInParam("@PageSize",SqlDbType.Int,pageSize)
