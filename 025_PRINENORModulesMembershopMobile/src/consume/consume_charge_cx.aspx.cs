@@ -175,6 +175,15 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                     errorInfo = "01|未知的actType值："+ actType;
                     return false;
                 }
+                if (SystemConfig.BizConfigInfo.VerifyPassword_When_Consume && !string.IsNullOrEmpty(chargeInfo.MemberID))
+                {
+                    string verifiedMemberID = Session["ConsumeChargeCX_VerifiedMemberID"] as string;
+                    if (string.IsNullOrEmpty(verifiedMemberID) || verifiedMemberID != chargeInfo.MemberID)
+                    {
+                        errorInfo = "01|会员密码未验证！";
+                        return false;
+                    }
+                }
             }
             catch (Exception ex)
             {
@@ -217,6 +226,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                         operatorName, editorCode, editorName, ShopCode, cxReason,
                         actType, SystemConfig, out cxBizNo, out errorInfo))
                 {
+                    Session.Remove("ConsumeChargeCX_VerifiedMemberID");
                     return true;
                 }
                 else
@@ -258,6 +268,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
             {
                 if (PRINENOR.BizComponents.Member.API.Member.CheckPassword(memberID, password))
                 {
+                    Session["ConsumeChargeCX_VerifiedMemberID"] = memberID;
                     return true;
                 }
                 else
