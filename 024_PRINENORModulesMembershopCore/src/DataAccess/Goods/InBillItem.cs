@@ -24,7 +24,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
 
         #region 改
         private string SQL_UPDATE = "UPDATE " + Tb_Prefix + "ChargeItem_In_Items SET "
-            + " MasterID=@MasterID,Item_Type=@Item_Type,Item_Category=@Item_Category,Item_Code=@Item_Code,Item_Name=@Item_Name,Input_Code=@Input_Code,Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount"
+            + " MasterID=@MasterID,Item_Type=@Item_Type,Item_Category=@Item_Category,Item_Code=@Item_Code,Item_Name=@Item_Name,Input_Code=@Input_Code,Item_SpecCode=@Item_SpecCode,Item_Spec=@Item_Spec,Unit=@Unit,Price=@Price,Quantity=@Quantity,Amount=@Amount"
             + " WHERE RID=@RID";
         #endregion
 
