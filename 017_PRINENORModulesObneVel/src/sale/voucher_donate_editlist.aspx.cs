@@ -100,7 +100,7 @@ namespace PRINENOR.Modules.ObneVel.sale
                         if (!string.IsNullOrEmpty(searchFieldValue))
                         {
                             //赠送单号
-                            if (searchFieldValue == "1") { searchField = "Voucher_No"; }
+                            if (searchFieldValue == "1") { searchField = "VoucherNo"; }
                             //代金券名称
                             else if (searchFieldValue == "2") { searchField = "Voucher_Name"; }
                             //会员姓名

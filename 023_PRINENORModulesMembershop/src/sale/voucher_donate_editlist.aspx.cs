@@ -119,7 +119,7 @@ namespace PRINENOR.Modules.Membershop.sale
                         {
                             if (searchField == "1")
                             {
-                                searchInField = "Voucher_No";
+                                searchInField = "VoucherNo";
                             }
                             else if (searchField == "2")
                             {
