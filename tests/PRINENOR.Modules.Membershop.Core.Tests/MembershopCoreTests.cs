@@ -84,5 +84,36 @@ namespace PRINENOR.Tests
             Assert.Contains("NO-SUCH-VOUCHER", error);
             Assert.Null(bizNo);
         }
+
+        // 赠品划次：同一项目分两行划次，合计超过剩余次数时整单拒绝，且不扣次数
+        [Fact]
+        public void PointConsumeRefusesTwoLinesOfOneItemAboveTheCountLeft()
+        {
+            string id = AddMember("1"), code = "T" + (DateTime.Now.Ticks % 1000000).ToString("D6"), bizNo, error;
+            ChargeItemDonateInfo donate = new ChargeItemDonateInfo
+            {
+                Donate_Type = "1", Donate_BizNo = "", MemberID = id, CardNo = "", MobileNo = "", Name = "李四", Customer_Type = "1",
+                Bill_Status = "1", Bill_Type = "1", BCX_BizNo = "", CX_BizNo = "", Stock_Bill_No = "", Remark = "", Operate_Date = DateTime.Now,
+                Operator_Code = "001", Operator_Name = "管理员", Shop_Code = "0001", Shop_Name = "总店"
+            };
+            donate.DonateItems.Add(new ChargeItemDonateItemInfo
+            {
+                Item_Type = "1", Item_Category = "01", Item_Code = code, Item_Name = "洗车", Item_SpecCode = "", Item_Spec = "", Unit = "次",
+                Price = 30m, Quantity = 3m, Amount = 90m, Expire_Date = DateTime.Today.AddMonths(6)
+            });
+            Assert.True(new ChargeItemDonate().Add(donate, config, out bizNo, out error), error);
+
+            var master = new PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeMasterInfo
+            {
+                MemberID = id, Name = "李四", Customer_Type = "1", Charge_Biz_Type = "3", Shop_Code = "0001", Shop_Name = "总店", Operate_Date = DateTime.Now
+            };
+            for (int i = 0; i < 2; i++)
+            {
+                master.ChargeItems.Add(new PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo { Item_Type = "1", Item_Code = code, Item_Name = "洗车", Unit = "次", Quantity = 2m });
+            }
+            Assert.False(new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge().Charge(master, null, config, out bizNo, out error));
+            Assert.Equal("[洗车]划次数量（4.00）超过了该会员剩余可消费数量（3.00）！", error);
+            Assert.Equal(0m, Convert.ToDecimal(new PRINENOR.Modules.Membershop.Core.Business.MemberChargeItem().GetDataList("MemberID='" + id + "'", "RID ASC").Rows[0]["Consumed_Quantity"]));
+        }
     }
 }

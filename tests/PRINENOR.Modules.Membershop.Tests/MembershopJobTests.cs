@@ -466,6 +466,57 @@ namespace PRINENOR.Tests
             Assert.DoesNotContain(mobile, Callback(list + "?issearch=1&status=&searchfield=" + field + "&keywords=" + Unique("139"), "PageTo|$|1"));
         }
 
+        [Fact]
+        public void SmsTakeMember_SearchedByABalanceOfAtLeast_FindsTheChargedMemberOnly()
+        {
+            string u = Unique("");
+            ChargedMember("135" + u, "100");
+            AddMember("136" + u);
+            string page = M + "/sms/sms_send_takemember.aspx";
+            site.PostBack(page, site.Get(page), new Dictionary<string, string> { { "ddlSearchField", "2" }, { "txtKeyWords", u },
+                { "ddlAccountBalanceOperator", ">$" }, { "txtAccountBalance", "50" }, { "btnSearch", "查询" } });
+            Assert.Contains("accopr=", site.Location);
+            string list = Callback(site.Location.Replace(SiteClient.BaseUrl, ""), "PageTo|$|1");
+            Assert.Contains("135" + u, list);
+            Assert.DoesNotContain("136" + u, list);
+        }
+
+        [Fact]
+        public void Vouchers_TheLookupsOfAGivenVoucherShowItsExpiryDate()
+        {
+            string u = Unique(""), mobile = "135" + u, id = AddMember(mobile);
+            Assert.Equal("ok", Save("/voucher/voucher_create_release.aspx", "add", new Dictionary<string, string> {
+                { "txtVoucherName", "九元券" + u }, { "txtFaceValue", "9" }, { "txtLimitMinConsumeAmountPerBill", "0" }, { "txtReleaseQuantity", "1" },
+                { "rbnYxqOptions", "2" }, { "txtTakeEffectDate", "2026-01-01" }, { "txtExpireDate", "2099-12-31" } }));
+            string no = Scalar("SELECT Voucher_Code FROM va_Voucher_Dict WHERE Voucher_Name='九元券" + u + "'") + "100001";
+            Assert.StartsWith("ok|", Save("/sale/voucher_donate.aspx", "add", new Dictionary<string, string> { { "hfMemberName", "李四" }, { "hfMemberID", id },
+                { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile }, { "ddlDonateType", "1" }, { "txtBizNo", "" }, { "txtRemark", "" }, { "hfVoucherNo", no } }));
+            foreach (string info in new[] { site.Get(M + "/datasrc/get_membervoucherinfo_json.aspx?memberid=" + id + "&voucherno=" + no),
+                site.Get(M + "/datasrc/get_voucherinfo_json.aspx?voucherno=" + no) })
+            {
+                Assert.Contains("\"Voucher_TakeEffect_Date\":\"2026-01-01 00:00\"", info);
+                Assert.Contains("\"Voucher_Expire_Date\":\"2099-12-31 00:00\"", info);
+            }
+        }
+
+        [Fact]
+        public void MemberItems_ThePickerListsAGivenServiceWithTheCountLeft()
+        {
+            string mobile = Unique("135"), id = AddMember(mobile);
+            // the seeded service 精致洗车 given three times (项目赠送), one used at 积分消费
+            var item = new Dictionary<string, string> { { "hfMemberName", "李四" }, { "hfMemberID", id }, { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile },
+                { "txtRemark", "" }, { "hfItemType", "1" }, { "hfItemCategory", "251" }, { "hfItemCode", "9251" }, { "hfItemName", "精致洗车" }, { "hfUnit", "次" },
+                { "txtQuantity", "3" }, { "ddlDonateType", "1" }, { "txtBizNo", "" }, { "hfItemSpecCode", "" }, { "hfItemSpecValue", "" }, { "hfItemDeviceIDs", "" },
+                { "hfPrice", "30" }, { "hfAmount", "90" }, { "txtExpireDate", DateTime.Today.AddMonths(6).ToString("yyyy-MM-dd") } };
+            Assert.StartsWith("ok|", Save("/goods/chargeitem_donate.aspx", "add", item));
+            item["txtQuantity"] = "1"; item["txtPrice"] = "0"; item["hfAmount"] = "0"; item["txtWaiterName"] = ""; item["hfWaiterCode"] = ""; item["hfTotalAmount"] = "0";
+            Assert.StartsWith("ok|", Save("/consume/charge_by_point.aspx", "add", item));
+            string picked = site.Get(M + "/smartdropdownlist_datasrc/get_member_chargeitems.aspx?memberid=" + id);
+            Assert.StartsWith("1|", picked);
+            Assert.Contains("精致洗车", picked);
+            Assert.Matches(">2(\\.0+)?<", picked);   // 剩余数量: three given, one used
+        }
+
         /// <summary>A member as the member admin adds one (the member core), with the site's account key.</summary>
         internal static string AddMember(string mobile)
         {

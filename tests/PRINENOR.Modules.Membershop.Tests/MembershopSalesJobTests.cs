@@ -198,6 +198,36 @@ namespace PRINENOR.Tests
         }
 
         [Fact]
+        public void Donations_APointAndAVoucherGivenWithABackslashInTheRemarkAreFoundAndUndone()
+        {
+            // the remark is kept HTML-encoded, which leaves a backslash as typed
+            string mobile = "137" + u, id = MembershopJobTests.AddMember(mobile);
+            Func<Dictionary<string, string>> who = () => new Dictionary<string, string> { { "hfMemberName", "李四" }, { "hfMemberID", id },
+                { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile }, { "ddlDonateType", "1" }, { "txtBizNo", "" }, { "txtRemark", "补送1\\2" + u } };
+            var points = who();
+            points["txtDonatePoints"] = "5";
+            string pointBill = Save("/sale/point_donate.aspx", "add", points);
+            Assert.StartsWith("ok|", pointBill);
+            Assert.Equal("ok", Save("/voucher/voucher_create_release.aspx", "add", new Dictionary<string, string> {
+                { "txtVoucherName", "八元券" + u }, { "txtFaceValue", "8" }, { "txtLimitMinConsumeAmountPerBill", "0" }, { "txtReleaseQuantity", "1" }, { "rbnYxqOptions", "1" } }));
+            var voucher = who();
+            voucher["hfVoucherNo"] = Scalar("SELECT Voucher_Code FROM va_Voucher_Dict WHERE Voucher_Name='八元券" + u + "'") + "100001";
+            string voucherBill = Save("/sale/voucher_donate.aspx", "add", voucher);
+            Assert.StartsWith("ok|", voucherBill);
+
+            // each undo page finds its bill as JSON (the view reads it with JSON.parse) and undoes it as the signed-in operator
+            foreach (string[] bill in new[] { new[] { "/sale/point_donate_cx.aspx", pointBill.Substring(3) }, new[] { "/sale/voucher_donate_cx.aspx", voucherBill.Substring(3) } })
+            {
+                Func<string> find = () => Save(bill[0], "getInfo", new Dictionary<string, string> { { "bizNo", bill[1] } });
+                string info = find(), page = site.Get(M + bill[0]);
+                Assert.Contains("\"Remark\":\"补送1\\\\2" + u + "\"", info);
+                Assert.StartsWith("ok|", Save(bill[0], "transCX", new Dictionary<string, string> { { "transID", Regex.Match(info, "\"RID\":\"(\\d+)\"").Groups[1].Value },
+                    { "cxReason", "操作失误" }, { "actType", "1" }, { "operatorCode", Hidden(page, "hfOperatorCode") }, { "operatorName", Hidden(page, "hfOperatorName") } }));
+                Assert.StartsWith("error|交易号无效", find());
+            }
+        }
+
+        [Fact]
         public void CustomerDebts_AConsumeOnAccountIsListedSettledAndUndone_TwoAtOnceRefused()
         {
             string customer = "王老板" + u;

@@ -142,6 +142,7 @@ namespace PRINENOR.Tests
             Func<string, Dictionary<string, string>> count = n => new Dictionary<string, string> { { "hfStockBillID", bill }, { "txtRowNo", "1" }, { "txtRealQuantity", n },
                 { "txtKeyID", System.Text.RegularExpressions.Regex.Match(fill, "name=\"txtKeyID\" value=\"(\\d+)\"").Groups[1].Value } };
             Assert.Contains("未填写实存数量", Save("/goods/chargeitem_stocktaking_fillresult.aspx", "save", count("")));
+            Assert.Contains("实存数量格式不正确", Save("/goods/chargeitem_stocktaking_fillresult.aspx", "save", count("4x")));
             Assert.Equal("ok", Save("/goods/chargeitem_stocktaking_fillresult.aspx", "finishfill", count("4")));
             Func<string> adjust = () => Save("/goods/chargeitem_stocktaking_result.aspx", "adjustStock", new Dictionary<string, string> { { "stockBillID", bill }, { "adjustType", "1" } });
             Assert.Equal("ok", adjust());
@@ -168,6 +169,8 @@ namespace PRINENOR.Tests
             Assert.StartsWith("ok|", inReply);
             Assert.StartsWith("ok|", Save("/gift/gift_out.aspx", "add", Bill("Out", "99", "王五", "2", cat, new[] { g[0], g[1], "30", "2" })));
             Assert.Equal(8m, Convert.ToDecimal(Scalar("SELECT SUM(Stock_Count) FROM va_Gift_Stock WHERE Item_Code='G" + u + "'")));
+            // the out-bill list picked by its out class (出库类型) shows the bill's lines
+            Assert.Contains("水杯" + u, Callback(M + "/gift/gift_out_editlist.aspx?issearch=1&classcode=99", "PageTo|$|1"));
             Assert.Contains("雨伞" + u, Callback(M + "/gift/gift_stocklist.aspx?issearch=1", "PageTo|$|1"));
             Assert.Contains("雨伞" + u, site.Get(M + "/gift/gift_inbill_view.aspx?billNo=" + inReply.Substring(3)));
 
@@ -397,6 +400,7 @@ namespace PRINENOR.Tests
         {
             string bill = Save("/" + folder + "/" + prefix + "stocktaking_step1.aspx", "add", new Dictionary<string, string>()).Substring(3);
             Assert.Contains(prefix + "stocktaking_step2.aspx?rid=" + bill, ViewOf(folder, prefix, bill));
+            Assert.Contains(prefix + "stocktaking_step2.aspx?rid=" + bill, site.Get(M + "/" + folder + "/" + prefix + "stocktaking_step3.aspx?rid=" + bill) + site.Location);
             Scalar("UPDATE " + table + " SET Status='2' WHERE RID=" + bill);
             Assert.Contains(prefix + "stocktaking_step3.aspx?rid=" + bill, ViewOf(folder, prefix, bill));
             Scalar("UPDATE " + table + " SET Status='3' WHERE RID=" + bill);
