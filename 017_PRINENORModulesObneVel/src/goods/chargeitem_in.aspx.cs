@@ -231,7 +231,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 billInfo.Checker_Code = EmployeeID;
                 billInfo.Checker_Name = EmployeeName;
                 billInfo.Check_Date = DateTime.Now;
-                billInfo.Bill_Amount = Convert.ToDecimal(totalAmount);
+                billInfo.Bill_Amount = itemCheckTotalAmount;
 
                 billInfo.Print_Count = 0;
                 billInfo.Last_Print_Date = DateHelper.NULL_DATE;
