@@ -395,7 +395,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 _bizObj.Checker_Code = this.EmployeeID;
                 _bizObj.Checker_Name = this.EmployeeName;
                 _bizObj.Check_Date = DateTime.Now;
-                _bizObj.Bill_Amount = Convert.ToDecimal(totalAmount);
+                _bizObj.Bill_Amount = quantitySub;
                 _bizObj.Print_Count = 0;
                 _bizObj.Last_Print_Date = DateHelper.NULL_DATE;
                 _bizObj.Last_Print_Operator = string.Empty;
