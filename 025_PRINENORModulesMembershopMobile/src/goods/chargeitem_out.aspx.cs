@@ -404,7 +404,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                 billInfo.Checker_Code = this.EmployeeID;
                 billInfo.Checker_Name = this.EmployeeName;
                 billInfo.Check_Date = DateTime.Now;
-                billInfo.Bill_Amount = Convert.ToDecimal(totalAmount);
+                billInfo.Bill_Amount = totalPayAmount;
                 billInfo.Print_Count = 0;
                 billInfo.Last_Print_Date = DateHelper.NULL_DATE;
                 billInfo.Last_Print_Operator = string.Empty;
