@@ -54,7 +54,6 @@ namespace PRINENOR.Controls
         }
 
         public bool Execute() {
-            StatusCode result = StatusCode.Good;
             try {
                 // A non-empty ControlDefinition.Value marks a scheduled run and serves as the
                 // output path, so no save dialog is shown.

@@ -53,7 +53,6 @@ namespace PRINENOR.Controls
         #region Methods
         public bool Execute()
         {
-            StatusCode oStatusCode = StatusCode.Good;
             try
             {
                 // A non-empty control value marks scheduled mode and supplies the output path

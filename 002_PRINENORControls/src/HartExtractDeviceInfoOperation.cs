@@ -71,7 +71,6 @@ namespace PRINENOR.Controls
         /// </summary>
         public bool Execute()
         {
-            StatusCode status = StatusCode.Good;
             try
             {
                 // A non-empty control definition value marks a scheduled run and is used as the
@@ -139,8 +138,6 @@ namespace PRINENOR.Controls
                     MethodInfo.GetCurrentMethod().Name), "Exception occurred while ExtractDeviceInfoOperation", exception);
                 return false;
             }
-
-            return StatusCode.IsGood(status) ? true : false;
         }
 
         /// <summary>

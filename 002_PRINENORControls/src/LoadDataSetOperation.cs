@@ -178,7 +178,6 @@ namespace PRINENOR.Controls
                 {
                     
                     UpdateBindableCollectionforTorqueCurve();
-                    _TableRow = _Database.GetRowbyDataSetID("TagProfile", "DatasetID", _SelectedDataSetID);
                     
                     RegisterTorqueCurveToDataChangedEvent(_TableRow);
                 }
@@ -261,9 +260,9 @@ namespace PRINENOR.Controls
         }
         public DataItem GetUpdatedDataItem(DataItem dataItem)
         {
-            // Each call replaces the shared _TableRow with the row from this item's own table.
-            // Anything that reads _TableRow afterwards sees the row of the last item processed.
-            _TableRow = _Database.GetRow(dataItem.Definition.TableName, "DatasetID", _SelectedDataSetID, "");
+            // The row comes from this item's own table; the shared _TableRow (the TagProfile row)
+            // is left unchanged.
+            DataRow itemRow = _Database.GetRow(dataItem.Definition.TableName, "DatasetID", _SelectedDataSetID, "");
             // The name must contain both "At" and "Curve". Otherwise IndexOf returns -1 and the
             // Substring calls throw ArgumentOutOfRangeException.
             _IndexOfAt = dataItem.Name.IndexOf("At");
@@ -275,7 +274,7 @@ namespace PRINENOR.Controls
             _AfterCurveNumberString = dataItem.Name.Substring(_IndexOfAt);
             // A missing or DBNull CurveID becomes an empty string, so the name loses its curve
             // number rather than throwing.
-            dataItem.Definition.Name = _BeforeCurveNumberString + _TableRow["CurveID"]?.ToString() + _AfterCurveNumberString;
+            dataItem.Definition.Name = _BeforeCurveNumberString + itemRow["CurveID"]?.ToString() + _AfterCurveNumberString;
             return dataItem;
 
         }

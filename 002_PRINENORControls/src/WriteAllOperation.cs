@@ -30,7 +30,6 @@ namespace PRINENOR.Controls
         private List<WidgetController> _Controllers;
         UpdateControlEvent _UpdateControlEvent;
         IEventAggregator _EventAggregator;
-        private bool _RDMMapPending;
         #endregion
 
 
@@ -174,14 +173,15 @@ namespace PRINENOR.Controls
         }
         /// <summary>
         /// Writes hot items one at a time, each in its own collection; the whole register map is
-        /// pushed to the device in one step after every controller has been written.
+        /// pushed to the device in one step after every controller has been written. Returns true
+        /// when hot items were written, so the map needs pushing.
         /// </summary>
-        private void RDMModelWriteUserValues(WidgetController controller)
+        private bool RDMModelWriteUserValues(WidgetController controller)
         {
             try
             {
                 if (controller == null)
-                    return;
+                    return false;
                 ItemValueCollection hotItems = controller.GetHotItems();
                 if (hotItems != null && hotItems.Count > 0)
                 {
@@ -195,13 +195,14 @@ namespace PRINENOR.Controls
                         controller.WriteHotItems(itemValueCollection);
                         controller.RefreshAsync();
                     }
-                    _RDMMapPending = true;
+                    return true;
                 }
             }
             catch (Exception exp)
             {
                 Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Exception raised:" + exp.Message, exp);
             }
+            return false;
         }
         /// <summary>
         /// Other connection types: writes each controller's hot items in one call on a worker
@@ -344,12 +345,12 @@ namespace PRINENOR.Controls
         {
             try
             {
-                _RDMMapPending = false;
+                bool rdmMapPending = false;
                 _Controllers.ForEach((Action<WidgetController>)((WidgetController C) =>
                 {
-                    RDMModelWriteUserValues(C);
+                    rdmMapPending |= RDMModelWriteUserValues(C);
                 }));
-                if (_RDMMapPending)
+                if (rdmMapPending)
                 {
                     Device.DataSource.WriteRDMMapToDevice();
                     // Waits 20 seconds after the map push before the connection is dropped or the

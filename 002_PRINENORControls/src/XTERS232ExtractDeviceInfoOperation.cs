@@ -79,7 +79,6 @@ namespace PRINENOR.Controls
         /// </summary>
         public bool Execute()
         {
-            var status = StatusCode.Good;
             try
             {
                 // A non-empty control value marks a scheduled run; that value is the target path

@@ -537,7 +537,7 @@ namespace PRINENOR.Controls.ViewModels
                 // once, and a later ServiceStatus event starts a new polling thread. The field is
                 // cleared before the message, so an event raised while it shows is not skipped.
                 this.IsServiceRunning = false;
-                if (this._ServiceThread != null && this._ServiceThread == Thread.CurrentThread)
+                if (this._ServiceThread == Thread.CurrentThread)
                 {
                     this._ServiceThread = null;
                 }

@@ -120,11 +120,12 @@ namespace PRINENOR.Controls.ViewModels
 
         public void RemoveUser(User user)
         {
-            // Matches by Name and removes the first user found. Remove(null) leaves the list
-            // unchanged when no name matches.
-            if (_UserGroup.UserGroupAccess.Any(usr => usr.Name == user.Name))
+            // Matches by Name and removes the first user found. Nothing is removed or saved when
+            // no name matches.
+            User existingUser = _UserGroup.UserGroupAccess.Where(usr => usr.Name == user.Name).FirstOrDefault();
+            if (existingUser != null)
             {
-                _UserGroup.UserGroupAccess.Remove(_UserGroup.UserGroupAccess.Where(usr => usr.Name == user.Name).FirstOrDefault());
+                _UserGroup.UserGroupAccess.Remove(existingUser);
                 SerializeUserGroup();
             }
         }

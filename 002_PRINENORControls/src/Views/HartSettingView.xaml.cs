@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Input;
 using Microsoft.Practices.Composite.Events;
@@ -81,13 +82,9 @@ namespace PRINENOR.Controls.Views
 
         void OnPreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            e.Handled = false;
-            foreach (char instr in e.Text)
-            {
-                // char.IsNumber accepts any Unicode numeric character, a wider set than the 0-9
-                // pattern in TextBox_PreviewTextInput.
-                if (!char.IsNumber(instr)) e.Handled = true;
-            }
+            // char.IsNumber accepts any Unicode numeric character, a wider set than the 0-9
+            // pattern in TextBox_PreviewTextInput.
+            e.Handled = !e.Text.All(char.IsNumber);
         }
 
         private void TextBox_PreviewTextInput(object sender, TextCompositionEventArgs e)

@@ -436,10 +436,6 @@ namespace PRINENOR.Controls.ViewModels.Common
                         this.FailureCode = _Device.ResourceProvider.GetString("res_TestUserAborted");
                         VAMessageBox.Show(_Device.ResourceProvider, "res_TestAbortedMessage", "res_ApplicationTitle", MessageIcon.InformationIcon, true);
                     }
-                    if (_DispatcherTimer != null && _DispatcherTimer.IsEnabled)
-                    {
-                        this._DispatcherTimer.Stop();
-                    }
 
 
 

@@ -441,11 +441,6 @@ namespace PRINENOR.Controls.ViewModels.Common
                     // user closes it.
                     VAMessageBox.Show(_device.ResourceProvider, "res_TestAbortedMessage", Constants.Res_ApplicationTitle, MessageIcon.InformationIcon);
                 }
-
-                if (_dispatcherTimer != null && _dispatcherTimer.IsEnabled)
-                {
-                    _dispatcherTimer.Stop();
-                }
             }
 
             // Once the communication status changes from unknown, Close is enabled whatever the
