@@ -113,7 +113,6 @@ namespace PRINENOR.Modules.ObneVel.gift
 				string SupplierName = Request.Form["txtSupplier"];
 				string SupplierCode = Request.Form["txtSupplier_hiddenValue"];
 				string Remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
-                string TotalAmount = Request.Form["hfTotalAmount"];
                 // Bills of the "02" class record the supplier type; every other class records the
                 // local type.
                 var dealingUnitType = "";

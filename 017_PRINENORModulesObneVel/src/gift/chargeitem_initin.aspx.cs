@@ -111,7 +111,6 @@ namespace PRINENOR.Modules.ObneVel.gift
 				string SupplierName = "本店";
 				string SupplierCode = "";
 				string Remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
-				string TotalAmount = Request.Form["hfTotalAmount"];
 				var dealingUnitType = ((int)ChargeItemSupplierType.Other).ToString("d");
 
 				#region 入库清单数据校验和赋值
@@ -229,7 +228,6 @@ namespace PRINENOR.Modules.ObneVel.gift
 				newBill.Checker_Name = EmployeeName;
 				newBill.Check_Date = DateTime.Now;
 
-				// The stored total is the posted value, independent of the per-line sum.
 				newBill.Bill_Amount = sumAmount;
 				newBill.Print_Count = 0;
 				newBill.Last_Print_Date = DateHelper.NULL_DATE;

@@ -86,9 +86,6 @@ namespace PRINENOR.Modules.ObneVel.gift {
 
 				string remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);	//备注信息
 
-				//总金额
-				string totalAmount = Request.Form["hfTotalAmount"];
-
 				//收货对象类型
 				string receiverType = "";
 				if (sClassCode == "02")

@@ -127,7 +127,6 @@ namespace PRINENOR.Modules.ObneVel.goods
                 string supplierCode = Request.Form["txtSupplier_hiddenValue"];
 
                 string remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
-                string totalAmount = Request.Form["hfTotalAmount"];
 
                 string supplierType = "";
                 if (inClassCode == "02") { supplierType = ChargeItemSupplierType.Other.ToString("d"); }

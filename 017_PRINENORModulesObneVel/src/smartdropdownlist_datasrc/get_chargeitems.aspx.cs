@@ -42,20 +42,13 @@ namespace PRINENOR.Modules.ObneVel.smartdropdownlist_datasrc
             string condition = "Status='" + ((byte)ChargeItemStatus.Enabled).ToString("D") + "' AND Item_Code<>'00000' AND Item_Code<>'00001'";
             // range 1 means this shop only, 2 means shared '000' items only, and any other
             // value (or none) means both.
-            if (!string.IsNullOrEmpty(range))
+            if (range == "1")
             {
-                if (range == "1")
-                {
-                    condition += " AND Shop_Code='" + ShopCode + "'";
-                }
-                else if (range == "2")
-                {
-                    condition += " AND Shop_Code='000'";
-                }
-                else
-                {
-                    condition += " AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000')";
-                }
+                condition += " AND Shop_Code='" + ShopCode + "'";
+            }
+            else if (range == "2")
+            {
+                condition += " AND Shop_Code='000'";
             }
             else
             {

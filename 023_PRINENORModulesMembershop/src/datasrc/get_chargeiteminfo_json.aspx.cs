@@ -88,7 +88,7 @@ namespace PRINENOR.Modules.Membershop.datasrc
                     throw new Exception("没有找到" + key + "的值！");
                 }
                 string Key = "\"" + key + "\"";
-                string Val = "\"" + JsonEscape(val) + "\"";
+                string Val = "\"" + HttpUtility.JavaScriptStringEncode(val) + "\"";
 
                 jsons.Add(Key + ":" + Val);
 
@@ -96,19 +96,6 @@ namespace PRINENOR.Modules.Membershop.datasrc
             string[] tmp2 = jsons.ToArray();
             string jsonString = "{" + string.Join(",", tmp2) + "}";
             return jsonString;
-        }
-
-        private static string JsonEscape(string s)
-        {
-            if (s == null) return "";
-            System.Text.StringBuilder sb = new System.Text.StringBuilder(s.Length);
-            foreach (char c in s)
-            {
-                if (c == '"' || c == '\\') sb.Append('\\').Append(c);
-                else if (c < ' ') sb.Append("\\u").Append(((int)c).ToString("x4"));
-                else sb.Append(c);
-            }
-            return sb.ToString();
         }
     }
 }

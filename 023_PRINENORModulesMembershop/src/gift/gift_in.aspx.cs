@@ -100,7 +100,6 @@ namespace PRINENOR.Modules.Membershop.gift
                 string Supplier_Code = Request.Form["txtTradingObject_hiddenValue"];//往来单位
 
                 string Remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
-                string TotalAmount = Request.Form["hfTotalAmount"];//总计金额
 
                 //往来单位类型
                 string Supplier_Type = Request.Form["hfTradingObjectType"];

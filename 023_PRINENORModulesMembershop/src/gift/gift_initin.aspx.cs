@@ -107,7 +107,6 @@ namespace PRINENOR.Modules.Membershop.gift
                 string Supplier_Code = "";
 
                 string Remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
-                string TotalAmount = Request.Form["hfTotalAmount"];//总计金额
                 //往来单位类型
                 string Supplier_Type = Convert.ToInt32(Core.Enums.StockManage.Product.TradingObjectType.Self).ToString("d");
 

@@ -121,7 +121,6 @@ namespace PRINENOR.Modules.Membershop.goods
                 string txtTradingObjectRaw = Request.Form["txtTradingObject"];
                 string txtTradingObjectValue = Request.Form["txtTradingObject_hiddenValue"];
                 string txtRemark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
-                string hfTotalAmount = Request.Form["hfTotalAmount"];
                 string hfTradingObjectType = Request.Form["hfTradingObjectType"];
 
                 //清单列表

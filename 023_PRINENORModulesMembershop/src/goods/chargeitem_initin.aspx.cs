@@ -119,7 +119,7 @@ namespace PRINENOR.Modules.Membershop.goods
             //组装入库数据信息....
             InBillInfo model = new InBillInfo();
 
-            string remark, totalAmountStr, checkerID, checkerName
+            string remark, checkerID, checkerName
                 , itemTypeStr
                 , itemCategoryStr
                 , itemNameStr
@@ -153,7 +153,6 @@ namespace PRINENOR.Modules.Membershop.goods
                         , supplierName = "本店";
 
                 remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
-                totalAmountStr = Request.Form["hfTotalAmount"];
 
                 string receiverType = TradingObjectType.Self.ToString("d");
 

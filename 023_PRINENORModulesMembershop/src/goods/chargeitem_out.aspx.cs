@@ -154,8 +154,6 @@ namespace PRINENOR.Modules.Membershop.goods
             string receiverCode;
             string remark;
 
-            string totalAmount;
-
             #endregion
 
             try
@@ -169,8 +167,6 @@ namespace PRINENOR.Modules.Membershop.goods
                 receiverCode = this.Request.Form["txtTradingObject_hiddenValue"];
 
                 remark = PRINENOR.Utils.StringHelper.HtmlEncode( this.Request.Form["txtRemark"] );
-
-                totalAmount = this.Request.Form["hfTotalAmount"];
 
                 string receiverType = "";
                 if (outClassCode == "02")

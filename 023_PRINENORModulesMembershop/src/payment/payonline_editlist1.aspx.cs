@@ -105,7 +105,7 @@ namespace PRINENOR.Modules.Membershop.payment
                     if (!String.IsNullOrEmpty(keywords))
                     {
                         keywords = keywords.Replace("-", "|");//单引号的参数值会在FiltrateSqlInjectionCharacters中被转义，转义后会变为两个单引号, Request.QueryString中不允许有两个单引号，会抛异常！https://baike.baidu.com/item/%E8%BD%AC%E4%B9%89%E5%AD%97%E7%AC%A6
-                        keywords = SecurityHelper.FiltrateSqlInjectionCharacters(keywords); //再次过滤
+                        keywords = SecurityHelper.FiltrateSqlInjectionCharacters(keywords); //过滤
                         keywords = keywords.Replace("|", "-");
                     }
 

@@ -113,7 +113,7 @@ namespace PRINENOR.Modules.Membershop.payment
                     string keyWords = Request.QueryString["keywords"];
                     if (!String.IsNullOrEmpty(keyWords))
                     {
-                        // A dash is swapped to "|" and back around the second filter, so dashes in
+                        // A dash is swapped to "|" and back around the filter, so dashes in
                         // keywords such as order or trade numbers survive it.
                         keyWords = keyWords.Replace("-", "|");
                         keyWords = SecurityHelper.FiltrateSqlInjectionCharacters(keyWords);

@@ -40,20 +40,13 @@ namespace PRINENOR.Modules.Membershop.smartdropdownlist_datasrc
             string sqlWhere = "Status='" + ((int)(PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Normal)).ToString("d") +
                               "' AND Item_Code<>'00000' AND Item_Code<>'00001' AND Item_Code<>'00002' AND Item_Type<>'" +
                               ((int)(PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem)).ToString("d") + "'";
-            if (!string.IsNullOrEmpty(range))
+            if (range == "1")
             {
-                if (range == "1")
-                {
-                    sqlWhere += " AND Shop_Code='" + ShopCode + "'";
-                }
-                else if (range == "2")
-                {
-                    sqlWhere += " AND Shop_Code='000'";
-                }
-                else
-                {
-                    sqlWhere += " AND (Shop_Code='" + ShopCode + "' OR Shop_Code='000')";
-                }
+                sqlWhere += " AND Shop_Code='" + ShopCode + "'";
+            }
+            else if (range == "2")
+            {
+                sqlWhere += " AND Shop_Code='000'";
             }
             else
             {

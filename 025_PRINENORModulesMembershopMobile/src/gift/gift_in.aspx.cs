@@ -191,7 +191,6 @@ namespace PRINENOR.Modules.MembershopMobile.gift
                     toCode = Request.Form["txtTradingObject_hiddenValue"];
                 }
                 string remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);//备注
-                string itemValue = Request.Form["hfTotalAmount"];		//明细
 
                 //>>取明细
                 string itemName = Request.Form["hfItemName"];

@@ -188,7 +188,6 @@ namespace PRINENOR.Modules.MembershopMobile.gift
 				}
 
 				string remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
-				string totalAmount = Request.Form["hfTotalAmount"];
 
 				//出库礼品清单
 				string itemNames = Request.Form["hfItemName"];

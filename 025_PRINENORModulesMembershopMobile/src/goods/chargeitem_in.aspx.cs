@@ -196,8 +196,6 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                 #endregion
 
                 #region 入库单商品清单
-                string itemTotalAmount = Request.Form["hfTotalAmount"];
-
                 string itemTypes = Request.Form["hfItemType"];
                 string itemCategories = Request.Form["hfItemCategory"];
                 string itemNames = Request.Form["hfItemName"];

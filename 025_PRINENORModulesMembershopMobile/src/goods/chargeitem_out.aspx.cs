@@ -202,9 +202,6 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                 // 备注
                 string remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
 
-                // 合计金额
-                string totalAmount = Request.Form["hfTotalAmount"];
-
                 // 商品明细数据
                 // 项目类型、项目分类、项目名称、项目代码、项目规格代码、项目规格值、项目设备ID清单、计量单位、单价、数量、金额
                 string itemType = Request.Form["hfItemType"];
