@@ -38,7 +38,7 @@ namespace PRINENOR.BizComponents.Member
                 sb.AppendLine("<ul class='easyui-tree' data-options=\"lines:true\">");
                 sb.AppendLine("<li>");
                 sb.AppendLine("<span>" + nodeText + "</span>");
-                this.BuildRelationshipTree(memberID, ref sb, ref counter);
+                this.BuildRelationshipTree(memberID, ref sb, counter);
                 sb.AppendLine("</li>");
                 sb.AppendLine("</ul>");
 
@@ -54,7 +54,7 @@ namespace PRINENOR.BizComponents.Member
         /// <summary>
         /// 递归构建会员下线关系树
         /// </summary>
-        private void BuildRelationshipTree(string memberID, ref System.Text.StringBuilder sb, ref int counter)
+        private void BuildRelationshipTree(string memberID, ref System.Text.StringBuilder sb, int counter)
         {
             var dt = this.memberRelationship.GetDataList("ParentID='" + (memberID ?? "").Replace("'", "''") + "'", "MemberID ASC");
             if (dt == null || dt.Rows.Count == 0)
@@ -67,7 +67,6 @@ namespace PRINENOR.BizComponents.Member
             counter += 1;
             if (counter >= this.SystemConfig.BizConfigInfo.Member_Commission_MaxLevel + 1)
             {
-                counter -= 1;
                 return;
             }
 
@@ -96,11 +95,10 @@ namespace PRINENOR.BizComponents.Member
 
                     sb.AppendLine("<li>");
                     sb.AppendLine("<span><a href=\"javascript:viewMemberDetail('" + ScriptArgument(submemberID) + "','" + ScriptArgument(memberName) + "');\">" + nodeText + "</a></span>");
-                    this.BuildRelationshipTree(submemberID, ref sb, ref counter);
+                    this.BuildRelationshipTree(submemberID, ref sb, counter);
                     sb.AppendLine("</li>");
                 }
                 sb.AppendLine("</ul>");
-                counter -= 1;
             }
         }
 

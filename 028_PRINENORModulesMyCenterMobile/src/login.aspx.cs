@@ -167,7 +167,7 @@ namespace PRINENOR.Modules.MyCenterMobile
                 Session["MEMBER_LOGININFO"] = memberInfo;
 
                 string retUrl = Request.QueryString["returnurl"];
-                if (!string.IsNullOrEmpty(retUrl) && IsSameSiteUrl(retUrl))
+                if (!string.IsNullOrEmpty(retUrl) && login_by_vfycode.IsSameSiteUrl(Request.Url, retUrl))
                 {
                     Response.Redirect(retUrl, true);
                 }
@@ -180,20 +180,6 @@ namespace PRINENOR.Modules.MyCenterMobile
             {
                 lblLoginInfo.Text = "出现异常：" + ex.Message;
             }
-        }
-
-        private bool IsSameSiteUrl(string url)
-        {
-            Uri target;
-            if (!Uri.TryCreate(this.Request.Url, url, out target))
-            {
-                return false;
-            }
-            if (target.Scheme != Uri.UriSchemeHttp && target.Scheme != Uri.UriSchemeHttps)
-            {
-                return false;
-            }
-            return string.Equals(target.Host, this.Request.Url.Host, StringComparison.OrdinalIgnoreCase);
         }
     }
 }

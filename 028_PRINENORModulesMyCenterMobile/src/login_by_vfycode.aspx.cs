@@ -250,7 +250,7 @@ namespace PRINENOR.Modules.MyCenterMobile
                 //存储会员登录后主信息供页面使用：
                 this.Session["MEMBER_LOGININFO"] = memberInfo;
                 string returnUrl = Request.QueryString["returnurl"];
-                if (!string.IsNullOrEmpty(returnUrl) && IsSameSiteUrl(returnUrl))
+                if (!string.IsNullOrEmpty(returnUrl) && IsSameSiteUrl(Request.Url, returnUrl))
                 {
                     Response.Redirect(returnUrl, true);
                 }
@@ -265,10 +265,10 @@ namespace PRINENOR.Modules.MyCenterMobile
             }
         }
 
-        private bool IsSameSiteUrl(string url)
+        internal static bool IsSameSiteUrl(Uri requestUrl, string url)
         {
             Uri target;
-            if (!Uri.TryCreate(this.Request.Url, url, out target))
+            if (!Uri.TryCreate(requestUrl, url, out target))
             {
                 return false;
             }
@@ -276,7 +276,7 @@ namespace PRINENOR.Modules.MyCenterMobile
             {
                 return false;
             }
-            return string.Equals(target.Host, this.Request.Url.Host, StringComparison.OrdinalIgnoreCase);
+            return string.Equals(target.Host, requestUrl.Host, StringComparison.OrdinalIgnoreCase);
         }
         #endregion
     }

@@ -101,7 +101,7 @@ namespace PRINENOR.FX.Log.DataAccess
             try
             {
                 SqlParameter[] parms = this.GetKeyParameter(rID);
-                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, System.Data.CommandType.Text, SQL_GETENTITY, parms);
+                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, System.Data.CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (dr.Read())
                     bResult = true;
                 dr.Close();

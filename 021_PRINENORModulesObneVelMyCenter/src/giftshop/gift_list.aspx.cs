@@ -122,7 +122,7 @@ namespace PRINENOR.Modules.ObneVel.mycenter.giftshop
                 string categoryCode = SecurityHelper.FiltrateSqlInjectionCharacters(this.context.GetStringFromQueryString("category"));
                 if (!string.IsNullOrEmpty(categoryCode))
                 {
-                    this.SqlCondition += string.Format(" AND Category_Code='{0}'", categoryCode.Replace("'", "''"));
+                    this.SqlCondition += string.Format(" AND Category_Code='{0}'", categoryCode);
                     this.IfSearch = true;
 
                     try

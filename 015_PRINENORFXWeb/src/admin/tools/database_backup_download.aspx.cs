@@ -104,12 +104,7 @@ namespace PRINENOR.FX.Web.admin.tools
             Response.AppendHeader("Content-Disposition", "attachment;filename=" + Server.UrlPathEncode(model.Backup_Name));
             FileStream objFileStream = File.OpenRead(model.Backup_Path);
             Response.BufferOutput = false;
-            byte[] objByteStream = new byte[81920];
-            int bytesRead;
-            while ((bytesRead = objFileStream.Read(objByteStream, 0, objByteStream.Length)) > 0)
-            {
-                Response.OutputStream.Write(objByteStream, 0, bytesRead);
-            }
+            objFileStream.CopyTo(Response.OutputStream);
             objFileStream.Close();
 
             Response.End();

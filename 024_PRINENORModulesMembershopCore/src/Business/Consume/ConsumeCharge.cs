@@ -227,7 +227,6 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                     {
                         string itemCode = chargeMasterInfo.ChargeItems[i].Item_Code;
                         string itemName = chargeMasterInfo.ChargeItems[i].Item_Name;
-                        decimal quantity = chargeMasterInfo.ChargeItems[i].Quantity;
 
                         decimal totalQuantity = 0.0M;
                         // Availability for an item is summed over all of the member's unexpired

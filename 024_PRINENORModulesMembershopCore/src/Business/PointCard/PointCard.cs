@@ -134,7 +134,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
                         bool result1 = pointCardObj.Delete(pointCard_ID, scope.Transaction);
                         // The card row and its charge items are deleted in one transaction so
                         // neither is left without the other.
-                        bool result2 = chargeItemObj.DeleteByMasterID(pointCard_ID, scope.Transaction);
+                        chargeItemObj.DeleteByMasterID(pointCard_ID, scope.Transaction);
 
                         // A card with no charge items makes DeleteByMasterID report false; the
                         // card is still deleted.
