@@ -44,6 +44,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
         private string SQL_UPDATE =
             @"UPDATE " + Tb_Prefix + "Payment_Interfaces" + @" SET Factory_Code=@Factory_Code,Interface_ID=@Interface_ID
            ,Interface_Name=@Interface_Name,Interface_ConfigPage_URL=@Interface_ConfigPage_URL
+           ,Interface_OrderPay_URL=@Interface_OrderPay_URL,Interface_Refund_URL=@Interface_Refund_URL
            ,Interface_Status=@Interface_Status,Interface_Desc=@Interface_Desc WHERE Interface_ID=@Interface_ID";
         /// <summary>
         /// 更新记录
