@@ -28,8 +28,10 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_
             int temp = 0;
             Byte[] buffer = new Byte[1024];
             StringBuilder requestXmlData = new StringBuilder();
+            Decoder utf8Decoder = Encoding.UTF8.GetDecoder();
+            char[] charBuffer = new char[Encoding.UTF8.GetMaxCharCount(1024)];
             while ((temp = requestStream.Read(buffer, 0, 1024)) > 0)
-                requestXmlData.Append(Encoding.UTF8.GetString(buffer, 0, temp));
+                requestXmlData.Append(charBuffer, 0, utf8Decoder.GetChars(buffer, 0, temp, charBuffer, 0));
             requestStream.Flush();
             requestStream.Close();
             requestStream.Dispose();
@@ -219,6 +221,12 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_
                     catch (Exception ex)
                     {
                         LogHelper.Info(logMoudleName, "处理本地系统业务数据时发生了异常：" + ex.Message);
+                        WxPayData errRes = new WxPayData();
+                        errRes.SetValue("return_code", "FAIL");
+                        errRes.SetValue("return_msg", "本地系统订单处理异常");
+                        Response.Write(errRes.ToXml());
+                        Response.End();
+                        return;
                     }
 
                     //向微信支付平台返回数据
