@@ -47,7 +47,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_
                 }
                 else
                 {
-                    if (_event != "save") errorInfo = "未知的参数值：act=" + _event;
+                    if (_event != "save") errorInfo = "未知的参数值：act=" + HttpUtility.HtmlEncode(_event);
                     Response.Write(errorInfo);
                     Response.End();
                 }
@@ -71,7 +71,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_
             PayonlineSucOrderInfo payonlineSucOrderInfo = PRINENOR.Modules.Payonline.Core.Business.Payonline.GetEntityByOrderNo(out_trade_no);
             if (payonlineSucOrderInfo == null || payonlineSucOrderInfo.RID == 0)
             {
-                Response.Write("订单号为 " + out_trade_no + " 的统一支付订单不存在，不能进行退款!");
+                Response.Write("订单号为 " + HttpUtility.HtmlEncode(out_trade_no) + " 的统一支付订单不存在，不能进行退款!");
                 Response.End();
             }
             if (payonlineSucOrderInfo.Is_Finished == PRINENOR.BizComponents.CommonEntities.Enums.YesNo.Yes.ToString("d"))
@@ -316,6 +316,8 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_
                 {
                     executeResult = false;
                     string innerExceptionInfo = ex.Message;
+                    errorInfo = innerExceptionInfo;
+                    LogHelper.Info(logKeyPoint, "本地系统业务数据处理异常：" + ex.ToString());
                 }
                 #endregion
 
