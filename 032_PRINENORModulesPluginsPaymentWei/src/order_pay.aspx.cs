@@ -375,10 +375,12 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_MICROPAY
 
                     #endregion
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
                     localSystem_ProcessResult = false;
-                    localSystem_ProcessFailedReason = errorInfo;
+                    localSystem_ProcessFailedReason = ex.Message;
+
+                    LogHelper.Info(ShopCode, query_LogKeyPoint, "本地系统业务数据处理失败（订单号：" + query_OutTradeNo + "，支付平台交易号：" + query_PaymentPlat_TradeNo + "）：" + ex.ToString());
                 }
 
                 #endregion
