@@ -128,7 +128,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_NATIVE
             string weixin_subject = biz_No;
             string weixin_body = productDesc;
             string weixin_show_url = "";
-            int weixin_total_fee = Convert.ToInt32(float.Parse(total_fee) * 100); //总金额要以分为单位
+            int weixin_total_fee = Convert.ToInt32(decimal.Parse(total_fee) * 100); //总金额要以分为单位
             string weixin_attach = kuaiJieMemberID + "|" + orderType + "|" + biz_No;
             string weixin_timeout = null, weixin_token_id = null;
             string weixin_pay_info = null;
