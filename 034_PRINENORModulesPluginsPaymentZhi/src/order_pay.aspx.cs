@@ -257,10 +257,11 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_F2FTM
                 sb.AppendLine("localSystem_ProcessFailedReason:" + localSystem_ProcessFailedReason);
                 LogHelper.Info(ShopCode, logKeyPoint, sb.ToString());
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 localSystem_ProcessResult = false;
-                localSystem_ProcessFailedReason = errorInfo;
+                localSystem_ProcessFailedReason = ex.Message;
+                LogHelper.Info(ShopCode, logKeyPoint, "本地系统业务数据处理失败：" + ex.ToString() + " 商户订单号(out_trade_no):" + out_trade_no + " 支付宝交易号(trade_no):" + trade_no);
             }
 
 
