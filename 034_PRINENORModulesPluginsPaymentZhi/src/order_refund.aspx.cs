@@ -330,10 +330,11 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_F2FTM
 				LogHelper.Info(this.ShopCode, logTraceFunctionName, sb.ToString());
 				#endregion 记录请求日志
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
 				localSystem_ProcessResult = false;
-				localSystem_ProcessFailedReason = errorInfo;
+				localSystem_ProcessFailedReason = ex.Message;
+				LogHelper.Info(this.ShopCode, logTraceFunctionName, "本地系统业务数据处理失败（支付平台已退款，交易号：" + plantPlat_tradeNo + "，退款单号：" + out_request_no_refund_trade_no + "）：" + ex.ToString());
 			}
 
 			LogHelper.Info(this.ShopCode, logTraceFunctionName, "退款结束。");
