@@ -78,6 +78,11 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun
                     }
                 }
             }
+
+            // The service-card table is removed from the session once all batches have been
+            // processed.
+            if (bizType == "service_expire_notify" && Session["SMS_TAKEDSERVICECARDS"] != null)
+                Session.Remove("SMS_TAKEDSERVICECARDS");
         }
 
         /// <summary>
@@ -140,10 +145,6 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun
                     }
                 }
 
-                // The service-card table is removed from the session once this batch has been
-                // processed.
-                if (Session["SMS_TAKEDSERVICECARDS"] != null)
-                    Session.Remove("SMS_TAKEDSERVICECARDS");
             }
 
             // The result of each individual send is not checked, so true is returned whenever this
