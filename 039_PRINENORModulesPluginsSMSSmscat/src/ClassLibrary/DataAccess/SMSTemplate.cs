@@ -284,7 +284,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat.ClassLibrary.DataAccess
             }
 
             SqlParameter[] parms = new SqlParameter[]{
-				SQLHelper.MakeInParam("@TableName", (SqlDbType)SqlDbType.VarChar, Tb_Prefix + "SMS_Interface_Smscat_SMSTemplates"), 
+				SQLHelper.MakeInParam("@TableName", (SqlDbType)SqlDbType.VarChar, Tb_Prefix + "SMS_Notification_Templates"), 
 				SQLHelper.MakeInParam("@SqlFilter", (SqlDbType) SqlDbType.VarChar, sqlFilter), 
 				SQLHelper.MakeInParam("@KeyFieldName", (SqlDbType) SqlDbType.VarChar, "Template_Key"),
 				SQLHelper.MakeInParam("@OrderBy", (SqlDbType) SqlDbType.VarChar, orderBy),
