@@ -56,7 +56,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.SDK
             //* pwd              密码 Auth token 
             //* mobile           手机号码，多个以英文逗号隔开 
             //* content          短信内容,标准内容长度不超过 70 个字符 目前对应短信内容长度150字符
-            sb.Append("uid=" + m_uid + "&pwd=" + Md5_pwds + "&mobile=" + phoneNumber + "&content=" + contentmsg);
+            sb.Append("uid=" + m_uid + "&pwd=" + Md5_pwds + "&mobile=" + System.Web.HttpUtility.UrlEncode(phoneNumber, System.Text.Encoding.GetEncoding("GBK")) + "&content=" + System.Web.HttpUtility.UrlEncode(contentmsg, System.Text.Encoding.GetEncoding("GBK")));
 
             //与接口平台通讯获取数据 
             Byte[] PostData = System.Text.Encoding.GetEncoding("GBK").GetBytes(sb.ToString());
