@@ -94,9 +94,9 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms
             // not hit each time.
             bool isSucceed = SMSHelper.Instance().SendSMS(mobileNos, null, msgContent);
             //释放
-            if (Session["SMS_TAKEDSERVICECARDS"] != null)
+            if (Session["SMS_TAKEDMOBILENOS"] != null)
             {
-                Session.Remove("SMS_TAKEDSERVICECARDS");
+                Session.Remove("SMS_TAKEDMOBILENOS");
             }
             return isSucceed;
         }
