@@ -400,7 +400,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                 bool srvAttachment = !articleInfo_delete.Attachment.ToLower().StartsWith("http://");
                 if (srvAttachment)
                 {
-                    localAttachmentPath = Server.MapPath(articleInfo_delete.Attachment);
+                    localAttachmentPath = Path.Combine(Core.Config.ResourceConfig.GetArticleAttachmetsPhyRootFolder(), Path.GetFileName(articleInfo_delete.Attachment));
                     if (File.Exists(localAttachmentPath))
                     {
                         FSHelper.DeleteFile(localAttachmentPath);
