@@ -33,7 +33,13 @@ namespace PRINENOR.Modules.Portal.Admin.cm
             }
 
             string curRandomFilePath, curRandomFileName;
-            curRandomFilePath = sourceFileName.Remove(0, sourceFileName.LastIndexOf(".") + 1).ToLower();
+            curRandomFilePath = sourceFileName.Remove(0, sourceFileName.LastIndexOf(".") + 1).ToLower().Trim();
+            string[] blockedExtensions = { "aspx", "asp", "ashx", "asmx", "ascx", "asax", "axd", "asa", "cer", "cdx", "config", "cshtml", "vbhtml", "svc", "soap", "rem", "master", "skin", "browser", "resx", "cs", "vb", "php", "jsp", "shtml", "shtm", "stm", "htr", "idc" };
+            if (curRandomFilePath.IndexOf(':') >= 0 || Array.IndexOf(blockedExtensions, curRandomFilePath) >= 0)
+            {
+                lblUploadInfo.Text = "不允许上传该类型的文件!";
+                return;
+            }
             curRandomFileName = DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture) + "." + curRandomFilePath;
             string uploadedFileName = curRandomFileName;
             string storedFilePath;
