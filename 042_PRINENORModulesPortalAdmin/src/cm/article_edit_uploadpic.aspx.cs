@@ -46,9 +46,9 @@ namespace PRINENOR.Modules.Portal.Admin.cm
             }
 
             //改为时间命名
-            filename = DateTime.Now.ToString("yyyyMMddhhmmss", CultureInfo.InvariantCulture) + "." + ext;
-            // The timestamp uses "hh", a 12-hour clock, and seconds only, so two uploads within
-            // the same second, or twelve hours apart at the same clock time, get the same name.
+            filename = DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + Guid.NewGuid().ToString("N") + "." + ext;
+            // The timestamp uses "HH", a 24-hour clock, and a unique suffix, so two uploads within
+            // the same second get different names.
             string newfile = filename;
 
             //生成小、中、大三幅图后，原图将被删除
