@@ -69,7 +69,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                     {
                         
                         List<string> categoryIDs = new List<string>();
-                        DataTable dtCategory = articleCategory_temp.GetDataList("Category_Path LIKE '|%" + categoryID + "%|'", "Order_Index ASC");
+                        DataTable dtCategory = articleCategory_temp.GetDataList("Category_Path LIKE '%|" + categoryID + "|%'", "Order_Index ASC");
                         string tmpCategoryID;
                         foreach (DataRow rowTemp in dtCategory.Rows)
                         {
