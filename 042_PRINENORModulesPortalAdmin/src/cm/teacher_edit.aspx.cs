@@ -165,6 +165,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
             string oldstatus = teacherInfo.Status;
             try
             {
+                teacherInfo.Category_ID = int.Parse(Request.Form["ddlCategories"]);
                 teacherInfo.Teacher_Name = StringHelper.HtmlEncode(Request.Form["txtTeacherName"]);
                 teacherInfo.Teacher_Sex = Request.Form["ddlSex"];
                 teacherInfo.Teacher_Age = Request.Form["txtTeacherAge"];
