@@ -50,8 +50,8 @@ namespace PRINENOR.Modules.Portal.Admin.commodity
                 return;
             }
 
-            //格式化： 年月日时分秒.扩展名
-            postedFileName = DateTime.Now.ToString("yyyyMMddhhmmss", System.Globalization.CultureInfo.InvariantCulture) + "." + safeFileExtension;
+            //格式化： 年月日时分秒毫秒.扩展名
+            postedFileName = DateTime.Now.ToString("yyyyMMddHHmmssfff", System.Globalization.CultureInfo.InvariantCulture) + "." + safeFileExtension;
 
             #region 保存上传文件到服务器对应虚拟路径下
             string onlyFileName = postedFileName;
