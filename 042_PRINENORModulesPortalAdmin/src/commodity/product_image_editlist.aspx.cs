@@ -112,6 +112,10 @@ namespace PRINENOR.Modules.Portal.Admin.commodity
                         {
                             // 成功后，删除物理图片
                             ret = true;
+                            if (fileName != null && fileName.Contains(".."))
+                            {
+                                continue;
+                            }
 
                             string delImgFileS = ResourceConfig.GetProductPhyRootFolder() + "\\s\\" + fileName;
                             string delImgFileM = ResourceConfig.GetProductPhyRootFolder() + "\\m\\" + fileName;
