@@ -40,9 +40,8 @@ namespace PRINENOR.Modules.Shop.Admin.cm
                 return;
             }
 
-            // "hh" is the 12-hour clock, so morning and afternoon uploads at the same time of day
-            // get the same name and overwrite each other, as do two uploads in one second.
-            saveFilename = DateTime.Now.ToString("yyyyMMddhhmmss", CultureInfo.InvariantCulture).ToString() + "." + currExtName;
+            // The name is a 24-hour timestamp followed by a unique suffix, so uploads never share a name.
+            saveFilename = DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture).ToString() + Guid.NewGuid().ToString("N") + "." + currExtName;
             string filenameAfterUploaded = saveFilename;
 
             try
@@ -78,7 +77,7 @@ namespace PRINENOR.Modules.Shop.Admin.cm
             if (!this.Page.ClientScript.IsStartupScriptRegistered(base.GetType(), scriptName))
             {
                 // The file name goes into the script without encoding; it is built only from
-                // digits and an allowed extension.
+                // hex digits and an allowed extension.
                 this.Page.ClientScript.RegisterStartupScript(base.GetType(), "", "<script>onUploaded('" + filenameAfterUploaded + "');</script>");
             }
         }
