@@ -371,6 +371,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
 			{
 				int tag_id = int.Parse(Request.Form["tagID"]);
 				int addCnt = 0;
+				int failCnt = 0;
 
 				string errorMsg = null;
 
@@ -385,9 +386,15 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
 					}
 					catch (Exception ex)
 					{
+						failCnt++;
 						errorMsg = ex.Message;
 						errorInfo = ex.Message;
 					}
+				}
+				if (failCnt > 0)
+				{
+					errorInfo = "添加完毕！成功 " + addCnt.ToString() + " 条，失败 " + failCnt.ToString() + " 条！" + errorInfo;
+					return false;
 				}
 				return true;
 			}
