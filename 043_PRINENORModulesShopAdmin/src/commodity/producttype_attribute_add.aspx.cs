@@ -131,12 +131,12 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                     }
 
                     // This rebuilds the "|"-separated text the user typed. Each value gets a
-                    // leading "|" and a line break; only the first "|" is then removed. For
-                    // example, values A and B give "A\r\n|B\r\n".
+                    // leading "|"; only the first "|" is then removed. For
+                    // example, values A and B give "A|B".
                     StringBuilder s = new StringBuilder();
                     foreach (AttributeValueInfo AVI in attributeInfo.Values)
                     {
-                        s.AppendLine("|" + AVI.Value_Text);
+                        s.Append("|" + AVI.Value_Text);
                     }
                     string text = s.ToString();
                     if (text.StartsWith("|")) text = text.Remove(0, "|".Length);
@@ -194,7 +194,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                 }
 
                 // Split keeps empty items, so "a||b" or an empty string produce entries with empty
-                // Value_Text. Line breaks left in from the edit form stay inside each value.
+                // Value_Text. Line breaks typed into the values stay inside each value.
                 string[] valueArray = values.Split('|');
                 foreach (string value in valueArray)
                 {
@@ -259,9 +259,11 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
             {
                 attributeInfo.Attribute_Name = StringHelper.HtmlEncode(this.Request.Form["txtAttributeName"]);
                 attributeInfo.Value_Type = this.Request.Form["rblAttributeValueType"];
-                // productTypeID is only read from the query string on non-act requests, so here it
-                // holds its default 0.
-                attributeInfo.ProductType_ID = productTypeID;
+                // productTypeID is only read from the query string on non-act requests, so the
+                // stored product type is kept unless the form carries a valid one.
+                int formProductTypeID;
+                if (Int32.TryParse(this.Request.Form["hfProductTypeID"], out formProductTypeID) && formProductTypeID > 0)
+                    attributeInfo.ProductType_ID = formProductTypeID;
                 attributeInfo.UsageMode = "1";
 
                 string values = this.Request.Form["txtValues"].Trim();
