@@ -235,8 +235,8 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
         }
 
         /// <summary>
-        /// Reloads the spec by hfKey and overwrites its name, type, product type and usage mode
-        /// from the form before saving.
+        /// Reloads the spec by hfKey, overwrites its name and type from the form, keeps its product
+        /// type and sets usage mode "2" (a spec) before saving.
         /// </summary>
         private bool Update(out string errorInfo)
         {
@@ -262,9 +262,10 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                 attributeInfo.Attribute_Name = StringHelper.HtmlEncode(Request.Form["txtAttributeName"]);
                 attributeInfo.Value_Type = Request.Form["rblAttributeValueType"];
                 // productTypeID is a field, and in a submit request Page_Load returns before
-                // setting it, so it is 0 here.
+                // setting it, so it is taken from the reloaded entity here.
+                productTypeID = attributeInfo.ProductType_ID;
                 attributeInfo.ProductType_ID = productTypeID;
-                attributeInfo.UsageMode = "1";
+                attributeInfo.UsageMode = "2";
 
                 string values = Request.Form["txtValues"].Trim();
                 if (string.IsNullOrEmpty(attributeInfo.Attribute_Name))
@@ -292,7 +293,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                 string[] arrTemp = values.Split('|');
                 foreach (string str in arrTemp)
                 {
-                    attributeInfo.Values.Add(new AttributeValueInfo() { Value_Text = str });
+                    attributeInfo.Values.Add(new AttributeValueInfo() { Value_Text = str.Trim('\r', '\n') });
                 }
                 // Type "3" is saved with an empty value list.
                 if (attributeInfo.Value_Type == "3")
