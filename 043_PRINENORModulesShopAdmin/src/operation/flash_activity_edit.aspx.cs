@@ -232,7 +232,7 @@ namespace PRINENOR.Modules.Shop.Admin.operation
 
             try
             {
-                this.activityInfo.Activity_Name = string.Empty;
+                this.activityInfo.Activity_Name = Request.Form["txtActivityName"] ?? string.Empty;
                 this.activityInfo.Remark = string.Empty;
                 this.activityInfo.Ordered_Quantity = 0;
                 this.activityInfo.Last_Ordered_Date = DateHelper.NULL_DATE;
@@ -288,6 +288,8 @@ namespace PRINENOR.Modules.Shop.Admin.operation
 
             try
             {
+                this.activityInfo.Activity_Name = Request.Form["txtActivityName"] ?? this.activityInfo.Activity_Name;
+
                 //*--抢购商品 txtProductName ；txtProduct_hiddenValue--*/
                 try
                 {
