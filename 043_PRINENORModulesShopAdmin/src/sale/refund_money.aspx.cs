@@ -77,8 +77,8 @@ namespace PRINENOR.Modules.Shop.Admin.sale
                     string unifiedOrderNo = theUserPayInfo.Order_No;
                     string batchNo = DateTime.Now.ToString("yyyyMMddHHmmssfff");
                     string batchNum = "1";
-                    string detailData = theUserPayInfo.PaymentPlat_Trade_No + "^" + orderRefundInfo.Expect_Refund_Amount.ToString("F2") + "^" + orderRefundInfo.Refund_Reason;
-                    paymentParam = "unified_order_no=" + unifiedOrderNo + "&batch_no=" + batchNo + "&batch_num=" + batchNum + "&detail_data=" + detailData;
+                    string detailData = theUserPayInfo.PaymentPlat_Trade_No + "^" + orderRefundInfo.Expect_Refund_Amount.ToString("F2") + "^" + (orderRefundInfo.Refund_Reason ?? "").Replace("^", " ").Replace("|", " ").Replace("#", " ");
+                    paymentParam = "unified_order_no=" + HttpUtility.UrlEncode(unifiedOrderNo) + "&batch_no=" + batchNo + "&batch_num=" + batchNum + "&detail_data=" + HttpUtility.UrlEncode(detailData);
 
                     Response.Redirect(interfaceRADURL + "?" + paymentParam, true);
                     return;
