@@ -203,27 +203,34 @@ namespace PRINENOR.Modules.Shop.Templates.standard
 
 
                 productInfo = product.GetEntity(activityInfo.Product_ID, false, false, true);
-                if (productInfo.Is_Has_SKU == "1" && productInfo.SKUList.Count > 0)
+                if (productInfo != null && productInfo.Is_Has_SKU == "1" && productInfo.SKUList.Count > 0)
                 {
                     // 验证SKUID有效性
+                    bool skuMatched = false;
                     foreach(SKUInfo entity in productInfo.SKUList)
                     {
                         if (entity.SKU_ID == SKUID)
                         {
                             SKU = entity.SKU;
                             SKU_Content = entity.SKU_Content;
-
-                            int remainCount = activityInfo.Total_Quantity - activityInfo.Ordered_Quantity;
-                            if (remainCount >= quantity)
-                            {
-                                break;
-                            }
-
-                            divNote.Visible = true;
-                            divNote.InnerHtml = "商品剩余数量不足！";
-                            return;
+                            skuMatched = true;
+                            break;
                         }
                     }
+                    if (!skuMatched)
+                    {
+                        divNote.Visible = true;
+                        divNote.InnerHtml = "所选商品规格无效！";
+                        return;
+                    }
+                }
+
+                int remainCount = activityInfo.Total_Quantity - activityInfo.Ordered_Quantity;
+                if (remainCount < quantity)
+                {
+                    divNote.Visible = true;
+                    divNote.InnerHtml = "商品剩余数量不足！";
+                    return;
                 }
 
                 if (productInfo == null || productInfo.Product_ID == 0)
@@ -485,7 +492,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                 }
 
 
-                orderInfo.Order_No = System.DateTime.Now.ToString("yyyyMMHHmmssfff");
+                orderInfo.Order_No = System.DateTime.Now.ToString("yyyyMMddHHmmssfff");
                 orderInfo.Order_Type = "2";  //2、抢购订单   
                 orderInfo.MemberID = MemberID;
                 orderInfo.Member_Name = MemberName;
