@@ -49,17 +49,19 @@ namespace PRINENOR.Modules.Shop.Templates.standard
             ProductInfo productInfo = new Product().GetEntity(productID, false, false, true);
             if (productInfo.Is_Has_SKU == "1" && productInfo.SKUList.Count > 0)
             {
+                bool skuFound = false;
                 foreach (SKUInfo s in productInfo.SKUList) 
                 {
                     if (s.SKU_ID == skuid)
                     {
+                        skuFound = true;
                         item.SKU_ID = s.SKU_ID;
                         item.SKU = s.SKU;
                         item.SKU_Content = s.SKU_Content;
                         item.Price = s.Sale_Price;
                         item.Weight = s.Weight;
                         
-                        if (s.Stock <= qty)
+                        if (s.Stock < qty)
                         {
                             Response.Write("库存不足！");
                             Response.End();
@@ -69,6 +71,13 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                         break;
                     }
                 }
+
+                if (!skuFound)
+                {
+                    Response.Write("商品规格不存在！");
+                    Response.End();
+                    return;
+                }
             }
             else
             {
@@ -76,7 +85,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                 item.Weight = productInfo.Weight;
                 
                 //库存检查
-                if (productInfo.Stock_Count <= qty)
+                if (productInfo.Stock_Count < qty)
                 {
                     Response.Write("库存不足！");
                     Response.End();
