@@ -69,7 +69,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
 
 
 
-                PageName = Request.CurrentExecutionFilePath + "?categoryID=" + categoryID.ToString() + "&";
+                PageName = Request.CurrentExecutionFilePath + "?categoryID=" + categoryID.ToString() + "&" + (brandID != -1 ? "brandID=" + brandID.ToString() + "&" : "");
                 Creator pageNavigationCreator = new PRINENOR.Controls.Pager.Creator();
                 RdCnt = pageNavigationCreator.GetRdCnt(this.product.GetProductDataListCntByCategory(SqlCondition));
                 PageInfo = pageNavigationCreator.ShowPageNavigation(ref currPage, RdCnt, pageSize, 10, PageName, "");
