@@ -299,12 +299,13 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                     if (IsOrderByClause(orderby))
                     {
                         OrderBy = orderby;
+                        AddToQueryParameterDict("orderby", orderby.Replace(" ", "|"));
                     }
                 }
                 #endregion
 
                 #region 构建 pager
-                PageName = Request.CurrentExecutionFilePath + "?categoryID=" + categoryID.ToString() + "&";
+                PageName = BuildQueryLink("", "") + "&";
 
                 PRINENOR.Controls.Pager.Creator pageCreator = new PRINENOR.Controls.Pager.Creator();
                 RdCnt = pageCreator.GetRdCnt(product.GetProductDataListCntByCategory(SqlCondition));
@@ -433,6 +434,8 @@ namespace PRINENOR.Modules.Shop.Templates.standard
             string minPrice = txtMinPrice.Text.Trim();
             string maxPrice = txtMaxPrice.Text.Trim();
             
+            queryParameterDict.Remove("minPrice");
+            queryParameterDict.Remove("maxPrice");
             AddToQueryParameterDict("minPrice", minPrice);
             AddToQueryParameterDict("maxPrice", maxPrice);
 
@@ -479,7 +482,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
             {
                 valueStr = null;
                 dictTempQueryParameters.TryGetValue(keyItem, out valueStr);
-                parameterSet.Add(keyItem + "=" + valueStr);
+                parameterSet.Add(HttpUtility.UrlEncode(keyItem) + "=" + HttpUtility.UrlEncode(valueStr));
             }
             string queryParameters = string.Join("&", parameterSet.ToArray());
 
