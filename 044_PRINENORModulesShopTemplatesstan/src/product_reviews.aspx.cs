@@ -110,7 +110,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                     this.SqlCondition += " AND Product_Stars<3";
                 }
 
-                this.PageName = Request.CurrentExecutionFilePath + "?productID=" + this.productID.ToString() + "&";
+                this.PageName = Request.CurrentExecutionFilePath + "?productID=" + this.productID.ToString() + "&" + ((pjlx == "h" || pjlx == "z" || pjlx == "c") ? "pjlx=" + pjlx + "&" : "");
 
                 PRINENOR.Controls.Pager.Creator p = new PRINENOR.Controls.Pager.Creator();
                 this.RdCnt = p.GetRdCnt(this.review.GetDataListCnt(this.SqlCondition));
