@@ -140,10 +140,11 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                     if (Regex.IsMatch(orderby, @"^[\w\s,]+$"))
                     {
                         OrderBy = orderby;
+                        AddToQueryParameterDict("orderby", orderby.Replace(" ", "|"));
                     }
                 }
 
-                PageName = Request.CurrentExecutionFilePath + "?categoryID=" + categoryID.ToString() + "&";
+                PageName = BuildQueryLink("", "") + "&";
                 Creator pageNavigationCreator = new PRINENOR.Controls.Pager.Creator();
                 RdCnt = pageNavigationCreator.GetRdCnt(this.product.GetProductDataListCntByCategory(SqlCondition));
                 PageInfo = pageNavigationCreator.ShowPageNavigation(ref currPage, RdCnt, pageSize, 10, PageName, "");
@@ -234,7 +235,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
             {
                 string val = null;
                 Data.TryGetValue(oneKey, out val);
-                list.Add(oneKey + "=" + val);
+                list.Add(oneKey + "=" + HttpUtility.UrlEncode(val));
             }
             var query = string.Join("&", list.ToArray());
             return Request.CurrentExecutionFilePath + "?" + query;
@@ -242,8 +243,9 @@ namespace PRINENOR.Modules.Shop.Templates.standard
 
         private void AddToQueryParameterDict(string key, string value)
         {
-            if (string.IsNullOrEmpty(key) || string.IsNullOrEmpty(value)) return;
+            if (string.IsNullOrEmpty(key)) return;
             if (queryParameterDict.Keys.Contains(key)) queryParameterDict.Remove(key);
+            if (string.IsNullOrEmpty(value)) return;
             queryParameterDict.Add(key, value);
         }
         #endregion
