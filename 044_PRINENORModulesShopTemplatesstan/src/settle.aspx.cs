@@ -479,7 +479,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
 				}
 
 				//订单编号是为了方便传递给第三方支付平台做为订单号可以在前台显示订单编号的商批方式以及防止恶意订单号穷举乱穷举
-				model.Order_No = DateTime.Now.ToString("yyyyMMHHmmssfff");	//订单编号
+				model.Order_No = DateTime.Now.ToString("yyyyMMddHHmmssfff");	//订单编号
 				model.Order_Type = "1"; //订单类型
 				model.MemberID = MemberID;									//买方用户ID
 				model.Member_Name = MemberName;								//买方用户名称
