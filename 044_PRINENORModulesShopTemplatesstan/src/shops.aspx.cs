@@ -74,7 +74,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                 this.shopCount = dataTable.Rows.Count;
                 if (this.shopCount == 1)//只有1家门店时直接转向门店详情页
                 {
-                    Response.Redirect("shop_view.aspx?shopcode=001", true);
+                    Response.Redirect("shop_view.aspx?shopcode=" + Server.UrlEncode(dataTable.Rows[0]["Shop_Code"].ToString()), true);
                 }
             }
         }
