@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Collections.Generic;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -25,9 +26,17 @@ namespace PRINENOR.Modules.Shop.Templates.standard
         string sessionKey = "";
         string vfyCode = "";
 
+        private const string IssuedCodesName = "vfyImage.IssuedCodes";
+
         protected void Page_Load(object sender, EventArgs e)
         {
             sessionKey = Request.QueryString["key"];
+            if (string.IsNullOrEmpty(sessionKey) || !CanUseSessionKey(sessionKey))
+            {
+                Response.StatusCode = 400;
+                Response.End();
+                return;
+            }
 
             Random rd = new Random();
             Session[sessionKey] = rd.Next(1000, 9000).ToString();
@@ -35,10 +44,26 @@ namespace PRINENOR.Modules.Shop.Templates.standard
             string charset = "2,3,4,5,6,8,9,A,B,C,D,E,F,G,H,J,K,M,N,P,R,S,U,W,X,Y";
             string authstring = CreateRandomCode(charset, 4);
             Session[sessionKey] = authstring;
+            ((Dictionary<string, string>)Session[IssuedCodesName])[sessionKey] = authstring;
 
             CreateImage(authstring, System.Web.HttpContext.Current);
         }
 
+
+        private bool CanUseSessionKey(string key)
+        {
+            if (key == IssuedCodesName) { return false; }
+            Dictionary<string, string> issued = Session[IssuedCodesName] as Dictionary<string, string>;
+            if (issued == null)
+            {
+                issued = new Dictionary<string, string>();
+                Session[IssuedCodesName] = issued;
+            }
+            object current = Session[key];
+            if (current == null) { return true; }
+            string last;
+            return issued.TryGetValue(key, out last) && current is string && (string)current == last;
+        }
 
         private String CreateRandomCode(String charset, int n)
         {
