@@ -158,8 +158,8 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_
             {
 
                 WxPayContext _wxStrongPayContext = new WxPayContext(config.APPID, config.APPSECRET, config.MCHID, config.KEY, config.SSLCERT_PATH, config.SSLCERT_PASSWORD);
-                string total_fee = Convert.ToInt32((float.Parse(content.total_amount) * 100)).ToString();
-                string refund_fee = Convert.ToInt32((float.Parse(content.refund_amount) * 100)).ToString();
+                string total_fee = Convert.ToInt32((decimal.Parse(content.total_amount) * 100)).ToString();
+                string refund_fee = Convert.ToInt32((decimal.Parse(content.refund_amount) * 100)).ToString();
 
                 string refundOrderNo = "";
                 string errMsg = null;
