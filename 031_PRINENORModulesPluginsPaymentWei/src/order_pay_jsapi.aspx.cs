@@ -152,7 +152,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_JSAPI
 				string body = subject;
 				string attach = "";
 				string goods_tag = "";
-				string total_fee = (Convert.ToInt32(float.Parse(totalFee) * 100)).ToString();
+				string total_fee = (Convert.ToInt32(decimal.Parse(totalFee) * 100)).ToString();
 
 				jsapiPay.GetUnifiedOrderResult(wxPayContext, out_trade_no, total_fee, body, goods_tag, attach);
 
