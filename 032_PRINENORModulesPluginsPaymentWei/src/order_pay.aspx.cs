@@ -193,7 +193,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_MICROPAY
             {
                 SDK.WxPayContext wxPayContext = new SDK.WxPayContext(config.APPID, config.APPSECRET, config.MCHID, config.KEY);
 
-                string totalFee = Convert.ToInt32(float.Parse(builder.total_amount) * 100).ToString();
+                string totalFee = Convert.ToInt32(decimal.Parse(builder.total_amount) * 100).ToString();
 
                 string errorMsg = null;
                 if (SDK.Biz.MicroPay.Run(wxPayContext, builder.out_trade_no, builder.subject, totalFee, builder.auth_code, ref query_PaymentPlat_TradeNo, ref query_Buyer_Account_No, ref errorMsg))
