@@ -57,6 +57,8 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat
                 return;
             }
 
+            vfyCode = PRINENOR.Modules.MobileVerify.MobileVerificationCode.GetNewVerificationCode();
+
             string templateValue = "";
             mobileNos = mobileNo;
             GetTemplateInfo("MEMBER_REG_VERIFICATIONCODE_MSG", out templateValue);
