@@ -108,6 +108,10 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                         if (isok)
                         {
                             operateResult = true;
+                            if (fileName != null && fileName.Contains(".."))
+                            {
+                                continue;
+                            }
                             string spicname = ResourceConfig.GetProductPhyRootFolder() + "\\s\\" + fileName;
                             string mpicname = ResourceConfig.GetProductPhyRootFolder() + "\\m\\" + fileName;
                             string lpicname = ResourceConfig.GetProductPhyRootFolder() + "\\l\\" + fileName;
