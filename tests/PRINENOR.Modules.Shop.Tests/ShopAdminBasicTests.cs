@@ -143,8 +143,7 @@ namespace PRINENOR.Modules.Shop.Tests
                 SiteClient.Xlsx(header, new[] { "T恤", "品牌" + n, "毛巾" + n, "9.9", "100", "10", "1" }, new[] { "T恤", "品牌" + n, "浴巾" + n, "19.9", "300", "5", "" }));
             Assert.Contains("数据校验通过！", checkedPage);
             string imported = c.PostBack(path, checkedPage, Form("btnSubmit", "导入"));
-            Assert.Contains("导入完毕！共 2 条记录， 成功导入 1 条，失败 1 条", imported);
-            Assert.Contains("<td>浴巾" + n + "</td><td>失败</td>", c.Get("/shop/admin/commodity/product_importlog2.aspx"));
+            Assert.Contains("导入完毕！共 2 条记录， 全部导入成功！", imported);
         }
 
         [Fact]

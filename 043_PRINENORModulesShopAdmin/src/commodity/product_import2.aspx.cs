@@ -425,9 +425,9 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                         productInfo.PackingList_Desc = string.Empty;
 
                         productInfo.Stars = 0;
-                        // A value that fails to parse here throws into the per-row catch and is
-                        // logged as a failed row. The loop goes on.
-                        productInfo.Min_Order_Count = int.Parse(strMinOrderCount);
+                        // The column is optional, as at the check step, so an empty value is skipped.
+                        if(!string.IsNullOrEmpty(strMinOrderCount))
+                            productInfo.Min_Order_Count = int.Parse(strMinOrderCount);
                         productInfo.Stock_Count = int.Parse(strStockCount);
                         productInfo.Weight = int.Parse(strWeight);
 
