@@ -54,7 +54,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                 return;
             }
             // The client's file name is discarded, and only its extension is kept.
-            filePathName = System.DateTime.Now.ToString("yyyyMMddhhmmss", CultureInfo.InvariantCulture) + "." + fileExt;
+            filePathName = System.DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + "." + fileExt;
             newFileName = filePathName;
             try
             {
