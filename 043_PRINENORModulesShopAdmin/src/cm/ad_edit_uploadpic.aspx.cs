@@ -45,10 +45,9 @@ namespace PRINENOR.Modules.Shop.Admin.cm
                 return;
             }
 
-            // "hh" is the 12-hour clock, e.g. 14:05:09 and 02:05:09 on the same day both give
-            // "...020509". Two uploads in the same second also get the same name, and the later
-            // one overwrites the earlier.
-            saveFilename = DateTime.Now.ToString("yyyyMMddhhmmss", CultureInfo.InvariantCulture).ToString() + "." + currExtName;
+            // Two uploads in the same second get the same name, and the later one overwrites the
+            // earlier.
+            saveFilename = DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture).ToString() + "." + currExtName;
             string filenameAfterUploaded = saveFilename;
 
             try
