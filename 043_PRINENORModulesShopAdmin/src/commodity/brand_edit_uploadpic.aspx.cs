@@ -49,7 +49,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
 			}
 
 			//生成文件名
-			fileName = DateTime.Now.ToString("yyyyMMddhhmmss", System.Globalization.CultureInfo.InvariantCulture) + "." + ext;
+			fileName = DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture) + "." + ext;
 			string newName = fileName;
 
 			try
