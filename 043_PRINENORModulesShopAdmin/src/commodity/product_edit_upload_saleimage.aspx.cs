@@ -39,7 +39,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
 
     
             //将文件保存在服务器上，并返回文件名
-            str_img_name = DateTime.Now.ToString("yyyyMMddhhmmss",System.Globalization.CultureInfo.InvariantCulture) + "." +fileFormat;
+            str_img_name = DateTime.Now.ToString("yyyyMMddHHmmss",System.Globalization.CultureInfo.InvariantCulture) + "." +fileFormat;
             string file_name =str_img_name;
             try
             {
