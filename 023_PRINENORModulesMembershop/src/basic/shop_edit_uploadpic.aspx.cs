@@ -47,7 +47,7 @@ namespace PRINENOR.Modules.Membershop.basic
             }
 
             //命名文件前缀
-            string _nowTime = DateTime.Now.ToString("yyyyMMddhhmmss", System.Globalization.DateTimeFormatInfo.InvariantInfo);
+            string _nowTime = DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.DateTimeFormatInfo.InvariantInfo);
 
             _FileSrc = _nowTime + "." + tempfilename;
             string _FilePath = _FileSrc;
