@@ -83,7 +83,7 @@ namespace PRINENOR.FX.Web.userpreferences
 
             // The stored name is the employee ID, an underscore, a timestamp to the second, then
             // the extension.
-            filePath = EmployeeID + "_" + DateTime.Now.ToString("yyyyMMddhhmmss",System.Globalization.CultureInfo.InvariantCulture) + "." + ExtName;
+            filePath = EmployeeID + "_" + DateTime.Now.ToString("yyyyMMddHHmmss",System.Globalization.CultureInfo.InvariantCulture) + "." + ExtName;
             
             string pngName = filePath;
 
