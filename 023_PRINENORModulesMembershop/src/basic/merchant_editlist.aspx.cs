@@ -81,7 +81,7 @@ namespace PRINENOR.Modules.Membershop.basic
                     else
                     {
                         List<string> cate = new List<string>();
-                        DataTable dtbCate = PRINENOR.BizComponents.SystemBasic.DataInterface.MerchantCategory.GetDataList("Category_Path LIKE '|%" + category + "%|'", "Order_Index ASC");
+                        DataTable dtbCate = PRINENOR.BizComponents.SystemBasic.DataInterface.MerchantCategory.GetDataList("Category_Path LIKE '%|" + category + "|%'", "Order_Index ASC");
                         foreach (DataRow row in dtbCate.Rows)
                         {
                             string cateCode = row["Category_Code"].ToString();
