@@ -52,7 +52,7 @@ namespace PRINENOR.Modules.Membershop.datasrc
                     else 
                     {
                         List<string> categoryCodes = new List<string>();
-                        var categorys = PRINENOR.BizComponents.SystemBasic.DataInterface.MerchantCategory.GetDataList("Category_Path LIKE '|%" + categoryCode.Replace("'", "''") + "%|'", "Order_Index ASC");
+                        var categorys = PRINENOR.BizComponents.SystemBasic.DataInterface.MerchantCategory.GetDataList("Category_Path LIKE '%|" + categoryCode.Replace("'", "''") + "|%'", "Order_Index ASC");
                         foreach (System.Data.DataRow row in categorys.Rows)
                         {
                             string code = row["Category_Code"].ToString();
