@@ -130,6 +130,15 @@ namespace PRINENOR.Modules.Plugins.Payment.Tests
         }
 
         [Fact]
+        public void NativePay_MillionsWithCents_ExactFeeInCentsSent()
+        {
+            SiteClient member = Member();
+            string orderNo = StartNative(member, "1234567.89");
+            member.Get("/plugins/payment/weixin/native/order_pay_native.aspx?out_trade_no=" + orderNo);
+            Assert.Contains("<total_fee><![CDATA[123456789]]></total_fee>", GatewayLog(orderNo));
+        }
+
+        [Fact]
         public void Notify_SignedMarksPaid_WrongSignatureRefused_ReturnPageShowsResult()
         {
             SiteClient member = Member();

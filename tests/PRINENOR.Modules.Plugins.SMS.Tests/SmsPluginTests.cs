@@ -298,6 +298,18 @@ namespace PRINENOR.Tests
         }
 
         [Fact]
+        public void AFreeMessageWithAnAmpersandReachesTheNumberWhole()
+        {
+            // 023's free send saves the numbers, then its view opens the plugin's send page with the text
+            string mobile = Outbox.NewMobile(), text = "店庆满100元送10元&积分翻倍";
+            Assert.Equal("ok", site.Post("/modules/membershop/sms/sms_send_free.aspx?act=add", new Dictionary<string, string> {
+                { "hfSMSInterfaceID", "yunsms" }, { "hfSMSInterfaceName", "云短信" }, { "hfSMSInterfaceSendType", "1" }, { "ddlSendReason", "9" },
+                { "rbnSendOption", "1" }, { "txtPlanningSendDate", "" }, { "txtTemplateID", "" }, { "txtContent", text }, { "txtMobileNo", mobile } }).Trim());
+            site.Get("/plugins/sms/yunsms/sms_send.aspx?content=" + Uri.EscapeDataString(text));
+            Assert.Equal(new[] { "yunsms\t" + text }, Outbox.To(mobile));
+        }
+
+        [Fact]
         public void AliyunRefusesAWrongSecretAndTheRefusalIsLoggedUnderAliyun()
         {
             string page = "/plugins/sms/aliyun/config.aspx?interfaceID=aliyun";

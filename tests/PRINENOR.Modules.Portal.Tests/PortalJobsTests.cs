@@ -173,6 +173,21 @@ namespace PRINENOR.Modules.Portal.Tests
         }
 
         [Fact]
+        public void Teacher_UpdateSavesChosenCategory()
+        {
+            var categories = new List<string>();
+            foreach (string name in new[] { "甲组" + tag, "乙组" + tag })
+            {
+                Assert.Equal("ok", site.Post(CM + "teachercategory_edit.aspx?act=add", Form("txtCategoryName", name)));
+                categories.Add(IdOf(Callback(CM + "teachercategory_editlist.aspx", "PageTo||1"), name));
+            }
+            Assert.Equal("ok", site.Post(CM + "teacher_edit.aspx?act=add", Form("txtTeacherName", "教师" + tag, "ddlCategories", categories[0])));
+            string teacher = IdOf(Callback(CM + "teacher_editlist.aspx", "PageTo||1"), "教师" + tag);
+            Assert.Equal("ok", site.Post(CM + "teacher_edit.aspx?act=update", Form("hfKey", teacher, "txtTeacherName", "教师" + tag, "ddlCategories", categories[1])));
+            Assert.Contains(">教师" + tag + "</a></td><td>" + categories[1] + "</td>", Callback(CM + "teacher_editlist.aspx", "PageTo||1"));
+        }
+
+        [Fact]
         public void Content_PictureWatermarkedWithText()
         {
             string images = "/portal/admin/basic/articleimage_config.aspx?act=save";

@@ -175,6 +175,18 @@ namespace PRINENOR.Modules.Shop.Tests
             Assert.Equal(HttpStatusCode.OK, c.Status);
         }
 
+        [Fact]
+        public void A_flash_sale_keeps_the_name_typed_for_it()
+        {
+            var c = Admin();
+            string name = "整点抢" + DateTime.Now.Ticks;
+            DateTime slot = new DateTime(2032, 1, 1).AddHours(DateTime.Now.Ticks / TimeSpan.TicksPerSecond % 1000000);
+            Assert.Equal("ok", c.Post("/shop/admin/operation/flash_activity_edit.aspx?act=add", Form("txtActivityName", name, "txtProduct_hiddenValue", "2",
+                "txtTotalQuantity", "10", "txtPrice", "15.50", "txtLimitQuantity", "1", "txtActivityBeginDate", slot.ToString("yyyy-MM-dd HH:mm"),
+                "txtActivityEndDate", slot.AddMinutes(30).ToString("yyyy-MM-dd HH:mm"), "txtActivityDesc", "", "rblActivityStatus", "1")));
+            Assert.Contains(name, Callback(c, "/shop/admin/operation/flashsale_activity_editlist.aspx", "PageTo||1"));
+        }
+
 
         static byte[] Png()
         {

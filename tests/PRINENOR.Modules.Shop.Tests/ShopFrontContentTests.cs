@@ -169,5 +169,29 @@ namespace PRINENOR.Modules.Shop.Tests
             Assert.NotEqual("ok", visitor.Post("/shop/appointment.aspx?act=save", booking));
             Assert.Contains(mobile, Callback(admin, "/modules/membershop/appointment/service_appointment_editlist.aspx"));
         }
+
+        [Fact]
+        public void A_search_keeps_its_keyword_on_the_pager_links()
+        {
+            var visitor = new SiteClient();
+            string page2 = visitor.Get("/shop/product_search.aspx?keywords=" + WebUtility.UrlEncode("帆布") + "&RdCnt=100&Page=2");
+            Match back = Regex.Match(page2, "href=([^ >]*Page=1)[ >]");
+            Assert.True(back.Success, page2);
+            string page1 = visitor.Get(back.Groups[1].Value);
+            Assert.Contains("帆布袋", page1);
+            Assert.DoesNotContain("纯棉T恤", page1);
+        }
+
+        [Fact]
+        public void Clearing_the_price_box_drops_the_price_filter()
+        {
+            var visitor = new SiteClient();
+            string path = "/shop/product_list.aspx?categoryID=1&minPrice=50";
+            string page = visitor.Get(path);
+            Assert.DoesNotContain("帆布袋", page);
+            visitor.PostBack(path, page, Form("txtMinPrice", "", "txtMaxPrice", "", "btnSearch", "筛选"));
+            Assert.Equal(HttpStatusCode.Found, visitor.Status);
+            Assert.Contains("帆布袋", visitor.Get(visitor.Location));
+        }
     }
 }

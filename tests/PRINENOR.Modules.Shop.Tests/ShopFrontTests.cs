@@ -137,5 +137,19 @@ namespace PRINENOR.Modules.Shop.Tests
             Assert.Equal("ok", c.Post("/shop/shoppingcart.aspx?act=removeProduct", new Dictionary<string, string> { { "carItemID", item } }));
             Assert.Contains("\"itemCount\":0", c.Get("/shop/get_shoppingcartInfo.aspx"));
         }
+
+        [Fact]
+        public void A_flash_sale_of_a_product_without_specs_refuses_more_than_is_left()
+        {
+            var admin = new SiteClient();
+            Assert.True(admin.SignIn());
+            // a sale open now on product 2 (no specs): 1 in all, 2 a member
+            var flash = new Dictionary<string, string> { { "txtProduct_hiddenValue", "2" }, { "txtTotalQuantity", "1" }, { "txtPrice", "3.21" }, { "txtLimitQuantity", "2" },
+                { "txtActivityBeginDate", System.DateTime.Now.AddMinutes(-1).ToString("yyyy-MM-dd HH:mm") }, { "txtActivityEndDate", System.DateTime.Now.AddMinutes(2).ToString("yyyy-MM-dd HH:mm") },
+                { "txtActivityDesc", "" }, { "rblActivityStatus", "1" } };
+            Assert.Equal("ok", admin.Post("/shop/admin/operation/flash_activity_edit.aspx?act=add", flash));
+            string id = Regex.Match(new SiteClient().Get("/shop/flashsale.aspx"), @"activityID=(\d+)"">[^<]*</a>\s*<span class=""price"">￥3\.21<").Groups[1].Value;
+            Assert.Contains("商品剩余数量不足！", Member().Post("/shop/flashsale_settle.aspx?activityID=" + id + "&quantity=2", new Dictionary<string, string> { { "SKUID", "" } }));
+        }
     }
 }
