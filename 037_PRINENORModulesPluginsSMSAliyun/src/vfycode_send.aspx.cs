@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography;
 
 using PRINENOR.Modules.MobileVerify;
 using PRINENOR.Modules.MobileVerify.Model;
@@ -27,7 +26,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun
         {
             string bizType = Request["biztype"];
             string mobileNo = Request["mobileno"];
-            string vfyCode = GenerateCode(Request["vfycode"]);
+            string vfyCode = Request["vfycode"];
             
             try
             {
@@ -72,6 +71,9 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun
             {
                 return;
             }
+
+            vfyCode = MobileVerificationCode.GetNewVerificationCode();
+
             string templateValue = "";
 
             // 接收短信的手机号
@@ -105,33 +107,6 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun
             };
 
             MobileVerificationCode.SaveVerificationCode(vfyCodeInfo, out retMessage);
-        }
-
-        /// <summary>
-        /// 生成与请求长度相同的随机数字验证码
-        /// </summary>
-        /// <param name="requested">请求中的验证码</param>
-        private static string GenerateCode(string requested)
-        {
-            if (string.IsNullOrEmpty(requested))
-            {
-                return requested;
-            }
-
-            char[] digits = new char[requested.Length];
-            byte[] buffer = new byte[1];
-            using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
-            {
-                for (int i = 0; i < digits.Length; i++)
-                {
-                    do
-                    {
-                        rng.GetBytes(buffer);
-                    } while (buffer[0] >= 250);
-                    digits[i] = (char)('0' + buffer[0] % 10);
-                }
-            }
-            return new string(digits);
         }
 
         #region 短信通知模版

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography;
 using PRINENOR.Modules.Plugins.SMS.Yuntongxun.ClassLibrary;
 using PRINENOR.Modules.MobileVerify.Model;
 using PRINENOR.Modules.Plugins.SMS.Yuntongxun.ClassLibrary.SDK;
@@ -70,7 +69,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yuntongxun
                 return;
             }
 
-            vfyCode = GenerateCode(vfyCode.Length);
+            vfyCode = MobileVerificationCode.GetNewVerificationCode();
 
             string templateValue = "";
             mobileNos = mobileNo;
@@ -108,21 +107,6 @@ namespace PRINENOR.Modules.Plugins.SMS.Yuntongxun
 
             templateID = templateEntity.Template_ID;
             templateValue = templateEntity.Template_Value;
-        }
-
-        private static string GenerateCode(int length)
-        {
-            byte[] bytes = new byte[length];
-            using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
-            {
-                rng.GetBytes(bytes);
-            }
-            char[] chars = new char[length];
-            for (int i = 0; i < length; i++)
-            {
-                chars[i] = (char)('0' + bytes[i] % 10);
-            }
-            return new string(chars);
         }
 
         private void AddSignature(ref string msgContent)

@@ -261,10 +261,8 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
             {
                 attributeInfo.Attribute_Name = StringHelper.HtmlEncode(Request.Form["txtAttributeName"]);
                 attributeInfo.Value_Type = Request.Form["rblAttributeValueType"];
-                // productTypeID is a field, and in a submit request Page_Load returns before
-                // setting it, so it is taken from the reloaded entity here.
-                productTypeID = attributeInfo.ProductType_ID;
-                attributeInfo.ProductType_ID = productTypeID;
+                // The reloaded entity keeps its product type: productTypeID, a field, is not set
+                // in a submit request, because Page_Load returns before setting it.
                 attributeInfo.UsageMode = "2";
 
                 string values = Request.Form["txtValues"].Trim();
