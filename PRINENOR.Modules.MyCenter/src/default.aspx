@@ -1,5 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.MyCenter._default"
-    CodeBehind="_default.aspx.cs" MasterPageFile="~/mycenter/masterPage1.master" %>
+    CodeBehind="default.aspx.cs" MasterPageFile="~/mycenter/masterPage1.master" %>
 <%@ Register Src="usercontrols/topx_announcements.ascx" TagName="topx_announcements" TagPrefix="uc" %>
 <%@ Register Src="usercontrols/topx_appointment_logs.ascx" TagName="topx_appointment_logs" TagPrefix="uc" %>
 <%@ Register Src="usercontrols/topx_consume_logs.ascx" TagName="topx_consume_logs" TagPrefix="uc" %>
