@@ -25,39 +25,36 @@ namespace PRINENOR.Modules.MyCenter.WebBase
 		/// <summary>
 		/// 获取通用成功消息
 		/// </summary>
-		/// <param name="flag">参数1:新建/参数2:更新/参数3:删除</param>
+		/// <param name="operationType">参数1:新建/参数2:更新/参数3:删除</param>
 		/// <param name="objName">操作对象名称</param>
 		/// <returns></returns>
-		protected string GetSudMsg(int flag, string objName)
+		protected string GetSudMsg(int operationType, string objName)
 		{
-			string sud = string.Empty;
-			return sud;
+			return string.Empty;
 		}
 
 		/// <summary>
 		/// 获取通用成功消息
 		/// </summary>
-		/// <param name="flag">参数1:新建/参数2:更新/参数3:删除</param>
+		/// <param name="operationType">参数1:新建/参数2:更新/参数3:删除</param>
 		/// <param name="objName">操作对象名称</param>
 		/// <param name="manageText">管理按钮文本</param>
 		/// <param name="manageURL">管理URL路径</param>
 		/// <returns></returns>
-		protected string GetSudMsg(int flag, string objName, string manageText, string manageURL)
+		protected string GetSudMsg(int operationType, string objName, string manageText, string manageURL)
 		{
-			string sud = string.Empty;
-			return sud;
+			return string.Empty;
 		}
 
 		/// <summary>
 		/// 获取通用失败消息
 		/// </summary>
-		/// <param name="flag">参数1:新建/参数2:更新/参数3:删除</param>
+		/// <param name="operationType">参数1:新建/参数2:更新/参数3:删除</param>
 		/// <param name="objName">操作对象名称</param>
 		/// <returns></returns>
-		protected string GetErrorMsg(int flag, string objName)
+		protected string GetErrorMsg(int operationType, string objName)
 		{
-			string error = string.Empty;
-			return error;
+			return string.Empty;
 		}
 
 		/// <summary>

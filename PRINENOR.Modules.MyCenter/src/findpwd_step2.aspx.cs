@@ -65,7 +65,7 @@ namespace PRINENOR.Modules.MyCenter
                     Response.Write("参数系统中不存在手机号：" + HttpUtility.HtmlEncode(mobileNo));   
                     Response.End();  
                 }
-                if (!MobileVerificationCode.ExistsValidVerificationCode("5", mobileNo))
+                if (!MobileVerificationCode.ExistsValidVerificationCode(MobileVerificationCode.BizType.MEMBER_FINDPASSWORD, mobileNo))
                 {
                     Response.Write("验证码已经过期或没有有效的验证码！");
                     Response.End();
@@ -119,7 +119,7 @@ namespace PRINENOR.Modules.MyCenter
                     errorInfo = "参数系统中不存在手机号：" + HttpUtility.HtmlEncode(mobileNo);  
                     return false;
                 }
-                if (!MobileVerificationCode.ExistsValidVerificationCode("5", mobileNo))
+                if (!MobileVerificationCode.ExistsValidVerificationCode(MobileVerificationCode.BizType.MEMBER_FINDPASSWORD, mobileNo))
                 {
                     errorInfo = "验证码已经过期或没有有效的验证码！";
                     return false;
@@ -143,7 +143,7 @@ namespace PRINENOR.Modules.MyCenter
                 }
                 try
                 {
-                    MobileVerificationCode.DeleteOldVerificationCodes("5", mobileNo);
+                    MobileVerificationCode.DeleteOldVerificationCodes(MobileVerificationCode.BizType.MEMBER_FINDPASSWORD, mobileNo);
                 }
                 catch (Exception ex)
                 {

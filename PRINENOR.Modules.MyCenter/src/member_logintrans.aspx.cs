@@ -89,7 +89,7 @@ namespace PRINENOR.Modules.MyCenter
                 //删除过期的请求验证码
                 try
                 {
-                    PRINENOR.Modules.MobileVerify.MobileVerificationCode.DeleteOldVerificationCodes("1", memberInfo.MobileNo);
+                    PRINENOR.Modules.MobileVerify.MobileVerificationCode.DeleteOldVerificationCodes(PRINENOR.Modules.MobileVerify.MobileVerificationCode.BizType.MEMBER_REG, memberInfo.MobileNo);
                 }
                 catch
                 { }

@@ -253,7 +253,7 @@ namespace PRINENOR.Modules.MyCenter
             {
                 //验证手机验证码
                 string outError = null;
-                if (!PRINENOR.Modules.MobileVerify.MobileVerificationCode.CheckVerificationCode("1", mobileNo, mobileVfyCode, out outError))
+                if (!PRINENOR.Modules.MobileVerify.MobileVerificationCode.CheckVerificationCode(PRINENOR.Modules.MobileVerify.MobileVerificationCode.BizType.MEMBER_REG, mobileNo, mobileVfyCode, out outError))
                 {
                     errorInfo = "01|短信验证码无效！";
                     return false;

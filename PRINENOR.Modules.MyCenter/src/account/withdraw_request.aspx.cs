@@ -289,10 +289,10 @@ namespace PRINENOR.Modules.MyCenter.account
             {
                 #region 根据短信验证码校验
 
-                string result6 = null;
+                string checkError = null;
 
                 // Type "6" matches the type used when the code was sent.
-                if (!MobileVerificationCode.CheckVerificationCode("6", mobileNo, mobileVerificationCode, out result6))
+                if (!MobileVerificationCode.CheckVerificationCode("6", mobileNo, mobileVerificationCode, out checkError))
                 {
                     errorInfo = "01|短信验证码无效！";
                     return false;

@@ -180,7 +180,7 @@ namespace PRINENOR.Modules.MyCenter.personal
                 }
 
                 string errorInfo_Detail = null;
-                if(!PRINENOR.Modules.MobileVerify.MobileVerificationCode.CheckVerificationCode("2",mewMobileNo,MobileVerificationCode,out errorInfo_Detail))
+                if(!PRINENOR.Modules.MobileVerify.MobileVerificationCode.CheckVerificationCode(PRINENOR.Modules.MobileVerify.MobileVerificationCode.BizType.CHANGE_MOBILENO,mewMobileNo,MobileVerificationCode,out errorInfo_Detail))
                 {
                     errorInfo = "01|短信验证码无效！";
                     return false;
@@ -215,7 +215,7 @@ namespace PRINENOR.Modules.MyCenter.personal
                     //删除符合标准的旧验证码，新手机号
                     try
                     {
-                        PRINENOR.Modules.MobileVerify.MobileVerificationCode.DeleteOldVerificationCodes("2", mewMobileNo);
+                        PRINENOR.Modules.MobileVerify.MobileVerificationCode.DeleteOldVerificationCodes(PRINENOR.Modules.MobileVerify.MobileVerificationCode.BizType.CHANGE_MOBILENO, mewMobileNo);
                     }
                     catch (Exception ex)
                     {

@@ -199,7 +199,7 @@ namespace PRINENOR.Modules.MyCenter.personal
             string result = null;
 
             // 验证短信验证码是否有效
-            if (!PRINENOR.Modules.MobileVerify.MobileVerificationCode.CheckVerificationCode("7", mobileNo, mobileVfyCode, out result))
+            if (!PRINENOR.Modules.MobileVerify.MobileVerificationCode.CheckVerificationCode(PRINENOR.Modules.MobileVerify.MobileVerificationCode.BizType.MEMBER_CHANGEPASSWORD, mobileNo, mobileVfyCode, out result))
             {
                 errorInfo = "01|短信验证码无效！";
                 return false;
@@ -214,7 +214,7 @@ namespace PRINENOR.Modules.MyCenter.personal
                     try
                     {
                         // 删除当前手机号所有短信验证码
-                        PRINENOR.Modules.MobileVerify.MobileVerificationCode.DeleteOldVerificationCodes("7", mobileNo);
+                        PRINENOR.Modules.MobileVerify.MobileVerificationCode.DeleteOldVerificationCodes(PRINENOR.Modules.MobileVerify.MobileVerificationCode.BizType.MEMBER_CHANGEPASSWORD, mobileNo);
                     }
                     catch (Exception ex)
                     {

@@ -14,30 +14,27 @@ namespace PRINENOR.Modules.MyCenterMobile.WebBase
         /// 获取执行实体类方法的结果信息（Transaction Result Message）
         /// 执行实体类方法返回的结果为：添加成功、修改成功或删除成功
         /// </summary>
-        protected string GetSudMsg(int flag, string objName)
+        protected string GetSudMsg(int operationType, string objName)
         {
-            string msg = string.Empty;
-            return msg;
+            return string.Empty;
         }
 
         /// <summary>
         /// 获取执行实体类方法的结果信息（Transaction Result Message）
         /// 执行实体类方法返回的结果为：添加成功、修改成功或删除成功
         /// </summary>
-        protected string GetSudMsg(int flag, string objName, string manageText, string manageURL)
+        protected string GetSudMsg(int operationType, string objName, string manageText, string manageURL)
         {
-            string msg = string.Empty;
-            return msg;
+            return string.Empty;
         }
 
         /// <summary>
         /// 获取执行实体类方法的结果信息（Transaction Result Message）
         /// 执行实体类方法返回的结果为：添加失败、修改失败或删除失败
         /// </summary>
-        protected string GetErrorMsg(int flag, string objName)
+        protected string GetErrorMsg(int operationType, string objName)
         {
-            string msg = string.Empty;
-            return msg;
+            return string.Empty;
         }
         #endregion GetTransMsg 获取执行实体类方法的结果信息（Transaction Result Message）
 

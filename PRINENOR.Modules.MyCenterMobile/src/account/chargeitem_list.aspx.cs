@@ -23,7 +23,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
             if (!string.IsNullOrEmpty(act))
             {
                 string result = null;
-                Boolean flag = false;
+                Boolean success = false;
                 result = string.Empty;
                 switch (act)
                 {
@@ -38,7 +38,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
                         break;
                 }
                 
-                if (flag)
+                if (success)
                 {
                     ResponseOk();
                 }

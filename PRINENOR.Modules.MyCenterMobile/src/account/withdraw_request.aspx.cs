@@ -29,22 +29,22 @@ namespace PRINENOR.Modules.MyCenterMobile.account
             if (!string.IsNullOrEmpty(act))
             {
                 act = act.ToLower();
-                Boolean flag = false;
+                Boolean success = false;
                 string result = null;
 
                 switch (act)
                 {
                     case "sendmobilevfycode":
-                        flag = SendMobileVfyCode(out result);
+                        success = SendMobileVfyCode(out result);
                         break;
                     case "add":
-                        flag = Add(out result);
+                        success = Add(out result);
                         break;
                     default:
                         break;
                 }
 
-                if (flag)
+                if (success)
                 {
                     ResponseOk();
                 }
@@ -120,7 +120,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
             try
             {
                 //生成短信验证码
-                string errorInfo2 = null;
+                string sendError = null;
                 var vfyCode = PRINENOR.Modules.MobileVerify.MobileVerificationCode.GetNewVerificationCode();
                 //手机短信验证码发送接口
                 string smsInterfaceID = SystemConfig.BizConfigInfo.SMS_Interface_ID;
@@ -133,13 +133,13 @@ namespace PRINENOR.Modules.MyCenterMobile.account
                 keyValues.Add("mobileno", mobileNo);
                 keyValues.Add("vfycode", vfyCode);
 
-                if (PRINENOR.Modules.MobileVerify.SMS.PostToSMSInterface(sendInterfaceUrl, keyValues, out errorInfo2))
+                if (PRINENOR.Modules.MobileVerify.SMS.PostToSMSInterface(sendInterfaceUrl, keyValues, out sendError))
                 {
                     return true;
                 }
                 else
                 {
-                    errorInfo = errorInfo2;
+                    errorInfo = sendError;
                     return false;
                 }
             }
@@ -239,8 +239,8 @@ namespace PRINENOR.Modules.MyCenterMobile.account
             try
             {
                 //短信验证码，驗證碼是一次性的
-                string errorInfo2 = null;
-                if (!PRINENOR.Modules.MobileVerify.MobileVerificationCode.CheckVerificationCode("6", mobileNo, mobileVfyCode, out errorInfo2))
+                string checkError = null;
+                if (!PRINENOR.Modules.MobileVerify.MobileVerificationCode.CheckVerificationCode("6", mobileNo, mobileVfyCode, out checkError))
                 {
                     errorInfo = "01|短信验证码无效！";
                     return false;
@@ -255,10 +255,10 @@ namespace PRINENOR.Modules.MyCenterMobile.account
 
             try
             {
-                string errorInfo2 = null;
-                bool flag = new PRINENOR.Modules.Membershop.Core.Business.Withdraw.WithdrawRequest().Add(newInfo, SystemConfig, out errorInfo2);
+                string addError = null;
+                bool added = new PRINENOR.Modules.Membershop.Core.Business.Withdraw.WithdrawRequest().Add(newInfo, SystemConfig, out addError);
 
-                if (flag)
+                if (added)
                 {
                     //处理成功后，从数据库中删除原有的旧得动态口令
                     try
@@ -273,7 +273,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
                 }
                 else
                 {
-                    errorInfo = errorInfo2;
+                    errorInfo = addError;
                     return false;
                 }
             }

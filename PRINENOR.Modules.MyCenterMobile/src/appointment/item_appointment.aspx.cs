@@ -30,8 +30,8 @@ namespace PRINENOR.Modules.MyCenterMobile.appointment
                 "' AND Item_Type='" + ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem).ToString("d") +
                 "'";
 
-            DataTable dt0 = ChargeItemCategory.GetDataList(sqlCondition, "Order_Index ASC");
-            rpCategories.DataSource = dt0;
+            DataTable categories = ChargeItemCategory.GetDataList(sqlCondition, "Order_Index ASC");
+            rpCategories.DataSource = categories;
             rpCategories.DataBind();
         }
     }

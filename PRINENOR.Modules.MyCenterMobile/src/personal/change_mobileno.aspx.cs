@@ -183,7 +183,7 @@ namespace PRINENOR.Modules.MyCenterMobile.personal
                 string resultInfo = null;
 
                 //检验短信验证码
-                if (!MobileVerificationCode.CheckVerificationCode("2", newMobileNo,vfyCodeString, out resultInfo))
+                if (!MobileVerificationCode.CheckVerificationCode(MobileVerificationCode.BizType.CHANGE_MOBILENO, newMobileNo,vfyCodeString, out resultInfo))
                 {
                     errorInfo = "01|短信验证码无效！";
                     return false;
@@ -220,7 +220,7 @@ namespace PRINENOR.Modules.MyCenterMobile.personal
                     //删除旧的短信验证码，忽略错误
                     try
                     {
-                        MobileVerificationCode.DeleteOldVerificationCodes("2", newMobileNo);
+                        MobileVerificationCode.DeleteOldVerificationCodes(MobileVerificationCode.BizType.CHANGE_MOBILENO, newMobileNo);
                     }
                     catch (Exception ex)
                     {

@@ -169,7 +169,7 @@ namespace PRINENOR.Modules.MyCenterMobile.personal
 
             #region 检查验证码
             string resultInfo = null;
-            if (!MobileVerificationCode.CheckVerificationCode("7", mobileNo, mobileVerifyCode, out resultInfo))
+            if (!MobileVerificationCode.CheckVerificationCode(MobileVerificationCode.BizType.MEMBER_CHANGEPASSWORD, mobileNo, mobileVerifyCode, out resultInfo))
             {
                 errorInfo = "01|短信验证码无效！";
                 return false;
@@ -185,7 +185,7 @@ namespace PRINENOR.Modules.MyCenterMobile.personal
                 {
                     try
                     {
-                        MobileVerificationCode.DeleteOldVerificationCodes("7", mobileNo);
+                        MobileVerificationCode.DeleteOldVerificationCodes(MobileVerificationCode.BizType.MEMBER_CHANGEPASSWORD, mobileNo);
                     }
                     catch (Exception ex)
                     {
