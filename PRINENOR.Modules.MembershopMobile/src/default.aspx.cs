@@ -464,7 +464,7 @@ namespace PRINENOR.Modules.MembershopMobile
 
             // chart2
             // 填充一个列表
-            List<string> list2 = new List<string>();
+            List<string> trendPoints = new List<string>();
             foreach (System.Data.DataRow dr in jingyingqushi_dtbData.Rows)
             {
                 string date = dr["ChargeDate"].ToString();
@@ -473,12 +473,12 @@ namespace PRINENOR.Modules.MembershopMobile
 
                 string json_date = "\"" + date + "\"";
                 string json_money = "\"" + strmoney + "\"";
-                list2.Add("{\"date\":" + json_date + ",\"value\":" + json_money + "}");
+                trendPoints.Add("{\"date\":" + json_date + ",\"value\":" + json_money + "}");
             }
 
             // 拼接最终的传到页面上的字符串
-            string[] retStrings2 = list2.ToArray();
-            string result_pics = @"""jingyingqushi"" : [" + string.Join(",", retStrings2) + @"]";
+            string[] trendPointStrings = trendPoints.ToArray();
+            string result_pics = @"""jingyingqushi"" : [" + string.Join(",", trendPointStrings) + @"]";
 
             // 拼接当前组件需要返回到页面上的最终结果
             string result = "{" + result_01 + "," + result_pics + "}";

@@ -104,11 +104,11 @@ namespace PRINENOR.Modules.MembershopMobile
                 {
                     DataTable dtbLoginSetting = SystemConfig.BizConfig.GetConfigItemDataList();
 
-                    string flag = GetConfigValue(dtbLoginSetting, "VISIT_LIMIT_BY_IP");
+                    string visitLimitByIp = GetConfigValue(dtbLoginSetting, "VISIT_LIMIT_BY_IP");
                     string mode = GetConfigValue(dtbLoginSetting, "VISIT_IPLIMIT_MODE");
                     string iplist = GetConfigValue(dtbLoginSetting, "VISIT_IPLIMIT_LIST");
 
-                    if (flag == "1") //开启了IP限制访问
+                    if (visitLimitByIp == "1") //开启了IP限制访问
                     {
                         iplist = iplist.ToLower().Replace(Environment.NewLine, "|");
                         string[] iplistArray = iplist.Split('|');

@@ -34,15 +34,14 @@ namespace PRINENOR.Modules.MembershopMobile.appointment
 
         private void Page_Load(object sender, EventArgs e)
         {
-            string queryString = base.Request.QueryString["act"];
-            if (!string.IsNullOrEmpty(queryString))
+            string act = base.Request.QueryString["act"];
+            if (!string.IsNullOrEmpty(act))
             {
-                bool flag = false;
+                bool success = false;
                 string message = null;
                 string content = string.Empty;
                
-                string str3 = queryString;
-                if ((str3 != null) && (str3 == "PageTo"))
+                if ((act != null) && (act == "PageTo"))
                 {
                     content = this.PageTo();
                     base.Response.Write(content);
@@ -50,8 +49,8 @@ namespace PRINENOR.Modules.MembershopMobile.appointment
                     return;
                 }
               
-                message = "未知的参数值：act=" + queryString;
-                if (flag)
+                message = "未知的参数值：act=" + act;
+                if (success)
                 {
                     this.ResponseOk();
                 }
@@ -69,49 +68,49 @@ namespace PRINENOR.Modules.MembershopMobile.appointment
                 if (base.Request.QueryString["issearch"] == null)
                 {
                     DateTime today = DateTime.Today;
-                    string str = today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                    this.SqlCondition = this.SqlCondition + " AND Appointment_Date>='" + str + "'";
+                    string todayString = today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                    this.SqlCondition = this.SqlCondition + " AND Appointment_Date>='" + todayString + "'";
                     this.IfSearch = true;
                     this.ltStatDateRange.Text = "今天";
                 }
                 else
                 {
-                    string str2 = SecurityHelper.FiltrateSqlInjectionCharacters(base.Request.QueryString["keywords"]);
+                    string keywords = SecurityHelper.FiltrateSqlInjectionCharacters(base.Request.QueryString["keywords"]);
                     string str3 = "1";
-                    if ((!string.IsNullOrEmpty(str2) && !string.IsNullOrEmpty(str3)))
+                    if ((!string.IsNullOrEmpty(keywords) && !string.IsNullOrEmpty(str3)))
                     {
-                        this.SqlCondition = this.SqlCondition + " AND (Item_Name LIKE '%" + str2 + "%' OR Member_Name LIKE '%" + str2 + "%')";
-                        this.txtKeywords.Text = str2;
+                        this.SqlCondition = this.SqlCondition + " AND (Item_Name LIKE '%" + keywords + "%' OR Member_Name LIKE '%" + keywords + "%')";
+                        this.txtKeywords.Text = keywords;
                         this.IfSearch = true;
                     }
-                    string str4 = base.Request.QueryString["begindate"];
-                    if ((!string.IsNullOrEmpty(str4) && DataValidator.IsDateTime(str4)))
+                    string beginDate = base.Request.QueryString["begindate"];
+                    if ((!string.IsNullOrEmpty(beginDate) && DataValidator.IsDateTime(beginDate)))
                     {
-                        this.SqlCondition = this.SqlCondition + " AND Appointment_Date>='" + str4 + "'";
+                        this.SqlCondition = this.SqlCondition + " AND Appointment_Date>='" + beginDate + "'";
                         this.IfSearch = true;
-                        this.ltStatDateRange.Text=DateTime.Parse(str4).ToString("yyyy年MM月dd日", CultureInfo.InvariantCulture);
-                        this.txtBeginDate.Text = str4;
+                        this.ltStatDateRange.Text=DateTime.Parse(beginDate).ToString("yyyy年MM月dd日", CultureInfo.InvariantCulture);
+                        this.txtBeginDate.Text = beginDate;
                     }
-                    string str5 = base.Request.QueryString["enddate"];
-                    if ((!string.IsNullOrEmpty(str5) && DataValidator.IsDateTime(str5)))
+                    string endDate = base.Request.QueryString["enddate"];
+                    if ((!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate)))
                     {
-                        DateTime time3 = DateTime.Parse(str5);
-                        time3 = time3.AddDays(1.0);
-                        string str6 = time3.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                        this.SqlCondition = this.SqlCondition + " AND Appointment_Date<'" + str6 + "'";
+                        DateTime dayAfterEnd = DateTime.Parse(endDate);
+                        dayAfterEnd = dayAfterEnd.AddDays(1.0);
+                        string dayAfterEndString = dayAfterEnd.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        this.SqlCondition = this.SqlCondition + " AND Appointment_Date<'" + dayAfterEndString + "'";
                         this.IfSearch = true;
-                        this.ltStatDateRange.Text = this.ltStatDateRange.Text + " ~ " + DateTime.Parse(str5).ToString("MM月dd日", CultureInfo.InvariantCulture);
-                        this.txtEndDate.Text = str5;
+                        this.ltStatDateRange.Text = this.ltStatDateRange.Text + " ~ " + DateTime.Parse(endDate).ToString("MM月dd日", CultureInfo.InvariantCulture);
+                        this.txtEndDate.Text = endDate;
                     }
-                    if ((!string.IsNullOrEmpty(str4) && str4.Equals(str5)) && DataValidator.IsDateTime(str4))
+                    if ((!string.IsNullOrEmpty(beginDate) && beginDate.Equals(endDate)) && DataValidator.IsDateTime(beginDate))
                     {
-                        if (str4.Equals(DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)))
+                        if (beginDate.Equals(DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)))
                         {
                             this.ltStatDateRange.Text = "今天";
                         }
                         else
                         {
-                            this.ltStatDateRange.Text = DateTime.Parse(str4).ToString("MM月dd日", CultureInfo.InvariantCulture);
+                            this.ltStatDateRange.Text = DateTime.Parse(beginDate).ToString("MM月dd日", CultureInfo.InvariantCulture);
                         }
                     }
                 }
@@ -129,8 +128,8 @@ namespace PRINENOR.Modules.MembershopMobile.appointment
             result = null;
             try
             {
-                string leftJoinCondition = "Appointment_Date ASC";
-                DataTable dt = srvAppointment.GetDataList(currPage, PageSize, this.SqlCondition, leftJoinCondition);
+                string orderBy = "Appointment_Date ASC";
+                DataTable dt = srvAppointment.GetDataList(currPage, PageSize, this.SqlCondition, orderBy);
                 this.BindDataAndPager(currPage, dt);
                 result = new PRINENOR.Utils.Control().RenderControl(this.myRepeater);
                 return true;

@@ -34,16 +34,15 @@ namespace PRINENOR.Modules.MembershopMobile.appointment
 
         private void Page_Load(object sender, EventArgs e)
         {
-            string queryString = base.Request.QueryString["act"];
+            string act = base.Request.QueryString["act"];
             
-            if (!string.IsNullOrEmpty(queryString))
+            if (!string.IsNullOrEmpty(act))
             {
-                bool flag = false;
+                bool success = false;
                 string message = null;
                 string content = string.Empty;
 
-                string str3 = queryString;
-                if ((str3 != null) && (str3 == "PageTo"))
+                if ((act != null) && (act == "PageTo"))
                 {
                     content = this.PageTo();
                     base.Response.Write(content);
@@ -51,8 +50,8 @@ namespace PRINENOR.Modules.MembershopMobile.appointment
                     return;
                 }
                
-                message = "未知的参数值：act=" + queryString;
-                if (flag)
+                message = "未知的参数值：act=" + act;
+                if (success)
                 {
                     this.ResponseOk();
                 }
@@ -79,32 +78,32 @@ namespace PRINENOR.Modules.MembershopMobile.appointment
                 }
                 else
                 {
-                    string str2 = base.Request.QueryString["begindate"];
-                    if ((!string.IsNullOrEmpty(str2) && DataValidator.IsDateTime(str2)))
+                    string beginDate = base.Request.QueryString["begindate"];
+                    if ((!string.IsNullOrEmpty(beginDate) && DataValidator.IsDateTime(beginDate)))
                     {
-                        this.SqlCondition = this.SqlCondition + " AND Appointment_Date>='" + str2 + "'";
-                        this.txtBeginDate.Text = str2;
-                        this.ltStatDateRange.Text = DateHelper.GetShortDateString(DateTime.Parse(str2), "MM.dd");
+                        this.SqlCondition = this.SqlCondition + " AND Appointment_Date>='" + beginDate + "'";
+                        this.txtBeginDate.Text = beginDate;
+                        this.ltStatDateRange.Text = DateHelper.GetShortDateString(DateTime.Parse(beginDate), "MM.dd");
                     }
-                    string str3 = base.Request.QueryString["enddate"];
-                    if ((!string.IsNullOrEmpty(str3) && DataValidator.IsDateTime(str3)))
+                    string endDate = base.Request.QueryString["enddate"];
+                    if ((!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate)))
                     {
-                        DateTime time3 = DateTime.Parse(str3);
-                        time3 = time3.AddDays(1.0);
-                        string str4 = time3.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                        this.SqlCondition = this.SqlCondition + " AND Appointment_Date<'" + str4 + "'";
-                        this.txtEndDate.Text = str3;
-                        this.ltStatDateRange.Text = this.ltStatDateRange.Text + " ~ " + DateHelper.GetShortDateString(DateTime.Parse(str3), "MM.dd");
+                        DateTime dayAfterEnd = DateTime.Parse(endDate);
+                        dayAfterEnd = dayAfterEnd.AddDays(1.0);
+                        string dayAfterEndString = dayAfterEnd.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        this.SqlCondition = this.SqlCondition + " AND Appointment_Date<'" + dayAfterEndString + "'";
+                        this.txtEndDate.Text = endDate;
+                        this.ltStatDateRange.Text = this.ltStatDateRange.Text + " ~ " + DateHelper.GetShortDateString(DateTime.Parse(endDate), "MM.dd");
                     }
-                    if ((!string.IsNullOrEmpty(str2) && str2.Equals(str3)) && DataValidator.IsDateTime(str2))
+                    if ((!string.IsNullOrEmpty(beginDate) && beginDate.Equals(endDate)) && DataValidator.IsDateTime(beginDate))
                     {
-                        if (str2.Equals(DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)))
+                        if (beginDate.Equals(DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)))
                         {
                             this.ltStatDateRange.Text = "今天";
                         }
                         else
                         {
-                            this.ltStatDateRange.Text = DateHelper.GetShortDateString(DateTime.Parse(str2), "MM.dd");
+                            this.ltStatDateRange.Text = DateHelper.GetShortDateString(DateTime.Parse(beginDate), "MM.dd");
                         }
                     }
                 }
@@ -123,12 +122,12 @@ namespace PRINENOR.Modules.MembershopMobile.appointment
             result = null;
             try
             {
-                string queryString = Page.Request["customArgs"];
-                if (!string.IsNullOrEmpty(queryString) && !Regex.IsMatch(queryString, @"^\s*\w+(\.\w+)?(\s+(ASC|DESC))?(\s*,\s*\w+(\.\w+)?(\s+(ASC|DESC))?)*\s*$", RegexOptions.IgnoreCase))
+                string orderBy = Page.Request["customArgs"];
+                if (!string.IsNullOrEmpty(orderBy) && !Regex.IsMatch(orderBy, @"^\s*\w+(\.\w+)?(\s+(ASC|DESC))?(\s*,\s*\w+(\.\w+)?(\s+(ASC|DESC))?)*\s*$", RegexOptions.IgnoreCase))
                 {
-                    queryString = "Appointment_Date ASC";
+                    orderBy = "Appointment_Date ASC";
                 }
-                DataTable dt=srvAppointment.GetAppointmentStatDataList(this.SqlCondition, queryString);
+                DataTable dt=srvAppointment.GetAppointmentStatDataList(this.SqlCondition, orderBy);
                 this.BindDataAndPager(currPage, dt);
                 result = new PRINENOR.Utils.Control().RenderControl(this.rpMain);
                 return true;

@@ -149,10 +149,9 @@ namespace PRINENOR.Modules.MembershopMobile.consume
             ListItem li = null;
             foreach (DataRow dr in dt.Rows)
             {
-                string text = dr["RID"].ToString(); string name = dr["PointCard_Name"].ToString(); string count = dr["PointCard_RemainingCount"].ToString();
-                string text2 = name + "/余次:" + count;
-                string value = text;
-                li = new ListItem(text2, value); 
+                string rid = dr["RID"].ToString(); string name = dr["PointCard_Name"].ToString(); string count = dr["PointCard_RemainingCount"].ToString();
+                string itemText = name + "/余次:" + count;
+                li = new ListItem(itemText, rid); 
                 ddlPointCards.Items.Add(li);
             }
         }
@@ -213,8 +212,8 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 }
                 try
                 {
-                    int num = int.Parse(Request.Form["txtConsumeQuantity"]);
-                    if (num < 0)
+                    int consumeQuantity = int.Parse(Request.Form["txtConsumeQuantity"]);
+                    if (consumeQuantity < 0)
                     {
                         throw new Exception("划次数量过大导致算术溢出！");
                     }
@@ -438,8 +437,8 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                     masterInfo.Shop_Name = base.ShopName;
                     //[3.2.2]执行业务收费
                     string errorInfo_1 = null;
-                    var flag = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge().Charge(masterInfo, null, SystemConfig, out bizNo, out errorInfo_1, new object[] { });
-                    if (flag)
+                    var charged = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge().Charge(masterInfo, null, SystemConfig, out bizNo, out errorInfo_1, new object[] { });
+                    if (charged)
                     {
                         return true;
                     }

@@ -268,8 +268,8 @@ namespace PRINENOR.Modules.MembershopMobile.consume
             info.CustomerAge = "";
             info.ChargeAmount = chargeAmount;
             info.BizType = ((int)PRINENOR.Modules.Membershop.Core.Enums.SaleActivity.BizType.Charge).ToString("d");
-            var flag = actAPI.ApplyChargeSaleActivity(this.Context, ShopCode, info, out actInfo);
-            if (flag)
+            var applied = actAPI.ApplyChargeSaleActivity(this.Context, ShopCode, info, out actInfo);
+            if (applied)
             {
                 var actCode = actInfo.StrategyCode;
                 var actName = actInfo.StrategyName;

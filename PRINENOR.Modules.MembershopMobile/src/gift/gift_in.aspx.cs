@@ -134,9 +134,8 @@ namespace PRINENOR.Modules.MembershopMobile.gift
                     string classCode = dr["Class_Code"].ToString();
                     string className = dr["Class_Name"].ToString();
                     string tradingObjType = dr["TradingObject_Type"].ToString();
-                    string text = className;
                     string val = classCode + "|" + tradingObjType;
-                    ddlInClass.Items.Add(new ListItem(text, val));
+                    ddlInClass.Items.Add(new ListItem(className, val));
                 }
             }
         }

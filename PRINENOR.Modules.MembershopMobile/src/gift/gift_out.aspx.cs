@@ -119,19 +119,18 @@ namespace PRINENOR.Modules.MembershopMobile.gift
 
 			//2、加载类别
 			PRINENOR.Modules.Membershop.Core.Business.Gift.OutClass outClassBll = new PRINENOR.Modules.Membershop.Core.Business.Gift.OutClass();
-			DataTable list = outClassBll.GetDataList(sqlCondition, "Class_Code ASC");
+			DataTable outClasses = outClassBll.GetDataList(sqlCondition, "Class_Code ASC");
 
-			if (list != null && list.Rows.Count > 0)
+			if (outClasses != null && outClasses.Rows.Count > 0)
 			{
-				foreach (DataRow row in list.Rows)
+				foreach (DataRow row in outClasses.Rows)
 				{
 					string outClassCode = row["Class_Code"].ToString();
 					string outClassName = row["Class_Name"].ToString();
 					string tradingObjectType = row["TradingObject_Type"].ToString();
 
-					string text = outClassName;
 					string val = outClassCode + "|" + tradingObjectType;
-					this.ddlOutClass.Items.Add(new System.Web.UI.WebControls.ListItem(text, val));
+					this.ddlOutClass.Items.Add(new System.Web.UI.WebControls.ListItem(outClassName, val));
 				}
 			}
 		}

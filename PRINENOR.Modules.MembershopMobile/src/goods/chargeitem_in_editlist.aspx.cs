@@ -154,9 +154,9 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                     string endDate = Request.QueryString["enddate"];
                     if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                     {
-                        DateTime dt = DateTime.Parse(endDate);
-                        DateTime dt2 = dt.AddDays(1);
-                        string formatDate = dt2.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        DateTime endDay = DateTime.Parse(endDate);
+                        DateTime dayAfterEnd = endDay.AddDays(1);
+                        string formatDate = dayAfterEnd.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 
                         SqlCondition = SqlCondition + " AND Check_Date<'" + formatDate + "'";
                         IfSearch = true;

@@ -111,8 +111,8 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                         else
                         {
                             List<string> categories = new List<string>();
-                            DataTable dt2 = ChargeItemCategory.GetDataList("Category_Path LIKE '%|" + category + "|%'", "Order_Index ASC");
-                            foreach (DataRow dr in dt2.Rows)
+                            DataTable subCategories = ChargeItemCategory.GetDataList("Category_Path LIKE '%|" + category + "|%'", "Order_Index ASC");
+                            foreach (DataRow dr in subCategories.Rows)
                             {
                                 string categoryCode = dr["Category_Code"].ToString();
                                 categories.Add("'" + categoryCode + "'");

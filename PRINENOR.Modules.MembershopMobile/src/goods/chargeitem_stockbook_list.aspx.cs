@@ -108,8 +108,8 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                 if (Request.QueryString["issearch"] == null)
                 {
                     //--默认加载的时候(因为此时为空)
-                    DateTime dt = DateTime.Today.AddMonths(-1);
-                    string beginDate = dt.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                    DateTime defaultBeginDay = DateTime.Today.AddMonths(-1);
+                    string beginDate = defaultBeginDay.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 
                     SqlCondition = SqlCondition + " AND Operate_Date>='" + beginDate + "'";
                     IfSearch = true;
@@ -130,9 +130,9 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                     string endDate = Request.QueryString["enddate"];
                     if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                     {
-                        DateTime dt = DateTime.Parse(endDate);
-                        DateTime dt2 = dt.AddDays(1);
-                        string formatDate = dt2.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        DateTime endDay = DateTime.Parse(endDate);
+                        DateTime dayAfterEnd = endDay.AddDays(1);
+                        string formatDate = dayAfterEnd.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 
                         SqlCondition = SqlCondition + " AND Operate_Date<'" + formatDate + "'";
                         IfSearch = true;

@@ -138,8 +138,8 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                     else
                     {
                         var queryResult = new List<string>();
-                        DataTable dt1 = ChargeItemCategory.GetDataList("Category_Path LIKE '%|" + category + "|%'", "Order_Index ASC");
-                        foreach (DataRow dr in dt1.Rows)
+                        DataTable subCategories = ChargeItemCategory.GetDataList("Category_Path LIKE '%|" + category + "|%'", "Order_Index ASC");
+                        foreach (DataRow dr in subCategories.Rows)
                         {
                             var ca = dr["Category_Code"].ToString();
                             queryResult.Add("'" + ca + "'");
