@@ -113,21 +113,21 @@ namespace PRINENOR.Modules.MembershopMobile.query.shop
                 {
                     string pickDateString = dest.ToString("MM.dd", System.Globalization.CultureInfo.InvariantCulture);
                     DataRow dr = dtbData.NewRow();
-                    bool flag = false;
+                    bool found = false;
                     foreach (DataRow drinfo in dt.Rows)
                     {
                         string tdate = drinfo["Create_Date"].ToString();
                         string tcount = drinfo["TotalCount"].ToString();
                         if (pickDateString == tdate)
                         {
-                            flag = true;
+                            found = true;
                             dr["Create_Date"] = pickDateString;
                             dr["TotalCount"] = tcount;
                             dtbData.Rows.Add(dr);
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!found)
                     {
                         dr["Create_Date"] = pickDateString;
                         dr["TotalCount"] = "0";

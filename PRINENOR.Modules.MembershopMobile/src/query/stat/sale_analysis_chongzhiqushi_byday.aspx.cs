@@ -165,7 +165,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                     string _chargeDate = date.ToString("MM.dd", System.Globalization.CultureInfo.InvariantCulture);
                     DataRow dataRow = dtbData.NewRow();
 
-                    bool flag = false;
+                    bool found = false;
                     // A linear scan per day; the first matching source row wins and later
                     // duplicates are ignored.
                     foreach (DataRow dr in currDataList.Rows)
@@ -174,7 +174,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                         string totalCharges = Convert.ToDecimal(dr["TotalCharges"]).ToString("f2");
                         if (_chargeDate == chargeDate)
                         {
-                            flag = true;
+                            found = true;
                             dataRow["ChargeDate"] = _chargeDate;
                             dataRow["TotalCharges"] = totalCharges;
                             dtbData.Rows.Add(dataRow);
@@ -182,7 +182,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                         }
                     }
                     // Days with no source row get an explicit zero so the trend has no gaps.
-                    if (!flag)
+                    if (!found)
                     {
                         dataRow["ChargeDate"] = _chargeDate;
                         dataRow["TotalCharges"] = "0.00";

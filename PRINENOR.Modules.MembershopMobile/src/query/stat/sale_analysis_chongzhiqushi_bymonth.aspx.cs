@@ -158,7 +158,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                     string showDate = date.ToString("MM", System.Globalization.CultureInfo.InvariantCulture);
                     DataRow dataRow = dtbData.NewRow();
 
-                    bool flag = false;
+                    bool found = false;
                     foreach (DataRow dr in currDataList.Rows)
                     {
                         string chargeDate = dr["ChargeDate"].ToString();
@@ -167,7 +167,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                         // ignored.
                         if (_chargeDate == chargeDate)
                         {
-                            flag = true;
+                            found = true;
                             dataRow["ChargeDate"] = showDate;
                             dataRow["TotalCharges"] = totalCharges;
                             dtbData.Rows.Add(dataRow);
@@ -175,7 +175,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                         }
                     }
                     // Months with no data are added as "0.00" so the trend has no gaps.
-                    if (!flag)
+                    if (!found)
                     {
                         dataRow["ChargeDate"] = showDate;
                         dataRow["TotalCharges"] = "0.00";

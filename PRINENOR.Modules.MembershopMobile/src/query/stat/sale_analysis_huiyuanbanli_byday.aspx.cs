@@ -157,7 +157,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                     string _chargeDate = date.ToString("MM.dd", System.Globalization.CultureInfo.InvariantCulture);
                     DataRow dataRow = dtbData.NewRow();
 
-                    bool flag = false;
+                    bool found = false;
                     foreach (DataRow dr in currDataList.Rows)
                     {
                         string chargeDate = dr["Create_Date"].ToString();
@@ -166,7 +166,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                         string totalCharges = Convert.ToInt32(dr["TotalMemberCount"]).ToString();
                         if (_chargeDate == chargeDate)
                         {
-                            flag = true;
+                            found = true;
                             dataRow["Create_Date"] = _chargeDate;
                             dataRow["TotalMemberCount"] = totalCharges;
                             dtbData.Rows.Add(dataRow);
@@ -174,7 +174,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                         }
                     }
                     // Days with no sign-ups get "0" so the trend has no gaps.
-                    if (!flag)
+                    if (!found)
                     {
                         dataRow["Create_Date"] = _chargeDate;
                         dataRow["TotalMemberCount"] = "0";

@@ -143,7 +143,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                     string showDate = date.ToString("MM", System.Globalization.CultureInfo.InvariantCulture);
                     DataRow dataRow = dtbData.NewRow();
 
-                    bool flag = false;
+                    bool found = false;
                     foreach (DataRow dr in currDataList.Rows)
                     {
                         string chargeDate = dr["Create_Date"].ToString();
@@ -152,7 +152,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                         string totalCharges = Convert.ToInt32(dr["TotalMemberCount"]).ToString();
                         if (_chargeDate == chargeDate)
                         {
-                            flag = true;
+                            found = true;
                             dataRow["Create_Date"] = showDate;
                             dataRow["TotalMemberCount"] = totalCharges;
                             dtbData.Rows.Add(dataRow);
@@ -160,7 +160,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                         }
                     }
                     // Months with no sign-ups get "0" so every month in the range appears.
-                    if (!flag)
+                    if (!found)
                     {
                         dataRow["Create_Date"] = showDate;
                         dataRow["TotalMemberCount"] = "0";

@@ -153,7 +153,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                 {
                     string dd = dt.ToString("MM.dd", CultureInfo.InvariantCulture);
                     DataRow newrow = dtbData.NewRow();
-                    bool flag = false;
+                    bool found = false;
 
                     foreach (DataRow dr in dtb.Rows)
                     {
@@ -161,7 +161,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                         string totalCharges = Convert.ToDecimal(dr["TotalCharges"]).ToString("f2");
                         if (dd == itemDate)
                         {
-                            flag = true;
+                            found = true;
 
                             #region 保存该行部分数据
                             newrow["ChargeDate"] = dd;
@@ -172,7 +172,7 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                         }
                     }
 
-                    if (!flag)
+                    if (!found)
                     {
                         newrow["ChargeDate"] = dd;
                         newrow["TotalCharges"] = "0.00";

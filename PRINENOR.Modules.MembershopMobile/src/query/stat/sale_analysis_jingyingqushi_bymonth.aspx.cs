@@ -107,8 +107,8 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                 {
                     string date1 = dt.ToString("yyyy.MM", System.Globalization.CultureInfo.InvariantCulture);
                     string tmpDate1 = dt.ToString("MM", System.Globalization.CultureInfo.InvariantCulture);
-                    DataRow dr2 = dtbData.NewRow();
-                    bool flag = false;
+                    DataRow newRow = dtbData.NewRow();
+                    bool found = false;
                     foreach (DataRow row in dtBefRecords.Rows)
                     {
                         string date2 = row["ChargeDate"].ToString();
@@ -116,19 +116,19 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                         //当前日期，判断datatable中是否包含当前日期数据
                         if (date1 == date2)
                         {
-                            flag = true;
-                            dr2["ChargeDate"] = tmpDate1;
-                            dr2["TotalCharges"] = TotalCharges;
-                            dtbData.Rows.Add(dr2);
+                            found = true;
+                            newRow["ChargeDate"] = tmpDate1;
+                            newRow["TotalCharges"] = TotalCharges;
+                            dtbData.Rows.Add(newRow);
                             break;
                         }
                     }
                     //datatable中不包含当前日期，则给该日期赋0值
-                    if (!flag)
+                    if (!found)
                     {
-                        dr2["ChargeDate"] = tmpDate1;
-                        dr2["TotalCharges"] = "0.00";
-                        dtbData.Rows.Add(dr2);
+                        newRow["ChargeDate"] = tmpDate1;
+                        newRow["TotalCharges"] = "0.00";
+                        dtbData.Rows.Add(newRow);
                     }
                 }
 
