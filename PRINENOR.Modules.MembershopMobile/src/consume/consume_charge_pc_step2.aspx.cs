@@ -269,8 +269,8 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                     //计算消费总数量=项目数量*划次数量
                     itemInfo.Quantity = item.Quantity * (decimal)masterInfo.PointCard_ConsumeQuantity;
                     //计算消费金额=消费总数量*项目价格；计次消耗金额=消费总数量*项目成交基价；折扣=消费金额-计次消耗金额
-                    itemInfo.Costs = item.Price * (decimal)itemInfo.Quantity;
-                    itemInfo.Charges = item.Discounted_Price * (decimal)itemInfo.Quantity;
+                    itemInfo.Costs = item.Price * itemInfo.Quantity;
+                    itemInfo.Charges = item.Discounted_Price * itemInfo.Quantity;
                     itemInfo.Discounts = itemInfo.Costs - itemInfo.Charges;
                     itemInfo.Discount_Desc = "";
                     itemInfo.Waiter_Name = waiterName;

@@ -194,20 +194,20 @@ namespace PRINENOR.Modules.MembershopMobile.gift
                 //>>取明细
                 string itemName = Request.Form["hfItemName"];
                 string itemCode = Request.Form["hfItemCode"];
-                string unit2 = Request.Form["hfUnit"];
-                string price2 = Request.Form["hfPrice"];
-                string quantity2 = Request.Form["txtQuantity"];
-                string amount2 = Request.Form["hfAmount"];
-                string totalAmount2 = Request.Form["hfTotalAmount"];
+                string units = Request.Form["hfUnit"];
+                string prices = Request.Form["hfPrice"];
+                string quantities = Request.Form["txtQuantity"];
+                string amounts = Request.Form["hfAmount"];
+                string totalAmountText = Request.Form["hfTotalAmount"];
                 string[] itemNameArr = itemName.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries); //no line added: its fields are posted empty
                 string[] itemCodeArr = itemCode.Split(',');
-                string[] unitArr = unit2.Split(',');
-                string[] priceArr = price2.Split(',');
-                string[] quantityArr = quantity2.Split(',');
-                string[] amountArr = amount2.Split(',');
+                string[] unitArr = units.Split(',');
+                string[] priceArr = prices.Split(',');
+                string[] quantityArr = quantities.Split(',');
+                string[] amountArr = amounts.Split(',');
                 List<BillItemInfo> billItems = new List<BillItemInfo>();
                 BillItemInfo billItem = null;
-                decimal totalAmount = decimal.Parse(totalAmount2);
+                decimal totalAmount = decimal.Parse(totalAmountText);
                 decimal realTotalAmount = 0;
                 for (int i = 0; i < itemNameArr.Length; i++)
                 {		//处理如没有到仓库商品表的商品

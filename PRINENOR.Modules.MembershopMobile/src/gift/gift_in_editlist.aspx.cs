@@ -88,8 +88,7 @@ namespace PRINENOR.Modules.MembershopMobile.gift
 				string acValue = string.Empty;
 
 				// 处理AJAX请求
-				string act1 = act;
-				switch (act1)
+				switch (act)
 				{
 					#region PageTo
 					case "PageTo":

@@ -51,8 +51,7 @@ namespace PRINENOR.Modules.MembershopMobile.gift
 					bool ifSuccess = false;
 					List<string> billNoList = null;
 					string invokeErrorInfo = null;
-					string act1 = act;
-					switch (act1)
+					switch (act)
 					{
 						#region add
 						case "add":

@@ -30,13 +30,13 @@ namespace PRINENOR.Modules.MembershopMobile.goods
             #region 将请求转发给AJAX处理方法
             if (!string.IsNullOrEmpty(act))
             {
-                bool b = false;
+                bool success = false;
                 List<string> billNoList = null;
                 string result = null;
                 switch (act)
                 {
                     case "add":
-                        b = Add(out billNoList, out result);
+                        success = Add(out billNoList, out result);
                         break;
                     case "loadSpecs":
                         string itemCode = Request.Form["itemCode"];
@@ -58,7 +58,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                         break;
                 }
 
-                if (b)
+                if (success)
                 {
                     string billNo = string.Join(",", billNoList.ToArray());
 
@@ -438,8 +438,8 @@ namespace PRINENOR.Modules.MembershopMobile.goods
             try
             {
                 string insertInfo = null;
-                bool b = new InBill().Add_AutoSplitBill(theBill, SystemConfig, out billNoList, out insertInfo);
-                if (b)
+                bool added = new InBill().Add_AutoSplitBill(theBill, SystemConfig, out billNoList, out insertInfo);
+                if (added)
                 {
                     return true;
                 }

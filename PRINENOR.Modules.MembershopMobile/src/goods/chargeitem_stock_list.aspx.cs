@@ -27,7 +27,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
             #region 将请求转发给AJAX处理方法
             if (!string.IsNullOrEmpty(act))
             {
-                bool b = false;
+                bool success = false;
                 string result = null;
                 string strJs = string.Empty;
 
@@ -43,7 +43,7 @@ namespace PRINENOR.Modules.MembershopMobile.goods
                         break;
                 }
 
-                if (b)
+                if (success)
                 {
                     ResponseOk();
                 }

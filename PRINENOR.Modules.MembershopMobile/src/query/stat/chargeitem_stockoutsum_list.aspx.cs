@@ -153,18 +153,18 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                     {
                         #region 本月
 
-                        System.DateTime now1 = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+                        System.DateTime monthStart = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
                         System.DateTime now = DateTime.Today;
 
-                        this.txtBeginDate.Text = DateHelper.GetShortDateString(now1);
+                        this.txtBeginDate.Text = DateHelper.GetShortDateString(monthStart);
                         this.txtEndDate.Text = DateHelper.GetShortDateString(now);
 
                         //重写SqlCondition条件语句(供导出数据使用)
-                        string beginDate = now1.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        string beginDate = monthStart.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                         string endDate = now.AddDays(+1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                         SqlCondition = SqlCondition + " AND Check_Date>='" + beginDate + "' AND Check_Date<'" + endDate + "'";
 
-                        this.ltStatDateRange.Text = DateHelper.GetShortDateString(now1, "MM.dd") + " ~ " + DateHelper.GetShortDateString(now, "MM.dd");
+                        this.ltStatDateRange.Text = DateHelper.GetShortDateString(monthStart, "MM.dd") + " ~ " + DateHelper.GetShortDateString(now, "MM.dd");
 
                         #endregion
                     }
@@ -200,9 +200,9 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                         if (!string.IsNullOrEmpty(endTime) && DataValidator.IsDateTime(endTime))
                         {
                             //重写SqlCondition条件语句(供导出数据使用)
-                            System.DateTime endTime2 = DateTime.Parse(endTime);
-                            string endTime3 = endTime2.AddDays(+1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                            SqlCondition = SqlCondition + " AND Check_Date<'" + endTime3 + "'";
+                            System.DateTime endDay = DateTime.Parse(endTime);
+                            string dayAfterEndString = endDay.AddDays(+1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                            SqlCondition = SqlCondition + " AND Check_Date<'" + dayAfterEndString + "'";
                             this.txtEndDate.Text = endTime;
                             this.ltStatDateRange.Text = this.ltStatDateRange.Text + " ~ " + DateHelper.GetShortDateString(DateTime.Parse(endTime), "MM.dd");
                         }

@@ -80,18 +80,18 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                 {
                     #region 本周
 
-                    System.DateTime now1 = DateTime.Today.AddDays(-6);
+                    System.DateTime weekStart = DateTime.Today.AddDays(-6);
                     System.DateTime now = DateTime.Today;
 
-                    this.txtBeginDate.Text = DateHelper.GetShortDateString(now1);
+                    this.txtBeginDate.Text = DateHelper.GetShortDateString(weekStart);
                     this.txtEndDate.Text = DateHelper.GetShortDateString(now);
 
                     //重写SqlCondition条件语句(供导出数据使用)
-                    string beginDate = now1.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                    string beginDate = weekStart.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                     string endDate = now.AddDays(+1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                     sqlCondition = sqlCondition + " AND Operate_Date>='" + beginDate + "' AND Operate_Date<'" + endDate + "'";
 
-                    this.ltStatDateRange.Text = DateHelper.GetShortDateString(now1, "MM.dd") + " ~ " + DateHelper.GetShortDateString(now, "MM.dd");
+                    this.ltStatDateRange.Text = DateHelper.GetShortDateString(weekStart, "MM.dd") + " ~ " + DateHelper.GetShortDateString(now, "MM.dd");
 
                     #endregion
                 }
@@ -111,9 +111,9 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                     if (!string.IsNullOrEmpty(endTime) && DataValidator.IsDateTime(endTime))
                     {
                         //重写SqlCondition条件语句(供导出数据使用)
-                        System.DateTime endTime2 = DateTime.Parse(endTime);
-                        string endTime3 = endTime2.AddDays(+1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                        sqlCondition = sqlCondition + " AND Operate_Date<'" + endTime3 + "'";
+                        System.DateTime endDay = DateTime.Parse(endTime);
+                        string dayAfterEndString = endDay.AddDays(+1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        sqlCondition = sqlCondition + " AND Operate_Date<'" + dayAfterEndString + "'";
                         this.txtEndDate.Text = endTime;
                         this.ltStatDateRange.Text = this.ltStatDateRange.Text + " ~ " + DateHelper.GetShortDateString(DateTime.Parse(endTime), "MM.dd");
                     }
@@ -135,21 +135,21 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                 DataTable dtb = statObj.Get_ItemSale_ByDay_DataList(sqlCondition);
                 //处理日期数据集
                 this.dtbData = dtb.Clone();
-                System.DateTime beginDate2;
-                if (!DateTime.TryParse(this.txtBeginDate.Text.Trim(), out beginDate2))
+                System.DateTime firstDay;
+                if (!DateTime.TryParse(this.txtBeginDate.Text.Trim(), out firstDay))
                 {
-                    beginDate2 = System.DateTime.Today.AddDays(-6);
+                    firstDay = System.DateTime.Today.AddDays(-6);
                 }
-                System.DateTime endDate2 = beginDate2;
+                System.DateTime lastDay = firstDay;
                 try
                 {
-                    endDate2 = DateTime.Parse(this.txtEndDate.Text.Trim());
+                    lastDay = DateTime.Parse(this.txtEndDate.Text.Trim());
                 }
                 catch
                 {
-                    endDate2 = System.DateTime.Today;
+                    lastDay = System.DateTime.Today;
                 }
-                for (System.DateTime dt = beginDate2; dt <= endDate2; dt = dt.AddDays(+1))
+                for (System.DateTime dt = firstDay; dt <= lastDay; dt = dt.AddDays(+1))
                 {
                     string dd = dt.ToString("MM.dd", CultureInfo.InvariantCulture);
                     DataRow newrow = dtbData.NewRow();
