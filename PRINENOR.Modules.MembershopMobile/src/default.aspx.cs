@@ -130,8 +130,8 @@ namespace PRINENOR.Modules.MembershopMobile
             statInfo_jr.NewMemberQuantity = PRINENOR.BizComponents.Member.API.Member.GetMemberDataListCnt("Shop_Code='" + ShopCode + "' AND Operate_Date>='" + beginTime + "' AND Operate_Date<'" + endTime + "'");
 
             // 充值收款
-            System.Data.DataTable dt_wc1 = walletCharge.GetDataList("Shop_Code='" + ShopCode + "' AND Charge_Date>='" + beginTime + "' AND Charge_Date<'" + endTime + "'", "RID ASC");
-            foreach (System.Data.DataRow r in dt_wc1.Rows)
+            System.Data.DataTable todayWalletCharges = walletCharge.GetDataList("Shop_Code='" + ShopCode + "' AND Charge_Date>='" + beginTime + "' AND Charge_Date<'" + endTime + "'", "RID ASC");
+            foreach (System.Data.DataRow r in todayWalletCharges.Rows)
             {
                 decimal payAmount = Convert.ToDecimal(r["Pay_Amount"]);
                 decimal donateAmount = Convert.ToDecimal(r["Donate_Amount"]);
@@ -148,8 +148,8 @@ namespace PRINENOR.Modules.MembershopMobile
 
             // 钱包消费、积分收银
             sqlCondition = "Shop_Code='" + ShopCode + "' AND Operate_Date>='" + beginTime + "' AND Operate_Date<'" + endTime + "'";
-            System.Data.DataTable dt_pc1 = consumeCharge.GetPaymentDataList(sqlCondition, "Charge_ID ASC");
-            foreach (System.Data.DataRow r in dt_pc1.Rows)
+            System.Data.DataTable todayConsumePayments = consumeCharge.GetPaymentDataList(sqlCondition, "Charge_ID ASC");
+            foreach (System.Data.DataRow r in todayConsumePayments.Rows)
             {
                 decimal payAmount = Convert.ToDecimal(r["PayAmount"]);
                 string chargeBizType = r["Bill_Type"].ToString();
@@ -236,8 +236,8 @@ namespace PRINENOR.Modules.MembershopMobile
             statInfo_zr.NewMemberQuantity = PRINENOR.BizComponents.Member.API.Member.GetMemberDataListCnt("Shop_Code='" + ShopCode + "' AND Operate_Date>='" + beginTime + "' AND Operate_Date<'" + endTime + "'");
 
             // 充值收款
-            System.Data.DataTable dt_wc2 = walletCharge.GetDataList("Shop_Code='" + ShopCode + "' AND Charge_Date>='" + beginTime + "' AND Charge_Date<'" + endTime + "'", "RID ASC");
-            foreach (System.Data.DataRow r in dt_wc2.Rows)
+            System.Data.DataTable yesterdayWalletCharges = walletCharge.GetDataList("Shop_Code='" + ShopCode + "' AND Charge_Date>='" + beginTime + "' AND Charge_Date<'" + endTime + "'", "RID ASC");
+            foreach (System.Data.DataRow r in yesterdayWalletCharges.Rows)
             {
                 decimal payAmount = Convert.ToDecimal(r["Pay_Amount"]);
                 decimal donateAmount = Convert.ToDecimal(r["Donate_Amount"]);
@@ -254,8 +254,8 @@ namespace PRINENOR.Modules.MembershopMobile
 
             // 钱包消费、积分收银
             sqlCondition = "Shop_Code='" + ShopCode + "' AND Operate_Date>='" + beginTime + "' AND Operate_Date<'" + endTime + "'";
-            System.Data.DataTable dt_pc2 = consumeCharge.GetPaymentDataList(sqlCondition, "Charge_ID ASC");
-            foreach (System.Data.DataRow r in dt_pc2.Rows)
+            System.Data.DataTable yesterdayConsumePayments = consumeCharge.GetPaymentDataList(sqlCondition, "Charge_ID ASC");
+            foreach (System.Data.DataRow r in yesterdayConsumePayments.Rows)
             {
                 decimal payAmount = Convert.ToDecimal(r["PayAmount"]);
                 string chargeBizType = r["Bill_Type"].ToString();

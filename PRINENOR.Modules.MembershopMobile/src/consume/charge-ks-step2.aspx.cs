@@ -456,8 +456,8 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 consume.Shop_Code = this.ShopCode;
                 consume.Shop_Name = this.ShopName;
 
-                string errorInfo2 = null;
-                bool result = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge().Charge(consume, null, this.SystemConfig, out bizNo, out errorInfo2);
+                string chargeError = null;
+                bool result = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge().Charge(consume, null, this.SystemConfig, out bizNo, out chargeError);
 
                 if (result)
                 {
@@ -465,7 +465,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 }
                 else
                 {
-                    errorInfo = errorInfo2;
+                    errorInfo = chargeError;
                     return false;
                 }
 

@@ -245,8 +245,8 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 }
                 string code_list = string.Join(",", charge_item_code_list.ToArray());               
                 //根据项目编码拉取项目分类，以便进行报表统计
-                string where2 = "Item_Code IN (" + code_list + ")";
-                DataTable dt =new PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem().GetDataList(where2, "RID ASC");                               
+                string itemCodeCondition = "Item_Code IN (" + code_list + ")";
+                DataTable dt =new PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem().GetDataList(itemCodeCondition, "RID ASC");                               
                 List<PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo> items = new List<PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo>();
                 PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo itemInfo = null;
                 //消费合计金额：原价合计
@@ -436,15 +436,15 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                     masterInfo.Shop_Code = base.ShopCode;
                     masterInfo.Shop_Name = base.ShopName;
                     //[3.2.2]执行业务收费
-                    string errorInfo_1 = null;
-                    var charged = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge().Charge(masterInfo, null, SystemConfig, out bizNo, out errorInfo_1, new object[] { });
+                    string chargeError = null;
+                    var charged = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge().Charge(masterInfo, null, SystemConfig, out bizNo, out chargeError, new object[] { });
                     if (charged)
                     {
                         return true;
                     }
                     else
                     {
-                        errorInfo = errorInfo_1;
+                        errorInfo = chargeError;
                         return false;
                     }
                 }

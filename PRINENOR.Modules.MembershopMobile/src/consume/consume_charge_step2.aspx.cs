@@ -488,8 +488,8 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 {
                     itemCodeList.Add("'" + itemCodes[i].Replace("'", "''") + "'");
                 }
-                string itemCodeStr2 = "Item_Code IN(" + string.Join(",", itemCodeList.ToArray()) + ")";
-                var itemTable = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItem.GetDataList(itemCodeStr2, "RID ASC");
+                string itemCodeCondition = "Item_Code IN(" + string.Join(",", itemCodeList.ToArray()) + ")";
+                var itemTable = PRINENOR.BizComponents.SystemBasic.DataInterface.ChargeItem.GetDataList(itemCodeCondition, "RID ASC");
                 //逐项处理所有的服务项目明细
                 for (int i = 0; i < itemNames.Length; i++)
                 {
@@ -525,11 +525,11 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                     //设置服务项目的设备ID清单
                     if (itemDeviceIDs != null)
                     {
-                        string itemDeviceIDStr2 = itemDeviceIDs[i];
+                        string deviceIDsOfItem = itemDeviceIDs[i];
                         string[] deviceIDList = null;
-                        if (!string.IsNullOrEmpty(itemDeviceIDStr2))
+                        if (!string.IsNullOrEmpty(deviceIDsOfItem))
                         {
-                            deviceIDList = itemDeviceIDStr2.Split('|');
+                            deviceIDList = deviceIDsOfItem.Split('|');
                         }
                         if (deviceIDList != null && deviceIDList.Length >= 1)
                         {
@@ -766,13 +766,13 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 chargeInfo.Operator_Name = this.EmployeeName;
                 chargeInfo.Shop_Code = this.ShopCode;
                 chargeInfo.Shop_Name = this.ShopName;
-                string errorInfo2 = null;
+                string chargeError = null;
                 bool isCharged = new ConsumeCharge().Charge(
                     chargeInfo,
                     extendColumns,
                     SystemConfig,
                     out bizNo,
-                    out errorInfo2
+                    out chargeError
                 );
                 if (isCharged)
                 {
@@ -780,7 +780,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
                 }
                 else
                 {
-                    errorInfo = errorInfo2;
+                    errorInfo = chargeError;
                     return false;
                 }
             }

@@ -142,8 +142,8 @@ namespace PRINENOR.Modules.MembershopMobile.gift
 					{
 						List<string> codeList = new List<string>();
 
-						string sqlCondition2 = "Category_Path LIKE '%|" + categoryCode + "|%'";
-						DataTable list = ChargeItemCategory.GetDataList(sqlCondition2, "Order_Index ASC");
+						string categoryCondition = "Category_Path LIKE '%|" + categoryCode + "|%'";
+						DataTable list = ChargeItemCategory.GetDataList(categoryCondition, "Order_Index ASC");
 						foreach (DataRow row in list.Rows)
 						{
 							string theCode = row["Category_Code"].ToString();

@@ -194,8 +194,8 @@ namespace PRINENOR.Modules.MembershopMobile.gift
           {
             DateTime date = DateTime.Parse(endDate);
             DateTime nextDate = date.AddDays(1);
-            string nextDate2 = nextDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-            this.SqlCondition += " AND Check_Date<'" + nextDate2 + "'";
+            string nextDateString = nextDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+            this.SqlCondition += " AND Check_Date<'" + nextDateString + "'";
 
             //搜索条件
             IfSearch = true;
@@ -278,8 +278,8 @@ namespace PRINENOR.Modules.MembershopMobile.gift
 				//获取所有单据的入库单明细
 				if (billNoList.Count > 0)
 				{
-					string sqlCondition2 = "MasterID IN (" + string.Join(",", billNoList.ToArray()) + ")";
-					DataTable itemList = inBill.GetBillItemDataList(1, int.MaxValue, sqlCondition2, "RID ASC");
+					string billItemCondition = "MasterID IN (" + string.Join(",", billNoList.ToArray()) + ")";
+					DataTable itemList = inBill.GetBillItemDataList(1, int.MaxValue, billItemCondition, "RID ASC");
 
 					BillItemsAll = itemList;
 				}

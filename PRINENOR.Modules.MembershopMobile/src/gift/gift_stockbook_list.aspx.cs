@@ -79,8 +79,8 @@ namespace PRINENOR.Modules.MembershopMobile.gift
 
                     if (Request.QueryString["issearch"] == null)
                     {
-                        var dateTime1 = DateTime.Today;
-                        var searchBeginDate = dateTime1.AddMonths(-1);
+                        var today = DateTime.Today;
+                        var searchBeginDate = today.AddMonths(-1);
                         string searchBeginDateStr = searchBeginDate.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                         SqlCondition += " AND Operate_Date>='" + searchBeginDateStr + "'";
                         IfSearch = true;

@@ -129,8 +129,8 @@ namespace PRINENOR.Modules.MembershopMobile.pointcard
                     if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                     {
                         DateTime dtEndDate = DateTime.Parse(endDate);
-                        DateTime dtEndDate1 = dtEndDate.AddDays(1);
-                        string strEndDate = dtEndDate1.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        DateTime dayAfterEnd = dtEndDate.AddDays(1);
+                        string strEndDate = dayAfterEnd.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                         //从全天的时间区域转换为超过时间开始时间的0秒的区间
                         this.SqlCondition += " AND Charge_Date<'" + strEndDate + "'";
                         this.IfSearch = true;

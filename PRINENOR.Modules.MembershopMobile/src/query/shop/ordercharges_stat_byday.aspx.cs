@@ -75,8 +75,8 @@ namespace PRINENOR.Modules.MembershopMobile.query.shop
                     if (!string.IsNullOrEmpty(strEnd) && PRINENOR.Utils.DataValidator.IsDateTime(strEnd))
                     {
                         DateTime dtEndDate = DateTime.Parse(strEnd);
-                        DateTime dtEnd2 = dtEndDate.AddDays(1);
-                        strEnd = dtEnd2.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        DateTime dayAfterEnd = dtEndDate.AddDays(1);
+                        strEnd = dayAfterEnd.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                         strWhere += " AND Create_Date<'" + strEnd + "'";
                         this.txtEndDate.Text = Request.QueryString["enddate"];
                         ltStatDateRange.Text += " ~ " + PRINENOR.Utils.DateHelper.GetShortDateString(DateTime.Parse(Request.QueryString["enddate"]), "MM.dd");

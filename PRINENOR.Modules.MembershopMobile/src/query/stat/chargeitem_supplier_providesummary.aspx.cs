@@ -130,8 +130,8 @@ namespace PRINENOR.Modules.MembershopMobile.query.stat
                     }
                     if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                     {
-                        var endDate1 = DateTime.Parse(endDate);
-                        var endDateStr = endDate1.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        var endDay = DateTime.Parse(endDate);
+                        var endDateStr = endDay.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
 
                         SqlCondition += " AND Check_Date<'" + endDateStr + "'";
                         this.txtEndDate.Text = endDate;
