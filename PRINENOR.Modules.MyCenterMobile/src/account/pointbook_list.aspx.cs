@@ -15,8 +15,8 @@ namespace PRINENOR.Modules.MyCenterMobile.account
             string act = Request.QueryString["act"];
             if (!String.IsNullOrEmpty(act))
             {
-                bool reselt = false;
-                string reseltDes = null;
+                bool success = false;
+                string errorInfo = null;
                 string rmsg = string.Empty;
                 switch (act)
                 {
@@ -26,17 +26,17 @@ namespace PRINENOR.Modules.MyCenterMobile.account
                         Response.End();
                         return;
                     default:
-                        reseltDes = "未知的参数值：act=" + act;
+                        errorInfo = "未知的参数值：act=" + act;
                         break;
                 }
 
-                if (reselt)
+                if (success)
                 {
                     ResponseOk();
                 }
                 else
                 {
-                    ResponseError(reseltDes);
+                    ResponseError(errorInfo);
                 }
                 return;
             }

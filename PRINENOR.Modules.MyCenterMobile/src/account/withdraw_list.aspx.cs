@@ -26,8 +26,8 @@ namespace PRINENOR.Modules.MyCenterMobile.account
             string act = Request.QueryString["act"];
             if (!string.IsNullOrEmpty(act))
             {
-                bool reselt = false;
-                string reseltDes = null;
+                bool success = false;
+                string errorInfo = null;
                 string rmsg = string.Empty;
                 switch (act)
                 {
@@ -37,17 +37,17 @@ namespace PRINENOR.Modules.MyCenterMobile.account
                         Response.End();
                         return;
                     default:
-                        reseltDes = "未知的参数值：act=" + act;
+                        errorInfo = "未知的参数值：act=" + act;
                         break;
                 }
 
-                if (reselt)
+                if (success)
                 {
                     ResponseOk();
                 }
                 else
                 {
-                    ResponseError(reseltDes);
+                    ResponseError(errorInfo);
                 }
                 return;
             }

@@ -192,11 +192,11 @@ namespace PRINENOR.Modules.MyCenterMobile.appointment
             {
                 //增加数据
                 ServiceAppointment biz = new ServiceAppointment();
-                string errorInfo1 = null;
-                 if (biz.Add(info, out errorInfo1))
+                string addError = null;
+                 if (biz.Add(info, out addError))
                      return true;
 
-                errorInfo = errorInfo1;
+                errorInfo = addError;
                 return false;
             }
             catch (Exception ex)

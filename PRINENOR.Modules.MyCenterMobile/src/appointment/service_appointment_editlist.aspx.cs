@@ -149,16 +149,16 @@ namespace PRINENOR.Modules.MyCenterMobile.appointment
             try
             {
                 string cx_Reason = "";
-                string errorInfo1 = null;
+                string cancelError = null;
                 if (!appointment.Cancel(int.Parse(idlist), 
                     MemberID, 
                     MemberName, 
                     ((int)PRINENOR.BizComponents.CommonEntities.Enums.BasicData.OperatorType.Member).ToString("d"),
                     cx_Reason,
                     DateTime.Now,
-                    out errorInfo1))
+                    out cancelError))
                 {
-                    errorInfo = errorInfo1;
+                    errorInfo = cancelError;
                     return false;
                 }
                 return true;

@@ -24,8 +24,8 @@ namespace PRINENOR.Modules.MyCenterMobile.entityshop
             string act = Request.QueryString["act"];
             if (!String.IsNullOrEmpty(act))
             {
-                bool reselt = false;
-                string reseltDes = null;
+                bool success = false;
+                string errorInfo = null;
                 string rmsg = string.Empty;
                 switch (act)
                 {
@@ -35,17 +35,17 @@ namespace PRINENOR.Modules.MyCenterMobile.entityshop
                         Response.End();
                         return;
                     default:
-                        reseltDes = "未知的参数值：act=" + act;
+                        errorInfo = "未知的参数值：act=" + act;
                         break;
                 }
 
-                if (reselt)
+                if (success)
                 {
                     ResponseOk();
                 }
                 else
                 {
-                    ResponseError(reseltDes);
+                    ResponseError(errorInfo);
                 }
                 return;
             }
@@ -114,12 +114,12 @@ namespace PRINENOR.Modules.MyCenterMobile.entityshop
             try
             {
                 string orderBy = PRINENOR.FX.Core.Config.DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.SQL2000 ? "cast(RID as int) DESC" : "RID DESC";
-                var rd1 = M.GetConsumeDataList(currPage, PageSize, MemberID, SqlCondition, orderBy);
+                var consumes = M.GetConsumeDataList(currPage, PageSize, MemberID, SqlCondition, orderBy);
 
                 List<string> memberDataIDs = new List<string>();
-                if (rd1 != null && rd1.Rows.Count > 0)
+                if (consumes != null && consumes.Rows.Count > 0)
                 {
-                    foreach (DataRow row in rd1.Rows)
+                    foreach (DataRow row in consumes.Rows)
                     {
                         string rid = row["RID"].ToString();
                         memberDataIDs.Add(rid);
@@ -129,11 +129,11 @@ namespace PRINENOR.Modules.MyCenterMobile.entityshop
                 if (memberDataIDs.Count > 0)
                 {
                     string condition_items = "MasterID IN (" + string.Join(",", memberDataIDs.ToArray()) + ")";
-                    var rd2 = M.GetConsumeItemDataList(1, int.MaxValue, MemberID, condition_items, "RID ASC");
-                    dtbItemsAll = rd2;
+                    var consumeItems = M.GetConsumeItemDataList(1, int.MaxValue, MemberID, condition_items, "RID ASC");
+                    dtbItemsAll = consumeItems;
                 }
 
-                BindDataAndPager(currPage, rd1);
+                BindDataAndPager(currPage, consumes);
                 result = new PRINENOR.Utils.Control().RenderControl(rpMain);
                 return true;
             }

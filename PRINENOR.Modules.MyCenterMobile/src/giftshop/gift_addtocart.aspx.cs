@@ -71,31 +71,31 @@ namespace PRINENOR.Modules.MyCenterMobile.giftshop
             itemInfo.Add_Date = System.DateTime.Now;
 
             bool success = false;
-            string errorInfo2 = null;
+            string addError = null;
             try
             {
-                success = cart.AddProduct(itemInfo, out errorInfo2);
+                success = cart.AddProduct(itemInfo, out addError);
             }
             catch (Exception ex)
             {
                 success = false;
-                errorInfo2 = ex.Message;
+                addError = ex.Message;
             }
 
             //统计购物车资料
             List<ShoppingCartItemInfo> cartItems = cart.GetItems();
             int itemCount = Convert.ToInt32(cartItems.Sum(p => p.Quantity));
-            decimal totalCharges2 = cartItems.Sum(p => p.Amount);
+            decimal cartTotalCharges = cartItems.Sum(p => p.Amount);
 
             if (success)
             {
                 Response.Write("ok|" + itemCount.ToString()
-                    + "|" + totalCharges2.ToString("F2"));
+                    + "|" + cartTotalCharges.ToString("F2"));
                 Response.End();
             }
             else
             {
-                Response.Write(errorInfo2);
+                Response.Write(addError);
                 Response.End();
             }
         }

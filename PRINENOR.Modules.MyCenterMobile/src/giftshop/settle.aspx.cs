@@ -47,10 +47,10 @@ namespace PRINENOR.Modules.MyCenterMobile.giftshop
                     case "getAddrInfo":    //地址修改
                         {
                             int addrID = Int32.Parse(Request["addrID"]);
-                            MemberShippingAddressInfo msa = Member.GetShippingAddressEntity(addrID);
-                            if (null != msa && msa.RID != 0 && msa.MemberID == this.MemberID)
+                            MemberShippingAddressInfo shippingAddress = Member.GetShippingAddressEntity(addrID);
+                            if (null != shippingAddress && shippingAddress.RID != 0 && shippingAddress.MemberID == this.MemberID)
                             {
-                                string json = JSONHelper.ToJson(msa);
+                                string json = JSONHelper.ToJson(shippingAddress);
                                 Response.Write(json);
                             }
 
@@ -314,7 +314,7 @@ namespace PRINENOR.Modules.MyCenterMobile.giftshop
                 }
                 if (!ifExists)
                 {
-                    MemberShippingAddressInfo msai = new MemberShippingAddressInfo()
+                    MemberShippingAddressInfo newShippingAddress = new MemberShippingAddressInfo()
                     {
                         MemberID = this.MemberID,
                         Customer_Name = orderInfo.Customer_Name,
@@ -335,7 +335,7 @@ namespace PRINENOR.Modules.MyCenterMobile.giftshop
                     try
                     {
                         string returnAddrRID;
-                        Member.AddShippingAddress(msai, out returnAddrRID);
+                        Member.AddShippingAddress(newShippingAddress, out returnAddrRID);
                     }
                     catch { }
                 }

@@ -190,7 +190,7 @@ namespace PRINENOR.Modules.MyCenterMobile.personal
                                 {
                                     try
                                     {
-                                        int a1 = int.Parse(val);
+                                        int parsed = int.Parse(val);
                                     }
                                     catch
                                     {
@@ -205,7 +205,7 @@ namespace PRINENOR.Modules.MyCenterMobile.personal
                                 {
                                     try
                                     {
-                                        Decimal a1 = Decimal.Parse(val);
+                                        Decimal parsed = Decimal.Parse(val);
                                     }
                                     catch
                                     {

@@ -130,8 +130,8 @@ namespace PRINENOR.Modules.MyCenterMobile.personal
                 string newLevelName = null;
                 string bizNo = null;
                 int point = 0;
-                bool b = PRINENOR.BizComponents.Member.API.Member.UpgradeBySelf(this.MemberID, out newLevelCode, out newLevelName, out point, out bizNo);
-                if (b)
+                bool upgraded = PRINENOR.BizComponents.Member.API.Member.UpgradeBySelf(this.MemberID, out newLevelCode, out newLevelName, out point, out bizNo);
+                if (upgraded)
                 {
                     return true;
                 }
