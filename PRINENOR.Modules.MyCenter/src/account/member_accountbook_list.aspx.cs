@@ -66,8 +66,8 @@ namespace PRINENOR.Modules.MyCenter.account
                     string endDate = Request.QueryString["enddate"];
                     if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                     {
-                        DateTime d = System.DateTime.Parse(endDate);
-                        string date = d.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        DateTime endDay = System.DateTime.Parse(endDate);
+                        string date = endDay.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
                         SqlCondition += " AND Operate_Date<'" + date + "'";
                         this.txtEndDate.Text = endDate;
                         this.IfSearch = true;

@@ -157,12 +157,12 @@ namespace PRINENOR.Modules.MyCenter.account
             //填充值
             foreach (DataRow dr in dtbMain.Rows)
             {
-                DataRow drVH = dt.NewRow();
+                DataRow exportRow = dt.NewRow();
                 foreach (DataColumn col in dt.Columns)
                 {
-                    drVH[col.ColumnName] = dr[col.ColumnName];
+                    exportRow[col.ColumnName] = dr[col.ColumnName];
                 }
-                dt.Rows.Add(drVH);
+                dt.Rows.Add(exportRow);
             }
             List<DataTable> lstDT = new List<DataTable>();
             lstDT.Add(dt);
@@ -177,13 +177,13 @@ namespace PRINENOR.Modules.MyCenter.account
             string daterule = ddlDateRule.SelectedValue;
             string begindate = this.txtBeginDate.Text.Trim();
             string enddate = this.txtEndDate.Text.Trim();
-            string rtn = "begindate=" + begindate + "&enddate=" + enddate + "&daterule=" + daterule + "&issearch=1";
+            string searchQuery = "begindate=" + begindate + "&enddate=" + enddate + "&daterule=" + daterule + "&issearch=1";
             if (!string.IsNullOrEmpty(Request.QueryString["pagesize"]))
             {
-                rtn += "&pagesize=" + Request.QueryString["pagesize"];
+                searchQuery += "&pagesize=" + Request.QueryString["pagesize"];
             }
 
-            Response.Redirect(Request.CurrentExecutionFilePath + "?" + rtn, true);
+            Response.Redirect(Request.CurrentExecutionFilePath + "?" + searchQuery, true);
         }
         #endregion
     }

@@ -145,13 +145,13 @@ namespace PRINENOR.Modules.MyCenter.account
             string daterule = ddlDateRule.SelectedValue;
             string begindate = this.txtBeginDate.Text.Trim();
             string enddate = this.txtEndDate.Text.Trim();
-            string rtn = "begindate=" + begindate + "&enddate=" + enddate + "&daterule=" + daterule + "&issearch=1";
+            string searchQuery = "begindate=" + begindate + "&enddate=" + enddate + "&daterule=" + daterule + "&issearch=1";
             if (!string.IsNullOrEmpty(Request.QueryString["pagesize"]))
             {
-                rtn += "&pagesize=" + Request.QueryString["pagesize"];
+                searchQuery += "&pagesize=" + Request.QueryString["pagesize"];
             }
 
-            Response.Redirect(Request.CurrentExecutionFilePath + "?" + rtn, true);
+            Response.Redirect(Request.CurrentExecutionFilePath + "?" + searchQuery, true);
         }
         #endregion
     }

@@ -112,10 +112,10 @@ namespace PRINENOR.Modules.MyCenter.account
 
                 this.RdCnt = charge.GetDataListCnt(this.SqlCondition);
                 decimal totalCharges = -0.1m;
-                decimal totalDoantes = -0.1m;
-                this.charge.GetTotalCharges(this.SqlCondition, out totalCharges, out totalDoantes);
+                decimal totalDonates = -0.1m;
+                this.charge.GetTotalCharges(this.SqlCondition, out totalCharges, out totalDonates);
                 this.TotalCharges = totalCharges;
-                this.TotalDonates = totalDoantes;
+                this.TotalDonates = totalDonates;
                
             }
         }

@@ -82,8 +82,8 @@ namespace PRINENOR.Modules.MyCenter.account
                     if ((!string.IsNullOrEmpty(endDate) && PRINENOR.Utils.DataValidator.IsDateTime(endDate)))
                     {
                         DateTime endTime = DateTime.Parse(endDate);
-                        string endDate2 = endTime.AddDays(1).ToString("yyyy-MM-dd",System.Globalization.CultureInfo.InvariantCulture);
-                        SqlCondition += " AND Withdraw_Date<'" + endDate2 + "'";
+                        string dayAfterEndString = endTime.AddDays(1).ToString("yyyy-MM-dd",System.Globalization.CultureInfo.InvariantCulture);
+                        SqlCondition += " AND Withdraw_Date<'" + dayAfterEndString + "'";
                         this.txtEndDate.Text = endDate;
                         IfSearch = true;
                     }

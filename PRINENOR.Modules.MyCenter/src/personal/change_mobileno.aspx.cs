@@ -129,7 +129,7 @@ namespace PRINENOR.Modules.MyCenter.personal
         {
             errorInfo = string.Empty;
 
-            string mewMobileNo ="";//新手机号
+            string newMobileNo ="";//新手机号
             string oldMobileNo = "";//旧手机号
             string MobileVerificationCode = null;//新手机号校验码
             string password = "";//旧密码
@@ -149,12 +149,12 @@ namespace PRINENOR.Modules.MyCenter.personal
             try
             {
                 //获取修改后值
-                mewMobileNo = Request.Form["txtNewMobileNo"];
+                newMobileNo = Request.Form["txtNewMobileNo"];
                 MobileVerificationCode = Request.Form["txtMobileVerificationCode"];
                 password = Request.Form["txtPassword"];
 
                 //逻辑校验
-                if (string.IsNullOrEmpty(mewMobileNo))
+                if (string.IsNullOrEmpty(newMobileNo))
                 {
                     errorInfo = "01|新手机号不能为空!";
                     return false;
@@ -173,14 +173,14 @@ namespace PRINENOR.Modules.MyCenter.personal
 
             try
             {
-                if (Member.ExistsByMobileNo(mewMobileNo))
+                if (Member.ExistsByMobileNo(newMobileNo))
                 {
                     errorInfo = "新手机号已在系统中存在，请另换一个！";
                     return false;
                 }
 
                 string errorInfo_Detail = null;
-                if(!PRINENOR.Modules.MobileVerify.MobileVerificationCode.CheckVerificationCode(PRINENOR.Modules.MobileVerify.MobileVerificationCode.BizType.CHANGE_MOBILENO,mewMobileNo,MobileVerificationCode,out errorInfo_Detail))
+                if(!PRINENOR.Modules.MobileVerify.MobileVerificationCode.CheckVerificationCode(PRINENOR.Modules.MobileVerify.MobileVerificationCode.BizType.CHANGE_MOBILENO,newMobileNo,MobileVerificationCode,out errorInfo_Detail))
                 {
                     errorInfo = "01|短信验证码无效！";
                     return false;
@@ -209,17 +209,17 @@ namespace PRINENOR.Modules.MyCenter.personal
                 string pointType ="";
 
                 string errorInfo_Detail = null;
-                bool succeed = Member.UpdateMobileNo(base.MemberID, oldMobileNo, mewMobileNo, operatorType, operatorCode, operatorName, operationDate, pointObject, pointType, out errorInfo_Detail);
+                bool succeed = Member.UpdateMobileNo(base.MemberID, oldMobileNo, newMobileNo, operatorType, operatorCode, operatorName, operationDate, pointObject, pointType, out errorInfo_Detail);
                 if (succeed)
                 {
                     //删除符合标准的旧验证码，新手机号
                     try
                     {
-                        PRINENOR.Modules.MobileVerify.MobileVerificationCode.DeleteOldVerificationCodes(PRINENOR.Modules.MobileVerify.MobileVerificationCode.BizType.CHANGE_MOBILENO, mewMobileNo);
+                        PRINENOR.Modules.MobileVerify.MobileVerificationCode.DeleteOldVerificationCodes(PRINENOR.Modules.MobileVerify.MobileVerificationCode.BizType.CHANGE_MOBILENO, newMobileNo);
                     }
                     catch (Exception ex)
                     {
-                        SystemLogHelper.Error(this.Request.Url.ToString(), "手机号修成功后删除短信验证码失败，验证码类型：2，手机号：" + mewMobileNo + "，异常信息：" + ex.Message);
+                        SystemLogHelper.Error(this.Request.Url.ToString(), "手机号修成功后删除短信验证码失败，验证码类型：2，手机号：" + newMobileNo + "，异常信息：" + ex.Message);
                     }
 
                     return true;

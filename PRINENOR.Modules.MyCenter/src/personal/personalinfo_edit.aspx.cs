@@ -200,7 +200,7 @@ namespace PRINENOR.Modules.MyCenter.personal
                             if (!string.IsNullOrEmpty(str))
                                 try
                                 {
-                                    int intTst = int.Parse(str);
+                                    int parsed = int.Parse(str);
                                 }
                                 catch
                                 {
@@ -213,7 +213,7 @@ namespace PRINENOR.Modules.MyCenter.personal
                             if (!string.IsNullOrEmpty(str))
                                 try
                                 {
-                                    decimal intTst = decimal.Parse(str);
+                                    decimal parsed = decimal.Parse(str);
                                 }
                                 catch
                                 {

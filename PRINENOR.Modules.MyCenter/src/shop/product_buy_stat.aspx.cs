@@ -178,8 +178,8 @@ namespace PRINENOR.Modules.MyCenter.shop
 
                 if (Request.QueryString["issearch"] == null)
                 {
-                    DateTime t = DateTime.Today;
-                    DateTime beginDate = new DateTime(t.Year, t.Month, 1);
+                    DateTime today = DateTime.Today;
+                    DateTime beginDate = new DateTime(today.Year, today.Month, 1);
                     DateTime endDate = DateTime.Today;
 
                     txtBeginDate.Text = beginDate.ToString("yyyy-MM-dd");

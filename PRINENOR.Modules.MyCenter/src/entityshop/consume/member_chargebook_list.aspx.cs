@@ -219,16 +219,16 @@ namespace PRINENOR.Modules.MyCenter.entityshop.consume
             //填充值
             foreach (DataRow dr in dtbMain.Rows)
             {
-                DataRow drVH = dt.NewRow();
+                DataRow exportRow = dt.NewRow();
                 foreach (DataColumn col in dt.Columns)
                 {
-                    drVH[col.ColumnName] = dr[col.ColumnName];
+                    exportRow[col.ColumnName] = dr[col.ColumnName];
                     if (col.ColumnName == "Settle_Type")
                     {
-                        drVH[col.ColumnName] = ConsumeBizTypeConverter.Convert_Value_ToText(dr[col.ColumnName].ToString());
+                        exportRow[col.ColumnName] = ConsumeBizTypeConverter.Convert_Value_ToText(dr[col.ColumnName].ToString());
                     }
                 }
-                dt.Rows.Add(drVH);
+                dt.Rows.Add(exportRow);
             }
             List<DataTable> lstDT = new List<DataTable>();
             lstDT.Add(dt);
@@ -243,13 +243,13 @@ namespace PRINENOR.Modules.MyCenter.entityshop.consume
             string daterule = ddlDateRule.SelectedValue;
             string begindate = this.txtBeginDate.Text.Trim();
             string enddate = this.txtEndDate.Text.Trim();
-            string rtn = "begindate=" + begindate + "&enddate=" + enddate + "&daterule=" + daterule + "&issearch=1";
+            string searchQuery = "begindate=" + begindate + "&enddate=" + enddate + "&daterule=" + daterule + "&issearch=1";
             if (!string.IsNullOrEmpty(Request.QueryString["pagesize"]))
             {
-                rtn += "&pagesize=" + Request.QueryString["pagesize"];
+                searchQuery += "&pagesize=" + Request.QueryString["pagesize"];
             }
 
-            Response.Redirect(Request.CurrentExecutionFilePath + "?" + rtn, true);
+            Response.Redirect(Request.CurrentExecutionFilePath + "?" + searchQuery, true);
         }
         #endregion
     }
