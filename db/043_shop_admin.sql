@@ -1,5 +1,5 @@
--- 043 PRINENOR.Modules.Shop.Admin: the tables of the pages brought in after issue 16's jobs (ads and ad zones, with
--- the columns of Shop.Core's CM models), the first ad zone, and their menu rows in the shop admin (module 43).
+-- 043 PRINENOR.Modules.Shop.Admin: the tables of the ad pages (ads and ad zones, with the columns of Shop.Core's
+-- CM models), the first ad zone, and the menu rows of the product tag, ad, logo and product image pages (module 43).
 CREATE TABLE IF NOT EXISTS "va_Shop_AdZones" (
   "Zone_ID" serial PRIMARY KEY,
   "Zone_Name" varchar(100),

@@ -8,7 +8,7 @@ using Xunit;
 namespace PRINENOR.Modules.Shop.Tests
 {
     /// <summary>
-    /// The shop admin pages brought in after issue 16's jobs, on the running site: product tags, the system LOGO upload.
+    /// Shop admin pages on the running site: product tags, the system LOGO upload.
     /// </summary>
     public class ShopAdminCmTests
     {
