@@ -36,29 +36,29 @@ namespace PRINENOR.Modules.Portal.Admin.basic
                 act = act.ToLower();
 
                 bool isSuccess = false;
-                string flag = null;
+                string saveResult = null;
                 string errorInfo = null;
 
                 switch (act)
                 {
                     case "save":
-                        isSuccess = Save(out flag, out errorInfo);
+                        isSuccess = Save(out saveResult, out errorInfo);
                         break;
                 }
 
                 if (isSuccess)
                 {
-                    if (flag == "0")
+                    if (saveResult == "0")
                     {
                         ResponseError("保存失败！");
                         return;
                     }
-                    else if (flag == "1")
+                    else if (saveResult == "1")
                     {
                         ResponseOk();
                         return;
                     }
-                    else if (flag == "2")
+                    else if (saveResult == "2")
                     {
                         ResponseError("部分设置项保存失败：<br/>" + errorInfo);
                         return;
@@ -144,9 +144,9 @@ namespace PRINENOR.Modules.Portal.Admin.basic
 
         #endregion
 
-        private bool Save(out string flag, out string errorInfo)
+        private bool Save(out string saveResult, out string errorInfo)
         {
-            flag = "0";
+            saveResult = "0";
             errorInfo = string.Empty;
 
             string articleImageSSize = "", articleImageMSize = "", articleImageLSize = "";
@@ -245,11 +245,11 @@ namespace PRINENOR.Modules.Portal.Admin.basic
 
                 if (errItems.Count == 0)
                 {
-                    flag = "1";
+                    saveResult = "1";
                 }
                 else if (errItems.Count > 0)
                 {
-                    flag = "2";
+                    saveResult = "2";
                     foreach (string item in errItems)
                     {
                         errorInfo += item + "<br/>";

@@ -35,35 +35,35 @@ namespace PRINENOR.Modules.Portal.Admin.basic
                 strAct = strAct.ToLower();
 
                 bool blnResult = false;
-                string strFlag = null;
+                string strSaveResult = null;
                 string strErrorInfo = null;
 
                 switch (strAct)
                 {
                     case "save":
                         {
-                            blnResult = Save(out strFlag, out strErrorInfo);
+                            blnResult = Save(out strSaveResult, out strErrorInfo);
                             break;
                         }
                 }
 
                 if (blnResult)
                 {
-                    // Save sets the flag to "0" first and only moves it to "1" or "2", so this
+                    // Save sets saveResult to "0" first and only moves it to "1" or "2", so this
                     // branch is reached only if that order changes.
-                    if (strFlag == "0")
+                    if (strSaveResult == "0")
                     {
                         this.ResponseError("保存失败！");
                         return;
                     }
-                    else if (strFlag == "1")
+                    else if (strSaveResult == "1")
                     {
                         this.ResponseOk();
                         return;
                     }
-                    else if (strFlag == "2")
+                    else if (strSaveResult == "2")
                     {
-                        // Flag "2" means some keys saved and some did not; the ones that did are
+                        // saveResult "2" means some keys saved and some did not; the ones that did are
                         // not rolled back.
                         this.ResponseError("部分设置项保存失败：<br/>" + strErrorInfo);
                         return;
@@ -143,14 +143,14 @@ namespace PRINENOR.Modules.Portal.Admin.basic
         /// <summary>
         /// 保存表单数据
         /// </summary>
-        /// <param name="flag"></param>
+        /// <param name="saveResult"></param>
         /// <param name="errorInfo"></param>
         /// <returns></returns>
-        private bool Save(out string flag, out string errorInfo)
+        private bool Save(out string saveResult, out string errorInfo)
         {
             // "0" stays only when the method returns early; once all updates are tried it becomes
             // "1" for full success or "2" for partial failure.
-            flag = "0";
+            saveResult = "0";
             errorInfo = string.Empty;
 
             string strPIS = "";
@@ -304,11 +304,11 @@ namespace PRINENOR.Modules.Portal.Admin.basic
 
                 if (arrErrors.Count == 0)
                 {
-                    flag = "1";
+                    saveResult = "1";
                 }
                 else if (arrErrors.Count > 0)
                 {
-                    flag = "2";
+                    saveResult = "2";
                     foreach (string strErrorInfo in arrErrors)
                     {
                         // Each message ends in "<br/>" because the text is shown as HTML after the

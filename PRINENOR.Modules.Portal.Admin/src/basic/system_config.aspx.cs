@@ -31,33 +31,33 @@ namespace PRINENOR.Modules.Portal.Admin.basic
                 strAct = strAct.ToLower();
 
                 bool blnResult = false;
-                string strFlag = null;
+                string strSaveResult = null;
                 string strErrorInfo = null;
 
                 switch (strAct)
                 {
                     case "save":
                         {
-                            blnResult = Save(out strFlag, out strErrorInfo);
+                            blnResult = Save(out strSaveResult, out strErrorInfo);
                             break;
                         }
                 }
 
                 if (blnResult)
                 {
-                    // Save only returns true after setting the flag to "1" or "2", so the "0"
+                    // Save only returns true after setting saveResult to "1" or "2", so the "0"
                     // branch is not reached from Save as written.
-                    if (strFlag == "0")
+                    if (strSaveResult == "0")
                     {
                         this.ResponseError("保存失败！");
                         return;
                     }
-                    else if (strFlag == "1")
+                    else if (strSaveResult == "1")
                     {
                         this.ResponseOk();
                         return;
                     }
-                    else if (strFlag == "2")
+                    else if (strSaveResult == "2")
                     {
                         this.ResponseError("部分设置项保存失败：<br/>" + strErrorInfo);
                         return;
@@ -137,12 +137,12 @@ namespace PRINENOR.Modules.Portal.Admin.basic
         /// <summary>
         /// 保存表单数据
         /// </summary>
-        /// <param name="flag"></param>
+        /// <param name="saveResult"></param>
         /// <param name="errorInfo"></param>
         /// <returns></returns>
-        private bool Save(out string flag, out string errorInfo)
+        private bool Save(out string saveResult, out string errorInfo)
         {
-            flag = "0";
+            saveResult = "0";
             errorInfo = string.Empty;
 
             string strPortalName = "";
@@ -247,11 +247,11 @@ namespace PRINENOR.Modules.Portal.Admin.basic
 
                 if (arrErrors.Count == 0)
                 {
-                    flag = "1";
+                    saveResult = "1";
                 }
                 else if (arrErrors.Count > 0)
                 {
-                    flag = "2";
+                    saveResult = "2";
                     foreach (string strErrorInfo in arrErrors)
                     {
                         errorInfo += strErrorInfo + "<br/>";

@@ -31,30 +31,30 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 				// 处理act指定的操作
 				act = act.ToLower();
 				bool actSuccess = false;
-				string flag = null;
+				string saveResult = null;
 				string errorInfo = null;
 				switch (act)
 				{
 					case "save":
 						{
-							actSuccess = Save(out flag, out errorInfo);
+							actSuccess = Save(out saveResult, out errorInfo);
 							break;
 						}
 				}
 				// 处理操作执行结果
 				if (actSuccess)
 				{
-					// Save only returns true after the write loop, where flag becomes "1" or "2",
+					// Save only returns true after the write loop, where saveResult becomes "1" or "2",
 					// so the "0" branch is not reached from Save.
-					if (flag == "0")
+					if (saveResult == "0")
 					{
 						ResponseError("保存失败！");
 					}
-					else if (flag == "1")
+					else if (saveResult == "1")
 					{
 						ResponseOk();
 					}
-					else if (flag == "2")
+					else if (saveResult == "2")
 					{
 						ResponseError("部分设置项保存失败：<br/>" + errorInfo);
 					}
@@ -146,12 +146,12 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 
 		/// <summary>
 		/// Returns false with errorInfo on a validation failure or exception; returns true with
-		/// flag "1" when every item saved, or "2" with one "&lt;br/&gt;"-joined line per failed
+		/// saveResult "1" when every item saved, or "2" with one "&lt;br/&gt;"-joined line per failed
 		/// item.
 		/// </summary>
-		private bool Save(out string flag, out string errorInfo)
+		private bool Save(out string saveResult, out string errorInfo)
 		{
-			flag = "0";
+			saveResult = "0";
 			errorInfo = string.Empty;
 			string txtArticleImageSSize = "";
 			string txtArticleImageMSize = "";
@@ -204,29 +204,29 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 			//
 			try
 			{
-				List<string> lstSuccess = new List<string>();
+				List<string> lstErrors = new List<string>();
 				//
-				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_S_SIZE", txtArticleImageSSize)) { lstSuccess.Add("保存“小图尺寸”失败！"); }
-				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_M_SIZE", txtArticleImageMSize)) { lstSuccess.Add("保存“中图尺寸”失败！"); }
-				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_L_SIZE", txtArticleImageLSize)) { lstSuccess.Add("保存“大图尺寸”失败！"); }
-				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_ENABLED", ddlArticleImageWatermarkEnabled)) { lstSuccess.Add("保存“图片水印”失败！"); }
-				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_TYPE", ddlArticleImageWatermarkType)) { lstSuccess.Add("保存“水印类型”失败！"); }
-				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_TEXT", txtArticleImageWatermarkText)) { lstSuccess.Add("保存“水印文字”失败！"); }
-				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_SRCIMAGE", txtArticleImageWatermarkSrcImage)) { lstSuccess.Add("保存“水印图片”失败！"); }
-				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_TEXTSIZE", ddlArticleImageWatermarkTextSize)) { lstSuccess.Add("保存“文字大小”失败！"); }
-				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_TEXTCOLOR", txtArticleImageWatermarkTextColor)) { lstSuccess.Add("保存“文字颜色”失败！"); }
-				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_FONTFAMILY", ddlArticleImageWatermarkFontFamily)) { lstSuccess.Add("保存“文字字体”失败！"); }
-				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_POSITION", ddlArticleImageWatermarkPosition)) { lstSuccess.Add("保存“水印位置”失败！"); }
-				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_OPACITY", ddlArticleImageWatermarkOpacity)) { lstSuccess.Add("保存“水印透明度”失败！"); }
+				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_S_SIZE", txtArticleImageSSize)) { lstErrors.Add("保存“小图尺寸”失败！"); }
+				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_M_SIZE", txtArticleImageMSize)) { lstErrors.Add("保存“中图尺寸”失败！"); }
+				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_L_SIZE", txtArticleImageLSize)) { lstErrors.Add("保存“大图尺寸”失败！"); }
+				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_ENABLED", ddlArticleImageWatermarkEnabled)) { lstErrors.Add("保存“图片水印”失败！"); }
+				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_TYPE", ddlArticleImageWatermarkType)) { lstErrors.Add("保存“水印类型”失败！"); }
+				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_TEXT", txtArticleImageWatermarkText)) { lstErrors.Add("保存“水印文字”失败！"); }
+				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_SRCIMAGE", txtArticleImageWatermarkSrcImage)) { lstErrors.Add("保存“水印图片”失败！"); }
+				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_TEXTSIZE", ddlArticleImageWatermarkTextSize)) { lstErrors.Add("保存“文字大小”失败！"); }
+				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_TEXTCOLOR", txtArticleImageWatermarkTextColor)) { lstErrors.Add("保存“文字颜色”失败！"); }
+				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_FONTFAMILY", ddlArticleImageWatermarkFontFamily)) { lstErrors.Add("保存“文字字体”失败！"); }
+				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_POSITION", ddlArticleImageWatermarkPosition)) { lstErrors.Add("保存“水印位置”失败！"); }
+				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_OPACITY", ddlArticleImageWatermarkOpacity)) { lstErrors.Add("保存“水印透明度”失败！"); }
 				//
-				if (lstSuccess.Count == 0)
+				if (lstErrors.Count == 0)
 				{
-					flag = "1";
+					saveResult = "1";
 				}
-				else if (lstSuccess.Count > 0)
+				else if (lstErrors.Count > 0)
 				{
-					flag = "2";
-					foreach (string item in lstSuccess)
+					saveResult = "2";
+					foreach (string item in lstErrors)
 					{
 						errorInfo += item + "<br/>";
 					}

@@ -29,28 +29,28 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 				// 处理act指定的操作
 				act = act.ToLower();
 				bool actSuccess = false;
-				string flag = null;
+				string saveResult = null;
 				string errorInfo = null;
 				switch (act)
 				{
 					case "save":
 						{
-							actSuccess = Save(out flag, out errorInfo);
+							actSuccess = Save(out saveResult, out errorInfo);
 							break;
 						}
 				}
 				// 处理操作执行结果
 				if (actSuccess)
 				{
-					if (flag == "0")
+					if (saveResult == "0")
 					{
 						ResponseError("保存失败！");
 					}
-					else if (flag == "1")
+					else if (saveResult == "1")
 					{
 						ResponseOk();
 					}
-					else if (flag == "2")
+					else if (saveResult == "2")
 					{
 						ResponseError("部分设置项保存失败：<br/>" + errorInfo);
 					}
@@ -88,9 +88,9 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 				dtbConfigData.Select("ConfigKey='" + key + "'")[0]["ConfigValue"].ToString();
 		}
 
-		private bool Save(out string flag, out string errorInfo)
+		private bool Save(out string saveResult, out string errorInfo)
 		{
-			flag = "0";
+			saveResult = "0";
 			errorInfo = string.Empty;
 			string content = "";
 			try
@@ -107,17 +107,17 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 			//
 			try
 			{
-				List<string> lstSuccess = new List<string>();
+				List<string> lstErrors = new List<string>();
 				//
-				if (!BizConfig2.UpdateConfigItemToDB("MEMBER_AGREEMENT", content)) { lstSuccess.Add("保存失败！"); }
-				if (lstSuccess.Count == 0)
+				if (!BizConfig2.UpdateConfigItemToDB("MEMBER_AGREEMENT", content)) { lstErrors.Add("保存失败！"); }
+				if (lstErrors.Count == 0)
 				{
-					flag = "1";
+					saveResult = "1";
 				}
-				else if (lstSuccess.Count > 0)
+				else if (lstErrors.Count > 0)
 				{
-					flag = "2";
-					foreach (string item in lstSuccess)
+					saveResult = "2";
+					foreach (string item in lstErrors)
 					{
 						errorInfo += item + "<br/>";
 					}

@@ -26,12 +26,12 @@ namespace PRINENOR.Modules.Shop.Admin.basic
                 action = action.ToLower();
 
                 bool rightFlag = false;//权限校验标记
-                string flag = null;//结果标记
+                string saveResult = null;//结果标记
                 string errorInfo = null;//出错信息
                 switch (action)
                 {
                     case "save":
-                        rightFlag = this.Save(out flag, out errorInfo);
+                        rightFlag = this.Save(out saveResult, out errorInfo);
                         break;
 
                     default:
@@ -39,15 +39,15 @@ namespace PRINENOR.Modules.Shop.Admin.basic
                 }
                 if (rightFlag)
                 {
-                    if (flag == "0")
+                    if (saveResult == "0")
                     {
                         ResponseError("保存失败！");
                     }
-                    else if (flag == "1")
+                    else if (saveResult == "1")
                     {
                         ResponseOk();
                     }
-                    else if (flag == "2")
+                    else if (saveResult == "2")
                     {
                         ResponseError("部分设置项保存失败：<br/>" + errorInfo);
                     }
@@ -139,9 +139,9 @@ namespace PRINENOR.Modules.Shop.Admin.basic
         /// 数据保存
         /// </summary>
         /// <returns>保存是否成功</returns>
-        bool Save(out string flag, out string errorInfo)
+        bool Save(out string saveResult, out string errorInfo)
         {
-            flag = "0";//未知错误
+            saveResult = "0";//未知错误
             errorInfo = string.Empty;
 
             string _txtProductImageSSize = "";
@@ -276,11 +276,11 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 
                 if (saveItemNameList.Count == 0)
                 {
-                    flag = "1";
+                    saveResult = "1";
                 }
                 else if (saveItemNameList.Count > 0)
                 {
-                    flag = "2";//部分保存失败
+                    saveResult = "2";//部分保存失败
 
                     foreach (string actionItemName in saveItemNameList)
                     {

@@ -28,30 +28,30 @@ namespace PRINENOR.Modules.Shop.Admin.basic
                 // Despite the name, this is true only when Save ran to completion. An unknown act
                 // value or an exception inside Save leaves it false.
                 bool rightFlag = false;//权限校验标记
-                string flag = null;//结果标记
+                string saveResult = null;//结果标记
                 string errorInfo = null;//出错信息
                 switch (action)
                 {
                     case "save":
-                        rightFlag = this.Save(out flag, out errorInfo);
+                        rightFlag = this.Save(out saveResult, out errorInfo);
                         break;
 
                     default:
                         break;
                 }
                 // Only flags "0", "1" and "2" produce a response here. Save never returns true
-                // with flag still "0", because it always sets "1" or "2" before returning true.
+                // with saveResult still "0", because it always sets "1" or "2" before returning true.
                 if (rightFlag)
                 {
-                    if (flag == "0")
+                    if (saveResult == "0")
                     {
                         ResponseError("保存失败！");
                     }
-                    else if (flag == "1")
+                    else if (saveResult == "1")
                     {
                         ResponseOk();
                     }
-                    else if (flag == "2")
+                    else if (saveResult == "2")
                     {
                         ResponseError("部分设置项保存失败：<br/>" + errorInfo);
                     }
@@ -109,9 +109,9 @@ namespace PRINENOR.Modules.Shop.Admin.basic
         /// 数据保存
         /// </summary>
         /// <returns>保存是否成功</returns>
-        bool Save(out string flag, out string errorInfo)
+        bool Save(out string saveResult, out string errorInfo)
         {
-            flag = "0";//未知错误
+            saveResult = "0";//未知错误
             errorInfo = string.Empty;
 
             string _txtShopName = "";
@@ -208,11 +208,11 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 
                 if (saveItemNameList.Count == 0)
                 {
-                    flag = "1";
+                    saveResult = "1";
                 }
                 else if (saveItemNameList.Count > 0)
                 {
-                    flag = "2";//部分保存失败
+                    saveResult = "2";//部分保存失败
 
                     foreach (string actionItemName in saveItemNameList)
                     {
