@@ -31,15 +31,15 @@ namespace PRINENOR.Modules.Portal.Admin.cm
             string act = Request.QueryString["act"];
             if (!string.IsNullOrEmpty(act))
             {
-                bool flag = false;
+                bool actSuccess = false;
                 string errorInfo = null;
                 switch (act)
                 {
                     case "updateOrderIndex":
-                        flag = UpdateOrderIndex(out errorInfo);
+                        actSuccess = UpdateOrderIndex(out errorInfo);
                         break;
                 }
-                if (flag)
+                if (actSuccess)
                 {
                     ResponseOk();
                 }
@@ -151,8 +151,8 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                 try
                 {
                     errorInfo = null;
-                    bool flag = ad.Delete(int.Parse(value), ref errorInfo);
-                    if (!flag)
+                    bool deleted = ad.Delete(int.Parse(value), ref errorInfo);
+                    if (!deleted)
                     {
                         this.result = "删除失败：" + errorInfo;
                     }

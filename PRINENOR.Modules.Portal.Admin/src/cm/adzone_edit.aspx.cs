@@ -32,23 +32,22 @@ namespace PRINENOR.Modules.Portal.Admin.cm
             string act = Request.QueryString["act"];
             if (!string.IsNullOrEmpty(act))
             {
-                // This local flag hides the field of the same name. It only records whether the
-                // requested action succeeded.
-                bool flag = false;
+                // Records whether the requested action succeeded.
+                bool actSuccess = false;
                 string errorInfo = null;
                 switch (act)
                 {
                     case "add":
-                        flag = Add(out errorInfo);
+                        actSuccess = Add(out errorInfo);
                         break;
                     case "update":
-                        flag = Update(out errorInfo);
+                        actSuccess = Update(out errorInfo);
                         break;
                     case "deleteImage":
                         DeleteImage();
                         break;
                 }
-                if (flag)
+                if (actSuccess)
                 {
                     ResponseOk();
                 }
@@ -153,8 +152,8 @@ namespace PRINENOR.Modules.Portal.Admin.cm
             try
             {
                 string addError = null;
-                bool flag = zone.Add(zoneInfo, ref addError);
-                if (flag)
+                bool added = zone.Add(zoneInfo, ref addError);
+                if (added)
                 {
                     return true;
                 }
@@ -212,8 +211,8 @@ namespace PRINENOR.Modules.Portal.Admin.cm
             try
             {
                 string updateError = null;
-                bool flag = zone.Update(zoneInfo, oName, ref updateError);
-                if (flag)
+                bool updated = zone.Update(zoneInfo, oName, ref updateError);
+                if (updated)
                 {
                     return true;
                 }

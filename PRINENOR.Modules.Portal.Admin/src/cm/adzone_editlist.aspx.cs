@@ -122,8 +122,8 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                 try
                 {
                     errorInfo = null;
-                    bool flag = zone.Delete(int.Parse(value), ref errorInfo);
-                    if (!flag)
+                    bool deleted = zone.Delete(int.Parse(value), ref errorInfo);
+                    if (!deleted)
                     {
                         this.result = "删除失败：" + errorInfo;
                     }
