@@ -176,13 +176,13 @@ namespace PRINENOR.Modules.Shop.Admin.operation
                 // The number of rules follows the amount list; extra discount entries are ignored.
                 for (int i = 0; i < amountArray.Length; i++)
                 {
-                    var item = amountArray[i];
-                    var item2 = discountArray[i];
+                    var amountItem = amountArray[i];
+                    var discountItem = discountArray[i];
                     ruleInfo = new ActivityMEDZRuleInfo
                     {
                         Activity_ID=0,
-                        Order_Amount = decimal.Parse(item),
-                        Discount_Rate = decimal.Parse(item2)
+                        Order_Amount = decimal.Parse(amountItem),
+                        Discount_Rate = decimal.Parse(discountItem)
                     };
                     activityInfo.MEDZRules.Add(ruleInfo);
                 }
@@ -282,13 +282,13 @@ namespace PRINENOR.Modules.Shop.Admin.operation
                 // positional pairing as in Add.
                 for (int i = 0; i < amountArray.Length; i++)
                 {
-                    var item = amountArray[i];
-                    var item2 = discountArray[i];
+                    var amountItem = amountArray[i];
+                    var discountItem = discountArray[i];
                     ruleInfo = new ActivityMEDZRuleInfo
                     {
                         Activity_ID = 0,
-                        Order_Amount = decimal.Parse(item),
-                        Discount_Rate = decimal.Parse(item2)
+                        Order_Amount = decimal.Parse(amountItem),
+                        Discount_Rate = decimal.Parse(discountItem)
                     };
                     activityInfo.MEDZRules.Add(ruleInfo);
                 }

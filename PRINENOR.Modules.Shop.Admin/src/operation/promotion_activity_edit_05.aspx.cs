@@ -177,13 +177,13 @@ namespace PRINENOR.Modules.Shop.Admin.operation
                 ActivityPFDZRuleInfo ruleInfo = null;
                 for (int i = 0; i < quantityArray.Length; i++)
                 {
-                    var item = quantityArray[i];
-                    var item2 = discountArray[i];
+                    var quantityItem = quantityArray[i];
+                    var discountItem = discountArray[i];
                     ruleInfo = new ActivityPFDZRuleInfo
                     {
                         Activity_ID = 0,
-                        Buy_Quantity = int.Parse(item),
-                        Discount_Rate = decimal.Parse(item2)
+                        Buy_Quantity = int.Parse(quantityItem),
+                        Discount_Rate = decimal.Parse(discountItem)
                     };
                     activityInfo.PFDZRules.Add(ruleInfo);
                 }
@@ -280,13 +280,13 @@ namespace PRINENOR.Modules.Shop.Admin.operation
                 // position with the discount list.
                 for (int i = 0; i < quantityArray.Length; i++)
                 {
-                    var item = quantityArray[i];
-                    var item2 = discountArray[i];
+                    var quantityItem = quantityArray[i];
+                    var discountItem = discountArray[i];
                     ruleInfo = new ActivityPFDZRuleInfo
                     {
                         Activity_ID = 0,
-                        Buy_Quantity = int.Parse(item),
-                        Discount_Rate = decimal.Parse(item2)
+                        Buy_Quantity = int.Parse(quantityItem),
+                        Discount_Rate = decimal.Parse(discountItem)
                     };
                     activityInfo.PFDZRules.Add(ruleInfo);
                 }

@@ -104,15 +104,15 @@ namespace PRINENOR.Modules.Shop.Admin.query
                     string cur_datetime_str_month = cur_datetime.ToString("MM", System.Globalization.CultureInfo.InvariantCulture);
 
                     DataRow dr = dtbData.NewRow();
-                    bool flag = false;
+                    bool monthFound = false;
 
-                    foreach (DataRow dr2 in dtb.Rows)
+                    foreach (DataRow statRow in dtb.Rows)
                     {
-                        string between_month_str = dr2["Create_Date"].ToString();
-                        string between_total_str = Convert.ToDecimal(dr2["TotalCharges"]).ToString("F2");
+                        string between_month_str = statRow["Create_Date"].ToString();
+                        string between_total_str = Convert.ToDecimal(statRow["TotalCharges"]).ToString("F2");
                         if (cur_datetime_str == between_month_str)
                         {
-                            flag = true;
+                            monthFound = true;
 
                             // Only the two-digit month is shown, so ranges that cross a year
                             // repeat month labels.
@@ -123,7 +123,7 @@ namespace PRINENOR.Modules.Shop.Admin.query
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!monthFound)
                     {
                         dr["Create_Date"] = cur_datetime_str_month;
                         dr["TotalCharges"] = "0.00";

@@ -141,16 +141,16 @@ namespace PRINENOR.Modules.Shop.Admin.sale
                 string txtPayTypeCode = Request.Form["txtPayTypeCode"];
                 string txtOrderIndex = Request.Form["txtOrderIndex"];
 
-                string[] array1 = txtPayTypeCode.Split(',');
-                string[] array2 = txtOrderIndex.Split(',');
+                string[] payTypeCodes = txtPayTypeCode.Split(',');
+                string[] orderIndexes = txtOrderIndex.Split(',');
 
-                if (array1.Length > 0)
+                if (payTypeCodes.Length > 0)
                 {
-                    for (int i = 0; i < array1.Length; i++)
+                    for (int i = 0; i < payTypeCodes.Length; i++)
                     {
-                        string payTypeCode = array1[i];
+                        string payTypeCode = payTypeCodes[i];
                         string orderIndex = "0";
-                        try { orderIndex = array2[i]; }
+                        try { orderIndex = orderIndexes[i]; }
                         catch { }
 
                         this.payment.UpdateOrderIndex(payTypeCode, int.Parse(orderIndex));
