@@ -149,8 +149,8 @@ namespace PRINENOR.Modules.Portal.Core.DataAccess
                 string sql = "INSERT INTO " + TableName + " (" + string.Join(",", cols) + ") VALUES (@" + string.Join(",@", cols) + ");";
                 if (KeyIsIdentity)
                 {
-                    object obj = Scalar(sql + " SELECT SCOPE_IDENTITY() AS ID;", trans, parms.ToArray());
-                    if (obj != null && obj != DBNull.Value) id = Convert.ToInt32(obj);
+                    object identity = Scalar(sql + " SELECT SCOPE_IDENTITY() AS ID;", trans, parms.ToArray());
+                    if (identity != null && identity != DBNull.Value) id = Convert.ToInt32(identity);
                     return id > 0;
                 }
                 return Execute(sql, trans, parms.ToArray()) > 0;

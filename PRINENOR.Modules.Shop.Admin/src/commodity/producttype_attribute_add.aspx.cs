@@ -138,9 +138,9 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                     {
                         s.Append("|" + AVI.Value_Text);
                     }
-                    string text = s.ToString();
-                    if (text.StartsWith("|")) text = text.Remove(0, "|".Length);
-                    this.txtValues.Text = text;
+                    string valuesText = s.ToString();
+                    if (valuesText.StartsWith("|")) valuesText = valuesText.Remove(0, "|".Length);
+                    this.txtValues.Text = valuesText;
 
                     hfKey.Value = attributeInfo.Attribute_ID.ToString();
                 }

@@ -62,19 +62,19 @@ namespace PRINENOR.Modules.Shop.Templates.standard.usercontrols.biz
                 // dtbArticleAll stays null and the repeater is not rebound.
                 dtbCategory = category.GetDataList("Parent_ID=" + ParentID.ToString(), "Order_Index ASC");
 
-                List<string> list = new List<string>();
+                List<string> categoryIDs = new List<string>();
                 foreach (DataRow dr in dtbCategory.Rows)
                 {
-                    string temp = dr["Category_ID"].ToString();
-                    list.Add(temp);
+                    string categoryID = dr["Category_ID"].ToString();
+                    categoryIDs.Add(categoryID);
                 }
 
                 string sqlCondition = "Status='2'";
                 // With no child categories the IN filter is skipped, so every status '2' article
                 // is loaded.
-                if (list.Count > 0)
+                if (categoryIDs.Count > 0)
                 {
-                    sqlCondition += " AND Category_ID IN(" + string.Join(",", list.ToArray()) + ")";
+                    sqlCondition += " AND Category_ID IN(" + string.Join(",", categoryIDs.ToArray()) + ")";
                 }
 
                 // All articles come back in one query, and rpMain_ItemDataBound splits them by
