@@ -318,13 +318,13 @@ namespace PRINENOR.Modules.Shop.Admin.cm
         /// <param name="e"></param>
         public void btnSearch_Click(object sender, System.EventArgs e)
         {
-            string t = "";
+            string siteType = "";
             string itemType = this.ddlItemType.SelectedValue;
             string itemStatus = this.ddlItemStatus.SelectedValue;
             string keywords = this.txtKeyWords.Text.Trim() == keywords_ToolTip ? "" : this.txtKeyWords.Text.Trim();
 
 
-            string para = "sitetype=" + t
+            string para = "sitetype=" + siteType
                 + "&itemtype=" + itemType
                 + "&itemstatus=" + itemStatus
                 + "&keywords=" + Server.UrlEncode(keywords)

@@ -121,10 +121,10 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                             PRINENOR.Utils.FSHelper.DeleteFile(lpicname);
                             PRINENOR.Utils.FSHelper.DeleteFile(souceFile);
                             #region//删除属性图
-                            string[] mi = AttributeImgs.Split(',');
-                            if (mi != null && mi.Length > 0)
+                            string[] attributeImageFiles = AttributeImgs.Split(',');
+                            if (attributeImageFiles != null && attributeImageFiles.Length > 0)
                             {
-                                foreach (string itemattr in mi)
+                                foreach (string itemattr in attributeImageFiles)
                                 {
                                     string filepath = ResourceConfig.GetProductImagePhyFolder_GM() + "\\" + itemattr;
                                     PRINENOR.Utils.FSHelper.DeleteFile(filepath);

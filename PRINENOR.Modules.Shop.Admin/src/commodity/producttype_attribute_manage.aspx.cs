@@ -125,7 +125,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
         }
         public string GetValueString(int attributeID)
         {
-            string vs = string.Empty;
+            string valuesText = string.Empty;
             StringBuilder sbValues = new StringBuilder();
             DataTable dtValues = productType.GetAttributeValueDataList(attributeID, "", "ORDER_Index ASC");
             if (dtValues != null && dtValues.Rows.Count > 0)
@@ -136,12 +136,12 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                     sbValues.AppendLine("|" + value);
                 }
             }
-            vs = sbValues.ToString();
-            if (vs.StartsWith("|"))
+            valuesText = sbValues.ToString();
+            if (valuesText.StartsWith("|"))
             {
-                vs = vs.Remove(0, "|".Length);
+                valuesText = valuesText.Remove(0, "|".Length);
             }
-            return vs;
+            return valuesText;
         }
     }
 }

@@ -137,13 +137,13 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                     {
                         strValues.AppendLine("|" + item.Value_Text);
                     }
-                    string strs = strValues.ToString();
-                    if (strs.StartsWith("|"))
+                    string valuesText = strValues.ToString();
+                    if (valuesText.StartsWith("|"))
                     {
-                        strs = strs.Remove(0, "|".Length);
+                        valuesText = valuesText.Remove(0, "|".Length);
                     }
 
-                    txtValues.Text = strs;
+                    txtValues.Text = valuesText;
                     hfKey.Value = attributeInfo.Attribute_ID.ToString();
                 }
             }

@@ -323,12 +323,12 @@ namespace PRINENOR.Modules.Shop.Admin.sale
                 exportDt.Rows.Add(row);
             }
 
-            List<DataTable> tdts = new List<DataTable>();
-            tdts.Add(exportDt);
+            List<DataTable> exportTables = new List<DataTable>();
+            exportTables.Add(exportDt);
 
 
 
-            ExcelHelper.ExportToExcel_AspNet(exportDt.TableName, tdts, "");
+            ExcelHelper.ExportToExcel_AspNet(exportDt.TableName, exportTables, "");
         }
 
         public void btnSearch_Click(object sender, EventArgs e)
