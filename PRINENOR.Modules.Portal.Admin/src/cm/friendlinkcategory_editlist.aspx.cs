@@ -80,12 +80,12 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                 Response.End();
             }
 
-            string[] str = ids.Split(',');
+            string[] keyIds = ids.Split(',');
             if (actName == "Del")
             {
                 // Only a single id is accepted; a comma-separated list is rejected rather than
                 // partly deleted.
-                if (str.Length > 1)
+                if (keyIds.Length > 1)
                 {
                     result = "每次只能选中一项进行删除！";
                     return;

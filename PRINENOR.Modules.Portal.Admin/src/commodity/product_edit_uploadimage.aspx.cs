@@ -26,16 +26,16 @@ namespace PRINENOR.Modules.Portal.Admin.commodity
             if (!string.IsNullOrEmpty(action))
             {
                 // 异步验证请求：
-                bool b = false;
+                bool actSuccess = false;
                 string errorInfo = null;
 
                 switch (action)
                 {
                     case "add":
-                        b = AddImage(out errorInfo);
+                        actSuccess = AddImage(out errorInfo);
                         break;
                 }
-                if (b)
+                if (actSuccess)
                 {
                     base.ResponseOk();
                 }

@@ -27,20 +27,20 @@ namespace PRINENOR.Modules.Portal.Admin.commodity
             if (!string.IsNullOrEmpty(action))
             {
                 // 异步验证请求：
-                bool b = false;
+                bool actSuccess = false;
                 string errorInfo = null;
 
                 switch (action)
                 {
                     case "deleteImage":
-                        b = DeleteImage();
+                        actSuccess = DeleteImage();
                         break;
                     case "setCover":
-                        b = SetCover(out errorInfo);
+                        actSuccess = SetCover(out errorInfo);
                         break;
                 }
 
-                if (b)
+                if (actSuccess)
                 {
                     base.ResponseOk();
                 }
