@@ -571,11 +571,11 @@ namespace PRINENOR.Modules.Shop.Templates.standard
 
                 if (orderInfo.OrderTransaction_Type == "2")
                 {
-                    orderInfo.Order_Status = "107";
+                    orderInfo.Order_Status = PRINENOR.Modules.Shop.Core.Enums.Order.Status.WaitPay;
                 }
                 else if (orderInfo.OrderTransaction_Type == "1")
                 {
-                    orderInfo.Order_Status = "103";
+                    orderInfo.Order_Status = PRINENOR.Modules.Shop.Core.Enums.Order.Status.WaitConfirm;
                 }
                 else
                 {

@@ -586,11 +586,11 @@ namespace PRINENOR.Modules.Shop.Templates.standard
 				//订单状态
 				if (model.OrderTransaction_Type == "2")
 				{
-					model.Order_Status = "107"; //若是实时交易，则为订单创建成功,等待用户支付状态。
+					model.Order_Status = PRINENOR.Modules.Shop.Core.Enums.Order.Status.WaitPay; //若是实时交易，则为订单创建成功,等待用户支付状态。
 				}
 				else if (model.OrderTransaction_Type == "1")
 				{
-					model.Order_Status = "103"; //若是担保交易，则为订单创建成功,等待确定状态
+					model.Order_Status = PRINENOR.Modules.Shop.Core.Enums.Order.Status.WaitConfirm; //若是担保交易，则为订单创建成功,等待确定状态
 				}
 				else
 				{

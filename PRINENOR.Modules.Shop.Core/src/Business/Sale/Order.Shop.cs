@@ -140,13 +140,13 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
         {
             OrderInfo info = orders.GetEntity(orderID);
             if (!CheckExists(info, out errorInfo)) return false;
-            bool canPrepare = info.Order_Status == "103" || (info.Order_Status == "107" && info.Is_Payed == "1");
+            bool canPrepare = info.Order_Status == Enums.Order.Status.WaitConfirm || (info.Order_Status == Enums.Order.Status.WaitPay && info.Is_Payed == "1");
             if (!canPrepare)
             {
-                errorInfo = info.Order_Status == "107" ? "订单尚未支付，不能配货！" : "订单当前的状态不能配货！";
+                errorInfo = info.Order_Status == Enums.Order.Status.WaitPay ? "订单尚未支付，不能配货！" : "订单当前的状态不能配货！";
                 return false;
             }
-            return ChangeStatus(info, "110", "Order_Status=@Order_Status", null, operatorType, operatorCode, operatorName, "订单配货", out errorInfo);
+            return ChangeStatus(info, Enums.Order.Status.Preparing, "Order_Status=@Order_Status", null, operatorType, operatorCode, operatorName, "订单配货", out errorInfo);
         }
 
         /// <summary>
@@ -156,12 +156,12 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
         {
             OrderInfo info = orders.GetEntity(orderID);
             if (!CheckExists(info, out errorInfo)) return false;
-            if (info.Order_Status != "110")
+            if (info.Order_Status != Enums.Order.Status.Preparing)
             {
                 errorInfo = "只有配货中的订单才能发货！";
                 return false;
             }
-            return ChangeStatus(info, "113",
+            return ChangeStatus(info, Enums.Order.Status.Shipped,
                 "Order_Status=@Order_Status,Is_Shipped='1',Shipped_Date=@Date,Express_Company_Code=@Code,Express_Company_Name=@Name,Express_TrackingNo=@TrackingNo",
                 new[] { SQLHelper.MakeInParam("@Code", SqlDbType.NVarChar, expressCompanyCode ?? ""),
                         SQLHelper.MakeInParam("@Name", SqlDbType.NVarChar, expressCompanyName ?? ""),
@@ -196,12 +196,12 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
         {
             OrderInfo info = orders.GetEntity(orderID);
             if (!CheckExists(info, out errorInfo)) return false;
-            if (info.Order_Status != "113")
+            if (info.Order_Status != Enums.Order.Status.Shipped)
             {
                 errorInfo = "只有已发货的订单才能签收！";
                 return false;
             }
-            return ChangeStatus(info, "116", "Order_Status=@Order_Status", null, operatorType, operatorCode, operatorName, "订单签收", out errorInfo);
+            return ChangeStatus(info, Enums.Order.Status.Finished, "Order_Status=@Order_Status", null, operatorType, operatorCode, operatorName, "订单签收", out errorInfo);
         }
 
         /// <summary>
@@ -211,7 +211,7 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
         {
             OrderInfo info = GetEntity(orderID, true);
             if (!CheckExists(info, out errorInfo)) return false;
-            if (info.Is_Shipped == "1" || info.Is_Payed == "1" || info.Order_Status == "203" || info.Order_Status == "116")
+            if (info.Is_Shipped == "1" || info.Is_Payed == "1" || info.Order_Status == Enums.Order.Status.Closed || info.Order_Status == Enums.Order.Status.Finished)
             {
                 errorInfo = "已支付、已发货或已关闭的订单不能关闭！";
                 return false;
