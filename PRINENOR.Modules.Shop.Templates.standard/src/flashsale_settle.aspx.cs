@@ -239,13 +239,13 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                     divNote.InnerHtml = "该商品不存在或已删除！";
                     return;
                 }
-                if (productInfo.Status == "3")
+                if (productInfo.Status == PRINENOR.Modules.Shop.Core.Enums.Product.Status.OffShelf)
                 {
                     divNote.Visible = true;
                     divNote.InnerHtml = "该商品已下架！";
                     return;
                 }
-                if (productInfo.Status == "1")
+                if (productInfo.Status == PRINENOR.Modules.Shop.Core.Enums.Product.Status.Unpublished)
                 {
                     divNote.Visible = true;
                     divNote.InnerHtml = "该商品暂未发布！";

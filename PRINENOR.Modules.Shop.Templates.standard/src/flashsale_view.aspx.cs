@@ -107,13 +107,13 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                 }
                 // Status "3" means the product has been taken down and "1" means it is not yet
                 // published. Any other status falls through and the product is shown.
-                if (productInfo.Status == "3")
+                if (productInfo.Status == PRINENOR.Modules.Shop.Core.Enums.Product.Status.OffShelf)
                 {
                     divNote.Visible = true;
                     divNote.InnerHtml = "该商品已下架！";
                     return;
                 }
-                if (productInfo.Status == "1")
+                if (productInfo.Status == PRINENOR.Modules.Shop.Core.Enums.Product.Status.Unpublished)
                 {
                     divNote.Visible = true;
                     divNote.InnerHtml = "该商品暂未发布！";

@@ -49,7 +49,7 @@ namespace PRINENOR.Modules.Shop.Admin.sale
                     Response.Write("退单申请不存在或已经删除!");
                     Response.End();
                 }
-                if (orderRefundInfo.Refund_Status != "104" && orderRefundInfo.Refund_Status != "1012")
+                if (orderRefundInfo.Refund_Status != PRINENOR.Modules.Shop.Core.Enums.Refund.RefundStatus.Received && orderRefundInfo.Refund_Status != PRINENOR.Modules.Shop.Core.Enums.Refund.RefundStatus.WaitRefund)
                 {
                     Response.Write("只有当退单申请的状态为“审核通过待退款”或“已收货待退款”时，才能进行退款!");
                     Response.End();

@@ -68,7 +68,7 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
             foreach (ShoppingCartItemInfo item in GetItems())
             {
                 ProductInfo productInfo = product.GetEntity(item.Product_ID, false, false, true);
-                if (productInfo.Product_ID == 0 || productInfo.Status != "2")
+                if (productInfo.Product_ID == 0 || productInfo.Status != Enums.Product.Status.Published)
                 {
                     RemoveProduct(item.RID);
                     continue;
