@@ -148,7 +148,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                         txtSEODescription.Text = StringHelper.HtmlDecode(articleInfo.SEO_Description);
 
                         trRelease.Visible = false;
-                        if ((articleInfo.Status == "1" || articleInfo.Status == "2"))
+                        if ((articleInfo.Status == PRINENOR.Modules.Portal.Core.Enums.Article.Status.UnReleased || articleInfo.Status == PRINENOR.Modules.Portal.Core.Enums.Article.Status.Released))
                         {
                             rblStatus.SelectedValue = articleInfo.Status;
                         }

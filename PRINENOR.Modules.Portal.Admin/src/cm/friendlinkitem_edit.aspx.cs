@@ -155,7 +155,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                 linkItemInfo.Create_Operator_Code = EmployeeID;
                 linkItemInfo.Create_Operator_Name = EmployeeName;
                 // New items always start with status "2".
-                linkItemInfo.Status = "2";
+                linkItemInfo.Status = PRINENOR.Modules.Portal.Core.Enums.Friendlink.Status.Released;
 
                 string cause = null;
                 iRe = this.linkItem.Add(this.linkItemInfo, ref cause);

@@ -133,7 +133,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                 teacherInfo.Add_Date = System.DateTime.Now;
                 teacherInfo.Add_Operator_Code = EmployeeID;
                 teacherInfo.Add_Operator_Name = EmployeeName;
-                teacherInfo.Status = "2";
+                teacherInfo.Status = PRINENOR.Modules.Portal.Core.Enums.Teacher.Status.Released;
                 errorInfo = null;
                 bool opSuccess = teacher.Add(teacherInfo, ref errorInfo);
                 if (opSuccess) { return true; }
