@@ -99,16 +99,16 @@ namespace PRINENOR.Modules.Shop.WebBase
         {
             base.OnInit(e);
 
-            string str = Page.ClientScript.GetCallbackEventReference(this, "arg_clientSendToServer", "receiveServerResult", null, true);
-            string callScript = "function doCallBack(arg_clientSendToServer){" + str + ";};";
+            string callbackReference = Page.ClientScript.GetCallbackEventReference(this, "arg_clientSendToServer", "receiveServerResult", null, true);
+            string callScript = "function doCallBack(arg_clientSendToServer){" + callbackReference + ";};";
             Page.ClientScript.RegisterStartupScript(this.GetType(), "", callScript, true);
 
             // GetIntFromQueryString returns -1 when the parameter is absent, which keeps the
             // default.
-            int pagesize_sessionValue = context.GetIntFromQueryString("pagesize");
-            if (pagesize_sessionValue != -1)
+            int pagesize_queryValue = context.GetIntFromQueryString("pagesize");
+            if (pagesize_queryValue != -1)
             {
-                this._PageSize = pagesize_sessionValue;
+                this._PageSize = pagesize_queryValue;
             }
         }
         #endregion
@@ -160,28 +160,27 @@ namespace PRINENOR.Modules.Shop.WebBase
         protected virtual void BindData(int currPage, System.Data.DataTable dtbMain)
         {
             this.currPage = currPage;
-            int RC = dtbMain.Rows.Count;
-            chkNum = RC;
+            chkNum = dtbMain.Rows.Count;
             RpMainData.DataSource = dtbMain;
             RpMainData.DataBind();
 
 
         }
         /// <summary>
-        /// Shows 5 page links around currPage; the out value x becomes PageCnt, the page count
+        /// Shows 5 page links around currPage; the out value pageCount becomes PageCnt, the page count
         /// derived from RdCnt and PageSize.
         /// </summary>
         protected virtual void BindPager(int currPage)
         {
-            int x;
-            pageInfo = new PRINENOR.Controls.Pager.AjaxCreator().ShowPageNavigation(currPage, RdCnt, this.PageSize, 5, string.Empty, out x);
-            this.PageCnt = x;
+            int pageCount;
+            pageInfo = new PRINENOR.Controls.Pager.AjaxCreator().ShowPageNavigation(currPage, RdCnt, this.PageSize, 5, string.Empty, out pageCount);
+            this.PageCnt = pageCount;
         }
         protected virtual void BindPager(int currPage,PRINENOR.Controls.Pager.Stlye pagerStyle)
         {
-            int x;
-            pageInfo = new PRINENOR.Controls.Pager.AjaxCreator(pagerStyle).ShowPageNavigation(currPage, RdCnt, this.PageSize, 5, string.Empty, out x);
-            this.PageCnt = x;
+            int pageCount;
+            pageInfo = new PRINENOR.Controls.Pager.AjaxCreator(pagerStyle).ShowPageNavigation(currPage, RdCnt, this.PageSize, 5, string.Empty, out pageCount);
+            this.PageCnt = pageCount;
         }
 
 
