@@ -21,24 +21,24 @@ namespace PRINENOR.Modules.Portal.Admin.basic
             string act = Request.QueryString["act"];
             if (!string.IsNullOrEmpty(act))
             {
-                bool ret = false;
+                bool actSuccess = false;
                 string errorInfo = null;
                 switch (act)
                 {
                     #region 添加
                     case "add":
-                        ret = Add(out errorInfo);
+                        actSuccess = Add(out errorInfo);
                         break;
                     #endregion
                     #region 更新
                     case "update":
-                        ret = Update(out errorInfo);
+                        actSuccess = Update(out errorInfo);
                         break;
                     #endregion
                     default:
                         break;
                 }
-                if (ret)
+                if (actSuccess)
                 {
                     ResponseOk();
                 }
@@ -154,15 +154,15 @@ namespace PRINENOR.Modules.Portal.Admin.basic
             try
             {
                 navMenuItemInfo.Status = "1";
-                string miid = null;
-                bool ret = navMenuItem.Add(navMenuItemInfo, ref miid);
-                if (ret)
+                string addError = null;
+                bool added = navMenuItem.Add(navMenuItemInfo, ref addError);
+                if (added)
                 {
                     return true;
                 }
                 else
                 {
-                    errorInfo = miid;
+                    errorInfo = addError;
                     return false;
                 }
             }
@@ -232,8 +232,8 @@ namespace PRINENOR.Modules.Portal.Admin.basic
             try
             {
                 string errInfo = null;
-                bool ret = navMenuItem.Update(navMenuItemInfo, ref errInfo);
-                if (ret)
+                bool updated = navMenuItem.Update(navMenuItemInfo, ref errInfo);
+                if (updated)
                 {
                     return true;
                 }

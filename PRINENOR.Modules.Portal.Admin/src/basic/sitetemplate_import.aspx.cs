@@ -136,28 +136,28 @@ namespace PRINENOR.Modules.Portal.Admin.basic
 
                 // Stops at the first bad code, so the reply names just one problem even if several
                 // templates fail.
-                foreach (string tmpCode in templates)
+                foreach (string templateCode in templates)
                 {
                     // Each code becomes a path part below, so it must be a plain file name with no
                     // separators or invalid characters.
-                    if (!IsTemplateCodeValid(tmpCode))
+                    if (!IsTemplateCodeValid(templateCode))
                     {
-                        errorInfo = "01|模板名称无效：" + tmpCode;
+                        errorInfo = "01|模板名称无效：" + templateCode;
                         return false;
                     }
 
-                    string phyTempDir_abs = this.Server.MapPath("/portal/templates/" + tmpCode);
+                    string phyTempDir_abs = this.Server.MapPath("/portal/templates/" + templateCode);
                     // A template counts as existing if either its folder or its database record is
                     // present; both are checked.
                     if (System.IO.Directory.Exists(phyTempDir_abs))
                     {
-                        errorInfo = "01|系统中已存在模板：" + tmpCode;
+                        errorInfo = "01|系统中已存在模板：" + templateCode;
                         return false;
                     }
 
-                    if (bllTemplate.ExistsByID(tmpCode))
+                    if (bllTemplate.ExistsByID(templateCode))
                     {
-                        errorInfo = "01|系统中已存在模板：" + tmpCode;
+                        errorInfo = "01|系统中已存在模板：" + templateCode;
                         return false;
                     }
                 }
@@ -189,14 +189,14 @@ namespace PRINENOR.Modules.Portal.Admin.basic
                 // This pass only makes sure at least one selected valid code still has a staging
                 // folder; nothing is moved or logged yet.
                 bool newTempExisted = false;
-                foreach (string tmpCode in templates)
+                foreach (string templateCode in templates)
                 {
-                    if (!IsTemplateCodeValid(tmpCode))
+                    if (!IsTemplateCodeValid(templateCode))
                     {
                         continue;
                     }
 
-                    string newTempPath = this.Server.MapPath("/portal/temptemplates/" + tmpCode);
+                    string newTempPath = this.Server.MapPath("/portal/temptemplates/" + templateCode);
                     if (System.IO.Directory.Exists(newTempPath))
                     {
                         newTempExisted = true;
@@ -219,39 +219,39 @@ namespace PRINENOR.Modules.Portal.Admin.basic
                 PRINENOR.Modules.Portal.Core.Business.Basic.SiteTemplate bllTemplate = new Core.Business.Basic.SiteTemplate();
                 // One model object is reused for every template; all fields are reset inside the
                 // loop so no values carry over.
-                PRINENOR.Modules.Portal.Core.Models.Basic.SiteTemplateInfo TmpInfo = new PRINENOR.Modules.Portal.Core.Models.Basic.SiteTemplateInfo();
+                PRINENOR.Modules.Portal.Core.Models.Basic.SiteTemplateInfo templateInfo = new PRINENOR.Modules.Portal.Core.Models.Basic.SiteTemplateInfo();
 
-                TmpInfo.Template_Code = string.Empty;
-                TmpInfo.Template_Name = string.Empty;
-                TmpInfo.Category_ID = 1;
-                TmpInfo.Template_Image = string.Empty;
-                TmpInfo.Template_Author = string.Empty;
-                TmpInfo.Template_Intro = string.Empty;
-                TmpInfo.Add_Date = DateHelper.NULL_DATE;
+                templateInfo.Template_Code = string.Empty;
+                templateInfo.Template_Name = string.Empty;
+                templateInfo.Category_ID = 1;
+                templateInfo.Template_Image = string.Empty;
+                templateInfo.Template_Author = string.Empty;
+                templateInfo.Template_Intro = string.Empty;
+                templateInfo.Add_Date = DateHelper.NULL_DATE;
 
                 // Every selected code gets exactly one log row, success or failure, and one
                 // failure does not stop the rest.
-                foreach (string tmpCode in templates)
+                foreach (string templateCode in templates)
                 {
-                    if (!IsTemplateCodeValid(tmpCode))
+                    if (!IsTemplateCodeValid(templateCode))
                     {
-                        AddImportLog(dtbLog, tmpCode, "失败", "模板名称无效：" + tmpCode);
+                        AddImportLog(dtbLog, templateCode, "失败", "模板名称无效：" + templateCode);
                         continue;
                     }
 
-                    string newTempPath = this.Server.MapPath("/portal/temptemplates/" + tmpCode);
-                    string oldTempPath = this.Server.MapPath("/portal/templates/" + tmpCode);
+                    string newTempPath = this.Server.MapPath("/portal/temptemplates/" + templateCode);
+                    string oldTempPath = this.Server.MapPath("/portal/templates/" + templateCode);
                     if (System.IO.Directory.Exists(oldTempPath))
                     {
-                        AddImportLog(dtbLog, tmpCode, "失败", "系统中已存在模板："+tmpCode);
+                        AddImportLog(dtbLog, templateCode, "失败", "系统中已存在模板："+templateCode);
                         continue;
                     }
 
                     try
                     {
-                        if (bllTemplate.ExistsByID(tmpCode))
+                        if (bllTemplate.ExistsByID(templateCode))
                         {
-                            AddImportLog(dtbLog, tmpCode, "失败", "系统中已经存在模板："+tmpCode);
+                            AddImportLog(dtbLog, templateCode, "失败", "系统中已经存在模板："+templateCode);
                             continue;
                         }
 
@@ -259,29 +259,29 @@ namespace PRINENOR.Modules.Portal.Admin.basic
                         PRINENOR.Utils.FSHelper.MoveDirectory(newTempPath, oldTempPath); 
                         
                        //保存到数据库中 
-                        TmpInfo.Template_Code = tmpCode;
-                        TmpInfo.Template_Name = string.Empty;
-                        TmpInfo.Category_ID = 1;
-                        TmpInfo.Template_Image = string.Empty;
-                        TmpInfo.Template_Author = string.Empty;
-                        TmpInfo.Template_Intro = string.Empty;
-                        TmpInfo.Add_Date = DateHelper.NULL_DATE;
+                        templateInfo.Template_Code = templateCode;
+                        templateInfo.Template_Name = string.Empty;
+                        templateInfo.Category_ID = 1;
+                        templateInfo.Template_Image = string.Empty;
+                        templateInfo.Template_Author = string.Empty;
+                        templateInfo.Template_Intro = string.Empty;
+                        templateInfo.Add_Date = DateHelper.NULL_DATE;
 
                         // The folder has already been moved at this point, so a failed database
                         // insert leaves the folder in place with no record.
-                        if (bllTemplate.Add(TmpInfo, ref errorInfo))
+                        if (bllTemplate.Add(templateInfo, ref errorInfo))
                         {
                             suc_cnt += 1;
-                            AddImportLog(dtbLog, tmpCode, "成功", string.Empty);
+                            AddImportLog(dtbLog, templateCode, "成功", string.Empty);
                         }
                         else
                         {
-                            AddImportLog(dtbLog, tmpCode, "失败", errorInfo);
+                            AddImportLog(dtbLog, templateCode, "失败", errorInfo);
                         }
                     }
                     catch (Exception ex)
                     {
-                        AddImportLog(dtbLog, tmpCode, "失败", ex.Message);
+                        AddImportLog(dtbLog, templateCode, "失败", ex.Message);
                     }
                 }
               
