@@ -113,12 +113,12 @@ namespace PRINENOR.Modules.Portal.Admin.cm
 
             #endregion
 
-            bool iRe;
+            bool added;
             try
             {
                 string cause = null;
-                iRe = this.category.Add(this.categoryInfo, ref cause);
-                if (!iRe)
+                added = this.category.Add(this.categoryInfo, ref cause);
+                if (!added)
                 {
                     errorInfo = cause;
                     return false;
@@ -178,12 +178,12 @@ namespace PRINENOR.Modules.Portal.Admin.cm
 
             #endregion
 
-            bool iRe;
+            bool updated;
             try
             {
                 string cause = null;
-                iRe = this.category.Update(this.categoryInfo, oldData, ref cause);
-                if (!iRe)
+                updated = this.category.Update(this.categoryInfo, oldData, ref cause);
+                if (!updated)
                 {
                     errorInfo = cause;
                     return false;

@@ -148,7 +148,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
 
             #endregion
 
-            bool iRe;
+            bool added;
             try
             {
                 linkItemInfo.Create_Date = DateTime.Now;
@@ -158,8 +158,8 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                 linkItemInfo.Status = PRINENOR.Modules.Portal.Core.Enums.Friendlink.Status.Released;
 
                 string cause = null;
-                iRe = this.linkItem.Add(this.linkItemInfo, ref cause);
-                if (!iRe)
+                added = this.linkItem.Add(this.linkItemInfo, ref cause);
+                if (!added)
                 {
                     errorInfo = cause;
                     return false;
@@ -222,12 +222,12 @@ namespace PRINENOR.Modules.Portal.Admin.cm
 
             #endregion
 
-            bool iRe;
+            bool updated;
             try
             {
                 string cause = null;
-                iRe = this.linkItem.Update(this.linkItemInfo, ref cause);
-                if (!iRe)
+                updated = this.linkItem.Update(this.linkItemInfo, ref cause);
+                if (!updated)
                 {
                     errorInfo = cause;
                     return false;

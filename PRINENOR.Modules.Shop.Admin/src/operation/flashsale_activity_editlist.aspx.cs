@@ -173,8 +173,8 @@ namespace PRINENOR.Modules.Shop.Admin.operation
                 {
                     try
                     {
-                        bool bl = activity.UpdateStatus(id, "1");
-                        if (bl == false)
+                        bool updated = activity.UpdateStatus(id, "1");
+                        if (updated == false)
                         {
                             failCnt++;
                         }
@@ -204,8 +204,8 @@ namespace PRINENOR.Modules.Shop.Admin.operation
                 {
                     try
                     {
-                        bool bl = activity.UpdateStatus(id, "0");
-                        if (bl == false)
+                        bool updated = activity.UpdateStatus(id, "0");
+                        if (updated == false)
                         {
                             failCnt++;
                         }

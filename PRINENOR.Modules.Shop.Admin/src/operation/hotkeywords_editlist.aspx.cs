@@ -99,8 +99,8 @@ namespace PRINENOR.Modules.Shop.Admin.operation
                 {
                     try
                     {
-                        bool bl = hotKeyewords.Delete(int.Parse(id), ref errorMsg);
-                        if (bl == false)
+                        bool deleted = hotKeyewords.Delete(int.Parse(id), ref errorMsg);
+                        if (deleted == false)
                         {
                             failCnt++;
                         }
