@@ -35,11 +35,11 @@ namespace PRINENOR.Modules.Shop.Templates.standard
 
             try
             {
-                string txtk = SecurityHelper.Decrypt(sign, CryptProvider.DES);
-                string[] arrStrk = txtk.Split('|');
-                string reserveMemberID = arrStrk[0];
-                string enctyptPassword = arrStrk[1];
-                string datetime = arrStrk[2];
+                string signText = SecurityHelper.Decrypt(sign, CryptProvider.DES);
+                string[] signParts = signText.Split('|');
+                string reserveMemberID = signParts[0];
+                string enctyptPassword = signParts[1];
+                string datetime = signParts[2];
 
 
                 if (reserveMemberID != memberID)

@@ -358,8 +358,8 @@ namespace PRINENOR.Modules.Shop.Templates.standard
 
                 outMemberID = userID;
 
-                string txtk = SecurityHelper.Encrypt(password, CryptProvider.DES);//先DES加密密码原文，用于传递
-                string txt = userID + "|" + txtk + "|" + DateTime.Now.ToString("yyyy-MM-dd_HH:mm", CultureInfo.InvariantCulture); //txt为待签名字符串  先后顺序为： 登录账号 + 密码(DES加密) + 加密时间
+                string encryptedPassword = SecurityHelper.Encrypt(password, CryptProvider.DES);//先DES加密密码原文，用于传递
+                string txt = userID + "|" + encryptedPassword + "|" + DateTime.Now.ToString("yyyy-MM-dd_HH:mm", CultureInfo.InvariantCulture); //txt为待签名字符串  先后顺序为： 登录账号 + 密码(DES加密) + 加密时间
 
                 sign = SecurityHelper.Encrypt(txt, CryptProvider.DES); //用DES加密待签名字符串
                 return true;
