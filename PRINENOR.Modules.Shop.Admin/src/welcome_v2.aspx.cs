@@ -297,7 +297,7 @@ namespace PRINENOR.Modules.Shop.Admin
             }
             string orderStat = string.Join(",", kvList.ToArray());
             /*** begin 构造按天统计数组 ***/
-            List<string> dataList = new List<string>();
+            List<string> countDataList = new List<string>();
             foreach (DataRow r in orderCount_dtbData.Rows)
             {
                 string cur_date = r["Create_Date"].ToString();
@@ -306,24 +306,24 @@ namespace PRINENOR.Modules.Shop.Admin
                 string count_of_day = Convert.ToDecimal(r["TotalCount"]).ToString("f2");
                 string dateLiteral = "\"" + cur_date + "\"";
                 string dateCount = "\"" + count_of_day + "\"";
-                dataList.Add("{\"date\":" + dateLiteral + ",\"value\":" + dateCount + "}");
+                countDataList.Add("{\"date\":" + dateLiteral + ",\"value\":" + dateCount + "}");
             }
-            string[] dataList_Arr = dataList.ToArray();
+            string[] countDataList_Arr = countDataList.ToArray();
             // Trend arrays are in date order, oldest first, because the rows were added by the
             // ascending day loop.
-            string orderCount_chartArray = "\"orderCount_qushi\" : [" + string.Join(",", dataList_Arr) + "]";
+            string orderCount_chartArray = "\"orderCount_qushi\" : [" + string.Join(",", countDataList_Arr) + "]";
 
-            List<string> dataList2 = new List<string>();
+            List<string> amountDataList = new List<string>();
             foreach (DataRow r in orderAmount_dtbData.Rows)
             {
                 string cur_date = r["Create_Date"].ToString();
                 string amount_of_day =Convert.ToDecimal(r["TotalCharges"]).ToString("f2");
                 string dateLiteral = "\"" + cur_date + "\"";
                 string amountLiteral = "\"" + amount_of_day + "\"";
-                dataList2.Add("{\"date\":" + dateLiteral + ",\"value\":" + amountLiteral + "}");
+                amountDataList.Add("{\"date\":" + dateLiteral + ",\"value\":" + amountLiteral + "}");
             }
-            string[] dataList_Arr2 = dataList2.ToArray();
-            string orderAmount_chartArray = "\"orderAmount_qushi\" : [" + string.Join(",", dataList_Arr2) + "]";
+            string[] amountDataList_Arr = amountDataList.ToArray();
+            string orderAmount_chartArray = "\"orderAmount_qushi\" : [" + string.Join(",", amountDataList_Arr) + "]";
 
             /*** end 构造按天统计数组 ***/
 

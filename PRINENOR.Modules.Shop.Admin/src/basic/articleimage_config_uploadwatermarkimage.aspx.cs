@@ -48,16 +48,16 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 				var imageFilePhyFolder = ResourceConfig.GetArticleWatermarkImagePhyFolder();
 				string sImagePath = imageFilePhyFolder;   //服务器文件路径
 				string sFileName = sImagePath + "\\" + FileName;					 //服务器文件名全路径
-				string sFileName0 = sImagePath + "\\" + ShopConfig.BizConfigInfo.Article_Image_Watermark_SrcImage;	 //服务器文件名全路径
+				string sOldFileName = sImagePath + "\\" + ShopConfig.BizConfigInfo.Article_Image_Watermark_SrcImage;	 //服务器文件名全路径
 				if (!Directory.Exists(sImagePath))  //如果文件目录不存在则创建目录
 				{
 					Directory.CreateDirectory(sImagePath);
 				}
 				// The file named in the current configuration is deleted first, so uploading a
 				// different extension does not leave the old image behind.
-				if (File.Exists(sFileName0))
+				if (File.Exists(sOldFileName))
 				{
-					File.Delete(sFileName0);
+					File.Delete(sOldFileName);
 				}
 				upFileObj.PostedFile.SaveAs(sFileName);    //保存文件
 			}

@@ -47,14 +47,14 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 				string sFileName = sImagePath + "\\" + FileName;					 //服务器文件名全路径
 				// The file named in the current product configuration is deleted first, so
 				// changing extension leaves no stale watermark.
-				string sFileName0 = sImagePath + "\\" + ShopConfig.BizConfigInfo.Product_Image_Watermark_SrcImage;	 //服务器文件名全路径
+				string sOldFileName = sImagePath + "\\" + ShopConfig.BizConfigInfo.Product_Image_Watermark_SrcImage;	 //服务器文件名全路径
 				if (!Directory.Exists(sImagePath))  //如果文件目录不存在则创建目录
 				{
 					Directory.CreateDirectory(sImagePath);
 				}
-				if (File.Exists(sFileName0))
+				if (File.Exists(sOldFileName))
 				{
-					File.Delete(sFileName0);
+					File.Delete(sOldFileName);
 				}
 				upFileObj.PostedFile.SaveAs(sFileName);    //保存文件
 			}
