@@ -210,10 +210,10 @@ namespace PRINENOR.Modules.Shop.Templates.standard
             try
             {
                 ServiceAppointment serviceAppointmentBN = new ServiceAppointment();
-                int outCount1 = 0;
-                int outCount2 = 0;
-                serviceAppointmentBN.Add(serviceAppointment, chargeItemDataList, ref outCount1, ref outCount2);
-                if (outCount1 > 0)
+                int successCount = 0;
+                int failCount = 0;
+                serviceAppointmentBN.Add(serviceAppointment, chargeItemDataList, ref successCount, ref failCount);
+                if (successCount > 0)
                 {
                     return true;
                 }

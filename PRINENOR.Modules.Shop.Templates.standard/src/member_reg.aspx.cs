@@ -122,8 +122,8 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                 string receivingPage =
                     SMSInterface.GetEntity(smsInterfaceID).Interface_VerificationCodeSendPage_URL;
 
-                string rootPath1 = Request.Url.ToString().Replace(Request.RawUrl, "");
-                receivingPage = rootPath1 + receivingPage;
+                string rootPath = Request.Url.ToString().Replace(Request.RawUrl, "");
+                receivingPage = rootPath + receivingPage;
 
                 var postParams = new Dictionary<string, string>();
                 postParams.Add("biztype", "1");//验证码发送

@@ -700,8 +700,8 @@ namespace PRINENOR.Modules.Shop.Templates.standard
 					// A failure to save the address is ignored so that the order is still created.
 					try
 					{
-						string errorInfo1 = null;
-						Member.AddShippingAddress(addrInfo, out errorInfo1);
+						string addressError = null;
+						Member.AddShippingAddress(addrInfo, out addressError);
 					}
 					catch { }
 				}
@@ -719,8 +719,8 @@ namespace PRINENOR.Modules.Shop.Templates.standard
 			//保存订单
 			try
 			{
-				string errorInfo1 = null;
-				bool result = new Order().Create(model, SystemConfig, ShopConfig, out orderID, out errorInfo1);
+				string createError = null;
+				bool result = new Order().Create(model, SystemConfig, ShopConfig, out orderID, out createError);
 				if (result)
 				{
 					// The prepay snapshot is cleared only after the order is created, so a second
@@ -731,7 +731,7 @@ namespace PRINENOR.Modules.Shop.Templates.standard
 				}
 				else
 				{
-					errorInfo = errorInfo1;
+					errorInfo = createError;
 					return false;
 				}
 			}

@@ -103,21 +103,21 @@ namespace PRINENOR.Modules.Shop.Templates.standard
 							properties.Add("Costs", cartItem.Costs.ToString("F2"));
 
 							List<string> list = new List<string>();
-							string tempVal1 = "";
-							string tempVal2 = "";
-							string tempVal3 = "";
+							string propertyValue = "";
+							string quotedKey = "";
+							string quotedValue = "";
 							// Every value goes out as a JSON string, numbers included; for example
 							// a Price of 12.5 becomes "12.50".
 							foreach (string key in properties.Keys)
 							{
-								tempVal1 = "";
-								if (!properties.TryGetValue(key, out tempVal1))
+								propertyValue = "";
+								if (!properties.TryGetValue(key, out propertyValue))
 								{
 									throw new Exception("没有找到" + key + "的值！");
 								}
-								tempVal2 = "\"" + key + "\"";
-								tempVal3 = "\"" + tempVal1 + "\"";
-								list.Add(tempVal2 + ":" + tempVal3);
+								quotedKey = "\"" + key + "\"";
+								quotedValue = "\"" + propertyValue + "\"";
+								list.Add(quotedKey + ":" + quotedValue);
 							}
 							string[] strArray = list.ToArray();
 							string strValue = "{" + string.Join(",", strArray) + "}";
