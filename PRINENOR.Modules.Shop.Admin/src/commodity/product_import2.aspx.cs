@@ -90,9 +90,9 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
             {
                 dtbExcel = ExcelHelper.LoadExcelFileToDataTable(serverFilePath);
             }
-            catch(Exception ex2)
+            catch(Exception ex)
             {
-                ShowNoteInfo("加载Excel数据时发生异常：" + ex2.Message, Color.Red);
+                ShowNoteInfo("加载Excel数据时发生异常：" + ex.Message, Color.Red);
                 return;
             }
 
@@ -290,9 +290,9 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                 // The file is read again from disk rather than reused from the check step.
                 dtbExcel = ExcelHelper.LoadExcelFileToDataTable(FilePhyPath);
             }
-            catch(Exception ex2)
+            catch(Exception ex)
             {
-                ShowNoteInfo("加载Excel数据时发生异常：" + ex2.Message, Color.Red);
+                ShowNoteInfo("加载Excel数据时发生异常：" + ex.Message, Color.Red);
                 return;
             }
 
