@@ -34,8 +34,8 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                 switch (act)
                 {
                     case "loadData":
-                        int psd = int.Parse(Request.Form["hfProductTypeID"]);
-                        DataTable dt = productType.GetAttributeList(psd, "UsageMode='1'", "Attribute_ID ASC");
+                        int productTypeID = int.Parse(Request.Form["hfProductTypeID"]);
+                        DataTable dt = productType.GetAttributeList(productTypeID, "UsageMode='1'", "Attribute_ID ASC");
                         rpMain.DataSource = dt;
                         rpMain.DataBind();
                         rdCnt = dt.Rows.Count;
