@@ -177,8 +177,8 @@ namespace PRINENOR.Modules.Portal.Admin.basic
                         string[] srcFiles = Directory.GetFiles(srcDir);
                         foreach (string filePath in srcFiles)
                         {
-                            string name2 = filePath.Remove(0, filePath.LastIndexOf("\\") + 1);
-                            string desFile = distDir2 + "\\" + name2;
+                            string binFileName = filePath.Remove(0, filePath.LastIndexOf("\\") + 1);
+                            string desFile = distDir2 + "\\" + binFileName;
                             if (!File.Exists(desFile))
                             {
                                 File.Copy(filePath, desFile, false);

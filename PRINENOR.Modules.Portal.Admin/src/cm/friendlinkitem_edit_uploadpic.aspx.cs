@@ -62,9 +62,9 @@ namespace PRINENOR.Modules.Portal.Admin.cm
 
             try
             {
-                string fpr = ResourceConfig.GetFriendlinkPhyRootFolder();
+                string friendlinkPhyRoot = ResourceConfig.GetFriendlinkPhyRootFolder();
 
-                string dirPath = fpr + "\\";
+                string dirPath = friendlinkPhyRoot + "\\";
                 string savePath = dirPath + "\\" + filepath;
                 if (!Directory.Exists(dirPath)) { Directory.CreateDirectory(dirPath); }
                 upFileObj.PostedFile.SaveAs(savePath);
