@@ -25,19 +25,19 @@ namespace PRINENOR.Modules.Shop.Admin.basic
             {
                 action = action.ToLower();
 
-                bool rightFlag = false;//权限校验标记
+                bool actSuccess = false;//操作成功标记
                 string saveResult = null;//结果标记
                 string errorInfo = null;//出错信息
                 switch (action)
                 {
                     case "save":
-                        rightFlag = this.Save(out saveResult, out errorInfo);
+                        actSuccess = this.Save(out saveResult, out errorInfo);
                         break;
 
                     default:
                         break;
                 }
-                if (rightFlag)
+                if (actSuccess)
                 {
                     if (saveResult == "0")
                     {

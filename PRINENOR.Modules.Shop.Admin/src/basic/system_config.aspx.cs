@@ -27,13 +27,13 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 
                 // Despite the name, this is true only when Save ran to completion. An unknown act
                 // value or an exception inside Save leaves it false.
-                bool rightFlag = false;//权限校验标记
+                bool actSuccess = false;//操作成功标记
                 string saveResult = null;//结果标记
                 string errorInfo = null;//出错信息
                 switch (action)
                 {
                     case "save":
-                        rightFlag = this.Save(out saveResult, out errorInfo);
+                        actSuccess = this.Save(out saveResult, out errorInfo);
                         break;
 
                     default:
@@ -41,7 +41,7 @@ namespace PRINENOR.Modules.Shop.Admin.basic
                 }
                 // Only flags "0", "1" and "2" produce a response here. Save never returns true
                 // with saveResult still "0", because it always sets "1" or "2" before returning true.
-                if (rightFlag)
+                if (actSuccess)
                 {
                     if (saveResult == "0")
                     {
