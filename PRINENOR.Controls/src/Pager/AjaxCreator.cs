@@ -80,7 +80,7 @@ namespace PRINENOR.Controls.Pager {
                 return "共 0 页";
             }
 
-            int k, l;
+            int back, forward;
 
             // Ceiling division, so a partial last page still counts: 25 records at 10 per page
             // gives 3 pages, and 30 gives exactly 3.
@@ -97,16 +97,16 @@ namespace PRINENOR.Controls.Pager {
                 formName = "forms[0]";
             }
 
-            // k is how many links sit before the current page and l how many after, so that k + 1
-            // + l equals showPageNum. Odd 5 gives k=2, l=2; even 6 gives k=2, l=3, placing the
+            // back is how many links sit before the current page and forward how many after, so that back + 1
+            // + forward equals showPageNum. Odd 5 gives back=2, forward=2; even 6 gives back=2, forward=3, placing the
             // extra link after the current page.
             if (showPageNum % 2 != 0) {
-                k = showPageNum / 2;
-                l = showPageNum / 2;
+                back = showPageNum / 2;
+                forward = showPageNum / 2;
             }
             else {
-                k = showPageNum / 2 - 1;
-                l = showPageNum / 2;
+                back = showPageNum / 2 - 1;
+                forward = showPageNum / 2;
             }
 
             if (this.style == Stlye.NORMAL) {
@@ -145,7 +145,7 @@ namespace PRINENOR.Controls.Pager {
                         // Near the start a window centred on currPage would need page numbers
                         // below 1, so the first showPageNum pages are shown instead. With
                         // showPageNum 5 and currPage 3, pages 1 to 5 are shown.
-                        if (currPage <= (k + 1)) { //处理小于等于k时页码处理
+                        if (currPage <= (back + 1)) { //处理小于等于back时页码处理
                             for (int i = 1; i <= showPageNum; i++) {
                                 bool _enabled = true;
                                 bool _isCurrentPage = false;
@@ -156,11 +156,11 @@ namespace PRINENOR.Controls.Pager {
                                 strPageNav.Append(this.ALink(i, _enabled, _isCurrentPage));
                             }
                         }
-                        else { //处理page大于等于k的情况
-                            // Centred window from currPage-k to currPage+l, cut off at pgMax. With
-                            // k=l=2 and 20 pages, currPage 7 shows 5 to 9 and currPage 20 shows 18
+                        else { //处理page大于等于back的情况
+                            // Centred window from currPage-back to currPage+forward, cut off at pgMax. With
+                            // back=forward=2 and 20 pages, currPage 7 shows 5 to 9 and currPage 20 shows 18
                             // to 20, so near the end fewer links appear.
-                            for (int j = currPage - k; j <= (currPage + l) && j <= pgMax; j++) {
+                            for (int j = currPage - back; j <= (currPage + forward) && j <= pgMax; j++) {
                                 bool _enabled = true;
                                 bool _isCurrentPage = false;
                                 if (currPage == j) {
@@ -197,9 +197,7 @@ namespace PRINENOR.Controls.Pager {
 
                 // The outer div carries the jtongui-pager class that all the inner classes sit
                 // under.
-                string _retValue = "<div class=\"jtongui-pager\">" + strPageNav.ToString() + "</div>";
-
-                return _retValue;
+                return "<div class=\"jtongui-pager\">" + strPageNav.ToString() + "</div>";
             }
 
             else if (this.style == Stlye.SIMPLE)
@@ -243,13 +241,11 @@ namespace PRINENOR.Controls.Pager {
                 strPageNav.Append(@"<input type=""button"" value=""转到"" onclick=""ObvaLinPager_pageDirectTo(1)"" class=""gotoBtn"" />");
                 strPageNav.Append("</div>");
 
-                string _retValue = "<div class=\"jtongui-pager\">" + strPageNav.ToString() + "</div>";
-
-                return _retValue;
+                return "<div class=\"jtongui-pager\">" + strPageNav.ToString() + "</div>";
             }
 
             else if (this.style == Stlye.NUMERIC) {
-                // NUMERIC emits only the numbered window, using the same k/l rules as NORMAL, with
+                // NUMERIC emits only the numbered window, using the same back/forward rules as NORMAL, with
                 // no totals or first/last links.
                 StringBuilder strPageNav = new StringBuilder(string.Empty);
 
@@ -271,8 +267,8 @@ namespace PRINENOR.Controls.Pager {
                     }
                     else
                     {
-                        if (currPage <= (k + 1))
-                        { //处理小于等于k时页码处理
+                        if (currPage <= (back + 1))
+                        { //处理小于等于back时页码处理
                             for (int i = 1; i <= showPageNum; i++)
                             {
                                 bool _enabled = true;
@@ -286,8 +282,8 @@ namespace PRINENOR.Controls.Pager {
                             }
                         }
                         else
-                        { //处理page大于等于k的情况
-                            for (int j = currPage - k; j <= (currPage + l) && j <= pgMax; j++)
+                        { //处理page大于等于back的情况
+                            for (int j = currPage - back; j <= (currPage + forward) && j <= pgMax; j++)
                             {
                                 bool _enabled = true;
                                 bool _isCurrentPage = false;
@@ -302,9 +298,7 @@ namespace PRINENOR.Controls.Pager {
                     }
                 }
 
-                string _retValue = "<div class=\"jtongui-pager\">" + strPageNav.ToString() + "</div>";
-
-                return _retValue;
+                return "<div class=\"jtongui-pager\">" + strPageNav.ToString() + "</div>";
             }
             else if (this.style == Stlye.BAIDUSTYLE) {
                 return "该样式暂时不可用.";

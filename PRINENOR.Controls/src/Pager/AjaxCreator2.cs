@@ -150,17 +150,17 @@ namespace PRINENOR.Controls.Pager
 			}else if(style == Stlye.BAIDUSTYLE){
 				StringBuilder pageNavigation = new StringBuilder(string.Empty);
 
-				int pUp = currPage-1;
+				int prevPage = currPage-1;
 				// Previous and next appear only when there is more than one page; at either end
 				// they are drawn greyed and unlinked.
 				if(pageCount > 1){
-					string[] tmp = null;
+					string[] parts = null;
 					if(currPage > 1){
-						tmp = new String[]{"<a href=\"Javascript:PageNavTo("+pUp.ToString()+");\">上一页</a>"};
+						parts = new String[]{"<a href=\"Javascript:PageNavTo("+prevPage.ToString()+");\">上一页</a>"};
 					}else{
-						tmp = new String[]{"<font color='#aaaaaa'>上一页</font> "};
+						parts = new String[]{"<font color='#aaaaaa'>上一页</font> "};
 					}
-					pageNavigation.Append(String.Concat(tmp));
+					pageNavigation.Append(String.Concat(parts));
 				}
 
 				if(pageCount >= 1){
@@ -193,15 +193,15 @@ namespace PRINENOR.Controls.Pager
 					}
 				}
 
-				int pNext = currPage+1;
+				int nextPage = currPage+1;
 				if(pageCount > 1){
-					string[] tmp = null;
+					string[] parts = null;
 					if(currPage < pageCount){
-						tmp = new String[]{"<a href=\"Javascript:PageNavTo("+pNext.ToString()+");\">下一页</a>"};
+						parts = new String[]{"<a href=\"Javascript:PageNavTo("+nextPage.ToString()+");\">下一页</a>"};
 					}else{
-						tmp = new String[]{"<font color='#aaaaaa'>","下一页","</font>"};
+						parts = new String[]{"<font color='#aaaaaa'>","下一页","</font>"};
 					}
-					pageNavigation.Append(String.Concat(tmp));
+					pageNavigation.Append(String.Concat(parts));
 				}
 				
 				return pageNavigation.ToString();
@@ -215,8 +215,8 @@ namespace PRINENOR.Controls.Pager
 		/// <summary>
 		/// Builds one bracketed page number that navigates through PageNavTo.
 		/// </summary>
-		private string ALink(int i){
-			return	"<a href=\"Javascript:PageNavTo(" + i.ToString() + ");\" >[" + i.ToString() + "]</a> ";
+		private string ALink(int pageIndex){
+			return	"<a href=\"Javascript:PageNavTo(" + pageIndex.ToString() + ");\" >[" + pageIndex.ToString() + "]</a> ";
 		}
 
 	}//end class AjaxCreator2

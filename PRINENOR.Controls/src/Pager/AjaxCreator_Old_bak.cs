@@ -49,7 +49,7 @@ namespace PRINENOR.Controls.Pager {
         }
 
         /// <summary>
-        /// Same page-count, clamping and k/l window rules as AjaxCreator. pageSize must be
+        /// Same page-count, clamping and back/forward window rules as AjaxCreator. pageSize must be
         /// non-zero. Zero records return early with pageCount 0.
         /// </summary>
         public string ShowPageNavigation(int currPage, int rdCnt, int pageSize,int showPageNum,string formName,out int pageCount) {
@@ -58,7 +58,7 @@ namespace PRINENOR.Controls.Pager {
                 return "共 0 页";
             }
 
-            int k, l;
+            int back, forward;
 
             // Ceiling division: 25 records at 10 per page gives 3 pages.
             int pgMax = (rdCnt % pageSize == 0) ? rdCnt / pageSize : (rdCnt / pageSize + 1);
@@ -72,15 +72,15 @@ namespace PRINENOR.Controls.Pager {
                 formName = "forms[0]";
             }
 
-            // Splits the window into k links before and l links after the current page.
-            // showPageNum 6 gives k=2, l=3.
+            // Splits the window into back links before and forward links after the current page.
+            // showPageNum 6 gives back=2, forward=3.
             if (showPageNum % 2 != 0) {
-                k = showPageNum / 2;
-                l = showPageNum / 2;
+                back = showPageNum / 2;
+                forward = showPageNum / 2;
             }
             else {
-                k = showPageNum / 2 - 1;
-                l = showPageNum / 2;
+                back = showPageNum / 2 - 1;
+                forward = showPageNum / 2;
             }
 
             if (this.style == Stlye.NORMAL) {
@@ -105,7 +105,7 @@ namespace PRINENOR.Controls.Pager {
                     else {
                         // Near the start, the first showPageNum pages are listed so the window
                         // never reaches below page 1.
-                        if (currPage <= (k + 1)) { //处理小于等于k时页码处理
+                        if (currPage <= (back + 1)) { //处理小于等于back时页码处理
                             for (int i = 1; i <= showPageNum; i++) {
                                 if (currPage == i) {
                                     strPageNav.Append("<font color=red>[" + i.ToString() + "]</font> ");
@@ -115,10 +115,10 @@ namespace PRINENOR.Controls.Pager {
                                 }
                             }
                         }
-                        else { //处理page大于等于k的情况
+                        else { //处理page大于等于back的情况
                             // Centred window cut off at pgMax. Near the end it holds fewer than
                             // showPageNum links.
-                            for (int j = currPage - k; j <= (currPage + l) && j <= pgMax; j++) {
+                            for (int j = currPage - back; j <= (currPage + forward) && j <= pgMax; j++) {
                                 if (currPage == j) {
                                     strPageNav.Append("<font color=red>[" + j.ToString() + "]</font> ");
                                 }
@@ -142,12 +142,12 @@ namespace PRINENOR.Controls.Pager {
             else if (this.style == Stlye.BAIDUSTYLE) {
                 StringBuilder strPageNav = new StringBuilder(string.Empty);
                 // Holds the previous page number here. It is reused below for the next page.
-                int nextPage = currPage - 1;
+                int adjacentPage = currPage - 1;
                 // Previous and next are only drawn when there is more than one page. At an edge
                 // they become grey text instead of links.
                 if (pgMax > 1) {
                     if (currPage > 1) {
-                        strPageNav.Append("<a href=\"Javascript:PageTo(" + nextPage.ToString() + ");\">上一页</a>");
+                        strPageNav.Append("<a href=\"Javascript:PageTo(" + adjacentPage.ToString() + ");\">上一页</a>");
                     }
                     else {
                         strPageNav.Append("<font color='#aaaaaa'>上一页</font> ");
@@ -166,7 +166,7 @@ namespace PRINENOR.Controls.Pager {
                         }
                     }
                     else {
-                        if (currPage <= (k + 1)) { //处理小于等于k时页码处理
+                        if (currPage <= (back + 1)) { //处理小于等于back时页码处理
                             for (int i = 1; i <= showPageNum; i++) {
                                 if (currPage == i) {
                                     strPageNav.Append("<font color=red>[" + i.ToString() + "]</font> ");
@@ -176,8 +176,8 @@ namespace PRINENOR.Controls.Pager {
                                 }
                             }
                         }
-                        else { //处理page大于等于k的情况
-                            for (int j = currPage - k; j <= (currPage + l) && j <= pgMax; j++) {
+                        else { //处理page大于等于back的情况
+                            for (int j = currPage - back; j <= (currPage + forward) && j <= pgMax; j++) {
                                 if (currPage == j) {
                                     strPageNav.Append("<font color=red>[" + j.ToString() + "]</font> ");
                                 }
@@ -192,10 +192,10 @@ namespace PRINENOR.Controls.Pager {
 
                 // From here the variable holds the following page, used only when currPage is
                 // below pgMax.
-                nextPage = currPage + 1;
+                adjacentPage = currPage + 1;
                 if (pgMax > 1) {
                     if (currPage < pgMax) {
-                        strPageNav.Append("<a href=\"Javascript:PageTo(" + nextPage.ToString() + ");\">下一页</a>");
+                        strPageNav.Append("<a href=\"Javascript:PageTo(" + adjacentPage.ToString() + ");\">下一页</a>");
                     }
                     else {
                         strPageNav.Append("<font color='#aaaaaa'>" + "下一页" + "</font>");
@@ -215,8 +215,8 @@ namespace PRINENOR.Controls.Pager {
         /// <summary>
         /// Numbered link in brackets with a trailing space, calling the client PageTo.
         /// </summary>
-        private string ALink(int i) {
-            return "<a href=\"Javascript:PageTo(" + i.ToString() + ");\" >[" + i.ToString() + "]</a> ";
+        private string ALink(int pageIndex) {
+            return "<a href=\"Javascript:PageTo(" + pageIndex.ToString() + ");\" >[" + pageIndex.ToString() + "]</a> ";
         }
 
 

@@ -133,13 +133,13 @@ namespace PRINENOR.Controls.Pager
 				
 				pageNavigation.Append("<a href=" + pageName + "Page=" + pageCount + ">" + lastPage + "</a>");
 				//加入跳转到第*页的功能及向服务器端提交的验证功能
-				string[] tmp = new String[]{"&nbsp;<input name='pageTo' type='text' class='pageToBox'>&nbsp;"};
-				pageNavigation.Append(String.Concat(tmp));
+				string[] parts = new String[]{"&nbsp;<input name='pageTo' type='text' class='pageToBox'>&nbsp;"};
+				pageNavigation.Append(String.Concat(parts));
 				// formName is written raw into the onclick script, so it must be a valid document
 				// property path such as "forms[0]".
-				tmp = new String[]{"<input type='button' class='pageToButton' onclick='Javascript:PageTo(document.",formName,".pageTo.value);' value='",
+				parts = new String[]{"<input type='button' class='pageToButton' onclick='Javascript:PageTo(document.",formName,".pageTo.value);' value='",
 									  pageTo,"'>"};
-				pageNavigation.Append(String.Concat(tmp));
+				pageNavigation.Append(String.Concat(parts));
 				// Each emitted page includes its own PageTo function, so two bars on one page
 				// define it twice; the later definition wins.
 				pageNavigation.Append("\n");//将以下的代码切换到行首,否则传到浏览器端的Javascript会因为多了空格而无法正常运行
@@ -210,11 +210,11 @@ namespace PRINENOR.Controls.Pager
 				
 				pageNavigation.Append("<a href=" + pageName + "Page=" + pageCount + ">" + lastPage + "</a>");
 				//加入跳转到第*页的功能及向服务器端提交的验证功能
-				string[] tmp = new String[]{"&nbsp;<input name='pageTo' type='text' class='pageToBox'>&nbsp;"};
-				pageNavigation.Append(String.Concat(tmp));
-				tmp = new String[]{"<input type='button' class='pageToButton' onclick='Javascript:PageTo(document.",formName,".pageTo.value);' value='",
+				string[] parts = new String[]{"&nbsp;<input name='pageTo' type='text' class='pageToBox'>&nbsp;"};
+				pageNavigation.Append(String.Concat(parts));
+				parts = new String[]{"<input type='button' class='pageToButton' onclick='Javascript:PageTo(document.",formName,".pageTo.value);' value='",
 									  pageTo,"'>"};
-				pageNavigation.Append(String.Concat(tmp));
+				pageNavigation.Append(String.Concat(parts));
 				pageNavigation.Append("\n");//将以下的代码切换到行首,否则传到浏览器端的Javascript会因为多了空格而无法正常运行
 				pageNavigation.Append("<script language='javascript'>");
 				pageNavigation.Append("\n");//将以下的代码切换到行首,否则传到浏览器端的Javascript会因为多了空格而无法正常运行
@@ -247,17 +247,17 @@ namespace PRINENOR.Controls.Pager
 			if(style == Stlye.BAIDUSTYLE){
 				StringBuilder pageNavigation = new StringBuilder(string.Empty);
 
-				int pUp = currPage-1;
+				int prevPage = currPage-1;
 				// Previous and next links are omitted entirely for a single page, and rendered as
 				// disabled spans at the ends.
 				if(pageCount > 1){
-					string[] tmp = null;
+					string[] parts = null;
 					if(currPage > 1){
-						tmp = new String[]{"<a class='vs_pager_nav' href=",pageName,"Page=",pUp.ToString(),">上一页</a> "};
+						parts = new String[]{"<a class='vs_pager_nav' href=",pageName,"Page=",prevPage.ToString(),">上一页</a> "};
 					}else{
-						tmp = new String[]{"<span class='vs_pager_nav vs_pager_nav_disabled'>上一页</span> "};
+						parts = new String[]{"<span class='vs_pager_nav vs_pager_nav_disabled'>上一页</span> "};
 					}
-					pageNavigation.Append(String.Concat(tmp));
+					pageNavigation.Append(String.Concat(parts));
 				}
 
 				if(pageCount >= 1){
@@ -292,15 +292,15 @@ namespace PRINENOR.Controls.Pager
 					}
 				}
 
-				int pNext = currPage+1;
+				int nextPage = currPage+1;
 				if(pageCount > 1){
-					string[] tmp = null;
+					string[] parts = null;
 					if(currPage < pageCount){
-						tmp = new String[]{"<a class='vs_pager_nav'  href=",pageName,"Page=",pNext.ToString(),">","下一页","</a>"};
+						parts = new String[]{"<a class='vs_pager_nav'  href=",pageName,"Page=",nextPage.ToString(),">","下一页","</a>"};
 					}else{
-						tmp = new String[]{"<span class='vs_pager_nav vs_pager_nav_disabled'>下一页</span>"};
+						parts = new String[]{"<span class='vs_pager_nav vs_pager_nav_disabled'>下一页</span>"};
 					}
-					pageNavigation.Append(String.Concat(tmp));
+					pageNavigation.Append(String.Concat(parts));
 				}
 				
 				return pageNavigation.ToString();
@@ -317,9 +317,9 @@ namespace PRINENOR.Controls.Pager
 		/// pageName must already be escaped and end in "?" or "&amp;" because "Page=" is appended
 		/// directly.
 		/// </summary>
-		private string ALink(int i,string pageName){
-			string[] tmp = new String[]{"<a class='vs_pager_nav'  href=",pageName,"Page=",i.ToString()," >",i.ToString(),"</a> "};
-			return	String.Concat(tmp);
+		private string ALink(int pageIndex,string pageName){
+			string[] parts = new String[]{"<a class='vs_pager_nav'  href=",pageName,"Page=",pageIndex.ToString()," >",pageIndex.ToString(),"</a> "};
+			return	String.Concat(parts);
 		}//end method ALink()
 
 		/// <summary>

@@ -47,10 +47,10 @@ namespace Pager
 		/// <summary>
 		/// 设置URL地址自动加Page参数.
 		/// </summary>
-		private string ALink(int i,string pageName){
+		private string ALink(int pageIndex,string pageName){
 			// The page number is appended straight after pageName, so pageName must end in "?" or
 			// "&".
-			return "<a href=" + pageName + "Page=" + i + " >[" + i.ToString() + "]</a> ";
+			return "<a href=" + pageName + "Page=" + pageIndex + " >[" + pageIndex.ToString() + "]</a> ";
 		}//end method ALink()
 
 		/// <summary>
