@@ -113,8 +113,8 @@ namespace PRINENOR.Controls
         {
             get
             {
-                object objBadgeStyle = ViewState["Type"];
-                return objBadgeStyle != null ? objBadgeStyle.ToString() : "";
+                object objType = ViewState["Type"];
+                return objType != null ? objType.ToString() : "";
             }
             set
             {
@@ -130,8 +130,8 @@ namespace PRINENOR.Controls
         {
             get
             {
-                object objBadgeStyle = ViewState["Text"];
-                return objBadgeStyle != null ? objBadgeStyle.ToString() : "";
+                object objText = ViewState["Text"];
+                return objText != null ? objText.ToString() : "";
             }
             set
             {

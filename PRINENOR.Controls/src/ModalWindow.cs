@@ -122,8 +122,8 @@ namespace PRINENOR.Controls
         protected override void Render(HtmlTextWriter writer)
         {
             //获取关闭图片的地址
-            string tbname = "PRINENOR.Controls.ModalWindow.Images.ModalWindow.icon_close.jpg".Replace('.', '_');
-            string existingUrl = Page.ClientScript.GetWebResourceUrl(this.GetType(), tbname);
+            string closeImageResource = "PRINENOR.Controls.ModalWindow.Images.ModalWindow.icon_close.jpg".Replace('.', '_');
+            string existingUrl = Page.ClientScript.GetWebResourceUrl(this.GetType(), closeImageResource);
 
             //1.蒙版遮罩层
             writer.Write("<!--遮罩层-->");
@@ -195,10 +195,10 @@ namespace PRINENOR.Controls
         {
             get
             {
-                object width = ViewState["Height"];
-                if (width != null)
+                object height = ViewState["Height"];
+                if (height != null)
                 {
-                    string strHeight = width.ToString().ToLower();
+                    string strHeight = height.ToString().ToLower();
                     if (!strHeight.EndsWith("px")) { strHeight += "px"; };
                     return strHeight;
                 }
@@ -214,8 +214,8 @@ namespace PRINENOR.Controls
         {
             get
             {
-                object objCustomPageNav = ViewState["Title"];
-                return objCustomPageNav != null ? objCustomPageNav.ToString() : string.Empty;
+                object objTitle = ViewState["Title"];
+                return objTitle != null ? objTitle.ToString() : string.Empty;
             }
             set
             {
@@ -229,10 +229,10 @@ namespace PRINENOR.Controls
         {
             get
             {
-                object objBadgeStyle = ViewState["Icon_Close_Image_URL"];
+                object objIconCloseImageUrl = ViewState["Icon_Close_Image_URL"];
                 // With no value set, the icon path is built from the application root and the
                 // default theme folder.
-                return objBadgeStyle != null ? objBadgeStyle.ToString() : this.ApplicationPath+"/App_Themes/Default/Images/Control/icon_close.jpg";
+                return objIconCloseImageUrl != null ? objIconCloseImageUrl.ToString() : this.ApplicationPath+"/App_Themes/Default/Images/Control/icon_close.jpg";
             }
             set
             {

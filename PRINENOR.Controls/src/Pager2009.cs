@@ -42,11 +42,11 @@ namespace PRINENOR.Controls
 
                 // Set RdCnt and PageSize before anything reads PageCount, including
                 // PageIndex_Last, PageIndex_Next and the render methods.
-                int yushu = RdCnt % this.PageSize;
-                int PageCount = yushu == 0 ? RdCnt / PageSize : RdCnt / PageSize + 1;
+                int remainder = RdCnt % this.PageSize;
+                int pageCount = remainder == 0 ? RdCnt / PageSize : RdCnt / PageSize + 1;
 
-                ViewState["PageCount"] = PageCount;
-                return PageCount;
+                ViewState["PageCount"] = pageCount;
+                return pageCount;
             }
         }
         /// <summary>
@@ -197,10 +197,10 @@ namespace PRINENOR.Controls
         {
             get
             {
-                int PageIndex_Next = this.PageIndex_Current + 1;
+                int pageIndex_Next = this.PageIndex_Current + 1;
                 // Never goes past the last page; when PageCount is 0 this returns 0.
-                if (PageIndex_Next >= this.PageIndex_Last) { PageIndex_Next = this.PageIndex_Last; }
-                return PageIndex_Next;
+                if (pageIndex_Next >= this.PageIndex_Last) { pageIndex_Next = this.PageIndex_Last; }
+                return pageIndex_Next;
             }
         }
         /// <summary>
@@ -226,16 +226,16 @@ namespace PRINENOR.Controls
                 {
                     return obj_customPageInfo.ToString();
                 }
-                string cpi = string.Empty;
+                string customPageInfo = string.Empty;
                 try
                 {
                     // An appSettings entry named PageNavigationInfo overrides the built-in text;
                     // it may use the placeholders {rdcnt}, {pagecount} and {currpage}.
-                    cpi = System.Configuration.ConfigurationManager.AppSettings["PageNavigationInfo"];
+                    customPageInfo = System.Configuration.ConfigurationManager.AppSettings["PageNavigationInfo"];
                 }
                 catch { }
-                if (string.IsNullOrEmpty(cpi)) { cpi = "共 {rdcnt} 条记录，分 {pagecount} 页显示，当前为第 {currpage} 页"; }
-                return cpi;
+                if (string.IsNullOrEmpty(customPageInfo)) { customPageInfo = "共 {rdcnt} 条记录，分 {pagecount} 页显示，当前为第 {currpage} 页"; }
+                return customPageInfo;
             }
             set
             {
@@ -297,7 +297,7 @@ namespace PRINENOR.Controls
             // With no records nothing is written at all, not even the information text.
             if (RdCnt == 0) { return; }
             #region 判断URL是否需要切换页面
-            int PCUseURL = 0;
+            int urlPageIndex = 0;
             if (PagingByURL)
             {
                 // A missing or non-numeric Page parameter makes int.Parse throw, and the catch
@@ -305,14 +305,14 @@ namespace PRINENOR.Controls
                 // negatives become 1 through the setter.
                 try
                 {
-                    PCUseURL = int.Parse(Context.Request.QueryString["Page"]);
-                    if (PCUseURL >= PageCount) { PCUseURL = PageCount; };
+                    urlPageIndex = int.Parse(Context.Request.QueryString["Page"]);
+                    if (urlPageIndex >= PageCount) { urlPageIndex = PageCount; };
                 }
                 catch
                 {
-                    PCUseURL = this.PageIndex_First;
+                    urlPageIndex = this.PageIndex_First;
                 }
-                this.PageIndex_Current = PCUseURL;
+                this.PageIndex_Current = urlPageIndex;
             }
             #endregion
 
@@ -480,22 +480,22 @@ namespace PRINENOR.Controls
 
         private void RenderPrevNext(HtmlTextWriter writer)
         {
-            int PCUseURL = 0;
+            int urlPageIndex = 0;
             // Same page-number handling as in RenderNumeric; RdCnt 0 is not skipped here, so the
             // links still render, with next and last disabled.
             if (PagingByURL)
             {
                 try
                 {
-                    PCUseURL = int.Parse(Context.Request.QueryString["Page"]);
-                    if (PCUseURL >= PageCount) { PCUseURL = PageCount; };
+                    urlPageIndex = int.Parse(Context.Request.QueryString["Page"]);
+                    if (urlPageIndex >= PageCount) { urlPageIndex = PageCount; };
 
                 }
                 catch
                 {
-                    PCUseURL = this.PageIndex_First;//若不传参，则默认为1
+                    urlPageIndex = this.PageIndex_First;//若不传参，则默认为1
                 }
-                this.PageIndex_Current = PCUseURL;
+                this.PageIndex_Current = urlPageIndex;
             }
 
             #region 判断参数分页不需要时

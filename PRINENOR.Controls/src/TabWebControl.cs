@@ -299,11 +299,11 @@ namespace PRINENOR.Controls
             writer.RenderBeginTag(HtmlTextWriterTag.Div);
             // The tab count is also sent to the client script, which receives the index, count and
             // delay for each header.
-            int n = this.TabPages.Count;
-            TabPage tp = null;
-            for (int i = 0; i < n; i++)
+            int tabCount = this.TabPages.Count;
+            TabPage tabPage = null;
+            for (int i = 0; i < tabCount; i++)
             {
-                tp = this.TabPages[i];
+                tabPage = this.TabPages[i];
                 //设置选中样式
                 if (i == SelectedTabIndex)
                     writer.AddAttribute(HtmlTextWriterAttribute.Class, "vista__tab_active");
@@ -312,12 +312,12 @@ namespace PRINENOR.Controls
                     writer.AddAttribute(HtmlTextWriterAttribute.Class, "vista__tab_hover_default");
                 }
                 //设置提示标题
-                if (!string.IsNullOrEmpty(tp.TabPageToolTip))
+                if (!string.IsNullOrEmpty(tabPage.TabPageToolTip))
                 {
-                    writer.AddAttribute(HtmlTextWriterAttribute.Title, tp.TabPageToolTip);
+                    writer.AddAttribute(HtmlTextWriterAttribute.Title, tabPage.TabPageToolTip);
                 }
                 //设置属性
-                string callBackParm = string.Format("tabsOnCallback('{0}',{1},{2},{3});", this.ClientID, i.ToString(), n, DelayTime);
+                string callBackParm = string.Format("tabsOnCallback('{0}',{1},{2},{3});", this.ClientID, i.ToString(), tabCount, DelayTime);
                 // Attributes added before RenderBeginTag attach to the next element opened, so
                 // class, title and onclick all land on the outer span.
                 writer.AddAttribute(HtmlTextWriterAttribute.Onclick, callBackParm);
@@ -334,19 +334,19 @@ namespace PRINENOR.Controls
                 writer.RenderBeginTag(HtmlTextWriterTag.Span);
                 //如果包含Url，使用Target跳转
                 //如果包含Url，使用Url跳转
-                if (!string.IsNullOrEmpty(tp.NavigateUrl))
+                if (!string.IsNullOrEmpty(tabPage.NavigateUrl))
                 {
-                    writer.AddAttribute(HtmlTextWriterAttribute.Href, tp.NavigateUrl);
-                    writer.AddAttribute(HtmlTextWriterAttribute.Target, tp.Target.ToString());
+                    writer.AddAttribute(HtmlTextWriterAttribute.Href, tabPage.NavigateUrl);
+                    writer.AddAttribute(HtmlTextWriterAttribute.Target, tabPage.Target.ToString());
 
                     writer.RenderBeginTag(HtmlTextWriterTag.A);
-                    writer.Write(tp.Text);
+                    writer.Write(tabPage.Text);
                     writer.RenderEndTag();
                 }
                 else
                 {
                     //不包含Url跳转则直接显示文字
-                    writer.Write(tp.Text);
+                    writer.Write(tabPage.Text);
                 }
                 // These four closes pair with the four spans opened above. The anchor was already
                 // closed inside the branch.
@@ -360,7 +360,7 @@ namespace PRINENOR.Controls
             writer.AddAttribute(HtmlTextWriterAttribute.Class, "vista__tab_body");
             writer.RenderBeginTag(HtmlTextWriterTag.Div);
             //绑定TabWebControl体部内容
-            for (int i = 0; i < n; i++)
+            for (int i = 0; i < tabCount; i++)
             {
                 // Only the selected page gets class "block"; the others get "none". The class is
                 // queued on the writer for whatever tag the page opens first.
@@ -388,12 +388,12 @@ namespace PRINENOR.Controls
         {
             // SelectedTabIndex is clamped only when pages exist; with no pages this indexer has
             // nothing to return.
-            TabPage tp = TabPages[SelectedTabIndex];
+            TabPage tabPage = TabPages[SelectedTabIndex];
             StringBuilder stringBulider = new StringBuilder();
             StringWriter stringWriter = new StringWriter(stringBulider);
 
             HtmlTextWriter tabHtmlWrite = new HtmlTextWriter(stringWriter);
-            tp.RenderControl(tabHtmlWrite);
+            tabPage.RenderControl(tabHtmlWrite);
             return stringBulider.ToString();
         }
 
