@@ -249,7 +249,7 @@ namespace PRINENOR.Controls.ViewModels
             DCMlinkSoloLabel = ResourceProvider.GetString("res_DCMlinkSolo");
             VersionLabel = ResourceProvider.GetString("res_LatestVersion");
 
-            //bug20120214-1  change the value with labelid
+            //change the value with labelid
             _LeftLogoViewDataCollection.ForEach(delegate(LogoViewData LLVD)
             {
                 LLVD.Label = LLVD.ResourceProvider.GetString(LLVD.LabelID);

@@ -221,7 +221,7 @@ namespace PRINENOR.Controls.ViewModels
                                 ButtonName = ResourceProvider.GetString("res_SettoMANUAL");
                                 WriteProtectNote = ResourceProvider.GetString("res_ValveLoopSetpoint");
                             }
-                            else if (array[(int)BitWise.MAN] || array[(int)BitWise.OOS]) //Bug No 151820: 'VA_ProtocolMode is blank on condition monitoring page in setup'
+                            else if (array[(int)BitWise.MAN] || array[(int)BitWise.OOS]) //so that VA_ProtocolMode is not blank on the condition monitoring page in setup
                             {
                                 ValveMoveVisibility = Visibility.Collapsed;
                                 ButtonName = ResourceProvider.GetString("res_SettoAuto");

@@ -553,7 +553,7 @@ namespace PRINENOR.Controls.Views
                     else
                         SetReferenceTorqueProfileButton.IsEnabled = false;
                 }
-                //Bug # 28507 - Set the Data Set Combo box value to blank
+                //Set the Data Set Combo box value to blank
                 SetFirstItemToDatasetControl();
             }
         }
@@ -563,7 +563,6 @@ namespace PRINENOR.Controls.Views
         /// </summary>
         private void OnUploadArchivedClick(object sender, RoutedEventArgs e)
         {
-            //Bug#36233 EHO new code development
             if (Device.Identity.DeviceModel.Equals("TEC2") || Device.Identity.DeviceModel.Equals("Model500") || Device.Identity.DeviceModel.Equals("EHO")
                 || Device.Identity.DeviceModel.Equals("M2CP") && Device.WidgetSetName.Equals("PSTFSTTorqueProfileWidget"))
             {
@@ -594,12 +593,12 @@ namespace PRINENOR.Controls.Views
                             if (_WidgetController.ExecuteOperation("UploadReferenceProfileOperation"))
                             {
                                 SetReferenceTorqueProfileButton.IsEnabled = false;
-                                //Bug # 28507- Set the Combo Box value as "Upload Curve"
+                                //Set the Combo Box value as "Upload Curve"
                                 cmbCurveList.SelectionChanged -= CmbCurveList_SelectionChanged;
                                 cmbCurveList.SelectedItem = Device.ResourceProvider.GetString("res_UploadCurve");
                                 cmbCurveList.SelectionChanged += CmbCurveList_SelectionChanged;
                             }
-                            //Bug # 28507 - Set the Data Set Combo box value to blank
+                            //Set the Data Set Combo box value to blank
                             SetFirstItemToDatasetControl();
                         }
                         else
@@ -636,7 +635,7 @@ namespace PRINENOR.Controls.Views
                             // whether it succeeds or fails.
                             SetReferenceOpenTorqueCurveButton.IsEnabled = false;
                             SetReferenceCloseTorqueCurveButton.IsEnabled = false;
-                            //Bug #29019
+                            //Set the Combo Box value as "Upload Curve" without raising CmbCurveList_SelectionChanged
                             cmbCurveList.SelectionChanged -= CmbCurveList_SelectionChanged;
                             cmbCurveList.SelectedItem = Device.ResourceProvider.GetString("res_UploadCurve");
                             cmbCurveList.SelectionChanged += CmbCurveList_SelectionChanged;
@@ -654,7 +653,7 @@ namespace PRINENOR.Controls.Views
                         {
                             SetReferenceOpenTorqueCurveButton.IsEnabled = false;
                             SetReferenceCloseTorqueCurveButton.IsEnabled = false;
-                            //Bug #29019
+                            //Set the Combo Box value as "Upload Curve" without raising CmbCurveList_SelectionChanged
                             cmbCurveList.SelectionChanged -= CmbCurveList_SelectionChanged;
                             cmbCurveList.SelectedItem = Device.ResourceProvider.GetString("res_UploadCurve");
                             cmbCurveList.SelectionChanged += CmbCurveList_SelectionChanged;
@@ -670,7 +669,7 @@ namespace PRINENOR.Controls.Views
                 {
                     _WidgetController.ExecuteOperation("UploadArchivedOperation");
                 }
-                //Bug # 28507 - Set the Data Set Combo box value to blank
+                //Set the Data Set Combo box value to blank
                 SetFirstItemToDatasetControl();
             }
         }

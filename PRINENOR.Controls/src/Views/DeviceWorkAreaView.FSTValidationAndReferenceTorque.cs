@@ -42,7 +42,7 @@ namespace PRINENOR.Controls.Views
     /// </summary>
     public partial class DeviceWorkAreaView : UserControl, IDisposable, INotifyPropertyChanged
     {
-        #region T0065724
+        #region FST start validation
         // To validate the 'Enable FST' parameter before executing pre-start for FST operation.
         private void ValidateForFSTStart_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -301,7 +301,7 @@ namespace PRINENOR.Controls.Views
             // on failure.
             return active;
         }
-        #endregion T0065724
+        #endregion FST start validation
 
         #region Public Methods
 

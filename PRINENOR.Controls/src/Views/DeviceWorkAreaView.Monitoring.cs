@@ -521,7 +521,7 @@ namespace PRINENOR.Controls.Views
                         if (_WidgetController.ExecuteOperation(CommonConstants.SaveDataSetOperation))
                         {
                             // Before setting the latest value set _IsLastSavedDataSet to true to retain LogData, 
-                            // so that if user comes back to conifuration screen from other screen we will set "LogData" as true(Bug# 59225)
+                            // so that if user comes back to conifuration screen from other screen we will set "LogData" as true
                             _IsLastSavedDataSet = true;
                             // Added fn to update dataSetCollection
                             UpdateDatasetItems();

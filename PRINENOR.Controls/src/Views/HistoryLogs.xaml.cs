@@ -711,7 +711,7 @@ namespace PRINENOR.Controls.Views
                         CSVdata = CSVdata + stringBuilder + "\r\n";
                     }
 
-                    //this is done to resolve issue- Wrong character apperaing in front of some parameters from Excle DE(12527).
+                    //code page 1254, so that Excel shows no wrong character in front of some parameters.
                     Byte[] encodedBytes = System.Text.Encoding.GetEncoding(1254).GetBytes(CSVdata);
                     // FileMode.Create overwrites an existing file. Any I/O exception is logged
                     // below and reported as an export failure.
