@@ -37,11 +37,11 @@ namespace PRINENOR.Controls
         {            
             // Returns false when there is no widget controller or device, when nothing is
             // selected, when the user declines, or when the write fails.
-            bool flag = false;
+            bool isApplied = false;
 
             if (_WidgetController == null || Device == null)
             {
-                return flag;
+                return isApplied;
             }
 
             EnumItem enumItem = new EnumItem();
@@ -84,19 +84,19 @@ namespace PRINENOR.Controls
                     // This choice is made separately from the control choice above.
                     if (Device.Identity.ConnectionType == "dpi.modbus.serial.rtuSlave")
                     {
-                        flag = WriteActuatorModeOfRtuSlave(enumItem);
+                        isApplied = WriteActuatorModeOfRtuSlave(enumItem);
                     }
                     else if ((Device.Identity.ProtocolType == "Fieldbus") && (Device.Identity.DeviceModel == "EHO"))
                     {
-                        flag = WriteFFActuatorModeOfMaster(enumItem);
+                        isApplied = WriteFFActuatorModeOfMaster(enumItem);
                     }
                     else
                     {
-                        flag = WriteActuatorModeOfMaster(enumItem);
+                        isApplied = WriteActuatorModeOfMaster(enumItem);
                     }
                 }
             }
-            return flag;
+            return isApplied;
         }
         #endregion
 

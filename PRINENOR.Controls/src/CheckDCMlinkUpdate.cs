@@ -144,35 +144,35 @@ namespace PRINENOR.Controls
 
         private Boolean CheckForVersionUpdate(out String UpdateInfomation)
         {
-            bool flag = false;
+            bool isUpdateAvailable = false;
             UpdateInfomation = string.Empty;
 
-            string str = CheckDCMlinkUpdate.RemoteBaseUri + CheckDCMlinkUpdate.UpdateInformationRelativePath;
+            string updateInformationUrl = CheckDCMlinkUpdate.RemoteBaseUri + CheckDCMlinkUpdate.UpdateInformationRelativePath;
             using (WebClient webClient = new WebClient())
             {
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;//security update for TLS
                 ServicePointManager.DefaultConnectionLimit = 9999;
-                using (StreamReader streamReader = new StreamReader(webClient.OpenRead(str)))
+                using (StreamReader streamReader = new StreamReader(webClient.OpenRead(updateInformationUrl)))
                 {
                     Log.Info("Reading Update Information.");
-                    string[] strArray = streamReader.ReadToEnd().Split(new char[]{ CheckDCMlinkUpdate.Delimeter });
-                    if (strArray != null && strArray.Length > 2)
+                    string[] updateFields = streamReader.ReadToEnd().Split(new char[]{ CheckDCMlinkUpdate.Delimeter });
+                    if (updateFields != null && updateFields.Length > 2)
                     {
-                        DateTime result1;
-                        Version version1 = Version.Parse(strArray[0]);
-                        ServerVersionDCMlinkUpdater = Version.Parse(strArray[1]);
-                        DateTime.TryParseExact(strArray[2], CheckDCMlinkUpdate.DateFormat_MMDDYYYY, (IFormatProvider)CultureInfo.InvariantCulture, DateTimeStyles.None, out result1);
-                        Version version2 = AssemblyName.GetAssemblyName(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DCMlink.exe")).Version;
-                        if (version1.CompareTo(version2) > 0 || this.IsOfflineUpdateForOthers)
+                        DateTime updateDate;
+                        Version latestVersion = Version.Parse(updateFields[0]);
+                        ServerVersionDCMlinkUpdater = Version.Parse(updateFields[1]);
+                        DateTime.TryParseExact(updateFields[2], CheckDCMlinkUpdate.DateFormat_MMDDYYYY, CultureInfo.InvariantCulture, DateTimeStyles.None, out updateDate);
+                        Version installedVersion = AssemblyName.GetAssemblyName(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DCMlink.exe")).Version;
+                        if (latestVersion.CompareTo(installedVersion) > 0 || this.IsOfflineUpdateForOthers)
                         {
-                            UpdateInfomation = version1.ToString();
-                            UpdateInfomation = UpdateInfomation + @"~" + result1.ToString(CheckDCMlinkUpdate.DateFormat_MMDDYYYY, (IFormatProvider)CultureInfo.InvariantCulture);
-                            flag = true;
+                            UpdateInfomation = latestVersion.ToString();
+                            UpdateInfomation = UpdateInfomation + @"~" + updateDate.ToString(CheckDCMlinkUpdate.DateFormat_MMDDYYYY, CultureInfo.InvariantCulture);
+                            isUpdateAvailable = true;
                         }
                     }
                 }
             }
-            return flag;
+            return isUpdateAvailable;
         }
 
         private void OnWorkCompleted(object sender, RunWorkerCompletedEventArgs e)

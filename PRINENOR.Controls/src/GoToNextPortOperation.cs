@@ -25,7 +25,6 @@ namespace PRINENOR.Controls
         /// <returns>Operation status</returns>
         public bool Execute()
         {
-            bool flag = true;
             // Returns false only when the controller or device is missing; every later path
             // returns true, whether or not a write happened.
             if (_WidgetController == null || Device == null)
@@ -36,7 +35,7 @@ namespace PRINENOR.Controls
             if (!string.IsNullOrEmpty(actuatorMode) && ValveControlActuatorMessage(actuatorMode))
                 Device.Write(ControlDefinition.Name, true);
 
-            return flag;
+            return true;
         }
 
         private bool ValveControlActuatorMessage(string currActuatorMode)

@@ -208,13 +208,13 @@ namespace PRINENOR.Controls
             // it.
             foreach (var item in _BindableCollection.Where(bi => (bi as DataItem).Definition.IsTabHeader).ToList())
             {
-                var item1 = (DataItem)item;
+                var tabHeaderItem = (DataItem)item;
                 var childItems = _BindableCollection.Where(bi => (bi is DataItem) && (bi as DataItem).Definition != null &&
-                                                                (bi as DataItem).Definition.ParentAlarm.Contains(item1.Name)).ToList();
+                                                                (bi as DataItem).Definition.ParentAlarm.Contains(tabHeaderItem.Name)).ToList();
                 if (childItems != null && childItems.Count > 0)
                 {
-                    var configControl = GetControl(item1.Name);
-                    if (configControl != null && !item1.Name.Equals(Constants.Controls.VA_InputOutputTabStatus))
+                    var configControl = GetControl(tabHeaderItem.Name);
+                    if (configControl != null && !tabHeaderItem.Name.Equals(Constants.Controls.VA_InputOutputTabStatus))
                     {
                         // A tab header shows active when any child linked through ParentAlarm has
                         // active text. The input/output tab is excluded because the counters set

@@ -29,7 +29,7 @@ namespace PRINENOR.Controls
         public bool Execute()
         {
             StatusCode result = StatusCode.Bad;
-            bool flag = true;
+            bool isStarted = true;
             try
             {
                 // Only an RTS device on the modbus serial TCP connection is written; any other
@@ -47,21 +47,21 @@ namespace PRINENOR.Controls
                 if (StatusCode.IsGood(result))
                 {
                     VAMessageBox.Show(AppLocalizationConverter.AppResourceProvider, Device.ResourceProvider.GetString("res_PVSTStart") + " " + Device.ResourceProvider.GetString("res_CommandSendSuccessfully"), "res_ApplicationTitle", MessageIcon.InformationIcon, true);
-                    flag = true;
+                    isStarted = true;
                 }
                 else
                 {
                     VAMessageBox.Show(AppLocalizationConverter.AppResourceProvider, Device.ResourceProvider.GetString("res_PVSTStart") + " " + Device.ResourceProvider.GetString("res_OperationIsNotSuccessful"), "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
-                    flag = false;
+                    isStarted = false;
                 }
             }
             catch (Exception e)
             {
                 DPI.Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception occurred while StartPVSTOperation", e);
             }
-            // flag starts true, so an exception thrown before the status check makes the method
+            // isStarted starts true, so an exception thrown before the status check makes the method
             // return true.
-            return flag;
+            return isStarted;
         }
 
         #endregion - Execute -

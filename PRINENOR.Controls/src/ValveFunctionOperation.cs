@@ -86,7 +86,7 @@ namespace PRINENOR.Controls
 
 		private bool ValveFunctionForRTSACP()
 		{
-			bool flag = false;
+			bool isCommandSent = false;
 			StatusCode statusCode = StatusCode.Bad;
 			string value = string.Empty;
 			if (ValveControlGlobalStatusReadyForRTSACP())
@@ -216,27 +216,27 @@ namespace PRINENOR.Controls
 				if (StatusCode.IsGood(statusCode))
 				{
 					VAMessageBox.Show(AppLocalizationConverter.AppResourceProvider, value + " " + base.Device.ResourceProvider.GetString(base.ControlDefinition.Label) + " " + base.Device.ResourceProvider.GetString("res_CommandSendSuccessfully"), "res_ApplicationTitle", MessageIcon.InformationIcon, overrideReadOnly: true);
-					flag = true;
+					isCommandSent = true;
 					// After any successful command, the positioner button caption is switched to
 					// its "click to OFF" text.
-					VAWriteButtonControl vAWriteButtonControl2 = base._WidgetController.GetControl("VA_PositionerOnOff") as VAWriteButtonControl;
-					if (vAWriteButtonControl2 != null && vAWriteButtonControl2.IsVisible)
+					VAWriteButtonControl positionerButton = base._WidgetController.GetControl("VA_PositionerOnOff") as VAWriteButtonControl;
+					if (positionerButton != null && positionerButton.IsVisible)
 					{
-						vAWriteButtonControl2.btnWrite.Content = base.Device.ResourceProvider.GetString("res_ClickToOFF");
+						positionerButton.btnWrite.Content = base.Device.ResourceProvider.GetString("res_ClickToOFF");
 					}
 				}
 				else
 				{
 					VAMessageBox.Show(AppLocalizationConverter.AppResourceProvider, value + " " + base.Device.ResourceProvider.GetString(base.ControlDefinition.Label) + " " + base.Device.ResourceProvider.GetString("res_OperationIsNotSuccessful"), "res_ApplicationTitle", MessageIcon.ErrorIcon, overrideReadOnly: true);
-					flag = false;
+					isCommandSent = false;
 				}
 			}
-			return flag;
+			return isCommandSent;
 		}
 
 		private bool ValveFunctionForXTERS232OverBluetooth()
 		{
-			bool flag = false;
+			bool isCommandSent = false;
 			// A still-running poll from an earlier command is stopped first, so two timers never
 			// re-send different commands.
 			if (IsTimerActive && _dispatcherTimer != null && _dispatcherTimer.IsEnabled)
@@ -256,9 +256,9 @@ namespace PRINENOR.Controls
 					_dispatcherTimer.Start();
 					IsTimerActive = true;
 				}
-				flag = true;
+				isCommandSent = true;
 			}
-			return flag;
+			return isCommandSent;
 		}
 
 		/// <summary>
@@ -268,7 +268,7 @@ namespace PRINENOR.Controls
 		/// </summary>
 		private void OnDispatcherTimerTick(object sender, EventArgs e)
 		{
-			bool flag = false;
+			bool isPollingEnded = false;
 			try
 			{
 				if (StatusCode.IsGood(base.Device.Read("VA_XTERS232ActuatorMoving", out var value)) && value != null)
@@ -279,20 +279,20 @@ namespace PRINENOR.Controls
 					}
 					else
 					{
-						flag = true;
+						isPollingEnded = true;
 					}
 				}
 			}
 			catch (Exception exception)
 			{
-				flag = true;
+				isPollingEnded = true;
 				DPI.Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception occurred while issuing recursive Open/Close command.", exception);
 			}
 			finally
 			{
 				// The non-short-circuit '&' still evaluates every operand. The timer is stopped
 				// only once polling has ended.
-				if (_dispatcherTimer != null & flag && _dispatcherTimer.IsEnabled)
+				if (_dispatcherTimer != null & isPollingEnded && _dispatcherTimer.IsEnabled)
 				{
 					_dispatcherTimer.Stop();
 				}
@@ -491,41 +491,41 @@ namespace PRINENOR.Controls
 			// This is a read-modify-write of one command word, so the bits other than the command
 			// bits keep their device value. Nothing is written if the read fails or the value does
 			// not parse as a ushort, and the method still returns true.
-			if (result && StatusCode.IsGood(base.Device.Read(new OperationContext(), new Item("VA_ActuatorCommand"), out var results, out var _)) && results != null && ushort.TryParse(Convert.ToString(results.Value), out var result2))
+			if (result && StatusCode.IsGood(base.Device.Read(new OperationContext(), new Item("VA_ActuatorCommand"), out var results, out var _)) && results != null && ushort.TryParse(Convert.ToString(results.Value), out var commandWord))
 			{
 				// Bits 0-2 of the read word are always cleared first, so earlier motion bits never
 				// carry over. Example: a read of 0x010D becomes 0x0108, and Open then gives
 				// 0x010A.
-				result2 = (ushort)(result2 & 0xFFF8u);
+				commandWord = (ushort)(commandWord & 0xFFF8u);
 				if (base.ControlDefinition.Name.Equals("VA_HostESD"))
 				{
 					// Bit 3 is set for Host ESD. The 0xFFF8 mask above does not touch bit 3, so
 					// ClearESD has to clear it explicitly.
-					result2 = (ushort)(result2 | 8u);
+					commandWord = (ushort)(commandWord | 8u);
 				}
 				else if (base.ControlDefinition.Name.Equals("VA_ClearESD"))
 				{
-					result2 = (ushort)(result2 & 0xFFF7u);
+					commandWord = (ushort)(commandWord & 0xFFF7u);
 				}
 				else if (base.ControlDefinition.Name.Equals("VA_FailSafeCommand"))
 				{
 					// Bit 8 holds the fail-safe command. It is set here and cleared by the 0xFEFF
 					// mask below.
-					result2 = (ushort)(result2 | 0x100u);
+					commandWord = (ushort)(commandWord | 0x100u);
 				}
 				else if (base.ControlDefinition.Name.Equals("VA_ClearFailSafeCommand"))
 				{
-					result2 = (ushort)(result2 & 0xFEFFu);
+					commandWord = (ushort)(commandWord & 0xFEFFu);
 				}
 				else
 				{
-					byte num = 7;
-					result2 = (ushort)(result2 & ~num);
+					byte commandBitsMask = 7;
+					commandWord = (ushort)(commandWord & ~commandBitsMask);
 					// Only the low three bits of the command value are merged in. Example: Stop
 					// maps to 4, so only bit 2 is set.
-					result2 = (ushort)(result2 | (byte)(int.Parse(Convert.ToString(GetXTE3000HARTRevampValueToWrite(base.ControlDefinition.Name))) & num));
+					commandWord = (ushort)(commandWord | (byte)(int.Parse(Convert.ToString(GetXTE3000HARTRevampValueToWrite(base.ControlDefinition.Name))) & commandBitsMask));
 				}
-				if (!StatusCode.IsGood(base.Device.Write("VA_ActuatorCommand", result2)))
+				if (!StatusCode.IsGood(base.Device.Write("VA_ActuatorCommand", commandWord)))
 				{
 					VAMessageBox.Show(AppLocalizationConverter.AppResourceProvider, "res_ErrorOperatingActuator", "res_ApplicationTitle", MessageIcon.ErrorIcon, overrideReadOnly: true);
 					result = false;
@@ -611,13 +611,13 @@ namespace PRINENOR.Controls
 		{
 			StatusCode statusCode = StatusCode.Bad;
 			ItemValueResult results = null;
-			int num = 0;
+			int readAttempts = 0;
 			do
 			{
 				statusCode = base.Device.Read(new OperationContext(), new Item(parameterName), out results, out var _);
-				num++;
+				readAttempts++;
 			}
-			while (num < 3 && !StatusCode.IsGood(statusCode));
+			while (readAttempts < 3 && !StatusCode.IsGood(statusCode));
 			if (StatusCode.IsError(statusCode) || results == null)
 			{
 				return false;

@@ -486,14 +486,14 @@ namespace PRINENOR.Controls
                 {
                     for (int i = 0; i < row.Count; i++)
                     {
-                        var item1 = row[i];
-                        if (item1 is VAStaticTextBlock)
+                        var cell = row[i];
+                        if (cell is VAStaticTextBlock)
                         {
-                            rowValue = rowValue + Convert.ToString((item1 as VAStaticTextBlock).LabelText) + "\t";
+                            rowValue = rowValue + Convert.ToString((cell as VAStaticTextBlock).LabelText) + "\t";
                         }
-                        else if (item1 is VAValueTextControl)
+                        else if (cell is VAValueTextControl)
                         {
-                            VAValueTextControl valueTextControl = item1 as VAValueTextControl;
+                            VAValueTextControl valueTextControl = cell as VAValueTextControl;
                             if (valueTextControl.DataItem != null && valueTextControl.DataItem.DeviceValue != null)
                             {
                                 rowValue = rowValue + Convert.ToString(valueTextControl.DataItem.DeviceValue) + "\t";
@@ -503,9 +503,9 @@ namespace PRINENOR.Controls
                                 rowValue = rowValue + string.Empty + "\t";
                             }
                         }
-                        else if (item1 is VADataPointTextControl)
+                        else if (cell is VADataPointTextControl)
                         {
-                            VADataPointTextControl dataPointTextControl = item1 as VADataPointTextControl;
+                            VADataPointTextControl dataPointTextControl = cell as VADataPointTextControl;
                             if (dataPointTextControl.DataItem != null && dataPointTextControl.DataItem.DeviceValue != null)
                             {
                                 rowValue = rowValue + Convert.ToString(dataPointTextControl.DataItem.DeviceValue) + "\t";

@@ -198,27 +198,27 @@ namespace PRINENOR.Controls
 
                             for (int i = 0; i < row.Count; i++)
                             {
-                                var item1 = row[i];
-                                if (item1 is VAStaticTextBlock)
+                                var cell = row[i];
+                                if (cell is VAStaticTextBlock)
                                 {
-                                    rowValue = rowValue + (item1 as VAStaticTextBlock).LabelText + "\t";
+                                    rowValue = rowValue + (cell as VAStaticTextBlock).LabelText + "\t";
                                 }
-                                else if (item1 is VAValueTextControl || item1 is VAEnumLable)
+                                else if (cell is VAValueTextControl || cell is VAEnumLable)
                                 {
                                     // A database node shows stored text. A live device shows the
                                     // enum text for enum labels and the raw device value
                                     // otherwise. A unit, if present, is appended after a space.
                                     if (((DeviceUI)Device).IsDataBaseNodeSelected)
                                     {
-                                        rowValue = rowValue + Convert.ToString((item1 as DPI.Controls.DataControl).DataItem.Text) + ((!string.IsNullOrEmpty((item1 as DPI.Controls.DataControl).UnitText)) ? (" " + (item1 as DPI.Controls.DataControl).UnitText) : string.Empty) + "\t";
+                                        rowValue = rowValue + Convert.ToString((cell as DPI.Controls.DataControl).DataItem.Text) + ((!string.IsNullOrEmpty((cell as DPI.Controls.DataControl).UnitText)) ? (" " + (cell as DPI.Controls.DataControl).UnitText) : string.Empty) + "\t";
                                     }
-                                    else if (item1 is VAEnumLable)
+                                    else if (cell is VAEnumLable)
                                     {
-                                        rowValue = rowValue + Convert.ToString((item1 as DPI.Controls.DataControl).DataItem.GetDeviceEnumText()) + ((!string.IsNullOrEmpty((item1 as DPI.Controls.DataControl).UnitText)) ? (" " + (item1 as DPI.Controls.DataControl).UnitText) : string.Empty) + "\t";
+                                        rowValue = rowValue + Convert.ToString((cell as DPI.Controls.DataControl).DataItem.GetDeviceEnumText()) + ((!string.IsNullOrEmpty((cell as DPI.Controls.DataControl).UnitText)) ? (" " + (cell as DPI.Controls.DataControl).UnitText) : string.Empty) + "\t";
                                     }
                                     else
                                     {
-                                        rowValue = rowValue + Convert.ToString(((item1 as DPI.Controls.DataControl).DataItem).DeviceValue) + ((!string.IsNullOrEmpty((item1 as DPI.Controls.DataControl).UnitText)) ? (" " + (item1 as DPI.Controls.DataControl).UnitText) : string.Empty) + "\t";
+                                        rowValue = rowValue + Convert.ToString(((cell as DPI.Controls.DataControl).DataItem).DeviceValue) + ((!string.IsNullOrEmpty((cell as DPI.Controls.DataControl).UnitText)) ? (" " + (cell as DPI.Controls.DataControl).UnitText) : string.Empty) + "\t";
                                     }
 
                                 }

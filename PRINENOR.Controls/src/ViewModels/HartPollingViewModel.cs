@@ -975,24 +975,24 @@ namespace PRINENOR.Controls.ViewModels
             // Values longer than three characters are rejected. A three-character value must be
             // 1..64, so "064" passes and "065" fails. Shorter values only need to be non-negative,
             // so "-1" fails.
-            bool istingLengthValid = true;
+            bool isLengthValid = true;
             if (sub.Length > 3)
             {
-                istingLengthValid = false;
+                isLengthValid = false;
             }
-            if(istingLengthValid && sub.Length == 3)
+            if(isLengthValid && sub.Length == 3)
             {
                 int num = Convert.ToInt32(sub);
                 if (num > 64 || num <= 0)
                 {
-                    istingLengthValid = false;
+                    isLengthValid = false;
                 }
             }
-            else if(istingLengthValid && Convert.ToInt32(sub) < 0)
+            else if(isLengthValid && Convert.ToInt32(sub) < 0)
             {
-                istingLengthValid = false;
+                isLengthValid = false;
             }
-            return istingLengthValid;
+            return isLengthValid;
         }
         #endregion
 

@@ -677,7 +677,7 @@ namespace PRINENOR.Controls.ViewModels
         /// </summary>
         internal bool IsDeviceConnected(DPI.Windows.DeviceNode selectedNode)
         {
-            bool flag = true;
+            bool isConnected = true;
             if (selectedNode.DeviceInfo.ContainsKey("CONNECTIONTYPE"))
             {
                 if (selectedNode.DeviceInfo["CONNECTIONTYPE"].Equals("dpi.modbus.serial.rtu") || selectedNode.DeviceInfo["CONNECTIONTYPE"].Equals("dpi.modbus.serial.rtuSlave") || selectedNode.DeviceInfo["CONNECTIONTYPE"].Equals("dpi.multiplexer.rs485"))
@@ -685,14 +685,14 @@ namespace PRINENOR.Controls.ViewModels
                     // A serial Modbus or RS485 multiplexer device counts as disconnected when its
                     // COM port is not in the list of Modbus ports.
                     if (!DPI.Util.ComPortHelper.GetModbusPorts().Contains(selectedNode.ComPort))
-                        flag = false;
+                        isConnected = false;
                 }
             }
             if (selectedNode.DeviceInfo.ContainsKey("CONNECTIONTYPE") && selectedNode.DeviceInfo["CONNECTIONTYPE"].Equals("dpi.hart.serial.bel202"))
             {
                 // HART over Bell 202 uses its own list of HART ports.
                 if (!DPI.Util.ComPortHelper.GetHartPorts().Contains(selectedNode.ComPort))
-                    flag = false;
+                    isConnected = false;
             }
             else if (selectedNode.DeviceInfo.ContainsKey("CONNECTIONTYPE") && selectedNode.DeviceInfo["CONNECTIONTYPE"].Equals("dpi.modbus.serial.tcp"))
             {
@@ -704,11 +704,11 @@ namespace PRINENOR.Controls.ViewModels
                     // throws.
                     if (selectedNode.DeviceInfo.ContainsKey("TCPPORT") && !DPI.Util.ComPortHelper.CheckAvailableTCPPort(Convert.ToInt32(selectedNode.DeviceInfo["TCPPORT"])))
                     {
-                        flag = false;
+                        isConnected = false;
                     }
                 }
             }
-            return flag;
+            return isConnected;
         }
 
 

@@ -200,18 +200,18 @@ namespace PRINENOR.Controls.Views
             }
             if (!string.IsNullOrEmpty(this.txtFromEventNumber.Text))
             {
-                int num = 0;
-                if (int.TryParse(this.txtFromEventNumber.Text, out num))
+                int fromEventNumber = 0;
+                if (int.TryParse(this.txtFromEventNumber.Text, out fromEventNumber))
                 {
-                    FilterVariables.FromEventNumber = this._fromEventNum = num;
+                    FilterVariables.FromEventNumber = this._fromEventNum = fromEventNumber;
                 }
             }
             if (!string.IsNullOrEmpty(this.txtToEventNumber.Text))
             {
-                int num = 0;
-                if (int.TryParse(this.txtToEventNumber.Text, out num))
+                int toEventNumber = 0;
+                if (int.TryParse(this.txtToEventNumber.Text, out toEventNumber))
                 {
-                    FilterVariables.ToEventNumber = this._toEventNum = num;
+                    FilterVariables.ToEventNumber = this._toEventNum = toEventNumber;
                 }
             }
             if (!string.IsNullOrEmpty(this.txtWildCardTextBox.Text))
@@ -473,18 +473,18 @@ namespace PRINENOR.Controls.Views
         /// </summary>
         private bool ValidateFilters()
         {
-            bool flag = true;
+            bool isValid = true;
             if (!string.IsNullOrEmpty(this.txtToEventNumber.Text) && !string.IsNullOrEmpty(this.txtFromEventNumber.Text))
             {
-                int num2;
-                int num3;
-                if (int.TryParse(this.txtToEventNumber.Text, out num2) && int.TryParse(this.txtFromEventNumber.Text, out num3) && num2 < num3)
+                int toEventNumber;
+                int fromEventNumber;
+                if (int.TryParse(this.txtToEventNumber.Text, out toEventNumber) && int.TryParse(this.txtFromEventNumber.Text, out fromEventNumber) && toEventNumber < fromEventNumber)
                 {
                     VAMessageBox.Show(this._Device.ResourceProvider, string.Format(ResourceProviderDictionary.StringItems.res_EventNumberValidationMessage.ToString(), new object[0]), ResourceProviderDictionary.StringItems.res_ApplicationTitle.ToString(), MessageIcon.InformationIcon, true);
-                    flag = false;
+                    isValid = false;
                 }
             }
-            return flag;
+            return isValid;
         }
     }
 }
