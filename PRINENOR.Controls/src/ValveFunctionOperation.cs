@@ -147,8 +147,7 @@ namespace PRINENOR.Controls
 					value = base.Device.ResourceProvider.GetString("res_Emergency");
 					if (ActuatorModeMessageForCommandOperation())
 					{
-						object value2 = GetRTSModbusValueToWrite(base.ControlDefinition.Name);
-						statusCode = base.Device.Write(base.ControlDefinition.Name, value2);
+						statusCode = base.Device.Write(base.ControlDefinition.Name, GetRTSModbusValueToWrite(base.ControlDefinition.Name));
 					}
 				}
 				else if (base.ControlDefinition.Name.Equals("VA_BlockLocal") || base.ControlDefinition.Name.Equals("VA_Block"))
@@ -341,8 +340,8 @@ namespace PRINENOR.Controls
 				}
 				// Only the exact lower-case string "true" writes true. Any other value writes
 				// false.
-				bool value2 = (base.ControlDefinition.Value.Equals("true") ? true : false);
-				statusCode = base.Device.Write(base.ControlDefinition.Name, value2);
+				bool valueToWrite = (base.ControlDefinition.Value.Equals("true") ? true : false);
+				statusCode = base.Device.Write(base.ControlDefinition.Name, valueToWrite);
 			}
 			else if (!base.Device.Identity["CONNECTIONTYPE"].Equals("dpi.modbus.serial.rtuSlave"))
 			{
@@ -353,29 +352,29 @@ namespace PRINENOR.Controls
 					{
 						// If the control mode cannot be read, the method returns true without
 						// writing anything.
-						if (StatusCode.IsError(statusCode = base.Device.Read("VA_ControlMode", out var value3)) || value3 == null)
+						if (StatusCode.IsError(statusCode = base.Device.Read("VA_ControlMode", out var controlMode)) || controlMode == null)
 						{
 							return result;
 						}
 						// Models other than M2CP, HQDCM33 and HQDCM32 need control mode 7. Each of
 						// those three has its own accepted modes below. When AlertMessage is
 						// empty, all of these checks pass and the write goes ahead.
-						if (!base.Device.Identity["DeviceModel"].Equals("M2CP") && !base.Device.Identity["DeviceModel"].Equals("HQDCM33") && !base.Device.Identity["DeviceModel"].Equals("HQDCM32") && Convert.ToInt16(value3) != 7 && !string.IsNullOrEmpty(base.ControlDefinition.AlertMessage))
+						if (!base.Device.Identity["DeviceModel"].Equals("M2CP") && !base.Device.Identity["DeviceModel"].Equals("HQDCM33") && !base.Device.Identity["DeviceModel"].Equals("HQDCM32") && Convert.ToInt16(controlMode) != 7 && !string.IsNullOrEmpty(base.ControlDefinition.AlertMessage))
 						{
 							DisplayAlertMessage(base.ControlDefinition.AlertMessage);
 							return result;
 						}
-						if (base.Device.Identity["DeviceModel"].Equals("HQDCM33") && Convert.ToInt16(value3) != 0 && Convert.ToInt16(value3) != 4 && !string.IsNullOrEmpty(base.ControlDefinition.AlertMessage))
+						if (base.Device.Identity["DeviceModel"].Equals("HQDCM33") && Convert.ToInt16(controlMode) != 0 && Convert.ToInt16(controlMode) != 4 && !string.IsNullOrEmpty(base.ControlDefinition.AlertMessage))
 						{
 							DisplayAlertMessage(base.ControlDefinition.AlertMessage);
 							return result;
 						}
-						if (base.Device.Identity["DeviceModel"].Equals("M2CP") && Convert.ToInt16(value3) != 0 && Convert.ToInt16(value3) != 2 && !string.IsNullOrEmpty(base.ControlDefinition.AlertMessage))
+						if (base.Device.Identity["DeviceModel"].Equals("M2CP") && Convert.ToInt16(controlMode) != 0 && Convert.ToInt16(controlMode) != 2 && !string.IsNullOrEmpty(base.ControlDefinition.AlertMessage))
 						{
 							DisplayAlertMessage(base.ControlDefinition.AlertMessage);
 							return result;
 						}
-						if (base.Device.Identity["DeviceModel"].Equals("HQDCM32") && Convert.ToInt16(value3) != 1 && !string.IsNullOrEmpty(base.ControlDefinition.AlertMessage))
+						if (base.Device.Identity["DeviceModel"].Equals("HQDCM32") && Convert.ToInt16(controlMode) != 1 && !string.IsNullOrEmpty(base.ControlDefinition.AlertMessage))
 						{
 							DisplayAlertMessage(base.ControlDefinition.AlertMessage);
 							return result;
@@ -646,10 +645,10 @@ namespace PRINENOR.Controls
 						return result;
 					}
 				}
-				bool value2 = (base.ControlDefinition.Value.Equals("true") ? true : false);
+				bool valueToWrite = (base.ControlDefinition.Value.Equals("true") ? true : false);
 				// The status of this write is ignored, so the method reports true even if the
 				// device rejects it.
-				base.Device.Write(base.ControlDefinition.Name, value2);
+				base.Device.Write(base.ControlDefinition.Name, valueToWrite);
 			}
 			else
 			{
@@ -680,15 +679,15 @@ namespace PRINENOR.Controls
 					}
 					// The read status is not checked here. Convert.ToInt16 turns a null value into
 					// 0, which passes this test.
-					base.Device.Read("VA_FFFunctionType", out var value3);
-					if (Convert.ToInt16(value3) > 1)
+					base.Device.Read("VA_FFFunctionType", out var functionType);
+					if (Convert.ToInt16(functionType) > 1)
 					{
 						DisplayAlertMessage("res_TBFunctionTypeForCommandBlockMode");
 						return result;
 					}
-					base.Device.Read("VA_TargetMode", out var value4);
+					base.Device.Read("VA_TargetMode", out var targetMode);
 					// The target mode must be exactly 16 or 128. Combined values are refused.
-					if (Convert.ToInt16(value4) != 16 && Convert.ToInt16(value4) != 128)
+					if (Convert.ToInt16(targetMode) != 16 && Convert.ToInt16(targetMode) != 128)
 					{
 						DisplayAlertMessage("res_TBMANorOOSAlertMsg");
 						return result;

@@ -100,16 +100,16 @@ namespace PRINENOR.Controls
                 {
                     if ((this.Device.Identity.ProtocolType.Equals(ProtocolType.XTERS232.ToString())) || (this.Device.Identity.ConnectionType == "dpi.xters232.serial.bluetooth") || (this.Device.Identity.ProtocolType.Equals("HART")) || (this.Device.Identity.ProtocolType.Equals("Modbus")))
                     {
-                        string profileType, tableName1, tableName2;
+                        string profileType, part1TableName, part2TableName;
                         // Both names come back empty if the profile matches no known curve type.
                         // GetControl is then asked for an empty name, and the check below shows
                         // the no-data message.
-                        GetTableLayoutNameForXTE3000(this.currentController, out tableName1, out tableName2);
+                        GetTableLayoutNameForXTE3000(this.currentController, out part1TableName, out part2TableName);
 
-                        TableLayoutControl table = currentController.GetControl(tableName1)
+                        TableLayoutControl part1Table = currentController.GetControl(part1TableName)
                        as TableLayoutControl;
 
-                        TableLayoutControl table1 = currentController.GetControl(tableName2)
+                        TableLayoutControl part2Table = currentController.GetControl(part2TableName)
                             as TableLayoutControl;
 
                         if (this.Device.WidgetSetName.Equals("EFSCurveWidget"))
@@ -132,7 +132,7 @@ namespace PRINENOR.Controls
                         }
                         // Both part tables must be present, because the worker reads them without
                         // checking for null.
-                        if ((table != null) && (table1 != null))
+                        if ((part1Table != null) && (part2Table != null))
                         {
                             // A cancelled dialog, or an empty path from it, ends the command
                             // without an export and without any message.
@@ -663,38 +663,38 @@ namespace PRINENOR.Controls
                 e.Result = false;
                 if (currentController != null)
                 {
-                    string tableName1, tableName2;
-                    GetTableLayoutNameForXTE3000(this.currentController, out tableName1, out tableName2);
+                    string part1TableName, part2TableName;
+                    GetTableLayoutNameForXTE3000(this.currentController, out part1TableName, out part2TableName);
 
-                    TableLayoutControl table = currentController.GetControl(tableName1)
+                    TableLayoutControl part1Table = currentController.GetControl(part1TableName)
                                               as TableLayoutControl;
 
-                    TableLayoutControl table1 = currentController.GetControl(tableName2)
+                    TableLayoutControl part2Table = currentController.GetControl(part2TableName)
                                      as TableLayoutControl;
 
                     string outputString = string.Empty;
                     //Column Name
-                    outputString = GetTableHeader(table);
-                    outputString += GetTableHeader(table1);
+                    outputString = GetTableHeader(part1Table);
+                    outputString += GetTableHeader(part2Table);
                     outputString += Constants.LineBreakText;
 
                     //Get collections form two tables.
-                    var items = table.Items;
-                    var items1 = table1.Items;
+                    var part1Items = part1Table.Items;
+                    var part2Items = part2Table.Items;
 
                     // The longer table sets the row count. Take part 1 with 5 rows and part 2 with
                     // 3: rows 4 and 5 get the part 1 cells followed by two empty cells.
-                    int maxRow = items.Count > items1.Count ? items.Count : items1.Count;
+                    int maxRow = part1Items.Count > part2Items.Count ? part1Items.Count : part2Items.Count;
                     if (maxRow > 0)
                     {
 
                         for (int i = 0; i < maxRow; i++)
                         {
                             string rowItem = string.Empty;
-                            if (i < items.Count)
+                            if (i < part1Items.Count)
                             {
 
-                                rowItem = GetRowLabelAndValue(items[i]);
+                                rowItem = GetRowLabelAndValue(part1Items[i]);
                             }
                             else
                             {
@@ -703,9 +703,9 @@ namespace PRINENOR.Controls
                                 // the part 2 columns lined up under their headers.
                                 rowItem = Constants.Tab + Constants.Tab;
                             }
-                            if (i < items1.Count)
+                            if (i < part2Items.Count)
                             {
-                                rowItem = rowItem + GetRowLabelAndValue(items1[i]);
+                                rowItem = rowItem + GetRowLabelAndValue(part2Items[i]);
                             }
                             else
                             {
