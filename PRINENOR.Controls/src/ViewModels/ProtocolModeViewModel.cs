@@ -209,19 +209,19 @@ namespace PRINENOR.Controls.ViewModels
                             // Wraps the single permitted-mode byte so each mode can be tested as a
                             // bit index. For example, 0x18 sets bits 3 and 4, which are the bit
                             // positions of the values 8 and 16.
-                            BitArray array = new BitArray(new byte[] { _PermittedValue });
+                            BitArray permittedModes = new BitArray(new byte[] { _PermittedValue });
                             // Auto is shown only when AUTO is permitted and the device currently
                             // reports exactly AUTO_MODE. Otherwise the code falls to the MAN/OOS
                             // check. If neither branch matches, the texts keep their previous
                             // values, but the control is still enabled and the mode is still
                             // published.
-                            if (array[(int)BitWise.AUTO] && _ModeValue == AUTO_MODE)
+                            if (permittedModes[(int)BitWise.AUTO] && _ModeValue == AUTO_MODE)
                             {
                                 ValveMoveVisibility = Visibility.Visible;
                                 ButtonName = ResourceProvider.GetString("res_SettoMANUAL");
                                 WriteProtectNote = ResourceProvider.GetString("res_ValveLoopSetpoint");
                             }
-                            else if (array[(int)BitWise.MAN] || array[(int)BitWise.OOS]) //so that VA_ProtocolMode is not blank on the condition monitoring page in setup
+                            else if (permittedModes[(int)BitWise.MAN] || permittedModes[(int)BitWise.OOS]) //so that VA_ProtocolMode is not blank on the condition monitoring page in setup
                             {
                                 ValveMoveVisibility = Visibility.Collapsed;
                                 ButtonName = ResourceProvider.GetString("res_SettoAuto");
@@ -289,12 +289,12 @@ namespace PRINENOR.Controls.ViewModels
             StatusCode status = null;
             if (_Device.Identity.ProtocolType.Contains("Fieldbus"))
             {
-                BitArray array = new BitArray(new byte[] { _PermittedValue });
+                BitArray permittedModes = new BitArray(new byte[] { _PermittedValue });
                 // Picks the permitted-mode bit of the target mode. When the current mode is
                 // AUTO_MODE (8) the target is manual, so the MAN bit is checked. Any other current
                 // value, manual or not, targets AUTO.
                 int bitMode = _ModeValue == AUTO_MODE ? (int)BitWise.MAN : (int)BitWise.AUTO;
-                if (array[bitMode])
+                if (permittedModes[bitMode])
                 {
                     // Writes the opposite mode: MANUAL_MODE when the device is in auto, AUTO_MODE
                     // otherwise.
