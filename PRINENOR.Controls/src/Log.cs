@@ -36,8 +36,7 @@ namespace PRINENOR.Controls
     {
         public static byte[] ConvertIntToByteArray(Int16 I16)
         {
-            byte[] data = BitConverter.GetBytes(I16);
-            return data;
+            return BitConverter.GetBytes(I16);
         }
 
         private static byte[] GetByteForTime(byte[] data)

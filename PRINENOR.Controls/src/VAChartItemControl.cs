@@ -62,8 +62,7 @@ namespace PRINENOR.Controls
         {
             double[] x_value = { value };
             ChartCalendar[] x_time = { chartCalendar };
-            TimeSimpleDataset item = new TimeSimpleDataset(DataItem.Name, x_time, x_value);
-            return item;
+            return new TimeSimpleDataset(DataItem.Name, x_time, x_value);
         }
 
         public override void OnCultureChanged(string culture)

@@ -1006,8 +1006,7 @@ namespace PRINENOR.Controls.ViewModels
                     printConfigData.TagViewCollection.Add(tag, list);
                 }
             }
-            var msg = this.GenerateReport(printConfigData);
-            return msg;
+            return this.GenerateReport(printConfigData);
         }
 
         /// <summary>
@@ -1053,14 +1052,12 @@ namespace PRINENOR.Controls.ViewModels
                 }
 
             }
-            var msg = this.GenerateReport(printConfigData);
-            return msg;
+            return this.GenerateReport(printConfigData);
         }
 
         internal string GenerateReport(PrintConfigData printConfigData)
         {
-            var msg = this.GenerateReport(printConfigData, ReportGenerationType.Quick, this._Device);
-            return msg;
+            return this.GenerateReport(printConfigData, ReportGenerationType.Quick, this._Device);
         }
 
         private void ExecuteReportTask()

@@ -337,8 +337,7 @@ namespace PRINENOR.Controls.ViewModels
                 // Close current device view when a new one is selected
                 CloseWidgetStatus.IsWidgetCloseAttempted = false;
                 CloseWidgetStatus.MessageBoxResult = MessageBoxResult.Yes;
-                bool result = this.CloseTag();
-                return result;
+                return this.CloseTag();
             }
         }
 

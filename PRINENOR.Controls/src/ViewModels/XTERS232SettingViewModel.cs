@@ -418,8 +418,7 @@ namespace PRINENOR.Controls.ViewModels
                         }
 
                         // Return the encrypted bytes from the memory stream.
-                        byte[] encrypted = msEncrypt.ToArray();
-                        return encrypted;
+                        return msEncrypt.ToArray();
                     }
                 }
             }

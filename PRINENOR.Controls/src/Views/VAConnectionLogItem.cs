@@ -1091,8 +1091,7 @@ namespace PRINENOR.Controls.Views
         /// </summary>
         private int GetBitValue(byte data,int bitNumber)
         {
-            int bitValue = (data & (1 << (bitNumber - 1))) != 0 ? 1 : 0;
-            return bitValue;
+            return (data & (1 << (bitNumber - 1))) != 0 ? 1 : 0;
         }
 
         private int PercentConverter(int rawCount)
