@@ -31,27 +31,27 @@ namespace PRINENOR.Modules.Membershop.basic
                 act = act.ToLower();
                 //要返回结果，禁止一切与页面相关的东西
                 bool successFlag = false;
-                string flag = null;
+                string saveStatus = null;
                 string errorInfo = null;
                 switch (act)
                 {
                     case "save": //保存
-                        successFlag = Save(out flag, out errorInfo);
+                        successFlag = Save(out saveStatus, out errorInfo);
                         break;
                 }
                 if (successFlag)
                 {
-                    if (flag == "0")
+                    if (saveStatus == "0")
                     {
                         ResponseError("保存失败！");
                         return;
                     }
-                    else if (flag == "1")
+                    else if (saveStatus == "1")
                     {
                         ResponseOk();
                         return;
                     }
-                    else if (flag == "2")
+                    else if (saveStatus == "2")
                     {
                         ResponseError("部分设置项保存失败：<br/>" + errorInfo);
                         return;
@@ -138,9 +138,9 @@ namespace PRINENOR.Modules.Membershop.basic
         /// <param name="flag">0 执行失败,1 执行成功，2:部分设置项保存成功</param>
         /// <param name="errorInfo"></param>
         /// <returns></returns>
-        private bool Save(out string flag, out string errorInfo)
+        private bool Save(out string saveStatus, out string errorInfo)
         {
-            flag = "0";
+            saveStatus = "0";
             errorInfo = string.Empty;
             string memberCommissionEnabled = "";
             string memberCommissionMaxLevel = "";
@@ -214,11 +214,11 @@ namespace PRINENOR.Modules.Membershop.basic
                 //6.保存是否执行成功
                 if (errorList.Count == 0)
                 {
-                    flag = "1";
+                    saveStatus = "1";
                 }
                 else if (errorList.Count > 0)
                 {
-                    flag = "2";
+                    saveStatus = "2";
 
                     foreach (string err in errorList)
                     {

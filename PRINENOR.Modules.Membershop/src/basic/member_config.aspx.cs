@@ -44,26 +44,26 @@ namespace PRINENOR.Modules.Membershop.basic
                 #region 执行操作
                 #region Common Action
                 bool result = false;
-                string flag = null;
+                string saveStatus = null;
                 string errorInfo = null;
                 switch (act)
                 {
                     case "save":
-                        result = Save(out flag, out errorInfo);
+                        result = Save(out saveStatus, out errorInfo);
                         break;
                 }
 
                 if (result)
                 {
-                    if (flag == "0")
+                    if (saveStatus == "0")
                     {
                         ResponseError("保存失败！");
                     }
-                    else if (flag == "1")
+                    else if (saveStatus == "1")
                     {
                         ResponseOk();
                     }
-                    else if (flag == "2")
+                    else if (saveStatus == "2")
                     {
                         ResponseError("部分设置项保存失败：<br/>" + errorInfo);
                     }
@@ -136,9 +136,9 @@ namespace PRINENOR.Modules.Membershop.basic
             return rowArr[0]["ConfigValue"].ToString();
         }
 
-        private bool Save(out string flag, out string errorInfo)
+        private bool Save(out string saveStatus, out string errorInfo)
         {
-            flag = "0";
+            saveStatus = "0";
             errorInfo = string.Empty;
 
             #region 获取界面数据
@@ -241,11 +241,11 @@ namespace PRINENOR.Modules.Membershop.basic
                 //最后的显示
                 if (errorInfoList.Count == 0)
                 {
-                    flag = "1";
+                    saveStatus = "1";
                 }
                 else if (errorInfoList.Count > 0)
                 {
-                    flag = "2";
+                    saveStatus = "2";
                     foreach (string item in errorInfoList)
                     {
                         errorInfo += item + "<br/>";

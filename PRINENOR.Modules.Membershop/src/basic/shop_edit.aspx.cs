@@ -36,16 +36,16 @@ namespace PRINENOR.Modules.Membershop.basic
             string action = Request.QueryString["act"];
             if (!string.IsNullOrEmpty(action))//通过ajax发起的调用
             {
-                bool flag = false;
+                bool succeeded = false;
                 string info = null;
 
                 switch (action)
                 {
                     case "add":
-                        flag = Add(out info);
+                        succeeded = Add(out info);
                         break;
                     case "update":
-                        flag = Update(out info);
+                        succeeded = Update(out info);
                         break;
                     case "deleteImage":
                         DeleteImage();
@@ -53,7 +53,7 @@ namespace PRINENOR.Modules.Membershop.basic
                     default :
                         break;
                 }
-                if (flag)
+                if (succeeded)
                     ResponseOk();
                 else
                 {
@@ -166,8 +166,8 @@ namespace PRINENOR.Modules.Membershop.basic
                 shopInfo.Status = ((int)DictDataStatus.Normal).ToString("d");
                 
                 string innerException = null;
-                bool flag = shopDict.Add(shopInfo, out innerException);
-                if (flag)
+                bool succeeded = shopDict.Add(shopInfo, out innerException);
+                if (succeeded)
                     return true;
                 else
                 {
@@ -269,8 +269,8 @@ namespace PRINENOR.Modules.Membershop.basic
                 shopInfo.City_InputCode = CodeChangeHelper.GetPinYinCodeUpper(shopInfo.City_Name); //设置 输入的编码 值：拼音码
 
                 string innerException = null;
-                bool flag = shopDict.Update(shopInfo,shopName_Old, out innerException);
-                if (flag)
+                bool succeeded = shopDict.Update(shopInfo,shopName_Old, out innerException);
+                if (succeeded)
                 {
                     #region 同步门店信息到系统配置项中
 

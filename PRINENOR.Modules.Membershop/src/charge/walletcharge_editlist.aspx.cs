@@ -357,7 +357,7 @@ namespace PRINENOR.Modules.Membershop.charge
             //导出
             var dtAllRows = new DataTable();
             dtAllRows.TableName = "充值记录";
-            foreach (DataColumn dc0 in new List<DataColumn>() {
+            foreach (DataColumn columnInfo in new List<DataColumn>() {
                 new DataColumn(){ ColumnName = "Charge_Date", Caption = "充值时间" },
                 new DataColumn(){ ColumnName = "BizNo", Caption = "交易流水号" },
                 new DataColumn(){ ColumnName = "CardNo",Caption = "会员卡号"},
@@ -371,9 +371,9 @@ namespace PRINENOR.Modules.Membershop.charge
             })
             {
                 DataColumn dc = new DataColumn();
-                dc.ColumnName = dc0.ColumnName;
-                dc.DataType = dc0.DataType;
-                dc.Caption = dc0.Caption;
+                dc.ColumnName = columnInfo.ColumnName;
+                dc.DataType = columnInfo.DataType;
+                dc.Caption = columnInfo.Caption;
                 dtAllRows.Columns.Add(dc);
             }
 

@@ -188,45 +188,45 @@ namespace PRINENOR.Modules.Membershop.consume
 
                     DataTable allChargeItemDt = new PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem().GetDataList(itemWhere, "RID ASC");
                     List<PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo> itemList = new List<PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo>();
-                    PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo item1 = null;
+                    PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo chargeItem = null;
 
                     decimal totalItemCost = 0;//项目累积总成本
                     decimal totalItemCharge = 0;//项目累积总售价
 
                     foreach (PointCardChargeItemInfo item in cardInfo.ChargeItems)
                     {
-                        item1 = new PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo();
+                        chargeItem = new PRINENOR.Modules.Membershop.Core.Models.Consume.ChargeItemInfo();
 
                         //写入类别信息
                         DataRow[] rows = allChargeItemDt.Select("Item_Code='" + item.Item_Code + "'");
                         if (rows != null && rows.Length > 0)
                         {
-                            item1.Item_Category = rows[0]["Category_Code"].ToString();
+                            chargeItem.Item_Category = rows[0]["Category_Code"].ToString();
                         }
 
-                        item1.Item_Type = item.Item_Type;
-                        item1.Item_Name = item.Item_Name;
-                        item1.Item_Code = item.Item_Code;
-                        item1.Unit = item.Unit;
-                        item1.Price = item.Price;
+                        chargeItem.Item_Type = item.Item_Type;
+                        chargeItem.Item_Name = item.Item_Name;
+                        chargeItem.Item_Code = item.Item_Code;
+                        chargeItem.Unit = item.Unit;
+                        chargeItem.Price = item.Price;
 
-                        item1.Quantity = item.Quantity * objInfo.PointCard_ConsumeQuantity;
+                        chargeItem.Quantity = item.Quantity * objInfo.PointCard_ConsumeQuantity;
 
-                        item1.Costs = item.Price * item1.Quantity;
+                        chargeItem.Costs = item.Price * chargeItem.Quantity;
 
-                        item1.Charges = item.Discounted_Price * item1.Quantity;
+                        chargeItem.Charges = item.Discounted_Price * chargeItem.Quantity;
 
-                        item1.Discounts = item1.Costs - item1.Charges;
-                        item1.Discount_Desc = "";
+                        chargeItem.Discounts = chargeItem.Costs - chargeItem.Charges;
+                        chargeItem.Discount_Desc = "";
 
-                        item1.Waiter_Name = itemWaiter;
-                        item1.Waiter_Code = itemWaiterCode;
+                        chargeItem.Waiter_Name = itemWaiter;
+                        chargeItem.Waiter_Code = itemWaiterCode;
 
                         //项目折扣前的成本金额、售价金额，由于是在赋值，所以采用累加
-                        totalItemCost += item1.Costs;
-                        totalItemCharge += item1.Charges;
+                        totalItemCost += chargeItem.Costs;
+                        totalItemCharge += chargeItem.Charges;
 
-                        itemList.Add(item1);
+                        itemList.Add(chargeItem);
                     }
 
                     objInfo.ChargeItems = itemList;

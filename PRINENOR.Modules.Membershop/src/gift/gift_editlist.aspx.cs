@@ -413,8 +413,8 @@ namespace PRINENOR.Modules.Membershop.gift
 
 
             //自行决定Excel数据表格的字段内容，否则将显示所有数据库表格的所有字段
-            DataTable dt1 = new DataTable();
-            dt1.TableName = "礼品字典";
+            DataTable dtExcel = new DataTable();
+            dtExcel.TableName = "礼品字典";
             foreach (var item in new List<DataColumn>() { 
                 new DataColumn(){ColumnName = "Category_Name",Caption="所属分类"}, //所属分类
                 new DataColumn(){ColumnName = "Item_Code",Caption="礼品编码"},
@@ -431,36 +431,36 @@ namespace PRINENOR.Modules.Membershop.gift
                 dctemp.ColumnName = item.ColumnName;
                 dctemp.DataType = item.DataType;
                 dctemp.Caption = item.Caption;
-                dt1.Columns.Add(dctemp);
+                dtExcel.Columns.Add(dctemp);
             }
 
             foreach (DataRow dr in dt_Export.Rows)
             {
-                DataRow dr1 = dt1.NewRow();
-                foreach (DataColumn column in dt1.Columns)
+                DataRow excelRow = dtExcel.NewRow();
+                foreach (DataColumn column in dtExcel.Columns)
                 {
-                    dr1[column.ColumnName] = dr[column.ColumnName];
+                    excelRow[column.ColumnName] = dr[column.ColumnName];
 
                     if (column.ColumnName == "Item_Type")
                     {
-                        dr1[column.ColumnName] = GiftTypeConverter.Convert_Value_ToText(dr[column.ColumnName].ToString());
+                        excelRow[column.ColumnName] = GiftTypeConverter.Convert_Value_ToText(dr[column.ColumnName].ToString());
                     }
                     else if (column.ColumnName == "Is_Auto_StockManage")
                     {
-                        dr1[column.ColumnName] = IsAutoStockManageConverter.Convert_Value_ToText(dr[column.ColumnName].ToString(), false);
+                        excelRow[column.ColumnName] = IsAutoStockManageConverter.Convert_Value_ToText(dr[column.ColumnName].ToString(), false);
                     }
                     else if (column.ColumnName == "Status")
                     {
-                        dr1[column.ColumnName] = PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatusConverter.Convert_Value_ToText(dr[column.ColumnName].ToString());
+                        excelRow[column.ColumnName] = PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatusConverter.Convert_Value_ToText(dr[column.ColumnName].ToString());
                     }
                 }
-                dt1.Rows.Add(dr1);
+                dtExcel.Rows.Add(excelRow);
             }
 
             List<DataTable> dtList = new List<DataTable>();
-            dtList.Add(dt1);
+            dtList.Add(dtExcel);
             //第一个参数：导出Excel文件名称；第二个参数：Excel表格里面的工作簿名(Sheet);第三个参数：要显示的字段列名
-            ExcelHelper.ExportToExcel_AspNet(dt1.TableName, dtList, "");
+            ExcelHelper.ExportToExcel_AspNet(dtExcel.TableName, dtList, "");
         }
 
 
@@ -504,9 +504,9 @@ namespace PRINENOR.Modules.Membershop.gift
             this.ddlGiftStatus.Items.Add(new ListItem("项目状态", ""));
             Array items = Enum.GetValues(typeof(DictDataStatus));
             ListItem item;
-            foreach (int num in items)
+            foreach (int statusValue in items)
             {
-                item = new ListItem((PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatusConverter.Convert_Value_ToText(num.ToString())), num.ToString());
+                item = new ListItem((PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatusConverter.Convert_Value_ToText(statusValue.ToString())), statusValue.ToString());
                 this.ddlGiftStatus.Items.Add(item);
             }
         }
@@ -519,9 +519,9 @@ namespace PRINENOR.Modules.Membershop.gift
             this.ddlItemType.Items.Add(new ListItem("项目类型", ""));
             Array items = Enum.GetValues(typeof(GiftType));
             ListItem item;
-            foreach (int num in items)
+            foreach (int typeValue in items)
             {
-                item = new ListItem((GiftTypeConverter.Convert_Value_ToText(num.ToString())), num.ToString());
+                item = new ListItem((GiftTypeConverter.Convert_Value_ToText(typeValue.ToString())), typeValue.ToString());
                 this.ddlItemType.Items.Add(item);
             }
         }

@@ -181,11 +181,11 @@ namespace PRINENOR.Modules.Membershop.gift
         {
 
             string orderBy = OrderBy;
-            DataTable dt1 = stock.GetDataList(1, int.MaxValue, SqlCondition, orderBy);
+            DataTable dtStock = stock.GetDataList(1, int.MaxValue, SqlCondition, orderBy);
 
             //生成最终的DataTable
-            DataTable dt2 = new DataTable();
-            dt2.TableName = "礼品库存";
+            DataTable dtExcel = new DataTable();
+            dtExcel.TableName = "礼品库存";
 
             List<DataColumn> columns = new List<DataColumn>()
             {
@@ -219,26 +219,26 @@ namespace PRINENOR.Modules.Membershop.gift
                 newDC.DataType = dc.DataType;
                 newDC.Caption = dc.Caption;
 
-                dt2.Columns.Add(newDC);
+                dtExcel.Columns.Add(newDC);
             }
 
             //生成DataRow
-            foreach (DataRow dr in dt1.Rows)
+            foreach (DataRow dr in dtStock.Rows)
             {
-                DataRow newDr = dt2.NewRow();
-                foreach (DataColumn dc in dt2.Columns)
+                DataRow newDr = dtExcel.NewRow();
+                foreach (DataColumn dc in dtExcel.Columns)
                 {
                     newDr[dc.ColumnName] = dr[dc.ColumnName];
                 }
 
-                dt2.Rows.Add(newDr);
+                dtExcel.Rows.Add(newDr);
             }
 
             List<DataTable> dtList = new List<DataTable>();
-            dtList.Add(dt2);
+            dtList.Add(dtExcel);
 
             //导出Excel报表
-            ExcelHelper.ExportToExcel_AspNet(dt2.TableName, dtList, "");
+            ExcelHelper.ExportToExcel_AspNet(dtExcel.TableName, dtList, "");
         }
         #endregion
 

@@ -46,15 +46,15 @@ namespace PRINENOR.Modules.Membershop.gift
             if (!String.IsNullOrEmpty(act))
             {
                 act = act.ToLower();
-                bool flag = false;
+                bool succeeded = false;
                 String errorInfo = null;
                 switch (act)
                 {
                     case "add":
-                        flag = Add(out errorInfo);
+                        succeeded = Add(out errorInfo);
                         break;
                 }
-                if (flag)
+                if (succeeded)
                 {
                     ResponseOk();
                 }
@@ -275,10 +275,10 @@ namespace PRINENOR.Modules.Membershop.gift
                 //所有可用库存的数据信息
                 DataTable dtStock = stock.GetDataList(SqlCondition, "Stock_ID ASC");
 
-                int kount = 0;
+                int addedCount = 0;
                 Stocktaking bill = new Stocktaking();
                 StocktakingBillItemInfo saleItem = null;
-                String tmp = null;
+                String itemError = null;
                 String StockStatus = "";
                 if (takeOption == "1")
                 {
@@ -312,15 +312,15 @@ namespace PRINENOR.Modules.Membershop.gift
                         {
                             if (StockStatus == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.StockStatus.Normal).ToString("d") || String.IsNullOrEmpty(StockStatus))
                             {
-                                if (bill.AddStocktakingBillItem(saleItem, out tmp))
+                                if (bill.AddStocktakingBillItem(saleItem, out itemError))
                                 {
-                                    kount++;
+                                    addedCount++;
                                 }
                             }
                         }
                         catch (Exception exp)
                         {
-                            tmp = exp.Message;
+                            itemError = exp.Message;
                             errorInfo = exp.Message;
                         }
                     }
@@ -363,15 +363,15 @@ namespace PRINENOR.Modules.Membershop.gift
                             {
                                 if (StockStatus == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.StockStatus.Normal).ToString("d") || String.IsNullOrEmpty(StockStatus))
                                 {
-                                    if (bill.AddStocktakingBillItem(saleItem, out tmp))
+                                    if (bill.AddStocktakingBillItem(saleItem, out itemError))
                                     {
-                                        kount++;
+                                        addedCount++;
                                     }
                                 }
                             }
                             catch (Exception exp)
                             {
-                                tmp = exp.Message;
+                                itemError = exp.Message;
                                 errorInfo = exp.Message;
                             }
                         }
@@ -389,10 +389,10 @@ namespace PRINENOR.Modules.Membershop.gift
                 }
 
 
-                if (kount == 0)
+                if (addedCount == 0)
                 {
-                    if (String.IsNullOrEmpty(tmp)) tmp = "选中的礼品在发送清单中已经存在或礼品库存已锁定，因而被忽略！";
-                    errorInfo = tmp;
+                    if (String.IsNullOrEmpty(itemError)) itemError = "选中的礼品在发送清单中已经存在或礼品库存已锁定，因而被忽略！";
+                    errorInfo = itemError;
                     return false;
                 }
                 return true;

@@ -250,8 +250,8 @@ namespace PRINENOR.Modules.Membershop.giftshop
             List<string> itemValues = OrderStatus.GetItemsForGiftOrderStat();
             foreach (string itemValue in itemValues)
             {
-                string text = OrderStatusConverter.Convert_Value_ToText(itemValue);
-                ListItem lItem = new ListItem(text, itemValue);
+                string statusText = OrderStatusConverter.Convert_Value_ToText(itemValue);
+                ListItem lItem = new ListItem(statusText, itemValue);
                 ddlOrderStatus.Items.Add(lItem);
             }
 

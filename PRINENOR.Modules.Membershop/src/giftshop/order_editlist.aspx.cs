@@ -295,13 +295,13 @@ namespace PRINENOR.Modules.Membershop.giftshop
                 new DataColumn(){ColumnName ="Create_Date",Caption="下单时间"},};
                 // Columns are copied so each keeps its name and caption; the captions serve as the
                 // exported headers.
-                foreach (DataColumn dc0 in dcsBaseInfo)
+                foreach (DataColumn baseColumn in dcsBaseInfo)
                 {
-                    DataColumn dc1 = new DataColumn();
-                    dc1.ColumnName = dc0.ColumnName;
-                    dc1.DataType = dc0.DataType;
-                    dc1.Caption = dc0.Caption;
-                    dtbRes.Columns.Add(dc1);
+                    DataColumn newColumn = new DataColumn();
+                    newColumn.ColumnName = baseColumn.ColumnName;
+                    newColumn.DataType = baseColumn.DataType;
+                    newColumn.Caption = baseColumn.Caption;
+                    dtbRes.Columns.Add(newColumn);
                 }
 
                 foreach (DataRow dr_simple in dt.Rows)
@@ -378,9 +378,9 @@ namespace PRINENOR.Modules.Membershop.giftshop
             List<string> items = OrderStatus.GetItems();
             foreach (string item in items)
             {
-                string text = OrderStatusConverter.Convert_Value_ToText(item);
+                string statusText = OrderStatusConverter.Convert_Value_ToText(item);
 
-                this.ddlOrderStatus.Items.Add(new ListItem(text, item));
+                this.ddlOrderStatus.Items.Add(new ListItem(statusText, item));
             }
             #endregion
         }

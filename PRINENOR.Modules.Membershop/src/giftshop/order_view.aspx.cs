@@ -123,8 +123,8 @@ namespace PRINENOR.Modules.Membershop.giftshop
             foreach (DataRow dr in dt.Rows)
             {
                 string code = dr["Company_Code"].ToString();
-                string text = dr["Company_Name"].ToString();
-                ddlExpressCompany.Items.Add(new ListItem(text, code));
+                string companyName = dr["Company_Name"].ToString();
+                ddlExpressCompany.Items.Add(new ListItem(companyName, code));
             }
         }
 

@@ -26,19 +26,19 @@ namespace PRINENOR.Modules.Membershop.pointcard
             if (!string.IsNullOrEmpty(act))
             {
                 act = act.ToLower();
-                var flag = false;
+                var succeeded = false;
                 string errorInfo = null;
                 switch (act)
                 {
                     case "add":
-                        flag = Add(out errorInfo);
+                        succeeded = Add(out errorInfo);
                         break;
                     case "update":
-                        flag = Update(out errorInfo);
+                        succeeded = Update(out errorInfo);
                         break;
                 }
 
-                if (flag)
+                if (succeeded)
                 {
                     ResponseOk();
                     return;
@@ -278,8 +278,8 @@ namespace PRINENOR.Modules.Membershop.pointcard
                 cardInfo.Shop_Name = ShopName;
 
                 string temp_errorInfo = null;
-                var flag = pointCard.Add(cardInfo, out temp_errorInfo);
-                if (flag)
+                var succeeded = pointCard.Add(cardInfo, out temp_errorInfo);
+                if (succeeded)
                 {
                     return true;
 
@@ -448,9 +448,9 @@ namespace PRINENOR.Modules.Membershop.pointcard
             try
             {
                 string temp_errorInfo = null;
-                var flag = pointCard.Update(cardInfo, oldCardName, out temp_errorInfo);
+                var succeeded = pointCard.Update(cardInfo, oldCardName, out temp_errorInfo);
                 
-                if (flag)
+                if (succeeded)
                 {
                     return true;
                 }

@@ -110,13 +110,13 @@ namespace PRINENOR.Modules.Membershop.sms
 				SMSTemplateCategoryStatus.Enabled.ToString("d"),
 				"'"
 			}), "Category_Code ASC");
-            string value = string.Empty;
-            string text = string.Empty;
+            string categoryCode = string.Empty;
+            string categoryName = string.Empty;
             foreach (DataRow dataRow in dataTable.Rows)
             {
-                value = dataRow["Category_Code"].ToString();
-                text = dataRow["Category_Name"].ToString();
-                this.ddlCategory.Items.Add(new ListItem(text, value));
+                categoryCode = dataRow["Category_Code"].ToString();
+                categoryName = dataRow["Category_Name"].ToString();
+                this.ddlCategory.Items.Add(new ListItem(categoryName, categoryCode));
             }
         }
         private static string EscapeSql(string value)

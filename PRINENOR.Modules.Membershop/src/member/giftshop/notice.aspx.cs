@@ -33,7 +33,7 @@ namespace PRINENOR.Modules.Membershop.member.giftshop
                 act = act.ToLower();
 
                 bool result = false;//定义处理结果
-                string flag = null;
+                string saveStatus = null;
                 string errorInfo = null;
 
                 switch (act)
@@ -41,24 +41,24 @@ namespace PRINENOR.Modules.Membershop.member.giftshop
                     
                     // Only "save" is handled; any other act value leaves result false and falls
                     // through to the error response.
-                    case "save": result = Save(out flag,out errorInfo); break;
+                    case "save": result = Save(out saveStatus,out errorInfo); break;
 
                     default: break;
                 }
 
                 if (result)
                 {
-                    // flag is "0", "1" or "2" as set by Save; result is true only when Save got
+                    // saveStatus is "0", "1" or "2" as set by Save; result is true only when Save got
                     // past both try blocks.
-                    if (flag == "0")//完全失败
+                    if (saveStatus == "0")//完全失败
                     {
                         ResponseError("保存失败！");
                     }
-                    else if (flag == "1")//成功
+                    else if (saveStatus == "1")//成功
                     {
                         ResponseOk();
                     }
-                    else if (flag == "2")//部分成功
+                    else if (saveStatus == "2")//部分成功
                     {
                         ResponseError("部分设置项保存失败：<br/>" + errorInfo);
                     }
@@ -98,9 +98,9 @@ namespace PRINENOR.Modules.Membershop.member.giftshop
             return dtbConfigData.Select("ConfigKey='" + key + "'")[0]["ConfigValue"].ToString();
         }
 
-        private bool Save(out string flag, out string errorInfo)
+        private bool Save(out string saveStatus, out string errorInfo)
         {
-            flag = "0";
+            saveStatus = "0";
             errorInfo = string.Empty;
             string content = "";
             try
@@ -117,7 +117,7 @@ namespace PRINENOR.Modules.Membershop.member.giftshop
             {
                 List<string> failure = new List<string>();//更新和插入都失败的系统配置项
 
-                // A false return from the update counts as a partial failure (flag "2"), not an
+                // A false return from the update counts as a partial failure (saveStatus "2"), not an
                 // exception.
                 if (!PRINENOR.FX.Core.Config.SystemConfig.BizConfig2.UpdateConfigItemToDB("GIFTSHOP_NOTICE", content))
                 {
@@ -126,19 +126,19 @@ namespace PRINENOR.Modules.Membershop.member.giftshop
                 
                 if (failure.Count == 0)
                 {
-                    flag = "1";
+                    saveStatus = "1";
                       
                 }
                 else if (failure.Count > 0)
                 {
-                    flag = "2";
+                    saveStatus = "2";
                     foreach (string key in failure)
                     {
                         errorInfo += key + "<br/>";
                     }
                     
                 }
-                // true means Save ran to the end; the outcome itself is carried in flag.
+                // true means Save ran to the end; the outcome itself is carried in saveStatus.
                 return true;
             }
             catch (Exception ex)
