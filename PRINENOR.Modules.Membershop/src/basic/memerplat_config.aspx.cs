@@ -95,9 +95,9 @@ namespace PRINENOR.Modules.Membershop.basic
             return dtbConfigData.Select("ConfigKey='" + key + "'")[0]["ConfigValue"].ToString();
         }
 
-        private bool Save(out string flag, out string errorInfo)
+        private bool Save(out string saveStatus, out string errorInfo)
         {
-            flag = "0";
+            saveStatus = "0";
             errorInfo = string.Empty;
 
             string txtCustomBanner = ""
@@ -146,11 +146,11 @@ namespace PRINENOR.Modules.Membershop.basic
 
                 if (resultList.Count == 0)
                 {
-                    flag = "1";
+                    saveStatus = "1";
                 }
                 else if (resultList.Count > 0)
                 {
-                    flag = "2";
+                    saveStatus = "2";
                     foreach (string item in resultList)
                     {
                         errorInfo += item + "<br/>";

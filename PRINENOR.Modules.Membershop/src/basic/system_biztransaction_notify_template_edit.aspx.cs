@@ -108,9 +108,9 @@ namespace PRINENOR.Modules.Membershop.basic
         /// </summary>
         /// <param name="flag">0 保存失败 1 保存成功 2 部分设置项保存失败</param>
         /// <param name="errorInfo">异常信息</param>
-        private bool Save(out string flag, out string errorInfo)
+        private bool Save(out string saveStatus, out string errorInfo)
         {
-            flag = "0";
+            saveStatus = "0";
             errorInfo = string.Empty;
 
             string txt_MEMBER_CHANGECARD_NOTIFICATION_MSG = ""
@@ -230,11 +230,11 @@ namespace PRINENOR.Modules.Membershop.basic
 
                 if (resultList.Count == 0)
                 {
-                    flag = "1";
+                    saveStatus = "1";
                 }
                 else if (resultList.Count > 0)
                 {
-                    flag = "2";
+                    saveStatus = "2";
                     foreach (string item in resultList)
                     {
                         errorInfo += item + "<br/>";

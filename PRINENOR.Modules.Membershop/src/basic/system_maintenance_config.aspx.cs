@@ -28,32 +28,32 @@ namespace PRINENOR.Modules.Membershop.basic
             if (!string.IsNullOrEmpty(action))//通过ajax发起的调用
             {
                 action = action.ToLower();
-                bool flag = false;
-                string info = null;
-                string param = null;
+                bool completed = false;
+                string saveStatus = null;
+                string errorInfo = null;
 
                 switch (action)
                 {
                     case "save":
-                        flag = Save(out info, out param);
+                        completed = Save(out saveStatus, out errorInfo);
                         break;
                     default:
                         break;
                 }
-                if (flag)
+                if (completed)
                 {
-                    if (string.Compare(info, "0") == 0)
+                    if (string.Compare(saveStatus, "0") == 0)
                         ResponseError("保存失败！");
-                    else if (string.Compare(info, "1") == 0)
+                    else if (string.Compare(saveStatus, "1") == 0)
                         ResponseOk();
-                    else if (string.Compare(info, "2") == 0)
-                        ResponseError("部分设置项保存失败：<br/>" + param);
+                    else if (string.Compare(saveStatus, "2") == 0)
+                        ResponseError("部分设置项保存失败：<br/>" + errorInfo);
                 }
                 else
                 {
-                    if (string.IsNullOrEmpty(param))
-                        param = "未知的参数值：act=" + action;
-                    ResponseError(param);
+                    if (string.IsNullOrEmpty(errorInfo))
+                        errorInfo = "未知的参数值：act=" + action;
+                    ResponseError(errorInfo);
                 }
                 return;
             }
@@ -104,9 +104,9 @@ namespace PRINENOR.Modules.Membershop.basic
         /// <summary>
         /// 保存
         /// </summary>        
-        private bool Save(out string flag, out string errorInfo)
+        private bool Save(out string saveStatus, out string errorInfo)
         {
-            flag = "0";     //标识是否保存成功（成功：1，失败：0，其他：2）
+            saveStatus = "0";     //标识是否保存成功（成功：1，失败：0，其他：2）
             errorInfo = string.Empty;  //失败信息 或 其他需要的信息
             string propSystemRunMode = "";
             string propSystemMaintenancePwd = "";
@@ -154,10 +154,10 @@ namespace PRINENOR.Modules.Membershop.basic
                     failSettingItems.Add("保存“维护密码”失败！");
 
                 if (failSettingItems.Count == 0) // 全部项保存成功
-                    flag = "1";
+                    saveStatus = "1";
                 else if (failSettingItems.Count > 0)// 部分项保存失败
                 {
-                    flag = "2";
+                    saveStatus = "2";
                     foreach (string failSettingItem in failSettingItems)
                     {
                         errorInfo += failSettingItem + "<br/>";

@@ -208,8 +208,8 @@ namespace PRINENOR.Modules.Membershop.charge
                 
                 //钱包充值事务操作，成功返回充值单号
                 errorInfo = null;
-                Boolean flag = this.charge.Add(this.chargeInfo, this.SystemConfig, out bizNo, out errorInfo);
-                if (flag == true)
+                Boolean succeeded = this.charge.Add(this.chargeInfo, this.SystemConfig, out bizNo, out errorInfo);
+                if (succeeded == true)
                 {
                     return true;
                 }

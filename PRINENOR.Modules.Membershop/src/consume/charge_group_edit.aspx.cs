@@ -40,15 +40,15 @@ namespace PRINENOR.Modules.Membershop.consume
             string act = Request.QueryString["act"];
             if (!string.IsNullOrEmpty(act))
             {
-                bool flag = false;
+                bool succeeded = false;
                 string errMsg = null;
                 switch(act)
                 {
                     case "add":
-                        flag = Add(out errMsg);
+                        succeeded = Add(out errMsg);
                         break;
                     case "update":
-                        flag = Update(out errMsg);
+                        succeeded = Update(out errMsg);
                         break;
 
 
@@ -71,7 +71,7 @@ namespace PRINENOR.Modules.Membershop.consume
                         Response.End();
                         break;
                 }
-                if (flag)
+                if (succeeded)
                 {
                     this.ResponseOk();
                 }

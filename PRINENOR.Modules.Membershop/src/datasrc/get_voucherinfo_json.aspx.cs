@@ -85,9 +85,7 @@ namespace PRINENOR.Modules.Membershop.datasrc
                 jsons.Add(Key + ":" + Val);
 
             }
-            string[] tmp2 = jsons.ToArray();
-            string jsonString = "{" + string.Join(",", tmp2) + "}";
-            return jsonString;
+            return "{" + string.Join(",", jsons.ToArray()) + "}";
         }
     }
 }

@@ -19,7 +19,7 @@ namespace PRINENOR.Modules.Membershop.gift
 {
     public partial class gift_editlist : BasePage_EditList_Pager_NoFresh
     {
-        private Gift chargeItem = new Gift();
+        private Gift gift = new Gift();
 
         private void Page_Load(object sender, System.EventArgs e)
         {
@@ -169,7 +169,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     catch { }
                 }
 
-                RdCnt = chargeItem.GetDataListCnt(SqlCondition);
+                RdCnt = gift.GetDataListCnt(SqlCondition);
             }
         }
 
@@ -179,7 +179,7 @@ namespace PRINENOR.Modules.Membershop.gift
             {
                 string orderBy = PRINENOR.FX.Core.Config.DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.SQL2000 ?
                     "cast(RID as int) ASC" : "RID ASC";
-                DataTable ds = chargeItem.GetDataList(currPage, PageSize, SqlCondition, orderBy);
+                DataTable ds = gift.GetDataList(currPage, PageSize, SqlCondition, orderBy);
                 BindDataAndPager(currPage, ds);
                 return true;
             }
@@ -198,7 +198,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 //推荐使用"完整版的PageTo"，以便大多数统计信息查询时候，由于不设置RdCnt的结果而出错；特别是全局统计信息的统计，最好是使用"完整版的PageTo"重新生成一次当前页面。
                 if (actName == "CompletePageTo")
                 {
-                    RdCnt = chargeItem.GetDataListCnt(SqlCondition);
+                    RdCnt = gift.GetDataListCnt(SqlCondition);
                 }
                 if (!LoadMainData(Int32.Parse(pageIndex)))
                 {
@@ -237,7 +237,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     try
                     {
                         string strErr = null;
-                        if (!chargeItem.Delete(Int32.Parse(opeIds), out strErr))
+                        if (!gift.Delete(Int32.Parse(opeIds), out strErr))
                         {
                             result = "删除失败：" + strErr;
                         }
@@ -263,7 +263,7 @@ namespace PRINENOR.Modules.Membershop.gift
                         try
                         {
                             //启用
-                            if (!chargeItem.UpdateStatus(id, DictDataStatus.Enabled.ToString("d")))
+                            if (!gift.UpdateStatus(id, DictDataStatus.Enabled.ToString("d")))
                             {
                                 errCnt++;
                             }
@@ -291,7 +291,7 @@ namespace PRINENOR.Modules.Membershop.gift
                         try
                         {
                             //停用
-                            if (!chargeItem.UpdateStatus(id, DictDataStatus.Disabled.ToString("d")))
+                            if (!gift.UpdateStatus(id, DictDataStatus.Disabled.ToString("d")))
                             {
                                 errCnt++;
                             }
@@ -319,7 +319,7 @@ namespace PRINENOR.Modules.Membershop.gift
                         try
                         {
                             //积分兑换礼品启用自动进销存管理动作
-                            if (!chargeItem.UpdateColumn_IsAutoStockManage(id, YesNo.Yes.ToString("d")))
+                            if (!gift.UpdateColumn_IsAutoStockManage(id, YesNo.Yes.ToString("d")))
                             {
                                 errCnt++;
                             }
@@ -347,7 +347,7 @@ namespace PRINENOR.Modules.Membershop.gift
                         try
                         {
                             //积分兑换礼品停用自动进销存管理动作
-                            if (!chargeItem.UpdateColumn_IsAutoStockManage(id, YesNo.No.ToString("d")))
+                            if (!gift.UpdateColumn_IsAutoStockManage(id, YesNo.No.ToString("d")))
                             {
                                 errCnt++;
                             }
@@ -383,7 +383,7 @@ namespace PRINENOR.Modules.Membershop.gift
                         try
                         {
                             //转换至全局字典
-                            if (!chargeItem.ConvertToGlobal(id, this.ShopCode, out strErr))
+                            if (!gift.ConvertToGlobal(id, this.ShopCode, out strErr))
                             {
                                 errCnt++;
                             }
@@ -409,7 +409,7 @@ namespace PRINENOR.Modules.Membershop.gift
             //查询未分页的所有符合条件的记录
             string orderBy = PRINENOR.FX.Core.Config.DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.SQL2000 ?
                     "cast(RID as int) ASC" : "RID ASC";
-            DataTable dt_Export = chargeItem.GetDataList(SqlCondition, orderBy);
+            DataTable dt_Export = gift.GetDataList(SqlCondition, orderBy);
 
 
             //自行决定Excel数据表格的字段内容，否则将显示所有数据库表格的所有字段

@@ -38,8 +38,8 @@ namespace PRINENOR.Modules.Membershop.gift
 
         private string LoadData()
         {
-            Gift chargeItem = new Gift();
-            return chargeItem.GetNewItemCode(this.SystemConfig);
+            Gift gift = new Gift();
+            return gift.GetNewItemCode(this.SystemConfig);
         }
     }
 }

@@ -30,7 +30,7 @@ namespace PRINENOR.Modules.Membershop.gift
         #endregion
         #region 私有变量
 
-        private Core.Business.Basic.Gift chargeItem = new Core.Business.Basic.Gift();
+        private Core.Business.Basic.Gift gift = new Core.Business.Basic.Gift();
 
         PRINENOR.Modules.Membershop.Core.Business.Gift.StockBook stockBook = new PRINENOR.Modules.Membershop.Core.Business.Gift.StockBook();
 
@@ -58,7 +58,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 string itemCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["itemcode"]);
                 if (!string.IsNullOrEmpty(itemCode))
                 {
-                    giftInfo = chargeItem.GetEntityByCode(itemCode);
+                    giftInfo = gift.GetEntityByCode(itemCode);
                     if (giftInfo.RID == 0)
                     {
                         Response.Write("该记录不存在或已经删除!");

@@ -643,12 +643,12 @@ namespace PRINENOR.Modules.Membershop.goods
                 new DataColumn(){ColumnName = "Create_Date",Caption="创建日期"},
                 new DataColumn(){ColumnName = "Status",Caption="状态"},
             };
-            foreach (var tmp in toExportColumnsInfo)
+            foreach (var columnInfo in toExportColumnsInfo)
             {
                 var newCol = new DataColumn();
-                newCol.ColumnName = tmp.ColumnName;
-                newCol.DataType = tmp.DataType;
-                newCol.Caption = tmp.Caption;
+                newCol.ColumnName = columnInfo.ColumnName;
+                newCol.DataType = columnInfo.DataType;
+                newCol.Caption = columnInfo.Caption;
                 dtToExport.Columns.Add(newCol);
             }
 

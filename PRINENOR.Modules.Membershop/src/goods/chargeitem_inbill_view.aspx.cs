@@ -35,7 +35,7 @@ namespace PRINENOR.Modules.Membershop.goods
             String act = Request.QueryString["act"];
             if (!String.IsNullOrEmpty(act))
             {
-                bool flag = false;
+                bool succeeded = false;
                 String errorInfo = null;
                 switch (act)
                 {
@@ -43,12 +43,12 @@ namespace PRINENOR.Modules.Membershop.goods
                         try
                         {
                             String printBillNo = Request.Form["billNo"];
-                            flag = bill.UpdatePrintInfo(printBillNo, DateTime.Now, EmployeeName);
+                            succeeded = bill.UpdatePrintInfo(printBillNo, DateTime.Now, EmployeeName);
                         }
-                        catch (Exception) { flag = false; }
+                        catch (Exception) { succeeded = false; }
                         break;
                 }
-                if (flag)
+                if (succeeded)
                 {
                     ResponseOk();
                 }

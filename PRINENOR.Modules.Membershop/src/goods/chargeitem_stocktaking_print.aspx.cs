@@ -51,18 +51,18 @@ namespace PRINENOR.Modules.Membershop.goods
 
         protected string SetRowStyle(string accountQuantity, string realQuantity)
         {
-            bool flag = true;
+            bool quantitiesMatch = true;
             try
             {
                 if (decimal.Parse(accountQuantity) != decimal.Parse(realQuantity))
-                    flag = false;
+                    quantitiesMatch = false;
             }
             catch
             {
-                flag = false;
+                quantitiesMatch = false;
             }
 
-            if (!flag)
+            if (!quantitiesMatch)
                 return " style='font-weight:bold;'";
             else
                 return "";

@@ -31,15 +31,15 @@ namespace PRINENOR.Modules.Membershop.memberservice
             if (!string.IsNullOrEmpty(act))
             {
                 act = act.ToLower();
-                bool flag = false;
+                bool succeeded = false;
                 string errorInfo = null;
                 switch (act)
                 {
                     case "add":
-                        flag = Add(out errorInfo);
+                        succeeded = Add(out errorInfo);
                         break;
                 }
-                if (flag)
+                if (succeeded)
                 {
                     ResponseOk();
                     return;

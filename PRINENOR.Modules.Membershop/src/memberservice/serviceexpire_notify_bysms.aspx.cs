@@ -37,7 +37,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
             if (!string.IsNullOrEmpty(act))
             {
                 act = act.ToLower();
-                bool flag = false;
+                bool succeeded = false;
                 string errorInfo = null;
                 string expireBeginDate = Request.QueryString["expirebegindate"];
                 string expireEndDate = Request.QueryString["expireenddate"];
@@ -49,12 +49,12 @@ namespace PRINENOR.Modules.Membershop.memberservice
                         // Requests that carry "act" in the query string are script calls answered
                         // with a status response. The form set-up further down runs only when
                         // there is no act.
-                        flag = Add(expireBeginDate, expireEndDate, mathOperator, notifyTimes, out errorInfo);
+                        succeeded = Add(expireBeginDate, expireEndDate, mathOperator, notifyTimes, out errorInfo);
                         break;
                     case "getobjectcount":
                         int memberCount = 0;
-                        flag = GetServiceCardCount(expireBeginDate, expireEndDate, mathOperator, notifyTimes, out memberCount, out errorInfo);
-                        if (flag)
+                        succeeded = GetServiceCardCount(expireBeginDate, expireEndDate, mathOperator, notifyTimes, out memberCount, out errorInfo);
+                        if (succeeded)
                         {
                             // The count is written as bare text and Response.End stops the request
                             // here, so the ResponseOk/ResponseError below are not reached for this
@@ -69,7 +69,7 @@ namespace PRINENOR.Modules.Membershop.memberservice
                         }
                         break;
                 }
-                if (flag)
+                if (succeeded)
                 {
                     ResponseOk();
                     return;

@@ -109,10 +109,10 @@ namespace PRINENOR.Modules.Membershop.memberservice
                     endDate = Request.QueryString["enddate"];
                     if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                     {
-                        DateTime dt2 = DateTime.Parse(endDate);
+                        DateTime endDay = DateTime.Parse(endDate);
                         //增加1天
-                        string sDate_j1 = dt2.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                        SqlCondition += " AND Notify_Date<'" + sDate_j1 + "'";
+                        string dayAfterEnd = endDay.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        SqlCondition += " AND Notify_Date<'" + dayAfterEnd + "'";
                         txtEndDate.Text = endDate;
                         IfSearch = true;
                     }

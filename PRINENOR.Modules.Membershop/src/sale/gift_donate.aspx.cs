@@ -31,7 +31,7 @@ namespace PRINENOR.Modules.Membershop.sale
             if (!string.IsNullOrEmpty(currAct))
             {
                 currAct = currAct.ToLower();
-                bool flag = false;
+                bool succeeded = false;
 
                 string bizNo = null;
                 string errorInfo = null;
@@ -39,12 +39,12 @@ namespace PRINENOR.Modules.Membershop.sale
                 switch (currAct)
                 {
                     case "add"://添加
-                        flag = this.Add(out bizNo, out errorInfo);
+                        succeeded = this.Add(out bizNo, out errorInfo);
                         break;
                 }
 
                 //返回
-                if (flag)//成功返回
+                if (succeeded)//成功返回
                 {
                     this.Response.Write("ok|" + bizNo);
                     this.Response.End();

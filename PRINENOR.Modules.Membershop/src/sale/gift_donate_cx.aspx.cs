@@ -159,11 +159,11 @@ namespace PRINENOR.Modules.Membershop.sale
             ddlOperators.Items.Clear();
             foreach (DataRow dr in dt.Rows)
             {
-                string text = dr["Employee_Name"].ToString();
-                string value = dr["Employee_Code"].ToString();
+                string employeeName = dr["Employee_Name"].ToString();
+                string employeeCode = dr["Employee_Code"].ToString();
                 string valueUserID = dr["UserID"].ToString();
-                string val = value + "|" + valueUserID;
-                ddlOperators.Items.Add(new System.Web.UI.WebControls.ListItem(text, val));
+                string val = employeeCode + "|" + valueUserID;
+                ddlOperators.Items.Add(new System.Web.UI.WebControls.ListItem(employeeName, val));
             }
         }
 

@@ -17,17 +17,17 @@ namespace PRINENOR.Modules.Membershop.sale
             if (!string.IsNullOrEmpty(act))
             {
                 act = act.ToLower();
-                var flag = false;
+                var succeeded = false;
                 string bizNo = null;
                 string errorInfo = null;
                 switch (act)
                 {
                     case "add":
-                        flag = Add(out bizNo, out errorInfo);
+                        succeeded = Add(out bizNo, out errorInfo);
                         break;
                 }
 
-                if (flag)
+                if (succeeded)
                 {
                     Response.Write("ok|" + bizNo);
                     Response.End();
@@ -152,8 +152,8 @@ namespace PRINENOR.Modules.Membershop.sale
 
                 
                 string temp_bizNo = null;
-                var flag = new PRINENOR.Modules.Membershop.Core.Business.Sale.GiftExchange().Add(bizInfo, this.SystemConfig, out bizNo, out temp_bizNo);
-                if (flag)
+                var succeeded = new PRINENOR.Modules.Membershop.Core.Business.Sale.GiftExchange().Add(bizInfo, this.SystemConfig, out bizNo, out temp_bizNo);
+                if (succeeded)
                 {
                     return true;
                 }

@@ -152,13 +152,13 @@ namespace PRINENOR.Modules.Membershop.sale
 
             var trueBizNo = string.Empty;
             var errInfo = string.Empty;
-            bool flag;
+            bool succeeded;
 
             try
             {
-                flag = donate.Add(donateInfo, SystemConfig, out trueBizNo, out errInfo);
+                succeeded = donate.Add(donateInfo, SystemConfig, out trueBizNo, out errInfo);
 
-                if (flag)
+                if (succeeded)
                 {
                     bizNo = trueBizNo;
                     return true;

@@ -35,8 +35,8 @@ namespace PRINENOR.Modules.Membershop.sms
                 if (actName == "add")
                 {
                     string errorInfo;
-                    bool result1 = Add(out errorInfo);
-                    if (result1)
+                    bool added = Add(out errorInfo);
+                    if (added)
                     {
                         ResponseOk();
                     }

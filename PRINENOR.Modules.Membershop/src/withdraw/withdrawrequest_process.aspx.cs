@@ -164,9 +164,9 @@ namespace PRINENOR.Modules.Membershop.withdraw
                 string shopCode = this.ShopCode;
                 string shopName = this.ShopName;
                 string returnMsg = null;
-                bool flag = request.PayInfoRegister(int.Parse(key), payOrderId, payTime, empCode, empName, shopCode, shopName, payType, payTypeName, remark, this.SystemConfig, out returnMsg);
+                bool succeeded = request.PayInfoRegister(int.Parse(key), payOrderId, payTime, empCode, empName, shopCode, shopName, payType, payTypeName, remark, this.SystemConfig, out returnMsg);
 
-                if (flag) return true;
+                if (succeeded) return true;
 
                 errorInfo = returnMsg;
                 return false;
@@ -219,9 +219,9 @@ namespace PRINENOR.Modules.Membershop.withdraw
                 string shopCode = this.ShopCode;
                 string shopName = this.ShopName;
                 string returnMsg = null;
-                bool flag = request.Refuse(int.Parse(key), reason, operateTime, empCode, empName, shopCode, shopName, out returnMsg);
+                bool succeeded = request.Refuse(int.Parse(key), reason, operateTime, empCode, empName, shopCode, shopName, out returnMsg);
 
-                if (flag) return true;
+                if (succeeded) return true;
 
                 errorInfo = returnMsg;
                 return false;

@@ -108,15 +108,15 @@ namespace PRINENOR.Modules.Membershop.leaderquery.stat
                     string ts = i.ToString("MM.dd",CultureInfo.InvariantCulture);
                     DataRow dr = dtbData.NewRow();
                     bool match = false;
-                    foreach (DataRow dr2 in dtb_data.Rows)
+                    foreach (DataRow saleRow in dtb_data.Rows)
                     {
-                        string gt = dr2["ChargeDate"].ToString();
-                        string gm = Convert.ToDecimal(dr2["TotalCharges"]).ToString("f2");
-                        if (ts == gt)
+                        string saleDate = saleRow["ChargeDate"].ToString();
+                        string saleCharges = Convert.ToDecimal(saleRow["TotalCharges"]).ToString("f2");
+                        if (ts == saleDate)
                         {
                             match = true;
                             dr["ChargeDate"] = ts;
-                            dr["TotalCharges"] = gm;
+                            dr["TotalCharges"] = saleCharges;
                             dtbData.Rows.Add(dr);
                             break;
                         }
