@@ -87,8 +87,8 @@ namespace PRINENOR.Modules.Membershop.WebBase
 
             // Emits doCallBack(arg), which sends arg to RaiseCallbackEvent asynchronously and
             // passes the reply to receiveServerResult.
-            string str = Page.ClientScript.GetCallbackEventReference(this, "arg_clientSendToServer", "receiveServerResult", null,true);
-            string callScript = "function doCallBack(arg_clientSendToServer){" + str + ";};";
+            string callbackReference = Page.ClientScript.GetCallbackEventReference(this, "arg_clientSendToServer", "receiveServerResult", null,true);
+            string callScript = "function doCallBack(arg_clientSendToServer){" + callbackReference + ";};";
             Page.ClientScript.RegisterStartupScript(this.GetType(), "", callScript, true);
         }
 
@@ -99,9 +99,9 @@ namespace PRINENOR.Modules.Membershop.WebBase
         /// </summary>
         protected virtual void BindData(System.Data.DataTable dtbMain)
         {
-            int RC = dtbMain.Rows.Count;
-            chkNum = RC;
-            RdCnt = RC;
+            int rowCount = dtbMain.Rows.Count;
+            chkNum = rowCount;
+            RdCnt = rowCount;
             RpMainData.DataSource = dtbMain;
             RpMainData.DataBind();
         }

@@ -101,8 +101,8 @@ namespace PRINENOR.Modules.Membershop.WebBase
         {
             base.OnInit(e);
 
-            string str = Page.ClientScript.GetCallbackEventReference(this, "arg_clientSendToServer", "receiveServerResult", null, true);
-            string callScript = "function doCallBack(arg_clientSendToServer){" + str + ";};";
+            string callbackReference = Page.ClientScript.GetCallbackEventReference(this, "arg_clientSendToServer", "receiveServerResult", null, true);
+            string callScript = "function doCallBack(arg_clientSendToServer){" + callbackReference + ";};";
             Page.ClientScript.RegisterStartupScript(this.GetType(), "", callScript, true);
 
             // GetIntFromQueryString returns -1 when the parameter is absent, which keeps the
@@ -162,8 +162,8 @@ namespace PRINENOR.Modules.Membershop.WebBase
         protected virtual void BindData(int currPage, System.Data.DataTable dtbMain)
         {
             this.currPage = currPage;
-            int RC = dtbMain.Rows.Count;
-            chkNum = RC;
+            int rowCount = dtbMain.Rows.Count;
+            chkNum = rowCount;
             RpMainData.DataSource = dtbMain;
             RpMainData.DataBind();
 
