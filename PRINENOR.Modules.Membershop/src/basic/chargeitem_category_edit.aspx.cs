@@ -210,9 +210,9 @@ namespace PRINENOR.Modules.Membershop.basic
                 string info1=null;
                 string info2=null;
                 // On failure the message comes back in info2; info1 is not read here.
-                bool ret = category.Add(categoryInfo, true, out info1, out info2);
+                bool succeeded = category.Add(categoryInfo, true, out info1, out info2);
 
-                if (!ret)
+                if (!succeeded)
                 {
                     errorInfo = info2;
                     return false;
@@ -294,9 +294,9 @@ namespace PRINENOR.Modules.Membershop.basic
             try
             { 
                 string info=null;
-                bool ret = category.Update(categoryInfo, oldCategoryName, oldItemType, oldParentCode, out info);
+                bool succeeded = category.Update(categoryInfo, oldCategoryName, oldItemType, oldParentCode, out info);
 
-                if (!ret)
+                if (!succeeded)
                 {
                     errorInfo = info;
                     return false;

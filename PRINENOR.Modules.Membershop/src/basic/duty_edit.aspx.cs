@@ -119,8 +119,8 @@ namespace PRINENOR.Modules.Membershop.basic
 				string error=null;
 				string IDError = null;
 				// IDError is passed by ref but its value is not used afterwards.
-				bool b = duty.Add(dutyInfo, out IDError, out error);
-				if (b == false)
+				bool succeeded = duty.Add(dutyInfo, out IDError, out error);
+				if (succeeded == false)
 				{
 					errorInfo = error; return false;
 				}
@@ -174,8 +174,8 @@ namespace PRINENOR.Modules.Membershop.basic
 			try
 			{
 				string error = null;
-				bool b = duty.Update(dutyInfo, oldValue, out error);
-				if (b == false)
+				bool succeeded = duty.Update(dutyInfo, oldValue, out error);
+				if (succeeded == false)
 				{
 					errorInfo = error; return false;
 				}

@@ -142,8 +142,8 @@ namespace PRINENOR.Modules.Membershop.basic
 						string error = null;
 						// The raw id string is passed straight through; only a single id reaches
 						// this call.
-						bool b = duty.Delete(ids, out error);
-						if (b == false)
+						bool succeeded = duty.Delete(ids, out error);
+						if (succeeded == false)
 						{
 							result = "删除失败：" + error;
 						}
@@ -168,8 +168,8 @@ namespace PRINENOR.Modules.Membershop.basic
                 {
                     try
                     {
-                        bool b = duty.UpdateStatus(id, ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Normal).ToString("d"));
-                        if (!b)
+                        bool succeeded = duty.UpdateStatus(id, ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Normal).ToString("d"));
+                        if (!succeeded)
                         {
                             iError++;
                             continue;
@@ -195,8 +195,8 @@ namespace PRINENOR.Modules.Membershop.basic
                 {
                     try
                     {
-                        bool b = duty.UpdateStatus(id, ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Disabled).ToString("d"));
-                        if (!b)
+                        bool succeeded = duty.UpdateStatus(id, ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Disabled).ToString("d"));
+                        if (!succeeded)
                         {
                             iError++;
                             continue;

@@ -140,8 +140,8 @@ namespace PRINENOR.Modules.Membershop.basic
                     {
                         // The status is sent as the numeric text of DictDataStatus.Normal, not the
                         // enum name.
-                        bool b = paymentInterface.UpdateStatus(id, ((int)Enums.DictDataStatus.Normal).ToString("d"));
-                        if (!b)
+                        bool succeeded = paymentInterface.UpdateStatus(id, ((int)Enums.DictDataStatus.Normal).ToString("d"));
+                        if (!succeeded)
                         {
                             iError++;
                             continue;
@@ -168,8 +168,8 @@ namespace PRINENOR.Modules.Membershop.basic
                 {
                     try
                     {
-                        bool b = paymentInterface.UpdateStatus(id, ((int)Enums.DictDataStatus.Disabled).ToString("d"));
-                        if (!b)
+                        bool succeeded = paymentInterface.UpdateStatus(id, ((int)Enums.DictDataStatus.Disabled).ToString("d"));
+                        if (!succeeded)
                         {
                             iError++;
                             continue;

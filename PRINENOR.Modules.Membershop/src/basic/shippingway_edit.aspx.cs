@@ -122,9 +122,9 @@ namespace PRINENOR.Modules.Membershop.basic
 		{
 			Core.Business.Basic.ExpressCompanies expressCompanies = new Core.Business.Basic.ExpressCompanies();
 			// Only express companies with Normal status are offered.
-			DataTable temp = expressCompanies.GetDataList("Status='" + ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Normal).ToString("d") + "'", "Company_Code ASC");
+			DataTable dtCompanies = expressCompanies.GetDataList("Status='" + ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Normal).ToString("d") + "'", "Company_Code ASC");
 
-			this.ddlExpressCompanies.DataSource = temp;
+			this.ddlExpressCompanies.DataSource = dtCompanies;
 			this.ddlExpressCompanies.DataTextField = "Company_Name";
 			this.ddlExpressCompanies.DataValueField = "Company_Code";
 			this.ddlExpressCompanies.DataBind();
@@ -136,8 +136,8 @@ namespace PRINENOR.Modules.Membershop.basic
 		public void LoadShippingFeeTemplates()
 		{
 			Core.Business.Basic.ShippingFeeTemplate shippingFeeTemplate = new Core.Business.Basic.ShippingFeeTemplate();
-			DataTable temp = shippingFeeTemplate.GetDataList("", "Order_Index ASC");
-			this.ddlShippingFeeTemplates.DataSource = temp;
+			DataTable dtTemplates = shippingFeeTemplate.GetDataList("", "Order_Index ASC");
+			this.ddlShippingFeeTemplates.DataSource = dtTemplates;
 			this.ddlShippingFeeTemplates.DataTextField = "Template_Name";
 			this.ddlShippingFeeTemplates.DataValueField = "Template_ID";
 			this.ddlShippingFeeTemplates.DataBind();
@@ -181,8 +181,8 @@ namespace PRINENOR.Modules.Membershop.basic
 			try
 			{
 				string error = null;
-				bool b = way.Add(wayInfo, out error);
-				if (b == false)
+				bool succeeded = way.Add(wayInfo, out error);
+				if (succeeded == false)
 				{
 					errorInfo = error; return false;
 				}
@@ -247,8 +247,8 @@ namespace PRINENOR.Modules.Membershop.basic
 			try
 			{
 				string error = null;
-				bool b = way.Update(wayInfo, oldWayName, out error);
-				if (b == false)
+				bool succeeded = way.Update(wayInfo, oldWayName, out error);
+				if (succeeded == false)
 				{
 					errorInfo = error; return false;
 				}

@@ -145,8 +145,8 @@ namespace PRINENOR.Modules.Membershop.basic
 						string error = null;
 						// The id is parsed to int here; a non-numeric id throws and is reported as
 						// a delete failure.
-						bool b = shippingWay.Delete(int.Parse(id), out error);
-						if (b == false)
+						bool succeeded = shippingWay.Delete(int.Parse(id), out error);
+						if (succeeded == false)
 						{
 							result = "删除失败：" + error;
 						}

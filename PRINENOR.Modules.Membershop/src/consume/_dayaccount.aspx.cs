@@ -384,8 +384,8 @@ namespace PRINENOR.Modules.Membershop.consume
                 dayAccountEntity.Status = DayAccountStatus.Normal.ToString("d");
 
                 string msg = null;
-                bool b = new PRINENOR.Modules.Membershop.Core.Business.DayAccount.DayAccount().Add(dayAccountEntity, dayAccountTime, out msg);
-                if (b)
+                bool succeeded = new PRINENOR.Modules.Membershop.Core.Business.DayAccount.DayAccount().Add(dayAccountEntity, dayAccountTime, out msg);
+                if (succeeded)
                 {
                     return true;
                 }

@@ -228,8 +228,8 @@ namespace PRINENOR.Modules.Membershop.consume
                     string endDate = Request.QueryString["enddate"];
                     if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                     {
-                        DateTime temp = DateTime.Parse(endDate);
-                        string newEndDate = temp.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        DateTime endDay = DateTime.Parse(endDate);
+                        string newEndDate = endDay.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
                         this.SqlCondition += " AND Operate_Date<'" + newEndDate + "'";
                         txtEndDate.Text = endDate;
                         this.IfSearch = true;
@@ -584,8 +584,8 @@ namespace PRINENOR.Modules.Membershop.consume
                             string myCellValue = drv[item.Col_Name].ToString();
                             if (item.Col_DataType == "4" && drv[item.Col_Name] != DBNull.Value)
                             {
-                                DateTime temp = Convert.ToDateTime(drv[item.Col_Name]);
-                                myCellValue = temp.ToString("yyyy-MM-dd");
+                                DateTime cellDate = Convert.ToDateTime(drv[item.Col_Name]);
+                                myCellValue = cellDate.ToString("yyyy-MM-dd");
                             }
                             columns.Append("<td style=\"text-align:" + item.Col_DataTextAlign + ";\">"
                                 + HttpUtility.HtmlEncode(myCellValue) + "</td>");

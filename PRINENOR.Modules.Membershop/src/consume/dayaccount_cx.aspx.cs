@@ -127,10 +127,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 string val_ = "\"" + value + "\"";
                 docElePairs.Add(key_ + ":" + val_);
             }
-            string[] strs = docElePairs.ToArray();
-            string s = string.Join(",", strs);
-
-            return "{" + s + "}";
+            return "{" + string.Join(",", docElePairs.ToArray()) + "}";
         }
         #endregion
 

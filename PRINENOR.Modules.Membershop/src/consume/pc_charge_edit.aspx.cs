@@ -137,8 +137,8 @@ namespace PRINENOR.Modules.Membershop.consume
                     {
                         try
                         {
-                            int t = int.Parse(Request.Form["txtConsumeQuantity"]);
-                            if (t < 0)//输入过大值导致小于0，且判断此值
+                            int consumeQuantity = int.Parse(Request.Form["txtConsumeQuantity"]);
+                            if (consumeQuantity < 0)//输入过大值导致小于0，且判断此值
                             {
                                 throw new Exception("划次数量过大导致算术溢出！");
                             }

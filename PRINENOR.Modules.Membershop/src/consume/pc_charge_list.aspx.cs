@@ -165,8 +165,8 @@ namespace PRINENOR.Modules.Membershop.consume
                                 string endDate = Request.QueryString["enddate"];
                                 if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                                 {
-                                    DateTime d = DateTime.Parse(endDate);
-                                    string accDay = d.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                                    DateTime endDay = DateTime.Parse(endDate);
+                                    string accDay = endDay.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
 
                                     base.SqlCondition += " AND Operate_Date<'" + accDay + "'";
                                     txtEndDate.Text = endDate;

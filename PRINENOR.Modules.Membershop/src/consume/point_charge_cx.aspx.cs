@@ -267,8 +267,8 @@ namespace PRINENOR.Modules.Membershop.consume
             try
             {
                 PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge consumeChargeBLL = new PRINENOR.Modules.Membershop.Core.Business.Consume.ConsumeCharge();
-                bool  b=consumeChargeBLL.CXBill(transID, operatorCode,operatorName,  handlerCode, handlerName, ShopCode, cxReason, actType, SystemConfig, out cxBizNo, out errorInfo);
-                if (b)
+                bool  succeeded=consumeChargeBLL.CXBill(transID, operatorCode,operatorName,  handlerCode, handlerName, ShopCode, cxReason, actType, SystemConfig, out cxBizNo, out errorInfo);
+                if (succeeded)
                 {
                     return true;
                 }

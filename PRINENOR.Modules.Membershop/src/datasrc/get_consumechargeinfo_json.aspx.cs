@@ -64,8 +64,7 @@ namespace PRINENOR.Modules.Membershop.datasrc
                 docElePairs.Add(key_ + ":" + val_);
             }
 
-            string[] strs = docElePairs.ToArray();
-            string s1 = string.Join(",", strs);
+            string fieldsJson = string.Join(",", docElePairs.ToArray());
 
             var payments = charge.GetChargePayments(entity.Charge_ID);
 
@@ -75,10 +74,9 @@ namespace PRINENOR.Modules.Membershop.datasrc
             {
                 payPairs.Add("{\"PayType_Code\":" + pay.PayType_Code + ",\"PayType_Name\":\"" + pay.PayType_Name + "\", \"PayAmount\":\"" + pay.PayAmount.ToString("F2") + "\"}");
             }
-            string[] payStrs = payPairs.ToArray();
-            string s2 = "\"Payments\" : [" + string.Join(",", payStrs) + "]";
+            string paymentsJson = "\"Payments\" : [" + string.Join(",", payPairs.ToArray()) + "]";
 
-            return "{" + s1 + "," + s2 + "}";
+            return "{" + fieldsJson + "," + paymentsJson + "}";
         }
     }
 }

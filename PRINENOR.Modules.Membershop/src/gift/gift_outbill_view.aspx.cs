@@ -73,8 +73,8 @@ namespace PRINENOR.Modules.Membershop.gift
                 List<BillItemInfo> itemList = this.billInfo.Items;
                 if (itemList.Count < this.SystemConfig.BizConfigInfo.Item_Count_PerBill)
                 {
-                    int n = this.SystemConfig.BizConfigInfo.Item_Count_PerBill - itemList.Count;
-                    for (int i = 0; i < n; i++)
+                    int blankRowCount = this.SystemConfig.BizConfigInfo.Item_Count_PerBill - itemList.Count;
+                    for (int i = 0; i < blankRowCount; i++)
                     {
                         itemList.Add(new BillItemInfo());
                     }

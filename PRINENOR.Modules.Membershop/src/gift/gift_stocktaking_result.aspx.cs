@@ -138,9 +138,9 @@ namespace PRINENOR.Modules.Membershop.gift
                 string resultDesc = null;
                 // Employee, shop and system config from the base page go with the adjustment, so
                 // it is recorded against the current user and shop.
-                bool ret = instance.AdjustStock(stockBillID, adjustType, 
+                bool succeeded = instance.AdjustStock(stockBillID, adjustType, 
                     base.EmployeeID, base.EmployeeName, base.ShopCode, base.ShopName, base.SystemConfig, out resultDesc);
-                if (ret)
+                if (succeeded)
                 {
                     //成功
                     return true;

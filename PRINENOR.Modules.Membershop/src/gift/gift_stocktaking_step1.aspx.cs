@@ -114,8 +114,8 @@ namespace PRINENOR.Modules.Membershop.gift
             {
                 string resultDesc = null;
                 // keyID is set by CreateStocktakingBill and becomes the id returned to the client.
-                bool ret = instance.CreateStocktakingBill(instanceInfo,base.SystemConfig, out keyID, out resultDesc);
-                if (ret)
+                bool succeeded = instance.CreateStocktakingBill(instanceInfo,base.SystemConfig, out keyID, out resultDesc);
+                if (succeeded)
                 {
                     //成功
                     return true;

@@ -150,8 +150,8 @@ namespace PRINENOR.Modules.Membershop.gift
             {
                 string resultDesc = null;
                 // resultDesc is never assigned, so a false return gives a null error message.
-                bool ret = instance.FinishCreateStocktakingBill(stockBillID);
-                if (ret)
+                bool succeeded = instance.FinishCreateStocktakingBill(stockBillID);
+                if (succeeded)
                 {
                     //成功
                     return true;

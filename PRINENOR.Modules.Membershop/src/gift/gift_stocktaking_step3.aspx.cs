@@ -136,8 +136,8 @@ namespace PRINENOR.Modules.Membershop.gift
                 string resultDesc = null;
                 // The confirm call is the same FinishCreateStocktakingBill used by step 2. This
                 // page runs no item-count check first.
-                bool ret = instance.FinishCreateStocktakingBill(stockBillID);
-                if (ret)
+                bool succeeded = instance.FinishCreateStocktakingBill(stockBillID);
+                if (succeeded)
                 {
                     //成功
                     return true;

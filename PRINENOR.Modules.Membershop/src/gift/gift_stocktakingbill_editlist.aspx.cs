@@ -288,8 +288,8 @@ namespace PRINENOR.Modules.Membershop.gift
         public void LoadStocktakingStatus()
         {
             this.ddlStocktakingStatus.Items.Add(new System.Web.UI.WebControls.ListItem("盘点状态", ""));
-            var array = Enum.GetValues(typeof(Core.Enums.StockManage.StocktakingBillStatus));
-            foreach (int status in array)
+            var statusValues = Enum.GetValues(typeof(Core.Enums.StockManage.StocktakingBillStatus));
+            foreach (int status in statusValues)
             {
                 ListItem item = new ListItem(Core.Enums.StockManage.StocktakingBillStatusConverter.Convert_Value_ToText(status.ToString(), false), status.ToString());
                 this.ddlStocktakingStatus.Items.Add(item);
@@ -298,10 +298,10 @@ namespace PRINENOR.Modules.Membershop.gift
         public void LoadStocktakingResult()
         {
             this.ddlStocktakingResult.Items.Add(new System.Web.UI.WebControls.ListItem("盘点结果", ""));
-            var array = Enum.GetValues(typeof(Core.Enums.StockManage.StocktakingResult));
-            foreach (int status in array)
+            var resultValues = Enum.GetValues(typeof(Core.Enums.StockManage.StocktakingResult));
+            foreach (int resultValue in resultValues)
             {
-                ListItem item = new ListItem(Core.Enums.StockManage.StocktakingResultConverter.Convert_Value_ToText(status.ToString(), false), status.ToString());
+                ListItem item = new ListItem(Core.Enums.StockManage.StocktakingResultConverter.Convert_Value_ToText(resultValue.ToString(), false), resultValue.ToString());
                 this.ddlStocktakingResult.Items.Add(item);
             }
         }

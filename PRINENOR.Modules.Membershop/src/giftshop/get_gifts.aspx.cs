@@ -47,16 +47,16 @@ namespace PRINENOR.Modules.Membershop.giftshop
             DataTable dt = bll.GetTopXDataList(Total, Condition, "RID ASC");
 
             int rdCnt = dt.Rows.Count;
-            string s = "";
+            string content = "";
             if (dt.Rows.Count > 0)
             {
-                s += "<table class='listTable' width='99%' border='0' cellspacing='0' celpadding='3'>";
-                s += "<thead>";
-                s += "<td width='60'>礼品编码</td>";
-                s += "<td>礼品名称</td>";                
-                s += "<td width='80'>店内兑换分值</td>";
-                s += "<td width='50'>单位</td>";
-                s += "</thead>";
+                content += "<table class='listTable' width='99%' border='0' cellspacing='0' celpadding='3'>";
+                content += "<thead>";
+                content += "<td width='60'>礼品编码</td>";
+                content += "<td>礼品名称</td>";                
+                content += "<td width='80'>店内兑换分值</td>";
+                content += "<td width='50'>单位</td>";
+                content += "</thead>";
                 for (int k = 0; k < dt.Rows.Count; k++)
                 {
                     DataRow dr = dt.Rows[k];
@@ -65,28 +65,28 @@ namespace PRINENOR.Modules.Membershop.giftshop
                     string unit = dr["Unit"].ToString();
                     decimal price = System.Convert.ToDecimal(dr["Purchase_Price"]);
                     string cost_points = dr["Cost_Points"].ToString();
-                    s += "<tr onmouseover='ObvaLinSmartDropDownList_DataItem_MouseOverHandler(this);' onmouseout='ObvaLinSmartDropDownList_DataItem_MouseOutHandler(this);' onmousedown='ObvaLinSmartDropDownList_DataItem_MouseDownHandler(this);' >";
-                    s += "<td align='center'>";
-                    s += rid;
-                    s += "<input type='hidden' name='hfItemCode' value='" + rid + "' />";
-                    s += "<input type='hidden' name='hfCostPoints' value='" + cost_points + "' />";
-                    s += "</td>";
-                    s += "<td align='left'>";
-                    s += item_name;
-                    s += "</td>";                    
-                    s += "<td align='center'>";
-                    s += cost_points;
-                    s += "</td>";
-                    s += "<td align='center'>";
-                    s += unit;
-                    s += "</td>";
-                    s += "</tr>";
+                    content += "<tr onmouseover='ObvaLinSmartDropDownList_DataItem_MouseOverHandler(this);' onmouseout='ObvaLinSmartDropDownList_DataItem_MouseOutHandler(this);' onmousedown='ObvaLinSmartDropDownList_DataItem_MouseDownHandler(this);' >";
+                    content += "<td align='center'>";
+                    content += rid;
+                    content += "<input type='hidden' name='hfItemCode' value='" + rid + "' />";
+                    content += "<input type='hidden' name='hfCostPoints' value='" + cost_points + "' />";
+                    content += "</td>";
+                    content += "<td align='left'>";
+                    content += item_name;
+                    content += "</td>";                    
+                    content += "<td align='center'>";
+                    content += cost_points;
+                    content += "</td>";
+                    content += "<td align='center'>";
+                    content += unit;
+                    content += "</td>";
+                    content += "</tr>";
                 }
-                s += "</table>";
+                content += "</table>";
             }
 
-            s = rdCnt + "|" + s + "|默认只显示前" + Total.ToString() + "条数据，请输入关键词检索更多！";
-            return s;
+            content = rdCnt + "|" + content + "|默认只显示前" + Total.ToString() + "条数据，请输入关键词检索更多！";
+            return content;
         }
     }
 }

@@ -159,9 +159,9 @@ namespace PRINENOR.Modules.Membershop.giftshop
                     {
                         // The end date is made inclusive by comparing against the next day, e.g.
                         // enddate 2024-05-10 gives Create_Date<'2024-05-11'.
-                        DateTime temp = DateTime.Parse(endDate);
-                        string tempDate = temp.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
-                        SqlCondition += " AND Create_Date<'" + tempDate + "'";
+                        DateTime endDay = DateTime.Parse(endDate);
+                        string dayAfterEnd = endDay.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        SqlCondition += " AND Create_Date<'" + dayAfterEnd + "'";
 
                         //搜索项回填
                         txtEndDate.Text = endDate;

@@ -16,11 +16,11 @@ namespace PRINENOR.Modules.Membershop.goods
         {
             // The bill type is passed through as it stands. A missing value arrives as null.
             string billType = Request.QueryString["billtype"];
-            string ret = string.Empty;
+            string billNo = string.Empty;
 
             try
             {
-                ret = LoadData(billType);
+                billNo = LoadData(billType);
             }
             catch (Exception)
             {
@@ -30,7 +30,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 Response.End();
             }
 
-            Response.Write(ret);
+            Response.Write(billNo);
             Response.End();
         }
 

@@ -65,20 +65,20 @@ namespace PRINENOR.Modules.Membershop.goods
 
 
             int recordCount = stockMastTable.Rows.Count;
-            string s = "";
+            string content = "";
 
             if (stockMastTable.Rows.Count > 0)
             {
                 //开始绑定数据
-                s += "<table class='listTable' width='99%' border='0' cellspacing='0' celpadding='3'>";
-                s += "<thead>";
-                s += "<td width='70'>类型</td>";
-                s += "<td width='120' style='text-align:center;'>项目编码</td>";
-                s += "<td>项目名称</td>";
-                s += "<td width='50'>单位</td>";
-                s += "<td width='50'>单价</td>";
-                s += "<td width='50'>库存</td>";
-                s += "</thead>";
+                content += "<table class='listTable' width='99%' border='0' cellspacing='0' celpadding='3'>";
+                content += "<thead>";
+                content += "<td width='70'>类型</td>";
+                content += "<td width='120' style='text-align:center;'>项目编码</td>";
+                content += "<td>项目名称</td>";
+                content += "<td width='50'>单位</td>";
+                content += "<td width='50'>单价</td>";
+                content += "<td width='50'>库存</td>";
+                content += "</thead>";
 
                 for (int i = 0; i < stockMastTable.Rows.Count; i++)
                 {
@@ -95,39 +95,39 @@ namespace PRINENOR.Modules.Membershop.goods
                     string price = Convert.ToDecimal(dr["Price"]).ToString("F2");
                     string itemStockCount = dr["Stock_Count"].ToString();
 
-                    s += "<tr onmouseover='ObvaLinSmartDropDownList_DataItem_MouseOverHandler(this);' onmouseout='ObvaLinSmartDropDownList_DataItem_MouseOutHandler(this);' onmousedown='ObvaLinSmartDropDownList_DataItem_MouseDownHandler(this);' >";
-                    s += "<td align='center'>";
-                    s += ItemTypeConverter.Convert_Value_ToText(itemType);
-                    s += "<input type='hidden' name='hfItemType' value='" + HttpUtility.HtmlEncode(itemType) + "' />";
-                    s += "<input type='hidden' name='hfItemCategory' value='" + HttpUtility.HtmlEncode(itemCategory) + "' />";
-                    s += "<input type='hidden' name='hfIsSpecEnabled' value='" + isSpecEnabled + "' />";
-                    s += "<input type='hidden' name='hfStockID' value='" + stockID.ToString() + "' />";
-                    s += "</td>";
-                    s += "<td align='center'>";
-                    s += HttpUtility.HtmlEncode(itemCode);
-                    s += "</td>";
-                    s += "<td align='left'>";
-                    s += HttpUtility.HtmlEncode(itemName);
-                    s += "</td>";
-                    s += "<td align='center'>";
-                    s += HttpUtility.HtmlEncode(itemUnit);
-                    s += "</td>";
-                    s += "<td align='center'>";
-                    s += price;
-                    s += "</td>";
-                    s += "<td align='center'>";
-                    s += itemStockCount;
-                    s += "</td>";
-                    s += "</tr>";
+                    content += "<tr onmouseover='ObvaLinSmartDropDownList_DataItem_MouseOverHandler(this);' onmouseout='ObvaLinSmartDropDownList_DataItem_MouseOutHandler(this);' onmousedown='ObvaLinSmartDropDownList_DataItem_MouseDownHandler(this);' >";
+                    content += "<td align='center'>";
+                    content += ItemTypeConverter.Convert_Value_ToText(itemType);
+                    content += "<input type='hidden' name='hfItemType' value='" + HttpUtility.HtmlEncode(itemType) + "' />";
+                    content += "<input type='hidden' name='hfItemCategory' value='" + HttpUtility.HtmlEncode(itemCategory) + "' />";
+                    content += "<input type='hidden' name='hfIsSpecEnabled' value='" + isSpecEnabled + "' />";
+                    content += "<input type='hidden' name='hfStockID' value='" + stockID.ToString() + "' />";
+                    content += "</td>";
+                    content += "<td align='center'>";
+                    content += HttpUtility.HtmlEncode(itemCode);
+                    content += "</td>";
+                    content += "<td align='left'>";
+                    content += HttpUtility.HtmlEncode(itemName);
+                    content += "</td>";
+                    content += "<td align='center'>";
+                    content += HttpUtility.HtmlEncode(itemUnit);
+                    content += "</td>";
+                    content += "<td align='center'>";
+                    content += price;
+                    content += "</td>";
+                    content += "<td align='center'>";
+                    content += itemStockCount;
+                    content += "</td>";
+                    content += "</tr>";
                 }
 
-                s += "</table>";
+                content += "</table>";
             }
 
             
-            s = recordCount + "|" + s + "|默认只显示前" + maxCount.ToString() + "条数据，请输入关键词检索更多！";
+            content = recordCount + "|" + content + "|默认只显示前" + maxCount.ToString() + "条数据，请输入关键词检索更多！";
 
-            return s;
+            return content;
         }
     }
 }

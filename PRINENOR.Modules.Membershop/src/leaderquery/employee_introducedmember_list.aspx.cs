@@ -80,10 +80,10 @@ namespace PRINENOR.Modules.Membershop.leaderquery
                     // failing the page.
                     if (!string.IsNullOrEmpty(beginDt) && DataValidator.IsDateTime(beginDt))
                     {
-                        DateTime b = System.DateTime.Parse(beginDt);
+                        DateTime beginTime = System.DateTime.Parse(beginDt);
                         // The begin date keeps its time part, so a begin value that includes a
                         // time starts at that time, not at midnight.
-                        string rangeBeginDt = b.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                        string rangeBeginDt = beginTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
                         IfSearch = true;
                         SqlCondition = SqlCondition + " AND Create_Date>='" + rangeBeginDt + "'";
                         this.txtBeginDate.Text = beginDt;
@@ -94,8 +94,8 @@ namespace PRINENOR.Modules.Membershop.leaderquery
                     // open-ended.
                     if (!string.IsNullOrEmpty(endDt) && DataValidator.IsDateTime(endDt))
                     {
-                        DateTime d = System.DateTime.Parse(endDt);
-                        string rangeEndDt = d.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        DateTime endDay = System.DateTime.Parse(endDt);
+                        string rangeEndDt = endDay.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                         IfSearch = true;
                         SqlCondition = SqlCondition + " AND Create_Date<'" + rangeEndDt + "'";
                         this.txtEndDate.Text = endDt;

@@ -72,9 +72,9 @@ namespace PRINENOR.Modules.Membershop.leaderquery
                     string beginDt = Request.QueryString["begindate"];
                     if (!string.IsNullOrEmpty(beginDt) && DataValidator.IsDateTime(beginDt))
                     {
-                        DateTime b = System.DateTime.Parse(beginDt);
+                        DateTime beginTime = System.DateTime.Parse(beginDt);
                         // The begin bound keeps any time part the user supplied.
-                        string rangeBeginDt = b.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                        string rangeBeginDt = beginTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
                         IfSearch = true;
                         SqlCondition = SqlCondition + " AND chargeMaster.Operate_Date>='" + rangeBeginDt + "'";
                         this.txtBeginDate.Text = beginDt;
@@ -83,9 +83,9 @@ namespace PRINENOR.Modules.Membershop.leaderquery
                     string endDt = Request.QueryString["enddate"];
                     if (!string.IsNullOrEmpty(endDt) && DataValidator.IsDateTime(endDt))
                     {
-                        DateTime d = System.DateTime.Parse(endDt);
+                        DateTime endDay = System.DateTime.Parse(endDt);
                         // The end bound drops any time part and moves to the next midnight.
-                        string rangeEndDt = d.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        string rangeEndDt = endDay.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                         IfSearch = true;
                         SqlCondition = SqlCondition + " AND chargeMaster.Operate_Date<'" + rangeEndDt + "'";
                         this.txtEndDate.Text = endDt;

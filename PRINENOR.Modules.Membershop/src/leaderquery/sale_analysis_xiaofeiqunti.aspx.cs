@@ -62,8 +62,8 @@ namespace PRINENOR.Modules.Membershop.leaderquery
                     string beginDt = Request.QueryString["begindate"];
                     if (!string.IsNullOrEmpty(beginDt) && DataValidator.IsDateTime(beginDt))
                     {
-                        DateTime b = System.DateTime.Parse(beginDt);
-                        string rangeBeginDt = b.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                        DateTime beginTime = System.DateTime.Parse(beginDt);
+                        string rangeBeginDt = beginTime.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
                         condition = condition + " AND Operate_Date>='" + rangeBeginDt + "'";
                         this.txtBeginDate.Text = beginDt;
                     }
@@ -71,8 +71,8 @@ namespace PRINENOR.Modules.Membershop.leaderquery
                     string endDt = Request.QueryString["enddate"];
                     if (!string.IsNullOrEmpty(endDt) && DataValidator.IsDateTime(endDt))
                     {
-                        DateTime d = System.DateTime.Parse(endDt);
-                        string rangeEndDt = d.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        DateTime endDay = System.DateTime.Parse(endDt);
+                        string rangeEndDt = endDay.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                         condition = condition + " AND Operate_Date<'" + rangeEndDt + "'";
                         this.txtEndDate.Text = endDt;
                     }

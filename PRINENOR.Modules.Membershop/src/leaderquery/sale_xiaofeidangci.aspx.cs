@@ -65,8 +65,8 @@ namespace PRINENOR.Modules.Membershop.leaderquery
                     endDate = Request.QueryString["enddate"];
                     if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                     {
-                        DateTime t = DateTime.Parse(endDate);
-                        string enddateStr = t.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        DateTime endDay = DateTime.Parse(endDate);
+                        string enddateStr = endDay.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
                         strCondition += " AND Operate_Date<'" + enddateStr + "'";
                         this.txtEndDate.Text = endDate;
                     }

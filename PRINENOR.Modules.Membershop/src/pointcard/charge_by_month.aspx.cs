@@ -257,8 +257,8 @@ namespace PRINENOR.Modules.Membershop.pointcard
                 // Cleared so that AddBatchlly alone decides the message returned on failure.
                 errorInfo = null;
 
-                bool res= this.charge.AddBatchlly(chargeInfo,termList, pointCardInfo,SystemConfig,  out errorInfo );
-                if (res)
+                bool succeeded= this.charge.AddBatchlly(chargeInfo,termList, pointCardInfo,SystemConfig,  out errorInfo );
+                if (succeeded)
                 {
                     return true;
                 }

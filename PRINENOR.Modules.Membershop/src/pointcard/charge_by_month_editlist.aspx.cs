@@ -317,10 +317,10 @@ namespace PRINENOR.Modules.Membershop.pointcard
                 Response.Write("ERROR|参数[ids]的长度为0!");
                 Response.End();
             }
-            string[] array = ids.Split(',');
+            string[] idArray = ids.Split(',');
 
             // Undo (CX) accepts exactly one selected id.
-            if (actName == "CX" && array.Length > 1)
+            if (actName == "CX" && idArray.Length > 1)
             {
                 result = CreateServerActResult("每次只能选中一项进行处理！", false);
                 return;

@@ -24,18 +24,18 @@ namespace PRINENOR.Modules.Membershop.sale
             {
                 //操作分派
                 act = act.ToLower();
-                bool b = false;
+                bool succeeded = false;
                 string response = null;
                 switch (act)
                 {
                     case "update":
-                        b = Update(out response);
+                        succeeded = Update(out response);
                         break;
                     default:
                         break;
                 }
 
-                if (b)
+                if (succeeded)
                 {
                     this.ResponseOk();
                 }
@@ -150,8 +150,8 @@ namespace PRINENOR.Modules.Membershop.sale
             try
             {
                 string er = null;
-                bool b = this.activity.UpdateDonateAmountRule(key, enableRule, rules, out er);
-                if (b)
+                bool succeeded = this.activity.UpdateDonateAmountRule(key, enableRule, rules, out er);
+                if (succeeded)
                 {
                     if (Cache[ChargeSaleActivityCachePool.ChargeSaleActivityCacheKey] != null)
                     {

@@ -36,8 +36,8 @@ namespace PRINENOR.Modules.Membershop.sale
             {
                 hfShopCode.Value = "000";
                // 检查用户权限
-               bool b = Dalrora.UPMS.API.Privilege.HasGlobalDataPrivs(this.UserID);
-               if (!b)
+               bool hasGlobalDataPrivs = Dalrora.UPMS.API.Privilege.HasGlobalDataPrivs(this.UserID);
+               if (!hasGlobalDataPrivs)
                {
                    Response.Write("您没有管理全局营销活动的权限！");
                    Response.End();

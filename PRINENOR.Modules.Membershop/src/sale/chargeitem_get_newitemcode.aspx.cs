@@ -23,10 +23,10 @@ namespace PRINENOR.Modules.Membershop.sale
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
-            string ret = string.Empty;
+            string itemCode = string.Empty;
             try
             {
-                ret = LoadData();
+                itemCode = LoadData();
             }
             catch (Exception)
             {
@@ -36,7 +36,7 @@ namespace PRINENOR.Modules.Membershop.sale
                 Response.End();
             }
 
-            Response.Write(ret);
+            Response.Write(itemCode);
             Response.End();
         }
 

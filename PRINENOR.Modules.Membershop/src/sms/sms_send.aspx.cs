@@ -215,8 +215,8 @@ namespace PRINENOR.Modules.Membershop.sms
             {
                 string content = null;
                 entity.Send_Count = dt_SendTep.Rows.Count;
-                bool b = smsSend.Add(this.entity, out masterID, out content);
-                if (!b)
+                bool succeeded = smsSend.Add(this.entity, out masterID, out content);
+                if (!succeeded)
                 {
                     errorInfo = content;
                     return false;

@@ -323,8 +323,8 @@ namespace PRINENOR.Modules.Membershop.sms
                         newModel.Category_Code = paraCategory;
                         newModel.Shop_Code = shopCode;
                         string msg = null;
-                        bool b = bll.Add(newModel, out msg);
-                        if (b)
+                        bool succeeded = bll.Add(newModel, out msg);
+                        if (succeeded)
                         {
                             successNum++;
                         }

@@ -153,8 +153,8 @@ namespace PRINENOR.Modules.Membershop.sms
             try
             {
                 string content = null;
-                bool b = template.Add(entity, out content);
-                if (!b)
+                bool succeeded = template.Add(entity, out content);
+                if (!succeeded)
                 {
                     errorInfo = content;
                     return false;
@@ -207,8 +207,8 @@ namespace PRINENOR.Modules.Membershop.sms
             try
             {
                 string content = null;
-                bool b = template.Update(entity, oldTitle, out content);
-                if (!b)
+                bool succeeded = template.Update(entity, oldTitle, out content);
+                if (!succeeded)
                 {
                     errorInfo = content;
                     return false;

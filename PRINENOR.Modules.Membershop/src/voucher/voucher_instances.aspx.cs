@@ -346,9 +346,9 @@ namespace PRINENOR.Modules.Membershop.voucher
             }
 
             /*调用模板生成Excel数据文件*/
-            var temp=new System.Collections.Generic.List<DataTable>();
-            temp.Add(dt);
-            ExcelHelper.ExportToExcel_AspNet(dt.TableName, temp, "");
+            var dtList=new System.Collections.Generic.List<DataTable>();
+            dtList.Add(dt);
+            ExcelHelper.ExportToExcel_AspNet(dt.TableName, dtList, "");
         }
 
         /// <summary>
