@@ -102,13 +102,13 @@ namespace PRINENOR.Modules.Membershop.basic
                     string areaName = rowData["Area_Name"].ToString();
 
                     //查询当前省的市
-                    DataTable dtbCities2 = null;
+                    DataTable dtbProvinceCities = null;
                     DataRow[] foundRows = dtbAreas.Select("Parent_Code='" + areaCode + "'", "Area_Code ASC");
                     if (foundRows != null && foundRows.Length > 0)
                     {
                         try
                         {
-                            dtbCities2 = foundRows.CopyToDataTable();
+                            dtbProvinceCities = foundRows.CopyToDataTable();
                         }
                         catch (Exception ex)
                         {
@@ -118,7 +118,7 @@ namespace PRINENOR.Modules.Membershop.basic
 
                     // Each entry is the parent code followed by "code|name" children, e.g.
                     // ["11","1101|A","1102|B"]; with no children only the code is written.
-                    scriptsBuilder.AppendLine("cityArray[" + i.ToString() + "] = [\"" + areaCode + "\"" + GetChildAreas(dtbCities2) + "]");
+                    scriptsBuilder.AppendLine("cityArray[" + i.ToString() + "] = [\"" + areaCode + "\"" + GetChildAreas(dtbProvinceCities) + "]");
                 }
 
                 //遍历：市，输出当前市的所有区及县到 市级地区数组中 zoneArray[n]
@@ -132,13 +132,13 @@ namespace PRINENOR.Modules.Membershop.basic
                     string areaCode = rowData["Area_Code"].ToString();
                     string areaName = rowData["Area_Name"].ToString();
 
-                    DataTable dtbZones2 = null;
+                    DataTable dtbCityZones = null;
                     DataRow[] foundRows = dtbAreas.Select("Parent_Code='" + areaCode + "'", "Area_Code ASC");
                     if (foundRows != null && foundRows.Length > 0)
                     {
                         try
                         {
-                            dtbZones2 = foundRows.CopyToDataTable();
+                            dtbCityZones = foundRows.CopyToDataTable();
                         }
                         catch (Exception ex)
                         {
@@ -146,7 +146,7 @@ namespace PRINENOR.Modules.Membershop.basic
                         }
                     }
 
-                    scriptsBuilder.AppendLine("zoneArray[" + i.ToString() + "] = [\"" + areaCode + "\"" + GetChildAreas(dtbZones2) + "]");
+                    scriptsBuilder.AppendLine("zoneArray[" + i.ToString() + "] = [\"" + areaCode + "\"" + GetChildAreas(dtbCityZones) + "]");
                 }
 
                 // Resolved from the site root, so the output is shared by every page that loads
@@ -171,14 +171,14 @@ namespace PRINENOR.Modules.Membershop.basic
             {
                 for (int j = 0; j < dtbAreas.Rows.Count; j++)
                 {
-                    DataRow rowData2 = dtbAreas.Rows[j];
+                    DataRow rowData = dtbAreas.Rows[j];
 
-                    string areaCode2 = rowData2["Area_Code"].ToString();
-                    string areaName2 = rowData2["Area_Name"].ToString();
+                    string areaCode = rowData["Area_Code"].ToString();
+                    string areaName = rowData["Area_Name"].ToString();
 
-                    string areaNameWithCode2 = areaCode2 + "|" + areaName2;
+                    string areaNameWithCode = areaCode + "|" + areaName;
 
-                    lstAreaInfo.Add("\"" + areaNameWithCode2 + "\"");
+                    lstAreaInfo.Add("\"" + areaNameWithCode + "\"");
                 }
             }
 

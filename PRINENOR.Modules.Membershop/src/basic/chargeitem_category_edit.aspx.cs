@@ -205,16 +205,16 @@ namespace PRINENOR.Modules.Membershop.basic
             {
                 // Entries added here are never built-in and always start enabled.
                 categoryInfo.Is_SysDefine = DictDataIsSysDefine.No.ToString("d");
-                categoryInfo.Status = "1";
+                categoryInfo.Status = PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Enabled.ToString("d");
 
-                string info1=null;
-                string info2=null;
-                // On failure the message comes back in info2; info1 is not read here.
-                bool succeeded = category.Add(categoryInfo, true, out info1, out info2);
+                string newCategoryCode=null;
+                string errorMsg=null;
+                // On failure the message comes back in errorMsg; newCategoryCode is not read here.
+                bool succeeded = category.Add(categoryInfo, true, out newCategoryCode, out errorMsg);
 
                 if (!succeeded)
                 {
-                    errorInfo = info2;
+                    errorInfo = errorMsg;
                     return false;
                 }
                 else
@@ -293,12 +293,12 @@ namespace PRINENOR.Modules.Membershop.basic
             // 执行记录更新
             try
             { 
-                string info=null;
-                bool succeeded = category.Update(categoryInfo, oldCategoryName, oldItemType, oldParentCode, out info);
+                string errorMsg=null;
+                bool succeeded = category.Update(categoryInfo, oldCategoryName, oldItemType, oldParentCode, out errorMsg);
 
                 if (!succeeded)
                 {
-                    errorInfo = info;
+                    errorInfo = errorMsg;
                     return false;
                 }
                 else

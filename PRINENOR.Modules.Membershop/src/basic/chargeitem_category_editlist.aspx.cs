@@ -217,8 +217,8 @@ namespace PRINENOR.Modules.Membershop.basic
                 case "Enable":
                     {
                         #region 启用记录
-                        int ret1 = 0;  //成功数
-                        int ret2 = 0;  //失败数
+                        int okCnt = 0;  //成功数
+                        int errCnt = 0;  //失败数
 
                         // Each id is handled on its own, so one failure or exception is counted
                         // and the remaining ids are still processed.
@@ -230,18 +230,18 @@ namespace PRINENOR.Modules.Membershop.basic
                                 bool doRet = categoryObj.UpdateStatus(id, DictDataStatus.Enabled.ToString("d"));
 
                                 if (!doRet)
-                                    ret2++;
+                                    errCnt++;
                                 else
-                                    ret1++;
+                                    okCnt++;
                             }
                             catch (Exception)
                             {
-                                ret2++;
+                                errCnt++;
                             }
                         }
 
                         // 给用户的提示
-                        result = "操作完毕！共选中 " + arrStr.Length.ToString() + " 条记录，更新成功 " + ret1.ToString() + " 条，失败 " + ret2.ToString() + " 条！";
+                        result = "操作完毕！共选中 " + arrStr.Length.ToString() + " 条记录，更新成功 " + okCnt.ToString() + " 条，失败 " + errCnt.ToString() + " 条！";
                         break;
                         #endregion 启用记录
                     }
@@ -249,8 +249,8 @@ namespace PRINENOR.Modules.Membershop.basic
                     {
                         #region 禁用记录
 
-                        int ret1 = 0;
-                        int ret2 = 0;
+                        int okCnt = 0;
+                        int errCnt = 0;
 
                         // 执行操作
                         if (arrStr.Length > 0)
@@ -263,19 +263,19 @@ namespace PRINENOR.Modules.Membershop.basic
                                     bool doRet = categoryObj.UpdateStatus(id, DictDataStatus.Disabled.ToString("d"));
 
                                     if (!doRet)
-                                        ret2++;
+                                        errCnt++;
                                     else
-                                        ret1++;
+                                        okCnt++;
                                 }
                                 catch (Exception)
                                 {
-                                    ret2++;
+                                    errCnt++;
                                 }
                             }
                         }
 
                         // 给用户的提示
-                        result = "操作完毕！共选中 " + arrStr.Length.ToString() + " 条记录，更新成功 " + ret1.ToString() + " 条，失败 " + ret2.ToString() + " 条！";
+                        result = "操作完毕！共选中 " + arrStr.Length.ToString() + " 条记录，更新成功 " + okCnt.ToString() + " 条，失败 " + errCnt.ToString() + " 条！";
                         break;
 
                         #endregion 禁用记录

@@ -63,7 +63,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 string strOldFile = pUploadDirPhyPath + "\\" + this.SystemConfig.BizConfigInfo.System_Logo_File;
                 // The backup name carries a timestamp with a 12-hour hour, so a morning and an
                 // evening backup in the same minute can share a name.
-                string strOldFile2 = pUploadDirPhyPath + "\\" + "bak_" + System.DateTime.Now.ToString("yyyyMMddhhmmss", System.Globalization.CultureInfo.InvariantCulture) + "_" + this.SystemConfig.BizConfigInfo.System_Logo_File;
+                string strBackupFile = pUploadDirPhyPath + "\\" + "bak_" + System.DateTime.Now.ToString("yyyyMMddhhmmss", System.Globalization.CultureInfo.InvariantCulture) + "_" + this.SystemConfig.BizConfigInfo.System_Logo_File;
                 if (!System.IO.Directory.Exists(pUploadDirPhyPath))
                 {
                     System.IO.Directory.CreateDirectory(pUploadDirPhyPath);
@@ -72,7 +72,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 {
                     // The current logo is moved aside before saving the new one; when the names
                     // match, this keeps the previous file as a backup.
-                    System.IO.File.Move(strOldFile, strOldFile2);
+                    System.IO.File.Move(strOldFile, strBackupFile);
                 }
                 
                 //将logo写到该文件夹

@@ -244,11 +244,11 @@ namespace PRINENOR.Modules.Membershop.charge
                 }
                 //绑定数据
                 RdCnt = charge.GetDataListCnt(SqlCondition);
-                decimal t1 = 0.0M;
-                decimal t2 = 0.0M;
-                charge.GetTotalCharges(SqlCondition, out t1, out t2);
-                TotalCharges = t1;
-                TotalDonates = t2;
+                decimal totalCharges = 0.0M;
+                decimal totalDonates = 0.0M;
+                charge.GetTotalCharges(SqlCondition, out totalCharges, out totalDonates);
+                TotalCharges = totalCharges;
+                TotalDonates = totalDonates;
 
             }
         }
@@ -302,7 +302,7 @@ namespace PRINENOR.Modules.Membershop.charge
                 return;
             }
 
-            string customArg1 = customArg.Split(new char[] { '$' })[1];   //CX的备注
+            string cxRemark = customArg.Split(new char[] { '$' })[1];   //CX的备注
             string ids = customArg.Split(new char[] { '$' })[0];       //CX的ID
 
             if (ids.Length == 0)
@@ -324,7 +324,7 @@ namespace PRINENOR.Modules.Membershop.charge
 
                 try
                 {
-                    string cxReason = "撤单原因：" + SecurityHelper.FiltrateSqlInjectionCharacters(customArg1);
+                    string cxReason = "撤单原因：" + SecurityHelper.FiltrateSqlInjectionCharacters(cxRemark);
                     string actType = "1";
                     string verifyOperatorId = base.EmployeeID;
                     string verifyOperatorName = base.EmployeeName;

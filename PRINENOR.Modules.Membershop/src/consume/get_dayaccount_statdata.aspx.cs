@@ -197,8 +197,8 @@ namespace PRINENOR.Modules.Membershop.consume
 
             #region 统计计次卡消费储值明细
             {
-                string where1 = "Shop_Code='" + SqlEscape(ShopCode) + "' AND Operator_Code='" + SqlEscape(EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
-                DataTable pointCardCharges = pointCardChargeBiz.GetDataList(where1, "RID ASC");
+                string unsettledCondition = "Shop_Code='" + SqlEscape(ShopCode) + "' AND Operator_Code='" + SqlEscape(EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
+                DataTable pointCardCharges = pointCardChargeBiz.GetDataList(unsettledCondition, "RID ASC");
                 foreach (DataRow charge in pointCardCharges.Rows)
                 {
 
@@ -240,8 +240,8 @@ namespace PRINENOR.Modules.Membershop.consume
             #endregion
             #region 统计提现数据
             {
-                string where1 = "Shop_Code='" + SqlEscape(ShopCode) + "' AND Operator_Code='" + SqlEscape(EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
-                DataTable withdrawItems = walletWithdrawBiz.GetDataList(where1, "RID ASC");
+                string unsettledCondition = "Shop_Code='" + SqlEscape(ShopCode) + "' AND Operator_Code='" + SqlEscape(EmployeeID) + "' AND Settle_Account_Flag='" + OperatorSettleAccountFlag.NotSettleAccount.ToString("d") + "'";
+                DataTable withdrawItems = walletWithdrawBiz.GetDataList(unsettledCondition, "RID ASC");
                 foreach (DataRow withDraw in withdrawItems.Rows)
                 {
                     decimal withDrawAmount = Convert.ToDecimal(withDraw["Withdraw_Amount"]);

@@ -172,19 +172,17 @@ namespace PRINENOR.Modules.Membershop.consume
                 string pairValue = "\"" + HttpUtility.JavaScriptStringEncode(value) + "\"";
                 pairs.Add(pairKey + ":" + pairValue);
             }
-            string[] r_1 = pairs.ToArray();
-            string r_2 = string.Join(",", r_1);
+            string fieldsJson = string.Join(",", pairs.ToArray());
 
             //获取主单下所有子单
             List<ChargeItemInfo> chargeItems = chargeInfo.ChargeItems;
-            List<string> itemPairs_r_0 = new List<string>();
+            List<string> itemPairs = new List<string>();
             foreach (ChargeItemInfo item in chargeItems)
             {
-                itemPairs_r_0.Add("{\"Item_Type\":" + item.Item_Type + ",\"Item_Code\":\"" + HttpUtility.JavaScriptStringEncode(item.Item_Code) + "\",\"Item_Name\":\"" + HttpUtility.JavaScriptStringEncode(item.Item_Name) + "\",\"Unit\":\"" + HttpUtility.JavaScriptStringEncode(item.Unit) + "\",\"Item_SpecCode\":\"" + HttpUtility.JavaScriptStringEncode(item.Item_SpecCode) + "\",\"Item_Spec\":\"" + HttpUtility.JavaScriptStringEncode(item.Item_Spec) + "\",\"Price\":\"" + item.Price.ToString("F2") + "\", \"Quantity\":\"" + item.Quantity.ToString("F2") + "\",\"Costs\":\"" + item.Costs.ToString("F2") + "\",\"Charges\":\"" + item.Charges.ToString() + "\",\"Discounts\":\"" + item.Discounts.ToString("F2") + "\", \"Salesman_Code\":\"" + HttpUtility.JavaScriptStringEncode(item.Waiter_Code) + "\",\"Salesman_Name\":\"" + HttpUtility.JavaScriptStringEncode(item.Waiter_Name) + "\"}");
+                itemPairs.Add("{\"Item_Type\":" + item.Item_Type + ",\"Item_Code\":\"" + HttpUtility.JavaScriptStringEncode(item.Item_Code) + "\",\"Item_Name\":\"" + HttpUtility.JavaScriptStringEncode(item.Item_Name) + "\",\"Unit\":\"" + HttpUtility.JavaScriptStringEncode(item.Unit) + "\",\"Item_SpecCode\":\"" + HttpUtility.JavaScriptStringEncode(item.Item_SpecCode) + "\",\"Item_Spec\":\"" + HttpUtility.JavaScriptStringEncode(item.Item_Spec) + "\",\"Price\":\"" + item.Price.ToString("F2") + "\", \"Quantity\":\"" + item.Quantity.ToString("F2") + "\",\"Costs\":\"" + item.Costs.ToString("F2") + "\",\"Charges\":\"" + item.Charges.ToString() + "\",\"Discounts\":\"" + item.Discounts.ToString("F2") + "\", \"Salesman_Code\":\"" + HttpUtility.JavaScriptStringEncode(item.Waiter_Code) + "\",\"Salesman_Name\":\"" + HttpUtility.JavaScriptStringEncode(item.Waiter_Name) + "\"}");
             }
-            string[] itemPairs_r_1 = itemPairs_r_0.ToArray();
-            string r_3 = "\"Items\" : [" + string.Join(",", itemPairs_r_1) + "]";
-            return "{" + r_2 + "," + r_3 + "}";
+            string itemsJson = "\"Items\" : [" + string.Join(",", itemPairs.ToArray()) + "]";
+            return "{" + fieldsJson + "," + itemsJson + "}";
         }
         //加载操作员
         private void LoadOperators()

@@ -186,15 +186,15 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                 announcementInfo.Release_Shop_Name = this.ShopName;
                 announcementInfo.Row_State = ((int)RowState.Normal).ToString("d");
                 announcementInfo.Announcement_Type = ((int)AnnoucementType.Neibutongzhi).ToString("d");
-                string errorInfo1 = null;
-                bool isSucccess = announcement.Add(announcementInfo, out errorInfo1);
-                if (isSucccess)
+                string errorMsg = null;
+                bool isSuccess = announcement.Add(announcementInfo, out errorMsg);
+                if (isSuccess)
                 {
                     return true;
                 }
                 else
                 {
-                    errorInfo = errorInfo1;
+                    errorInfo = errorMsg;
                     return false;
                 }
             }
@@ -275,15 +275,15 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                 {
                     announcementInfo.Last_Edit_Log = this.EmployeeName + "(员工编号：" + this.EmployeeID + ") 于 " + System.DateTime.Now.ToString("yyyy-MM-dd HH:mm") + " 编辑了该公告。";
                 }
-                string errorInfo1 = null;
-                bool isSucccess = announcement.Update(announcementInfo, out errorInfo1);
-                if (isSucccess)
+                string errorMsg = null;
+                bool isSuccess = announcement.Update(announcementInfo, out errorMsg);
+                if (isSuccess)
                 {
                     return true;
                 }
                 else
                 {
-                    errorInfo = errorInfo1;
+                    errorInfo = errorMsg;
                     return false;
                 }
             }

@@ -118,8 +118,8 @@ namespace PRINENOR.Modules.Membershop.gift
                     if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                     {
                         DateTime dtEnd = DateTime.Parse(endDate);
-                        string endDate2 = dtEnd.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
-                        this.SqlCondition += " AND Operate_Date<'" + endDate2 + "'";
+                        string dayAfterEnd = dtEnd.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        this.SqlCondition += " AND Operate_Date<'" + dayAfterEnd + "'";
                         this.txtEndDate.Text = endDate;
                         this.IfSearch = true;
                     }

@@ -168,7 +168,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 priceStr = Request.Form["txtPrice"] ?? string.Empty;
                 quantityStr = Request.Form["txtQuantity"] ?? string.Empty;
                 amountStr = Request.Form["hfAmount"] ?? string.Empty;
-                string totalAmountStr2 = Request.Form["hfTotalAmount"];
+                string totalAmountStr = Request.Form["hfTotalAmount"];
                 itemTypeList = itemTypeStr.Split(',');
                 itemCategoryList = itemCategoryStr.Split(',');
                 itemNameList = itemNameStr.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
@@ -187,7 +187,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 List<BillItemInfo> itemList = new List<BillItemInfo>();
                 BillItemInfo item = null;
                 //总入库成本
-                decimal totalAmount = decimal.Parse(totalAmountStr2);
+                decimal totalAmount = decimal.Parse(totalAmountStr);
                 decimal tempTotalAmount = 0.00M;
 
                 #region 查找出所有项目的信息，以做后续补充判断处理过程...

@@ -91,10 +91,10 @@ namespace PRINENOR.Modules.Membershop.goods
                         break;
 
                     case "getItemPrice":
-                        string itemSpecCode1 = PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters( this.Request.Form["itemSpecCode"] );
+                        string priceSpecCode = PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters( this.Request.Form["itemSpecCode"] );
 
                         ChargeItem chargeItemBll = new ChargeItem();
-                        decimal itemPrice = chargeItemBll.GetItemPriceBySpec(itemSpecCode1);
+                        decimal itemPrice = chargeItemBll.GetItemPriceBySpec(priceSpecCode);
 
                         this.Response.Write(itemPrice.ToString("F2"));
                         this.Response.End();
@@ -231,10 +231,10 @@ namespace PRINENOR.Modules.Membershop.goods
 
                 for (int i = 0; i < arry_Item_Name.Length; i++)
                 {
-                    string itemNameEach = arry_Item_Type[i];
+                    string itemTypeEach = arry_Item_Type[i];
                     string itemCategoryEach = arry_Item_Category[i];
 
-                    string itemNameEach1 = arry_Item_Name[i];
+                    string itemNameEach = arry_Item_Name[i];
                     string itemCodeEach_MasterID = arry_Item_Code[i];
                     string itemSpecCodeEach = arry_Item_SpecCode[i];
                     string itemSpecValueEach = arry_Item_SpecValue[i];
@@ -248,14 +248,14 @@ namespace PRINENOR.Modules.Membershop.goods
                     
 
                     itemModel = new BillItemInfo();
-                    itemModel.Item_Type = itemNameEach;
+                    itemModel.Item_Type = itemTypeEach;
                     itemModel.Item_Category = itemCategoryEach;
 
-                    itemModel.Item_Name = itemNameEach1;
+                    itemModel.Item_Name = itemNameEach;
                     itemModel.Item_Code = itemCodeEach_MasterID;
                     try
                     {
-                        itemModel.Input_Code = CodeChangeHelper.GetPinYinCodeUpper(itemNameEach1);
+                        itemModel.Input_Code = CodeChangeHelper.GetPinYinCodeUpper(itemNameEach);
                     }
                     catch {}
                     itemModel.Item_SpecCode = itemSpecCodeEach;
@@ -293,7 +293,7 @@ namespace PRINENOR.Modules.Membershop.goods
                                 if (itemIsDeviceIDEnable == YesNo.Yes.ToString("d"))
                                 {
                                     //设备ID不能为空
-                                    errorInfo = "01|" + itemNameEach1 + " 的设备ID不能为空!";
+                                    errorInfo = "01|" + itemNameEach + " 的设备ID不能为空!";
                                     return false;
                                 }
                             }
@@ -306,7 +306,7 @@ namespace PRINENOR.Modules.Membershop.goods
                             {
                                 if (string.IsNullOrEmpty(arry_Item_DeviceIDsSubEach[j]))
                                 {
-                                    errorInfo = "01|" + itemNameEach1 + " 的设备ID存在空项（第" + (j + 1).ToString() + "项为空）!";
+                                    errorInfo = "01|" + itemNameEach + " 的设备ID存在空项（第" + (j + 1).ToString() + "项为空）!";
                                     return false;
                                 }
 
@@ -329,7 +329,7 @@ namespace PRINENOR.Modules.Membershop.goods
                             if (itemIsDeviceIDEnable == YesNo.Yes.ToString("d"))
                             {
                                 //设备ID不能为空
-                                errorInfo = "01|" + itemNameEach1 + " 的设备ID不能为空!";
+                                errorInfo = "01|" + itemNameEach + " 的设备ID不能为空!";
                                 return false;
                             }
                         }

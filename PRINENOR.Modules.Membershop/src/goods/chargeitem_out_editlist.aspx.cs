@@ -186,8 +186,8 @@ namespace PRINENOR.Modules.Membershop.goods
                     if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                     {
                         DateTime dt = DateTime.Parse(endDate);
-                        string endDate2 = dt.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
-                        SqlCondition += " AND Check_Date<'" + endDate2 + "'";
+                        string dayAfterEnd = dt.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        SqlCondition += " AND Check_Date<'" + dayAfterEnd + "'";
                         txtEndDate.Text = endDate;
                         IfSearch = true;
                     }

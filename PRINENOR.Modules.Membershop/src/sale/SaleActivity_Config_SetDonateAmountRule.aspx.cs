@@ -149,8 +149,8 @@ namespace PRINENOR.Modules.Membershop.sale
             }
             try
             {
-                string er = null;
-                bool succeeded = this.activity.UpdateDonateAmountRule(key, enableRule, rules, out er);
+                string errorMsg = null;
+                bool succeeded = this.activity.UpdateDonateAmountRule(key, enableRule, rules, out errorMsg);
                 if (succeeded)
                 {
                     if (Cache[ChargeSaleActivityCachePool.ChargeSaleActivityCacheKey] != null)
@@ -161,7 +161,7 @@ namespace PRINENOR.Modules.Membershop.sale
                 }
                 else
                 {
-                    errorInfo = er;
+                    errorInfo = errorMsg;
                     return false;
                 }
             }

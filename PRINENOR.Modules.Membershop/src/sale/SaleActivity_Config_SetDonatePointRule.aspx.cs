@@ -147,15 +147,15 @@ namespace PRINENOR.Modules.Membershop.sale
             }
             try
             {
-                string er = null;
-                bool succeeded = this.activity.UpdateDonatePointRule(key, enableRule, rules, out er);
+                string errorMsg = null;
+                bool succeeded = this.activity.UpdateDonatePointRule(key, enableRule, rules, out errorMsg);
                 if (succeeded)
                 {
                     return true;
                 }
                 else
                 {
-                    errorInfo = er;
+                    errorInfo = errorMsg;
                     return false;
                 }
             }

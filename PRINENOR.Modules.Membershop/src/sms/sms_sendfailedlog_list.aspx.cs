@@ -120,9 +120,9 @@ namespace PRINENOR.Modules.Membershop.sms
                     if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                     {
                         DateTime dt = DateTime.Parse(endDate);
-                        string endDate1 = dt.AddDays(1).ToString("yyyy-MM-dd",
+                        string dayAfterEnd = dt.AddDays(1).ToString("yyyy-MM-dd",
                                                                    CultureInfo.InvariantCulture);
-                        SqlCondition += " AND Send_Date<'" + endDate1 + "'";
+                        SqlCondition += " AND Send_Date<'" + dayAfterEnd + "'";
                         txtEndDate.Text = endDate;
                         IfSearch = true;
                     }

@@ -86,8 +86,8 @@ namespace PRINENOR.Modules.Membershop.voucher
                 if (!string.IsNullOrEmpty(beginDate) && DataValidator.IsDateTime(beginDate))
                 {
                     DateTime dtBegin = DateTime.Parse(beginDate);
-                    string beginDate2 = dtBegin.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
-                    SqlCondition += " AND Create_Date>='" + beginDate2 + "'";
+                    string rangeBeginDt = dtBegin.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                    SqlCondition += " AND Create_Date>='" + rangeBeginDt + "'";
 
                     txtBeginDate.Text = beginDate;
 
@@ -98,8 +98,8 @@ namespace PRINENOR.Modules.Membershop.voucher
                 if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                 {
                     DateTime dt = DateTime.Parse(endDate);
-                    string endDate2 = dt.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
-                    SqlCondition += " AND Create_Date<'" + endDate2 + "'";
+                    string dayAfterEnd = dt.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                    SqlCondition += " AND Create_Date<'" + dayAfterEnd + "'";
 
                     txtEndDate.Text = endDate;
 

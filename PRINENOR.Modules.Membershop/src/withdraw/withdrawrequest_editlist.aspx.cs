@@ -150,8 +150,8 @@ namespace PRINENOR.Modules.Membershop.withdraw
                         // The end date is inclusive for the user but compared with "<" the next
                         // day, so rows at any time on the chosen day still match; for example
                         // 2024-03-05 becomes Request_Date<'2024-03-06'.
-                        string condEndDate2 = dt.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
-                        SqlCondition += " AND Request_Date<'" + condEndDate2 + "'";
+                        string dayAfterEnd = dt.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        SqlCondition += " AND Request_Date<'" + dayAfterEnd + "'";
                         txtEndDate.Text = condEndDate;
                         this.IfSearch = true;
                     }

@@ -99,11 +99,11 @@ namespace PRINENOR.Modules.Membershop.leaderquery.stat
 
                 DataTable dtb_data = statObj.Get_ItemSale_ByDay_DataList(SqlCondition);
                 dtbData = dtb_data.Clone();
-                DateTime begindate2;
-                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out begindate2)) begindate2 = DateTime.Today.AddDays(-6);
-                DateTime enddate2 = begindate2;try{
-                enddate2 = DateTime.Parse(txtEndDate.Text.Trim());}catch{enddate2 = DateTime.Today;}
-                for (DateTime i = begindate2; i <= enddate2; i = i.AddDays(1))
+                DateTime firstDay;
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out firstDay)) firstDay = DateTime.Today.AddDays(-6);
+                DateTime lastDay = firstDay;try{
+                lastDay = DateTime.Parse(txtEndDate.Text.Trim());}catch{lastDay = DateTime.Today;}
+                for (DateTime i = firstDay; i <= lastDay; i = i.AddDays(1))
                 {
                     string ts = i.ToString("MM.dd",CultureInfo.InvariantCulture);
                     DataRow dr = dtbData.NewRow();

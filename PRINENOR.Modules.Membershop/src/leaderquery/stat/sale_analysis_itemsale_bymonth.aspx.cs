@@ -100,13 +100,13 @@ namespace PRINENOR.Modules.Membershop.leaderquery.stat
 
                 DataTable dtb_data = statObj.Get_ItemSale_ByMonth_DataList(SqlCondition);
                 dtbData = dtb_data.Clone();
-                DateTime begindate2;
-                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out begindate2))
-                    begindate2 = new DateTime(DateTime.Today.Year, 1, 1);
-                DateTime enddate2 = begindate2;
-                try { enddate2 = DateTime.Parse(txtEndDate.Text.Trim()); }
-                catch { enddate2 = DateTime.Today; }
-                for (DateTime i = new DateTime(begindate2.Year, begindate2.Month, 1); i <= enddate2; i = i.AddMonths(1))
+                DateTime firstDay;
+                if (!DateTime.TryParse(txtBeginDate.Text.Trim(), out firstDay))
+                    firstDay = new DateTime(DateTime.Today.Year, 1, 1);
+                DateTime lastDay = firstDay;
+                try { lastDay = DateTime.Parse(txtEndDate.Text.Trim()); }
+                catch { lastDay = DateTime.Today; }
+                for (DateTime i = new DateTime(firstDay.Year, firstDay.Month, 1); i <= lastDay; i = i.AddMonths(1))
                 {
                     string ts = i.ToString("yyyy.MM",CultureInfo.InvariantCulture);
                     string tm = i.ToString("MM",CultureInfo.InvariantCulture);

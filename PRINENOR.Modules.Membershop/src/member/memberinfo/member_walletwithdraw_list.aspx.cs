@@ -76,9 +76,9 @@ namespace PRINENOR.Modules.Membershop.member.memberinfo
                     if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                     {
                         DateTime dt = DateTime.Parse(endDate);
-                        string endDate1 = dt.AddDays(1).ToString("yyyy-MM-dd",
+                        string dayAfterEnd = dt.AddDays(1).ToString("yyyy-MM-dd",
                                                                    CultureInfo.InvariantCulture);
-                        SqlCondition += " AND Withdraw_Date<'" + endDate1 + "'";
+                        SqlCondition += " AND Withdraw_Date<'" + dayAfterEnd + "'";
                         txtEndDate.Text = endDate;
                         IfSearch = true;
                     }
