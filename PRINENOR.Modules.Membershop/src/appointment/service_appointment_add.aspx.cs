@@ -307,8 +307,7 @@ namespace PRINENOR.Modules.Membershop.appointment
                 }
                 html.Append("</table>");
             }
-            string result = cnt + "|" + html.ToString() + "|" + "默认只显示前" + topX.ToString() + "条数据，请输入关键词检索更多！";
-            return result;
+            return cnt + "|" + html.ToString() + "|" + "默认只显示前" + topX.ToString() + "条数据，请输入关键词检索更多！";
         }
 
         #endregion

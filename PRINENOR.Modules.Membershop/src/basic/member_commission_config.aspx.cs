@@ -94,19 +94,19 @@ namespace PRINENOR.Modules.Membershop.basic
                     foreach (DataRow dr in dtbSetting.Rows)
                     {
                         int level = System.Convert.ToInt32(dr["Level"]);
-                        decimal per = System.Convert.ToDecimal(dr["Percentage"]);//比率
+                        decimal rate = System.Convert.ToDecimal(dr["Percentage"]);//比率
 
                         if (level == 1)
                         {
-                            this.txtLevel1Percentage.Text = ((decimal)(per * 100)).ToString();
+                            this.txtLevel1Percentage.Text = (rate * 100).ToString();
                         }
                         else if (level == 2)
                         {
-                            this.txtLevel2Percentage.Text = ((decimal)(per * 100)).ToString();
+                            this.txtLevel2Percentage.Text = (rate * 100).ToString();
                         }
                         else if (level == 3)
                         {
-                            this.txtLevel3Percentage.Text = ((decimal)(per * 100)).ToString();
+                            this.txtLevel3Percentage.Text = (rate * 100).ToString();
                         }
                     }
                 }

@@ -296,8 +296,7 @@ namespace PRINENOR.Modules.Membershop.charge
                 var activityCode = userSaleActivity.StrategyCode;
                 var acitivityName = userSaleActivity.StrategyName;
                 var donateAmount = userSaleActivity.DonateAmount.ToString("F2");
-                var result = new JavaScriptSerializer().Serialize(new { activityCode = activityCode, activityName = acitivityName, donateAmount = donateAmount });
-                return result;
+                return new JavaScriptSerializer().Serialize(new { activityCode = activityCode, activityName = acitivityName, donateAmount = donateAmount });
             }
             else
             {

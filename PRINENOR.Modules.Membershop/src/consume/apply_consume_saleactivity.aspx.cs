@@ -88,9 +88,7 @@ namespace PRINENOR.Modules.Membershop.consume
                
                 // The JSON is built by hand with doubled braces; the discount is formatted to two
                 // decimals as a string, for example 12.5 gives "12.50".
-                string jsonResult = string.Format(@"{{""activityCode"":""{0}"",""activityName"":""{1}"",""discountAmount"":""{2}""}}", strategyCode,strategyName,result.DiscountAmount.ToString("F2"));
-
-                return jsonResult;
+                return string.Format(@"{{""activityCode"":""{0}"",""activityName"":""{1}"",""discountAmount"":""{2}""}}", strategyCode,strategyName,result.DiscountAmount.ToString("F2"));
             }
             // An empty body means no promotion matched, which the caller can tell apart from
             // "error".

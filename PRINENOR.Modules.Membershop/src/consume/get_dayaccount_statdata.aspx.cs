@@ -552,8 +552,7 @@ namespace PRINENOR.Modules.Membershop.consume
 
             string[] arrKV = kvList.ToArray();
             // An empty dictionary would give "{}", but the code above always adds every key.
-            string json = "{" + string.Join(",", arrKV) + "}";
-            return json;
+            return "{" + string.Join(",", arrKV) + "}";
         }
         /// <summary>
         /// Returns the top-up total for one pay type with two decimals, or "0.00" when no top-up

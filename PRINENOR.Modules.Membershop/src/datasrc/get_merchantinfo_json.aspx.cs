@@ -35,8 +35,7 @@ namespace PRINENOR.Modules.Membershop.datasrc
                 return "";
             }
 
-            string jsonStr = PRINENOR.Utils.JSONHelper.ToJson(entity);
-            return jsonStr;
+            return PRINENOR.Utils.JSONHelper.ToJson(entity);
         }
     }
 }

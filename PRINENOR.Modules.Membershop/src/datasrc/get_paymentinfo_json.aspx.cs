@@ -38,8 +38,7 @@ namespace PRINENOR.Modules.Membershop.datasrc
             {
                 return "";
             }
-            string jsonStr = JSONHelper.ToJson(model);
-            return jsonStr;
+            return JSONHelper.ToJson(model);
         }
     }
 }

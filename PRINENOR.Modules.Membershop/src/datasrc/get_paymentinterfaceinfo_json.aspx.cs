@@ -66,9 +66,7 @@ namespace PRINENOR.Modules.Membershop.datasrc
                     string pairValue = "\"" + value + "\"";
                     pairs.Add(pairKey + ":" + pairValue);
                 }
-                string[] r_1 = pairs.ToArray();
-                string jsonStr = "{" + string.Join(",", r_1) + "}";
-                return jsonStr;
+                return "{" + string.Join(",", pairs.ToArray()) + "}";
             }
             return "";
         }

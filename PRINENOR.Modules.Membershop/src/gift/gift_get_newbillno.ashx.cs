@@ -46,8 +46,7 @@ namespace PRINENOR.Modules.Membershop.gift
         private string LoadData(string billType)
         {
             BillNoHelper billNoHelper = new Core.Business.Gift.BillNoHelper();
-            string billNo = billNoHelper.GetNewBillNo(ShopCode, billType, base.SystemConfig);
-            return billNo;
+            return billNoHelper.GetNewBillNo(ShopCode, billType, base.SystemConfig);
         }
     }
 }

@@ -148,7 +148,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     tempItem.Unit = tempItemUnit;
                     tempItem.Price = Convert.ToDecimal(tempItemPrice);
                     tempItem.Quantity = Convert.ToDecimal(tempItemQuantity);
-                    tempItem.Amount = (decimal)tempItem.Price * tempItem.Quantity;
+                    tempItem.Amount = tempItem.Price * tempItem.Quantity;
 
                     if (tempItem.Price < 0)
                     {

@@ -299,7 +299,7 @@ namespace PRINENOR.Modules.Membershop.gift
                             StockStatus = dr["Stock_Status"].ToString();
                             if (dr["Stock_Count"] != null && dr["Stock_Count"] != DBNull.Value)
                             {
-                                saleItem.Account_Quantity = (Decimal)Convert.ToInt32(dr["Stock_Count"]);
+                                saleItem.Account_Quantity = Convert.ToInt32(dr["Stock_Count"]);
                             }
                             else
                             {
@@ -349,7 +349,7 @@ namespace PRINENOR.Modules.Membershop.gift
                                 StockStatus = sdr["Stock_Status"].ToString();
                                 if (sdr["Stock_Count"] != null && sdr["Stock_Count"] != DBNull.Value)
                                 {
-                                    saleItem.Account_Quantity = (Decimal)Convert.ToInt32(sdr["Stock_Count"]);
+                                    saleItem.Account_Quantity = Convert.ToInt32(sdr["Stock_Count"]);
                                 }
                                 else
                                 {

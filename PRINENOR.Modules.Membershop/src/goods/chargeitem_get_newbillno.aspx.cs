@@ -41,9 +41,7 @@ namespace PRINENOR.Modules.Membershop.goods
         {
             BillNoHelper billNoHelper = new BillNoHelper();
             // Numbers are issued for the current shop and bill type.
-            string newBillNo = billNoHelper.GetNewBillNo(base.ShopCode, billType, base.SystemConfig);
-
-            return newBillNo;
+            return billNoHelper.GetNewBillNo(base.ShopCode, billType, base.SystemConfig);
         }
     }
 }

@@ -49,8 +49,7 @@ namespace PRINENOR.Modules.Membershop.sale
 
             // Code generation is left entirely to ChargeItem and depends on the system
             // configuration.
-            string retNum = item.GetNewItemCode(base.SystemConfig);
-            return retNum;
+            return item.GetNewItemCode(base.SystemConfig);
         }
     }
 }

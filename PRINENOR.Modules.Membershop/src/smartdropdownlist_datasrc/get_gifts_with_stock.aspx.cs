@@ -99,8 +99,7 @@ namespace PRINENOR.Modules.Membershop.smartdropdownlist_datasrc
             }
 
             //格式：符合条件的结果个数|结果数据（HTML字符串）|提示
-            string strForRsp = count + "|" + dataList + "|默认只显示前" + topNum.ToString() + "条数据，请输入关键词检索更多！";
-            return strForRsp;
+            return count + "|" + dataList + "|默认只显示前" + topNum.ToString() + "条数据，请输入关键词检索更多！";
 
         }
     }

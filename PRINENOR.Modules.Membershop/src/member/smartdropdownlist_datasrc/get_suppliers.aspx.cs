@@ -74,8 +74,7 @@ namespace PRINENOR.Modules.Membershop.member.smartdropdownlist_datasrc
             }
 
             //格式：符合条件的结果个数|结果数据（HTML字符串）|提示
-            string strForRsp = count + "|" + dataList + "|";
-            return strForRsp;
+            return count + "|" + dataList + "|";
         }
     }
 }
