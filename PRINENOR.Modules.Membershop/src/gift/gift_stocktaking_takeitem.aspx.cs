@@ -277,7 +277,7 @@ namespace PRINENOR.Modules.Membershop.gift
 
                 int addedCount = 0;
                 Stocktaking bill = new Stocktaking();
-                StocktakingBillItemInfo saleItem = null;
+                StocktakingBillItemInfo billItem = null;
                 String itemError = null;
                 String StockStatus = "";
                 if (takeOption == "1")
@@ -285,34 +285,34 @@ namespace PRINENOR.Modules.Membershop.gift
                     string[] gifts = keyIDStorage.Split(',');
                     foreach (string item in gifts)
                     {
-                        saleItem = new StocktakingBillItemInfo();
-                        saleItem.MasterID = stockBillID;
-                        saleItem.Item_Code = item;
+                        billItem = new StocktakingBillItemInfo();
+                        billItem.MasterID = stockBillID;
+                        billItem.Item_Code = item;
 
                         DataRow[] rows = dtStock.Select("Item_Code='" + item + "'");
                         if (rows != null && rows.Length >= 1)
                         {
                             DataRow dr = rows[0];
-                            saleItem.Item_Name = dr["Item_Name"].ToString();
-                            saleItem.Unit = dr["Unit"].ToString();
+                            billItem.Item_Name = dr["Item_Name"].ToString();
+                            billItem.Unit = dr["Unit"].ToString();
 
                             StockStatus = dr["Stock_Status"].ToString();
                             if (dr["Stock_Count"] != null && dr["Stock_Count"] != DBNull.Value)
                             {
-                                saleItem.Account_Quantity = Convert.ToInt32(dr["Stock_Count"]);
+                                billItem.Account_Quantity = Convert.ToInt32(dr["Stock_Count"]);
                             }
                             else
                             {
-                                saleItem.Account_Quantity = 0;
+                                billItem.Account_Quantity = 0;
                             }
                         }
 
-                        saleItem.Real_Quantity = 0;
+                        billItem.Real_Quantity = 0;
                         try
                         {
                             if (StockStatus == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.StockStatus.Normal).ToString("d") || String.IsNullOrEmpty(StockStatus))
                             {
-                                if (bill.AddStocktakingBillItem(saleItem, out itemError))
+                                if (bill.AddStocktakingBillItem(billItem, out itemError))
                                 {
                                     addedCount++;
                                 }
@@ -336,34 +336,34 @@ namespace PRINENOR.Modules.Membershop.gift
                         foreach (DataRow dr in sData.Rows)
                         {
                             String Item_Code = dr["Item_Code"].ToString();
-                            saleItem = new StocktakingBillItemInfo();
-                            saleItem.MasterID = stockBillID;
-                            saleItem.Item_Code = Item_Code;
+                            billItem = new StocktakingBillItemInfo();
+                            billItem.MasterID = stockBillID;
+                            billItem.Item_Code = Item_Code;
                             DataRow[] sdrs = dtStock.Select("Item_Code='" + Item_Code + "'");
                             if (sdrs != null && sdrs.Length >= 1)
                             {
                                 DataRow sdr = sdrs[0];
-                                saleItem.Item_Name = sdr["Item_Name"].ToString();
-                                saleItem.Unit = sdr["Unit"].ToString();
+                                billItem.Item_Name = sdr["Item_Name"].ToString();
+                                billItem.Unit = sdr["Unit"].ToString();
 
                                 StockStatus = sdr["Stock_Status"].ToString();
                                 if (sdr["Stock_Count"] != null && sdr["Stock_Count"] != DBNull.Value)
                                 {
-                                    saleItem.Account_Quantity = Convert.ToInt32(sdr["Stock_Count"]);
+                                    billItem.Account_Quantity = Convert.ToInt32(sdr["Stock_Count"]);
                                 }
                                 else
                                 {
-                                    saleItem.Account_Quantity = 0;
+                                    billItem.Account_Quantity = 0;
 
                                 }
                             }
 
-                            saleItem.Real_Quantity = 0;
+                            billItem.Real_Quantity = 0;
                             try
                             {
                                 if (StockStatus == ((int)PRINENOR.Modules.Membershop.Core.Enums.StockManage.StockStatus.Normal).ToString("d") || String.IsNullOrEmpty(StockStatus))
                                 {
-                                    if (bill.AddStocktakingBillItem(saleItem, out itemError))
+                                    if (bill.AddStocktakingBillItem(billItem, out itemError))
                                     {
                                         addedCount++;
                                     }

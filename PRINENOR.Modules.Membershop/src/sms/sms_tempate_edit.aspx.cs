@@ -102,20 +102,13 @@ namespace PRINENOR.Modules.Membershop.sms
         {
             this.ddlCategory.Items.Add(new ListItem("", ""));
             SMSTemplateCategory templateCategory = new SMSTemplateCategory();
-            DataTable dataTable = templateCategory.GetDataList(string.Concat(new string[]
-			{
-				"(Shop_Code='000' OR Shop_Code='",
-				EscapeSql(base.ShopCode),
-				"') AND Status='",
-				SMSTemplateCategoryStatus.Enabled.ToString("d"),
-				"'"
-			}), "Category_Code ASC");
+            DataTable dtCategories = templateCategory.GetDataList("(Shop_Code='000' OR Shop_Code='" + EscapeSql(base.ShopCode) + "') AND Status='" + SMSTemplateCategoryStatus.Enabled.ToString("d") + "'", "Category_Code ASC");
             string categoryCode = string.Empty;
             string categoryName = string.Empty;
-            foreach (DataRow dataRow in dataTable.Rows)
+            foreach (DataRow dr in dtCategories.Rows)
             {
-                categoryCode = dataRow["Category_Code"].ToString();
-                categoryName = dataRow["Category_Name"].ToString();
+                categoryCode = dr["Category_Code"].ToString();
+                categoryName = dr["Category_Name"].ToString();
                 this.ddlCategory.Items.Add(new ListItem(categoryName, categoryCode));
             }
         }
