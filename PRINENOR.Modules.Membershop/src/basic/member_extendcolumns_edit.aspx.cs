@@ -217,7 +217,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 }
                 else
                 {
-                    if (colInfo.Col_DataType == "5")
+                    if (colInfo.Col_DataType == ((int)Core.Enums.DictBizEntityExtendColumnDataType.Enum).ToString())
                     {
                         if (string.IsNullOrEmpty(colInfo.Col_Value_Options)
                             && string.IsNullOrEmpty(colInfo.Col_DataSourceSQL))
@@ -314,7 +314,7 @@ namespace PRINENOR.Modules.Membershop.basic
                     errorInfo = "01|[列标题]该项不能为空!";
                     return false;
                 }
-                if (colInfo.Col_DataType == "5")
+                if (colInfo.Col_DataType == ((int)Core.Enums.DictBizEntityExtendColumnDataType.Enum).ToString())
                 {
                     if (string.IsNullOrEmpty(colInfo.Col_Value_Options)
                         && string.IsNullOrEmpty(colInfo.Col_DataSourceSQL))

@@ -582,7 +582,7 @@ namespace PRINENOR.Modules.Membershop.consume
                         if (item.Col_ShowInList == ((int)YesNo.Yes).ToString("d"))
                         {
                             string myCellValue = drv[item.Col_Name].ToString();
-                            if (item.Col_DataType == "4" && drv[item.Col_Name] != DBNull.Value)
+                            if (item.Col_DataType == ((int)DictBizEntityExtendColumnDataType.DateTime).ToString() && drv[item.Col_Name] != DBNull.Value)
                             {
                                 DateTime cellDate = Convert.ToDateTime(drv[item.Col_Name]);
                                 myCellValue = cellDate.ToString("yyyy-MM-dd");

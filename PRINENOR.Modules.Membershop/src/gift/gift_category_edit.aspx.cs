@@ -131,7 +131,7 @@ namespace PRINENOR.Modules.Membershop.gift
             //执行入库操作
             try
             {
-                categoryInfo.Status = "1";
+                categoryInfo.Status = ((int)PRINENOR.BizComponents.CommonEntities.Enums.DictDataStatus.Enabled).ToString("d");
 
                 string identityKey = null;
                 string _errorInfo = null;

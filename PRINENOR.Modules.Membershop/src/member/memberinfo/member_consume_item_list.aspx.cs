@@ -144,11 +144,11 @@ namespace PRINENOR.Modules.Membershop.member.memberinfo
                                 var column = extendColumns.Find(p => p.Col_Name.ToLower() == searchField.ToLower());
                                 if (column != null)
                                     column_Type = column.Col_DataType;
-                                if (column_Type == "1" || column_Type == "5")
+                                if (column_Type == ((int)Core.Enums.DictBizEntityExtendColumnDataType.String).ToString() || column_Type == ((int)Core.Enums.DictBizEntityExtendColumnDataType.Enum).ToString())
                                 {
                                     SqlCondition += " LIKE '%" + keyword.Replace("'", "''") + "%'";
                                 }
-                                else if (column_Type == "4")
+                                else if (column_Type == ((int)Core.Enums.DictBizEntityExtendColumnDataType.DateTime).ToString())
                                 {
                                     if (!DataValidator.IsDateTime(keyword))
                                     {
@@ -160,7 +160,7 @@ namespace PRINENOR.Modules.Membershop.member.memberinfo
                                         SqlCondition += "='" + keyword.Replace("'", "''") + "'";
                                     }
                                 }
-                                else if (column_Type == "2" || column_Type == "3")
+                                else if (column_Type == ((int)Core.Enums.DictBizEntityExtendColumnDataType.Integer).ToString() || column_Type == ((int)Core.Enums.DictBizEntityExtendColumnDataType.Decimal).ToString())
                                 {
                                     SqlCondition += "='" + keyword.Replace("'", "''") + "'";
                                 }
