@@ -374,12 +374,12 @@ namespace PRINENOR.Modules.Membershop.consume
                                                          };
             foreach (DataColumn item in cols)
             {
-                DataColumn c = new DataColumn();
-                c.ColumnName = item.ColumnName;
-                c.DataType = item.DataType;
-                c.Caption = item.Caption;
+                DataColumn newColumn = new DataColumn();
+                newColumn.ColumnName = item.ColumnName;
+                newColumn.DataType = item.DataType;
+                newColumn.Caption = item.Caption;
 
-                dtNew.Columns.Add(c);
+                dtNew.Columns.Add(newColumn);
             }
 
             foreach (DataRow row in data.Rows)

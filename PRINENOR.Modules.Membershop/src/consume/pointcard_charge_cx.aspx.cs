@@ -139,15 +139,15 @@ namespace PRINENOR.Modules.Membershop.consume
             List<string> arrKV = new List<string>();
             foreach (string key in dict.Keys)
             {
-                string v = "";
-                if (!dict.TryGetValue(key, out v))
+                string value = "";
+                if (!dict.TryGetValue(key, out value))
                 {
                     throw new Exception("没有找到" + key + "的值！");
                 }
                 else
                 {
                     string keyStr = "\"" + key + "\"";
-                    string valueStr = "\"" + HttpUtility.JavaScriptStringEncode(v) + "\"";
+                    string valueStr = "\"" + HttpUtility.JavaScriptStringEncode(value) + "\"";
                     arrKV.Add(keyStr + ":" + valueStr);
                 }
             }

@@ -32,25 +32,25 @@ namespace PRINENOR.Modules.Membershop.datasrc
         private string LoadData(string cardid)
         {
             PointCard card = new PointCard();
-            PointCardInfo c = null;
-            c = card.GetEntity(cardid, false);
-            if (string.IsNullOrEmpty(c.PointCard_Name))
+            PointCardInfo cardInfo = null;
+            cardInfo = card.GetEntity(cardid, false);
+            if (string.IsNullOrEmpty(cardInfo.PointCard_Name))
             {
                 return "";
             }
 
-            string str_pointCard_ID = c.PointCard_ID.ToString();
-            string str_pointCard_Type = c.PointCard_Type;
-            string str_pointCard_TypeName = PointCardTypeConverter.Convert_Value_ToText(c.PointCard_Type);
-            string str_point_Name = c.PointCard_Name;
-            string str_point_Price = c.PointCard_Price.ToString("F2");
-            string str_point_SrvCount = c.PointCard_SrvCount.ToString();
-            string str_point_EnableRule = c.PointCard_Enable_Rule;
-            string str_validTermNumber = c.PointCard_ValidTerm_Number.ToString();
-            string str_validTermUnit = c.PointCard_ValidTerm_Unit;
-            string str_shopCode = c.Shop_Code;
-            string str_shopName = c.Shop_Name;
-            string str_createDate = c.Create_Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+            string str_pointCard_ID = cardInfo.PointCard_ID.ToString();
+            string str_pointCard_Type = cardInfo.PointCard_Type;
+            string str_pointCard_TypeName = PointCardTypeConverter.Convert_Value_ToText(cardInfo.PointCard_Type);
+            string str_point_Name = cardInfo.PointCard_Name;
+            string str_point_Price = cardInfo.PointCard_Price.ToString("F2");
+            string str_point_SrvCount = cardInfo.PointCard_SrvCount.ToString();
+            string str_point_EnableRule = cardInfo.PointCard_Enable_Rule;
+            string str_validTermNumber = cardInfo.PointCard_ValidTerm_Number.ToString();
+            string str_validTermUnit = cardInfo.PointCard_ValidTerm_Unit;
+            string str_shopCode = cardInfo.Shop_Code;
+            string str_shopName = cardInfo.Shop_Name;
+            string str_createDate = cardInfo.Create_Date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 
             string toJsonString = "{\"cardID\":\"" + str_pointCard_ID + "\"," +
                                    "\"cardType\":\"" + str_pointCard_Type + "\"," +

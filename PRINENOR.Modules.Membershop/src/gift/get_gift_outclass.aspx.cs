@@ -22,7 +22,7 @@ namespace PRINENOR.Modules.Membershop.gift
         {
             string keywords = Request.QueryString["keywords"];
 
-            string r = string.Empty;
+            string content = string.Empty;
 
             keywords = keywords == null ? "" : keywords.Trim();
 
@@ -30,7 +30,7 @@ namespace PRINENOR.Modules.Membershop.gift
 
             try
             {
-                r = LoadData(keywords);
+                content = LoadData(keywords);
             }
             catch (Exception)
             {
@@ -38,7 +38,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 Response.End();
             }
 
-            Response.Write(r);
+            Response.Write(content);
             Response.End();
         }
         #endregion
@@ -61,15 +61,15 @@ namespace PRINENOR.Modules.Membershop.gift
 
             int acnt = tb.Rows.Count;
 
-            string r = "";
+            string content = "";
 
             if (tb.Rows.Count > 0)
             {
-                r += "<table class='listTable' width='100%' border='0' cellspacing='0' celpadding='3'>";
-                r += "<thead>";
-                r += "<td width='30'>编码</td>";
-                r += "<td>类别名称</td>";
-                r += "</thead>";
+                content += "<table class='listTable' width='100%' border='0' cellspacing='0' celpadding='3'>";
+                content += "<thead>";
+                content += "<td width='30'>编码</td>";
+                content += "<td>类别名称</td>";
+                content += "</thead>";
                 for (int i = 0; i < tb.Rows.Count; i++)
                 {
                     DataRow dr = tb.Rows[i];
@@ -78,23 +78,23 @@ namespace PRINENOR.Modules.Membershop.gift
                     string name = dr["Class_Name"].ToString();
                     string tradingObjectType = dr["TradingObject_Type"].ToString();
 
-                    r += "<tr onmouseover='ObvaLinSmartDropDownList_DataItem_MouseOverHandler(this);' onmouseout='ObvaLinSmartDropDownList_DataItem_MouseOutHandler(this);' onmousedown='ObvaLinSmartDropDownList_DataItem_MouseDownHandler(this);' >";
-                    r += "<td align='center'>";
-                    r += code;
-                    r += "<input type='hidden' name='code' value='" + code + "' />";
-                    r += "<input type='hidden' name='tradingObjectType' value='" + tradingObjectType + "' />";
-                    r += "</td>";
-                    r += "<td>";
-                    r += name;
-                    r += "</td>";
-                    r += "</tr>";
+                    content += "<tr onmouseover='ObvaLinSmartDropDownList_DataItem_MouseOverHandler(this);' onmouseout='ObvaLinSmartDropDownList_DataItem_MouseOutHandler(this);' onmousedown='ObvaLinSmartDropDownList_DataItem_MouseDownHandler(this);' >";
+                    content += "<td align='center'>";
+                    content += code;
+                    content += "<input type='hidden' name='code' value='" + code + "' />";
+                    content += "<input type='hidden' name='tradingObjectType' value='" + tradingObjectType + "' />";
+                    content += "</td>";
+                    content += "<td>";
+                    content += name;
+                    content += "</td>";
+                    content += "</tr>";
                 }
-                r += "</table>";
+                content += "</table>";
             }
 
-            r = acnt + "|" + r + "|";
+            content = acnt + "|" + content + "|";
 
-            return r;
+            return content;
         }
         #endregion
     }

@@ -355,11 +355,11 @@ namespace PRINENOR.Modules.Membershop.payment
             };
             foreach (var column in lstColumn)
             {
-                DataColumn c = new DataColumn();
-                c.ColumnName = column.ColumnName;
-                c.DataType = column.DataType;
-                c.Caption = column.Caption;
-                dtResult.Columns.Add(c);
+                DataColumn newColumn = new DataColumn();
+                newColumn.ColumnName = column.ColumnName;
+                newColumn.DataType = column.DataType;
+                newColumn.Caption = column.Caption;
+                dtResult.Columns.Add(newColumn);
             }
             foreach (DataRow sourceRow in dtSource.Rows)
             {

@@ -169,9 +169,9 @@ namespace PRINENOR.Modules.Membershop.sale
                 {
                     throw new Exception("没有找到" + key + "的值！");
                 }
-                string p = "\"" + HttpUtility.JavaScriptStringEncode(key) + "\"";
-                string v = "\"" + HttpUtility.JavaScriptStringEncode(value) + "\"";
-                props.Add(p + ":" + v);
+                string keyStr = "\"" + HttpUtility.JavaScriptStringEncode(key) + "\"";
+                string valueStr = "\"" + HttpUtility.JavaScriptStringEncode(value) + "\"";
+                props.Add(keyStr + ":" + valueStr);
             }
             string kev = string.Join(",", props.ToArray());
 

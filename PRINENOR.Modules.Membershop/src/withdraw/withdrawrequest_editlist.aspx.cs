@@ -324,8 +324,8 @@ namespace PRINENOR.Modules.Membershop.withdraw
 
                 dtExport.Rows.Add(rowExport);
             }
-            var l = new List<DataTable>() { dtExport };
-            ExcelHelper.ExportToExcel_AspNet(dtExport.TableName, l, "");
+            var dtList = new List<DataTable>() { dtExport };
+            ExcelHelper.ExportToExcel_AspNet(dtExport.TableName, dtList, "");
 
         }
 

@@ -209,13 +209,13 @@ namespace PRINENOR.Modules.Membershop.member.memberinfo
 
             foreach (DataRow dr in dtAllRecords.Rows)
             {
-                DataRow r = dtExportToExcel.NewRow();
+                DataRow excelRow = dtExportToExcel.NewRow();
 
                 foreach (DataColumn col in dtExportToExcel.Columns)
                 {
-                    r[col.ColumnName] = dr[col.ColumnName];
+                    excelRow[col.ColumnName] = dr[col.ColumnName];
                 }
-                dtExportToExcel.Rows.Add(r);
+                dtExportToExcel.Rows.Add(excelRow);
             }
 
             // 导出   
