@@ -159,14 +159,14 @@ namespace PRINENOR.Modules.Membershop.consume
         private void LoadOperators()
         {
             Core.Business.Operator opBll = new Core.Business.Operator();
-            DataTable ds = opBll.GetOperators("Shop_Code='" + ShopCode + "' AND UserID<>'"+UserID+"'", "Employee_Code ASC");
+            DataTable dtOperators = opBll.GetOperators("Shop_Code='" + ShopCode + "' AND UserID<>'"+UserID+"'", "Employee_Code ASC");
 
             ddlOperators.Items.Clear();
             string EmployeeName;
             string EmployeeCode;
             string userID;
             string value;
-            foreach (DataRow row in ds.Rows)
+            foreach (DataRow row in dtOperators.Rows)
             {
                 EmployeeName = row["Employee_Name"].ToString();
                 EmployeeCode = row["Employee_Code"].ToString();

@@ -54,7 +54,7 @@ namespace PRINENOR.Modules.Membershop.gift
 
             DataTable tb = business.GetDataList(sqlCondition, "Class_Code ASC");
 
-            int acnt = tb.Rows.Count;
+            int rowCount = tb.Rows.Count;
 
             string content = "";
 
@@ -87,7 +87,7 @@ namespace PRINENOR.Modules.Membershop.gift
                 content += "</table>";
             }
 
-            content = acnt + "|" + content + "|";
+            content = rowCount + "|" + content + "|";
 
             return content;
         }

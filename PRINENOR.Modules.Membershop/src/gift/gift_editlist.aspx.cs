@@ -179,8 +179,8 @@ namespace PRINENOR.Modules.Membershop.gift
             {
                 string orderBy = PRINENOR.FX.Core.Config.DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.SQL2000 ?
                     "cast(RID as int) ASC" : "RID ASC";
-                DataTable ds = gift.GetDataList(currPage, PageSize, SqlCondition, orderBy);
-                BindDataAndPager(currPage, ds);
+                DataTable dtGifts = gift.GetDataList(currPage, PageSize, SqlCondition, orderBy);
+                BindDataAndPager(currPage, dtGifts);
                 return true;
             }
             catch (Exception ex)

@@ -167,9 +167,9 @@ namespace PRINENOR.Modules.Membershop.goods
                 {
                     quotedItemCodeArray.Add("'" + itemCodeArray[i].Replace("'", "''") + "'");
                 }
-                string whereCondition_step0 = "Item_Code IN(" + string.Join(",", quotedItemCodeArray.ToArray()) + ")";
+                string itemWhere = "Item_Code IN(" + string.Join(",", quotedItemCodeArray.ToArray()) + ")";
                 PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem bllCI = new PRINENOR.Modules.Membershop.Core.Business.Basic.ChargeItem();
-                DataTable dt_step0 = bllCI.GetDataList(whereCondition_step0, "RID ASC");
+                DataTable dtItems = bllCI.GetDataList(itemWhere, "RID ASC");
 
                 ChargeItemSpecInfo defaultSpecEntity = null;
 
@@ -218,7 +218,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     //	- 如果没有启用规格，则根据项目编码自动添加一个默认规格
                     if (string.IsNullOrEmpty(billItemEntity.Item_SpecCode) && itemType != ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.ChargeItem.ItemType.ServiceItem).ToString("d"))
                     {
-                        DataRow[] ri_dr_all = dt_step0.Select("Item_Code='" + itemCode + "'");
+                        DataRow[] ri_dr_all = dtItems.Select("Item_Code='" + itemCode + "'");
 
                         if (ri_dr_all != null && ri_dr_all.Length > 0)
                         {
@@ -264,7 +264,7 @@ namespace PRINENOR.Modules.Membershop.goods
                         }
                         else
                         {
-                            DataRow[] ri_dr_all = dt_step0.Select("Item_Code='" + itemCode + "'");
+                            DataRow[] ri_dr_all = dtItems.Select("Item_Code='" + itemCode + "'");
 
                             if (ri_dr_all != null && ri_dr_all.Length > 0)
                             {
@@ -299,7 +299,7 @@ namespace PRINENOR.Modules.Membershop.goods
                     else
                     {
                         //因为页面上未发送设备ID的数据，那么需要后台判断所有发生该业务的项目中是否含有需要设备ID的项目
-                        DataRow[] ri_dr_all = dt_step0.Select("Item_Code='" + itemCode + "'");
+                        DataRow[] ri_dr_all = dtItems.Select("Item_Code='" + itemCode + "'");
 
                         if (ri_dr_all != null && ri_dr_all.Length > 0)
                         {

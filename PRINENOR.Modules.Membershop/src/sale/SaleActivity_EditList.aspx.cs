@@ -207,11 +207,11 @@ namespace PRINENOR.Modules.Membershop.sale
             {
                 int actCount = 0;
                 int errCount = 0;
-                foreach (string id0 in idlist)
+                foreach (string id in idlist)
                 {
                     try
                     {
-                        bool ok = this.activity.UpdateStatus(id0, ((int)DictDataStatus.Enabled).ToString("d"));
+                        bool ok = this.activity.UpdateStatus(id, ((int)DictDataStatus.Enabled).ToString("d"));
                         if (!ok)
                         {
                             errCount++;
@@ -233,11 +233,11 @@ namespace PRINENOR.Modules.Membershop.sale
             {
                 int actCount = 0;
                 int errCount = 0;
-                foreach (string id0 in idlist)
+                foreach (string id in idlist)
                 {
                     try
                     {
-                        bool ok = this.activity.UpdateStatus(id0, ((int)DictDataStatus.Disabled).ToString("d"));
+                        bool ok = this.activity.UpdateStatus(id, ((int)DictDataStatus.Disabled).ToString("d"));
                         if (!ok)
                         {
                             errCount++;

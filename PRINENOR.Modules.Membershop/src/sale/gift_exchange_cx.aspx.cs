@@ -173,7 +173,7 @@ namespace PRINENOR.Modules.Membershop.sale
                 string valueStr = "\"" + HttpUtility.JavaScriptStringEncode(value) + "\"";
                 props.Add(keyStr + ":" + valueStr);
             }
-            string kev = string.Join(",", props.ToArray());
+            string fieldsJson = string.Join(",", props.ToArray());
 
             List<GiftExchangeItemInfo> gifts = giftExchangeInfo.Gifts;
 
@@ -189,7 +189,7 @@ namespace PRINENOR.Modules.Membershop.sale
             }
             string[] itemsArray = items.ToArray();
 
-            return "{" + kev + "," + "\"Items\" : [" + string.Join(",", itemsArray) + "]}";
+            return "{" + fieldsJson + "," + "\"Items\" : [" + string.Join(",", itemsArray) + "]}";
         }
 
         /// <summary>
