@@ -233,11 +233,11 @@ namespace PRINENOR.Modules.Membershop.gift
                     int failCnt=0;
                     // Each id is deleted on its own, so one failure does not stop the rest. A
                     // non-numeric id counts as a failure.
-                    foreach (string temp in idArray)
+                    foreach (string itemId in idArray)
                     {
                         try
                         {
-                            if (stocktaking.DeleteStocktakingBillItem(int.Parse(temp), out opResult))
+                            if (stocktaking.DeleteStocktakingBillItem(int.Parse(itemId), out opResult))
                             {
                                 successCnt++;
                             }

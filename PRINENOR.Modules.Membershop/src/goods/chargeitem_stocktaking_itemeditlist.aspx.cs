@@ -201,11 +201,11 @@ namespace PRINENOR.Modules.Membershop.goods
                 // Each ID is deleted on its own. A failed delete or a non-numeric ID counts as a
                 // failure and does not stop the rest. For example, 3 selected with one failure
                 // reports 2 deleted and 1 failed.
-                foreach (string str in strArr)
+                foreach (string itemId in strArr)
                 {
                     try
                     {
-                        if (!stocktaking.DeleteStocktakingBillItem(int.Parse(str), out errorInfo))
+                        if (!stocktaking.DeleteStocktakingBillItem(int.Parse(itemId), out errorInfo))
                         {
                             failCount++;
                             continue;
