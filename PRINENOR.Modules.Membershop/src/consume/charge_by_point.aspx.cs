@@ -148,8 +148,7 @@ namespace PRINENOR.Modules.Membershop.consume
 
                 //构建消费支付列表
                 List<ChargePaymentInfo> paymentInfoList = new List<ChargePaymentInfo>();
-                ChargePaymentInfo paymentInfo = null;
-                paymentInfo = new ChargePaymentInfo();
+                ChargePaymentInfo paymentInfo = new ChargePaymentInfo();
                 paymentInfo.PayAmount = masterInfo.PayAmount;
                 paymentInfo.PayType_Code = PayType.Point.ToString("d");
                 paymentInfo.PayType_Name = PayTypeConverter.Convert_Value_ToText(paymentInfo.PayType_Code);

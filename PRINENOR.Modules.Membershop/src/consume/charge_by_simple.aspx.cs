@@ -222,8 +222,7 @@ namespace PRINENOR.Modules.Membershop.consume
                 cm.ChargeItems = items;
                 /*** 付款方式 ***/
                 List<ChargePaymentInfo> payments = new List<ChargePaymentInfo>();
-                ChargePaymentInfo cpi = null;
-                cpi = new ChargePaymentInfo();
+                ChargePaymentInfo cpi = new ChargePaymentInfo();
                 cpi.PayAmount = cm.PayAmount;
                 cpi.PayType_Code = Request.Form["ddlPayTypes"];
                 cpi.PayType_Name = new PRINENOR.Modules.Membershop.Core.Business.Basic.Payment().GetEntity(cpi.PayType_Code).PayType_Name;

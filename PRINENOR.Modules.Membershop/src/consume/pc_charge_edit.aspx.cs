@@ -242,8 +242,7 @@ namespace PRINENOR.Modules.Membershop.consume
                     //目前仅做现金收款
                     List<ChargePaymentInfo> payList = new List<ChargePaymentInfo>();
 
-                    ChargePaymentInfo payInfo = null;
-                    payInfo = new ChargePaymentInfo();
+                    ChargePaymentInfo payInfo = new ChargePaymentInfo();
                     payInfo.PayAmount = objInfo.PayAmount;
                     payInfo.PayType_Code = ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.Cash).ToString("d");
                     payInfo.PayType_Name = PayTypeConverter.Convert_Value_ToText(payInfo.PayType_Code);

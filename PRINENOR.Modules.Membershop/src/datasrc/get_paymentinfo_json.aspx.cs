@@ -31,8 +31,7 @@ namespace PRINENOR.Modules.Membershop.datasrc
         private string LoadData(string payType_Code)
         {
             Payment bll = new Payment();
-            PaymentInfo model = null;
-            model = bll.GetEntity(payType_Code);
+            PaymentInfo model = bll.GetEntity(payType_Code);
 
             if(string.IsNullOrEmpty(model.PayType_Code))
             {

@@ -32,8 +32,7 @@ namespace PRINENOR.Modules.Membershop.datasrc
         private string LoadData(string cardid)
         {
             PointCard card = new PointCard();
-            PointCardInfo cardInfo = null;
-            cardInfo = card.GetEntity(cardid, false);
+            PointCardInfo cardInfo = card.GetEntity(cardid, false);
             if (string.IsNullOrEmpty(cardInfo.PointCard_Name))
             {
                 return "";

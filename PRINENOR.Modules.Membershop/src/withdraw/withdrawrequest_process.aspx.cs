@@ -102,8 +102,7 @@ namespace PRINENOR.Modules.Membershop.withdraw
 
         public void LoadPayTypes()
         {
-            ListItem item = null;
-            item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.MasterCard).ToString("d")), ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.MasterCard).ToString("d"));
+            ListItem item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.MasterCard).ToString("d")), ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.MasterCard).ToString("d"));
             ddlPayTypes.Items.Add(item);
             item = new ListItem(PayTypeConverter.Convert_Value_ToText(((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.DebitCard).ToString("d")), ((int)PRINENOR.BizComponents.SystemBasic.Entities.Enums.Payment.PayType.DebitCard).ToString("d"));
             ddlPayTypes.Items.Add(item);
