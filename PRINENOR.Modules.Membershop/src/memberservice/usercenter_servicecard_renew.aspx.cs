@@ -182,13 +182,13 @@ namespace PRINENOR.Modules.Membershop.memberservice
                 // and the outer catch turns it into a "数据赋值及校验失败" message.
                 if (thisEntity.Renew_Unit == "年")
                 {
-                    thisEntity.Service_EndDate = thisEntity.Service_BeginDate.AddYears((int)thisEntity.Renew_Number);
+                    thisEntity.Service_EndDate = thisEntity.Service_BeginDate.AddYears(thisEntity.Renew_Number);
                 }
                 else if (thisEntity.Renew_Unit == "月")
                 {
                     // AddMonths clamps to the last day of a shorter month, so the 31st plus one
                     // month can land on the 28th, 29th or 30th.
-                    thisEntity.Service_EndDate = thisEntity.Service_BeginDate.AddMonths((int)thisEntity.Renew_Number);
+                    thisEntity.Service_EndDate = thisEntity.Service_BeginDate.AddMonths(thisEntity.Renew_Number);
                 }
                 else if (thisEntity.Renew_Unit == "天")
                 {
