@@ -155,17 +155,17 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
         /// </summary>
         public bool ExistsByID(int rID)
         {
-            bool flag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (dr.Read())
                 {
-                    flag = true;
+                    exists = true;
                 }
                 dr.Close();
-                return flag;
+                return exists;
             }
             catch (Exception ex)
             {
@@ -179,7 +179,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
         /// </summary>
         public bool ExistsByName(string item_Name)
         {
-            bool flag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = new SqlParameter[] { 
@@ -188,10 +188,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (dr.Read())
                 {
-                    flag = true;
+                    exists = true;
                 }
                 dr.Close();
-                return flag;
+                return exists;
             }
             catch (Exception ex)
             {

@@ -64,15 +64,15 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
 
     public bool ExistsByID(int rID)
     {
-      bool flag = false;
+      bool exists = false;
       try
       {
         SqlParameter[] keyParameter = this.GetKeyParameter(rID);
         SqlDataReader sqlDataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_ID, keyParameter);
         if (sqlDataReader.Read())
-          flag = true;
+          exists = true;
         sqlDataReader.Close();
-        return flag;
+        return exists;
       }
       catch (Exception ex)
       {
@@ -82,18 +82,18 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
 
     public bool ExistsByName(string item_Name)
     {
-      bool flag = false;
+      bool exists = false;
       try
       {
         SqlParameter[] sqlParameterArray = new SqlParameter[1]
         {
-          SQLHelper.MakeInParam("@Item_Name", SqlDbType.VarChar, (object) item_Name)
+          SQLHelper.MakeInParam("@Item_Name", SqlDbType.VarChar, item_Name)
         };
         SqlDataReader sqlDataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_NAME, sqlParameterArray);
         if (sqlDataReader.Read())
-          flag = true;
+          exists = true;
         sqlDataReader.Close();
-        return flag;
+        return exists;
       }
       catch (Exception ex)
       {
@@ -138,14 +138,14 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
       if (upper.StartsWith("AND"))
         throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
-      string str = this.SQL_GETLIST;
+      string sql = this.SQL_GETLIST;
       if (!string.IsNullOrEmpty(sqlFilter))
-        str = str + " WHERE 1=1 AND " + sqlFilter;
+        sql = sql + " WHERE 1=1 AND " + sqlFilter;
       if (!string.IsNullOrEmpty(orderBy))
-        str = str + " ORDER BY " + orderBy;
+        sql = sql + " ORDER BY " + orderBy;
       try
       {
-        return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, str, this.parms).Tables[0];
+        return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql, this.parms).Tables[0];
       }
       catch (Exception ex)
       {
@@ -165,15 +165,15 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
       if (upper.StartsWith("AND"))
         throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
-      string str = "(" + this.SQL_GETLIST + ")";
+      string tableName = "(" + this.SQL_GETLIST + ")";
       SqlParameter[] sqlParameterArray = new SqlParameter[6]
       {
-        SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, (object) str),
-        SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, (object) sqlFilter),
-        SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, (object) "RID"),
-        SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, (object) orderBy),
-        SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, (object) currPage),
-        SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, (object) pageSize)
+        SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, tableName),
+        SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, sqlFilter),
+        SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, "RID"),
+        SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, orderBy),
+        SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, currPage),
+        SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, pageSize)
       };
       try
       {
@@ -210,16 +210,16 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
     {
       return new SqlParameter[10]
       {
-        SQLHelper.MakeInParam("@RID", SqlDbType.Int, (object) entity.RID),
-        SQLHelper.MakeInParam("@MasterID", SqlDbType.Int, (object) entity.MasterID),
-        SQLHelper.MakeInParam("@Item_Type", SqlDbType.VarChar, (object) entity.Item_Type),
-        SQLHelper.MakeInParam("@Item_Category", SqlDbType.VarChar, (object) entity.Item_Category),
-        SQLHelper.MakeInParam("@Item_Code", SqlDbType.VarChar, (object) entity.Item_Code),
-        SQLHelper.MakeInParam("@Item_Name", SqlDbType.VarChar, (object) entity.Item_Name),
-        SQLHelper.MakeInParam("@Unit", SqlDbType.VarChar, (object) entity.Unit),
-        SQLHelper.MakeInParam("@Price", SqlDbType.Decimal, (object) entity.Price),
-        SQLHelper.MakeInParam("@Quantity", SqlDbType.Decimal, (object) entity.Quantity),
-        SQLHelper.MakeInParam("@Amount", SqlDbType.Decimal, (object) entity.Amount)
+        SQLHelper.MakeInParam("@RID", SqlDbType.Int, entity.RID),
+        SQLHelper.MakeInParam("@MasterID", SqlDbType.Int, entity.MasterID),
+        SQLHelper.MakeInParam("@Item_Type", SqlDbType.VarChar, entity.Item_Type),
+        SQLHelper.MakeInParam("@Item_Category", SqlDbType.VarChar, entity.Item_Category),
+        SQLHelper.MakeInParam("@Item_Code", SqlDbType.VarChar, entity.Item_Code),
+        SQLHelper.MakeInParam("@Item_Name", SqlDbType.VarChar, entity.Item_Name),
+        SQLHelper.MakeInParam("@Unit", SqlDbType.VarChar, entity.Unit),
+        SQLHelper.MakeInParam("@Price", SqlDbType.Decimal, entity.Price),
+        SQLHelper.MakeInParam("@Quantity", SqlDbType.Decimal, entity.Quantity),
+        SQLHelper.MakeInParam("@Amount", SqlDbType.Decimal, entity.Amount)
       };
     }
 
@@ -227,7 +227,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
     {
       return new SqlParameter[1]
       {
-        SQLHelper.MakeInParam("@RID", SqlDbType.Int, (object) rID)
+        SQLHelper.MakeInParam("@RID", SqlDbType.Int, rID)
       };
     }
 

@@ -125,17 +125,17 @@ SELECT SCOPE_IDENTITY() AS ID;";
         /// </summary>
         public bool ExistsByID(int rID)
         {
-			bool flag = false;
+			bool exists = false;
 			try
 			{
                 SqlParameter[] keyParms = GetKeyParameter(rID);
                 SqlDataReader dataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_ID, keyParms);
 				if (dataReader.Read())
 				{
-					flag = true;
+					exists = true;
 				}
 				dataReader.Close();
-				return flag;
+				return exists;
 			}
 			catch(Exception ex)
 			{
@@ -148,7 +148,7 @@ SELECT SCOPE_IDENTITY() AS ID;";
         /// </summary>
         public bool ExistsByName(string storage_Name)
         {
-            bool flag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] keyParms = new SqlParameter[]
@@ -158,10 +158,10 @@ SELECT SCOPE_IDENTITY() AS ID;";
                 SqlDataReader dataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_NAME, keyParms);
                 if (dataReader.Read())
                 {
-                    flag = true;
+                    exists = true;
                 }
                 dataReader.Close();
-                return flag;
+                return exists;
             }
             catch (Exception ex)
             {

@@ -63,15 +63,15 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
 
     public bool ExistsByID(string class_Code)
     {
-      bool flag = false;
+      bool exists = false;
       try
       {
         SqlParameter[] keyParameter = this.GetKeyParameter(class_Code);
         SqlDataReader sqlDataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_ID, keyParameter);
         if (sqlDataReader.Read())
-          flag = true;
+          exists = true;
         sqlDataReader.Close();
-        return flag;
+        return exists;
       }
       catch (Exception ex)
       {
@@ -81,18 +81,18 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
 
     public bool ExistsByName(string class_Name)
     {
-      bool flag = false;
+      bool exists = false;
       try
       {
         SqlParameter[] sqlParameterArray = new SqlParameter[1]
         {
-          SQLHelper.MakeInParam("@Class_Name", SqlDbType.VarChar, (object) class_Name)
+          SQLHelper.MakeInParam("@Class_Name", SqlDbType.VarChar, class_Name)
         };
         SqlDataReader sqlDataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_NAME, sqlParameterArray);
         if (sqlDataReader.Read())
-          flag = true;
+          exists = true;
         sqlDataReader.Close();
-        return flag;
+        return exists;
       }
       catch (Exception ex)
       {
@@ -132,14 +132,14 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
       if (upper.StartsWith("AND"))
         throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
-      string str = this.SQL_GETLIST;
+      string sql = this.SQL_GETLIST;
       if (!string.IsNullOrEmpty(sqlFilter))
-        str = str + " WHERE 1=1 AND " + sqlFilter;
+        sql = sql + " WHERE 1=1 AND " + sqlFilter;
       if (!string.IsNullOrEmpty(orderBy))
-        str = str + " ORDER BY " + orderBy;
+        sql = sql + " ORDER BY " + orderBy;
       try
       {
-        return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, str, this.parms).Tables[0];
+        return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql, this.parms).Tables[0];
       }
       catch (Exception ex)
       {
@@ -161,12 +161,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
       SqlParameter[] sqlParameterArray = new SqlParameter[6]
       {
-        SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, (object) (InClass.Tb_Prefix + "ChargeItem_In_Class_Dict")),
-        SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, (object) sqlFilter),
-        SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, (object) "Class_Code"),
-        SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, (object) orderBy),
-        SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, (object) currPage),
-        SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, (object) pageSize)
+        SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, (InClass.Tb_Prefix + "ChargeItem_In_Class_Dict")),
+        SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, sqlFilter),
+        SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, "Class_Code"),
+        SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, orderBy),
+        SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, currPage),
+        SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, pageSize)
       };
       try
       {
@@ -203,11 +203,11 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
     {
       return new SqlParameter[5]
       {
-        SQLHelper.MakeInParam("@Class_Code", SqlDbType.VarChar, (object) entity.Class_Code),
-        SQLHelper.MakeInParam("@Class_Name", SqlDbType.VarChar, (object) entity.Class_Name),
-        SQLHelper.MakeInParam("@Is_SysDefine", SqlDbType.VarChar, (object) entity.Is_SysDefine),
-        SQLHelper.MakeInParam("@Is_Show", SqlDbType.VarChar, (object) entity.Is_Show),
-        SQLHelper.MakeInParam("@Input_Code", SqlDbType.VarChar, (object) entity.Input_Code)
+        SQLHelper.MakeInParam("@Class_Code", SqlDbType.VarChar, entity.Class_Code),
+        SQLHelper.MakeInParam("@Class_Name", SqlDbType.VarChar, entity.Class_Name),
+        SQLHelper.MakeInParam("@Is_SysDefine", SqlDbType.VarChar, entity.Is_SysDefine),
+        SQLHelper.MakeInParam("@Is_Show", SqlDbType.VarChar, entity.Is_Show),
+        SQLHelper.MakeInParam("@Input_Code", SqlDbType.VarChar, entity.Input_Code)
       };
     }
 
@@ -215,7 +215,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
     {
       return new SqlParameter[1]
       {
-        SQLHelper.MakeInParam("@Class_Code", SqlDbType.VarChar, (object) class_Code)
+        SQLHelper.MakeInParam("@Class_Code", SqlDbType.VarChar, class_Code)
       };
     }
   }

@@ -123,17 +123,17 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         /// </summary>
         public bool ExistsByID(string class_Code)
         {
-			bool flag = false;
+			bool exists = false;
 			try
 			{
                 SqlParameter[] keyParms = GetKeyParameter(class_Code);
                 SqlDataReader dataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_ID, keyParms);
 				if (dataReader.Read())
 				{
-					flag = true;
+					exists = true;
 				}
 				dataReader.Close();
-				return flag;
+				return exists;
 			}
 			catch(Exception ex)
 			{
@@ -146,7 +146,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         /// </summary>
         public bool ExistsByName(string class_Name)
         {
-            bool flag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] keyParms = new SqlParameter[]
@@ -156,10 +156,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
                 SqlDataReader dataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_NAME, keyParms);
                 if (dataReader.Read())
                 {
-                    flag = true;
+                    exists = true;
                 }
                 dataReader.Close();
-                return flag;
+                return exists;
             }
             catch (Exception ex)
             {
