@@ -247,12 +247,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string tmp = sqlFilter.ToUpper().Trim();
-            if (tmp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tmp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -293,12 +293,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string tmp = sqlFilter.ToUpper().Trim();
-            if (tmp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tmp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -337,12 +337,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             try
             {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string tmp = sqlFilter.ToUpper().Trim();
-                if (tmp.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (tmp.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -183,12 +183,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
         {
             //判断是否以 where 开头或 and 开头
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sqlFilter2 = sqlFilter.ToUpper().Trim();
-            if (sqlFilter2.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilter2.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -224,12 +224,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
         {
             //判断是否以 where 开头或 and 开头
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sqlFilter2 = sqlFilter.ToUpper().Trim();
-            if (sqlFilter2.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilter2.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -265,12 +265,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             {
                 //判断是否以 where 开头或 and 开头
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string sqlFilter2 = sqlFilter.ToUpper().Trim();
-                if (sqlFilter2.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (sqlFilter2.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

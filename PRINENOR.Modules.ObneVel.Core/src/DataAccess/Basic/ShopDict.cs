@@ -259,12 +259,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
 		public DataTable GetDataList(string sqlFilter, string orderBy)
 		{
 			sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-			string sf = sqlFilter.ToUpper().Trim();
-			if (sf.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if (sf.StartsWith("AND"))
+			if (sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -300,12 +300,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
 		public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
 		{
 			sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-			string sf = sqlFilter.ToUpper().Trim();
-			if (sf.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if (sf.StartsWith("AND"))
+			if (sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -338,12 +338,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
             try
             {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string sf = sqlFilter.ToUpper().Trim();
-                if (sf.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (sf.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -187,13 +187,13 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Consume
         {
             // 检查是否是以非法的字符开头
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-            string prefix = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (prefix.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (prefix.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -225,13 +225,13 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Consume
         {
             // 检查是否是以非法的字符开头
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-            string prefix = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (prefix.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (prefix.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -263,13 +263,13 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Consume
             try
             {
                 sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-                string prefix = sqlFilter.ToUpper().Trim();
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-                if (prefix.StartsWith("WHERE"))
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (prefix.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

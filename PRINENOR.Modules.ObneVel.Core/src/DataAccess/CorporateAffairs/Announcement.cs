@@ -251,13 +251,13 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.CorporateAffairs
         {
             // 检查是否是以非法的字符开头
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-            string prefix = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (prefix.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (prefix.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -291,13 +291,13 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.CorporateAffairs
         {
             // 检查是否是以非法的字符开头
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-            string prefix = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (prefix.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (prefix.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -331,13 +331,13 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.CorporateAffairs
             try
             {
                 sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-                string prefix = sqlFilter.ToUpper().Trim();
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-                if (prefix.StartsWith("WHERE"))
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (prefix.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

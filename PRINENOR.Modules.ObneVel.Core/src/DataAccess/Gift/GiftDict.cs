@@ -406,10 +406,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string cmdText = sqlFilter.ToUpper().Trim();
-                if (cmdText.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-                if (cmdText.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
                 if (!string.IsNullOrEmpty(sqlFilter))

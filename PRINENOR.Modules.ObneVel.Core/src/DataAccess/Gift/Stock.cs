@@ -226,12 +226,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
         {
             #region 条件判断
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string s = sqlFilter.ToUpper().Trim();
-            if (s.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (s.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -270,12 +270,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
         {
             #region 条件判断
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string s = sqlFilter.ToUpper().Trim();
-            if (s.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (s.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -316,12 +316,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
         {
             #region 条件判断
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string s = sqlFilter.ToUpper().Trim();
-            if (s.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (s.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -360,12 +360,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
             {
                 #region 条件判断
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string s = sqlFilter.ToUpper().Trim();
-                if (s.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                else if (s.StartsWith("AND"))
+                else if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -218,10 +218,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         {
             //Where语句处理:去空            
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sqlFilter2 = sqlFilter.ToUpper().Trim();
-            if (sqlFilter2.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (sqlFilter2.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
             string SQLString = SQL_GETLIST;
@@ -256,10 +256,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         {
             //Where语句处理:去空            
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sqlFilter2 = sqlFilter.ToUpper().Trim();
-            if (sqlFilter2.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (sqlFilter2.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
             SqlParameter[] parms = new SqlParameter[]{
@@ -291,10 +291,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
             {
                 //Where语句处理:去空
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string sqlFilter2 = sqlFilter.ToUpper().Trim();
-                if (sqlFilter2.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-                if (sqlFilter2.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
                 if (!String.IsNullOrEmpty(sqlFilter))

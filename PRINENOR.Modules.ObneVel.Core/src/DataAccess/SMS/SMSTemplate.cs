@@ -235,12 +235,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
 		public DataTable GetDataList(string sqlFilter, string orderBy)
 		{
 			sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-			string lowerSqlFilter = sqlFilter.ToUpper().Trim();
-			if (lowerSqlFilter.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if (lowerSqlFilter.StartsWith("AND"))
+			if (sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -274,12 +274,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
 		public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
 		{
 			sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-			string lowerSqlFilter = sqlFilter.ToUpper().Trim();
-			if (lowerSqlFilter.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if (lowerSqlFilter.StartsWith("AND"))
+			if (sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -313,12 +313,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
 			try
 			{
 				sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-				string lowerSqlFilter = sqlFilter.ToUpper().Trim();
-				if (lowerSqlFilter.StartsWith("WHERE"))
+				string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+				if (sqlFilterUpper.StartsWith("WHERE"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 				}
-				if (lowerSqlFilter.StartsWith("AND"))
+				if (sqlFilterUpper.StartsWith("AND"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 				}
