@@ -27,8 +27,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 
         public decimal GetWalletAccountBalance(string memberID, SqlTransaction trans)
         {
-            object obj = Scalar("SELECT Account_Balance FROM " + TableName + " WHERE MemberID=@MemberID", trans, Param("MemberID", memberID));
-            return obj == null || obj == DBNull.Value ? 0 : Convert.ToDecimal(obj);
+            object balance = Scalar("SELECT Account_Balance FROM " + TableName + " WHERE MemberID=@MemberID", trans, Param("MemberID", memberID));
+            return balance == null || balance == DBNull.Value ? 0 : Convert.ToDecimal(balance);
         }
 
         public bool UpdateCardNo(string memberID, string cardNo, SqlTransaction trans) { return SetColumn(memberID, "CardNo", cardNo, trans); }

@@ -280,8 +280,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
                 }
 
                 string sqlText = SQL_GETLIST_CNT + " " + sqlFilter;
-                object obj = SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sqlText);
-                return (int)obj;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sqlText);
             }
             catch (System.Exception e)
             {

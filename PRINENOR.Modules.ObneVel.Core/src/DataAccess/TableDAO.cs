@@ -149,8 +149,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
                 string sql = "INSERT INTO " + TableName + " (" + string.Join(",", cols) + ") VALUES (@" + string.Join(",@", cols) + ");";
                 if (KeyIsIdentity)
                 {
-                    object obj = Scalar(sql + " SELECT SCOPE_IDENTITY() AS ID;", trans, parms.ToArray());
-                    if (obj != null && obj != DBNull.Value) id = Convert.ToInt32(obj);
+                    object newID = Scalar(sql + " SELECT SCOPE_IDENTITY() AS ID;", trans, parms.ToArray());
+                    if (newID != null && newID != DBNull.Value) id = Convert.ToInt32(newID);
                     return id > 0;
                 }
                 return Execute(sql, trans, parms.ToArray()) > 0;
@@ -290,8 +290,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
         /// <summary>合计某列</summary>
         protected decimal Sum(string column, string sqlFilter)
         {
-            object obj = Scalar("SELECT SUM(" + column + ") FROM " + TableName + Where(sqlFilter), null);
-            return obj == null || obj == DBNull.Value ? 0 : Convert.ToDecimal(obj);
+            object sum = Scalar("SELECT SUM(" + column + ") FROM " + TableName + Where(sqlFilter), null);
+            return sum == null || sum == DBNull.Value ? 0 : Convert.ToDecimal(sum);
         }
         #endregion
     }

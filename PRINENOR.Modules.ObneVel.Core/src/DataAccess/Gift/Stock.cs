@@ -64,10 +64,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
             try
             {
                 parms = GetParameters(entity);
-                object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
-                if (obj != null && Convert.ToInt32(obj) > 0)
+                object newID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if (newID != null && Convert.ToInt32(newID) > 0)
                 {
-                    stockID = int.Parse(obj.ToString());
+                    stockID = int.Parse(newID.ToString());
                 }
                 return true;
             }

@@ -72,10 +72,10 @@ SELECT SCOPE_IDENTITY() AS ID;";
             try
             {
                 parms = GetParameters(entity);
-                object objTemp = SQLHelper.ExecuteScalar(trans, CommandType.Text, this.SQL_INSERT, parms);
-                if (objTemp != null && Convert.ToInt32(objTemp) >0)
+                object newID = SQLHelper.ExecuteScalar(trans, CommandType.Text, this.SQL_INSERT, parms);
+                if (newID != null && Convert.ToInt32(newID) >0)
                 {
-                    masterID = int.Parse(objTemp.ToString());
+                    masterID = int.Parse(newID.ToString());
                 }
                 return true;
             }
@@ -318,8 +318,7 @@ SELECT SCOPE_IDENTITY() AS ID;";
                 }
                 string strSql = SQL_GETLIST_CNT + " " + sqlFilter;
 
-                object objTemp = SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, strSql);
-				return (int)objTemp;
+				return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, strSql);
 			}
 			catch(Exception ex)
 			{

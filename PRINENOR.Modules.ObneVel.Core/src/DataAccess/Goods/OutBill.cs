@@ -34,10 +34,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
             try
             {
                 parms = GetParameters(entity);
-                object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
-                if (obj != null && Convert.ToInt32(obj) > 0)
+                object newID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if (newID != null && Convert.ToInt32(newID) > 0)
                 {
-                    masterID = int.Parse(obj.ToString());
+                    masterID = int.Parse(newID.ToString());
                 }                
                 return true;
             }
@@ -303,8 +303,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
                 }
                 string SQLString = SQL_GETLIST_CNT + " " + sqlFilter;
                 
-                object obj = SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, SQLString);
-                return (int)obj;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, SQLString);
             }
             catch (Exception e)
             {

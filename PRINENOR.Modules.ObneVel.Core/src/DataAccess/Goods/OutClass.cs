@@ -297,8 +297,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
                 }
                 string strSql = SQL_GETLIST_CNT + " " + sqlFilter;
 
-                object objTemp = SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, strSql);
-				return (int)objTemp;
+				return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, strSql);
 			}
 			catch(Exception ex)
 			{

@@ -338,8 +338,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
 
                 SQL_GETLIST_CNT = string.Format(SQL_GETLIST_CNT, "(" + SQL_GETLIST + ") as t");
                 string sqlText = SQL_GETLIST_CNT + " " + sqlFilter;
-                object obj = SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sqlText);
-                return (int)obj;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sqlText);
             }
             catch (System.Exception e)
             {

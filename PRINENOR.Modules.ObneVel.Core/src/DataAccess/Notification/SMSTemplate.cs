@@ -22,9 +22,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Notification
         /// <summary>取模板内容；没有该模板时返回false</summary>
         public bool GetTemplateContent(string templateKey, out string templateValue)
         {
-            object obj = Scalar("SELECT Template_Value FROM " + TableName + " WHERE Template_Key=@Template_Key", null, Param("Template_Key", templateKey));
-            templateValue = obj == null || obj == System.DBNull.Value ? string.Empty : obj.ToString();
-            return obj != null;
+            object storedValue = Scalar("SELECT Template_Value FROM " + TableName + " WHERE Template_Key=@Template_Key", null, Param("Template_Key", templateKey));
+            templateValue = storedValue == null || storedValue == System.DBNull.Value ? string.Empty : storedValue.ToString();
+            return storedValue != null;
         }
     }
 }

@@ -44,10 +44,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
             try
             {
                 this.parms = this.GetParameters(entity);
-                object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, this.SQL_INSERT, this.parms);
-                if (obj != null && Convert.ToInt32(obj) > 0)
+                object newID = SQLHelper.ExecuteScalar(trans, CommandType.Text, this.SQL_INSERT, this.parms);
+                if (newID != null && Convert.ToInt32(newID) > 0)
                 {
-                    masterID = int.Parse(obj.ToString());
+                    masterID = int.Parse(newID.ToString());
                 }
                 return true;
             }

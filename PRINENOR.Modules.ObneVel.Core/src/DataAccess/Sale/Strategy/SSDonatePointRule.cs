@@ -274,8 +274,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
                     sqlFilter = "WHERE " + sqlFilter;
                 }
                 string sql = SQL_GETLIST_CNT + " " + sqlFilter;
-                object obj = SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sql);
-                return Convert.ToInt32(obj);
+                return Convert.ToInt32(SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sql));
             }
             catch (Exception e)
             {
