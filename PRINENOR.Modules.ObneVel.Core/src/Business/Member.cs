@@ -443,14 +443,14 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                 {
                     try
                     {
-                        bool msgFlag1 = false;
-                        bool msgFlag2 = false;
-                        bool msgFlag3 = false;
+                        bool memberUpdated = false;
+                        bool historyInserted = false;
+                        bool cancelledCardInserted = false;
 
                         trans.BeginTrans();
 
                         // 更新会员主表
-                        msgFlag1 = this.memberObj.UpdateCardNo(memberID, newCardNo, trans.Transaction);
+                        memberUpdated = this.memberObj.UpdateCardNo(memberID, newCardNo, trans.Transaction);
 
                         // 插入会员关键信息变更历史记录
                         Model.MemberKeyInfoHistoryInfo entity = new Model.MemberKeyInfoHistoryInfo();
@@ -464,7 +464,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                         entity.Shop_Code = shopCode;
                         entity.Shop_Name = shopName;
                         entity.Remark = "";
-                        msgFlag2 = (new DataAccess.MemberKeyInfoHistory()).Insert(entity, trans.Transaction, out LogID);
+                        historyInserted = (new DataAccess.MemberKeyInfoHistory()).Insert(entity, trans.Transaction, out LogID);
 
                         // 插入废卡表
                         Model.CancelledCardInfo cardInfo = new Model.CancelledCardInfo();
@@ -474,9 +474,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                         cardInfo.Operator_Name = operatorName;
                         cardInfo.Shop_Code = shopCode;
                         cardInfo.Shop_Name = shopName;
-                        msgFlag3 = cardObj.Insert(cardInfo, trans.Transaction);
+                        cancelledCardInserted = cardObj.Insert(cardInfo, trans.Transaction);
 
-                        if (msgFlag1 && msgFlag2 && msgFlag3)
+                        if (memberUpdated && historyInserted && cancelledCardInserted)
                         {
                             trans.Complete();
                             return true;
@@ -523,11 +523,11 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                     try
                     {
                         trans.BeginTrans();
-                        bool msgFlag1 = false;
-                        bool msgFlag2 = false;
+                        bool memberUpdated = false;
+                        bool historyInserted = false;
 
                         // 更新会员主表
-                        msgFlag1 = this.memberObj.UpdateMemberLevel(memberID, newLevelCode, trans.Transaction);
+                        memberUpdated = this.memberObj.UpdateMemberLevel(memberID, newLevelCode, trans.Transaction);
 
                         // 插入会员关键信息变更历史记录
                         Model.MemberKeyInfoHistoryInfo entity = new Model.MemberKeyInfoHistoryInfo();
@@ -541,9 +541,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                         entity.Shop_Code = shopCode;
                         entity.Shop_Name = shopName;
                         entity.Remark = "";
-                        msgFlag2 = (new DataAccess.MemberKeyInfoHistory()).Insert(entity, trans.Transaction, out logID);
+                        historyInserted = (new DataAccess.MemberKeyInfoHistory()).Insert(entity, trans.Transaction, out logID);
 
-                        if (msgFlag1 && msgFlag2)
+                        if (memberUpdated && historyInserted)
                         {
                             trans.Complete();
                             return true;
@@ -586,13 +586,13 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                 {
                     try
                     {
-                        bool msgFlag1 = false;
-                        bool msgFlag2 = false;
+                        bool memberUpdated = false;
+                        bool historyInserted = false;
 
                         trans.BeginTrans();
 
                         // 更新会员主表
-                        msgFlag1 = this.memberObj.UpdateCardNo(memberID, newMobileNo, trans.Transaction);
+                        memberUpdated = this.memberObj.UpdateCardNo(memberID, newMobileNo, trans.Transaction);
 
                         // 插入会员关键信息变更历史记录
                         Model.MemberKeyInfoHistoryInfo entity = new Model.MemberKeyInfoHistoryInfo();
@@ -607,9 +607,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                         entity.Shop_Name = shopName;
                         entity.Remark = "";
                         int LogID = 0;
-                        msgFlag2 = (new DataAccess.MemberKeyInfoHistory()).Insert(entity, trans.Transaction, out LogID);
+                        historyInserted = (new DataAccess.MemberKeyInfoHistory()).Insert(entity, trans.Transaction, out LogID);
 
-                        if (msgFlag1 && msgFlag2)
+                        if (memberUpdated && historyInserted)
                         {
                             trans.Complete();
                             return true;
@@ -654,13 +654,13 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                 {
                     try
                     {
-                        bool msgFlag1 = false;
-                        bool msgFlag2 = false;
+                        bool memberUpdated = false;
+                        bool historyInserted = false;
 
                         trans.BeginTrans();
 
                         // 更新会员主表
-                        msgFlag1 = this.UpdatePassword(memberID, encryptedNewPassword, trans.Transaction);
+                        memberUpdated = this.UpdatePassword(memberID, encryptedNewPassword, trans.Transaction);
 
                         // 插入会员关键信息变更历史记录
                         Model.MemberKeyInfoHistoryInfo historyInfo = new Model.MemberKeyInfoHistoryInfo();
@@ -675,9 +675,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                         historyInfo.Shop_Name = shopName;
                         historyInfo.Remark = "";
                         int LogID = 0;
-                        msgFlag2 = (new DataAccess.MemberKeyInfoHistory()).Insert(historyInfo, trans.Transaction, out LogID);
+                        historyInserted = (new DataAccess.MemberKeyInfoHistory()).Insert(historyInfo, trans.Transaction, out LogID);
 
-                        if (msgFlag1 && msgFlag2)
+                        if (memberUpdated && historyInserted)
                         {
                             trans.Complete();
                             return true;
@@ -801,11 +801,11 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                     try
                     {
                         trans.BeginTrans();
-                        bool msgFlag1 = false;
-                        bool msgFlag2 = false;
+                        bool memberUpdated = false;
+                        bool historyInserted = false;
 
                         // 更新会员主表
-                        msgFlag1 = this.memberObj.UpdateStatus(memberID, newStatus, trans.Transaction);
+                        memberUpdated = this.memberObj.UpdateStatus(memberID, newStatus, trans.Transaction);
 
                         // 插入会员关键信息变更历史记录
                         Model.MemberKeyInfoHistoryInfo entity = new Model.MemberKeyInfoHistoryInfo();
@@ -819,9 +819,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                         entity.Shop_Code = shopCode;
                         entity.Shop_Name = shopName;
                         entity.Remark = "";
-                        msgFlag2 = (new DataAccess.MemberKeyInfoHistory()).Insert(entity, trans.Transaction, out logID);
+                        historyInserted = (new DataAccess.MemberKeyInfoHistory()).Insert(entity, trans.Transaction, out logID);
 
-                        if (msgFlag1 && msgFlag2)
+                        if (memberUpdated && historyInserted)
                         {
                             trans.Complete();
                             return true;
@@ -883,11 +883,11 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                     try
                     {
                         trans.BeginTrans();
-                        bool msgFlag1 = false;
-                        bool msgFlag2 = false;
+                        bool memberUpdated = false;
+                        bool historyInserted = false;
 
                         // 更新会员主表
-                        msgFlag1 = this.memberObj.UpdateIntroducer(memberID, newIntroducerID, newIntroducerName, trans.Transaction);
+                        memberUpdated = this.memberObj.UpdateIntroducer(memberID, newIntroducerID, newIntroducerName, trans.Transaction);
 
                         #region 设置关系树
 
@@ -950,9 +950,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                         entity.Shop_Name = shopName;
                         entity.Remark = "";
                         int LogID = 0;
-                        msgFlag2 = (new DataAccess.MemberKeyInfoHistory()).Insert(entity, trans.Transaction, out LogID);
+                        historyInserted = (new DataAccess.MemberKeyInfoHistory()).Insert(entity, trans.Transaction, out LogID);
 
-                        if (msgFlag1 && msgFlag2)
+                        if (memberUpdated && historyInserted)
                         {
                             trans.Complete();
                             return true;
@@ -989,11 +989,11 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                     try
                     {
                         trans.BeginTrans();
-                        bool msgFlag1 = false;
-                        bool msgFlag2 = false;
+                        bool memberUpdated = false;
+                        bool historyInserted = false;
 
                         // 更新会员主表
-                        msgFlag1 = this.memberObj.UpdateSalesman(memberID, newSalesmanCode, newSalesmanName, trans.Transaction);
+                        memberUpdated = this.memberObj.UpdateSalesman(memberID, newSalesmanCode, newSalesmanName, trans.Transaction);
 
                         // 插入会员关键信息变更历史记录
                         Model.MemberKeyInfoHistoryInfo entity = new Model.MemberKeyInfoHistoryInfo();
@@ -1008,9 +1008,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                         entity.Shop_Name = shopName;
                         entity.Remark = "";
                         int LogID = 0;
-                        msgFlag2 = (new DataAccess.MemberKeyInfoHistory()).Insert(entity, trans.Transaction, out LogID);
+                        historyInserted = (new DataAccess.MemberKeyInfoHistory()).Insert(entity, trans.Transaction, out LogID);
 
-                        if (msgFlag1 && msgFlag2)
+                        if (memberUpdated && historyInserted)
                         {
                             trans.Complete();
                             return true;
