@@ -740,18 +740,18 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
 
                                 //分单处理
                                 List<OutBillInfo> boInfoList = new List<OutBillInfo>();
-                                int onceRecowNum = systemConfig.BizConfigInfo.Item_Count_PerBill;
+                                int itemsPerBill = systemConfig.BizConfigInfo.Item_Count_PerBill;
                                 // Splits the items into slips of at most Item_Count_PerBill lines.
                                 // With 23 items and 10 per slip, that gives 3 slips of 10, 10 and
                                 // 3. A setting of 0 throws DivideByZeroException.
-                                int boxLen = boInfo.Items.Count % onceRecowNum == 0 ? boInfo.Items.Count / onceRecowNum : boInfo.Items.Count / onceRecowNum + 1;
+                                int boxLen = boInfo.Items.Count % itemsPerBill == 0 ? boInfo.Items.Count / itemsPerBill : boInfo.Items.Count / itemsPerBill + 1;
                                 int boxItemIndex = 0;
                                 for (int m = 0; m < boxLen; m++)
                                 {
                                     // Clone(false) is expected to copy the header without the
                                     // items, which are then added as clones.
                                     OutBillInfo tempBoxBoInfo = boInfo.Clone(false);
-                                    for (int n = 0; n < onceRecowNum; n++)
+                                    for (int n = 0; n < itemsPerBill; n++)
                                     {
                                         if (boxItemIndex < boInfo.Items.Count)
                                         {

@@ -48,30 +48,30 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
 
             // Must be positive. A zero value makes the modulo below throw DivideByZeroException
             // before any database work.
-            int perNum = systemConfig.BizConfigInfo.Item_Count_PerBill;
-            // Ceiling of item count divided by perNum. For example, 25 items with perNum 10 gives
+            int itemsPerBill = systemConfig.BizConfigInfo.Item_Count_PerBill;
+            // Ceiling of item count divided by itemsPerBill. For example, 25 items with itemsPerBill 10 gives
             // 3 bills. With no items it gives 0 bills, so nothing is written, billNoList stays
             // null and the method still returns true.
-            int perBillCount = entity.Items.Count % perNum == 0 ? entity.Items.Count / perNum : entity.Items.Count / perNum + 1;
+            int billCount = entity.Items.Count % itemsPerBill == 0 ? entity.Items.Count / itemsPerBill : entity.Items.Count / itemsPerBill + 1;
             // Index into entity.Items shared across all bills, so each item goes to exactly one
             // bill, in its original order.
-            int k = 0;
-            for (int i = 0; i < perBillCount; i++)
+            int itemIndex = 0;
+            for (int i = 0; i < billCount; i++)
             {
                 // Copies the header without its items; the items are added one by one below.
                 InBillInfo inBillInfo = entity.Clone(false);
 
-                for (int j = 0; j < perNum; j++)
+                for (int j = 0; j < itemsPerBill; j++)
                 {
                     // Stops the last bill from reading past the end of the list. With 25 items and
-                    // perNum 10, the third bill gets only items 20 to 24.
-                    if (k < entity.Items.Count)
+                    // itemsPerBill 10, the third bill gets only items 20 to 24.
+                    if (itemIndex < entity.Items.Count)
                     {
                         // The item is cloned because ChargeItemIn later sets MasterID on it, and
                         // each split bill needs its own item objects.
-                        BillItemInfo billItem = entity.Items[k].Clone();
+                        BillItemInfo billItem = entity.Items[itemIndex].Clone();
                         inBillInfo.Items.Add(billItem);
-                        k++;
+                        itemIndex++;
                     }
                 }
 

@@ -42,21 +42,21 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             List<Model.Gift.OutBillInfo> normalBillCol = new List<PRINENOR.Modules.ObneVel.Core.Model.Gift.OutBillInfo>();
             string tempBillNo = null;
             // Must be positive. A zero here makes the modulo below throw DivideByZeroException.
-            int pageCount = systemConfig.BizConfigInfo.Item_Count_PerBill;  //每张单据的商品数量
+            int itemsPerBill = systemConfig.BizConfigInfo.Item_Count_PerBill;  //每张单据的商品数量
             // This is a ceiling division. For example, 25 items at 10 per bill gives 3 bills of
             // 10, 10 and 5 items. With no items it gives 0 bills, the loop below does nothing, the
             // empty transaction commits and the method returns true with billNoList still null.
-            int pageCnt = entity.Items.Count % pageCount == 0 ? entity.Items.Count / pageCount : (entity.Items.Count / pageCount) + 1;//分页处理所得页数
+            int billCount = entity.Items.Count % itemsPerBill == 0 ? entity.Items.Count / itemsPerBill : (entity.Items.Count / itemsPerBill) + 1;//分页处理所得页数
             int index = 0;
-            for (int i = 0; i < pageCnt; i++)
+            for (int i = 0; i < billCount; i++)
             {
                 // The header is cloned without its items, so each split bill starts with an empty
                 // item list.
                 Model.Gift.OutBillInfo entity_Clone = entity.Clone(false);
 
-                for (int j = 0; j < pageCount; j++)
+                for (int j = 0; j < itemsPerBill; j++)
                 {
-                    // The last bill may hold fewer than pageCount items. This guard stops the
+                    // The last bill may hold fewer than itemsPerBill items. This guard stops the
                     // shared index from running past the source list.
                     if (index < entity.Items.Count)
                     {

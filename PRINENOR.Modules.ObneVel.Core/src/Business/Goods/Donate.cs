@@ -446,8 +446,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
 
                 if (entity.Customer_Type == CustomerType.Member.ToString("d") && objectServiceItems.Count > 0)
                 {
-                    string items1 = string.Join(",", objectServiceItems.ToArray());
-                    errorMsg = "赠送给会员的服务项目（" + items1 + "）已经消费，无法撤单！";
+                    string consumedItemNames = string.Join(",", objectServiceItems.ToArray());
+                    errorMsg = "赠送给会员的服务项目（" + consumedItemNames + "）已经消费，无法撤单！";
 
                     return false;
                 }

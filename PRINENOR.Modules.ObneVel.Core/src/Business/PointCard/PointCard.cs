@@ -59,11 +59,11 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.PointCard
                         scope.BeginTrans();
 
                         entity.PointCard_ID = newPKID;
-                        bool f1 = this.pointCardObj.Insert(entity, scope.Transaction);
+                        bool cardInserted = this.pointCardObj.Insert(entity, scope.Transaction);
 
-                        // f2 is never changed, so the Insert results for charge items are ignored
+                        // itemsInserted is never changed, so the Insert results for charge items are ignored
                         // here; only an exception from an item insert rolls the card back.
-                        bool f2 = true;
+                        bool itemsInserted = true;
                         foreach (PointCardChargeItemInfo chargeItem in entity.ChargeItems)
                         {
                             // Each item is stamped with the new card ID before insert, overwriting
@@ -71,9 +71,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.PointCard
                             chargeItem.PointCard_ID = newPKID;
                             chargeItemObj.Insert(chargeItem, scope.Transaction);
                         }
-                        if (f1)
+                        if (cardInserted)
                         {
-                            if (f2)
+                            if (itemsInserted)
                             {
                                 // Complete is reached only when the card insert reported success;
                                 // any other path leaves the scope to end without completing.
@@ -126,13 +126,13 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.PointCard
 
                         // Card and items are deleted in the same transaction, so a failure in
                         // either leaves both in place.
-                        bool f1 = pointCardObj.Delete(pointCard_ID, scope.Transaction);
+                        bool cardDeleted = pointCardObj.Delete(pointCard_ID, scope.Transaction);
                         // If the card has no charge items, DeleteByMasterID may report false,
                         // which skips Complete below.
-                        bool f2 = chargeItemObj.DeleteByMasterID(pointCard_ID, scope.Transaction);
-                        if (f1)
+                        bool itemsDeleted = chargeItemObj.DeleteByMasterID(pointCard_ID, scope.Transaction);
+                        if (cardDeleted)
                         {
-                            if (f2)
+                            if (itemsDeleted)
                             {
                                 scope.Complete();
                                 return true;
@@ -190,27 +190,27 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.PointCard
                     {
                         scope.BeginTrans();
 
-                        bool f1 = pointCardObj.Update(entity, scope.Transaction);
+                        bool cardUpdated = pointCardObj.Update(entity, scope.Transaction);
                         // Items are replaced wholesale: all existing rows for the card are deleted
                         // and the entity's list reinserted.
-                        bool f2 = chargeItemObj.DeleteByMasterID(entity.PointCard_ID, scope.Transaction);
+                        bool itemsDeleted = chargeItemObj.DeleteByMasterID(entity.PointCard_ID, scope.Transaction);
 
-                        // f3 starts false, so an update whose ChargeItems list is empty never
+                        // itemsInserted starts false, so an update whose ChargeItems list is empty never
                         // completes and returns false.
-                        bool f3 = false;
+                        bool itemsInserted = false;
                         foreach (PointCardChargeItemInfo chargeItem in entity.ChargeItems)
                         {
                             chargeItem.PointCard_ID = entity.PointCard_ID;
-                            f3 = chargeItemObj.Insert(chargeItem, scope.Transaction);
+                            itemsInserted = chargeItemObj.Insert(chargeItem, scope.Transaction);
                             // The first failed item insert stops the loop; the transaction is then
                             // not completed.
-                            if (!f3)
+                            if (!itemsInserted)
                                 break;
                         }
 
-                        if (f1)
-                            if (f2)
-                                if (f3)
+                        if (cardUpdated)
+                            if (itemsDeleted)
+                                if (itemsInserted)
                                 {
                                     scope.Complete();
                                     return true;
