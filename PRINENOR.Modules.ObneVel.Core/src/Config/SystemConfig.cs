@@ -349,11 +349,11 @@ namespace PRINENOR.Modules.ObneVel.Core.Config
                         SQLHelper.MakeInParam("@ConfigKey",SqlDbType.VarChar,configKey)
                      };
 
-                    int ret = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, sql, spcollection);
+                    int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, sql, spcollection);
 
                     // False means no row had that key. The BizConfig fields are set only in Load,
                     // so an already loaded object shows the new value only after the next Load.
-                    return ret > 0 ? true : false;
+                    return rowsAffected > 0 ? true : false;
                 }
                 catch (Exception e)
                 {

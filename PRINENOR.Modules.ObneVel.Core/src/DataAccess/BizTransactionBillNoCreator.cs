@@ -58,8 +58,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
                                             SQLHelper.MakeInParam("@Biz_Type", SqlDbType.VarChar, bizType),
                                             SQLHelper.MakeInParam("@SequenceNo", SqlDbType.Int, sequenceNo)
                                             };
-                int ret = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-                return ret > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {
@@ -79,8 +79,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
                                             SQLHelper.MakeInParam("@Shop_Code", SqlDbType.VarChar, shopCode),
                                             SQLHelper.MakeInParam("@Biz_Type", SqlDbType.VarChar, bizType)
                                             };
-                int ret = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE, parms);
-                return ret > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {

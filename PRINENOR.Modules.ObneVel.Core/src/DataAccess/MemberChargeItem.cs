@@ -78,8 +78,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             try
             {
                 parms = GetParameters(entity);
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -95,8 +95,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
-                int i = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -116,8 +116,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
                     SQLHelper.MakeInParam("@MemberID", SqlDbType.VarChar,memberID),
                     SQLHelper.MakeInParam("@Item_Code", SqlDbType.VarChar,itemCode),
                 };
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_DONATEQUANTITY, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_DONATEQUANTITY, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -137,8 +137,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
                     SQLHelper.MakeInParam("@MemberID", SqlDbType.VarChar,memberID),
                     SQLHelper.MakeInParam("@Item_Code", SqlDbType.VarChar,itemCode),
                 };
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_CONSUMEDQUANTITY, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_CONSUMEDQUANTITY, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {

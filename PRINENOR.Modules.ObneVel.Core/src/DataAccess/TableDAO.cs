@@ -71,8 +71,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 
         protected static string Column(PropertyInfo p)
         {
-            string c;
-            return ColumnNames.TryGetValue(p.Name, out c) ? c : p.Name;
+            string columnName;
+            return ColumnNames.TryGetValue(p.Name, out columnName) ? columnName : p.Name;
         }
 
         /// <summary>实体中对应表列的属性</summary>
@@ -90,10 +90,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 
         private static object ColumnValue(PropertyInfo p, object entity)
         {
-            object v = p.GetValue(entity, null);
-            if (v is DateTime && (DateTime)v == DateTime.MinValue) return DBNull.Value;
-            if (v != null && v.GetType().IsEnum) return Convert.ToInt32(v);
-            return v ?? DBNull.Value;
+            object value = p.GetValue(entity, null);
+            if (value is DateTime && (DateTime)value == DateTime.MinValue) return DBNull.Value;
+            if (value != null && value.GetType().IsEnum) return Convert.ToInt32(value);
+            return value ?? DBNull.Value;
         }
 
         /// <summary>DataRow转为实体</summary>
@@ -104,8 +104,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             {
                 if (!row.Table.Columns.Contains(Column(p)) || row[Column(p)] == DBNull.Value) continue;
                 Type t = Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType;
-                object v = row[Column(p)];
-                p.SetValue(entity, t.IsEnum ? Enum.ToObject(t, Convert.ToInt32(v)) : t == typeof(string) ? v.ToString() : Convert.ChangeType(v, t), null);
+                object value = row[Column(p)];
+                p.SetValue(entity, t.IsEnum ? Enum.ToObject(t, Convert.ToInt32(value)) : t == typeof(string) ? value.ToString() : Convert.ChangeType(value, t), null);
             }
             return entity;
         }

@@ -41,8 +41,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Consume
             {
                 parms = GetParameters(entity);
 
-                int n = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -61,8 +61,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Consume
             try
             {
                 SqlParameter[] parms = new SqlParameter[] { SQLHelper.MakeInParam("@MasterID", SqlDbType.Int, masterID) };
-                int n = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_BY_MASTERID, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_BY_MASTERID, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -82,8 +82,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Consume
             {
                 parms = GetParameters(entity);
 
-                int n = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {

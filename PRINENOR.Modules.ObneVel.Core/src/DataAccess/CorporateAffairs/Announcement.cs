@@ -42,8 +42,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.CorporateAffairs
             {
                 parms = GetParameters(entity);
 
-                int n = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -63,8 +63,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.CorporateAffairs
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
 
-                int n = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -84,8 +84,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.CorporateAffairs
             {
                 parms = GetParameters(entity);
 
-                int n = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -111,8 +111,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.CorporateAffairs
                     SQLHelper.MakeInParam("@Release_Date",SqlDbType.VarChar,operateDateTime),
                     SQLHelper.MakeInParam("@RID",SqlDbType.Int,int.Parse(key))
                 };
-                int n = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -136,8 +136,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.CorporateAffairs
                     SQLHelper.MakeInParam("@Hits",SqlDbType.Int, hits),                    
                     SQLHelper.MakeInParam("@RID",SqlDbType.Int,int.Parse(key))
                 };
-                int n = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_HITS, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_HITS, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {

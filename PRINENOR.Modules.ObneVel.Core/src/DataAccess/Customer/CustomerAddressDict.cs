@@ -61,8 +61,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
             try
             {
                 parms = GetParameters(entity);
-				int i = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
-                return (i > 0 ? true : false);
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+                return (rowsAffected > 0 ? true : false);
             }
             catch (Exception exp)
             {
@@ -81,8 +81,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID); 
-                int i = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-                return (i > 0 ? true : false);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return (rowsAffected > 0 ? true : false);
             }
             catch (Exception exp)
             {
@@ -101,8 +101,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
             try
             {
                 parms = GetParameters(entity);
-				int i = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return (i > 0 ? true : false);
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return (rowsAffected > 0 ? true : false);
             }
             catch (Exception exp)
             {

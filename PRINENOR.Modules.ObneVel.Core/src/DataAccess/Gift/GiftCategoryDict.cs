@@ -45,8 +45,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 			try
 			{
 				parms=GetParameters(entity);
-				int res=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_INSERT,parms);
-				return res>0;
+				int rowsAffected=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_INSERT,parms);
+				return rowsAffected>0;
 			}
 			catch(Exception ex)
 			{
@@ -75,8 +75,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 			try
 			{
 				SqlParameter[] parms=GetKeyParameter(category_Code);
-				int res=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_DELETE,parms);
-				return res>0;
+				int rowsAffected=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_DELETE,parms);
+				return rowsAffected>0;
 			}
 			catch(Exception ex)
 			{
@@ -107,8 +107,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 			try
 			{
 				parms=GetParameters(entity);
-				int res=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_UPDATE,parms);
-				return res>0;
+				int rowsAffected=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_UPDATE,parms);
+				return rowsAffected>0;
 			}
 			catch(Exception ex)
 			{
@@ -140,8 +140,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 				       SQLHelper.MakeInParam("@Status",SqlDbType.VarChar,value)
 					,SQLHelper.MakeInParam("@Category_Code",SqlDbType.VarChar,key)
 				};
-				int res=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_UPDATE_STATUS,parms);
-				return res>0;
+				int rowsAffected=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_UPDATE_STATUS,parms);
+				return rowsAffected>0;
 			}
 			catch(Exception ex)
 			{

@@ -84,9 +84,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
-                int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
 
-                return val > 0;
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -101,8 +101,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
             try
             {
                 parms = GetParameters(entity);
-                int val = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE, parms);
-                return val > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -454,9 +454,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
             {
                 //构造入参
                 parms = new SqlParameter[] { SQLHelper.MakeInParam("@Shop_Code", SqlDbType.VarChar, shopCode) };
-                int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_FINISH_STOCKINIT, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_FINISH_STOCKINIT, parms);
 
-                return val > 0;
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {

@@ -116,8 +116,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 			try
 			{
 				parms = GetParameters(entity);
-				int ret = PRINENOR.Utils.SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-				return (ret>0)?true:false;
+				int rowsAffected = PRINENOR.Utils.SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+				return (rowsAffected>0)?true:false;
 			}
 			catch(Exception ext)
 			{
@@ -137,8 +137,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 			try
 			{
 				SqlParameter[] parameters = GetKeyParameter(rID);
-				int ret = PRINENOR.Utils.SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parameters);
-				if (ret>0)
+				int rowsAffected = PRINENOR.Utils.SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parameters);
+				if (rowsAffected>0)
 				{
 					return true;
 				}
@@ -165,8 +165,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 			try
 			{
 				parms = GetParameters(entity);
-				int ret = PRINENOR.Utils.SQLHelper.ExecuteNonQuery(PRINENOR.Modules.ObneVel.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-				return (ret>0)?true:false;
+				int rowsAffected = PRINENOR.Utils.SQLHelper.ExecuteNonQuery(PRINENOR.Modules.ObneVel.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+				return (rowsAffected>0)?true:false;
 			}
 			catch(Exception ext)
 			{

@@ -102,8 +102,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 			try
 			{
 				parms = GetParameters(entity);
-				int ret = PRINENOR.Utils.SQLHelper.ExecuteNonQuery(PRINENOR.Modules.ObneVel.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
-				return (ret>0)?true:false;
+				int rowsAffected = PRINENOR.Utils.SQLHelper.ExecuteNonQuery(PRINENOR.Modules.ObneVel.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+				return (rowsAffected>0)?true:false;
 			}
 			catch(Exception ext)
 			{
@@ -123,8 +123,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 			try
 			{
 				SqlParameter[] parameters = GetKeyParameter(supplier_Code);
-				int ret = PRINENOR.Utils.SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parameters);
-				if (ret>0)
+				int rowsAffected = PRINENOR.Utils.SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parameters);
+				if (rowsAffected>0)
 				{
 					return true;
 				}
@@ -151,8 +151,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 			try
 			{
 				parms = GetParameters(entity);
-				int ret = PRINENOR.Utils.SQLHelper.ExecuteNonQuery(PRINENOR.Modules.ObneVel.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-				return (ret>0)?true:false;
+				int rowsAffected = PRINENOR.Utils.SQLHelper.ExecuteNonQuery(PRINENOR.Modules.ObneVel.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+				return (rowsAffected>0)?true:false;
 			}
 			catch(Exception ext)
 			{
@@ -171,8 +171,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 				    SQLHelper.MakeInParam("@Supplier_Code", SqlDbType.VarChar, key) 
                 };
 
-                int ret = PRINENOR.Utils.SQLHelper.ExecuteNonQuery(PRINENOR.Modules.ObneVel.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
-                return (ret > 0) ? true : false;
+                int rowsAffected = PRINENOR.Utils.SQLHelper.ExecuteNonQuery(PRINENOR.Modules.ObneVel.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
+                return (rowsAffected > 0) ? true : false;
             }
             catch (Exception ext)
             {

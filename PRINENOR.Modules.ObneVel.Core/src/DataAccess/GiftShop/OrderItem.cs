@@ -75,9 +75,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop
             {
                 // 设置参数
                 parms = GetParameters(entity);
-                int val = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
 
-                return val > 0;
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -94,9 +94,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
-                int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
 
-                return val > 0;
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -114,9 +114,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop
             {
                 // 设置参数
                 parms = GetParameters(entity);
-                int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
 
-                return val > 0;
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {

@@ -73,8 +73,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
                                             SQLHelper.MakeInParam("@Bill_Type", SqlDbType.VarChar, billType),
                                             SQLHelper.MakeInParam("@SequenceNo", SqlDbType.Int, sequenceNo)
                                             };
-                int ret = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-                return ret > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {
@@ -94,8 +94,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
                                             SQLHelper.MakeInParam("@Shop_Code", SqlDbType.VarChar, shopCode),
                                             SQLHelper.MakeInParam("@Bill_Type", SqlDbType.VarChar, billType)
                                             };
-                int ret = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE, parms);
-                return ret > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {

@@ -47,9 +47,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
                     SQLHelper.MakeInParam("@Biz_No",SqlDbType.VarChar,bizNo),
                     SQLHelper.MakeInParam("@Out_Bill_No",SqlDbType.VarChar,outBillNo)
                 };
-                int val = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_INSERT_BILL, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_INSERT_BILL, parms);
 
-                return val > 0;
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {

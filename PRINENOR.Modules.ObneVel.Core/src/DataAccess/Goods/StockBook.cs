@@ -123,8 +123,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
             try
             {
                 parms = GetParameters(entity);
-                int ret = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-                return ret > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {
@@ -141,8 +141,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
-                int ret = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-                return ret > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {
@@ -159,8 +159,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
             try
             {
                 parms = GetParameters(entity);
-                int ret = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return ret > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {

@@ -79,8 +79,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
             try
             {
                 parms = GetParameters(entity);
-                int ret = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
-                return ret > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {
@@ -98,8 +98,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
             try
             {
                 SqlParameter[] parms = GetKeyParameter(supplier_Code);
-                int ret = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-                return ret > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {
@@ -116,8 +116,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
             try
             {
                 parms = GetParameters(entity);
-                int ret = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return ret > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {
@@ -137,8 +137,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
                                             SQLHelper.MakeInParam("@Status", SqlDbType.VarChar, value),
                                             SQLHelper.MakeInParam("@Supplier_Code", SqlDbType.VarChar, key)
                                             };
-                int ret = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
-                return ret > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {

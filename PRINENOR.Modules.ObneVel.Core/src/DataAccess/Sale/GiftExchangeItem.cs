@@ -78,8 +78,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale
             try
             {
                 parms = GetParameters(entity);
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -95,8 +95,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
-                int i = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -112,8 +112,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale
             try
             {
                 parms = GetParameters(entity);
-                int i = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {

@@ -32,8 +32,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
             try
             {
                 parms = GetParameters(entity);
-                int val = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-                return val > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {
@@ -50,8 +50,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
-                int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-                return val > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {
@@ -89,8 +89,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
             try
             {
                 parms = GetParameters(entity);
-                int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return val > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {
