@@ -360,9 +360,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                         chargeBookMasterInfo.Bill_Type = chargeMasterInfo.Bill_Type;
                         chargeBookMasterInfo.BCX_BizNo = chargeMasterInfo.BCX_BizNo;
                         chargeBookMasterInfo.CX_BizNo = chargeMasterInfo.CX_BizNo;
-                        // The ledger row is written with the settle flag "1". The sale row's own
+                        // The ledger row is written as NotSettleAccount ("1"). The sale row's own
                         // flag is left as the caller set it.
-                        chargeBookMasterInfo.Settle_Account_Flag = "1";
+                        chargeBookMasterInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d");
 
                         //支付方式摘要
                         string tmpChargePayments = "";
@@ -1304,7 +1304,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                         newBookMasterInfo.Bill_Type = initialCMInfo.Bill_Type;
                         newBookMasterInfo.BCX_BizNo = initialCMInfo.BCX_BizNo;
                         newBookMasterInfo.CX_BizNo = initialCMInfo.CX_BizNo;
-                        newBookMasterInfo.Settle_Account_Flag = "1";
+                        newBookMasterInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d");
                         newBookMasterInfo.PayType_Desc = initialCMInfo.PayType_Desc;
                         newBookMasterInfo.Gift_Desc = initialCMInfo.Gift_Desc;
 

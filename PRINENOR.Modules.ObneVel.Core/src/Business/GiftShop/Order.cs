@@ -239,7 +239,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
                             Order_ID = orderID,
                             Operator_Code = entity.MemberID,
                             Operator_Name = entity.Member_Name,
-                            Operator_Type = "1",
+                            Operator_Type = Enums.GiftShop.OperatorType.Member.ToString("d"),
                             Opr_Date = entity.Create_Date,
                             Opr_Desc = "创建了该订单。",
                             Opr_IP = ""
@@ -585,7 +585,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
                             Order_ID = orderID,
                             Operator_Code = operatorCode,
                             Operator_Name = operatorName,
-                            Operator_Type = "2",
+                            Operator_Type = Enums.GiftShop.OperatorType.ShopOperator.ToString("d"),
                             Opr_Date = now,
                             Opr_Desc = "确认了该订单。",
                             Opr_IP = ""
@@ -734,7 +734,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
                             Order_ID = orderID,
                             Operator_Code = operatorCode,
                             Operator_Name = operatorName,
-                            Operator_Type = "2",
+                            Operator_Type = Enums.GiftShop.OperatorType.ShopOperator.ToString("d"),
                             Opr_Date = now,
                             Opr_Desc = "订单发货，快递公司："+ kd_company_name +"，快递单号："+kd_billno+"。",
                             Opr_IP = ""
@@ -970,7 +970,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
                             Order_ID = orderID,
                             Operator_Code = operatorCode,
                             Operator_Name = operatorName,
-                            Operator_Type = "2",
+                            Operator_Type = Enums.GiftShop.OperatorType.ShopOperator.ToString("d"),
                             Opr_Date = now,
                             Opr_Desc = "确认收货。",
                             Opr_IP = ""
@@ -1056,7 +1056,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
                             Order_ID = orderID,
                             Operator_Code = memberID,
                             Operator_Name = memberName,
-                            Operator_Type = "1",
+                            Operator_Type = Enums.GiftShop.OperatorType.Member.ToString("d"),
                             Opr_Date = now,
                             Opr_Desc = "确认收货。",
                             Opr_IP = ""
