@@ -78,7 +78,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Charge
                     return false;
                 }
                 //生成单据号
-                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "01", systemConfig);
+                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, Enums.BizTransactionType.WALLET_CHARGE, systemConfig);
                 
                 using (TransactionWrapper wrapper = new TransactionWrapper())
                 {
@@ -112,7 +112,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Charge
                             throw new Exception("更新会员累计充值金额失败！"); 
                         }
                         //更新单据序号
-                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "01", wrapper.Transaction))
+                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, Enums.BizTransactionType.WALLET_CHARGE, wrapper.Transaction))
                         {
                             throw new Exception("更新单据序号失败！");
                         }

@@ -88,7 +88,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Charge
                 }
 
                 //取得新单据编号
-                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "90", systemConfig);
+                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, Enums.BizTransactionType.WALLET_WITHDRAW, systemConfig);
 
                 //插入记录
 
@@ -118,7 +118,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Charge
                         if (!memberObj.UpdateTotalWithdrawAmount(entity.MemberID, entity.Withdraw_Amount, trans.Transaction)) throw new Exception("更新会员累计提现金额失败！");
 
                         //更新已经使用的单号
-                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "90", trans.Transaction)) throw new Exception("更新单据序号失败！");
+                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, Enums.BizTransactionType.WALLET_WITHDRAW, trans.Transaction)) throw new Exception("更新单据序号失败！");
 
 			            trans.Complete();
 

@@ -299,7 +299,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                 // only advanced by UpdateSequenceNo at the end of the same transaction, so a
                 // rolled-back sale leaves the sequence unchanged and the number can be issued
                 // again.
-                chargeMasterInfo.BizNo = BizTransactionBillNoCreator.GetNewBillNo(chargeMasterInfo.Shop_Code, "03", systemConfig);  //本业务的业务号，系统生成
+                chargeMasterInfo.BizNo = BizTransactionBillNoCreator.GetNewBillNo(chargeMasterInfo.Shop_Code, Enums.BizTransactionType.CONSUME_CHARGE, systemConfig);  //本业务的业务号，系统生成
                 using (TransactionWrapper tw = new TransactionWrapper())
                 {
                     try
@@ -797,7 +797,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                         #endregion
 
                         //(10)更新单据序号
-                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(chargeMasterInfo.Shop_Code, "03", tw.Transaction))
+                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(chargeMasterInfo.Shop_Code, Enums.BizTransactionType.CONSUME_CHARGE, tw.Transaction))
                         {
                             throw new Exception("更新单据序号失败！");
                         }
@@ -926,7 +926,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
 
                 // Same numbering as Charge: the sequence for "03" advances only on commit, at the
                 // end.
-                chargeMasterInfo.BizNo = BizTransactionBillNoCreator.GetNewBillNo(chargeMasterInfo.Shop_Code, "03", systemConfig);  //本业务的业务号，系统生成
+                chargeMasterInfo.BizNo = BizTransactionBillNoCreator.GetNewBillNo(chargeMasterInfo.Shop_Code, Enums.BizTransactionType.CONSUME_CHARGE, systemConfig);  //本业务的业务号，系统生成
                 using (TransactionWrapper tw = new TransactionWrapper())
                 {
                     try
@@ -1032,7 +1032,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                         }
 
                         //(6)更新单据序号
-                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(chargeMasterInfo.Shop_Code, "03", tw.Transaction))
+                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(chargeMasterInfo.Shop_Code, Enums.BizTransactionType.CONSUME_CHARGE, tw.Transaction))
                         {
                             throw new Exception("更新单据序号失败！");
                         }

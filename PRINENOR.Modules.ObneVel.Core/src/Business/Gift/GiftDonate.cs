@@ -42,7 +42,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 //①生成本次业务的单据编号
-                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "08", systemConfig);
+                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, Enums.BizTransactionType.GIFT_DONATE, systemConfig);
 
                 using (TransactionWrapper tran = new TransactionWrapper())
                 {
@@ -209,7 +209,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
                         }
 
                         //④更新单据编号的序列号
-                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "08", tran.Transaction))
+                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, Enums.BizTransactionType.GIFT_DONATE, tran.Transaction))
                         {
                             throw new Exception("更新单据序号失败！");
                         }

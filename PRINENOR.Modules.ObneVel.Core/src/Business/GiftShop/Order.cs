@@ -163,7 +163,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
                         #region  创建订单
 
                         // 订单单据编号
-                        entity.Order_No = BizTransactionBillNoCreator.GetNewBillNo("001", "30", systemConfig, tw.Transaction);
+                        entity.Order_No = BizTransactionBillNoCreator.GetNewBillNo("001", Enums.BizTransactionType.GIFT_ORDER, systemConfig, tw.Transaction);
                         orderNo = entity.Order_No;
 
                         // 扣除会员积分
@@ -256,7 +256,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
                         // The number taken at the start of this block only becomes used once the
                         // whole transaction commits; if any step fails, the sequence update rolls
                         // back too.
-                        if (!BizTransactionBillNoCreator.UpdateSequenceNo("001", "30", tw.Transaction))
+                        if (!BizTransactionBillNoCreator.UpdateSequenceNo("001", Enums.BizTransactionType.GIFT_ORDER, tw.Transaction))
                         {
                             throw new Exception("更新单据序号失败！");
                         }

@@ -46,7 +46,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 //生成业务单号
-                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "04", systemConfig);
+                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, Enums.BizTransactionType.CHARGEITEM_DONATE, systemConfig);
 
                 //添加记录
                 using (TransactionWrapper transWrapper = new TransactionWrapper())
@@ -278,7 +278,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                         // The sequence advances only after everything else has succeeded, and
                         // inside the same transaction, so a rollback leaves the number free to be
                         // reused.
-                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "04", transWrapper.Transaction))
+                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, Enums.BizTransactionType.CHARGEITEM_DONATE, transWrapper.Transaction))
                         {
                             throw new Exception("更新单据序号失败！");
                         }

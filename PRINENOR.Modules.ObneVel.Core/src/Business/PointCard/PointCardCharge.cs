@@ -36,7 +36,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.PointCard
                 entity.CX_BizNo = "";
 
                 //获取新的 BillNo
-                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "02", systemConfig);
+                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, Enums.BizTransactionType.POINTCARD_CHARGE, systemConfig);
 
                 #region 构造会员计次账户对象
                 MemberPointCardInfo memPointCard = new MemberPointCardInfo();
@@ -169,7 +169,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.PointCard
                         }
 
                         //保存单据编号
-                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "02", tw.Transaction))
+                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, Enums.BizTransactionType.POINTCARD_CHARGE, tw.Transaction))
                         {
                             throw new Exception("更新单据序号失败！");
                         }
@@ -301,7 +301,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.PointCard
                             entity.PointCard_Term = term;
 
                             //获取新的单据编号BillNo
-                            entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "02", systemConfig, tw.Transaction);
+                            entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, Enums.BizTransactionType.POINTCARD_CHARGE, systemConfig, tw.Transaction);
 
                             memPointCard.PointCard_Term = term;
 
@@ -362,7 +362,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.PointCard
                             }
 
                             //保存单据编号
-                            if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "02", tw.Transaction))
+                            if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, Enums.BizTransactionType.POINTCARD_CHARGE, tw.Transaction))
                             {
                                 throw new Exception("更新单据序号失败！");
                             }

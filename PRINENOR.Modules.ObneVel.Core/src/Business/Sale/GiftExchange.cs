@@ -90,7 +90,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
 
                 // The number is only read here. The shop's "09" sequence is advanced inside the
                 // transaction further down, so a rollback leaves it unchanged.
-                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "09", systemConfig);
+                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, Enums.BizTransactionType.GIFT_EXCHANGE, systemConfig);
 
                 using (TransactionWrapper transaction = new TransactionWrapper())
                 {
@@ -278,7 +278,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
 
                         // The sequence is advanced in the same transaction, so a failed exchange
                         // never consumes a number.
-                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "09", transaction.Transaction))
+                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, Enums.BizTransactionType.GIFT_EXCHANGE, transaction.Transaction))
                         {
                             throw (new Exception("更新单据序号失败！"));
                         }

@@ -37,7 +37,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
         public Boolean Add(PointDonateInfo entity, SystemConfig systemConfig, out string bizNo, SqlTransaction trans)
         {
             // 生成正常单据的流水号
-            entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "13", systemConfig, trans);
+            entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, Enums.BizTransactionType.POINT_DONATE, systemConfig, trans);
 
             // 将生成的单号传给out类型的参数
             bizNo = entity.BizNo;
@@ -77,7 +77,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
             new PRINENOR.Modules.ObneVel.Core.Business.MemberPointBook().Add(entity.MemberID, entity.Donate_Points, entity.Operate_Date, entity.Operator_Code, entity.Operator_Name, entity.Shop_Code, entity.Shop_Name, remark, systemConfig, trans);
 
             // 5.更新单据序号
-            if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "13", trans))
+            if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, Enums.BizTransactionType.POINT_DONATE, trans))
             {
                 throw new Exception("更新单据序号失败！");
             }

@@ -46,7 +46,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
                 }
                 #endregion
 
-                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "14", systemConfig);
+                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, Enums.BizTransactionType.VOUCHER_DONATE, systemConfig);
                 bizNo = entity.BizNo;
                
                 #region 添加赠送记录，并分发代金券
@@ -74,7 +74,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
 
                         //更新单据序号
                         if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code,
-                            "14",
+                            Enums.BizTransactionType.VOUCHER_DONATE,
                             transactionWrapper.Transaction))
                             throw new Exception("更新单据序号失败！");
 
