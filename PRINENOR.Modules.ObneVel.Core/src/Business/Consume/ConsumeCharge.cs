@@ -770,7 +770,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                                 {
                                     // Each slip takes its own number from the "2" sequence inside
                                     // the transaction.
-                                    boInfoX.Bill_No = billHelper.GetNewBillNo(boInfoX.Shop_Code, "2", systemConfig, tw.Transaction);
+                                    boInfoX.Bill_No = billHelper.GetNewBillNo(boInfoX.Shop_Code, BillNoHelper.BillType.出库单, systemConfig, tw.Transaction);
                                     if (!boObj.ChargeItemOut(boInfoX, tw.Transaction, out errorMsg))  //记录提取出库单，同时更新库存
                                     {
                                         // Rolls back explicitly and returns false with
@@ -1587,7 +1587,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                             {
                                 // Each return slip gets a new number. ChargeItemOut with negative
                                 // quantities is what puts the stock back.
-                                boInfoX.Bill_No = billHelper.GetNewBillNo(boInfoX.Shop_Code, "2", systemConfig, tw.Transaction);
+                                boInfoX.Bill_No = billHelper.GetNewBillNo(boInfoX.Shop_Code, BillNoHelper.BillType.出库单, systemConfig, tw.Transaction);
                                 if (!outBillObj.ChargeItemOut(boInfoX, tw.Transaction, out errorMsg))  //记录提取出库单，同时更新库存
                                 {
                                     // Same as in Charge: roll back and return false with the stock

@@ -187,7 +187,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
 
                             foreach (var info in lstOutBill)
                             {
-                                info.Bill_No = billNoGenerator.GetNewBillNo(info.Shop_Code, "2", systemConfig, tran.Transaction);
+                                info.Bill_No = billNoGenerator.GetNewBillNo(info.Shop_Code, BillNoHelper.BillType.出库单, systemConfig, tran.Transaction);
                                 //  创建出库业务单据
                                 if (!itemOutBill.ChargeItemOut(info, tran.Transaction, out errorMsg))
                                 {
@@ -383,7 +383,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
                             var underOut = new OutBill();
                             foreach (var info in outbillList)
                             {
-                                info.Bill_No = billNoGenerator.GetNewBillNo(info.Shop_Code, "2", systemConfig, tran.Transaction);
+                                info.Bill_No = billNoGenerator.GetNewBillNo(info.Shop_Code, BillNoHelper.BillType.出库单, systemConfig, tran.Transaction);
                                 if (!underOut.ChargeItemOut(info, tran.Transaction, out errorMsg))
                                 {
                                     tran.Rollback();

@@ -94,7 +94,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
                             // Each number is read inside the transaction. ChargeItemIn advances
                             // the same shop's sequence before the next pass, so each split bill
                             // asks for its number after the previous bill's advance.
-                            info.Bill_No = billNoHelper.GetNewBillNo(entity.Shop_Code, "1", systemConfig, transWrapper.Transaction);//获取新单号
+                            info.Bill_No = billNoHelper.GetNewBillNo(entity.Shop_Code, BillNoHelper.BillType.入库单, systemConfig, transWrapper.Transaction);//获取新单号
                             this.ChargeItemIn(info, transWrapper.Transaction, out errorMsg);//生成新单据
                             if (billNoList == null)
                             {
@@ -143,7 +143,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
                         transWrapper.BeginTrans();
                         // The bill number is read inside the transaction. The sequence is advanced
                         // later, in the same transaction, by ChargeItemIn.
-                        entity.Bill_No = new BillNoHelper().GetNewBillNo(entity.Shop_Code, "1", systemConfig, transWrapper.Transaction);//获取新单号
+                        entity.Bill_No = new BillNoHelper().GetNewBillNo(entity.Shop_Code, BillNoHelper.BillType.入库单, systemConfig, transWrapper.Transaction);//获取新单号
                         if (this.ChargeItemIn(entity, transWrapper.Transaction, out errorMsg))
                         {
                             transWrapper.Complete();
@@ -293,7 +293,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
                 }
 
                 //##修改单据序号
-                if (!new BillNoHelper().UpdateSequenceNo(entity.Shop_Code, "1", trans))
+                if (!new BillNoHelper().UpdateSequenceNo(entity.Shop_Code, BillNoHelper.BillType.入库单, trans))
                 {
                     throw new Exception("更新单据序号失败！");
                 }

@@ -87,7 +87,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
                             // Each number is requested inside the same transaction. ChargeItemOut
                             // advances the sequence before the next loop pass asks for a new
                             // number.
-                            tempBillNo = billNoHelper.GetNewBillNo(entity.Shop_Code, "2", systemConfig, dbTrans.Transaction);
+                            tempBillNo = billNoHelper.GetNewBillNo(entity.Shop_Code, BillNoHelper.BillType.出库单, systemConfig, dbTrans.Transaction);
                             item.Bill_No = tempBillNo;
 
                             // On a stock shortage, every bill already posted in this call is
@@ -141,7 +141,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             errorMsg = null;
             // The bill number is taken before the transaction starts and without a transaction
             // handle. It is assigned to entity even when posting later fails.
-            entity.Bill_No = new BillNoHelper().GetNewBillNo(entity.Shop_Code, "2", systemConfig);
+            entity.Bill_No = new BillNoHelper().GetNewBillNo(entity.Shop_Code, BillNoHelper.BillType.出库单, systemConfig);
             try
             {
                 # region
@@ -298,7 +298,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
                 }
 
                 //更新单据当前号
-                if (!new BillNoHelper().UpdateSequenceNo(entity.Shop_Code, "2", trans))
+                if (!new BillNoHelper().UpdateSequenceNo(entity.Shop_Code, BillNoHelper.BillType.出库单, trans))
                 {
                     throw new Exception("更新单据序号失败！");
                 }

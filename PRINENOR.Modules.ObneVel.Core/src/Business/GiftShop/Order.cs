@@ -488,7 +488,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
                                     // Each red bill gets a fresh bill number, drawn inside the
                                     // same transaction, before it is posted. If any later step
                                     // rolls back, the numbers drawn here are rolled back with it.
-                                    outBillInfo.Bill_No = billNoBiz.GetNewBillNo(outBillInfo.Shop_Code, "2", systemConfig, tw.Transaction);
+                                    outBillInfo.Bill_No = billNoBiz.GetNewBillNo(outBillInfo.Shop_Code, BillNoHelper.BillType.出库单, systemConfig, tw.Transaction);
                                     if (!outBizDao.ChargeItemOut(outBillInfo, tw.Transaction, out errorMsg))
                                     {
                                         // ChargeItemOut reports failure through errorMsg rather
@@ -871,7 +871,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
                             OutBill outBizDao = new OutBill();
                             foreach (OutBillInfo newOutBillInfo in newOutBillInfos)
                             {
-                                newOutBillInfo.Bill_No = billNoBiz.GetNewBillNo(newOutBillInfo.Shop_Code, "2", systemConfig, tw.Transaction);
+                                newOutBillInfo.Bill_No = billNoBiz.GetNewBillNo(newOutBillInfo.Shop_Code, BillNoHelper.BillType.出库单, systemConfig, tw.Transaction);
                                 // 出库保存
                                 if (!outBizDao.ChargeItemOut(newOutBillInfo, tw.Transaction, out errorMsg))
                                 {

@@ -211,7 +211,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                             foreach (OutBillInfo item in outBillInfoList)
                             {
                                 //生成出库单据单号
-                                item.Bill_No = billNoHelper.GetNewBillNo(item.Shop_Code, "2", systemConfig, transWrapper.Transaction);
+                                item.Bill_No = billNoHelper.GetNewBillNo(item.Shop_Code, BillNoHelper.BillType.出库单, systemConfig, transWrapper.Transaction);
                                 //生成出库单
                                 if (!outBillObj.ChargeItemOut(item, transWrapper.Transaction, out errorMsg))
                                 {
@@ -553,7 +553,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                             foreach (OutBillInfo item in outBillInfoList)
                             {
                                 //生成退货出库单单号
-                                item.Bill_No = billNoHelper.GetNewBillNo(item.Shop_Code, "2", systemConfig, transWrapper.Transaction);
+                                item.Bill_No = billNoHelper.GetNewBillNo(item.Shop_Code, BillNoHelper.BillType.出库单, systemConfig, transWrapper.Transaction);
                                 //生成商品销售出库单
                                 if (!outBillObj.ChargeItemOut(item, transWrapper.Transaction, out errorMsg))
                                 {

@@ -104,7 +104,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                         {
                             b.Bill_No = helper.GetNewBillNo(
                                     entity.Shop_Code,
-                                    "1",
+                                    BillNoHelper.BillType.入库单,
                                     systemConfig,
                                     tran.Transaction);
 
@@ -167,7 +167,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                         // sequence in ChargeItemIn.
                         entity.Bill_No = new BillNoHelper().GetNewBillNo(
                                     entity.Shop_Code,
-                                    "1",
+                                    BillNoHelper.BillType.入库单,
                                     systemConfig,
                                     tran.Transaction);
 
@@ -327,7 +327,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                 // Runs once per bill, after all its rows are written, and with the same "1" bill
                 // type used to draw the number. If this step fails, the whole transaction rolls
                 // back, including the stock changes.
-                if (!billNoObj.UpdateSequenceNo(entity.Shop_Code, "1", trans))
+                if (!billNoObj.UpdateSequenceNo(entity.Shop_Code, BillNoHelper.BillType.入库单, trans))
                 {
                     throw new Exception("更新单据序号失败！");
                 }

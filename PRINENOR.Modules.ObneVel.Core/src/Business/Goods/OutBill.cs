@@ -91,7 +91,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                             // number is requested only after ChargeItemOut has run
                             // UpdateSequenceNo for the previous slip, so the split slips do not
                             // share one number.
-                            bill.Bill_No = billNoHelperObj.GetNewBillNo(entity.Shop_Code, "2", systemConfig, enterpriseTranWrapper.Transaction);
+                            bill.Bill_No = billNoHelperObj.GetNewBillNo(entity.Shop_Code, BillNoHelper.BillType.出库单, systemConfig, enterpriseTranWrapper.Transaction);
                             if (!this.ChargeItemOut(bill, enterpriseTranWrapper.Transaction, out errorMsg))
                             {
                                 // The rollback also undoes slips already written earlier in this
@@ -140,7 +140,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
         public bool Add(OutBillInfo entity, SystemConfig systemConfig, out string errorMsg, params object[] args)
         {
             errorMsg = null;
-            string billType = "2";
+            string billType = BillNoHelper.BillType.出库单;
             // The slip number is fetched before the transaction starts, without a transaction
             // argument. The sequence update inside ChargeItemOut runs within the transaction.
             entity.Bill_No = new BillNoHelper().GetNewBillNo(entity.Shop_Code, billType, systemConfig);
@@ -300,7 +300,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
 
                 // The sequence advances only after every line has charged its stock. A failure
                 // before this point leaves the sequence where it was.
-                if (!billNoHelperObj.UpdateSequenceNo(entity.Shop_Code, "2", trans))
+                if (!billNoHelperObj.UpdateSequenceNo(entity.Shop_Code, BillNoHelper.BillType.出库单, trans))
                 {
                     throw new Exception("更新单据序号失败！");
                 }

@@ -244,7 +244,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
                             {
                                 // Each split bill gets its own "2" bill number within the
                                 // transaction.
-                                currentBill.Bill_No = operBill.GetNewBillNo(currentBill.Shop_Code, "2", systemConfig, transaction.Transaction);
+                                currentBill.Bill_No = operBill.GetNewBillNo(currentBill.Shop_Code, BillNoHelper.BillType.出库单, systemConfig, transaction.Transaction);
                                 // ChargeItemOut fills errorMsg on failure, and the whole exchange
                                 // is then rolled back, including the records already inserted.
                                 if (!outBill.ChargeItemOut(currentBill, transaction.Transaction, out errorMsg))
@@ -468,7 +468,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
                             {
                                 // Reversing bills get fresh "2" numbers and do not reuse the
                                 // original ones.
-                                bill.Bill_No = billNoHelper.GetNewBillNo(bill.Shop_Code, "2", systemConfig, transaction.Transaction);
+                                bill.Bill_No = billNoHelper.GetNewBillNo(bill.Shop_Code, BillNoHelper.BillType.出库单, systemConfig, transaction.Transaction);
                                 if (!billOut.ChargeItemOut(bill, transaction.Transaction, out errorMsg))
                                 {
                                     transaction.Rollback();

@@ -147,7 +147,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
                 entity.BCX_BizNo = entity.BizNo;
                 entity.BizNo = systemConfig.BizConfigInfo.CXBillNo_Prefix + entity.BCX_BizNo.Remove(0, systemConfig.BizConfigInfo.NormalBillNo_Prefix.Length);
                 cxBillNo = entity.BizNo;
-                sBCXBillNo = new Goods.BillNoHelper().GetNewBillNo(entity.Shop_Code, "2", systemConfig);
+                sBCXBillNo = new Goods.BillNoHelper().GetNewBillNo(entity.Shop_Code, Goods.BillNoHelper.BillType.出库单, systemConfig);
 
                 #region 添加冲消记录，更新原单据并回收代金券
 
