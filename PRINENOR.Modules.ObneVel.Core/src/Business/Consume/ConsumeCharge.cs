@@ -716,7 +716,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                                 boInfo.Storage_Name = "";
                                 // The out class "01" and receiver type "2" are fixed codes.
                                 // Receiver type 2 is used even for walk-in customers.
-                                boInfo.Out_Class_Code = "01";// 销售出库
+                                boInfo.Out_Class_Code = ChargeItemOutClass.销售出库_Code;// 销售出库
                                 boInfo.Out_Class_Name = "销售出库";
                                 boInfo.Receiver_Code = chargeMasterInfo.MemberID;
                                 boInfo.Receiver_Name = chargeMasterInfo.Name;

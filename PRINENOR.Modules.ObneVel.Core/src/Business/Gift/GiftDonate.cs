@@ -127,7 +127,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
                             outBillEntity.Storage_Code = "";
                             outBillEntity.Storage_Name = "";
 
-                            outBillEntity.Out_Class_Code = "05";
+                            outBillEntity.Out_Class_Code = GiftOutClass.赠送出库_Code;
                             outBillEntity.Out_Class_Name = "赠送出库";
 
                             outBillEntity.Receiver_Code = entity.MemberID;

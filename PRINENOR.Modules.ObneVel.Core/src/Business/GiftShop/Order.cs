@@ -806,7 +806,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
                             outBillInfo.Storage_Code = "";
                             outBillInfo.Storage_Name = "";
 
-                            outBillInfo.Out_Class_Code = "09";// 订单出库
+                            outBillInfo.Out_Class_Code = GiftOutClass.订购出库_Code;// 订单出库
                             outBillInfo.Out_Class_Name = "订购出库";
                             outBillInfo.Receiver_Code = orderInfo.MemberID;
                             outBillInfo.Receiver_Name = orderInfo.Member_Name;

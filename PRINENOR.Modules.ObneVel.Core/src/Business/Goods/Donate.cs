@@ -157,7 +157,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                             outBillInfo.In_Bill_No = "";
                             outBillInfo.Storage_Code = "";
                             outBillInfo.Storage_Name = "";
-                            outBillInfo.Out_Class_Code = "05"; //出库类型代码
+                            outBillInfo.Out_Class_Code = ChargeItemOutClass.赠送出库_Code; //出库类型代码
                             outBillInfo.Out_Class_Name = "赠送出库"; //出库类型名称
                             outBillInfo.Receiver_Code = entity.MemberID; //领用人（会员）代码
                             outBillInfo.Receiver_Name = entity.Name; //领用人（会员）名称

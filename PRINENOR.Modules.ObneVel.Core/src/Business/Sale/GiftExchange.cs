@@ -188,7 +188,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
                             bill.Storage_Code = "";
                             bill.Storage_Name = "";
 
-                            bill.Out_Class_Code = "01";//兑换出库
+                            bill.Out_Class_Code = GiftOutClass.兑换出库_Code;//兑换出库
                             bill.Out_Class_Name = "兑换出库";
 
                             bill.Receiver_Code = entity.MemberID ;
