@@ -88,7 +88,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                 // code surfaces as the wrapped exception rather than as false with a message. The
                 // flag is compared as the string "1", so any other value, or null, counts as
                 // deletable.
-                if (chargeitemCategoryDictInfo.Is_SysDefine == "1")
+                if (chargeitemCategoryDictInfo.Is_SysDefine == Enums.DictDataIsSysDefine.Yes.ToString("d"))
                 {
                     errorMsg = "不允许删除系统预定义分类！";
                     return false;
