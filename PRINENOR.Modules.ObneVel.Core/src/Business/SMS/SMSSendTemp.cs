@@ -275,26 +275,26 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
             for (int i = 0; i < dtb.Rows.Count; i++)
             {
                 entity = new SMSSendTempInfo();
-                DataRow tmpDatatRow = dtb.Rows[i];
+                DataRow row = dtb.Rows[i];
 
                 // Each column is copied only when it is not DBNull, so a null column leaves the
                 // entity's default value in place. A missing column throws ArgumentException.
-                if (tmpDatatRow["RID"] != DBNull.Value)
-                    entity.RID = Convert.ToInt32(tmpDatatRow["RID"]);
+                if (row["RID"] != DBNull.Value)
+                    entity.RID = Convert.ToInt32(row["RID"]);
 
-                if (tmpDatatRow["MemberID"] != DBNull.Value)
-                    entity.MemberID = tmpDatatRow["MemberID"].ToString();
+                if (row["MemberID"] != DBNull.Value)
+                    entity.MemberID = row["MemberID"].ToString();
 
-                if (tmpDatatRow["Operator_Code"] != DBNull.Value)
-                    entity.Operator_Code = tmpDatatRow["Operator_Code"].ToString();
+                if (row["Operator_Code"] != DBNull.Value)
+                    entity.Operator_Code = row["Operator_Code"].ToString();
 
                 // Convert.ToDateTime on a non-date value throws and fails the whole list, not just
                 // that row.
-                if (tmpDatatRow["Create_Date"] != DBNull.Value)
-                    entity.Create_Date = Convert.ToDateTime(tmpDatatRow["Create_Date"]);
+                if (row["Create_Date"] != DBNull.Value)
+                    entity.Create_Date = Convert.ToDateTime(row["Create_Date"]);
 
-                if (tmpDatatRow["Session_ID"] != DBNull.Value)
-                    entity.Session_ID = tmpDatatRow["Session_ID"].ToString();
+                if (row["Session_ID"] != DBNull.Value)
+                    entity.Session_ID = row["Session_ID"].ToString();
 
                 returnList.Add(entity);
             }

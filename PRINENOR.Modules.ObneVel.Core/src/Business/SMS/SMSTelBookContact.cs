@@ -298,30 +298,30 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
             for (int i = 0; i < dtb.Rows.Count; i++)
             {
                 entity = new SMSTelBookContactInfo();
-                DataRow tmpDatatRow = dtb.Rows[i];
+                DataRow row = dtb.Rows[i];
 
                 // Only non-DBNull columns are copied; a missing column throws ArgumentException
                 // and fails the whole list.
-                if (tmpDatatRow["RID"] != DBNull.Value)
-                    entity.RID = Convert.ToInt32(tmpDatatRow["RID"]);
+                if (row["RID"] != DBNull.Value)
+                    entity.RID = Convert.ToInt32(row["RID"]);
 
-                if (tmpDatatRow["Contact_Name"] != DBNull.Value)
-                    entity.Contact_Name = tmpDatatRow["Contact_Name"].ToString();
+                if (row["Contact_Name"] != DBNull.Value)
+                    entity.Contact_Name = row["Contact_Name"].ToString();
 
-                if (tmpDatatRow["MobileNo"] != DBNull.Value)
-                    entity.MobileNo = tmpDatatRow["MobileNo"].ToString();
+                if (row["MobileNo"] != DBNull.Value)
+                    entity.MobileNo = row["MobileNo"].ToString();
 
-                if (tmpDatatRow["Input_Code"] != DBNull.Value)
-                    entity.Input_Code = tmpDatatRow["Input_Code"].ToString();
+                if (row["Input_Code"] != DBNull.Value)
+                    entity.Input_Code = row["Input_Code"].ToString();
 
-                if (tmpDatatRow["Remark"] != DBNull.Value)
-                    entity.Remark = tmpDatatRow["Remark"].ToString();
+                if (row["Remark"] != DBNull.Value)
+                    entity.Remark = row["Remark"].ToString();
 
-                if (tmpDatatRow["Category_Code"] != DBNull.Value)
-                    entity.Category_Code = tmpDatatRow["Category_Code"].ToString();
+                if (row["Category_Code"] != DBNull.Value)
+                    entity.Category_Code = row["Category_Code"].ToString();
 
-                if (tmpDatatRow["Shop_Code"] != DBNull.Value)
-                    entity.Shop_Code = tmpDatatRow["Shop_Code"].ToString();
+                if (row["Shop_Code"] != DBNull.Value)
+                    entity.Shop_Code = row["Shop_Code"].ToString();
 
                 returnList.Add(entity);
             }

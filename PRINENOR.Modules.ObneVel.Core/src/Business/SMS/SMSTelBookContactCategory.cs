@@ -360,25 +360,25 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
             for (int i = 0; i < dtb.Rows.Count; i++)
             {
                 entity = new SMSTelBookContactCategoryInfo();
-                DataRow tmpDatatRow = dtb.Rows[i];
+                DataRow row = dtb.Rows[i];
 
                 // A DBNull column leaves the property at its default value; a missing column
                 // throws.
-                if (tmpDatatRow["Category_Code"] != DBNull.Value)
-                    entity.Category_Code = tmpDatatRow["Category_Code"].ToString();
+                if (row["Category_Code"] != DBNull.Value)
+                    entity.Category_Code = row["Category_Code"].ToString();
 
-                if (tmpDatatRow["Category_Name"] != DBNull.Value)
-                    entity.Category_Name = tmpDatatRow["Category_Name"].ToString();
+                if (row["Category_Name"] != DBNull.Value)
+                    entity.Category_Name = row["Category_Name"].ToString();
 
                 // Kept as a string so Delete can compare it with SysDefineFlag.Yes.ToString("d").
-                if (tmpDatatRow["Is_SysDefine"] != DBNull.Value)
-                    entity.Is_SysDefine = tmpDatatRow["Is_SysDefine"].ToString();
+                if (row["Is_SysDefine"] != DBNull.Value)
+                    entity.Is_SysDefine = row["Is_SysDefine"].ToString();
 
-                if (tmpDatatRow["Shop_Code"] != DBNull.Value)
-                    entity.Shop_Code = tmpDatatRow["Shop_Code"].ToString();
+                if (row["Shop_Code"] != DBNull.Value)
+                    entity.Shop_Code = row["Shop_Code"].ToString();
 
-                if (tmpDatatRow["Status"] != DBNull.Value)
-                    entity.Status = tmpDatatRow["Status"].ToString();
+                if (row["Status"] != DBNull.Value)
+                    entity.Status = row["Status"].ToString();
 
                 returnList.Add(entity);
             }
