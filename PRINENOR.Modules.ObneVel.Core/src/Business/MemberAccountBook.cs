@@ -178,8 +178,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
             try
             {
                 DataTable dtb = memberAccountBookObj.GetDataList(sqlCondition, orderBy);
-                List<MemberAccountBookInfo> entityList = ConvertDataTableToEntityList(dtb);
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {
@@ -193,8 +192,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
             try
             {
                 DataTable dtb = memberAccountBookObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<MemberAccountBookInfo> entityList = ConvertDataTableToEntityList(dtb);
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {

@@ -188,8 +188,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
             // MemberAccountVerificationKey makes every stored code fail its check until the code
             // is regenerated.
             string mixStr = memberID + "|" + accountBalance.ToString("F2") + "|" + systemConfig.BizConfigInfo.MemberAccountVerificationKey;
-            string secStr = SecurityHelper.Encrypt(mixStr, CryptProvider.SHA256bit);
-            return secStr;
+            return SecurityHelper.Encrypt(mixStr, CryptProvider.SHA256bit);
         }
         /// <summary>
         /// 生成积分校验码
@@ -203,8 +202,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
             // Same form as the balance code, with the points as a plain integer, for example
             // "M001|300|" followed by the key.
             string mixStr = memberID + "|" + accountPoints.ToString() + "|" + systemConfig.BizConfigInfo.MemberAccountVerificationKey;
-            string secStr = SecurityHelper.Encrypt(mixStr, CryptProvider.SHA256bit);
-            return secStr;
+            return SecurityHelper.Encrypt(mixStr, CryptProvider.SHA256bit);
         }
         /// <summary>
         /// 校验账户余额

@@ -121,8 +121,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
             try
             {
                 DataTable dtb = memberKeyInfoHistoryObj.GetDataList(sqlCondition, orderBy);
-                List<MemberKeyInfoHistoryInfo> entityList = ConvertDataTableToEntityList(dtb);
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {
@@ -136,8 +135,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
             try
             {
                 DataTable dtb = memberKeyInfoHistoryObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<MemberKeyInfoHistoryInfo> entityList = ConvertDataTableToEntityList(dtb);
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {

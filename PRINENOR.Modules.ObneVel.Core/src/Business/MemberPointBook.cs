@@ -231,8 +231,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
             try
             {
                 DataTable tb = memberPointBookObj.GetDataList(sqlCondition, orderBy);
-                List<MemberPointBookInfo> infs = ConvertDataTableToEntityList(tb);
-                return infs;
+                return ConvertDataTableToEntityList(tb);
             }
             catch (Exception ex)
             {
@@ -253,8 +252,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
             try
             {
                 DataTable tb = memberPointBookObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<MemberPointBookInfo> infs = ConvertDataTableToEntityList(tb);
-                return infs;
+                return ConvertDataTableToEntityList(tb);
             }
             catch (Exception ex)
             {

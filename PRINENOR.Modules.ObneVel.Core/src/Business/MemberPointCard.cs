@@ -304,8 +304,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
             try
             {
                 DataTable tb = memberPointCardObj.GetDataList(sqlCondition, orderBy);
-                List<MemberPointCardInfo> infs = ConvertDataTableToEntityList(tb);
-                return infs;
+                return ConvertDataTableToEntityList(tb);
             }
             catch (Exception ex)
             {
@@ -326,8 +325,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
             try
             {
                 DataTable tb = memberPointCardObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<MemberPointCardInfo> infs = ConvertDataTableToEntityList(tb);
-                return infs;
+                return ConvertDataTableToEntityList(tb);
             }
             catch (Exception ex)
             {

@@ -407,8 +407,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Config
                 {
                     // Returns every parameter row; Load then looks up each key in memory.
                     string sql = "SELECT * from " + DBConfig.Tb_Prefix + "System_Params";
-                    DataTable dtbResult = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql).Tables[0];
-                    return dtbResult;
+                    return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql).Tables[0];
                 }
                 catch (Exception e)
                 {

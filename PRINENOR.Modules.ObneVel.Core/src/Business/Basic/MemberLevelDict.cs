@@ -319,8 +319,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Basic
             try
             {
                 DataTable tb = memberLevelDictObj.GetDataList(sqlCondition, orderBy);
-                List<MemberLevelDictInfo> infs = ConvertDataTableToEntityList(tb);
-                return infs;
+                return ConvertDataTableToEntityList(tb);
             }
             catch (Exception ex)
             {
@@ -341,8 +340,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Basic
             try
             {
                 DataTable tb = memberLevelDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<MemberLevelDictInfo> infs = ConvertDataTableToEntityList(tb);
-                return infs;
+                return ConvertDataTableToEntityList(tb);
             }
             catch (Exception ex)
             {

@@ -299,8 +299,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Basic
             try
             {
                 DataTable tb = shopDictObj.GetDataList(sqlCondition, orderBy);
-                List<ShopDictInfo> infs = ConvertDataTableToEntityList(tb);
-                return infs;
+                return ConvertDataTableToEntityList(tb);
             }
             catch (Exception ex)
             {
@@ -321,8 +320,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Basic
             try
             {
                 DataTable tb = shopDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ShopDictInfo> infs = ConvertDataTableToEntityList(tb);
-                return infs;
+                return ConvertDataTableToEntityList(tb);
             }
             catch (Exception ex)
             {

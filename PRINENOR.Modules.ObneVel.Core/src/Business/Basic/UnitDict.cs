@@ -167,8 +167,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Basic
             try
             {
                 DataTable dtb = UnitDictObj.GetDataList(sqlCondition, orderBy);
-                List<UnitDictInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -181,8 +180,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Basic
             try
             {
                 DataTable dtb = UnitDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<UnitDictInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -433,8 +433,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Charge
             try
             {
                 DataTable dtb = walletChargeObj.GetDataList(sqlCondition, orderBy);
-                List<WalletChargeInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -455,8 +454,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Charge
             try
             {
                 DataTable dtb = walletChargeObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<WalletChargeInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -126,8 +126,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume {
         #region 查询方法
         public ChargeBookMasterInfo GetEntity(int book_ID) {
             try {
-                ChargeBookMasterInfo entity = chargeBookMasterObj.GetEntity(book_ID);
-                return entity;
+                return chargeBookMasterObj.GetEntity(book_ID);
             }
             catch (Exception ex) {
                 throw new Exception(CODE_PATH + "ChargeBookMaster.GetEntity(...):" + ex.Message);
@@ -139,8 +138,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume {
         /// </summary>
         public ChargeBookMasterInfo GetEntityByBizNo(string bizNo) {
             try {
-                ChargeBookMasterInfo entity = chargeBookMasterObj.GetEntityByBizNo(bizNo);
-                return entity;
+                return chargeBookMasterObj.GetEntityByBizNo(bizNo);
             }
             catch (Exception ex) {
                 throw new Exception(CODE_PATH + "ChargeBookMaster.GetEntity(...):" + ex.Message);
@@ -198,8 +196,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume {
         public List<ChargeBookMasterInfo> GetList(string sqlCondition, string orderBy) {
             try {
                 DataTable dt = chargeBookMasterObj.GetDataList(sqlCondition, orderBy);
-                List<ChargeBookMasterInfo> result = ConvertDataTableToEntityList(dt);
-                return result;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex) {
                 throw new Exception(CODE_PATH + "ChargeBookMaster.GetList(...):" + ex.Message);
@@ -209,8 +206,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume {
         public List<ChargeBookMasterInfo> GetList(int currPage, int pageSize, string sqlFilter, string orderBy) {
             try {
                 DataTable dt = chargeBookMasterObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ChargeBookMasterInfo> result = ConvertDataTableToEntityList(dt);
-                return result;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex) {
                 throw new Exception(CODE_PATH + "ChargeBookMaster.GetList(...):" + ex.Message);

@@ -415,8 +415,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
             try
             {
                 //查找商品明细列表
-                DataTable dtb = this.chargeItemObj.GetDataList("MasterID=" + charge_ID.ToString(), "RID ASC");
-                return dtb;
+                return this.chargeItemObj.GetDataList("MasterID=" + charge_ID.ToString(), "RID ASC");
             }
             catch (Exception ex)
             {

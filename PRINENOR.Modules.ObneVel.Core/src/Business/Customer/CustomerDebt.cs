@@ -129,8 +129,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Customer
             try
             {
                 DataTable dtb = customerDebtObj.GetDataList(sqlCondition, orderBy);
-                List<CustomerDebtInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

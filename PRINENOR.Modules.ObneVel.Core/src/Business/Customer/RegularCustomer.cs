@@ -187,8 +187,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Customer
             try
             {
                 DataTable dtb = regularCustomerObj.GetDataList(sqlCondition, orderBy);
-                List<RegularCustomerInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -228,8 +228,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable dt = chargeItemCategoryDictObj.GetDataList(sqlCondition, orderBy);
-                List<Entity> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {
@@ -245,8 +244,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable dt = chargeItemCategoryDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<Entity> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {

@@ -323,8 +323,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable dt = giftDictObj.GetDataList(sqlCondition, orderBy);
-                List<Entity> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {
@@ -340,8 +339,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable dt = giftDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<Entity> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {

@@ -608,8 +608,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable dtb = giftDonateObj.GetDataList(sqlCondition, orderBy);
-                List<GiftDonateInfo> resultList = this.ConvertDataTableToEntityList(dtb);
-                return resultList;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -630,8 +629,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable dtb = giftDonateObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<GiftDonateInfo> resultList = ConvertDataTableToEntityList(dtb);
-                return resultList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -455,8 +455,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable dtb = inBillObj.GetDataList(sqlCondition, orderBy);
-                List<InBillInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -476,8 +475,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable dtb = inBillObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<InBillInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -193,8 +193,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable dtb = inClassObj.GetDataList(sqlCondition, orderBy);
-                List<InClassInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -214,8 +213,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable dtb = inClassObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<InClassInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

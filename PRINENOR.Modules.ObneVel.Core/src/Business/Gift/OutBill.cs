@@ -553,8 +553,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable tbl = outBillObj.GetDataList(sqlCondition, orderBy);
-                List<Model.Gift.OutBillInfo> list = ConvertDataTableToEntityList(tbl);
-                return list;
+                return ConvertDataTableToEntityList(tbl);
             }
             catch (Exception ex)
             {
@@ -575,8 +574,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable tbl = outBillObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<Model.Gift.OutBillInfo> list = ConvertDataTableToEntityList(tbl);
-                return list;
+                return ConvertDataTableToEntityList(tbl);
             }
             catch (Exception ex)
             {

@@ -207,8 +207,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable tbl = outClassObj.GetDataList(sqlCondition, orderBy);
-                List<Model.Gift.OutClassInfo> list = ConvertDataTableToEntityList(tbl);
-                return list;
+                return ConvertDataTableToEntityList(tbl);
             }
             catch (Exception ex)
             {
@@ -229,8 +228,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable tbl = outClassObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<Model.Gift.OutClassInfo> list = ConvertDataTableToEntityList(tbl);
-                return list;
+                return ConvertDataTableToEntityList(tbl);
             }
             catch (Exception ex)
             {

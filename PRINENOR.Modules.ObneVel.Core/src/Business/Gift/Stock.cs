@@ -120,8 +120,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable tbl = stockObj.GetDataList(sqlCondition, orderBy);
-                List<Model.Gift.StockInfo> list = ConvertDataTableToEntityList(tbl);
-                return list;
+                return ConvertDataTableToEntityList(tbl);
             }
             catch (Exception ex)
             {
@@ -142,8 +141,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable tbl = stockObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<Model.Gift.StockInfo> list = ConvertDataTableToEntityList(tbl);
-                return list;
+                return ConvertDataTableToEntityList(tbl);
             }
             catch (Exception ex)
             {

@@ -122,8 +122,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             {
                 // Same unpaged query as GetDataList, mapped to entities instead of a table.
                 DataTable dtb = stockBookObj.GetDataList(sqlCondition, orderBy);
-                List<Model.Gift.StockBookInfo> items = ConvertDataTableToEntityList(dtb);
-                return items;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -265,8 +265,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable dtb = supplierObj.GetDataList(sqlCondition, orderBy);
-                List<Model.Gift.SupplierInfo> items = ConvertDataTableToEntityList(dtb);
-                return items;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

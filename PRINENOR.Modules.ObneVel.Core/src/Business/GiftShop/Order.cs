@@ -1291,8 +1291,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
             try
             {
                 DataTable dtb = orderObj.GetDataList(sqlCondition, orderBy);
-                List<OrderInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -1315,8 +1314,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
             try
             {
                 DataTable dtb = orderObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<OrderInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -296,8 +296,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                 DataTable dtb = chargeItemCategoryDictObj.GetDataList(sqlCondition, orderBy);
                 // Null columns are left at the entity's defaults; see
                 // ConvertDataTableToEntityList.
-                List<ChargeItemCategoryDictInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -318,8 +317,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dtb = chargeItemCategoryDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ChargeItemCategoryDictInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

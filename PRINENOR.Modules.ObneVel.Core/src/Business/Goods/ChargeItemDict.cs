@@ -326,8 +326,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dtb = chargeItemDictObj.GetDataList(sqlCondition, orderBy);
-                List<ChargeItemDictInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -340,8 +339,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dtb = chargeItemDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ChargeItemDictInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -469,8 +469,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dtb = inBillObj.GetDataList(sqlCondition, orderBy);
-                List<InBillInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -486,8 +485,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dtb = inBillObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<InBillInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -201,8 +201,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dtb = inClassObj.GetDataList(sqlCondition, orderBy);
-                List<InClassInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -218,8 +217,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dtb = inClassObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<InClassInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -549,8 +549,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dataTable = outBillObj.GetDataList(sqlCondition, orderBy);
-                List<OutBillInfo> list = ConvertDataTableToEntityList(dataTable);
-                return list;
+                return ConvertDataTableToEntityList(dataTable);
             }
             catch (Exception ex)
             {
@@ -565,8 +564,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dataTable = outBillObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<OutBillInfo> list = ConvertDataTableToEntityList(dataTable);
-                return list;
+                return ConvertDataTableToEntityList(dataTable);
             }
             catch (Exception ex)
             {

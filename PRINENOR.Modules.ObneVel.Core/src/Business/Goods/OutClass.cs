@@ -193,8 +193,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dtb = outClassObj.GetDataList(sqlCondition, orderBy);
-                List<OutClassInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -210,8 +209,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dtb = outClassObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<OutClassInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

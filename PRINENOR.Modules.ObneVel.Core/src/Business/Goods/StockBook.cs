@@ -95,8 +95,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dataTable = stockBookObj.GetDataList(sqlCondition, orderBy);
-                List<StockBookInfo> list = ConvertDataTableToEntityList(dataTable);
-                return list;
+                return ConvertDataTableToEntityList(dataTable);
             }
             catch (Exception ex)
             {
@@ -111,8 +110,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dataTable = stockBookObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<StockBookInfo> list = ConvertDataTableToEntityList(dataTable);
-                return list;
+                return ConvertDataTableToEntityList(dataTable);
             }
             catch (Exception ex)
             {

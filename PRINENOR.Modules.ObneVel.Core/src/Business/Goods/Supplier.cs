@@ -220,8 +220,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dtb = supplierObj.GetDataList(sqlCondition, orderBy);
-                System.Collections.Generic.List<SupplierInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -239,8 +238,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dtb = supplierObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                System.Collections.Generic.List<SupplierInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

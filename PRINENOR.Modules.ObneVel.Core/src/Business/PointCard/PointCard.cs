@@ -386,8 +386,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.PointCard
             try
             {
                 DataTable dtb = pointCardObj.GetDataList(sqlCondition, orderBy);
-                List<PointCardInfo> rtnList = ConvertDataTableToEntityList(dtb);
-                return rtnList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -407,8 +406,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.PointCard
             try
             {
                 DataTable dtb = this.pointCardObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PointCardInfo> rtnList = ConvertDataTableToEntityList(dtb);
-                return rtnList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -624,8 +624,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.PointCard
             try
             {
                 DataTable dtb = pointCardChargeObj.GetDataList(sqlCondition, orderBy);
-                List<PointCardChargeInfo> entityList = ConvertDataTableToEntityList(dtb);
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -647,8 +646,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.PointCard
             try
             {
                 DataTable dtb = pointCardChargeObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PointCardChargeInfo> entityList = ConvertDataTableToEntityList(dtb);
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -287,8 +287,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
             try
             {
                 DataTable dtbl = sMSSendObj.GetDataList(sqlCondition, orderBy);
-                List<Model.SMS.SMSSendInfo> entityList = ConvertDataTableToEntityList(dtbl);
-                return entityList;
+                return ConvertDataTableToEntityList(dtbl);
             }
             catch (Exception ex)
             {
@@ -308,8 +307,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
             try
             {
                 DataTable dtbl = sMSSendObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<Model.SMS.SMSSendInfo> entityList = ConvertDataTableToEntityList(dtbl);
-                return entityList;
+                return ConvertDataTableToEntityList(dtbl);
             }
             catch (Exception ex)
             {

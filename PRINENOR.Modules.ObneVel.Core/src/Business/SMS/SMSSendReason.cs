@@ -207,8 +207,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
             try
             {
                 DataTable dtbl = sMSSendReasonObj.GetDataList(sqlCondition, orderBy);
-                List<Model.SMS.SMSSendReasonInfo> entityList = ConvertDataTableToEntityList(dtbl);
-                return entityList;
+                return ConvertDataTableToEntityList(dtbl);
             }
             catch (Exception ex)
             {
@@ -228,8 +227,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
             try
             {
                 DataTable dtbl = sMSSendReasonObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<Model.SMS.SMSSendReasonInfo> entityList = ConvertDataTableToEntityList(dtbl);
-                return entityList;
+                return ConvertDataTableToEntityList(dtbl);
             }
             catch (Exception ex)
             {

@@ -229,8 +229,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
                 // Reads the same unpaged query as GetDataList and then maps it, so both return the
                 // same rows.
                 DataTable dataTable = sMSSendTempObj.GetDataList(sqlCondition, orderBy);
-                List<SMSSendTempInfo> returnList = ConvertDataTableToEntityList(dataTable);
-                return returnList;
+                return ConvertDataTableToEntityList(dataTable);
             }
             catch (Exception ex)
             {
@@ -251,8 +250,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
             try
             {
                 DataTable dataTable = sMSSendTempObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<SMSSendTempInfo> returnList = ConvertDataTableToEntityList(dataTable);
-                return returnList;
+                return ConvertDataTableToEntityList(dataTable);
             }
             catch (Exception ex)
             {

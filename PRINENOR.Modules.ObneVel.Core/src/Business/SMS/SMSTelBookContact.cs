@@ -253,8 +253,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
             try
             {
                 DataTable dataTable = sMSTelBookContactObj.GetDataList(sqlCondition, orderBy);
-                List<SMSTelBookContactInfo> returnList = ConvertDataTableToEntityList(dataTable);
-                return returnList;
+                return ConvertDataTableToEntityList(dataTable);
             }
             catch (Exception ex)
             {
@@ -275,8 +274,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
             try
             {
                 DataTable dataTable = sMSTelBookContactObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<SMSTelBookContactInfo> returnList = ConvertDataTableToEntityList(dataTable);
-                return returnList;
+                return ConvertDataTableToEntityList(dataTable);
             }
             catch (Exception ex)
             {

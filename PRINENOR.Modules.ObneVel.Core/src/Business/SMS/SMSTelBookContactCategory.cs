@@ -314,8 +314,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
             try
             {
                 DataTable dataTable = sMSTelBookContactCategoryObj.GetDataList(sqlCondition, orderBy);
-                List<SMSTelBookContactCategoryInfo> returnList = ConvertDataTableToEntityList(dataTable);
-                return returnList;
+                return ConvertDataTableToEntityList(dataTable);
             }
             catch (Exception ex)
             {
@@ -336,8 +335,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
             try
             {
                 DataTable dataTable = sMSTelBookContactCategoryObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<SMSTelBookContactCategoryInfo> returnList = ConvertDataTableToEntityList(dataTable);
-                return returnList;
+                return ConvertDataTableToEntityList(dataTable);
             }
             catch (Exception ex)
             {

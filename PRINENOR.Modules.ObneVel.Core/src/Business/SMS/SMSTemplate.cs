@@ -224,8 +224,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
             try
             {
                 DataTable dtbl = sMSTemplateObj.GetDataList(sqlCondition, orderBy);
-                List<Model.SMS.SMSTemplateInfo> entityList = ConvertDataTableToEntityList(dtbl);
-                return entityList;
+                return ConvertDataTableToEntityList(dtbl);
             }
             catch (Exception ex)
             {
@@ -245,8 +244,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
             try
             {
                 DataTable dtbl = sMSTemplateObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<Model.SMS.SMSTemplateInfo> entityList = ConvertDataTableToEntityList(dtbl);
-                return entityList;
+                return ConvertDataTableToEntityList(dtbl);
             }
             catch (Exception ex)
             {

@@ -231,8 +231,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
             try
             {
                 DataTable dtbl = SMSTemplateCategoryObj.GetDataList(sqlCondition, orderBy);
-                List<Model.SMS.SMSTemplateCategoryInfo> entityList = ConvertDataTableToEntityList(dtbl);
-                return entityList;
+                return ConvertDataTableToEntityList(dtbl);
             }
             catch (Exception ex)
             {
@@ -252,8 +251,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.SMS
             try
             {
                 DataTable dtbl = SMSTemplateCategoryObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<Model.SMS.SMSTemplateCategoryInfo> entityList = ConvertDataTableToEntityList(dtbl);
-                return entityList;
+                return ConvertDataTableToEntityList(dtbl);
             }
             catch (Exception ex)
             {

@@ -680,8 +680,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
             try
             {
                 DataTable dtb = giftExchangeObj.GetDataList(sqlCondition, orderBy);
-                List<GiftExchangeInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
 
             catch (Exception ex)
@@ -703,8 +702,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
             try
             {
                 DataTable dtb = giftExchangeObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<GiftExchangeInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -336,8 +336,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
             try
             {
                 DataTable dtb = this.voucherDonateObj.GetDataList(sqlCondition, orderBy);
-                System.Collections.Generic.List<VoucherDonateInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {
@@ -349,8 +348,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
             try
             {
                 DataTable dtb = this.voucherDonateObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                System.Collections.Generic.List<VoucherDonateInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {

@@ -200,8 +200,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.UserPreference
             try
             {
                 DataTable dtb = favMenuObj.GetDataList(sqlCondition, orderBy);
-                List<FavMenuInfo> entityList = ConvertDataTableToEntityList(dtb);
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {
@@ -215,8 +214,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.UserPreference
             try
             {
                 DataTable dtb = favMenuObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<FavMenuInfo> entityList = ConvertDataTableToEntityList(dtb);
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {

@@ -122,8 +122,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.UserPreference
 			{
                 DataTable dtbIndex = generalSettingObj.GetDataList(sqlCondition, orderBy);
 
-			    List<GeneralSettingInfo> list = ConvertDataTableToEntityList(dtbIndex);
-			    return list;
+			    return ConvertDataTableToEntityList(dtbIndex);
 			}
 			catch (Exception ex)
 			{
@@ -135,8 +134,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.UserPreference
 			try
 			{
                 DataTable dtbIndex = generalSettingObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-			    List<GeneralSettingInfo> list = ConvertDataTableToEntityList(dtbIndex);
-			    return list;
+			    return ConvertDataTableToEntityList(dtbIndex);
 			}
 			catch (Exception ex)
 			{

@@ -316,8 +316,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
                     sqlFilter = "WHERE " + sqlFilter;
                 }
                 string sqlTextPlus = SQL_GETLIST_CNT + " " + sqlFilter;
-                int cnt = (int)SQLHelper.ExecuteScalar(this.ConnectionString, CommandType.Text, sqlTextPlus);
-                return cnt;
+                return (int)SQLHelper.ExecuteScalar(this.ConnectionString, CommandType.Text, sqlTextPlus);
             }
             catch (Exception e)
             {

@@ -273,8 +273,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
             try
             {
                 DataSet rtnDS = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sqlList, parms);
-                DataTable dt = rtnDS.Tables[0];
-                return dt;
+                return rtnDS.Tables[0];
             }
             catch (Exception ex)
             {
@@ -312,8 +311,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
             try
             {
                 DataSet rtnDS = SQLHelper.ExecuteDataset(this.ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-                DataTable dt = rtnDS.Tables[0];
-                return dt;
+                return rtnDS.Tables[0];
             }
             catch (Exception ex)
             {
@@ -346,8 +344,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
                     sqlFilter = "WHERE " + sqlFilter;
                 }
                 string sqlList = this.SQL_GETLIST_CNT + " " + sqlFilter;
-                int val = (int)SQLHelper.ExecuteScalar(this.ConnectionString, CommandType.Text, sqlList);
-                return val;
+                return (int)SQLHelper.ExecuteScalar(this.ConnectionString, CommandType.Text, sqlList);
             }
             catch (Exception ex)
             {

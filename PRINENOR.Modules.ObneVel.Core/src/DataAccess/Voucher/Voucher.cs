@@ -192,8 +192,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
                  SQLHelper.MakeInParam("@VoucherNo_Begin",SqlDbType.VarChar,beginNumber),
                 SQLHelper.MakeInParam("@VoucherNo_End",SqlDbType.VarChar,endNumber)};
 
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_ALLOCATE_VOUCHERS, parms);
-                return appResult;
+                return SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_ALLOCATE_VOUCHERS, parms);
             }
             catch (Exception ex)
             {
