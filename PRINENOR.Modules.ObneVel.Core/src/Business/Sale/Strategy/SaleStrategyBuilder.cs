@@ -71,54 +71,53 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy
         }
 
         /// <summary>
-        /// Same steps as the recharge builder, but fills DiscountAmountRules. The local names are
-        /// reused from that method, although the values here are consumption rules.
+        /// Same steps as the recharge builder, but fills DiscountAmountRules.
         /// </summary>
         public static ConsumeSaleStrategyEntity CreateConsumeSaleStrategy(string strategyCode, Dictionary<string, List<SSDiscountAmountRuleInfo>> strategyRules)
         {
-            ConsumeSaleStrategyEntity chargeEntity = new SaleStretegyHelper().GetConsumeStrategyEntity(strategyCode);
-            if (string.IsNullOrEmpty(chargeEntity.Strategy_Code))
+            ConsumeSaleStrategyEntity consumeEntity = new SaleStretegyHelper().GetConsumeStrategyEntity(strategyCode);
+            if (string.IsNullOrEmpty(consumeEntity.Strategy_Code))
             {
                 throw new Exception("未能找到代码为" + strategyCode + "的营销策略");
             }
-            bool isAllSex = chargeEntity.Limit_Sex == "" ? true : false;
-            bool isAllAge = chargeEntity.Limit_Age_Range == "" ? true : false;
+            bool isAllSex = consumeEntity.Limit_Sex == "" ? true : false;
+            bool isAllAge = consumeEntity.Limit_Age_Range == "" ? true : false;
             bool isAllCustomerType = false;
             bool isFreeCustomer = false;
-            if (chargeEntity.Limit_Customer_Type == LimitCustomerType.All.ToString("d"))
+            if (consumeEntity.Limit_Customer_Type == LimitCustomerType.All.ToString("d"))
             {
                 isAllCustomerType = true;
             }
-            if (isAllCustomerType == true || chargeEntity.Limit_Customer_Type == LimitCustomerType.FreeCustomer.ToString("d"))
+            if (isAllCustomerType == true || consumeEntity.Limit_Customer_Type == LimitCustomerType.FreeCustomer.ToString("d"))
             {
                 isFreeCustomer = true;
             }
             // A missing key or a null list leaves the discount rules as an empty list.
-            List<SSDiscountAmountRuleInfo> donateAmountRule = null;
-            if (strategyRules.TryGetValue(strategyCode, out donateAmountRule) && donateAmountRule != null)
+            List<SSDiscountAmountRuleInfo> discountAmountRules = null;
+            if (strategyRules.TryGetValue(strategyCode, out discountAmountRules) && discountAmountRules != null)
             {
-                chargeEntity.DiscountAmountRules = donateAmountRule;
+                consumeEntity.DiscountAmountRules = discountAmountRules;
             }
 
             string[] ageRangeCodes = null;
             string[] sexCodes = null;
             string[] memberTypeCodes = null;
-            string[] memberLevelCodes = chargeEntity.Limit_Member_Level.Split(new char[] { ',' });
-            if (chargeEntity.Limit_Customer_Type != LimitCustomerType.All.ToString("d"))
+            string[] memberLevelCodes = consumeEntity.Limit_Member_Level.Split(new char[] { ',' });
+            if (consumeEntity.Limit_Customer_Type != LimitCustomerType.All.ToString("d"))
             {
-                memberTypeCodes = new string[] { chargeEntity.Limit_Customer_Type };
+                memberTypeCodes = new string[] { consumeEntity.Limit_Customer_Type };
             }
 
-            var age = new AgeChannel(chargeEntity.Strategy_Code, isAllAge, ageRangeCodes);
-            var sex = new SexChannel(chargeEntity.Strategy_Code, isAllSex, sexCodes);
-            var type = new CustomerTypeChannel(chargeEntity.Strategy_Code, isAllCustomerType, memberTypeCodes);
-            var level = new MemberLevelChannel(chargeEntity.Strategy_Code, isFreeCustomer, memberLevelCodes);
-            chargeEntity.SaleStrategyConditionChannels.Add(age);
-            chargeEntity.SaleStrategyConditionChannels.Add(sex);
-            chargeEntity.SaleStrategyConditionChannels.Add(type);
-            chargeEntity.SaleStrategyConditionChannels.Add(level);
+            var age = new AgeChannel(consumeEntity.Strategy_Code, isAllAge, ageRangeCodes);
+            var sex = new SexChannel(consumeEntity.Strategy_Code, isAllSex, sexCodes);
+            var type = new CustomerTypeChannel(consumeEntity.Strategy_Code, isAllCustomerType, memberTypeCodes);
+            var level = new MemberLevelChannel(consumeEntity.Strategy_Code, isFreeCustomer, memberLevelCodes);
+            consumeEntity.SaleStrategyConditionChannels.Add(age);
+            consumeEntity.SaleStrategyConditionChannels.Add(sex);
+            consumeEntity.SaleStrategyConditionChannels.Add(type);
+            consumeEntity.SaleStrategyConditionChannels.Add(level);
 
-            return chargeEntity;
+            return consumeEntity;
         }
     }
 }
