@@ -365,46 +365,46 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                         chargeBookMasterInfo.Settle_Account_Flag = ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d");
 
                         //支付方式摘要
-                        string tmpChargePayments = "";
+                        string payTypeDesc = "";
                         foreach (ChargePaymentInfo paymentItem in chargeMasterInfo.Payments)
                         {
                             // Summary format is "name:amount" with two decimals, joined by commas,
                             // for example "Cash:50.00,Wallet:20.00". The leading comma is stripped
                             // below. No payments leaves an empty string.
-                            tmpChargePayments += "," + paymentItem.PayType_Name + ":" + paymentItem.PayAmount.ToString("F2");
+                            payTypeDesc += "," + paymentItem.PayType_Name + ":" + paymentItem.PayAmount.ToString("F2");
                         }
-                        if (tmpChargePayments.StartsWith(","))
+                        if (payTypeDesc.StartsWith(","))
                         {
-                            tmpChargePayments = tmpChargePayments.Remove(0, 1);
+                            payTypeDesc = payTypeDesc.Remove(0, 1);
                         }
-                        chargeBookMasterInfo.PayType_Desc = tmpChargePayments;
+                        chargeBookMasterInfo.PayType_Desc = payTypeDesc;
 
                         //赠品摘要
-                        string tmpGiftDesc = "";
-                        foreach (ChargeGiftInfo tmpGift in chargeMasterInfo.Gifts)
+                        string giftDesc = "";
+                        foreach (ChargeGiftInfo gift in chargeMasterInfo.Gifts)
                         {
                             // Gift types 1 and 2 show quantity and unit, type 3 shows whole
                             // points, and type 4 shows a money amount. Any other type is left out
                             // of the summary.
-                            if (tmpGift.Gift_Type == "1" || tmpGift.Gift_Type == "2")
+                            if (gift.Gift_Type == "1" || gift.Gift_Type == "2")
                             {
-                                tmpGiftDesc = tmpGiftDesc + "," + tmpGift.Item_Name + "(" + tmpGift.Quantity.ToString() + tmpGift.Unit + ")";
+                                giftDesc = giftDesc + "," + gift.Item_Name + "(" + gift.Quantity.ToString() + gift.Unit + ")";
                             }
-                            else if (tmpGift.Gift_Type == "3")
+                            else if (gift.Gift_Type == "3")
                             {
                                 // The cast truncates, so a quantity of 12.9 is shown as 12 points.
-                                tmpGiftDesc = tmpGiftDesc + "," + tmpGift.Item_Name + "(" + (int)tmpGift.Quantity + "分)";
+                                giftDesc = giftDesc + "," + gift.Item_Name + "(" + (int)gift.Quantity + "分)";
                             }
-                            else if (tmpGift.Gift_Type == "4")
+                            else if (gift.Gift_Type == "4")
                             {
-                                tmpGiftDesc = tmpGiftDesc + "," + tmpGift.Item_Name + "(" + tmpGift.Quantity.ToString("F2") + "元)";
+                                giftDesc = giftDesc + "," + gift.Item_Name + "(" + gift.Quantity.ToString("F2") + "元)";
                             }
                         }
-                        if (tmpGiftDesc.StartsWith(","))
+                        if (giftDesc.StartsWith(","))
                         {
-                            tmpGiftDesc = tmpGiftDesc.Remove(0, 1);
+                            giftDesc = giftDesc.Remove(0, 1);
                         }
-                        chargeBookMasterInfo.Gift_Desc = tmpGiftDesc;
+                        chargeBookMasterInfo.Gift_Desc = giftDesc;
 
                         //转移消费项目
                         ChargeBookItemInfo chargeBookItemInfo = null;
@@ -468,9 +468,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                                     // Uses the point count fixed during validation rather than
                                     // recomputing from the payment, so the deduction matches the
                                     // amount that was checked against the balance.
-                                    int tmpPoints = chargeMasterInfo.Cost_Points * (-1);
+                                    int pointChange = chargeMasterInfo.Cost_Points * (-1);
                                     string remark = "消费抵扣，消费单号：" + chargeMasterInfo.BizNo;
-                                    new MemberPointBook().Add(chargeMasterInfo.MemberID, tmpPoints, chargeMasterInfo.Operate_Date,
+                                    new MemberPointBook().Add(chargeMasterInfo.MemberID, pointChange, chargeMasterInfo.Operate_Date,
                                         chargeMasterInfo.Operator_Code, chargeMasterInfo.Operator_Name, chargeMasterInfo.Shop_Code, chargeMasterInfo.Shop_Name,
                                             remark, systemConfig, tw.Transaction);
                                 }
@@ -654,7 +654,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                             string where = "Item_Code IN (" + strChargeItemCodes + ")";
                             DataTable chargeItemTable = new ChargeItemDict().GetDataList(where, "RID ASC", tw.Transaction);  //读取本单消费商品中涉及到的 消费项目号 清单
                             List<BillItemInfo> billItemList = new List<BillItemInfo>();  //商品出库单项目表
-                            BillItemInfo tmpBillItemInfo = null;
+                            BillItemInfo billItem = null;
                             decimal outbillAmount = 0;  //出库单金额 = 所有商品的 和
                             for (int i = 0; i < chargeMasterInfo.ChargeItems.Count; i++)
                             {
@@ -687,22 +687,22 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                                     // are skipped.
                                     if (currItemIsAutoStockManage == ((int)ChargeItemStockManage.Yes).ToString("d"))  //如果是自动扣减库存的，则需要进行出库
                                     {
-                                        tmpBillItemInfo = new BillItemInfo();
-                                        tmpBillItemInfo.Item_Type = currItemType;
-                                        tmpBillItemInfo.Item_Category = currItemCategory;
-                                        tmpBillItemInfo.Item_Name = currItemName;
-                                        tmpBillItemInfo.Item_Code = currItemCode;
-                                        tmpBillItemInfo.Unit = currItemUnit;
-                                        tmpBillItemInfo.Price = tempItemPrice;
-                                        tmpBillItemInfo.Quantity = tempItemQty;
+                                        billItem = new BillItemInfo();
+                                        billItem.Item_Type = currItemType;
+                                        billItem.Item_Category = currItemCategory;
+                                        billItem.Item_Name = currItemName;
+                                        billItem.Item_Code = currItemCode;
+                                        billItem.Unit = currItemUnit;
+                                        billItem.Price = tempItemPrice;
+                                        billItem.Quantity = tempItemQty;
                                         // The amount is recomputed from the derived price, so it
                                         // can differ from Charges in the last places when the
                                         // division does not come out exact.
-                                        tmpBillItemInfo.Amount = tmpBillItemInfo.Price * tmpBillItemInfo.Quantity;
+                                        billItem.Amount = billItem.Price * billItem.Quantity;
 
-                                        outbillAmount += tmpBillItemInfo.Amount;  //出库单金额
+                                        outbillAmount += billItem.Amount;  //出库单金额
 
-                                        billItemList.Add(tmpBillItemInfo);
+                                        billItemList.Add(billItem);
                                     }
                                 }
                             }//for
@@ -962,9 +962,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                         //(3)如果是会员，且利用积分，记录积分消费日志
                         if (pointPayment != null)  //如果有使用积分支付款项
                         {
-                            int tmpPoints = chargeMasterInfo.Cost_Points * (-1);
+                            int pointChange = chargeMasterInfo.Cost_Points * (-1);
                             string remark = "消费抵扣，消费单号：" + chargeMasterInfo.BizNo;
-                            new MemberPointBook().Add(chargeMasterInfo.MemberID, tmpPoints, chargeMasterInfo.Operate_Date,
+                            new MemberPointBook().Add(chargeMasterInfo.MemberID, pointChange, chargeMasterInfo.Operate_Date,
                                 chargeMasterInfo.Operator_Code, chargeMasterInfo.Operator_Name, chargeMasterInfo.Shop_Code, chargeMasterInfo.Shop_Name,
                                     remark, systemConfig, tw.Transaction);
                         }
@@ -1144,12 +1144,12 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                 }
 
                 //退分
-                int tmpDonatePoints = 0;
+                int originalDonatePoints = 0;
                 if (initialCMInfo.Customer_Type == ((int)CustomerType.Member).ToString("d"))
                 {
                     // Captured before Donate_Points is negated below. It holds the points
                     // originally awarded, which the clawback later negates.
-                    tmpDonatePoints = initialCMInfo.Donate_Points;
+                    originalDonatePoints = initialCMInfo.Donate_Points;
 
                     //判断会员账户积分是否足够，即当前剩余积分大于需要回收的积分
                     MemberBasicInfo tmpMemberBasicInfo = new Member().GetEntity(initialCMInfo.MemberID);
@@ -1160,9 +1160,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                     }
                     // The member must hold at least the points to be taken back. The points used
                     // to pay are returned in the same reversal but are not counted here.
-                    if (tmpMemberBasicInfo.Account_Points < Math.Abs(tmpDonatePoints))
+                    if (tmpMemberBasicInfo.Account_Points < Math.Abs(originalDonatePoints))
                     {
-                        errorMsg = "该会员当前积分不足，不能满足撤单后积分回收的要求！\n注：该会员当前积分为：" + tmpMemberBasicInfo.Account_Points.ToString() + "，撤单要求收回积分：" + Math.Abs(tmpDonatePoints).ToString();
+                        errorMsg = "该会员当前积分不足，不能满足撤单后积分回收的要求！\n注：该会员当前积分为：" + tmpMemberBasicInfo.Account_Points.ToString() + "，撤单要求收回积分：" + Math.Abs(originalDonatePoints).ToString();
                         return false;
                     }
 
@@ -1240,18 +1240,18 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                 }
 
                 //生成撤单支付方式摘要
-                string tmpChargePayments = "";
+                string payTypeDesc = "";
                 foreach (ChargePaymentInfo paymentItem in initialCMInfo.Payments)
                 {
                     // The reversal summary uses "name(amount)", unlike the "name:amount" format of
                     // a sale, and shows the negative amounts.
-                    tmpChargePayments += "," + paymentItem.PayType_Name + "(" + paymentItem.PayAmount.ToString("F2") + ")";
+                    payTypeDesc += "," + paymentItem.PayType_Name + "(" + paymentItem.PayAmount.ToString("F2") + ")";
                 }
-                if (tmpChargePayments.StartsWith(","))
+                if (payTypeDesc.StartsWith(","))
                 {
-                    tmpChargePayments = tmpChargePayments.Remove(0, 1);
+                    payTypeDesc = payTypeDesc.Remove(0, 1);
                 }
-                initialCMInfo.PayType_Desc = tmpChargePayments;
+                initialCMInfo.PayType_Desc = payTypeDesc;
 
                 using (TransactionWrapper tw = new TransactionWrapper())
                 {
@@ -1379,9 +1379,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                             {
                                 // Cost_Points is already negative, so this credits back the points
                                 // the sale spent.
-                                int tmpPoints = initialCMInfo.Cost_Points * (-1);
+                                int pointChange = initialCMInfo.Cost_Points * (-1);
                                 string remark = "撤单返还，消费单号：" + initialCMInfo.BizNo;
-                                new MemberPointBook().Add(initialCMInfo.MemberID, tmpPoints, initialCMInfo.Operate_Date,
+                                new MemberPointBook().Add(initialCMInfo.MemberID, pointChange, initialCMInfo.Operate_Date,
                                     initialCMInfo.Operator_Code, initialCMInfo.Operator_Name, initialCMInfo.Shop_Code, initialCMInfo.Shop_Name,
                                         remark, systemConfig, tw.Transaction);
                             }
@@ -1492,9 +1492,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                                 // still ConsumeDonate, with a negative amount.
                                 donateInfo.Donate_BizNo = initialCMInfo.BizNo;
                                 donateInfo.BizNo = string.Empty; ;
-                                // tmpDonatePoints holds the original positive award, so this is
+                                // originalDonatePoints holds the original positive award, so this is
                                 // negative. For example, 198 points awarded gives -198.
-                                donateInfo.Donate_Points = tmpDonatePoints * (-1);
+                                donateInfo.Donate_Points = originalDonatePoints * (-1);
                                 donateInfo.Bill_Status = ((int)BillStatus.Normal).ToString("d");
                                 donateInfo.Bill_Type = ((int)BillType.NormalBill).ToString("d");
                                 donateInfo.BCX_BizNo = "";
