@@ -235,12 +235,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
         {
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
 
-            string sFilter = sqlFilter.ToUpper().Trim();
-            if (sFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -272,12 +272,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
         {
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
 
-            string sFilter = sqlFilter.ToUpper().Trim();
-            if (sFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -312,12 +312,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-            string sFilter = sqlFilter.ToUpper().Trim();
-            if (sFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -349,12 +349,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             try
             {
                 sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-                string sFilter = sqlFilter.ToUpper().Trim();
-                if (sFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (sFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -42,9 +42,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string tempSQLFilter = sqlFilter.ToUpper().Trim();
-            if (tempSQLFilter.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (tempSQLFilter.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            if (sqlFilterUpper.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             string sqlStr = SQL_GETLIST;
             if (!string.IsNullOrEmpty(sqlFilter))
@@ -77,9 +77,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string tempSQLFilter = sqlFilter.ToUpper().Trim();
-            if (tempSQLFilter.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (tempSQLFilter.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            if (sqlFilterUpper.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             string sqlStrPrefix = "(" + SQL_GETLIST + ")";
 
@@ -113,9 +113,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             try
             {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string tempSQLFilter = sqlFilter.ToUpper().Trim();
-                if (tempSQLFilter.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-                if (tempSQLFilter.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+                if (sqlFilterUpper.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 if (!string.IsNullOrEmpty(sqlFilter))
                 {
                     sqlFilter = "WHERE " + sqlFilter;

@@ -217,12 +217,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sqlCondition = sqlFilter.ToUpper().Trim();
-            if (sqlCondition.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (sqlCondition.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 //如果前三个字符为and
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
@@ -258,12 +258,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sqlCondition = sqlFilter.ToUpper().Trim();
-            if (sqlCondition.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (sqlCondition.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 //如果前三个字符为and
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
@@ -301,12 +301,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string sqlCondition = sqlFilter.ToUpper().Trim();
-                if (sqlCondition.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                else if (sqlCondition.StartsWith("AND"))
+                else if (sqlFilterUpper.StartsWith("AND"))
                 {
                     //如果前三个字符为and
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");

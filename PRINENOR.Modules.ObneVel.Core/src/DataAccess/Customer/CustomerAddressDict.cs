@@ -180,14 +180,14 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
 
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string tempFilter = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (tempFilter.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
 
-            if (tempFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -226,14 +226,14 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string tempFilter = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (tempFilter.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
 
-            if (tempFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -273,14 +273,14 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-			string tempFilter = sqlFilter.ToUpper().Trim();
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (tempFilter.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
 
-            if (tempFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -317,14 +317,14 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
 
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-                string tempFilter = sqlFilter.ToUpper().Trim();
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-                if (tempFilter.StartsWith("WHERE"))
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
 
-                if (tempFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

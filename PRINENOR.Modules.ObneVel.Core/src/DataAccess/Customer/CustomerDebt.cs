@@ -326,12 +326,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
 			sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sqlFilterString = sqlFilter.ToUpper().Trim();
-            if (sqlFilterString.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterString.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -365,12 +365,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
 			sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sqlFilterString = sqlFilter.ToUpper().Trim();
-            if (sqlFilterString.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterString.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -401,12 +401,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
             try
             {
 				sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-				string sqlFilterString = sqlFilter.ToUpper().Trim();
-				if (sqlFilterString.StartsWith("WHERE"))
+				string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+				if (sqlFilterUpper.StartsWith("WHERE"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 				}
-				if (sqlFilterString.StartsWith("AND"))
+				if (sqlFilterUpper.StartsWith("AND"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 				}
@@ -474,12 +474,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string sqlFilterString = sqlFilter.ToUpper().Trim();
-                if (sqlFilterString.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (sqlFilterString.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

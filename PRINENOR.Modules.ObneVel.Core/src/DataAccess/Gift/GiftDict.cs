@@ -299,10 +299,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sCmp = sqlFilter.ToUpper().Trim();
-            if (sCmp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (sCmp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             string cmdText = SQL_GETLIST;
@@ -330,10 +330,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
         public DataTable GetDataList(string sqlFilter, string orderBy, SqlTransaction trans)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sCmp = sqlFilter.ToUpper().Trim();
-            if (sCmp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (sCmp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             string cmdText = SQL_GETLIST;
@@ -369,10 +369,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter,string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sCmp = sqlFilter.ToUpper().Trim();
-            if (sCmp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (sCmp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             SqlParameter[] parms = {
@@ -476,10 +476,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
         public DataTable GetTopXDataList(int topNumber, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sCmp = sqlFilter.ToUpper().Trim();
-            if (sCmp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (sCmp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             string cmdText = string.Format(SQL_GET_TOPX_LIST, topNumber.ToString());
 

@@ -382,12 +382,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string cmpSqlFitler = sqlFilter.ToUpper().Trim();
-            if (cmpSqlFitler.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception(@"参数[sqlFilter]的值不能以""where""开头！");
             }
-            if (cmpSqlFitler.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception(@"参数[sqlFilter]的值不能以""and""开头！");
             }
@@ -428,12 +428,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string cmpSqlFitler = sqlFilter.ToUpper().Trim();
-            if (cmpSqlFitler.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception(@"参数[sqlFilter]的值不能以""where""开头！");
             }
-            if (cmpSqlFitler.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception(@"参数[sqlFilter]的值不能以""and""开头！");
             }
@@ -470,12 +470,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string cmpSqlFitler = sqlFilter.ToUpper().Trim();
-                if (cmpSqlFitler.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception(@"参数[sqlFilter]的值不能以""where""开头！");
                 }
-                if (cmpSqlFitler.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception(@"参数[sqlFilter]的值不能以""and""开头！");
                 }

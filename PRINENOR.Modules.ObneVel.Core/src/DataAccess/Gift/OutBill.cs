@@ -224,12 +224,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 		public DataTable GetDataList(string sqlFilter, string orderBy)
 		{
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-            string sqlFilterTemp = sqlFilter.ToUpper().Trim();
-            if (sqlFilterTemp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterTemp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -256,12 +256,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 		public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
 		{
 			sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-            string sqlFilterTemp = sqlFilter.ToUpper().Trim();
-            if (sqlFilterTemp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterTemp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -293,12 +293,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 			try
 			{
                 sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-                string sqlFilterTemp = sqlFilter.ToUpper().Trim();
-                if (sqlFilterTemp.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (sqlFilterTemp.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -230,12 +230,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string strCondition = sqlFilter.ToUpper().Trim();
-            if (strCondition.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (strCondition.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -270,12 +270,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
         public DataTable GetDataList(string sqlFilter, string orderBy, SqlTransaction trans)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string strCondition = sqlFilter.ToUpper().Trim();
-            if (strCondition.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (strCondition.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -313,12 +313,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string strCondition = sqlFilter.ToUpper().Trim();
-            if (strCondition.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (strCondition.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -355,12 +355,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
             try 
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string strCondition = sqlFilter.ToUpper().Trim();
-                if (strCondition.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (strCondition.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -431,12 +431,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string strCondition = sqlFilter.ToUpper().Trim();
-                if (strCondition.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (strCondition.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

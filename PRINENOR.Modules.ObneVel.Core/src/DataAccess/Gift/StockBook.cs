@@ -294,12 +294,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 		public DataTable GetDataList(string sqlFilter, string orderBy)
 		{ 
 			sqlFilter = sqlFilter == null ? string.Empty :sqlFilter;
-			string sqlFilter4Verify = sqlFilter.ToUpper().Trim();
-			if (sqlFilter4Verify.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			else if(sqlFilter4Verify.StartsWith("AND"))
+			else if(sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -339,12 +339,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 		public DataTable GetDataList(int currPage,int pageSize,string sqlFilter,string orderBy)
 		{
 			sqlFilter = sqlFilter == null ? string.Empty :sqlFilter;
-			string sqlFilter4Verify = sqlFilter.ToUpper().Trim();
-			if (sqlFilter4Verify.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			else if(sqlFilter4Verify.StartsWith("AND"))
+			else if(sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -381,12 +381,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
 			try
 			{
 				sqlFilter = sqlFilter == null ? string.Empty :sqlFilter;
-				string sqlFilter4Verify = sqlFilter.ToUpper().Trim();
-				if (sqlFilter4Verify.StartsWith("WHERE"))
+				string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+				if (sqlFilterUpper.StartsWith("WHERE"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 				}
-				else if(sqlFilter4Verify.StartsWith("AND"))
+				else if(sqlFilterUpper.StartsWith("AND"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 				}

@@ -265,14 +265,14 @@ on shopgift.Item_Code=i.Item_Code) AS T";
 
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
 
-            string subSqlFilter = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (subSqlFilter.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
 
-            if (subSqlFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -315,14 +315,14 @@ on shopgift.Item_Code=i.Item_Code) AS T";
 
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
 
-            string subSqlFilter = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (subSqlFilter.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
 
-            if (subSqlFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -367,14 +367,14 @@ on shopgift.Item_Code=i.Item_Code) AS T";
 
                 sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
 
-                string subSqlFilter = sqlFilter.ToUpper().Trim();
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-                if (subSqlFilter.StartsWith("WHERE"))
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
 
-                if (subSqlFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -259,9 +259,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string tempSQLFilter = sqlFilter.ToUpper().Trim();
-            if (tempSQLFilter.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (tempSQLFilter.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            if (sqlFilterUpper.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             string sqlStr = SQL_GETLIST;
             if (!string.IsNullOrEmpty(sqlFilter))
@@ -294,9 +294,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string tempSQLFilter = sqlFilter.ToUpper().Trim();
-            if (tempSQLFilter.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (tempSQLFilter.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            if (sqlFilterUpper.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             SqlParameter[] parms = new SqlParameter[] {
                 SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar,Tb_Prefix + "GiftShop_Order_Items"),
@@ -328,9 +328,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop
             try
             {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string tempSQLFilter = sqlFilter.ToUpper().Trim();
-                if (tempSQLFilter.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-                if (tempSQLFilter.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+                if (sqlFilterUpper.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 if (!string.IsNullOrEmpty(sqlFilter))
                 {
                     sqlFilter = "WHERE " + sqlFilter;

@@ -203,12 +203,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string _sqlFilter = sqlFilter.ToUpper().Trim();
-            if (_sqlFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (_sqlFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -242,12 +242,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string _sqlFilter = sqlFilter.ToUpper().Trim();
-            if (_sqlFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (_sqlFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -280,12 +280,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-                string strSqlFilter = sqlFilter.ToUpper().Trim();
-                if (strSqlFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (strSqlFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

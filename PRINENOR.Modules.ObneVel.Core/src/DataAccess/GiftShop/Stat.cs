@@ -28,9 +28,9 @@ AS T GROUP BY Item_Code,Item_Name,Unit ORDER BY TotalQuantity DESC";
         public DataTable GetGiftOrderStatDataList(string sqlFilter)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string tempSQLFilter = sqlFilter.ToUpper().Trim();
-            if (tempSQLFilter.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (tempSQLFilter.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            if (sqlFilterUpper.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             if (!string.IsNullOrEmpty(sqlFilter))
             {

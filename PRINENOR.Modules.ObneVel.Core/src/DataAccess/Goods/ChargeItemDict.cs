@@ -248,9 +248,9 @@ ON dict.Item_Code=stock.Stock_Item_Code";
 		public DataTable GetDataList(string sqlFilter,string orderBy)
 		{
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string strTemp = sqlFilter.ToUpper().Trim();
-            if (strTemp.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (strTemp.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+            if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 			string   strSql=SQL_GETLIST;
 			if (!string.IsNullOrEmpty(sqlFilter)) { strSql+=" WHERE 1=1 AND "+sqlFilter;}
 			if (!string.IsNullOrEmpty(orderBy)) {  strSql += " ORDER BY " + orderBy;}
@@ -270,9 +270,9 @@ ON dict.Item_Code=stock.Stock_Item_Code";
 		public DataTable GetDataList(string sqlFilter,string orderBy, SqlTransaction trans)
 		{
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string strTemp = sqlFilter.ToUpper().Trim();
-            if (strTemp.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (strTemp.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+            if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 			string   strSql=SQL_GETLIST;
 			if (!string.IsNullOrEmpty(sqlFilter)) { strSql += " WHERE 1=1 AND " + sqlFilter; }
 			if (!string.IsNullOrEmpty(orderBy)) { strSql += " ORDER BY " + orderBy; }
@@ -295,9 +295,9 @@ ON dict.Item_Code=stock.Stock_Item_Code";
 		public DataTable GetDataList(int currPage,int pageSize,string sqlFilter,string orderBy)
 		{
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string strTemp = sqlFilter.ToUpper().Trim();
-            if (strTemp.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (strTemp.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+            if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 			string selFields="("+SQL_GETLIST+")";
 			SqlParameter[] _parms=new SqlParameter[6] {
 				SQLHelper.MakeInParam("@TableName",SqlDbType.VarChar,selFields),
@@ -328,9 +328,9 @@ ON dict.Item_Code=stock.Stock_Item_Code";
 			try
 			{
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string strTemp = sqlFilter.ToUpper().Trim();
-                if (strTemp.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-                if (strTemp.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+                if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 				//返回数据列表总数统计SQL
 				if (!string.IsNullOrEmpty(sqlFilter)) { sqlFilter = "WHERE " + sqlFilter; }
 				string strSql=SQL_GETLIST_CNT+" "+sqlFilter;
@@ -422,9 +422,9 @@ ON dict.Item_Code=stock.Stock_Item_Code";
         public DataTable GetDataList_With_Stock(int topNumber, string rangeLimitSQL, string localShopCode, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string strTemp = sqlFilter.ToUpper().Trim();
-            if (strTemp.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (strTemp.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+            if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
             string strSql = string.Format(SQL_GETLIST_WITH_STOCK, topNumber.ToString(), rangeLimitSQL);
             if (!string.IsNullOrEmpty(sqlFilter)) { strSql += " WHERE 1=1 AND " + sqlFilter; }

@@ -128,11 +128,11 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods {
 
         public DataTable GetDataList(string sqlFilter, string orderBy) {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string _sqlFilter = sqlFilter.ToUpper().Trim();
-            if (_sqlFilter.StartsWith("WHERE")) {
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (_sqlFilter.StartsWith("AND")) {
+            if (sqlFilterUpper.StartsWith("AND")) {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
             string _sql = SQL_GETLIST;
@@ -152,11 +152,11 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods {
 
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy) {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string _sqlFilter = sqlFilter.ToUpper().Trim();
-            if (_sqlFilter.StartsWith("WHERE")) {
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (_sqlFilter.StartsWith("AND")) {
+            if (sqlFilterUpper.StartsWith("AND")) {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
             string _tableName = "(" + SQL_GETLIST + ")";
@@ -179,11 +179,11 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods {
         public int GetDataListCnt(string sqlFilter) {
             try {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string _sqlFilter = sqlFilter.ToUpper().Trim();
-                if (_sqlFilter.StartsWith("WHERE")) {
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE")) {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (_sqlFilter.StartsWith("AND")) {
+                if (sqlFilterUpper.StartsWith("AND")) {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
                 if (!string.IsNullOrEmpty(sqlFilter)) {
@@ -224,11 +224,11 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods {
             totalQuantity = 0;
             try {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string _sqlFilter = sqlFilter.ToUpper().Trim();
-                if (_sqlFilter.StartsWith("WHERE")) {
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE")) {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (_sqlFilter.StartsWith("AND")) {
+                if (sqlFilterUpper.StartsWith("AND")) {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
 

@@ -231,12 +231,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tmpWhere = sqlFilter.ToUpper().Trim();
-            if (tmpWhere.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tmpWhere.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -273,12 +273,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string tmpWhere = sqlFilter.ToUpper().Trim();
-            if (tmpWhere.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tmpWhere.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -311,12 +311,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string tmpWhere = sqlFilter.ToUpper().Trim();
-                if (tmpWhere.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (tmpWhere.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -18,12 +18,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Query
         public DataTable Get_Jingyingqushi_ByDay_DataList(string sqlFilter)
 		{
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tempStr = sqlFilter.ToUpper().Trim();
-            if (tempStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -49,12 +49,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Query
         public DataTable Get_Jingyingqushi_ByMonth_DataList(string sqlFilter)
 		{
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tempStr = sqlFilter.ToUpper().Trim();
-            if (tempStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -82,12 +82,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Query
         public DataTable Get_Chongzhiqushi_ByDay_DataList(string sqlFilter)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tempStr = sqlFilter.ToUpper().Trim();
-            if (tempStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -113,12 +113,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Query
         public DataTable Get_Chongzhiqushi_ByMonth_DataList(string sqlFilter)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tempStr = sqlFilter.ToUpper().Trim();
-            if (tempStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -146,12 +146,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Query
         public DataTable Get_Huiyuanbanliqushi_ByDay_DataList(string sqlFilter)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tempStr = sqlFilter.ToUpper().Trim();
-            if (tempStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -177,12 +177,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Query
         public DataTable Get_Huiyuanbanliqushi_ByMonth_DataList(string sqlFilter)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tempStr = sqlFilter.ToUpper().Trim();
-            if (tempStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -210,12 +210,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Query
         public DataTable Get_Xiaofeidangci_DataList(string sqlFilter)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tempStr = sqlFilter.ToUpper().Trim();
-            if (tempStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -243,12 +243,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Query
         public DataTable Get_Xiaofeishiduan_DataList(string sqlFilter)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tempStr = sqlFilter.ToUpper().Trim();
-            if (tempStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -276,12 +276,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Query
         public DataTable Get_Yongcanshichang_DataList(string sqlFilter)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tempStr = sqlFilter.ToUpper().Trim();
-            if (tempStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -309,12 +309,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Query
         public DataTable Get_Fenleixiaoshou_DataList(string sqlFilter)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tempStr = sqlFilter.ToUpper().Trim();
-            if (tempStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -342,12 +342,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Query
         public DataTable Get_Xiangmuxiaoshou_DataList(string sqlFilter)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tempStr = sqlFilter.ToUpper().Trim();
-            if (tempStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -376,12 +376,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Query
         public DataTable Get_Fukuanfangshi_DataList(string sqlFilter)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tempStr = sqlFilter.ToUpper().Trim();
-            if (tempStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -407,12 +407,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Query
         public DataTable Get_WalletCharge_Fukuanfangshi_DataList(string sqlFilter)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tempStr = sqlFilter.ToUpper().Trim();
-            if (tempStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -438,12 +438,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Query
         public DataTable Get_PointCardCharge_Fukuanfangshi_DataList(string sqlFilter)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tempStr = sqlFilter.ToUpper().Trim();
-            if (tempStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }

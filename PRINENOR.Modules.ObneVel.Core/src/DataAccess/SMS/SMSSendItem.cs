@@ -201,12 +201,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string trimSqlFilter = sqlFilter.ToUpper().Trim();
-            if (trimSqlFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (trimSqlFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -241,12 +241,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string trimSqlFilter = sqlFilter.ToUpper().Trim();
-            if (trimSqlFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (trimSqlFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -282,12 +282,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
             try
             {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string trimSqlFilter = sqlFilter.ToUpper().Trim();
-                if (trimSqlFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (trimSqlFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -177,10 +177,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tmpSql = sqlFilter.ToUpper().Trim();
-            if (tmpSql.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (tmpSql.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             string strSQL = SQL_GETLIST;
             if (!string.IsNullOrEmpty(sqlFilter))
@@ -207,10 +207,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tmpSql = sqlFilter.ToUpper().Trim();
-            if (tmpSql.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (tmpSql.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             SqlParameter[] parms ={
                  SQLHelper.MakeInParam("@TableName",SqlDbType.VarChar,Tb_Prefix+"SMS_SendReason_Dict"),
@@ -241,10 +241,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string tmpSql = sqlFilter.ToUpper().Trim();
-                if (tmpSql.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-                if (tmpSql.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 if (!string.IsNullOrEmpty(sqlFilter))
                     sqlFilter = "WHERE " + sqlFilter;

@@ -211,12 +211,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale
         {
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
 
-            string sFilter = sqlFilter.ToUpper().Trim();
-            if (sFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -251,12 +251,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-            string sFilter = sqlFilter.ToUpper().Trim();
-            if (sFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -288,12 +288,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale
             try
             {
                 sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-                string sFilter = sqlFilter.ToUpper().Trim();
-                if (sFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (sFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

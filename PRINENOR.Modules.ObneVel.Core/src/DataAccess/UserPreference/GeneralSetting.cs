@@ -181,14 +181,14 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-            string filterTMP = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (filterTMP.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
 
-            if (filterTMP.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -221,14 +221,14 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-            string filterTMP = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (filterTMP.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
 
-            if (filterTMP.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -261,14 +261,14 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
             try
             {
                 sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-                string filterTMP = sqlFilter.ToUpper().Trim();
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-                if (filterTMP.StartsWith("WHERE"))
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
 
-                if (filterTMP.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

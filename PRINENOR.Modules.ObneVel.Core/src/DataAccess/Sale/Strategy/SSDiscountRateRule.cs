@@ -166,12 +166,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
         {
             #region
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string Str_sqlFilter = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (Str_sqlFilter.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 
-            if (Str_sqlFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
 		    string strSQL = SQL_GETLIST;
@@ -199,12 +199,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
         {
             #region 参数校验
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string Str_sqlFilter = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (Str_sqlFilter.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 
-            if (Str_sqlFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             SqlParameter[] parms = new SqlParameter[] { 
@@ -234,12 +234,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
 			{
                 #region
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string Str_sqlFilter = sqlFilter.ToUpper().Trim();
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-                if (Str_sqlFilter.StartsWith("WHERE"))
+                if (sqlFilterUpper.StartsWith("WHERE"))
                     throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 
-                if (Str_sqlFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                     throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
                 if (!string.IsNullOrEmpty(sqlFilter))
