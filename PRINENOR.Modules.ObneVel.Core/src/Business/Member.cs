@@ -178,8 +178,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                         entity.MemberID = memberID;
 
                         // 插入会员记录
-                        bool memberFlag = this.memberObj.Insert(entity, trans.Transaction);
-                        if (!memberFlag)
+                        bool memberInserted = this.memberObj.Insert(entity, trans.Transaction);
+                        if (!memberInserted)
                         {
                             throw new Exception("插入会员记录失败！");
                         }
@@ -744,14 +744,14 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                 {
                     try
                     {
-                        bool msgFlag = false;
+                        bool passwordUpdated = false;
 
                         trans.BeginTrans();
 
                         // 更新会员主表
-                        msgFlag = this.UpdatePassword(memberID, newEncryptedPassword, trans.Transaction);
+                        passwordUpdated = this.UpdatePassword(memberID, newEncryptedPassword, trans.Transaction);
 
-                        if (msgFlag)
+                        if (passwordUpdated)
                         {
                             trans.Complete();
                             return true;

@@ -109,8 +109,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
 
                 // 增加门店消费的检查
                 ChargeBookItem ChargeBookItemObj = new ChargeBookItem();
-                DataTable dt_2 = ChargeBookItemObj.GetDataList(1, 1, "Item_Code='" + itemCode + "'", "RID ASC");
-                if (dt_2.Rows.Count > 0)
+                DataTable chargeBookItemTable = ChargeBookItemObj.GetDataList(1, 1, "Item_Code='" + itemCode + "'", "RID ASC");
+                if (chargeBookItemTable.Rows.Count > 0)
                 {
                     errorMsg = "该项目已存在业务数据，不允许删除！";
                     return false;
@@ -118,8 +118,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
 
                 // 增加实体卡消费的检查
                 PointCardChargeItem PointCardChargeItemObj = new PointCardChargeItem();
-                DataTable dt_3 = PointCardChargeItemObj.GetDataList(1, 1, "Item_Code='" + itemCode + "'", "RID ASC");
-                if (dt_3.Rows.Count > 0)
+                DataTable pointCardChargeItemTable = PointCardChargeItemObj.GetDataList(1, 1, "Item_Code='" + itemCode + "'", "RID ASC");
+                if (pointCardChargeItemTable.Rows.Count > 0)
                 {
                     errorMsg = "该项目已存在业务数据，不允许删除！";
                     return false;
@@ -127,8 +127,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
 
                 // 增加会员服务使用的检查
                 MemberChargeItem MemberChargeItemObj = new MemberChargeItem();
-                DataTable dt_5 = MemberChargeItemObj.GetDataList(1, 1, "Item_Code='" + itemCode + "'", "RID ASC");
-                if (dt_5.Rows.Count > 0)
+                DataTable memberChargeItemTable = MemberChargeItemObj.GetDataList(1, 1, "Item_Code='" + itemCode + "'", "RID ASC");
+                if (memberChargeItemTable.Rows.Count > 0)
                 {
                     errorMsg = "该项目已存在业务数据，不允许删除！";
                     return false;
@@ -176,8 +176,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
 
                     // 会员门店消费明细
                     ChargeBookItem chargeBookItemObj = new ChargeBookItem();
-                    DataTable dt_2 = chargeBookItemObj.GetDataList(1, 1, "Item_Code='" + itemCode + "'", "RID ASC");
-                    if (dt_2.Rows.Count > 0)
+                    DataTable chargeBookItemTable = chargeBookItemObj.GetDataList(1, 1, "Item_Code='" + itemCode + "'", "RID ASC");
+                    if (chargeBookItemTable.Rows.Count > 0)
                     {
                         errorMsg = "该项目已存在业务数据，不允许修改项目类型！";
                         return false;
@@ -185,8 +185,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
 
                     // 会员实体卡消费明细
                     PointCardChargeItem pointCardChargeItemObj = new PointCardChargeItem();
-                    DataTable dt_3 = pointCardChargeItemObj.GetDataList(1, 1, "Item_Code='" + itemCode + "'", "RID ASC");
-                    if (dt_3.Rows.Count > 0)
+                    DataTable pointCardChargeItemTable = pointCardChargeItemObj.GetDataList(1, 1, "Item_Code='" + itemCode + "'", "RID ASC");
+                    if (pointCardChargeItemTable.Rows.Count > 0)
                     {
                         errorMsg = "该项目已存在业务数据，不允许修改项目类型！";
                         return false;
@@ -194,8 +194,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
 
                     // 会员其他服务使用明细
                     MemberChargeItem memberChargeItemObj = new MemberChargeItem();
-                    DataTable dt_5 = memberChargeItemObj.GetDataList(1, 1, "Item_Code='" + itemCode + "'", "RID ASC");
-                    if (dt_5.Rows.Count > 0)
+                    DataTable memberChargeItemTable = memberChargeItemObj.GetDataList(1, 1, "Item_Code='" + itemCode + "'", "RID ASC");
+                    if (memberChargeItemTable.Rows.Count > 0)
                     {
                         errorMsg = "该项目已存在业务数据，不允许修改项目类型！";
                         return false;

@@ -134,7 +134,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
                         DataTable dictDetail = new GiftDict().GetDataList(filter, "RID ASC", transaction.Transaction);
 
                         List<BillItemInfo> outItems = new List<BillItemInfo>();
-                        BillItemInfo _item2 = null;
+                        BillItemInfo outItem = null;
 
                         decimal outAmount = 0;
                         //生成出库单
@@ -164,18 +164,18 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
                             // empty flag and is skipped.
                             if (sAutoStockManage == GiftAutoStockManage.Yes.ToString("d"))
                             {
-                                _item2 = new BillItemInfo();
-                                _item2.Item_Name = sName;
-                                _item2.Item_Code = sCode;
-                                _item2.Unit = sUnit;
-                                _item2.Price = sPrice;
-                                _item2.Quantity = sQuantity;
+                                outItem = new BillItemInfo();
+                                outItem.Item_Name = sName;
+                                outItem.Item_Code = sCode;
+                                outItem.Unit = sUnit;
+                                outItem.Price = sPrice;
+                                outItem.Quantity = sQuantity;
                                 // The bill amount is recomputed as price times quantity rather
                                 // than copied from the item's Amount.
-                                _item2.Amount = _item2.Price * _item2.Quantity;
+                                outItem.Amount = outItem.Price * outItem.Quantity;
 
-                                outAmount += _item2.Amount;
-                                outItems.Add(_item2);
+                                outAmount += outItem.Amount;
+                                outItems.Add(outItem);
                             }
                         }
 

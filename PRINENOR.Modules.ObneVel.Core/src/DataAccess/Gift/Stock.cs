@@ -114,17 +114,17 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
         #region ExistsByID
         public bool ExistsByID(int rID)
         {
-            bool bol = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (dr.Read())
                 {
-                    bol = true;
+                    exists = true;
                 }
                 dr.Close();
-                return bol;
+                return exists;
             }
             catch (Exception ex)
             {
@@ -141,7 +141,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
         /// <returns></returns>
         public bool ExistsByName(string item_Name)
         {
-            bool bol = false;
+            bool exists = false;
             try
             {
                 //构造参数
@@ -150,10 +150,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (dr.Read())
                 {
-                    bol = true;
+                    exists = true;
                 }
                 dr.Close();
-                return bol;
+                return exists;
             }
             catch (Exception ex)
             {

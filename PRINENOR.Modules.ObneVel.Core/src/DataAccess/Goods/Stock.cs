@@ -58,9 +58,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         {
             try
             {
-                SqlParameter[] parms1 = GetKeyParameter(rID);
+                SqlParameter[] keyParms = GetKeyParameter(rID);
 
-                int result = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms1);
+                int result = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, keyParms);
                 return result > 0 ? true : false;
             }
             catch (System.Exception e)
@@ -96,9 +96,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
             bool result = false;
             try
             {
-                SqlParameter[] parms1 = GetKeyParameter(rID);
+                SqlParameter[] keyParms = GetKeyParameter(rID);
 
-                SqlDataReader dataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms1);
+                SqlDataReader dataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, keyParms);
                 if (dataReader.Read())
                 {
                     result = true;
@@ -123,12 +123,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
             bool result = false;
             try
             {
-                SqlParameter[] parms1 =
+                SqlParameter[] nameParms =
                 {
                     SQLHelper.MakeInParam("@Item_Name",SqlDbType.VarChar,item_Name),
                 };
 
-                SqlDataReader dataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms1);
+                SqlDataReader dataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, nameParms);
                 if (dataReader.Read())
                 {
                     result = true;
@@ -152,13 +152,13 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
             StockInfo entity = new StockInfo();
             try
             {
-                SqlParameter[] parms1 =
+                SqlParameter[] keyParms =
                 {
                     SQLHelper.MakeInParam("@Shop_Code",SqlDbType.VarChar,shopCode),
                     SQLHelper.MakeInParam("@Item_Code",SqlDbType.VarChar,itemCode),
                 };
 
-                SqlDataReader dataReader = SQLHelper.ExecuteReader(trans, CommandType.Text, SQL_GETENTITY, parms1);
+                SqlDataReader dataReader = SQLHelper.ExecuteReader(trans, CommandType.Text, SQL_GETENTITY, keyParms);
                 if (dataReader.Read())
                 {
                     entity.RID = Convert.ToInt32(dataReader["RID"]);
@@ -377,12 +377,12 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
             isInited = false;
             try
             {
-                SqlParameter[] parms1 =
+                SqlParameter[] shopParms =
                 {
                     SQLHelper.MakeInParam("@Shop_Code",SqlDbType.VarChar,shopCode),
                 };
 
-                SqlDataReader dataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_CHECK_STOCKINITSTATUS, parms1);
+                SqlDataReader dataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_CHECK_STOCKINITSTATUS, shopParms);
                 if (dataReader.Read())
                 {
                     isInited = true;

@@ -126,7 +126,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
 
 		public bool ExistsByID(int rID)
 		{
-			bool grv_blnExists = false;
+			bool exists = false;
 
 			try
 			{
@@ -136,11 +136,11 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
 
 				if (retVal.Read())
 				{
-						grv_blnExists = true;
+						exists = true;
 				}
 				retVal.Close();
 
-				return grv_blnExists;
+				return exists;
 			}
 			catch (System.Exception ex)
 			{

@@ -108,7 +108,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
 
 		public bool ExistsByID(int rID)
 		{
-			bool grv_blnExists = false;
+			bool exists = false;
 
 			try
 			{
@@ -118,11 +118,11 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
 
 				if (retVal.Read())
 				{
-						grv_blnExists = true;
+						exists = true;
 				}
 				retVal.Close();
 
-				return grv_blnExists;
+				return exists;
 			}
 			catch (System.Exception ex)
 			{
