@@ -42,8 +42,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 			try
 			{
 				parms = GetParameters(entity);
-				int Result = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-				return (Result > 0 ? true : false);
+				int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+				return (rowsAffected > 0 ? true : false);
 			}
 			catch (Exception ex)
 			{
@@ -62,8 +62,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 			try
 			{
 				SqlParameter[] parms = GetKeyParameter(rID);
-				int rlt = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-				return (rlt > 0 ? true : false);
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+				return (rowsAffected > 0 ? true : false);
 			}
 			catch (Exception ex)
 			{
@@ -80,8 +80,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 			try
 			{
 				parms = GetParameters(entity);
-				int rlt = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-				return (rlt > 0 ? true : false);
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+				return (rowsAffected > 0 ? true : false);
 			}
 			catch (Exception ex)
 			{
@@ -336,8 +336,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
                     SQLHelper.MakeInParam("@Charge_Amount",SqlDbType.Decimal,chargeAmount)
                 };
 				string cmdText = string.Format(SQL_UPDATE_MEMBERINFO, "@Charge_Amount");
-				int Result = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, cmdText, parms);
-				return Result>0? true:false;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, cmdText, parms);
+				return rowsAffected>0? true:false;
 			}
 			catch (Exception ex)
 			{

@@ -53,8 +53,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 					SQLHelper.MakeInParam("@Account_Balance", SqlDbType.Decimal, correctAccountBalance ),
 					SQLHelper.MakeInParam("@MemberID", SqlDbType.VarChar, memberID )
 				};
-                int rst = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_UPDATE_ACCOUNTBALANCE_TO_CORRECT, parms);
-                return rst > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_UPDATE_ACCOUNTBALANCE_TO_CORRECT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -73,8 +73,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 					SQLHelper.MakeInParam("@Account_Points", SqlDbType.Int, correctAccountPoints ),
 					SQLHelper.MakeInParam("@MemberID", SqlDbType.VarChar, memberID )
 				};
-                int rst = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_UPDATE_ACCOUNTPOINTS_TO_CORRECT, parms);
-                return rst > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_UPDATE_ACCOUNTPOINTS_TO_CORRECT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -93,8 +93,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 					SQLHelper.MakeInParam("@AccountBalance_Verification_Code", SqlDbType.VarChar, newAccountVerificationCode ),
 					SQLHelper.MakeInParam("@MemberID", SqlDbType.VarChar, memberID )
 				};
-                int rst = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_UPDATE_ACCOUNTBALANCE_VERIFICATIONCODE, parms);
-                return rst > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_UPDATE_ACCOUNTBALANCE_VERIFICATIONCODE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -113,8 +113,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 					SQLHelper.MakeInParam("@AccountPoints_Verification_Code", SqlDbType.VarChar, newVerificationCode ),
 					SQLHelper.MakeInParam("@MemberID", SqlDbType.VarChar, memberID )
 				};
-                int rst = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_UPDATE_ACCOUNTPOINTS_VERIFICATIONCODE, parms);
-                return rst > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_UPDATE_ACCOUNTPOINTS_VERIFICATIONCODE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {

@@ -59,8 +59,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 						try
 						{
 								SqlParameter[] parms = GetKeyParameter(rID);
-								int rlt = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-								return (rlt > 0 ? true : false);
+								int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+								return (rowsAffected > 0 ? true : false);
 						}
 						catch (Exception ex)
 						{
@@ -77,8 +77,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 						try
 						{
 								parms = GetParameters(entity);
-								int rlt = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
-								return (rlt > 0 ? true : false);
+								int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
+								return (rowsAffected > 0 ? true : false);
 						}
 						catch (Exception ex)
 						{

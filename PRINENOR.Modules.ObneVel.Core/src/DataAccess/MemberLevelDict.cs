@@ -102,8 +102,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             try
             {
                 parms = GetParameters(entity);
-                int rst = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
-                return (rst > 0) ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+                return (rowsAffected > 0) ? true : false;
             }
             catch (Exception e)
             {
@@ -120,8 +120,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             try
             {
                 SqlParameter[] parms = GetKeyParameter(level_Code);
-                int rst = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-                return (rst > 0) ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return (rowsAffected > 0) ? true : false;
             }
             catch (Exception e)
             {
@@ -138,8 +138,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             try
             {
                 parms = GetParameters(entity);
-                int rst = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return (rst > 0) ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return (rowsAffected > 0) ? true : false;
             }
             catch (Exception e)
             {
@@ -160,8 +160,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 					 SQLHelper.MakeInParam("@Status",SqlDbType.VarChar,value)
 					,SQLHelper.MakeInParam("@Level_Code",SqlDbType.VarChar,key)
                 };
-                int rst = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
-                return (rst > 0) ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
+                return (rowsAffected > 0) ? true : false;
             }
             catch (Exception e)
             {
@@ -411,8 +411,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
                 parms = new SqlParameter[]{ 
 					SQLHelper.MakeInParam("@Level_Code",SqlDbType.VarChar ,levelCode)
                 };
-                int rst = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_SET_DEFAULT, parms);
-                return (rst > 0) ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_SET_DEFAULT, parms);
+                return (rowsAffected > 0) ? true : false;
             }
             catch (Exception e)
             {

@@ -55,8 +55,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             try
             {
                 parms = GetParameters(entity);
-                int rst = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_INSERT, parms);
-                return rst > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_INSERT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -72,8 +72,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             try
             {
                 SqlParameter[] parms = GetKeyParameter(memberID);
-                int rst = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_DELETE, parms);
-                return rst > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_DELETE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -89,8 +89,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
             try
             {
                 parms = GetParameters(entity);
-                int rst = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_UPDATE, parms);
-                return rst > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -109,8 +109,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 					SQLHelper.MakeInParam("@HasChildren", SqlDbType.VarChar, hasChildren),
 					SQLHelper.MakeInParam("@MemberID", SqlDbType.VarChar, parentID)
 				};
-                int rst = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_UPDATE_PARENTINFO, parms);
-                return rst > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_UPDATE_PARENTINFO, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {

@@ -69,8 +69,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
             try
             {
                 parms = GetParameters(entity);
-                int rtn = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, System.Data.CommandType.Text, SQL_INSERT, parms);
-                return rtn > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, System.Data.CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0;
             }
             catch (Exception e)
             {
@@ -85,8 +85,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
             try
             {
                 SqlParameter[] parms = GetKeyParameter(company_Code);
-                int rtn = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, System.Data.CommandType.Text, SQL_DELETE, parms);
-                return rtn > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, System.Data.CommandType.Text, SQL_DELETE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception e)
             {
@@ -101,8 +101,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
             try
             {
                 parms = GetParameters(entity);
-                int rtn = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, System.Data.CommandType.Text, SQL_UPDATE, parms);
-                return rtn > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, System.Data.CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception e)
             {
@@ -121,8 +121,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
                     SQLHelper.MakeInParam("@Status", SqlDbType.VarChar, value),
                     SQLHelper.MakeInParam("@Company_Code", SqlDbType.VarChar, key)
                     };
-                int rtn = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, System.Data.CommandType.Text, SQL_UPDATE_STATUS, parms);
-                return rtn > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, System.Data.CommandType.Text, SQL_UPDATE_STATUS, parms);
+                return rowsAffected > 0;
             }
             catch (Exception e)
             {

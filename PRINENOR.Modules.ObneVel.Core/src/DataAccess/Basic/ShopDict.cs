@@ -95,8 +95,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
 			try
 			{
 				parms = GetParameters(entity);
-				int rst = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
-				return (rst > 0) ? true : false;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+				return (rowsAffected > 0) ? true : false;
 			}
 			catch (Exception e)
 			{
@@ -113,8 +113,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
 			try
 			{    
                 SqlParameter[] parms = GetKeyParameter(shop_Code);
-                int rst=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-				return (rst>0) ? true : false;
+                int rowsAffected=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+				return (rowsAffected>0) ? true : false;
 			}
 			catch (Exception e)
 			{
@@ -131,8 +131,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
 			try
 			{
 				parms = GetParameters(entity);
-				int rst = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-				return (rst > 0) ? true : false;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+				return (rowsAffected > 0) ? true : false;
 			}
 			catch (Exception e)
 			{
@@ -153,8 +153,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
 					 SQLHelper.MakeInParam("@Status",SqlDbType.VarChar,value)
 					,SQLHelper.MakeInParam("@Shop_Code",SqlDbType.VarChar,key)
                 };	
-				int rst = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
-				return (rst > 0) ? true : false;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
+				return (rowsAffected > 0) ? true : false;
 			}
 			catch (Exception e)
 			{

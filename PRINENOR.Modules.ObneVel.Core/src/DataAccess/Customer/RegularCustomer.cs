@@ -59,9 +59,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
             {
                 parms = GetParameters(entity);
 
-                int Result = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
 
-                return Result > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -75,9 +75,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
 
-                int Result = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
 
-                return Result > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -91,9 +91,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
             {
                 parms = GetParameters(entity);
 
-                int Result = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
 
-                return Result > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -116,9 +116,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
             {
                 parms = GetParameters(entity);
 
-                int Result = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_BY_MBILENO, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_BY_MBILENO, parms);
 
-                return Result > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {

@@ -85,9 +85,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
                     SQLHelper.MakeInParam("@Bill_Status", SqlDbType.VarChar, billStatus)
                 };
 
-                int impactRow = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_BILLSTATUS, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_BILLSTATUS, parms);
 
-                return impactRow > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -111,9 +111,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
                     SQLHelper.MakeInParam("@CX_BizNo", SqlDbType.VarChar, cxBizNo)
                 };
 
-                int impactRow = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_CXBIZNO, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_CXBIZNO, parms);
 
-                return impactRow > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -158,9 +158,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
                     SQLHelper.MakeInParam("@BizNo", SqlDbType.VarChar, bizNo),
                     SQLHelper.MakeInParam("@RID", SqlDbType.Int, chargeID)
                 };
-                int impactRow = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_BIZNO, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_BIZNO, parms);
 
-                return impactRow > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -192,9 +192,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
 
-                int impactRow = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
 
-                return impactRow > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -212,9 +212,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
             try
             {
                 parms = GetParameters(entity);
-                int impactRow = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
 
-                return impactRow > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {

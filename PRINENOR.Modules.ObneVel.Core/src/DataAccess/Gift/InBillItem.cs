@@ -39,8 +39,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
             try
             {
                 parms = GetParameters(entity);
-                int row = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-                return row > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -58,8 +58,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
             try
             {
                 SqlParameter[] prams = GetKeyParameter(rID);
-                int row = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, prams);
-                return row > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, prams);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -77,8 +77,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
             try
             {
                 parms = GetParameters(entity);
-                int row = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return row > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {

@@ -75,9 +75,9 @@ on shopgift.Item_Code=i.Item_Code) AS T";
             {
                 parms = GetParameters(entity);
 
-                int Result = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
 
-                return Result > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -91,9 +91,9 @@ on shopgift.Item_Code=i.Item_Code) AS T";
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
 
-                int Result = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
 
-                return Result > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -107,9 +107,9 @@ on shopgift.Item_Code=i.Item_Code) AS T";
             {
                 parms = GetParameters(entity);
 
-                int Result = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
 
-                return Result > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -131,9 +131,9 @@ on shopgift.Item_Code=i.Item_Code) AS T";
                     SQLHelper.MakeInParam("@Is_Released",SqlDbType.VarChar,value),    
 				    SQLHelper.MakeInParam("@RID",SqlDbType.Int,int.Parse(key))   
                 };
-                int Result = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_RELEASESTATUS, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_RELEASESTATUS, parms);
 
-                return Result > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -156,9 +156,9 @@ on shopgift.Item_Code=i.Item_Code) AS T";
                             SQLHelper.MakeInParam("@Item_Code",SqlDbType.VarChar,itemCode),
                             SQLHelper.MakeInParam("@Quantity",SqlDbType.Decimal,quantity)
                 };
-                int Result = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_STOCKCOUNT, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_STOCKCOUNT, parms);
 
-                return Result > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -183,9 +183,9 @@ on shopgift.Item_Code=i.Item_Code) AS T";
                             SQLHelper.MakeInParam("@Order_Times",SqlDbType.Int,orderTimes),
                             SQLHelper.MakeInParam("@Order_Count",SqlDbType.Decimal,orderQuantity)
                 };
-                int Result = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_STATINFO, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_STATINFO, parms);
 
-                return Result > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {

@@ -60,9 +60,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop
             {
                 parms = GetParameters(entity);
 
-                int iResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
 
-                return iResult > 0;
+                return rowsAffected > 0;
 
             }
             catch (Exception ex)
@@ -80,9 +80,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
 
-                int iResult = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
 
-                return iResult > 0;
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -100,9 +100,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop
             {
                 parms = GetParameters(entity);
 
-                int iResult = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
 
-                return iResult > 0;
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {

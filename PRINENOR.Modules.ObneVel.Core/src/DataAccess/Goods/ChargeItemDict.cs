@@ -40,8 +40,8 @@ ON dict.Item_Code=stock.Stock_Item_Code";
 			try
 			{
 				parms=GetParameters(entity);
-				int retVal=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_INSERT,parms);
-				return retVal>0?true:false;
+				int rowsAffected=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_INSERT,parms);
+				return rowsAffected>0?true:false;
 			}
 			catch(Exception ex)
 			{
@@ -55,8 +55,8 @@ ON dict.Item_Code=stock.Stock_Item_Code";
 			try
 			{
 				SqlParameter[] _parms=GetKeyParameter(rID);
-				int retVal=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_DELETE,_parms);
-				return retVal>0?true:false;
+				int rowsAffected=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_DELETE,_parms);
+				return rowsAffected>0?true:false;
 			}
 			catch(Exception ex)
 			{
@@ -70,8 +70,8 @@ ON dict.Item_Code=stock.Stock_Item_Code";
 			try
 			{
 				parms=GetParameters(entity);
-				int retVal=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_UPDATE,parms);
-				return retVal>0?true:false;
+				int rowsAffected=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_UPDATE,parms);
+				return rowsAffected>0?true:false;
 			}
 			catch(Exception ex)
 			{
@@ -89,8 +89,8 @@ ON dict.Item_Code=stock.Stock_Item_Code";
 				SQLHelper.MakeInParam("@RID",SqlDbType.Int,Int32.Parse(key))
 				};
 
-				int retVal=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_UPDATE_STATUS,parms);
-				return retVal>0?true:false;
+				int rowsAffected=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_UPDATE_STATUS,parms);
+				return rowsAffected>0?true:false;
 			}
 			catch(Exception ex)
 			{
@@ -458,8 +458,8 @@ ON dict.Item_Code=stock.Stock_Item_Code";
 				SQLHelper.MakeInParam("@RID",SqlDbType.Int,Int32.Parse(key))
 				};
 
-				int retVal=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_CONVERT_TO_GLOBAL,parms);
-				return retVal>0?true:false;
+				int rowsAffected=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_CONVERT_TO_GLOBAL,parms);
+				return rowsAffected>0?true:false;
 			}
 			catch(Exception ex)
 			{

@@ -94,8 +94,8 @@ SELECT SCOPE_IDENTITY() AS ID;";
 			try
 			{
                 SqlParameter[] keyParms = GetKeyParameter(rID);
-				int recNO = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, keyParms);
-				return recNO > 0 ? true : false;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, keyParms);
+				return rowsAffected > 0 ? true : false;
 			}
 			catch(Exception ex)
 			{
@@ -111,8 +111,8 @@ SELECT SCOPE_IDENTITY() AS ID;";
 			try
 			{
                 parms = GetParameters(entity);
-				int recNO = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, this.SQL_UPDATE, parms);
-				return recNO > 0 ? true : false;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, this.SQL_UPDATE, parms);
+				return rowsAffected > 0 ? true : false;
 			}
 			catch(Exception ex)
 			{

@@ -41,8 +41,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods {
         public bool Insert(BillItemInfo entity, SqlTransaction trans) {
             try {
                 parms = GetParameters(entity);
-                int rec = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-                return rec > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0 ? true : false;
             } catch (Exception ex) {
                 throw new Exception(CODE_PATH + "InBillItem.Insert(...):" + ex.Message);
             }
@@ -54,8 +54,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods {
         public bool Delete(int rID) {
             try {
                 SqlParameter[] parameters = GetKeyParameter(rID);
-                int rec = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parameters);
-                return rec > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parameters);
+                return rowsAffected > 0 ? true : false;
             } catch (Exception ex) {
                 throw new Exception(CODE_PATH + "InBillItem.Delete(...):" + ex.Message);
             }
@@ -64,8 +64,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods {
         public bool Update(BillItemInfo entity) {
             try {
                 parms = GetParameters(entity);
-                int rec = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return rec > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             } catch (Exception ex) {
                 throw new Exception(CODE_PATH + "InBillItem.Update(...):" + ex.Message);
             }

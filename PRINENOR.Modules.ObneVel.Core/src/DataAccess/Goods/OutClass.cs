@@ -74,8 +74,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
             try
             {
                 parms = GetParameters(entity);
-				int recNO = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_INSERT, parms);
-				return recNO > 0 ? true : false;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_INSERT, parms);
+				return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -92,8 +92,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
 			try
 			{
                 SqlParameter[] keyParms = GetKeyParameter(class_Code);
-				int recNO = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, keyParms);
-				return recNO > 0 ? true : false;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, keyParms);
+				return rowsAffected > 0 ? true : false;
 			}
 			catch(Exception ex)
 			{
@@ -109,8 +109,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
 			try
 			{
                 parms = GetParameters(entity);
-				int recNO = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, this.SQL_UPDATE, parms);
-				return recNO > 0 ? true : false;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, this.SQL_UPDATE, parms);
+				return rowsAffected > 0 ? true : false;
 			}
 			catch(Exception ex)
 			{

@@ -80,8 +80,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
 			{                
                 parms = this.GetParameters(entity);
 				
-				int retVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_INSERT,parms);
-				return retVal > 0 ? true:false;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_INSERT,parms);
+				return rowsAffected > 0 ? true:false;
 			}
 			catch (Exception ex)
 			{
@@ -98,8 +98,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
 			{                
                 SqlParameter[] parms = this.GetKeyParameter(rID);
 				
-				int retVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_DELETE,parms);
-				return retVal > 0 ? true:false;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_DELETE,parms);
+				return rowsAffected > 0 ? true:false;
 			}
 			catch (Exception ex)
 			{
@@ -116,8 +116,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
 			{                
                 parms = this.GetParameters(entity);
 				
-				int retVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_UPDATE,parms);
-				return retVal > 0 ? true:false;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text,SQL_UPDATE,parms);
+				return rowsAffected > 0 ? true:false;
 			}
 			catch (Exception ex)
 			{
@@ -132,8 +132,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
                  SQLHelper.MakeInParam("@RID", SqlDbType.VarChar,key)
                     };
 
-                int retVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
-                return retVal > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {

@@ -85,8 +85,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
             try
             {
                 parms = GetParameters(entity);
-                int rtnVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_INSERT, parms);
-                return (rtnVal > 0);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_INSERT, parms);
+                return (rowsAffected > 0);
             }
             catch (Exception ex)
             {
@@ -102,8 +102,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
-                int rtnVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, parms);
-                return (rtnVal > 0);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, parms);
+                return (rowsAffected > 0);
             }
             catch (Exception ex)
             {
@@ -120,8 +120,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
             try
             {
                 parms = GetParameters(entity);
-                int rtnVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
-                return (rtnVal > 0);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
+                return (rowsAffected > 0);
             }
             catch (Exception ex)
             {
@@ -144,8 +144,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
                 //GroupNum
                 parms[2] = SQLHelper.MakeInParam("@GroupNum", SqlDbType.VarChar, groupNum);
 
-                int rtnVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE_SORTINDEX_AND_GROUPNUM, parms);
-                return (rtnVal > 0);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE_SORTINDEX_AND_GROUPNUM, parms);
+                return (rowsAffected > 0);
             }
             catch (Exception ex)
             {

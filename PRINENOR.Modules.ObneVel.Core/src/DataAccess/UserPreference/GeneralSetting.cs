@@ -74,8 +74,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
             try
             {
                 parms = GetParameters(entity);
-                int rtnVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_INSERT, parms);
-                return (rtnVal > 0);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_INSERT, parms);
+                return (rowsAffected > 0);
             }
             catch (Exception ex)
             {
@@ -91,8 +91,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
-                int rtnVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, parms);
-                return (rtnVal > 0);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, parms);
+                return (rowsAffected > 0);
             }
             catch (Exception ex)
             {
@@ -109,8 +109,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
             try
             {
                 parms = GetParameters(entity);
-                int rtnVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
-                return (rtnVal > 0);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
+                return (rowsAffected > 0);
             }
             catch (Exception ex)
             {

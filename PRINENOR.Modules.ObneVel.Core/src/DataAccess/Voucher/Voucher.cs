@@ -69,8 +69,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
 			            ,SQLHelper.MakeInParam("@Released_Quantity",SqlDbType.Int,entity.Released_Quantity)
 			            ,SQLHelper.MakeInParam("@Distributed_Quantity",SqlDbType.Int,entity.Distributed_Quantity)
                         ,SQLHelper.MakeInParam("@Used_Quantity",SqlDbType.Int,entity.Used_Quantity)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_VOUCHER_DICT, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_VOUCHER_DICT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -102,8 +102,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
 			            ,SQLHelper.MakeInParam("@Used_Date",SqlDbType.DateTime,entity.Used_Date)
 			            ,SQLHelper.MakeInParam("@Used_Shop_Code",SqlDbType.VarChar,entity.Used_Shop_Code)
 			            ,SQLHelper.MakeInParam("@Used_Shop_Name",SqlDbType.Char,10,entity.Used_Shop_Name)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_VOUCHER_INSTANCE, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_VOUCHER_INSTANCE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -154,8 +154,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
                 parms = new SqlParameter[]{					      
 				      SQLHelper.MakeInParam("@Release_Quantity",SqlDbType.Int,releaseQuantity),
 				      SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_VOUCHER_RELEASEQUANTITY, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_VOUCHER_RELEASEQUANTITY, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -210,8 +210,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
                        ,SQLHelper.MakeInParam("@Distributed_Quantity",SqlDbType.Int,entity.Distributed_Quantity)
 			            ,SQLHelper.MakeInParam("@Used_Quantity",SqlDbType.Int,entity.Used_Quantity)
 			            ,SQLHelper.MakeInParam("@Shop_Code",SqlDbType.VarChar,entity.Shop_Code)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_SHOPVOUCHER, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_SHOPVOUCHER, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -227,8 +227,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
 				      SQLHelper.MakeInParam("@Quantity",SqlDbType.Int,addQuantity),
                       SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode),
                       SQLHelper.MakeInParam("@Shop_Code",SqlDbType.VarChar,shopCode)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_SHOPVOUCHER_QUANTITY, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_SHOPVOUCHER_QUANTITY, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -248,8 +248,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
 			            ,SQLHelper.MakeInParam("@Distribute_Operator_Code",SqlDbType.VarChar,operatorCode)
 			            ,SQLHelper.MakeInParam("@Distribute_Operator_Name",SqlDbType.VarChar,operatorName)
 			            ,SQLHelper.MakeInParam("@VoucherNo",SqlDbType.VarChar,voucherNo)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DISTRIBUTE_VOUCHER, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DISTRIBUTE_VOUCHER, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -276,8 +276,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
 			            ,SQLHelper.MakeInParam("@Used_Shop_Code",SqlDbType.VarChar,entity.Used_Shop_Code)
 			            ,SQLHelper.MakeInParam("@Used_Shop_Name",SqlDbType.Char,10,entity.Used_Shop_Name)
 			            ,SQLHelper.MakeInParam("@Status",SqlDbType.VarChar,entity.Status)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_MEMBER_VOUCHER, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_MEMBER_VOUCHER, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -292,8 +292,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
                 parms = new SqlParameter[]{
 				      SQLHelper.MakeInParam("@MemberID",SqlDbType.VarChar,memberID) 
 				     ,SQLHelper.MakeInParam("@VoucherNo",SqlDbType.VarChar,voucherNo)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_RECYCLE_MEMBER_VOUCHER, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_RECYCLE_MEMBER_VOUCHER, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -309,8 +309,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
 				      SQLHelper.MakeInParam("@Quantity",SqlDbType.Int,addQuantity),
                       SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode),
                       SQLHelper.MakeInParam("@Shop_Code",SqlDbType.VarChar,shopCode)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_SHOPVOUCHER_DISTRIBUTE_QUANTITY, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_SHOPVOUCHER_DISTRIBUTE_QUANTITY, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -325,8 +325,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
                 parms = new SqlParameter[]{
 				      SQLHelper.MakeInParam("@Quantity",SqlDbType.Int,addQuantity),
                       SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_VOUCHERDICT_DISTRIBUTE_QUANTITY, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_VOUCHERDICT_DISTRIBUTE_QUANTITY, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -344,8 +344,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
 			            ,SQLHelper.MakeInParam("@Used_Shop_Code",SqlDbType.VarChar,shopCode)
 			            ,SQLHelper.MakeInParam("@Used_Shop_Name",SqlDbType.VarChar,shopName)                
 			            ,SQLHelper.MakeInParam("@VoucherNo",SqlDbType.VarChar,voucherNo)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_CONSUME_VOUCHER, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_CONSUME_VOUCHER, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -361,8 +361,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
 				      SQLHelper.MakeInParam("@Quantity",SqlDbType.Int,addQuantity),
                       SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode),
                       SQLHelper.MakeInParam("@Shop_Code",SqlDbType.VarChar,shopCode)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_SHOPVOUCHER_USED_QUANTITY, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_SHOPVOUCHER_USED_QUANTITY, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -377,8 +377,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
                 parms = new SqlParameter[]{
 				      SQLHelper.MakeInParam("@Quantity",SqlDbType.Int,addQuantity),
                       SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_VOUCHERDICT_USED_QUANTITY, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_VOUCHERDICT_USED_QUANTITY, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -392,8 +392,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
             {
                 parms = new SqlParameter[]{
                       SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_VOUCHER_DICT, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_VOUCHER_DICT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -407,8 +407,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
             {
                 parms = new SqlParameter[]{
                       SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_VOUCHER_RELEASELOG, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_VOUCHER_RELEASELOG, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -422,8 +422,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
             {
                 parms = new SqlParameter[]{
                       SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_VOUCHER_INSTANCES, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_VOUCHER_INSTANCES, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -437,8 +437,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Voucher
             {
                 parms = new SqlParameter[]{
                       SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode)};
-                int appResult = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_SHOP_VOUCHERS, parms);
-                return appResult > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_SHOP_VOUCHERS, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {

@@ -41,9 +41,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
 			{
                 parms = GetParameters(entity);
 
-				int retVal = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+				int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
 
-				return (retVal > 0) ? true : false;
+				return (rowsAffected > 0) ? true : false;
 			}
 			catch (System.Exception ex)
 			{
@@ -67,9 +67,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
 			{
                 SqlParameter[] parms = GetKeyParameter(rID);
 
-				int retVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
 
-				return (retVal > 0) ? true : false;
+				return (rowsAffected > 0) ? true : false;
 			}
 			catch (System.Exception ex)
 			{
@@ -108,9 +108,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
 
                 parms = GetParameters(entity);
 
-				int retVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
 
-				return (retVal > 0) ? true : false;
+				return (rowsAffected > 0) ? true : false;
 			}
 			catch (System.Exception ex)
 			{

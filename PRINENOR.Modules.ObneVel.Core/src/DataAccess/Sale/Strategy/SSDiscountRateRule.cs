@@ -40,9 +40,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
 			{
                 parms = GetParameters(entity);
 
-				int retVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
 
-				return (retVal > 0) ? true : false;
+				return (rowsAffected > 0) ? true : false;
 			}
 			catch (System.Exception ex)
 			{
@@ -66,9 +66,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
 			{
                 SqlParameter[] parms = GetKeyParameter(rID);
 
-				int retVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
 
-				return (retVal > 0) ? true : false;
+				return (rowsAffected > 0) ? true : false;
 			}
 			catch (System.Exception ex)
 			{
@@ -90,9 +90,9 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
 
                 parms = GetParameters(entity);
 
-				int retVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
 
-				return (retVal > 0) ? true : false;
+				return (rowsAffected > 0) ? true : false;
 			}
 			catch (System.Exception ex)
 			{

@@ -39,8 +39,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
             try
             {
                 parms = GetParameters(entity);
-                int retVal = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-                return (retVal > 0 ? true : false);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                return (rowsAffected > 0 ? true : false);
             }
             catch (Exception e)
             {
@@ -101,8 +101,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Sale.Strategy
             try
             {
                 parms = GetParameters(entity);
-                int retVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return (retVal > 0 ? true : false);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return (rowsAffected > 0 ? true : false);
             }
             catch (Exception e)
             {
