@@ -1312,9 +1312,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
             {
                 DataTable dtb = this.memberObj.GetMemberDataList(sqlCondition, orderBy);
 
-                List<Model.MemberBasicInfo> list = ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception err)
             {
@@ -1327,9 +1325,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
             {
                 DataTable dtb = this.memberObj.GetMemberDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<Model.MemberBasicInfo> list = ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception err)
             {

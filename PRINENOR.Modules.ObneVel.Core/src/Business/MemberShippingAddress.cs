@@ -175,9 +175,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
             {
                 DataTable dtb = memberShippingAddressObj.GetDataList(sqlCondition, orderBy);
 
-                List<MemberShippingAddressInfo> list = ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -194,9 +192,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
             {
                 DataTable dtb = memberShippingAddressObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<MemberShippingAddressInfo> list = ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

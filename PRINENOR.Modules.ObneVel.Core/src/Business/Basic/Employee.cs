@@ -245,9 +245,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Basic
 			{
 				DataTable dtb = employeeObj.GetDataList(sqlCondition, orderBy);
 				
-				List<EmployeeInfo> list = ConvertDataTableToEntityList(dtb);
-						
-				return list;                
+				return ConvertDataTableToEntityList(dtb);
 			}
 			catch (Exception ex)
 			{

@@ -244,9 +244,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Basic
 			{
 				DataTable dtb = companyObj.GetDataList(sqlCondition, orderBy);
 				
-				List<ExpressCompanyDictInfo> list = ConvertDataTableToEntityList(dtb);
-						
-				return list;                
+				return ConvertDataTableToEntityList(dtb);
 			}
 			catch (Exception ex)
 			{

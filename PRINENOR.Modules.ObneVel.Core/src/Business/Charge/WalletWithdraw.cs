@@ -225,9 +225,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Charge
 			{
 				DataTable dtb = walletWithdrawObj.GetDataList(sqlCondition, orderBy);
 				
-				List<WalletWithdrawInfo> list = ConvertDataTableToEntityList(dtb);
-						
-				return list;                
+				return ConvertDataTableToEntityList(dtb);
 			}
 			catch (Exception ex)
 			{

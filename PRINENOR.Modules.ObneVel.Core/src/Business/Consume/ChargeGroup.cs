@@ -449,9 +449,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
             {
                 DataTable dtb = chargeGroupObj.GetDataList(sqlCondition, orderBy);
 
-                List<Model.Consume.ChargeGroupInfo> list = ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -473,9 +471,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
             {
                 DataTable dtb = chargeGroupObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<Model.Consume.ChargeGroupInfo> list = ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -262,9 +262,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.CorporateAffairs
             {
                 DataTable dtb = announcementObj.GetDataList(sqlCondition, orderBy);
 
-                List<Model.CorporateAffairs.AnnouncementInfo> list = ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -286,9 +284,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.CorporateAffairs
             {
                 DataTable dtb = announcementObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<Model.CorporateAffairs.AnnouncementInfo> list = ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

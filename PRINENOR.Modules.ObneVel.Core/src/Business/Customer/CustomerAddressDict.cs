@@ -202,9 +202,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Customer
             try
             {
                 DataTable dtb = customerAddressDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<CustomerAddressDictInfo> lst = ConvertDataTableToEntityList(dtb);
-
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

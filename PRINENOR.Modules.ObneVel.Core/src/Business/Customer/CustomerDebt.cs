@@ -143,9 +143,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Customer
             try
             {
                 DataTable dtb = customerDebtObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<CustomerDebtInfo> lst = ConvertDataTableToEntityList(dtb);
-
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -201,9 +201,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Customer
             try
             {
                 DataTable dtb = regularCustomerObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<RegularCustomerInfo> lst = ConvertDataTableToEntityList(dtb);
-
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

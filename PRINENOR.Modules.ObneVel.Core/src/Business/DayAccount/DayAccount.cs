@@ -291,9 +291,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.DayAccount
             try
             {
                 DataTable dtb = dayAccountObj.GetDataList(sqlCondition, orderBy);
-                List<DayAccountInfo> items = ConvertDataTableToEntityList(dtb);
-
-                return items;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -309,9 +307,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.DayAccount
             try
             {
                 DataTable dtb = dayAccountObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<DayAccountInfo> items = ConvertDataTableToEntityList(dtb);
-
-                return items;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

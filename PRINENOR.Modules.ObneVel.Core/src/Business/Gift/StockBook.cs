@@ -145,10 +145,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
                 // The page is mapped after it is read, so the list holds at most one page of rows,
                 // in the order the data layer returned them.
                 DataTable dtb = stockBookObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<Model.Gift.StockBookInfo> items = ConvertDataTableToEntityList(dtb);
-
-
-                return items;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -286,10 +286,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
             try
             {
                 DataTable dtb = supplierObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<Model.Gift.SupplierInfo> items = ConvertDataTableToEntityList(dtb);
-
-                
-                return items;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -223,9 +223,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
             {
                 DataTable dtb = giftObj.GetDataList(sqlCondition, orderBy);
 
-                List<PRINENOR.Modules.ObneVel.Core.Model.GiftShop.GiftInfo> list = ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -239,9 +237,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
             {
                 DataTable dtb = giftObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<PRINENOR.Modules.ObneVel.Core.Model.GiftShop.GiftInfo> list = ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -801,9 +801,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dtbResult = donateObj.GetDataList(sqlCondition, orderBy);
-                List<DonateInfo> resultList = ConvertDataTableToEntityList(dtbResult);
-
-                return resultList;
+                return ConvertDataTableToEntityList(dtbResult);
             }
             catch (Exception ex)
             {
@@ -824,9 +822,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
             try
             {
                 DataTable dtbResult = donateObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<DonateInfo> resultList = ConvertDataTableToEntityList(dtbResult);
-
-                return resultList;
+                return ConvertDataTableToEntityList(dtbResult);
             }
             catch (Exception ex)
             {

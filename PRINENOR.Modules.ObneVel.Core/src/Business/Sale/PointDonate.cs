@@ -501,9 +501,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
             {
                 DataTable dtb = this.pointDonateObj.GetDataList(sqlCondition, orderBy);
 
-                List<PointDonateInfo> list = ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -525,9 +523,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale
             {
                 DataTable dtb = this.pointDonateObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<PointDonateInfo> list = ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

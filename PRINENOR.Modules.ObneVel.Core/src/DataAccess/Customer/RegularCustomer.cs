@@ -359,9 +359,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
 
                 string sqlCnt = SQL_GETLIST_CNT + " " + sqlFilter;
 
-                int result = (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sqlCnt);
-
-                return result;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sqlCnt);
             }
             catch (Exception ex)
             {

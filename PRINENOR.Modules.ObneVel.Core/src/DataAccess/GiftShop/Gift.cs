@@ -387,9 +387,7 @@ on shopgift.Item_Code=i.Item_Code) AS T";
                 SQL_GETLIST_CNT = string.Format(SQL_GETLIST_CNT, "(" + SQL_GETLIST + ") as t");
                 string sqlCnt = SQL_GETLIST_CNT + " " + sqlFilter;
 
-                int result = (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sqlCnt);
-
-                return result;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sqlCnt);
             }
             catch (Exception ex)
             {

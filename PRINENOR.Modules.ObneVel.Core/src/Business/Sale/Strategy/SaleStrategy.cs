@@ -245,9 +245,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy
             {
                 // Reuses the unpaged query, then maps the rows into entities.
                 DataTable dtb = saleStrategyObj.GetDataList(sqlCondition, orderBy);
-                List<SaleStrategyInfo> list = ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -263,9 +261,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Sale.Strategy
             try
             {
                 DataTable dtb = saleStrategyObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<SaleStrategyInfo> list = ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
