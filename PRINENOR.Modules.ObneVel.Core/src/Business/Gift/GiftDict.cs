@@ -53,7 +53,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
                 // dictionary, whose Shop_Code is "000".
                 System.Data.DataTable itemNameExistTable = gift_Dict.GetDataList("Item_Name='" + tempItemName
                     + "' AND (Shop_Code='" + EscapeSqlLiteral(entity.Shop_Code)
-                    + "' OR Shop_Code='" + "000" + "')", "RID ASC");
+                    + "' OR Shop_Code='" + Enums.GlobalVariables.GLOBAL_SHOP_CODE + "')", "RID ASC");
                 if (itemNameExistTable != null && itemNameExistTable.Rows.Count > 0)
                 {
                     errorMsg = "系统中（即：全局字典中或本店字典中）已经存在名称为[" + entity.Item_Name + "]的礼品！";
@@ -509,7 +509,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Gift
                 }
                 //****************判断名称是否已重复结束*****************
 
-                return giftDictObj.ConvertToGlobal(key, "000");
+                return giftDictObj.ConvertToGlobal(key, Enums.GlobalVariables.GLOBAL_SHOP_CODE);
             }
             catch (Exception ex)
             {

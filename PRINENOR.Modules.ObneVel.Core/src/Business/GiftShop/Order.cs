@@ -470,7 +470,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
                                     outBillInfo.Checker_Name = operatorName;
                                     outBillInfo.Check_Date = DateTime.Now;
                                     outBillInfo.Remark = "订单号："+orderInfo.Order_No;
-                                    outBillInfo.Shop_Code = "001";
+                                    outBillInfo.Shop_Code = Enums.GlobalVariables.ZONGDIAN_CODE;
                                     outBillInfo.Shop_Name = "总店";
                                     foreach (BillItemInfo billItemInfo in outBillInfo.Items)
                                     {
@@ -825,7 +825,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.GiftShop
                             // registrant and checker, so posting it deducts stock at once.
                             outBillInfo.Status = GiftBillStatus.Checked.ToString("d");
                             outBillInfo.Remark = "订单号："+orderInfo.Order_No;
-                            outBillInfo.Shop_Code = "001";
+                            outBillInfo.Shop_Code = Enums.GlobalVariables.ZONGDIAN_CODE;
                             outBillInfo.Shop_Name = "总店";
                             outBillInfo.Items = billItemList;
 

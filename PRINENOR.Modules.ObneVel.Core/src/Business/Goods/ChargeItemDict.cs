@@ -570,7 +570,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                 }
 
                 // '000' is the shop code that Add treats as global.
-                return chargeItemDictObj.ConvertToGlobal(key, "000");
+                return chargeItemDictObj.ConvertToGlobal(key, Enums.GlobalVariables.GLOBAL_SHOP_CODE);
             }
             catch (Exception ex)
             {
