@@ -40,8 +40,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
     {
       try
       {
-        SqlParameter[] keyParameter = this.GetKeyParameter(rID);
-        return SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, keyParameter) > 0;
+        SqlParameter[] keyParms = this.GetKeyParameter(rID);
+        return SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, keyParms) > 0;
       }
       catch (Exception ex)
       {
@@ -67,11 +67,11 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
       bool exists = false;
       try
       {
-        SqlParameter[] keyParameter = this.GetKeyParameter(rID);
-        SqlDataReader sqlDataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_ID, keyParameter);
-        if (sqlDataReader.Read())
+        SqlParameter[] keyParms = this.GetKeyParameter(rID);
+        SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_ID, keyParms);
+        if (dr.Read())
           exists = true;
-        sqlDataReader.Close();
+        dr.Close();
         return exists;
       }
       catch (Exception ex)
@@ -85,14 +85,14 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
       bool exists = false;
       try
       {
-        SqlParameter[] sqlParameterArray = new SqlParameter[1]
+        SqlParameter[] nameParms = new SqlParameter[1]
         {
           SQLHelper.MakeInParam("@Item_Name", SqlDbType.VarChar, item_Name)
         };
-        SqlDataReader sqlDataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_NAME, sqlParameterArray);
-        if (sqlDataReader.Read())
+        SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_NAME, nameParms);
+        if (dr.Read())
           exists = true;
-        sqlDataReader.Close();
+        dr.Close();
         return exists;
       }
       catch (Exception ex)
@@ -106,22 +106,22 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
       DonateItemInfo donateItemInfo = new DonateItemInfo();
       try
       {
-        SqlParameter[] keyParameter = this.GetKeyParameter(rID);
-        SqlDataReader sqlDataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_GETENTITY, keyParameter);
-        if (sqlDataReader.Read())
+        SqlParameter[] keyParms = this.GetKeyParameter(rID);
+        SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_GETENTITY, keyParms);
+        if (dr.Read())
         {
-          donateItemInfo.RID = Convert.ToInt32(sqlDataReader["RID"]);
-          donateItemInfo.MasterID = Convert.ToInt32(sqlDataReader["MasterID"]);
-          donateItemInfo.Item_Type = sqlDataReader["Item_Type"].ToString();
-          donateItemInfo.Item_Category = sqlDataReader["Item_Category"].ToString();
-          donateItemInfo.Item_Code = sqlDataReader["Item_Code"].ToString();
-          donateItemInfo.Item_Name = sqlDataReader["Item_Name"].ToString();
-          donateItemInfo.Unit = sqlDataReader["Unit"].ToString();
-          donateItemInfo.Price = Convert.ToDecimal(sqlDataReader["Price"]);
-          donateItemInfo.Quantity = Convert.ToDecimal(sqlDataReader["Quantity"]);
-          donateItemInfo.Amount = Convert.ToDecimal(sqlDataReader["Amount"]);
+          donateItemInfo.RID = Convert.ToInt32(dr["RID"]);
+          donateItemInfo.MasterID = Convert.ToInt32(dr["MasterID"]);
+          donateItemInfo.Item_Type = dr["Item_Type"].ToString();
+          donateItemInfo.Item_Category = dr["Item_Category"].ToString();
+          donateItemInfo.Item_Code = dr["Item_Code"].ToString();
+          donateItemInfo.Item_Name = dr["Item_Name"].ToString();
+          donateItemInfo.Unit = dr["Unit"].ToString();
+          donateItemInfo.Price = Convert.ToDecimal(dr["Price"]);
+          donateItemInfo.Quantity = Convert.ToDecimal(dr["Quantity"]);
+          donateItemInfo.Amount = Convert.ToDecimal(dr["Amount"]);
         }
-        sqlDataReader.Close();
+        dr.Close();
         return donateItemInfo;
       }
       catch (Exception ex)
@@ -166,7 +166,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
       if (upper.StartsWith("AND"))
         throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
       string tableName = "(" + this.SQL_GETLIST + ")";
-      SqlParameter[] sqlParameterArray = new SqlParameter[6]
+      SqlParameter[] pageParms = new SqlParameter[6]
       {
         SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, tableName),
         SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, sqlFilter),
@@ -177,7 +177,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
       };
       try
       {
-        return SQLHelper.ExecuteDataset(this.ConnectionString, CommandType.StoredProcedure, this.PRO_GETLIST, sqlParameterArray).Tables[0];
+        return SQLHelper.ExecuteDataset(this.ConnectionString, CommandType.StoredProcedure, this.PRO_GETLIST, pageParms).Tables[0];
       }
       catch (Exception ex)
       {
@@ -245,10 +245,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         if (!string.IsNullOrEmpty(sqlFilter))
           sqlFilter = "WHERE " + sqlFilter;
         string commandText = this.SQL_GET_TOTAL_DONATEAMOUNT + " " + sqlFilter;
-        SqlDataReader sqlDataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, commandText);
-        if (sqlDataReader.Read() && sqlDataReader["TotalDonateAmount"] != null && sqlDataReader["TotalDonateAmount"] != DBNull.Value)
-          totalDonateAmount = Convert.ToDecimal(sqlDataReader["TotalDonateAmount"]);
-        sqlDataReader.Close();
+        SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, commandText);
+        if (dr.Read() && dr["TotalDonateAmount"] != null && dr["TotalDonateAmount"] != DBNull.Value)
+          totalDonateAmount = Convert.ToDecimal(dr["TotalDonateAmount"]);
+        dr.Close();
       }
       catch (Exception ex)
       {

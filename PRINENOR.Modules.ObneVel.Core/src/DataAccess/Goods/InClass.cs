@@ -39,8 +39,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
     {
       try
       {
-        SqlParameter[] keyParameter = this.GetKeyParameter(class_Code);
-        return SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, keyParameter) > 0;
+        SqlParameter[] keyParms = this.GetKeyParameter(class_Code);
+        return SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, keyParms) > 0;
       }
       catch (Exception ex)
       {
@@ -66,11 +66,11 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
       bool exists = false;
       try
       {
-        SqlParameter[] keyParameter = this.GetKeyParameter(class_Code);
-        SqlDataReader sqlDataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_ID, keyParameter);
-        if (sqlDataReader.Read())
+        SqlParameter[] keyParms = this.GetKeyParameter(class_Code);
+        SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_ID, keyParms);
+        if (dr.Read())
           exists = true;
-        sqlDataReader.Close();
+        dr.Close();
         return exists;
       }
       catch (Exception ex)
@@ -84,14 +84,14 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
       bool exists = false;
       try
       {
-        SqlParameter[] sqlParameterArray = new SqlParameter[1]
+        SqlParameter[] nameParms = new SqlParameter[1]
         {
           SQLHelper.MakeInParam("@Class_Name", SqlDbType.VarChar, class_Name)
         };
-        SqlDataReader sqlDataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_NAME, sqlParameterArray);
-        if (sqlDataReader.Read())
+        SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_NAME, nameParms);
+        if (dr.Read())
           exists = true;
-        sqlDataReader.Close();
+        dr.Close();
         return exists;
       }
       catch (Exception ex)
@@ -105,17 +105,17 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
       InClassInfo inClassInfo = new InClassInfo();
       try
       {
-        SqlParameter[] keyParameter = this.GetKeyParameter(class_Code);
-        SqlDataReader sqlDataReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_GETENTITY, keyParameter);
-        if (sqlDataReader.Read())
+        SqlParameter[] keyParms = this.GetKeyParameter(class_Code);
+        SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_GETENTITY, keyParms);
+        if (dr.Read())
         {
-          inClassInfo.Class_Code = sqlDataReader["Class_Code"].ToString();
-          inClassInfo.Class_Name = sqlDataReader["Class_Name"].ToString();
-          inClassInfo.Is_SysDefine = sqlDataReader["Is_SysDefine"].ToString();
-          inClassInfo.Is_Show = sqlDataReader["Is_Show"].ToString();
-          inClassInfo.Input_Code = sqlDataReader["Input_Code"].ToString();
+          inClassInfo.Class_Code = dr["Class_Code"].ToString();
+          inClassInfo.Class_Name = dr["Class_Name"].ToString();
+          inClassInfo.Is_SysDefine = dr["Is_SysDefine"].ToString();
+          inClassInfo.Is_Show = dr["Is_Show"].ToString();
+          inClassInfo.Input_Code = dr["Input_Code"].ToString();
         }
-        sqlDataReader.Close();
+        dr.Close();
         return inClassInfo;
       }
       catch (Exception ex)
@@ -159,7 +159,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
       if (upper.StartsWith("AND"))
         throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
-      SqlParameter[] sqlParameterArray = new SqlParameter[6]
+      SqlParameter[] pageParms = new SqlParameter[6]
       {
         SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, (InClass.Tb_Prefix + "ChargeItem_In_Class_Dict")),
         SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, sqlFilter),
@@ -170,7 +170,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
       };
       try
       {
-        return SQLHelper.ExecuteDataset(this.ConnectionString, CommandType.StoredProcedure, this.PRO_GETLIST, sqlParameterArray).Tables[0];
+        return SQLHelper.ExecuteDataset(this.ConnectionString, CommandType.StoredProcedure, this.PRO_GETLIST, pageParms).Tables[0];
       }
       catch (Exception ex)
       {
