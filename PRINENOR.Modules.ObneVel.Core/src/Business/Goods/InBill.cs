@@ -100,9 +100,9 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                         // sequence after each bill, so each next call to GetNewBillNo is expected
                         // to return a new number.
                         BillNoHelper helper = new BillNoHelper();
-                        foreach (InBillInfo b in billList)
+                        foreach (InBillInfo bill in billList)
                         {
-                            b.Bill_No = helper.GetNewBillNo(
+                            bill.Bill_No = helper.GetNewBillNo(
                                     entity.Shop_Code,
                                     BillNoHelper.BillType.入库单,
                                     systemConfig,
@@ -110,14 +110,14 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
 
                             // The return value is not checked here. A failure is seen only as an
                             // exception, which rolls back every split bill together.
-                            ChargeItemIn(b, tran.Transaction, out errorMsg);
+                            ChargeItemIn(bill, tran.Transaction, out errorMsg);
 
                             if (billNoList == null)
                             {
                                 billNoList = new List<string>();
                             }
 
-                            billNoList.Add(b.Bill_No);
+                            billNoList.Add(bill.Bill_No);
                         }
                         
                         // Commits only after every split bill is written, so callers see either
@@ -224,11 +224,11 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                 // MasterID.
                 entity.RID = rID;
 
-                foreach (BillItemInfo b in entity.Items)
+                foreach (BillItemInfo item in entity.Items)
                 {
-                    b.MasterID = rID;
+                    item.MasterID = rID;
 
-                    if (!inBillItemObj.Insert(b, trans))
+                    if (!inBillItemObj.Insert(item, trans))
                     {
                         throw new Exception("插入明细记录失败！");
                     }
@@ -239,7 +239,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                 // These objects are new instances, but every call receives trans, so their reads
                 // and writes share the bill's transaction.
                 DataAccess.Goods.StockBook stockBookObj = new DataAccess.Goods.StockBook();
-                foreach (BillItemInfo b in entity.Items)
+                foreach (BillItemInfo item in entity.Items)
                 {
                     int stockInfo_RID = 0;
                     // Quantities before and after this line's movement, for the ledger. For
@@ -249,7 +249,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                     // The read runs in the transaction, so this bill's earlier lines for the same
                     // item are already counted. Two lines with the same Item_Code update one stock
                     // row, one after the other.
-                    StockInfo stockInfo = stockObj.GetEntity(entity.Shop_Code, b.Item_Code, trans);
+                    StockInfo stockInfo = stockObj.GetEntity(entity.Shop_Code, item.Item_Code, trans);
                     // No stock row for this shop and item, either null or RID 0, means this
                     // receipt creates the stock row with Stock_Count equal to its quantity.
                     if (stockInfo == null
@@ -264,15 +264,15 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
 
                         stockInfo_RID = 0;
                         pre_quantity = 0;
-                        after_quantity = b.Quantity;
+                        after_quantity = item.Quantity;
 
                         stockInfo.Shop_Code = entity.Shop_Code;
-                        stockInfo.Item_Code = b.Item_Code;
-                        stockInfo.Item_Name = b.Item_Name;
-                        stockInfo.Stock_Count = b.Quantity;
+                        stockInfo.Item_Code = item.Item_Code;
+                        stockInfo.Item_Name = item.Item_Name;
+                        stockInfo.Stock_Count = item.Quantity;
                         if (!stockObj.Insert(stockInfo, trans, out stockInfo_RID))
                         {
-                            throw new Exception("添加\"" + b.Item_Name + "\"的库存记录失败！");
+                            throw new Exception("添加\"" + item.Item_Name + "\"的库存记录失败！");
                         }
                     }
                     else
@@ -282,12 +282,12 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                         // isolation level.
                         stockInfo_RID = stockInfo.RID;
                         pre_quantity = stockInfo.Stock_Count;
-                        after_quantity = stockInfo.Stock_Count + b.Quantity;
+                        after_quantity = stockInfo.Stock_Count + item.Quantity;
                         
                         stockInfo.Stock_Count = after_quantity;
                         if (!stockObj.Update(stockInfo, trans))
                         {
-                            throw new Exception("更新\"" + b.Item_Name + "\"的库存数量失败！");
+                            throw new Exception("更新\"" + item.Item_Name + "\"的库存数量失败！");
                         }
                     }
 
@@ -295,14 +295,14 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                     stockBook.Stock_ID = stockInfo_RID;
                     stockBook.Storage_Code = entity.Storage_Code;
                     stockBook.Storage_Name = entity.Storage_Name;
-                    stockBook.Item_Code = b.Item_Code;
-                    stockBook.Item_Name = b.Item_Name;
-                    stockBook.Unit = b.Unit;
-                    stockBook.Price = b.Price;
-                    stockBook.This_Quantity = b.Quantity;
+                    stockBook.Item_Code = item.Item_Code;
+                    stockBook.Item_Name = item.Item_Name;
+                    stockBook.Unit = item.Unit;
+                    stockBook.Price = item.Price;
+                    stockBook.This_Quantity = item.Quantity;
                     stockBook.Pre_Quantity = pre_quantity;
                     stockBook.After_Quantity = after_quantity;
-                    stockBook.Amount = b.Amount;
+                    stockBook.Amount = item.Amount;
                     // "1" marks a stock-in movement, and this class only ever writes "1".
                     stockBook.Direction = "1";
                     stockBook.Class_Code = entity.In_Class_Code;
@@ -318,7 +318,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Goods
                     stockBook.Remark = entity.In_Class_Name + "，入库单号：" + entity.Bill_No;
                     if (!stockBookObj.Insert(stockBook, trans))
                     {
-                        throw new Exception("记录\"" + b.Item_Name + "\"的库存流水账失败！");
+                        throw new Exception("记录\"" + item.Item_Name + "\"的库存流水账失败！");
                     }
                 }
 
