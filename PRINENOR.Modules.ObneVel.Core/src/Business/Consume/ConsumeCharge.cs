@@ -451,8 +451,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                                 {
                                     // The debit is written as a negative amount against the member
                                     // account. The reversal writes the matching positive amount.
-                                    decimal amountTemp = walletPayment.PayAmount * (-1);
-                                    new MemberAccountBook().Add(chargeMasterInfo.MemberID, amountTemp, chargeMasterInfo.Operate_Date, chargeMasterInfo.Operator_Code, chargeMasterInfo.Operator_Name,
+                                    decimal balanceChange = walletPayment.PayAmount * (-1);
+                                    new MemberAccountBook().Add(chargeMasterInfo.MemberID, balanceChange, chargeMasterInfo.Operate_Date, chargeMasterInfo.Operator_Code, chargeMasterInfo.Operator_Name,
                                         chargeMasterInfo.Shop_Code, chargeMasterInfo.Shop_Name, "消费扣款，消费单号：" + chargeMasterInfo.BizNo, systemConfig, tw.Transaction);
                                 }
 
@@ -954,8 +954,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                         //(2)如果是会员，且使用了钱包支付款项，记录存款账户流水账
                         if (walletPayment != null)  //如果有使用钱包支付款项
                         {
-                            decimal amountTemp = walletPayment.PayAmount * (-1);
-                            new MemberAccountBook().Add(chargeMasterInfo.MemberID, amountTemp, chargeMasterInfo.Operate_Date, chargeMasterInfo.Operator_Code, chargeMasterInfo.Operator_Name,
+                            decimal balanceChange = walletPayment.PayAmount * (-1);
+                            new MemberAccountBook().Add(chargeMasterInfo.MemberID, balanceChange, chargeMasterInfo.Operate_Date, chargeMasterInfo.Operator_Code, chargeMasterInfo.Operator_Name,
                                 chargeMasterInfo.Shop_Code, chargeMasterInfo.Shop_Name, "消费扣款，消费单号：" + chargeMasterInfo.BizNo, systemConfig, tw.Transaction);
                         }
 
@@ -1358,8 +1358,8 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Consume
                             {
                                 // PayAmount is already negative, so this gives a positive amount
                                 // and puts the wallet money back.
-                                decimal amountTemp = walletPayment.PayAmount * (-1);
-                                new MemberAccountBook().Add(initialCMInfo.MemberID, amountTemp, initialCMInfo.Operate_Date,
+                                decimal balanceChange = walletPayment.PayAmount * (-1);
+                                new MemberAccountBook().Add(initialCMInfo.MemberID, balanceChange, initialCMInfo.Operate_Date,
                                     initialCMInfo.Operator_Code, initialCMInfo.Operator_Name, initialCMInfo.Shop_Code, initialCMInfo.Shop_Name,
                                     "撤单返还，消费单号：" + initialCMInfo.BizNo, systemConfig, tw.Transaction);
                             }
