@@ -124,17 +124,17 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
         /// <returns>true:存在; false:不存在</returns>
         public bool ExistsByID(string memberID)
         {
-            bool status = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(memberID);
                 SqlDataReader rdr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_ID, parms);
                 if (rdr.Read())
                 {
-                    status = true;
+                    exists = true;
                 }
                 rdr.Close();
-                return status;
+                return exists;
             }
             catch (Exception ex)
             {

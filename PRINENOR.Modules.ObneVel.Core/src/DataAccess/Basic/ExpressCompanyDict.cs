@@ -135,7 +135,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
         /// </summary>
         public bool ExistsByID(String company_Code)
         {
-            bool rtn = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(company_Code);
@@ -143,11 +143,11 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
                 SqlDataReader rdr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (rdr.Read())
                 {
-                    rtn = true;
+                    exists = true;
                 }
                 rdr.Close();
 
-                return rtn;
+                return exists;
             }
             catch (Exception e)
             {
@@ -160,7 +160,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
         /// </summary>
         public bool ExistsByName(String supplier_Name)
         {
-            bool rtn = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = new SqlParameter[]{                  
@@ -170,11 +170,11 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Basic
                 SqlDataReader rdr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (rdr.Read())
                 {
-                    rtn = true;
+                    exists = true;
                 }
                 rdr.Close();
 
-                return rtn;
+                return exists;
             }
             catch (Exception e)
             {

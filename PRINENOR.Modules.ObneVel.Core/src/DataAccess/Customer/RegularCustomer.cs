@@ -140,7 +140,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
         /// <returns></returns>
         public bool ExistsByMobile(string shopCode, string mobileNo)
         {
-            bool RowExists = false;
+            bool exists = false;
 
             try
             {
@@ -153,11 +153,11 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Customer
 
                 if (dr.Read())
                 {
-                    RowExists = true;
+                    exists = true;
                 }
                 dr.Close();
 
-                return RowExists;
+                return exists;
             }
             catch (Exception ex)
             {

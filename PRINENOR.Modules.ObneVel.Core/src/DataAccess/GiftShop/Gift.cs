@@ -199,7 +199,7 @@ on shopgift.Item_Code=i.Item_Code) AS T";
        
         public bool ExistsByItemCode(string itemCode)
         {
-            bool RowExists = false;
+            bool exists = false;
 
             try
             {
@@ -209,11 +209,11 @@ on shopgift.Item_Code=i.Item_Code) AS T";
 
                 if (dr.Read())
                 {
-                    RowExists = true;
+                    exists = true;
                 }
                 dr.Close();
 
-                return RowExists;
+                return exists;
             }
             catch (Exception ex)
             {

@@ -130,18 +130,18 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop
         /// <returns></returns>
         public bool ExistsByID(int rID)
         {
-            bool val = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (dr.Read())
                 {
-                    val = true;
+                    exists = true;
                 }
                 dr.Close();
 
-                return val;
+                return exists;
             }
             catch (Exception ex)
             {
@@ -155,18 +155,18 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.GiftShop
         /// <returns></returns>
         public bool ExistsByName(string item_Name)
         {
-            bool val = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = { SQLHelper.MakeInParam("@Item_Name", SqlDbType.VarChar, item_Name) };
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (dr.Read())
                 {
-                    val = true;
+                    exists = true;
                 }
                 dr.Close();
 
-                return val;
+                return exists;
             }
             catch (Exception ex)
             {

@@ -116,17 +116,17 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         /// </summary>
         public bool ExistsByID(string category_Code)
         {
-            bool ret = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] keyParms = GetKeyParameter(category_Code);
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, keyParms);
                 if (dr.Read())
                 {
-                    ret = true;
+                    exists = true;
                 }
                 dr.Close();
-                return ret;
+                return exists;
             }
             catch (Exception exp)
             {
@@ -139,7 +139,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         /// </summary>
         public bool ExistsByName(string category_Name)
         {
-            bool ret = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = new SqlParameter[]
@@ -150,10 +150,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (dr.Read())
                 {
-                    ret = true;
+                    exists = true;
                 }
                 dr.Close();
-                return ret;
+                return exists;
             }
             catch(Exception exp)
             {

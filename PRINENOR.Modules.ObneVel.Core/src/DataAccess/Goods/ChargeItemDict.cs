@@ -106,7 +106,7 @@ ON dict.Item_Code=stock.Stock_Item_Code";
 		/// <returns></returns>
 		public bool ExistsByCode(String itemCode)
 		{
-			bool retVal = false;
+			bool exists = false;
 			try
 			{
 				SqlParameter[] _parms = new SqlParameter[1]{
@@ -116,10 +116,10 @@ ON dict.Item_Code=stock.Stock_Item_Code";
 				SqlDataReader dr=SQLHelper.ExecuteReader(DBConfig.ConnectionString,CommandType.Text,SQL_EXISTS_BY_CODE,_parms);
 				if(dr.Read())
 				{
-					retVal = true;
+					exists = true;
 				}
 				dr.Close();
-				return retVal;
+				return exists;
 			}
 			catch(Exception ex)
 			{
@@ -134,7 +134,7 @@ ON dict.Item_Code=stock.Stock_Item_Code";
 		/// <returns></returns>
 		public bool ExistsByName(String item_Name)
 		{
-			bool retVal = false;
+			bool exists = false;
 			try
 			{
 				SqlParameter[] _parms = new SqlParameter[1]{
@@ -144,10 +144,10 @@ ON dict.Item_Code=stock.Stock_Item_Code";
 				SqlDataReader dr=SQLHelper.ExecuteReader(DBConfig.ConnectionString,CommandType.Text,SQL_EXISTS_BY_NAME,_parms);
 				if(dr.Read())
 				{
-					retVal = true;
+					exists = true;
 				}
 				dr.Close();
-				return retVal;
+				return exists;
 			}
 			catch(Exception ex)
 			{

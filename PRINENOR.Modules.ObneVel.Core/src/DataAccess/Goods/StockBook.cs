@@ -174,17 +174,17 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         /// <returns></returns>
         public bool ExistsByID(int rID)
         {
-            bool ret = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
                 SqlDataReader reader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (reader.Read())
                 {
-                    ret = true;
+                    exists = true;
                 }
                 reader.Close();
-                return ret;
+                return exists;
             }
             catch (Exception e)
             {
@@ -198,7 +198,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         /// <returns></returns>
         public bool ExistsByName(string storage_Name)
         {
-            bool ret = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = new SqlParameter[]{
@@ -207,10 +207,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
                 SqlDataReader reader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (reader.Read())
                 {
-                    ret = true;
+                    exists = true;
                 }
                 reader.Close();
-                return ret;
+                return exists;
             }
             catch (Exception e)
             {

@@ -152,17 +152,17 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         /// <returns></returns>
         public bool ExistsByID(string supplier_Code)
         {
-            bool ret = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(supplier_Code);
                 SqlDataReader reader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (reader.Read())
                 {
-                    ret = true;
+                    exists = true;
                 }
                 reader.Close();
-                return ret;
+                return exists;
             }
             catch (Exception e)
             {
@@ -176,7 +176,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
         /// <returns></returns>
         public bool ExistsByName(string supplier_Name)
         {
-            bool ret = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = new SqlParameter[]{
@@ -185,10 +185,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Goods
                 SqlDataReader reader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (reader.Read())
                 {
-                    ret = true;
+                    exists = true;
                 }
                 reader.Close();
-                return ret;
+                return exists;
             }
             catch (Exception e)
             {

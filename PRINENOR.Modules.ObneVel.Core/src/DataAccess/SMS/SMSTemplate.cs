@@ -145,7 +145,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
 		/// </summary>
 		public bool ExistsByID(int rID)
 		{
-            bool retVal = false;
+            bool exists = false;
 			try
 			{                
                 SqlParameter[] parms = this.GetKeyParameter(rID);
@@ -153,10 +153,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
 				SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString,CommandType.Text,SQL_EXISTS_BY_ID,parms);	
 				if (dr.Read())
 				{
-					retVal = true;
+					exists = true;
 				}
 				dr.Close();
-				return retVal;
+				return exists;
 			}
 			catch(Exception ex)
 			{
@@ -169,7 +169,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
         /// </summary>
         public bool ExistsByName(string title)
         {
-            bool retVal = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = new SqlParameter[] { SQLHelper.MakeInParam("@Title", SqlDbType.VarChar, title) };
@@ -177,10 +177,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (dr.Read())
                 {
-                    retVal = true;
+                    exists = true;
                 }
                 dr.Close();
-                return retVal;
+                return exists;
             }
             catch (Exception ex)
             {

@@ -163,17 +163,17 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
         /// </summary>
         public bool ExistsByID(int rID)
         {
-            bool rtnVal = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (dr.Read())
                 {
-                    rtnVal = true;
+                    exists = true;
                 }
                 dr.Close();
-                return rtnVal;
+                return exists;
             }
             catch (Exception ex)
             {
@@ -186,7 +186,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
         /// </summary>
         public bool ExistsByName(string userID, string menuFullName)
         {
-            bool rtnVal = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = new SqlParameter[2];
@@ -197,10 +197,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (dr.Read())
                 {
-                    rtnVal = true;
+                    exists = true;
                 }
                 dr.Close();
-                return rtnVal;
+                return exists;
             }
             catch (Exception ex)
             {

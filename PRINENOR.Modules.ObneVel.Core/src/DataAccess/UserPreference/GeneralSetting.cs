@@ -128,17 +128,17 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.UserPreference
         /// </summary>
         public bool ExistsByID(int rID)
         {
-            bool rtnVal = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (dr.Read())
                 {
-                    rtnVal = true;
+                    exists = true;
                 }
                 dr.Close();
-                return rtnVal;
+                return exists;
             }
             catch (Exception ex)
             {
