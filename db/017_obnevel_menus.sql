@@ -1,4 +1,4 @@
--- 017 ObneVel admin web, second half: the gift exchange orders page (sale/gift_exchange_editlist, its cancel with the
+-- 017 ObneVel admin web, menu rows of more pages: the gift exchange orders page (sale/gift_exchange_editlist, its cancel with the
 -- exchange notice) in the 营销 menu.
 INSERT INTO "va_UPMS_Privileges" ("PrivilegeID", "ParentID", "ModuleID", "PrivilegeName", "PrivilegeDesc", "DefaultPageURL", "Icon", "GroupNum", "SortIndex") VALUES
   (1858, 1850, 17, '礼品兑换单', '营销-礼品兑换单', '/modules/member/sale/gift_exchange_editlist.aspx', '', '2', 2)
