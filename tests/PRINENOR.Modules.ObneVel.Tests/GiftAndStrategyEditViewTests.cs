@@ -7,7 +7,8 @@ using Xunit;
 namespace PRINENOR.Modules.ObneVel.Tests
 {
     /// <summary>
-    /// 017 第二部分的页面（issue 28 所见）：编辑页列出代码所比较的选项，营销策略规则以 txtChargeAmount 提交，礼品图片上传执行页面的 UpLoad。
+    /// 017 的项目、礼品与营销策略编辑页：编辑页列出代码所比较的选项，营销策略规则以 txtChargeAmount 提交，礼品图片上传执行页面的 UpLoad，
+    /// 礼品赠送撤单在库存少于赠送数量时把库存放回。
     /// </summary>
     public partial class ObneVelJobsTests
     {
