@@ -177,58 +177,56 @@ namespace PRINENOR.Modules.ObneVel.basic
             // counts.
             if (actName == "SetOnTheJob")
             {
-                int num = 0;
-                int num2 = 0;
-                string[] array = idarr;
-                for (int i = 0; i < array.Length; i++)
+                int successCount = 0;
+                int failCount = 0;
+                for (int i = 0; i < idarr.Length; i++)
                 {
-                    string text = array[i];
+                    string employeeCode = idarr[i];
                     try
                     {
-                        if (!this.employee.UpdateStatus(text, EmployeeStatus.OnTheJob.ToString("d")))
+                        if (!this.employee.UpdateStatus(employeeCode, EmployeeStatus.OnTheJob.ToString("d")))
                         {
-                            num2++;
+                            failCount++;
                         }
                         else
                         {
-                            num++;
+                            successCount++;
                         }
                     }
                     catch (Exception)
                     {
-                        num2++;
+                        failCount++;
                     }
                 }
-                this.result = "操作完毕！共选中 " + idarr.Length.ToString() + " 条记录，更新成功 " + num.ToString() + " 条，失败 " + num2.ToString() + " 条！";
+                this.result = "操作完毕！共选中 " + idarr.Length.ToString() + " 条记录，更新成功 " + successCount.ToString() + " 条，失败 " + failCount.ToString() + " 条！";
                 return;
             }
             else
             {
                 if (actName == "SetDimission")
                 {
-                    int num3 = 0;
-                    int num4 = 0;
-                    string[] array = idarr;
-                    for (int i = 0; i < array.Length; i++)
+                    int successCount = 0;
+                    int failCount = 0;
+                    for (int i = 0; i < idarr.Length; i++)
                     {
-                        string text2 = array[i];
+                        string employeeCode = idarr[i];
                         try
                         {
-                            if (!this.employee.UpdateStatus(text2, EmployeeStatus.Dimission.ToString("d")))
+                            if (!this.employee.UpdateStatus(employeeCode, EmployeeStatus.Dimission.ToString("d")))
                             {
-                                num4++;
+                                failCount++;
                             }
                             else
                             {
-                                num3++;
+                                successCount++;
                             }
                         }
                         catch (Exception)
                         {
-                            num4++;
+                            failCount++;
                         }
                     }
-                    this.result = "操作完毕！共选中 " + idarr.Length.ToString() + " 条记录，更新成功 " + num3.ToString() + " 条，失败 " + num4.ToString() + " 条！";
+                    this.result = "操作完毕！共选中 " + idarr.Length.ToString() + " 条记录，更新成功 " + successCount.ToString() + " 条，失败 " + failCount.ToString() + " 条！";
                 }
             }
         }
@@ -282,8 +280,8 @@ namespace PRINENOR.Modules.ObneVel.basic
         /// </summary>
         public void LoadShops()
         {
-            ShopDict obj = new ShopDict();
-            DataTable dataList = obj.GetDataList("", "Shop_Code ASC");
+            ShopDict shopDict = new ShopDict();
+            DataTable dataList = shopDict.GetDataList("", "Shop_Code ASC");
             this.ddlShops.DataSource = dataList;
             this.ddlShops.DataTextField = "Shop_Name";
             this.ddlShops.DataValueField = "Shop_Code";

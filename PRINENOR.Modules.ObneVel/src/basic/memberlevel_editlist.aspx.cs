@@ -119,61 +119,59 @@ namespace PRINENOR.Modules.ObneVel.basic
             }
             if (actName == "Enable")
             {
-                int num = 0;
-                int num2 = 0;
-                string[] array = idarr;
+                int successCount = 0;
+                int failCount = 0;
                 // Each id is updated on its own, and an exception counts as a failure instead of
                 // ending the loop, so one bad id doesn't block the rest.
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < idarr.Length; i++)
                 {
-                    string text = array[i];
+                    string levelCode = idarr[i];
                     try
                     {
                         // The status is written as its numeric enum value ("d" format), not its
                         // name.
-                        if (!levelObj.UpdateStatus(text, MemberLevel.Status.Enabled.ToString("d")))
+                        if (!levelObj.UpdateStatus(levelCode, MemberLevel.Status.Enabled.ToString("d")))
                         {
-                            num2++;
+                            failCount++;
                         }
                         else
                         {
-                            num++;
+                            successCount++;
                         }
                     }
                     catch (Exception)
                     {
-                        num2++;
+                        failCount++;
                     }
                 }
                 // Example: 5 selected, 4 updated and 1 failed gives "共选中 5 … 成功 4 … 失败 1".
-                this.result = "操作完毕！共选中 " + idarr.Length.ToString() + " 条记录，更新成功 " + num.ToString() + " 条，失败 " + num2.ToString() + " 条！";
+                this.result = "操作完毕！共选中 " + idarr.Length.ToString() + " 条记录，更新成功 " + successCount.ToString() + " 条，失败 " + failCount.ToString() + " 条！";
                 return;
             }
             if (actName == "Disable")
             {
-                int num3 = 0;
-                int num4 = 0;
-                string[] array = idarr;
-                for (int i = 0; i < array.Length; i++)
+                int successCount = 0;
+                int failCount = 0;
+                for (int i = 0; i < idarr.Length; i++)
                 {
-                    string text2 = array[i];
+                    string levelCode = idarr[i];
                     try
                     {
-                        if (!levelObj.UpdateStatus(text2, MemberLevel.Status.Disabled.ToString("d")))
+                        if (!levelObj.UpdateStatus(levelCode, MemberLevel.Status.Disabled.ToString("d")))
                         {
-                            num4++;
+                            failCount++;
                         }
                         else
                         {
-                            num3++;
+                            successCount++;
                         }
                     }
                     catch (Exception)
                     {
-                        num4++;
+                        failCount++;
                     }
                 }
-                this.result = "操作完毕！共选中 " + idarr.Length.ToString() + " 条记录，更新成功 " + num3.ToString() + " 条，失败 " + num4.ToString() + " 条！";
+                this.result = "操作完毕！共选中 " + idarr.Length.ToString() + " 条记录，更新成功 " + successCount.ToString() + " 条，失败 " + failCount.ToString() + " 条！";
             }
         }
         protected override Repeater RpMainData

@@ -14,7 +14,7 @@ namespace PRINENOR.Modules.ObneVel.basic
     {
         #region 页面加载
 
-        public int flag=0;
+        public int editMode=0;
         private string shopcode;
         public ShopDictInfo shopInfo = new ShopDictInfo();
         private ShopDict shopDict = new ShopDict();
@@ -26,20 +26,20 @@ namespace PRINENOR.Modules.ObneVel.basic
             if (!string.IsNullOrEmpty(act))
             {
                 act = act.ToLower();
-                bool flag = false;
+                bool succeeded = false;
                 string errorInfo = null;
                 switch (act)
                 {
                     case "add":
                         
                         {
-                            flag = Add(out errorInfo);
+                            succeeded = Add(out errorInfo);
                             break;
                         }
                     case "update":
                         {
                           
-                            flag = Update(out errorInfo);
+                            succeeded = Update(out errorInfo);
                             break;
                         }
                     default:
@@ -47,7 +47,7 @@ namespace PRINENOR.Modules.ObneVel.basic
                             break;
                         }
                 }
-                if (flag)
+                if (succeeded)
                 {
                     base.ResponseOk();
                 }
@@ -73,10 +73,10 @@ namespace PRINENOR.Modules.ObneVel.basic
              
             if (!string.IsNullOrEmpty(shopcode))
             {
-                flag = 1;
+                editMode = 1;
             }
 
-            if (!Page.IsPostBack && flag ==1   )
+            if (!Page.IsPostBack && editMode ==1   )
             {
                 shopInfo = shopDict.GetEntity(shopcode);
                 if (string.IsNullOrEmpty(shopInfo.Shop_Code))
@@ -134,9 +134,9 @@ namespace PRINENOR.Modules.ObneVel.basic
             {
                 shopInfo.Status = ShopStatus.Enabled.ToString("d");
                 string errInfo = null;
-                bool flag = shopDict.Add(shopInfo, out errInfo);
+                bool added = shopDict.Add(shopInfo, out errInfo);
 
-                if (flag)
+                if (added)
                 {
                     return true;
                 }
@@ -200,8 +200,8 @@ namespace PRINENOR.Modules.ObneVel.basic
             try
             {
                 string errInfo = null;
-                bool flag = shopDict.Update(shopInfo, oldShopName, out errInfo);
-                if (flag)
+                bool updated = shopDict.Update(shopInfo, oldShopName, out errInfo);
+                if (updated)
                 {
                     return true;
                 }

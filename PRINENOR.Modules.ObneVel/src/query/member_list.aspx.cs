@@ -355,9 +355,9 @@ namespace PRINENOR.Modules.ObneVel.query
         {
             string orderBy = base.OrderBy;
             DataTable dt = this.memberObj.GetMemberDataList(base.SqlCondition, orderBy);
-            DataTable dt1 = new DataTable();
-            dt1.TableName = "会员列表";
-            List<DataColumn> parameters = new List<DataColumn>()
+            DataTable exportTable = new DataTable();
+            exportTable.TableName = "会员列表";
+            List<DataColumn> exportColumns = new List<DataColumn>()
             {
                 new DataColumn{ColumnName="MemberID",Caption="会员ID"}
                ,new DataColumn{ColumnName="Member_Name",Caption="会员姓名"}
@@ -381,36 +381,36 @@ namespace PRINENOR.Modules.ObneVel.query
                ,new DataColumn{ColumnName="Status",Caption="会员状态"}
             };
 
-            foreach (DataColumn dc in parameters)
+            foreach (DataColumn dc in exportColumns)
             {
                 DataColumn dataColumn = new DataColumn();
                 dataColumn.ColumnName = dc.ColumnName;
                 dataColumn.DataType = dc.DataType;
                 dataColumn.Caption = dc.Caption;
-                dt1.Columns.Add(dataColumn);
+                exportTable.Columns.Add(dataColumn);
             }
 
             foreach (DataRow dr in dt.Rows)
             {
-                DataRow drow = dt1.NewRow();
+                DataRow drow = exportTable.NewRow();
 
-                foreach (DataColumn dc1 in dt1.Columns)
+                foreach (DataColumn exportColumn in exportTable.Columns)
                 {
 
-                    drow[dc1.ColumnName] = dr[dc1.ColumnName];
-                    if (dc1.ColumnName == "Status")
+                    drow[exportColumn.ColumnName] = dr[exportColumn.ColumnName];
+                    if (exportColumn.ColumnName == "Status")
                     {
-                        drow[dc1.ColumnName] = Enums.MemberStatusConverter.Convert_Value_ToText(dr[dc1.ColumnName].ToString());
+                        drow[exportColumn.ColumnName] = Enums.MemberStatusConverter.Convert_Value_ToText(dr[exportColumn.ColumnName].ToString());
                     }
                 }
 
-                dt1.Rows.Add(drow);
+                exportTable.Rows.Add(drow);
             }
 
 
             List<DataTable> dataTableList = new List<DataTable>();
-            dataTableList.Add(dt1);
-            ExcelHelper.ExportToExcel_AspNet(dt1.TableName, dataTableList, "");
+            dataTableList.Add(exportTable);
+            ExcelHelper.ExportToExcel_AspNet(exportTable.TableName, dataTableList, "");
         }
 
         public void btnSearch_Click(object sender, EventArgs e)
