@@ -19,7 +19,7 @@ namespace PRINENOR.Modules.ObneVel.activity
 
         public AnnouncementInfo announcementInfo = new AnnouncementInfo();
         private Announcement announcement = new Announcement();
-        public int flag = 0;
+        public int editMode = 0;
         private int RID;
 
         #region Page_Load
@@ -61,14 +61,14 @@ namespace PRINENOR.Modules.ObneVel.activity
 
             if (RID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
 
 
 
             if (IsPostBack == false)
             {
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     announcementInfo = announcement.GetEntity(RID);
                     if (announcementInfo == null || announcementInfo.RID == 0)

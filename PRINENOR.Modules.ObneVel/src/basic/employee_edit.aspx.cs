@@ -15,7 +15,7 @@ namespace PRINENOR.Modules.ObneVel.basic
         /// <summary>
         /// 编辑状态，0为添加，1为编辑
         /// </summary>
-        public int flag = 0;
+        public int editMode = 0;
         public EmployeeInfo employeeInfo = new EmployeeInfo();
         private Employee employee = new Employee();
         private string employeeCode;
@@ -63,12 +63,12 @@ namespace PRINENOR.Modules.ObneVel.basic
                 }
                 return;
             }
-            // A non-empty employeecode switches the page to edit mode (flag 1).
+            // A non-empty employeecode switches the page to edit mode (editMode 1).
             employeeCode = context.GetStringFromQueryString("employeecode");
 
             if (!string.IsNullOrEmpty(this.employeeCode))
             {
-                this.flag = 1;
+                this.editMode = 1;
             }
             if (!this.Page.IsPostBack)
             {
@@ -89,7 +89,7 @@ namespace PRINENOR.Modules.ObneVel.basic
                 }
                 catch { }
 
-                if (this.flag == 1)
+                if (this.editMode == 1)
                 {
                     this.employeeInfo = this.employee.GetEntity(this.employeeCode);
                     // GetEntity is expected to return an empty entity, not null, when no record is

@@ -15,7 +15,7 @@ namespace PRINENOR.Modules.ObneVel.basic
         /// <summary>
         /// 编辑状态，0为添加，1为编辑
         /// </summary>
-        public int flag = 0;
+        public int editMode = 0;
         public ExpressCompanyDictInfo companyInfo = new ExpressCompanyDictInfo();
         private ExpressCompanyDict company = new ExpressCompanyDict();
         private string companyCode;
@@ -64,12 +64,12 @@ namespace PRINENOR.Modules.ObneVel.basic
 
             if (!string.IsNullOrEmpty(this.companyCode))
             {
-                this.flag = 1;
+                this.editMode = 1;
             }
             if (!this.Page.IsPostBack)
             {
 
-                if (this.flag == 1)
+                if (this.editMode == 1)
                 {
                     this.companyInfo = this.company.GetEntity(this.companyCode);
                     // An empty Company_Code means no record was found, and Response.End stops the

@@ -17,7 +17,7 @@ namespace PRINENOR.Modules.ObneVel.basic
     {
         public MemberLevelDictInfo levelInfo = new MemberLevelDictInfo();
         private MemberLevelDict level = new MemberLevelDict();
-        public int flag = 0;
+        public int editMode = 0;
         string levelCode;
 
         #region Page_Load
@@ -59,12 +59,12 @@ namespace PRINENOR.Modules.ObneVel.basic
 
             if (!string.IsNullOrEmpty(levelCode))
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (IsPostBack == false)
             {
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     levelInfo = level.GetEntity(levelCode);
                     if (string.IsNullOrEmpty(levelInfo.Level_Code))

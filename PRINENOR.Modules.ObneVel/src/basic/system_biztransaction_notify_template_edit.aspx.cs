@@ -24,12 +24,12 @@ namespace PRINENOR.Modules.ObneVel.basic
             {
                 actValue = actValue.ToLower();
                 bool rslt = false;
-                string flag =null;
+                string saveState =null;
                 string errorInfo = null;
                 switch (actValue)
                 {
                     case "save":
-                        rslt = this.Save(out flag,out errorInfo);
+                        rslt = this.Save(out saveState,out errorInfo);
                         break;
                     default:
                         errorInfo = "未知的参数值：act=" + actValue;
@@ -38,15 +38,15 @@ namespace PRINENOR.Modules.ObneVel.basic
 
                 if (rslt)
                 {
-                    if (flag == "0")
+                    if (saveState == "0")
                     {
                         base.ResponseError("保存失败！");
                     }
-                    else if (flag == "1")
+                    else if (saveState == "1")
                     {
                         base.ResponseOk();
                     }
-                    else if (flag == "2")
+                    else if (saveState == "2")
                     {
                         base.ResponseError("部分模板保存失败：<br/>"+errorInfo);
                     }
@@ -85,13 +85,12 @@ namespace PRINENOR.Modules.ObneVel.basic
 
         private string GetTemplateContent(DataTable dtbData, string key)
         {
-            string val = dtbData.Select("Template_Key='" + key + "'")[0]["Template_value"].ToString();
-            return val;
+            return dtbData.Select("Template_Key='" + key + "'")[0]["Template_value"].ToString();
         }
 
-        private bool Save(out string flag,out string errorInfo)
+        private bool Save(out string saveState,out string errorInfo)
         {
-            flag = "0";
+            saveState = "0";
             errorInfo = string.Empty;
             if (SystemInfo.SoftInfo.SoftLevel == "1" || SystemInfo.SoftInfo.SoftLevel == "2" || SystemInfo.SoftInfo.SoftLevel == "3")
             {
@@ -226,11 +225,11 @@ namespace PRINENOR.Modules.ObneVel.basic
 
                 if (errList.Count == 0)
                 {
-                    flag = "1";
+                    saveState = "1";
                 }
                 else if (errList.Count>0)
                 {
-                    flag = "2";
+                    saveState = "2";
                     foreach (string str in errList)
                     {
                         errorInfo += (str + "<br/>");

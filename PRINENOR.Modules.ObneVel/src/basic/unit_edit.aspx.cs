@@ -17,7 +17,7 @@ namespace PRINENOR.Modules.ObneVel.basic
         /// <summary>
         /// 流程标志（1=编辑；0=新增）
         /// </summary>
-        public int flag;
+        public int editMode;
 
         private int RID;
 
@@ -59,13 +59,13 @@ namespace PRINENOR.Modules.ObneVel.basic
             this.RID = this.context.GetIntFromQueryString("rid");
             if (this.RID != -1)
             {
-                this.flag = 1;
+                this.editMode = 1;
             }
             #endregion
 
             if (!this.Page.IsPostBack)
             {
-                if (this.flag == 1)
+                if (this.editMode == 1)
                 {
                     unitInfo = unit.GetEntity(this.RID);
                     if (string.IsNullOrEmpty(unitInfo.Unit_Name))

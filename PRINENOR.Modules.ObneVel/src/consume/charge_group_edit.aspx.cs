@@ -17,7 +17,7 @@ namespace PRINENOR.Modules.ObneVel.consume
 
         public ChargeGroupInfo groupInfo = new ChargeGroupInfo();
 
-        public int flag = 0;   //1为修改进入,0为添加进入
+        public int editMode = 0;   //1为修改进入,0为添加进入
 
         int RID;
 
@@ -57,10 +57,10 @@ namespace PRINENOR.Modules.ObneVel.consume
             RID = this.context.GetIntFromQueryString("rid");
             if (RID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
 
-            if (!Page.IsPostBack && flag == 1)
+            if (!Page.IsPostBack && editMode == 1)
             {
                 groupInfo = group.GetEntity(this.RID,true );
                 if (groupInfo == null || groupInfo.RID == 0)
@@ -150,11 +150,11 @@ namespace PRINENOR.Modules.ObneVel.consume
                 groupInfo.Operator_Code = base.EmployeeID;
                 groupInfo.Operator_Name = base.EmployeeName;
                 groupInfo.Shop_Code = base.ShopCode;
-                string temp = null;
-                bool flag = group.Add(groupInfo, out temp);
-                if (flag == false)
+                string errInfo = null;
+                bool added = group.Add(groupInfo, out errInfo);
+                if (added == false)
                 {
-                    errorInfo = temp;
+                    errorInfo = errInfo;
                     return false;
                 }
                 return true;
@@ -248,11 +248,11 @@ namespace PRINENOR.Modules.ObneVel.consume
             #region 执行Update()
             try
             {
-                string temp = null;
-                bool flag = group.Update(groupInfo, groupName, out temp);
-                if (flag == false)
+                string errInfo = null;
+                bool updated = group.Update(groupInfo, groupName, out errInfo);
+                if (updated == false)
                 {
-                    errorInfo = temp;
+                    errorInfo = errInfo;
                     return false;
                 }
                 return true;

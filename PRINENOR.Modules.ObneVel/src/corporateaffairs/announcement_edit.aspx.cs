@@ -12,7 +12,7 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
     {
         public Core.Model.CorporateAffairs.AnnouncementInfo announcementInfo = new Core.Model.CorporateAffairs.AnnouncementInfo();
         Core.Business.CorporateAffairs.Announcement announcement = new Core.Business.CorporateAffairs.Announcement();
-        public int flag;
+        public int editMode;
         private int RID;
 
         protected void Page_Load(object sender, EventArgs e)
@@ -45,11 +45,11 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
 
             RID = context.GetIntFromQueryString("RID");
             if (RID != -1)
-                this.flag = 1;
+                this.editMode = 1;
 
             if (!Page.IsPostBack)
             {
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     announcementInfo = announcement.GetEntity(RID);
                     if (announcementInfo == null || announcementInfo.RID == 0)

@@ -14,7 +14,7 @@ namespace PRINENOR.Modules.ObneVel.gift
     public partial class gift_category_edit : PRINENOR.Modules.ObneVel.WebBase.BasePage_Edit
     {
         #region 属性
-        public int flag = 0;  // 0:新建,1:编辑
+        public int editMode = 0;  // 0:新建,1:编辑
 
         public GiftCategoryDictInfo categoryInfo = new GiftCategoryDictInfo();
         #endregion
@@ -57,11 +57,11 @@ namespace PRINENOR.Modules.ObneVel.gift
             }
 
             this.categoryCode = context.GetStringFromQueryString("categoryCode");
-            if (!string.IsNullOrEmpty(this.categoryCode)) { flag = 1; }//判断该页面对应的是新建还是编辑操作
+            if (!string.IsNullOrEmpty(this.categoryCode)) { editMode = 1; }//判断该页面对应的是新建还是编辑操作
 
             if (!Page.IsPostBack)
             {
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     this.categoryInfo = this.category.GetEntity(categoryCode);
                     //防止用户自己输入一个不存在这个ID的编辑页面

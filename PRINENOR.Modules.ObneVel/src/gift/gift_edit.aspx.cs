@@ -23,7 +23,7 @@ namespace PRINENOR.Modules.ObneVel.gift
 {
 public class gift_edit : PRINENOR.Modules.ObneVel.WebBase.BasePage_Edit
 {
-    public int flag = 0; // 0:add;1:update
+    public int editMode = 0; // 0:add;1:update
 
     public GiftDictInfo giftInfo = new GiftDictInfo();
 
@@ -83,13 +83,13 @@ public class gift_edit : PRINENOR.Modules.ObneVel.WebBase.BasePage_Edit
         RID = context.GetIntFromQueryString("RID");
         if (RID != -1) 
         {
-            flag = 1;
+            editMode = 1;
         }
 
         if (!this.Page.IsPostBack)
         {
             string sShopCode;
-            if (flag == 0)
+            if (editMode == 0)
             {
                 sShopCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopcode"]);
                 if (string.IsNullOrEmpty(sShopCode))
@@ -129,7 +129,7 @@ public class gift_edit : PRINENOR.Modules.ObneVel.WebBase.BasePage_Edit
 
             //绑定自动编码部分
                 txtItemCode.Text = this.gift.GetNewItemCode();
-            if (flag == 1)//update
+            if (editMode == 1)//update
             {
                 giftInfo = gift.GetEntity(RID);
                 if (giftInfo.RID == 0)

@@ -14,7 +14,7 @@ namespace PRINENOR.Modules.ObneVel.gift
     public class supplier_edit : BasePage_Edit
     {
         //0：常规新增修改记录; 1：指定编辑某条记录
-        public int flag = 0;   
+        public int editMode = 0;   
 
         public SupplierInfo supplierInfo = new SupplierInfo();
 
@@ -38,19 +38,19 @@ namespace PRINENOR.Modules.ObneVel.gift
             {
                 act = act.ToLower();
 
-                bool flag = false;
+                bool succeeded = false;
                 string errorInfo = null;
                 switch (act)
                 {
                     case "add":
-                        flag = Add(out errorInfo);
+                        succeeded = Add(out errorInfo);
                         break;
                     case "update":
-                        flag = Update(out errorInfo);
+                        succeeded = Update(out errorInfo);
                         break;
                 }
 
-                if (flag) { ResponseOk(); }
+                if (succeeded) { ResponseOk(); }
                 else
                 {
                     if (string.IsNullOrEmpty(act)) { errorInfo = "未知的参数值：act=" + act; }
@@ -64,13 +64,13 @@ namespace PRINENOR.Modules.ObneVel.gift
 
             if (!string.IsNullOrEmpty(supplierCode))
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!Page.IsPostBack)
             {
                 //编辑页面加载时，读取实体信息，填入控件，如果该实体不存在，退出页面
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     supplierInfo = supplier.GetEntity(supplierCode);
                     if (string.IsNullOrEmpty(supplierInfo.Supplier_Code)) { Response.Write("该记录不存在或已经删除!"); Response.End(); }

@@ -15,7 +15,7 @@ namespace PRINENOR.Modules.ObneVel.giftshop
 {
     public partial class gift_edit : PRINENOR.Modules.ObneVel.WebBase.BasePage_Edit
     {
-        public int flag = 0; 
+        public int editMode = 0; 
 
         public GiftDictInfo giftDictInfo = new GiftDictInfo();
         public GiftInfo giftInfo = new GiftInfo();
@@ -69,12 +69,12 @@ namespace PRINENOR.Modules.ObneVel.giftshop
             RID = context.GetIntFromQueryString("RID");
             if (RID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
 
 
 
-            if (!Page.IsPostBack && flag == 1)
+            if (!Page.IsPostBack && editMode == 1)
             {
                 giftInfo = this.gift.GetEntity(RID);
 

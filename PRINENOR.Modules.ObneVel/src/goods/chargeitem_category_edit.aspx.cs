@@ -19,7 +19,7 @@ namespace PRINENOR.Modules.ObneVel.goods
 
         private ChargeItemCategoryDict category = new ChargeItemCategoryDict();
 
-        public int flag = 0;
+        public int editMode = 0;
 
         private string categoryCode = null;
 
@@ -73,12 +73,12 @@ namespace PRINENOR.Modules.ObneVel.goods
             if (!string.IsNullOrEmpty(categoryCode))
             {
                 //表示编辑
-                flag = 1;
+                editMode = 1;
             }
 
             if (!Page.IsPostBack)
             {
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     categoryInfo = category.GetEntity(categoryCode);
                     // An empty code on the loaded entity is treated as a missing or deleted

@@ -23,7 +23,7 @@ namespace PRINENOR.Modules.ObneVel.goods
         public ChargeItemDictInfo chargeItemInfo = new ChargeItemDictInfo();
         ChargeItemDict chargeItem = new ChargeItemDict();
         // flag为0是添加，1为编辑
-        public int flag;
+        public int editMode;
         int RID;
 
         /// <summary>
@@ -73,13 +73,13 @@ namespace PRINENOR.Modules.ObneVel.goods
             RID = this.context.GetIntFromQueryString("RID");
             if (RID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!Page.IsPostBack)
             {
                 #region 添加时校验店铺代码及权限
-                if (flag == 0)
+                if (editMode == 0)
                 {
                     string _doShopCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopcode"]);
                     if (string.IsNullOrEmpty(_doShopCode))
@@ -129,7 +129,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 this.txtMemberDiscount.Text = "1";
                 #endregion
 
-                if (flag == 1)
+                if (editMode == 1)
                 {
 
                     #region 进行编辑前的数据加载

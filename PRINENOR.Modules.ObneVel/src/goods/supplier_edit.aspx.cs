@@ -4,7 +4,7 @@ namespace PRINENOR.Modules.ObneVel.goods
 {
     public class supplier_edit : WebBase.BasePage_Edit
     {
-        public int flag; //1为编辑操作，其它为添加操作
+        public int editMode; //1为编辑操作，其它为添加操作
         public Core.Model.Goods.SupplierInfo supplierInfo = new Core.Model.Goods.SupplierInfo();
         private Core.Business.Goods.Supplier supplier = new Core.Business.Goods.Supplier();
         private string supplierCode;
@@ -56,9 +56,9 @@ namespace PRINENOR.Modules.ObneVel.goods
             supplierCode = context.GetStringFromQueryString("suppliercode");
             if (!string.IsNullOrEmpty(supplierCode))
             {
-                flag = 1;
+                editMode = 1;
             }
-            if ((!Page.IsPostBack) && flag == 1)
+            if ((!Page.IsPostBack) && editMode == 1)
             {
                 supplierInfo = supplier.GetEntity(supplierCode);
                 if (string.IsNullOrEmpty(supplierInfo.Supplier_Code))

@@ -22,7 +22,7 @@ namespace PRINENOR.Modules.ObneVel.member
         Member member = new Member();
         public MemberBasicInfo memberInfo = new MemberBasicInfo();
 
-        public int flag;
+        public int memberGiven;
         private string memberID;
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -57,12 +57,12 @@ namespace PRINENOR.Modules.ObneVel.member
                 return;
             }
 
-            // flag becomes 1 only when a MemberID is given. Without one, only the shop code is
+            // memberGiven becomes 1 only when a MemberID is given. Without one, only the shop code is
             // filled in.
             memberID = context.GetStringFromQueryString("MemberID");
             if (!string.IsNullOrEmpty(memberID))
             {
-                this.flag = 1;
+                this.memberGiven = 1;
             }
 
             if (!Page.IsPostBack)
@@ -70,7 +70,7 @@ namespace PRINENOR.Modules.ObneVel.member
                 // The operator's shop code is written on every first load, whether or not a member
                 // is given.
                 hfShopCode.Value = base.ShopCode;
-                if (flag == 1)
+                if (memberGiven == 1)
                 {
                     memberInfo = member.GetEntity(memberID);
                     // A missing member comes back as an entity with an empty MemberID rather than

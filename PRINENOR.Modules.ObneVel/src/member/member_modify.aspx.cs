@@ -33,10 +33,9 @@ namespace PRINENOR.Modules.ObneVel.member
 
         private Member member = new Member();
         /// <summary>
-        /// flag = 1 means a MemberID was given; the local bool flag in the Ajax branch hides this
-        /// field.
+        /// memberGiven = 1 means a MemberID was given.
         /// </summary>
-        public int flag = 0;
+        public int memberGiven = 0;
 
         string memberID;
 
@@ -71,16 +70,16 @@ namespace PRINENOR.Modules.ObneVel.member
                 paramAct = paramAct.ToLower();
 
                 //执行操作
-                bool flag = false;
+                bool updated = false;
                 string errorInfo = null;
                 switch (paramAct)
                 {
                     case "update":
-                        flag = Update(out errorInfo);                        
+                        updated = Update(out errorInfo);                        
                         break;
                 }
 
-                if (flag)
+                if (updated)
                 {
                     this.ResponseOk();
                     return;
@@ -99,10 +98,10 @@ namespace PRINENOR.Modules.ObneVel.member
             memberID = context.GetStringFromQueryString("MemberID");
             if (!string.IsNullOrEmpty(memberID))
             {
-                flag = 1;
+                memberGiven = 1;
             }
 
-            if (!Page.IsPostBack && flag == 1)
+            if (!Page.IsPostBack && memberGiven == 1)
             {                
                 memberInfo = member.GetEntity(memberID);
                 // A missing member ends the response, so none of the field binding below runs.

@@ -31,7 +31,7 @@ namespace PRINENOR.Modules.ObneVel.pointcard
         /// <summary>
         /// 操作模式
         /// </summary>
-        public int flag = 0; //默认为添加模式（1：编辑）
+        public int editMode = 0; //默认为添加模式（1：编辑）
         private string cardID;
         #endregion
 
@@ -70,12 +70,12 @@ namespace PRINENOR.Modules.ObneVel.pointcard
             cardID = context.GetStringFromQueryString("cardid");
             if (!string.IsNullOrEmpty(cardID))
             {
-                flag = 1;
+                editMode = 1;
             }
             if (!Page.IsPostBack)
             {
                 //--------------------------------绑定数据begin-------------------------------------------
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     cardInfo = pointCard.GetEntity(cardID, true);
 
@@ -320,8 +320,8 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                 cardInfo.Shop_Name = ShopName;
 
                 string errMsg = null;
-                bool flag = pointCard.Add(cardInfo, out errMsg);
-                if (flag)
+                bool added = pointCard.Add(cardInfo, out errMsg);
+                if (added)
                     return true;
                 else
                 {
@@ -491,8 +491,8 @@ namespace PRINENOR.Modules.ObneVel.pointcard
             try
             {
                 string errMsg = null;
-                bool flag = pointCard.Update(cardInfo, old_PointCard_Name, out errMsg);
-                if (flag)
+                bool updated = pointCard.Update(cardInfo, old_PointCard_Name, out errMsg);
+                if (updated)
                     return true;
                 else
                 {

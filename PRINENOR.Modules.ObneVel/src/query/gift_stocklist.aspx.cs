@@ -156,41 +156,41 @@ namespace PRINENOR.Modules.ObneVel.query
             //获取数据列表
             string orderBy = DBConfig.DBVersion == DBVersion.SQL2000 ? "cast(RID as int) ASC" : "RID ASC";
             DataTable dt = stock.GetDataList(1, int.MaxValue, base.SqlCondition, orderBy);
-            DataTable dt1 = new DataTable();
-            dt1.TableName = "礼品库存";
-            List<DataColumn> parameters = new List<DataColumn>()
+            DataTable exportTable = new DataTable();
+            exportTable.TableName = "礼品库存";
+            List<DataColumn> exportColumns = new List<DataColumn>()
             {
                 new DataColumn{ColumnName="Item_Code",Caption="礼品代码"}
                ,new DataColumn{ColumnName="Item_Name",Caption="礼品名称"}
                ,new DataColumn{ColumnName="Stock_Count",Caption="库存数量"}
             };
 
-            foreach (DataColumn dc in parameters)
+            foreach (DataColumn dc in exportColumns)
             {
                 DataColumn dataColumn = new DataColumn();
                 dataColumn.ColumnName = dc.ColumnName;
                 dataColumn.DataType = dc.DataType;
                 dataColumn.Caption = dc.Caption;
-                dt1.Columns.Add(dataColumn);
+                exportTable.Columns.Add(dataColumn);
             }
 
             foreach (DataRow dr in dt.Rows)
             {
-                DataRow drow = dt1.NewRow();
+                DataRow drow = exportTable.NewRow();
 
-                foreach (DataColumn dc1 in dt1.Columns)
+                foreach (DataColumn exportColumn in exportTable.Columns)
                 {
 
-                    drow[dc1.ColumnName] = dr[dc1.ColumnName];
+                    drow[exportColumn.ColumnName] = dr[exportColumn.ColumnName];
                 }
 
-                dt1.Rows.Add(drow);
+                exportTable.Rows.Add(drow);
             }
 
 
             List<DataTable> dataTableList = new List<DataTable>();
-            dataTableList.Add(dt1);
-            ExcelHelper.ExportToExcel_AspNet(dt1.TableName, dataTableList, "");
+            dataTableList.Add(exportTable);
+            ExcelHelper.ExportToExcel_AspNet(exportTable.TableName, dataTableList, "");
         }
 
         public void btnSearch_Click(object sender, EventArgs e)

@@ -26,7 +26,7 @@ namespace PRINENOR.Modules.ObneVel.sale
 {
     public partial class salestrategy_edit : BasePage_Edit
     {
-        public int flag = 0;//用于标识是添加（0）还是编辑（1）
+        public int editMode = 0;//用于标识是添加（0）还是编辑（1）
         private SaleStrategyInfo strategyInfo = new SaleStrategyInfo();
         SaleStrategy strategy = new SaleStrategy();
         private string strategyCode;
@@ -82,14 +82,14 @@ namespace PRINENOR.Modules.ObneVel.sale
             strategyCode = context.GetStringFromQueryString("strategycode");
             if (!string.IsNullOrEmpty(strategyCode))//若不为空，则是更新操作
             {
-                flag = 1;
+                editMode = 1;
             }
 
             //若是Post回调，则不再绑定以下内容
             if (!Page.IsPostBack)
             {
                 //若不是编辑，检查shopCode参数
-                if (flag == 0)
+                if (editMode == 0)
                 {
                     string shopCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopcode"]);
                     if (string.IsNullOrEmpty(shopCode) || (shopCode != "000" && shopCode != this.ShopCode))
@@ -204,7 +204,7 @@ namespace PRINENOR.Modules.ObneVel.sale
         #region SetChecked 决定是否选中用户类型
         protected string SetChecked(string levelCode)
         {
-            if (flag == 1)
+            if (editMode == 1)
             {
                 string[] this_memberLevelCode_Range = this.ViewState["Limit_Member_Level"].ToString().Split(',');
                 if (this_memberLevelCode_Range.Contains(levelCode))

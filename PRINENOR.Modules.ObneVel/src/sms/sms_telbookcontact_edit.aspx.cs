@@ -7,7 +7,7 @@ namespace PRINENOR.Modules.ObneVel.sms
 {
     public partial class sms_telbookcontact_edit : WebBase.BasePage_Edit
     {
-        public int flag;
+        public int editMode;
         public SMSTelBookContactInfo contactInfo = new SMSTelBookContactInfo();
         private SMSTelBookContact contact = new SMSTelBookContact();
         private int RID;
@@ -52,12 +52,12 @@ namespace PRINENOR.Modules.ObneVel.sms
             this.RID = context.GetIntFromQueryString("rid");
             if (RID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
             if (!this.Page.IsPostBack)
             {
                 LoadCategories();
-                if (flag == 1)
+                if (editMode == 1)
                 {                                  
                     contactInfo = contact.GetEntity(RID);
                     if (contactInfo.RID == 0)

@@ -19,7 +19,7 @@ namespace PRINENOR.Modules.ObneVel.sms
         public SMSTelBookContactCategoryInfo categoryInfo = new SMSTelBookContactCategoryInfo();
         private SMSTelBookContactCategory category = new SMSTelBookContactCategory();
 
-        public int flag = 0;//v1.16 性能优化
+        public int editMode = 0;//v1.16 性能优化
         private string categoryCode = null;//v1.16 性能优化 
 
         #region "Page_Load(object sender, EventArgs e)"
@@ -73,9 +73,9 @@ namespace PRINENOR.Modules.ObneVel.sms
                 this.categoryCode = context.GetStringFromQueryString("categoryCode");
                 if (!string.IsNullOrEmpty(categoryCode))
                 {
-                    flag = 1;
+                    editMode = 1;
                 }
-                if (!Page.IsPostBack && this.flag == 1)
+                if (!Page.IsPostBack && this.editMode == 1)
                 {
                     categoryInfo = category.GetEntity(categoryCode);
 

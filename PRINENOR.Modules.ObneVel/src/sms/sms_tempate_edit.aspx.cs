@@ -17,7 +17,7 @@ namespace PRINENOR.Modules.ObneVel.sms
     public class sms_tempate_edit : BasePage_Edit
     {
         public SMSTemplateInfo entity = new SMSTemplateInfo();
-        public int flag = 0;//0新增.1编辑
+        public int editMode = 0;//0新增.1编辑
         private int RID;
 
         private SMSTemplate template=new SMSTemplate();
@@ -64,11 +64,11 @@ namespace PRINENOR.Modules.ObneVel.sms
             }
 
             RID = context.GetIntFromQueryString("rid");
-            if (RID != -1) flag = 1;
+            if (RID != -1) editMode = 1;
             if (!this.Page.IsPostBack)
             {
                 LoadCategories();
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     entity = template.GetEntity(RID);
                     if (entity.RID == 0)
