@@ -21,14 +21,14 @@ namespace PRINENOR.Modules.ObneVel.basic
              if (!string.IsNullOrEmpty(act))
                 {
                     act = act.ToLower();
-                    bool flag = false;
+                    bool saveCompleted = false;
                     string msgCode = null;
                     string errorInfo = null;
                     switch (act)
                     {
                         case "save":  //保存系统参数
                             {
-                                flag = Save(out msgCode, out errorInfo);
+                                saveCompleted = Save(out msgCode, out errorInfo);
                                 break;
                             }
                         default:
@@ -36,7 +36,7 @@ namespace PRINENOR.Modules.ObneVel.basic
                                 break;
                             }
                     }
-                    if (flag)
+                    if (saveCompleted)
                     {
                         if (msgCode == "0")
                         {
@@ -142,12 +142,12 @@ namespace PRINENOR.Modules.ObneVel.basic
         /// <summary>
         /// 保存
         /// </summary>
-        /// <param name="flag">返回标识</param>
+        /// <param name="msgCode">返回标识</param>
         /// <param name="errorInfo">处理失败信息</param>
         /// <returns>处理成功返回true,失败返回false</returns>
-        private bool Save(out string flag, out string errorInfo)
+        private bool Save(out string msgCode, out string errorInfo)
         {
-            flag = "0";
+            msgCode = "0";
             errorInfo = string.Empty;
 
             //数据准备
@@ -297,11 +297,11 @@ namespace PRINENOR.Modules.ObneVel.basic
 
                 if (msgList.Count == 0)
                 {
-                    flag = "1";
+                    msgCode = "1";
                 }
                 else if (msgList.Count > 0)
                 {
-                    flag = "2";
+                    msgCode = "2";
                     foreach (string info in msgList)
                     {
                         errorInfo += info + "<br/>";

@@ -231,8 +231,8 @@ namespace PRINENOR.Modules.ObneVel.member
                 "RID DESC";
             DataTable dt = log.GetDataList(this.SqlCondition, sortExpression);
 
-            DataTable dt2 = new DataTable();
-            dt2.TableName = "会员管理日志";
+            DataTable exportTable = new DataTable();
+            exportTable.TableName = "会员管理日志";
             // This list fixes the export's column order and captions. Each name must also exist in
             // the queried table, or the row copy below throws.
             foreach (DataColumn dc in new List<DataColumn>()
@@ -252,13 +252,13 @@ namespace PRINENOR.Modules.ObneVel.member
                 // string.
                 dcNew.DataType = dc.DataType;
                 dcNew.Caption = dc.Caption;
-                dt2.Columns.Add(dcNew);
+                exportTable.Columns.Add(dcNew);
             }
 
             foreach (DataRow dr in dt.Rows)
             {
-                DataRow drNew = dt2.NewRow();
-                foreach (DataColumn dc in dt2.Columns)
+                DataRow drNew = exportTable.NewRow();
+                foreach (DataColumn dc in exportTable.Columns)
                 {
                     drNew[dc.ColumnName] = dr[dc.ColumnName];
                     if (dc.ColumnName == "Info_Type")
@@ -269,11 +269,11 @@ namespace PRINENOR.Modules.ObneVel.member
 
                     }
                 }
-                dt2.Rows.Add(drNew);
+                exportTable.Rows.Add(drNew);
             }
             List<DataTable> dts = new List<DataTable>();
-            dts.Add(dt2);
-            ExcelHelper.ExportToExcel_AspNet(dt2.TableName, dts, "");
+            dts.Add(exportTable);
+            ExcelHelper.ExportToExcel_AspNet(exportTable.TableName, dts, "");
         }
 
         /// <summary>

@@ -422,11 +422,11 @@ namespace PRINENOR.Modules.ObneVel.welcome
                     // This emits exactly one row per day in order, even for days with no data, so
                     // the chart always has a point per date. For example, with no rows for
                     // yesterday, it gets "0.00".
-                    for (DateTime dt1 = dtBegin; dt1 <= dtEnd; dt1 = dt1.AddDays(1))
+                    for (DateTime day = dtBegin; day <= dtEnd; day = day.AddDays(1))
                     {
                         // The "MM.dd" key must match the ChargeDate text the stat query returns,
                         // or every day falls through to zero.
-                        string strDate1 = dt1.ToString("MM.dd", System.Globalization.CultureInfo.InvariantCulture);
+                        string dayKey = day.ToString("MM.dd", System.Globalization.CultureInfo.InvariantCulture);
                         DataRow drData = jingyingqushi_dtbData.NewRow();
 
                         bool hasDataFlag = false;
@@ -438,11 +438,11 @@ namespace PRINENOR.Modules.ObneVel.welcome
                             string tjDate = oneRow["ChargeDate"].ToString();
                             string tjValue = Convert.ToDecimal(oneRow["TotalCharges"]).ToString("f2");
 
-                            if (strDate1 == tjDate)
+                            if (dayKey == tjDate)
                             {
                                 hasDataFlag = true;
 
-                                drData["ChargeDate"] = strDate1;
+                                drData["ChargeDate"] = dayKey;
                                 drData["TotalCharges"] = tjValue;
 
                                 jingyingqushi_dtbData.Rows.Add(drData);
@@ -453,7 +453,7 @@ namespace PRINENOR.Modules.ObneVel.welcome
 
                         if (!hasDataFlag)
                         {
-                            drData["ChargeDate"] = strDate1;
+                            drData["ChargeDate"] = dayKey;
                             drData["TotalCharges"] = "0.00";
 
                             jingyingqushi_dtbData.Rows.Add(drData);
@@ -480,9 +480,9 @@ namespace PRINENOR.Modules.ObneVel.welcome
 
                     chongzhiqushi_dtbData = dtbData.Clone();
 
-                    for (DateTime dt4 = dtBegin; dt4 <= dtEnd; dt4 = dt4.AddDays(1))
+                    for (DateTime day = dtBegin; day <= dtEnd; day = day.AddDays(1))
                     {
-                        string strDate4 = dt4.ToString("MM.dd", System.Globalization.CultureInfo.InvariantCulture);
+                        string dayKey = day.ToString("MM.dd", System.Globalization.CultureInfo.InvariantCulture);
                         DataRow drData = chongzhiqushi_dtbData.NewRow();
 
                         bool hasDataFlag = false;
@@ -492,11 +492,11 @@ namespace PRINENOR.Modules.ObneVel.welcome
                             string tjDate = oneRow["ChargeDate"].ToString();
                             string tjValue = Convert.ToDecimal(oneRow["TotalCharges"]).ToString("f2");
 
-                            if (strDate4 == tjDate)
+                            if (dayKey == tjDate)
                             {
                                 hasDataFlag = true;
 
-                                drData["ChargeDate"] = strDate4;
+                                drData["ChargeDate"] = dayKey;
                                 drData["TotalCharges"] = tjValue;
 
                                 chongzhiqushi_dtbData.Rows.Add(drData);
@@ -507,7 +507,7 @@ namespace PRINENOR.Modules.ObneVel.welcome
 
                         if (!hasDataFlag)
                         {
-                            drData["ChargeDate"] = strDate4;
+                            drData["ChargeDate"] = dayKey;
                             drData["TotalCharges"] = "0.00";
 
                             chongzhiqushi_dtbData.Rows.Add(drData);
@@ -532,9 +532,9 @@ namespace PRINENOR.Modules.ObneVel.welcome
 
                     huiyuanbanli_dtbData = dtbData.Clone();
 
-                    for (DateTime dt7 = dtBegin; dt7 <= dtEnd; dt7 = dt7.AddDays(1))
+                    for (DateTime day = dtBegin; day <= dtEnd; day = day.AddDays(1))
                     {
-                        string strDate7 = dt7.ToString("MM.dd", System.Globalization.CultureInfo.InvariantCulture);
+                        string dayKey = day.ToString("MM.dd", System.Globalization.CultureInfo.InvariantCulture);
                         DataRow drData = huiyuanbanli_dtbData.NewRow();
 
                         bool hasDataFlag = false;
@@ -546,11 +546,11 @@ namespace PRINENOR.Modules.ObneVel.welcome
                             string tjDate = oneRow["Create_Date"].ToString();
                             string tjValue = Convert.ToInt32(oneRow["TotalMemberCount"]).ToString();
 
-                            if (strDate7 == tjDate)
+                            if (dayKey == tjDate)
                             {
                                 hasDataFlag = true;
 
-                                drData["Create_Date"] = strDate7;
+                                drData["Create_Date"] = dayKey;
                                 drData["TotalMemberCount"] = tjValue;
 
                                 huiyuanbanli_dtbData.Rows.Add(drData);
@@ -561,7 +561,7 @@ namespace PRINENOR.Modules.ObneVel.welcome
 
                         if (!hasDataFlag)
                         {
-                            drData["Create_Date"] = strDate7;
+                            drData["Create_Date"] = dayKey;
                             drData["TotalMemberCount"] = "0";
 
                             huiyuanbanli_dtbData.Rows.Add(drData);
@@ -744,8 +744,7 @@ namespace PRINENOR.Modules.ObneVel.welcome
 
                 // Here the scalar fields and three arrays are joined into one object. Page_Load
                 // writes it verbatim, or writes "error" when any step throws.
-                string result2 = "{" + result + "," + qsJsonObj1 + ", " + qsJsonObj2 + ", " + qsJsonObj3 + "}";
-                return result2;
+                return "{" + result + "," + qsJsonObj1 + ", " + qsJsonObj2 + ", " + qsJsonObj3 + "}";
             }
 
             #endregion
