@@ -10,18 +10,15 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.WebBase
         /// </summary>
         protected string GetSudMsg(int flag, string objName)
         {
-            string result = string.Empty;
-            return result;
+            return string.Empty;
         }
         protected string GetSudMsg(int flag, string objName, string manageText, string manageURL)
         {
-            string result = string.Empty;
-            return result;
+            return string.Empty;
         }
         protected string GetErrorMsg(int flag, string objName)
         {
-            string result = string.Empty;
-            return result;
+            return string.Empty;
         }
         #region 响应处理
         /// <summary>

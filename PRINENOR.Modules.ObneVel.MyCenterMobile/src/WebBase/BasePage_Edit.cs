@@ -23,23 +23,17 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase
         #region 处理编辑操作结果方法 及 重载
         protected string GetSudMsg(int flag, string objName)
         {
-            string af = string.Empty;
-
-            return af;
+            return string.Empty;
         }
 
         protected string GetSudMsg(int flag, string objName, string manageText, string manageURL)
         {
-            string af = string.Empty;
-
-            return af;
+            return string.Empty;
         }
 
         protected string GetErrorMsg(int flag, string objName)
         {
-            string af = string.Empty;
-
-            return af;
+            return string.Empty;
         }
 
         /// <summary>
