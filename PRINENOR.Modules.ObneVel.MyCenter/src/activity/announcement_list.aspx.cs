@@ -160,11 +160,11 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.activity
         {
             ddlStatus.Items.Add(new ListItem("公告状态", ""));
 
-            System.Array numList = System.Enum.GetValues(typeof(Enums.Announcement.Status));
+            System.Array values = System.Enum.GetValues(typeof(Enums.Announcement.Status));
 
-            foreach (int num in numList)
+            foreach (int value in values)
             {
-                ListItem li = new ListItem(Enums.AnnouncementConverter.StatusConverter.Convert_Value_ToText(num.ToString()), num.ToString());
+                ListItem li = new ListItem(Enums.AnnouncementConverter.StatusConverter.Convert_Value_ToText(value.ToString()), value.ToString());
                 ddlStatus.Items.Add(li);
             }
         }

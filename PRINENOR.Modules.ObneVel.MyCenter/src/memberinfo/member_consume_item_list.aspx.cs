@@ -412,11 +412,11 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.memberinfo
         {
             ddlChargeBizType.Items.Add(new ListItem("消费方式", ""));
 
-            Array numList = Enum.GetValues(typeof(Enums.ConsumeCharge.ChargeBizType));
+            Array values = Enum.GetValues(typeof(Enums.ConsumeCharge.ChargeBizType));
 
-            foreach (int num in numList)
+            foreach (int value in values)
             {
-                ListItem li = new ListItem(Enums.ConsumeChargeConverter.ChargeBizTypeConverter.Convert_Value_ToText(num.ToString()), num.ToString());
+                ListItem li = new ListItem(Enums.ConsumeChargeConverter.ChargeBizTypeConverter.Convert_Value_ToText(value.ToString()), value.ToString());
                 ddlChargeBizType.Items.Add(li);
             }
         }
@@ -425,11 +425,11 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.memberinfo
         {
             ddlCustomerType.Items.Add(new ListItem("顾客类型", ""));
 
-            Array numList = Enum.GetValues(typeof(Enums.ConsumeCharge.CustomerType));
+            Array values = Enum.GetValues(typeof(Enums.ConsumeCharge.CustomerType));
 
-            foreach (int num in numList)
+            foreach (int value in values)
             {
-                ListItem li = new ListItem(Enums.ConsumeChargeConverter.CustomerTypeConverter.Convert_Value_ToText(num.ToString()), num.ToString());
+                ListItem li = new ListItem(Enums.ConsumeChargeConverter.CustomerTypeConverter.Convert_Value_ToText(value.ToString()), value.ToString());
                 ddlCustomerType.Items.Add(li);
             }
         }

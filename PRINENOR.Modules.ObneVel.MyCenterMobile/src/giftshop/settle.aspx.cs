@@ -30,17 +30,17 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.giftshop
             if (!string.IsNullOrEmpty(act))
             {//ajax异步数据调用时
                 act = act.ToLower();
-                bool flag = false;
+                bool saved = false;
                 string result = null;
                 string strErrInfo = null;
                 switch (act)
                 {
                     case "save":
-                        flag = Save(out strErrInfo, out result);
+                        saved = Save(out strErrInfo, out result);
                         break;
                 }
 
-                if (flag)
+                if (saved)
                 {
                     Response.Write("ok|" + result);
                     Response.End();

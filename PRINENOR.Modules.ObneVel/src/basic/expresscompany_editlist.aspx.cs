@@ -155,8 +155,8 @@ namespace PRINENOR.Modules.ObneVel.basic
                     try
                     {
                         string errInfo = null;
-                        bool flag = this.company.Delete(Ids, out errInfo);//此处传入的是要删除记录的ID
-                        if (!flag)
+                        bool deleted = this.company.Delete(Ids, out errInfo);//此处传入的是要删除记录的ID
+                        if (!deleted)
                         {
                             result = "删除失败：" + errInfo;
                             return;

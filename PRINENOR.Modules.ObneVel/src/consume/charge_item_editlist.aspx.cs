@@ -425,9 +425,9 @@ namespace PRINENOR.Modules.ObneVel.consume
         public void LoadChargeBizTypeItems()
         {
             ddlChargeBizType.Items.Add(new ListItem("收银方式", ""));
-            Array array = Enum.GetValues(typeof(ConsumeCharge.ChargeBizType));
+            Array values = Enum.GetValues(typeof(ConsumeCharge.ChargeBizType));
             ListItem item = null;
-            foreach (int value in array)
+            foreach (int value in values)
             {
                 item = new ListItem(ConsumeChargeConverter.ChargeBizTypeConverter.Convert_Value_ToText(value.ToString()), value.ToString());
                 ddlChargeBizType.Items.Add(item);
@@ -437,9 +437,9 @@ namespace PRINENOR.Modules.ObneVel.consume
         public void LoadCustomerTypeItems()
         {
             ddlCustomerType.Items.Add(new ListItem("顾客类型", ""));
-            Array array = Enum.GetValues(typeof(ConsumeCharge.CustomerType));
+            Array values = Enum.GetValues(typeof(ConsumeCharge.CustomerType));
             ListItem item = null;
-            foreach (int value in array)
+            foreach (int value in values)
             {
                 item = new ListItem(ConsumeChargeConverter.CustomerTypeConverter.Convert_Value_ToText(value.ToString()), value.ToString());
                 ddlCustomerType.Items.Add(item);

@@ -370,8 +370,8 @@ namespace PRINENOR.Modules.ObneVel.consume
 
                         string retMsg = null;
                         string url = null;
-                        bool result2 = new Core.Business.Consume.ConsumeCharge().CXBill(int.Parse(selVal), this.EmployeeID, this.EmployeeName, this.ShopCode, reason, this.SystemConfig, out retMsg, out url);
-                        if (!result2)
+                        bool cancelled = new Core.Business.Consume.ConsumeCharge().CXBill(int.Parse(selVal), this.EmployeeID, this.EmployeeName, this.ShopCode, reason, this.SystemConfig, out retMsg, out url);
+                        if (!cancelled)
                         {
                             result = CreateServerActResult("撤单失败：" + url, false);
                         }

@@ -99,11 +99,11 @@ namespace PRINENOR.Modules.ObneVel.consume
                 }
 
                 //支付明细处理
-                DayAccountItemInfo temp = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
+                DayAccountItemInfo matchingItem = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
                 {
                     return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.CZSK).ToString("d");
                 });
-                if (temp == null)
+                if (matchingItem == null)
                 {
                     DayAccountItemInfo dayAccountItemInfo = new DayAccountItemInfo();
                     dayAccountItemInfo.PayType_Code = payTypeCode;
@@ -114,7 +114,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 }
                 else
                 {
-                    temp.Yj_Amount += payAmount;
+                    matchingItem.Yj_Amount += payAmount;
                 }
                 // The donated amount is summed over every row, whatever its bill type.
                 dayAccountInfo.Donate_Amount += donateAmount;
@@ -142,11 +142,11 @@ namespace PRINENOR.Modules.ObneVel.consume
                     dayAccountInfo.Xftk_Amount += (payAmount * -1);
                 }
                 //支付明细处理
-                DayAccountItemInfo temp = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
+                DayAccountItemInfo matchingItem = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
                 {
                     return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.XFSK).ToString("d");
                 });
-                if (temp == null)
+                if (matchingItem == null)
                 {
                     DayAccountItemInfo dayAccountItemInfo = new DayAccountItemInfo();
                     dayAccountItemInfo.PayType_Code = payTypeCode;
@@ -160,7 +160,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 }
                 else
                 {
-                    temp.Yj_Amount += payAmount;
+                    matchingItem.Yj_Amount += payAmount;
                 }
             }
             // Master rows give one row per receipt. They supply the receipt and refund counts plus
@@ -214,11 +214,11 @@ namespace PRINENOR.Modules.ObneVel.consume
                     dayAccountInfo.Jckxstk_Count++;
                 }
                 //支付明细处理
-                DayAccountItemInfo temp = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
+                DayAccountItemInfo matchingItem = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
                 {
                     return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.JCKXSSK).ToString("d");
                 });
-                if (temp == null)
+                if (matchingItem == null)
                 {
                     DayAccountItemInfo dayAccountItemInfo = new DayAccountItemInfo();
                     dayAccountItemInfo.PayType_Code = payTypeCode;
@@ -229,7 +229,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 }
                 else
                 {
-                    temp.Yj_Amount += payAmount;
+                    matchingItem.Yj_Amount += payAmount;
                 }
             }
             string paymentCondition4 = string.Format("Shop_Code='{0}' AND Operator_Code='{1}' AND Settle_Account_Flag='{2}'", SqlEscape(ShopCode), SqlEscape(EmployeeID), ((int)OperatorSettleAccountFlag.NotSettleAccount).ToString("d"));
@@ -247,11 +247,11 @@ namespace PRINENOR.Modules.ObneVel.consume
                 dayAccountInfo.Tx_Count ++;
 
                 //支付明细处理
-                DayAccountItemInfo temp = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
+                DayAccountItemInfo matchingItem = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
                 {
                     return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Tx).ToString("d");
                 });
-                if (temp == null)
+                if (matchingItem == null)
                 {
                     DayAccountItemInfo dayAccountItemInfo = new DayAccountItemInfo();
                     dayAccountItemInfo.PayType_Code = payTypeCode;
@@ -262,7 +262,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                 }
                 else
                 {
-                    temp.Yj_Amount += withdrawAmount;
+                    matchingItem.Yj_Amount += withdrawAmount;
                 }
             }
             // The overall receipt and refund totals combine top-ups, purchases and prepaid card
@@ -542,17 +542,17 @@ namespace PRINENOR.Modules.ObneVel.consume
         /// <returns></returns>
         private string Get_Cz_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
         {
-            DayAccountItemInfo temp = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
+            DayAccountItemInfo matchingItem = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
             {
                 return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.CZSK).ToString("d");
             });
-            if (temp == null)
+            if (matchingItem == null)
             {
                 return "0.00";
             }
             else
             {
-                return temp.Yj_Amount.ToString("F2");
+                return matchingItem.Yj_Amount.ToString("F2");
             }
         }
 
@@ -564,17 +564,17 @@ namespace PRINENOR.Modules.ObneVel.consume
         /// <returns></returns>
         private string Get_Xf_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
         {
-            DayAccountItemInfo temp = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
+            DayAccountItemInfo matchingItem = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
             {
                 return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.XFSK).ToString("d");
             });
-            if (temp == null)
+            if (matchingItem == null)
             {
                 return "0.00";
             }
             else
             {
-                return temp.Yj_Amount.ToString("F2");
+                return matchingItem.Yj_Amount.ToString("F2");
             }
         }
 
@@ -587,17 +587,17 @@ namespace PRINENOR.Modules.ObneVel.consume
         /// <returns></returns>
         private string Get_Jck_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
         {
-            DayAccountItemInfo temp = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
+            DayAccountItemInfo matchingItem = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
             {
                 return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.JCKXSSK).ToString("d");
             });
-            if (temp == null)
+            if (matchingItem == null)
             {
                 return "0.00";
             }
             else
             {
-                return temp.Yj_Amount.ToString("F2");
+                return matchingItem.Yj_Amount.ToString("F2");
             }
         }
 
@@ -609,17 +609,17 @@ namespace PRINENOR.Modules.ObneVel.consume
         /// <returns></returns>
         private string Get_Tx_MX(string payTypeCode, DayAccountInfo dayAccountInfo)
         {
-            DayAccountItemInfo temp = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
+            DayAccountItemInfo matchingItem = dayAccountInfo.Items.Find(delegate(DayAccountItemInfo arg)
             {
                 return arg.PayType_Code == payTypeCode && arg.Biz_Type == ((int)DayAccountItemBizType.Tx).ToString("d");
             });
-            if (temp == null)
+            if (matchingItem == null)
             {
                 return "0.00";
             }
             else
             {
-                return temp.Yj_Amount.ToString("F2");
+                return matchingItem.Yj_Amount.ToString("F2");
             }
         }
     }

@@ -370,12 +370,12 @@ namespace PRINENOR.Modules.ObneVel.consume
 
             //赋值
             DataRow dr = null;
-            foreach (DataRow dr1 in wData.Rows)
+            foreach (DataRow sourceRow in wData.Rows)
             {
                 dr = toExportTable.NewRow();
                 foreach (DataColumn col in toExportTable.Columns)
                 {
-                    dr[col.ColumnName] = dr1[col.ColumnName];
+                    dr[col.ColumnName] = sourceRow[col.ColumnName];
                 }
                 toExportTable.Rows.Add(dr);
             }

@@ -226,9 +226,9 @@ namespace PRINENOR.Modules.ObneVel.datasrc
         public void LoadEmployeeStatusItems()
         {
             ddlEmployeeStatus.Items.Add(new ListItem("员工状态", ""));
-            Array array = Enum.GetValues(typeof(EmployeeStatus));
+            Array values = Enum.GetValues(typeof(EmployeeStatus));
             ListItem item = null;
-            foreach (int value in array)
+            foreach (int value in values)
             {
                 item = new ListItem(EmployeeStatusConverter.Convert_Value_ToText(value.ToString()), value.ToString());
                 ddlEmployeeStatus.Items.Add(item);

@@ -52,17 +52,17 @@ namespace PRINENOR.Modules.ObneVel.goods
             {
                 act = act.ToLower();
 
-                bool flag = false;
+                bool added = false;
                 List<string> billNoList = null;
                 string errorInfo = null;
                 switch (act)
                 {
                     case "add":
-                        flag = Add(out billNoList, out errorInfo);
+                        added = Add(out billNoList, out errorInfo);
                         break;
                 }
 
-                if (flag)
+                if (added)
                 {
                     string billNoList_Str = string.Join(",", billNoList.ToArray());
                     Response.Write("ok|" + billNoList_Str);

@@ -147,11 +147,11 @@ namespace PRINENOR.Modules.ObneVel.goods
             dcs.Add(new DataColumn() { ColumnName = "Stock_Count", Caption = "库存数量" });
             foreach (DataColumn dc in dcs)
             {
-                DataColumn tmp = new DataColumn();
-                tmp.ColumnName = dc.ColumnName;
-                tmp.DataType = dc.DataType;
-                tmp.Caption = dc.Caption;
-                result.Columns.Add(tmp);
+                DataColumn newColumn = new DataColumn();
+                newColumn.ColumnName = dc.ColumnName;
+                newColumn.DataType = dc.DataType;
+                newColumn.Caption = dc.Caption;
+                result.Columns.Add(newColumn);
             }
             foreach (DataRow dr in dt.Rows)
             {

@@ -44,7 +44,7 @@ namespace PRINENOR.Modules.ObneVel.member
                 paramAct = paramAct.ToLower();
 
                 //执行操作
-                bool flag = false;
+                bool saved = false;
                 // The log ID comes back from UpdateCardNo and is returned to the client after
                 // "ok|".
                 int logID = 0;//记录日志ID
@@ -52,11 +52,11 @@ namespace PRINENOR.Modules.ObneVel.member
                 switch (paramAct)
                 {
                     case "save":
-                        flag = Save(out logID,out errorInfo);                        
+                        saved = Save(out logID,out errorInfo);                        
                         break;
                 }
 
-                if (flag)
+                if (saved)
                 {
                     // Response.End stops the rest of the page from rendering after the plain-text
                     // reply.

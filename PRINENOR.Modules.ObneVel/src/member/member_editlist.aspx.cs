@@ -481,9 +481,9 @@ namespace PRINENOR.Modules.ObneVel.member {
         }
 
         public void LoadMemberLevels() {
-            MemberLevelDict obj = new MemberLevelDict();
+            MemberLevelDict levelDict = new MemberLevelDict();
 
-            DataTable dataTable = obj.GetDataList("", "Level_Value ASC");
+            DataTable dataTable = levelDict.GetDataList("", "Level_Value ASC");
             ddlMemberLevel.DataSource = dataTable;
             ddlMemberLevel.DataTextField = "Level_Name";
             ddlMemberLevel.DataValueField = "Level_Code";

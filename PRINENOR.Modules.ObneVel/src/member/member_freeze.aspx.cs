@@ -41,17 +41,17 @@ namespace PRINENOR.Modules.ObneVel.member
                 paramAct = paramAct.ToLower();
 
                 //执行操作
-                bool flag = false;
+                bool saved = false;
                 int logID = 0;//记录日志ID
                 string errorInfo = null;
                 switch (paramAct)
                 {
                     case "save":
-                        flag = Save(out logID,out errorInfo);                        
+                        saved = Save(out logID,out errorInfo);                        
                         break;
                 }
 
-                if (flag)
+                if (saved)
                 {
                     Response.Write("ok|" + logID.ToString());                    
                     Response.End();                    

@@ -60,16 +60,16 @@ namespace PRINENOR.Modules.ObneVel.member
                 paramAct = paramAct.ToLower();
 
                 //执行操作
-                bool flag = false;
+                bool added = false;
                 string errorInfo = null;
                 switch (paramAct)
                 {
                     case "add":
-                        flag = Add(out errorInfo);                        
+                        added = Add(out errorInfo);                        
                         break;
                 }
 
-                if (flag)
+                if (added)
                 {
                     this.ResponseOk();
                 }

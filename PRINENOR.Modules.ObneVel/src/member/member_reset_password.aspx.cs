@@ -71,7 +71,7 @@ namespace PRINENOR.Modules.ObneVel.member
             logID = 0;
             errorInfo = string.Empty;
 
-            Member obj = new Member();
+            Member member = new Member();
             string hfMemberID_value = "";
             string txtNewPassword_value = null;
             try
@@ -102,7 +102,7 @@ namespace PRINENOR.Modules.ObneVel.member
             try
             {
                 string errorMsg = null;
-                bool save_flag = obj.UpdatePasswordByOperator(hfMemberID_value, txtNewPassword_value, this.EmployeeID, this.EmployeeName, DateTime.Now, this.ShopCode, this.ShopName, out errorMsg);
+                bool save_flag = member.UpdatePasswordByOperator(hfMemberID_value, txtNewPassword_value, this.EmployeeID, this.EmployeeName, DateTime.Now, this.ShopCode, this.ShopName, out errorMsg);
                 if (save_flag)
                 {
                     return true;

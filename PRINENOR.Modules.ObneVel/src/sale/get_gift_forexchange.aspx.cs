@@ -45,7 +45,7 @@ namespace PRINENOR.Modules.ObneVel.sale
 
             int count = 50;
             DataTable dt = gift.GetTopXDataList(count, where, "RID ASC");
-            int num = dt.Rows.Count;
+            int rowCount = dt.Rows.Count;
             string res = string.Empty;
             if (dt.Rows.Count > 0)
             {
@@ -80,7 +80,7 @@ namespace PRINENOR.Modules.ObneVel.sale
                 }
                 res += "</table>";
             }
-            res = num + "|" + res + "|默认只显示前" + count.ToString() + "条数据，请输入关键词检索更多！";
+            res = rowCount + "|" + res + "|默认只显示前" + count.ToString() + "条数据，请输入关键词检索更多！";
             return res;
         }        
     }

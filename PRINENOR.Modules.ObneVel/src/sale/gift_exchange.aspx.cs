@@ -159,8 +159,8 @@ namespace PRINENOR.Modules.ObneVel.sale
                 entity.Shop_Name = ShopName;
 
                 string errMsg = null;
-                bool flag = new GiftExchange().Add(entity, this.SystemConfig, out bizNo, out errMsg);
-                if (flag)
+                bool added = new GiftExchange().Add(entity, this.SystemConfig, out bizNo, out errMsg);
+                if (added)
                     return true;
                 else
                 {

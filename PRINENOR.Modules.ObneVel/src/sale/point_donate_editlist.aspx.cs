@@ -340,12 +340,12 @@ namespace PRINENOR.Modules.ObneVel.sale
             // The first item has an empty value, meaning all types.
             this.ddlDonateType.Items.Add(new ListItem("赠送类型", ""));
 
-            Array array = Enum.GetValues(typeof(PointDonateType));
+            Array values = Enum.GetValues(typeof(PointDonateType));
             ListItem item;
 
             // Enum.GetValues returns the boxed enum values, and the cast to Int32 assumes the
             // enum's underlying type is int.
-            foreach (Int32 v in array)
+            foreach (Int32 v in values)
             {
                 item = new ListItem(PRINENOR.Modules.ObneVel.Core.Enums.PointDonateTypeConverter.Convert_Value_ToText(v.ToString()), v.ToString());
 

@@ -36,7 +36,7 @@ namespace PRINENOR.Modules.ObneVel.smartdropdownlist_datasrc
 
         private string LoadData(string keywords, string range)
         {
-            ChargeItemDict obj = new ChargeItemDict();
+            ChargeItemDict chargeItemDict = new ChargeItemDict();
 
 
             string condition = "Status='" + ((byte)ChargeItemStatus.Enabled).ToString("D") + "' AND Item_Code<>'00000' AND Item_Code<>'00001'";
@@ -62,7 +62,7 @@ namespace PRINENOR.Modules.ObneVel.smartdropdownlist_datasrc
             }
 
             const int topCount = 50;
-            DataTable table = obj.GetTopXDataList(topCount, condition, "RID ASC");
+            DataTable table = chargeItemDict.GetTopXDataList(topCount, condition, "RID ASC");
 
             int totalCnt = table.Rows.Count;
 

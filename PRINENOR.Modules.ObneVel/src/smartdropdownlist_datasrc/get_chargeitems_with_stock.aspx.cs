@@ -57,7 +57,7 @@ namespace PRINENOR.Modules.ObneVel.smartdropdownlist_datasrc
 
             int count = 50;
             DataTable dt = citem.GetDataList_With_Stock(count, where, this.ShopCode, whereSql, "RID ASC");
-            int num = dt.Rows.Count;
+            int rowCount = dt.Rows.Count;
             string res = string.Empty;
             if (dt.Rows.Count > 0)
             {
@@ -106,7 +106,7 @@ namespace PRINENOR.Modules.ObneVel.smartdropdownlist_datasrc
                 }
                 res += "</table>";
             }
-            res = num + "|" + res + "|默认只显示前" + count.ToString() + "条数据，请输入关键词检索更多！";
+            res = rowCount + "|" + res + "|默认只显示前" + count.ToString() + "条数据，请输入关键词检索更多！";
             return res;
         }       
     }

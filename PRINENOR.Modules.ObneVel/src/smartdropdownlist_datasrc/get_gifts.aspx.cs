@@ -37,7 +37,7 @@ namespace PRINENOR.Modules.ObneVel.smartdropdownlist_datasrc
 
         private string LoadData(string keywords)
         {
-            GiftDict obj = new GiftDict();
+            GiftDict giftDict = new GiftDict();
 
             // Shop code '000' marks shared items that every shop sees alongside its own.
             string condition = "Status='" + ((byte)ChargeItemStatus.Enabled).ToString("d") + "' AND Item_Type='" + ((byte)GiftType.Product).ToString("d") + "' AND (Shop_Code='000' OR Shop_Code='" + ShopCode + "')";
@@ -51,7 +51,7 @@ namespace PRINENOR.Modules.ObneVel.smartdropdownlist_datasrc
             const int topCount = 50;
             // Results are capped at 50, so totalCnt is the number returned, not the number
             // matching.
-            DataTable table = obj.GetTopXDataList(topCount, condition, "RID ASC");
+            DataTable table = giftDict.GetTopXDataList(topCount, condition, "RID ASC");
 
             int totalCnt = table.Rows.Count;
 

@@ -33,7 +33,7 @@ namespace PRINENOR.Modules.ObneVel.smartdropdownlist_datasrc
 
         private string LoadData(string keywords)
         {
-            UnitDict obj = new UnitDict();
+            UnitDict unitDict = new UnitDict();
             string condition = string.Empty;
             // With no keywords, the condition stays empty and every unit is returned.
             if (!string.IsNullOrEmpty(keywords))
@@ -42,7 +42,7 @@ namespace PRINENOR.Modules.ObneVel.smartdropdownlist_datasrc
                 condition = "(Unit_Name LIKE '%" + safeKeywords + "%' OR Input_Code LIKE '%" + safeKeywords + "%')";
             }
 
-            System.Data.DataTable table = obj.GetDataList(condition, "RID ASC");
+            System.Data.DataTable table = unitDict.GetDataList(condition, "RID ASC");
 
             int totalCnt = table.Rows.Count;
 

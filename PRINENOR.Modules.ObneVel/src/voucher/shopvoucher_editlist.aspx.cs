@@ -115,8 +115,8 @@ namespace PRINENOR.Modules.ObneVel.voucher
             {
                 string orderBy = "Voucher_Code DESC";
 
-                DataTable dt1 = this.voucher.GetShopVoucherDictDataList(this.ShopCode, currPage, PageSize, this.SqlCondition, orderBy);
-                this.BindDataAndPager(currPage, dt1);
+                DataTable voucherData = this.voucher.GetShopVoucherDictDataList(this.ShopCode, currPage, PageSize, this.SqlCondition, orderBy);
+                this.BindDataAndPager(currPage, voucherData);
 
                 return true;
 
@@ -174,7 +174,7 @@ namespace PRINENOR.Modules.ObneVel.voucher
         protected void lbnExportToExcel_Click(object sender, EventArgs e)
         {
             string orderBy = "Voucher_Code DESC";
-            DataTable dt1 = this.voucher.GetShopVoucherDictDataList(this.ShopCode, this.SqlCondition, orderBy);
+            DataTable voucherData = this.voucher.GetShopVoucherDictDataList(this.ShopCode, this.SqlCondition, orderBy);
             
             DataTable dt = new DataTable();
             dt.TableName = "本店代金券";
@@ -195,7 +195,7 @@ namespace PRINENOR.Modules.ObneVel.voucher
                 dt.Columns.Add(columnXN);
             }
 
-            foreach (DataRow rowX in dt1.Rows)
+            foreach (DataRow rowX in voucherData.Rows)
             {
                 DataRow rowXN = dt.NewRow();
                 foreach (DataColumn columnXN in dt.Columns)

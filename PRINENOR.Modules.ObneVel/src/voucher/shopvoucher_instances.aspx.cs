@@ -176,8 +176,8 @@ namespace PRINENOR.Modules.ObneVel.voucher
             try
             {
                 string orderBy = "VoucherNo ASC";
-                DataTable dt1 = this.voucher.GetVoucherInstanceDataList(voucherCode, currPage, PageSize, this.SqlCondition, orderBy);
-                this.BindDataAndPager(currPage, dt1);
+                DataTable instanceData = this.voucher.GetVoucherInstanceDataList(voucherCode, currPage, PageSize, this.SqlCondition, orderBy);
+                this.BindDataAndPager(currPage, instanceData);
 
                 return true;
 
@@ -235,7 +235,7 @@ namespace PRINENOR.Modules.ObneVel.voucher
         protected void lbnExportToExcel_Click(object sender, EventArgs e)
         {
             string orderBy = "VoucherNo ASC";
-            DataTable dt1 = this.voucher.GetVoucherInstanceDataList(voucherCode, 1, int.MaxValue, this.SqlCondition, orderBy);
+            DataTable instanceData = this.voucher.GetVoucherInstanceDataList(voucherCode, 1, int.MaxValue, this.SqlCondition, orderBy);
 
             DataTable dt = new DataTable();
             dt.TableName = "代金券明细";
@@ -261,7 +261,7 @@ namespace PRINENOR.Modules.ObneVel.voucher
                 dt.Columns.Add(columnXN);
             }
 
-            foreach (DataRow rowX in dt1.Rows)
+            foreach (DataRow rowX in instanceData.Rows)
             {
                 DataRow rowXN = dt.NewRow();
                 foreach (DataColumn columnXN in dt.Columns)

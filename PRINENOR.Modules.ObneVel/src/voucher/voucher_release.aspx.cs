@@ -191,16 +191,16 @@ namespace PRINENOR.Modules.ObneVel.voucher
             //添加
             try
             {
-                string temp = null;
-                // On false, temp receives the business layer's error message.
-                bool flag = new Core.Business.Voucher.Voucher().ReleaseVouchersOnly(voucherReleaseLogInfo, out temp);
-                if (flag)
+                string errInfo = null;
+                // On false, errInfo receives the business layer's error message.
+                bool released = new Core.Business.Voucher.Voucher().ReleaseVouchersOnly(voucherReleaseLogInfo, out errInfo);
+                if (released)
                 {
                     return true;
                 }
                 else
                 {
-                    errorInfo = temp;
+                    errorInfo = errInfo;
                     return false;
                 }
             }

@@ -30,12 +30,12 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo
             {
                 bool ifOk = false;
                 string result = null;
-                string flag = String.Empty;
+                string responseData = String.Empty;
                 switch (act)
                 {
                     case ("PageTo"):
-                        flag = PageTo();
-                        Response.Write(flag);
+                        responseData = PageTo();
+                        Response.Write(responseData);
                         Response.End();
                         return;
                     default:

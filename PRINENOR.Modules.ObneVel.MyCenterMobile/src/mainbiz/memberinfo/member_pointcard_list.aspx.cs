@@ -36,7 +36,7 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo
             string act = Request.QueryString["act"];
             if (!string.IsNullOrEmpty(act))
             {//Ajax异步数据调用
-                bool flag = false;
+                bool succeeded = false;
                 string strErrInfo = null;
                 string responseData = string.Empty;
 
@@ -50,7 +50,7 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo
                 }
 
                 strErrInfo = "未知的参数值：act=" + act;
-                if (flag)
+                if (succeeded)
                 {
                     ResponseOk();
                 }

@@ -127,9 +127,9 @@ namespace PRINENOR.Modules.ObneVel.member.memberinfo
             }
             else
             {
-                string[] tmp = customArg.Split('$');
-                string strFile = tmp[1];
-                string strIDs = tmp[0];
+                string[] argParts = customArg.Split('$');
+                string strFile = argParts[1];
+                string strIDs = argParts[0];
 
                 if (strIDs.Length == 0)
                 {
