@@ -162,12 +162,11 @@ namespace PRINENOR.Modules.ObneVel.Interface.MemberInfo
             string result;
             result = "{\"memberID\":\"" + HttpUtility.JavaScriptStringEncode(memberID) + "\",\"membername\":\"" + HttpUtility.JavaScriptStringEncode(membername) + "\",\"cardno\":\"" + HttpUtility.JavaScriptStringEncode(cardno) + "\",\"mobileno\":\"" + HttpUtility.JavaScriptStringEncode(mobileno) + "\",\"accountbalance\":\"" + accountbalance + "\",\"levelcode\":\"" + HttpUtility.JavaScriptStringEncode(levelcode) + "\",\"levelname\":\"" + HttpUtility.JavaScriptStringEncode(levelname) + "\",\"createdate\":\"" + createdate + "\",\"status\":\"" + HttpUtility.JavaScriptStringEncode(status) + "\",\"statusname\":\"" + HttpUtility.JavaScriptStringEncode(statusname) + "\",\"accountpoints\":\"" + accountpoints + "\"";
 
-            string s = result;
-            s += ",\"sex\":\"" + HttpUtility.JavaScriptStringEncode(sex) + "\",\"birthdate\":\"" + birthdate + "\",\"email\":\"" + HttpUtility.JavaScriptStringEncode(email) + "\",\"contactaddress\":\"" + HttpUtility.JavaScriptStringEncode(contactaddress) + "\"";
-            s += ",\"introducerid\":\"" + HttpUtility.JavaScriptStringEncode(introducerid) + "\",\"introducername\":\"" + HttpUtility.JavaScriptStringEncode(introducername) + "\",\"salesmancode\":\"" + HttpUtility.JavaScriptStringEncode(salesmancode) + "\",\"salesmanname\":\"" + HttpUtility.JavaScriptStringEncode(salesmanname) + "\",\"idcardno\":\"" + HttpUtility.JavaScriptStringEncode(idcardno) + "\",\"remark\":\"" + HttpUtility.JavaScriptStringEncode(remark) + "\"}";
+            result += ",\"sex\":\"" + HttpUtility.JavaScriptStringEncode(sex) + "\",\"birthdate\":\"" + birthdate + "\",\"email\":\"" + HttpUtility.JavaScriptStringEncode(email) + "\",\"contactaddress\":\"" + HttpUtility.JavaScriptStringEncode(contactaddress) + "\"";
+            result += ",\"introducerid\":\"" + HttpUtility.JavaScriptStringEncode(introducerid) + "\",\"introducername\":\"" + HttpUtility.JavaScriptStringEncode(introducername) + "\",\"salesmancode\":\"" + HttpUtility.JavaScriptStringEncode(salesmancode) + "\",\"salesmanname\":\"" + HttpUtility.JavaScriptStringEncode(salesmanname) + "\",\"idcardno\":\"" + HttpUtility.JavaScriptStringEncode(idcardno) + "\",\"remark\":\"" + HttpUtility.JavaScriptStringEncode(remark) + "\"}";
 
 
-            return s;
+            return result;
         }
     }
 }

@@ -87,8 +87,8 @@ namespace PRINENOR.Modules.ObneVel.WebBase
 
             // Emits doCallBack(arg), which sends arg to RaiseCallbackEvent asynchronously and
             // passes the reply to receiveServerResult.
-            string str = Page.ClientScript.GetCallbackEventReference(this, "arg_clientSendToServer", "receiveServerResult", null,true);
-            string callScript = "function doCallBack(arg_clientSendToServer){" + str + ";};";
+            string callbackReference = Page.ClientScript.GetCallbackEventReference(this, "arg_clientSendToServer", "receiveServerResult", null,true);
+            string callScript = "function doCallBack(arg_clientSendToServer){" + callbackReference + ";};";
             Page.ClientScript.RegisterStartupScript(this.GetType(), "", callScript, true);
         }
 

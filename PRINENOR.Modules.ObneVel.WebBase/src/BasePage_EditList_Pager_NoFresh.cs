@@ -102,8 +102,8 @@ namespace PRINENOR.Modules.ObneVel.WebBase
         {
             base.OnInit(e);
 
-            string str = Page.ClientScript.GetCallbackEventReference(this, "arg_clientSendToServer", "receiveServerResult", null, true);
-            string callScript = "function doCallBack(arg_clientSendToServer){" + str + ";};";
+            string callbackReference = Page.ClientScript.GetCallbackEventReference(this, "arg_clientSendToServer", "receiveServerResult", null, true);
+            string callScript = "function doCallBack(arg_clientSendToServer){" + callbackReference + ";};";
             Page.ClientScript.RegisterStartupScript(this.GetType(), "", callScript, true);
 
             // GetIntFromQueryString returns -1 when the parameter is absent, which keeps the

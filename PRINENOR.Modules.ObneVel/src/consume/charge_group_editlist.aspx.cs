@@ -86,40 +86,40 @@ namespace PRINENOR.Modules.ObneVel.consume
                 string msg = string.Empty;
                 if (actName == "Del")
                 {
-                    int s = 0, f = 0;
+                    int successCount = 0, failCount = 0;
                     foreach (string id in arrId)
                     {
                         try
                         {
                             if (!group.Delete(int.Parse(id)))
                             {
-                                f++;
+                                failCount++;
                                 continue;
                             }
-                            s++;
+                            successCount++;
                         }
                         catch (Exception)
                         {
-                            f++;
+                            failCount++;
                         }
                     }
-                    result = "操作完毕！共选中 " + arrId.Length + " 条记录，成功删除 " + s + " 条，失败 " + f + " 条！";
+                    result = "操作完毕！共选中 " + arrId.Length + " 条记录，成功删除 " + successCount + " 条，失败 " + failCount + " 条！";
                 }
                 else if (actName == "Enable")
                 {
-                    int s = 0, f = 0;
+                    int successCount = 0, failCount = 0;
                     foreach (string id in arrId)
                     {
                     }
-                    result = "操作完毕！共选中 " + arrId.Length + " 条记录，更新成功 " + s + " 条，失败 " + f + " 条！";
+                    result = "操作完毕！共选中 " + arrId.Length + " 条记录，更新成功 " + successCount + " 条，失败 " + failCount + " 条！";
                 }
                 else if (actName == "Disable")
                 {
-                    int s = 0, f = 0;
+                    int successCount = 0, failCount = 0;
                     foreach (string id in arrId)
                     {
                     }
-                    result = "操作完毕！共选中 " + arrId.Length + " 条记录，更新成功 " + s + " 条，失败 " + f + " 条！";
+                    result = "操作完毕！共选中 " + arrId.Length + " 条记录，更新成功 " + successCount + " 条，失败 " + failCount + " 条！";
                 }
             }//actName不是PageTo或CompletePageTo
         }

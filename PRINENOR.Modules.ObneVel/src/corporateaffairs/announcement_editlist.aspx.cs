@@ -124,7 +124,7 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                 }
                 else if (actName == "Release")
                 {
-                    int s = 0, f = 0;
+                    int successCount = 0, failCount = 0;
                     string employee_ID = base.EmployeeID;
                     string employee_Name = base.EmployeeName;
                     DateTime release_Date = DateTime.Now;
@@ -135,21 +135,21 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                         {
                             if (!announcement.UpdateStatus(id, ((int)Core.Enums.Announcement.Status.Released).ToString("d"), employee_ID, employee_Name, release_Date))
                             {
-                                f++;
+                                failCount++;
                                 continue;
                             }
-                            s++;
+                            successCount++;
                         }
                         catch (Exception)
                         {
-                            f++;
+                            failCount++;
                         }
                     }
-                    result = "操作完毕！共选中 " + arrId.Length + " 条记录，更新成功 " + s + " 条，失败 " + f + " 条！";
+                    result = "操作完毕！共选中 " + arrId.Length + " 条记录，更新成功 " + successCount + " 条，失败 " + failCount + " 条！";
                 }
                 else if (actName == "StopRelease")
                 {
-                    int s = 0, f = 0;
+                    int successCount = 0, failCount = 0;
                     string employee_ID = base.EmployeeID;
                     string employee_Name = base.EmployeeName;
                     DateTime release_Date = DateTime.Now;
@@ -160,17 +160,17 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                         {
                             if (!announcement.UpdateStatus(id, ((int)Core.Enums.Announcement.Status.StopReleased).ToString("d"), employee_ID, employee_Name, release_Date))
                             {
-                                f++;
+                                failCount++;
                                 continue;
                             }
-                            s++;
+                            successCount++;
                         }
                         catch (Exception)
                         {
-                            f++;
+                            failCount++;
                         }
                     }
-                    result = "操作完毕！共选中 " + arrId.Length + " 条记录，更新成功 " + s + " 条，失败 " + f + " 条！";
+                    result = "操作完毕！共选中 " + arrId.Length + " 条记录，更新成功 " + successCount + " 条，失败 " + failCount + " 条！";
                 }
             }//actName不是PageTo或CompletePageTo
         }

@@ -412,8 +412,8 @@ namespace PRINENOR.Modules.ObneVel.giftshop
             Array values = Enum.GetValues(typeof(PRINENOR.Modules.ObneVel.Core.Enums.GiftShop.Gift.ReleaseStatus));
             foreach (int i in values)
             {
-                string text = PRINENOR.Modules.ObneVel.Core.Enums.GiftShop.GiftConverter.ReleaseStatusConverter.Convert_Value_ToText(i.ToString());
-                this.ddlGiftStatus.Items.Add(new ListItem(text, i.ToString()));
+                string statusText = PRINENOR.Modules.ObneVel.Core.Enums.GiftShop.GiftConverter.ReleaseStatusConverter.Convert_Value_ToText(i.ToString());
+                this.ddlGiftStatus.Items.Add(new ListItem(statusText, i.ToString()));
             }
         }
 
@@ -427,8 +427,8 @@ namespace PRINENOR.Modules.ObneVel.giftshop
             Array values = Enum.GetValues(typeof(PRINENOR.Modules.ObneVel.Core.Enums.GiftType));
             foreach (int i in values)
             {
-                string text = PRINENOR.Modules.ObneVel.Core.Enums.GiftTypeConverter.Convert_Value_ToText(i.ToString());
-                this.ddlItemType.Items.Add(new ListItem(text, i.ToString()));
+                string typeText = PRINENOR.Modules.ObneVel.Core.Enums.GiftTypeConverter.Convert_Value_ToText(i.ToString());
+                this.ddlItemType.Items.Add(new ListItem(typeText, i.ToString()));
             }
         }
 

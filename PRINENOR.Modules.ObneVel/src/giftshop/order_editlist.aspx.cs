@@ -364,11 +364,11 @@ namespace PRINENOR.Modules.ObneVel.giftshop
         {
             this.ddlOrderStatus.Items.Add(new ListItem("订单状态", ""));
 
-            List<string> value = PRINENOR.Modules.ObneVel.Core.Enums.GiftShop.OrderStatus.GetItems();
-            foreach (string i in value)
+            List<string> values = PRINENOR.Modules.ObneVel.Core.Enums.GiftShop.OrderStatus.GetItems();
+            foreach (string i in values)
             {
-                string text = PRINENOR.Modules.ObneVel.Core.Enums.GiftShop.OrderStatusConverter.Convert_Value_ToText(i);
-                this.ddlOrderStatus.Items.Add(new ListItem(text, i));
+                string statusText = PRINENOR.Modules.ObneVel.Core.Enums.GiftShop.OrderStatusConverter.Convert_Value_ToText(i);
+                this.ddlOrderStatus.Items.Add(new ListItem(statusText, i));
             }
 
         }

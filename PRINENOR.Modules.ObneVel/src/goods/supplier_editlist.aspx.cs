@@ -182,8 +182,8 @@ namespace PRINENOR.Modules.ObneVel.goods
                     {
                         try
                         {
-                            bool b = supplier.UpdateStatus(id, ((int)Core.Enums.DictDataStatus.Enabled).ToString("d"));
-                            if (!b)
+                            bool updated = supplier.UpdateStatus(id, ((int)Core.Enums.DictDataStatus.Enabled).ToString("d"));
+                            if (!updated)
                             {
                                 nFailed++;
                             }
@@ -207,8 +207,8 @@ namespace PRINENOR.Modules.ObneVel.goods
                     {
                         try
                         {
-                            bool b = supplier.UpdateStatus(id, ((int)Core.Enums.DictDataStatus.Disabled).ToString("d"));
-                            if (!b)
+                            bool updated = supplier.UpdateStatus(id, ((int)Core.Enums.DictDataStatus.Disabled).ToString("d"));
+                            if (!updated)
                             {
                                 nFailed++;
                             }

@@ -96,9 +96,9 @@ namespace PRINENOR.Modules.ObneVel.sms
             DataTable dt = new Core.Business.SMS.SMSTelBookContactCategory().GetDataList(where, "Category_Code ASC");
             foreach (DataRow dr in dt.Rows)
             {
-                string value = dr["Category_Code"].ToString();
-                string text = dr["Category_Name"].ToString();
-                this.ddlCategory.Items.Add(new System.Web.UI.WebControls.ListItem(text, value));
+                string categoryCode = dr["Category_Code"].ToString();
+                string categoryName = dr["Category_Name"].ToString();
+                this.ddlCategory.Items.Add(new System.Web.UI.WebControls.ListItem(categoryName, categoryCode));
             }
         }
 
