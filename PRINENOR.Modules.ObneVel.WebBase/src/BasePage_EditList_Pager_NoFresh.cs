@@ -171,20 +171,20 @@ namespace PRINENOR.Modules.ObneVel.WebBase
 
         }
         /// <summary>
-        /// Shows 5 page links around currPage; the out value x becomes PageCnt, the page count
+        /// Shows 5 page links around currPage; the out value pageCount becomes PageCnt, the page count
         /// derived from RdCnt and PageSize.
         /// </summary>
         protected virtual void BindPager(int currPage)
         {
-            int x;
-            pageInfo = new PRINENOR.Controls.Pager.AjaxCreator().ShowPageNavigation(currPage, RdCnt, this.PageSize, 5, string.Empty, out x);
-            this.PageCnt = x;
+            int pageCount;
+            pageInfo = new PRINENOR.Controls.Pager.AjaxCreator().ShowPageNavigation(currPage, RdCnt, this.PageSize, 5, string.Empty, out pageCount);
+            this.PageCnt = pageCount;
         }
         protected virtual void BindPager(int currPage,PRINENOR.Controls.Pager.Stlye pagerStyle)
         {
-            int x;
-            pageInfo = new PRINENOR.Controls.Pager.AjaxCreator(pagerStyle).ShowPageNavigation(currPage, RdCnt, this.PageSize, 5, string.Empty, out x);
-            this.PageCnt = x;
+            int pageCount;
+            pageInfo = new PRINENOR.Controls.Pager.AjaxCreator(pagerStyle).ShowPageNavigation(currPage, RdCnt, this.PageSize, 5, string.Empty, out pageCount);
+            this.PageCnt = pageCount;
         }
 
 

@@ -182,8 +182,8 @@ namespace PRINENOR.Modules.ObneVel.basic
                 configBillCustomInfo = Request.Form["txtBillCustomInfo"];
                 try
                 {
-                    int p = int.Parse(pointXSConsumeDonate);
-                    if (p < 0)
+                    int parsedValue = int.Parse(pointXSConsumeDonate);
+                    if (parsedValue < 0)
                     {
                         throw new Exception("算数溢出！");
                     }
@@ -194,8 +194,8 @@ namespace PRINENOR.Modules.ObneVel.basic
                 }
                 try
                 {
-                    int p = int.Parse(pointXSEqualMoney);
-                    if (p < 0)
+                    int parsedValue = int.Parse(pointXSEqualMoney);
+                    if (parsedValue < 0)
                     {
                         throw new Exception("算数溢出！");
                     }

@@ -67,8 +67,7 @@ namespace PRINENOR.Modules.ObneVel.charge
 
                 // The JSON is built by hand with no escaping, so a quote or backslash in the code
                 // or name would end the string early.
-                string jsonString = "{\"strategyCode\":\"" + strategyCode + "\",\"strategyName\":\"" + strategyName + "\",\"donateAmount\":\"" + donateAmount + "\"}";
-                return jsonString;
+                return "{\"strategyCode\":\"" + strategyCode + "\",\"strategyName\":\"" + strategyName + "\",\"donateAmount\":\"" + donateAmount + "\"}";
             }
             else
             {

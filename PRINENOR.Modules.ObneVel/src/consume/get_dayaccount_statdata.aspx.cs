@@ -530,8 +530,7 @@ namespace PRINENOR.Modules.ObneVel.consume
             string[] items = list.ToArray();
             // Produces a single object such as {"czzshj":"0.00","xfyhhj":"0.00",...}, with every
             // value as a JSON string.
-            string result = "{" + string.Join(",", items) + "}";
-            return result;
+            return "{" + string.Join(",", items) + "}";
         }
 
         /// <summary>

@@ -84,24 +84,24 @@ namespace PRINENOR.Modules.ObneVel.consume
 
                         txtKeyWords.Text = keyWords;
 
-                        string f = "";
+                        string searchColumn = "";
                         if (string.IsNullOrEmpty(searchField) == false)
                         {
                             if (searchField == "1")  //按[名称]搜索
                             {
-                                f = "[Name]";
+                                searchColumn = "[Name]";
                             }
                             else if (searchField == "2")  //按[卡号]搜索
                             {
-                                f = "CardNo";
+                                searchColumn = "CardNo";
                             }
                             else if (searchField == "3")  //按[操作员]搜索
                             {
-                                f = "Operator_Name";
+                                searchColumn = "Operator_Name";
                             }
                             else if (searchField == "4")  //按[业务单号]搜索
                             {
-                                f = "BizNo";
+                                searchColumn = "BizNo";
                             }
                             else
                             {
@@ -109,7 +109,7 @@ namespace PRINENOR.Modules.ObneVel.consume
                             }
                         }
 
-                        base.SqlCondition += " " + f;
+                        base.SqlCondition += " " + searchColumn;
 
                         string searchType = PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchtype"]);
 

@@ -345,12 +345,12 @@ namespace PRINENOR.Modules.ObneVel.customer
 
             foreach (DataColumn column in columnList)
             {
-                DataColumn d = new DataColumn();
-                d.ColumnName = column.ColumnName;
-                d.DataType = column.DataType;
-                d.Caption = column.Caption;
+                DataColumn newColumn = new DataColumn();
+                newColumn.ColumnName = column.ColumnName;
+                newColumn.DataType = column.DataType;
+                newColumn.Caption = column.Caption;
 
-                dt.Columns.Add(d);
+                dt.Columns.Add(newColumn);
             }
 
             foreach (DataRow dr in dtb.Rows)

@@ -89,8 +89,7 @@ namespace PRINENOR.Modules.ObneVel.datasrc
             }
             var jsonContent = (from c in list select c).ToArray();
 
-            string json = "{" + string.Join(",", jsonContent) + "}";
-            return json;
+            return "{" + string.Join(",", jsonContent) + "}";
         }
     }
 }

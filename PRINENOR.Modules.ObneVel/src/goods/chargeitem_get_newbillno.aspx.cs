@@ -47,8 +47,7 @@ namespace PRINENOR.Modules.ObneVel.goods
         private string LoadData(string billType)
         {
             BillNoHelper dict = new BillNoHelper();
-            string chargeItemCode = dict.GetNewBillNo(this.ShopCode, billType, this.SystemConfig);
-            return chargeItemCode;
+            return dict.GetNewBillNo(this.ShopCode, billType, this.SystemConfig);
         }
     }
 }

@@ -38,9 +38,9 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                     this.txtBeginDate.Text = beginDay.ToString("yyyy-MM-dd");
                     this.txtEndDate.Text = endDay.ToString("yyyy-MM-dd");
 
-                    string d1 = beginDay.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                    string d2 = endDay.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                    whereSQL += " AND Create_Date>'" + d1 + "'" + " AND Create_Date<'" + d2 + "'";
+                    string beginDateText = beginDay.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                    string dayAfterEndText = endDay.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                    whereSQL += " AND Create_Date>'" + beginDateText + "'" + " AND Create_Date<'" + dayAfterEndText + "'";
                 }
                 else
                 {
@@ -53,8 +53,8 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                     string enddate = Request.QueryString["enddate"];
                     if (!string.IsNullOrEmpty(enddate) && DataValidator.IsDateTime(enddate))
                     {
-                        string d = DateTime.Parse(enddate).AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                        whereSQL += " AND Create_Date<'" + d + "'";
+                        string dayAfterEndText = DateTime.Parse(enddate).AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        whereSQL += " AND Create_Date<'" + dayAfterEndText + "'";
                         this.txtEndDate.Text = enddate;
                     }
 

@@ -46,9 +46,9 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                     this.txtBeginDate.Text = beginDay.ToString("yyyy-MM-dd");
                     this.txtEndDate.Text = endDay.ToString("yyyy-MM-dd");
 
-                    string d1 = beginDay.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                    string d2 = endDay.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                    whereSQL += " AND Charge_Date>'" + d1 + "'" + " AND Charge_Date<'" + d2 + "'";
+                    string beginDateText = beginDay.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                    string dayAfterEndText = endDay.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                    whereSQL += " AND Charge_Date>'" + beginDateText + "'" + " AND Charge_Date<'" + dayAfterEndText + "'";
                 }
                 else
                 {
@@ -61,8 +61,8 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                     string enddate = Request.QueryString["enddate"];
                     if (!string.IsNullOrEmpty(enddate) && DataValidator.IsDateTime(enddate))
                     {
-                        string d = DateTime.Parse(enddate).AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                        whereSQL += " AND Charge_Date<'" + d + "'";
+                        string dayAfterEndText = DateTime.Parse(enddate).AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        whereSQL += " AND Charge_Date<'" + dayAfterEndText + "'";
                         this.txtEndDate.Text = enddate;
                     }
 
@@ -86,8 +86,8 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                 {
                     foreach (DataRow r in this.dtbData.Rows)
                     {
-                        decimal d = Convert.ToDecimal(r["TotalCharges"]);
-                        TotalCharges += d;
+                        decimal rowCharges = Convert.ToDecimal(r["TotalCharges"]);
+                        TotalCharges += rowCharges;
                     }
                     this.myRepeater.DataSource = this.dtbData;
                     this.myRepeater.DataBind();

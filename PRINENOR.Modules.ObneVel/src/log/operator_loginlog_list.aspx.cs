@@ -119,8 +119,8 @@ namespace PRINENOR.Modules.ObneVel.log
                     if (!string.IsNullOrEmpty(enddate) && DataValidator.IsDateTime(enddate))
                     {
 
-                        string d = System.DateTime.Parse(enddate).AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
-                        base.SqlCondition += " AND Login_DateTime<'" + d + "'";
+                        string dayAfterEndText = System.DateTime.Parse(enddate).AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        base.SqlCondition += " AND Login_DateTime<'" + dayAfterEndText + "'";
                         this.txtEndDate.Text = enddate;
                         base.IfSearch = true;
                     }
@@ -221,9 +221,9 @@ namespace PRINENOR.Modules.ObneVel.log
                 dtExport.Rows.Add(nr);
             }
 
-            List<DataTable> l = new List<DataTable>();
-            l.Add(dtExport);
-            PRINENOR.Utils.ExcelHelper.ExportToExcel_AspNet(dtExport.TableName, l, "");
+            List<DataTable> tables = new List<DataTable>();
+            tables.Add(dtExport);
+            PRINENOR.Utils.ExcelHelper.ExportToExcel_AspNet(dtExport.TableName, tables, "");
 
         }
         public void btnSearch_Click(object sender, EventArgs e)

@@ -340,42 +340,42 @@ namespace PRINENOR.Modules.ObneVel.query
 
             // Fresh columns are built because a DataColumn can belong to only one table. DataType
             // is left at its default of string.
-            foreach (DataColumn d in columnList)
+            foreach (DataColumn column in columnList)
             {
                 DataColumn dataColumn = new DataColumn();
-                dataColumn.ColumnName = d.ColumnName;
-                dataColumn.DataType = d.DataType;
-                dataColumn.Caption = d.Caption;
+                dataColumn.ColumnName = column.ColumnName;
+                dataColumn.DataType = column.DataType;
+                dataColumn.Caption = column.Caption;
                 dataTable.Columns.Add(dataColumn);
             }
 
             foreach (DataRow row in dataList.Rows)
             {
-                DataRow r = dataTable.NewRow();
+                DataRow exportRow = dataTable.NewRow();
                 foreach (DataColumn col in dataTable.Columns)
                 {
                     // Every export column name must exist in the query result, or the indexer
                     // throws ArgumentException.
-                    r[col.ColumnName] = row[col.ColumnName];
+                    exportRow[col.ColumnName] = row[col.ColumnName];
 
                     if (col.ColumnName == "Donate_Type")
                     {
                         // Stored type codes are replaced by their display text so the spreadsheet
                         // is readable.
-                        r[col.ColumnName] = PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateTypeConverter.Convert_Value_ToText(row[col.ColumnName].ToString());
+                        exportRow[col.ColumnName] = PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateTypeConverter.Convert_Value_ToText(row[col.ColumnName].ToString());
                     }
                     else if (col.ColumnName == "Item_Type")
                     {
-                        r[col.ColumnName] = PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemTypeConverter.Convert_Value_ToText(row[col.ColumnName].ToString());
+                        exportRow[col.ColumnName] = PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemTypeConverter.Convert_Value_ToText(row[col.ColumnName].ToString());
                     }
                 }
-                dataTable.Rows.Add(r);
+                dataTable.Rows.Add(exportRow);
             }
 
-            List<DataTable> l = new List<DataTable>();
-            l.Add(dataTable);
+            List<DataTable> tables = new List<DataTable>();
+            tables.Add(dataTable);
 
-            PRINENOR.Utils.ExcelHelper.ExportToExcel_AspNet(dataTable.TableName, l, "");
+            PRINENOR.Utils.ExcelHelper.ExportToExcel_AspNet(dataTable.TableName, tables, "");
         }
 
         public void btnSearch_Click(object sender, EventArgs e)

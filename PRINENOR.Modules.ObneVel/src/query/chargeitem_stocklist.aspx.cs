@@ -218,31 +218,31 @@ namespace PRINENOR.Modules.ObneVel.query
 
             // A DataColumn can belong to only one table, so fresh copies are added. DataType stays
             // string.
-            foreach (DataColumn d in columnList)
+            foreach (DataColumn column in columnList)
             {
                 DataColumn dataColumn = new DataColumn();
-                dataColumn.ColumnName = d.ColumnName;
-                dataColumn.DataType = d.DataType;
-                dataColumn.Caption = d.Caption;
+                dataColumn.ColumnName = column.ColumnName;
+                dataColumn.DataType = column.DataType;
+                dataColumn.Caption = column.Caption;
                 dataTable.Columns.Add(dataColumn);
             }
 
             foreach (DataRow row in dataList.Rows)
             {
-                DataRow r = dataTable.NewRow();
+                DataRow exportRow = dataTable.NewRow();
                 foreach (DataColumn col in dataTable.Columns)
                 {
                     // Each export column must exist in the query result, or the indexer throws
                     // ArgumentException.
-                    r[col.ColumnName] = row[col.ColumnName];
+                    exportRow[col.ColumnName] = row[col.ColumnName];
                 }
-                dataTable.Rows.Add(r);
+                dataTable.Rows.Add(exportRow);
             }
 
-            List<DataTable> l = new List<DataTable>();
-            l.Add(dataTable);
+            List<DataTable> tables = new List<DataTable>();
+            tables.Add(dataTable);
 
-            PRINENOR.Utils.ExcelHelper.ExportToExcel_AspNet(dataTable.TableName, l, "");
+            PRINENOR.Utils.ExcelHelper.ExportToExcel_AspNet(dataTable.TableName, tables, "");
         }
 
         public void btnSearch_Click(object sender, EventArgs e)

@@ -45,8 +45,7 @@ namespace PRINENOR.Modules.ObneVel.sale
         private string LoadData()
         {
             ChargeItemDict dict = new ChargeItemDict();
-            string chargeItemCode = dict.GetNewItemCode();
-            return chargeItemCode;
+            return dict.GetNewItemCode();
         }
     }
 }

@@ -165,11 +165,11 @@ namespace PRINENOR.Modules.ObneVel.sale
 
                     try
 					{
-						string r = "撤单原因：" + reason;
+						string cancelReason = "撤单原因：" + reason;
 
 						string bizNo;
 						string note;
-						if (!giftExchange.CXBill(Int32.Parse(ids), EmployeeID, EmployeeName, ShopCode, r, SystemConfig, out bizNo, out note))
+						if (!giftExchange.CXBill(Int32.Parse(ids), EmployeeID, EmployeeName, ShopCode, cancelReason, SystemConfig, out bizNo, out note))
 						{
 							result = CreateServerActResult("撤单失败：" + note, false);
 							return;
