@@ -34,12 +34,12 @@ namespace PRINENOR.Modules.ObneVel.Interface.MemberConsume
 
             List<MCItemInfo> itemInfoList = new List<MCItemInfo>();
             string bizNo = this.Request.QueryString["bizno"];
-            string code,category,class_Name,item_Code,unit, currentPrice, finalPrice, quantity,
+            string itemTypes,category,itemNames,itemCodes,unit, currentPrice, finalPrice, quantity,
                 sumAmount, waiterName, waiterCode, giveStatus;
-            code = this.Request.Form["hfItemType"];
+            itemTypes = this.Request.Form["hfItemType"];
             category = this.Request.Form["hfItemCategory"];
-            class_Name = this.Request.Form["hfItemName"];
-            item_Code = this.Request.Form["hfItemCode"];
+            itemNames = this.Request.Form["hfItemName"];
+            itemCodes = this.Request.Form["hfItemCode"];
             unit = this.Request.Form["hfUnit"];
             currentPrice = this.Request.Form["hfPrice"];
             finalPrice = this.Request.Form["txtFinalPrice"];
@@ -54,10 +54,10 @@ namespace PRINENOR.Modules.ObneVel.Interface.MemberConsume
             string hfTotalAmount = this.Request.Form["hfTotalAmount"];
             string hfTotalCharges = this.Request.Form["hfTotalCharges"];
 
-            string[] codelist = code.Split(new char[] { ',' });
+            string[] itemTypeList = itemTypes.Split(new char[] { ',' });
             string[] categorylist = category.Split(new char[] { ',' });
-            string[] nameList = class_Name.Split(new char[] { ',' });
-            string[] codeList = item_Code.Split(new char[] { ',' });
+            string[] nameList = itemNames.Split(new char[] { ',' });
+            string[] codeList = itemCodes.Split(new char[] { ',' });
             string[] unitList = unit.Split(new char[] { ',' });
             string[] curPriceList = currentPrice.Split(new char[] { ',' });
             string[] finalPriceList = finalPrice.Split(new char[] { ',' });
@@ -71,35 +71,35 @@ namespace PRINENOR.Modules.ObneVel.Interface.MemberConsume
             MCItemInfo item = null;
             for (int i = 0; i < nameList.Length; i++)
             {
-                string type = codelist[i];
+                string itemType = itemTypeList[i];
                 string itemCategory = categorylist[i];
                 string itemName = nameList[i];
                 string itemCode = codeList[i];
                 string itemUnit = unitList[i];
                 string curPrice = curPriceList[i];
                 string finPrice = finalPriceList[i];
-                string number = quantityList[i];
+                string itemQuantity = quantityList[i];
                 string amount = amountList[i];
-                string name = waiterNameList[i];
-                string code1 = waiterCodeList[i];
+                string itemWaiterName = waiterNameList[i];
+                string itemWaiterCode = waiterCodeList[i];
                 string donate = donateList[i];
 
                 item = new MCItemInfo();
 
-                item.Item_Type = type;
+                item.Item_Type = itemType;
                 item.Item_Category = itemCategory;
 
                 item.Item_Name = itemName;
                 item.Item_Code = itemCode;
                 item.Unit = itemUnit;
                 item.Price = decimal.Parse(curPrice);
-                item.Quantity = decimal.Parse(number);
+                item.Quantity = decimal.Parse(itemQuantity);
                 item.Costs = item.Price * item.Quantity;
                 item.Charges = decimal.Parse(finPrice) * item.Quantity;
                 item.Discounts = item.Costs - item.Charges;
                 item.Discount_Desc = "";
-                item.Waiter_Name = name;
-                item.Waiter_Code = code1;
+                item.Waiter_Name = itemWaiterName;
+                item.Waiter_Code = itemWaiterCode;
                 item.BizNo = bizNo;
                 itemInfoList.Add(item);
             }

@@ -69,35 +69,35 @@ namespace PRINENOR.Modules.ObneVel.Interface.MemberConsume
                 List<PRINENOR.Modules.ObneVel.Interface.MemberConsume.ClassLibrary.Model.MCPaymentInfo> mcPaymentList = mcPayment.GetList("BizNo='" + safeBizNo + "'", "RID ASC");
 
                 //消费头
-                PRINENOR.Modules.ObneVel.Core.Model.Consume.ChargeMasterInfo mcLoginInfo = new PRINENOR.Modules.ObneVel.Core.Model.Consume.ChargeMasterInfo();
+                PRINENOR.Modules.ObneVel.Core.Model.Consume.ChargeMasterInfo chargeMasterInfo = new PRINENOR.Modules.ObneVel.Core.Model.Consume.ChargeMasterInfo();
                 // If the master lookup returns null, this line throws and the outer catch writes
                 // the exception message.
-                mcLoginInfo.Name = mcMasterInfo.Name;
-                mcLoginInfo.MemberID = mcMasterInfo.MemberID;
-                mcLoginInfo.CardNo = mcMasterInfo.CardNo;
-                mcLoginInfo.MobileNo = mcMasterInfo.MobileNo;
-                mcLoginInfo.Costs = mcMasterInfo.Costs;
-                mcLoginInfo.Charges = mcMasterInfo.Charges;
-                mcLoginInfo.Discounts = mcMasterInfo.Discounts;
+                chargeMasterInfo.Name = mcMasterInfo.Name;
+                chargeMasterInfo.MemberID = mcMasterInfo.MemberID;
+                chargeMasterInfo.CardNo = mcMasterInfo.CardNo;
+                chargeMasterInfo.MobileNo = mcMasterInfo.MobileNo;
+                chargeMasterInfo.Costs = mcMasterInfo.Costs;
+                chargeMasterInfo.Charges = mcMasterInfo.Charges;
+                chargeMasterInfo.Discounts = mcMasterInfo.Discounts;
                 // The amount collected is the full charge and change is zero, so the bill is
                 // treated as paid exactly.
-                mcLoginInfo.SK_Amount = mcLoginInfo.Charges;
-                mcLoginInfo.ZL_Amount = 0;
-                mcLoginInfo.Remark = mcMasterInfo.Remark;
-                mcLoginInfo.DataFrom = mcMasterInfo.DataFrom;
-                mcLoginInfo.Customer_Type = Core.Enums.ConsumeCharge.CustomerType.Member.ToString("d");
-                mcLoginInfo.Charge_Biz_Type = Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge.ToString("d");
-                mcLoginInfo.Member_PointCardID = 0;
-                mcLoginInfo.PointCard_ID = "";
-                mcLoginInfo.PointCard_Name = "";
-                mcLoginInfo.Settle_Account_Flag = Core.Enums.OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
+                chargeMasterInfo.SK_Amount = chargeMasterInfo.Charges;
+                chargeMasterInfo.ZL_Amount = 0;
+                chargeMasterInfo.Remark = mcMasterInfo.Remark;
+                chargeMasterInfo.DataFrom = mcMasterInfo.DataFrom;
+                chargeMasterInfo.Customer_Type = Core.Enums.ConsumeCharge.CustomerType.Member.ToString("d");
+                chargeMasterInfo.Charge_Biz_Type = Core.Enums.ConsumeCharge.ChargeBizType.NormalConsumeCharge.ToString("d");
+                chargeMasterInfo.Member_PointCardID = 0;
+                chargeMasterInfo.PointCard_ID = "";
+                chargeMasterInfo.PointCard_Name = "";
+                chargeMasterInfo.Settle_Account_Flag = Core.Enums.OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
                 // The operate date is the server's time at settlement, not the time the temporary
                 // bill was written.
-                mcLoginInfo.Operate_Date = DateTime.Now;
-                mcLoginInfo.Operator_Code = mcMasterInfo.Operator_Code;
-                mcLoginInfo.Operator_Name = mcMasterInfo.Operator_Name;
-                mcLoginInfo.Shop_Code = mcMasterInfo.Shop_Code;
-                mcLoginInfo.Shop_Name = mcMasterInfo.Shop_Code;
+                chargeMasterInfo.Operate_Date = DateTime.Now;
+                chargeMasterInfo.Operator_Code = mcMasterInfo.Operator_Code;
+                chargeMasterInfo.Operator_Name = mcMasterInfo.Operator_Name;
+                chargeMasterInfo.Shop_Code = mcMasterInfo.Shop_Code;
+                chargeMasterInfo.Shop_Name = mcMasterInfo.Shop_Code;
 
                 //消费明细
                 List<PRINENOR.Modules.ObneVel.Core.Model.Consume.ChargeItemInfo> consumeItemList = new List<PRINENOR.Modules.ObneVel.Core.Model.Consume.ChargeItemInfo>();
@@ -119,7 +119,7 @@ namespace PRINENOR.Modules.ObneVel.Interface.MemberConsume
                     chargeItemInfo.Settle_Account_Flag = Core.Enums.OperatorSettleAccountFlag.NotSettleAccount.ToString("d");
                     consumeItemList.Add(chargeItemInfo);
                 }
-                mcLoginInfo.ChargeItems = consumeItemList;
+                chargeMasterInfo.ChargeItems = consumeItemList;
 
                 //付款方式
                 List<PRINENOR.Modules.ObneVel.Core.Model.Consume.ChargePaymentInfo> consumePaymentList = new List<PRINENOR.Modules.ObneVel.Core.Model.Consume.ChargePaymentInfo>();
@@ -134,44 +134,44 @@ namespace PRINENOR.Modules.ObneVel.Interface.MemberConsume
 
                     consumePaymentList.Add(chargePaymentInfo);
                 }
-                mcLoginInfo.Payments = consumePaymentList;
+                chargeMasterInfo.Payments = consumePaymentList;
                 #region ===============小票打印==============
                // This builds the receipt payment text. With one payment it is just the name. With
                // several it is "Name(12.50),Name(7.50)", amounts to two decimals. With none it
                // stays empty.
-               string  Pay_Code = "";
-               if (mcLoginInfo.Payments.Count == 1)
+               string  payTypeDesc = "";
+               if (chargeMasterInfo.Payments.Count == 1)
                {
-                   Pay_Code = mcLoginInfo.Payments[0].PayType_Name;
+                   payTypeDesc = chargeMasterInfo.Payments[0].PayType_Name;
                }
-               else if (mcLoginInfo.Payments.Count > 1)
+               else if (chargeMasterInfo.Payments.Count > 1)
                {
                    //定义一个变量接收付款方式
-                   string PayName = ""; 
+                   string payNames = ""; 
                    foreach (Core.Model.Consume.ChargePaymentInfo item in consumePaymentList)
                    {
-                       PayName += "," + item.PayType_Name + "(" + item.PayAmount.ToString("F2") + ")";
+                       payNames += "," + item.PayType_Name + "(" + item.PayAmount.ToString("F2") + ")";
                    }
 
                    // Every entry is prefixed with a comma, so only the first one has to be
                    // removed.
-                   if (PayName.StartsWith(","))
+                   if (payNames.StartsWith(","))
                    {
-                       PayName = PayName.Remove(0, 1);
+                       payNames = payNames.Remove(0, 1);
                    }
 
-                   Pay_Code = PayName;
+                   payTypeDesc = payNames;
                }
-                mcLoginInfo.PayType_Desc = Pay_Code;
-                    mcLoginInfo.PayAmount = mcMasterInfo.PayAmount;
+                chargeMasterInfo.PayType_Desc = payTypeDesc;
+                    chargeMasterInfo.PayAmount = mcMasterInfo.PayAmount;
                 #endregion
                 //调用消费接口
-                PRINENOR.Modules.ObneVel.Core.Config.SystemConfig mCConfigInfo = null;
-                PRINENOR.Modules.ObneVel.Core.Config.SystemConfig.Load(out mCConfigInfo);
+                PRINENOR.Modules.ObneVel.Core.Config.SystemConfig systemConfig = null;
+                PRINENOR.Modules.ObneVel.Core.Config.SystemConfig.Load(out systemConfig);
 
                 // ok is overwritten with the settlement result, and message now holds the
                 // settlement reason rather than the key check's.
-                ok=new PRINENOR.Modules.ObneVel.Core.Business.Consume.ConsumeCharge().MemberChargeByInterface(mcLoginInfo, mCConfigInfo, out id, out message);    
+                ok=new PRINENOR.Modules.ObneVel.Core.Business.Consume.ConsumeCharge().MemberChargeByInterface(chargeMasterInfo, systemConfig, out id, out message);    
                 // The temporary master, items and payments are deleted whatever the settlement
                 // result. A failure during deletion is swallowed, so the response reports only the
                 // settlement.
