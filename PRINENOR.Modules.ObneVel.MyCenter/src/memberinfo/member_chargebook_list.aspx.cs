@@ -131,12 +131,12 @@ namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
                 // every matching record, not just the current page.
                 RdCnt = chargeBook.GetDataListCnt(SqlCondition);//从数据库中取得记录数
                 //计算页面合计字段
-                decimal to1 = 0M, to2 = 0M, to3 = 0M, to4 = 0M;
-                chargeBook.GetTotalCharges(SqlCondition, out to1, out to2, out to3, out to4);
-                TotalCosts = to1;
-                TotalDiscounts = to2;
-                TotalCharges = to3;
-                TotalPayAmount = to4;
+                decimal totalCosts = 0M, totalDiscounts = 0M, totalCharges = 0M, totalPayAmount = 0M;
+                chargeBook.GetTotalCharges(SqlCondition, out totalCosts, out totalDiscounts, out totalCharges, out totalPayAmount);
+                TotalCosts = totalCosts;
+                TotalDiscounts = totalDiscounts;
+                TotalCharges = totalCharges;
+                TotalPayAmount = totalPayAmount;
             }
         }
         protected override Repeater RpMainData
@@ -180,7 +180,7 @@ namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
                 result = new PRINENOR.Utils.Control().RenderControl(this.myRepeater);
                 return;
             }
-            string cbx = customArg.Split('$')[1];
+            string controlArgs = customArg.Split('$')[1];
             string ids = customArg.Split('$')[0];
 
             if (ids.Length == 0)

@@ -74,7 +74,7 @@ namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
                 result = new PRINENOR.Utils.Control().RenderControl(this.myRepeater);
                 return;
             }
-            string cbx = customArg.Split('$')[1];
+            string controlArgs = customArg.Split('$')[1];
             string ids = customArg.Split('$')[0];
 
             if (ids.Length == 0)

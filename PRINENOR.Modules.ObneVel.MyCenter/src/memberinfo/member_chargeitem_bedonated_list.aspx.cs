@@ -193,13 +193,12 @@ namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
             其中中操作参数的格式为：参数1=值参数2=值
             */
             string allArgs = customArg;
-            string[] tmpArray = allArgs.Split('$');
+            string[] argParts = allArgs.Split('$');
 
-            // A customArg without a '$' makes tmpArray[1] throw IndexOutOfRangeException.
-            string controlArgs = tmpArray[1];
-            string tmpS = customArg;
-            string[] tmpArray2 = tmpS.Split('$');
-            string idsStr = tmpArray2[0];
+            // A customArg without a '$' makes argParts[1] throw IndexOutOfRangeException.
+            string controlArgs = argParts[1];
+            string[] customArgParts = customArg.Split('$');
+            string idsStr = customArgParts[0];
 
             // An empty ids part ends the response with an "ERROR|" prefixed message.
             if (idsStr.Length == 0)

@@ -112,7 +112,7 @@ namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
                 result = new PRINENOR.Utils.Control().RenderControl(this.myRepeater);
                 return;
             }
-            string cbx = customArg.Split('$')[1];
+            string controlArgs = customArg.Split('$')[1];
             string ids = customArg.Split('$')[0];
 
             // An empty ID list ends the response with an ERROR-prefixed message.

@@ -237,16 +237,16 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase
         {
             if (actName == "PageTo") return;
 
-            string arg_n = customArg.Split('$')[1];
-            string arg_v = customArg.Split('$')[0];
+            string controlArgs = customArg.Split('$')[1];
+            string idsArg = customArg.Split('$')[0];
 
-            if (arg_v.Length == 0)
+            if (idsArg.Length == 0)
             {
                 Response.Write("ERROR|参数[ids]的长度为0!");
                 Response.End();
             }
 
-            string[] ids = arg_v.Split(',');
+            string[] ids = idsArg.Split(',');
 
             string tmpMsg = string.Empty;
 

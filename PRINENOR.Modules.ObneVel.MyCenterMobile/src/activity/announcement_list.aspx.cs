@@ -95,11 +95,11 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.activity
             PageSize = int.Parse(Request["pageSize"]);
             SqlCondition = UnprotectCondition(Request["sqlCondition"]);
 
-            string tmpMsg = null;
+            string pageResult = null;
 
-            LoadMainData(pageIndex, PageSize, SqlCondition, out tmpMsg);
+            LoadMainData(pageIndex, PageSize, SqlCondition, out pageResult);
 
-            return tmpMsg;
+            return pageResult;
         }
 
         private static string ProtectCondition(string condition)
