@@ -115,7 +115,7 @@ namespace PRINENOR.Modules.ObneVel.gift {
 
 				#endregion
 				
-				decimal ga = decimal.Parse(groupAmt);
+				decimal groupAmount = decimal.Parse(groupAmt);
 				decimal totalAmountCalculate = 0;
 
 				for (int i = 0; i < itemNameArr.Length; i++)

@@ -265,13 +265,13 @@ namespace PRINENOR.Modules.ObneVel.gift {
 
 
 			foreach (DataRow dr in table.Rows) {
-				DataRow tr = xtable.NewRow();
+				DataRow exportRow = xtable.NewRow();
 
 				foreach (DataColumn column in xtable.Columns) {
-					tr[column.ColumnName] = dr[column.ColumnName];
+					exportRow[column.ColumnName] = dr[column.ColumnName];
 				}
 
-				xtable.Rows.Add(tr);
+				xtable.Rows.Add(exportRow);
 			}
 
 			List<DataTable> list = new List<DataTable>();

@@ -68,32 +68,32 @@ namespace PRINENOR.Modules.ObneVel.gift
                 string srcDir = heap + "\\src";
                 string srcFile = srcDir + "\\" + newFileName;
                 
-                string so = heap + "\\s";
-                string mo = heap + "\\m";
-                string lo = heap + "\\l";
+                string smallDir = heap + "\\s";
+                string middleDir = heap + "\\m";
+                string largeDir = heap + "\\l";
 
-                string soFileName = so + "\\" + fileName;
-                string moFileName = mo + "\\" + fileName;
-                string loFileName = lo + "\\" + fileName;
+                string soFileName = smallDir + "\\" + fileName;
+                string moFileName = middleDir + "\\" + fileName;
+                string loFileName = largeDir + "\\" + fileName;
 
                 if (!Directory.Exists(srcDir))
                 {
                     Directory.CreateDirectory(srcDir);
                 }
 
-                if (!Directory.Exists(so))
+                if (!Directory.Exists(smallDir))
                 {
-                    Directory.CreateDirectory(so);
+                    Directory.CreateDirectory(smallDir);
                 }
 
-                if (!Directory.Exists(mo))
+                if (!Directory.Exists(middleDir))
                 {
-                    Directory.CreateDirectory(mo);
+                    Directory.CreateDirectory(middleDir);
                 }
 
-                if (!Directory.Exists(lo))
+                if (!Directory.Exists(largeDir))
                 {
-                    Directory.CreateDirectory(lo);
+                    Directory.CreateDirectory(largeDir);
                 }
 
                 upFileObj.PostedFile.SaveAs(srcFile);

@@ -127,20 +127,20 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                 {
                     // The day is matched against ChargeDate as "MM.dd" text, so two days with the
                     // same month and day in different years land on the same row.
-                    string dtString1 = dt.ToString("MM.dd", CultureInfo.InvariantCulture);
+                    string dayKey = dt.ToString("MM.dd", CultureInfo.InvariantCulture);
                     DataRow newdr = dtbData.NewRow();
                     bool isExist = false;
                     foreach (DataRow dr in realData.Rows)
                     {
-                        string dtString2 = dr["ChargeDate"].ToString();
+                        string chargeDate = dr["ChargeDate"].ToString();
                         // The amount is stored as a two-decimal string, e.g. 1234.5 becomes
                         // "1234.50", matching the "0.00" used for empty days.
-                        string totalCharges2 = Convert.ToDecimal(dr["TotalCharges"]).ToString("f2");
-                        if (dtString1 == dtString2)
+                        string chargesText = Convert.ToDecimal(dr["TotalCharges"]).ToString("f2");
+                        if (dayKey == chargeDate)
                         {
                             isExist = true;
-                            newdr["ChargeDate"] = dtString1;
-                            newdr["TotalCharges"] = totalCharges2;
+                            newdr["ChargeDate"] = dayKey;
+                            newdr["TotalCharges"] = chargesText;
                             dtbData.Rows.Add(newdr);
                             // Only the first matching source row is used for each day.
                             break;
@@ -148,7 +148,7 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                     }
                     if (!isExist)
                     {
-                        newdr["ChargeDate"] = dtString1;
+                        newdr["ChargeDate"] = dayKey;
                         newdr["TotalCharges"] = "0.00";
                         dtbData.Rows.Add(newdr);
                     }

@@ -122,7 +122,7 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                 {
                     // Matching uses "yyyy.MM", so different years stay apart here even though the
                     // displayed label is only the month.
-                    string dtString1 = dt.ToString("yyyy.MM", CultureInfo.InvariantCulture);
+                    string monthKey = dt.ToString("yyyy.MM", CultureInfo.InvariantCulture);
                     // Only the two-digit month is shown, so a range longer than a year gives
                     // repeated labels such as "03".
                     string mon = dt.ToString("MM", CultureInfo.InvariantCulture);
@@ -130,15 +130,15 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                     bool isExist = false;
                     foreach (DataRow dr in realData.Rows)
                     {
-                        string dtString2 = dr["ChargeDate"].ToString();
+                        string chargeDate = dr["ChargeDate"].ToString();
                         // The amount is formatted to two decimals to match the "0.00" used for
                         // months without data.
-                        string totalCharges2 = Convert.ToDecimal(dr["TotalCharges"]).ToString("f2");
-                        if (dtString1 == dtString2)
+                        string chargesText = Convert.ToDecimal(dr["TotalCharges"]).ToString("f2");
+                        if (monthKey == chargeDate)
                         {
                             isExist = true;
                             newdr["ChargeDate"] = mon;
-                            newdr["TotalCharges"] = totalCharges2;
+                            newdr["TotalCharges"] = chargesText;
                             dtbData.Rows.Add(newdr);
                             break;
                         }

@@ -248,11 +248,11 @@ namespace PRINENOR.Modules.ObneVel.member {
                     }
                     // The date rule only restores the drop-down selection. It never changes
                     // SqlCondition.
-                    string R = context.GetStringFromQueryString("daterule");
-                    if (!string.IsNullOrEmpty(R)) {
+                    string dateRule = context.GetStringFromQueryString("daterule");
+                    if (!string.IsNullOrEmpty(dateRule)) {
                         try {
                             ddlDateRule.ClearSelection();
-                            ddlDateRule.Items.FindByValue(R).Selected = true;
+                            ddlDateRule.Items.FindByValue(dateRule).Selected = true;
                         }
                         catch {
                         }

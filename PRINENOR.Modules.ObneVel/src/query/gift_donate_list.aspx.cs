@@ -170,8 +170,8 @@ namespace PRINENOR.Modules.ObneVel.query
                         if (DataValidator.IsDateTime(enddate))
                         {
                             System.DateTime tempDate = DateTime.Parse(enddate);
-                            string tempD = tempDate.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
-                            SqlCondition += " AND Operate_Date<'" + tempD + "'";
+                            string dayAfterEndText = tempDate.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                            SqlCondition += " AND Operate_Date<'" + dayAfterEndText + "'";
 
                             this.txtEndDate.Text = enddate;
                             this.IfSearch = true;

@@ -246,19 +246,19 @@ PRINENOR.FX.Core.Config.DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.
             DataTable reportTable = new DataTable();
             reportTable.TableName = "积分赠送记录";
 
-            List<DataColumn> mc = new List<DataColumn>();
-            mc.Add(new DataColumn { ColumnName = "BizNo", Caption = "赠送单号" });
-            mc.Add(new DataColumn { ColumnName = "Donate_Type", Caption = "赠送类型" });
-            mc.Add(new DataColumn { ColumnName = "Donate_Points", Caption = "赠送积分" });
-            mc.Add(new DataColumn { ColumnName = "Name", Caption = "会员姓名" });
-            mc.Add(new DataColumn { ColumnName = "CardNo", Caption = "会员卡号" });
-            mc.Add(new DataColumn { ColumnName = "Remark", Caption = "备注" });
-            mc.Add(new DataColumn { ColumnName = "Donate_BizNo", Caption = "业务单号" });
-            mc.Add(new DataColumn { ColumnName = "Operate_Date", Caption = "赠送时间" });
-            mc.Add(new DataColumn { ColumnName = "Operator_Name", Caption = "操作员" });
-            mc.Add(new DataColumn { ColumnName = "Shop_Name", Caption = "门店" });
+            List<DataColumn> columnList = new List<DataColumn>();
+            columnList.Add(new DataColumn { ColumnName = "BizNo", Caption = "赠送单号" });
+            columnList.Add(new DataColumn { ColumnName = "Donate_Type", Caption = "赠送类型" });
+            columnList.Add(new DataColumn { ColumnName = "Donate_Points", Caption = "赠送积分" });
+            columnList.Add(new DataColumn { ColumnName = "Name", Caption = "会员姓名" });
+            columnList.Add(new DataColumn { ColumnName = "CardNo", Caption = "会员卡号" });
+            columnList.Add(new DataColumn { ColumnName = "Remark", Caption = "备注" });
+            columnList.Add(new DataColumn { ColumnName = "Donate_BizNo", Caption = "业务单号" });
+            columnList.Add(new DataColumn { ColumnName = "Operate_Date", Caption = "赠送时间" });
+            columnList.Add(new DataColumn { ColumnName = "Operator_Name", Caption = "操作员" });
+            columnList.Add(new DataColumn { ColumnName = "Shop_Name", Caption = "门店" });
                         
-            foreach (DataColumn cm in mc)
+            foreach (DataColumn cm in columnList)
             {
                 DataColumn col = new DataColumn();
                 col.ColumnName = cm.ColumnName;

@@ -288,21 +288,21 @@ PRINENOR.FX.Core.Config.DBConfig.DBVersion == PRINENOR.FX.Core.Config.DBVersion.
             DataTable reportTable = new DataTable();
             reportTable.TableName = "充值记录";
 
-            List<DataColumn> mc = new List<DataColumn>();
-            mc.Add(new DataColumn { ColumnName = "BizNo", Caption = "充值单号" });
-            mc.Add(new DataColumn { ColumnName = "CardNo", Caption = "会员卡号" });
-            mc.Add(new DataColumn { ColumnName = "Name", Caption = "会员姓名" });
-            mc.Add(new DataColumn { ColumnName = "Pay_Amount", Caption = "充值金额" });
-            mc.Add(new DataColumn { ColumnName = "Donate_Amount", Caption = "赠送金额" });
-            mc.Add(new DataColumn { ColumnName = "Charge_Amount", Caption = "充值合计" });
-            mc.Add(new DataColumn { ColumnName = "PayType_Name", Caption = "支付方式" });
-            mc.Add(new DataColumn { ColumnName = "Charge_Date", Caption = "充值日期" });
+            List<DataColumn> columnList = new List<DataColumn>();
+            columnList.Add(new DataColumn { ColumnName = "BizNo", Caption = "充值单号" });
+            columnList.Add(new DataColumn { ColumnName = "CardNo", Caption = "会员卡号" });
+            columnList.Add(new DataColumn { ColumnName = "Name", Caption = "会员姓名" });
+            columnList.Add(new DataColumn { ColumnName = "Pay_Amount", Caption = "充值金额" });
+            columnList.Add(new DataColumn { ColumnName = "Donate_Amount", Caption = "赠送金额" });
+            columnList.Add(new DataColumn { ColumnName = "Charge_Amount", Caption = "充值合计" });
+            columnList.Add(new DataColumn { ColumnName = "PayType_Name", Caption = "支付方式" });
+            columnList.Add(new DataColumn { ColumnName = "Charge_Date", Caption = "充值日期" });
 
-            mc.Add(new DataColumn { ColumnName = "Remark", Caption = "备注" });
-            mc.Add(new DataColumn { ColumnName = "Operator_Name", Caption = "操作员" });
-            mc.Add(new DataColumn { ColumnName = "Shop_Name", Caption = "门店" });
+            columnList.Add(new DataColumn { ColumnName = "Remark", Caption = "备注" });
+            columnList.Add(new DataColumn { ColumnName = "Operator_Name", Caption = "操作员" });
+            columnList.Add(new DataColumn { ColumnName = "Shop_Name", Caption = "门店" });
                         
-            foreach (DataColumn cm in mc)
+            foreach (DataColumn cm in columnList)
             {
                 DataColumn col = new DataColumn();
                 col.ColumnName = cm.ColumnName;

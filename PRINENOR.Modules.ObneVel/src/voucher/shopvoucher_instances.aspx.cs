@@ -206,13 +206,13 @@ namespace PRINENOR.Modules.ObneVel.voucher
                     this.RdCnt = this.voucher.GetVoucherInstanceDataListCnt(voucherCode, this.SqlCondition);
                 }
 
-                bool bl;
-                bl = this.LoadMainData(Int32.Parse(pageIndex));
-                if (!bl)
+                bool loaded;
+                loaded = this.LoadMainData(Int32.Parse(pageIndex));
+                if (!loaded)
                 {
                     return;
                 }
-                System.Web.UI.Control ct = (System.Web.UI.Control)this.myRepeater;
+                System.Web.UI.Control ct = this.myRepeater;
                 PRINENOR.Utils.Control vCntrl = new PRINENOR.Utils.Control();
                 this.result = vCntrl.RenderControl(ct);
 

@@ -120,8 +120,8 @@ namespace PRINENOR.Modules.ObneVel.voucher
                 #region 校验：代金券面值
                 try
                 {
-                    decimal cc = decimal.Parse(txtFaceValue);
-                    if (cc < 0)
+                    decimal faceValue = decimal.Parse(txtFaceValue);
+                    if (faceValue < 0)
                     { throw new Exception("算术溢出！"); }
                 }
                 catch

@@ -15,7 +15,7 @@ namespace PRINENOR.Modules.ObneVel.member.smartdropdownlist_datasrc
             #region 接收参数
             //接收参数：关键词
             string _Keywords = Request.QueryString["keywords"];
-            string _Strss = string.Empty;//设置要返回的字符串
+            string responseText = string.Empty;//设置要返回的字符串
             _Keywords = _Keywords == null ? "" : _Keywords;
 
 
@@ -31,7 +31,7 @@ namespace PRINENOR.Modules.ObneVel.member.smartdropdownlist_datasrc
             //获取数据列表            
             try
             {
-                _Strss = LoadData(_Keywords);
+                responseText = LoadData(_Keywords);
             }
             catch (Exception)
             {
@@ -42,7 +42,7 @@ namespace PRINENOR.Modules.ObneVel.member.smartdropdownlist_datasrc
 
             #region 生成输出字符串
             //输出字符串            
-            Response.Write(_Strss);
+            Response.Write(responseText);
             Response.End();
             #endregion
         }
