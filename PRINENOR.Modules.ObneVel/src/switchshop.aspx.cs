@@ -15,12 +15,12 @@ namespace PRINENOR.Modules.ObneVel
         {
 
             #region 动作指令
-            string _ActionTmp = Request.QueryString["act"];
-            if (!string.IsNullOrEmpty(_ActionTmp))
+            string _Action = Request.QueryString["act"];
+            if (!string.IsNullOrEmpty(_Action))
             {
-                _ActionTmp = _ActionTmp.ToLower();//转为小写
+                _Action = _Action.ToLower();//转为小写
 
-                switch (_ActionTmp)
+                switch (_Action)
                 {
                     #region 切换门店指令
                     case "switchshop":

@@ -245,8 +245,8 @@ public class gift_editlist : PRINENOR.Modules.ObneVel.WebBase.BasePage_EditList_
             {
                 try
                 {
-                    bool retBol = chargeItem.UpdateStatus(eachId, ((int)GiftStatus.Enabled).ToString("d"));
-                    if (!retBol)
+                    bool updated = chargeItem.UpdateStatus(eachId, ((int)GiftStatus.Enabled).ToString("d"));
+                    if (!updated)
                     {
                         faild++;
                         continue;
@@ -275,8 +275,8 @@ public class gift_editlist : PRINENOR.Modules.ObneVel.WebBase.BasePage_EditList_
             {
                 try
                 {
-                    bool retBol = chargeItem.UpdateStatus(eachId, ((int)GiftStatus.Disabled).ToString("d"));
-                    if (!retBol)
+                    bool updated = chargeItem.UpdateStatus(eachId, ((int)GiftStatus.Disabled).ToString("d"));
+                    if (!updated)
                     {
                         faild++;
                         continue;

@@ -46,15 +46,15 @@ namespace PRINENOR.Modules.ObneVel.goods
             if (!string.IsNullOrEmpty(act))
             {
                 act = act.ToLower();
-                bool blRet = false;
+                bool succeeded = false;
                 List<string> billNoList = null;
                 string errorInfo = null;
                 switch (act)
                 {
                     case "add":
                         //录入
-                        blRet = Add(out billNoList, out errorInfo);
-                        if (blRet)
+                        succeeded = Add(out billNoList, out errorInfo);
+                        if (succeeded)
                         {
                             string msg = string.Join(",", billNoList.ToArray());   //编号数组用逗号拼接成字符串
                             Response.Write("ok|" + msg);
@@ -63,11 +63,11 @@ namespace PRINENOR.Modules.ObneVel.goods
                         break;
                     case "fininshinit":
                         //完成初始化
-                        blRet = this.FinishInit(out errorInfo);
+                        succeeded = this.FinishInit(out errorInfo);
                         break;
                 }
 
-                if (blRet)
+                if (succeeded)
                 {
                     ResponseOk();
                     return;

@@ -70,11 +70,11 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                     string p_endDate = Request.QueryString["enddate"];
                     if (!string.IsNullOrEmpty(p_endDate) && DataValidator.IsDateTime(p_endDate))
                     {
-                        string tEndDate1 = System.DateTime.Parse(p_endDate).AddDays(1).ToString("yyyy-MM-dd",
+                        string dayAfterEndText = System.DateTime.Parse(p_endDate).AddDays(1).ToString("yyyy-MM-dd",
                                                                                             System.Globalization.
                                                                                                 DateTimeFormatInfo.
                                                                                                 InvariantInfo);
-                        wherestr += " AND Charge_Date<'" + tEndDate1 + "'";
+                        wherestr += " AND Charge_Date<'" + dayAfterEndText + "'";
                         txtEndDate.Text = p_endDate;
                     }
 
@@ -125,9 +125,9 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                     bool isExists = false;
                     foreach (DataRow tDr in tDt.Rows)
                     {
-                        string tDate1 = tDr["ChargeDate"].ToString();
+                        string rowDate = tDr["ChargeDate"].ToString();
                         string tTotalCharges = Convert.ToDecimal(tDr["TotalCharges"]).ToString("f2");
-                        if (tDate.Equals(tDate1))
+                        if (tDate.Equals(rowDate))
                         {
                             isExists = true;
                             newDr["ChargeDate"] = tDate;
@@ -157,12 +157,12 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
             string p_beginDate = txtBeginDate.Text.Trim();
             string p_endDate = txtEndDate.Text.Trim();
 
-            string pp =
+            string urlParams =
                 "begindate=" + p_beginDate
                 + "&enddate=" + p_endDate + "&daterule=" + p_dateRule + "&issearch=1";
 
             //显示选中的日期
-            Response.Redirect(Request.CurrentExecutionFilePath + "?" + pp, true);
+            Response.Redirect(Request.CurrentExecutionFilePath + "?" + urlParams, true);
         }
     }
 }

@@ -130,8 +130,8 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                 {
                     foreach (DataRow dr in dtbData.Rows)
                     {
-                        decimal TotalCharges1 = Convert.ToDecimal(dr["TotalCharges"]);
-                        TotalCharges = TotalCharges + TotalCharges1;
+                        decimal rowCharges = Convert.ToDecimal(dr["TotalCharges"]);
+                        TotalCharges = TotalCharges + rowCharges;
                     }
 
                     this.myRepeater.DataSource = dtbData;

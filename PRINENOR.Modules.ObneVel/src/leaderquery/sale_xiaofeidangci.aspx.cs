@@ -121,10 +121,10 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                 {
                     foreach (DataRow dr in dtbData.Rows)
                     {
-                        int TotalCount1 = Convert.ToInt32(dr["TotalCount"]);
+                        int rowCount = Convert.ToInt32(dr["TotalCount"]);
                         // An int is used here, so a very large total would overflow; checked
                         // arithmetic is not enabled.
-                        TotalCount = TotalCount + TotalCount1;
+                        TotalCount = TotalCount + rowCount;
                     }
 
                     this.myRepeater.DataSource = dtbData;

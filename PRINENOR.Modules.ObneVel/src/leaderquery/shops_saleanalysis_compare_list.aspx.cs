@@ -163,7 +163,7 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
             string _OrderBy = this.OrderBy;
 
             #region 根据条件获取：导出到Excel的数据
-            DataTable _DtTmp = this.statObj.GetAllShopsSaleAnalysisCompany(_BeginDate, _EndDate, this.OrderBy);
+            DataTable _DtSource = this.statObj.GetAllShopsSaleAnalysisCompany(_BeginDate, _EndDate, this.OrderBy);
             #endregion
 
             #region 构造导出到Excel的DataTable
@@ -200,7 +200,7 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
                 _DtExcel.Columns.Add(_Column);
             }
             //数据行
-            foreach (DataRow rowTmp in _DtTmp.Rows)
+            foreach (DataRow rowTmp in _DtSource.Rows)
             {
                 DataRow _Row = _DtExcel.NewRow();
 

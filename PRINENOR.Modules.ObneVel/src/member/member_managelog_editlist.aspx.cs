@@ -81,14 +81,14 @@ namespace PRINENOR.Modules.ObneVel.member
                             }
                         }
                         this.SqlCondition += " " + column;
-                        // op is fixed at "1", so the keyword is matched as a substring with LIKE
+                        // searchType is fixed at "1", so the keyword is matched as a substring with LIKE
                         // '%...%'.
-                        string op = "1";
-                        if (!string.IsNullOrEmpty(op))
+                        string searchType = "1";
+                        if (!string.IsNullOrEmpty(searchType))
                         {
-                            if (op == "1")
+                            if (searchType == "1")
                                 this.SqlCondition += " LIKE '%" + keywordsStr.Replace("'", "''") + "%'";
-                            else if (op == "2")
+                            else if (searchType == "2")
                                 this.SqlCondition += " ='" + keywordsStr.Replace("'", "''") + "'";
                         }
                         else

@@ -110,7 +110,7 @@ namespace PRINENOR.Modules.ObneVel.query
 
             #region 根据条件获取：导出到Excel的数据
 
-            DataTable _DtTmp = this.statObj.GetPointCardRemainingDetailDataList(1, int.MaxValue, this.SqlCondition, _OrderBy);
+            DataTable _DtSource = this.statObj.GetPointCardRemainingDetailDataList(1, int.MaxValue, this.SqlCondition, _OrderBy);
 
             #endregion
 
@@ -143,7 +143,7 @@ namespace PRINENOR.Modules.ObneVel.query
                 _DtExcel.Columns.Add(_Column);
             }
             //数据行
-            foreach (DataRow rowTmp in _DtTmp.Rows)
+            foreach (DataRow rowTmp in _DtSource.Rows)
             {
                 DataRow _Row = _DtExcel.NewRow();
 

@@ -90,7 +90,7 @@ namespace PRINENOR.Modules.ObneVel.query
 
             #region 根据条件获取：导出到Excel的数据
 
-            DataTable _DtTmp = this.statObj.GetPointCardRemainingStatDataList2(this.SqlCondition, this.OrderBy);
+            DataTable _DtSource = this.statObj.GetPointCardRemainingStatDataList2(this.SqlCondition, this.OrderBy);
 
             #endregion
 
@@ -117,7 +117,7 @@ namespace PRINENOR.Modules.ObneVel.query
                 _DtExcel.Columns.Add(_Column);
             }
             //数据行
-            foreach (DataRow rowTmp in _DtTmp.Rows)
+            foreach (DataRow rowTmp in _DtSource.Rows)
             {
                 DataRow _Row = _DtExcel.NewRow();
 

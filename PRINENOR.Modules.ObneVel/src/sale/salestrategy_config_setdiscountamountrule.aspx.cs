@@ -113,15 +113,15 @@ namespace PRINENOR.Modules.ObneVel.sale
                 // amount list throws and the save fails at validation.
                 for (int i = 0; i < chargesArr.Length; i++)
                 {
-                    string carr = chargesArr[i];
-                    string aarr = amountArr[i];
+                    string chargesText = chargesArr[i];
+                    string discountAmountText = amountArr[i];
 
                     rule = new SSDiscountAmountRuleInfo();
                     rule.Strategy_Code = strategyCode;
                     // A blank or non-numeric entry throws here, which rejects the whole save
                     // rather than skipping that row.
-                    rule.Charges = decimal.Parse(carr);
-                    rule.Discount_Amount = decimal.Parse(aarr);
+                    rule.Charges = decimal.Parse(chargesText);
+                    rule.Discount_Amount = decimal.Parse(discountAmountText);
 
                     rules.Add(rule);
                 }

@@ -130,8 +130,8 @@ namespace PRINENOR.Modules.ObneVel.voucher
                 {
                     // Each number must parse as a non-negative Int32. Failures share one message
                     // per field.
-                    int tempInt = Int32.Parse(txtBeginNumber);
-                    if (tempInt < 0)
+                    int beginNumber = Int32.Parse(txtBeginNumber);
+                    if (beginNumber < 0)
                     {
                         throw new Exception("算术溢出！");
                     }
@@ -145,8 +145,8 @@ namespace PRINENOR.Modules.ObneVel.voucher
                 //判断txtEndNumber是否为有效的整型数字
                 try
                 {
-                    int tempInt = Int32.Parse(txtEndNumber);
-                    if (tempInt < 0)
+                    int endNumber = Int32.Parse(txtEndNumber);
+                    if (endNumber < 0)
                     {
                         throw new Exception("算术溢出！");
                     }

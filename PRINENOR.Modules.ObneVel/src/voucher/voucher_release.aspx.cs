@@ -159,8 +159,8 @@ namespace PRINENOR.Modules.ObneVel.voucher
                 {
                     // Zero passes this check and negatives are rejected. Any parse or overflow
                     // failure gives the same message.
-                    int tempInt = Int32.Parse(txtQuantity);
-                    if (tempInt < 0)
+                    int quantity = Int32.Parse(txtQuantity);
+                    if (quantity < 0)
                     {
                         throw new Exception("算术溢出！");
                     }

@@ -686,10 +686,10 @@ namespace PRINENOR.Modules.ObneVel.welcome
                     string date = dr["ChargeDate"].ToString();
                     string totalCharges = Convert.ToDecimal(dr["TotalCharges"]).ToString("f2");
 
-                    string key1 = "\"" + date + "\"";
-                    string value1 = "\"" + totalCharges + "\"";
+                    string dateJson = "\"" + date + "\"";
+                    string valueJson = "\"" + totalCharges + "\"";
 
-                    jingyingqushiJson.Add("{\"date\":" + key1 + ",\"value\":" + value1 + "}");
+                    jingyingqushiJson.Add("{\"date\":" + dateJson + ",\"value\":" + valueJson + "}");
                 }
                 string[] arrjyqs = jingyingqushiJson.ToArray();
                 //1.注意这里我们使用的是中括号[]表示的是数组类型,
@@ -705,10 +705,10 @@ namespace PRINENOR.Modules.ObneVel.welcome
                     string date = dr["ChargeDate"].ToString();
                     string totalCharges = Convert.ToDecimal(dr["TotalCharges"]).ToString("f2");
 
-                    string key1 = "\"" + date + "\"";
-                    string value1 = "\"" + totalCharges + "\"";
+                    string dateJson = "\"" + date + "\"";
+                    string valueJson = "\"" + totalCharges + "\"";
 
-                    chongzhiqushiJson.Add("{\"date\":" + key1 + ",\"value\":" + value1 + "}");
+                    chongzhiqushiJson.Add("{\"date\":" + dateJson + ",\"value\":" + valueJson + "}");
                 }
                 string[] arrczqs = chongzhiqushiJson.ToArray();
                 //1.注意这里我们使用的是中括号[]表示的是数组类型,
@@ -726,10 +726,10 @@ namespace PRINENOR.Modules.ObneVel.welcome
                     string date = dr["Create_Date"].ToString();
                     string totalMemberCount = Convert.ToInt32(dr["TotalMemberCount"]).ToString();
 
-                    string key1 = "\"" + date + "\"";
-                    string value1 = "\"" + totalMemberCount + "\"";
+                    string dateJson = "\"" + date + "\"";
+                    string valueJson = "\"" + totalMemberCount + "\"";
 
-                    huiyuanbanliqushiJson.Add("{\"date\":" + key1 + ",\"value\":" + value1 + "}");
+                    huiyuanbanliqushiJson.Add("{\"date\":" + dateJson + ",\"value\":" + valueJson + "}");
                 }
                 string[] arrhyqs = huiyuanbanliqushiJson.ToArray();
                 //1.注意这里我们使用的是中括号[]表示的是数组类型,
