@@ -364,7 +364,7 @@ namespace PRINENOR.Modules.ObneVel.gift
                         objGiftDict.Item_Name = giftName;
                         objGiftDict.Input_Code = CodeChangeHelper.GetPinYinCodeUpper(objGiftDict.Item_Name);
                         objGiftDict.Unit = giftUnit; ;
-                        objGiftDict.Purchase_Price = (decimal)0.0;
+                        objGiftDict.Purchase_Price = 0m;
                         objGiftDict.Create_Date = DateTime.Now;
                         objGiftDict.Operator_Code = base.EmployeeID;
                         objGiftDict.Operator_Name = base.EmployeeName;

@@ -222,8 +222,8 @@ namespace PRINENOR.Modules.ObneVel.goods
                     donateItem.Quantity = decimal.Parse(quantity);
                     donateItem.Amount = decimal.Parse(amount);
 
-                    if (donateItem.Quantity < (decimal)0) { throw new Exception("数量不能为负数！"); }
-                    if (donateItem.Price < (decimal)0) { throw new Exception("单价不能为负数！"); }
+                    if (donateItem.Quantity < 0m) { throw new Exception("数量不能为负数！"); }
+                    if (donateItem.Price < 0m) { throw new Exception("单价不能为负数！"); }
 
                     donateItems.Add(donateItem);
                 }

@@ -130,7 +130,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 string supplierCode = ""; //供应商编码为空
                 string supplierType = ((int)ChargeItemSupplierType.Other).ToString("d");
                 string remark = StringHelper.HtmlEncode(Request.Form["txtRemark"]);
-                string totalAmount = Request.Form["hfTotalAmount"] as string;
+                string totalAmount = Request.Form["hfTotalAmount"];
                 
                 //每行商品
                 #region 每条商品记录
@@ -157,7 +157,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 List<BillItemInfo> list = new List<BillItemInfo>();
                 BillItemInfo itemInfo = null;
                 decimal totalPrice = decimal.Parse(totalAmount);
-                decimal totalPrice_temp = (decimal)0.0;
+                decimal itemsTotal = 0m;
 
                 for (int i = 0; i < nameArray.Length; i++)
                 {
@@ -186,7 +186,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                     itemInfo.Price = decimal.Parse(price);
                     itemInfo.Quantity = decimal.Parse(quantity);
                     itemInfo.Amount = itemInfo.Price * itemInfo.Quantity;
-                    totalPrice_temp += itemInfo.Amount;
+                    itemsTotal += itemInfo.Amount;
 
                     list.Add(itemInfo);
                 }
@@ -232,7 +232,7 @@ namespace PRINENOR.Modules.ObneVel.goods
                 info.Checker_Code = base.EmployeeID;
                 info.Checker_Name = base.EmployeeName;
                 info.Check_Date = System.DateTime.Now;
-                info.Bill_Amount = totalPrice_temp;
+                info.Bill_Amount = itemsTotal;
                 info.Print_Count = 0;
                 info.Last_Print_Date = DateHelper.NULL_DATE;
                 info.Status = ((int) ChargeItemBillStatus.Checked).ToString("d");

@@ -155,7 +155,7 @@ namespace PRINENOR.Modules.ObneVel.goods
 
                 //HACK: 得到查询结果的记录数
                 this.RdCnt = this.outBill.GetBillItemDataListCnt(this.SqlCondition);
-                decimal outTotalAmount = (decimal)0.0;
+                decimal outTotalAmount = 0m;
                 int outTotalQuantity = 0;
                 this.outBill.GetBillItemTotalAmount(this.SqlCondition, out outTotalAmount, out outTotalQuantity);
                 TotalAmount = outTotalAmount;

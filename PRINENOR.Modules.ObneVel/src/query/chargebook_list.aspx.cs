@@ -183,11 +183,11 @@ namespace PRINENOR.Modules.ObneVel.query
                     {
                         System.DateTime endDate_temp = System.DateTime.Parse(endDate);
                         //结束日期+1，作为谓词条件--親
-                        string endDate_temp2 = endDate_temp.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        string dayAfterEndText = endDate_temp.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                         // The end date is moved one day forward and compared with a strict
                         // less-than, so every record on the chosen end day is included. An end
                         // date of day N becomes Operate_Date < day N+1.
-                        SqlCondition += " AND Operate_Date<'" + endDate_temp2 + "'";
+                        SqlCondition += " AND Operate_Date<'" + dayAfterEndText + "'";
                         txtEndDate.Text = endDate;//<--親<--注意这里是选中窗口值endDate
                         this.IfSearch = true;
                     }
