@@ -130,35 +130,35 @@ namespace PRINENOR.Modules.ObneVel.consume
 
                         string keyWordsLiteral = keyWords.Replace("'", "''");
 
-                        string searchField2 = "";
+                        string searchColumn = "";
                         if (!string.IsNullOrEmpty(searchField))
                         {
                             if (searchField == "1")
                             {
-                                searchField2 = "[Name]";
+                                searchColumn = "[Name]";
                             }
                             else if (searchField == "2")
                             {
-                                searchField2 = "CardNo";
+                                searchColumn = "CardNo";
                             }
                             else if (searchField == "3")
                             {
-                                searchField2 = "Operator_Name";
+                                searchColumn = "Operator_Name";
                             }
                             else if (searchField == "4")
                             {
-                                searchField2 = "BizNo";
+                                searchColumn = "BizNo";
                             }
                             else if (searchField == "5")
                             {
-                                searchField2 = "PayType_Desc";
+                                searchColumn = "PayType_Desc";
                             }
                             else
                             {
                                 throw new Exception("未知的searchField:" + searchField);
                             }
                         }
-                        this.SqlCondition += " " + searchField2;
+                        this.SqlCondition += " " + searchColumn;
 
                         string searchType = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchtype"]);
                         if (!string.IsNullOrEmpty(searchType))

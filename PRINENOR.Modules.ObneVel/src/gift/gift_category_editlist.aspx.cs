@@ -91,10 +91,10 @@ namespace PRINENOR.Modules.ObneVel.gift
                 }
                 try
                 {
-                    string errorInfo2 = null;
-                    if (!this.categoryObj.Delete(_ids, out errorInfo2))
+                    string deleteError = null;
+                    if (!this.categoryObj.Delete(_ids, out deleteError))
                     {
-                        this.result = "删除失败：" + errorInfo2;
+                        this.result = "删除失败：" + deleteError;
                     }
                     else
                     {

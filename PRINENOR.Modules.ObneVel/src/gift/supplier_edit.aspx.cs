@@ -107,11 +107,11 @@ namespace PRINENOR.Modules.ObneVel.gift
             try
             {
                 supplierInfo.Status = PRINENOR.Modules.ObneVel.Core.Enums.DictDataStatus.Enabled.ToString("d");
-                string errorInfo1 = null;
-                bool result = supplier.Add(supplierInfo, out errorInfo1);
+                string addError = null;
+                bool result = supplier.Add(supplierInfo, out addError);
                 if (!result)
                 {
-                    errorInfo = errorInfo1;
+                    errorInfo = addError;
                     return false;
                 }
 
@@ -155,11 +155,11 @@ namespace PRINENOR.Modules.ObneVel.gift
             #region 保存修改并返回执行结果
             try
             {
-                string errorInfo1 = null;
-                bool result = supplier.Update(supplierInfo, oldCode, out errorInfo1, null); ;
+                string updateError = null;
+                bool result = supplier.Update(supplierInfo, oldCode, out updateError, null); ;
                 if (!result)
                 {
-                    errorInfo = errorInfo1;
+                    errorInfo = updateError;
                     return false;
                 }
 

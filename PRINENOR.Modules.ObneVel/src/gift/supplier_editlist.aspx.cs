@@ -166,45 +166,45 @@ namespace PRINENOR.Modules.ObneVel.gift
                         break;
                     case "Enable":
                         #region Enable
-                        int successCnt = 0, failCnt = 0;
+                        int enableSuccessCnt = 0, enableFailCnt = 0;
                         foreach (string id in ids)
                         {
                             try
                             {
-                                if (!supplier.UpdateStatus(id, PRINENOR.Modules.ObneVel.Core.Enums.DictDataStatus.Enabled.ToString("d"))) { failCnt++; }
-                                else { successCnt++; }
+                                if (!supplier.UpdateStatus(id, PRINENOR.Modules.ObneVel.Core.Enums.DictDataStatus.Enabled.ToString("d"))) { enableFailCnt++; }
+                                else { enableSuccessCnt++; }
                             }
-                            catch (Exception ex) { failCnt++; }
+                            catch (Exception ex) { enableFailCnt++; }
                         }
 
                         result = "操作完毕！共选中 "
                         + ids.Length.ToString()
                         + " 条记录，更新成功 "
-                        + successCnt.ToString()
+                        + enableSuccessCnt.ToString()
                         + " 条，失败 "
-                        + failCnt.ToString()
+                        + enableFailCnt.ToString()
                         + " 条！";
                         #endregion
                         break;
                     case "Disable":
                         #region Disable
-                        int successCnt1 = 0, failCnt1 = 0;
+                        int disableSuccessCnt = 0, disableFailCnt = 0;
                         foreach (string id in ids)
                         {
                             try
                             {
-                                if (!supplier.UpdateStatus(id, PRINENOR.Modules.ObneVel.Core.Enums.DictDataStatus.Disabled.ToString("d"))) { failCnt1++; }
-                                else { successCnt1++; }
+                                if (!supplier.UpdateStatus(id, PRINENOR.Modules.ObneVel.Core.Enums.DictDataStatus.Disabled.ToString("d"))) { disableFailCnt++; }
+                                else { disableSuccessCnt++; }
                             }
-                            catch (Exception ex) { failCnt1++; }
+                            catch (Exception ex) { disableFailCnt++; }
                         }
 
                         result = "操作完毕！共选中 "
                         + ids.Length.ToString()
                         + " 条记录，更新成功 "
-                        + successCnt1.ToString()
+                        + disableSuccessCnt.ToString()
                         + " 条，失败 "
-                        + failCnt1.ToString()
+                        + disableFailCnt.ToString()
                         + " 条！";
                         #endregion
                         break;

@@ -251,11 +251,11 @@ namespace PRINENOR.Modules.ObneVel.goods
             #region 添加记录
             try
             {
-                string errorInfo1 = null;
-                bool result = new InBill().Add_AutoSplitBill(billInfo, SystemConfig, out billNoList, out errorInfo1);
+                string addError = null;
+                bool result = new InBill().Add_AutoSplitBill(billInfo, SystemConfig, out billNoList, out addError);
                 if (!result)
                 {
-                    errorInfo = errorInfo1;
+                    errorInfo = addError;
                     return false;
                 }
 

@@ -188,8 +188,8 @@ namespace PRINENOR.Modules.ObneVel.leaderquery
         {
             if (actName == "PageTo" || actName == "CompletePageTo")
             {               
-                bool tmpResult = LoadMainData();
-                if (tmpResult == false) 
+                bool loaded = LoadMainData();
+                if (loaded == false) 
                 {                    
                     return ;
                 }

@@ -86,20 +86,20 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                         SqlCondition += " AND";
                         txtKeyWords.Text = keyWords;
                         string keyWordsLiteral = keyWords.Replace("'", "''");
-                        string searchField2 = "";
+                        string searchColumn = "";
                         if (!String.IsNullOrEmpty(searchField))
                         {
-                            if (searchField == "1") { searchField2 = "[Name]"; }
-                            else if (searchField == "2") { searchField2 = "CardNo"; }
-                            else if (searchField == "3") { searchField2 = "PointCard_Name"; }
-                            else if (searchField == "4") { searchField2 = "Operator_Name"; }
-                            else if (searchField == "5") { searchField2 = "BizNo"; }
-                            else if (searchField == "6") { searchField2 = "PayType_Name"; }
+                            if (searchField == "1") { searchColumn = "[Name]"; }
+                            else if (searchField == "2") { searchColumn = "CardNo"; }
+                            else if (searchField == "3") { searchColumn = "PointCard_Name"; }
+                            else if (searchField == "4") { searchColumn = "Operator_Name"; }
+                            else if (searchField == "5") { searchColumn = "BizNo"; }
+                            else if (searchField == "6") { searchColumn = "PayType_Name"; }
                             
                             else
-                                throw new Exception("未知的searchField:" + searchField2);
+                                throw new Exception("未知的searchField:" + searchColumn);
                         }
-                        SqlCondition += " " + searchField2;
+                        SqlCondition += " " + searchColumn;
                         string searchType = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchtype"]);
                         if (!String.IsNullOrEmpty(searchType))
                         {

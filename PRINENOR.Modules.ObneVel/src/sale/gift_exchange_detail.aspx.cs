@@ -100,10 +100,10 @@ namespace PRINENOR.Modules.ObneVel.sale
             {
                 //参数分解
                 string paramIds = customArg.Split('$')[1];
-                string tmpIds = customArg.Split('$')[0];
+                string idsArg = customArg.Split('$')[0];
 
                 //主键ID
-                if (tmpIds.Length == 0)
+                if (idsArg.Length == 0)
                 {
                     Response.Write("ERROR|参数[ids]的长度为0!");
                     Response.End();

@@ -176,13 +176,13 @@ namespace PRINENOR.Modules.ObneVel.sms
                     tInfo.Status = ((int)SMSTemplateStatus.Enabled).ToString("d");
                     tInfo.Shop_Code = this.ShopCode;
                     tInfo.Shop_Name = this.ShopName;
-                    string strInfo1=null;
+                    string templateError=null;
                     //不另存相同名称的模板
                     if (!tBil.ExistsByName(tInfo.Title))
                     {
-                        if (!tBil.Add(tInfo, out strInfo1))
+                        if (!tBil.Add(tInfo, out templateError))
                         {
-                            errorInfo = "01|另存为模板时发生异常：" + strInfo1;
+                            errorInfo = "01|另存为模板时发生异常：" + templateError;
                             return false;
                         }
                     }

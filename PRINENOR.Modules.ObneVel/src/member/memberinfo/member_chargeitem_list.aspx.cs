@@ -132,10 +132,10 @@ namespace PRINENOR.Modules.ObneVel.member.memberinfo
                 string paramIds = customArg.Split('$')[1];
                 // customArg is expected as "ids$params". Without a '$', the [1] on the line above
                 // throws before this line runs.
-                string tmpIds = customArg.Split('$')[0];
+                string idsArg = customArg.Split('$')[0];
 
                 //主键ID
-                if (tmpIds.Length == 0)
+                if (idsArg.Length == 0)
                 {
                     Response.Write("ERROR|参数[ids]的长度为0!");
                     Response.End();
