@@ -212,9 +212,9 @@ namespace PRINENOR.Modules.ObneVel.consume
                         if (DataValidator.IsDateTime(endDate))
                         {
                             DateTime dt = DateTime.Parse(endDate);
-                            string endDate2 = dt.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                            string dayAfterEndText = dt.AddDays(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 
-                            this.SqlCondition += " AND Operate_Date<'" + endDate2 + "'";
+                            this.SqlCondition += " AND Operate_Date<'" + dayAfterEndText + "'";
                             this.txtEndDate.Text = endDate;
 
                             this.IfSearch = true;

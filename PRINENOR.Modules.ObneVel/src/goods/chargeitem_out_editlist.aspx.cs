@@ -134,9 +134,9 @@ namespace PRINENOR.Modules.ObneVel.goods
                     string endDate = Request.QueryString["enddate"];
                     if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                     {
-                        DateTime d = DateTime.Parse(endDate);
-                        string endDate1 = d.AddDays(1).ToString(@"yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
-                        SqlCondition += " AND Check_Date<'" + endDate1 + "'";
+                        DateTime endDay = DateTime.Parse(endDate);
+                        string dayAfterEndText = endDay.AddDays(1).ToString(@"yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        SqlCondition += " AND Check_Date<'" + dayAfterEndText + "'";
                         this.txtEndDate.Text = endDate;
                         this.IfSearch = true;
                     }

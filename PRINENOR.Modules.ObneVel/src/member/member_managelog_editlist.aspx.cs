@@ -117,11 +117,11 @@ namespace PRINENOR.Modules.ObneVel.member
                     // message.
                     if (!string.IsNullOrEmpty(beginDate) && DataValidator.IsDateTime(beginDate))
                     {
-                        DateTime beginDate2 = DateTime.Parse(beginDate);
+                        DateTime beginTime = DateTime.Parse(beginDate);
                         // The invariant culture keeps the date literal independent of the server's
                         // regional settings.
-                        string beginDate3 = beginDate2.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
-                        this.SqlCondition += " AND Operate_Date>='" + beginDate3 + "'";
+                        string beginTimeText = beginTime.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+                        this.SqlCondition += " AND Operate_Date>='" + beginTimeText + "'";
                         this.txtBeginDate.Text = beginDate;
                         this.IfSearch = true;
                     }
@@ -129,12 +129,12 @@ namespace PRINENOR.Modules.ObneVel.member
                     string endDate = Request.QueryString["enddate"];
                     if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                     {
-                        DateTime endDate2 = DateTime.Parse(endDate);
+                        DateTime endDay = DateTime.Parse(endDate);
                         //这样"2010-07-20"才代表"2010-07-20 23:59:59"这个时间点，即"2010-07-20"这天已经过去了
-                        string endDate3 = endDate2.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        string dayAfterEndText = endDay.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
                         // The upper bound is exclusive on the following day. enddate=2010-07-20
                         // gives Operate_Date < '2010-07-21', which includes the whole 20th.
-                        this.SqlCondition += " AND Operate_Date<'" + endDate3 + "'";
+                        this.SqlCondition += " AND Operate_Date<'" + dayAfterEndText + "'";
                         this.txtEndDate.Text = endDate;
                         this.IfSearch = true;
                     }

@@ -133,8 +133,8 @@ namespace PRINENOR.Modules.ObneVel.pointcard
                     if (!String.IsNullOrEmpty(endDate) && PRINENOR.Utils.DataValidator.IsDateTime(endDate))
                     {
                         DateTime dtEndDate = DateTime.Parse(endDate);
-                        string endDate2 = dtEndDate.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
-                        SqlCondition += " AND Charge_Date<'" + endDate2 + "'";
+                        string dayAfterEndText = dtEndDate.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        SqlCondition += " AND Charge_Date<'" + dayAfterEndText + "'";
                         txtEndDate.Text = endDate;
                         IfSearch = true;
                     }

@@ -248,9 +248,9 @@ namespace PRINENOR.Modules.ObneVel.query
                     if (!string.IsNullOrEmpty(endDate) && PRINENOR.Utils.DataValidator.IsDateTime(endDate))
                     {
                         DateTime dtEndDate = DateTime.Parse(endDate);
-                        string tmpStr_EndDate = (dtEndDate.AddDays(1)).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        string dayAfterEndText = (dtEndDate.AddDays(1)).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
 
-                        SqlCondition += " AND Operate_Date<'" + tmpStr_EndDate + "'";
+                        SqlCondition += " AND Operate_Date<'" + dayAfterEndText + "'";
                         this.txtEndDate.Text = endDate;
                         IfSearch = true;
                     }

@@ -51,13 +51,13 @@ namespace PRINENOR.Modules.ObneVel.voucher
                 {
                     this.SqlCondition += " AND";
                     txtKeyWords.Text = keywords;
-                    string tmp_searchField = "";
+                    string searchColumn = "";
                     if (!string.IsNullOrEmpty(searchField))
                     {
-                        if (searchField == "1") { tmp_searchField = "Voucher_Name"; }
-                        else { throw new Exception("未知的searchField:" + tmp_searchField); }
+                        if (searchField == "1") { searchColumn = "Voucher_Name"; }
+                        else { throw new Exception("未知的searchField:" + searchColumn); }
                     }
-                    this.SqlCondition += " " + tmp_searchField;//关键字范围
+                    this.SqlCondition += " " + searchColumn;//关键字范围
                     string searchType = SecurityHelper.FiltrateSqlInjectionCharacters(this.Request.QueryString["searchtype"]);
                     if (!string.IsNullOrEmpty(searchType))
                     {

@@ -58,20 +58,20 @@ namespace PRINENOR.Modules.ObneVel.voucher
 
                     this.txtKeyWords.Text = keywords;
 
-                    string searchFieldTmp = "";
+                    string searchColumn = "";
                     if (!string.IsNullOrEmpty(searchField))
                     {
                         if (searchField == "1")
                         {
-                            searchFieldTmp = "Voucher_Name";
+                            searchColumn = "Voucher_Name";
                         }
                         else
                         {
-                            throw new Exception("未知的searchField:" + searchFieldTmp);
+                            throw new Exception("未知的searchField:" + searchColumn);
                         }
                     }
 
-                    SqlCondition += " " + searchFieldTmp;
+                    SqlCondition += " " + searchColumn;
 
                     string searchType = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["searchtype"]);
                     if (!string.IsNullOrEmpty(searchType))

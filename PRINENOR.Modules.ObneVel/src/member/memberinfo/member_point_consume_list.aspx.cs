@@ -204,8 +204,8 @@ namespace PRINENOR.Modules.ObneVel.member.memberinfo
                         DateTime time = DateTime.Parse(endDate);
                         // The end date is inclusive: the filter uses "less than the next day", so
                         // 2024-03-05 becomes Operate_Date<'2024-03-06' and keeps all of the fifth.
-                        string endDate2 = time.AddDays(1.0).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
-                        SqlCondition += " AND Operate_Date<'" + endDate2 + "'";
+                        string dayAfterEndText = time.AddDays(1.0).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                        SqlCondition += " AND Operate_Date<'" + dayAfterEndText + "'";
                         txtEndDate.Text = endDate;
                         IfSearch = true;
                     }
