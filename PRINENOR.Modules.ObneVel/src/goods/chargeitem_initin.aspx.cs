@@ -139,20 +139,20 @@ namespace PRINENOR.Modules.ObneVel.goods
                 string itemCategorys = Request.Form["hfItemCategory"] ?? string.Empty;  // 商品分类
                 string itemNames = Request.Form["hfItemName"] ?? string.Empty;  // 商品名称
                 string itemCodes = Request.Form["hfItemCode"] ?? string.Empty;  // 商品代码
-                string unitArray = Request.Form["hfUnit"] ?? string.Empty;  // 单位
-                string priceArray = Request.Form["txtPrice"] ?? string.Empty;  // 价格
-                string quantityArray = Request.Form["txtQuantity"] ?? string.Empty; // 数量
-                string amountArray = Request.Form["hfAmount"] ?? string.Empty; // 每行合计金额
+                string units = Request.Form["hfUnit"] ?? string.Empty;  // 单位
+                string prices = Request.Form["txtPrice"] ?? string.Empty;  // 价格
+                string quantities = Request.Form["txtQuantity"] ?? string.Empty; // 数量
+                string amounts = Request.Form["hfAmount"] ?? string.Empty; // 每行合计金额
                 #endregion
 
                 string[] typeArray = itemTypes.Split(',');
                 string[] categoryArray = itemCategorys.Split(',');
                 string[] nameArray = itemNames.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                 string[] codeArray = itemCodes.Split(',');
-                string[] unitArray_temp = unitArray.Split(',');
-                string[] priceArray_temp = priceArray.Split(',');
-                string[] quantityArray_temp = quantityArray.Split(',');
-                string[] amountArray_temp = amountArray.Split(',');
+                string[] unitArray = units.Split(',');
+                string[] priceArray = prices.Split(',');
+                string[] quantityArray = quantities.Split(',');
+                string[] amountArray = amounts.Split(',');
 
                 List<BillItemInfo> list = new List<BillItemInfo>();
                 BillItemInfo itemInfo = null;
@@ -165,10 +165,10 @@ namespace PRINENOR.Modules.ObneVel.goods
                     string itemcategory = categoryArray[i];
                     string itemname = nameArray[i];
                     string itemcode = codeArray[i];
-                    string itemunit = unitArray_temp[i];
-                    string price = priceArray_temp[i];
-                    string quantity = quantityArray_temp[i];
-                    string amount = amountArray_temp[i];
+                    string itemunit = unitArray[i];
+                    string price = priceArray[i];
+                    string quantity = quantityArray[i];
+                    string amount = amountArray[i];
 
                     itemInfo = new BillItemInfo();
                     itemInfo.Item_Type = itemtype;
