@@ -150,18 +150,18 @@ namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
 
 
                 RdCnt = chargeBook.GetDataListCnt(SqlCondition);
-                decimal tempTotalCosts = 0.0M;
-                decimal tempTotalDiscounts = 0.0M;
-                decimal tempTotalCharges = 0.0M;
-                decimal tempTotalPayAmount = 0.0M;
+                decimal totalCosts = 0.0M;
+                decimal totalDiscounts = 0.0M;
+                decimal totalCharges = 0.0M;
+                decimal totalPayAmount = 0.0M;
                 // All four totals come from one call on the same condition and are kept in
                 // ViewState, so later paging requests reuse them unchanged.
-                chargeBook.GetTotalCharges(SqlCondition, out tempTotalCosts, out tempTotalDiscounts, out tempTotalCharges, out tempTotalPayAmount);
+                chargeBook.GetTotalCharges(SqlCondition, out totalCosts, out totalDiscounts, out totalCharges, out totalPayAmount);
 
-                this.TotalCosts = tempTotalCosts;
-                this.TotalDiscounts = tempTotalDiscounts;
-                this.TotalCharges = tempTotalCharges;
-                this.TotalPayAmount = tempTotalPayAmount;
+                this.TotalCosts = totalCosts;
+                this.TotalDiscounts = totalDiscounts;
+                this.TotalCharges = totalCharges;
+                this.TotalPayAmount = totalPayAmount;
 
             }
         }

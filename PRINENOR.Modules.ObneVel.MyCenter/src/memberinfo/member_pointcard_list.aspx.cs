@@ -212,9 +212,9 @@ namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
                 // Count and total are computed once per search from the same condition and kept in
                 // ViewState, so paging calls never recompute them.
                 RdCnt = member.GetPointCardDataListCnt(SqlCondition, memberID);
-                decimal tempTotalCharges = 0.0M;
-                member.GetTotalPointCardChargeAmount(SqlCondition, out tempTotalCharges);
-                TotalCharges = tempTotalCharges;
+                decimal totalCharges = 0.0M;
+                member.GetTotalPointCardChargeAmount(SqlCondition, out totalCharges);
+                TotalCharges = totalCharges;
             }
         }
 

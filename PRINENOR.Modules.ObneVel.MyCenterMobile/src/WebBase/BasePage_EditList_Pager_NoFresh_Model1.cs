@@ -230,18 +230,18 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.WebBase
         /// <param name="currPage"></param>
         protected virtual void BindPager(int currPage)
         {
-            int tmpPageCnt = 0;
+            int pageCount = 0;
             pageInfo = new AjaxCreator().ShowPageNavigation(
-                currPage, RdCnt, PageSize, 5, string.Empty, out tmpPageCnt);
+                currPage, RdCnt, PageSize, 5, string.Empty, out pageCount);
 
-            PageCnt = tmpPageCnt;
+            PageCnt = pageCount;
         }
 
         protected virtual void BindPager(int currPage, Stlye pagerStyle)
         {
-            int tmpPageCnt = 0;
-            pageInfo = new AjaxCreator(pagerStyle).ShowPageNavigation(currPage, RdCnt, PageSize, 5, string.Empty, out tmpPageCnt);
-            PageCnt = tmpPageCnt;
+            int pageCount = 0;
+            pageInfo = new AjaxCreator(pagerStyle).ShowPageNavigation(currPage, RdCnt, PageSize, 5, string.Empty, out pageCount);
+            PageCnt = pageCount;
         }
 
         /// <summary>
