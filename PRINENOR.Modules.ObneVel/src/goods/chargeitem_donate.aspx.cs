@@ -129,53 +129,53 @@ namespace PRINENOR.Modules.ObneVel.goods
                 }
                 else if (donateInfo.Donate_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateType.ChargeDonate).ToString("d"))
                 {
-                    PRINENOR.Modules.ObneVel.Core.Model.Charge.WalletChargeInfo tempWalletChargeInfo = new Core.Business.Charge.WalletCharge().GetEntityByBizNo(donateInfo.Donate_BizNo);
-                    if (tempWalletChargeInfo == null || tempWalletChargeInfo.RID == 0)
+                    PRINENOR.Modules.ObneVel.Core.Model.Charge.WalletChargeInfo walletChargeInfo = new Core.Business.Charge.WalletCharge().GetEntityByBizNo(donateInfo.Donate_BizNo);
+                    if (walletChargeInfo == null || walletChargeInfo.RID == 0)
                     {
                         errorInfo = "01|该单号不存在！";
                         return false;
                     }
-                    if (tempWalletChargeInfo.Bill_Status == ((int)Core.Enums.BillStatus.Canceled).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
+                    if (walletChargeInfo.Bill_Status == ((int)Core.Enums.BillStatus.Canceled).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
                     {
                         errorInfo = "01|该单号对应的业务记录已经撤销，不能使用该单号赠送礼品！";
                         return false;
                     }
-                    if (tempWalletChargeInfo.Bill_Type == ((int)Core.Enums.BillType.CXBill).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
+                    if (walletChargeInfo.Bill_Type == ((int)Core.Enums.BillType.CXBill).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
                     {
                         errorInfo = "01|该单号对应的业务记录为冲销单，不能使用该单号赠送礼品！";
                         return false;
                     }
                     //设置会员信息
-                    donateInfo.MemberID = tempWalletChargeInfo.MemberID;
-                    donateInfo.CardNo = tempWalletChargeInfo.CardNo;
-                    donateInfo.MobileNo = tempWalletChargeInfo.MobileNo;
-                    donateInfo.Name = tempWalletChargeInfo.Name;
+                    donateInfo.MemberID = walletChargeInfo.MemberID;
+                    donateInfo.CardNo = walletChargeInfo.CardNo;
+                    donateInfo.MobileNo = walletChargeInfo.MobileNo;
+                    donateInfo.Name = walletChargeInfo.Name;
                     donateInfo.Customer_Type = ((int)Core.Enums.ConsumeCharge.CustomerType.Member).ToString("d");
                 }
                 else if (donateInfo.Donate_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateType.ConsumeDonate).ToString("d"))
                 {
-                    PRINENOR.Modules.ObneVel.Core.Model.Consume.ChargeBookMasterInfo tempChargeMasterInfo=new Core.Business.Consume.ChargeBookMaster().GetEntityByBizNo(donateInfo.Donate_BizNo);
-                    if (tempChargeMasterInfo == null || tempChargeMasterInfo.Book_ID == 0)
+                    PRINENOR.Modules.ObneVel.Core.Model.Consume.ChargeBookMasterInfo chargeMasterInfo=new Core.Business.Consume.ChargeBookMaster().GetEntityByBizNo(donateInfo.Donate_BizNo);
+                    if (chargeMasterInfo == null || chargeMasterInfo.Book_ID == 0)
                     {
                         errorInfo = "01|该单号不存在！";
                         return false;
                     }
-                    if (tempChargeMasterInfo.Bill_Status == ((int)Core.Enums.BillStatus.Canceled).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
+                    if (chargeMasterInfo.Bill_Status == ((int)Core.Enums.BillStatus.Canceled).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
                     {
                         errorInfo = "01|该单号对应的业务记录已经撤销，不能使用该单号赠送礼品！";
                         return false;
                     }
-                    if (tempChargeMasterInfo.Bill_Type == ((int)Core.Enums.BillType.CXBill).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
+                    if (chargeMasterInfo.Bill_Type == ((int)Core.Enums.BillType.CXBill).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
                     {
                         errorInfo = "01|该单号对应的业务记录为冲销单，不能使用该单号赠送礼品！";
                         return false;
                     }
                     //设置会员信息
-                    donateInfo.MemberID = tempChargeMasterInfo.MemberID;
-                    donateInfo.CardNo = tempChargeMasterInfo.CardNo;
-                    donateInfo.MobileNo = tempChargeMasterInfo.MobileNo;
-                    donateInfo.Name = tempChargeMasterInfo.Name;
-                    donateInfo.Customer_Type = tempChargeMasterInfo.Customer_Type;
+                    donateInfo.MemberID = chargeMasterInfo.MemberID;
+                    donateInfo.CardNo = chargeMasterInfo.CardNo;
+                    donateInfo.MobileNo = chargeMasterInfo.MobileNo;
+                    donateInfo.Name = chargeMasterInfo.Name;
+                    donateInfo.Customer_Type = chargeMasterInfo.Customer_Type;
                 }
 
                 //no item picked: none of its fields is posted

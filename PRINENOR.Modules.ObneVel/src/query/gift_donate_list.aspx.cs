@@ -169,8 +169,8 @@ namespace PRINENOR.Modules.ObneVel.query
                     {
                         if (DataValidator.IsDateTime(enddate))
                         {
-                            System.DateTime tempDate = DateTime.Parse(enddate);
-                            string dayAfterEndText = tempDate.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                            System.DateTime endDay = DateTime.Parse(enddate);
+                            string dayAfterEndText = endDay.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
                             SqlCondition += " AND Operate_Date<'" + dayAfterEndText + "'";
 
                             this.txtEndDate.Text = enddate;

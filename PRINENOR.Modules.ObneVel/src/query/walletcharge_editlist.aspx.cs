@@ -166,8 +166,8 @@ namespace PRINENOR.Modules.ObneVel.query
                     string endDate = Request.QueryString["enddate"];
                     if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                     {
-                        DateTime tmpDate = DateTime.Parse(endDate);
-                        string strEndDate = tmpDate.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        DateTime endDay = DateTime.Parse(endDate);
+                        string strEndDate = endDay.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
                         SqlCondition += " AND Charge_Date<'" + strEndDate + "'";
                         txtEndDate.Text = endDate;
                         IfSearch = true;

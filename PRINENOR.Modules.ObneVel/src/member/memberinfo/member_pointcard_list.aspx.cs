@@ -125,8 +125,8 @@ namespace PRINENOR.Modules.ObneVel.member.memberinfo
                     string endDate = Request.QueryString["enddate"];
                     if (!string.IsNullOrEmpty(endDate) && DataValidator.IsDateTime(endDate))
                     {
-                        DateTime tmpDate = DateTime.Parse(endDate);
-                        string queryEndDate = tmpDate.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                        DateTime endDay = DateTime.Parse(endDate);
+                        string queryEndDate = endDay.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
                         SqlCondition += " AND Got_Date<'" + queryEndDate + "'";
                         txtEndDate.Text = endDate;
                         IfSearch = true;
