@@ -1,5 +1,5 @@
 <%@ Page Language="C#" AutoEventWireup="true" Inherits="PRINENOR.Modules.ObneVel.customer.debt_editlist"
-    CodeBehind="debt_editlist.ascx.cs" %>
+    CodeBehind="debt_editlist.aspx.cs" %>
 <%@ Register Assembly="PRINENOR.Controls" Namespace="PRINENOR.Controls" TagPrefix="prn" %>
 
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
