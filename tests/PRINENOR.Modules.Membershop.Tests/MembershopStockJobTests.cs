@@ -10,7 +10,7 @@ using DBConfig = PRINENOR.BizComponents.Member.Core.Config.DBConfig;
 namespace PRINENOR.Tests
 {
     /// <summary>
-    /// 023's goods and gift jobs over HTTP (the second half's folders): the dictionaries, the in/out bills and what
+    /// 023's goods and gift jobs over HTTP: the dictionaries, the in/out bills and what
     /// they do to stock, the bill views, and a gift counting bill sent back a step, against the running site; and as its
     /// views lead a person: a counting bill's view at each step, where the notices land, the leader query navs, the
     /// birthday preview.

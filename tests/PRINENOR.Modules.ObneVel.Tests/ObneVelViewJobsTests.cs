@@ -6,7 +6,7 @@ using Xunit;
 namespace PRINENOR.Modules.ObneVel.Tests
 {
     /// <summary>
-    /// 017 第一部分：日结所记的消费数字与它结清的单据相符（钱包消费、计次卡划次、赠品划次三种消费单）。
+    /// 017：日结所记的消费数字与它结清的单据相符（钱包消费、计次卡划次、赠品划次三种消费单）。
     /// </summary>
     public partial class ObneVelJobsTests
     {

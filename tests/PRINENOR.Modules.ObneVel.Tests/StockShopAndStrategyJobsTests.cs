@@ -9,7 +9,7 @@ using Xunit;
 namespace PRINENOR.Modules.ObneVel.Tests
 {
     /// <summary>
-    /// 017 第二部分：礼品与商品的出入库和库存、积分商城、礼品兑换单的撤单、消费营销策略、挂账、公告、经营分析与下拉数据源。
+    /// 017：礼品与商品的出入库和库存、积分商城、礼品兑换单的撤单、消费营销策略、挂账、公告、经营分析与下拉数据源。
     /// 礼品与项目代码为数字（新代码取 MAX(CAST(Item_Code AS INT))+1）。
     /// </summary>
     public partial class ObneVelJobsTests
