@@ -680,11 +680,11 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                     try
                     {
                         transWrapper.BeginTrans();
-                        bool result1 = false;
-                        bool result2 = false;
-                        bool result3 = false;
+                        bool basicInfoUpdated = false;
+                        bool historyInserted = false;
+                        bool cancelledCardInserted = false;
 
-                        result1 = memberObj.UpdateCardNo(memberID, newCardNo,transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
+                        basicInfoUpdated = memberObj.UpdateCardNo(memberID, newCardNo,transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
 
                         MemberKeyInfoHistoryInfo keyInfoHistory = new MemberKeyInfoHistoryInfo();
                         keyInfoHistory.Info_Type = ((int)MemberKeyInfoType.CardNo).ToString("d");
@@ -700,7 +700,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                         keyInfoHistory.Shop_Name = shopName;
                         keyInfoHistory.Remark = "修改了会员卡号：" + oldCardNo + " ->" + newCardNo;
 
-                        result2 = new MemberKeyInfoHistory().Insert(keyInfoHistory, transWrapper.Transaction, out LogID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
+                        historyInserted = new MemberKeyInfoHistory().Insert(keyInfoHistory, transWrapper.Transaction, out LogID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
 
                         CancelledCardInfo cancelledCardInfo = new CancelledCardInfo();  //添加废卡记录表
                         cancelledCardInfo.CardNo = oldCardNo;
@@ -709,9 +709,9 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                         cancelledCardInfo.Operator_Name = operatorName;
                         cancelledCardInfo.Shop_Code = shopCode;
                         cancelledCardInfo.Shop_Name = shopName;
-                        result3 = new CancelledCard().Insert(cancelledCardInfo,transWrapper.Transaction);
+                        cancelledCardInserted = new CancelledCard().Insert(cancelledCardInfo,transWrapper.Transaction);
 
-                        if (result1 && result2 && result3)
+                        if (basicInfoUpdated && historyInserted && cancelledCardInserted)
                         {
                             transWrapper.Complete();
                             return true;
@@ -785,10 +785,10 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                     try
                     {
                         transWrapper.BeginTrans();
-                        bool result1 = false;
-                        bool result2 = false;
+                        bool basicInfoUpdated = false;
+                        bool historyInserted = false;
 
-                        result1 = memberObj.UpdateMemberLevel(memberID, newLevelCode, transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
+                        basicInfoUpdated = memberObj.UpdateMemberLevel(memberID, newLevelCode, transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
 
                         MemberKeyInfoHistoryInfo keyInfoHistory = new MemberKeyInfoHistoryInfo();
                         keyInfoHistory.Info_Type = ((int)MemberKeyInfoType.MemberLevel).ToString("d");
@@ -804,7 +804,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                         keyInfoHistory.Shop_Name = shopName;
                         keyInfoHistory.Remark = "修改了会员级别：" + oldLevelName + " ->" + newLevelName;
 
-                        result2 = new MemberKeyInfoHistory().Insert(keyInfoHistory,transWrapper.Transaction, out logID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
+                        historyInserted = new MemberKeyInfoHistory().Insert(keyInfoHistory,transWrapper.Transaction, out logID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
 
                         //记录会员升级日志
                         if (newLevelValue > oldLevelValue)   //升级
@@ -827,7 +827,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                                 throw new Exception("记录会员升级日志失败！");
                         }
 
-                        if (result1 && result2)
+                        if (basicInfoUpdated && historyInserted)
                         {
                             transWrapper.Complete();
                             return true;
@@ -890,10 +890,10 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                     try
                     {
                         transWrapper.BeginTrans();
-                        bool result1 = false;
-                        bool result2 = false;
+                        bool basicInfoUpdated = false;
+                        bool historyInserted = false;
 
-                        result1 = memberObj.UpdateMobileNo(memberID, newMobileNo,transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
+                        basicInfoUpdated = memberObj.UpdateMobileNo(memberID, newMobileNo,transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
 
                         MemberKeyInfoHistoryInfo keyInfoHistory = new MemberKeyInfoHistoryInfo();
                         keyInfoHistory.Info_Type = ((int)MemberKeyInfoType.MobileNo).ToString("d");
@@ -918,9 +918,9 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                         }
 
                         int logID = 0;
-                        result2 = new MemberKeyInfoHistory().Insert(keyInfoHistory, transWrapper.Transaction, out logID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
+                        historyInserted = new MemberKeyInfoHistory().Insert(keyInfoHistory, transWrapper.Transaction, out logID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
 
-                        if (result1 && result2)
+                        if (basicInfoUpdated && historyInserted)
                         {
                             transWrapper.Complete();
                             return true;
@@ -976,10 +976,10 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                     try
                     {
                         transWrapper.BeginTrans();
-                        bool result1 = false;
-                        bool result2 = false;
+                        bool basicInfoUpdated = false;
+                        bool historyInserted = false;
 
-                        result1 = UpdatePassword(memberID, encryptedNewPassword,transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
+                        basicInfoUpdated = UpdatePassword(memberID, encryptedNewPassword,transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
 
                         MemberKeyInfoHistoryInfo keyInfoHistory = new MemberKeyInfoHistoryInfo();
                         keyInfoHistory.Info_Type = ((int)MemberKeyInfoType.Password).ToString("d");
@@ -996,9 +996,9 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                         keyInfoHistory.Remark = "修改了会员密码：*** -> ***";
 
                         int logID = 0;
-                        result2 = new MemberKeyInfoHistory().Insert(keyInfoHistory,transWrapper.Transaction, out logID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
+                        historyInserted = new MemberKeyInfoHistory().Insert(keyInfoHistory,transWrapper.Transaction, out logID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
 
-                        if (result1 && result2)
+                        if (basicInfoUpdated && historyInserted)
                         {
                             transWrapper.Complete();
                             return true;
@@ -1066,10 +1066,10 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                     try
                     {
                         transWrapper.BeginTrans();
-                        bool result1 = false;
-                        bool result2 = false;
+                        bool basicInfoUpdated = false;
+                        bool historyInserted = false;
 
-                        result1 = UpdatePassword(memberID, encryptedNewPassword,transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
+                        basicInfoUpdated = UpdatePassword(memberID, encryptedNewPassword,transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
 
                         MemberKeyInfoHistoryInfo keyInfoHistory = new MemberKeyInfoHistoryInfo();
                         keyInfoHistory.Info_Type = ((int)MemberKeyInfoType.Password).ToString("d");
@@ -1086,9 +1086,9 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                         keyInfoHistory.Remark = "修改了密码：*** -> ***";
 
                         int logID = 0;
-                        result2 = new MemberKeyInfoHistory().Insert(keyInfoHistory, transWrapper.Transaction,out logID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
+                        historyInserted = new MemberKeyInfoHistory().Insert(keyInfoHistory, transWrapper.Transaction,out logID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
 
-                        if (result1 && result2)
+                        if (basicInfoUpdated && historyInserted)
                         {
                             transWrapper.Complete();
                             return true;
@@ -1137,10 +1137,10 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                     try
                     {
                         transWrapper.BeginTrans();
-                        bool result1 = false;
-                        bool result2 = false;
+                        bool basicInfoUpdated = false;
+                        bool historyInserted = false;
 
-                        result1 = UpdatePassword(memberID, encryptedNewPassword, transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
+                        basicInfoUpdated = UpdatePassword(memberID, encryptedNewPassword, transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
 
                         MemberKeyInfoHistoryInfo keyInfoHistory = new MemberKeyInfoHistoryInfo();
                         keyInfoHistory.Info_Type = ((int)MemberKeyInfoType.Password).ToString("d");
@@ -1157,9 +1157,9 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                         keyInfoHistory.Remark = "重置了密码：*** -> ***";
 
                         int logID = 0;
-                        result2 = new MemberKeyInfoHistory().Insert(keyInfoHistory, transWrapper.Transaction, out logID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
+                        historyInserted = new MemberKeyInfoHistory().Insert(keyInfoHistory, transWrapper.Transaction, out logID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
 
-                        if (result1 && result2)
+                        if (basicInfoUpdated && historyInserted)
                         {
                             transWrapper.Complete();
                             return true;
@@ -1235,10 +1235,10 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                     try
                     {
                         transWrapper.BeginTrans();
-                        bool result1 = false;
-                        bool result2 = false;
+                        bool basicInfoUpdated = false;
+                        bool historyInserted = false;
 
-                        result1 = memberObj.UpdateStatus(memberID, newStatus,transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
+                        basicInfoUpdated = memberObj.UpdateStatus(memberID, newStatus,transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
 
                         MemberKeyInfoHistoryInfo keyInfoHistory = new MemberKeyInfoHistoryInfo();
                         keyInfoHistory.Info_Type = ((int)MemberKeyInfoType.MemberStatus).ToString("d");
@@ -1254,9 +1254,9 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                         keyInfoHistory.Shop_Name = shopName;
                         keyInfoHistory.Remark = "修改了会员状态：" + oldStatusName + " -> " + newStatusName;
 
-                        result2 = new MemberKeyInfoHistory().Insert(keyInfoHistory,transWrapper.Transaction, out logID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
+                        historyInserted = new MemberKeyInfoHistory().Insert(keyInfoHistory,transWrapper.Transaction, out logID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
 
-                        if (result1 && result2)
+                        if (basicInfoUpdated && historyInserted)
                         {
                             transWrapper.Complete();
                             return true;
@@ -1335,9 +1335,9 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                     try
                     {
                         transWrapper.BeginTrans();
-                        bool result1 = false;
-                        bool result2 = false;
-                        result1 = memberObj.UpdateIntroducer(memberID, newIntroducerID,newIntroducerName, transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
+                        bool basicInfoUpdated = false;
+                        bool historyInserted = false;
+                        basicInfoUpdated = memberObj.UpdateIntroducer(memberID, newIntroducerID,newIntroducerName, transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
                         //——————关系树生命线更新
                         MemberRelationshipInfo newMemberTreeInfo = new MemberRelationshipInfo();
 
@@ -1389,9 +1389,9 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                         keyInfoHistory.Remark = "修改了推荐人：" + oldIntroducerID + " -> " + newIntroducerID;
 
                         int logID = 0;
-                        result2 = new MemberKeyInfoHistory().Insert(keyInfoHistory, transWrapper.Transaction, out logID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
+                        historyInserted = new MemberKeyInfoHistory().Insert(keyInfoHistory, transWrapper.Transaction, out logID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
 
-                        if (result1 && result2)
+                        if (basicInfoUpdated && historyInserted)
                         {
                             transWrapper.Complete();
                             return true;
@@ -1453,10 +1453,10 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                     try
                     {
                         transWrapper.BeginTrans();
-                        bool result1 = false;
-                        bool result2 = false;
+                        bool basicInfoUpdated = false;
+                        bool historyInserted = false;
 
-                        result1 = memberObj.UpdateSalesman(memberID, newSalesmanCode, newSalesmanName, transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
+                        basicInfoUpdated = memberObj.UpdateSalesman(memberID, newSalesmanCode, newSalesmanName, transWrapper.Transaction);  //更新到“va_Member_BasicInfo”表
 
                         MemberKeyInfoHistoryInfo keyInfoHistory = new MemberKeyInfoHistoryInfo();
                         keyInfoHistory.Info_Type = ((int)MemberKeyInfoType.SalesmanCode).ToString("d");
@@ -1473,9 +1473,9 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                         keyInfoHistory.Remark = "修改了客户经理：" + oldSalesmanCode + " -> " + newSalesmanCode;
 
                         int logID = 0;
-                        result2 = new MemberKeyInfoHistory().Insert(keyInfoHistory,transWrapper.Transaction, out logID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
+                        historyInserted = new MemberKeyInfoHistory().Insert(keyInfoHistory,transWrapper.Transaction, out logID);   //更新到“为va_Member_KeyInfo_HistoryItem”表
 
-                        if (result1 && result2)
+                        if (basicInfoUpdated && historyInserted)
                         {
                             transWrapper.Complete();
                             return true;
