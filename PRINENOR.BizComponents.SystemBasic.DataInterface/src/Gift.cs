@@ -37,10 +37,10 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 // A fresh data-access object per call means no state is shared between the static
                 // calls.
-                DataAccess.Gift obj = new DataAccess.Gift();
+                DataAccess.Gift dataAccess = new DataAccess.Gift();
                 // What comes back for an unknown ID is decided by the data-access layer and is
                 // returned unchanged.
-                return obj.GetEntity(rID);
+                return dataAccess.GetEntity(rID);
             }
             catch (Exception ex)
             {
@@ -60,8 +60,8 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             try
             {
                 // Looks up by gift code rather than by the numeric RID.
-                DataAccess.Gift obj = new DataAccess.Gift();
-                return obj.GetEntityByCode(itemCode);
+                DataAccess.Gift dataAccess = new DataAccess.Gift();
+                return dataAccess.GetEntityByCode(itemCode);
             }
             catch (Exception ex)
             {

@@ -34,8 +34,8 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             // the data-access layer returns.
             try
             {
-                DataAccess.GiftCategory obj = new DataAccess.GiftCategory();
-                return obj.GetEntity(category_Code);
+                DataAccess.GiftCategory dataAccess = new DataAccess.GiftCategory();
+                return dataAccess.GetEntity(category_Code);
             }
             catch (Exception ex)
             {
@@ -55,8 +55,8 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
 			{
 				// Like the gift lookups, each call makes its own data-access object and wraps
 				// failures in a plain Exception that keeps only the inner message.
-				DataAccess.GiftCategory obj = new DataAccess.GiftCategory();
-				return obj.GetDataList(sqlFilter, orderBy);
+				DataAccess.GiftCategory dataAccess = new DataAccess.GiftCategory();
+				return dataAccess.GetDataList(sqlFilter, orderBy);
 			}
 			catch (Exception ex)
 			{
@@ -76,10 +76,10 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
 		{
 			try
 			{
-				DataAccess.GiftCategory obj = new DataAccess.GiftCategory();
+				DataAccess.GiftCategory dataAccess = new DataAccess.GiftCategory();
 				// Paged query. Pair it with GetDataListCnt using the same sqlFilter to work out
 				// the total number of pages.
-				return obj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
+				return dataAccess.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 			}
 			catch (Exception ex) 
 			{
@@ -97,8 +97,8 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
 			try
 			{
 				// The count ignores paging and sorting, so only the filter matters here.
-				DataAccess.GiftCategory obj = new DataAccess.GiftCategory();
-				return obj.GetDataListCnt(sqlFilter);
+				DataAccess.GiftCategory dataAccess = new DataAccess.GiftCategory();
+				return dataAccess.GetDataListCnt(sqlFilter);
 			}
 			catch (Exception ex) 
 			{
@@ -116,9 +116,9 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
 		{
 			try 
 			{
-				DataAccess.GiftCategory obj = new DataAccess.GiftCategory();
+				DataAccess.GiftCategory dataAccess = new DataAccess.GiftCategory();
 				// Unpaged: every matching category is loaded and then converted.
-				DataTable dtbResult = obj.GetDataList(sqlCondition, orderBy);
+				DataTable dtbResult = dataAccess.GetDataList(sqlCondition, orderBy);
 				List<PRINENOR.BizComponents.SystemBasic.Entities.Models.GiftCategoryInfo> lstGiftCategoryDictEntity = ConvertDataTableToEntityList(dtbResult);	//转换实体。
 				return lstGiftCategoryDictEntity;
 			}
@@ -140,8 +140,8 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
 		{
 			try 
 			{
-				DataAccess.GiftCategory obj = new DataAccess.GiftCategory();
-				DataTable dtbResult = obj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
+				DataAccess.GiftCategory dataAccess = new DataAccess.GiftCategory();
+				DataTable dtbResult = dataAccess.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 				List<PRINENOR.BizComponents.SystemBasic.Entities.Models.GiftCategoryInfo> lstGiftCategoryDictEntity = ConvertDataTableToEntityList(dtbResult);	//转换实体。
 				return lstGiftCategoryDictEntity;
 			} 

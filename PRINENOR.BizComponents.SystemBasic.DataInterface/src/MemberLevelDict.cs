@@ -32,9 +32,9 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             try
             {
                 // Each call makes its own data-access object; nothing is cached between calls.
-                DataAccess.MemberLevelDict obj = new DataAccess.MemberLevelDict();
+                DataAccess.MemberLevelDict dataAccess = new DataAccess.MemberLevelDict();
                 // Looks up a level by its Level_Code string, not by a numeric key.
-                return obj.GetEntity(level_Code);
+                return dataAccess.GetEntity(level_Code);
             }
             catch (Exception ex)
             {
@@ -52,10 +52,10 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
 		{
 			try
 			{
-                DataAccess.MemberLevelDict obj = new DataAccess.MemberLevelDict();
+                DataAccess.MemberLevelDict dataAccess = new DataAccess.MemberLevelDict();
 				// sqlFilter and orderBy are SQL fragments passed straight to the data-access
 				// layer.
-				return obj.GetDataList(sqlFilter, orderBy);
+				return dataAccess.GetDataList(sqlFilter, orderBy);
 			}
 			catch (Exception ex)
 			{
@@ -75,10 +75,10 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
 		{
 			try
 			{
-                DataAccess.MemberLevelDict obj = new DataAccess.MemberLevelDict();
+                DataAccess.MemberLevelDict dataAccess = new DataAccess.MemberLevelDict();
 				// Paging is done in the data-access layer; this layer only passes currPage and
 				// pageSize along.
-				return obj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
+				return dataAccess.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 			}
 			catch (Exception ex) 
 			{
@@ -95,9 +95,9 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
 		{
 			try
 			{
-				DataAccess.MemberLevelDict obj = new DataAccess.MemberLevelDict();
+				DataAccess.MemberLevelDict dataAccess = new DataAccess.MemberLevelDict();
                 // The total count of matching levels, for working out page numbers.
-                return obj.GetDataListCnt(sqlFilter);
+                return dataAccess.GetDataListCnt(sqlFilter);
 			}
 			catch (Exception ex) 
 			{
@@ -115,9 +115,9 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
 		{
 			try 
 			{
-                DataAccess.MemberLevelDict obj = new DataAccess.MemberLevelDict();
+                DataAccess.MemberLevelDict dataAccess = new DataAccess.MemberLevelDict();
                 // Every matching level is loaded before the conversion step.
-                DataTable dtbResult = obj.GetDataList(sqlCondition, orderBy);
+                DataTable dtbResult = dataAccess.GetDataList(sqlCondition, orderBy);
 				List<PRINENOR.BizComponents.SystemBasic.Entities.Models.MemberLevelDictInfo> lstMemberLevelDictEntity = ConvertDataTableToEntityList(dtbResult);	//转换实体。
 				return lstMemberLevelDictEntity;
 			}
@@ -139,8 +139,8 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
 		{
 			try 
 			{
-                DataAccess.MemberLevelDict obj = new DataAccess.MemberLevelDict();
-                DataTable dtbResult = obj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
+                DataAccess.MemberLevelDict dataAccess = new DataAccess.MemberLevelDict();
+                DataTable dtbResult = dataAccess.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 				List<PRINENOR.BizComponents.SystemBasic.Entities.Models.MemberLevelDictInfo> lstMemberLevelDictEntity = ConvertDataTableToEntityList(dtbResult);	//转换实体。
 				return lstMemberLevelDictEntity;
 			} 

@@ -34,8 +34,8 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             // Looks up the upgrade rule for one member level, keyed by the level code.
             try
             {
-                DataAccess.MemberLevelUpgradeRule obj = new DataAccess.MemberLevelUpgradeRule();
-                return obj.GetEntity(level_Code);
+                DataAccess.MemberLevelUpgradeRule dataAccess = new DataAccess.MemberLevelUpgradeRule();
+                return dataAccess.GetEntity(level_Code);
             }
             catch (Exception ex)
             {
@@ -53,9 +53,9 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
         {
             try
             {
-                DataAccess.MemberLevelUpgradeRule obj = new DataAccess.MemberLevelUpgradeRule();
+                DataAccess.MemberLevelUpgradeRule dataAccess = new DataAccess.MemberLevelUpgradeRule();
                 // Unlike the other dictionaries, this class offers no paged list and no count.
-                return obj.GetDataList(sqlFilter, orderBy);
+                return dataAccess.GetDataList(sqlFilter, orderBy);
             }
             catch (Exception ex)
             {
@@ -73,9 +73,9 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
         {
             try
             {
-                DataAccess.MemberLevelUpgradeRule obj = new DataAccess.MemberLevelUpgradeRule();
+                DataAccess.MemberLevelUpgradeRule dataAccess = new DataAccess.MemberLevelUpgradeRule();
                 // Every matching rule is loaded and then converted.
-                DataTable dtbResult = obj.GetDataList(sqlFilter, orderBy);
+                DataTable dtbResult = dataAccess.GetDataList(sqlFilter, orderBy);
                 List<PRINENOR.BizComponents.SystemBasic.Entities.Models.MemberLevelUpgradeRuleInfo> lstMemberLevelUpgradeRuleEntity = ConvertDataTableToEntityList(dtbResult);	//转换实体。
                 return lstMemberLevelUpgradeRuleEntity;
             }

@@ -31,8 +31,8 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             errorMsg = null;
             try
             {
-                PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog obj = new PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog();
-                return obj.Insert(entity);
+                PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog dataAccess = new PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog();
+                return dataAccess.Insert(entity);
             }
             catch (Exception ex)
             {
@@ -45,8 +45,8 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             errorMsg = null;
             try
             {
-                PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog obj = new PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog();
-                return obj.Delete(rID);
+                PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog dataAccess = new PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog();
+                return dataAccess.Delete(rID);
             }
             catch (Exception ex)
             {
@@ -59,8 +59,8 @@ namespace PRINENOR.BizComponents.Member.Core.Business
         {
             try
             {
-                PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog obj = new PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog();
-                return obj.GetDataList(sqlFilter, orderBy);
+                PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog dataAccess = new PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog();
+                return dataAccess.GetDataList(sqlFilter, orderBy);
             }
             catch (Exception ex)
             {
@@ -73,8 +73,8 @@ namespace PRINENOR.BizComponents.Member.Core.Business
         {
             try
             {
-                PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog obj = new PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog();
-                return obj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
+                PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog dataAccess = new PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog();
+                return dataAccess.GetDataList(currPage, pageSize, sqlFilter, orderBy);
             }
             catch (Exception ex)
             {
@@ -87,8 +87,8 @@ namespace PRINENOR.BizComponents.Member.Core.Business
         {
             try
             {
-                PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog obj = new PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog();
-                return obj.GetDataListCnt(sqlFilter);
+                PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog dataAccess = new PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog();
+                return dataAccess.GetDataListCnt(sqlFilter);
             }
             catch (Exception ex)
             {
@@ -102,10 +102,10 @@ namespace PRINENOR.BizComponents.Member.Core.Business
         {
             try
             {
-                PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog obj = new PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog();
+                PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog dataAccess = new PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog();
                 // topNum and the filter go unchanged to the data access layer, which decides how
                 // many rows are returned.
-                DataTable dt = obj.GetTopXDataList(topNum, sqlFilter, orderBy);
+                DataTable dt = dataAccess.GetTopXDataList(topNum, sqlFilter, orderBy);
                 List<MemberLoginLogInfo> list = ConvertDataTableToEntityList(dt);
                 return list;
             }
@@ -125,7 +125,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
         {
             try
             {
-                PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog obj = new PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog();
+                PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog dataAccess = new PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog();
                 List<MemberLoginLogInfo> list = new List<MemberLoginLogInfo>();
                 MemberLoginLogInfo entity = null;
                 for (int i = 0; i < dtb.Rows.Count; i++)
@@ -135,7 +135,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                     entity = new MemberLoginLogInfo();
 
                     DataRow dr = dtb.Rows[i];
-                    entity = obj.ConvertDataRowToEntity(dr);
+                    entity = dataAccess.ConvertDataRowToEntity(dr);
 
                     list.Add(entity);
                 }
@@ -155,8 +155,8 @@ namespace PRINENOR.BizComponents.Member.Core.Business
         {
             try
             {
-                PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog obj = new PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog();
-                return obj.ConvertDataRowToEntity(row);
+                PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog dataAccess = new PRINENOR.BizComponents.Member.Core.DataAccess.MemberLoginLog();
+                return dataAccess.ConvertDataRowToEntity(row);
             }
             catch (Exception ex)
             {
