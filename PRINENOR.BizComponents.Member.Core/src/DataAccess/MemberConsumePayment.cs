@@ -212,12 +212,12 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
             
-            string tmp = sqlFilter.ToUpper().Trim();
-            if (tmp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tmp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -250,12 +250,12 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
         {
             //组合查询字符串
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string tmp = sqlFilter.ToUpper().Trim();
-            if (tmp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tmp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -289,12 +289,12 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
 
-                string tmp = sqlFilter.ToUpper().Trim();
-                if (tmp.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (tmp.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -319,12 +319,12 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
             
-            string tmp = sqlFilter.ToUpper().Trim();
-            if (tmp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tmp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }

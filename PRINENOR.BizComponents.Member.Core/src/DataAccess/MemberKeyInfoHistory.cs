@@ -196,12 +196,12 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = string.IsNullOrEmpty(sqlFilter) ? string.Empty : sqlFilter;
-            string tmp = sqlFilter.ToUpper().Trim();
-            if (tmp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (tmp.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -237,12 +237,12 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = string.IsNullOrEmpty(sqlFilter) ? string.Empty : sqlFilter;
-            string tmp = sqlFilter.ToUpper().Trim();
-            if (tmp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (tmp.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -276,12 +276,12 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             try
             {
                 sqlFilter = string.IsNullOrEmpty(sqlFilter) ? string.Empty : sqlFilter;
-                string tmp = sqlFilter.ToUpper().Trim();
-                if (tmp.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                else if (tmp.StartsWith("AND"))
+                else if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

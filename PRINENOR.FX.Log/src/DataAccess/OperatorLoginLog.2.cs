@@ -183,12 +183,12 @@ namespace PRINENOR.FX.Log.DataAccess
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tmp = sqlFilter.ToUpper().Trim();
-            if (tmp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tmp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -223,12 +223,12 @@ namespace PRINENOR.FX.Log.DataAccess
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tmp = sqlFilter.ToUpper().Trim();
-            if (tmp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tmp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -261,12 +261,12 @@ namespace PRINENOR.FX.Log.DataAccess
 			try
 			{
 				sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-				string tmp = sqlFilter.ToUpper().Trim();
-				if (tmp.StartsWith("WHERE"))
+				string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+				if (sqlFilterUpper.StartsWith("WHERE"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 				}
-				if (tmp.StartsWith("AND"))
+				if (sqlFilterUpper.StartsWith("AND"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 				}

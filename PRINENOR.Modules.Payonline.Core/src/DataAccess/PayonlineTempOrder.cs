@@ -321,9 +321,9 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 		{
 			//检查过滤语句
 			sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-			string flag = sqlFilter.ToUpper().Trim();
-			if (flag.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-			if (flag.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+			if (sqlFilterUpper.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			
 			//SQL语句
 			string strSQL=SQL_GETLIST;
@@ -359,10 +359,10 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 		{
 			//检查过滤语句
 			sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-			string flag = sqlFilter.ToUpper().Trim();
-			if (flag.StartsWith("WHERE")) 
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE")) 
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-			if (flag.StartsWith("AND")) 
+			if (sqlFilterUpper.StartsWith("AND")) 
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			
 			//参数
@@ -400,9 +400,9 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 			{
 				//检查过滤语句
 				sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-				string flag = sqlFilter.ToUpper().Trim();
-				if (flag.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-				if (flag.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+				string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+				if (sqlFilterUpper.StartsWith("WHERE")) throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+				if (sqlFilterUpper.StartsWith("AND")) throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
 				if (!string.IsNullOrEmpty(sqlFilter))
 				{

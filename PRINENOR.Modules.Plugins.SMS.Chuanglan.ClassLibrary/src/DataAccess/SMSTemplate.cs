@@ -36,8 +36,8 @@ namespace PRINENOR.Modules.Plugins.SMS.Chuanglan.ClassLibrary.DataAccess
             try
             {
                 this.parms = this.GetParameters(entity);
-                int obj = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_INSERT, parms);
-                return obj > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_INSERT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -54,8 +54,8 @@ namespace PRINENOR.Modules.Plugins.SMS.Chuanglan.ClassLibrary.DataAccess
             try
             {
                 SqlParameter[] parms = this.GetKeyParameter(template_Key);
-                int obj = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, parms);
-                return obj > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -72,8 +72,8 @@ namespace PRINENOR.Modules.Plugins.SMS.Chuanglan.ClassLibrary.DataAccess
             try
             {
                 this.parms = this.GetParameters(entity);
-                int obj = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
-                return obj > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -141,10 +141,10 @@ namespace PRINENOR.Modules.Plugins.SMS.Chuanglan.ClassLibrary.DataAccess
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tmp = sqlFilter.ToUpper().Trim();
-            if (tmp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (tmp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             string sql = this.SQL_GETLIST;
 
@@ -174,10 +174,10 @@ namespace PRINENOR.Modules.Plugins.SMS.Chuanglan.ClassLibrary.DataAccess
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tmp = sqlFilter.ToUpper().Trim();
-            if (tmp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (tmp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             SqlParameter[] parms = { 
@@ -209,10 +209,10 @@ namespace PRINENOR.Modules.Plugins.SMS.Chuanglan.ClassLibrary.DataAccess
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string tmp = sqlFilter.ToUpper().Trim();
-                if (tmp.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-                if (tmp.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
                 if (!string.IsNullOrEmpty(sqlFilter))

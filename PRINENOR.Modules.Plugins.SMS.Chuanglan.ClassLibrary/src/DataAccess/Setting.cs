@@ -36,8 +36,8 @@ namespace PRINENOR.Modules.Plugins.SMS.Chuanglan.ClassLibrary.DataAccess
             try
             {
                 this.parms = this.GetParameters(entity);
-                int obj = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
-                return obj > 0  ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
+                return rowsAffected > 0  ? true : false;
             }
             catch (Exception ex)
             {
