@@ -77,12 +77,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? String.Empty : sqlFilter;
-            String params1 = sqlFilter.ToUpper().Trim();
-            if (params1.StartsWith("WHERE"))
+            String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (params1.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -117,12 +117,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? String.Empty : sqlFilter;
-            String params1 = sqlFilter.ToUpper().Trim();
-            if (params1.StartsWith("WHERE"))
+            String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (params1.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -159,12 +159,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             try
             {
                 sqlFilter = (sqlFilter == null) ? String.Empty : sqlFilter;
-                String params1 = sqlFilter.ToUpper().Trim();
-                if (params1.StartsWith("WHERE"))
+                String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (params1.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -176,10 +176,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
                 SQL_GETLIST_CNT = string.Format(@"SELECT COUNT(*) FROM {0}", "(" + SQL_GETLIST + ") as t");
                 string sql = SQL_GETLIST_CNT + " " + sqlFilter;
 
-                object obj = SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sql);
-                int result = (int)obj;
-
-                return result;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sql);
             }
             catch (Exception ex)
             {

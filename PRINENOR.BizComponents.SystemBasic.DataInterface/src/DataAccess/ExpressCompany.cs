@@ -62,12 +62,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? String.Empty : sqlFilter;
-            String params1 = sqlFilter.ToUpper().Trim();
-            if (params1.StartsWith("WHERE"))
+            String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (params1.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -102,12 +102,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? String.Empty : sqlFilter;
-            String params1 = sqlFilter.ToUpper().Trim();
-            if (params1.StartsWith("WHERE"))
+            String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (params1.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -143,12 +143,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             try
             {
                 sqlFilter = (sqlFilter == null) ? String.Empty : sqlFilter;
-                String params1 = sqlFilter.ToUpper().Trim();
-                if (params1.StartsWith("WHERE"))
+                String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (params1.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -159,10 +159,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
 
                 string sql = SQL_GETLIST_CNT + " " + sqlFilter;
 
-                object obj = SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sql);
-                int result = (int)obj;
-
-                return result;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sql);
             }
             catch (Exception ex)
             {

@@ -111,12 +111,12 @@ ON dict.Item_Code=stock.Stock_Item_Code";
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? String.Empty : sqlFilter;
-            String params1 = sqlFilter.ToUpper().Trim();
-            if (params1.StartsWith("WHERE"))
+            String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (params1.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -144,12 +144,12 @@ ON dict.Item_Code=stock.Stock_Item_Code";
         public DataTable GetDataList(string sqlFilter,string orderBy,SqlTransaction trans)
         {
             sqlFilter = (sqlFilter == null) ? String.Empty : sqlFilter;
-            String params1 = sqlFilter.ToUpper().Trim();
-            if (params1.StartsWith("WHERE"))
+            String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (params1.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -184,12 +184,12 @@ ON dict.Item_Code=stock.Stock_Item_Code";
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? String.Empty : sqlFilter;
-            String params1 = sqlFilter.ToUpper().Trim();
-            if (params1.StartsWith("WHERE"))
+            String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (params1.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -225,12 +225,12 @@ ON dict.Item_Code=stock.Stock_Item_Code";
             try
             {
                 sqlFilter = (sqlFilter == null) ? String.Empty : sqlFilter;
-                String params1 = sqlFilter.ToUpper().Trim();
-                if (params1.StartsWith("WHERE"))
+                String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (params1.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -241,10 +241,7 @@ ON dict.Item_Code=stock.Stock_Item_Code";
 
                 string sql = SQL_GETLIST_CNT + " " + sqlFilter;
 
-                object obj = SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sql);
-                int result = (int)obj;
-
-                return result;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sql);
             }
             catch (Exception ex)
             {
@@ -307,12 +304,12 @@ ON dict.Item_Code=stock.Stock_Item_Code";
         public DataTable GetTopXDataList(int topNumber,string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? String.Empty : sqlFilter;
-            String params1 = sqlFilter.ToUpper().Trim();
-            if (params1.StartsWith("WHERE"))
+            String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (params1.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -346,12 +343,12 @@ ON dict.Item_Code=stock.Stock_Item_Code";
             string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? String.Empty : sqlFilter;
-            String params1 = sqlFilter.ToUpper().Trim();
-            if (params1.StartsWith("WHERE"))
+            String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (params1.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
