@@ -109,10 +109,10 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             {
                 parms = GetParameters(entity);
 
-                object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
-                if (obj != null && Convert.ToInt32(obj) > 0)
+                object newID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if (newID != null && Convert.ToInt32(newID) > 0)
                 {
-                    keyID = int.Parse(obj.ToString());
+                    keyID = int.Parse(newID.ToString());
                 }
 
                 return true;

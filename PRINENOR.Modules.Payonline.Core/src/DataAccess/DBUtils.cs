@@ -93,16 +93,16 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
             
             int i = 0;
             string strSql = "SELECT MAX(CAST(" + colName + " as INT)) FROM " + tableName;
-            object obj = SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, strSql);
-			if (obj != null && obj != System.DBNull.Value)
+            object maxValue = SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, strSql);
+			if (maxValue != null && maxValue != System.DBNull.Value)
 			{
 				if(autoGetNextValue)
 				{
-					i = int.Parse(obj.ToString()) + 1; 
+					i = int.Parse(maxValue.ToString()) + 1; 
 				}
 				else
 				{
-					i = int.Parse(obj.ToString());
+					i = int.Parse(maxValue.ToString());
 				}
 			}
 			if (i == 0)
@@ -134,16 +134,16 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
                 strSql += " WHERE " + sqlFilter;
             }
 
-            object obj = SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, strSql);
-            if (obj != null && obj != System.DBNull.Value)
+            object maxValue = SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, strSql);
+            if (maxValue != null && maxValue != System.DBNull.Value)
             {
                 if (autoGetNextValue)
                 {
-                    i = int.Parse(obj.ToString()) + 1;
+                    i = int.Parse(maxValue.ToString()) + 1;
                 }
                 else
                 {
-                    i = int.Parse(obj.ToString());
+                    i = int.Parse(maxValue.ToString());
                 }
             }
             if (i == 0)
