@@ -63,14 +63,14 @@ namespace PRINENOR.Utils
                 bool zero = false;
                 for (int i = 0; i < 4; i++)
                 {
-                    int d = (int)(part / (int)Math.Pow(10, i) % 10);
-                    if (d == 0)
+                    int digit = part / (int)Math.Pow(10, i) % 10;
+                    if (digit == 0)
                     {
                         if (partText.Length > 0) zero = true;
                     }
                     else
                     {
-                        partText.Insert(0, (zero ? "零" : "")).Insert(0, Units[i]).Insert(0, Digits[d]);
+                        partText.Insert(0, (zero ? "零" : "")).Insert(0, Units[i]).Insert(0, Digits[digit]);
                         zero = false;
                     }
                 }
