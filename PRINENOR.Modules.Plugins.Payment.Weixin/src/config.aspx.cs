@@ -25,13 +25,13 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_
             {
                 act = act.ToLower();
                 bool rsBool = false;
-                string flag = null;
+                string saveStatus = null;
                 string response = null;
 
                 switch (act)
                 {                   
                     case "save": //点击保存按钮
-                        rsBool = Save(out flag, out response);
+                        rsBool = Save(out saveStatus, out response);
                         break;
                     default:
                         break;
@@ -77,13 +77,13 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_
         /// <summary>
         /// 保存
         /// </summary>
-        /// <param name="flag"></param>
+        /// <param name="saveStatus"></param>
         /// <param name="errorInfo"></param>
         /// <returns></returns>
-        private bool Save(out string flag, out string errorInfo)
+        private bool Save(out string saveStatus, out string errorInfo)
         {
-            // flag is set but never changed, so callers always get "0".
-            flag = "0";
+            // saveStatus is set but never changed, so callers always get "0".
+            saveStatus = "0";
             errorInfo = string.Empty;
 
             // Notify_URL is never read from the form, so each save writes it as an empty string to

@@ -45,7 +45,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_JSAPI
 
 				action = action.ToLower();
 
-				bool flag = false;
+				bool isSaved = false;
 				string succTips = null;
 				string errorInfo = null;
 
@@ -53,12 +53,12 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_JSAPI
 				{
 					case "save":
 						{
-							flag = Save(out succTips, out errorInfo);
+							isSaved = Save(out succTips, out errorInfo);
 							break;
 						}
 				}
 
-				if (flag)
+				if (isSaved)
 				{
 					ResponseOk();
 				}
@@ -111,12 +111,12 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_JSAPI
 		/// <summary>
 		/// 保存数据。
 		/// </summary>
-		/// <param name="flag"></param>
+		/// <param name="saveStatus"></param>
 		/// <param name="errorInfo"></param>
 		/// <returns></returns>
-		private bool Save(out string flag, out string errorInfo)
+		private bool Save(out string saveStatus, out string errorInfo)
 		{
-			flag = "0";
+			saveStatus = "0";
 			errorInfo = string.Empty;
 
 			settingInfo = new SettingInfo();

@@ -32,13 +32,13 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_NATIVE
             {
                 act = act.ToLower();
 
-                string flag = null;
+                string saveStatus = null;
                 string errorInfo = null;
                 bool result = false;
                 switch (act)
                 {
                     case "save":
-                        result = this.Save(out flag, out errorInfo);
+                        result = this.Save(out saveStatus, out errorInfo);
                         break;
                     default:
                         break;
@@ -82,9 +82,9 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_NATIVE
         /// 保存配置信息
         /// </summary>
         /// <returns></returns>
-        private bool Save(out string flag, out string errorInfo)
+        private bool Save(out string saveStatus, out string errorInfo)
         {
-            flag = "0";
+            saveStatus = "0";
             errorInfo = string.Empty;
 
             // 构造配置对象

@@ -44,14 +44,14 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_PC
                 act = act.ToLower();
 
                 bool result = false;
-                String flag = null;
+                String saveStatus = null;
                 String errorInfo = null;
 
                 switch (act)
                 {
                     case "save":
                         {
-                            result = Save(out flag, out errorInfo);
+                            result = Save(out saveStatus, out errorInfo);
                             break;
                         }
                     default:
@@ -104,9 +104,9 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_PC
 
         #region AJAX 处理：执行保存
 
-        private bool Save(out String flag, out String errorInfo)
+        private bool Save(out String saveStatus, out String errorInfo)
         {
-            flag = "0";
+            saveStatus = "0";
             errorInfo = String.Empty;
 
             #region 收集数据

@@ -32,11 +32,11 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_WAP
             if (!string.IsNullOrEmpty(act)) {
                 act = act.ToLower();
                 bool result = false;
-                string flag = null;
+                string saveStatus = null;
                 string errorInfo = null;
                 switch (act) {
                     case "save":
-                        result = Save(out flag, out errorInfo);
+                        result = Save(out saveStatus, out errorInfo);
                         break;
                 }
 
@@ -92,8 +92,8 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_WAP
         /// 参数设置保存
         /// </summary>
         /// <returns>是否保存成功</returns>
-        private bool Save(out string flag, out string errorInfo) {
-            flag = "0";
+        private bool Save(out string saveStatus, out string errorInfo) {
+            saveStatus = "0";
             errorInfo = string.Empty;            
             
             #region 获取要存储到参数集合对象中的参数值

@@ -29,24 +29,24 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun
             {
                 //AJAX请求
                 action = action.ToLower();
-                bool r = false;
-                string flag = null,errorInfo=null;
+                bool isSaved = false;
+                string saveStatus = null,errorInfo=null;
                 switch (action)
                 {
                     case "save":
-                        r = Save(out flag, out errorInfo);
+                        isSaved = Save(out saveStatus, out errorInfo);
                         break;
                 }
 
                 // ResponseOk is sent only when Save returns true. Partial template failures return
                 // false, so they reach the client through ResponseError.
-                if (r)
+                if (isSaved)
                 {
                     this.ResponseOk();
                 }
                 else
                 {
-                    // Only "save" is recognised. For any other act, r stays false and the message
+                    // Only "save" is recognised. For any other act, isSaved stays false and the message
                     // is replaced by the unknown-parameter text. For "save", the message built
                     // inside Save is passed on unchanged.
                     if (action != "save") errorInfo = "未知的参数值：act=" + action;
@@ -155,9 +155,9 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun
         /// </summary>
         /// <param name="errorInfo">失败时的错误信息</param>
         /// <returns>成功or失败</returns>
-        private bool Save(out string flag,out string errorInfo)
+        private bool Save(out string saveStatus,out string errorInfo)
         {
-            flag = "0";
+            saveStatus = "0";
             errorInfo = string.Empty;
 
             // A fresh SettingInfo is used so the three settings come only from this request, not
@@ -368,13 +368,13 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun
                 #region 输出操作标识、错误提示
 
                 if (allFailureList.Count == 0)
-                    flag = "1";
+                    saveStatus = "1";
                 else if (allFailureList.Count > 0)
                 {
-                    // Partial failure returns false with flag "2", although the settings and the
+                    // Partial failure returns false with saveStatus "2", although the settings and the
                     // successful templates are already written. Messages are joined with "<br/>"
                     // because the text is shown as HTML.
-                    flag = "2";
+                    saveStatus = "2";
                     foreach (var item in allFailureList)
                     {
                         errorInfo += item + "<br/>";

@@ -32,12 +32,12 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat
             {
                 act = act.ToLower();
                 bool result = false;
-                string flag = null;
+                string saveStatus = null;
                 string errorInfo = null;
                 switch (act)
                 { 
                     case "save":
-                        result = Save(out flag, out errorInfo);
+                        result = Save(out saveStatus, out errorInfo);
                         break;
                 }
                 if (result)
@@ -104,10 +104,10 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat
             return dtbData.Select("Template_Key='" + key + "'")[0]["Template_value"].ToString();
         }
 
-        #region bool Save(out string flag, out string errorInfo)
-        private bool Save(out string flag, out string errorInfo)
+        #region bool Save(out string saveStatus, out string errorInfo)
+        private bool Save(out string saveStatus, out string errorInfo)
         {
-            flag = "0";
+            saveStatus = "0";
             errorInfo = string.Empty;
             settingInfo = new SettingInfo();
             string MEMBER_CHANGECARD_NOTIFICATION_MSG = "";
@@ -265,11 +265,11 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat
 
                 if (lstError.Count == 0)
                 {
-                    flag = "1";
+                    saveStatus = "1";
                 }
                 else if (lstError.Count > 0)
                 {
-                    flag = "2";
+                    saveStatus = "2";
 
                     foreach (var item in lstError)
                     {

@@ -42,12 +42,12 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms
             {
                 act = act.ToLower();
                 bool isOk = false;
-                string flag = null;
+                string saveStatus = null;
                 string errorInfo = null;
                 switch (act)
                 {
                     case "save":
-                        isOk = Save(out flag, out errorInfo);
+                        isOk = Save(out saveStatus, out errorInfo);
                         break;
                 }
 
@@ -143,8 +143,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms
         //获取短信模板内容
         private string GetTemplateContent(DataTable dtbData, string key)
         {
-            string text = dtbData.Select("Template_Key='" + key + "'")[0]["Template_value"].ToString();
-            return text;
+            return dtbData.Select("Template_Key='" + key + "'")[0]["Template_value"].ToString();
         }
 
         //获取短信模板模板ID
@@ -156,13 +155,13 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms
 
         /// <summary>
         /// Reads raw posted form fields by control name rather than the server controls, so the
-        /// form field names must match the designer IDs. flag is "1" when everything saved and "2"
+        /// form field names must match the designer IDs. saveStatus is "1" when everything saved and "2"
         /// when settings saved but some templates failed; on validation or exception it stays "0".
         /// Returns true only when everything saved.
         /// </summary>
-        private bool Save(out string flag, out string errorInfo)
+        private bool Save(out string saveStatus, out string errorInfo)
         {
-            flag = "0";
+            saveStatus = "0";
             errorInfo = string.Empty;
 
             #region    接收变量
@@ -435,11 +434,11 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms
                 // "<br/>" for display as HTML.
                 if (errList.Count == 0)
                 {
-                    flag = "1";
+                    saveStatus = "1";
                 }
                 else if (errList.Count > 0)
                 {
-                    flag = "2";
+                    saveStatus = "2";
                     //有些保存失败
                     foreach (var item in errList)
                     {
