@@ -19,7 +19,7 @@ namespace PRINENOR.BizComponents.Member
 
         public PRINENOR.BizComponents.Member.Entities.Models.MemberBasicInfo memberInfo = new Entities.Models.MemberBasicInfo();
 
-        public int flag;
+        public int editMode;
 
         private string memberID;
 
@@ -62,10 +62,10 @@ namespace PRINENOR.BizComponents.Member
                 memberID = context.GetStringFromQueryString("MemberID");            //会员编号
                 if (!string.IsNullOrEmpty(memberID))
                 {
-                    this.flag = 1;
+                    this.editMode = 1;
                 }
                 //编辑情况下
-                if (!Page.IsPostBack && this.flag == 1)
+                if (!Page.IsPostBack && this.editMode == 1)
                 {
                     this.memberInfo = member.GetEntity(memberID);
                     if (string.IsNullOrEmpty(memberInfo.MemberID))

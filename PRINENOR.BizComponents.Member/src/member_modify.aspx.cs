@@ -33,9 +33,9 @@ namespace PRINENOR.BizComponents.Member
 		public Core.Business.Member member = new Core.Business.Member();
 
 		/// <summary>
-		/// flag
+		/// 1 when a MemberID is given and the member is edited
 		/// </summary>
-		public int flag = 0;
+		public int editMode = 0;
 
 		/// <summary>
 		/// 会员ID
@@ -85,11 +85,11 @@ namespace PRINENOR.BizComponents.Member
 			#region 修改
 			if (!string.IsNullOrEmpty(memberID))
 			{
-				flag = 1;
+				editMode = 1;
 			}
 
 
-			if (!Page.IsPostBack && this.flag == 1)
+			if (!Page.IsPostBack && this.editMode == 1)
 			{
 				memberInfo = member.GetEntity(memberID);
 				if (memberInfo.MemberID == null || memberInfo.MemberID == "")
@@ -243,7 +243,7 @@ namespace PRINENOR.BizComponents.Member
 							{
 								try
 								{
-									int num = int.Parse(colValue);
+									int.Parse(colValue);
 								}
 								catch
 								{
@@ -258,7 +258,7 @@ namespace PRINENOR.BizComponents.Member
 							{
 								try
 								{
-									decimal num = decimal.Parse(colValue);
+									decimal.Parse(colValue);
 								}
 								catch
 								{
