@@ -10,8 +10,8 @@ namespace PRINENOR.BizComponents.CommonEntities.Enums
     {
         public static string Convert_Value_ToText(string value, bool showColor)
         {
-            YesNo flag = (YesNo)Enum.Parse(typeof(YesNo), value, true);
-            switch (flag)
+            YesNo yesNo = (YesNo)Enum.Parse(typeof(YesNo), value, true);
+            switch (yesNo)
             {
                 case YesNo.Yes:
                     return showColor ? "<font color='green'>是</font>" : "是";
