@@ -24,13 +24,13 @@ namespace PRINENOR.FX.Web.admin.tools
                 act = act.ToLower();
                 bool result = false;
 
-                string flag = null;
+                string saveStatus = null;
                 string errorMsg = null;
 
                 switch (act)
                 {
                     case "save":
-                        result = this.Save(out flag, out errorMsg);
+                        result = this.Save(out saveStatus, out errorMsg);
                         break;
                 }
 
@@ -79,9 +79,9 @@ namespace PRINENOR.FX.Web.admin.tools
             return dtbConfigData.Select("ConfigKey='" + key + "'")[0]["ConfigValue"].ToString();
         }
 
-        private bool Save(out string flag, out string errorInfo)
+        private bool Save(out string saveStatus, out string errorInfo)
         {
-            flag = "0";
+            saveStatus = "0";
             errorInfo = string.Empty;
 
             string rblBackupFolderType = "";
@@ -135,12 +135,12 @@ namespace PRINENOR.FX.Web.admin.tools
 
                 if (errList.Count == 0)
                 {
-                    flag = "1";
+                    saveStatus = "1";
                 }
                 else if (errList.Count > 0)
                 {
                     // Flag "2" means a partial failure, and the method then returns false.
-                    flag = "2";
+                    saveStatus = "2";
 
                     foreach (string err in errList)
                     {

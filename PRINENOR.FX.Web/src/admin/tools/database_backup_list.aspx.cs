@@ -182,8 +182,8 @@ namespace PRINENOR.FX.Web.admin.tools
                 }
 
                 // A pageIndex that is not a number throws from int.Parse.
-                bool flag = this.LoadMainData(int.Parse(pageIndex));
-                if (!flag)
+                bool isLoaded = this.LoadMainData(int.Parse(pageIndex));
+                if (!isLoaded)
                 {
                     return;
                 }

@@ -199,8 +199,8 @@ namespace PRINENOR.FX.Web.admin.tools
 
                 // pageIndex comes from the client; int.Parse throws on a value that is not a
                 // number.
-                bool flag = this.LoadMainData(int.Parse(pageIndex));
-                if (!flag)
+                bool isLoaded = this.LoadMainData(int.Parse(pageIndex));
+                if (!isLoaded)
                 {
                     return;
                 }
