@@ -50,10 +50,10 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms
             {
                 // Batch count is the ceiling of total/1000: 2500 numbers give 3 batches of 1000,
                 // 1000 and 500. The inner check stops the last batch from reading past the end.
-                int num = total % pageSize == 0 ? total / pageSize : total / pageSize + 1;
+                int batchCount = total % pageSize == 0 ? total / pageSize : total / pageSize + 1;
                 List<List<string>> listMobileNos = new List<List<string>>();
                 int mobilePointer = 0;
-                for (int i = 0; i < num; i++)
+                for (int i = 0; i < batchCount; i++)
                 {
                     List<string> listMobile = new List<string>();
                     for (int j = 0; j < pageSize; j++)

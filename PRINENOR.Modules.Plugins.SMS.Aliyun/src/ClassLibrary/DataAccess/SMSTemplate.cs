@@ -22,9 +22,9 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun.ClassLibrary.DataAccess
 				//构造参数
 				parms = GetParameters(entity);
 
-				int num = SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+				int rowsAffected = SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
 
-				return num > 0 ? true : false;
+				return rowsAffected > 0 ? true : false;
 			}
 			catch (Exception ex)
 			{
@@ -42,9 +42,9 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun.ClassLibrary.DataAccess
 				//构造参数
 				SqlParameter[] parms = GetKeyParameter(template_Key);
 
-                int num = SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
 
-				return num > 0 ? true : false;
+				return rowsAffected > 0 ? true : false;
 			}
 			catch (Exception ex)
 			{
@@ -62,9 +62,9 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun.ClassLibrary.DataAccess
 				//构造参数
 				parms = GetParameters(entity);
 
-				int num = SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+				int rowsAffected = SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
 
-				return num > 0 ? true : false;
+				return rowsAffected > 0 ? true : false;
 			}
 			catch (Exception ex)
 			{

@@ -22,9 +22,9 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun.ClassLibrary.DataAccess
 				//构造参数
 				parms = GetParameters(entity);
 
-				int num = SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+				int rowsAffected = SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
 
-				return num > 0 ? true : false;
+				return rowsAffected > 0 ? true : false;
 			}
 			catch (Exception ex)
 			{
