@@ -260,12 +260,12 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
 
-            string tmpSqlFilter = sqlFilter.ToUpper().Trim();
-            if (tmpSqlFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (tmpSqlFilter.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -304,12 +304,12 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
 
-            string tmpSqlFilter = sqlFilter.ToUpper().Trim();
-            if (tmpSqlFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (tmpSqlFilter.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -345,12 +345,12 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
 
-                string tmpSqlFilter = sqlFilter.ToUpper().Trim();
-                if (tmpSqlFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                else if (tmpSqlFilter.StartsWith("AND"))
+                else if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

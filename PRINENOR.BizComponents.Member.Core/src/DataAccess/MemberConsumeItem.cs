@@ -293,9 +293,9 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             //参数处理
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string filterTemp = sqlFilter.ToUpper().Trim();
-            if (filterTemp.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (filterTemp.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+            if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
             //生成SQL
             string sql = SQL_GETLIST;
@@ -328,9 +328,9 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             //参数处理
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string filterTemp = sqlFilter.ToUpper().Trim();
-            if (filterTemp.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (filterTemp.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+            if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
             //参数值
             string tableName = "(" + SQL_GETLIST + ")";
@@ -366,9 +366,9 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
                 //参数处理
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-                string filterTemp = sqlFilter.ToUpper().Trim();
-                if (filterTemp.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-                if (filterTemp.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+                if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
                 if (!string.IsNullOrEmpty(sqlFilter)) { sqlFilter = "WHERE " + sqlFilter; }
                 string sql = string.Format(SQL_GETLIST_CNT, "(" + SQL_GETLIST + ") as t") + " " + sqlFilter;
@@ -392,9 +392,9 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             //参数处理
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string filterTemp = sqlFilter.ToUpper().Trim();
-            if (filterTemp.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (filterTemp.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+            if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
             //生成SQL
             string sql = string.Format(SQL_GET_TOPX_LIST, topNum.ToString());
@@ -498,9 +498,9 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
                 //参数处理
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-                string filterTemp = sqlFilter.ToUpper().Trim();
-                if (filterTemp.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-                if (filterTemp.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+                if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
                 if (!string.IsNullOrEmpty(sqlFilter)) { sqlFilter = "WHERE " + sqlFilter; }
 

@@ -213,12 +213,12 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
 		public DataTable GetDataList(string sqlFilter, string orderBy)
 		{
 			sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-			string tmpString = sqlFilter.ToUpper().Trim();
-			if (tmpString.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if (tmpString.StartsWith("AND"))
+			if (sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -254,12 +254,12 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
 		public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
 		{
 			sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-			string tmpString = sqlFilter.ToUpper().Trim();
-			if (tmpString.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if (tmpString.StartsWith("AND"))
+			if (sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -296,12 +296,12 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
 			try
 			{
 				sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-				string tmpString = sqlFilter.ToUpper().Trim();
-				if (tmpString.StartsWith("WHERE"))
+				string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+				if (sqlFilterUpper.StartsWith("WHERE"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 				}
-				if (tmpString.StartsWith("AND"))
+				if (sqlFilterUpper.StartsWith("AND"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 				}

@@ -178,10 +178,10 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            var tempStr = sqlFilter.ToUpper().Trim();
-            if (tempStr.StartsWith("WHERE"))
+            var sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (tempStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             string sql_getlist = SQL_GETLIST;
             if (!string.IsNullOrEmpty(sqlFilter))
@@ -209,10 +209,10 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            var tempStr = sqlFilter.ToUpper().Trim();
-            if (tempStr.StartsWith("WHERE"))
+            var sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (tempStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             parms = new SqlParameter[]{			
                 /*指定存储过程参数信息*/
@@ -243,10 +243,10 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                var tempStr = sqlFilter.ToUpper().Trim();
-                if (tempStr.StartsWith("WHERE"))
+                var sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-                if (tempStr.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 if (!string.IsNullOrEmpty(sqlFilter))
                     sqlFilter = "WHERE " + sqlFilter;
@@ -268,10 +268,10 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                var tempStr = sqlFilter.ToUpper().Trim();
-                if (tempStr.StartsWith("WHERE"))
+                var sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-                if (tempStr.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 if (!string.IsNullOrEmpty(sqlFilter))
                     sqlFilter = "WHERE " + sqlFilter;

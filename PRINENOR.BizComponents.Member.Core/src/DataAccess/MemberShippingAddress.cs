@@ -193,10 +193,10 @@ Create_Date=@Create_Date WHERE RID=@RID";
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string temp = sqlFilter.ToUpper().Trim();
-            if (temp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw (new Exception("参数[sqlFilter]的值不能以\"where\"开头！"));
-            if (temp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw (new Exception("参数[sqlFilter]的值不能以\"and\"开头！"));
 
             string sql = SQL_GETLIST;
@@ -228,10 +228,10 @@ Create_Date=@Create_Date WHERE RID=@RID";
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string temp = sqlFilter.ToUpper().Trim();
-            if (temp.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw (new Exception("参数[sqlFilter]的值不能以\"where\"开头！"));
-            if (temp.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw (new Exception("参数[sqlFilter]的值不能以\"and\"开头！"));
             SqlParameter[] parms = new SqlParameter[] {
                     SQLHelper.MakeInParam("@TableName" , SqlDbType.VarChar ,   "va_Member_ShippingAddress"),
@@ -260,10 +260,10 @@ Create_Date=@Create_Date WHERE RID=@RID";
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string temp = sqlFilter.ToUpper().Trim();
-                if (temp.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                     throw (new Exception("参数[sqlFilter]的值不能以\"where\"开头！"));
-                if (temp.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                     throw (new Exception("参数[sqlFilter]的值不能以\"and\"开头！"));
 
                 if (!string.IsNullOrEmpty(sqlFilter))

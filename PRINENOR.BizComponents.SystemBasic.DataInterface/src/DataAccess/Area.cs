@@ -99,12 +99,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             #region 参数检查
 
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string trimsqlFilter = sqlFilter.ToUpper().Trim();
-            if (trimsqlFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (trimsqlFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -144,12 +144,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             #region 参数检查
 
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string trimsqlFilter = sqlFilter.ToUpper().Trim();
-            if (trimsqlFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (trimsqlFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -188,12 +188,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
                 #region 参数检查
 
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string trimsqlFilter = sqlFilter.ToUpper().Trim();
-                if (trimsqlFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (trimsqlFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -253,12 +253,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string bw_sqlfilter = sqlFilter.ToUpper().Trim();
-            if (bw_sqlfilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (bw_sqlfilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -292,12 +292,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string bw_sqlfilter = sqlFilter.ToUpper().Trim();
-            if (bw_sqlfilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (bw_sqlfilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -331,12 +331,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string bw_sqlfilter = sqlFilter.ToUpper().Trim();
-                if (bw_sqlfilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (bw_sqlfilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

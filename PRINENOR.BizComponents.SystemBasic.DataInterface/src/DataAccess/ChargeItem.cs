@@ -143,12 +143,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         {
             //==========参数sqlFilter合法性检查=========开始
             sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-            string tempFilter = sqlFilter.ToUpper().Trim();
-            if (tempFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (tempFilter.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -178,12 +178,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         {
             //==========参数sqlFilter合法性检查=========开始
             sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-            string tempFilter = sqlFilter.ToUpper().Trim();
-            if (tempFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (tempFilter.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -222,12 +222,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         {
             //==========参数sqlFilter合法性检查=========开始
             sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-            string tempFilter = sqlFilter.ToUpper().Trim();
-            if (tempFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (tempFilter.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -267,12 +267,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             {
                 //==========参数sqlFilter合法性检查=========开始
                 sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-                string tempFilter = sqlFilter.ToUpper().Trim();
-                if (tempFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                else if (tempFilter.StartsWith("AND"))
+                else if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -376,12 +376,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         {
             //==========参数sqlFilter合法性检查=========开始
             sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-            string tempFilter = sqlFilter.ToUpper().Trim();
-            if (tempFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (tempFilter.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -423,12 +423,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         {
             //==========参数sqlFilter合法性检查=========开始
             sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-            string tempFilter = sqlFilter.ToUpper().Trim();
-            if (tempFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (tempFilter.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -473,12 +473,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         {
             //==========参数sqlFilter合法性检查=========开始
             sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-            string tempFilter = sqlFilter.ToUpper().Trim();
-            if (tempFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (tempFilter.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -518,12 +518,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             {
                 //==========参数sqlFilter合法性检查=========开始
                 sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-                string tempFilter = sqlFilter.ToUpper().Trim();
-                if (tempFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                else if (tempFilter.StartsWith("AND"))
+                else if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -69,12 +69,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         {
             //SQL查询条件处理
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string chkStr = sqlFilter.ToUpper().Trim();
-            if (chkStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (chkStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -111,12 +111,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         {
             //SQL查询条件处理
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string chkStr = sqlFilter.ToUpper().Trim();
-            if (chkStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (chkStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -150,12 +150,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             {
                 //SQL查询条件处理
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string chkStr = sqlFilter.ToUpper().Trim();
-                if (chkStr.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (chkStr.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -185,12 +185,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         {
             //SQL查询条件处理
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string chkStr = sqlFilter.ToUpper().Trim();
-            if (chkStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (chkStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }

@@ -68,12 +68,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         {
             //SQL查询条件处理
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string chkStr = sqlFilter.ToUpper().Trim();
-            if (chkStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (chkStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -110,12 +110,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         {
             //SQL查询条件处理
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string chkStr = sqlFilter.ToUpper().Trim();
-            if (chkStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (chkStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -149,12 +149,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             {
                 //SQL查询条件处理
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string chkStr = sqlFilter.ToUpper().Trim();
-                if (chkStr.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (chkStr.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -184,12 +184,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         {
             //SQL查询条件处理
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string chkStr = sqlFilter.ToUpper().Trim();
-            if (chkStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (chkStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }

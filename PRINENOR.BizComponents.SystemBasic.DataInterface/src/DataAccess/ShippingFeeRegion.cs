@@ -77,9 +77,9 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tmpSqlFilter = sqlFilter.ToUpper().Trim();
-            if (tmpSqlFilter.StartsWith("WHERE")) { throw (new Exception("参数[sqlFilter]的值不能以\"where\"开头！")); }
-            if (tmpSqlFilter.StartsWith("AND")) { throw (new Exception("参数[sqlFilter]的值不能以\"and\"开头！")); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw (new Exception("参数[sqlFilter]的值不能以\"where\"开头！")); }
+            if (sqlFilterUpper.StartsWith("AND")) { throw (new Exception("参数[sqlFilter]的值不能以\"and\"开头！")); }
 
             string tmpSqlStatement = SQL_GETLIST;
 
@@ -109,9 +109,9 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tmpSqlFilter = sqlFilter.ToUpper().Trim();
-            if (tmpSqlFilter.StartsWith("WHERE")) { throw (new Exception("参数[sqlFilter]的值不能以\"where\"开头！")); }
-            if (tmpSqlFilter.StartsWith("AND")) { throw (new Exception("参数[sqlFilter]的值不能以\"and\"开头！")); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw (new Exception("参数[sqlFilter]的值不能以\"where\"开头！")); }
+            if (sqlFilterUpper.StartsWith("AND")) { throw (new Exception("参数[sqlFilter]的值不能以\"and\"开头！")); }
 
             SqlParameter[] parms = new SqlParameter[]
             {
@@ -145,9 +145,9 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string tmpSqlFilter = sqlFilter.ToUpper().Trim();
-                if (tmpSqlFilter.StartsWith("WHERE")) { throw (new Exception("参数[sqlFilter]的值不能以\"where\"开头！")); }
-                if (tmpSqlFilter.StartsWith("AND")) { throw (new Exception("参数[sqlFilter]的值不能以\"and\"开头！")); }
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE")) { throw (new Exception("参数[sqlFilter]的值不能以\"where\"开头！")); }
+                if (sqlFilterUpper.StartsWith("AND")) { throw (new Exception("参数[sqlFilter]的值不能以\"and\"开头！")); }
 
                 if (!string.IsNullOrEmpty(sqlFilter)) { sqlFilter = "WHERE " + sqlFilter; }
                 string tmpSqlStatement = SQL_GETLIST_CNT + " " + sqlFilter;

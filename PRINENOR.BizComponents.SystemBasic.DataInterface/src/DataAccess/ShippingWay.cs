@@ -83,9 +83,9 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tmpSqlFilter = sqlFilter.ToUpper().Trim();
-            if (tmpSqlFilter.StartsWith("WHERE")) { throw (new Exception("参数[sqlFilter]的值不能以\"where\"开头！")); }
-            if (tmpSqlFilter.StartsWith("AND")) { throw (new Exception("参数[sqlFilter]的值不能以\"and\"开头！")); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw (new Exception("参数[sqlFilter]的值不能以\"where\"开头！")); }
+            if (sqlFilterUpper.StartsWith("AND")) { throw (new Exception("参数[sqlFilter]的值不能以\"and\"开头！")); }
 
             string tmpSqlStatement = SQL_GETLIST;
 
@@ -115,9 +115,9 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tmpSqlFilter = sqlFilter.ToUpper().Trim();
-            if (tmpSqlFilter.StartsWith("WHERE")) { throw (new Exception("参数[sqlFilter]的值不能以\"where\"开头！")); }
-            if (tmpSqlFilter.StartsWith("AND")) { throw (new Exception("参数[sqlFilter]的值不能以\"and\"开头！")); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw (new Exception("参数[sqlFilter]的值不能以\"where\"开头！")); }
+            if (sqlFilterUpper.StartsWith("AND")) { throw (new Exception("参数[sqlFilter]的值不能以\"and\"开头！")); }
 
             string table = "(" + SQL_GETLIST + ")";
 
@@ -153,9 +153,9 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string tmpSqlFilter = sqlFilter.ToUpper().Trim();
-                if (tmpSqlFilter.StartsWith("WHERE")) { throw (new Exception("参数[sqlFilter]的值不能以\"where\"开头！")); }
-                if (tmpSqlFilter.StartsWith("AND")) { throw (new Exception("参数[sqlFilter]的值不能以\"and\"开头！")); }
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE")) { throw (new Exception("参数[sqlFilter]的值不能以\"where\"开头！")); }
+                if (sqlFilterUpper.StartsWith("AND")) { throw (new Exception("参数[sqlFilter]的值不能以\"and\"开头！")); }
 
                 if (!string.IsNullOrEmpty(sqlFilter)) { sqlFilter = "WHERE " + sqlFilter; }
                 string tmpSqlStatement = string.Format(SQL_GETLIST_CNT, "(" + SQL_GETLIST + ") as t") + " " + sqlFilter;

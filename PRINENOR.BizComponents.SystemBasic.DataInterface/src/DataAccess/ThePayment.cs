@@ -64,13 +64,13 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string whereStr = sqlFilter.ToUpper().Trim();
-            if (whereStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 //对不起，参数[sqlFilter]的值格式不对啦！任何时候都不允许有“where”开头；
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (whereStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 //对不起，参数[sqlFilter]的值格式不对啦！任何时候都不允许有“and”开头；
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
@@ -105,13 +105,13 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string whereStr = sqlFilter.ToUpper().Trim();
-            if (whereStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 //对不起，参数[sqlFilter]的值格式不对啦！任何时候都不允许有“where”开头；
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (whereStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 //对不起，参数[sqlFilter]的值格式不对啦！任何时候都不允许有“and”开头；
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
@@ -142,13 +142,13 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string whereStr = sqlFilter.ToUpper().Trim();
-                if (whereStr.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     //对不起，参数[sqlFilter]的值格式不对啦！任何时候都不允许有“where”开头；
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (whereStr.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     //对不起，参数[sqlFilter]的值格式不对啦！任何时候都不允许有“and”开头；
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
@@ -175,13 +175,13 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
         public DataTable GetTopXDataList(int topNum, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string whereStr = sqlFilter.ToUpper().Trim();
-            if (whereStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 //对不起，参数[sqlFilter]的值格式不对啦！任何时候都不允许有“where”开头；
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (whereStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 //对不起，参数[sqlFilter]的值格式不对啦！任何时候都不允许有“and”开头；
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
