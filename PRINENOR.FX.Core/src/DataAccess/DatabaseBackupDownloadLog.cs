@@ -191,9 +191,9 @@ namespace PRINENOR.FX.Core.DataAccess
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sqlFilterTmp = sqlFilter.ToUpper().Trim();
-            if (sqlFilterTmp.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (sqlFilterTmp.StartsWith("AND"))   { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+            if (sqlFilterUpper.StartsWith("AND"))   { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
             string strSql = SQL_GETLIST;
 
@@ -223,9 +223,9 @@ namespace PRINENOR.FX.Core.DataAccess
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sqlFilterTmp = sqlFilter.ToUpper().Trim();
-            if (sqlFilterTmp.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (sqlFilterTmp.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+            if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
             SqlParameter[] parms = new SqlParameter[]{
                 SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, Tb_Prefix + "Database_Backup_DownloadLogs"),
@@ -256,9 +256,9 @@ namespace PRINENOR.FX.Core.DataAccess
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string sqlFilterTmp = sqlFilter.ToUpper().Trim();
-                if (sqlFilterTmp.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-                if (sqlFilterTmp.StartsWith("AND"))   { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+                if (sqlFilterUpper.StartsWith("AND"))   { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
                 if (!string.IsNullOrEmpty(sqlFilter))
                 {
@@ -280,9 +280,9 @@ namespace PRINENOR.FX.Core.DataAccess
         public DataTable GetTopXDataList(int topNum, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sqlFilterTmp = sqlFilter.ToUpper().Trim();
-            if (sqlFilterTmp.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (sqlFilterTmp.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+            if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
             string strSql = string.Format(SQL_GET_TOPX_LIST, topNum.ToString());
 

@@ -180,12 +180,12 @@ namespace PRINENOR.FX.Core.DataAccess
         {
             //构建语句
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sqlStr = sqlFilter.ToUpper().Trim();
-            if (sqlStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -218,12 +218,12 @@ namespace PRINENOR.FX.Core.DataAccess
         {
             //构建语句
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sqlStr = sqlFilter.ToUpper().Trim();
-            if (sqlStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -257,12 +257,12 @@ namespace PRINENOR.FX.Core.DataAccess
             {
                 //构建语句
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string sqlStr = sqlFilter.ToUpper().Trim();
-                if (sqlStr.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (sqlStr.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -287,12 +287,12 @@ namespace PRINENOR.FX.Core.DataAccess
         {
             //构建语句
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sqlStr = sqlFilter.ToUpper().Trim();
-            if (sqlStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }

@@ -66,10 +66,10 @@ namespace PRINENOR.Modules.MobileVerify.DataAccess
         public DataTable GetTopXDataList(int topNum, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string tmpStr = sqlFilter.ToUpper().Trim();
-            if (tmpStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (tmpStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             string sqlStr = string.Format(SQL_GETTOPXLIST, topNum.ToString());
@@ -94,10 +94,10 @@ namespace PRINENOR.Modules.MobileVerify.DataAccess
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string tmpStr = sqlFilter.ToUpper().Trim();
-            if (tmpStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (tmpStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             string sqlStr = SQL_GETLIST;
@@ -120,10 +120,10 @@ namespace PRINENOR.Modules.MobileVerify.DataAccess
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string tmpStr = sqlFilter.ToUpper().Trim();
-            if (tmpStr.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (tmpStr.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             SqlParameter[] @params = new SqlParameter[] { 
@@ -150,10 +150,10 @@ namespace PRINENOR.Modules.MobileVerify.DataAccess
             try
             {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string tmpStr = sqlFilter.ToUpper().Trim();
-                if (tmpStr.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-                if (tmpStr.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
                 if (!String.IsNullOrEmpty(sqlFilter))

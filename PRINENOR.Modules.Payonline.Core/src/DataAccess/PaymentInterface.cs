@@ -242,12 +242,12 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
         {
             //过滤条件:sqlFilter
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string _filter = sqlFilter.ToUpper().Trim();
-            if (_filter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (_filter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -282,12 +282,12 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
         {
             //过滤条件:sqlFilter
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string _filter = sqlFilter.ToUpper().Trim();
-            if (_filter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (_filter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -322,12 +322,12 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
             {
                 //过滤条件:sqlFilter
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string _filter = sqlFilter.ToUpper().Trim();
-                if (_filter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (_filter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

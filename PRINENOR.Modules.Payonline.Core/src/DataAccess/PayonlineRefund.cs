@@ -206,12 +206,12 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
         public DataTable GetDataList(String sqlFilter, String orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            String tSQLFilter = sqlFilter.ToUpper().Trim();
-            if (tSQLFilter.StartsWith("WHERE"))
+            String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tSQLFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -238,12 +238,12 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
         public DataTable GetDataList(Int32 currPage, Int32 pageSize, String sqlFilter, String orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            String tSQLFilter = sqlFilter.ToUpper().Trim();
-            if (tSQLFilter.StartsWith("WHERE"))
+            String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tSQLFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -269,12 +269,12 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                String tSQLFilter = sqlFilter.ToUpper().Trim();
-                if (tSQLFilter.StartsWith("WHERE"))
+                String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (tSQLFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -295,12 +295,12 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
         public DataTable GetTopXDataList(int topNum, String sqlFilter, String orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            String tSQLFilter = sqlFilter.ToUpper().Trim();
-            if (tSQLFilter.StartsWith("WHERE"))
+            String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tSQLFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -566,12 +566,12 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                String tSQLFilter = sqlFilter.ToUpper().Trim();
-                if (tSQLFilter.StartsWith("WHERE"))
+                String sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (tSQLFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -317,12 +317,12 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string filter = sqlFilter.ToUpper().Trim();
-            if (filter.StartsWith(@"WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith(@"WHERE"))
             {
                 throw new Exception("参数[" + "sqlFilter" + "]的值不能以\"where\"开头！");
             }
-            if (filter.StartsWith(@"AND"))
+            if (sqlFilterUpper.StartsWith(@"AND"))
             {
                 throw new Exception("参数[" + "sqlFilter" + "]的值不能以\"and\"开头！");
             }
@@ -363,12 +363,12 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string filter = sqlFilter.ToUpper().Trim();
-            if (filter.StartsWith(@"WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith(@"WHERE"))
             {
                 throw new Exception("参数[" + "sqlFilter" + "]的值不能以\"where\"开头！");
             }
-            if (filter.StartsWith(@"AND"))
+            if (sqlFilterUpper.StartsWith(@"AND"))
             {
                 throw new Exception("参数[" + "sqlFilter" + "]的值不能以\"and\"开头！");
             }
@@ -411,12 +411,12 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string filter = sqlFilter.ToUpper().Trim();
-                if (filter.StartsWith(@"WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith(@"WHERE"))
                 {
                     throw new Exception("参数[" + "sqlFilter" + "]的值不能以\"where\"开头！");
                 }
-                if (filter.StartsWith(@"AND"))
+                if (sqlFilterUpper.StartsWith(@"AND"))
                 {
                     throw new Exception("参数[" + "sqlFilter" + "]的值不能以\"and\"开头！");
                 }
@@ -449,12 +449,12 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string filter = sqlFilter.ToUpper().Trim();
-                if (filter.StartsWith(@"WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith(@"WHERE"))
                 {
                     throw new Exception("参数[" + "sqlFilter" + "]的值不能以\"where\"开头！");
                 }
-                if (filter.StartsWith(@"AND"))
+                if (sqlFilterUpper.StartsWith(@"AND"))
                 {
                     throw new Exception("参数[" + "sqlFilter" + "]的值不能以\"and\"开头！");
                 }

@@ -175,12 +175,12 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
 		public DataTable GetDataList(string sqlFilter, string orderBy)
 		{
 		    sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-		    string strTmp = sqlFilter.ToUpper().Trim();
-		    if (strTmp.StartsWith("WHERE"))
+		    string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+		    if (sqlFilterUpper.StartsWith("WHERE"))
 		    {
 		        throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 		    }
-		    if (strTmp.StartsWith("AND"))
+		    if (sqlFilterUpper.StartsWith("AND"))
 		    {
 		        throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 		    }
@@ -213,12 +213,12 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
 		public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
 		{
 			sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-			string strTmp = sqlFilter.ToUpper().Trim();
-			if (strTmp.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if (strTmp.StartsWith("AND"))
+			if (sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -253,12 +253,12 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
 			try
 			{
 				sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-				string strTmp = sqlFilter.ToUpper().Trim();
-				if (strTmp.StartsWith("WHERE"))
+				string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+				if (sqlFilterUpper.StartsWith("WHERE"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 				}
-				if (strTmp.StartsWith("AND"))
+				if (sqlFilterUpper.StartsWith("AND"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 				}

@@ -221,12 +221,12 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
 		public DataTable GetDataList(string sqlFilter, string orderBy)
 		{
 			sqlFilter = sqlFilter == null ? string.Empty : sqlFilter ;
-		    string sqlFlt = sqlFilter.ToUpper().Trim();
-            if (sqlFlt.StartsWith("WHERE"))
+		    string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFlt.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -256,12 +256,12 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string sqlFlt = sqlFilter.ToUpper().Trim();
-            if (sqlFlt.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFlt.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -290,12 +290,12 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
 		    try
 			{
 				sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-		        string sqlFlt = sqlFilter.ToUpper().Trim();
-                if (sqlFlt.StartsWith("WHERE"))
+		        string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (sqlFlt.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -141,13 +141,13 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun.ClassLibrary.DataAccess
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
             //参数不能以"where"和"and"开头
-            string filterBuffer = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (filterBuffer.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (filterBuffer.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -187,13 +187,13 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun.ClassLibrary.DataAccess
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
             //参数不能以"where"和"and"开头
-            string filterBuffer = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (filterBuffer.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (filterBuffer.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -229,13 +229,13 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun.ClassLibrary.DataAccess
             {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
                 //参数不能以"where"和"and"开头
-                string filterBuffer = sqlFilter.ToUpper().Trim();
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-                if (filterBuffer.StartsWith("WHERE"))
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (filterBuffer.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

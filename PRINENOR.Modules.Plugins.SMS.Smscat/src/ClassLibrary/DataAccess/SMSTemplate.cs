@@ -233,12 +233,12 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat.ClassLibrary.DataAccess
         public DataTable GetDataList(string sqlFilter, string orderBy)
 		{
 			sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-			string tempSqlFilter = sqlFilter.ToUpper().Trim();
-			if (tempSqlFilter.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if (tempSqlFilter.StartsWith("AND"))
+			if (sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -273,12 +273,12 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat.ClassLibrary.DataAccess
 		public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
 		{
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string tempSqlFilter = sqlFilter.ToUpper().Trim();
-            if (tempSqlFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempSqlFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -312,12 +312,12 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat.ClassLibrary.DataAccess
 			try
 			{
 				sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-				string tempSqlFilter = sqlFilter.ToUpper().Trim();
-				if (tempSqlFilter.StartsWith("WHERE"))
+				string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+				if (sqlFilterUpper.StartsWith("WHERE"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 				}
-				if (tempSqlFilter.StartsWith("AND"))
+				if (sqlFilterUpper.StartsWith("AND"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 				}
