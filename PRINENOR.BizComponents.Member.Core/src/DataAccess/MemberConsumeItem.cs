@@ -306,8 +306,7 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             //执行sql获取数据
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql).Tables[0];
             }
             catch (Exception ex)
             {
@@ -345,8 +344,7 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             //执行存储过程
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, prams);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, prams).Tables[0];
             }
             catch (Exception ex)
             {
@@ -405,8 +403,7 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             //执行sql获取数据
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql).Tables[0];
             }
             catch (Exception ex)
             {

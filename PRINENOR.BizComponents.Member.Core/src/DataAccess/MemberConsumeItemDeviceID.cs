@@ -211,8 +211,7 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, SQL_STRING);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, SQL_STRING).Tables[0];
             }
             catch (Exception ex)
             {
@@ -249,8 +248,7 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
 
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
             }
             catch (Exception ex)
             {
@@ -318,8 +316,7 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, SQL_STRING);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, SQL_STRING).Tables[0];
             }
             catch (Exception ex)
             {

@@ -217,8 +217,7 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(PRINENOR.BizComponents.Member.Core.Config.DBConfig.ConnectionString, CommandType.Text, sql);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(PRINENOR.BizComponents.Member.Core.Config.DBConfig.ConnectionString, CommandType.Text, sql).Tables[0];
             }
             catch (Exception ex)
             {
@@ -257,8 +256,7 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             };
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
             }
             catch (Exception ex)
             {

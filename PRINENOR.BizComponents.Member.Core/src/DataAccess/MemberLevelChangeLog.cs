@@ -234,8 +234,7 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
 			}
 			try
 			{
-				DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql);
-				return ds.Tables[0];
+				return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql).Tables[0];
 			}
 			catch (Exception ex)
 			{
@@ -274,8 +273,7 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
 								   };
 			try
 			{
-				DataSet ds = SQLHelper.ExecuteDataset(this.ConnectionString, CommandType.StoredProcedure, this.PRO_GETLIST, _parms);
-				return ds.Tables[0];
+				return SQLHelper.ExecuteDataset(this.ConnectionString, CommandType.StoredProcedure, this.PRO_GETLIST, _parms).Tables[0];
 			}
 			catch (Exception ex)
 			{

@@ -199,8 +199,7 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
                 sql_getlist += " ORDER BY " + orderBy;
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql_getlist);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql_getlist).Tables[0];
             }
             catch (Exception Ex)
             {
@@ -234,8 +233,7 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             };
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
             }
             catch (Exception Ex)
             {

@@ -207,8 +207,7 @@ Create_Date=@Create_Date WHERE RID=@RID";
                 sql += " ORDER BY " + orderBy;
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql).Tables[0];
             }
             catch (Exception ex)
             {
@@ -243,8 +242,7 @@ Create_Date=@Create_Date WHERE RID=@RID";
 			};
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
             }
             catch (Exception ex)
             {

@@ -273,8 +273,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, SQL);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, SQL).Tables[0];
             }
             catch (Exception ex)
             {
@@ -312,8 +311,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
     		};
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
             }
             catch (Exception ex)
             {

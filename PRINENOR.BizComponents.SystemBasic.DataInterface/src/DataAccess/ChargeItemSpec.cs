@@ -93,8 +93,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
 
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSQL);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSQL).Tables[0];
             }
             catch (Exception ex)
             {
@@ -132,8 +131,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
 
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parameters);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parameters).Tables[0];
             }
             catch (Exception ex)
             {
@@ -209,8 +207,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
 
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSQL);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSQL).Tables[0];
             }
             catch (Exception ex)
             {

@@ -92,8 +92,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
 
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSQL);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSQL).Tables[0];
             }
             catch (Exception ex)
             {
@@ -131,8 +130,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
 
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parameters);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parameters).Tables[0];
             }
             catch (Exception ex)
             {
@@ -208,8 +206,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
 
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSQL);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSQL).Tables[0];
             }
             catch (Exception ex)
             {

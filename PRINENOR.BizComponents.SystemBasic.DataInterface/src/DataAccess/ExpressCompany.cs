@@ -82,8 +82,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql).Tables[0];
             }
             catch (Exception ex)
             {

@@ -131,8 +131,7 @@ ON dict.Item_Code=stock.Stock_Item_Code";
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql).Tables[0];
             }
             catch (Exception ex)
             {
@@ -164,8 +163,7 @@ ON dict.Item_Code=stock.Stock_Item_Code";
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(trans, CommandType.Text, sql, parms);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(trans, CommandType.Text, sql, parms).Tables[0];
             }
             catch (Exception ex)
             {
@@ -324,8 +322,7 @@ ON dict.Item_Code=stock.Stock_Item_Code";
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql, parms);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql, parms).Tables[0];
             }
             catch (Exception ex)
             {
@@ -366,8 +363,7 @@ ON dict.Item_Code=stock.Stock_Item_Code";
             };
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql, stockParams);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql, stockParams).Tables[0];
             }
             catch (Exception ex)
             {

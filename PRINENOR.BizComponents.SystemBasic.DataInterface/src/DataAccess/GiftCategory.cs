@@ -106,8 +106,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             //执行并返回
             try
             {
-                DataSet temp = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSql);
-                return temp.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSql).Tables[0];
             }
             catch (Exception ex)
             {
@@ -152,8 +151,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             try
             {
                 //执行
-                DataSet temp = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-                return temp.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
             }
             catch (Exception ex)
             {

@@ -106,8 +106,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             //执行并返回
             try
             {
-                DataSet temp = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSql);
-                return temp.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSql).Tables[0];
             }
             catch (Exception ex)
             {

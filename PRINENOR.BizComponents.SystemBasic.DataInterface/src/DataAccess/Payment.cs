@@ -150,8 +150,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
 
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
             }
             catch (Exception ex)
             {
@@ -226,8 +225,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
 
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSql);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSql).Tables[0];
             }
             catch (Exception ex)
             {

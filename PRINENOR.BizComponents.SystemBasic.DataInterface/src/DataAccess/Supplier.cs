@@ -84,8 +84,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             }
             try
             {
-                DataSet dataset = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql);
-                return dataset.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql).Tables[0];
             }
             catch (Exception ex)
             {
@@ -126,8 +125,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
 
             try
             {
-                DataSet dataset = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-                return dataset.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
             }
             catch (Exception ex)
             {
