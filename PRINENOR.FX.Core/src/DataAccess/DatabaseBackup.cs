@@ -236,8 +236,7 @@ namespace PRINENOR.FX.Core.DataAccess
 			}
 			try
 			{
-				DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sqlExc);
-				return ds.Tables[0];
+				return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sqlExc).Tables[0];
 			}
 			catch (Exception ex)
 			{
@@ -276,8 +275,7 @@ namespace PRINENOR.FX.Core.DataAccess
 				   };
 			try
 			{
-				DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-				return ds.Tables[0];
+				return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
 			}
 			catch (Exception ex)
 			{
@@ -349,8 +347,7 @@ namespace PRINENOR.FX.Core.DataAccess
 			}
 			try
 			{
-				DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sqlExc);
-				return ds.Tables[0];
+				return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sqlExc).Tables[0];
 			}
 			catch (Exception ex)
 			{

@@ -203,8 +203,7 @@ namespace PRINENOR.FX.Log.DataAccess
             }
             try
             {
-                DataSet objDS = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sSql, parms);
-                return objDS.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sSql, parms).Tables[0];
             }
             catch (Exception ex)
             {
@@ -242,8 +241,7 @@ namespace PRINENOR.FX.Log.DataAccess
             };
             try
             {
-                DataSet objDS = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-                return objDS.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
             }
             catch (Exception ex)
             {

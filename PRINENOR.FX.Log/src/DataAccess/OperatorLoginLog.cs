@@ -201,8 +201,7 @@ namespace PRINENOR.FX.Log.DataAccess
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, System.Data.CommandType.Text, StrSQL, parms);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, System.Data.CommandType.Text, StrSQL, parms).Tables[0];
             }
             catch (Exception ex)
             {
@@ -241,8 +240,7 @@ namespace PRINENOR.FX.Log.DataAccess
                                   };
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(base.ConnectionString, System.Data.CommandType.StoredProcedure, PRO_GETLIST, parms);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(base.ConnectionString, System.Data.CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
             }
             catch (Exception ex)
             {

@@ -210,8 +210,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(PRINENOR.Modules.Payonline.Core.Config.DBConfig.ConnectionString, CommandType.Text, strSQL);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(PRINENOR.Modules.Payonline.Core.Config.DBConfig.ConnectionString, CommandType.Text, strSQL).Tables[0];
             }
             catch (Exception ex)
             {
@@ -248,8 +247,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
                                      };
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
             }
             catch (Exception ex)
             {
@@ -317,8 +315,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(PRINENOR.Modules.Payonline.Core.Config.DBConfig.ConnectionString, CommandType.Text, strSQL);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(PRINENOR.Modules.Payonline.Core.Config.DBConfig.ConnectionString, CommandType.Text, strSQL).Tables[0];
             }
             catch (Exception ex)
             {

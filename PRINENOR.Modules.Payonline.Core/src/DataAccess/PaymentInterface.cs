@@ -262,8 +262,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString,CommandType.Text,strSQL,parms);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString,CommandType.Text,strSQL,parms).Tables[0];
             }
             catch(Exception ex)
             {
@@ -302,8 +301,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 		           };
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(this.ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, pars);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(this.ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, pars).Tables[0];
             }
             catch (Exception ex)
             {

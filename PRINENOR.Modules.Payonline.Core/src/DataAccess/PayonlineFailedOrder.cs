@@ -214,8 +214,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
                 sql += " ORDER BY " + orderBy;
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql, this.parms);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql, this.parms).Tables[0];
             }
             catch (Exception e)
             {
@@ -251,8 +250,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(base.ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(base.ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
             }
             catch (Exception e)
             {

@@ -226,8 +226,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, sql);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, sql).Tables[0];
             }
             catch (Exception ex)
             {
@@ -256,8 +255,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 				SQLHelper.MakeInParam("@PageSize",SqlDbType.Int,pageSize) };
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(this.ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(this.ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
             }
             catch (Exception ex)
             {
@@ -315,8 +313,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, sql);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(Config.DBConfig.ConnectionString, CommandType.Text, sql).Tables[0];
             }
             catch (Exception ex)
             {

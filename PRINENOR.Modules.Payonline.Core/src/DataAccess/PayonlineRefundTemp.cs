@@ -312,8 +312,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 					};
             try
             {
-                DataSet _dstemp = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-                return _dstemp.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
             }
             catch (Exception ex)
             {

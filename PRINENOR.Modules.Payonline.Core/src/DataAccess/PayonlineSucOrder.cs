@@ -339,8 +339,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql, parms);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql, parms).Tables[0];
             }
             catch (System.Exception ex)
             {
@@ -385,8 +384,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parameters);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parameters).Tables[0];
             }
             catch (System.Exception ex)
             {

@@ -195,8 +195,7 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
 		    }
 			try
 			{
-				DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString,CommandType.Text, sqlText);
-				return ds.Tables[0];
+				return SQLHelper.ExecuteDataset(DBConfig.ConnectionString,CommandType.Text, sqlText).Tables[0];
 			}
 			catch (Exception ex)
 			{
@@ -233,8 +232,7 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
 									   };
 			try
 			{
-				DataSet ds = SQLHelper.ExecuteDataset(ConnectionString,CommandType.StoredProcedure, PRO_GETLIST, parms);
-				return ds.Tables[0];
+				return SQLHelper.ExecuteDataset(ConnectionString,CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
 			}
 			catch (Exception ex)
 			{

@@ -244,8 +244,7 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
 			
 			try
 			{
-				DataSet dataSet = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSql);
-				return dataSet.Tables[0];
+				return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSql).Tables[0];
 			}
 			catch (Exception ex)
 			{
@@ -276,8 +275,7 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
             };
             try
             {
-                DataSet dataSet = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parameter);
-                return dataSet.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parameter).Tables[0];
             }
             catch (Exception ex)
             {

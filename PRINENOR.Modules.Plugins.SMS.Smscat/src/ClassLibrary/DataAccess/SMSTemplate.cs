@@ -254,8 +254,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat.ClassLibrary.DataAccess
 						
 			try
 			{ 
-				DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sqlCommand);
-				return ds.Tables[0];
+				return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sqlCommand).Tables[0];
 			}
 			catch (Exception ex)
 			{
@@ -293,8 +292,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat.ClassLibrary.DataAccess
 			};
 			try 
 			 { 
-				DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-				return ds.Tables[0];
+				return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
 			}
 			catch (Exception ex)
 			{

@@ -167,8 +167,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.DataAccess
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, System.Data.CommandType.Text, sql);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, System.Data.CommandType.Text, sql).Tables[0];
             }
             catch (Exception e)
             {
@@ -206,8 +205,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.DataAccess
 				    SQLHelper.MakeInParam("@PageSize",SqlDbType.Int, pageSize)};
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, System.Data.CommandType.StoredProcedure, PRO_GETLIST, parameters);
-                return ds.Tables[0];
+                return SQLHelper.ExecuteDataset(ConnectionString, System.Data.CommandType.StoredProcedure, PRO_GETLIST, parameters).Tables[0];
             }
             catch (Exception e)
             {

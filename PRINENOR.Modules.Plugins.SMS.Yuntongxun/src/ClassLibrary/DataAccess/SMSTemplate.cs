@@ -189,8 +189,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yuntongxun.ClassLibrary.DataAccess
 
             try
             {
-                DataSet dataSet = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sqlCmd);
-                return dataSet.Tables[0];
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sqlCmd).Tables[0];
             }
             catch (Exception exp)
             {
