@@ -129,12 +129,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             DataSet ds;
             string tbName = @"(" + SQL_GETLIST + ")";
             parms = new SqlParameter[] {
-					SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, (object)tbName),
-					SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, (object)sqlFilter),
-					SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, (object)"Employee_Code"),
-					SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, (object)orderBy),
-					SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, (object)currPage),
-					SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, (object)pageSize)
+					SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, tbName),
+					SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, sqlFilter),
+					SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, "Employee_Code"),
+					SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, orderBy),
+					SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, currPage),
+					SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, pageSize)
 				};
 
             try

@@ -113,12 +113,12 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             SqlParameter[] parms;
             DataSet ds;
             parms = new SqlParameter[] {
-					SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, (object)(Tb_Prefix + "ExpressCompanies")),
-					SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, (object)sqlFilter),
-					SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, (object)"Company_Code"),
-					SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, (object)orderBy),
-					SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, (object)currPage),
-					SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, (object)pageSize)
+					SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, Tb_Prefix + "ExpressCompanies"),
+					SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, sqlFilter),
+					SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, "Company_Code"),
+					SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, orderBy),
+					SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, currPage),
+					SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, pageSize)
 				};
 
             try

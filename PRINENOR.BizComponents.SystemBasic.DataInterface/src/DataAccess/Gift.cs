@@ -194,12 +194,12 @@ ON dict.Item_Code=stock.Stock_Item_Code";
             SqlParameter[] parms;
             DataSet ds;
             parms = new SqlParameter[] {
-					SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, (object)(Tb_Prefix + "Gifts")),
-					SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, (object)sqlFilter),
-					SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, (object)"RID"),
-					SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, (object)orderBy),
-					SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, (object)currPage),
-					SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, (object)pageSize)
+					SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, Tb_Prefix + "Gifts"),
+					SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, sqlFilter),
+					SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, "RID"),
+					SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, orderBy),
+					SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, currPage),
+					SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, pageSize)
 				};
 
             try
@@ -359,7 +359,7 @@ ON dict.Item_Code=stock.Stock_Item_Code";
                 sql += " ORDER BY " + orderBy;
             }
             SqlParameter[] stockParams = new SqlParameter[] {
-                    SQLHelper.MakeInParam("@Shop_Code", SqlDbType.VarChar, (object)(localShopCode ?? String.Empty))
+                    SQLHelper.MakeInParam("@Shop_Code", SqlDbType.VarChar, localShopCode ?? String.Empty)
             };
             try
             {

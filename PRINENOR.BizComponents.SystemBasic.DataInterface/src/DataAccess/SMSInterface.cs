@@ -142,8 +142,8 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
                     SQLHelper.MakeInParam("@SqlFilter" , SqlDbType.VarChar , sqlFilter ) ,
                     SQLHelper.MakeInParam("@KeyFieldName" , SqlDbType.VarChar , "Interface_ID" ) ,
                     SQLHelper.MakeInParam("@OrderBy" , SqlDbType.VarChar , orderBy) ,
-                    SQLHelper.MakeInParam("@PageIndex" , SqlDbType.Int ,(object) currPage),
-                    SQLHelper.MakeInParam("@PageSize" , SqlDbType.Int ,(object) pageSize)
+                    SQLHelper.MakeInParam("@PageIndex" , SqlDbType.Int ,currPage),
+                    SQLHelper.MakeInParam("@PageSize" , SqlDbType.Int ,pageSize)
                 };
 
             try
