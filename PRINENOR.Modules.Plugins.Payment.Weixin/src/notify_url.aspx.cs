@@ -25,13 +25,13 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_
 
             //获取异步通知数据包（微信POST的xml数据包）
             Stream requestStream = base.Request.InputStream;
-            int temp = 0;
+            int bytesRead = 0;
             Byte[] buffer = new Byte[1024];
             StringBuilder requestXmlData = new StringBuilder();
             Decoder utf8Decoder = Encoding.UTF8.GetDecoder();
             char[] charBuffer = new char[Encoding.UTF8.GetMaxCharCount(1024)];
-            while ((temp = requestStream.Read(buffer, 0, 1024)) > 0)
-                requestXmlData.Append(charBuffer, 0, utf8Decoder.GetChars(buffer, 0, temp, charBuffer, 0));
+            while ((bytesRead = requestStream.Read(buffer, 0, 1024)) > 0)
+                requestXmlData.Append(charBuffer, 0, utf8Decoder.GetChars(buffer, 0, bytesRead, charBuffer, 0));
             requestStream.Flush();
             requestStream.Close();
             requestStream.Dispose();

@@ -61,9 +61,9 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_PC
 
             try
             {
-                Decimal temp = Decimal.Parse(totalFee);
+                Decimal totalFeeValue = Decimal.Parse(totalFee);
 
-                if (temp <= 0)
+                if (totalFeeValue <= 0)
                 {
                     throw new Exception("totalFee的值不能为小于或等于0的数字！");
                 }

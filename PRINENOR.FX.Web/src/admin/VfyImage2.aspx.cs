@@ -51,17 +51,17 @@ namespace PRINENOR.FX.Web.admin
 		{
 			string[] allCharArray = charset.Split(',');
 			string randomCode = "";
-			int temp = -1;
+			int lastIndex = -1;
 
 			for (int i = 0; i < n; i++)
 			{
-				int t = NextCodeIndex(allCharArray.Length - 1);
-				if (temp == t)
+				int index = NextCodeIndex(allCharArray.Length - 1);
+				if (lastIndex == index)
 				{
 					return CreateRandomCode(charset, n);
 				}
-				temp = t;
-				randomCode += allCharArray[t];
+				lastIndex = index;
+				randomCode += allCharArray[index];
 			}
 			return randomCode;
 		}
