@@ -80,9 +80,9 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             {
                 parms = GetParameters(entity);
 
-                int rlt = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
 
-                return (rlt > 0) ? true : false;                
+                return (rowsAffected > 0) ? true : false;                
             }
             catch (Exception ex)
             {
@@ -102,9 +102,9 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             {
                 SqlParameter[] parm = GetKeyParameter(rID);
 
-                int rlt = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parm);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parm);
 
-                return (rlt > 0) ? true : false;
+                return (rowsAffected > 0) ? true : false;
             }
             catch (Exception ex)
             {
@@ -125,9 +125,9 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             {
                 parms = GetParameters(entity);
 
-                int rlt = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
 
-                return (rlt > 0) ? true : false;
+                return (rowsAffected > 0) ? true : false;
               
 
 
@@ -432,9 +432,9 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
                      SQLHelper.MakeInParam("@Charge_Amount",SqlDbType.Decimal, chargeAmount)
                   };
 
-                int rlt = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_MEMBERINFO, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_MEMBERINFO, parms);
                 
-                return rlt > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
 
             }
             catch (Exception ex)

@@ -55,9 +55,9 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
                     ,
                   };
 
-                int rlt = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_ACCOUNTBALANCE_TO_CORRECT, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_ACCOUNTBALANCE_TO_CORRECT, parms);
 
-                return rlt > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
 
             }
             catch (Exception ex)
@@ -83,9 +83,9 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
                     SQLHelper.MakeInParam("@MemberID",SqlDbType.VarChar, memberID)
                   };
 
-                int rlt = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_ACCOUNTPOINTS_TO_CORRECT, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_ACCOUNTPOINTS_TO_CORRECT, parms);
 
-                return rlt > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
 
             }
             catch (Exception ex)
@@ -111,9 +111,9 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
                     SQLHelper.MakeInParam("@MemberID",SqlDbType.VarChar, memberID)
                   };
 
-                int rlt = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_ACCOUNTBALANCE_VERIFICATIONCODE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_ACCOUNTBALANCE_VERIFICATIONCODE, parms);
 
-                return rlt > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
 
             }
             catch (Exception ex)
@@ -139,9 +139,9 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
                     SQLHelper.MakeInParam("@MemberID",SqlDbType.VarChar, memberID)
                   };
 
-                int rlt = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_ACCOUNTPOINTS_VERIFICATIONCODE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_ACCOUNTPOINTS_VERIFICATIONCODE, parms);
 
-                return rlt > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
 
             }
             catch (Exception ex)

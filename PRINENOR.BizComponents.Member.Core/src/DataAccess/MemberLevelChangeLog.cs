@@ -73,8 +73,8 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
 			try
 			{
 				SqlParameter[] parms = GetKeyParameter(rID);
-				int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, parms);
-				return val > 0 ? true : false;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, parms);
+				return rowsAffected > 0 ? true : false;
 			}
 			catch (Exception ex)
 			{
@@ -96,8 +96,8 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
 			try
 			{
 				parms = GetParameters(entity);
-				int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
-				return val > 0 ? true : false;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
+				return rowsAffected > 0 ? true : false;
 			}
 			catch (Exception ex)
 			{

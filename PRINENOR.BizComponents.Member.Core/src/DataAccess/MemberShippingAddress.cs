@@ -48,8 +48,8 @@ Create_Date=@Create_Date WHERE RID=@RID";
             try
             {
                 parms = GetParameters(entity);
-                int retVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_INSERT, parms);
-                return retVal > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_INSERT, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -66,8 +66,8 @@ Create_Date=@Create_Date WHERE RID=@RID";
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
-                int retVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, parms);
-                return retVal > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -84,8 +84,8 @@ Create_Date=@Create_Date WHERE RID=@RID";
             try
             {
                 parms = GetParameters(entity);
-                int retVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
-                return retVal > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {

@@ -110,8 +110,8 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
                 //构建SQL语句参数
      		    parms = GetParameters(entity);
      		    //执行SQL语句
-		        int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-		        return i>0 ? true : false;
+		        int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+		        return rowsAffected>0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -128,8 +128,8 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             {
                 //构造SQL语句参数
    		        SqlParameter[] parms = GetKeyParameter(rID);
-		        int i = SQLHelper.ExecuteNonQuery(trans,CommandType.Text,SQL_DELETE, parms);
-		        return  i>0 ? true : false;
+		        int rowsAffected = SQLHelper.ExecuteNonQuery(trans,CommandType.Text,SQL_DELETE, parms);
+		        return  rowsAffected>0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -158,8 +158,8 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
 						SQLHelper.MakeInParam("@Col_DataSourceSQL",SqlDbType.VarChar,entity.Col_DataSourceSQL)					
 			    };
 			    //执行SQL语句
-			    int i = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-			    return i>0 ? true : false;
+			    int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+			    return rowsAffected>0 ? true : false;
             }
             catch (Exception ex)
             {
