@@ -710,12 +710,12 @@ namespace PRINENOR.FX.Core.Config
                     };
 
                     // The number of rows affected by the UPDATE.
-                    int i = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, sql, arrPara);
+                    int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, sql, arrPara);
 
                     // Returns false without throwing when no row has this key, because UPDATE
                     // never inserts a row. Loaded BizConfig objects keep their old values until
                     // Load runs again.
-                    return (i > 0);
+                    return (rowsAffected > 0);
                 }
                 catch (Exception ex)
                 {
@@ -901,10 +901,10 @@ namespace PRINENOR.FX.Core.Config
                         SQLHelper.MakeInParam("@ConfigKey", SqlDbType.VarChar, configKey)
                     };
 
-                    int i = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, sql, arrPara);
+                    int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, sql, arrPara);
 
                     // Returns false, with no exception, when the key has no row in System_Params2.
-                    return (i > 0);
+                    return (rowsAffected > 0);
                 }
                 catch (Exception ex)
                 {

@@ -51,10 +51,10 @@ namespace PRINENOR.FX.Core.DataAccess
 			try
 			{
 				parms = GetParameters(entity);
-                int rtnNum = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
 
                 // return value
-                return (rtnNum > 0);
+                return (rowsAffected > 0);
             }
 			catch (Exception ex)
 			{
@@ -72,10 +72,10 @@ namespace PRINENOR.FX.Core.DataAccess
 			try
 			{
 				SqlParameter[] parms = GetKeyParameter(rID);
-                int rtnNum = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE, parms);
 
                 // return value
-                return (rtnNum > 0);
+                return (rowsAffected > 0);
             }
 			catch (Exception ex)
 			{
@@ -93,9 +93,9 @@ namespace PRINENOR.FX.Core.DataAccess
 			try
 			{
 				parms = GetParameters(entity);
-				int rtnNum = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
 				// return value
-				return (rtnNum > 0);
+				return (rowsAffected > 0);
 			}
 			catch (Exception ex)
 			{

@@ -47,9 +47,9 @@ namespace PRINENOR.FX.Core.DataAccess
             {
                 parms = GetParameters(entity);
 
-                int iReturn = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
 
-                return iReturn > 0;
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -66,9 +66,9 @@ namespace PRINENOR.FX.Core.DataAccess
             {
                 SqlParameter[] keyParms = GetKeyParameter(rID);
 
-                int iReturn = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, keyParms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, keyParms);
 
-                return iReturn > 0;
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -85,9 +85,9 @@ namespace PRINENOR.FX.Core.DataAccess
             {
                 parms = GetParameters(entity);
 
-                int iReturn = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
 
-                return iReturn > 0;
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {

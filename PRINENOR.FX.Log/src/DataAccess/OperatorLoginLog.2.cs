@@ -63,8 +63,8 @@ namespace PRINENOR.FX.Log.DataAccess
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
-                int r = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-                return r > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -82,8 +82,8 @@ namespace PRINENOR.FX.Log.DataAccess
             {
                 //初始化参数
                 parms = GetParameters(entity);
-                int r = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return r > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {

@@ -90,8 +90,8 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
             try
             {
                 this.parms = this.GetParameters(entity);
-                int iRows = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
-                return iRows > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -107,8 +107,8 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
             try
             {
                 SqlParameter[] p = this.GetKeyParameter(interface_ID);
-                int iRows = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, p);
-                return iRows > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, p);
+                return rowsAffected > 0;
             }
             catch(Exception ex)
             {
@@ -123,8 +123,8 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
             try
             {
                 parms = this.GetParameters(entity);
-                int iRows = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return iRows > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -142,8 +142,8 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
                          PRINENOR.Utils.SQLHelper.MakeInParam("@Interface_ID", SqlDbType.VarChar,key),
                 
                     };
-                int iRows = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
-                return iRows > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {

@@ -24,8 +24,8 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
             try
             {
                 parms = this.GetParameters(entity);
-                int retVal = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-                return retVal > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {
@@ -45,8 +45,8 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
             {
                 SqlParameter[] parms = new SqlParameter[]{
                     SQLHelper.MakeInParam("@Order_No",SqlDbType.VarChar,orderNo)};
-                int retVal = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_BY_ORDERNO, parms);
-                return retVal > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_BY_ORDERNO, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {
@@ -72,8 +72,8 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
                     SQLHelper.MakeInParam("@Last_Pay_Date",SqlDbType.DateTime,lastPayDate),
                     SQLHelper.MakeInParam("@Failed_Reason",SqlDbType.VarChar,failedReason)
                 };
-                int retVal = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_LASTPAYINFO, parms);
-                return retVal > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_LASTPAYINFO, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {

@@ -63,8 +63,8 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 			try
 			{
 			    parms=GetParameters(entity);
-				int ret=SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString,CommandType.Text,SQL_INSERT,parms);
-                return ret > 0 ? true : false;
+				int rowsAffected=SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString,CommandType.Text,SQL_INSERT,parms);
+                return rowsAffected > 0 ? true : false;
 			}
 			catch(Exception ex)
 			{
@@ -84,8 +84,8 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 			try
 			{
 				SqlParameter[] parms=GetKeyParameter(rID);
-				int ret=SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString,CommandType.Text,SQL_DELETE,parms);
-                return ret > 0 ? true : false;
+				int rowsAffected=SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString,CommandType.Text,SQL_DELETE,parms);
+                return rowsAffected > 0 ? true : false;
 			}
 			catch(Exception ex)
 			{
@@ -105,8 +105,8 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 			try
 			{
 			    parms=GetParameters(entity);
-				int ret=SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString,CommandType.Text,SQL_UPDATE,parms);
-                return ret > 0 ? true : false;
+				int rowsAffected=SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString,CommandType.Text,SQL_UPDATE,parms);
+                return rowsAffected > 0 ? true : false;
 			}
 			catch(Exception ex)
 			{

@@ -88,8 +88,8 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
                 parms = GetParameters(entity);
 
                 //执行SQL
-                int rc = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-                bRet = rc > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                bRet = rowsAffected > 0 ? true : false;
             }
             catch (System.Exception ex)
             {
@@ -571,8 +571,8 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
                 };
 
                 //执行SQL
-                int rc = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_ORDER_FINISH, parms);
-                bRet = rc > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_ORDER_FINISH, parms);
+                bRet = rowsAffected > 0 ? true : false;
             }
             catch (System.Exception ex)
             {

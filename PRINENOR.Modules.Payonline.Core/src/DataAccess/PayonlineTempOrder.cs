@@ -82,10 +82,10 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 				//准备参数
 				parms=this.GetParameters(entity);
 				
-				int rint=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, 
+				int rowsAffected=SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, 
 					SQL_INSERT, parms);
 
-				return rint>0?true:false;
+				return rowsAffected>0?true:false;
 			}
 			catch (Exception ex)
 			{
@@ -108,9 +108,9 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 					SQLHelper.MakeInParam("@Order_No",		SqlDbType.VarChar, orderNo)
 					
 				};
-				int rint=SQLHelper.ExecuteNonQuery(trans, CommandType.Text, 
+				int rowsAffected=SQLHelper.ExecuteNonQuery(trans, CommandType.Text, 
 					SQL_DELETE_BY_ORDERNO, parms);
-				return rint>0?true:false;
+				return rowsAffected>0?true:false;
 			}
 			catch (Exception ex)
 			{
@@ -137,9 +137,9 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 					SQLHelper.MakeInParam("@Failed_Reason",		SqlDbType.VarChar, failedReason)
 				};
 				
-				int rint=SQLHelper.ExecuteNonQuery(trans, CommandType.Text, 
+				int rowsAffected=SQLHelper.ExecuteNonQuery(trans, CommandType.Text, 
 					SQL_UPDATE_LASTPAYINFO, parms);
-				return rint>0?true:false;
+				return rowsAffected>0?true:false;
 			}
 			catch (Exception ex)
 			{
@@ -166,9 +166,9 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 					SQLHelper.MakeInParam("@Last_Pay_Date",		SqlDbType.DateTime, payedDate)
 				};
 				
-				int rint=SQLHelper.ExecuteNonQuery(trans, CommandType.Text, 
+				int rowsAffected=SQLHelper.ExecuteNonQuery(trans, CommandType.Text, 
 					SQL_ORDERPAY, parms);
-				return rint>0?true:false;
+				return rowsAffected>0?true:false;
 			}
 			catch (Exception ex)
 			{

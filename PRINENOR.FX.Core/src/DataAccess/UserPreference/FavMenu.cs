@@ -65,8 +65,8 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
 			try
 			{
 				parms = this.GetParameters(entity);
-				int chg = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_INSERT, parms);
-				return chg > 0;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_INSERT, parms);
+				return rowsAffected > 0;
 			}
 			catch (Exception ex)
 			{
@@ -84,8 +84,8 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
 			try
 			{
 				SqlParameter[] parms = this.GetKeyParameter(rID);
-				int chg = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_DELETE, parms);
-				return chg > 0;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_DELETE, parms);
+				return rowsAffected > 0;
 			}
 			catch (Exception ex)
 			{
@@ -104,8 +104,8 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
 			try
 			{
 				parms = this.GetParameters(entity);
-				int chg = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_UPDATE, parms);
-				return chg > 0;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_UPDATE, parms);
+				return rowsAffected > 0;
 			}
 			catch (Exception ex)
 			{
@@ -122,8 +122,8 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
 					SQLHelper.MakeInParam("@SortIndex",SqlDbType.Int,sortIndex),
 					SQLHelper.MakeInParam("@GroupNum",SqlDbType.VarChar,groupNum)
 				};
-				int chg = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_UPDATE_SORTINDEX_AND_GROUPNUM, parms);
-				return chg > 0;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_UPDATE_SORTINDEX_AND_GROUPNUM, parms);
+				return rowsAffected > 0;
 			}
 			catch (Exception ex)
 			{

@@ -59,8 +59,8 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
 			try
 			{
 				parms = this.GetParameters(entity);
-				int chg = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_INSERT, parms);
-				return chg > 0;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_INSERT, parms);
+				return rowsAffected > 0;
 			}
 			catch (Exception ex)
 			{
@@ -78,8 +78,8 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
 			try
 			{
 				SqlParameter[] parms = this.GetKeyParameter(rID);
-				int chg = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_DELETE, parms);
-				return chg > 0;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_DELETE, parms);
+				return rowsAffected > 0;
 			}
 			catch (Exception ex)
 			{
@@ -98,8 +98,8 @@ namespace PRINENOR.FX.Core.DataAccess.UserPreference
 			try
 			{
 				parms = this.GetParameters(entity);
-				int chg = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_UPDATE, parms);
-				return chg > 0;
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString,CommandType.Text, SQL_UPDATE, parms);
+				return rowsAffected > 0;
 			}
 			catch (Exception ex)
 			{

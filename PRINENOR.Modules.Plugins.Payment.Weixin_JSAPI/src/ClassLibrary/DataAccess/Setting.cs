@@ -53,9 +53,9 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_JSAPI.ClassLibrary.DataAccess
 			{
 				parms = GetParameters(entity);
 
-				int retValue = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+				int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
 
-				return (retValue > 0 ? true : false);
+				return (rowsAffected > 0 ? true : false);
 			}
 			catch (Exception ex)
 			{

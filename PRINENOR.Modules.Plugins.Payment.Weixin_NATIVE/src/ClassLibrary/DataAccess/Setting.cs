@@ -31,8 +31,8 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_NATIVE.ClassLibrary.DataAccess
             try
             {
                 parms = GetParameters(entity);
-                int effectnum = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return effectnum > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
