@@ -112,8 +112,8 @@ namespace PRINENOR.BizComponents.Member
             try
             {
                 errMsg = null;                
-                bool ret = accGuard.MemberAccountCorrect(memberID, this.EmployeeID, this.EmployeeName, DateTime.Now, this.ShopCode, this.ShopName, this.SystemConfig, out errMsg);
-                if (ret)
+                bool isCorrected = accGuard.MemberAccountCorrect(memberID, this.EmployeeID, this.EmployeeName, DateTime.Now, this.ShopCode, this.ShopName, this.SystemConfig, out errMsg);
+                if (isCorrected)
                 {
                     return true;
                 }

@@ -109,10 +109,10 @@ namespace PRINENOR.BizComponents.Member
             try
             {
                 errMsg = null;
-                bool ret = member.UpdateCardNo(memberID, oldCardNo, newCardNo,
+                bool isUpdated = member.UpdateCardNo(memberID, oldCardNo, newCardNo,
                     this.EmployeeID, this.EmployeeName, DateTime.Now, this.ShopCode, this.ShopName,
                     out logID, out errMsg);
-                if (ret)
+                if (isUpdated)
                 {
                     return true;
                 }

@@ -129,9 +129,9 @@ namespace PRINENOR.BizComponents.Member
             try
             {
                 errMsg = null;
-                bool ret = member.UpdateIntroducer(id, oldIntroducerID, newIntroducerID,newIntroducerName, 
+                bool isUpdated = member.UpdateIntroducer(id, oldIntroducerID, newIntroducerID,newIntroducerName, 
                     this.EmployeeID, this.EmployeeName, DateTime.Now, this.ShopCode, this.ShopName,out errMsg);
-                if (ret)
+                if (isUpdated)
                 {
                     return true;
                 }

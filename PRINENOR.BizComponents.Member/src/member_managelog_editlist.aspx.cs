@@ -233,8 +233,8 @@ namespace PRINENOR.BizComponents.Member
             var dtExport = this.log.GetDataList(this.SqlCondition, strOrderBy);
 
             //创建一个新的Table来导出
-            var temp = new System.Data.DataTable();
-            temp.TableName = "会员管理日志";
+            var exportTable = new System.Data.DataTable();
+            exportTable.TableName = "会员管理日志";
 
             //列
             System.Data.DataColumn[] dcs = new System.Data.DataColumn[]
@@ -256,14 +256,14 @@ namespace PRINENOR.BizComponents.Member
                 tempColumn.ColumnName = item.ColumnName;
                 tempColumn.DataType = item.DataType; //数据类型
                 tempColumn.Caption = item.Caption; //显示的列名
-                temp.Columns.Add(tempColumn);
+                exportTable.Columns.Add(tempColumn);
             }
 
             //数据
             foreach (DataRow dr in dtExport.Rows)
             {
-                DataRow tempRow = temp.NewRow();
-                foreach (System.Data.DataColumn col in temp.Columns)
+                DataRow tempRow = exportTable.NewRow();
+                foreach (System.Data.DataColumn col in exportTable.Columns)
                 {
                     tempRow[col.ColumnName] = dr[col.ColumnName];
 
@@ -278,13 +278,13 @@ namespace PRINENOR.BizComponents.Member
                     }
                 }
 
-                temp.Rows.Add(tempRow);
+                exportTable.Rows.Add(tempRow);
             }
 
             //导出数据表【导出文件名的前缀】
             List<DataTable> dts = new List<DataTable>();
-            dts.Add(temp);
-            PRINENOR.Utils.ExcelHelper.ExportToExcel_AspNet(temp.TableName, dts, "");
+            dts.Add(exportTable);
+            PRINENOR.Utils.ExcelHelper.ExportToExcel_AspNet(exportTable.TableName, dts, "");
         }
 
         /// <summary>

@@ -72,16 +72,16 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
         {
             int result = 0;
             string sql = "SELECT MAX(CAST(" + colName + " as INT)) FROM " + tableName;
-            object ret = PRINENOR.Utils.SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, sql);
-            if (ret != null && ret != DBNull.Value)
+            object maxValue = PRINENOR.Utils.SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, sql);
+            if (maxValue != null && maxValue != DBNull.Value)
             {
                 if (autoGetNextValue)
                 {
-                    result = (int)ret + 1;
+                    result = (int)maxValue + 1;
                 }
                 else
                 {
-                    result = (int)ret;
+                    result = (int)maxValue;
                 }
             }
             if (result == 0)
@@ -104,21 +104,21 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
         public static int GetMaxValue(string tableName, string colName, string sqlFilter, bool autoGetNextValue)
         {
             int result = 0;
-            string isSql = "SELECT MAX(CAST(" + colName + " as INT)) FROM " + tableName;
+            string sql = "SELECT MAX(CAST(" + colName + " as INT)) FROM " + tableName;
             if (!string.IsNullOrEmpty(sqlFilter))
             {
-                isSql += " WHERE " + sqlFilter;
+                sql += " WHERE " + sqlFilter;
             }
-            object ret = PRINENOR.Utils.SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, isSql);
-            if (ret != null && ret != DBNull.Value)
+            object maxValue = PRINENOR.Utils.SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, sql);
+            if (maxValue != null && maxValue != DBNull.Value)
             {
                 if (autoGetNextValue)
                 {
-                    result = (int)ret + 1;
+                    result = (int)maxValue + 1;
                 }
                 else
                 {
-                    result = (int)ret;
+                    result = (int)maxValue;
                 }
             }
             if (result == 0)

@@ -22,17 +22,17 @@ namespace PRINENOR.BizComponents.Member.datasrc
         {
             string key = this.Request.QueryString["key"].Trim();
             string keyType = this.Request.QueryString["keytype"].Trim();
-            string str = string.Empty;
+            string responseText = string.Empty;
             try
             {
-                str = this.LoadData(key, keyType);
+                responseText = this.LoadData(key, keyType);
             }
             catch (Exception)
             {
                 this.Response.Write("error");
                 this.Response.End();
             }
-            this.Response.Write(str);
+            this.Response.Write(responseText);
             this.Response.End();
         }
 
