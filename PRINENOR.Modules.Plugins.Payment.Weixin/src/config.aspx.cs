@@ -24,20 +24,20 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_
             if (!string.IsNullOrEmpty(act))
             {
                 act = act.ToLower();
-                bool rsBool = false;
+                bool isSaved = false;
                 string saveStatus = null;
                 string response = null;
 
                 switch (act)
                 {                   
                     case "save": //点击保存按钮
-                        rsBool = Save(out saveStatus, out response);
+                        isSaved = Save(out saveStatus, out response);
                         break;
                     default:
                         break;
                 }
 
-                if (rsBool)
+                if (isSaved)
                 {
                     ResponseOk();
                 }

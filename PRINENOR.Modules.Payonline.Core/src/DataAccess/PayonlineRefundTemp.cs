@@ -123,17 +123,17 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 		/// <returns>存在返回true，否则返回false</returns>
 		public bool ExistsByID(int rID)
 		{
-            bool ret = false;
+            bool exists = false;
 			try
 			{
 				SqlParameter[] parms=GetKeyParameter(rID);
 				SqlDataReader reader=SQLHelper.ExecuteReader(Config.DBConfig.ConnectionString,CommandType.Text,SQL_EXISTS_BY_ID,parms);
 				if(reader.Read())
 				{
-                    ret = true;
+                    exists = true;
 				}
 				reader.Close();
-                return ret;
+                return exists;
 			}
 			catch(Exception ex)
 			{
@@ -150,7 +150,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 		/// <returns>存在返回true，否则返回false</returns>
 		public bool ExistsByName(string factory_Name)
 		{
-            bool ret = false;
+            bool exists = false;
 			try
 			{
 				SqlParameter[] parameters=
@@ -160,10 +160,10 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 				SqlDataReader reader=SQLHelper.ExecuteReader(Config.DBConfig.ConnectionString,CommandType.Text,SQL_EXISTS_BY_NAME,parameters);
 				if(reader.Read())
 				{
-                    ret = true;
+                    exists = true;
 				}
 				reader.Close();
-                return ret;
+                return exists;
 			}
 			catch(Exception ex)
 			{

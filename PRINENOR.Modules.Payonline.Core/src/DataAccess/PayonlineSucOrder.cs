@@ -80,7 +80,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
         /// <returns>TRUE:添加成功；FALSE:添加失败。</returns>
         public bool Insert(PayonlineSucOrderInfo entity, SqlTransaction trans)
         {
-            bool bRet;
+            bool isInserted;
 
             try
             {
@@ -89,14 +89,14 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 
                 //执行SQL
                 int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-                bRet = rowsAffected > 0 ? true : false;
+                isInserted = rowsAffected > 0 ? true : false;
             }
             catch (System.Exception ex)
             {
                 throw new Exception(CODE_PATH + "Insert(...):" + ex.Message);
             }
 
-            return bRet;
+            return isInserted;
         } 
 
         #endregion
@@ -560,7 +560,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
         /// <returns>TRUE:更新成功；FALSE:更新失败。</returns>
         public bool OrderFinish(string orderNo)
         {
-            bool bRet;
+            bool isUpdated;
 
             try
             {
@@ -572,14 +572,14 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
 
                 //执行SQL
                 int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_ORDER_FINISH, parms);
-                bRet = rowsAffected > 0 ? true : false;
+                isUpdated = rowsAffected > 0 ? true : false;
             }
             catch (System.Exception ex)
             {
                 throw new Exception(CODE_PATH + "OrderFinish(...):" + ex.Message);
             }
 
-            return bRet;
+            return isUpdated;
         } 
 
         #endregion
