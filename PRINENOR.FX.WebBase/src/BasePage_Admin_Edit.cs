@@ -14,8 +14,7 @@ namespace PRINENOR.FX.WebBase
         /// <returns></returns>
         protected string GetSudMsg(int flag, string objName)
         {
-            string s = string.Empty;
-            return s;
+            return string.Empty;
         }
 
         /// <summary>
@@ -26,13 +25,13 @@ namespace PRINENOR.FX.WebBase
         /// <returns></returns>
         protected string GetSudMsg(int flag, string objName, string manageText, string manageURL)
         {
-            string s = string.Empty;
+            string html = string.Empty;
 
-            s += "<div style='padding-left:22px;font-weight:bold;font-size:12px;'>";
-            s += "<a href='Question_EditList.aspx'><font color='green'>[管理题目]</font></a>";
-            s += "</div>";
+            html += "<div style='padding-left:22px;font-weight:bold;font-size:12px;'>";
+            html += "<a href='Question_EditList.aspx'><font color='green'>[管理题目]</font></a>";
+            html += "</div>";
 
-            return s;
+            return html;
         }
 
         /// <summary>
@@ -42,8 +41,7 @@ namespace PRINENOR.FX.WebBase
         /// <returns></returns>
         protected string GetErrorMsg(int flag, string objName)
         {
-            string s = string.Empty;
-            return s;
+            return string.Empty;
         }
     }
 }
