@@ -159,17 +159,17 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_.ClassLibrary.Model
         {
             // Copies through the getters, so any null field in the source becomes an empty string
             // in the copy.
-            var t = new SettingInfo();
-            t.Factory_Code = this.Factory_Code;
-            t.AppID = this.AppID;
-            t.AppSecret = this.AppSecret;
-            t.Merchant_ID = this.Merchant_ID;
-            t.APIKey = this.APIKey;
-            t.Notify_URL = this.Notify_URL;
-            t.SSL_Cert_Path = this.SSL_Cert_Path;
-            t.SSL_Cert_Password = this.SSL_Cert_Password;
+            var copy = new SettingInfo();
+            copy.Factory_Code = this.Factory_Code;
+            copy.AppID = this.AppID;
+            copy.AppSecret = this.AppSecret;
+            copy.Merchant_ID = this.Merchant_ID;
+            copy.APIKey = this.APIKey;
+            copy.Notify_URL = this.Notify_URL;
+            copy.SSL_Cert_Path = this.SSL_Cert_Path;
+            copy.SSL_Cert_Password = this.SSL_Cert_Password;
 
-            return t;
+            return copy;
         }
     }//Class_End
 }
