@@ -121,8 +121,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataAccess.Area myDA = new DataAccess.Area();
                 System.Data.DataTable dt = myDA.GetDataList(sqlFilter, orderBy);
-                System.Collections.Generic.List<PRINENOR.BizComponents.SystemBasic.Entities.Models.AreaInfo> entities = ConvertDataTableToEntityList(dt);
-                return entities;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception e)
             {
@@ -136,8 +135,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataAccess.Area myDA = new DataAccess.Area();
                 System.Data.DataTable dt = myDA.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                System.Collections.Generic.List<PRINENOR.BizComponents.SystemBasic.Entities.Models.AreaInfo> entities = ConvertDataTableToEntityList(dt);
-                return entities;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception e)
             {

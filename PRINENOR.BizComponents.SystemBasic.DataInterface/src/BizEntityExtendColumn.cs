@@ -101,8 +101,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
                 PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.BizEntityExtendColumn objDB
                     = new DataAccess.BizEntityExtendColumn();
                 DataTable dtb = objDB.GetDataList(sqlFilter, orderBy);
-                List<BizEntityExtendColumnInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {
@@ -124,8 +123,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
                 PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.BizEntityExtendColumn objDB
                     = new DataAccess.BizEntityExtendColumn();
                 DataTable dtb = objDB.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<BizEntityExtendColumnInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {

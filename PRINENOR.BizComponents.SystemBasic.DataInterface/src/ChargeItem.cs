@@ -144,8 +144,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
                 PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.ChargeItem objDB
                     = new DataAccess.ChargeItem();
                 DataTable dtb = objDB.GetDataList(sqlCondition, orderBy);
-                List<ChargeItemInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {
@@ -167,8 +166,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
                 PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.ChargeItem objDB
                     = new DataAccess.ChargeItem();
                 DataTable dtb = objDB.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ChargeItemInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {
@@ -457,8 +455,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
                 {
                     sqlFilter = "ItemID=" + itemID.ToString();
                 }
-                DataTable dtbl = new DataAccess.ChargeItemSpec().GetDataList(sqlFilter, "RID ASC");
-                return dtbl;
+                return new DataAccess.ChargeItemSpec().GetDataList(sqlFilter, "RID ASC");
             }
             catch (Exception e)
             {

@@ -110,8 +110,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
                 PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.ChargeItemCategory objDB
                     = new DataAccess.ChargeItemCategory();
                 DataTable dtb = objDB.GetDataList(sqlCondition, orderBy);
-                List<ChargeItemCategoryInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {
@@ -133,8 +132,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
                 PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.ChargeItemCategory objDB
                     = new DataAccess.ChargeItemCategory();
                 DataTable dtb = objDB.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ChargeItemCategoryInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {

@@ -107,8 +107,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataAccess.Duty dao = new DataAccess.Duty();
                 DataTable dtb = dao.GetDataList(sqlFilter, orderBy);
-                List<DutyInfo> result = ConvertDataTableToEntityList(dtb);
-                return result;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -130,8 +129,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataAccess.Duty dao = new DataAccess.Duty();
                 DataTable dtb = dao.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<DutyInfo> result = ConvertDataTableToEntityList(dtb);
-                return result;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

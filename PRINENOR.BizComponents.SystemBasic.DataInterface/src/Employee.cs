@@ -108,8 +108,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataAccess.Employee dao = new DataAccess.Employee();
                 DataTable dtb = dao.GetDataList(sqlCondition, orderBy);
-                List<EmployeeInfo> result = ConvertDataTableToEntityList(dtb);
-                return result;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -131,8 +130,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataAccess.Employee dao = new DataAccess.Employee();
                 DataTable dtb = dao.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<EmployeeInfo> result = ConvertDataTableToEntityList(dtb);
-                return result;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

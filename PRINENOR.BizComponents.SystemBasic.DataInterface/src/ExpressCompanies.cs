@@ -108,8 +108,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataAccess.ExpressCompany dao = new DataAccess.ExpressCompany();
                 DataTable dtb = dao.GetDataList(sqlCondition, orderBy);
-                List<ExpressCompanyInfo> result = ConvertDataTableToEntityList(dtb);
-                return result;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -131,8 +130,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataAccess.ExpressCompany dao = new DataAccess.ExpressCompany();
                 DataTable dtb = dao.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ExpressCompanyInfo> result = ConvertDataTableToEntityList(dtb);
-                return result;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -94,8 +94,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataAccess.Merchant myDA = new DataAccess.Merchant();
                 System.Data.DataTable dt = myDA.GetDataList(sqlFilter, orderBy);
-                System.Collections.Generic.List<PRINENOR.BizComponents.SystemBasic.Entities.Models.MerchantInfo> entities = ConvertDataTableToEntityList(dt);
-                return entities;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception e)
             {
@@ -109,8 +108,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataAccess.Merchant myDA = new DataAccess.Merchant();
                 System.Data.DataTable dt = myDA.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                System.Collections.Generic.List<PRINENOR.BizComponents.SystemBasic.Entities.Models.MerchantInfo> entities = ConvertDataTableToEntityList(dt);
-                return entities;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception e)
             {

@@ -124,8 +124,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
                 PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.MerchantCategory merchantCategoryDictObj = new PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.MerchantCategory();
                 DataTable dtb = merchantCategoryDictObj.GetDataList(sqlCondition, orderBy);
 
-                List<MerchantCategoryInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -148,8 +147,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
                 PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.MerchantCategory merchantCategoryDictObj = new PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.MerchantCategory();
                 DataTable dtb = merchantCategoryDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<MerchantCategoryInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -140,8 +140,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
 
                 // All column mapping is delegated to the data-access converter, so schema changes
                 // belong there.
-                List<PaymentInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -164,8 +163,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
                 PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.Payment paymentObj = new PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.Payment();
                 DataTable dtb = paymentObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<PaymentInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -174,8 +174,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataInterface.DataAccess.ProductType ProductTypeUtilities = new DataInterface.DataAccess.ProductType();
                 DataTable results = ProductTypeUtilities.GetDataList(sqlFilter, orderBy);
-                List<ProductTypeInfo> res = ConvertDataTableToEntityList(results);
-                return res;
+                return ConvertDataTableToEntityList(results);
             }
             catch (Exception ex)
             {
@@ -198,8 +197,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataInterface.DataAccess.ProductType ProductTypeUtilities = new DataInterface.DataAccess.ProductType();
                 DataTable results = ProductTypeUtilities.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ProductTypeInfo> res = ConvertDataTableToEntityList(results);
-                return res;
+                return ConvertDataTableToEntityList(results);
             }
             catch (Exception ex)
             {

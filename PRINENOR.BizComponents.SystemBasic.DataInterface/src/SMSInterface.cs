@@ -112,8 +112,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
                 PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.SMSInterface smsInterfaceObj = new PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.SMSInterface();
                 DataTable dtb = smsInterfaceObj.GetDataList(sqlFilter, orderBy);
 
-                List<SMSInterfaceInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -130,8 +129,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.SMSInterface smsInterfaceObj = new PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.SMSInterface();
                 DataTable dtb = smsInterfaceObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<SMSInterfaceInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -129,8 +129,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataInterface.DataAccess.ShippingFeeTemplate ShippingFeeTemplateUtilities = new DataInterface.DataAccess.ShippingFeeTemplate();
                 DataTable results = ShippingFeeTemplateUtilities.GetDataList(sqlFilter, orderBy);
-                List<ShippingFeeTemplateInfo> res = ConvertDataTableToEntityList(results);
-                return res;
+                return ConvertDataTableToEntityList(results);
             }
             catch (Exception ex)
             {
@@ -153,8 +152,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataInterface.DataAccess.ShippingFeeTemplate ShippingFeeTemplateUtilities = new DataInterface.DataAccess.ShippingFeeTemplate();
                 DataTable results = ShippingFeeTemplateUtilities.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ShippingFeeTemplateInfo> res = ConvertDataTableToEntityList(results);
-                return res;
+                return ConvertDataTableToEntityList(results);
             }
             catch (Exception ex)
             {

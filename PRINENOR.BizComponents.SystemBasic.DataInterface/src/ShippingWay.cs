@@ -123,8 +123,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataInterface.DataAccess.ShippingWay ShippingWayUtilities = new DataInterface.DataAccess.ShippingWay();
                 DataTable results = ShippingWayUtilities.GetDataList(sqlFilter, orderBy);
-                List<ShippingWayInfo> res = ConvertDataTableToEntityList(results);
-                return res;
+                return ConvertDataTableToEntityList(results);
             }
             catch (Exception ex)
             {
@@ -147,8 +146,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataInterface.DataAccess.ShippingWay ShippingWayUtilities = new DataInterface.DataAccess.ShippingWay();
                 DataTable results = ShippingWayUtilities.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ShippingWayInfo> res = ConvertDataTableToEntityList(results);
-                return res;
+                return ConvertDataTableToEntityList(results);
             }
             catch (Exception ex)
             {

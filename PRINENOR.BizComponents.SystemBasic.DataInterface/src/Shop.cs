@@ -126,8 +126,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataInterface.DataAccess.Shop ShopUtilities = new DataInterface.DataAccess.Shop();
                 DataTable results = ShopUtilities.GetDataList(sqlCondition, orderBy);
-                List<ShopInfo> res = ConvertDataTableToEntityList(results);
-                return res;
+                return ConvertDataTableToEntityList(results);
             }
             catch (Exception ex)
             {
@@ -150,8 +149,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
             {
                 DataInterface.DataAccess.Shop ShopUtilities = new DataInterface.DataAccess.Shop();
                 DataTable results = ShopUtilities.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ShopInfo> res = ConvertDataTableToEntityList(results);
-                return res;
+                return ConvertDataTableToEntityList(results);
             }
             catch (Exception ex)
             {

@@ -141,8 +141,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
 
                 // Each row goes through the data-access ConvertDataRowToEntity, so the column
                 // mapping lives in one place for this entity.
-                List<ThePaymentInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -165,8 +164,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
                 PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.ThePayment thePaymentObj = new PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.ThePayment();
                 DataTable dtb = thePaymentObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<ThePaymentInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

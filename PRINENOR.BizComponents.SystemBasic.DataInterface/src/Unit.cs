@@ -126,8 +126,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
 
                 // The table must contain the RID, Unit_Name and Input_Code columns. If any is
                 // missing, the indexer throws and the error is rewrapped with the GetList prefix.
-                List<UnitInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -150,8 +149,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface
                 PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.Unit unitObj = new PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess.Unit();
                 DataTable dtb = unitObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<UnitInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

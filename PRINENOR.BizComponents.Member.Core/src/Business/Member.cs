@@ -2546,8 +2546,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             try
             {
                 DataTable dtb = memberObj.GetMemberDataList(sqlCondition, orderBy);
-                List<MemberBasicInfo> eTreeInfoList = this.ConvertDataTableToEntityList(dtb);
-                return eTreeInfoList;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -2568,8 +2567,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             try
             {
                 DataTable dtb = memberObj.GetMemberDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<MemberBasicInfo> eTreeInfoList = this.ConvertDataTableToEntityList(dtb);
-                return eTreeInfoList;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

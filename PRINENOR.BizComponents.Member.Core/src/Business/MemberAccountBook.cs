@@ -223,8 +223,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                 // The filter and order text go straight to the data layer as SQL fragments, so
                 // callers build them.
                 DataTable dtb = this.memberAccountBookObj.GetDataList(sqlCondition, orderBy);
-                List<PRINENOR.BizComponents.Member.Entities.Models.MemberAccountBookInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -247,8 +246,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             try
             {
                 DataTable dtb = this.memberAccountBookObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PRINENOR.BizComponents.Member.Entities.Models.MemberAccountBookInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

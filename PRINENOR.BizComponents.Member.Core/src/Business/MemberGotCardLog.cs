@@ -182,8 +182,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             {
                 // The table read here is turned into entities by the converter below.
                 DataTable dtb = this.memberGotCardLogObj.GetDataList(sqlFilter, orderBy);
-                List<PRINENOR.BizComponents.Member.Entities.Models.MemberGotCardLogInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -206,8 +205,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             try
             {
                 DataTable dtb = this.memberGotCardLogObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PRINENOR.BizComponents.Member.Entities.Models.MemberGotCardLogInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

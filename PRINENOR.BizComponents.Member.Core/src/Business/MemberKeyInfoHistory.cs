@@ -140,8 +140,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             {
                 // The table read here is turned into entities by the converter below.
                 DataTable dtb = this.memberKeyInfoHistoryObj.GetDataList(sqlCondition, orderBy);
-                List<PRINENOR.BizComponents.Member.Entities.Models.MemberKeyInfoHistoryInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -164,8 +163,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             try
             {
                 DataTable dtb = this.memberKeyInfoHistoryObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PRINENOR.BizComponents.Member.Entities.Models.MemberKeyInfoHistoryInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -167,8 +167,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             {
                 DataTable dt = memberLevelChangeLogObj.GetDataList(sqlFilter, orderBy);
                 // An empty table gives an empty list, not null.
-                List<MemberLevelChangeLogInfo> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {
@@ -181,8 +180,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             try
             {
                 DataTable dt = memberLevelChangeLogObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<MemberLevelChangeLogInfo> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {

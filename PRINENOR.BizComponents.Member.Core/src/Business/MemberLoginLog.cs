@@ -106,8 +106,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                 // topNum and the filter go unchanged to the data access layer, which decides how
                 // many rows are returned.
                 DataTable dt = dataAccess.GetTopXDataList(topNum, sqlFilter, orderBy);
-                List<MemberLoginLogInfo> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {

@@ -179,8 +179,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             try
             {
                 DataTable dt = memberPointBookObj.GetDataList(sqlCondition, orderBy);
-                List<MemberPointBookInfo> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {
@@ -193,8 +192,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             try
             {
                 DataTable dt = memberPointBookObj.GetDataList(currPage,pageSize,sqlFilter, orderBy);
-                List<MemberPointBookInfo> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {

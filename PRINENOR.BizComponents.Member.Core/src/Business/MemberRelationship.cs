@@ -143,8 +143,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             try
             {
                 DataTable dt = memberRelationshipObj.GetDataList(sqlFilter, orderBy);
-                List<MemberRelationshipInfo> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {
@@ -157,8 +156,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             try
             {
                 DataTable dt = memberRelationshipObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<MemberRelationshipInfo> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {

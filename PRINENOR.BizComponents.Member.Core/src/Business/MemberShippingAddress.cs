@@ -151,8 +151,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             try
             {
                 DataTable dt = memberShippingAddressObj.GetDataList(sqlCondition, orderBy);
-                List<MemberShippingAddressInfo> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {
@@ -165,8 +164,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
             try
             {
                 DataTable dt = memberShippingAddressObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<MemberShippingAddressInfo> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {

@@ -14,8 +14,7 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
         /// <param name="cmdText">SQL命令字符串</param>
         public static int ExecuteCount(string cmdText)
         {
-            int result = (int)PRINENOR.Utils.SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, cmdText);
-            return result;
+            return (int)PRINENOR.Utils.SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, cmdText);
         }
         /// <summary>
         /// 执行记录个数统计
@@ -24,8 +23,7 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
         /// <param name="trans">SQL事务</param>
         public static int ExecuteCount(string cmdText, System.Data.SqlClient.SqlTransaction trans)
         {
-            int result = (int)PRINENOR.Utils.SQLHelper.ExecuteScalar(trans, CommandType.Text, cmdText);
-            return result;
+            return (int)PRINENOR.Utils.SQLHelper.ExecuteScalar(trans, CommandType.Text, cmdText);
         }
         /// <summary>
         /// 执行查询

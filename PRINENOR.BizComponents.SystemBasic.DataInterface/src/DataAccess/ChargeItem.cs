@@ -281,8 +281,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
                 }
 
                 string sql = SQL_GETLIST_CNT + " " + sqlFilter;
-                int cnt = (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sql);
-                return cnt;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sql);
             }
             catch (Exception ex)
             {
@@ -529,8 +528,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
                 }
 
                 string sql = String.Format(SQL_GETLIST_WITH_SPEC_CNT, "(" + SQL_GETLIST_WITH_SPEC + ") AS T") + " " + sqlFilter;
-                int cnt = (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sql);
-                return cnt;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sql);
             }
             catch (Exception ex)
             {

@@ -109,9 +109,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
 
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSql);
-                DataTable dt = ds.Tables[0];
-                return dt;
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, strSql).Tables[0];
             }
             catch (Exception ex)
             {

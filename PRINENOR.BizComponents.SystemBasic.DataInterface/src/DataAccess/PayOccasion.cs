@@ -58,9 +58,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
                                  };
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-                DataTable dt = ds.Tables[0];
-                return dt;
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
             }
             catch (Exception exp)
             {
@@ -125,9 +123,7 @@ namespace PRINENOR.BizComponents.SystemBasic.DataInterface.DataAccess
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql);
-                DataTable dt = ds.Tables[0];
-                return dt;
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql).Tables[0];
             }
             catch (Exception exp)
             {
