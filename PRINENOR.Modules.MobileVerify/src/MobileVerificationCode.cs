@@ -58,8 +58,7 @@ namespace PRINENOR.Modules.MobileVerify
         public static string GetNewVerificationCode()
         {
             string charset = "0,1,2,3,4,5,6,8,9";
-            string resultStr = CreateRandomCode(charset, 6);
-            return resultStr;
+            return CreateRandomCode(charset, 6);
         }
 
 

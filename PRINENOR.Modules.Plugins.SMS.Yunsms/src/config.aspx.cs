@@ -149,8 +149,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms
         //获取短信模板模板ID
         private string GetTemplateID(DataTable dtbData, string key)
         {
-            string templateID = dtbData.Select("Template_Key='" + key + "'")[0]["Template_ID"].ToString();
-            return templateID;
+            return dtbData.Select("Template_Key='" + key + "'")[0]["Template_ID"].ToString();
         }
 
         /// <summary>

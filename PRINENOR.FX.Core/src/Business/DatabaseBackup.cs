@@ -311,8 +311,7 @@ namespace PRINENOR.FX.Core.Business
             try
             {
                 DataTable dtb = databaseBackupObj.GetDataList(sqlFilter, orderBy);
-                List<DatabaseBackupInfo> dtbCol = ConvertDataTableToEntityList(dtb);
-                return dtbCol;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (System.Exception exp)
             {
@@ -332,8 +331,7 @@ namespace PRINENOR.FX.Core.Business
             try
             {
                 DataTable dtb = databaseBackupObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<DatabaseBackupInfo> dtbCol = ConvertDataTableToEntityList(dtb);
-                return dtbCol;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (System.Exception exp)
             {

@@ -177,8 +177,7 @@ namespace PRINENOR.FX.Core.Business
             try
             {
                 DataTable dtb = databaseBackupDownloadLogObj.GetDataList(sqlFilter, orderBy);
-                List<DatabaseBackupDownloadLogInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {
@@ -200,8 +199,7 @@ namespace PRINENOR.FX.Core.Business
             try
             {
                 DataTable dtb = databaseBackupDownloadLogObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<DatabaseBackupDownloadLogInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {

@@ -127,8 +127,7 @@ namespace PRINENOR.FX.Core.Business
             try
             {
                 DataTable dtb = databaseBackupOprLogObj.GetDataList(sqlFilter, orderBy);
-                List<DatabaseBackupOprLogInfo> dtbCol = ConvertDataTableToEntityList(dtb);
-                return dtbCol;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (System.Exception exp)
             {
@@ -148,8 +147,7 @@ namespace PRINENOR.FX.Core.Business
             try
             {
                 DataTable dtb = databaseBackupOprLogObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<DatabaseBackupOprLogInfo> dtbCol = ConvertDataTableToEntityList(dtb);
-                return dtbCol;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (System.Exception exp)
             {

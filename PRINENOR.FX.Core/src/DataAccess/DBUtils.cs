@@ -15,14 +15,12 @@ namespace PRINENOR.FX.Core.DataAccess
 
         public static int ExecuteCount(string cmdText)
         {
-            int count = (int)SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, cmdText);
-            return count;
+            return (int)SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, cmdText);
         }
 
         public static int ExecuteCount(string cmdText, SqlTransaction trans)
         {
-            int count = (int)SQLHelper.ExecuteScalar(trans, CommandType.Text, cmdText);
-            return count;
+            return (int)SQLHelper.ExecuteScalar(trans, CommandType.Text, cmdText);
         }
 
         #endregion Count for Scalar

@@ -201,9 +201,7 @@ namespace PRINENOR.FX.Core.DataAccess
             //返回结果
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql);
-                DataTable dt = ds.Tables[0];
-                return dt;
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql).Tables[0];
             }
             catch (Exception ex)
             {
@@ -238,9 +236,7 @@ namespace PRINENOR.FX.Core.DataAccess
             //返回结果
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, cust_parms);
-                DataTable dt = ds.Tables[0];
-                return dt;
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, cust_parms).Tables[0];
             }
             catch (Exception ex)
             {
@@ -308,9 +304,7 @@ namespace PRINENOR.FX.Core.DataAccess
             //返回结果
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql);
-                DataTable dt = ds.Tables[0];
-                return dt;
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, sql).Tables[0];
             }
             catch (Exception ex)
             {

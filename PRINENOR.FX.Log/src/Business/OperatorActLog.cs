@@ -214,8 +214,7 @@ namespace PRINENOR.FX.Log.Business
             try
             {
                 DataTable dtbResult = operatorActLogObj.GetDataList(sqlCondition, orderBy);
-                List<OperatorActLogInfo> result = ConvertDataTableToEntityList(dtbResult);
-                return result;
+                return ConvertDataTableToEntityList(dtbResult);
             }
             catch (Exception ex)
             {
@@ -236,8 +235,7 @@ namespace PRINENOR.FX.Log.Business
             try
             {
                 DataTable dtbResult = operatorActLogObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<OperatorActLogInfo> result = ConvertDataTableToEntityList(dtbResult);
-                return result;
+                return ConvertDataTableToEntityList(dtbResult);
             }
             catch (Exception ex)
             {

@@ -216,8 +216,7 @@ namespace PRINENOR.FX.Log.Business
             try
             {
                 DataTable dtbResult = operatorLoginLogObj.GetDataList(sqlCondition, orderBy);
-                List<OperatorLoginLogInfo> result = ConvertDataTableToEntityList(dtbResult);
-                return result;
+                return ConvertDataTableToEntityList(dtbResult);
             }
             catch (Exception ex)
             {
@@ -238,8 +237,7 @@ namespace PRINENOR.FX.Log.Business
             try
             {
                 DataTable dtbResult = operatorLoginLogObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<OperatorLoginLogInfo> result = ConvertDataTableToEntityList(dtbResult);
-                return result;
+                return ConvertDataTableToEntityList(dtbResult);
             }
             catch (Exception ex)
             {

@@ -229,8 +229,7 @@ namespace PRINENOR.Modules.Payonline.Core.Business
             try
             {
                 dtb = paymentFactoryObj.GetDataList(sqlFilter, orderBy);
-                List<PaymentFactoryInfo> ls = ConvertDataTableToEntityList(dtb);
-                return ls;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -254,8 +253,7 @@ namespace PRINENOR.Modules.Payonline.Core.Business
             try
             {
                 dtb = paymentFactoryObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PaymentFactoryInfo> ls = ConvertDataTableToEntityList(dtb);
-                return ls;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

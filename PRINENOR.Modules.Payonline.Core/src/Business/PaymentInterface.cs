@@ -248,8 +248,7 @@ namespace PRINENOR.Modules.Payonline.Core.Business
             try
             {
                 dtb = paymentInterfaceObj.GetDataList(sqlFilter, orderBy);
-                List<PaymentInterfaceInfo> ls = ConvertDataTableToEntityList(dtb);
-                return ls;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -273,8 +272,7 @@ namespace PRINENOR.Modules.Payonline.Core.Business
             try
             {
                 dtb = paymentInterfaceObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PaymentInterfaceInfo> ls = ConvertDataTableToEntityList(dtb);
-                return ls;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -207,8 +207,7 @@ namespace PRINENOR.Modules.Payonline.Core.Business
             try
             {
                 dtb = payonlineRefundObj.GetDataList(sqlFilter, orderBy);
-                List<PayonlineRefundInfo> ls = ConvertDataTableToEntityList(dtb);
-                return ls;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -232,8 +231,7 @@ namespace PRINENOR.Modules.Payonline.Core.Business
             try
             {
                 dtb = payonlineRefundObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PayonlineRefundInfo> ls = ConvertDataTableToEntityList(dtb);
-                return ls;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -170,8 +170,7 @@ namespace PRINENOR.Modules.Payonline.Core.Business {
         public List<PayonlineRefundTempInfo> GetList(string sqlFilter, string orderBy) {
             try {
                 DataTable dt = payonlineRefundTempObj.GetDataList(sqlFilter, orderBy);
-                List<PayonlineRefundTempInfo> entityList = this.ConvertDataTableToEntityList(dt);
-                return entityList;
+                return this.ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex) {
                 throw new Exception("Core.PayonlineRefundTemp.GetList(...):" + ex.Message);
@@ -188,8 +187,7 @@ namespace PRINENOR.Modules.Payonline.Core.Business {
         public List<PayonlineRefundTempInfo> GetList(int currPage, int pageSize, string sqlFilter, string orderBy) {
             try {
                 DataTable dt = payonlineRefundTempObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PayonlineRefundTempInfo> entityList = this.ConvertDataTableToEntityList(dt);
-                return entityList;
+                return this.ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex) {
                 throw new Exception("Core.PayonlineRefundTemp.GetList(...):" + ex.Message);

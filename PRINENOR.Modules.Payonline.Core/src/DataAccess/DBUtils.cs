@@ -19,8 +19,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
         /// <returns></returns>
         public static int ExecuteCount(string cmdText)
         {
-            int rowCount = (int)SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, cmdText);
-            return rowCount;
+            return (int)SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, cmdText);
             
         }
 
@@ -32,8 +31,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
         /// <returns></returns>
         public static int ExecuteCount(string cmdText, SqlTransaction trans)
         {
-            int rowCount = (int)SQLHelper.ExecuteScalar(trans, CommandType.Text, cmdText);
-            return rowCount;
+            return (int)SQLHelper.ExecuteScalar(trans, CommandType.Text, cmdText);
             
         }
 

@@ -47,8 +47,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yuntongxun.ClassLibrary
         /// </summary>
         public static SMSHelper Instance()
         {
-            SMSHelper instance = new SMSHelper();
-            return instance;
+            return new SMSHelper();
         }
 
         /// <summary>

@@ -215,8 +215,7 @@ namespace PRINENOR.FX.Core.Business.UserPreference
             try
             {
                 DataTable dtb = favMenuObj.GetDataList(sqlCondition, orderBy);
-                List<FavMenuInfo> dtbCol = ConvertDataTableToEntityList(dtb);
-                return dtbCol;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (System.Exception exp)
             {
@@ -236,8 +235,7 @@ namespace PRINENOR.FX.Core.Business.UserPreference
             try
             {
                 DataTable dtb = favMenuObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<FavMenuInfo> dtbCol = ConvertDataTableToEntityList(dtb);
-                return dtbCol;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (System.Exception exp)
             {

@@ -186,8 +186,7 @@ namespace PRINENOR.FX.Core.Business.UserPreference
             try
             {
                 DataTable dtb = generalSettingObj.GetDataList(sqlCondition, orderBy);
-                List<GeneralSettingInfo> dtbCol = ConvertDataTableToEntityList(dtb);
-                return dtbCol;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (System.Exception exp)
             {
@@ -207,8 +206,7 @@ namespace PRINENOR.FX.Core.Business.UserPreference
             try
             {
                 DataTable dtb = generalSettingObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<GeneralSettingInfo> dtbCol = ConvertDataTableToEntityList(dtb);
-                return dtbCol;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (System.Exception exp)
             {

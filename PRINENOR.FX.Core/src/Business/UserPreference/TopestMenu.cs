@@ -301,8 +301,7 @@ namespace PRINENOR.FX.Core.Business.UserPreference
             try
             {
                 DataTable dtb = topestMenuObj.GetDataList(sqlCondition, orderBy);
-                List<TopestMenuInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {
@@ -323,8 +322,7 @@ namespace PRINENOR.FX.Core.Business.UserPreference
             try
             {
                 DataTable dtb = topestMenuObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<TopestMenuInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {

@@ -225,8 +225,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat.ClassLibrary.Business
 			try
 			{
                 DataTable dtb = sMSTemplateObj.GetDataList(sqlFilter, orderBy);
-                List<Model.SMSTemplateInfo> entityList = ConvertDataTableToEntityList(dtb);
-				return entityList;
+                return ConvertDataTableToEntityList(dtb);
 			}
 			catch (Exception ex)
 			{
@@ -247,8 +246,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat.ClassLibrary.Business
             try
             {
                 DataTable dtb = sMSTemplateObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<Model.SMSTemplateInfo> entityList = ConvertDataTableToEntityList(dtb);
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -213,8 +213,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.Business
             try
             {
                 DataTable dtb = sMSTemplateObj.GetDataList(sqlFilter, orderBy);
-                List<SMSTemplateInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {
@@ -235,8 +234,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms.ClassLibrary.Business
             try
             {
                 DataTable dtb = sMSTemplateObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<SMSTemplateInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {

@@ -227,9 +227,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yuntongxun.ClassLibrary.DataAccess
             };
             try
             {
-                DataSet dataSet = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms);
-                DataTable result = dataSet.Tables[0];
-                return result;
+                return SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, PRO_GETLIST, parms).Tables[0];
             }
             catch (Exception exp)
             {
@@ -260,8 +258,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yuntongxun.ClassLibrary.DataAccess
                     sqlFilter = "WHERE " + sqlFilter;
                 }
                 string sqlCmd = this.SQL_GETLIST_CNT + " " + sqlFilter;
-                int result = (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sqlCmd);
-                return result;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sqlCmd);
             }
             catch (Exception exp)
             {
