@@ -1562,7 +1562,7 @@ namespace PRINENOR.BizComponents.Member.Core.Business
                 MemberConsumePaymentInfo pointPay = consumeInfo.Payments.Find(payment => payment.PayType_Code == ((int)PayType.Point).ToString("d"));
                 if (pointPay != null)    //会员消费包含积分消费行为
                 {
-                    int costPoints = Convert.ToInt32(pointPay.PayAmount * (decimal)systemConfig.BizConfigInfo.Point_XS_Equal_Money);
+                    int costPoints = Convert.ToInt32(pointPay.PayAmount * systemConfig.BizConfigInfo.Point_XS_Equal_Money);
 
                     if (memberInfo.Account_Points < costPoints)
                     {

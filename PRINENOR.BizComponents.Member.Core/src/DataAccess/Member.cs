@@ -1078,9 +1078,7 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess {
                 this.SQL_GETLIST_CNT = string.Format(this.SQL_GETLIST_CNT, "(" + this.SQL_GETLIST + ") as t");
 
                 string sql = this.SQL_GETLIST_CNT + " " + sqlFilter;
-                object total = SQLHelper.ExecuteScalar(this.ConnectionString, CommandType.Text, sql);
-
-                return (int)total;
+                return (int)SQLHelper.ExecuteScalar(this.ConnectionString, CommandType.Text, sql);
             } catch(Exception e) {
                 throw new Exception(CODE_PATH + "Member.GetMemberDataListCnt(...):" + e.Message);
             }

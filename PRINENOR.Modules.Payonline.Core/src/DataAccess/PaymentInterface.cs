@@ -334,8 +334,7 @@ namespace PRINENOR.Modules.Payonline.Core.DataAccess
                     sqlFilter = "WHERE " + sqlFilter;
                 }
                 string strSQL = SQL_GETLIST_CNT + " " + sqlFilter;
-                object result = SQLHelper.ExecuteScalar(this.ConnectionString, CommandType.Text, strSQL);
-                return (int)result;
+                return (int)SQLHelper.ExecuteScalar(this.ConnectionString, CommandType.Text, strSQL);
             }
             catch (Exception ex)
             {
