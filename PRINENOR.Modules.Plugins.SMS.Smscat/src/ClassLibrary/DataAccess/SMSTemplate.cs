@@ -86,9 +86,9 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat.ClassLibrary.DataAccess
         private SqlParameter[] GetParameters(Model.SMSTemplateInfo entity)
 		{
             SqlParameter[] parms = new SqlParameter[]{
-				    SQLHelper.MakeInParam("@Template_Key", (SqlDbType) SqlDbType.VarChar, entity.Template_Key),
-				    SQLHelper.MakeInParam("@Template_Value", (SqlDbType) SqlDbType.VarChar, entity.Template_Value),
-					SQLHelper.MakeInParam("@Template_Desc", (SqlDbType) SqlDbType.VarChar, entity.Template_Desc)
+				    SQLHelper.MakeInParam("@Template_Key", SqlDbType.VarChar, entity.Template_Key),
+				    SQLHelper.MakeInParam("@Template_Value", SqlDbType.VarChar, entity.Template_Value),
+					SQLHelper.MakeInParam("@Template_Desc", SqlDbType.VarChar, entity.Template_Desc)
 			};
             return parms;
 		}
@@ -102,7 +102,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat.ClassLibrary.DataAccess
         private SqlParameter[] GetKeyParameter(string template_Key)
         {
             SqlParameter[] parms = new SqlParameter[]{
-					SQLHelper.MakeInParam("@Template_Key", (SqlDbType) SqlDbType.VarChar, template_Key)
+					SQLHelper.MakeInParam("@Template_Key", SqlDbType.VarChar, template_Key)
 			};
             return parms;
         }
@@ -283,12 +283,12 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat.ClassLibrary.DataAccess
             }
 
             SqlParameter[] parms = new SqlParameter[]{
-				SQLHelper.MakeInParam("@TableName", (SqlDbType)SqlDbType.VarChar, Tb_Prefix + "SMS_Notification_Templates"), 
-				SQLHelper.MakeInParam("@SqlFilter", (SqlDbType) SqlDbType.VarChar, sqlFilter), 
-				SQLHelper.MakeInParam("@KeyFieldName", (SqlDbType) SqlDbType.VarChar, "Template_Key"),
-				SQLHelper.MakeInParam("@OrderBy", (SqlDbType) SqlDbType.VarChar, orderBy),
-				SQLHelper.MakeInParam("@PageIndex", (SqlDbType) SqlDbType.Int, currPage),
-				SQLHelper.MakeInParam("@PageSize", (SqlDbType) SqlDbType.Int, pageSize)
+				SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, Tb_Prefix + "SMS_Notification_Templates"), 
+				SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, sqlFilter), 
+				SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, "Template_Key"),
+				SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, orderBy),
+				SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, currPage),
+				SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, pageSize)
 			};
 			try 
 			 { 

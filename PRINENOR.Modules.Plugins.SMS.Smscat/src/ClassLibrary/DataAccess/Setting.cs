@@ -59,8 +59,8 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat.ClassLibrary.DataAccess
 		private SqlParameter[] GetParameters(Model.SettingInfo entity)
 		{
 			SqlParameter[] parms = new SqlParameter[]{
-				SQLHelper.MakeInParam("@Signature", (SqlDbType) SqlDbType.VarChar, entity.Signature),
-				SQLHelper.MakeInParam("@Signature_Position", (SqlDbType) SqlDbType.VarChar, entity.Signature_Position)
+				SQLHelper.MakeInParam("@Signature", SqlDbType.VarChar, entity.Signature),
+				SQLHelper.MakeInParam("@Signature_Position", SqlDbType.VarChar, entity.Signature_Position)
 														 };
 			return parms;
 		}
