@@ -367,18 +367,18 @@ namespace PRINENOR.FX.Core.Business
         {
             try
             {
-                List<DatabaseBackupInfo> dtbCol = new List<DatabaseBackupInfo>();
-                DatabaseBackupInfo replaceCodeInfo = null;
+                List<DatabaseBackupInfo> entityList = new List<DatabaseBackupInfo>();
+                DatabaseBackupInfo entity = null;
                 for (int i = 0; i < dtb.Rows.Count; i++)
                 {
                     // This new instance is replaced on the next line by the converted row, so only
                     // the conversion result is kept.
-                    replaceCodeInfo = new DatabaseBackupInfo();
+                    entity = new DatabaseBackupInfo();
                     DataRow row = dtb.Rows[i];
-                    replaceCodeInfo = databaseBackupObj.ConvertDataRowToEntity(row);
-                    dtbCol.Add(replaceCodeInfo);
+                    entity = databaseBackupObj.ConvertDataRowToEntity(row);
+                    entityList.Add(entity);
                 }
-                return dtbCol;
+                return entityList;
             }
             catch (System.Exception exp)
             {

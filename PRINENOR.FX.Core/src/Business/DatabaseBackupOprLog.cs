@@ -183,17 +183,17 @@ namespace PRINENOR.FX.Core.Business
         {
             try
             {
-                List<DatabaseBackupOprLogInfo> dtbCol = new List<DatabaseBackupOprLogInfo>();
-                DatabaseBackupOprLogInfo replaceCodeInfo = null;
+                List<DatabaseBackupOprLogInfo> entityList = new List<DatabaseBackupOprLogInfo>();
+                DatabaseBackupOprLogInfo entity = null;
                 for (int i = 0; i < dtb.Rows.Count; i++)
                 {
                     // This instance is replaced by the conversion result on the next line.
-                    replaceCodeInfo = new DatabaseBackupOprLogInfo();
+                    entity = new DatabaseBackupOprLogInfo();
                     DataRow row = dtb.Rows[i];
-                    replaceCodeInfo = databaseBackupOprLogObj.ConvertDataRowToEntity(row);
-                    dtbCol.Add(replaceCodeInfo);
+                    entity = databaseBackupOprLogObj.ConvertDataRowToEntity(row);
+                    entityList.Add(entity);
                 }
-                return dtbCol;
+                return entityList;
             }
             catch (System.Exception exp)
             {

@@ -252,7 +252,7 @@ namespace PRINENOR.FX.Core.Business.UserPreference
         /// <param name="dtb">数据表</param>
         private List<FavMenuInfo> ConvertDataTableToEntityList(DataTable dtb)
         {
-            List<FavMenuInfo> dtbCol = new List<FavMenuInfo>();
+            List<FavMenuInfo> entityList = new List<FavMenuInfo>();
             FavMenuInfo entity = null;
             for (int i = 0; i < dtb.Rows.Count; i++)
             {
@@ -288,9 +288,9 @@ namespace PRINENOR.FX.Core.Business.UserPreference
                     entity.MenuIcon = row["MenuIcon"].ToString();
                 }
 
-                dtbCol.Add(entity);
+                entityList.Add(entity);
             }
-            return dtbCol;
+            return entityList;
         }
         #endregion
     }

@@ -222,7 +222,7 @@ namespace PRINENOR.FX.Core.Business.UserPreference
         /// <param name="dtb">数据表</param>
         private List<GeneralSettingInfo> ConvertDataTableToEntityList(DataTable dtb)
         {
-            List<GeneralSettingInfo> dtbCol = new List<GeneralSettingInfo>();
+            List<GeneralSettingInfo> entityList = new List<GeneralSettingInfo>();
             GeneralSettingInfo entity = null;
             for (int i = 0; i < dtb.Rows.Count; i++)
             {
@@ -244,9 +244,9 @@ namespace PRINENOR.FX.Core.Business.UserPreference
                 {
                     entity.Item_Value = row["Item_Value"].ToString();
                 }
-                dtbCol.Add(entity);
+                entityList.Add(entity);
             }
-            return dtbCol;
+            return entityList;
         }
 
         #endregion
