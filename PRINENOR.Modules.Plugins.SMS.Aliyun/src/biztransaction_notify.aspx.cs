@@ -877,9 +877,9 @@ namespace PRINENOR.Modules.Plugins.SMS.Aliyun
         /// <param name="templateValue"></param>
         private void GetTemplateInfo(string templateKey, out string templateID, out string templateValue)
         {
-            SMSTemplateInfo tmpInfo = new SMSTemplate().GetEntity(templateKey);
-            templateID = tmpInfo.Template_ID;
-            templateValue = tmpInfo.Template_Value;
+            SMSTemplateInfo templateInfo = new SMSTemplate().GetEntity(templateKey);
+            templateID = templateInfo.Template_ID;
+            templateValue = templateInfo.Template_Value;
         }
 
         #region 辅助方法

@@ -289,8 +289,8 @@ namespace PRINENOR.FX.Web.userpreferences
                 gloablBinaryPref = dtAllPriv.Select("ParentID<>0").CopyToDataTable();
                 foreach (DataRow row in gloablBinaryPref.Rows)
                 {
-                    string tmpKey = row["PrivilegeID"].ToString();
-                    data += "," + tmpKey;
+                    string privilegeID = row["PrivilegeID"].ToString();
+                    data += "," + privilegeID;
                 }
 
                 if (data.StartsWith(",")) data = data.Remove(0, 1);
