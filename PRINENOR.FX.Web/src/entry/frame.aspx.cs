@@ -52,17 +52,17 @@ namespace PRINENOR.FX.Web.entry
         {
             if (e.Item.ItemType == ListItemType.Item || e.Item.ItemType == ListItemType.AlternatingItem)
             {
-                Repeater rp2 = (Repeater)e.Item.FindControl("rpPrivsLevel0");
+                Repeater level0Repeater = (Repeater)e.Item.FindControl("rpPrivsLevel0");
                 DataRowView drv = (DataRowView)e.Item.DataItem;
                 int moduleID = Convert.ToInt32(drv["ModuleID"]);
                 DataRow[] drs = dtbAllNodePrivs.Select("ParentID=0 and ModuleID=" + moduleID.ToString());
 
                 if (drs != null && drs.Length > 0)
                 {
-                    DataTable dtb2 = drs.CopyToDataTable();
-                    rp2.ItemDataBound += new RepeaterItemEventHandler(rpPrivsLevel0_ItemDataBound);
-                    rp2.DataSource = dtb2;
-                    rp2.DataBind();
+                    DataTable level0Privs = drs.CopyToDataTable();
+                    level0Repeater.ItemDataBound += new RepeaterItemEventHandler(rpPrivsLevel0_ItemDataBound);
+                    level0Repeater.DataSource = level0Privs;
+                    level0Repeater.DataBind();
                 }
             }
         }
@@ -71,16 +71,16 @@ namespace PRINENOR.FX.Web.entry
         {
             if (e.Item.ItemType == ListItemType.Item || e.Item.ItemType == ListItemType.AlternatingItem)
             {
-                Repeater rp1 = (Repeater)e.Item.FindControl("rpPrivsLevel1");
+                Repeater level1Repeater = (Repeater)e.Item.FindControl("rpPrivsLevel1");
                 DataRowView drv = (DataRowView)e.Item.DataItem;
                 int privID = Convert.ToInt32(drv["PrivilegeID"]);
                 DataRow[] drs = dtbAllNodePrivs.Select("ParentID=" + privID.ToString());
 
                 if (drs != null && drs.Length > 0)
                 {
-                    DataTable dtb1 = drs.CopyToDataTable();
-                    rp1.DataSource = dtb1;
-                    rp1.DataBind();
+                    DataTable level1Privs = drs.CopyToDataTable();
+                    level1Repeater.DataSource = level1Privs;
+                    level1Repeater.DataBind();
                 }
             }
         }

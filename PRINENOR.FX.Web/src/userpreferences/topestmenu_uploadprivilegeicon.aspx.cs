@@ -59,10 +59,10 @@ namespace PRINENOR.FX.Web.userpreferences
             }
 
             //如果是图片则判断其尺寸是否为70*70
-            var minSize = 70;
-            var maxSize = 70;
-            var minSize2 = 70;
-            var maxSize2 = 70;
+            var minWidth = 70;
+            var maxWidth = 70;
+            var minHeight = 70;
+            var maxHeight = 70;
                         
             if (ExtName == "jpg" || ExtName == "jpeg" || ExtName == "gif" || ExtName == "png" || ExtName == "bmp")
             {
@@ -70,7 +70,7 @@ namespace PRINENOR.FX.Web.userpreferences
 
                 // Minimum and maximum are both 70, so only an image of exactly 70×70 pixels
                 // passes.
-                if ((img.Width < minSize || img.Width > maxSize) || (img.Height < minSize2 || img.Height > maxSize2)) //如果图片宽、高超出范围
+                if ((img.Width < minWidth || img.Width > maxWidth) || (img.Height < minHeight || img.Height > maxHeight)) //如果图片宽、高超出范围
 
                 {
 

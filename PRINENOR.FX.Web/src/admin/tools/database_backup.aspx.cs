@@ -173,12 +173,12 @@ namespace PRINENOR.FX.Web.admin.tools
                     backupInfo.Backup_Length = fileLengthDesc;
                     backupInfo.Backup_Date = DateTime.Now;
 
-                    string errorInfo2 = null;
+                    string registerError = null;
 
                     // A failed registration is logged, but the method still returns true because
                     // the backup file already exists.
-                    if (!new DatabaseBackup().Add(backupInfo, out errorInfo2))
-                        throw new Exception(errorInfo2);
+                    if (!new DatabaseBackup().Add(backupInfo, out registerError))
+                        throw new Exception(registerError);
                 }
                 catch (Exception ex)
                 {
