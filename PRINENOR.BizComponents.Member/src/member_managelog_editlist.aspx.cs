@@ -130,8 +130,8 @@ namespace PRINENOR.BizComponents.Member
                         if (DataValidator.IsDateTime(strEndDate))
                         {
                             DateTime endDate = DateTime.Parse(strEndDate);
-                            string strEndDate2 = endDate.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
-                            this.SqlCondition += " AND Operate_Date<'" + strEndDate2 + "'";
+                            string dayAfterEndDate = endDate.AddDays(1).ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                            this.SqlCondition += " AND Operate_Date<'" + dayAfterEndDate + "'";
                             this.txtEndDate.Text = strEndDate;
 
                             IfSearch = true;
