@@ -99,7 +99,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_
             notifyDataSbLog.AppendLine("==========================");
 
             string attach = null;//附加数据
-            string out_trade_no2 = null;
+            string queriedOutTradeNo = null;
             string weichat_trade_no = null;
             string trade_no = null;
 
@@ -111,7 +111,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_
             string return_code = null;
 
 
-            bool re = OrderQuery.Run(_wxStrongPayContext, transaction_id, out_trade_no, ref attach, ref out_trade_no2, ref weichat_trade_no, ref trade_no, ref result_code, ref err_code_des, ref return_code, ref openid, ref err_code, ref cash_fee);
+            bool re = OrderQuery.Run(_wxStrongPayContext, transaction_id, out_trade_no, ref attach, ref queriedOutTradeNo, ref weichat_trade_no, ref trade_no, ref result_code, ref err_code_des, ref return_code, ref openid, ref err_code, ref cash_fee);
 
             if (!re)
             {
@@ -127,7 +127,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_
                 LogHelper.Info(logMoudleName, "order query success.");
 
                 #region 处理本地系统业务数据begin
-                string outTradeNo = out_trade_no2;
+                string outTradeNo = queriedOutTradeNo;
                 if (result_code == "1" && return_code == "SUCCESS")
                 {
                     try

@@ -159,10 +159,10 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_NATIVE
                 string orderTradeState = null;
                 string openID = null;
                 string transaction_id = null;
-                string bankType2 = null;
+                string bankType = null;
                 string timeEnd = null;
                 string totalFee = null;
-                bool run = OrderQuery.Run(context, weixin_trade_no, out_trade_no, ref transaction_id, ref weixin_tradeNo, ref timeEnd, ref bankType2, ref weixin_status, ref weixin_message, ref orderTradeState, ref openID, ref attach, ref totalFee);
+                bool run = OrderQuery.Run(context, weixin_trade_no, out_trade_no, ref transaction_id, ref weixin_tradeNo, ref timeEnd, ref bankType, ref weixin_status, ref weixin_message, ref orderTradeState, ref openID, ref attach, ref totalFee);
 
                 weixin_trade_no = transaction_id;
 

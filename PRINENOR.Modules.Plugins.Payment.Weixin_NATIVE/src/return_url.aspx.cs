@@ -64,11 +64,11 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_NATIVE
             string orderTradeState = null;
             string openID = null;
             string transaction_id = null;
-            string bankType2 = null;
+            string bankType = null;
             string timeEnd = null;
             string totalFee = null;
 
-            bool run = OrderQuery.Run(context, weixin_trade_no, out_trade_no, ref transaction_id, ref weixin_tradeNo, ref timeEnd, ref bankType2, ref weixin_status, ref weixin_message, ref orderTradeState, ref openID, ref attach, ref totalFee);
+            bool run = OrderQuery.Run(context, weixin_trade_no, out_trade_no, ref transaction_id, ref weixin_tradeNo, ref timeEnd, ref bankType, ref weixin_status, ref weixin_message, ref orderTradeState, ref openID, ref attach, ref totalFee);
             if (run && orderTradeState == "SUCCESS")
             {
                 payResult = true;
@@ -136,7 +136,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_NATIVE
                     string paymentplat_OrderTotalMoney = (Convert.ToDecimal(totalFee) / 100).ToString("F2");
 
                     //订单支付渠道编号
-                    string paymentplat_Channel = bankType2;
+                    string paymentplat_Channel = bankType;
 
                     Dictionary<string, object> extrasDic = new Dictionary<string, object>();
                     extrasDic.Add("Buyer_ID", paymentplat_BuyerID);

@@ -359,12 +359,12 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_F2FTM
             builder.store_id = this.ShopCode;
             builder.seller_id = config.seller_id;
             List<GoodsInfo> goodsDetail = new List<GoodsInfo>();
-            GoodsInfo goods1 = new GoodsInfo();
-            goods1.goods_id = DateTime.Now.ToString("yyyyMMddHHmmss");
-            goods1.goods_name = "店内消费订单";
-            goods1.price = web_payAmt;
-            goods1.quantity = "1";
-            goodsDetail.Add(goods1);
+            GoodsInfo goods = new GoodsInfo();
+            goods.goods_id = DateTime.Now.ToString("yyyyMMddHHmmss");
+            goods.goods_name = "店内消费订单";
+            goods.price = web_payAmt;
+            goods.quantity = "1";
+            goodsDetail.Add(goods);
             builder.goods_detail = goodsDetail;
 
             return true;
@@ -471,12 +471,12 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_F2FTM
             builder.store_id = this.ShopCode;
             builder.seller_id = util.partner;
             List<GoodsInfo> goodsDetail = new List<GoodsInfo>();
-            GoodsInfo goods1 = new GoodsInfo();
-            goods1.goods_id = DateTime.Now.ToString("yyyyMMddHHmmss");
-            goods1.goods_name = "店内消费订单";
-            goods1.price = web_payAmt;
-            goods1.quantity = "1";
-            goodsDetail.Add(goods1);
+            GoodsInfo goods = new GoodsInfo();
+            goods.goods_id = DateTime.Now.ToString("yyyyMMddHHmmss");
+            goods.goods_name = "店内消费订单";
+            goods.price = web_payAmt;
+            goods.quantity = "1";
+            goodsDetail.Add(goods);
             builder.goods_detail = goodsDetail;
 
             return true;

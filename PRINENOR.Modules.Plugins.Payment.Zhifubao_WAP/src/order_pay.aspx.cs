@@ -175,8 +175,8 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_WAP
             string defaultErrURL = "PRINENOR.Modules.Plugins.Payment.Zhifubao_WAP order_pay.aspx";
             ClassLibrary.LogHelper.Info(defaultErrURL, "开始发送支付请求……");
             //建立请求
-            string sHtmlText1 = submitSvc.BuildRequest(sParaTemp, "get", "确认", defaultErrURL);
-            Response.Write(sHtmlText1);
+            string requestHtml = submitSvc.BuildRequest(sParaTemp, "get", "确认", defaultErrURL);
+            Response.Write(requestHtml);
         }
 
         /// <summary>

@@ -95,8 +95,8 @@ namespace PRINENOR.Modules.Plugins.SMS.Yuntongxun.ClassLibrary
                                 string response = null;
                                 response += "statusCode：" + item.Value.ToString();
                                 response = getDictionaryData(result);
-                                string returnMsg2 = null;
-                                PRINENOR.Modules.Membershop.Core.Business.SMS.SMSSendFailedLog.Add("yuntongxun", "容联云通讯短信平台", mobileNos, content, response, out returnMsg2);
+                                string failedLogMsg = null;
+                                PRINENOR.Modules.Membershop.Core.Business.SMS.SMSSendFailedLog.Add("yuntongxun", "容联云通讯短信平台", mobileNos, content, response, out failedLogMsg);
                             }
                             catch { }
                             return false;
