@@ -93,17 +93,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
 		/// <returns></returns>
 		public bool ExistsByID(string memberID)
 		{
-			bool flag = false;
+			bool exists = false;
 			try
 			{
 				SqlParameter[] param = GetKeyParameter(memberID);
 				SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, param);
 				if (dr.Read())
 				{
-					flag = true;
+					exists = true;
 				}
 				dr.Close();
-				return flag;
+				return exists;
 			}
 			catch(Exception ex)
 			{

@@ -27,8 +27,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Appointment {
         public bool Insert(ServiceAppointmentInfo entity) {
             try {
                 this.parms = this.GetParameters(entity);
-                int num = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_INSERT, this.parms);
-                return (num > 0);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_INSERT, this.parms);
+                return (rowsAffected > 0);
             }
             catch (Exception exception) {
                 throw new Exception("DAL.ServiceAppointment.ServiceAppointment.Insert(...):" + exception.Message);
@@ -38,8 +38,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Appointment {
         public bool Delete(int rID) {
             try {
                 SqlParameter[] keyParameter = this.GetKeyParameter(rID);
-                int num = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, keyParameter);
-                return (num > 0);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, keyParameter);
+                return (rowsAffected > 0);
             }
             catch (Exception exception) {
                 throw new Exception("DAL.ServiceAppointment.ServiceAppointment.Delete(...):" + exception.Message);
@@ -49,8 +49,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Appointment {
         public bool Update(ServiceAppointmentInfo entity) {
             try {
                 this.parms = this.GetParameters(entity);
-                int num = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, this.parms);
-                return (num > 0);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, this.parms);
+                return (rowsAffected > 0);
             }
             catch (Exception exception) {
                 throw new Exception("DAL.ServiceAppointment.ServiceAppointment.Update(...):" + exception.Message);
@@ -60,8 +60,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Appointment {
         public bool UpdateAppointmentDate(int rID, DateTime newAppointmentDate) {
             try {
                 this.parms = new SqlParameter[] { SQLHelper.MakeInParam("@RID", SqlDbType.Int, rID), SQLHelper.MakeInParam("@Appointment_Date", SqlDbType.DateTime, newAppointmentDate) };
-                int num = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE_APPOINTMENTDATE, this.parms);
-                return (num > 0);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE_APPOINTMENTDATE, this.parms);
+                return (rowsAffected > 0);
             }
             catch (Exception exception) {
                 throw new Exception("DAL.ServiceAppointment.ServiceAppointment.UpdateAppointmentDate(...):" + exception.Message);
@@ -71,8 +71,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Appointment {
         public bool Cancel(int RID, string operatorCode, string operatorName, string operatorType, string cxReason, DateTime operateDateTime) {
             try {
                 this.parms = new SqlParameter[] { SQLHelper.MakeInParam("@RID", SqlDbType.Int, RID), SQLHelper.MakeInParam("@Cx_Date", SqlDbType.DateTime, operateDateTime), SQLHelper.MakeInParam("@Cx_Operator_Code", SqlDbType.VarChar, operatorCode), SQLHelper.MakeInParam("@Cx_Operator_Name", SqlDbType.VarChar, operatorName), SQLHelper.MakeInParam("@Cx_Operator_Type", SqlDbType.VarChar, operatorType), SQLHelper.MakeInParam("@Cx_Reason", SqlDbType.VarChar, cxReason) };
-                int num = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_CANCEL, this.parms);
-                return (num > 0);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_CANCEL, this.parms);
+                return (rowsAffected > 0);
             }
             catch (Exception exception) {
                 throw new Exception("DAL.ServiceAppointment.ServiceAppointment.Cancel(...):" + exception.Message);
@@ -82,8 +82,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Appointment {
         public bool Confirm(int RID, string operatorCode, string operatorName) {
             try {
                 this.parms = new SqlParameter[] { SQLHelper.MakeInParam("@RID", SqlDbType.Int, RID), SQLHelper.MakeInParam("@Confirm_Operator_Code", SqlDbType.VarChar, operatorCode), SQLHelper.MakeInParam("@Confirm_Operator_Name", SqlDbType.VarChar, operatorName) };
-                int num = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_CONFIRM, this.parms);
-                return (num > 0);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_CONFIRM, this.parms);
+                return (rowsAffected > 0);
             }
             catch (Exception exception) {
                 throw new Exception("DAL.ServiceAppointment.ServiceAppointment.Confirm(...):" + exception.Message);
@@ -91,15 +91,15 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Appointment {
         }
 
         public bool Exists(string mobileNo, string itemCode, DateTime appointmentDate) {
-            bool flag = false;
+            bool exists = false;
             try {
                 SqlParameter[] parameterArray = new SqlParameter[] { SQLHelper.MakeInParam("@MobileNo", SqlDbType.VarChar, mobileNo), SQLHelper.MakeInParam("@Item_Code", SqlDbType.VarChar, itemCode), SQLHelper.MakeInParam("@Appointment_Date", SqlDbType.DateTime, appointmentDate) };
                 SqlDataReader reader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS, parameterArray);
                 if (reader.Read()) {
-                    flag = true;
+                    exists = true;
                 }
                 reader.Close();
-                return flag;
+                return exists;
             }
             catch (Exception exception) {
                 throw new Exception("DAL.ServiceAppointment.ServiceAppointment.Exists(...):" + exception.Message);

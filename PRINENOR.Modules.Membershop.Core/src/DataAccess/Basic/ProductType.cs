@@ -43,17 +43,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
 
         public bool ExistsByID(int type_ID)
         {
-            bool flag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parameterValues = this.GetKeyParameter(type_ID);
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_ID, parameterValues);
                 if (dr.Read())
                 {
-                    flag = true;
+                    exists = true;
                 }
                 dr.Close();
-                return flag;
+                return exists;
             }
             catch (Exception exception)
             {
@@ -63,17 +63,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
 
         public bool ExistsByName(string type_Name)
         {
-            bool flag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] paramArray1 = new SqlParameter[] { SQLHelper.MakeInParam("@Type_Name", SqlDbType.VarChar, type_Name) };
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_NAME, paramArray1);
                 if (dr.Read())
                 {
-                    flag = true;
+                    exists = true;
                 }
                 dr.Close();
-                return flag;
+                return exists;
             }
             catch (Exception exception)
             {

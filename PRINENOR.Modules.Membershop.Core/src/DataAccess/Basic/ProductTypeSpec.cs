@@ -43,17 +43,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
 
         public bool ExistsByID(int spec_ID)
         {
-            bool flag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parameterValues = this.GetKeyParameter(spec_ID);
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_ID, parameterValues);
                 if (dr.Read())
                 {
-                    flag = true;
+                    exists = true;
                 }
                 dr.Close();
-                return flag;
+                return exists;
             }
             catch (Exception exception)
             {
@@ -64,17 +64,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         /// <param name="productTypeID">产品类型ID</param>
         public bool ExistsByName(int productTypeID, string spec_Name)
         {
-            bool flag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] paramArray1 = new SqlParameter[] { SQLHelper.MakeInParam("@ProductType_ID", SqlDbType.Int, productTypeID), SQLHelper.MakeInParam("@Spec_Name", SqlDbType.VarChar, spec_Name) };
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_NAME, paramArray1);
                 if (dr.Read())
                 {
-                    flag = true;
+                    exists = true;
                 }
                 dr.Close();
-                return flag;
+                return exists;
             }
             catch (Exception exception)
             {

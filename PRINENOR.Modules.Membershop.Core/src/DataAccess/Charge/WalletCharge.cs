@@ -24,10 +24,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Charge
             try
             {
                 parms = GetParameters(entity);
-                object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
-                if (obj != null && Convert.ToInt32(obj) > 0)
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
                 {
-                    chargeID = int.Parse(obj.ToString());
+                    chargeID = int.Parse(insertedID.ToString());
                 }
                 return true;
             }

@@ -55,10 +55,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Charge
 			try
 			{
 				this.parms = this.GetParameters(entity);
-				object obj = SQLHelper.ExecuteScalar(trans, System.Data.CommandType.Text, this.SQL_INSERT, this.parms);
-				if (obj != null && Convert.ToInt32(obj) > 0)
+				object insertedID = SQLHelper.ExecuteScalar(trans, System.Data.CommandType.Text, this.SQL_INSERT, this.parms);
+				if (insertedID != null && Convert.ToInt32(insertedID) > 0)
 				{
-					key = int.Parse(obj.ToString());
+					key = int.Parse(insertedID.ToString());
 				}
 				return true;
 			}

@@ -154,11 +154,11 @@ WHERE Book_ID=@Book_ID";
             {
                 parms = GetParameters(entity);
 
-                object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
 
-                if (obj != null && Convert.ToInt32(obj) > 0)
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
                 {
-                    bookID = int.Parse(obj.ToString());
+                    bookID = int.Parse(insertedID.ToString());
                 }
 
                 return true;

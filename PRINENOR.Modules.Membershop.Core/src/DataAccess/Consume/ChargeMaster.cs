@@ -111,10 +111,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
             try
             {
                 this.parms = this.GetParameters(entity);
-                object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, this.SQL_INSERT, this.parms);
-                if (obj != null && Convert.ToInt32(obj) > 0)
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, this.SQL_INSERT, this.parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
                 {
-                    chargeID = Int32.Parse(obj.ToString());
+                    chargeID = Int32.Parse(insertedID.ToString());
                 }
                 return true;
             }

@@ -268,9 +268,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
                     sqlFilter = "WHERE " + sqlFilter;
                 }
                 String strSql = SQL_GETLIST_CNT + " " + sqlFilter;
-                Object obj = PRINENOR.Utils.SQLHelper.ExecuteScalar(ConnectionString, System.Data.CommandType.Text, strSql);
-
-                return (int)obj;
+                return (int)PRINENOR.Utils.SQLHelper.ExecuteScalar(ConnectionString, System.Data.CommandType.Text, strSql);
             }
             catch (Exception e)
             {

@@ -312,8 +312,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Customer
                 if (!String.IsNullOrEmpty(sqlFilter)) { sqlFilter = "WHERE " + sqlFilter; }
 
                 string tsql = SQL_GETLIST_CNT + " " + sqlFilter;
-                Object obj = SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, tsql);
-                return (int)obj;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, tsql);
             }
             catch (Exception ex)
             {

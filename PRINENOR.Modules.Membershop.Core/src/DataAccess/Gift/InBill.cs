@@ -54,10 +54,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
             try
             {
                 parms = this.GetParameters(entity);
-                object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
-                if (obj != null && Convert.ToInt32(obj) > 0)
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
                 {
-                    masterID = int.Parse(obj.ToString());     //新插入记录的主键（Identity）值。
+                    masterID = int.Parse(insertedID.ToString());     //新插入记录的主键（Identity）值。
                 }
                 return true;
             }

@@ -38,10 +38,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
             try
             {
                 parms = GetParameters(entity);
-                Object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
-                if (obj != null && Convert.ToInt32(obj) > 0)
+                Object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
                 {
-                    masterID = int.Parse(obj.ToString());
+                    masterID = int.Parse(insertedID.ToString());
                 }
                 return true;
             }

@@ -117,17 +117,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
 		/// </summary>
         public bool ExistsByID(int rID)
 		{
-			bool flag = false;
+			bool exists = false;
 			try
 			{
                 SqlParameter[] parms_key = GetKeyParameter(rID);
                 SqlDataReader reader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms_key);
 				if(reader.Read())
 				{
-					flag = true;
+					exists = true;
 				}
 				reader.Close();
-				return flag;
+				return exists;
 			}
 			catch (Exception ex)
 			{
@@ -140,7 +140,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
 		/// </summary>
         public bool ExistsByName(string item_Name)
 		{
-			bool flag = false;
+			bool exists = false;
 			try
 			{
                 SqlParameter[] parms_key = new SqlParameter[]{        
@@ -149,10 +149,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
                 SqlDataReader reader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms_key);
 				if(reader.Read())
 				{
-					flag = true;
+					exists = true;
 				}
 				reader.Close();
-				return flag;
+				return exists;
 			}
 			catch (Exception ex)
 			{

@@ -100,17 +100,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
 		/// </summary>
 		public bool ExistsByID(string class_Code)
 		{
-			bool flag = false;
+			bool exists = false;
 			try
 			{
                 SqlParameter[] parms_key = GetKeyParameter(class_Code);
                 SqlDataReader reader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms_key);
 				if(reader.Read())
 				{
-					flag = true;
+					exists = true;
 				}
 				reader.Close();
-				return flag;
+				return exists;
 			}
 			catch (Exception ex)
 			{
@@ -123,7 +123,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
 		/// </summary>
 		public bool ExistsByName(string class_Name)
 		{
-			bool flag = false;
+			bool exists = false;
 			try
 			{
                 SqlParameter[] parms_key = new SqlParameter[]{        
@@ -132,10 +132,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
                 SqlDataReader reader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms_key);
 				if(reader.Read())
 				{
-					flag = true;
+					exists = true;
 				}
 				reader.Close();
-				return flag;
+				return exists;
 			}
 			catch (Exception ex)
 			{

@@ -32,8 +32,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
     try
       {
         parms = GetParameters(entity);
-        int flag = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-        if (flag>0)
+        int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+        if (rowsAffected>0)
         {
            return true; 
         }
@@ -56,8 +56,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
     try
       {
          SqlParameter[] parms = GetKeyParameter(rID);       
-         int flag = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text,SQL_DELETE, parms);
-         if (flag>0)
+         int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text,SQL_DELETE, parms);
+         if (rowsAffected>0)
         {
            return true; 
         }
@@ -81,8 +81,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
     try
       {
         parms = GetParameters(entity);
-         int flag = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-        if (flag>0)
+         int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+        if (rowsAffected>0)
         {
            return true; 
         }
@@ -103,17 +103,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
     /// <param name="rID">编号</param>
     public bool ExistsByID(int rID)
     {
-      bool flag=false;
+      bool exists=false;
       try
       {
         SqlParameter[] parms=GetKeyParameter(rID);       
         SqlDataReader	reader =	SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text,SQL_EXISTS_BY_ID, parms);
           if(reader.Read())
           {
-            flag=true;
+            exists=true;
           }
           reader.Close();
-          return flag;
+          return exists;
       }
       catch(Exception Exp)
       {

@@ -70,10 +70,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
 				//设置参数值
 				parms = GetParameters(entity);
                 //执行插入语句
-				object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
-                if (obj != null && Convert.ToInt32(obj) > 0)
+				object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
 				{
-					keyID = int.Parse(obj.ToString());
+					keyID = int.Parse(insertedID.ToString());
 				}
 				return true;
 			}

@@ -48,8 +48,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
             try
             {
                 parms = GetParameters(entity);
-                object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
-                if (obj != null && Convert.ToInt32(obj) > 0) keyID = int.Parse(obj.ToString());
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0) keyID = int.Parse(insertedID.ToString());
 
                 return true;
             }
@@ -153,18 +153,18 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
         /// <returns>一个 bool 值，如果存在返回true，反之返回 false。</returns>
         public bool ExistsByID(int rID)
         {
-            bool flag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
                 SqlDataReader reader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (reader.Read())
                 {
-                    flag = true;
+                    exists = true;
                 }
 
                 reader.Close();
-                return flag;
+                return exists;
             }
             catch (Exception e)
             {
@@ -178,7 +178,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
         /// <returns>一个 bool 值，如果存在返回true，反之返回 false。</returns>
         public bool ExistsByName(string member_Name)
         {
-            bool flag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms =new SqlParameter[]{
@@ -187,11 +187,11 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
                 SqlDataReader reader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (reader.Read())
                 {
-                    flag = true;
+                    exists = true;
                 }
 
                 reader.Close();
-                return flag;
+                return exists;
             }
             catch (Exception e)
             {

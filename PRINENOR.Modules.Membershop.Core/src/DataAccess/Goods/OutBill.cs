@@ -41,11 +41,11 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             try
             {
                 parms = GetParameters(entity);
-                object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
-                if (obj != null && Convert.ToInt32(obj) > 0)
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
                 {
 
-                    masterID = int.Parse(obj.ToString());
+                    masterID = int.Parse(insertedID.ToString());
                 }
                 return true;
             }

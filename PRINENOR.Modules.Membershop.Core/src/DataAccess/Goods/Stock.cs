@@ -110,23 +110,23 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
 		/// </summary>
         public bool Insert(StockInfo entity,SqlTransaction trans,out int stockID)
         {
-            bool flag = false;
+            bool isInserted = false;
             stockID = 0;
             try
             {
                 this.parms = this.GetParameters(entity);
-                object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, this.SQL_INSERT,this.parms);
-                if (obj != null && Convert.ToInt32(obj) > 0)
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, this.SQL_INSERT,this.parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
                 {
-                    stockID = int.Parse(obj.ToString());
+                    stockID = int.Parse(insertedID.ToString());
                 }
-                flag = true;
+                isInserted = true;
             }
             catch (Exception ex)
             {
                 throw new Exception(CODE_PATH + "Stock.Insert(...):" + ex.Message);
             }
-            return flag;
+            return isInserted;
         }
         #endregion
 
@@ -174,17 +174,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         /// </summary>
         public bool ExistsByID(int rID)
         {
-            bool flag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] sqlparams = GetKeyParameter(rID);
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID,sqlparams);
                 if (dr.Read())
                 {
-                    flag = true;
+                    exists = true;
                 }
                 dr.Close();
-                return flag;
+                return exists;
             }
             catch (Exception ex)
             {
@@ -193,7 +193,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         }
         public bool ExistsByName(string item_Name)
         {
-            bool flag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] sqlparams=new SqlParameter[1];
@@ -201,10 +201,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME,sqlparams);
                 if (dr.Read())
                 {
-                    flag = true;
+                    exists = true;
                 }
                 dr.Close();
-                return flag;
+                return exists;
             }
             catch (Exception ex)
             {

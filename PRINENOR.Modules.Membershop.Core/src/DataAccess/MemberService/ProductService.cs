@@ -58,11 +58,11 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.MemberService
             try
             {
                 parms = GetParameters(entity);
-                object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
 
-                if (obj != null && Convert.ToInt32(obj) > 0)
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
                 {
-                    keyID = int.Parse(obj.ToString());
+                    keyID = int.Parse(insertedID.ToString());
                 }
 
                 return true;

@@ -75,10 +75,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.MemberService
             try
             {
                 this.parms = GetParameters(entity);
-                object obj = SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
-                if (obj != null && Convert.ToInt32(obj) > 0)
+                object insertedID = SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
                 {
-                    keyID = int.Parse(obj.ToString());
+                    keyID = int.Parse(insertedID.ToString());
                 }
 
                 return true;

@@ -34,10 +34,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.PointCard
             try
             {
                 parms = GetParameters(entity);
-                object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
-                if(obj!=null && Convert.ToInt32(obj)>0)
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if(insertedID!=null && Convert.ToInt32(insertedID)>0)
                 {
-                    pointCardCharge_ID = int.Parse(obj.ToString());
+                    pointCardCharge_ID = int.Parse(insertedID.ToString());
                 }
                 return true;
             }

@@ -76,10 +76,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.SMS
             {
                 parms = GetParameters(entity);
 
-                object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
-                if (obj != null && Convert.ToInt32(obj) > 0)
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
                 {
-                    masterID = int.Parse(obj.ToString());
+                    masterID = int.Parse(insertedID.ToString());
                 }
 
                 return true;

@@ -126,17 +126,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.SMS
         /// <param name="rID">数据编号</param>
         public bool ExistsByID(int rID)
         {
-            bool flag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
                 SqlDataReader objReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (objReader.Read())
                 {
-                    flag = true;
+                    exists = true;
                 }
                 objReader.Close();
-                return flag;
+                return exists;
             }
             catch (Exception ex)
             {
@@ -150,7 +150,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.SMS
         /// <param name="name">名称</param>
         public bool ExistsByName(string name)
         {
-            bool flag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = new SqlParameter[] 
@@ -160,10 +160,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.SMS
                 SqlDataReader objReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (objReader.Read())
                 {
-                    flag = true;
+                    exists = true;
                 }
                 objReader.Close();
-                return flag;
+                return exists;
             }
             catch (Exception ex)
             {

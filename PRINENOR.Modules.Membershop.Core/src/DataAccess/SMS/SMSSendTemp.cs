@@ -105,7 +105,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.SMS
         /// </summary>
         public bool Exists(string memberID,string sessionID)
         {
-            bool flag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = new SqlParameter[] 
@@ -116,10 +116,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.SMS
                 SqlDataReader objReader = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS, parms);
                 if (objReader.Read())
                 {
-                    flag = true;
+                    exists = true;
                 }
                 objReader.Close();
-                return flag;
+                return exists;
             }
             catch (Exception ex)
             {

@@ -60,10 +60,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
 				#region 输入参数
 				this.parms=GetParameters(entity);	
 				#endregion
-				var obj=VU.SQLHelper.ExecuteScalar(trans,CommandType.Text, SQL_INSERT,this.parms);
-                if (obj != null && Convert.ToInt32(obj) > 0)
+				var insertedID=VU.SQLHelper.ExecuteScalar(trans,CommandType.Text, SQL_INSERT,this.parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
                 {
-                    masterID = int.Parse(obj.ToString());
+                    masterID = int.Parse(insertedID.ToString());
                 }
                 return true;
 			}

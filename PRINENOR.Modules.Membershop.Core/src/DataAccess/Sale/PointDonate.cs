@@ -53,10 +53,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
             try
             {
                 this.parms = GetParameters(entity);
-                object obj = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
-                if (obj != null && Convert.ToInt32(obj) > 0)
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
                 {
-                    RID = int.Parse(obj.ToString());
+                    RID = int.Parse(insertedID.ToString());
                 }
                 return true;
             }
