@@ -112,8 +112,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Charge
                         //更新在线支付本地系统订单号
                         if (string.IsNullOrEmpty(entity.Payonline_OrderNo) == false)
                         {
-                            bool flag = new Payonline().UpdateLocalSystemOrderInfo(entity.Payonline_OrderNo, entity.BizNo, transactionWrapper.Transaction);
-                            if (flag == false)
+                            bool isUpdated = new Payonline().UpdateLocalSystemOrderInfo(entity.Payonline_OrderNo, entity.BizNo, transactionWrapper.Transaction);
+                            if (isUpdated == false)
                             {
                                 throw new Exception("更新在线支付本地系统订单信息失败！");
                             }

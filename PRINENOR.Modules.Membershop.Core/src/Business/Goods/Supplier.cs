@@ -351,8 +351,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                 string safeShopCode = SqlEscape(shopCode);
                 // The shop prefix "code_" is stripped so that only the numeric suffix is compared
                 // as the maximum, and only within this shop's rows.
-                int num = DataAccess.DBUtils.GetMaxValue(Config.DBConfig.Tb_Prefix+"ChargeItem_Suppliers", "replace(Supplier_Code,'"+safeShopCode+"_','')", "Shop_Code='" + safeShopCode + "'",true);
-                string maxNumstr = num.ToString();
+                int maxNum = DataAccess.DBUtils.GetMaxValue(Config.DBConfig.Tb_Prefix+"ChargeItem_Suppliers", "replace(Supplier_Code,'"+safeShopCode+"_','')", "Shop_Code='" + safeShopCode + "'",true);
+                string maxNumstr = maxNum.ToString();
                 // When the max helper returns 1, numbering starts at 1001. For shop "S01" the
                 // first supplier gets "S01_1001". Any other value is appended as returned, such as
                 // 1005 giving "S01_1005".

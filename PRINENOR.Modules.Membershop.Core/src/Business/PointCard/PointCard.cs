@@ -131,14 +131,14 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
                     {
                         scope.BeginTrans();
 
-                        bool result1 = pointCardObj.Delete(pointCard_ID, scope.Transaction);
+                        bool isCardDeleted = pointCardObj.Delete(pointCard_ID, scope.Transaction);
                         // The card row and its charge items are deleted in one transaction so
                         // neither is left without the other.
                         chargeItemObj.DeleteByMasterID(pointCard_ID, scope.Transaction);
 
                         // A card with no charge items makes DeleteByMasterID report false; the
                         // card is still deleted.
-                        if (result1)
+                        if (isCardDeleted)
                         {
                             scope.Complete();
                             return true;
@@ -195,24 +195,24 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
                     {
                         scope.BeginTrans();
 
-                        bool result1 = pointCardObj.Update(entity, scope.Transaction);
+                        bool isCardUpdated = pointCardObj.Update(entity, scope.Transaction);
                         // 销售项目，先全部删除，之后再重新插入
-                        bool result2 = chargeItemObj.DeleteByMasterID(entity.PointCard_ID, scope.Transaction);
-                        // result3 starts false, so an entity with an empty ChargeItems list fails
+                        bool areItemsDeleted = chargeItemObj.DeleteByMasterID(entity.PointCard_ID, scope.Transaction);
+                        // isItemInserted starts false, so an entity with an empty ChargeItems list fails
                         // the update and the transaction is not completed.
-                        bool result3 = false;
+                        bool isItemInserted = false;
                         foreach (PointCardChargeItemInfo item in entity.ChargeItems)
                         {
                             item.PointCard_ID = entity.PointCard_ID;
-                            result3 = chargeItemObj.Insert(item, scope.Transaction);
+                            isItemInserted = chargeItemObj.Insert(item, scope.Transaction);
 
                             // The first failed insert stops the loop; the remaining items are not
                             // attempted and the transaction is left incomplete.
-                            if (!result3)
+                            if (!isItemInserted)
                                 break;
                         }
 
-                        if (result1 && result2 && result3)
+                        if (isCardUpdated && areItemsDeleted && isItemInserted)
                         {
                             scope.Complete();
                             return true;

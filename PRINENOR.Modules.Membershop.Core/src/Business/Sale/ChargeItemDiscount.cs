@@ -38,7 +38,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                     try
                     {
                         tw.BeginTrans();
-                        bool flag = true;
+                        bool allInserted = true;
 
                         string itemCode=items[0].Item_Code;
                         string shopCode=items[0].Shop_Code;
@@ -51,17 +51,17 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                         {
                             if (!chargeItemDiscountObj.Insert(item.Shop_Code, item.Item_Code, item.Level_Code, item.Member_Discount, item.Member_Price, tw.Transaction))
                             {
-                                flag = false;
+                                allInserted = false;
                                 break;
                             }
                         }
 
-                        if (flag)
+                        if (allInserted)
                         {
                             tw.Complete();
                         }
 
-                        return flag;
+                        return allInserted;
                     }
                     catch (Exception)
                     {
@@ -85,12 +85,12 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                     try
                     {
                         tw.BeginTrans();
-                        bool flag = true;
+                        bool isDeleted = true;
 
                         //清除指定商品编码的折扣设置
-                        flag = chargeItemDiscountObj.DeleteByItemCode(shopCode, itemCode, tw.Transaction);
+                        isDeleted = chargeItemDiscountObj.DeleteByItemCode(shopCode, itemCode, tw.Transaction);
 
-                        if (flag)
+                        if (isDeleted)
                         {
                             tw.Complete();
                         }
