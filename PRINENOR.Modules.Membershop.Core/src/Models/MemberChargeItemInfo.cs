@@ -111,18 +111,18 @@ namespace PRINENOR.Modules.Membershop.Core.Models
         /// Flat copy. Null strings become empty strings on the copy.
         /// </summary>
         public MemberChargeItemInfo Clone() {
-            MemberChargeItemInfo tmp = new MemberChargeItemInfo();
-            tmp.RID = this.RID;
-            tmp.MemberID = this.MemberID;
-            tmp.Item_Type = this.Item_Type;
-            tmp.Item_Code = this.Item_Code;
-            tmp.Item_Name = this.Item_Name;
-            tmp.Unit = this.Unit;
-            tmp.Quantity = this.Quantity;
-            tmp.Consumed_Quantity = this.Consumed_Quantity;
-            tmp.Expire_Date = this.Expire_Date;
+            MemberChargeItemInfo clone = new MemberChargeItemInfo();
+            clone.RID = this.RID;
+            clone.MemberID = this.MemberID;
+            clone.Item_Type = this.Item_Type;
+            clone.Item_Code = this.Item_Code;
+            clone.Item_Name = this.Item_Name;
+            clone.Unit = this.Unit;
+            clone.Quantity = this.Quantity;
+            clone.Consumed_Quantity = this.Consumed_Quantity;
+            clone.Expire_Date = this.Expire_Date;
 
-            return tmp;
+            return clone;
         }
     }
 }

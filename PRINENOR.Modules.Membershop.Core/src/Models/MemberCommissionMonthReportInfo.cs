@@ -51,13 +51,13 @@ namespace PRINENOR.Modules.Membershop.Core.Models
         /// </summary>
         public MemberCommissionMonthReportInfo Clone()
         {
-            MemberCommissionMonthReportInfo tmp = new MemberCommissionMonthReportInfo();
-            tmp.RID = this.RID;
-            tmp.MemberID = this.MemberID;
-            tmp.MonthStr = this.MonthStr;
-            tmp.Commissions = this.Commissions;
+            MemberCommissionMonthReportInfo clone = new MemberCommissionMonthReportInfo();
+            clone.RID = this.RID;
+            clone.MemberID = this.MemberID;
+            clone.MonthStr = this.MonthStr;
+            clone.Commissions = this.Commissions;
 
-            return tmp;
+            return clone;
         }
     }
 }

@@ -34,11 +34,11 @@ namespace PRINENOR.Modules.Membershop.Core.Models
 
         public MemberCommissionSettingInfo Clone()
         {
-            MemberCommissionSettingInfo tmp = new MemberCommissionSettingInfo();
-            tmp.Level = this.Level;
-            tmp.Percentage = this.Percentage;
+            MemberCommissionSettingInfo clone = new MemberCommissionSettingInfo();
+            clone.Level = this.Level;
+            clone.Percentage = this.Percentage;
 
-            return tmp;
+            return clone;
         }
     }
 }

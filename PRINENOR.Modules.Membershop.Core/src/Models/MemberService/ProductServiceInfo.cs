@@ -374,59 +374,59 @@ namespace PRINENOR.Modules.Membershop.Core.Models.MemberService
         /// cloned, so editing the copy's lists or entries leaves this record untouched.
         /// </summary>
         public ProductServiceInfo Clone() {
-            ProductServiceInfo tmp = new ProductServiceInfo();
-            tmp.RID = this.RID;
-            tmp.Consume_ID = this.Consume_ID;
+            ProductServiceInfo clone = new ProductServiceInfo();
+            clone.RID = this.RID;
+            clone.Consume_ID = this.Consume_ID;
             // Copying through the getters turns null strings into empty strings. A null field on
             // the source is stored as "" on the copy, so a null-versus-empty check can differ
             // between the two.
-            tmp.Consume_BizNo = this.Consume_BizNo;
-            tmp.CardNo = this.CardNo;
-            tmp.MemberID = this.MemberID;
-            tmp.Name = this.Name;
-            tmp.Sex = this.Sex;
-            tmp.MobileNo = this.MobileNo;
-            tmp.Item_Type = this.Item_Type;
-            tmp.Item_Category = this.Item_Category;
-            tmp.Item_Code = this.Item_Code;
-            tmp.Item_Name = this.Item_Name;
-            tmp.Charges = this.Charges;
-            tmp.Salesman_Code = this.Salesman_Code;
-            tmp.Salesman_Name = this.Salesman_Name;
-            tmp.Service_BeginDate = this.Service_BeginDate;
-            tmp.Service_EndDate = this.Service_EndDate;
-            tmp.UID = this.UID;
-            tmp.Service_Desc = this.Service_Desc;
-            tmp.Remark = this.Remark;
-            tmp.Register_Date = this.Register_Date;
-            tmp.Operator_Code = this.Operator_Code;
-            tmp.Operator_Name = this.Operator_Name;
-            tmp.Shop_Code = this.Shop_Code;
-            tmp.Shop_Name = this.Shop_Name;
-            tmp.Status = this.Status;
-            tmp.Renew_Times = this.Renew_Times;
-            tmp.Renew_Intention = this.Renew_Intention;
-            tmp.Last_Notify_Times = this.Last_Notify_Times;
-            tmp.Last_Notify_Date = this.Last_Notify_Date;
-            tmp.Last_Notify_OperatorCode = this.Last_Notify_OperatorCode;
-            tmp.Last_Notify_OperatorName = this.Last_Notify_OperatorName;
+            clone.Consume_BizNo = this.Consume_BizNo;
+            clone.CardNo = this.CardNo;
+            clone.MemberID = this.MemberID;
+            clone.Name = this.Name;
+            clone.Sex = this.Sex;
+            clone.MobileNo = this.MobileNo;
+            clone.Item_Type = this.Item_Type;
+            clone.Item_Category = this.Item_Category;
+            clone.Item_Code = this.Item_Code;
+            clone.Item_Name = this.Item_Name;
+            clone.Charges = this.Charges;
+            clone.Salesman_Code = this.Salesman_Code;
+            clone.Salesman_Name = this.Salesman_Name;
+            clone.Service_BeginDate = this.Service_BeginDate;
+            clone.Service_EndDate = this.Service_EndDate;
+            clone.UID = this.UID;
+            clone.Service_Desc = this.Service_Desc;
+            clone.Remark = this.Remark;
+            clone.Register_Date = this.Register_Date;
+            clone.Operator_Code = this.Operator_Code;
+            clone.Operator_Name = this.Operator_Name;
+            clone.Shop_Code = this.Shop_Code;
+            clone.Shop_Name = this.Shop_Name;
+            clone.Status = this.Status;
+            clone.Renew_Times = this.Renew_Times;
+            clone.Renew_Intention = this.Renew_Intention;
+            clone.Last_Notify_Times = this.Last_Notify_Times;
+            clone.Last_Notify_Date = this.Last_Notify_Date;
+            clone.Last_Notify_OperatorCode = this.Last_Notify_OperatorCode;
+            clone.Last_Notify_OperatorName = this.Last_Notify_OperatorName;
             // A new list is built instead of sharing this.RenewLogs, so adding or removing entries
             // on the clone does not change the source.
-            List<ProductServiceRenewLogInfo> list = new List<ProductServiceRenewLogInfo>();
+            List<ProductServiceRenewLogInfo> renewLogs = new List<ProductServiceRenewLogInfo>();
             // Reading RenewLogs here creates an empty list on the source if it had none. Clone
             // therefore can change the source's field from null to an empty list.
             foreach (ProductServiceRenewLogInfo item in this.RenewLogs) {
-                list.Add(item.Clone());
+                renewLogs.Add(item.Clone());
             }
-            tmp.RenewLogs = list;
+            clone.RenewLogs = renewLogs;
             
-            List<ProductServiceOprLogInfo> list2 = new List<ProductServiceOprLogInfo>();
+            List<ProductServiceOprLogInfo> oprLogs = new List<ProductServiceOprLogInfo>();
             foreach (ProductServiceOprLogInfo item in this.OprLogs) {
-                list2.Add(item.Clone());
+                oprLogs.Add(item.Clone());
             }
-            tmp.OprLogs = list2;
+            clone.OprLogs = oprLogs;
             
-            return tmp;
+            return clone;
         }
 
         /// <summary>

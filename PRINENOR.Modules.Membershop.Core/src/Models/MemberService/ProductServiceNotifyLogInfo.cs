@@ -230,30 +230,30 @@ namespace PRINENOR.Modules.Membershop.Core.Models.MemberService
         /// Flat copy. Null strings become empty strings on the copy.
         /// </summary>
         public ProductServiceNotifyLogInfo Clone() {
-            ProductServiceNotifyLogInfo tmp = new ProductServiceNotifyLogInfo();
-            tmp.RID = this.RID;
-            tmp.Shop_Code = this.Shop_Code;
-            tmp.Shop_Name = this.Shop_Name;
-            tmp.SMSNotify_LogID = this.SMSNotify_LogID;
-            tmp.ProductService_ID = this.ProductService_ID;
-            tmp.CardNo = this.CardNo;
-            tmp.MemberID = this.MemberID;
-            tmp.Name = this.Name;
-            tmp.MobileNo = this.MobileNo;
-            tmp.Item_Code = this.Item_Code;
-            tmp.Item_Name = this.Item_Name;
-            tmp.Item_Charges = this.Item_Charges;
-            tmp.Service_EndDate = this.Service_EndDate;
-            tmp.Item_UID = this.Item_UID;
-            tmp.Notify_Content = this.Notify_Content;
-            tmp.Operator_Code = this.Operator_Code;
-            tmp.Operator_Name = this.Operator_Name;
-            tmp.Notify_Date = this.Notify_Date;
-            tmp.Notify_Way = this.Notify_Way;
-            tmp.Customer_Intention = this.Customer_Intention;
-            tmp.Remark = this.Remark;
+            ProductServiceNotifyLogInfo clone = new ProductServiceNotifyLogInfo();
+            clone.RID = this.RID;
+            clone.Shop_Code = this.Shop_Code;
+            clone.Shop_Name = this.Shop_Name;
+            clone.SMSNotify_LogID = this.SMSNotify_LogID;
+            clone.ProductService_ID = this.ProductService_ID;
+            clone.CardNo = this.CardNo;
+            clone.MemberID = this.MemberID;
+            clone.Name = this.Name;
+            clone.MobileNo = this.MobileNo;
+            clone.Item_Code = this.Item_Code;
+            clone.Item_Name = this.Item_Name;
+            clone.Item_Charges = this.Item_Charges;
+            clone.Service_EndDate = this.Service_EndDate;
+            clone.Item_UID = this.Item_UID;
+            clone.Notify_Content = this.Notify_Content;
+            clone.Operator_Code = this.Operator_Code;
+            clone.Operator_Name = this.Operator_Name;
+            clone.Notify_Date = this.Notify_Date;
+            clone.Notify_Way = this.Notify_Way;
+            clone.Customer_Intention = this.Customer_Intention;
+            clone.Remark = this.Remark;
 
-            return tmp;
+            return clone;
         }
     }
 }

@@ -118,18 +118,18 @@ namespace PRINENOR.Modules.Membershop.Core.Models.MemberService
         /// the copy.
         /// </summary>
         public ProductServiceOprLogInfo Clone() {
-            ProductServiceOprLogInfo tmp = new ProductServiceOprLogInfo();
-            tmp.RID = this.RID;
-            tmp.ProductService_ID = this.ProductService_ID;
-            tmp.Operator_Code = this.Operator_Code;
-            tmp.Operator_Name = this.Operator_Name;
-            tmp.Opr_Desc = this.Opr_Desc;
-            tmp.Opr_IP = this.Opr_IP;
-            tmp.Opr_Date = this.Opr_Date;
-            tmp.Operator_Shop_Code = this.Operator_Shop_Code;
-            tmp.Operator_Shop_Name = this.Operator_Shop_Name;
+            ProductServiceOprLogInfo clone = new ProductServiceOprLogInfo();
+            clone.RID = this.RID;
+            clone.ProductService_ID = this.ProductService_ID;
+            clone.Operator_Code = this.Operator_Code;
+            clone.Operator_Name = this.Operator_Name;
+            clone.Opr_Desc = this.Opr_Desc;
+            clone.Opr_IP = this.Opr_IP;
+            clone.Opr_Date = this.Opr_Date;
+            clone.Operator_Shop_Code = this.Operator_Shop_Code;
+            clone.Operator_Shop_Name = this.Operator_Shop_Name;
 
-            return tmp;
+            return clone;
         }
 
     }

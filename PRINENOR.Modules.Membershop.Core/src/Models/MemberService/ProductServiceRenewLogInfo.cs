@@ -241,30 +241,30 @@ namespace PRINENOR.Modules.Membershop.Core.Models.MemberService
         /// are read through the getters.
         /// </summary>
         public ProductServiceRenewLogInfo Clone() {
-            ProductServiceRenewLogInfo tmp = new ProductServiceRenewLogInfo();
-            tmp.RID = this.RID;
-            tmp.ProductService_ID = this.ProductService_ID;
-            tmp.Consume_ID = this.Consume_ID;
-            tmp.Renew_Amount = this.Renew_Amount;
-            tmp.PayType_Code = this.PayType_Code;
-            tmp.PayType_Name = this.PayType_Name;
-            tmp.Salesman_Code = this.Salesman_Code;
-            tmp.Salesman_Name = this.Salesman_Name;
-            tmp.Old_Service_EndDate = this.Old_Service_EndDate;
-            tmp.Service_BeginDate = this.Service_BeginDate;
-            tmp.Service_EndDate = this.Service_EndDate;
-            tmp.Renew_Number = this.Renew_Number;
-            tmp.Renew_Unit = this.Renew_Unit;
-            tmp.Renew_Date = this.Renew_Date;
-            tmp.Operator_Code = this.Operator_Code;
-            tmp.Operator_Name = this.Operator_Name;
-            tmp.Shop_Code = this.Shop_Code;
-            tmp.Shop_Name = this.Shop_Name;
-            tmp.Remark = this.Remark;
-            tmp.Status = this.Status;
-            tmp.Payonline_OrderNo = this.Payonline_OrderNo;
+            ProductServiceRenewLogInfo clone = new ProductServiceRenewLogInfo();
+            clone.RID = this.RID;
+            clone.ProductService_ID = this.ProductService_ID;
+            clone.Consume_ID = this.Consume_ID;
+            clone.Renew_Amount = this.Renew_Amount;
+            clone.PayType_Code = this.PayType_Code;
+            clone.PayType_Name = this.PayType_Name;
+            clone.Salesman_Code = this.Salesman_Code;
+            clone.Salesman_Name = this.Salesman_Name;
+            clone.Old_Service_EndDate = this.Old_Service_EndDate;
+            clone.Service_BeginDate = this.Service_BeginDate;
+            clone.Service_EndDate = this.Service_EndDate;
+            clone.Renew_Number = this.Renew_Number;
+            clone.Renew_Unit = this.Renew_Unit;
+            clone.Renew_Date = this.Renew_Date;
+            clone.Operator_Code = this.Operator_Code;
+            clone.Operator_Name = this.Operator_Name;
+            clone.Shop_Code = this.Shop_Code;
+            clone.Shop_Name = this.Shop_Name;
+            clone.Remark = this.Remark;
+            clone.Status = this.Status;
+            clone.Payonline_OrderNo = this.Payonline_OrderNo;
 
-            return tmp;
+            return clone;
         }
     }
 }

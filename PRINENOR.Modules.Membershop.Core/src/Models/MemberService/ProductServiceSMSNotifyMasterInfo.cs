@@ -131,20 +131,20 @@ namespace PRINENOR.Modules.Membershop.Core.Models.MemberService
         /// Flat copy of every field. Null strings come back empty.
         /// </summary>
         public ProductServiceSMSNotifyMasterInfo Clone() {
-            ProductServiceSMSNotifyMasterInfo tmp = new ProductServiceSMSNotifyMasterInfo();
-            tmp.RID = this.RID;
-            tmp.Shop_Code = this.Shop_Code;
-            tmp.Shop_Name = this.Shop_Name;
-            tmp.SMS_Interface_ID = this.SMS_Interface_ID;
-            tmp.SMS_Interface_Name = this.SMS_Interface_Name;
-            tmp.Notify_Count = this.Notify_Count;
-            tmp.ServiceExpire_BeginDate = this.ServiceExpire_BeginDate;
-            tmp.ServiceExpire_EndDate = this.ServiceExpire_EndDate;
-            tmp.Notify_Content = this.Notify_Content;
-            tmp.Operator_Code = this.Operator_Code;
-            tmp.Operator_Name = this.Operator_Name;
-            tmp.Notify_Date = this.Notify_Date;
-            return tmp;
+            ProductServiceSMSNotifyMasterInfo clone = new ProductServiceSMSNotifyMasterInfo();
+            clone.RID = this.RID;
+            clone.Shop_Code = this.Shop_Code;
+            clone.Shop_Name = this.Shop_Name;
+            clone.SMS_Interface_ID = this.SMS_Interface_ID;
+            clone.SMS_Interface_Name = this.SMS_Interface_Name;
+            clone.Notify_Count = this.Notify_Count;
+            clone.ServiceExpire_BeginDate = this.ServiceExpire_BeginDate;
+            clone.ServiceExpire_EndDate = this.ServiceExpire_EndDate;
+            clone.Notify_Content = this.Notify_Content;
+            clone.Operator_Code = this.Operator_Code;
+            clone.Operator_Name = this.Operator_Name;
+            clone.Notify_Date = this.Notify_Date;
+            return clone;
         }
     }
 }

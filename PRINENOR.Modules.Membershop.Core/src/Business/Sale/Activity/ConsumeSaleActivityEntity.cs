@@ -279,24 +279,24 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale.Activity
         /// </summary>
         public ConsumeSaleActivityEntity Clone()
         {
-            ConsumeSaleActivityEntity obj = new ConsumeSaleActivityEntity();
-            obj.Activity_Code = this.Activity_Code;
-            obj.Activity_Name = this.Activity_Name;
-            obj.Activity_Desc = this.Activity_Desc;
-            obj.Biz_Type = this.Biz_Type;
-            obj.Limit_Age_Range = this.Limit_Age_Range;
-            obj.Limit_Sex = this.Limit_Sex;
-            obj.Limit_Customer_Type = this.Limit_Customer_Type;
-            obj.Limit_Member_Level = this.Limit_Member_Level;
-            obj.Begin_Date = this.Begin_Date;
-            obj.End_Date = this.End_Date;
-            obj.Is_Donate_Amount = this.Is_Donate_Amount;
-            obj.Is_Donate_Gift = this.Is_Donate_Gift;
-            obj.Is_Donate_Point = this.Is_Donate_Point;
-            obj.Is_Donate_Voucher = this.Is_Donate_Voucher;
-            obj.Is_Discount_Amount = this.Is_Discount_Amount;
-            obj.Is_Discount_Rate = this.Is_Discount_Rate;
-            return obj;
+            ConsumeSaleActivityEntity clone = new ConsumeSaleActivityEntity();
+            clone.Activity_Code = this.Activity_Code;
+            clone.Activity_Name = this.Activity_Name;
+            clone.Activity_Desc = this.Activity_Desc;
+            clone.Biz_Type = this.Biz_Type;
+            clone.Limit_Age_Range = this.Limit_Age_Range;
+            clone.Limit_Sex = this.Limit_Sex;
+            clone.Limit_Customer_Type = this.Limit_Customer_Type;
+            clone.Limit_Member_Level = this.Limit_Member_Level;
+            clone.Begin_Date = this.Begin_Date;
+            clone.End_Date = this.End_Date;
+            clone.Is_Donate_Amount = this.Is_Donate_Amount;
+            clone.Is_Donate_Gift = this.Is_Donate_Gift;
+            clone.Is_Donate_Point = this.Is_Donate_Point;
+            clone.Is_Donate_Voucher = this.Is_Donate_Voucher;
+            clone.Is_Discount_Amount = this.Is_Discount_Amount;
+            clone.Is_Discount_Rate = this.Is_Discount_Rate;
+            return clone;
         }
 
         /// <summary>
