@@ -482,11 +482,10 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                         Dictionary<int, decimal> drawnQuantityDict = new Dictionary<int, decimal>();
                         foreach (ChargeItemInfo cii in chargeMasterInfo.ChargeItems)
                         {
-                            // x1 is the quantity to consume and x2 the amount allocated so far.
                             // The earlier availability check guarantees the matching rows can
-                            // cover x1.
-                            decimal x1 = cii.Quantity;
-                            decimal x2 = 0.0M;
+                            // cover quantityToConsume.
+                            decimal quantityToConsume = cii.Quantity;
+                            decimal allocatedQuantity = 0.0M;
                             Dictionary<int, string> memberChargeDict = new Dictionary<int, string>();
                             foreach (DataRow dr in memberChargeDT.Rows)
                             {
@@ -515,23 +514,23 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                                     // are needed and the rows have 3 and 4 available, the result
                                     // is 3 from the first row and 2 from the second, and the loop
                                     // then breaks.
-                                    if ((x2 + mici_availableQuantity) < x1)
+                                    if ((allocatedQuantity + mici_availableQuantity) < quantityToConsume)
                                     {
                                         // The row RID maps to "quantity|expire date". These two
                                         // parts are split back out and parsed at the update step
                                         // below, so the separator and both formats must stay in
                                         // step with that parsing.
                                         memberChargeDict.Add(mci_RID, mici_availableQuantity.ToString("F2") + "|" + ed.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture));
-                                        x2 += mici_availableQuantity;
+                                        allocatedQuantity += mici_availableQuantity;
                                         drawnQuantityDict[mci_RID] = drawnQuantity + mici_availableQuantity;
                                     }
                                     else
                                     {
-                                        // This is the last row needed. Only the remainder x1 - x2
+                                        // This is the last row needed. Only the remainder quantityToConsume - allocatedQuantity
                                         // is taken from it, which is never more than this row's
                                         // available quantity.
-                                        memberChargeDict.Add(mci_RID, (x1 - x2).ToString() + "|" + ed.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture));
-                                        drawnQuantityDict[mci_RID] = drawnQuantity + (x1 - x2);
+                                        memberChargeDict.Add(mci_RID, (quantityToConsume - allocatedQuantity).ToString() + "|" + ed.ToString("yyyy-MM-dd HH:mm", CultureInfo.InvariantCulture));
+                                        drawnQuantityDict[mci_RID] = drawnQuantity + (quantityToConsume - allocatedQuantity);
                                         break;
                                     }
                                 }

@@ -210,7 +210,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.DayAccount
             try
             {
                 // With isLasy true the entity is returned without loading Items.
-                DayAccountInfo dayAccountInfoEntity2 = dayAccountObj.GetEntity(rID);
+                DayAccountInfo dayAccountInfo = dayAccountObj.GetEntity(rID);
 
                 //如果非惰性模式
 
@@ -273,11 +273,11 @@ namespace PRINENOR.Modules.Membershop.Core.Business.DayAccount
                         items.Add(item);
                     }
 
-                    dayAccountInfoEntity2.Items = items;
+                    dayAccountInfo.Items = items;
 
                 }
 
-                return dayAccountInfoEntity2;
+                return dayAccountInfo;
             }
             catch (Exception ex)
             {

@@ -379,14 +379,14 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
         {
             try
             {
-                string sqlFilter1 = "Master_StockID=" + masterStockID;
+                string masterFilter = "Master_StockID=" + masterStockID;
                 if (!string.IsNullOrEmpty(sqlFilter))
                 {
-                    sqlFilter = sqlFilter1 + " AND " + sqlFilter;
+                    sqlFilter = masterFilter + " AND " + sqlFilter;
                 }
                 else
                 {
-                    sqlFilter = sqlFilter1;
+                    sqlFilter = masterFilter;
                 }
                 return stockDetailObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
             }

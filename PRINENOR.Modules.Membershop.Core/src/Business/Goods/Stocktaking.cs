@@ -849,13 +849,13 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                         // Setting Is_Adjusted inside the transaction is what makes the repeat
                         // check at the top hold. If this update were rolled back, the bill could
                         // be corrected again.
-                        string sql1 = "UPDATE " + DBConfig.Tb_Prefix + "ChargeItem_Stocktaking_Master SET "
+                        string markAdjustedSql = "UPDATE " + DBConfig.Tb_Prefix + "ChargeItem_Stocktaking_Master SET "
                             + "Is_Adjusted=" + ((int)(YesNo.Yes)).ToString("d") + ",Adjust_Type='" + adjustType + "' "
                             + "WHERE RID=" + stockBillID.ToString();
 
                         // The row count is not checked. A stockBillID with no master row would
                         // still commit the generated bills.
-                        DBUtils.ExecuteNonQuery(sql1, tran.Transaction);
+                        DBUtils.ExecuteNonQuery(markAdjustedSql, tran.Transaction);
 
                         #endregion
 

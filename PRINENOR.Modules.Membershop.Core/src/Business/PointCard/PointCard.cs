@@ -64,7 +64,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
                         // items share it.
                         entity.PointCard_ID = pointCardID;
 
-                        bool insResult1 = pointCardObj.Insert(entity, scope.Transaction);
+                        bool isCardInserted = pointCardObj.Insert(entity, scope.Transaction);
                         // result is never changed after this line, so success depends only on the
                         // card insert; charge item insert results are ignored.
                         bool result = true;
@@ -78,7 +78,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
                             chargeItemObj.Insert(item, scope.Transaction);
                         }
 
-                        if (insResult1 && result)
+                        if (isCardInserted && result)
                         {
                             scope.Complete();
                             return true;

@@ -91,8 +91,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
                         tw.BeginTrans();
 
                         int masterID = 0;
-                        bool ok1 = sMSSendObj.Insert(entity, tw.Transaction, out masterID);
-                        bool ok2 = true;
+                        bool isMasterInserted = sMSSendObj.Insert(entity, tw.Transaction, out masterID);
+                        bool areItemsInserted = true;
                         if (masterID == 0)
                         {
                             throw new Exception("插入主记录失败！");
@@ -100,10 +100,10 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
                         foreach (SMSSendItemInfo item in entity.SendItems)
                         {
                             item.MasterID = masterID;
-                            ok2 = ok2 && sMSSendItemObj.Insert(item, tw.Transaction);
+                            areItemsInserted = areItemsInserted && sMSSendItemObj.Insert(item, tw.Transaction);
                         }
 
-                        if (ok1 && ok2)
+                        if (isMasterInserted && areItemsInserted)
                         {
                             //没有抛出异常，则提交事务。  
                             tw.Complete();

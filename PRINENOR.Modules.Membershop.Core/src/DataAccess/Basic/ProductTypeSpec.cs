@@ -67,8 +67,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             bool exists = false;
             try
             {
-                SqlParameter[] paramArray1 = new SqlParameter[] { SQLHelper.MakeInParam("@ProductType_ID", SqlDbType.Int, productTypeID), SQLHelper.MakeInParam("@Spec_Name", SqlDbType.VarChar, spec_Name) };
-                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_NAME, paramArray1);
+                SqlParameter[] parameterValues = new SqlParameter[] { SQLHelper.MakeInParam("@ProductType_ID", SqlDbType.Int, productTypeID), SQLHelper.MakeInParam("@Spec_Name", SqlDbType.VarChar, spec_Name) };
+                SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_NAME, parameterValues);
                 if (dr.Read())
                 {
                     exists = true;
