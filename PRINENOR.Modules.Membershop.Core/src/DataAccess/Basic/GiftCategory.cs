@@ -208,12 +208,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tmpStr = sqlFilter.ToUpper().Trim();
-            if (tmpStr.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tmpStr.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -247,12 +247,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tmpStr = sqlFilter.ToUpper().Trim();
-            if (tmpStr.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tmpStr.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -286,12 +286,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string tmpStr = sqlFilter.ToUpper().Trim();
-                if (tmpStr.StartsWith("WHERE"))
+                string upperFilter = sqlFilter.ToUpper().Trim();
+                if (upperFilter.StartsWith("WHERE"))
                 {
                     throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (tmpStr.StartsWith("AND"))
+                if (upperFilter.StartsWith("AND"))
                 {
                     throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

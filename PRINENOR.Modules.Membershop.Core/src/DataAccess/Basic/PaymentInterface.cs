@@ -22,12 +22,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string SQLFILTER = sqlFilter.ToUpper().Trim();
-            if (SQLFILTER.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (SQLFILTER.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }

@@ -501,12 +501,12 @@ ORDER BY Create_Type";
         public DataTable GetEmployeeCommisionDetailDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -544,12 +544,12 @@ ORDER BY Create_Type";
             try
             {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-                if (sqlFilterIndetify.StartsWith("WHERE"))
+                string upperFilter = sqlFilter.ToUpper().Trim();
+                if (upperFilter.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (sqlFilterIndetify.StartsWith("AND"))
+                if (upperFilter.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -583,12 +583,12 @@ ORDER BY Create_Type";
             try
             {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-                if (sqlFilterIndetify.StartsWith("WHERE"))
+                string upperFilter = sqlFilter.ToUpper().Trim();
+                if (upperFilter.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (sqlFilterIndetify.StartsWith("AND"))
+                if (upperFilter.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -721,12 +721,12 @@ ORDER BY Create_Type";
         public DataTable GetMemberCommissionLogDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -764,12 +764,12 @@ ORDER BY Create_Type";
             try
             {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-                if (sqlFilterIndetify.StartsWith("WHERE"))
+                string upperFilter = sqlFilter.ToUpper().Trim();
+                if (upperFilter.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (sqlFilterIndetify.StartsWith("AND"))
+                if (upperFilter.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -800,12 +800,12 @@ ORDER BY Create_Type";
             try
             {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-                if (sqlFilterIndetify.StartsWith("WHERE"))
+                string upperFilter = sqlFilter.ToUpper().Trim();
+                if (upperFilter.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (sqlFilterIndetify.StartsWith("AND"))
+                if (upperFilter.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -907,12 +907,12 @@ ORDER BY Create_Type";
         public DataTable GetPointCardRemainingStatDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -945,12 +945,12 @@ ORDER BY Create_Type";
         public DataTable GetPointCardRemainingStatDataList2(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -985,12 +985,12 @@ ORDER BY Create_Type";
         public DataTable GetPointCardRemainingDetailDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -1027,12 +1027,12 @@ ORDER BY Create_Type";
             try
             {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-                if (sqlFilterIndetify.StartsWith("WHERE"))
+                string upperFilter = sqlFilter.ToUpper().Trim();
+                if (upperFilter.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (sqlFilterIndetify.StartsWith("AND"))
+                if (upperFilter.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -1063,12 +1063,12 @@ ORDER BY Create_Type";
         public DataTable GetChargeItemStockInSumDataList(string sqlFilter)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -1099,12 +1099,12 @@ ORDER BY Create_Type";
         public DataTable GetChargeItemStockInSumByClassDataList(string sqlFilter)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -1137,12 +1137,12 @@ ORDER BY Create_Type";
         public DataTable GetChargeItemSupplierSourceDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -1174,12 +1174,12 @@ ORDER BY Create_Type";
         public DataTable GetChargeItemSupplierProvideItemsDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -1211,12 +1211,12 @@ ORDER BY Create_Type";
         public DataTable GetChargeItemSupplierProvideSummaryDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -1251,12 +1251,12 @@ ORDER BY Create_Type";
         public DataTable GetChargeItemStockOutSumDataList(string sqlFilter)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -1287,12 +1287,12 @@ ORDER BY Create_Type";
         public DataTable GetChargeItemStockOutSumByClassDataList(string sqlFilter)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -1325,12 +1325,12 @@ ORDER BY Create_Type";
         public DataTable GetChargeItemStockOutSumByEmployeeDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -1365,12 +1365,12 @@ ORDER BY Create_Type";
         public DataTable GetChargeItemStockInsufficientDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -1448,12 +1448,12 @@ ORDER BY Create_Type";
         {
             
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -1526,12 +1526,12 @@ ORDER BY Create_Type";
         public DataTable GetEmployeeIntroducedMemberDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -1566,12 +1566,12 @@ ORDER BY Create_Type";
         public DataTable GetMemberConsumeDataList(string sqlFilter)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -1605,12 +1605,12 @@ ORDER BY Create_Type";
         public DataTable GetMemberCreateTypeDataList(string sqlFilter)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string sqlFilterIndetify = sqlFilter.ToUpper().Trim();
-            if (sqlFilterIndetify.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (sqlFilterIndetify.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }

@@ -180,12 +180,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tmpSql = sqlFilter.ToUpper().Trim();
-            if (tmpSql.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tmpSql.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -215,12 +215,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string tmpSql = sqlFilter.ToUpper().Trim();
-            if (tmpSql.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tmpSql.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -255,12 +255,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string tmpSql = sqlFilter.ToUpper().Trim();
-                if (tmpSql.StartsWith("WHERE"))
+                string upperFilter = sqlFilter.ToUpper().Trim();
+                if (upperFilter.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (tmpSql.StartsWith("AND"))
+                if (upperFilter.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
