@@ -104,17 +104,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
         /// </summary>    
         public bool ExistsByID(string level_Code)
         {
-            bool blnFlag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(level_Code);
                 SqlDataReader rdr = PRINENOR.Utils.SQLHelper.ExecuteReader(PRINENOR.Modules.Membershop.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (rdr.Read())
                 {
-                    blnFlag = true;
+                    exists = true;
                 }
                 rdr.Close();
-                return blnFlag;
+                return exists;
             }
             catch (System.Exception ex)
             {
@@ -128,7 +128,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
         /// </summary>    
         public bool ExistsByName(string level_Name)
         {
-            bool blnFlag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = new SqlParameter[]
@@ -138,10 +138,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
                 SqlDataReader rdr = PRINENOR.Utils.SQLHelper.ExecuteReader(PRINENOR.Modules.Membershop.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (rdr.Read())
                 {
-                    blnFlag = true;
+                    exists = true;
                 }
                 rdr.Close();
-                return blnFlag;
+                return exists;
             }
             catch (System.Exception ex)
             {

@@ -107,7 +107,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         /// <returns></returns>
         public bool ExistsByID(string employee_Code)
         {
-            bool b = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = this.GetKeyParameter(employee_Code);
@@ -116,10 +116,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
                     parms);
                 if (dr.Read())
                 {
-                    b = true;
+                    exists = true;
                 }
                 dr.Close();
-                return b;
+                return exists;
             }
             catch (Exception ex)
             {
@@ -134,7 +134,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         /// <returns></returns>
         public bool ExistsByName(string employee_Name)
         {
-            bool b = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = { SQLHelper.MakeInParam("@Employee_Name", SqlDbType.VarChar , employee_Name) };
@@ -143,10 +143,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
                     parms);
                 if (dr.Read())
                 {
-                    b = true;
+                    exists = true;
                 }
                 dr.Close();
-                return b;
+                return exists;
             }
             catch (Exception ex)
             {
@@ -161,7 +161,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         /// <param name="mobileNo">手机号码.</param>
         public bool ExistsByNameAndMobileNo(string employee_Name, string mobileNo)
         {
-            bool b = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = 
@@ -173,10 +173,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
                     SQL_EXISTS_BY_NAMEANDMOBILENO, parms);
                 if (dr.Read())
                 {
-                    b = true;
+                    exists = true;
                 }
                 dr.Close();
-                return b;
+                return exists;
             }
             catch (Exception ex)
             {

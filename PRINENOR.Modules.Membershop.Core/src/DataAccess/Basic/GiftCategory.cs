@@ -39,8 +39,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             try
             {
                 parms = GetParameters(entity);
-                int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
-                return val > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0;
             }
             catch (System.Exception e)
             {
@@ -61,8 +61,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             try
             {
                 SqlParameter[] parms = GetKeyParameter(category_Code);
-                int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-                return val > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return rowsAffected > 0;
             }
             catch (System.Exception e)
             {
@@ -82,8 +82,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             try
             {
                 parms = GetParameters(entity);
-                int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return val > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0;
             }
             catch (System.Exception e)
             {
@@ -105,8 +105,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
                      SQLHelper.MakeInParam("@Status",SqlDbType.VarChar,value),
                      SQLHelper.MakeInParam("@Category_Code",SqlDbType.VarChar,key)
                      };
-                int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
-                return val > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
+                return rowsAffected > 0;
             }
             catch (System.Exception e)
             {

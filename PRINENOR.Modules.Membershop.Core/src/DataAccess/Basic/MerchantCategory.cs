@@ -93,8 +93,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
                     SQLHelper.MakeInParam("@Status",SqlDbType.VarChar,entity.Status)
                     };
 
-                object a = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.StoredProcedure, PRO_INSERT, parms);
-                if (Convert.ToInt32(a) > 0)
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.StoredProcedure, PRO_INSERT, parms);
+                if (rowsAffected > 0)
                     return true;
                 else
                     return false;
@@ -116,8 +116,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             {
                 SqlParameter[] parms = GetKeyParameter(category_Code);
 
-                object a = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.StoredProcedure, PRO_DELETE, parms);
-                if (Convert.ToInt32(a) > 0)
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.StoredProcedure, PRO_DELETE, parms);
+                if (rowsAffected > 0)
                     return true;
                 else
                     return false;
@@ -145,8 +145,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
                     SQLHelper.MakeInParam("@Old_Parent_Code",SqlDbType.VarChar,oldParentCode)              
                     };
 
-                object a = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.StoredProcedure, PRO_UPDATE, parms);
-                if (Convert.ToInt32(a) > 0)
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.StoredProcedure, PRO_UPDATE, parms);
+                if (rowsAffected > 0)
                     return true;
                 else
                     return false;
@@ -166,8 +166,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
                     SQLHelper.MakeInParam("@Category_Code", SqlDbType.VarChar, key)
                     };
 
-                object a = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
-                if (Convert.ToInt32(a) > 0)
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
+                if (rowsAffected > 0)
                     return true;
                 else
                     return false;
@@ -187,8 +187,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
                     SQLHelper.MakeInParam("@Category_Code", SqlDbType.VarChar, categoryCode)
                     };
 
-                object a = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_ORDERINDEX, parms);
-                if (Convert.ToInt32(a) > 0)
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_ORDERINDEX, parms);
+                if (rowsAffected > 0)
                     return true;
                 else
                     return false;

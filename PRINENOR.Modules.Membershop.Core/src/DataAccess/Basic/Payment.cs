@@ -40,8 +40,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
 			try
 			{
 				this.parms = GetParameters(entity);
-                int n = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
-				return n > 0?true:false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+				return rowsAffected > 0?true:false;
 			}
 			catch(Exception ex)
 			{
@@ -63,8 +63,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
 			try
 			{
 				SqlParameter[] parms=GetKeyParameter( payType_Code);
-                int n = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-				return n > 0?true:false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+				return rowsAffected > 0?true:false;
 			}
 			catch(Exception ex)
 			{
@@ -85,8 +85,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
 			try
 			{
                 parms = GetParameters(entity);
-                int n = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-				return n > 0?true:false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+				return rowsAffected > 0?true:false;
 			}
 			catch(Exception ex)
 			{
@@ -108,8 +108,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
                 parms = new SqlParameter[]{
 					SQLHelper.MakeInParam("@Status",SqlDbType.VarChar,value),
 					SQLHelper.MakeInParam("@PayType_Code", SqlDbType.VarChar, key)};
-                int n = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
-				return n > 0?true:false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
+				return rowsAffected > 0?true:false;
 			}
 			catch(Exception ex)
 			{

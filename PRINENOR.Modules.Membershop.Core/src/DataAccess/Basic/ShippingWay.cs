@@ -79,8 +79,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             try
             {
                 parms = GetParameters(entity);
-                int n = Utility.SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = Utility.SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {
@@ -100,8 +100,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             try
             {
                 SqlParameter[] p = GetKeyParameter(way_ID);
-                int n = Utility.SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, p);
-                return n > 0 ? true : false;
+                int rowsAffected = Utility.SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, p);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {
@@ -120,8 +120,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             try
             {
                 parms = GetParameters(entity);
-                int n = Utility.SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = Utility.SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
             {
@@ -138,17 +138,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         /// <returns>是否成功</returns>
         public bool ExistsByID(int way_ID)
         {
-            bool b = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] p = GetKeyParameter(way_ID);
                 SqlDataReader r = Utility.SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, p);
                 if (r.Read())
                 {
-                    b = true;
+                    exists = true;
                 }
                 r.Close();
-                return b;
+                return exists;
             }
             catch (Exception e)
             {
@@ -163,7 +163,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         /// <returns>是否成功</returns>
         public bool ExistsByName(string way_Name)
         {
-            bool b = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] p = 
@@ -173,10 +173,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
                 SqlDataReader r = Utility.SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, p);
                 if (r.Read())
                 {
-                    b = true;
+                    exists = true;
                 }
                 r.Close();
-                return b;
+                return exists;
             }
             catch (Exception e)
             {

@@ -125,17 +125,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         /// </summary>    
         public bool ExistsByID(string shop_Code)
         {
-            bool blnFlag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(shop_Code);
                 SqlDataReader rdr = PRINENOR.Utils.SQLHelper.ExecuteReader(PRINENOR.Modules.Membershop.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (rdr.Read())
                 {
-                    blnFlag = true;
+                    exists = true;
                 }
                 rdr.Close();
-                return blnFlag;
+                return exists;
             }
             catch (System.Exception ex)
             {
@@ -149,7 +149,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         /// </summary>    
         public bool ExistsByName(string shop_Name)
         {
-            bool blnFlag = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = new SqlParameter[]
@@ -159,10 +159,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
                 SqlDataReader rdr = PRINENOR.Utils.SQLHelper.ExecuteReader(PRINENOR.Modules.Membershop.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (rdr.Read())
                 {
-                    blnFlag = true;
+                    exists = true;
                 }
                 rdr.Close();
-                return blnFlag;
+                return exists;
             }
             catch (System.Exception ex)
             {

@@ -182,9 +182,9 @@ WHERE Book_ID=@Book_ID";
             {
                 SqlParameter[] pk = GetKeyParameter(book_ID);
 
-                int res = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, pk);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, pk);
 
-                return res > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -205,9 +205,9 @@ WHERE Book_ID=@Book_ID";
             {
                 parms = GetParameters(entity);
 
-                int res = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
 
-                return res > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -593,9 +593,9 @@ WHERE Book_ID=@Book_ID";
                     SQLHelper.MakeInParam("@Bill_Status",SqlDbType.VarChar,billStatus),
                 };
 
-               int res = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_BILLSTATUS, parms);
+               int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_BILLSTATUS, parms);
 
-                return res > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -620,9 +620,9 @@ WHERE Book_ID=@Book_ID";
                     SQLHelper.MakeInParam("@CX_BizNo",SqlDbType.VarChar,cxBizNo),
                 };
 
-                int res = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_CXBIZNO, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_CXBIZNO, parms);
 
-                return res > 0 ? true : false;
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {

@@ -77,8 +77,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
             try
             {
                 SqlParameter[] parms = this.GetKeyParameter(rID);
-                int i = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception e)
             {
@@ -96,8 +96,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
             try
             {
                 parms = this.GetParameters(entity);
-                int i = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception e)
             {
@@ -119,8 +119,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
                     SQLHelper.MakeInParam("@Bill_No",SqlDbType.VarChar, billNo),
                 };
 
-                int i = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_PRINTINFO, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_PRINTINFO, parms);
+                return rowsAffected > 0;
             }
             catch (Exception e)
             {

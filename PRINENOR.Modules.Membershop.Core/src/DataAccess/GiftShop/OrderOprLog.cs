@@ -41,8 +41,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
             try
             {
                 this.parms = GetParameters(entity);
-                int r = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_INSERT, parms);
-                return r > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, this.SQL_INSERT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -60,8 +60,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
-                int r = SQLHelper.ExecuteNonQuery(PRINENOR.Modules.Membershop.Core.Config.DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, parms);
-                return r > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(PRINENOR.Modules.Membershop.Core.Config.DBConfig.ConnectionString, CommandType.Text, this.SQL_DELETE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -79,8 +79,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
             try
             {
                 this.parms = GetParameters(entity);
-                int r = SQLHelper.ExecuteNonQuery(PRINENOR.Modules.Membershop.Core.Config.DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
-                return r > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(PRINENOR.Modules.Membershop.Core.Config.DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -95,17 +95,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
         /// <returns></returns>
         public bool ExistsByID(int rID)
         {
-            bool r = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
                 SqlDataReader read = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_ID, parms);
                 if(read.Read())
                 {
-                    r = true;
+                    exists = true;
                 }
               read.Close();
-              return r;
+              return exists;
             }
             catch (Exception ex)
             {
@@ -120,7 +120,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
         /// <returns></returns>
         public bool ExistsByName(string operator_Name)
         {
-            bool r = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = { 
@@ -129,10 +129,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
               SqlDataReader read = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, this.SQL_EXISTS_BY_NAME, parms);
               if (read.Read())
               {
-                  r = true;
+                  exists = true;
               }
               read.Close();
-              return r;
+              return exists;
             }
             catch (Exception ex)
             {

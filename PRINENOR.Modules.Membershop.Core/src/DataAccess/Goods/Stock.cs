@@ -139,8 +139,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             try
             {
                 SqlParameter[] sqlparams = GetKeyParameter(rID);
-                int temp = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE,sqlparams);
-                return temp > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE,sqlparams);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -158,8 +158,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             try
             {
                 this.parms = GetParameters(entity);
-                int temp = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE,this.parms);
-                return temp > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE,this.parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -505,8 +505,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
                 this.parms[3] = SQLHelper.MakeInParam("@Stock_Amount_Refresh_Operator_Code", SqlDbType.VarChar, refreshOperatorCode);
                 this.parms[4] = SQLHelper.MakeInParam("@Stock_Amount_Refresh_Operator_Name", SqlDbType.VarChar, refreshOperatorName);
 
-                int temp = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STOCKAMOUNT, this.parms);
-                return temp > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STOCKAMOUNT, this.parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -548,8 +548,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
                 this.parms = new SqlParameter[1];
                 this.parms[0] = SQLHelper.MakeInParam("@Shop_Code", SqlDbType.VarChar, shopCode);
 
-                int temp = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_FINISH_STOCKINIT, this.parms);
-                return temp > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_FINISH_STOCKINIT, this.parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -569,8 +569,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
                 this.parms[1] = SQLHelper.MakeInParam("@Item_Code", SqlDbType.VarChar, itemCode);
                 this.parms[2] = SQLHelper.MakeInParam("@Lock_Desc", SqlDbType.VarChar, lockDesc);
 
-                int temp = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_LOCKSTOCK, this.parms);
-                return temp > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_LOCKSTOCK, this.parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -589,8 +589,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
                 this.parms[0] = SQLHelper.MakeInParam("@Shop_Code", SqlDbType.VarChar, shopCode);
                 this.parms[1] = SQLHelper.MakeInParam("@Item_Code", SqlDbType.VarChar, itemCode);
 
-                int temp = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_RELEASESTOCK, this.parms);
-                return temp > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_RELEASESTOCK, this.parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {

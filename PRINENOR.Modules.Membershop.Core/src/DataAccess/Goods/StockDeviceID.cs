@@ -63,8 +63,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             try
             {
                 parms = GetParameters(entity);
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -84,8 +84,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -105,8 +105,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             {
                 SqlParameter[] parms = new SqlParameter[] { SQLHelper.MakeInParam("@StockID", SqlDbType.Int, stockID),
                                                             SQLHelper.MakeInParam("@DeviceID", SqlDbType.VarChar, deviceID) };
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_BY_DEVICEID, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_BY_DEVICEID, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -126,8 +126,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             try
             {
                 parms = GetParameters(entity);
-                int i = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {

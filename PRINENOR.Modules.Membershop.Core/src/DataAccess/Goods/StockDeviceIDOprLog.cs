@@ -61,8 +61,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             try
             {
                 parms = GetParameters(entity);
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -82,8 +82,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
-                int i = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {
@@ -103,8 +103,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             try
             {
                 parms = GetParameters(entity);
-                int i = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return i > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {

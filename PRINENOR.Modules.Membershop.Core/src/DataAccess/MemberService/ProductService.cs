@@ -87,8 +87,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.MemberService
             try
             {
                 SqlParameter[] keyParms = GetKeyParameter(rID);
-                int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, keyParms);
-                return val > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, keyParms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -107,8 +107,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.MemberService
             try
             {
                 parms = GetParameters(entity);
-                int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return val > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -128,8 +128,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.MemberService
             try
             {
                 parms = GetParameters(entity);
-                int val = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE, parms);
-                return val > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -156,8 +156,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.MemberService
                            SQLHelper.MakeInParam("@Status", SqlDbType.VarChar, status)
                        };
 
-                int val = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATESTATUS,parms);
-                return val > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATESTATUS,parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -183,8 +183,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.MemberService
                            SQLHelper.MakeInParam("@Renew_Intention", SqlDbType.VarChar, renewIntention)
                        };
 
-                int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_RENEWINTENTION, parms);
-                return val > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_RENEWINTENTION, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -216,8 +216,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.MemberService
                             SQLHelper.MakeInParam("@Last_Notify_OperatorName", SqlDbType.VarChar, lastNotifyOperatorName) 
                         };
 
-                int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_LASTNOTIFYINFO, parms);
-                return val > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_LASTNOTIFYINFO, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {

@@ -98,8 +98,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.MemberService
             try
             {
                 this.parms = this.GetParameters(entity);
-                int Obj = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, this.parms);
-                return Obj > 0;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, this.SQL_UPDATE, this.parms);
+                return rowsAffected > 0;
             }
             catch (Exception ex)
             {

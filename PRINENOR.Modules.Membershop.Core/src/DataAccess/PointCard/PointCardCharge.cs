@@ -56,8 +56,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.PointCard
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
-                int val = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-                return (val > 0) ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return (rowsAffected > 0) ? true : false;
             }
             catch (Exception ex)
             {

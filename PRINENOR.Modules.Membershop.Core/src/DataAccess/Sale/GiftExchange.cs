@@ -93,8 +93,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
-                int rt = SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-                return (rt > 0 ? true : false);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return (rowsAffected > 0 ? true : false);
             }
             catch (Exception ex)
             {
@@ -112,9 +112,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
             try
             {
                 parms = GetParameters(entity);
-                int rt = SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(Config.DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
 
-                return (rt > 0 ? true : false);
+                return (rowsAffected > 0 ? true : false);
             }
             catch (Exception ex)
             {
@@ -137,9 +137,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
 				    SQLHelper.MakeInParam("@BizNo", SqlDbType.VarChar, bizNo),
 					SQLHelper.MakeInParam("@RID", SqlDbType.Int, chargeID)
 				};
-                int rt = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_BIZNO, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_BIZNO, parms);
 
-                return (rt > 0?true:false);
+                return (rowsAffected > 0?true:false);
             }
             catch (Exception ex)
             {
@@ -162,9 +162,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
 				    SQLHelper.MakeInParam("@Stock_Bill_No", SqlDbType.VarChar, stockBillNo),
 					SQLHelper.MakeInParam("@RID", SqlDbType.Int, RID)
 				};
-                int rt = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_STOCK_BILL_NO, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_STOCK_BILL_NO, parms);
 
-                return (rt > 0 ? true : false);
+                return (rowsAffected > 0 ? true : false);
             }
             catch (Exception ex)
             {
@@ -187,9 +187,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
 				    SQLHelper.MakeInParam("@RID", SqlDbType.Int, key),
                     SQLHelper.MakeInParam("@Bill_Status", SqlDbType.VarChar, billStatus)
 				};
-                int rt = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_BILLSTATUS, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_BILLSTATUS, parms);
 
-                return (rt > 0 ? true : false);
+                return (rowsAffected > 0 ? true : false);
             }
             catch (Exception ex)
             {
@@ -212,9 +212,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
 				    SQLHelper.MakeInParam("@RID", SqlDbType.Int, key),
                     SQLHelper.MakeInParam("@CX_BizNo", SqlDbType.VarChar, cxBizNo)
 				};
-                int rt = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_CXBIZNO, parms);
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_CXBIZNO, parms);
 
-                return (rt > 0 ? true : false);
+                return (rowsAffected > 0 ? true : false);
             }
             catch (Exception ex)
             {

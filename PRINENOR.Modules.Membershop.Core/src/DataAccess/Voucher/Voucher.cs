@@ -57,8 +57,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
                                            SQLHelper.MakeInParam("@Distributed_Quantity",SqlDbType.Int,entity.Distributed_Quantity),
                                            SQLHelper.MakeInParam("@Used_Quantity",SqlDbType.Int,entity.Used_Quantity)};
 
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_VOUCHER_DICT, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_VOUCHER_DICT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -105,8 +105,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
                                            SQLHelper.MakeInParam("@Used_Shop_Code",SqlDbType.VarChar,entity.Used_Shop_Code),
                                            SQLHelper.MakeInParam("@Used_Shop_Name",SqlDbType.Char,10,entity.Used_Shop_Name)};
 
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_VOUCHER_INSTANCE, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_VOUCHER_INSTANCE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -147,8 +147,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
                 parms = new SqlParameter[]{SQLHelper.MakeInParam("@Release_Quantity",SqlDbType.Int,releaseQuantity)
                                           ,SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode)};
 
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_VOUCHER_RELEASEQUANTITY, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_VOUCHER_RELEASEQUANTITY, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -198,8 +198,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
                                           SQLHelper.MakeInParam("@VoucherNo_Begin",SqlDbType.VarChar,beginNumber),
                                           SQLHelper.MakeInParam("@VoucherNo_End",SqlDbType.VarChar,endNumber)};
 
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_ALLOCATE_VOUCHERS, parms);
-                return i;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_ALLOCATE_VOUCHERS, parms);
+                return rowsAffected;
             }
             catch (Exception ex)
             {
@@ -234,8 +234,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
                                            SQLHelper.MakeInParam("@Shop_Code",SqlDbType.VarChar,entity.Shop_Code),
 
                                           };
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_SHOPVOUCHER, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_SHOPVOUCHER, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -265,8 +265,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
                 parms = new SqlParameter[]{SQLHelper.MakeInParam("@Quantity",SqlDbType.Int,addQuantity),
                                            SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode),
                                            SQLHelper.MakeInParam("@Shop_Code",SqlDbType.VarChar,shopCode)};
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_SHOPVOUCHER_QUANTITY, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_SHOPVOUCHER_QUANTITY, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -309,8 +309,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
                                           SQLHelper.MakeInParam("@Distribute_Operator_Name",SqlDbType.VarChar,operatorName),
                                           SQLHelper.MakeInParam("@VoucherNo",SqlDbType.VarChar,voucherNo)};
 
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DISTRIBUTE_VOUCHER, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DISTRIBUTE_VOUCHER, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -350,8 +350,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
                                            SQLHelper.MakeInParam("@Used_Shop_Name",SqlDbType.Char,10,entity.Used_Shop_Name),
                                            SQLHelper.MakeInParam("@Status",SqlDbType.VarChar,entity.Status),
                                            };
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_MEMBER_VOUCHER, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT_MEMBER_VOUCHER, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -377,8 +377,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
             {
                 parms = new SqlParameter[]{SQLHelper.MakeInParam("@MemberID",SqlDbType.VarChar,memberID),
                                            SQLHelper.MakeInParam("@VoucherNo",SqlDbType.VarChar,voucherNo)};
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_RECYCLE_MEMBER_VOUCHER, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_RECYCLE_MEMBER_VOUCHER, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -406,8 +406,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
                 parms = new SqlParameter[]{SQLHelper.MakeInParam("@Quantity",SqlDbType.Int,addQuantity),
                                            SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode),
                                            SQLHelper.MakeInParam("@Shop_Code",SqlDbType.VarChar,shopCode)};
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_SHOPVOUCHER_DISTRIBUTE_QUANTITY, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_SHOPVOUCHER_DISTRIBUTE_QUANTITY, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -433,8 +433,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
             {
                 parms = new SqlParameter[]{SQLHelper.MakeInParam("@Quantity",SqlDbType.Int,addQuantity),
                                           SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode)};
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_VOUCHERDICT_DISTRIBUTE_QUANTITY, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_VOUCHERDICT_DISTRIBUTE_QUANTITY, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -471,8 +471,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
                                             SQLHelper.MakeInParam("@Used_Shop_Name",SqlDbType.VarChar,shopName),
                                             SQLHelper.MakeInParam("@VoucherNo",SqlDbType.VarChar,voucherNo)
                                           };
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_CONSUME_VOUCHER, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_CONSUME_VOUCHER, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -501,8 +501,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
             {
                 parms = new SqlParameter[]{SQLHelper.MakeInParam("@Quantity",SqlDbType.Int,addQuantity),
                                           SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode)};
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_VOUCHERDICT_USED_QUANTITY, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_VOUCHERDICT_USED_QUANTITY, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -533,8 +533,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
                 parms = new SqlParameter[]{SQLHelper.MakeInParam("@Quantity",SqlDbType.Int,addQuantity),
                                            SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode),
                                            SQLHelper.MakeInParam("@Shop_Code",SqlDbType.VarChar,shopCode)};
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_SHOPVOUCHER_USED_QUANTITY, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_UPDATE_SHOPVOUCHER_USED_QUANTITY, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -560,8 +560,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
             try
             {
                 parms = new SqlParameter[]{SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode)};
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_VOUCHER_DICT, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_VOUCHER_DICT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -587,8 +587,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
             try
             {
                 parms = new SqlParameter[]{SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode)};
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_VOUCHER_RELEASELOG, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_VOUCHER_RELEASELOG, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -614,8 +614,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
             try
             {
                 parms = new SqlParameter[]{SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode)};
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_VOUCHER_INSTANCES, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_VOUCHER_INSTANCES, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -640,8 +640,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
             try
             {
                 parms = new SqlParameter[]{SQLHelper.MakeInParam("@Voucher_Code",SqlDbType.VarChar,voucherCode)};
-                int i = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_SHOP_VOUCHERS, parms);
-                return i > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_DELETE_SHOP_VOUCHERS, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {

@@ -46,8 +46,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
             try
             {
                 parms = GetParameters(entity);
-                int n = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -63,8 +63,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
-                int n = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -97,8 +97,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
             try
             {
                 parms = GetParameters(entity);
-                int n = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -111,18 +111,18 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
         /// </summary>
         public bool ExistsByID(int rID)
         {
-            bool b = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
                 SqlDataReader rdr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (rdr.Read())
                 {
-                    b = true;
+                    exists = true;
                 }
                 rdr.Close();
 
-                return b;
+                return exists;
             }
             catch (Exception ex)
             {

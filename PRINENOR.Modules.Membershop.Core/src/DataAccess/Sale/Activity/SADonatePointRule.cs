@@ -184,7 +184,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
         /// <param name="rID">当前实体对象中的RID</param>
         public bool ExistsByID(int rID)
         {
-            bool val = false;
+            bool exists = false;
 
             try
             {
@@ -194,10 +194,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
 
                 if (objReader.Read())
                 {
-                    val = true;
+                    exists = true;
                 }
                 objReader.Close();
-                return val;
+                return exists;
             }
             catch (Exception ex)
             {

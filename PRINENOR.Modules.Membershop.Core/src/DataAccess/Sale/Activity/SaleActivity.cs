@@ -47,8 +47,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
             try
             {
                 parms = GetParameters(entity);
-                int n = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_INSERT, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -64,8 +64,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
             try
             {
                 SqlParameter[] parms = GetKeyParameter(activity_Code);
-                int n = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -81,8 +81,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
             try
             {
                 parms = GetParameters(entity);
-                int n = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -98,8 +98,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
                                             SQLHelper.MakeInParam("@Status", SqlDbType.VarChar, value),
                                             SQLHelper.MakeInParam("@Activity_Code", SqlDbType.VarChar, key)
                 };
-                int n = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_UPDATE_STATUS, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -115,8 +115,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
                                             SQLHelper.MakeInParam("@Activity_Code", SqlDbType.VarChar, key)
                 };
                 string strSql = string.Format(SQL_UPDATE_FIELDVALUE, new SqlCommandBuilder().QuoteIdentifier(fieldName));
-                int n = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, strSql, parms);
-                return n > 0 ? true : false;
+                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, strSql, parms);
+                return rowsAffected > 0 ? true : false;
             }
             catch (Exception ex)
             {
@@ -129,18 +129,18 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
         /// </summary>
         public bool ExistsByID(string activity_Code)
         {
-            bool b = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(activity_Code);
                 SqlDataReader rdr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (rdr.Read())
                 {
-                    b = true;
+                    exists = true;
                 }
                 rdr.Close();
 
-                return b;
+                return exists;
             }
             catch (Exception ex)
             {
@@ -153,18 +153,18 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
         /// </summary>
         public bool ExistsByName(string strategy_Name)
         {
-            bool b = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = new SqlParameter[]{SQLHelper.MakeInParam("@Activity_Name", SqlDbType.VarChar, strategy_Name)};
                 SqlDataReader rdr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (rdr.Read())
                 {
-                    b = true;
+                    exists = true;
                 }
                 rdr.Close();
 
-                return b;
+                return exists;
             }
             catch (Exception ex)
             {
