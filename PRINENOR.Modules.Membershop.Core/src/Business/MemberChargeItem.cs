@@ -28,8 +28,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
             errorMsg = null;
             try
             {
-                bool result = memberChargeItemObj.Insert(entity,trans);
-                return result;
+                return memberChargeItemObj.Insert(entity,trans);
             }
             catch (Exception ex)
             {
@@ -44,8 +43,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
         {
             try
             {
-                bool result = memberChargeItemObj.UpdateDonateQuantity(memberID, itemCode, quantity, expireDate, trans);
-                return result;
+                return memberChargeItemObj.UpdateDonateQuantity(memberID, itemCode, quantity, expireDate, trans);
             }
             catch (Exception ex)
             {
@@ -62,8 +60,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
         {
             try
             {
-                bool result = memberChargeItemObj.UpdateConsumedQuantity(RID, quantity, trans);
-                return result;
+                return memberChargeItemObj.UpdateConsumedQuantity(RID, quantity, trans);
             }
             catch (Exception ex)
             {
@@ -78,8 +75,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
         {
             try
             {
-                MemberChargeItemInfo result = memberChargeItemObj.GetEntity(rID);
-                return result;
+                return memberChargeItemObj.GetEntity(rID);
             }
             catch (Exception ex)
             {
@@ -92,8 +88,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
         {
             try
             {
-                DataTable result = memberChargeItemObj.GetDataListWithPrice(sqlFilter, orderBy);
-                return result;
+                return memberChargeItemObj.GetDataListWithPrice(sqlFilter, orderBy);
             }
             catch (Exception ex)
             {
@@ -110,8 +105,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
         {
             try
             {
-                DataTable result = memberChargeItemObj.GetDataList(sqlFilter, orderBy);
-                return result;
+                return memberChargeItemObj.GetDataList(sqlFilter, orderBy);
             }
             catch (Exception ex)
             {
@@ -126,8 +120,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
         {
             try
             {
-                DataTable result = memberChargeItemObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                return result;
+                return memberChargeItemObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
             }
             catch (Exception ex)
             {
@@ -142,8 +135,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
         {
             try
             {
-                int result = memberChargeItemObj.GetDataListCnt(sqlFilter);
-                return result;
+                return memberChargeItemObj.GetDataListCnt(sqlFilter);
             }
             catch (Exception ex)
             {
@@ -159,8 +151,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
             try
             {
                 DataTable dtb = memberChargeItemObj.GetDataList(sqlCondition, orderBy);
-                List<MemberChargeItemInfo> result = ConvertDataTableToEntityList(dtb);
-                return result;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -176,8 +167,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
             try
             {
                 DataTable dtb = memberChargeItemObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<MemberChargeItemInfo> result = ConvertDataTableToEntityList(dtb);
-                return result;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

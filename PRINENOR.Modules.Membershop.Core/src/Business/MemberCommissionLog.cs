@@ -186,8 +186,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
             try
             {
                 DataTable dtb = memberCommissionLogObj.GetDataList(sqlFilter, orderBy);
-                List<MemberCommissionLogInfo> elist = this.ConvertDataTableToEntityList(dtb);
-                return elist;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -207,8 +206,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
             try
             {
                 DataTable dtb = memberCommissionLogObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<MemberCommissionLogInfo> elist = this.ConvertDataTableToEntityList(dtb);
-                return elist;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -195,8 +195,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
             try
             {
                 DataTable dtb = memberCommissionMonthReportObj.GetDataList(sqlFilter, orderBy);
-                List<PRINENOR.Modules.Membershop.Core.Models.MemberCommissionMonthReportInfo> lstEntitys = ConvertDataTableToEntityList(dtb);
-                return lstEntitys;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -217,8 +216,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
             try
             {
                 DataTable dtb = memberCommissionMonthReportObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PRINENOR.Modules.Membershop.Core.Models.MemberCommissionMonthReportInfo> lstEntitys = ConvertDataTableToEntityList(dtb);
-                return lstEntitys;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -191,8 +191,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
             try
             {
                 DataTable dtb = memberCommissionSettingObj.GetDataList(sqlFilter, orderBy);
-                List<PRINENOR.Modules.Membershop.Core.Models.MemberCommissionSettingInfo> lstEntitys = ConvertDataTableToEntityList(dtb);
-                return lstEntitys;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -212,8 +211,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
             try
             {
                 DataTable dtb = memberCommissionSettingObj.GetDataList(sqlFilter, orderBy,trans);
-                List<PRINENOR.Modules.Membershop.Core.Models.MemberCommissionSettingInfo> lstEntitys = ConvertDataTableToEntityList(dtb);
-                return lstEntitys;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -234,8 +232,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
             try
             {
                 DataTable dtb = memberCommissionSettingObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PRINENOR.Modules.Membershop.Core.Models.MemberCommissionSettingInfo> lstEntitys = ConvertDataTableToEntityList(dtb);
-                return lstEntitys;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -281,8 +281,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
                 DataTable dataTable = memberPointCardObj.GetDataList(sqlCondition, orderBy);
                 // The whole result set is materialised into entities, so an empty sqlCondition
                 // that matches every row loads the full table into memory.
-                List<MemberPointCardInfo> entityList = ConvertDataTableToEntityList(dataTable);
-                return entityList;
+                return ConvertDataTableToEntityList(dataTable);
             }
             catch (Exception ex)
             {
@@ -303,8 +302,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
             try
             {
                 DataTable dataTable = memberPointCardObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<MemberPointCardInfo> entityList = ConvertDataTableToEntityList(dataTable);
-                return entityList;
+                return ConvertDataTableToEntityList(dataTable);
             }
             catch (Exception ex)
             {

@@ -32,9 +32,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business
 
                 string sql = @"SELECT * FROM " + DBConfig.Tb_Prefix + "Employees employee INNER JOIN ys_UPMS_Users users ON employee.Employee_Code=EmployeeNo WHERE UserID<>'administrator' " + sqlFilter + " ";
 
-                DataTable dt = DBUtils.ExecuteDataSet(sql).Tables[0];
-
-                return dt;
+                return DBUtils.ExecuteDataSet(sql).Tables[0];
             }
             catch (Exception ex)
             {

@@ -18,8 +18,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
         /// <returns>结果</returns>
         public static int ExecuteCount(string cmdText)
         {
-			int result = (int)SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, cmdText);	
-            return result;
+			return (int)SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, cmdText);
         }
 
         /// <summary>
@@ -30,8 +29,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
         /// <returns>结果</returns>
         public static int ExecuteCount(string cmdText, SqlTransaction trans)
         {			
-			int result = (int)SQLHelper.ExecuteScalar(trans, CommandType.Text, cmdText);				
-            return result;
+			return (int)SQLHelper.ExecuteScalar(trans, CommandType.Text, cmdText);
         }
 
         /// <summary>

@@ -299,9 +299,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Appointment {
 
             try {
                 DataTable dtb = serviceAppointmentObj.GetDataList(sqlFilter, orderBy);
-                List<ServiceAppointmentInfo> list = this.ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             } catch (Exception ex) {
                 throw new Exception(CODE_PATH + "ServiceAppointment.GetList(...):" + ex.Message);
             }
@@ -319,9 +317,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Appointment {
 
             try {
                 DataTable dtb = serviceAppointmentObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ServiceAppointmentInfo> list = this.ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             } catch (Exception ex) {
                 throw new Exception(CODE_PATH + "ServiceAppointment.GetList(...):" + ex.Message);
             }

@@ -289,8 +289,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = bizEntityExtendColumnObj.GetDataList(sqlFilter, orderBy);
-                List<BizEntityExtendColumnInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -306,8 +305,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = bizEntityExtendColumnObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<BizEntityExtendColumnInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

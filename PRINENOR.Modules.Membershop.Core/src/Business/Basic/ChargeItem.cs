@@ -486,8 +486,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = this.chargeItemDictObj.GetDataList(sqlCondition, orderBy);
-                List<ChargeItemInfo> entityList = ConvertDataTableToEntityList(dtb);
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -506,8 +505,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = this.chargeItemDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ChargeItemInfo> entityList = ConvertDataTableToEntityList(dtb);
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -997,8 +995,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
                 {
                     sqlFilter = "ItemID=" + itemID.ToString();
                 }
-                DataTable dt = new DataAccess.Basic.ChargeItemSpec().GetDataList(sqlFilter, "RID ASC");
-                return dt;
+                return new DataAccess.Basic.ChargeItemSpec().GetDataList(sqlFilter, "RID ASC");
             }
             catch (Exception ex)
             {

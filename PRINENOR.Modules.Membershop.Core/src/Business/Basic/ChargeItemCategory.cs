@@ -406,8 +406,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = chargeItemCategoryDictObj.GetDataList(sqlCondition, orderBy);
-                List<ChargeItemCategoryInfo> dictDataList = ConvertDataTableToEntityList(dtb);
-                return dictDataList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -434,8 +433,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = chargeItemCategoryDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ChargeItemCategoryInfo> dictDataList = ConvertDataTableToEntityList(dtb);
-                return dictDataList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -274,8 +274,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = dutyObj.GetDataList(sqlFilter, orderBy);
-                List<DutyInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -296,8 +295,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = dutyObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<DutyInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

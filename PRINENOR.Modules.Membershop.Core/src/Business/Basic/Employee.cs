@@ -212,9 +212,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic {
 
             try {
                 DataTable dtb = employeeObj.GetDataList(sqlCondition, orderBy);
-                List<EmployeeInfo> list = this.ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             } catch (Exception ex) {
                 throw new Exception(CODE_PATH + "Employee.GetList(...):" + ex.Message);
             }
@@ -232,9 +230,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic {
 
             try {
                 DataTable dtb = employeeObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<EmployeeInfo> list = this.ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             } catch (Exception ex) {
                 throw new Exception(CODE_PATH + "Employee.GetList(...):" + ex.Message);
             }

@@ -208,9 +208,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic {
 
             try {
                 DataTable dtb = companyObj.GetDataList(sqlCondition, orderBy);
-                List<ExpressCompanyInfo> list = this.ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             } catch (Exception ex) {
                 throw new Exception(CODE_PATH + "ExpressCompanyDict.GetList(...):" + ex.Message);
             }
@@ -228,9 +226,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic {
 
             try {
                 DataTable dtb = companyObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ExpressCompanyInfo> list = this.ConvertDataTableToEntityList(dtb);
-
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             } catch (Exception ex) {
                 throw new Exception(CODE_PATH + "ExpressCompanyDict.GetList(...):" + ex.Message);
             }

@@ -385,8 +385,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
                 // The filter and order strings go to the data access layer unchanged, so callers
                 // must escape any values they put in them.
                 DataTable dt = this.giftDictObj.GetDataList(sqlCondition, orderBy);
-                List<GiftInfo> entityList = ConvertDataTableToEntityList(dt);
-                return entityList;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {
@@ -408,8 +407,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
                 // Paging is done by the data access layer. This method only maps the rows of the
                 // returned page.
                 DataTable dt = this.giftDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<GiftInfo> entityList = ConvertDataTableToEntityList(dt);
-                return entityList;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {

@@ -263,9 +263,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             {
                 DataTable dtb = chargeItemCategoryDictObj.GetDataList(sqlCondition, orderBy);
 
-                List<GiftCategoryInfo> entityList = ConvertDataTableToEntityList(dtb);
-
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -286,9 +284,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             {
                 DataTable dtb = chargeItemCategoryDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<GiftCategoryInfo> entityList = ConvertDataTableToEntityList(dtb);
-
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

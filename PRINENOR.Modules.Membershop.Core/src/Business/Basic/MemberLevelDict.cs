@@ -329,8 +329,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
                 // The list versions read the same DataTable as GetDataList and then map each row
                 // to an entity.
                 DataTable dtb = memberLevelDictObj.GetDataList(sqlCondition, orderBy);
-                List<MemberLevelDictInfo> dictDataList = ConvertDataTableToEntityList(dtb);
-                return dictDataList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -357,8 +356,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = memberLevelDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<MemberLevelDictInfo> dictDataList = ConvertDataTableToEntityList(dtb);
-                return dictDataList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -144,8 +144,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = memberLevelUpgradeRuleObj.GetDataList(sqlFilter, orderBy);
-                List<MemberLevelUpgradeRuleInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

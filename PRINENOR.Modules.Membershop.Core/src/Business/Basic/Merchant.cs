@@ -263,8 +263,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtbRet = this.merchantObj.GetDataList(sqlFilter, orderBy);
-                List<MerchantInfo> List = ConvertDataTableToEntityList(dtbRet);
-                return List;
+                return ConvertDataTableToEntityList(dtbRet);
             }
             catch (Exception ex)
             {
@@ -277,8 +276,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtbRet = this.merchantObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<MerchantInfo> List = ConvertDataTableToEntityList(dtbRet);
-                return List;
+                return ConvertDataTableToEntityList(dtbRet);
             }
             catch (Exception ex)
             {

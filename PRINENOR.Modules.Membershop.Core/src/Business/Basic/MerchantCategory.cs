@@ -292,8 +292,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
 
                 DataTable dtbRet = this.merchantCategoryObj.GetDataList(sqlCondition, orderBy);
 
-                List<MerchantCategoryInfo> List = ConvertDataTableToEntityList(dtbRet);
-                return List;
+                return ConvertDataTableToEntityList(dtbRet);
             }
             catch (Exception ex)
             {
@@ -308,8 +307,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
 
                 DataTable dtbRet = this.merchantCategoryObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<MerchantCategoryInfo> List = ConvertDataTableToEntityList(dtbRet);
-                return List;
+                return ConvertDataTableToEntityList(dtbRet);
             }
             catch (Exception ex)
             {

@@ -238,8 +238,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = paymentObj.GetDataList(sqlFilter, orderBy);
-                List<PaymentInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -255,8 +254,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = paymentObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PaymentInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

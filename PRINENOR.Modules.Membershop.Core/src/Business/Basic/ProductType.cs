@@ -350,8 +350,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtbRet = this.productTypeObj.GetDataList(sqlFilter, orderBy);
-                List<ProductTypeInfo> List = ConvertDataTableToEntityList(dtbRet);
-                return List;
+                return ConvertDataTableToEntityList(dtbRet);
             }
             catch (Exception ex)
             {
@@ -364,8 +363,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtbRet = this.productTypeObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ProductTypeInfo> List = ConvertDataTableToEntityList(dtbRet);
-                return List;
+                return ConvertDataTableToEntityList(dtbRet);
             }
             catch (Exception ex)
             {

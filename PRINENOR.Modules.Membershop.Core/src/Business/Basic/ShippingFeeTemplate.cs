@@ -205,8 +205,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = shippingFeeTemplateObj.GetDataList(sqlFilter, orderBy);
-                List<ShippingFeeTemplateInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -222,8 +221,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = shippingFeeTemplateObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ShippingFeeTemplateInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

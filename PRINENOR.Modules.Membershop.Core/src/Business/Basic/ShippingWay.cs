@@ -252,8 +252,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
                 // sqlFilter and orderBy are passed through as SQL text, so callers must escape any
                 // values they build into them.
                 DataTable dtb = shippingWayObj.GetDataList(sqlFilter, orderBy);
-                List<ShippingWayInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -276,8 +275,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
                 // The page is taken from the data layer's table as it is. This method adds no
                 // bounds on currPage or pageSize.
                 DataTable dtb = shippingWayObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ShippingWayInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

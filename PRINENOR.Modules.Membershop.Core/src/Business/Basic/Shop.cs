@@ -310,8 +310,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = shopDictObj.GetDataList(sqlCondition, orderBy);
-                List<ShopInfo> dictDataList = ConvertDataTableToEntityList(dtb);
-                return dictDataList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -338,8 +337,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = shopDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ShopInfo> dictDataList = ConvertDataTableToEntityList(dtb);
-                return dictDataList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -271,8 +271,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = supplierObj.GetDataList(sqlCondition, orderBy);
-                List<SupplierInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -293,8 +292,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = supplierObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<SupplierInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -208,8 +208,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = thePaymentObj.GetDataList(sqlFilter, orderBy);
-                List<ThePaymentInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -230,8 +229,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = thePaymentObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ThePaymentInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -213,9 +213,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
                 DataTable dtb = UnitDictObj.GetDataList(sqlCondition, orderBy);
                 // The conversion reads RID, Unit_Name and Input_Code by name, so the filtered
                 // query must return those columns or the indexer throws.
-                List<PRINENOR.BizComponents.SystemBasic.Entities.Models.UnitInfo> ets = ConvertDataTableToEntityList(dtb);
-
-                return ets;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -231,9 +229,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             try
             {
                 DataTable dtb = UnitDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PRINENOR.BizComponents.SystemBasic.Entities.Models.UnitInfo> ets = ConvertDataTableToEntityList(dtb);
-
-                return ets;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

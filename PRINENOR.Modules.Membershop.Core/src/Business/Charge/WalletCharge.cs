@@ -483,8 +483,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Charge
             try
             {
                 DataTable dataList = this.walletChargeObj.GetDataList(sqlCondition, orderBy);
-                List<WalletChargeInfo> list = this.ConvertDataTableToEntityList(dataList);
-                return list;
+                return this.ConvertDataTableToEntityList(dataList);
             }
             catch (Exception ex)
             {
@@ -502,8 +501,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Charge
                 // Page numbering and the meaning of sqlFilter and orderBy are passed straight to
                 // the data layer unchanged.
                 DataTable dataList = walletChargeObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<WalletChargeInfo> list = this.ConvertDataTableToEntityList(dataList);
-                return list;
+                return this.ConvertDataTableToEntityList(dataList);
             }
             catch (Exception ex)
             {

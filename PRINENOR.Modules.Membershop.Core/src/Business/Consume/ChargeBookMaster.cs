@@ -307,9 +307,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                 // Uses the same unpaged query as GetDataList, so sqlCondition and orderBy are
                 // passed through unchanged and the full result is mapped into entities.
                 System.Data.DataTable dtb = this.chargeBookMasterObj.GetDataList(sqlCondition, orderBy);
-                List<ChargeBookMasterInfo> entityList = this.ConvertDataTableToEntityList(dtb);
-
-                return entityList;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -330,9 +328,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
             {
                 // Paging is done by the data layer; this method only maps the page it gets back.
                 System.Data.DataTable dtb = this.chargeBookMasterObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ChargeBookMasterInfo> entityList = this.ConvertDataTableToEntityList(dtb);
-
-                return entityList;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

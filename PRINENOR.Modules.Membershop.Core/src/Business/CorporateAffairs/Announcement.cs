@@ -233,8 +233,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs
                 System.Data.DataTable dtb = this.announcementObj.GetDataList(sqlCondition, orderBy);
                 // Any column missing from the returned table makes the conversion throw, which is
                 // reported as a GetList failure.
-                System.Collections.Generic.List<AnnouncementInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception err)
             {
@@ -251,8 +250,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs
             try
             {
                 System.Data.DataTable dtb = this.announcementObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                System.Collections.Generic.List<AnnouncementInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception err)
             {

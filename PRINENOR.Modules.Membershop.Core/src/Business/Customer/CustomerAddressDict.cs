@@ -201,8 +201,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Customer
             try
             {
                 System.Data.DataTable dtb = this.customerAddressDictObj.GetDataList(sqlCondition, orderBy);
-                System.Collections.Generic.List<CustomerAddressDictInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception err)
             {
@@ -219,8 +218,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Customer
             try
             {
                 System.Data.DataTable dtb = this.customerAddressDictObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                System.Collections.Generic.List<CustomerAddressDictInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception err)
             {

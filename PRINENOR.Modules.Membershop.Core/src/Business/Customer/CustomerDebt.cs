@@ -147,8 +147,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Customer
             try
             {
                 System.Data.DataTable dtb = this.customerDebtObj.GetDataList(sqlCondition, orderBy);
-                System.Collections.Generic.List<CustomerDebtInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception err)
             {
@@ -165,8 +164,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Customer
             try
             {
                 System.Data.DataTable dtb = this.customerDebtObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                System.Collections.Generic.List<CustomerDebtInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception err)
             {

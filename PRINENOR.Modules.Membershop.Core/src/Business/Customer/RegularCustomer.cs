@@ -234,9 +234,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Customer
             {
                 DataTable dtb = regularCustomerObj.GetDataList(sqlCondition, orderBy);
 
-                List<RegularCustomerInfo> lst = ConvertDataTableToEntityList(dtb);
-
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -258,9 +256,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Customer
             {
                 DataTable dtb = regularCustomerObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<RegularCustomerInfo> lst = ConvertDataTableToEntityList(dtb);
-
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

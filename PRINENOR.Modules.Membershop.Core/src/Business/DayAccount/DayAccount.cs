@@ -349,9 +349,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.DayAccount
             {
                 DataTable dtb = dayAccountObj.GetDataList(sqlCondition, orderBy);
 
-                List<DayAccountInfo> entityList = ConvertDataTableToEntityList(dtb);
-
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -372,9 +370,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.DayAccount
             {
                 DataTable dtb = dayAccountObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<DayAccountInfo> entityList = ConvertDataTableToEntityList(dtb);
-
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -206,8 +206,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
             try
             {
                 DataTable dtb = inClassObj.GetDataList(sqlCondition, orderBy);
-                List<InClassInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -225,8 +224,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
             try
             {
                 DataTable dtb = inClassObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<InClassInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -713,8 +713,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
 
                 DataTable dt = outBillObj.GetDataList(sqlCondition, orderBy);
                 // The whole unpaged result is converted into entities.
-                List<OutBillInfo> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {
@@ -737,8 +736,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                 DataTable dt = outBillObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
                 // Only the rows of the requested page are converted, where page numbers start at
                 // 1.
-                List<OutBillInfo> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {

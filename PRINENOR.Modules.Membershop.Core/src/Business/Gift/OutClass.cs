@@ -252,8 +252,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
 
                 DataTable dt = outClassObj.GetDataList(sqlCondition, orderBy);
                 // GetList converts the whole unpaged table into entities.
-                List<OutClassInfo> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {
@@ -276,8 +275,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                 DataTable dt = outClassObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
                 // The paged overload converts only the rows of the requested page, where page
                 // numbers start at 1.
-                List<OutClassInfo> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {

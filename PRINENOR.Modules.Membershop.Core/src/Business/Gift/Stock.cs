@@ -134,8 +134,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
             try
             {
                 DataTable dtb = stockObj.GetDataList(sqlCondition, orderBy);
-                List<StockInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -155,8 +154,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
             try
             {
                 DataTable dtb = stockObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<StockInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -113,8 +113,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
             try
             {
                 DataTable dtb = stockBookObj.GetDataList(sqlCondition, orderBy);
-                List<StockBookInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -134,8 +133,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
             try
             {
                 DataTable dtb = stockBookObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<StockBookInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -296,8 +296,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
             try
             {
                 DataTable dtb = this.stocktakingBillObj.GetDataList(sqlFilter, orderBy);
-                List<StocktakingBillInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception exc)
             {
@@ -315,8 +314,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
             try
             {
                 DataTable dtb = this.stocktakingBillObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<StocktakingBillInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception exc)
             {

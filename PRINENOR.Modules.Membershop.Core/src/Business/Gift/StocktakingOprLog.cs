@@ -185,8 +185,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
             try
             {
                 DataTable dtb = this.stocktakingOprLogObj.GetDataList(sqlFilter, orderBy);
-                List<StocktakingOprLogInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception exc)
             {
@@ -204,8 +203,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
             try
             {
                 DataTable dtb = this.stocktakingOprLogObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<StocktakingOprLogInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception exc)
             {

@@ -236,8 +236,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
             try
             {
                 DataTable dtb = supplierObj.GetDataList(sqlCondition, orderBy);
-                List<SupplierInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -257,8 +256,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
             try
             {
                 DataTable dtb = supplierObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<SupplierInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

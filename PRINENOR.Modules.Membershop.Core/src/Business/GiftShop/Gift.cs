@@ -263,8 +263,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
             try
             {
                 DataTable dtb = giftObj.GetDataList(sqlCondition, orderBy);
-                List<GiftInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception exp)
             {
@@ -284,8 +283,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
             try
             {
                 DataTable dtb = giftObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<GiftInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception exp)
             {

@@ -969,8 +969,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
             errorMsg = null;
             try
             {
-                bool isOK = orderObj.Delete(rID);
-                return isOK;
+                return orderObj.Delete(rID);
             }
             catch (Exception ex)
             {
@@ -1100,8 +1099,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
         {
             try
             {
-                DataTable dtb = orderObj.GetDataList(sqlFilter, orderBy);
-                return dtb;
+                return orderObj.GetDataList(sqlFilter, orderBy);
             }
             catch (Exception ex)
             {
@@ -1116,8 +1114,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
         {
             try
             {
-                DataTable dtb = orderObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                return dtb;
+                return orderObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
             }
             catch (Exception ex)
             {
@@ -1151,8 +1148,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
             try
             {
                 DataTable dtb = orderObj.GetDataList(sqlCondition, orderBy);
-                List<PRINENOR.Modules.Membershop.Core.Models.GiftShop.OrderInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -1168,8 +1164,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
             try
             {
                 DataTable dtb = orderObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PRINENOR.Modules.Membershop.Core.Models.GiftShop.OrderInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -1314,8 +1309,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
         {
             try
             {
-                DataTable dtb = orderItemObj.GetDataList(sqlFilter, orderBy);
-                return dtb;
+                return orderItemObj.GetDataList(sqlFilter, orderBy);
             }
             catch (Exception ex)
             {

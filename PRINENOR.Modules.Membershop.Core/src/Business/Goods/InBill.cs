@@ -762,8 +762,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             try
             {
                 //添加分页功能，规避因数据量过大内存耗尽的问题
-                DataTable dtb = inBillObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                return dtb;
+                return inBillObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
             }
             catch (Exception e)
             {
@@ -798,9 +797,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             {
                 DataTable dtb = inBillObj.GetDataList(sqlCondition, orderBy);
 
-                List<InBillInfo> orderList = this.ConvertDataTableToEntityList(dtb);
-
-                return orderList;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {
@@ -822,9 +819,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             {
                 DataTable dtb = inBillObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<InBillInfo> orderList = this.ConvertDataTableToEntityList(dtb);
-
-                return orderList;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception e)
             {

@@ -257,9 +257,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                 // Uses the same query as GetDataList and then maps each row to an entity.
                 DataTable dtb = inClassObj.GetDataList(sqlCondition, orderBy);
 
-                List<InClassInfo> result = ConvertDataTableToEntityList(dtb);
-
-                return result;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -282,9 +280,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             {
                 DataTable dtb = inClassObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<InClassInfo> result = ConvertDataTableToEntityList(dtb);
-
-                return result;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

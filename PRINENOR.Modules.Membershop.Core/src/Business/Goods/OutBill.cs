@@ -830,8 +830,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             try
             {
                 DataTable dtb = outBillObj.GetDataList(sqlCondition, orderBy);
-                List<OutBillInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -853,8 +852,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             try
             {
                 DataTable dtb = outBillObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<OutBillInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

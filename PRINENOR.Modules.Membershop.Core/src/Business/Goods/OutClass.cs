@@ -251,9 +251,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                 // Runs the same query as the unpaged GetDataList, then converts the rows.
                 DataTable dtb = outClassObj.GetDataList(sqlCondition, orderBy);
 
-                List<OutClassInfo> result = ConvertDataTableToEntityList(dtb);
-
-                return result;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -276,9 +274,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             {
                 DataTable dtb = outClassObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<OutClassInfo> result = ConvertDataTableToEntityList(dtb);
-
-                return result;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

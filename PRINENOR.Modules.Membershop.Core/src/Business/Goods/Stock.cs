@@ -144,8 +144,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             try
             {
                 DataTable dtb = stockObj.GetDataList(sqlCondition, orderBy);
-                List<StockInfo> resultLstStockInfo = ConvertDataTableToEntityList(dtb);
-                return resultLstStockInfo;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -166,8 +165,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             try
             {
                 DataTable dtb = stockObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<StockInfo> resultLstStockInfo = ConvertDataTableToEntityList(dtb);
-                return resultLstStockInfo;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -132,9 +132,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                 // entity.
                 DataTable dtb = stockBookObj.GetDataList(sqlCondition, orderBy);
 
-                List<StockBookInfo> entityList = ConvertDataTableToEntityList(dtb);
-
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -158,9 +156,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                 // checks depend on the data layer.
                 DataTable dtb = stockBookObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<StockBookInfo> entityList = ConvertDataTableToEntityList(dtb);
-
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -469,8 +469,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             try
             {
                 DataTable dtb = stockDeviceIDObj.GetDataList(sqlFilter, orderBy);
-                List<Core.Models.Goods.StockDeviceIDInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -491,8 +490,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             try
             {
                 DataTable dtb = stockDeviceIDObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<Core.Models.Goods.StockDeviceIDInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

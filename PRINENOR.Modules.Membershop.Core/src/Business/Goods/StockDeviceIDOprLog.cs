@@ -167,8 +167,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                 // The list forms load a DataTable first and then convert each row through the
                 // data-access converter.
                 DataTable dtb = stockDeviceIDOprLogObj.GetDataList(sqlFilter, orderBy);
-                List<Core.Models.Goods.StockDeviceIDOprLogInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -189,8 +188,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             try
             {
                 DataTable dtb = stockDeviceIDOprLogObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<Core.Models.Goods.StockDeviceIDOprLogInfo> lst = ConvertDataTableToEntityList(dtb);
-                return lst;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -377,9 +377,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             try
             {
                 DataTable dtb = stocktakingBillObj.GetDataList(sqlFilter, orderBy);
-                List<StocktakingBillInfo> retList = ConvertDataTableToEntityList(dtb);
-
-                return retList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -399,9 +397,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             try
             {
                 DataTable dtb = stocktakingBillObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<StocktakingBillInfo> retList = ConvertDataTableToEntityList(dtb);
-
-                return retList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -227,9 +227,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             try
             {
                 DataTable dtb = stocktakingOprLogObj.GetDataList(sqlFilter, orderBy);
-                List<StocktakingOprLogInfo> retList = ConvertDataTableToEntityList(dtb);
-
-                return retList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -249,9 +247,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             try
             {
                 DataTable dtb = stocktakingOprLogObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<StocktakingOprLogInfo> retList = ConvertDataTableToEntityList(dtb);
-
-                return retList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -266,9 +266,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             {
                 DataTable dtb = supplierObj.GetDataList(sqlCondition, orderBy);
 
-                List<SupplierInfo> entityList = ConvertDataTableToEntityList(dtb);
-
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -290,9 +288,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
             {
                 DataTable dtb = supplierObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
 
-                List<SupplierInfo> entityList = ConvertDataTableToEntityList(dtb);
-
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -1380,9 +1380,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
             try
             {
                 DataTable dtb = productServiceObj.GetDataList(sqlCondition, orderBy);
-                List<ProductServiceInfo> objList = ConvertDataTableToEntityList(dtb);
-
-                return objList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -1403,9 +1401,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
             try
             {
                 DataTable dtb = productServiceObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ProductServiceInfo> objList = ConvertDataTableToEntityList(dtb);
-
-                return objList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -1783,9 +1779,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
                 try
                 {
                     DataTable dtb = productServiceOprLogObj.GetDataList(sqlFilter, orderBy);
-                    List<ProductServiceOprLogInfo> objList = ConvertDataTableToEntityList(dtb);
-
-                    return objList;
+                    return ConvertDataTableToEntityList(dtb);
                 }
                 catch (Exception ex)
                 {
@@ -1806,9 +1800,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
                 try
                 {
                     DataTable dtb = productServiceOprLogObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                    List<ProductServiceOprLogInfo> objList = ConvertDataTableToEntityList(dtb);
-
-                    return objList;
+                    return ConvertDataTableToEntityList(dtb);
                 }
                 catch (Exception ex)
                 {

@@ -220,8 +220,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
             {
                 DataTable dtb = productServiceNotifyLogObj.GetDataList(sqlFilter, orderBy);
                 // Uses this class's own column mapping rather than a data-layer converter.
-                List<ProductServiceNotifyLogInfo> elist = this.ConvertDataTableToEntityList(dtb);
-                return elist;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -241,8 +240,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
             try
             {
                 DataTable dtb = productServiceNotifyLogObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ProductServiceNotifyLogInfo> elist = this.ConvertDataTableToEntityList(dtb);
-                return elist;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -45,9 +45,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
         {
             // Every call returns a new instance with its own data-access object; nothing is cached
             // or shared.
-            ProductServiceRenewLog productServiceRenewLog = new ProductServiceRenewLog();
-
-            return productServiceRenewLog;
+            return new ProductServiceRenewLog();
         }
 
         #endregion
@@ -227,8 +225,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
                 DataTable dtb = productServiceRenewLogObj.GetDataList(sqlFilter, orderBy);
                 // The column mapping below throws if the query leaves out any of the listed
                 // columns.
-                List<ProductServiceRenewLogInfo> elist = this.ConvertDataTableToEntityList(dtb);
-                return elist;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -248,8 +245,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
             try
             {
                 DataTable dtb = productServiceRenewLogObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ProductServiceRenewLogInfo> elist = this.ConvertDataTableToEntityList(dtb);
-                return elist;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -186,8 +186,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
             {
                 DataTable dtb = productServiceSMSNotifyMasterObj.GetDataList(sqlFilter, orderBy);
                 // Converted with this class's own column mapping.
-                List<ProductServiceSMSNotifyMasterInfo> elist = this.ConvertDataTableToEntityList(dtb);
-                return elist;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -207,8 +206,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
             try
             {
                 DataTable dtb = productServiceSMSNotifyMasterObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<ProductServiceSMSNotifyMasterInfo> elist = this.ConvertDataTableToEntityList(dtb);
-                return elist;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

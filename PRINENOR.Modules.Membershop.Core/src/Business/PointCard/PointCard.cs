@@ -376,9 +376,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
             try
             {
                 DataTable dtb = pointCardObj.GetDataList(sqlCondition, orderBy);
-                List<PointCardInfo> ets = ConvertDataTableToEntityList(dtb);
-
-                return ets;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -392,9 +390,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
             try
             {
                 DataTable dtb = pointCardObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PointCardInfo> ets = ConvertDataTableToEntityList(dtb);
-
-                return ets;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -804,8 +804,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
             try
             {
                 DataTable dtbEntities = pointCardChargeObj.GetDataList(sqlCondition, orderBy);
-                List<PointCardChargeInfo> entitycollections = ConvertDataTableToEntityList(dtbEntities);
-                return entitycollections;
+                return ConvertDataTableToEntityList(dtbEntities);
             }
             catch (Exception ex)
             {
@@ -825,8 +824,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
             try
             {
                 DataTable dtbEntities = pointCardChargeObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PointCardChargeInfo> entitycollections = ConvertDataTableToEntityList(dtbEntities);
-                return entitycollections;
+                return ConvertDataTableToEntityList(dtbEntities);
             }
             catch (Exception ex)
             {

@@ -158,9 +158,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 //获取实体
-                SMSInterfaceInfo entity = sMSInterfaceObj.GetEntity(interface_ID);
-
-                return entity;
+                return sMSInterfaceObj.GetEntity(interface_ID);
             }
             catch (Exception ex)
             {
@@ -235,8 +233,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 DataTable data = sMSInterfaceObj.GetDataList(sqlFilter, orderBy);
-                List<SMSInterfaceInfo> info = this.ConvertDataTableToEntityList(data);
-                return info;
+                return this.ConvertDataTableToEntityList(data);
             }
             catch (Exception ex)
             {
@@ -257,8 +254,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 DataTable data = sMSInterfaceObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<SMSInterfaceInfo> info = this.ConvertDataTableToEntityList(data);
-                return info;
+                return this.ConvertDataTableToEntityList(data);
             }
             catch (Exception ex)
             {

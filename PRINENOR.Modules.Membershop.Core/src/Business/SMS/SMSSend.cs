@@ -284,8 +284,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 DataTable dtb = sMSSendObj.GetDataList(sqlCondition, orderBy);
-                List<SMSSendInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -304,8 +303,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 DataTable dtb = sMSSendObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<SMSSendInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -28,8 +28,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             errorMsg = null;
             try
             {
-                bool result = sMSSendFailedLogObj.Insert(entity);
-                return result;
+                return sMSSendFailedLogObj.Insert(entity);
             }
             catch( Exception ex)
             {
@@ -57,8 +56,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
                     Send_Date=DateTime.Now
                 };
                 
-                bool result=sFailedLog.Add(sFailedLogInfo, out errorMsg);
-                return result;
+                return sFailedLog.Add(sFailedLogInfo, out errorMsg);
             }
             catch (Exception ex)
             {
@@ -75,8 +73,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             errorMsg=null;
             try
             {
-                bool result = sMSSendFailedLogObj.Delete(rID);
-                return result;
+                return sMSSendFailedLogObj.Delete(rID);
             }
             catch (Exception ex)
             {
@@ -93,8 +90,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             errorMsg=null;
             try
             {
-                bool result = sMSSendFailedLogObj.Update(entity);
-                return result;
+                return sMSSendFailedLogObj.Update(entity);
             }
             catch (Exception ex)
             {
@@ -110,8 +106,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
         {
             try
             {
-                bool result = sMSSendFailedLogObj.ExistsByID(rID);
-                return result;
+                return sMSSendFailedLogObj.ExistsByID(rID);
             }
             catch (Exception ex)
             {
@@ -127,8 +122,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
         {
             try
             {
-                bool result = sMSSendFailedLogObj.ExistsByName(interface_Name);
-                return result;
+                return sMSSendFailedLogObj.ExistsByName(interface_Name);
             }
             catch (Exception ex)
             {
@@ -144,8 +138,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
         {
             try
             {
-                SMSSendFailedLogInfo result = sMSSendFailedLogObj.GetEntity(rID);
-                return result;
+                return sMSSendFailedLogObj.GetEntity(rID);
             }
             catch (Exception ex)
             {
@@ -160,8 +153,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
         {
             try
             {
-                DataTable result = sMSSendFailedLogObj.GetDataList(sqlFilter, orderBy);
-                return result;
+                return sMSSendFailedLogObj.GetDataList(sqlFilter, orderBy);
             }
             catch (Exception ex)
             {
@@ -176,8 +168,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
         {
             try
             {
-                DataTable result = sMSSendFailedLogObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                return result;
+                return sMSSendFailedLogObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
             }
             catch (Exception ex)
             {
@@ -192,8 +183,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
         {
             try
             {
-                int result = sMSSendFailedLogObj.GetDataListCnt(sqlFilter);
-                return result;
+                return sMSSendFailedLogObj.GetDataListCnt(sqlFilter);
             }
             catch (Exception ex)
             {
@@ -209,8 +199,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 DataTable dtb = sMSSendFailedLogObj.GetDataList(sqlFilter, orderBy);
-                List<SMSSendFailedLogInfo> result = ConvertDataTableToEntityList(dtb);
-                return result;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -226,8 +215,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 DataTable dtb = sMSSendFailedLogObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<SMSSendFailedLogInfo> result = ConvertDataTableToEntityList(dtb);
-                return result;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -200,8 +200,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 DataTable dtb = sMSSendReasonObj.GetDataList(sqlCondition, orderBy);
-                List<SMSSendReasonInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -220,8 +219,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 DataTable dtb = sMSSendReasonObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<SMSSendReasonInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -218,8 +218,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
                 DataTable data = sMSSendTempObj.GetDataList(sqlCondition, orderBy);
                 // A null table from the data layer would make the converter throw, and it would be
                 // rewrapped as a GetList failure.
-                List<SMSSendTempInfo> info = this.ConvertDataTableToEntityList(data);
-                return info;
+                return this.ConvertDataTableToEntityList(data);
             }
             catch (Exception ex)
             {
@@ -240,8 +239,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 DataTable data = sMSSendTempObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<SMSSendTempInfo> info = this.ConvertDataTableToEntityList(data);
-                return info;
+                return this.ConvertDataTableToEntityList(data);
             }
             catch (Exception ex)
             {

@@ -227,8 +227,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 var data = sMSTelBookContactObj.GetDataList(sqlCondition, orderBy);
-                var info = this.ConvertDataTableToEntityList(data);
-                return info;
+                return this.ConvertDataTableToEntityList(data);
             }
             catch (Exception ex)
             {
@@ -249,8 +248,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 var data = sMSTelBookContactObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                var info = this.ConvertDataTableToEntityList(data);
-                return info;
+                return this.ConvertDataTableToEntityList(data);
             }
             catch (Exception ex)
             {

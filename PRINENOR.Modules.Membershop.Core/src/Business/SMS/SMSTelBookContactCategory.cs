@@ -280,8 +280,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 var data = sMSTelBookContactCategoryObj.GetDataList(sqlCondition, orderBy);
-                var info = this.ConvertDataTableToEntityList(data);
-                return info;
+                return this.ConvertDataTableToEntityList(data);
             }
             catch (Exception ex)
             {
@@ -302,8 +301,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 var data = sMSTelBookContactCategoryObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                var info = this.ConvertDataTableToEntityList(data);
-                return info;
+                return this.ConvertDataTableToEntityList(data);
             }
             catch (Exception ex)
             {

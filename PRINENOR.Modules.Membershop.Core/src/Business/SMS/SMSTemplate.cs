@@ -206,8 +206,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 DataTable dtb = sMSTemplateObj.GetDataList(sqlCondition, orderBy);
-                List<SMSTemplateInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -226,8 +225,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 DataTable dtb = sMSTemplateObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<SMSTemplateInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

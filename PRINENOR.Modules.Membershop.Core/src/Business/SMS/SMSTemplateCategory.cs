@@ -235,8 +235,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 DataTable dtb = SMSTemplateCategoryObj.GetDataList(sqlCondition, orderBy);
-                List<SMSTemplateCategoryInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -255,8 +254,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
             try
             {
                 DataTable dtb = SMSTemplateCategoryObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<SMSTemplateCategoryInfo> list = ConvertDataTableToEntityList(dtb);
-                return list;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

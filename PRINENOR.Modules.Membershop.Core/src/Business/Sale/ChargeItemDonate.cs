@@ -935,9 +935,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale {
         public List<PRINENOR.Modules.Membershop.Core.Models.Sale.ChargeItemDonateInfo> GetList(string sqlCondition, string orderBy) {
             try {
                 DataTable dtb = donateObj.GetDataList(sqlCondition, orderBy);
-                List<PRINENOR.Modules.Membershop.Core.Models.Sale.ChargeItemDonateInfo> infos = ConvertDataTableToEntityList(dtb);
-
-                return infos;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex) {
                 throw new Exception(CODE_PATH + "Donate.GetList(...):" + ex.Message);
@@ -954,9 +952,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale {
         public List<PRINENOR.Modules.Membershop.Core.Models.Sale.ChargeItemDonateInfo> GetList(int currPage, int pageSize, string sqlFilter, string orderBy) {
             try {
                 DataTable dtb = donateObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PRINENOR.Modules.Membershop.Core.Models.Sale.ChargeItemDonateInfo> infos = ConvertDataTableToEntityList(dtb);
-
-                return infos;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex) {
                 throw new Exception(CODE_PATH + "Donate.GetList(...):" + ex.Message);

@@ -752,8 +752,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
             try
             {
                 DataTable dtb = giftDonateObj.GetDataList(sqlCondition, orderBy);
-                List<GiftDonateInfo> entityList = ConvertDataTableToEntityList(dtb);
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -774,8 +773,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
             try
             {
                 DataTable dtb = giftDonateObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<GiftDonateInfo> entityList = ConvertDataTableToEntityList(dtb);
-                return entityList;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

@@ -662,8 +662,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
             {
                 DataTable dt = this.giftExchangeObj.GetDataList(sqlCondition, orderBy);
 
-                List<GiftExchangeInfo> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {
@@ -684,8 +683,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
             try
             {
                 DataTable dt = this.giftExchangeObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<GiftExchangeInfo> list = ConvertDataTableToEntityList(dt);
-                return list;
+                return ConvertDataTableToEntityList(dt);
             }
             catch (Exception ex)
             {

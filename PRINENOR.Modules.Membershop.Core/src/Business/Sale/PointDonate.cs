@@ -451,8 +451,7 @@ using Member = PRINENOR.BizComponents.Member.API.Member;
             try
             {
                 DataTable dtb = this.pointDonateObj.GetDataList(sqlCondition, orderBy);
-                List<PointDonateInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -473,8 +472,7 @@ using Member = PRINENOR.BizComponents.Member.API.Member;
             try
             {
                 DataTable dtb = this.pointDonateObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<PointDonateInfo> list = this.ConvertDataTableToEntityList(dtb);
-                return list;
+                return this.ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

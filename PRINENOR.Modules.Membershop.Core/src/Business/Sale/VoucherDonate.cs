@@ -465,8 +465,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
             try
             {
                 DataTable dtb = voucherDonateObj.GetDataList(sqlCondition, orderBy);
-                List<VoucherDonateInfo> result = ConvertDataTableToEntityList(dtb);
-                return result;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {
@@ -488,8 +487,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
             try
             {
                 DataTable dtb = voucherDonateObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-                List<VoucherDonateInfo> result = ConvertDataTableToEntityList(dtb);
-                return result;
+                return ConvertDataTableToEntityList(dtb);
             }
             catch (Exception ex)
             {

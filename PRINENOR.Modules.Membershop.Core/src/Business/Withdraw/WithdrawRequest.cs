@@ -334,9 +334,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Withdraw
 			try
 			{
 				DataTable dtbData = withdrawRequestObj.GetDataList(sqlFilter, orderBy);
-				List<WithdrawRequestInfo> list = ConvertDataTableToEntityList(dtbData);
-
-				return list;
+				return ConvertDataTableToEntityList(dtbData);
 			}
 			catch (Exception Ex)
 			{
@@ -349,9 +347,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Withdraw
 			try
 			{
 				DataTable dtbData = withdrawRequestObj.GetDataList(currPage, pageSize, sqlFilter, orderBy);
-				List<WithdrawRequestInfo> list = ConvertDataTableToEntityList(dtbData);
-
-				return list;
+				return ConvertDataTableToEntityList(dtbData);
 			}
 			catch (Exception Ex)
 			{

@@ -265,9 +265,7 @@ LEFT JOIN va_ChargeItem_Specs specs on (dict.RID=specs.ItemID AND g.Item_SpecCod
                 string tableName = "(" + SQL_GETLIST + ") as t";
                 string cmdText = string.Format(SQL_GETLIST_CNT, tableName) + " " + sqlFilter;
 
-                int result = (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, cmdText);
-
-                return result;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, cmdText);
             }
             catch (Exception ex)
             {

@@ -249,9 +249,7 @@ entity.DeviceID=dr["DeviceID"].ToString();
 
                 string cmdText = SQL_GETLIST_CNT + " " + sqlFilter;
 
-                int result = (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, cmdText);
-
-                return result;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, cmdText);
 			}
 			catch (Exception ex)
 			{

@@ -111,8 +111,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Notification
         {
             try
             {
-                DataTable result=SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, SQL_GETLIST).Tables[0];
-                return result;
+                return SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, SQL_GETLIST).Tables[0];
             }
             catch (Exception ex)
             {

@@ -365,8 +365,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.PointCard
                     sqlFilter = "WHERE " + sqlFilter;
                 }
                 string cmdText = SQL_GETLIST_CNT + " " + sqlFilter;
-                int val = (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, cmdText);
-                return val;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, cmdText);
             }
             catch (Exception ex)
             {

@@ -561,8 +561,7 @@ ORDER BY Create_Type";
                     strSql = strSql + " WHERE " + sqlFilter;
                 }
 
-                int resInt = Convert.ToInt32(SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, strSql));
-                return resInt;
+                return Convert.ToInt32(SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, strSql));
             }
             catch (Exception ex)
             {
@@ -780,8 +779,7 @@ ORDER BY Create_Type";
                     strSql = strSql + " WHERE " + sqlFilter;
                 }
 
-                int resInt = Convert.ToInt32(SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, strSql));
-                return resInt;
+                return Convert.ToInt32(SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, strSql));
             }
             catch (Exception ex)
             {
@@ -1042,8 +1040,7 @@ ORDER BY Create_Type";
                     strSql = strSql + " WHERE " + sqlFilter;
                 }
 
-                int resInt = Convert.ToInt32(SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, strSql));
-                return resInt;
+                return Convert.ToInt32(SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, strSql));
             }
             catch (Exception ex)
             {
@@ -1504,8 +1501,7 @@ ORDER BY Create_Type";
 
                 string strSql = string.Format(SQL_GET_MERCHANT_TRANS_STAT_CNT, "("+sqlOuterTable+") as t");
 
-                int resInt = Convert.ToInt32(SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, strSql));
-                return resInt;
+                return Convert.ToInt32(SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, strSql));
             }
             catch (Exception ex)
             {

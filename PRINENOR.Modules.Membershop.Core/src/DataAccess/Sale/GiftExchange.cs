@@ -457,8 +457,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
                     sqlFilter = "WHERE " + sqlFilter;
                 }
                 string sql = this.SQL_GETLIST_CNT + " " + sqlFilter;
-                int rt = (int)SQLHelper.ExecuteScalar(this.ConnectionString, CommandType.Text, sql);
-                return rt;
+                return (int)SQLHelper.ExecuteScalar(this.ConnectionString, CommandType.Text, sql);
             }
             catch (Exception ex)
             {

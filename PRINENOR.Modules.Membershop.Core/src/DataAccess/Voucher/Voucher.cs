@@ -198,8 +198,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Voucher
                                           SQLHelper.MakeInParam("@VoucherNo_Begin",SqlDbType.VarChar,beginNumber),
                                           SQLHelper.MakeInParam("@VoucherNo_End",SqlDbType.VarChar,endNumber)};
 
-                int rowsAffected = SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_ALLOCATE_VOUCHERS, parms);
-                return rowsAffected;
+                return SQLHelper.ExecuteNonQuery(trans, CommandType.Text, SQL_ALLOCATE_VOUCHERS, parms);
             }
             catch (Exception ex)
             {

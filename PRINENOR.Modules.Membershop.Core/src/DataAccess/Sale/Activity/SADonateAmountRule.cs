@@ -256,8 +256,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
                 }
                 #endregion
                 string strSQL = SQL_GETLIST_CNT + " " + sqlFilter;
-                object count = SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, strSQL);
-                return (int)count;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, strSQL);
             }
             catch (Exception ex)
             {

@@ -359,9 +359,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
 
                 string sqlGetListCnt = SQL_GETLIST_CNT + " " + sqlFilter;
 
-                object val = SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sqlGetListCnt);
-
-                return (int)val;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sqlGetListCnt);
             }
             catch (Exception ex)
             {
