@@ -83,7 +83,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Charge
                 // The bill number is drawn before the transaction starts, but the shop's sequence
                 // for type "01" only advances at the end of the transaction. A rollback therefore
                 // leaves the sequence where it was, and the same number can be drawn again.
-                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "01", systemConfig);
+                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, BizTransactionType.WALLET_CHARGE, systemConfig);
                 //数据库事务
                 using (TransactionWrapper transactionWrapper = new TransactionWrapper())
                 {
@@ -159,7 +159,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Charge
                         // The sequence is advanced last, so only a top-up that has been fully
                         // written uses up its number. A reversal does not advance it, because its
                         // number comes from the original one.
-                        if (BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "01", transactionWrapper.Transaction) == false)
+                        if (BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, BizTransactionType.WALLET_CHARGE, transactionWrapper.Transaction) == false)
                         {
                             throw new Exception("更新单据序号失败！");
                         }

@@ -53,7 +53,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Charge
                     return false;
                 }
 
-                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "90", systemConfig);
+                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, Enums.Transaction.BizTransactionType.WALLET_WITHDRAW, systemConfig);
 
                 using (TransactionWrapper trans = new TransactionWrapper())
                 {
@@ -69,7 +69,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Charge
 
                         if (!Member.UpdateTotalWithdrawAmount(entity.MemberID, entity.Withdraw_Amount, trans.Transaction)) throw new Exception("更新会员累计提现金额失败！");
 
-                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "90", trans.Transaction)) throw new Exception("更新单据序号失败！");
+                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, Enums.Transaction.BizTransactionType.WALLET_WITHDRAW, trans.Transaction)) throw new Exception("更新单据序号失败！");
 
                         trans.Complete();
                         return true;

@@ -273,7 +273,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                 // The bill number is taken before the transaction starts, but the shop's "03"
                 // sequence is only advanced at the end of the transaction. A rollback therefore
                 // leaves the sequence untouched.
-                chargeMasterInfo.BizNo = BizTransactionBillNoCreator.GetNewBillNo(chargeMasterInfo.Shop_Code, "03", systemConfig);
+                chargeMasterInfo.BizNo = BizTransactionBillNoCreator.GetNewBillNo(chargeMasterInfo.Shop_Code, Enums.Transaction.BizTransactionType.CONSUME_CHARGE, systemConfig);
 
                 TransactionWrapper transWrapper = new TransactionWrapper();
                 try
@@ -848,7 +848,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
 
                     // This runs last, so a sequence number is only used up when every other write
                     // has succeeded.
-                    if (!BizTransactionBillNoCreator.UpdateSequenceNo(chargeMasterInfo.Shop_Code, "03", transWrapper.Transaction))
+                    if (!BizTransactionBillNoCreator.UpdateSequenceNo(chargeMasterInfo.Shop_Code, Enums.Transaction.BizTransactionType.CONSUME_CHARGE, transWrapper.Transaction))
                     {
                         throw new Exception("更新单据序号失败！");
                     }

@@ -164,7 +164,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                         tw.BeginTrans();
 
                         //生成订单号
-                        entity.Order_No = BizTransactionBillNoCreator.GetNewBillNo("001", "30", systemConfig, tw.Transaction);
+                        entity.Order_No = BizTransactionBillNoCreator.GetNewBillNo("001", Enums.Transaction.BizTransactionType.GIFT_ORDER, systemConfig, tw.Transaction);
                         orderNo = entity.Order_No;
 
                         //扣除积分
@@ -260,7 +260,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                         }
 
                         //更新“单据号序列号管理表”中的“当前序列号”
-                        isOK = BizTransactionBillNoCreator.UpdateSequenceNo("001", "30", tw.Transaction);
+                        isOK = BizTransactionBillNoCreator.UpdateSequenceNo("001", Enums.Transaction.BizTransactionType.GIFT_ORDER, tw.Transaction);
                         if (!isOK)
                         {                            
                             throw (new Exception("更新单据序号失败！"));                            

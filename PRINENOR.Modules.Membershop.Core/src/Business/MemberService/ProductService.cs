@@ -443,7 +443,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
                 // The bill number is taken from the shop's "03" sequence before the transaction
                 // starts. The sequence is advanced inside the transaction, so a rolled-back
                 // renewal does not use up a number.
-                newChargeMasterInfo.BizNo = BizTransactionBillNoCreator.GetNewBillNo(renewLogInfo.Shop_Code, "03", systemConfig);
+                newChargeMasterInfo.BizNo = BizTransactionBillNoCreator.GetNewBillNo(renewLogInfo.Shop_Code, BizTransactionType.CONSUME_CHARGE, systemConfig);
 
                 ProductServiceRenewLog renewLogObj = ProductServiceRenewLog.CreateInstance();
 
@@ -719,7 +719,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
 
                         #region 4. 增加服务续期记录，并添加操作日志表记录信息
                         //更新店铺单据序列号
-                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(masterInfo.Shop_Code, "03", transWrapper.Transaction))
+                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(masterInfo.Shop_Code, BizTransactionType.CONSUME_CHARGE, transWrapper.Transaction))
                         {
                             throw new Exception("更新单据序号失败！");
                         }

@@ -76,7 +76,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
                 entity.CX_BizNo = "";
                 // The bill number is taken from the shop's "02" sequence. This number is advanced
                 // by UpdateSequenceNo inside the transaction below.
-                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "02", systemConfig);
+                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, BizTransactionType.POINTCARD_CHARGE, systemConfig);
 
                 var memberPointCardModel = new MemberPointCardInfo();
                 memberPointCardModel.MemberID = entity.MemberID;
@@ -242,7 +242,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
 
                         // The bill sequence is advanced only after every other write succeeds. A
                         // failed sale therefore does not use up a number.
-                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "02", trans.Transaction))
+                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, BizTransactionType.POINTCARD_CHARGE, trans.Transaction))
                         {
                             throw new Exception("更新单据序号失败！");
                         }
@@ -398,7 +398,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
                             // UpdateSequenceNo at the end of the loop advances the sequence before
                             // the next term asks for a number. Moving this call outside the loop
                             // would give every term the same number.
-                            entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "02", systemConfig, trans.Transaction);
+                            entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, BizTransactionType.POINTCARD_CHARGE, systemConfig, trans.Transaction);
                             memberPointCardModel.PointCard_Term = s;
 
                             if (entity.PointCard_Type == ((int)PointCardType.FixedConsume).ToString("d"))
@@ -456,7 +456,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.PointCard
                                 throw new Exception("更新会员累计充次次数失败！");
                             }
 
-                            if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "02", trans.Transaction))
+                            if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, BizTransactionType.POINTCARD_CHARGE, trans.Transaction))
                             {
                                 throw new Exception("更新单据序号失败！");
                             }

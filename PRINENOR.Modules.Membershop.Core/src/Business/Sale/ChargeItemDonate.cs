@@ -74,7 +74,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale {
 
             try {
                 //使用交易流水号生成器生成交易流水号
-                entity.BizNo = PRINENOR.Modules.Membershop.Core.Business.BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "04", systemConfig);
+                entity.BizNo = PRINENOR.Modules.Membershop.Core.Business.BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, BizTransactionType.CHARGEITEM_DONATE, systemConfig);
                 //创建事务包装器
                 using (TransactionWrapper scopeWrapper = new TransactionWrapper()) {
                     try {
@@ -346,7 +346,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale {
                         // Moves the "04" sequence forward only after everything else has
                         // succeeded, in the same transaction, so a failed gift does not use up a
                         // number.
-                        if (!PRINENOR.Modules.Membershop.Core.Business.BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "04", scopeWrapper.Transaction)) {
+                        if (!PRINENOR.Modules.Membershop.Core.Business.BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, BizTransactionType.CHARGEITEM_DONATE, scopeWrapper.Transaction)) {
                             throw new Exception("更新单据序号失败！");
                         }
                         #endregion

@@ -99,7 +99,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
 
                 #region 更新所有礼品赠送业务的库存（若系统参数设置为先于单据的库存控制，则此处为增加，若为后于单据的库存控制，则此处为减少）
                 //确认本次赠送业务的相关信息
-                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "08", systemConfig);
+                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, BizTransactionType.GIFT_DONATE, systemConfig);
                 //获得事务处理相关的对象
                 using (TransactionWrapper transacWrap = new TransactionWrapper())
                 {
@@ -267,7 +267,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                         }
 
                         //更新单据序号
-                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "08", transacWrap.Transaction))
+                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, BizTransactionType.GIFT_DONATE, transacWrap.Transaction))
                         {
                             throw new Exception("更新单据序号失败！");
                         }

@@ -102,7 +102,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                     return false;
                 }
                 //2.0 生成流水单号
-                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "09", systemConfig);
+                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, BizTransactionType.GIFT_EXCHANGE, systemConfig);
                 using (TransactionWrapper trans = new TransactionWrapper())
                 {
                     try
@@ -244,7 +244,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                         PRINENOR.BizComponents.Member.API.Member.AddPointBookItem(entity.MemberID, entity.Cost_Points * -1, entity.Operate_Date, entity.Operator_Code, entity.Operator_Name, entity.Shop_Code, entity.Shop_Name, remark, systemConfig, trans.Transaction);
 
                         //7.0 更新单据序号
-                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "09", trans.Transaction))
+                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, BizTransactionType.GIFT_EXCHANGE, trans.Transaction))
                         {
                             throw new Exception("更新单据序号失败！");
                         }

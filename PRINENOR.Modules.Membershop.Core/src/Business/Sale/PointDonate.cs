@@ -38,7 +38,7 @@ using Member = PRINENOR.BizComponents.Member.API.Member;
             // The bill number is taken before the insert, and the sequence is only advanced after
             // the ledger entry succeeds; if an earlier step throws and the transaction is rolled
             // back, the same number is handed out again.
-            entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "13", systemConfig, trans);
+            entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, BizTransactionType.POINT_DONATE, systemConfig, trans);
             bizNo = entity.BizNo;
             int no;
             if (!this.pointDonateObj.Insert(entity, trans, out no))
@@ -70,7 +70,7 @@ using Member = PRINENOR.BizComponents.Member.API.Member;
             Member.AddPointBookItem(entity.MemberID, entity.Donate_Points, entity.Operate_Date, entity.Operator_Code, entity.Operator_Name, entity.Shop_Code, entity.Shop_Name, pointBookRemark, systemConfig, trans);
 
             // Advancing the sequence last keeps it in step with the bills actually written.
-            if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "13", trans))
+            if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, BizTransactionType.POINT_DONATE, trans))
             {
                 throw new Exception("更新单据序号失败！");
             }

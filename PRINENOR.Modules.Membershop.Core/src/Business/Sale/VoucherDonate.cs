@@ -81,7 +81,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                 // The bill number is generated before the transaction, but its sequence counter is
                 // advanced inside it. A rollback therefore leaves the sequence unchanged, and the
                 // same number can be issued again.
-                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, "14", systemConfig);
+                entity.BizNo = BizTransactionBillNoCreator.GetNewBillNo(entity.Shop_Code, Enums.Transaction.BizTransactionType.VOUCHER_DONATE, systemConfig);
                 bizNo = entity.BizNo;
                 using (TransactionWrapper tran = new TransactionWrapper())
                 {
@@ -99,7 +99,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                             throw new Exception("代金券分发失败！");
 
                         //更新系统单据序号
-                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, "14", tran.Transaction))
+                        if (!BizTransactionBillNoCreator.UpdateSequenceNo(entity.Shop_Code, Enums.Transaction.BizTransactionType.VOUCHER_DONATE, tran.Transaction))
                             throw new Exception("更新单据序号失败！");
 
                         tran.Complete();

@@ -157,7 +157,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Withdraw
 			walletWithdrawInfo.Request_No = RID.ToString();
 			walletWithdrawInfo.Settle_Account_Flag = (((int)PRINENOR.Modules.Membershop.Core.Enums.OperatorSettleAccountFlag.NotSettleAccount).ToString("d"));
 			walletWithdrawInfo.Settle_Account_ID = 0;
-			walletWithdrawInfo.BizNo = BizTransactionBillNoCreator.GetNewBillNo(walletWithdrawInfo.Shop_Code, "90", systemConfig);
+			walletWithdrawInfo.BizNo = BizTransactionBillNoCreator.GetNewBillNo(walletWithdrawInfo.Shop_Code, Enums.Transaction.BizTransactionType.WALLET_WITHDRAW, systemConfig);
 
 			try
 			{
@@ -200,7 +200,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Withdraw
 							throw new Exception("更新提现申请处理信息失败！");
 						}
 
-						if (!BizTransactionBillNoCreator.UpdateSequenceNo(walletWithdrawInfo.Shop_Code, "90", tlw.Transaction))
+						if (!BizTransactionBillNoCreator.UpdateSequenceNo(walletWithdrawInfo.Shop_Code, Enums.Transaction.BizTransactionType.WALLET_WITHDRAW, tlw.Transaction))
 						{
 							throw new Exception("更新提现单据序号失败！");
 						}
