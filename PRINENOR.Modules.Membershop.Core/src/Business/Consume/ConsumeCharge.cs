@@ -666,7 +666,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                             outBillInfo.In_Bill_No = "";
                             outBillInfo.Storage_Code = "";
                             outBillInfo.Storage_Name = "";
-                            outBillInfo.Out_Class_Code = "01";
+                            outBillInfo.Out_Class_Code = Enums.StockManage.Product.OutClass.销售出库_Code;
                             outBillInfo.Out_Class_Name = "销售出库";
                             outBillInfo.Receiver_Code = chargeMasterInfo.MemberID;
                             outBillInfo.Receiver_Name = chargeMasterInfo.Name;

@@ -539,7 +539,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                                 billInObj.Storage_Name = "";
                                 // Receipt class "04" and supplier type "9" with the shop as its
                                 // own supplier mark these as stock-count surplus receipts.
-                                billInObj.In_Class_Code = "04";
+                                billInObj.In_Class_Code = Enums.StockManage.Gift.InClass.盘盈入库_Code;
                                 billInObj.In_Class_Name = "盘盈入库";
                                 billInObj.Supplier_Code = shopCode;
                                 billInObj.Supplier_Name = "本店";
@@ -647,7 +647,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                                 billOutObj.Storage_Name = "";
                                 // Issue class "04" and receiver type "9" with the shop as its own
                                 // receiver mark these as stock-count shortfall issues.
-                                billOutObj.Out_Class_Code = "04";
+                                billOutObj.Out_Class_Code = Enums.StockManage.Gift.OutClass.盘亏出库_Code;
                                 billOutObj.Out_Class_Name = "盘亏出库";
                                 billOutObj.Receiver_Code = shopCode;
                                 billOutObj.Receiver_Name = "本店";

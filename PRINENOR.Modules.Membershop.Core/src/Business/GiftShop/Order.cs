@@ -715,7 +715,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                             giftOutBill.In_Bill_No = "";
                             giftOutBill.Storage_Code = "";
                             giftOutBill.Storage_Name = "";
-                            giftOutBill.Out_Class_Code = "01";//出库分类‘礼品兑换出库’
+                            giftOutBill.Out_Class_Code = Enums.StockManage.Gift.OutClass.兑换出库_Code;//出库分类‘礼品兑换出库’
                             giftOutBill.Out_Class_Name = "兑换出库";
                             giftOutBill.Receiver_Code = entity.MemberID;
                             giftOutBill.Receiver_Name = entity.Member_Name;

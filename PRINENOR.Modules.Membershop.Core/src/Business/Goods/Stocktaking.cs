@@ -589,7 +589,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                                 inBillInfo.Out_Bill_No = "";
                                 inBillInfo.Storage_Code = "";
                                 inBillInfo.Storage_Name = "";
-                                inBillInfo.In_Class_Code = "04";//库存盘点
+                                inBillInfo.In_Class_Code = Enums.StockManage.Product.InClass.盘盈入库_Code;//库存盘点
                                 inBillInfo.In_Class_Name = "盘盈入库";
 
                                 inBillInfo.Supplier_Code = shopCode;
@@ -724,7 +724,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                                 outBillInfo.In_Bill_No = "";
                                 outBillInfo.Storage_Code = "";
                                 outBillInfo.Storage_Name = "";
-                                outBillInfo.Out_Class_Code = "04";//库存盘点
+                                outBillInfo.Out_Class_Code = Enums.StockManage.Product.OutClass.盘亏出库_Code;//库存盘点
                                 outBillInfo.Out_Class_Name = "盘亏出库";
 
                                 outBillInfo.Receiver_Code = shopCode;

@@ -205,7 +205,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale {
                             oneBill.In_Bill_No = "";
                             oneBill.Storage_Code = "";
                             oneBill.Storage_Name = "";
-                            oneBill.Out_Class_Code = "05";
+                            oneBill.Out_Class_Code = Enums.StockManage.Product.OutClass.赠送出库_Code;
                             oneBill.Out_Class_Name = "赠送出库";
                             oneBill.Receiver_Code = entity.MemberID;
                             oneBill.Receiver_Name = entity.Name;

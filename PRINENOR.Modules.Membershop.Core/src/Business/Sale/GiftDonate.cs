@@ -185,7 +185,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                             outBillInfo.In_Bill_No = "";
                             outBillInfo.Storage_Code = "";
                             outBillInfo.Storage_Name = "";
-                            outBillInfo.Out_Class_Code = "05";
+                            outBillInfo.Out_Class_Code = Enums.StockManage.Gift.OutClass.赠送出库_Code;
                             outBillInfo.Out_Class_Name = "赠送出库";
                             // The receiver is the member, and the handout operator is both
                             // registrar and checker, so the bill is created already in Checked

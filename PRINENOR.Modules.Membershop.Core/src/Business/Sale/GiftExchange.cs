@@ -176,7 +176,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                             billInfo.In_Bill_No = "";
                             billInfo.Storage_Code = "";
                             billInfo.Storage_Name = "";
-                            billInfo.Out_Class_Code = "01";
+                            billInfo.Out_Class_Code = Enums.StockManage.Gift.OutClass.兑换出库_Code;
                             billInfo.Out_Class_Name = "兑换出库";
                             billInfo.Receiver_Code = entity.MemberID;
                             billInfo.Receiver_Name = entity.Name;
