@@ -99,8 +99,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         {
             try
             {
-                SqlParameter[] p = GetKeyParameter(template_ID);
-                int rowsAffected = Utility.SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, p);
+                SqlParameter[] parms = GetKeyParameter(template_ID);
+                int rowsAffected = Utility.SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
                 return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
@@ -141,13 +141,13 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             bool exists = false;
             try
             {
-                SqlParameter[] p = GetKeyParameter(template_ID);
-                SqlDataReader r = Utility.SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, p);
-                if (r.Read())
+                SqlParameter[] parms = GetKeyParameter(template_ID);
+                SqlDataReader reader = Utility.SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
+                if (reader.Read())
                 {
                     exists = true;
                 }
-                r.Close();
+                reader.Close();
                 return exists;
             }
             catch (Exception e)
@@ -166,16 +166,16 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             bool exists = false;
             try
             {
-                SqlParameter[] p = 
+                SqlParameter[] parms = 
 				{ 
 				 Utility.SQLHelper.MakeInParam("@Template_Name",SqlDbType.VarChar,template_Name)
 				};
-                SqlDataReader r = Utility.SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, p);
-                if (r.Read())
+                SqlDataReader reader = Utility.SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
+                if (reader.Read())
                 {
                     exists = true;
                 }
-                r.Close();
+                reader.Close();
                 return exists;
             }
             catch (Exception e)
@@ -196,19 +196,19 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             ShippingFeeTemplateInfo entity = new ShippingFeeTemplateInfo();
             try
             {
-                SqlParameter[] p = GetKeyParameter(template_ID);
-                SqlDataReader r = Utility.SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_GETENTITY, p);
-                if (r.Read())
+                SqlParameter[] parms = GetKeyParameter(template_ID);
+                SqlDataReader reader = Utility.SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_GETENTITY, parms);
+                if (reader.Read())
                 {
-                    entity.Template_ID = Convert.ToInt32(r["Template_ID"]);
-                    entity.Template_Name = r["Template_Name"].ToString();
-                    entity.Weight = Convert.ToInt32(r["Weight"]);
-                    entity.Price = Convert.ToDecimal(r["Price"]);
-                    entity.AddWeight = Convert.ToInt32(r["AddWeight"]);
-                    entity.AddPrice = Convert.ToDecimal(r["AddPrice"]);
-                    entity.Order_Index = Convert.ToInt32(r["Order_Index"]);
+                    entity.Template_ID = Convert.ToInt32(reader["Template_ID"]);
+                    entity.Template_Name = reader["Template_Name"].ToString();
+                    entity.Weight = Convert.ToInt32(reader["Weight"]);
+                    entity.Price = Convert.ToDecimal(reader["Price"]);
+                    entity.AddWeight = Convert.ToInt32(reader["AddWeight"]);
+                    entity.AddPrice = Convert.ToDecimal(reader["AddPrice"]);
+                    entity.Order_Index = Convert.ToInt32(reader["Order_Index"]);
                 }
-                r.Close();
+                reader.Close();
                 return entity;
             }
             catch (Exception e)
@@ -339,7 +339,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         /// </summary>
         private SqlParameter[] GetParameters(ShippingFeeTemplateInfo entity)
         {
-            SqlParameter[] p = 
+            SqlParameter[] parms = 
             {
 			    Utility.SQLHelper.MakeInParam("@Template_ID",SqlDbType.Int,entity.Template_ID),
                 Utility.SQLHelper.MakeInParam("@Template_Name",SqlDbType.VarChar,entity.Template_Name),
@@ -349,7 +349,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
                 Utility.SQLHelper.MakeInParam("@AddPrice",SqlDbType.Decimal,entity.AddPrice),
 			    Utility.SQLHelper.MakeInParam("@Order_Index",SqlDbType.Int,entity.Order_Index)
             };
-            return p;
+            return parms;
         }
 
         /// <summary>
@@ -357,11 +357,11 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         /// </summary>
         private SqlParameter[] GetKeyParameter(int template_ID)
         {
-            SqlParameter[] p = 
+            SqlParameter[] parms = 
             {
 			    Utility.SQLHelper.MakeInParam("@Template_ID",SqlDbType.Int,template_ID)
             };
-            return p;
+            return parms;
         }
         #endregion
     }

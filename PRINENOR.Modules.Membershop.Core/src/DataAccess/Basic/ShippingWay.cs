@@ -99,8 +99,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         {
             try
             {
-                SqlParameter[] p = GetKeyParameter(way_ID);
-                int rowsAffected = Utility.SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, p);
+                SqlParameter[] parms = GetKeyParameter(way_ID);
+                int rowsAffected = Utility.SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, parms);
                 return rowsAffected > 0 ? true : false;
             }
             catch (Exception e)
@@ -141,13 +141,13 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             bool exists = false;
             try
             {
-                SqlParameter[] p = GetKeyParameter(way_ID);
-                SqlDataReader r = Utility.SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, p);
-                if (r.Read())
+                SqlParameter[] parms = GetKeyParameter(way_ID);
+                SqlDataReader reader = Utility.SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
+                if (reader.Read())
                 {
                     exists = true;
                 }
-                r.Close();
+                reader.Close();
                 return exists;
             }
             catch (Exception e)
@@ -166,16 +166,16 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             bool exists = false;
             try
             {
-                SqlParameter[] p = 
+                SqlParameter[] parms = 
 				{ 
 				 Utility.SQLHelper.MakeInParam("@Way_Name",SqlDbType.VarChar,way_Name)
 				};
-                SqlDataReader r = Utility.SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, p);
-                if (r.Read())
+                SqlDataReader reader = Utility.SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
+                if (reader.Read())
                 {
                     exists = true;
                 }
-                r.Close();
+                reader.Close();
                 return exists;
             }
             catch (Exception e)
@@ -197,19 +197,19 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             ShippingWayInfo entity = new ShippingWayInfo();
             try
             {
-                SqlParameter[] p = GetKeyParameter(way_ID);
-                SqlDataReader r = Utility.SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_GETENTITY, p);
-                if (r.Read())
+                SqlParameter[] parms = GetKeyParameter(way_ID);
+                SqlDataReader reader = Utility.SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_GETENTITY, parms);
+                if (reader.Read())
                 {
-                    entity.Way_ID = Convert.ToInt32(r["Way_ID"]);
-                    entity.Way_Name = r["Way_Name"].ToString();
-                    entity.Order_Index = Convert.ToInt32(r["Order_Index"]);
-                    entity.Template_ID = Convert.ToInt32(r["Template_ID"]);
-                    entity.ExpressCompany_Code = r["ExpressCompany_Code"].ToString();
-                    entity.Way_Remark = r["Way_Remark"].ToString();
-                    entity.Status = r["Status"].ToString();
+                    entity.Way_ID = Convert.ToInt32(reader["Way_ID"]);
+                    entity.Way_Name = reader["Way_Name"].ToString();
+                    entity.Order_Index = Convert.ToInt32(reader["Order_Index"]);
+                    entity.Template_ID = Convert.ToInt32(reader["Template_ID"]);
+                    entity.ExpressCompany_Code = reader["ExpressCompany_Code"].ToString();
+                    entity.Way_Remark = reader["Way_Remark"].ToString();
+                    entity.Status = reader["Status"].ToString();
                 }
-                r.Close();
+                reader.Close();
                 return entity;
             }
             catch (Exception e)
@@ -341,7 +341,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         /// </summary>
         private SqlParameter[] GetParameters(ShippingWayInfo entity)
         {
-            SqlParameter[] p = 
+            SqlParameter[] parms = 
             {
 			    Utility.SQLHelper.MakeInParam("@Way_ID",SqlDbType.Int,entity.Way_ID),
 			    Utility.SQLHelper.MakeInParam("@Way_Name",SqlDbType.VarChar,entity.Way_Name),
@@ -351,7 +351,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
 			    Utility.SQLHelper.MakeInParam("@Way_Remark",SqlDbType.VarChar,entity.Way_Remark),
 			    Utility.SQLHelper.MakeInParam("@Status",SqlDbType.VarChar,entity.Status)
             };
-            return p;
+            return parms;
         }
 
         /// <summary>
@@ -359,11 +359,11 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
         /// </summary>
         private SqlParameter[] GetKeyParameter(int way_ID)
         {
-            SqlParameter[] p = 
+            SqlParameter[] parms = 
             {
 			    Utility.SQLHelper.MakeInParam("@Way_ID",SqlDbType.Int,way_ID)
             };
-            return p;
+            return parms;
         }
         #endregion
 
