@@ -168,8 +168,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Appointment {
                 commandText = commandText + " ORDER BY " + orderBy;
             }
             try {
-                DataSet set = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, commandText);
-                return set.Tables[0];
+                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, commandText);
+                return ds.Tables[0];
             }
             catch (Exception exception) {
                 throw new Exception("DAL.ServiceAppointment.ServiceAppointment.GetDataList(...):" + exception.Message);
@@ -187,8 +187,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Appointment {
             }
             SqlParameter[] parameterArray = new SqlParameter[] { SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, Tb_Prefix + "Service_Appointments"), SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, sqlFilter), SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, "RID"), SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, orderBy), SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, currPage), SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, pageSize) };
             try {
-                DataSet set = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, this.PRO_GETLIST, parameterArray);
-                return set.Tables[0];
+                DataSet ds = SQLHelper.ExecuteDataset(ConnectionString, CommandType.StoredProcedure, this.PRO_GETLIST, parameterArray);
+                return ds.Tables[0];
             }
             catch (Exception exception) {
                 throw new Exception("DAL.ServiceAppointment.ServiceAppointment.GetDataList(...):" + exception.Message);
@@ -234,8 +234,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Appointment {
                 commandText = commandText + " ORDER BY " + orderBy;
             }
             try {
-                DataSet set = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, commandText);
-                return set.Tables[0];
+                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, commandText);
+                return ds.Tables[0];
             }
             catch (Exception exception) {
                 throw new Exception("DAL.ServiceAppointment.ServiceAppointment.GetAppointmentStatDataList(...):" + exception.Message);

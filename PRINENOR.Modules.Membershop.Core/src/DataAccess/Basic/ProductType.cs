@@ -104,8 +104,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             }
             try
             {
-                DataSet set = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, commandText);
-                return set.Tables[0];
+                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, commandText);
+                return ds.Tables[0];
             }
             catch (Exception exception)
             {
@@ -128,8 +128,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             SqlParameter[] parameterValues = new SqlParameter[] { SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, (Tb_Prefix + "ProductTypes")), SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, sqlFilter), SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, "Type_ID"), SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, orderBy), SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, currPage), SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, pageSize) };
             try
             {
-                DataSet set = SQLHelper.ExecuteDataset(base.ConnectionString, CommandType.StoredProcedure, this.PRO_GETLIST, parameterValues);
-                return set.Tables[0];
+                DataSet ds = SQLHelper.ExecuteDataset(base.ConnectionString, CommandType.StoredProcedure, this.PRO_GETLIST, parameterValues);
+                return ds.Tables[0];
             }
             catch (Exception exception)
             {
@@ -215,8 +215,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
             }
             try
             {
-                DataSet set = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, commandText);
-                return set.Tables[0];
+                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, commandText);
+                return ds.Tables[0];
             }
             catch (Exception exception)
             {
