@@ -72,7 +72,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                     errorMsg = "礼品 “" + giftName + "” 不存在或已经删除！";
                     return false;                    
                 }
-                if ((decimal)cartGiftEntity.Cost_Points != cartCostPoints)
+                if (cartGiftEntity.Cost_Points != cartCostPoints)
                 {                    
                     errorMsg = "礼品 “" + giftName + "” 的价格已发生变更，请从礼品车中移除并重新选购！";
                     return false;                    
@@ -101,7 +101,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
             }
 
             //校验会员积分
-            if ((decimal)member.Account_Points < entity.Order_Costs)
+            if (member.Account_Points < entity.Order_Costs)
             {
                 errorMsg = "您的积分（当前积分：" + member.Account_Points.ToString() + "）不足！";
                 return false;

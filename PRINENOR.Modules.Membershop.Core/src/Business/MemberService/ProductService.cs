@@ -486,7 +486,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.MemberService
                         // converted to an integer. Convert.ToInt32 rounds to the nearest integer
                         // and takes the even one on a tie. Example: 150.00 × 0.5 = 75, and 75.5
                         // rounds to 76 while 74.5 rounds to 74.
-                        masterInfo.Donate_Points = Convert.ToInt32(masterInfo.PayAmount * (decimal)systemConfig.BizConfigInfo.Point_XS_Consume_Donate);
+                        masterInfo.Donate_Points = Convert.ToInt32(masterInfo.PayAmount * systemConfig.BizConfigInfo.Point_XS_Consume_Donate);
                         // The full payment counts as sales credit, and there is never change.
                         masterInfo.SK_Amount = masterInfo.PayAmount; //实际收款  (应分销售指标的基数金额)
                         masterInfo.ZL_Amount = 0; //找零

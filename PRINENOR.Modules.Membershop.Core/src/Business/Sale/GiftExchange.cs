@@ -143,7 +143,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Sale
                             string gift_Code = entity.Gifts[index].Item_Code;
                             string gift_Unit = entity.Gifts[index].Unit;
                             decimal gift_Price = 0;
-                            decimal gift_Quantity = (decimal)entity.Gifts[index].Quantity;
+                            decimal gift_Quantity = entity.Gifts[index].Quantity;
 
                             //获取出库记录明细需要存放的礼品信息
                             if (null != gifts && gifts.Rows.Count > 0)
