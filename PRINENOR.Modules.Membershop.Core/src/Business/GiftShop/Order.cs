@@ -138,8 +138,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                     string item_Code = rows[0]["Item_Code"].ToString();
                     decimal stock_Count = Convert.ToDecimal(rows[0]["Stock_Count"]);
                     string releaseStatus = rows[0]["Is_Released"].ToString();
-                    string tempValueRS = ReleaseStatus.Released.ToString("d");
-                    if (releaseStatus != tempValueRS)
+                    string releasedCode = ReleaseStatus.Released.ToString("d");
+                    if (releaseStatus != releasedCode)
                     {
                         errorMsg = item.Item_Name + "　已下架！";
                         return false;
@@ -303,7 +303,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                 return false;
             }
 
-            if (entity.Order_Status != "107" && entity.Order_Status != "110")
+            if (entity.Order_Status != OrderStatus.Daiqueren && entity.Order_Status != OrderStatus.Peihuozhong)
             {
                 errorMsg = "该订单不是“待确认”或“配货中”状态，不能进行该操作！";
                 return false;
@@ -328,8 +328,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                         DateTime currDateTime = DateTime.Now;
 
                         //更改订单状态
-                        bool tempFlag = orderObj.UpdateStatus(entity.RID, "902", tw.Transaction);
-                        if (!tempFlag)
+                        bool succeeded = orderObj.UpdateStatus(entity.RID, OrderStatus.Yiguanbi, tw.Transaction);
+                        if (!succeeded)
                         {                            
                             throw (new Exception("更新订单状态失败！"));                            
                         }
@@ -340,8 +340,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                         {
                             //更新礼品 “库存数量”
                             decimal updateStockCount = item.Quantity;//因为是增加库存数量，所以此参数传“正数”
-                            tempFlag = gift.UpdateStockCount(item.Item_Code, updateStockCount, tw.Transaction);
-                            if (!tempFlag)
+                            succeeded = gift.UpdateStockCount(item.Item_Code, updateStockCount, tw.Transaction);
+                            if (!succeeded)
                             {                                
                                 throw (new Exception("更新 " + item.Item_Name + " 的库存数量失败！"));                                
                             }
@@ -349,9 +349,9 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                             {
                                 //更新礼品 “统计” -->总共兑换的总计数量、总计兑换的次数 -->取消订单后：总计兑换次数*-1；兑换数量*-1
                                 decimal updateExchangeAmount = item.Quantity * -1; //兑换数量
-                                int tempValue = -1;//统计次数-1                                
-                                tempFlag = gift.UpdateStatInfo(item.Item_Code,tempValue, updateExchangeAmount, tw.Transaction);
-                                if (!tempFlag)
+                                int orderTimes = -1;//统计次数-1                                
+                                succeeded = gift.UpdateStatInfo(item.Item_Code,orderTimes, updateExchangeAmount, tw.Transaction);
+                                if (!succeeded)
                                 {                                    
                                     throw (new Exception("更新 " + item.Item_Name + " 的统计失败！"));                                    
                                 }
@@ -380,8 +380,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                         foreach (OrderPayLogInfo opl in entity.PayLogs)
                         {
                             opl.Order_ID = orderID;
-                            tempFlag = orderPayLogObj.Insert(opl, tw.Transaction);
-                            if (!tempFlag)
+                            succeeded = orderPayLogObj.Insert(opl, tw.Transaction);
+                            if (!succeeded)
                             {                                
                                 throw (new Exception("添加订单支付记录失败！"));                                
                             }
@@ -402,8 +402,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                         foreach (OrderOprLogInfo oll in entity.OprLogs)
                         {
                             oll.Order_ID = orderID;
-                            tempFlag = orderOprLogObj.Insert(oll, tw.Transaction);
-                            if (!tempFlag)
+                            succeeded = orderOprLogObj.Insert(oll, tw.Transaction);
+                            if (!succeeded)
                             {                                
                                 throw (new Exception("添加订单操作记录失败！"));                                
                             }
@@ -414,8 +414,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                             //创建取消订单负发货业务的礼品出库单（负单）
                             List<string> outBillNos = null;
                             PRINENOR.Modules.Membershop.Core.Business.Gift.GiftOutHelper giftOutHelper = new PRINENOR.Modules.Membershop.Core.Business.Gift.GiftOutHelper();
-                            bool tempValue = giftOutHelper.TryGetOutBillNos("3", entity.Order_No, out outBillNos, tw.Transaction);
-                            if (tempValue)
+                            bool hasOutBills = giftOutHelper.TryGetOutBillNos("3", entity.Order_No, out outBillNos, tw.Transaction);
+                            if (hasOutBills)
                             {
                                 List<OutBillInfo> outBills = new List<OutBillInfo>();
                                 PRINENOR.Modules.Membershop.Core.Business.Gift.OutBill outBillObj = new PRINENOR.Modules.Membershop.Core.Business.Gift.OutBill();
@@ -491,7 +491,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                 return false;
             }
 
-            if (entity.Order_Status != "107")
+            if (entity.Order_Status != OrderStatus.Daiqueren)
             {
                 errorMsg = "该订单不是“待确认”状态，不能进行确认操作！";
                 return false;
@@ -516,8 +516,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                         DateTime currDateTime = DateTime.Now;
 
                         //更改订单状态
-                        bool tempFlag = orderObj.UpdateStatus(entity.RID, "110", tw.Transaction);
-                        if (!tempFlag)
+                        bool succeeded = orderObj.UpdateStatus(entity.RID, OrderStatus.Peihuozhong, tw.Transaction);
+                        if (!succeeded)
                         {                            
                             throw (new Exception("更新订单状态失败！"));                            
                         }                        
@@ -537,8 +537,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                         foreach (OrderOprLogInfo oll in entity.OprLogs)
                         {
                             oll.Order_ID = orderID;
-                            tempFlag = orderOprLogObj.Insert(oll, tw.Transaction);
-                            if (!tempFlag)
+                            succeeded = orderOprLogObj.Insert(oll, tw.Transaction);
+                            if (!succeeded)
                             {                                
                                 throw (new Exception("添加订单操作记录失败！"));                                
                             }
@@ -579,7 +579,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                 return false;
             }
 
-            if (entity.Order_Status != "107" && entity.Order_Status != "110")
+            if (entity.Order_Status != OrderStatus.Daiqueren && entity.Order_Status != OrderStatus.Peihuozhong)
             {
                 errorMsg = "该订单不是“待确认”或“配货中”状态，不能进行该操作！";
                 return false;
@@ -638,15 +638,15 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                         DateTime currDateTime = DateTime.Now;
 
                         //更改订单状态
-                        bool tempFlag = orderObj.UpdateStatus(entity.RID, "113", tw.Transaction);
-                        if (!tempFlag)
+                        bool succeeded = orderObj.UpdateStatus(entity.RID, OrderStatus.Shangjia_yifahuo, tw.Transaction);
+                        if (!succeeded)
                         {
                             throw (new Exception("更新订单状态失败！"));
                         }
 
                         //记录物流信息
-                        tempFlag = orderObj.UpdateShipInfo(entity.RID, kd_company_code, kd_company_name, kd_billno, tw.Transaction);
-                        if (!tempFlag)
+                        succeeded = orderObj.UpdateShipInfo(entity.RID, kd_company_code, kd_company_name, kd_billno, tw.Transaction);
+                        if (!succeeded)
                         {
                             throw (new Exception("更新发货信息失败！"));
                         }
@@ -666,8 +666,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                         foreach (OrderOprLogInfo oll in entity.OprLogs)
                         {
                             oll.Order_ID = orderID;
-                            tempFlag = orderOprLogObj.Insert(oll, tw.Transaction);
-                            if (!tempFlag)
+                            succeeded = orderOprLogObj.Insert(oll, tw.Transaction);
+                            if (!succeeded)
                             {
                                 throw (new Exception("添加订单操作记录失败！"));
                             }
@@ -776,8 +776,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                             //注：在会员取消一个已经发货的订单时，会更加这些对照关系来寻找到这个出库单信息
                             foreach (PRINENOR.Modules.Membershop.Core.Models.Gift.OutBillInfo obiTemp in giftOutBills)
                             {
-                                bool tempValue = new PRINENOR.Modules.Membershop.Core.Business.Gift.GiftOutHelper().InsertGiftOutBill("3",entity.Order_No, obiTemp.Bill_No, tw.Transaction);
-                                if (!tempValue)
+                                bool isInserted = new PRINENOR.Modules.Membershop.Core.Business.Gift.GiftOutHelper().InsertGiftOutBill("3",entity.Order_No, obiTemp.Bill_No, tw.Transaction);
+                                if (!isInserted)
                                 {
                                     throw (new Exception("创建订单发货业务与礼品出库单的对照关系！"));
                                 }
@@ -819,7 +819,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                 return false;
             }
 
-            if (entity.Order_Status != "110" && entity.Order_Status != "113")
+            if (entity.Order_Status != OrderStatus.Peihuozhong && entity.Order_Status != OrderStatus.Shangjia_yifahuo)
             {
                 errorMsg = "该订单不是“配货中”或“商家已发货”状态，不能进行该操作！";
                 return false;
@@ -835,8 +835,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
 
                         DateTime currDateTime = DateTime.Now;
 
-                        bool tempFlag = orderObj.UpdateStatus(entity.RID, "116", tw.Transaction);
-                        if (!tempFlag)
+                        bool succeeded = orderObj.UpdateStatus(entity.RID, OrderStatus.Guke_yishouhuo, tw.Transaction);
+                        if (!succeeded)
                         {                            
                             throw (new Exception("更新订单状态失败！"));                            
                         }
@@ -856,8 +856,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                         foreach (OrderOprLogInfo oll in entity.OprLogs)
                         {
                             oll.Order_ID = orderID;
-                            tempFlag = orderOprLogObj.Insert(oll, tw.Transaction);
-                            if (!tempFlag)
+                            succeeded = orderOprLogObj.Insert(oll, tw.Transaction);
+                            if (!succeeded)
                             {                                
                                 throw (new Exception("添加订单操作记录失败！"));                                
                             }
@@ -898,7 +898,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                 return false;
             }
 
-            if (entity.Order_Status != "110" && entity.Order_Status != "113")
+            if (entity.Order_Status != OrderStatus.Peihuozhong && entity.Order_Status != OrderStatus.Shangjia_yifahuo)
             {
                 errorMsg = "该订单不是“配货中”或“商家已发货”状态，不能进行该操作！";
                 return false;
@@ -914,8 +914,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
 
                         DateTime currDateTime = DateTime.Now;
 
-                        bool tempFlag = orderObj.UpdateStatus(entity.RID, "116", tw.Transaction);
-                        if (!tempFlag)
+                        bool succeeded = orderObj.UpdateStatus(entity.RID, OrderStatus.Guke_yishouhuo, tw.Transaction);
+                        if (!succeeded)
                         {                            
                             throw (new Exception("更新订单状态失败！"));                            
                         }
@@ -935,8 +935,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                         foreach (OrderOprLogInfo oll in entity.OprLogs)
                         {
                             oll.Order_ID = orderID;
-                            tempFlag = orderOprLogObj.Insert(oll, tw.Transaction);
-                            if (!tempFlag)
+                            succeeded = orderOprLogObj.Insert(oll, tw.Transaction);
+                            if (!succeeded)
                             {                                
                                 throw (new Exception("添加订单操作记录失败！"));                                
                             }
