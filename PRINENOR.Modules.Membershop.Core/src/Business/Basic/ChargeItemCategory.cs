@@ -108,7 +108,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
                 // has this code, because the entity is used without a null check.
                 ChargeItemCategoryInfo cicInfo = GetEntity(category_Code);
                 // A category whose Is_SysDefine is "1" can never be deleted.
-                if (cicInfo.Is_SysDefine == "1")
+                if (cicInfo.Is_SysDefine == ((int)Enums.DictDataIsSysDefine.Yes).ToString("d"))
                 {
                     errorMsg = "不允许删除系统预定义分类！";
                     return false;
@@ -151,7 +151,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             {
                 // This checks the Is_SysDefine sent in by the caller, not the value stored in the
                 // database.
-                if (entity.Is_SysDefine == "1")
+                if (entity.Is_SysDefine == ((int)Enums.DictDataIsSysDefine.Yes).ToString("d"))
                 {
                     errorMsg = "不允许修改系统预定义分类！";
                     return false;

@@ -107,7 +107,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
                 MerchantCategoryInfo entity = this.GetEntity(category_Code);
                 // Categories marked "1" as system-defined can never be deleted through this
                 // method.
-                if (entity.Is_SysDefine == "1")
+                if (entity.Is_SysDefine == ((int)Enums.DictDataIsSysDefine.Yes).ToString("d"))
                 {
                     errorMsg = "不允许删除系统预定义分类！";
                     return false;
@@ -141,7 +141,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Basic
             {
                 // The system-defined flag is read from the incoming entity, not from the stored
                 // row.
-                if (entity.Is_SysDefine == "1")
+                if (entity.Is_SysDefine == ((int)Enums.DictDataIsSysDefine.Yes).ToString("d"))
                 {
                     errorMsg = "不允许修改系统预定义分类！";
                     return false;

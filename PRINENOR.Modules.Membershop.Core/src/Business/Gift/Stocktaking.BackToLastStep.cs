@@ -37,7 +37,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                     lockDesc = "";
                     desc = "将盘点单退回到未开始。";
                 }
-                else if (entity.Status == ((int)StocktakingBillStatus.Finished).ToString() && entity.Is_Adjusted != "1")
+                else if (entity.Status == ((int)StocktakingBillStatus.Finished).ToString() && entity.Is_Adjusted != ((int)PRINENOR.BizComponents.CommonEntities.Enums.YesNo.Yes).ToString())
                 {
                     status = ((int)StocktakingBillStatus.Taking).ToString();
                     stockStatus = ((int)StockStatus.Locked).ToString();
