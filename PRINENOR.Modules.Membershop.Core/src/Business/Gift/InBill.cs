@@ -59,7 +59,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
             }
 
             //生成N个提货单
-            int temp = 0;
+            int itemIndex = 0;
             for (int i = 0; i < billCount; i++)
             {
                 //创建新提货单
@@ -69,11 +69,11 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                 {
                     // Only the last bill can run out of items before itemCount_PerBill is reached;
                     // this guard leaves it shorter instead of reading past the end.
-                    if (temp < entity.Items.Count)
+                    if (itemIndex < entity.Items.Count)
                     {
-                        BillItemInfo clonItem = entity.Items[temp].Clone();
+                        BillItemInfo clonItem = entity.Items[itemIndex].Clone();
                         newPickUpBill.Items.Add(clonItem);
-                        temp++;
+                        itemIndex++;
                     }
                 }
                 inBillInfoList.Add(newPickUpBill);

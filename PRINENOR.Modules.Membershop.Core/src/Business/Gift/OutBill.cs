@@ -301,10 +301,10 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                     }
 
                     //计算
-                    decimal temp = item.Quantity * (-1);
+                    decimal quantityChange = item.Quantity * (-1);
                     stock_ID = stockInfo.RID;
                     perQty = stockInfo.Stock_Count;
-                    afterQty = stockInfo.Stock_Count + temp;
+                    afterQty = stockInfo.Stock_Count + quantityChange;
                     stockInfo.Stock_Count = afterQty;
 
                     //账务处理(减库存)

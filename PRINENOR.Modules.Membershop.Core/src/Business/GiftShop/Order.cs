@@ -108,8 +108,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
             }
 
             string memberStatus = member.Status;
-            string tempStatus = MemberStatus.Freezed.ToString("d");
-            if (memberStatus == tempStatus)
+            string freezedStatus = MemberStatus.Freezed.ToString("d");
+            if (memberStatus == freezedStatus)
             {
                 errorMsg = "该会员已经挂失，暂时不能进行礼品兑换！";
                 return false;
@@ -204,8 +204,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                             else
                             {
                                 decimal exchangeAmount = item.Quantity;
-                                int tempStatisNum = 1;
-                                isOK = gift.UpdateStatInfo(item.Item_Code,tempStatisNum, exchangeAmount, tw.Transaction);
+                                int orderTimes = 1;
+                                isOK = gift.UpdateStatInfo(item.Item_Code,orderTimes, exchangeAmount, tw.Transaction);
                                 if (!isOK)
                                 {
                                     throw (new Exception("更新 " + item.Item_Name + " 的统计失败！"));
@@ -737,25 +737,25 @@ namespace PRINENOR.Modules.Membershop.Core.Business.GiftShop
                             //创建一个“出库单列表”
                             List<PRINENOR.Modules.Membershop.Core.Models.Gift.OutBillInfo> giftOutBills = new List<PRINENOR.Modules.Membershop.Core.Models.Gift.OutBillInfo>();
                             //以当前单据出库为模板，克隆产生所有出库单
-                            int tempItemCountPerBill = systemConfig.BizConfigInfo.Item_Count_PerBill;
-                            int billCount = (giftOutBill.Items.Count % tempItemCountPerBill == 0) ?
-                                (giftOutBill.Items.Count / tempItemCountPerBill) : (giftOutBill.Items.Count / tempItemCountPerBill + 1);
-                            int tempIndex = 0;
+                            int itemCountPerBill = systemConfig.BizConfigInfo.Item_Count_PerBill;
+                            int billCount = (giftOutBill.Items.Count % itemCountPerBill == 0) ?
+                                (giftOutBill.Items.Count / itemCountPerBill) : (giftOutBill.Items.Count / itemCountPerBill + 1);
+                            int itemIndex = 0;
                             for (int i = 0; i < billCount; i++)
                             {
                                 PRINENOR.Modules.Membershop.Core.Models.Gift.OutBillInfo obiTemp = giftOutBill.Clone(false);
-                                decimal tempAmount = new decimal(0.0);
-                                for (int j = 0; j < tempItemCountPerBill; j++)
+                                decimal billAmount = new decimal(0.0);
+                                for (int j = 0; j < itemCountPerBill; j++)
                                 {
-                                    if (tempIndex < giftOutBill.Items.Count)
+                                    if (itemIndex < giftOutBill.Items.Count)
                                     {
-                                        BillItemInfo biTemp = giftOutBill.Items[tempIndex].Clone();
+                                        BillItemInfo biTemp = giftOutBill.Items[itemIndex].Clone();
                                         obiTemp.Items.Add(biTemp);
-                                        tempAmount += biTemp.Amount;
-                                        tempIndex++;
+                                        billAmount += biTemp.Amount;
+                                        itemIndex++;
                                     }
                                 }
-                                obiTemp.Bill_Amount = tempAmount;
+                                obiTemp.Bill_Amount = billAmount;
                                 giftOutBills.Add(obiTemp);
                             }
                             //对每一个出库单进行“出库”(即保存单据、修改库存、创建库存事务日志)

@@ -220,12 +220,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
 		public DataTable GetDataList(string sqlFilter, string orderBy)
 		{
 			sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-			string tempSqlFilter = sqlFilter.ToUpper().Trim();
-			if (tempSqlFilter.StartsWith("WHERE"))
+			string upperFilter = sqlFilter.ToUpper().Trim();
+			if (upperFilter.StartsWith("WHERE"))
 			{
 				throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if (tempSqlFilter.StartsWith("AND"))
+			if (upperFilter.StartsWith("AND"))
 			{
 				throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -258,12 +258,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
 		public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
 		{
 			sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-			string tempSqlFilter = sqlFilter.ToUpper().Trim();
-			if (tempSqlFilter.StartsWith("WHERE"))
+			string upperFilter = sqlFilter.ToUpper().Trim();
+			if (upperFilter.StartsWith("WHERE"))
 			{
 				throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if (tempSqlFilter.StartsWith("AND"))
+			if (upperFilter.StartsWith("AND"))
 			{
 				throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -302,12 +302,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
 			try
 			{
 				sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-				string tempSqlFilter = sqlFilter.ToUpper().Trim();
-				if (tempSqlFilter.StartsWith("WHERE"))
+				string upperFilter = sqlFilter.ToUpper().Trim();
+				if (upperFilter.StartsWith("WHERE"))
 				{
 					throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 				}
-				if (tempSqlFilter.StartsWith("AND"))
+				if (upperFilter.StartsWith("AND"))
 				{
 					throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 				}

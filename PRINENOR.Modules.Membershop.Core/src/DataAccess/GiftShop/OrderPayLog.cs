@@ -183,12 +183,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string filterStr = sqlFilter.ToUpper().Trim();
-            if (filterStr.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
               throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (filterStr.StartsWith("AND"))
+            else if (upperFilter.StartsWith("AND"))
             {
               throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -226,12 +226,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string filterStr = sqlFilter.ToUpper().Trim();
-            if (filterStr.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
               throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (filterStr.StartsWith("AND"))
+            else if (upperFilter.StartsWith("AND"))
             {
               throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -266,12 +266,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
             try
             {
               sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-              string filterStr = sqlFilter.ToUpper().Trim();
-              if (filterStr.StartsWith("WHERE"))
+              string upperFilter = sqlFilter.ToUpper().Trim();
+              if (upperFilter.StartsWith("WHERE"))
               {
                   throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
               }
-              else if (filterStr.StartsWith("AND"))
+              else if (upperFilter.StartsWith("AND"))
               {
                   throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
               }

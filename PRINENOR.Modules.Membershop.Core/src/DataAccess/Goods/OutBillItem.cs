@@ -157,12 +157,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string tempSqlFilter = sqlFilter.ToUpper().Trim();
-            if (tempSqlFilter.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempSqlFilter.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -190,12 +190,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string tempSqlFilter = sqlFilter.ToUpper().Trim();
-            if (tempSqlFilter.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempSqlFilter.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -223,12 +223,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string tempSqlFilter = sqlFilter.ToUpper().Trim();
-            if (tempSqlFilter.StartsWith("WHERE"))
+            string upperFilter = sqlFilter.ToUpper().Trim();
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (tempSqlFilter.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -260,12 +260,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-                string tempSqlFilter = sqlFilter.ToUpper().Trim();
-                if (tempSqlFilter.StartsWith("WHERE"))
+                string upperFilter = sqlFilter.ToUpper().Trim();
+                if (upperFilter.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (tempSqlFilter.StartsWith("AND"))
+                if (upperFilter.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -327,12 +327,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-                string tempSqlFilter = sqlFilter.ToUpper().Trim();
-                if (tempSqlFilter.StartsWith("WHERE"))
+                string upperFilter = sqlFilter.ToUpper().Trim();
+                if (upperFilter.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (tempSqlFilter.StartsWith("AND"))
+                if (upperFilter.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

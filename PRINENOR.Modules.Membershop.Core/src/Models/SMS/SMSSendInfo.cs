@@ -273,20 +273,20 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
         {
             // The constructor's empty SendItems list is replaced below by a copy of the source
             // list.
-            var tempInfo = new SMSSendInfo();
+            var clone = new SMSSendInfo();
             // Strings are copied via the getters, so null becomes an empty string on the copy.
-            tempInfo.RID = this.RID;
-            tempInfo.Shop_Code = this.Shop_Code;
-            tempInfo.Shop_Name = this.Shop_Name;
-            tempInfo.Send_Reason = this.Send_Reason;
-            tempInfo.Send_Count = this.Send_Count;
-            tempInfo.Planning_Send_Date = this.Planning_Send_Date;
-            tempInfo.SMS_Content = this.SMS_Content;
-            tempInfo.SMS_Interface_ID = this.SMS_Interface_ID;
-            tempInfo.SMS_Interface_Name = this.SMS_Interface_Name;
-            tempInfo.Operator_Code = this.Operator_Code;
-            tempInfo.Operator_Name = this.Operator_Name;
-            tempInfo.Operate_Date = this.Operate_Date;
+            clone.RID = this.RID;
+            clone.Shop_Code = this.Shop_Code;
+            clone.Shop_Name = this.Shop_Name;
+            clone.Send_Reason = this.Send_Reason;
+            clone.Send_Count = this.Send_Count;
+            clone.Planning_Send_Date = this.Planning_Send_Date;
+            clone.SMS_Content = this.SMS_Content;
+            clone.SMS_Interface_ID = this.SMS_Interface_ID;
+            clone.SMS_Interface_Name = this.SMS_Interface_Name;
+            clone.Operator_Code = this.Operator_Code;
+            clone.Operator_Name = this.Operator_Name;
+            clone.Operate_Date = this.Operate_Date;
 
             // The copied list holds the same item objects as the source, so changes to an item
             // show in both.
@@ -296,8 +296,8 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
             {
                 sendItems.Add(item);
             }
-            tempInfo.SendItems = sendItems;
-            return tempInfo;
+            clone.SendItems = sendItems;
+            return clone;
         }
     }
 
@@ -495,7 +495,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
         public SMSSendItemInfo Clone()
         {
             // Via getters, null strings on the source become empty strings on the copy.
-            var tempInfo = new SMSSendItemInfo
+            var clone = new SMSSendItemInfo
             {
                 RID = this.RID,
                 MasterID = this.MasterID,
@@ -508,7 +508,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
                 Send_Status = this.Send_Status
             };
 
-            return tempInfo;
+            return clone;
         }
     }
 }

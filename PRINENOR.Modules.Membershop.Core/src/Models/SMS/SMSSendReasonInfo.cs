@@ -85,14 +85,14 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
         public SMSSendReasonInfo Clone()
         {
             // Copying via getters turns null fields into empty strings in the copy.
-            var tempInfo = new SMSSendReasonInfo
+            var clone = new SMSSendReasonInfo
             {
                 Reason_Code = this.Reason_Code,
                 Reason_Name = this.Reason_Name,
                 Status = this.Status
             };
 
-            return tempInfo;
+            return clone;
         }
     }
 }

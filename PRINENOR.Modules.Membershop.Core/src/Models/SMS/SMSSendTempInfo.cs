@@ -115,7 +115,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
         {
             // Copying through the getters turns null MemberID, Operator_Code or Session_ID into
             // empty strings on the copy.
-            var tempInfo = new SMSSendTempInfo
+            var clone = new SMSSendTempInfo
             {
                 RID = this.RID,
                 MemberID = this.MemberID,
@@ -124,7 +124,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
                 Session_ID = this.Session_ID
             };
 
-            return tempInfo;
+            return clone;
         }
     }
 }

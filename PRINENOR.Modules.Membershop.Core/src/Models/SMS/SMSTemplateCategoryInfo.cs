@@ -131,7 +131,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
         {
             // Clone reads through the getters, so any null field is stored as an empty string in
             // the copy.
-            var tempInfo = new SMSTemplateCategoryInfo
+            var clone = new SMSTemplateCategoryInfo
             {
                 Category_Code = this.Category_Code,
                 Category_Name = this.Category_Name,
@@ -140,7 +140,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
                 Status = this.Status
             };
 
-            return tempInfo;
+            return clone;
         }
     }
 }

@@ -230,7 +230,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
         {
             // The copy shares no mutable state; null strings on the source arrive as empty
             // strings.
-            var tempInfo = new SMSTemplateInfo
+            var clone = new SMSTemplateInfo
             {
                 RID = this.RID,
                 Shop_Code = this.Shop_Code,
@@ -244,7 +244,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
                 Status = this.Status
             };
 
-            return tempInfo;
+            return clone;
         }
     }
 }

@@ -434,28 +434,28 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Sale
         {
             // The new instance already holds an empty Gifts list from the constructor, and it is
             // replaced below.
-            var tempInfo = new GiftExchangeInfo();
+            var clone = new GiftExchangeInfo();
             // Reading through the getters turns null strings on the source into empty strings on
             // the copy.
-            tempInfo.RID = this.RID;
-            tempInfo.Shop_Code = this.Shop_Code;
-            tempInfo.Shop_Name = this.Shop_Name;
-            tempInfo.CardNo = this.CardNo;
-            tempInfo.MemberID = this.MemberID;
-            tempInfo.Name = this.Name;
-            tempInfo.MobileNo = this.MobileNo;
-            tempInfo.BizNo = this.BizNo;
-            tempInfo.Cost_Points = this.Cost_Points;
-            tempInfo.Bill_Status = this.Bill_Status;
-            tempInfo.Bill_Type = this.Bill_Type;
-            tempInfo.BCX_BizNo = this.BCX_BizNo;
-            tempInfo.CX_BizNo = this.CX_BizNo;
-            tempInfo.Stock_Bill_No = this.Stock_Bill_No;
-            tempInfo.Operate_Date = this.Operate_Date;
-            tempInfo.Operator_Code = this.Operator_Code;
-            tempInfo.Operator_Name = this.Operator_Name;
-            tempInfo.Remark = this.Remark;
-            tempInfo.Settle_Account_Flag = this.Settle_Account_Flag;
+            clone.RID = this.RID;
+            clone.Shop_Code = this.Shop_Code;
+            clone.Shop_Name = this.Shop_Name;
+            clone.CardNo = this.CardNo;
+            clone.MemberID = this.MemberID;
+            clone.Name = this.Name;
+            clone.MobileNo = this.MobileNo;
+            clone.BizNo = this.BizNo;
+            clone.Cost_Points = this.Cost_Points;
+            clone.Bill_Status = this.Bill_Status;
+            clone.Bill_Type = this.Bill_Type;
+            clone.BCX_BizNo = this.BCX_BizNo;
+            clone.CX_BizNo = this.CX_BizNo;
+            clone.Stock_Bill_No = this.Stock_Bill_No;
+            clone.Operate_Date = this.Operate_Date;
+            clone.Operator_Code = this.Operator_Code;
+            clone.Operator_Name = this.Operator_Name;
+            clone.Remark = this.Remark;
+            clone.Settle_Account_Flag = this.Settle_Account_Flag;
 
             // The list is new but the line items are the same objects; call
             // GiftExchangeItemInfo.Clone on each item if the copy must be independent.
@@ -465,8 +465,8 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Sale
             {
                 gifts.Add(item);
             }
-            tempInfo.Gifts = gifts;
-            return tempInfo;
+            clone.Gifts = gifts;
+            return clone;
         }
     }
 
@@ -653,7 +653,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Sale
         {
             // Strings are copied through the getters, so null becomes empty on the copy, while
             // decimals and ints copy by value.
-            var tempInfo = new GiftExchangeItemInfo
+            var clone = new GiftExchangeItemInfo
             {
                 RID = this.RID,
                 MasterID = this.MasterID,
@@ -666,7 +666,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Sale
                 Amount = this.Amount
             };
 
-            return tempInfo;
+            return clone;
         }
     }
 }

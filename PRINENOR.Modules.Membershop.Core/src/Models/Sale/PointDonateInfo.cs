@@ -420,7 +420,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Sale
         {
             // Clone reads through the getters, so null string fields become empty strings on the
             // copy, and the copy is not bit-for-bit equal in that respect.
-            var tempInfo = new PointDonateInfo
+            var clone = new PointDonateInfo
             {
                 RID = this.RID,
                 Shop_Code = this.Shop_Code,
@@ -445,7 +445,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Sale
 
             // All members are strings, ints or a DateTime, so this copy shares no mutable state
             // with the source.
-            return tempInfo;
+            return clone;
         }
     }
 }

@@ -248,14 +248,14 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string sqlFilterTemp = sqlFilter.ToUpper().Trim();
+            string upperFilter = sqlFilter.ToUpper().Trim();
 
-            if (sqlFilterTemp.StartsWith("WHERE"))
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
 
-            if (sqlFilterTemp.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -296,14 +296,14 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string sqlFilterTemp = sqlFilter.ToUpper().Trim();
+            string upperFilter = sqlFilter.ToUpper().Trim();
 
-            if (sqlFilterTemp.StartsWith("WHERE"))
+            if (upperFilter.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
 
-            if (sqlFilterTemp.StartsWith("AND"))
+            if (upperFilter.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -340,14 +340,14 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-                string sqlFilterTemp = sqlFilter.ToUpper().Trim();
+                string upperFilter = sqlFilter.ToUpper().Trim();
 
-                if (sqlFilterTemp.StartsWith("WHERE"))
+                if (upperFilter.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
 
-                if (sqlFilterTemp.StartsWith("AND"))
+                if (upperFilter.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

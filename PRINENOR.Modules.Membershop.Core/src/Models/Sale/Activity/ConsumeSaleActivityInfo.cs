@@ -48,10 +48,10 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Sale.Activity
         {
             // Clone copies the lists into new lists but shares the rule objects themselves, so
             // editing a rule on the copy also changes the original.
-            var tempInfo = new ConsumeSaleActivityInfo();
+            var clone = new ConsumeSaleActivityInfo();
 
             // ActivityInfo is cloned through its own Clone, and a null ActivityInfo throws here.
-            tempInfo.ActivityInfo = this.ActivityInfo.Clone();
+            clone.ActivityInfo = this.ActivityInfo.Clone();
             var donateAmountRules = new List<SADonateAmountRuleInfo>();
             // DonateAmountRules may be null from construction, so it is guarded; a null source
             // becomes an empty list on the copy.
@@ -62,7 +62,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Sale.Activity
                     donateAmountRules.Add(item);
                 }
             }
-            tempInfo.DonateAmountRules = donateAmountRules;
+            clone.DonateAmountRules = donateAmountRules;
 
             var donatePointRules = new List<SADonatePointRuleInfo>();
             // No null guard here; if a caller sets DonatePointRules or DiscountAmountRules to
@@ -71,15 +71,15 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Sale.Activity
             {
                 donatePointRules.Add(item);
             }
-            tempInfo.DonatePointRules = donatePointRules;
+            clone.DonatePointRules = donatePointRules;
 
             var discountAmountRules = new List<SADiscountAmountRuleInfo>();
             foreach (var item in this.DiscountAmountRules)
             {
                 discountAmountRules.Add(item);
             }
-            tempInfo.DiscountAmountRules = discountAmountRules;
-            return tempInfo;
+            clone.DiscountAmountRules = discountAmountRules;
+            return clone;
         }
     }
 }
