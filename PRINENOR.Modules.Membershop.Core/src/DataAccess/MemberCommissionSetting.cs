@@ -232,8 +232,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
                 {
                     sqlFilter = "WHERE " + sqlFilter;
                 }
-                string tmpSqlCmd = SQL_GETLIST_CNT + " " + sqlFilter ;
-                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, tmpSqlCmd);
+                string commandText = SQL_GETLIST_CNT + " " + sqlFilter ;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, commandText);
             }
 
             catch (Exception ex)
@@ -254,19 +254,19 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
 			if (upperFilter.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 						
 					
-			string tmpSQL=string.Format(SQL_GET_TOPX_LIST,topNum.ToString());
+			string commandText=string.Format(SQL_GET_TOPX_LIST,topNum.ToString());
 			if (!string.IsNullOrEmpty(sqlFilter))
 			{
-				tmpSQL+=" WHERE 1=1 AND " + sqlFilter ;
+				commandText+=" WHERE 1=1 AND " + sqlFilter ;
 			}
 			
 			if (!string.IsNullOrEmpty(orderBy))
 			{
-				tmpSQL += " ORDER BY " + orderBy;
+				commandText += " ORDER BY " + orderBy;
 			}
 			try
 			{
-				DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString,CommandType.Text, tmpSQL);
+				DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString,CommandType.Text, commandText);
 				return ds.Tables[0];
 			}
 

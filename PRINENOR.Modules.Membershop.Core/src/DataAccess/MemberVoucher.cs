@@ -113,8 +113,8 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
                     sqlFilter = "WHERE " + sqlFilter;
                 }
                 SQL_GETLIST_CNT = string.Format(SQL_GETLIST_CNT, "(" + SQL_GETLIST + ") as t");
-                string tmpSqlCmd = SQL_GETLIST_CNT + " " + sqlFilter;
-                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, tmpSqlCmd);
+                string commandText = SQL_GETLIST_CNT + " " + sqlFilter;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, commandText);
             }
 
             catch (Exception ex)

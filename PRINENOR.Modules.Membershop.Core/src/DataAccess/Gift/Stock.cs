@@ -263,20 +263,20 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
             }
 
             //获取读取指定行的数据SQL
-            string tmpSQLStr = string.Format(SQL_GET_TOPX_LIST, topNumber.ToString());
+            string commandText = string.Format(SQL_GET_TOPX_LIST, topNumber.ToString());
 
             if (!string.IsNullOrEmpty(sqlFilter))
             {
-                tmpSQLStr += " WHERE 1=1 AND " + sqlFilter;
+                commandText += " WHERE 1=1 AND " + sqlFilter;
             }
 
             if (!string.IsNullOrEmpty(orderBy))
             {
-                tmpSQLStr += " ORDER BY " + orderBy;
+                commandText += " ORDER BY " + orderBy;
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, tmpSQLStr, parms);
+                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, commandText, parms);
                 return ds.Tables[0];
             }
             catch (Exception ex)
@@ -300,20 +300,20 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
 
-            string tmpSQLStr = this.SQL_GETLIST;
+            string commandText = this.SQL_GETLIST;
 
             if (!string.IsNullOrEmpty(sqlFilter))
             {
-                tmpSQLStr += " WHERE 1=1 AND " + sqlFilter;
+                commandText += " WHERE 1=1 AND " + sqlFilter;
             }
 
             if (!string.IsNullOrEmpty(orderBy))
             {
-                tmpSQLStr += " ORDER BY " + orderBy;
+                commandText += " ORDER BY " + orderBy;
             }
             try
             {
-                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, tmpSQLStr);
+                DataSet ds = SQLHelper.ExecuteDataset(DBConfig.ConnectionString, CommandType.Text, commandText);
                 return ds.Tables[0];
             }
             catch (Exception ex)
@@ -338,10 +338,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
 
-            string tmpTblName = "(" + this.SQL_GETLIST + ")";
+            string tableName = "(" + this.SQL_GETLIST + ")";
 
             SqlParameter[] parameters = new SqlParameter[]{
-                SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, tmpTblName),
+                SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, tableName),
                 SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, sqlFilter), 
                 SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, "Stock_ID"),
                 SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, orderBy), 
@@ -385,9 +385,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
 
                 this.SQL_GETLIST_CNT = string.Format(this.SQL_GETLIST_CNT, "(" + this.SQL_GETLIST + ") as t");
 
-                string tmpSQLStr = this.SQL_GETLIST_CNT + " " + sqlFilter;
+                string commandText = this.SQL_GETLIST_CNT + " " + sqlFilter;
 
-                return (int)SQLHelper.ExecuteScalar(this.ConnectionString, CommandType.Text, tmpSQLStr);
+                return (int)SQLHelper.ExecuteScalar(this.ConnectionString, CommandType.Text, commandText);
             }
             catch (Exception ex)
             {

@@ -239,10 +239,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
-            string tmpTab = "(" + SQL_GETLIST + ")";
+            string tableName = "(" + SQL_GETLIST + ")";
             // 分页存储过程的参数
             SqlParameter[] parms = { 
-                                       SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, tmpTab),//单表查询名
+                                       SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, tableName),//单表查询名
                                        SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, sqlFilter),//查询条件
                                        SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, "RID"),//选择的主KEY
                                        SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, orderBy),//排序
