@@ -34,7 +34,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
 
         	#region  getEntity
         private string SQL_GETENTITY=@"SELECT * FROM "+Tb_Prefix+@"ChargeItem_StockDetails WHERE RID=@RID";
-        private string SQL_GETENTITY2 = @"SELECT * FROM "+Tb_Prefix+@"ChargeItem_StockDetails WHERE Master_StockID=@Master_StockID AND Item_SpecCode=@Item_SpecCode";
+        private string SQL_GETENTITY_BY_SPECCODE = @"SELECT * FROM "+Tb_Prefix+@"ChargeItem_StockDetails WHERE Master_StockID=@Master_StockID AND Item_SpecCode=@Item_SpecCode";
         #endregion
 
         #region  exists
@@ -234,7 +234,7 @@ ON stockDetail.Item_SpecCode=specs.Spec_Code
                     SqlParameter[] keyParms = new SqlParameter[2];
                     keyParms[0] = SQLHelper.MakeInParam("@Master_StockID", SqlDbType.Int, masterStockID);
                     keyParms[1] = SQLHelper.MakeInParam("@Item_SpecCode", SqlDbType.VarChar, itemSpecCode);
-                    using (SqlDataReader dr = SQLHelper.ExecuteReader(trans, CommandType.Text, SQL_GETENTITY2, keyParms))
+                    using (SqlDataReader dr = SQLHelper.ExecuteReader(trans, CommandType.Text, SQL_GETENTITY_BY_SPECCODE, keyParms))
                     {
                         if (dr.Read())
                         {
