@@ -81,17 +81,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
         /// <returns></returns>
         public bool ExistsByID(int rID)
         {
-            bool ret = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parm = GetKeyParameter(rID);
                 SqlDataReader dr = PRINENOR.Utils.SQLHelper.ExecuteReader(PRINENOR.Modules.Membershop.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parm);
                 if (dr.Read())
                 {
-                    ret = true;
+                    exists = true;
                 }
                 dr.Close();
-                return ret;
+                return exists;
             }
             catch (Exception e)
             {
@@ -106,7 +106,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
         /// <returns></returns>
         public bool ExistsByName(string item_Name)
         {
-            bool ret = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parm = new SqlParameter[] 
@@ -116,10 +116,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
                 SqlDataReader dr = PRINENOR.Utils.SQLHelper.ExecuteReader(PRINENOR.Modules.Membershop.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parm);
                 if (dr.Read())
                 {
-                    ret = true;
+                    exists = true;
                 }
                 dr.Close();
-                return ret;
+                return exists;
             }
             catch (Exception e)
             {

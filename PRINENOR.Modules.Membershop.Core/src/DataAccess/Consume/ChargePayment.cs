@@ -82,17 +82,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
         /// <returns></returns>
         public bool ExistsByID(int rID)
         {
-            bool ret = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parm = GetKeyParameter(rID);
                 SqlDataReader dr = PRINENOR.Utils.SQLHelper.ExecuteReader(PRINENOR.Modules.Membershop.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parm);
                 if (dr.Read())
                 {
-                    ret = true;
+                    exists = true;
                 }
                 dr.Close();
-                return ret;
+                return exists;
             }
             catch (Exception e)
             {
@@ -107,7 +107,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
         /// <returns></returns>
         public bool ExistsByName(string payType_Name)
         {
-            bool ret = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parm = new SqlParameter[] 
@@ -117,10 +117,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
                 SqlDataReader dr = PRINENOR.Utils.SQLHelper.ExecuteReader(PRINENOR.Modules.Membershop.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parm);
                 if (dr.Read())
                 {
-                    ret = true;
+                    exists = true;
                 }
                 dr.Close();
-                return ret;
+                return exists;
             }
             catch (Exception e)
             {

@@ -115,7 +115,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Customer
         /// <returns></returns>
         public bool Exists(string shopCode, string address)
         {
-            bool ret = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = new SqlParameter[] { 
@@ -126,10 +126,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Customer
                 SqlDataReader sdr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS, parms);
                 if (sdr.Read())
                 {
-                    ret = true;
+                    exists = true;
                 }
                 sdr.Close();
-                return ret;
+                return exists;
             }
             catch (Exception exp)
             {

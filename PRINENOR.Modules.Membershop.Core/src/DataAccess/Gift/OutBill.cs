@@ -136,7 +136,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
         /// </summary>
         public Boolean ExistsByName(String storage_Name)
         {
-            bool ret = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = new SqlParameter[]{
@@ -145,10 +145,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (dr.Read())
                 {
-                    ret = true;
+                    exists = true;
                 }
                 dr.Close();
-                return ret;
+                return exists;
             }
             catch (Exception err)
             {

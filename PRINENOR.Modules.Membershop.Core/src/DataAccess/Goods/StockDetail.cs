@@ -163,16 +163,16 @@ ON stockDetail.Item_SpecCode=specs.Spec_Code
             /// <returns></returns>
             public bool ExistsByID(int rID)
             {
-                bool ret = false;
+                bool exists = false;
                 try
                 {
                     SqlParameter[] keyParms = GetKeyParameter(rID);
                     using (SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, keyParms))
                     {
                         if (dr.Read())
-                            ret = true;
+                            exists = true;
                     }
-                    return ret;
+                    return exists;
                 }
                 catch (Exception ex)
                 {

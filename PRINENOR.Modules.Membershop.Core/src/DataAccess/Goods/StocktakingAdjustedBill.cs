@@ -173,15 +173,15 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
 		/// </summary>
 		public bool ExistsByID(int rID)
 		{
-			bool rtnValue = false;
+			bool exists = false;
 			
 			try
 			{
 				SqlParameter[] parms = GetKeyParameter(rID) as SqlParameter[];
 				SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
-				if(dr.Read()) rtnValue = true;
+				if(dr.Read()) exists = true;
 				dr.Close();
-				return rtnValue;
+				return exists;
 			}
 			catch(Exception ex)
 			{

@@ -111,16 +111,16 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             /// <returns></returns>
             public bool ExistsByID(int rID)
             {
-                bool ret = false;
+                bool exists = false;
                 try
                 {
                     SqlParameter[] keyParms = GetKeyParameter(rID);
                     using (SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, keyParms))
                     {
                         if (dr.Read())
-                            ret = true;
+                            exists = true;
                     }
-                    return ret;
+                    return exists;
                 }
                 catch (Exception ex)
                 {
@@ -138,7 +138,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             /// <returns></returns>
             public bool ExistsByName(string operator_Name)
             {
-                bool ret = false;
+                bool exists = false;
                 try
                 {
                     SqlParameter[] keyParms ={
@@ -146,9 +146,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
                     using (SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, keyParms))
                     {
                         if (dr.Read())
-                            ret = true;
+                            exists = true;
                     }
-                    return ret;
+                    return exists;
                 }
                 catch (Exception ex)
                 {

@@ -238,7 +238,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.MemberService
         ///<returns>true成功，false失败</returns>
         public bool ExistsByUID(string UID)
         {
-            bool rs = false;
+            bool exists = false;
 
             try
             {
@@ -251,12 +251,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.MemberService
 
                 if (reader.Read())
                 {
-                    rs = true;
+                    exists = true;
                 }
 
                 reader.Close();
 
-                return rs;
+                return exists;
             }
             catch (Exception ex)
             {
@@ -273,7 +273,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.MemberService
         /// <returns>true成功，false失败</returns>
         public bool ExistsByConsumeID(int consumeID)
         {
-            bool rs = false;
+            bool exists = false;
 
             try
             {
@@ -286,12 +286,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.MemberService
 
                 if (reader.Read())
                 {
-                    rs = true;
+                    exists = true;
                 }
 
                 reader.Close();
 
-                return rs;
+                return exists;
             }
             catch (Exception ex)
             {

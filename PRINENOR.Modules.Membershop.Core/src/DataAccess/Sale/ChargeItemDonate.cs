@@ -168,7 +168,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
         /// <returns></returns>
         public bool ExistsByID(int rID)
         {
-            bool ret = false;          
+            bool exists = false;          
             try
             {
                 #region 输入参数
@@ -176,9 +176,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
                 #endregion
 
                 var sdr = VU.SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
-                if (sdr.Read()) { ret = true; }
+                if (sdr.Read()) { exists = true; }
                 sdr.Close();
-                return ret;
+                return exists;
             }
             catch (Exception ex)
             {
@@ -194,7 +194,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
         /// <returns></returns>
         public bool ExistsByName(string shop_Name)
         {
-            bool ret = false;          
+            bool exists = false;          
             try
             {
                 #region 输入参数
@@ -203,9 +203,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
                 #endregion
 
                 var sdr = VU.SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
-                if (sdr.Read()) { ret = true; }
+                if (sdr.Read()) { exists = true; }
                 sdr.Close();
-                return ret;
+                return exists;
             }
             catch (Exception ex)
             {

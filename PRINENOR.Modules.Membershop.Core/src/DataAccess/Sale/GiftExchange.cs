@@ -229,17 +229,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
         /// <returns></returns>
         public bool ExistsByID(int rID)
         {
-            bool rt = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
                 SqlDataReader dr = SQLHelper.ExecuteReader(Config.DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (dr.Read())
                 {
-                    rt = true;
+                    exists = true;
                 }
                 dr.Close();
-                return rt;
+                return exists;
             }
             catch (Exception ex)
             {
@@ -253,7 +253,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
         /// <returns></returns>
         public bool ExistsByName(string shop_Name)
         {
-            bool rt = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = new SqlParameter[]{
@@ -261,10 +261,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
                 SqlDataReader dr = SQLHelper.ExecuteReader(Config.DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (dr.Read())
                 {
-                    rt = true;
+                    exists = true;
                 }
                 dr.Close();
-                return rt;
+                return exists;
             }
             catch (Exception ex)
             {
