@@ -136,7 +136,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
         /// </summary>
         public SADonateAmountRuleInfo GetEntity(int rID)
         {
-            SADonateAmountRuleInfo ch = new SADonateAmountRuleInfo();
+            SADonateAmountRuleInfo entity = new SADonateAmountRuleInfo();
             try
             {
                 SqlParameter[] parms = GetKeyParameter(rID);
@@ -144,14 +144,14 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
                 if (rdr.Read())
                 {
 
-                    ch.RID = Convert.ToInt32(rdr["RID"]);
-                    ch.Activity_Code = rdr["Activity_Code"].ToString();
-                    ch.Charges = Convert.ToDecimal(rdr["Charges"]);
-                    ch.Donate_Amount = Convert.ToDecimal(rdr["Donate_Amount"]);
+                    entity.RID = Convert.ToInt32(rdr["RID"]);
+                    entity.Activity_Code = rdr["Activity_Code"].ToString();
+                    entity.Charges = Convert.ToDecimal(rdr["Charges"]);
+                    entity.Donate_Amount = Convert.ToDecimal(rdr["Donate_Amount"]);
 
                 }
                 rdr.Close();
-                return ch;
+                return entity;
             }
             catch (Exception ex)
             {

@@ -178,7 +178,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
         /// </summary>
         public SaleActivityInfo GetEntity(string activity_Code)
         {
-            SaleActivityInfo ch = new SaleActivityInfo();
+            SaleActivityInfo entity = new SaleActivityInfo();
             try
             {
                 SqlParameter[] parms = GetKeyParameter(activity_Code);
@@ -186,32 +186,32 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
                 if (rdr.Read())
                 {
 
-                    ch.Activity_Code = rdr["Activity_Code"].ToString();
-                    ch.Activity_Name = rdr["Activity_Name"].ToString();
-                    ch.Activity_Desc = rdr["Activity_Desc"].ToString();
-                    ch.Biz_Type = rdr["Biz_Type"].ToString();
-                    ch.Category_Code = rdr["Category_Code"].ToString();
-                    ch.Limit_Age_Range = rdr["Limit_Age_Range"].ToString();
-                    ch.Limit_Sex = rdr["Limit_Sex"].ToString();
-                    ch.Limit_Customer_Type = rdr["Limit_Customer_Type"].ToString();
-                    ch.Limit_Member_Level = rdr["Limit_Member_Level"].ToString();
-                    ch.Discount_Range_Type = rdr["Discount_Range_Type"].ToString();
-                    ch.Begin_Date = Convert.ToDateTime(rdr["Begin_Date"]);
-                    ch.End_Date = Convert.ToDateTime(rdr["End_Date"]);
-                    ch.Status = rdr["Status"].ToString();
-                    ch.Is_Donate_Amount = rdr["Is_Donate_Amount"].ToString();
-                    ch.Is_Donate_Gift = rdr["Is_Donate_Gift"].ToString();
-                    ch.Is_Donate_Point = rdr["Is_Donate_Point"].ToString();
-                    ch.Is_Donate_Voucher = rdr["Is_Donate_Voucher"].ToString();
-                    ch.Is_Discount_Amount = rdr["Is_Discount_Amount"].ToString();
-                    ch.Is_Discount_Rate = rdr["Is_Discount_Rate"].ToString();
-                    ch.Create_Date = Convert.ToDateTime(rdr["Create_Date"]);
-                    ch.Create_Operator_Code = rdr["Create_Operator_Code"].ToString();
-                    ch.Create_Operator_Name = rdr["Create_Operator_Name"].ToString();
-                    ch.Shop_Code = rdr["Shop_Code"].ToString();
+                    entity.Activity_Code = rdr["Activity_Code"].ToString();
+                    entity.Activity_Name = rdr["Activity_Name"].ToString();
+                    entity.Activity_Desc = rdr["Activity_Desc"].ToString();
+                    entity.Biz_Type = rdr["Biz_Type"].ToString();
+                    entity.Category_Code = rdr["Category_Code"].ToString();
+                    entity.Limit_Age_Range = rdr["Limit_Age_Range"].ToString();
+                    entity.Limit_Sex = rdr["Limit_Sex"].ToString();
+                    entity.Limit_Customer_Type = rdr["Limit_Customer_Type"].ToString();
+                    entity.Limit_Member_Level = rdr["Limit_Member_Level"].ToString();
+                    entity.Discount_Range_Type = rdr["Discount_Range_Type"].ToString();
+                    entity.Begin_Date = Convert.ToDateTime(rdr["Begin_Date"]);
+                    entity.End_Date = Convert.ToDateTime(rdr["End_Date"]);
+                    entity.Status = rdr["Status"].ToString();
+                    entity.Is_Donate_Amount = rdr["Is_Donate_Amount"].ToString();
+                    entity.Is_Donate_Gift = rdr["Is_Donate_Gift"].ToString();
+                    entity.Is_Donate_Point = rdr["Is_Donate_Point"].ToString();
+                    entity.Is_Donate_Voucher = rdr["Is_Donate_Voucher"].ToString();
+                    entity.Is_Discount_Amount = rdr["Is_Discount_Amount"].ToString();
+                    entity.Is_Discount_Rate = rdr["Is_Discount_Rate"].ToString();
+                    entity.Create_Date = Convert.ToDateTime(rdr["Create_Date"]);
+                    entity.Create_Operator_Code = rdr["Create_Operator_Code"].ToString();
+                    entity.Create_Operator_Name = rdr["Create_Operator_Name"].ToString();
+                    entity.Shop_Code = rdr["Shop_Code"].ToString();
                 }
                 rdr.Close();
-                return ch;
+                return entity;
             }
             catch (Exception ex)
             {
