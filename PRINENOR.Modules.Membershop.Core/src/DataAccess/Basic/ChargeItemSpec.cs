@@ -313,8 +313,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Basic
                     sqlFilter = "WHERE " + sqlFilter;
                 }
                 string SQL_GETLIST_BASE = SQL_GETLIST_CNT + " " + sqlFilter;
-                object rsObj = SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, SQL_GETLIST_BASE);
-                return (int)rsObj;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, SQL_GETLIST_BASE);
             }
             catch (Exception ex)
             {

@@ -301,8 +301,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
                     sqlFilter = "WHERE " + sqlFilter;
                 }
                 string commandText = SQL_GETLIST_CNT + " " + sqlFilter;
-                object result = SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, commandText);
-                return (int)result;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, commandText);
             }
             catch (Exception e)
             {

@@ -226,8 +226,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
                 }
                 string sql = string.Format(SQL_GETLIST_CNT, "(" + SQL_GETLIST + ") as t") + " " + sqlFilter;
 
-                object rowcnt = SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sql);
-                return (int)rowcnt;
+                return (int)SQLHelper.ExecuteScalar(ConnectionString, CommandType.Text, sql);
             }
             catch (Exception ex)
             { throw new Exception("DAL.InBillItem.InBillItem.GetDataListCnt(...):" + ex.Message); }

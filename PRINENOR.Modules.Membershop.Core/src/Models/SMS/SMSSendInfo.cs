@@ -495,7 +495,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
         public SMSSendItemInfo Clone()
         {
             // Via getters, null strings on the source become empty strings on the copy.
-            var clone = new SMSSendItemInfo
+            return new SMSSendItemInfo
             {
                 RID = this.RID,
                 MasterID = this.MasterID,
@@ -507,8 +507,6 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
                 SMS_Content = this.SMS_Content,
                 Send_Status = this.Send_Status
             };
-
-            return clone;
         }
     }
 }

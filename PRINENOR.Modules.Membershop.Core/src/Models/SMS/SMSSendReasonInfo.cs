@@ -85,14 +85,12 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
         public SMSSendReasonInfo Clone()
         {
             // Copying via getters turns null fields into empty strings in the copy.
-            var clone = new SMSSendReasonInfo
+            return new SMSSendReasonInfo
             {
                 Reason_Code = this.Reason_Code,
                 Reason_Name = this.Reason_Name,
                 Status = this.Status
             };
-
-            return clone;
         }
     }
 }

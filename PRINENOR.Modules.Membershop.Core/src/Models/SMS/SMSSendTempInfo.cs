@@ -115,7 +115,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
         {
             // Copying through the getters turns null MemberID, Operator_Code or Session_ID into
             // empty strings on the copy.
-            var clone = new SMSSendTempInfo
+            return new SMSSendTempInfo
             {
                 RID = this.RID,
                 MemberID = this.MemberID,
@@ -123,8 +123,6 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
                 Create_Date = this.Create_Date,
                 Session_ID = this.Session_ID
             };
-
-            return clone;
         }
     }
 }

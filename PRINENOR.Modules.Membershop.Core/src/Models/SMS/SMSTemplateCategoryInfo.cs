@@ -131,7 +131,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
         {
             // Clone reads through the getters, so any null field is stored as an empty string in
             // the copy.
-            var clone = new SMSTemplateCategoryInfo
+            return new SMSTemplateCategoryInfo
             {
                 Category_Code = this.Category_Code,
                 Category_Name = this.Category_Name,
@@ -139,8 +139,6 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
                 Shop_Code = this.Shop_Code,
                 Status = this.Status
             };
-
-            return clone;
         }
     }
 }

@@ -230,7 +230,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
         {
             // The copy shares no mutable state; null strings on the source arrive as empty
             // strings.
-            var clone = new SMSTemplateInfo
+            return new SMSTemplateInfo
             {
                 RID = this.RID,
                 Shop_Code = this.Shop_Code,
@@ -243,8 +243,6 @@ namespace PRINENOR.Modules.Membershop.Core.Models.SMS
                 Operator_Name = this.Operator_Name,
                 Status = this.Status
             };
-
-            return clone;
         }
     }
 }

@@ -45,7 +45,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Sale
             // All nine properties are copied, keeping RID and MasterID, so the copy still points
             // at the same master until MasterID is reassigned. Null text fields come back as
             // string.Empty.
-            var giftDonateItemInfo = new GiftDonateItemInfo
+            return new GiftDonateItemInfo
             {
                 RID = this.RID,
                 MasterID = this.MasterID,
@@ -57,7 +57,6 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Sale
                 Quantity = this.Quantity,
                 Amount = this.Amount
             };
-            return giftDonateItemInfo;
         }
     }
 }

@@ -653,7 +653,7 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Sale
         {
             // Strings are copied through the getters, so null becomes empty on the copy, while
             // decimals and ints copy by value.
-            var clone = new GiftExchangeItemInfo
+            return new GiftExchangeItemInfo
             {
                 RID = this.RID,
                 MasterID = this.MasterID,
@@ -665,8 +665,6 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Sale
                 Quantity = this.Quantity,
                 Amount = this.Amount
             };
-
-            return clone;
         }
     }
 }
