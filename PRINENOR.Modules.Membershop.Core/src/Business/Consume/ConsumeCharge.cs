@@ -688,12 +688,12 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
 
                             //按每次录入的最大记录数分拆商品出库单
                             List<OutBillInfo> outBillList = new List<OutBillInfo>();
-                            int per = systemConfig.BizConfigInfo.Item_Count_PerBill;
+                            int itemCountPerBill = systemConfig.BizConfigInfo.Item_Count_PerBill;
                             // Ceiling division gives the number of out-bills. For example, 7
                             // stock-out items with Item_Count_PerBill = 3 give 7 / 3 + 1 = 3 bills
-                            // holding 3, 3 and 1 items. If per is 0 this throws, and the
+                            // holding 3, 3 and 1 items. If itemCountPerBill is 0 this throws, and the
                             // transaction is rolled back.
-                            int total = outBillInfo.Items.Count % per == 0 ? outBillInfo.Items.Count / per : outBillInfo.Items.Count / per + 1;
+                            int total = outBillInfo.Items.Count % itemCountPerBill == 0 ? outBillInfo.Items.Count / itemCountPerBill : outBillInfo.Items.Count / itemCountPerBill + 1;
                             int index = 0;
                             for (int i = 0; i < total; i++)
                             {
@@ -701,7 +701,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                                 // own slice of items below.
                                 OutBillInfo newOutBillInfo = outBillInfo.Clone(false);
                                 decimal total_amount = 0.0M;
-                                for (int j = 0; j < per; j++)
+                                for (int j = 0; j < itemCountPerBill; j++)
                                 {
                                     if (index < outBillInfo.Items.Count)
                                     {
@@ -959,8 +959,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Consume
                 if (systemConfig.BizConfigInfo.ConsumeCharge_Cx_TimeLimit != 0f)
                 {
                     TimeSpan ts = DateTime.Now - chargeMasterInfo.Operate_Date;
-                    double tsht = ts.TotalHours;
-                    if (tsht > systemConfig.BizConfigInfo.ConsumeCharge_Cx_TimeLimit)
+                    double hoursElapsed = ts.TotalHours;
+                    if (hoursElapsed > systemConfig.BizConfigInfo.ConsumeCharge_Cx_TimeLimit)
                     {
                         errorMsg = "已超过撤销交易时限（撤销时限：交易发生后的" + systemConfig.BizConfigInfo.ConsumeCharge_Cx_TimeLimit + "小时内）！";
                         return false;

@@ -153,11 +153,11 @@ namespace PRINENOR.Modules.Membershop.Core.Business.DayAccount
                         // keep their MasterID after a reversal.
                         tw.BeginTrans();
                         //先撤销主记录
-                        bool rCX = dayAccountObj.SettleAccount_CX(dayAccountID, tw.Transaction);
+                        bool isMasterReversed = dayAccountObj.SettleAccount_CX(dayAccountID, tw.Transaction);
 
                         // If the master row cannot be reversed, the exception rolls back
                         // everything and the record marks stay untouched.
-                        if (!rCX)
+                        if (!isMasterReversed)
                         {
                             throw new Exception("撤销结账主记录失败！");
                         }

@@ -43,8 +43,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.SMS
                     {
                         tw.BeginTrans();
 
-                        bool ok = sMSSendObj.Insert(entity, tw.Transaction, out masterID);
-                        if (ok)
+                        bool isInserted = sMSSendObj.Insert(entity, tw.Transaction, out masterID);
+                        if (isInserted)
                         {
                             //没有抛出异常，则提交事务。  
                             tw.Complete();

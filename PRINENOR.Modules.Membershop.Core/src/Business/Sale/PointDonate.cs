@@ -229,10 +229,10 @@ using Member = PRINENOR.BizComponents.Member.API.Member;
                     {
                         trans.BeginTrans();
 
-                        int no = 0;
+                        int insertedID = 0;
 
                         //插入积分赠送类型撤销单
-                        if (!this.pointDonateObj.Insert(entity, trans.Transaction, out no))
+                        if (!this.pointDonateObj.Insert(entity, trans.Transaction, out insertedID))
                         {
                             throw new Exception("插入主记录失败！");
                         }
