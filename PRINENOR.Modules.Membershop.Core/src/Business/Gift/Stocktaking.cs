@@ -46,17 +46,17 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
 
             try
             {
-                bool Ret = false;
+                bool isAdded = false;
 
                 // The log is written only after the count is created, and outside any transaction,
                 // so a failed log insert throws even though the count already exists.
                 if (stocktakingBillObj.Add(entity, systemConfig, out keyID, out errorMsg))
                 {
-                    Ret = true;
+                    isAdded = true;
                 }
 
                 //给操作日志表插入日志记录
-                if (Ret)
+                if (isAdded)
                 {
                     string range = null;
                     StocktakingOprLogInfo opr_entity = new StocktakingOprLogInfo();
@@ -69,7 +69,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                     oprLogObj.Add(opr_entity, out range);
                 }
 
-                return Ret;
+                return isAdded;
             }
             catch (Exception ex)
             {
@@ -280,11 +280,11 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
         {
             try
             {
-                bool Ret = false;
-                Ret = stocktakingBillObj.FinishBill(keyID, out errorMsg);
+                bool isFinished = false;
+                isFinished = stocktakingBillObj.FinishBill(keyID, out errorMsg);
 
                 //给操作日志表插入日志记录
-                if (Ret)
+                if (isFinished)
                 {
                     // The log takes the operator stored on the count, not the caller of this
                     // method.
@@ -300,7 +300,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                     oprLogObj.Add(opr_entity, out range);
                 }
 
-                return Ret;
+                return isFinished;
             }
             catch (Exception ex)
             {
@@ -318,11 +318,11 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
         {
             try
             {
-                bool Ret = false;
-                Ret = stocktakingBillObj.CancelBill(keyID, out errorMsg);
+                bool isCancelled = false;
+                isCancelled = stocktakingBillObj.CancelBill(keyID, out errorMsg);
 
                 //给操作日志表插入日志记录
-                if (Ret)
+                if (isCancelled)
                 {
                     StocktakingBillInfo entity = GetStocktakingBillEntity(keyID);
                     string range = null;
@@ -336,7 +336,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                     oprLogObj.Add(opr_entity, out range);
                 }
 
-                return Ret;
+                return isCancelled;
             }
             catch (Exception ex)
             {

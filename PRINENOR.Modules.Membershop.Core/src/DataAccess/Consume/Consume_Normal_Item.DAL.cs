@@ -75,10 +75,10 @@ i.* FROM " + Tb_Prefix + "Charge_Master m INNER JOIN " + Tb_Prefix + @"Charge_It
             try
             {
                 parms = GetParameters(entity);
-                object ret = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
-                if (ret != null && Convert.ToInt32(ret) > 0)
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
                 {
-                    keyID = int.Parse(ret.ToString());
+                    keyID = int.Parse(insertedID.ToString());
                 }
 
                 return true;

@@ -96,16 +96,16 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         #region 查
         public bool ExistsByID(int rID)
         {
-            bool boo = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = this.GetKeyParameter(rID);
                 SqlDataReader dr = SQLHelper.ExecuteReader(PRINENOR.Modules.Membershop.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (dr.Read())
                 {
-                    boo = true;
+                    exists = true;
                 }
-                dr.Close(); return boo;
+                dr.Close(); return exists;
             }
             catch (Exception ex)
             { throw new Exception("DAL.InBillItem.InBillItem.ExistsByID(...):" + ex.Message); }
@@ -113,7 +113,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
 
         public bool ExistsByName(string item_Name)
         {
-            bool boo = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms ={
@@ -122,9 +122,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
                 SqlDataReader dr = SQLHelper.ExecuteReader(PRINENOR.Modules.Membershop.Core.Config.DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (dr.Read())
                 {
-                    boo = true;
+                    exists = true;
                 }
-                dr.Close(); return boo;
+                dr.Close(); return exists;
             }
             catch (Exception ex)
             { throw new Exception("DAL.InBillItem.InBillItem.ExistsByName(...):" + ex.Message); }

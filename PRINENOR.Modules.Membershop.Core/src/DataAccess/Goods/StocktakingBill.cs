@@ -78,11 +78,11 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
 			{
 				this.parms = GetParameters(entity);
 
-				object rlt = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, this.parms);
+				object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, this.parms);
 
-				if (rlt != null && Convert.ToInt32(rlt) > 0)
+				if (insertedID != null && Convert.ToInt32(insertedID) > 0)
 				{
-					keyID = int.Parse(rlt.ToString());
+					keyID = int.Parse(insertedID.ToString());
 				}
 
 				return true;

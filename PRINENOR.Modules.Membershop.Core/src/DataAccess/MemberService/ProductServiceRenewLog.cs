@@ -285,10 +285,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.MemberService
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
 
-            string tb = "(" + this.SQL_GETLIST + ")";
+            string tableName = "(" + this.SQL_GETLIST + ")";
 
             SqlParameter[] myParams = new[] {
-				SQLHelper.MakeInParam("@TableName",SqlDbType.VarChar,tb),
+				SQLHelper.MakeInParam("@TableName",SqlDbType.VarChar,tableName),
 				SQLHelper.MakeInParam("@SqlFilter",SqlDbType.VarChar,sqlFilter),
 				SQLHelper.MakeInParam("@KeyFieldName",SqlDbType.VarChar,"RID"),
 				SQLHelper.MakeInParam("@OrderBy",SqlDbType.VarChar,orderBy),
@@ -331,9 +331,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.MemberService
                     sqlFilter = "WHERE " + sqlFilter;
                 }
 
-                string tb = "(" + this.SQL_GETLIST + ") as t";
+                string tableName = "(" + this.SQL_GETLIST + ") as t";
 
-                string myGetListCntSQL = string.Format(this.SQL_GETLIST_CNT, tb) + " " + sqlFilter;
+                string myGetListCntSQL = string.Format(this.SQL_GETLIST_CNT, tableName) + " " + sqlFilter;
                 return (int)SQLHelper.ExecuteScalar(this.ConnectionString, CommandType.Text, myGetListCntSQL);
             }
             catch (Exception ex)

@@ -119,17 +119,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.SMS
         /// <returns>存在：true;不存在：false</returns>
         public bool ExistsByID(int rID)
         {
-            bool bin = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = this.GetKeyParameter(rID);
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_ID, parms);
                 if (dr.Read())
                 {
-                    bin = true;
+                    exists = true;
                 }
                 dr.Close();
-                return bin;
+                return exists;
             }
             catch (Exception ex)
             {
@@ -144,7 +144,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.SMS
         /// <returns>存在:true;不存在:false</returns>
         public bool ExistsByName(string title)
         {
-            bool bin = false;
+            bool exists = false;
             try
             {
                 SqlParameter[] parms = new SqlParameter[] { 
@@ -153,10 +153,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.SMS
                 SqlDataReader dr = SQLHelper.ExecuteReader(DBConfig.ConnectionString, CommandType.Text, SQL_EXISTS_BY_NAME, parms);
                 if (dr.Read())
                 {
-                    bin = true;
+                    exists = true;
                 }
                 dr.Close();
-                return bin;
+                return exists;
             }
             catch (Exception ex)
             {

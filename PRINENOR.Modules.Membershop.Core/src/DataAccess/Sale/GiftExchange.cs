@@ -69,10 +69,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
             try
             {
                 parms = GetParameters(entity);
-                object key = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
-                if (key != null&&Convert.ToInt32(key)>0)
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if (insertedID != null&&Convert.ToInt32(insertedID)>0)
                 {
-                    masterID = int.Parse(key.ToString());
+                    masterID = int.Parse(insertedID.ToString());
                 }
                 
                 return true;

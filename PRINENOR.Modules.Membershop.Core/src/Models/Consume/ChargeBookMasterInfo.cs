@@ -151,65 +151,65 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Consume
             // string.Empty in the copy. For example, a record with Remark never set yields a copy
             // whose backing field holds "" rather than null. PointCard_ID is the exception and
             // stays null.
-            var Info = new ChargeBookMasterInfo();
+            var clone = new ChargeBookMasterInfo();
             
-            Info.Book_ID = this.Book_ID;
+            clone.Book_ID = this.Book_ID;
             
-            Info.Shop_Code = this.Shop_Code;
+            clone.Shop_Code = this.Shop_Code;
             
-            Info.Shop_Name = this.Shop_Name;
+            clone.Shop_Name = this.Shop_Name;
             
-            Info.BizID = this.BizID;
+            clone.BizID = this.BizID;
             
-            Info.Charge_Biz_Type = this.Charge_Biz_Type;
+            clone.Charge_Biz_Type = this.Charge_Biz_Type;
             
-            Info.BizNo = this.BizNo;
+            clone.BizNo = this.BizNo;
             
-            Info.CardNo = this.CardNo;
+            clone.CardNo = this.CardNo;
             
-            Info.MemberID = this.MemberID;
+            clone.MemberID = this.MemberID;
             
-            Info.Name = this.Name;
+            clone.Name = this.Name;
             
-            Info.Sex = this.Sex;
+            clone.Sex = this.Sex;
             
-            Info.MobileNo = this.MobileNo;
+            clone.MobileNo = this.MobileNo;
             
-            Info.Operate_Date = this.Operate_Date;
+            clone.Operate_Date = this.Operate_Date;
             
-            Info.Operator_Code = this.Operator_Code;
+            clone.Operator_Code = this.Operator_Code;
             
-            Info.Operator_Name = this.Operator_Name;
+            clone.Operator_Name = this.Operator_Name;
             
-            Info.PayType_Desc = this.PayType_Desc;
+            clone.PayType_Desc = this.PayType_Desc;
             
-            Info.Charges = this.Charges;
+            clone.Charges = this.Charges;
             
-            Info.Donate_Points = this.Donate_Points;
+            clone.Donate_Points = this.Donate_Points;
             
-            Info.Customer_Type = this.Customer_Type;
+            clone.Customer_Type = this.Customer_Type;
             
-            Info.Gift_Desc = this.Gift_Desc;
+            clone.Gift_Desc = this.Gift_Desc;
             
-            Info.Member_PointCardID = this.Member_PointCardID;
+            clone.Member_PointCardID = this.Member_PointCardID;
             
-            Info.PointCard_ConsumeQuantity = this.PointCard_ConsumeQuantity;
+            clone.PointCard_ConsumeQuantity = this.PointCard_ConsumeQuantity;
             
-            Info.PointCard_ID = this.PointCard_ID;
+            clone.PointCard_ID = this.PointCard_ID;
             
-            Info.PointCard_Name = this.PointCard_Name;
+            clone.PointCard_Name = this.PointCard_Name;
             
-            Info.Remark = this.Remark;
+            clone.Remark = this.Remark;
             
-            Info.Bill_Status = this.Bill_Status;
+            clone.Bill_Status = this.Bill_Status;
             
-            Info.Bill_Type = this.Bill_Type;
+            clone.Bill_Type = this.Bill_Type;
             
-            Info.BCX_BizNo = this.BCX_BizNo;
+            clone.BCX_BizNo = this.BCX_BizNo;
             
-            Info.CX_BizNo = this.CX_BizNo;
+            clone.CX_BizNo = this.CX_BizNo;
             
-            Info.Settle_Account_Flag = this.Settle_Account_Flag;
+            clone.Settle_Account_Flag = this.Settle_Account_Flag;
             
             var lstItem = new List<ChargeBookItemInfo>();
             // Each line is cloned, so editing the copy's lines leaves the source's lines
@@ -222,9 +222,9 @@ namespace PRINENOR.Modules.Membershop.Core.Models.Consume
             }
             // This replaces the empty list the constructor made, so the copy never shares a list
             // with the source.
-            Info.ChargeItems = lstItem;
+            clone.ChargeItems = lstItem;
 
-            return Info;
+            return clone;
         }
 
     }
