@@ -623,7 +623,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                                     adjust_entity = new StocktakingAdjustedBillInfo();
                                     adjust_entity.MasterID = stockBillID;
                                     adjust_entity.Bill_No = info.Bill_No;
-                                    adjust_entity.Bill_Type = "1";
+                                    adjust_entity.Bill_Type = ((int)StockAdjustedBillType.InBill).ToString("d");
 
                                     if (!stockAdjustedBillObj.Insert(adjust_entity, transaction.Transaction))
                                     {
@@ -720,7 +720,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
                                     adjust_entity = new StocktakingAdjustedBillInfo();
                                     adjust_entity.MasterID = stockBillID;
                                     adjust_entity.Bill_No = info.Bill_No;
-                                    adjust_entity.Bill_Type = "2";
+                                    adjust_entity.Bill_Type = ((int)StockAdjustedBillType.OutBill).ToString("d");
 
                                     if (!stockAdjustedBillObj.Insert(adjust_entity, transaction.Transaction))
                                     {

@@ -695,13 +695,13 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                                 #region 为本次库存盘点的入库单（每张或几张入库单）维护一条记录 库存销售入出库单及库存盘点单入出库单对照关系集合
                                 // Reference rows are written only after every in bill has been
                                 // posted, so they always carry the final bill numbers. Bill_Type
-                                // "1" marks stock-in.
+                                // InBill marks stock-in.
                                 foreach (InBillInfo inBill in inBillInfos)
                                 {
                                     stockAdjustedBillRefInfo = new StocktakingAdjustedBillInfo();
                                     stockAdjustedBillRefInfo.MasterID = stockBillID;
                                     stockAdjustedBillRefInfo.Bill_No = inBill.Bill_No;
-                                    stockAdjustedBillRefInfo.Bill_Type = "1";
+                                    stockAdjustedBillRefInfo.Bill_Type = ((int)StockAdjustedBillType.InBill).ToString("d");
 
                                     //添加一条记录 库存销售入出库单及库存盘点单入出库单对照关系
                                     if (!stockAdjustedBillRef.Insert(stockAdjustedBillRefInfo, tran.Transaction))
@@ -829,7 +829,7 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                                     stockAdjustedBillRefInfo = new StocktakingAdjustedBillInfo();
                                     stockAdjustedBillRefInfo.MasterID = stockBillID;
                                     stockAdjustedBillRefInfo.Bill_No = outBill.Bill_No;
-                                    stockAdjustedBillRefInfo.Bill_Type = "2";
+                                    stockAdjustedBillRefInfo.Bill_Type = ((int)StockAdjustedBillType.OutBill).ToString("d");
 
                                     //添加一条记录 库存销售入出库单及库存盘点单入出库单对照关系
                                     if (!stockAdjustedBillRef.Insert(stockAdjustedBillRefInfo, tran.Transaction))
