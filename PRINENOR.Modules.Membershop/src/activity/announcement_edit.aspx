@@ -21,7 +21,7 @@
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
         内容 <textarea name="txtContent" rows="8" cols="80"><%= HttpUtility.HtmlEncode(announcementInfo.Content) %></textarea><br />
-        <input type="button" value="保存" onclick="return postAct('<%= flag == 0 ? "add" : "update" %>')" /> <a href="announcement_editlist.aspx">公告列表</a>
+        <input type="button" value="保存" onclick="return postAct('<%= editMode == 0 ? "add" : "update" %>')" /> <a href="announcement_editlist.aspx">公告列表</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -29,7 +29,7 @@ namespace PRINENOR.Modules.Membershop.activity
         /// <summary>
         /// 1编辑，其它新增
         /// </summary>
-        public int flag;
+        public int editMode;
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -65,11 +65,11 @@ namespace PRINENOR.Modules.Membershop.activity
             RID = context.GetIntFromQueryString("RID");
             if (RID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
             if (!Page.IsPostBack)
             {
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     //编辑
                     announcementInfo = announcement.GetEntity(RID);

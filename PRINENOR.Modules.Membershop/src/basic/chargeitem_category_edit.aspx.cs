@@ -19,7 +19,7 @@ namespace PRINENOR.Modules.Membershop.basic
         /// <summary>
         /// 标识：0 添加；1 编辑
         /// </summary>
-        public int flag = 0;
+        public int editMode = 0;
 
         public ChargeItemCategoryInfo categoryInfo = new ChargeItemCategoryInfo();
 
@@ -88,13 +88,13 @@ namespace PRINENOR.Modules.Membershop.basic
             // A categoryCode in the query string switches the page into edit mode; without one it
             // stays in add mode.
             if (!String.IsNullOrEmpty(categoryCode))
-                flag = 1;
+                editMode = 1;
 
             if (!Page.IsPostBack)
             {
                 LoadChargeItemTypeItems();
 
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     // A missing record is detected by an empty Category_Code on the returned
                     // entity rather than by null, and Response.End stops the page before any field

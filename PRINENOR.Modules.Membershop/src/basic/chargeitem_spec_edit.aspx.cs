@@ -34,7 +34,7 @@ namespace PRINENOR.Modules.Membershop.basic
         /// <summary>
         /// 1：修改 / 0：添加
         /// </summary>
-        public int flag = 0;
+        public int editMode = 0;
         /// <summary>
         /// 业务主键
         /// </summary>
@@ -93,7 +93,7 @@ namespace PRINENOR.Modules.Membershop.basic
             RID = context.GetIntFromQueryString("RID");
             if (RID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
             itemID = context.GetIntFromQueryString("itemID");
             // A spec must belong to a charge item, so the page refuses to render without a usable
@@ -109,7 +109,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 // The item id is written to a hidden field because the add postback reads it from
                 // the form, not from the query string.
                 hfItemID.Value = itemID.ToString();
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     this.specInfo = chargeItem.GetSpecEntity(RID);
                     // The lookup may return an empty entity instead of null, so RID 0 is also

@@ -14,7 +14,7 @@ namespace PRINENOR.Modules.Membershop.basic
     {
         public PRINENOR.BizComponents.SystemBasic.Entities.Models.ChargeItemCategoryInfo parentInfo;
         public PRINENOR.BizComponents.SystemBasic.Entities.Models.ChargeItemCategoryInfo categoryInfo;
-        public int flag; // 0(Add)/1(Mod)
+        public int editMode; // 0(Add)/1(Mod)
         private string categoryCode;
         private string parentCode;
 
@@ -52,10 +52,10 @@ namespace PRINENOR.Modules.Membershop.basic
             categoryCode = context.GetStringFromQueryString("categoryCode");
             if (!string.IsNullOrEmpty(categoryCode))
             {
-                flag = 1; // 修改
+                editMode = 1; // 修改
             }
 
-            if (flag==0) //新增
+            if (editMode==0) //新增
             {
                 parentCode = context.GetStringFromQueryString("parentCode");
                 if (string.IsNullOrEmpty(parentCode))
@@ -67,7 +67,7 @@ namespace PRINENOR.Modules.Membershop.basic
 
             if (!Page.IsPostBack)
             {
-                if (flag == 0) //新增
+                if (editMode == 0) //新增
                 {
                     parentInfo = category.GetEntity(parentCode);
                     if (string.IsNullOrEmpty(parentInfo.Category_Code))
@@ -80,7 +80,7 @@ namespace PRINENOR.Modules.Membershop.basic
                     return;                       
                 }
 
-                if (flag == 1) //修改
+                if (editMode == 1) //修改
                 {
                     categoryInfo = category.GetEntity(categoryCode);
                     if (string.IsNullOrEmpty(categoryInfo.Category_Code))

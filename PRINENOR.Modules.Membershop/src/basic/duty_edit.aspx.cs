@@ -22,7 +22,7 @@ namespace PRINENOR.Modules.Membershop.basic
 		/// <summary>
 		/// 1:编辑操作
 		/// </summary>
-		public int flag = 0;
+		public int editMode = 0;
 		private string dutyCode;
 
 
@@ -62,13 +62,13 @@ namespace PRINENOR.Modules.Membershop.basic
 			// An empty dutycode means add mode; any value means edit mode.
 			if (!String.IsNullOrEmpty(dutyCode))
 			{
-				flag = 1;
+				editMode = 1;
 			}
 
 			//如果是第一次加载数据
 			if (!Page.IsPostBack)
 			{
-				if (flag == 1)
+				if (editMode == 1)
 				{
 					dutyInfo = duty.GetEntity(dutyCode);
 					// A missing record is detected by an empty Duty_Code; GetEntity is assumed

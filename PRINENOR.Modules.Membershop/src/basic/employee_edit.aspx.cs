@@ -30,7 +30,7 @@ namespace PRINENOR.Modules.Membershop.basic
         protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
 
         public EmployeeInfo employeeInfo = new EmployeeInfo();
-        public int flag = 0;
+        public int editMode = 0;
 
         private Employee employee = new Employee();
 
@@ -67,7 +67,7 @@ namespace PRINENOR.Modules.Membershop.basic
 
             this.employeeCode = context.GetStringFromQueryString("employeecode");
             if (!string.IsNullOrEmpty(this.employeeCode))
-                flag = 1;
+                editMode = 1;
 
             if (!this.Page.IsPostBack)
             {
@@ -89,7 +89,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 LoadEmployeeTypes();
                 LoadDutyies();
 
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     employeeInfo = employee.GetEntity(employeeCode);
                     if (String.IsNullOrEmpty(employeeInfo.Employee_Code))

@@ -24,7 +24,7 @@ namespace PRINENOR.Modules.Membershop.basic
         protected System.Web.UI.WebControls.ValidationSummary ValidationSummary1;
 
         public ExpressCompanyInfo companyInfo = new ExpressCompanyInfo();
-        public int flag = 0;
+        public int editMode = 0;
 
         private ExpressCompanies company = new ExpressCompanies();
 
@@ -61,11 +61,11 @@ namespace PRINENOR.Modules.Membershop.basic
 
             this.companyCode = context.GetStringFromQueryString("companycode");
             if (!string.IsNullOrEmpty(this.companyCode))
-                flag = 1;
+                editMode = 1;
 
             if (!this.Page.IsPostBack)
             {
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     companyInfo = company.GetEntity(companyCode);
                     if (String.IsNullOrEmpty(companyInfo.Company_Code))

@@ -17,7 +17,7 @@ namespace PRINENOR.Modules.Membershop.basic
     public partial class member_extendcolumns_edit : BasePage_Edit
     {
         private BizEntityExtendColumn extendColumn = new BizEntityExtendColumn();
-        public int flag = 0;
+        public int editMode = 0;
         private int RID;
         public BizEntityExtendColumnInfo colInfo = new BizEntityExtendColumnInfo();
 
@@ -61,7 +61,7 @@ namespace PRINENOR.Modules.Membershop.basic
             RID = context.GetIntFromQueryString("rid");
             if (RID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!Page.IsPostBack)
@@ -73,7 +73,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 ddlColDataType.DataValueField = "DataTypeValue";
                 ddlColDataType.DataBind();
 
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     colInfo = extendColumn.GetEntity(RID);
                     if (string.IsNullOrEmpty(colInfo.Col_Name))

@@ -22,7 +22,7 @@ namespace PRINENOR.Modules.Membershop.basic
         public MemberLevelDictInfo levelInfo = new MemberLevelDictInfo();
         private MemberLevelDict level = new MemberLevelDict();
 
-        public int flag;
+        public int editMode;
         private string levelCode;
 
         /// <summary>
@@ -74,18 +74,18 @@ namespace PRINENOR.Modules.Membershop.basic
             #endregion
 
             #region 执行初始化201205151712
-            // A non-empty levelCode in the query string switches the page to edit mode (flag = 1);
+            // A non-empty levelCode in the query string switches the page to edit mode (editMode = 1);
             // without it the form opens empty for adding.
             levelCode = this.context.GetStringFromQueryString("levelCode");
 
             if (!string.IsNullOrEmpty(levelCode))
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!Page.IsPostBack)
             {
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     #region 初始化部分
 

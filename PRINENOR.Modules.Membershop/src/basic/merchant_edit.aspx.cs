@@ -38,7 +38,7 @@ namespace PRINENOR.Modules.Membershop.basic
         /// <summary>
         /// 1：修改 / 0：添加
         /// </summary>
-        public int flag = 0;
+        public int editMode = 0;
         /// <summary>
         /// 商户编码
         /// </summary>
@@ -103,14 +103,14 @@ namespace PRINENOR.Modules.Membershop.basic
             merchantCode = context.GetStringFromQueryString("merchantCode");
             if (!string.IsNullOrEmpty(merchantCode))
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!this.Page.IsPostBack)
             {
                 // The category dropdown is filled before a saved value is selected in it.
                 LoadMerchantCategories();
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     this.merchantInfo = merchant.GetEntity(merchantCode);
                     if (string.IsNullOrEmpty(merchantInfo.Merchant_Code))

@@ -33,7 +33,7 @@ namespace PRINENOR.Modules.Membershop.basic
         /// <summary>
         /// 1：修改 / 0：添加
         /// </summary>
-        public int flag = 0;
+        public int editMode = 0;
         /// <summary>
         /// 分类编码
         /// </summary>
@@ -83,7 +83,7 @@ namespace PRINENOR.Modules.Membershop.basic
             categoryCode = context.GetStringFromQueryString("categoryCode");
             if (!string.IsNullOrEmpty(categoryCode))
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!this.Page.IsPostBack)
@@ -91,7 +91,7 @@ namespace PRINENOR.Modules.Membershop.basic
                 // The parent list starts with a root entry whose value is empty, so choosing it
                 // makes a top-level category.
                 category.GetDropdownList(this.ddlCategories, "==根分类==", "", true, true);
-                if (flag == 1)
+                if (editMode == 1)
                 {
 
                     this.categoryInfo = category.GetEntity(categoryCode);

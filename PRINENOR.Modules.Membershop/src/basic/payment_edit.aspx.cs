@@ -15,7 +15,7 @@ namespace PRINENOR.Modules.Membershop.basic
     {
         private Payment payment = new Payment();
         public PaymentInfo paymentInfo = new PaymentInfo();
-        public int flag;
+        public int editMode;
         string paymentCode;
         protected void Page_Load(object sender, System.EventArgs e)
         {
@@ -56,14 +56,14 @@ namespace PRINENOR.Modules.Membershop.basic
 
             if (!string.IsNullOrEmpty(paymentCode))
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!Page.IsPostBack) // 第一次加载页面时
             {
                 LoadPaymentInterfaces();
                 //为修改页
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     paymentInfo = this.payment.GetEntity(paymentCode);
                     if (string.IsNullOrEmpty(paymentInfo.PayType_Code))

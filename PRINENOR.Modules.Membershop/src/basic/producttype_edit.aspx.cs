@@ -17,7 +17,7 @@ namespace PRINENOR.Modules.Membershop.basic
     {
         ProductType productType = new ProductType();
 
-        public int flag = 0;
+        public int editMode = 0;
 
         //经完整性验证后的数据实体
         public ProductTypeInfo productTypeInfo = new ProductTypeInfo();
@@ -80,10 +80,10 @@ namespace PRINENOR.Modules.Membershop.basic
                 typeID = context.GetIntFromQueryString("typeID");
                 if (typeID != -1)
                 {
-                    flag = 1;
+                    editMode = 1;
                 }
 
-                if (!this.Page.IsPostBack && flag == 1)
+                if (!this.Page.IsPostBack && editMode == 1)
                 {
                     productTypeInfo = productType.GetEntity(typeID, false);
                     // A missing record is signalled by either null or Type_ID 0.

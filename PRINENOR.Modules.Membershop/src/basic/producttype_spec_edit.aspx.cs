@@ -17,9 +17,9 @@ namespace PRINENOR.Modules.Membershop.basic
         ProductType productType = new ProductType();
 
         /// <summary>
-        /// flag is derived from specID; the values are listed beside it.
+        /// editMode is derived from specID; the values are listed beside it.
         /// </summary>
-        public int flag = 0; //是0：代表添加操作   是1：代表编辑操作
+        public int editMode = 0; //是0：代表添加操作   是1：代表编辑操作
 
         public ProductTypeSpecInfo specInfo = new ProductTypeSpecInfo();
 
@@ -74,11 +74,11 @@ namespace PRINENOR.Modules.Membershop.basic
                 //如果存在  说明是编辑操作
                 if (specID != -1)
                 {
-                    flag = 1;
+                    editMode = 1;
                 }
 
                 //如果是 0 说明是添加操作
-                if (flag == 0)
+                if (editMode == 0)
                 {
                     // typeID is read only when adding, since editing finds the spec by its own id.
                     productTypeID = context.GetIntFromQueryString("typeID");
@@ -98,7 +98,7 @@ namespace PRINENOR.Modules.Membershop.basic
                     hfProductTypeID.Value = productTypeID.ToString();
 
                     //如果为1 说明是编辑操作 
-                    if (flag == 1)
+                    if (editMode == 1)
                     {
                         specInfo = productType.GetSpecEntity(specID);
 

@@ -21,7 +21,7 @@ namespace PRINENOR.Modules.Membershop.basic
 		/// <summary>
 		/// 1:编辑操作
 		/// </summary>
-		public int flag = 0;
+		public int editMode = 0;
 		private int wayID;
 
 		
@@ -60,7 +60,7 @@ namespace PRINENOR.Modules.Membershop.basic
 			// add mode.
 			if (wayID != -1)
 			{
-				flag = 1;
+				editMode = 1;
 			}
 
 
@@ -73,7 +73,7 @@ namespace PRINENOR.Modules.Membershop.basic
 				//【加载运费模板】
 				this.LoadShippingFeeTemplates();
 
-				if (flag == 1)
+				if (editMode == 1)
 				{
 					wayInfo = way.GetEntity(wayID);
 					// A null entity or Way_ID 0 both count as a missing record.

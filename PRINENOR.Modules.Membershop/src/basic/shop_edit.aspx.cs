@@ -25,7 +25,7 @@ namespace PRINENOR.Modules.Membershop.basic
 
         private PRINENOR.Modules.Membershop.Core.Business.Basic.Shop shopDict = new PRINENOR.Modules.Membershop.Core.Business.Basic.Shop();
 
-        public int flag = 0;
+        public int editMode = 0;
 
         private string shopcode;
         #endregion
@@ -67,9 +67,9 @@ namespace PRINENOR.Modules.Membershop.basic
             shopcode = context.GetStringFromQueryString("shopcode");
 
             if (!string.IsNullOrEmpty(shopcode))
-                this.flag = 1;
+                this.editMode = 1;
             
-            if (!Page.IsPostBack && this.flag == 1)
+            if (!Page.IsPostBack && this.editMode == 1)
             {
                 shopInfo = shopDict.GetEntity(shopcode);
                 if (string.IsNullOrEmpty(shopInfo.Shop_Code))

@@ -26,7 +26,7 @@ namespace PRINENOR.Modules.Membershop.basic
         public UnitInfo unitInfo = new UnitInfo();
         private Unit unit = new Unit();
         private int RID;
-        public int flag;
+        public int editMode;
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -69,11 +69,11 @@ namespace PRINENOR.Modules.Membershop.basic
             RID = context.GetIntFromQueryString("rid");
             if (RID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
             if (!Page.IsPostBack)
             {
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     unitInfo = unit.GetEntity(RID);
                     if (string.IsNullOrEmpty(unitInfo.Unit_Name))

@@ -21,7 +21,7 @@ namespace PRINENOR.Modules.Membershop.consume
 {
     public partial class charge_group_edit : BasePage_Edit
     {
-        public int flag = 0;
+        public int editMode = 0;
 
 
         #region 全局变量
@@ -90,12 +90,12 @@ namespace PRINENOR.Modules.Membershop.consume
             RID = context.GetIntFromQueryString("rid");
             if (RID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!this.Page.IsPostBack)
             {
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     groupInfo = group.GetEntity(RID, true);
                     if (groupInfo == null || groupInfo.RID == 0)

@@ -22,7 +22,7 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
         #region 自定义变量
         PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs.Announcement announcement = new PRINENOR.Modules.Membershop.Core.Business.CorporateAffairs.Announcement();
         public AnnouncementInfo announcementInfo = new AnnouncementInfo();
-        public int flag;
+        public int editMode;
         private int RID;
         #endregion
 
@@ -69,12 +69,12 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                 RID = context.GetIntFromQueryString("RID");
                 if (RID != -1)
                 {
-                    flag = 1;
+                    editMode = 1;
                 }
                 //2、编辑：绑定编辑记录
                 if (!Page.IsPostBack)
                 {
-                    if (flag == 1)
+                    if (editMode == 1)
                     {
                         announcementInfo = announcement.GetEntity(RID);
                         if (announcementInfo == null || announcementInfo.RID == 0)

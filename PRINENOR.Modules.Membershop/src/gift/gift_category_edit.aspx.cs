@@ -19,9 +19,9 @@ namespace PRINENOR.Modules.Membershop.gift
     {
         #region 变量
         /// <summary>
-        /// 定义flag来判断是添加记录调用此页面:0还是编辑记录调用此页面:1
+        /// 定义editMode来判断是添加记录调用此页面:0还是编辑记录调用此页面:1
         /// </summary>
-        public int flag = 0;
+        public int editMode = 0;
 
         /// <summary>
         /// 记录Category_Code
@@ -81,13 +81,13 @@ namespace PRINENOR.Modules.Membershop.gift
             //判断是添加记录还是编辑记录
             if (!string.IsNullOrEmpty(categoryCode))
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!Page.IsPostBack)
             {
                 //编辑状态
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     //实体化分类的信息
                     categoryInfo = category.GetEntity(categoryCode);

@@ -32,7 +32,7 @@
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
         说明 <textarea name="txtContent" rows="4" cols="60"></textarea>
-        <input type="button" value="保存" onclick="return postAct('<%= flag == 0 ? "add" : "update" %>')" /> <a href="gift_editlist.aspx">礼品列表</a>
+        <input type="button" value="保存" onclick="return postAct('<%= editMode == 0 ? "add" : "update" %>')" /> <a href="gift_editlist.aspx">礼品列表</a>
         <div id="divResult"></div>
     </form>
 </body>

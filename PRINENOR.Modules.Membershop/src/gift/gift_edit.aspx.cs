@@ -20,7 +20,7 @@ namespace PRINENOR.Modules.Membershop.gift
     {
 
         public GiftInfo giftInfo = new GiftInfo();
-        public int flag;
+        public int editMode;
 
         /// <summary>
         /// 主键ID
@@ -71,13 +71,13 @@ namespace PRINENOR.Modules.Membershop.gift
             RID = context.GetIntFromQueryString("RID");
             if (RID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!Page.IsPostBack)
             {
 
-                if (flag == 0)
+                if (editMode == 0)
                 {
                     string shopCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopcode"]);
                     if (string.IsNullOrEmpty(shopCode))
@@ -127,7 +127,7 @@ namespace PRINENOR.Modules.Membershop.gift
                     this.txtItemCode.Text = "";
                 }
 
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     giftInfo = gift.GetEntity(RID);
                     if (giftInfo.RID == 0)

@@ -23,7 +23,7 @@
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
         <div id="divPick"></div>
-        <input type="button" value="保存" onclick="return postAct('<%= flag == 0 ? "add" : "update" %>')" /> <a href="gift_editlist.aspx">商城礼品</a>
+        <input type="button" value="保存" onclick="return postAct('<%= editMode == 0 ? "add" : "update" %>')" /> <a href="gift_editlist.aspx">商城礼品</a>
         <script type="text/javascript">
             // the gift lookup (get_gifts.aspx): its rows call these on mouse events; a pick fills the gift's code, points and the shop's stock
             function ObvaLinSmartDropDownList_DataItem_MouseOverHandler(tr) { }

@@ -25,7 +25,7 @@ namespace PRINENOR.Modules.Membershop.giftshop
         public PRINENOR.Modules.Membershop.Core.Models.GiftShop.GiftInfo giftInfo = new PRINENOR.Modules.Membershop.Core.Models.GiftShop.GiftInfo();
         public PRINENOR.BizComponents.SystemBasic.Entities.Models.GiftInfo giftDictInfo; //积分商城-礼品字典-礼品实体类
         private Gift gift = new Gift();
-        public int flag;
+        public int editMode;
         private int RID;
         #endregion
 
@@ -99,11 +99,11 @@ namespace PRINENOR.Modules.Membershop.giftshop
             RID = context.GetIntFromQueryString("RID");
 
             if (RID != -1)
-                flag = 1;
+                editMode = 1;
 
             if (!Page.IsPostBack)
             {
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     //取当前要修改的单品实体
                     giftInfo = gift.GetEntity(RID);

@@ -51,8 +51,8 @@
         商品类型 <asp:DropDownList ID="ddlProductTypes" runat="server" /> <input type="button" value="载入规格" onclick="return loadSpecs()" /><div id="divSpecs"></div>
         规格项 <input type="text" name="txt_SKU_Items" /> 规格编号 <input type="text" name="txt_SKU_No" /> 规格价格 <input type="text" name="txt_SKU_Price" />
         说明 <textarea name="txtContent" rows="4" cols="60"></textarea>
-        <input type="button" value="保存" onclick="return postAct('<%= flag == 0 ? "add" : "update" %>')" />
-        <% if (flag == 1) { %><input type="button" value="删除图片" onclick="return postAct('deleteImage')" /> <a href="chargeitem_spec_editlist.aspx?itemID=<%= Request.QueryString["RID"] %>">规格</a><% } %>
+        <input type="button" value="保存" onclick="return postAct('<%= editMode == 0 ? "add" : "update" %>')" />
+        <% if (editMode == 1) { %><input type="button" value="删除图片" onclick="return postAct('deleteImage')" /> <a href="chargeitem_spec_editlist.aspx?itemID=<%= Request.QueryString["RID"] %>">规格</a><% } %>
         <a href="chargeitem_editlist.aspx">返回列表</a>
         <div id="divResult"></div>
         <script type="text/javascript">

@@ -30,7 +30,7 @@ namespace PRINENOR.Modules.Membershop.goods
         /// <summary>
         /// 当前操作类型标记，0为添加，1为编辑
         /// </summary>
-        public int flag = 0;
+        public int editMode = 0;
 
         ChargeItemCategory category = new ChargeItemCategory();
 
@@ -86,13 +86,13 @@ namespace PRINENOR.Modules.Membershop.goods
             RID = context.GetIntFromQueryString("RID");
             if (RID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
             if (!Page.IsPostBack)
             {
                 LoadProductTypes();
 
-                if (flag == 0)
+                if (editMode == 0)
                 {
                     string queryShopCode = SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopcode"]);
 
@@ -145,7 +145,7 @@ namespace PRINENOR.Modules.Membershop.goods
 
                 this.txtMemberDiscount.Text = "1";
 
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     //修改
                     chargeItemInfo = chargeItem.GetEntity(RID);

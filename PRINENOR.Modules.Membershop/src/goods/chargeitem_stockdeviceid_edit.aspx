@@ -17,7 +17,7 @@
         <asp:HiddenField ID="hfStockID" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="return postAct('<%= flag == 0 ? "add" : "update" %>')" /> <a href="chargeitem_stockdeviceID_editlist.aspx?stockid=<%= Request.QueryString["stockid"] %>">设备ID列表</a>
+        <input type="button" value="保存" onclick="return postAct('<%= editMode == 0 ? "add" : "update" %>')" /> <a href="chargeitem_stockdeviceID_editlist.aspx?stockid=<%= Request.QueryString["stockid"] %>">设备ID列表</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -16,7 +16,7 @@ namespace PRINENOR.Modules.Membershop.goods
     public partial class chargeitem_stockdeviceID_edit : BasePage_Edit
     {
         #region 全局变量
-        public int flag;
+        public int editMode;
         int RID;
         int stockID;
         public StockDeviceIDInfo deviceIDInfo = new StockDeviceIDInfo();
@@ -63,11 +63,11 @@ namespace PRINENOR.Modules.Membershop.goods
                     Response.End();
                 }
                 RID = context.GetIntFromQueryString("RID");
-                // A valid RID puts the form in edit mode (flag 1). Otherwise the form adds a new
+                // A valid RID puts the form in edit mode (editMode 1). Otherwise the form adds a new
                 // device ID under stockid.
                 if (RID != INT_PARSE_ERROR)
                 {
-                    flag = 1;
+                    editMode = 1;
                 }
             }
 
@@ -77,7 +77,7 @@ namespace PRINENOR.Modules.Membershop.goods
                 // hfStockID carries stockid into the form post, because Add reads it from
                 // Request.Form and not from the query string.
                 hfStockID.Value = stockID.ToString();
-                if (flag == 1)//修改
+                if (editMode == 1)//修改
                 {
                     deviceIDInfo = deviceID.GetEntity(RID);
                     // An entity with RID 0 is treated as not found, the same as null.

@@ -17,7 +17,7 @@ namespace PRINENOR.Modules.Membershop.pointcard
     {
         public PointCardInfo cardInfo = new PointCardInfo();
         PointCard pointCard = new PointCard();
-        public int flag;
+        public int editMode;
         private string cardID;
 
         protected void Page_Load(object sender, EventArgs e)
@@ -51,10 +51,10 @@ namespace PRINENOR.Modules.Membershop.pointcard
             cardID = context.GetStringFromQueryString("cardid");
             if (!string.IsNullOrEmpty(cardID))
             {
-                this.flag = 1;
+                this.editMode = 1;
             }
 
-            if (!Page.IsPostBack && this.flag == 1)
+            if (!Page.IsPostBack && this.editMode == 1)
             {
                 cardInfo = pointCard.GetEntity(cardID, true);
                 if (string.IsNullOrEmpty(cardInfo.PointCard_ID))

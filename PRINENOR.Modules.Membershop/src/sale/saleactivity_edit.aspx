@@ -25,7 +25,7 @@
         <prn:Hint ID="Hint1" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />
         <prn:SmartDropDownList ID="SmartDropDownList1" runat="server" />
-        <input type="button" value="保存" onclick="return postAct('<%= flag == 0 ? "add" : "update" %>')" /> <a href="SaleActivity_EditList.aspx">活动列表</a>
+        <input type="button" value="保存" onclick="return postAct('<%= editMode == 0 ? "add" : "update" %>')" /> <a href="SaleActivity_EditList.aspx">活动列表</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -16,7 +16,7 @@ namespace PRINENOR.Modules.Membershop.sale
 {
     public class saleactivity_edit : PRINENOR.Modules.Membershop.WebBase.BasePage_Edit
     {
-        public int flag = 0;//flag=0为添加，flag=1为修改
+        public int editMode = 0;//editMode=0为添加，editMode=1为修改
         private string activityCode;
         SaleActivityInfo activityInfo = new SaleActivityInfo();
         SaleActivity activity = new SaleActivity();
@@ -87,14 +87,14 @@ namespace PRINENOR.Modules.Membershop.sale
             activityCode = context.GetStringFromQueryString("activitycode");
             if (!string.IsNullOrEmpty(activityCode))
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!Page.IsPostBack)
             {
                 #region 页面首次加载
                 //门店代码
-                if (flag == 0)
+                if (editMode == 0)
                 {
                     string shopCode = PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters(Request.QueryString["shopcode"]);
                     if (string.IsNullOrEmpty(shopCode) || (shopCode != "000" && shopCode != base.ShopCode))
@@ -221,7 +221,7 @@ namespace PRINENOR.Modules.Membershop.sale
 
         protected string SetChecked(string levelCode)
         {
-            if (this.flag == 1)
+            if (this.editMode == 1)
             {
                 string[] strcode = ViewState["Limit_Member_Level"].ToString().Split(','); ;
                 if (strcode.Contains(levelCode))

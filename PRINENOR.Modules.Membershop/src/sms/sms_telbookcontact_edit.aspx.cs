@@ -24,9 +24,9 @@ namespace PRINENOR.Modules.Membershop.sms
     {
         #region 外继变量
         /// <summary>
-        /// flag: 1-编辑 0-添加
+        /// editMode: 1-编辑 0-添加
         /// </summary>
-        public int flag;
+        public int editMode;
         /// <summary>
         /// 联系人模型
         /// </summary>
@@ -81,7 +81,7 @@ namespace PRINENOR.Modules.Membershop.sms
             RID = context.GetIntFromQueryString("rid");
             if (RID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
 
             #endregion
@@ -91,7 +91,7 @@ namespace PRINENOR.Modules.Membershop.sms
                 LoadCategories();
                 #endregion
                 #region 绑定数据
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     contactInfo = contact.GetEntity(RID);
                     if (contactInfo.RID == 0)

@@ -18,10 +18,10 @@ namespace PRINENOR.Modules.Membershop.sms
         #region 变量定义
         private SMSTelBookContactCategory category = new SMSTelBookContactCategory();
         /// <summary>
-        /// flag is 1 when a categoryCode is in the query string (edit mode) and 0 otherwise (add
+        /// editMode is 1 when a categoryCode is in the query string (edit mode) and 0 otherwise (add
         /// mode).
         /// </summary>
-        public int flag = 0;//0:添加；1：更新
+        public int editMode = 0;//0:添加；1：更新
         private string categoryCode;
         public SMSTelBookContactCategoryInfo categoryInfo = new SMSTelBookContactCategoryInfo();
         #endregion
@@ -81,13 +81,13 @@ namespace PRINENOR.Modules.Membershop.sms
 
             if (!String.IsNullOrEmpty(categoryCode))//是更新
             {
-                flag = 1;
+                editMode = 1;
             }
 
 
             if (!Page.IsPostBack)
             {
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     #region 编辑
 

@@ -17,7 +17,7 @@ namespace PRINENOR.Modules.Membershop.sms
     using PRINENOR.Modules.Membershop.Core.Enums.SMS;
     public class sms_tempate_edit : BasePage_Edit
     {
-        public int flag = 0;
+        public int editMode = 0;
         public SMSTemplateInfo entity = new SMSTemplateInfo();
         SMSTemplate template = new SMSTemplate();
         private int RID;
@@ -70,12 +70,12 @@ namespace PRINENOR.Modules.Membershop.sms
                 RID = context.GetIntFromQueryString("rid");
                 if (RID != -1)
                 {
-                    flag = 1;
+                    editMode = 1;
                 }
                 if (!Page.IsPostBack)
                 {
                     LoadCategories();
-                    if (flag == 1)
+                    if (editMode == 1)
                     {
                         entity = template.GetEntity(RID);
                         if (entity.RID == 0)
