@@ -21,7 +21,7 @@ namespace PRINENOR.Modules.MembershopMobile.member
 	public class member_modify : BasePage_Admin 
 	{
 		public MemberBasicInfo memberInfo;
-		public int flag = 0;
+		public int memberGiven = 0;
 		
 		private string memberID = "";
 		
@@ -78,13 +78,13 @@ namespace PRINENOR.Modules.MembershopMobile.member
 			memberID = context.GetStringFromQueryString("MemberID");			
 			if(!string.IsNullOrEmpty(memberID))
 			{				
-				flag=1;
+				memberGiven=1;
 			}
 						
 			//如果没回传过来
 			if(!this.Page.IsPostBack)
 			{
-				if(flag==1)
+				if(memberGiven==1)
 				{					
 					memberInfo = Member.GetEntity(memberID);
 					if(string.IsNullOrEmpty(memberInfo.MemberID))
