@@ -9,7 +9,7 @@ namespace PRINENOR.Modules.Portal.Admin.basic
         /// <summary>
         /// 0==添加，1==更新
         /// </summary>
-        public int flag = 0;
+        public int editMode = 0;
         public Core.Models.Basic.NavMenuItemInfo navMenuItemInfo = new Core.Models.Basic.NavMenuItemInfo();
         private Core.Business.Basic.NavMenuItem navMenuItem = new Core.Business.Basic.NavMenuItem();
         private int RID;
@@ -58,14 +58,14 @@ namespace PRINENOR.Modules.Portal.Admin.basic
             this.RID = context.GetIntFromQueryString("RID");
             if (RID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
             if (!IsPostBack)
             {
                 this.LoadSiteTypeItems();
                 this.LoadItemTypeItems();
                 this.LoadOpenTypeItems();
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     navMenuItemInfo = navMenuItem.GetEntity(RID);
                     if (navMenuItemInfo == null || navMenuItemInfo.RID == 0)

@@ -21,7 +21,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
     {
         private ArticleCategory category = new ArticleCategory();
         public ArticleCategoryInfo categoryInfo = new ArticleCategoryInfo();
-        public int flag = 0;	// 标记是添加还是修改
+        public int editMode = 0;	// 标记是添加还是修改
         int categoryID = 0;
 
         protected System.Web.UI.HtmlControls.HtmlForm Form1;
@@ -71,7 +71,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
             categoryID = context.GetIntFromQueryString("categoryID");
             if (categoryID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!this.Page.IsPostBack)
@@ -79,7 +79,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                 // 加载根分类，及子级分类
                 category.GetDropdownList(ddlCategories, "==根分类==", "0");
 
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     categoryInfo = category.GetEntity(categoryID);
                     // 判断是否已经记录是否为空

@@ -12,8 +12,8 @@
     <form id="Form1" runat="server">
         <asp:Label ID="lblFormTitle" runat="server" />
         广告名称：<prn:TextBox ID="txtAdName" runat="server" />
-        广告图片：<prn:TextBox ID="txtAdImage" runat="server" /> <a href="ad_edit_uploadpic.aspx?type=1" target="_blank" rel="opener">上传图片</a><% if (flag == 1) { %> <a href="ad_image_edit.aspx?act=deleteImage&amp;keyID=<%= hfKey.Value %>">删除图片</a><% } %>
-        背景图片：<prn:TextBox ID="txtAdBgImage" runat="server" /> <a href="ad_edit_uploadpic.aspx?type=2" target="_blank" rel="opener">上传图片</a><% if (flag == 1) { %> <a href="ad_image_edit.aspx?act=deleteBgImage&amp;keyID=<%= hfKey.Value %>">删除图片</a><% } %>
+        广告图片：<prn:TextBox ID="txtAdImage" runat="server" /> <a href="ad_edit_uploadpic.aspx?type=1" target="_blank" rel="opener">上传图片</a><% if (editMode == 1) { %> <a href="ad_image_edit.aspx?act=deleteImage&amp;keyID=<%= hfKey.Value %>">删除图片</a><% } %>
+        背景图片：<prn:TextBox ID="txtAdBgImage" runat="server" /> <a href="ad_edit_uploadpic.aspx?type=2" target="_blank" rel="opener">上传图片</a><% if (editMode == 1) { %> <a href="ad_image_edit.aspx?act=deleteBgImage&amp;keyID=<%= hfKey.Value %>">删除图片</a><% } %>
         背景颜色：<prn:TextBox ID="txtAdBgColor" runat="server" />
         广告链接：<prn:TextBox ID="txtAdLink" runat="server" />
         打开方式：<asp:DropDownList ID="ddlOpenType" runat="server" />
@@ -25,7 +25,7 @@
         <asp:HiddenField ID="hfZoneID" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="return postAct('<%= flag == 1 ? "update" : "add" %>')" /> <a href="ad_editlist.aspx?zoneID=<%= hfZoneID.Value %>">广告列表</a>
+        <input type="button" value="保存" onclick="return postAct('<%= editMode == 1 ? "update" : "add" %>')" /> <a href="ad_editlist.aspx?zoneID=<%= hfZoneID.Value %>">广告列表</a>
     </form>
 </body>
 </html>

@@ -28,7 +28,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
         private Ad ad = new Ad();
         public AdZoneInfo zoneInfo = new AdZoneInfo();
         private AdZone adZone = new AdZone();
-        public int flag = 0;    // 标记是添加还是修改
+        public int editMode = 0;    // 标记是添加还是修改
         int zoneID = 0;
         int adID = 0;
 
@@ -104,10 +104,10 @@ namespace PRINENOR.Modules.Portal.Admin.cm
             }
 
             adID = context.GetIntFromQueryString("adID");
-            // Any adID other than -1 switches the page into edit mode (flag = 1).
+            // Any adID other than -1 switches the page into edit mode (editMode = 1).
             if (adID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!this.Page.IsPostBack)
@@ -131,7 +131,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                 // Add reads the slot id back from this hidden field, not from the query string.
                 hfZoneID.Value = zoneID.ToString();
 
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     adInfo = ad.GetEntity(adID);
                     // The advert is checked through Zone_ID, so a record with no slot is handled

@@ -17,10 +17,10 @@ namespace PRINENOR.Modules.Portal.Admin.cm
     public partial class adzone_edit : BasePage_Edit
     {
         /// <summary>
-        /// flag is 1 when the query string carries a zoneID, which switches the page into edit
+        /// editMode is 1 when the query string carries a zoneID, which switches the page into edit
         /// mode. Otherwise it stays 0 and the form adds a new slot.
         /// </summary>
-        public int flag;
+        public int editMode;
         public AdZoneInfo zoneInfo = new AdZoneInfo();
         private AdZone zone = new AdZone();
         private int zoneID;
@@ -70,7 +70,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                 zoneID = context.GetIntFromQueryString("zoneID");
                 if (zoneID != -1)
                 {
-                    flag = 1;
+                    editMode = 1;
                 }
             }
             // Controls are filled only on the first request. On postback the view state keeps what
@@ -79,7 +79,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
             {
                 // Categories must be bound before the stored Category_ID can be selected below.
                 LoadCategories();
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     zoneInfo = zone.GetEntity(zoneID);
                     if (zoneInfo == null || zoneInfo.Zone_ID == 0)

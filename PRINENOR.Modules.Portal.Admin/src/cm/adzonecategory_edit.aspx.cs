@@ -18,7 +18,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
     /// </summary>
     public partial class adzonecategory_edit : PRINENOR.Modules.Portal.WebBase.BasePage_Edit
     {
-        public int flag;
+        public int editMode;
         public AdZoneCategoryInfo categoryInfo = new AdZoneCategoryInfo();
         private int categoryID;
 
@@ -69,10 +69,10 @@ namespace PRINENOR.Modules.Portal.Admin.cm
 
             if (categoryID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
 
-            if (!Page.IsPostBack && flag == 1)
+            if (!Page.IsPostBack && editMode == 1)
             {
                 categoryInfo = category.GetEntity(categoryID);
 

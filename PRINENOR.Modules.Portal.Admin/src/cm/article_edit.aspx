@@ -15,7 +15,7 @@
         <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="txtTitle" />
         标题：<prn:TextBox ID="txtTitle" runat="server" />
         标题链接：<prn:TextBox ID="txtTitleLinkURL" runat="server" />
-        文章图片：<prn:TextBox ID="txtArticleImage" runat="server" /> <a href="article_edit_uploadpic.aspx" target="_blank" rel="opener">上传图片</a><% if (flag == 1) { %> <a href="article_edit.aspx?act=deleteImage&amp;articleID=<%= articleInfo.Article_ID %>">删除图片</a><% } %><br />
+        文章图片：<prn:TextBox ID="txtArticleImage" runat="server" /> <a href="article_edit_uploadpic.aspx" target="_blank" rel="opener">上传图片</a><% if (editMode == 1) { %> <a href="article_edit.aspx?act=deleteImage&amp;articleID=<%= articleInfo.Article_ID %>">删除图片</a><% } %><br />
         在正文中显示图片：<asp:CheckBox ID="ckbShowInView" runat="server" />
         醒目：<asp:CheckBox ID="ckbIsHighlight" runat="server" />
         置顶：<asp:CheckBox ID="ckbIsSetTop" runat="server" />
@@ -24,7 +24,7 @@
         <asp:Label ID="lblContentLength" runat="server" />
         作者：<prn:TextBox ID="txtArticleAuthor" runat="server" />
         来源：<prn:TextBox ID="txtArticleFrom" runat="server" />
-        附件：<prn:TextBox ID="txtAttachment" runat="server" /> <a href="article_edit_uploadattachment.aspx" target="_blank" rel="opener">上传附件</a><% if (flag == 1) { %> <a href="article_edit.aspx?act=deleteAttachment&amp;articleID=<%= articleInfo.Article_ID %>">删除附件</a><% } %><br />
+        附件：<prn:TextBox ID="txtAttachment" runat="server" /> <a href="article_edit_uploadattachment.aspx" target="_blank" rel="opener">上传附件</a><% if (editMode == 1) { %> <a href="article_edit.aspx?act=deleteAttachment&amp;articleID=<%= articleInfo.Article_ID %>">删除附件</a><% } %><br />
         SEO标题：<prn:TextBox ID="txtSEOTitle" runat="server" />
         SEO关键字：<prn:TextBox ID="txtSEOKeywords" runat="server" />
         SEO描述：<prn:TextBox ID="txtSEODescription" runat="server" />
@@ -33,7 +33,7 @@
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
         <br />内容：<textarea name="txtContent" rows="10" cols="80"><%= Server.HtmlEncode(articleInfo.Content ?? "") %></textarea>
-        <input type="button" value="保存" onclick="return postAct('<%= flag == 1 ? "update" : "add" %>')" /> <a href="article_editlist.aspx">返回文章列表</a>
+        <input type="button" value="保存" onclick="return postAct('<%= editMode == 1 ? "update" : "add" %>')" /> <a href="article_editlist.aspx">返回文章列表</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -20,7 +20,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
     {
         public ArticleInfo articleInfo = new ArticleInfo();
         private Article article = new Article();
-        public int flag = 0; //0添加 1更新
+        public int editMode = 0; //0添加 1更新
         private int articleID;
         /// <summary>
         /// 页面加载
@@ -70,7 +70,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                 articleID = context.GetIntFromQueryString("articleID");
                 if (articleID != -1)
                 {
-                    flag = 1;
+                    editMode = 1;
                 }
 
                 if (!this.Page.IsPostBack)
@@ -81,7 +81,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                     txtSEOKeywords.Text = this.PortalConfig.BizConfigInfo.Portal_SEO_Keywords;
                     txtSEODescription.Text = this.PortalConfig.BizConfigInfo.Portal_SEO_Description;
 
-                    if (flag == 1)
+                    if (editMode == 1)
                     {
                         //当前为更新状态(绑定数据)
                         articleInfo = article.GetEntity(articleID);

@@ -14,7 +14,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
         /// Set to 1 only when the query string carries a categoryID; otherwise stays 0 and the page
         /// shows an empty add form.
         /// </summary>
-        public int flag;   // 表示是要添加记录,还是修改记录
+        public int editMode;   // 表示是要添加记录,还是修改记录
         public Core.Models.CM.FriendlinkCategoryInfo categoryInfo = new Core.Models.CM.FriendlinkCategoryInfo();
         FriendlinkCategory category = new Core.Business.CM.FriendlinkCategory();
         private int categoryID;     // 要修改的记录ID
@@ -57,12 +57,12 @@ namespace PRINENOR.Modules.Portal.Admin.cm
             this.categoryID = context.GetIntFromQueryString("categoryID");
             if (this.categoryID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!this.IsPostBack)
             {
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     this.categoryInfo = category.GetEntity(this.categoryID);
                     if ((this.categoryInfo == null) || (this.categoryInfo.Category_ID == 0))

@@ -15,11 +15,11 @@
         <asp:RequiredFieldValidator ID="RequiredFieldValidator2" runat="server" ControlToValidate="txtLinkItemName" />
         链接名称：<prn:TextBox ID="txtLinkItemName" runat="server" />
         链接网址：<prn:TextBox ID="txtLinkItemURL" runat="server" />
-        链接图片：<prn:TextBox ID="txtLinkItemImage" runat="server" /> <a href="friendlinkitem_edit_uploadpic.aspx" target="_blank" rel="opener">上传图片</a><% if (flag == 1) { %> <a href="friendlinkitem_edit.aspx?act=deleteImage&amp;keyID=<%= hfKey.Value %>">删除图片</a><% } %>
+        链接图片：<prn:TextBox ID="txtLinkItemImage" runat="server" /> <a href="friendlinkitem_edit_uploadpic.aspx" target="_blank" rel="opener">上传图片</a><% if (editMode == 1) { %> <a href="friendlinkitem_edit.aspx?act=deleteImage&amp;keyID=<%= hfKey.Value %>">删除图片</a><% } %>
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="return postAct('<%= flag == 1 ? "update" : "add" %>')" />
+        <input type="button" value="保存" onclick="return postAct('<%= editMode == 1 ? "update" : "add" %>')" />
     </form>
 </body>
 </html>

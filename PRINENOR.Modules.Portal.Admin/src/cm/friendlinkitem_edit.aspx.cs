@@ -15,7 +15,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
         /// Set to 1 only when the query string carries a linkItemID; otherwise the page shows an
         /// empty add form.
         /// </summary>
-        public int flag;   // 表示是要添加记录,还是修改记录
+        public int editMode;   // 表示是要添加记录,还是修改记录
         public Core.Models.CM.FriendlinkItemInfo linkItemInfo = new Core.Models.CM.FriendlinkItemInfo();
         FriendlinkItem linkItem = new Core.Business.CM.FriendlinkItem();
         private int linkItemID;     // 要修改的记录ID
@@ -60,7 +60,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
             this.linkItemID = context.GetIntFromQueryString("linkItemID");
             if (this.linkItemID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!this.IsPostBack)
@@ -69,7 +69,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
                 // exist in the list.
                 LoadCategories();
 
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     this.linkItemInfo = linkItem.GetEntity(this.linkItemID);
                     if ((this.linkItemInfo == null) || (this.linkItemInfo.LinkItem_ID == 0))

@@ -26,7 +26,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
 {
     public partial class teacher_edit : BasePage_Edit
     {
-        public int flag;//标识增加or修改标签 
+        public int editMode;//标识增加or修改标签 
         private int teacherID;//teacherID 
 
         public TeacherInfo teacherInfo = new TeacherInfo();
@@ -62,14 +62,14 @@ namespace PRINENOR.Modules.Portal.Admin.cm
             //标记当前操作是“修改”还是“添加”
             if (teacherID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!Page.IsPostBack)
             {
                 LoadCategories();
 
-                if (flag == 1) //修改 
+                if (editMode == 1) //修改 
                 {
                     teacherInfo = teacher.GetEntity(teacherID);
                     if (teacherInfo == null || teacherInfo.RID == 0)

@@ -20,7 +20,7 @@ namespace PRINENOR.Modules.Portal.Admin.cm
     {
         public TeacherCategoryInfo categoryInfo = new TeacherCategoryInfo();
         private TeacherCategory category = new TeacherCategory();
-        public int flag;//标识增加or修改标签 
+        public int editMode;//标识增加or修改标签 
         private int categoryID;//栏目ID 
 
         protected void Page_Load(object sender, EventArgs e)
@@ -52,12 +52,12 @@ namespace PRINENOR.Modules.Portal.Admin.cm
             //标记当前操作是“修改”还是“添加”
             if (categoryID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
 
             if (!Page.IsPostBack)
             {
-                if (flag == 1) //修改 
+                if (editMode == 1) //修改 
                 {
                     categoryInfo = category.GetEntity(categoryID);
                     if (categoryInfo == null || categoryInfo.Category_ID == 0)

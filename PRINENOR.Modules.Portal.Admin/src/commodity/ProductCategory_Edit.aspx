@@ -21,7 +21,7 @@
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="return postAct('<%= flag == 1 ? "update" : "add" %>')" /> <a href="ProductCategory_EditList.aspx">返回分类列表</a>
+        <input type="button" value="保存" onclick="return postAct('<%= editMode == 1 ? "update" : "add" %>')" /> <a href="ProductCategory_EditList.aspx">返回分类列表</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -21,7 +21,7 @@ namespace PRINENOR.Modules.Portal.Admin.commodity
         /// <summary>
         /// Set to 1 when the query string names a category to edit; left at 0 for a new category.
         /// </summary>
-        public int flag;
+        public int editMode;
         private int categoryID;
         public ProductCategoryInfo categoryInfo = new ProductCategoryInfo();
         ProductCategory category = new ProductCategory();
@@ -84,7 +84,7 @@ namespace PRINENOR.Modules.Portal.Admin.commodity
             this.categoryID = this.context.GetIntFromQueryString("categoryID");
             if (this.categoryID != -1)
             {
-                this.flag = 1;
+                this.editMode = 1;
             }
 
             //第一次加载页面
@@ -94,7 +94,7 @@ namespace PRINENOR.Modules.Portal.Admin.commodity
                 // needs these items to exist. Value "0" stands for the root, the same parent id
                 // used when the tree is built.
                 category.GetDropdownList(this.ddlCategories, "==根分类==", "0");
-                if (this.flag == 1)
+                if (this.editMode == 1)
                 {
                     //修改
                     this.categoryInfo = category.GetEntity(this.categoryID);
