@@ -13,7 +13,7 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 {
 	public partial class navmenuitem_edit : BasePage_Edit
 	{
-		public int flag;
+		public int editMode;
 		public NavMenuItemInfo navMenuItemInfo = new NavMenuItemInfo();
 		private NavMenuItem navMenuItem = new NavMenuItem();
 
@@ -55,16 +55,16 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 			}
 			else
 			{ // 传统的页面处理逻辑		
-				// RID is -1 when absent, which means add; any other value sets flag to 1 and loads
+				// RID is -1 when absent, which means add; any other value sets editMode to 1 and loads
 				// that record for editing.
 				RID = context.GetIntFromQueryString("RID");//得到RID 
-				if (RID != -1) { flag = 1; }//flag赋值为1，作为判断是添加还是修改的依据
+				if (RID != -1) { editMode = 1; }//editMode赋值为1，作为判断是添加还是修改的依据
 				if (!Page.IsPostBack)
 				{
 					LoadItemTypeItems();
 					//
 					LoadOpenTypeItems();
-					if (flag == 1)
+					if (editMode == 1)
 					{
 						navMenuItemInfo = navMenuItem.GetEntity(RID);
 						// Response.End stops the page here, so the fields below are never filled

@@ -14,7 +14,7 @@
         <asp:HiddenField ID="hfKey" runat="server" />
         <prn:Hint ID="Hint1" runat="server" />
         <prn:ValidationSummary ID="ValidationSummary1" runat="server" />
-        <input type="button" value="保存" onclick="return postAct('<%= flag == 1 ? "update" : "add" %>')" /> <a href="producttag_editlist.aspx">返回列表</a>
+        <input type="button" value="保存" onclick="return postAct('<%= editMode == 1 ? "update" : "add" %>')" /> <a href="producttag_editlist.aspx">返回列表</a>
         <div id="divResult"></div>
     </form>
 </body>

@@ -17,7 +17,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
         /// 0 means a new tag is being added; 1 means an existing one is edited. It is set to 1 only
         /// when the query string carries tagID.
         /// </summary>
-        public int flag;
+        public int editMode;
 
         public ProductTagInfo tagInfo = new ProductTagInfo();
 
@@ -66,11 +66,11 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
             // -1 from GetIntFromQueryString means no usable tagID, so the page stays in add mode.
             tagID = context.GetIntFromQueryString("tagID");
             if (tagID != -1)
-                flag = 1; //编辑修改
+                editMode = 1; //编辑修改
 
             if (!Page.IsPostBack)
             {
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     this.tagInfo = tag.GetEntity(tagID);
                     // A Tag_ID of 0 is also treated as a record that does not exist.

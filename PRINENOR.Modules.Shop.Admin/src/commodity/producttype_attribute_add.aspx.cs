@@ -20,7 +20,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
         /// 0 means a new attribute is being added; 1 means an existing one is edited. It is set to
         /// 1 only when the query string carries attributeID.
         /// </summary>
-        public int flag;
+        public int editMode;
 
         public AttributeInfo attributeInfo = new AttributeInfo();
 
@@ -76,9 +76,9 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
             // add mode.
             attributeID = context.GetIntFromQueryString("attributeID");
             if (attributeID != -1)
-                flag = 1; //编辑修改
+                editMode = 1; //编辑修改
 
-            if (flag == 0)
+            if (editMode == 0)
             {
                 // productTypeID is read only in add mode. In edit mode it stays 0, and that 0 is
                 // written to hfProductTypeID.
@@ -107,7 +107,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                 this.hfProductTypeID.Value = productTypeID.ToString();
 
 
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     // A blank Attribute_Name is treated as a missing record, since the entity is
                     // looked up and returned without a null check.

@@ -27,7 +27,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
         /// 0 means no attributeID was given in the query string, 1 means an existing attribute is
         /// being edited.
         /// </summary>
-        public int flag = 0;
+        public int editMode = 0;
         int attributeID;
         int productTypeID;
 
@@ -75,10 +75,10 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
             // value means edit mode.
             if (attributeID !=-1)
             {
-                flag = 1;
+                editMode = 1;
             }
 
-            if (flag == 0)
+            if (editMode == 0)
             {
                 // productTypeID is only required when no attributeID was given; in edit mode it
                 // stays 0.
@@ -96,7 +96,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                 // value.
                 hfProductTypeID.Value = productTypeID.ToString();
                 //编辑状态
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     attributeInfo = productType.GetAttributeEntity(attributeID, true);
                     // An empty name is taken as a missing or deleted record.

@@ -13,7 +13,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
 {
     public partial class producttype_edit : BasePage_Edit
     {
-        public int flag = 0;//0:add 1:edit
+        public int editMode = 0;//0:add 1:edit
         private int typeID = 0;
         public ProductTypeInfo productTypeInfo = new ProductTypeInfo();
         ProductType productType = new ProductType();
@@ -65,12 +65,12 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                 typeID = context.GetIntFromQueryString("typeID");
                 if (typeID != -1)
                 {
-                    flag = 1;
+                    editMode = 1;
                 }
                 if (!Page.IsPostBack)
                 {
                     this.LoadBrands();
-                    if (flag == 1)
+                    if (editMode == 1)
                     {
                         productTypeInfo = productType.GetEntity(typeID, true);
                         if (productTypeInfo == null || productTypeInfo.Type_ID == 0)
@@ -214,7 +214,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
         }
         public string GetCheckState(int brandID)
         {
-            if (flag == 1) 
+            if (editMode == 1) 
             {
                 if (productTypeInfo.BrandIDs.Contains(brandID))
                 {

@@ -25,7 +25,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
         /// <summary>
         /// 0 is add mode with a required productTypeID, 1 is edit mode for the attributeID given.
         /// </summary>
-        public int flag = 0;
+        public int editMode = 0;
         int productTypeID;
         int attributeID;
 
@@ -75,9 +75,9 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
             // edit mode.
             if (attributeID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
-            if (flag == 0)
+            if (editMode == 0)
             {
                 // In edit mode productTypeID is never read from the query string and stays 0.
                 productTypeID = context.GetIntFromQueryString("productTypeID");
@@ -105,7 +105,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                 hfProductTypeID.Value = productTypeID.ToString();
 
                 //编辑状态
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     attributeInfo = productType.GetAttributeEntity(attributeID, true);
                     // An empty name is taken as a missing or deleted record.

@@ -22,7 +22,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
         /// <summary>
         /// 1 means an attributeID was given and an existing spec is being edited.
         /// </summary>
-        public int flag = 0;
+        public int editMode = 0;
         int productTypeID;
         int attributeID;
 
@@ -66,9 +66,9 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
             // -1 is what GetIntFromQueryString gives for a missing or invalid value.
             if (attributeID != -1)
             {
-                flag = 1;
+                editMode = 1;
             }
-            if (flag == 0)
+            if (editMode == 0)
             {
                 // Needed only when there is no attributeID.
                 productTypeID = context.GetIntFromQueryString("productTypeID");
@@ -84,7 +84,7 @@ namespace PRINENOR.Modules.Shop.Admin.commodity
                 hfProductTypeID.Value = productTypeID.ToString();
 
                 //编辑状态
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     attributeInfo = productType.GetAttributeEntity(attributeID, true);
                     // An empty name is taken as a missing or deleted record.

@@ -18,7 +18,7 @@ namespace PRINENOR.Modules.Shop.Admin.operation
 {
     public class flash_activity_edit : WebBase.BasePage_Edit
     {
-        public int flag = 0;
+        public int editMode = 0;
         public ActivityInfo activityInfo = new ActivityInfo();
         private int activityID;
         Activity activity = new Activity();
@@ -95,12 +95,12 @@ namespace PRINENOR.Modules.Shop.Admin.operation
 
                 if (activityID != -1) //修改
                 {
-                    flag = 1;
+                    editMode = 1;
                 }
 
                 if (!Page.IsPostBack)
                 {
-                    if (flag == 1)
+                    if (editMode == 1)
                     {
                         activityInfo = activity.GetEntity(activityID);
 

@@ -14,7 +14,7 @@ namespace PRINENOR.Modules.Shop.Admin.operation
 {
     public class hotkeywords_edit : WebBase.BasePage_Edit
     {
-        public int flag = 0;
+        public int editMode = 0;
         public HotKeywordsInfo hotKeywordsInfo = new HotKeywordsInfo();
         private int RID;
         HotKeywords hotKeywords = new HotKeywords();
@@ -75,10 +75,10 @@ namespace PRINENOR.Modules.Shop.Admin.operation
                 
                 if (this.RID != -1) //修改
                 {
-                    this.flag = 1;
+                    this.editMode = 1;
                     if (!this.Page.IsPostBack)
                     {
-                        if (flag == 1)
+                        if (editMode == 1)
                         {
                             this.hotKeywordsInfo = this.hotKeywords.GetEntity(this.RID);
 

@@ -28,7 +28,7 @@ namespace PRINENOR.Modules.Shop.Admin.operation
         /// 0 means create a new activity of the type in the query string; 1 means edit the activity
         /// named by activityID.
         /// </summary>
-        public int flag = 0;
+        public int editMode = 0;
         private string activityType;
         private int activityID;
         #endregion
@@ -76,12 +76,12 @@ namespace PRINENOR.Modules.Shop.Admin.operation
                 activityID = context.GetIntFromQueryString("activityID");
                 if (activityID != -1)
                 {
-                    flag = 1;
+                    editMode = 1;
                 }
      
                 // A new activity cannot be created without a type, so the response ends here
                 // before any controls are filled.
-                if (flag == 0)
+                if (editMode == 0)
                 {
                     activityType = context.GetStringFromQueryString("activityType");
                     if (string.IsNullOrEmpty(activityType))
@@ -98,7 +98,7 @@ namespace PRINENOR.Modules.Shop.Admin.operation
                     txtActivityBeginDate.Text = DateHelper.GetLongTimeString_PrecisionToMinute(DateTime.Today);
                     txtActivityEndDate.Text = DateHelper.GetLongTimeString_PrecisionToMinute(DateTime.MaxValue);
 
-                    if (flag == 0)
+                    if (editMode == 0)
                     {
                         // Only a null list is rejected; the given activityType is not looked up in
                         // the list here.
@@ -112,7 +112,7 @@ namespace PRINENOR.Modules.Shop.Admin.operation
                         lblActivityType.Text = Converter.ActivityTypeConverter.Convert_Value_ToText(activityType);
                         hfActivityType.Value = activityType;
                     }
-                    else if (flag == 1)
+                    else if (editMode == 1)
                     {
                         // The edit form is rebuilt from the stored entity, and the status row is
                         // hidden, so status can only be chosen when creating.

@@ -23,7 +23,7 @@ namespace PRINENOR.Modules.Shop.Admin.operation
         /// <summary>
         /// 操作标识（增加／修改）,0为增加操作，1为修改操作
         /// </summary>
-        public int flag;
+        public int editMode;
 
         /// <summary>
         /// 记录实体
@@ -76,10 +76,10 @@ namespace PRINENOR.Modules.Shop.Admin.operation
                 activityID = context.GetIntFromQueryString("activityID");
                 //1.查询字符串中activityID判断是否为增加/修改操作,不存在为增加，否则为修改操作
                 if (activityID != -1)
-                { flag = 1; }
+                { editMode = 1; }
 
                 //2.对activityType进行处理
-                if (flag == 0)
+                if (editMode == 0)
                 {
                     activityType = context.GetStringFromQueryString("activityType");
                     if (string.IsNullOrEmpty(activityType))
@@ -96,7 +96,7 @@ namespace PRINENOR.Modules.Shop.Admin.operation
                     txtActivityBeginDate.Text = DateHelper.GetLongTimeString_PrecisionToMinute(DateTime.Today);
                     txtActivityEndDate.Text = DateHelper.GetLongTimeString_PrecisionToMinute(DateTime.MaxValue); ;
 
-                    if (flag == 0)
+                    if (editMode == 0)
                     {
                         //绑定类型显示名称
                         List<string> activityTypeList = ActivityType.GetList();
@@ -113,7 +113,7 @@ namespace PRINENOR.Modules.Shop.Admin.operation
 
                     }
 
-                    else if( flag==1 )
+                    else if( editMode==1 )
                     {
                         #region 修改
                         //*********初始化数据**********

@@ -25,7 +25,7 @@ namespace PRINENOR.Modules.Shop.Admin.operation
         private Activity activity = new Activity();
         Product product = new Product();
 
-        public int flag = 0;
+        public int editMode = 0;
         private string activityType;
         private int activityID;
         #endregion
@@ -82,10 +82,10 @@ namespace PRINENOR.Modules.Shop.Admin.operation
                 activityID = context.GetIntFromQueryString("activityID");
                 if (activityID != -1)
                 {
-                    flag = 1;
+                    editMode = 1;
                 }
 
-                if (flag == 0)
+                if (editMode == 0)
                 {
                     activityType = context.GetStringFromQueryString("activityType");
                     if (string.IsNullOrEmpty(activityType))
@@ -102,7 +102,7 @@ namespace PRINENOR.Modules.Shop.Admin.operation
                     txtActivityBeginDate.Text = DateHelper.GetLongTimeString_PrecisionToMinute(DateTime.Today);
                     txtActivityEndDate.Text = DateHelper.GetLongTimeString_PrecisionToMinute(DateTime.MaxValue);
 
-                    if (flag == 0)
+                    if (editMode == 0)
                     {
                         List<string> valueList = ActivityType.GetList();
                         if (valueList == null)
@@ -114,7 +114,7 @@ namespace PRINENOR.Modules.Shop.Admin.operation
                         lblActivityType.Text = Converter.ActivityTypeConverter.Convert_Value_ToText(activityType);
                         hfActivityType.Value = activityType;
                     }
-                    else if (flag == 1)
+                    else if (editMode == 1)
                     {
                         // The flags passed here differ from the amount-based page (false, true
                         // rather than true, false), matching the quantity-based rule set this page

@@ -21,7 +21,7 @@ namespace PRINENOR.Modules.Shop.Admin.sale
         public PaymentInfo paymentInfo = new PaymentInfo();
         public PRINENOR.Modules.Shop.Core.Business.Sale.Payment payment = new PRINENOR.Modules.Shop.Core.Business.Sale.Payment();
 
-        public int flag = 0;
+        public int editMode = 0;
         private string payTypeCode;
 
         protected void Page_Load(object sender, EventArgs e)
@@ -72,7 +72,7 @@ namespace PRINENOR.Modules.Shop.Admin.sale
 
             payTypeCode = context.GetStringFromQueryString("paytypeCode");
 
-            if (!string.IsNullOrEmpty(payTypeCode)) { flag = 1; }
+            if (!string.IsNullOrEmpty(payTypeCode)) { editMode = 1; }
 
             if (!Page.IsPostBack)
             {
@@ -81,7 +81,7 @@ namespace PRINENOR.Modules.Shop.Admin.sale
 
                 #region 加载数据:编辑
 
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     paymentInfo = payment.GetEntity(payTypeCode);
                     if (paymentInfo == null || string.IsNullOrEmpty(paymentInfo.PayType_Code))

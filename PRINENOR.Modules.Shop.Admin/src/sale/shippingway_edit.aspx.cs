@@ -21,7 +21,7 @@ namespace PRINENOR.Modules.Shop.Admin.sale
         public ShippingWayInfo wayInfo = new ShippingWayInfo();
         public ShippingWay way = new ShippingWay();
 
-        public int flag = 0;
+        public int editMode = 0;
         private int wayID;
 
         protected void Page_Load(object sender, EventArgs e)
@@ -72,7 +72,7 @@ namespace PRINENOR.Modules.Shop.Admin.sale
 
             wayID = context.GetIntFromQueryString("wayID");
 
-            if (wayID != -1) { flag = 1; }
+            if (wayID != -1) { editMode = 1; }
 
             if (!Page.IsPostBack)
             {
@@ -81,7 +81,7 @@ namespace PRINENOR.Modules.Shop.Admin.sale
 
                 #region 加载数据:编辑
 
-                if (flag == 1)
+                if (editMode == 1)
                 {
                     wayInfo = way.GetEntity(wayID);
                     if (wayInfo == null || wayInfo.Way_ID == 0)
