@@ -15,7 +15,7 @@ namespace PRINENOR.BizComponents.Member
 {
     public partial class member_change_salesman : BasePage_Edit
     {
-        public int editMode = 0;
+        public int memberGiven = 0;
         public MemberBasicInfo memberInfo = new MemberBasicInfo();
         private string memberID;
         private Core.Business.Member member = new Core.Business.Member();
@@ -60,14 +60,14 @@ namespace PRINENOR.BizComponents.Member
             }//end if
 
 
-            // editMode is 1 only when a MemberID query value is present. Without it the labels and
+            // memberGiven is 1 only when a MemberID query value is present. Without it the labels and
             // hidden fields stay empty, and a later update fails the member ID check.
             memberID = context.GetStringFromQueryString("MemberID");
 
 
             if (!string.IsNullOrEmpty(memberID))
             {
-                editMode = 1;
+                memberGiven = 1;
             }
 
             // Hidden fields are filled only on the first load; on postback they keep their posted
@@ -76,7 +76,7 @@ namespace PRINENOR.BizComponents.Member
             {
                 hfShopCode.Value = this.ShopCode;
 
-                if (editMode == 1)//修改
+                if (memberGiven == 1)//修改
                 {
                     memberInfo = member.GetEntity(memberID);
 

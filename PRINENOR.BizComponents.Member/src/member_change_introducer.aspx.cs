@@ -19,7 +19,7 @@ namespace PRINENOR.BizComponents.Member
 
         public PRINENOR.BizComponents.Member.Entities.Models.MemberBasicInfo memberInfo = new Entities.Models.MemberBasicInfo();
 
-        public int editMode;
+        public int memberGiven;
 
         private string memberID;
 
@@ -62,10 +62,10 @@ namespace PRINENOR.BizComponents.Member
                 memberID = context.GetStringFromQueryString("MemberID");            //会员编号
                 if (!string.IsNullOrEmpty(memberID))
                 {
-                    this.editMode = 1;
+                    this.memberGiven = 1;
                 }
                 //编辑情况下
-                if (!Page.IsPostBack && this.editMode == 1)
+                if (!Page.IsPostBack && this.memberGiven == 1)
                 {
                     this.memberInfo = member.GetEntity(memberID);
                     if (string.IsNullOrEmpty(memberInfo.MemberID))

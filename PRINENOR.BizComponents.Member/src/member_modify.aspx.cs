@@ -35,7 +35,7 @@ namespace PRINENOR.BizComponents.Member
 		/// <summary>
 		/// 1 when a MemberID is given and the member is edited
 		/// </summary>
-		public int editMode = 0;
+		public int memberGiven = 0;
 
 		/// <summary>
 		/// 会员ID
@@ -85,11 +85,11 @@ namespace PRINENOR.BizComponents.Member
 			#region 修改
 			if (!string.IsNullOrEmpty(memberID))
 			{
-				editMode = 1;
+				memberGiven = 1;
 			}
 
 
-			if (!Page.IsPostBack && this.editMode == 1)
+			if (!Page.IsPostBack && this.memberGiven == 1)
 			{
 				memberInfo = member.GetEntity(memberID);
 				if (memberInfo.MemberID == null || memberInfo.MemberID == "")
