@@ -135,7 +135,7 @@ namespace PRINENOR.Modules.Membershop.basic
         /// <summary>
         /// 保存
         /// </summary>
-        /// <param name="flag">0 执行失败,1 执行成功，2:部分设置项保存成功</param>
+        /// <param name="saveStatus">0 执行失败,1 执行成功，2:部分设置项保存成功</param>
         /// <param name="errorInfo"></param>
         /// <returns></returns>
         private bool Save(out string saveStatus, out string errorInfo)

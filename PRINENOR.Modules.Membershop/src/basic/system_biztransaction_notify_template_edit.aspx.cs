@@ -106,7 +106,7 @@ namespace PRINENOR.Modules.Membershop.basic
         /// <summary>
         /// 执行保存操作
         /// </summary>
-        /// <param name="flag">0 保存失败 1 保存成功 2 部分设置项保存失败</param>
+        /// <param name="saveStatus">0 保存失败 1 保存成功 2 部分设置项保存失败</param>
         /// <param name="errorInfo">异常信息</param>
         private bool Save(out string saveStatus, out string errorInfo)
         {
