@@ -20,7 +20,7 @@ namespace PRINENOR.Modules.MyCenter.personal
         /// <summary>
         /// 操作类型（0：add, 1: edit）
         /// </summary>
-        public int operationType;
+        public int editMode;
 
         /// <summary>
         /// 收货地址ID
@@ -65,20 +65,20 @@ namespace PRINENOR.Modules.MyCenter.personal
             RID = context.GetIntFromQueryString("rid");
             if (RID != -1)
             {
-                operationType = 1;
+                editMode = 1;
             }
 
             if (!this.Page.IsPostBack)
             {
                 //如果RID=-1，表示添加地址，否则为修改收货地址，根据会员ID绑定信息
-                if (operationType==0)
+                if (editMode==0)
                 {
                     memberInfo = Member.GetEntity(this.MemberID);
                     this.txtName.Text = memberInfo.MemberName;
                     this.txtMobileNo.Text = memberInfo.MobileNo;
                     this.txtAddress.Text = StringHelper.HtmlDecode(memberInfo.Contact_Address);
                 }
-                else if(operationType==1)
+                else if(editMode==1)
                 {
                     addrInfo = Member.GetShippingAddressEntity(RID);
                     if (addrInfo == null || addrInfo.RID == 0 || addrInfo.MemberID != this.MemberID)

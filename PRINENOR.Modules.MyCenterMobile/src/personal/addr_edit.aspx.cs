@@ -15,7 +15,7 @@ namespace PRINENOR.Modules.MyCenterMobile.personal
     /// </summary>
     public partial class addr_edit : BasePage_Edit
     {
-        public int operationType = 0;
+        public int editMode = 0;
         int RID;
         protected MemberBasicInfo memberInfo;
         protected MemberShippingAddressInfo addrInfo;
@@ -71,20 +71,20 @@ namespace PRINENOR.Modules.MyCenterMobile.personal
 
             if (RID != -1)
             {
-                operationType = 1;//表示该地址已经存在
+                editMode = 1;//表示该地址已经存在
             }
 
             if (!Page.IsPostBack)
             {
 
-                if (operationType == 0)//表示该地址不存在
+                if (editMode == 0)//表示该地址不存在
                 {
                     memberInfo = Member.GetEntity(MemberID);
                     txtName.Text = memberInfo.MemberName;
                     txtMobileNo.Text = memberInfo.MobileNo;
                     txtAddress.Text = StringHelper.HtmlDecode(memberInfo.Contact_Address);
                 }
-                else if (operationType == 1)//表示该地址已经存在
+                else if (editMode == 1)//表示该地址已经存在
                 {
                     addrInfo = Member.GetShippingAddressEntity(RID);
                     if (addrInfo == null || addrInfo.RID == 0 || addrInfo.MemberID != MemberID)
