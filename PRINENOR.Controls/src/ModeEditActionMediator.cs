@@ -60,14 +60,14 @@ namespace PRINENOR.Controls
 
             // The Apply button is recoloured first, so it still updates even when no progress bar
             // exists.
-            IControl temp = _DeviceWidget.GetControl("Apply");
+            IControl applyControl = _DeviceWidget.GetControl("Apply");
 
-            if (temp == null)
+            if (applyControl == null)
             {
                 return;
             }
 
-            VAButtonControl apply = temp as VAButtonControl;
+            VAButtonControl apply = applyControl as VAButtonControl;
 
             if (apply.btnControl.Dispatcher.CheckAccess())
             {
@@ -167,8 +167,8 @@ namespace PRINENOR.Controls
 
             // Assigns the apply button object from the widget to highlight the button, if the widget has unsaved changes
 
-            IControl temp = _DeviceWidget.GetControl("Apply");
-            if (temp == null)
+            IControl applyControl = _DeviceWidget.GetControl("Apply");
+            if (applyControl == null)
             {
                 return;
             }
@@ -176,7 +176,7 @@ namespace PRINENOR.Controls
             // Reset per edit; the Click handler is attached again only if this edit matches a
             // block mode below.
             _IsClickInitiated = false;
-            VAButtonControl apply = temp as VAButtonControl;
+            VAButtonControl apply = applyControl as VAButtonControl;
 
             List<String> listItemsAlarm = new List<string>();
             listItemsAlarm.Add("VA_RBPermitedMode");
@@ -372,13 +372,13 @@ namespace PRINENOR.Controls
             // when needed.
             base.DeviceValueChanged(sender, eventArgs);
 
-            IControl temp = _DeviceWidget.GetControl("Apply");
-            if (temp == null)
+            IControl applyControl = _DeviceWidget.GetControl("Apply");
+            if (applyControl == null)
             {
                 return;
             }
 
-            VAButtonControl apply = temp as VAButtonControl;
+            VAButtonControl apply = applyControl as VAButtonControl;
             if (_DeviceWidget.IsDirty)
             {
                 if (apply.Dispatcher.CheckAccess())
@@ -485,13 +485,13 @@ namespace PRINENOR.Controls
         private void ReadStopHandler()
         {
             //Stop the read item operation, if the read operation is already in progress
-            IControl temp1 = _DeviceWidget.GetControl("Read");
-            if (temp1 == null)
+            IControl readControl = _DeviceWidget.GetControl("Read");
+            if (readControl == null)
             {
                 return;
             }
             // A control named Read that is not a VAButtonControl is ignored.
-            VAButtonControl Read = temp1 as VAButtonControl;
+            VAButtonControl Read = readControl as VAButtonControl;
             if (Read != null)
             {
                 if (Read.Dispatcher.CheckAccess())
@@ -516,14 +516,14 @@ namespace PRINENOR.Controls
                 return;
             }
 
-            IControl temp = _DeviceWidget.GetControl("ModeProgress");
+            IControl progressControl = _DeviceWidget.GetControl("ModeProgress");
 
-            if (temp == null)
+            if (progressControl == null)
             {
                 return;
             }
 
-            VAProgressBar progress = temp as VAProgressBar;
+            VAProgressBar progress = progressControl as VAProgressBar;
 
             //cancel the request
             _DeviceWidget.UnSubscribe();

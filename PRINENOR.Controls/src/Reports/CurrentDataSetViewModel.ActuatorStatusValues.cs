@@ -42,19 +42,19 @@ namespace PRINENOR.Controls.Reports
         {
             // The layout is looked up by the ParentName of the control that was passed in, and
             // results are stored under that same name.
-            IControl c = base.GetControl(control.Definition.ParentName);
-            if (c == null || c.Definition == null || c.Definition.Children.Count < 0)
+            IControl layoutControl = base.GetControl(control.Definition.ParentName);
+            if (layoutControl == null || layoutControl.Definition == null || layoutControl.Definition.Children.Count < 0)
             {
                 return;
             }
 
             // Only TableLayoutDefinition and GroupLayoutDefinition children are read. Other child
             // types add nothing.
-            foreach (ControlDefinition control1 in c.Definition.Children)
+            foreach (ControlDefinition childDefinition in layoutControl.Definition.Children)
             {
-                if (control1 is TableLayoutDefinition)
+                if (childDefinition is TableLayoutDefinition)
                 {
-                    TableLayoutDefinition group = control1 as TableLayoutDefinition;
+                    TableLayoutDefinition group = childDefinition as TableLayoutDefinition;
 
                     // Rows are always taken from the second child of the table, so a table with
                     // fewer than two children cannot be read here.
@@ -124,9 +124,9 @@ namespace PRINENOR.Controls.Reports
                         base.UpdateDatasetDictionary(control.Definition.ParentName, curDatasetData);
                     }
                 }
-                else if (control1 is GroupLayoutDefinition)
+                else if (childDefinition is GroupLayoutDefinition)
                 {
-                    GroupLayoutDefinition group = control1 as GroupLayoutDefinition;
+                    GroupLayoutDefinition group = childDefinition as GroupLayoutDefinition;
 
                     // In a group, the rows come from the second child of the group's first child.
                     // That first child must be a TableLayoutDefinition, or the cast yields null.
@@ -183,20 +183,20 @@ namespace PRINENOR.Controls.Reports
         /// </summary>
         private void LoadAlarmsDataItemValues(IControl control, string dataSetId)
         {
-            IControl c = base.GetControl(control.Definition.ParentName);
-            if (c == null || c.Definition == null || c.Definition.Children.Count < 0)
+            IControl layoutControl = base.GetControl(control.Definition.ParentName);
+            if (layoutControl == null || layoutControl.Definition == null || layoutControl.Definition.Children.Count < 0)
             {
                 return;
             }
 
-            foreach (ControlDefinition item in c.Definition.Children)
+            foreach (ControlDefinition item in layoutControl.Definition.Children)
             {
                 TableLayoutDefinition group = item as TableLayoutDefinition;
                 if (group != null)
                 {
                     foreach (TableRowDefinition row in group.Children[1].Children)
                     {
-                        string str = string.Empty;
+                        string rowName = string.Empty;
                         string activeStatus = string.Empty;
                         string ackTimeStamp = string.Empty;
                         string clearTimeStamp = string.Empty;
@@ -215,18 +215,18 @@ namespace PRINENOR.Controls.Reports
 
                         foreach (TableColumnDefinition column in row.Children)
                         {
-                            foreach (ControlDefinition control1 in column.Children)
+                            foreach (ControlDefinition cellDefinition in column.Children)
                             {
-                                StaticTextBlockDefinition tbd = control1 as StaticTextBlockDefinition;
+                                StaticTextBlockDefinition tbd = cellDefinition as StaticTextBlockDefinition;
                                 if (tbd != null)
                                 {
                                     // Text blocks fill Name first, then ackTimeStamp, then
                                     // property6. A field is only filled while it is still empty,
                                     // so a label that resolves to an empty string leaves that
                                     // field open for the next control.
-                                    if (string.IsNullOrEmpty(str))
+                                    if (string.IsNullOrEmpty(rowName))
                                     {
-                                       str = _Device.ResourceProvider.GetString(tbd.Label);
+                                       rowName = _Device.ResourceProvider.GetString(tbd.Label);
                                     }
                                     else if (string.IsNullOrEmpty(ackTimeStamp))
                                     {
@@ -239,15 +239,15 @@ namespace PRINENOR.Controls.Reports
                                 }
                                 else
                                 {
-                                    DataItem dataItem = GetDataItem(control1.Name);
+                                    DataItem dataItem = GetDataItem(cellDefinition.Name);
 
                                     // A comma in any data control's ParentName sends the whole row
                                     // to several section keys (see below). The keys themselves
                                     // come from the calling control's ParentName, not from this
                                     // data control.
-                                    if(!string.IsNullOrEmpty(control1.ParentName))
+                                    if(!string.IsNullOrEmpty(cellDefinition.ParentName))
                                     {
-                                        if (control1.ParentName.Contains(','))
+                                        if (cellDefinition.ParentName.Contains(','))
                                         {
                                             isInclude = true;
                                         }
@@ -300,7 +300,7 @@ namespace PRINENOR.Controls.Reports
                         // property6 (the third label), and MaxValue holds property7.
                         CurrentDatasetData curDatasetData = new CurrentDatasetData
                         {
-                            Name = str,
+                            Name = rowName,
                             Value = activeStatus,
                             Unit = ackTimeStamp,
                             Minvalue = property6,
@@ -333,20 +333,20 @@ namespace PRINENOR.Controls.Reports
         /// </summary>
         private void LoadInputOutputsDataItemValues(IControl control, string dataSetId)
         {
-            IControl c = base.GetControl(control.Definition.ParentName);
-            if (c == null || c.Definition == null || c.Definition.Children.Count < 0)
+            IControl layoutControl = base.GetControl(control.Definition.ParentName);
+            if (layoutControl == null || layoutControl.Definition == null || layoutControl.Definition.Children.Count < 0)
             {
                 return;
             }
 
-            foreach (ControlDefinition item in c.Definition.Children)
+            foreach (ControlDefinition item in layoutControl.Definition.Children)
             {
                 TableLayoutDefinition group = item as TableLayoutDefinition;
                 if (group != null)
                 {
                     foreach (TableRowDefinition row in group.Children[1].Children)
                     {
-                        string str = string.Empty;
+                        string rowName = string.Empty;
                         string activeStatus = string.Empty;
                         string ackTimeStamp = string.Empty;
                         string property6 = string.Empty;
@@ -364,14 +364,14 @@ namespace PRINENOR.Controls.Reports
 
                         foreach (TableColumnDefinition column in row.Children)
                         {
-                            foreach (ControlDefinition control1 in column.Children)
+                            foreach (ControlDefinition cellDefinition in column.Children)
                             {
-                                StaticTextBlockDefinition tbd = control1 as StaticTextBlockDefinition;
+                                StaticTextBlockDefinition tbd = cellDefinition as StaticTextBlockDefinition;
                                 if (tbd != null)
                                 {
-                                    if (string.IsNullOrEmpty(str))
+                                    if (string.IsNullOrEmpty(rowName))
                                     {
-                                        str = _Device.ResourceProvider.GetString(tbd.Label);
+                                        rowName = _Device.ResourceProvider.GetString(tbd.Label);
                                     }
                                     else if (string.IsNullOrEmpty(ackTimeStamp))
                                     {
@@ -380,11 +380,11 @@ namespace PRINENOR.Controls.Reports
                                 }
                                 else
                                 {
-                                    DataItem dataItem = GetDataItem(control1.Name);
+                                    DataItem dataItem = GetDataItem(cellDefinition.Name);
 
-                                    if (!string.IsNullOrEmpty(control1.ParentName))
+                                    if (!string.IsNullOrEmpty(cellDefinition.ParentName))
                                     {
-                                        if (control1.ParentName.Contains(','))
+                                        if (cellDefinition.ParentName.Contains(','))
                                         {
                                             isInclude = true;
                                         }
@@ -434,7 +434,7 @@ namespace PRINENOR.Controls.Reports
                         }
                         CurrentDatasetData curDatasetData = new CurrentDatasetData
                         {
-                            Name = str,
+                            Name = rowName,
                             Value = activeStatus,
                             Unit = ackTimeStamp,
                             Minvalue = property6,
@@ -467,20 +467,20 @@ namespace PRINENOR.Controls.Reports
         {
             // Changing this name breaks the lookup. The method then returns without adding any
             // entries.
-            IControl c = base.GetControl("WarningsTabLayout");
-            if (c == null || c.Definition == null || c.Definition.Children.Count < 0)
+            IControl layoutControl = base.GetControl("WarningsTabLayout");
+            if (layoutControl == null || layoutControl.Definition == null || layoutControl.Definition.Children.Count < 0)
             {
                 return;
             }
 
-            foreach (ControlDefinition item in c.Definition.Children)
+            foreach (ControlDefinition item in layoutControl.Definition.Children)
             {
                 TableLayoutDefinition group = item as TableLayoutDefinition;
                 if (group != null)
                 {
                     foreach (TableRowDefinition row in group.Children[1].Children)
                     {
-                        string str = string.Empty;
+                        string rowName = string.Empty;
                         string activeStatus = string.Empty;
                         string ackTimeStamp = string.Empty;
                         string clearTimeStamp = string.Empty;
@@ -499,14 +499,14 @@ namespace PRINENOR.Controls.Reports
 
                         foreach (TableColumnDefinition column in row.Children)
                         {
-                            foreach (ControlDefinition control1 in column.Children)
+                            foreach (ControlDefinition cellDefinition in column.Children)
                             {
-                                StaticTextBlockDefinition tbd = control1 as StaticTextBlockDefinition;
+                                StaticTextBlockDefinition tbd = cellDefinition as StaticTextBlockDefinition;
                                 if (tbd != null)
                                 {
-                                    if (string.IsNullOrEmpty(str))
+                                    if (string.IsNullOrEmpty(rowName))
                                     {
-                                        str = _Device.ResourceProvider.GetString(tbd.Label);
+                                        rowName = _Device.ResourceProvider.GetString(tbd.Label);
                                     }
                                     else if (string.IsNullOrEmpty(ackTimeStamp))
                                     {
@@ -519,11 +519,11 @@ namespace PRINENOR.Controls.Reports
                                 }
                                 else
                                 {
-                                    DataItem dataItem = GetDataItem(control1.Name);
+                                    DataItem dataItem = GetDataItem(cellDefinition.Name);
 
-                                    if (!string.IsNullOrEmpty(control1.ParentName))
+                                    if (!string.IsNullOrEmpty(cellDefinition.ParentName))
                                     {
-                                        if (control1.ParentName.Contains(','))
+                                        if (cellDefinition.ParentName.Contains(','))
                                         {
                                             isInclude = true;
                                         }
@@ -565,7 +565,7 @@ namespace PRINENOR.Controls.Reports
                         }
                         CurrentDatasetData curDatasetData = new CurrentDatasetData
                         {
-                            Name = str,
+                            Name = rowName,
                             Value = activeStatus,
                             Unit = ackTimeStamp,
                             Minvalue = property6,
@@ -595,20 +595,20 @@ namespace PRINENOR.Controls.Reports
         /// </summary>
         private void LoadMotorAndPowerSupplyDataItemValues(IControl control, string dataSetId)
         {
-            IControl c = base.GetControl(control.Definition.ParentName);
-            if (c == null || c.Definition == null || c.Definition.Children.Count < 0)
+            IControl layoutControl = base.GetControl(control.Definition.ParentName);
+            if (layoutControl == null || layoutControl.Definition == null || layoutControl.Definition.Children.Count < 0)
             {
                 return;
             }
 
-            foreach (ControlDefinition item in c.Definition.Children)
+            foreach (ControlDefinition item in layoutControl.Definition.Children)
             {
                 TableLayoutDefinition group = item as TableLayoutDefinition;
                 if (group != null)
                 {
                     foreach (TableRowDefinition row in group.Children[1].Children)
                     {
-                        string str = string.Empty;
+                        string rowName = string.Empty;
                         string activeStatus = string.Empty;
                         string ackTimeStamp = string.Empty;
                         bool isInclude = false;
@@ -624,14 +624,14 @@ namespace PRINENOR.Controls.Reports
 
                         foreach (TableColumnDefinition column in row.Children)
                         {
-                            foreach (ControlDefinition control1 in column.Children)
+                            foreach (ControlDefinition cellDefinition in column.Children)
                             {
-                                StaticTextBlockDefinition tbd = control1 as StaticTextBlockDefinition;
+                                StaticTextBlockDefinition tbd = cellDefinition as StaticTextBlockDefinition;
                                 if (tbd != null)
                                 {
-                                    if (string.IsNullOrEmpty(str))
+                                    if (string.IsNullOrEmpty(rowName))
                                     {
-                                        str = _Device.ResourceProvider.GetString(tbd.Label);
+                                        rowName = _Device.ResourceProvider.GetString(tbd.Label);
                                     }
                                     else if (string.IsNullOrEmpty(ackTimeStamp))
                                     {
@@ -640,11 +640,11 @@ namespace PRINENOR.Controls.Reports
                                 }
                                 else
                                 {
-                                    DataItem dataItem = GetDataItem(control1.Name);
+                                    DataItem dataItem = GetDataItem(cellDefinition.Name);
 
-                                    if (!string.IsNullOrEmpty(control1.ParentName))
+                                    if (!string.IsNullOrEmpty(cellDefinition.ParentName))
                                     {
-                                        if (control1.ParentName.Contains(','))
+                                        if (cellDefinition.ParentName.Contains(','))
                                         {
                                             isInclude = true;
                                         }
@@ -667,7 +667,7 @@ namespace PRINENOR.Controls.Reports
                         }
                         CurrentDatasetData curDatasetData = new CurrentDatasetData
                         {
-                            Name = str,
+                            Name = rowName,
                             Value = activeStatus,
                             Unit = ackTimeStamp,
                         };
@@ -722,20 +722,20 @@ namespace PRINENOR.Controls.Reports
                 return (dataItem as EnumDataItem).GetEnumItem(dataItem.UserValue);
             }
 
-            object obj = null;
+            object rowValue = null;
             if (dataItem is EnumDataItem)
             {
                 // Enum items map the stored column value to its enumeration text.
-                obj = (dataItem as EnumDataItem).GetEnumItem(dataRow[dataItem.Definition.TableColumnName]);
+                rowValue = (dataItem as EnumDataItem).GetEnumItem(dataRow[dataItem.Definition.TableColumnName]);
                 // If no enumeration text matches, HART and Fieldbus devices try GetModbusEnumItem.
                 // Other protocols show the raw stored value.
-                obj = obj == null ? ((_Device.Identity.ProtocolType == "HART") || (_Device.Identity.ProtocolType == "Fieldbus") ? GetModbusEnumItem(dataItem, dataRow) : dataRow[dataItem.Definition.TableColumnName]) : obj.ToString();
+                rowValue = rowValue == null ? ((_Device.Identity.ProtocolType == "HART") || (_Device.Identity.ProtocolType == "Fieldbus") ? GetModbusEnumItem(dataItem, dataRow) : dataRow[dataItem.Definition.TableColumnName]) : rowValue.ToString();
             }
             else
             {
-                obj = dataRow[dataItem.Definition.TableColumnName];
+                rowValue = dataRow[dataItem.Definition.TableColumnName];
             }
-            return obj;
+            return rowValue;
         }
 
         #endregion Load DataSet Values

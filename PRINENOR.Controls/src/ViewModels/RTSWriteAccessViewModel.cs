@@ -123,9 +123,9 @@ namespace PRINENOR.Controls.ViewModels
         {
             List<string> BusTypeList = new List<string>();
 
-            foreach (var item1 in _device.FDADeviceConfiguration.GetEnumeration("VA_Bus_Enumeration").Children)
+            foreach (var busElement in _device.FDADeviceConfiguration.GetEnumeration("VA_Bus_Enumeration").Children)
             {
-                EnumItemDefinition enumItemDef = (EnumItemDefinition)item1;
+                EnumItemDefinition enumItemDef = (EnumItemDefinition)busElement;
                 BusTypeList.Add(enumItemDef.Label);
             }
             return BusTypeList;
@@ -150,9 +150,9 @@ namespace PRINENOR.Controls.ViewModels
                         int iObjBusvalue = 0;
                         if (int.TryParse(objbusCardvalue.ToString(), out iObjBusvalue))
                         {
-                            foreach (var item1 in _device.FDADeviceConfiguration.GetEnumeration("VA_Bus_Enumeration").Children)
+                            foreach (var busElement in _device.FDADeviceConfiguration.GetEnumeration("VA_Bus_Enumeration").Children)
                             {
-                                EnumItemDefinition enumItemDef = (EnumItemDefinition)item1;
+                                EnumItemDefinition enumItemDef = (EnumItemDefinition)busElement;
                                 if (enumItemDef.Value.Equals(Convert.ToString(iObjBusvalue)))
                                 {
                                     _currentBusCardName = enumItemDef.Label;

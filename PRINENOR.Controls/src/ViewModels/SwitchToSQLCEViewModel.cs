@@ -177,7 +177,7 @@ namespace PRINENOR.Controls.ViewModels
         {
             try
             {
-                Dictionary<int, int> gui = new Dictionary<int, int>();
+                Dictionary<int, int> oldTagKeyByNewKey = new Dictionary<int, int>();
                 // Any existing local database file is removed so the copy starts from a freshly
                 // created database; its connection must be closed first or the delete fails on a
                 // locked file.
@@ -200,11 +200,11 @@ namespace PRINENOR.Controls.ViewModels
                 // the database the connection was opened on.
                 Database.SqlServerConnection.ChangeDatabase("dlink");
                 // Views are skipped because they hold no rows of their own to copy.
-                foreach (DataRow o in GetDataTablebyQuery("select table_name from information_schema.tables where TABLE_TYPE <> 'VIEW'").Rows)
+                foreach (DataRow serverTable in GetDataTablebyQuery("select table_name from information_schema.tables where TABLE_TYPE <> 'VIEW'").Rows)
                 {
                     DataSet sqlDataSet = new DataSet();
 
-                    using (SqlDataAdapter Adapater = new SqlDataAdapter("Select * from " + o[0].ToString(), Database.SqlServerConnection))
+                    using (SqlDataAdapter Adapater = new SqlDataAdapter("Select * from " + serverTable[0].ToString(), Database.SqlServerConnection))
                     {
                         using (SqlCommandBuilder builder = new SqlCommandBuilder(Adapater))
                         {
@@ -214,7 +214,7 @@ namespace PRINENOR.Controls.ViewModels
                             if (tbl.Rows.Count > 0)
                             {
                                 DataSet SQLCESet = new DataSet();
-                                using (SqlCeDataAdapter CEAdapter = new SqlCeDataAdapter("Select * from " + o[0].ToString(), Database.SqlCeConnection))
+                                using (SqlCeDataAdapter CEAdapter = new SqlCeDataAdapter("Select * from " + serverTable[0].ToString(), Database.SqlCeConnection))
                                 {
                                     using (SqlCeCommandBuilder CEcommandBuilder = new SqlCeCommandBuilder(CEAdapter))
                                     {
@@ -225,23 +225,23 @@ namespace PRINENOR.Controls.ViewModels
                                         // tables must have the same columns in the same order.
                                         foreach (DataRow row in tbl.Rows)
                                         {
-                                            List<object> obj = new List<object>();
+                                            List<object> rowValues = new List<object>();
 
                                             foreach (DataColumn Column in tbl.Columns)
                                             {
-                                                obj.Add(row[Column.ColumnName]);
+                                                rowValues.Add(row[Column.ColumnName]);
                                             }
 
                                             // Tag rows get new keys numbered 1, 2, 3… in read
-                                            // order; gui maps each new key to the old key from
+                                            // order; oldTagKeyByNewKey maps each new key to the old key from
                                             // column 0. Convert.ToInt16 throws for an old key
                                             // above 32767, which aborts the whole switch.
-                                            if (o[0].ToString() == "Tag")
+                                            if (serverTable[0].ToString() == "Tag")
                                             {
-                                                gui.Add(tagkey++, (int)Convert.ToInt16(row[0]));
+                                                oldTagKeyByNewKey.Add(tagkey++, Convert.ToInt16(row[0]));
                                             }
 
-                                            SQLCESet.Tables[0].Rows.Add(obj.ToArray());
+                                            SQLCESet.Tables[0].Rows.Add(rowValues.ToArray());
                                         }
 
                                         // Each table is written in one Update call, only after all
@@ -257,21 +257,21 @@ namespace PRINENOR.Controls.ViewModels
                 // Every dependent table has TagKey rewritten from old to new value. Each old key
                 // is first set to its negated new key and then flipped to the new key, so rows
                 // already rewritten are not matched again by a later pair.
-                if (gui.Keys.Count > 0)
+                if (oldTagKeyByNewKey.Keys.Count > 0)
                 {
-                    foreach (string item in "TagConfigurationParams,TagIOParams,TagStatusConfigParams,TagSMTrendParams,TagStatusMonitorParams,TagAlarmLogsParams,TagWarningLogsParams,TagProfile,SchedulerTask,SchedulerHistory,Notes,Description".Split(new char[] { ',' }))
+                    foreach (string tableName in "TagConfigurationParams,TagIOParams,TagStatusConfigParams,TagSMTrendParams,TagStatusMonitorParams,TagAlarmLogsParams,TagWarningLogsParams,TagProfile,SchedulerTask,SchedulerHistory,Notes,Description".Split(new char[] { ',' }))
                     {
-                        foreach (var item1 in gui.Keys)
+                        foreach (var newTagKey in oldTagKeyByNewKey.Keys)
                         {
-                            using (SqlCeCommand sqlCeComand = new SqlCeCommand(string.Format(" UPDATE {0} SET TagKey = -{1} where TagKey = {2}", item, item1, gui[item1])))
+                            using (SqlCeCommand sqlCeComand = new SqlCeCommand(string.Format(" UPDATE {0} SET TagKey = -{1} where TagKey = {2}", tableName, newTagKey, oldTagKeyByNewKey[newTagKey])))
                             {
                                 sqlCeComand.Connection = Database.SqlCeConnection;
                                 sqlCeComand.ExecuteNonQuery();
                             }
                         }
-                        foreach (var item1 in gui.Keys)
+                        foreach (var newTagKey in oldTagKeyByNewKey.Keys)
                         {
-                            using (SqlCeCommand sqlCeComand = new SqlCeCommand(string.Format(" UPDATE {0} SET TagKey = {1} where TagKey = -{1}", item, item1)))
+                            using (SqlCeCommand sqlCeComand = new SqlCeCommand(string.Format(" UPDATE {0} SET TagKey = {1} where TagKey = -{1}", tableName, newTagKey)))
                             {
                                 sqlCeComand.Connection = Database.SqlCeConnection;
                                 sqlCeComand.ExecuteNonQuery();

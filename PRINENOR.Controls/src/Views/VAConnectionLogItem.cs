@@ -194,12 +194,12 @@ namespace PRINENOR.Controls.Views
                 // pair.
                 for (int i = 2; i <= data.Length; i = i + 2)
                 {
-                    byte[] temp = new byte[2];
-                    Array.Copy(data, (i - 2), temp, 0, 2);
-                    Array.Reverse(temp);
-                    reversedData[count] = temp[0];
+                    byte[] bytePair = new byte[2];
+                    Array.Copy(data, (i - 2), bytePair, 0, 2);
+                    Array.Reverse(bytePair);
+                    reversedData[count] = bytePair[0];
                     count++;
-                    reversedData[count] = temp[1];
+                    reversedData[count] = bytePair[1];
                     count++;
                 }
             }
@@ -488,14 +488,14 @@ namespace PRINENOR.Controls.Views
                     case "Relay11Status":
                     case "Relay12Status":
                         // Relay events fall back to "not active" when the bit string is empty.
-                        string temp = device.ResourceProvider.GetString(enumItem.AlertMessage) + " ";
+                        string alertMessage = device.ResourceProvider.GetString(enumItem.AlertMessage) + " ";
                         if (!string.IsNullOrEmpty(bitString))
                         {
-                            returnMsg = bitString.Substring(0, 1).Equals("0") ? temp + device.ResourceProvider.GetString("res_NotActive") : temp + device.ResourceProvider.GetString("res_Active");
+                            returnMsg = bitString.Substring(0, 1).Equals("0") ? alertMessage + device.ResourceProvider.GetString("res_NotActive") : alertMessage + device.ResourceProvider.GetString("res_Active");
                         }
                         else
                         {
-                            returnMsg = temp + device.ResourceProvider.GetString("res_NotActive");
+                            returnMsg = alertMessage + device.ResourceProvider.GetString("res_NotActive");
                         }
                         break;
                     case "AlarmHostESD":
@@ -913,9 +913,9 @@ namespace PRINENOR.Controls.Views
             // bit.
             if (info[6] > 0)
             {
-                byte[] temp = new byte[1];
-                Array.Copy(info, 6, temp, 0, 1);
-                string cacheBit = GetBitString(temp);
+                byte[] cacheByte = new byte[1];
+                Array.Copy(info, 6, cacheByte, 0, 1);
+                string cacheBit = GetBitString(cacheByte);
                 if (!string.IsNullOrEmpty(cacheBit))
                     return cacheBit.Substring(7, 1).Equals("1") ? true : false;
             }
@@ -958,9 +958,9 @@ namespace PRINENOR.Controls.Views
             string secondValue = string.Empty;
             try
             {
-                byte[] temp = new byte[1];
-                Array.Copy(info, 0, temp, 0, 1);
-                secondValue = this.GetBitsValue(temp, 0, secondBits).ToString();
+                byte[] secondByte = new byte[1];
+                Array.Copy(info, 0, secondByte, 0, 1);
+                secondValue = this.GetBitsValue(secondByte, 0, secondBits).ToString();
 
             }
             catch (Exception ex)
@@ -975,9 +975,9 @@ namespace PRINENOR.Controls.Views
             string minuteValue = string.Empty;
             try
             {
-                byte[] temp = new byte[1];
-                Array.Copy(info, 1, temp, 0, 1);
-                minuteValue = this.GetBitsValue(temp, 0, minuteBits).ToString();
+                byte[] minuteByte = new byte[1];
+                Array.Copy(info, 1, minuteByte, 0, 1);
+                minuteValue = this.GetBitsValue(minuteByte, 0, minuteBits).ToString();
             }
             catch (Exception ex)
             {
@@ -992,9 +992,9 @@ namespace PRINENOR.Controls.Views
             try
             {
 
-                byte[] temp = new byte[1];
-                Array.Copy(info, 2, temp, 0, 1);
-                hourValue = this.GetBitsValue(temp, 0, hourBits).ToString();
+                byte[] hourByte = new byte[1];
+                Array.Copy(info, 2, hourByte, 0, 1);
+                hourValue = this.GetBitsValue(hourByte, 0, hourBits).ToString();
             }
             catch (Exception ex)
             {
@@ -1008,13 +1008,13 @@ namespace PRINENOR.Controls.Views
             string datetime = string.Empty;
             try
             {
-                byte[] temp = new byte[1];
-                Array.Copy(info, 0, temp, 0, 1);
-                int date = this.GetBitsValue(temp, 0, 5);
-                Array.Copy(info, 1, temp, 0, 1);
-                int month = this.GetBitsValue(temp, 0, 4);
-                Array.Copy(info, 2, temp, 0, 1);
-                int year = 2000 + this.GetBitsValue(temp, 0, 7);
+                byte[] dateByte = new byte[1];
+                Array.Copy(info, 0, dateByte, 0, 1);
+                int date = this.GetBitsValue(dateByte, 0, 5);
+                Array.Copy(info, 1, dateByte, 0, 1);
+                int month = this.GetBitsValue(dateByte, 0, 4);
+                Array.Copy(info, 2, dateByte, 0, 1);
+                int year = 2000 + this.GetBitsValue(dateByte, 0, 7);
                 datetime = string.Format("{0}/{1}/{2}", year, DateTimeFormatInfo.CurrentInfo.GetMonthName(month), date);
             }
             catch (Exception ex)
@@ -1029,9 +1029,9 @@ namespace PRINENOR.Controls.Views
             string dayValue = string.Empty;
             try
             {
-                byte[] temp = new byte[1];
-                Array.Copy(info, 0, temp, 0, 1);
-                dayValue = this.GetBitsValue(temp, 0, 5).ToString();
+                byte[] dayByte = new byte[1];
+                Array.Copy(info, 0, dayByte, 0, 1);
+                dayValue = this.GetBitsValue(dayByte, 0, 5).ToString();
             }
             catch (Exception ex)
             {
@@ -1045,9 +1045,9 @@ namespace PRINENOR.Controls.Views
             string monthValue = string.Empty;
             try
             {
-                byte[] temp = new byte[1];
-                Array.Copy(info, 1, temp, 0, 1);
-                monthValue = this.GetBitsValue(temp, 0, 4).ToString();
+                byte[] monthByte = new byte[1];
+                Array.Copy(info, 1, monthByte, 0, 1);
+                monthValue = this.GetBitsValue(monthByte, 0, 4).ToString();
             }
             catch (Exception ex)
             {
@@ -1061,9 +1061,9 @@ namespace PRINENOR.Controls.Views
             string yearValue = string.Empty;
             try
             {
-                byte[] temp = new byte[1];
-                Array.Copy(info, 2, temp, 0, 1);
-                yearValue = ((2000 + this.GetBitsValue(temp, 0, 7)).ToString());
+                byte[] yearByte = new byte[1];
+                Array.Copy(info, 2, yearByte, 0, 1);
+                yearValue = ((2000 + this.GetBitsValue(yearByte, 0, 7)).ToString());
             }
             catch (Exception ex)
             {
@@ -1078,10 +1078,10 @@ namespace PRINENOR.Controls.Views
         /// </summary>
         private int GetBitsValue(byte[] data, int startIndex, int length)
         {
-            string temp = GetBitString(data);
-            if (!string.IsNullOrEmpty(temp))
+            string bitString = GetBitString(data);
+            if (!string.IsNullOrEmpty(bitString))
             {
-                return GetValue(temp.Substring(startIndex, length));
+                return GetValue(bitString.Substring(startIndex, length));
             }
             return 0;
         }
@@ -1151,9 +1151,9 @@ namespace PRINENOR.Controls.Views
 		private string GetEnumerationEventAdditionalInfo(byte[] info, IDevice device)
         {
             string enumName = string.Empty;
-            byte[] temp = new byte[1];
-            Array.Copy(info, 1, temp, 0, 1);
-            string byte7Value = GetBitString(temp);
+            byte[] byte7Data = new byte[1];
+            Array.Copy(info, 1, byte7Data, 0, 1);
+            string byte7Value = GetBitString(byte7Data);
             byte[] byte6Data = new byte[1];
             Array.Copy(info, 0, byte6Data, 0, 1);
             string byte6Value = GetBitString(byte6Data);

@@ -194,11 +194,11 @@ namespace PRINENOR.Controls.Views
                 if (data != null && data.Length >= 5)
                 {
                     // The event code is the single byte at index 5 of the swapped record.
-                    byte[] b = new byte[1];
-                    Array.Copy(data, 5, b, 0, 1);
+                    byte[] eventCodeByte = new byte[1];
+                    Array.Copy(data, 5, eventCodeByte, 0, 1);
                     // Formatting the byte as hex and parsing it back yields the plain byte value,
                     // 0..255.
-                    int value = Convert.ToInt32(BitConverter.ToString(b, 0), 16);
+                    int value = Convert.ToInt32(BitConverter.ToString(eventCodeByte, 0), 16);
 
                     // The code is looked up by its decimal value against the Value text of each
                     // item in the event enumeration.
@@ -418,8 +418,8 @@ namespace PRINENOR.Controls.Views
 					{
 						// The byte is reinterpreted as two's complement, so 0xF6 (246) shows as
 						// -10.
-						sbyte value1 = (sbyte)GetByte4RawValue(info);
-						_AdditionalInfo = string.Format(_AdditionalInfo, value1);
+						sbyte temperature = (sbyte)GetByte4RawValue(info);
+						_AdditionalInfo = string.Format(_AdditionalInfo, temperature);
 					}
 				}
 
@@ -1043,10 +1043,10 @@ namespace PRINENOR.Controls.Views
             string infoString = string.Empty;
             try
             {
-                byte[] b = new byte[1];
-                Array.Copy(info, 0, b, 0, 1);
+                byte[] secondByte = new byte[1];
+                Array.Copy(info, 0, secondByte, 0, 1);
 
-                int value = GetBitsValue(b, 0, secondBits);
+                int value = GetBitsValue(secondByte, 0, secondBits);
 
                 infoString = value.ToString();
             }
@@ -1062,10 +1062,10 @@ namespace PRINENOR.Controls.Views
             string infoString = string.Empty;
             try
             {
-                byte[] b = new byte[1];
-                Array.Copy(info, 1, b, 0, 1);
+                byte[] minuteByte = new byte[1];
+                Array.Copy(info, 1, minuteByte, 0, 1);
 
-                int value = GetBitsValue(b, 0, minuteBits);
+                int value = GetBitsValue(minuteByte, 0, minuteBits);
 
                 infoString = value.ToString();
             }
@@ -1081,10 +1081,10 @@ namespace PRINENOR.Controls.Views
             string infoString = string.Empty;
             try
             {
-                byte[] b = new byte[1];
-                Array.Copy(info, 2, b, 0, 1);
+                byte[] hourByte = new byte[1];
+                Array.Copy(info, 2, hourByte, 0, 1);
 
-                int value = GetBitsValue(b, 0, hourBits);
+                int value = GetBitsValue(hourByte, 0, hourBits);
 
                 infoString = value.ToString();
             }
@@ -1122,10 +1122,10 @@ namespace PRINENOR.Controls.Views
             string infoString = string.Empty;
             try
             {
-                byte[] b = new byte[1];
-                Array.Copy(info, 0, b, 0, 1);
+                byte[] dayByte = new byte[1];
+                Array.Copy(info, 0, dayByte, 0, 1);
 
-                int value = GetBitsValue(b, 0, 5);
+                int value = GetBitsValue(dayByte, 0, 5);
 
                 infoString = value.ToString();
             }
@@ -1141,10 +1141,10 @@ namespace PRINENOR.Controls.Views
             string infoString = string.Empty;
             try
             {
-                byte[] b = new byte[1];
-                Array.Copy(info, 1, b, 0, 1);
+                byte[] monthByte = new byte[1];
+                Array.Copy(info, 1, monthByte, 0, 1);
 
-                int value = GetBitsValue(b, 0, 4);
+                int value = GetBitsValue(monthByte, 0, 4);
 
                 infoString = value.ToString();
             }
@@ -1160,10 +1160,10 @@ namespace PRINENOR.Controls.Views
             string infoString = string.Empty;
             try
             {
-                byte[] b = new byte[1];
-                Array.Copy(info, 2, b, 0, 1);
+                byte[] yearByte = new byte[1];
+                Array.Copy(info, 2, yearByte, 0, 1);
 
-                int value = (2000 + GetBitsValue(b, 0, 7));
+                int value = (2000 + GetBitsValue(yearByte, 0, 7));
 
                 infoString = value.ToString();
             }

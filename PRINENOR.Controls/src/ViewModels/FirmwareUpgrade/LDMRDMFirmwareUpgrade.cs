@@ -129,16 +129,16 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                     int progressInitValue = 0;
                     short progressInterval = 30000;
                     byte register = 66;
-                    int m;
+                    int lineLength;
                     int i = 0;
-                    long x = 0;
-                    byte n;
-                    byte o;
-                    byte p;
-                    byte q;
-                    short r;
+                    long writeCount = 0;
+                    byte highByteHighNibble;
+                    byte highByteLowNibble;
+                    byte lowByteHighNibble;
+                    byte lowByteLowNibble;
+                    short registerWord;
                     byte segmentNumber = 0;
-                    short m1 = 0;
+                    short blockAddress = 0;
                     short interval;
                     // A firmware name that points to no file fails here, before any register is
                     // written.
@@ -163,13 +163,13 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                             textLine = strReader.ReadLine() + Environment.NewLine;
                             if (!String.IsNullOrEmpty(textLine))
                             {
-                                m = textLine.Length;
+                                lineLength = textLine.Length;
                                 try
                                 {
                                     // Lines shorter than 43 characters, counting the appended
                                     // NewLine, are not written as data. They are only checked for
                                     // the marker below and then skipped.
-                                    if (m < 43)
+                                    if (lineLength < 43)
                                     {
                                         if (textLine[8] == 1)
                                         {
@@ -223,7 +223,7 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                                 if (progressInitValue == 0)
                                 {
                                     CalculateInitialLDMProgramAddress(textLine);
-                                    m1 = UnsignedIntToSignedShort(ref programAddress);
+                                    blockAddress = UnsignedIntToSignedShort(ref programAddress);
                                     if (programAddress == 2048)
                                     {
                                         progressInitValue = 1;
@@ -237,7 +237,7 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                                     // The call masks programAddress to 16 bits in place. When
                                     // 65408 + 128 wraps to 0, that wrap is counted as the start of
                                     // the next segment.
-                                    m1 = UnsignedIntToSignedShort(ref programAddress);
+                                    blockAddress = UnsignedIntToSignedShort(ref programAddress);
                                     if (programAddress == 0)
                                         segmentNumber++;
                                 }
@@ -267,7 +267,7 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                                     // The buffer header is the segment number and the 16-bit
                                     // signed form of the block address.
                                     RegisterDataToWrite[0] = segmentNumber;
-                                    RegisterDataToWrite[1] = m1;
+                                    RegisterDataToWrite[1] = blockAddress;
                                     // Two blocks are sent per pass. Each block is eight hex lines
                                     // of eight words, which fills indexes 2 to 65.
                                     for (int twickLoop = 1; twickLoop <= 2; twickLoop++)
@@ -281,73 +281,73 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                                             // line.
                                             for (int y = 9; y <= 40; y++)
                                             {
-                                                n = Convert.ToByte(textLine[y]);
+                                                highByteHighNibble = Convert.ToByte(textLine[y]);
                                                 // Digits 0 to 9 are below code 58 and map by
                                                 // subtracting 48. Other characters map as A = 10
                                                 // through F = 15, so only uppercase hex gives those
                                                 // values.
-                                                if (n < 58)
+                                                if (highByteHighNibble < 58)
                                                 {
-                                                    n = Convert.ToByte(n - 48);
+                                                    highByteHighNibble = Convert.ToByte(highByteHighNibble - 48);
                                                     // The first character of each pair is the high
                                                     // nibble, so it is multiplied by 16. For example,
                                                     // 'A' gives 160, and the following '5' adds 5 to
                                                     // make 165.
-                                                    n = (byte)(n * 16);
+                                                    highByteHighNibble = (byte)(highByteHighNibble * 16);
                                                 }
                                                 else
                                                 {
-                                                    n = Convert.ToByte(n - 65);
-                                                    n = (byte)(n + 10);
-                                                    n = (byte)(n * 16);
+                                                    highByteHighNibble = Convert.ToByte(highByteHighNibble - 65);
+                                                    highByteHighNibble = (byte)(highByteHighNibble + 10);
+                                                    highByteHighNibble = (byte)(highByteHighNibble * 16);
                                                 }
 
-                                                o = Convert.ToByte(textLine[y + 1]);
-                                                if (o < 58)
+                                                highByteLowNibble = Convert.ToByte(textLine[y + 1]);
+                                                if (highByteLowNibble < 58)
                                                 {
-                                                    o = Convert.ToByte(o - 48);
+                                                    highByteLowNibble = Convert.ToByte(highByteLowNibble - 48);
                                                 }
                                                 else
                                                 {
-                                                    o = Convert.ToByte(o - 65);
-                                                    o = (byte)(o + 10);
+                                                    highByteLowNibble = Convert.ToByte(highByteLowNibble - 65);
+                                                    highByteLowNibble = (byte)(highByteLowNibble + 10);
                                                 }
 
-                                                p = Convert.ToByte(textLine[y + 2]);
-                                                if (p < 58)
+                                                lowByteHighNibble = Convert.ToByte(textLine[y + 2]);
+                                                if (lowByteHighNibble < 58)
                                                 {
-                                                    p = Convert.ToByte(p - 48);
-                                                    p = (byte)(p * 16);
+                                                    lowByteHighNibble = Convert.ToByte(lowByteHighNibble - 48);
+                                                    lowByteHighNibble = (byte)(lowByteHighNibble * 16);
                                                 }
                                                 else
                                                 {
-                                                    p = Convert.ToByte(p - 65);
-                                                    p = (byte)(p + 10);
-                                                    p = (byte)(p * 16);
+                                                    lowByteHighNibble = Convert.ToByte(lowByteHighNibble - 65);
+                                                    lowByteHighNibble = (byte)(lowByteHighNibble + 10);
+                                                    lowByteHighNibble = (byte)(lowByteHighNibble * 16);
                                                 }
 
-                                                q = Convert.ToByte(textLine[y + 3]);
-                                                if (q < 58)
+                                                lowByteLowNibble = Convert.ToByte(textLine[y + 3]);
+                                                if (lowByteLowNibble < 58)
                                                 {
-                                                    q = Convert.ToByte(q - 48);
+                                                    lowByteLowNibble = Convert.ToByte(lowByteLowNibble - 48);
                                                 }
                                                 else
                                                 {
-                                                    q = Convert.ToByte(q - 65);
-                                                    q = (byte)(q + 10);
+                                                    lowByteLowNibble = Convert.ToByte(lowByteLowNibble - 65);
+                                                    lowByteLowNibble = (byte)(lowByteLowNibble + 10);
                                                 }
                                                 // This advances past the three extra characters just
                                                 // consumed. The loop's own y++ supplies the fourth.
                                                 y = (short)(y + 3);
 
-                                                Int16 temp = (Int16)(n + o);
-                                                Int16 temp2 = (Int16)(p + q);
+                                                Int16 highByte = (Int16)(highByteHighNibble + highByteLowNibble);
+                                                Int16 lowByte = (Int16)(lowByteHighNibble + lowByteLowNibble);
                                                 // The high byte is shifted up and the low byte
                                                 // added, so "12AB" becomes 0x12AB = 4779. Pairs
                                                 // above 0x7F in the high byte wrap to a negative
                                                 // Int16.
-                                                r = (Int16)((temp << 8) + temp2);
-                                                RegisterDataToWrite[i] = r;
+                                                registerWord = (Int16)((highByte << 8) + lowByte);
+                                                RegisterDataToWrite[i] = registerWord;
                                                 i++;
                                             }
                                             // A new line is read after every line except the last
@@ -360,11 +360,11 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                                                     textLine = string.Empty;
                                                     // skip ff bootloader specific checks because at this point it has already been performed in the loop above
                                                     textLine = strReader.ReadLine() + Environment.NewLine;
-                                                    m = textLine.Length;
+                                                    lineLength = textLine.Length;
                                                     // Continuation lines inside a block must be full
                                                     // length. A short one aborts the run before the
                                                     // block is sent.
-                                                    if (m < 43)
+                                                    if (lineLength < 43)
                                                     {
                                                         result.ResultPass = false;
                                                         result.CommunicationStatus = StatusCode.Bad;
@@ -423,18 +423,18 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                                             result.MessageBoxInfo = new MessageBoxInfo("res_" + this.GetType().Name, ErrorMessageConstants.ApplicationTitle, MessageIcon.ErrorIcon);
                                             return result;
                                         }
-                                        // x counts successful writes. Progress goes up by one
+                                        // writeCount counts successful writes. Progress goes up by one
                                         // percent every interval writes and is capped at 100. When
-                                        // interval is 0, x is at least 1 after the increment, so
+                                        // interval is 0, writeCount is at least 1 after the increment, so
                                         // progress never advances here.
-                                        x++;
-                                        if (x == interval)
+                                        writeCount++;
+                                        if (writeCount == interval)
                                         {
                                             if (progressValue < 100)
                                             {
                                                 progressValue = (byte)(progressValue + 1);
                                             }
-                                            x = 0;
+                                            writeCount = 0;
                                         }
                                     }
                                 }
