@@ -1720,11 +1720,11 @@ namespace PRINENOR.Controls
                             }
                             else
                             {
-                                foreach (var list in item.Childrens)
+                                foreach (var subNode in item.Childrens)
                                 {
-                                    if (list is IOPeriPheralNode)
+                                    if (subNode is IOPeriPheralNode)
                                     {
-                                        var protocolNode = list as IOPeriPheralNode;
+                                        var protocolNode = subNode as IOPeriPheralNode;
                                         if (protocolNode != null)
                                         {
                                             foreach (var childItem in protocolNode.Childrens)
@@ -1761,7 +1761,7 @@ namespace PRINENOR.Controls
                                     }
                                     else
                                     {
-                                        var node = list as DeviceNode;
+                                        var node = subNode as DeviceNode;
                                         if (node != null)
                                         {
                                             if (!string.IsNullOrEmpty(node.DisplayString) && node.DisplayString.Equals(deviceTag))
@@ -3237,12 +3237,12 @@ namespace PRINENOR.Controls
                         }
                         decimalToBase = tempDecimalToBase + decimalToBase;
                     }
-                    char[] temp = decimalToBase.ToCharArray();
-                    for (int i = 0; i < temp.Length; i++)
+                    char[] hourBits = decimalToBase.ToCharArray();
+                    for (int i = 0; i < hourBits.Length; i++)
                     {
                         // A mask wider than 24 bits would index past the 24 hour items and throw.
                         // The catch below then logs the failure.
-                        HourItems[i].IsChecked = temp[i] == '0' ? false : true;
+                        HourItems[i].IsChecked = hourBits[i] == '0' ? false : true;
                     }
                     // For the daily frequency the Day column carries the interval in days, not a
                     // day of the month.
@@ -3254,10 +3254,10 @@ namespace PRINENOR.Controls
                     // is parsed as a number only so that "{0:0000000}" can pad it to seven digits.
                     // Digit i maps to DayItems[i], Monday first; for example, 1 becomes "0000001",
                     // which is Sunday.
-                    char[] temp = string.Format("{0:0000000}", Convert.ToInt64(DecimalToBase(Convert.ToInt32(dataRow["Day"]), 2))).ToCharArray();
-                    for (int i = 0; i < temp.Length; i++)
+                    char[] dayBits = string.Format("{0:0000000}", Convert.ToInt64(DecimalToBase(Convert.ToInt32(dataRow["Day"]), 2))).ToCharArray();
+                    for (int i = 0; i < dayBits.Length; i++)
                     {
-                        DayItems[i].IsChecked = temp[i] == '0' ? false : true;
+                        DayItems[i].IsChecked = dayBits[i] == '0' ? false : true;
                     }
                     EveryCount = Convert.ToInt16(dataRow["Week"]);
                 }

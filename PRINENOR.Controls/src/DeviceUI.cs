@@ -2143,9 +2143,9 @@ namespace PRINENOR.Controls
                         return null;
                     }
 
-                    foreach (IConfigurationElement item2 in rtshartEnumerationDefinition.Children)
+                    foreach (IConfigurationElement modeElement in rtshartEnumerationDefinition.Children)
                     {
-                        EnumItemDefinition definition = item2 as EnumItemDefinition;
+                        EnumItemDefinition definition = modeElement as EnumItemDefinition;
 
                         // The raw value and the enumeration item value are compared as strings.
                         // The result is "VA_" plus the item's string form, or an empty string when
@@ -2189,9 +2189,9 @@ namespace PRINENOR.Controls
                     return null;
                 }
 
-                foreach (IConfigurationElement item2 in rtshartEnumerationDefinition.Children)
+                foreach (IConfigurationElement modeElement in rtshartEnumerationDefinition.Children)
                 {
-                    EnumItemDefinition definition = item2 as EnumItemDefinition;
+                    EnumItemDefinition definition = modeElement as EnumItemDefinition;
 
                     if (definition.Value.ToString() == itemValueResult.Value.ToString())
                     {
@@ -2237,9 +2237,9 @@ namespace PRINENOR.Controls
                     return null;
                 }
 
-                foreach (IConfigurationElement item2 in rtshartEnumerationDefinition.Children)
+                foreach (IConfigurationElement modeElement in rtshartEnumerationDefinition.Children)
                 {
-                    EnumItemDefinition definition = item2 as EnumItemDefinition;
+                    EnumItemDefinition definition = modeElement as EnumItemDefinition;
 
                     if (definition.Value.ToString() == itemValueResult.Value.ToString())
                     {

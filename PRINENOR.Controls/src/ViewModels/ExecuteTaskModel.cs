@@ -86,7 +86,7 @@ namespace PRINENOR.Controls.ViewModels
         /// </summary>
         internal bool ValidateTag(int taskNo)
         {
-            if (taskNo == 9) //report task
+            if (taskNo == (int)Tasks.PrintDiagnosticReport) //report task
             {
                 return true;
             }
@@ -978,7 +978,7 @@ namespace PRINENOR.Controls.ViewModels
             printConfigData.IsTagHeaderRequired = true;
             printConfigData.TagViewCollection = new Dictionary<string, List<ReportData>>();
             printConfigData.IsQuickReport = true;
-            if(taskNo == 9)
+            if(taskNo == (int)Tasks.PrintDiagnosticReport)
             {
                 var selectedWidgetViewNames = new List<string>
                 {
@@ -986,13 +986,13 @@ namespace PRINENOR.Controls.ViewModels
                      "TorqueProfileWidget", "FactorySettingWidget"
                 };
 
-                var list = this.GetReportDataCollection(tag, selectedWidgetViewNames);
-                if (list.Count > 0)
+                var reportData = this.GetReportDataCollection(tag, selectedWidgetViewNames);
+                if (reportData.Count > 0)
                 {
-                    printConfigData.TagViewCollection.Add(tag, list);
+                    printConfigData.TagViewCollection.Add(tag, reportData);
                 }
             }
-            else if(taskNo == 7)
+            else if(taskNo == (int)Tasks.StatusMonitor)
             {
                 printConfigData.IsQuickReport = false;
                 var selectedWidgetViewNames = new List<string>
@@ -1000,10 +1000,10 @@ namespace PRINENOR.Controls.ViewModels
                     "StatusMonitorWidget"
                 };
 
-                var list = this.GetReportDataCollection(tag, selectedWidgetViewNames);
-                if (list.Count > 0)
+                var reportData = this.GetReportDataCollection(tag, selectedWidgetViewNames);
+                if (reportData.Count > 0)
                 {
-                    printConfigData.TagViewCollection.Add(tag, list);
+                    printConfigData.TagViewCollection.Add(tag, reportData);
                 }
             }
             return this.GenerateReport(printConfigData);
@@ -1023,7 +1023,7 @@ namespace PRINENOR.Controls.ViewModels
 				','
 			}))
             {
-                if (taskNo == 9)
+                if (taskNo == (int)Tasks.PrintDiagnosticReport)
                 {
                     var selectedWidgetViewNames = new List<string>
                     {
@@ -1031,23 +1031,23 @@ namespace PRINENOR.Controls.ViewModels
                         "TorqueProfileWidget", "FactorySettingWidget"
                     };
 
-                    var list = this.GetReportDataCollection(SingleTag, selectedWidgetViewNames);
-                    if (list.Count > 0)
+                    var reportData = this.GetReportDataCollection(SingleTag, selectedWidgetViewNames);
+                    if (reportData.Count > 0)
                     {
-                        printConfigData.TagViewCollection.Add(SingleTag, list);
+                        printConfigData.TagViewCollection.Add(SingleTag, reportData);
                     }
                 }
-                else if (taskNo == 7)
+                else if (taskNo == (int)Tasks.StatusMonitor)
                 {
                     var selectedWidgetViewNames = new List<string>
                     {
                         "StatusMonitorWidget"
                     };
 
-                    var list = this.GetReportDataCollection(SingleTag, selectedWidgetViewNames);
-                    if (list.Count > 0)
+                    var reportData = this.GetReportDataCollection(SingleTag, selectedWidgetViewNames);
+                    if (reportData.Count > 0)
                     {
-                        printConfigData.TagViewCollection.Add(SingleTag, list);
+                        printConfigData.TagViewCollection.Add(SingleTag, reportData);
                     }
                 }
 

@@ -914,17 +914,17 @@ namespace PRINENOR.Controls.ViewModels
               private bool CheckLength(string value, string cha)
         {
             bool isLengthValid = true;
-            string[] strArray = value.Split(cha.ToCharArray());
-            if(strArray != null && strArray.Count() > 0)
+            string[] pieces = value.Split(cha.ToCharArray());
+            if(pieces != null && pieces.Count() > 0)
             {
-                foreach (string str in strArray)
+                foreach (string piece in pieces)
                 {
-                    if (!string.IsNullOrEmpty(str) && (str.Length >0) && str.Contains("-"))
+                    if (!string.IsNullOrEmpty(piece) && (piece.Length >0) && piece.Contains("-"))
                     {
-                        string[] values = str.Split('-');
-                        foreach (string value1 in values)
+                        string[] values = piece.Split('-');
+                        foreach (string bound in values)
                         {
-                            if (!ValidateLength(value1))
+                            if (!ValidateLength(bound))
                             {
                                 isLengthValid = false;
                                 break;
@@ -945,13 +945,13 @@ namespace PRINENOR.Controls.ViewModels
                                 break;
                             }
                         }
-                        else if (isLengthValid && !ValidateLength(str))
+                        else if (isLengthValid && !ValidateLength(piece))
                         {
                             isLengthValid = false;
                             break;
                         }       
                     }
-                    else if (!ValidateLength(str))
+                    else if (!ValidateLength(piece))
                     {
                         isLengthValid = false;
                         break;
@@ -982,8 +982,8 @@ namespace PRINENOR.Controls.ViewModels
             }
             if(isLengthValid && sub.Length == 3)
             {
-                int num = Convert.ToInt32(sub);
-                if (num > 64 || num <= 0)
+                int parsedValue = Convert.ToInt32(sub);
+                if (parsedValue > 64 || parsedValue <= 0)
                 {
                     isLengthValid = false;
                 }

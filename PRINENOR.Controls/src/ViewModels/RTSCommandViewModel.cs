@@ -326,14 +326,14 @@ namespace PRINENOR.Controls.ViewModels
             {
                 // With symbols from 0 to 36 the largest result is 36*1369 + 36*37 + 36 = 50652,
                 // which still fits in a ushort.
-                ushort value1 = (ushort)(kksArray[index] * 37 * 37 + kksArray[index + 1] * 37 + kksArray[index + 2]);
+                ushort packedSymbols = (ushort)(kksArray[index] * 37 * 37 + kksArray[index + 1] * 37 + kksArray[index + 2]);
                 index = index + 3;
                 // BitConverter uses the machine's byte order, which is little-endian on Windows,
                 // so 1446 is stored as A6 followed by 05.
-                byte[] temp = BitConverter.GetBytes(value1);
+                byte[] packedBytes = BitConverter.GetBytes(packedSymbols);
 
-                kksResult[i] = temp[0];
-                kksResult[i + 1] = temp[1];
+                kksResult[i] = packedBytes[0];
+                kksResult[i + 1] = packedBytes[1];
             }
 
             // The result is always 10 bytes: five 16-bit words built from the 15 symbols.
@@ -375,12 +375,12 @@ namespace PRINENOR.Controls.ViewModels
 
             for (int i = 0; i < kksResult.Length; i = i + 2)
             {
-                ushort value = (ushort)(kksArray[index] * 37 * 37 + kksArray[index + 1] * 37 + kksArray[index + 2]);
+                ushort packedSymbols = (ushort)(kksArray[index] * 37 * 37 + kksArray[index + 1] * 37 + kksArray[index + 2]);
                 index = index + 3;
-                byte[] temp = BitConverter.GetBytes(value);
+                byte[] packedBytes = BitConverter.GetBytes(packedSymbols);
 
-                kksResult[i] = temp[0];
-                kksResult[i + 1] = temp[1];
+                kksResult[i] = packedBytes[0];
+                kksResult[i + 1] = packedBytes[1];
             }
             return kksResult;
         }
