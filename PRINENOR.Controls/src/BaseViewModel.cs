@@ -2644,7 +2644,7 @@ namespace PRINENOR.Controls
             Minute = DateTime.Now.AddMinutes(1).Minute;
 
             EveryCount = 1;
-            if (_SelectedFrequency == 0)
+            if (_SelectedFrequency == (int)TaskFrequency.Daily)
             {
                 foreach (TagReportData item in _HourItems)
                 {
@@ -2655,7 +2655,7 @@ namespace PRINENOR.Controls
                 HourItems.Where(item => item.Name == Hour.ToString()).FirstOrDefault().IsChecked = true;
             }
             else
-                if (_SelectedFrequency == 1)
+                if (_SelectedFrequency == (int)TaskFrequency.Weekly)
             {
                 foreach (TagReportData item in _DayItems)
                 {
@@ -2967,22 +2967,22 @@ namespace PRINENOR.Controls
         /// </summary>
         protected int GetAddedStatusbyFreq()
         {
-            if (_SelectedFrequency == 0)
+            if (_SelectedFrequency == (int)TaskFrequency.Daily)
             {
                 return (int)TaskStatus.AddedFreqDaily;
             }
             else
-                if (_SelectedFrequency == 1)
+                if (_SelectedFrequency == (int)TaskFrequency.Weekly)
             {
                 return (int)TaskStatus.AddedFreqWeekly;
             }
             else
-                if (_SelectedFrequency == 2)
+                if (_SelectedFrequency == (int)TaskFrequency.Monthly)
             {
                 return (int)TaskStatus.AddedFreqMonthly;
             }
             else
-                if (_SelectedFrequency == 3)
+                if (_SelectedFrequency == (int)TaskFrequency.Yearly)
             {
                 return (int)TaskStatus.AddedFreqYearly;
             }
@@ -3013,7 +3013,7 @@ namespace PRINENOR.Controls
                 currentDateTime = new DateTime(year, month, day, hour, minute, second, millisec, DateTimeKind.Local);
                 // Daily frequency. The hour items are the checked hours of the day, and _Minute
                 // applies to every one of them.
-                if (_SelectedFrequency == 0)
+                if (_SelectedFrequency == (int)TaskFrequency.Daily)
                 {
                     // A checked hour still ahead of the reference time today wins. If the
                     // reference is 09:30 with hours 8 and 15 checked and _Minute 0, the run is
@@ -3039,7 +3039,7 @@ namespace PRINENOR.Controls
                         minute = _Minute;
                     }
                 }
-                else if (_SelectedFrequency == 1)
+                else if (_SelectedFrequency == (int)TaskFrequency.Weekly)
                 {
                     // DayOfWeek has Sunday as 0, but the day items number Monday 1 to Sunday 7.
                     // Sunday is therefore mapped to 7 before it is compared.
@@ -3077,7 +3077,7 @@ namespace PRINENOR.Controls
                         minute = _Minute;
                     }
                 }
-                else if (_SelectedFrequency == 2)
+                else if (_SelectedFrequency == (int)TaskFrequency.Monthly)
                 {
                     // Monthly frequency. The run stays in this month only if _Day exists in it and
                     // has not passed yet, or if _Day is today and the time is still ahead.
@@ -3219,7 +3219,7 @@ namespace PRINENOR.Controls
                 SelectedFrequency = Convert.ToInt16(dataRow["SchedulerFrequency"]);
                 Hour = Convert.ToInt32(dataRow["Hours"]);
                 Minute = Convert.ToInt32(dataRow["Minutes"]);
-                if (_SelectedFrequency == 0)
+                if (_SelectedFrequency == (int)TaskFrequency.Daily)
                 {
                     // For the daily frequency the Hours column holds a 24-bit mask rather than an
                     // hour. The mask is converted to binary and left-padded to 24 digits, and
@@ -3248,7 +3248,7 @@ namespace PRINENOR.Controls
                     // day of the month.
                     EveryCount = Convert.ToInt32(dataRow["Day"]);
                 }
-                else if (_SelectedFrequency == 1)
+                else if (_SelectedFrequency == (int)TaskFrequency.Weekly)
                 {
                     // For the weekly frequency the Day column is a 7-bit mask. The binary string
                     // is parsed as a number only so that "{0:0000000}" can pad it to seven digits.
@@ -3261,7 +3261,7 @@ namespace PRINENOR.Controls
                     }
                     EveryCount = Convert.ToInt16(dataRow["Week"]);
                 }
-                else if (_SelectedFrequency == 2)
+                else if (_SelectedFrequency == (int)TaskFrequency.Monthly)
                 {
                     Day = Convert.ToInt32(dataRow["Day"]);
                     EveryCount = Convert.ToInt16(dataRow["Month"]);

@@ -311,13 +311,13 @@ namespace PRINENOR.Controls.ViewModels
 
                 // Frequency 2 stores EveryCount in the month field; any other frequency stores the
                 // selected month. For example, frequency 2 with EveryCount 3 gives month "3".
-                var month = (_SelectedFrequency == 2) ? _EveryCount.ToString() : _SelectedMonth.ToString();
+                var month = (_SelectedFrequency == (int)TaskFrequency.Monthly) ? _EveryCount.ToString() : _SelectedMonth.ToString();
                 Log.Info("Save Operation Step: 11");
 
                 // Frequency 1 stores EveryCount in the weeks field; otherwise the weeks field
                 // carries _Day. For example, frequency 1 with EveryCount 2 gives weeks "2", and
                 // frequency 0 gives weeks = _Day.
-                var weeks = (_SelectedFrequency == 1) ? _EveryCount.ToString() : _Day.ToString(); ;
+                var weeks = (_SelectedFrequency == (int)TaskFrequency.Weekly) ? _EveryCount.ToString() : _Day.ToString(); ;
                 Log.Info("Save Operation Step: 12");
 
                 var minute = _Minute.ToString();

@@ -444,8 +444,8 @@ namespace PRINENOR.Controls.ViewModels
             // The meaning of Month and Week depends on the frequency: for frequency 2 Month holds
             // the repeat count, and for frequency 1 Week does. Otherwise they hold the chosen
             // month and weekday.
-            string month = _SelectedFrequency == 2 ? _EveryCount.ToString() : _SelectedMonth.ToString();
-            string weekDay = _SelectedFrequency == 1 ? _EveryCount.ToString() : _Day.ToString();
+            string month = _SelectedFrequency == (int)TaskFrequency.Monthly ? _EveryCount.ToString() : _SelectedMonth.ToString();
+            string weekDay = _SelectedFrequency == (int)TaskFrequency.Weekly ? _EveryCount.ToString() : _Day.ToString();
             string minute = _Minute.ToString();
 
             // An unchanged frequency uses the "edited" status codes, while a changed one uses the
@@ -495,19 +495,19 @@ namespace PRINENOR.Controls.ViewModels
 
         private int GetEditedStatusbyFreq()
         {
-            if (_SelectedFrequency == 0)
+            if (_SelectedFrequency == (int)TaskFrequency.Daily)
             {
                 return (int)TaskStatus.WaitingToRunOnceTime;
             }
-            else if (_SelectedFrequency == 1)
+            else if (_SelectedFrequency == (int)TaskFrequency.Weekly)
             {
                 return (int)TaskStatus.WaitingToRunDaily;
             }
-            else if (_SelectedFrequency == 2)
+            else if (_SelectedFrequency == (int)TaskFrequency.Monthly)
             {
                 return (int)TaskStatus.WaitingButToRunWeekly;
             }
-            else if (_SelectedFrequency == 3)
+            else if (_SelectedFrequency == (int)TaskFrequency.Yearly)
             {
                 return (int)TaskStatus.WaitingButToRunMonthly;
             }

@@ -596,9 +596,9 @@ namespace PRINENOR.Controls.ViewModels
                         // checkboxes.
                         if (task.TaskDateTime.Minute == _Minute)
                         {
-                            if (_SelectedFrequency == 0 || task.Frequency == ResourceProvider.GetString("res_Daily"))
+                            if (_SelectedFrequency == (int)TaskFrequency.Daily || task.Frequency == ResourceProvider.GetString("res_Daily"))
                             {
-                                if (_SelectedFrequency == 0 && task.Frequency == ResourceProvider.GetString("res_Daily"))
+                                if (_SelectedFrequency == (int)TaskFrequency.Daily && task.Frequency == ResourceProvider.GetString("res_Daily"))
                                 {
                                     // The stored hour mask is indexed by the hour item's name. For
                                     // example, hours 0 and 2 checked match a mask that has '1' at
@@ -611,7 +611,7 @@ namespace PRINENOR.Controls.ViewModels
                                     confliction = true;
                                     break;
                                 }
-                                else if (_SelectedFrequency == 0)
+                                else if (_SelectedFrequency == (int)TaskFrequency.Daily)
                                 {
                                     // The other task runs at a single hour, so only that hour has
                                     // to be among the checked hours.
@@ -677,7 +677,7 @@ namespace PRINENOR.Controls.ViewModels
             SOLRELIO.Log.Info("Save Operation Step: 4-4");
             // The hour is checked only when the frequency is not 0, because frequency 0 uses hour
             // checkboxes instead.
-            if ((_SelectedFrequency != 0 && (_Hour < 0 || _Hour > 23)) || _Minute < 0 || _Minute > 59 || Day < 0 || Day > 31)
+            if ((_SelectedFrequency != (int)TaskFrequency.Daily && (_Hour < 0 || _Hour > 23)) || _Minute < 0 || _Minute > 59 || Day < 0 || Day > 31)
             {
                 SOLRELIO.Log.Info("Save Operation Step: 4-5");
                 VAMessageBox.Show(ResourceProvider, "res_MandatoryFields", "res_ApplicationTitle", MessageIcon.WarningIcon);
@@ -687,10 +687,10 @@ namespace PRINENOR.Controls.ViewModels
             // Limits: 31 for frequency 0 (at least one hour checked), 52 for frequency 1 (at least
             // one day checked), 12 for frequency 2. Frequencies 3 and 4 check the day against the
             // month length.
-            if ((_SelectedFrequency == 0 && (_EveryCount > 31 || (!_HourItems.Any(item => item.IsChecked)))) ||
-                (_SelectedFrequency == 1 && (_EveryCount > 52 || (!_DayItems.Any(item => item.IsChecked)))) ||
-                (_SelectedFrequency == 2 && _EveryCount > 12) ||
-                ((_SelectedFrequency == 3 || _SelectedFrequency == 4) && _Day > DateTime.DaysInMonth(2016, _SelectedMonth + 1)))
+            if ((_SelectedFrequency == (int)TaskFrequency.Daily && (_EveryCount > 31 || (!_HourItems.Any(item => item.IsChecked)))) ||
+                (_SelectedFrequency == (int)TaskFrequency.Weekly && (_EveryCount > 52 || (!_DayItems.Any(item => item.IsChecked)))) ||
+                (_SelectedFrequency == (int)TaskFrequency.Monthly && _EveryCount > 12) ||
+                ((_SelectedFrequency == (int)TaskFrequency.Yearly || _SelectedFrequency == (int)TaskFrequency.Once) && _Day > DateTime.DaysInMonth(2016, _SelectedMonth + 1)))
             {
                 SOLRELIO.Log.Info("Save Operation Step: 4-7");
                 VAMessageBox.Show(ResourceProvider, "res_MandatoryFields", "res_ApplicationTitle", MessageIcon.WarningIcon);
@@ -708,7 +708,7 @@ namespace PRINENOR.Controls.ViewModels
         protected string GetDayData()
         {
             string day = string.Empty;
-            if (_SelectedFrequency == 1)
+            if (_SelectedFrequency == (int)TaskFrequency.Weekly)
             {
                 // The checked days become a bit string with the first item as the highest bit. For
                 // example, three items checked, not checked, checked give "101", which is stored
@@ -719,7 +719,7 @@ namespace PRINENOR.Controls.ViewModels
                 });
                 day = BaseToDecimal(day, 2).ToString();
             }
-            else if (_SelectedFrequency == 0)
+            else if (_SelectedFrequency == (int)TaskFrequency.Daily)
             {
                 day = _EveryCount.ToString();
             }
@@ -737,7 +737,7 @@ namespace PRINENOR.Controls.ViewModels
         protected string GetHourData()
         {
             string hour = string.Empty;
-            if (_SelectedFrequency == 0)
+            if (_SelectedFrequency == (int)TaskFrequency.Daily)
             {
                 // Same encoding as the days: each hour item is one bit, with the first item as the
                 // highest bit.
