@@ -341,7 +341,7 @@ namespace PRINENOR.Controls
 
         public string GetPortName(string name)
         {
-            string str = string.Empty;
+            string rawItemName = string.Empty;
 
             // This maps a port position item to the control that shows its raw value, for example
             // "VA_Port3Position" to "VA_Port3PositionRaw". Any other name, including the live
@@ -349,50 +349,50 @@ namespace PRINENOR.Controls
             switch(name)
             {                
                 case "VA_Port0Position":
-                    str = "VA_Port0PositionRaw";
+                    rawItemName = "VA_Port0PositionRaw";
                     break;
 
 
                 case "VA_Port1Position":
-                    str = "VA_Port1PositionRaw";
+                    rawItemName = "VA_Port1PositionRaw";
                     break;
 
 
                 case "VA_Port2Position":
-                    str = "VA_Port2PositionRaw";
+                    rawItemName = "VA_Port2PositionRaw";
                     break;
 
 
                 case "VA_Port3Position":
-                    str = "VA_Port3PositionRaw";
+                    rawItemName = "VA_Port3PositionRaw";
                     break;
 
 
                 case "VA_Port4Position":
-                    str = "VA_Port4PositionRaw";
+                    rawItemName = "VA_Port4PositionRaw";
                     break;
 
 
                 case "VA_Port5Position":
-                    str = "VA_Port5PositionRaw";
+                    rawItemName = "VA_Port5PositionRaw";
                     break;
 
 
                 case "VA_Port6Position":
-                    str = "VA_Port6PositionRaw";
+                    rawItemName = "VA_Port6PositionRaw";
                     break;
 
 
                 case "VA_Port7Position":
-                    str = "VA_Port7PositionRaw";
+                    rawItemName = "VA_Port7PositionRaw";
                     break;
 
                 default:
-                    str = "VA_PositionRaw";
+                    rawItemName = "VA_PositionRaw";
                     break;
              }
 
-            return str;
+            return rawItemName;
         }
 
         /// <summary>

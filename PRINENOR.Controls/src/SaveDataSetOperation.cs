@@ -2106,9 +2106,9 @@ namespace PRINENOR.Controls
                                 string[] openValues = _OpenProfile.Split('-');
                                 Array.Reverse(openValues);
                                 _OpenProfile = string.Empty;
-                                foreach (string str in openValues)
+                                foreach (string openValue in openValues)
                                 {
-                                    _OpenProfile += str;
+                                    _OpenProfile += openValue;
                                     _OpenProfile += "-";
                                 }
                                 _OpenProfile = _OpenProfile.TrimEnd('-');
@@ -2131,9 +2131,9 @@ namespace PRINENOR.Controls
                                 // example "1-2-3" stays "1-2-3".
                                 string[] closeValues = _CloseProfile.Split('-');
                                 _CloseProfile = string.Empty;
-                                foreach (string str in closeValues)
+                                foreach (string closeValue in closeValues)
                                 {
-                                    _CloseProfile += str;
+                                    _CloseProfile += closeValue;
                                     _CloseProfile += "-";
                                 }
                                 _CloseProfile = _CloseProfile.TrimEnd('-');

@@ -511,12 +511,12 @@ namespace PRINENOR.Controls
                 {
                     var dataItem = sender as DataItem;
                     this.TargetModeEnumeration = (dataItem as VAEnumDataItem).Enumeration;
-                    string str = (dataItem as VAEnumDataItem).GetDeviceEnumText();
+                    string targetModeText = (dataItem as VAEnumDataItem).GetDeviceEnumText();
 
                     // Magenta marks an as-found text that differs from the current target text.
                     // The colour is recomputed only when the target item changes, not when
                     // FoundTargetMode arrives.
-                    bdAsfound.Background = (FoundTargetMode != str) ? new SolidColorBrush(System.Windows.Media.Colors.Magenta) : new SolidColorBrush(System.Windows.Media.Colors.White);
+                    bdAsfound.Background = (FoundTargetMode != targetModeText) ? new SolidColorBrush(System.Windows.Media.Colors.Magenta) : new SolidColorBrush(System.Windows.Media.Colors.White);
                 }
                 else
                 {

@@ -279,12 +279,12 @@ namespace PRINENOR.Controls
                 }
                 else if ((dataItem.UserValue != null) && (dataItem.OldValue != null) && !dataItem.UserValue.ToString().Equals(dataItem.OldValue.ToString()))
                 {
-                    EnumItem item2 = enumeration.ToList().Where<EnumItem>(delegate(EnumItem EI) { return EI.Value.ToString() == dataItem.UserValue.ToString(); }).FirstOrDefault();
-                    if (item2 == null)
+                    EnumItem changedItem = enumeration.ToList().Where<EnumItem>(delegate(EnumItem EI) { return EI.Value.ToString() == dataItem.UserValue.ToString(); }).FirstOrDefault();
+                    if (changedItem == null)
                     {
                         return;
                     }
-                    this.cmbDatasetValue.SelectedItem = item2;
+                    this.cmbDatasetValue.SelectedItem = changedItem;
                 }
             }
             catch (Exception ex)

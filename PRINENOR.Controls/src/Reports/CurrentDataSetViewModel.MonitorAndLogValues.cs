@@ -87,8 +87,8 @@ namespace PRINENOR.Controls.Reports
                                         DataItem dataitem = GetDataItem(enumLabel.Definition.Name);
                                         if (dataitem != null)
                                         {
-                                            object obj = GetDataItemRowValue(dataitem, datasetID);
-                                            headerData[columnIdx] = obj != null ? obj.ToString() : string.Empty;
+                                            object rowValue = GetDataItemRowValue(dataitem, datasetID);
+                                            headerData[columnIdx] = rowValue != null ? rowValue.ToString() : string.Empty;
                                         }
 
                                         columnIdx++;
@@ -101,8 +101,8 @@ namespace PRINENOR.Controls.Reports
                                             DataItem dataitem = GetDataItem(valueTextControl.Definition.Name);
                                             if (dataitem != null)
                                             {
-                                                object obj = GetDataItemRowValue(dataitem, datasetID);
-                                                headerData[columnIdx] = obj != null ? obj.ToString() : string.Empty;
+                                                object rowValue = GetDataItemRowValue(dataitem, datasetID);
+                                                headerData[columnIdx] = rowValue != null ? rowValue.ToString() : string.Empty;
                                             }
                                             columnIdx++;
                                         }
@@ -187,8 +187,8 @@ namespace PRINENOR.Controls.Reports
                                     // with fewer segments than enum controls throws, while extra
                                     // segments are ignored.
                                     object[] dataArray = tableRow[dataitem.Definition.TableColumnName].ToString().Split('-');
-                                    object obj = (dataitem as EnumDataItem).GetEnumItem(dataArray[counter]);
-                                    ouput = obj != null ? obj.ToString() : string.Empty;
+                                    object enumText = (dataitem as EnumDataItem).GetEnumItem(dataArray[counter]);
+                                    ouput = enumText != null ? enumText.ToString() : string.Empty;
                                     counter++;
                                 }
                             }
@@ -272,8 +272,8 @@ namespace PRINENOR.Controls.Reports
                             // OperationalLog stack therefore sends the next data item into Unit.
                             if (datitem != null && string.IsNullOrEmpty(dataSetValue))
                             {
-                                object obj = GetDataItemRowValue(datitem, dataSetID);
-                                dataSetValue = obj != null ? obj.ToString() : string.Empty;
+                                object rowValue = GetDataItemRowValue(datitem, dataSetID);
+                                dataSetValue = rowValue != null ? rowValue.ToString() : string.Empty;
 
                                 if (!string.IsNullOrEmpty(datitem.Definition.Unit))
                                 {
@@ -288,8 +288,8 @@ namespace PRINENOR.Controls.Reports
                             }
                             else if (datitem != null && string.IsNullOrEmpty(dataSetUnit))
                             {
-                                object obj = GetDataItemRowValue(datitem, dataSetID);
-                                dataSetUnit = obj != null ? obj.ToString() : string.Empty;
+                                object rowValue = GetDataItemRowValue(datitem, dataSetID);
+                                dataSetUnit = rowValue != null ? rowValue.ToString() : string.Empty;
                                 if (!string.IsNullOrEmpty(datitem.Definition.Unit))
                                 {
                                     DataItem dataItemUnit = GetDataItem(datitem.Definition.Unit);
@@ -398,8 +398,8 @@ namespace PRINENOR.Controls.Reports
                                     // case below.
                                     if (dataitem != null && counter < 2 && !string.IsNullOrEmpty(dataitem.Definition.TableColumnName))
                                     {
-                                        object obj = GetDataItemRowValue(dataitem, datasetID);
-                                        output = obj != null ? obj.ToString() : string.Empty;
+                                        object rowValue = GetDataItemRowValue(dataitem, datasetID);
+                                        output = rowValue != null ? rowValue.ToString() : string.Empty;
                                         if (!string.IsNullOrEmpty(dataitem.Definition.Unit))
                                         {
                                             DataItem dataItemUnit = GetDataItem(dataitem.Definition.Unit);
@@ -415,8 +415,8 @@ namespace PRINENOR.Controls.Reports
                                         DataItem dataItemFluid = GetDataItem(contDefinition.Children[0].Name);
                                         if (dataItemFluid != null && counter < 2 && !string.IsNullOrEmpty(dataItemFluid.Definition.TableColumnName))
                                         {
-                                            object obj = GetDataItemRowValue(dataItemFluid, datasetID);
-                                            output = obj != null ? obj.ToString() : string.Empty;
+                                            object rowValue = GetDataItemRowValue(dataItemFluid, datasetID);
+                                            output = rowValue != null ? rowValue.ToString() : string.Empty;
                                             if (!string.IsNullOrEmpty(dataItemFluid.Definition.Unit))
                                             {
                                                 DataItem dataItemUnit = GetDataItem(dataItemFluid.Definition.Unit);
@@ -482,8 +482,8 @@ namespace PRINENOR.Controls.Reports
                                     
                                     if (dataitem != null && counter < 2 && !string.IsNullOrEmpty(dataitem.Definition.TableColumnName))
                                     {
-                                        object obj = GetDataItemRowValue(dataitem, datasetID);
-                                        output = obj != null ? obj.ToString() : string.Empty;
+                                        object rowValue = GetDataItemRowValue(dataitem, datasetID);
+                                        output = rowValue != null ? rowValue.ToString() : string.Empty;
                                         if (!string.IsNullOrEmpty(dataitem.Definition.Unit))
                                         {
                                             DataItem dataItemUnit = GetDataItem(dataitem.Definition.Unit);
@@ -559,8 +559,8 @@ namespace PRINENOR.Controls.Reports
                                     
                                     if (dataitem != null && counter < 2 && !string.IsNullOrEmpty(dataitem.Definition.TableColumnName))
                                     {
-                                        object obj = GetDataItemRowValue(dataitem, datasetID);
-                                        output = obj != null ? obj.ToString() : string.Empty;
+                                        object rowValue = GetDataItemRowValue(dataitem, datasetID);
+                                        output = rowValue != null ? rowValue.ToString() : string.Empty;
                                         if (!string.IsNullOrEmpty(dataitem.Definition.Unit))
                                         {
                                             DataItem dataItemUnit = GetDataItem(dataitem.Definition.Unit);
@@ -576,8 +576,8 @@ namespace PRINENOR.Controls.Reports
                                         DataItem dataItemFluid = GetDataItem(contDefinition.Children[0].Name);
                                         if (dataItemFluid != null && counter < 2 && !string.IsNullOrEmpty(dataItemFluid.Definition.TableColumnName))
                                         {
-                                            object obj = GetDataItemRowValue(dataItemFluid, datasetID);
-                                            output = obj != null ? obj.ToString() : string.Empty;
+                                            object rowValue = GetDataItemRowValue(dataItemFluid, datasetID);
+                                            output = rowValue != null ? rowValue.ToString() : string.Empty;
                                             if (!string.IsNullOrEmpty(dataItemFluid.Definition.Unit))
                                             {
                                                 DataItem dataItemUnit = GetDataItem(dataItemFluid.Definition.Unit);
@@ -635,8 +635,8 @@ namespace PRINENOR.Controls.Reports
                                     DataItem dataitem = GetDataItem(contDefinition.Name);                                    
                                     if (dataitem != null && counter < 2 && !string.IsNullOrEmpty(dataitem.Definition.TableColumnName))
                                     {
-                                        object obj = GetDataItemRowValue(dataitem, datasetID);
-                                        output = obj != null ? obj.ToString() : string.Empty;
+                                        object rowValue = GetDataItemRowValue(dataitem, datasetID);
+                                        output = rowValue != null ? rowValue.ToString() : string.Empty;
                                         if (!string.IsNullOrEmpty(dataitem.Definition.Unit))
                                         {
                                             DataItem dataItemUnit = GetDataItem(dataitem.Definition.Unit);

@@ -563,23 +563,23 @@ namespace PRINENOR.Controls.ViewModels
         private string SetNewTagName(DataTable tagTable, string tagName)
         {
             string updatedTagName = tagName;
-            string[] strArray = tagName.Split(new char[] { '-' });
-            if (strArray.Length > 1)
+            string[] nameParts = tagName.Split(new char[] { '-' });
+            if (nameParts.Length > 1)
             {
-                string str = strArray[strArray.Length - 1];
+                string lastPart = nameParts[nameParts.Length - 1];
                 long result;
                 int tagNumberIndex = 1;
                 // Past 999 the counter formats as four digits. "Valve-999" gives "Valve-1000", and
                 // if that is also taken, "Valve-1000-001" follows.
-                if (long.TryParse(str, out result) && str.Length == 3)
+                if (long.TryParse(lastPart, out result) && lastPart.Length == 3)
                 {
                     result += 1L;
-                    tagNumberIndex = strArray.Length - 1;
+                    tagNumberIndex = nameParts.Length - 1;
                 }
                 else
                 {
                     result = 1L;
-                    tagNumberIndex = strArray.Length;
+                    tagNumberIndex = nameParts.Length;
                 }
 
                 string aPreastring = string.Empty;
@@ -589,11 +589,11 @@ namespace PRINENOR.Controls.ViewModels
                     // "-" loses that dash.
                     if (string.IsNullOrWhiteSpace(aPreastring))
                     {
-                        aPreastring += strArray[i];
+                        aPreastring += nameParts[i];
                     }
                     else
                     {
-                        aPreastring = aPreastring + "-" + strArray[i];
+                        aPreastring = aPreastring + "-" + nameParts[i];
                     }
                 }
 
@@ -613,14 +613,14 @@ namespace PRINENOR.Controls.ViewModels
             else
             {
                 // A name without a dash always starts at "-001".
-                updatedTagName = strArray[0] + "-" + string.Format("{0:000}", Convert.ToInt64(1));
+                updatedTagName = nameParts[0] + "-" + string.Format("{0:000}", Convert.ToInt64(1));
                 if (tagTable.Select().Any(row => row["Tag"].ToString().ToLower() == updatedTagName.ToLower()))
                 {
                     return SetNewTagName(tagTable, updatedTagName);
                 }
                 else
                 {
-                    updatedTagName = strArray[0] + "-" + string.Format("{0:000}", 1);
+                    updatedTagName = nameParts[0] + "-" + string.Format("{0:000}", 1);
                 }
 
             }

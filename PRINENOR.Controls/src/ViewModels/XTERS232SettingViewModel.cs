@@ -451,7 +451,7 @@ namespace PRINENOR.Controls.ViewModels
         {
             int i;
          
-            if (!((bool)int.TryParse(str, out i)))
+            if (!(int.TryParse(str, out i)))
             {
                 return false;
             }

@@ -112,13 +112,13 @@ namespace PRINENOR.Controls.ViewModels.Common
             string strResult = string.Empty;
             // Starts as Bad so that an unchecked profile never counts as a successful clear in the
             // mode change below.
-            StatusCode result = StatusCode.Bad;
+            StatusCode openResult = StatusCode.Bad;
             if (_IsClearOpenProfile)
             {
                 // Each selected profile is cleared with its own write; a failure on one does not
                 // stop the other.
-                result = _Device.Write(Constants.VA_CommandToClearMaxTorqueOpenProfile, true);               
-                if (result == StatusCode.Good.Code)
+                openResult = _Device.Write(Constants.VA_CommandToClearMaxTorqueOpenProfile, true);               
+                if (openResult == StatusCode.Good.Code)
                 {
                     // A line break separates the open-profile result from the close-profile result
                     // in the single message.
@@ -129,11 +129,11 @@ namespace PRINENOR.Controls.ViewModels.Common
                     strResult = ResourceProvider.GetString("res_DeleteOpenTorqueProfileFail") + System.Environment.NewLine;
                 }
             }
-            StatusCode result1 = StatusCode.Bad;
+            StatusCode closeResult = StatusCode.Bad;
             if (_IsClearCloseProfile)
             {
-                result1 = _Device.Write(Constants.VA_CommandToClearMaxTorqueCloseProfile, true);              
-                if (result1 == StatusCode.Good.Code)
+                closeResult = _Device.Write(Constants.VA_CommandToClearMaxTorqueCloseProfile, true);              
+                if (closeResult == StatusCode.Good.Code)
                 {
                     strResult = strResult + ResourceProvider.GetString("res_DeleteCloseTorqueProfileSuccess");
                 }
@@ -144,7 +144,7 @@ namespace PRINENOR.Controls.ViewModels.Common
             }
 
             // The mode change runs if at least one clear succeeded, even if the other one failed.
-            if (result == StatusCode.Good.Code || result1 == StatusCode.Good.Code)
+            if (openResult == StatusCode.Good.Code || closeResult == StatusCode.Good.Code)
             {
                 // Pave to setup mode
                 _Device.Write(Constants.VA_SetupMode, false);
