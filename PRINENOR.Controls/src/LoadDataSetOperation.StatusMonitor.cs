@@ -345,7 +345,7 @@ namespace PRINENOR.Controls
                             else
                                 break;
                         }
-                        // OAD-150 Fix added missing last point to check for actual end time
+                        // The last point is set to the actual end time
                         cTime[rawPoints.Length - 1] = endtime;
 
                         for (int index = 0; index < rawPoints.Length; index++)
@@ -483,7 +483,7 @@ namespace PRINENOR.Controls
                         else
                             break;
                     }
-                    // OAD-150 Fix added missing last point to check for actual end time
+                    // The last point is set to the actual end time
                     cTime[rawPoints.Length - 1] = cYear2;
 
                     // Add Data Points

@@ -208,16 +208,16 @@ namespace PRINENOR.Controls
                         // The drop is compared with the block's target, found-target and actual
                         // modes; e.g. device 24 and user 8 give 16, which warns if any of those
                         // modes reads "16".
-                        int i = Convert.ToInt32(_PermittedItem.DeviceValue) - Convert.ToInt32(_PermittedItem.UserValue);
+                        int modeDifference = Convert.ToInt32(_PermittedItem.DeviceValue) - Convert.ToInt32(_PermittedItem.UserValue);
 
                         IControl control = _DeviceWidget.GetControl(_PermittedItem.Definition.ParentAlarm);
                         if (control != null)
                         {
                             VAAdvancedBlockMode advancedBlockMode = control as VAAdvancedBlockMode;
 
-                            if (advancedBlockMode.TargetModeDataItem.DeviceValue.ToString() == i.ToString()
-                                || advancedBlockMode.FoundTargetModeDataItem.DeviceValue.ToString() == i.ToString()
-                                || advancedBlockMode.ActualModeDataItem.DeviceValue.ToString() == i.ToString())
+                            if (advancedBlockMode.TargetModeDataItem.DeviceValue.ToString() == modeDifference.ToString()
+                                || advancedBlockMode.FoundTargetModeDataItem.DeviceValue.ToString() == modeDifference.ToString()
+                                || advancedBlockMode.ActualModeDataItem.DeviceValue.ToString() == modeDifference.ToString())
                             {
                                 // Guarded so one edit adds the handler once; handlers from earlier
                                 // edits are never removed, so the warning can fire from several

@@ -47,7 +47,7 @@ namespace PRINENOR.Controls
             
             DPI.Common.EnumerationDefinition enumDefinition = base.Device.FDADeviceConfiguration.GetEnumeration("VA_UserHomePortWrite_Enumeration");
             // Parses the combo-box text as Int16 and throws if the text is not a number.
-            int i = Convert.ToInt16(((VAReadWriteSelectControl)ctrl).cmbDatasetValue.Text);
+            int homePort = Convert.ToInt16(((VAReadWriteSelectControl)ctrl).cmbDatasetValue.Text);
             if (targetDataItem != null && targetDataItem.DeviceValue != null && enumDefinition != null && enumDefinition.Children != null)
             {
                 DPI.Common.EnumItemDefinition enumitem = enumDefinition.GetElement(selectedItem.Name) as DPI.Common.EnumItemDefinition;
@@ -58,7 +58,7 @@ namespace PRINENOR.Controls
                 if (Convert.ToInt16(enumitem.Value) >= 0 || Convert.ToInt16(enumitem.Value) <= 8)
                 {
                     // Example: combo-box text "3" writes 11.
-                    targetDataItem.SetUserValue(i + 8);
+                    targetDataItem.SetUserValue(homePort + 8);
                 }
             }
             

@@ -537,11 +537,11 @@ namespace PRINENOR.Controls
             bool deleteDatapoint = true;
             do
             {
-                int x = timeSampleDataset.NumberDatapoints - 1;
+                int lastIndex = timeSampleDataset.NumberDatapoints - 1;
                 // The X values are compared in milliseconds, so 300 seconds becomes 300000. Points
                 // are deleted from the front until the newest point is no more than that span
                 // after the oldest.
-                deleteDatapoint = timeSampleDataset[x].X - timeSampleDataset[0].X > (limitseconds * 1000);
+                deleteDatapoint = timeSampleDataset[lastIndex].X - timeSampleDataset[0].X > (limitseconds * 1000);
                 if (deleteDatapoint)
                     timeSampleDataset.DeleteTimeDataPoint(0);
             } while (deleteDatapoint);

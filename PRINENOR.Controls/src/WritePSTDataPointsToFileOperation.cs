@@ -138,15 +138,15 @@ namespace PRINENOR.Controls
                 workerThreadFF.RunWorkerCompleted += OnWorkCompleted_Export;
 
                 //Show Progress bar window
-                var w = new VAProgressWindow(((DeviceUI)Device).UnityContainer);
-                w.Information = Device.ResourceProvider.GetString("res_ExportingData");
-                w.AttachWorker(workerThreadFF);
-                w.AutoClose = true;
+                var progressWindow = new VAProgressWindow(((DeviceUI)Device).UnityContainer);
+                progressWindow.Information = Device.ResourceProvider.GetString("res_ExportingData");
+                progressWindow.AttachWorker(workerThreadFF);
+                progressWindow.AutoClose = true;
                 //Start the worker thread
                 workerThreadFF.RunWorkerAsync(_FileName);
                 // ShowDialog blocks until the progress window closes (AutoClose is set). That is
                 // why _Result holds the worker's outcome by the time it is returned below.
-                w.ShowDialog();
+                progressWindow.ShowDialog();
             }
             else
             {

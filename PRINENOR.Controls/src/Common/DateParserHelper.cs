@@ -137,8 +137,8 @@ namespace PRINENOR.Controls.Common
             if (data != null)
             {
                 // A null array gives an empty string instead of throwing.
-                BitArray b = new BitArray(data);
-                value = BitString(b);
+                BitArray bits = new BitArray(data);
+                value = BitString(bits);
             }
             return value;
         }

@@ -584,8 +584,8 @@ namespace PRINENOR.Controls.Reports
             catch (Exception ex)
             {
                 Log.Debug("CurrentDataSetViewModel:: OnProgressDoWork : " + ex.Message);
-                string s = (ex.InnerException != null) ? ex.InnerException.Message : "";
-                Log.Error("CurrentDataSetViewModel:: OnProgressDoWork InnerException : " + s);
+                string innerMessage = (ex.InnerException != null) ? ex.InnerException.Message : "";
+                Log.Error("CurrentDataSetViewModel:: OnProgressDoWork InnerException : " + innerMessage);
             }
 
         }

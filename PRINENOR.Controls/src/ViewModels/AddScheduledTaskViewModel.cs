@@ -604,13 +604,13 @@ namespace PRINENOR.Controls.ViewModels
                 _TaskData = Database.GetDataTable("SchedulerTask");
                 _TagData = Database.GetDataTable("Tag");
             }
-            //VA100-4666 Tasks that write to the transmitter's config can only be added once for each transmitter
+            //Tasks that write to the transmitter's config can only be added once for each transmitter
             if (GetTaskCategory(_SelectedTask + 1).Equals(TaskCategory.Configuration) && FindConflictionOfTask(-1, _SelectedTask + 1))
             {
                 return result = false;
             }
 
-            //VA100-4666 Configuration tasks can only be added for a single tag at a time
+            //Configuration tasks can only be added for a single tag at a time
             if (GetTaskCategory(_SelectedTask + 1).Equals(TaskCategory.Configuration) && _SelectedTags.Count() > 1)
             {
                 return result = false;
@@ -630,8 +630,8 @@ namespace PRINENOR.Controls.ViewModels
             if (error.Count > 0)
             {
                 var selTaskName = GetSchedulerTaskName(_SelectedTask + 1);
-                var s = string.Join(", ", error);
-                VAMessageBox.Show(ResourceProvider, string.Format(ResourceProvider.GetString("res_ScheduledTaskNotApplicable"), s, selTaskName), "res_ApplicationTitle", MessageIcon.WarningIcon, true);
+                var tagNames = string.Join(", ", error);
+                VAMessageBox.Show(ResourceProvider, string.Format(ResourceProvider.GetString("res_ScheduledTaskNotApplicable"), tagNames, selTaskName), "res_ApplicationTitle", MessageIcon.WarningIcon, true);
                 return result = false;
             }
 
@@ -730,14 +730,14 @@ namespace PRINENOR.Controls.ViewModels
                 {
                     var selTaskName = GetSchedulerTaskName(_SelectedTask + 1);
 
-                    var s = string.Join(", ", validatedModelList);
-                    VAMessageBox.Show(ResourceProvider, string.Format(ResourceProvider.GetString("res_ScheduledTaskNotApplicable"), s, selTaskName), "res_ApplicationTitle", MessageIcon.WarningIcon, true);
+                    var tagNames = string.Join(", ", validatedModelList);
+                    VAMessageBox.Show(ResourceProvider, string.Format(ResourceProvider.GetString("res_ScheduledTaskNotApplicable"), tagNames, selTaskName), "res_ApplicationTitle", MessageIcon.WarningIcon, true);
                 }
 
                 if(notApplicableModelList.Count > 0)
                 {
                     var selTaskName = GetSchedulerTaskName(_SelectedTask + 1);
-                    var s = string.Join(", ", notApplicableModelList);
+                    var tagNames = string.Join(", ", notApplicableModelList);
                     // Shown once, without the tag names, however many tags lacked data.
                     VAMessageBox.Show(ResourceProvider, ResourceProvider.GetString("res_ScheduledTaskNotApplicableForNewTag"), "res_ApplicationTitle", MessageIcon.WarningIcon, true);
                 }

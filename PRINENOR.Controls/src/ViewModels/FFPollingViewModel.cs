@@ -488,12 +488,12 @@ namespace PRINENOR.Controls.ViewModels
 
                 // Errors from Poll show a message and stop polling. Errors that come up while
                 // waiting on the device finder are returned as e.Result instead.
-                DiagnosticInfo R = NetworkService.Poll(_IOPeriPheralNode.ConnectionProperties.ToString(), ref _DeviceFinder);
-                if (R != null && !StatusCode.IsGood(R.StatusCode))
+                DiagnosticInfo pollInfo = NetworkService.Poll(_IOPeriPheralNode.ConnectionProperties.ToString(), ref _DeviceFinder);
+                if (pollInfo != null && !StatusCode.IsGood(pollInfo.StatusCode))
                 {
-                    if (!string.IsNullOrEmpty(R.AdditionalInfo) && ResourceProvider != null)
+                    if (!string.IsNullOrEmpty(pollInfo.AdditionalInfo) && ResourceProvider != null)
                     {
-                        VAMessageBox.Show(ResourceProvider, R.AdditionalInfo, "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
+                        VAMessageBox.Show(ResourceProvider, pollInfo.AdditionalInfo, "res_ApplicationTitle", MessageIcon.ErrorIcon, true);
                     }
 
                     // A failed poll counts as a manual stop, so the next cycle is not started.

@@ -38,8 +38,8 @@ namespace PRINENOR.Controls.ViewModels
                             {
                                 PC.Childrens.ForEach(DC => DC.Childrens.ForEach(BO =>
                                 {
-                                    var d = (BO as DeviceNode).DeviceInfo;
-                                    if (d != null && d["UID"] == namedProperties["UID"])
+                                    var deviceInfo = (BO as DeviceNode).DeviceInfo;
+                                    if (deviceInfo != null && deviceInfo["UID"] == namedProperties["UID"])
                                     {
                                         (BO as DeviceNode).DeviceInfo.DeviceTag = BO.DisplayString = widgetInfo.ObjectInfo;
                                     }
@@ -49,8 +49,8 @@ namespace PRINENOR.Controls.ViewModels
                             {
                                 PC.Childrens.ForEach(D =>
                                 {
-                                    var d = (D as DeviceNode).DeviceInfo;
-                                    if (d != null && d["UID"] == namedProperties["UID"])
+                                    var deviceInfo = (D as DeviceNode).DeviceInfo;
+                                    if (deviceInfo != null && deviceInfo["UID"] == namedProperties["UID"])
                                     {
                                         // For other protocols the node, DeviceInfo, identity and
                                         // ProtocolTag all end up with the same new tag.

@@ -142,18 +142,18 @@ namespace PRINENOR.Controls.ViewModels
         {
             if ("ParametersFunctionPermissions".Equals(viewName))
             {
-                object objbusCardvalue = null;
-                if (StatusCode.IsGood(_device.Read("VA_Bus", out objbusCardvalue)))
+                object busCardValue = null;
+                if (StatusCode.IsGood(_device.Read("VA_Bus", out busCardValue)))
                 {
-                    if (objbusCardvalue != null)
+                    if (busCardValue != null)
                     {
-                        int iObjBusvalue = 0;
-                        if (int.TryParse(objbusCardvalue.ToString(), out iObjBusvalue))
+                        int busCardNumber = 0;
+                        if (int.TryParse(busCardValue.ToString(), out busCardNumber))
                         {
                             foreach (var busElement in _device.FDADeviceConfiguration.GetEnumeration("VA_Bus_Enumeration").Children)
                             {
                                 EnumItemDefinition enumItemDef = (EnumItemDefinition)busElement;
-                                if (enumItemDef.Value.Equals(Convert.ToString(iObjBusvalue)))
+                                if (enumItemDef.Value.Equals(Convert.ToString(busCardNumber)))
                                 {
                                     _currentBusCardName = enumItemDef.Label;
                                     break;
@@ -257,18 +257,18 @@ namespace PRINENOR.Controls.ViewModels
                     {
                         if (!cmd.Name.Contains(Const_Reserved) && ParameterPermissionList.Where(Parm => Parm.RegisterNumber.Equals(cmd.RegisterNumber)).Count() == 0)
                         {
-                            var v = paramValues.Where((item) => { return item.Name.Equals(cmd.ActionName); }).FirstOrDefault();
-                            if (v != null)
+                            var readValue = paramValues.Where((item) => { return item.Name.Equals(cmd.ActionName); }).FirstOrDefault();
+                            if (readValue != null)
                             {
-                                int iObjValue = Convert.ToInt32(v.Value);
+                                int permissionValue = Convert.ToInt32(readValue.Value);
 
                                 List<int> levelUserList = new List<int>();
                                 levelUserList.AddRange(UserList);
                                 // A copy of the levels without the stored one. An empty copy means
                                 // there is no other level to move to, so changing is disabled.
-                                if (levelUserList.Contains(iObjValue))
+                                if (levelUserList.Contains(permissionValue))
                                 {
-                                    levelUserList.Remove(iObjValue);
+                                    levelUserList.Remove(permissionValue);
                                 }
                                 // A row is editable only if its stored level is not 0, the current
                                 // user is at or above that level, and another level is available.
@@ -280,10 +280,10 @@ namespace PRINENOR.Controls.ViewModels
                                     ParameterName = cmd.WriteCommand,
                                     RegisterNumber = cmd.RegisterNumber,
                                     UserList1 = UserList,
-                                    CurrentWriteAccessToUser = iObjValue,
-                                    EnableChangeWriteUserLevel = levelUserList.Count > 0 && iObjValue != 0 && CurrentUserLevel >= iObjValue ? true : false,
+                                    CurrentWriteAccessToUser = permissionValue,
+                                    EnableChangeWriteUserLevel = levelUserList.Count > 0 && permissionValue != 0 && CurrentUserLevel >= permissionValue ? true : false,
                                     ChangeWriteUserLevelTo = CurrentUserLevel,
-                                    IsWriteToActuatorEnable = levelUserList.Count > 0 && iObjValue != 0 && CurrentUserLevel >= iObjValue ? true : false,
+                                    IsWriteToActuatorEnable = levelUserList.Count > 0 && permissionValue != 0 && CurrentUserLevel >= permissionValue ? true : false,
                                     IsWriteToActuator = false
                                 });
                             }
@@ -377,22 +377,22 @@ namespace PRINENOR.Controls.ViewModels
                     {
                         if (!Parameter.Name.Contains(Const_Reserved) && !BusTypeList.Contains(Parameter.GroupName))
                         {
-                            var v = lstReadData.Where((item) =>
+                            var readValue = lstReadData.Where((item) =>
                             {
                                 return (item.Name.Equals(Parameter.ActionName));
                             }).FirstOrDefault();
-                            if (v != null)
+                            if (readValue != null)
                             {
                                 // Layout of the 16 bit word: bits 0-2 write level, bit 3 smart
                                 // code flag, bits 4-6 visibility, bit 7 reserved, bits 8-15 kept
                                 // as MSBValue. For example, 0x0153 gives write 3, smart code off,
                                 // visibility 5, bit 7 clear, MSB 1.
-                                ushort iObjValue = Convert.ToUInt16(v.Value);
-                                bool IsSmartCodeApplicable = Convert.ToBoolean(((iObjValue >> 3) & 1));
-                                int writeAccess = ((iObjValue) & (7));
-                                int visibility = ((iObjValue >> 4) & (7));
-                                int reservedBit7 = ((iObjValue >> 7) & (1));
-                                int msbValue = ((iObjValue >> 8) & (255));
+                                ushort permissionValue = Convert.ToUInt16(readValue.Value);
+                                bool IsSmartCodeApplicable = Convert.ToBoolean(((permissionValue >> 3) & 1));
+                                int writeAccess = ((permissionValue) & (7));
+                                int visibility = ((permissionValue >> 4) & (7));
+                                int reservedBit7 = ((permissionValue >> 7) & (1));
+                                int msbValue = ((permissionValue >> 8) & (255));
 
                                 List<int> VisibilityLevelUserList = new List<int>();
                                 VisibilityLevelUserList.AddRange(UserList);
@@ -472,17 +472,17 @@ namespace PRINENOR.Controls.ViewModels
                     {
                         if (!ParameterCategory.Name.Contains(Const_Reserved) && ParameterPermissionList.Where(Parm => Parm.RegisterNumber.Equals(ParameterCategory.RegisterNumber)).Count() == 0)
                         {
-                            var v = paramValues.Where((item) => { return item.Name.Equals(ParameterCategory.ActionName); }).FirstOrDefault();
-                            if (v != null)
+                            var readValue = paramValues.Where((item) => { return item.Name.Equals(ParameterCategory.ActionName); }).FirstOrDefault();
+                            if (readValue != null)
                             {
-                                int iObjValue = Convert.ToInt32(v.Value);
+                                int permissionValue = Convert.ToInt32(readValue.Value);
                                 // Byte layout: bits 0-2 parameter visibility, bit 3 reserved, bits
                                 // 4-6 category visibility, bit 7 reserved. For example, 0x35 gives
                                 // parameter level 5 and category level 3.
-                                int ParameterVisibleToUser = ((iObjValue) & (7));
-                                int ReservedBit3 = ((iObjValue >> 3) & (1));
-                                int CategoryVisibleToUser = ((iObjValue >> 4) & (7));
-                                int ReservedBit7 = ((iObjValue >> 7) & (1));
+                                int ParameterVisibleToUser = ((permissionValue) & (7));
+                                int ReservedBit3 = ((permissionValue >> 3) & (1));
+                                int CategoryVisibleToUser = ((permissionValue >> 4) & (7));
+                                int ReservedBit7 = ((permissionValue >> 7) & (1));
 
                                 List<int> CategoryUserList = new List<int>();
                                 CategoryUserList.AddRange(UserList);
@@ -635,10 +635,10 @@ namespace PRINENOR.Controls.ViewModels
             {
                 // The conversion runs for every row, checked or not, so a level outside 0-255
                 // throws here even on rows that will not be written.
-                byte iObjValue = Convert.ToByte(Parameter.ChangeWriteUserLevelTo);
+                byte permissionValue = Convert.ToByte(Parameter.ChangeWriteUserLevelTo);
                 if (Parameter.IsWriteToActuator)
                 {
-                    lstWriteParms.Add(new ItemValue { Name = Parameter.ParameterName, Value = iObjValue });
+                    lstWriteParms.Add(new ItemValue { Name = Parameter.ParameterName, Value = permissionValue });
                 }
             }
             if (StatusCode.IsGood(_device.Write(new OperationContext(), lstWriteParms, out results, out diagnosticInfos)))
@@ -665,8 +665,8 @@ namespace PRINENOR.Controls.ViewModels
                 {
                     var writeAccess = (Parameter.EnableChangeWriteUserLevel ? Parameter.ChangeWriteUserLevelTo : Parameter.CurrentWriteAccessToUser);
                     visibility = (Parameter.EnableChangeVisibilityUserLevel ? Parameter.ChangeVisibilityToUserLevel : Parameter.CurrentVisibleToUserLevel);
-                    ushort iObjValue = (ushort)((writeAccess & (15)) | ((Convert.ToInt32(Parameter.IsSmartCodeApplicable) & (15)) << 3) | ((visibility & (15)) << 4) | ((Parameter.ReservedBit7 & (15)) << 7) | ((Parameter.MSBValue & (255)) << 8));
-                    lstWriteParms.Add(new ItemValue { Name = Parameter.ParameterName, Value = iObjValue });
+                    ushort permissionValue = (ushort)((writeAccess & (15)) | ((Convert.ToInt32(Parameter.IsSmartCodeApplicable) & (15)) << 3) | ((visibility & (15)) << 4) | ((Parameter.ReservedBit7 & (15)) << 7) | ((Parameter.MSBValue & (255)) << 8));
+                    lstWriteParms.Add(new ItemValue { Name = Parameter.ParameterName, Value = permissionValue });
                 }
             }
             if (StatusCode.IsGood(_device.Write(new OperationContext(), lstWriteParms, out results, out diagnosticInfos)))
@@ -693,8 +693,8 @@ namespace PRINENOR.Controls.ViewModels
                 {
                     var parameterVisibleToUser = (Parameter.EnableChangeParametersVisibility ? Parameter.ChangeParameterVisibilityToUser : Parameter.ParameterVisibleToUser);
                     visibility = (Parameter.EnableChangeCategoryVisibility ? Parameter.ChangeCategoryVisibilityToUser : Parameter.CategoryVisibleToUser);
-                    byte iObjValue = (byte)((parameterVisibleToUser & (15)) | ((Parameter.ReservedBit3 & (15)) << 3) | ((visibility & (15)) << 4) | ((Parameter.ReservedBit7 & (15)) << 7));
-                    lstWriteParms.Add(new ItemValue { Name = Parameter.ParameterName, Value = iObjValue });
+                    byte permissionValue = (byte)((parameterVisibleToUser & (15)) | ((Parameter.ReservedBit3 & (15)) << 3) | ((visibility & (15)) << 4) | ((Parameter.ReservedBit7 & (15)) << 7));
+                    lstWriteParms.Add(new ItemValue { Name = Parameter.ParameterName, Value = permissionValue });
                 }
             }
             if (StatusCode.IsGood(_device.Write(new OperationContext(), lstWriteParms, out results, out diagnosticInfos)))

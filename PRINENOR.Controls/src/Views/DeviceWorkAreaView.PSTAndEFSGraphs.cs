@@ -120,21 +120,21 @@ namespace PRINENOR.Controls.Views
                             && validDriveSleeveValue == true
                             && Boolean.TryParse(Convert.ToString(closeDirection), out closeToOpen))
                         {
-                            bool b;
+                            bool driveSleeveFlag;
                             if (Convert.ToString(driveSleeve).Equals(Boolean.TrueString, StringComparison.InvariantCultureIgnoreCase) ||
                                     Convert.ToString(driveSleeve).Equals("1"))
                             {
-                                b = true;
+                                driveSleeveFlag = true;
                             }
                             else
                             {
-                                b = false;
+                                driveSleeveFlag = false;
                             }
                             // The start position is 0 when the drive sleeve flag equals the close
                             // direction flag, and 100 when they differ. If either value is missing
                             // or cannot be parsed, the start position stays null and the config
                             // check decides what happens.
-                            if ((b == false && closeToOpen == false) || (b == true && closeToOpen == true))
+                            if ((driveSleeveFlag == false && closeToOpen == false) || (driveSleeveFlag == true && closeToOpen == true))
                             {
                                 StartPostion = 0;
                             }

@@ -66,10 +66,10 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
             {
                 FileInfo fileInfo = new FileInfo(reportFilePath);
 
-                Process[] p = Process.GetProcessesByName("EXCEL");
-                if (p.Length > 0)
+                Process[] excelProcesses = Process.GetProcessesByName("EXCEL");
+                if (excelProcesses.Length > 0)
                 {
-                    foreach (Process proc in p)
+                    foreach (Process proc in excelProcesses)
                     {
                         // An Excel process whose window title contains the report name is killed
                         // so the file is no longer locked, then the thread waits for it to exit.
