@@ -42,17 +42,17 @@ namespace PRINENOR.Controls
         private static byte[] GetByteForTime(byte[] data)
         {
             //           1 0 3 2
-            byte[] tempdata = new byte[4];
+            byte[] timeBytes = new byte[4];
 
 
             // Swaps the bytes within each 16-bit half, so input order 0 1 2 3 becomes 1 0 3 2.
             // This assumes each half arrives high byte first.
-            Array.Copy(data, 1, tempdata, 0, 1);
-            Array.Copy(data, 0, tempdata, 1, 1);
-            Array.Copy(data, 3, tempdata, 2, 1);
-            Array.Copy(data, 2, tempdata, 3, 1);
+            Array.Copy(data, 1, timeBytes, 0, 1);
+            Array.Copy(data, 0, timeBytes, 1, 1);
+            Array.Copy(data, 3, timeBytes, 2, 1);
+            Array.Copy(data, 2, timeBytes, 3, 1);
 
-            return tempdata;
+            return timeBytes;
         }
 
         /// <summary>

@@ -78,14 +78,14 @@ namespace PRINENOR.Controls
 
             if (!string.IsNullOrWhiteSpace(definition.Margin))
             {
-                var threshhold = definition.Margin.Split(',');
+                var marginParts = definition.Margin.Split(',');
                 // Margin is read as four comma-separated numbers in Thickness order left, top,
                 // right, bottom, e.g. "5,0,5,0"; fewer than four parts throws
                 // IndexOutOfRangeException.
-                this.Margin = new Thickness(Convert.ToDouble(threshhold[0]),
-                    Convert.ToDouble(threshhold[1]),
-                    Convert.ToDouble(threshhold[2]),
-                    Convert.ToDouble(threshhold[3]));
+                this.Margin = new Thickness(Convert.ToDouble(marginParts[0]),
+                    Convert.ToDouble(marginParts[1]),
+                    Convert.ToDouble(marginParts[2]),
+                    Convert.ToDouble(marginParts[3]));
             }
 
             // DataItem is dereferenced here before the null checks below, so a null

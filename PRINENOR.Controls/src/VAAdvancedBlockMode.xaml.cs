@@ -556,7 +556,7 @@ namespace PRINENOR.Controls
                 {
                     var dataItem = sender as DataItem;
                     cmbDatasetValue.ItemsSource = (dataItem as VAEnumDataItem).Enumeration;
-                    ObservableCollection<EnumItem> therselectedlist = new ObservableCollection<EnumItem>();
+                    ObservableCollection<EnumItem> permittedModes = new ObservableCollection<EnumItem>();
                     foreach (var item in (dataItem as VAEnumDataItem).Enumeration)
                     {
                         long position;
@@ -580,10 +580,10 @@ namespace PRINENOR.Controls
                        
                         if (position != 0)
                         {
-                            therselectedlist.Add(item);
+                            permittedModes.Add(item);
                         }
                     }
-                    cmbDatasetValue.SelectedItems = therselectedlist;
+                    cmbDatasetValue.SelectedItems = permittedModes;
                     // The same colour rule as the user-change handler is used, so the background
                     // matches after device reads too.
                     if (PermitedModeDataItem.IsHot && PermitedModeDataItem.Value != null)

@@ -308,12 +308,12 @@ namespace PRINENOR.Controls
 
                 if (!string.IsNullOrWhiteSpace(this.Definition.Margin))
                 {
-                    string[] val = this.Definition.Margin.Split(',');
+                    string[] marginParts = this.Definition.Margin.Split(',');
                     // Margin is a comma list in the order left,top,right,bottom, parsed with the
                     // current culture. For example, "5,0,5,0" gives Thickness(5, 0, 5, 0). Fewer
                     // than four parts or a non-number throws, and the catch then skips every later
                     // step of Initialize.
-                    this.Margin = new Thickness(Convert.ToDouble(val[0]), Convert.ToDouble(val[1]), Convert.ToDouble(val[2]), Convert.ToDouble(val[3]));
+                    this.Margin = new Thickness(Convert.ToDouble(marginParts[0]), Convert.ToDouble(marginParts[1]), Convert.ToDouble(marginParts[2]), Convert.ToDouble(marginParts[3]));
                 }
 
                 // The aggregator is resolved only once and only when a Container is set. Without

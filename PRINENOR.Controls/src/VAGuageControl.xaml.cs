@@ -140,8 +140,8 @@ namespace PRINENOR.Controls
             {
                 // The margin must be four comma-separated numbers in the order left, top, right,
                 // bottom. Fewer parts throw an exception.
-                string[] strValues = Definition.Margin.Split(',');
-                Margin = new Thickness(Convert.ToDouble(strValues[0]), Convert.ToDouble(strValues[1]), Convert.ToDouble(strValues[2]), Convert.ToDouble(strValues[3]));
+                string[] marginParts = Definition.Margin.Split(',');
+                Margin = new Thickness(Convert.ToDouble(marginParts[0]), Convert.ToDouble(marginParts[1]), Convert.ToDouble(marginParts[2]), Convert.ToDouble(marginParts[3]));
             }
 
             // The dial geometry is applied only when all four radii are positive, otherwise the

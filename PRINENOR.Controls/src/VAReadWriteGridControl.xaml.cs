@@ -186,12 +186,12 @@ namespace PRINENOR.Controls
 
                         if (CItem is VAValueTextBoxControl)
                         {
-                            var temp = CItem as VAValueTextBoxControl;
+                            var valueTextBox = CItem as VAValueTextBoxControl;
 
 
                             // In the dataset table only the editable dataset text box is shown.
-                            temp.txtActuatorValue.Visibility = Visibility.Hidden;// to others
-                            temp.txtDatasetValue.Visibility = Visibility.Visible;//to Be Write
+                            valueTextBox.txtActuatorValue.Visibility = Visibility.Hidden;// to others
+                            valueTextBox.txtDatasetValue.Visibility = Visibility.Visible;//to Be Write
                         }
                     }
                 }
@@ -203,12 +203,12 @@ namespace PRINENOR.Controls
 
                         if (CItem is VAValueTextBoxControl)
                         {
-                            var temp = CItem as VAValueTextBoxControl;
+                            var valueTextBox = CItem as VAValueTextBoxControl;
 
 
                             // In the actuator table only the actuator value text box is shown.
-                            temp.txtActuatorValue.Visibility = Visibility.Visible;
-                            temp.txtDatasetValue.Visibility = Visibility.Hidden;
+                            valueTextBox.txtActuatorValue.Visibility = Visibility.Visible;
+                            valueTextBox.txtDatasetValue.Visibility = Visibility.Hidden;
                         }
                     }
                 }
@@ -457,7 +457,7 @@ namespace PRINENOR.Controls
                         // those which are DataItems & VA-Widget
                         if (CItem is VAValueTextBoxControl)
                         {
-                            var temp = CItem as VAValueTextBoxControl;
+                            var valueTextBox = CItem as VAValueTextBoxControl;
 
 
                             // The text-to-UserValue copy runs on the UI thread and is awaited,
@@ -467,15 +467,15 @@ namespace PRINENOR.Controls
                                 System.Windows.Threading.DispatcherPriority.Normal,
                                new Action(() =>
                                {
-                                   temp.DataItem.UserValue = temp.txtDatasetValue.Text;
+                                   valueTextBox.DataItem.UserValue = valueTextBox.txtDatasetValue.Text;
                                }));
 
                             // writing the values to device
 
-                            itemValueCollection.Add(temp.DataItem.GetWritableValue());
+                            itemValueCollection.Add(valueTextBox.DataItem.GetWritableValue());
 
                             // load all thoseitems to A collection to track changes.
-                            DtColl.Add(temp);
+                            DtColl.Add(valueTextBox);
                         }
 
                     }
@@ -664,10 +664,10 @@ namespace PRINENOR.Controls
                         //To add those which are DataItems & VA-Widget to write
                         if (CItem is VAValueTextBoxControl)
                         {
-                            var temp = CItem as VAValueTextBoxControl;
+                            var valueTextBox = CItem as VAValueTextBoxControl;
                             // This only copies display text. Nothing is sent to the device until
                             // the send button is used.
-                            temp.txtDatasetValue.Text = temp.txtActuatorValue.Text;
+                            valueTextBox.txtDatasetValue.Text = valueTextBox.txtActuatorValue.Text;
                         }
                     }
                 }
@@ -708,9 +708,9 @@ namespace PRINENOR.Controls
 
                             if (CItem is VAValueTextBoxControl)
                             {
-                                var temp = CItem as VAValueTextBoxControl;
+                                var valueTextBox = CItem as VAValueTextBoxControl;
 
-                                if (temp.DataItem.IsHot)
+                                if (valueTextBox.DataItem.IsHot)
                                 {
                                     btnToActuator.IsEnabled = true;
                                     break;

@@ -105,12 +105,12 @@ namespace PRINENOR.Controls
                     SetVerticalAlignment(Definition.VerticalAlignment.ToLower());
                 if (!string.IsNullOrWhiteSpace(Definition.Margin))
                 {
-                    string[] strArray = Definition.Margin.Split(',');
+                    string[] marginParts = Definition.Margin.Split(',');
                     // Four comma-separated numbers in left, top, right, bottom order, parsed with
                     // the current culture. Fewer than four parts throws, and the exception is
                     // logged, which skips the background, enabled state and subscription steps.
-                    Margin = new Thickness(Convert.ToDouble(strArray[0]), Convert.ToDouble (strArray[1]), 
-                        Convert.ToDouble(strArray[2]), Convert.ToDouble(strArray[3]));
+                    Margin = new Thickness(Convert.ToDouble(marginParts[0]), Convert.ToDouble (marginParts[1]), 
+                        Convert.ToDouble(marginParts[2]), Convert.ToDouble(marginParts[3]));
                 }
                 if (!string.IsNullOrEmpty(Definition.Background))
                 {

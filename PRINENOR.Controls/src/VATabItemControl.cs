@@ -48,8 +48,8 @@ namespace PRINENOR.Controls
                     // 1, top 2, right 3, bottom 4. Fewer parts or non-numeric text throws, and the
                     // catch logs it, which skips the layout build and the enabled and visible
                     // settings.
-                    String[] strArray = this.Definition.Margin.Split(',');
-                    this.Margin = new System.Windows.Thickness(Convert.ToDouble(strArray[0]), Convert.ToDouble(strArray[1]), Convert.ToDouble(strArray[2]), Convert.ToDouble(strArray[3]));
+                    String[] marginParts = this.Definition.Margin.Split(',');
+                    this.Margin = new System.Windows.Thickness(Convert.ToDouble(marginParts[0]), Convert.ToDouble(marginParts[1]), Convert.ToDouble(marginParts[2]), Convert.ToDouble(marginParts[3]));
                 }
 
                 this.BuildLayout(layout);

@@ -121,8 +121,8 @@ namespace PRINENOR.Controls
                 }
                 if (!string.IsNullOrWhiteSpace(Definition.Margin))
                 {
-                    string[] temp = Definition.Margin.Split(new[] { ',' });
-                    Margin = new Thickness(Convert.ToDouble(temp[0]), Convert.ToDouble(temp[1]), Convert.ToDouble(temp[2]), Convert.ToDouble(temp[3]));
+                    string[] marginParts = Definition.Margin.Split(new[] { ',' });
+                    Margin = new Thickness(Convert.ToDouble(marginParts[0]), Convert.ToDouble(marginParts[1]), Convert.ToDouble(marginParts[2]), Convert.ToDouble(marginParts[3]));
                 }
                 if (!string.IsNullOrEmpty(Definition.MaxLength.ToString()))
                 {

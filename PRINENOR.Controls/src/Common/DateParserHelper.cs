@@ -83,19 +83,19 @@ namespace PRINENOR.Controls.Common
         /// <returns>Reversed byte array</returns>
         public static byte[] ReverseByteArray(byte[] data)
         {
-            byte[] tempData = new byte[data.Length];
+            byte[] swappedData = new byte[data.Length];
             int index = 0;
             try
             {
                 // Swaps each pair of bytes; an odd last byte is not copied and stays zero.
                 for (int i = 2; i <= data.Length; i = i + 2)
                 {
-                    byte[] temparrData = new byte[2];
-                    Array.Copy(data, i - 2, temparrData, 0, 2);
-                    Array.Reverse(temparrData);
-                    tempData[index] = temparrData[0];
+                    byte[] bytePair = new byte[2];
+                    Array.Copy(data, i - 2, bytePair, 0, 2);
+                    Array.Reverse(bytePair);
+                    swappedData[index] = bytePair[0];
                     index++;
-                    tempData[index] = temparrData[1];
+                    swappedData[index] = bytePair[1];
                     index++;
                 }
             }
@@ -104,7 +104,7 @@ namespace PRINENOR.Controls.Common
                 Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." +
                     MethodBase.GetCurrentMethod().DeclaringType.Name + "." + MethodBase.GetCurrentMethod().Name, "Exception raised:" + ex.Message, ex);
             }
-            return tempData;
+            return swappedData;
         }
 
 

@@ -157,18 +157,18 @@ namespace PRINENOR.Controls.ViewModels
                     case "OnDeleteTagEvent":
                         if (!string.IsNullOrEmpty(widgetInfo.ObjectInfo))
                         {
-                            Guid tempGuid = Guid.Empty;
+                            Guid tagGuid = Guid.Empty;
                             // The delete confirmation is asked only when WidgetName is exactly
                             // "false". Any other value, null included, deletes with no prompt.
                             if (!string.IsNullOrEmpty(widgetInfo.WidgetName) && widgetInfo.WidgetName.Equals("false"))
                             {
-                                tempGuid = Guid.Empty;
-                                if (Guid.TryParse(widgetInfo.ObjectInfo, out tempGuid))
+                                tagGuid = Guid.Empty;
+                                if (Guid.TryParse(widgetInfo.ObjectInfo, out tagGuid))
                                 {
-                                    INode tempINode = GetDBNode(tempGuid, false);
-                                    if (tempINode != null)
+                                    INode tagNode = GetDBNode(tagGuid, false);
+                                    if (tagNode != null)
                                     {
-                                        string confirmationMsg = string.Format(ResourceProvider.GetString("res_DeleteTagConfirmation"), tempINode.Name);
+                                        string confirmationMsg = string.Format(ResourceProvider.GetString("res_DeleteTagConfirmation"), tagNode.Name);
                                         if (VAMessageBox.Show_YesNo(ResourceProvider, confirmationMsg, "res_ApplicationTitle", MessageIcon.WarningIcon) != System.Windows.MessageBoxResult.Yes)
                                         {
                                             // Clears ObjectInfo before returning, so the caller
@@ -189,24 +189,24 @@ namespace PRINENOR.Controls.ViewModels
                             }
                             else
                             {
-                                tempGuid = Guid.Empty;
-                                if (Guid.TryParse(widgetInfo.ObjectInfo, out tempGuid))
+                                tagGuid = Guid.Empty;
+                                if (Guid.TryParse(widgetInfo.ObjectInfo, out tagGuid))
                                 {
-                                    INode tempINode = GetDBNode(tempGuid, false);
-                                    if (tempINode != null && DeleteNode(tempINode))
+                                    INode tagNode = GetDBNode(tagGuid, false);
+                                    if (tagNode != null && DeleteNode(tagNode))
                                     {
                                         // Publishes the same event again with ObjectNode set to
                                         // true, so the saved node is removed only after DeleteNode
                                         // has succeeded.
-                                        _UpdateControlEvent.Publish(new WidgetInfo() { EventName = "OnDeleteTagEvent", ObjectInfo = tempINode.Guid.ToString(), ObjectNode = true});
+                                        _UpdateControlEvent.Publish(new WidgetInfo() { EventName = "OnDeleteTagEvent", ObjectInfo = tagNode.Guid.ToString(), ObjectNode = true});
                                     }
                                 }
                                 else
                                 {
-                                    INode tempINode = GetDBNode(widgetInfo.ObjectInfo);
-                                    if (tempINode != null && DeleteNode(tempINode))
+                                    INode tagNode = GetDBNode(widgetInfo.ObjectInfo);
+                                    if (tagNode != null && DeleteNode(tagNode))
                                     {
-                                        _UpdateControlEvent.Publish(new WidgetInfo() { EventName = "OnDeleteTagEvent", ObjectInfo = tempINode.Guid.ToString(), ObjectNode = true });
+                                        _UpdateControlEvent.Publish(new WidgetInfo() { EventName = "OnDeleteTagEvent", ObjectInfo = tagNode.Guid.ToString(), ObjectNode = true });
                                     }
                                 }
                             }

@@ -315,14 +315,14 @@ namespace PRINENOR.Controls.Views
 
                 if (Device.Identity.ProtocolType.Equals("HART"))
                 {
-                    ItemValueResult temp;
+                    ItemValueResult commandResult;
                     DiagnosticInfo diagInfo;
 
 
-                    statusCode = Device.Read(new OperationContext(), new Item("VA_ActuatorCommand"), out temp, out diagInfo);
+                    statusCode = Device.Read(new OperationContext(), new Item("VA_ActuatorCommand"), out commandResult, out diagInfo);
 
                     ushort commandValue;
-                    if (StatusCode.IsGood(statusCode) && temp != null && ushort.TryParse(Convert.ToString(temp.Value), out commandValue))
+                    if (StatusCode.IsGood(statusCode) && commandResult != null && ushort.TryParse(Convert.ToString(commandResult.Value), out commandValue))
                     {
                         // Keeps bits 3 to 15 of the command word and clears bits 0 to 2 (65528 =
                         // 0xFFF8) before any flag is set. Example: a read value of 0x0227 becomes
@@ -679,7 +679,7 @@ namespace PRINENOR.Controls.Views
                 }
                 
                 StatusCode statusCode = new StatusCode();
-                object temp = null;
+                object pstStartStatus = null;
                 if (!(Device.Identity.DeviceModel.Equals("XTE3000") || Device.Identity.DeviceModel.Equals("ICON3000") || Device.Identity.DeviceModel.Equals("ICON2000") || Device.Identity.DeviceModel.Equals("EFS") || Device.Identity.DeviceModel.Equals("F01")))
                 {
                     //Step2: Loading PST Progress 
@@ -696,10 +696,10 @@ namespace PRINENOR.Controls.Views
                 System.Threading.Thread.Sleep(10000);
 
                 //Step 9: After PST is completed, check status. If success, load PST curve. If fail, just close 
-                statusCode = Device.Read("VA_PSTStartStatus", out temp);
-                // The value in temp is compared even when the read failed. An unset temp converts
+                statusCode = Device.Read("VA_PSTStartStatus", out pstStartStatus);
+                // The value in pstStartStatus is compared even when the read failed. An unset pstStartStatus converts
                 // to 0.
-                if (Convert.ToInt32(temp) == (int)PSTStatus.PST_Done)
+                if (Convert.ToInt32(pstStartStatus) == (int)PSTStatus.PST_Done)
                 {
                     if (!(Device.Identity.DeviceModel.Equals("XTE3000") || Device.Identity.DeviceModel.Equals("ICON3000") || Device.Identity.DeviceModel.Equals("ICON2000")
                         || Device.Identity.DeviceModel.Equals("EFS") || Device.Identity.DeviceModel.Equals("F01")))
@@ -725,7 +725,7 @@ namespace PRINENOR.Controls.Views
                 {
                     // For EHO pressure profiles, a failed or stopped PST refreshes the status and
                     // failure code, and switches the widget to its fourth tab.
-                    if (Convert.ToInt32(temp) == (int)PSTStatus.PST_FAIL || Convert.ToInt32(temp) == (int)PSTStatus.PST_FAIL_STOP)
+                    if (Convert.ToInt32(pstStartStatus) == (int)PSTStatus.PST_FAIL || Convert.ToInt32(pstStartStatus) == (int)PSTStatus.PST_FAIL_STOP)
                     {
 
                         DPI.Data.ItemCollection itemCollection = new DPI.Data.ItemCollection();
@@ -753,7 +753,7 @@ namespace PRINENOR.Controls.Views
                 }
                 else if (Device.Identity.DeviceModel.Equals("M2CP"))
                 {
-                    if (Convert.ToInt32(temp) == (int)PSTStatus.PST_FAIL || Convert.ToInt32(temp) == (int)PSTStatus.PST_FAIL_STOP)
+                    if (Convert.ToInt32(pstStartStatus) == (int)PSTStatus.PST_FAIL || Convert.ToInt32(pstStartStatus) == (int)PSTStatus.PST_FAIL_STOP)
                     {
                         // M2CP loads the PST curve even after a failed or stopped run.
                         LoadPSTMenu_Click(null, null);
