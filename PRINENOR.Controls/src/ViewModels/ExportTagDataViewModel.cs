@@ -732,8 +732,8 @@ namespace PRINENOR.Controls.ViewModels
                         byte[] byteArray = row["CustomIconNumber"] as byte[];
                         if (byteArray != null && byteArray.Count() > 0)
                         {
-                            var data1 = ImageByteToString(byteArray, System.Drawing.Imaging.ImageFormat.Bmp);
-                            tableInfo += "~" + data1;
+                            var iconBase64 = ImageByteToString(byteArray, System.Drawing.Imaging.ImageFormat.Bmp);
+                            tableInfo += "~" + iconBase64;
                             continue;
                         }
                     }

@@ -93,17 +93,17 @@ namespace PRINENOR.Controls.Views
         public bool ReadHardwareConfiguration()
         {
             bool hwConfigured = false;
-            object val = null;
+            object hardwareConfiguration = null;
             // Bad is only a placeholder; the Read result always replaces it.
             DPI.Common.IStatusCode status = DPI.Common.StatusCode.Bad;
-            status = _Device.Read("VA_HardwareConfiguration", out val);
+            status = _Device.Read("VA_HardwareConfiguration", out hardwareConfiguration);
             // Compare the numeric code rather than the status objects, because Read may return a
             // different instance that carries the same Good code.
-            if (status.Code.Equals(DPI.Common.StatusCode.Good.Code) && val != null)
+            if (status.Code.Equals(DPI.Common.StatusCode.Good.Code) && hardwareConfiguration != null)
             {
                 // Convert.ToBoolean accepts bool, numeric values and the strings "True"/"False".
                 // Any other string throws FormatException.
-                if (Convert.ToBoolean(val) == true)
+                if (Convert.ToBoolean(hardwareConfiguration) == true)
                 {
                     hwConfigured = true;
                 }

@@ -518,7 +518,7 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
             DPI.Data.ItemValueResultCollection itemValueResulColl;
             DiagnosticInfoCollection diagCol;
             //Read data from actuator
-            var res = _device.Read(operationContext, itemList, out itemValueResulColl, out diagCol);
+            var readStatus = _device.Read(operationContext, itemList, out itemValueResulColl, out diagCol);
             //Fetch value for "specified object"
             if (itemValueResulColl != null && itemValueResulColl.Count > 0)
             {
