@@ -171,7 +171,7 @@ namespace PRINENOR.Controls
         #region Private Method
         private void UpdateTaskTime()
         {
-            if (_SelectedTask == (int)-1) return; //Dont update any parameter
+            if (_SelectedTask == -1) return; //Dont update any parameter
 
             switch (_SelectedTask)
             {

@@ -157,7 +157,7 @@ namespace PRINENOR.Controls
 
             // Port 3 uses the value 8 for the shared VA_CalibratePort item. Ports 4 and 5 use 16
             // and 32.
-            object percentOtherValue = (int)8;
+            object percentOtherValue = 8;
             object percentGoodStatus = StatusCode.Bad;
 
             percentCalibrationStatus = (StatusCode.IsGood(Device.Write("VA_CalibratePort", percentOtherValue))) ? true : false;

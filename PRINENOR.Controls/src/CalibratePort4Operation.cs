@@ -147,7 +147,7 @@ namespace PRINENOR.Controls
             e.Result = percentCalibrationStatus;
 
             // Port 4 uses the value 16 for the shared VA_CalibratePort item.
-            object percentOtherValue = (int)16;
+            object percentOtherValue = 16;
             object percentGoodStatus = StatusCode.Bad;
 
             percentCalibrationStatus = (StatusCode.IsGood(Device.Write("VA_CalibratePort", percentOtherValue))) ? true : false;

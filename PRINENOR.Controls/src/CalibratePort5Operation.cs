@@ -146,7 +146,7 @@ namespace PRINENOR.Controls
             e.Result = percentCalibrationStatus;
 
             // Port 5 uses the value 32 for the shared VA_CalibratePort item.
-            object percentOtherValue = (int)32;
+            object percentOtherValue = 32;
             object percentGoodStatus = StatusCode.Bad;
 
             percentCalibrationStatus = (StatusCode.IsGood(Device.Write("VA_CalibratePort", percentOtherValue))) ? true : false;

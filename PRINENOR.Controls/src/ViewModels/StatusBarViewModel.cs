@@ -771,7 +771,7 @@ namespace PRINENOR.Controls.ViewModels
                     {
                         // For Fieldbus, a value of 16 or 128 sets the flag true and any other
                         // number sets it false; Convert.ToInt16 throws on non-numeric text.
-                        this.IsAutoProtocolMode = Convert.ToInt16(statusInfo.Value) == ((int)16) || Convert.ToInt16(statusInfo.Value) == ((int)128) ? true : false;
+                        this.IsAutoProtocolMode = Convert.ToInt16(statusInfo.Value) == 16 || Convert.ToInt16(statusInfo.Value) == 128 ? true : false;
                         // A false flag shows the "currently AUTO" text and true shows the OOS/MAN
                         // text.
                         ProtocolModeInfo = IsAutoProtocolMode == false ? this.ResourceProvider.GetString("res_CurrentlyAUTO") : this.ResourceProvider.GetString("res_CurrentlyOOS_MAN");

@@ -367,19 +367,19 @@ namespace PRINENOR.Controls.ViewModels
             {
                 // The group number is 1-based (Group1 becomes 1), so it is the index plus one. For
                 // example, "Valves" in Group3 is written as {3, "Valves"}.
-                SubGroups.Add(new Object[] { (int)1, Item });
+                SubGroups.Add(new Object[] { 1, Item });
             }
             foreach (string Item in Group2)
             {
-                SubGroups.Add(new Object[] { (int)2, Item });
+                SubGroups.Add(new Object[] { 2, Item });
             }
             foreach (string Item in Group3)
             {
-                SubGroups.Add(new Object[] { (int)3, Item });
+                SubGroups.Add(new Object[] { 3, Item });
             }
             foreach (string Item in Group4)
             {
-                SubGroups.Add(new Object[] { (int)4, Item });
+                SubGroups.Add(new Object[] { 4, Item });
             }
             Database.AddRows("SubGroup", SubGroups);
                     

@@ -246,7 +246,7 @@ namespace PRINENOR.Controls.Views
                         {
                             if (xAxisMax % 10 != 0)
                             {
-                                xAxisMax = 10 * (int)Math.Ceiling((double)xAxisMax / 10.0);
+                                xAxisMax = 10 * (int)Math.Ceiling(xAxisMax / 10.0);
                             }
                         }
                         else
@@ -427,7 +427,7 @@ namespace PRINENOR.Controls.Views
                         {
                             if (xAxisMax % 10 != 0)
                             {
-                                xAxisMax = 10 * (int)Math.Ceiling((double)xAxisMax / 10.0);
+                                xAxisMax = 10 * (int)Math.Ceiling(xAxisMax / 10.0);
                             }
                         }
                         else
@@ -569,7 +569,7 @@ namespace PRINENOR.Controls.Views
                                 {
                                     if (xAxisMax % 10 != 0)
                                     {
-                                        xAxisMax = 10 * (int)Math.Ceiling((double)xAxisMax / 10.0);
+                                        xAxisMax = 10 * (int)Math.Ceiling(xAxisMax / 10.0);
                                     }
                                     xAxisMax = (int)((float)xAxisMax / 10.0);
                                 }
@@ -605,7 +605,7 @@ namespace PRINENOR.Controls.Views
                     Application.Current.Properties["PSTTotalDataPointCount"] = dicDataPointValues_Part1.Count() + dicDataPointValues_Part2.Count();
                     // Major tick spacing aims for about 90 ticks or fewer. For example an axis of
                     // 200 gives a spacing of ceil(200/90) = 3.
-                    Application.Current.Properties["PSTAxisTickSpace"] = Convert.ToInt32(Math.Ceiling((double)xAxisMax / 90.0));
+                    Application.Current.Properties["PSTAxisTickSpace"] = Convert.ToInt32(Math.Ceiling(xAxisMax / 90.0));
                     Application.Current.Properties["PSTAxisMinorTicksPerMajor"] = 10;
                     Application.Current.Properties["PSTXAxisMinValue"] = 0;
                     // 10 is added so the last point is not drawn on the axis edge.
