@@ -754,7 +754,7 @@ namespace PRINENOR.Controls
                 // Fields in order are print flag, save flag, file name, path and printer. The last
                 // four are read only when the first field is empty, and then all five must be
                 // present.
-                if (string.IsNullOrEmpty(_Parameters) == false && _TaskTypeNO == 9)
+                if (string.IsNullOrEmpty(_Parameters) == false && _TaskTypeNO == (int)TaskTypes.Reports)
                 {
                     string[] parameters = _Parameters.Split(',');
                     _PrintConfigData.IsPrintTo = !string.IsNullOrEmpty(parameters[0].Trim());
@@ -902,34 +902,34 @@ namespace PRINENOR.Controls
 
             switch (_TaskTypeNO)
             {
-                case 7:
+                case (int)TaskTypes.StatusMonitor:
                     Duration = "0:30";
                     // Category is set only for some types. Other types keep whatever category was
                     // set before.
                     Category = TaskCategory.Diagnostic;
                     Interval = 30;
                     break;
-                case 9:
+                case (int)TaskTypes.Reports:
                     Duration = "1:30";
                     Interval = 10;
                     break;
-                case 10:
+                case (int)TaskTypes.ClearESD:
                     Duration = "0:10";
                     Interval = 30;
                     break;
-                case 8:
+                case (int)TaskTypes.ExitFromSetupMode:
                     Duration = "0:05";
                     Category = TaskCategory.Configuration;
                     Interval = 30;
                     break;
-                case 1:
+                case (int)TaskTypes.ExtractDeviceInfo:
                     Duration = "75:00";
                     Category = TaskCategory.Diagnostic;
                     Interval = 300;
                     break;
-                case 2:
-                case 3:
-                case 4:
+                case (int)TaskTypes.ReadMaxTorque:
+                case (int)TaskTypes.PST:
+                case (int)TaskTypes.FST:
                     Duration = "0:30";
                     Category = TaskCategory.Diagnostic;
                     Interval = 80;

@@ -159,8 +159,8 @@ namespace PRINENOR.Controls.Views
                 {
                     // Only tasks 1 and 9 open a parameter editor, and only from DisplayIndex 3,
                     // the Parameters column. This branch leaves the event unhandled.
-                    if ((batchItem.SelectedTask == 9 
-                        || batchItem.SelectedTask == 1)
+                    if ((batchItem.SelectedTask == (int)Tasks.PrintDiagnosticReport
+                        || batchItem.SelectedTask == (int)Tasks.ExtractDeviceInfo)
                         && dgReport.CurrentColumn.DisplayIndex == 3)
                     {
                         ViewModel.HandleParameter(batchItem.SelectedTask);

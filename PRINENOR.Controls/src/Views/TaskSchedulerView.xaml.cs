@@ -71,7 +71,7 @@ namespace PRINENOR.Controls.Views
                 // Only task types 9 and 1 react here, and only in the column at display index 3,
                 // which ApplyLables heads "Parameters" in the current task grid. DisplayIndex
                 // changes if the columns are reordered.
-                if (sc.TaskTypeNO == 9 || sc.TaskTypeNO == 1)
+                if (sc.TaskTypeNO == (int)TaskTypes.Reports || sc.TaskTypeNO == (int)TaskTypes.ExtractDeviceInfo)
                 {
                     if (datagrid.CurrentColumn != null && datagrid.CurrentColumn.DisplayIndex == 3)
                     {
