@@ -762,7 +762,7 @@ namespace PRINENOR.Controls.ViewModels
         protected TaskCategory GetTaskCategory(int taskID)
         {
             // Only task type 8 counts as Configuration, and every other type is Diagnostic.
-            return taskID == 8 ? TaskCategory.Configuration : TaskCategory.Diagnostic;
+            return taskID == (int)TaskTypes.ExitFromSetupMode ? TaskCategory.Configuration : TaskCategory.Diagnostic;
         }
 
         /// <summary>
