@@ -542,10 +542,10 @@ namespace PRINENOR.Controls
                             // invariant culture. A pair with no comma makes the index [1] throw,
                             // and nothing in this method catches it.
                             var position = Convert.ToDouble(point[0], CultureInfo.InvariantCulture);
-                            var param1 = Convert.ToDouble(point[1], CultureInfo.InvariantCulture);
+                            var parameterValue = Convert.ToDouble(point[1], CultureInfo.InvariantCulture);
                             // -5 is passed to the chart as given. It is used only for the position
                             // curve.
-                            objPositionMultiAxesChart.PlotNewDataPoint(-5, item.Name, position, param1);
+                            objPositionMultiAxesChart.PlotNewDataPoint(-5, item.Name, position, parameterValue);
                         }
                     }
                 }
@@ -591,8 +591,8 @@ namespace PRINENOR.Controls
                         // Elapsed-time points are "elapsedtime,value" pairs. As with the position
                         // curve, a point with no comma throws.
                         var elapsedtime = Convert.ToDouble(point[0], CultureInfo.InvariantCulture);
-                        var param1 = Convert.ToDouble(point[1], CultureInfo.InvariantCulture);
-                        objElapsedTimeMultiAxesChart.PlotNewDataPoint(0, item.Name, elapsedtime, param1);
+                        var parameterValue = Convert.ToDouble(point[1], CultureInfo.InvariantCulture);
+                        objElapsedTimeMultiAxesChart.PlotNewDataPoint(0, item.Name, elapsedtime, parameterValue);
                     }
 
                 }

@@ -176,23 +176,23 @@ namespace PRINENOR.Controls.ViewModels
 
                     // With no widget info, no object node, or a node that is not a DeviceNode,
                     // nothing is opened.
-                    var node1 = widgetInfo != null && widgetInfo.ObjectNode != null ? this.GetNode(widgetInfo.ObjectNode) as DeviceNode : null;
-                    if (node1 != null)
+                    var deviceNode = widgetInfo != null && widgetInfo.ObjectNode != null ? this.GetNode(widgetInfo.ObjectNode) as DeviceNode : null;
+                    if (deviceNode != null)
                     {
-                        string deviceModel = node1.DeviceInfo.DeviceModel;
+                        string deviceModel = deviceNode.DeviceInfo.DeviceModel;
                         // The model is read from the selected node for every check.
                         if (deviceModel == ActuatorModelType.REXA3.ToString()
-                            || node1.DeviceInfo.DeviceModel == ActuatorModelType.EHO.ToString()
+                            || deviceNode.DeviceInfo.DeviceModel == ActuatorModelType.EHO.ToString()
                             || deviceModel == ActuatorModelType.EHO2.ToString()
                             || deviceModel == ActuatorModelType.ESR.ToString()
                             || deviceModel == ActuatorModelType.MSR.ToString())
                         {
 
-                            var protocol_type = node1.DeviceInfo.ProtocolType;
+                            var protocol_type = deviceNode.DeviceInfo.ProtocolType;
                             // Bluetooth-connected units use the XTERS232 upgrade dialog even when
                             // their protocol type is reported otherwise. The dialog works on the
-                            // connected _Device, not on node1.
-                            if (protocol_type.Equals(ProtocolType.XTERS232.ToString()) || node1.DeviceInfo.ConnectionType.Equals("dpi.xters232.serial.bluetooth"))
+                            // connected _Device, not on deviceNode.
+                            if (protocol_type.Equals(ProtocolType.XTERS232.ToString()) || deviceNode.DeviceInfo.ConnectionType.Equals("dpi.xters232.serial.bluetooth"))
                             {
                                 // Leaving the switch once this dialog returns keeps the unit from
                                 // also getting the generic upgrade view below.
@@ -206,13 +206,13 @@ namespace PRINENOR.Controls.ViewModels
                             }
                         }
 
-                        var device_model = node1.DeviceInfo.DeviceModel;
+                        var device_model = deviceNode.DeviceInfo.DeviceModel;
                         if (device_model == ActuatorModelType.RTS.ToString())
                         {
-                            var protocol_type_rts = node1.DeviceInfo.ProtocolType;
+                            var protocol_type_rts = deviceNode.DeviceInfo.ProtocolType;
                             // RTS units on RTSACP or on the RTSACP Bluetooth connection get their
                             // own upgrade dialog.
-                            if (protocol_type_rts.Equals(ProtocolType.RTSACP.ToString()) || node1.DeviceInfo.ConnectionType.Equals("dpi.rtsacp.serial.bluetooth"))
+                            if (protocol_type_rts.Equals(ProtocolType.RTSACP.ToString()) || deviceNode.DeviceInfo.ConnectionType.Equals("dpi.rtsacp.serial.bluetooth"))
                             {
                                 var view = new RTSUpgradeFirmwareView(this.UnityContainer, this.EventAggregator, this.ResourceProvider, _Device);
                                 if (view.IsShowDialog)
@@ -230,7 +230,7 @@ namespace PRINENOR.Controls.ViewModels
                             // Every other device takes the node-based generic upgrade. The view
                             // can decide at construction time that no dialog is needed, which
                             // IsShowDialog reports.
-                            var view = new UpgradeFirmwareView(this.UnityContainer, this.EventAggregator, this.ResourceProvider, node1);
+                            var view = new UpgradeFirmwareView(this.UnityContainer, this.EventAggregator, this.ResourceProvider, deviceNode);
                             if (view.IsShowDialog)
                             {
                                 view.ShowDialog();

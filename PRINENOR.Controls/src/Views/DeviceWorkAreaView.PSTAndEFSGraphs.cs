@@ -291,28 +291,28 @@ namespace PRINENOR.Controls.Views
                     DataPointTable2Name = "EFSCurvePart2DataPointsTableLayout";
                 }
 
-                StatusCode status1 = StatusCode.Bad;
-                StatusCode status2 = StatusCode.Bad;
+                StatusCode part1Status = StatusCode.Bad;
+                StatusCode part2Status = StatusCode.Bad;
                 int maxXAxisValue = 0;
                 Dictionary<int, float> pressureCurveDataDictionary = new Dictionary<int, float>();
                 Dictionary<int, float> backPressureCurveDataDictionary = new Dictionary<int, float>();
                 //Step-1. Get Curve data if it is retrived.
                 if (IsReferenceEFSCurve == false)
                 {
-                    status1 = Device.Read("VA_XTERS232EFS_Part1_Curve_" + CurveIdToLoad.ToString(), out EFSCurveDataPoints_part1);
+                    part1Status = Device.Read("VA_XTERS232EFS_Part1_Curve_" + CurveIdToLoad.ToString(), out EFSCurveDataPoints_part1);
                     // The two parts are read one second apart. Both reads must return a good
                     // status, or nothing is drawn and false is returned.
                     Thread.Sleep(1000);
 
-                    status2 = Device.Read("VA_XTERS232EFS_Part2_Curve_" + CurveIdToLoad.ToString(), out EFSCurveDataPoints_part2);
+                    part2Status = Device.Read("VA_XTERS232EFS_Part2_Curve_" + CurveIdToLoad.ToString(), out EFSCurveDataPoints_part2);
                 }
                 else
                 {
-                    status1 = Device.Read("VA_XTERS232EFS_Part1_Curve_Reference", out EFSCurveDataPoints_part1);
+                    part1Status = Device.Read("VA_XTERS232EFS_Part1_Curve_Reference", out EFSCurveDataPoints_part1);
                     Thread.Sleep(1000);
-                    status2 = Device.Read("VA_XTERS232EFS_Part2_Curve_Reference", out EFSCurveDataPoints_part2);
+                    part2Status = Device.Read("VA_XTERS232EFS_Part2_Curve_Reference", out EFSCurveDataPoints_part2);
                 }
-                if (StatusCode.IsGood(status1) && StatusCode.IsGood(status2))
+                if (StatusCode.IsGood(part1Status) && StatusCode.IsGood(part2Status))
                 {
                     //Step-2. Set Curve Datapoints to Graph              
 

@@ -622,27 +622,27 @@ namespace PRINENOR.Controls.Views
                                 }
                             }
                         }
-                        ItemValueResult results = new ItemValueResult();
-                        ItemValueResult results1 = new ItemValueResult();
-                        ItemValueResult results2 = new ItemValueResult();
+                        ItemValueResult dateTimeResult = new ItemValueResult();
+                        ItemValueResult timeZoneResult = new ItemValueResult();
+                        ItemValueResult daylightSavingResult = new ItemValueResult();
                         DiagnosticInfo diagnosticInfo = null;
-                        Item items = new Item("VA_DaylightSavingTime");
+                        Item daylightSavingItem = new Item("VA_DaylightSavingTime");
                         // These are three chained reads: daylight option, then offset, then date.
                         // If any read fails, the PC clock is shown instead. If the date read
                         // succeeds but its text doesn't parse, the clock label keeps its current
                         // text.
-                        if (StatusCode.IsGood(_Device.Read(new OperationContext(), items, out results2, out diagnosticInfo)) && results2 != null && results2.Value != null)
+                        if (StatusCode.IsGood(_Device.Read(new OperationContext(), daylightSavingItem, out daylightSavingResult, out diagnosticInfo)) && daylightSavingResult != null && daylightSavingResult.Value != null)
                         {
-                            _DaylightSavingOption = Convert.ToInt32(results2.Value);
-                            Item items1 = new Item("VA_TimeZone");
-                            if (StatusCode.IsGood(_Device.Read(new OperationContext(), items1, out results1, out diagnosticInfo)) && results1 != null && results1.Value != null)
+                            _DaylightSavingOption = Convert.ToInt32(daylightSavingResult.Value);
+                            Item timeZoneItem = new Item("VA_TimeZone");
+                            if (StatusCode.IsGood(_Device.Read(new OperationContext(), timeZoneItem, out timeZoneResult, out diagnosticInfo)) && timeZoneResult != null && timeZoneResult.Value != null)
                             {
-                                _UtcOffset = Convert.ToDouble(results1.Value);
-                                Item items2 = new Item("VA_ActuatorCurrentDateTime");
-                                if (StatusCode.IsGood(_Device.Read(new OperationContext(), items2, out results, out diagnosticInfo)) && results != null)
+                                _UtcOffset = Convert.ToDouble(timeZoneResult.Value);
+                                Item dateTimeItem = new Item("VA_ActuatorCurrentDateTime");
+                                if (StatusCode.IsGood(_Device.Read(new OperationContext(), dateTimeItem, out dateTimeResult, out diagnosticInfo)) && dateTimeResult != null)
                                 {
                                     DateTime dateTime;
-                                    if (DateTime.TryParse(Convert.ToString(results.Value), out dateTime))
+                                    if (DateTime.TryParse(Convert.ToString(dateTimeResult.Value), out dateTime))
                                     {
                                         // The raw actuator time is shifted by the stored offset in
                                         // minutes, then by 0 or 1 hour for daylight saving. For

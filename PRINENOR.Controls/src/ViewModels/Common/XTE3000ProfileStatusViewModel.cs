@@ -95,22 +95,22 @@ namespace PRINENOR.Controls.ViewModels.Common
                 }
                 else
                 {
-                    StatusCode status1 = StatusCode.Bad;
-                    status1 = this._Device.Read("VA_PSTOverTravel", out IsPSTFinished);
+                    StatusCode finishedStatus = StatusCode.Bad;
+                    finishedStatus = this._Device.Read("VA_PSTOverTravel", out IsPSTFinished);
                     // The four reads are spaced 100 milliseconds apart on the UI thread, so each
                     // tick blocks the interface for about 0.4 seconds.
                     System.Threading.Thread.Sleep(100);
-                    StatusCode status2 = StatusCode.Bad;
-                    status2 = this._Device.Read("VA_PSTOverTravel", out IsPSTUndertravelOccurs);
+                    StatusCode underTravelStatus = StatusCode.Bad;
+                    underTravelStatus = this._Device.Read("VA_PSTOverTravel", out IsPSTUndertravelOccurs);
                     System.Threading.Thread.Sleep(100);
-                    StatusCode status3 = StatusCode.Bad;
-                    status3 = this._Device.Read("VA_PSTOverTravel", out IsPSTUndertravelOccursCWAborted);
+                    StatusCode cwAbortedStatus = StatusCode.Bad;
+                    cwAbortedStatus = this._Device.Read("VA_PSTOverTravel", out IsPSTUndertravelOccursCWAborted);
                     System.Threading.Thread.Sleep(100);
-                    StatusCode status4 = StatusCode.Bad;
-                    status4 = this._Device.Read("VA_PSTOverTravel", out IsPSTUndertravelOccursCCWAborted);
+                    StatusCode ccwAbortedStatus = StatusCode.Bad;
+                    ccwAbortedStatus = this._Device.Read("VA_PSTOverTravel", out IsPSTUndertravelOccursCCWAborted);
                     System.Threading.Thread.Sleep(100);
 
-                    if (StatusCode.IsGood(status1) && StatusCode.IsGood(status2) && StatusCode.IsGood(status3) && StatusCode.IsGood(status4))
+                    if (StatusCode.IsGood(finishedStatus) && StatusCode.IsGood(underTravelStatus) && StatusCode.IsGood(cwAbortedStatus) && StatusCode.IsGood(ccwAbortedStatus))
                     {
                         // All four flags false means Passed. The first flag true means Failed. Any
                         // other flag true means Aborted.

@@ -611,26 +611,26 @@ namespace PRINENOR.Controls.ViewModels.Common
                 }
 
                 // Read Actuator Position and Torque Value percentage params
-                var demandItems1 = new DPI.Data.ItemCollection();
-                demandItems1.Add(new DPI.Data.Item("VA_PositionPercentage"));
-                demandItems1.Add(new DPI.Data.Item("VA_TorquePercentage"));
+                var positionTorqueItems = new DPI.Data.ItemCollection();
+                positionTorqueItems.Add(new DPI.Data.Item("VA_PositionPercentage"));
+                positionTorqueItems.Add(new DPI.Data.Item("VA_TorquePercentage"));
 
                 // Results are taken by position. Index 0 must stay position and index 1 must stay
                 // torque, in the same order as they are added above.
-                _statusCode = _device.Read(new DPI.Common.OperationContext { Priority = 1 }, demandItems1, out DPI.Data.ItemValueResultCollection results1, out DPI.Common.DiagnosticInfoCollection diagnostics1);
+                _statusCode = _device.Read(new DPI.Common.OperationContext { Priority = 1 }, positionTorqueItems, out DPI.Data.ItemValueResultCollection positionTorqueResults, out DPI.Common.DiagnosticInfoCollection positionTorqueDiagnostics);
 
                 // Exactly two results are required. Any other count skips both values and logs an
                 // error.
-                if (StatusCode.IsGood(_statusCode) && results1 != null && results1.Count == 2)
+                if (StatusCode.IsGood(_statusCode) && positionTorqueResults != null && positionTorqueResults.Count == 2)
                 {
-                    var positionResult = results1[0];
+                    var positionResult = positionTorqueResults[0];
                     double positionValue;
                     if ((positionResult != null) && double.TryParse(Convert.ToString(positionResult.Value), out positionValue))
                     {
                         Position = positionValue.ToString() + _device.ResourceProvider.GetString("res_Percentage");
                     }
 
-                    var torqueResult = results1[1];
+                    var torqueResult = positionTorqueResults[1];
                     double torqueValue;
                     if ((torqueResult != null) && double.TryParse(Convert.ToString(torqueResult.Value), out torqueValue))
                     {
