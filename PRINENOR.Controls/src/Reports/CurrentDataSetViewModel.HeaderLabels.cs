@@ -27,18 +27,18 @@ namespace PRINENOR.Controls.Reports
             // Header parameter
             if (_IsCustomReport)
             {
-                ReportParameter rp0 = new ReportParameter("DCMlinkDataSetReport", string.Format(_Device.ResourceProvider.GetString("res_DCMlinkCustomReport")));
-                ((Microsoft.Reporting.WinForms.LocalReport)(_ReportViewer.LocalReport)).SetParameters(rp0);
+                ReportParameter titleParameter = new ReportParameter("DCMlinkDataSetReport", string.Format(_Device.ResourceProvider.GetString("res_DCMlinkCustomReport")));
+                _ReportViewer.LocalReport.SetParameters(titleParameter);
 
                 // Time is the local clock in 24-hour form, for example "14:05:09". The date
                 // parameter below reads the clock separately.
-                ReportParameter rp1 = new ReportParameter("Time", string.Format(System.DateTime.Now.ToString("HH:mm:ss")));
-                ((Microsoft.Reporting.WinForms.LocalReport)(_ReportViewer.LocalReport)).SetParameters(rp1);
+                ReportParameter timeParameter = new ReportParameter("Time", string.Format(System.DateTime.Now.ToString("HH:mm:ss")));
+                _ReportViewer.LocalReport.SetParameters(timeParameter);
 
                 // The date uses the current culture's abbreviated month name, so its text varies
                 // with the UI language.
-                ReportParameter rp3 = new ReportParameter("GeneratedMonth", string.Format(System.DateTime.Now.ToString("MMM dd, yyyy")));
-                ((Microsoft.Reporting.WinForms.LocalReport)(_ReportViewer.LocalReport)).SetParameters(rp3);
+                ReportParameter dateParameter = new ReportParameter("GeneratedMonth", string.Format(System.DateTime.Now.ToString("MMM dd, yyyy")));
+                _ReportViewer.LocalReport.SetParameters(dateParameter);
 
                 // These fields stay empty when no licensed user is signed in. The labels are then
                 // still shown, with nothing after the separator.
@@ -56,16 +56,16 @@ namespace PRINENOR.Controls.Reports
                 // report layout binds by parameter name, so the name stays as it is. Each value
                 // takes the form "label : value", for example "Serial Number : 1234" when the
                 // serial is 1234.
-                ReportParameter rp4 = new ReportParameter("CustomerName", string.Format(_Device.ResourceProvider.GetString("res_SerialNumber") + " : " + serialNumber));
-                ((Microsoft.Reporting.WinForms.LocalReport)(_ReportViewer.LocalReport)).SetParameters(rp4);
-                ReportParameter rp5 = new ReportParameter("Company", string.Format(_Device.ResourceProvider.GetString("res_Company") + " : " + customerCompany));
-                ((Microsoft.Reporting.WinForms.LocalReport)(_ReportViewer.LocalReport)).SetParameters(rp5);
-                ReportParameter rp6 = new ReportParameter("Site", string.Format(_Device.ResourceProvider.GetString("res_Site") + " : " + sitename));
-                ((Microsoft.Reporting.WinForms.LocalReport)(_ReportViewer.LocalReport)).SetParameters(rp6);
+                ReportParameter serialNumberParameter = new ReportParameter("CustomerName", string.Format(_Device.ResourceProvider.GetString("res_SerialNumber") + " : " + serialNumber));
+                _ReportViewer.LocalReport.SetParameters(serialNumberParameter);
+                ReportParameter companyParameter = new ReportParameter("Company", string.Format(_Device.ResourceProvider.GetString("res_Company") + " : " + customerCompany));
+                _ReportViewer.LocalReport.SetParameters(companyParameter);
+                ReportParameter siteParameter = new ReportParameter("Site", string.Format(_Device.ResourceProvider.GetString("res_Site") + " : " + sitename));
+                _ReportViewer.LocalReport.SetParameters(siteParameter);
                 // The user name is read without a null check on UserInfo, unlike the licence
                 // fields above.
-                ReportParameter rp7 = new ReportParameter("UserId", string.Format(_Device.ResourceProvider.GetString("res_UserID") + " : " + UserGroupModel.UserInfo.UserName));
-                ((Microsoft.Reporting.WinForms.LocalReport)(_ReportViewer.LocalReport)).SetParameters(rp7);
+                ReportParameter userIdParameter = new ReportParameter("UserId", string.Format(_Device.ResourceProvider.GetString("res_UserID") + " : " + UserGroupModel.UserInfo.UserName));
+                _ReportViewer.LocalReport.SetParameters(userIdParameter);
                 // In a custom report, Notes travels with customReportData instead of as a viewer
                 // parameter, so customReportData must not be null on this path.
                 customReportData.Notes = string.Format(_Device.ResourceProvider.GetString("res_Notes"));
