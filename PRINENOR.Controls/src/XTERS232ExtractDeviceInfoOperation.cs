@@ -266,9 +266,9 @@ namespace PRINENOR.Controls
                 CalculateSingleProgressInterval();
 
                 // On success, Data holds the task ID used for all later calls.
-                var returnObj1 = this.Device.DataSource.ExecuteTask("ExtractDeviceInfoMap", true);
+                var mapTaskResult = this.Device.DataSource.ExecuteTask("ExtractDeviceInfoMap", true);
 
-                if (returnObj1 == null || StatusCode.IsError(returnObj1.StatusCode) || returnObj1.Data == null || string.IsNullOrEmpty(returnObj1.Data.ToString()))
+                if (mapTaskResult == null || StatusCode.IsError(mapTaskResult.StatusCode) || mapTaskResult.Data == null || string.IsNullOrEmpty(mapTaskResult.Data.ToString()))
                 {
                     e.Result = false;
                     return;
@@ -283,7 +283,7 @@ namespace PRINENOR.Controls
                    
                     // The task is fetched again on every pass to get its current
                     // ExportedRegisterCount.
-                    this._Task = this.Device.DataSource.GetTask(returnObj1.Data.ToString());
+                    this._Task = this.Device.DataSource.GetTask(mapTaskResult.Data.ToString());
 
                     completeStatus = this.Device.DataSource.GetTaskStatus(this._Task.ID);
                     

@@ -409,11 +409,11 @@ namespace PRINENOR.Controls.Reports
             // The point number between "Curve" and "At" is replaced by 1. For example,
             // "VA_TorqueCurve3At50" becomes "VA_TorqueCurve1At50". The name must contain "At", or
             // Substring throws.
-            int index = name.IndexOf("At");
-            int index1 = name.IndexOf("Curve") + 5;
-            string sNumber = name.Substring(0, index1);
-            string tag = name.Substring(index);
-            string curveName = sNumber + 1.ToString() + tag;
+            int atIndex = name.IndexOf("At");
+            int numberStart = name.IndexOf("Curve") + 5;
+            string curvePrefix = name.Substring(0, numberStart);
+            string pointSuffix = name.Substring(atIndex);
+            string curveName = curvePrefix + 1.ToString() + pointSuffix;
             foreach (WidgetController controller in _Controllers)
             {
                 {
@@ -893,14 +893,14 @@ namespace PRINENOR.Controls.Reports
         /// <returns></returns>
         private string GetGraph(object dateTimeValue)
         {
-            string[] Files11 = Directory.GetFiles(App.Path + "\\Report Images\\", "*.Png");
-            foreach (string file in Files11)
+            string[] imageFiles = Directory.GetFiles(App.Path + "\\Report Images\\", "*.Png");
+            foreach (string file in imageFiles)
             {
                 // Image names store ':' as '_', because ':' is not allowed in file names.
                 // "12_30_00.Png" therefore matches "12:30:00". The match compares against the
                 // value's default string form, and the ".Png" removal is case-sensitive.
-                string f1 = file.Replace(App.Path + "\\Report Images\\", "").Replace('_', ':').Replace(".Png", "");
-                if (dateTimeValue.ToString() == f1)
+                string imageTimeText = file.Replace(App.Path + "\\Report Images\\", "").Replace('_', ':').Replace(".Png", "");
+                if (dateTimeValue.ToString() == imageTimeText)
                 {
                     // The first file that matches is returned as a file URI string. No match gives
                     // an empty string.

@@ -1077,12 +1077,12 @@ namespace PRINENOR.Controls.ViewModels
                                     }
                                     break;
                                 case "LiveCommunicationProtocolViewer":
-                                    IOPeriPheralNode ioPerNode1 = _Node as IOPeriPheralNode;
+                                    IOPeriPheralNode ioPeripheralNode = _Node as IOPeriPheralNode;
                                     // At most one live viewer is opened per COM port. An existing
                                     // one is activated instead.
-                                    if (ioPerNode1 != null && !CheckForExistingCommunicationViewer(ioPerNode1.ComPort))
+                                    if (ioPeripheralNode != null && !CheckForExistingCommunicationViewer(ioPeripheralNode.ComPort))
                                     {
-                                        new LiveCommunicationProtocolView(UnityContainer, EventAggregator, ResourceProvider, ioPerNode1);
+                                        new LiveCommunicationProtocolView(UnityContainer, EventAggregator, ResourceProvider, ioPeripheralNode);
                                     }
                                     break;
                                 case "NewHartTag":

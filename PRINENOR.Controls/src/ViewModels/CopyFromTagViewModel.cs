@@ -147,11 +147,11 @@ namespace PRINENOR.Controls.ViewModels
 
         private void GetActuatorTagItems()
         {
-            DataTable table1 = this.Database.GetDataTable("Tag");
+            DataTable tagTable = this.Database.GetDataTable("Tag");
 
-	        if (table1 != null) 
+	        if (tagTable != null) 
             {
-				foreach (DataRow row in table1.Rows) 
+				foreach (DataRow row in tagTable.Rows) 
                 {
 					if(!this.ActuatorInfoCollection.Any(T => T.Tag == row["Tag"].ToString())) 
                     {

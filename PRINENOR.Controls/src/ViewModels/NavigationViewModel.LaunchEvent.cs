@@ -278,8 +278,8 @@ namespace PRINENOR.Controls.ViewModels
                         restartOperationView.Dispose();
                         break;
                     case "OpenOrModifyTag":
-                        TagManagementView tagmgmt11 = new TagManagementView(UnityContainer, EventAggregator, ResourceProvider);
-                        tagmgmt11.Dispose();
+                        TagManagementView tagManagementView = new TagManagementView(UnityContainer, EventAggregator, ResourceProvider);
+                        tagManagementView.Dispose();
                         break;
 
                     case "BatchRunner":

@@ -190,9 +190,9 @@ namespace PRINENOR.Controls.ViewModels
 
             if (items != null)
             {
-                var items2 = items.OfType<DatabaseData>().ToList();
+                var tagsToAdd = items.OfType<DatabaseData>().ToList();
 
-                foreach (var item in items2)
+                foreach (var item in tagsToAdd)
                 {
                     // Name matching is case-sensitive here, unlike AddAll and the search filter,
                     // so "abc" and "ABC" count as different tags.
@@ -243,9 +243,9 @@ namespace PRINENOR.Controls.ViewModels
             var items = (parameter as IEnumerable);
             if (items != null)
             {
-                var items2 = items.OfType<DatabaseData>().ToList();
+                var tagsToRemove = items.OfType<DatabaseData>().ToList();
 
-                foreach (var item in items2)
+                foreach (var item in tagsToRemove)
                 {
                     SelectedUserTags.Remove(item);
                     // Removed tags are appended without re-sorting and without checking the

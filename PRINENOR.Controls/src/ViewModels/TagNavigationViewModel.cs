@@ -404,8 +404,8 @@ namespace PRINENOR.Controls.ViewModels
                             // A single chained assignment sets the saved tag, the display string,
                             // the protocol tag and the open device's identity tag to the new name.
                             string tag = (D as DeviceNode).DeviceInfo.DeviceTag = D.DisplayString = widgetInfo.ObjectInfo;
-                            string tag1 = (D as DeviceNode).ProtocolTag = tag;
-                            identity.DeviceTag = tag1;
+                            string protocolTag = (D as DeviceNode).ProtocolTag = tag;
+                            identity.DeviceTag = protocolTag;
 
                             //Update Tag name in the database
                             UpdateActuatorTagInDatabase((deviceInfo)["DEVICETAG"].ToString(), (D as DeviceNode).DeviceInfo.DeviceTag, (deviceInfo)["PROTOCOLTYPE"].ToString());

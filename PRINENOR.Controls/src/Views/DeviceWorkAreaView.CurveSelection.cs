@@ -341,24 +341,24 @@ namespace PRINENOR.Controls.Views
         {
             bool retValue = false;
             object tagvalue = null;
-            object tagvalue1 = null;
+            object fstPauseTime = null;
             // Both branches store their results under the same application-wide property keys.
             // Whichever profile was initialized last overwrites the other, and the method always
             // returns true.
             if (IsArchivedFSTProfile)
             {
                 Device.Read(VAClientConstants.VA_FSTArchiveStartPosition, out tagvalue);
-                Device.Read(VAClientConstants.VA_FSTArchivePauseTime, out tagvalue1);
+                Device.Read(VAClientConstants.VA_FSTArchivePauseTime, out fstPauseTime);
                 Application.Current.Properties["FSTStartPosition"] = tagvalue;
-                Application.Current.Properties["FSTPauseTime"] = tagvalue1;
+                Application.Current.Properties["FSTPauseTime"] = fstPauseTime;
                 retValue = true;
             }
             else
             {
                 Device.Read(VAClientConstants.VA_FSTStartPosition, out tagvalue);
-                Device.Read(VAClientConstants.VA_FSTPauseTime, out tagvalue1);
+                Device.Read(VAClientConstants.VA_FSTPauseTime, out fstPauseTime);
                 Application.Current.Properties["FSTStartPosition"] = tagvalue;
-                Application.Current.Properties["FSTPauseTime"] = tagvalue1;
+                Application.Current.Properties["FSTPauseTime"] = fstPauseTime;
                 retValue = true;
             }
             return retValue;

@@ -156,10 +156,10 @@ namespace PRINENOR.Controls.Views
                     TxtBlk_Label.Text = ViewModel.ResourceProvider.GetString("res_TimezoneLabel");
                     Btn_SendCommand.Content = ViewModel.ResourceProvider.GetString("res_Set");
                     Cmb_Options.Width = 380;
-                    TimeZoneInfo t1 = TimeZoneInfo.Local;
+                    TimeZoneInfo localTimeZone = TimeZoneInfo.Local;
                     // The item is matched by display name, which works because the list holds
                     // DisplayName strings.
-                    Cmb_Options.SelectedItem = t1.DisplayName;
+                    Cmb_Options.SelectedItem = localTimeZone.DisplayName;
                     break;
 
                 case "SetDateAndTime":
@@ -174,8 +174,8 @@ namespace PRINENOR.Controls.Views
                     Lbl_CustomTimezone.Text = ViewModel.ResourceProvider.GetString("res_CustomTimezone");
                     Brd_OtherCommands.Visibility = Visibility.Collapsed;
                     Brd_SyncronizeClock.Visibility = Visibility.Visible;
-                    TimeZoneInfo t3 = TimeZoneInfo.Local;
-                    CmbBox_CustomTimezone.SelectedItem = t3.DisplayName;
+                    TimeZoneInfo defaultCustomTimeZone = TimeZoneInfo.Local;
+                    CmbBox_CustomTimezone.SelectedItem = defaultCustomTimeZone.DisplayName;
                     TxtBlk_CustomTime.CultureInfo = CultureInfo.InvariantCulture;
                     TxtBlk_CustomTime.Value = DateTime.Now;
                     Btn_SetCommand.Content = ViewModel.ResourceProvider.GetString("res_Set");
