@@ -248,10 +248,10 @@ namespace PRINENOR.Controls
                                                             // The inner loop only stops at the first item with
                                                             // any category. The severity it applies is always
                                                             // the one from the outer item, never the one from
-                                                            // binding1.
-                                                            foreach (DataItem binding1 in _BindableCollection)
+                                                            // innerItem.
+                                                            foreach (DataItem innerItem in _BindableCollection)
                                                             {
-                                                                if (!string.IsNullOrEmpty(binding1.Definition.AlarmCategory))
+                                                                if (!string.IsNullOrEmpty(innerItem.Definition.AlarmCategory))
                                                                 {
                                                                     if (alarmSeverity.Equals("0"))
                                                                     {

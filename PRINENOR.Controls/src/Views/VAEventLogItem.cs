@@ -1268,17 +1268,17 @@ namespace PRINENOR.Controls.Views
             byte[] data = new byte[1];
 
             Array.Copy(info, 1, data, 0, 1);
-            string Data = GetBitString(data);
+            string valueBits = GetBitString(data);
 
             Array.Copy(info, 0, data, 0, 1);
-            string Data1 = GetBitString(data);
+            string addressBits = GetBitString(data);
 
             try
             {
-                if (!string.IsNullOrEmpty(Data))
+                if (!string.IsNullOrEmpty(valueBits))
                 {
-                    int Address = GetValue(Data1);
-                    int Value = GetValue(Data);
+                    int Address = GetValue(addressBits);
+                    int Value = GetValue(valueBits);
  
                     EnumItemDefinition enumItem = null;
                     EnumItemDefinition valueItem = null;
