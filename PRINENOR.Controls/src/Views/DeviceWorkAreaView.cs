@@ -91,9 +91,9 @@ namespace PRINENOR.Controls.Views
                     {
                         responseItemCollection.Add(new Item("VA_PSTCurve" + CurveIdToLoad.ToString() + "Part1_Transaction" + 0.ToString()));
                     }
-                    ItemValueResultCollection itemResult1;
-                    DiagnosticInfoCollection diagnosticInfo1;
-                    readResult1 = Device.Read(new OperationContext(), responseItemCollection, out itemResult1, out diagnosticInfo1);
+                    ItemValueResultCollection part1Results;
+                    DiagnosticInfoCollection part1Diagnostics;
+                    readResult1 = Device.Read(new OperationContext(), responseItemCollection, out part1Results, out part1Diagnostics);
 
                     responseItemCollection = new ItemCollection();
                     if (IsReferencePSTProfile)
@@ -104,9 +104,9 @@ namespace PRINENOR.Controls.Views
                     {
                         responseItemCollection.Add(new Item("VA_PSTCurve" + CurveIdToLoad.ToString() + "Part2_Transaction" + 0.ToString()));
                     }
-                    ItemValueResultCollection itemResult2;
-                    DiagnosticInfoCollection diagnosticInfo2;
-                    readResult2 = Device.Read(new OperationContext(), responseItemCollection, out itemResult2, out diagnosticInfo2);
+                    ItemValueResultCollection part2Results;
+                    DiagnosticInfoCollection part2Diagnostics;
+                    readResult2 = Device.Read(new OperationContext(), responseItemCollection, out part2Results, out part2Diagnostics);
 
                     string directionParameterName = string.Empty;
                     string curveDateParameterName = string.Empty;
@@ -129,19 +129,19 @@ namespace PRINENOR.Controls.Views
                     responseItemCollection.Add(new Item(curveDateParameterName));
                     responseItemCollection.Add(new Item(curveTimeParameterName));
 
-                    ItemValueResultCollection itemResult3;
-                    DiagnosticInfoCollection diagnosticInfo3;
-                    readResult3 = Device.Read(new OperationContext(), responseItemCollection, out itemResult3, out diagnosticInfo3);
+                    ItemValueResultCollection curveInfoResults;
+                    DiagnosticInfoCollection curveInfoDiagnostics;
+                    readResult3 = Device.Read(new OperationContext(), responseItemCollection, out curveInfoResults, out curveInfoDiagnostics);
 
 
                     // readResult3 is not checked here. A failed date/direction read still draws
                     // the curve, with the default direction and date.
                     if (StatusCode.IsGood(readResult1) && StatusCode.IsGood(readResult2) &&
-                        itemResult1 != null && itemResult1.Count(valResult => valResult == null) == 0 && itemResult1.Count > 0
-                        && itemResult2 != null && itemResult2.Count(valResult => valResult == null) == 0 && itemResult2.Count > 0
-                        && itemResult3 != null)
+                        part1Results != null && part1Results.Count(valResult => valResult == null) == 0 && part1Results.Count > 0
+                        && part2Results != null && part2Results.Count(valResult => valResult == null) == 0 && part2Results.Count > 0
+                        && curveInfoResults != null)
                     {
-                        ItemValueResult result = itemResult3.Where(item => item.Name.Equals(directionParameterName)).FirstOrDefault<ItemValueResult>();
+                        ItemValueResult result = curveInfoResults.Where(item => item.Name.Equals(directionParameterName)).FirstOrDefault<ItemValueResult>();
 
                         if (result != null)
                         {
@@ -162,8 +162,8 @@ namespace PRINENOR.Controls.Views
                         // written only when parsing succeeds, so a failed parse leaves any earlier
                         // value in place.
                         DateTime curveDateTime = DateTime.Now;
-                        ItemValueResult curveDateResult = itemResult3.Where(item => item.Name.Equals(curveDateParameterName)).FirstOrDefault<ItemValueResult>();
-                        ItemValueResult curveTimeResult = itemResult3.Where(item => item.Name.Equals(curveTimeParameterName)).FirstOrDefault<ItemValueResult>();
+                        ItemValueResult curveDateResult = curveInfoResults.Where(item => item.Name.Equals(curveDateParameterName)).FirstOrDefault<ItemValueResult>();
+                        ItemValueResult curveTimeResult = curveInfoResults.Where(item => item.Name.Equals(curveTimeParameterName)).FirstOrDefault<ItemValueResult>();
 
                         if (curveDateResult != null && curveTimeResult != null
                             && DateTime.TryParseExact(Convert.ToString(curveDateResult.Value) + " " + Convert.ToString(curveTimeResult.Value),
@@ -173,11 +173,11 @@ namespace PRINENOR.Controls.Views
                             Application.Current.Properties["SelectedCurveDateTime"] = curveDateTime;
                         }
 
-                        // Part2 is read from itemResult2 and Part1 from itemResult1. Only the
+                        // Part2 is read from part2Results and Part1 from part1Results. Only the
                         // first item of each is used, because the Modbus reads request a single
                         // transaction each.
-                        byte[] modbusResponseBuffer = itemResult2[0].Value as byte[];
-                        byte[] littleEndianSortedData_Part1Response = itemResult1[0].Value as byte[];
+                        byte[] modbusResponseBuffer = part2Results[0].Value as byte[];
+                        byte[] littleEndianSortedData_Part1Response = part1Results[0].Value as byte[];
                         int loopVariable = 0;
 
 
@@ -280,9 +280,9 @@ namespace PRINENOR.Controls.Views
                             responseItemCollection.Add(new Item("VA_PSTCurve" + CurveIdToLoad.ToString() + "Part1_Transaction" + repeatVariable.ToString()));
                         }
                     }
-                    ItemValueResultCollection itemResult1;
-                    DiagnosticInfoCollection diagnosticInfo1;
-                    readResult1 = Device.Read(new OperationContext(), responseItemCollection, out itemResult1, out diagnosticInfo1);
+                    ItemValueResultCollection part1Results;
+                    DiagnosticInfoCollection part1Diagnostics;
+                    readResult1 = Device.Read(new OperationContext(), responseItemCollection, out part1Results, out part1Diagnostics);
 
 
                     responseItemCollection = new ItemCollection();
@@ -297,9 +297,9 @@ namespace PRINENOR.Controls.Views
                             responseItemCollection.Add(new Item("VA_PSTCurve" + CurveIdToLoad.ToString() + "Part2_Transaction" + repeatVariable.ToString()));
                         }
                     }
-                    ItemValueResultCollection itemResult2;
-                    DiagnosticInfoCollection diagnosticInfo2;
-                    readResult2 = Device.Read(new OperationContext(), responseItemCollection, out itemResult2, out diagnosticInfo2);
+                    ItemValueResultCollection part2Results;
+                    DiagnosticInfoCollection part2Diagnostics;
+                    readResult2 = Device.Read(new OperationContext(), responseItemCollection, out part2Results, out part2Diagnostics);
                     string directionParameterName = string.Empty;
                     string curveDateParameterName = string.Empty;
                     string curveTimeParameterName = string.Empty;
@@ -321,17 +321,17 @@ namespace PRINENOR.Controls.Views
                     responseItemCollection.Add(new Item(curveDateParameterName));
                     responseItemCollection.Add(new Item(curveTimeParameterName));
 
-                    ItemValueResultCollection itemResult3;
-                    DiagnosticInfoCollection diagnosticInfo3;
-                    readResult3 = Device.Read(new OperationContext(), responseItemCollection, out itemResult3, out diagnosticInfo3);
+                    ItemValueResultCollection curveInfoResults;
+                    DiagnosticInfoCollection curveInfoDiagnostics;
+                    readResult3 = Device.Read(new OperationContext(), responseItemCollection, out curveInfoResults, out curveInfoDiagnostics);
                     // Unlike the Modbus branch, this also requires the date/direction read to
                     // succeed. It does not require non-empty results.
                     if (StatusCode.IsGood(readResult1) && StatusCode.IsGood(readResult2) && StatusCode.IsGood(readResult3)
-                        && itemResult1 != null && itemResult1.Count(valResult => valResult == null) == 0
-                        && itemResult2 != null && itemResult2.Count(valResult => valResult == null) == 0
-                        && itemResult3 != null)
+                        && part1Results != null && part1Results.Count(valResult => valResult == null) == 0
+                        && part2Results != null && part2Results.Count(valResult => valResult == null) == 0
+                        && curveInfoResults != null)
                     {
-                        ItemValueResult result = itemResult3.Where(item => item.Name.Equals(directionParameterName)).FirstOrDefault<ItemValueResult>();
+                        ItemValueResult result = curveInfoResults.Where(item => item.Name.Equals(directionParameterName)).FirstOrDefault<ItemValueResult>();
 
                         if (result != null)
                         {
@@ -346,8 +346,8 @@ namespace PRINENOR.Controls.Views
                         }
 
                         DateTime curveDateTime = DateTime.Now;
-                        ItemValueResult curveDateResult = itemResult3.Where(item => item.Name.Equals(curveDateParameterName)).FirstOrDefault<ItemValueResult>();
-                        ItemValueResult curveTimeResult = itemResult3.Where(item => item.Name.Equals(curveTimeParameterName)).FirstOrDefault<ItemValueResult>();
+                        ItemValueResult curveDateResult = curveInfoResults.Where(item => item.Name.Equals(curveDateParameterName)).FirstOrDefault<ItemValueResult>();
+                        ItemValueResult curveTimeResult = curveInfoResults.Where(item => item.Name.Equals(curveTimeParameterName)).FirstOrDefault<ItemValueResult>();
 
                         if (curveDateResult != null && curveTimeResult != null
                             && DateTime.TryParseExact(Convert.ToString(curveDateResult.Value) + " " + Convert.ToString(curveTimeResult.Value), "MM/dd/yyyy hh:mm:ss tt",
@@ -358,10 +358,10 @@ namespace PRINENOR.Controls.Views
                         }
 
                         int dataPointCount = 0;
-                        foreach (ItemValueResult datapoints1 in itemResult1)
+                        foreach (ItemValueResult part1Transaction in part1Results)
                         {
 
-                            byte[] part1ContentResponse = datapoints1.Value as byte[];
+                            byte[] part1ContentResponse = part1Transaction.Value as byte[];
                             if (part1ContentResponse != null)
                             {
                                 // HART points are 4-byte floats decoded by GetTimeEllapsedValue.
@@ -393,10 +393,10 @@ namespace PRINENOR.Controls.Views
                         }
                         // Reset so that Part2 indices start at 0 independently of Part1.
                         dataPointCount = 0;
-                        foreach (ItemValueResult datapoints2 in itemResult2)
+                        foreach (ItemValueResult part2Transaction in part2Results)
                         {
 
-                            byte[] part2ContentResponse = datapoints2.Value as byte[];
+                            byte[] part2ContentResponse = part2Transaction.Value as byte[];
 
                             if (part2ContentResponse != null)
                             {
