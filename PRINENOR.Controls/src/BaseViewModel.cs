@@ -3877,25 +3877,25 @@ namespace PRINENOR.Controls
         public string DecimalToBase(int dec, int numbase = 2)
         {
             string result = string.Empty;
-            int[] chartoascii = new int[32];
+            int[] digitValues = new int[32];
             int i = 32;
             while (dec > 0)
             {
                 int rem = dec % numbase;
-                chartoascii[--i] = rem;
+                digitValues[--i] = rem;
                 dec = dec / numbase;
             }
-            for (int k = 0; k < chartoascii.Length; k++)
+            for (int k = 0; k < digitValues.Length; k++)
             {
-                if (((int)chartoascii.GetValue(k)) >= 10)
+                if (((int)digitValues.GetValue(k)) >= 10)
                 {
                     // Digit values from 10 to 15 map through _CHexa to letters, so 10 becomes 'A'.
                     // Any base above 16 would index past the array.
-                    result = result + _CHexa[((int)chartoascii.GetValue(k)) % 10].ToString();
+                    result = result + _CHexa[((int)digitValues.GetValue(k)) % 10].ToString();
                 }
                 else
                 {
-                    result = result + chartoascii.GetValue(k);
+                    result = result + digitValues.GetValue(k);
                 }
             }
             result = result.TrimStart(new char[] { '0' });
@@ -3903,21 +3903,21 @@ namespace PRINENOR.Controls
         }
 
         /// <summary>
-        /// Reverses DecimalToBase. Letter digits are looked up in strCheck, which is only filled
+        /// Reverses DecimalToBase. Letter digits are looked up in letterDigits, which is only filled
         /// when numbase is above 10. Digits are read from the right, and each multiplier is numbase
         /// times the previous one; for example, "101" in base 2 is 1 + 0 + 4 = 5.
         /// </summary>
         public int BaseToDecimal(string sBase, int numbase = 2)
         {
-            int idec = 0;
-            int ival;
-            int inum = 1;
-            string strCheck = string.Empty;
+            int decimalValue = 0;
+            int digitValue;
+            int placeValue = 1;
+            string letterDigits = string.Empty;
             if (numbase > 10)
             {
                 for (int l = 0; l < _CHexa.Length; l++)
                 {
-                    strCheck = strCheck + _CHexa.GetValue(l).ToString();
+                    letterDigits = letterDigits + _CHexa.GetValue(l).ToString();
                 }
             }
 
@@ -3925,18 +3925,18 @@ namespace PRINENOR.Controls
             {
                 if (sBase[i].ToString().IndexOfAny(_CHexa) >= 0)
                 {
-                    ival = _HexaNumeric[strCheck.IndexOf(sBase[i])];
+                    digitValue = _HexaNumeric[letterDigits.IndexOf(sBase[i])];
                 }
                 else
-                    ival = sBase[i] - _AsciiDiff;
+                    digitValue = sBase[i] - _AsciiDiff;
 
                 //add the decimal value
-                idec = idec + ival * inum;
+                decimalValue = decimalValue + digitValue * placeValue;
 
                 //update the base multiplier
-                inum *= numbase;
+                placeValue *= numbase;
             }
-            return idec;
+            return decimalValue;
         }
         public bool IsFeatureEnabled(string name)
         {

@@ -436,13 +436,13 @@ namespace PRINENOR.Controls
                 }
                 // Any property change on the dependent item lands here, not only a change of its
                 // value.
-                EnumDataItem xyz = dataItem as EnumDataItem; ;
-                string strVal = string.Empty;
-                if (xyz!=null && xyz.Value!=null)
+                EnumDataItem unitItem = dataItem as EnumDataItem; ;
+                string rangeText = string.Empty;
+                if (unitItem!=null && unitItem.Value!=null)
                 {
                     // The enumeration entry matching the selected value supplies the new scale
                     // limits.
-                    EnumItemDefinition newEnums = GetEnumItem(xyz.EnumerationDefinition.Name, Convert.ToInt32(xyz.Value));
+                    EnumItemDefinition newEnums = GetEnumItem(unitItem.EnumerationDefinition.Name, Convert.ToInt32(unitItem.Value));
 
                     Dispatcher.Invoke(new Action(() =>
                     {
@@ -457,11 +457,11 @@ namespace PRINENOR.Controls
                         }
                     }));
 
-                    strVal = Convert.ToString(xyz.CurrentEnumDataValue) + ": " + newEnums.MinValue + "-" + newEnums.MaxValue;
+                    rangeText = Convert.ToString(unitItem.CurrentEnumDataValue) + ": " + newEnums.MinValue + "-" + newEnums.MaxValue;
 
                     // The selected unit is stored application-wide under "CurrentPressureUnit", so
                     // it can be read outside this control.
-                    Application.Current.Properties["CurrentPressureUnit"] = xyz.CurrentEnumDataValue;
+                    Application.Current.Properties["CurrentPressureUnit"] = unitItem.CurrentEnumDataValue;
 
                     // The current reading is replayed so the pointer and labels are redrawn
                     // against the new range.
@@ -469,7 +469,7 @@ namespace PRINENOR.Controls
                 }
                 // The label reads "<label> (<unit>: <min>-<max>)". When the item has no value, the
                 // parentheses are left empty.
-                LabelText = Device.ResourceProvider.GetString(Definition.Label) + " (" + strVal + ")";
+                LabelText = Device.ResourceProvider.GetString(Definition.Label) + " (" + rangeText + ")";
             }
             catch (Exception ex)
             {
