@@ -87,7 +87,7 @@ namespace PRINENOR.Controls
         {
             try
             {
-                bool res = false;
+                bool hasWidgetContainer = false;
                 WidgetControl widget = base.Device.WidgetCollection[0].Widget as WidgetControl;
                 System.Windows.Application.Current.Dispatcher.Invoke(
                         delegate
@@ -99,11 +99,11 @@ namespace PRINENOR.Controls
                                 return;
                             }
 
-                            res = true;
+                            hasWidgetContainer = true;
                         }
                     );
 
-                if (res)
+                if (hasWidgetContainer)
                 {
                     _ProgressWindow = new VAProgressWindow(widget.Container);
                     _ProgressWindow.Information = "Refreshing characterization points...";

@@ -93,10 +93,10 @@ namespace PRINENOR.Controls
                 {
                     if (item != null && item.Definition != null)
                     {
-                        IVariable var = Device.GetOrCreateVariable(item.Name);
-                        if (var != null)
+                        IVariable variable = Device.GetOrCreateVariable(item.Name);
+                        if (variable != null)
                         {
-                            var.FireValueChanged();
+                            variable.FireValueChanged();
                         }
                     }
                 }

@@ -93,8 +93,8 @@ namespace PRINENOR.Controls.Views
                     }
 
                     //To Check the Active Warning or Faults available on the device.
-                    Boolean res = CheckDeviceActiveAlarms();
-                    if (res)
+                    Boolean hasActiveAlarms = CheckDeviceActiveAlarms();
+                    if (hasActiveAlarms)
                     {
                         VAMessageBox.Show(Device.ResourceProvider, "res_ActiveAlarmMessage", "res_ApplicationTitle", MessageIcon.InformationIcon);
                         IsDiagnoseFSTClicked = false;
