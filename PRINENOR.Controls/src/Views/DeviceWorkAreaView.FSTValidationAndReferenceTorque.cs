@@ -104,7 +104,7 @@ namespace PRINENOR.Controls.Views
                     // This repeats the earlier checks, so e.Result becomes true only when every
                     // one passed. If none of the returns above fired and this is false, e.Result
                     // stays null.
-                    if (Convert.ToBoolean(IsEnableFST) && Convert.ToString(ActuatorMode).Equals("VA_RemoteMode") &&  !res)
+                    if (Convert.ToBoolean(IsEnableFST) && Convert.ToString(ActuatorMode).Equals("VA_RemoteMode") &&  !hasActiveAlarms)
                     {
                         e.Result = true;
                     }
