@@ -2874,7 +2874,7 @@ namespace PRINENOR.Controls
         {
             // Stays -1 only when the read fails or returns null.
             int mode = -1;
-            bool tempMode = false;
+            bool modeAsBool = false;
 
             ItemValueResult itemValueResult = null;
             DiagnosticInfo diagnosticInfo = null;
@@ -2886,12 +2886,12 @@ namespace PRINENOR.Controls
             if (StatusCode.IsGood(code) && itemValueResult != null &&
                 itemValueResult.Value != null)
             {
-                if (bool.TryParse(Convert.ToString(itemValueResult.Value), out tempMode))
+                if (bool.TryParse(Convert.ToString(itemValueResult.Value), out modeAsBool))
                 {
                     // A boolean result is mapped as true to 0 and false to 1. Otherwise the value
                     // is parsed as an integer. int.TryParse writes 0 on failure, so an unparsable
                     // non-null value returns 0 rather than -1.
-                    mode = tempMode ? 0 : 1;
+                    mode = modeAsBool ? 0 : 1;
                 }
                 else
                 {

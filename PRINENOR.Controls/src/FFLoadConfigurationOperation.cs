@@ -199,7 +199,7 @@ namespace PRINENOR.Controls
 			var identity = Device.Identity;
 			if (identity.ContainsKey("CONNECTIONTYPE"))
 			{
-				var tempConnnectionType = identity["CONNECTIONTYPE"];
+				var originalConnectionType = identity["CONNECTIONTYPE"];
 				// The export map is defined under the FF offline data source, so the identity is
 				// switched temporarily to resolve that definition. The finally block always
 				// restores the saved value, even when the lookup throws.
@@ -290,7 +290,7 @@ namespace PRINENOR.Controls
 				}
 				finally
                 {
-					identity["CONNECTIONTYPE"] = tempConnnectionType;
+					identity["CONNECTIONTYPE"] = originalConnectionType;
                 }
 			}
 		}

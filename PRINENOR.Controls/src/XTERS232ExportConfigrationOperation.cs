@@ -253,7 +253,7 @@ namespace PRINENOR.Controls
                 DeviceDefinition deviceDef = DeviceRegistry.Configuration.GetDeviceDefinition(identity);
                 DataSourceDefinition dataSourceDef = deviceDef.GetDataSource(identity.ConnectionType);
 
-                Type tempType = TypeLoader.LoadType(dataSourceDef.Type);
+                Type dataSourceType = TypeLoader.LoadType(dataSourceDef.Type);
                 int pollInterval = 350; //350ms               
                 DateTime startTime = DateTime.Now;
                 while ((eStatus != DPITaskStatus.Success) && eStatus != DPITaskStatus.Error)

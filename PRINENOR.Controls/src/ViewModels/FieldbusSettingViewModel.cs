@@ -143,14 +143,14 @@ namespace PRINENOR.Controls.ViewModels
         public override void Save(object parameter)
         {
             VelledexFieldbusInterfaceSetting tempVelledexFieldbus = null;
-            FieldBusNICardSetting tempnicardsetting = null;
+            FieldBusNICardSetting newNICardSetting = null;
             DiagnosticInfo DI = null;
 
             // An NI card setting is only created when none exist yet. An empty list counts, but a
             // null list skips creation.
             if (NICardEnabled && Preference != null && Preference.CommunicationSetting.FieldBusNIcardSettings != null && Preference.CommunicationSetting.FieldBusNIcardSettings.Count <= 0)
             {
-                tempnicardsetting = CreateFieldbusNICardSetting();
+                newNICardSetting = CreateFieldbusNICardSetting();
             }
             if (VelledexfieldbusEnabled)
             {
@@ -176,9 +176,9 @@ namespace PRINENOR.Controls.ViewModels
                     // succeeds, and DI holds the result that decides what happens next.
                     DI = PreferenceSettingModel.SaveVelledexFieldbusCommunicationSetting(tempVelledexFieldbus);
                 }
-                if (NICardEnabled && tempnicardsetting != null && (!VelledexfieldbusEnabled || (DI != null && StatusCode.IsGood(DI.StatusCode))))
+                if (NICardEnabled && newNICardSetting != null && (!VelledexfieldbusEnabled || (DI != null && StatusCode.IsGood(DI.StatusCode))))
                 {
-                    DI = PreferenceSettingModel.SaveNICardCommunicationSetting(tempnicardsetting);
+                    DI = PreferenceSettingModel.SaveNICardCommunicationSetting(newNICardSetting);
                 }
             }
 
@@ -199,12 +199,12 @@ namespace PRINENOR.Controls.ViewModels
 
                         }
                     }
-                    if (NICardEnabled && tempnicardsetting != null)
+                    if (NICardEnabled && newNICardSetting != null)
                     {
-                        Preference.CommunicationSetting.FieldBusNIcardSettings.Add(tempnicardsetting);
+                        Preference.CommunicationSetting.FieldBusNIcardSettings.Add(newNICardSetting);
                         if (_UpdateControlEvent != null)
                         {
-                            _UpdateControlEvent.Publish(new WidgetInfo { EventName = "OnRefreshTreeEvent", ObjectInfo = "Comport", ObjectNode = tempnicardsetting, WidgetName = State.Online.ToString() });
+                            _UpdateControlEvent.Publish(new WidgetInfo { EventName = "OnRefreshTreeEvent", ObjectInfo = "Comport", ObjectNode = newNICardSetting, WidgetName = State.Online.ToString() });
                         }
                     }
                 }
@@ -220,9 +220,9 @@ namespace PRINENOR.Controls.ViewModels
                         }
                         else
                         {
-                            // tempnicardsetting can be null here when NI card settings already
+                            // newNICardSetting can be null here when NI card settings already
                             // existed.
-                            _UpdateControlEvent.Publish(new WidgetInfo { EventName = "OnRefreshTreeEvent", ObjectInfo = _SelectedNode.DisplayString, ObjectNode = tempnicardsetting, WidgetName = State.Offline.ToString() });
+                            _UpdateControlEvent.Publish(new WidgetInfo { EventName = "OnRefreshTreeEvent", ObjectInfo = _SelectedNode.DisplayString, ObjectNode = newNICardSetting, WidgetName = State.Offline.ToString() });
                         }
                     }
                 }

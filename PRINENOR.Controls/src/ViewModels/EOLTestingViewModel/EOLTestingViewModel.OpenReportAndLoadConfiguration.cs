@@ -437,10 +437,10 @@ namespace PRINENOR.Controls.ViewModels.EOLTestingViewModel
                                             // Dates must come in exactly as MM/dd/yyyy in
                                             // invariant culture; any other form throws, which ends
                                             // the worker and is reported as an incomplete load.
-                                            DateTime tempDate = DateTime.ParseExact(Convert.ToString(configFileValue), "MM/dd/yyyy", CultureInfo.InvariantCulture);
+                                            DateTime configDate = DateTime.ParseExact(Convert.ToString(configFileValue), "MM/dd/yyyy", CultureInfo.InvariantCulture);
                                             // Rewritten as dd-MMM-yyyy with English month names so
                                             // the text does not depend on the machine culture.
-                                            objInfo.VALUE = tempDate.ToString("dd-MMM-yyyy", CultureInfo.GetCultureInfo("en-US"));
+                                            objInfo.VALUE = configDate.ToString("dd-MMM-yyyy", CultureInfo.GetCultureInfo("en-US"));
                                         }
                                         else
                                         {
