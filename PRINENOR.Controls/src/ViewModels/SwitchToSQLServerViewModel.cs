@@ -970,7 +970,7 @@ namespace PRINENOR.Controls.ViewModels
         {
             foreach (string tableName in tableNames)
             {
-                string strquery = string.Format("truncate table " + (string)tableName);
+                string strquery = string.Format("truncate table " + tableName);
                 using (SqlCommand cmd = new SqlCommand(strquery, Database.SqlServerConnection))
                 {
                     cmd.ExecuteNonQuery();

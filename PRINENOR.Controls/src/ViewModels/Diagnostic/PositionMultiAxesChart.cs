@@ -1964,7 +1964,7 @@ namespace PRINENOR.Controls.ViewModels.Diagnostic
                     TextTemplate.TextFont = new ChartFont("Calibri", 10, FontStyles.Italic, FontWeights.Normal);
                     TextTemplate.SetTextNudge(50, -5);
                     TextTemplate.WpfLabel.TextAlignment = TextAlignment.Left;
-                    this.CustomToolTipString = (string)finaltooltipStrings;
+                    this.CustomToolTipString = finaltooltipStrings;
                     this.TooltipMaxWidth = 200;
                     Draw();
                     // The marker needs the chart view as its component before it can draw.
