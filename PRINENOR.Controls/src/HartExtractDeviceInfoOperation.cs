@@ -354,7 +354,7 @@ namespace PRINENOR.Controls
                         {
                             // to  avoid exceeding the return length
                             if(readOffset + fragLen > returnLen) //if last chunk, read chunk where it is larger
-                                fragLen = (int)returnLen - readOffset;
+                                fragLen = returnLen - readOffset;
 
                             byte[] res = base.Device.DataSource.GetData(this._Task.ID, readOffset, fragLen) as byte[];
                             // Copies res.Length bytes, so a chunk shorter than requested leaves

@@ -423,7 +423,7 @@ namespace PRINENOR.Controls.Views
                                 {
                                     maxXAxisValue = 10 * ((maxXAxisValue + 9) / 10);
                                 }
-                                maxXAxisValue = (int)maxXAxisValue / 10;
+                                maxXAxisValue = maxXAxisValue / 10;
                             }
                             else
                             {
