@@ -487,11 +487,11 @@ namespace PRINENOR.Controls.Views
                                     {
                                         if (dicDataPointValues_Part1.ContainsKey(pairCountPart1))
                                         {
-                                            dicDataPointValues_Part1[pairCountPart1] = (float)actualValue;
+                                            dicDataPointValues_Part1[pairCountPart1] = actualValue;
                                         }
                                         else
                                         {
-                                            dicDataPointValues_Part1.Add(pairCountPart1, (float)actualValue);
+                                            dicDataPointValues_Part1.Add(pairCountPart1, actualValue);
                                         }
                                     }
                                     pairCountPart1 = pairCountPart1 + 1;
@@ -505,11 +505,11 @@ namespace PRINENOR.Controls.Views
                                     {
                                         if (dicDataPointValues_Part2.ContainsKey(pairCountPart1))
                                         {
-                                            dicDataPointValues_Part2[pairCountPart1] = (float)actualValue;
+                                            dicDataPointValues_Part2[pairCountPart1] = actualValue;
                                         }
                                         else
                                         {
-                                            dicDataPointValues_Part2.Add(pairCountPart1, (float)actualValue);
+                                            dicDataPointValues_Part2.Add(pairCountPart1, actualValue);
                                         }
                                     }
                                     pairCountPart1 = pairCountPart1 + 1;
