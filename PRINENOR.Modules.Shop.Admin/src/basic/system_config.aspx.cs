@@ -25,7 +25,7 @@ namespace PRINENOR.Modules.Shop.Admin.basic
             {
                 action = action.ToLower();
 
-                // Despite the name, this is true only when Save ran to completion. An unknown act
+                // This is true only when Save ran to completion. An unknown act
                 // value or an exception inside Save leaves it false.
                 bool actSuccess = false;//操作成功标记
                 string saveResult = null;//结果标记
