@@ -154,28 +154,28 @@ namespace PRINENOR.Modules.ObneVel.goods
                 }
                 else if (donateInfo.Donate_Type == ((int)PRINENOR.Modules.ObneVel.Core.Enums.ChargeItemDonateType.ConsumeDonate).ToString("d"))
                 {
-                    PRINENOR.Modules.ObneVel.Core.Model.Consume.ChargeBookMasterInfo chargeMasterInfo=new Core.Business.Consume.ChargeBookMaster().GetEntityByBizNo(donateInfo.Donate_BizNo);
-                    if (chargeMasterInfo == null || chargeMasterInfo.Book_ID == 0)
+                    PRINENOR.Modules.ObneVel.Core.Model.Consume.ChargeBookMasterInfo chargeBookMasterInfo=new Core.Business.Consume.ChargeBookMaster().GetEntityByBizNo(donateInfo.Donate_BizNo);
+                    if (chargeBookMasterInfo == null || chargeBookMasterInfo.Book_ID == 0)
                     {
                         errorInfo = "01|该单号不存在！";
                         return false;
                     }
-                    if (chargeMasterInfo.Bill_Status == ((int)Core.Enums.BillStatus.Canceled).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
+                    if (chargeBookMasterInfo.Bill_Status == ((int)Core.Enums.BillStatus.Canceled).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
                     {
                         errorInfo = "01|该单号对应的业务记录已经撤销，不能使用该单号赠送礼品！";
                         return false;
                     }
-                    if (chargeMasterInfo.Bill_Type == ((int)Core.Enums.BillType.CXBill).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
+                    if (chargeBookMasterInfo.Bill_Type == ((int)Core.Enums.BillType.CXBill).ToString("d"))//直接拦截，防止误操作（把已经撤单的单号作为赠送关联业务单号）
                     {
                         errorInfo = "01|该单号对应的业务记录为冲销单，不能使用该单号赠送礼品！";
                         return false;
                     }
                     //设置会员信息
-                    donateInfo.MemberID = chargeMasterInfo.MemberID;
-                    donateInfo.CardNo = chargeMasterInfo.CardNo;
-                    donateInfo.MobileNo = chargeMasterInfo.MobileNo;
-                    donateInfo.Name = chargeMasterInfo.Name;
-                    donateInfo.Customer_Type = chargeMasterInfo.Customer_Type;
+                    donateInfo.MemberID = chargeBookMasterInfo.MemberID;
+                    donateInfo.CardNo = chargeBookMasterInfo.CardNo;
+                    donateInfo.MobileNo = chargeBookMasterInfo.MobileNo;
+                    donateInfo.Name = chargeBookMasterInfo.Name;
+                    donateInfo.Customer_Type = chargeBookMasterInfo.Customer_Type;
                 }
 
                 //no item picked: none of its fields is posted
