@@ -2585,8 +2585,8 @@ namespace PRINENOR.Controls
                 {
                     if (i != 0)
                     {
-                        string text = ResourceProvider.GetString("res_" + item);
-                        TaskList.Add(text);
+                        string taskName = ResourceProvider.GetString("res_" + item);
+                        TaskList.Add(taskName);
                     }
                     i++;
                 }

@@ -41,10 +41,10 @@ namespace PRINENOR.Controls
             if (!StatusCode.IsGood(commandResult))
                 return false;
 
-            var obj = GetEnumItem(ControlDefinition.Name);
+            var selectedEnumItem = GetEnumItem(ControlDefinition.Name);
             // Nothing is written unless the matching control is a select control with an EnumItem
             // selected.
-            if (obj == null)
+            if (selectedEnumItem == null)
                 return false;
             writableDataItemObj = _WidgetController.GetItem(ControlDefinition.Name);
             if (writableDataItemObj != null && writableDataItemObj.UserValue != null)

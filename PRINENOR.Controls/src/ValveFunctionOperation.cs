@@ -885,11 +885,11 @@ namespace PRINENOR.Controls
 		private bool ValveControlActuatorMessage()
 		{
 			string actutorMode = (base.Device as DeviceUI).GetActutorMode();
-			string text = string.Empty;
+			string slaveMode = string.Empty;
 			// The slave mode is read only on rtuSlave connections. Elsewhere it stays empty.
 			if (base.Device.Identity["CONNECTIONTYPE"].Equals("dpi.modbus.serial.rtuSlave"))
 			{
-				text = (base.Device as DeviceUI).GetDCMlinkRDMSlaveMode();
+				slaveMode = (base.Device as DeviceUI).GetDCMlinkRDMSlaveMode();
 			}
 			if (!string.IsNullOrEmpty(actutorMode))
 			{
@@ -897,7 +897,7 @@ namespace PRINENOR.Controls
 				{
 					if (base.Device.Identity["CONNECTIONTYPE"].Equals("dpi.modbus.serial.rtuSlave"))
 					{
-						if ("VA_StopMode" == text)
+						if ("VA_StopMode" == slaveMode)
 						{
 							return DisplayRTUAlertMessage("res_ValveActuatorLocalMode");
 						}
@@ -912,7 +912,7 @@ namespace PRINENOR.Controls
 				if (actutorMode == "VA_LocalMode")
 				{
 					// The comparison is with "VA_localMode" in this exact casing.
-					if (base.Device.Identity["CONNECTIONTYPE"].Equals("dpi.modbus.serial.rtuSlave") && "VA_localMode" != text)
+					if (base.Device.Identity["CONNECTIONTYPE"].Equals("dpi.modbus.serial.rtuSlave") && "VA_localMode" != slaveMode)
 					{
 						return true;
 					}

@@ -296,15 +296,15 @@ namespace PRINENOR.Controls
                     TableLayoutControl openProfileDataPointsTableLayout = _CurrentController.GetControl(OpenDataPointTableLayoutName) as TableLayoutControl;
                     TableLayoutControl closeProfileDataPointsTableLayout = _CurrentController.GetControl(CloseDataPointTableLayoutName) as TableLayoutControl;
 
-                    string text = string.Empty;
+                    string fileText = string.Empty;
                     openProfileDataPointsTableLayout.Dispatcher.Invoke(new Action(() =>
                     {
                     // The header is the open table's column labels followed by the close table's,
                     // all on one tab-separated line.
-                    text = GetTableHeader(openProfileDataPointsTableLayout);
-                    text += GetTableHeader(closeProfileDataPointsTableLayout);
+                    fileText = GetTableHeader(openProfileDataPointsTableLayout);
+                    fileText += GetTableHeader(closeProfileDataPointsTableLayout);
 
-                    text += "\r\n";
+                    fileText += "\r\n";
 
                     ItemCollection openTableLayoutItems = openProfileDataPointsTableLayout.Items;
                     ItemCollection closeTableLayoutItems = closeProfileDataPointsTableLayout.Items;
@@ -338,7 +338,7 @@ namespace PRINENOR.Controls
                                 rowValue += "\t\t"; //As one row have two columns
                             }
 
-                            text += rowValue + "\r\n";
+                            fileText += rowValue + "\r\n";
                         }
                     }
 
@@ -410,7 +410,7 @@ namespace PRINENOR.Controls
                                         }
                                         TableRowText = TableRowText + rowValue + "\r\n";
                                     }
-                                    text = text + "\r\n" + TableRowText;
+                                    fileText = fileText + "\r\n" + TableRowText;
                                 }
                             }
                         }
@@ -420,7 +420,7 @@ namespace PRINENOR.Controls
 
                     // The text is encoded with code page 1254 with no byte order mark. Characters
                     // that code page cannot represent are replaced during encoding.
-                    byte[] bytearray = Encoding.GetEncoding(1254).GetBytes(text);
+                    byte[] bytearray = Encoding.GetEncoding(1254).GetBytes(fileText);
 
                     // FileMode.Create overwrites an existing file at the chosen path.
                     using (System.IO.FileStream fs = new System.IO.FileStream(_FileName, System.IO.FileMode.Create))

@@ -166,7 +166,7 @@ namespace PRINENOR.Controls
                     var tableRows = new ObservableCollection<ObservableCollection<UIElement>>();
                     var dataLoggerTableLayoutItems = dataLoggerTableLayout.Items;
                     tableRows = dataLoggerTableLayout.TableRows;
-                    string text = string.Empty;
+                    string fileText = string.Empty;
                     string TableRowText = string.Empty;
                     var ColumnControls = dataLoggerTableLayout.ControlList;
                     TableLayoutControl eventDataTableLayout = currentController.GetControl("DataLoggerTableLayout") as TableLayoutControl;
@@ -225,10 +225,10 @@ namespace PRINENOR.Controls
                             }
                             TableRowText = TableRowText + rowValue + "\r\n";
                         }
-                        text += TableRowText;
+                        fileText += TableRowText;
                     }
 
-                    byte[] bytearray = Encoding.GetEncoding(1254).GetBytes(text);
+                    byte[] bytearray = Encoding.GetEncoding(1254).GetBytes(fileText);
                     // FileMode.Create overwrites an existing file. The success message is shown
                     // here, inside the worker, before the flush.
                     using (System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Create))

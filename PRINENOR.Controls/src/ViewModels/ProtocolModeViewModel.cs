@@ -338,8 +338,8 @@ namespace PRINENOR.Controls.ViewModels
                     // The label names the mode that was refused. It is "Auto" only when the
                     // current value equals MANUAL_MODE (16), otherwise "MAN", which mirrors the
                     // target chosen above.
-                    string text = _ModeValue == MANUAL_MODE ? "Auto" : "MAN";
-                    VAMessageBox.Show(_Device.ResourceProvider, string.Format(_Device.ResourceProvider.GetString("res_ModeNotPermitted"), text), "res_ApplicationTitle", MessageIcon.InformationIcon, true);
+                    string refusedModeName = _ModeValue == MANUAL_MODE ? "Auto" : "MAN";
+                    VAMessageBox.Show(_Device.ResourceProvider, string.Format(_Device.ResourceProvider.GetString("res_ModeNotPermitted"), refusedModeName), "res_ApplicationTitle", MessageIcon.InformationIcon, true);
                 }
             }
             else if (_Device.Identity.ProtocolType.Contains("HART"))

@@ -326,9 +326,9 @@ namespace PRINENOR.Controls.ViewModels.CardReport
                         {
                             // Other revisions use all 42 bytes from offset 22 as text (22 + 42 =
                             // 64).
-                            byte[] text = new byte[42];
-                            Array.Copy(recordData, 22, text, 0, 42);
-                            report.Text = System.Text.Encoding.ASCII.GetString(text).Replace("\0", string.Empty);
+                            byte[] textBytes = new byte[42];
+                            Array.Copy(recordData, 22, textBytes, 0, 42);
+                            report.Text = System.Text.Encoding.ASCII.GetString(textBytes).Replace("\0", string.Empty);
                         }
 
                         report.NotesVisibility = Visibility.Collapsed;
