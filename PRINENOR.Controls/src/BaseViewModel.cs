@@ -3046,12 +3046,12 @@ namespace PRINENOR.Controls
                     int currentDayOfweek = currentDateTime.DayOfWeek == 0 ? 7 : (int)currentDateTime.DayOfWeek;
                     // A checked day later this week qualifies. So does today, if the time of day
                     // is still ahead.
-                    var list = _DayItems.Where(item => item.IsChecked && ((currentDayOfweek < Convert.ToInt16(item.Name)) || (currentDayOfweek == Convert.ToInt16(item.Name) && (_Hour > currentDateTime.Hour || (_Hour == currentDateTime.Hour && _Minute > currentDateTime.Minute))))).ToList();
-                    if (list.Count > 0)
+                    var upcomingDays = _DayItems.Where(item => item.IsChecked && ((currentDayOfweek < Convert.ToInt16(item.Name)) || (currentDayOfweek == Convert.ToInt16(item.Name) && (_Hour > currentDateTime.Hour || (_Hour == currentDateTime.Hour && _Minute > currentDateTime.Minute))))).ToList();
+                    if (upcomingDays.Count > 0)
                     {
                         // The first match in list order is used, so the day items must stay
                         // ordered Monday to Sunday.
-                        int expectedDay = Convert.ToInt16(list[0].Name);
+                        int expectedDay = Convert.ToInt16(upcomingDays[0].Name);
                         year = currentDayOfweek == expectedDay ? currentDateTime.Year : currentDateTime.AddDays(expectedDay - currentDayOfweek).Year;
                         day = currentDayOfweek == expectedDay ? currentDateTime.Day : currentDateTime.AddDays(expectedDay - currentDayOfweek).Day;
                         month = currentDayOfweek == expectedDay ? currentDateTime.Month : currentDateTime.AddDays(expectedDay - currentDayOfweek).Month;

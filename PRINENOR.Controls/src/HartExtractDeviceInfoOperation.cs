@@ -356,10 +356,10 @@ namespace PRINENOR.Controls
                             if(readOffset + fragLen > returnLen) //if last chunk, read chunk where it is larger
                                 fragLen = returnLen - readOffset;
 
-                            byte[] res = base.Device.DataSource.GetData(this._Task.ID, readOffset, fragLen) as byte[];
-                            // Copies res.Length bytes, so a chunk shorter than requested leaves
+                            byte[] chunk = base.Device.DataSource.GetData(this._Task.ID, readOffset, fragLen) as byte[];
+                            // Copies chunk.Length bytes, so a chunk shorter than requested leaves
                             // zeros in the buffer while the offset still moves on by fragLen.
-                            Array.Copy(res, 0, returnData, readOffset, res.Length);
+                            Array.Copy(chunk, 0, returnData, readOffset, chunk.Length);
                             readOffset += fragLen; //move on to the next chunk
                         }
 

@@ -584,8 +584,8 @@ namespace PRINENOR.Controls
             {
                 string busValue = string.Empty;
                 string datasetValue = tableRow["BusType"].ToString();
-                List<IConfigurationElement> list = Device.FDADeviceConfiguration.GetEnumeration("VA_Bus_Enumeration").Children.ToList();
-                foreach (IConfigurationElement ele in list)
+                List<IConfigurationElement> busEnumItems = Device.FDADeviceConfiguration.GetEnumeration("VA_Bus_Enumeration").Children.ToList();
+                foreach (IConfigurationElement ele in busEnumItems)
                 {
                     EnumItemDefinition enumItem = (EnumItemDefinition)ele;
                     if (enumItem.Value.Equals(datasetValue))

@@ -166,9 +166,9 @@ namespace PRINENOR.Controls
                 {
                     com.quinncurtis.chart2dwpf.ChartCalendar tickStep = new com.quinncurtis.chart2dwpf.ChartCalendar();
 
-                    var list = paramValues[i];
+                    var paramValue = paramValues[i];
 
-                    if (!list.Contains(","))
+                    if (!paramValue.Contains(","))
                     {
                         DPI.Log.Info(string.Format("Datetime is not available for index {0} of {1} data point in Status Monitor",i,variableDefinition.Name));
                         // Stopping early leaves the remaining tick slots null except the last,
@@ -176,7 +176,7 @@ namespace PRINENOR.Controls
                         break;
                     }
 
-                    var diff = list.Split(',')[1];
+                    var diff = paramValue.Split(',')[1];
 
                     tickStep.DateTimeValue = tickValues[i - 1].DateTimeValue.AddMilliseconds(System.Convert.ToDouble(diff));
 

@@ -623,8 +623,8 @@ namespace PRINENOR.Controls.Reports
                     // Table names containing a comma are never added as data sources here.
                     if (!datatableName.Contains(","))
                     {
-                        List<CurrentDatasetData> list = collection[datatableName];
-                        ReportDataSource rds = new ReportDataSource(datatableName, list);
+                        List<CurrentDatasetData> tableData = collection[datatableName];
+                        ReportDataSource rds = new ReportDataSource(datatableName, tableData);
                         e.DataSources.Add(rds);
                     }
                 }
