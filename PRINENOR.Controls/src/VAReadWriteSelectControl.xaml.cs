@@ -595,18 +595,18 @@ namespace PRINENOR.Controls
                 return;
             // SetCommunicationStatus(0) is called before any write path runs.
             this.Device.SetCommunicationStatus(0);
-            bool ret = false;
+            bool actionSucceeded = false;
             //execute action based on configuration action type
             if (null != this.Controller && null != this.Definition && !string.IsNullOrEmpty(this.Definition.ActionType))
             {
                 if (this.Definition.ActionType.Equals("Event"))
                 {
-                    ret = this.Controller.ExecuteEvent(this.Definition);
+                    actionSucceeded = this.Controller.ExecuteEvent(this.Definition);
                 }
                 else if (this.Definition.ActionType.Equals("Operation"))
                 {
-                    ret = this.Controller.ExecuteOperation(this.Definition);
-                    if (ret && !this.Definition.AutoUpdate)
+                    actionSucceeded = this.Controller.ExecuteOperation(this.Definition);
+                    if (actionSucceeded && !this.Definition.AutoUpdate)
                     {
                         // After an operation succeeds without AutoUpdate, the device value is
                         // forced to match so the item stops showing as differing.
@@ -614,10 +614,10 @@ namespace PRINENOR.Controls
                     }
                 }
             }
-            // A successful Event or Operation skips confirmation. ret stays true, so the direct
-            // write below is also skipped.
-            var confirmStatus = ret == true ? StatusCode.Good : ConfirmValueToWrite();
-            if (StatusCode.IsGood(confirmStatus) && this.Definition.AutoUpdate && ret == false)
+            // A successful Event or Operation skips confirmation. actionSucceeded stays true, so
+            // the direct write below is also skipped.
+            var confirmStatus = actionSucceeded == true ? StatusCode.Good : ConfirmValueToWrite();
+            if (StatusCode.IsGood(confirmStatus) && this.Definition.AutoUpdate && actionSucceeded == false)
             {
                 // This item is written through the Controller, which may run extra steps. Every
                 // other item is written directly through Device.Write by name.

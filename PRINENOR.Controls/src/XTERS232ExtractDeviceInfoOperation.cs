@@ -161,7 +161,7 @@ namespace PRINENOR.Controls
         /// </summary>
         private bool SaveDiaLog(out string fileName)
         {
-            var ret = true;
+            var fileChosen = true;
             SaveFileDialog saveFileDialog1 = new SaveFileDialog();
             saveFileDialog1.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
             string fileExtension = ".xte";
@@ -185,10 +185,10 @@ namespace PRINENOR.Controls
             
             if (!saveFileDialog1.ShowDialog().Value)
             {
-                ret = false;
+                fileChosen = false;
             }
             fileName = saveFileDialog1.FileName;
-            return ret;
+            return fileChosen;
         }
 
         /// <summary>

@@ -350,15 +350,15 @@ namespace PRINENOR.Controls.ViewModels
             _FilePath = GetFilePath();
             if (!string.IsNullOrWhiteSpace(_FilePath))
             {
-                List<string> list = ReadLinesFromFile(_FilePath);
-                if (list.Count > 0)
+                List<string> fileLines = ReadLinesFromFile(_FilePath);
+                if (fileLines.Count > 0)
                 {
                     try
                     {
                         // A file with one or two lines passes the count check and then throws here
                         // or on the next read, which the catch below logs.
-                        Description = list[1].Trim();
-                        string[] reportData = list[2].Split(',');
+                        Description = fileLines[1].Trim();
+                        string[] reportData = fileLines[2].Split(',');
                         // The report flag is set first because its setter resets FilePath and
                         // FileType, and the saved values then overwrite them.
                         IsReportEnabled = reportData[0].Trim() == "1";
@@ -367,10 +367,10 @@ namespace PRINENOR.Controls.ViewModels
                         _ReportPrintConfigData.FileName = reportData[3].Trim();
                         _ReportPrintConfigData.FilePath = reportData[4].Trim();
                         _ReportPrintConfigData.Printer = reportData[5].Trim();
-                        list.RemoveRange(0, 3);
+                        fileLines.RemoveRange(0, 3);
                         BatchItems.Clear();
                         var stepNo = 1;
-                        list.ForEach(batchItemData =>
+                        fileLines.ForEach(batchItemData =>
                         {
                             if (string.IsNullOrWhiteSpace(batchItemData))
                             {
@@ -1607,15 +1607,15 @@ namespace PRINENOR.Controls.ViewModels
 
         private List<string> ReadLinesFromFile(string filePath)
         {
-            List<string> list = new List<string>();
+            List<string> fileLines = new List<string>();
             try
             {
                 using (StreamReader streamReader = new StreamReader(filePath))
                 {
                     while (streamReader.Peek() >= 0)
                     {
-                        string s = streamReader.ReadLine();
-                        list.Add(s);
+                        string line = streamReader.ReadLine();
+                        fileLines.Add(line);
                     }
                 }
             }
@@ -1624,7 +1624,7 @@ namespace PRINENOR.Controls.ViewModels
                 Log.ErrorException("ReadLinesFromFile::Exception occurred while reading the file ", ex);
             }
 
-            return list;
+            return fileLines;
         }
 
         /// <summary>
@@ -1686,14 +1686,14 @@ namespace PRINENOR.Controls.ViewModels
                     openFileDialog.Filter = "Macro File(*.dlm)|*.dlm";
                     if (openFileDialog.ShowDialog().Value && !string.IsNullOrEmpty(openFileDialog.FileName))
                     {
-                        List<string> list = ReadLinesFromFile(openFileDialog.FileName);
-                        if (list.Count > 0)
+                        List<string> fileLines = ReadLinesFromFile(openFileDialog.FileName);
+                        if (fileLines.Count > 0)
                         {
                             // Skips the three header lines. A file with fewer than three lines
                             // throws, which leads to the catch below.
-                            list.RemoveRange(0, 3);
+                            fileLines.RemoveRange(0, 3);
                             var itemsToAdd = new List<BatchItem>();
-                            list.ForEach(batchItemData =>
+                            fileLines.ForEach(batchItemData =>
                             {
                                 if (string.IsNullOrWhiteSpace(batchItemData))
                                 {
