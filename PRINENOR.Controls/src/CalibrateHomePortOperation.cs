@@ -26,8 +26,8 @@ namespace PRINENOR.Controls
 
          bool bResult = false;
 
-         string value1 = "43";
-         VAPasswordDialog passwordDialog = new VAPasswordDialog(AppLocalizationConverter.AppResourceProvider, value1, Device.ResourceProvider.GetString("res_EnterHomePortCalibrationPassword"));
+         string validPassword = "43";
+         VAPasswordDialog passwordDialog = new VAPasswordDialog(AppLocalizationConverter.AppResourceProvider, validPassword, Device.ResourceProvider.GetString("res_EnterHomePortCalibrationPassword"));
          // A wrong or cancelled password shows the same failure message as a failed write.
          if (passwordDialog.PwdMatchStatus)
          {

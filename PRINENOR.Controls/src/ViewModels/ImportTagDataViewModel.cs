@@ -333,7 +333,7 @@ namespace PRINENOR.Controls.ViewModels
     /// </summary>
     private bool UpdateTagDataToDatabase(List<MasterTagData> masterTagDataCollection)
     {
-      bool retVal = true; bool replaceTagDataletVal = true; bool mergeTagDataletVal = true; bool changeTagDataletVal = true; bool retnewValVal = true; 
+      bool retVal = true; bool replaceSucceeded = true; bool mergeSucceeded = true; bool changeSucceeded = true; bool insertSucceeded = true; 
       try
       {
         foreach (var masterTagData in masterTagDataCollection)
@@ -341,17 +341,17 @@ namespace PRINENOR.Controls.ViewModels
           switch (masterTagData.DBOperation)
           {
             case DBOperation.REPLACE:
-              replaceTagDataletVal &= ReplaceTagDataset(masterTagData);
+              replaceSucceeded &= ReplaceTagDataset(masterTagData);
               break;
             case  DBOperation.MERGE:
-              mergeTagDataletVal &= MergeTagDataset(masterTagData);
+              mergeSucceeded &= MergeTagDataset(masterTagData);
               break;
             case DBOperation.CHANGE:
               if (!string.IsNullOrEmpty(masterTagData.NewTagName))
-                changeTagDataletVal &= ChangedTagDataset(masterTagData);
+                changeSucceeded &= ChangedTagDataset(masterTagData);
               break;
             case DBOperation.NONE:
-              retnewValVal &= InsertTagDataset(masterTagData);
+              insertSucceeded &= InsertTagDataset(masterTagData);
               break;
           }
         }
@@ -361,7 +361,7 @@ namespace PRINENOR.Controls.ViewModels
         retVal = false;
         DPI.Log.ErrorException(Thread.CurrentThread.ManagedThreadId, Assembly.GetExecutingAssembly().GetName().Name + "." + System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.Name + "." + System.Reflection.MethodBase.GetCurrentMethod().Name, "Exception raised:" + ex.Message, ex);
       }
-      if (replaceTagDataletVal && mergeTagDataletVal != false && changeTagDataletVal != false && retnewValVal != false) { retVal = true; } else { retVal = false; }
+      if (replaceSucceeded && mergeSucceeded != false && changeSucceeded != false && insertSucceeded != false) { retVal = true; } else { retVal = false; }
       return retVal;
     }
 
