@@ -29,18 +29,18 @@ namespace PRINENOR.Controls
                                                                           dataItem => dataItem,
                                                                           (key, value) => new { TableName = key, DataItemColection = value.ToList() }).ToList())
                 {
-                    DataRow data = null;
+                    DataRow groupRow = null;
                     // The Tag table is keyed by the device tag. Every other table is keyed by the
                     // selected dataset ID.
                     if (dataItemGroup.TableName.Equals("Tag"))
                     {
-                        data = _Database.GetRow(dataItemGroup.TableName, "Tag", Device.Identity.DeviceTag, "");
+                        groupRow = _Database.GetRow(dataItemGroup.TableName, "Tag", Device.Identity.DeviceTag, "");
                     }
                     else
                     {
-                        data = _Database.GetRowbyDataSetID(dataItemGroup.TableName, "DatasetID", _SelectedDataSetID);
+                        groupRow = _Database.GetRowbyDataSetID(dataItemGroup.TableName, "DatasetID", _SelectedDataSetID);
                     }
-                    if (data != null)
+                    if (groupRow != null)
                     {
                         foreach (DataItem item in dataItemGroup.DataItemColection)
                         {
@@ -69,20 +69,20 @@ namespace PRINENOR.Controls
                                     // run.
                                     if (item.Name == Constants.Controls.VA_DeviceStatus)
                                     {
-                                        UpdateDeviceStatus(data);
+                                        UpdateDeviceStatus(groupRow);
                                         continue;
                                     }
 
                                     if (item.Name.Equals(Constants.Controls.VA_PositionStatus) || item.Name.Equals(Constants.Controls.VA_SetpointStatus)
                                         || item.Name.Equals(Constants.Controls.VA_TorqueStatus) || item.Name.Equals(Constants.Controls.VA_HydraulicPressureStatus))
                                     {
-                                        UpdateDialStatus(item, data);
+                                        UpdateDialStatus(item, groupRow);
                                         continue;
                                     }
 
                                     // Null columns are skipped, so the control keeps its previous
                                     // value and nothing is counted.
-                                    if (DBNull.Value.Equals(data[item.Definition.TableColumnName]))
+                                    if (DBNull.Value.Equals(groupRow[item.Definition.TableColumnName]))
                                         continue;
 
                                     var configControl = GetControl(item.Name);
@@ -93,11 +93,11 @@ namespace PRINENOR.Controls
                                     //Update version data here
                                     if (item.Name == Constants.Controls.VA_FirmwareDate)
                                     {
-                                        UpdateFirmwareDate(item, data);
+                                        UpdateFirmwareDate(item, groupRow);
                                         continue;
                                     }
 
-                                    var colVal = data[item.Definition.TableColumnName];
+                                    var colVal = groupRow[item.Definition.TableColumnName];
 
                                     if (item.Name == Constants.Controls.VA_ActuatorModeState || item.Name == Constants.Controls.VA_XTERS232ActuatorModeState)
                                     {
@@ -184,7 +184,7 @@ namespace PRINENOR.Controls
                                     // Alarm log columns are replaced with values built from the
                                     // whole row, limited by the stored alarm log count.
                                     if (item.Definition.TableColumnName == "AlarmLogs")
-                                        colVal = GetAlarmLogValues(data, _AlarmLogsCount);
+                                        colVal = GetAlarmLogValues(groupRow, _AlarmLogsCount);
                                     configControl.UpdateDataSetValue(colVal);
                                 }
                             }
@@ -255,8 +255,8 @@ namespace PRINENOR.Controls
                 return;
             }
 
-            DataRow data = _Database.GetRow("Tag", "Tag", Device.Identity.DeviceTag, "");
-            if (data == null)
+            DataRow tagRow = _Database.GetRow("Tag", "Tag", Device.Identity.DeviceTag, "");
+            if (tagRow == null)
             {
                 return;
             }
@@ -277,7 +277,7 @@ namespace PRINENOR.Controls
                     graphCtrl.UpdateChartItem(childGraphDef.Name, true);
                 }
 
-                var tagKey = data["TagKey"].ToString();
+                var tagKey = tagRow["TagKey"].ToString();
                 DataRow paramDataset = null;
                 foreach (var item in graphCtrl.Definition.Children)
                 {
@@ -382,8 +382,8 @@ namespace PRINENOR.Controls
 
         private void UpdateGraphValues()
         {
-            var data = _Database.GetRow("Tag", "Tag", Device.Identity.DeviceTag, "");
-            if (data == null)
+            var tagRow = _Database.GetRow("Tag", "Tag", Device.Identity.DeviceTag, "");
+            if (tagRow == null)
             {
                 return;
             }
@@ -391,7 +391,7 @@ namespace PRINENOR.Controls
             {
                 return;
             }
-            var tagKey = data["TagKey"].ToString();
+            var tagKey = tagRow["TagKey"].ToString();
             (_WidgetController.Widget as AdvancedDiagnosticsWidget).TbControl_Main.SelectedIndex = 0;
             var objBasicChart = (_WidgetController.Widget as AdvancedDiagnosticsWidget).ObjDiagnosticWidgetViewModel.BasicChartOperations;
             // Each widget set maps to one chart type. The as-casts pass null if the chart type
@@ -654,8 +654,8 @@ namespace PRINENOR.Controls
                 Log.Debug(string.Format("LoadDataSetOperation::UpdateFirmwareRevisionValues() : Value is not available in database for {0}", item.Name));
                 return;
             }
-            var data = _Database.GetRowbyDataSetID(item.Definition.TableName, Constants.StandardDataSetColumns.DatasetID, _SelectedDataSetID);
-            if (data == null || DBNull.Value.Equals(data[item.Definition.TableColumnName]))
+            var datasetRow = _Database.GetRowbyDataSetID(item.Definition.TableName, Constants.StandardDataSetColumns.DatasetID, _SelectedDataSetID);
+            if (datasetRow == null || DBNull.Value.Equals(datasetRow[item.Definition.TableColumnName]))
             {
                 Log.Debug(string.Format("LoadDataSetOperation::UpdateFirmwareRevisionValues() : Value is not available in database for {0}", item.Name));
                 return;
@@ -665,7 +665,7 @@ namespace PRINENOR.Controls
             if (Device.Identity.DeviceModel == Constants.DeviceNames.TEC2000 || Device.Identity.DeviceModel == Constants.DeviceNames.TEC2 ||
                 Device.Identity.DeviceModel == Constants.DeviceNames.EHO || Device.Identity.DeviceModel == Constants.DeviceNames.Model500)
             {
-                GetRevisionParameterValues(data);
+                GetRevisionParameterValues(datasetRow);
             }
         }
     }

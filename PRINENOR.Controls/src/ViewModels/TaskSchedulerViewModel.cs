@@ -809,24 +809,24 @@ namespace PRINENOR.Controls.ViewModels
                 PrintConfigurationDialog printConfigurationDialog = new PrintConfigurationDialog(UnityContainer, EventAggregator, ResourceProvider, _SelectedCurrentTask.PrintConfigData);
                 if (_SelectedCurrentTask.PrintConfigData != null && printConfigurationDialog.ViewModel != null && printConfigurationDialog.ViewModel.IsSaved)
                 {
-                    string data = string.Empty;
+                    string taskParameters = string.Empty;
 
                     // Parameters is built as "Print", then ", Save, name, path, printer" when
                     // saving is chosen. Without Print, the text starts with ", ".
                     if (_SelectedCurrentTask.PrintConfigData.IsPrintTo)
                     {
-                        data = "Print";
+                        taskParameters = "Print";
                     }
                     if (_SelectedCurrentTask.PrintConfigData.IsSaveAs)
                     {
-                        data += string.Format(", Save, {0}, {1}, {2}", _SelectedCurrentTask.PrintConfigData.FileName, _SelectedCurrentTask.PrintConfigData.FilePath, _SelectedCurrentTask.PrintConfigData.Printer); ;
-                        data = data.Trim();
+                        taskParameters += string.Format(", Save, {0}, {1}, {2}", _SelectedCurrentTask.PrintConfigData.FileName, _SelectedCurrentTask.PrintConfigData.FilePath, _SelectedCurrentTask.PrintConfigData.Printer); ;
+                        taskParameters = taskParameters.Trim();
                     }
                    
                     // A trailing "." marks the Word format, and any trailing dots are removed for
                     // other formats.
-                    data = printConfigurationDialog.ViewModel.SelectedFileType.Equals("Word Document (*.doc;*.docx)") ? data + "." : data.TrimEnd('.');
-                    _SelectedCurrentTask.Parameters = data;
+                    taskParameters = printConfigurationDialog.ViewModel.SelectedFileType.Equals("Word Document (*.doc;*.docx)") ? taskParameters + "." : taskParameters.TrimEnd('.');
+                    _SelectedCurrentTask.Parameters = taskParameters;
                     _UpdateControlEvent.Publish(new WidgetInfo() { EventName = "OnUpdateTaskEvent", ObjectNode = _SelectedCurrentTask, ObjectInfo = true.ToString() });
                 }
 

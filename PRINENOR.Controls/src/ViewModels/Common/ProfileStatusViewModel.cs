@@ -576,7 +576,7 @@ namespace PRINENOR.Controls.ViewModels.Common
                 {
                     if (item != null)
                     {
-                        int data;
+                        int readValue;
                         switch (item.ToString())
                         {
                             case "VA_PSTStartStatus":
@@ -610,16 +610,16 @@ namespace PRINENOR.Controls.ViewModels.Common
                                 this.FailureCode = GetFailureCodeStatus();
                                 break;
                             case "VA_HydraulicPressureValue":
-                                data = Convert.ToInt32(readResponse.ResultCollection["VA_HydraulicPressureValue"].Value);
-                                ProcessVariable = data.ToString() + " " + _PressureUnit;
+                                readValue = Convert.ToInt32(readResponse.ResultCollection["VA_HydraulicPressureValue"].Value);
+                                ProcessVariable = readValue.ToString() + " " + _PressureUnit;
                                 break;
                             case "VA_TorquePercentage":
-                                data = Convert.ToInt32(readResponse.ResultCollection["VA_TorquePercentage"].Value);
-                                ProcessVariable = data.ToString() + _Device.ResourceProvider.GetString("res_Percentage");
+                                readValue = Convert.ToInt32(readResponse.ResultCollection["VA_TorquePercentage"].Value);
+                                ProcessVariable = readValue.ToString() + _Device.ResourceProvider.GetString("res_Percentage");
                                 break;
                             case "VA_PositionPercentage":
-                                data = Convert.ToInt32(readResponse.ResultCollection["VA_PositionPercentage"].Value);
-                                Position = data.ToString() + _Device.ResourceProvider.GetString("res_Percentage");
+                                readValue = Convert.ToInt32(readResponse.ResultCollection["VA_PositionPercentage"].Value);
+                                Position = readValue.ToString() + _Device.ResourceProvider.GetString("res_Percentage");
                                 break;
 
                         }
