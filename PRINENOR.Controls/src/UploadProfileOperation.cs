@@ -311,10 +311,10 @@ namespace PRINENOR.Controls
             // range throws.
             if (itemValueResultCollection.Count == 2)
             {
-                byte[] byte1 = DateTimeConverterUtility.ConvertIntToByteArray(Convert.ToInt16(itemValueResultCollection[0].Value));
-                byte[] byte2 = DateTimeConverterUtility.ConvertIntToByteArray(Convert.ToInt16(itemValueResultCollection[1].Value));
+                byte[] headerTimeBytes = DateTimeConverterUtility.ConvertIntToByteArray(Convert.ToInt16(itemValueResultCollection[0].Value));
+                byte[] headerDateBytes = DateTimeConverterUtility.ConvertIntToByteArray(Convert.ToInt16(itemValueResultCollection[1].Value));
 
-                byte[] arraybytesTime = byte1.Concat(byte2).ToArray();
+                byte[] arraybytesTime = headerTimeBytes.Concat(headerDateBytes).ToArray();
                 DateTime dev = DateTime.Now;
                 // The joined bytes are reversed before parsing. If the helper returns fewer than 4
                 // bytes, dev keeps the local time, which is then passed to GetDateTime.

@@ -291,7 +291,7 @@ namespace PRINENOR.Controls.Views
         {
             if (!isFirstTimeLoaded)
             {
-                object outValue = null;
+                object ccmMajorRevision = null;
                 if (((Device)Device).Identity.DeviceModel.Equals("M2CP"))
                 {
                     _isFSTImplementedInTEC2Model500 = true;
@@ -301,30 +301,30 @@ namespace PRINENOR.Controls.Views
                 }
                 else
                 {
-                    Device.Read("VA_CCMRevision1", out outValue);
+                    Device.Read("VA_CCMRevision1", out ccmMajorRevision);
                     // A major revision of 0 or less leaves the flag unchanged, so FST entries stay
                     // hidden.
-                    if (Convert.ToInt32(outValue) == 1)
+                    if (Convert.ToInt32(ccmMajorRevision) == 1)
                     {
-                        object outValue2 = null;
-                        Device.Read("VA_CCMRevision2", out outValue2);
+                        object ccmMinorRevision = null;
+                        Device.Read("VA_CCMRevision2", out ccmMinorRevision);
                         // When the minor revision is exactly 0, the patch level decides. Any
                         // higher minor revision qualifies without reading VA_CCMRevision3.
-                        if (Convert.ToInt32(outValue2) == 0)
+                        if (Convert.ToInt32(ccmMinorRevision) == 0)
                         {
-                            object outValue3 = null;
-                            Device.Read("VA_CCMRevision3", out outValue3);
-                            if (Convert.ToInt32(outValue3) >= 5)
+                            object ccmPatchRevision = null;
+                            Device.Read("VA_CCMRevision3", out ccmPatchRevision);
+                            if (Convert.ToInt32(ccmPatchRevision) >= 5)
                             {
                                 _isFSTImplementedInTEC2Model500 = true;
                             }
                         }
-                        else if (Convert.ToInt32(outValue2) > 0)
+                        else if (Convert.ToInt32(ccmMinorRevision) > 0)
                         {
                             _isFSTImplementedInTEC2Model500 = true;
                         }
                     }
-                    else if (Convert.ToInt32(outValue) > 1)
+                    else if (Convert.ToInt32(ccmMajorRevision) > 1)
                     {
                         _isFSTImplementedInTEC2Model500 = true;
                     }
