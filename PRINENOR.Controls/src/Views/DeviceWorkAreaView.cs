@@ -46,8 +46,8 @@ namespace PRINENOR.Controls.Views
                     Part1DataPointsTableControlLayoutScreenElementName = string.Empty,
                     Part2DataPointsTableControlLayoutScreenElementName = string.Empty;
 
-                object responseValue2 = null;
-                object response1_Part1 = null;
+                object part2CurveResponse = null;
+                object part1CurveResponse = null;
 
                 bool resultDirection = true;
                 string timeFormat = "MM/dd/yyyy HH:mm:ss";
@@ -447,42 +447,42 @@ namespace PRINENOR.Controls.Views
                     #region XTERS232 PST Profile
                     if (IsReferencePSTProfile)
                     {
-                        readResult1 = Device.Read("VA_XTERS232PST_Part1_Curve_Reference", out response1_Part1);
+                        readResult1 = Device.Read("VA_XTERS232PST_Part1_Curve_Reference", out part1CurveResponse);
                         // Pauses one second between the two serial reads, which keeps the second
                         // request one second behind the first.
                         Thread.Sleep(1000);
-                        readResult3 = Device.Read("VA_XTERS232PST_Part2_Curve_Reference", out responseValue2);
+                        readResult3 = Device.Read("VA_XTERS232PST_Part2_Curve_Reference", out part2CurveResponse);
                     }
                     else
                     {
-                        readResult1 = Device.Read("VA_XTERS232PST_Part1_Curve_" + CurveIdToLoad.ToString(), out response1_Part1);
+                        readResult1 = Device.Read("VA_XTERS232PST_Part1_Curve_" + CurveIdToLoad.ToString(), out part1CurveResponse);
                         Thread.Sleep(1000);
-                        readResult3 = Device.Read("VA_XTERS232PST_Part2_Curve_" + CurveIdToLoad.ToString(), out responseValue2);
+                        readResult3 = Device.Read("VA_XTERS232PST_Part2_Curve_" + CurveIdToLoad.ToString(), out part2CurveResponse);
                     }
                     if (StatusCode.IsGood(readResult1) && StatusCode.IsGood(readResult3))
                     {
                         // Only the Part2 response is type-checked. A non-byte[] Part1 makes
-                        // response1_Part1_Buffer null and throws on Count, which the catch turns
+                        // part1CurveBuffer null and throws on Count, which the catch turns
                         // into false.
-                        if (responseValue2 is byte[])
+                        if (part2CurveResponse is byte[])
                         {
 
-                            byte[] responseValue2Buffer = responseValue2 as byte[];
-                            byte[] response1_Part1_Buffer = response1_Part1 as byte[];
+                            byte[] part2CurveBuffer = part2CurveResponse as byte[];
+                            byte[] part1CurveBuffer = part1CurveResponse as byte[];
 
                             // Both parts must be exactly 128 bytes. Bytes 100 onward of Part2
                             // carry the date and the direction, so only offsets below 100 are
                             // treated as data points, giving 50 points per part.
-                            if (responseValue2Buffer.Count() == 128 && response1_Part1_Buffer.Count() == 128)
+                            if (part2CurveBuffer.Count() == 128 && part1CurveBuffer.Count() == 128)
                             {
                                 int pairCountPart1 = 0;
-                                for (int j = 0; j < response1_Part1_Buffer.Count(); j = j + 2)
+                                for (int j = 0; j < part1CurveBuffer.Count(); j = j + 2)
                                 {
 
                                     // Int32.Parse is used here, not TryParse, but a 4-digit hex
                                     // string from two bytes always parses. Values are taken as-is,
                                     // with no division by 10, unlike Modbus.
-                                    int actualValue = Int32.Parse(BitConverter.ToString(new[] { response1_Part1_Buffer[j], response1_Part1_Buffer[j + 1] }).Replace("-", string.Empty), System.Globalization.NumberStyles.HexNumber);
+                                    int actualValue = Int32.Parse(BitConverter.ToString(new[] { part1CurveBuffer[j], part1CurveBuffer[j + 1] }).Replace("-", string.Empty), System.Globalization.NumberStyles.HexNumber);
                                     if (actualValue != 0 && j < 100.0f)
                                     {
                                         if (dicDataPointValues_Part1.ContainsKey(pairCountPart1))
@@ -497,10 +497,10 @@ namespace PRINENOR.Controls.Views
                                     pairCountPart1 = pairCountPart1 + 1;
                                 }
                                 pairCountPart1 = 0;
-                                for (int i = 0; i < responseValue2Buffer.Count(); i = i + 2)
+                                for (int i = 0; i < part2CurveBuffer.Count(); i = i + 2)
                                 {
 
-                                    int actualValue = Int32.Parse(BitConverter.ToString(new[] { responseValue2Buffer[i], responseValue2Buffer[i + 1] }).Replace("-", string.Empty), System.Globalization.NumberStyles.HexNumber);
+                                    int actualValue = Int32.Parse(BitConverter.ToString(new[] { part2CurveBuffer[i], part2CurveBuffer[i + 1] }).Replace("-", string.Empty), System.Globalization.NumberStyles.HexNumber);
                                     if (actualValue != 0 && i < 100.0f)
                                     {
                                         if (dicDataPointValues_Part2.ContainsKey(pairCountPart1))
@@ -517,17 +517,17 @@ namespace PRINENOR.Controls.Views
 
                                 // The date and time bytes are BCD. Each byte's hex text is its
                                 // decimal digits, so 0x12 reads as "12" for month 12.
-                                string receivedMonth = responseValue2Buffer[100].ToString("X").PadLeft(2, '0');//month
-                                string receivedDay = responseValue2Buffer[101].ToString("X").PadLeft(2, '0');  //day
+                                string receivedMonth = part2CurveBuffer[100].ToString("X").PadLeft(2, '0');//month
+                                string receivedDay = part2CurveBuffer[101].ToString("X").PadLeft(2, '0');  //day
                                 int yearPart = 00;
                                 // The year byte is also BCD, in years after 2000. If it holds a
                                 // non-decimal nibble, TryParse fails, leaving yearPart at 0, which
                                 // gives year 2000.
-                                Int32.TryParse(responseValue2Buffer[102].ToString("X"), out yearPart);
+                                Int32.TryParse(part2CurveBuffer[102].ToString("X"), out yearPart);
                                 string receivedYear = Convert.ToString(2000 + yearPart);
-                                string receivedSecUnit = responseValue2Buffer[103].ToString("X").PadLeft(2, '0');
-                                string receivedMinutes = responseValue2Buffer[104].ToString("X").PadLeft(2, '0');
-                                string receivedHour = responseValue2Buffer[105].ToString("X").PadLeft(2, '0');
+                                string receivedSecUnit = part2CurveBuffer[103].ToString("X").PadLeft(2, '0');
+                                string receivedMinutes = part2CurveBuffer[104].ToString("X").PadLeft(2, '0');
+                                string receivedHour = part2CurveBuffer[105].ToString("X").PadLeft(2, '0');
 
 
                                 DateTime curveSavedTimeInfo = new DateTime();
@@ -548,7 +548,7 @@ namespace PRINENOR.Controls.Views
                                 }
                                 // Byte 113 is the stroke direction flag, and 1 means actuator
                                 // closed.
-                                if (Convert.ToString(responseValue2Buffer[113]) == "1")
+                                if (Convert.ToString(part2CurveBuffer[113]) == "1")
                                 {
                                     resultDirection = true;
                                 }
@@ -560,7 +560,7 @@ namespace PRINENOR.Controls.Views
 
                                 // The serial axis length is read from bytes 2 and 3 of Part2, in
                                 // tenths, not computed from the data point maxima.
-                                xAxisMax = Int32.Parse(BitConverter.ToString(new[] { responseValue2Buffer[2], responseValue2Buffer[3] }).Replace("-", string.Empty), System.Globalization.NumberStyles.HexNumber);
+                                xAxisMax = Int32.Parse(BitConverter.ToString(new[] { part2CurveBuffer[2], part2CurveBuffer[3] }).Replace("-", string.Empty), System.Globalization.NumberStyles.HexNumber);
 
                                 // Values above 300 (30.0) are rounded up to a multiple of 10 and
                                 // then scaled down by 10. For example 347 becomes 350 and then 35.
