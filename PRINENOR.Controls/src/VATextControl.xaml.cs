@@ -167,15 +167,15 @@ namespace PRINENOR.Controls
                 // and communication must be Online.
                 if (Definition.RangeDependantEnumItem != null && !((Device as DeviceUI).IsDataBaseNodeSelected) && !String.IsNullOrEmpty(Definition.RangeDependantEnumItem) && Device != null && DataItem != null && Device.DataSource != null && Device.DataSource.GetCommunicationStatus() == CommunicationStatus.Online)
                 {
-                    object data;
+                    object rangeValue;
 
                     // The raw value is converted to int and matched against the enumeration item
                     // values; the matching item's Name becomes the shown unit. For example, a read
                     // value of 3 selects the item whose Value is "3".
-                    if (StatusCode.IsGood(Device.Read(Definition.RangeDependantEnumItem, out data)) && data != null)
+                    if (StatusCode.IsGood(Device.Read(Definition.RangeDependantEnumItem, out rangeValue)) && rangeValue != null)
                     {
                         EnumDataItem enumDataItem = new EnumDataItem((VariableDefinition)Device.FDADeviceConfiguration.GetDataItemTag(Definition.RangeDependantEnumItem), Device, Device.ResourceProvider);
-                        EnumItemDefinition enumItem = GetEnumItem(enumDataItem.EnumerationDefinition.Name, Convert.ToInt32(data));
+                        EnumItemDefinition enumItem = GetEnumItem(enumDataItem.EnumerationDefinition.Name, Convert.ToInt32(rangeValue));
                         SetUnitDataItem(enumItem.Name);
                     }
                 }

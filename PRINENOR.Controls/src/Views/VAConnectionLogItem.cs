@@ -527,25 +527,25 @@ namespace PRINENOR.Controls.Views
                     case "Analoginput2outofrange":
                     case "LDMlinkfail":
                     case "MotorFrequentlyRunningAlarm":
-                        string trueFalse1 = bitString.Substring(0, 1);
-                        if (trueFalse1.Equals("0"))
+                        string alarmBit = bitString.Substring(0, 1);
+                        if (alarmBit.Equals("0"))
                             returnMsg = device.ResourceProvider.GetString(enumItem.AlertMessage) + " " + device.ResourceProvider.GetString("res_NotActive");
                         else
                             returnMsg = device.ResourceProvider.GetString(enumItem.AlertMessage) + " " + device.ResourceProvider.GetString("res_Active");
                         // Setting Black does not reset the text weight. Only the Red path changes
                         // EventTextWeight.
-                        EventForecolor = trueFalse1.Equals("1") ? "Red" : "Black";
+                        EventForecolor = alarmBit.Equals("1") ? "Red" : "Black";
                         break;
                     case "RDM1FAILEDSELFTEST":
                     case "RDM2FAILEDSELFTEST":
                     case "APDFailedSelfTest":
                     case "LDMFAILEDSELFTEST":
-                        string trueFalse2 = bitString.Substring(0, 1);
-                        if (trueFalse2.Equals("0"))
+                        string selfTestBit = bitString.Substring(0, 1);
+                        if (selfTestBit.Equals("0"))
                             returnMsg = device.ResourceProvider.GetString(enumItem.AlertMessage) + " " + device.ResourceProvider.GetString("res_PassedSelfTest");
                         else
                             returnMsg = device.ResourceProvider.GetString(enumItem.AlertMessage) + " " + device.ResourceProvider.GetString("res_FailedSelfTest");
-                        EventForecolor = trueFalse2.Equals("1") ? "Red" : "Black";
+                        EventForecolor = selfTestBit.Equals("1") ? "Red" : "Black";
                         break;
                     case "ACorDCpower":
                         returnMsg = bitString.Substring(0, 1).Equals("0") ? device.ResourceProvider.GetString("res_ACPresent") : device.ResourceProvider.GetString("res_ACNotpresent");
@@ -555,14 +555,14 @@ namespace PRINENOR.Controls.Views
                         returnMsg = bitString.Substring(0, 1).Equals("0") ? device.ResourceProvider.GetString("res_ValveStoppedParam1") : device.ResourceProvider.GetString("res_ValveStartedParam1");
                         break;
                     case "ACTUATORFAIL":
-                        string trueFalse3 = bitString.Substring(0, 1);
-                        returnMsg = trueFalse3.Equals("0") ? device.ResourceProvider.GetString("res_ActuatorFailNotActive") : device.ResourceProvider.GetString("res_ActuatorFailActive");
-                        EventForecolor = trueFalse3.Equals("1") ? "Red" : "Black";
+                        string actuatorFailBit = bitString.Substring(0, 1);
+                        returnMsg = actuatorFailBit.Equals("0") ? device.ResourceProvider.GetString("res_ActuatorFailNotActive") : device.ResourceProvider.GetString("res_ActuatorFailActive");
+                        EventForecolor = actuatorFailBit.Equals("1") ? "Red" : "Black";
                         break;
                     case "LIMITSARENOTSET":
-                        string trueFalse4 = bitString.Substring(0, 1);
-                        returnMsg = trueFalse4.Equals("0") ? device.ResourceProvider.GetString("res_TheLimitsSet") : device.ResourceProvider.GetString("res_TheLimitsNOTset");
-                        EventForecolor = trueFalse4.Equals("1") ? "Red" : "Black";
+                        string limitsNotSetBit = bitString.Substring(0, 1);
+                        returnMsg = limitsNotSetBit.Equals("0") ? device.ResourceProvider.GetString("res_TheLimitsSet") : device.ResourceProvider.GetString("res_TheLimitsNOTset");
+                        EventForecolor = limitsNotSetBit.Equals("1") ? "Red" : "Black";
                         break;
                     case "BatteryModestatus":
                         returnMsg = bitString.Substring(0, 1).Equals("0") ? device.ResourceProvider.GetString("res_ACMode") : device.ResourceProvider.GetString("res_BatteryModeEvent");

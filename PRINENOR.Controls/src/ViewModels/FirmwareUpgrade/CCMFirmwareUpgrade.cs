@@ -373,7 +373,7 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
             FWD_RESULT fwdResult = new FWD_RESULT();
             int fileMaxLength = 0x007D000;
             byte[] buffer = new byte[fileMaxLength];
-            byte[] buffer1 = new byte[128];
+            byte[] blockBuffer = new byte[128];
             int startAddress = 0;
             bool set_base = true;
             int InitialAppAddress = 0x001000;
@@ -407,7 +407,7 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                     // starts.
                     for (int i = 0; i < 128; i++)
                     {
-                        buffer1[i] = buffer[i + startAddress];
+                        blockBuffer[i] = buffer[i + startAddress];
                     }
 
                     // The device is switched to the boot loader before any block is sent. A
@@ -423,7 +423,7 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                         // FinalAddress, which is the last writable address.
                         statusCode = DeviceObject.WriteFC100Upgrade( new OperationContext() { Priority = 1 },
                                                                         5,
-                                                                        buffer1,
+                                                                        blockBuffer,
                                                                         startAddress,
                                                                         set_base,
                                                                         IsApplicationUpgrade,
@@ -480,12 +480,12 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                         {
                             for (int i = 0; i < 128; i++)
                             {
-                                buffer1[i] = buffer[i + startAddress];
+                                blockBuffer[i] = buffer[i + startAddress];
                             }
 
                             statusCode = DeviceObject.WriteFC100Upgrade( new OperationContext() { Priority = 1 },
                                                                             5,
-                                                                            buffer1,
+                                                                            blockBuffer,
                                                                             startAddress,
                                                                             set_base,
                                                                             IsApplicationUpgrade,
@@ -695,7 +695,7 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
             int fileMaxLength = 0x01000;
             int startAddress = 0;
             bool set_base = true;
-            byte[] buffer1 = new byte[128];
+            byte[] blockBuffer = new byte[128];
             byte[] buffer = new byte[fileMaxLength];
 
             int c = 0;
@@ -730,14 +730,14 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                     {
                         for (int i = 0; i < 128; i++)
                         {
-                            buffer1[i] = buffer[i + startAddress];
+                            blockBuffer[i] = buffer[i + startAddress];
                         }
 
                         // Unlike the application writes, these use a default OperationContext with
                         // no priority set.
                         statusCode = DeviceObject.WriteFC100Upgrade( new OperationContext(),
                                                                         5,
-                                                                        buffer1,
+                                                                        blockBuffer,
                                                                         startAddress,
                                                                         set_base,
                                                                         IsBootloaderUpgrade,
@@ -782,12 +782,12 @@ namespace PRINENOR.Controls.ViewModels.FirmwareUpgrade
                         {
                             for (int i = 0; i < 128; i++)
                             {
-                                buffer1[i] = buffer[i + startAddress];
+                                blockBuffer[i] = buffer[i + startAddress];
                             }
 
                             statusCode = DeviceObject.WriteFC100Upgrade( new OperationContext(),
                                                                             5,
-                                                                            buffer1,
+                                                                            blockBuffer,
                                                                             startAddress,
                                                                             set_base,
                                                                             IsBootloaderUpgrade,
