@@ -2594,21 +2594,21 @@ namespace PRINENOR.Controls
             else
             {
 
-                string value = ResourceProvider.GetString("res_" + TaskTypes.ExtractDeviceInfo);
-                TaskList.Add(value);
-                value = ResourceProvider.GetString("res_" + TaskTypes.ReadMaxTorque);
-                TaskList.Add(value);
-                value = ResourceProvider.GetString("res_" + TaskTypes.PST);
-                TaskList.Add(value);
+                string taskName = ResourceProvider.GetString("res_" + TaskTypes.ExtractDeviceInfo);
+                TaskList.Add(taskName);
+                taskName = ResourceProvider.GetString("res_" + TaskTypes.ReadMaxTorque);
+                TaskList.Add(taskName);
+                taskName = ResourceProvider.GetString("res_" + TaskTypes.PST);
+                TaskList.Add(taskName);
 
-                value = ResourceProvider.GetString("res_" + TaskTypes.FST);
-                TaskList.Add(value);
+                taskName = ResourceProvider.GetString("res_" + TaskTypes.FST);
+                TaskList.Add(taskName);
 
-                value = ResourceProvider.GetString("res_" + TaskTypes.PST_Baseline);
-                TaskList.Add(value);
+                taskName = ResourceProvider.GetString("res_" + TaskTypes.PST_Baseline);
+                TaskList.Add(taskName);
 
-                value = ResourceProvider.GetString("res_" + TaskTypes.PST_Normal);
-                TaskList.Add(value);
+                taskName = ResourceProvider.GetString("res_" + TaskTypes.PST_Normal);
+                TaskList.Add(taskName);
             }
             //Load frequency list from enum,  enum frequency should in proper order based on UI dropdown
             _FrequencyList = new ObservableCollection<string>() { ResourceProvider.GetString("res_Daily"), ResourceProvider.GetString("res_Weekly"), ResourceProvider.GetString("res_Monthly"), ResourceProvider.GetString("res_Yearly"), ResourceProvider.GetString("res_Once") };
