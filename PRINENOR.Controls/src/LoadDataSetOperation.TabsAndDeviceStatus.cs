@@ -504,23 +504,23 @@ namespace PRINENOR.Controls
 
         private void UpdateRTSDeviceStatus(VAColorStateControl dashBoardTabHeaderControl, IControl control, DataRow tableRow)
         {
-            // A missing or incomplete VA_GlobalStatus definition leaves result at 0, which shows
-            // Ready.
-            object value = null;
-            int result = 0;
+            // A missing or incomplete VA_GlobalStatus definition leaves globalStatus at 0, which
+            // shows Ready.
+            object storedGlobalStatus = null;
+            int globalStatus = 0;
             DataItem dataItem = GetDataItem("VA_GlobalStatus");
             if (dataItem != null && dataItem.Definition != null && !string.IsNullOrWhiteSpace(dataItem.Definition.TableName) && !string.IsNullOrWhiteSpace(dataItem.Definition.TableColumnName))
             {
                 // A DBNull here is treated like a missing value.
-                value = tableRow[dataItem.Definition.TableColumnName];
+                storedGlobalStatus = tableRow[dataItem.Definition.TableColumnName];
             }
-            if (value != null && !DBNull.Value.Equals(value))
+            if (storedGlobalStatus != null && !DBNull.Value.Equals(storedGlobalStatus))
             {
-                result = Convert.ToInt16(value);
+                globalStatus = Convert.ToInt16(storedGlobalStatus);
             }
             // Code 0 shows Ready on the image control but Good on the tab header. Codes outside
             // 0–4 change neither control.
-            switch (result)
+            switch (globalStatus)
             {
                 case 0:
                     control.UpdateDataSetValue("Ready");
