@@ -953,13 +953,13 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess {
         /// </summary>
         public DataTable GetMemberDataList(int topNum, string sqlFilter, string orderBy) {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
             
             //验证SQL文安全性
-            if(upperFilter.StartsWith("WHERE")) {
+            if(sqlFilterUpper.StartsWith("WHERE")) {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }	
-            if(upperFilter.StartsWith("AND")) {
+            if(sqlFilterUpper.StartsWith("AND")) {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
 
@@ -988,13 +988,13 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess {
         public DataTable GetMemberDataList(string sqlFilter, string orderBy) {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
 
-            string upperFilter = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
             
             //验证SQL文安全性
-            if(upperFilter.StartsWith("WHERE")) {
+            if(sqlFilterUpper.StartsWith("WHERE")) {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }	
-            if(upperFilter.StartsWith("AND")) {
+            if(sqlFilterUpper.StartsWith("AND")) {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
 
@@ -1023,13 +1023,13 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess {
             int currPage, int pageSize, string sqlFilter, string orderBy) {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
 
-            string upperFilter = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
             //验证SQL文安全性
-            if(upperFilter.StartsWith("WHERE")) {
+            if(sqlFilterUpper.StartsWith("WHERE")) {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }	
-            if(upperFilter.StartsWith("AND")) {
+            if(sqlFilterUpper.StartsWith("AND")) {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
 
@@ -1061,13 +1061,13 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess {
             try {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
 
-                string upperFilter = sqlFilter.ToUpper().Trim();
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
                 //验证SQL文安全性
-                if(upperFilter.StartsWith("WHERE")) {
+                if(sqlFilterUpper.StartsWith("WHERE")) {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }	
-                if(upperFilter.StartsWith("AND")) {
+                if(sqlFilterUpper.StartsWith("AND")) {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
                 //获取数量
@@ -1095,14 +1095,14 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess {
             {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
 
-                string upperFilter = sqlFilter.ToUpper().Trim();
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
                 //验证SQL文安全性
-                if (upperFilter.StartsWith("WHERE"))
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (upperFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -38,9 +38,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
         {
             //处理参数
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (upperFilter.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+            if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
             string sqlCommand = SQL_GETLIST;
             if (!string.IsNullOrEmpty(sqlFilter))
             {
@@ -69,9 +69,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
 		{
 			//处理参数
 			sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-			string upperFilter = sqlFilter.ToUpper().Trim();
-			if (upperFilter.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-			if (upperFilter.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+			if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
             string _sqlQuery = "(" + SQL_GETLIST + ")";	
 			//生成输入参数的实例
@@ -105,9 +105,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
             {
                 //处理参数
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-                if (upperFilter.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+                if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
                 if (!string.IsNullOrEmpty(sqlFilter))
                 {
                     sqlFilter = "WHERE " + sqlFilter;

@@ -153,11 +153,11 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Appointment {
 
         public DataTable GetDataList(string sqlFilter, string orderBy) {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE")) {
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (upperFilter.StartsWith("AND")) {
+            if (sqlFilterUpper.StartsWith("AND")) {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
             string commandText = this.SQL_GETLIST;
@@ -178,11 +178,11 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Appointment {
 
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy) {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE")) {
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (upperFilter.StartsWith("AND")) {
+            if (sqlFilterUpper.StartsWith("AND")) {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
             SqlParameter[] parameterArray = new SqlParameter[] { SQLHelper.MakeInParam("@TableName", SqlDbType.VarChar, Tb_Prefix + "Service_Appointments"), SQLHelper.MakeInParam("@SqlFilter", SqlDbType.VarChar, sqlFilter), SQLHelper.MakeInParam("@KeyFieldName", SqlDbType.VarChar, "RID"), SQLHelper.MakeInParam("@OrderBy", SqlDbType.VarChar, orderBy), SQLHelper.MakeInParam("@PageIndex", SqlDbType.Int, currPage), SQLHelper.MakeInParam("@PageSize", SqlDbType.Int, pageSize) };
@@ -198,11 +198,11 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Appointment {
         public int GetDataListCnt(string sqlFilter) {
             try {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE")) {
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE")) {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (upperFilter.StartsWith("AND")) {
+                if (sqlFilterUpper.StartsWith("AND")) {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
                 if (!string.IsNullOrEmpty(sqlFilter)) {
@@ -218,11 +218,11 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Appointment {
 
         public DataTable GetAppointmentStatDataList(string sqlFilter, string orderBy) {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE")) {
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (upperFilter.StartsWith("AND")) {
+            if (sqlFilterUpper.StartsWith("AND")) {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
             string commandText = this.SQL_GET_APPOINTMENT_STATINFO;

@@ -456,13 +456,13 @@ public class ChargeItem : DAOBase
 	public DataTable GetDataList(string sqlFilter ,string orderBy )
 	{
 		sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-        string upperFilter = sqlFilter.ToUpper().Trim();							
-		if (upperFilter.StartsWith("WHERE"))
+        string sqlFilterUpper = sqlFilter.ToUpper().Trim();							
+		if (sqlFilterUpper.StartsWith("WHERE"))
 		{
 			throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 		}
 			
-		if (upperFilter.StartsWith("AND"))
+		if (sqlFilterUpper.StartsWith("AND"))
 		{
 			throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 		}		  
@@ -491,13 +491,13 @@ public class ChargeItem : DAOBase
     public DataTable GetDataList(string sqlFilter, string orderBy, SqlTransaction trans)
     {
         sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-        string upperFilter = sqlFilter.ToUpper().Trim();
-        if (upperFilter.StartsWith("WHERE"))
+        string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+        if (sqlFilterUpper.StartsWith("WHERE"))
         {
             throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
         }
 
-        if (upperFilter.StartsWith("AND"))
+        if (sqlFilterUpper.StartsWith("AND"))
         {
             throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
         }
@@ -531,11 +531,11 @@ public class ChargeItem : DAOBase
 	public DataTable GetDataList(int currPage,int pageSize,string sqlFilter ,string orderBy)
 	{
 		sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-        string upperFilter = sqlFilter.ToUpper().Trim();							
-		if (upperFilter.StartsWith("WHERE"))
+        string sqlFilterUpper = sqlFilter.ToUpper().Trim();							
+		if (sqlFilterUpper.StartsWith("WHERE"))
 			throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 				
-		if (upperFilter.StartsWith("AND"))
+		if (sqlFilterUpper.StartsWith("AND"))
 			throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");		  
 		
 		// 存储过程的参数
@@ -569,11 +569,11 @@ public class ChargeItem : DAOBase
 		try
 		{
 			sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();							
-			if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();							
+			if (sqlFilterUpper.StartsWith("WHERE"))
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 				
-			if (upperFilter.StartsWith("AND"))
+			if (sqlFilterUpper.StartsWith("AND"))
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");		      
 		
 			if (!string.IsNullOrEmpty(sqlFilter))
@@ -662,13 +662,13 @@ public class ChargeItem : DAOBase
 	public DataTable GetTopXDataList(int topNumber ,string sqlFilter ,string orderBy )
 	{
 		sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-        string upperFilter = sqlFilter.ToUpper().Trim();							
-		if (upperFilter.StartsWith("WHERE"))
+        string sqlFilterUpper = sqlFilter.ToUpper().Trim();							
+		if (sqlFilterUpper.StartsWith("WHERE"))
 		{
 			throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 		}
 			
-		if (upperFilter.StartsWith("AND"))
+		if (sqlFilterUpper.StartsWith("AND"))
 		{
 			throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 		}
@@ -699,13 +699,13 @@ public class ChargeItem : DAOBase
     public DataTable GetDataList_With_Stock(int topNumber, string rangeLimitSQL, string localShopCode, string sqlFilter, string orderBy)
     {
         sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-        string upperFilter = sqlFilter.ToUpper().Trim();
-        if (upperFilter.StartsWith("WHERE"))
+        string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+        if (sqlFilterUpper.StartsWith("WHERE"))
         {
             throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
         }
 
-        if (upperFilter.StartsWith("AND"))
+        if (sqlFilterUpper.StartsWith("AND"))
         {
             throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
         }
@@ -744,11 +744,11 @@ public class ChargeItem : DAOBase
     public DataTable GetDataList_With_Spec(int currPage, int pageSize, string sqlFilter, string orderBy)
     {
         sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-        string upperFilter = sqlFilter.ToUpper().Trim();
-        if (upperFilter.StartsWith("WHERE"))
+        string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+        if (sqlFilterUpper.StartsWith("WHERE"))
             throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 
-        if (upperFilter.StartsWith("AND"))
+        if (sqlFilterUpper.StartsWith("AND"))
             throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
         // 存储过程的参数
@@ -782,11 +782,11 @@ public class ChargeItem : DAOBase
         try
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             if (!string.IsNullOrEmpty(sqlFilter))

@@ -123,12 +123,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Charge
 		public DataTable GetDataList(string sqlFilter, string orderBy)
 		{
 			sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-			string upperFilter = sqlFilter.ToUpper().Trim();
-			if (upperFilter.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if (upperFilter.StartsWith("AND"))
+			if (sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -162,12 +162,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Charge
 		public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
 		{
 			sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-			string upperFilter = sqlFilter.ToUpper().Trim();
-			if (upperFilter.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if (upperFilter.StartsWith("AND"))
+			if (sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -206,12 +206,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Charge
 			try
 			{
 				sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-				string upperFilter = sqlFilter.ToUpper().Trim();
-				if (upperFilter.StartsWith("WHERE"))
+				string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+				if (sqlFilterUpper.StartsWith("WHERE"))
 				{
 					throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 				}
-				if (upperFilter.StartsWith("AND"))
+				if (sqlFilterUpper.StartsWith("AND"))
 				{
 					throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 				}
@@ -308,12 +308,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Charge
 			try
 			{
 				sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-				string upperFilter = sqlFilter.ToUpper().Trim();
-				if (upperFilter.StartsWith("WHERE"))
+				string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+				if (sqlFilterUpper.StartsWith("WHERE"))
 				{
 					throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 				}
-				if (upperFilter.StartsWith("AND"))
+				if (sqlFilterUpper.StartsWith("AND"))
 				{
 					throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 				}

@@ -179,10 +179,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if(upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if(sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");            
             string strSql = SQL_GETLIST;
             if ((sqlFilter != null) && (sqlFilter != string.Empty))
@@ -214,10 +214,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if(upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if(sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");                           
             SqlParameter[] sqlParms = new SqlParameter[]{
                                    SQLHelper.MakeInParam("@TableName",SqlDbType.VarChar,"va_ChargeBook_Item"),
@@ -247,10 +247,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
             try
             {
                 sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if(upperFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if(sqlFilterUpper.StartsWith("WHERE"))
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-                if (upperFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");    
                 if ((sqlFilter != null) && (sqlFilter != string.Empty))
                 {

@@ -220,12 +220,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
 		public DataTable GetDataList(string sqlFilter, string orderBy)
 		{
 			sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-			string upperFilter = sqlFilter.ToUpper().Trim();
-			if (upperFilter.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if (upperFilter.StartsWith("AND"))
+			if (sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -258,12 +258,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
 		public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
 		{
 			sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-			string upperFilter = sqlFilter.ToUpper().Trim();
-			if (upperFilter.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if (upperFilter.StartsWith("AND"))
+			if (sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -302,12 +302,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
 			try
 			{
 				sqlFilter = (sqlFilter == null ? String.Empty : sqlFilter);
-				string upperFilter = sqlFilter.ToUpper().Trim();
-				if (upperFilter.StartsWith("WHERE"))
+				string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+				if (sqlFilterUpper.StartsWith("WHERE"))
 				{
 					throw new System.Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 				}
-				if (upperFilter.StartsWith("AND"))
+				if (sqlFilterUpper.StartsWith("AND"))
 				{
 					throw new System.Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 				}

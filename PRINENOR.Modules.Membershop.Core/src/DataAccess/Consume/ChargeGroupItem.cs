@@ -213,10 +213,10 @@ LEFT JOIN va_ChargeItem_Specs specs on (dict.RID=specs.ItemID AND g.Item_SpecCod
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             string cmdText = SQL_GETLIST;
@@ -252,10 +252,10 @@ LEFT JOIN va_ChargeItem_Specs specs on (dict.RID=specs.ItemID AND g.Item_SpecCod
             try
             {
                 sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-                if (upperFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 if (!string.IsNullOrEmpty(sqlFilter))
                 {

@@ -168,10 +168,10 @@ entity.DeviceID=dr["DeviceID"].ToString();
 		public DataTable GetDataList(string sqlFilter, string orderBy)
 		{
 			sqlFilter  = (sqlFilter == null ? string.Empty : sqlFilter);
-			string upperFilter = sqlFilter.ToUpper().Trim();
-			if(upperFilter.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if(sqlFilterUpper.StartsWith("WHERE"))
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-			if(upperFilter.StartsWith("AND"))
+			if(sqlFilterUpper.StartsWith("AND"))
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			
 			string cmdText = SQL_GETLIST;
@@ -202,10 +202,10 @@ entity.DeviceID=dr["DeviceID"].ToString();
 		public DataTable GetDataList(int currPage, int pageSize, string sqlFilter,  string orderBy)
 		{
 			sqlFilter  = (sqlFilter == null ? string.Empty : sqlFilter);
-			string upperFilter = sqlFilter.ToUpper().Trim();
-			if(upperFilter.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if(sqlFilterUpper.StartsWith("WHERE"))
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-			if(upperFilter.StartsWith("AND"))
+			if(sqlFilterUpper.StartsWith("AND"))
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			
 			SqlParameter[] prams = {
@@ -237,10 +237,10 @@ entity.DeviceID=dr["DeviceID"].ToString();
 			try
             {
                 sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-                if (upperFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 if (!string.IsNullOrEmpty(sqlFilter))
                 {
@@ -267,10 +267,10 @@ entity.DeviceID=dr["DeviceID"].ToString();
 		public DataTable GetTopXDataList(int topNum, string sqlFilter, string orderBy)
 		{
 			sqlFilter = (sqlFilter == null ? string.Empty : sqlFilter);
-			string upperFilter = sqlFilter.ToUpper().Trim();
-			if(upperFilter.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if(sqlFilterUpper.StartsWith("WHERE"))
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-			if(upperFilter.StartsWith("AND"))
+			if(sqlFilterUpper.StartsWith("AND"))
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			
 			string cmdText = string.Format(SQL_GET_TOPX_LIST,topNum.ToString());

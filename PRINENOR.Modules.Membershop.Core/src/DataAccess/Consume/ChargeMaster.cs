@@ -329,12 +329,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
         {
             // 限制只能以 sqlFilter 的条件格式传入
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (upperFilter.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -372,12 +372,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
         {
             // 限制只能以 sqlFilter 的条件格式传入
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (upperFilter.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -410,12 +410,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                else if (upperFilter.StartsWith("AND"))
+                else if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -544,12 +544,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
         {
             // 限制只能以 sqlFilter 的条件格式传入
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (upperFilter.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -585,12 +585,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Consume
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                else if (upperFilter.StartsWith("AND"))
+                else if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -148,12 +148,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.DayAccount
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))//防止过滤条件的值以"where"开头
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))//防止过滤条件的值以"where"开头
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (upperFilter.StartsWith("AND"))//防止过滤条件的值以"and"开头
+            else if (sqlFilterUpper.StartsWith("AND"))//防止过滤条件的值以"and"开头
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -190,12 +190,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.DayAccount
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))//防止过滤条件的值以"where"开头
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))//防止过滤条件的值以"where"开头
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (upperFilter.StartsWith("AND"))//防止过滤条件的值以"and"开头
+            else if (sqlFilterUpper.StartsWith("AND"))//防止过滤条件的值以"and"开头
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -231,12 +231,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.DayAccount
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE"))//防止过滤条件的值以"where"开头
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))//防止过滤条件的值以"where"开头
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                else if (upperFilter.StartsWith("AND"))//防止过滤条件的值以"and"开头
+                else if (sqlFilterUpper.StartsWith("AND"))//防止过滤条件的值以"and"开头
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -544,12 +544,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.DayAccount
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE"))//防止过滤条件的值以"where"开头
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))//防止过滤条件的值以"where"开头
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                else if (upperFilter.StartsWith("AND"))//防止过滤条件的值以"and"开头
+                else if (sqlFilterUpper.StartsWith("AND"))//防止过滤条件的值以"and"开头
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -198,10 +198,10 @@ i.* FROM " + Tb_Prefix + @"Gift_In_Master m INNER JOIN " + Tb_Prefix + @"Gift_In
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             string cmdText = SQL_GETLIST;
@@ -233,10 +233,10 @@ i.* FROM " + Tb_Prefix + @"Gift_In_Master m INNER JOIN " + Tb_Prefix + @"Gift_In
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
             string getListSql = "(" + SQL_GETLIST + ")";
@@ -270,10 +270,10 @@ i.* FROM " + Tb_Prefix + @"Gift_In_Master m INNER JOIN " + Tb_Prefix + @"Gift_In
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-                if (upperFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
                 if (!string.IsNullOrEmpty(sqlFilter))
@@ -322,10 +322,10 @@ i.* FROM " + Tb_Prefix + @"Gift_In_Master m INNER JOIN " + Tb_Prefix + @"Gift_In
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
-                if (upperFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
                 if (!string.IsNullOrEmpty(sqlFilter))

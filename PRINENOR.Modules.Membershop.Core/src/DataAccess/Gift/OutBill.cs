@@ -258,13 +258,13 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
         public DataTable GetDataList(String sqlFilter, String orderBy)
         {
             sqlFilter = sqlFilter == null ? "" : sqlFilter;
-            String upperFilter = sqlFilter.ToUpper().Trim();
+            String sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (upperFilter.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -294,13 +294,13 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
         public DataTable GetDataList(int currPage, int pageSize, String sqlFilter, String orderBy)
         {
             sqlFilter = sqlFilter == null ? "" : sqlFilter;
-            String upperFilter = sqlFilter.ToUpper().Trim();
+            String sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (upperFilter.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -332,13 +332,13 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
             try
             {
                 sqlFilter = sqlFilter == null ? "" : sqlFilter;
-                String upperFilter = sqlFilter.ToUpper().Trim();
+                String sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-                if (upperFilter.StartsWith("WHERE"))
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (upperFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -250,14 +250,14 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string upperFilter = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (upperFilter.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
 
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -288,14 +288,14 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string upperFilter = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (upperFilter.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
 
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -326,14 +326,14 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string upperFilter = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (upperFilter.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
 
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -366,14 +366,14 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Gift
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-                string upperFilter = sqlFilter.ToUpper().Trim();
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-                if (upperFilter.StartsWith("WHERE"))
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
 
-                if (upperFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

@@ -181,12 +181,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
               throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (upperFilter.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
               throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -224,12 +224,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
               throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (upperFilter.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
               throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -264,12 +264,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.GiftShop
             try
             {
               sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-              string upperFilter = sqlFilter.ToUpper().Trim();
-              if (upperFilter.StartsWith("WHERE"))
+              string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+              if (sqlFilterUpper.StartsWith("WHERE"))
               {
                   throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
               }
-              else if (upperFilter.StartsWith("AND"))
+              else if (sqlFilterUpper.StartsWith("AND"))
               {
                   throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
               }

@@ -163,10 +163,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
             string sql = SQL_GETLIST;
@@ -186,10 +186,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
             string tablename = "(" + SQL_GETLIST + ")";
@@ -215,10 +215,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-                if (upperFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
                 if (!string.IsNullOrEmpty(sqlFilter))
                 {
@@ -268,10 +268,10 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             try
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-                if (upperFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
                 if (!string.IsNullOrEmpty(sqlFilter))
                 {

@@ -149,9 +149,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? String.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (upperFilter.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+            if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
             string cmdText = SQL_GETLIST;
             if (!String.IsNullOrEmpty(sqlFilter)) { cmdText += " WHERE 1=1 AND " + sqlFilter; }
@@ -171,9 +171,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? String.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-            if (upperFilter.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+            if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
             SqlParameter[] parms = new SqlParameter[] {
 				SQLHelper.MakeInParam("@TableName",SqlDbType.VarChar,Tb_Prefix+"ChargeItem_In_Class"),
@@ -200,9 +200,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             try
             {
                 sqlFilter = (sqlFilter == null) ? String.Empty : sqlFilter;
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
-                if (upperFilter.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE")) { throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！"); }
+                if (sqlFilterUpper.StartsWith("AND")) { throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！"); }
 
                 if (!String.IsNullOrEmpty(sqlFilter)) { sqlFilter = "WHERE " + sqlFilter; }
 

@@ -126,12 +126,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (upperFilter.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -172,12 +172,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            else if (upperFilter.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -219,13 +219,13 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 
                 }
-                else if (upperFilter.StartsWith("AND"))
+                else if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 
@@ -260,14 +260,14 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 
 
             }
-            else if (upperFilter.StartsWith("AND"))
+            else if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 

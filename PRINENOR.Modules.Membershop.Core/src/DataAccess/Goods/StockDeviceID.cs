@@ -225,12 +225,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         public DataTable GetDataList(string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -270,12 +270,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -315,12 +315,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             {
 
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (upperFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
@@ -352,12 +352,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         public DataTable GetTopXDataList(int topNum, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }

@@ -249,12 +249,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
 		{
 			//校验sqlFilter参数是否正确构造
 			sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-			string upperFilter = sqlFilter.ToUpper().Trim();
-			if (upperFilter.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if (upperFilter.StartsWith("AND"))
+			if (sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -294,12 +294,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
         {
             //校验sqlFilter参数是否正确构造
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -336,12 +336,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
 			{
 				//校验sqlFilter参数是否正确构造
 				sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-				string upperFilter = sqlFilter.ToUpper().Trim();
-				if (upperFilter.StartsWith("WHERE"))
+				string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+				if (sqlFilterUpper.StartsWith("WHERE"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 				}
-				if (upperFilter.StartsWith("AND"))
+				if (sqlFilterUpper.StartsWith("AND"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 				}
@@ -369,12 +369,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
 		{
 			//校验sqlFilter参数是否正确构造
 			sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
-			string upperFilter = sqlFilter.ToUpper().Trim();
-			if (upperFilter.StartsWith("WHERE"))
+			string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+			if (sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if (upperFilter.StartsWith("AND"))
+			if (sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}

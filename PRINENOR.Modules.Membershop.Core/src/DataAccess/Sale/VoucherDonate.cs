@@ -265,9 +265,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
         {
 
             sqlFilter = sqlFilter == null ? String.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE")) throw new Exception(@"参数[sqlFilter]的值不能以""where""开头！");
-            if (upperFilter.StartsWith("AND")) throw new Exception(@"参数[sqlFilter]的值不能以""and""开头！");
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) throw new Exception(@"参数[sqlFilter]的值不能以""where""开头！");
+            if (sqlFilterUpper.StartsWith("AND")) throw new Exception(@"参数[sqlFilter]的值不能以""and""开头！");
 
             String sqlCount = SQL_GETLIST;
             if (!string.IsNullOrEmpty(sqlFilter))
@@ -300,9 +300,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = sqlFilter == null ? String.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE")) throw new Exception(@"参数[sqlFilter]的值不能以""where""开头！");
-            if (upperFilter.StartsWith("AND")) throw new Exception(@"参数[sqlFilter]的值不能以""and""开头！");
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE")) throw new Exception(@"参数[sqlFilter]的值不能以""where""开头！");
+            if (sqlFilterUpper.StartsWith("AND")) throw new Exception(@"参数[sqlFilter]的值不能以""and""开头！");
 
             SqlParameter[] parms ={
                         SQLHelper.MakeInParam("@TableName",     SqlDbType.VarChar, "va_Voucher_Donate"),
@@ -335,9 +335,9 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale
             try
             {
                 sqlFilter = sqlFilter == null ? String.Empty : sqlFilter;
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE")) throw new Exception(@"参数[sqlFilter]的值不能以""where""开头！");
-                if (upperFilter.StartsWith("AND")) throw new Exception(@"参数[sqlFilter]的值不能以""and""开头！");
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE")) throw new Exception(@"参数[sqlFilter]的值不能以""where""开头！");
+                if (sqlFilterUpper.StartsWith("AND")) throw new Exception(@"参数[sqlFilter]的值不能以""and""开头！");
 
                 if (!string.IsNullOrEmpty(sqlFilter))
                 {

@@ -191,12 +191,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Withdraw
 		public DataTable GetDataList(string sqlFilter, string orderBy)
 		{
 			sqlFilter = (sqlFilter==null)? string.Empty: sqlFilter;
-			string upperFilter=sqlFilter.ToUpper().Trim(); 
-			if(upperFilter.StartsWith("WHERE"))
+			string sqlFilterUpper=sqlFilter.ToUpper().Trim(); 
+			if(sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if(upperFilter.StartsWith("AND"))
+			if(sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -231,12 +231,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Withdraw
         public DataTable GetDataList(int currPage, int pageSize, string sqlFilter, string orderBy)
         {
             sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-            string upperFilter = sqlFilter.ToUpper().Trim();
-            if (upperFilter.StartsWith("WHERE"))
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -269,12 +269,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Withdraw
 			try
 			{
 				sqlFilter = (sqlFilter==null)? string.Empty: sqlFilter;
-				string upperFilter=sqlFilter.ToUpper().Trim(); 
-				if(upperFilter.StartsWith("WHERE"))
+				string sqlFilterUpper=sqlFilter.ToUpper().Trim(); 
+				if(sqlFilterUpper.StartsWith("WHERE"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 				}
-				if(upperFilter.StartsWith("AND"))
+				if(sqlFilterUpper.StartsWith("AND"))
 				{
 					throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 				}
@@ -300,12 +300,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Withdraw
 		public DataTable GetTopXDataList(int topNum, string sqlFilter, string orderBy)
 		{
 			sqlFilter = (sqlFilter==null)? string.Empty: sqlFilter;
-			string upperFilter=sqlFilter.ToUpper().Trim(); 
-			if(upperFilter.StartsWith("WHERE"))
+			string sqlFilterUpper=sqlFilter.ToUpper().Trim(); 
+			if(sqlFilterUpper.StartsWith("WHERE"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
 			}
-			if(upperFilter.StartsWith("AND"))
+			if(sqlFilterUpper.StartsWith("AND"))
 			{
 				throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
 			}
@@ -457,12 +457,12 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Withdraw
             try
             {
                 sqlFilter = (sqlFilter == null) ? string.Empty : sqlFilter;
-                string upperFilter = sqlFilter.ToUpper().Trim();
-                if (upperFilter.StartsWith("WHERE"))
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
-                if (upperFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }

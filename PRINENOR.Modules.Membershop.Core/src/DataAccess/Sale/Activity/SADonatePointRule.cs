@@ -248,14 +248,14 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string upperFilter = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (upperFilter.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
 
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -296,14 +296,14 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
         {
             sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-            string upperFilter = sqlFilter.ToUpper().Trim();
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-            if (upperFilter.StartsWith("WHERE"))
+            if (sqlFilterUpper.StartsWith("WHERE"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
             }
 
-            if (upperFilter.StartsWith("AND"))
+            if (sqlFilterUpper.StartsWith("AND"))
             {
                 throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
             }
@@ -340,14 +340,14 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Sale.Activity
             {
                 sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
 
-                string upperFilter = sqlFilter.ToUpper().Trim();
+                string sqlFilterUpper = sqlFilter.ToUpper().Trim();
 
-                if (upperFilter.StartsWith("WHERE"))
+                if (sqlFilterUpper.StartsWith("WHERE"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
                 }
 
-                if (upperFilter.StartsWith("AND"))
+                if (sqlFilterUpper.StartsWith("AND"))
                 {
                     throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
                 }
