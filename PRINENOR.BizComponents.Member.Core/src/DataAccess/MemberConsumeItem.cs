@@ -109,10 +109,10 @@ namespace PRINENOR.BizComponents.Member.Core.DataAccess
             {
                 parms = GetParameters(entity);
 
-                object newID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
-                if (newID != null && Convert.ToInt32(newID) > 0)
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
                 {
-                    keyID = int.Parse(newID.ToString());
+                    keyID = int.Parse(insertedID.ToString());
                 }
 
                 return true;

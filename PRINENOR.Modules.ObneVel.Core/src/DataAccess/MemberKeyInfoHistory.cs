@@ -37,10 +37,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
 						try
 						{
 								parms = GetParameters(entity);
-								object newID = SQLHelper.ExecuteScalar(trans, CommandType.Text, this.SQL_INSERT, parms);
-								if (newID != null && Convert.ToInt32(newID) > 0)
+								object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, this.SQL_INSERT, parms);
+								if (insertedID != null && Convert.ToInt32(insertedID) > 0)
 								{
-										RID = int.Parse(newID.ToString());
+										RID = int.Parse(insertedID.ToString());
 								}
 								return true;
 						}

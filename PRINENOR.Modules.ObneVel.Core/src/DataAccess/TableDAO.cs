@@ -149,8 +149,8 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
                 string sql = "INSERT INTO " + TableName + " (" + string.Join(",", cols) + ") VALUES (@" + string.Join(",@", cols) + ");";
                 if (KeyIsIdentity)
                 {
-                    object newID = Scalar(sql + " SELECT SCOPE_IDENTITY() AS ID;", trans, parms.ToArray());
-                    if (newID != null && newID != DBNull.Value) id = Convert.ToInt32(newID);
+                    object insertedID = Scalar(sql + " SELECT SCOPE_IDENTITY() AS ID;", trans, parms.ToArray());
+                    if (insertedID != null && insertedID != DBNull.Value) id = Convert.ToInt32(insertedID);
                     return id > 0;
                 }
                 return Execute(sql, trans, parms.ToArray()) > 0;

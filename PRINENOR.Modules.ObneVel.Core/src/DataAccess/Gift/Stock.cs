@@ -64,10 +64,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.Gift
             try
             {
                 parms = GetParameters(entity);
-                object newID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
-                if (newID != null && Convert.ToInt32(newID) > 0)
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, SQL_INSERT, parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
                 {
-                    stockID = int.Parse(newID.ToString());
+                    stockID = int.Parse(insertedID.ToString());
                 }
                 return true;
             }

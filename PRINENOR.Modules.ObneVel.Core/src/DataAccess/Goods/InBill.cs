@@ -72,10 +72,10 @@ SELECT SCOPE_IDENTITY() AS ID;";
             try
             {
                 parms = GetParameters(entity);
-                object newID = SQLHelper.ExecuteScalar(trans, CommandType.Text, this.SQL_INSERT, parms);
-                if (newID != null && Convert.ToInt32(newID) >0)
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, this.SQL_INSERT, parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) >0)
                 {
-                    masterID = int.Parse(newID.ToString());
+                    masterID = int.Parse(insertedID.ToString());
                 }
                 return true;
             }

@@ -44,10 +44,10 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess.SMS
             try
             {
                 this.parms = this.GetParameters(entity);
-                object newID = SQLHelper.ExecuteScalar(trans, CommandType.Text, this.SQL_INSERT, this.parms);
-                if (newID != null && Convert.ToInt32(newID) > 0)
+                object insertedID = SQLHelper.ExecuteScalar(trans, CommandType.Text, this.SQL_INSERT, this.parms);
+                if (insertedID != null && Convert.ToInt32(insertedID) > 0)
                 {
-                    masterID = int.Parse(newID.ToString());
+                    masterID = int.Parse(insertedID.ToString());
                 }
                 return true;
             }
