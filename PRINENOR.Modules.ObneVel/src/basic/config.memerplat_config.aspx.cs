@@ -24,23 +24,23 @@ namespace PRINENOR.Modules.ObneVel.basic
             {
                 act = act.ToLower();
                 bool result = false;
-                string saveState = null;
+                string saveStatus = null;
                 string errorInfo = null;
                 switch (act)
                 {
                     case "save":
-                        result = Save(out saveState, out errorInfo); break;
+                        result = Save(out saveStatus, out errorInfo); break;
                     default: break;
                 }
 
-                // result true means Save ran to the end; saveState then tells full success ("1") from
+                // result true means Save ran to the end; saveStatus then tells full success ("1") from
                 // partial failure ("2"). A false result always carries errorInfo or gets the
                 // unknown-act message.
                 if (result)
                 {
-                    if (saveState == "0") ResponseError("保存失败！");
-                    else if (saveState == "1") ResponseOk();
-                    else if (saveState == "2") ResponseError("部分设置项保存失败：<br/>" + errorInfo);
+                    if (saveStatus == "0") ResponseError("保存失败！");
+                    else if (saveStatus == "1") ResponseOk();
+                    else if (saveStatus == "2") ResponseError("部分设置项保存失败：<br/>" + errorInfo);
                 }
                 else
                 {
@@ -83,13 +83,13 @@ namespace PRINENOR.Modules.ObneVel.basic
         /// <summary>        
         /// 执行保存操作
         /// </summary>
-        /// <param name="saveState">执行结果值标志位：0保存失败 1保存成功 2部分保存成功</param>
+        /// <param name="saveStatus">执行结果值标志位：0保存失败 1保存成功 2部分保存成功</param>
         /// <param name="errorInfo">执行过程中的错误信息返回</param>
         /// <returns>保存成功返回true 失败返回false</returns>
-        private bool Save(out string saveState, out string errorInfo)
+        private bool Save(out string saveStatus, out string errorInfo)
         {
             // Defaults stay as failure so any early return reports "0" with an error message.
-            saveState = "0";
+            saveStatus = "0";
             errorInfo = string.Empty;
 
             string customBanner = "", customBannerLink = "";
@@ -127,11 +127,11 @@ namespace PRINENOR.Modules.ObneVel.basic
 
                 if (failedList.Count == 0)
                 {
-                    saveState = "1";
+                    saveStatus = "1";
                 }
                 else if (failedList.Count > 0)
                 {
-                    saveState = "2";
+                    saveStatus = "2";
                     foreach (string failedItem in failedList)
                     {
                         errorInfo += failedItem + "<br/>";

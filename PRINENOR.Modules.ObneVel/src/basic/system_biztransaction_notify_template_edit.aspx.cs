@@ -24,12 +24,12 @@ namespace PRINENOR.Modules.ObneVel.basic
             {
                 actValue = actValue.ToLower();
                 bool rslt = false;
-                string saveState =null;
+                string saveStatus =null;
                 string errorInfo = null;
                 switch (actValue)
                 {
                     case "save":
-                        rslt = this.Save(out saveState,out errorInfo);
+                        rslt = this.Save(out saveStatus,out errorInfo);
                         break;
                     default:
                         errorInfo = "未知的参数值：act=" + actValue;
@@ -38,15 +38,15 @@ namespace PRINENOR.Modules.ObneVel.basic
 
                 if (rslt)
                 {
-                    if (saveState == "0")
+                    if (saveStatus == "0")
                     {
                         base.ResponseError("保存失败！");
                     }
-                    else if (saveState == "1")
+                    else if (saveStatus == "1")
                     {
                         base.ResponseOk();
                     }
-                    else if (saveState == "2")
+                    else if (saveStatus == "2")
                     {
                         base.ResponseError("部分模板保存失败：<br/>"+errorInfo);
                     }
@@ -88,9 +88,9 @@ namespace PRINENOR.Modules.ObneVel.basic
             return dtbData.Select("Template_Key='" + key + "'")[0]["Template_value"].ToString();
         }
 
-        private bool Save(out string saveState,out string errorInfo)
+        private bool Save(out string saveStatus,out string errorInfo)
         {
-            saveState = "0";
+            saveStatus = "0";
             errorInfo = string.Empty;
             if (SystemInfo.SoftInfo.SoftLevel == "1" || SystemInfo.SoftInfo.SoftLevel == "2" || SystemInfo.SoftInfo.SoftLevel == "3")
             {
@@ -225,11 +225,11 @@ namespace PRINENOR.Modules.ObneVel.basic
 
                 if (errList.Count == 0)
                 {
-                    saveState = "1";
+                    saveStatus = "1";
                 }
                 else if (errList.Count>0)
                 {
-                    saveState = "2";
+                    saveStatus = "2";
                     foreach (string str in errList)
                     {
                         errorInfo += (str + "<br/>");

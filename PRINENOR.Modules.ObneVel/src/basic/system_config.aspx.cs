@@ -22,13 +22,13 @@ namespace PRINENOR.Modules.ObneVel.basic
                 {
                     act = act.ToLower();
                     bool saveCompleted = false;
-                    string msgCode = null;
+                    string saveStatus = null;
                     string errorInfo = null;
                     switch (act)
                     {
                         case "save":  //保存系统参数
                             {
-                                saveCompleted = Save(out msgCode, out errorInfo);
+                                saveCompleted = Save(out saveStatus, out errorInfo);
                                 break;
                             }
                         default:
@@ -38,15 +38,15 @@ namespace PRINENOR.Modules.ObneVel.basic
                     }
                     if (saveCompleted)
                     {
-                        if (msgCode == "0")
+                        if (saveStatus == "0")
                         {
                             base.ResponseError("保存失败！");
                         }
-                        else if (msgCode == "1")
+                        else if (saveStatus == "1")
                         {
                             base.ResponseOk();
                         }
-                        else if (msgCode == "2")
+                        else if (saveStatus == "2")
                         {
                             base.ResponseError("部分设置项保存失败：<br/>" + errorInfo);
                         }
@@ -142,12 +142,12 @@ namespace PRINENOR.Modules.ObneVel.basic
         /// <summary>
         /// 保存
         /// </summary>
-        /// <param name="msgCode">返回标识</param>
+        /// <param name="saveStatus">返回标识</param>
         /// <param name="errorInfo">处理失败信息</param>
         /// <returns>处理成功返回true,失败返回false</returns>
-        private bool Save(out string msgCode, out string errorInfo)
+        private bool Save(out string saveStatus, out string errorInfo)
         {
-            msgCode = "0";
+            saveStatus = "0";
             errorInfo = string.Empty;
 
             //数据准备
@@ -297,11 +297,11 @@ namespace PRINENOR.Modules.ObneVel.basic
 
                 if (msgList.Count == 0)
                 {
-                    msgCode = "1";
+                    saveStatus = "1";
                 }
                 else if (msgList.Count > 0)
                 {
-                    msgCode = "2";
+                    saveStatus = "2";
                     foreach (string info in msgList)
                     {
                         errorInfo += info + "<br/>";

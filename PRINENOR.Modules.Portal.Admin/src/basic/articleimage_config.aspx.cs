@@ -36,29 +36,29 @@ namespace PRINENOR.Modules.Portal.Admin.basic
                 act = act.ToLower();
 
                 bool isSuccess = false;
-                string saveResult = null;
+                string saveStatus = null;
                 string errorInfo = null;
 
                 switch (act)
                 {
                     case "save":
-                        isSuccess = Save(out saveResult, out errorInfo);
+                        isSuccess = Save(out saveStatus, out errorInfo);
                         break;
                 }
 
                 if (isSuccess)
                 {
-                    if (saveResult == "0")
+                    if (saveStatus == "0")
                     {
                         ResponseError("保存失败！");
                         return;
                     }
-                    else if (saveResult == "1")
+                    else if (saveStatus == "1")
                     {
                         ResponseOk();
                         return;
                     }
-                    else if (saveResult == "2")
+                    else if (saveStatus == "2")
                     {
                         ResponseError("部分设置项保存失败：<br/>" + errorInfo);
                         return;
@@ -144,9 +144,9 @@ namespace PRINENOR.Modules.Portal.Admin.basic
 
         #endregion
 
-        private bool Save(out string saveResult, out string errorInfo)
+        private bool Save(out string saveStatus, out string errorInfo)
         {
-            saveResult = "0";
+            saveStatus = "0";
             errorInfo = string.Empty;
 
             string articleImageSSize = "", articleImageMSize = "", articleImageLSize = "";
@@ -245,11 +245,11 @@ namespace PRINENOR.Modules.Portal.Admin.basic
 
                 if (errItems.Count == 0)
                 {
-                    saveResult = "1";
+                    saveStatus = "1";
                 }
                 else if (errItems.Count > 0)
                 {
-                    saveResult = "2";
+                    saveStatus = "2";
                     foreach (string item in errItems)
                     {
                         errorInfo += item + "<br/>";

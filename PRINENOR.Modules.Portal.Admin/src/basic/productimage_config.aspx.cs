@@ -49,7 +49,7 @@ namespace PRINENOR.Modules.Portal.Admin.basic
 
                 if (blnResult)
                 {
-                    // Save sets saveResult to "0" first and only moves it to "1" or "2", so this
+                    // Save sets saveStatus to "0" first and only moves it to "1" or "2", so this
                     // branch is reached only if that order changes.
                     if (strSaveResult == "0")
                     {
@@ -63,7 +63,7 @@ namespace PRINENOR.Modules.Portal.Admin.basic
                     }
                     else if (strSaveResult == "2")
                     {
-                        // saveResult "2" means some keys saved and some did not; the ones that did are
+                        // saveStatus "2" means some keys saved and some did not; the ones that did are
                         // not rolled back.
                         this.ResponseError("部分设置项保存失败：<br/>" + strErrorInfo);
                         return;
@@ -143,14 +143,14 @@ namespace PRINENOR.Modules.Portal.Admin.basic
         /// <summary>
         /// 保存表单数据
         /// </summary>
-        /// <param name="saveResult"></param>
+        /// <param name="saveStatus"></param>
         /// <param name="errorInfo"></param>
         /// <returns></returns>
-        private bool Save(out string saveResult, out string errorInfo)
+        private bool Save(out string saveStatus, out string errorInfo)
         {
             // "0" stays only when the method returns early; once all updates are tried it becomes
             // "1" for full success or "2" for partial failure.
-            saveResult = "0";
+            saveStatus = "0";
             errorInfo = string.Empty;
 
             string strPIS = "";
@@ -304,11 +304,11 @@ namespace PRINENOR.Modules.Portal.Admin.basic
 
                 if (arrErrors.Count == 0)
                 {
-                    saveResult = "1";
+                    saveStatus = "1";
                 }
                 else if (arrErrors.Count > 0)
                 {
-                    saveResult = "2";
+                    saveStatus = "2";
                     foreach (string strErrorInfo in arrErrors)
                     {
                         // Each message ends in "<br/>" because the text is shown as HTML after the

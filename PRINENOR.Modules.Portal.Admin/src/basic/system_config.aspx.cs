@@ -45,7 +45,7 @@ namespace PRINENOR.Modules.Portal.Admin.basic
 
                 if (blnResult)
                 {
-                    // Save only returns true after setting saveResult to "1" or "2", so the "0"
+                    // Save only returns true after setting saveStatus to "1" or "2", so the "0"
                     // branch is not reached from Save as written.
                     if (strSaveResult == "0")
                     {
@@ -137,12 +137,12 @@ namespace PRINENOR.Modules.Portal.Admin.basic
         /// <summary>
         /// 保存表单数据
         /// </summary>
-        /// <param name="saveResult"></param>
+        /// <param name="saveStatus"></param>
         /// <param name="errorInfo"></param>
         /// <returns></returns>
-        private bool Save(out string saveResult, out string errorInfo)
+        private bool Save(out string saveStatus, out string errorInfo)
         {
-            saveResult = "0";
+            saveStatus = "0";
             errorInfo = string.Empty;
 
             string strPortalName = "";
@@ -247,11 +247,11 @@ namespace PRINENOR.Modules.Portal.Admin.basic
 
                 if (arrErrors.Count == 0)
                 {
-                    saveResult = "1";
+                    saveStatus = "1";
                 }
                 else if (arrErrors.Count > 0)
                 {
-                    saveResult = "2";
+                    saveStatus = "2";
                     foreach (string strErrorInfo in arrErrors)
                     {
                         errorInfo += strErrorInfo + "<br/>";

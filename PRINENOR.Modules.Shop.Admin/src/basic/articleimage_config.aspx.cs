@@ -31,30 +31,30 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 				// 处理act指定的操作
 				act = act.ToLower();
 				bool actSuccess = false;
-				string saveResult = null;
+				string saveStatus = null;
 				string errorInfo = null;
 				switch (act)
 				{
 					case "save":
 						{
-							actSuccess = Save(out saveResult, out errorInfo);
+							actSuccess = Save(out saveStatus, out errorInfo);
 							break;
 						}
 				}
 				// 处理操作执行结果
 				if (actSuccess)
 				{
-					// Save only returns true after the write loop, where saveResult becomes "1" or "2",
+					// Save only returns true after the write loop, where saveStatus becomes "1" or "2",
 					// so the "0" branch is not reached from Save.
-					if (saveResult == "0")
+					if (saveStatus == "0")
 					{
 						ResponseError("保存失败！");
 					}
-					else if (saveResult == "1")
+					else if (saveStatus == "1")
 					{
 						ResponseOk();
 					}
-					else if (saveResult == "2")
+					else if (saveStatus == "2")
 					{
 						ResponseError("部分设置项保存失败：<br/>" + errorInfo);
 					}
@@ -146,12 +146,12 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 
 		/// <summary>
 		/// Returns false with errorInfo on a validation failure or exception; returns true with
-		/// saveResult "1" when every item saved, or "2" with one "&lt;br/&gt;"-joined line per failed
+		/// saveStatus "1" when every item saved, or "2" with one "&lt;br/&gt;"-joined line per failed
 		/// item.
 		/// </summary>
-		private bool Save(out string saveResult, out string errorInfo)
+		private bool Save(out string saveStatus, out string errorInfo)
 		{
-			saveResult = "0";
+			saveStatus = "0";
 			errorInfo = string.Empty;
 			string txtArticleImageSSize = "";
 			string txtArticleImageMSize = "";
@@ -221,11 +221,11 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 				//
 				if (lstErrors.Count == 0)
 				{
-					saveResult = "1";
+					saveStatus = "1";
 				}
 				else if (lstErrors.Count > 0)
 				{
-					saveResult = "2";
+					saveStatus = "2";
 					foreach (string item in lstErrors)
 					{
 						errorInfo += item + "<br/>";

@@ -29,28 +29,28 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 				// 处理act指定的操作
 				act = act.ToLower();
 				bool actSuccess = false;
-				string saveResult = null;
+				string saveStatus = null;
 				string errorInfo = null;
 				switch (act)
 				{
 					case "save":
 						{
-							actSuccess = Save(out saveResult, out errorInfo);
+							actSuccess = Save(out saveStatus, out errorInfo);
 							break;
 						}
 				}
 				// 处理操作执行结果
 				if (actSuccess)
 				{
-					if (saveResult == "0")
+					if (saveStatus == "0")
 					{
 						ResponseError("保存失败！");
 					}
-					else if (saveResult == "1")
+					else if (saveStatus == "1")
 					{
 						ResponseOk();
 					}
-					else if (saveResult == "2")
+					else if (saveStatus == "2")
 					{
 						ResponseError("部分设置项保存失败：<br/>" + errorInfo);
 					}
@@ -88,9 +88,9 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 				dtbConfigData.Select("ConfigKey='" + key + "'")[0]["ConfigValue"].ToString();
 		}
 
-		private bool Save(out string saveResult, out string errorInfo)
+		private bool Save(out string saveStatus, out string errorInfo)
 		{
-			saveResult = "0";
+			saveStatus = "0";
 			errorInfo = string.Empty;
 			string content = "";
 			try
@@ -112,11 +112,11 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 				if (!BizConfig2.UpdateConfigItemToDB("MEMBER_AGREEMENT", content)) { lstErrors.Add("保存失败！"); }
 				if (lstErrors.Count == 0)
 				{
-					saveResult = "1";
+					saveStatus = "1";
 				}
 				else if (lstErrors.Count > 0)
 				{
-					saveResult = "2";
+					saveStatus = "2";
 					foreach (string item in lstErrors)
 					{
 						errorInfo += item + "<br/>";

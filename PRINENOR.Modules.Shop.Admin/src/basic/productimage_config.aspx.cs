@@ -26,12 +26,12 @@ namespace PRINENOR.Modules.Shop.Admin.basic
                 action = action.ToLower();
 
                 bool actSuccess = false;//操作成功标记
-                string saveResult = null;//结果标记
+                string saveStatus = null;//结果标记
                 string errorInfo = null;//出错信息
                 switch (action)
                 {
                     case "save":
-                        actSuccess = this.Save(out saveResult, out errorInfo);
+                        actSuccess = this.Save(out saveStatus, out errorInfo);
                         break;
 
                     default:
@@ -39,15 +39,15 @@ namespace PRINENOR.Modules.Shop.Admin.basic
                 }
                 if (actSuccess)
                 {
-                    if (saveResult == "0")
+                    if (saveStatus == "0")
                     {
                         ResponseError("保存失败！");
                     }
-                    else if (saveResult == "1")
+                    else if (saveStatus == "1")
                     {
                         ResponseOk();
                     }
-                    else if (saveResult == "2")
+                    else if (saveStatus == "2")
                     {
                         ResponseError("部分设置项保存失败：<br/>" + errorInfo);
                     }
@@ -139,9 +139,9 @@ namespace PRINENOR.Modules.Shop.Admin.basic
         /// 数据保存
         /// </summary>
         /// <returns>保存是否成功</returns>
-        bool Save(out string saveResult, out string errorInfo)
+        bool Save(out string saveStatus, out string errorInfo)
         {
-            saveResult = "0";//未知错误
+            saveStatus = "0";//未知错误
             errorInfo = string.Empty;
 
             string _txtProductImageSSize = "";
@@ -276,11 +276,11 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 
                 if (saveItemNameList.Count == 0)
                 {
-                    saveResult = "1";
+                    saveStatus = "1";
                 }
                 else if (saveItemNameList.Count > 0)
                 {
-                    saveResult = "2";//部分保存失败
+                    saveStatus = "2";//部分保存失败
 
                     foreach (string actionItemName in saveItemNameList)
                     {
