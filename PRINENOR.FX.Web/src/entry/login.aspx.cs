@@ -208,6 +208,7 @@ namespace PRINENOR.FX.Web.entry
                 if (employeeInfo == null || string.IsNullOrEmpty(employeeInfo.Employee_Code))
                 {
                     lblLoginInfo.Text = "该账户无对应的员工编号，不允许登录系统！";
+                    Passport.Logout();
                     return;
                 }
                 string shopName = new ShopDict().GetEntity(employeeInfo.Shop_Code).Shop_Name;
@@ -229,6 +230,7 @@ namespace PRINENOR.FX.Web.entry
                 if (blRst == false)
                 {
                     lblLoginInfo.Text = "记录登录日志失败！";
+                    Passport.Logout();
                     return;
                 }
 
