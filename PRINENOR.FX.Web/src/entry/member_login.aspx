@@ -13,6 +13,7 @@
         <asp:RequiredFieldValidator ID="rfvUserID" runat="server" ControlToValidate="txtMobileNo" ErrorMessage="请输入手机号" />
         <asp:TextBox ID="txtMemberName" runat="server" />
         <asp:RequiredFieldValidator ID="rfvPassword" runat="server" ControlToValidate="txtMemberName" ErrorMessage="请输入姓名" />
+        <asp:TextBox ID="txtPassword" runat="server" TextMode="Password" />
         <asp:Button ID="btnSubmit" runat="server" Text="登录" OnClick="btnSubmit_Click" />
         <asp:Label ID="lblLoginInfo" runat="server" />
         <asp:ValidationSummary ID="ValidationSummary1" runat="server" />

@@ -74,6 +74,7 @@ namespace PRINENOR.FX.Web.entry
             {
                 string mobileNo = txtMobileNo.Text.Trim();
                 string memberName = txtMemberName.Text.Trim();
+                string password = txtPassword.Text.Trim();
 
                 Member memberBiz = new Member();
 
@@ -82,13 +83,21 @@ namespace PRINENOR.FX.Web.entry
 
                 if (memberInfo == null || string.IsNullOrEmpty(memberInfo.MemberID))
                 {
-                    lblLoginInfo.Text = "手机号不存在！";
+                    lblLoginInfo.Text = "手机号、姓名或密码错误！";
                     return;
                 }
 
                 if (memberInfo.MemberName != memberName)
                 {
-                    lblLoginInfo.Text = "手机号或姓名错误！";
+                    lblLoginInfo.Text = "手机号、姓名或密码错误！";
+                    return;
+                }
+
+                // 会员密码：未设置时为手机号的后六位（同会员自助平台的登录）
+                string defaultPassword = mobileNo.Length > 6 ? mobileNo.Remove(0, mobileNo.Length - 6) : string.Empty;
+                if (string.IsNullOrEmpty(memberInfo.Password) ? defaultPassword != password : SecurityHelper.Encrypt(password, CryptProvider.MD5) != memberInfo.Password)
+                {
+                    lblLoginInfo.Text = "手机号、姓名或密码错误！";
                     return;
                 }
 

@@ -14,6 +14,8 @@ namespace PRINENOR.FX.Web.entry
 
         protected global::System.Web.UI.WebControls.RequiredFieldValidator rfvPassword;
 
+        protected global::System.Web.UI.WebControls.TextBox txtPassword;
+
         protected global::System.Web.UI.WebControls.Button btnSubmit;
 
         protected global::System.Web.UI.WebControls.Label lblLoginInfo;
