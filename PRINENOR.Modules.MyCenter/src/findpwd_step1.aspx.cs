@@ -217,6 +217,7 @@ namespace PRINENOR.Modules.MyCenter
                     errorInfo = "01|短信验证码无效！";
                     return false;
                 }
+                Session["FindPwd_VerifiedMobileNo"] = mobileNo;
 
                 return true;
             }

@@ -119,7 +119,8 @@ namespace PRINENOR.Modules.MyCenter
                     errorInfo = "参数系统中不存在手机号：" + HttpUtility.HtmlEncode(mobileNo);  
                     return false;
                 }
-                if (!MobileVerificationCode.ExistsValidVerificationCode(MobileVerificationCode.BizType.MEMBER_FINDPASSWORD, mobileNo))
+                if (!MobileVerificationCode.ExistsValidVerificationCode(MobileVerificationCode.BizType.MEMBER_FINDPASSWORD, mobileNo)
+                    || Session["FindPwd_VerifiedMobileNo"] as string != mobileNo)
                 {
                     errorInfo = "验证码已经过期或没有有效的验证码！";
                     return false;
