@@ -43,11 +43,11 @@ namespace PRINENOR.FX.Web.Tests
             return http.PostAsync(BaseUrl + path, new FormUrlEncodedContent(fields)).Result;
         }
 
-        private HttpResponseMessage SignIn(string password)
+        private HttpResponseMessage SignIn(string password, string userID = "admin")
         {
             HttpStatusCode s; string l;
             string page = Get("/entry/login.aspx", out s, out l);
-            return Post("/entry/login.aspx", page, new Dictionary<string, string> { { "txtUserID", "admin" }, { "txtPassword", password }, { "btnSubmit", "登录" } });
+            return Post("/entry/login.aspx", page, new Dictionary<string, string> { { "txtUserID", userID }, { "txtPassword", password }, { "btnSubmit", "登录" } });
         }
 
         [Fact]
@@ -66,6 +66,20 @@ namespace PRINENOR.FX.Web.Tests
             Assert.Contains("/admin/tools/database_backup_editlist.aspx", frame);
 
             Get("/entry/Logout.aspx", out s, out l);
+            Get("/entry/frame_s_v2.aspx", out s, out l);
+            Assert.Equal(HttpStatusCode.Found, s);
+            Assert.Contains("login.aspx", l);
+        }
+
+        // 账号无对应的员工时登录被拒，也不留登录凭证（再开框架页仍转到登录页）
+        [Fact]
+        public void SignIn_AccountWithoutEmployee_RefusedAndNotSignedIn()
+        {
+            PRINENOR.Tests.WebContext.Use();
+            PRINENOR.Utils.SQLHelper.ExecuteNonQuery(PRINENOR.FX.Core.Config.DBConfig.ConnectionString, System.Data.CommandType.Text,
+                "INSERT INTO va_UPMS_Users(UserID,Password,EmployeeNo,State,RoleID) SELECT 'noemployee',Password,'NOEMP',State,RoleID FROM va_UPMS_Users WHERE UserID='admin' AND NOT EXISTS(SELECT 1 FROM va_UPMS_Users WHERE UserID='noemployee')");
+            Assert.Contains("该账户无对应的员工编号", SignIn("123456", "noemployee").Content.ReadAsStringAsync().Result);
+            HttpStatusCode s; string l;
             Get("/entry/frame_s_v2.aspx", out s, out l);
             Assert.Equal(HttpStatusCode.Found, s);
             Assert.Contains("login.aspx", l);

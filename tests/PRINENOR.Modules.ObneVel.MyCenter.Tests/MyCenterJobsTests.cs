@@ -130,15 +130,17 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.Tests
             Assert.Contains(mobile, c.Get(Desk + "memberinfo/member_basicinfo.aspx"));
         }
 
-        // 入口的会员登录页（015 entry/member_login.aspx）：手机号与姓名相符即进入会员自助平台
+        // 入口的会员登录页（015 entry/member_login.aspx）：手机号、姓名与密码（未设置时为手机号后六位）相符即进入会员自助平台
         [Fact]
-        public void EntryMemberLogin_MobileAndName_OpensCentre()
+        public void EntryMemberLogin_MobileNameAndPassword_OpensCentre()
         {
             var c = new SiteClient();
             string member, mobile = NewMember(0, out member), path = "/entry/member_login.aspx";
-            Func<string, string> login = name => c.PostBack(path, c.Get(path), new Dictionary<string, string> { { "txtMobileNo", mobile }, { "txtMemberName", name }, { "btnSubmit", "登录" } });
-            Assert.Contains("手机号或姓名错误！", login("别人"));
-            login("会员" + member);
+            Func<string, string, string> login = (name, password) => c.PostBack(path, c.Get(path), new Dictionary<string, string> { { "txtMobileNo", mobile }, { "txtMemberName", name }, { "txtPassword", password }, { "btnSubmit", "登录" } });
+            Assert.Contains("手机号、姓名或密码错误！", login("别人", mobile.Substring(5)));
+            Assert.Contains("手机号、姓名或密码错误！", login("会员" + member, "000000"));
+            Assert.False(LoggedIn(c));
+            login("会员" + member, mobile.Substring(5));
             Assert.True(LoggedIn(c));
             Assert.Contains("会员" + member, c.Get(Desk + "default.aspx"));
         }
