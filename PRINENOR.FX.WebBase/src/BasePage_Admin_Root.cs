@@ -175,9 +175,9 @@ namespace PRINENOR.FX.WebBase
                     this.employeeType = employeeInfo.Type_Code;
                 }
 
-                //读取cookie中选择的门店
+                //读取cookie中选择的门店（须为已有的门店）
                 HttpCookie loginInfoCookie = Request.Cookies["LoginShopCode"];
-                if (loginInfoCookie != null && !string.IsNullOrEmpty(loginInfoCookie.Value))
+                if (loginInfoCookie != null && !string.IsNullOrEmpty(loginInfoCookie.Value) && !string.IsNullOrEmpty(new Shop().GetEntity(loginInfoCookie.Value).Shop_Code))
                 {
                     this.shopCode = loginInfoCookie.Value;
                 }
