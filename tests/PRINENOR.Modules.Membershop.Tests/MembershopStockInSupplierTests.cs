@@ -48,5 +48,15 @@ namespace PRINENOR.Tests
             bill["txtTradingObject"] = bill["txtTradingObject_hiddenValue"] = bill["hfTradingObjectType"] = "";
             Assert.Equal("01|当入库类型为‘采购入库’时，往来单位不能为空并且必须从列表中选择!", site.Post(M + page + "?act=add", bill).Trim());
         }
+
+        // 供应商下拉（取登录门店的供应商）：LoginShopCode cookie 不是已有的门店时不用它，其中的引号不进 SQL
+        [Fact]
+        public void SupplierPicker_ShopCookieNotAShop_ListsAsWithoutIt()
+        {
+            string picker = M + "/member/smartdropdownlist_datasrc/get_chargeitem_supplier.aspx?keywords=";
+            string plain = site.Get(picker);
+            site.Cookies.Add(new Uri(SiteClient.BaseUrl), new System.Net.Cookie("LoginShopCode", "001'", "/"));
+            Assert.Equal(plain, site.Get(picker));
+        }
     }
 }
