@@ -55,6 +55,11 @@ namespace PRINENOR.Modules.Plugins.Payment.Zhifubao_WAP
                 this.ShowErrorInfo("参数[ordertype]的值无效！");
             }
 
+            //商品订单的金额取自商城订单本身，不取客户端传入的值
+            if (orderType == ((int)PayonlineEnums.OrderBizType.ProductOrder).ToString("d")) {
+                totalFee = new PRINENOR.Modules.Shop.Core.Business.Sale.Order().GetEntity(bizNO, false).Order_Charges.ToString("F2");
+            }
+
             decimal orderTotalFee;
             try {
                 orderTotalFee = decimal.Parse(totalFee);
