@@ -53,6 +53,11 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_NATIVE
             {
                 ShowErrorInfo("参数[ordertype]的值无效！");
             }
+            //商品订单的金额取自商城订单本身，不取客户端传入的值
+            if (orderType == PayonlineEnums.OrderBizType.ProductOrder.ToString("d"))
+            {
+                totalFee = new PRINENOR.Modules.Shop.Core.Business.Sale.Order().GetEntity(bizNo, false).Order_Charges.ToString("F2");
+            }
             try
             {
                 decimal total_Fee;
