@@ -22,6 +22,13 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_JSAPI
                 Response.Write(ex.Message);
                 Response.End();
             }
+
+            //只能查看本人的支付订单
+            if (unifiedOrderInfo != null && unifiedOrderInfo.RID != 0 && unifiedOrderInfo.MemberID != MemberID)
+            {
+                Response.Write("该订单不是您提交的，不能查看!");
+                Response.End();
+            }
         }
 
         private string orderNo = "";
