@@ -35,6 +35,12 @@ namespace PRINENOR.Modules.Shop.Templates.standard
                     Response.End();
                 }
 
+                if (this.orderInfo.MemberID != this.MemberID)
+                {
+                    Response.Write("该订单不是您提交的!");
+                    Response.End();
+                }
+
                 this.pnlPay.Visible = false;
 
                 if (this.orderInfo.OrderTransaction_Type == "1" && this.orderInfo.Is_Payed != "1")
@@ -51,6 +57,12 @@ namespace PRINENOR.Modules.Shop.Templates.standard
             if (this.orderInfo == null || this.orderInfo.Order_ID == 0)
             {
                 Response.Write("该订单不存在！");
+                Response.End();
+            }
+
+            if (this.orderInfo.MemberID != this.MemberID)
+            {
+                Response.Write("该订单不是您提交的!");
                 Response.End();
             }
 
