@@ -95,6 +95,11 @@ namespace PRINENOR.Modules.Shop.Tests
             string suc = c.Get("/shop/settle_suc.aspx?orderID=" + saved.Substring(3));
             Assert.Contains("未支付", suc);
             Assert.Contains("￥125.00", suc);
+            var other = PRINENOR.Modules.MyCenter.Tests.Member.Registered();   // another member opening this order's page is refused
+            other.Site.PostBack("/shop/member_login.aspx", other.Site.Get("/shop/member_login.aspx"), new Dictionary<string, string> { { "txtMobileNo", other.MobileNo }, { "txtPassword", other.Password }, { "btnSubmit", "登录" } });
+            string theirs = other.Site.Get("/shop/settle_suc.aspx?orderID=" + saved.Substring(3).Trim());
+            Assert.Contains("该订单不是您提交的", theirs);
+            Assert.DoesNotContain("￥125.00", theirs);
             Assert.Contains("\"itemCount\":0", c.Get("/shop/get_shoppingcartInfo.aspx"));
         }
 
@@ -112,7 +117,9 @@ namespace PRINENOR.Modules.Shop.Tests
             c.PostBack(suc, c.Get(suc), new Dictionary<string, string> { { "btnPay", "立即支付" } });
             c.Get(c.Location);
             Assert.Contains("/plugins/payment/zhifubao/pc/order_pay.aspx", c.Location);
-            var request = Alipay.Submit(c.Get(c.Location));   // the pay page knows the buyer: no /mycenter/login.aspx
+            string payUrl = c.Location;
+            Assert.Equal("25.00", Alipay.Submit(c.Get(Regex.Replace(payUrl, "total_fee=[^&]*", "total_fee=0.01")))["total_fee"]);   // total_fee edited in the query: the order's own amount is asked
+            var request = Alipay.Submit(c.Get(payUrl));   // the pay page knows the buyer: no /mycenter/login.aspx
             Assert.Equal("25.00", request["total_fee"]);
             Assert.Contains("未支付", c.Get(suc));
             Assert.StartsWith("success", c.Post("/plugins/payment/zhifubao/pc/notify_url.aspx", Alipay.Paid(request)));
