@@ -211,6 +211,12 @@ namespace PRINENOR.Modules.Membershop.sale
                 {
                     try
                     {
+                        // 只能变更当前列表范围（本店或全局）的活动
+                        if (this.activity.GetEntity(id).Shop_Code != this.hfShopCode.Value)
+                        {
+                            errCount++;
+                            continue;
+                        }
                         bool ok = this.activity.UpdateStatus(id, ((int)DictDataStatus.Enabled).ToString("d"));
                         if (!ok)
                         {
@@ -237,6 +243,12 @@ namespace PRINENOR.Modules.Membershop.sale
                 {
                     try
                     {
+                        // 只能变更当前列表范围（本店或全局）的活动
+                        if (this.activity.GetEntity(id).Shop_Code != this.hfShopCode.Value)
+                        {
+                            errCount++;
+                            continue;
+                        }
                         bool ok = this.activity.UpdateStatus(id, ((int)DictDataStatus.Disabled).ToString("d"));
                         if (!ok)
                         {
