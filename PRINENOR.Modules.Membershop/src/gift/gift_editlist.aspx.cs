@@ -222,6 +222,17 @@ namespace PRINENOR.Modules.Membershop.gift
 
                 string[] arrId = opeIds.Split(new char[] { ',' });
 
+                //只能操作当前列表范围（本店或全局）的礼品
+                foreach (string id in arrId)
+                {
+                    int rid;
+                    if (!Int32.TryParse(id, out rid) || gift.GetEntity(rid).Shop_Code != hfShopCode.Value)
+                    {
+                        result = "操作失败，选中的记录不属于当前列表！";
+                        return;
+                    }
+                }
+
                 //要操作的字段值
                 string op_FieldValue = String.Empty;
 
