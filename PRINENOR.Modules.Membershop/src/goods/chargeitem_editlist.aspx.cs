@@ -280,6 +280,17 @@ namespace PRINENOR.Modules.Membershop.goods
                     Response.End();
                 }
                 string[] id = ids.Split(',');
+
+                //只能操作当前列表范围（本店或全局）的项目
+                foreach (string itemId in id)
+                {
+                    int rid;
+                    if (!int.TryParse(itemId, out rid) || this.chargeItem.GetEntity(rid).Shop_Code != this.hfShopCode.Value)
+                    {
+                        result = "操作失败，选中的记录不属于当前列表！";
+                        return;
+                    }
+                }
                 string msg = string.Empty;
 
                 #region ================================ 执 行 动 作 =========================
