@@ -216,6 +216,11 @@ namespace PRINENOR.Modules.Membershop.charge
                         errorInfo = "01|操作员密码未验证！";
                         return false;
                     }
+                    operatorName = dtOptr.Rows[0]["Employee_Name"].ToString();
+                }
+                else
+                {
+                    operatorName = base.EmployeeName;
                 }
             }
             catch (Exception ex)
