@@ -226,6 +226,11 @@ namespace PRINENOR.Modules.Membershop.consume
                         errorInfo = "01|操作员密码未验证！";
                         return false;
                     }
+                    operatorName = dtOptr.Rows[0]["Employee_Name"].ToString();
+                }
+                else
+                {
+                    operatorName = EmployeeName;
                 }
             }
             catch (Exception e)
