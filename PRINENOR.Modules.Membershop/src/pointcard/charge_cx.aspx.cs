@@ -211,6 +211,11 @@ namespace PRINENOR.Modules.Membershop.pointcard
                         errorInfo = "01|操作员密码未验证！";
                         return false;
                     }
+                    operatorName = dtOptr.Rows[0]["Employee_Name"].ToString();
+                }
+                else
+                {
+                    operatorName = this.EmployeeName;
                 }
 
             }
