@@ -256,6 +256,8 @@ namespace PRINENOR.Modules.Membershop.consume
                     errorInfo = "01|操作员密码未验证！";
                     return false;
                 }
+                operatorName = operatorCode == this.EmployeeID ? this.EmployeeName
+                    : new Operator().GetOperators("Shop_Code='" + ShopCode + "' AND Employee_Code='" + SecurityHelper.FiltrateSqlInjectionCharacters(operatorCode) + "'", "Employee_Code ASC").Rows[0]["Employee_Name"].ToString();
             }
             catch (Exception ex)
             {
