@@ -265,6 +265,8 @@ namespace PRINENOR.Modules.Membershop.sale
                     errorInfo = "01|操作员密码未校验！";
                     return false;
                 }
+                operatorName = operatorCode == EmployeeID ? EmployeeName
+                    : new PRINENOR.Modules.Membershop.Core.Business.Operator().GetOperators("Shop_Code='" + ShopCode + "' AND Employee_Code='" + PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters(operatorCode) + "'", "Employee_Code ASC").Rows[0]["Employee_Name"].ToString();
             }
             catch (Exception ex)
             {
