@@ -394,10 +394,11 @@ namespace PRINENOR.Tests
 
             int chargeID = Convert.ToInt32(Scalar("SELECT Charge_ID FROM va_Charge_Master WHERE BizNo='" + bizNo + "'"));
             Func<string, Dictionary<string, string>> undo = reason => new Dictionary<string, string>
-                { { "transID", chargeID.ToString() }, { "cxReason", reason }, { "operatorCode", "0000" }, { "operatorName", "系统管理员" }, { "actType", "1" } };
+                { { "transID", chargeID.ToString() }, { "cxReason", reason }, { "operatorCode", "0000" }, { "operatorName", "冒名" }, { "actType", "1" } };
             Assert.Contains("未说明撤销原因", Save("/consume/charge_cx.aspx", "transCX", undo("")));
             string cx = Save("/consume/charge_cx.aspx", "transCX", undo("顾客退货"));
             Assert.StartsWith("ok|", cx);
+            Assert.Equal("系统管理员", Scalar("SELECT Operator_Name FROM va_Charge_Master WHERE BizNo='" + cx.Split('|')[1] + "'"));   // the undoing operator's own name, not the posted one
             Assert.Equal(-25m, Convert.ToDecimal(Scalar("SELECT Charges FROM va_Charge_Master WHERE BizNo='" + cx.Split('|')[1] + "'")));
             Assert.Equal("2", Convert.ToString(Scalar("SELECT Bill_Status FROM va_Charge_Master WHERE BizNo='" + bizNo + "'")));
 

@@ -109,7 +109,8 @@ namespace PRINENOR.Tests
             Assert.Equal("ok", Save("/sale/SaleActivity_Config_SetDiscountAmountRule.aspx", "update", new Dictionary<string, string> {
                 { "hfKey", code }, { "rbnEnableRule", "1" }, { "txtChargeAmount", "100,200" }, { "txtDiscountAmount", "10,30" } }));
             Assert.Matches("name=\"txtChargeAmount\" value=\"200(\\.00)?\" /></td><td><input type=\"text\" name=\"txtDiscountAmount\" value=\"30(\\.00)?\"", site.Get(M + "/sale/SaleActivity_Config_SetDiscountAmountRule.aspx?activitycode=" + code));
-            Assert.Contains("更新成功 1 条", Callback(M + "/sale/SaleActivity_EditList.aspx", "Enable|" + code + "$|1"));
+            Assert.Contains("更新成功 0 条，失败 1 条", Callback(M + "/sale/SaleActivity_EditList.aspx", "Enable|" + code + "$|1"));   // the global list doesn't hold this shop's activity
+            Assert.Contains("更新成功 1 条", Callback(M + "/sale/SaleActivity_EditList.aspx?range=1", "Enable|" + code + "$|1"));
 
             string mobile = "133" + u, id = MembershopJobTests.AddMember(mobile);
             string apply = M + "/consume/apply_consume_saleactivity.aspx?memberID=" + id + "&customerType=";
@@ -127,7 +128,7 @@ namespace PRINENOR.Tests
             Assert.Equal(30m, Convert.ToDecimal(Scalar("SELECT Discounts " + bill)));
             Assert.Equal(220m, Convert.ToDecimal(Scalar("SELECT PayAmount " + bill)));
             Assert.Contains("策略编码：" + code, Scalar("SELECT Remark " + bill).ToString());
-            Assert.Contains("更新成功 1 条", Callback(M + "/sale/SaleActivity_EditList.aspx", "Disable|" + code + "$|1"));
+            Assert.Contains("更新成功 1 条", Callback(M + "/sale/SaleActivity_EditList.aspx?range=1", "Disable|" + code + "$|1"));
         }
 
         [Fact]

@@ -83,6 +83,9 @@ namespace PRINENOR.Tests
             Assert.Equal("ok", Save("/goods/chargeitem_edit.aspx", "add", Item("A" + u, "牙膏" + u, leaf + "|2")));
             Assert.Equal("ok", Save("/goods/chargeitem_edit.aspx", "add", Item("B" + u, "牙刷" + u, leaf + "|2")));
             Assert.Contains("牙刷" + u, Callback(M + "/goods/chargeitem_editlist.aspx?keywords=" + u + "&searchfield=2", "PageTo|$|1"));
+            string rid = Convert.ToString(Scalar("SELECT RID FROM va_ChargeItems WHERE Item_Code='B" + u + "'"));   // a global item: not on this shop's list
+            Assert.Contains("不属于当前列表", Callback(M + "/goods/chargeitem_editlist.aspx?range=1", "Disable|" + rid + "$|1"));
+            Assert.Contains("更新成功 1 条", Callback(M + "/goods/chargeitem_editlist.aspx", "Enable|" + rid + "$|1"));
 
             string[] a = { "牙膏" + u, "A" + u, "5", "10" }, b = { "牙刷" + u, "B" + u, "2", "20" };
             Assert.Contains("不能为空", Save("/goods/chargeitem_in.aspx", "add", Bill("In", "", "张三", "2", leaf, a)));
