@@ -95,9 +95,10 @@ namespace PRINENOR.Modules.Shop.Tests
             string suc = c.Get("/shop/settle_suc.aspx?orderID=" + saved.Substring(3));
             Assert.Contains("未支付", suc);
             Assert.Contains("￥125.00", suc);
-            var other = PRINENOR.Modules.MyCenter.Tests.Member.Registered();   // another member opening this order's page is refused
-            other.Site.PostBack("/shop/member_login.aspx", other.Site.Get("/shop/member_login.aspx"), new Dictionary<string, string> { { "txtMobileNo", other.MobileNo }, { "txtPassword", other.Password }, { "btnSubmit", "登录" } });
-            string theirs = other.Site.Get("/shop/settle_suc.aspx?orderID=" + saved.Substring(3).Trim());
+            var other = new SiteClient();   // another member (db/z007_member.sql's 张三, no password set: his mobile's last six digits) opening this order's page is refused
+            other.PostBack("/shop/member_login.aspx", other.Get("/shop/member_login.aspx"), new Dictionary<string, string> { { "txtMobileNo", "13800070001" }, { "txtPassword", "070001" }, { "btnSubmit", "登录" } });
+            Assert.Equal(HttpStatusCode.Found, other.Status);
+            string theirs = other.Get("/shop/settle_suc.aspx?orderID=" + saved.Substring(3).Trim());
             Assert.Contains("该订单不是您提交的", theirs);
             Assert.DoesNotContain("￥125.00", theirs);
             Assert.Contains("\"itemCount\":0", c.Get("/shop/get_shoppingcartInfo.aspx"));
