@@ -175,15 +175,21 @@ namespace PRINENOR.FX.WebBase
                     this.employeeType = employeeInfo.Type_Code;
                 }
 
-                //读取cookie中选择的门店（须为已有的门店）
+                //读取cookie中选择的门店
                 HttpCookie loginInfoCookie = Request.Cookies["LoginShopCode"];
-                if (loginInfoCookie != null && !string.IsNullOrEmpty(loginInfoCookie.Value) && !string.IsNullOrEmpty(new Shop().GetEntity(loginInfoCookie.Value).Shop_Code))
+                if (loginInfoCookie != null && !string.IsNullOrEmpty(loginInfoCookie.Value))
                 {
                     this.shopCode = loginInfoCookie.Value;
                 }
 
-                //从数据库中读取相关门店信息
-                this.shopName = new Shop().GetEntity(this.shopCode).Shop_Name;
+                //从数据库中读取相关门店信息：cookie 中的不是已有的门店时，仍取默认门店
+                var shopInfo = new Shop().GetEntity(this.shopCode);
+                if (string.IsNullOrEmpty(shopInfo.Shop_Code))
+                {
+                    this.shopCode = PRINENOR.Modules.Membershop.Core.Enums.GlobalVariables.DEFAULT_SHOP_CODE;
+                    shopInfo = new Shop().GetEntity(this.shopCode);
+                }
+                this.shopName = shopInfo.Shop_Name;
 
                 HttpCookie loginIDCookie = Request.Cookies["LoginID"];
                 if (loginIDCookie != null && !string.IsNullOrEmpty(loginIDCookie.Value))
