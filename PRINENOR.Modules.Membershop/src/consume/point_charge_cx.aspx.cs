@@ -201,9 +201,10 @@ namespace PRINENOR.Modules.Membershop.consume
             }
         }
 
-        //校验操作员是否已通过密码验证
-        private bool IsOperatorVerified(string operatorCode)
+        //校验操作员是否已通过密码验证，并得到其姓名
+        private bool IsOperatorVerified(string operatorCode, out string operatorName)
         {
+            operatorName = null;
             string verifiedUserID = Session["cxVerifiedUserID"] as string;
             Session.Remove("cxVerifiedUserID");
             if (string.IsNullOrEmpty(verifiedUserID))
@@ -215,6 +216,7 @@ namespace PRINENOR.Modules.Membershop.consume
             {
                 if (dr["Employee_Code"].ToString() == operatorCode && dr["UserID"].ToString() == verifiedUserID)
                 {
+                    operatorName = dr["Employee_Name"].ToString();
                     return true;
                 }
             }
@@ -251,13 +253,12 @@ namespace PRINENOR.Modules.Membershop.consume
                     errorInfo = "01|未知的actType值：" + actType;
                     return false;
                 }
-                if (operatorCode != this.EmployeeID && !IsOperatorVerified(operatorCode))
+                operatorName = this.EmployeeName;
+                if (operatorCode != this.EmployeeID && !IsOperatorVerified(operatorCode, out operatorName))
                 {
                     errorInfo = "01|操作员密码未验证！";
                     return false;
                 }
-                operatorName = operatorCode == this.EmployeeID ? this.EmployeeName
-                    : new Operator().GetOperators("Shop_Code='" + ShopCode + "' AND Employee_Code='" + SecurityHelper.FiltrateSqlInjectionCharacters(operatorCode) + "'", "Employee_Code ASC").Rows[0]["Employee_Name"].ToString();
             }
             catch (Exception ex)
             {

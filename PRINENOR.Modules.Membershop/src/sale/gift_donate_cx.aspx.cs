@@ -168,10 +168,11 @@ namespace PRINENOR.Modules.Membershop.sale
         }
 
         /// <summary>
-        /// 判断指定操作员是否已通过密码校验。
+        /// 判断指定操作员是否已通过密码校验，并得到其姓名。
         /// </summary>
-        private bool IsOperatorVerified(string operatorCode)
+        private bool IsOperatorVerified(string operatorCode, out string operatorName)
         {
+            operatorName = null;
             string verifiedUserId = Session["gift_donate_cx_verified"] as string;
             if (string.IsNullOrEmpty(verifiedUserId))
             {
@@ -181,6 +182,10 @@ namespace PRINENOR.Modules.Membershop.sale
             DataTable dt = operators.GetOperators("Shop_Code='" + ShopCode + "'"
                 + " AND Employee_Code='" + PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters(operatorCode) + "'"
                 + " AND UserID='" + PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters(verifiedUserId) + "'", "Employee_Code ASC");
+            if (dt.Rows.Count > 0)
+            {
+                operatorName = dt.Rows[0]["Employee_Name"].ToString();
+            }
             return dt.Rows.Count > 0;
         }
 
@@ -215,13 +220,12 @@ namespace PRINENOR.Modules.Membershop.sale
                     errorInfo = "01|未知的actType值：" + actType + "";
                     return false;
                 }
-                if (operatorCode != EmployeeID && !IsOperatorVerified(operatorCode))
+                operatorName = EmployeeName;
+                if (operatorCode != EmployeeID && !IsOperatorVerified(operatorCode, out operatorName))
                 {
                     errorInfo = "01|操作员密码未校验！";
                     return false;
                 }
-                operatorName = operatorCode == EmployeeID ? EmployeeName
-                    : new PRINENOR.Modules.Membershop.Core.Business.Operator().GetOperators("Shop_Code='" + ShopCode + "' AND Employee_Code='" + PRINENOR.Utils.SecurityHelper.FiltrateSqlInjectionCharacters(operatorCode) + "'", "Employee_Code ASC").Rows[0]["Employee_Name"].ToString();
             }
             catch (Exception ex)
             {
