@@ -31,7 +31,7 @@ namespace PRINENOR.Modules.MembershopMobile.consume
             if (!Page.IsPostBack)
             {
                 chargeInfo = charge.GetEntity(bizNo, true, true);
-                if (chargeInfo == null || chargeInfo.Charge_ID == 0)
+                if (chargeInfo == null || chargeInfo.Charge_ID == 0 || chargeInfo.Shop_Code != ShopCode)
                 {
                     Response.Write("交易不存在!");
                     Response.End();
