@@ -322,7 +322,7 @@ namespace PRINENOR.Modules.MyCenter.shop
             try
             {
                 string resultMsg = null;
-                bool boolResult = this.orderRefund.DeleteRefundImage(int.Parse(RID), out resultMsg);
+                bool boolResult = this.orderRefund.DeleteRefundImage(int.Parse(RID), this.MemberID, out resultMsg);
                 if (boolResult)
                 {
                     return true;

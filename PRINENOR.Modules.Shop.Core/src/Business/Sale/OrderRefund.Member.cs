@@ -158,9 +158,9 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
         }
 
         /// <summary>
-        /// 删除退单申请的一张凭证图片（申请待审核或已拒绝时），连同其大图与缩略图文件
+        /// 会员删除自己退单申请的一张凭证图片（申请待审核或已拒绝时），连同其大图与缩略图文件
         /// </summary>
-        public bool DeleteRefundImage(int imageID, out string errorInfo)
+        public bool DeleteRefundImage(int imageID, string memberID, out string errorInfo)
         {
             OrderRefundImageInfo image = refundImages.GetEntity(imageID);
             if (image.RID == 0)
@@ -168,7 +168,7 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
                 errorInfo = "图片不存在或已经删除！";
                 return false;
             }
-            if (!CheckStatus(refunds.GetEntity(image.Refund_ID), null, out errorInfo, RefundStatus.WaitApprove, RefundStatus.Refused)) return false;
+            if (!CheckStatus(refunds.GetEntity(image.Refund_ID), memberID, out errorInfo, RefundStatus.WaitApprove, RefundStatus.Refused)) return false;
             refundImages.Delete(imageID);
             string root = ResourceConfig.GetOrderRefundImagesPhyRootFolder();
             foreach (string size in new[] { "l", "s" })
