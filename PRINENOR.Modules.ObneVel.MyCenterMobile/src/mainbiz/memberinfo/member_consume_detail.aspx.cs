@@ -77,6 +77,12 @@ namespace PRINENOR.Modules.ObneVel.MyCenterMobile.mainbiz.memberinfo
             try
             {
                 int masterID_Local = int.Parse(Request["customArgs"]);
+                var master = chargeBookItemObj.GetEntity(masterID_Local);
+                if (master == null || master.MemberID != this.MemberID)
+                {
+                    result = "该记录不存在或已经删除!";
+                    return false;
+                }
 
                 DataTable dt = chargeBookItemObj.GetChargeItemDataList(masterID_Local);
                 BindData(dt);
