@@ -48,6 +48,12 @@ namespace PRINENOR.Modules.ObneVel.mycenter.memberinfo
         {
             try
             {
+                var master = chargeBookItemObj.GetEntity(this.masterID);
+                if (master == null || master.MemberID != this.MemberID)
+                {
+                    this.result = "该记录不存在或已经删除!";
+                    return false;
+                }
                 DataTable dt = chargeBookItemObj.GetChargeItemDataList(this.masterID);
 
                 BindData(dt);
