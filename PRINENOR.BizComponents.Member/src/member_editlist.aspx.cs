@@ -672,6 +672,10 @@ namespace PRINENOR.BizComponents.Member
                     {
                         myNewRow[myDc.ColumnName] = MemberStatusConverter.Convert_Value_ToText(row[myDc.ColumnName].ToString());
                     }
+                    else if (myDc.ColumnName == "Password")
+                    {
+                        myNewRow[myDc.ColumnName] = "";
+                    }
                     else if (myDc.ColumnName == "Introducer_ID")
                     {
                         string introducerid = row[myDc.ColumnName].ToString();
