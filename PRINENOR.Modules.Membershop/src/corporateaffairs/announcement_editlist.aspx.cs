@@ -125,6 +125,11 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                         try
                         {
                             string errorinfo = null;
+                            if (announcement.GetEntity(int.Parse(ids)).Release_Shop_Code != this.ShopCode)
+                            {
+                                result = "删除失败：该记录不存在或已经删除!";
+                                return;
+                            }
                             if (!announcement.Delete(int.Parse(ids), out errorinfo))
                             {
                                 result = "删除失败：" + errorinfo;
@@ -153,7 +158,7 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                     {
                         try
                         {
-                            if (!announcement.UpdateStatus(id, ((int)Status.Released).ToString("d"), releaseOperatorCode, releaseOperatorName, releaseDate))
+                            if (announcement.GetEntity(int.Parse(id)).Release_Shop_Code != this.ShopCode || !announcement.UpdateStatus(id, ((int)Status.Released).ToString("d"), releaseOperatorCode, releaseOperatorName, releaseDate))
                             {
                                 failCount = failCount + 1;
                             }
@@ -180,7 +185,7 @@ namespace PRINENOR.Modules.Membershop.corporateaffairs
                     {
                         try
                         {
-                            if (!announcement.UpdateStatus(id, ((int)Status.Closed).ToString("d"), releaseOperatorCode, releaseOperatorName, releaseDate))
+                            if (announcement.GetEntity(int.Parse(id)).Release_Shop_Code != this.ShopCode || !announcement.UpdateStatus(id, ((int)Status.Closed).ToString("d"), releaseOperatorCode, releaseOperatorName, releaseDate))
                             {
                                 failCount = failCount + 1;
                             }
