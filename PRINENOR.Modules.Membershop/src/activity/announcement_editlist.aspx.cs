@@ -154,7 +154,9 @@ namespace PRINENOR.Modules.Membershop.activity
                 {
                     //执行删除
                     string errorInfo = null;
-                    if (!announcement.Delete(int.Parse(ID), out errorInfo))
+                    if (announcement.GetEntity(int.Parse(ID)).Release_Shop_Code != ShopCode)
+                        result = "删除失败：该记录不存在或已经删除!";
+                    else if (!announcement.Delete(int.Parse(ID), out errorInfo))
                         result = "删除失败：" + errorInfo;
                     else
                         result = "删除成功！";
@@ -183,7 +185,7 @@ namespace PRINENOR.Modules.Membershop.activity
                 {
                     try
                     {
-                        bool isDone = announcement.UpdateStatus(rid, ((int)Enums.Announcement.Status.Released).ToString("d"), EmployeeID, EmployeeName, Release_Date);
+                        bool isDone = announcement.GetEntity(int.Parse(rid)).Release_Shop_Code == ShopCode && announcement.UpdateStatus(rid, ((int)Enums.Announcement.Status.Released).ToString("d"), EmployeeID, EmployeeName, Release_Date);
                         if (!isDone)
                         {
                             falseCnt += 1;
@@ -214,7 +216,7 @@ namespace PRINENOR.Modules.Membershop.activity
                 {
                     try
                     {
-                        bool isDone = announcement.UpdateStatus(rid, ((int)Enums.Announcement.Status.Closed).ToString("d"), EmployeeID, EmployeeName, Release_Date);
+                        bool isDone = announcement.GetEntity(int.Parse(rid)).Release_Shop_Code == ShopCode && announcement.UpdateStatus(rid, ((int)Enums.Announcement.Status.Closed).ToString("d"), EmployeeID, EmployeeName, Release_Date);
                         if (!isDone)
                         {
                             falseCnt += 1;
