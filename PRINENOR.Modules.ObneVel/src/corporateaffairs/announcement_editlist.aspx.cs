@@ -106,7 +106,7 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                         try
                         {
                             string errorInfo = null;
-                            bool ret = announcement.Delete(int.Parse(ids), out errorInfo);
+                            bool ret = announcement.GetEntity(int.Parse(ids)).Release_Shop_Code == this.ShopCode && announcement.Delete(int.Parse(ids), out errorInfo);
                             if (!ret)
                             {
                                 result = "删除失败：" + errorInfo;
@@ -133,7 +133,7 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                     {
                         try
                         {
-                            if (!announcement.UpdateStatus(id, ((int)Core.Enums.Announcement.Status.Released).ToString("d"), employee_ID, employee_Name, release_Date))
+                            if (announcement.GetEntity(int.Parse(id)).Release_Shop_Code != this.ShopCode || !announcement.UpdateStatus(id, ((int)Core.Enums.Announcement.Status.Released).ToString("d"), employee_ID, employee_Name, release_Date))
                             {
                                 failCount++;
                                 continue;
@@ -158,7 +158,7 @@ namespace PRINENOR.Modules.ObneVel.corporateaffairs
                     {
                         try
                         {
-                            if (!announcement.UpdateStatus(id, ((int)Core.Enums.Announcement.Status.StopReleased).ToString("d"), employee_ID, employee_Name, release_Date))
+                            if (announcement.GetEntity(int.Parse(id)).Release_Shop_Code != this.ShopCode || !announcement.UpdateStatus(id, ((int)Core.Enums.Announcement.Status.StopReleased).ToString("d"), employee_ID, employee_Name, release_Date))
                             {
                                 failCount++;
                                 continue;
