@@ -126,7 +126,11 @@ namespace PRINENOR.Modules.ObneVel.activity
                 try
                 {
                     string sqlError = null;
-                    if (!announcement.Delete(Int32.Parse(keys), out sqlError))
+                    if (announcement.GetEntity(Int32.Parse(keys)).Release_Shop_Code != ShopCode)
+                    {
+                        result = "删除失败：该记录不存在或已经删除!";
+                    }
+                    else if (!announcement.Delete(Int32.Parse(keys), out sqlError))
                     {
                         result = "删除失败：" + sqlError;
                     }
@@ -159,7 +163,7 @@ namespace PRINENOR.Modules.ObneVel.activity
                 {
                     try
                     {
-                        if (!announcement.UpdateStatus(keyID, PRINENOR.Modules.ObneVel.Core.Enums.Announcement.Status.Released.ToString("d"), releaser, release_Name, release_Date))
+                        if (announcement.GetEntity(Int32.Parse(keyID)).Release_Shop_Code != ShopCode || !announcement.UpdateStatus(keyID, PRINENOR.Modules.ObneVel.Core.Enums.Announcement.Status.Released.ToString("d"), releaser, release_Name, release_Date))
                         {
                             disableCount = disableCount + 1;
                         }
@@ -192,7 +196,7 @@ namespace PRINENOR.Modules.ObneVel.activity
                 {
                     try
                     {
-                        if (!announcement.UpdateStatus(keyID, PRINENOR.Modules.ObneVel.Core.Enums.Announcement.Status.StopReleased.ToString("d"), releaser, release_Name, release_Date))
+                        if (announcement.GetEntity(Int32.Parse(keyID)).Release_Shop_Code != ShopCode || !announcement.UpdateStatus(keyID, PRINENOR.Modules.ObneVel.Core.Enums.Announcement.Status.StopReleased.ToString("d"), releaser, release_Name, release_Date))
                         {
                             disableCount = disableCount + 1;
                         }
