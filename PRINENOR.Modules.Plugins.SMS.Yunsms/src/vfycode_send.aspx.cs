@@ -57,7 +57,7 @@ namespace PRINENOR.Modules.Plugins.SMS.Yunsms
                 return;
             }
 
-            vfyCode = CreateVerificationCode(vfyCode.Length);
+            vfyCode = CreateVerificationCode(6);
 
             string templateValue = "";
             mobileNos = mobileNo;
