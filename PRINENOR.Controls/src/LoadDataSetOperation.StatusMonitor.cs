@@ -446,10 +446,9 @@ namespace PRINENOR.Controls
 
                     for (int index = 0; index < rawPoints.Length; index++)
                     {
-                        // Values are parsed with the current culture. The position and
-                        // elapsed-time charts use the invariant culture for the same column
-                        // format.
-                        points[index] = Convert.ToDouble(rawPoints[index].Split(',')[0], CultureInfo.CurrentCulture);
+                        // Values are parsed with the invariant culture, as the position and
+                        // elapsed-time charts do for the same column format.
+                        points[index] = Convert.ToDouble(rawPoints[index].Split(',')[0], CultureInfo.InvariantCulture);
                     }
 
                     // Prepare Data Points
