@@ -332,7 +332,12 @@ namespace PRINENOR.Controls
                     }
 
                     // Assigning a new collection fires OnSelectedItemsChanged, which ticks the
-                    // matching nodes and refreshes Text.
+                    // matching nodes and refreshes Text. Bits the device cleared are unticked first.
+                    foreach (SelectionNode node in this._NodeList)
+                    {
+                        node.IsSelected = false;
+                    }
+
                     SelectedItems = collection;
                 }
 
