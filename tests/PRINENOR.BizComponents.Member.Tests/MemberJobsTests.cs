@@ -72,6 +72,11 @@ namespace PRINENOR.BizComponents.Member.Tests
             string xls = site.PostBack(path, site.Get(path), new Dictionary<string, string> { { "__EVENTTARGET", "lbnExportToExcel" }, { "__EVENTARGUMENT", "" } });
             Assert.Contains("0070000001", xls);
             Assert.DoesNotContain("0070000002", xls);
+            // the shop's member has a password (db/PRINENOR.Modules.Shop.Core.sql): the 会员密码 column stays, without the stored hash
+            path = B + "member_editlist.aspx?issearch=1&searchfield=3&keywords=" + System.Uri.EscapeDataString("商城会员");
+            xls = site.PostBack(path, site.Get(path), new Dictionary<string, string> { { "__EVENTTARGET", "lbnExportToExcel" }, { "__EVENTARGUMENT", "" } });
+            Assert.Contains("会员密码", xls);
+            Assert.DoesNotContain("E10ADC3949BA59ABBE56E057F20F883E", xls.ToUpperInvariant());
         }
 
         [Fact]

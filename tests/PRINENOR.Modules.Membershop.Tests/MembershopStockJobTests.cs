@@ -387,6 +387,8 @@ namespace PRINENOR.Tests
             string list = Callback(M + "/corporateaffairs/announcement_editlist.aspx", "PageTo|$|1");
             Assert.Contains("放假通知" + u, list);
             Assert.Contains("年会通知" + u, list);
+            string rid = Scalar("SELECT RID FROM va_Announcements WHERE Title='年会通知" + u + "'").ToString();
+            Assert.Contains("删除成功！", Callback(M + "/corporateaffairs/announcement_editlist.aspx", "Del|" + rid + "$|1"));
         }
 
         /// <summary>Where a bill's view sends the browser (its own page when it shows the bill).</summary>

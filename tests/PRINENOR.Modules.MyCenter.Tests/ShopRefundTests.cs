@@ -113,6 +113,8 @@ namespace PRINENOR.Modules.MyCenter.Tests
 
             const string repost = "/mycenter/shop/order_refund_repost.aspx";
             page = m.Site.Get(repost + "?refundID=" + rid);
+            string image = Regex.Match(page, "delImage\\((\\d+)\\)").Groups[1].Value;
+            Assert.Equal("退单申请不存在或已经删除！", Member.Registered().Site.Post(repost + "?act=delImage", new Dictionary<string, string> { { "RID", image }, { "filename", image } }));
             Assert.Equal("ok", m.Site.PostBack(repost + "?act=save", page, new Dictionary<string, string> {
                 { "rblRefundType", "2" }, { "txtRefundReason", "尺码不合适，补充照片" }, { "txtExpectRefundAmount", "100" }, { "hfImage", file }, { "hfImageFlag", "1" }, { "hfKey", rid } }));
 

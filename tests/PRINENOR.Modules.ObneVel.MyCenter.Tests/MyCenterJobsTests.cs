@@ -161,6 +161,12 @@ namespace PRINENOR.Modules.ObneVel.MyCenter.Tests
             Assert.Contains("CZ" + member, Rows(c, Desk + "memberinfo/member_walletcharge_list.aspx"));
             Assert.Contains("XF" + member, Rows(c, Desk + "memberinfo/member_chargebook_list.aspx"));
             Assert.DoesNotContain("XF", Rows(c, Desk + "memberinfo/member_pointcard_chargebook_list.aspx"));
+            // 消费单的明细（“明细”链接的 masterid）只给单上的会员看
+            string xf = Sql("SELECT Charge_ID FROM va_Charge_Master WHERE BizNo=@b", "@b", "XF" + member).ToString(), other;
+            var o = SignedIn(0, out other);
+            Assert.DoesNotContain("该记录不存在", Rows(c, Desk + "memberinfo/member_chargebookitem_list.aspx?masterid=" + xf));
+            Assert.Contains("该记录不存在或已经删除!", Rows(o, Desk + "memberinfo/member_chargebookitem_list.aspx?masterid=" + xf));
+            Assert.Contains("该记录不存在或已经删除!", o.Post(Mobile + "mainbiz/memberinfo/member_consume_detail.aspx?act=PageTo", new Dictionary<string, string> { { "pageIndex", "1" }, { "customArgs", xf } }));
             // 计次卡的划次记录（卡列表的“划次记录”链接）：该卡（Member_PointCardID）的划次单
             Sql("INSERT INTO va_Charge_Master(BizNo,MemberID,Charge_Biz_Type,Operate_Date,Costs,Discounts,Charges,PayType_Desc,Shop_Name,Operator_Code,Bill_Status,Bill_Type,Member_PointCardID,PointCard_Name,PointCard_ConsumeQuantity) VALUES(@b,@m,'2',@d,0,0,0,'计次卡','总店','admin','1','1',7,'次卡',3)", "@m", member, "@d", d, "@b", "HC" + member);
             Assert.Contains("HC" + member, Rows(c, Desk + "memberinfo/member_pointcardconsume_items.aspx?member_pointcardid=7"));

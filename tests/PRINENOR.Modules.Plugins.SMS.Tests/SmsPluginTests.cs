@@ -65,6 +65,10 @@ namespace PRINENOR.Tests
             Assert.StartsWith("yunsms\t", sms);
             Assert.True(MobileVerificationCode.CheckVerificationCode("0", mobile, code, out string error));
             Assert.False(MobileVerificationCode.CheckVerificationCode("0", mobile, code == "123456" ? "654321" : "123456", out error));
+            // the code's length is the plugin's, not the posted code's
+            string other = Outbox.NewMobile();
+            Assert.True(SMS.PostToSMSInterface(SiteClient.BaseUrl + "/plugins/sms/yunsms/vfycode_send.aspx", new Dictionary<string, string> { { "biztype", "0" }, { "mobileno", other }, { "vfycode", "1" } }, out error), error);
+            Assert.Matches(@"^\d{6}$", new DataHelper().Code(other));
 
             SQLHelper.ExecuteNonQuery(PRINENOR.FX.Core.Config.DBConfig.ConnectionString, CommandType.Text,
                 "UPDATE va_Mobile_VerificationCodes SET Expire_Date=DATEADD(minute,-1,GETDATE()) WHERE MobileNo=@MobileNo",
