@@ -190,11 +190,11 @@ namespace PRINENOR.Controls.Views
         private void SetFilterCriteriaVariables()
         {
             FilterVariables FilterVariables = new FilterVariables();
-            if (this.dtpFromDateTime.Value != null)
+            if (this.dtpToDateTime.Value != null)
             {
                 FilterVariables.ToDateTime = this.MaxDateTime = this.dtpToDateTime.Value;
             }
-            if (this.dtpToDateTime.Value != null)
+            if (this.dtpFromDateTime.Value != null)
             {
                 FilterVariables.FromDateTime = this.MinDateTime = this.dtpFromDateTime.Value;
             }
