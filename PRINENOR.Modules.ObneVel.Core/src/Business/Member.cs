@@ -592,7 +592,7 @@ namespace PRINENOR.Modules.ObneVel.Core.Business
                         trans.BeginTrans();
 
                         // 更新会员主表
-                        memberUpdated = this.memberObj.UpdateCardNo(memberID, newMobileNo, trans.Transaction);
+                        memberUpdated = this.memberObj.UpdateMobileNo(memberID, newMobileNo, trans.Transaction);
 
                         // 插入会员关键信息变更历史记录
                         Model.MemberKeyInfoHistoryInfo entity = new Model.MemberKeyInfoHistoryInfo();

@@ -32,6 +32,7 @@ namespace PRINENOR.Modules.ObneVel.Core.DataAccess
         }
 
         public bool UpdateCardNo(string memberID, string cardNo, SqlTransaction trans) { return SetColumn(memberID, "CardNo", cardNo, trans); }
+        public bool UpdateMobileNo(string memberID, string mobileNo, SqlTransaction trans) { return SetColumn(memberID, "MobileNo", mobileNo, trans); }
         public bool UpdateMemberLevel(string memberID, string levelCode, SqlTransaction trans) { return SetColumn(memberID, "Level_Code", levelCode, trans); }
         public bool UpdatePassword(string memberID, string password, SqlTransaction trans) { return SetColumn(memberID, "Password", password, trans); }
 
