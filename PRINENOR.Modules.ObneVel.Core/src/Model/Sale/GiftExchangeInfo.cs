@@ -312,12 +312,11 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Sale
                 oInfo.Operator_Name = this.Operator_Name;
                 oInfo.Remark = this.Remark;
                 oInfo.Settle_Account_Flag = this.Settle_Account_Flag;
-                // The new list holds the same item objects as the original, in the same order.
-                // Editing an item through the copy also changes the original.
+                // The new list holds copies of the original's items, in the same order.
                 System.Collections.Generic.List<GiftExchangeItemInfo> lstGifts = new System.Collections.Generic.List<GiftExchangeItemInfo>();
                 foreach (GiftExchangeItemInfo item in this.Gifts)
                 {
-                    lstGifts.Add(item);
+                    lstGifts.Add(item.Clone());
                 }
                 oInfo.Gifts = lstGifts;
             return oInfo;
