@@ -79,11 +79,11 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy
         /// <summary>
         /// 复制对象
         /// </summary>
-        public CharegeSaleStrategyInfo Clone()
+        public ConsumeSaleStrategyInfo Clone()
         {
             // New lists for the donation rules are built from the same rule references, in their
             // original order.
-            CharegeSaleStrategyInfo oInfo = new CharegeSaleStrategyInfo();
+            ConsumeSaleStrategyInfo oInfo = new ConsumeSaleStrategyInfo();
             oInfo.StrategyInfo = this.StrategyInfo.Clone();
             List<SSDonateAmountRuleInfo> lstDonateAmountRules = new List<SSDonateAmountRuleInfo>();
             // Items are shared, not cloned, so editing one changes it in both instances.
@@ -109,13 +109,13 @@ namespace PRINENOR.Modules.ObneVel.Core.Model.Sale.Strategy
             {
                 lstDiscountAmountRules.Add(item);
             }
-            this.DiscountAmountRules = lstDiscountAmountRules;
+            oInfo.DiscountAmountRules = lstDiscountAmountRules;
             List<SSDiscountRateRuleInfo> lstDiscountRateRule = new List<SSDiscountRateRuleInfo>();
             foreach(SSDiscountRateRuleInfo item in this.DiscountRateRules)
             {
                 lstDiscountRateRule.Add(item);
             }
-            this.DiscountRateRules = lstDiscountRateRule;
+            oInfo.DiscountRateRules = lstDiscountRateRule;
             return oInfo;
         }
 
