@@ -34,8 +34,8 @@ namespace PRINENOR.Modules.Membershop.consume
 
             string curDate = DateTime.Now.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
 
-            string sqlWhere = "MemberID='" + memberID.Replace("'", "''") + "' AND (Status='" + Convert.ToInt32(MemberPointCardStatus.Normal).ToString("d") + "' " +
-                "AND (PointCard_Type='" + Convert.ToInt32(PointCardType.FreeConsume).ToString("d") + "' AND PointCard_RemainingCount>0) " +
+            string sqlWhere = "MemberID='" + memberID.Replace("'", "''") + "' AND Status='" + Convert.ToInt32(MemberPointCardStatus.Normal).ToString("d") + "' " +
+                "AND ((PointCard_Type='" + Convert.ToInt32(PointCardType.FreeConsume).ToString("d") + "' AND PointCard_RemainingCount>0) " +
                 "OR (PointCard_Type='" + Convert.ToInt32(PointCardType.FixedConsume).ToString("d") + "' AND PointCard_Begin_Date<='" + curDate + "' AND PointCard_End_Date>='" + curDate + "' AND PointCard_RemainingCount>0))";
 
             
