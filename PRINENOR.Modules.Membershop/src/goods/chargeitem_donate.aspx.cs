@@ -147,8 +147,8 @@ namespace PRINENOR.Modules.Membershop.goods
                     donateInfo.Name = Request.Form["hfMemberName"];
                     donateInfo.Customer_Type = ((int)CustomerType.Member).ToString("d");
                 }
-                else if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ConsumeDonate).ToString("d"))
-                {//如果是计次消费单
+                else if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ChargeDonate).ToString("d"))
+                {//如果是储值充值单
                     WalletChargeInfo walletChargeInfo = new PRINENOR.Modules.Membershop.Core.Business.Charge.WalletCharge().GetEntityByBizNo(donateInfo.Donate_BizNo);
                     if (walletChargeInfo == null || walletChargeInfo.RID == 0)
                     {
@@ -171,8 +171,8 @@ namespace PRINENOR.Modules.Membershop.goods
                     donateInfo.Name = walletChargeInfo.Name;
                     donateInfo.Customer_Type = ((int)CustomerType.Member).ToString("d");
                 }
-                else if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ChargeDonate).ToString("d"))
-                {//如果是储值支付单
+                else if (donateInfo.Donate_Type == ((int)ChargeItemDonateType.ConsumeDonate).ToString("d"))
+                {//如果是消费单
                     ChargeBookMasterInfo chargeBookMasterInfo = new ChargeBookMaster().GetEntityByBizNo(donateInfo.Donate_BizNo);
                     if (chargeBookMasterInfo == null || chargeBookMasterInfo.Book_ID == 0)
                     {
