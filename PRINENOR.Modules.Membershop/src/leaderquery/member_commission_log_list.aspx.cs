@@ -142,7 +142,7 @@ namespace PRINENOR.Modules.Membershop.leaderquery
             foreach (DataColumn column in new List<DataColumn>()
             {
                  new DataColumn(){ ColumnName="ConsumerID", Caption="消费人ID"},
-                 new DataColumn(){ ColumnName="ConsumerID", Caption="消费人姓名"},
+                 new DataColumn(){ ColumnName="ConsumerName", Caption="消费人姓名"},
                  new DataColumn(){ ColumnName="Consumer_Life_Level", Caption="推荐级别"},
                  new DataColumn(){ ColumnName="Transaction_Type", Caption="交易类型"},
                  new DataColumn(){ ColumnName="Transaction_Amount", Caption="交易金额"},
