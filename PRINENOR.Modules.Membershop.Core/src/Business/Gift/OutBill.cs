@@ -401,9 +401,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
 
             try
             {
-                // A null oldName differs from any non-null name, so the duplicate check still
-                // runs. It is skipped only when the name is unchanged.
-                if (entity.Storage_Name != oldName && ExistsByName(entity.Storage_Name))
+                // The duplicate check is skipped when oldName is null or the name is unchanged.
+                if (oldName != null && entity.Storage_Name != oldName && ExistsByName(entity.Storage_Name))
                 {
                     errorMsg = "系统中已经存在名称为[" + entity.Storage_Name + "]的出库单！";
                     return false;
