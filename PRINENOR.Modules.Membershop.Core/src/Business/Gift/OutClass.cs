@@ -112,9 +112,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
 
             try
             {
-                // The duplicate check is skipped only when the name is unchanged. A null oldName
-                // therefore still triggers the check for any non-null name.
-                if (entity.Class_Name != oldName && ExistsByName(entity.Class_Name))
+                // The duplicate check is skipped when oldName is null or the name is unchanged.
+                if (oldName != null && entity.Class_Name != oldName && ExistsByName(entity.Class_Name))
                 {
                     errorMsg = "系统中已经存在名称为[" + entity.Class_Name + "]的入库分类！";
                     return false;
