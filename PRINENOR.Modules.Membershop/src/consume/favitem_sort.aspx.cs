@@ -137,27 +137,28 @@ namespace PRINENOR.Modules.Membershop.consume
 
             if (actName == "SaveSortIndex")
             {
-                int cnt_delete_ok = 0;
-                int cnt_delete_fail = 0;
+                int cnt_save_ok = 0;
+                int cnt_save_fail = 0;
+                // The ids come in their new order, and each one's place in it is its sort index.
                 foreach (string rid in arrIDs)
                 {
                     try
                     {
-                        if (!favItem.Delete(int.Parse(rid)))
+                        if (!favItem.UpdateSortIndex(int.Parse(rid), Array.IndexOf(arrIDs, rid)))
                         {
-                            cnt_delete_fail++;
+                            cnt_save_fail++;
                         }
                         else
                         {
-                            cnt_delete_ok++;
+                            cnt_save_ok++;
                         }
                     }
                     catch (Exception)
                     {
-                        cnt_delete_fail++;
+                        cnt_save_fail++;
                     }
                 }
-                result = "操作完毕！共选中 " + arrIDs.Length.ToString() + " 条记录，成功删除 " + cnt_delete_ok.ToString() + " 条，失败 " + cnt_delete_fail.ToString() + " 条！";
+                result = "操作完毕！共选中 " + arrIDs.Length.ToString() + " 条记录，成功保存 " + cnt_save_ok.ToString() + " 条，失败 " + cnt_save_fail.ToString() + " 条！";
             }
         }
 
