@@ -44,6 +44,8 @@ namespace PRINENOR.Tests
                 string list = M + "/leaderquery/member_commission_log_list.aspx?memberid=" + introducer;
                 string reply = site.PostBack(list, site.Get(list), new Dictionary<string, string> { { "__CALLBACKID", "__Page" }, { "__CALLBACKPARAM", "PageTo|$|1" } });
                 Assert.Contains("<td>10.00</td><td>" + introducer + "</td>", reply);
+                // the export names the consumer
+                Assert.Contains("推荐" + mobile, site.PostBack(list, site.Get(list), new Dictionary<string, string> { { "__EVENTTARGET", "lbnExportToExcel" }, { "__EVENTARGUMENT", "" } }));
             }
             finally
             {

@@ -516,6 +516,13 @@ namespace PRINENOR.Tests
             Assert.StartsWith("1|", picked);
             Assert.Contains("精致洗车", picked);
             Assert.Matches(">2(\\.0+)?<", picked);   // 剩余数量: three given, one used
+            // given for a top-up (充值赠送): the bill named is the member's top-up
+            Assert.StartsWith("ok", Save("/charge/member_charge.aspx", "add", new Dictionary<string, string> { { "hfMemberName", "李四" }, { "hfMemberID", id },
+                { "hfCardNo", "C" + mobile }, { "hfMobileNo", mobile }, { "txtPayAmount", "50" }, { "txtDonateAmount", "0" }, { "ddlPayTypes", CashPayType() },
+                { "txtRemark", "" }, { "hfPayonlineOrderNo", "" } }));
+            item["ddlDonateType"] = "2"; item["hfAmount"] = "30";
+            item["txtBizNo"] = Convert.ToString(Scalar("SELECT BizNo FROM va_Member_WalletCharges WHERE MemberID='" + id + "'"));
+            Assert.StartsWith("ok|", Save("/goods/chargeitem_donate.aspx", "add", item));
         }
 
         /// <summary>A member as the member admin adds one (the member core), with the site's account key.</summary>

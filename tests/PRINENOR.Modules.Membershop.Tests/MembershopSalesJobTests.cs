@@ -180,6 +180,14 @@ namespace PRINENOR.Tests
             string bills = " FROM va_Member_PointCardCharges WHERE MobileNo='" + mobile + "' AND PointCard_ID='9272'";
             Assert.Equal(2, Convert.ToInt32(Scalar("SELECT COUNT(*)" + bills)));
             Assert.Equal("信用卡", Convert.ToString(Scalar("SELECT MIN(PayType_Name)" + bills)));
+            // a month card of this month is offered at 计次消费 until its sale is undone, which voids the card
+            month["terms"] = DateTime.Today.ToString("yyyyMM");
+            Assert.Equal("ok", Save("/pointcard/charge_by_month.aspx", "add", month));
+            string cards = M + "/consume/get_member_pointcardlist.aspx?memberid=" + id;
+            Assert.Contains("<td>9272</td>", site.Get(cards));
+            Assert.StartsWith("ok|", Save("/pointcard/charge_cx.aspx", "transCX", new Dictionary<string, string> { { "transID", Convert.ToString(Scalar("SELECT MAX(RID)" + bills)) },
+                { "cxReason", "卖错了" }, { "operatorCode", "0000" }, { "operatorName", "系统管理员" }, { "actType", "1" } }));
+            Assert.DoesNotContain("<td>9272</td>", site.Get(cards));
         }
 
         [Fact]
