@@ -145,7 +145,7 @@ namespace PRINENOR.Controls
                                                 Convert.ToInt16(colVal) == Convert.ToInt16(ActiveRelay.ActiveCloseStateFlashingOrContinuous))
                                                 ActiveRelayStatusCount++;
                                         }
-                                        else if (Device.Identity.ProtocolType.Equals(Constants.CommProtocols.RS232) || Device.Identity.ConnectionType == "dpi.xters232.serial.bluetooth" &&
+                                        else if ((Device.Identity.ProtocolType.Equals(Constants.CommProtocols.RS232) || Device.Identity.ConnectionType == "dpi.xters232.serial.bluetooth") &&
                                             item.Definition.Name.Contains("Relay"))
                                         {
                                             // A make state counts only for relays that are not
