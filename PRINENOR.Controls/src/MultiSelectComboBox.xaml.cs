@@ -199,16 +199,16 @@ namespace PRINENOR.Controls
                     // A null IsChecked converts to 0 and clears the bit.
                     if (Convert.ToInt16(checkBox.IsChecked) == 0)
                     {
-                        // Example: DeviceValue 13 (1101) with bit value 4 gives 13 & ~4 = 9.
+                        // Example: value 13 (1101) with bit value 4 gives 13 & ~4 = 9.
                         // Setting bit value 2 instead gives 13 | 2 = 15.
-                        bitvalue = (Convert.ToUInt32(this.DataItem.DeviceValue)) & (~bitvalue);
+                        bitvalue = (Convert.ToUInt32(this.DataItem.UserValue ?? this.DataItem.DeviceValue)) & (~bitvalue);
                     }
                     else
                     {
-                        bitvalue = (Convert.ToUInt32(this.DataItem.DeviceValue)) | bitvalue;
+                        bitvalue = (Convert.ToUInt32(this.DataItem.UserValue ?? this.DataItem.DeviceValue)) | bitvalue;
                     }
-                    // The value is built from DeviceValue, so each click changes one bit relative
-                    // to what the device last reported.
+                    // The value is built from the user value, or DeviceValue while there is none,
+                    // so each click keeps the bits the earlier clicks changed.
                     this.DataItem.SetUserValue(bitvalue);
                 }
             }
@@ -222,11 +222,11 @@ namespace PRINENOR.Controls
 
                     if (Convert.ToInt16(checkBox.IsChecked) == 0)
                     {
-                        bitvalue = (Convert.ToUInt32(this.DataItem.DeviceValue)) & (~bitvalue);
+                        bitvalue = (Convert.ToUInt32(this.DataItem.UserValue ?? this.DataItem.DeviceValue)) & (~bitvalue);
                     }
                     else
                     {
-                        bitvalue = Convert.ToUInt32(this.DataItem.DeviceValue) | bitvalue;
+                        bitvalue = Convert.ToUInt32(this.DataItem.UserValue ?? this.DataItem.DeviceValue) | bitvalue;
                     }
 
                     this.DataItem.SetUserValue(bitvalue);
