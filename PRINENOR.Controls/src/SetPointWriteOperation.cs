@@ -452,10 +452,8 @@ namespace PRINENOR.Controls
                 }
                 else if (actuatorMode == "VA_LocalMode")
                 {
-                    // The comparison uses lower-case "VA_localMode", so it does not match
-                    // "VA_LocalMode". For rtuSlave it is true unless the slave mode is exactly
-                    // that string.
-                    if (((Dictionary<string, string>)this.Device.Identity)["CONNECTIONTYPE"].Equals("dpi.modbus.serial.rtuSlave") && "VA_localMode" != dcmLinkRDMActuatorMode)
+                    // For rtuSlave the write goes on unless the slave is in local mode too.
+                    if (((Dictionary<string, string>)this.Device.Identity)["CONNECTIONTYPE"].Equals("dpi.modbus.serial.rtuSlave") && "VA_LocalMode" != dcmLinkRDMActuatorMode)
                         return true;
                     else
                         return DisplayAlertMessage("res_ValveActuatorRemote");
