@@ -911,8 +911,8 @@ namespace PRINENOR.Controls
 				}
 				if (actutorMode == "VA_LocalMode")
 				{
-					// The comparison is with "VA_localMode" in this exact casing.
-					if (base.Device.Identity["CONNECTIONTYPE"].Equals("dpi.modbus.serial.rtuSlave") && "VA_localMode" != slaveMode)
+					// On rtuSlave the function goes on unless the slave is in local mode too.
+					if (base.Device.Identity["CONNECTIONTYPE"].Equals("dpi.modbus.serial.rtuSlave") && "VA_LocalMode" != slaveMode)
 					{
 						return true;
 					}
