@@ -378,9 +378,9 @@ namespace PRINENOR.Controls.ViewModels
                 Time = Convert.ToDateTime(dRow["TimeStamp"]).ToString("HH:mm:ss");
                 Source = GetSourceName(dRow["EventSource"]);
                 Category = GetCategoryTextbyID(dRow["EventCategory"]);
-                // The result text comes from the TaskType column: 0 is shown as failed and any
-                // other value as passed.
-                Type = Convert.ToSByte(dRow["TaskType"]) == 0 ? ResourceProvider.GetString("res_Failed") : ResourceProvider.GetString("res_Passed");
+                // The result text comes from the run's Status: Successful (0) is shown as passed,
+                // as the history entry's success column records it, and any other status as failed.
+                Type = Convert.ToInt32(dRow["Status"]) != (int)TaskStatus.Successful ? ResourceProvider.GetString("res_Failed") : ResourceProvider.GetString("res_Passed");
                 EventId = dRow["EventId"].ToString();
                 User = dRow["UserId"].ToString();
                 TaskDescription = dRow["EventDescription"].ToString();
