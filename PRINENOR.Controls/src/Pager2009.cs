@@ -28,8 +28,8 @@ namespace PRINENOR.Controls
         /// </summary>
         public int PageCount
         {
-            // Derived from RdCnt and PageSize on first read and then cached in view state, so
-            // later changes to RdCnt or PageSize in the same or later requests do not change it.
+            // Derived from RdCnt and PageSize on first read and then cached in view state until
+            // RdCnt or PageSize is set again, as a new search does.
             // Example: RdCnt 25, PageSize 10 gives 25 % 10 = 5, so 2 + 1 = 3 pages; RdCnt 0 gives
             // 0 pages. PageSize 0 throws DivideByZeroException.
             get
@@ -40,8 +40,6 @@ namespace PRINENOR.Controls
                     return (int)objPageCount;
                 }
 
-                // Set RdCnt and PageSize before anything reads PageCount, including
-                // PageIndex_Last, PageIndex_Next and the render methods.
                 int remainder = RdCnt % this.PageSize;
                 int pageCount = remainder == 0 ? RdCnt / PageSize : RdCnt / PageSize + 1;
 
@@ -66,6 +64,7 @@ namespace PRINENOR.Controls
             set
             {
                 ViewState["RdCnt"] = value;
+                ViewState.Remove("PageCount");
             }
         }
         /// <summary>
@@ -85,6 +84,7 @@ namespace PRINENOR.Controls
             set
             {
                 ViewState["PageSize"] = value;
+                ViewState.Remove("PageCount");
             }
         }
 
