@@ -21,5 +21,21 @@ namespace PRINENOR.Controls.Tests
             int currPage = 1;
             Assert.Equal("共 0 页", new Creator().ShowPageNavigation(ref currPage, 0, 10, 5, "list.aspx?a=1&", null));
         }
+
+        [Fact]
+        public void Pager2009_NewSearchRecountsPages()
+        {
+            var pager = new Pager2009 { PagingByURL = true, RdCnt = 25 };
+            Assert.Contains("分 3 页显示", Render(pager));
+            pager.RdCnt = 5;
+            Assert.Contains("分 1 页显示", Render(pager));
+        }
+
+        private static string Render(System.Web.UI.Control control)
+        {
+            var text = new System.IO.StringWriter();
+            control.RenderControl(new System.Web.UI.HtmlTextWriter(text));
+            return text.ToString();
+        }
     }
 }
