@@ -732,9 +732,8 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Goods
                             entity.Amount = Convert.ToDecimal(dr["Amount"]);
                         }
 
-                        // This device-ID read does not take the transaction argument, unlike the
-                        // two reads above it.
-                        deviceIDTbl = deviceIDObj.GetDataList("ItemID=" + entity.RID, "RID ASC");
+                        // The device-ID read joins the caller's transaction too, as the two reads above it.
+                        deviceIDTbl = deviceIDObj.GetDataList("ItemID=" + entity.RID, "RID ASC", trans);
                         if (deviceIDTbl != null && deviceIDTbl.Rows.Count > 0)
                         {
                             foreach (DataRow deviceIDRow in deviceIDTbl.Rows)

@@ -158,6 +158,48 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess.Goods
             }
         }
 
+        /// <summary>
+        /// 获取数据列表（在事务中）
+        /// </summary>
+        /// <param name="sqlFilter">查询过滤条件(sql语句中where后面的部分)</param>
+        /// <param name="orderBy">排序字段</param>
+        /// <param name="trans">事务</param>
+        /// <returns>返回获取的数据集</returns>
+        public DataTable GetDataList(string sqlFilter, string orderBy, SqlTransaction trans)
+        {
+            sqlFilter = sqlFilter == null ? string.Empty : sqlFilter;
+
+            string sqlFilterUpper = sqlFilter.ToUpper().Trim();
+            if (sqlFilterUpper.StartsWith("WHERE"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"where\"开头！");
+            }
+            else if (sqlFilterUpper.StartsWith("AND"))
+            {
+                throw new Exception("参数[sqlFilter]的值不能以\"and\"开头！");
+            }
+            string strSql = SQL_GETLIST;
+
+            if (!string.IsNullOrEmpty(sqlFilter))
+            {
+                strSql += " WHERE 1=1 AND " + sqlFilter;
+            }
+            if (!string.IsNullOrEmpty(orderBy))
+            {
+                strSql += " ORDER BY " + orderBy;
+            }
+
+            try
+            {
+                DataSet newDs = SQLHelper.ExecuteDataset(trans, CommandType.Text, strSql);
+                return newDs.Tables[0];
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("DAL.InBillItemDeviceID.GetDataList(...):" + ex.Message);
+            }
+        }
+
         #region 方法：分页获取数据列表
 
         /// <summary>
