@@ -1,8 +1,7 @@
 namespace PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift
 {
     /// <summary>
-    /// Not contiguous: Member is 122, Guest is 7, and 6 and 8 are unnamed, so a value can't be
-    /// inferred from its position.
+    /// Not contiguous: 8 is unnamed, so a value can't be inferred from its position.
     /// </summary>
     public enum TradingObjectType
     {
@@ -34,7 +33,7 @@ namespace PRINENOR.Modules.Membershop.Core.Enums.StockManage.Gift
         /// <summary>
         /// 客户
         /// </summary>
-        Member = 122,
+        Member = 6,
 
         /// <summary>
         /// 客户
