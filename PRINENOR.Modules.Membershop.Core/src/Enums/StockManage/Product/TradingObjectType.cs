@@ -1,7 +1,7 @@
 namespace PRINENOR.Modules.Membershop.Core.Enums.StockManage.Product
 {
     /// <summary>
-    /// Same names and numbers as the Gift copy. Member is 122, Guest 7, and 6 and 8 are unnamed.
+    /// Same names and numbers as the Gift copy. 8 is unnamed.
     /// </summary>
     public enum TradingObjectType
     {
@@ -33,7 +33,7 @@ namespace PRINENOR.Modules.Membershop.Core.Enums.StockManage.Product
         /// <summary>
         /// 客户
         /// </summary>
-        Member = 122,
+        Member = 6,
 
         /// <summary>
         /// 客户
