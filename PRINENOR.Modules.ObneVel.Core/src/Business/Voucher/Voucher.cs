@@ -152,10 +152,10 @@ namespace PRINENOR.Modules.ObneVel.Core.Business.Voucher
             
             #endregion
             #region 插入实例记录
-            int maxNo = DBUtils.GetMaxValue(DBConfig.Tb_Prefix + "Voucher_Instances", "VoucherNo", "Voucher_Code='" + EscapeSqlValue(entity.Voucher_Code) + "'", true);
+            long maxNo = DBUtils.GetMaxValue(DBConfig.Tb_Prefix + "Voucher_Instances", "VoucherNo", "Voucher_Code='" + EscapeSqlValue(entity.Voucher_Code) + "'", true);
             if (maxNo == 1)
             {
-                maxNo = int.Parse(voucherInstanceInfo.Voucher_Code + "100001");
+                maxNo = long.Parse(voucherInstanceInfo.Voucher_Code + "100001");
             }
             string endVoucherNo = "";
             for (int i = 0; i < entity.Release_Quantity; i++)
