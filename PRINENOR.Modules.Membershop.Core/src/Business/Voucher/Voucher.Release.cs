@@ -46,10 +46,10 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Voucher
             voucherInstanceInfo.Used_Shop_Code = string.Empty;
             voucherInstanceInfo.Used_Shop_Name = string.Empty;
 
-            int maxNo = DBUtils.GetMaxValue(DBConfig.Tb_Prefix + "Voucher_Instances", "VoucherNo", "Voucher_Code='" + EscapeSql(entity.Voucher_Code) + "'", true);
+            long maxNo = DBUtils.GetMaxValue(DBConfig.Tb_Prefix + "Voucher_Instances", "VoucherNo", "Voucher_Code='" + EscapeSql(entity.Voucher_Code) + "'", true);
             if (maxNo == 1)
             {
-                maxNo = int.Parse(voucherInstanceInfo.Voucher_Code + "100001");
+                maxNo = long.Parse(voucherInstanceInfo.Voucher_Code + "100001");
             }
             string endVoucherNo = "";
             for (int i = 0; i < entity.Release_Quantity; i++)
