@@ -374,11 +374,11 @@ namespace PRINENOR.Modules.Membershop.Core.Business.Gift
             errorMsg = null;
             try
             {
-                // The name check is skipped when the name is unchanged, so saving a record under
-                // its own name is not reported as a duplicate.
-                if (entity.Storage_Name != oldName && this.ExistsByName(entity.Storage_Name))
+                // A bill is named by its bill number (oldName is the number before the change); a
+                // warehouse name is shared by many bills. The check is skipped when the number is unchanged.
+                if (entity.Bill_No != oldName && inBillObj.GetEntity(entity.Bill_No).RID != 0)
                 {
-                    errorMsg = "系统中已经存在名称为[" + entity.Storage_Name + "]的入库单！";
+                    errorMsg = "系统中已经存在单号为[" + entity.Bill_No + "]的入库单！";
                     return false;
                 }
                 return inBillObj.Update(entity);
