@@ -50,16 +50,17 @@ namespace PRINENOR.Modules.Membershop.Core.Business
         /// 根据主键删除 会员分佣月报表 数据
         /// </summary>
         /// <param name="memberID">会员ID</param>
+        /// <param name="monthStr">统计月份，如：2014-09</param>
         /// <param name="errorMsg">自定义异常</param>
         /// <param name="args">可选参数</param>
         /// <returns>返回 bool类型的值, true:删除成功、false:删除失败</returns>
-        public bool Delete(string memberID, out string errorMsg, params object[] args)
+        public bool Delete(string memberID, string monthStr, out string errorMsg, params object[] args)
         {
             errorMsg = null;
 
             try
             {
-                return memberCommissionMonthReportObj.Delete(memberID);
+                return memberCommissionMonthReportObj.Delete(memberID, monthStr);
             }
             catch (Exception ex)
             {

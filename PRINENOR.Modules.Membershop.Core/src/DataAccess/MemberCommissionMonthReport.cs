@@ -18,7 +18,7 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
 		private const string CODE_PATH = "DAL.MemberCommissionMonthReport.";
 		private static string Tb_Prefix=DBConfig.Tb_Prefix;
 		private string SQL_INSERT = "INSERT INTO " + Tb_Prefix + "Member_Commission_MonthReports(MemberID,MonthStr,Commissions)VALUES(@MemberID,@MonthStr,@Commissions)";
-		private string SQL_DELETE= "DELETE FROM " + Tb_Prefix + "Member_Commission_MonthReports WHERE MemberID=@MemberID";
+		private string SQL_DELETE= "DELETE FROM " + Tb_Prefix + "Member_Commission_MonthReports WHERE MemberID=@MemberID AND MonthStr=@MonthStr";
 		private string SQL_UPDATE = "UPDATE " + Tb_Prefix + "Member_Commission_MonthReports SET MemberID=@MemberID,MonthStr=@MonthStr,Commissions=@Commissions WHERE MemberID=@MemberID AND MonthStr=@MonthStr";
 		private string SQL_GETENTITY = "SELECT * FROM " + Tb_Prefix + "Member_Commission_MonthReports WHERE MemberID=@MemberID AND MonthStr=@MonthStr";
 		private string SQL_EXISTS_BY_ID = "SELECT * FROM " + Tb_Prefix + "Member_Commission_MonthReports WHERE MemberID=@MemberID";
@@ -53,12 +53,17 @@ namespace PRINENOR.Modules.Membershop.Core.DataAccess
 		/// 删除一条记录
 		/// </summary>
 		/// <param name="memberID">会员编号</param>
+		/// <param name="monthStr">月份</param>
 		/// <returns></returns>
-		public bool Delete(string memberID)
+		public bool Delete(string memberID, string monthStr)
 		{
 			try
 			{
-				SqlParameter[] param = GetKeyParameter(memberID);
+				SqlParameter[] param =
+				{
+					SQLHelper.MakeInParam("@MemberID",SqlDbType.VarChar,memberID),
+					SQLHelper.MakeInParam("@MonthStr",SqlDbType.VarChar,monthStr)
+				};
 				int retVal = SQLHelper.ExecuteNonQuery(DBConfig.ConnectionString, CommandType.Text, SQL_DELETE, param);
 				return retVal>0?true:false;
 			}
