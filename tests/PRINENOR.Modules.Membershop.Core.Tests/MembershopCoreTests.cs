@@ -115,5 +115,81 @@ namespace PRINENOR.Tests
             Assert.Equal("[洗车]划次数量（4.00）超过了该会员剩余可消费数量（3.00）！", error);
             Assert.Equal(0m, Convert.ToDecimal(new PRINENOR.Modules.Membershop.Core.Business.MemberChargeItem().GetDataList("MemberID='" + id + "'", "RID ASC").Rows[0]["Consumed_Quantity"]));
         }
+
+        // 出库单：在事务中读回刚出库的单据（含明细），看得到本事务写下的设备ID
+        [Fact]
+        public void OutBillReadInItsTransactionCarriesTheLinesDeviceIDs()
+        {
+            string code = "D" + (DateTime.Now.Ticks % 1000000).ToString("D6"), device = "SN" + code;
+            Func<PRINENOR.Modules.Membershop.Core.Models.Goods.BillItemInfo> line = () =>
+            {
+                var item = new PRINENOR.Modules.Membershop.Core.Models.Goods.BillItemInfo { Item_Type = "2", Item_Code = code, Item_Name = "手机", Unit = "台", Price = 10m, Quantity = 1m, Amount = 10m };
+                item.DeviceIDs.Add(new PRINENOR.Modules.Membershop.Core.Models.Goods.BillItemDeviceIDInfo { DeviceID = device });
+                return item;
+            };
+            DateTime now = DateTime.Now;
+            var inBill = new PRINENOR.Modules.Membershop.Core.Models.Goods.InBillInfo { In_Class_Code = "99", In_Class_Name = "其它入库", Register_Date = now, Check_Date = now, Last_Print_Date = now, Shop_Code = "0001", Shop_Name = "总店" };
+            inBill.Items.Add(line());
+            var outBill = new PRINENOR.Modules.Membershop.Core.Models.Goods.OutBillInfo { Out_Class_Code = "99", Out_Class_Name = "其它出库", Register_Date = now, Check_Date = now, Last_Print_Date = now, Shop_Code = "0001", Shop_Name = "总店" };
+            outBill.Items.Add(line());
+            using (var conn = new System.Data.SqlClient.SqlConnection(PRINENOR.Modules.Membershop.Core.Config.DBConfig.ConnectionString))
+            {
+                conn.Open();
+                var trans = conn.BeginTransaction();
+                string error;
+                var billNos = new PRINENOR.Modules.Membershop.Core.Business.Goods.BillNoHelper();
+                inBill.Bill_No = billNos.GetNewBillNo("0001", "1", config, trans);
+                outBill.Bill_No = billNos.GetNewBillNo("0001", "2", config, trans);
+                Assert.True(new PRINENOR.Modules.Membershop.Core.Business.Goods.InBill().ChargeItemIn(inBill, trans, out error), error);
+                var outBillObj = new PRINENOR.Modules.Membershop.Core.Business.Goods.OutBill();
+                Assert.True(outBillObj.ChargeItemOut(outBill, trans, out error), error);
+                var read = outBillObj.GetEntityByBillNo(outBill.Bill_No, true, trans);
+                Assert.Equal(device, Assert.Single(Assert.Single(read.Items).DeviceIDs).DeviceID);
+                trans.Rollback();
+            }
+        }
+
+        // 礼品入库单修改：仓库名称为多张单据共用，单号不变时照常保存；改成别的单据的单号时拒绝
+        [Fact]
+        public void GiftInBillUpdateChecksTheBillNumberNotTheSharedWarehouseName()
+        {
+            string code = "G" + (DateTime.Now.Ticks % 1000000).ToString("D6"), error;
+            var inBillObj = new PRINENOR.Modules.Membershop.Core.Business.Gift.InBill();
+            string[] billNos = new string[2];
+            for (int i = 0; i < 2; i++)
+            {
+                DateTime now = DateTime.Now;
+                var bill = new PRINENOR.Modules.Membershop.Core.Models.Gift.InBillInfo { Storage_Name = "", In_Class_Code = "99", In_Class_Name = "其它入库", Supplier_Name = "某人", Register_Date = now, Check_Date = now, Last_Print_Date = now, Status = "1", Shop_Code = "0001", Shop_Name = "总店" };
+                bill.Items.Add(new PRINENOR.Modules.Membershop.Core.Models.Gift.BillItemInfo { Item_Code = code, Item_Name = "水杯", Unit = "个", Price = 5m, Quantity = 2m, Amount = 10m });
+                Assert.True(inBillObj.Add(bill, config, out error), error);
+                billNos[i] = bill.Bill_No;
+            }
+            var second = inBillObj.GetEntity(billNos[1], false);
+            second.Remark = "改备注";
+            Assert.True(inBillObj.Update(second, billNos[1], out error), error);
+            second.Bill_No = billNos[0];
+            Assert.False(inBillObj.Update(second, billNos[1], out error));
+            Assert.Equal("系统中已经存在单号为[" + billNos[0] + "]的入库单！", error);
+        }
+
+        // 会员分佣月报：删除一个月份的记录，不动该会员其它月份的记录
+        [Fact]
+        public void CommissionMonthReportDeleteRemovesOnlyThatMonth()
+        {
+            string id = AddMember("1"), error;
+            var reports = new PRINENOR.Modules.Membershop.Core.Business.MemberCommissionMonthReport();
+            using (var conn = new System.Data.SqlClient.SqlConnection(PRINENOR.Modules.Membershop.Core.Config.DBConfig.ConnectionString))
+            {
+                conn.Open();
+                var trans = conn.BeginTransaction();
+                foreach (string month in new[] { "2024-01", "2024-02" })
+                {
+                    Assert.True(reports.Add(new PRINENOR.Modules.Membershop.Core.Models.MemberCommissionMonthReportInfo { MemberID = id, MonthStr = month, Commissions = 8m }, trans, out error), error);
+                }
+                trans.Commit();
+            }
+            Assert.True(reports.Delete(id, "2024-01", out error), error);
+            Assert.Equal(1, reports.GetDataListCnt("MemberID='" + id + "'"));
+        }
     }
 }
