@@ -48,18 +48,13 @@ namespace PRINENOR.Modules.Portal.Admin.basic
                 string phyFolder = ResourceConfig.GetProductWatermarkImagePhyFolder();
                 string tempDir = phyFolder;
                 string fileAbsPath = tempDir + "\\" + url;
-                // The file named in the current config is removed before saving, so only one
-                // watermark image is left in the folder.
-                string fileAbsPath_Old = tempDir + "\\" + PortalConfig.BizConfigInfo.Product_Image_Watermark_SrcImage;
+                // The file named in the current config stays until the settings page saves the new
+                // name (productimage_config removes it then), so the config never names a missing image.
                 if (!Directory.Exists(tempDir))
                 {
                     Directory.CreateDirectory(tempDir);
                 }
 
-                if (File.Exists(fileAbsPath_Old))
-                {
-                    File.Delete(fileAbsPath_Old);
-                }
                 // SaveAs overwrites an existing file of the same name; any failure from here up is
                 // shown in the label and stops before the client callback.
                 upFileObj.PostedFile.SaveAs(fileAbsPath);
