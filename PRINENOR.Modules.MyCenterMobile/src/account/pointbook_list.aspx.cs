@@ -90,7 +90,7 @@ namespace PRINENOR.Modules.MyCenterMobile.account
                     ltStatDateRange.Text = Server.HtmlEncode(begindate) + " ~ " + (string.IsNullOrEmpty(enddate) ? "当前" : Server.HtmlEncode(enddate));
                 }
 
-                RdCnt = M.GetAccountBookDataListCnt(SqlCondition, memberID);
+                RdCnt = M.GetPointBookDataListCnt(SqlCondition, memberID);
                 PageCnt = this.GetPageCount(RdCnt, PageSize);
                 hfSQLCondition.Value = SqlCondition;
                 hfRdCnt.Value = RdCnt.ToString();
