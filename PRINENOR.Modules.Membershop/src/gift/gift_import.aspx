@@ -8,7 +8,7 @@
 </head>
 <body>
     <form id="Form1" runat="server" enctype="multipart/form-data">
-        <div>从Excel导入礼品（第一行为列名：所属分类、礼品编码、礼品名称、单位、兑换分值、自动库存管理；所属分类、礼品编码（手工编码时）、礼品名称、单位不能为空）</div>
+        <div>从Excel导入礼品（第一行为列名：所属分类、礼品编码、礼品名称、单位、兑换分值、自动库存管理；所属分类、礼品编码（手工编码时）、礼品名称、单位不能为空，兑换分值为整数）</div>
         Excel文件 <asp:FileUpload ID="fuFile" runat="server" />
         导入到 <asp:DropDownList ID="ddlImportOption" runat="server"><asp:ListItem Value="1" Text="全局字典" /><asp:ListItem Value="2" Text="本店" /></asp:DropDownList>
         <table><tr id="tr_note" runat="server"><td></td></tr></table>

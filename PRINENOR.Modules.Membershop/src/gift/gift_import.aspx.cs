@@ -174,6 +174,11 @@ namespace PRINENOR.Modules.Membershop.gift
                         ShowCheckErrorInfo(rNo, "单位超长，不能超过10个汉字或20个英文字符！");
                         return;
                     }
+                    if (!DataValidator.IsInt(costPoints))
+                    {
+                        ShowCheckErrorInfo(rNo, "兑换分值必须为整数！");
+                        return;
+                    }
                     // Blank is allowed and means disabled. Any other text must match exactly, with
                     // no trimming.
                     if (!string.IsNullOrEmpty(isAutoStockMng) && 
