@@ -26,5 +26,14 @@ namespace PRINENOR.Tests
             Assert.Contains("全部导入成功", site.PostBack(import, checkedPage, new Dictionary<string, string> { { "btnSubmit", "提交" } }));
             Assert.Contains(">丙供" + u + "</option>", site.Get(M + "/goods/query/chargeitem_supplier_provideitems.aspx"));
         }
+
+        [Fact]
+        public void GiftImport_PointsThatAreNoWholeNumber_Refused()
+        {
+            Assert.True(site.SignIn());
+            string[] names = { "所属分类", "礼品编码", "礼品名称", "单位", "兑换分值", "自动库存管理" };
+            byte[] sheet = SiteClient.Xlsx(names, new[] { "日用", "A" + u, "水杯" + u, "个", "abc", "" }, new[] { "日用", "B" + u, "雨伞" + u, "把", "", "" });
+            Assert.Contains("第 2 行：兑换分值必须为整数", site.Upload(M + "/gift/gift_import.aspx", "btnCheckData", "fuFile", "gifts.xlsx", sheet));
+        }
     }
 }

@@ -209,6 +209,25 @@ namespace PRINENOR.Modules.Portal.Tests
         }
 
         [Fact]
+        public void ProductWatermark_SavedImageKeptUntilTheSettingsNameTheNewOne()
+        {
+            string images = "/portal/admin/basic/productimage_config.aspx?act=save", upload = "/portal/admin/basic/productimage_config_uploadwatermarkimage.aspx";
+            var config = Form("txtProductImageSSize", "120×90", "txtProductImageMSize", "400×300", "txtProductImageLSize", "800×600",
+                "ddlProductImageWatermarkEnabled", "0", "ddlProductImageWatermarkType", "2", "txtProductImageWatermarkText", "", "txtProductImageWatermarkSrcImage", "watermark.gif",
+                "ddlProductImageWatermarkTextSize", "14", "txtProductImageWatermarkTextColor", "#000000", "ddlProductImageWatermarkFontFamily", "sans-serif", "ddlProductImageWatermarkPosition", "4", "ddlProductImageWatermarkOpacity", "50");
+            Assert.Contains("onUploaded('watermark.gif')", UploadPage(upload, "w.gif", Png()));
+            Assert.Equal("ok", site.Post(images, config));
+            // a new picture uploaded and the settings left unsaved: the one they name stays
+            Assert.Contains("onUploaded('watermark.png')", UploadPage(upload, "w.png", Png()));
+            site.Get("/resources/portal/product/watermark/watermark.gif");
+            Assert.Equal(HttpStatusCode.OK, site.Status);
+            config["txtProductImageWatermarkSrcImage"] = "watermark.png";
+            Assert.Equal("ok", site.Post(images, config));
+            site.Get("/resources/portal/product/watermark/watermark.gif");
+            Assert.Equal(HttpStatusCode.NotFound, site.Status);
+        }
+
+        [Fact]
         public void BasicData_SettingsSavedAndShown()
         {
             string config = "/portal/admin/basic/system_config.aspx";
