@@ -281,8 +281,7 @@ namespace PRINENOR.Modules.Portal.Admin.basic
                     // The image the settings named until now goes once they name the uploaded one, so
                     // only one watermark image is left in the folder.
                     string fileAbsPath_Old = ResourceConfig.GetProductWatermarkImagePhyFolder() + "\\" + PortalConfig.BizConfigInfo.Product_Image_Watermark_SrcImage;
-                    try { if (System.IO.File.Exists(fileAbsPath_Old)) System.IO.File.Delete(fileAbsPath_Old); }
-                    catch { }
+                    if (System.IO.File.Exists(fileAbsPath_Old)) System.IO.File.Delete(fileAbsPath_Old);
                 }
 
                 if (!SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_TEXTSIZE", strPIWTS))
