@@ -235,6 +235,12 @@ namespace PRINENOR.Modules.Portal.Admin.basic
                 if (!SystemConfig.BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_TYPE", articleImageWatermarkType)) errItems.Add("保存“水印类型”失败！");
                 if (!SystemConfig.BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_TEXT", articleImageWatermarkText)) errItems.Add("保存“水印文字”失败！");
                 if (!SystemConfig.BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_SRCIMAGE", articleImageWatermarkSrcImage)) errItems.Add("保存“水印图片”失败！");
+                else if (articleImageWatermarkSrcImage != PortalConfig.BizConfigInfo.Article_Image_Watermark_SrcImage)
+                {
+                    // 删除原先图片文件：设置已改为新上传的图片
+                    string distFsPath = ResourceConfig.GetArticleWatermarkImagePhyFolder() + "\\" + PortalConfig.BizConfigInfo.Article_Image_Watermark_SrcImage;
+                    if (System.IO.File.Exists(distFsPath)) System.IO.File.Delete(distFsPath);
+                }
 
                 if (!SystemConfig.BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_TEXTSIZE", articleImageWatermarkTextSize)) errItems.Add("保存“文字大小”失败！");
                 if (!SystemConfig.BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_TEXTCOLOR", articleImageWatermarkTextColor)) errItems.Add("保存“文字颜色”失败！");

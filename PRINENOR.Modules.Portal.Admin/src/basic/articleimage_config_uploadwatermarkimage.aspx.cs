@@ -68,10 +68,9 @@ namespace PRINENOR.Modules.Portal.Admin.basic
 
                 string dir = imgFsDir;
                 string srcFsPath = dir + "\\" + sFileName;
-                string distFsPath = dir + "\\" + PortalConfig.BizConfigInfo.Article_Image_Watermark_SrcImage;
                 if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
-                // 删除原先图片文件
-                if (System.IO.File.Exists(distFsPath)) System.IO.File.Delete(distFsPath);
+                // The file named in the current settings stays until articleimage_config saves the new
+                // name, so the settings never name a missing image.
                 // 保存新图片文件
                 upFileObj.PostedFile.SaveAs(srcFsPath);
 
