@@ -253,6 +253,12 @@ namespace PRINENOR.Modules.Shop.Admin.basic
                 {
                     saveItemNameList.Add("保存“水印图片”失败！");
                 }
+                else if (_txtProductImageWatermarkSrcImage != ShopConfig.BizConfigInfo.Product_Image_Watermark_SrcImage)
+                {
+                    // The image the settings named until now goes once they name the uploaded one.
+                    string sOldFileName = ResourceConfig.GetProductWatermarkImagePhyFolder() + "\\" + ShopConfig.BizConfigInfo.Product_Image_Watermark_SrcImage;
+                    if (System.IO.File.Exists(sOldFileName)) System.IO.File.Delete(sOldFileName);
+                }
                 if (!PRINENOR.Modules.Shop.Core.Config.SystemConfig.BizConfig.UpdateConfigItemToDB("PRODUCT_IMAGE_WATERMARK_TEXTSIZE", _ddlProductImageWatermarkTextSize))
                 {
                     saveItemNameList.Add("保存“文字大小”失败！");

@@ -45,16 +45,11 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 				var imageFilePhyFolder = ResourceConfig.GetProductWatermarkImagePhyFolder();
 				string sImagePath = imageFilePhyFolder;   //服务器文件路径
 				string sFileName = sImagePath + "\\" + FileName;					 //服务器文件名全路径
-				// The file named in the current product configuration is deleted first, so
-				// changing extension leaves no stale watermark.
-				string sOldFileName = sImagePath + "\\" + ShopConfig.BizConfigInfo.Product_Image_Watermark_SrcImage;	 //服务器文件名全路径
+				// The file named in the current product configuration stays until productimage_config
+				// saves the new name, so the configuration never names a missing image.
 				if (!Directory.Exists(sImagePath))  //如果文件目录不存在则创建目录
 				{
 					Directory.CreateDirectory(sImagePath);
-				}
-				if (File.Exists(sOldFileName))
-				{
-					File.Delete(sOldFileName);
 				}
 				upFileObj.PostedFile.SaveAs(sFileName);    //保存文件
 			}
