@@ -213,6 +213,12 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_TYPE", ddlArticleImageWatermarkType)) { lstErrors.Add("保存“水印类型”失败！"); }
 				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_TEXT", txtArticleImageWatermarkText)) { lstErrors.Add("保存“水印文字”失败！"); }
 				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_SRCIMAGE", txtArticleImageWatermarkSrcImage)) { lstErrors.Add("保存“水印图片”失败！"); }
+				else if (txtArticleImageWatermarkSrcImage != ShopConfig.BizConfigInfo.Article_Image_Watermark_SrcImage)
+				{
+					// The image the settings named until now goes once they name the uploaded one.
+					string sOldFileName = PRINENOR.Modules.Shop.Core.Config.ResourceConfig.GetArticleWatermarkImagePhyFolder() + "\\" + ShopConfig.BizConfigInfo.Article_Image_Watermark_SrcImage;
+					if (System.IO.File.Exists(sOldFileName)) System.IO.File.Delete(sOldFileName);
+				}
 				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_TEXTSIZE", ddlArticleImageWatermarkTextSize)) { lstErrors.Add("保存“文字大小”失败！"); }
 				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_TEXTCOLOR", txtArticleImageWatermarkTextColor)) { lstErrors.Add("保存“文字颜色”失败！"); }
 				if (!BizConfig.UpdateConfigItemToDB("ARTICLE_IMAGE_WATERMARK_FONTFAMILY", ddlArticleImageWatermarkFontFamily)) { lstErrors.Add("保存“文字字体”失败！"); }

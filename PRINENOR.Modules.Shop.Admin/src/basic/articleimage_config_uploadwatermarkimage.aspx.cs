@@ -48,17 +48,12 @@ namespace PRINENOR.Modules.Shop.Admin.basic
 				var imageFilePhyFolder = ResourceConfig.GetArticleWatermarkImagePhyFolder();
 				string sImagePath = imageFilePhyFolder;   //服务器文件路径
 				string sFileName = sImagePath + "\\" + FileName;					 //服务器文件名全路径
-				string sOldFileName = sImagePath + "\\" + ShopConfig.BizConfigInfo.Article_Image_Watermark_SrcImage;	 //服务器文件名全路径
 				if (!Directory.Exists(sImagePath))  //如果文件目录不存在则创建目录
 				{
 					Directory.CreateDirectory(sImagePath);
 				}
-				// The file named in the current configuration is deleted first, so uploading a
-				// different extension does not leave the old image behind.
-				if (File.Exists(sOldFileName))
-				{
-					File.Delete(sOldFileName);
-				}
+				// The file named in the current configuration stays until articleimage_config saves
+				// the new name, so the configuration never names a missing image.
 				upFileObj.PostedFile.SaveAs(sFileName);    //保存文件
 			}
 			catch (Exception ex)
