@@ -15,6 +15,15 @@
         <input type="file" id="upFileObj" runat="server" />
         <asp:Button ID="Button1" runat="server" Text="上传" OnClick="UpLoad" />
         <asp:Label ID="lblUploadInfo" runat="server" />
+        <div id="uploaded"></div>
+        <script type="text/javascript">
+            // the uploaded picture's name goes into the settings page that opened this one (txtArticleImageWatermarkSrcImage)
+            function onUploaded(fileName) {
+                document.getElementById('uploaded').innerHTML = '已上传：' + fileName;
+                var box = window.opener && window.opener.document.getElementById('txtArticleImageWatermarkSrcImage');
+                if (box) box.value = fileName;
+            }
+        </script>
     </form>
 </body>
 </html>
