@@ -542,8 +542,9 @@ namespace PRINENOR.Modules.Payonline.Core.Business
                     string ddtcfmdate = dtNow.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.DateTimeFormatInfo.InvariantInfo);
                     // 更新：退单(服务)申请记录
                     string cmdText = "UPDATE " + PRINENOR.Modules.Payonline.Core.Config.DBConfig.Tb_Prefix + "Shop_OrderRefund SET Refund_Status='" + returnRefundStatus + "',Refund_Path='2',Actual_Refund_Amount='" + EscapeSqlValue(refundFee) + "' WHERE Order_No='" + EscapeSqlValue(entPayonlineRefundInfo.Biz_No) + "'";
-                    // 更新：退单（服务）记录对应订单信息：设置为已退款、退款金额+=、退款时间、付款状态
-                    cmdText = cmdText + ";UPDATE " + PRINENOR.Modules.Payonline.Core.Config.DBConfig.Tb_Prefix + "Shop_Orders SET Order_Status='203',Is_Refunded='1',Refund_Date='" + ddtcfmdate + "',Refund_Amount='" + EscapeSqlValue(refundFee) + "' WHERE Order_No='" + EscapeSqlValue(entPayonlineRefundInfo.Biz_No) + "' ";
+                    // 更新：退单（服务）记录对应订单信息：设置为已退款、退款金额+=、退款时间、付款状态（仅退款成功时）
+                    if (refundResult == "SUCCESS")
+                        cmdText = cmdText + ";UPDATE " + PRINENOR.Modules.Payonline.Core.Config.DBConfig.Tb_Prefix + "Shop_Orders SET Order_Status='203',Is_Refunded='1',Refund_Date='" + ddtcfmdate + "',Refund_Amount='" + EscapeSqlValue(refundFee) + "' WHERE Order_No='" + EscapeSqlValue(entPayonlineRefundInfo.Biz_No) + "' ";
                     
                     int affectedRows = 0;
                     try
