@@ -46,7 +46,7 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_JSAPI
             string openID = null;
             string subOpenId = null;
             string totalFee = null;
-            bool IsOrder = OrderQuery.Run(context, transactionId, outTradeNo, ref remark, ref out_trade_no_v, ref binding, ref timeEnd, ref attach, ref feeType, ref tradeStatus, ref openID, ref subOpenId, ref totalFee);
+            bool IsOrder = OrderQuery.Run(context, transactionId, outTradeNo, ref transactionId, ref out_trade_no_v, ref binding, ref timeEnd, ref attach, ref feeType, ref tradeStatus, ref openID, ref subOpenId, ref totalFee);
             if (IsOrder && tradeStatus == "SUCCESS")
             {
                 isSuccessPurchased = true;   
