@@ -84,9 +84,9 @@ namespace PRINENOR.Modules.Plugins.SMS.Chuanglan.ClassLibrary
             SDK.ChuanglanSMS api = new SDK.ChuanglanSMS(SMSPostURL, SMSPostURLGW, balanceQueryURL, this.accountID, this.accountPwd);
             //短信发送
             string postRes = api.sendMessage(mobiles, msg).ToLower();
-            // Success is any reply containing "id" after lowercasing; every other reply is logged
-            // as a failure.
-            if (postRes.IndexOf("id") != -1)
+            // Success is a reply whose msgid (after lowercasing) has a value; every other reply,
+            // such as a refusal with an empty msgid, is logged as a failure.
+            if (System.Text.RegularExpressions.Regex.IsMatch(postRes, "msgid\"?\\s*:\\s*\"?\\w"))
             {
                 return true;
             }
