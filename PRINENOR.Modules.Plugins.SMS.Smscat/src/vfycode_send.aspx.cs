@@ -69,6 +69,10 @@ namespace PRINENOR.Modules.Plugins.SMS.Smscat
             templateValue = templateValue.Replace("{MaxMinutes}", maxMinutes.ToString());
 
             AddSignature(ref templateValue);
+            // 短信写入发送单（待发送），由短信猫设备程序发出
+            PRINENOR.Modules.Membershop.Core.Business.Notification.MemberNotify.BizTransactionNotify(
+                PRINENOR.Modules.Membershop.Core.Business.Notification.MemberNotify.MessageInfo.CreateMessage("", "", "", "", DateTime.Now, templateValue, "", "", "", mobileNos),
+                "smscat", new PRINENOR.Modules.Membershop.Core.Business.SMS.SMSInterface().GetEntity("smscat").Interface_Name, PRINENOR.Modules.Membershop.Core.Enums.SMS.SMSSendStatus.INQUEUE, false);
 
             var vfyCodeInfo = new PRINENOR.Modules.MobileVerify.Model.MobileVerificationCodeInfo
             {
