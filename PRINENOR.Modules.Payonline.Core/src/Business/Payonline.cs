@@ -313,9 +313,9 @@ namespace PRINENOR.Modules.Payonline.Core.Business {
                             // Looks up the shop order by Biz_No to get its numeric ID. The lookup
                             // is not passed the transaction, so it reads outside it.
                             int orderId = new Order().GetEntity(orderInfo.Biz_No, false).Order_ID;
-                            // Order.Pay is given no transaction here, so its writes do not roll
-                            // back with this one. The member stands in as the operator.
-                            result = new Order().Pay(orderId, OperatorType.Member.ToString("d"), operatorId, operatorName, payTypeCode, payTypeName, paymentInterfaceID, ref errorMsg);
+                            // Order.Pay joins this transaction, so its writes roll back with the
+                            // paid record. The member stands in as the operator.
+                            result = new Order().Pay(orderId, OperatorType.Member.ToString("d"), operatorId, operatorName, payTypeCode, payTypeName, paymentInterfaceID, ref errorMsg, transWrapper.Transaction);
                         }
                         #endregion
 

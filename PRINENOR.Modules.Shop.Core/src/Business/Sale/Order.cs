@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
 using PRINENOR.Modules.Shop.Core.Config;
 using PRINENOR.Modules.Shop.Core.Models.Sale;
 
@@ -23,32 +24,25 @@ namespace PRINENOR.Modules.Shop.Core.Business.Sale
         }
 
         /// <summary>
-        /// 订单支付：置为已支付，记录支付记录与操作日志；已支付或不存在的订单返回false
+        /// 订单支付：在调用方的事务中置为已支付，记录支付记录与操作日志；已支付或不存在的订单返回false
         /// </summary>
-        public bool Pay(int orderID, string operatorType, string operatorCode, string operatorName, string payTypeCode, string payTypeName, string paymentInterfaceID, ref string errorMsg)
+        public bool Pay(int orderID, string operatorType, string operatorCode, string operatorName, string payTypeCode, string payTypeName, string paymentInterfaceID, ref string errorMsg, SqlTransaction trans)
         {
-            using (PRINENOR.Utils.TransactionWrapper trans = new PRINENOR.Utils.TransactionWrapper(DBConfig.ConnectionString, IsolationLevel.ReadCommitted))
+            try
             {
-                try
+                DateTime payDate = DateTime.Now;
+                if (!dalObj.Pay(orderID, payDate, payTypeCode, payTypeName, paymentInterfaceID, trans))
                 {
-                    trans.BeginTrans();
-                    DateTime payDate = DateTime.Now;
-                    if (!dalObj.Pay(orderID, payDate, payTypeCode, payTypeName, paymentInterfaceID, trans.Transaction))
-                    {
-                        trans.Rollback();
-                        errorMsg = "订单（ID：" + orderID + "）不存在或已经支付！";
-                        return false;
-                    }
-                    dalObj.InsertPayLog(orderID, payDate, payTypeCode, payTypeName, trans.Transaction);
-                    dalObj.InsertOprLog(orderID, operatorType, operatorCode, operatorName, payDate, "订单支付成功，支付方式：" + payTypeName, trans.Transaction);
-                    trans.Complete();
-                    return true;
+                    errorMsg = "订单（ID：" + orderID + "）不存在或已经支付！";
+                    return false;
                 }
-                catch (Exception e)
-                {
-                    trans.Rollback();
-                    throw new Exception("Shop.Core.Sale.Order.Pay(...):" + e.Message);
-                }
+                dalObj.InsertPayLog(orderID, payDate, payTypeCode, payTypeName, trans);
+                dalObj.InsertOprLog(orderID, operatorType, operatorCode, operatorName, payDate, "订单支付成功，支付方式：" + payTypeName, trans);
+                return true;
+            }
+            catch (Exception e)
+            {
+                throw new Exception("Shop.Core.Sale.Order.Pay(...):" + e.Message);
             }
         }
 
