@@ -34,6 +34,12 @@ namespace PRINENOR.Tests
             return orderNo;
         }
 
+        private static string IsPayedOrRefunded(string column, string orderNo)
+        {
+            return SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, "SELECT " + column + " FROM va_Shop_Orders WHERE Order_No=@Order_No",
+                SQLHelper.MakeInParam("@Order_No", SqlDbType.VarChar, orderNo)).ToString();
+        }
+
         private static bool Pay(string orderNo, string seller, string fee, out string error)
         {
             return Payonline.OrderPay("P" + orderNo, "wx-" + orderNo, "weixin_NATIVE", "Weixin_NATIVE", "微信", seller, fee,
@@ -50,6 +56,10 @@ namespace PRINENOR.Tests
             Assert.False(Pay(orderNo, "seller1", "12.5", out error));
             Assert.Contains("订单金额", error);
             Assert.False(Payonline.CheckOrder_IsPayed("P" + orderNo));
+            // a paid record that cannot be written (a buyer ID longer than its column) leaves the shop order unpaid
+            Assert.Throws<Exception>(() => Payonline.OrderPay("P" + orderNo, "wx-" + orderNo, "weixin_NATIVE", "Weixin_NATIVE", "微信", "seller1", "12.50",
+                new Dictionary<string, object> { { "Buyer_ID", new string('o', 101) } }, null, out error));
+            Assert.Equal("0", IsPayedOrRefunded("Is_Payed", orderNo));
 
             Assert.True(Pay(orderNo, "seller1", "12.50", out error), error);
             PayonlineSucOrderInfo paid = Payonline.GetEntityByOrderNo("P" + orderNo);
@@ -57,8 +67,7 @@ namespace PRINENOR.Tests
             Assert.Equal(12.50m, paid.Payed_Amount);
             Assert.Equal("openid1", paid.Buyer_ID);
             Assert.True(Payonline.CheckOrder_IsPayed("P" + orderNo));
-            Assert.Equal("1", SQLHelper.ExecuteScalar(DBConfig.ConnectionString, CommandType.Text, "SELECT Is_Payed FROM va_Shop_Orders WHERE Order_No=@Order_No",
-                SQLHelper.MakeInParam("@Order_No", SqlDbType.VarChar, orderNo)).ToString());
+            Assert.Equal("1", IsPayedOrRefunded("Is_Payed", orderNo));
 
             Assert.False(Pay(orderNo, "seller1", "12.50", out error));
             Assert.Contains("不存在", error);
@@ -93,6 +102,16 @@ namespace PRINENOR.Tests
             Assert.Equal(3.00m, done.Refund_Amount);
             Assert.True(refund.CheckRefundStatus_IsFinished(refundNo));
             Assert.False(refund.RefundProcess(refundNo, "T" + refundNo + "^3.00^SUCCESS", notify, out error));
+
+            // a refund of a shop order that the platform reports failed leaves the order unrefunded
+            string orderNo = NewProductOrder("1");
+            Assert.True(new PayonlineRefundTemp().Add(new PayonlineRefundTempInfo
+            {
+                Refund_Trade_No = "F" + refundNo, Order_No = "P" + orderNo, Factory_Code = "zhifubao", Payment_Interface_ID = "zhifubao_PC",
+                Payment_Interface_Name = "支付宝即时到账", Biz_Type = "2", Biz_No = orderNo, Request_Refund_Date = DateTime.Now, Request_Refund_Amount = 3m
+            }, out error), error);
+            Assert.True(refund.RefundProcess("F" + refundNo, "T" + orderNo + "^3.00^FAIL", notify, out error), error);
+            Assert.Equal("0", IsPayedOrRefunded("Is_Refunded", orderNo));
         }
     }
 }

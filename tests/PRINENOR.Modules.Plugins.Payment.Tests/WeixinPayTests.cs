@@ -205,9 +205,13 @@ namespace PRINENOR.Modules.Plugins.Payment.Tests
 
             // the page's script goes to return_url, which asks the gateway: unpaid until the buyer pays (the test's own call)
             Assert.Contains("未查询到有效的微信支付订单", member.Get("/plugins/payment/weixin/jsapi/return_url.aspx?out_trade_no=" + m.Groups[1].Value));
-            gateway.PostAsync(Gateway + "/_test/paid?out_trade_no=" + m.Groups[1].Value, new StringContent("")).Wait();
+            string transactionId = gateway.PostAsync(Gateway + "/_test/paid?out_trade_no=" + m.Groups[1].Value, new StringContent("")).Result.Content.ReadAsStringAsync().Result;
             Assert.Contains("支付成功", member.Get("/plugins/payment/weixin/jsapi/return_url.aspx?out_trade_no=" + m.Groups[1].Value));
             Assert.Contains("3.00", member.Get("/plugins/payment/weixin/jsapi/return_url.aspx?out_trade_no=" + m.Groups[1].Value));
+            // the paid order keeps the platform's transaction number, which the refund page sends back
+            SiteClient admin = new SiteClient();
+            Assert.True(admin.SignIn());
+            Assert.Contains("value=\"" + transactionId + "\"", admin.Get("/plugins/payment/weixin/order_refund.aspx?unified_order_no=" + m.Groups[1].Value + "&batch_no=1&batch_num=1&detail_data=x^1.00^reason"));
         }
 
         [Fact]

@@ -99,10 +99,13 @@ namespace PRINENOR.Tests
             Gateway1("ERROR:103 余额不足", true, () => SMSHelper.Instance().SendSMS(mobile, "", "hello"), out bool sent);
             Assert.False(sent);
             Assert.Equal("服务端返回：error:103 余额不足", new SMSSendFailedLog().GetList("MobileNos='" + mobile + "'", "RID")[0].Failed_Reason);
+            // a refusal that carries an empty message ID is no success
+            Gateway1("{\"code\":\"101\",\"msgId\":\"\",\"time\":\"20240101120000\",\"errorMsg\":\"无此用户或密码错误\"}", false, () => SMSHelper.Instance().SendSMS(mobile, "", "hello"), out sent);
+            Assert.False(sent);
 
             SaveSettings("");
             Assert.False(SMSHelper.Instance().SendSMS(mobile, "", "hello"));
-            Assert.Equal(2, logged());
+            Assert.Equal(3, logged());
         }
     }
 

@@ -110,6 +110,9 @@ namespace PRINENOR.Tests
             AskForCode("smscat", mobile);
             Assert.True(MobileVerificationCode.ExistsValidVerificationCode("0", mobile));
             Assert.Empty(Outbox.To(mobile));
+            // its text waits in the send list for the device
+            Assert.Contains("您的验证码是" + new DataHelper().Code(mobile) + "，15分钟内有效", Convert.ToString(SQLHelper.ExecuteScalar(PRINENOR.FX.Core.Config.DBConfig.ConnectionString,
+                CommandType.Text, "SELECT SMS_Content FROM va_SMS_Send_Items WHERE MobileNo=@MobileNo AND Send_Status='3'", SQLHelper.MakeInParam("@MobileNo", SqlDbType.VarChar, mobile))));
         }
 
         class DataHelper
