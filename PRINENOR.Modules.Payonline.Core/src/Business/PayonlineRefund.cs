@@ -562,12 +562,12 @@ namespace PRINENOR.Modules.Payonline.Core.Business
                         LogHelper.Info("PRINENOR.Modules.Payonline.Core.Business.PayonlineRefund.RefundProcess(...)", strLog.ToString());
                     }
                     
-                    // 写入退单服务处理操作记录
+                    // 写入退单服务处理操作记录（已完成退款：仅退款成功时）
                     try
                     {
                         cmdText = "SELECT * FROM " + PRINENOR.Modules.Payonline.Core.Config.DBConfig.Tb_Prefix + "Shop_OrderRefund WHERE Order_No='" + EscapeSqlValue(entPayonlineRefundInfo.Biz_No) + "'";
                         DataTable dtb = PRINENOR.Modules.Payonline.Core.DataAccess.DBUtils.ExecuteDataSet(cmdText).Tables[0];
-                        if (dtb != null && dtb.Rows.Count > 0)
+                        if (dtb != null && dtb.Rows.Count > 0 && refundResult == "SUCCESS")
                         {
                             LogHelper.Info("PRINENOR.Modules.Payonline.Core.Business.PayonlineRefund.RefundProcess(...)", "开始创建退单申请处理日志……（cmdText:" + cmdText + "）");
 
