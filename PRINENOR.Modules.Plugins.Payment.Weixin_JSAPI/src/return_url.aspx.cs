@@ -39,7 +39,6 @@ namespace PRINENOR.Modules.Plugins.Payment.Weixin_JSAPI
             string attach = null;
             string feeType = null;
             string tradeStatus = null;
-            string remark = null;
             string out_trade_no_v = null;
             string binding = null;
             string timeEnd = null;
